@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Pohoda.Core.Api.GeneralLists.Dto;
+using Pohoda.Core.DataModels.GeneralListItems;
+using ServiceStack;
+
+namespace Pohoda.Core.Api.GeneralLists.Clients
+{
+    public class VatRateItemApiClient : GeneralListApiClientBase<VatRateItem>
+    {
+        /// <summary>
+        /// Supplies the VAT rate list request to the general list base.
+        /// </summary>
+        protected override IReturn<List<VatRateItem>> CreateAllEntityListRequestDto()
+        {
+            // The DTO's route and IReturn type decide the endpoint and the reply type.
+            return new GetAllVatRateItemListRequestDto();
+        }
+    }
+}

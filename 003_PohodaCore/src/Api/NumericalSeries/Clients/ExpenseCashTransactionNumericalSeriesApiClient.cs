@@ -1,0 +1,12 @@
+using Velsara.Common.Constants.Enums;
+using Pohoda.Core.DataModels.NumericalSeries;
+
+namespace Pohoda.Core.Api.NumericalSeries.Clients
+{
+    /// <summary>
+    /// Fixes the generic base to expense cash transaction series. Behaviour is inherited unchanged.
+    /// </summary>
+    public class ExpenseCashTransactionNumericalSeriesApiClient : NumericalSeriesApiClientBase<ExpenseCashTransactionNumericalSerie>
+    {
+    }
+}

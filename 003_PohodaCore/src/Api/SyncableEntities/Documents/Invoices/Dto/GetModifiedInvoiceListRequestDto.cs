@@ -1,0 +1,14 @@
+using ServiceStack;
+using Pohoda.Core.Api.SyncableEntities.Dto;
+using Pohoda.Core.DataModels.Documents;
+
+namespace Pohoda.Core.Api.SyncableEntities.Documents.Invoices.Dto
+{
+	/// <summary>
+	/// Modified invoice list used during sync.
+	/// </summary>
+	[Route("/invoice")]
+	public class GetModifiedInvoiceListRequestDto : GetModifiedEntityListRequestDtoBase<Invoice>
+	{
+	}
+}

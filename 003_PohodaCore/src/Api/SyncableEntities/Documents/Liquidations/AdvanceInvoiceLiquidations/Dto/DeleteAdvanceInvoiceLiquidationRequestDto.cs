@@ -1,0 +1,14 @@
+using Pohoda.Core.Api.SyncableEntities.Dto;
+using ServiceStack;
+
+namespace Pohoda.Core.Api.SyncableEntities.Documents.Liquidations.AdvanceInvoiceLiquidations.Dto
+{
+    /// <summary>
+    /// The {guid} segment is filled from the base DTO property of the same name, the entity to
+    /// remove.
+    /// </summary>
+    [Route("/advanceinvoiceliquidation/{guid}")]
+    public class DeleteAdvanceInvoiceLiquidationRequestDto : DeleteEntityRequestDtoBase
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Pohoda.Core.Api.SyncableEntities.Dto;
+using ServiceStack;
+
+namespace Pohoda.Core.Api.SyncableEntities.Documents.Liquidations.InvoiceCorrectiveTaxDocumentLiquidations.Dto
+{
+    /// <summary>
+    /// The {guid} segment is filled from the base DTO property of the same name, the entity to
+    /// remove.
+    /// </summary>
+    [Route("/issuedinvoicecorrectivetaxdocumentliquidation/{guid}")]
+    public class DeleteInvoiceCorrectiveTaxDocumentLiquidationRequestDto : DeleteEntityRequestDtoBase
+    {
+    }
+}

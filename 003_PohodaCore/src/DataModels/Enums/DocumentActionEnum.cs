@@ -1,0 +1,9 @@
+namespace Pohoda.Core.DataModels.Enums
+{
+    public enum DocumentActionEnum
+    {
+        Edit,
+        Copy,
+        Delete
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pohoda.Core.DataModels.Enums
+{
+    public enum DocumentItemRelationType
+    {
+        NoRelation,
+        TiedRelation,
+        SuiteRelation,
+        CompletRelation
+    }
+}

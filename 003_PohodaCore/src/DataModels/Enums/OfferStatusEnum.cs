@@ -1,0 +1,12 @@
+namespace Pohoda.Core.DataModels.Enums
+{
+    public enum OfferStatusEnum
+    {
+        Unfinished,
+        PartiallyFinished,
+        Finished,
+        PermanentDocument,
+        SentForApproval,
+        Rejected
+    }
+}

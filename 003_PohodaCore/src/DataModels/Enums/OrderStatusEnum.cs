@@ -1,0 +1,10 @@
+namespace Pohoda.Core.DataModels.Enums
+{
+    public enum OrderStatusEnum
+    {
+        Unfinished,
+        PartiallyFinished,
+        Finished,
+        PermanentOrder
+    }
+}

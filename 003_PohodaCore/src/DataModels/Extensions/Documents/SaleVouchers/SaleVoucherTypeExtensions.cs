@@ -1,0 +1,47 @@
+using System;
+using Pohoda.Core.DataModels.Enums;
+using Velsara.Common.Constants.Enums;
+
+namespace Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers
+{
+    public static class SaleVoucherTypeExtensions
+    {
+        /// <summary>
+        /// Only deposit, withdrawal and sale voucher have a voucher type; any other document type
+        /// throws ArgumentException.
+        /// </summary>
+        public static SaleVoucherType GetSaleVoucherTypeByInvoiceType(this DocumentTypeEnum documentTypeEnum)
+        {
+            switch (documentTypeEnum)
+            {
+                case DocumentTypeEnum.Deposit:
+                    return SaleVoucherType.Deposit;
+                case DocumentTypeEnum.Withdrawal:
+                    return SaleVoucherType.Withdrawal;
+                case DocumentTypeEnum.SaleVoucher:
+                    return SaleVoucherType.SaleVoucher;
+                default:
+                    throw new ArgumentException($"{nameof(DocumentTypeEnum)} with value {documentTypeEnum} is not supported.");
+            }
+        }
+
+        /// <summary>
+        /// Inverse of the mapping above; keep both switches in step when a value is added to either
+        /// enum.
+        /// </summary>
+        public static DocumentTypeEnum GetInvoiceTypeBySaleVoucherType(this SaleVoucherType saleVoucherType)
+        {
+            switch (saleVoucherType)
+            {
+                case SaleVoucherType.Deposit:
+                    return DocumentTypeEnum.Deposit;
+                case SaleVoucherType.Withdrawal:
+                    return DocumentTypeEnum.Withdrawal;
+                case SaleVoucherType.SaleVoucher:
+                    return DocumentTypeEnum.SaleVoucher;
+                default:
+                    throw new ArgumentException($"{nameof(SaleVoucherType)} with value {saleVoucherType} is not supported.");
+            }
+        }
+    }
+}

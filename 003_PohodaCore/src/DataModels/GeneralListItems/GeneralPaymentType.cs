@@ -1,0 +1,6 @@
+namespace Pohoda.Core.DataModels.GeneralListItems
+{
+    public class GeneralPaymentType : GeneralListItem
+    {
+    }
+}

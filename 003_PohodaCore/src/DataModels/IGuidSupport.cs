@@ -1,0 +1,9 @@
+using System;
+
+namespace Pohoda.Core.DataModels
+{
+    public interface IGuidSupport
+    {
+        Guid Guid { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pohoda.Core.DataModels
+{
+    public interface INoteModel
+    {
+        string InternalNote { get; set; }
+
+        string Note { get; set; }
+    }
+}

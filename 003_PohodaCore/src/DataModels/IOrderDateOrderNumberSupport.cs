@@ -1,0 +1,11 @@
+using System;
+
+namespace Pohoda.Core.DataModels
+{
+    public interface IOrderDateOrderNumberSupport
+    {
+        DateTime? DateOrder { get; set; }
+
+        string NumberOrder { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Pohoda.Core.DataModels.Enums;
+
+namespace Pohoda.Core.DataModels
+{
+    public interface ISyncStatusSupport
+    {
+        ItemSyncStatus SyncStatus { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Pohoda.Core.DataModels.Interfaces
+{
+    public interface IDateAccountingSupport
+    {
+        DateTime? DateAccounting { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pohoda.Core.DataModels.Interfaces
+{
+    public interface IMessageForRecipientSupport
+    {
+        string MessageForRecipient { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pohoda.Core.DataModels.Interfaces
+{
+    public interface INumberSupport
+    {
+        string Number { get; set; }
+    }
+}

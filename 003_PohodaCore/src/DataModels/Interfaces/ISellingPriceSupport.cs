@@ -1,0 +1,7 @@
+namespace Pohoda.Core.DataModels.Interfaces
+{
+    public interface ISellingPriceSupport
+    {
+        string SellingPriceType { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using MvvmCross.ViewModels;
+
+namespace Pohoda.Core.DataModels
+{
+    /// <summary>
+    /// Common base giving MvvmCross change notification.
+    /// </summary>
+    public class RecordBase : MvxNotifyPropertyChanged
+    {
+        public RecordBase()
+        {
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using MvvmCross;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.Repository.Repositories.Documents;
+using Velsara.Common.Extensions;
+using Velsara.Common.Util;
+
+namespace Pohoda.Core.DataModels.Validation
+{
+
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	public class AdvanceInvoiceTaxDocumentTotalPriceValidation : ValidationAttribute
+	{
+
+		protected override ValidationResult IsValid(object value, ValidationContext validationContext)
+		{
+			AdvanceInvoiceTaxDocument entity = validationContext.ObjectInstance as AdvanceInvoiceTaxDocument;
+			if (entity == null)
+			{
+				return ValidationResult.Success;
+			}
+			// Single entrepreneurs skip the liquidation lookup, so num stays zero and the document
+			// total must then be exactly zero to pass.
+			bool isSingleEntrepreneur = App.Session.Company.AccountancyType == Constants.Enums.CompanyAsAccountingUnitEnum.SingleEntrepreneur;
+			Guid id = entity.AdvanceInvoiceGuid;
+			decimal num = default(decimal);
+			if (!isSingleEntrepreneur)
+			{
+				// Other accounting types need an existing liquidation of the advance invoice;
+				// without one the check fails before any amount is compared.
+				AdvanceInvoiceLiquidationRepository strategy = Mvx.IoCProvider.Resolve<AdvanceInvoiceLiquidationRepository>();
+				if (!strategy.ExistLiquidationForDocument(id))
+				{
+					return new ValidationResult(SharedStrings.AdvanceInvoiceLiquidationNotFound, Enumerables.Create(validationContext.MemberName));
+				}
+				// Only the first matching liquidation amount is compared; with several
+				// liquidations for one invoice, the rest are ignored.
+				num = (from i in strategy.GetQuery().Where((i) => i.InvoiceGuid == id)
+					   select i.Amount).FirstOrDefault();
+			}
+			// Exact decimal equality, so 100.00 and 100.001 differ.
+			if (num == entity.TotalPriceWithVAT)
+			{
+				return ValidationResult.Success;
+			}
+			string currencySymbol = entity.CurrencySymbol;
+			return new ValidationResult(string.Format(SharedStrings.AdvanceInvoiceTaxDocumentAmountAndLiquidationAmountMustBeSame, num.ToCzString(), currencySymbol), Enumerables.Create(validationContext.MemberName));
+		}
+
+	}
+
+}

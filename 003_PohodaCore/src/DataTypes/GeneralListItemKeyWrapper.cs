@@ -1,0 +1,7 @@
+namespace Pohoda.Core.DataTypes
+{
+    public class GeneralListItemKeyWrapper
+    {
+        public string Key { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Pohoda.Core.DataTypes
+{
+    public class GuidHolder
+    {
+        public Guid Guid { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Pohoda.Core.Api.Core.SynchronizationInfo;
+
+namespace Pohoda.Core.DataTypes
+{
+    public interface IAdditionalInfoListSupport
+    {
+        AdditionalInfoListDto AdditionalInfoList { get; set; }
+    }
+}

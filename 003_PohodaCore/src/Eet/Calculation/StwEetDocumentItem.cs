@@ -1,0 +1,28 @@
+using Velsara.Eet.Constants;
+using Velsara.Eet.Models.Interfaces;
+
+namespace Pohoda.Core.Eet.Calculation
+{
+    /// <summary>
+    /// Implementace <see cref="IStwEetDocumentItem"/>, obsahuje pouze potřebné property pro EET, které
+    /// jsou používeny pro přepočítaní <see cref="IEetSaleAmounts"/> v <see cref="StwEetDocument"/>
+    /// </summary>
+    public class StwEetDocumentItem : IStwEetDocumentItem
+    {
+        /// <summary>
+        /// Only the values the EET amount calculation reads; nothing here keeps PriceWithVat equal
+        /// to Price plus Vat.
+        /// </summary>
+        public decimal Price { get; set; }
+        public bool ReverseCharge { get; set; }
+        public StwEetItemType StwEetItemType { get; set; }
+        public StwVatRateType StwVatRateType { get; set; }
+        public decimal Vat { get; set; }
+
+        public decimal PriceWithVat
+        {
+            get;
+            set;
+        }
+    }
+}

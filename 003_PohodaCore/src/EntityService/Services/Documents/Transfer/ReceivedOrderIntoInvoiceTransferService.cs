@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using MvvmCross;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataTypes;
+
+namespace Pohoda.Core.EntityService.Services.Documents.Transfer
+{
+    /// <summary>
+    /// Links received orders to issued invoices in both directions; each side has its own flag.
+    /// </summary>
+    public class ReceivedOrderIntoInvoiceTransferService :
+        ReceivedOrderIntoDocumentTransferServiceBase<IssuedInvoice, IssuedInvoiceItem>
+    {
+        public override IEnumerable<DocumentIntoDocumentRelationInfo>
+            LoadDocumentIntoDocumentRelationInfosBySourceDocuments(IEnumerable<Guid> sourceDocumentIds)
+        {
+            return this.ReceivedOrderRepository.LoadRelationsToInvoice(sourceDocumentIds);
+        }
+
+        public override IEnumerable<DocumentIntoDocumentRelationInfo>
+            LoadDocumentIntoDocumentRelationInfosByTargetDocuments(IEnumerable<Guid> targetDocumentIds)
+        {
+            return this.IssuedInvoiceRepository.LoadRelationsToReceivedOrder(targetDocumentIds);
+        }
+
+        /// <summary>
+        /// Only ever sets the flag to true; it is never cleared here.
+        /// </summary>
+        protected override void SetHasRelationToTargetDocument(ReceivedOrder receivedOrder)
+        {
+            receivedOrder.HasRelationToInvoice = true;
+        }
+
+        protected override void SetHasRelationToSourceDocument(IssuedInvoice issuedInvoice)
+        {
+            issuedInvoice.HasRelationToReceivedOrder = true;
+        }
+    }
+}

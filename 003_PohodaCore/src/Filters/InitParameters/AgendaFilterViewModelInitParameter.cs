@@ -1,0 +1,11 @@
+using Pohoda.Core.ViewModels.InitParameters;
+
+namespace Pohoda.Core.Filters.InitParameters
+{
+    /// <summary>
+    /// Carries no extra data beyond the base init parameter.
+    /// </summary>
+    public class AgendaFilterViewModelInitParameter : ViewModelInitParameterBase
+    {
+    }
+}

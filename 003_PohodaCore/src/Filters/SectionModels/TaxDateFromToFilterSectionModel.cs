@@ -1,0 +1,9 @@
+namespace Pohoda.Core.Filters.SectionModels
+{
+    /// <summary>
+    /// Same behaviour as DateFromToFilterSectionModel; only the type differs.
+    /// </summary>
+    public class TaxDateFromToFilterSectionModel : DateFromToFilterSectionModel
+    {
+    }
+}

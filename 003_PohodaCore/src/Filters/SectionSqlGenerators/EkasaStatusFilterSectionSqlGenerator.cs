@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
+using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
+using Pohoda.Core.Filters.SectionModels;
+using Pohoda.Core.Filters.SectionSqlGenerators.Params;
+using Pohoda.Core.Filters.SectionSqlGenerators.Results;
+using Pohoda.Core.Util;
+
+namespace Pohoda.Core.Filters.SectionSqlGenerators
+{
+    /// <summary>
+    /// Filters sale vouchers by fiscal receipt status: printed, error, or not printed.
+    /// </summary>
+    public class EkasaStatusFilterSectionSqlGenerator : FilterSectionSqlGeneratorBase<SaleVoucherFilterSectionSqlGeneratorParams<EkasaStatusFilterSectionModel>, EkasaStatusFilterSectionModel, EkasaStatusFilterSectionSqlGeneratorResult, SaleVoucherAgendaFilterSqlGeneratorResult>
+    {
+        protected override string GenerateJoinSqlPart(SaleVoucherFilterSectionSqlGeneratorParams<EkasaStatusFilterSectionModel> generatorParams, EkasaStatusFilterSectionSqlGeneratorResult filterSectionSqlGeneratorResult)
+        {
+            // Without the fiscal module no join is added, yet the WHERE part can still reference
+            // the Ekasa alias.
+            if (!AppFeatureDetection.IsFiscalModuleSupported || generatorParams.IsJoinToEkasaGenerated)
+            {
+                return null;
+            }
+
+            // Marks the join as present so other sections reuse the alias instead of joining
+            // again.
+            filterSectionSqlGeneratorResult.IsJoinToEkasaGenerated = true;
+            return $"LEFT JOIN {generatorParams.EkasaTableInfo.TableName} AS {generatorParams.EkasaTableInfo.TableAlias}" +
+                   $" ON ({generatorParams.EntityTableInfo.TableAlias}.{nameof(ISaleVoucher.EkasaGuid)}={generatorParams.EkasaTableInfo.TableAlias}.Guid)";
+        }
+
+        protected override SqlFragment GenerateWhereSqlPart(SaleVoucherFilterSectionSqlGeneratorParams<EkasaStatusFilterSectionModel> filterSectionSqlGeneratorParams, EkasaStatusFilterSectionSqlGeneratorResult filterSectionSqlGeneratorResult)
+        {
+            return BasicSqlGenerator.CreateOrStatement(CreateEkasaStatusWhereSqlParts(filterSectionSqlGeneratorParams));
+        }
+
+        private IEnumerable<SqlFragment> CreateEkasaStatusWhereSqlParts(SaleVoucherFilterSectionSqlGeneratorParams<EkasaStatusFilterSectionModel> generatorParams)
+        {
+            // All three boxes ticked covers every status, so no condition is added.
+            if (generatorParams.FilterSectionModel.ShowError && generatorParams.FilterSectionModel.ShowPrinted && generatorParams.FilterSectionModel.ShowNotPrinted)
+            {
+                yield break;
+            }
+
+            // No box ticked is also treated as no filter, not as an empty result.
+            if (!generatorParams.FilterSectionModel.ShowPrinted && !generatorParams.FilterSectionModel.ShowError && !generatorParams.FilterSectionModel.ShowNotPrinted)
+            {
+                yield break;
+            }
+
+            // Ticked statuses are ORed together.
+            if (generatorParams.FilterSectionModel.ShowPrinted)
+            {
+                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
+                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.Printed, nameof(Ekasa.EkasaStatus.Printed))
+                    .Apply();
+            }
+            if (generatorParams.FilterSectionModel.ShowError)
+            {
+                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
+                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.Error, nameof(Ekasa.EkasaStatus.Error))
+                    .Apply();
+            }
+            if (generatorParams.FilterSectionModel.ShowNotPrinted)
+            {
+                var notPrintedStateCondition = CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
+                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.NotPrinted, nameof(Ekasa.EkasaStatus.NotPrinted))
+                    .Apply();
+
+                // A voucher with no fiscal record counts as not printed; through the LEFT JOIN its
+                // Status column is NULL and would match no status value.
+                var emptyEkasaCondition = new SqlFragment($"{generatorParams.EntityTableInfo.TableAlias}.{nameof(ISaleVoucher.EkasaGuid)} IS NULL");
+                yield return BasicSqlGenerator.CreateOrStatement(notPrintedStateCondition, emptyEkasaCondition);
+            }
+        }
+    }
+}

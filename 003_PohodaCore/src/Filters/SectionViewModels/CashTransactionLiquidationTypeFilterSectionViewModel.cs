@@ -1,0 +1,9 @@
+using Pohoda.Core.Filters.SectionModels;
+
+namespace Pohoda.Core.Filters.SectionViewModels
+{
+    public class CashTransactionLiquidationTypeFilterSectionViewModel
+        : FilterSectionViewModelBase<CashTransactionLiquidationTypeFilterSectionModel>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Pohoda.Core.Filters.SectionModels;
+using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
+
+namespace Pohoda.Core.Filters.SectionViewModels;
+
+/// <summary>
+/// All behaviour comes from the generic base.
+/// </summary>
+public class SearchedTextFilterSectionViewModel : FilterSectionViewModelBase<SearchedTextFilterSectionModel>
+{
+}

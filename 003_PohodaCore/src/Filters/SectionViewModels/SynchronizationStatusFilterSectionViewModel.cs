@@ -1,0 +1,7 @@
+using Pohoda.Core.Filters.SectionModels;
+
+namespace Pohoda.Core.Filters.SectionViewModels;
+
+public class SynchronizationStatusFilterSectionViewModel : FilterSectionViewModelBase<SynchronizationStatusFilterSectionModel>
+{
+}

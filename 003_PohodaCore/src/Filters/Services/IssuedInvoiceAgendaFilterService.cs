@@ -1,0 +1,11 @@
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.Filters.AgendaFilterModels;
+
+namespace Pohoda.Core.Filters.Services
+{
+    /// <summary>
+    /// Binds the issued invoice model to the shared filter load and save logic.
+    /// </summary>
+    public class IssuedInvoiceAgendaFilterService : AgendaFilterServiceBase<IssuedInvoiceAgendaFilterModel>
+    { }
+}

@@ -1,0 +1,11 @@
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.Filters.AgendaFilterModels;
+
+namespace Pohoda.Core.Filters.Services
+{
+    /// <summary>
+    /// Binds the received invoice model to the shared filter load and save logic.
+    /// </summary>
+    public class ReceivedInvoiceAgendaFilterService : AgendaFilterServiceBase<ReceivedInvoiceAgendaFilterModel>
+    { }
+}

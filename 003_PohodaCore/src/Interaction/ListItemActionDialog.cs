@@ -1,0 +1,10 @@
+namespace Pohoda.Core.Interaction
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ListItemActionDialog
+    {
+        
+    }
+}

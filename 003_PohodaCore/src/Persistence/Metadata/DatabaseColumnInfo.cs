@@ -1,0 +1,10 @@
+namespace Pohoda.Core.Persistence.Metadata
+{
+    public class DatabaseColumnInfo
+    {
+        public string Name { get; set; }
+        public string Type { get; set; }
+        
+        public override string ToString() => $"{Name} {Type}";
+    }
+}

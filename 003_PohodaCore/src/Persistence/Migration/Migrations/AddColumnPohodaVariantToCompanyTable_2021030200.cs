@@ -1,0 +1,15 @@
+using Velsara.Common.Persistence.Migration;
+using Velsara.Common.Persistence.Migration.Attributes;
+
+namespace Pohoda.Core.Persistence.Migration.Migrations
+{
+	[Velsara.Common.Migration.DatabaseMigration(2021030200)]
+	public class AddColumnPohodaVariantToCompanyTable_2021030200 : DatabaseMigrationBase
+	{
+		public override void Up()
+		{
+			// Existing companies keep NULL until a value is written.
+			AddColumnIfNotExists("Company", "PohodaVariant", "integer");
+		}
+	}
+}

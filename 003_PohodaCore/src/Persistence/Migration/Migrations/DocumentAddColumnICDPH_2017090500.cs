@@ -1,0 +1,43 @@
+using Velsara.Common.Migration;
+
+namespace Pohoda.Core.Persistence.Migration.Migrations
+{
+    /// <summary>
+    /// All four document tables get ICDPH, and each is flagged for resync so existing documents
+    /// pick up the value.
+    /// </summary>
+    [DatabaseMigration(2017090500)]
+    [ForceSyncFor(nameof(Invoice))]
+    [ForceSyncFor(nameof(AdvanceInvoice))]
+    [ForceSyncFor(nameof(CashTransaction))]
+    [ForceSyncFor(nameof(SaleVoucher))]
+    public class DocumentAddColumnICDPH_2017090500 : DatabaseMigrationBase
+    {
+        public override void Up()
+        {
+            AddColumnIfNotExists(
+                tableName: nameof(Invoice),
+                columnName: nameof(Invoice.ICDPH),
+                columnType: SqliteTypes.Varchar.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(AdvanceInvoice),
+                columnName: nameof(AdvanceInvoice.ICDPH),
+                columnType: SqliteTypes.Varchar.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(CashTransaction),
+                columnName: nameof(CashTransaction.ICDPH),
+                columnType: SqliteTypes.Varchar.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(SaleVoucher),
+                columnName: nameof(SaleVoucher.ICDPH),
+                columnType: SqliteTypes.Varchar.ToString()
+                );
+        }
+    }
+}

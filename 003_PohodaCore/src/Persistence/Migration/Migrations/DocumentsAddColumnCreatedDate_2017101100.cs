@@ -1,0 +1,80 @@
+using Velsara.Common.Migration;
+using System;
+
+namespace Pohoda.Core.Persistence.Migration.Migrations
+{
+    /// <summary>
+    /// Every table that gets CreatedDate is flagged for resync, since the column starts null on
+    /// existing rows.
+    /// </summary>
+    [DatabaseMigration(2017101100)]
+    [ForceSyncFor(nameof(Invoice))]
+    [ForceSyncFor(nameof(AdvanceInvoice))]
+    [ForceSyncFor(nameof(CashTransaction))]
+    [ForceSyncFor(nameof(SaleVoucher))]
+    [ForceSyncFor(nameof(BusinessPartner))]
+    [ForceSyncFor(nameof(DeliveryAddress))]
+    [ForceSyncFor(nameof(ItemTemplate))]
+    [ForceSyncFor(nameof(InvoiceLiquidation))]
+    [ForceSyncFor(nameof(AdvanceInvoiceLiquidation))]
+    public class DocumentsAddColumnCreatedDate_2017101100 : DatabaseMigrationBase
+    {
+        public override void Up()
+        {
+            AddColumnIfNotExists(
+                tableName: nameof(Invoice),
+                columnName: nameof(Invoice.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(AdvanceInvoice),
+                columnName: nameof(AdvanceInvoice.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(CashTransaction),
+                columnName: nameof(CashTransaction.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(SaleVoucher),
+                columnName: nameof(SaleVoucher.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+            AddColumnIfNotExists(
+                tableName: nameof(BusinessPartner),
+                columnName: nameof(BusinessPartner.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+);
+
+            AddColumnIfNotExists(
+                tableName: nameof(DeliveryAddress),
+                columnName: nameof(DeliveryAddress.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(ItemTemplate),
+                columnName: nameof(ItemTemplate.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            // Uses ItemTemplate's property name for the column name; the result is simply the
+            // string CreatedDate.
+            AddColumnIfNotExists(
+                tableName: nameof(InvoiceLiquidation),
+                columnName: nameof(ItemTemplate.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+
+            AddColumnIfNotExists(
+                tableName: nameof(AdvanceInvoiceLiquidation),
+                columnName: nameof(ItemTemplate.CreatedDate),
+                columnType: SqliteTypes.DateTime.ToString()
+                );
+        }
+    }
+}

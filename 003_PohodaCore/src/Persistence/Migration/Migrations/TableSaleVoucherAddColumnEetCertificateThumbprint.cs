@@ -1,0 +1,20 @@
+using Velsara.Common.Migration;
+
+namespace Pohoda.Core.Persistence.Migration.Migrations
+{
+    /// <summary>
+    /// Existing vouchers are resynced because the thumbprint column starts empty for every row.
+    /// </summary>
+    [DatabaseMigration(2016112200)]
+    [ForceSyncFor(nameof(SaleVoucher))]
+    public class TableSaleVoucherAddColumnEetCertificateThumbprint : DatabaseMigrationBase
+    {
+        public override void Up()
+        {
+            AddColumnIfNotExists(
+                tableName: nameof(SaleVoucher),
+                columnName: nameof(SaleVoucher.EetCertificateThumbprint),
+                columnType: SqliteTypes.Varchar.ToString());
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pohoda.Core.Providers.Enums
+{
+    public enum WebUrlTypeEnum
+    {
+        /// <summary>
+        /// Web URL kinds resolvable by type.
+        /// </summary>
+        Agreements
+    }
+}

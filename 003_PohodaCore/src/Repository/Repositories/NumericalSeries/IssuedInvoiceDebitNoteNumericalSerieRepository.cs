@@ -1,0 +1,13 @@
+using Pohoda.Core.DataModels.NumericalSeries;
+using Velsara.Common.Constants.Enums;
+
+namespace Pohoda.Core.Repository.Repositories.NumericalSeries
+{
+	public class IssuedInvoiceDebitNoteNumericalSerieRepository : IssuedInvoiceCorrectiveTaxDocumentNumericalSerieRepositoryBase<IssuedInvoiceDebitNoteNumericalSerie>
+	{
+        /// <summary>
+        /// Sets the debit-note invoice type that the corrective base repository works with.
+        /// </summary>
+        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.DebitNote;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pohoda.Core.Services.Audio
+{
+    public interface IAudioPlayerService
+    {
+        void PlayBeep();
+        void PlayError();
+    }
+}

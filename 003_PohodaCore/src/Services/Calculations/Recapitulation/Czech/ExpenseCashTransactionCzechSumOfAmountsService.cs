@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.GeneralListItems;
+using Pohoda.Core.Services.Calculations.Rounding;
+
+namespace Pohoda.Core.Services.Calculations.Recapitulation.Czech;
+
+/// <summary>
+/// Czech summary service for expense cash transactions, relying entirely on the base Czech rules.
+/// </summary>
+public class ExpenseCashTransactionCzechSumOfAmountsService : CzechSumOfAmountsServiceBase<ExpenseCashTransaction,
+    ExpenseCashTransactionItem>
+{
+    /// <summary>
+    /// Left empty so expense cash transactions get no liquidation rows.
+    /// </summary>
+    protected override void CalculateLiquidationItemsIfSupported(SumOfAmounts[] priceAndVatValuesArray, DocumentRoundingInfo documentRoundingInfo,
+        List<SumOfAmounts> sumOfAmountsList)
+    {
+        return;
+    }
+}

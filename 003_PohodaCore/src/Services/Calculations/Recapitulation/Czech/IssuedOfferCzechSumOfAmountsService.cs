@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.GeneralListItems;
+using Pohoda.Core.Services.Calculations.Rounding;
+
+namespace Pohoda.Core.Services.Calculations.Recapitulation.Czech;
+
+/// <summary>
+/// Czech summary service for issued offers, relying entirely on the base Czech rules.
+/// </summary>
+public class IssuedOfferCzechSumOfAmountsService : CzechSumOfAmountsServiceBase<IssuedOffer, IssuedOfferItem>
+{
+    /// <summary>
+    /// Empty on purpose; offers carry no liquidation rows in their summary.
+    /// </summary>
+    protected override void CalculateLiquidationItemsIfSupported(SumOfAmounts[] priceAndVatValuesArray, DocumentRoundingInfo documentRoundingInfo,
+        List<SumOfAmounts> sumOfAmountsList)
+    {
+        return;
+    }
+}

@@ -1,0 +1,11 @@
+using Pohoda.Core.DataModels.Documents;
+
+namespace Pohoda.Core.Services.DocumentExchangeRateServices
+{
+	/// <summary>
+	/// Uses the base tax-date or document-date selection unchanged.
+	/// </summary>
+	public class IssuedInvoiceCorrectiveTaxDocumentExchangeRateService : DocumentExchangeRateServiceBase<IssuedInvoiceCorrectiveTaxDocument>
+	{
+	}
+}

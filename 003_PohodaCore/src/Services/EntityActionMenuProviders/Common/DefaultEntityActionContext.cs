@@ -1,0 +1,19 @@
+using MvvmCross.ViewModels;
+using Pohoda.Core.DataInputValidation.ValidationErrors;
+using Pohoda.Core.Exceptions;
+using Pohoda.Core.Models;
+using Pohoda.Core.Util;
+using Pohoda.Core.ViewModels;
+using Velsara.DependencyInjection.Attributes;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pohoda.Core.Services.EntityActionMenuProviders.Common
+{
+    public class DefaultEntityActionContext : IEntityActionContext
+    {
+        /// <summary>
+        /// Always true for this context; there is no setter.
+        /// </summary>
+        public bool DeleteOnBackground { get; } = true;
+    }
+}

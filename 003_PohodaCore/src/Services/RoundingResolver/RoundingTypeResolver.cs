@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using Pohoda.Core.Services.Calculations.Rounding;
+using Pohoda.Core.Util;
+using Velsara.Calculations.Rounding.Enums;
+
+namespace Pohoda.Core.Services.RoundingResolver
+{
+    /// <summary>
+    /// Service for resolving instance of <see cref="IRoundingType"/>s
+    /// </summary>
+    [IocRegisterIncludingInterfacesAsSingleton]
+    public class RoundingTypeResolver : IRoundingTypeResolver
+    {
+        /// <summary>
+        /// Precision is the step a rounded amount snaps to; 0.01 keeps ordinary two-decimal amounts
+        /// when no rounding is applied.
+        /// </summary>
+        private const decimal NoRoundingDefaultPrecision = 0.01m;
+        /// <summary>
+        /// Used only by Math5Cent, which pairs this step with the Round5Cents method rather than
+        /// common rounding.
+        /// </summary>
+        private const decimal Math5CentDefaultPrecision = 0.05m;
+        /// <summary>
+        /// Despite the name, this is a step of 0.10, shared by the MathToTenth, UpToTenth and
+        /// DownToTenth types.
+        /// </summary>
+        private const decimal TenthCentDefaultPrecision = 0.10m;
+        /// <summary>
+        /// Shared by all three "Half" types; for example 12.30 rounds up to 12.50 and down to
+        /// 12.00.
+        /// </summary>
+        private const decimal HalfDefaultPrecision = 0.50m;
+        /// <summary>
+        /// Shared by all three "One" types; for example 12.30 rounds up to 13.00 and down to 12.00.
+        /// </summary>
+        private const decimal OneDefaultPrecision = 1.00m;
+
+        /// <summary>
+        /// Holds documentrounding methods to it's corresponding enum values
+        /// </summary>
+        private Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod> roundingMethodByDocumentRoundingType;
+
+        /// <summary>
+        /// Holds documentrounding precisions to it's corresponding enum values
+        /// </summary>
+        private Dictionary<SupportedDocumentRoundingTypeEnum, decimal> precisionByDocumentRoundingType;
+
+        /// <summary>
+        /// Holds documentrounding methods to it's corresponding enum values
+        /// </summary>
+        private Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod> RoundingMethodByDocumentRoundingType =>
+            roundingMethodByDocumentRoundingType ??= new Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod>
+            {
+                {SupportedDocumentRoundingTypeEnum.NoRounding, RoundingMethod.NoRounding},
+                {SupportedDocumentRoundingTypeEnum.MathToOne, RoundingMethod.CommonRounding},
+                {SupportedDocumentRoundingTypeEnum.MathToHalf, RoundingMethod.CommonRounding},
+                {SupportedDocumentRoundingTypeEnum.MathToTenth, RoundingMethod.CommonRounding},
+
+                {SupportedDocumentRoundingTypeEnum.Math5Cent, RoundingMethod.Round5Cents},
+
+                {SupportedDocumentRoundingTypeEnum.UpToOne, RoundingMethod.RoundUp},
+                {SupportedDocumentRoundingTypeEnum.UpToHalf, RoundingMethod.RoundUp},
+                {SupportedDocumentRoundingTypeEnum.UpToTenth, RoundingMethod.RoundUp},
+
+                {SupportedDocumentRoundingTypeEnum.DownToOne, RoundingMethod.RoundDown},
+                {SupportedDocumentRoundingTypeEnum.DownToHalf, RoundingMethod.RoundDown},
+                {SupportedDocumentRoundingTypeEnum.DownToTenth, RoundingMethod.RoundDown},
+            };
+
+        /// <summary>
+        /// Holds documentrounding precisions to it's corresponding enum values
+        /// </summary>
+        private Dictionary<SupportedDocumentRoundingTypeEnum, decimal> PrecisionByDocumentRoundingType =>
+                        precisionByDocumentRoundingType ??= new Dictionary<SupportedDocumentRoundingTypeEnum, decimal>
+            {
+                {SupportedDocumentRoundingTypeEnum.NoRounding, NoRoundingDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.MathToOne, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.MathToHalf, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.MathToTenth, TenthCentDefaultPrecision},
+
+                {SupportedDocumentRoundingTypeEnum.UpToOne, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.UpToHalf, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.UpToTenth, TenthCentDefaultPrecision},
+
+                {SupportedDocumentRoundingTypeEnum.DownToOne, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.DownToHalf, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.DownToTenth, TenthCentDefaultPrecision},
+
+                {SupportedDocumentRoundingTypeEnum.Math5Cent, Math5CentDefaultPrecision},
+            };
+
+        /// <summary>
+        /// Converts <paramref name="documentRoundingType"/> to its opposite <see cref="RoundingInfo"/>
+        /// </summary>
+        /// <param name="documentRoundingType"><see cref="SupportedDocumentRoundingTypeEnum"/> to be converted to its opposite <see cref="RoundingInfo"/>...</param>
+        /// <returns>Corresponding instance of <see cref="RoundingInfo"/></returns>
+        public RoundingInfo GetRoundingInfoByDocumentRoundingType(SupportedDocumentRoundingTypeEnum documentRoundingType)
+        {
+            // Both dictionaries must hold the same set of keys: a rounding type missing from
+            // either one makes the indexer throw KeyNotFoundException.
+            var roundingMethod = this.RoundingMethodByDocumentRoundingType[documentRoundingType];
+            // MathToOne, UpToOne and DownToOne share the precision 1.00 and differ only in the
+            // method chosen above.
+            var precission = this.PrecisionByDocumentRoundingType[documentRoundingType];
+
+            // Example: UpToHalf resolves to RoundUp with precision 0.50.
+            return new RoundingInfo(roundingMethod, precission);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Liquidations;
+using Pohoda.Core.Util;
+
+namespace Pohoda.Core.Services.ViewModelServices
+{
+    /// <summary>
+    /// Binds the generic liquidation service to debit notes, which share the corrective tax
+    /// document item type.
+    /// </summary>
+    public class InvoiceDebitNoteLiquidationViewModelService : DocumentLiquidationViewModelService<IssuedInvoiceDebitNoteLiquidation, IssuedInvoiceDebitNote,
+        IssuedInvoiceCorrectiveTaxDocumentItem>
+    {
+    }
+}

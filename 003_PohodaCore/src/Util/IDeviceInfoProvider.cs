@@ -1,0 +1,10 @@
+namespace Pohoda.Core.Util
+{
+    /// <summary>
+    /// Supplies device information.
+    /// </summary>
+    public interface IDeviceInfoProvider
+    {
+        DeviceInfo GetDeviceInfo();
+    }
+}

@@ -1,0 +1,15 @@
+using Velsara.Common.Exceptions;
+using Velsara.Common.Extensions;
+using Velsara.Common.Validation;
+
+namespace Pohoda.Core.Util
+{
+    public class StreetNumber
+    {
+        /// <summary>
+        /// A street split into its name and its building number.
+        /// </summary>
+        public string Street { get; set; }
+        public string BuildingNumber { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Pohoda.Core.ViewModels.About
+{
+    public class SendFeatureSuggestionLoginViewModel : SendFeatureSuggestionViewModelBase
+    {
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using MvvmCross.ViewModels;
+using Pohoda.Core.DataTypes;
+using Pohoda.Core.Extensions;
+using Pohoda.Core.ViewModels.Messaging.AppMessages;
+
+namespace Pohoda.Core.ViewModels.DocumentAddresses
+{
+    /// <summary>
+    /// Delivery-address tab. Its country selection writes to Data.DeliveryAddress, which must not
+    /// be null when a country is set.
+    /// </summary>
+    public class DocumentDeliveryAddressDetailChildViewModel : ChildViewModelBase<DocumentAddressViewModel>
+    {
+        private CountryComboItem selectedCountry;
+
+        public bool ZipFormat => SelectedCountry != null &&
+                                 !SelectedCountry.HasCountryCode("CZ") &&
+                                 !SelectedCountry.HasCountryCode("SK");
+
+        public List<CountryComboItem> Countries => App.Session.Countries;
+
+        public CountryComboItem SelectedCountry
+        {
+            get => selectedCountry;
+            set
+            {
+                selectedCountry = value;
+                if (selectedCountry != null)
+                {
+                    Parent.Data.DeliveryAddress.Country = selectedCountry.Country.Code;
+                }
+
+                RaisePropertyChanged();
+                RaisePropertyChanged(nameof(ZipFormat));
+            }
+        }
+
+        public override void HandleParentChange(ParentDataObjectChanged message)
+        {
+            // Every parent data change resets the delivery country to the application's own state,
+            // whatever was stored before.
+            SelectedCountry = App.Session.Countries.FindByCode(SharedStrings.StateShortcut);
+        }
+
+        public override void HandleDataChange(ParentDataChanged message)
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Pohoda.Core.DataFactory;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.NumericalSeries;
+
+namespace Pohoda.Core.ViewModels.Documents.CashTransactions.ReceiptCashTransaction
+{
+	/// <summary>
+	/// Binds the generic note screen to receipt types.
+	/// </summary>
+	public class ReceiptCashTransactionNoteChildViewModel : CashTransactionNoteChildViewModel<DataModels.Documents.ReceiptCashTransaction, ReceiptCashTransactionItem,
+		ReceiptCashTransactionViewModel, ReceiptCashTransactionFactory, ReceiptCashTransactionItemViewModel, ReceiptCashTransactionNumericalSerie>
+	{ }
+}

@@ -1,0 +1,14 @@
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels.DocumentViewModels;
+
+namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
+{
+    /// <summary>
+    /// Note section closed over the concrete corrective tax document view model.
+    /// </summary>
+    public class IssuedInvoiceCorrectiveTaxDocumentNoteChildViewModel
+        : DocumentNoteChildViewModelBase<Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument, IssuedInvoiceCorrectiveTaxDocumentItem, IssuedInvoiceCorrectiveTaxDocumentViewModel>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pohoda.Core.ViewModels
+{
+    /// <summary>
+    /// One grid row wrapping its entity.
+    /// </summary>
+    public interface IGridRowViewModel<TEntity>
+    {
+        TEntity Data { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+#pragma warning disable 1591
+
+namespace Pohoda.Droid {
+    
+    
+    /// <summary>
+    ///  Wrapper for the ResourceDesigner class that maps resources in the designer to resource files compiled during build.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
+    public partial class Resource {
+        
+        public partial class Color {
+            
+            static Color() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Color() {
+            }
+        }
+    }
+}
+#pragma warning restore 1591

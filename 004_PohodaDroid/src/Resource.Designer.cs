@@ -1,0 +1,16 @@
+#pragma warning disable 1591
+
+namespace Pohoda.Droid {
+	
+	
+	/// <summary>
+	///  Class containing all references to resources in Resources folder
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
+	public partial class Resource {
+		static Resource() {
+			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+		}
+	}
+}
+#pragma warning restore 1591

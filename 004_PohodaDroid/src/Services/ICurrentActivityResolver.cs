@@ -1,0 +1,11 @@
+using Android.App;
+
+namespace Pohoda.Droid.Services;
+
+/// <summary>
+/// Gives access to the activity currently at the top of the stack.
+/// </summary>
+public interface ICurrentActivityResolver
+{
+    Activity CurrentTopActivity { get; }
+}

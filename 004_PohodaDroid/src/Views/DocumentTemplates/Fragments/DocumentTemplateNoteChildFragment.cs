@@ -1,0 +1,16 @@
+using Pohoda.Core.DataModels;
+using Pohoda.Core.ViewModels.DocumentTemplates;
+using Pohoda.Core.ViewModels.Messaging;
+using Pohoda.Droid.Views.Fragments;
+
+namespace Pohoda.Droid.Views.DocumentTemplates.Fragments
+{
+    /// <summary>
+    /// Note tab of a template, bound to the same parent view model as the other tabs.
+    /// </summary>
+    [global::Android.Runtime.Register("pohoda.droid.views.documenttemplates.fragments.DocumentTemplateNoteChildFragment")]
+    public class DocumentTemplateNoteChildFragment : EntityEditableChildTabFragmentBase<DocumentTemplate, DocumentTemplateNoteChildViewModel, DocumentTemplateViewModel, NavigationParentItemDetail>
+    {
+        protected override int LayoutId => Resource.Layout.fragment_document_template_note_child;
+    }
+}

@@ -1,0 +1,23 @@
+using Android.App;
+using Android.Content.PM;
+using Android.Views;
+using Pohoda.Core.Filters.AgendaFilterModels;
+
+namespace Pohoda.Droid.Views.Filters
+{
+    /// <summary>
+    /// Filter screen for cash transactions; the model type picks which section factories are
+    /// resolved when sections are added.
+    /// </summary>
+    [Activity
+        (
+            Theme = "@style/PohodaTheme.Base",
+            LaunchMode = LaunchMode.Standard,
+            WindowSoftInputMode = SoftInput.AdjustResize,
+            ParentActivity = typeof(MainActivity),
+            ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden
+        )]
+    public class CashTransactionAgendaFilterActivity : DocumentAgendaFilterActivity<CashTransactionAgendaFilterModel>
+    {
+    }
+}

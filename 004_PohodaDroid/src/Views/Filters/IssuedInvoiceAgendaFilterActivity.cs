@@ -1,0 +1,19 @@
+using Android.App;
+using Android.Content.PM;
+using Android.Views;
+using Pohoda.Core.Filters.AgendaFilterModels;
+
+namespace Pohoda.Droid.Views.Filters
+{
+    [Activity
+        (
+            Theme = "@style/PohodaTheme.Base",
+            LaunchMode = LaunchMode.Standard,
+            WindowSoftInputMode = SoftInput.AdjustResize,
+            ParentActivity = typeof(MainActivity),
+            ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden
+        )]
+    public class IssuedInvoiceAgendaFilterActivity : DocumentAgendaFilterActivity<IssuedInvoiceAgendaFilterModel>
+    {
+    }
+}

@@ -1,0 +1,50 @@
+using Android.Content;
+using Android.Views;
+using MvvmCross.Binding.BindingContext;
+using Pohoda.Core.Filters.SectionViewModels;
+using Pohoda.Droid.Views.BindingContext;
+using Pohoda.Core;
+
+namespace Pohoda.Droid.Views.Filters.ViewFactories
+{
+    public class BusinessPartnerBusinessRelationFilterSectionViewFactory :
+        FilterSectionWithToggleSupportViewFactoryBase<BusinessPartnerBusinessRelationFilterSectionViewModel>
+    {
+        protected override int SectionViewId => Resource.Layout.view_business_partner_business_relation_section;
+
+        protected override void AddSpecificViews(
+            Context context,
+            View view,
+            CommonBindingContextOwner commonBindingContextOwner,
+            MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerBusinessRelationFilterSectionViewModel>
+                bindingSet)
+        {
+            // The three row views are looked up by resource id; each is turned into a bound
+            // checkbox by InitCheckbox.
+            var isNotSelected = view.FindViewById<View>(2131231426);
+            var isCustomerAndSupplier = view.FindViewById<View>(2131231408);
+            var isSupplierAndSupplier = view.FindViewById<View>(2131231450);
+
+            // Each checkbox binds to its own filter flag, so any combination, including none, can
+            // be checked.
+            InitCheckbox(
+                isNotSelected,
+                SharedStrings.BusinessPartnerFilterBusinessRelationNotSelected,
+                bindingSet,
+                vm => vm.Filter.IsNotSelected);
+
+
+            InitCheckbox(
+                isCustomerAndSupplier,
+                SharedStrings.BPIsCustomer,
+                bindingSet,
+                vm => vm.Filter.IsCustomer);
+
+            InitCheckbox(
+                isSupplierAndSupplier,
+                SharedStrings.BPIsSupplier,
+                bindingSet,
+                vm => vm.Filter.IsSupplier);
+        }
+    }
+}

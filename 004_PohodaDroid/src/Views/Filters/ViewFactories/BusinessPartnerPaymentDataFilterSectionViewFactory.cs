@@ -1,0 +1,103 @@
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Plugin.Color.Platforms.Android.Binding;
+using MvvmCross.Platforms.Android.Binding.Views;
+using Pohoda.Core.Converters;
+using Pohoda.Core.Filters.SectionViewModels;
+using Pohoda.Droid.Views.BindingContext;
+using Pohoda.Droid.Widgets;
+using Pohoda.Core;
+
+namespace Pohoda.Droid.Views.Filters.ViewFactories
+{
+    public class BusinessPartnerPaymentDataFilterSectionViewFactory :
+        FilterSectionWithToggleSupportViewFactoryBase<
+            BusinessPartnerPaymentDataFilterSectionViewModel>
+    {
+        protected override int SectionViewId => Resource.Layout.view_business_partner_payment_data_filter_section;
+
+        protected override void AddSpecificViews(
+            Context context,
+            View view,
+            CommonBindingContextOwner commonBindingContextOwner,
+            MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerPaymentDataFilterSectionViewModel>
+                bindingSet)
+        {
+            // Despite the name this is a text field; its hint and text are set below.
+            var dueDateLimitContainer = view.FindViewById<MultiLineTextView>(2131231666);
+            var sellingPriceTypeLabel = view.FindViewById<TextView>(2131231841);
+            var paymentTypeLabel = view.FindViewById<TextView>(2131231679);
+            var currencyLabel = view.FindViewById<TextView>(2131231101);
+            
+            var sellingPriceTypeContainer = view.FindViewById<LinearLayout>(2131231838);
+            var paymentTypeContainer = view.FindViewById<LinearLayout>(2131231675);
+            var currencyContainer = view.FindViewById<LinearLayout>(2131231097);
+            
+            dueDateLimitContainer.Hint = SharedStrings.DueDateLimit;
+            sellingPriceTypeLabel.Text = SharedStrings.BPSellingPriceType;
+            paymentTypeLabel.Text = SharedStrings.BPPaymentType;
+            currencyLabel.Text = SharedStrings.Currency;
+            
+            // bind text
+            bindingSet.Bind(dueDateLimitContainer)
+                .For(v => v.Text)
+                .To(vm => vm.Filter.DueDateLimit)
+                .WithConversion<DueDateLimitConverter>();
+
+            // init sellingPriceType spinner
+            var sellingPriceTypeSpinner =
+                new MvxAppCompatSpinner(context, null,
+                    new MvxAdapter(context, commonBindingContextOwner.AndroidBindingContext));
+
+            // Added to the container before binding, so the spinner is part of the view tree when
+            // values arrive.
+            sellingPriceTypeContainer.AddView(sellingPriceTypeSpinner);
+
+            // ItemsSource is bound before SelectedItem, so the list exists when the selection is
+            // applied.
+            bindingSet.Bind(sellingPriceTypeSpinner)
+                .For(v => v.ItemsSource)
+                .To(vm => vm.SellingPrices);
+
+            bindingSet.Bind(sellingPriceTypeSpinner)
+                .For(v => v.SelectedItem)
+                .To(vm => vm.SelectedSellingPrice);
+
+            // init paymentType spinner
+            var paymentTypeSpinner =
+                new MvxAppCompatSpinner(context, null,
+                    new MvxAdapter(context, commonBindingContextOwner.AndroidBindingContext));
+
+            paymentTypeContainer.AddView(paymentTypeSpinner);
+
+            // Payment types and their selection come from a nested component of the view model,
+            // not from the model itself.
+            bindingSet.Bind(paymentTypeSpinner)
+                .For(v => v.ItemsSource)
+                .To(vm => vm.PaymentTypeComponent.PaymentTypes);
+
+            bindingSet.Bind(paymentTypeSpinner)
+                .For(v => v.SelectedItem)
+                .To(vm => vm.PaymentTypeComponent.SelectedPaymentType);
+
+
+            // init currency spinner
+            var currencySpinner =
+                new MvxAppCompatSpinner(context, null,
+                    new MvxAdapter(context, commonBindingContextOwner.AndroidBindingContext));
+
+            currencyContainer.AddView(currencySpinner);
+
+            // Same order for currencies: the list first, then the selected currency.
+            bindingSet.Bind(currencySpinner)
+                .For(v => v.ItemsSource)
+                .To(vm => vm.Currencies);
+
+            bindingSet.Bind(currencySpinner)
+                .For(v => v.SelectedItem)
+                .To(vm => vm.SelectedCurrency);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using Android.Content;
+using Android.Views;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding;
+using Pohoda.Core.Filters.SectionViewModels;
+using Pohoda.Core;
+using Pohoda.Droid.Views.BindingContext;
+using Android.Widget;
+using Pohoda.Core.Converters.Amounts.Prices;
+using Pohoda.Droid.Widgets;
+
+namespace Pohoda.Droid.Views.Filters.ViewFactories
+{
+    /// <summary>
+    /// Filter panel for quantity and measure unit; the captions are set in code because the shared
+    /// layout carries no text of its own.
+    /// </summary>
+    public class OtherOptionsFilterSectionViewFactory : FilterSectionWithToggleSupportViewFactoryBase<OtherOptionsFilterSectionViewModel>
+    {
+        protected override int SectionViewId => Resource.Layout._view_filter_section_options;
+
+
+        protected override void AddSpecificViews(Context context, View view,
+            CommonBindingContextOwner commonBindingContextOwner,
+            MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, OtherOptionsFilterSectionViewModel> set)
+        {
+            var caption1 = view.FindViewById<TextView>(2131232040);
+            var caption2 = view.FindViewById<TextView>(2131232038);
+            var quantityView = view.FindViewById<MultiLineTextView>(2131231733);
+            var measureUnitView = view.FindViewById<MultiLineTextView>(2131231550);
+            caption1.Text = SharedStrings.ItemTemplateQuantityOnDeviceForUse;
+            caption2.Text = SharedStrings.ITUnit;
+            // Quantity is shown through a converter that keeps at most four decimal places, so a
+            // typed value is reformatted on binding.
+            set.Bind(quantityView).For(v => v.BindText())
+                .To(vm => vm.Filter.Quantity).WithConversion<PriceWithMaxFourDecimalPlaces>();
+            // The measure unit binds without conversion; whatever the user types goes to the
+            // filter as it stands.
+            set.Bind(measureUnitView).For(v => v.BindText()).To(vm => vm.Filter.MeasureUnit);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using Android.Content;
+using Android.Views;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding;
+using Pohoda.Core.Filters.SectionViewModels;
+using Pohoda.Core;
+using Pohoda.Core.Converters.Amounts.Prices;
+using Pohoda.Droid.Views.BindingContext;
+using Pohoda.Droid.Widgets;
+
+namespace Pohoda.Droid.Views.Filters.ViewFactories
+{
+    /// <summary>
+    /// Stock level panel: a quantity range and flags for zero and negative stock.
+    /// </summary>
+    public class StockStatusFilterSectionViewFactory : FilterSectionWithToggleSupportViewFactoryBase<StockStatusFilterSectionViewModel>
+    {
+        protected override int SectionViewId => Resource.Layout._view_filter_section_stock_status;
+
+        protected override void AddSpecificViews(Context context, View view, CommonBindingContextOwner commonBindingContextOwner, MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, StockStatusFilterSectionViewModel> set)
+        {
+            var fromTextView = view.FindViewById<MultiLineTextView>(Resource.Id.fromTextView);
+            var toTextView = view.FindViewById<MultiLineTextView>(Resource.Id.toTextView);
+            var hasItemsWithZeroView = view.FindViewById<View>(2131231331);
+            var hasItemsWithNegativeStockView = view.FindViewById<View>(2131231330);
+
+            fromTextView.Hint = SharedStrings.From;
+            toTextView.Hint = SharedStrings.To;
+
+            // The converter drops thousand separators, unlike the quantity panel, so the typed
+            // range stays a plain number.
+            set.Bind(fromTextView).For(v => v.BindText())
+                .To(vm => vm.Filter.QuantityFrom).WithConversion<PriceWithMaxFourDecimalPlacesWithoutThousandSeparator>();
+
+            set.Bind(toTextView).For(v => v.BindText())
+                .To(vm => vm.Filter.QuantityTo).WithConversion<PriceWithMaxFourDecimalPlacesWithoutThousandSeparator>();
+
+            // Both range boxes share one enabled flag so the range can't be half editable.
+            set.Bind(fromTextView)
+                .For(v => v.Enabled).To(vm => vm.CanEditQuantityValues);
+
+            set.Bind(toTextView)
+                .For(v => v.Enabled).To(vm => vm.CanEditQuantityValues);
+
+            // Zero and negative stock checkboxes are locked together through CanEditCheckboxes.
+            InitCheckbox(hasItemsWithZeroView, Pohoda.Core.SharedStrings.ItemsWithZeroQuantity, set, vm => vm.Filter.HasItemsWithZero, vm => vm.CanEditCheckboxes);
+            InitCheckbox(hasItemsWithNegativeStockView, Pohoda.Core.SharedStrings.ItemsWithNegativeQuantity, set, vm => vm.Filter.HasItemsWithNegativeStock, vm => vm.CanEditCheckboxes);
+        }
+    }
+}

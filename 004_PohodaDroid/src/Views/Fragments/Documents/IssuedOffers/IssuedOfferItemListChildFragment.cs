@@ -1,0 +1,12 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
+
+using Pohoda.Core.ViewModels.Documents.IssuedOffers;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Issued offer item list, typed to the offer item view model.
+/// </summary>
+[Register("pohoda.droid.views.fragments.documents.issuedoffers.IssuedOfferItemListChildFragment")]
+public class IssuedOfferItemListChildFragment : DocumentItemListFragment<IssuedOfferItemListChildViewModel, Core.DataModels.Documents.IssuedOffer, Core.DataModels.DocumentItems.IssuedOfferItem, IssuedOfferViewModel,Core.DataModels.NumericalSeries.IssuedOfferNumericalSeries, Core.DataFactory.IssuedOfferFactory, IssuedOfferItemViewModel>
+{
+}

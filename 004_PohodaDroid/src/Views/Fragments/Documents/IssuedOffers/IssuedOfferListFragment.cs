@@ -1,0 +1,18 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
+
+using Pohoda.Core.ViewModels;
+using Pohoda.Core.ViewModels.Documents.IssuedOffers;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Root-hosted list of issued offers, shown in the main content frame.
+/// </summary>
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[Register("pohoda.droid.views.fragments.documents.issuedoffers.IssuedOfferListFragment")]
+public class IssuedOfferListFragment : DocumentListFragment<Core.DataModels.Documents.IssuedOffer, Core.DataModels.DocumentItems.IssuedOfferItem, IssuedOfferListViewModel, Core.Filters.AgendaFilterModels.IssuedOfferAgendaFilterModel>
+{
+    /// <summary>
+    /// Turns on filtering with IssuedOfferAgendaFilterModel.
+    /// </summary>
+    protected override bool IsFilterable => true;
+}

@@ -1,0 +1,12 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
+
+using Pohoda.Core.ViewModels.Documents.IssuedOffers;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Issued offer note tab, with typing only.
+/// </summary>
+[Register("pohoda.droid.views.fragments.documents.issuedoffers.IssuedOfferNoteChildFragment")]
+public class IssuedOfferNoteChildFragment : NoteChildFragment<Core.DataModels.Documents.IssuedOffer, IssuedOfferNoteChildViewModel, IssuedOfferViewModel, Core.ViewModels.Messaging.NavigationParentItemDetail>
+{
+}

@@ -1,0 +1,12 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
+
+using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Received invoice header tab, using the accountable header base.
+/// </summary>
+[Register("pohoda.droid.views.fragments.documents.receivedinvoice.ReceivedInvoiceHeaderChildFragment")]
+public class ReceivedInvoiceHeaderChildFragment : AccountableDocumentHeaderChildFragment<Core.DataModels.Documents.ReceivedInvoice, Core.DataModels.DocumentItems.ReceivedInvoiceItem, ReceivedInvoiceHeaderChildViewModel, ReceivedInvoiceViewModel, Core.DataModels.NumericalSeries.ReceivedInvoiceNumericalSerie, Core.DataFactory.ReceivedInvoiceFactory, ReceivedInvoiceItemViewModel>
+{
+}

@@ -1,0 +1,15 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
+
+using Pohoda.Core.ViewModels;
+using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Root-hosted received invoice list. The liquidation-aware list base adds settlement handling, and
+/// filtering uses ReceivedInvoiceAgendaFilterModel.
+/// </summary>
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[Register("pohoda.droid.views.fragments.documents.receivedinvoice.ReceivedInvoiceListFragment")]
+public class ReceivedInvoiceListFragment : DocumentWithLiquidationListFragment<Core.DataModels.Documents.ReceivedInvoice, Core.DataModels.DocumentItems.ReceivedInvoiceItem, ReceivedInvoiceListViewModel, Core.DataModels.Liquidations.ReceivedInvoiceLiquidation, Core.Filters.AgendaFilterModels.ReceivedInvoiceAgendaFilterModel>
+{
+}

@@ -1,0 +1,13 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
+
+using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Received order item list. Unlike the sale voucher list, it does not dispose its view model on
+/// destroy.
+/// </summary>
+[Register("pohoda.droid.views.fragments.documents.receivedorders.ReceivedOrderItemListChildFragment")]
+public class ReceivedOrderItemListChildFragment : DocumentItemListFragment<ReceivedOrderItemListChildViewModel, Core.DataModels.Documents.ReceivedOrder, Core.DataModels.DocumentItems.ReceivedOrderItem, ReceivedOrderViewModel,Core.DataModels.NumericalSeries.ReceivedOrderNumericalSeries, Core.DataFactory.ReceivedOrderFactory, ReceivedOrderItemViewModel>
+{
+}

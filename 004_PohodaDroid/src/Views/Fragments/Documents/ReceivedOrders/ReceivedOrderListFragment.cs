@@ -1,0 +1,18 @@
+namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
+
+using Pohoda.Core.ViewModels;
+using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
+using Pohoda.Droid.Views.Fragments.Base;
+
+/// <summary>
+/// Root-hosted list of received orders, shown in the main content frame.
+/// </summary>
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[Register("pohoda.droid.views.fragments.documents.receivedorders.ReceivedOrderListFragment")]
+public class ReceivedOrderListFragment : DocumentListFragment<Core.DataModels.Documents.ReceivedOrder, Core.DataModels.DocumentItems.ReceivedOrderItem, ReceivedOrderListViewModel, Core.Filters.AgendaFilterModels.ReceivedOrderAgendaFilterModel>
+{
+    /// <summary>
+    /// Turns on filtering with ReceivedOrderAgendaFilterModel.
+    /// </summary>
+    protected override bool IsFilterable => true;
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Velsara.Common.Util;
+using Velsara.DocumentTemplateVariables.VariableDefinition.Models;
+
+namespace Velsara.DocumentTemplateVariables.VariableDefinition
+{
+    public interface IDocumentTemplateVariableParser
+    {
+        CommonOperationResult<List<DocumentTemplateVariable>> GetVariables(string text);
+    }
+}

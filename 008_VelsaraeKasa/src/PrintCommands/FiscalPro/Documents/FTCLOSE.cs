@@ -1,0 +1,9 @@
+namespace Velsara.eKasa.PrintCommands.FiscalPro.Documents
+{
+    /// <summary>
+    /// Sent with no parameters.
+    /// </summary>
+    internal class FTCLOSE : FiscalProCommandBase
+    {
+    }
+}

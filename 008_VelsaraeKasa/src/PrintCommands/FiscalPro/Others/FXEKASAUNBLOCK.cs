@@ -1,0 +1,9 @@
+namespace Velsara.eKasa.PrintCommands.FiscalPro.Others
+{
+    /// <summary>
+    /// Sent with no parameters.
+    /// </summary>
+    internal class FXEKASAUNBLOCK : FiscalProCommandBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Velsara.eKasa.Responses
+{
+    /// <summary>
+    /// Adds no members; every status field comes from EkasaResponse.
+    /// </summary>
+    public class EkasaPrintServiceInfoResponse : EkasaResponse
+    {
+    }
+}

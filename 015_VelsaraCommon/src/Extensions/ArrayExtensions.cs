@@ -1,0 +1,17 @@
+using System;
+
+namespace Velsara.Common.Extensions
+{
+	public static class ArrayExtensions
+	{
+		/// <summary>
+		/// Copies length items from index; throws if the range runs past the end of data.
+		/// </summary>
+		public static T[] SubArray<T>(this T[] data, int index, int length)
+		{
+			var result = new T[length];
+			Array.Copy(data, index, result, 0, length);
+			return result;
+		}
+	}
+}

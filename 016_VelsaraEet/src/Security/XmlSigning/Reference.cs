@@ -1,0 +1,8 @@
+namespace Velsara.Eet.Security.XmlSigning
+{
+  public class Reference
+  {
+    public string Uri { get; set; }
+    public string DigestValue { get; set; }
+  }
+}

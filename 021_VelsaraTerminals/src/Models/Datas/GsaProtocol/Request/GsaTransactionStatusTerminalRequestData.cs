@@ -1,0 +1,14 @@
+namespace Velsara.Terminals.Models.Datas.GsaProtocol.Request
+{
+    /// <summary>
+    /// Request body that polls the status of the transaction given by TransactionId.
+    /// </summary>
+    internal class GsaTransactionStatusTerminalRequestData
+    {
+        [Newtonsoft.Json.JsonPropertyAttribute("secureString")]
+        public string SecureString { get; set; }
+
+        [Newtonsoft.Json.JsonPropertyAttribute("transactionId")]
+        public string TransactionId { get; set; }
+    }
+}

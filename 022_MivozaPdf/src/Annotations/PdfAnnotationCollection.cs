@@ -1,0 +1,119 @@
+using System;
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+	/// <summary>
+	/// Keeps the page's /Annots array in the same order as this list, so each list index is also
+	/// the array index of that annotation's dictionary.
+	/// </summary>
+	public class PdfAnnotationCollection : Collection<PdfAnnotation>
+	{
+		private PdfPage optionsMap;
+
+		internal PdfAnnotationCollection(PdfPage optionsMap)
+		{
+			this.optionsMap = optionsMap;
+		}
+
+		protected override void InsertItem(int index, PdfAnnotation newItem)
+		{
+			// An annotation already in the list is ignored, so adding it again leaves both the
+			// list and /Annots unchanged.
+			if (base.IndexOf(newItem) == -1)
+			{
+				PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+				if (accumulatedPayload == null)
+				{
+					accumulatedPayload = new PdfCosArray();
+					this.optionsMap.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+				}
+
+				base.InsertItem(index, newItem);
+				newItem.Page = this.optionsMap;
+
+				// The dictionary is inserted only if /Annots does not hold it yet, which can leave
+				// the list and array indices out of step when the array was filled beforehand.
+				if (accumulatedPayload.IndexOf(newItem.ProcessCondition) == -1)
+				{
+					accumulatedPayload.Insert(index, newItem.ProcessCondition);
+					// The /P entry points the annotation dictionary back at its page dictionary.
+					newItem.ProcessCondition[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The old annotation is detached before the replacement is linked in, and its /Annots slot
+		/// is overwritten in place.
+		/// </summary>
+		protected override void SetItem(int index, PdfAnnotation newItem)
+		{
+			PdfAnnotation exitSup = base.Items[index];
+			exitSup.Page = null;
+			base.SetItem(index, newItem);
+
+			newItem.Page = this.optionsMap;
+			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			if (accumulatedPayload == null)
+			{
+				accumulatedPayload = new PdfCosArray();
+				this.optionsMap.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+			}
+			accumulatedPayload[index] = newItem.ProcessCondition;
+			newItem.ProcessCondition[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+		}
+
+		/// <summary>
+		/// Assumes /Annots exists and holds an entry at the same index as the list item.
+		/// </summary>
+		protected override void RemoveItem(int index)
+		{
+			PdfAnnotation exitSup = base.Items[index];
+			exitSup.Page = null;
+			base.RemoveItem(index);
+
+			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			accumulatedPayload.RemoveAt(index);
+		}
+
+		protected override void ClearItems()
+		{
+			// Removes each annotation's /P back reference before the page's /Annots entry is
+			// dropped.
+			for (int i = base.Count - 1; i >= 0; i--)
+			{
+				base.Items[i].ProcessCondition[PdfNames.P] = null;
+			}
+
+			this.optionsMap.ContentStreamContainer[PdfNames.Annots] = null;
+			base.ClearItems();
+		}
+
+		/// <summary>
+		/// Moves an annotation by step places, for example index 2 with step -1 ends at index 1. It
+		/// returns false when the annotation is absent, step is zero or the target would fall
+		/// outside the list.
+		/// </summary>
+		public bool MoveAnnotation(PdfAnnotation annotation, int step)
+		{
+			int excludeConstraint = base.IndexOf(annotation);
+			if (excludeConstraint == -1 || step == 0 || (excludeConstraint + step < 0 && step < 0) || (excludeConstraint + step >= base.Count && step > 0))
+			{
+				return false;
+			}
+
+			// The base methods are called so the overrides do not clear Page or add dictionaries;
+			// /Annots is moved by hand to match.
+			base.RemoveItem(excludeConstraint);
+			base.InsertItem(excludeConstraint + step, annotation);
+			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			PdfCosObject dataBuffer = accumulatedPayload[excludeConstraint];
+			accumulatedPayload.RemoveAt(excludeConstraint);
+			accumulatedPayload.Insert(excludeConstraint + step, dataBuffer);
+			return true;
+		}
+	}
+}

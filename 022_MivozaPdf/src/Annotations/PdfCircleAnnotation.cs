@@ -1,0 +1,316 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Annotations
+{
+	/// <summary>
+	/// A new circle has a 1 by 1 /Rect and a red border and builds its appearance at once.
+	/// </summary>
+	public class PdfCircleAnnotation : PdfMarkupAnnotation
+	{
+		public PdfCircleAnnotation()
+		{
+			base.ProcessCondition[PdfNames.Subtype] = PdfNames.Circle;
+			base.ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			base.ProcessCondition[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
+			base.annotationType = PdfAnnotationType.Circle;
+			this.GenerateClient();
+		}
+
+		internal PdfCircleAnnotation(PdfCosDictionary optionsMap)
+			: base(optionsMap)
+		{
+			base.annotationType = PdfAnnotationType.Circle;
+		}
+
+		public PdfColor InteriorColor
+		{
+			get
+			{
+				PdfColor alarmId = null;
+				PdfCosArray tablePart = base.ProcessCondition[PdfNames.IC] as PdfCosArray;
+
+				if (tablePart != null)
+				{
+					double[] initial = tablePart.ExtractCondition();
+					// The number of components picks the colour space: 1 gray, 3 RGB, 4 CMYK. Any
+					// other length gives null.
+					switch (initial.Length)
+					{
+					case 1:
+						alarmId = new PdfGrayColor(initial[0]);
+						break;
+
+					case 3:
+						// RGB components from 0 to 1 are scaled to bytes with rounding, for
+						// example 0.5 gives 128.
+						alarmId = new PdfRgbColor((byte)((255 * initial[0]) + 0.5), (byte)((255 * initial[1]) + 0.5), (byte)((255 * initial[2]) + 0.5));
+						break;
+
+					case 4:
+						alarmId = new PdfCmykColor(initial[0], initial[1], initial[2], initial[3]);
+						break;
+					}
+				}
+
+				return alarmId;
+			}
+
+			set
+			{
+				if (this.InteriorColor != value)
+				{
+					if (value != null)
+					{
+						// Only gray, RGB and CMYK can be written to /IC.
+						if (value.ColorSpace.Type != PdfColorSpaceType.Gray && value.ColorSpace.Type != PdfColorSpaceType.Rgb && value.ColorSpace.Type != PdfColorSpaceType.Cmyk)
+						{
+							throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
+						}
+
+						double[] dependencyMap = value.ProcessPciture;
+						base.ProcessCondition[PdfNames.IC] = new PdfCosArray(dependencyMap);
+					}
+					else
+					{
+						base.ProcessCondition[PdfNames.IC] = null;
+					}
+
+					this.GenerateClient();
+				}
+			}
+		}
+
+		public PdfColor BorderColor
+		{
+			get
+			{
+				PdfColor alarmId = null;
+				PdfCosArray optionsMap = base.ProcessCondition[PdfNames.C] as PdfCosArray;
+
+				if (optionsMap != null)
+				{
+					double[] initial = optionsMap.ExtractCondition();
+					switch (initial.Length)
+					{
+					case 1:
+						alarmId = new PdfGrayColor(initial[0]);
+						break;
+
+					case 3:
+						alarmId = new PdfRgbColor((byte)((255 * initial[0]) + 0.5), (byte)((255 * initial[1]) + 0.5), (byte)((255 * initial[2]) + 0.5));
+						break;
+
+					case 4:
+						alarmId = new PdfCmykColor(initial[0], initial[1], initial[2], initial[3]);
+						break;
+					}
+				}
+
+				return alarmId;
+			}
+
+			set
+			{
+				// Unlike InteriorColor, this setter always writes /C and rebuilds the appearance,
+				// even when the value is unchanged.
+				if (value != null)
+				{
+					if (value.ColorSpace.Type != PdfColorSpaceType.Gray && value.ColorSpace.Type != PdfColorSpaceType.Rgb && value.ColorSpace.Type != PdfColorSpaceType.Cmyk)
+					{
+						throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
+					}
+
+					double[] dependencyMap = value.ProcessPciture;
+					base.ProcessCondition[PdfNames.C] = new PdfCosArray(dependencyMap);
+				}
+				else
+				{
+					base.ProcessCondition[PdfNames.C] = null;
+				}
+
+				this.GenerateClient();
+			}
+		}
+
+		public double BorderWidth
+		{
+			get
+			{
+				// A missing /BS or /W means a width of 1.
+				double TimestampCheck = 1;
+				PdfCosDictionary optionsMap = base.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+
+				if (optionsMap != null)
+				{
+					TimestampCheck = optionsMap.CleanMenuItem("/W", 1.0);
+				}
+
+				return TimestampCheck;
+			}
+
+			set
+			{
+				if (value < 0)
+				{
+					throw new System.ArgumentOutOfRangeException("BorderWidth");
+				}
+
+				if (this.BorderWidth != value)
+				{
+					PdfCosDictionary optionsMap = base.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+					if (optionsMap == null)
+					{
+						optionsMap = new PdfCosDictionary();
+						base.ProcessCondition[PdfNames.BS] = optionsMap;
+						// A new border style dictionary starts with style /S, a solid border.
+						optionsMap[PdfNames.S] = PdfNames.S;
+					}
+
+					optionsMap[PdfNames.W] = new PdfCosNumber(value);
+					this.GenerateClient();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Changing the rectangle also rebuilds the appearance so the drawing fits the new size.
+		/// </summary>
+		internal override PdfStandardRectangle DisposePane
+		{
+			get
+			{
+				return base.DisposePane;
+			}
+
+			set
+			{
+				base.DisposePane = value;
+				this.GenerateClient();
+			}
+		}
+
+		/// <summary>
+		/// Builds the normal appearance as a Flate-compressed form XObject and stores it as /AP /N.
+		/// </summary>
+		internal override void GenerateClient()
+		{
+			PdfCosStream bufferMap = new PdfCosStream();
+			bufferMap[PdfNames.Type] = PdfNames.XObject;
+			bufferMap[PdfNames.Subtype] = PdfNames.Form;
+			bufferMap[PdfNames.FormType] = new PdfCosNumber(1.0);
+
+			PdfCosArray procSet = new PdfCosArray();
+			procSet.Add(PdfNames.PDF);
+
+			PdfCosDictionary resources = new PdfCosDictionary();
+			resources[PdfNames.ProcSet] = procSet;
+
+			string workItem = "";
+
+			// Transparency is applied through a named ExtGState that sets both stroke and fill
+			// alpha.
+			if (this.Opacity < 1.0 && this.Opacity >= 0.0)
+			{
+				PdfCosDictionaryContainer cosDict = new PdfCosDictionaryContainer();
+				cosDict[PdfNames.Type] = PdfNames.ExtGState;
+				cosDict[PdfNames.CA] = new PdfCosNumber(this.Opacity);
+				cosDict[PdfNames.ca] = new PdfCosNumber(this.Opacity);
+
+				PdfCosDictionary extGState = new PdfCosDictionary();
+				extGState["/Opacity"] = cosDict;
+
+				resources[PdfNames.ExtGState] = extGState;
+				workItem = string.Format("/{0}", "Opacity") + " gs\r\n";
+			}
+
+			bufferMap[PdfNames.Resources] = resources;
+
+			PdfStandardRectangle cropBox = this.DisposePane;
+			double codeChar = cropBox.Width;
+			double digitalSig = cropBox.Height;
+			int format = this.Rotation;
+			// At quarter turns width and height swap, so the bounding box follows the rotated
+			// shape.
+			if (format == 90 || format == 270 || format == -270 || format == -90)
+			{
+				codeChar = cropBox.Height;
+				digitalSig = cropBox.Width;
+			}
+
+			double[] boundingBox = new double[4] { 0, 0, codeChar, digitalSig };
+			bufferMap[PdfNames.BBox] = new PdfCosArray(boundingBox);
+			double[] bitmap = BitmapProvider.OpenPath(boundingBox, format);
+			bufferMap[PdfNames.Matrix] = new PdfCosArray(bitmap);
+
+			bufferMap.InternalStream = new PdfBlockStream();
+			IconProvider.AttachPane(bufferMap.InternalStream, workItem);
+			double borderWidth = this.BorderWidth;
+
+			//initializing string []commands                      
+			string[] commands = { "", "f", "S", "B" };
+
+			// The paint operator index starts at 0 (none), becomes 2 for stroke, 1 for fill and 3
+			// when both are set.
+			int eventName = 0;
+			if (this.BorderColor != null && borderWidth > 0)
+			{
+				int doc = this.BorderColor.AllocateConfig(this.doubleBuffer, 0);
+				IconProvider.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
+				eventName = 2;
+			}
+
+			if (this.InteriorColor != null)
+			{
+				int doc = this.InteriorColor.AllocateConfig(this.doubleBuffer, 0);
+				IconProvider.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
+				eventName++;
+			}
+
+			if (borderWidth > 0)
+			{
+				Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { borderWidth });
+				IconProvider.AttachPane(bufferMap.InternalStream, "w\n");
+			}
+
+			// This is the usual Bezier factor for approximating a quarter ellipse with one cubic
+			// curve.
+			double magic = 0.552299976348877;
+			double wX = codeChar / 2;
+			double hX = digitalSig / 2;
+			// The radii are inset by half the border width plus one unit so the stroke stays
+			// inside the box, for example width 20 with border 2 gives a radius of 8.
+			double widthPadding = (codeChar - borderWidth) / 2 - 1;
+			double heightPadding = (digitalSig - borderWidth) / 2 - 1;
+
+			// The path starts at the right-hand point and runs counterclockwise through four
+			// quarter arcs back to that point.
+			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
+			IconProvider.AttachPane(bufferMap.InternalStream, "m\n");
+
+			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
+			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+
+			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
+			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+
+			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
+			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+
+			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
+			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+
+			IconProvider.AttachPane(bufferMap.InternalStream, commands[eventName] + "\n");
+			bufferMap.InternalStream = EmulatorSettings.CloneNetwork(bufferMap.InternalStream);
+			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
+
+			PdfCosDictionary optionsMap = new PdfCosDictionary();
+			optionsMap[PdfNames.N] = bufferMap;
+			base.ProcessCondition[PdfNames.AP] = optionsMap;
+
+			base.appearance = new PdfAnnotationAppearance(bufferMap);
+		}
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Keeps a list of rich media assets in step with a flat name tree array whose entries
+    /// alternate string name and asset dictionary, so item k sits at array slots 2k and 2k+1.
+    /// </summary>
+    public class PdfRichMediaAssetCollection : Collection<PdfRichMediaAsset>
+    {
+        #region Private
+
+        private PdfCosDictionary optionsMap;
+
+        #endregion
+
+        #region PdfRichMediaAssetCollection()
+
+        internal PdfRichMediaAssetCollection()
+        {
+            optionsMap = new PdfCosDictionaryContainer();
+            // A new collection starts with an empty name array, so the overrides below always find
+            // one.
+            optionsMap[PdfNames.Names] = new PdfCosArray();
+        }
+
+        internal PdfRichMediaAssetCollection(PdfCosDictionary optionsMap)
+        {
+            this.optionsMap = optionsMap;
+            var names = optionsMap[PdfNames.Names] as PdfCosArray;
+            if (names == null)
+            {
+                names = new PdfCosArray();
+                optionsMap[PdfNames.Names] = names;
+            }
+
+            var index = 0;
+
+            // An odd trailing entry is ignored, because only whole name/dictionary pairs are
+            // counted; 5 entries give 2 pairs.
+            for (var pair = 0; pair < names.Length / 2; pair++)
+            {
+                var assetName = names[2 * pair] as PdfCosString;
+
+                // Pairs with a missing name or dictionary are skipped, and items are numbered by
+                // count of kept pairs, so item index and pair index can differ after a skip.
+                if (assetName == null)
+                    continue;
+
+                var assetDictionary = names[2 * pair + 1] as PdfCosDictionary;
+
+                if (assetDictionary == null)
+                    continue;
+
+                var asset = new PdfRichMediaAsset(assetName.Value, assetDictionary);
+                // The base insert is used so that loading does not write the pairs back into the
+                // array they came from.
+                base.InsertItem(index++, asset);
+            }
+        }
+
+        #endregion
+
+        internal PdfCosDictionary PrintDevice { get { return optionsMap; } }
+
+        #region InsertItem()
+
+        protected override void InsertItem(int index, PdfRichMediaAsset newItem)
+        {
+            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            // An asset whose dictionary is already in the array is silently not added, so the same
+            // asset cannot appear twice.
+            var assetLookupIndex = testPath.IndexOf(newItem.PrintDevice.OpenPath);
+            
+            if (assetLookupIndex == -1)
+            {
+                // The name goes in before the dictionary, so both land at 2*index and 2*index+1 in
+                // that order.
+                testPath.Insert(2 * index, new PdfCosString(newItem.AssetName));
+                testPath.Insert(2 * index + 1, newItem.PrintDevice.OpenPath);
+                base.InsertItem(index, newItem);
+            }
+        }
+
+        #endregion
+
+        #region SetItem()
+
+        protected override void SetItem(int index, PdfRichMediaAsset newItem)
+        {
+            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            // Replacing with an asset already present anywhere in the array, including the one at
+            // this index, is a silent no-op.
+            var testLength = testPath.IndexOf(newItem.PrintDevice.OpenPath);
+            
+            if (testLength == -1)
+            {
+                testPath[2*index] = new PdfCosString(newItem.AssetName);
+                testPath[2*index + 1] = newItem.PrintDevice.OpenPath;
+                base.SetItem(index, newItem);
+            }
+        }
+        #endregion
+
+        #region RemoveItem()
+
+        protected override void RemoveItem(int index)
+        {
+            // The dictionary at 2*index+1 is removed before the name at 2*index, so the first
+            // removal does not shift the second slot.
+            base.RemoveItem(index);
+            var valueType = optionsMap[PdfNames.Names] as PdfCosArray;
+            valueType.RemoveAt(2*index + 1);
+            valueType.RemoveAt(2*index);
+        }
+
+        #endregion
+
+        #region ClearItems()
+
+        protected override void ClearItems()
+        {
+            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            testPath.Clear();
+            base.ClearItems();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Wraps a rich media content dictionary holding the shared asset collection and the
+    /// configurations that use it.
+    /// </summary>
+    public class PdfRichMediaContent
+    {
+        #region Internal
+
+        private PdfCosDictionary optionsMap;
+
+        #endregion
+
+        #region Private
+
+        private PdfRichMediaConfigurationCollection currentWrapper;
+
+        private PdfRichMediaAssetCollection namesMap;
+        #endregion
+
+        #region PdfRichMediaContent()
+
+        public PdfRichMediaContent()
+        {
+            optionsMap = new PdfCosDictionaryContainer();
+            optionsMap[PdfNames.Type] = PdfNames.RichMediaContent;
+            // Assets is set before the configurations are built, because they receive namesMap and
+            // would get null otherwise.
+            Assets = new PdfRichMediaAssetCollection();
+            currentWrapper = new PdfRichMediaConfigurationCollection(this, namesMap);
+        }
+
+        internal PdfRichMediaContent(PdfCosDictionary optionsMap)
+        {
+            this.optionsMap = optionsMap;
+            var assetsDictionary = optionsMap[PdfNames.Assets] as PdfCosDictionary;
+            if (assetsDictionary != null)
+            {
+                // Loaded assets go straight to the field, since the dictionary is already stored
+                // under the Assets key.
+                namesMap = new PdfRichMediaAssetCollection(assetsDictionary);
+            }
+            else
+            {
+                // With no Assets entry a new empty collection is created and its dictionary is
+                // written into this content.
+                Assets = new PdfRichMediaAssetCollection();
+            }
+
+            currentWrapper = new PdfRichMediaConfigurationCollection(this, namesMap);
+        }
+
+        #endregion
+
+        #region AttachPane
+
+        internal PdfCosDictionary AttachPane { get { return optionsMap; } set { optionsMap = value; } }
+
+        #endregion
+
+        #region Configurations
+
+        public PdfRichMediaConfigurationCollection Configurations { get { return currentWrapper; } }
+
+        #endregion
+
+        #region Assets
+
+        public PdfRichMediaAssetCollection Assets
+        {
+            get { return namesMap; }
+            internal set
+            {
+                namesMap = value;
+                if (namesMap != null)
+                {
+                    // The Assets key always holds the same dictionary that the collection edits,
+                    // so later changes reach the document.
+                    optionsMap[PdfNames.Assets] = namesMap.PrintDevice;
+                }
+                else
+                {
+                    optionsMap[PdfNames.Assets] = null;
+                }
+            }
+        }
+
+        #endregion
+    }
+}

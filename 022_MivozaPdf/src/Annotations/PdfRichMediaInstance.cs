@@ -1,0 +1,177 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Wraps a rich media instance dictionary, its parameters and the asset it refers to.
+    /// </summary>
+    public class PdfRichMediaInstance
+    {
+        #region Internal
+
+        private PdfCosDictionary optionsMap;
+
+        #endregion
+
+        #region Private
+        private PdfRichMediaParameters currentWrapper;
+
+        private PdfRichMediaAsset namesMap;
+        #endregion
+
+        #region PdfRichMediaInstance()
+
+        public PdfRichMediaInstance()
+        {
+            optionsMap = new PdfCosDictionaryContainer();
+            optionsMap[PdfNames.Type] = PdfNames.RichMediaInstance;
+            // A new instance defaults to Flash, with default parameters written under Params.
+            optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+            Parameters = new PdfRichMediaParameters();
+        }
+
+        internal PdfRichMediaInstance(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
+        {
+            this.optionsMap = optionsMap;
+            var parametersDictionary = optionsMap[PdfNames.Params] as PdfCosDictionary;
+            if (parametersDictionary != null)
+            {
+                // A Params entry that is not a dictionary leaves Parameters null, and nothing is
+                // added.
+                this.currentWrapper = new PdfRichMediaParameters(parametersDictionary);
+            }
+            var assetDictionary = optionsMap[PdfNames.Asset] as PdfCosDictionary;
+            // The asset is resolved by reference identity of its dictionary against the shared
+            // collection; the last match wins. The currentWrapper here is the parameter, not the
+            // field, and it must not be null.
+            for (var i = 0; i < currentWrapper.Count; i++)
+            {
+                if (currentWrapper[i].PrintDevice.OpenPath == assetDictionary)
+                {
+                    namesMap = currentWrapper[i];
+                }
+            }
+
+            // An asset dictionary not found in the shared collection still gets its own asset
+            // object with a fixed name, so it is not lost.
+            if ((namesMap == null) && assetDictionary != null)
+            {
+                namesMap = new PdfRichMediaAsset("RichMediaAsset", assetDictionary);
+            }
+        }
+
+        #endregion
+
+        #region AttachPane
+
+        internal PdfCosDictionary AttachPane { get { return optionsMap; } set { optionsMap = value; } }
+
+        #endregion
+
+        #region MediaType
+
+        public PdfRichMediaType MediaType
+        {
+            get
+            {
+                var mediaType = PdfRichMediaType.Unknown;
+                var subtype = optionsMap[PdfNames.Subtype] as PdfCosName;
+                if (subtype != null)
+                {
+                    switch (subtype.Value)
+                    {
+                        case "/3D":
+                            mediaType = PdfRichMediaType.ThreeD;
+                            break;
+                        case "/Flash":
+                            mediaType = PdfRichMediaType.Flash;
+                            break;
+                        case "/Sound":
+                            mediaType = PdfRichMediaType.Sound;
+                            break;
+                        case "/Video":
+                            mediaType = PdfRichMediaType.Video;
+                            break;
+                    }
+                }
+
+                return mediaType;
+            }
+
+            set
+            {
+                if (value == PdfRichMediaType.Unknown)
+                {
+                    optionsMap[PdfNames.Subtype] = null;
+                    return;
+                }
+
+                switch (value)
+                {
+                    case PdfRichMediaType.ThreeD:
+                        optionsMap[PdfNames.Subtype] = PdfNames._3D;
+                        break;
+                    case PdfRichMediaType.Flash:
+                        optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+                        break;
+                    case PdfRichMediaType.Sound:
+                        optionsMap[PdfNames.Subtype] = PdfNames.Sound;
+                        break;
+                    case PdfRichMediaType.Video:
+                        optionsMap[PdfNames.Subtype] = PdfNames.Video;
+                        break;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Parameters
+
+        public PdfRichMediaParameters Parameters
+        {
+            get { return currentWrapper; }
+            set
+            {
+                currentWrapper = value;
+                if (currentWrapper != null)
+                {
+                    // The Params key holds the parameters' own dictionary, so edits through
+                    // Parameters reach the document.
+                    optionsMap[PdfNames.Params] = currentWrapper.PrintDevice;
+                }
+                else
+                {
+                    optionsMap[PdfNames.Params] = null;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Asset
+
+        public PdfRichMediaAsset Asset
+        {
+            get { return namesMap; }
+            set
+            {
+                namesMap = value;
+                if (namesMap != null)
+                {
+                    // Only the asset's dictionary is stored under Asset, and its name is not, so
+                    // the name of a loaded orphan asset cannot be recovered.
+                    optionsMap[PdfNames.Asset] = namesMap.PrintDevice.OpenPath;
+                }
+                else
+                {
+                    optionsMap[PdfNames.Asset] = null;
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Wraps a rich media settings dictionary; both activation and deactivation are always present
+    /// after construction.
+    /// </summary>
+    public class PdfRichMediaSettings
+    {
+        #region Internal
+
+        private PdfCosDictionary optionsMap;
+
+        #endregion
+
+        #region Private
+
+        private PdfRichMediaActivation currentWrapper;
+
+        private PdfRichMediaDeactivation namesMap;
+
+        #endregion
+
+        #region PdfRichMediaSettings()
+
+        public PdfRichMediaSettings()
+        {
+            optionsMap = new PdfCosDictionaryContainer();
+            optionsMap[PdfNames.Type] = PdfNames.RichMediaSettings;
+            MediaActivation = new PdfRichMediaActivation();
+            MediaDeactivation = new PdfRichMediaDeactivation();
+        }
+
+        internal PdfRichMediaSettings(PdfCosDictionary optionsMap)
+        {
+            this.optionsMap = optionsMap;
+
+            var activateName = optionsMap[PdfNames.Activation] as PdfCosDictionary;
+            if (activateName != null)
+            {
+                // An existing activation dictionary is wrapped and not rewritten.
+                currentWrapper = new PdfRichMediaActivation(activateName);
+            }
+            else
+            {
+                // A missing activation gets a default one, and this also writes it into the
+                // settings dictionary.
+                MediaActivation = new PdfRichMediaActivation();
+            }
+
+            var testSeed = optionsMap[PdfNames.Deactivation] as PdfCosDictionary;
+            if (testSeed != null)
+            {
+                namesMap = new PdfRichMediaDeactivation(testSeed);
+            }
+            else
+            {
+                // A missing deactivation gets a default one, and this also writes it into the
+                // settings dictionary.
+                MediaDeactivation = new PdfRichMediaDeactivation();
+            }
+        }
+
+        #endregion
+
+        #region AttachPane
+
+        internal PdfCosDictionary AttachPane { get { return optionsMap; } set { optionsMap = value; } }
+
+        #endregion
+
+        #region MediaActivation
+
+        public PdfRichMediaActivation MediaActivation
+        {
+            get { return currentWrapper; }
+            internal set
+            {
+                currentWrapper = value;
+                // A null value clears the Activation key, keeping the key in step with the
+                // property.
+                optionsMap[PdfNames.Activation] = currentWrapper != null ? currentWrapper.OpenPath : null;
+            }
+        }
+
+        #endregion
+
+        #region MediaDeactivation
+
+        public PdfRichMediaDeactivation MediaDeactivation
+        {
+            get { return namesMap; }
+            internal set
+            {
+                namesMap = value;
+                optionsMap[PdfNames.Deactivation] = namesMap != null ? namesMap.PrintDevice : null;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,285 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Annotations
+{
+	/// <summary>
+	/// Represents a "Rubber Stamp" PDF annotation.
+	/// </summary>
+	public class PdfRubberStampAnnotation : PdfMarkupAnnotation
+	{
+		/// <summary>
+		/// Initializes a new instance of the PdfRubberStampAnnotation class.
+		/// </summary>
+		public PdfRubberStampAnnotation()
+		{
+			// New stamps start as the standard Draft stamp with a unit rectangle and a red border
+			// colour (RGB 1, 0, 0).
+			ProcessCondition[PdfNames.Subtype] = PdfNames.Stamp;
+			ProcessCondition[PdfNames.Name] = PdfNames.Draft;
+			ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			ProcessCondition[PdfNames.C] = new PdfCosArray(new double[] { 1.0, 0.0, 0.0 });
+
+			annotationType = PdfAnnotationType.RubberStamp;
+		}
+
+		/// <summary>
+		/// The stamp is built from an existing dictionary, so its entries are kept as they are and
+		/// no defaults are written.
+		/// </summary>
+		internal PdfRubberStampAnnotation(PdfCosDictionary dictionary) : base(dictionary)
+		{
+			annotationType = PdfAnnotationType.RubberStamp;
+		}
+
+		internal override void GenerateClient()
+		{
+			// A missing name draws a single space, so the text form always has something to
+			// measure; the label is always drawn upper case.
+			string stampText = (StampName ?? " ").ToUpper();
+
+			PdfStandardFont standardFont = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10);
+			PdfFormXObject textForm = new PdfFormXObject(standardFont.DisposeActivity(stampText), standardFont.Size);
+			PdfStringAppearanceOptions appearanceOptions = new PdfStringAppearanceOptions()
+			{
+				Font = standardFont,
+				Brush = new PdfBrush(Color)
+			};
+
+			PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions()
+			{
+				X = textForm.Width / 2,
+				Y = textForm.Height / 2,
+				HorizontalAlign = PdfStringHorizontalAlign.Center,
+				VerticalAlign = PdfStringVerticalAlign.Middle
+			};
+
+			textForm.Graphics.DrawString(stampText, appearanceOptions, layoutOptions);
+			textForm.Graphics.CompressAndClose();
+
+			PdfCosStream appearanceStream = new PdfCosStream();
+			appearanceStream[PdfNames.Type] = PdfNames.XObject;
+			appearanceStream[PdfNames.Subtype] = PdfNames.Form;
+			appearanceStream[PdfNames.FormType] = new PdfCosNumber(1);
+
+			PdfCosDictionary xObjects = new PdfCosDictionary();
+			xObjects["/StampText"] = textForm.ContentStreamContainer;
+
+			PdfCosArray procSet = new PdfCosArray();
+			procSet.Add(PdfNames.PDF);
+
+			var resources = new PdfCosDictionary();
+			resources[PdfNames.ProcSet] = procSet;
+			resources[PdfNames.XObject] = xObjects;
+
+			string opacityCommand = "";
+
+			// An opacity of exactly 1 or outside [0, 1) adds no graphics state, and the stream
+			// then carries no "/Opacity gs" command.
+			if (Opacity < 1 && Opacity >= 0)
+			{
+				PdfCosDictionaryContainer extGState = new PdfCosDictionaryContainer();
+				extGState[PdfNames.Type] = PdfNames.ExtGState;
+				// Both stroke (CA) and fill (ca) alpha take the same value, so border and text
+				// fade together.
+				extGState[PdfNames.CA] = new PdfCosNumber(Opacity);
+				extGState[PdfNames.ca] = new PdfCosNumber(Opacity);
+				var extGStates = new PdfCosDictionary();
+				extGStates["/Opacity"] = extGState;
+
+				resources[PdfNames.ExtGState] = extGStates;
+				opacityCommand = "/Opacity gs\r\n";
+			}
+
+			appearanceStream[PdfNames.Resources] = resources;
+			appearanceStream.InternalStream = new PdfBlockStream();
+
+			// The opacity command is written first, so every drawing operator after it is
+			// affected.
+			IconProvider.AttachPane(appearanceStream.InternalStream, opacityCommand);
+			double[] rectangle = DisposePane.OpenPath();
+
+			double[] boundingBox = new double[] { 0, 0, Math.Abs(rectangle[2] - rectangle[0]), Math.Abs(rectangle[3] - rectangle[1]) };
+
+			// For quarter turns the box width and height swap: a 100 by 40 rectangle rotated 90
+			// gets a 40 by 100 box.
+			if (Rotation == 90 || Rotation == -90 || Rotation == 270 || Rotation == -270)
+			{
+				double temp = boundingBox[2];
+				boundingBox[2] = boundingBox[3];
+				boundingBox[3] = temp;
+			}
+
+			appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
+
+			double[] matrix = BitmapProvider.OpenPath(boundingBox, Rotation);
+			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
+
+			// With no colour, the stream keeps only the opacity prefix and is neither drawn into
+			// nor compressed.
+			if (Color != null)
+			{
+				int channels = Color.AllocateConfig(doubleBuffer, 0);
+				BitmapProvider.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				BitmapProvider.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				BitmapProvider.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				BitmapProvider.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				BitmapProvider.IncreaseEmulator(appearanceStream.InternalStream, 1);
+				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide
+				// frame with corner radius 5.
+				BitmapProvider.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
+				BitmapProvider.GenerateReference(appearanceStream.InternalStream);
+				BitmapProvider.AllocateContext(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
+				// The text form is scaled to the box minus an 8 unit margin across and to the full
+				// box height down.
+				BitmapProvider.ClearStream(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);
+				appearanceStream.InternalStream = EmulatorSettings.CloneNetwork(appearanceStream.InternalStream);
+				// The Filter entry is set only in this branch, which matches the only branch that
+				// compresses the stream.
+				appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			}
+
+			PdfCosDictionary apDictionary = new PdfCosDictionary();
+			apDictionary[PdfNames.N] = appearanceStream;
+			// The normal appearance is replaced on every call, so no earlier stream survives a
+			// rebuild.
+			ProcessCondition[PdfNames.AP] = apDictionary;
+			appearance = new PdfAnnotationAppearance(appearanceStream);
+		}
+
+		/// <summary>
+		/// Gets or sets the name of the rubber stamp annotation.
+		/// </summary>
+		public string StampName
+		{
+			get
+			{
+				// The stored name keeps its leading slash, which is removed here; a missing entry
+				// gives "/", which becomes an empty string.
+				string name = ProcessCondition.GenerateStore("/Name", "/").Substring(1);
+				return TemplateCollection.UncheckFile(name);
+			}
+			set
+			{
+				if (value == null || value == "")
+				{
+					// Null and empty names are both rejected, so the stored name always has at
+					// least one character after the slash.
+					throw new ArgumentNullException("StampName cannot be null or empty.");
+				}
+
+				if (value != StampName)
+				{
+					// Only the predefined names rebuild the appearance; a custom name is stored
+					// after conversion and the current appearance stays as it is.
+					if (PdfRubberStampAnnotationName.GenerateConnection(value))
+					{
+						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
+						GenerateClient();
+					}
+					else
+					{
+						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + TemplateCollection.SplitProject(value));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets annotation opacity.
+		/// </summary>
+		public override double Opacity
+		{
+			get
+			{
+				return base.Opacity;
+			}
+			set
+			{
+				if (Opacity != value)
+				{
+					base.Opacity = value;
+
+					// The appearance is redrawn only for predefined names, so an opacity change on
+					// a custom stamp leaves its drawing as it is.
+					if (PdfRubberStampAnnotationName.GenerateConnection(StampName))
+					{
+						GenerateClient();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Represents the color of the rubber stamp.
+		/// </summary>
+		public PdfColor Color
+		{
+			get
+			{
+				PdfColor result = null;
+				var colorArray = ProcessCondition[PdfNames.C] as PdfCosArray;
+
+				if (colorArray != null)
+				{
+					double[] components = colorArray.ExtractCondition();
+
+					switch (components.Length)
+					{
+						case 1:
+							result = new PdfGrayColor(components[0]);
+							break;
+						// Entries of 2 or 5 or more parts give null, the same as a missing array.
+						case 3:
+							// RGB parts from 0 to 1 are rounded to bytes: 0.5 becomes (byte)(127.5
+							// + 0.5), which is 128.
+							result = new PdfRgbColor((byte)(255.0 * components[0] + 0.5), (byte)(255.0 * components[1] + 0.5), (byte)(255.0 * components[2] + 0.5));
+							break;
+						case 4:
+							result = new PdfCmykColor(components[0], components[1], components[2], components[3]);
+							break;
+					}
+				}
+
+				return result;
+			}
+			set
+			{
+				if (value != null)
+				{
+					if (value.ColorSpace.Type != PdfColorSpaceType.Gray && value.ColorSpace.Type != PdfColorSpaceType.Rgb && value.ColorSpace.Type != PdfColorSpaceType.Cmyk)
+					{
+						throw new ArgumentOutOfRangeException("Color", "Color must be Gray, RGB or CMYK.");
+					}
+
+					double[] args = value.ProcessPciture;
+					ProcessCondition[PdfNames.C] = new PdfCosArray(args);
+				}
+				else
+				{
+					ProcessCondition[PdfNames.C] = null;
+				}
+
+				// The appearance is redrawn even when the colour is cleared, leaving a stream
+				// without any drawing.
+				GenerateClient();
+			}
+		}
+
+		internal override PdfStandardRectangle DisposePane
+		{
+			get
+			{
+				return base.DisposePane;
+			}
+			set
+			{
+				base.DisposePane = value;
+				GenerateClient();
+			}
+		}
+	}
+}

@@ -1,0 +1,317 @@
+using System;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Annotations
+{
+	/// <summary>
+	/// Represents the squre annotation.
+	/// </summary>
+	public class PdfSquareAnnotation : PdfMarkupAnnotation
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PdfSquareAnnotation"/> class.
+		/// </summary>
+		public PdfSquareAnnotation() 
+			: base()
+		{
+			this.ProcessCondition[PdfNames.Subtype] = PdfNames.Square;
+			// The default rectangle is 1 by 1, and the default border colour is red in RGB.
+			this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 1, 1 });
+			this.ProcessCondition[PdfNames.C] = new PdfCosArray(new double[]{ 1, 0, 0});
+            this.annotationType = PdfAnnotationType.Square;
+			this.GenerateClient();
+		}
+
+		/// <summary>
+		/// Loading from a dictionary keeps its existing appearance instead of regenerating it.
+		/// </summary>
+		internal PdfSquareAnnotation(PdfCosDictionary optionsMap)
+			:base(optionsMap)
+		{
+          this.annotationType = PdfAnnotationType.Square;
+		}		
+
+		/// <summary>
+		/// Gets or sets the inside color of the square .
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">The specified color space is invalid.</exception>
+		public PdfColor InteriorColor
+		{
+			get
+			{
+				PdfColor lazyLine = null;
+				
+				PdfCosArray ic = this.ProcessCondition[PdfNames.IC] as PdfCosArray;
+				if (ic != null)
+				{
+					double[] icc = ic.ExtractCondition();
+					switch (icc.Length)
+					{
+						case 1:
+							lazyLine = new PdfGrayColor(icc[0]);
+							break;
+						case 3:
+							lazyLine = new PdfRgbColor((byte) (255 * icc[0] + 0.5), (byte) (255 * icc[1] + 0.5), (byte) (255 * icc[2] + 0.5));
+							break;
+						case 4:
+							lazyLine = new PdfCmykColor(icc[0], icc[1], icc[2], icc[3]);							
+							break;
+						default:
+							break;
+					}	
+				}	
+		 
+				return lazyLine;
+			}	
+
+			set 
+			{
+				// Compares against the current value, so assigning an equal colour skips the
+				// redraw.
+				if (this.InteriorColor != value)
+				{			
+					if (value != null)
+					{
+						if ((value.ColorSpace.Type != PdfColorSpaceType.Gray) && 
+							(value.ColorSpace.Type != PdfColorSpaceType.Rgb) && 
+							(value.ColorSpace.Type != PdfColorSpaceType.Cmyk))
+						{
+							throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
+						}	
+            
+						double[] icc = value.ProcessPciture;                    
+						this.ProcessCondition[PdfNames.IC] = new PdfCosArray(icc);
+					}	
+					else
+					{
+						this.ProcessCondition[PdfNames.IC] = null;
+					}	
+
+					this.GenerateClient();
+				}	
+			}	
+		}	
+
+		/// <summary>
+		/// Gets or sets the border color of the square.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">The specified color space is invalid.</exception>			
+		public PdfColor BorderColor
+		{
+			get
+			{
+				PdfColor lazyLine = null;
+				
+				PdfCosArray bc = this.ProcessCondition[PdfNames.C] as PdfCosArray;
+				if (bc != null)
+				{
+					double[] bcc = bc.ExtractCondition();
+					switch (bcc.Length)
+					{
+						case 1:
+							lazyLine = new PdfGrayColor(bcc[0]);
+							break;
+						case 3:
+							lazyLine = new PdfRgbColor((byte) (255 * bcc[0] + 0.5), (byte) (255 * bcc[1] + 0.5), (byte) (255 * bcc[2] + 0.5));
+							break;
+						case 4:
+							lazyLine = new PdfCmykColor(bcc[0], bcc[1], bcc[2], bcc[3]);							
+							break;
+						default:
+							break;
+					}	
+				}	
+		 
+				return lazyLine;
+			}	
+
+			set 
+			{    
+				if (value != null)
+				{
+					if ((value.ColorSpace.Type != PdfColorSpaceType.Gray) && 
+						(value.ColorSpace.Type != PdfColorSpaceType.Rgb) && 
+						(value.ColorSpace.Type != PdfColorSpaceType.Cmyk))
+					{
+						throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
+					}	
+
+					double[] bc = value.ProcessPciture;                    
+					this.ProcessCondition[PdfNames.C] = new PdfCosArray(bc);
+				}	
+				else
+				{
+					// A null border colour removes /C, and GenerateClient then draws no stroke.
+					this.ProcessCondition[PdfNames.C] = null;
+				}	
+
+				this.GenerateClient();
+			}	
+		}	
+
+		/// <summary>
+		/// Gets or sets the border line width.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">The border value is less than zero.</exception>		
+		public double BorderWidth
+		{
+			get
+			{				
+				// When there is no /BS dictionary, or it has no /W, the width is 1.
+				double lazyLine = 1;                
+				PdfCosDictionary border = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;                
+				if (border != null)
+				{                    
+					lazyLine = border.CleanMenuItem("/W", 1);
+				}	
+				
+				return lazyLine;
+			}
+			set 
+			{
+				if (value < 0)
+				{
+					throw new ArgumentOutOfRangeException("BorderWidth");
+				}	
+
+                if (this.BorderWidth != value)
+				{
+					PdfCosDictionary border = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;					
+					if (border == null)
+					{
+						border = new PdfCosDictionary();
+						this.ProcessCondition[PdfNames.BS] = border;	
+						// A new border style gets /S set to the S name.
+						border[PdfNames.S] = PdfNames.S;
+					}	
+                       
+					border[PdfNames.W] = new PdfCosNumber(value);
+					this.GenerateClient();
+				}	
+			}	
+		}	
+
+      
+		internal override PdfStandardRectangle DisposePane
+		{
+			get
+			{
+				return base.DisposePane;
+			}	
+			set
+			{
+				// Resizing changes the bounding box, so the appearance is rebuilt.
+				base.DisposePane = value;
+				this.GenerateClient();
+			}	
+		}
+
+		/// <summary>
+		/// Rebuilds the Form XObject appearance from the current opacity, rectangle, rotation,
+		/// colours and width, replacing /AP.
+		/// </summary>
+		internal override void GenerateClient()
+		{
+			PdfCosStream content = new PdfCosStream();
+            content[PdfNames.Type] = PdfNames.XObject;
+            content[PdfNames.Subtype] = PdfNames.Form;
+			content[PdfNames.FormType] = new PdfCosNumber(1);
+
+			PdfCosArray procSet = new PdfCosArray();
+            procSet.Add(PdfNames.PDF);
+			PdfCosDictionary resourses = new PdfCosDictionary();
+			resourses[PdfNames.ProcSet] = procSet;
+
+			string op = "";						
+			// An opacity of 1 or more, or below 0, adds no graphics state, so the stream starts
+			// with no gs operator.
+			if ((this.Opacity < 1) && (this.Opacity >= 0))
+			{
+				PdfCosDictionaryContainer opacityMap = new PdfCosDictionaryContainer();
+				opacityMap[PdfNames.Type] = PdfNames.ExtGState;
+				opacityMap[PdfNames.CA] = new PdfCosNumber(this.Opacity);
+				opacityMap[PdfNames.ca] = new PdfCosNumber(this.Opacity);
+									
+				PdfCosDictionary extGState = new PdfCosDictionary();
+				extGState["/Opacity"] = opacityMap;				
+				resourses[PdfNames.ExtGState] = extGState;
+				op = "/Opacity gs\r\n";
+			}	
+
+			content[PdfNames.Resources] = resourses;			
+
+			PdfStandardRectangle disposePane = this.DisposePane;
+
+			double width = disposePane.Width;
+			double height = disposePane.Height;
+			int rotateAngle = this.Rotation;
+
+			// For quarter turns the box is swapped; for example, a 100 by 50 rectangle rotated 90
+			// gets a 50 by 100 BBox.
+			if ((rotateAngle == 90) || 
+				(rotateAngle == -90) ||
+				(rotateAngle == 270) ||
+				(rotateAngle == -270))
+			{
+				width = disposePane.Height;
+				height = disposePane.Width;
+			}	
+
+			double[] bbox = new double[]{0, 0, width, height};
+			content[PdfNames.BBox] = new PdfCosArray(bbox);
+
+			double[] matrix = BitmapProvider.OpenPath(bbox, rotateAngle);
+			content[PdfNames.Matrix] = new PdfCosArray(matrix);
+
+            content.InternalStream = new PdfBlockStream();
+			IconProvider.AttachPane(content.InternalStream, op);			
+			double lw = this.BorderWidth;
+
+			// The index is a sum: border adds 2 (S) and interior adds 1 (f), so both give 3 (B)
+			// and neither gives "", leaving the path unpainted.
+			string[] ops = new string[]{"", "f", "S", "B"};
+			int fillOp = 0;
+
+			// A zero width paints no stroke even when a border colour is set.
+			if (this.BorderColor != null && lw > 0)
+			{
+				int offset = this.BorderColor.AllocateConfig(doubleBuffer, 0);
+				IconProvider.OpenPath(content.InternalStream, doubleBuffer, 0, offset, true);
+				fillOp = 2;
+			}	
+
+			if (this.InteriorColor != null)
+			{
+				int noff = this.InteriorColor.AllocateConfig(doubleBuffer, 0);
+				IconProvider.OpenPath(content.InternalStream, doubleBuffer, 0, noff, false);
+				fillOp += 1;
+			}	
+
+			if (lw > 0)
+			{
+				IconProvider.FindVector(content.InternalStream, new double[]{lw});
+				IconProvider.AttachPane(content.InternalStream, "w\n");
+			}	
+
+			// The rectangle is inset by half the line width so the stroke stays inside the BBox;
+			// for example, with width 2 on a 100 by 50 box: 1 1 98 48 re.
+			IconProvider.FindVector(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
+			IconProvider.AttachPane(content.InternalStream, "re\n");
+			IconProvider.AttachPane(content.InternalStream, ops[fillOp] + "\n");
+            // Compression comes after all operators are written, and the FlateDecode filter is set
+            // to match.
+            content.InternalStream = EmulatorSettings.CloneNetwork(content.InternalStream);
+            content[PdfNames.Filter] = PdfNames.FlateDecode;            				
+						
+			PdfCosDictionary ap = new PdfCosDictionary();
+			ap[PdfNames.N] = content;
+			this.ProcessCondition[PdfNames.AP] = ap;
+			this.appearance = new PdfAnnotationAppearance(content);
+		}	
+	}	
+}

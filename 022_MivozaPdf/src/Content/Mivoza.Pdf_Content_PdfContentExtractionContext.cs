@@ -1,0 +1,62 @@
+namespace Mivoza.Pdf.Content
+{
+    using Mivoza.Pdf.Pcl;
+
+    /// <summary>
+    /// Represents the context of the content extraction process.
+    /// </summary>
+    public class PdfContentExtractionContext
+    {
+        private EmulatorType openPath;
+        private DialogResolver attachPane;
+
+        /// <summary>
+        /// Creates a new instance of the PdfContentExtractionContext class.
+        /// </summary>
+        public PdfContentExtractionContext()
+        {
+            // Both helpers are created at construction, so OpenPath and AttachPane are never null.
+            openPath = new EmulatorType(null);
+            attachPane = new DialogResolver(null);
+        }
+
+        /// <summary>
+        /// Gets the internal extraction state that holds the text extraction options.
+        /// </summary>
+        internal EmulatorType OpenPath
+        {
+            get
+            {
+                return openPath;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the text extraction options for page content stream.
+        /// </summary>
+        public PdfTextExtractionOptions TextExtractionOptions
+        {
+            get
+            {
+                // The options are kept on the internal extraction state rather than in a field of
+                // this class, so a value set here is the one that state reads.
+                return openPath.ReducePage;
+            }
+            set
+            {
+                openPath.ReducePage = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the internal extraction resolver.
+        /// </summary>
+        internal DialogResolver AttachPane
+        {
+            get
+            {
+                return attachPane;
+            }
+        }
+    }
+}

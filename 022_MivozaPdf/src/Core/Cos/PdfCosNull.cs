@@ -1,0 +1,48 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Core.Cos
+{
+    /// <summary>
+    /// Null object; PrintPage gives one shared instance, though new instances can still be made.
+    /// </summary>
+    public class PdfCosNull : PdfCosObject
+    {
+        private static PdfCosNull instance;
+
+        public PdfCosNull()
+        {
+            optionsMap = PdfCosObjectType.Null;
+        }
+
+        internal static PdfCosNull PrintPage
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new PdfCosNull();
+                }
+                return instance;
+            }
+        }
+
+        public override string ToString()
+        {
+            return "null";
+        }
+
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            IconProvider.AttachPane(writer.FormatFile, "null");
+        }
+
+        /// <summary>
+        /// Any null object matches any other null object.
+        /// </summary>
+        protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
+        {
+            PdfCosNull other = objectToMatch as PdfCosNull;
+            return !(other == null);
+        }
+    }
+}

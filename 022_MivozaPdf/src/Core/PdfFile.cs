@@ -1,0 +1,1517 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Security.Cryptography;
+using System.Collections.Generic;
+using System.Globalization;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core.Exceptions;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Core
+{
+	/// <summary>
+	/// Represents PDF file.
+	/// </summary>
+	public class PdfFile
+	{
+		#region Public methods
+
+		/// <summary>
+		/// Initializes a new instance of PdfFile class and loads data from the specified stream.
+		/// Use this constructor to load encrypted Pdf files with RC4, AES-128 and AES-256 algorithms.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data. The file data in the stream can be wrapped in PDF document or in PDF Portable Collection.</param>
+		/// <param name="password">A password to encrypt the file or null if no password is required to encrypt the file. If the specified non null password was used to encrypt the file then it will be used as document-open (user) password and as master (owner) password.</param>
+		public PdfFile(Stream stream, string password)
+		{
+			this.AllocateConfig(stream, password);
+			
+			this.namesMap      = this.valuesHeader.GenerateStore;
+			this.rootName      = this.valuesHeader.SearchToolbar;
+			this.childCategory = this.valuesHeader.RegisterNetwork;
+			this.optionsMap    = this.IncreaseEmulator();
+		}
+
+		/// <summary>
+		/// Initializes a new instance of PdfFile class and loads data from the specified stream.
+		/// Use this constructor to load non encrypted documents or documents that have been encrypted with non standard encryption algorithm.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data. The file data in the stream can be wrapped in PDF document or in PDF Portable Collection.</param>
+		public PdfFile(Stream stream) : this(stream, null) { }
+
+		internal PdfFile()
+		{
+			PdfCosDictionaryContainer pagesMap = new PdfCosDictionaryContainer();
+			pagesMap[PdfNames.Type]  = PdfNames.Pages;
+			pagesMap[PdfNames.Count] = new PdfCosNumber((double)0);
+			
+			this.namesMap = new ControlSerializer();
+			this.namesMap[PdfNames.Type]    = PdfNames.Catalog;
+			// A new catalog starts at version 1.4 with an empty page tree.
+			this.namesMap[PdfNames.Version] = new PdfCosName("/1.4");
+			this.namesMap[PdfNames.Pages]   = pagesMap;
+
+			this.optionsMap = this.IncreaseEmulator();
+		}
+
+		internal PdfFile(Stream stream, string password, PdfDocumentFeatures features)
+		{
+			try
+			{
+				if(features != null)
+				{
+					this.currentWrapper = this.ProcessPciture(stream, password, features);
+				}
+				else
+				{
+					this.RemoveContext(stream, password);
+				}
+			}
+			catch(PdfInvalidPasswordException)
+			{
+				throw;
+			}
+			catch(PdfEncryptionException)
+			{
+				throw;
+			}
+			catch(PdfInvalidDataException)
+			{
+				throw;
+			}
+			catch(Exception ex)
+			{
+				// Password, encryption and data errors pass through unchanged. Any other failure
+				// is wrapped in a PdfException.
+				throw new PdfException("Cannot load PDF file.", ex);
+			}
+			
+			this.namesMap      = this.valuesHeader.GenerateStore;
+			this.rootName      = this.valuesHeader.SearchToolbar;
+			this.childCategory = this.valuesHeader.RegisterNetwork;
+			this.optionsMap    = this.IncreaseEmulator();
+		}
+		
+		/// <summary>
+		/// Returns encryption type and key length in bits for the file which is encrypted using standard encryption. Key length is 0 for non encrypted documents or if non standard algorithm was used to encrypt this file.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data.</param>
+		/// <param name="keySize">Encryption key length in bits which was used to encrypt this file or 0 if this file is not encrypted using standard encryption.</param>
+		public static PdfEncryptionAlgorithm GetPdfFileEncryptionAlgorithm(Stream stream, out int keySize)
+		{
+			PdfEncryptionAlgorithm retValue = PdfEncryptionAlgorithm.None;
+			keySize = 0;
+				
+			// The stream position is saved and restored, so that callers can reuse the stream
+			// after this probe.
+			long position = stream.Position;
+
+			ImageProvider ip = new ImageProvider(stream);
+			bool ok = ip.FormatFunction();
+			if(!ok)
+			{
+				ok = ip.PrintPage(position);
+			}
+
+			if(ok)
+			{
+				// An empty password with mode 0 is enough to set up the security handler, so the
+				// algorithm can be read without knowing the password.
+				ip.AllocateConfig(String.Empty, 0);
+			}
+			
+			stream.Position = position;
+
+			if(ip.RegisterNetwork != null)
+			{
+				// A SolutionService handler is reported as no encryption.
+				if(ip.RegisterNetwork is SolutionService)
+				{
+					retValue = PdfEncryptionAlgorithm.None;
+				}
+				else if(ip.RegisterNetwork is PdfRc4SecurityHandler)
+				{
+					retValue = PdfEncryptionAlgorithm.RC4;
+					keySize = (ip.RegisterNetwork as PdfRc4SecurityHandler).KeySize;
+				}
+				else if(ip.RegisterNetwork is PdfAesSecurityHandler)
+				{
+					retValue = PdfEncryptionAlgorithm.AES;
+					keySize = (ip.RegisterNetwork as PdfAesSecurityHandler).KeySize;
+				}
+				else
+				{
+					retValue = PdfEncryptionAlgorithm.Unknown;
+				}
+			}
+			
+			return retValue;
+		}
+
+		/// <summary>
+		/// Gets whether the file is encrypted.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data.</param>
+		/// <returns>true, if file data is encrypted, false otherwise.</returns>
+		public static bool IsPdfFileEncrypted(Stream stream)
+		{
+			int keySize = 0;
+			return (PdfFile.GetPdfFileEncryptionAlgorithm(stream, out keySize) != PdfEncryptionAlgorithm.None);
+		}
+		
+		/// <summary>
+		/// Gets whether the specified document-open (user) password is correct for the specified encrypted file.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data.</param>
+		/// <param name="password">A document-open (user) password. If an empty password is specified then it will be checked as document-open (user) password.</param>
+		public static bool IsPdfFileUserPassword(Stream stream, string password)
+		{
+			// Mode 1 checks the user password and mode 2 checks the owner password. If parsing
+			// fails, the result is false.
+			return PdfFile.CloneNetwork(stream, password, 1);
+		}
+		
+		/// <summary>
+		/// Gets whether the specified master (owner) password is correct for the specified encrypted file.
+		/// </summary>
+		/// <param name="stream">A stream that contains file data.</param>
+		/// <param name="password">A master (owner) password. If an empty password is specified then it will be checked as a master (owner) password.</param>
+		public static bool IsPdfFileOwnerPassword(Stream stream, string password)
+		{
+			return PdfFile.CloneNetwork(stream, password, 2); 
+		}
+
+        private static bool CloneNetwork(Stream optionsMap, string currentWrapper, int namesMap)
+        {
+            bool orderView = false;
+
+            long position = optionsMap.Position;
+
+            ImageProvider ip = new ImageProvider(optionsMap);
+            bool decideFit = ip.FormatFunction();
+            if (!decideFit)
+            {
+                decideFit = ip.PrintPage(position);
+            }
+
+            if (decideFit)
+            {
+                orderView = ip.AllocateConfig(currentWrapper, namesMap);
+            }
+
+            optionsMap.Position = position;
+
+            return orderView;
+        }
+		
+		/// <summary>
+		/// Returns COS object count.
+		/// </summary>
+		public int GetCosObjectCount()
+		{
+			return this.valuesHeader.SearchMethod.Length;
+		}
+
+		/// <summary>
+		/// Gets COS object by the specified object number.
+		/// </summary>
+		/// <param name="objectNumber">COS object number.</param>
+		public PdfCosObject GetCosObjectByNumber(uint objectNumber)
+		{
+			PdfCosObject retValue = null;
+			
+			// Object numbers past the table return null, as do free slots. A loaded object is
+			// cached on its table entry, so later calls return the same instance.
+			if(objectNumber < this.valuesHeader.SearchMethod.Length)
+			{
+				TreeNodeLoader tn = this.valuesHeader.SearchMethod[objectNumber];
+				if(tn != null)
+				{
+					if(tn.CloneNetwork != null)
+					{
+						retValue = tn.CloneNetwork;
+					}
+					else
+					{
+						ServerStack rn = new ServerStack((int)objectNumber, 0);
+						retValue = this.valuesHeader.ConnectStub(rn, this.childCategory);
+						tn.CloneNetwork = retValue;
+					}
+				}
+			}
+			
+			return retValue;
+		}
+
+		/// <summary>
+		/// Returns document information.
+		/// </summary>
+		public PdfDocumentInformation ExtractDocumentInformation()
+		{
+			PdfDocumentInformation retValue = null;
+			
+			if(this.rootName != null)
+			{
+				retValue = new PdfDocumentInformation(this.rootName);
+			}
+
+			return retValue;
+		}
+
+		/// <summary>
+		/// Returns content of the specified page.
+		/// </summary>
+		/// <param name="pageNumber">A page number from 0 to PageCount-1.</param>
+		public PdfPageContent ExtractPageContent(int pageNumber)
+		{
+			return this.ExtractPageContent(pageNumber, null);
+		}
+
+		/// <summary>
+		/// Returns content of the specified page.
+		/// </summary>
+		/// <param name="pageNumber">A page number from 0 to PageCount-1.</param>
+		/// <param name="clipRectangle">A rectangle that defines the clip area of page content.</param>
+		public PdfPageContent ExtractPageContent(int pageNumber, PdfVisualRectangle clipRectangle)
+		{
+			PdfCosDictionary page = this.valuesHeader.DisableDatabase(pageNumber);
+
+			if(clipRectangle != null)
+			{
+				// The clip rectangle is mapped through the page rotation relative to CropBox, or
+				// MediaBox if there is no CropBox. The result replaces the page's CropBox, which
+				// changes the page dictionary that was returned.
+				PdfCosArray boxArray = page[PdfNames.CropBox] as PdfCosArray;
+				if(boxArray == null)
+				{
+					boxArray = page[PdfNames.MediaBox] as PdfCosArray;
+				}
+				
+				double pleft   = boxArray.GetElementAsNumber(0);
+				double pbottom = boxArray.GetElementAsNumber(1);
+				double pright  = boxArray.GetElementAsNumber(2);
+				double ptop    = boxArray.GetElementAsNumber(3);
+
+				int rotation = page.SortEditor(PdfNames.Rotate, 0);
+
+				PdfPoint point1 = BookmarkConverter.PrintDevice(new PdfPoint(clipRectangle.Left, clipRectangle.Top), pleft, pbottom, pright, ptop, rotation);
+				PdfPoint point2 = BookmarkConverter.PrintDevice(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), pleft, pbottom, pright, ptop, rotation);
+
+				PdfStandardRectangle rect = new PdfStandardRectangle(point1.X, point1.Y, point2.X, point2.Y);
+				page[PdfNames.CropBox] = rect.PrintDevice;
+			}
+
+			PdfPageContent retValue = new PdfPageContent(page);
+			
+			return retValue;
+		}
+		
+		/// <summary>
+		/// Extracts optional content groups that are defined in page resources dictionary's properties dictionary, i.e. optional content groups that are marked for use.
+		/// </summary>
+		/// <param name="pageNumber">A page number from 0 to PageCount-1.</param>
+		/// <returns>An array of optional content group names or null if optional content groups are not marked for use.</returns>
+		public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
+		{
+			PdfCosDictionary page = this.valuesHeader.CloseGroup(pageNumber, true, false);
+			
+			List<string> retValueList = new List<string>();
+			PdfCosDictionary resources = page[PdfNames.Resources] as PdfCosDictionary;
+			if(resources != null)
+			{
+				PdfCosDictionary properties = resources[PdfNames.Properties] as PdfCosDictionary;
+				if(properties != null)
+				{
+					string[] keys = properties.Keys;
+					foreach(string key in keys)
+					{
+						PdfCosDictionary ocgDictionary = properties[key] as PdfCosDictionary;
+						if(ocgDictionary != null)
+						{
+							string ocgType = ocgDictionary.GetKeyValueAsString(PdfNames.Type, "");
+							if(ocgType == "/OCG")
+							{
+								string ocgName = ocgDictionary.GetKeyValueAsString(PdfNames.Name, "");
+								retValueList.Add(ocgName);
+							}
+						}
+					}
+				}
+			}
+
+			// Returns null, not an empty array, when no OCG entries are found.
+			if(retValueList.Count > 0)
+			{
+				return retValueList.ToArray();
+			}
+			
+			return null;
+		}
+
+		/// <summary>
+		/// Extracts optional content group that is defined in page resources dictionary's properties dictionary by the specified name.
+		/// </summary>
+		/// <param name="pageNumber">A page number from 0 to PageCount-1.</param>
+		/// <param name="ocgName">A name of the optional content group.</param>
+		public PdfPageOptionalContent ExtractPageOptionalContentGroup(int pageNumber, string ocgName)
+		{
+			PdfPageOptionalContent retValue = null;
+			PdfCosDictionary page = this.valuesHeader.DisableDatabase(pageNumber);
+			
+			PdfCosArray contents = page[PdfNames.Contents] as PdfCosArray;
+
+			if(contents == null)
+			{
+				PdfCosStream contentsAsStream = page[PdfNames.Contents] as PdfCosStream;
+
+				if(contentsAsStream != null)
+				{
+					contents = new PdfCosArray();
+					contents.Add(contentsAsStream);
+				}
+			}
+			
+			if(contents != null)
+			{
+				NetworkStack cph = new NetworkStack();
+				cph.DisposeTreeNode = ocgName;
+				cph.Context = page;
+				
+				// here parse content streams
+				for(int i = 0; i < contents.Length; i++)
+				{
+					PdfCosStream content = contents[i] as PdfCosStream;
+					
+					if(content != null)
+					{
+						// The raw stream position is restored after decoding, so the content can
+						// be read again later.
+						long position = content.InternalStream.Position;
+						cph.ParseContent(content.DecodedStream, false, false);
+						content.InternalStream.Position = position;
+					}
+				}
+				
+				cph.HandleEndParsing();
+
+				// A page is built only if some content matched the group. Otherwise the result is
+				// null.
+				if(cph.ViewVector.Length > 0)
+				{
+					cph.ViewVector.Position = 0;
+					PdfCosStream content = new PdfCosStream();
+					content.InternalStream = EmulatorSettings.CloneNetwork(cph.ViewVector);
+					content[PdfNames.Filter] = PdfNames.FlateDecode;
+					
+					PdfCosDictionary newPage = new PdfCosDictionary();
+					
+					newPage[PdfNames.Contents]  = content;
+					newPage[PdfNames.Resources] = cph.PrintPage;
+					newPage[PdfNames.MediaBox]  = page[PdfNames.MediaBox];
+					newPage[PdfNames.CropBox]   = page[PdfNames.CropBox];
+					newPage[PdfNames.Rotate]    = page[PdfNames.Rotate];
+					
+					retValue = new PdfPageOptionalContent(newPage);
+				}
+			}
+			
+			return retValue;
+		}
+
+		/// <summary>
+		/// Returns content of the specified page range.
+		/// </summary>
+		/// <param name="fromPage">A zero based page number from which content starts.</param>
+		/// <param name="toPage">A zero based page number on which content ends.</param>
+		public PdfPageContent[] ExtractPageContent(int fromPage, int toPage)
+		{
+			List<PdfPageContent> retPages = new List<PdfPageContent>();
+
+			for(int i = fromPage; i <= toPage; i++)
+			{
+				PdfPageContent page = this.ExtractPageContent(i);
+				retPages.Add(page);
+			}
+			
+			return retPages.ToArray();
+		}
+		
+		/// <summary>
+		/// Returns the specified page of the file.
+		/// </summary>
+		/// <param name="pageNumber">A zero based page number.</param>
+		public PdfPage ExtractPage(int pageNumber) 
+		{
+			return this.CloneDialog(pageNumber, false);
+		}
+
+		/// <summary>
+		/// Returns information for the specified page of the file.
+		/// </summary>
+		/// <param name="pageNumber">A zero based page number.</param>
+		public PdfPageInfo ExtractPageInfo(int pageNumber)
+		{
+			PdfCosDictionary page = this.valuesHeader.CloseGroup(pageNumber, false, false);
+
+			PdfPageInfo retValue = new PdfPageInfo(page);				
+			
+			return retValue;
+		}
+
+        internal PdfPage CloneDialog(int optionsMap, bool currentWrapper)
+        {
+            PdfCosDictionary pageAsCosDictionary = this.valuesHeader.CloseGroup(optionsMap, true, currentWrapper);
+            PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
+            retPage.NavigateContext();
+            // The destinations are changed before the page is finalized, so that the copied links
+            // do not keep references into the source file.
+            this.FormatFile(retPage); // update links and GoTo actions destinations - fix page Refs
+            retPage.SaveDisk(this.valuesHeader.DeleteAddin);
+            retPage.CheckCondition(this.valuesHeader.ShowSolution);
+            return retPage;
+        }
+
+		private void FormatFile(PdfPage optionsMap)
+		{
+			for(int i = 0; i < optionsMap.Annotations.Count; i++)
+			{
+				if(optionsMap.Annotations[i].Type == PdfAnnotationType.Link)
+				{
+					PdfLinkAnnotation link = optionsMap.Annotations[i] as PdfLinkAnnotation;
+					PdfPageDirectDestination pdd = link.Destination as PdfPageDirectDestination;
+					if(pdd != null)
+					{
+						// Destinations that point to a page reference are turned into page-number
+						// destinations. A negative lookup result means the page is not in this
+						// file, and the reference is kept.
+						ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+						if(pr != null)
+						{
+							int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+							if(pn >= 0)
+							{
+								pdd.UncheckFile[0] = new PdfCosNumber(pn);
+								PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+								link.Destination = pnd;
+								pdd = null;
+							}
+						}
+					}
+					else
+					{
+						PdfGoToAction gta = link.Action as PdfGoToAction;
+						if(gta != null)
+						{
+							pdd = gta.Destination as PdfPageDirectDestination;
+							if(pdd != null)
+							{
+								ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+								if(pr != null)
+								{
+									int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+									if(pn >= 0)
+									{
+										pdd.UncheckFile[0] = new PdfCosNumber(pn);
+										PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+										gta.Destination = pnd;
+										pdd = null;
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		
+		/// <summary>
+		/// Extracts document's JavaScript fragments.
+		/// </summary>
+		public PdfJavaScriptBlockCollection ExtractJavaScriptFragments() 
+		{
+			this.valuesHeader.UpdateActivity();
+			PdfJavaScriptBlockCollection javaScriptBlocks = new PdfJavaScriptBlockCollection(this.namesMap);
+			return javaScriptBlocks;
+		}
+
+		/// <summary>
+		/// Extracts a collection of named destinations.
+		/// </summary>
+		public PdfNamedDestinationCollection ExtractNamedDestinations() 
+		{
+			return this.ExtractNamedDestinations(false);
+		}
+		
+		/// <summary>
+		/// Extracts a collection of named destinations.
+		/// </summary>
+		/// <param name="enableFastLookup">Specify true to enable fast search among main collection items. Use this option for extremely large collection or of fast searching of named destinations is required.</param>
+		public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup) 
+		{
+			this.valuesHeader.GenerateReference();
+			PdfNamedDestinationCollection dests = new PdfNamedDestinationCollection(this.namesMap, enableFastLookup);
+			
+			for(int i = 0; i < dests.Count; i++)
+			{
+				PdfPageDirectDestination pdd = dests[i].Destination as PdfPageDirectDestination;
+				if(pdd != null)
+				{
+					ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+					if(pr != null)
+					{
+						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+						if(pn >= 0)
+						{
+							pdd.UncheckFile[0] = new PdfCosNumber(pn);
+							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+							dests[i].Destination = pnd;
+							pdd = null;
+						}
+					}
+				}
+			}
+			
+			return dests;
+		}
+		
+		/// <summary>
+		/// Extracts file attachments.
+		/// </summary>
+		public PdfDocumentFileAttachmentCollection ExtractFileAttachments() 
+		{
+			this.valuesHeader.CleanWindow();
+			PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(this.namesMap);
+			return fileAttachments;
+		}
+		
+		/// <summary>
+		/// Returns document outlines.
+		/// </summary>
+		public PdfOutlineItemCollection ExtractOutlines() 
+		{
+			PdfFixedDocument pd = new PdfFixedDocument();
+
+			PdfCosDictionary outlines = this.valuesHeader.CleanToolbar();
+			if(outlines != null)
+			{
+				PdfCosDictionary outlineItem = outlines[PdfNames.First] as PdfCosDictionary;
+				this.PublishSymbol(outlineItem, pd.Outline);
+			}
+
+			PdfOutlineItemCollection ret = pd.Outline;
+			// The outline is detached from the temporary document so that it can be attached to
+			// another one.
+			ret.SplitProject = null;
+			pd = null;
+
+			return ret;
+		}
+		
+		private void PublishSymbol(PdfCosDictionary optionsMap, PdfOutlineItemCollection currentWrapper)
+		{
+			while(optionsMap != null)
+			{
+				// The next sibling is read before recursing into the children. The outline tree is
+				// walked depth-first, and the collection keeps its order.
+				PdfCosDictionary next = optionsMap[PdfNames.Next] as PdfCosDictionary;
+
+				PdfOutlineItem outlineItem = new PdfOutlineItem(optionsMap);
+				currentWrapper.Add(outlineItem);
+
+				PdfPageDirectDestination pdd = outlineItem.Destination as PdfPageDirectDestination;
+				if(pdd != null)
+				{
+					ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+					if(pr != null)
+					{
+						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+						if(pn >= 0)
+						{
+							pdd.UncheckFile[0] = new PdfCosNumber(pn);
+							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+							outlineItem.Destination = pnd;
+							pdd = null;
+						}
+					}
+				}
+				else
+				{
+					PdfGoToAction gta = outlineItem.Action as PdfGoToAction;
+					if(gta != null)
+					{
+						pdd = gta.Destination as PdfPageDirectDestination;
+						if(pdd != null)
+						{
+							ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+							if(pr != null)
+							{
+								int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+								if(pn >= 0)
+								{
+									pdd.UncheckFile[0] = new PdfCosNumber(pn);
+									PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+									gta.Destination = pnd;
+									pdd = null;
+								}
+							}
+						}
+					}
+				}
+
+				this.PublishSymbol(optionsMap[PdfNames.First] as PdfCosDictionary, outlineItem.Items);
+				optionsMap = next;
+			}
+		}
+		#endregion
+		
+		#region Internal methods
+		
+		internal ControlSerializer HideSymbol
+		{
+			get { return this.namesMap; }
+		}
+		
+		internal PdfCosDictionaryContainer ToggleDirectory
+		{
+			get { return this.rootName; }
+			set { this.rootName = value; }
+		}
+
+		internal PdfCosDictionaryContainer SplitAssistant
+		{
+			get { return this.nameInitialized; }
+			set { this.nameInitialized = value; }
+		}
+
+		internal ImageProvider ReducePage
+		{
+			get { return this.valuesHeader; }
+			set { this.valuesHeader = value; }
+		}
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Returns the security handler of the file.
+		/// </summary>
+		public PdfSecurityHandler SecurityHandler
+		{
+			get { return this.childCategory; }
+		}
+
+		/// <summary>
+		/// Returns document's page count.
+		/// </summary>
+		public int PageCount
+		{
+			get { return this.valuesHeader.SelectView; }
+		}
+		
+		#endregion
+
+		#region Private methods
+
+		private Random IncreaseEmulator()
+		{
+			// The seed mixes the clock ticks with the non-zero GUID bytes, so that PdfFile
+			// instances created within the same tick get different generators. Zero bytes are
+			// skipped so the product does not become 0. Overflow is allowed to wrap.
+			byte[] guidArray = Guid.NewGuid().ToByteArray();
+			long ticks = DateTime.Now.Ticks;
+			int index;
+			for(index = 0; index < guidArray.Length; index++)
+			{
+				if(guidArray[index] != 0)
+				{
+					ticks = ticks * guidArray[index];
+				}
+			}
+
+			// The low and high 32 bits are folded into one int seed.
+			int key1 = unchecked((int)ticks);
+			int key = unchecked((int)((ticks >> 32) & 0xFFFFFFFF));
+
+			Random ret = new Random(key1 + key);
+			return ret;
+		}
+		
+		private void RemoveContext(Stream optionsMap, string currentWrapper)
+		{
+			this.AllocateConfig(optionsMap, currentWrapper);
+			this.valuesHeader.GeneratePartition();
+			this.valuesHeader.ConnectDrive();
+			this.valuesHeader.EditFile();
+		}
+		
+		private void AllocateConfig(Stream optionsMap, string currentWrapper)
+		{
+			long position = optionsMap.Position;
+			this.valuesHeader = new ImageProvider(optionsMap);
+			// If the normal header and trailer parsing fails, a second attempt starts from the
+			// original position. Loading continues only if one of them succeeds.
+			bool decideFit = this.valuesHeader.FormatFunction();
+            if(!decideFit)
+            {
+            	decideFit = this.valuesHeader.PrintPage(position);
+            }
+
+			if(decideFit)
+			{
+				// These calls run in sequence against the parser, and the password is applied
+				// before the catalog and objects are read.
+				this.valuesHeader.RemoveContext(currentWrapper);
+				this.valuesHeader.ProcessPciture();
+				this.valuesHeader.ResolveActivator();
+				this.valuesHeader.AllocateContext();
+				this.valuesHeader.CloseQueue();
+				this.valuesHeader.InsertBitmap();
+				this.valuesHeader.ToggleEditor();
+			}
+		}
+
+		private long ProcessPciture(Stream optionsMap, string currentWrapper, PdfDocumentFeatures namesMap)
+		{
+			long position = optionsMap.Position;
+			this.valuesHeader = new ImageProvider(optionsMap);
+			long startxref = 0;
+			bool decideFit = this.valuesHeader.FormatFunction();
+            if(!decideFit)
+            {
+            	decideFit = this.valuesHeader.PrintPage(position);
+            }
+
+			if(decideFit)
+			{
+				// The original startxref is kept as the /Prev target for incremental saves. It is
+				// negated when the source used an xref stream, so later writers can choose the
+				// same format.
+				startxref = this.valuesHeader.CleanMenuItem;
+				if(this.valuesHeader.SortEditor)
+				{
+					startxref = -startxref;
+				}
+
+				this.valuesHeader.RemoveContext(currentWrapper);
+				this.valuesHeader.ProcessPciture();
+				this.valuesHeader.ResolveActivator();
+				if(namesMap.EnablePages)
+				{
+					this.valuesHeader.InsertBitmap();
+					this.valuesHeader.GeneratePartition();
+				}
+				
+				string[] keys = this.valuesHeader.GenerateStore.Keys;
+				// Catalog entries that are not handled below are always loaded. The named cases
+				// are loaded only when the matching feature is enabled.
+				foreach(string key in keys)
+				{
+					switch(key)
+					{
+						case "/Pages":
+							if(!namesMap.EnablePages)
+							{
+								continue;
+							}
+						
+							this.valuesHeader.DisableAction(key);
+							continue;
+							
+						case "/Outlines":
+							if(!namesMap.EnableDocumentOutline)
+							{
+								continue;
+							}
+							
+							this.valuesHeader.DisableAction("/Outlines");
+							continue;
+							
+						case "/AcroForm":
+							if(!namesMap.EnableDocumentFormFields)
+							{
+								continue;
+							}
+							
+							this.valuesHeader.DisableAction("/AcroForm");
+							continue;
+							
+						case "/Names":
+							if(namesMap.EnableDocumentJavaScriptFragments)
+							{
+								this.valuesHeader.DisableAction("/JavaScripts");
+							}
+							if(namesMap.EnableDocumentFileAttachments)
+							{
+								this.valuesHeader.DisableAction("/EmbeddedFiles");
+							}
+							if(namesMap.EnableDocumentNamedDestinations)
+							{
+								this.valuesHeader.DisableAction("/Dests");
+							}
+							if(!namesMap.PublishSymbol)
+							{
+								continue;
+							}
+							
+							this.valuesHeader.DisableAction("/Threads");
+							continue;
+							
+						case "/StructTreeRoot":
+							if(!namesMap.HideSymbol)
+							{
+								continue;
+							}
+							
+							this.valuesHeader.DisableAction("/StructTreeRoot");
+							continue;
+							
+						default:
+							this.valuesHeader.DisableAction(key);
+							break;
+					}
+				}
+				
+				if(namesMap.EnablePages)
+				{
+					for(int i = 0; i < this.valuesHeader.SelectView; i++)
+					{
+						this.valuesHeader.PrintSolution(i, namesMap.EnablePageAnnotations, namesMap.EnablePageGraphics);
+					}
+				}
+				
+				// The catalog is marked as not modified after loading, so the selective loading
+				// itself does not count as a change.
+				this.valuesHeader.GenerateStore.OrderView = false;
+			}
+			
+			return startxref;
+		}
+
+		internal void CloseQueue(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, bool rootName)
+		{
+			this.AllocateContext(optionsMap);
+			VectorInfo ci = this.ResolveActivator(optionsMap, namesMap, rootName);
+			long xrefStart = 0;
+
+			if(!rootName)
+			{
+				xrefStart = this.GeneratePartition(ci);
+			}
+
+			this.InsertBitmap(ci, xrefStart, 0, currentWrapper, rootName);
+		}
+
+		private void AllocateContext(Stream optionsMap)
+		{
+			// The version is stored as a name such as "/1.4". The leading slash is removed before
+			// the header is written.
+			string version = this.namesMap.GetKeyValueAsString(PdfNames.Version, "/1.4");
+			version = version.Substring(1);
+			
+			IconProvider.GenerateConnection(optionsMap, version);
+		}
+		
+		private VectorInfo ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
+		{
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			VectorInfo ci = new VectorInfo(this.optionsMap.Next(), optionsMap, ph, false);
+
+			long maxObjectNumber = 1;
+			ci.ToggleDirectory = maxObjectNumber;
+
+			if(this.rootName != null)
+			{
+				maxObjectNumber = this.rootName.GenerateReference(ci, maxObjectNumber);
+			}
+
+			if(currentWrapper != null)
+			{
+				this.nameInitialized = currentWrapper.CleanWindow();
+				maxObjectNumber = this.nameInitialized.GenerateReference(ci, maxObjectNumber);
+			}
+			
+			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			{
+				maxObjectNumber = keyPair.Key.AssignObjectNumber(ci, maxObjectNumber);
+			}
+
+			// One offset slot is kept per object number from ToggleDirectory up to the maximum.
+			// With numbering starting at 1, slot 0 is the free entry.
+			ci.HideSymbol = new long[maxObjectNumber - ci.ToggleDirectory + 1];
+			
+			if(this.rootName != null)
+			{
+				this.rootName.CleanToolbar(ci, this.rootName.SearchDialog);
+			}
+			
+			if(this.nameInitialized != null)
+			{
+				// The /Encrypt dictionary is written with a non-encrypting handler, because its
+				// strings must stay plain for readers to derive the key. The handler is restored
+				// afterwards.
+				PdfSecurityHandler sh = ci.PublishSymbol;
+				ci.PublishSymbol = new SolutionService();
+				this.nameInitialized.CleanToolbar(ci, this.nameInitialized.SearchDialog);
+				ci.PublishSymbol = sh;
+			}
+			
+			if(namesMap)
+			{
+				// create and write object streams
+				List<OutlineHelper> directObjects = new List<OutlineHelper>();
+				List<OutlineHelper> objectStreamObjects = new List<OutlineHelper>();
+
+				foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+				{
+					PdfCosStream ostream = keyPair.Key as PdfCosStream;
+					if(ostream != null)
+					{
+						objectStreamObjects.Add((OutlineHelper)(object)ostream);
+					}
+					else
+					{
+						directObjects.Add(keyPair.Key);
+					}
+				}
+
+				// Non-stream objects are packed into object streams numbered after
+				// maxObjectNumber. Streams themselves cannot go inside object streams, so they are
+				// written directly.
+				List<PdfCosStream> objectStreams = this.GenerateReference(ci, directObjects, ref maxObjectNumber);
+				ci.ReducePage(maxObjectNumber);
+				ci.ToggleDirectory = maxObjectNumber;
+
+				for(int i = 0; i < objectStreamObjects.Count; i++)
+				{
+					objectStreamObjects[i].Write(ci, objectStreamObjects[i].Number);
+				}
+
+				for(int i = 0; i < objectStreams.Count; i++)
+				{
+					objectStreams[i].Write(ci, objectStreams[i].Number);
+				}
+			}
+			else
+			{
+				foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+				{
+					keyPair.Key.Write(ci, keyPair.Key.Number);
+				}
+			}
+			
+			return ci;
+		}
+		
+		private long GeneratePartition(VectorInfo optionsMap)
+		{
+			long startxref = optionsMap.FormatFile.Position;
+			
+			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
+			// endings so that each entry is exactly 20 bytes.
+			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", optionsMap.HideSymbol.Length);
+			IconProvider.AttachPane(optionsMap.FormatFile, resultSet);
+			// the first entry
+			IconProvider.AttachPane(optionsMap.FormatFile, "0000000000 65535 f\r\n");
+			
+			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			{
+				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[i]);
+				IconProvider.AttachPane(optionsMap.FormatFile, series);
+			}
+			return startxref;
+		}
+		
+		private void InsertBitmap(VectorInfo optionsMap, long currentWrapper, long namesMap, byte[] rootName, bool nameInitialized)
+		{
+			// The file identifier is the first 16 bytes as hex. Both /ID entries use the same
+			// value. At least 16 bytes are required.
+			string s = String.Format(CultureInfo.InvariantCulture, "<{0:X02}{1:X02}{2:X02}{3:X02}{4:X02}{5:X02}{6:X02}{7:X02}{8:X02}{9:X02}{10:X02}{11:X02}{12:X02}{13:X02}{14:X02}{15:X02}>", rootName[0], rootName[1], rootName[2], rootName[3], rootName[4], rootName[5], rootName[6], rootName[7], rootName[8], rootName[9], rootName[10], rootName[11], rootName[12], rootName[13], rootName[14], rootName[15]);
+			PdfCosArray id = new PdfCosArray();
+			id.Add(new PaneCollection(s));
+			id.Add(new PaneCollection(s));
+			
+			// A classic trailer dictionary is written only when the previous section was a table
+			// (namesMap >= 0) and no xref stream was requested. Otherwise the trailer keys go into
+			// the xref stream dictionary.
+			if(namesMap >= 0 && !nameInitialized)
+			{
+				IconProvider.AttachPane(optionsMap.FormatFile, "trailer\r\n");
+				PdfCosDictionary trailer = new PdfCosDictionary();
+				trailer[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
+				trailer[PdfNames.Root] = this.namesMap;
+				
+				if(this.rootName != null)
+				{
+					trailer[PdfNames.Info] = this.rootName;
+				}
+				
+				if(this.nameInitialized != null)
+				{
+					trailer[PdfNames.Encrypt] = this.nameInitialized;
+				}
+				
+				// /Prev links to the previous cross-reference section. Its sign only records
+				// whether that section was a stream, so the absolute value is the real offset.
+				if(namesMap != 0)
+				{
+					trailer[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(namesMap));
+				}
+				
+				trailer[PdfNames.ID] = id;
+				trailer.CleanToolbar(optionsMap, 0);
+			}
+			else
+			{
+				PdfCosStream trailerStream = null;
+				
+				if(nameInitialized)
+				{
+					currentWrapper = optionsMap.FormatFile.Position;
+					trailerStream = this.UpdateActivity(optionsMap, currentWrapper);
+					if(this.nameInitialized != null)
+					{
+						trailerStream[PdfNames.Encrypt] = this.nameInitialized;
+					}
+				}
+				else
+				{
+					trailerStream = this.CleanWindow(optionsMap);
+				}
+
+				trailerStream[PdfNames.Root] = this.namesMap;
+				trailerStream[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
+				
+				if(namesMap != 0)
+				{
+					trailerStream[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(namesMap));
+				}
+				
+				trailerStream[PdfNames.ID] = id;
+				// The xref stream is written with a non-encrypting handler, because
+				// cross-reference streams must not be encrypted.
+				optionsMap.PublishSymbol = new SolutionService();
+				trailerStream.CleanToolbar(optionsMap, 0);
+			}
+
+			IconProvider.AttachPane(optionsMap.FormatFile, "\r\nstartxref\r\n");
+			IconProvider.FindVector(optionsMap.FormatFile, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
+		}
+
+		internal VectorInfo DisposeActivity(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		{
+			bool nameInitialized = true;
+			// Only the first section (namesMap == 1) writes the file header. Otherwise the writer
+			// runs in incremental mode.
+			if(namesMap == 1)
+			{
+				this.AllocateContext(optionsMap);
+				nameInitialized = false;
+			}
+
+			if(currentWrapper != null)
+			{
+				this.nameInitialized = currentWrapper.CleanWindow();
+			}
+
+			Random random = new Random();
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			VectorInfo ci = new VectorInfo(random.Next(), optionsMap, ph, nameInitialized);
+			PdfCosDictionaryContainer pages = this.namesMap[PdfNames.Pages] as PdfCosDictionaryContainer;
+			namesMap = pages.GenerateReference(ci, namesMap);
+			ci.ToggleDirectory = namesMap;
+			return ci;
+		}
+		
+		internal void UnregisterBuilder(VectorInfo optionsMap, byte[] currentWrapper)
+		{
+			long maxObjectNumber = optionsMap.ToggleDirectory;
+			
+			if(this.rootName != null)
+			{
+				maxObjectNumber = this.rootName.GenerateReference(optionsMap, maxObjectNumber);
+			}
+			
+			if(this.nameInitialized != null)
+			{
+				maxObjectNumber = this.nameInitialized.GenerateReference(optionsMap, maxObjectNumber);
+			}
+
+			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			{
+				maxObjectNumber = keyPair.Key.AssignObjectNumber(optionsMap, maxObjectNumber);
+			}
+			
+			// The offsets array must cover every number assigned up to maxObjectNumber - 1 before
+			// any object is written.
+			optionsMap.ReducePage(maxObjectNumber - 1);
+			
+			if(this.rootName != null)
+			{
+				this.rootName.CleanToolbar(optionsMap, this.rootName.SearchDialog);
+			}
+			
+			if(this.nameInitialized != null)
+			{
+				PdfSecurityHandler sh     = optionsMap.PublishSymbol;
+				optionsMap.PublishSymbol = new SolutionService();
+				this.nameInitialized.CleanToolbar(optionsMap, this.nameInitialized.SearchDialog);
+				optionsMap.PublishSymbol = sh;
+			}
+
+			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			{
+				keyPair.Key.Write(optionsMap, keyPair.Key.Number);
+			}
+
+			long startxref = 0;
+			
+			if(optionsMap.SplitAssistant)
+			{
+				// An incremental section uses an xref stream or a table to match the source. A
+				// negative currentWrapper means the source used a stream.
+				startxref = this.DisableAction(optionsMap, this.currentWrapper < 0 ? true : false);
+			}
+			else
+			{
+				startxref = this.GeneratePartition(optionsMap);
+			}
+			
+			this.InsertBitmap(optionsMap, startxref, this.currentWrapper, currentWrapper, false);
+		}
+		
+		internal void ToggleEditor(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, long rootName)
+		{
+			// The incremental update is appended after the existing file content. The newline
+			// keeps the new objects off the last line of the old trailer.
+			optionsMap.Seek(0, SeekOrigin.End);
+			optionsMap.WriteByte((byte)10);
+			VectorInfo ci = this.ConnectDrive(optionsMap, namesMap, rootName);
+			long startxref = this.DisableAction(ci, this.currentWrapper < 0 ? true : false);
+			this.InsertBitmap(ci, startxref, this.currentWrapper, currentWrapper, false);
+		}
+
+		private VectorInfo ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		{
+			Random random = new Random();
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			VectorInfo ci = new VectorInfo(random.Next(), optionsMap, ph, true);
+			ci.ToggleDirectory = namesMap;
+			
+			if(this.rootName != null)
+			{
+				namesMap = this.rootName.GenerateReference(ci, namesMap);
+			}
+			
+			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			{
+				namesMap = keyPair.Key.AssignObjectNumber(ci, namesMap);
+			}
+
+			ci.ToggleDirectory = namesMap;
+
+			// A negative previous startxref means the source used an xref stream. One extra slot
+			// is reserved so that the new xref stream can record its own offset in the last entry.
+			if(this.currentWrapper < 0)
+			{
+				namesMap++;
+			}
+
+			ci.HideSymbol = new long[namesMap];
+			
+			if(this.rootName != null)
+			{
+				this.rootName.CleanToolbar(ci, this.rootName.SearchDialog);
+			}
+			
+			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			{
+				keyPair.Key.Write(ci, keyPair.Key.Number);
+			}
+			
+			return ci;
+		}
+		
+		private long DisableAction(VectorInfo optionsMap, bool currentWrapper)
+		{
+			long startxref = optionsMap.FormatFile.Position;
+			
+			if(!currentWrapper)
+			{
+				IconProvider.AttachPane(optionsMap.FormatFile, "xref\n");
+				for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+				{
+					if(optionsMap.HideSymbol[i] != 0)
+					{
+						int length = 0;
+						// Counts the run of written objects starting at i, so each contiguous
+						// range becomes one "start count" subsection.
+						for(int j = i; j < optionsMap.HideSymbol.Length && optionsMap.HideSymbol[j] != 0; j++)
+						{
+							length++;
+						}
+						
+						string ser = String.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, length);
+						IconProvider.AttachPane(optionsMap.FormatFile, ser);
+
+						for(int j = i; j < i + length; j++)
+						{
+							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[j]);
+							IconProvider.AttachPane(optionsMap.FormatFile, series);
+						}
+
+						i += length;
+					}
+				}
+
+				// If nothing beyond "xref\n" (5 bytes) was written, an empty "0 0" subsection is
+				// added so the table is not left without any subsection.
+				if(optionsMap.FormatFile.Position - startxref <= 5)
+				{
+					IconProvider.AttachPane(optionsMap.FormatFile, "0 0\n");
+				}
+			}
+
+			return startxref;
+		}
+
+		private void CleanToolbar(long optionsMap, byte[] currentWrapper)
+		{
+			byte b = 0;
+			for(int i = 0; i < currentWrapper.Length; i++)
+			{
+				// Writes the value big-endian into the whole buffer, most significant byte first.
+				// For example, 0x011170 in 3 bytes gives 01 11 70. Higher bytes that do not fit
+				// are dropped.
+				b = (byte)((optionsMap) & 0xFF);
+				currentWrapper[currentWrapper.Length - i - 1] = b;
+				optionsMap = optionsMap >> 8;
+			}
+		}
+
+		private PdfCosStream UpdateActivity(VectorInfo optionsMap, long currentWrapper)
+		{
+			// The last slot is reserved for the xref stream itself, so it is set to the current
+			// position before the field width is computed from it.
+			optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 1] = currentWrapper;
+
+			long value = optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 1];
+
+			// The offset field width is the number of bytes needed for the largest offset, which
+			// is the xref stream's own offset. For example, an offset of 70000 (0x011170) needs 3
+			// bytes. If the offset were 0, the width would be 0.
+			int trailerOffsetSize = 0;
+			while(value > 0)
+			{
+				value = value >> 8;
+				trailerOffsetSize++;
+			}
+
+			byte[] buffer = new byte[trailerOffsetSize];
+
+			PdfBlockStream dataStream = new PdfBlockStream();
+			// Entry 0 is the free list head: type 0, next value 0xFFFF and generation 0, matching
+			// the 65535 generation used in the classic table.
+			dataStream.WriteByte(0);
+			this.CleanToolbar(unchecked((long)0xFFFF), buffer);
+			dataStream.Write(buffer, 0, trailerOffsetSize);
+			dataStream.WriteByte(0);
+
+			byte type = 0;
+			byte stStreamNumber = 0;
+
+			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			{
+				type = 1;
+				stStreamNumber = 0;
+
+				value = optionsMap.HideSymbol[i];
+
+				// A negative entry marks an object inside an object stream. The low byte is its
+				// index and the rest is the stream number. For example, -10242 becomes stream 40,
+				// index 2, type 2.
+				if(value < 0)
+				{
+					value = -value;
+					stStreamNumber = (byte)(value & 0xFF);
+					value = value >> 8;
+					type = 2;
+				}
+
+				dataStream.WriteByte(type);
+				this.CleanToolbar(value, buffer);
+				dataStream.Write(buffer, 0, trailerOffsetSize);
+				dataStream.WriteByte(stStreamNumber);
+			}
+
+			PdfCosStream trailerStream = new PdfCosStream();
+			optionsMap.ToggleDirectory = trailerStream.GenerateReference(optionsMap, optionsMap.ToggleDirectory);
+			trailerStream.InternalStream = EmulatorSettings.CloneNetwork(dataStream);
+			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			trailerStream[PdfNames.Type]   = PdfNames.XRef;
+			trailerStream[PdfNames.W]      = new PdfCosArray(new double[] { 1, trailerOffsetSize, 1 });
+
+			PdfCosArray index = new PdfCosArray();
+			index.Add(new PdfCosNumber((double)0));
+			index.Add(new PdfCosNumber((double)optionsMap.HideSymbol.Length));
+			trailerStream[PdfNames.Index] = index;
+
+			if(this.rootName != null)
+			{
+				trailerStream[PdfNames.Info] = this.rootName;
+			}
+
+			return trailerStream;
+		}
+		
+		private PdfCosStream CleanWindow(VectorInfo optionsMap)
+		{
+			// Only the next-to-last entry is used to size the field, which assumes it holds the
+			// largest offset in this incremental section.
+			long value = optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 2];
+
+			int trailerOffsetSize = 0;
+			while(value > 0)
+			{
+				value = value >> 8;
+				trailerOffsetSize++;
+			}
+
+			byte[] buffer = new byte[trailerOffsetSize];
+
+			PdfCosArray index = new PdfCosArray();
+			PdfBlockStream dataStream = new PdfBlockStream();
+
+			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			{
+				// Zero entries are objects not written in this update. They split the table into
+				// contiguous subsections, and each run adds an "first count" pair to /Index.
+				if(optionsMap.HideSymbol[i] == 0)
+				{
+					continue;
+				}
+				
+				int length = 0;
+				for(int j = i; j < optionsMap.HideSymbol.Length && optionsMap.HideSymbol[j] != 0; j++)
+				{
+					length++;
+				}
+
+				index.Add(new PdfCosNumber(i));
+				index.Add(new PdfCosNumber(length));
+				
+				for(int j = i; j < i + length; j++)
+				{
+					dataStream.WriteByte(1);
+					value = optionsMap.HideSymbol[j];
+					this.CleanToolbar(value, buffer);
+					dataStream.Write(buffer, 0, trailerOffsetSize);
+					dataStream.WriteByte(0);
+				}
+
+				i += length;
+			}
+
+			PdfCosStream trailerStream = new PdfCosStream();
+			optionsMap.ToggleDirectory = trailerStream.GenerateReference(optionsMap, optionsMap.ToggleDirectory);
+			trailerStream.InternalStream = EmulatorSettings.CloneNetwork(dataStream);
+			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			trailerStream[PdfNames.Type]   = PdfNames.XRef;
+			trailerStream[PdfNames.W]      = new PdfCosArray(new double[] { 1, trailerOffsetSize, 1 });
+			trailerStream[PdfNames.Index]  = index;
+
+			if(this.rootName != null)
+			{
+				trailerStream[PdfNames.Info] = this.rootName;
+			}
+
+			return trailerStream;
+		}
+
+		private List<PdfCosStream> GenerateReference(VectorInfo optionsMap, List<OutlineHelper> currentWrapper, ref long namesMap)
+		{
+			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
+			int objectInStreamNumber = 0;
+
+			PdfBlockStream objectsStream = new PdfBlockStream();
+			VectorInfo ci = new VectorInfo(this.optionsMap.Next(), objectsStream, new SolutionService(), false);
+
+			StringBuilder sb = new StringBuilder();
+
+			for(int i = 0; i < currentWrapper.Count; i++)
+			{
+				sb.AppendFormat("{0} {1} ", currentWrapper[i].Number, objectsStream.Position);
+
+				PdfCosDictionaryContainer container = currentWrapper[i] as PdfCosDictionaryContainer;
+				container.FormatFunction(ci, 0);
+				
+				// Objects placed in an object stream get a negative offset entry: the value is
+				// -((stream object number << 8) + index in stream). For example, the third object
+				// in stream 40 stores -((40 << 8) + 2) = -10242. The xref stream writer later
+				// splits this back into a type 2 entry.
+				optionsMap.HideSymbol[currentWrapper[i].Number] = -((namesMap << 8) + objectInStreamNumber);
+				objectInStreamNumber++;
+				
+				// An object stream is closed after 256 objects because the index within a stream
+				// must fit in the single byte written as the third xref stream field. The last
+				// object always closes the stream that is currently open.
+				if(objectInStreamNumber > 0xFF || i == currentWrapper.Count - 1)
+				{
+					PdfCosStream objectStream = new PdfCosStream();
+
+					byte[] encodedString = ControlInfo.IncreaseEmulator.CloneDialog(sb.ToString());
+
+					PdfBlockStream blockStream = new PdfBlockStream();
+					PcitureFactory ns = new PcitureFactory(blockStream);
+					ns.AttachPane(new MemoryStream(encodedString));
+					objectsStream.Position = 0;
+					ns.AttachPane(objectsStream);
+					ns.SplitProject();
+					
+					objectStream.InternalStream = blockStream;
+					objectStream[PdfNames.Filter] = PdfNames.FlateDecode;
+					objectStream[PdfNames.Type]   = PdfNames.ObjStm;
+					objectStream[PdfNames.N]      = new PdfCosNumber((double)objectInStreamNumber);
+					// /First is the byte length of the "number offset" header, so objects begin
+					// right after it. The header must be encoded before the objects, which is why
+					// the header bytes are written first.
+					objectStream[PdfNames.First]  = new PdfCosNumber((double)sb.Length);
+					objectStream.AssignObjectNumber(ci, namesMap);
+					objectStreams.Add(objectStream);
+
+					// The buffer, counter and header are reset so the next object stream starts at
+					// offset 0. The next stream also gets the next object number.
+					objectsStream.SetLength(0);
+					objectInStreamNumber = 0;
+					namesMap = namesMap + 1;
+					sb.Remove(0, sb.Length);
+				}
+			}
+			
+			return objectStreams;
+		}
+		
+		#endregion
+		
+		#region Private fields
+		private Random optionsMap;
+		private long currentWrapper = 0;
+		
+		private ControlSerializer namesMap;
+		private PdfCosDictionaryContainer rootName = null;
+		private PdfCosDictionaryContainer nameInitialized = null;
+		private PdfSecurityHandler childCategory = null;
+		private ImageProvider valuesHeader;
+		#endregion
+	}
+}

@@ -1,0 +1,290 @@
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.FlowDocument;
+using System;
+using System.Linq;
+
+namespace Mivoza.Pdf.FlowDocument
+{
+    public class PdfFlowTableCompositeCell : PdfFlowTableCell
+    {
+        private PdfFlowContentCollection log;
+
+        public PdfFlowTableCompositeCell()
+        {
+            log = new PdfFlowContentCollection();
+        }
+
+        /// <summary>
+        /// Content items are shared with the source, not copied; margins and borders get new
+        /// instances.
+        /// </summary>
+        public PdfFlowTableCompositeCell(PdfFlowTableCompositeCell source)
+            : this()
+        {
+            Background = source.Background;
+            InnerMargins = new PdfFlowContentMargins(source.InnerMargins);
+            if (source.Borders != null)
+            {
+                Borders = new PdfFlowContentBorders(source.Borders);
+                SearchDialog = source.SearchDialog;
+            }
+
+            HorizontalAlign = source.HorizontalAlign;
+            PrintSolution = false;
+            VerticalAlign = source.VerticalAlign;
+            CloseGroup = false;
+            ColSpan = source.ColSpan;
+            RowSpan = source.RowSpan;
+
+            for (int i = 0; i < source.log.Count; i++)
+            {
+                log.Add(source.log[i]);
+            }
+        }
+
+        public PdfFlowContentCollection Content
+        {
+            get
+            {
+                return log;
+            }
+        }
+
+        internal override PdfFlowTableCell DisableAction()
+        {
+            return new PdfFlowTableCompositeCell(this);
+        }
+
+        /// <summary>
+        /// A copy that keeps formatting and alignment but holds no content, used for the pieces of
+        /// a split.
+        /// </summary>
+        internal override PdfFlowTableCell CleanToolbar()
+        {
+            PdfFlowTableCompositeCell copy = DisableAction() as PdfFlowTableCompositeCell;
+            copy.log.Clear();
+            return copy;
+        }
+
+        /// <summary>
+        /// The height is cached per width and recomputed only when the width changes, so a later
+        /// content change at the same width is not seen.
+        /// </summary>
+        internal override double UpdateActivity(double optionsMap)
+        {
+            if (widthForCellHeight != optionsMap)
+            {
+                widthForCellHeight = optionsMap;
+
+                cellHeight = 0;
+
+                PdfPen pen = DisposeControl();
+                // Each border is centred on the cell edge, so only half its pen width falls inside
+                // the cell; e.g. a 2-point pen takes 1 point.
+                double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
+
+                PdfPen bottomBorderPen = SortEditor();
+                double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
+
+                PdfPen leftBorderPen = GenerateStore();
+                double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
+
+                PdfPen rightBorderPen = CleanMenuItem();
+                double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
+
+                cellHeight = InnerMargins.Top + InnerMargins.Bottom + borderOffsetTop + borderOffsetBottom;
+                // Width left for content, e.g. 200 - 4 - 4 - 1 - 1 = 190 for 4-point margins and
+                // 2-point side borders.
+                double cellWidth = optionsMap - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+
+                for (int i = 0; i < log.Count; i++)
+                {
+                    log[i].SortEditor();
+                    cellHeight += log[i].GetContentHeight(cellWidth);
+                }
+            }
+
+            return cellHeight;
+        }
+
+        internal override PdfFlowTableCell[] CleanWindow(double optionsMap, double currentWrapper)
+        {
+            PdfFlowTableCompositeCell part1 = null;
+            PdfFlowTableCompositeCell part2 = this;
+
+            PdfPen pen = DisposeControl();
+            double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
+
+            PdfPen bottomBorderPen = SortEditor();
+            double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
+
+            PdfPen leftBorderPen = GenerateStore();
+            double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
+
+            PdfPen rightBorderPen = CleanMenuItem();
+            double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
+
+            double cellWidth = optionsMap - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+            // Only the top margin is taken from the budget; the bottom margin is not counted while
+            // fitting.
+            double remainingHeight = currentWrapper - InnerMargins.Top - borderOffsetTop - borderOffsetBottom;
+
+            double totalHeight = 0;
+            double currentHeight = 0;
+            int i = 0;
+
+            for (i = 0; i < log.Count; i++)
+            {
+                currentHeight = log[i].GetContentHeight(cellWidth);
+                if (totalHeight + currentHeight > remainingHeight)
+                {
+                    break;
+                }
+
+                totalHeight += currentHeight;
+            }
+
+            // A negative budget means the top margin and borders alone exceed the space left, so
+            // nothing is placed here: the first part is an empty copy flagged with NavigateForm
+            // and the whole cell moves on.
+            if (remainingHeight < 0)
+            {
+                part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                part1.NavigateForm = true;
+                part2 = this;
+            }
+            else if (i < log.Count)
+            {
+                // Item i is the first that overflows; it is asked to split itself in the height
+                // left after the items that fit, e.g. 100 - 70 = 30 points.
+                PdfFlowContent[] splitParts = log[i].DeleteAddin(cellWidth, remainingHeight - totalHeight);
+
+                // The first item could not yield any fitting piece, so the cell is not split at
+                // all; an empty flagged copy goes first and this cell keeps all its content.
+                if (splitParts[0] == null && i == 0)
+                {
+                    part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    part1.NavigateForm = true;
+                    part2 = this;
+                }
+                else
+                {
+                    part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    // The split edge gets no inner margin on either side, so the bottom margin
+                    // appears only under the last part and the top margin only above the first.
+                    part1.InnerMargins.Bottom = 0;
+
+                    part2 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    part2.InnerMargins.Top = 0;
+
+                    // Items keep their order: those before i, then the head of item i, go to the
+                    // first part; the tail of item i and the items after it go to the second.
+                    for (int j = 0; j < i; j++)
+                    {
+                        part1.Content.Add(log[j]);
+                    }
+
+                    if (splitParts[0] != null)
+                    {
+                        part1.Content.Add(splitParts[0]);
+                    }
+
+                    if (splitParts[1] != null)
+                    {
+                        part2.Content.Add(splitParts[1]);
+                    }
+
+                    for (int j = i + 1; j < log.Count; j++)
+                    {
+                        part2.Content.Add(log[j]);
+                    }
+                }
+            }
+            else
+            {
+                // Everything fits, so the first part is a full copy and the second is an empty
+                // copy that carries the cell's formatting.
+                part1 = (PdfFlowTableCompositeCell)DisableAction();
+                part1.InnerMargins.Bottom = 0;
+                part2 = (PdfFlowTableCompositeCell)CleanToolbar();
+            }
+
+            return new PdfFlowTableCell[] { part1, part2 };
+        }
+
+        internal override void GenerateReference(PdfGraphics optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+        {
+            DisableDatabase(optionsMap, currentWrapper, namesMap, rootName, nameInitialized, childCategory);
+
+            PdfPen pen = DisposeControl();
+            double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
+
+            PdfPen rightBorderPen = CleanMenuItem();
+            double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
+
+            PdfPen bottomBorderPen = SortEditor();
+            double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
+
+            PdfPen leftBorderPen = GenerateStore();
+            double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
+
+            double cellWidth = nameInitialized - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+            double cellHeight = childCategory - InnerMargins.Top - InnerMargins.Bottom - borderOffsetTop - borderOffsetBottom;
+
+            ConnectPage(optionsMap, pen, rightBorderPen, bottomBorderPen, leftBorderPen, namesMap, rootName, nameInitialized, childCategory);
+
+            double left = namesMap + InnerMargins.Left + borderOffsetLeft;
+            double top = rootName + InnerMargins.Top + borderOffsetTop;
+
+            // Near keeps the top set above; Center and Far offset by the unused height, e.g. (300
+            // - 200) / 2 = 50 points for Center.
+            switch (VerticalAlign)
+            {
+                case PdfGraphicAlign.Center:
+                    top = rootName + (childCategory - UpdateActivity(nameInitialized)) / 2 + InnerMargins.Top + borderOffsetTop;
+                    break;
+                case PdfGraphicAlign.Far:
+                    top = rootName + childCategory - UpdateActivity(nameInitialized) + InnerMargins.Top + borderOffsetTop;
+                    break;
+            }
+
+            double currentTop = 0;
+
+            PdfVisualRectangle[] currentCellTotalLayout = new PdfVisualRectangle[] { new PdfVisualRectangle(namesMap, rootName, 0, 0), new PdfVisualRectangle(), new PdfVisualRectangle() };
+
+            for (int i = 0; i < log.Count; i++)
+            {
+                // Left is reset for every item, because alignment below may have moved it for the
+                // item before.
+                left = namesMap + InnerMargins.Left + borderOffsetLeft;
+
+                log[i].SortEditor();
+                log[i].GenerateStore(left, top, cellWidth, cellHeight, currentCellTotalLayout, ref currentTop);
+
+                // Horizontal alignment is applied when CleanMenuItem returns zero, using the width
+                // reported in slot 2 of the layout after GenerateStore.
+                if (log[i].CleanMenuItem() == 0)
+                {
+                    switch (HorizontalAlign)
+                    {
+                        case PdfGraphicAlign.Center:
+                            left = namesMap + (nameInitialized - currentCellTotalLayout[2].Width) / 2;
+                            break;
+                        case PdfGraphicAlign.Far:
+                            left = namesMap + nameInitialized - currentCellTotalLayout[2].Width;
+                            break;
+                    }
+
+                    currentCellTotalLayout[0].Left = left + log[i].OuterMargins.Left;
+                    currentCellTotalLayout[1].Left = left + log[i].OuterMargins.Left + log[i].InnerMargins.Left;
+                    currentCellTotalLayout[2].Left = left;
+                }
+
+                log[i].ShowSolution(optionsMap, left, top, cellWidth, cellHeight, currentCellTotalLayout);
+
+                // currentTop is set by GenerateStore through ref and stacks the items downward.
+                top += currentTop;
+            }
+        }
+    }
+}

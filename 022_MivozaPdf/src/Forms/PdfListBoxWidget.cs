@@ -1,0 +1,209 @@
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using System;
+using System.Linq;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Represents list box field widget.
+    /// </summary>
+    public class PdfListBoxWidget : PdfFieldWidget
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfListBoxWidget"/> class.
+        /// </summary>
+        public PdfListBoxWidget() { }
+
+        internal PdfListBoxWidget(PdfCosDictionary dictionary) : base(dictionary)
+        {
+        }
+
+        internal PdfListBoxField ListBoxField
+        {
+            get
+            {
+                PdfListBoxField result = this.Field as PdfListBoxField;
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Builds the normal appearance stream. This is skipped when the AttachPane flag of
+        /// DisposePane is set.
+        /// </summary>
+        internal override void GenerateClient()
+        {
+            if (this.DisposePane.AttachPane)
+            {
+                return;
+            }
+            PdfStandardRectangle rct = this.DisposePane;
+            int rotate = this.Rotation;
+            double w = rct.Width;
+            double h = rct.Height;
+
+            // For a 90 or 270 degree rotation, the appearance box is drawn with width and height
+            // swapped. For example, a 100x20 field becomes 20x100.
+            switch (rotate)
+            {
+                case 90:
+                case 270:
+                case -90:
+                case -270:
+                    double tmp = w;
+                    w = h;
+                    h = tmp;
+                    break;
+            }
+
+            this.NormalAppearance = new PdfAnnotationAppearance(w, h);
+            this.NormalAppearance.Graphics.SplitProject();
+
+            // The rotation matrix goes on the form XObject, so content is drawn in unrotated
+            // coordinates.
+            PdfCosArray matrix = this.PrintComponent();
+            this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
+
+            //Process border.
+            this.PublishAspect(this.appearance);
+            // The bount array holds the left, bottom, right and top border insets that are used
+            // below.
+            double[] bount = this.UnregisterSolution(this.appearance, false);
+            Mivoza.Pdf.Pcl.BitmapProvider.SearchToolbar(this.appearance.Graphics.FindVector.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
+            Mivoza.Pdf.Pcl.BitmapProvider.DisposeActivity(this.appearance.Graphics.FindVector.InternalStream);
+
+            // Only the border is drawn without a font. DA and the item text need it.
+            if (this.Font == null)
+            {
+                return;
+            }
+
+            //Process appearance stream.
+            PdfCosDictionary dr = this.ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+            if (dr == null)
+            {
+                dr = new PdfCosDictionary();
+                this.ProcessCondition[PdfNames.DR] = dr;
+            }
+
+            PdfCosDictionary font = new PdfCosDictionary();
+            // This replaces any font dictionary already in DR with one holding only this font.
+            dr[PdfNames.Font] = font;
+
+            // The same font resource name must appear both in DR and in the stream resources,
+            // because DA and the content refer to it by that name.
+            font[this.Font.DisableAction] = this.Font.ConnectDrive;
+
+            string daString = this.EditFile(this.Font, this.TextColor);
+            this.ProcessCondition[PdfNames.DA] = new PdfCosString(daString);
+
+            //Produce apperance stream.
+            PdfCosDictionary res = this.appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+            if (res == null)
+            {
+                res = new PdfCosDictionary();
+                this.appearance.ContentStreamContainer[PdfNames.Resources] = res;
+            }
+
+            PdfCosDictionary font1 = res[PdfNames.Font] as PdfCosDictionary;
+            if (font1 == null)
+            {
+                font1 = new PdfCosDictionary();
+                res[PdfNames.Font] = font1;
+            }
+
+            font1[this.Font.DisableAction] = this.Font.ConnectDrive;
+
+            PdfCosArray procset = new PdfCosArray();
+            procset.Add(PdfNames.PDF);
+            procset.Add(PdfNames.Text);
+            procset.Add(PdfNames.ImageC);
+            procset.Add(PdfNames.ImageB);
+            procset.Add(PdfNames.ImageI);
+            res[PdfNames.ProcSet] = procset;
+
+            // Line spacing is 1.2 times the font size. A 10 point font gives 12-point rows.
+            double xLeading = 1.2f;
+            double itemHeight = this.Font.Size * xLeading;
+            // The first baseline is one font size below the top inset. If the widget is too short
+            // for that, it is clamped to 1.
+            double y = h - bount[3] - this.Font.Size;
+            if (y < 0)
+            {
+                y = 1;
+            }
+
+            // The number of whole rows that fit. For example, a height of 62 with insets of 1 and
+            // a 12-point row gives 5 rows.
+            int availableItems = (int)((h - bount[1] - bount[3]) / itemHeight);
+            int firstItemIndex = 0;
+            int lastItemIndex = this.ListBoxField.Items.Count - 1;
+            if (availableItems < this.ListBoxField.Items.Count)
+            {
+                // When the selection lies beyond the visible rows, the window scrolls so that the
+                // selected item is the last row shown. For example, with selection 7 and 5 rows,
+                // items 3 to 7 are drawn.
+                if (this.ListBoxField.SelectedIndex != -1 && this.ListBoxField.SelectedIndex >= availableItems)
+                {
+                    lastItemIndex = this.ListBoxField.SelectedIndex;
+                    firstItemIndex = lastItemIndex - availableItems + 1;
+                }
+                else
+                {
+                    lastItemIndex = availableItems - 1;
+                }
+            }
+            //draw selection - if any
+            Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "/Tx BMC\n");
+            int[] indices = this.ListBoxField.SelectedIndexes;
+            // When SelectedIndexes is null, SelectedIndex is used as a one-item selection.
+            if (indices == null && this.ListBoxField.SelectedIndex != -1)
+            {
+                indices = new int[] { this.ListBoxField.SelectedIndex };
+            }
+            if (indices != null)
+            {
+                for (int i = 0; i < indices.Length; i++)
+                {
+                    // Index relative to the first row drawn, so highlights follow the scrolled
+                    // window.
+                    int localIndex = indices[i] - firstItemIndex;
+                    double selY = h - bount[3] * 2 - itemHeight;
+                    double selX = selY - (localIndex) * itemHeight;
+
+                    //highlight selection
+                    PdfBrush brush = new PdfBrush(new PdfRgbColor(0, 0, 0xE0));
+                    this.appearance.Graphics.DrawRectangle(brush, 0, selX, w, itemHeight);
+                }
+            }
+
+            Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "BT\n");
+            string daFont = this.EditFile(this.Font, this.TextColor);
+            Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, daFont);
+            Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "\n");
+
+            double lastY = y;
+            // Start at twice the left inset, and at least 2 points.
+            double penX = Math.Max(bount[0] * 2, 2);
+            for (int i = firstItemIndex; i <= lastItemIndex; i++)
+            {
+                Mivoza.Pdf.Pcl.IconProvider.FindVector(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
+                Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
+                byte[] itemContext = this.Font.AllocateContext(this.ListBoxField.Items[i].Name);
+                this.appearance.Graphics.FindVector.InternalStream.Write(itemContext, 0, itemContext.Length);
+                Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                // Td moves relative to the previous line, so after the first item only the
+                // vertical step of one row downward is applied.
+                penX = 0;
+                lastY = -this.Font.Size * xLeading;
+            }
+
+            Mivoza.Pdf.Pcl.IconProvider.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            this.appearance.Graphics.CompressAndClose();
+        }
+    }
+}

@@ -1,0 +1,412 @@
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Represents a PDF text box form field.
+    /// </summary>
+	public class PdfTextBoxField : PdfField
+    {
+        #region Constructors
+        /// <summary>
+        /// Initializes new instance of the PdfTextBoxField class.
+        /// </summary>
+        /// <param name="name">Name of the PdfTextBoxField.</param>
+        public PdfTextBoxField(string name) : base(name)
+        {
+            this.ResolveActivator(name);
+
+            this.Type = PdfFieldType.TextBox;
+            this.IncreaseEmulator[PdfNames.FT] = PdfNames.Tx;
+            this.IncreaseEmulator[PdfNames.Type] = PdfNames.Annot;
+            this.IncreaseEmulator[PdfNames.Subtype] = PdfNames.Widget;
+            this.IncreaseEmulator[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.IncreaseEmulator[PdfNames.F] = new PdfCosNumber(4);
+            this.IncreaseEmulator[PdfNames.T] = new PdfCosString(name);
+
+            PdfCosDictionary bs = new PdfCosDictionary();
+            bs[PdfNames.S] = PdfNames.S;
+            bs[PdfNames.W] = new PdfCosNumber(1);
+            this.IncreaseEmulator[PdfNames.BS] = bs;
+
+            // Scroll on and ReadOnly off are the defaults. They are set before RemoveContext is
+            // derived so the derived dictionary carries those flags.
+            this.Scroll = true;
+            this.ReadOnly = false;
+            this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+
+            this.GeneratePartition();
+
+            // The widget exists only after GeneratePartition, so the default font and colour must
+            // be set after that call.
+            this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
+            this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
+        }
+
+        internal PdfTextBoxField(string name, PdfCosDictionary dictionary, bool track)
+            : base(name)
+        {
+            this.Type = PdfFieldType.TextBox;
+            this.IncreaseEmulator = dictionary;
+
+            if (track)
+            {
+                this.name = name;
+                this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+                // When tracked, the derived dictionary's Parent is set from the AcroForm entry of
+                // the source dictionary.
+                this.RemoveContext[PdfNames.Parent] = dictionary[PdfNames.AcroForm];
+            }
+
+            this.GeneratePartition();
+        }
+        #endregion
+
+        #region Properties
+        public string Text
+        {
+            get
+            {
+                // Null when V is absent.
+                return this.IncreaseEmulator.GenerateStore("/V", null);
+            }
+            set
+            {
+                this.SetFieldValue(value);
+            }
+        }
+
+        public bool Multiline
+        {
+            get
+            {
+                // Bit 0x1000 (13) is Multiline. Turning it on clears Password and Comb, so at most
+                // one of the three stays set.
+                int z = this.ProcessPciture;
+
+                return (z & 0x1000) == 0x1000;
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z |= (0x1000);
+                }
+                else
+                {
+                    z &= (~0x1000);
+                }
+
+                this.ProcessPciture = z;
+
+                if (this.Multiline)
+                {
+                    this.Password = false;
+                    this.Comb = false;
+                }
+            }
+        }
+
+        public bool Scroll
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Scroll is stored inverted: bit 0x800000 (24) set means scrolling is off, so a
+                // cleared bit reads as true.
+                return !((z & 0x800000) == 0x800000);
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z &= (~0x800000);
+                }
+                else
+                {
+                    z |= (0x800000);
+                }
+
+                this.ProcessPciture = z;
+            }
+        }
+
+        public bool SpellCheck
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Stored inverted: bit 0x400000 (23) set means spell check is off.
+                return !((z & 0x400000) == 0x400000);
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z &= (~0x400000);
+                }
+                else
+                {
+                    z |= (0x400000);
+                }
+
+                this.ProcessPciture = z;
+            }
+        }
+
+        public bool Password
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Bit 0x2000 (14). Turning it on clears Multiline and Comb.
+                return (z & 0x2000) == 0x2000;
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z |= (0x2000);
+                }
+                else
+                {
+                    z &= (~0x2000);
+                }
+
+                this.ProcessPciture = z;
+
+                if (this.Password)
+                {
+                    this.Multiline = false;
+                    this.Comb = false;
+                }
+            }
+        }
+
+        public bool Comb
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Bit 0x1000000 (25). Turning it on clears Multiline and Password.
+                return (z & 0x1000000) == 0x1000000;
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z |= (0x1000000);
+                }
+                else
+                {
+                    z &= (~0x1000000);
+                }
+
+                this.ProcessPciture = z;
+
+                if (value)
+                {
+                    this.Multiline = false;
+                    this.Password = false;
+                }
+            }
+        }
+
+        public bool FileSelect
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Bit 0x100000 (21). Turning it on also forces spell check off, scrolling on, and
+                // Password and Multiline off.
+                return (z & 0x100000) == 0x100000;
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z |= (0x100000);
+                }
+                else
+                {
+                    z &= (~0x100000);
+                }
+
+                this.ProcessPciture = z;
+
+                if (this.FileSelect)
+                {
+                    this.SpellCheck = false;
+                    this.Scroll = true;
+                    this.Password = false;
+                    this.Multiline = false;
+                }
+            }
+        }
+
+        public string DefaultValue
+        {
+            get
+            {
+                return this.IncreaseEmulator.GenerateStore("/DV", null);
+            }
+            set
+            {
+                // Null removes DV, so the getter then returns null.
+                if (value == null)
+                {
+                    this.IncreaseEmulator[PdfNames.DV] = null;
+                    return;
+                }
+
+                this.IncreaseEmulator[PdfNames.DV] = new PdfCosString(value);
+            }
+        }
+
+        internal bool DisableAction
+        {
+            get
+            {
+                int z = this.ProcessPciture;
+
+                // Bit 0x2000000 (26) in the field flags.
+                return (z & 0x2000000) == 0x2000000;
+            }
+            set
+            {
+                int z = this.ProcessPciture;
+
+                if (value)
+                {
+                    z |= (0x2000000);
+                }
+                else
+                {
+                    z &= (~0x2000000);
+                }
+
+                this.ProcessPciture = z;
+            }
+        }
+
+        public int MaxLength
+        {
+            get
+            {
+                // A missing MaxLen reads as 0. The setter writes only when the value changes, so
+                // setting 0 on a field with no MaxLen adds no entry.
+                return this.IncreaseEmulator.SortEditor("/MaxLen", 0);
+            }
+            set
+            {
+                if (this.MaxLength != value)
+                {
+                    this.IncreaseEmulator[PdfNames.MaxLen] = new PdfCosNumber(value);
+                }
+            }
+        }
+        #endregion
+
+        #region Methods
+        protected override void SetFieldValue(object value)
+        {
+            // This is a reference comparison on objects, so an equal string in a different
+            // instance still rewrites V and redraws every widget.
+            if (value != this.Value)
+            {
+                if (value != null)
+                {
+                    // Any non-null value is stored through ToString; null removes V.
+                    this.IncreaseEmulator[PdfNames.V] = new PdfCosString(value.ToString());
+                }
+                else
+                {
+                    this.IncreaseEmulator[PdfNames.V] = null;
+                }
+
+                for (int i = 0; i < this.Widgets.Count; i++)
+                {
+                    this.Widgets[i].GenerateClient();
+                }
+            }
+        }
+
+        internal override void ToggleDirectory(DockingPaneSettings settings)
+        {
+            // ReadOnly is cleared for a moment so the imported value can be written, then
+            // restored.
+            bool readOnly = this.ReadOnly;
+            this.ReadOnly = false;
+            this.Value = settings.HideSymbol;
+            this.Text = settings.HideSymbol;
+            this.ReadOnly = readOnly;
+
+            base.ToggleDirectory(settings);
+
+            // long.MaxValue means the setting is absent. When SplitAssistant is present its flags
+            // win and the method returns early; ReducePage is consulted only otherwise.
+            if (settings.SplitAssistant != long.MaxValue)
+            {
+                this.Multiline = (settings.SplitAssistant & 0x1000L) == 0x1000L;
+                this.Password = (settings.SplitAssistant & 0x2000L) == 0x2000L;
+                this.SpellCheck = !((settings.SplitAssistant & 0x400000L) == 0x400000L);
+                this.Scroll = !((settings.SplitAssistant & 0x800000L) == 0x800000L);
+                this.Comb = (settings.SplitAssistant & 0x1000000L) == 0x1000000L;
+                return;
+            }
+
+            if (settings.ReducePage != long.MaxValue)
+            {
+                this.Multiline = (settings.ReducePage & 0x1000L) == 0x1000L;
+                this.Password = (settings.ReducePage & 0x2000L) == 0x2000L;
+                this.SpellCheck = !((settings.ReducePage & 0x400000L) == 0x400000L);
+                this.Scroll = !((settings.ReducePage & 0x800000L) == 0x800000L);
+                this.Comb = (settings.ReducePage & 0x1000000L) == 0x1000000L;
+            }
+
+            // This branch checks IncreaseEmulator but reads its bits from SplitAssistant, with the
+            // opposite sense to the branches above.
+            if (settings.IncreaseEmulator != long.MaxValue)
+            {
+                this.Multiline = !((settings.SplitAssistant & 0x1000) == 0x1000);
+                this.Password = !((settings.SplitAssistant & 0x2000) == 0x2000);
+                this.SpellCheck = (settings.SplitAssistant & 0x400000) == 0x400000;
+                this.Scroll = (settings.SplitAssistant & 0x800000) == 0x800000;
+                this.Comb = !((settings.SplitAssistant & 0x1000000) == 0x1000000);
+            }
+        }
+
+        internal override void SplitAssistant(PackageInvoker configuration)
+        {
+            // Same read-only bypass as ToggleDirectory, but only the value is imported; no flags
+            // are changed.
+            bool readOnly = this.ReadOnly;
+            this.ReadOnly = false;
+            this.Value = configuration.UncheckFile;
+            this.Text = configuration.UncheckFile;
+            this.ReadOnly = readOnly;
+        }
+        #endregion
+    }
+}

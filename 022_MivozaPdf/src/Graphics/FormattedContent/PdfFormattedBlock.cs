@@ -1,0 +1,25 @@
+namespace Mivoza.Pdf.Graphics.FormattedContent
+{
+    public abstract class PdfFormattedBlock
+    {
+        public PdfFormattedBlock() { }
+
+        internal virtual double PublishSymbol { get { return 0; } }
+
+        internal virtual double HideSymbol { get { return PublishSymbol; } }
+
+        internal virtual double ToggleDirectory { get { return 0; } }
+
+        internal virtual double SplitAssistant
+        {
+            get { return ToggleDirectory; }
+            set { }
+        }
+
+        internal virtual bool ReducePage { get { return false; }}
+
+        internal virtual bool IncreaseEmulator(PdfFormattedBlock block) { return false;}
+
+        internal virtual void RemoveContext(PdfFormattedBlock block) { }
+    }
+}

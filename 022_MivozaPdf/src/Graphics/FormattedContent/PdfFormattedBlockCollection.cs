@@ -1,0 +1,9 @@
+using System.Collections.ObjectModel;
+
+namespace Mivoza.Pdf.Graphics.FormattedContent
+{
+    public class PdfFormattedBlockCollection : Collection<PdfFormattedBlock>
+    {
+        internal PdfFormattedBlockCollection() : base() { }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Writes the tag, then the property list, then the operator keyword. Each part is followed by
+	/// a single space.
+	/// </summary>
+	public class PdfBeginMarkedContentPropertyListOperator : PdfContentStreamOperator
+	{
+		public PdfBeginMarkedContentPropertyListOperator()
+			: base(PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+		{
+		}
+
+		/// <summary>
+		/// The constructor skips the setter checks, so null or a properties object of any type is
+		/// stored as given.
+		/// </summary>
+		public PdfBeginMarkedContentPropertyListOperator(PdfCosName tag, PdfCosObject properties)
+			: base(PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+		{
+			_tag = tag;
+
+			_properties = properties;
+		}
+
+		private PdfCosName _tag;
+
+		private PdfCosObject _properties;
+
+		public PdfCosName Tag
+		{
+			get
+			{
+				return _tag;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new System.ArgumentNullException("Tag");
+				}
+				_tag = value;
+			}
+		}
+
+		public PdfCosObject Properties
+		{
+			get
+			{
+				return _properties;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("Properties");
+				}
+
+				// Only a name (a resource key) or an inline dictionary is accepted as a property
+				// list.
+				if ((value.Type != PdfCosObjectType.Name) && (value.Type != PdfCosObjectType.Dictionary))
+				{
+					throw new ArgumentOutOfRangeException("Properties", "Properties must be either a COS name or a COS dictionary.");
+				}
+
+				_properties = value;
+			}
+		}
+
+		internal override void PrintComponent(System.IO.Stream stream)
+		{
+			if (_tag != null)
+			{
+				PdfCosWriter.WriteString(stream, _tag.Value);
+
+				stream.WriteByte(0x20);
+			}
+
+			if (_properties != null)
+			{
+				// A fresh writer and context is used per call. Indirect objects are not tracked
+				// across operators.
+				PdfCosObjectWriter writer = new PdfCosObjectWriter(0, stream, new PdfCosContext(), false);
+
+				_properties.WriteTo(writer, 0L);
+
+				stream.WriteByte(0x20);
+			}
+
+			base.PrintComponent(stream);
+		}
+	}
+}

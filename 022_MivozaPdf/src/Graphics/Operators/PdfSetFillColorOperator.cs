@@ -1,0 +1,51 @@
+using System;
+
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Holds a colour component array whose length should match the current colour space.
+	/// </summary>
+	public class PdfSetFillColorOperator : PdfContentStreamOperator
+	{
+		public PdfSetFillColorOperator()
+			: base(PdfContentStreamOperatorType.SetFillColor)
+		{
+		}
+
+		public PdfSetFillColorOperator(double[] colorComponents)
+			: base(PdfContentStreamOperatorType.SetFillColor)
+		{
+			// The constructor may store null, which the setter would reject, and PrintComponent
+			// passes it on unchecked.
+			_colorComponents = colorComponents;
+		}
+
+		private double[] _colorComponents;
+
+		public double[] ColorComponents
+		{
+			get
+			{
+				return _colorComponents;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("ColorComponents");
+				}
+				
+				_colorComponents = value;
+			}
+		}
+
+		internal override void PrintComponent(System.IO.Stream stream)
+		{
+			PdfCosWriter.WriteDoubles(stream, _colorComponents);
+			
+			base.PrintComponent(stream);
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using System.IO;
+using Mivoza.Pdf.Pcl;
+
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Represents 'w' line width operator. This operator is used in PDF content streams.
+	/// </summary>
+	public class PdfSetLineWidthOperator : PdfContentStreamOperator
+	{
+		#region Private fields
+		private double lineWidth;
+		#endregion
+
+		#region Operator
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		public PdfSetLineWidthOperator() : base(PdfContentStreamOperatorType.SetLineWidth)
+		{
+		}
+
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="w">The line width.</param>
+		public PdfSetLineWidthOperator(double w) : base(PdfContentStreamOperatorType.SetLineWidth)
+		{
+			lineWidth = w;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// The line width.
+		/// </summary>
+		public double W
+		{
+			get
+			{
+				return lineWidth;
+			}
+			set
+			{
+				// No range check; a negative or zero width is stored and written as given.
+				lineWidth = value;
+			}
+		}
+		#endregion
+
+		#region Methods
+		internal override void PrintComponent(Stream stream)
+		{
+			// The operand comes first, then the base call appends the operator keyword.
+			IconProvider.FindVector(stream, new double[] { lineWidth });
+			base.PrintComponent(stream);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,60 @@
+using System.IO;
+using Mivoza.Pdf.Pcl;
+
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Represents 'Ts' set text rise operator. This operator is used in PDF content streams.
+	/// </summary>
+	public class PdfSetTextRiseOperator : PdfContentStreamOperator
+	{
+		#region Private fields
+		private double rise;
+		#endregion
+
+		#region Operator
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		public PdfSetTextRiseOperator() : base(PdfContentStreamOperatorType.SetTextRise)
+		{
+		}
+
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="textRise">The amount in unscaled text space units.</param>
+		public PdfSetTextRiseOperator(double textRise) : base(PdfContentStreamOperatorType.SetTextRise)
+		{
+			rise = textRise;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// The amount in unscaled text space units.
+		/// </summary>
+		public double TextRendering
+		{
+			get
+			{
+				return rise;
+			}
+			set
+			{
+				rise = value;
+			}
+		}
+		#endregion
+
+		#region Methods
+		internal override void PrintComponent(Stream stream)
+		{
+			// The rise operand comes before the keyword.
+			IconProvider.FindVector(stream, new double[] { rise });
+			base.PrintComponent(stream);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,105 @@
+using System.ComponentModel;
+using Mivoza.Pdf.Core;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents Cmyk color space.
+	/// </summary>
+	public class PdfCmykColorSpace : PdfColorSpace
+	{
+		/// <summary>
+		/// Initializes a new instance of the PdfCmykColorSpace class.
+		/// </summary>
+		public PdfCmykColorSpace()
+			: base(PdfNames.DeviceCMYK)
+		{
+			type = PdfColorSpaceType.Cmyk;
+		}
+
+		#region Equality
+		/// <summary>
+		/// Determines whether the object is the equivalent.
+		/// </summary>
+		/// <param name="obj">Object to compare with.</param>
+		/// <returns></returns>
+		public override bool Equals(object obj)
+		{
+			// Every CMYK space is equal to every other, since the device space has no parameters.
+			return !(obj as PdfCmykColorSpace == null);
+		}
+
+		internal override string ToggleDirectory
+		{
+			get
+			{
+				return "/DeviceCMYK";
+			}
+		}
+		
+		/// <summary>
+		/// Returns hash code for this instance.
+		/// </summary>
+		/// <returns></returns>
+		public override int GetHashCode()
+		{
+			// The base hash can differ between instances that Equals treats as equal, which breaks
+			// the hash contract for hashed collections.
+			return base.GetHashCode();
+		}
+		#endregion
+
+		/// <summary>
+		/// Gets color componenet count in Cmyk color space (four).
+		/// </summary>
+		public override int ColorComponentCount
+		{
+			get
+			{
+				return 4;
+			}
+		}
+
+		internal override PdfColorSpaceType SplitAssistant
+		{
+			get
+			{
+				return PdfColorSpaceType.Cmyk;
+			}
+		}
+		/// <summary>
+		/// Converts Cmyk color representation to Rgb color representation.
+		/// </summary>
+		/// <param name="color">Color components array (Cyan, Magenta, Yellow, Black).</param>
+		/// <param name="colorOffset">Color components array (Cyan, Magenta, Yellow, Black) offset.</param>
+		/// <param name="rgb">The array to receive converted RGB color. The rgb array should have at least 3 elements long.</param>
+		/// <param name="rgbOffset">RGB array offset.</param>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
+		{
+			double r = 0, g = 0, b = 0;
+			// Returns r, g and b in 0..1 for inputs in 0..1; the byte conversion below does not
+			// clamp them.
+			PdfColorUtility.ConvertCmykToRgb(color, colorOffset, ref r, ref g, ref b);
+			rgb[rgbOffset] = (byte)(r * 255 + 0.5);
+			rgb[rgbOffset + 1] = (byte)(g * 255 + 0.5);
+			rgb[rgbOffset + 2] = (byte)(b * 255 + 0.5);
+		}
+
+		internal override void IncreaseEmulator(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		{
+			// Copies the four components unchanged; CMYK is not converted here.
+			namesMap[rootName] = optionsMap[currentWrapper];
+			namesMap[rootName + 1] = optionsMap[currentWrapper + 1];
+			namesMap[rootName + 2] = optionsMap[currentWrapper + 2];
+			namesMap[rootName + 3] = optionsMap[currentWrapper + 3];
+		}
+
+		internal override PdfColor RemoveContext(double[] optionsMap)
+		{
+			// Uses the unchecked constructor, so values are not validated against 0..1.
+			var color = new PdfCmykColor(optionsMap[0], optionsMap[1], optionsMap[2], optionsMap[3]);
+			return color;
+		}
+	}
+}

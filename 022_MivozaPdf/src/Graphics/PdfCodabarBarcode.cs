@@ -1,0 +1,51 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Codabar with start A and stop B. A and B are not in allowedSymbols, so data cannot contain
+    /// them. No check characters are produced.
+    /// </summary>
+    public class PdfCodabarBarcode : Pdf1DBarcode
+    {
+        /// <summary>
+        /// The base constructor runs Initialize, so the table is filled before Data is assigned.
+        /// </summary>
+        public PdfCodabarBarcode()
+        {
+        }
+
+        public PdfCodabarBarcode(string data)
+        {
+            this.Data = data;
+        }
+
+        protected override void Initialize()
+        {
+            startSymbol = 'A';
+            stopSymbol = 'B';
+            allowedSymbols = "0123456789-$:/.+";
+
+            // Seven elements per character: four bars and three spaces. The value field is 0 for
+            // all entries because nothing here looks up symbols by value.
+            outputCount['0'] = new ProcessType('0', 0, new byte[] { 1, 1, 1, 1, 1, 2, 2 });     //N,N,N,N,N,W,W
+            outputCount['1'] = new ProcessType('1', 0, new byte[] { 1, 1, 1, 1, 2, 2, 1 });     //N,N,N,N,W,W,N
+            outputCount['2'] = new ProcessType('2', 0, new byte[] { 1, 1, 1, 2, 1, 1, 2 });     //N,N,N,W,N,N,W
+            outputCount['3'] = new ProcessType('3', 0, new byte[] { 2, 2, 1, 1, 1, 1, 1 });     //W,W,N,N,N,N,N
+            outputCount['4'] = new ProcessType('4', 0, new byte[] { 1, 1, 2, 1, 1, 2, 1 });     //N,N,W,N,N,W,N
+            outputCount['5'] = new ProcessType('5', 0, new byte[] { 2, 1, 1, 1, 1, 2, 1 });     //W,N,N,N,N,W,N
+            outputCount['6'] = new ProcessType('6', 0, new byte[] { 1, 2, 1, 1, 1, 1, 2 });     //N,W,N,N,N,N,W
+            outputCount['7'] = new ProcessType('7', 0, new byte[] { 1, 2, 1, 1, 2, 1, 1 });     //N,W,N,N,W,N,N
+            outputCount['8'] = new ProcessType('8', 0, new byte[] { 1, 2, 2, 1, 1, 1, 1 });     //N,W,W,N,N,N,N
+            outputCount['9'] = new ProcessType('9', 0, new byte[] { 2, 1, 1, 2, 1, 1, 1 });     //W,N,N,W,N,N,N
+            outputCount['-'] = new ProcessType('-', 0, new byte[] { 1, 1, 1, 2, 2, 1, 1 });     //N,N,N,W,W,N,N
+            outputCount['$'] = new ProcessType('$', 0, new byte[] { 1, 1, 2, 2, 1, 1, 1 });     //N,N,W,W,N,N,N
+            outputCount[':'] = new ProcessType(':', 0, new byte[] { 2, 1, 1, 1, 2, 1, 2 });     //W,N,N,N,W,N,W
+            outputCount['/'] = new ProcessType('/', 0, new byte[] { 2, 1, 2, 1, 1, 1, 2 });     //W,N,W,N,N,N,W
+            outputCount['.'] = new ProcessType('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });     //W,N,W,N,W,N,N
+            outputCount['+'] = new ProcessType('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });     //N,N,W,N,W,N,W
+            outputCount['A'] = new ProcessType('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });     //N,N,W,W,N,W,N
+            outputCount['B'] = new ProcessType('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });     //N,N,N,W,N,W,W
+        }
+    }
+}

@@ -1,0 +1,176 @@
+using System;
+using Mivoza.Pdf.Pcl;
+
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Code 2 of 5 with bars and spaces in two widths, narrow and wide, the wide one scaled by
+    /// WideToNarrowRatio.
+    /// </summary>
+    public class PdfCode25Barcode : Pdf1DBarcode
+    {
+        /// <summary>
+        /// Represents wide to narrow ratio for this barcode. Default value is 3
+        /// </summary>
+        protected double wideToNarrowRatio;
+
+        public PdfCode25Barcode()
+        {
+
+        }
+
+        public PdfCode25Barcode(String data)
+            : base(data)
+        {
+        }
+
+        /// <summary>
+        /// Multiplies the narrow module width to give the width of a wide element.
+        /// </summary>
+        public double WideToNarrowRatio
+        {
+            get
+            {
+                return wideToNarrowRatio;
+            }
+            set
+            {
+                wideToNarrowRatio = value;
+            }
+        }
+
+        /// <summary>
+        /// Width of one symbol at the current ratio; zero for chars not in the table.
+        /// </summary>
+        internal override double ExtractPane(char optionsMap)
+        {
+            ProcessType processType = outputCount[optionsMap];
+
+            if (processType == null)
+                return 0;
+
+            return processType.AttachPane(wideToNarrowRatio);
+        }
+
+        protected override void Initialize()
+        {
+            startSymbol = (Char)254;
+            stopSymbol = (Char)255;
+            allowedSymbols = "0123456789";
+            // Reset here, so any ratio set before Initialize runs is overwritten.
+            wideToNarrowRatio = 3;
+
+
+            // In each table pattern 1 means narrow and 3 means wide; the actual wide width comes
+            // from WideToNarrowRatio, not from the 3.
+            outputCount['0'] = new ProcessType('0', 0, new Byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
+            outputCount['1'] = new ProcessType('1', 1, new Byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
+            outputCount['2'] = new ProcessType('2', 2, new Byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
+            outputCount['3'] = new ProcessType('3', 3, new Byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
+            outputCount['4'] = new ProcessType('4', 4, new Byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
+            outputCount['5'] = new ProcessType('5', 5, new Byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
+            outputCount['6'] = new ProcessType('6', 6, new Byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
+            outputCount['7'] = new ProcessType('7', 7, new Byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
+            outputCount['8'] = new ProcessType('8', 8, new Byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
+            outputCount['9'] = new ProcessType('9', 9, new Byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
+
+            // Start and stop have check value 0 and are drawn like data symbols, just shorter.
+            outputCount[startSymbol] = new ProcessType(startSymbol, 0, new Byte[] { 3, 1, 3, 1, 1 });
+            outputCount[stopSymbol] = new ProcessType(stopSymbol, 0, new Byte[] { 3, 1, 1, 1, 3 });
+        }
+
+        internal protected override char[] GetCheckSumSymbols()
+        {
+            if (enableCheckSum)
+            {
+                char[] checkSymbols = new char[1];
+
+                // Weights alternate 3,1 starting from the rightmost digit, e.g. "123" gives 3*3 +
+                // 2*1 + 1*3 = 14, so the check digit is 10 - 4 = 6.
+                int tempValue = 0;
+
+                bool toggle = true;
+                for (int i = data.Length - 1; i >= 0; i--)
+                {
+                    int toggleValue = (toggle ? 3 : 1);
+                    // Assumes each char is a digit; other chars give values outside 0-9.
+                    int currIntValue = data[i] - '0';
+
+                    tempValue += currIntValue * toggleValue;
+                    toggle = !toggle;
+                }
+
+                // A sum that is already a multiple of 10 gives '0' rather than 10.
+                if (tempValue % 10 == 0)
+                    checkSymbols[0] = '0';
+                else
+                    checkSymbols[0] = (char)('0' + (10 - tempValue % 10));
+
+
+                return checkSymbols;
+            }
+            else
+                return null;
+        }
+
+
+
+
+
+        /// <summary>
+        /// Draws one symbol starting at currentWrapper and returns the width it took, with the left
+        /// offset excluded.
+        /// </summary>
+        internal override double CloseConfig(char optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+        {
+            ProcessType processType = outputCount[optionsMap];
+
+            double originalMotorPosition = currentWrapper;
+
+            // Applies the left offset before drawing; it is taken out again from the returned
+            // width.
+            currentWrapper += left;
+
+            if (processType != null)
+            {
+                for (int j = 0; j < processType.FindVector.Length; j++)
+                {
+                    if (j % 2 == 0) // bar
+                    {
+                        // Any pattern value above 1 counts as wide, so the table needs only two
+                        // distinct widths.
+                        if (processType.FindVector[j] > 1) // wide
+                        {
+                            // Each bar is narrowed by barWidthReduction and centred by half of it,
+                            // but the position still moves on by the full width, so reduction
+                            // never shifts later bars.
+                            this.optionsMap.AttachPane(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized * wideToNarrowRatio - barWidthReduction, rootName, barColor);
+                            currentWrapper += nameInitialized * wideToNarrowRatio;
+                        }
+                        else // narrow
+                        {
+                            this.optionsMap.AttachPane(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized - barWidthReduction, rootName, barColor);
+                            currentWrapper += nameInitialized;
+                        }
+                    }
+                    else // blank
+                    {
+                        // Spaces draw nothing and only move the position along.
+                        if (processType.FindVector[j] > 1) // wide
+                        {
+                            currentWrapper += nameInitialized * wideToNarrowRatio;
+                        }
+                        else // narrow
+                        {
+                            currentWrapper += nameInitialized;
+                        }
+
+                    }
+                }
+            }
+
+            return currentWrapper - left - originalMotorPosition;
+        }
+    }
+}

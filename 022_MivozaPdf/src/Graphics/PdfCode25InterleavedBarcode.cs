@@ -1,0 +1,230 @@
+namespace Mivoza.Pdf.Graphics
+{
+    using Mivoza.Pdf.Pcl;
+
+    /// <summary>
+    /// Represents PDF Code 2 of 5 Interleaved barcode.
+    /// </summary>
+    public class PdfCode25InterleavedBarcode : PdfCode25Barcode
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfCode25InterleavedBarcode"/> class.
+        /// </summary>
+        public PdfCode25InterleavedBarcode()
+        {
+
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfCode25InterleavedBarcode"/> class.
+        /// </summary>
+        /// <param name="data">A string to be encoded in the barcode.</param>
+        public PdfCode25InterleavedBarcode(string data)
+            : base(data)
+        {
+
+        }
+
+        #region protected methods
+
+        /// <summary>
+        /// Initializes the PDF barcode.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // These characters must match the keys of the start and stop entries at the end of
+            // this table, and they must lie outside 0 through 99 so they never collide with a pair
+            // symbol.
+            startSymbol = 'þ';
+            stopSymbol = 'ÿ';
+            // Only digits are accepted, because the encoder parses the data as two-digit numbers.
+            allowedSymbols = "0123456789";
+
+            // Interleaved symbols are drawn back to back, so there is no gap between them. A
+            // nonzero gap would insert extra space between pair symbols.
+            intercharacterGapSize = 0.0;
+            // This sets the wide-element width to three times the narrow one, and it applies to
+            // every width value of 2 in the table below.
+            wideToNarrowRatio = 3.0;
+
+            // Each key is the char whose code equals the pair value from 00 to 99, which is why
+            // control and punctuation characters appear as keys. Every pattern holds ten widths
+            // for the two interleaved digits, where 1 is narrow and 2 is wide, and each has
+            // exactly four wide elements. The key, value and pattern must stay aligned, or a pair
+            // will draw the wrong bars.
+            outputCount['\0'] = new ProcessType('\0', 0, new byte[] { 1, 1, 1, 1, 2, 2, 2, 2, 1, 1 }); //00110
+            outputCount['\u0001'] = new ProcessType('\u0001', 1, new byte[] { 1, 2, 1, 1, 2, 1, 2, 1, 1, 2 });
+            outputCount['\u0002'] = new ProcessType('\u0002', 2, new byte[] { 1, 1, 1, 2, 2, 1, 2, 1, 1, 2 });
+            outputCount['\u0003'] = new ProcessType('\u0003', 3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1, 1, 1 });
+            outputCount['\u0004'] = new ProcessType('\u0004', 4, new byte[] { 1, 1, 1, 1, 2, 2, 2, 1, 1, 2 });
+            outputCount['\u0005'] = new ProcessType('\u0005', 5, new byte[] { 1, 2, 1, 1, 2, 2, 2, 1, 1, 1 });
+            outputCount['\u0006'] = new ProcessType('\u0006', 6, new byte[] { 1, 1, 1, 2, 2, 2, 2, 1, 1, 1 });
+            outputCount['\u0007'] = new ProcessType('\u0007', 7, new byte[] { 1, 1, 1, 1, 2, 1, 2, 2, 1, 2 });
+            outputCount['\u0008'] = new ProcessType('\u0008', 8, new byte[] { 1, 2, 1, 1, 2, 1, 2, 2, 1, 1 });
+            outputCount['\t'] = new ProcessType('\t', 9, new byte[] { 1, 1, 1, 2, 2, 1, 2, 2, 1, 1 });
+            outputCount['\n'] = new ProcessType('\n', 10, new byte[] { 2, 1, 1, 1, 1, 2, 1, 2, 2, 1 });
+            outputCount['\u000B'] = new ProcessType('\u000B', 11, new byte[] { 2, 2, 1, 1, 1, 1, 1, 1, 2, 2 });
+            outputCount['\u000C'] = new ProcessType('\u000C', 12, new byte[] { 2, 1, 1, 2, 1, 1, 1, 1, 2, 2 });
+            outputCount['\r'] = new ProcessType('\r', 13, new byte[] { 2, 2, 1, 2, 1, 1, 1, 1, 2, 1 });
+            outputCount['\u000E'] = new ProcessType('\u000E', 14, new byte[] { 2, 1, 1, 1, 1, 2, 1, 1, 2, 2 });
+            outputCount['\u000F'] = new ProcessType('\u000F', 15, new byte[] { 2, 2, 1, 1, 1, 2, 1, 1, 2, 1 });
+            outputCount['\u0010'] = new ProcessType('\u0010', 16, new byte[] { 2, 1, 1, 2, 1, 2, 1, 1, 2, 1 });
+            outputCount['\u0011'] = new ProcessType('\u0011', 17, new byte[] { 2, 1, 1, 1, 1, 1, 1, 2, 2, 2 });
+            outputCount['\u0012'] = new ProcessType('\u0012', 18, new byte[] { 2, 2, 1, 1, 1, 1, 1, 2, 2, 1 });
+            outputCount['\u0013'] = new ProcessType('\u0013', 19, new byte[] { 2, 1, 1, 2, 1, 1, 1, 2, 2, 1 });
+            outputCount['\u0014'] = new ProcessType('\u0014', 20, new byte[] { 1, 1, 2, 1, 1, 2, 1, 2, 2, 1 });
+            outputCount['\u0015'] = new ProcessType('\u0015', 21, new byte[] { 1, 2, 2, 1, 1, 1, 1, 1, 2, 2 });
+            outputCount['\u0016'] = new ProcessType('\u0016', 22, new byte[] { 1, 1, 2, 2, 1, 1, 1, 1, 2, 2 });
+            outputCount['\u0017'] = new ProcessType('\u0017', 23, new byte[] { 1, 2, 2, 2, 1, 1, 1, 1, 2, 1 });
+            outputCount['\u0018'] = new ProcessType('\u0018', 24, new byte[] { 1, 1, 2, 1, 1, 2, 1, 1, 2, 2 });
+            outputCount['\u0019'] = new ProcessType('\u0019', 25, new byte[] { 1, 2, 2, 1, 1, 2, 1, 1, 2, 1 });
+            outputCount['\u001A'] = new ProcessType('\u001A', 26, new byte[] { 1, 1, 2, 2, 1, 2, 1, 1, 2, 1 });
+            outputCount['\u001B'] = new ProcessType('\u001B', 27, new byte[] { 1, 1, 2, 1, 1, 1, 1, 2, 2, 2 });
+            outputCount['\u001C'] = new ProcessType('\u001C', 28, new byte[] { 1, 2, 2, 1, 1, 1, 1, 2, 2, 1 });
+            outputCount['\u001D'] = new ProcessType('\u001D', 29, new byte[] { 1, 1, 2, 2, 1, 1, 1, 2, 2, 1 });
+            outputCount['\u001E'] = new ProcessType('\u001E', 30, new byte[] { 2, 1, 2, 1, 1, 2, 1, 2, 1, 1 });
+            outputCount['\u001F'] = new ProcessType('\u001F', 31, new byte[] { 2, 2, 2, 1, 1, 1, 1, 1, 1, 2 });
+            outputCount[' '] = new ProcessType(' ', 32, new byte[] { 2, 1, 2, 2, 1, 1, 1, 1, 1, 2 });
+            outputCount['!'] = new ProcessType('!', 33, new byte[] { 2, 2, 2, 2, 1, 1, 1, 1, 1, 1 });
+            outputCount['\"'] = new ProcessType('\"', 34, new byte[] { 2, 1, 2, 1, 1, 2, 1, 1, 1, 2 });
+            outputCount['#'] = new ProcessType('#', 35, new byte[] { 2, 2, 2, 1, 1, 2, 1, 1, 1, 1 });
+            outputCount['$'] = new ProcessType('$', 36, new byte[] { 2, 1, 2, 2, 1, 2, 1, 1, 1, 1 });
+            outputCount['%'] = new ProcessType('%', 37, new byte[] { 2, 1, 2, 1, 1, 1, 1, 2, 1, 2 });
+            outputCount['&'] = new ProcessType('&', 38, new byte[] { 2, 2, 2, 1, 1, 1, 1, 2, 1, 1 });
+            outputCount['\''] = new ProcessType('\'', 39, new byte[] { 2, 1, 2, 2, 1, 1, 1, 2, 1, 1 });
+            outputCount['('] = new ProcessType('(', 40, new byte[] { 1, 1, 1, 1, 2, 2, 1, 2, 2, 1 });
+            outputCount[')'] = new ProcessType(')', 41, new byte[] { 1, 2, 1, 1, 2, 1, 1, 1, 2, 2 });
+            outputCount['*'] = new ProcessType('*', 42, new byte[] { 1, 1, 1, 2, 2, 1, 1, 1, 2, 2 });
+            outputCount['+'] = new ProcessType('+', 43, new byte[] { 1, 2, 1, 2, 2, 1, 1, 1, 2, 1 });
+            outputCount[','] = new ProcessType(',', 44, new byte[] { 1, 1, 1, 1, 2, 2, 1, 1, 2, 2 });
+            outputCount['-'] = new ProcessType('-', 45, new byte[] { 1, 2, 1, 1, 2, 2, 1, 1, 2, 1 });
+            outputCount['.'] = new ProcessType('.', 46, new byte[] { 1, 1, 1, 2, 2, 2, 1, 1, 2, 1 });
+            outputCount['/'] = new ProcessType('/', 47, new byte[] { 1, 1, 1, 1, 2, 1, 1, 2, 2, 2 });
+            outputCount['0'] = new ProcessType('0', 48, new byte[] { 1, 2, 1, 1, 2, 1, 1, 2, 2, 1 });
+            outputCount['1'] = new ProcessType('1', 49, new byte[] { 1, 1, 1, 2, 2, 1, 1, 2, 2, 1 });
+            outputCount['2'] = new ProcessType('2', 50, new byte[] { 2, 1, 1, 1, 2, 2, 1, 2, 1, 1 });
+            outputCount['3'] = new ProcessType('3', 51, new byte[] { 2, 2, 1, 1, 2, 1, 1, 1, 1, 2 });
+            outputCount['4'] = new ProcessType('4', 52, new byte[] { 2, 1, 1, 2, 2, 1, 1, 1, 1, 2 });
+            outputCount['5'] = new ProcessType('5', 53, new byte[] { 2, 2, 1, 2, 2, 1, 1, 1, 1, 1 });
+            outputCount['6'] = new ProcessType('6', 54, new byte[] { 2, 1, 1, 1, 2, 2, 1, 1, 1, 2 });
+            outputCount['7'] = new ProcessType('7', 55, new byte[] { 2, 2, 1, 1, 2, 2, 1, 1, 1, 1 });
+            outputCount['8'] = new ProcessType('8', 56, new byte[] { 2, 1, 1, 2, 2, 2, 1, 1, 1, 1 });
+            outputCount['9'] = new ProcessType('9', 57, new byte[] { 2, 1, 1, 1, 2, 1, 1, 2, 1, 2 });
+            outputCount[':'] = new ProcessType(':', 58, new byte[] { 2, 2, 1, 1, 2, 1, 1, 2, 1, 1 });
+            outputCount[';'] = new ProcessType(';', 59, new byte[] { 2, 1, 1, 2, 2, 1, 1, 2, 1, 1 });
+            outputCount['<'] = new ProcessType('<', 60, new byte[] { 1, 1, 2, 1, 2, 2, 1, 2, 1, 1 });
+            outputCount['='] = new ProcessType('=', 61, new byte[] { 1, 2, 2, 1, 2, 1, 1, 1, 1, 2 });
+            outputCount['>'] = new ProcessType('>', 62, new byte[] { 1, 1, 2, 2, 2, 1, 1, 1, 1, 2 });
+            outputCount['?'] = new ProcessType('?', 63, new byte[] { 1, 2, 2, 2, 2, 1, 1, 1, 1, 1 });
+            outputCount['@'] = new ProcessType('@', 64, new byte[] { 1, 1, 2, 1, 2, 2, 1, 1, 1, 2 });
+            outputCount['A'] = new ProcessType('A', 65, new byte[] { 1, 2, 2, 1, 2, 2, 1, 1, 1, 1 });
+            outputCount['B'] = new ProcessType('B', 66, new byte[] { 1, 1, 2, 2, 2, 2, 1, 1, 1, 1 });
+            outputCount['C'] = new ProcessType('C', 67, new byte[] { 1, 1, 2, 1, 2, 1, 1, 2, 1, 2 });
+            outputCount['D'] = new ProcessType('D', 68, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2, 1, 1 });
+            outputCount['E'] = new ProcessType('E', 69, new byte[] { 1, 1, 2, 2, 2, 1, 1, 2, 1, 1 });
+            outputCount['F'] = new ProcessType('F', 70, new byte[] { 1, 1, 1, 1, 1, 2, 2, 2, 2, 1 });
+            outputCount['G'] = new ProcessType('G', 71, new byte[] { 1, 2, 1, 1, 1, 1, 2, 1, 2, 2 });
+            outputCount['H'] = new ProcessType('H', 72, new byte[] { 1, 1, 1, 2, 1, 1, 2, 1, 2, 2 });
+            outputCount['I'] = new ProcessType('I', 73, new byte[] { 1, 2, 1, 2, 1, 1, 2, 1, 2, 1 });
+            outputCount['J'] = new ProcessType('J', 74, new byte[] { 1, 1, 1, 1, 1, 2, 2, 1, 2, 2 });
+            outputCount['K'] = new ProcessType('K', 75, new byte[] { 1, 2, 1, 1, 1, 2, 2, 1, 2, 1 });
+            outputCount['L'] = new ProcessType('L', 76, new byte[] { 1, 1, 1, 2, 1, 2, 2, 1, 2, 1 });
+            outputCount['M'] = new ProcessType('M', 77, new byte[] { 1, 1, 1, 1, 1, 1, 2, 2, 2, 2 });
+            outputCount['N'] = new ProcessType('N', 78, new byte[] { 1, 2, 1, 1, 1, 1, 2, 2, 2, 1 });
+            outputCount['O'] = new ProcessType('O', 79, new byte[] { 1, 1, 1, 2, 1, 1, 2, 2, 2, 1 });
+            outputCount['P'] = new ProcessType('P', 80, new byte[] { 2, 1, 1, 1, 1, 2, 2, 2, 1, 1 });
+            outputCount['Q'] = new ProcessType('Q', 81, new byte[] { 2, 2, 1, 1, 1, 1, 2, 1, 1, 2 });
+            outputCount['R'] = new ProcessType('R', 82, new byte[] { 2, 1, 1, 2, 1, 1, 2, 1, 1, 2 });
+            outputCount['S'] = new ProcessType('S', 83, new byte[] { 2, 2, 1, 2, 1, 1, 2, 1, 1, 1 });
+            outputCount['T'] = new ProcessType('T', 84, new byte[] { 2, 1, 1, 1, 1, 2, 2, 1, 1, 2 });
+            outputCount['U'] = new ProcessType('U', 85, new byte[] { 2, 2, 1, 1, 1, 2, 2, 1, 1, 1 });
+            outputCount['V'] = new ProcessType('V', 86, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1, 1, 1 });
+            outputCount['W'] = new ProcessType('W', 87, new byte[] { 2, 1, 1, 1, 1, 1, 2, 2, 1, 2 });
+            outputCount['X'] = new ProcessType('X', 88, new byte[] { 2, 2, 1, 1, 1, 1, 2, 2, 1, 1 });
+            outputCount['Y'] = new ProcessType('Y', 89, new byte[] { 2, 1, 1, 2, 1, 1, 2, 2, 1, 1 });
+            outputCount['Z'] = new ProcessType('Z', 90, new byte[] { 1, 1, 2, 1, 1, 2, 2, 2, 1, 1 });
+            outputCount['['] = new ProcessType('[', 91, new byte[] { 1, 2, 2, 1, 1, 1, 2, 1, 1, 2 });
+            outputCount['\\'] = new ProcessType('\\', 92, new byte[] { 1, 1, 2, 2, 1, 1, 2, 1, 1, 2 });
+            outputCount[']'] = new ProcessType(']', 93, new byte[] { 1, 2, 2, 2, 1, 1, 2, 1, 1, 1 });
+            outputCount['^'] = new ProcessType('^', 94, new byte[] { 1, 1, 2, 1, 1, 2, 2, 1, 1, 2 });
+            outputCount['_'] = new ProcessType('_', 95, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1, 1, 1 });
+            outputCount['`'] = new ProcessType('`', 96, new byte[] { 1, 1, 2, 2, 1, 2, 2, 1, 1, 1 });
+            outputCount['a'] = new ProcessType('a', 97, new byte[] { 1, 1, 2, 1, 1, 1, 2, 2, 1, 2 });
+            outputCount['b'] = new ProcessType('b', 98, new byte[] { 1, 2, 2, 1, 1, 1, 2, 2, 1, 1 });
+            outputCount['c'] = new ProcessType('c', 99, new byte[] { 1, 1, 2, 2, 1, 1, 2, 2, 1, 1 });
+            // The start and stop entries are keyed by startSymbol and stopSymbol from above. Their
+            // value of 0 does not match pair 0, because lookup is by key character and not by
+            // value. The start pattern has four elements and the stop pattern has three, unlike
+            // the ten elements in each pair entry.
+            outputCount['þ'] = new ProcessType('þ', 0, new byte[] { 1, 1, 1, 1 });
+            outputCount['ÿ'] = new ProcessType('ÿ', 0, new byte[] { 2, 1, 1 });
+        }
+
+        /// <summary>
+        /// Gets the barcode symbols.
+        /// </summary>
+        /// <returns>A string containing barcode symbols.</returns>
+        protected override string GetBarcodeSymbols()
+        {
+            // A start or stop symbol of '\0' or a false showStartStopCharacters omits the pattern.
+            // Because '\0' is also the key for pair 00, it cannot stand for a real start symbol.
+            string start = (startSymbol == '\0') || !showStartStopCharacters ? "" : startSymbol.ToString();
+            string stop = (stopSymbol == '\0') || !showStartStopCharacters ? "" : stopSymbol.ToString();
+            char[] checkSumSymbols = null;
+            string checkSum = "";
+
+            // The check-digit symbols are concatenated as characters, so they are expected to be
+            // digits that survive the pairing parse. A null result means no check digits are
+            // added.
+            checkSumSymbols = this.GetCheckSumSymbols();
+
+            if (checkSumSymbols != null)
+            {
+                for (int i = 0; i < checkSumSymbols.Length; i++)
+                {
+                    checkSum += checkSumSymbols[i];
+                }
+            }
+
+            // Check digits are appended to the raw data before pairing, so they are interleaved
+            // like the other digits and can also trigger the odd-length padding. The start and
+            // stop symbols are added outside GetDataToEncode because they are not digit pairs and
+            // must not be parsed.
+            string symbols = start + this.GetDataToEncode(this.data + checkSum) + stop;
+
+            return symbols;
+        }
+
+        /// <summary>
+        /// Returns the data which will be encoded in the barcode.
+        /// </summary>
+        /// <param name="originalData">Original data to encode.</param>
+        /// <returns>Returns the data which will be encoded in the barcode.</returns>
+        protected override string GetDataToEncode(string originalData)
+        {
+            // When the data is empty, the loop does not run and an empty string is returned, so
+            // only the start and stop patterns remain.
+            System.Text.StringBuilder dataToEncode = new System.Text.StringBuilder();
+            string temporaryData = originalData;
+
+            // Pairs need an even digit count, so odd-length input gets a leading "0". For example,
+            // "123" becomes "0123" and encodes as the symbols for 1 and 23. The padding is applied
+            // after the check digits are appended, so it also counts them.
+            if ((temporaryData.Length % 2) == 1)
+            {
+                temporaryData = "0" + temporaryData;
+            }
+
+            for (int i = 0; i < temporaryData.Length; i += 2)
+            {
+                string symbol = temporaryData.Substring(i, 2);
+                char c = (char)int.Parse(symbol);
+                dataToEncode.Append(c);
+            }
+
+            return dataToEncode.ToString();
+        }
+
+        #endregion protected methods
+    }
+}

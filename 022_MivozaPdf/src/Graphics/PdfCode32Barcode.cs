@@ -1,0 +1,176 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents Code32 barcode generator. Code32 encodes 8 digits and uses modulo 10 check.
+	/// </summary>
+	public class PdfCode32Barcode : PdfCode39Barcode
+	{
+		/// <summary>
+		/// These are 32 characters, one per base-32 value. Their order must match the values given
+		/// to the ProcessType entries in Initialize.
+		/// </summary>
+		private string symbolAlphabet = ("0123456789BCDFGHJKLMNPQRSTUVWXYZ");
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfCode32Barcode" /> class.
+		/// </summary>
+		public PdfCode32Barcode ()
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfCode32Barcode" /> class with specified data.
+		/// </summary>
+		/// <param name="data">Barcode's data.</param>
+		public PdfCode32Barcode (string data)
+		{
+			Data = data;
+		}
+
+		/// <summary>
+		/// Initializes instance of barcode.
+		/// </summary>
+		protected override void Initialize ()
+		{
+			startSymbol = '*';
+			stopSymbol = '*';
+			// The width patterns below use only 1 and 3, which matches this ratio.
+			wideToNarrowRatio = 3.0;
+
+			allowedSymbols = "0123456789";
+			requiredLength = new int[1]
+			{ 8 };
+			showCheckSum = true;
+
+			outputCount ['0'] = new ProcessType ('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+			outputCount ['1'] = new ProcessType ('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+			outputCount ['2'] = new ProcessType ('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+			outputCount ['3'] = new ProcessType ('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+			outputCount ['4'] = new ProcessType ('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+			outputCount ['5'] = new ProcessType ('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+			outputCount ['6'] = new ProcessType ('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+			outputCount ['7'] = new ProcessType ('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+			outputCount ['8'] = new ProcessType ('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+			outputCount ['9'] = new ProcessType ('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+			outputCount ['B'] = new ProcessType ('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+			outputCount ['C'] = new ProcessType ('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+			outputCount ['D'] = new ProcessType ('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+			outputCount ['F'] = new ProcessType ('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+			outputCount ['G'] = new ProcessType ('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+			outputCount ['H'] = new ProcessType ('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+			outputCount ['J'] = new ProcessType ('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+			outputCount ['K'] = new ProcessType ('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+			outputCount ['L'] = new ProcessType ('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+			outputCount ['M'] = new ProcessType ('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+			outputCount ['N'] = new ProcessType ('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+			outputCount ['P'] = new ProcessType ('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+			outputCount ['Q'] = new ProcessType ('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+			outputCount ['R'] = new ProcessType ('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+			outputCount ['S'] = new ProcessType ('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+			outputCount ['T'] = new ProcessType ('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+			outputCount ['U'] = new ProcessType ('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+			outputCount ['V'] = new ProcessType ('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+			outputCount ['W'] = new ProcessType ('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+			outputCount ['X'] = new ProcessType ('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+			outputCount ['Y'] = new ProcessType ('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+			outputCount ['Z'] = new ProcessType ('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+			// The start/stop symbol '*' is only used as a frame and is never produced by the
+			// base-32 conversion.
+			outputCount ['*'] = new ProcessType ('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+		}
+
+		/// <summary>
+		/// Gets values for barcode checksum calculations.
+		/// </summary>
+		/// <returns>The check sum symbols.</returns>
+		protected internal override char[] GetCheckSumSymbols ()
+		{
+			// Digits in even positions (second, fourth, and so on) are doubled. Their tens and
+			// units are then summed together with the odd-position digits. For "12345678" the
+			// doubled digits give 4, 8, 12, 16, whose digit sum is 22. The odd digits sum to 16,
+			// so the check digit is (22 + 16) % 10 = 8. This reads eight characters from data, so
+			// it relies on the required length of 8 and on digits only.
+			int d1 = data [0] - '0';
+			int d2 = 2 * (data [1] - '0');
+			int d3 = data [2] - '0';
+			int d4 = 2 * (data [3] - '0');
+			int d5 = data [4] - '0';
+			int d6 = 2 * (data [5] - '0');
+			int d7 = data [6] - '0';
+			int d8 = 2 * (data [7] - '0');
+			int d9 = d2 / 10 + d4 / 10 + d6 / 10 + d8 / 10 + d2 % 10 + d4 % 10 + d6 % 10 + d8 % 10;
+			int d10 = d1 + d3 + d5 + d7;
+			// The result is always 0..9, so adding 48 ('0') yields a single digit character.
+			int checksum = (d9 + d10) % 10;
+			return new char[1] { (char)(checksum + 48) };
+		}
+
+		/// <summary>
+		/// Creates symbol for encoding including checksum.
+		/// </summary>
+		/// <returns>The symbols to encode.</returns>
+		protected override string GetBarcodeSymbols ()
+		{
+			// The start and stop symbols wrap the converted base-32 text, not the raw digits.
+			string start = startSymbol == 0 || !showStartStopCharacters ? "" : new string (startSymbol, 1);
+
+			string stop = stopSymbol == 0 || !showStartStopCharacters ? "" : new string (stopSymbol, 1);
+
+			char[] chSum = null;
+			string chSumString = "";
+			chSum = GetCheckSumSymbols ();
+			if (chSum != null)
+			{
+				for (int i = 0; i < chSum.Length; i++)
+				{
+					chSumString = chSumString + chSum [i];
+				}
+			}
+
+			// The check digit is appended before conversion, so the base-32 value covers nine
+			// digits.
+			string dataString = start + GetDataToEncode (data + chSumString) + stop;
+
+			return dataString;
+		}
+
+		/// <summary>
+		/// Returns the string, which has to be encoded.
+		/// </summary>
+		/// <param name="originalData">The original data.</param>
+		/// <returns>
+		/// Encoded data.
+		/// </returns>
+		protected override string GetDataToEncode (string originalData)
+		{
+			System.Text.StringBuilder convertedString = new System.Text.StringBuilder ();
+			// The input is at most nine digits (999,999,999), which fits in int. Six base-32
+			// symbols are enough, since 32^6 is greater than that.
+			int dData = int.Parse (originalData);
+			// An all-zero input skips the loop, so the result is just "0".
+			while (dData != 0)
+			{
+				// The remainder 0..31 indexes symbolAlphabet. Each of its characters must have an
+				// entry in outputCount.
+				int rem = dData % 32;
+				dData = dData / 32;
+				// Inserting at the front turns least-significant-first remainders into the
+				// most-significant-first order.
+				convertedString.Insert (0, symbolAlphabet [rem].ToString ());
+			}
+			return "0" + convertedString.ToString ();
+		}
+
+		/// <summary>
+		/// Returns the string, which will be shown at the bottom of the barcode.
+		/// </summary>
+		/// <returns>The barcode text.</returns>
+		protected override string GetBarcodeText ()
+		{
+			// The prefix is added to the text only. It is not encoded in the bars.
+			return "A" + base.GetBarcodeText ();
+		}
+	}
+}

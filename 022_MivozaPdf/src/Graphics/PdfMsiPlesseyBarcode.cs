@@ -1,0 +1,87 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents MSI Plessey barcode.
+    /// </summary>
+    public class PdfMsiPlesseyBarcode : Pdf1DBarcode
+    {
+        public PdfMsiPlesseyBarcode() 
+        {
+        }
+
+        public PdfMsiPlesseyBarcode(string data)
+            : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            // Note that MSI Plessey utilizes 2 elements per character instead of four.
+            // This means that we need to output our bars/spaces differently.
+
+            this.startSymbol = (char)254;
+            // Start and stop use chars 254 and 255, outside the allowed digits, so they can never
+            // collide with data.
+            this.stopSymbol = (char)255; // 121={Narrow, Wide, Narrow}
+            this.enableCheckSum = true;
+            this.allowedSymbols = "0123456789";
+
+            // Patterns include their own trailing element, so no extra gap is inserted between
+            // characters.
+            this.intercharacterGapSize = 0;
+
+            this.outputCount['0'] = new ProcessType('0', 0x00, new byte[] { 0x01, 0x02, 0x01, 0x02, 0x01, 0x02, 0x01, 0x02 });
+            this.outputCount['1'] = new ProcessType('1', 0x01, new byte[] { 0x01, 0x02, 0x01, 0x02, 0x01, 0x02, 0x02, 0x01 });
+            this.outputCount['2'] = new ProcessType('2', 0x02, new byte[] { 0x01, 0x02, 0x01, 0x02, 0x02, 0x01, 0x01, 0x02 });
+            this.outputCount['3'] = new ProcessType('3', 0x03, new byte[] { 0x01, 0x02, 0x01, 0x02, 0x02, 0x01, 0x02, 0x01 });
+            this.outputCount['4'] = new ProcessType('4', 0x04, new byte[] { 0x01, 0x02, 0x02, 0x01, 0x01, 0x02, 0x01, 0x02 });
+            this.outputCount['5'] = new ProcessType('5', 0x05, new byte[] { 0x01, 0x02, 0x02, 0x01, 0x01, 0x02, 0x02, 0x01 });
+            this.outputCount['6'] = new ProcessType('6', 0x06, new byte[] { 0x01, 0x02, 0x02, 0x01, 0x02, 0x01, 0x01, 0x02 });
+            this.outputCount['7'] = new ProcessType('7', 0x07, new byte[] { 0x01, 0x02, 0x02, 0x01, 0x02, 0x01, 0x02, 0x01 });
+            this.outputCount['8'] = new ProcessType('8', 0x08, new byte[] { 0x02, 0x01, 0x01, 0x02, 0x01, 0x02, 0x01, 0x02 });
+            this.outputCount['9'] = new ProcessType('9', 0x09, new byte[] { 0x02, 0x01, 0x01, 0x02, 0x01, 0x02, 0x02, 0x01 });
+            this.outputCount[(char)254] = new ProcessType((char)254, 0x00, new byte[] { 0x02, 0x01 }); // Start- Wide/Narrow
+            this.outputCount[(char)255] = new ProcessType((char)255, 0x00, new byte[] { 0x01, 0x02, 0x01 }); // Stop - Narrow/Wide/Narrow
+        }
+
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            if (this.enableCheckSum)
+            {
+                var result = new char[1];
+                var sum = 0;
+                var multiplier = 2;
+
+                // Weights run 2,3,4,5,6,7 from the rightmost digit, then repeat from 2.
+                for (int i = data.Length - 1; i >= 0; i--)
+                {
+                    var val = data[i] - '0';
+                    sum += val * multiplier;
+                    
+                    multiplier++;
+                    if (multiplier > 7)
+                    {
+                        multiplier = 2;
+                    }
+                }
+
+                if (sum % 11 == 0)
+                {
+                    result[0] = '0';
+                }
+                else
+                {
+                    // A remainder of 1 gives 11 - 1 = 10, producing ':' rather than a digit.
+                    // Example: "12" sums 2*2 + 1*3 = 7, so the check is 11 - 7 = 4.
+                    result[0] = (char)('0' + (11 - sum % 11));
+                }
+
+                return result;
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents PLANET barcode.
+    /// </summary>
+    public class PdfPlanetBarcode : PdfPostalBarcode
+    {
+        public PdfPlanetBarcode() 
+        {
+        }
+
+        public PdfPlanetBarcode(string data)
+            : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            this.startSymbol = this.stopSymbol = (char)42;
+            this.enableCheckSum = true;
+            this.allowedSymbols = "0123456789";
+
+            // Data must be 12 or 14 digits; the check digit is added on top of that.
+            this.requiredLength = new int[] { 12, 14 };
+
+            this.outputCount['0'] = new MethodDictionary('0', 0x00, new byte[] { 0x02, 0x02, 0x01, 0x01, 0x01 });
+            this.outputCount['1'] = new MethodDictionary('1', 0x01, new byte[] { 0x01, 0x01, 0x01, 0x02, 0x02 });
+            this.outputCount['2'] = new MethodDictionary('2', 0x02, new byte[] { 0x01, 0x01, 0x02, 0x01, 0x02 });
+            this.outputCount['3'] = new MethodDictionary('3', 0x03, new byte[] { 0x01, 0x01, 0x02, 0x02, 0x01 });
+            this.outputCount['4'] = new MethodDictionary('4', 0x04, new byte[] { 0x01, 0x02, 0x01, 0x01, 0x02 });
+            this.outputCount['5'] = new MethodDictionary('5', 0x05, new byte[] { 0x01, 0x02, 0x01, 0x02, 0x01 });
+            this.outputCount['6'] = new MethodDictionary('6', 0x06, new byte[] { 0x01, 0x02, 0x02, 0x01, 0x01 });
+            this.outputCount['7'] = new MethodDictionary('7', 0x07, new byte[] { 0x02, 0x01, 0x01, 0x01, 0x02 });
+            this.outputCount['8'] = new MethodDictionary('8', 0x08, new byte[] { 0x02, 0x01, 0x01, 0x02, 0x01 });
+            this.outputCount['9'] = new MethodDictionary('9', 0x09, new byte[] { 0x02, 0x01, 0x02, 0x01, 0x01 });
+
+            // Start and stop are the same single tall bar, keyed by char 42, which is outside the
+            // allowed digits.
+            this.outputCount[(char)42] = new MethodDictionary((char)42, 0x00, new byte[] { 0x02 });
+        }
+
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            if (this.enableCheckSum)
+            {
+                var result = new char[1];
+
+                var sum = 0;
+                // Plain digit sum with no weighting, so the loop direction does not affect the
+                // result.
+                for (int i = data.Length - 1; i >= 0; i--)
+                {
+                    var val = data[i] - '0';
+                    sum += val;
+                }
+
+                if (sum % 10 == 0)
+                {
+                    result[0] = '0';
+                }
+                else
+                {
+                    // Brings the total up to a multiple of 10. Example: digits summing to 23 give
+                    // check digit 7.
+                    result[0] = (char)('0' + (10 - sum % 10));
+                }
+
+                return result;
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents RM4SCC barcode.
+    /// </summary>
+    public class PdfRm4sccBarcode : PdfPostalBarcode
+    {
+        private char[][] checkSumTable;
+
+        public PdfRm4sccBarcode()
+        {
+        }
+
+        public PdfRm4sccBarcode(string data)
+            : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            this.startSymbol = '(';
+            this.stopSymbol = ')';
+            this.enableCheckSum = true;
+            this.allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
+            // Indexed as [high sum % 6][low sum % 6], so rows and columns must stay 6 long and the
+            // values stored below must agree with this layout.
+            this.checkSumTable = new char[][]{
+                new char[]{'Z','U','V','W','X','Y'},
+                new char[]{'5','0','1','2','3','4'},
+                new char[]{'B','6','7','8','9','A'},
+                new char[]{'H','C','D','E','F','G'},
+                new char[]{'N','I','J','K','L','M'},
+                new char[]{'T','O','P','Q','R','S'}
+            };
+
+            // The second argument packs two values 0..5: the high byte feeds the row sum and the
+            // low byte feeds the column sum of the check character. Example: 0x203 gives row part
+            // 2 and column part 3.
+            this.outputCount['0'] = new MethodDictionary('0', 0x101, new byte[] { 0x00, 0x00, 0x02, 0x02 });
+            this.outputCount['1'] = new MethodDictionary('1', 0x102, new byte[] { 0x00, 0x06, 0x03, 0x02 });
+            this.outputCount['2'] = new MethodDictionary('2', 0x103, new byte[] { 0x00, 0x06, 0x02, 0x03 });
+            this.outputCount['3'] = new MethodDictionary('3', 0x104, new byte[] { 0x06, 0x00, 0x03, 0x02 });
+            this.outputCount['4'] = new MethodDictionary('4', 0x105, new byte[] { 0x06, 0x00, 0x02, 0x03 });
+            this.outputCount['5'] = new MethodDictionary('5', 0x100, new byte[] { 0x06, 0x06, 0x03, 0x03 });
+            this.outputCount['6'] = new MethodDictionary('6', 0x201, new byte[] { 0x00, 0x03, 0x06, 0x02 });
+            this.outputCount['7'] = new MethodDictionary('7', 0x202, new byte[] { 0x00, 0x02, 0x00, 0x02 });
+            this.outputCount['8'] = new MethodDictionary('8', 0x203, new byte[] { 0x00, 0x02, 0x06, 0x03 });
+            this.outputCount['9'] = new MethodDictionary('9', 0x204, new byte[] { 0x06, 0x03, 0x00, 0x02 });
+            this.outputCount['A'] = new MethodDictionary('A', 0x205, new byte[] { 0x06, 0x03, 0x06, 0x03 });
+            this.outputCount['B'] = new MethodDictionary('B', 0x200, new byte[] { 0x06, 0x02, 0x00, 0x03 });
+            this.outputCount['C'] = new MethodDictionary('C', 0x301, new byte[] { 0x00, 0x03, 0x02, 0x06 });
+            this.outputCount['D'] = new MethodDictionary('D', 0x302, new byte[] { 0x00, 0x02, 0x03, 0x06 });
+            this.outputCount['E'] = new MethodDictionary('E', 0x303, new byte[] { 0x00, 0x02, 0x02, 0x00 });
+            this.outputCount['F'] = new MethodDictionary('F', 0x304, new byte[] { 0x06, 0x03, 0x03, 0x06 });
+            this.outputCount['G'] = new MethodDictionary('G', 0x305, new byte[] { 0x06, 0x03, 0x02, 0x00 });
+            this.outputCount['H'] = new MethodDictionary('H', 0x300, new byte[] { 0x06, 0x02, 0x03, 0x00 });
+            this.outputCount['I'] = new MethodDictionary('I', 0x401, new byte[] { 0x03, 0x00, 0x06, 0x02 });
+            this.outputCount['J'] = new MethodDictionary('J', 0x402, new byte[] { 0x03, 0x06, 0x00, 0x02 });
+            this.outputCount['K'] = new MethodDictionary('K', 0x403, new byte[] { 0x03, 0x06, 0x06, 0x03 });
+            this.outputCount['L'] = new MethodDictionary('L', 0x404, new byte[] { 0x02, 0x00, 0x00, 0x02 });
+            this.outputCount['M'] = new MethodDictionary('M', 0x405, new byte[] { 0x02, 0x00, 0x06, 0x03 });
+            this.outputCount['N'] = new MethodDictionary('N', 0x400, new byte[] { 0x02, 0x06, 0x00, 0x03 });
+            this.outputCount['O'] = new MethodDictionary('O', 0x501, new byte[] { 0x03, 0x00, 0x02, 0x06 });
+            this.outputCount['P'] = new MethodDictionary('P', 0x502, new byte[] { 0x03, 0x06, 0x03, 0x06 });
+            this.outputCount['Q'] = new MethodDictionary('Q', 0x503, new byte[] { 0x03, 0x06, 0x02, 0x00 });
+            this.outputCount['R'] = new MethodDictionary('R', 0x504, new byte[] { 0x02, 0x00, 0x03, 0x06 });
+            this.outputCount['S'] = new MethodDictionary('S', 0x505, new byte[] { 0x02, 0x00, 0x02, 0x00 });
+            this.outputCount['T'] = new MethodDictionary('T', 0x500, new byte[] { 0x02, 0x06, 0x03, 0x00 });
+            this.outputCount['U'] = new MethodDictionary('U', 0x01, new byte[] { 0x03, 0x03, 0x06, 0x06 });
+            this.outputCount['V'] = new MethodDictionary('V', 0x02, new byte[] { 0x03, 0x02, 0x00, 0x06 });
+            this.outputCount['W'] = new MethodDictionary('W', 0x03, new byte[] { 0x03, 0x02, 0x06, 0x00 });
+            this.outputCount['X'] = new MethodDictionary('X', 0x04, new byte[] { 0x02, 0x03, 0x00, 0x06 });
+            this.outputCount['Y'] = new MethodDictionary('Y', 0x05, new byte[] { 0x02, 0x03, 0x06, 0x00 });
+            // Z is stored as 0x00, so it adds 0 to both sums and sits at table position [0][0].
+            this.outputCount['Z'] = new MethodDictionary('Z', 0x00, new byte[] { 0x02, 0x02, 0x00, 0x00 });
+
+            // Start and stop are one bar each and carry no check value; they are never part of
+            // data, so they never enter the sum.
+            this.outputCount['('] = new MethodDictionary('(', 0x00, new byte[] { 0x03 });
+            this.outputCount[')'] = new MethodDictionary(')', 0x00, new byte[] { 0x02 });
+        }
+
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            if (this.enableCheckSum)
+            {
+                var result = new char[1];
+                var value1 = 0;
+                var value2 = 0;
+
+                for (int i = 0; i < this.data.Length; i++)
+                {
+                    // Every data character must have an entry in the table above, otherwise the
+                    // cast or lookup fails; validation against allowedSymbols is relied on here.
+                    var pair = (MethodDictionary)this.outputCount[this.data[i]];
+
+                    value1 += pair.UncheckFile >> 8; //high 8 bits
+                    value2 += pair.UncheckFile & 0xFF; //low 8 bits
+                }
+
+                // Compute actual check digit
+                value1 = value1 % 6;
+                value2 = value2 % 6;
+
+                // Example: data "12" sums high parts 1+1=2 and low parts 2+3=5, selecting row 2,
+                // column 5, which is 'A'.
+                result[0] = this.checkSumTable[value1][value2];
+
+                return result;
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,584 @@
+namespace Mivoza.Pdf.Graphics
+{
+  using System;
+  using Mivoza.Pdf.Core;
+  using Mivoza.Pdf.Core.Cos;
+  using Mivoza.Pdf.Pcl;
+
+  /// <summary>
+  /// Represents standard font.
+  /// </summary>
+  public class PdfStandardFont : PdfFont
+  {
+    private PartitionResolver currentName;
+
+    private PdfStandardFontFace rootOptions;
+
+    /// <summary>
+    /// Initializes new instance of PdfStandardFont class.
+    /// </summary>
+    /// <param name="optionsMap">Corresponding font dictionary.</param>
+    internal PdfStandardFont(PdfCosDictionary optionsMap)
+    {
+      // The existing dictionary is kept as it is rather than rebuilt, so a font read from a
+      // document keeps its original entries.
+      ConnectDrive = optionsMap;
+
+      // If /BaseFont is absent or names none of the fourteen faces, rootOptions keeps its default
+      // enum value.
+      string enable = optionsMap.GenerateStore("/BaseFont", null);
+
+      if (enable == "/Helvetica")
+      {
+        rootOptions = PdfStandardFontFace.Helvetica;
+      }
+      else if (enable == "/Helvetica-Bold")
+      {
+        rootOptions = PdfStandardFontFace.HelveticaBold;
+      }
+      else if (enable == "/Helvetica-Oblique")
+      {
+        rootOptions = PdfStandardFontFace.HelveticaItalic;
+      }
+      else if (enable == "/Helvetica-BoldOblique")
+      {
+        rootOptions = PdfStandardFontFace.HelveticaBoldItalic;
+      }
+      else if (enable == "/Times-Roman")
+      {
+        rootOptions = PdfStandardFontFace.TimesRoman;
+      }
+      else if (enable == "/Times-Bold")
+      {
+        rootOptions = PdfStandardFontFace.TimesRomanBold;
+      }
+      else if (enable == "/Times-Italic")
+      {
+        rootOptions = PdfStandardFontFace.TimesRomanItalic;
+      }
+      else if (enable == "/Times-BoldItalic")
+      {
+        rootOptions = PdfStandardFontFace.TimesRomanBoldItalic;
+      }
+      else if (enable == "/Courier")
+      {
+        rootOptions = PdfStandardFontFace.Courier;
+      }
+      else if (enable == "/Courier-Bold")
+      {
+        rootOptions = PdfStandardFontFace.CourierBold;
+      }
+      else if (enable == "/Courier-Oblique")
+      {
+        rootOptions = PdfStandardFontFace.CourierItalic;
+      }
+      else if (enable == "/Courier-BoldOblique")
+      {
+        rootOptions = PdfStandardFontFace.CourierBoldItalic;
+      }
+      else if (enable == "/Symbol")
+      {
+        rootOptions = PdfStandardFontFace.Symbol;
+      }
+      else if (enable == "/ZapfDingbats")
+      {
+        rootOptions = PdfStandardFontFace.ZapfDingbats;
+      }
+
+      // Only the metrics are built here, from the face parsed above.
+      CloseGroup();
+    }
+
+    /// <summary>
+    /// Initializes new instance of PdfStandardFont class.
+    /// </summary>
+    public PdfStandardFont() : this(PdfStandardFontFace.Helvetica, 10d)
+    {
+    }
+
+    /// <summary>
+    /// Initializes new instance of PdfStandardFont class using specified font face and size.
+    /// </summary>
+    /// <param name="fontFace">Font face.</param>
+    /// <param name="size">Font size.</param>
+    public PdfStandardFont(PdfStandardFontFace fontFace, double size)
+    {
+      Size = size;
+      this.rootOptions = fontFace;
+      Underline = false;
+      Strikethrough = false;
+      // The dictionary is built after Size is set, because faces handled by PartitionResolver take
+      // the size when they are created.
+      ConnectDrive = PrintSolution();
+    }
+
+    /// <summary>
+    /// Initializes new instance of PdfStandardFont class based on specified font.
+    /// </summary>
+    /// <param name="font">Font to base new font on.</param>
+    public PdfStandardFont(PdfStandardFont font)
+    {
+      Size = font.Size;
+      // Italic and Bold are applied after the face is copied; the copied face already fixes both,
+      // so each setter ends up leaving the face unchanged.
+      this.rootOptions = font.FontFace;
+      // Italic and Bold only take effect through the face; Underline and Strikethrough are plain
+      // copies.
+      Italic = font.Italic;
+      Bold = font.Bold;
+      Underline = font.Underline;
+      Strikethrough = font.Strikethrough;
+      ConnectDrive = PrintSolution();
+    }
+
+    /// <summary>
+    /// Gets or sets font face of the font.
+    /// </summary>
+    public PdfStandardFontFace FontFace
+    {
+      get
+      {
+        return rootOptions;
+      }
+
+      set
+      {
+        // The dictionary is rebuilt only on a real change, so assigning the current face keeps the
+        // existing dictionary object.
+        if (this.rootOptions != value)
+        {
+          rootOptions = value;
+          ConnectDrive = PrintSolution();
+        }
+      }
+    }
+
+    /// <summary>
+    /// Gets or sets whether font is bold.
+    /// </summary>
+    public override bool Bold
+    {
+      get
+      {
+        bool queVersionIndex = true;
+
+        // Boldness is decided by the face alone, so any face not listed here reads as bold.
+        switch (rootOptions)
+        {
+          case PdfStandardFontFace.Helvetica:
+          case PdfStandardFontFace.HelveticaItalic:
+          case PdfStandardFontFace.TimesRoman:
+          case PdfStandardFontFace.TimesRomanItalic:
+          case PdfStandardFontFace.Courier:
+          case PdfStandardFontFace.CourierItalic:
+          case PdfStandardFontFace.Symbol:
+          case PdfStandardFontFace.ZapfDingbats:
+            queVersionIndex = false;
+            break;
+        }
+        return queVersionIndex;
+      }
+
+      set
+      {
+        // The base value is stored before the face is switched; the getter ignores it and reads
+        // the answer from the face.
+        base.Bold = value;
+
+        PdfStandardFontFace measureTimerInstance = rootOptions;
+
+        switch (rootOptions)
+        {
+          case PdfStandardFontFace.Helvetica:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaBold;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaBold:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.Helvetica;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaItalic:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.Courier:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierBold;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierBold:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.Courier;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierItalic:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRoman:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanBold;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanBold:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRoman;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanItalic:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanItalic;
+            }
+
+            break;
+          // Symbol and ZapfDingbats have no bold variants, so the face stays as it is and Bold
+          // keeps reading false whatever was requested.
+          case PdfStandardFontFace.Symbol:
+          case PdfStandardFontFace.ZapfDingbats:
+            measureTimerInstance = this.rootOptions;
+            break;
+        }
+
+        // FontFace is assigned only when the face really changes, because its setter rebuilds the
+        // dictionary and encoding.
+        if (measureTimerInstance != rootOptions)
+        {
+          FontFace = measureTimerInstance;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Gets or sets whether font is italic.
+    /// </summary>
+    public override bool Italic
+    {
+      get
+      {
+        bool allocateHandler = true;
+
+        // Italic is decided by the face alone, so any face not listed here reads as italic.
+        switch (rootOptions)
+        {
+          case PdfStandardFontFace.Helvetica:
+          case PdfStandardFontFace.HelveticaBold:
+          case PdfStandardFontFace.TimesRoman:
+          case PdfStandardFontFace.TimesRomanBold:
+          case PdfStandardFontFace.Courier:
+          case PdfStandardFontFace.CourierBold:
+          case PdfStandardFontFace.Symbol:
+          case PdfStandardFontFace.ZapfDingbats:
+            allocateHandler = false;
+            break;
+        }
+        return allocateHandler;
+      }
+
+      set
+      {
+        // The base value is stored before the face is switched; the getter ignores it and reads
+        // the answer from the face.
+        base.Italic = value;
+
+        PdfStandardFontFace measureTimerInstance = rootOptions;
+
+        switch (rootOptions)
+        {
+          case PdfStandardFontFace.Helvetica:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaBold:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.Helvetica;
+            }
+
+            break;
+          case PdfStandardFontFace.HelveticaBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.HelveticaBold;
+            }
+
+            break;
+          case PdfStandardFontFace.Courier:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierBold:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.Courier;
+            }
+
+            break;
+          case PdfStandardFontFace.CourierBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.CourierBold;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRoman:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanBold:
+            if (value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanBoldItalic;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRoman;
+            }
+
+            break;
+          case PdfStandardFontFace.TimesRomanBoldItalic:
+            if (!value)
+            {
+              measureTimerInstance = PdfStandardFontFace.TimesRomanBold;
+            }
+
+            break;
+          // Symbol and ZapfDingbats have no italic variants, so the face stays as it is and Italic
+          // keeps reading false.
+          case PdfStandardFontFace.Symbol:
+          case PdfStandardFontFace.ZapfDingbats:
+            measureTimerInstance = this.rootOptions;
+            break;
+        }
+
+        if (measureTimerInstance != rootOptions)
+        {
+          FontFace = measureTimerInstance;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Gets width of specified character in font.
+    /// </summary>
+    /// <param name="optionsMap">Character to get width of.</param>
+    /// <returns>Character width.</returns>
+    internal override double UnregisterBuilder(char optionsMap)
+    {
+      if (this.currentName == null)
+      {
+        byte[] startContainer = ControlInfo.IncreaseEmulator.CloneDialog(optionsMap.ToString());
+        // Only the first byte of the encoded character is used as the column index, so a character
+        // that encodes to several bytes is measured by its first byte alone.
+        return SolutionFactory.logLength[(int)rootOptions][(int)startContainer[0]];
+      }
+
+      return currentName.GenerateReference(optionsMap);
+    }
+
+    /// <summary>
+    /// Gets font base line.
+    /// </summary>
+    internal override double AllocateConfig
+    {
+      get
+      {
+        if (currentName == null)
+        {
+          // The table value is in thousandths of the font size; for example 718 at size 10 gives a
+          // baseline of 7.18.
+          return Size * SolutionFactory.nextNames[(int)rootOptions] / 1000d;
+        }
+
+        return currentName.AllocateConfig;
+      }
+    }
+
+    /// <summary>
+    /// Gets font size.
+    /// </summary>
+    internal override double ProcessPciture
+    {
+      get
+      {
+        if (currentName == null)
+        {
+          // Table-backed faces report the font size itself.
+          return Size;
+        }
+
+        return currentName.ProcessPciture;
+      }
+    }
+
+    /// <summary>
+    /// Gets 16bit mode flag.
+    /// </summary>
+    internal override bool CloseQueue
+    {
+      get
+      {
+        if (currentName == null)
+        {
+          // Table-backed faces always report true here; only resolver-backed faces supply their
+          // own value.
+          return true;
+        }
+
+        return currentName.CloseQueue;
+      }
+    }
+
+    private PdfCosDictionaryContainer PrintSolution()
+    {
+      PdfCosDictionaryContainer connectDrive = null;
+
+      int captionPosition = (int)rootOptions;
+      // Face values below 100 are treated as the built-in Type1 faces described by the
+      // SolutionFactory tables; 100 and above are handed to PartitionResolver, which supplies its
+      // own dictionary, metrics, widths and codes.
+      if (captionPosition < 100)
+      {
+        connectDrive = new PdfCosDictionaryContainer();
+        connectDrive[PdfNames.Type] = PdfNames.Font;
+        connectDrive[PdfNames.Subtype] = PdfNames.Type1;
+        // Only face values below 12 get a WinAnsiEncoding entry; the faces from 12 to 99 keep the
+        // font's own built-in encoding.
+        if (captionPosition < 12)
+        {
+          connectDrive[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
+        }
+
+        connectDrive[PdfNames.BaseFont] = new PdfCosName(SolutionFactory.optionsMap[captionPosition]);
+        encoding = new ControlInfo();
+      }
+      else
+      {
+        // currentName is assigned only here, so every later "currentName == null" test means
+        // "table-backed face" and chooses between the SolutionFactory tables and the resolver.
+        currentName = new PartitionResolver(this.rootOptions, Size);
+        connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
+        encoding = new DiskProvider();
+      }
+
+      // Metrics are rebuilt on every dictionary rebuild so that widths, baseline and the
+      // dictionary always describe the same face.
+      CloseGroup();
+
+      return connectDrive;
+    }
+
+    private void CloseGroup()
+    {
+      if (currentName == null)
+      {
+        int currentPosition = (int)rootOptions;
+        // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
+        // font name.
+        string bits = SolutionFactory.optionsMap[currentPosition].Substring(1);
+        double[] maxBuffers = SolutionFactory.timerID[currentPosition];
+        double default1 = SolutionFactory.currentVersion[currentPosition];
+        double queueIndex = SolutionFactory.captionPosition[currentPosition];
+        // Values fixed at zero here are not read from any table for the built-in faces.
+        double fifteenMinutes = 0;
+        double maximumQueueSize = SolutionFactory.nextNames[currentPosition];
+        double maximumLogSize = SolutionFactory.containerHeader[currentPosition];
+        double id = 0;
+        double enable = 0;
+        double pointsToPixels = SolutionFactory.generatorInstance[currentPosition];
+        double by = 0;
+
+        fontMetrics = new PdfFontMetrics(bits, default1, queueIndex, fifteenMinutes, maximumQueueSize, maximumLogSize, id, enable, pointsToPixels, by, maxBuffers);
+      }
+      else
+      {
+        fontMetrics = currentName.Metrics;
+      }
+    }
+
+    /// <summary>
+    /// Gets mapped codes for the specified string.
+    /// </summary>
+    /// <param name="optionsMap">String to get mapped codes for.</param>
+    /// <returns>Mapped codes array.</returns>
+    internal override byte[] AllocateContext(string optionsMap)
+    {
+      if (currentName == null)
+      {
+        // For table-backed faces the text is wrapped in parentheses before encoding, so the
+        // returned bytes form a complete string operand, delimiters included.
+        optionsMap = "(" + GeneratePartition(optionsMap) + ")";
+        return ControlInfo.IncreaseEmulator.CloneDialog(optionsMap);
+      }
+
+      return currentName.AllocateContext(optionsMap);
+    }
+  }
+}

@@ -1,0 +1,252 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encodings;
+using System;
+using System.IO;
+
+namespace Mivoza.Pdf.Graphics
+{
+    public class PdfType1Font : PdfFont
+    {
+        private double[] charWidths;
+
+        /// <summary>
+        /// Builds the font and descriptor dictionaries from AFM or PFM metrics. The font program is
+        /// embedded only when embed is true; otherwise fontStream is ignored.
+        /// </summary>
+        internal PdfType1Font(Stream metricsStream, bool isAfmMetrics, Stream fontStream, double size, bool embed)
+        {
+            Size = size;
+            Pcl.PluginSettings xfont;
+
+            if (isAfmMetrics)
+            {
+                xfont = Pcl.TemplateSite.GenerateConnection(metricsStream);
+            }
+            else
+            {
+                var parser = new Pcl.AddinContext("");
+                xfont = parser.PrintDevice(metricsStream);
+            }
+
+            // This must run before LoadFontMetrics, which reads the descriptor back from
+            // ConnectDrive.
+            ConnectDrive = CreateFontDictionary(xfont, embed ? fontStream : null);
+            encoding = Pcl.ControlInfo.IncreaseEmulator;
+            LoadFontMetrics();
+        }
+
+        /// <summary>
+        /// Rebuilds the font from an existing dictionary. Codes not covered by its Widths array
+        /// keep a width of 0.
+        /// </summary>
+        internal PdfType1Font(PdfCosDictionary fontDictionary)
+        {
+            ConnectDrive = fontDictionary;
+            var widths = fontDictionary[PdfNames.Widths] as PdfCosArray;
+
+            if (widths != null)
+            {
+                var widthValues = widths.ExtractCondition();
+                var firstChar = fontDictionary.SortEditor("/FirstChar", 0);
+                var lastChar = fontDictionary.SortEditor("/LastChar", 255);
+
+                charWidths = new double[256];
+                // The loop starts at FirstChar, raised to 0 if it is negative, and stops at
+                // LastChar, at 255, or at the end of the widths array. For example, FirstChar 32
+                // with three widths fills codes 32 to 34.
+                for (int i = Math.Max(firstChar, 0); i <= lastChar && i < charWidths.Length && i - firstChar < widthValues.Length; i++)
+                {
+                    charWidths[i] = widthValues[i - firstChar];
+                }
+            }
+
+            encoding = PdfEncoding.ToggleDirectory(fontDictionary[PdfNames.Encoding]);
+            LoadFontMetrics();
+        }
+
+        public static PdfType1Font CreateWithAfmMetrics(Stream metricsStream, Stream fontStream, double size, bool embed)
+        {
+            return new PdfType1Font(metricsStream, true, fontStream, size, embed);
+        }
+
+        public static PdfType1Font CreateWithPfmMetrics(Stream metricsStream, Stream fontStream, double size, bool embed)
+        {
+            return new PdfType1Font(metricsStream, false, fontStream, size, embed);
+        }
+
+        /// <summary>
+        /// Always writes 256 widths for codes 0 to 255. Codes with no metrics width get
+        /// CleanMenuItem, which the AFM parser sets to the space width.
+        /// </summary>
+        private PdfCosDictionaryContainer CreateFontDictionary(Pcl.PluginSettings metrics, Stream fontStream)
+        {
+            charWidths = new double[256];
+            for (int i = 0; i <= 255; i++)
+            {
+                if (metrics.RegisterNetwork.ContainsKey(i))
+                {
+                    charWidths[i] = metrics.RegisterNetwork[i];
+                }
+                else
+                {
+                    charWidths[i] = metrics.CleanMenuItem;
+                }
+            }
+
+            PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
+            fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + Pcl.TemplateCollection.SplitProject(metrics.GeneratePartition));
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.PrintSolution);
+            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.SearchDialog);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ToggleEditor);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.ConnectPage);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.CleanToolbar);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.DisposeControl);
+
+            if (fontStream != null)
+            {
+                int[] metadata = new int[3];
+                // metadata receives three lengths, which are written as Length1, Length2 and
+                // Length3. The block stream is disposed once its data has been copied into the
+                // font program.
+                PdfBlockStream sourceStream = Pcl.SymbolSite.GenerateConnection(fontStream, out metadata);
+
+                PdfCosStream fontProgram = new PdfCosStream();
+                fontProgram.InternalStream = Pcl.EmulatorSettings.CloneNetwork(sourceStream);
+                sourceStream.Dispose();
+                sourceStream = null;
+
+                // The Filter entry declares the stored program as Flate-compressed.
+                fontProgram[PdfNames.Filter] = PdfNames.FlateDecode;
+                fontProgram[PdfNames.Length1] = new PdfCosNumber(metadata[0]);
+                fontProgram[PdfNames.Length2] = new PdfCosNumber(metadata[1]);
+                fontProgram[PdfNames.Length3] = new PdfCosNumber(metadata[2]);
+                fontDescriptor[PdfNames.FontFile] = fontProgram;
+            }
+
+            PdfCosDictionaryContainer fontData = new PdfCosDictionaryContainer();
+            fontData[PdfNames.Type] = PdfNames.Font;
+            fontData[PdfNames.Subtype] = PdfNames.Type1;
+            // BaseFont, Name and the descriptor's FontName are all built from the same font name.
+            fontData[PdfNames.BaseFont] = new PdfCosName("/" + Pcl.TemplateCollection.SplitProject(metrics.GeneratePartition));
+
+            fontData[PdfNames.Name] = new PdfCosName("/" + Pcl.TemplateCollection.SplitProject(metrics.GeneratePartition));
+            fontData[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
+
+            fontData[PdfNames.FirstChar] = new PdfCosNumber(0);
+            fontData[PdfNames.LastChar] = new PdfCosNumber(255);
+            PdfCosArray widths = new PdfCosArray(this.charWidths);
+
+            fontData[PdfNames.Widths] = widths;
+            fontData[PdfNames.FontDescriptor] = fontDescriptor;
+
+            return fontData;
+        }
+
+        /// <summary>
+        /// If there is no descriptor, fontMetrics is left unchanged. Missing numeric entries
+        /// default to 0, and a missing FontBBox becomes four zeros.
+        /// </summary>
+        private void LoadFontMetrics()
+        {
+            var fontDescriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+
+            if (fontDescriptor != null)
+            {
+                // Substring(1) drops the leading slash of the name.
+                var fontName = Pcl.TemplateCollection.UncheckFile(
+                    fontDescriptor.GenerateStore("/FontName", "/").Substring(1));
+                var fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray
+                                    ?? new PdfCosArray(new double[4]);
+
+                var ascender =
+                    fontDescriptor.CleanMenuItem("/Ascent", 0.0);
+                var descent =
+                    fontDescriptor.CleanMenuItem("/Descent", 0.0);
+                var leading =
+                    fontDescriptor.CleanMenuItem("/Leading", 0.0);
+                var capHeight =
+                    fontDescriptor.CleanMenuItem("/CapHeight", 0.0);
+                var xHeight =
+                    fontDescriptor.CleanMenuItem("/XHeight", 0.0);
+                var stemV =
+                    fontDescriptor.CleanMenuItem("/StemV", 0.0);
+                var stemH =
+                    fontDescriptor.CleanMenuItem("/StemH", 0.0);
+                var avgWidth =
+                    fontDescriptor.CleanMenuItem("/AvgWidth", 0.0);
+                var maxWidth = fontDescriptor.CleanMenuItem("/MaxWidth", 0.0);
+
+                fontMetrics = new PdfFontMetrics(fontName, ascender, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox.ExtractCondition());
+            }
+        }
+
+        internal override double AllocateConfig
+        {
+            get
+            {
+                const double defaultCapSizeInThousands = 750; // A default value of the cap height in Type 1 font program.
+                double capheightInThousands = defaultCapSizeInThousands;
+                PdfCosDictionary fontDescriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+                // The cap height falls back to Ascent and then to 750. The value is in thousandths
+                // of the font size, so Size 12 with CapHeight 700 gives 8.4.
+                capheightInThousands = fontDescriptor.CleanMenuItem("/CapHeight", -1);
+
+                if (capheightInThousands < 0)
+                {
+                    capheightInThousands = fontDescriptor.CleanMenuItem("/Ascent", -1);
+
+                    if (capheightInThousands < 0)
+                    {
+                        capheightInThousands = defaultCapSizeInThousands;
+                    }
+                }
+
+                return ((Size * capheightInThousands) / 1000);
+            }
+        }
+
+        internal override double ProcessPciture
+        {
+            get
+            {
+                return Size;
+            }
+        }
+
+        internal override bool CloseQueue
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Wraps the text in parentheses as a string literal before it is encoded.
+        /// </summary>
+        internal override byte[] AllocateContext(string text)
+        {
+            text = GeneratePartition(text);
+            text = "(" + text + ")";
+            var result = encoding.CloneDialog(text);
+            return result;
+        }
+
+        /// <summary>
+        /// The width is looked up by the first encoded byte. Codes beyond the width table give 0.
+        /// </summary>
+        internal override double UnregisterBuilder(char character)
+        {
+            var result = Pcl.ControlInfo.IncreaseEmulator.CloneDialog(character.ToString());
+            double width = 0;
+            if (result[0] < charWidths.Length)
+            {
+                width = charWidths[result[0]];
+            }
+            return width;
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using System;
+using System.Text;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core;
+
+namespace Mivoza.Pdf.Graphics
+{
+    public class PdfType3Font : PdfFont
+    {
+        private PdfType3GlyphCollection myGlyphsCol;
+
+        public PdfType3Font()
+            : this("Unknown")
+        {
+        }
+
+        public PdfType3Font(string name)
+        {
+            if (string.IsNullOrEmpty(name.Trim()))
+            {
+                name = "Unknown";
+            }
+
+            this.ConnectDrive = new PdfCosDictionaryContainer();
+            this.ConnectDrive[PdfNames.Name] = new PdfCosName("/" + name);
+            this.ConnectDrive[PdfNames.Type] = PdfNames.Font;
+            this.ConnectDrive[PdfNames.Subtype] = PdfNames.Type3;
+            this.ConnectDrive[PdfNames.FirstChar] = new PdfCosNumber(0);
+            this.ConnectDrive[PdfNames.LastChar] = new PdfCosNumber(255);
+            this.ConnectDrive[PdfNames.Widths] = new PdfCosArray(new Double[256]);
+            this.FontBBox = new PdfStandardRectangle(0, 0, 0, 0);
+            this.FontMatrix = new PdfMatrix(1, 0, 0, 1, 0, 0);
+
+            this.ConnectDrive[PdfNames.Encoding] = CreateEncodingDictionary();
+            this.ConnectDrive[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
+
+            myGlyphsCol = new PdfType3GlyphCollection(this);
+        }
+
+        public PdfType3GlyphCollection Glyphs
+        {
+            get
+            {
+                return myGlyphsCol;
+            }
+        }
+
+        public byte FirstChar
+        {
+            get
+            {
+                return (byte)this.ConnectDrive.SortEditor(PdfNames.FirstChar, 0);
+            }
+            set
+            {
+                this.ConnectDrive[PdfNames.FirstChar] = new PdfCosNumber(value);
+            }
+        }
+        public byte LastChar
+        {
+            get
+            {
+                return (byte)this.ConnectDrive.SortEditor(PdfNames.LastChar, 255);
+            }
+            set
+            {
+                this.ConnectDrive[PdfNames.LastChar] = new PdfCosNumber(value);
+            }
+        }
+
+        public double[] Widths
+        {
+            get
+            {
+                double[] result = null;
+                PdfCosArray widthCosArray = this.ConnectDrive[PdfNames.Widths] as PdfCosArray;
+                if (widthCosArray != null)
+                {
+                    result = widthCosArray.ExtractCondition();
+                }
+
+                return result;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("Widths");
+                }
+
+                this.ConnectDrive[PdfNames.Widths] = new PdfCosArray(value);
+            }
+        }
+
+        public PdfStandardRectangle FontBBox
+        {
+            get
+            {
+                PdfStandardRectangle result = null;
+                PdfCosArray fontBBoxArray = this.ConnectDrive[PdfNames.FontBBox] as PdfCosArray;
+                if (fontBBoxArray != null && fontBBoxArray.Length >= 4)
+                {
+                    result = new PdfStandardRectangle(fontBBoxArray);
+                }
+
+                return result;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("FontBBox");
+                }
+
+                this.ConnectDrive[PdfNames.FontBBox] = value.PrintDevice;
+            }
+        }
+
+        public PdfMatrix FontMatrix
+        {
+            get
+            {
+                PdfMatrix result = null;
+                PdfCosArray fontMatrixArray = this.ConnectDrive[PdfNames.FontMatrix] as PdfCosArray;
+                if (fontMatrixArray != null && fontMatrixArray.Length >= 6)
+                {
+                    result = new PdfMatrix(fontMatrixArray.ExtractCondition());
+                }
+
+                return result;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("FontMatrix");
+                }
+
+                this.ConnectDrive[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
+            }
+        }
+
+        private PdfCosDictionaryContainer CreateEncodingDictionary()
+        {
+            PdfCosDictionaryContainer result = new PdfCosDictionaryContainer();
+            result[PdfNames.Type] = PdfNames.Encoding;
+            PdfCosArray diferencesCosArray = new PdfCosArray();
+            diferencesCosArray.Add(new PdfCosNumber(0));
+            for (int i = 0; i < 256; i++)
+            {
+                string nameSuffix = i.ToString("x02");
+                diferencesCosArray.Add(new PdfCosName("/" + nameSuffix));
+            }
+
+            result[PdfNames.Differences] = diferencesCosArray;
+
+            return result;
+        }
+
+        internal override bool CloseQueue
+        {
+            get { return true; }
+        }
+
+        internal override double AllocateConfig
+        {
+            get { return this.Size; }
+        }
+
+        internal override double ProcessPciture
+        {
+            get { return this.Size; }
+        }
+        internal override byte[] AllocateContext(string text)
+        {
+            text = "(" + GeneratePartition(text) + ")";
+            return Pcl.ControlInfo.IncreaseEmulator.CloneDialog(text);
+        }
+
+        internal override double UnregisterBuilder(char character)
+        {
+            double result = 0;
+            int index = (byte)character - this.FirstChar;
+            if (index >= 0 && (byte)character <= this.LastChar)
+            {
+                double[] widths = this.Widths;
+                if (index < widths.Length)
+                {
+                    result = widths[index];
+                }
+            }
+
+            PdfPoint glyphMatrixMapping = this.FontMatrix.PublishSymbol();
+
+            return (result * glyphMatrixMapping.X * 1000);
+        }
+    }
+}

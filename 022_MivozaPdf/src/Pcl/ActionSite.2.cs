@@ -1,0 +1,959 @@
+namespace Mivoza.Pdf.Pcl
+{
+    internal partial class ActionSite
+    {
+        #region Fields
+
+        private static readonly int[] activeMessage;
+        private static readonly int[] nextOptions;
+        private static readonly int[] outputPosition;
+        private static readonly byte[] logList;
+        private static readonly byte[] variableEnabled;
+        private static readonly byte[] cancelMap;
+
+        #endregion
+
+        #region faxdecode
+
+        internal Mivoza.Pdf.Core.PdfBlockStream Exit()
+        {
+            var _writer = new Mivoza.Pdf.Core.PdfBlockStream();
+
+            var buffer = new byte[containerHeader];
+
+            var curRow = -1;
+
+            for (var i = 0; i < logLength; i++)
+            {
+                var iRow = currentVersion != 0 ? i / currentVersion : 0;
+
+                if (iRow != curRow)
+                {
+                    sessionCount = captionPosition[iRow];
+
+                    generatorList = 0;
+                    categoryHeader = sessionCount.Length;
+
+                    PrintComponent();
+
+                    CloseConfig((short)0);
+
+                    curRow = iRow;
+                }
+
+                ExtractPane(buffer, 0, containerHeader, 0);
+
+                _writer.Write(buffer, 0, containerHeader);
+            }
+
+            return _writer;
+        }
+
+        internal bool FormatFunction()
+        {
+            return PrintComponent();
+        }
+
+        internal bool CloseConfig(short options)
+        {
+            idID = 0;
+            outputHeader = 0;
+            childSyncObject = 0;
+
+            generatorInstance = nextNames == 1 ? variableEnabled : cancelMap;
+
+            if (lastName >= 0)
+            {
+                previousUri[lastName] = dataCollection;
+                previousUri[lastName + 1] = 0;
+            }
+
+            parentCancel = 0;
+
+            return true;
+        }
+
+        internal bool ExtractPane(byte[] buffer, int offset, int count, short flags)
+        {
+            switch (childCancel)
+            {
+                case ComponentDesigner.currentWrapper:
+                    {
+                        return DisconnectDockingPane(buffer, offset, count);
+                    }
+                case ComponentDesigner.namesMap:
+                    {
+                        return ExtractTemplate(buffer, offset, count);
+                    }
+                case ComponentDesigner.rootName:
+                    {
+                        return ResolveEmulator(buffer, offset, count);
+                    }
+                default:
+                    {
+                        return false;
+                    }
+            }
+        }
+
+        internal bool PrintSymbol(byte[] buffer, int offset, int count, short flags)
+        {
+            return ExtractPane(buffer, offset, count, flags);
+        }
+
+        internal bool ClearStream(byte[] buffer, int offset, int count, short flags)
+        {
+            return ExtractPane(buffer, offset, count, flags);
+        }
+
+        private void BuildServer(ref int position)
+        {
+            if (captionDisposed != childContainer)
+            {
+                while (position <= nextKeywords && position < dataCollection)
+                {
+                    position += previousUri[categoryID] + previousUri[categoryID + 1];
+                    categoryID += 2;
+                }
+            }
+        }
+
+        private static void DisposePane(ref int first, ref int second)
+        {
+            int temp = first;
+            first = second;
+            second = temp;
+        }
+
+        private static bool OrderReference(int value)
+        {
+            return 0 == (value & 3);
+        }
+
+        private static bool GenerateClient(int value)
+        {
+            return 0 == (value & 1);
+        }
+
+        private static void ConnectStub(int count, byte[] buffer, ref int offset, byte value)
+        {
+            if (count <= 7 && count > 0)
+            {
+                for (int index = count; index > 0; index--)
+                {
+                    buffer[offset + index - 1] = value;
+                }
+                offset += count;
+            }
+        }
+
+        private static void ExtractCondition(byte[] buffer, int offset, int[] runs, int start, int end, int width)
+        {
+            if ((end - start & 1) != 0)
+            {
+                runs[end] = 0;
+                end++;
+            }
+            int position = 0;
+            while (start < end)
+            {
+                int run = runs[start];
+                if ((uint)(position + run) > (uint)width || (uint)run > (uint)width)
+                {
+                    runs[start] = width - position;
+                    run = runs[start];
+                }
+                if (run != 0)
+                {
+                    int index = offset + (position >> 3);
+                    int bit = position & 7;
+                    if (run > (8 - bit))
+                    {
+                        if (bit != 0)
+                        {
+                            buffer[index] = (byte)((int)buffer[index] & 255 << (8 - bit));
+                            index++;
+                            run -= 8 - bit;
+                        }
+                        int byteCount = run >> 3;
+                        if (byteCount != 0)
+                        {
+                            if (byteCount / 4 > 1)
+                            {
+                                while (byteCount != 0 && !OrderReference(index))
+                                {
+                                    buffer[index] = 0;
+                                    index++;
+                                    byteCount--;
+                                }
+                                int aligned = byteCount - byteCount % 4;
+                                byteCount -= aligned;
+
+                                int limit = aligned + index;
+
+                                while (index < limit)
+                                {
+                                    buffer[index] = 0;
+
+                                    index++;
+                                }
+                            }
+                            ConnectStub(byteCount, buffer, ref index, 0);
+                            run &= 7;
+                        }
+                        if (run != 0)
+                        {
+                            buffer[index] &= (byte)((int)255 >> run);
+                        }
+                    }
+                    else
+                    {
+                        buffer[index] &= (byte)~(logList[run] >> bit);
+                    }
+                    position += runs[start];
+                }
+                run = runs[start + 1];
+                if ((uint)(position + run) > (uint)width || (uint)run > (uint)width)
+                {
+                    runs[start + 1] = width - position;
+                    run = runs[start + 1];
+                }
+                if (run != 0)
+                {
+                    int index = offset + (position >> 3);
+                    int bit = position & 7;
+                    if (run > (8 - bit))
+                    {
+                        if (bit != 0)
+                        {
+                            buffer[index] |= (byte)((int)255 >> bit);
+                            index++;
+                            run -= 8 - bit;
+                        }
+                        int byteCount = run >> 3;
+                        if (byteCount != 0)
+                        {
+                            if (byteCount / 4 > 1)
+                            {
+                                while (byteCount != 0 && !OrderReference(index))
+                                {
+                                    buffer[index] = 255;
+                                    index++;
+                                    byteCount--;
+                                }
+                                int aligned = byteCount - byteCount % 4;
+                                byteCount -= aligned;
+
+                                int limit = aligned + index;
+                                while (index < limit)
+                                {
+                                    buffer[index] = 255;
+
+                                    index++;
+                                }
+                            }
+                            ConnectStub(byteCount, buffer, ref index, 255);
+                            run &= 7;
+                        }
+                        if (run != 0)
+                        {
+                            buffer[index] |= (byte)((int)65280 >> run);
+                        }
+                    }
+                    else
+                    {
+                        buffer[index] |= (byte)((int)logList[run] >> bit);
+                    }
+                    position += runs[start + 1];
+                }
+                start += 2;
+            }
+        }
+
+        private bool EditFile()
+        {
+            return generatorList >= categoryHeader;
+        }
+
+        private int PublishAspect(int bitCount)
+        {
+            return outputHeader & (1 << bitCount) - 1;
+        }
+
+        private void UnregisterSolution(int bitCount)
+        {
+            idID -= bitCount;
+            outputHeader >>= bitCount;
+        }
+
+        private bool ProcessCondition(int bitCount)
+        {
+            if (idID < bitCount)
+            {
+                if (EditFile())
+                {
+                    if (idID == 0)
+                    {
+                        return false;
+                    }
+                    idID = bitCount;
+                }
+                else
+                {
+                    outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                    generatorList++;
+                    idID += 8;
+                }
+            }
+            return true;
+        }
+
+        private bool DisposeTreeNode(int bitCount)
+        {
+            if (idID < bitCount)
+            {
+                if (EditFile())
+                {
+                    if (idID == 0)
+                    {
+                        return false;
+                    }
+                    idID = bitCount;
+                }
+                else
+                {
+                    outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                    generatorList++;
+                    idID += 8;
+                    if (idID < bitCount)
+                    {
+                        if (EditFile())
+                        {
+                            idID = bitCount;
+                        }
+                        else
+                        {
+                            outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                            generatorList++;
+                            idID += 8;
+                        }
+                    }
+                }
+            }
+            return true;
+        }
+
+        private bool ViewVector(out BookmarkLoader code, int bitCount)
+        {
+            if (!ProcessCondition(bitCount))
+            {
+                code = new BookmarkLoader();
+                return false;
+            }
+            code = BookmarkLoader.AttachPane(activeMessage, PublishAspect(bitCount));
+            UnregisterSolution(code.currentWrapper);
+            return true;
+        }
+
+        private bool PrintPage(out BookmarkLoader code, int bitCount, bool black)
+        {
+            if (!DisposeTreeNode(bitCount))
+            {
+                code = new BookmarkLoader();
+                return false;
+            }
+            code = BookmarkLoader.AttachPane(black ? outputPosition : nextOptions, PublishAspect(bitCount));
+            UnregisterSolution(code.currentWrapper);
+            return true;
+        }
+
+        private bool AddAction()
+        {
+            if (childSyncObject == 0)
+            {
+                while (true)
+                {
+                    if (!DisposeTreeNode(11))
+                    {
+                        return false;
+                    }
+                    if (PublishAspect(11) == 0)
+                    {
+                        break;
+                    }
+                    UnregisterSolution(1);
+                }
+            }
+
+            while (true)
+            {
+                if (!ProcessCondition(8))
+                {
+                    return false;
+                }
+                if (PublishAspect(8) != 0)
+                {
+                    break;
+                }
+                UnregisterSolution(8);
+            }
+
+            while (PublishAspect(1) == 0)
+            {
+                UnregisterSolution(1);
+            }
+            UnregisterSolution(1);
+
+            childSyncObject = 0;
+            return true;
+        }
+
+        private bool PrintComponent()
+        {
+            bool twoDimensional = childCancel == ComponentDesigner.namesMap || childCancel == ComponentDesigner.rootName;
+            previousUri = null;
+
+            int runCount = (dataCollection + 31) / 32 * 32;
+            if (twoDimensional)
+            {
+                long doubled = runCount * 2L;
+                if (doubled > int.MaxValue)
+                {
+                    return false;
+                }
+                runCount = (int)doubled;
+            }
+            if (runCount == 0 || runCount * 2L > int.MaxValue)
+            {
+                return false;
+            }
+
+            previousUri = new int[2 * runCount];
+            versionCache = 0;
+            lastName = twoDimensional ? runCount : -1;
+
+            if (childCancel == ComponentDesigner.namesMap)
+            {
+                timerID = PcitureDictionary.currentWrapper;
+            }
+
+            categoryPosition = twoDimensional ? new byte[containerHeader + 1] : null;
+            return true;
+        }
+
+        private bool DisconnectDockingPane(byte[] buffer, int offset, int count)
+        {
+            childContainer = versionCache;
+            while (count > 0)
+            {
+                nextKeywords = 0;
+                lineCollection = 0;
+                captionDisposed = childContainer;
+
+                if (!AddAction())
+                {
+                    GenerateDrive("Fax3Decode1D");
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    return false;
+                }
+
+                if (!ShowSelection("Fax3Decode1D"))
+                {
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    return false;
+                }
+
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                offset += containerHeader;
+                count -= containerHeader;
+                parentCancel++;
+            }
+            return true;
+        }
+
+        private bool ExtractTemplate(byte[] buffer, int offset, int count)
+        {
+            while (count > 0)
+            {
+                nextKeywords = 0;
+                lineCollection = 0;
+                captionDisposed = versionCache;
+                childContainer = versionCache;
+
+                if (!AddAction() || !ProcessCondition(1))
+                {
+                    GenerateDrive("Fax3Decode2D");
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    return false;
+                }
+
+                int oneDimensional = PublishAspect(1);
+                UnregisterSolution(1);
+
+                categoryID = lastName;
+                int referencePosition = previousUri[categoryID];
+                categoryID++;
+
+                bool decoded = oneDimensional != 0
+                    ? ShowSelection("Fax3Decode2D")
+                    : JoinDatabase("Fax3Decode2D", referencePosition);
+
+                if (!decoded)
+                {
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    return false;
+                }
+
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                RemoveSelection(0);
+                DisposePane(ref versionCache, ref lastName);
+                offset += containerHeader;
+                count -= containerHeader;
+                parentCancel++;
+            }
+            return true;
+        }
+
+        private void RemoveSelection(int runLength)
+        {
+            previousUri[captionDisposed] = lineCollection + runLength;
+            captionDisposed++;
+            nextKeywords += runLength;
+            lineCollection = 0;
+        }
+
+        private void GenerateDrive(string source)
+        {
+            if (lineCollection != 0)
+            {
+                RemoveSelection(0);
+            }
+            if ((nextKeywords == dataCollection)) { }
+            else
+            {
+                while (nextKeywords > dataCollection && captionDisposed > childContainer)
+                {
+                    captionDisposed--;
+                    nextKeywords -= previousUri[captionDisposed];
+                }
+                if (nextKeywords < dataCollection)
+                {
+                    if (nextKeywords < 0)
+                    {
+                        nextKeywords = 0;
+                    }
+                    if ((captionDisposed - childContainer & 1) != 0)
+                    {
+                        RemoveSelection(0);
+                    }
+                    RemoveSelection(dataCollection - nextKeywords);
+                }
+                else if (nextKeywords > dataCollection)
+                {
+                    RemoveSelection(dataCollection);
+                    RemoveSelection(0);
+                }
+            }
+        }
+
+        private void FindClient(string source)
+        {
+            GenerateDrive(source);
+        }
+
+        private bool ShowSelection(string source)
+        {
+            while (true)
+            {
+                BookmarkLoader code;
+                if (!PrintPage(out code, 12, false))
+                {
+                    GenerateDrive(source);
+                    return false;
+                }
+                bool whiteDone = false;
+                bool blackDone;
+                switch (code.optionsMap)
+                {
+                    case 12:
+                        {
+                            childSyncObject = 1;
+                            GenerateDrive(source);
+                            return true;
+                        }
+                    case 7:
+                        {
+                            RemoveSelection(code.namesMap);
+                            whiteDone = true;
+                            break;
+                        }
+                    case 9:
+                    case 11:
+                        {
+                            nextKeywords += code.namesMap;
+                            lineCollection += code.namesMap;
+                            break;
+                        }
+                    default:
+                        {
+                            GenerateDrive(source);
+                            return true;
+                        }
+                }
+                if ((whiteDone))
+                {
+                    if (nextKeywords >= dataCollection)
+                    {
+                        GenerateDrive(source);
+                        return true;
+                    }
+                    do
+                    {
+                        if (!PrintPage(out code, 13, true))
+                        {
+                            GenerateDrive(source);
+                            return false;
+                        }
+                        blackDone = false;
+                        switch (code.optionsMap)
+                        {
+                            case 12:
+                                {
+                                    childSyncObject = 1;
+                                    GenerateDrive(source);
+                                    return true;
+                                }
+                            case 8:
+                                {
+                                    RemoveSelection(code.namesMap);
+                                    blackDone = true;
+                                    break;
+                                }
+                            case 10:
+                            case 11:
+                                {
+                                    nextKeywords += code.namesMap;
+                                    lineCollection += code.namesMap;
+                                    break;
+                                }
+                            default:
+                                {
+                                    GenerateDrive(source);
+                                    return true;
+                                }
+                        }
+                    } while (!blackDone);
+                    if (nextKeywords >= dataCollection)
+                    {
+                        GenerateDrive(source);
+                        return true;
+                    }
+                    if (previousUri[captionDisposed - 1] == 0 && (previousUri[captionDisposed - 2] == 0))
+                    {
+                        captionDisposed -= 2;
+                    }
+                }
+            }
+        }
+
+        private bool JoinDatabase(string source, int referencePosition)
+        {
+            BookmarkLoader code;
+            bool stop = false;
+
+            while (nextKeywords < dataCollection)
+            {
+                if (!ViewVector(out code, 7))
+                {
+                    FindClient(source);
+                    return false;
+                }
+                switch (code.optionsMap)
+                {
+                    case 1:
+                        {
+                            BuildServer(ref referencePosition);
+                            referencePosition += previousUri[categoryID];
+                            categoryID++;
+                            lineCollection += referencePosition - nextKeywords;
+                            nextKeywords = referencePosition;
+                            referencePosition += previousUri[categoryID];
+                            categoryID++;
+                            break;
+                        }
+                    case 2:
+                        {
+                            if ((captionDisposed - childContainer & 1) != 0)
+                            {
+                                bool blackDone;
+                                do
+                                {
+                                    if (!PrintPage(out code, 13, true))
+                                    {
+                                        FindClient(source);
+                                        return false;
+                                    }
+                                    blackDone = false;
+                                    switch (code.optionsMap)
+                                    {
+                                        case 8:
+                                            {
+                                                RemoveSelection(code.namesMap);
+                                                blackDone = true;
+                                                break;
+                                            }
+                                        case 10:
+                                        case 11:
+                                            {
+                                                nextKeywords += code.namesMap;
+                                                lineCollection += code.namesMap;
+                                                break;
+                                            }
+                                        default:
+                                            stop = true;
+                                            break;
+                                    }
+                                } while (!blackDone && !stop);
+
+                                if (!stop)
+                                {
+                                    bool whiteDone;
+                                    do
+                                    {
+                                        if (!PrintPage(out code, 12, false))
+                                        {
+                                            FindClient(source);
+                                            return false;
+                                        }
+                                        whiteDone = false;
+                                        switch (code.optionsMap)
+                                        {
+                                            case 7:
+                                                {
+                                                    RemoveSelection(code.namesMap);
+                                                    whiteDone = true;
+                                                    break;
+                                                }
+                                            case 9:
+                                            case 11:
+                                                {
+                                                    nextKeywords += code.namesMap;
+                                                    lineCollection += code.namesMap;
+                                                    break;
+                                                }
+                                            default:
+                                                stop = true;
+                                                break;
+                                        }
+                                    } while (!whiteDone && !stop);
+                                }
+                            }
+                            else
+                            {
+                                bool whiteDone;
+                                do
+                                {
+                                    if (!PrintPage(out code, 12, false))
+                                    {
+                                        FindClient(source);
+                                        return false;
+                                    }
+                                    whiteDone = false;
+                                    switch (code.optionsMap)
+                                    {
+                                        case 7:
+                                            {
+                                                RemoveSelection(code.namesMap);
+                                                whiteDone = true;
+                                                break;
+                                            }
+                                        case 9:
+                                        case 11:
+                                            {
+                                                nextKeywords += code.namesMap;
+                                                lineCollection += code.namesMap;
+                                                break;
+                                            }
+                                        default:
+                                            stop = true;
+                                            break;
+                                    }
+                                } while (!whiteDone && !stop);
+
+                                if (!stop)
+                                {
+                                    bool blackDone;
+                                    do
+                                    {
+                                        if (!PrintPage(out code, 13, true))
+                                        {
+                                            FindClient(source);
+                                            return false;
+                                        }
+                                        blackDone = false;
+                                        switch (code.optionsMap)
+                                        {
+                                            case 8:
+                                                {
+                                                    RemoveSelection(code.namesMap);
+                                                    blackDone = true;
+                                                    break;
+                                                }
+                                            case 10:
+                                            case 11:
+                                                {
+                                                    nextKeywords += code.namesMap;
+                                                    lineCollection += code.namesMap;
+                                                    break;
+                                                }
+                                            default:
+                                                stop = true;
+                                                break;
+                                        }
+                                    } while (!blackDone && !stop);
+                                }
+                            }
+                            if (!stop)
+                            {
+                                BuildServer(ref referencePosition);
+                            }
+                            break;
+                        }
+                    case 3:
+                        {
+                            BuildServer(ref referencePosition);
+                            RemoveSelection(referencePosition - nextKeywords);
+                            referencePosition += previousUri[categoryID];
+                            categoryID++;
+                            break;
+                        }
+                    case 4:
+                        {
+                            BuildServer(ref referencePosition);
+                            RemoveSelection(referencePosition - nextKeywords + code.namesMap);
+                            referencePosition += previousUri[categoryID];
+                            categoryID++;
+                            break;
+                        }
+                    case 5:
+                        {
+                            BuildServer(ref referencePosition);
+                            RemoveSelection(referencePosition - nextKeywords - code.namesMap);
+                            categoryID--;
+                            referencePosition -= previousUri[categoryID];
+                            break;
+                        }
+                    case 6:
+                        {
+                            previousUri[captionDisposed] = dataCollection - nextKeywords;
+                            captionDisposed++;
+                            stop = true;
+                            break;
+                        }
+                    case 12:
+                        {
+                            previousUri[captionDisposed] = dataCollection - nextKeywords;
+                            captionDisposed++;
+                            if (!ProcessCondition(4))
+                            {
+                                FindClient(source);
+                                return false;
+                            }
+                            PublishAspect(4);
+                            UnregisterSolution(4);
+                            childSyncObject = 1;
+                            stop = true;
+                            break;
+                        }
+                    default:
+                        stop = true;
+                        break;
+                }
+            }
+            if (!stop && lineCollection != 0)
+            {
+                if (lineCollection + nextKeywords < dataCollection)
+                {
+                    if (!ProcessCondition(1))
+                    {
+                        FindClient(source);
+                        return false;
+                    }
+                    if (PublishAspect(1) == 0)
+                    {
+                        stop = true;
+                    }
+                    if (!stop) UnregisterSolution(1);
+                }
+                if (!stop)
+                {
+                    RemoveSelection(0);
+                }
+            }
+            GenerateDrive(source);
+            return true;
+        }
+
+        private bool ResolveEmulator(byte[] buffer, int offset, int count)
+        {
+            while (count > 0)
+            {
+                nextKeywords = 0;
+                lineCollection = 0;
+                childContainer = versionCache;
+                captionDisposed = versionCache;
+                categoryID = lastName;
+                int referencePosition = previousUri[categoryID];
+                categoryID++;
+                bool decoded = JoinDatabase("Fax4Decode", referencePosition);
+                if (decoded && childSyncObject != 0)
+                {
+                    decoded = false;
+                }
+                if (decoded)
+                {
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    RemoveSelection(0);
+                    DisposePane(ref versionCache, ref lastName);
+                    offset += containerHeader;
+                    count -= containerHeader;
+                    parentCancel++;
+                    continue;
+                }
+                DisposeTreeNode(13);
+                UnregisterSolution(13);
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                return false;
+            }
+            return true;
+        }
+
+        #endregion
+
+        private struct BookmarkLoader
+        {
+            internal byte optionsMap;
+            internal byte currentWrapper;
+            internal int namesMap;
+            internal BookmarkLoader(byte code, byte bitLength, int runLength)
+            {
+                this.optionsMap = code;
+                this.currentWrapper = bitLength;
+                this.namesMap = runLength;
+            }
+            internal static BookmarkLoader AttachPane(int[] table, int index)
+            {
+                int position = index * 3;
+                return new BookmarkLoader((byte)table[position], (byte)table[position + 1], table[position + 2]);
+            }
+        }
+
+        private enum PcitureDictionary : int
+        {
+            optionsMap,
+            currentWrapper,
+            namesMap,
+            rootName
+        }
+    }
+}

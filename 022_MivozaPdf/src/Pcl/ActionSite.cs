@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+
+namespace Mivoza.Pdf.Pcl
+{
+	internal partial class ActionSite
+	{
+		private const int optionsMap = 1;
+		private const byte currentWrapper = (byte)0;
+		private const byte namesMap = (byte)1;
+		private const byte rootName = (byte)2;
+		private const byte nameInitialized = (byte)3;
+		private const byte childCategory = (byte)4;
+		private const byte valuesHeader = (byte)5;
+		private const byte reasonHeader = (byte)6;
+		private const byte rootOptions = (byte)7;
+		private const byte currentName = (byte)8;
+		private const byte syncObjectEnabled = (byte)9;
+		private const byte versionToken = (byte)10;
+		private const byte log = (byte)11;
+		private const byte captionHeader = (byte)12;
+		private Int32 dataCollection;
+		private Int32 logLength;
+		private Int32 currentVersion;
+		private List<byte[]> captionPosition;
+		private Int32 nextNames;
+		private Int32 containerHeader;
+		private byte[] generatorInstance;
+		private ActionSite.PcitureDictionary timerID;
+		private Int32 outputHeader;
+		private Int32 idID;
+		private Int32 childSyncObject;
+		private Int32[] previousUri;
+		private Int32 lastName;
+		private Int32 versionCache;
+		private Int32 nextKeywords;
+		private Int32 lineCollection;
+		private Int32 childContainer;
+		private Int32 captionDisposed;
+		private Int32 categoryID;
+		private Boolean cancelCollection;
+		private byte[] categoryPosition;
+		private Int32 parentSession;
+		private Int32 idInstance;
+		private Int32 parentCancel;
+		private byte[] uriEnabled;
+		private Int32 outputCount;
+		private ComponentDesigner lockPosition;
+		private ComponentDesigner childCancel;
+		private Int32 generatorList;
+		private Int32 categoryHeader;
+		private byte[] sessionCount;
+		/// <summary>
+		/// The parameter names shadow the constants of the same names inside this constructor, so
+		/// the body reads the arguments, not the constant values.
+		/// </summary>
+		internal ActionSite(ComponentDesigner optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
+			: base()
+		{
+			// All six arguments are stored as given without null or range checks; captionPosition
+			// keeps the caller's list instance, so later changes the caller makes to that list are
+			// seen here.
+			this.childCancel = optionsMap;
+			this.dataCollection = currentWrapper;
+			this.logLength = namesMap;
+			this.currentVersion = rootName;
+			this.captionPosition = nameInitialized;
+			this.nextNames = childCategory;
+			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
+			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
+			// through -7, so nothing here checks the range.
+			this.containerHeader = (currentWrapper + 7) / 8;
+			return;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// objectNumber is long, so callers pass 64-bit values without narrowing.
+	/// </summary>
+	internal delegate void ActivityContext(Stream sourceStream, VectorInfo saveContext, long objectNumber);
+}

@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+
+using Mivoza.Pdf.Pcl;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.DigitalSignatures;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Signature dictionary that records file offsets of its Contents and ByteRange while written,
+    /// so they can be patched after the file length is known.
+    /// </summary>
+    internal class AssemblyType : PdfCosDictionaryContainer
+    {
+        private PdfDigitalSignature signature;
+        private long contentsStart;
+
+        private long contentsEnd;
+
+        private long byteRangePosition;
+
+        internal AssemblyType(PdfDigitalSignature digitalSignature)
+        {
+            signature = digitalSignature;
+        }
+
+        internal AssemblyType(PdfCosDictionary dictionary)
+        {
+            string[] keys = dictionary.Keys;
+            foreach (string key in keys)
+            {
+                // Values are deep-copied so later edits leave the source dictionary unchanged.
+                this[key] = dictionary[key].CleanWindow();
+            }
+            PdfCosString contents = dictionary[PdfNames.Contents] as PdfCosString;
+            string hex = "";
+            if (contents != null)
+            {
+                hex = TemplateLoader.OpenPath(contents.BinaryValue);
+                this[PdfNames.Contents] = new PaneCollection(hex);
+            }
+            // Blank fixed-width placeholder reserves room to write the real byte range over it
+            // later without shifting file offsets.
+            this[PdfNames.ByteRange] = new PaneCollection("[                                ]");
+        }
+
+        internal long PublishAspect
+        {
+            get
+            {
+                return contentsStart;
+            }
+            set
+            {
+                contentsStart = value;
+            }
+        }
+
+        internal long UnregisterSolution
+        {
+            get
+            {
+                return contentsEnd;
+            }
+            set
+            {
+                contentsEnd = value;
+            }
+        }
+
+        internal long ProcessCondition
+        {
+            get
+            {
+                return byteRangePosition;
+            }
+            set
+            {
+                byteRangePosition = value;
+            }
+        }
+
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            // Contents is always replaced by a hex string of 4096 zero bytes before writing,
+            // discarding any value copied in, so its length is fixed.
+            int placeholderSize = 4096;
+            string placeholder = TemplateLoader.OpenPath(new byte[placeholderSize]);
+            this[PdfNames.Contents] = new PaneCollection(placeholder);
+            // Records where this object starts, for the cross-reference table.
+            writer.HideSymbol[SearchDialog] = writer.FormatFile.Position;
+            IconProvider.CloneNetwork(writer.FormatFile, SearchDialog);
+            IconProvider.AttachPane(writer.FormatFile, "0 obj\n");
+            IconProvider.AttachPane(writer.FormatFile, "<<\n");
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
+            {
+                PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
+                if (container != null)
+                {
+                    IconProvider.AttachPane(writer.FormatFile, entry.Key.Value + " ");
+                    IconProvider.CloneNetwork(writer.FormatFile, container.SearchDialog);
+                    IconProvider.AttachPane(writer.FormatFile, "0 R\n");
+                    continue;
+                }
+                IconProvider.AttachPane(writer.FormatFile, entry.Key.Value + " ");
+                if (entry.Key.Equals(PdfNames.ByteRange))
+                {
+                    // Offsets are taken after the key and its space, so they point at the value
+                    // itself.
+                    byteRangePosition = writer.FormatFile.Position;
+                }
+                if (entry.Key.Equals(PdfNames.Contents))
+                {
+                    contentsStart = writer.FormatFile.Position;
+                }
+                entry.Value.CleanToolbar(writer, objectNumber);
+                if (entry.Key.Equals(PdfNames.Contents))
+                {
+                    // Contents end offset together with the start gives the gap the byte range
+                    // must skip.
+                    contentsEnd = writer.FormatFile.Position;
+                }
+            }
+            IconProvider.AttachPane(writer.FormatFile, ">>");
+            IconProvider.AttachPane(writer.FormatFile, "\nendobj\r\n");
+        }
+    }
+}

@@ -1,0 +1,1131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Static helper that writes page content operators as text into the stream it is given, and
+	/// supplies the point, matrix and polygon maths those operators need. It keeps no state, so
+	/// every method works only on its arguments.
+	/// </summary>
+	internal class BitmapProvider
+	{
+		public BitmapProvider()
+		{
+		}
+
+		/// <summary>
+		/// Rotates the point (namesMap, rootName) about the pivot (optionsMap, currentWrapper) by
+		/// nameInitialized degrees and returns the result in childCategory and valuesHeader. Y
+		/// grows downward here, so the Y difference is taken as pivot minus point and the sine term
+		/// is subtracted. Example: pivot (0,0), point (10,0), 90 degrees gives distance 10 and
+		/// start angle 0, so the result is (0,-10). A positive angle therefore moves the point
+		/// toward smaller Y.
+		/// </summary>
+		internal static void GenerateConnection(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, out double childCategory, out double valuesHeader)
+		{
+			// These assignments are overwritten below. They only exist because out parameters must
+			// be assigned.
+			childCategory = namesMap;
+			valuesHeader = rootName;
+			// Polar form: the distance from the pivot, plus the angle in degrees below. A point
+			// that sits on the pivot has distance 0 and stays where it is.
+			double distance = Math.Sqrt((namesMap - optionsMap) * (namesMap - optionsMap) + (rootName - currentWrapper) * (rootName - currentWrapper));
+			double angle = Math.Atan2(currentWrapper - rootName, namesMap - optionsMap) * 180 / 3.1415926535897931;
+			angle = angle + nameInitialized;
+			childCategory = optionsMap + distance * Math.Cos(angle * 3.1415926535897931 / 180);
+			valuesHeader = currentWrapper - distance * Math.Sin(angle * 3.1415926535897931 / 180);
+		}
+
+		internal static double PrintDevice(double[] optionsMap)
+		{
+			PdfMatrix matrix = new PdfMatrix(optionsMap);
+			return matrix.CloneDialog();
+		}
+
+		/// <summary>
+		/// Builds a six-number matrix (a b c d e f) that moves a page box with the given rotation
+		/// to the origin. It reads optionsMap[0] to optionsMap[3] as the box's corner coordinates.
+		/// Only 0, 90, 180 and 270 are handled; any other value, including -90, returns null.
+		/// </summary>
+		internal static double[] OpenPath(double[] optionsMap, int currentWrapper)
+		{
+			double[] matrix = null;
+			int rotation = currentWrapper;
+			switch (rotation)
+			{
+				case 0:
+				{
+					matrix = new double[] { 1, 0, 0, 1, -optionsMap[0], -optionsMap[1] };
+					break;
+				}
+				case 90:
+				{
+					matrix = new double[] { 0, 1, -1, 0, optionsMap[3], -optionsMap[0] };
+					break;
+				}
+				case 180:
+				{
+					matrix = new double[] { -1, 0, 0, -1, optionsMap[2], optionsMap[3] };
+					break;
+				}
+				case 270:
+				{
+					matrix = new double[] { 0, -1, 1, 0, -optionsMap[1], optionsMap[2] };
+					break;
+				}
+			}
+			return matrix;
+		}
+
+		/// <summary>
+		/// True when every point lies inside the rectangle, as tested by IsPointInRectangle. An
+		/// empty array gives true. Once one point fails, the later checks are skipped.
+		/// </summary>
+		internal static bool AttachPane(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		{
+			bool allInside = true;
+			for (int i = 0; i < currentWrapper.Length; i++)
+			{
+				allInside = (!allInside ? false : optionsMap.IsPointInRectangle(currentWrapper[i]));
+			}
+			return allInside;
+		}
+
+		/// <summary>
+		/// True when the rectangle's SplitProject returns at least one point for this polygon.
+		/// </summary>
+		internal static bool SplitProject(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		{
+			PdfPoint[] array = optionsMap.SplitProject(currentWrapper);
+			return array.Length > 0;
+		}
+
+		/// <summary>
+		/// Clips the polygon currentWrapper against the box given by two corners, one edge at a
+		/// time, in the Sutherland–Hodgman manner. optionsMap[0] is the lower corner (X and Y are
+		/// kept at or above it) and optionsMap[1] is the upper corner (kept at or below it). Each
+		/// pass takes the previous pass's output, so the order of the passes does not change the
+		/// final region. An empty polygon, or one that falls wholly outside, gives an empty array.
+		/// </summary>
+		internal static PdfPoint[] UncheckFile(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
+		{
+			List<PdfPoint> points = BitmapProvider.FindVector(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
+			points = BitmapProvider.CloneNetwork(optionsMap[1].X, points);
+			points = BitmapProvider.CloneDialog(optionsMap[0].Y, points);
+			points = BitmapProvider.FormatFile(optionsMap[0].X, points);
+			return points.ToArray();
+		}
+
+		/// <summary>
+		/// Keeps the part of the polygon with Y at or below optionsMap. The last vertex pairs with
+		/// the first, so the closing edge is clipped too.
+		/// </summary>
+		private static List<PdfPoint> FindVector(double optionsMap, List<PdfPoint> currentWrapper)
+		{
+			List<PdfPoint> result = new List<PdfPoint>();
+			for (int i = 0; i < currentWrapper.Count; i++)
+			{
+				PdfPoint current = currentWrapper[i];
+				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
+				// A vertex exactly on the edge is kept. The crossing test below uses strict
+				// comparisons, so such a vertex never adds a second, duplicate intersection.
+				if (current.Y <= optionsMap)
+				{
+					result.Add(current);
+				}
+				if (current.Y < optionsMap && next.Y > optionsMap || current.Y > optionsMap && next.Y < optionsMap)
+				{
+					// A vertical edge has no finite slope, so its crossing is taken directly at
+					// the same X.
+					if (current.X != next.X)
+					{
+						PdfPoint intersection = BitmapProvider.HideSymbol(optionsMap, current, next);
+						result.Add(intersection);
+					}
+					else
+					{
+						result.Add(new PdfPoint(current.X, optionsMap));
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors FindVector with
+		/// the axes swapped.
+		/// </summary>
+		private static List<PdfPoint> CloneNetwork(double optionsMap, List<PdfPoint> currentWrapper)
+		{
+			List<PdfPoint> result = new List<PdfPoint>();
+			for (int i = 0; i < currentWrapper.Count; i++)
+			{
+				PdfPoint current = currentWrapper[i];
+				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
+				if (current.X <= optionsMap)
+				{
+					result.Add(current);
+				}
+				if (current.X < optionsMap && next.X > optionsMap || current.X > optionsMap && next.X < optionsMap)
+				{
+					// A horizontal edge crossing a vertical line meets it at its own Y, so the
+					// line equation is not needed.
+					if (current.Y != next.Y)
+					{
+						PdfPoint intersection = BitmapProvider.PublishSymbol(optionsMap, current, next);
+						result.Add(intersection);
+					}
+					else
+					{
+						result.Add(new PdfPoint(optionsMap, current.Y));
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Keeps the part of the polygon with Y at or above optionsMap. The boundary rules are the
+		/// same as in FindVector.
+		/// </summary>
+		private static List<PdfPoint> CloneDialog(double optionsMap, List<PdfPoint> currentWrapper)
+		{
+			List<PdfPoint> result = new List<PdfPoint>();
+			for (int i = 0; i < currentWrapper.Count; i++)
+			{
+				PdfPoint current = currentWrapper[i];
+				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
+				if (current.Y >= optionsMap)
+				{
+					result.Add(current);
+				}
+				if (current.Y > optionsMap && next.Y < optionsMap || current.Y < optionsMap && next.Y > optionsMap)
+				{
+					if (current.X != next.X)
+					{
+						PdfPoint intersection = BitmapProvider.HideSymbol(optionsMap, current, next);
+						result.Add(intersection);
+					}
+					else
+					{
+						result.Add(new PdfPoint(current.X, optionsMap));
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Keeps the part of the polygon with X at or above optionsMap.
+		/// </summary>
+		private static List<PdfPoint> FormatFile(double optionsMap, List<PdfPoint> currentWrapper)
+		{
+			List<PdfPoint> result = new List<PdfPoint>();
+			for (int i = 0; i < currentWrapper.Count; i++)
+			{
+				PdfPoint current = currentWrapper[i];
+				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
+				if (current.X >= optionsMap)
+				{
+					result.Add(current);
+				}
+				if (current.X < optionsMap && next.X > optionsMap || current.X > optionsMap && next.X < optionsMap)
+				{
+					if (current.Y != next.Y)
+					{
+						PdfPoint intersection = BitmapProvider.PublishSymbol(optionsMap, current, next);
+						result.Add(intersection);
+					}
+					else
+					{
+						result.Add(new PdfPoint(optionsMap, current.Y));
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Finds where the line through the two points meets the vertical line X = optionsMap.
+		/// Callers only pass edges whose Y values differ.
+		/// </summary>
+		private static PdfPoint PublishSymbol(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		{
+			double slope;
+			double intercept;
+			BitmapProvider.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			PdfPoint point = new PdfPoint()
+			{
+				X = optionsMap,
+				Y = slope * optionsMap + intercept
+			};
+			return point;
+		}
+
+		/// <summary>
+		/// Finds where the line through the two points meets the horizontal line Y = optionsMap, by
+		/// solving y = slope*x + intercept for x. Callers only reach this when the edge strictly
+		/// crosses that line, so its Y values differ and the slope is not zero.
+		/// </summary>
+		private static PdfPoint HideSymbol(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		{
+			double slope;
+			double intercept;
+			BitmapProvider.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			PdfPoint point = new PdfPoint()
+			{
+				X = (optionsMap - intercept) / slope,
+				Y = optionsMap
+			};
+			return point;
+		}
+
+		/// <summary>
+		/// Returns the slope and Y intercept of the line through the two points. Example: (0,0) and
+		/// (2,4) give a slope of 4/2 = 2 and an intercept of (0*2 - 4*0)/2 = 0. The points must
+		/// have different X values.
+		/// </summary>
+		private static void ToggleDirectory(PdfPoint optionsMap, PdfPoint currentWrapper, out double namesMap, out double rootName)
+		{
+			namesMap = (currentWrapper.Y - optionsMap.Y) / (currentWrapper.X - optionsMap.X);
+			rootName = (optionsMap.Y * currentWrapper.X - currentWrapper.Y * optionsMap.X) / (currentWrapper.X - optionsMap.X);
+		}
+
+		/// <summary>
+		/// Approximates an elliptical arc with cubic Bezier segments. The ellipse fills the box at
+		/// (optionsMap, currentWrapper) with width namesMap and height rootName. The arc starts at
+		/// nameInitialized degrees and sweeps childCategory degrees. Each segment takes 8 numbers:
+		/// start, first control, second control and end, as x,y pairs.
+		/// </summary>
+		internal static double[] SplitAssistant(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		{
+			double sweep;
+			int segments;
+			// Keeping each segment to 90 degrees or less keeps the Bezier error small. Example: a
+			// sweep of 270 gives ceil(270/90) = 3 segments of 90 degrees each. A sweep of 100
+			// gives 2 segments of 50 degrees each.
+			if (Math.Abs(childCategory) <= 90)
+			{
+				sweep = childCategory;
+				segments = 1;
+			}
+			else
+			{
+				segments = (int)Math.Ceiling(Math.Abs(childCategory) / 90);
+				sweep = childCategory / segments;
+			}
+			double[] points = new double[8 * segments];
+			double radiusX = namesMap / 2;
+			double radiusY = rootName / 2;
+			double halfAngle = sweep * 3.1415926535897931 / 360;
+			// Control-arm length for a unit arc, 4/3*(1-cos h)/sin h, where h is half the segment
+			// sweep. For a 90 degree segment, h is 45 degrees and the value is about 0.5523. Abs
+			// keeps it positive, so direction comes only from the sign branch below.
+			double control = Math.Abs(1.3333333333333333 * (1 - Math.Cos(halfAngle)) / Math.Sin(halfAngle));
+			for (int i = 0; i < segments; i++)
+			{
+				double centerX = optionsMap + namesMap / 2;
+				double centerY = currentWrapper + rootName / 2;
+				double startAngle = (nameInitialized + i * sweep) * 3.1415926535897931 / 180;
+				double endAngle = (nameInitialized + (i + 1) * sweep) * 3.1415926535897931 / 180;
+				double cosStart = Math.Cos(startAngle);
+				double cosEnd = Math.Cos(endAngle);
+				double sinStart = Math.Sin(startAngle);
+				double sinEnd = Math.Sin(endAngle);
+				// The control arms point along the tangent in the direction of travel, so their
+				// sign flips with the sweep direction. Y is subtracted because angles run
+				// counterclockwise in Y-down space.
+				if (sweep <= 0)
+				{
+					points[8 * i] = centerX + radiusX * cosStart;
+					points[8 * i + 1] = centerY - radiusY * sinStart;
+					points[8 * i + 2] = centerX + radiusX * (cosStart + control * sinStart);
+					points[8 * i + 3] = centerY - radiusY * (sinStart - control * cosStart);
+					points[8 * i + 4] = centerX + radiusX * (cosEnd - control * sinEnd);
+					points[8 * i + 5] = centerY - radiusY * (sinEnd + control * cosEnd);
+					points[8 * i + 6] = centerX + radiusX * cosEnd;
+					points[8 * i + 7] = centerY - radiusY * sinEnd;
+				}
+				else
+				{
+					points[8 * i] = centerX + radiusX * cosStart;
+					points[8 * i + 1] = centerY - radiusY * sinStart;
+					points[8 * i + 2] = centerX + radiusX * (cosStart - control * sinStart);
+					points[8 * i + 3] = centerY - radiusY * (sinStart + control * cosStart);
+					points[8 * i + 4] = centerX + radiusX * (cosEnd + control * sinEnd);
+					points[8 * i + 5] = centerY - radiusY * (sinEnd - control * cosEnd);
+					points[8 * i + 6] = centerX + radiusX * cosEnd;
+					points[8 * i + 7] = centerY - radiusY * sinEnd;
+				}
+			}
+			return points;
+		}
+
+		/// <summary>
+		/// Writes the cm operators that turn a page with the given rotation into Y-down drawing
+		/// space: a translation, then a quarter-turn matrix where needed, then a Y flip. Operators
+		/// applied later act first on user coordinates, so this order matters. Rotations other than
+		/// 0, 90, 180, 270 or -90 write nothing.
+		/// </summary>
+		internal static void ReducePage(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, int childCategory)
+		{
+			if (childCategory == 0)
+			{
+				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
+				IconProvider.FindVector(optionsMap, new double[] { currentWrapper, nameInitialized });
+				IconProvider.AttachPane(optionsMap, "cm\n");
+				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+			}
+			if (childCategory == 90)
+			{
+				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
+				IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+				IconProvider.AttachPane(optionsMap, "cm\n");
+				IconProvider.AttachPane(optionsMap, "0 1 -1 0 0 0 cm\n");
+				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+			}
+			if (childCategory == 180)
+			{
+				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
+				IconProvider.FindVector(optionsMap, new double[] { rootName, namesMap });
+				IconProvider.AttachPane(optionsMap, "cm\n");
+				IconProvider.AttachPane(optionsMap, "-1 0 0 1 0 0 cm\n");
+			}
+			if (childCategory == 270 || childCategory == -90)
+			{
+				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
+				IconProvider.FindVector(optionsMap, new double[] { rootName, nameInitialized });
+				IconProvider.AttachPane(optionsMap, "cm\n");
+				IconProvider.AttachPane(optionsMap, "0 -1 1 0 0 0 cm\n");
+				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+			}
+		}
+
+		internal static void IncreaseEmulator(Stream optionsMap, double currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "w\n");
+		}
+
+		internal static void RemoveContext(Stream optionsMap, double currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "M\n");
+		}
+
+		internal static void AllocateConfig(Stream optionsMap, int currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "J\n");
+		}
+
+		internal static void ProcessPciture(Stream optionsMap, int currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "j\n");
+		}
+
+		/// <summary>
+		/// Sets the dash pattern. A null array writes the empty pattern with phase 0, which draws
+		/// solid lines.
+		/// </summary>
+		internal static void CloseQueue(Stream optionsMap, double[] currentWrapper, double namesMap)
+		{
+			if (currentWrapper == null)
+			{
+				IconProvider.AttachPane(optionsMap, "[] 0 d\n");
+				return;
+			}
+			IconProvider.AttachPane(optionsMap, "[");
+			IconProvider.FindVector(optionsMap, currentWrapper);
+			IconProvider.AttachPane(optionsMap, "] ");
+			IconProvider.FindVector(optionsMap, new double[] { namesMap });
+			IconProvider.AttachPane(optionsMap, "d\n");
+		}
+
+		internal static void AllocateContext(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			IconProvider.AttachPane(optionsMap, "cm\n");
+		}
+
+		internal static void ResolveActivator(Stream optionsMap, string currentWrapper)
+		{
+			IconProvider.AttachPane(optionsMap, currentWrapper);
+			IconProvider.AttachPane(optionsMap, " gs\n");
+		}
+
+		/// <summary>
+		/// q must be balanced by a later Q from InsertBitmap, or every state change after it spills
+		/// into the rest of the page.
+		/// </summary>
+		internal static void GeneratePartition(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "q\n");
+		}
+
+		internal static void InsertBitmap(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "Q\n");
+		}
+
+		/// <summary>
+		/// Clips to the current path with the nonzero rule, and n then ends the path without
+		/// painting it.
+		/// </summary>
+		internal static void DisposeActivity(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "W\nn\n");
+		}
+
+		/// <summary>
+		/// Same as DisposeActivity, but with the even-odd rule.
+		/// </summary>
+		internal static void UnregisterBuilder(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "W*\nn\n");
+		}
+
+		internal static void ToggleEditor(Stream optionsMap, string currentWrapper)
+		{
+			IconProvider.AttachPane(optionsMap, currentWrapper);
+			IconProvider.AttachPane(optionsMap, " CS\n");
+		}
+
+		internal static void ConnectDrive(Stream optionsMap, string currentWrapper)
+		{
+			IconProvider.AttachPane(optionsMap, currentWrapper);
+			IconProvider.AttachPane(optionsMap, " cs\n");
+		}
+
+		/// <summary>
+		/// Sets the stroking colour: the component values, then the operator text that the colour
+		/// space supplies. UpdateActivity does the same for the fill colour.
+		/// </summary>
+		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		{
+			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.AllocateConfig, "\n"));
+		}
+
+		/// <summary>
+		/// Stroking colour through SCN. The components come first and the pattern name after them,
+		/// as the operator needs. Either part may be null and is then left out.
+		/// </summary>
+		internal static void CleanToolbar(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		{
+			if (rootName != null)
+			{
+				IconProvider.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+			}
+			if (namesMap != null)
+			{
+				IconProvider.AttachPane(optionsMap, string.Concat(namesMap, " "));
+			}
+			IconProvider.AttachPane(optionsMap, "SCN\n");
+		}
+
+		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		{
+			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.ProcessPciture, "\n"));
+		}
+
+		/// <summary>
+		/// Same as CleanToolbar, but for the fill colour through scn.
+		/// </summary>
+		internal static void CleanWindow(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		{
+			if (rootName != null)
+			{
+				IconProvider.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+			}
+			if (namesMap != null)
+			{
+				IconProvider.AttachPane(optionsMap, string.Concat(namesMap, " "));
+			}
+			IconProvider.AttachPane(optionsMap, "scn\n");
+		}
+
+		internal static void GenerateReference(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "S\n");
+		}
+
+		internal static void PrintSolution(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "f\n");
+		}
+
+		internal static void CloseGroup(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "f*\n");
+		}
+
+		internal static void SearchDialog(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "B\n");
+		}
+
+		internal static void NavigateForm(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "B*\n");
+		}
+
+		internal static void DisableDatabase(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "n\n");
+		}
+
+		internal static void ConnectPage(Stream optionsMap, string currentWrapper)
+		{
+			IconProvider.AttachPane(optionsMap, currentWrapper);
+			IconProvider.AttachPane(optionsMap, " sh\n");
+		}
+
+		internal static void RegisterNetwork(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "h\n");
+		}
+
+		internal static void DisposeControl(Stream optionsMap, double currentWrapper, double namesMap)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			IconProvider.AttachPane(optionsMap, "m\n");
+		}
+
+		internal static void CleanMenuItem(Stream optionsMap, double currentWrapper, double namesMap)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			IconProvider.AttachPane(optionsMap, "l\n");
+		}
+
+		internal static void SortEditor(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			IconProvider.AttachPane(optionsMap, "c\n");
+		}
+
+		internal static void GenerateStore(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			IconProvider.AttachPane(optionsMap, "v\n");
+		}
+
+		internal static void ShowSolution(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			IconProvider.AttachPane(optionsMap, "y\n");
+		}
+
+		/// <summary>
+		/// A single straight segment: moveto, then lineto. It is not closed or painted.
+		/// </summary>
+		internal static void DeleteAddin(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		{
+			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
+			BitmapProvider.CleanMenuItem(optionsMap, rootName, nameInitialized);
+		}
+
+		/// <summary>
+		/// Outlines a rectangle at (currentWrapper, namesMap) with width rootName and height
+		/// nameInitialized, rotated by childCategory degrees about that first corner, and closes
+		/// it. The first corner is the pivot, so it is written unrotated.
+		/// </summary>
+		internal static void SearchToolbar(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		{
+			double x1;
+			double y1;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
+			double x2;
+			double y2;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
+			double x3;
+			double y3;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
+			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
+			BitmapProvider.CleanMenuItem(optionsMap, x1, y1);
+			BitmapProvider.CleanMenuItem(optionsMap, x2, y2);
+			BitmapProvider.CleanMenuItem(optionsMap, x3, y3);
+			BitmapProvider.RegisterNetwork(optionsMap);
+		}
+
+		/// <summary>
+		/// Rounded rectangle drawn with straight sides and y curves. The box is currentWrapper,
+		/// namesMap, rootName, nameInitialized. Each corner takes childCategory / 2 horizontally
+		/// and valuesHeader / 2 vertically. Every point is rotated by reasonHeader degrees about
+		/// the top-left corner.
+		/// </summary>
+		internal static void SearchMethod(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		{
+			double x0 = currentWrapper;
+			double y0 = namesMap;
+			double x1 = currentWrapper + rootName;
+			double y1 = namesMap;
+			double x2 = currentWrapper + rootName;
+			double y2 = namesMap + nameInitialized;
+			double x3 = currentWrapper;
+			double y3 = namesMap + nameInitialized;
+			double x4 = x0 + childCategory / 2;
+			double y4 = y0;
+			double x5 = x1 - childCategory / 2;
+			double y5 = y1;
+			double x6 = x1;
+			double y6 = y1 + valuesHeader / 2;
+			double x7 = x2;
+			double y7 = y2 - valuesHeader / 2;
+			double x8 = x2 - childCategory / 2;
+			double y8 = y2;
+			double x9 = x3 + childCategory / 2;
+			double y9 = y3;
+			double x10 = x3;
+			double y10 = y3 - valuesHeader / 2;
+			double x11 = x0;
+			double y11 = y0 + valuesHeader / 2;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			// The path starts after the first horizontal inset. Each y curve uses a rotated box
+			// corner as its only control point and ends on the next side. The last curve returns
+			// to the start, and no close operator is written.
+			BitmapProvider.DisposeControl(optionsMap, x4, y4);
+			BitmapProvider.CleanMenuItem(optionsMap, x5, y5);
+			BitmapProvider.ShowSolution(optionsMap, x1, y1, x6, y6);
+			BitmapProvider.CleanMenuItem(optionsMap, x7, y7);
+			BitmapProvider.ShowSolution(optionsMap, x2, y2, x8, y8);
+			BitmapProvider.CleanMenuItem(optionsMap, x9, y9);
+			BitmapProvider.ShowSolution(optionsMap, x3, y3, x10, y10);
+			BitmapProvider.CleanMenuItem(optionsMap, x11, y11);
+			BitmapProvider.ShowSolution(optionsMap, x0, y0, x4, y4);
+		}
+
+		/// <summary>
+		/// Rounded rectangle built from cubic curves. kappa 0.55 approximates a quarter ellipse;
+		/// with a 10 by 10 corner the arm is 0.55 * 5 = 2.75. The parameters match SearchMethod,
+		/// and the rotation is about the top-left corner.
+		/// </summary>
+		internal static void OrderView(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		{
+			double kappa = 0.55;
+			double radiusX = childCategory / 2;
+			double radiusY = valuesHeader / 2;
+			double x0 = currentWrapper + radiusX;
+			double y0 = namesMap;
+			double x1 = currentWrapper + rootName - radiusX;
+			double y1 = namesMap;
+			double x2 = x1 + kappa * radiusX;
+			double y2 = namesMap;
+			double x3 = currentWrapper + rootName;
+			double y3 = namesMap + radiusY - kappa * radiusY;
+			double x4 = currentWrapper + rootName;
+			double y4 = namesMap + radiusY;
+			double x5 = currentWrapper + rootName;
+			double y5 = namesMap + nameInitialized - radiusY;
+			double x6 = currentWrapper + rootName;
+			double y6 = y5 + kappa * radiusY;
+			double x7 = currentWrapper + rootName - radiusX + kappa * radiusX;
+			double y7 = namesMap + nameInitialized;
+			double x8 = currentWrapper + rootName - radiusX;
+			double y8 = namesMap + nameInitialized;
+			double x9 = currentWrapper + radiusX;
+			double y9 = namesMap + nameInitialized;
+			double x10 = x9 - kappa * radiusX;
+			double y10 = namesMap + nameInitialized;
+			double x11 = currentWrapper;
+			double y11 = namesMap + nameInitialized - radiusY + kappa * radiusY;
+			double x12 = currentWrapper;
+			double y12 = namesMap + nameInitialized - radiusY;
+			double x13 = currentWrapper;
+			double y13 = namesMap + radiusY;
+			double x14 = currentWrapper;
+			double y14 = namesMap + radiusY - kappa * radiusY;
+			double x15 = currentWrapper + radiusX - kappa * radiusX;
+			double y15 = namesMap;
+			// The last curve ends back on the start point, so the outline closes without h.
+			double x16 = x0;
+			double y16 = y0;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x0, y0, reasonHeader, out x0, out y0);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x12, y12, reasonHeader, out x12, out y12);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x13, y13, reasonHeader, out x13, out y13);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
+			BitmapProvider.DisposeControl(optionsMap, x0, y0);
+			BitmapProvider.CleanMenuItem(optionsMap, x1, y1);
+			BitmapProvider.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
+			BitmapProvider.CleanMenuItem(optionsMap, x5, y5);
+			BitmapProvider.SortEditor(optionsMap, x6, y6, x7, y7, x8, y8);
+			BitmapProvider.CleanMenuItem(optionsMap, x9, y9);
+			BitmapProvider.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+			BitmapProvider.CleanMenuItem(optionsMap, x13, y13);
+			BitmapProvider.SortEditor(optionsMap, x14, y14, x15, y15, x16, y16);
+		}
+
+		/// <summary>
+		/// Polygon from a flat x,y list: a moveto from the first pair, a lineto for each later
+		/// pair, then a close. The length must be even and at least 2.
+		/// </summary>
+		internal static void SelectView(Stream optionsMap, double[] currentWrapper)
+		{
+			BitmapProvider.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			for (int i = 2; i < currentWrapper.Length; i = i + 2)
+			{
+				BitmapProvider.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
+			}
+			BitmapProvider.RegisterNetwork(optionsMap);
+		}
+
+		/// <summary>
+		/// Writes every polygon as its own closed subpath of one path, so a later fill or clip
+		/// treats them together.
+		/// </summary>
+		internal static void Exit(Stream optionsMap, double[][] currentWrapper)
+		{
+			for (int i = 0; i < currentWrapper.Length; i++)
+			{
+				BitmapProvider.SelectView(optionsMap, currentWrapper[i]);
+			}
+		}
+
+		/// <summary>
+		/// Ellipse inside the box at (currentWrapper, namesMap) with width rootName and height
+		/// nameInitialized, rotated by childCategory degrees about that corner. It starts at the
+		/// middle of the right side and uses four curves with kappa 0.55. It is not closed.
+		/// </summary>
+		internal static void FormatFunction(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		{
+			double kappa = 0.55;
+			double halfWidth = rootName / 2;
+			double halfHeight = nameInitialized / 2;
+			double x0 = currentWrapper + rootName;
+			double y0 = namesMap + halfHeight;
+			double x1 = currentWrapper + rootName;
+			double y1 = namesMap + halfHeight + kappa * halfHeight;
+			double x2 = currentWrapper + halfWidth + kappa * halfWidth;
+			double y2 = namesMap + nameInitialized;
+			double x3 = currentWrapper + halfWidth;
+			double y3 = namesMap + nameInitialized;
+			double x4 = currentWrapper + halfWidth - kappa * halfWidth;
+			double y4 = namesMap + nameInitialized;
+			double x5 = currentWrapper;
+			double y5 = namesMap + halfHeight + kappa * halfHeight;
+			double x6 = currentWrapper;
+			double y6 = namesMap + halfHeight;
+			double x7 = currentWrapper;
+			double y7 = namesMap + halfHeight - kappa * halfHeight;
+			double x8 = currentWrapper + halfWidth - kappa * halfWidth;
+			double y8 = namesMap;
+			double x9 = currentWrapper + halfWidth;
+			double y9 = namesMap;
+			double x10 = currentWrapper + halfWidth + kappa * halfWidth;
+			double y10 = namesMap;
+			double x11 = currentWrapper + rootName;
+			double y11 = namesMap + halfHeight - kappa * halfHeight;
+			double x12 = currentWrapper + rootName;
+			double y12 = namesMap + halfHeight;
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
+			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
+			BitmapProvider.DisposeControl(optionsMap, x0, y0);
+			BitmapProvider.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
+			BitmapProvider.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
+			BitmapProvider.SortEditor(optionsMap, x7, y7, x8, y8, x9, y9);
+			BitmapProvider.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+		}
+
+		/// <summary>
+		/// Arc, pie or chord inside a box rotated by reasonHeader degrees about its top-left
+		/// corner. The start angle is childCategory and the sweep is valuesHeader, both in degrees,
+		/// and the segment split follows SplitAssistant. rootOptions 0 leaves the arc open, 1 adds
+		/// lines from the centre and closes them as a pie, and 2 closes the chord. Other values
+		/// draw curves with no moveto.
+		/// </summary>
+		internal static void CloseConfig(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, int rootOptions)
+		{
+			double sweep;
+			int segments;
+			if (Math.Abs(valuesHeader) <= 90)
+			{
+				sweep = valuesHeader;
+				segments = 1;
+			}
+			else
+			{
+				segments = (int)Math.Ceiling(Math.Abs(valuesHeader) / 90);
+				sweep = valuesHeader / segments;
+			}
+			double radiusX = rootName / 2;
+			double radiusY = nameInitialized / 2;
+			double halfAngle = sweep * 3.1415926535897931 / 360;
+			double control = Math.Abs(1.3333333333333333 * (1 - Math.Cos(halfAngle)) / Math.Sin(halfAngle));
+			bool first = true;
+			for (int i = 0; i < segments; i++)
+			{
+				double centerX = currentWrapper + rootName / 2;
+				double centerY = namesMap + nameInitialized / 2;
+				double startAngle = (childCategory + i * sweep) * 3.1415926535897931 / 180;
+				double endAngle = (childCategory + (i + 1) * sweep) * 3.1415926535897931 / 180;
+				double cosStart = Math.Cos(startAngle);
+				double cosEnd = Math.Cos(endAngle);
+				double sinStart = Math.Sin(startAngle);
+				double sinEnd = Math.Sin(endAngle);
+				double[] points = null;
+				if (sweep > 0)
+				{
+					points = new double[] { centerX + radiusX * cosStart, centerY - radiusY * sinStart, centerX + radiusX * (cosStart - control * sinStart), centerY - radiusY * (sinStart + control * cosStart), centerX + radiusX * (cosEnd + control * sinEnd), centerY - radiusY * (sinEnd - control * cosEnd), centerX + radiusX * cosEnd, centerY - radiusY * sinEnd };
+				}
+				else
+				{
+					points = new double[] { centerX + radiusX * cosStart, centerY - radiusY * sinStart, centerX + radiusX * (cosStart + control * sinStart), centerY - radiusY * (sinStart - control * cosStart), centerX + radiusX * (cosEnd - control * sinEnd), centerY - radiusY * (sinEnd + control * cosEnd), centerX + radiusX * cosEnd, centerY - radiusY * sinEnd };
+				}
+				// The centre is rotated together with the points so that the pie lines meet the
+				// rotated arc.
+				BitmapProvider.GenerateConnection(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
+				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
+				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
+				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
+				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
+				// Only the first segment begins the path. Later segments go on from the previous
+				// end point.
+				if (first)
+				{
+					switch (rootOptions)
+					{
+						case 0:
+						case 2:
+						{
+							BitmapProvider.DisposeControl(optionsMap, points[0], points[1]);
+							break;
+						}
+						case 1:
+						{
+							BitmapProvider.DisposeControl(optionsMap, centerX, centerY);
+							BitmapProvider.CleanMenuItem(optionsMap, points[0], points[1]);
+							break;
+						}
+					}
+					first = false;
+				}
+				BitmapProvider.SortEditor(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
+			}
+			if (rootOptions == 1 || rootOptions == 2)
+			{
+				BitmapProvider.RegisterNetwork(optionsMap);
+			}
+		}
+
+		/// <summary>
+		/// A single cubic Bezier: moveto the first point, then c through the remaining three pairs.
+		/// </summary>
+		internal static void ExtractPane(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
+		{
+			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
+			BitmapProvider.SortEditor(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
+		}
+
+		/// <summary>
+		/// Flat list of a start x,y, then 6 numbers per curve, closed at the end. The length must
+		/// be 2 + 6n.
+		/// </summary>
+		internal static void PrintSymbol(Stream optionsMap, double[] currentWrapper)
+		{
+			BitmapProvider.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			for (int i = 2; i < currentWrapper.Length; i = i + 6)
+			{
+				BitmapProvider.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
+			}
+			BitmapProvider.RegisterNetwork(optionsMap);
+		}
+
+		/// <summary>
+		/// Places an XObject within its own q/Q. The first cm rotates by valuesHeader degrees and
+		/// moves to the chosen anchor. The second scales by width (reasonHeader) and height
+		/// (rootOptions). currentName and syncObjectEnabled are used as -1 to mirror. The height is
+		/// negated so the image stands upright in Y-down space.
+		/// </summary>
+		internal static void ClearStream(Stream optionsMap, string currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions, int currentName, int syncObjectEnabled)
+		{
+			// The angle is negated once here and negated back in the rotation calls below, so
+			// those calls turn the anchor the same way as the cm matrix.
+			valuesHeader = -valuesHeader;
+			double sin = Math.Sin(3.1415926535897931 * valuesHeader / 180);
+			double cos = Math.Cos(3.1415926535897931 * valuesHeader / 180);
+			// By default the anchor is moved down by childCategory along the rotated vertical
+			// axis. The mirror branches below shift it to the corner that the flipped scale needs
+			// instead.
+			double offsetX = namesMap - childCategory * sin;
+			double offsetY = rootName + childCategory * cos;
+			if (currentName == -1 && syncObjectEnabled == -1)
+			{
+				BitmapProvider.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
+			}
+			else if (currentName == -1)
+			{
+				offsetX = namesMap;
+				offsetY = rootName;
+			}
+			else if (syncObjectEnabled == -1)
+			{
+				BitmapProvider.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
+			}
+			IconProvider.AttachPane(optionsMap, "q\n");
+			IconProvider.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
+			IconProvider.AttachPane(optionsMap, "cm\n");
+			IconProvider.FindVector(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
+			IconProvider.AttachPane(optionsMap, "cm\n");
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
+		}
+
+		/// <summary>
+		/// Writes a full text object: BT with the matrix and render mode, then the font, then the
+		/// already encoded glyph bytes, then ET. Tf must come before TJ.
+		/// </summary>
+		internal static void BuildServer(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		{
+			BitmapProvider.DisposePane(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
+			BitmapProvider.EditFile(optionsMap, namesMap, rootName);
+			BitmapProvider.GenerateClient(optionsMap, currentWrapper);
+			BitmapProvider.PublishAspect(optionsMap);
+		}
+
+		/// <summary>
+		/// Opens a text block. The text matrix includes a Y flip (sin, -cos) that undoes the
+		/// flipped page space, so glyphs come out upright. nameInitialized is the rotation in
+		/// degrees, and currentWrapper is the render mode.
+		/// </summary>
+		internal static void DisposePane(Stream optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized)
+		{
+			nameInitialized = -nameInitialized;
+			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
+			double cos = Math.Cos(3.1415926535897931 * nameInitialized / 180);
+			IconProvider.AttachPane(optionsMap, "BT\n");
+			IconProvider.FindVector(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
+			IconProvider.AttachPane(optionsMap, "Tm\n");
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " Tr\n"));
+		}
+
+		internal static void OrderReference(Stream optionsMap, int currentWrapper)
+		{
+			IconProvider.CloneNetwork(optionsMap, new long[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "Tr\n");
+		}
+
+		/// <summary>
+		/// Writes the bytes as they are between the brackets of TJ. 91 is ASCII '['. The caller
+		/// must supply properly formed array contents.
+		/// </summary>
+		internal static void GenerateClient(Stream optionsMap, byte[] currentWrapper)
+		{
+			optionsMap.WriteByte(91);
+			optionsMap.Write(currentWrapper, 0, currentWrapper.Length);
+			IconProvider.AttachPane(optionsMap, "] TJ\n");
+		}
+
+		internal static void ConnectStub(Stream optionsMap, double currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "Tw\n");
+		}
+
+		internal static void ExtractCondition(Stream optionsMap, double currentWrapper, double namesMap)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			IconProvider.AttachPane(optionsMap, "Td\n");
+		}
+
+		internal static void EditFile(Stream optionsMap, string currentWrapper, double namesMap)
+		{
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " "));
+			IconProvider.FindVector(optionsMap, new double[] { namesMap });
+			IconProvider.AttachPane(optionsMap, "Tf\n");
+		}
+
+		internal static void PublishAspect(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "ET\n");
+		}
+
+		internal static void UnregisterSolution(Stream optionsMap, double currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "Tc\n");
+		}
+
+		internal static void ProcessCondition(Stream optionsMap, double currentWrapper)
+		{
+			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
+			IconProvider.AttachPane(optionsMap, "Tz\n");
+		}
+
+		/// <summary>
+		/// Opens marked content. The tag gets a leading slash handled through
+		/// TemplateCollection.SplitProject, and every call must be paired with PrintPage.
+		/// </summary>
+		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
+		{
+			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			IconProvider.AttachPane(optionsMap, string.Concat(tag, " BMC\n"));
+		}
+
+		/// <summary>
+		/// Marked content with an inline properties dictionary, written by the dictionary itself
+		/// between the tag and BDC.
+		/// </summary>
+		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
+		{
+			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			IconProvider.AttachPane(optionsMap, string.Concat(tag, " "));
+			VectorInfo vectorInfo = new VectorInfo(0, optionsMap, new SolutionService(), false);
+			namesMap.CleanToolbar(vectorInfo, 0L);
+			IconProvider.AttachPane(optionsMap, " BDC\n");
+		}
+
+		/// <summary>
+		/// Marks optional content. currentWrapper must already be a properties resource name.
+		/// </summary>
+		internal static void ViewVector(Stream optionsMap, string currentWrapper)
+		{
+			IconProvider.AttachPane(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
+		}
+
+		/// <summary>
+		/// Closes the most recently opened BMC or BDC.
+		/// </summary>
+		internal static void PrintPage(Stream optionsMap)
+		{
+			IconProvider.AttachPane(optionsMap, "EMC\n");
+		}
+	}
+}

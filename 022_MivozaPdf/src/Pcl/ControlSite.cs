@@ -1,0 +1,98 @@
+using System.IO;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class ControlSite
+    {
+        private PaneDesigner cipher;
+
+        /// <summary>
+        /// The cipher is initialised before any use. When encrypting, the initial vector is run
+        /// through the cipher at once and the returned bytes are discarded.
+        /// </summary>
+        public ControlSite(bool encrypt, byte[] keyBytes, byte[] initialVector)
+        {
+            cipher = new PaneDesigner();
+            cipher.UncheckFile(encrypt, initialVector, keyBytes);
+
+            if (encrypt == true)
+            {
+                PrintDevice(initialVector, 0, initialVector.Length);
+            }
+        }
+
+        internal byte[] PrintDevice(byte[] buffer)
+        {
+            return PrintDevice(buffer, 0, buffer.Length);
+        }
+
+        internal byte[] PrintDevice(byte[] input, int inputOffset, int inputCount)
+        {
+            // This is the output size the cipher reports for inputCount bytes. When it is zero or
+            // less, no buffer is allocated and output stays null.
+            int length = this.cipher.CloneNetwork(inputCount);
+
+            byte[] output = null;
+
+            if (length > 0)
+            {
+                output = new byte[length];
+            }
+            else
+            {
+                length = 0;
+            }
+
+            this.cipher.FormatFile(input, inputOffset, inputCount, output, 0);
+
+            return output;
+        }
+
+        /// <summary>
+        /// Finishes the cipher. The buffer is sized from the cipher's estimate and is trimmed to
+        /// the count actually written when that count differs.
+        /// </summary>
+        internal byte[] OpenPath()
+        {
+            int length = cipher.FindVector(0);
+            byte[] result = new byte[length];
+            int realLength = 0;
+            realLength = this.cipher.PublishSymbol(result, 0);
+            if (realLength != result.Length)
+            {
+                byte[] result2 = new byte[realLength];
+                System.Array.Copy(result, 0, result2, 0, realLength);
+                return result2;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Processes the whole buffer and then the final step, and joins both outputs. If the final
+        /// step throws, the result holds only the first part.
+        /// </summary>
+        internal byte[] AttachPane(byte[] buffer)
+        {
+            using (MemoryStream outputStream = new MemoryStream())
+            {
+                byte[] processEncrypted = PrintDevice(buffer, 0, buffer.Length);
+                if (processEncrypted != null && processEncrypted.Length > 0)
+                {
+                    outputStream.Write(processEncrypted, 0, processEncrypted.Length);
+                }
+
+                try
+                {
+                    byte[] encryptedFinal = OpenPath();
+                    outputStream.Write(encryptedFinal, 0, encryptedFinal.Length);
+                }
+                catch
+                {
+                }
+
+                return outputStream.ToArray();
+            }
+        }
+    }
+}

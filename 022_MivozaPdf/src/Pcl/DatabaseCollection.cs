@@ -1,0 +1,151 @@
+using System;
+using System.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Bit array packed 32 bits per int; bit index &amp; 0x1F lives in word index &gt;&gt; 5.
+	/// </summary>
+	internal sealed class DatabaseCollection
+	{
+		internal int[] optionsMap;
+		internal int currentWrapper;
+
+		internal DatabaseCollection(int size)
+		{
+			if (size < 1)
+			{
+				throw new ArgumentException("Array size must be greater than 1.");
+			}
+			this.currentWrapper = size;
+			this.optionsMap = ToggleDirectory(size);
+		}
+
+		internal int AttachPane()
+		{
+			return currentWrapper;
+		}
+
+		internal bool SplitProject(int index)
+		{
+			return ((this.optionsMap[index >> 5] & (1 << (index & 0x1F))) != 0);
+		}
+
+		internal void UncheckFile(int index)
+		{
+			this.optionsMap[index >> 5] |= 1 << (index & 0x1F);
+		}
+
+		internal void FindVector(int index)
+		{
+			this.optionsMap[index >> 5] ^= 1 << (index & 0x1F);
+		}
+
+		/// <summary>
+		/// Overwrites the whole 32-bit word that holds index, so index should be a multiple of 32.
+		/// </summary>
+		internal void CloneNetwork(int index, int value)
+		{
+			this.optionsMap[index >> 5] = value;
+		}
+
+		internal void CloneDialog()
+		{
+			for (int i = optionsMap.Length, j = 0; j < i; j++)
+			{
+				optionsMap[j] = 0;
+			}
+		}
+
+		/// <summary>
+		/// Checks the half-open range [start, end) and returns true only if every bit in it equals
+		/// value. An empty range returns true.
+		/// </summary>
+		internal bool FormatFile(int start, int end, bool value)
+		{
+			if (end < start)
+			{
+				throw new ArgumentException();
+			}
+			if (end == start)
+			{
+				return true;
+			}
+			end--;
+			int num = start >> 5;
+			int num4 = end >> 5;
+			for (int num2 = num; num2 <= num4; num2++)
+			{
+				int num3 = (num2 > num) ? 0 : (start & 0x1F);
+				int num5 = (num2 < num4) ? 0x1F : (end & 0x1F);
+				int num6;
+				if ((num3 == 0) && (num5 == 0x1F))
+				{
+					// A full word is compared using the all-ones mask -1.
+					num6 = -1;
+				}
+				else
+				{
+					num6 = 0;
+					for (int i = num3; i <= num5; i++)
+					{
+						num6 |= 1 << i;
+					}
+				}
+				if ((this.optionsMap[num2] & num6) != (value ? num6 : 0))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		internal int[] PublishSymbol()
+		{
+			return optionsMap;
+		}
+
+		/// <summary>
+		/// Reverses the first currentWrapper bits: bit i takes the old bit size - 1 - i.
+		/// </summary>
+		internal void HideSymbol()
+		{
+			int[] numArray = new int[optionsMap.Length];
+			int size = this.currentWrapper;
+			for (int i = 0; i < size; i++)
+			{
+				if (SplitProject(size - i - 1))
+				{
+					numArray[i >> 5] |= 1 << (i & 0x1F);
+				}
+			}
+			optionsMap = numArray;
+		}
+
+		private static int[] ToggleDirectory(int size)
+		{
+			// Rounds up to whole words, so 33 bits need 2 ints.
+			int index = size >> 5;
+			if ((size & 0x1F) > 0)
+			{
+				index++;
+			}
+			return new int[index];
+		}
+
+		public string OpenPath()
+		{
+			StringBuilder builder = new StringBuilder(currentWrapper);
+			for (int i = 0; i < currentWrapper; i++)
+			{
+				// A space goes before each group of 8 bits.
+				if ((i & 7) == 0)
+				{
+					builder.Append(' ');
+				}
+				builder.Append(SplitProject(i) ? 'X' : '.');
+			}
+			return builder.ToString();
+		}
+	}
+}

@@ -1,0 +1,78 @@
+namespace Mivoza.Pdf.Pcl
+{
+    using System.Collections.Generic;
+
+    using Core;
+    using Core.Cos;
+
+    using Graphics;
+    using Graphics.Operators;
+
+    using Transforms;
+
+    /// <summary>
+    /// Collects every operator of the page into ResolveActivator, and writes only form XObject
+    /// display operators to the output.
+    /// </summary>
+    internal class DeviceEventArgs : PdfPageTransform
+    {
+        private PdfContentStreamOperatorCollection operators;              //The Operators that are pushed out here
+
+        internal DeviceEventArgs()
+        {
+            this.operators = new PdfContentStreamOperatorCollection();
+        }
+
+        internal PdfContentStreamOperatorCollection ResolveActivator
+        {
+            get { return this.operators; }
+        }
+
+        /// <summary>
+        /// Parses each stream of a Contents array in order through one parser, so state carries
+        /// across the streams; if Contents is not an array, nothing is parsed.
+        /// </summary>
+        internal override void CloneDialog()
+        {
+            this.transformedStreams.Push(new PdfBlockStream());
+            this.outputOperators = new List<PdfContentStreamOperator>();
+
+            this.Setup();
+
+            PdfCosArray streamList = this.context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+
+            if (streamList != null)
+            {
+                ReferenceDictionary toParse = new ReferenceDictionary(this);
+
+                toParse.Context = this.context;
+
+                for (int i = 0; i < streamList.Length; i++)
+                {
+                    PdfCosStream stream = streamList[i] as PdfCosStream;
+
+                    if (stream != null)
+                    {
+                        toParse.ParseContent(stream.DecodedStream, false, false);
+                    }
+                }
+
+                toParse.HandleEndParsing();
+            }
+
+            this.CleanUp();
+        }
+
+        protected override void TransformOperator(PdfContentStreamOperator input, List<PdfContentStreamOperator> output)
+        {
+            // Every operator is recorded, whether or not it is written to the output.
+            this.operators.Add(input);
+            PdfDisplayFormXObjectOperator op = input as PdfDisplayFormXObjectOperator;
+
+            if (op != null)
+            {
+                output.Add(op);
+            }
+        }
+    }
+}

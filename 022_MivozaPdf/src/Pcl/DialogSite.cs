@@ -1,0 +1,145 @@
+using System;
+using System.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Bit matrix stored row by row, with namesMap ints per row and bit x &amp; 0x1F of word x
+	/// &gt;&gt; 5 for column x.
+	/// </summary>
+	internal sealed class DialogSite
+	{
+		internal int optionsMap;
+		internal int currentWrapper;
+		internal int namesMap;
+		internal int[] rootName;
+
+		internal DialogSite(int dimension) : this(dimension, dimension)
+		{
+		}
+
+		internal DialogSite(int width, int height)
+		{
+			if ((width < 1) || (height < 1))
+			{
+				throw new ArgumentException("Width and Height cannot be less than zero.");
+			}
+			this.optionsMap = width;
+			this.currentWrapper = height;
+			// Words per row rounded up: a width of 33 needs 2.
+			int num = width >> 5;
+			if ((width & 0x1F) > 0)
+			{
+				num++;
+			}
+			this.namesMap = num;
+			this.rootName = new int[num * height];
+		}
+
+		internal bool UncheckFile(int x, int y)
+		{
+			int index = (y * this.namesMap) + (x >> 5);
+			return (((this.rootName[index] >> (x & 0x1F)) & 1) != 0);
+		}
+
+		internal void FindVector(int x, int y)
+		{
+			int index = (y * this.namesMap) + (x >> 5);
+			this.rootName[index] |= 1 << (x & 0x1F);
+		}
+
+		internal void CloneNetwork(int x, int y)
+		{
+			int index = (y * this.namesMap) + (x >> 5);
+			this.rootName[index] ^= 1 << (x & 0x1F);
+		}
+
+		internal void CloneDialog()
+		{
+			for (int i = rootName.Length, j = 0; j < i; j++)
+			{
+				rootName[j] = 0;
+			}
+		}
+
+		/// <summary>
+		/// Sets every bit in the rectangle [left, left + width) × [top, top + height). Throws if it
+		/// does not fit inside the matrix.
+		/// </summary>
+		internal void FormatFile(int left, int top, int width, int height)
+		{
+			if ((top < 0) || (left < 0))
+			{
+				throw new ArgumentException("Left and top must be greater than 0.");
+			}
+			if ((height < 1) || (width < 1))
+			{
+				throw new ArgumentException("Height and Width must greater than 1");
+			}
+			int num = left + width;
+			int num2 = top + height;
+			if ((num2 > this.currentWrapper) || (num > this.optionsMap))
+			{
+				throw new ArgumentException("Region does not fit the matrix");
+			}
+			for (int i = top; i < num2; i++)
+			{
+				int num3 = i * this.namesMap;
+				for (int j = left; j < num; j++)
+				{
+					this.rootName[num3 + (j >> 5)] |= 1 << (j & 0x1F);
+				}
+			}
+		}
+
+		internal DatabaseCollection PublishSymbol(int y, DatabaseCollection row)
+		{
+			// Reuses the caller's row only if it holds at least the matrix width; otherwise a new
+			// one is returned. Callers must use the returned row.
+			if ((row == null) || (row.AttachPane() < this.optionsMap))
+			{
+				row = new DatabaseCollection(this.optionsMap);
+			}
+			int num = y * this.namesMap;
+			for (int i = 0; i < this.namesMap; i++)
+			{
+				// Copies whole words, so any bits past the width in the last word come along as
+				// well.
+				row.CloneNetwork(i << 5, this.rootName[num + i]);
+			}
+			return row;
+		}
+
+		internal int HideSymbol()
+		{
+			return optionsMap;
+		}
+
+		internal int ToggleDirectory()
+		{
+			return currentWrapper;
+		}
+
+		/// <summary>
+		/// Returns the width, the same value as HideSymbol.
+		/// </summary>
+		internal int SplitAssistant()
+		{
+			return optionsMap;
+		}
+
+		public string SplitProject()
+		{
+			StringBuilder builder = new StringBuilder(currentWrapper * (optionsMap + 1));
+			for (int i = 0; i < currentWrapper; i++)
+			{
+				for (int j = 0; j < optionsMap; j++)
+				{
+					builder.Append(UncheckFile(j, i) ? "X " : "  ");
+				}
+				builder.Append('\n');
+			}
+			return builder.ToString();
+		}
+	}
+}

@@ -1,0 +1,66 @@
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Plain holder of four related settings; it does no validation and never touches a PDF
+	/// dictionary, so callers keep the values consistent.
+	/// </summary>
+	internal class DiskConverter
+	{
+		private AssistantHelper optionsMap;
+		private GroupTree currentWrapper;
+		private uint namesMap;
+		private int rootName;
+
+		internal DiskConverter()
+		{
+		}
+
+		internal AssistantHelper SplitProject
+		{
+			get
+			{
+				return this.optionsMap;
+			}
+			set
+			{
+				this.optionsMap = value;
+			}
+		}
+
+		internal GroupTree UncheckFile
+		{
+			get
+			{
+				return this.currentWrapper;
+			}
+			set
+			{
+				this.currentWrapper = value;
+			}
+		}
+
+		internal uint FindVector
+		{
+			get
+			{
+				return this.namesMap;
+			}
+			set
+			{
+				this.namesMap = value;
+			}
+		}
+
+		internal int CloneNetwork
+		{
+			get
+			{
+				return this.rootName;
+			}
+			set
+			{
+				this.rootName = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+namespace Mivoza.Pdf.Pcl
+{
+    internal partial class DiskEventArgs
+    {
+        /// <summary>
+        /// These static tables are null until assigned, and one copy is shared by every instance
+        /// and thread, so readers must allow for null and any reassignment is seen everywhere.
+        /// </summary>
+        internal static char[][] optionsMap;
+        internal static char[] currentWrapper;
+        internal static char[] namesMap;
+        internal static string[] rootName;
+        internal static char[] nameInitialized;
+        internal static string[] childCategory;
+        internal static char[] valuesHeader;
+        internal static char[] reasonHeader;
+        /// <summary>
+        /// Jagged tables: each inner array can have its own length and may itself be null.
+        /// </summary>
+        internal static char[][] rootOptions;
+        internal static char[][] currentName;
+        internal static char[][] syncObjectEnabled;
+        internal static char[][] versionToken;
+        internal static char[][] log;
+        internal static char[][] captionHeader;
+        internal static char[][] dataCollection;
+        internal static char[][] logLength;
+        internal static char[][] currentVersion;
+        internal static char[][] captionPosition;
+    }
+}

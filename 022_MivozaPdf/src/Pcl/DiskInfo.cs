@@ -1,0 +1,241 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Rendition dictionary. The parameterless constructor builds a fresh media rendition; the
+	/// other wraps an existing one unchanged.
+	/// </summary>
+	internal class DiskInfo
+	{
+		private PdfCosDictionaryContainer optionsMap;
+		private StreamSite currentWrapper;
+
+		internal DiskInfo()
+			: this(new PdfCosDictionaryContainer())
+		{
+			this.optionsMap[PdfNames.Type] = PdfNames.Rendition;
+			this.optionsMap[PdfNames.S] = PdfNames.MR;
+			this.SplitProject = new StreamSite();
+			// Writes /P /BE /C false explicitly, so a new rendition always carries the flag.
+			this.UncheckFile = false;
+		}
+
+		internal DiskInfo(PdfCosDictionaryContainer optionsMap)
+		{
+			this.optionsMap = optionsMap;
+		}
+
+		internal PdfCosDictionaryContainer OpenPath
+		{
+			get
+			{
+				return this.optionsMap;
+			}
+		}
+
+		internal string AttachPane
+		{
+			get
+			{
+				return this.optionsMap.GenerateStore("/N", "");
+			}
+			set
+			{
+				if (value != null)
+				{
+					this.optionsMap[PdfNames.N] = new PdfCosString(value);
+				}
+				else
+				{
+					// Null removes /N instead of storing an empty string.
+					this.optionsMap[PdfNames.N] = null;
+				}
+			}
+		}
+
+		internal StreamSite SplitProject
+		{
+			get
+			{
+				return this.currentWrapper;
+			}
+			set
+			{
+				this.currentWrapper = value;
+
+				if (this.currentWrapper != null)
+				{
+					// The clip's own dictionary is shared, so later edits to the clip show up
+					// under /C.
+					this.optionsMap[PdfNames.C] = this.currentWrapper.OpenPath;
+				}
+				else
+				{
+					this.optionsMap[PdfNames.C] = null;
+				}
+			}
+		}
+
+		internal bool UncheckFile
+		{
+			get
+			{
+				bool val = false;
+				PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+
+				if (p != null)
+				{
+					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
+
+					if (be != null)
+					{
+						val = be.ShowSolution("/C", false);
+					}
+				}
+
+				return val;
+			}
+			set
+			{
+				// Skipped when unchanged, so reading never creates /P or /BE and redundant sets
+				// add nothing.
+				if (value != this.UncheckFile)
+				{
+					PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+
+					if (p == null)
+					{
+						p = new PdfCosDictionary();
+						this.optionsMap[PdfNames.P] = p;
+					}
+
+					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
+
+					if (be == null)
+					{
+						be = new PdfCosDictionary();
+						p[PdfNames.BE] = be;
+					}
+
+					be[PdfNames.C] = new PdfCosBoolean(value);
+				}
+			}
+		}
+
+		internal double FindVector
+		{
+			get
+			{
+				// Returns -1 when no duration is stored or /S is unrecognised, 0 for /F, otherwise
+				// the /T /V seconds; e.g. /S /T with /V 12.5 gives 12.5.
+				double d = -1;
+				PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+
+				if (p != null)
+				{
+					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
+
+					if (be != null)
+					{
+						PdfCosDictionary pi = be[PdfNames.D] as PdfCosDictionary;
+
+						if (pi != null)
+						{
+							string s = pi.GenerateStore("/S", "");
+
+							if (s == "/T")
+							{
+								PdfCosDictionary t = pi[PdfNames.T] as PdfCosDictionary;
+
+								if (t != null)
+								{
+									d = t.CleanMenuItem("/V", -1d);
+								}
+							}
+							else if (s == "/F")
+							{
+								d = 0;
+							}
+						}
+					}
+				}
+
+				return d;
+			}
+			set
+			{
+				// -1 is the only negative allowed; it means "no duration" and removes /D.
+				if (value < 0 && value != -1)
+				{
+					throw new ArgumentOutOfRangeException("Duration", "Duration cannot be less than 0.");
+				}
+
+				if (value != this.FindVector)
+				{
+					PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+
+					if (p == null)
+					{
+						p = new PdfCosDictionary();
+						this.optionsMap[PdfNames.P] = p;
+					}
+
+					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
+
+					if (be == null)
+					{
+						be = new PdfCosDictionary();
+						p[PdfNames.BE] = be;
+					}
+
+					PdfCosDictionary pi = be[PdfNames.D] as PdfCosDictionary;
+
+					if (pi == null)
+					{
+						// Setting -1 when /D is absent creates nothing, though /P and /BE may
+						// still be added.
+						if (value != -1)
+						{
+							pi = new PdfCosDictionary();
+							be[PdfNames.D] = pi;
+						}
+					}
+					else if (value == -1)
+					{
+						pi = null;
+						be.DeleteAddin("/D");
+					}
+
+					if (pi != null)
+					{
+						if (value == 0)
+						{
+							pi[PdfNames.S] = PdfNames.F;
+							// Zero is stored as /S /F, so any earlier /T entry is dropped.
+							pi[PdfNames.T] = null;
+						}
+						else
+						{
+							pi[PdfNames.S] = PdfNames.T;
+							PdfCosDictionary t = pi[PdfNames.T] as PdfCosDictionary;
+
+							if (t == null)
+							{
+								t = new PdfCosDictionary();
+								t[PdfNames.S] = PdfNames.S;
+								pi[PdfNames.T] = t;
+							}
+
+							// Reuses an existing /T dictionary, keeping its other keys, and only
+							// replaces /V.
+							t[PdfNames.V] = new PdfCosNumber(value);
+						}
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,369 @@
+using System.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class EmulatorProvider
+    {
+        private const int optionsMap = 44032;
+        private const int currentWrapper = 4352;
+        private const int namesMap = 4449;
+        private const int rootName = 4519;
+        private const int nameInitialized = 19;
+        private const int childCategory = 21;
+        private const int valuesHeader = 28;
+        private static readonly int reasonHeader = 588;
+        private static readonly int rootOptions = 19*reasonHeader;
+
+        internal static string FormatFile(string optionsMap)
+        {
+            var stringBuilder = new StringBuilder();
+
+            for(var i = 0; i < optionsMap.Length; i++)
+            {
+                var c = optionsMap[i];
+
+                // Hangul syllables are split algorithmically. Every other character goes through
+                // the decomposition table lookup.
+                if(c >= EmulatorProvider.optionsMap && c <= 0xD7AF)
+                {
+                    stringBuilder.Append(EmulatorProvider.IncreaseEmulator(c));
+                }
+                else
+                {
+                    var composedIndex = EmulatorProvider.PublishSymbol(c);
+
+                    if(composedIndex == -1)
+                    {
+                        stringBuilder.Append(c);
+                    }
+                    else
+                    {
+                        stringBuilder.Append(GroupStack.optionsMap[composedIndex]);
+                    }
+                }
+            }
+
+            // Canonical ordering has to run before composition, so that marks of equal class keep
+            // their relative order and blocked pairs are detected correctly.
+            EmulatorProvider.ToggleDirectory(stringBuilder);
+
+            var previousClass = 0;
+
+            var previousIndex = 0;
+
+            for(var i = 0; i < stringBuilder.Length; i++)
+            {
+                var currentClass = EmulatorProvider.HideSymbol(stringBuilder[i]);
+
+                // previousIndex tracks the last starter (class 0). A mark composes with it only if
+                // nothing between them has the same or a higher class, or if the two are adjacent.
+                if(i > 0)
+                {
+                    if(previousClass == 0 || previousClass != currentClass)
+                    {
+                        var character0 = stringBuilder[previousIndex];
+
+                        var character1 = stringBuilder[i];
+
+                        var composedCharacter = EmulatorProvider.ReducePage(character0, character1);
+
+                        if(composedCharacter != -1)
+                        {
+                            stringBuilder[previousIndex] = (char) composedCharacter;
+
+                            // After merging into the starter, the mark is removed and i is stepped
+                            // back, so the character that moved into position i is examined next.
+                            stringBuilder.Remove(i, 1);
+
+                            i--;
+
+                            // Removing a character directly after the starter leaves the starter
+                            // as the previous character, so composition state resets as if the
+                            // starter were just seen.
+                            if(i == previousIndex)
+                            {
+                                previousClass = 0;
+                                continue;
+                            }
+
+                            previousClass = EmulatorProvider.HideSymbol(stringBuilder[i - 1]);
+                            continue;
+                        }
+                    }
+                }
+
+                // Only starters can become the left side of a later composition.
+                if(currentClass == 0)
+                {
+                    previousIndex = i;
+                }
+
+                previousClass = currentClass;
+            }
+
+            return stringBuilder.ToString();
+        }
+
+        /// <summary>
+        /// This is a binary search over pairs stored as (code point, index) in
+        /// FormContext.optionsMap, which must be sorted by code point. It returns -1 when the
+        /// character has no decomposition.
+        /// </summary>
+        private static int PublishSymbol(char optionsMap)
+        {
+            var min = 0;
+
+            var max = FormContext.optionsMap.Length/2;
+
+            while(true)
+            {
+                var mid = (min + max)/2;
+
+                var optionsMap1 = FormContext.optionsMap[mid*2];
+
+                if(optionsMap == optionsMap1)
+                {
+                    return FormContext.optionsMap[mid*2 + 1];
+                }
+
+                // Once the range has narrowed to one slot without a match, the search stops, so
+                // the loop always terminates.
+                if(mid == min)
+                {
+                    return -1;
+                }
+
+                if(optionsMap > optionsMap1)
+                {
+                    min = mid;
+                }
+                else
+                {
+                    max = mid;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The combining class comes from a two-level table: the high byte selects a page, and the
+        /// low byte selects the entry. Pages marked -1 give class 0.
+        /// </summary>
+        private static int HideSymbol(char optionsMap)
+        {
+            var hide = optionsMap >> 8;
+
+            var elementId = optionsMap & 0xFF;
+
+            var branchPosition = ImageEventArgs.currentWrapper[hide];
+
+            if(branchPosition > -1)
+            {
+                return ImageEventArgs.optionsMap[branchPosition, elementId];
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// This is a repeated bubble pass that moves a nonzero-class mark left past marks of higher
+        /// class. It stops at starters and at equal classes, so the sort stays stable.
+        /// </summary>
+        private static void ToggleDirectory(StringBuilder optionsMap)
+        {
+            var isSorted = false;
+
+            while(!isSorted)
+            {
+                isSorted = true;
+
+                var canonicalClass = 0;
+
+                if(optionsMap.Length > 0)
+                {
+                    canonicalClass = EmulatorProvider.HideSymbol(optionsMap[0]);
+                }
+
+                for(var i = 0; i < optionsMap.Length - 1; i++)
+                {
+                    var nextClass = EmulatorProvider.HideSymbol(optionsMap[i + 1]);
+
+                    if(nextClass != 0 && canonicalClass > nextClass)
+                    {
+                        for(var j = i + 1; j > 0; j--)
+                        {
+                            if(EmulatorProvider.HideSymbol(optionsMap[j - 1]) <= nextClass)
+                            {
+                                break;
+                            }
+
+                            var c = optionsMap[j];
+
+                            optionsMap[j] = optionsMap[j - 1];
+
+                            optionsMap[j - 1] = c;
+
+                            isSorted = false;
+                        }
+
+                        // The moved mark is now before i+1, so the larger class it was compared
+                        // with becomes the left neighbour for the next comparison.
+                        nextClass = canonicalClass;
+                    }
+
+                    canonicalClass = nextClass;
+                }
+            }
+        }
+
+        /// <summary>
+        /// This maps a character to its composition slot index, or -1 if it has no slot. High bytes
+        /// beyond the page table are treated as no slot.
+        /// </summary>
+        private static int SplitAssistant(char optionsMap)
+        {
+            if((optionsMap >> 8) >= ReferenceCollection.valuesHeader.Length)
+            {
+                return -1;
+            }
+
+            var index = ReferenceCollection.valuesHeader[optionsMap >> 8];
+
+            return index == -1 ? -1 : ReferenceCollection.reasonHeader[index, optionsMap & 0xFF];
+        }
+
+        /// <summary>
+        /// Hangul composition is tried first. After that, the slot ranges decide which table
+        /// applies: single-pair lists for firsts, single-pair lists for seconds, or the
+        /// first-by-second grid.
+        /// </summary>
+        private static int ReducePage(char optionsMap, char currentWrapper)
+        {
+            var character = EmulatorProvider.RemoveContext(optionsMap, currentWrapper);
+
+            if(character != -1)
+            {
+                return character;
+            }
+
+            var index = EmulatorProvider.SplitAssistant(optionsMap);
+
+            if(index >= ReferenceCollection.nameInitialized && index < ReferenceCollection.childCategory)
+            {
+                if(currentWrapper == ReferenceCollection.currentWrapper[index - ReferenceCollection.nameInitialized, 0])
+                {
+                    return ReferenceCollection.currentWrapper[index - ReferenceCollection.nameInitialized, 1];
+                }
+
+                return -1;
+            }
+
+            var index1 = EmulatorProvider.SplitAssistant(currentWrapper);
+
+            if(index1 >= ReferenceCollection.childCategory)
+            {
+                if(optionsMap == ReferenceCollection.namesMap[index1 - ReferenceCollection.childCategory, 0])
+                {
+                    return ReferenceCollection.namesMap[index1 - ReferenceCollection.childCategory, 1];
+                }
+
+                return -1;
+            }
+
+            if(index >= 0 && index < ReferenceCollection.rootName && index1 >= ReferenceCollection.rootName &&
+               index1 < ReferenceCollection.nameInitialized)
+            {
+                var row = ReferenceCollection.optionsMap[index];
+
+                if(index1 - ReferenceCollection.rootName < row.Length)
+                {
+                    var composed = row[index1 - ReferenceCollection.rootName];
+
+                    // A zero in the grid means this pair has no composite.
+                    if(composed == 0)
+                    {
+                        return -1;
+                    }
+
+                    return composed;
+                }
+            }
+
+            return -1;
+        }
+
+        private static string IncreaseEmulator(char optionsMap)
+        {
+            var composedIndex = optionsMap - EmulatorProvider.optionsMap;
+
+            // Code points outside the 11172 syllables (19*588) pass through unchanged.
+            if(composedIndex < 0 || composedIndex >= EmulatorProvider.rootOptions)
+            {
+                return optionsMap.ToString();
+            }
+
+            var composedCharacter = new StringBuilder();
+
+            // This is the standard Hangul arithmetic: 588 = 21*28 syllables share each lead jamo.
+            // For example, 44033 gives index 1, which yields lead 4352, vowel 4449 + (1%588)/28 =
+            // 4449, and trailing 4519 + 1 = 4520.
+            var composedIndexQuot = EmulatorProvider.currentWrapper + composedIndex/EmulatorProvider.reasonHeader;
+
+            var composedIndexQuotRem = EmulatorProvider.namesMap + composedIndex%EmulatorProvider.reasonHeader/
+                                       EmulatorProvider.valuesHeader;
+
+            var composedIndexQuotRemRem = EmulatorProvider.rootName + composedIndex%EmulatorProvider.valuesHeader;
+
+            composedCharacter.Append((char) composedIndexQuot);
+
+            composedCharacter.Append((char) composedIndexQuotRem);
+
+            // Trailing offset 0 means the syllable has no final consonant, so only two jamo are
+            // emitted.
+            if(composedIndexQuotRemRem != EmulatorProvider.rootName)
+            {
+                composedCharacter.Append((char) composedIndexQuotRemRem);
+            }
+
+            return composedCharacter.ToString();
+        }
+
+        private static int RemoveContext(char optionsMap, char currentWrapper)
+        {
+            var composedIndexLead = optionsMap - EmulatorProvider.currentWrapper;
+
+            int composedIndexTrail;
+
+            if(0 <= composedIndexLead && composedIndexLead < EmulatorProvider.nameInitialized)
+            {
+                composedIndexTrail = currentWrapper - EmulatorProvider.namesMap;
+
+                if(0 <= composedIndexTrail && composedIndexTrail < EmulatorProvider.childCategory)
+                {
+                    // Lead jamo plus vowel jamo gives an LV syllable with no trailing consonant.
+                    // For example, 4352 and 4449 give index (0*21+0)*28 = 0, which is 44032.
+                    return EmulatorProvider.optionsMap +
+                           (composedIndexLead*EmulatorProvider.childCategory + composedIndexTrail)*
+                           EmulatorProvider.valuesHeader;
+                }
+            }
+
+            var composedIndex = optionsMap - EmulatorProvider.optionsMap;
+
+            // Only syllables whose index is a multiple of 28 have no trailing consonant, so only
+            // those can take a trailing jamo here. The result is the syllable plus the trailing
+            // offset.
+            if(0 <= composedIndex && composedIndex < EmulatorProvider.rootOptions &&
+               composedIndex%EmulatorProvider.valuesHeader == 0)
+            {
+                composedIndexTrail = currentWrapper - EmulatorProvider.rootName;
+
+                if(0 <= composedIndexTrail && composedIndexTrail <= EmulatorProvider.valuesHeader)
+                {
+                    return optionsMap + composedIndexTrail;
+                }
+            }
+
+            return -1;
+        }
+    }
+}

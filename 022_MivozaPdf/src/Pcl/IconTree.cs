@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.IO;
+using Mivoza.Pdf.Imaging.Tiff;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class IconTree
+    {
+        private List<PartitionStream> images;
+
+        internal IconTree()
+        {
+            images = new List<PartitionStream>();
+        }
+        internal List<PartitionStream> PrintDevice
+        {
+            get { return images; }
+        }
+        internal void OpenPath(Stream stream)
+        {
+            OpenPath(stream, 0L, true, true);
+        }
+
+        internal void OpenPath(Stream stream, long baseOffset, bool processImages, bool completeImages)
+        {
+            NodeStream reader = null;
+            var firstMarker = stream.ReadByte();
+            var secondMarker = stream.ReadByte();
+            if (firstMarker == 73 && secondMarker == 73)
+                reader = new MenuInfo(stream);
+            else if (firstMarker == 77 && secondMarker == 77)
+                reader = new BuilderInfo(stream);
+            else
+                throw new TiffDecodeException("Invalid TIFF marker, unknown byte order");
+
+            int version = reader.AttachPane();
+            if (version != 42)
+                throw new TiffDecodeException(string.Format("Invalid TIFF marker, expected value 42, actual value: {0}", version));
+
+            var visitedOffsets = new HashSet<long>();
+            while (true)
+            {
+                uint directoryOffset = reader.FindVector();
+
+                if (directoryOffset > 0 && (long)directoryOffset + baseOffset < stream.Length
+                    && visitedOffsets.Add((long)directoryOffset + baseOffset))
+                {
+                    stream.Seek(baseOffset + directoryOffset, SeekOrigin.Begin);
+                    short entryCount = reader.AttachPane();
+                    if (entryCount >= 0)
+                    {
+                        var pageImage = new PartitionStream(reader, !processImages);
+                        this.images.Add(pageImage);
+                        while (entryCount > 0)
+                        {
+                            DiskConverter entry = ReadEntry(reader);
+
+                            if (entry == null)
+                                break;
+
+                            pageImage.SplitAssistant[entry.SplitProject] = entry;
+                            entryCount--;
+                        }
+                    }
+                    else
+                        break;
+                }
+                else
+                    break;
+            }
+
+            for (int i = 0; i < this.images.Count; i++)
+            {
+                this.images[i].DisableAction();
+            }
+            for (int i = 0; i < this.images.Count; i++)
+            {
+                this.images[i].CleanToolbar();
+            }
+            if (processImages)
+            {
+                for (int i = 0; i < this.images.Count; i++)
+                {
+                    this.images[i].InsertBitmap();
+                }
+            }
+            if (completeImages)
+            {
+                for (int i = 0; i < this.images.Count; i++)
+                {
+                    this.images[i].ConnectDrive();
+                }
+            }
+        }
+
+        private DiskConverter ReadEntry(NodeStream reader)
+        {
+            ushort tag = reader.SplitProject();
+            if (tag <= 0)
+                return null;
+
+            var kind = (GroupTree)reader.AttachPane();
+            int count = reader.UncheckFile();
+
+            uint value = 0;
+            if (kind == GroupTree.currentWrapper && count == 1)
+            {
+                value = reader.SplitProject();
+                reader.AttachPane();
+            }
+            else
+                value = reader.FindVector();
+
+            return new DiskConverter()
+              {
+                  UncheckFile = kind,
+                  FindVector = value,
+                  SplitProject = (AssistantHelper)tag,
+                  CloneNetwork = count
+              };
+        }
+
+    }
+}

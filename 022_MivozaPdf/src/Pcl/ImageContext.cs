@@ -1,0 +1,43 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Null placeholder that carries an arbitrary object; it always writes the PDF keyword null.
+    /// </summary>
+    internal class ImageContext : PdfCosObject
+    {
+        private object innerObject;
+
+        internal ImageContext()
+        {
+        }
+
+        internal ImageContext(object obj)
+        {
+            innerObject = obj;
+        }
+
+        internal object EditFile
+        {
+            get
+            {
+                return innerObject;
+            }
+            set
+            {
+                innerObject = value;
+            }
+        }
+
+        public virtual string PrintSolution()
+        {
+            return "null";
+        }
+
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            IconProvider.AttachPane(writer.FormatFile, "null");
+        }
+    }
+}

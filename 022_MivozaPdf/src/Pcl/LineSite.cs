@@ -1,0 +1,23 @@
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// PNG chunk tags
+    /// </summary>
+    internal class LineSite
+    {
+        internal const int optionsMap = 1229472850; // 'IHDR'
+
+        internal const int currentWrapper = 1347179589; // 'PLTE'
+
+        internal const int namesMap = 1229209940; // 'IDAT'
+
+        internal const int rootName = 1229278788; // 'IEND'
+
+        internal const int nameInitialized = 1951551059; // 'tRNS'
+
+    }
+}

@@ -1,0 +1,30 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Width is 2 * length - 1 regardless of the stored widths or the ratio. For example, 5
+    /// elements give 9, and an empty array gives -1.
+    /// </summary>
+    internal class MethodDictionary : ProcessType
+    {
+        internal MethodDictionary()
+        {
+        }
+
+        internal MethodDictionary(char symbol, int value, byte[] bars)
+            : base(symbol, value, bars)
+        {
+        }
+
+        internal override double AttachPane(double wideRatio)
+        {
+            double result = 0;
+
+            if (namesMap != null)
+            {
+                result = 2 * namesMap.Length - 1;
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+	internal class PathHelper
+	{
+		private PdfCosDictionary parameters;
+		private bool isCmyk;
+		private bool attachPane;
+
+		internal PathHelper(PdfCosDictionary decodeParameters)
+		{
+			parameters = decodeParameters;
+
+			if (parameters != null)
+			{
+				parameters.GenerateStore("/ColorSpace", "");
+			    isCmyk = SplitProject(parameters);
+			}
+		}
+
+		internal bool AttachPane
+		{
+			get { return attachPane; }
+			set { attachPane = value; }
+		}
+
+		private bool SplitProject(PdfCosDictionary optionsMap)
+		{
+			var isCMYK = false;
+
+			var colorSpaceName = optionsMap[PdfNames.ColorSpace] as PdfCosName;
+
+			if (colorSpaceName != null)
+			{
+				isCMYK = colorSpaceName.Value == "/DeviceCMYK" ||
+						 colorSpaceName.Value == "/CMYK";
+			}
+			else
+			{
+
+				var colorSpaceArray = optionsMap[PdfNames.ColorSpace] as PdfCosArray;
+
+				if (colorSpaceArray != null && colorSpaceArray.Length > 0)
+				{
+					colorSpaceName = colorSpaceArray[0] as PdfCosName;
+
+					if (colorSpaceName != null)
+					{
+						if (colorSpaceName.Value == "/ICCBased")
+						{
+							var stream = colorSpaceArray[1] as PdfCosStream;
+
+							if (stream != null)
+							{
+								isCMYK = stream.SortEditor(PdfNames.N, 0) == 4;
+							}
+						}
+					}
+				}
+			}
+
+			return isCMYK;
+		}
+
+		internal void UncheckFile(Stream input, PdfStream output, bool flag)
+		{
+
+			var serializer = new ResourceSerializer(input);
+			serializer.ClearStream(isCmyk);
+			serializer.BuildServer(output, flag);
+
+		}
+	}
+}

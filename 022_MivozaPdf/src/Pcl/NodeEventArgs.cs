@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encodings;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Redaction;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Rendering context for redaction; the three lists are parallel, one entry per area at the
+    /// same index.
+    /// </summary>
+    internal class NodeEventArgs : EmulatorType
+    {
+        List<PdfStandardRectangle> rectangles;
+        List<PdfContentRedactType> redactTypes;
+        List<Boolean> partialFlags;
+
+        internal NodeEventArgs(PdfCosDictionary dictionary)
+            : base(dictionary)
+        {
+            rectangles = new List<PdfStandardRectangle>();
+            SplitAssistant = new PdfEncodingCollection();
+
+            redactTypes = new List<PdfContentRedactType>();
+            partialFlags = new List<Boolean>();
+        }
+
+        internal List<PdfStandardRectangle> AllocateConfig
+        {
+            get { return rectangles; }
+        }
+
+        internal List<PdfContentRedactType> ProcessPciture
+        {
+            get { return redactTypes; }
+        }
+
+        /// <summary>
+        /// Per area, whether partly covered characters are removed.
+        /// </summary>
+        internal List<Boolean> CloseQueue
+        {
+            get { return partialFlags; }
+        }
+    }
+}

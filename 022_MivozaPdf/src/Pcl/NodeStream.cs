@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Base stream reader. The integer reads return fixed placeholder values unless a subclass
+	/// overrides them.
+	/// </summary>
+	internal class NodeStream
+	{
+		protected Stream optionsMap;
+		internal NodeStream(Stream stream)
+		{
+			this.optionsMap = stream;
+		}
+		internal Stream CloneNetwork
+		{
+			get
+			{
+				return this.optionsMap;
+			}
+		}
+		internal virtual int OpenPath()
+		{
+			return this.optionsMap.ReadByte();
+		}
+		/// <summary>
+		/// Returns null when nothing is read. A short read returns only the bytes that were
+		/// received, so callers must check the length.
+		/// </summary>
+		internal byte[] CloneDialog(int count)
+		{
+			byte[] buffer = new byte[count];
+			int read = this.optionsMap.Read(buffer, 0, buffer.Length);
+			if (read <= 0)
+			{
+				return null;
+			}
+			if (read != count)
+			{
+				byte[] trimmed = new byte[read];
+				Buffer.BlockCopy(buffer, 0, trimmed, 0, read);
+				buffer = trimmed;
+			}
+			return buffer;
+		}
+		internal virtual short AttachPane()
+		{
+			return -1;
+		}
+		internal virtual ushort SplitProject()
+		{
+			return 0;
+		}
+		internal virtual int UncheckFile()
+		{
+			return -1;
+		}
+		internal virtual uint FindVector()
+		{
+			return 0u;
+		}
+	}
+}

@@ -1,0 +1,511 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Forms;
+namespace Mivoza.Pdf.Pcl;
+
+/// <summary>
+/// Auxiliary class with functions for loading PDF form fields from document.
+/// </summary>
+internal class OptionsLoader
+{
+	public OptionsLoader()
+	{
+	}
+
+	/// <summary>
+	/// Returns the widget part of a field entry. An entry that is already a bare widget (no /Kids,
+	/// no /FT) is returned as is; otherwise a new widget is added as the sole kid and the
+	/// widget-only entries are moved onto it, so the field and its widget become separate
+	/// dictionaries.
+	/// </summary>
+	internal static PdfCosDictionary GenerateConnection(PdfCosDictionary optionsMap)
+	{
+		string text = optionsMap.GenerateStore("/Subtype", "");
+		string text2 = optionsMap.GenerateStore("/FT", "");
+		PdfCosDictionaryContainer pdfCosDictionaryContainer = null;
+		PdfCosArray pdfCosArray = optionsMap[PdfNames.Kids] as PdfCosArray;
+		if (pdfCosArray == null && text == "/Widget" && text2 == "")
+		{
+			pdfCosDictionaryContainer = optionsMap as PdfCosDictionaryContainer;
+		}
+		else
+		{
+			pdfCosArray = new PdfCosArray();
+			// Any existing /Kids is replaced here, so only the newly created widget remains as a
+			// kid.
+			optionsMap[PdfNames.Kids] = pdfCosArray;
+			pdfCosDictionaryContainer = new PdfCosDictionaryContainer();
+			pdfCosDictionaryContainer[PdfNames.Type] = PdfNames.Annot;
+			pdfCosDictionaryContainer[PdfNames.Subtype] = PdfNames.Widget;
+			pdfCosDictionaryContainer[PdfNames.Parent] = optionsMap;
+			pdfCosArray.Add(pdfCosDictionaryContainer);
+			PrintDevice("/Type", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/Subtype", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/Rect", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/AP", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/AA", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/AS", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/F", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/MK", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/BS", optionsMap, pdfCosDictionaryContainer);
+			PrintDevice("/P", optionsMap, pdfCosDictionaryContainer);
+		}
+		return pdfCosDictionaryContainer;
+	}
+
+	/// <summary>
+	/// Moves one entry from the first dictionary to the second, removing it from the source; absent
+	/// entries are left alone.
+	/// </summary>
+	private static void PrintDevice(string optionsMap, PdfCosDictionary currentWrapper, PdfCosDictionary namesMap)
+	{
+		PdfCosObject pdfCosObject = currentWrapper[optionsMap];
+		if (pdfCosObject != null)
+		{
+			currentWrapper[optionsMap] = null;
+			namesMap[optionsMap] = pdfCosObject;
+		}
+	}
+
+	/// <summary>
+	/// Finds the default appearance string, walking up /Parent until a non-empty /DA is found;
+	/// returns an empty string when none exists.
+	/// </summary>
+	internal static string OpenPath(PdfCosDictionary optionsMap)
+	{
+		PdfCosDictionary container = optionsMap[PdfNames.Parent] as PdfCosDictionary;
+		string text = optionsMap.GenerateStore("/DA", "");
+		while (text == "" && container != null)
+		{
+			text = container.GenerateStore("/DA", "");
+			container = container[PdfNames.Parent] as PdfCosDictionary;
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Resolves a font resource by name: first from the widget's normal appearance resources, then
+	/// from /DR on the entry or any ancestor, trying the requested name, then /Helv, then
+	/// /Helvetica. If all fail, a standard Type1 font is built for the known Helvetica or Courier
+	/// aliases; any other name yields null.
+	/// </summary>
+	internal static PdfCosDictionary AttachPane(PdfCosDictionary optionsMap, string currentWrapper)
+	{
+		PdfCosDictionary pdfCosDictionary = null;
+		PdfCosDictionary pdfCosDictionary2 = optionsMap[PdfNames.AP] as PdfCosDictionary;
+		PdfCosDictionary pdfCosDictionary3;
+		PdfCosDictionary pdfCosDictionary4;
+		PdfCosDictionary pdfCosDictionary5;
+		if (pdfCosDictionary2 != null && (pdfCosDictionary3 = pdfCosDictionary2[PdfNames.N] as PdfCosDictionary) != null && (pdfCosDictionary4 = pdfCosDictionary3[PdfNames.Resources] as PdfCosDictionary) != null && (pdfCosDictionary5 = pdfCosDictionary4[PdfNames.Font] as PdfCosDictionary) != null)
+		{
+			pdfCosDictionary = pdfCosDictionary5[currentWrapper] as PdfCosDictionary;
+		}
+		string[] array = new string[3] { currentWrapper, "/Helv", "/Helvetica" };
+		int i = 0;
+		do
+		{
+			PdfCosDictionary container = optionsMap;
+			if (pdfCosDictionary == null)
+			{
+				while (container != null)
+				{
+					PdfCosDictionary pdfCosDictionary6 = container[PdfNames.DR] as PdfCosDictionary;
+					if (pdfCosDictionary6 != null)
+					{
+						PdfCosDictionary pdfCosDictionary7 = pdfCosDictionary6[PdfNames.Font] as PdfCosDictionary;
+						if (pdfCosDictionary7 != null)
+						{
+							pdfCosDictionary = pdfCosDictionary7.DisposeControl(array[i], null);
+						}
+					}
+					if (pdfCosDictionary != null)
+					{
+						break;
+					}
+					container = container[PdfNames.Parent] as PdfCosDictionary;
+				}
+			}
+			if (pdfCosDictionary != null)
+			{
+				break;
+			}
+			i++;
+		}
+		while (i != array.Length);
+		if (pdfCosDictionary == null)
+		{
+			switch (currentWrapper)
+			{
+			case "/Arial":
+			case "/ArialMT":
+			case "/Helv":
+			case "/Helvetica":
+				pdfCosDictionary = new PdfCosDictionaryContainer();
+				pdfCosDictionary[PdfNames.Type] = PdfNames.Font;
+				pdfCosDictionary[PdfNames.Subtype] = PdfNames.Type1;
+				pdfCosDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
+				pdfCosDictionary[PdfNames.BaseFont] = PdfNames.Helvetica;
+				break;
+			case "/Cour":
+			case "/Courier":
+				pdfCosDictionary = new PdfCosDictionaryContainer();
+				pdfCosDictionary[PdfNames.Type] = PdfNames.Font;
+				pdfCosDictionary[PdfNames.Subtype] = PdfNames.Type1;
+				pdfCosDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
+				pdfCosDictionary[PdfNames.BaseFont] = PdfNames.Courier;
+				break;
+			}
+		}
+		return pdfCosDictionary;
+	}
+
+	/// <summary>
+	/// Returns a detached copy of a field with the inherited entries of its ancestors folded in and
+	/// /T replaced by the full dotted name; returns null for null input or when no /FT is found on
+	/// the field or any named ancestor.
+	/// </summary>
+	internal static PdfCosDictionary SplitProject(PdfCosDictionary optionsMap)
+	{
+		if (optionsMap == null)
+		{
+			return null;
+		}
+		PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer(optionsMap);
+		pdfCosDictionaryContainer[PdfNames.Parent] = null;
+		string text = optionsMap.GenerateStore("/T", "");
+		string text2 = optionsMap.GenerateStore("/FT", "");
+		PdfCosDictionary container = optionsMap[PdfNames.Parent] as PdfCosDictionary;
+		while (container != null)
+		{
+			if (text2 == "")
+			{
+				text2 = container.GenerateStore("/FT", "");
+			}
+			string text3 = container.GenerateStore("/T", "");
+			// The walk stops at the first ancestor without a /T, so nothing above an unnamed node
+			// contributes to the name or the inherited entries.
+			if (text3 == "")
+			{
+				break;
+			}
+			if (text2 == "")
+			{
+				text2 = container.GenerateStore("/FT", "");
+			}
+			// Names are prefixed as the walk climbs, so child "b" under "a" under "root" becomes
+			// "root.a.b"; an empty leaf name simply takes the parent's name.
+			text = ((text != "") ? (text3 + "." + text) : text3);
+			string[] keys = container.Keys;
+			foreach (string text4 in keys)
+			{
+				if (text4 == "/Kids" || text4 == "/Parent")
+				{
+					continue;
+				}
+				// The nearest definition wins: a key already present on the copy, or set by a
+				// closer ancestor, is not overwritten.
+				if (pdfCosDictionaryContainer[text4] == null)
+				{
+					pdfCosDictionaryContainer[text4] = container[text4].CleanWindow();
+				}
+				else if (text4 == "/AA" || container[PdfNames.AA] != null)
+				{
+					// Additional-actions entries from ancestors are merged key by key into the
+					// copy's /AA, with the ancestor's action replacing any of the same trigger.
+					PdfCosDictionary pdfCosDictionary = pdfCosDictionaryContainer[PdfNames.AA] as PdfCosDictionary;
+					if (pdfCosDictionary == null)
+					{
+						pdfCosDictionary = new PdfCosDictionary();
+					}
+					PdfCosDictionary pdfCosDictionary2 = container[PdfNames.AA] as PdfCosDictionary;
+					string[] keys2 = pdfCosDictionary2.Keys;
+					foreach (string key in keys2)
+					{
+						pdfCosDictionary[key] = pdfCosDictionary2[key].CleanWindow();
+					}
+					if (pdfCosDictionary.Count > 0)
+					{
+						pdfCosDictionaryContainer[PdfNames.AA] = pdfCosDictionary;
+					}
+				}
+			}
+			container = container[PdfNames.Parent] as PdfCosDictionary;
+		}
+		if (text2 != "")
+		{
+			pdfCosDictionaryContainer[PdfNames.T] = new PdfCosString(text);
+		}
+		else
+		{
+			pdfCosDictionaryContainer = null;
+		}
+		return pdfCosDictionaryContainer;
+	}
+
+	/// <summary>
+	/// Walks a field array recursively and adds a typed field for every terminal entry. A node
+	/// whose first kid is an unnamed widget counts as terminal, because its kids are widgets rather
+	/// than child fields.
+	/// </summary>
+	internal static void UncheckFile(PdfCosArray optionsMap, PdfFieldCollection currentWrapper)
+	{
+		for (int i = 0; i < optionsMap.Length; i++)
+		{
+			PdfCosDictionary pdfCosDictionary = optionsMap[i] as PdfCosDictionary;
+			if (pdfCosDictionary == null)
+			{
+				continue;
+			}
+			PdfCosArray pdfCosArray = pdfCosDictionary[PdfNames.Kids] as PdfCosArray;
+			bool flag = pdfCosArray != null && pdfCosArray.Length != 0;
+			if (flag)
+			{
+				// Only the first kid is checked, so a mixed list of widgets and fields is judged
+				// by its first item.
+				PdfCosDictionary pdfCosDictionary2 = pdfCosArray[0] as PdfCosDictionary;
+				string text = pdfCosDictionary2.GenerateStore("/Subtype", "");
+				string text2 = pdfCosDictionary2.GenerateStore("/T", "");
+				if (text == "/Widget" && text2.Length == 0)
+				{
+					flag = false;
+				}
+			}
+			if (flag)
+			{
+				UncheckFile(pdfCosArray, currentWrapper);
+				continue;
+			}
+			PdfField field = CloneNetwork(pdfCosDictionary, false);
+			currentWrapper.CloneNetwork(field);
+		}
+	}
+
+	/// <summary>
+	/// Expands a dotted /T into a chain of parent dictionaries, one per name segment, and returns
+	/// the topmost. For "a.b.c" the input keeps /T "c" under new parents "b" and then "a". A name
+	/// without dots returns the input unchanged apart from /T.
+	/// </summary>
+	internal static PdfCosDictionary FindVector(PdfCosDictionary optionsMap)
+	{
+		string text = optionsMap.GenerateStore("/T", "");
+		string[] array = text.Split('.');
+		PdfCosDictionary pdfCosDictionary = optionsMap;
+		optionsMap[PdfNames.T] = new PdfCosString(array[array.Length - 1]);
+		for (int num = array.Length - 2; num >= 0; num--)
+		{
+			PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer();
+			pdfCosDictionaryContainer[PdfNames.T] = new PdfCosString(array[num]);
+			pdfCosDictionary[PdfNames.Parent] = pdfCosDictionaryContainer;
+			PdfCosArray pdfCosArray = new PdfCosArray();
+			pdfCosArray.Add(pdfCosDictionary);
+			pdfCosDictionaryContainer[PdfNames.Kids] = pdfCosArray;
+			pdfCosDictionary = pdfCosDictionaryContainer;
+		}
+		return pdfCosDictionary;
+	}
+
+	/// <summary>
+	/// Builds the typed field object for a field dictionary; the second argument is passed through
+	/// to every typed constructor, and an unrecognised type yields a plain PdfField holding only
+	/// the name.
+	/// </summary>
+	internal static PdfField CloneNetwork(PdfCosDictionary optionsMap, bool currentWrapper)
+	{
+		string text = optionsMap.GenerateStore("/FT", "");
+		int num = optionsMap.SortEditor("/Ff", 0);
+		PdfFieldType fieldType = CloneDialog(text, num);
+		string fieldName = optionsMap.GenerateStore("/T", "");
+		PdfField result = null;
+		switch (fieldType)
+		{
+		case PdfFieldType.TextBox:
+			result = new PdfTextBoxField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.PushButton:
+			result = new PdfPushButtonField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.CheckBox:
+			result = new PdfCheckBoxField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.RadioButton:
+			result = new PdfRadioButtonField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.ComboBox:
+			result = new PdfComboBoxField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.ListBox:
+			result = new PdfListBoxField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.Signature:
+			result = new PdfSignatureField(fieldName, optionsMap, currentWrapper);
+			break;
+		case PdfFieldType.Unknown:
+			result = new PdfField(fieldName);
+			break;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Maps /FT plus the /Ff flag bits to a field type. 0x10000 selects push button over any other
+	/// button kind, 0x8000 then selects radio over check box, and 0x20000 splits combo from list
+	/// choices; for example /Btn with Ff = 0x8000 gives RadioButton, while Ff = 0x18000 gives
+	/// PushButton.
+	/// </summary>
+	private static PdfFieldType CloneDialog(string optionsMap, int currentWrapper)
+	{
+		PdfFieldType result = PdfFieldType.Unknown;
+		if (optionsMap == "/Tx")
+		{
+			result = PdfFieldType.TextBox;
+		}
+		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) == 65536)
+		{
+			result = PdfFieldType.PushButton;
+		}
+		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) != 65536 && (currentWrapper & 0x8000) != 32768)
+		{
+			result = PdfFieldType.CheckBox;
+		}
+		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) != 65536 && (currentWrapper & 0x8000) == 32768)
+		{
+			result = PdfFieldType.RadioButton;
+		}
+		if (optionsMap == "/Ch" && (currentWrapper & 0x20000) == 131072)
+		{
+			result = PdfFieldType.ComboBox;
+		}
+		if (optionsMap == "/Ch" && (currentWrapper & 0x20000) != 131072)
+		{
+			result = PdfFieldType.ListBox;
+		}
+		if (optionsMap == "/Sig")
+		{
+			result = PdfFieldType.Signature;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Picks a font that can show the given text. The text class decides between a TrueType
+	/// replacement for standard fonts, one of three East Asian fonts, or the original font. Created
+	/// fonts are cached in the shared dictionary under "Font:" plus the face name, so every field
+	/// reuses one instance; an empty text returns the input font.
+	/// </summary>
+	internal static Mivoza.Pdf.Graphics.PdfFont FormatFile(Mivoza.Pdf.Graphics.PdfFont optionsMap, string currentWrapper, System.Collections.Generic.Dictionary<string, object> namesMap)
+	{
+		Mivoza.Pdf.Graphics.PdfFont result = optionsMap;
+		if (!string.IsNullOrEmpty(currentWrapper))
+		{
+			switch (TextFileOptions.GenerateConnection(currentWrapper))
+			{
+			case 1:
+			{
+				Mivoza.Pdf.Graphics.PdfStandardFont pdfStandardFont = optionsMap as Mivoza.Pdf.Graphics.PdfStandardFont;
+				if (pdfStandardFont != null)
+				{
+					string text2 = "Arial";
+					switch (pdfStandardFont.FontFace)
+					{
+					case Mivoza.Pdf.Graphics.PdfStandardFontFace.Helvetica:
+						text2 = "Arial";
+						break;
+					case Mivoza.Pdf.Graphics.PdfStandardFontFace.Courier:
+						text2 = "Courier New";
+						break;
+					case Mivoza.Pdf.Graphics.PdfStandardFontFace.TimesRoman:
+						text2 = "Times New Roman";
+						break;
+					}
+					if (namesMap.ContainsKey("Font:" + text2))
+					{
+						// A cached font keeps the size it was created with, not the size of this
+						// input font.
+						result = namesMap["Font:" + text2] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+					}
+					else
+					{
+						System.IO.Stream stream2 = MethodResolver.DisposeTreeNode(text2, 0);
+						if (stream2 != null)
+						{
+							result = new Mivoza.Pdf.Graphics.PdfTrueTypeFont(stream2, 10.0, true, true)
+							{
+								Size = optionsMap.Size
+							};
+							stream2 = null;
+							namesMap["Font:" + text2] = result;
+						}
+					}
+				}
+				else
+				{
+					Mivoza.Pdf.Graphics.PdfTrueTypeFont pdfTrueTypeFont = optionsMap as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+					if (pdfTrueTypeFont != null && pdfTrueTypeFont.CloseQueue)
+					{
+						if (namesMap.ContainsKey("Font:" + pdfTrueTypeFont.DisableAction))
+						{
+							result = namesMap["Font:" + pdfTrueTypeFont.DisableAction] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+						}
+						else
+						{
+							result = pdfTrueTypeFont.RegisterNetwork();
+							namesMap["Font:" + pdfTrueTypeFont.DisableAction] = result;
+						}
+					}
+				}
+				break;
+			}
+			case 2:
+				// A font whose ToggleEditor is already a DiskProvider is kept as is, so its own
+				// East Asian setup is not replaced.
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				{
+					result = optionsMap;
+				}
+				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium"))
+				{
+					result = namesMap["Font:HanyangSystemsGothicMedium"] as PartitionResolver;
+				}
+				else
+				{
+					result = new PartitionResolver(OptionsContext.log, optionsMap.Size);
+					namesMap["Font:HanyangSystemsGothicMedium"] = result;
+				}
+				break;
+			case 3:
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				{
+					result = optionsMap;
+				}
+				else if (namesMap.ContainsKey("Font:SinoTypeSongLight"))
+				{
+					result = namesMap["Font:SinoTypeSongLight"] as PartitionResolver;
+				}
+				else
+				{
+					result = new PartitionResolver(OptionsContext.nextKeywords, optionsMap.Size);
+					namesMap["Font:SinoTypeSongLight"] = result;
+				}
+				break;
+			case 4:
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				{
+					result = optionsMap;
+				}
+				else if (namesMap.ContainsKey("Font:KozMinProVIRegular"))
+				{
+					result = namesMap["Font:KozMinProVIRegular"] as PartitionResolver;
+				}
+				else
+				{
+					result = new PartitionResolver(OptionsContext.rootOptions, optionsMap.Size);
+					namesMap["Font:KozMinProVIRegular"] = result;
+				}
+				break;
+			}
+		}
+		return result;
+	}
+
+}

@@ -1,0 +1,14 @@
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Write takes the same saveContext and object number that AssignObjectNumber is given.
+	/// </summary>
+	internal interface OutlineHelper
+	{
+		long Number { get; set; }
+
+		long AssignObjectNumber(object saveContext, long objectNumber);
+
+		void Write(object saveContext, long objectNumber);
+	}
+}

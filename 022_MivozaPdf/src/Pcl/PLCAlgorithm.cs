@@ -1,0 +1,237 @@
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.FormattedContent;
+
+namespace Mivoza.Pdf.Pcl
+{
+	internal class QueueInvoker
+	{
+		private PdfFormattedBlockCollection blocks;
+		private bool endsWithLineBreak;
+		private bool isFirstLine;
+		private bool isLastLine;
+		private PdfFormattedParagraph paragraph;
+		private double offset;
+		private double availableWidth;
+
+		/// <summary>
+		/// One wrapped line: its blocks, the paragraph it belongs to, its first and last line
+		/// flags, its available width and its horizontal offset.
+		/// </summary>
+		internal QueueInvoker()
+		{
+			blocks = new PdfFormattedBlockCollection();
+		}
+
+		internal PdfFormattedBlockCollection CloneNetwork
+		{
+			get
+			{
+				return blocks;
+			}
+		}
+
+		/// <summary>
+		/// The line height is the tallest block on the line. A line with no blocks has height 0.
+		/// </summary>
+		internal double CloneDialog
+		{
+			get
+			{
+				double currentLineHeight = 0;
+				for (int i = 0; i < blocks.Count; i++)
+				{
+					currentLineHeight = System.Math.Max(currentLineHeight, blocks[i].PublishSymbol);
+				}
+				return currentLineHeight;
+			}
+		}
+
+		internal double FormatFile
+		{
+			get
+			{
+				double ownParams = 0;
+
+				for (int i = 0; i < blocks.Count; i++)
+				{
+					ownParams = System.Math.Max(ownParams, blocks[i].HideSymbol);
+				}
+
+				return ownParams;
+			}
+		}
+
+		internal double PublishSymbol
+		{
+			get
+			{
+				double ownParams = 0;
+
+				for (int i = 0; i < blocks.Count; i++)
+				{
+					ownParams += blocks[i].ToggleDirectory;
+				}
+
+				return ownParams;
+			}
+		}
+
+		internal bool HideSymbol
+		{
+			get
+			{
+				return endsWithLineBreak;
+			}
+			set
+			{
+				endsWithLineBreak = value;
+			}
+		}
+
+		internal bool ToggleDirectory
+		{
+			get
+			{
+				return isFirstLine;
+			}
+			set
+			{
+				isFirstLine = value;
+			}
+		}
+
+		internal bool SplitAssistant
+		{
+			get
+			{
+				return isLastLine;
+			}
+			set
+			{
+				isLastLine = value;
+			}
+		}
+
+		internal PdfFormattedParagraph ReducePage
+		{
+			get
+			{
+				return paragraph;
+			}
+			set
+			{
+				paragraph = value;
+			}
+		}
+
+		internal double IncreaseEmulator
+		{
+			get
+			{
+				return offset;
+			}
+			set
+			{
+				offset = value;
+			}
+		}
+
+		internal double RemoveContext
+		{
+			get
+			{
+				return availableWidth;
+			}
+			set
+			{
+				availableWidth = value;
+			}
+		}
+
+		/// <summary>
+		/// Returns the x offset of the line from the left of the box. It covers the left indent,
+		/// the bullet column on continuation lines, the first-line or hanging indent, and centre or
+		/// right alignment. For example, width 200, left indent 10, content 100 and centred give 10
+		/// + (190-100)/2 = 55.
+		/// </summary>
+		internal static double AllocateConfig(QueueInvoker line, double width)
+		{
+			double lineBulletWidth = line.ReducePage.Bullet != null && !line.ToggleDirectory ? line.ReducePage.Bullet.ToggleDirectory : 0;
+			double lineWidth = width - line.ReducePage.LeftIndentation - line.ReducePage.RightIndentation - lineBulletWidth;
+			double widthOffset = line.ReducePage.LeftIndentation + lineBulletWidth;
+
+			if (line.ToggleDirectory && line.ReducePage.FirstLineIndent >= 0)
+			{
+				widthOffset += line.ReducePage.FirstLineIndent;
+			}
+
+			if (!line.ToggleDirectory && line.ReducePage.FirstLineIndent < 0)
+			{
+				widthOffset -= line.ReducePage.FirstLineIndent;
+			}
+
+			if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Center)
+			{
+				widthOffset += (lineWidth - line.PublishSymbol) / 2;
+			}
+			else if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Right)
+			{
+				widthOffset += lineWidth - line.PublishSymbol;
+			}
+
+			return widthOffset;
+		}
+
+		/// <summary>
+		/// Merges each block into its left neighbour while the two are compatible. j is not
+		/// advanced after a merge, so runs of alike blocks all collapse into one.
+		/// </summary>
+		internal void ProcessPciture()
+		{
+			int i = 0;
+			int j = i + 1;
+
+			while (true)
+			{
+				if (j >= blocks.Count)
+				{
+					return;
+				}
+
+				if (blocks[i].IncreaseEmulator(blocks[j]))
+				{
+					blocks[i].RemoveContext(blocks[j]);
+					blocks.RemoveAt(j);
+				}
+				else
+				{
+					i++;
+					j = i + 1;
+				}
+			}
+		}
+	}
+
+	internal class ActionToken : Collection<QueueInvoker>
+	{
+		internal ActionToken()
+		{
+		}
+
+		internal double GenerateConnection
+		{
+			get
+			{
+				double totalHeight = 0;
+
+				for (int i = 0; i < Count; i++)
+				{
+					totalHeight += this[i].CloneDialog;
+				}
+
+				return totalHeight;
+			}
+		}
+	}
+}

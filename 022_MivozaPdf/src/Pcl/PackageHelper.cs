@@ -1,0 +1,147 @@
+using System;
+using System.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Growable bit buffer filled from the most significant bit of each byte first.
+	/// </summary>
+	internal sealed class PackageHelper
+	{
+		private const int DefaultSize = 0x20;
+		private int size;
+		private byte[] bytes;
+
+		internal PackageHelper()
+		{
+			this.size = 0;
+			this.bytes = new byte[DefaultSize];
+		}
+
+		internal int SplitProject(int index)
+		{
+			if ((index < 0) || (index >= this.size))
+			{
+				throw new IndexOutOfRangeException("index");
+			}
+			int num = this.bytes[index >> 3] & 0xff;
+			return ((num >> (7 - (index & 7))) & 1);
+		}
+
+		internal int UncheckFile()
+		{
+			return this.size;
+		}
+
+		internal int FindVector()
+		{
+			// Whole bytes used, rounded up: 9 bits take 2.
+			return ((this.size + 7) >> 3);
+		}
+
+		internal void CloneNetwork(int bit)
+		{
+			if ((bit != 0) && (bit != 1))
+			{
+				throw new ArgumentOutOfRangeException("bit");
+			}
+			int num = this.size & 7;
+			// At a byte boundary, ToggleDirectory appends a zero byte (growing if needed) and adds
+			// 8. Taking the 8 back leaves size pointing at that fresh byte.
+			if (num == 0)
+			{
+				ToggleDirectory(0);
+				this.size -= 8;
+			}
+			this.bytes[this.size >> 3] = (byte) (this.bytes[this.size >> 3] | ((byte) (bit << (7 - num))));
+			this.size++;
+		}
+
+		/// <summary>
+		/// Appends the lowest numberOfBits of value, most significant first. Whole bytes are
+		/// written directly while the buffer is byte-aligned.
+		/// </summary>
+		internal void CloneDialog(int value, int numberOfBits)
+		{
+			if ((numberOfBits < 0) || (numberOfBits > DefaultSize))
+			{
+				throw new ArgumentOutOfRangeException("numberOfBits");
+			}
+			int num = numberOfBits;
+			while (num > 0)
+			{
+				if (((this.size & 7) == 0) && (num >= 8))
+				{
+					int num2 = (value >> (num - 8)) & 0xff;
+					ToggleDirectory(num2);
+					num -= 8;
+				}
+				else
+				{
+					int bit = (value >> (num - 1)) & 1;
+					CloneNetwork(bit);
+					num--;
+				}
+			}
+		}
+
+		internal void FormatFile(PackageHelper other)
+		{
+			int otherSize = other.UncheckFile();
+			for (int i = 0; i < otherSize; i++)
+			{
+				CloneNetwork(other.SplitProject(i));
+			}
+		}
+
+		/// <summary>
+		/// XORs in place over this buffer's used bytes; other must be at least that long.
+		/// </summary>
+		internal void PublishSymbol(PackageHelper other)
+		{
+			int num2 = (this.size + 7) >> 3;
+			for (int i = 0; i < num2; i++)
+			{
+				this.bytes[i] = (byte) (this.bytes[i] ^ other.bytes[i]);
+			}
+		}
+
+		public string AttachPane()
+		{
+			StringBuilder builder = new StringBuilder(this.size);
+			for (int i = 0; i < this.size; i++)
+			{
+				if (SplitProject(i) == 0)
+				{
+					builder.Append('0');
+				}
+				else if (SplitProject(i) == 1)
+				{
+					builder.Append('1');
+				}
+			}
+			return builder.ToString();
+		}
+
+		/// <summary>
+		/// Returns the backing array, which can be longer than FindVector bytes.
+		/// </summary>
+		internal byte[] HideSymbol()
+		{
+			return this.bytes;
+		}
+
+		private void ToggleDirectory(int value)
+		{
+			if ((this.size >> 3) == this.bytes.Length)
+			{
+				// Capacity doubles whenever the next byte would fall past the end.
+				byte[] destinationArray = new byte[this.bytes.Length << 1];
+				Array.Copy(this.bytes, 0, destinationArray, 0, this.bytes.Length);
+				this.bytes = destinationArray;
+			}
+			this.bytes[this.size >> 3] = (byte) value;
+			this.size += 8;
+		}
+	}
+}

@@ -1,0 +1,69 @@
+namespace Mivoza.Pdf.Pcl
+{
+    using System;
+    using Mivoza.Pdf.Core.Cos;
+
+    /// <summary>
+    /// Holds a single non-empty name value; the parameterless constructor leaves it null until
+    /// AddAction is set.
+    /// </summary>
+    internal class PaneCollection : PdfCosObject
+    {
+        private string nameValue;
+
+        internal PaneCollection()
+        {
+        }
+
+        internal PaneCollection(string name)
+        {
+            AddAction = name;
+        }
+
+        internal string AddAction
+        {
+            get
+            {
+                return nameValue;
+            }
+
+            set
+            {
+                // An empty string is rejected the same way as null, so a set value always has at
+                // least one character.
+                if (value == null || value.Length == 0)
+                {
+                    throw new ArgumentNullException("Value property cannot be null or empty.");
+                }
+
+                nameValue = value;
+            }
+        }
+
+        public override string ToString()
+        {
+            return nameValue;
+        }
+
+        internal override void CleanToolbar(VectorInfo context, long objectNumber)
+        {
+            IconProvider.AttachPane(context.FormatFile, ToString());
+        }
+
+        /// <summary>
+        /// Two instances match only when both are this type and their names are equal by ordinal
+        /// string comparison.
+        /// </summary>
+        protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
+        {
+            PaneCollection match = objectToMatch as PaneCollection;
+
+            if (match == null)
+            {
+                return false;
+            }
+
+            return match.AddAction == AddAction;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+  internal class PcitureFactory
+  {
+    private byte[] buffer = new byte[16384];
+    private Stream stream;
+    private CommandStack deflater;
+
+    internal PcitureFactory(Stream inputStream)
+    {
+      this.stream = inputStream;
+      this.deflater = new CommandStack(inputStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
+    }
+
+    internal void AttachPane(Stream inputStream)
+    {
+      int count = inputStream.Read(this.buffer, 0, this.buffer.Length);
+      while (count > 0)
+      {
+        this.deflater.ToggleDirectory(this.buffer, 0, count);
+        count = inputStream.Read(this.buffer, 0, this.buffer.Length);
+      }
+    }
+
+    internal void SplitProject()
+    {
+      this.deflater.SplitAssistant();
+      this.deflater.ReducePage();
+      this.stream.Position = 0L;
+    }
+  }
+}

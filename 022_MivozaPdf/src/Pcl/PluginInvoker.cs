@@ -1,0 +1,17 @@
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// reasonHeader is set to 8, so no member has the value 7.
+	/// </summary>
+	internal enum PluginInvoker
+	{
+		optionsMap,
+		currentWrapper,
+		namesMap,
+		rootName,
+		nameInitialized,
+		childCategory,
+		valuesHeader,
+		reasonHeader = 8
+	}
+}

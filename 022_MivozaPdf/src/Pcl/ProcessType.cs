@@ -1,0 +1,80 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// One encodable symbol: its character, its numeric value used for check digits, and its
+    /// element widths in modules. Even indices are bars and odd indices are spaces.
+    /// </summary>
+    internal class ProcessType
+    {
+        protected char optionsMap;
+        protected int currentWrapper;
+        protected byte[] namesMap;
+
+        internal ProcessType()
+        {
+        }
+
+        internal ProcessType(char symbol, int value, byte[] bars)
+        {
+            this.optionsMap = symbol;
+            this.currentWrapper = value;
+            this.namesMap = bars;
+        }
+
+        internal char SplitProject
+        {
+            get { return optionsMap; }
+            set { optionsMap = value; }
+        }
+
+        internal int UncheckFile
+        {
+            get { return currentWrapper; }
+            set { currentWrapper = value; }
+        }
+
+        internal byte[] FindVector
+        {
+            get { return namesMap; }
+            set { namesMap = value; }
+        }
+
+        /// <summary>
+        /// At ratio 1 this sums the raw widths. Otherwise every element wider than 1 counts as
+        /// wideRatio and the rest count as 1. For example, {1,1,1,1,1,2,2} gives 9 at ratio 1 and 5
+        /// + 2*3 = 11 at ratio 3.
+        /// </summary>
+        internal virtual double AttachPane(double wideRatio)
+        {
+            double result = 0;
+            double kontorValue = 1;
+
+            if (namesMap != null)
+            {
+                if (wideRatio == 1)
+                {
+                    for (int i = 0; i < namesMap.Length; i++)
+                    {
+                        result += namesMap[i];
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < namesMap.Length; i++)
+                    {
+                        if (namesMap[i] > 1)
+                        {
+                            result += wideRatio * kontorValue;
+                        }
+                        else
+                        {
+                            result += kontorValue;
+                        }
+                    }
+                }
+            }
+
+            return result;
+        }
+    }
+}

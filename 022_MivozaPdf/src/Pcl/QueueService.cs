@@ -1,0 +1,1216 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Core.Xml;
+using Mivoza.Pdf.PdfFunctions;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Static helpers that turn markup styling into document drawing objects: reference lookup,
+	/// paint servers, pens and brushes, colours, lengths, transforms and arc geometry.
+	/// </summary>
+	internal class QueueService
+	{
+		/// <summary>
+		/// Finds the element in a "defs" block whose id matches the reference in the given
+		/// attribute. Ancestors are searched from the nearest outwards, so the closest enclosing
+		/// scope wins. Returns null when the attribute is absent or nothing matches.
+		/// </summary>
+		internal static XmlNode GenerateConnection(XmlNode optionsMap, XmlName currentWrapper)
+		{
+			XmlNode returnValue = null;
+			XmlName idAttrName = new XmlName("id");
+			string requestAnchor = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
+				// "url(#g1)" becomes "#g1": Substring(4, Length - 5) drops the four-character
+				// "url(" prefix and the closing ")".
+				if (requestAnchor.StartsWith("url(")) {
+					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+				}
+				// A bare "#g1" and the unwrapped form both reduce to the plain id "g1" used in the
+				// comparison below.
+				if (requestAnchor.StartsWith("#")) {
+					requestAnchor = requestAnchor.Substring(1);
+				}
+				
+				
+				// search in parent elements
+				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+					// defs should contains all referenced elements
+					for (int a = 0; a < node.ChildNodes.Count; ++a) {
+						if (node.ChildNodes[a].Name.Value == "defs") {
+							XmlNode defNode = node.ChildNodes[a];
+							for (int b = 0; b < defNode.ChildNodes.Count; ++b) {
+								string id = null;
+								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
+								if (id == requestAnchor) {
+									returnValue = defNode.ChildNodes[b];
+									break;
+								}
+							}
+						}
+					}
+					// Stop at the first ancestor level that produced a match so that an outer
+					// scope cannot override a nearer one.
+					if (returnValue != null) {
+						break;
+					}
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Resolves a clip-path reference. A "clipPath" element can sit directly under an ancestor
+		/// or inside that ancestor's "defs"; elements of any other name with the same id are
+		/// ignored.
+		/// </summary>
+		internal static XmlNode PrintDevice(XmlNode optionsMap, XmlName currentWrapper)
+		{
+			XmlNode returnValue = null;
+			XmlName idAttrName = new XmlName("id");
+			string requestAnchor = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
+				if (requestAnchor.StartsWith("url(")) {
+					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+				}
+				if (requestAnchor.StartsWith("#")) {
+					requestAnchor = requestAnchor.Substring(1);
+				}
+				
+				// search in parent elements
+				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+					for (int a = 0; a < node.ChildNodes.Count; ++a) {
+						if (node.ChildNodes[a].Name.Value == "clipPath") {
+							string id = null;
+							node.ChildNodes[a].Attributes.TryGetValue(idAttrName, out id);
+							if (id == requestAnchor) {
+								returnValue = node.ChildNodes[a];
+								break;
+							}
+						} else if (node.ChildNodes[a].Name.Value == "defs") {
+							XmlNode defNode = node.ChildNodes[a];
+							for (int b = 0; b < defNode.ChildNodes.Count; ++b) {
+								string id = null;
+								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
+								if (defNode.ChildNodes[b].Name.Value == "clipPath" && id == requestAnchor) {
+									returnValue = defNode.ChildNodes[b];
+									break;
+								}
+							}
+						}
+					}
+					if (returnValue != null) {
+						break;
+					}
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Resolves a gradient reference (linear or radial), following "xlink:href" chains. Returns
+		/// null when nothing resolves.
+		/// </summary>
+		internal static XmlNode OpenPath(XmlNode optionsMap, XmlName currentWrapper)
+		{
+			return OpenPath(optionsMap, currentWrapper, new List<XmlNode>());
+		}
+		
+		/// <summary>
+		/// The visited list holds every gradient already reached, so a chain of hrefs that loops
+		/// back on itself ends instead of recursing forever.
+		/// </summary>
+		private static XmlNode OpenPath(XmlNode optionsMap, XmlName currentWrapper, List<XmlNode> visited)
+		{
+			XmlNode returnValue = null;
+			XmlName idAttrName = new XmlName("id");
+			string requestAnchor = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
+				if (requestAnchor.StartsWith("url(")) {
+					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+				}
+				if (requestAnchor.StartsWith("#")) {
+					requestAnchor = requestAnchor.Substring(1);
+				}
+				
+				// search in parent elements
+				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+					for (int a = 0; a < node.ChildNodes.Count; ++a) {
+						if (node.ChildNodes[a].Name.Value == "linearGradient" || node.ChildNodes[a].Name.Value == "radialGradient") {
+							string id = null;
+							node.ChildNodes[a].Attributes.TryGetValue(idAttrName, out id);
+							if (id == requestAnchor) {
+								returnValue = node.ChildNodes[a];
+								break;
+							}
+						} else if (node.ChildNodes[a].Name.Value == "defs") {
+							XmlNode defNode = node.ChildNodes[a];
+							for (int b = 0; b < defNode.ChildNodes.Count; ++b) {
+								string id = null;
+								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
+								if (defNode.ChildNodes[b].Name.Value == "linearGradient" || defNode.ChildNodes[b].Name.Value == "radialGradient") {
+									if (id == requestAnchor) {
+										returnValue = defNode.ChildNodes[b];
+										break;
+									}
+								}
+							}
+						}
+					}
+					if (returnValue != null) {
+						break;
+					}
+				}
+			}
+			
+			// A node that is already in the visited list is returned as it stands, without
+			// following its href again.
+			if (returnValue != null && !visited.Contains(returnValue)) {
+				visited.Add(returnValue);
+				// support for reference to other gradients
+				XmlName hrefAttrName = new XmlName("xlink:href");
+				if (returnValue.Attributes.ContainsKey(hrefAttrName)) {
+					XmlNode node = OpenPath(returnValue, hrefAttrName, visited);
+					if (node != null) {
+						// Geometry and units set on the referring gradient are copied onto the
+						// referenced node, so they override the referenced node's own values. This
+						// changes the referenced node in place, and every later use of it sees the
+						// copied values.
+						AttachPane(returnValue, node, new string[] {"gradientUnits", "x1", "y1", "x2", "y2", "cx", "cy", "r", "fx", "fy"});
+					}
+					// When the href target cannot be resolved, node is null and the whole lookup
+					// returns null.
+					returnValue = node;
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Copies each listed attribute that is present on the source node onto the target node,
+		/// overwriting any existing value there. Attributes missing on the source leave the
+		/// target's value unchanged.
+		/// </summary>
+		static void AttachPane(XmlNode optionsMap, XmlNode currentWrapper, string[] namesMap)
+		{
+			for (int i = 0; i < namesMap.Length; ++i) {
+				XmlName name = new XmlName(namesMap[i]);
+				if (optionsMap.Attributes.ContainsKey(name)) {
+					currentWrapper.Attributes[name] = optionsMap.Attributes[name];
+				}
+			}
+		}
+
+		
+		/// <summary>
+		/// Builds a pattern colour from a gradient reference. The fallback colour is returned
+		/// unchanged when the reference does not resolve to a linear or radial gradient.
+		/// </summary>
+		internal static PdfColor SplitProject(XmlNode optionsMap, XmlName currentWrapper, PdfVisualRectangle namesMap, PdfColor rootName)
+		{
+			PdfColor returnValue = rootName;
+
+			XmlNode paintNode = OpenPath(optionsMap, currentWrapper);
+			if (paintNode != null) {
+				if (paintNode.Name.Value == "linearGradient") {
+					returnValue = UncheckFile(paintNode, namesMap);
+				}
+				if (paintNode.Name.Value == "radialGradient") {
+					returnValue = FindVector(paintNode, namesMap);
+				}
+			}
+			
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Builds an axial shading between (x1,y1) and (x2,y2). Extending both ends keeps the end
+		/// colours painted beyond the gradient vector instead of leaving those areas empty.
+		/// </summary>
+		static PdfColor UncheckFile(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		{
+			double x1 = ToggleDirectory(optionsMap, new XmlName("x1"), 0d);
+			double y1 = ToggleDirectory(optionsMap, new XmlName("y1"), 0d);
+			double x2 = ToggleDirectory(optionsMap, new XmlName("x2"), 1d);
+			double y2 = ToggleDirectory(optionsMap, new XmlName("y2"), 1d);
+			// When gradientUnits is absent, the default is "objectBoundingBox".
+			string gradientUnits = "objectBoundingBox";
+			if (!optionsMap.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
+				gradientUnits = "objectBoundingBox";
+			}
+			// In bounding-box units, 0..1 maps across the box. For example, with Left 10 and Width
+			// 100, x1 = 0.25 becomes 10 + 100 * 0.25 = 35. Any other unit value uses the numbers
+			// as given.
+			if (gradientUnits == "objectBoundingBox") {
+				x1 = currentWrapper.Left + currentWrapper.Width * x1;
+				y1 = currentWrapper.Top + currentWrapper.Height * y1;
+				x2 = currentWrapper.Left + currentWrapper.Width * x2;
+				y2 = currentWrapper.Top + currentWrapper.Height * y2;
+			}
+
+			PdfFunction function = CloneNetwork(optionsMap);
+			
+			PdfAxialShading pdfColor = new PdfAxialShading() {
+				ExtendStart = true,
+				ExtendEnd = true,
+				ColorSpace = new PdfRgbColorSpace(),
+				Function = function,
+				StartPoint = new PdfPoint(x1, y1),
+				EndPoint = new PdfPoint(x2, y2)
+			};
+
+			var m = new PdfShadingPattern(pdfColor);
+			
+			var r = new PdfPatternColorSpace(m);
+			return new PdfPatternColor(r);
+		}
+		
+		/// <summary>
+		/// Builds a radial shading. The focal point is the start circle, with radius 0, and the
+		/// outer circle (cx, cy, r) is the end circle.
+		/// </summary>
+		static PdfColor FindVector(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		{
+			double cx = ToggleDirectory(optionsMap, new XmlName("cx"), 0d);
+			double cy = ToggleDirectory(optionsMap, new XmlName("cy"), 0d);
+			double r = ToggleDirectory(optionsMap, new XmlName("r"), 0.5d);
+			double fx = ToggleDirectory(optionsMap, new XmlName("fx"), 1d);
+			double fy = ToggleDirectory(optionsMap, new XmlName("fy"), 1d);
+			string gradientUnits = "objectBoundingBox";
+			if (!optionsMap.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
+				gradientUnits = "objectBoundingBox";
+			}
+			if (gradientUnits == "objectBoundingBox") {
+				cx = currentWrapper.Left + currentWrapper.Left * cx;
+				cy = currentWrapper.Top + currentWrapper.Top * cy;
+				r = currentWrapper.Left + currentWrapper.Width * r;
+				fx = currentWrapper.Top + currentWrapper.Height * fx;
+			}
+
+			PdfFunction function = CloneNetwork(optionsMap);
+			
+			PdfRadialShading pdfColor = new PdfRadialShading() {
+				ExtendStart = true,
+				ExtendEnd = true,
+				ColorSpace = new PdfRgbColorSpace(),
+				Function = function,
+				StartCircleCenter = new PdfPoint(fx, fy),
+				StartCircleRadius = 0,
+				EndCircleCenter = new PdfPoint(cx, cy),
+				EndCircleRadius = r
+			};
+
+			var m = new PdfShadingPattern(pdfColor);
+			
+			var r2 = new PdfPatternColorSpace(m);
+			return new PdfPatternColor(r2);
+		}
+			
+
+		
+		/// <summary>
+		/// Builds the colour function from the gradient's child stops. There must be at least one
+		/// child, because offsets[0] is read without a count check. Each stop without a stop-color
+		/// uses black.
+		/// </summary>
+		static PdfFunction CloneNetwork(XmlNode optionsMap)
+		{
+			PdfFunction function = null;
+			
+			List<double> offsets = new List<double>();
+			List<PdfColor> colors = new List<PdfColor>();
+			bool isPercentage = false;
+			int numChildren = optionsMap.ChildNodes.Count;
+			for (int t = 0; t < numChildren; ++t) {
+				XmlNode child = optionsMap.ChildNodes[t];
+				// The percentage flag is reset on every call, so "50%" yields 0.5 while a plain
+				// "0.5" stays 0.5.
+				double offset = ToggleDirectory(child, new XmlName("offset"), 0d, out isPercentage);
+				if (isPercentage) {
+					offset /= 100;
+				}
+				offsets.Add(offset);
+				
+				PdfColor color = SplitAssistant(child, new XmlName("stop-color"), PdfRgbColor.Black);
+				colors.Add(color);
+			}
+			
+			// The function domain is 0..1. Padding at each end repeats the nearest colour. For
+			// example, offsets 0.2 and 0.8 with colours A and B become 0, 0.2, 0.8, 1 with colours
+			// A, A, B, B.
+			if (offsets[0] > 0) {
+				offsets.Insert(0, 0);
+				colors.Insert(0, colors[0]);
+			}
+			if (offsets[offsets.Count - 1] < 1) {
+				offsets.Add(1);
+				colors.Add(colors[colors.Count - 1]);
+			}
+			
+			
+			// Exactly two points need one linear interpolation and no stitching.
+			if (offsets.Count == 2) {
+				function = new PdfExponentialFunction() {
+					Exponent = 1d,
+					Domain = new double[] {0d, 1d},
+					C0 = colors[0].ProcessPciture,
+					C1 = colors[1].ProcessPciture
+				};
+			} else {
+				PdfStitchingFunction stitchingFunction = new PdfStitchingFunction() {
+					Domain = new double[] {0d, 1d}
+				};
+	
+				// Each pair of neighbouring colours gets its own linear segment. Each segment is
+				// encoded over 0..1, which gives two encode entries per segment.
+				List<double> encodes = new List<double>();
+				for (int a = 0; a < colors.Count - 1; ++a) {
+					var func = new PdfExponentialFunction() {
+						Exponent = 1,
+						Domain = new double[] {0d, 1d},
+						C0 = colors[a].ProcessPciture,
+						C1 = colors[a + 1].ProcessPciture
+					};
+				
+					stitchingFunction.Functions.Add(func);
+					encodes.Add(0);
+					encodes.Add(1);
+				}
+				
+				stitchingFunction.Encode = encodes.ToArray();
+				
+				// Stitching bounds are only the interior break points. Following the example
+				// above, 0, 0.2, 0.8, 1 leaves bounds [0.2, 0.8] for three segments. Removing the
+				// last entry first keeps index 0 valid for the second removal.
+				offsets.RemoveAt(offsets.Count - 1);
+				offsets.RemoveAt(0);
+				stitchingFunction.Bounds = offsets.ToArray();
+	
+				function = stitchingFunction;
+			}
+
+			return function;
+		}
+		
+		
+		/// <summary>
+		/// Produces the pen and the brush for an element. The stroke and fill property names are
+		/// passed in, and the rectangle is the bounding box used by gradients. Either output is
+		/// null when nothing should be drawn.
+		/// </summary>
+		internal static void CloneDialog(XmlNode optionsMap, XmlName currentWrapper, XmlName namesMap, PdfVisualRectangle rootName, out PdfPen nameInitialized, out PdfBrush childCategory)
+		{
+			// With no stroke property, or with "none", the stroke stays null, so no pen is
+			// created.
+			PdfColor stroke = null;
+			
+			string strokeString = AllocateConfig(optionsMap, currentWrapper);
+			if (strokeString.StartsWith("url")) {
+				stroke = SplitProject(optionsMap, currentWrapper, rootName, null);
+			} else {
+				stroke = ReducePage(strokeString, null);
+			}
+			
+			
+			string strokeWidthString = AllocateConfig(optionsMap, new XmlName("stroke-width"));
+			double strokeWidth = 1;
+			// The width defaults to 1 only when no stroke-width is found anywhere in the
+			// inheritance chain.
+			if (strokeWidthString.Length > 0) {
+				strokeWidth = HideSymbol(strokeWidthString, strokeWidth);
+			}
+			
+			string strokeLinecap = AllocateConfig(optionsMap, new XmlName("stroke-linecap"));
+			PdfLineCap lineCap = PdfLineCap.Flat;
+			if (strokeLinecap.Length > 0) {
+				lineCap = FormatFile(strokeLinecap, lineCap);
+			}
+			
+			string strokeLinejoin = AllocateConfig(optionsMap, new XmlName("stroke-linejoin"));
+			PdfLineJoin lineJoin = PdfLineJoin.Miter;
+			if (strokeLinejoin.Length > 0) {
+				lineJoin = PublishSymbol(strokeLinejoin, lineJoin);
+			}
+			
+			string strokeDashOffset = AllocateConfig(optionsMap, new XmlName("stroke-dashoffset"));
+			double dashOffset = 0;
+			if (strokeDashOffset.Length > 0) {
+				double.TryParse(strokeDashOffset, NumberStyles.Float, CultureInfo.InvariantCulture, out dashOffset);
+			}
+			
+			string strokeDashArray = AllocateConfig(optionsMap, new XmlName("stroke-dasharray"));
+			double[] dashArray = null;
+			if (strokeDashArray.Length > 0) {
+				List<double> dashes = new List<double>(8);
+				// Dash values are split on commas only. Entries that do not parse are skipped
+				// instead of becoming zero.
+				string[] dashStrings = strokeDashArray.Split(',');
+				double dashValue = 0;
+				for (int b = 0; b < dashStrings.Length; ++b) {
+					if (double.TryParse(dashStrings[b], NumberStyles.Float, CultureInfo.InvariantCulture, out dashValue)) {
+						dashes.Add(dashValue);
+					}
+				}
+				dashArray = dashes.ToArray();
+			}
+			
+			
+			
+			// Fill defaults to black when unspecified, unlike stroke. "none" still yields null.
+			PdfColor fill = PdfRgbColor.Black;
+			string fillString = AllocateConfig(optionsMap, namesMap);
+			if (fillString.StartsWith("url")) {
+				fill = SplitProject(optionsMap, namesMap, rootName, null);
+			} else {
+				fill = ReducePage(fillString, PdfRgbColor.Black);
+			}
+			
+			string fillOpacityString = AllocateConfig(optionsMap, new XmlName("fill-opacity"));
+			double fillOpacity = 1;
+			if (fillOpacityString.Length > 0) {
+				if (!double.TryParse(fillOpacityString, NumberStyles.Float, CultureInfo.InvariantCulture, out fillOpacity)) {
+					fillOpacity = 1;
+				}
+			}
+			
+			// Only a fill-opacity of exactly 0 has an effect here: it suppresses the brush. Any
+			// other opacity value is not applied.
+			if (fillOpacity == 0) {
+				fill = null;
+			}
+			
+			// Pattern colours (gradients) need the pattern variants of brush and pen. A plain
+			// brush or pen is used for every other colour space.
+			childCategory = fill != null ? (fill.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfBrush(fill) : new PdfPatternBrush(fill as PdfPatternColor)) : null;
+			// A zero stroke width also means no pen.
+			nameInitialized = stroke != null && strokeWidth != 0 ? (stroke.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfPen(stroke, strokeWidth) : new PdfPatternPen(stroke as PdfPatternColor, strokeWidth)) : null;
+			
+			// Cap, join and dash settings are applied only when a pen exists.
+			if (nameInitialized != null) {
+				nameInitialized.LineCap = lineCap;
+				nameInitialized.LineJoin = lineJoin;
+				nameInitialized.DashOffset = dashOffset;
+				nameInitialized.DashPattern = dashArray;
+			}
+		}
+		
+		/// <summary>
+		/// Maps a line-cap keyword. "butt" and unknown keywords keep the passed-in default.
+		/// </summary>
+		internal static PdfLineCap FormatFile(string optionsMap, PdfLineCap currentWrapper)
+		{
+			switch (optionsMap) {
+				case "butt":
+				break;
+				case "round":
+					currentWrapper = PdfLineCap.Round;
+				break;
+				case "square":
+					currentWrapper = PdfLineCap.Square;
+				break;
+			}
+			return currentWrapper;
+		}
+		
+		/// <summary>
+		/// Maps a line-join keyword. "miter" and unknown keywords keep the passed-in default.
+		/// </summary>
+		internal static PdfLineJoin PublishSymbol(string optionsMap, PdfLineJoin currentWrapper)
+		{
+			switch (optionsMap) {
+				case "miter":
+				break;
+				case "round":
+					currentWrapper = PdfLineJoin.Round;
+				break;
+				case "bevel":
+					currentWrapper = PdfLineJoin.Bevel;
+				break;
+			}
+			return currentWrapper;
+		}
+		
+		/// <summary>
+		/// Length parse without the percentage flag. The result comes from the inner overload,
+		/// which is 0 when the text does not parse.
+		/// </summary>
+		internal static double HideSymbol(string optionsMap, double currentWrapper)
+		{
+			bool namesMap;
+			return HideSymbol(optionsMap, 0, out namesMap);
+		}
+		
+		/// <summary>
+		/// Parses a length into points. A trailing "%" sets the flag and is removed before the unit
+		/// is checked. cm is 72 / 2.54, so "2cm" gives 56.69. mm is a tenth of that, and in is 72.
+		/// pt, px and em are taken at face value.
+		/// </summary>
+		internal static double HideSymbol(string optionsMap, double currentWrapper, out bool namesMap)
+		{
+			namesMap = false;
+			
+			double returnValue = currentWrapper;
+			
+			double multiplier = 1;
+
+			optionsMap = optionsMap.Trim();
+			if (optionsMap.EndsWith("%")) {
+				namesMap = true;
+				optionsMap = optionsMap.Substring(0, optionsMap.Length - 1);
+			}
+			if (optionsMap.EndsWith("cm")) {
+				multiplier = 28.346456692913385;
+				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
+			} else if (optionsMap.EndsWith("mm")) {
+				multiplier = 2.834645669291339;
+				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
+			} else if (optionsMap.EndsWith("in")) {
+				multiplier = 72d;
+				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
+			} else if (optionsMap.EndsWith("pt") || optionsMap.EndsWith("px") || optionsMap.EndsWith("em")) {
+				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
+			}
+			
+			// TryParse writes 0 on failure, so unparsable text yields 0 rather than the passed-in
+			// default.
+			double.TryParse(optionsMap, NumberStyles.Float, CultureInfo.InvariantCulture, out returnValue);
+			
+			return  returnValue * multiplier;
+		}
+		
+		internal static double ToggleDirectory(XmlNode optionsMap, XmlName currentWrapper, double namesMap)
+		{
+			bool rootName;
+			return ToggleDirectory(optionsMap, currentWrapper, namesMap, out rootName);
+		}
+		
+		/// <summary>
+		/// Reads a length attribute. The default is returned, with the flag false, only when the
+		/// attribute is absent. A present but unparsable value yields 0.
+		/// </summary>
+		internal static double ToggleDirectory(XmlNode optionsMap, XmlName currentWrapper, double namesMap, out bool rootName)
+		{
+			rootName = false;
+			double returnValue = namesMap;
+			string value = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out value)) {
+				returnValue = HideSymbol(value, namesMap, out rootName);
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Parses a colour attribute. When the attribute is absent, the default is returned.
+		/// </summary>
+		internal static PdfColor SplitAssistant(XmlNode optionsMap, XmlName currentWrapper, PdfColor namesMap)
+		{
+			PdfColor returnValue = namesMap;
+			string stateString = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out stateString)) {
+				returnValue = ReducePage(stateString, returnValue);
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Parses a colour value. "none" returns null, meaning no paint. Empty text and
+		/// unrecognised names return the passed-in default.
+		/// </summary>
+		internal static PdfColor ReducePage(string optionsMap, PdfColor currentWrapper)
+		{
+			PdfColor returnValue = currentWrapper;
+			optionsMap = optionsMap.Trim();
+			if (optionsMap == "none") {
+				returnValue = null;
+			} else if (optionsMap != "") {
+				if (optionsMap.StartsWith("#")) {
+					int red = 0;
+					int green = 0;
+					int blue = 0;
+					// Seven characters ("#rrggbb") mean two hex digits per channel. Any other
+					// length is read as one digit per channel.
+					int numCharsInComponent = optionsMap.Length == 7 ? 2 : 1;
+					int.TryParse(optionsMap.Substring(1, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out red);
+					int.TryParse(optionsMap.Substring(1 + numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out green);
+					int.TryParse(optionsMap.Substring(1 + 2 * numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out blue);
+					// A short digit is doubled. For example, "a" is 10 * 16 + 10 = 170, so "#abc"
+					// becomes 170, 187, 204.
+					if (numCharsInComponent == 1) {
+						red = red * 16 + red;
+						green = green * 16 + green;
+						blue = blue * 16 + blue;
+					}
+					returnValue = new PdfRgbColor((byte)red, (byte)green, (byte)blue);
+				} else if (optionsMap.StartsWith("rgb")) {
+					// "rgb(1, 2, 3)" is reduced to "1, 2, 3". The colour is set only when exactly
+					// three parts remain. Otherwise the default is kept.
+					optionsMap = optionsMap.Substring(3);
+					optionsMap = optionsMap.Replace("(", "");
+					optionsMap = optionsMap.Replace(")", "");
+					string[] parts = optionsMap.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries);
+					if (parts.Length == 3) {
+						int red = 0;
+						int green = 0;
+						int blue = 0;
+						int.TryParse(parts[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out red);
+						int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out green);
+						int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out blue);
+						returnValue = new PdfRgbColor((byte)red, (byte)green, (byte)blue);
+					}
+				} else if (optionsMap == "aliceblue") {
+					returnValue = new PdfRgbColor(240, 248, 255);
+				} else if (optionsMap == "antiquewhite") {
+					returnValue = new PdfRgbColor(250, 235, 215);
+				} else if (optionsMap == "aqua") {
+					returnValue = new PdfRgbColor(0, 255, 255);
+				} else if (optionsMap == "aquamarine") {
+					returnValue = new PdfRgbColor(127, 255, 212);
+				} else if (optionsMap == "azure") {
+					returnValue = new PdfRgbColor(240, 255, 255);
+				} else if (optionsMap == "beige") {
+					returnValue = new PdfRgbColor(245, 245, 220);
+				} else if (optionsMap == "bisque") {
+					returnValue = new PdfRgbColor(255, 228, 196);
+				} else if (optionsMap == "black") {
+					returnValue = new PdfRgbColor(0, 0, 0);
+				} else if (optionsMap == "blanchedalmond") {
+					returnValue = new PdfRgbColor(255, 235, 205);
+				} else if (optionsMap == "blue") {
+					returnValue = new PdfRgbColor(0, 0, 255);
+				} else if (optionsMap == "blueviolet") {
+					returnValue = new PdfRgbColor(138, 43, 226);
+				} else if (optionsMap == "brown") {
+					returnValue = new PdfRgbColor(165, 42, 42);
+				} else if (optionsMap == "burlywood") {
+					returnValue = new PdfRgbColor(222, 184, 135);
+				} else if (optionsMap == "cadetblue") {
+					returnValue = new PdfRgbColor(95, 158, 160);
+				} else if (optionsMap == "chartreuse") {
+					returnValue = new PdfRgbColor(127, 255, 0);
+				} else if (optionsMap == "chocolate") {
+					returnValue = new PdfRgbColor(210, 105, 30);
+				} else if (optionsMap == "coral") {
+					returnValue = new PdfRgbColor(255, 127, 80);
+				} else if (optionsMap == "cornflowerblue") {
+					returnValue = new PdfRgbColor(100, 149, 237);
+				} else if (optionsMap == "cornsilk") {
+					returnValue = new PdfRgbColor(255, 248, 220);
+				} else if (optionsMap == "crimson") {
+					returnValue = new PdfRgbColor(220, 20, 60);
+				} else if (optionsMap == "cyan") {
+					returnValue = new PdfRgbColor(0, 255, 255);
+				} else if (optionsMap == "darkblue") {
+					returnValue = new PdfRgbColor(0, 0, 139);
+				} else if (optionsMap == "darkcyan") {
+					returnValue = new PdfRgbColor(0, 139, 139);
+				} else if (optionsMap == "darkgoldenrod") {
+					returnValue = new PdfRgbColor(184, 134, 11);
+				} else if (optionsMap == "darkgray") {
+					returnValue = new PdfRgbColor(169, 169, 169);
+				} else if (optionsMap == "darkgreen") {
+					returnValue = new PdfRgbColor(0, 100, 0);
+				} else if (optionsMap == "darkgrey") {
+					returnValue = new PdfRgbColor(169, 169, 169);
+				} else if (optionsMap == "darkkhaki") {
+					returnValue = new PdfRgbColor(189, 183, 107);
+				} else if (optionsMap == "darkmagenta") {
+					returnValue = new PdfRgbColor(139, 0, 139);
+				} else if (optionsMap == "darkolivegreen") {
+					returnValue = new PdfRgbColor(85, 107, 47);
+				} else if (optionsMap == "darkorange") {
+					returnValue = new PdfRgbColor(255, 140, 0);
+				} else if (optionsMap == "darkorchid") {
+					returnValue = new PdfRgbColor(153, 50, 204);
+				} else if (optionsMap == "darkred") {
+					returnValue = new PdfRgbColor(139, 0, 0);
+				} else if (optionsMap == "darksalmon") {
+					returnValue = new PdfRgbColor(233, 150, 122);
+				} else if (optionsMap == "darkseagreen") {
+					returnValue = new PdfRgbColor(143, 188, 143);
+				} else if (optionsMap == "darkslateblue") {
+					returnValue = new PdfRgbColor(72, 61, 139);
+				} else if (optionsMap == "darkslategray") {
+					returnValue = new PdfRgbColor(47, 79, 79);
+				} else if (optionsMap == "darkslategrey") {
+					returnValue = new PdfRgbColor(47, 79, 79);
+				} else if (optionsMap == "darkturquoise") {
+					returnValue = new PdfRgbColor(0, 206, 209);
+				} else if (optionsMap == "darkviolet") {
+					returnValue = new PdfRgbColor(148, 0, 211);
+				} else if (optionsMap == "deeppink") {
+					returnValue = new PdfRgbColor(255, 20, 147);
+				} else if (optionsMap == "deepskyblue") {
+					returnValue = new PdfRgbColor(0, 191, 255);
+				} else if (optionsMap == "dimgray") {
+					returnValue = new PdfRgbColor(105, 105, 105);
+				} else if (optionsMap == "dimgrey") {
+					returnValue = new PdfRgbColor(105, 105, 105);
+				} else if (optionsMap == "dodgerblue") {
+					returnValue = new PdfRgbColor(30, 144, 255);
+				} else if (optionsMap == "firebrick") {
+					returnValue = new PdfRgbColor(178, 34, 34);
+				} else if (optionsMap == "floralwhite") {
+					returnValue = new PdfRgbColor(255, 250, 240);
+				} else if (optionsMap == "forestgreen") {
+					returnValue = new PdfRgbColor(34, 139, 34);
+				} else if (optionsMap == "fuchsia") {
+					returnValue = new PdfRgbColor(255, 0, 255);
+				} else if (optionsMap == "gainsboro") {
+					returnValue = new PdfRgbColor(220, 220, 220);
+				} else if (optionsMap == "ghostwhite") {
+					returnValue = new PdfRgbColor(248, 248, 255);
+				} else if (optionsMap == "gold") {
+					returnValue = new PdfRgbColor(255, 215, 0);
+				} else if (optionsMap == "goldenrod") {
+					returnValue = new PdfRgbColor(218, 165, 32);
+				} else if (optionsMap == "gray") {
+					returnValue = new PdfRgbColor(128, 128, 128);
+				} else if (optionsMap == "green") {
+					returnValue = new PdfRgbColor(0, 128, 0);
+				} else if (optionsMap == "greenyellow") {
+					returnValue = new PdfRgbColor(173, 255, 47);
+				} else if (optionsMap == "grey") {
+					returnValue = new PdfRgbColor(128, 128, 128);
+				} else if (optionsMap == "honeydew") {
+					returnValue = new PdfRgbColor(240, 255, 240);
+				} else if (optionsMap == "hotpink") {
+					returnValue = new PdfRgbColor(255, 105, 180);
+				} else if (optionsMap == "indianred") {
+					returnValue = new PdfRgbColor(205, 92, 92);
+				} else if (optionsMap == "indigo") {
+					returnValue = new PdfRgbColor(75, 0, 130);
+				} else if (optionsMap == "ivory") {
+					returnValue = new PdfRgbColor(255, 255, 240);
+				} else if (optionsMap == "khaki") {
+					returnValue = new PdfRgbColor(240, 230, 140);
+				} else if (optionsMap == "lavender") {
+					returnValue = new PdfRgbColor(230, 230, 250);
+				} else if (optionsMap == "lavenderblush") {
+					returnValue = new PdfRgbColor(255, 240, 245);
+				} else if (optionsMap == "lawngreen") {
+					returnValue = new PdfRgbColor(124, 252, 0);
+				} else if (optionsMap == "lemonchiffon") {
+					returnValue = new PdfRgbColor(255, 250, 205);
+				} else if (optionsMap == "lightblue") {
+					returnValue = new PdfRgbColor(173, 216, 230);
+				} else if (optionsMap == "lightcoral") {
+					returnValue = new PdfRgbColor(240, 128, 128);
+				} else if (optionsMap == "lightcyan") {
+					returnValue = new PdfRgbColor(224, 255, 255);
+				} else if (optionsMap == "lightgoldenrodyellow") {
+					returnValue = new PdfRgbColor(250, 250, 210);
+				} else if (optionsMap == "lightgray") {
+					returnValue = new PdfRgbColor(211, 211, 211);
+				} else if (optionsMap == "lightgreen") {
+					returnValue = new PdfRgbColor(144, 238, 144);
+				} else if (optionsMap == "lightgrey") {
+					returnValue = new PdfRgbColor(211, 211, 211);
+				} else if (optionsMap == "lightpink") {
+					returnValue = new PdfRgbColor(255, 182, 193);
+				} else if (optionsMap == "lightsalmon") {
+					returnValue = new PdfRgbColor(255, 160, 122);
+				} else if (optionsMap == "lightseagreen") {
+					returnValue = new PdfRgbColor(32, 178, 170);
+				} else if (optionsMap == "lightskyblue") {
+					returnValue = new PdfRgbColor(135, 206, 250);
+				} else if (optionsMap == "lightslategray") {
+					returnValue = new PdfRgbColor(119, 136, 153);
+				} else if (optionsMap == "lightslategrey") {
+					returnValue = new PdfRgbColor(119, 136, 153);
+				} else if (optionsMap == "lightsteelblue") {
+					returnValue = new PdfRgbColor(176, 196, 222);
+				} else if (optionsMap == "lightyellow") {
+					returnValue = new PdfRgbColor(255, 255, 224);
+				} else if (optionsMap == "lime") {
+					returnValue = new PdfRgbColor(0, 255, 0);
+				} else if (optionsMap == "limegreen") {
+					returnValue = new PdfRgbColor(50, 205, 50);
+				} else if (optionsMap == "linen") {
+					returnValue = new PdfRgbColor(250, 240, 230);
+				} else if (optionsMap == "magenta") {
+					returnValue = new PdfRgbColor(255, 0, 255);
+				} else if (optionsMap == "maroon") {
+					returnValue = new PdfRgbColor(128, 0, 0);
+				} else if (optionsMap == "mediumaquamarine") {
+					returnValue = new PdfRgbColor(102, 205, 170);
+				} else if (optionsMap == "mediumblue") {
+					returnValue = new PdfRgbColor(0, 0, 205);
+				} else if (optionsMap == "mediumorchid") {
+					returnValue = new PdfRgbColor(186, 85, 211);
+				} else if (optionsMap == "mediumpurple") {
+					returnValue = new PdfRgbColor(147, 112, 219);
+				} else if (optionsMap == "mediumseagreen") {
+					returnValue = new PdfRgbColor(60, 179, 113);
+				} else if (optionsMap == "mediumslateblue") {
+					returnValue = new PdfRgbColor(123, 104, 238);
+				} else if (optionsMap == "mediumspringgreen") {
+					returnValue = new PdfRgbColor(0, 250, 154);
+				} else if (optionsMap == "mediumturquoise") {
+					returnValue = new PdfRgbColor(72, 209, 204);
+				} else if (optionsMap == "mediumvioletred") {
+					returnValue = new PdfRgbColor(199, 21, 133);
+				} else if (optionsMap == "midnightblue") {
+					returnValue = new PdfRgbColor(25, 25, 112);
+				} else if (optionsMap == "mintcream") {
+					returnValue = new PdfRgbColor(245, 255, 250);
+				} else if (optionsMap == "mistyrose") {
+					returnValue = new PdfRgbColor(255, 228, 225);
+				} else if (optionsMap == "moccasin") {
+					returnValue = new PdfRgbColor(255, 228, 181);
+				} else if (optionsMap == "navajowhite") {
+					returnValue = new PdfRgbColor(255, 222, 173);
+				} else if (optionsMap == "navy") {
+					returnValue = new PdfRgbColor(0, 0, 128);
+				} else if (optionsMap == "oldlace") {
+					returnValue = new PdfRgbColor(253, 245, 230);
+				} else if (optionsMap == "olive") {
+					returnValue = new PdfRgbColor(128, 128, 0);
+				} else if (optionsMap == "olivedrab") {
+					returnValue = new PdfRgbColor(107, 142, 35);
+				} else if (optionsMap == "orange") {
+					returnValue = new PdfRgbColor(255, 165, 0);
+				} else if (optionsMap == "orangered") {
+					returnValue = new PdfRgbColor(255, 69, 0);
+				} else if (optionsMap == "orchid") {
+					returnValue = new PdfRgbColor(218, 112, 214);
+				} else if (optionsMap == "palegoldenrod") {
+					returnValue = new PdfRgbColor(238, 232, 170);
+				} else if (optionsMap == "palegreen") {
+					returnValue = new PdfRgbColor(152, 251, 152);
+				} else if (optionsMap == "paleturquoise") {
+					returnValue = new PdfRgbColor(175, 238, 238);
+				} else if (optionsMap == "palevioletred") {
+					returnValue = new PdfRgbColor(219, 112, 147);
+				} else if (optionsMap == "papayawhip") {
+					returnValue = new PdfRgbColor(255, 239, 213);
+				} else if (optionsMap == "peachpuff") {
+					returnValue = new PdfRgbColor(255, 218, 185);
+				} else if (optionsMap == "peru") {
+					returnValue = new PdfRgbColor(205, 133, 63);
+				} else if (optionsMap == "pink") {
+					returnValue = new PdfRgbColor(255, 192, 203);
+				} else if (optionsMap == "plum") {
+					returnValue = new PdfRgbColor(221, 160, 221);
+				} else if (optionsMap == "powderblue") {
+					returnValue = new PdfRgbColor(176, 224, 230);
+				} else if (optionsMap == "purple") {
+					returnValue = new PdfRgbColor(128, 0, 128);
+				} else if (optionsMap == "red") {
+					returnValue = new PdfRgbColor(255, 0, 0);
+				} else if (optionsMap == "rosybrown") {
+					returnValue = new PdfRgbColor(188, 143, 143);
+				} else if (optionsMap == "royalblue") {
+					returnValue = new PdfRgbColor(65, 105, 225);
+				} else if (optionsMap == "saddlebrown") {
+					returnValue = new PdfRgbColor(139, 69, 19);
+				} else if (optionsMap == "salmon") {
+					returnValue = new PdfRgbColor(250, 128, 114);
+				} else if (optionsMap == "sandybrown") {
+					returnValue = new PdfRgbColor(244, 164, 96);
+				} else if (optionsMap == "seagreen") {
+					returnValue = new PdfRgbColor(46, 139, 87);
+				} else if (optionsMap == "seashell") {
+					returnValue = new PdfRgbColor(255, 245, 238);
+				} else if (optionsMap == "sienna") {
+					returnValue = new PdfRgbColor(160, 82, 45);
+				} else if (optionsMap == "silver") {
+					returnValue = new PdfRgbColor(192, 192, 192);
+				} else if (optionsMap == "skyblue") {
+					returnValue = new PdfRgbColor(135, 206, 235);
+				} else if (optionsMap == "slateblue") {
+					returnValue = new PdfRgbColor(106, 90, 205);
+				} else if (optionsMap == "slategray") {
+					returnValue = new PdfRgbColor(112, 128, 144);
+				} else if (optionsMap == "slategrey") {
+					returnValue = new PdfRgbColor(112, 128, 144);
+				} else if (optionsMap == "snow") {
+					returnValue = new PdfRgbColor(255, 250, 250);
+				} else if (optionsMap == "springgreen") {
+					returnValue = new PdfRgbColor(0, 255, 127);
+				} else if (optionsMap == "steelblue") {
+					returnValue = new PdfRgbColor(70, 130, 180);
+				} else if (optionsMap == "tan") {
+					returnValue = new PdfRgbColor(210, 180, 140);
+				} else if (optionsMap == "teal") {
+					returnValue = new PdfRgbColor(0, 128, 128);
+				} else if (optionsMap == "thistle") {
+					returnValue = new PdfRgbColor(216, 191, 216);
+				} else if (optionsMap == "tomato") {
+					returnValue = new PdfRgbColor(255, 99, 71);
+				} else if (optionsMap == "turquoise") {
+					returnValue = new PdfRgbColor(64, 224, 208);
+				} else if (optionsMap == "violet") {
+					returnValue = new PdfRgbColor(238, 130, 238);
+				} else if (optionsMap == "wheat") {
+					returnValue = new PdfRgbColor(245, 222, 179);
+				} else if (optionsMap == "white") {
+					returnValue = new PdfRgbColor(255, 255, 255);
+				} else if (optionsMap == "whitesmoke") {
+					returnValue = new PdfRgbColor(245, 245, 245);
+				} else if (optionsMap == "yellow") {
+					returnValue = new PdfRgbColor(255, 255, 0);
+				} else if (optionsMap == "yellowgreen") {
+					returnValue = new PdfRgbColor(154, 205, 50);
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Splits an inline declaration list such as "fill:red; stroke:blue" into a name-to-value
+		/// map. When a name repeats, the later value wins, and entries with a blank name are
+		/// dropped.
+		/// </summary>
+		internal static Dictionary<string, string> IncreaseEmulator(string optionsMap)
+		{
+			Dictionary<string, string> returnValue = new Dictionary<string, string>();
+			var entries = optionsMap.Split(new char[]{';'});
+			string namesMap = "";
+			for (int i = 0; i < entries.Length; ++i) {
+				var parts = entries[i].Split(new char[]{':'});
+				namesMap = parts[0].Trim();
+				if (namesMap != "") {
+					returnValue[namesMap] = parts[1].Trim();
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Builds the matrix for a transform attribute, or returns null when the attribute is
+		/// absent. The operations are multiplied in the order they are written.
+		/// </summary>
+		internal static PdfMatrix RemoveContext(XmlNode optionsMap, XmlName currentWrapper)
+		{
+			PdfMatrix returnValue = null;
+			string requestString = null;
+			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestString)) {
+				returnValue = new PdfMatrix();
+				// Splitting on both parentheses leaves name and argument pairs. For example,
+				// "translate(10,20) scale(2)" gives "translate", "10,20", " scale", "2". That is
+				// why the loop steps by 2, and why names are trimmed.
+				string[] parts = requestString.Split(new char[]{'(', ')'}, StringSplitOptions.RemoveEmptyEntries);
+				for (int i = 0; i < parts.Length - 1; i += 2) {
+					string transformation = parts[i].Trim();
+					if (transformation == "translate") {
+						string[] translateValues = parts[i + 1].Trim().Split(new char[]{' ', ','}, StringSplitOptions.RemoveEmptyEntries);
+						double val = 0;
+						double.TryParse(translateValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+						double y = 0;
+						// A translate with a single value moves along x only.
+						if (translateValues.Length > 1) {
+							double.TryParse(translateValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+						}
+						returnValue.Translate(val, y);
+					} else if (transformation == "rotate") {
+						double rotateValue = 0;
+						double.TryParse(parts[i + 1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out rotateValue);
+						returnValue.Rotate(rotateValue);
+					} else if (transformation == "scale") {
+						string[] scaleValues = parts[i + 1].Trim().Split(new char[]{' ', ','}, StringSplitOptions.RemoveEmptyEntries);
+						double val = 0;
+						double.TryParse(scaleValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+						// A scale with a single value scales both axes uniformly.
+						double scaleY = val;
+						if (scaleValues.Length > 1) {
+							double.TryParse(scaleValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out scaleY);
+						}
+						returnValue.Scale(val, scaleY);
+					} else if (transformation == "matrix") {
+						string[] matrixValues = parts[i + 1].Trim().Split(new char[]{' ', ','}, StringSplitOptions.RemoveEmptyEntries);
+						double val1 = 0;
+						double.TryParse(matrixValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out val1);
+						double val2 = 0;
+						double.TryParse(matrixValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out val2);
+						double val3 = 0;
+						double.TryParse(matrixValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out val3);
+						double val4 = 0;
+						double.TryParse(matrixValues[3], NumberStyles.Float, CultureInfo.InvariantCulture, out val4);
+						double val5 = 0;
+						double.TryParse(matrixValues[4], NumberStyles.Float, CultureInfo.InvariantCulture, out val5);
+						double val6 = 0;
+						double.TryParse(matrixValues[5], NumberStyles.Float, CultureInfo.InvariantCulture, out val6);
+						returnValue.Multiply(new PdfMatrix(val1, val2, val3, val4, val5, val6));
+					}
+				}
+			}
+			return returnValue;
+		}
+		
+		/// <summary>
+		/// Looks up a presentation property with inheritance. For each node, from the element up
+		/// through its ancestors, the precedence is: attribute, then inline style, then class rule,
+		/// then element-name rule. The first node that supplies the property ends the search.
+		/// Returns "" when nothing is found.
+		/// </summary>
+		internal static string AllocateConfig(XmlNode optionsMap, XmlName currentWrapper)
+		{
+			string returnValue = "";
+			Dictionary<string, string> attrs = new Dictionary<string, string>();
+			XmlName className = new XmlName("class");
+			for (XmlNode node = optionsMap; node != null; node = node.ParentNode) {
+				// TryGetValue sets the result to null on a miss, which is why the null check
+				// follows the loop.
+				if (node.Attributes.TryGetValue(currentWrapper, out returnValue)) {
+					attrs[currentWrapper.Value] = returnValue;
+				}
+				if (node.Style != null) {
+					foreach (var pair in node.Style) {
+						// Values already collected take priority, so style and stylesheet rules
+						// never override a direct attribute or a more specific source.
+						if (!attrs.ContainsKey(pair.Key)) {
+							attrs[pair.Key] = pair.Value;
+						}
+					}
+				}
+				if (node.Document.Css != null) {
+					string nameClass = null;
+					if (node.Attributes.TryGetValue(className, out nameClass)) {
+						if (node.Document.Css.ContainsKey("." + nameClass)) {
+							Dictionary<string, string> style = node.Document.Css["." + nameClass];
+							foreach (var pair in style) {
+								if (!attrs.ContainsKey(pair.Key)) {
+									attrs[pair.Key] = pair.Value;
+								}
+							}
+						}
+					}
+					if (node.Document.Css.ContainsKey(node.Name.Value)) {
+						Dictionary<string, string> style = node.Document.Css[node.Name.Value];
+						foreach (var pair in style) {
+							if (!attrs.ContainsKey(pair.Key)) {
+								attrs[pair.Key] = pair.Value;
+							}
+						}
+					}
+				}
+
+				if (attrs.TryGetValue(currentWrapper.Value, out returnValue)) {
+					break;
+				}
+			}
+			if (returnValue == null) {
+				returnValue = "";
+			}
+			return returnValue;
+		}
+		
+
+
+		
+		/// <summary>
+		/// Converts endpoint arc parameters (start point, end point, radii, x-axis rotation in
+		/// degrees, and two flags) into centre form. It returns {rx, ry, centerX, centerY,
+		/// startAngle, sweepAngle}, with both angles in degrees. For example, (0,0) to (2,0) with
+		/// rx = ry = 1, no rotation and the last flag false gives the centre (1,0), start 180 and
+		/// sweep -180.
+		/// </summary>
+		internal static double[] ProcessPciture(PdfPoint optionsMap, PdfPoint currentWrapper, double namesMap, double rootName, double nameInitialized, bool childCategory, bool valuesHeader)
+		{
+			double[] returnValue = new double[6];
+			
+			double cpx = optionsMap.X;
+			double cpy = optionsMap.Y;
+			double cx = currentWrapper.X;
+			double cy = currentWrapper.Y;
+			
+			// Half the chord, rotated into the ellipse's own axes, gives (x1', y1').
+			double halfDx = (cpx - cx) / 2;
+			double halfDy = (cpy - cy) / 2;
+			
+			double angleRad = nameInitialized * Math.PI / 180;
+			double cosAngle = Math.Cos(angleRad);
+			double sinAngle = Math.Sin(angleRad);
+			
+			double x1Prime = cosAngle * halfDx + sinAngle * halfDy;
+			double y1Prime = -sinAngle * halfDx + cosAngle * halfDy;
+
+			
+			namesMap = Math.Abs(namesMap);
+			rootName = Math.Abs(rootName);
+			
+			
+			double rxSquared = namesMap * namesMap;
+			double rySquared = rootName * rootName;
+			
+			double x1PrimeSquared = x1Prime * x1Prime;
+			double y1PrimeSquared = y1Prime * y1Prime;
+			double radiiCheck = x1PrimeSquared / rxSquared + y1PrimeSquared / rySquared;
+			// A value above 1 means the radii are too small to reach both endpoints, so both are
+			// scaled up by the square root. For example, radii 0.5 with a half-chord of 1 gives a
+			// check of 4, and the radii become 1.
+			if (radiiCheck > 1) {
+				namesMap = Math.Sqrt(radiiCheck) * namesMap;
+				rootName = Math.Sqrt(radiiCheck) * rootName;
+				rxSquared = namesMap * namesMap;
+				rySquared = rootName * rootName;
+				
+			}
+
+			// The sign picks one of the two possible centres. It is negative when the two flags
+			// are equal.
+			double sign = childCategory == valuesHeader ? -1 : 1;
+			double radicand = (rxSquared * rySquared - rxSquared * y1PrimeSquared - rySquared * x1PrimeSquared) / (rxSquared * y1PrimeSquared + rySquared * x1PrimeSquared);
+			// Rounding can push the radicand slightly below zero when the radii were just scaled.
+			// Clamping to 0 keeps Sqrt from returning NaN.
+			radicand = radicand < 0 ? 0 : radicand;
+			double coefficient = sign * Math.Sqrt(radicand);
+			
+			double cxPrime = coefficient * (namesMap * y1Prime / rootName);
+			double cyPrime = coefficient * -(rootName * x1Prime / namesMap);
+			
+			double midX = (cpx + cx) / 2;
+			double midY = (cpy + cy) / 2;
+			// The centre is rotated back from ellipse axes and offset from the chord midpoint.
+			double centerX = midX + (cosAngle * cxPrime - sinAngle * cyPrime);
+			double centerY = midY + (sinAngle * cxPrime + cosAngle * cyPrime);
+			
+			double ux = x1Prime - cxPrime;
+			double uy = y1Prime - cyPrime;
+			double vx = -x1Prime - cxPrime;
+			double vy = -y1Prime - cyPrime;
+
+			double dot;
+			
+			double lengths = Math.Sqrt(ux * ux + uy * uy);
+			dot = ux;
+			sign = uy < 0 ? -1d : 1d;
+			// The start angle is the angle of vector u from the x axis. The sign of uy chooses the
+			// half-plane, because Acos only returns values from 0 to 180.
+			double startAngle = sign * Math.Acos(dot / lengths);
+			startAngle = startAngle * 180 / Math.PI;
+			
+			lengths = Math.Sqrt((ux * ux + uy * uy) * (vx * vx + vy * vy));
+			dot = ux * vx + uy * vy;
+			// The sign of the cross product of u and v gives the turning direction between them.
+			sign = ux * vy - uy * vx < 0 ? -1d : 1d;
+			double sweepAngle = sign * Math.Acos(dot / lengths);
+			sweepAngle = sweepAngle * 180 / Math.PI;
+			
+			// The last flag fixes the direction: when false, the sweep is forced negative or zero,
+			// and when true, positive or zero. Adding or subtracting 360 keeps the same end point.
+			if (!valuesHeader && sweepAngle > 0) {
+				sweepAngle -= 360;
+			} else if (valuesHeader && sweepAngle < 0) {
+				sweepAngle += 360;
+			}
+			sweepAngle %= 360;
+			startAngle %= 360;
+			
+			returnValue[0] = namesMap;
+			returnValue[1] = rootName;
+			returnValue[2] = centerX;
+			returnValue[3] = centerY;
+			returnValue[4] = startAngle; 
+			returnValue[5] = sweepAngle;
+			
+			return returnValue;
+		}
+		
+
+		
+	}
+}

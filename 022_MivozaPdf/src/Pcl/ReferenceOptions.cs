@@ -1,0 +1,519 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Operators;
+
+namespace Mivoza.Pdf.Pcl
+{
+    class ReferenceOptions : PdfContentParser
+    {
+        /// <summary>
+        /// This holds the fragments in drawing order, including fragments from nested forms.
+        /// </summary>
+        protected List<PdfTextFragment> previousUri;
+        PdfContentStreamOperatorType lastOperator;
+
+        public ReferenceOptions()
+        {
+            previousUri = new List<PdfTextFragment>();
+            lastOperator = PdfContentStreamOperatorType.Stroke;
+
+        }
+
+        internal ReferenceOptions(PdfGraphicsState initialState)
+            : base(initialState)
+        {
+            previousUri = new List<PdfTextFragment>();
+            lastOperator = PdfContentStreamOperatorType.Stroke;
+        }
+
+        internal List<PdfTextFragment> PrintComponent
+        { get { return this.previousUri; } }
+
+        public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
+        {
+            if (!IsValidOperator(op, doubleOperands, objectOperands))
+                return;
+
+            EmulatorType tw = context as EmulatorType;
+
+            PdfGraphicsState gs = graphicsState.Peek();
+
+            // Save pushes a copy, so later changes affect only the new top state. Restore discards
+            // it.
+            if (op == PdfContentStreamOperatorType.SaveGraphicsState)
+            {
+                graphicsState.Push(new PdfGraphicsState(gs));
+            }
+            else if (op == PdfContentStreamOperatorType.RestoreGraphicsState)
+            {
+                graphicsState.Pop();
+            }
+            else if (op == PdfContentStreamOperatorType.ConcatenateMatrix)
+            {
+                HandleConcatenateMatrix(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.BeginText)
+            {
+                this.HandleBeginText(gs);
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextMatrix)
+            {
+                this.HandleSetTextMatrix(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.MoveTextPosition)
+            {
+                HandleMoveTextPosition(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.MoveTextPositionSetLeading)
+            {
+                HandleMoveTextPositionSetLeading(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.MoveStartNextTextLine)
+            {
+                this.HandleMoveStartNextTextLine(gs);
+            }
+            else if (op == PdfContentStreamOperatorType.SetCharacterSpacing)
+            {
+                HandleSetCharacterSpacing(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.SetWordSpacing)
+            {
+                HandleSetWordSpacing(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextHorizontalScaling)
+            {
+                HandleSetTextHorizontalScaling(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextLeading)
+            {
+                HandleSetTextLeading(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextRendering)
+            {
+                HandleSetTextRendering(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextRise)
+            {
+                HandleSetTextRise(gs, doubleOperands);
+            }
+            else if (op == PdfContentStreamOperatorType.BeginImage)
+            {
+                this.HandleInlineImage(new PdfContentStreamContainer(tw.PublishSymbol as PdfCosDictionaryContainer), null, false);
+            }
+            else if (op == PdfContentStreamOperatorType.DisplayXObject)
+            {
+                tw = context as EmulatorType;
+                PdfCosDictionary resources = tw.PublishSymbol;
+                PdfCosName name = objectOperands[0] as PdfCosName;
+                PdfCosStream xObject = FindXObjectInResources(resources, name);
+                if (xObject != null)
+                {
+                    string subtype = xObject.GenerateStore("/Subtype", "");
+                    if (subtype == "/Form" && !IsFormInProgress(resources, xObject))
+                    {
+                        PdfCosArray matrixArray = xObject[PdfNames.Matrix] as PdfCosArray;
+                        PdfMatrix matrix;
+                        if (matrixArray != null)
+                        {
+                            matrix = new PdfMatrix(matrixArray.ExtractCondition());
+                             // The state is copied before the form matrix is applied, so the
+                             // form's matrix does not leak into the caller's graphics state.
+                             gs = new PdfGraphicsState(gs);
+                             gs.CTM.Multiply(matrix);
+                        }
+                        // The child parser shares this context, so font decoders and metrics
+                        // cached inside the form are reused. Its fragments are appended after any
+                        // fragments already collected.
+                        TextFileEditor t = new TextFileEditor(gs);
+                        // Parent links the form to the outer resources before they are swapped, so
+                        // a nested check can walk back through every enclosing form.
+                        xObject[PdfNames.Parent] = tw.PublishSymbol;
+                        tw.PublishSymbol = xObject;
+                        t.Context = tw;
+                        t.ParseContent(xObject.DecodedStream, true, true);
+                        // The link and the resources are undone after parsing, so the form is not
+                        // left chained and the outer stream resolves names against its own
+                        // resources again.
+                        xObject[PdfNames.Parent] = null;
+                        tw.PublishSymbol = resources;
+
+                      
+                        // Fragments from the form keep their drawing order relative to the text
+                        // before them.
+                        for (int i = 0; i < t.PrintComponent.Count; i++)
+                        {
+                            this.previousUri.Add(t.PrintComponent[i]);
+                        }
+                    }
+                }
+
+            }
+            else if (op == PdfContentStreamOperatorType.SetTextFontAndSize)
+            {
+                tw = context as EmulatorType;
+                gs.FontSize = doubleOperands[1];
+                PdfCosName fontDictionaryID = objectOperands[0] as PdfCosName;
+                gs.FontDictionaryID = (fontDictionaryID != null) ? fontDictionaryID.Value : "";
+                gs.FontDictionary = FindFontInResources(tw.PublishSymbol, fontDictionaryID);
+                if (gs.FontDictionary != null)
+                {
+                    // Decoders and metrics are cached per font dictionary across the whole page,
+                    // including nested forms.
+                    if (!tw.HideSymbol.ContainsKey(gs.FontDictionary))
+                    {
+                        tw.HideSymbol[gs.FontDictionary] = new FileProvider(gs.FontDictionary, tw.SplitAssistant);
+                    }
+
+                    if (!tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                    {
+                        PdfFontMetrics fm = PdfFontMetrics.ReducePage(gs.FontDictionary, tw.HideSymbol[gs.FontDictionary].PrintDevice);
+                        // A null metrics result is not cached, so it is looked up again on the
+                        // next font selection.
+                        if (fm != null)
+                        {
+                            tw.ToggleDirectory[gs.FontDictionary] = fm;
+                        }
+                    }
+                }
+
+            }
+            else if (op == PdfContentStreamOperatorType.ShowText)
+            {
+                PdfCosString text = objectOperands[0] as PdfCosString;
+                BuildServer(gs, context as EmulatorType, text, op);
+            }
+            else if (op == PdfContentStreamOperatorType.ShowText3)
+            {
+                // The move to the next line must happen before the string is shown.
+                HandleMoveStartNextTextLine(gs);
+                PdfCosString text = objectOperands[0] as PdfCosString;
+                BuildServer(gs, context as EmulatorType, text, op);
+            }
+            else if (op == PdfContentStreamOperatorType.ShowText4)
+            {
+                // The spacing values are set before the move and the show, so they apply to this
+                // string.
+                gs.WordSpacing = doubleOperands[0];
+                gs.CharacterSpacing = doubleOperands[1];
+                HandleMoveStartNextTextLine(gs);
+                PdfCosString text = objectOperands[0] as PdfCosString;
+                BuildServer(gs, context as EmulatorType, text, op);
+            }
+            else if (op == PdfContentStreamOperatorType.ShowText2)
+            {
+                PdfCosArray textArray = objectOperands[0] as PdfCosArray;
+                tw = context as EmulatorType;
+                // Without a decoder for the current font, the array produces no fragment and the
+                // line matrix does not move.
+                if (gs.FontDictionary != null && tw.HideSymbol.ContainsKey(gs.FontDictionary))
+                {
+                    List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
+                    FileProvider fe = tw.HideSymbol[gs.FontDictionary];
+                    double xoffset = 0, xoffsetsum = 0;
+                    for (int i = 0; i < textArray.Length; i++)
+                    {
+                        PdfCosString text = textArray[i] as PdfCosString;
+                        if (text != null)
+                        {
+                            List<PdfTextGlyph> stringGlyphs = fe.OpenPath(text.BinaryValue);
+                            for (int j = 0; j < stringGlyphs.Count; j++)
+                            {
+                                stringGlyphs[j].GlyphCorners[0].X = xoffset;
+                            }
+                            // The sum restarts at each string, so only numbers after the last
+                            // string move the line matrix below.
+                            xoffsetsum = 0;
+                            glyphs.AddRange(stringGlyphs);
+                        }
+                        else
+                        {
+                            PdfCosNumber number = textArray[i] as PdfCosNumber;
+                            if (number != null)
+                            {
+                                xoffset += number.Value;
+                                xoffsetsum += number.Value;
+                            }
+                        }
+                    }
+                    PdfMatrix transform = new PdfMatrix(gs.CTM);
+                    transform.Multiply(gs.Tm);
+                    PdfPoint dscale = transform.PublishSymbol();
+                    PdfTextFragment fragment = new PdfTextFragment();
+                    fragment.FontSize = gs.FontSize;
+                    fragment.TransformedFontSize = gs.FontSize * dscale.Y;
+                    fragment.PostScriptFontName = gs.ShowSolution();
+                    fragment.FormatFile = gs.FontDictionary;
+                    fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
+                    previousUri.Add(fragment);
+                    DisposePane(fragment, gs);
+                    if (tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                    {
+                        PdfFontMetrics fm = tw.ToggleDirectory[gs.FontDictionary];
+                        DisconnectDockingPane(fragment, gs, fm, tw.ReducePage);
+                    }
+                    if (xoffsetsum != 0)
+                    {
+                        // Array numbers are in thousandths and are subtracted. For example, 250 at
+                        // size 10 moves the line back 2.5 units.
+                        gs.Tlm.Translate(-xoffsetsum * gs.FontSize / 1000.0, 0);
+                    }
+                }
+            }
+            // Only operators that pass validation are recorded as the last operator.
+            lastOperator = op;
+        }
+
+        /// <summary>
+        /// This produces one fragment per string. If the current font has no decoder, nothing is
+        /// added and the line matrix does not move.
+        /// </summary>
+        protected internal virtual void BuildServer(PdfGraphicsState gs, EmulatorType emulator, PdfCosString textString, PdfContentStreamOperatorType op)
+        {
+            byte[] text = textString.BinaryValue;
+            if (gs.FontDictionary != null && emulator.HideSymbol.ContainsKey(gs.FontDictionary))
+            {
+                FileProvider fe = emulator.HideSymbol[gs.FontDictionary];
+                List<PdfTextGlyph> glyphs = fe.OpenPath(text);
+                PdfMatrix transform = new PdfMatrix(gs.CTM);
+                transform.Multiply(gs.Tm);
+                PdfPoint dscale = transform.PublishSymbol();
+
+                PdfTextFragment fragment = new PdfTextFragment();
+                fragment.FontSize = gs.FontSize;
+                fragment.TransformedFontSize = gs.FontSize * dscale.Y;
+                fragment.PostScriptFontName = gs.ShowSolution();
+                fragment.FormatFile = gs.FontDictionary;
+                fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
+                previousUri.Add(fragment);
+                DisposePane(fragment, gs);
+                if (emulator.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                {
+                    PdfFontMetrics fm = emulator.ToggleDirectory[gs.FontDictionary];
+                    DisconnectDockingPane(fragment, gs, fm, emulator.ReducePage);
+                }
+            }
+        }
+
+        /// <summary>
+        /// This is a hook for fragment styling. The base version sets nothing.
+        /// </summary>
+        protected virtual void DisposePane(PdfTextFragment fragment, PdfGraphicsState gs)
+        {
+
+        }
+
+        /// <summary>
+        /// This walks the Parent chain from the current resources. If the form already appears in
+        /// the chain, it is being drawn, and drawing it again would recurse without end. The
+        /// visited list stops the walk on a cyclic chain.
+        /// </summary>
+        private static bool IsFormInProgress(PdfCosDictionary resources, PdfCosStream form)
+        {
+            List<PdfCosDictionary> visited = new List<PdfCosDictionary>();
+            PdfCosDictionary current = resources;
+            while (current != null && !visited.Any(v => object.ReferenceEquals(v, current)))
+            {
+                if (object.ReferenceEquals(current, form))
+                {
+                    return true;
+                }
+                visited.Add(current);
+                current = current[PdfNames.Parent] as PdfCosDictionary;
+            }
+            return false;
+        }
+
+        protected void DisconnectDockingPane(PdfTextFragment fragment, PdfGraphicsState gs, PdfFontMetrics metrics, PdfTextExtractionOptions options)
+        {
+
+            PdfTextGlyphCollection glyphs = fragment.Glyphs;
+            double currentXOffset = 0;
+            double advanceWidth = 0;
+            double descent = (metrics.Ascent > 1) ? metrics.Ascent : 750;
+            // This converts glyph units to text space. At size 12 the scale is 0.012, so an
+            // advance of 500 becomes 6.
+            double scale = gs.FontSize / 1000;
+
+            double[] glyphAdvances = new double[glyphs.Count * 2];
+
+            PdfMatrix transform = new PdfMatrix(gs.CTM);
+            // The boxes are built from the line matrix and the accumulated offset rather than from
+            // Tm, and then lifted by the text rise.
+            transform.Multiply(gs.Tlm);
+            transform.Translate(0, gs.TextRise);
+
+            PdfPoint[] points=null;
+            for (int i = 0; i < glyphs.Count; i++)
+            {
+
+                points = glyphs[i].GlyphCorners;
+                // Character spacing is converted into glyph units of 1/1000 of the font size. For
+                // example, a spacing of 0.5 at size 10 adds 50.
+                advanceWidth = metrics.SplitAssistant(glyphs[i].SplitProject) + gs.CharacterSpacing * 1000 / gs.FontSize;
+
+                // Word spacing applies only to a glyph with code 32 whose text is a single space.
+                if (glyphs[i].SplitProject == 32 && glyphs[i].Text == " ")
+                {
+                    advanceWidth += gs.WordSpacing * 1000 / gs.FontSize;
+                }
+
+                glyphAdvances[2 * i] = currentXOffset - points[0].optionsMap;
+                glyphAdvances[2 * i + 1] = advanceWidth;
+
+                // The box's x values are scaled by horizontal scaling, but its height is not.
+                points[0].optionsMap = (currentXOffset - points[0].optionsMap) * scale * gs.HorizontalScaling;
+                points[0].currentWrapper = 0;
+                points[1].optionsMap = points[0].optionsMap + advanceWidth * scale * gs.HorizontalScaling;
+                points[1].currentWrapper = 0;
+                points[2].optionsMap = points[1].optionsMap;
+                points[2].currentWrapper = descent * scale;
+                points[3].optionsMap = points[0].optionsMap;
+                points[3].currentWrapper = descent * scale;
+
+                currentXOffset += advanceWidth;
+                // Each box is transformed only after its x values are set, so the following
+                // glyph's offset still comes from unscaled advances.
+                transform.TransformPoints(points);
+            }
+            double textWidth = 0;
+
+            if (glyphs.Count>0)
+            {
+                // The text width is the last glyph's start plus its advance, in thousandths of the
+                // font size. It is taken before trimming, so the line position always moves past
+                // the whole string, even when glyphs are later dropped.
+                textWidth = glyphAdvances[glyphAdvances.Length - 2] + glyphAdvances[glyphAdvances.Length - 1];
+            }
+            // The line matrix moves by the full string width, so the next show operator starts
+            // after this text.
+            gs.Tlm.Translate(textWidth * scale, 0);
+
+            //trim text
+
+            if (options != null && options.AttachPane != null)
+            {
+                // Trimming removes glyphs and their advance pairs together, so glyphs[k] still
+                // matches advances[2k] and [2k+1] when the text is joined below.
+                glyphAdvances = RemoveSelection(glyphs, options.AttachPane, options.IncludePartialMatches, glyphAdvances);
+            }
+
+            //join text
+            StringBuilder textBuilder = new StringBuilder();
+            List<int> spaceIndices = new List<int>();
+            for (int i = 0; i < glyphAdvances.Length; i += 2)
+            {
+                // A space is added when the gap between this glyph's start and the previous
+                // glyph's end exceeds 170 thousandths of the font size, and only when neither
+                // glyph is already a space. For example, a previous start of 0 with an advance of
+                // 500 and a next start of 700 gives a gap of 200, so a space is added.
+                if (i != 0 && glyphAdvances[i] - (glyphAdvances[i - 2] + glyphAdvances[i - 1]) > 170 && glyphs[i / 2].Text != (" ") && glyphs[(i - 2) / 2].Text != (" "))
+                {
+                    textBuilder.Append(" ");
+                    spaceIndices.Add(i / 2);
+                }
+                textBuilder.Append(glyphs[i / 2].Text);
+            }
+            for (int i = 0; i < spaceIndices.Count; i++)
+            {
+                // Each earlier insertion shifts later positions by one, so i is added to the
+                // index. Recorded indices 3 and 7 become insertions at 3 and then at 8.
+                InsertSpaceGlyph(glyphs, (spaceIndices[i] + i));
+
+            }
+            fragment.Text = textBuilder.ToString();
+
+        }
+
+        private void InsertSpaceGlyph(PdfTextGlyphCollection glyphs, int index)
+        {
+            // An inserted space has code 0 and is marked by this flag. Its box is filled in from
+            // its neighbours below.
+            PdfTextGlyph spaceGlyph = new PdfTextGlyph { Text = " ", SplitProject = 0, UncheckFile = 1, GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() } };
+            if (index == 0)
+            {
+
+                // At the start of the text, the space spans from x = 0 to the first glyph's left
+                // edge.
+                spaceGlyph.GlyphCorners[0].X = 0;
+                spaceGlyph.GlyphCorners[0].Y = glyphs[0].GlyphCorners[0].Y;
+                spaceGlyph.GlyphCorners[1].X = glyphs[0].GlyphCorners[0].X;
+                spaceGlyph.GlyphCorners[1].Y = glyphs[0].GlyphCorners[0].Y;
+                spaceGlyph.GlyphCorners[2].X = glyphs[0].GlyphCorners[3].X;
+                spaceGlyph.GlyphCorners[2].Y = glyphs[0].GlyphCorners[3].Y;
+                spaceGlyph.GlyphCorners[3].X = 0;
+                spaceGlyph.GlyphCorners[3].Y = glyphs[0].GlyphCorners[3].Y;
+            }
+            else
+            {
+                // Between two glyphs, the space spans from the previous glyph's right edge to the
+                // next glyph's left edge.
+                spaceGlyph.GlyphCorners[0].X = glyphs[index - 1].GlyphCorners[1].X;
+                spaceGlyph.GlyphCorners[0].Y = glyphs[index - 1].GlyphCorners[1].Y;
+                spaceGlyph.GlyphCorners[1].X = glyphs[index].GlyphCorners[0].X;
+                spaceGlyph.GlyphCorners[1].Y = glyphs[index].GlyphCorners[0].Y;
+                spaceGlyph.GlyphCorners[2].X = glyphs[index].GlyphCorners[3].X;
+                spaceGlyph.GlyphCorners[2].Y = glyphs[index].GlyphCorners[3].Y;
+                spaceGlyph.GlyphCorners[3].X = glyphs[index - 1].GlyphCorners[2].X;
+                spaceGlyph.GlyphCorners[3].Y = glyphs[index - 1].GlyphCorners[2].Y;
+            }
+            glyphs.GenerateConnection(index, spaceGlyph);
+        }
+
+        private double[] RemoveSelection(PdfTextGlyphCollection glyphs, PdfStandardRectangle area, bool includePartialMatches, double[] advances)
+        {
+            int i, j;
+            int charCount = 0;
+            List<double> tempCharAdv = new List<double>(advances.Length);
+
+            // The loop walks backwards so that removing glyph i does not shift glyphs not yet
+            // visited. Inserting at 0 and 1 keeps the kept pairs in their original order.
+            for (i = glyphs.Count - 1; i >= 0; i--)
+            {
+                charCount = 0;
+                for (j = 0; j < glyphs[i].GlyphCorners.Length; j++)
+                {
+                    if (area.IsPointInRectangle(glyphs[i].GlyphCorners[j]))
+                    {
+                        charCount++;
+                        if (includePartialMatches)
+                        {
+                            break;
+                        }
+                    }
+                }
+
+                // A glyph is kept when all four corners are inside the area. With partial matches,
+                // the corner loop stops at the first hit, so one corner is enough.
+                if (charCount == 4 || (charCount > 0 && includePartialMatches != false))
+                {
+                    tempCharAdv.Insert(0, advances[2 * i]);
+                    tempCharAdv.Insert(1, advances[2 * i + 1]);
+                }
+                else
+                {
+                    glyphs.PrintDevice(i);
+                }
+            }
+
+            advances = tempCharAdv.ToArray();
+
+            if (advances.Length > 0)
+            {
+                // The kept offsets are rebased so the first kept glyph starts at 0. Advances are
+                // left unchanged.
+                double xoff = advances[0];
+                for (i = 0; i < advances.Length; i += 2)
+                {
+                    advances[i] = advances[i] - xoff;
+                }
+            }
+
+            return advances;
+        }
+    }
+}

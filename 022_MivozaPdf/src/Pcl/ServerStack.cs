@@ -1,0 +1,77 @@
+using System.Globalization;
+
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Indirect reference holding an object number and a generation, written as "N G R".
+    /// </summary>
+    internal class ServerStack : PdfCosObject
+    {
+        private long number;
+        private int generation;
+
+        public ServerStack()
+        {
+            optionsMap = PdfCosObjectType.IndirectReference;
+        }
+
+        /// <summary>
+        /// The int object number widens to the long field.
+        /// </summary>
+        public ServerStack(int objectNumber, int generationNumber) : this()
+        {
+            number = objectNumber;
+            generation = generationNumber;
+        }
+
+        public long SearchDialog
+        {
+            get
+            {
+                return number;
+            }
+            set
+            {
+                number = value;
+            }
+        }
+
+        public int NavigateForm
+        {
+            get
+            {
+                return generation;
+            }
+            set
+            {
+                generation = value;
+            }
+        }
+
+        public virtual string PrintSolution()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", number, generation);
+        }
+
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            IconProvider.CloneNetwork(writer.FormatFile, number, generation);
+            IconProvider.AttachPane(writer.FormatFile, "R");
+        }
+
+        /// <summary>
+        /// Two references match when object and generation numbers are both equal.
+        /// </summary>
+        protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
+        {
+            ServerStack other = objectToMatch as ServerStack;
+            if (other == null)
+            {
+                return false;
+            }
+            return other.SearchDialog == SearchDialog && other.NavigateForm == NavigateForm;
+        }
+    }
+}

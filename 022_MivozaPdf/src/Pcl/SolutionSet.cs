@@ -1,0 +1,560 @@
+namespace Mivoza.Pdf.Pcl
+{
+/// <summary>
+/// Parses COS objects token by token from the shared lexer, using the caller's buffer as scratch
+/// space; each token's bytes sit at the start of the buffer and its length is the returned symbol
+/// count.
+/// </summary>
+internal class SolutionSet
+{
+private Mivoza.Pdf.Core.PdfStream stream;
+private MenuLayout lexer;
+private Mivoza.Pdf.Core.Security.PdfSecurityHandler securityHandler;
+
+internal SolutionSet(Mivoza.Pdf.Core.PdfStream stream)
+{
+this.stream = stream;
+lexer = new MenuLayout(stream);
+securityHandler = new SolutionService();
+}
+
+internal Mivoza.Pdf.Core.PdfStream AttachPane
+{
+get
+{
+return stream;
+}
+}
+
+internal MenuLayout SplitProject
+{
+get
+{
+return lexer;
+}
+}
+
+internal Mivoza.Pdf.Core.Security.PdfSecurityHandler UncheckFile
+{
+get
+{
+return securityHandler;
+}
+set
+{
+securityHandler = value;
+}
+}
+
+internal Mivoza.Pdf.Core.Cos.PdfCosArray FindVector(byte[] buffer, long objectNumber, int generation)
+{
+int firstNumber = 0;
+int secondNumber = 0;
+int pendingNumbers = 0;
+MethodToken methodToken;
+int symbol;
+Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray = new Mivoza.Pdf.Core.Cos.PdfCosArray();
+while (true)
+{
+// A negative symbol count ends parsing, and every level then returns null so a truncated array is
+// never handed back partly built.
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+{
+return null;
+}
+switch (methodToken)
+{
+case MethodToken.optionsMap:
+case MethodToken.namesMap:
+break;
+default:
+// Numbers are held back because two integers may be the start of an "n g R" reference; once any
+// other token arrives, the held numbers are flushed as plain numbers, in order.
+if (pendingNumbers > 0)
+{
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber));
+}
+if (pendingNumbers > 1)
+{
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)secondNumber));
+}
+pendingNumbers = 0;
+break;
+}
+// A third integer shifts the window: the oldest held number is committed and the second becomes
+// the first, so "1 2 3 0 R" yields 1, 2 and a reference to object 3, generation 0.
+if (methodToken == MethodToken.optionsMap && pendingNumbers == 2)
+{
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber));
+firstNumber = secondNumber;
+--pendingNumbers;
+}
+switch (methodToken)
+{
+case MethodToken.childCategory:
+case MethodToken.valuesHeader:
+case MethodToken.reasonHeader:
+case MethodToken.captionPosition:
+case MethodToken.generatorInstance:
+case MethodToken.timerID:
+return null;
+case MethodToken.containerHeader:
+// OrderView is set to false only on the array returned here, after a successful parse.
+pdfCosArray.OrderView = false;
+return pdfCosArray;
+case MethodToken.optionsMap:
+if (pendingNumbers == 0)
+{
+// Integer tokens are truncated to int; only the first two are stored, and the counter stays at 2
+// or below because of the shift above.
+firstNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+}
+if (pendingNumbers == 1)
+{
+secondNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+}
+++pendingNumbers;
+continue;
+case MethodToken.namesMap:
+// A reference marker without two held integers makes the whole array invalid.
+if (pendingNumbers != 2)
+{
+return null;
+}
+pdfCosArray.Add(new ServerStack(firstNumber, secondNumber));
+pendingNumbers = 0;
+continue;
+case MethodToken.nextNames:
+Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray1 = this.FindVector(buffer, objectNumber, generation);
+if (pdfCosArray1 == null)
+{
+return null;
+}
+pdfCosArray.Add(pdfCosArray1);
+continue;
+case MethodToken.currentVersion:
+Mivoza.Pdf.Core.Cos.PdfCosDictionary pdfCosDictionary = this.CloneNetwork(buffer, objectNumber, generation);
+if (pdfCosDictionary == null)
+{
+return null;
+}
+pdfCosArray.Add(pdfCosDictionary);
+continue;
+case MethodToken.outputHeader:
+// Name tokens come back without their leading slash, so it is added before the name table lookup.
+pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
+continue;
+case MethodToken.currentWrapper:
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol)));
+continue;
+case MethodToken.idID:
+byte[] data = new byte[symbol];
+System.Array.Copy(buffer, data, symbol);
+// String bytes are copied out before decryption, because the buffer is reused by the next token;
+// the object number is cast to int for the handler.
+data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+if (data == null)
+{
+// A string the handler rejects becomes empty here, not null, so the array keeps its element count.
+data = new byte[0];
+}
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+pdfCosString.BinaryValue = data;
+pdfCosArray.Add(pdfCosString);
+continue;
+case MethodToken.rootName:
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true));
+continue;
+case MethodToken.nameInitialized:
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false));
+continue;
+case MethodToken.rootOptions:
+break;
+default:
+return null;
+}
+// Only the null token falls through the switch to this line; every other accepted token has
+// already continued the loop.
+pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage);
+}
+}
+
+internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CloneNetwork(byte[] buffer, long objectNumber, int generation)
+{
+System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, objectNumber, generation);
+return new Mivoza.Pdf.Core.Cos.PdfCosDictionary(dictionary);
+}
+
+/// <summary>
+/// Returns null on any malformed entry or early end of data, and otherwise the entries read up to
+/// the closing token or an "ID" keyword.
+/// </summary>
+internal System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> CloneDialog(byte[] buffer, long objectNumber, int generation)
+{
+MethodToken methodToken;
+string key = null;
+Mivoza.Pdf.Core.Cos.PdfCosObject item;
+int symbol;
+long firstNumber;
+long secondNumber;
+bool reparse = true;
+System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = new System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject>();
+while (true)
+{
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+{
+return null;
+}
+reparse = true;
+// The loop repeats without reading a new token when a lookahead token, taken to finish a bare
+// number, has to be handled as the next key or terminator.
+while (reparse)
+{
+reparse = false;
+if (methodToken == MethodToken.captionPosition)
+{
+return dictionary;
+}
+// A two-byte "ID" keyword (bytes 73, 68) also ends the dictionary, as in an inline image header.
+if (methodToken == MethodToken.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
+{
+return dictionary;
+}
+if (methodToken != MethodToken.outputHeader)
+{
+return null;
+}
+key = ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+{
+return null;
+}
+switch (methodToken)
+{
+case MethodToken.nextNames:
+item = this.FindVector(buffer, objectNumber, generation);
+if (item == null)
+{
+return null;
+}
+break;
+case MethodToken.currentVersion:
+item = this.CloneNetwork(buffer, objectNumber, generation);
+if (item == null)
+{
+return null;
+}
+break;
+case MethodToken.outputHeader:
+item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+break;
+case MethodToken.currentWrapper:
+item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+break;
+case MethodToken.idID:
+byte[] data = new byte[symbol];
+System.Array.Copy(buffer, data, symbol);
+data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+if (data != null)
+{
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+pdfCosString.BinaryValue = data;
+item = pdfCosString;
+}
+else
+{
+// A string that fails decryption is stored as an empty string, unlike the top-level object parse,
+// which stores null.
+item = new Mivoza.Pdf.Core.Cos.PdfCosString();
+}
+break;
+case MethodToken.rootName:
+item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
+break;
+case MethodToken.nameInitialized:
+item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
+break;
+case MethodToken.rootOptions:
+item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+break;
+case MethodToken.optionsMap:
+firstNumber = (long)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+{
+return null;
+}
+// A number followed by a terminator or name is a plain value; it is stored under the current key,
+// and that lookahead token is parsed again.
+if (methodToken == MethodToken.captionPosition || methodToken == MethodToken.outputHeader || (methodToken == MethodToken.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
+{
+Mivoza.Pdf.Core.Cos.PdfCosName numberName = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + key);
+dictionary[numberName] = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber);
+reparse = true;
+continue;
+}
+if (methodToken == MethodToken.optionsMap)
+{
+secondNumber = (long)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+{
+return null;
+}
+if (methodToken == MethodToken.namesMap)
+{
+item = new ServerStack((int)firstNumber, (int)secondNumber);
+break;
+}
+}
+// Two numbers not followed by the reference marker make the dictionary invalid.
+return null;
+default:
+return null;
+}
+// An empty key is dropped, so that entry is skipped without failing the parse.
+if (key != null && key.Length > 0)
+{
+Mivoza.Pdf.Core.Cos.PdfCosName matchingName = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + key);
+dictionary[matchingName] = item;
+}
+key = null;
+item = null;
+}
+}
+}
+
+/// <summary>
+/// Parses a single value with object number and generation 0, so strings are not decrypted and are
+/// taken from the raw bytes.
+/// </summary>
+internal Mivoza.Pdf.Core.Cos.PdfCosObject FormatFile(byte[] buffer, int objectNumber)
+{
+MethodToken methodToken;
+int symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
+switch (methodToken)
+{
+case MethodToken.nextNames:
+pdfCosObject = this.FindVector(buffer, 0L, 0);
+if (pdfCosObject == null)
+return null;
+break;
+case MethodToken.currentVersion:
+System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, 0L, 0);
+if (dictionary == null)
+return null;
+Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer container = new Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer(dictionary);
+container.ExtractPane = objectNumber;
+container.OriginalObjectNumber = objectNumber;
+pdfCosObject = container;
+break;
+case MethodToken.outputHeader:
+pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+break;
+case MethodToken.optionsMap:
+case MethodToken.currentWrapper:
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+break;
+case MethodToken.idID:
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(buffer, 0, symbol));
+break;
+case MethodToken.rootName:
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
+break;
+case MethodToken.nameInitialized:
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
+break;
+case MethodToken.rootOptions:
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNull();
+break;
+default:
+return null;
+}
+return pdfCosObject;
+}
+
+/// <summary>
+/// Reads an indirect object "num gen obj", then its value, and, if a stream keyword follows, the
+/// stream data.
+/// </summary>
+internal Mivoza.Pdf.Core.Cos.PdfCosObject PublishSymbol(byte[] buffer)
+{
+Mivoza.Pdf.Core.Cos.PdfCosObject obj = null;
+long objectNumber = 0L;
+int generation = 0;
+long dataOffset = 0L;
+MethodToken methodToken;
+Mivoza.Pdf.Core.PdfBlockStream streamData = null;
+int symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+if (methodToken != MethodToken.optionsMap)
+return null;
+objectNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+if (methodToken != MethodToken.optionsMap)
+return null;
+generation = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+if (methodToken != MethodToken.valuesHeader)
+return null;
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+bool tokenRead = false;
+switch (methodToken)
+{
+case MethodToken.nextNames:
+obj = this.FindVector(buffer, objectNumber, generation);
+if (obj == null)
+return null;
+break;
+case MethodToken.currentVersion:
+obj = this.CloneNetwork(buffer, objectNumber, generation);
+if (obj == null)
+return null;
+break;
+case MethodToken.outputHeader:
+obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+break;
+case MethodToken.currentWrapper:
+obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+break;
+case MethodToken.idID:
+byte[] data = new byte[symbol];
+System.Array.Copy(buffer, data, symbol);
+data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+if (data != null)
+{
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+pdfCosString.BinaryValue = data;
+obj = pdfCosString;
+}
+else
+{
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+}
+break;
+case MethodToken.rootName:
+obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
+break;
+case MethodToken.nameInitialized:
+obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
+break;
+case MethodToken.rootOptions:
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+break;
+case MethodToken.optionsMap:
+int firstValue = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+// A number followed directly by the stream keyword or the end-object token is a plain number; that
+// token has then already been read.
+if (methodToken == MethodToken.currentName || methodToken == MethodToken.reasonHeader)
+{
+obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstValue);
+tokenRead = true;
+break;
+}
+if (methodToken == MethodToken.optionsMap)
+{
+int secondValue = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+if (methodToken == MethodToken.namesMap)
+{
+obj = new ServerStack(firstValue, secondValue);
+break;
+}
+}
+return null;
+case MethodToken.reasonHeader:
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+tokenRead = true;
+break;
+default:
+return null;
+}
+if (!tokenRead)
+{
+symbol = lexer.PublishSymbol(buffer, out methodToken);
+if (symbol < 0)
+return null;
+}
+if (methodToken == MethodToken.currentName)
+{
+// After the stream keyword, spaces are skipped and a CR LF pair is consumed, so the data offset
+// points at the first data byte. A bare CR, once consumed, is not put back.
+int nextByte = stream.ReadByte();
+while (nextByte == 32)
+nextByte = stream.ReadByte();
+if (nextByte == 13 && stream.Peek() == 10)
+stream.ReadByte();
+dataOffset = stream.Position;
+// The stream body is read only when /Length is a direct number; -1 marks it as absent, and then
+// only the offset is kept.
+int length = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SortEditor("/Length", -1);
+if (length >= 0)
+{
+streamData = HideSymbol(length, (int)objectNumber, generation, securityHandler, buffer);
+}
+}
+else if (methodToken == MethodToken.reasonHeader)
+dataOffset = 0L;
+if (obj.Type == Mivoza.Pdf.Core.Cos.PdfCosObjectType.Dictionary)
+{
+Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer dictionaryContainer;
+// A positive offset, set only after a stream keyword, turns the dictionary into a stream object;
+// otherwise it becomes a plain container.
+if (dataOffset > 0L)
+{
+dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SearchMethod();
+Mivoza.Pdf.Core.Cos.PdfCosStream pdfCosStream = (Mivoza.Pdf.Core.Cos.PdfCosStream)dictionaryContainer;
+pdfCosStream.InternalStream = streamData;
+pdfCosStream.BuildServer = dataOffset;
+}
+else
+dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SearchToolbar();
+dictionaryContainer.ExtractPane = objectNumber;
+dictionaryContainer.OriginalObjectNumber = objectNumber;
+dictionaryContainer.NavigateForm = generation;
+obj = dictionaryContainer;
+}
+return obj;
+}
+
+/// <summary>
+/// Copies length bytes from the stream in chunks of at most the buffer size, then passes the result
+/// through the security handler.
+/// </summary>
+internal Mivoza.Pdf.Core.PdfBlockStream HideSymbol(int length, int objectNumber, int generation, Mivoza.Pdf.Core.Security.PdfSecurityHandler handler, byte[] buffer)
+{
+Mivoza.Pdf.Core.PdfBlockStream blockStream = new Mivoza.Pdf.Core.PdfBlockStream();
+int requested;
+int read;
+do
+{
+requested = buffer.Length < length ? buffer.Length : length;
+read = stream.Read(buffer, 0, requested);
+blockStream.Write(buffer, 0, read);
+length -= read;
+}
+while (length > 0 && requested == read);
+// The position is rewound so the handler reads the data from the start.
+blockStream.Position = 0L;
+return handler.ToggleEditor((System.IO.Stream)blockStream, objectNumber, generation) as Mivoza.Pdf.Core.PdfBlockStream;
+}
+}
+}

@@ -1,0 +1,89 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Media clip dictionary. A new instance always starts with /S /MCD and a /P entry whose /TF is
+	/// "TEMPACCESS".
+	/// </summary>
+	internal class StreamSite
+	{
+		private PdfCosDictionaryContainer optionsMap;
+		private RegistryTree currentWrapper = null;
+
+		internal StreamSite()
+		{
+			this.optionsMap = new PdfCosDictionaryContainer();
+			this.optionsMap[PdfNames.S] = PdfNames.MCD;
+			PdfCosDictionary p = new PdfCosDictionary();
+			p[PdfNames.TF] = new PdfCosString("TEMPACCESS");
+			this.optionsMap[PdfNames.P] = p;
+		}
+
+		/// <summary>
+		/// Gets or sets the underlying PDF dictionary.
+		/// </summary>
+		internal PdfCosDictionaryContainer OpenPath
+		{
+
+			get
+			{
+				return this.optionsMap;
+			}
+			set
+			{
+				this.optionsMap = value;
+			}
+		}
+
+		internal string AttachPane
+		{
+			get
+			{
+				// Returns the empty string when /N is absent, so an unnamed clip cannot be told
+				// apart from one named "".
+				return this.optionsMap.GenerateStore("/N", "");
+			}
+			set
+			{
+				this.optionsMap[PdfNames.N] = new PdfCosString(value);
+			}
+		}
+
+		public string SplitProject
+		{
+			get
+			{
+				return this.optionsMap.GenerateStore("/CT", "");
+			}
+			set
+			{
+				this.optionsMap[PdfNames.CT] = new PdfCosString(value);
+			}
+		}
+
+		internal RegistryTree UncheckFile
+		{
+			get
+			{
+				return this.currentWrapper;
+			}
+			set
+			{
+				// The field and the /D entry are kept in step; null clears /D rather than leaving
+				// stale data.
+				this.currentWrapper = value;
+
+				if (this.currentWrapper != null)
+				{
+					this.optionsMap[PdfNames.D] = this.currentWrapper.OpenPath;
+				}
+				else
+				{
+					this.optionsMap[PdfNames.D] = null;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,333 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class SymbolSite
+    {
+        #region Public Methods
+
+        internal static PdfBlockStream GenerateConnection(System.IO.Stream pfbStream, out Int32[] sectionLengths)
+        {
+
+            var length = (int)pfbStream.Length;
+
+            // 3 sections/segments
+            Int32 sectionLength = 0;
+
+            PdfBlockStream result = new PdfBlockStream();
+
+            sectionLengths = new Int32[3];
+
+            // expected section types
+            Byte[] sctsn = new Byte[] { 1, 2, 1 };
+
+            for (int i = 0; i < 3; i++)
+            {
+                // check segment/section marker
+                if (pfbStream.ReadByte() != 0x80)
+                {
+                    throw new Exception("Section " + i + " identifier is invalid in PDF stream");
+                }
+
+                // check segment/section type
+                if (pfbStream.ReadByte() != sctsn[i])
+                {
+                    throw new Exception("Section " + i + " type is invalid in PFB stream");
+                }
+
+                // read length of segment/section
+                sectionLength = pfbStream.ReadByte();
+                sectionLength += (pfbStream.ReadByte() << 8);
+                sectionLength += (pfbStream.ReadByte() << 16);
+                sectionLength += (pfbStream.ReadByte() << 24);
+
+                sectionLengths[i] = sectionLength;
+
+                int len = sectionLength;
+                if (i == 2)
+                {
+                    len = (int)length - 18 - sectionLengths[0] - sectionLengths[1];
+                }
+
+                // section data must fit in the remaining bytes of the stream
+                if (len < 0 || len > length - pfbStream.Position)
+                {
+                    throw new Exception("Section " + i + " length is invalid in PFB stream");
+                }
+
+                byte[] data = new byte[len];
+
+                pfbStream.Read(data, 0, data.Length);
+
+                result.Write(data, 0, len);
+            }
+
+            return result;
+        }
+
+        #endregion
+    }
+    internal class MemoryLayout
+    {
+        internal ushort version;
+
+        internal ulong size;
+
+        internal byte[] copyright;
+
+        internal ushort type;
+
+        internal ushort points;
+
+        internal ushort verticalResolution;
+
+        internal ushort horizontalResolution;
+
+        internal ushort ascent;
+
+        internal ushort internalLeading;
+
+        internal ushort externalLeading;
+
+        internal byte italic;
+
+        internal byte underline;
+
+        internal byte strikeOut;
+
+        internal ushort weight;
+
+        internal byte charSet;
+
+        internal ushort pixelWidth;
+
+        internal ushort pixelHeight;
+
+        internal byte pitchAndFamily;
+
+        internal ushort avgWidth;
+
+        internal ushort maxWidth;
+
+        internal byte firstChar;
+
+        internal byte lastChar;
+
+        internal byte defaultChar;
+
+        internal byte breakChar;
+
+        internal ushort widthBytes;
+
+        internal ulong device;
+
+        internal ulong face;
+
+        internal ulong bitsPointer;
+
+        internal ulong bitsOffset;
+
+        internal ushort sizeFields;
+
+        internal ulong extMetricsOffset;
+
+        internal ulong extentTable;
+
+        internal ulong originTable;
+
+        internal ulong pairKernTable;
+
+        internal ulong trackKernTable;
+
+        internal ulong driverInfo;
+    }
+    internal class PackageType
+    {
+        internal ushort size;
+
+        internal byte[] pointSizeData;
+
+        internal ushort capHeight;
+
+        internal ushort xHeight;
+
+        internal ushort lowerCaseAscent;
+
+        internal ushort lowerCaseDescent;
+
+        internal short slant;
+
+        internal short superScript;
+
+        internal short subScript;
+
+        internal short superScriptSize;
+
+        internal short subScriptSize;
+
+        internal short underlineOffset;
+
+        internal short underlineWidth;
+    }
+    internal class AddinContext
+    {
+        protected string optionsMap;
+
+        internal AddinContext(string fileName)
+        {
+            this.optionsMap = fileName;
+        }
+
+        internal PluginSettings PrintDevice(System.IO.Stream pfmStream)
+        {
+            MenuInfo stream = new MenuInfo(pfmStream);
+
+            MemoryLayout memLayout = ReadHeader(stream);
+
+            PackageType fontHeader = ReadExtendedMetrics(stream, (long)memLayout.extMetricsOffset);
+
+            string familyName = ReadFontName(stream, (long)memLayout.driverInfo);
+
+            if (familyName == "")
+            {
+                int nameStart = this.optionsMap.LastIndexOf("\\");
+                nameStart = nameStart == -1 ? 0 : nameStart + 1;
+                int nameEnd = this.optionsMap.LastIndexOf(".");
+                nameEnd = nameEnd == -1 ? this.optionsMap.Length : nameEnd;
+                familyName = this.optionsMap.Substring(nameStart, nameEnd - nameStart);
+            }
+
+            int[] glyphWidths = ReadWidths(stream, (long)memLayout.extentTable, memLayout.firstChar, memLayout.lastChar);
+
+            PluginSettings result = new PluginSettings();
+            result.GeneratePartition = familyName;
+            result.ConnectDrive = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
+            result.SearchDialog = memLayout.ascent;
+            result.PrintSolution = fontHeader.capHeight;
+            result.NavigateForm = fontHeader.lowerCaseDescent;
+            result.CleanToolbar = new double[] { result.ConnectDrive ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
+            result.ToggleEditor = fontHeader.slant / (float)10;
+            result.ConnectPage = 80;
+            result.CloseGroup = fontHeader.xHeight;
+            result.GenerateStore = memLayout.firstChar;
+            result.ShowSolution = memLayout.lastChar;
+
+            double spaceWidth = 0;
+            for (int i = memLayout.firstChar; i <= memLayout.lastChar; i++)
+            {
+                result.RegisterNetwork[i] = glyphWidths[i - memLayout.firstChar];
+                if (i == 32)
+                {
+                    spaceWidth = glyphWidths[i - memLayout.firstChar];
+                }
+            }
+
+            result.CleanMenuItem = spaceWidth;
+
+            return result;
+        }
+
+        private MemoryLayout ReadHeader(NodeStream stream)
+        {
+            MemoryLayout result = new MemoryLayout();
+
+            // read font info
+            result.version = stream.SplitProject();
+            result.size = stream.FindVector();
+            result.copyright = stream.CloneDialog(60);
+            result.type = stream.SplitProject();
+            result.points = stream.SplitProject();
+            result.verticalResolution = stream.SplitProject();
+            result.horizontalResolution = stream.SplitProject();
+            result.ascent = stream.SplitProject();
+            result.internalLeading = stream.SplitProject();
+            result.externalLeading = stream.SplitProject();
+            result.italic = (byte)stream.OpenPath();
+            result.underline = (byte)stream.OpenPath();
+            result.strikeOut = (byte)stream.OpenPath();
+            result.weight = stream.SplitProject();
+            result.charSet = (byte)stream.OpenPath();
+            result.pixelWidth = stream.SplitProject();
+            result.pixelHeight = stream.SplitProject();
+            result.pitchAndFamily = (byte)stream.OpenPath();
+            result.avgWidth = stream.SplitProject();
+            result.maxWidth = stream.SplitProject();
+            result.firstChar = (byte)stream.OpenPath();
+            result.lastChar = (byte)stream.OpenPath();
+            result.defaultChar = (byte)stream.OpenPath();
+            result.breakChar = (byte)stream.OpenPath();
+            result.widthBytes = stream.SplitProject();
+            result.device = stream.FindVector();
+            result.face = stream.FindVector();
+            result.bitsPointer = stream.FindVector();
+            result.bitsOffset = stream.FindVector();
+            result.sizeFields = stream.SplitProject();
+            result.extMetricsOffset = stream.FindVector();
+            result.extentTable = stream.FindVector();
+            result.originTable = stream.FindVector();
+            result.pairKernTable = stream.FindVector();
+            result.trackKernTable = stream.FindVector();
+            result.driverInfo = stream.FindVector();
+
+            return result;
+        }
+
+        private PackageType ReadExtendedMetrics(NodeStream stream, long offset)
+        {
+
+            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+
+            PackageType result = new PackageType();
+
+            result.size = stream.SplitProject();
+            result.pointSizeData = stream.CloneDialog(12);
+            result.capHeight = stream.SplitProject();
+            result.xHeight = stream.SplitProject();
+            result.lowerCaseAscent = stream.SplitProject();
+            result.lowerCaseDescent = stream.SplitProject();
+            result.slant = stream.AttachPane();
+            result.superScript = stream.AttachPane();
+            result.subScript = stream.AttachPane();
+            result.superScriptSize = stream.AttachPane();
+            result.subScriptSize = stream.AttachPane();
+            result.underlineOffset = stream.AttachPane();
+            result.underlineWidth = stream.AttachPane();
+
+            return result;
+        }
+
+        private string ReadFontName(NodeStream stream, long offset)
+        {
+            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+
+            byte[] buffer = stream.CloneDialog(256);
+
+            int i = 0;
+            for (; i < 256; i++)
+            {
+                if (buffer[i] == 0x00) break;
+
+            }
+
+            string result = ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, i);
+
+            return result;
+        }
+
+        private int[] ReadWidths(NodeStream stream, long offset, byte firstChar, byte lastChar)
+        {
+            int[] result = new int[lastChar - firstChar + 1];
+
+            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = stream.SplitProject();
+            }
+
+            return result;
+        }
+    }
+}

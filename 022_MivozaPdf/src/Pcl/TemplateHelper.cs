@@ -1,0 +1,12 @@
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// optionsMap (0) is the default value of this type.
+	/// </summary>
+	internal enum TemplateHelper
+	{
+		optionsMap,
+		currentWrapper,
+		namesMap
+	}
+}

@@ -1,0 +1,620 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Holds metrics parsed from an AFM file. The constructor values apply whenever the file omits
+    /// a key.
+    /// </summary>
+    internal class PluginSettings
+    {
+        private string fontName;
+        private string fullName;
+        private string familyName;
+        private string weight;
+        private double italicAngle;
+        private bool isFixedPitch;
+        private string characterSet;
+        private double[] fontBBox;
+        private double underlinePosition;
+        private double underlineThickness;
+        private string encodingScheme = "FontSpecific";
+        private double capHeight;
+        private double xHeight;
+        private double ascender;
+        private double descender;
+        private double stdHW;
+        private double stdVW;
+        private System.Collections.Generic.Dictionary<int, double> charWidths;
+        private double missingWidth;
+        private double maxWidth;
+        private int firstChar;
+        private int lastChar;
+
+        internal PluginSettings()
+        {
+            this.fontName = "";
+            this.fullName = "";
+            this.familyName = "";
+            this.weight = "";
+            this.italicAngle = 0.0;
+            this.isFixedPitch = false;
+            this.characterSet = "";
+            this.fontBBox = new double[] { -50.0, -200.0, 1000.0, 900.0 };
+            this.underlinePosition = -100.0;
+            this.underlineThickness = 50.0;
+            this.encodingScheme = "FontSpecific";
+
+            this.capHeight = 700;
+            this.xHeight = 480;
+            this.ascender = 800;
+            this.descender = -200;
+            this.stdHW = 0;
+            this.stdVW = 80;
+            this.charWidths = new System.Collections.Generic.Dictionary<int, double>();
+        }
+
+        internal string GeneratePartition
+        {
+            get
+            {
+                return this.fontName;
+            }
+            set
+            {
+                this.fontName = value;
+            }
+        }
+
+        internal string InsertBitmap
+        {
+            get
+            {
+                return this.fullName;
+            }
+            set
+            {
+                this.fullName = value;
+            }
+        }
+
+        internal string DisposeActivity
+        {
+            get
+            {
+                return this.familyName;
+            }
+            set
+            {
+                this.familyName = value;
+            }
+        }
+
+        internal string UnregisterBuilder
+        {
+            get
+            {
+                return this.weight;
+            }
+            set
+            {
+                this.weight = value;
+            }
+        }
+
+        internal double ToggleEditor
+        {
+            get
+            {
+                return this.italicAngle;
+            }
+            set
+            {
+                this.italicAngle = value;
+            }
+        }
+
+        internal bool ConnectDrive
+        {
+            get
+            {
+                return this.isFixedPitch;
+            }
+            set
+            {
+                this.isFixedPitch = value;
+            }
+        }
+
+        internal string DisableAction
+        {
+            get
+            {
+                return this.characterSet;
+            }
+            set
+            {
+                this.characterSet = value;
+            }
+        }
+
+        internal double[] CleanToolbar
+        {
+            get
+            {
+                return this.fontBBox;
+            }
+            set
+            {
+                this.fontBBox = value;
+            }
+        }
+
+        internal double UpdateActivity
+        {
+            get
+            {
+                return this.underlinePosition;
+            }
+            set
+            {
+                this.underlinePosition = value;
+            }
+        }
+
+        internal double CleanWindow
+        {
+            get
+            {
+                return this.underlineThickness;
+            }
+            set
+            {
+                this.underlineThickness = value;
+            }
+        }
+
+        internal string GenerateReference
+        {
+            get
+            {
+                return this.encodingScheme;
+            }
+            set
+            {
+                this.encodingScheme = value;
+            }
+        }
+
+        internal double PrintSolution
+        {
+            get
+            {
+                return this.capHeight;
+            }
+            set
+            {
+                this.capHeight = value;
+            }
+        }
+
+        internal double CloseGroup
+        {
+            get
+            {
+                return this.xHeight;
+            }
+            set
+            {
+                this.xHeight = value;
+            }
+        }
+
+        internal double SearchDialog
+        {
+            get
+            {
+                return this.ascender;
+            }
+            set
+            {
+                this.ascender = value;
+            }
+        }
+
+        internal double NavigateForm
+        {
+            get
+            {
+                return this.descender;
+            }
+            set
+            {
+                this.descender = value;
+            }
+        }
+
+        internal double DisableDatabase
+        {
+            get
+            {
+                return this.stdHW;
+            }
+            set
+            {
+                this.stdHW = value;
+            }
+        }
+
+        internal double ConnectPage
+        {
+            get
+            {
+                return this.stdVW;
+            }
+            set
+            {
+                this.stdVW = value;
+            }
+        }
+
+        internal System.Collections.Generic.Dictionary<int, double> RegisterNetwork
+        {
+            get
+            {
+                return this.charWidths;
+            }
+        }
+
+        /// <summary>
+        /// Builds the descriptor Flags value using the PDF bit values: 1 fixed pitch, 4 symbolic,
+        /// 32 nonsymbolic, 64 italic, 131072 small cap and 262144 force bold. For example, a
+        /// fixed-pitch font with StandardEncoding and ItalicAngle -12 gives 1 + 32 + 64 = 97.
+        /// </summary>
+        internal int DisposeControl
+        {
+            get
+            {
+                int result = 0;
+
+                if (this.ConnectDrive)
+                {
+                    result |= 1;
+                }
+
+                if ((this.GenerateReference == "AdobeStandardEncoding") || (this.GenerateReference == "StandardEncoding"))
+                {
+                    result |= 32;
+                }
+                else
+                {
+                    result |= 4;
+                }
+
+                if (this.ToggleEditor < 0)
+                {
+                    result |= 64;
+                }
+
+                // Both name checks are case-sensitive.
+                if (this.GeneratePartition.IndexOf("Caps") >= 0 || this.GeneratePartition.EndsWith("SC"))
+                {
+                    result |= 131072;
+                }
+
+                // Only the exact weight "Bold" sets the force-bold bit.
+                if ((this.UnregisterBuilder == "Bold"))
+                {
+                    result |= 262144;
+                }
+                return result;
+            }
+        }
+
+        internal double CleanMenuItem
+        {
+            get
+            {
+                return this.missingWidth;
+            }
+            set
+            {
+                this.missingWidth = value;
+            }
+        }
+
+        internal double SortEditor
+        {
+            get
+            {
+                return this.maxWidth;
+            }
+            set
+            {
+                this.maxWidth = value;
+            }
+        }
+
+        internal int GenerateStore
+        {
+            get
+            {
+                return this.firstChar;
+            }
+            set
+            {
+                this.firstChar = value;
+            }
+        }
+
+        internal int ShowSolution
+        {
+            get
+            {
+                return this.lastChar;
+            }
+            set
+            {
+                this.lastChar = value;
+            }
+        }
+    }
+
+    internal class TemplateSite
+    {
+        public TemplateSite()
+        {
+        }
+
+        /// <summary>
+        /// Parses AFM text in order: the header keys until StartCharMetrics, then widths until
+        /// EndCharMetrics, then the remaining lines until EndFontMetrics. Throws on an empty
+        /// stream, on a wrong first line, or if any of these sections is missing.
+        /// </summary>
+        internal static PluginSettings GenerateConnection(System.IO.Stream stream)
+        {
+            // The stream is read as UTF-8 text.
+            var sr = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8);
+            string line = sr.ReadLine();
+
+            if (line == null)
+            {
+                throw new System.Exception("The AFM stream is empty.");
+            }
+
+            if (!line.StartsWith("StartFontMetrics"))
+            {
+                throw new System.Exception("The AFM Stream is not valid because it does not starts with StartFontMetrics tag.");
+            }
+
+            var xfont = new PluginSettings();
+            bool startCharMetricsFound = false;
+            string[] arrayLine;
+
+            do
+            {
+                line = sr.ReadLine();
+
+                if (line == null)
+                {
+                    break;
+                }
+
+                // A line holding only a key gives one token and is skipped by the length check
+                // below.
+                arrayLine = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+
+                if (arrayLine.Length > 1)
+                {
+                    switch (arrayLine[0])
+                    {
+                        case "FontName":
+                            xfont.GeneratePartition = arrayLine[1];
+                            break;
+
+                        case "FullName":
+                            xfont.InsertBitmap = arrayLine[1];
+                            break;
+
+                        case "FamilyName":
+                            xfont.DisposeActivity = arrayLine[1];
+                            break;
+
+                        case "Weight":
+                            xfont.UnregisterBuilder = arrayLine[1];
+                            break;
+
+                        case "FontBBox":
+                            // FontBBox expects four numbers after the key.
+                            xfont.CleanToolbar = new[] { double.Parse(arrayLine[1], CultureInfo.InvariantCulture), double.Parse(arrayLine[2], CultureInfo.InvariantCulture), double.Parse(arrayLine[3], CultureInfo.InvariantCulture), double.Parse(arrayLine[4], CultureInfo.InvariantCulture) };
+                            break;
+
+                        case "EncodingScheme":
+                            xfont.GenerateReference = arrayLine[1];
+                            break;
+
+                        case "CharacterSet":
+                            xfont.DisableAction = arrayLine[1];
+                            break;
+
+                        case "CapHeight":
+                            xfont.PrintSolution = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "XHeight":
+                            xfont.CloseGroup = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "Ascender":
+                            xfont.SearchDialog = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "Descender":
+                            xfont.NavigateForm = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "StdHW":
+                            xfont.DisableDatabase = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "StdVW":
+                            xfont.ConnectPage = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "UnderlinePosition":
+                            xfont.UpdateActivity = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "UnderlineThickness":
+                            xfont.CleanWindow = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "ItalicAngle":
+                            xfont.ToggleEditor = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "IsFixedPitch":
+                            // Only the exact lowercase "true" sets fixed pitch.
+                            xfont.ConnectDrive = (arrayLine[1] == "true");
+                            break;
+
+                        // starts char metrics section
+                        case "StartCharMetrics":
+                            startCharMetricsFound = true;
+                            break;
+                    }
+                }
+            }
+            while (!startCharMetricsFound);
+
+            // Reached only when the stream ends before StartCharMetrics.
+            if (!startCharMetricsFound)
+            {
+                throw new System.Exception("The StartCharMetrics section is missing in AFM stream.");
+            }
+
+            // keep reading widths if character metrics section exists
+            bool endCharMetricsFound = false;
+            double widthForSpaceCharacter = 0;
+            double maxWidth = 0;
+            // firstChar starts at 999 so that any real code replaces it. If there are no character
+            // lines, the range stays at 999 to 0.
+            int firstChar = 999;
+            int lastChar = 0;
+
+            while (true)
+            {
+                line = sr.ReadLine();
+
+                if (line == null)
+                {
+                    break;
+                }
+
+                if (line.StartsWith("EndCharMetrics"))
+                {
+                    endCharMetricsFound = true;
+                    break;
+                }
+
+                // Splitting on spaces and semicolons turns "C 32 ; WX 250 ; N space ;" into the
+                // tokens C, 32, WX, 250, N, space.
+                arrayLine = line.Split(new char[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+                int currentChar = 0;
+
+                for (int i = 0; i < arrayLine.Length; i++)
+                {
+                    //Metric name C (charater) WX (dw); name space
+                    bool parsingCompleted = false;
+                    switch (arrayLine[i])
+                    {
+                        case "C":
+                            currentChar = int.Parse(arrayLine[i + 1], CultureInfo.InvariantCulture);
+                            break;
+
+                        case "WX":
+                            xfont.RegisterNetwork[currentChar] = double.Parse(arrayLine[i + 1], CultureInfo.InvariantCulture);
+                            parsingCompleted = true;
+                            break;
+                    }
+
+                    if (parsingCompleted)
+                    {
+                        // Stops after WX, so fields after the width are not scanned.
+                        break;
+                    }
+                }
+
+                // Code -1 marks an unencoded glyph. Its width is still stored under key -1, but it
+                // is left out of the range, the maximum width and the space width.
+                if (currentChar != -1)
+                {
+                    if (currentChar == (int)' ')
+                    {
+                        widthForSpaceCharacter = xfont.RegisterNetwork[currentChar];
+                    }
+
+                    if (currentChar < firstChar)
+                    {
+                        firstChar = currentChar;
+                    }
+
+                    if (currentChar > lastChar)
+                    {
+                        lastChar = currentChar;
+                    }
+
+                    if (xfont.RegisterNetwork[currentChar] > maxWidth)
+                    {
+                        maxWidth = xfont.RegisterNetwork[currentChar];
+                    }
+                }
+
+                currentChar = -1;
+            }
+
+            // These values are stored before the EndCharMetrics check, but the object is returned
+            // only if the whole parse succeeds.
+            xfont.CleanMenuItem = widthForSpaceCharacter;
+            xfont.GenerateStore = firstChar;
+            xfont.ShowSolution = lastChar;
+            xfont.SortEditor = maxWidth;
+
+            if (!endCharMetricsFound)
+            {
+                throw new System.Exception("The EndCharMetrics section is missing in AFM stream.");
+            }
+
+            bool endFontMetricsFound = false;
+
+            // Any lines between EndCharMetrics and EndFontMetrics are read and ignored.
+            while (true)
+            {
+                line = sr.ReadLine();
+
+                if (line != null)
+                {
+                    if (line.StartsWith("EndFontMetrics"))
+                    {
+                        endFontMetricsFound = true;
+                        break;
+                    }
+                }
+                else
+                {
+                    break;
+                }
+            }
+
+            if (!endFontMetricsFound)
+            {
+                throw new System.Exception("The EndFontMetrics section is missing in AFM stream.");
+            }
+
+            return xfont;
+        }
+    }
+}

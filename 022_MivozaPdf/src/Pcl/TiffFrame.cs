@@ -1,0 +1,1240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Filters;
+
+namespace Mivoza.Pdf.Pcl
+{
+	// Class representing TIFF image frame IFD as PDF image.
+	internal class TiffFrame
+	{
+		private bool m_IsMaskFrame;
+
+		private ComponentDesigner m_Compression;
+
+		private PluginInvoker m_Photometric;
+
+		private int m_Predictor;
+
+		private NodeStream m_FileStream;
+
+		private Dictionary<AssistantHelper, DiskConverter> m_TagsData;
+
+		private uint[] m_StripOffsets;
+
+		private uint[] m_StripByteCounts;
+
+		private List<byte[]> m_StripsData;
+
+		private List<byte[]> m_RawData;
+
+		private byte[] m_ColorMapData;
+
+		private uint[] m_BitsPerSample;
+
+		private uint[] m_ExtraSamples;
+
+		// Constructor.
+		internal TiffFrame(NodeStream fileStream, bool isMaskFrame)
+		{
+			m_FileStream = fileStream;
+			m_IsMaskFrame = isMaskFrame;
+			m_TagsData = new Dictionary<AssistantHelper, DiskConverter>();
+			m_StripsData = new List<byte[]>();
+			m_RawData = new List<byte[]>();
+		}
+
+		internal Dictionary<AssistantHelper, DiskConverter> TagsData
+		{
+			get
+			{
+				return m_TagsData;
+			}
+		}
+
+		internal List<byte[]> StripsData
+		{
+			get
+			{
+				return m_StripsData;
+			}
+		}
+
+		internal List<byte[]> RawData
+		{
+			get
+			{
+				return m_RawData;
+			}
+		}
+
+		internal byte[] ColorMapData
+		{
+			get
+			{
+				return m_ColorMapData;
+			}
+			set
+			{
+				m_ColorMapData = value;
+			}
+		}
+
+		internal uint[] BitsPerSample
+		{
+			get
+			{
+				return m_BitsPerSample;
+			}
+			set
+			{
+				m_BitsPerSample = value;
+			}
+		}
+
+		internal uint[] ExtraSamples
+		{
+			get
+			{
+				return m_ExtraSamples;
+			}
+			set
+			{
+				m_ExtraSamples = value;
+			}
+		}
+
+		internal int Width
+		{
+			get
+			{
+				int ret = -1;
+				if (m_TagsData.ContainsKey(AssistantHelper.namesMap))
+				{
+					DiskConverter currentTag = m_TagsData[AssistantHelper.namesMap];
+					ret = (int)currentTag.FindVector;
+				}
+				return ret;
+			}
+		}
+
+		internal int Height
+		{
+			get
+			{
+				int ret = -1;
+				if (m_TagsData.ContainsKey(AssistantHelper.rootName))
+				{
+					DiskConverter currentTag = m_TagsData[AssistantHelper.rootName];
+					ret = (int)currentTag.FindVector;
+				}
+				return ret;
+			}
+		}
+
+		internal int SubfileType
+		{
+			get
+			{
+				int ret = -1;
+				if (m_TagsData.ContainsKey(AssistantHelper.nextOptions))
+				{
+					DiskConverter currentTag = m_TagsData[AssistantHelper.nextOptions];
+					ret = (int)currentTag.FindVector;
+				}
+				return ret;
+			}
+		}
+
+		internal int Orientation
+		{
+			get
+			{
+				int ret = -1;
+				if (m_TagsData.ContainsKey(AssistantHelper.outputPosition))
+				{
+					DiskConverter currentTag = m_TagsData[AssistantHelper.outputPosition];
+					ret = (int)currentTag.FindVector;
+				}
+				return ret;
+			}
+		}
+
+		internal void LoadData()
+		{
+			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
+			{
+				LoadRawData();
+			}
+			else if (m_TagsData.ContainsKey(AssistantHelper.logLength) && m_TagsData.ContainsKey(AssistantHelper.containerHeader))
+			{
+				LoadStripsData();
+			}
+		}
+
+		internal void LoadRawData()
+		{
+			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
+			{
+				DiskConverter tag = m_TagsData[AssistantHelper.logLength];
+				if (!FitsInFile(tag))
+				{
+					return;
+				}
+				uint[] offsets = new uint[tag.CloneNetwork];
+				int i;
+				if (offsets.Length == 1)
+				{
+					offsets[0] = tag.FindVector;
+				}
+				else
+				{
+					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
+					for (i = 0; i < offsets.Length; i++)
+					{
+						if (tag.UncheckFile == GroupTree.namesMap)
+						{
+							offsets[i] = m_FileStream.FindVector();
+						}
+						else
+						{
+							offsets[i] = m_FileStream.SplitProject();
+						}
+					}
+				}
+
+				DiskConverter tag2 = m_TagsData[AssistantHelper.containerHeader];
+				if (!FitsInFile(tag2))
+				{
+					return;
+				}
+				uint[] byteCounts = new uint[tag2.CloneNetwork];
+				if (byteCounts.Length == 1)
+				{
+					byteCounts[0] = tag2.FindVector;
+				}
+				else
+				{
+					m_FileStream.CloneNetwork.Seek(tag2.FindVector, SeekOrigin.Begin);
+					for (int j = 0; j < byteCounts.Length; j++)
+					{
+						if (tag2.UncheckFile == GroupTree.namesMap)
+						{
+							byteCounts[j] = m_FileStream.FindVector();
+						}
+						else
+						{
+							byteCounts[j] = m_FileStream.SplitProject();
+						}
+					}
+				}
+
+				if (byteCounts.Length != offsets.Length)
+				{
+					return;
+				}
+
+				for (i = 0; i < offsets.Length; i++)
+				{
+					if (!IsWithinFile(offsets[i], byteCounts[i]))
+					{
+						return;
+					}
+					byte[] data = new byte[(long)byteCounts[i]];
+					m_FileStream.CloneNetwork.Seek((long)offsets[i], SeekOrigin.Begin);
+					int readCount = m_FileStream.CloneNetwork.Read(data, 0, data.Length);
+					if (readCount != data.Length)
+					{
+						return;
+					}
+
+					m_RawData.Add(data);
+				}
+			}
+		}
+
+		private void ReadStripLayout()
+		{
+			if (m_TagsData.ContainsKey(AssistantHelper.logLength) && m_TagsData.ContainsKey(AssistantHelper.containerHeader))
+			{
+				DiskConverter tag = m_TagsData[AssistantHelper.logLength];
+				DiskConverter byteTag = m_TagsData[AssistantHelper.containerHeader];
+				if (!FitsInFile(tag) || !FitsInFile(byteTag))
+				{
+					m_StripOffsets = null;
+					return;
+				}
+				m_StripOffsets = new uint[tag.CloneNetwork];
+				int i;
+				if (m_StripOffsets.Length == 1)
+				{
+					m_StripOffsets[0] = tag.FindVector;
+				}
+				else
+				{
+					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
+					for (i = 0; i < m_StripOffsets.Length; i++)
+					{
+						if (tag.UncheckFile == GroupTree.namesMap)
+						{
+							m_StripOffsets[i] = m_FileStream.FindVector();
+						}
+						else
+						{
+							m_StripOffsets[i] = m_FileStream.SplitProject();
+						}
+					}
+				}
+
+				m_StripByteCounts = new uint[byteTag.CloneNetwork];
+				if (m_StripByteCounts.Length == 1)
+				{
+					m_StripByteCounts[0] = byteTag.FindVector;
+				}
+				else
+				{
+					m_FileStream.CloneNetwork.Seek(byteTag.FindVector, SeekOrigin.Begin);
+					for (int j = 0; j < m_StripByteCounts.Length; j++)
+					{
+						if (byteTag.UncheckFile == GroupTree.namesMap)
+						{
+							m_StripByteCounts[j] = m_FileStream.FindVector();
+						}
+						else
+						{
+							m_StripByteCounts[j] = m_FileStream.SplitProject();
+						}
+					}
+				}
+
+				if (m_StripByteCounts.Length != m_StripOffsets.Length)
+				{
+					m_StripOffsets = null;
+				}
+			}
+		}
+
+		private void LoadStripsData()
+		{
+			ReadStripLayout();
+			if (m_StripOffsets != null)
+			{
+				for (int i = 0; i < m_StripOffsets.Length; i++)
+				{
+					if (!IsWithinFile(m_StripOffsets[i], m_StripByteCounts[i]))
+					{
+						return;
+					}
+					byte[] data = new byte[(long)m_StripByteCounts[i]];
+					m_FileStream.CloneNetwork.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+					int readCount = m_FileStream.CloneNetwork.Read(data, 0, data.Length);
+					if (readCount != data.Length)
+					{
+						return;
+					}
+
+					m_StripsData.Add(data);
+				}
+			}
+		}
+
+		internal void ReadColorMap()
+		{
+			if (m_TagsData.ContainsKey(AssistantHelper.sessionCount))
+			{
+				DiskConverter tag = m_TagsData[AssistantHelper.sessionCount];
+				if (!FitsInFile(tag))
+				{
+					return;
+				}
+				m_ColorMapData = new byte[tag.CloneNetwork];
+				int colorCount = tag.CloneNetwork / 3;
+				m_FileStream.CloneNetwork.Seek((long)tag.FindVector, SeekOrigin.Begin);
+				int i;
+				for (i = 0; i < colorCount; i++)
+				{
+					ushort rColor = (ushort)m_FileStream.AttachPane();
+					m_ColorMapData[3 * i] = (byte)(((255.0 * rColor) / 65535) + 0.5);
+				}
+				for (i = 0; i < colorCount; i++)
+				{
+					ushort gColor = (ushort)m_FileStream.AttachPane();
+					m_ColorMapData[(3 * i) + 1] = (byte)(((255.0 * gColor) / 65535) + 0.5);
+				}
+				for (i = 0; i < colorCount; i++)
+				{
+					ushort bColor = (ushort)m_FileStream.AttachPane();
+					m_ColorMapData[(3 * i) + 2] = (byte)(((255.0 * bColor) / 65535) + 0.5);
+				}
+			}
+		}
+
+		// Checks that the values of a tag stored outside the IFD entry can be held by the file.
+		private bool FitsInFile(DiskConverter tag)
+		{
+			return tag.CloneNetwork <= 1 || (long)tag.CloneNetwork * 2 <= m_FileStream.CloneNetwork.Length;
+		}
+
+		// Checks that a block of data lies within the file.
+		private bool IsWithinFile(uint offset, uint byteCount)
+		{
+			long length = m_FileStream.CloneNetwork.Length;
+			return (long)offset <= length && (long)byteCount <= length - (long)offset;
+		}
+
+		internal void ReadBitsPerSample()
+		{
+			// BitsPerSample
+			if (m_TagsData.ContainsKey(AssistantHelper.nameInitialized))
+			{
+				DiskConverter bitsPerSampleTag = m_TagsData[AssistantHelper.nameInitialized];
+				if (bitsPerSampleTag.CloneNetwork == 1)
+				{
+					m_BitsPerSample = new uint[1];
+					m_BitsPerSample[0] = bitsPerSampleTag.FindVector;
+					return;
+				}
+				m_FileStream.CloneNetwork.Seek((long)bitsPerSampleTag.FindVector, SeekOrigin.Begin);
+				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
+				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
+				{
+					if (bitsPerSampleTag.UncheckFile == GroupTree.currentWrapper)
+					{
+						m_BitsPerSample[i] = m_FileStream.SplitProject();
+					}
+					else
+					{
+						m_BitsPerSample[i] = m_FileStream.FindVector();
+					}
+				}
+			}
+		}
+
+		internal void ReadExtraSamples()
+		{
+			if (m_TagsData.ContainsKey(AssistantHelper.childUserData))
+			{
+				DiskConverter extraSamplesTag = m_TagsData[AssistantHelper.childUserData];
+				if (extraSamplesTag.CloneNetwork == 1)
+				{
+					m_ExtraSamples = new uint[1];
+					m_ExtraSamples[0] = extraSamplesTag.FindVector;
+					return;
+				}
+				m_FileStream.CloneNetwork.Seek((long)extraSamplesTag.FindVector, SeekOrigin.Begin);
+				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
+				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
+				{
+					if (extraSamplesTag.UncheckFile == GroupTree.currentWrapper)
+					{
+						m_ExtraSamples[i] = m_FileStream.SplitProject();
+					}
+					else
+					{
+						m_ExtraSamples[i] = m_FileStream.FindVector();
+					}
+				}
+			}
+		}
+
+		internal PdfCosStream ToPdfImage(bool option)
+		{
+			DiskConverter photometricTag = null;
+			m_Photometric = PluginInvoker.optionsMap;
+			if (!m_TagsData.ContainsKey(AssistantHelper.valuesHeader))
+			{
+				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
+			}
+			photometricTag = m_TagsData[AssistantHelper.valuesHeader];
+			m_Photometric = (PluginInvoker)photometricTag.FindVector;
+
+			m_Compression = ComponentDesigner.optionsMap;
+			if (m_TagsData.ContainsKey(AssistantHelper.childCategory))
+			{
+				DiskConverter compressionTag = m_TagsData[AssistantHelper.childCategory];
+				m_Compression = (ComponentDesigner)compressionTag.FindVector;
+			}
+
+			m_Predictor = 1;
+			if (m_TagsData.ContainsKey(AssistantHelper.childCancel))
+			{
+				DiskConverter predictorTag = m_TagsData[AssistantHelper.childCancel];
+				m_Predictor = (int)predictorTag.FindVector;
+			}
+
+			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, option);
+			switch (m_Photometric)
+			{
+				case PluginInvoker.optionsMap:
+				case PluginInvoker.currentWrapper:
+					{
+						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
+						break;
+					}
+				case PluginInvoker.namesMap:
+					{
+						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
+						break;
+					}
+				case PluginInvoker.rootName:
+					{
+						if (m_ColorMapData != null)
+						{
+							PdfCosStream colorTable = new PdfCosStream();
+							colorTable[PdfNames.Filter] = PdfNames.FlateDecode;
+							colorTable.InternalStream = EmulatorSettings.CloneNetwork(new MemoryStream(m_ColorMapData));
+							PdfCosArray indexedColorSpace = new PdfCosArray();
+							indexedColorSpace.Add(PdfNames.Indexed);
+							indexedColorSpace.Add(PdfNames.DeviceRGB);
+							indexedColorSpace.Add(new PdfCosNumber(m_ColorMapData.Length / 3 - 1));
+							indexedColorSpace.Add(colorTable);
+							imageStream[PdfNames.ColorSpace] = indexedColorSpace;
+						}
+						else
+						{
+							imageStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
+						}
+						break;
+					}
+				case PluginInvoker.childCategory:
+					{
+						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
+						break;
+					}
+			}
+			return imageStream;
+		}
+
+		private PdfCosStream CreateImageStream(ComponentDesigner compression, int predictor, PluginInvoker photometric, bool option)
+		{
+			PdfCosStream imageDictionary = null;
+			if (!m_IsMaskFrame)
+			{
+				imageDictionary = new PdfCosStream();
+			}
+			else
+			{
+				ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, m_ExtraSamples != null ? false : option);
+				maskImageStream.logLength += new ActivityContext(DecodeImage);
+				imageDictionary = maskImageStream;
+			}
+
+			imageDictionary[PdfNames.Subtype] = PdfNames.Image;
+			imageDictionary[PdfNames.Width] = new PdfCosNumber(Width);
+			imageDictionary[PdfNames.Height] = new PdfCosNumber(Height);
+			if (m_BitsPerSample != null)
+			{
+				imageDictionary[PdfNames.BitsPerComponent] = new PdfCosNumber(m_BitsPerSample[0]);
+			}
+			else
+			{
+				switch (compression)
+				{
+					case ComponentDesigner.namesMap:
+					case ComponentDesigner.rootName:
+						{
+							imageDictionary[PdfNames.BitsPerComponent] = new PdfCosNumber(1);
+							break;
+						}
+					default:
+						{
+							throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("BitsPerComponent cannot be determined for TIFF image.");
+						}
+				}
+			}
+
+			PdfBlockStream decompressedStream = null;
+			if (m_ExtraSamples != null)
+			{
+				decompressedStream = new PdfBlockStream();
+			}
+
+			PdfBlockStream filterStream = new PdfBlockStream();
+			switch (compression)
+			{
+				case ComponentDesigner.optionsMap:
+					{
+						if (!m_IsMaskFrame)
+						{
+							if (m_ExtraSamples != null)
+							{
+								for (int i = 0; i < m_StripsData.Count; i++)
+								{
+									PdfBlockStream encodedMaskStream = SplitAlphaChannel(new MemoryStream(m_StripsData[i]), photometric, decompressedStream);
+									encodedMaskStream.WriteTo(filterStream);
+								}
+							}
+							else
+							{
+								for (int i = 0; i < m_StripsData.Count; i++)
+								{
+									filterStream.Write(m_StripsData[i], 0, m_StripsData[i].Length);
+								}
+							}
+
+							filterStream.Position = 0;
+							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+						}
+						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
+						break;
+					}
+				case ComponentDesigner.reasonHeader:
+				case ComponentDesigner.rootOptions:
+					{
+						if (!m_IsMaskFrame)
+						{
+							for (int i = 0; i < m_StripsData.Count; i++)
+							{
+								PdfBlockStream decodedStream = EmulatorSettings.FindVector(new MemoryStream(m_StripsData[i]));
+								if (m_ExtraSamples != null)
+								{
+									decodedStream = SplitAlphaChannel(decodedStream, photometric, decompressedStream);
+								}
+
+								decodedStream.WriteTo(filterStream);
+							}
+							filterStream.Position = 0;
+							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+						}
+						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
+						break;
+					}
+				case ComponentDesigner.nameInitialized:
+					{
+						if (!m_IsMaskFrame)
+						{
+							PdfCosDictionary filterParameters = new PdfCosDictionary();
+							filterParameters[PdfNames.Colors] = new PdfCosNumber(m_BitsPerSample.Length);
+							filterParameters[PdfNames.BitsPerComponent] = new PdfCosNumber(m_BitsPerSample[0]);
+							filterParameters[PdfNames.Columns] = imageDictionary[PdfNames.Width];
+							filterParameters[PdfNames.Predictor] = new PdfCosNumber(2);
+
+							ToolbarToken decoder = new ToolbarToken((PdfCosDictionary)null);
+							for (int i = 0; i < m_StripsData.Count; i++)
+							{
+								decoder.CloneNetwork(null, false);
+
+								PdfBlockStream currentStrip = decoder.PublishSymbol(new MemoryStream(m_StripsData[i]));
+								if (predictor == 2)
+								{
+									PdfBlockStream expandedStrip = new PdfBlockStream();
+									EmulatorSettings.CloneDialog(currentStrip, filterParameters, expandedStrip);
+									currentStrip = expandedStrip;
+								}
+
+								if (m_ExtraSamples != null)
+								{
+									currentStrip = SplitAlphaChannel(currentStrip, photometric, decompressedStream);
+								}
+								currentStrip.WriteTo(filterStream);
+							}
+
+							filterStream.Position = 0;
+							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+						}
+						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
+						break;
+					}
+				case ComponentDesigner.currentWrapper:
+				case ComponentDesigner.namesMap:
+				case ComponentDesigner.rootName:
+					{
+						PdfCosDictionary filterParameters = new PdfCosDictionary();
+						filterParameters[PdfNames.Columns] = new PdfCosNumber(Width);
+						filterParameters[PdfNames.K] = new PdfCosNumber(compression == ComponentDesigner.namesMap ? 0 : (compression == ComponentDesigner.currentWrapper ? 1 : -1));
+						if (photometric == PluginInvoker.optionsMap)
+						{
+							filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
+						}
+
+						if (!m_IsMaskFrame)
+						{
+							if (compression == ComponentDesigner.rootName)
+							{
+								int rowsPerStrip = 0;
+								int codingOptions = 1;
+								if (m_TagsData.ContainsKey(AssistantHelper.nextNames))
+								{
+									rowsPerStrip = (int)m_TagsData[AssistantHelper.nextNames].FindVector;
+								}
+
+								if (m_TagsData.ContainsKey(AssistantHelper.syncObjectEnabled))
+								{
+									codingOptions = (int)m_TagsData[AssistantHelper.syncObjectEnabled].FindVector;
+								}
+								ActionSite decodingStream = new ActionSite(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
+
+								filterStream = decodingStream.Exit();
+							}
+							else
+							{
+								if (m_TagsData.ContainsKey(AssistantHelper.nextNames))
+								{
+									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[AssistantHelper.nextNames].FindVector);
+								}
+
+								FunctionStack decoder = new FunctionStack(filterParameters);
+								for (int i = 0; i < m_StripsData.Count; i++)
+								{
+									PdfBlockStream stripStream = new PdfBlockStream();
+									decoder.OrderView(new MemoryStream(m_StripsData[i]), stripStream);
+									stripStream.WriteTo(filterStream);
+									decoder.RegisterNetwork();
+								}
+								filterParameters[PdfNames.Rows] = null;
+							}
+							filterStream.Position = 0;
+							CcittEncoder encoder = new CcittEncoder(Width, Height, filterStream);
+							imageDictionary.InternalStream = encoder.Encode();
+						}
+						imageDictionary[PdfNames.Filter] = PdfNames.CCITTFaxDecode;
+						filterParameters[PdfNames.K] = new PdfCosNumber(-1);
+						filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(false);
+						imageDictionary[PdfNames.DecodeParms] = filterParameters;
+						break;
+					}
+			}
+
+			if ((decompressedStream != null && decompressedStream.Length > 0) || (m_IsMaskFrame && m_ExtraSamples != null))
+			{
+				PdfCosStream maskImageDict = null;
+				if (m_IsMaskFrame)
+				{
+					ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, option);
+					maskImageStream.logLength += new ActivityContext(DecodeAlphaMask);
+					maskImageDict = maskImageStream;
+				}
+				else
+				{
+					maskImageDict = new PdfCosStream();
+				}
+				maskImageDict[PdfNames.Width] = new PdfCosNumber(Width);
+				maskImageDict[PdfNames.Height] = new PdfCosNumber(Height);
+				maskImageDict[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+				maskImageDict[PdfNames.Subtype] = PdfNames.Image;
+				maskImageDict[PdfNames.ColorSpace] = PdfNames.DeviceGray;
+				maskImageDict[PdfNames.Filter] = PdfNames.FlateDecode;
+				if (!m_IsMaskFrame)
+				{
+					maskImageDict.InternalStream = EmulatorSettings.CloneNetwork(decompressedStream);
+				}
+				imageDictionary[PdfNames.SMask] = maskImageDict;
+			}
+			return imageDictionary;
+		}
+
+		private PdfBlockStream SplitAlphaChannel(Stream sampleStream, PluginInvoker photometric, Stream decompressedStream)
+		{
+			PdfBlockStream outputStream = new PdfBlockStream();
+			int sampleSize = 0;
+			int decompressedSize = 0;
+			int columnsPerRow = Width;
+			bool notFullyTransparent = false;
+			if (photometric == PluginInvoker.namesMap)
+			{
+				// RGB.
+				sampleSize = m_BitsPerSample.Length * columnsPerRow;
+				decompressedSize = 3 * columnsPerRow;
+			}
+			byte[] sampleRow = new byte[sampleSize];
+			byte[] decompressedRow = new byte[decompressedSize];
+			while (sampleStream.Read(sampleRow, 0, sampleRow.Length) > 0)
+			{
+				for (int i = 0; i < columnsPerRow; i++)
+				{
+					System.Array.Copy(sampleRow, i * m_BitsPerSample.Length, decompressedRow, 3 * i, 3);
+				}
+				if (decompressedStream != null)
+				{
+					for (int i = 0; i < columnsPerRow; i++)
+					{
+						decompressedStream.WriteByte(sampleRow[(4 * i) + 3]);
+						if (sampleRow[(4 * i) + 3] != 255)
+						{
+							notFullyTransparent = true;
+						}
+					}
+				}
+				outputStream.Write(decompressedRow, 0, decompressedRow.Length);
+			}
+			if (!notFullyTransparent)
+			{
+				decompressedStream.SetLength(0);
+			}
+			return outputStream;
+		}
+
+		private void DecodeImage(Stream inputStream, VectorInfo decodeInformation, long indexedColorCount)
+		{
+			ReadStripLayout();
+			if (m_StripOffsets == null)
+			{
+				return;
+			}
+			byte[] buffer = new byte[1048576];
+			byte[] swapBuffer = new byte[1048576];
+			byte[] decodeBuffer = new byte[5242880];
+			MemoryStream decodeStream = new MemoryStream(decodeBuffer);
+			CommandStack decoder = new CommandStack(decodeStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
+			int readIndex = 0;
+			int count = 0;
+			switch (m_Compression)
+			{
+				case ComponentDesigner.optionsMap:
+					{
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								if (m_ExtraSamples != null)
+								{
+									readIndex = 0;
+									for (int j = 0; j < count; j += 4)
+									{
+										swapBuffer[readIndex++] = buffer[j];
+										swapBuffer[readIndex++] = buffer[j + 1];
+										swapBuffer[readIndex++] = buffer[j + 2];
+									}
+
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+								else
+								{
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(buffer, 0, count);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+				case ComponentDesigner.reasonHeader:
+				case ComponentDesigner.rootOptions:
+					{
+						byte[] stripRow = null;
+						long stripRowLength = 0;
+						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
+						CommandStack rowDecoder = new CommandStack(rowDecodedStream, AssistantLayout.currentWrapper, SelectionDictionary.rootOptions);
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								rowDecodedStream.Position = 0;
+								rowDecoder.ToggleDirectory(buffer, 0, count);
+								stripRow = rowDecodedStream.Buffer;
+								stripRowLength = rowDecodedStream.Position;
+
+								if (m_ExtraSamples != null)
+								{
+									readIndex = 0;
+									for (int j = 0; j < stripRowLength; j += 4)
+									{
+										swapBuffer[readIndex++] = stripRow[j];
+
+										if (j + 1 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 1];
+										}
+										if (j + 2 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 2];
+										}
+									}
+
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+								else
+								{
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+
+							rowDecodedStream.Position = 0;
+							rowDecoder.SplitAssistant();
+							rowDecoder.ReducePage();
+
+							stripRow = rowDecodedStream.Buffer;
+							stripRowLength = rowDecodedStream.Position;
+							if (stripRowLength > 0)
+							{
+								if (m_ExtraSamples != null)
+								{
+									readIndex = 0;
+									for (int j = 0; j < stripRowLength; j += 4)
+									{
+										swapBuffer[readIndex++] = stripRow[j];
+										if (j + 1 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 1];
+										}
+										if (j + 2 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 2];
+										}
+									}
+
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+								else
+								{
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+				case ComponentDesigner.nameInitialized:
+					{
+						byte[] stripRow = null;
+						long stripRowLength = 0;
+						MemoryStream inputStripMemoryStream = new MemoryStream(buffer);
+						PdfMemoryStream memoryStream = new PdfMemoryStream(8388608);
+						ToolbarToken decoder2 = new ToolbarToken((PdfCosDictionary)null, true);
+
+						int[] color = new int[4] { 0, 0, 0, 0 };
+						int pixelIndex = 0;
+						int colorIndex = 0;
+
+						int selectedColors = 0;
+						switch (m_Photometric)
+						{
+							case PluginInvoker.namesMap:
+								{
+									selectedColors = 3; // RGB
+									break;
+								}
+							case PluginInvoker.childCategory:
+								{
+									selectedColors = 4; // CMYK
+									break;
+								}
+						}
+
+						if (m_ExtraSamples != null)
+						{
+							selectedColors++;
+						}
+
+						int columnsPerRow = Width;
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							color[0] = color[1] = color[2] = color[3] = 0;
+							pixelIndex = 0;
+							colorIndex = 0;
+							decoder2.CloneNetwork(null, true);
+							decoder2.FormatFile();
+
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								inputStripMemoryStream.Position = 0;
+								memoryStream.Position = 0;
+								decoder2.CloneDialog();
+								decoder2.PublishSymbol(inputStripMemoryStream, memoryStream);
+								stripRow = memoryStream.Buffer;
+								stripRowLength = memoryStream.Position;
+
+								if (m_Predictor == 2)
+								{
+									// Undo horizontal differencing predictor.
+									for (int j = 0; j < stripRowLength; j++)
+									{
+										colorIndex = j % selectedColors;
+
+										stripRow[j] = (byte)((stripRow[j] + color[colorIndex]) % 256);
+										color[colorIndex] = stripRow[j];
+										pixelIndex++;
+										pixelIndex = pixelIndex % (columnsPerRow * selectedColors);
+
+										if (pixelIndex == 0)
+										{
+											// Begining of next row, reset counters.
+											color[0] = color[1] = color[2] = color[3] = 0;
+											pixelIndex = 0;
+											colorIndex = 0;
+										}
+									}
+								}
+
+								if (m_ExtraSamples != null)
+								{
+									readIndex = 0;
+									for (int j = 0; j < stripRowLength; j += 4)
+									{
+										swapBuffer[readIndex++] = stripRow[j];
+
+										if (j + 1 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 1];
+										}
+										if (j + 2 < stripRowLength)
+										{
+											swapBuffer[readIndex++] = stripRow[j + 2];
+										}
+									}
+
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+								else
+								{
+									decodeStream.Position = 0;
+									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								}
+
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+			}
+		}
+
+		private void DecodeAlphaMask(Stream inputStream, VectorInfo decodeInformation, long indexedColorCount)
+		{
+			if (m_StripOffsets == null)
+			{
+				ReadStripLayout();
+			}
+			if (m_StripOffsets == null)
+			{
+				return;
+			}
+			byte[] buffer = new byte[65536];
+			byte[] swapBuffer = new byte[65536];
+			int readIndex = 0;
+			byte[] decodeBuffer = new byte[90000];
+			MemoryStream decodeStream = new MemoryStream(decodeBuffer);
+			CommandStack decoder = new CommandStack(decodeStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
+			int count = 0;
+			switch (m_Compression)
+			{
+				case ComponentDesigner.optionsMap:
+					{
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								readIndex = 0;
+								for (int j = 0; j < count; j += 4)
+								{
+									swapBuffer[readIndex++] = buffer[j + 3];
+								}
+
+								decodeStream.Position = 0;
+								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+				case ComponentDesigner.reasonHeader:
+				case ComponentDesigner.rootOptions:
+					{
+						byte[] stripRow = null;
+						long stripRowLength = 0;
+						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
+						CommandStack rowDecoder = new CommandStack(rowDecodedStream, AssistantLayout.currentWrapper, SelectionDictionary.rootOptions);
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								rowDecodedStream.Position = 0;
+								rowDecoder.ToggleDirectory(buffer, 0, count);
+								stripRow = rowDecodedStream.Buffer;
+								stripRowLength = rowDecodedStream.Position;
+								readIndex = 0;
+								for (int j = 0; j < stripRowLength; j += 4)
+								{
+									if (j + 3 < stripRowLength)
+									{
+										swapBuffer[readIndex++] = stripRow[j + 3];
+									}
+								}
+
+								decodeStream.Position = 0;
+								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+
+							rowDecodedStream.Position = 0;
+							rowDecoder.SplitAssistant();
+							rowDecoder.ReducePage();
+
+							stripRow = rowDecodedStream.Buffer;
+							stripRowLength = rowDecodedStream.Position;
+							if (stripRowLength > 0)
+							{
+								readIndex = 0;
+								for (int j = 0; j < stripRowLength; j += 4)
+								{
+									if (j + 3 < stripRowLength)
+									{
+										swapBuffer[readIndex++] = stripRow[j + 3];
+									}
+								}
+
+								decodeStream.Position = 0;
+								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+				case ComponentDesigner.nameInitialized:
+					{
+						byte[] stripRow = null;
+						long stripRowLength = 0;
+						MemoryStream inputStripMemoryStream = new MemoryStream(buffer);
+						PdfMemoryStream memoryStream = new PdfMemoryStream(8388608);
+						ToolbarToken decoder2 = new ToolbarToken((PdfCosDictionary)null, true);
+
+						int[] color = new int[4] { 0, 0, 0, 0 };
+						int pixelIndex = 0;
+						int colorIndex = 0;
+
+						int selectedColors = 3;
+						if (m_ExtraSamples != null)
+						{
+							selectedColors = 4;
+						}
+
+						int columnsPerRow = Width;
+						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						for (int i = 0; i < m_StripOffsets.Length; i++)
+						{
+							color[0] = color[1] = color[2] = color[3] = 0;
+							pixelIndex = 0;
+							colorIndex = 0;
+							decoder2.CloneNetwork(null, true);
+							decoder2.FormatFile();
+
+							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							count = stripStream.Read(buffer, 0, buffer.Length);
+							while (count > 0)
+							{
+								inputStripMemoryStream.Position = 0;
+								memoryStream.Position = 0;
+								decoder2.PublishSymbol(inputStripMemoryStream, memoryStream);
+								stripRow = memoryStream.Buffer;
+								stripRowLength = memoryStream.Position;
+
+								if (m_Predictor == 2)
+								{
+									// Undo horizontal differencing predictor.
+									for (int j = 0; j < stripRowLength; j++)
+									{
+										colorIndex = j % selectedColors;
+
+										stripRow[j] = (byte)((stripRow[j] + color[colorIndex]) % 256);
+										color[colorIndex] = stripRow[j];
+										pixelIndex++;
+										pixelIndex = pixelIndex % (columnsPerRow * selectedColors);
+
+										if (pixelIndex == 0)
+										{
+											// Begining of next row, reset counters.
+											color[0] = color[1] = color[2] = color[3] = 0;
+											pixelIndex = 0;
+											colorIndex = 0;
+										}
+									}
+								}
+								readIndex = 0;
+								for (int j = 0; j < stripRowLength; j += 4)
+								{
+									if (j + 3 < stripRowLength)
+									{
+										swapBuffer[readIndex++] = stripRow[j + 3];
+									}
+								}
+
+								decodeStream.Position = 0;
+								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+
+								count = stripStream.Read(buffer, 0, buffer.Length);
+							}
+						}
+
+						decodeStream.Position = 0;
+						decoder.SplitAssistant();
+						decoder.ReducePage();
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						break;
+					}
+			}
+		}
+	}
+}

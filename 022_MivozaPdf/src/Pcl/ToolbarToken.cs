@@ -1,0 +1,251 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+
+namespace Mivoza.Pdf.Pcl
+{
+    #region --------------- LZW Decoding ------------------------
+
+    internal class ToolbarToken
+    {
+        private AddinResolver optionsMap;
+        private BitStreamReader currentWrapper; 
+        
+        private int namesMap;
+        private int rootName;
+        private int nameInitialized;
+        
+        private int childCategory;
+        private int valuesHeader;
+
+        internal ToolbarToken(Core.Cos.PdfCosDictionary optionsMap)
+            : this(optionsMap, false)
+        {
+        }
+
+        internal ToolbarToken(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
+        {
+            this.CloneNetwork(optionsMap, currentWrapper);
+        }
+
+        #region ------------ Internal Methods ----------
+
+        internal void CloneNetwork(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
+        {
+            if (this.optionsMap == null)
+            {
+                this.optionsMap = new AddinResolver();
+            }
+
+            this.optionsMap.PublishSymbol = false;
+
+            // EarlyChange defaults to 1 when no dictionary is given.
+            this.optionsMap.HideSymbol = optionsMap != null ? optionsMap.SortEditor("/EarlyChange", 1) : 1;
+
+            // Codes 0-255 stand for their own byte, with length 1 and no prefix.
+            for (int a = 0; a < 256; a++) 
+            {
+                this.optionsMap.RemoveContext[a].FindVector = (byte)a;
+                this.optionsMap.RemoveContext[a].CloneNetwork = (byte)a;
+                this.optionsMap.RemoveContext[a].UncheckFile = 1;
+                this.optionsMap.RemoveContext[a].SplitProject = -1;
+            }
+
+            for (int b = 256; b < this.optionsMap.RemoveContext.Length; b++) 
+            {
+                this.optionsMap.RemoveContext[b].FindVector = 0;
+                this.optionsMap.RemoveContext[b].CloneNetwork = 0;
+                this.optionsMap.RemoveContext[b].UncheckFile = 0;
+                this.optionsMap.RemoveContext[b].SplitProject = -1;
+            }
+
+            this.optionsMap.ToggleDirectory = 9;
+            this.optionsMap.SplitAssistant = -1;
+            // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
+            // is 258.
+            this.optionsMap.IncreaseEmulator = 258;
+            this.optionsMap.ReducePage = -1;
+
+            //used to read data from streams and convert them to bit streams
+            if (currentWrapper)
+            {
+                this.currentWrapper = new ClientInvoker();
+            }
+            else
+            {
+                this.currentWrapper = new BitStreamReader();
+            }
+        }
+
+        internal void CloneDialog()
+        {
+            this.optionsMap.PublishSymbol = false;
+        }
+
+        internal void FormatFile()
+        {
+            // Loads the starting state: 9-bit codes, no previous code, next free code 258.
+            this.namesMap = this.optionsMap.ToggleDirectory; 
+            this.rootName = this.optionsMap.SplitAssistant; 
+            this.nameInitialized = this.optionsMap.ReducePage; 
+            this.childCategory = this.optionsMap.IncreaseEmulator;
+            this.valuesHeader = 0;
+        }
+
+        internal PdfBlockStream PublishSymbol(Stream optionsMap)
+        {
+            this.FormatFile();
+
+            PdfBlockStream outStream = new PdfBlockStream();
+            this.PublishSymbol(optionsMap, outStream);
+
+            // Rewound so the caller reads the decoded bytes from the start.
+            outStream.Position = 0;
+            return outStream;
+        }
+
+        /// <summary>
+        /// Working state carries over between calls, so input can be fed in pieces; only the
+        /// single-argument overload resets it first. Once the end flag is set, nothing more is
+        /// decoded until CloneDialog clears it.
+        /// </summary>
+        internal void PublishSymbol(Stream optionsMap, System.IO.Stream currentWrapper)
+        {
+            this.currentWrapper.AttachPane(optionsMap);
+
+            while (true) //while not end of File
+            {
+                if (this.optionsMap.PublishSymbol)
+                {
+                    return;
+                }
+
+                this.rootName = this.currentWrapper.ReadBits(this.namesMap); // read 1st codeWord from input stream
+                if (this.rootName == -1) // if end of input stream
+                    return;
+
+                if ((optionsMap.Length == optionsMap.Position) && this.currentWrapper.NoMoreData)
+                {
+                    this.optionsMap.PublishSymbol = true;
+                    return;
+                }
+
+                if (this.rootName == 257) // if code = End Of Information
+                {
+                    this.optionsMap.PublishSymbol = true; //exit from loop
+                    return;
+                }
+
+                if (this.rootName == 256) // if code = Clear Table
+                    {
+                        this.namesMap = 9; // reset code length
+                        this.childCategory = 258; // clear string table
+                        // -1 marks that there is no previous code, so the next code is written out
+                        // without adding a table entry.
+                        this.nameInitialized = -1;
+                    }
+                else //if ordinary code
+                    {
+                        // A code may be at most the next free slot, and right after a Clear only
+                        // literal bytes are accepted. Anything else ends decoding.
+                        if (this.rootName >= this.optionsMap.RemoveContext.Length
+                            || this.rootName > this.childCategory
+                            || (this.nameInitialized == -1 && this.rootName > 255))
+                        {
+                            return;
+                        }
+
+                        if (this.nameInitialized == -1) // if previous code = Clear Table
+                        {
+                            this.nameInitialized = this.rootName; // now this code is the previous 
+                        }
+                        else
+                        {
+                            // Stops rather than writing past the end of the table once every slot
+                            // is used.
+                            if (this.childCategory >= this.optionsMap.RemoveContext.Length)
+                            {
+                                return;
+                            }
+                            this.optionsMap.RemoveContext[this.childCategory].SplitProject = this.nameInitialized; // add new code to string table
+                            this.optionsMap.RemoveContext[this.childCategory].CloneNetwork = this.optionsMap.RemoveContext[this.nameInitialized].CloneNetwork;
+
+                            this.optionsMap.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.optionsMap.RemoveContext[this.nameInitialized].UncheckFile + 1);
+
+                            if (this.rootName < this.childCategory)
+                            {
+                                // The new entry is the previous string plus the first byte of the
+                                // current code's string.
+                                this.optionsMap.RemoveContext[this.childCategory].FindVector = this.optionsMap.RemoveContext[this.rootName].CloneNetwork;
+                            }
+                            else if (this.rootName == this.childCategory)
+                            {
+                                // A code equal to the next free slot refers to the entry being
+                                // built right now. Its last byte is its own first byte, which the
+                                // line above copied from the previous string.
+                                this.optionsMap.RemoveContext[this.childCategory].FindVector = this.optionsMap.RemoveContext[this.childCategory].CloneNetwork;
+                            }
+
+                            this.childCategory++;
+
+                            // Width grows one code early when EarlyChange is 1. At 9 bits the
+                            // limit is 512 - 1 - 1 = 510, so once the next free code reaches 511,
+                            // reads become 10 bits. With EarlyChange 0 the switch waits until 512.
+                            // Width never exceeds 12 bits.
+                            if (this.childCategory > ((1 << this.namesMap) - this.optionsMap.HideSymbol - 1))
+                            {
+                                this.namesMap++; // increase code length if table full
+                                if (this.namesMap > 12)
+                                {
+                                    this.namesMap = 12;
+                                }
+                            }
+
+                            this.nameInitialized = this.rootName; //the previous code will be the prefix in the future
+                        }
+
+                        //write data to the output stream
+                        if (this.rootName > 255) // if code points to a string
+                        {
+                            this.valuesHeader = this.optionsMap.RemoveContext[this.rootName].UncheckFile;
+
+                            this.optionsMap.ProcessPciture = 0;
+
+                            //strings are stored in reverse order, so we count down
+                            this.optionsMap.CloseQueue = this.valuesHeader;                  
+
+                            int n = this.optionsMap.CloseQueue;
+                            do //write it
+                            {
+                                // Entries store only their last byte and a prefix link, so the
+                                // string is walked backwards and filled from the end of the buffer
+                                // towards index 0.
+                                this.optionsMap.AllocateConfig[--n] = this.optionsMap.RemoveContext[this.rootName].FindVector;
+                                // Literal entries have prefix -1, which ends the walk.
+                                this.rootName = this.optionsMap.RemoveContext[this.rootName].SplitProject; // if prefix == -1, output buffer, then end of loop
+                                if (this.rootName < 0)
+                                    break;
+                            } while (n > 0);
+                        }
+                        else // not the string, use the code value
+                        {
+                            this.optionsMap.AllocateConfig[0] = (byte)this.rootName;
+
+                            this.optionsMap.ProcessPciture = 0;
+                            this.optionsMap.CloseQueue = 1;
+                        }
+
+
+                        while (this.optionsMap.ProcessPciture < this.optionsMap.CloseQueue)//write the value of the code from the array(already in correct order)
+                        {
+                            currentWrapper.WriteByte(this.optionsMap.AllocateConfig[this.optionsMap.ProcessPciture]);
+                            this.optionsMap.ProcessPciture++;
+                        }
+                    }
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,37 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class TreeNodeLoader
+    {
+        private long objectNumber;
+        private int generation;
+        private char type;
+
+        /// <summary>
+        /// Holds an object number, a generation and a one-character type. CloneNetwork starts null.
+        /// </summary>
+        internal TreeNodeLoader(long objectNumber, int generation, char type)
+        {
+            this.objectNumber = objectNumber;
+            this.generation = generation;
+            this.type = type;
+        }
+
+        /// <summary>
+        /// Copies every field. The CloneNetwork reference is shared with the copy, not duplicated.
+        /// </summary>
+        internal TreeNodeLoader(TreeNodeLoader copy)
+        {
+            this.objectNumber = copy.objectNumber;
+            this.generation = copy.generation;
+            this.type = copy.type;
+            CloneNetwork = copy.CloneNetwork;
+        }
+
+        internal long SplitProject { get { return objectNumber; } }
+        internal int UncheckFile { get { return generation; } }
+        internal char FindVector { get { return type; } }
+        internal PdfCosObject CloneNetwork { get; set; }
+    }
+}

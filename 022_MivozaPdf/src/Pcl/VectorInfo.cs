@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Standards;
+
+namespace Mivoza.Pdf.Pcl
+{
+    internal class VectorInfo
+    {
+        private int length;
+        private Stream contents;
+        private PdfSecurityHandler securityHandler;
+        private long[] offsets;
+        private bool isEncrypted;
+
+        internal PdfStandardFormatter CloneNetwork { get; set; }
+        internal int CloneDialog { get { return length; } }
+        internal Stream FormatFile { get { return contents; } }
+        internal PdfSecurityHandler PublishSymbol { get { return securityHandler; } set { securityHandler = value; } }
+        internal long[] HideSymbol { get { return offsets; } set { offsets = value; } }
+        internal long ToggleDirectory { get; set; }
+        internal bool SplitAssistant { get { return isEncrypted; } }
+
+        /// <summary>
+        /// The offsets array stays null until it is assigned or ReducePage is called.
+        /// </summary>
+        internal VectorInfo(int length, Stream contents, PdfSecurityHandler securityHandler, bool isEncrypted)
+        {
+            this.length = length;
+            this.contents = contents;
+            this.isEncrypted = isEncrypted;
+            this.securityHandler = securityHandler;
+        }
+
+        /// <summary>
+        /// Resizes offsets so that index is the last valid slot; for example, index 9 gives length
+        /// 10. Entries below the new length are kept, extra entries are dropped, and a null array
+        /// is created fresh.
+        /// </summary>
+        internal void ReducePage(long index)
+        {
+            Array.Resize<long>(ref offsets, (int)index + 1);
+        }
+    }
+}

@@ -1,0 +1,143 @@
+namespace Mivoza.Pdf
+{
+	/// <summary>
+	/// documentation
+	/// </summary>
+	public class PdfDocumentFeatures
+	{
+		/// <summary>
+		/// Each flag is a plain field with no validation or coupling, so EnablePageGraphics or
+		/// EnablePageAnnotations can be true while EnablePages is false.
+		/// </summary>
+		private bool _enablePages;
+		private bool _enablePageGraphics;
+		private bool _enablePageAnnotations;
+		private bool _enableDocumentOutline;
+		private bool _enableDocumentFormFields;
+		private bool _enableDocumentJavaScriptFragments;
+		private bool _enableDocumentFileAttachments;
+		private bool _enableDocumentNamedDestinations;
+		private bool _publishSymbol;
+		private bool _hideSymbol;
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public PdfDocumentFeatures()
+		{
+			// Only pages are turned on by default; graphics, annotations, outline, form fields,
+			// scripts, attachments and named destinations stay false, the default for an
+			// unassigned bool field.
+			PublishSymbol = false;
+			HideSymbol = false;
+			EnablePages = true;
+		}
+        
+		/// <summary>
+		/// Sets every flag, including the two internal symbol flags, to the same value; true turns
+		/// on every feature and false turns every one off.
+		/// </summary>
+		internal PdfDocumentFeatures(bool mode)
+		{
+			EnableDocumentFileAttachments = mode;
+			EnableDocumentFormFields = mode;
+			EnableDocumentJavaScriptFragments = mode;
+			EnableDocumentNamedDestinations = mode;
+			EnableDocumentOutline = mode;
+			HideSymbol = mode;
+			PublishSymbol = mode;
+			EnablePageAnnotations = mode;
+			EnablePageGraphics = mode;
+			EnablePages = mode;
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnablePages 
+		{ 
+			get {return _enablePages;}
+			set {_enablePages = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnablePageGraphics
+		{
+			get {return _enablePageGraphics;}
+			set {_enablePageGraphics = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnablePageAnnotations 
+		{ 
+			get {return _enablePageAnnotations;}
+			set {_enablePageAnnotations = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnableDocumentOutline 
+		{ 
+			get {return _enableDocumentOutline;}
+			set {_enableDocumentOutline = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnableDocumentFormFields 
+		{ 
+			get {return _enableDocumentFormFields;}
+			set {_enableDocumentFormFields = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnableDocumentJavaScriptFragments 
+		{ 
+			get {return _enableDocumentJavaScriptFragments;}
+			set {_enableDocumentJavaScriptFragments = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnableDocumentFileAttachments 
+		{ 
+			get {return _enableDocumentFileAttachments;}
+			set {_enableDocumentFileAttachments = value;}
+		}
+
+		/// <summary>
+		/// documentation
+		/// </summary>
+		public bool EnableDocumentNamedDestinations 
+		{ 
+			get {return _enableDocumentNamedDestinations;}
+			set {_enableDocumentNamedDestinations = value;}
+		}
+
+		/// <summary>
+		/// PublishSymbol and HideSymbol are set independently, and the constructor with a mode
+		/// argument can make both true at once.
+		/// </summary>
+		internal bool PublishSymbol
+		{
+			get {return _publishSymbol;}
+			set {_publishSymbol = value;}
+		}
+
+		internal bool HideSymbol
+		{
+			get {return _hideSymbol;}
+			set {_hideSymbol = value;}
+		}
+
+	}
+}

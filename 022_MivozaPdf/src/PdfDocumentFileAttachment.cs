@@ -1,0 +1,316 @@
+using System;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf
+{
+    /// <summary>
+    /// Represents a file attachment.
+    /// </summary>
+    public class PdfDocumentFileAttachment
+    {
+        RegistryTree fileSpecification;
+        PdfCosString nameString;
+
+        /// <summary>
+        /// Initializes new instance of PdfDocumentFileAttachment class.
+        /// </summary>
+        public PdfDocumentFileAttachment()
+        {
+            // The attachment structure has three levels: the file specification holds the embedded
+            // files object, which holds the embedded file.
+            IconSet embeddedFile = new IconSet();
+
+            PathFactory embeddedFiles = new PathFactory();
+            embeddedFiles.AttachPane = embeddedFile;
+
+            fileSpecification = new RegistryTree();
+            fileSpecification.UncheckFile = embeddedFiles;
+
+            this.RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
+
+            nameString = new PdfCosString();
+
+            DateTime currentTime = DateTime.Now;
+            CreationDate = currentTime;
+            ModifyDate = currentTime;
+        }
+
+        internal PdfDocumentFileAttachment(PdfCosDictionary dictionary)
+        {
+            // Here nameString starts empty and is not filled from the dictionary. Setting the two
+            // dates writes the current time into the loaded entry.
+            nameString = new PdfCosString();
+
+            this.fileSpecification = new RegistryTree(dictionary);
+
+            DateTime currentTime = DateTime.Now;
+            CreationDate = currentTime;
+            ModifyDate = currentTime;
+        }
+
+        /// <summary>
+        /// Initializes new instance of PdfDocumentFileAttachment class.
+        /// </summary>
+        /// <param name="fileData">Sets PdfDocumentFileAttachment data.</param>
+        public PdfDocumentFileAttachment(byte[] fileData) : this()
+        {
+            Payload = fileData;
+        }
+
+        internal RegistryTree OpenPath
+        {
+            get
+            {
+                return fileSpecification;
+            }
+            set
+            {
+                fileSpecification = value;
+            }
+        }
+
+        internal PdfCosString AttachPane
+        {
+            get
+            {
+                return nameString;
+            }
+            set
+            {
+                nameString = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment relationship to owner.
+        /// </summary>
+        public PdfFileAttachmentRelationship RelationshipToOwner
+        {
+            get
+            {
+                PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
+
+                // A missing or unknown /AFRelationship reads as Unspecified.
+                string relationshipName = fileSpecification.OpenPath.GenerateStore("/AFRelationship", "/Unspecified");
+                if (relationshipName == "/Source")
+                {
+                    relationship = PdfFileAttachmentRelationship.Source;
+                }
+                else if (relationshipName == "/Data")
+                {
+                    relationship = PdfFileAttachmentRelationship.Data;
+                }
+                else if (relationshipName == "/Alternative")
+                {
+                    relationship = PdfFileAttachmentRelationship.Alternative;
+                }
+                else if (relationshipName == "/Supplement")
+                {
+                    relationship = PdfFileAttachmentRelationship.Supplement;
+                }
+
+                return relationship;
+            }
+            set
+            {
+                // The enum name becomes the PDF name, for example Source becomes "/Source".
+                fileSpecification.OpenPath["/AFRelationship"] = new PdfCosName("/" + value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment data.
+        /// </summary>
+        public byte[] Payload
+        {
+            get
+            {
+                byte[] data = null;
+
+                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                {
+                    data = fileSpecification.UncheckFile.AttachPane.OpenPath;
+                }
+
+                return data;
+            }
+            set
+            {
+                // Null data is rejected. The missing levels of the structure are created on
+                // demand, and both dates are reset to now.
+                if (value == null)
+                {
+                    throw new ArgumentNullException("Data");
+                }
+
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new RegistryTree();
+                }
+                if (fileSpecification.UncheckFile == null)
+                {
+                    fileSpecification.UncheckFile = new PathFactory();
+                }
+                if (fileSpecification.UncheckFile.AttachPane == null)
+                {
+                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                }
+
+                fileSpecification.UncheckFile.AttachPane.OpenPath = value;
+                fileSpecification.UncheckFile.AttachPane.SplitProject = DateTime.Now;
+                fileSpecification.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment file name.
+        /// </summary>
+        public string FileName
+        {
+            get
+            {
+                // This reads and writes the file specification directly, with no null guard,
+                // unlike Payload.
+                return fileSpecification.AttachPane;
+            }
+            set
+            {
+                // nameString is updated only when the value actually changes, which keeps it in
+                // step with the specification's name.
+                if (value != FileName)
+                {
+                    fileSpecification.AttachPane = value;
+                    nameString.Value = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets file MIME type.
+        /// </summary>
+        public string MimeType
+        {
+            get
+            {
+                string mimeType = null;
+
+                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                {
+                    mimeType = fileSpecification.UncheckFile.AttachPane.AttachPane;
+                }
+
+                return mimeType;
+            }
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new RegistryTree();
+                }
+                if (fileSpecification.UncheckFile == null)
+                {
+                    fileSpecification.UncheckFile = new PathFactory();
+                }
+                if (fileSpecification.UncheckFile.AttachPane == null)
+                {
+                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                }
+
+                fileSpecification.UncheckFile.AttachPane.AttachPane = value;
+                // Changing the MIME type also stamps the modify date.
+                fileSpecification.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment description.
+        /// </summary>
+        public string Description
+        {
+            get
+            {
+                return fileSpecification.SplitProject;
+            }
+            set
+            {
+                fileSpecification.SplitProject = value;
+                // Changing the description also stamps the modify date.
+                ModifyDate = DateTime.Now;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment creation date.
+        /// </summary>
+        public DateTime CreationDate
+        {
+            get
+            {
+                // If the structure is incomplete, the date reads as DateTime.MinValue.
+                DateTime creationDate = DateTime.MinValue;
+
+                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                {
+                    creationDate = fileSpecification.UncheckFile.AttachPane.SplitProject;
+                }
+
+                return creationDate;
+            }
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new RegistryTree();
+                }
+                if (fileSpecification.UncheckFile == null)
+                {
+                    fileSpecification.UncheckFile = new PathFactory();
+                }
+                if (fileSpecification.UncheckFile.AttachPane == null)
+                {
+                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                }
+
+                fileSpecification.UncheckFile.AttachPane.SplitProject = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets PdfDocumentFileAttachment modify date.
+        /// </summary>
+        public DateTime ModifyDate
+        {
+            get
+            {
+                DateTime modifyDate = DateTime.MinValue;
+
+                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                {
+                    modifyDate = fileSpecification.UncheckFile.AttachPane.UncheckFile;
+                }
+
+                return modifyDate;
+            }
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new RegistryTree();
+                }
+                if (fileSpecification.UncheckFile == null)
+                {
+                    fileSpecification.UncheckFile = new PathFactory();
+                }
+                if (fileSpecification.UncheckFile.AttachPane == null)
+                {
+                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                }
+
+                fileSpecification.UncheckFile.AttachPane.UncheckFile = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Forms;
+using Mivoza.Pdf.Graphics.OptionalContent;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Standards;
+using Mivoza.Pdf.DigitalSignatures;
+using IO = System.IO;
+
+namespace Mivoza.Pdf
+{
+  public partial class PdfFixedDocument
+  {
+    #region NamedDestinations
+    private void LoadNamedDestinations()
+    {
+      // Page-direct targets are bound to loaded pages; targets whose page is not found keep no
+      // page.
+      this.namedDestinations = new  Mivoza.Pdf.Destinations.PdfNamedDestinationCollection(this.pdfFile.HideSymbol, false);
+      for (int i = 0; i < this.namedDestinations.Count; i++)
+      {
+        PdfPageDirectDestination dir = this.namedDestinations[i].Destination as PdfPageDirectDestination;
+
+        if (dir != null)
+        {
+          PdfCosDictionaryContainer pgDictionary = dir.UncheckFile[0] as PdfCosDictionaryContainer;
+
+          if (pgDictionary != null)
+          {
+            int pInd = this.pdfFile.ReducePage.ProcessCondition(pgDictionary.ExtractPane);
+
+            // A negative index means the page is not in this file.
+            if (pInd >= 0)
+            {
+              dir.Page = this.Pages[pInd];
+            }
+          }
+        }
+      }
+    }
+
+    #endregion NamedDestinations
+
+    #region JavaScriptBlocks
+    private void LoadJavaScriptBlocks()
+    {
+      this.javaScriptBlocks = new PdfJavaScriptBlockCollection(this.pdfFile.HideSymbol);
+    }
+
+    #endregion
+
+    #region FileAttachments
+
+    private void LoadFileAttachments()
+    {
+      // Always replaces the catalog AF entry with an empty array before the attachments are read.
+      this.pdfFile.HideSymbol["/AF"] = new PdfCosArray();
+      this.fileAttachments = new PdfDocumentFileAttachmentCollection(this.pdfFile.HideSymbol);
+    }
+    #endregion
+  }
+}

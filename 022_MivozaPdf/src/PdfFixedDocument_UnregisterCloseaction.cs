@@ -1,0 +1,283 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Forms;
+using Mivoza.Pdf.Graphics.OptionalContent;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Standards;
+using Mivoza.Pdf.DigitalSignatures;
+using Mivoza.Pdf.Pcl;
+using IO = System.IO;
+
+namespace Mivoza.Pdf
+{
+  public partial class PdfFixedDocument
+  {
+    private PdfVersionExtension versionExtension;
+
+    public PdfVersionExtension VersionExtension
+    {
+      get
+      {
+        return this.versionExtension;
+      }
+
+      set
+      {
+        // Setting the same instance again does nothing.
+        if (this.versionExtension != value)
+        {
+          this.versionExtension = value;
+
+          if (this.versionExtension != null)
+          {
+            PdfCosDictionary extensions = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+
+            if (extensions == null)
+            {
+              extensions = new PdfCosDictionary();
+              this.DisableDatabase.HideSymbol[PdfNames.Extensions] = extensions;
+            }
+
+            // Entries are keyed by the extension's developer id; an existing entry keeps its other
+            // keys and only has its level and base version updated.
+            PdfCosDictionary extDict = extensions[this.versionExtension.ExtensionDeveloperID] as PdfCosDictionary;
+
+            if (extDict == null)
+            {
+              extensions[this.versionExtension.ExtensionDeveloperID] = this.versionExtension.OpenPath;
+            }
+            else
+            {
+              extDict[PdfNames.ExtensionLevel] = this.versionExtension.OpenPath[PdfNames.ExtensionLevel];
+              extDict[PdfNames.BaseVersion] = this.versionExtension.OpenPath[PdfNames.BaseVersion];
+            }
+          }
+          else
+          {
+            PdfCosDictionary extensions = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+
+            if (extensions != null)
+            {
+              // Clearing only touches the ADBE entry and empties its level and version without
+              // removing it.
+              PdfCosDictionary ext = extensions[PdfNames.ADBE] as PdfCosDictionary;
+
+              if (ext != null)
+              {
+                ext[PdfNames.ExtensionLevel] = null;
+                ext[PdfNames.BaseVersion] = null;
+              }
+            }
+          }
+        }
+      }
+    }
+
+    /// <summary>
+    /// Only the ADBE extension entry is read back as the version extension.
+    /// </summary>
+    private void LoadVersionExtension()
+    {
+      PdfCosDictionary extensionsCosDictionary = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+
+      if (extensionsCosDictionary != null)
+      {
+        PdfCosDictionary versionCosDictionary = extensionsCosDictionary[PdfNames.ADBE] as PdfCosDictionary;
+
+        if (versionCosDictionary != null)
+        {
+          this.versionExtension = new PdfVersionExtension(versionCosDictionary);
+        }
+      }
+    }
+
+    /// <summary>
+    /// Folds each top-level field's DR resources into the form's DR and unlinks the fields from
+    /// their Parent.
+    /// </summary>
+    private void MergeFormResources()
+    {
+      if (this.Form != null)
+      {
+        PdfCosDictionary formDA = this.Form.CloneDialog[PdfNames.DR] as PdfCosDictionary;
+
+        if (this.Form != null)
+        {
+          PdfCosArray fields = this.Form.CloneDialog[PdfNames.Fields] as PdfCosArray;
+
+          if (fields != null)
+          {
+            for (int i = 0; i < fields.Length; i++)
+            {
+              PdfCosDictionary field = fields[i] as PdfCosDictionary;
+
+              if (field != null)
+              {
+                // The modified flag is restored after clearing Parent, so this change alone does
+                // not count as an edit.
+                bool modified = field.OrderView;
+                field[PdfNames.Parent] = null;
+                field.OrderView = modified;
+
+                PdfCosDictionary fieldDA = field[PdfNames.DR] as PdfCosDictionary;
+
+                if (fieldDA != null)
+                {
+                  // The merged result is carried on to the next field, so resources gather across
+                  // all fields.
+                  formDA = BookmarkConverter.UncheckFile(formDA, fieldDA);
+                }
+              }
+            }
+          }
+
+          this.Form.CloneDialog[PdfNames.DR] = formDA;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Writes script blocks into the Names tree only when there are some; an empty collection
+    /// leaves any existing tree as it is.
+    /// </summary>
+    private void UpdateJavaScriptBlocks()
+    {
+      if (this.javaScriptBlocks != null && this.javaScriptBlocks.Count > 0)
+      {
+        PdfCosDictionary names = this.pdfFile.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+
+        if (names == null)
+        {
+          names = new PdfCosDictionary();
+          this.pdfFile.HideSymbol[PdfNames.Names] = names;
+        }
+
+        PdfCosDictionary javaScriptCosDictionary = names[PdfNames.JavaScript] as PdfCosDictionary;
+
+        if (javaScriptCosDictionary == null)
+        {
+          javaScriptCosDictionary = new PdfCosDictionaryContainer();
+          names[PdfNames.JavaScript] = javaScriptCosDictionary;
+        }
+
+        // Must run before reading PrintDevice, which holds the name array built by this call.
+        this.javaScriptBlocks.SplitProject();
+
+        javaScriptCosDictionary[PdfNames.Names] = this.javaScriptBlocks.PrintDevice;
+      }
+    }
+
+    private void UpdateNamedDestinations()
+    {
+      if (this.namedDestinations != null && this.namedDestinations.Count > 0)
+      {
+        PdfCosDictionary names = this.pdfFile.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+
+        if (names == null)
+        {
+          names = new PdfCosDictionary();
+          this.pdfFile.HideSymbol[PdfNames.Names] = names;
+        }
+
+        PdfCosDictionary destsCosDictionary = names[PdfNames.Dests] as PdfCosDictionary;
+
+        if (destsCosDictionary == null)
+        {
+          destsCosDictionary = new PdfCosDictionaryContainer();
+          names[PdfNames.Dests] = destsCosDictionary;
+        }
+
+        this.namedDestinations.UncheckFile();
+
+        destsCosDictionary[PdfNames.Names] = this.namedDestinations.OpenPath;
+        // Kids is cleared so the flat Names array is the only source and stale subtrees are not
+        // kept alongside it.
+        destsCosDictionary[PdfNames.Kids] = null;
+      }
+    }
+
+    protected override void UpdateFileAttachments()
+    {
+      if (this.fileAttachments != null && this.fileAttachments.Count > 0)
+      {
+        PdfCosDictionary names = this.DisableDatabase.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+
+        if (names == null)
+        {
+          names = new PdfCosDictionary();
+          this.DisableDatabase.HideSymbol[PdfNames.Names] = names;
+        }
+
+        PdfCosDictionary embeddedFilesCosDictionary = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
+
+        if (embeddedFilesCosDictionary == null)
+        {
+          embeddedFilesCosDictionary = new PdfCosDictionaryContainer();
+          names[PdfNames.EmbeddedFiles] = embeddedFilesCosDictionary;
+        }
+
+        this.fileAttachments.UncheckFile();
+
+        embeddedFilesCosDictionary[PdfNames.Names] = this.fileAttachments.OpenPath;
+      }
+    }
+
+    /// <summary>
+    /// Removes the placeholder Outlines dictionary when no items were added, and always strips the
+    /// marker key.
+    /// </summary>
+    private void RemoveEmptyOutlines()
+    {
+      PdfCosDictionary ctDictionary = this.pdfFile.HideSymbol[PdfNames.Outlines] as PdfCosDictionary;
+
+      if (ctDictionary != null)
+      {
+					if (ctDictionary["/Source:MIVOZA.Pdf"] != null)
+        {
+          // The catalog flag is restored so this cleanup does not count as a user edit.
+          bool modified = this.pdfFile.HideSymbol.OrderView;
+          if (this.Outline.Count == 0)
+          {
+            this.pdfFile.HideSymbol[PdfNames.Outlines] = null;
+          }
+					ctDictionary["/Source:MIVOZA.Pdf"] = null;
+          this.pdfFile.HideSymbol.OrderView = modified;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Any PageLabels entry is dropped when the collection is empty, without marking the catalog
+    /// modified.
+    /// </summary>
+    private void RemoveEmptyPageLabels()
+    {
+      if (this.pageLabelingRanges.Count == 0)
+      {
+        bool modified = this.pdfFile.HideSymbol.OrderView;
+        this.DisableDatabase.HideSymbol[PdfNames.PageLabels] = null;
+        this.pdfFile.HideSymbol.OrderView = modified;
+      }
+    }
+
+    private void UpdateXmpMetadata()
+    {
+      // XMP is synced from the information dictionary only when both are present.
+      if (this.xmpMetadata != null && this.documentInformation != null)
+      {
+        this.xmpMetadata.FormatFile(this.documentInformation);
+      }
+    }
+
+    private void OnAfterSave(IO::Stream outputStream)
+    {
+    }
+
+    private void OnBeforeSave()
+    {
+    }
+  }
+}
