@@ -5,7 +5,7 @@ using Velsara.DependencyInjection;
 
 namespace Velsara.Common.Security
 {
-    [AlredorDi.Singleton]
+    [StwDi.Singleton]
     public class SecretKeyGenerator : ISecretKeyGenerator
     {
         /// <summary>

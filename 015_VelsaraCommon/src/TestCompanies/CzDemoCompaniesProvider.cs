@@ -1,12 +1,12 @@
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
     /// <summary>
     /// Adds nothing. It returns the same two companies as CzDemoTestCompaniesProvider.
     /// </summary>
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorCzDemo)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorCzDemo)]
     internal class CzDemoCompaniesProvider : CzDemoTestCompaniesProvider
     {
     }

@@ -1,12 +1,12 @@
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
     /// <summary>
     /// Same company list as CzBetaTestCompaniesProvider.
     /// </summary>
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorCzTest)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorCzTest)]
     internal class CzTestCompaniesProvider : CzBetaTestCompaniesProvider
     {
     }

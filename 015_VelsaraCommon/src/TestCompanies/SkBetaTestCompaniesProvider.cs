@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorSkBeta)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorSkBeta)]
     public class SkBetaTestCompaniesProvider : TestCompaniesProvider
     {
         /// <summary>

@@ -1,12 +1,12 @@
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
     /// <summary>
     /// Adds nothing. It returns the same two companies as SkDemoTestCompaniesProvider.
     /// </summary>
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorSkDemo)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorSkDemo)]
     internal class SkDemoCompaniesProvider : SkDemoTestCompaniesProvider
     {
     }

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorSkDemo)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorSkDemo)]
     internal class SkDemoTestCompaniesProvider : TestCompaniesProvider
     {
         internal override List<ICompanyIdentity> Companies

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Velsara.DependencyInjection;
-using static Velsara.DependencyInjection.AlredorDi;
+using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(AlredorApplicationEnvironmentEnum.AlredorSkTest)]
+    [Transient(StwApplicationEnvironmentEnum.AlredorSkTest)]
     public class SkTestCompaniesProvider : SkBetaTestCompaniesProvider
     {
         internal override List<ICompanyIdentity> Companies

@@ -7,15 +7,15 @@ namespace Velsara.Common.Util
 {
     public static class CultureUtil
     {
-        public static string GetHomeCurrencyShortCut(AlredorApplicationEnvironmentEnum environment)
+        public static string GetHomeCurrencyShortCut(StwApplicationEnvironmentEnum environment)
         {
             // HasFlag with a combined mask is true only when every one of the three flags is set
             // in environment.
-            if (environment.HasFlag(AlredorApplicationEnvironmentEnum.AlredorCzTest | AlredorApplicationEnvironmentEnum.AlredorCzBeta | AlredorApplicationEnvironmentEnum.AlredorCzDemo))
+            if (environment.HasFlag(StwApplicationEnvironmentEnum.AlredorCzTest | StwApplicationEnvironmentEnum.AlredorCzBeta | StwApplicationEnvironmentEnum.AlredorCzDemo))
             {
                 return Strings.CurrencyKc;
             }
-            if (environment.HasFlag(AlredorApplicationEnvironmentEnum.AlredorSkTest | AlredorApplicationEnvironmentEnum.AlredorSkBeta | AlredorApplicationEnvironmentEnum.AlredorSkDemo))
+            if (environment.HasFlag(StwApplicationEnvironmentEnum.AlredorSkTest | StwApplicationEnvironmentEnum.AlredorSkBeta | StwApplicationEnvironmentEnum.AlredorSkDemo))
             {
                 return Strings.CurrencyEur;
             }
