@@ -10,7 +10,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// Implementation of a delegating handler that may be used
 	/// for attaching "Bearer" authentication header to a certain HttpClient.
 	/// </summary>
-	[AlredorDi.Transient]
+	[StwDi.Transient]
 	public sealed class LorbeVikAppendBearerAuthHeaderDelegatingHandler : DelegatingHandler
 	{
 		private readonly ILorbeVikConnector connector;

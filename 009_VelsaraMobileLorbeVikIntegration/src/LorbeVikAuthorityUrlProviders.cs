@@ -6,19 +6,19 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// One authority URL provider is registered per environment; each class returns a constant from
 	/// LorbeVikConstants.Urls, which LorbeVikOidcOptions reads as its initial Authority.
 	/// </summary>
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.Development)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development)]
 	internal sealed class LorbeVikAuthorityUrlTestProvider : ILorbeVikAuthorityUrlProvider
 	{
 		public string Url => LorbeVikConstants.Urls.DevelopmentUrl;
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.Production)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Production)]
 	internal sealed class LorbeVikAuthorityUrlProductionProvider : ILorbeVikAuthorityUrlProvider
 	{
 		public string Url => LorbeVikConstants.Urls.ProdUrl;
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.Beta)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Beta)]
 	internal sealed class LorbeVikAuthorityUrlBetaProvider : ILorbeVikAuthorityUrlProvider
 	{
 		public string Url => LorbeVikConstants.Urls.BetaUrl;

@@ -6,31 +6,31 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// Each environment and country gets one identifier, appended to "Mph.WebApi.Mph." to form the
 	/// ClientId, e.g. "DevMphCz" becomes "Mph.WebApi.Mph.DevMphCz".
 	/// </summary>
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.DevelopmentCz)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development)]
 	internal sealed class LorbeVikCzechTestClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "DevMphCz";
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.DevelopmentSk)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.TestSk)]
 	internal sealed class LorbeVikSlovakTestClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "DevMphSk";
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.BetaCz)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.BetaCz)]
 	internal sealed class LorbeVikCzechBetaClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "BetaCz";
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.ProductionCz)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.ProductionCz)]
 	internal sealed class LorbeVikCzechProductionClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "ProdCz";
 	}
 
-	[AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.ProductionSk)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.ProductionSk)]
 	internal sealed class LorbeVikSlovakProductionClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "ProdSk";

@@ -1,5 +1,6 @@
 using IdentityModel.OidcClient;
 using Polly;
+using Policy = Polly.Policy;
 using Velsara.Common.Util;
 using Velsara.DependencyInjection;
 using Velsara.Mobile.LorbeVik.Integration.Events;
@@ -14,7 +15,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// Connect and Disconnect share one semaphore, so only one login, refresh or logout runs at a
 	/// time and a refresh cannot race a logout on the same stored tokens.
 	/// </summary>
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class LorbeVikConnector : ILorbeVikConnector
 	{
 		private readonly SemaphoreSlim semaphore = new SemaphoreSlim(1, 1);

@@ -3,7 +3,7 @@ using Velsara.DependencyInjection;
 
 namespace Velsara.Mobile.LorbeVik.Integration
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class LorbeVikOidcClient : OidcClient
 	{
 		public LorbeVikOidcClient(LorbeVikOidcOptions options)

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace Velsara.Mobile.LorbeVik.Integration
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class LorbeVikOidcOptions : OidcClientOptions, ILorbeVikAuthorityUpdater
 	{
 		private const string DefaultDevMphClientId = "Mph.WebApi.Mph.DevMphCz";

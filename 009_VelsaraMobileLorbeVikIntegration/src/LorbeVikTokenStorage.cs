@@ -11,7 +11,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// The static cache is shared by all instances; SecureStorage is read only when the cache
 	/// misses.
 	/// </summary>
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class LorbeVikTokenStorage : ILorbeVikTokenStorage
 	{
 		/// <summary>

@@ -3,7 +3,7 @@ using Velsara.DependencyInjection;
 
 namespace Velsara.Mobile.LorbeVik.Integration
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	public sealed class UserInteractionSuppressor
 	{
 		public bool ShouldSuppressUserInteraction { get; private set; }

@@ -9,7 +9,7 @@ using Xamarin.Essentials;
 
 namespace Velsara.Mobile.LorbeVik.Integration
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class WebAuthenticatorBrowser : IBrowser
 	{
 		private readonly ILorbeVikCallbackUrisProvider lorbeVikCallbackUrisProvider;

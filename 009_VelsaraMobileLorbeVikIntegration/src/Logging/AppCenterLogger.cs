@@ -4,7 +4,7 @@ using Velsara.DependencyInjection;
 
 namespace Velsara.Mobile.LorbeVik.Integration.Logging
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed partial class AppCenterLogger : ILogger
 	{
 		private readonly IAppCenterErrorLogger logger;
@@ -15,6 +15,11 @@ namespace Velsara.Mobile.LorbeVik.Integration.Logging
 		}
 
 		public IDisposable BeginScope<TState>(TState state) => new NullScope();
+
+		/// <summary>
+		/// Only errors reach the error logger.
+		/// </summary>
+		public bool IsEnabled(LogLevel logLevel) => logLevel == LogLevel.Error || logLevel == LogLevel.Critical;
 
 		public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
 		{

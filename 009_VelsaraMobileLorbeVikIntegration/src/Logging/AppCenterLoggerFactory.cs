@@ -4,7 +4,7 @@ using Velsara.DependencyInjection;
 
 namespace Velsara.Mobile.LorbeVik.Integration.Logging
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	internal sealed class AppCenterLoggerFactory : ILoggerFactory
 	{
 		private readonly AppCenterLogger logger;
