@@ -4,7 +4,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
 
     using Common.Extensions;
     using Common.Util;
-    using DependencyInjection.StwDi;
+    using static DependencyInjection.StwDi;
     using Models;
 
     /// <summary>

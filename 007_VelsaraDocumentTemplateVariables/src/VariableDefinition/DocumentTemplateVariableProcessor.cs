@@ -7,7 +7,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
     using Builders;
     using Common.Util;
     using Enums;
-    using DependencyInjection.StwDi;
+    using static DependencyInjection.StwDi;
     using Models;
 
     [Transient]

@@ -5,7 +5,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
     using System.Linq;
 
     using Common.Util;
-    using DependencyInjection.StwDi;
+    using static DependencyInjection.StwDi;
     using Enums;
     using Models;
     using Resources;
@@ -79,7 +79,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
 
             // For the single source variable type the whole text must be exactly one placeholder,
             // or empty.
-            if (variableDefinitionType == VariableDefinitionTypeEnum.SourceVariable
+            if (variableDefinitionType == VariableDefinitionTypeEnum.SourceVariableAndFunction
                 && AreVariableDefinitionsForDateTaxValid(text, variableDefinions) == false)
             {
                 return result;

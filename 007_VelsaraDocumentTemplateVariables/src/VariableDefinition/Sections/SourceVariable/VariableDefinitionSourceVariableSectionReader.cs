@@ -4,7 +4,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition.Sections.SourceVa
     using System.Linq;
 
     using Common.Util;
-    using DependencyInjection.StwDi;
+    using static DependencyInjection.StwDi;
     using Models;
 
     [Transient]

@@ -5,7 +5,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition.Sections.Variable
     using System.Linq;
 
     using Common.Util;
-    using DependencyInjection.StwDi;
+    using static DependencyInjection.StwDi;
     using Enums;
     using Models;
 
