@@ -4,7 +4,7 @@ using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(StwApplicationEnvironmentEnum.AlredorCzBeta)]
+    [Transient(StwApplicationEnvironmentEnum.BetaCz)]
     internal class CzBetaTestCompaniesProvider : TestCompaniesProvider
     {
         /// <summary>

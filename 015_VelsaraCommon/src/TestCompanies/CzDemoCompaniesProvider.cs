@@ -6,7 +6,7 @@ namespace Velsara.Common.TestCompanies
     /// <summary>
     /// Adds nothing. It returns the same two companies as CzDemoTestCompaniesProvider.
     /// </summary>
-    [Transient(StwApplicationEnvironmentEnum.AlredorCzDemo)]
+    [Transient(StwApplicationEnvironmentEnum.Development)]
     internal class CzDemoCompaniesProvider : CzDemoTestCompaniesProvider
     {
     }

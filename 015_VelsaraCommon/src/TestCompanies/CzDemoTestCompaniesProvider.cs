@@ -4,7 +4,7 @@ using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(StwApplicationEnvironmentEnum.AlredorCzDemo)]
+    [Transient(StwApplicationEnvironmentEnum.Development)]
     internal class CzDemoTestCompaniesProvider : TestCompaniesProvider
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace Velsara.Common.TestCompanies
     /// <summary>
     /// Same company list as CzBetaTestCompaniesProvider.
     /// </summary>
-    [Transient(StwApplicationEnvironmentEnum.AlredorCzTest)]
+    [Transient(StwApplicationEnvironmentEnum.TestCz)]
     internal class CzTestCompaniesProvider : CzBetaTestCompaniesProvider
     {
     }

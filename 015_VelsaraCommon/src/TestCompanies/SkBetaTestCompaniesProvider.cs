@@ -4,7 +4,7 @@ using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(StwApplicationEnvironmentEnum.AlredorSkBeta)]
+    [Transient(StwApplicationEnvironmentEnum.BetaSk)]
     public class SkBetaTestCompaniesProvider : TestCompaniesProvider
     {
         /// <summary>

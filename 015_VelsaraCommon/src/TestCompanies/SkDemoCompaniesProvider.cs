@@ -6,7 +6,7 @@ namespace Velsara.Common.TestCompanies
     /// <summary>
     /// Adds nothing. It returns the same two companies as SkDemoTestCompaniesProvider.
     /// </summary>
-    [Transient(StwApplicationEnvironmentEnum.AlredorSkDemo)]
+    [Transient(StwApplicationEnvironmentEnum.Development)]
     internal class SkDemoCompaniesProvider : SkDemoTestCompaniesProvider
     {
     }

@@ -4,7 +4,7 @@ using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(StwApplicationEnvironmentEnum.AlredorSkDemo)]
+    [Transient(StwApplicationEnvironmentEnum.Development)]
     internal class SkDemoTestCompaniesProvider : TestCompaniesProvider
     {
         internal override List<ICompanyIdentity> Companies

@@ -4,7 +4,7 @@ using static Velsara.DependencyInjection.StwDi;
 
 namespace Velsara.Common.TestCompanies
 {
-    [Transient(StwApplicationEnvironmentEnum.AlredorSkTest)]
+    [Transient(StwApplicationEnvironmentEnum.TestSk)]
     public class SkTestCompaniesProvider : SkBetaTestCompaniesProvider
     {
         internal override List<ICompanyIdentity> Companies

@@ -1,4 +1,4 @@
-namespace Pohoda.Core.Licencing.Enums
+namespace Velsara.Common.Licencing.Enums
 {
     /// <summary>
     /// Where the company licence comes from; None marks a failed determination and is treated as
@@ -20,5 +20,10 @@ namespace Pohoda.Core.Licencing.Enums
         /// Company was synchronized with PH
         /// </summary>
         PhLicence = 2,
+
+        /// <summary>
+        /// Company licence came with a setup bundle
+        /// </summary>
+        Bundle = 3,
     }
 }

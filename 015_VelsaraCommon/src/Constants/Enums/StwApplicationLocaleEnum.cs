@@ -1,0 +1,12 @@
+namespace Velsara.Common.Constants.Enums
+{
+    /// <summary>
+    /// Language and legislation the application runs in.
+    /// </summary>
+    public enum StwApplicationLocaleEnum
+    {
+        Czech,
+        Slovak,
+        English
+    }
+}
