@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Core.Cos
+{
+    /// <summary>
+    /// Dictionary written as an indirect object ("N 0 obj ... endobj"); other objects refer to it
+    /// by its number.
+    /// </summary>
+    public class PdfCosDictionaryContainer : PdfCosDictionary, OutlineHelper
+    {
+        private long number;
+
+        // Identifies the save that gave the current number, so a second save numbers anew.
+        private int numberedBy;
+
+        private bool numbered;
+
+        public PdfCosDictionaryContainer() : this(new Dictionary<PdfCosName, PdfCosObject>())
+        {
+        }
+
+        internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> entries) : base(entries)
+        {
+            optionsMap = PdfCosObjectType.Cos;
+        }
+
+        internal PdfCosDictionaryContainer(PdfCosDictionary dictionary) : base(dictionary)
+        {
+            optionsMap = PdfCosObjectType.Cos;
+        }
+
+        /// <summary>
+        /// Object number in the file being written.
+        /// </summary>
+        internal long SearchDialog
+        {
+            get
+            {
+                return number;
+            }
+            set
+            {
+                number = value;
+            }
+        }
+
+        internal long ObjectNumber
+        {
+            get
+            {
+                return number;
+            }
+        }
+
+        long OutlineHelper.Number
+        {
+            get
+            {
+                return number;
+            }
+            set
+            {
+                number = value;
+            }
+        }
+
+        internal long Number
+        {
+            get
+            {
+                return number;
+            }
+            set
+            {
+                number = value;
+            }
+        }
+
+        /// <summary>
+        /// Object number in the file the object was read from.
+        /// </summary>
+        internal long ExtractPane { get; set; }
+
+        internal long OriginalObjectNumber { get; set; }
+
+        /// <summary>
+        /// Generation number in the file the object was read from.
+        /// </summary>
+        internal int NavigateForm { get; set; }
+
+        /// <summary>
+        /// Gives this object the next free number of the save, once per save, and returns the next
+        /// free number.
+        /// </summary>
+        internal long GenerateReference(VectorInfo writer, long objectNumber)
+        {
+            if (numbered && numberedBy == writer.CloneDialog)
+            {
+                return objectNumber;
+            }
+            numbered = true;
+            numberedBy = writer.CloneDialog;
+            number = objectNumber;
+            return objectNumber + 1;
+        }
+
+        public long AssignObjectNumber(object saveContext, long objectNumber)
+        {
+            return GenerateReference((VectorInfo)saveContext, objectNumber);
+        }
+
+        public void Write(object saveContext, long objectNumber)
+        {
+            CleanToolbar((VectorInfo)saveContext, objectNumber);
+        }
+
+        /// <summary>
+        /// Writes the dictionary itself, without the object header (used inside object streams).
+        /// </summary>
+        internal void FormatFunction(VectorInfo writer, long objectNumber)
+        {
+            base.CleanToolbar(writer, objectNumber);
+        }
+
+        /// <summary>
+        /// Writes the whole indirect object and records its offset for the cross-reference table.
+        /// </summary>
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            BeginObject(writer);
+            base.CleanToolbar(writer, number);
+            IconProvider.AttachPane(writer.FormatFile, "\nendobj\r\n");
+        }
+
+        internal void BeginObject(VectorInfo writer)
+        {
+            if (writer.HideSymbol != null && number < writer.HideSymbol.Length)
+            {
+                writer.HideSymbol[number] = writer.FormatFile.Position;
+            }
+            IconProvider.CloneNetwork(writer.FormatFile, number);
+            IconProvider.AttachPane(writer.FormatFile, "0 obj\n");
+        }
+
+        internal override PdfCosObject CleanWindow()
+        {
+            return new PdfCosDictionaryContainer(CopyEntries());
+        }
+    }
+}

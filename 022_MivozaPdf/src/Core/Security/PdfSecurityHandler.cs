@@ -1,0 +1,57 @@
+using System.IO;
+
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Core.Security
+{
+    /// <summary>
+    /// Encrypts the strings and streams of a file when it is written and decrypts them when it is
+    /// read.
+    /// </summary>
+    public abstract class PdfSecurityHandler
+    {
+        /// <summary>
+        /// Encrypts data of the given object.
+        /// </summary>
+        internal abstract byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation);
+
+        /// <summary>
+        /// Decrypts data of the given object.
+        /// </summary>
+        internal abstract byte[] ToggleEditor(byte[] data, int objectNumber, int generation);
+
+        /// <summary>
+        /// Decrypts a whole stream of the given object into a new block stream.
+        /// </summary>
+        internal virtual Stream ToggleEditor(Stream data, int objectNumber, int generation)
+        {
+            MemoryStream buffer = new MemoryStream();
+            data.CopyTo(buffer);
+            byte[] plain = ToggleEditor(buffer.ToArray(), objectNumber, generation);
+            return new PdfBlockStream(plain);
+        }
+
+        /// <summary>
+        /// Encrypts the input stream into the output stream.
+        /// </summary>
+        internal virtual void UpdateActivity(Stream input, Stream output, int objectNumber, int generation)
+        {
+            MemoryStream buffer = new MemoryStream();
+            input.CopyTo(buffer);
+            byte[] data = UnregisterBuilder(buffer.ToArray(), objectNumber, generation);
+            output.Write(data, 0, data.Length);
+        }
+
+        /// <summary>
+        /// Prepares the keys before the handler is used for a save.
+        /// </summary>
+        internal virtual void DisposeActivity()
+        {
+        }
+
+        /// <summary>
+        /// The /Encrypt dictionary that describes this handler in the file.
+        /// </summary>
+        internal abstract PdfCosDictionaryContainer CleanWindow();
+    }
+}

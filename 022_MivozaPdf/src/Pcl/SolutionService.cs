@@ -1,0 +1,26 @@
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Security;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Security handler of a file that is not encrypted: data passes through unchanged.
+    /// </summary>
+    internal class SolutionService : PdfSecurityHandler
+    {
+        internal override byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation)
+        {
+            return data;
+        }
+
+        internal override byte[] ToggleEditor(byte[] data, int objectNumber, int generation)
+        {
+            return data;
+        }
+
+        internal override PdfCosDictionaryContainer CleanWindow()
+        {
+            return null;
+        }
+    }
+}
