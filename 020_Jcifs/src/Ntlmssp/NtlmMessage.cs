@@ -112,7 +112,7 @@ namespace Jcifs.Ntlmssp {
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='jcifs.ntlmssp']/class[@name='NtlmMessage']/constructor[@name='NtlmMessage' and count(parameter)=0]"
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public NtlmMessage () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe NtlmMessage () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means a Java object is already attached, so construction is
 			// skipped.

@@ -39,7 +39,7 @@ namespace Jcifs.Smb {
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='jcifs.smb']/class[@name='TestLocking']/constructor[@name='TestLocking' and count(parameter)=0]"
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public TestLocking () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe TestLocking () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means a Java object is already attached to this peer, so no second
 			// one is created.

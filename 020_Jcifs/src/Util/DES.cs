@@ -34,7 +34,7 @@ namespace Jcifs.Util {
 		protected DES (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
 		[Register (".ctor", "()V", "")]
-		public DES ()
+		public unsafe DES ()
 			: base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A handle is already set when the runtime is activating this wrapper around an

@@ -52,7 +52,7 @@ namespace Jcifs.Util {
 		/// <init>
 		/// </java-name>
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public MimeMap ()
+		public unsafe MimeMap ()
 			: base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 

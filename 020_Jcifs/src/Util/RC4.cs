@@ -47,7 +47,7 @@ namespace Jcifs.Util {
 		/// <init>
 		/// </java-name>
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public RC4 ()
+		public unsafe RC4 ()
 			: base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 
