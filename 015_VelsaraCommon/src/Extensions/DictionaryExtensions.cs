@@ -23,6 +23,13 @@ namespace Velsara.Common.Extensions
             return value;
         }
 
+        /// <summary>
+        /// Same as the IDictionary form; a Dictionary matches this one before the framework's
+        /// IReadOnlyDictionary form, so calls on a Dictionary are not ambiguous.
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
+            => ((IDictionary<TKey, TValue>)dictionary).GetValueOrDefault(key);
+
         //http://stackoverflow.com/questions/3961027/dictionary-getvalueordefaulttkey-tvalue-in-net-2-0       
         public static object GetValueOrDefault(this IDictionary dictionary, object key)
         {

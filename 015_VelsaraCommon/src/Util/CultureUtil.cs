@@ -9,13 +9,11 @@ namespace Velsara.Common.Util
     {
         public static string GetHomeCurrencyShortCut(StwApplicationEnvironmentEnum environment)
         {
-            // HasFlag with a combined mask is true only when every one of the three flags is set
-            // in environment.
-            if (environment.HasFlag(StwApplicationEnvironmentEnum.AlredorCzTest | StwApplicationEnvironmentEnum.AlredorCzBeta | StwApplicationEnvironmentEnum.AlredorCzDemo))
+            if ((environment & StwApplicationEnvironmentEnum.Czech) != 0)
             {
                 return Strings.CurrencyKc;
             }
-            if (environment.HasFlag(StwApplicationEnvironmentEnum.AlredorSkTest | StwApplicationEnvironmentEnum.AlredorSkBeta | StwApplicationEnvironmentEnum.AlredorSkDemo))
+            if ((environment & StwApplicationEnvironmentEnum.Slovak) != 0)
             {
                 return Strings.CurrencyEur;
             }

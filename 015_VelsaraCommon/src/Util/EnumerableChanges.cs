@@ -8,7 +8,7 @@ namespace Velsara.Common.Util
         /// Copies the list references, not the items, so both objects share the same three lists.
         /// </summary>
         public static EnumerableChanges<TItem> ConvertToChangesWithIdenticalItemType<TItem>(
-            EnumerableChanges<TItem, TItem> changes)
+            this EnumerableChanges<TItem, TItem> changes)
         {
             return new EnumerableChanges<TItem>
             {

@@ -1,10 +1,16 @@
 namespace Velsara.Common.Licencing.Enums
 {
     /// <summary>
-    /// None is the default, so a failed verification without a known reason reads as None.
+    /// Result of a licence verification. None is the default, so a failed verification without a
+    /// known reason reads as None.
     /// </summary>
     public enum LicenceInfoStatusEnum
     {
-        None
+        None,
+        LicenceValid,
+        LicenceExpired,
+        LicenceNotFound,
+        CustomerNotFound,
+        IcoInvalid
     }
 }

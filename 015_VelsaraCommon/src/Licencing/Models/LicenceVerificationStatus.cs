@@ -22,20 +22,20 @@ namespace Velsara.Common.Licencing.Models
 			};
 		}
 
-		public static LicenceVerificationStatus Success(LicenceInfoStatusEnum status, int year, System.DateTime validityEnd, System.DateTime effectiveValidityEnd, MphVariantEnum mphVariant, int purchasedIcCount, int? maxUserCount, LicenceOriginEnum licenceOrigin, List<string> micList)
+		public static LicenceVerificationStatus Success(LicenceInfoStatusEnum licenceInfoStatus, int decisiveYear, System.DateTime licenceValidFrom, System.DateTime licenceValidUntil, MphVariantEnum version, int licenceTransactions, int? messages, LicenceOriginEnum licenceOrigin, List<string> actualServicePackages)
 		{
 			return new LicenceVerificationStatus
 			{
 				IsOk = true,
-				Status = status,
-				ValidityEnd = validityEnd,
-				EffectiveValidityEnd = effectiveValidityEnd,
-				MphVariant = mphVariant,
-				PurchasedIcCount = purchasedIcCount,
-				MaxUserCount = maxUserCount == -1 ? null : maxUserCount,
+				Status = licenceInfoStatus,
+				ValidityEnd = licenceValidFrom,
+				EffectiveValidityEnd = licenceValidUntil,
+				MphVariant = version,
+				PurchasedIcCount = licenceTransactions,
+				MaxUserCount = messages == -1 ? null : messages,
 				LicenceOrigin = licenceOrigin,
-				Year = year,
-				MicList = micList,
+				Year = decisiveYear,
+				MicList = actualServicePackages,
 			};
 		}
 

@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+
+namespace Velsara.Common.Extensions
+{
+    public static class TaskExtensions
+    {
+        /// <summary>
+        /// Lets a task that is no longer awaited run to its end; a later failure is observed, so it is
+        /// never reported as unobserved.
+        /// </summary>
+        public static void IgnoreErrorsUntilCompleted(this Task task)
+        {
+            task.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
+        }
+    }
+}
