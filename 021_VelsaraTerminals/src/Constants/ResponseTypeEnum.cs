@@ -7,6 +7,7 @@ namespace Velsara.Terminals.Constants
     {
         ActivityConfirmation,
         TransactionResult,
-        ActivityMessage
+        ActivityMessage,
+        LastTransactionInformation
     }
 }

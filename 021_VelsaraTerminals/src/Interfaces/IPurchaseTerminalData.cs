@@ -3,7 +3,7 @@ namespace Velsara.Terminals.Interfaces
     /// <summary>
     /// For more information look at EPTPaymentData
     /// </summary>
-    public interface IPurchaseTerminalData
+    public interface IPurchaseTerminalData : ITerminalData
     {
         /// <summary>
         /// Amount to charge for the purchase.

@@ -13,5 +13,6 @@ namespace Velsara.Terminals.Utils
         public static readonly byte ControlByteNak = 0x15;
         public static readonly byte ControlByteDle = 0x10;
         public static readonly byte ControlByteFs = 0x1C;
+        public static readonly byte ControlByteGs = 0x1D;
     }
 }

@@ -50,7 +50,7 @@ namespace Velsara.Terminals.Utils
         /// produce no empty fields. For example, with separator 0x1C, [0x1C,'A',0x1C,0x1C,'B']
         /// parses "A" and "B".
         /// </summary>
-        internal static void ParseDataFields(byte[] data, byte fieldSeparator, List<DataField> targetList, Func<byte[], DataField> singleFieldParser)
+        internal static void ParseDataFields<TDataField>(byte[] data, byte fieldSeparator, List<TDataField> targetList, Func<byte[], TDataField> singleFieldParser)
         {
             var currentBytes = new List<byte>();
             foreach (var charByte in data)

@@ -7,6 +7,7 @@ using Velsara.Terminals.Models.Requests.BProtocol;
 using Velsara.Terminals.Models.Responses;
 using Velsara.Terminals.Models.Responses.BProtocol;
 using Velsara.Terminals.Utils;
+using ResponseStateContainer = Velsara.Terminals.Models.Responses.ResponseStateContainer;
 
 namespace Velsara.Terminals.Clients.Network
 {

@@ -59,7 +59,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 
 			do
 			{
-				responseContainer = await this.TerminalNetworkClient.ReceiveResponse(this.TimeoutForReadResultOfPayment).ConfigureAwait(false);
+				responseContainer = await this.TerminalNetworkClient.ReceiveResponse(TimeoutForReadResultOfPayment).ConfigureAwait(false);
 
 				if (responseContainer?.Response == null)
 				{

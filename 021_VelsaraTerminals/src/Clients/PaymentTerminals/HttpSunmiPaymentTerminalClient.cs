@@ -11,7 +11,7 @@ using Velsara.Terminals.Resources;
 
 namespace Velsara.Terminals.Clients.PaymentTerminals
 {
-    internal class HttpSunmiPaymentTerminalClient : PaymentTerminalClientBase<NexoClient, NexoRequestBase, NexoTerminalResponse, NexoResponseContainer>
+    internal class HttpSunmiPaymentTerminalClient : NexoHttpSunmiPaymentTerminalClient
     {
         /// <summary>
         /// These keys must match the terminal's user message text exactly, since the lookup is

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velsara.Terminals.Clients.Network;
 using Velsara.Terminals.Interfaces;
+using Velsara.Terminals.Interfaces.Log;
 using Velsara.Terminals.Models.DataFields;
 using Velsara.Terminals.Models.Requests;
 using Velsara.Terminals.Models.Results;
@@ -46,11 +47,15 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 			TerminalNetworkClient.InitializeClient(terminalSettings);
 		}
 
-		public abstract Task<TerminalResult> ProcessPayment(ITerminalData terminalData);
+		public Action<IPaymentTerminalLogData> ClientLogger { get; set; }
 
-		public abstract Task<TerminalResult> TestConnection();
+		public abstract Task<PaymentTerminalResult> ProcessPayment(IPurchaseTerminalData purchaseTerminalData);
 
-		protected void SetSuccessTerminalResult(TerminalResult terminalResult, ResponseContainer responseContainer,
+		public abstract Task<ReversalTerminalResult> ProcessReversal(IReversalTerminalData reversalTerminalData);
+
+		public abstract Task<TestTerminalResult> TestConnection();
+
+		protected void SetSuccessTerminalResult(PaymentTerminalResult terminalResult, ResponseContainer responseContainer,
 			NormalPurchaseRequest normalPurchaseRequest)
 		{
 			// The ERC identification is read from TerminalSettings at this point, not from the

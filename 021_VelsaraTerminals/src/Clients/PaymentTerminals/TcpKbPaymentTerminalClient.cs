@@ -30,9 +30,9 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 			}
 		}
 
-		public override async Task<TerminalResult> ProcessPayment(ITerminalData terminalData)
+		public override async Task<PaymentTerminalResult> ProcessPayment(IPurchaseTerminalData terminalData)
 		{
-			var terminalResult = new TerminalResult();
+			var terminalResult = new PaymentTerminalResult();
 			await TerminalNetworkClient.ProcessClientJob(async () =>
 			{
 				var paymentRequestAccepted = true;
@@ -97,47 +97,55 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 			switch (terminalResponse.ResponseCode)
 			{
 				case "050":
-					return Strings.TcpKbErr050;
+					return YomaniKbErrors.Err050;
 				case "051":
-					return Strings.TcpKbErr051;
+					return YomaniKbErrors.Err051;
 				case "053":
-					return Strings.TcpKbErr053;
+					return YomaniKbErrors.Err053;
 				case "055":
-					return Strings.TcpKbErr055;
+					return YomaniKbErrors.Err055;
 				case "056":
-					return Strings.TcpKbErr056;
+					return YomaniKbErrors.Err056;
 				case "060":
-					return Strings.TcpKbErr060;
+					return YomaniKbErrors.Err060;
 				case "061":
-					return Strings.TcpKbErr061;
+					return YomaniKbErrors.Err061;
 				case "062":
-					return Strings.TcpKbErr062;
+					return YomaniKbErrors.Err062;
 				case "063":
-					return Strings.TcpKbErr063;
+					return YomaniKbErrors.Err063;
 				case "070":
-					return Strings.TcpKbErr070;
+					return YomaniKbErrors.Err070;
 				case "071":
-					return Strings.TcpKbErr071;
+					return YomaniKbErrors.Err071;
 				case "100":
-					return Strings.TcpKbErr100;
+					return YomaniKbErrors.Err100;
 				case "101":
-					return Strings.TcpKbErr101;
+					return YomaniKbErrors.Err101;
 				case "103":
-					return Strings.TcpKbErr103;
+					return YomaniKbErrors.Err103;
 				case "106":
-					return Strings.TcpKbErr106;
+					return YomaniKbErrors.Err106;
 				case "107":
-					return Strings.TcpKbErr107;
+					return YomaniKbErrors.Err107;
 				case "108":
-					return Strings.TcpKbErr108;
+					return YomaniKbErrors.Err108;
 				default:
 					return string.Empty;
 			}
 		}
 
-		public override async Task<TerminalResult> TestConnection()
+		/// <summary>
+		/// The requests of this client include no reversal.
+		/// </summary>
+		public override Task<ReversalTerminalResult> ProcessReversal(IReversalTerminalData reversalTerminalData)
 		{
-			var terminalResult = new TerminalResult
+			throw new System.NotSupportedException();
+		}
+
+		public override async Task<TestTerminalResult> TestConnection()
+		{
+			var terminalResult = new TestTerminalResult
 			{
 				Success = false
 			};

@@ -17,10 +17,10 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
     /// Base for KB terminals over TCP; subclasses choose the purchase request type, and every
     /// message uses message number '0'.
     /// </summary>
-    internal abstract class TcpKbPaymentTerminalClientBase<TNormalPurchaseDataBase> : BProtocolPaymentTerminalClientBase<Network.TcpTerminalCommunicationProvider>
+    internal abstract class TcpKbPaymentTerminalClientBase<TNormalPurchaseDataBase> : BProtocolTcpPaymentTerminalClientBase<TNormalPurchaseDataBase>
         where TNormalPurchaseDataBase : NormalPurchaseDataBase, new()
     {
-        protected abstract NormalPurchaseBProtocolRequest<TNormalPurchaseDataBase> GetNormalPurchaseRequest();
+        protected abstract override NormalPurchaseBProtocolRequest<TNormalPurchaseDataBase> GetNormalPurchaseRequest();
 
         /// <summary>
         /// Built fresh on each read, so a change to TerminalSettings.ErcIdentification shows up in

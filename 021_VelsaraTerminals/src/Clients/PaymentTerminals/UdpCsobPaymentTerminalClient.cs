@@ -20,7 +20,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
     /// matched to the request.
     /// </summary>
     internal class UdpCsobPaymentTerminalClient
-        : BProtocolPaymentTerminalClientBase<UdpTerminalNetworkClient>
+        : BProtocolPaymentTerminalClientBase<BProtocolUdpTerminalClient>
     {
         /// <summary>
         /// Milliseconds per test attempt; up to 8 attempts give about 16 seconds before the main

@@ -20,7 +20,7 @@ namespace Velsara.Terminals.Enums.Ecr
         /// Successful transaction
         /// </summary>
         [Description("00")]
-        [LocalizedDescription(nameof(EcrErrors.TransactionTransactionSuccessful), typeof(EcrErrors))]
+        [LocalizedDescription(nameof(EcrErrors.TransactionSuccessful), typeof(EcrErrors))]
         TransactionSuccessful,
         /// <summary>
         /// Unsuccessful transaction

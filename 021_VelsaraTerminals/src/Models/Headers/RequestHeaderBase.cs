@@ -16,7 +16,7 @@ namespace Velsara.Terminals.Models.Headers
             TransactionHeaderSettings = transactionHeaderSettings;
             ProtocolId = 'B';
             ProtocolVersion = "01";
-            TerminalId = TerminalUtils.ErcIdentificationFormatter(transactionHeaderSettings.ErcIdentification);
+            TerminalId = transactionHeaderSettings.ErcIdentificationFormatter();
             TransactionTime = DateTime.Now;
             Flag = "0000";
         }

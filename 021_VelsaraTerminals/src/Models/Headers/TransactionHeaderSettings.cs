@@ -17,6 +17,7 @@ namespace Velsara.Terminals.Models.Headers
         internal char ErcIdentificationAdditionalCharacter { get; set; } = DefaultErcIdentificationAdditionalCharacter;
         internal bool CanUseCharacterCompletionFromRight { get; set; }
         internal DateTime? TransactionTimestamp { get; set; }
+        internal string StringFormat { get; set; }
 
         /// <summary>
         /// Null is treated as empty, so the result is then eight fill characters. A longer value is

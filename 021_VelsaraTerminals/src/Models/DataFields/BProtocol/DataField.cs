@@ -54,7 +54,7 @@ namespace Velsara.Terminals.Models.DataFields.BProtocol
 		/// </summary>
 		internal static byte[] ParseDataFieldId(byte[] rawData)
 		{
-			return rawData.SubArray(start: 0, 1);
+			return rawData.SubArray(0, 1);
 		}
 
 		internal static string ParseDataFieldIdAsString(byte[] rawData)
@@ -84,7 +84,7 @@ namespace Velsara.Terminals.Models.DataFields.BProtocol
 				DefinedDataField definedDataField = Activator.CreateInstance(definedFields[fieldIdAsString]) as DefinedDataField;
 				definedDataField?.SetResponseData(
 						rawData.SubArray(
-							start: fieldIdAsString.Length,
+							fieldIdAsString.Length,
 							rawData.Length - fieldIdAsString.Length)
 					);
 				return definedDataField;

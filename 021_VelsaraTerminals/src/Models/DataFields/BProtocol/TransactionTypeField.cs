@@ -4,6 +4,7 @@ using Velsara.Terminals.Extensions;
 using Velsara.Terminals.Constants.BProtocol;
 using Velsara.Terminals.Utils;
 using System;
+using TransactionTypeConstants = Velsara.Terminals.Constants.BProtocol.TransactionTypeConstants;
 
 namespace Velsara.Terminals.Models.DataFields.BProtocol
 {
@@ -11,7 +12,7 @@ namespace Velsara.Terminals.Models.DataFields.BProtocol
 	/// Maps the transaction type to its two-character code in both directions; the two switches
 	/// must list the same pairs or a request could be built that cannot be read back.
 	/// </summary>
-	[FieldId(FieldIds.TransactionTypeFid)]
+	[FieldId(Constants.BProtocol.FieldIds.TransactionTypeFid)]
 	internal class TransactionTypeField : DefinedDataField
 	{
 		#region Internal Properties

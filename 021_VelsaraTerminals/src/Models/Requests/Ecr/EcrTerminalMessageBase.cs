@@ -37,7 +37,7 @@ namespace Velsara.Terminals.Models.Requests.Ecr
         /// The bytes follow BitConverter order, so on little-endian machines the low byte of the
         /// checksum comes first.
         /// </summary>
-        public (byte leftFirst, byte rightSecond) ComputeCrcValue(byte[] bytesForCrcCalculation)
+        public (byte FirstByteOfHex, byte SecondByteOfHex) ComputeCrcValue(byte[] bytesForCrcCalculation)
         {
             var crcBytes = BitConverter.GetBytes(CalculatorCrc16IbmReversed.ComputeChecksum(bytesForCrcCalculation));
             var lSideByte = crcBytes[0];

@@ -14,7 +14,7 @@ namespace Velsara.Terminals.Models.Responses.BProtocol
 	/// <summary>
 	/// Parses a BProtocol frame: STX, a 36-byte header, optional data fields, then ETX.
 	/// </summary>
-	internal class BProtocolTerminalResponse : ITerminalResponse
+	internal class BProtocolTerminalResponse : ITerminalResponse, ILoggableResponse
 	{
 		private const string SuccessResponseCode = "00";
 		private const string PartialApprovementResponseCode = "010";

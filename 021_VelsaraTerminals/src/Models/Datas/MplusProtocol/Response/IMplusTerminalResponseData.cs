@@ -1,0 +1,9 @@
+namespace Velsara.Terminals.Models.Datas.MplusProtocol.Response
+{
+    /// <summary>
+    /// Data of a Mplus response.
+    /// </summary>
+    internal interface IMplusTerminalResponseData
+    {
+    }
+}

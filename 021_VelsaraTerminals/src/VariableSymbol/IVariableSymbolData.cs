@@ -1,0 +1,9 @@
+namespace Velsara.Terminals.VariableSymbol
+{
+    /// <summary>
+    /// Data a variable symbol service builds its symbol from.
+    /// </summary>
+    public interface IVariableSymbolData
+    {
+    }
+}
