@@ -13,23 +13,23 @@ namespace Velsara.eKasa
         {
             // Each request is resolvable through its generic IEkasaRequest interface, keyed by the
             // request's own type.
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintDocumentRequest>,EkasaPrintDocumentRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintZreportRequest>, EkasaPrintZreportRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintXreportRequest>, EkasaPrintXreportRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCopyOfLastDocumentRequest>, EkasaPrintCopyOfLastDocumentRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintServiceInfoRequest>, EkasaPrintServiceInfoRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCashInRequest>, EkasaPrintCashInRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCashOutRequest>, EkasaPrintCashOutRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintDocumentRequest>,EkasaPrintDocumentRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintZreportRequest>, EkasaPrintZreportRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintXreportRequest>, EkasaPrintXreportRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCopyOfLastDocumentRequest>, EkasaPrintCopyOfLastDocumentRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintServiceInfoRequest>, EkasaPrintServiceInfoRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCashInRequest>, EkasaPrintCashInRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<IEkasaRequest<EkasaPrintCashOutRequest>, EkasaPrintCashOutRequest>();
 
             // Each request is also registered as itself, so callers can resolve the concrete type
             // directly; removing either block breaks resolution by that key.
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintDocumentRequest, EkasaPrintDocumentRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintZreportRequest, EkasaPrintZreportRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintXreportRequest, EkasaPrintXreportRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintCopyOfLastDocumentRequest, EkasaPrintCopyOfLastDocumentRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintServiceInfoRequest, EkasaPrintServiceInfoRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintCashInRequest, EkasaPrintCashInRequest>();
-            AlredorDependencyContainerProvider.Container.RegisterType<EkasaPrintCashOutRequest, EkasaPrintCashOutRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintDocumentRequest, EkasaPrintDocumentRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintZreportRequest, EkasaPrintZreportRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintXreportRequest, EkasaPrintXreportRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintCopyOfLastDocumentRequest, EkasaPrintCopyOfLastDocumentRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintServiceInfoRequest, EkasaPrintServiceInfoRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintCashInRequest, EkasaPrintCashInRequest>();
+            StwDependencyContainerProvider.Container.RegisterType<EkasaPrintCashOutRequest, EkasaPrintCashOutRequest>();
         }
     }
 }

@@ -1,4 +1,4 @@
-using Velsara.DependencyInjection.StwDi;
+using static Velsara.DependencyInjection.StwDi;
 using Velsara.eKasa.Responses;
 using Velsara.eKasa.Services;
 using System.Net.Sockets;

@@ -828,7 +828,7 @@ namespace Velsara.eKasa.Services.FiscalPro
                     if (frinfo.FiscalApplicationStatus != Enums.FiscalApplicationStatusEnum.FiscalizationOn)
                     {
                         var errorType = frinfo.FiscalApplicationStatus == Enums.FiscalApplicationStatusEnum.Serialized 
-                            ? EkasaPrintErrorTypeEnum.WarningFRSerialization : EkasaPrintErrorTypeEnum.WarningFiscalizationOff;
+                            ? EkasaPrintErrorTypeEnum.WarningPrinterModeSerialized : EkasaPrintErrorTypeEnum.WarningPrinterModeFiscalizationIsOff;
 
                         var errorMessage = frinfo.FiscalApplicationStatus == Enums.FiscalApplicationStatusEnum.Serialized
                             ? "Printer is set to Serialized mode." : "Printer fiscalization is set to off.";

@@ -386,9 +386,9 @@ namespace Velsara.eKasa.Services.FiskalPro
         {
             // GetPaymentTypeIndex is called twice on the same name, once for the name and once for
             // the index. Both calls must agree, so the mapping must stay deterministic.
-            await SendCommand(networkStream, new FPAYR { PaymentName = GetPaymentTypeNameByIndex(GetPaymentTypeIndex(ekasaDocumentPayment.PaymentTypeNameForFiskalPrint)) });
+            await SendCommand(networkStream, new FPAYR { PaymentName = GetPaymentTypeNameByIndex(GetPaymentTypeIndex(ekasaDocumentPayment.PaymentTypeNameForFiscalPrint)) });
 
-            await SendCommand(networkStream, new FPAYI { PaymentIndex = GetPaymentTypeIndex(ekasaDocumentPayment.PaymentTypeNameForFiskalPrint) });
+            await SendCommand(networkStream, new FPAYI { PaymentIndex = GetPaymentTypeIndex(ekasaDocumentPayment.PaymentTypeNameForFiscalPrint) });
 
             await SendCommand(networkStream, new FPAYA { PaymentReceivedAmount = ekasaDocumentPayment.ReceivedAmountInHomeCurrency });
 
@@ -620,7 +620,7 @@ namespace Velsara.eKasa.Services.FiskalPro
         private void CompleteEkasaException(EkasaException ekasaException, FiskalProCommandBase fiskalProCommandBase)
         {
             //Printer type where exception came
-            ekasaException.Data.Add("PrinterType", EkasaPrinterTypeEnum.FiskaProVx675.ToString());
+            ekasaException.Data.Add("PrinterType", EkasaPrinterTypeEnum.FiscalProVx675.ToString());
 
             //Command name which caused exception
             ekasaException.Data.Add("CommandName", fiskalProCommandBase.GetCommandName());
