@@ -1,0 +1,18 @@
+// Stands in for MvvmCross: base of converters from a value to a colour. A value of another type
+// gives no value; null gives the type's default.
+using System;
+using System.Globalization;
+using MvvmCross.Converters;
+
+namespace MvvmCross.Plugin.Color
+{
+    public abstract class MvxColorValueConverter<T> : MvxValueConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => value == null || value is T
+                ? Convert(value == null ? default : (T)value, parameter, culture)
+                : MvxBindingConstant.UnsetValue;
+
+        protected abstract System.Drawing.Color Convert(T value, object parameter, CultureInfo culture);
+    }
+}
