@@ -11,25 +11,25 @@ namespace Velsara.QrCode
         /// <summary>
         /// Must run before anything resolves IAlredorQrCodeService from the container.
         /// </summary>
-        public static void RegisterTypesToDependencyInjectionContainer(AlredorApplicationLocaleEnum applicationLocale)
+        public static void RegisterTypesToDependencyInjectionContainer(StwApplicationLocaleEnum applicationLocale)
         {
             RegisterQrCodeService(applicationLocale);
         }
 
-        private static void RegisterQrCodeService(AlredorApplicationLocaleEnum applicationLocale)
+        private static void RegisterQrCodeService(StwApplicationLocaleEnum applicationLocale)
         {
             switch (applicationLocale)
             {
-                case AlredorApplicationLocaleEnum.Cz:
-                    AlredorDependencyContainerProvider.Container.RegisterType<IAlredorQrCodeService, CzAlredorQrCodeService>();
+                case StwApplicationLocaleEnum.Czech:
+                    StwDependencyContainerProvider.Container.RegisterType<IAlredorQrCodeService, CzStwQrCodeService>();
                     break;
-                case AlredorApplicationLocaleEnum.Sk:
-                    AlredorDependencyContainerProvider.Container.RegisterType<IAlredorQrCodeService, SkAlredorQrCodeService>();
+                case StwApplicationLocaleEnum.Slovak:
+                    StwDependencyContainerProvider.Container.RegisterType<IAlredorQrCodeService, SkStwQrCodeService>();
                     // The Slovak service depends on the CRC32 and LZMA helpers, so they are
                     // registered only for this edition; a single shared instance of each is
                     // reused.
-                    AlredorDependencyContainerProvider.Container.RegisterSingleton<ICrc32Algorithm>(new Crc32Algorithm());
-                    AlredorDependencyContainerProvider.Container.RegisterSingleton<ILzmaCompression>(new LzmaCompressionService());
+                    StwDependencyContainerProvider.Container.RegisterSingleton<ICrc32Algorithm>(new Crc32Algorithm());
+                    StwDependencyContainerProvider.Container.RegisterSingleton<ILzmaCompression>(new LzmaCompressionService());
                     break;
                 default:
                     // Any edition other than Cz or Sk fails at startup here, so adding a new

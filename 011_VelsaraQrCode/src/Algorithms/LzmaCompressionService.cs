@@ -6,7 +6,7 @@ using SevenZip.Compression.LZMA;
 namespace Velsara.QrCode.Algorithms
 
 {
-  [AlredorDi.Singleton(AlredorApplicationEnvironmentEnum.NetFrameWork)]
+  [StwDi.Singleton(StwApplicationEnvironmentEnum.Slovak)]
   public class LzmaCompressionService : ILzmaCompression
     {
         /// <summary>

@@ -20,7 +20,7 @@ namespace Velsara.QrCode.Generators
 
             if (IsInvoiceIntegration)
             {
-                dataKey.Remove(dataKey.Length - 1);
+                dataKey = dataKey.Remove(dataKey.Length - 1);
                 return FormatKeyValue(qrCode.IntegrationKey, dataKey);
             }
             return dataKey;

@@ -11,10 +11,10 @@ using Velsara.QrCode.Resources;
 namespace Velsara.QrCode.Services
 {
     /// <summary>
-    /// Registered as transient for the Cz environment, so each resolution gets its own generator
+    /// Registered as transient for the Czech environments, so each resolution gets its own generator
     /// state and initialized codes.
     /// </summary>
-    [StwDi.Transient(StwApplicationEnvironmentEnum.Cz)]
+    [StwDi.Transient(StwApplicationEnvironmentEnum.Czech)]
     public class CzStwQrCodeService : StwQrCodeServiceBase
     {
         private PaymentQrCode PaymentQrCodeCode { get; set; }
@@ -118,13 +118,13 @@ namespace Velsara.QrCode.Services
             // fails for it.
             switch (initData.DocumentTypeParsed)
             {
-                case DocumentTypeEnum.FaiProforma:
+                case DocumentTypeEnum.ProformaInvoice:
                     InvoiceQrCodeCode.DocumentType = "0";
                     break;
-                case DocumentTypeEnum.ZalohovyList:
+                case DocumentTypeEnum.AdvanceInvoice:
                     InvoiceQrCodeCode.DocumentType = "1";
                     break;
-                case DocumentTypeEnum.OpravnyDaRsDanovyDoklad:
+                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                     InvoiceQrCodeCode.DocumentType = "9";
                     break;
                 default:
@@ -133,7 +133,7 @@ namespace Velsara.QrCode.Services
 
             // A proforma never reports an advance reference, even when the input says it contains
             // one.
-            InvoiceQrCodeCode.ContainsAdvance = initData.IsDocumentContainsAdvanceInvoiceReference && initData.DocumentTypeParsed != DocumentTypeEnum.FaiProforma ? "1" : "0";
+            InvoiceQrCodeCode.ContainsAdvance = initData.IsDocumentContainsAdvanceInvoiceReference && initData.DocumentTypeParsed != DocumentTypeEnum.ProformaInvoice ? "1" : "0";
             InvoiceQrCodeCode.Message = initData.Text;
             InvoiceQrCodeCode.OrderNumber = initData.NumberOrder;
             InvoiceQrCodeCode.IssuerTaxIdentificationNumber = initData.CompanyDIC;

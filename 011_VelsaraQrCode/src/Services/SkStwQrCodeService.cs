@@ -13,7 +13,7 @@ using Velsara.QrCode.Interfaces;
 
 namespace Velsara.QrCode.Services
 {
-    [StwDi.Transient(StwApplicationEnvironmentEnum.Sk)]
+    [StwDi.Transient(StwApplicationEnvironmentEnum.Slovak)]
     public class SkStwQrCodeService : StwQrCodeServiceBase
     {
         private readonly ICrc32Algorithm crc32Algorithm;

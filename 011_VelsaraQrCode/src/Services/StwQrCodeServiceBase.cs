@@ -1,12 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using QRCoder;
+using Velsara.Common.Constants.Enums;
 using Velsara.Common.Drawing;
+using Velsara.QrCode.Constants;
 using Velsara.QrCode.DataModels;
 using Velsara.QrCode.Interfaces;
 
 namespace Velsara.QrCode.Services
 {
-    public abstract partial class StwQrCodeServiceBase : IStwQrCodeService
+    public abstract partial class StwQrCodeServiceBase : IAlredorQrCodeService
     {
         protected bool IsQrCodeGeneratingEnabledForPdf { get; set; }
         
@@ -17,6 +20,14 @@ namespace Velsara.QrCode.Services
         protected IDrawingService DrawingService { get; }
         
         protected const int WidthAndHeight = 400;
+
+        /// <summary>
+        /// The document types that the invoice part of the code has a type code for.
+        /// </summary>
+        private static readonly DocumentTypeEnum[] SupportedDocumentTypes =
+        {
+            DocumentTypeEnum.ProformaInvoice, DocumentTypeEnum.AdvanceInvoice, DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument
+        };
 
         protected StwQrCodeServiceBase(IDrawingService drawingService)
         {
@@ -58,6 +69,17 @@ namespace Velsara.QrCode.Services
             }
             
             Initialize(qrCodeInitData);
+        }
+
+        /// <summary>
+        /// Reads the switches from the input: the PDF setting, whether the document type has a QR
+        /// code, and whether a payment order goes in (only for payment by bank transfer).
+        /// </summary>
+        protected virtual void Initialize(QrCodeInitData initData)
+        {
+            IsQrCodeGeneratingEnabledForPdf = initData.IsQrCodeGeneratingEnabledForPdf;
+            IsSupportedDocumentType = SupportedDocumentTypes.Contains(initData.DocumentTypeParsed);
+            IsQrCodePaymentGeneratingEnabled = initData.PaymentTypeCode == PaymentType.Transfer;
         }
 
         protected abstract byte[] DecorateQrCodeAndConvertToPng(byte[] qrCode);

@@ -1,0 +1,9 @@
+namespace Velsara.QrCode
+{
+    /// <summary>
+    /// Marks this assembly for the scan that registers its services by their StwDi attributes.
+    /// </summary>
+    public interface IVelsaraQrCodeAssemblyMarker
+    {
+    }
+}
