@@ -11,7 +11,7 @@ namespace Velsara.Eet.Calculations
     /// <summary>
     /// Calculates Eet sale amounts based on documents. (i.e. Vat, totalVat, priceWithVat, priceWithoutVat)
     /// </summary>
-    [Velsara.DependencyInjection.AlredorDi.Transient]
+    [Velsara.DependencyInjection.StwDi.Transient]
     public class DocumentEetCalculationService
     {
         /// <summary>

@@ -20,7 +20,7 @@ namespace Velsara.Eet.Clients
     /// <summary>
     /// Provides basic and common API for Eet Web Service (Evidence Tržeb).
     /// </summary>
-    [Velsara.DependencyInjection.AlredorDi.Transient]
+    [Velsara.DependencyInjection.StwDi.Transient]
     public class EetClient
     {
         private readonly ICertificateProvider certificateProvider;
