@@ -1,5 +1,6 @@
 // Stands in for MvvmCross: navigation between view models, with parameters and results.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.Presenters.Hints;
@@ -23,7 +24,9 @@ namespace MvvmCross.Navigation
 
         Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param);
 
-        Task<bool> Close(IMvxViewModel viewModel);
+        Task<TResult> Navigate<TResult>(Type viewModelType);
+
+        Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default);
 
         Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result);
 

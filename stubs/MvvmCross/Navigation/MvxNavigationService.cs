@@ -2,7 +2,9 @@
 // lifecycle through the loader, tells WillNavigate handlers (who may cancel), asks the view
 // dispatcher to show it, and for a result view model waits until Close hands the result back.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross.Exceptions;
 using MvvmCross.IoC;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.Presenters.Hints;
@@ -57,7 +59,19 @@ namespace MvvmCross.Navigation
             return Show(request, viewModelLoader.LoadViewModel(request, param, null, null));
         }
 
-        public Task<bool> Close(IMvxViewModel viewModel) => viewDispatcher.ChangePresentation(new MvxClosePresentationHint(viewModel));
+        /// <summary>A close that is cancelled before it starts does not happen.</summary>
+        /// <summary>The view model must return a TResult; the caller gets it when the view model is closed with a result.</summary>
+        public async Task<TResult> Navigate<TResult>(Type viewModelType)
+        {
+            var request = new MvxViewModelInstanceRequest(viewModelType);
+            var viewModel = viewModelLoader.LoadViewModel(request, null, null);
+            return await ShowAndWaitForResult<TResult>(request, viewModel).ConfigureAwait(false);
+        }
+
+        public Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default)
+            => cancellationToken.IsCancellationRequested
+                ? Task.FromResult(false)
+                : viewDispatcher.ChangePresentation(new MvxClosePresentationHint(viewModel));
 
         /// <summary>Closes the view and hands the result to the caller waiting on the navigation.</summary>
         public async Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result)
@@ -88,7 +102,12 @@ namespace MvvmCross.Navigation
         /// </summary>
         private async Task<TResult> ShowAndWaitForResult<TResult>(MvxViewModelInstanceRequest request, IMvxViewModel viewModel)
         {
-            var resultViewModel = (IMvxViewModelResult<TResult>)viewModel;
+            if (!(viewModel is IMvxViewModelResult<TResult> resultViewModel))
+            {
+                throw new MvxException("View model {0} does not return a result of type {1}",
+                    viewModel.GetType().FullName, typeof(TResult).FullName);
+            }
+
             var completion = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
             resultViewModel.CloseCompletionSource = completion;
 

@@ -14,6 +14,7 @@ namespace MvvmCross.Plugin.Visibility
                 ? Convert(value == null ? default : (T)value, parameter, culture)
                 : MvxBindingConstant.UnsetValue;
 
-        protected abstract MvxVisibility Convert(T value, object parameter, CultureInfo culture);
+        /// <summary>A converter that does not override this leaves the view visible.</summary>
+        protected virtual MvxVisibility Convert(T value, object parameter, CultureInfo culture) => MvxVisibility.Visible;
     }
 }
