@@ -1,6 +1,5 @@
 using MvvmCross;
 using MvvmCross.Commands;
-using MvvmCross.Logging;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Providers;

@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using MvvmCross.Logging;
 using MvvmCross.ViewModels;
 using Plugin.Connectivity;
 using Pohoda.Core.Api.Core;

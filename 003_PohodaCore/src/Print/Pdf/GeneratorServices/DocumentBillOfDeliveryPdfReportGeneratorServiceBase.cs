@@ -1,4 +1,3 @@
-using MvvmCross.Logging;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.EnumsModelParsers;
 using Pohoda.Core.DataModels.GeneralListItems;

@@ -1,7 +1,6 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Interfaces.Print.Pdf;
 using MvvmCross;
-using MvvmCross.Logging;
 
 namespace Pohoda.Core.Print.Pdf.ReportInfos
 {

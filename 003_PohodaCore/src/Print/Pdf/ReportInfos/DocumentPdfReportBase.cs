@@ -1,6 +1,5 @@
 using Pohoda.Core.Interfaces.Print.Pdf;
 using MvvmCross;
-using MvvmCross.Logging;
 using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Print.Pdf.ReportInfos

@@ -4,7 +4,6 @@ using Velsara.Pdf;
 using Pohoda.Core.Interfaces.Print.Pdf;
 using System.Globalization;
 using MvvmCross;
-using MvvmCross.Logging;
 
 namespace Pohoda.Core.Print.Pdf.ReportInfos
 {
