@@ -20,7 +20,7 @@ namespace Velsara.Print
 		{
             // Maps the generator to its own concrete type so the container can resolve it. Must
             // run at application start, before any print data is generated.
-            AlredorDependencyContainerProvider.Container.RegisterType<PrintableTablePrintDataGenerator, PrintableTablePrintDataGenerator>();
+            StwDependencyContainerProvider.Container.RegisterType<PrintableTablePrintDataGenerator, PrintableTablePrintDataGenerator>();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Velsara.Print.Managers
     /// <summary>
     /// Transient, so each resolve gets its own manager and its own culture set by Init.
     /// </summary>
-    [AlredorDi.Transient]
+    [StwDi.Transient]
     public abstract class BasePrintManager<TDataContainer> : IPrintManager<TDataContainer> where TDataContainer : IPrintDataContainer
     {
         private CultureInfo receiptReportCultureInfo;
@@ -32,7 +32,7 @@ namespace Velsara.Print.Managers
             }
         }
 
-        public AlredorApplicationLocaleEnum AlredorApplicationLocaleEnum { get; set; }
+        public StwApplicationLocaleEnum StwApplicationLocaleEnum { get; set; }
 
         protected System.Resources.ResourceManager ReceiptReportResourceManager
         {
@@ -53,10 +53,10 @@ namespace Velsara.Print.Managers
         /// Call before printing so localized strings use the receipt culture rather than the thread
         /// culture.
         /// </summary>
-        public void Init(CultureInfo cultureInfo, AlredorApplicationLocaleEnum alredorApplicationLocaleEnum)
+        public void Init(CultureInfo cultureInfo, StwApplicationLocaleEnum stwApplicationLocaleEnum)
         {
             receiptReportCultureInfo = cultureInfo;
-            AlredorApplicationLocaleEnum = alredorApplicationLocaleEnum;
+            StwApplicationLocaleEnum = stwApplicationLocaleEnum;
         }
 
         protected string GetLocalizedString(string resource)

@@ -53,10 +53,10 @@ namespace Velsara.Print.Managers
 		{
 			List<byte> data = new List<byte>();
 
-			string paymentMethod = GetLocalizedString(Resources.Strings.PaymentMethod);
-			string totalPrice = string.Format(GetLocalizedString(Resources.Strings.TotalInCurrency), cashAndValuablesStatusReport.HomeCurrencySymbol);
-			string ticket = GetLocalizedString(Resources.Strings.TicketShort);
-			string foreignCurrency = GetLocalizedString(Resources.Strings.ForeignCurrencyShort);
+			string paymentMethod = GetLocalizedString("PaymentMethod");
+			string totalPrice = string.Format(GetLocalizedString("TotalInCurrency"), cashAndValuablesStatusReport.HomeCurrencySymbol);
+			string ticket = GetLocalizedString("TicketShort");
+			string foreignCurrency = GetLocalizedString("ForeignCurrencyShort");
 
 			dataMaxLengthList = ComputeColumnsMaxLength(cashAndValuablesStatusReport);
 			// The 3 counts the single blank between each pair of the four columns.
@@ -142,7 +142,7 @@ namespace Velsara.Print.Managers
 			List<byte> data = new List<byte>();
 
 			data.AddRange(Printer.BoldOn);
-			string cashBalance = GetLocalizedString(Resources.Strings.CashBalance);
+			string cashBalance = GetLocalizedString("CashBalance");
 			// Balance label on the left, amount right-aligned, or wrapped to the next line if both
 			// do not fit.
 			data.AddRange(GetRowWithTwoColumn(cashBalance, cashAndValuablesStatusReport.CashRegisterBalance.ToCzString()));

@@ -43,7 +43,7 @@ namespace Velsara.Print.Managers
 		{
 			List<byte> sectionData = new List<byte>();
 
-			sectionData.AddRange(Printer.FormatLongString(GetLocalizedString(Strings.CashRegisterOpenedAt)));
+			sectionData.AddRange(Printer.FormatLongString(GetLocalizedString("CashRegisterOpenedAt")));
 			sectionData.AddRange(Printer.LineFeed);
 
 			// Leading blank indents the timestamp under its label.
@@ -52,7 +52,7 @@ namespace Velsara.Print.Managers
 			sectionData.AddRange(Printer.LineFeed);
 			sectionData.AddRange(Printer.LineFeed);
 
-			sectionData.AddRange(Printer.FormatLongString(GetLocalizedString(Strings.CashRegisterClosedAt)));
+			sectionData.AddRange(Printer.FormatLongString(GetLocalizedString("CashRegisterClosedAt")));
 			sectionData.AddRange(Printer.LineFeed);
 			// An open till has no end time, so only the label is printed.
 			if (dataContainer.EndOfPeriodForDeadline.HasValue)

@@ -43,7 +43,7 @@ namespace Velsara.Print.Managers
 				return data;
 			}
 
-			data.AddRange(Printer.GetBytes(GetLocalizedString(Resources.Strings.PrintVatDate) + Printer.BlankSpace(1, ' ') + ConvertDateAsPrintableString(document.DateTax)));
+			data.AddRange(Printer.GetBytes(GetLocalizedString("PrintVatDate") + Printer.BlankSpace(1, ' ') + ConvertDateAsPrintableString(document.DateTax)));
 			data.AddRange(Printer.LineFeed);
 
 			return data;
@@ -80,7 +80,7 @@ namespace Velsara.Print.Managers
 		{
 			if (document.IsCashTransactionWithLiquidation)
 			{
-				return GetLocalizedString(Resources.Strings.CashTransactionNumber);
+				return GetLocalizedString("CashTransactionNumber");
 			}
 
 			// A non-VAT payer whose items all have VAT rate None gets the cash transaction title;
@@ -91,11 +91,11 @@ namespace Velsara.Print.Managers
 				// check decides.
 				if (document.Company.IsVatPayer || !document.Items.Any(i => i.VatRate.NotIn(VatRateTypeEnum.None)))
 				{
-					return GetLocalizedString(Resources.Strings.CashTransactionNumber);
+					return GetLocalizedString("CashTransactionNumber");
 				}
 			}
 
-			return GetLocalizedString(Resources.Strings.PrintTaxDocumentNumber);
+			return GetLocalizedString("PrintTaxDocumentNumber");
 		}
 
 		#endregion

@@ -25,7 +25,7 @@ namespace Velsara.Print.Managers
 
 			// Cash box name
 			var cashBoxName =
-				GetLocalizedString(Resources.Strings.PrintCashBox) +
+				GetLocalizedString("PrintCashBox") +
 				Printer.BlankSpace(1, ' ') +
 				dataContainer.CashBoxName ??
 				string.Empty;
@@ -79,7 +79,7 @@ namespace Velsara.Print.Managers
 			}
 			if (!string.IsNullOrEmpty(dataContainer.IdentificationNumber))
 			{
-				data.AddRange(Printer.FormatLongString(GetLocalizedString(Resources.Strings.PrintIdentificationNumber) + Printer.BlankSpace(1, ' ') + dataContainer.IdentificationNumber));
+				data.AddRange(Printer.FormatLongString(GetLocalizedString("PrintIdentificationNumber") + Printer.BlankSpace(1, ' ') + dataContainer.IdentificationNumber));
 				data.AddRange(Printer.LineFeed);
 			}
 			if (!string.IsNullOrEmpty(dataContainer.BusinessPremises))
@@ -114,7 +114,7 @@ namespace Velsara.Print.Managers
 
 			data.AddRange(
 				Printer.FormatLongString(
-					GetLocalizedString(Resources.Strings.PrintTime) +
+					GetLocalizedString("PrintTime") +
 					Printer.BlankSpace(1, ' ') +
 					dataContainer.CreationTime.ToString("dd.MM.yyyy HH:mm:ss")));
 			data.AddRange(Printer.LineFeed);
@@ -144,7 +144,7 @@ namespace Velsara.Print.Managers
 
 			data.AddRange(
 				Printer.FormatLongString(
-					GetLocalizedString(Resources.Strings.PrintTime) +
+					GetLocalizedString("PrintTime") +
 					Printer.BlankSpace(1, ' ') +
 					dataContainer.CreationTime.ToString("dd.MM.yyyy HH:mm:ss")));
 			data.AddRange(Printer.LineFeed);

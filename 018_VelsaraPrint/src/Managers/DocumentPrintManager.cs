@@ -166,7 +166,7 @@ namespace Velsara.Print.Managers
         {
             // VAT columns show when the company pays VAT, or when any item has a nonzero rate even
             // though the company does not.
-            return document.Company.IsVatPayer || document.Items.Any(x => x.VatRate.NotIn(VatRateTypeEnum.Zero));
+            return document.Company.IsVatPayer || document.Items.Any(x => x.VatRate.NotIn(VatRateTypeEnum.None));
         }
 
         /// <summary>
@@ -681,7 +681,7 @@ namespace Velsara.Print.Managers
                 { VatRateTypeEnum.High, this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForHighVatRateItem)},
                 { VatRateTypeEnum.Low, this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForLowVatRateItem)},
                 { VatRateTypeEnum.Third, this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForThirdVatRateItem)},
-                { VatRateTypeEnum.Zero, this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForZeroVatRateItem)}
+                { VatRateTypeEnum.None, this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForZeroVatRateItem)}
             };
 
             var itemTextArray = new string[document.Items.Count];
@@ -939,7 +939,7 @@ namespace Velsara.Print.Managers
             // nonempty text, so a note never stands alone.
             var isDocumentItemNotePrinted =
                 document.IsDocumentItemNotePrinted &&
-                item.RegistrationNumberEnum == RegistrationNumberEnum.Unset &&
+                item.RegistrationNumberEnum == RegistrationNumberEnum.None &&
                 !text.IsNullOrWhiteSpace() &&
                 !item.Note.IsNullOrWhiteSpace();
             if (isDocumentItemNotePrinted)
@@ -1019,7 +1019,7 @@ namespace Velsara.Print.Managers
         /// <summary>
         /// Returns item text in row with price.
         /// </summary>
-        protected LineWithLeftAndRightText GetLineWithLeftAndRightText(string leftText, string rightText, bool showRightText)
+        protected LineWithLeftAndRightText GetLineWithLeftAndRightText(string leftText, string rightText, bool showRightText = true, bool withSpaceBetween = false)
         {
             // Splits leftText into row-width chunks so the right text fits on the final row. The
             // returned blank count pads from the end of the left text to the right text.
@@ -1045,7 +1045,8 @@ namespace Velsara.Print.Managers
                     blankSpaceBetweenTextsCount = numberOfCharsPrintedOnRow - (currentText.Length + rightText.Length);
                 }
 
-                if (blankSpaceBetweenTextsCount < 0)
+                // withSpaceBetween keeps at least one blank between the texts on the shared row.
+                if (blankSpaceBetweenTextsCount < (withSpaceBetween ? 1 : 0))
                 {
                     int currentSubStringLength;
 
@@ -1301,7 +1302,7 @@ namespace Velsara.Print.Managers
 
             // The zero rate row also appears when rounding is nonzero, so the rounding amount is
             // covered in the summary. It shows only the base.
-            if ((document.HasSomeDocumentItemInSpecificVatRate(VatRateTypeEnum.Zero)) || (document.Rounding != decimal.Zero))
+            if ((document.HasSomeDocumentItemInSpecificVatRate(VatRateTypeEnum.None)) || (document.Rounding != decimal.Zero))
             {
                 table.AddRow(
                     this.FormatAsNumber(document.Price),

@@ -2,6 +2,7 @@ using Velsara.Print.Models;
 using Velsara.Print.Models.Documents;
 using System.Collections.Generic;
 using System.Linq;
+using Velsara.Print.TextFormatting.Tables;
 using static Velsara.Common.Extensions.StringExtensions;
 
 namespace Velsara.Print.Managers
@@ -11,6 +12,10 @@ namespace Velsara.Print.Managers
     /// </summary>
     public class InvoicePrintManager : DocumentPrintManager<PrintableInvoice>
     {
+        public InvoicePrintManager(PrintableTablePrintDataGenerator dataGenerator) : base(dataGenerator)
+        {
+        }
+
         #region Protected methods
 
         /// <summary>
@@ -36,7 +41,7 @@ namespace Velsara.Print.Managers
             symbolsAndReceivedOrderInfoData.AddRange(Printer.LineFeed);
             symbolsAndReceivedOrderInfoData.AddRange(Printer.FormatLongString(string.Format(GetLocalizedString("ReceivedOrderNumber"), document.NumberOrder.EmptyIfNull())));
             symbolsAndReceivedOrderInfoData.AddRange(Printer.LineFeed);
-            symbolsAndReceivedOrderInfoData.AddRange(Printer.FormatLongString(string.Format(GetLocalizedString("ReceivedOrderDate"), ConvertDateTimeAsPrintableStringString(document.DateOrder))));
+            symbolsAndReceivedOrderInfoData.AddRange(Printer.FormatLongString(string.Format(GetLocalizedString("ReceivedOrderDate"), ConvertDateAsPrintableString(document.DateOrder))));
             symbolsAndReceivedOrderInfoData.AddRange(Printer.LineFeed);
 
             return symbolsAndReceivedOrderInfoData;
@@ -54,7 +59,7 @@ namespace Velsara.Print.Managers
             dateTaxData.AddRange(Printer.GetBytes(
                 GetLocalizedString("PrintVatDate")
                 + Printer.BlankSpace(1)
-                + ConvertDateTimeAsPrintableStringString(document.DateTax)));
+                + ConvertDateAsPrintableString(document.DateTax)));
             dateTaxData.AddRange(Printer.LineFeed);
 
             return dateTaxData;
@@ -67,7 +72,7 @@ namespace Velsara.Print.Managers
             dueData.AddRange(Printer.GetBytes(
                 GetLocalizedString("DueDate")
                 + Printer.BlankSpace(1)
-                + ConvertDateTimeAsPrintableStringString(document.DateDue)));
+                + ConvertDateAsPrintableString(document.DateDue)));
             dueData.AddRange(Printer.LineFeed);
 
             return dueData;

@@ -15,6 +15,18 @@ namespace Velsara.Print.Managers
     public class RegistrationNumberPrintManager<TDataContainer> : BasePrintManager<TDataContainer>
         where TDataContainer : PrintableDocument
     {
+        public override IEnumerable<byte> GetPrintableData(TDataContainer dataContainer)
+        {
+            var printableData = new List<byte>();
+
+            foreach (var item in dataContainer.Items)
+            {
+                PrintAdditionalItemInfo(dataContainer, item, printableData);
+            }
+
+            return printableData;
+        }
+
         public void PrintAdditionalItemInfo(TDataContainer document, PrintableDocumentItem item, List<byte> printableDocument)
         {
             // Items of a set or suite are indented one extra space so they sit under their parent
@@ -32,7 +44,7 @@ namespace Velsara.Print.Managers
         {
             // Without a registration number type, neither the number nor the expiry date is
             // printed.
-            if (item.RegistrationNumberEnum == RegistrationNumberEnum.NoRegistrationNumber)
+            if (item.RegistrationNumberEnum == RegistrationNumberEnum.None)
             {
                 return;
             }
@@ -81,16 +93,16 @@ namespace Velsara.Print.Managers
             string resultText = null;
             switch (item.WarrantyUnit)
             {
-                case WarrantyUnitEnum.Hours:
+                case WarrantyUnitEnum.Hour:
                     resultText = string.Format(GetLocalizedString("Warranty"), timeParameter, inflectionService.GetInflectedHourWord(timeParameter));
                     break;
-                case WarrantyUnitEnum.Days:
+                case WarrantyUnitEnum.Day:
                     resultText = string.Format(GetLocalizedString("Warranty"), timeParameter, inflectionService.GetInflectedDayWord(timeParameter));
                     break;
-                case WarrantyUnitEnum.Months:
+                case WarrantyUnitEnum.Month:
                     resultText = string.Format(GetLocalizedString("Warranty"), timeParameter, inflectionService.GetInflectedMonthWord(timeParameter));
                     break;
-                case WarrantyUnitEnum.Years:
+                case WarrantyUnitEnum.Year:
                     resultText = string.Format(GetLocalizedString("Warranty"), timeParameter, inflectionService.GetInflectedYearWord(timeParameter));
                     break;
                 case WarrantyUnitEnum.Lifelong:
@@ -110,7 +122,7 @@ namespace Velsara.Print.Managers
         {
             // Notes print only for items with a registration number and only when the document
             // enables item notes.
-            if (!document.IsDocumentItemNotePrinted || item.RegistrationNumberEnum == RegistrationNumberEnum.NoRegistrationNumber || item.Note.IsNullOrWhiteSpace())
+            if (!document.IsDocumentItemNotePrinted || item.RegistrationNumberEnum == RegistrationNumberEnum.None || item.Note.IsNullOrWhiteSpace())
             {
                 return;
             }

@@ -51,7 +51,7 @@ namespace Velsara.Print.Models
             {
             }
 
-            public PrinterInfo(string printerName, string macAddress, PrinterType printerType, PrinterPort printerPort, string modelName, string usbSerialNumber, int tcpPortNumber)
+            public PrinterInfo(string printerName, string macAddress, PrinterType printerType, PrinterPort printerPort, string modelName, string usbSerialNumber, int tcpPortNumber = 0)
             {
                   this.PrinterType = printerType;
                   this.PrinterName = printerName;

@@ -98,7 +98,7 @@ namespace Velsara.Print.Printers
             /// Negative or zero counts give an empty string rather than throwing, so callers may
             /// pass a computed width that went below zero.
             /// </summary>
-            public string BlankSpace(int number, char defaultCharacter = ' ')
+            public string BlankSpace(int number = 1, char defaultCharacter = ' ')
             {
                   if (number < 1)
                   {
@@ -128,9 +128,9 @@ namespace Velsara.Print.Printers
             /// Wraps to the configured row width; with center set, only the last (shortest) piece
             /// is centred.
             /// </summary>
-            public IEnumerable<byte> FormatLongString(string inputString, bool center = false)
+            public IEnumerable<byte> FormatLongString(string inputString, bool center = false, bool leaveWhitespaceAtEnd = true)
             {
-                  var result = this.FormatLongString(inputString, this.NumberOfCharsPrintedOnRow, center);
+                  var result = this.FormatLongString(leaveWhitespaceAtEnd ? inputString : inputString?.TrimEnd(), this.NumberOfCharsPrintedOnRow, center);
 
                   return result;
             }
