@@ -43,7 +43,7 @@ namespace MvvmCross.Base
         public async Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true)
         {
             Task started = null;
-            await ExecuteOnMainThreadAsync(() => started = action(), maskExceptions).ConfigureAwait(false);
+            await ExecuteOnMainThreadAsync(() => { started = action(); }, maskExceptions).ConfigureAwait(false);
             if (started == null)
             {
                 return;

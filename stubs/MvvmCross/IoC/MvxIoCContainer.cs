@@ -20,6 +20,12 @@ namespace MvvmCross.IoC
         private readonly Dictionary<Type, Type> openGenericTypes = new Dictionary<Type, Type>();
         private readonly Dictionary<Type, List<Action>> registrationCallbacks = new Dictionary<Type, List<Action>>();
 
+        /// <summary>The container resolves itself as IMvxIoCProvider, for constructors that take it.</summary>
+        public MvxIoCContainer()
+        {
+            RegisterSingleton<IMvxIoCProvider>(this);
+        }
+
         public static MvxIoCContainer Instance { get; private set; }
 
         /// <summary>Creates the shared container once; later calls return the same one.</summary>
