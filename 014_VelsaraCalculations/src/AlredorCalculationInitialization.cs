@@ -9,28 +9,28 @@ namespace Velsara.Calculations
 {
     public class AlredorCalculationInitialization
     {
-        public static void RegisterTypesToDependencyInjectionContainer(AlredorApplicationLocaleEnum applicationLocale)
+        public static void RegisterTypesToDependencyInjectionContainer(StwApplicationLocaleEnum applicationLocale)
         {
             // Runs first, so an unsupported locale throws before the document calculation and
             // rounding services are registered.
             RegisterVatCalculationService(applicationLocale);
-            AlredorDependencyContainerProvider.Container.RegisterType<AlredorDocumentCalculationService, AlredorDocumentCalculationService>();
-            AlredorDependencyContainerProvider.Container.RegisterType<NumberRoundingService, NumberRoundingService>();
+            StwDependencyContainerProvider.Container.RegisterType<StwDocumentCalculationService, StwDocumentCalculationService>();
+            StwDependencyContainerProvider.Container.RegisterType<NumberRoundingService, NumberRoundingService>();
         }
 
-        private static void RegisterVatCalculationService(AlredorApplicationLocaleEnum applicationLocale)
+        private static void RegisterVatCalculationService(StwApplicationLocaleEnum applicationLocale)
         {
             // Exactly one VAT implementation is bound per locale.
             switch (applicationLocale)
             {
-                case AlredorApplicationLocaleEnum.Cz:
-                    AlredorDependencyContainerProvider.Container.RegisterType<IAlredorVatCalculationService, CzAlredorVatCalculationService>();
+                case StwApplicationLocaleEnum.Czech:
+                    StwDependencyContainerProvider.Container.RegisterType<IStwVatCalculationService, CzStwVatCalculationService>();
                     break;
-                case AlredorApplicationLocaleEnum.Sk:
-                    AlredorDependencyContainerProvider.Container.RegisterType<IAlredorVatCalculationService, SkAlredorVatCalculationService>();
+                case StwApplicationLocaleEnum.Slovak:
+                    StwDependencyContainerProvider.Container.RegisterType<IStwVatCalculationService, SkStwVatCalculationService>();
                     break;
                 // Any locale other than Cz or Sk throws here rather than leaving
-                // IAlredorVatCalculationService unregistered.
+                // IStwVatCalculationService unregistered.
                 default:
                     throw new Exception("Unknown locale for registering VAT calculation service");
             }

@@ -108,7 +108,7 @@ namespace Velsara.Calculations.DocumentCalculation
 			{
 				// An overflowing decimal product becomes an error carrying minus one instead of an
 				// exception.
-				return CommonOperationResult.ErrorWithValue<decimal>(errorMessage: "Overflow occurred.", valueOnError: decimal.MinusOne);
+				return CommonOperationResult.ErrorWithValue<decimal>("Overflow occurred.", decimal.MinusOne);
 			}
 		}
 
@@ -232,8 +232,8 @@ namespace Velsara.Calculations.DocumentCalculation
 			else
 			{
 				return CommonOperationResult.ErrorWithValue(
-					errorMessage: "Money amount is out of supported bounds.",
-					valueOnError: decimal.Zero);
+					"Money amount is out of supported bounds.",
+					decimal.Zero);
 			}
 		}
 	}

@@ -7,10 +7,10 @@ using System;
 namespace Velsara.Calculations.VatCalculation
 {
 	/// <summary>
-	/// Registered as transient only for the RepCz application environment, so each resolution gets
+	/// Registered as transient only for the Czech application environments, so each resolution gets
 	/// its own instance and its own chosen calculation method.
 	/// </summary>
-	[StwDi.Transient(StwApplicationEnvironmentEnum.RepCz)]
+	[StwDi.Transient(StwApplicationEnvironmentEnum.Czech)]
 	public class CzStwVatCalculationService : StwVatCalculationServiceBase
 	{
 		/// <summary>

@@ -7,9 +7,9 @@ using System;
 namespace Velsara.Calculations.VatCalculation
 {
 	/// <summary>
-	/// Registered as transient only for the RepSk application environment.
+	/// Registered as transient only for the Slovak application environments.
 	/// </summary>
-	[StwDi.Transient(StwApplicationEnvironmentEnum.RepSk)]
+	[StwDi.Transient(StwApplicationEnvironmentEnum.Slovak)]
 	public class SkStwVatCalculationService : StwVatCalculationServiceBase
 	{
 		#region Constructors
