@@ -14,7 +14,7 @@ namespace MvvmCross.Navigation
 
         Task<bool> Navigate<TViewModel>() where TViewModel : IMvxViewModel;
 
-        Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>;
+        Task<bool> Navigate<TViewModel, TParameter>(TParameter param, CancellationToken cancellationToken = default) where TViewModel : IMvxViewModel<TParameter>;
 
         Task<TResult> Navigate<TViewModel, TResult>() where TViewModel : IMvxViewModelResult<TResult>;
 
@@ -22,13 +22,15 @@ namespace MvvmCross.Navigation
 
         Task<bool> Navigate(Type viewModelType);
 
-        Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param);
+        Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param, CancellationToken cancellationToken = default);
+
+        Task<TResult> Navigate<TParameter, TResult>(Type viewModelType, TParameter param);
 
         Task<TResult> Navigate<TResult>(Type viewModelType);
 
         Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default);
 
-        Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result);
+        Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default);
 
         Task<bool> ChangePresentation(MvxPresentationHint hint);
     }

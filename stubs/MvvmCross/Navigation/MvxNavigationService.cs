@@ -30,8 +30,9 @@ namespace MvvmCross.Navigation
         public Task<bool> Navigate<TViewModel>() where TViewModel : IMvxViewModel
             => Navigate(typeof(TViewModel));
 
-        public Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>
-            => Navigate(typeof(TViewModel), param);
+        public Task<bool> Navigate<TViewModel, TParameter>(TParameter param, CancellationToken cancellationToken = default)
+            where TViewModel : IMvxViewModel<TParameter>
+            => Navigate(typeof(TViewModel), param, cancellationToken);
 
         public async Task<TResult> Navigate<TViewModel, TResult>() where TViewModel : IMvxViewModelResult<TResult>
         {
@@ -53,10 +54,24 @@ namespace MvvmCross.Navigation
             return Show(request, viewModelLoader.LoadViewModel(request, null, null));
         }
 
-        public Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param)
+        /// <summary>A navigation that is cancelled before it starts does not happen.</summary>
+        public Task<bool> Navigate<TParameter>(Type viewModelType, TParameter param, CancellationToken cancellationToken = default)
         {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return Task.FromResult(false);
+            }
+
             var request = new MvxViewModelInstanceRequest(viewModelType);
             return Show(request, viewModelLoader.LoadViewModel(request, param, null, null));
+        }
+
+        /// <summary>The view model must take a TParameter and return a TResult.</summary>
+        public async Task<TResult> Navigate<TParameter, TResult>(Type viewModelType, TParameter param)
+        {
+            var request = new MvxViewModelInstanceRequest(viewModelType);
+            var viewModel = viewModelLoader.LoadViewModel(request, param, null, null);
+            return await ShowAndWaitForResult<TResult>(request, viewModel).ConfigureAwait(false);
         }
 
         /// <summary>A close that is cancelled before it starts does not happen.</summary>
@@ -73,9 +88,17 @@ namespace MvvmCross.Navigation
                 ? Task.FromResult(false)
                 : viewDispatcher.ChangePresentation(new MvxClosePresentationHint(viewModel));
 
-        /// <summary>Closes the view and hands the result to the caller waiting on the navigation.</summary>
-        public async Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result)
+        /// <summary>
+        /// Closes the view and hands the result to the caller waiting on the navigation; a close
+        /// that is cancelled before it starts does neither.
+        /// </summary>
+        public async Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default)
         {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return false;
+            }
+
             var closed = await Close((IMvxViewModel)viewModel).ConfigureAwait(false);
             viewModel.CloseCompletionSource?.TrySetResult(result);
             return closed;
