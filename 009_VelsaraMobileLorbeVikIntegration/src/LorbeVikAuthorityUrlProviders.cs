@@ -6,7 +6,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// One authority URL provider is registered per environment; each class returns a constant from
 	/// LorbeVikConstants.Urls, which LorbeVikOidcOptions reads as its initial Authority.
 	/// </summary>
-	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development | StwApplicationEnvironmentEnum.Test)]
 	internal sealed class LorbeVikAuthorityUrlTestProvider : ILorbeVikAuthorityUrlProvider
 	{
 		public string Url => LorbeVikConstants.Urls.DevelopmentUrl;

@@ -6,7 +6,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 	/// Each environment and country gets one identifier, appended to "Mph.WebApi.Mph." to form the
 	/// ClientId, e.g. "DevMphCz" becomes "Mph.WebApi.Mph.DevMphCz".
 	/// </summary>
-	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development)]
+	[StwDi.Singleton(StwApplicationEnvironmentEnum.Development | StwApplicationEnvironmentEnum.TestCz)]
 	internal sealed class LorbeVikCzechTestClientIdentifier : ILorbeVikClientIdentifier
 	{
 		public string Identifier => "DevMphCz";

@@ -32,9 +32,9 @@ namespace Enterprise.Tests.LorbeVik
             (string)type.GetProperty(property).GetValue(Activator.CreateInstance(type, true));
 
         [Fact]
-        public void Development_RegistersTheDevelopmentAuthorityAndTheCzechDevelopmentClient()
+        public void CzechTest_RegistersTheDevelopmentAuthorityAndTheCzechDevelopmentClient()
         {
-            var registrar = Scan(StwApplicationEnvironmentEnum.Development);
+            var registrar = Scan(StwApplicationEnvironmentEnum.TestCz);
 
             Assert.Equal(LorbeVikConstants.Urls.DevelopmentUrl, Read(Single(registrar, "ILorbeVikAuthorityUrlProvider"), "Url"));
             Assert.Equal("DevMphCz", Read(Single(registrar, "ILorbeVikClientIdentifier"), "Identifier"));
@@ -44,13 +44,16 @@ namespace Enterprise.Tests.LorbeVik
         }
 
         [Fact]
-        public void SlovakProduction_RegistersTheProductionAuthorityAndTheSlovakProductionClient()
+        public void Slovak_RegistersTheSlovakClientOfTheEnvironment()
         {
-            var registrar = Scan(StwApplicationEnvironmentEnum.ProductionSk);
+            var test = Scan(StwApplicationEnvironmentEnum.TestSk);
+            var production = Scan(StwApplicationEnvironmentEnum.ProductionSk);
 
-            Assert.Equal(LorbeVikConstants.Urls.ProdUrl, Read(Single(registrar, "ILorbeVikAuthorityUrlProvider"), "Url"));
-            Assert.Equal("ProdSk", Read(Single(registrar, "ILorbeVikClientIdentifier"), "Identifier"));
-            Assert.Equal("LorbeVikTokenStorage", Single(registrar, "ILorbeVikTokenStorage").Name);
+            Assert.Equal(LorbeVikConstants.Urls.DevelopmentUrl, Read(Single(test, "ILorbeVikAuthorityUrlProvider"), "Url"));
+            Assert.Equal("DevMphSk", Read(Single(test, "ILorbeVikClientIdentifier"), "Identifier"));
+            Assert.Equal(LorbeVikConstants.Urls.ProdUrl, Read(Single(production, "ILorbeVikAuthorityUrlProvider"), "Url"));
+            Assert.Equal("ProdSk", Read(Single(production, "ILorbeVikClientIdentifier"), "Identifier"));
+            Assert.Equal("LorbeVikTokenStorage", Single(production, "ILorbeVikTokenStorage").Name);
         }
     }
 }
