@@ -1,5 +1,6 @@
 // Stands in for MvvmCross: a command over a task. Unless concurrent runs are allowed, it cannot
-// run again (CanExecute is false) until the running task ends.
+// run again (CanExecute is false) until the running task ends. Cancel cancels the token handed to
+// the running tasks.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,12 +9,18 @@ namespace MvvmCross.Commands
 {
     public class MvxAsyncCommand : IMvxAsyncCommand
     {
-        private readonly Func<Task> execute;
+        private readonly Func<CancellationToken, Task> execute;
         private readonly Func<bool> canExecute;
         private readonly bool allowConcurrentExecutions;
         private int runningCount;
+        private CancellationTokenSource cancellation = new CancellationTokenSource();
 
         public MvxAsyncCommand(Func<Task> execute, Func<bool> canExecute = null, bool allowConcurrentExecutions = false)
+            : this(execute == null ? null : new Func<CancellationToken, Task>(_ => execute()), canExecute, allowConcurrentExecutions)
+        {
+        }
+
+        public MvxAsyncCommand(Func<CancellationToken, Task> execute, Func<bool> canExecute = null, bool allowConcurrentExecutions = false)
         {
             this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
             this.canExecute = canExecute;
@@ -38,7 +45,7 @@ namespace MvvmCross.Commands
             RaiseCanExecuteChanged();
             try
             {
-                await execute().ConfigureAwait(true);
+                await execute(cancellation.Token).ConfigureAwait(true);
             }
             finally
             {
@@ -50,6 +57,9 @@ namespace MvvmCross.Commands
         public async void Execute(object parameter) => await ExecuteAsync(parameter).ConfigureAwait(true);
 
         public void Execute() => Execute(null);
+
+        /// <summary>Cancels the token of the running tasks; later runs get a fresh token.</summary>
+        public void Cancel() => Interlocked.Exchange(ref cancellation, new CancellationTokenSource()).Cancel();
 
         public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
