@@ -51,6 +51,7 @@ namespace Mivoza.Pdf.Core
         public const string BlackIs1 = "/BlackIs1";
         public const string BlackPoint = "/BlackPoint";
         public const string BleedBox = "/BleedBox";
+        public const string Border = "/Border";
         public const string Bounds = "/Bounds";
         public const string Btn = "/Btn";
         public const string ByteRange = "/ByteRange";
@@ -242,6 +243,7 @@ namespace Mivoza.Pdf.Core
         public const string Length3 = "/Length3";
         public const string Line = "/Line";
         public const string Linear = "/Linear";
+        public const string Link = "/Link";
         public const string Location = "/Location";
         public const string Lock = "/Lock";
         public const string Locked = "/Locked";

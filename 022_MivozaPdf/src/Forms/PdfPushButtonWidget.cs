@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;

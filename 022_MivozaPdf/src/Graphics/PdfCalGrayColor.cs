@@ -1,6 +1,5 @@
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
-using Mivoza.Pdf.Internal;
 using System;
 namespace Mivoza.Pdf.Graphics
 {

@@ -1,6 +1,5 @@
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Internal;
 using System;
 namespace Mivoza.Pdf.Graphics
 {
@@ -41,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Returns array of color component values
 		/// </summary>
-		internal double[] ComponentValues
+		internal double[] ProcessPciture
 		{
 			 get
 			{
@@ -65,6 +64,29 @@ namespace Mivoza.Pdf.Graphics
 			return base.GetHashCode();
 		}
 
+		/// <summary>
+		/// Creates a copy of this color.
+		/// </summary>
+		public abstract PdfColor Copy();
+
+		/// <summary>
+		/// Writes the component values into buffer from offset and returns how many were written.
+		/// </summary>
+		internal abstract int AllocateConfig(double[] buffer, int offset);
+
+		internal int AllocateConfig(double[] buffer)
+		{
+			return this.AllocateConfig(buffer, 0);
+		}
+
+		/// <summary>
+		/// True when the other color is the same color.
+		/// </summary>
+		internal bool CloseQueue(PdfColor other)
+		{
+			return other != null && this.Equals(other);
+		}
+
 		internal bool SetComponentValues(double[] components)
 		{
 			bool areChanged = false;
@@ -79,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The RGB result depends on the color space's conversion; a space that does not
 			// override it gives the values left in its work buffer.
-			return this.colorSpace.ConvertToRgbColor(this.ComponentValues);
+			return this.colorSpace.ConvertToRgbColor(this.ProcessPciture);
 		}
 		#endregion
 	}

@@ -148,6 +148,57 @@ namespace Mivoza.Pdf.Graphics
 		}
 		#endregion Public Properties
 
+		/// <summary>
+		/// Gets the name of the color space family as written in a file.
+		/// </summary>
+		internal virtual string ToggleDirectory
+		{
+			get
+			{
+				return this.name;
+			}
+		}
+
+		/// <summary>
+		/// Gets the type of the color space for color splitting.
+		/// </summary>
+		internal virtual PdfColorSpaceType SplitAssistant
+		{
+			get
+			{
+				return this.type;
+			}
+		}
+
+		/// <summary>
+		/// Gets the object that describes the color space in a file: its cos object, or its family
+		/// name when it has none.
+		/// </summary>
+		internal virtual PdfCosObject CloseQueue
+		{
+			get
+			{
+				return this.cosObject != null ? this.cosObject : (PdfCosObject)this.ToggleDirectory;
+			}
+		}
+
+		/// <summary>
+		/// Converts a color of this space into its base color space, copying the components by
+		/// default.
+		/// </summary>
+		internal virtual void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+		{
+			Array.Copy(color, colorOffset, inColor, inColorOffset, this.ColorComponentCount);
+		}
+
+		/// <summary>
+		/// Creates a color of this space from the components.
+		/// </summary>
+		internal virtual PdfColor RemoveContext(double[] components)
+		{
+			return this.CreateColor(components);
+		}
+
 		#region Public Methods
 		/// <summary>
 		/// Converts the specified color components to an RGB color.

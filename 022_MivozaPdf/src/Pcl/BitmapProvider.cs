@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.AllocateConfig, "\n"));
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
 		}
 
 		/// <summary>
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.ProcessPciture, "\n"));
+			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
 		}
 
 		/// <summary>

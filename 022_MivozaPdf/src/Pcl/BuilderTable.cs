@@ -5,10 +5,7 @@ using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Operators;
-using Mivoza.Pdf.Graphics.Emulation;
 using Mivoza.Pdf.Imaging;
-using Mivoza.Pdf.InternalData;
-using Mivoza.Pdf.Security;
 
 namespace Mivoza.Pdf.Pcl
 {

@@ -21,7 +21,10 @@ namespace Mivoza.Pdf.Core.Cos
         /// Writes the object to the writer's stream; objectNumber is the number of the indirect
         /// object that holds it, used for string encryption.
         /// </summary>
-        internal abstract void CleanToolbar(VectorInfo writer, long objectNumber);
+        internal virtual void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            IconProvider.AttachPane(writer.FormatFile, ToString());
+        }
 
         /// <summary>
         /// Releases the object's content.

@@ -95,15 +95,9 @@ namespace Mivoza.Pdf.Core.Cos
         internal bool ClearStream { get; set; }
 
         /// <summary>
-        /// True when the stream holds no data.
+        /// Set for streams whose content is written by this library (page graphics).
         /// </summary>
-        internal bool PrintSymbol
-        {
-            get
-            {
-                return internalStream == null || internalStream.Length == 0;
-            }
-        }
+        internal bool PrintSymbol { get; set; }
 
         /// <summary>
         /// Offset of the data in the file the stream was read from.

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -55,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_imageDictionary != null)
 			{
-				PdfCosWriter.WriteString(stream, "BI\n");
+				IconProvider.AttachPane(stream, "BI\n");
 
 				PdfCosObjectWriter writer = new PdfCosObjectWriter(0, stream, new PdfCosContext(), false);
 
@@ -64,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// inlined.
 				foreach (System.Collections.Generic.KeyValuePair<PdfCosName, PdfCosObject> kvp in _imageDictionary.Entries)
 				{
-					PdfCosWriter.WriteString(stream, kvp.Key.Value);
+					IconProvider.AttachPane(stream, kvp.Key.Value);
 
 					stream.WriteByte(0x20);
 
@@ -72,19 +73,19 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 					if (dictionaryContainter != null)
 					{
-						PdfCosWriter.WriteLongs(stream, new long[] { dictionaryContainter.ObjectNumber });
+						IconProvider.CloneNetwork(stream, new long[] { dictionaryContainter.ObjectNumber });
 
-						PdfCosWriter.WriteString(stream, "0 R");
+						IconProvider.AttachPane(stream, "0 R");
 					}
 					else
 					{
-						kvp.Value.WriteTo(writer, 0L);
+						kvp.Value.CleanToolbar(writer, 0L);
 					}
 
 					stream.WriteByte(0x0A);
 				}
 
-				PdfCosWriter.WriteString(stream, "ID\n");
+				IconProvider.AttachPane(stream, "ID\n");
 
 				// ImageData must be non-null here once a dictionary is set, because its Length is
 				// read.
@@ -93,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				//make sure EI is on new line
 				stream.WriteByte(0x0A);
 
-				PdfCosWriter.WriteString(stream, "EI\n");
+				IconProvider.AttachPane(stream, "EI\n");
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -42,7 +43,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// setter rejects null.
 			if (_tag != null)
 			{
-				PdfCosWriter.WriteString(stream, _tag.Value);
+				IconProvider.AttachPane(stream, _tag.Value);
 
 				stream.WriteByte(0x20);
 			}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,7 +78,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_tag != null)
 			{
-				PdfCosWriter.WriteString(stream, _tag.Value);
+				IconProvider.AttachPane(stream, _tag.Value);
 
 				stream.WriteByte(0x20);
 			}
@@ -88,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// across operators.
 				PdfCosObjectWriter writer = new PdfCosObjectWriter(0, stream, new PdfCosContext(), false);
 
-				_properties.WriteTo(writer, 0L);
+				_properties.CleanToolbar(writer, 0L);
 
 				stream.WriteByte(0x20);
 			}

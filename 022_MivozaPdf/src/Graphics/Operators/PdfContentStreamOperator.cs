@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -41,7 +42,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// A null tag comes only from a constructor, and then only the keyword is emitted.
 			if (_tag != null)
 			{
-				PdfCosWriter.WriteString(stream, _tag.Value);
+				IconProvider.AttachPane(stream, _tag.Value);
 
 				stream.WriteByte(0x20);
 			}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 
 using Mivoza.Pdf.Core;
@@ -85,7 +86,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// With no ID, nothing is written, not even the keyword.
 			if (_formXObjectID != null)
 			{
-				PdfCosWriter.WriteString(stream, _formXObjectID.Value);
+				IconProvider.AttachPane(stream, _formXObjectID.Value);
 				
 				stream.WriteByte(0x20);
 				

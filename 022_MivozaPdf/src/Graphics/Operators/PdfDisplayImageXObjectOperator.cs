@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 
 using Mivoza.Pdf.Content;
@@ -71,7 +72,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// With no ID, nothing is written, not even the keyword.
 			if (_imageID != null)
 			{
-				PdfCosWriter.WriteString(stream, _imageID.Value);
+				IconProvider.AttachPane(stream, _imageID.Value);
 
 				stream.WriteByte(0x20);
 

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -49,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Writes "x y" before the keyword.
-			PdfCosWriter.WriteDoubles(stream, new double[] { _x, _y });
+			IconProvider.FindVector(stream, new double[] { _x, _y });
 			
 			base.PrintComponent(stream);
 		}

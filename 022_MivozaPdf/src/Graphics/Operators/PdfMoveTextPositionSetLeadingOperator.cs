@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -50,7 +51,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// Writes the same two operands as the plain move. Only the keyword emitted by the base
 			// differs.
-			PdfCosWriter.WriteDoubles(stream, new double[] { _tx, _ty });
+			IconProvider.FindVector(stream, new double[] { _tx, _ty });
 
 			base.PrintComponent(stream);
 		}

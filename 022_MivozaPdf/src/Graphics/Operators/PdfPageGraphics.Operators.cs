@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System.IO;
 using Mivoza.Pdf.Core.Cos;
 

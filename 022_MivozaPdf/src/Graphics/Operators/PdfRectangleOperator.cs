@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -78,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// The operand order is x y width height. For example, 0 0 100 50 spans from 0 to 100
 			// horizontally.
-			PdfCosWriter.WriteDoubles(stream, new double[] { _x, _y, _width, _height });
+			IconProvider.FindVector(stream, new double[] { _x, _y, _width, _height });
 
 			base.PrintComponent(stream);
 		}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -36,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Written as a single operand before the keyword.
-			PdfCosWriter.WriteDoubles(stream, new double[] { _characterSpacing });
+			IconProvider.FindVector(stream, new double[] { _characterSpacing });
 
 			base.PrintComponent(stream);
 		}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -82,7 +83,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
-			PdfCosWriter.WriteDoubles(stream, new double[] { _c, _m, _y, _k });
+			IconProvider.FindVector(stream, new double[] { _c, _m, _y, _k });
 
 			base.PrintComponent(stream);
 		}

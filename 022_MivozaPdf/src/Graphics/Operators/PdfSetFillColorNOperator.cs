@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -55,12 +56,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// explicit space after it.
 			if (_colorComponents != null)
 			{
-				PdfCosWriter.WriteDoubles(stream, _colorComponents);
+				IconProvider.FindVector(stream, _colorComponents);
 			}
 
 			if (_patternID != null)
 			{
-				PdfCosWriter.WriteString(stream, _patternID.Value);
+				IconProvider.AttachPane(stream, _patternID.Value);
 
 				stream.WriteByte(0x20);
 			}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 
 using Mivoza.Pdf.Core.Cos;
@@ -43,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
-			PdfCosWriter.WriteDoubles(stream, _colorComponents);
+			IconProvider.FindVector(stream, _colorComponents);
 			
 			base.PrintComponent(stream);
 		}

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using System;
 
 using Mivoza.Pdf.Core;
@@ -70,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_colorSpaceID != null)
 			{
-				PdfCosWriter.WriteString(stream, _colorSpaceID.Value);
+				IconProvider.AttachPane(stream, _colorSpaceID.Value);
 
 				stream.WriteByte(0x20);
 

@@ -1,3 +1,4 @@
+using Mivoza.Pdf.Pcl;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Graphics.Operators
@@ -37,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void PrintComponent(System.IO.Stream stream)
         {
-            PdfCosWriter.WriteDoubles(stream, new double[] { _i });
+            IconProvider.FindVector(stream, new double[] { _i });
 			
 			base.PrintComponent(stream);
         }

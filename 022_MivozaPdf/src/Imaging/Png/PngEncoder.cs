@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Pcl;
-using Mivoza.Pdf.Pcl.ControlInfo;
 
 namespace Mivoza.Pdf.Imaging.Png
 {
