@@ -74,7 +74,6 @@ namespace MvvmCross.Navigation
             return await ShowAndWaitForResult<TResult>(request, viewModel).ConfigureAwait(false);
         }
 
-        /// <summary>A close that is cancelled before it starts does not happen.</summary>
         /// <summary>The view model must return a TResult; the caller gets it when the view model is closed with a result.</summary>
         public async Task<TResult> Navigate<TResult>(Type viewModelType)
         {
@@ -83,6 +82,7 @@ namespace MvvmCross.Navigation
             return await ShowAndWaitForResult<TResult>(request, viewModel).ConfigureAwait(false);
         }
 
+        /// <summary>A close that is cancelled before it starts does not happen.</summary>
         public Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default)
             => cancellationToken.IsCancellationRequested
                 ? Task.FromResult(false)
