@@ -17,13 +17,13 @@ namespace Velsara.Eet.Droid
         {
             // Registered as a singleton so AndroidCertificateProvider.Init can resolve it later.
             // Init throws if no context can be resolved.
-            AlredorDependencyContainerProvider.Container.RegisterSingleton<Context>(applicationContext);	
-            AlredorDependencyContainerProvider.Container.RegisterType<ICertificateProvider, AndroidCertificateProvider>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IHashGenerator, AndroidHashGenerator>();
-            AlredorDependencyContainerProvider.Container.RegisterType<ISigner, AndroidSigner>();
-            AlredorDependencyContainerProvider.Container.RegisterType<IRequestSender, AndroidRequestSender>();
+            StwDependencyContainerProvider.Container.RegisterSingleton<Context>(applicationContext);	
+            StwDependencyContainerProvider.Container.RegisterType<ICertificateProvider, AndroidCertificateProvider>();
+            StwDependencyContainerProvider.Container.RegisterType<IHashGenerator, AndroidHashGenerator>();
+            StwDependencyContainerProvider.Container.RegisterType<ISigner, AndroidSigner>();
+            StwDependencyContainerProvider.Container.RegisterType<IRequestSender, AndroidRequestSender>();
             // One shared instance, so the schema set is compiled only once and then reused.
-            AlredorDependencyContainerProvider.Container.RegisterSingleton<IEetXmlValidator>(new DroidEetXmlValidator());
+            StwDependencyContainerProvider.Container.RegisterSingleton<IEetXmlValidator>(new DroidEetXmlValidator());
 
             ////// Android < API 21 does not support Tls1.2 and Tls1.1 hence wwe need to add these protocols ourselves
             //// reference https://developer.xamarin.com/recipes/android/security/ssl/update_android_tls/

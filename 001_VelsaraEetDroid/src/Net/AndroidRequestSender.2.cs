@@ -5,7 +5,7 @@ using Velsara.Eet.Net;
 
 namespace Velsara.Eet.Droid.Net
 {
-	[AlredorDi.Transient]
+	[StwDi.Transient]
 	public class AndroidRequestSender : RequestSenderBase
 	{
 		protected override HttpMessageHandler CreateDefaultHttpMessageHandler()

@@ -13,7 +13,7 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace Velsara.Eet.Droid.Security
 {
-	[AlredorDi.Transient]
+	[StwDi.Transient]
 	public class AndroidCertificateProvider : CertificateProvider, ICertificateProvider
 	{
 		private readonly Context applicationContext;

@@ -4,7 +4,7 @@ using Velsara.Eet.Security;
 
 namespace Velsara.Eet.Droid.Security
 {
-	[AlredorDi.Transient]
+	[StwDi.Transient]
 	public class AndroidHashGenerator : HashGeneratorBase
 	{
 		/// <summary>

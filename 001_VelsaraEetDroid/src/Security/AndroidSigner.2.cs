@@ -10,7 +10,7 @@ using Certificate = Java.Security.Cert.Certificate;
 
 namespace Velsara.Eet.Droid.Security
 {
-	[AlredorDi.Transient]
+	[StwDi.Transient]
 	public class AndroidSigner : ISigner
 	{
 		private AndroidCertificateProvider certificateProvider;

@@ -8,7 +8,7 @@ using Velsara.Eet.Serialization;
 
 namespace Velsara.Eet.Droid.Serialization
 {
-	[AlredorDi.Singleton]
+	[StwDi.Singleton]
 	public class DroidEetXmlValidator : EetXmlValidatorBase, IEetXmlValidator
 	{
 		private XmlSchemaSet schemaSet;

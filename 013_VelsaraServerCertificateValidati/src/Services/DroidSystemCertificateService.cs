@@ -22,7 +22,7 @@ namespace Velsara.ServerCertificateValidation.Droid.Services
     /// Registered as transient, so each resolution gets a new instance; the class keeps no state
     /// between calls.
     /// </summary>
-    [global::Velsara.DependencyInjection.AlredorDi.Transient]
+    [global::Velsara.DependencyInjection.StwDi.Transient]
     public class DroidSystemCertificateService : ISystemCertificateService
     {
         /// <summary>

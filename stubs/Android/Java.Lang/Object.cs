@@ -27,6 +27,8 @@ namespace Java.Lang
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class
             => GetObject<T>(handle, transfer);
 
+        public static explicit operator string(Object value) => value?.ToString();
+
         public void Dispose()
         {
             Dispose(true);

@@ -1,0 +1,9 @@
+namespace Velsara.ServerCertificateValidation.Droid
+{
+    /// <summary>
+    /// Marks this assembly for the dependency registration scan.
+    /// </summary>
+    public interface IVelsaraServerCertificateValidationDroidAssemblyMarker
+    {
+    }
+}

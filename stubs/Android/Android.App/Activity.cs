@@ -1,0 +1,85 @@
+// Stand-in for Mono.Android's Android.App.Activity and ContextThemeWrapper: the lifecycle methods
+// that ActivityHost and Instrumentation drive as Android does, the content view inflated from the
+// app's own layout resources, starting other activities (for a result).
+using System;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.App
+{
+    public enum Result
+    {
+        Canceled = 0,
+        FirstUser = 1,
+        Ok = -1,
+    }
+
+    [Register("android/view/ContextThemeWrapper", DoNotGenerateAcw = true)]
+    public class ContextThemeWrapper : ContextWrapper
+    {
+    }
+
+    [Register("android/app/Activity", DoNotGenerateAcw = true)]
+    public class Activity : ContextThemeWrapper
+    {
+        ActionBar actionBar;
+        View contentView;
+
+        public virtual Intent Intent { get; set; }
+        public virtual ActionBar ActionBar => actionBar ??= new ActionBar();
+        public virtual Application Application => Application.Instance;
+        public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public bool IsFinishing { get; private set; }
+        public bool IsDestroyed { get; internal set; }
+        public Result ResultCode { get; private set; } = Result.Canceled;
+        public Intent ResultData { get; private set; }
+        internal Activity CallingActivity { get; set; }
+        internal int? RequestCode { get; set; }
+
+        protected internal virtual void OnCreate(Bundle savedInstanceState) { }
+        protected internal virtual void OnStart() { }
+        protected internal virtual void OnResume() { }
+        protected internal virtual void OnPause() { }
+        protected internal virtual void OnStop() { }
+        protected internal virtual void OnDestroy() { }
+        protected internal virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+
+        public virtual void SetContentView(int layoutResID) => contentView = LayoutInflater.Inflate(layoutResID, null);
+
+        public virtual void SetContentView(View view) => contentView = view;
+
+        public T FindViewById<T>(int id) where T : View => contentView?.FindViewById<T>(id);
+
+        public View FindViewById(int id) => contentView?.FindViewById<View>(id);
+
+        public virtual void StartActivityForResult(Intent intent, int requestCode) => ActivityHost.StartActivity(this, intent, requestCode);
+
+        public void SetResult(Result resultCode) => SetResult(resultCode, null);
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            ResultCode = resultCode;
+            ResultData = data;
+        }
+
+        public virtual void Finish()
+        {
+            if (IsFinishing)
+                return;
+            IsFinishing = true;
+            ActivityHost.Finish(this);
+        }
+
+        public void RunOnUiThread(Action action) => action();
+    }
+
+    [Register("android/app/ActionBar", DoNotGenerateAcw = true)]
+    public class ActionBar : Java.Lang.Object
+    {
+        public bool IsShowing { get; private set; } = true;
+        public virtual void Hide() => IsShowing = false;
+        public virtual void Show() => IsShowing = true;
+    }
+}
