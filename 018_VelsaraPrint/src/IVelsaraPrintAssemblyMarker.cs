@@ -1,0 +1,9 @@
+namespace Velsara.Print
+{
+    /// <summary>
+    /// Marks this assembly for the scan that registers its services by their StwDi attributes.
+    /// </summary>
+    public interface IVelsaraPrintAssemblyMarker
+    {
+    }
+}
