@@ -5,7 +5,8 @@
 // command classes parse: FRINFO and FRSTAT lines split by '\n', FTEKASASTATE and FTEKASAGETOKPF
 // values split by '\'. It keeps the open document, checks its total against its items and, on
 // FTCLOSE, issues the receipt id (UID, 34 characters) and OKP (44 characters) for the document id
-// set by FTUID. Card payments through the unit's terminal are not stood in.
+// set by FTUID. Its card terminal accepts a card payment (FTCARDSTART) unless told to decline,
+// and reports it by payment id (FTCARDINFO).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +30,9 @@ namespace EkasaUnit
         public const byte NeedToDoZReport = 7;
         public const byte CommandIsForbidden = 12;
         public const byte ItemsTotalPriceNotEqualDocumentTotalPrice = 15;
+        public const byte CardPaymentAccepted = 17;
+        public const byte CardPaymentDenied = 18;
+        public const byte UnblockFailed = 25;
         // The client reads this code on FTEKASAGETOKPF as "no receipt for that id".
         public const byte NoReceipt = 28;
 
@@ -38,7 +42,7 @@ namespace EkasaUnit
             "FITEMA", "FITEMH", "FITEMT", "FITEMQ", "FITEMC", "FITEMP", "FITEMU", "FITEMO", "FITEMV",
             "FIDISA", "FIDIST", "FIDISV", "FTOTA", "FPAYR", "FPAYI", "FPAYD", "FPAYA", "FPAYB",
             "FPAYC", "FPAYE", "FTFOOTER", "FTEXT", "FTCLOSE", "FTSIGNAL", "FZREP", "FXREPF",
-            "FDCOPY", "FXEKASAUNBLOCK", "FSPRNSERVICE"
+            "FDCOPY", "FXEKASAUNBLOCK", "FSPRNSERVICE", "FTCARDSTART", "FTCARDINFO"
         };
 
         private readonly TcpListener listener;
@@ -47,6 +51,7 @@ namespace EkasaUnit
         private readonly Encoding encoding;
         private readonly Dictionary<Guid, (string Uid, string Okp)> receipts = new Dictionary<Guid, (string Uid, string Okp)>();
         private readonly List<string> commands = new List<string>();
+        private readonly Dictionary<Guid, (bool Accepted, decimal Amount)> cardPayments = new Dictionary<Guid, (bool Accepted, decimal Amount)>();
 
         private Guid documentId;
         private bool isOpen;
@@ -74,6 +79,16 @@ namespace EkasaUnit
         public bool IsPaperOut { get; set; }
 
         public bool IsZReportNeeded { get; set; }
+
+        /// <summary>
+        /// The eKasa module is blocked by a bad document until FXEKASAUNBLOCK.
+        /// </summary>
+        public bool IsBlockedByDocument { get; set; }
+
+        /// <summary>
+        /// The card terminal declines every card.
+        /// </summary>
+        public bool DeclinesCards { get; set; }
 
         /// <summary>
         /// Every command text received, in order.
@@ -206,12 +221,35 @@ namespace EkasaUnit
                     return string.Join("\n", status, Flag(IsZReportNeeded), "0", Flag(IsPaperOut), "", "0");
                 case "FTEKASASTATE":
                     // Module ok, certificate valid for a year, not portable, nothing offline.
-                    return string.Join("\\", "0", "365", DateTime.Today.AddDays(365).ToString("yyyyMMdd", CultureInfo.InvariantCulture),
+                    return string.Join("\\", IsBlockedByDocument ? "6" : "0", "365", DateTime.Today.AddDays(365).ToString("yyyyMMdd", CultureInfo.InvariantCulture),
                         "SK0000000000", "", "0", "1000");
                 case "FTEKASAGETOKPF":
                     return Guid.TryParse(parameter, out var id) && receipts.TryGetValue(id, out var receipt)
                         ? receipt.Okp + "\\" + receipt.Uid
                         : (object)NoReceipt;
+                case "FXEKASAUNBLOCK":
+                    if (!IsBlockedByDocument)
+                    {
+                        return UnblockFailed;
+                    }
+
+                    IsBlockedByDocument = false;
+                    return Ok;
+                case "FTCARDSTART":
+                    cardPayments[documentId] = (!DeclinesCards, Amount(parameter));
+                    return DeclinesCards ? CardPaymentDenied : CardPaymentAccepted;
+                case "FTCARDINFO":
+                    // A payment id the terminal has not seen has nothing to report.
+                    if (!Guid.TryParse(parameter, out var paymentId) || !cardPayments.TryGetValue(paymentId, out var payment))
+                    {
+                        return Ok;
+                    }
+
+                    // Type, id, accepted, ten terminal fields, the message, then the printed lines.
+                    return string.Join("\n", new[] { "fa_purchase", paymentId.ToString("N"), Flag(payment.Accepted) }
+                        .Concat(Enumerable.Repeat(string.Empty, 10))
+                        .Concat(new[] { payment.Accepted ? "Accepted" : "Declined", "VS: " + paymentId.ToString("N").Substring(0, 10),
+                            FormattableString.Invariant($"AMOUNT: {payment.Amount:0.00}") }));
                 case "FZREP":
                     IsZReportNeeded = false;
                     return Ok;
