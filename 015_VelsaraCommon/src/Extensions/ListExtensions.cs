@@ -12,5 +12,13 @@ namespace Velsara.Common.Extensions
         /// Null and an empty list both count as empty.
         /// </summary>
         public static bool IsNullOrEmpty<T>(this List<T> list) => list == null || !list.Any();
+
+        public static void AddIfNotExists<T>(this List<T> list, T item)
+        {
+            if (!list.Contains(item))
+            {
+                list.Add(item);
+            }
+        }
     }
 }

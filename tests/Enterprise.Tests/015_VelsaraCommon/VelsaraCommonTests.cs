@@ -6,6 +6,7 @@ using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Licencing.Enums;
+using Velsara.Common.Migration;
 using Velsara.Common.Resources;
 using Velsara.Common.Services;
 using Velsara.Common.TestCompanies;
@@ -128,6 +129,8 @@ namespace Enterprise.Tests.VelsaraCommon
             Assert.Equal("CZ6508000000192000145399", "CZ65 0800 0000 1920 0014 5399".RemoveWhiteSpaces());
             Assert.Null(((string)null).RemoveWhiteSpaces());
             Assert.Null("  ".NullIfWhiteSpace());
+            Assert.Equal("celkova cena", "Celková Cena".NormalizeForSearch());
+            Assert.Equal("FV_2023_1", "FV/2023:1".ReplaceInvalidPathCharacters("_"));
         }
 
         [Fact]
@@ -135,6 +138,33 @@ namespace Enterprise.Tests.VelsaraCommon
         {
             Assert.True(new DateTime(2022, 12, 31, 23, 59, 0).IsDateTimeInEetValidityPeriod());
             Assert.False(new DateTime(2023, 1, 1).IsDateTimeInEetValidityPeriod());
+        }
+
+        [Fact]
+        public void DroppingColumns_RewritesTheTableDefinition_AndQuotesKeywordColumns()
+        {
+            var sql = new SqlModificationService();
+            var create = "CREATE TABLE \"Item\"(\n\"Id\" varchar(36) primary key not null ,\n\"Price\" decimal(10, 2) ,\n\"Order\" integer ,\n\"Note\" varchar )";
+
+            Assert.Equal("CREATE TABLE \"Item\"(\n\"Id\" varchar(36) primary key not null ,\n\"Order\" integer )",
+                sql.RemoveColumnsFromCreateTableSql(create, new[] { "Price", "Note" }));
+            Assert.Equal("INSERT INTO Item(Id, \"Order\") SELECT Id, \"Order\" FROM Item_tmp",
+                sql.EscapeReservedKeywords("INSERT INTO Item(Id, Order) SELECT Id, Order FROM Item_tmp"));
+            Assert.Equal("INSERT INTO Item(Id, Total) SELECT Id, CAST(Total AS integer) FROM Item_tmp",
+                sql.EscapeReservedKeywords("INSERT INTO Item(Id, Total) SELECT Id, CAST(Total AS integer) FROM Item_tmp"));
+        }
+
+        [Fact]
+        public void EmailLists_AreValidatedAddressByAddress_AndShownAsFirstAndCount()
+        {
+            var service = new EmailValidationService();
+
+            Assert.True(service.IsEmailListValid("a@firma.cz; b@firma.sk"));
+            Assert.False(service.IsEmailListValid("a@firma.cz; b@firma"));
+            Assert.True(service.IsEmailListValid(service.ReplaceCommaSeparatorToSemicolon("a@firma.cz,b@firma.cz")));
+
+            Assert.Equal("a@firma.cz", "a@firma.cz;".SplitEmailsSeparatedWithSemicolon().FormatForDisplayAsFirstAndCountOfOthers());
+            Assert.Equal(string.Format(Strings.ValueAndCountOfOthersForFew, "a@x.cz", 2), "a@x.cz;b@x.cz;c@x.cz".SplitEmailsSeparatedWithSemicolon().FormatForDisplayAsFirstAndCountOfOthers());
         }
     }
 }
