@@ -5,7 +5,7 @@ using Xamarin.Essentials;
 
 namespace Velsara.Mobile.LorbeVik.Integration.Droid
 {
-    [AlredorDi.Singleton]
+    [StwDi.Singleton]
     internal sealed class BrowserChecker : IBrowserChecker
     {
         public bool IsBrowserAvailable(string url)

@@ -15,6 +15,7 @@ namespace Android.App
         internal const string ActionInstallCredentials = "android.credentials.INSTALL";
 
         static readonly Instrumentation Instrumentation = new Instrumentation();
+        static readonly List<Activity> Started = new List<Activity>();
         static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> Receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
 
         internal static Java.Lang.Object SystemService(string name) => name switch
@@ -38,6 +39,7 @@ namespace Android.App
                     return;
                 Instrumentation.CallActivityOnStart(activity);
                 Instrumentation.CallActivityOnResume(activity);
+                Resumed(activity);
                 return;
             }
             if (intent.Action == ActionInstallCredentials && caller != null && requestCode != null)
@@ -48,8 +50,29 @@ namespace Android.App
             throw new ActivityNotFoundException("No Activity found to handle " + intent);
         }
 
+        /// <summary>The activity in front: the last one resumed that has not finished.</summary>
+        internal static Activity CurrentActivity
+        {
+            get
+            {
+                lock (Started)
+                    return Started.Count == 0 ? null : Started[Started.Count - 1];
+            }
+        }
+
+        internal static void Resumed(Activity activity)
+        {
+            lock (Started)
+            {
+                Started.Remove(activity);
+                Started.Add(activity);
+            }
+        }
+
         internal static void Finish(Activity activity)
         {
+            lock (Started)
+                Started.Remove(activity);
             Instrumentation.CallActivityOnPause(activity);
             Instrumentation.CallActivityOnStop(activity);
             Instrumentation.CallActivityOnDestroy(activity);
