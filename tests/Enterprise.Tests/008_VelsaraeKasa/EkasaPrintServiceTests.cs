@@ -31,6 +31,22 @@ namespace Enterprise.Tests.Ekasa
             unit.Dispose();
         }
 
+        private EkasaPrinterSettings Settings() => new EkasaPrinterSettings
+        {
+            PrinterIpAddress = unit.Address,
+            PrinterPort = unit.Port,
+            PrinterType = EkasaPrinterTypeEnum.FiscalProVx675
+        };
+
+        private EkasaPrintCardPaymentRequest CardRequest(Guid transactionId, bool isFirstAttempt) => new EkasaPrintCardPaymentRequest
+        {
+            EkasaPrinterSettings = Settings(),
+            EkasaDataSettings = new EkasaDataSettings { EkasaDataType = EkasaDataTypeEnum.SaleDocument },
+            AmountToPayByCard = 14.50m,
+            CardPaymentTransactionId = transactionId,
+            IsFirstCardPaymentAttempt = isFirstAttempt
+        };
+
         private EkasaPrintService Service()
         {
             var service = new EkasaPrintService();
@@ -41,12 +57,7 @@ namespace Enterprise.Tests.Ekasa
         // A sale of two items paid in cash, built as the sale voucher print builds it.
         private EkasaPrintDocumentRequest SaleRequest() => new EkasaPrintDocumentRequest
         {
-            EkasaPrinterSettings = new EkasaPrinterSettings
-            {
-                PrinterIpAddress = unit.Address,
-                PrinterPort = unit.Port,
-                PrinterType = EkasaPrinterTypeEnum.FiscalProVx675
-            },
+            EkasaPrinterSettings = Settings(),
             EkasaDataSettings = new EkasaDataSettings { EkasaDataType = EkasaDataTypeEnum.SaleDocument },
             EkasaDocument = new EkasaDocument
             {
@@ -128,6 +139,64 @@ namespace Enterprise.Tests.Ekasa
 
             Assert.Equal(EkasaPrintErrorTypeEnum.ErrorPrinterItemsTotalPriceNotEqualDocumentTotalPrice, response.PrintErrorType);
             Assert.Empty(unit.Receipts);
+        }
+
+        [Fact]
+        public async Task PrintCashIn_FiscalizesTheMovementWithoutItems()
+        {
+            var request = new EkasaPrintCashInRequest
+            {
+                EkasaPrinterSettings = Settings(),
+                EkasaDataSettings = new EkasaDataSettings { EkasaDataType = EkasaDataTypeEnum.CashIn },
+                EkasaDocument = SaleRequest().EkasaDocument
+            };
+            request.EkasaDocument.EkasaDocumentItems.Clear();
+
+            var response = await Service().PrintCashIn(request);
+
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, response.PrintErrorType);
+            Assert.Contains("FTOPEN20", unit.Commands);
+            Assert.True(unit.Receipts.ContainsKey(request.EkasaDocument.DocumentId));
+        }
+
+        [Fact]
+        public async Task PrintCardPayment_Accepted_ReturnsTheTerminalLinesAndARetryDoesNotChargeAgain()
+        {
+            var transactionId = Guid.NewGuid();
+
+            var first = Assert.IsType<EkasaPrintCardPaymentResponse>(await Service().PrintCardPayment(CardRequest(transactionId, true)));
+            var retry = Assert.IsType<EkasaPrintCardPaymentResponse>(await Service().PrintCardPayment(CardRequest(transactionId, false)));
+
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, first.PrintErrorType);
+            Assert.Contains(first.CardPaymentResult.CardPaymentInfoPrintedLines.Values, line => line.StartsWith("VS:"));
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, retry.PrintErrorType);
+            Assert.Single(unit.Commands, c => c.StartsWith("FTCARDSTART"));
+        }
+
+        [Fact]
+        public async Task PrintCardPayment_Declined_ReturnsTheTerminalsDenial()
+        {
+            unit.DeclinesCards = true;
+
+            var response = await Service().PrintCardPayment(CardRequest(Guid.NewGuid(), true));
+
+            Assert.Equal(EkasaPrintErrorTypeEnum.ErrorSeparateCardPaymentDenied, response.PrintErrorType);
+            Assert.Equal("Declined", response.ErrorMessageForUser);
+        }
+
+        [Fact]
+        public async Task BlockedModule_RefusesReportsUntilUnblockedWithAZeroDocument()
+        {
+            unit.IsBlockedByDocument = true;
+            var service = Service();
+
+            var refused = await service.PrintZreport(new EkasaPrintZreportRequest { EkasaPrinterSettings = Settings() });
+            var unblocked = await service.PrintUnblockingEkasaWithZeroDocument(new EkasaPrintUnblockingEkasaWithZeroDocumentRequest { EkasaPrinterSettings = Settings() });
+            var report = await service.PrintZreport(new EkasaPrintZreportRequest { EkasaPrinterSettings = Settings() });
+
+            Assert.Equal(EkasaPrintErrorTypeEnum.ErrorEkasaModuleBlockedDueToBadDocument, refused.PrintErrorType);
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, unblocked.PrintErrorType);
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, report.PrintErrorType);
         }
     }
 }
