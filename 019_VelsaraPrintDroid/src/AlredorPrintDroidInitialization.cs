@@ -10,7 +10,7 @@ namespace Velsara.Print.Droid
         {
             // Must run before shared code resolves IPrintService, so the Android implementation
             // gets used.
-            AlredorDependencyContainerProvider.Container.RegisterType<IPrintService, DroidPrintService>();
+            StwDependencyContainerProvider.Container.RegisterType<IPrintService, DroidPrintService>();
         }
     }
 }

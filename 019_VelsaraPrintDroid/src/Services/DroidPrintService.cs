@@ -387,7 +387,7 @@ namespace Velsara.Print.Droid.Services
                         {
                             // The printer type is derived from the Bluetooth address.
                             var type = PrintHelper.MacAddressToPrinterType(device.Address);
-                            var info = new PrinterInfo(device.Name, device.Address, type, PrinterPort.Bluetooth);
+                            var info = new PrinterInfo(device.Name, device.Address, type, PrinterPort.BT, null, null);
 
                             printers.Add(info);
                         }

@@ -83,13 +83,13 @@ namespace Velsara.Print.Droid.Utils
         /// <returns>Information about USB device</returns>
         public static PrinterInfo GetUsbPrinterInfo(UsbDevice device)
         {
-            var printerType = PrinterType.Universal;
+            var printerType = PrinterType.Common;
 
-            // Vendor id 1305 is mapped to the Epson printer type; every other vendor stays
-            // Universal.
+            // Vendor id 1305 (0x0519, Star Micronics) is mapped to the StarMicronics printer type;
+            // every other vendor stays Common.
             if (device.VendorId == 1305)
             {
-                printerType = PrinterType.Epson;
+                printerType = PrinterType.StarMicronics;
             }
 
             // The USB "mac address" is vendor and product id, for example 1305:514, so two
@@ -104,7 +104,7 @@ namespace Velsara.Print.Droid.Utils
                 name = string.IsNullOrWhiteSpace(device.ProductName) ? Resources.Strings.Printer : device.ProductName;
             }
 
-            return new PrinterInfo(name, macAddress, printerType, PrinterPort.Usb);
+            return new PrinterInfo(name, macAddress, printerType, PrinterPort.USB, null, null);
         }
 
         #endregion Public methods
