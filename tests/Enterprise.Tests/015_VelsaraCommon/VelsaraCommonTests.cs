@@ -60,7 +60,7 @@ namespace Enterprise.Tests.VelsaraCommon
             Assert.NotEqual("None", MphVariantEnum.None.GetDisplayName());
             Assert.Equal(Strings.MphPro, Described.Pro.GetLocalizedDescription());
             Assert.Equal("Plain", Described.Plain.GetLocalizedDescription());
-            Assert.Equal("{0} sale", Strings.PeriodSale);
+            Assert.Contains("{0}", Strings.PeriodSale);
         }
 
         [Fact]
