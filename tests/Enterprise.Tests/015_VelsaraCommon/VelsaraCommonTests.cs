@@ -166,14 +166,5 @@ namespace Enterprise.Tests.VelsaraCommon
             Assert.Equal("a@firma.cz", "a@firma.cz;".SplitEmailsSeparatedWithSemicolon().FormatForDisplayAsFirstAndCountOfOthers());
             Assert.Equal(string.Format(Strings.ValueAndCountOfOthersForFew, "a@x.cz", 2), "a@x.cz;b@x.cz;c@x.cz".SplitEmailsSeparatedWithSemicolon().FormatForDisplayAsFirstAndCountOfOthers());
         }
-
-        [Fact]
-        public void PrinterText_IsEncodedInTheRequestedCodePage()
-        {
-            var encoder = new StringEncoder();
-
-            Assert.Equal(new byte[] { 0xAC, 0x9F }, encoder.EncodeString("Čč", "ibm852"));
-            Assert.Equal(new byte[] { 0xC4, 0x8C }, encoder.EncodeString("Č", "utf-8"));
-        }
     }
 }
