@@ -1,23 +1,23 @@
 // Stand-in for Mono.Android's Android.Views.LayoutInflater: inflates the app's own layout resources
-// into a tree of views. A layout id is found by name in the app's Resource.Layout class, the
-// layout itself in the assembly's embedded "layout/<name>.xml" (as aapt reads it from
-// Resources/layout); each element becomes the view type it names (Android's short names, or a full
-// class name), and "@+id/name" takes its value from Resource.Id.
+// (ResourceTable) into a tree of views. Each element becomes the view type it names (Android's short
+// names, or a full class name), made with its (Context, IAttributeSet) constructor where it has one;
+// "android:id" takes its value from Resource.Id, and a text view's "android:text" and
+// "android:hint" are set.
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
+using Android.Content.Res;
 using Android.Runtime;
+using Android.Util;
+using Java.Interop;
 
 namespace Android.Views
 {
     [Register("android/view/LayoutInflater", DoNotGenerateAcw = true)]
     public class LayoutInflater : Java.Lang.Object
     {
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         static readonly string[] WidgetNamespaces = { "Android.Widget", "Android.Webkit", "Android.Views" };
 
         readonly Context context;
@@ -26,26 +26,39 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
-        public View Inflate(int resource, ViewGroup root)
+        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
-            var (assembly, name) = FindResource("Layout", resource)
-                ?? throw new InvalidOperationException("No layout resource 0x" + resource.ToString("x8"));
-            var streamName = assembly.GetManifestResourceNames().FirstOrDefault(n => n.Replace('\\', '/').EndsWith("layout/" + name + ".xml", StringComparison.OrdinalIgnoreCase)
-                || n.EndsWith("layout." + name + ".xml", StringComparison.OrdinalIgnoreCase))
-                ?? throw new InvalidOperationException("Layout " + name + " is not embedded in " + assembly.GetName().Name);
-            using var stream = assembly.GetManifestResourceStream(streamName);
-            var view = Create(XDocument.Load(stream).Root, assembly);
-            root?.AddView(view);
+            var (assembly, _) = ResourceTable.FindName("Layout", resource) ?? throw new Resources.NotFoundException("No layout resource 0x" + resource.ToString("x8"));
+            var view = Create(ResourceTable.Load("layout", "Layout", resource).Root, assembly);
+            if (attachToRoot)
+                root?.AddView(view);
             return view;
         }
 
         View Create(XElement element, Assembly assembly)
         {
-            var type = ViewType(element.Name.LocalName) ?? throw new InvalidOperationException("Unknown view " + element.Name.LocalName);
-            var view = (View)Activator.CreateInstance(type, context);
-            var id = (string)element.Attribute(AndroidNs + "id");
-            if (id != null && id.Contains("/"))
-                view.Id = FindId(assembly, id.Substring(id.IndexOf('/') + 1));
+            var type = ViewType(element.Name.LocalName) ?? throw new InflateException("Unknown view " + element.Name.LocalName);
+            var attributes = new AttributeSet(element);
+            var view = (View)(type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) != null
+                ? Activator.CreateInstance(type, context, attributes)
+                : Activator.CreateInstance(type, context));
+            var id = ResourceTable.FindReference(assembly, (string)element.Attribute(ResourceTable.AndroidNs + "id"));
+            if (id != -1)
+                view.Id = id;
+            var visibility = (string)element.Attribute(ResourceTable.AndroidNs + "visibility");
+            if (visibility != null)
+                view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+            if (view is Android.Widget.TextView text)
+            {
+                var value = (string)element.Attribute(ResourceTable.AndroidNs + "text");
+                if (value != null)
+                    text.Text = Resources.System.Text(value);
+                var hint = (string)element.Attribute(ResourceTable.AndroidNs + "hint");
+                if (hint != null)
+                    text.Hint = Resources.System.Text(hint);
+            }
             if (view is ViewGroup group)
                 foreach (var child in element.Elements())
                     group.AddView(Create(child, assembly));
@@ -59,32 +72,27 @@ namespace Android.Views
                 foreach (var name in names)
                 {
                     var type = assembly.GetType(name, false, ignoreCase: true);
-                    if (type != null && typeof(View).IsAssignableFrom(type))
+                    if (type != null && typeof(View).IsAssignableFrom(type) && !type.IsAbstract)
                         return type;
                 }
             return null;
         }
 
-        static IEnumerable<Type> ResourceClasses(string kind) =>
-            AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                .Where(t => t.Name == kind && t.DeclaringType?.Name == "Resource");
-
-        static (Assembly, string)? FindResource(string kind, int value)
+        sealed class AttributeSet : Java.Lang.Object, IAttributeSet
         {
-            foreach (var type in ResourceClasses(kind))
-                foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
-                    if (field.FieldType == typeof(int) && (int)field.GetValue(null) == value)
-                        return (type.Assembly, field.Name);
-            return null;
-        }
+            readonly XAttribute[] attributes;
 
-        static int FindId(Assembly assembly, string name)
-        {
-            var field = ResourceClasses("Id").OrderBy(t => t.Assembly == assembly ? 0 : 1)
-                .Select(t => t.GetField(name, BindingFlags.Public | BindingFlags.Static)).FirstOrDefault(f => f != null);
-            return field == null ? View.NoId : (int)field.GetValue(null);
+            internal AttributeSet(XElement element) { attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToArray(); }
+
+            public int AttributeCount => attributes.Length;
+            public string GetAttributeName(int index) => attributes[index].Name.LocalName;
+            public string GetAttributeValue(int index) => attributes[index].Value;
         }
+    }
+
+    [Register("android/view/InflateException", DoNotGenerateAcw = true)]
+    public class InflateException : Java.Lang.RuntimeException
+    {
+        public InflateException(string message) : base(message) { }
     }
 }
