@@ -61,6 +61,12 @@ namespace Ares.PCL
     public class AresService
     {
         /// <summary>
+        /// Address of the register's basic-data query; a setting, so that it can point at another
+        /// machine.
+        /// </summary>
+        public static string BasicDataUrl { get; set; } = "http://wwwinfo.mfcr.cz/cgi-bin/ares/darv_bas.cgi";
+
+        /// <summary>
         /// Fills the address fields from the register response. Throws ResponseException on an
         /// empty reply and CompanyNotExistingException when no identification number comes back.
         /// </summary>
@@ -68,7 +74,7 @@ namespace Ares.PCL
         {
             var aresBasicResponse = new AresBasicResponse();
 
-            var url = string.Format("http://wwwinfo.mfcr.cz/cgi-bin/ares/darv_bas.cgi?ico={0}", ic);
+            var url = string.Format("{0}?ico={1}", BasicDataUrl, ic);
 
             var client = new HttpClient();
             // A non-success HTTP status throws here before the body is checked.
