@@ -31,6 +31,8 @@ namespace Android.App
         public virtual ActionBar ActionBar => actionBar ??= new ActionBar();
         public virtual Application Application => Application.Instance;
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public virtual MenuInflater MenuInflater => new MenuInflater(this);
+        public Window Window { get; } = new Window();
         public bool IsFinishing { get; private set; }
         public bool IsDestroyed { get; internal set; }
         public Result ResultCode { get; private set; } = Result.Canceled;

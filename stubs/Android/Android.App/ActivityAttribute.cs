@@ -44,10 +44,7 @@ namespace Android.App
         public bool Debuggable { get; set; }
         public bool LargeHeap { get; set; }
     }
-}
 
-namespace Android.Content
-{
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public sealed class IntentFilterAttribute : Attribute
     {

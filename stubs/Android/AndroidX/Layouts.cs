@@ -1,0 +1,283 @@
+// Stand-in for AndroidX's layouts (DrawerLayout, CoordinatorLayout with its behaviours, ViewPager and
+// ViewPager2 with their adapters, NestedScrollView): drawers open and close, pagers keep their
+// current page and tell their listeners; nothing is measured or drawn.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace AndroidX.DrawerLayout.Widget
+{
+    [Register("androidx/drawerlayout/widget/DrawerLayout", DoNotGenerateAcw = true)]
+    public class DrawerLayout : ViewGroup
+    {
+        public const int LockModeUnlocked = 0;
+        public const int LockModeLockedClosed = 1;
+        public const int LockModeLockedOpen = 2;
+
+        readonly HashSet<int> open = new HashSet<int>();
+        readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
+
+        public DrawerLayout(Context context) : base(context) { }
+        public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
+        public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
+
+        public int DrawerLockMode { get; private set; }
+
+        public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
+        public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
+        public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
+        public bool IsDrawerOpen(int gravity) => open.Contains(gravity);
+
+        public void OpenDrawer(int gravity)
+        {
+            if (DrawerLockMode == LockModeLockedClosed || !open.Add(gravity))
+                return;
+            foreach (var listener in listeners.ToArray())
+                listener.OnDrawerOpened(this);
+            DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(this));
+        }
+
+        public void CloseDrawer(int gravity)
+        {
+            if (!open.Remove(gravity))
+                return;
+            foreach (var listener in listeners.ToArray())
+                listener.OnDrawerClosed(this);
+            DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(this));
+        }
+
+        public void CloseDrawers()
+        {
+            foreach (var gravity in new List<int>(open))
+                CloseDrawer(gravity);
+        }
+
+        [Register("androidx/drawerlayout/widget/DrawerLayout$DrawerListener", DoNotGenerateAcw = true)]
+        public interface IDrawerListener : IJavaObject, Java.Interop.IJavaPeerable
+        {
+            void OnDrawerClosed(View drawerView);
+            void OnDrawerOpened(View drawerView);
+            void OnDrawerSlide(View drawerView, float slideOffset);
+            void OnDrawerStateChanged(int newState);
+        }
+
+        public class DrawerOpenedEventArgs : EventArgs
+        {
+            public DrawerOpenedEventArgs(View drawerView) { DrawerView = drawerView; }
+
+            public View DrawerView { get; }
+        }
+
+        public class DrawerClosedEventArgs : EventArgs
+        {
+            public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
+
+            public View DrawerView { get; }
+        }
+    }
+}
+
+namespace AndroidX.CoordinatorLayout.Widget
+{
+    [Register("androidx/coordinatorlayout/widget/CoordinatorLayout", DoNotGenerateAcw = true)]
+    public class CoordinatorLayout : ViewGroup
+    {
+        public CoordinatorLayout(Context context) : base(context) { }
+        public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected CoordinatorLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public int Bottom => Height;
+        public bool DoViewsOverlap(View first, View second) => false;
+        public IList<View> GetDependencies(View child) => new List<View>();
+
+        [Register("androidx/coordinatorlayout/widget/CoordinatorLayout$Behavior", DoNotGenerateAcw = true)]
+        public abstract class Behavior : Java.Lang.Object
+        {
+            protected Behavior() { }
+            protected Behavior(Context context, IAttributeSet attrs) { }
+            protected Behavior(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+            public virtual bool LayoutDependsOn(CoordinatorLayout parent, Java.Lang.Object child, View dependency) => false;
+            public virtual bool OnDependentViewChanged(CoordinatorLayout parent, Java.Lang.Object child, View dependency) => false;
+            public virtual void OnDependentViewRemoved(CoordinatorLayout parent, Java.Lang.Object child, View dependency) { }
+        }
+
+        [Register("androidx/coordinatorlayout/widget/CoordinatorLayout$LayoutParams", DoNotGenerateAcw = true)]
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+
+            public Behavior Behavior { get; set; }
+        }
+    }
+}
+
+namespace AndroidX.ViewPager.Widget
+{
+    [Register("androidx/viewpager/widget/PagerAdapter", DoNotGenerateAcw = true)]
+    public abstract class PagerAdapter : Java.Lang.Object
+    {
+        internal event EventHandler Changed;
+
+        protected PagerAdapter() { }
+        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public abstract int Count { get; }
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
+        public virtual void NotifyDataSetChanged() => Changed?.Invoke(this, EventArgs.Empty);
+    }
+
+    [Register("androidx/viewpager/widget/ViewPager", DoNotGenerateAcw = true)]
+    public class ViewPager : ViewGroup
+    {
+        readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener>();
+        int current;
+
+        public ViewPager(Context context) : base(context) { }
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public PagerAdapter Adapter { get; set; }
+        public int OffscreenPageLimit { get; set; } = 1;
+
+        public event EventHandler<PageSelectedEventArgs> PageSelected;
+
+        public int CurrentItem
+        {
+            get => current;
+            set => SetCurrentItem(value, false);
+        }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            var count = Adapter?.Count ?? 0;
+            item = Math.Max(0, Math.Min(item, count - 1));
+            if (item == current || count == 0)
+                return;
+            current = item;
+            foreach (var listener in listeners.ToArray())
+                listener.OnPageSelected(item);
+            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+        }
+
+        public void AddOnPageChangeListener(IOnPageChangeListener listener) => listeners.Add(listener);
+        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
+
+        [Register("androidx/viewpager/widget/ViewPager$OnPageChangeListener", DoNotGenerateAcw = true)]
+        public interface IOnPageChangeListener : IJavaObject, Java.Interop.IJavaPeerable
+        {
+            void OnPageScrollStateChanged(int state);
+            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
+            void OnPageSelected(int position);
+        }
+
+        public class PageSelectedEventArgs : EventArgs
+        {
+            public PageSelectedEventArgs(int position) { Position = position; }
+
+            public int Position { get; }
+        }
+    }
+}
+
+namespace AndroidX.ViewPager2.Widget
+{
+    [Register("androidx/viewpager2/widget/ViewPager2", DoNotGenerateAcw = true)]
+    public sealed class ViewPager2 : ViewGroup
+    {
+        public const int OffscreenPageLimitDefault = -1;
+
+        readonly List<OnPageChangeCallback> callbacks = new List<OnPageChangeCallback>();
+        int current;
+
+        public ViewPager2(Context context) : base(context) { }
+        public ViewPager2(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter { get; set; }
+        public int OffscreenPageLimit { get; set; } = OffscreenPageLimitDefault;
+        public bool UserInputEnabled { get; set; } = true;
+
+        public int CurrentItem
+        {
+            get => current;
+            set => SetCurrentItem(value, true);
+        }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            var count = Adapter?.ItemCount ?? 0;
+            item = Math.Max(0, Math.Min(item, count - 1));
+            if (item == current || count == 0)
+                return;
+            current = item;
+            foreach (var callback in callbacks.ToArray())
+                callback.OnPageSelected(item);
+        }
+
+        public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => callbacks.Add(callback);
+        public void UnregisterOnPageChangeCallback(OnPageChangeCallback callback) => callbacks.Remove(callback);
+
+        [Register("androidx/viewpager2/widget/ViewPager2$OnPageChangeCallback", DoNotGenerateAcw = true)]
+        public abstract class OnPageChangeCallback : Java.Lang.Object
+        {
+            protected OnPageChangeCallback() { }
+            protected OnPageChangeCallback(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+            public virtual void OnPageScrollStateChanged(int state) { }
+            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels) { }
+            public virtual void OnPageSelected(int position) { }
+        }
+    }
+}
+
+namespace AndroidX.ViewPager2.Adapter
+{
+    [Register("androidx/viewpager2/adapter/FragmentStateAdapter", DoNotGenerateAcw = true)]
+    public abstract class FragmentStateAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter
+    {
+        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentActivity fragmentActivity) { }
+        protected FragmentStateAdapter(AndroidX.Fragment.App.Fragment fragment) { }
+        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentManager fragmentManager, AndroidX.Lifecycle.Lifecycle lifecycle) { }
+
+        public abstract AndroidX.Fragment.App.Fragment CreateFragment(int position);
+
+        public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType) =>
+            new FragmentViewHolder(new Android.Widget.FrameLayout(parent.Context));
+
+        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position) { }
+
+        sealed class FragmentViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder
+        {
+            internal FragmentViewHolder(View itemView) : base(itemView) { }
+        }
+    }
+}
+
+namespace AndroidX.Lifecycle
+{
+    [Register("androidx/lifecycle/Lifecycle", DoNotGenerateAcw = true)]
+    public abstract class Lifecycle : Java.Lang.Object
+    {
+    }
+}
+
+namespace AndroidX.Core.Widget
+{
+    [Register("androidx/core/widget/NestedScrollView", DoNotGenerateAcw = true)]
+    public class NestedScrollView : Android.Widget.FrameLayout
+    {
+        public NestedScrollView(Context context) : base(context) { }
+        public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected NestedScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public int ScrollY { get; private set; }
+        public void ScrollTo(int x, int y) => ScrollY = y;
+        public void SmoothScrollTo(int x, int y) => ScrollY = y;
+    }
+}
