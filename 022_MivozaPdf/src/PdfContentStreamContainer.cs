@@ -48,6 +48,14 @@ namespace Mivoza.Pdf
         {
         }
 
+        /// <summary>
+        /// Prepares the content before the container is changed (rotation, flattening); nothing
+        /// by default.
+        /// </summary>
+        internal virtual void PreChange()
+        {
+        }
+
 
 
         /// <summary>
@@ -237,7 +245,7 @@ namespace Mivoza.Pdf
       // Check if a graphic state already exists
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in extGStateDict.SelectView)
       {
-        if (graphicState.PrintDevice == entry.Value)
+        if (graphicState.Options == entry.Value)
         {
           graphicStateID = entry.Key.Value;
           break;
@@ -255,7 +263,7 @@ namespace Mivoza.Pdf
           graphicStateID = String.Format("/GS{0}", count);
         }
 
-        extGStateDict[graphicStateID] = graphicState.PrintDevice;
+        extGStateDict[graphicStateID] = graphicState.Options;
       }
 
       return graphicStateID;
@@ -286,7 +294,7 @@ namespace Mivoza.Pdf
       // Check if a pattern already exists.
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in patternDict.SelectView)
       {
-        if (pattern.OpenPath == entry.Value)
+        if (pattern.PatternDictionary == entry.Value)
         {
           patternID = entry.Key.Value;
           break;
@@ -304,7 +312,7 @@ namespace Mivoza.Pdf
           patternID = String.Format("/PAT{0}", count);
         }
 
-        patternDict[patternID] = pattern.OpenPath;
+        patternDict[patternID] = pattern.PatternDictionary;
       }
 
       return patternID;
@@ -335,7 +343,7 @@ namespace Mivoza.Pdf
       // Check if a shading already exists
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in shadingDict.SelectView)
       {
-        if (shading.UncheckFile == entry.Value)
+        if (shading.CosDictionary == entry.Value)
         {
           shadingID = entry.Key.Value;
           break;
@@ -354,7 +362,7 @@ namespace Mivoza.Pdf
           shadingID = String.Format("/SH{0}", count);
         }
 
-        shadingDict[shadingID] = shading.UncheckFile;
+        shadingDict[shadingID] = shading.CosDictionary;
       }
 
       return shadingID;

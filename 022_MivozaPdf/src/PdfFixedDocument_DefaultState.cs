@@ -25,7 +25,7 @@ namespace Mivoza.Pdf
         if (this.optionalContentProperties != null)
         {
           // The catalog entry is replaced by the new object, so earlier group arrays are dropped.
-          this.pdfFile.HideSymbol[PdfNames.OCProperties] = this.optionalContentProperties.FindVector;
+          this.pdfFile.HideSymbol[PdfNames.OCProperties] = this.optionalContentProperties.CosDictionary;
         }
         else
         {
@@ -43,42 +43,42 @@ namespace Mivoza.Pdf
       // Saved so that removing OCProperties when empty does not leave the catalog marked as
       // modified.
       bool modified = this.pdfFile.HideSymbol.OrderView;
-      if (this.optionalContentProperties != null && this.optionalContentProperties.CloneNetwork.Count > 0)
+      if (this.optionalContentProperties != null && this.optionalContentProperties.OptionalContentGroups.Count > 0)
       {
         PdfCosArray viewGroups = new PdfCosArray();
         PdfCosArray printGroups = new PdfCosArray();
         PdfCosArray exportGroups = new PdfCosArray();
-        for (int i = 0; i < this.optionalContentProperties.CloneNetwork.Count; i++)
+        for (int i = 0; i < this.optionalContentProperties.OptionalContentGroups.Count; i++)
         {
           // Every group goes into the On list or the Off list according to its default state.
-          if (this.optionalContentProperties.CloneNetwork[i].DefaultState == PdfBaseState.On)
+          if (this.optionalContentProperties.OptionalContentGroups[i].DefaultState == PdfOptionalContentGroupDefaultState.On)
           {
-            this.optionalContentProperties.CloneDialog.Add(this.optionalContentProperties.CloneNetwork[i]);
+            this.optionalContentProperties.DefaultOnGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
           }
           else
           {
-            this.optionalContentProperties.FormatFile.Add(this.optionalContentProperties.CloneNetwork[i]);
+            this.optionalContentProperties.DefaultOffGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
           }
-          if (this.optionalContentProperties.CloneNetwork[i].Locked)
+          if (this.optionalContentProperties.OptionalContentGroups[i].Locked)
           {
-            this.optionalContentProperties.PublishSymbol.Add(this.optionalContentProperties.CloneNetwork[i]);
+            this.optionalContentProperties.LockedGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
           }
           // A group is listed under the view usage unless its state is AlwaysOff; the print and
           // export lists follow the same rule.
-          if (this.optionalContentProperties.CloneNetwork[i].VisibilityState != PdfVisibilityState.AlwaysOff)
+          if (this.optionalContentProperties.OptionalContentGroups[i].VisibilityState != PdfOptionalContentGroupVisibilityState.NeverVisible)
           {
-            viewGroups.Add(this.optionalContentProperties.CloneNetwork[i].SplitProject);
+            viewGroups.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
           }
-          if (this.optionalContentProperties.CloneNetwork[i].PrintState != PdfPrintState.AlwaysOff)
+          if (this.optionalContentProperties.OptionalContentGroups[i].PrintState != PdfOptionalContentGroupPrintState.NeverPrint)
           {
-            printGroups.Add(this.optionalContentProperties.CloneNetwork[i].SplitProject);
+            printGroups.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
           }
-          if (this.optionalContentProperties.CloneNetwork[i].ExportState != PdfExportState.AlwaysOff)
+          if (this.optionalContentProperties.OptionalContentGroups[i].ExportState != PdfOptionalContentGroupExportState.NeverExport)
           {
-            exportGroups.Add(this.optionalContentProperties.CloneNetwork[i].SplitProject);
+            exportGroups.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
           }
         }
-        PdfCosDictionary defaultConfig = this.optionalContentProperties.FindVector[PdfNames.D] as PdfCosDictionary;
+        PdfCosDictionary defaultConfig = this.optionalContentProperties.CosDictionary[PdfNames.D] as PdfCosDictionary;
         // The Order array is rebuilt each time from the display tree, so changes made straight in
         // the COS array are overwritten.
         defaultConfig[PdfNames.Order] = this.optionalContentProperties.DisplayTree.Nodes.GenerateConnection();

@@ -243,7 +243,7 @@ namespace Mivoza.Pdf
           if (this.documentInformation != null)
           {
             // Setting null also removes the catalog Metadata stream.
-            this.DisableDatabase.ToggleDirectory = this.documentInformation.PrintDevice;
+            this.DisableDatabase.ToggleDirectory = this.documentInformation.CosContainer;
           }
           else
           {

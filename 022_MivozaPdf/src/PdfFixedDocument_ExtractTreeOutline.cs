@@ -85,7 +85,7 @@ namespace Mivoza.Pdf
     private void LoadOutline()
     {
       this.outline = new PdfOutlineItemCollection(null);
-      this.outline.SplitProject = this;
+      this.outline.Document = this;
       PdfCosDictionary outlines = this.DisableDatabase.HideSymbol[PdfNames.Outlines] as PdfCosDictionary;
       if (outlines != null)
       {
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
     {
       // The collection flag is raised while it is filled from the file and cleared once the chain
       // has been read.
-      items.UncheckFile = true;
+      items.IsLoading = true;
       while (itemDictionary != null)
       {
         // Next is read before the item is wrapped, so walking on does not depend on state that the
@@ -123,9 +123,9 @@ namespace Mivoza.Pdf
         PdfCosDictionary next = (itemDictionary[PdfNames.Next] as PdfCosDictionary);
         PdfOutlineItem item = new PdfOutlineItem(itemDictionary);
         items.Add(item);
-        if (items.AttachPane != null)
+        if (items.ParentItem != null)
         {
-          items.AttachPane.UncheckFile.OrderView = false;
+          items.ParentItem.OutlineDictionary.OrderView = false;
         }
         PdfPageDirectDestination destination = (item.Destination as PdfPageDirectDestination);
         if (destination != null)
@@ -173,9 +173,9 @@ namespace Mivoza.Pdf
         itemDictionary = next;
         // Cleared after recursion so that loading the children does not mark the parent as
         // modified.
-        item.UncheckFile.OrderView = false;
+        item.OutlineDictionary.OrderView = false;
       }
-      items.UncheckFile = false;
+      items.IsLoading = false;
     }
 
     private void LoadForm(PdfCosDictionary catalog)

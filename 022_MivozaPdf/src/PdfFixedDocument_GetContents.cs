@@ -153,13 +153,13 @@ namespace Mivoza.Pdf
         ServerStack groupReference = order[i] as ServerStack;
         if (groupReference != null)
         {
-          for (int j = 0; j < this.optionalContentProperties.CloneNetwork.Count; j++)
+          for (int j = 0; j < this.optionalContentProperties.OptionalContentGroups.Count; j++)
           {
             // Groups are matched by their original object number, so a reference to a group not in
             // this collection is skipped.
-            if ((this.optionalContentProperties.CloneNetwork[j].SplitProject as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.SearchDialog)
+            if ((this.optionalContentProperties.OptionalContentGroups[j].SplitProject as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.SearchDialog)
             {
-              node = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.CloneNetwork[j]);
+              node = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OptionalContentGroups[j]);
               parentNode.Nodes.Add(node);
             }
           }

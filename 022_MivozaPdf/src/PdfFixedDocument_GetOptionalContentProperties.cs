@@ -35,7 +35,7 @@ namespace Mivoza.Pdf
             {
               // The flag is raised around the adds and cleared afterwards, so loading these groups
               // is kept apart from later user edits.
-              this.pages[h].OptionalContentGroups.PrintDevice = true;
+              this.pages[h].OptionalContentGroups.Modifiable = true;
               string[] keys = properties.Keys;
               PdfCosDictionary content;
               string type;
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf
                   {
                     // Groups are matched through the document-level collection, so a page only
                     // gets groups that are also declared in OCProperties.
-                    optionalContentGroup = this.optionalContentProperties.CloneNetwork.GetOptionalContentGroupForCosObject(content);
+                    optionalContentGroup = this.optionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(content);
                     if (optionalContentGroup != null)
                     {
                       this.pages[h].OptionalContentGroups.Add(optionalContentGroup);
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf
                   }
                 }
               }
-              this.pages[h].OptionalContentGroups.PrintDevice = false;
+              this.pages[h].OptionalContentGroups.Modifiable = false;
             }
           }
         }

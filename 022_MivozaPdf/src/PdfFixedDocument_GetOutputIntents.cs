@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
         this.outputIntents = value;
         if (this.outputIntents != null)
         {
-          this.pdfFile.HideSymbol[PdfNames.OutputIntents] = this.outputIntents.PrintDevice;
+          this.pdfFile.HideSymbol[PdfNames.OutputIntents] = this.outputIntents.OutputIntentsArray;
         }
         else
         {

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf
 
         if (this.xmpMetadata != null)
         {
-          this.pdfFile.HideSymbol[PdfNames.Metadata] = this.xmpMetadata.UncheckFile;
+          this.pdfFile.HideSymbol[PdfNames.Metadata] = this.xmpMetadata.CosStream;
         }
         else
         {

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf
                 {
                   // The merged result is carried on to the next field, so resources gather across
                   // all fields.
-                  formDA = BookmarkConverter.UncheckFile(formDA, fieldDA);
+                  formDA = PageCoordinateHelper.MergeResources(formDA, fieldDA);
                 }
               }
             }
@@ -164,9 +164,9 @@ namespace Mivoza.Pdf
         }
 
         // Must run before reading PrintDevice, which holds the name array built by this call.
-        this.javaScriptBlocks.SplitProject();
+        this.javaScriptBlocks.SortByName();
 
-        javaScriptCosDictionary[PdfNames.Names] = this.javaScriptBlocks.PrintDevice;
+        javaScriptCosDictionary[PdfNames.Names] = this.javaScriptBlocks.CosContainer;
       }
     }
 
@@ -219,9 +219,9 @@ namespace Mivoza.Pdf
           names[PdfNames.EmbeddedFiles] = embeddedFilesCosDictionary;
         }
 
-        this.fileAttachments.UncheckFile();
+        this.fileAttachments.SortByName();
 
-        embeddedFilesCosDictionary[PdfNames.Names] = this.fileAttachments.OpenPath;
+        embeddedFilesCosDictionary[PdfNames.Names] = this.fileAttachments.CosContainer;
       }
     }
 
@@ -276,8 +276,23 @@ namespace Mivoza.Pdf
     {
     }
 
+    /// <summary>
+    /// Writes the font programs and ToUnicode maps of the fonts used on each page, now that the
+    /// glyphs used are known.
+    /// </summary>
     private void OnBeforeSave()
     {
+      if (this.pages != null)
+      {
+        for (int i = 0; i < this.pages.Count; i++)
+        {
+          PdfCosDictionary resources = this.pages[i].ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+          if (resources != null)
+          {
+            PageCoordinateHelper.FinalizeFontSubsets(resources);
+          }
+        }
+      }
     }
   }
 }

@@ -120,18 +120,18 @@ namespace Mivoza.Pdf
                     {
                         // Layers are matched on their underlying object; a known layer is reused,
                         // and an unknown one is registered with the document.
-                        PdfOptionalContentGroup group = document.OptionalContentProperties.CloneNetwork.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].SplitProject);
+                        PdfOptionalContentGroup group = document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosObject);
                         if(group == null)
                         {
-                            document.OptionalContentProperties.CloneNetwork.Add(newItem.OptionalContentGroups[i]);
+                            document.OptionalContentProperties.OptionalContentGroups.Add(newItem.OptionalContentGroups[i]);
                         }
                         else
                         {
                             // PrintDevice is held true only while the slot is replaced, then
                             // reset.
-                            newItem.OptionalContentGroups.PrintDevice = true;
+                            newItem.OptionalContentGroups.Modifiable = true;
                             newItem.OptionalContentGroups[i] = group;
-                            newItem.OptionalContentGroups.PrintDevice = false;
+                            newItem.OptionalContentGroups.Modifiable = false;
                         }
                     }
                 }

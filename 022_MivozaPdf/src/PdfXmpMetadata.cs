@@ -8,6 +8,8 @@ using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Xml;
 using Mivoza.Pdf.Pcl;
+using XmlNode = Mivoza.Pdf.Core.Xml.XmlNode;
+using XmlDocument = Mivoza.Pdf.Core.Xml.XmlDocument;
 
 namespace Mivoza.Pdf
 {

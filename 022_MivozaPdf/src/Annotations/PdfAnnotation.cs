@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // Rebuilds /Rect from the visual rectangle against the new page, so
                         // coordinates follow that page's geometry.
-                        this.DisposePane = BookmarkConverter.AttachPane(this.visualRectangle, this.page);
+                        this.DisposePane = PageCoordinateHelper.VisualToUserRectangle(this.visualRectangle, this.page);
                     }
 
                     // If page is rotated append rotation to annotation.
@@ -720,7 +720,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else
                 {
-                    return BookmarkConverter.OpenPath(this.DisposePane, this.Page);
+                    return PageCoordinateHelper.UserToVisualRectangle(this.DisposePane, this.Page);
                 }
             }
 
@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.page != null)
                 {
-                    this.DisposePane = BookmarkConverter.AttachPane(value, this.page);
+                    this.DisposePane = PageCoordinateHelper.VisualToUserRectangle(value, this.page);
                 }
             }
         }
@@ -1030,6 +1030,22 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Initialized the additional condition action.
         /// </summary>
+        /// <summary>
+        /// Writes the annotation's actions back into its /AA dictionary, so they are kept when the
+        /// page is rewritten.
+        /// </summary>
+        internal void PreserveAction()
+        {
+            this.ViewVector("/E", this.mouseEnterAction);
+            this.ViewVector("/X", this.mouseLeaveAction);
+            this.ViewVector("/D", this.mouseDownAction);
+            this.ViewVector("/U", this.mouseUpAction);
+            this.ViewVector("/PO", this.pageOpenAction);
+            this.ViewVector("/PC", this.pageCloseAction);
+            this.ViewVector("/PV", this.pageVisibleAction);
+            this.ViewVector("/PI", this.pageInvisibleAction);
+        }
+
         internal virtual void ExtractCondition()
         {
             // Additional condition actions.
@@ -1270,7 +1286,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary resourcesMap = dictionary[PdfNames.Resources] as PdfCosDictionary;
                 if (resourcesMap != null)
                 {
-                    BookmarkConverter.SplitProject(resourcesMap);
+                    PageCoordinateHelper.FinalizeFontSubsets(resourcesMap);
                 }
             }
             else //... otherwise continue recursing.
@@ -1286,7 +1302,7 @@ namespace Mivoza.Pdf.Annotations
                         PdfCosDictionary resourcesMap = map[PdfNames.Resources] as PdfCosDictionary;
                         if (resourcesMap != null)
                         {
-                            BookmarkConverter.SplitProject(resourcesMap);
+                            PageCoordinateHelper.FinalizeFontSubsets(resourcesMap);
                         }
                     }
                 }

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Annotations
                                 // one, and returned raw when there is not.
                                 if (Page != null)
                                 {
-                                    result[i][j] = BookmarkConverter.GenerateConnection(new PdfPoint(x, y), this.Page);
+                                    result[i][j] = PageCoordinateHelper.UserToUnnormalizedUser(new PdfPoint(x, y), this.Page);
                                 }
                                 else
                                 {
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Annotations
                                     // Each point goes through a page conversion before it is
                                     // stored and measured, so Rect is computed in stored
                                     // coordinates.
-                                    PdfPoint point = BookmarkConverter.PrintDevice(value[i][j], this.Page);
+                                    PdfPoint point = PageCoordinateHelper.UnnormalizedUserToUser(value[i][j], this.Page);
 
                                     cos_points.Add(new PdfCosNumber(point.X));
                                     cos_points.Add(new PdfCosNumber(point.Y));

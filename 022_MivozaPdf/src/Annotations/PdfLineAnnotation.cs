@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Annotations
                     point.Y = line.GetElementAsNumber(1);
                     if (Page != null)
                     {
-                        point = BookmarkConverter.GenerateConnection(point, Page);
+                        point = PageCoordinateHelper.UserToUnnormalizedUser(point, Page);
                     }
                 }
                 return point;
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 // The point is converted to stored coordinates before writing; the getter applies
                 // the reverse conversion when a page is present.
-                value = BookmarkConverter.PrintDevice(value, Page);
+                value = PageCoordinateHelper.UnnormalizedUserToUser(value, Page);
                 line[0] = new PdfCosNumber(value.X);
                 line[1] = new PdfCosNumber(value.Y);
                 double oldX = line.GetElementAsNumber(2);
@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Annotations
                     point.Y = line.GetElementAsNumber(3);
                     if (Page != null)
                     {
-                        point = BookmarkConverter.GenerateConnection(point, Page);
+                        point = PageCoordinateHelper.UserToUnnormalizedUser(point, Page);
                     }
                 }
                 return point;
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Annotations
                     line.Add(new PdfCosNumber(1));
                     ProcessCondition[PdfNames.L] = line;
                 }
-                value = BookmarkConverter.PrintDevice(value, Page);
+                value = PageCoordinateHelper.UnnormalizedUserToUser(value, Page);
                 line[2] = new PdfCosNumber(value.X);
                 line[3] = new PdfCosNumber(value.Y);
                 double oldX = line.GetElementAsNumber(0);

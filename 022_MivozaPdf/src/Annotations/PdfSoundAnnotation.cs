@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Annotations
 							visualRec.Height = appearance.Height;
                             if (this.page != null)
                             {
-                                PdfStandardRectangle visualRectangle = BookmarkConverter.AttachPane(visualRec, this.page);
+                                PdfStandardRectangle visualRectangle = PageCoordinateHelper.VisualToUserRectangle(visualRec, this.page);
 								this.ProcessCondition[PdfNames.Rect] = visualRectangle.PrintDevice;
                             }
 						}	

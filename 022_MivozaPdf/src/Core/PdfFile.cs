@@ -301,11 +301,11 @@ namespace Mivoza.Pdf.Core
 
 				int rotation = page.SortEditor(PdfNames.Rotate, 0);
 
-				PdfPoint point1 = BookmarkConverter.PrintDevice(new PdfPoint(clipRectangle.Left, clipRectangle.Top), pleft, pbottom, pright, ptop, rotation);
-				PdfPoint point2 = BookmarkConverter.PrintDevice(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), pleft, pbottom, pright, ptop, rotation);
+				PdfPoint point1 = PageCoordinateHelper.UnnormalizedUserToUser(new PdfPoint(clipRectangle.Left, clipRectangle.Top), pleft, pbottom, pright, ptop, rotation);
+				PdfPoint point2 = PageCoordinateHelper.UnnormalizedUserToUser(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), pleft, pbottom, pright, ptop, rotation);
 
 				PdfStandardRectangle rect = new PdfStandardRectangle(point1.X, point1.Y, point2.X, point2.Y);
-				page[PdfNames.CropBox] = rect.PrintDevice;
+				page[PdfNames.CropBox] = rect.Boundary;
 			}
 
 			PdfPageContent retValue = new PdfPageContent(page);
@@ -469,12 +469,12 @@ namespace Mivoza.Pdf.Core
         {
             PdfCosDictionary pageAsCosDictionary = this.valuesHeader.CloseGroup(optionsMap, true, currentWrapper);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
-            retPage.NavigateContext();
+            retPage.PreserveAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links
             // do not keep references into the source file.
             this.FormatFile(retPage); // update links and GoTo actions destinations - fix page Refs
-            retPage.SaveDisk(this.valuesHeader.DeleteAddin);
-            retPage.CheckCondition(this.valuesHeader.ShowSolution);
+            retPage.PreserveFields(this.valuesHeader.DeleteAddin);
+            retPage.CheckOptionalContentGroups(this.valuesHeader.ShowSolution);
             return retPage;
         }
 
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Core
 			PdfOutlineItemCollection ret = pd.Outline;
 			// The outline is detached from the temporary document so that it can be attached to
 			// another one.
-			ret.SplitProject = null;
+			ret.Document = null;
 			pd = null;
 
 			return ret;

@@ -62,10 +62,12 @@ namespace Mivoza.Pdf.Core
         public const string CA = "/CA";
         public const string CCITTFaxDecode = "/CCITTFaxDecode";
         public const string CF = "/CF";
+        public const string CFM = "/CFM";
         public const string CI = "/CI";
         public const string CIDFontType2 = "/CIDFontType2";
         public const string CIDSet = "/CIDSet";
         public const string CIDSystemInfo = "/CIDSystemInfo";
+        public const string CIDToGIDMap = "/CIDToGIDMap";
         public const string CO = "/CO";
         public const string CRLs = "/CRLs";
         public const string CS = "/CS";
@@ -139,6 +141,7 @@ namespace Mivoza.Pdf.Core
         public const string Encode = "/Encode";
         public const string Encoding = "/Encoding";
         public const string Encrypt = "/Encrypt";
+        public const string EncryptMetadata = "/EncryptMetadata";
         public const string Event = "/Event";
         public const string Export = "/Export";
         public const string ExportState = "/ExportState";
@@ -207,6 +210,7 @@ namespace Mivoza.Pdf.Core
         public const string IN = "/IN";
         public const string IRT = "/IRT";
         public const string IV = "/IV";
+        public const string Identity = "/Identity";
         public const string Image = "/Image";
         public const string ImageB = "/ImageB";
         public const string ImageC = "/ImageC";
@@ -388,8 +392,11 @@ namespace Mivoza.Pdf.Core
         public const string St = "/St";
         public const string Stamp = "/Stamp";
         public const string Standard = "/Standard";
+        public const string StdCF = "/StdCF";
         public const string StemH = "/StemH";
         public const string StemV = "/StemV";
+        public const string StmF = "/StmF";
+        public const string StrF = "/StrF";
         public const string Style = "/Style";
         public const string Subj = "/Subj";
         public const string Subject = "/Subject";
@@ -412,6 +419,7 @@ namespace Mivoza.Pdf.Core
         public const string ToUnicode = "/ToUnicode";
         public const string Transparency = "/Transparency";
         public const string TrimBox = "/TrimBox";
+        public const string TrueType = "/TrueType";
         public const string Tx = "/Tx";
         public const string Type = "/Type";
         public const string Type0 = "/Type0";
@@ -456,6 +464,7 @@ namespace Mivoza.Pdf.Core
         public const string XObject = "/XObject";
         public const string XPTS = "/XPTS";
         public const string XRef = "/XRef";
+        public const string XRefStm = "/XRefStm";
         public const string XStep = "/XStep";
         public const string Y = "/Y";
         public const string YStep = "/YStep";

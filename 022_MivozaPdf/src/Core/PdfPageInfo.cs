@@ -51,38 +51,38 @@ namespace Mivoza.Pdf.Core
         /// </summary>
         internal PdfPageInfo(PdfCosDictionary pageDictionary)
         {
-            PdfCosArray mediaBox = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
+            PdfCosArray mediaBox = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
             if (mediaBox != null)
             {
                 this.mediaBox = new PdfStandardRectangle(mediaBox);
             }
 
-            var value = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.CropBox) as PdfCosArray;
+            var value = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.CropBox) as PdfCosArray;
             if (value != null)
             {
                 cropBox = new PdfStandardRectangle(value);
             }
 
-            value = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
+            value = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
             if (value != null)
             {
                 this.artBox = new PdfStandardRectangle(value);
             }
 
-            value = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
+            value = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
             if (value != null)
             {
                 trimBox = new PdfStandardRectangle(value);
             }
 
-            value = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
+            value = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
             if (value != null)
             {
                 bleedBox = new PdfStandardRectangle(value);
             }
 
             // The cast drops any fractional part. Without a Rotate number, the rotation stays 0.
-            var rotValue = Pcl.BookmarkConverter.FindVector(pageDictionary, PdfNames.Rotate) as PdfCosNumber;
+            var rotValue = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.Rotate) as PdfCosNumber;
             if (rotValue != null)
             {
                 this.rotation = (int)rotValue.Value;

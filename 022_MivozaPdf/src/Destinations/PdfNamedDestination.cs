@@ -33,9 +33,14 @@ namespace Mivoza.Pdf.Destinations
         }
 
         /// <summary>
+        /// Gets or sets the place the name stands for, as read from the document's name tree.
+        /// </summary>
+        public PdfDestination Destination { get; set; }
+
+        /// <summary>
         /// Gets or sets the destination name.
         /// </summary>
-        public string Value
+        public string Name
         {
             get
             {

@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Forms
 
         #region Internal methods ************************************************************
 
-        internal override void ApplyFieldSettings(DockingPaneSettings settings)
+        internal override void ApplyFieldSettings(FdfFieldSettings settings)
         {
             var old = this.ReadOnly;
             // ReadOnly is cleared around the value change and restored afterwards, so imported
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Forms
             base.ApplyFieldSettings(settings);
         }
 
-        internal override void ImportFieldValue(PackageInvoker invoker)
+        internal override void ImportFieldValue(XfdfField invoker)
         {
             bool old = this.ReadOnly;
             // Same clear-and-restore of ReadOnly as in ApplyFieldSettings.

@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Forms
         /// the others are ignored. Otherwise the second sets bits, and the third, applied after it,
         /// sets their opposite.
         /// </summary>
-        internal virtual void ApplyFieldSettings(DockingPaneSettings settings)
+        internal virtual void ApplyFieldSettings(FdfFieldSettings settings)
         {
             if (settings.SplitAssistant != long.MaxValue)
             {
@@ -600,7 +600,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal virtual void ImportFieldValue(PackageInvoker invoker)
+        internal virtual void ImportFieldValue(XfdfField invoker)
         {
             this.Value = invoker.UncheckFile;
         }

@@ -185,11 +185,11 @@ namespace Mivoza.Pdf.Forms
         /// Unknown field names and values a field rejects are skipped silently, so a partial FDF
         /// imports what it can.
         /// </summary>
-        internal void IncreaseEmulator(MemoryOptions fdfData)
+        internal void IncreaseEmulator(FdfStorage fdfData)
         {
             for (int i = 0; i < fdfData.SplitProject.Count; i++)
             {
-                DockingPaneSettings settings = fdfData.SplitProject[i];
+                FdfFieldSettings settings = fdfData.SplitProject[i];
                 PdfField field = fields[settings.PublishSymbol];
                 if (field != null)
                 {
@@ -204,9 +204,9 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void IncreaseEmulator(DialogProvider xfdfData)
+        internal void IncreaseEmulator(XfdfDocument xfdfData)
         {
-            RegistrySite xfdfFields = xfdfData.FindVector;
+            XfdfFieldCollection xfdfFields = xfdfData.FindVector;
             if (xfdfFields != null)
             {
                 for (int i = 0; i < xfdfFields.Count; i++)
@@ -459,12 +459,12 @@ namespace Mivoza.Pdf.Forms
         {
             if (dataFormat == PdfFormDataFormat.FDF)
             {
-                MemoryOptions fdfData = MemoryOptions.FindVector(stream);
+                FdfStorage fdfData = FdfStorage.FindVector(stream);
                 IncreaseEmulator(fdfData);
             }
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
-                DialogProvider xfdfData = DialogProvider.CloneNetwork(stream);
+                XfdfDocument xfdfData = XfdfDocument.CloneNetwork(stream);
                 IncreaseEmulator(xfdfData);
             }
             if (dataFormat == PdfFormDataFormat.XML)

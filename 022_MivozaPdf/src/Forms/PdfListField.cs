@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Forms
 
         #endregion
 
-        internal override void SplitAssistant(PackageInvoker data)
+        internal override void SplitAssistant(XfdfField data)
         {
             // The read-only flag is lifted for the import, because ConnectDrive ignores writes to
             // read-only fields, and restored afterwards.

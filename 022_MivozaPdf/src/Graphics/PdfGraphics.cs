@@ -3863,6 +3863,13 @@ namespace Mivoza.Pdf.Graphics
 
         #endregion
 
+        /// <summary>
+        /// Starts a new, empty drawing context for the container; nothing by default.
+        /// </summary>
+        internal virtual void CreateNewDrawingContext()
+        {
+        }
+
         #region Internal instance properties
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
 {
 	/// <summary>
 	/// Page drawing surface. Keeps a content stream and a separate stream holding only " Q" that
-	/// pops the graphics state pushed by ResetPageContent.
+	/// pops the graphics state pushed by CreateTransformationMatrix.
 	/// </summary>
 	public class PdfPageGraphics : PdfGraphics
 	{
@@ -26,15 +26,15 @@ namespace Mivoza.Pdf.Graphics
 			m_graphicsStatePopStream.InternalStream = new PdfBlockStream();
 			m_graphicsStatePopStream.IsLoaded = true;
 			// The pop stream must hold exactly one Q to balance the single q written by
-			// ResetPageContent.
-			ContentStreamWriter.AppendOperators(m_graphicsStatePopStream.InternalStream, " Q\n");
+			// CreateTransformationMatrix.
+			IconProvider.AttachPane(m_graphicsStatePopStream.InternalStream, " Q\n");
 		}
 
 		#endregion Constructors
 
 		#region Internal properties
 
-		internal PdfCosStream Content
+		internal PdfCosStream ContentStreamBegin
 		{
 			get
 			{
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfCosStream GraphicsStatePopStream
+		internal PdfCosStream ContentStreamEnd
 		{
 			get
 			{
@@ -69,17 +69,17 @@ namespace Mivoza.Pdf.Graphics
 		/// page drawing for the media box and page rotation. Truncating first ensures no earlier
 		/// operators come before the q.
 		/// </summary>
-		internal void ResetPageContent(PdfStandardRectangle mediaBox)
+		internal void CreateTransformationMatrix(PdfStandardRectangle mediaBox)
 		{
 			m_content.InternalStream.Position = 0;
 			m_content.InternalStream.SetLength(0);
 
 			// push the existing graphics context
-			ContentStreamWriter.AppendOperators(m_content.InternalStream, " q\n");
+			IconProvider.AttachPane(m_content.InternalStream, " q\n");
 			// This cast assumes the container is a PdfPage. Any other container gives null and a
 			// NullReferenceException.
 			int rotation = (graphicsContainer as PdfPage).Rotation;
-			GraphicsHelper.ResetPageGraphicsState(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
+			BitmapProvider.ReducePage(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
 		}
 
 		/// <summary>
@@ -88,15 +88,15 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal override void CreateNewDrawingContext()
 		{
-			(graphicsContainer as PdfPage).SplitDevice = false;
+			(graphicsContainer as PdfPage).IsPreserved = false;
 			(graphicsContainer as PdfPage).SetGraphicsPosition(PdfPageGraphicsPosition.UnderExistingPageContent);
 			(graphicsContainer as PdfPage).Graphics = null;
 			PdfCosArray contents = graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			contents.Clear();
-			m_graphics = new PdfCosStream();
-			m_graphics.InternalStream = new PdfBlockStream();
-			m_graphics.IsLoaded = true;
-			contents.Add(m_graphics);
+			FindVector = new PdfCosStream();
+			FindVector.InternalStream = new PdfBlockStream();
+			FindVector.IsLoaded = true;
+			contents.Add(FindVector);
 		}
 
 		#endregion Internal methods
@@ -110,15 +110,15 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void Compress()
 		{
-			m_graphics[PdfNames.Filter] = PdfNames.FlateDecode;
-			m_graphics.InternalStream = StreamHelper.CompressStream(m_graphics.InternalStream);
+			FindVector[PdfNames.Filter] = PdfNames.FlateDecode;
+			FindVector.InternalStream = EmulatorSettings.CloneNetwork(FindVector.InternalStream);
 
 			PdfCosArray contents = graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-			int grpIndex = contents.IndexOf(m_graphics);
-			m_graphics = new PdfCosStream();
-			m_graphics.InternalStream = new PdfBlockStream();
-			m_graphics.IsLoaded = true;
-			contents.Insert(grpIndex + 1, m_graphics);
+			int grpIndex = contents.IndexOf(FindVector);
+			FindVector = new PdfCosStream();
+			FindVector.InternalStream = new PdfBlockStream();
+			FindVector.IsLoaded = true;
+			contents.Insert(grpIndex + 1, FindVector);
 		}
 
 		/// <summary>
@@ -151,28 +151,28 @@ namespace Mivoza.Pdf.Graphics
 				resources[PdfNames.Properties] = phDict;
 			}
 
-			phDict[ocg.Name] = ocg.Item;
+			phDict[ocg.Name] = ocg.CosObject;
 
 			// add it to the optional content group list
-			page.Document.OptionalContentProperties.Groups.Add(ocg);
+			page.Document.OptionalContentProperties.OptionalContentGroups.Add(ocg);
 
 			// The page list is read-only by default. It is unlocked just long enough to add the
 			// group, and a group already on the page is not added again.
 			if (page.OptionalContentGroups.IndexOf(ocg) == -1)
 			{
-				page.OptionalContentGroups.IsEditable = true;
+				page.OptionalContentGroups.Modifiable = true;
 				page.OptionalContentGroups.Add(ocg);
-				page.OptionalContentGroups.IsEditable = false;
+				page.OptionalContentGroups.Modifiable = false;
 			}
 
 			// start the group in the content stream
-			GraphicsHelper.AppendMarkedContentPropertyListWithReferenceStart(m_graphics.InternalStream, ocg.Name);
+			BitmapProvider.ViewVector(FindVector.InternalStream, ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()
 		{
 			// end the group in the content stream
-			GraphicsHelper.AppendMarkedContentPropertyListEnd(m_graphics.InternalStream);
+			BitmapProvider.PrintPage(FindVector.InternalStream);
 		}
 
 		#endregion Public methods

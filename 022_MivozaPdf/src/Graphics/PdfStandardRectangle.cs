@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal PdfStandardRectangle(PdfCosArray boundary)
 		{
-			double[] bounds = boundary.ToDoubleArray();
+			double[] bounds = boundary.ExtractCondition();
 
 			// must check to see if passed in array values are swapped
 
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal double[] ToRectangleArray()
 		{
-			return m_boundary.ToDoubleArray();
+			return m_boundary.ExtractCondition();
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfPoint[] Transform(PdfPoint[] inValues)
 		{
 			PdfPoint[] points = new PdfPoint[] { new PdfPoint(LLX, LLY), new PdfPoint(URX, URY) };
-			return GraphicsHelper.DrawImageTransform(points, inValues);
+			return BitmapProvider.UncheckFile(points, inValues);
 		}
 
 		#endregion Internal methods

@@ -1,32 +1,27 @@
 using System.Text;
 
+using Mivoza.Pdf.Core.Encodings;
+
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// The single-byte codec of PDF syntax: each char is one byte (ISO 8859-1).
+    /// WinAnsi (Windows-1252) encoding, also used for the standard encoding and for the bytes of
+    /// PDF syntax. IncreaseEmulator is a shared instance that is not changed.
     /// </summary>
-    internal static class ControlInfo
+    internal class ControlInfo : PdfEncoding
     {
-        private static readonly ByteCodec codec = new ByteCodec();
+        private static readonly ControlInfo shared = new ControlInfo();
 
-        internal static ByteCodec IncreaseEmulator
+        internal ControlInfo()
+            : base("/WinAnsiEncoding", CodePagesEncodingProvider.Instance.GetEncoding(1252))
+        {
+        }
+
+        internal static ControlInfo IncreaseEmulator
         {
             get
             {
-                return codec;
-            }
-        }
-
-        internal class ByteCodec
-        {
-            internal byte[] CloneDialog(string text)
-            {
-                return Encoding.Latin1.GetBytes(text);
-            }
-
-            internal string FormatFile(byte[] buffer, int offset, int count)
-            {
-                return Encoding.Latin1.GetString(buffer, offset, count);
+                return shared;
             }
         }
     }

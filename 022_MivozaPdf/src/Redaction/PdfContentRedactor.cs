@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Redaction
 
 			// The visual rectangle is converted to page coordinates before it is stored;
 			// RedactContent converts it back with OpenPath only when it draws a fill.
-			PdfStandardRectangle redactionRect = BookmarkConverter.AttachPane(redactionArea, _page);
+			PdfStandardRectangle redactionRect = PageCoordinateHelper.VisualToUserRectangle(redactionArea, _page);
 			// The four lists are appended together so that index i always refers to the same area
 			// in each of them.
 			_fillerSources.Add(redactionRect);
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Redaction
 				// A null color means content is deleted with no visible fill.
 				if (redactionColors[i] != null)
 				{
-					PdfVisualRectangle redactionArea = BookmarkConverter.OpenPath(redactionAreas[i], _page);
+					PdfVisualRectangle redactionArea = PageCoordinateHelper.UserToVisualRectangle(redactionAreas[i], _page);
 					brush.Color = redactionColors[i];
 					_page.Graphics.DrawRectangle(brush, redactionArea.Left, redactionArea.Top, redactionArea.Width, redactionArea.Height);
 				}

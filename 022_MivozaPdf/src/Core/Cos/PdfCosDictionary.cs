@@ -70,6 +70,18 @@ namespace Mivoza.Pdf.Core.Cos
             }
         }
 
+        public PdfCosObject this[PdfCosName key]
+        {
+            get
+            {
+                return this[key.Value];
+            }
+            set
+            {
+                this[key.Value] = value;
+            }
+        }
+
         public string[] Keys
         {
             get

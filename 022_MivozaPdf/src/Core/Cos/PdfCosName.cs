@@ -1,6 +1,7 @@
 using System;
 
 using Mivoza.Pdf.Pcl;
+using Mivoza.Pdf.Core;
 
 namespace Mivoza.Pdf.Core.Cos
 {
@@ -44,6 +45,14 @@ namespace Mivoza.Pdf.Core.Cos
         public override string ToString()
         {
             return nameValue;
+        }
+
+        /// <summary>
+        /// A name written as a string ("/Type") stands for the name object.
+        /// </summary>
+        public static implicit operator PdfCosName(string name)
+        {
+            return name == null ? null : PdfNames.GetMatchingName(name);
         }
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)

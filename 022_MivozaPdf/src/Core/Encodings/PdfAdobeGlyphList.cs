@@ -12,5 +12,13 @@ namespace Mivoza.Pdf.Core.Encodings
         /// One static map shared by all instances; each value is a single UTF-16 unit.
         /// </summary>
         private static Dictionary<String, Char> optionsMap;
+
+        /// <summary>
+        /// The glyph name to character map.
+        /// </summary>
+        internal static Dictionary<String, Char> PrintDevice
+        {
+            get { return optionsMap; }
+        }
     }
 }

@@ -43,6 +43,23 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
+        /// The file identifier the keys are derived from.
+        /// </summary>
+        internal byte[] PrintSolution
+        {
+            get
+            {
+                return documentID;
+            }
+            set
+            {
+                documentID = value;
+            }
+        }
+
+        internal byte[] documentID;
+
+        /// <summary>
         /// Prepares the keys before the handler is used for a save.
         /// </summary>
         internal virtual void DisposeActivity()

@@ -1,0 +1,25 @@
+using System.Security.Cryptography;
+
+namespace Mivoza.Pdf.Core.Security
+{
+    /// <summary>
+    /// MD5 digest used by the standard security handler to derive keys.
+    /// </summary>
+    internal class ProjectContext
+    {
+        /// <summary>
+        /// The MD5 digest of the data.
+        /// </summary>
+        internal byte[] ShowSolution(byte[] data)
+        {
+            return MD5.HashData(data);
+        }
+
+        /// <summary>
+        /// Resets the digest state (each call of ShowSolution starts afresh).
+        /// </summary>
+        internal void UpdateActivity()
+        {
+        }
+    }
+}

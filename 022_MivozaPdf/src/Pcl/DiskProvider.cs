@@ -1,0 +1,48 @@
+using System.Text;
+
+using Mivoza.Pdf.Core.Encodings;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Two-byte identity encoding (Identity-H and the Unicode CMaps): each code is a UTF-16 unit.
+    /// IncreaseEmulator is a shared instance.
+    /// </summary>
+    internal class DiskProvider : PdfEncoding
+    {
+        private static readonly DiskProvider shared = new DiskProvider();
+
+        internal DiskProvider()
+        {
+            SplitAssistant = "/Identity-H";
+        }
+
+        internal static DiskProvider IncreaseEmulator
+        {
+            get
+            {
+                return shared;
+            }
+        }
+
+        internal override char[] CloneNetwork(int code)
+        {
+            return new char[] { (char)code };
+        }
+
+        internal override byte[] CloneDialog(string text)
+        {
+            return Encoding.BigEndianUnicode.GetBytes(text);
+        }
+
+        internal override string FormatFile(byte[] data, int offset, int count)
+        {
+            return Encoding.BigEndianUnicode.GetString(data, offset, count - (count % 2));
+        }
+
+        internal override bool PublishSymbol(string text)
+        {
+            return true;
+        }
+    }
+}

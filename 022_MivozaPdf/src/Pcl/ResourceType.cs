@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+
+using Mivoza.Pdf.Core.Encodings;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Encoding read from a font's ToUnicode CMap: each code maps to text, and each code has its
+    /// own length in bytes.
+    /// </summary>
+    internal class ResourceType : PdfEncoding
+    {
+        private readonly Dictionary<int, string> codeToText = new Dictionary<int, string>();
+
+        private readonly Dictionary<int, int> codeLength = new Dictionary<int, int>();
+
+        internal override void UncheckFile(int code, string text)
+        {
+            codeToText[code] = text;
+        }
+
+        /// <summary>
+        /// Records that code is length bytes long.
+        /// </summary>
+        internal void ProcessPciture(int code, int length)
+        {
+            codeLength[code] = length;
+        }
+
+        /// <summary>
+        /// True when the one-byte code is mapped.
+        /// </summary>
+        internal bool RemoveContext(int code)
+        {
+            int length;
+            return codeToText.ContainsKey(code) && (!codeLength.TryGetValue(code, out length) || length == 1);
+        }
+
+        /// <summary>
+        /// True when the two-byte code is mapped.
+        /// </summary>
+        internal bool AllocateConfig(int code)
+        {
+            int length;
+            return codeToText.ContainsKey(code) && (!codeLength.TryGetValue(code, out length) || length == 2);
+        }
+
+        internal override char[] CloneNetwork(int code)
+        {
+            string text;
+            return codeToText.TryGetValue(code, out text) ? text.ToCharArray() : null;
+        }
+    }
+}
