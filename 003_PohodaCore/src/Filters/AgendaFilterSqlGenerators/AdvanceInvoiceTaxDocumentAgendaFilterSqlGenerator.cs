@@ -1,3 +1,4 @@
+using Pohoda.Core.Filters.SectionSqlGenerators.Data;
 using MvvmCross;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
@@ -64,14 +65,14 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 		{
 			// Document totals are taken from the header columns, not summed from the items. Only
 			// the foreign-currency VAT is summed over the item rows.
-			yield return $" {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.TotalPriceWithVAT)} AS {nameof(DocumentSummaryModel.TotalPrice)} ";
+			yield return $" {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.TotalPriceWithVAT)} AS {nameof(SummaryResultModel.TotalPrice)} ";
 			// Total VAT is the sum of the three VAT-rate amounts. If any of them is NULL, SQLite
 			// makes the whole sum NULL. For example, 21 + 10 + 0 gives 31.
-			yield return $" ({tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceHighVAT)} + {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceLowVAT)} + {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceThirdVAT)}) AS {nameof(DocumentSummaryModel.TotalVat)} ";
-			yield return $" {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.TotalPriceInForeignCurrency)} AS {nameof(DocumentSummaryModel.TotalPriceInForeignCurrency)} ";
+			yield return $" ({tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceHighVAT)} + {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceLowVAT)} + {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.PriceThirdVAT)}) AS {nameof(SummaryResultModel.TotalVat)} ";
+			yield return $" {tableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.TotalPriceInForeignCurrency)} AS {nameof(SummaryResultModel.TotalPriceInForeignCurrency)} ";
 			// SUM over the joined items needs grouping by the document elsewhere. Otherwise one
 			// row would aggregate across all documents.
-			yield return $" SUM({documentItemTableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocumentItem.PriceVatInForeignCurrency)}) AS {nameof(DocumentSummaryModel.TotalPriceVatInForeignCurrency)} ";
+			yield return $" SUM({documentItemTableInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocumentItem.PriceVatInForeignCurrency)}) AS {nameof(SummaryResultModel.TotalPriceVatInForeignCurrency)} ";
 		}
 	}
 }

@@ -100,7 +100,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
             yield return $" {liquidationTableInfo.TableAlias}.Date ";
             // The Zaplacena column is exposed to summary readers under the name IsPaid.
             yield return $" {tableInfo.TableAlias}.Zaplacena AS IsPaid ";
-            yield return tableInfo.GetColumnWithAlias(nameof(IDocumentWithLiquidationsAgendaFilterModel.DateDue));
+            yield return tableInfo.GetColumnWithAlias(nameof(IDocumentWithLiquidations.DateDue));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
             return result;
         }
 
-        protected override IDocumentWithLiquidationsFilterSectionSqlGeneratorParams CreateAgendaFilterParamsInstance<TFilterSectionModel>()
+        protected override IDocumentWithLiquidationsFilterSectionSqlGeneratorParams CreateFilterSectionParamsInstance<TFilterSectionModel>()
         {
             return new DocumentWithLiquidationsFilterSectionSqlGeneratorParams<TFilterSectionModel>();
         }

@@ -29,12 +29,12 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
         }
 
         /// <summary>
-        /// The column name comes from nameof on InReceiptAgendaFilterModel. Only the produced
+        /// The column name comes from nameof on IssueSlip. Only the produced
         /// string matters.
         /// </summary>
         protected override string GetTotalPricePropertyName()
         {
-            return nameof(InReceiptAgendaFilterModel.TotalPriceInForeignCurrency);
+            return nameof(IssueSlip.TotalPriceInForeignCurrency);
         }
 
         /// <summary>

@@ -42,12 +42,12 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
         }
 
         /// <summary>
-        /// The name is taken from InReceiptAgendaFilterModel, which produces just the column name
+        /// The name is taken from IssuedOffer, which produces just the column name
         /// TotalPriceInForeignCurrency.
         /// </summary>
         protected override string GetTotalPricePropertyName()
         {
-            return nameof(InReceiptAgendaFilterModel.TotalPriceInForeignCurrency);
+            return nameof(IssuedOffer.TotalPriceInForeignCurrency);
         }
 
         protected override IEnumerable<string> GetDocumentSqlSelectPartColumns(FilterQueryTableInfo tableInfo)

@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Enums;
 using Pohoda.Core.Filters.SectionModels;
@@ -10,9 +11,9 @@ namespace Pohoda.Core.Filters.Providers
         /// Adds an inactive tax date section without limits to the base default filter, so a fresh
         /// invoice filter does not restrict by tax date.
         /// </summary>
-        public override InvoiceAgendaFilterModel CreateDefaultFilter()
+        protected override InvoiceAgendaFilterModel CreateDefaultFilter(InvoiceAgendaFilterModel filter, FilterAgendaTypeEnum agendaType = FilterAgendaTypeEnum.Unknown)
         {
-            var invoiceFilter = base.CreateDefaultFilter();
+            var invoiceFilter = base.CreateDefaultFilter(filter, agendaType);
             invoiceFilter.TaxDateFromToFilterSectionModel = new TaxDateFromToFilterSectionModel
             {
                 IsActive = false,

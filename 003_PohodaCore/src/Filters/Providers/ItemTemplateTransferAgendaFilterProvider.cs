@@ -4,7 +4,6 @@ using Pohoda.Core.Filters.Enums;
 using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Core.Filters.SectionModels.ItemTemplateSections;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.Resources;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Filters.Providers

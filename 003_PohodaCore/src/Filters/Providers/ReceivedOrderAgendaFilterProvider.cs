@@ -2,7 +2,6 @@ using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Enums;
 using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.Resources;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 

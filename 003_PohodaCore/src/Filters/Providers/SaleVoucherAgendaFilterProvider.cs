@@ -1,4 +1,3 @@
-using Pohoda.Core.DataModels.Documents.SaleVoucher;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.SectionModels;

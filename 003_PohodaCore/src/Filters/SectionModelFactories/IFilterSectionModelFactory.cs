@@ -7,7 +7,6 @@ namespace Pohoda.Core.Filters.SectionModelFactories
     /// Creates the default instance of one section model type. The covariant out parameter lets a
     /// factory of a derived model serve as a factory of its base.
     /// </summary>
-    [IocRegisterIncludingInterfacesAsMultiInstance]
     public interface IFilterSectionModelFactory<out TFilterSectionModel> where TFilterSectionModel : IFilterSectionModel
     {
         TFilterSectionModel CreateDefault();

@@ -1,5 +1,4 @@
 using Pohoda.Core.Extensions;
-using Pohoda.Core.Filters.SectionModels.FromToComponentsViewModels;
 using System.ComponentModel;
 using System.Linq;
 

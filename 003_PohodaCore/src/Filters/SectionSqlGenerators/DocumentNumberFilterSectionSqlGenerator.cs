@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels;
 using System.Collections.Generic;
 using System.Linq;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
@@ -41,14 +42,14 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             {
                 var documentNumberStart = documentNumber.Substring(0, numberDigitsCount + 1);
                 var searchedDocumentNumber = CreateSqlQueryParameter(() => documentNumberStart);
-                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(IDocumentNumber.DocumentNumber))
+                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(IDocument.DocumentNumber))
                     .Contains().ValueAsQueryParam(searchedDocumentNumber)
                     .Apply();
             }
             else
             {
                 var searchedDocumentNumber = CreateSqlQueryParameter(() => documentNumber);
-                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(IDocumentNumber.DocumentNumber))
+                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(IDocument.DocumentNumber))
                     .Contains().ValueAsQueryParam(searchedDocumentNumber)
                     .Apply();
 
@@ -89,8 +90,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
         private string GetDocumentSerialNumber(DocumentFilterSectionSqlGeneratorParams<TextFromToFilterSectionModel> filterSectionSqlGeneratorParams, int numberDigits)
         {
             return $"cast(substr({filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias}." +
-                   $"{nameof(IDocumentNumber.DocumentNumber)}," +
-                   $" length({filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias}.{nameof(IDocumentNumber.DocumentNumber)}) - {numberDigits - 1}, {numberDigits}) as int)";
+                   $"{nameof(IDocument.DocumentNumber)}," +
+                   $" length({filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias}.{nameof(IDocument.DocumentNumber)}) - {numberDigits - 1}, {numberDigits}) as int)";
         }
 
         /// <summary>

@@ -9,6 +9,6 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
     /// </summary>
     public class DueDateFromToFilterSectionSqlGenerator : DateFromToFilterSectionSqlGeneratorBase<DueDateFromToFilterSectionModel>
     {
-        protected override string DatePropertyName { get => nameof(DocumentAccounting.DateDue); }
+        protected override string DatePropertyName { get => nameof(IDocumentWithLiquidations.DateDue); }
     }
 }

@@ -1,3 +1,5 @@
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.Documents;
 using System;
 using System.Collections.Generic;
 using Pohoda.Core.DataModels;
@@ -28,7 +30,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             // again.
             filterSectionSqlGeneratorResult.IsJoinToEkasaGenerated = true;
             return $"LEFT JOIN {generatorParams.EkasaTableInfo.TableName} AS {generatorParams.EkasaTableInfo.TableAlias}" +
-                   $" ON ({generatorParams.EntityTableInfo.TableAlias}.{nameof(ISaleVoucher.EkasaGuid)}={generatorParams.EkasaTableInfo.TableAlias}.Guid)";
+                   $" ON ({generatorParams.EntityTableInfo.TableAlias}.{nameof(SaleVoucher.EkasaGuid)}={generatorParams.EkasaTableInfo.TableAlias}.Guid)";
         }
 
         protected override SqlFragment GenerateWhereSqlPart(SaleVoucherFilterSectionSqlGeneratorParams<EkasaStatusFilterSectionModel> filterSectionSqlGeneratorParams, EkasaStatusFilterSectionSqlGeneratorResult filterSectionSqlGeneratorResult)
@@ -53,25 +55,25 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             // Ticked statuses are ORed together.
             if (generatorParams.FilterSectionModel.ShowPrinted)
             {
-                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
-                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.Printed, nameof(Ekasa.EkasaStatus.Printed))
+                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(SaleVoucherEkasa.Status))
+                    .Equal().ValueAsExpr(() => (int)EkasaStatusEnum.Printed, nameof(EkasaStatusEnum.Printed))
                     .Apply();
             }
             if (generatorParams.FilterSectionModel.ShowError)
             {
-                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
-                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.Error, nameof(Ekasa.EkasaStatus.Error))
+                yield return CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(SaleVoucherEkasa.Status))
+                    .Equal().ValueAsExpr(() => (int)EkasaStatusEnum.Error, nameof(EkasaStatusEnum.Error))
                     .Apply();
             }
             if (generatorParams.FilterSectionModel.ShowNotPrinted)
             {
-                var notPrintedStateCondition = CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(Ekasa.Status))
-                    .Equal().ValueAsExpr(() => (int)Ekasa.EkasaStatus.NotPrinted, nameof(Ekasa.EkasaStatus.NotPrinted))
+                var notPrintedStateCondition = CreateConditionThat().Column(generatorParams.EkasaTableInfo, nameof(SaleVoucherEkasa.Status))
+                    .Equal().ValueAsExpr(() => (int)EkasaStatusEnum.NotPrinted, nameof(EkasaStatusEnum.NotPrinted))
                     .Apply();
 
                 // A voucher with no fiscal record counts as not printed; through the LEFT JOIN its
                 // Status column is NULL and would match no status value.
-                var emptyEkasaCondition = new SqlFragment($"{generatorParams.EntityTableInfo.TableAlias}.{nameof(ISaleVoucher.EkasaGuid)} IS NULL");
+                var emptyEkasaCondition = new SqlFragment($"{generatorParams.EntityTableInfo.TableAlias}.{nameof(SaleVoucher.EkasaGuid)} IS NULL");
                 yield return BasicSqlGenerator.CreateOrStatement(notPrintedStateCondition, emptyEkasaCondition);
             }
         }

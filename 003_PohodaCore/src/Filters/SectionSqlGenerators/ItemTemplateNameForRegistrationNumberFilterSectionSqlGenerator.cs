@@ -54,7 +54,7 @@ public class ItemTemplateNameForRegistrationNumberFilterSectionSqlGenerator :
 			.Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(DataModels.ItemTemplate.Guid))
 			.Equal().ValueAsExpr<Guid>
 				(() => filterSectionSqlGeneratorParams.FilterSectionModel.ItemTemplateId.Value,
-					nameof(DataModels.ItemTemplateTransfer.ItemTemplateId))
+					nameof(filterSectionSqlGeneratorParams.FilterSectionModel.ItemTemplateId))
 			.Apply();
 	}
 }

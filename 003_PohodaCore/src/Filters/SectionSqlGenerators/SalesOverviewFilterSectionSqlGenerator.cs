@@ -103,9 +103,9 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
         {
             // Documents that are deleted locally or waiting for deletion to sync are left out, so
             // they count as no movement.
-            var whereCondition = $"({tableAlias}.{nameof(Core.DataModels.Documents.BaseFennetixDocument.SyncStatus)} <> {(int)ItemSyncStatus.DELETED})" +
-                                 $" AND ({tableAlias}.{nameof(Core.DataModels.Documents.BaseFennetixDocument.SyncStatus)} <> {(int)ItemSyncStatus.DELETED_TO_SEND})" +
-                                 $" AND ({tableAlias}.{nameof(Core.DataModels.Documents.BaseFennetixDocument.SyncStatus)} <> {(int)ItemSyncStatus.NEW_AND_DELETED})";
+            var whereCondition = $"({tableAlias}.{nameof(Core.DataModels.ISyncStatusSupport.SyncStatus)} <> {(int)ItemSyncStatus.DELETED})" +
+                                 $" AND ({tableAlias}.{nameof(Core.DataModels.ISyncStatusSupport.SyncStatus)} <> {(int)ItemSyncStatus.DELETED_TO_SEND})" +
+                                 $" AND ({tableAlias}.{nameof(Core.DataModels.ISyncStatusSupport.SyncStatus)} <> {(int)ItemSyncStatus.NEW_AND_DELETED})";
 
             // Every document table is given the column name Date, taken from SaleVoucher, and the
             // date bounds are read lazily from the filter.

@@ -1,3 +1,5 @@
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.ItemTemplateSections;
@@ -119,7 +121,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
 			var selectIdIfHasSufficientQuantity = GetSqlSelectIdIfHasSufficientQuantity(sqlConditionSufficientQuantity, string.Empty);
 
-			var sql = $"(({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Complete}) OR ({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Suite})) " +
+			var sql = $"(({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Complet}) OR ({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Suite})) " +
 					$"AND (it.Guid IN ({selectIdIfHasSufficientQuantity}))";
 
 			return $"({sql})";
@@ -133,7 +135,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
 			var selectIdIfHasSufficientQuantity = GetSqlSelectIdIfHasSufficientQuantity(sqlConditionSufficientQuantity, TableAliasSuffixForInSelect);
 
-			var sql = $"(({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Complete}) OR ({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Suite}))" +
+			var sql = $"(({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Complet}) OR ({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Suite}))" +
 					$" AND (it.Guid IN ({selectIdIfHasSufficientQuantity}))";
 
 			return $"({sql})";
@@ -147,7 +149,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 		{
 			if (value <= 0)
 			{
-				return $"(({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Complete}) OR ({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Suite}))";
+				return $"(({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Complet}) OR ({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Suite}))";
 			}
 
 			// Rounds up so a fractional limit asks for whole units, e.g. 1.2 requires at least 2
@@ -165,7 +167,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 					"FROM ItemTemplateToItemTemplateChild AS itc " +
 					$"WHERE (itc.ItemTemplateParentGuid = it.Guid) AND {typeOfChild} AND {sqlConditionSufficientQuantity}";
 
-			var sql = $"(({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Complete}) OR ({It}.{nameof(ItemTemplateModel.Type)} = {(int)ItemType.Suite}))" +
+			var sql = $"(({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Complet}) OR ({It}.{nameof(ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Suite}))" +
 					$" AND ({selectSubQueryAll})";
 
 			return $"({sql})";
@@ -179,9 +181,9 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 			// Services have no stock, and kits and sets are handled by their parts, so all three
 			// are excluded.
 			return $"(({resultQuantityFormula} {valueOperator} {value.ToSqlValue()})" +
-					$" AND ({tableAlias}.{nameof(ItemTemplateModel.Type)} <> {(int)ItemType.Complete})" +
-					$" AND ({tableAlias}.{nameof(ItemTemplateModel.Type)} <> {(int)ItemType.Suite})" +
-					$" AND ({tableAlias}.{nameof(ItemTemplateModel.Type)} <> {(int)ItemType.Service}))";
+					$" AND ({tableAlias}.{nameof(ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Complet})" +
+					$" AND ({tableAlias}.{nameof(ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Suite})" +
+					$" AND ({tableAlias}.{nameof(ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Service}))";
 		}
 
 		private string GetSqlSelectChildAvailableQuantity(string tableAliasSuffix)
@@ -213,9 +215,9 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 		private string GetSqlSelectTypeOfChild(string tableAliasSuffix)
 		{
 			return $"(" +
-				$"(SELECT {ItForChildType}.{nameof(ItemTemplateModel.Type)} " +
+				$"(SELECT {ItForChildType}.{nameof(ItemTemplate.Type)} " +
 				$"FROM ItemTemplate AS {ItForChildType} " +
-				$"WHERE ({ItForChildType}.{nameof(ItemTemplateModel.Guid)} = {ItChild}{tableAliasSuffix}.ItemTemplateChildGuid)) <> {(int)ItemType.Service})";
+				$"WHERE ({ItForChildType}.{nameof(ItemTemplate.Guid)} = {ItChild}{tableAliasSuffix}.ItemTemplateChildGuid)) <> {(int)ItemTemplateTypeEnum.Service})";
 		}
 	}
 }

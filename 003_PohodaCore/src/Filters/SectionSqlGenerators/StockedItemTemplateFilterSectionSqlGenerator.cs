@@ -37,8 +37,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             // The parameter names TypeText and TypeService are fixed and must not clash with other
             // parameters in the same query.
-            SqlFragment whereTextItemTemplate = CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)).Equal().ValueAsExpr(() => (int)ItemTemplateType.Text, "TypeText").Apply();
-            SqlFragment whereServiceItemTemplate = CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)).Equal().ValueAsExpr(() => (int)ItemTemplateType.Service, "TypeService").Apply();
+            SqlFragment whereTextItemTemplate = CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Core.DataModels.ItemTemplate.Type)).Equal().ValueAsExpr(() => (int)ItemTemplateTypeEnum.Text, "TypeText").Apply();
+            SqlFragment whereServiceItemTemplate = CreateConditionThat().Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Core.DataModels.ItemTemplate.Type)).Equal().ValueAsExpr(() => (int)ItemTemplateTypeEnum.Service, "TypeService").Apply();
 
             yield return BasicSqlGenerator.CreateOrStatement(whereConditionForStockedItemTemplate, whereTextItemTemplate, whereServiceItemTemplate);
         }
@@ -55,25 +55,25 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             // Free stock of a child is available on device minus reserved minus complaint
             // quantity; for example 10 - 2 - 1 = 7.
-            string whereSqlAvaiableQuantity = $"SELECT ({itForCompleteTableAlias}.AvailableQuantityOnDevice - {itForCompleteTableAlias}.PhReservedQuantity - {itForCompleteTableAlias}.ComplaintQuantity) FROM {nameof(Core.DataModels.ItemMasterData.ItemTemplate)} AS {itForCompleteTableAlias} WHERE ({itForCompleteTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)} = {itcTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
+            string whereSqlAvaiableQuantity = $"SELECT ({itForCompleteTableAlias}.AvailableQuantityOnDevice - {itForCompleteTableAlias}.PhReservedQuantity - {itForCompleteTableAlias}.ComplaintQuantity) FROM {nameof(Core.DataModels.ItemTemplate)} AS {itForCompleteTableAlias} WHERE ({itForCompleteTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)} = {itcTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
             // How many of this child one set or bundle needs, read from the parent-child link.
-            string whereSqlAvaiableQuantityTemplate = $"SELECT {itcInTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.Quantity)} FROM {nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild)} AS {itcInTableAlias} WHERE ({itcInTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)}) AND ({itcInTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)} = {itcTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
+            string whereSqlAvaiableQuantityTemplate = $"SELECT {itcInTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.Quantity)} FROM {nameof(Core.DataModels.ItemTemplateToItemTemplateChild)} AS {itcInTableAlias} WHERE ({itcInTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)}) AND ({itcInTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)} = {itcTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
             string whereSqlTextOrService = GetSqlConditionForTypeOfChildItemTemplate(itsForCompleteTableAlias, itcTableAlias);
             // A child is short when free stock divided by the required quantity is below 1, for
             // example 7 / 8 = 0.875. Text and service children never count as short.
-            string whereSql = $"((({whereSqlAvaiableQuantity}) / ({whereSqlAvaiableQuantityTemplate})) < 1.0)" + $" AND (({whereSqlTextOrService} <> {(int)ItemTemplateType.Text}) AND ({whereSqlTextOrService} <> {(int)ItemTemplateType.Service}))";
+            string whereSql = $"((({whereSqlAvaiableQuantity}) / ({whereSqlAvaiableQuantityTemplate})) < 1.0)" + $" AND (({whereSqlTextOrService} <> {(int)ItemTemplateTypeEnum.Text}) AND ({whereSqlTextOrService} <> {(int)ItemTemplateTypeEnum.Service}))";
             // Parents that have at least one short child; the template is in stock only when it is
             // not in this list.
-            string whereConditionInDirectoryPart = $"SELECT {itcTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} FROM {nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild)} AS {itcTableAlias} WHERE {itcTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)} AND {whereSql}";
+            string whereConditionInDirectoryPart = $"SELECT {itcTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} FROM {nameof(Core.DataModels.ItemTemplateToItemTemplateChild)} AS {itcTableAlias} WHERE {itcTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)} AND {whereSql}";
 
             string whereSqlTextOrServiceSuite = GetSqlConditionForTypeOfChildItemTemplate(itsForCompleteTableAlias, itcsTableAlias);
             // Counts the children of the parent that are neither text nor service.
-            string whereConditionWhereCountItemTemplateExists = $"SELECT COUNT({itcsTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)}) FROM {nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild)} AS {itcsTableAlias} WHERE ({itcsTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)})" + $" AND (({whereSqlTextOrServiceSuite} <> {(int)ItemTemplateType.Text}) AND ({whereSqlTextOrServiceSuite} <> {(int)ItemTemplateType.Service}))";
+            string whereConditionWhereCountItemTemplateExists = $"SELECT COUNT({itcsTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)}) FROM {nameof(Core.DataModels.ItemTemplateToItemTemplateChild)} AS {itcsTableAlias} WHERE ({itcsTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)})" + $" AND (({whereSqlTextOrServiceSuite} <> {(int)ItemTemplateTypeEnum.Text}) AND ({whereSqlTextOrServiceSuite} <> {(int)ItemTemplateTypeEnum.Service}))";
             // Parents whose children are all text or service; these count as in stock even though
             // their stock is not checked.
-            string whereConditionInDirectoryForSuitePart = $"SELECT {itcSuiteTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} FROM {nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild)} AS {itcSuiteTableAlias} WHERE {itcSuiteTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)} AND ({whereConditionWhereCountItemTemplateExists}) = 0";
+            string whereConditionInDirectoryForSuitePart = $"SELECT {itcSuiteTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} FROM {nameof(Core.DataModels.ItemTemplateToItemTemplateChild)} AS {itcSuiteTableAlias} WHERE {itcSuiteTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} = {itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)} AND ({whereConditionWhereCountItemTemplateExists}) = 0";
 
-            string whereConditionCompleteOrSuite = $"((({itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} = {(int)ItemTemplateType.Complete}) OR ({itTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} = {(int)ItemTemplateType.Suite}))";
+            string whereConditionCompleteOrSuite = $"((({itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Complet}) OR ({itTableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} = {(int)ItemTemplateTypeEnum.Suite}))";
 
             // A set or bundle is kept when no child is short, or when it has only text or service
             // children.
@@ -82,10 +82,10 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
         private string GetSqlConditionForStandardItemTemplate(string tableAlias)
         {
-            string avaiableQuantitySql = "(" + tableAlias + ".AvailableQuantityOnDevice" + " - " + tableAlias + "." + nameof(Core.DataModels.ItemMasterData.ItemTemplate.PhReservedQuantity) + " - " + tableAlias + "." + nameof(Core.DataModels.ItemMasterData.ItemTemplate.ComplaintQuantity) + ")";
+            string avaiableQuantitySql = "(" + tableAlias + ".AvailableQuantityOnDevice" + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.PhReservedQuantity) + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.ComplaintQuantity) + ")";
             // Strictly above zero, so an item whose free quantity is exactly 0 is treated as out
             // of stock. Sets, bundles, text and services are left to the other conditions.
-            string standardWhereCondition = $"(({avaiableQuantitySql} > 0.0)" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} <> {(int)ItemTemplateType.Complete})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} <> {(int)ItemTemplateType.Suite})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} <> {(int)ItemTemplateType.Text})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} <> {(int)ItemTemplateType.Service}))";
+            string standardWhereCondition = $"(({avaiableQuantitySql} > 0.0)" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Complet})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Suite})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Text})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Service}))";
 
             return standardWhereCondition;
         }
@@ -96,7 +96,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
         /// </summary>
         private string GetSqlConditionForTypeOfChildItemTemplate(string itForChildForServiceOrTextTableAlias, string itChildTableAlias)
         {
-            return $"(SELECT {itForChildForServiceOrTextTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Type)} FROM {nameof(Core.DataModels.ItemMasterData.ItemTemplate)} AS {itForChildForServiceOrTextTableAlias} WHERE {itForChildForServiceOrTextTableAlias}.{nameof(Core.DataModels.ItemMasterData.ItemTemplate.Guid)} = {itChildTableAlias}.{nameof(Core.DataModels.JunctionTablesSupportClass.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
+            return $"(SELECT {itForChildForServiceOrTextTableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} FROM {nameof(Core.DataModels.ItemTemplate)} AS {itForChildForServiceOrTextTableAlias} WHERE {itForChildForServiceOrTextTableAlias}.{nameof(Core.DataModels.ItemTemplate.Guid)} = {itChildTableAlias}.{nameof(Core.DataModels.ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)})";
         }
 
 #endregion

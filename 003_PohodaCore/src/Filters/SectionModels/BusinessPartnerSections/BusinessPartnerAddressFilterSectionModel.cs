@@ -1,4 +1,3 @@
-using Velsara.Common.Annotations;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Filters.SectionModels.BusinessPartnerSections

@@ -1,4 +1,3 @@
-using Velsara.Common.Annotations;
 
 namespace Pohoda.Core.Filters.SectionModels.BusinessPartnerSections
 {

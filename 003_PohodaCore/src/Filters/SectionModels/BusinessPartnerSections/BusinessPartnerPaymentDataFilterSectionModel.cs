@@ -1,7 +1,6 @@
 using System;
 using Pohoda.Core.Filters.Enums;
 using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
-using Velsara.Common.Annotations;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Filters.SectionModels.BusinessPartnerSections

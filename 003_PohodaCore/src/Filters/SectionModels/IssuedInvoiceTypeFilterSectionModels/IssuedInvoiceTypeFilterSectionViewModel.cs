@@ -1,3 +1,4 @@
+using Pohoda.Core.Filters.Interfaces;
 using Pohoda.Core.Filters.SectionViewModels;
 
 namespace Pohoda.Core.Filters.SectionModels.IssuedInvoiceTypeFilterSectionModels

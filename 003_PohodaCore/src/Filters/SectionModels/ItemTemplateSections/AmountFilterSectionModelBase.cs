@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using Pohoda.Core.DependencyInjection;
 using Pohoda.Core.Services.ParentViewModelProvider;
 using Pohoda.Core.ViewModels.Documents;
 using System;

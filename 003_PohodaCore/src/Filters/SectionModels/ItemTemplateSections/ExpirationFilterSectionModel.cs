@@ -1,6 +1,5 @@
 using MvvmCross.Commands;
 using Pohoda.Core.Filters.Enums;
-using Pohoda.Core.Filters.SectionModels.CommonAllIssuedFilterSections;
 using Velsara.Common.Util;
 using System.Collections.Generic;
 

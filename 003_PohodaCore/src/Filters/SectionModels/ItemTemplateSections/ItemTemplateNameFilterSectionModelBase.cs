@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using Pohoda.Core.Database.NoSql.ItemTemplates;
 using Velsara.Common.Extensions;
 using System.Linq.Expressions;
 

@@ -2,9 +2,6 @@ using MvvmCross;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Services.FilterAgendaTypeResolver;
 using Pohoda.Core.Services.ParentViewModelProvider;
-using Pohoda.Core.ViewModels.Documents.ExpenseCashTransactions;
-using Pohoda.Core.ViewModels.Documents.ReceivedInvoices;
-using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Filters.SectionModels.ItemTemplateSections

@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels;
 using System.Collections.Generic;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.BusinessPartnerSections;
@@ -30,7 +31,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(TransformedBusinessPartnerInfo.Groups))
+                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.Groups))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Group)
                         .ApplyIfValueNotNullOrEmpty();
@@ -40,7 +41,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                        .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(TransformedBusinessPartnerInfo.Keys))
+                        .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.Keys))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Key)
                         .ApplyIfValueNotNullOrEmpty();
@@ -50,7 +51,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                        .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(TransformedBusinessPartnerInfo.Message))
+                        .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.Message))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Message)
                         .ApplyIfValueNotNullOrEmpty();

@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels;
 using System.Collections.Generic;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
@@ -31,8 +32,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             // address.
             return
                 $"LEFT JOIN {generatorParams.DeliveryAddressTableInfo.TableName} AS {generatorParams.DeliveryAddressTableInfo.TableAlias}"+
-                $" ON ({generatorParams.EntityTableInfo.TableAlias}.{nameof(TransformedBusinessPartnerInfo.Guid)}"+
-                $"={generatorParams.DeliveryAddressTableInfo.TableAlias}.{nameof(TransformedBusinessPartnerDeliveryAddressInfo.BusinessPartnerGuid)})";
+                $" ON ({generatorParams.EntityTableInfo.TableAlias}.{nameof(BusinessPartner.Guid)}"+
+                $"={generatorParams.DeliveryAddressTableInfo.TableAlias}.{nameof(DeliveryAddress.BusinessPartnerGuid)})";
         }
 
         protected override SqlFragment GenerateWhereSqlPart(BusinessPartnerSectionSqlGeneratorParams<BusinessPartnerAddressFilterSectionModel> filterSectionSqlGeneratorParams, 
@@ -76,7 +77,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                    .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.CompanyName))
+                    .Column(tableInfo, nameof(BusinessPartner.CompanyName))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Company)
                         .ApplyIfValueNotNullOrEmpty();
@@ -86,7 +87,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                        .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.Name))
+                        .Column(tableInfo, nameof(BusinessPartner.Name))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Name)
                         .ApplyIfValueNotNullOrEmpty();
@@ -96,7 +97,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                        .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.Street))
+                        .Column(tableInfo, nameof(BusinessPartner.Street))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Street)
                         .ApplyIfValueNotNullOrEmpty();
@@ -106,7 +107,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                        .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.City))
+                        .Column(tableInfo, nameof(BusinessPartner.City))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.City)
                         .ApplyIfValueNotNullOrEmpty();
@@ -117,7 +118,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                    .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.ZIP))
+                    .Column(tableInfo, nameof(BusinessPartner.ZIP))
                         .Equal()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.Zip)
                         .ApplyIfValueNotNullOrEmpty();
@@ -128,7 +129,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             {
                 yield return 
                     CreateConditionThat()
-                    .Column(tableInfo, nameof(TransformedBusinessPartnerInfo.Country))
+                    .Column(tableInfo, nameof(BusinessPartner.Country))
                         .Contains()
                         .ValueAsExpr(()=>filterSectionSqlGeneratorParams.FilterSectionModel.SelectedCountryCode)
                         .ApplyIfValueNotNullOrEmpty();

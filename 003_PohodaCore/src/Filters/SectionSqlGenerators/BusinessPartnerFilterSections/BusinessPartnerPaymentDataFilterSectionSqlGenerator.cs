@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Pohoda.Core.DataModels.FilterModels;
+using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.BusinessPartnerSections;
 using Pohoda.Core.Filters.SectionSqlGenerators.Params;
@@ -31,7 +31,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             if (filterSectionSqlGeneratorParams.FilterSectionModel.DueDateLimit.HasValue)
             {
                 yield return CreateConditionThat()
-                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Partner.DueDateLimit))
+                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.DueDateLimit))
                     .Equal()
                     .ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.DueDateLimit)
                     .ApplyIfValueNotNullOrEmpty();
@@ -42,7 +42,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             if (filterSectionSqlGeneratorParams.FilterSectionModel.SellingPriceCode != SharedStrings.NotSelected)
             {
                 yield return CreateConditionThat()
-                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Partner.SellingPriceType))
+                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.SellingPriceType))
                     .Equal()
                     .ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.SellingPriceCode)
                     .ApplyIfValueNotNullOrEmpty();
@@ -53,7 +53,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             if (filterSectionSqlGeneratorParams.FilterSectionModel.PaymentTypeId.HasValue)
             {
                 yield return CreateConditionThat()
-                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Partner.PaymentTypeGuid))
+                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.PaymentTypeGuid))
                     .Equal()
                     .ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.PaymentTypeId)
                     .ApplyIfValueNotNullOrEmpty();
@@ -62,7 +62,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             if (filterSectionSqlGeneratorParams.FilterSectionModel.SelectedCurrencyGuid.HasValue)
             {
                 yield return CreateConditionThat()
-                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(Partner.CurrencyGuid))
+                    .Column(filterSectionSqlGeneratorParams.EntityTableInfo, nameof(BusinessPartner.CurrencyGuid))
                     .Equal()
                     .ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.SelectedCurrencyGuid)
                     .ApplyIfValueNotNullOrEmpty();

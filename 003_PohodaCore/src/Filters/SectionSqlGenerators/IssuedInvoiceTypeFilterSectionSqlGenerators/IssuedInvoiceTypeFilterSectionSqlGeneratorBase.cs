@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels.Documents;
 using System.Collections.Generic;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
@@ -37,7 +38,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.IssuedInvoiceTypeFilterSectio
         {
             return 
                 CreateConditionThat()
-                .Column(tableInfo, nameof(TransformedIssuedInvoiceDocumentInfo.InvoiceType))
+                .Column(tableInfo, nameof(IssuedInvoice.InvoiceType))
                     .Equal()
                     .ValueAsExpr(()=>(int)invoiceType,paramName)
                     .Apply();
