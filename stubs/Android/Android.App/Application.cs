@@ -13,6 +13,23 @@ namespace Android.App
 
         public override Context ApplicationContext => Instance;
 
+        internal readonly System.Collections.Generic.List<IActivityLifecycleCallbacks> LifecycleCallbacks = new System.Collections.Generic.List<IActivityLifecycleCallbacks>();
+
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => LifecycleCallbacks.Add(callback);
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => LifecycleCallbacks.Remove(callback);
+
+        [Register("android/app/Application$ActivityLifecycleCallbacks", DoNotGenerateAcw = true)]
+        public interface IActivityLifecycleCallbacks : IJavaObject, Java.Interop.IJavaPeerable
+        {
+            void OnActivityCreated(Activity activity, Android.OS.Bundle savedInstanceState);
+            void OnActivityStarted(Activity activity);
+            void OnActivityResumed(Activity activity);
+            void OnActivityPaused(Activity activity);
+            void OnActivityStopped(Activity activity);
+            void OnActivitySaveInstanceState(Activity activity, Android.OS.Bundle outState);
+            void OnActivityDestroyed(Activity activity);
+        }
+
         public override string PackageName => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name?.ToLowerInvariant() ?? "app";
     }
 }

@@ -8,16 +8,47 @@ namespace Android.App
     [Register("android/app/Instrumentation", DoNotGenerateAcw = true)]
     public class Instrumentation : Java.Lang.Object
     {
-        public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.OnCreate(icicle);
-        public virtual void CallActivityOnStart(Activity activity) => activity.OnStart();
-        public virtual void CallActivityOnResume(Activity activity) => activity.OnResume();
-        public virtual void CallActivityOnPause(Activity activity) => activity.OnPause();
-        public virtual void CallActivityOnStop(Activity activity) => activity.OnStop();
+        static void Each(System.Action<Application.IActivityLifecycleCallbacks> call)
+        {
+            foreach (var callback in Application.Instance.LifecycleCallbacks.ToArray())
+                call(callback);
+        }
+
+        public virtual void CallActivityOnCreate(Activity activity, Bundle icicle)
+        {
+            activity.OnCreate(icicle);
+            Each(c => c.OnActivityCreated(activity, icicle));
+        }
+
+        public virtual void CallActivityOnStart(Activity activity)
+        {
+            activity.OnStart();
+            Each(c => c.OnActivityStarted(activity));
+        }
+
+        public virtual void CallActivityOnResume(Activity activity)
+        {
+            activity.OnResume();
+            Each(c => c.OnActivityResumed(activity));
+        }
+
+        public virtual void CallActivityOnPause(Activity activity)
+        {
+            activity.OnPause();
+            Each(c => c.OnActivityPaused(activity));
+        }
+
+        public virtual void CallActivityOnStop(Activity activity)
+        {
+            activity.OnStop();
+            Each(c => c.OnActivityStopped(activity));
+        }
 
         public virtual void CallActivityOnDestroy(Activity activity)
         {
             activity.OnDestroy();
             activity.IsDestroyed = true;
+            Each(c => c.OnActivityDestroyed(activity));
         }
     }
 }

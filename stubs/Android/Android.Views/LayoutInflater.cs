@@ -26,6 +26,28 @@ namespace Android.Views
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
+        public Context Context => context;
+
+        /// <summary>Asked first for each element's view; when it gives none, the inflater makes it.</summary>
+        public IFactory2 Factory2 { get; set; }
+
+        public LayoutInflater CloneInContext(Context newContext) => new LayoutInflater(newContext) { Factory2 = Factory2 };
+
+        /// <summary>The view that a layout element names, made with its (Context, IAttributeSet) constructor.</summary>
+        public View CreateView(string name, string prefix, IAttributeSet attrs)
+        {
+            var type = ViewType(prefix == null ? name : prefix + name) ?? throw new InflateException("Unknown view " + name);
+            return (View)(type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) != null
+                ? Activator.CreateInstance(type, context, attrs)
+                : Activator.CreateInstance(type, context));
+        }
+
+        [Register("android/view/LayoutInflater$Factory2", DoNotGenerateAcw = true)]
+        public interface IFactory2 : IJavaObject, IJavaPeerable
+        {
+            View OnCreateView(View parent, string name, Context context, IAttributeSet attrs);
+        }
+
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
@@ -37,13 +59,10 @@ namespace Android.Views
             return view;
         }
 
-        View Create(XElement element, Assembly assembly)
+        View Create(XElement element, Assembly assembly, View parent = null)
         {
-            var type = ViewType(element.Name.LocalName) ?? throw new InflateException("Unknown view " + element.Name.LocalName);
             var attributes = new AttributeSet(element);
-            var view = (View)(type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) != null
-                ? Activator.CreateInstance(type, context, attributes)
-                : Activator.CreateInstance(type, context));
+            var view = Factory2?.OnCreateView(parent, element.Name.LocalName, context, attributes) ?? CreateView(element.Name.LocalName, null, attributes);
             var id = ResourceTable.FindReference(assembly, (string)element.Attribute(ResourceTable.AndroidNs + "id"));
             if (id != -1)
                 view.Id = id;
@@ -61,7 +80,7 @@ namespace Android.Views
             }
             if (view is ViewGroup group)
                 foreach (var child in element.Elements())
-                    group.AddView(Create(child, assembly));
+                    group.AddView(Create(child, assembly, group));
             return view;
         }
 

@@ -1,0 +1,144 @@
+// Stand-in for MvvmCross.Binding's full binding: follows a property path of the data context
+// (watching each step's PropertyChanged), converts the value and sets it on the target; in two-way
+// modes a change of the target is converted back and set on the source property.
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Reflection;
+using MvvmCross.Binding.Bindings.Target;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using MvvmCross.Exceptions;
+
+namespace MvvmCross.Binding.BindingContext
+{
+    public class MvxFullBinding : IMvxUpdateableBinding
+    {
+        readonly MvxBindingDescription description;
+        readonly IMvxTargetBinding targetBinding;
+        readonly string[] path;
+        readonly INotifyPropertyChanged[] observed;
+        object dataContext;
+        bool disposed;
+
+        public MvxFullBinding(object target, MvxBindingDescription description)
+        {
+            this.description = description;
+            path = string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "." ? Array.Empty<string>() : description.SourcePath.Split('.');
+            observed = new INotifyPropertyChanged[path.Length];
+            var registry = Mvx.IoCProvider.TryResolve<IMvxTargetBindingFactoryRegistry>(out var found) ? found : new MvxTargetBindingFactoryRegistry();
+            if (description.TargetName == null || !registry.TryCreateBinding(target, description.TargetName, out targetBinding))
+                throw new MvxException("No binding target '" + description.TargetName + "' on " + target.GetType().Name);
+            if (Mode == MvxBindingMode.TwoWay || Mode == MvxBindingMode.OneWayToSource)
+            {
+                targetBinding.SubscribeToEvents();
+                targetBinding.ValueChanged += OnTargetChanged;
+            }
+        }
+
+        MvxBindingMode Mode => description.Mode == MvxBindingMode.Default ? targetBinding.DefaultMode : description.Mode;
+
+        public object DataContext
+        {
+            get => dataContext;
+            set
+            {
+                dataContext = value;
+                Observe();
+                if (Mode != MvxBindingMode.OneWayToSource)
+                    UpdateTarget();
+            }
+        }
+
+        void Observe()
+        {
+            Unobserve();
+            var current = dataContext;
+            for (int i = 0; i < path.Length && current != null; i++)
+            {
+                if (Mode != MvxBindingMode.OneTime && current is INotifyPropertyChanged notifying)
+                {
+                    observed[i] = notifying;
+                    notifying.PropertyChanged += OnSourceChanged;
+                }
+                current = i + 1 < path.Length ? PropertyOf(current, path[i])?.GetValue(current) : null;
+            }
+        }
+
+        void Unobserve()
+        {
+            for (int i = 0; i < observed.Length; i++)
+            {
+                if (observed[i] != null)
+                    observed[i].PropertyChanged -= OnSourceChanged;
+                observed[i] = null;
+            }
+        }
+
+        void OnSourceChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var step = Array.IndexOf(observed, sender as INotifyPropertyChanged);
+            if (step < 0 || (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != path[step]))
+                return;
+            if (step < path.Length - 1)
+                Observe();
+            UpdateTarget();
+        }
+
+        void UpdateTarget()
+        {
+            if (disposed)
+                return;
+            var (found, value) = ReadSource();
+            if (!found)
+            {
+                targetBinding.SetValue(description.FallbackValue);
+                return;
+            }
+            if (description.Converter != null)
+                value = description.Converter.Convert(value, targetBinding.TargetType, description.ConverterParameter, CultureInfo.CurrentUICulture);
+            targetBinding.SetValue(value);
+        }
+
+        (bool Found, object Value) ReadSource()
+        {
+            var current = dataContext;
+            foreach (var name in path)
+            {
+                var property = current == null ? null : PropertyOf(current, name);
+                if (property == null)
+                    return (false, null);
+                current = property.GetValue(current);
+            }
+            return (dataContext != null || path.Length == 0, current);
+        }
+
+        void OnTargetChanged(object sender, MvxTargetChangedEventArgs e)
+        {
+            if (path.Length == 0 || dataContext == null)
+                return;
+            var owner = dataContext;
+            for (int i = 0; i < path.Length - 1 && owner != null; i++)
+                owner = PropertyOf(owner, path[i])?.GetValue(owner);
+            var property = owner == null ? null : PropertyOf(owner, path[path.Length - 1]);
+            if (property == null || !property.CanWrite)
+                return;
+            var value = description.Converter != null
+                ? description.Converter.ConvertBack(e.Value, property.PropertyType, description.ConverterParameter, CultureInfo.CurrentUICulture)
+                : MvxValueCoercion.Coerce(e.Value, property.PropertyType);
+            property.SetValue(owner, value);
+        }
+
+        static PropertyInfo PropertyOf(object source, string name) =>
+            source.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+
+        public void Dispose()
+        {
+            if (disposed)
+                return;
+            disposed = true;
+            Unobserve();
+            targetBinding.ValueChanged -= OnTargetChanged;
+            targetBinding.Dispose();
+        }
+    }
+}

@@ -1,0 +1,95 @@
+// Stand-in for MvvmCross.Platforms.Android.Core (MvxAndroidSetup, MvxAndroidSetup<TApplication>,
+// MvxAndroidSetupSingleton) and IMvxAndroidCurrentTopActivity: the Android setup runs MvxSetup's
+// start-up with the application context, registers the Android view presenter, the current top
+// activity and the binding target factories (Android's own, then the app's).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.Widget;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using MvvmCross.Core;
+using MvvmCross.IoC;
+using MvvmCross.Platforms.Android.Binding.Target;
+using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Presenters;
+using MvvmCross.ViewModels;
+
+namespace MvvmCross.Platforms.Android
+{
+    public interface IMvxAndroidCurrentTopActivity
+    {
+        Activity Activity { get; }
+    }
+
+    internal sealed class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
+    {
+        public Activity Activity => Xamarin.Essentials.Platform.CurrentActivity;
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Core
+{
+    public abstract class MvxAndroidSetup : MvxSetup
+    {
+        public Context ApplicationContext { get; private set; }
+
+        public virtual void PlatformInitialize(Context applicationContext) => ApplicationContext = applicationContext;
+
+        protected virtual IEnumerable<Assembly> AndroidViewAssemblies => new[] { GetType().Assembly };
+
+        protected override IEnumerable<Assembly> ValueConverterAssemblies => base.ValueConverterAssemblies.Concat(new[] { GetType().Assembly }).Distinct();
+
+        protected override void InitializeFirstChance(IMvxIoCProvider iocProvider)
+        {
+            iocProvider.RegisterSingleton<IMvxAndroidCurrentTopActivity>(new MvxAndroidCurrentTopActivity());
+            var registry = new MvxTargetBindingFactoryRegistry();
+            FillTargetFactories(registry);
+            iocProvider.RegisterSingleton<IMvxTargetBindingFactoryRegistry>(registry);
+            base.InitializeFirstChance(iocProvider);
+        }
+
+        protected virtual void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
+        {
+            registry.RegisterCustomBindingFactory<TextView>("Text", view => new MvxTextViewTextTargetBinding(view));
+            registry.RegisterCustomBindingFactory<CompoundButton>("Checked", view => new MvxCompoundButtonCheckedTargetBinding(view));
+        }
+
+        protected override IMvxAndroidViewPresenter CreateViewPresenter() => new MvxAndroidViewPresenter(AndroidViewAssemblies);
+    }
+
+    public abstract class MvxAndroidSetup<TApplication> : MvxAndroidSetup where TApplication : class, IMvxApplication, new()
+    {
+        protected override IMvxApplication CreateApp(IMvxIoCProvider iocProvider) => iocProvider.IoCConstruct<TApplication>();
+    }
+
+    /// <summary>The app's one setup: the MvxAndroidSetup class of the loaded assemblies (the one named "Setup" first).</summary>
+    public sealed class MvxAndroidSetupSingleton
+    {
+        static MvxAndroidSetupSingleton instance;
+
+        readonly MvxAndroidSetup setup;
+
+        MvxAndroidSetupSingleton(MvxAndroidSetup setup) { this.setup = setup; }
+
+        public MvxAndroidSetup Setup => setup;
+
+        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext)
+        {
+            if (instance != null)
+                return instance;
+            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                .Where(t => !t.IsAbstract && typeof(MvxAndroidSetup).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                .OrderBy(t => t.Name == "Setup" ? 0 : 1).FirstOrDefault()
+                ?? throw new Exceptions.MvxException("No MvxAndroidSetup class in the loaded assemblies");
+            var setup = (MvxAndroidSetup)Activator.CreateInstance(type);
+            setup.PlatformInitialize(applicationContext);
+            return instance = new MvxAndroidSetupSingleton(setup);
+        }
+
+        public void EnsureInitialized() => setup.Initialize();
+    }
+}
