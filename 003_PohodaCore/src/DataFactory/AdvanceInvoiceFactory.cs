@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.ProjectedResources.Filters;
-using DIT = Pohoda.Core.DataModels.ItemType;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.Helpers;
 using Velsara.Common.Util;

@@ -6,8 +6,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataTypes.Results;
-using DTI = Pohoda.Core.DataModels.ItemType;
-using IS = Pohoda.Core.DataModels.ItemService;
 
 namespace Pohoda.Core.DataFactory
 {

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Pohoda.Core.AppSpecific;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Extensions;
 using Velsara.Common.Util;
-using Pohoda.Core.DataModels.Branches;
-using Pohoda.Core.DataModels.Extensions.Common;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes.Results;
-using Pohoda.Core.AppInfrastructure.Repositories;
 
 namespace Pohoda.Core.DataFactory
 {

@@ -7,7 +7,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataTypes.Results;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.Services;
 using Velsara.Common.Util;
 
 namespace Pohoda.Core.DataFactory

@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels.Validation.Common;
 namespace Pohoda.Core.DataModels
 {
     using Pohoda.Core.DataModels.Enums;

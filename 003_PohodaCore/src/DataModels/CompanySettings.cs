@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Velsara.Common.Attributes;
 using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

@@ -1,16 +1,15 @@
 using MvvmCross.ViewModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Validation;
-using Pohoda.Core.ModelsForSending;
 using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
-using Velsara.Common.Constants.Strings;
 using Velsara.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

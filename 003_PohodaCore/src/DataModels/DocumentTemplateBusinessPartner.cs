@@ -1,6 +1,5 @@
 using Pohoda.Core.DataModels.Validation;
 using SQLite;
-using Velsara.Common.Constants.Strings;
 using System;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,9 +1,9 @@
 using Pohoda.Core.DataModels.Enums;
 using SQLite;
 using Velsara.Common.Attributes;
-using Velsara.Common.Constants.Strings;
 using System;
 using System.ComponentModel.DataAnnotations;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

@@ -10,6 +10,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

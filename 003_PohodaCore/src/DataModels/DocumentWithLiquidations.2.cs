@@ -9,11 +9,11 @@ using Pohoda.Core.DataModels.Validation.BankAccount;
 using Pohoda.Core.Extensions;
 using Velsara.Common.Attributes;
 using Velsara.Common.Extensions;
-using Velsara.Common.Validations;
 using Pohoda.Core.DataModels.Enums;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Pohoda.Core.DataModels.Extensions.Documents;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

@@ -3,6 +3,7 @@ using SQLite;
 using Pohoda.Core.DataModels.Enums;
 using Velsara.Common.Attributes;
 using Velsara.Common.Extensions;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using Pohoda.Core.DataModels.Enums;
 using Velsara.Calculations.VatCalculation.Constants;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels
 {

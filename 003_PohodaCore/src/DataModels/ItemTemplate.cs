@@ -13,6 +13,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Resources;
 using System.Runtime.Serialization;
 using static Pohoda.Core.DataModels.Enums.ItemTemplateTypeEnum;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

@@ -7,6 +7,7 @@ using Velsara.Common.Attributes;
 using Velsara.Common.Extensions;
 using System;
 using System.Runtime.Serialization;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels
 {

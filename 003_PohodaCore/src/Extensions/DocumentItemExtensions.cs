@@ -6,6 +6,7 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Repository.Repositories;
 using MvvmCross;
+using Velsara.Eet.Constants;
 
 namespace Pohoda.Core.Extensions
 {
@@ -61,7 +62,7 @@ namespace Pohoda.Core.Extensions
 		/// Maps the stored integer RateVAT onto the shared enum and throws ArgumentException for
 		/// any value outside VatRateTypeEnum.
 		/// </summary>
-		public static StwVatRateType GetStwVatRateTypeFromRateVat(this IDocumentItem documentItem)
+		public static AlredorVatRateType GetStwVatRateTypeFromRateVat(this IDocumentItem documentItem)
 		{
 			// Enum.IsDefined checks RateVAT first, so the cast below cannot produce an undefined
 			// member.
@@ -75,13 +76,13 @@ namespace Pohoda.Core.Extensions
 			switch (rateVatType)
 			{
 				case VatRateTypeEnum.HighLimit:
-					return StwVatRateType.HigherLimit;
+					return AlredorVatRateType.BasicVatRate;
 				case VatRateTypeEnum.LowLimit:
-					return StwVatRateType.LowerLimit;
+					return AlredorVatRateType.FirstReducedVatRate;
 				case VatRateTypeEnum.SecondLowLimit:
-					return StwVatRateType.SecondLowerLimit;
+					return AlredorVatRateType.SecondReducedVatRate;
 				case VatRateTypeEnum.None:
-					return StwVatRateType.None;
+					return AlredorVatRateType.ZeroVatRate;
 				// Reached only for a defined VatRateTypeEnum member with no case above.
 				default:
 					throw new ArgumentException($"Specified value '{rateVatType}' has not corresponding value in VatRateTypeEnum.");

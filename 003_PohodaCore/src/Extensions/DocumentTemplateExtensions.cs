@@ -1,5 +1,4 @@
 using MvvmCross;
-using Pohoda.Core.Api.Core;
 using Pohoda.Core.Api.SyncableEntities.DocumentTemplates;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;

@@ -1,6 +1,5 @@
 using MvvmCross;
 using MvvmCross.Core;
-using Pohoda.Core.Presenters.Hints;
 using Pohoda.Core.Util;
 using Velsara.Common.Extensions;
 

@@ -8,7 +8,6 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Services;
-using Pohoda.Core.Services.Dialogs;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.Services.DocumentSharing;

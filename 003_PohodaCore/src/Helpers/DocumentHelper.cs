@@ -6,21 +6,18 @@ using Pohoda.Core.Api.NumericalSeries.Clients;
 using Pohoda.Core.Api.SyncableEntities.Documents.IssuedInvoices;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.CompanySettingsData;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions.GeneralLists;
 using Pohoda.Core.DataModels.Interfaces;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataResult;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.EntityService.Services.NumericalSeries;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.Repository.Repositories.Documents;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.ViewModelServices;
 using Velsara.Common.Constants.Enums;
@@ -31,6 +28,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.Helpers
 {

@@ -1,4 +1,3 @@
-using Pohoda.Core.Api.Core;
 using Pohoda.Core.Api.SyncableEntities.Documents.Liquidations;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;

@@ -6,7 +6,7 @@ using Velsara.DependencyInjection;
 
 namespace Pohoda.Core.Util
 {
-    public class AlredorDependencyRegistrar : IAlredorDependencyRegistrar
+    public class AlredorDependencyRegistrar : IStwDependencyRegistrar
     {
         /// <summary>
         /// Registers the type under every interface it implements and under itself, with a new

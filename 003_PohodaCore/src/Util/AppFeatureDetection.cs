@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Velsara.Common.Extensions;
-using Velsara.DependencyInjection.Extensions;
 using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.Providers;
 using System;
 
 namespace Pohoda.Core.Util

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Velsara.Common.Extensions;
 using Velsara.Common.Exceptions;
 using Velsara.Common.Util;
-using Velsara.Common.Validation;
 using Pohoda.Core.Logging.Models;
 
 namespace Pohoda.Core.Util

@@ -1,6 +1,5 @@
 using Velsara.Common.Exceptions;
 using Velsara.Common.Extensions;
-using Velsara.Common.Validation;
 
 namespace Pohoda.Core.Util
 {

@@ -1,6 +1,7 @@
 using Pohoda.Core.DataModels.Enums;
 using Velsara.Common.Attributes;
 using System.Runtime.Serialization;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

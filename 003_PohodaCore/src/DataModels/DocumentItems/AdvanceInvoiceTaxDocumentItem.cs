@@ -2,6 +2,7 @@ using Pohoda.Core.DataModels.Extensions.Documents;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

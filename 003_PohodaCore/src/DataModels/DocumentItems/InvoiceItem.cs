@@ -1,12 +1,10 @@
 using System;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.Extensions.Documents.Evidence;
 using Pohoda.Core.DataModels.Interfaces;
 using System.ComponentModel.DataAnnotations;
 using SQLite;
 using Velsara.Common.Extensions;
 using System.Runtime.Serialization;
-using Pohoda.Core.AppSpecific;
 using Pohoda.Core.DataModels.Documents;
 using Velsara.Common.Util;
 using Pohoda.Core.DataModels.Validation.Common;

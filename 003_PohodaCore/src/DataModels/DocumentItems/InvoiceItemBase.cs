@@ -1,6 +1,7 @@
 using Velsara.Common.Attributes;
 using System;
 using System.ComponentModel.DataAnnotations;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

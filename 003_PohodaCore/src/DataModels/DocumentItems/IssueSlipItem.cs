@@ -3,14 +3,13 @@ using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
-using Velsara.Terminals.PrintTemplates;
 using System;
-using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

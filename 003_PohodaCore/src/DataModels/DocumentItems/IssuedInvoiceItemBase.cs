@@ -6,6 +6,7 @@ using Velsara.Common.Extensions;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

@@ -4,11 +4,11 @@ using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 using System;
-using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

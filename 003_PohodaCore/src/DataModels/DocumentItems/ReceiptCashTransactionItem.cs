@@ -4,7 +4,7 @@ using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 using System.ComponentModel.DataAnnotations;
-using static Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

@@ -1,5 +1,6 @@
 using Velsara.Common.Attributes;
 using System.ComponentModel.DataAnnotations;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

@@ -7,6 +7,7 @@ using Pohoda.Core.DataModels.Validation;
 using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

@@ -11,6 +11,7 @@ using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
+using Pohoda.Core.DataModels.Validation.Common;
 namespace Pohoda.Core.DataModels.Documents
 {
     /// <summary>

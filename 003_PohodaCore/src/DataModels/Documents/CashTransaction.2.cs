@@ -4,18 +4,15 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.DocumentItems;
 using System.ComponentModel.DataAnnotations;
-using Pohoda.Core.AppSpecific;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions.Documents;
 using Pohoda.Core.DataModels.Validation.Common;
 using SQLite;
 using Velsara.Common.Extensions;
-using Pohoda.Core.Interfaces;
-using Pohoda.Core.DataModels.Addresses;
 using Pohoda.Core.DataModels.Validation.BankAccount;
-using Pohoda.Core.Eet;
 using Xamarin.Essentials;
 using Pohoda.Core.DataModels.Validation;
+using Pohoda.Core.Eet;
 
 namespace Pohoda.Core.DataModels.Documents
 {

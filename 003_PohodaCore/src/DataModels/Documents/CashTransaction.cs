@@ -10,9 +10,10 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions.Documents;
 using Velsara.Common.Constants.Enums;
 using Pohoda.Core.DataModels.Interfaces;
-using Velsara.Common.ComponentModel;
 using SQLite;
 using Attributes = Velsara.Common.Attributes;
+using Pohoda.Core.DataModels.Validation.Common;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -132,7 +133,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// <summary>
     /// Typ doklad PKP.
     /// </summary>
-    [Attributes.RangeEnum(typeof (TransactionTypeEnum))]
+    [RangeEnum(typeof (TransactionTypeEnum))]
     public TransactionTypeEnum TransactionType { get; set; }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Drawing;
 using SQLite;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Eet;
-using Pohoda.Core.Eet.Extensions;
 using Pohoda.Core.DataTypes;
 using Velsara.Common.Extensions;
 

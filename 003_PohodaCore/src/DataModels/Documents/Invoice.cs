@@ -1,14 +1,13 @@
 using System;
 using System.Runtime.Serialization;
-using Pohoda.Core.AppSpecific;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.Eet;
 using System.ComponentModel.DataAnnotations;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions.Documents;
 using Velsara.Common.Extensions;
 using Pohoda.Core.DataModels.Validation.Common;
+using Pohoda.Core.Eet;
 
 namespace Pohoda.Core.DataModels.Documents
 {

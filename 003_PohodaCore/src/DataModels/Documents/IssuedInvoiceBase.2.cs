@@ -4,13 +4,12 @@ using System.Runtime.Serialization;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.DataTypes.Entities;
-using Pohoda.Core.Eet;
 using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
-using Velsara.Common.Converters;
 using Velsara.Common.Extensions;
+using Pohoda.Core.DataModels.Validation.Common;
+using Pohoda.Core.Eet;
 
 namespace Pohoda.Core.DataModels.Documents
 {

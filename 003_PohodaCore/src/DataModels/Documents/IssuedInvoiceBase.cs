@@ -8,6 +8,8 @@ using Velsara.Common.Constants.Enums;
 using Attributes = Velsara.Common.Attributes;
 using Velsara.Common.Extensions;
 using SQLite;
+using Pohoda.Core.DataModels.Validation.Common;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -16,7 +18,7 @@ namespace Pohoda.Core.DataModels.Documents
   /// </summary>
   /// <typeparam name="TDocumentItem">Konkrétní typ položky, která se bude ukládat do kolekce položek documentu Faktury vystavené.</typeparam>
   [Table(TableName)]
-  public class IssuedInvoiceBase<TDocumentItem> : InvoiceBase<TDocumentItem>, IIssuedInvoice, IDocumentSymbols
+  public class IssuedInvoiceBase<TDocumentItem> : InvoiceBase<TDocumentItem>, IIssuedInvoice, IDocumentSymbols, IDateAccountingSupport
     where TDocumentItem : IssuedInvoiceItemBase, new()
   {
     /// <summary>
@@ -29,7 +31,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// subclasses override it with a fixed value.
     /// </summary>
     [IgnoreDataMember]
-    [Attributes.RangeEnum(typeof (DocumentTypeEnum))]
+    [RangeEnum(typeof (DocumentTypeEnum))]
     public override DocumentTypeEnum DocumentType
     {
       get

@@ -2,6 +2,7 @@ using Velsara.Common.Constants.Enums;
 using System.Runtime.Serialization;
 using Attributes = Velsara.Common.Attributes;
 using SQLite;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -25,7 +26,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// Returns a constant and so never throws, whatever InvoiceType holds.
     /// </summary>
     [IgnoreDataMember]
-    [Attributes.RangeEnum(typeof(DocumentTypeEnum))]
+    [RangeEnum(typeof(DocumentTypeEnum))]
     public override DocumentTypeEnum DocumentType
     {
       get

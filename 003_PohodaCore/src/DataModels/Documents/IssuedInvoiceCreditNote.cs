@@ -5,6 +5,7 @@ using Velsara.Common.Constants.Enums;
 using Attributes = Velsara.Common.Attributes;
 using Extensions = Velsara.Common.Extensions;
 using SQLite;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -29,7 +30,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// Returns a constant and so never throws, whatever InvoiceType holds.
     /// </summary>
     [IgnoreDataMember]
-    [Attributes.RangeEnum(typeof(DocumentTypeEnum))]
+    [RangeEnum(typeof(DocumentTypeEnum))]
     public override DocumentTypeEnum DocumentType
     {
       get

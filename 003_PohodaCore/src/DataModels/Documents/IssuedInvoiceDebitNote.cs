@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.Documents
 {

@@ -13,6 +13,8 @@ using SQLite;
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
+using Pohoda.Core.DataModels.Validation.Common;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {

@@ -13,6 +13,8 @@ using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
+using Pohoda.Core.DataModels.Validation.Common;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {

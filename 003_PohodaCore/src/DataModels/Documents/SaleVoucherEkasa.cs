@@ -3,6 +3,7 @@ using Velsara.Common.Attributes;
 using System;
 using System.ComponentModel.DataAnnotations;
 using Velsara.eKasa.DataModels.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.Documents
 {

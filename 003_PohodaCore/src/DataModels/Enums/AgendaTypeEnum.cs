@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 
-using NativeResource = Velsara.Common.Localization.SharedStrings;
-using NativeSharedResource = Velsara.Common.Localization.SharedStrings;
+using NativeResource = Pohoda.Core.SharedStrings;
+using NativeSharedResource = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.DataModels.Enums
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using NativeSharedResourceStrings = Velsara.Common.Localization.SharedStrings;
+using NativeSharedResourceStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.DataModels.Enums
 {

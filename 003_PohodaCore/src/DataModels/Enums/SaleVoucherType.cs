@@ -1,5 +1,5 @@
 using System.ComponentModel.DataAnnotations;
-using NativeSharedStrings = Velsara.Common.Localization.SharedStrings;
+using NativeSharedStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.DataModels.Enums
 {

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using NativeSharedStrings = Velsara.Common.Localization.SharedStrings;
+using NativeSharedStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.DataModels.Enums
 {

@@ -1,5 +1,6 @@
 using Velsara.Common.Attributes;
 using Velsara.Common.Constants.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.NumericalSeries
 {

@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using Pohoda.Core.Constants.Enums;
 using Velsara.Common.Attributes;
 using Velsara.Common.Util;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.DataModels.Validation
 {
-	public class CompanyDeviceSettingsPaymentTerminalTypeRangeValidation : RangeEnumAttribute
+	public class CompanyDeviceSettingsPaymentTerminalTypeRangeValidation : RangeEnum
 	{
 		public CompanyDeviceSettingsPaymentTerminalTypeRangeValidation(Type enumType, bool isNullValueAllowed = false) : base(enumType, isNullValueAllowed)
 		{

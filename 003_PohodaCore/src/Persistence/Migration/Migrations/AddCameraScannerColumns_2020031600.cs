@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Pohoda.Core.BusinessLogic;
-using Pohoda.Core.Persistence.Server;
 using Velsara.Common.Migration;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations

@@ -1,6 +1,4 @@
 using Pohoda.Core.Util;
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,6 +1,4 @@
 using System;
-using Pohoda.Core.BusinessLogic.BusinessLogics.Eu;
-using Pohoda.Core.Persistence.Server;
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
 

@@ -1,7 +1,5 @@
 using System;
 using Velsara.Common.Extensions;
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
 using System.Linq;
 using SQLite;
 using Pohoda.Core.DataModels;

@@ -1,4 +1,3 @@
-using Pohoda.Core.Persistence.Server;
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
 

@@ -1,5 +1,5 @@
-using Pohoda.Core.Persistence.Server;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.NumericalSeries;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

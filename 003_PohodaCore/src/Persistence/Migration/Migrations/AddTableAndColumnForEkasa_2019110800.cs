@@ -1,5 +1,3 @@
-using Pohoda.Core.BusinessLogic;
-using Pohoda.Core.Persistence.Server;
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
 

@@ -1,6 +1,6 @@
-using Pohoda.Core.Persistence.Server;
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

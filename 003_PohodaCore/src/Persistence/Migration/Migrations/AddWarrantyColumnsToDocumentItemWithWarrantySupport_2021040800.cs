@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
-using Velsara.DataSyncShared;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,6 +1,5 @@
-using Pohoda.Core.BusinessLogic;
-using Pohoda.Core.Persistence.Server;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,6 +1,4 @@
 using Pohoda.Core.DataModels;
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

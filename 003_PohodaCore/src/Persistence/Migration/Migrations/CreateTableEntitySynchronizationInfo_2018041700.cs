@@ -1,4 +1,3 @@
-using Pohoda.Core.Persistence.Database.Entities;
 using Velsara.Common.Migration;
 using System;
 

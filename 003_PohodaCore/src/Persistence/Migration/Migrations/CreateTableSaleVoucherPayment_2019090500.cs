@@ -1,6 +1,7 @@
 using System;
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

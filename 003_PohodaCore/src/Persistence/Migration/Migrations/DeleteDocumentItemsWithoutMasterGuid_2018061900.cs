@@ -1,6 +1,5 @@
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.Persistence.Database.Entities;
 using Velsara.Common.Migration;
 using System;
 

@@ -1,4 +1,3 @@
-using Pohoda.Core.Persistence.Server;
 using SQLite;
 using Velsara.Common.Migration;
 

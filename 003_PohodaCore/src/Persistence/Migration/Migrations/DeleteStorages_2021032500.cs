@@ -1,6 +1,3 @@
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
-using Velsara.DataSyncShared;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

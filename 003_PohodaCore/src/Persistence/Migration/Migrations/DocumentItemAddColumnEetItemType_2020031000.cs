@@ -1,5 +1,3 @@
-using Pohoda.Core.BusinessLogic.BusinessLogics.Eet;
-using Pohoda.Core.Persistence.Server;
 using SQLite;
 using Velsara.Common.Migration;
 

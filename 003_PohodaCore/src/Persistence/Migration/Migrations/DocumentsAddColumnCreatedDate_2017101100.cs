@@ -1,5 +1,8 @@
 using Velsara.Common.Migration;
 using System;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Liquidations;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,5 +1,3 @@
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,4 +1,3 @@
-using Pohoda.Core.Persistence.Server;
 using Velsara.Common.Migration;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations

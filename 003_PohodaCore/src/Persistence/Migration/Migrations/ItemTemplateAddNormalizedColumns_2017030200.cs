@@ -3,6 +3,7 @@ using Velsara.Common.Extensions;
 using Velsara.Common.Migration;
 using System;
 using System.Linq;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,4 +1,3 @@
-using Pohoda.Core.BusinessLogic.BusinessLogics.ElectronicRecordOfSales.Extensions;
 using Velsara.Common.Migration;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations

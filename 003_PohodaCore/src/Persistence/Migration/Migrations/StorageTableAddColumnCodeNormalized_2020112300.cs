@@ -1,8 +1,6 @@
 using System.Linq;
 using Pohoda.Core.DataModels;
 using Velsara.Common.Extensions;
-using Velsara.Common.Persistence.Migration;
-using Velsara.Common.Persistence.Migration.Attributes;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,6 +1,7 @@
 using System;
 using Pohoda.Core.DataModels.Enums;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers
 {

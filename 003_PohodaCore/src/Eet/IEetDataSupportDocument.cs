@@ -1,0 +1,9 @@
+namespace Pohoda.Core.Eet
+{
+    /// <summary>
+    /// A document that can be reported to EET.
+    /// </summary>
+    public interface IEetDataSupportDocument : IDocumentWithEetItemTypeItems
+    {
+    }
+}
