@@ -138,7 +138,7 @@ namespace Velsara.Pdf.PDF
             {
                 return;
             }
-            if (DocumentTypeParsed == Common.Constants.Enums.DocumentTypeEnum.issuedOrder)
+            if (DocumentTypeParsed == Common.Constants.Enums.DocumentTypeEnum.IssuedOrder)
             {
                 PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.52f * PdfPage.Width, 0.033f * PdfPage.Height), new PdfPoint(0.52f * PdfPage.Width, 0.12f * PdfPage.Height));
                 return;
@@ -181,7 +181,7 @@ namespace Velsara.Pdf.PDF
 
             StringApperance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
             StringLayout.X = VerticalPagePadding;
             StringLayout.Y = usedHeight;
             StringLayout.Width = labellingSize.Width;

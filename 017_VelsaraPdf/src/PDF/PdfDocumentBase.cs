@@ -1,11 +1,7 @@
-using Velsara.Common.Factories;
 using Velsara.Pdf.Components.CustomerAndSupplier;
 using Velsara.Pdf.Constants;
-using Velsara.Pdf.Enums;
 using Velsara.Pdf.Interfaces;
 using Velsara.Pdf.Model;
-using Velsara.Pdf.Model.Common;
-using Velsara.Pdf.Model.Invoice;
 using Velsara.Pdf.QrCode;
 using System.Collections.Generic;
 

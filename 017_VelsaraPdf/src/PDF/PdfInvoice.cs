@@ -189,7 +189,7 @@ namespace Velsara.Pdf.PDF
             get
             {
                 var text = GetLocalizedString("DatVystaveniPopisek");
-                if (DocumentTypeParsed == DocumentTypeEnum.Order || DocumentTypeParsed == DocumentTypeEnum.Offer)
+                if (DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder || DocumentTypeParsed == DocumentTypeEnum.IssuedOffer)
                 {
                     text = GetLocalizedString("DatZapisuPopisek");
                 }
@@ -205,20 +205,20 @@ namespace Velsara.Pdf.PDF
 
                 switch (DocumentTypeParsed)
                 {
-                    case DocumentTypeEnum.Invoice:
-                    case DocumentTypeEnum.CreditNote:
-                    case DocumentTypeEnum.DebetNote:
-                    case DocumentTypeEnum.OpravnyDanovyDoklad:
-                    case DocumentTypeEnum.PijateFaktury:
-                    case DocumentTypeEnum.Pokladni:
+                    case DocumentTypeEnum.IssuedInvoice:
+                    case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                    case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                    case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
+                    case DocumentTypeEnum.ReceivedInvoice:
+                    case DocumentTypeEnum.ReceiptCashTransaction:
                     case DocumentTypeEnum.SaleVoucher:
                     case DocumentTypeEnum.SaleVoucherDeposit:
                     case DocumentTypeEnum.SaleVoucherWithdrawal:
-                    case DocumentTypeEnum.Prevodka:
+                    case DocumentTypeEnum.ExpenseCashTransaction:
 
                         result = GetLocalizedString("DatumUskutecneniPlneni");
                         break;
-                    case DocumentTypeEnum.CashReceipt:
+                    case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                         result = GetLocalizedString("DatumPrijetiUplaty");
                         break;
                 }
@@ -236,7 +236,7 @@ namespace Velsara.Pdf.PDF
         {
             get
             {
-                if (DocumentTypeParsed == DocumentTypeEnum.CashReceipt)
+                if (DocumentTypeParsed == DocumentTypeEnum.AdvanceInvoiceTaxDocument)
                 {
                     return PdfRendererConstants.BlackBrush;
                 }
@@ -251,28 +251,28 @@ namespace Velsara.Pdf.PDF
                 string docPopisek = string.Empty;
                 switch (DocumentTypeParsed)
                 {
-                    case DocumentTypeEnum.Invoice:
+                    case DocumentTypeEnum.IssuedInvoice:
                         docPopisek = string.Format(GetLocalizedString("VatPayerInvoiceNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.OpravnyDanovyDoklad:
+                    case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                         docPopisek = string.Format(GetLocalizedString("VatPayerIssuedInvoiceCorrectiveTaxDocumentNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.CreditNote:
+                    case DocumentTypeEnum.IssuedInvoiceCreditNote:
                         docPopisek = string.Format(GetLocalizedString("IssuedInvoiceCreditNoteNumberOfVatPayer"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.DebetNote:
+                    case DocumentTypeEnum.IssuedInvoiceDebitNote:
                         docPopisek = string.Format(GetLocalizedString("IssuedInvoiceDebitNoteNumberOfVatPayer"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.SimpleInvoice:
+                    case DocumentTypeEnum.AdvanceInvoice:
                         docPopisek = string.Format(GetLocalizedString("AdvanceInvoiceNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.CashReceipt:
+                    case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                         docPopisek = string.Format(GetLocalizedString("AdvanceInvoiceTaxDocumentNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.Pokladni:
+                    case DocumentTypeEnum.ReceiptCashTransaction:
                         docPopisek = string.Format(IsCashTransactionWithLiquidation ? GetLocalizedString("ReceiptCashTransactionNumberOf") : GetLocalizedString("VatPayerReceiptCashTransactionNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.Prevodka:
+                    case DocumentTypeEnum.ExpenseCashTransaction:
                         docPopisek = string.Format(GetLocalizedString("ExpenseCashTransactionNumberOf"), CisloDokladu);
                         break;
                     case DocumentTypeEnum.SaleVoucher:
@@ -284,16 +284,16 @@ namespace Velsara.Pdf.PDF
                     case DocumentTypeEnum.SaleVoucherDeposit:
                         docPopisek = string.Format(GetLocalizedString("VatPayerSaleVoucherDepositNumberOf"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.Order:
+                    case DocumentTypeEnum.ReceivedOrder:
                         docPopisek = GetLocalizedString("ReceivedOrderTitle");
                         break;
                     case DocumentTypeEnum.IssueSlip:
                         docPopisek = string.Format(GetLocalizedString("IssueSlipTitle"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.Offer:
+                    case DocumentTypeEnum.IssuedOffer:
                         docPopisek = string.Format(GetLocalizedString("IssuedOfferTitle"), CisloDokladu);
                         break;
-                    case DocumentTypeEnum.PijateFaktury:
+                    case DocumentTypeEnum.ReceivedInvoice:
                         docPopisek = string.Format(GetLocalizedString("ReceivedInvoiceTitle"), CisloDokladu);
                         break;
                     default:
@@ -354,31 +354,31 @@ namespace Velsara.Pdf.PDF
         public override string GetFileName()
         {
             string exportName = GetLocalizedString("ExportInvoiceName");
-            if (DocumentTypeParsed == DocumentTypeEnum.OpravnyDanovyDoklad)
+            if (DocumentTypeParsed == DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument)
             {
                 exportName = GetLocalizedString("ExportIssuedInvoiceCorrectiveTaxDocumentName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.CreditNote)
+            else if (DocumentTypeParsed == DocumentTypeEnum.IssuedInvoiceCreditNote)
             {
                 exportName = GetLocalizedString("ExportIssuedInvoiceCreditNoteName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.DebetNote)
+            else if (DocumentTypeParsed == DocumentTypeEnum.IssuedInvoiceDebitNote)
             {
                 exportName = GetLocalizedString("ExportIssuedInvoiceDebitNoteName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.SimpleInvoice)
+            else if (DocumentTypeParsed == DocumentTypeEnum.AdvanceInvoice)
             {
                 exportName = GetLocalizedString("ExportAdvanceInvoiceName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.CashReceipt)
+            else if (DocumentTypeParsed == DocumentTypeEnum.AdvanceInvoiceTaxDocument)
             {
                 exportName = GetLocalizedString("ExportAdvanceInvoiceTaxDocumentName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.Pokladni)
+            else if (DocumentTypeParsed == DocumentTypeEnum.ReceiptCashTransaction)
             {
                 exportName = GetLocalizedString("ExportReceiptCashTransactionName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.Prevodka)
+            else if (DocumentTypeParsed == DocumentTypeEnum.ExpenseCashTransaction)
             {
                 exportName = GetLocalizedString("ExportExpenseCashTransactionName");
             }
@@ -394,7 +394,7 @@ namespace Velsara.Pdf.PDF
             {
                 exportName = GetLocalizedString("ExportWithdrawlName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.Order)
+            else if (DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder)
             {
                 exportName = GetLocalizedString("ExportReceivedOrderName");
             }
@@ -402,11 +402,11 @@ namespace Velsara.Pdf.PDF
             {
                 exportName = GetLocalizedString("ExportIssueSlipName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.Offer)
+            else if (DocumentTypeParsed == DocumentTypeEnum.IssuedOffer)
             {
                 exportName = GetLocalizedString("ExportIssuedOfferName");
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.PijateFaktury)
+            else if (DocumentTypeParsed == DocumentTypeEnum.ReceivedInvoice)
             {
                 exportName = GetLocalizedString("ExportReceivedInvoiceName");
             }
@@ -517,7 +517,7 @@ namespace Velsara.Pdf.PDF
         {
             // Cash receipts and expense cash transactions show no number block at all, not even
             // the base part.
-            if (DocumentTypeParsed.In(new[] { DocumentTypeEnum.CashReceipt, DocumentTypeEnum.Prevodka }))
+            if (DocumentTypeParsed.In(new[] { DocumentTypeEnum.AdvanceInvoiceTaxDocument, DocumentTypeEnum.ExpenseCashTransaction }))
                 return;
 
             FontRegular.Size = 9;
@@ -530,13 +530,13 @@ namespace Velsara.Pdf.PDF
             double top = StringLayout.Y;
 
             // An order shows only its document reference and skips the base numbers.
-            if (DocumentTypeParsed == DocumentTypeEnum.Order)
+            if (DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder)
             {
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("DokladPopisek"), Doklad), StringApperance, StringLayout);
                 return;
             }
 
-            if (DocumentTypeParsed == DocumentTypeEnum.PijateFaktury)
+            if (DocumentTypeParsed == DocumentTypeEnum.ReceivedInvoice)
             {
                 PdfPage.Graphics.DrawString(
                     string.Format(GetLocalizedString("DocumentNumberText"), SupplierDocumentNumber),
@@ -544,19 +544,19 @@ namespace Velsara.Pdf.PDF
 
                 StringLayout.Y += StringLayout.Height + 3;
             }
-            else if (DocumentTypeParsed == DocumentTypeEnum.Offer)
+            else if (DocumentTypeParsed == DocumentTypeEnum.IssuedOffer)
             {
                 // An offer skips the symbols and the base numbers as well.
                 return;
             }
 
-            if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.Pokladni, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
+            if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.ReceiptCashTransaction, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
             {
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("VarSymbolPopisek"), VarSymb),
                     StringApperance, StringLayout);
             }
 
-            if (DocumentTypeParsed == DocumentTypeEnum.PijateFaktury)
+            if (DocumentTypeParsed == DocumentTypeEnum.ReceivedInvoice)
             {
                 StringLayout.Y += StringLayout.Height + 3;
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("SpecificSymbolText"), SpecificSymb),
@@ -569,7 +569,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = 0.14 * PdfPage.Width;
             StringLayout.Y = top;
 
-            if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.Pokladni, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
+            if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.ReceiptCashTransaction, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
             {
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("KonstSymbolPopisek"), KonstSymb),
                     StringApperance, StringLayout);
@@ -599,30 +599,30 @@ namespace Velsara.Pdf.PDF
             // because both step down from the same top with identical spacing.
             switch (DocumentTypeParsed)
             {
-                case DocumentTypeEnum.Invoice:
-                case DocumentTypeEnum.CreditNote:
-                case DocumentTypeEnum.DebetNote:
-                case DocumentTypeEnum.OpravnyDanovyDoklad:
-                case DocumentTypeEnum.PijateFaktury:
+                case DocumentTypeEnum.IssuedInvoice:
+                case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
+                case DocumentTypeEnum.ReceivedInvoice:
                     AddLabel(DatVystaveniPopisek);
                     AddLabel(GetLocalizedString("DatumSplatnostiPopisek"), false);
                     AddLabel(DatUskutecneniPopisek, false);
                     AddLabel(GetLocalizedString("FormaUhradyPopisek"), false, true);
                     break;
 
-                case DocumentTypeEnum.SimpleInvoice:
+                case DocumentTypeEnum.AdvanceInvoice:
                     AddLabel(DatVystaveniPopisek);
                     AddLabel(GetLocalizedString("DatumSplatnostiPopisek"), false);
                     AddLabel(GetLocalizedString("FormaUhradyPopisek"), false, true);
                     break;
 
-                case DocumentTypeEnum.CashReceipt:
+                case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                     AddLabel(DatVystaveniPopisek);
                     AddLabel(DatUskutecneniPopisek, false);
                     break;
 
-                case DocumentTypeEnum.Pokladni:
-                case DocumentTypeEnum.Prevodka:
+                case DocumentTypeEnum.ReceiptCashTransaction:
+                case DocumentTypeEnum.ExpenseCashTransaction:
                     AddLabel(DatVystaveniPopisek);
                     AddLabel(GetLocalizedString("DatumPlatbyPopisek"), false);
                     // Cash transactions print the taxable-supply date unless the cash register
@@ -651,7 +651,7 @@ namespace Velsara.Pdf.PDF
                     AddLabel(DatVystaveniPopisek);
                     break;
 
-                case DocumentTypeEnum.Order:
+                case DocumentTypeEnum.ReceivedOrder:
                     AddLabel(DatVystaveniPopisek);
                     AddLabel(GetLocalizedString("ObjednavkaPopisekBezCisla"), false);
                     AddLabel(GetLocalizedString("DokladPopisekBezCisla"), false);
@@ -661,7 +661,7 @@ namespace Velsara.Pdf.PDF
                     }
                     break;
 
-                case DocumentTypeEnum.Offer:
+                case DocumentTypeEnum.IssuedOffer:
                     AddLabel(GetLocalizedString("OfferNoLabel"));
                     AddLabel(GetLocalizedString("DateLabel"), false);
                     AddLabel(GetLocalizedString("ValidityTo"), false);
@@ -691,30 +691,30 @@ namespace Velsara.Pdf.PDF
 
             switch (DocumentTypeParsed)
             {
-                case DocumentTypeEnum.Invoice:
-                case DocumentTypeEnum.CreditNote:
-                case DocumentTypeEnum.DebetNote:
-                case DocumentTypeEnum.OpravnyDanovyDoklad:
-                case DocumentTypeEnum.PijateFaktury:
+                case DocumentTypeEnum.IssuedInvoice:
+                case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
+                case DocumentTypeEnum.ReceivedInvoice:
                     AddValue(DatVystav.Date.ToString(DateFormatString));
                     AddValue(DatSplat.Date.ToString(DateFormatString), false);
                     AddValue(datUskutecneni, false, false, false, PdfRendererConstants.BlueBrush);
                     AddValue(PdfAdditionalData.PaymentTypeName, false, true, true);
                     break;
 
-                case DocumentTypeEnum.SimpleInvoice:
+                case DocumentTypeEnum.AdvanceInvoice:
                     AddValue(DatVystav.Date.ToString(DateFormatString));
                     AddValue(DatSplat.Date.ToString(DateFormatString), false);
                     AddValue(PdfAdditionalData.PaymentTypeName, false, true, true);
                     break;
 
-                case DocumentTypeEnum.CashReceipt:
+                case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                     AddValue(DatVystav.Date.ToString(DateFormatString));
                     AddValue(datUskutecneni, false);
                     break;
 
-                case DocumentTypeEnum.Pokladni:
-                case DocumentTypeEnum.Prevodka:
+                case DocumentTypeEnum.ReceiptCashTransaction:
+                case DocumentTypeEnum.ExpenseCashTransaction:
                     AddValue(DatVystav.Date.ToString(DateFormatString));
                     AddValue(DatSplat.Date.ToString(DateFormatString), false);
                     if (!IsCashTransactionWithLiquidation || IsNonVatPayer)
@@ -742,7 +742,7 @@ namespace Velsara.Pdf.PDF
 
                     break;
 
-                case DocumentTypeEnum.Order:
+                case DocumentTypeEnum.ReceivedOrder:
                     AddValue(DatVystav.Date.ToString(DateFormatString));
                     AddValue(CisloDokladu, false);
                     AddValue(Doklad, false);
@@ -752,7 +752,7 @@ namespace Velsara.Pdf.PDF
                     }
                     break;
 
-                case DocumentTypeEnum.Offer:
+                case DocumentTypeEnum.IssuedOffer:
                     AddValue(CisloDokladu);
                     AddValue(DatVystav.Date.ToString(DateFormatString), false);
                     // The Offer label list always prints ValidityTo, but the value is printed only
@@ -780,14 +780,14 @@ namespace Velsara.Pdf.PDF
 
             switch (DocumentTypeParsed)
             {
-                case DocumentTypeEnum.Invoice:
-                case DocumentTypeEnum.CreditNote:
-                case DocumentTypeEnum.DebetNote:
-                case DocumentTypeEnum.OpravnyDanovyDoklad:
-                case DocumentTypeEnum.PijateFaktury:
-                case DocumentTypeEnum.Pokladni:
-                case DocumentTypeEnum.Order:
-                case DocumentTypeEnum.Prevodka:
+                case DocumentTypeEnum.IssuedInvoice:
+                case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
+                case DocumentTypeEnum.ReceivedInvoice:
+                case DocumentTypeEnum.ReceiptCashTransaction:
+                case DocumentTypeEnum.ReceivedOrder:
+                case DocumentTypeEnum.ExpenseCashTransaction:
                     // Box height is rows × (3pt gap + row height). Example: 3 rows at a 10pt font
                     // give 3 × 3 + 3 × 10 = 39pt, starting 3pt above the first value.
                     PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, 0.30 * PdfPage.Width, top - 3, 0.12 * PdfPage.Width, pocetLabelu * 3 + pocetLabelu * StringLayout.Height);
@@ -797,8 +797,8 @@ namespace Velsara.Pdf.PDF
                     if (!IsCashTransactionWithLiquidation || IsNonVatPayer) PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.30 * PdfPage.Width, top + 2 * StringLayout.Height + 3), new PdfPoint(0.42 * PdfPage.Width, top + 2 * StringLayout.Height + 3));
                     break;
 
-                case DocumentTypeEnum.SimpleInvoice:
-                case DocumentTypeEnum.CashReceipt:
+                case DocumentTypeEnum.AdvanceInvoice:
+                case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                 case DocumentTypeEnum.SaleVoucher:
                 case DocumentTypeEnum.IssueSlip:
                     // This box frames two rows for these types. Any values beyond the second row,
@@ -807,7 +807,7 @@ namespace Velsara.Pdf.PDF
                     PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.30 * PdfPage.Width, top + StringLayout.Height), new PdfPoint(0.42 * PdfPage.Width, top + StringLayout.Height));
                     break;
 
-                case DocumentTypeEnum.Offer:
+                case DocumentTypeEnum.IssuedOffer:
                     PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, 0.30 * PdfPage.Width, top - 3, 0.12 * PdfPage.Width, 3 * 3 + 3 * StringLayout.Height);
                     PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.30 * PdfPage.Width, top + StringLayout.Height), new PdfPoint(0.42 * PdfPage.Width, top + StringLayout.Height));
                     PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.30 * PdfPage.Width, top + 2 * StringLayout.Height + 3), new PdfPoint(0.42 * PdfPage.Width, top + 2 * StringLayout.Height + 3));
@@ -886,7 +886,7 @@ namespace Velsara.Pdf.PDF
 
         protected void AddNewBankAccountSection()
         {
-            if (DocumentTypeParsed != DocumentTypeEnum.PijateFaktury) return;
+            if (DocumentTypeParsed != DocumentTypeEnum.ReceivedInvoice) return;
             float ibanShiftPosition = GetIbanShiftPosition();
             // The bank account and cash register blocks start at 0.239 of the page height, 0.001
             // above the date block.
@@ -918,6 +918,89 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawString(finalAccountName, StringApperance, StringLayout);
         }
 
+        /// <summary>
+        /// Left column between the supplier block and the dates: the cash register of the
+        /// document, or else the bank, the account number and, when set, the IBAN and SWIFT. The
+        /// IBAN rows use the 0.05 of the page that a visible IBAN shifts the dates down by.
+        /// </summary>
+        protected void AddBankAccountOrCashRegisterSection()
+        {
+            FontRegular.Size = 9;
+            StringApperance.Font = FontRegular;
+            StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+            StringLayout.Height = FontRegular.Size;
+            StringLayout.Y = 0.24f * PdfPage.Height - 2 * (FontRegular.Size + 3) - 3;
+
+            var rows = new List<Tuple<string, string>>();
+            if (ExistCashRegister)
+            {
+                // An expense cash transaction names its register on the right side instead.
+                if (DocumentTypeParsed != DocumentTypeEnum.ExpenseCashTransaction)
+                {
+                    rows.Add(Tuple.Create(GetLocalizedString("PokladnaPopisek"), NazevPokladny));
+                }
+            }
+            else if (!string.IsNullOrWhiteSpace(CisloUctuPrefix) || IsIbanVisible)
+            {
+                string separator = !string.IsNullOrWhiteSpace(CisloUctuPrefix) && !string.IsNullOrWhiteSpace(CisloUctuPostfix) ? "/" : string.Empty;
+                rows.Add(Tuple.Create(GetLocalizedString("BankaPopisek"), BankaNazev));
+                rows.Add(Tuple.Create(GetLocalizedString("CisloUctuPopisek"), CisloUctuPrefix + separator + CisloUctuPostfix));
+                if (IsIbanVisible)
+                {
+                    rows.Add(Tuple.Create(GetLocalizedString("IbanPopisek"), IBAN));
+                    rows.Add(Tuple.Create(GetLocalizedString("SwiftPopisek"), SWIFT));
+                }
+            }
+
+            foreach (var row in rows)
+            {
+                StringApperance.Brush = PdfRendererConstants.BlueBrush;
+                StringLayout.X = LeftTextPadding;
+                StringLayout.Width = 0.08 * PdfPage.Width;
+                PdfPage.Graphics.DrawString(row.Item1, StringApperance, StringLayout);
+                StringApperance.Brush = PdfRendererConstants.BlackBrush;
+                StringLayout.X = LeftTextPadding + StringLayout.Width;
+                StringLayout.Width = 0.42 * PdfPage.Width - StringLayout.X;
+                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringApperance, StringLayout);
+                StringLayout.Y += StringLayout.Height + 3;
+            }
+        }
+
+        /// <summary>
+        /// Right column under the customer box: the final recipient when any of its fields is
+        /// set. Received invoices and expense cash transactions use this place for the supplier's
+        /// account and the cash register.
+        /// </summary>
+        protected void AddDeliveryAddressSection()
+        {
+            if (DocumentTypeParsed.In(DocumentTypeEnum.ReceivedInvoice, DocumentTypeEnum.ExpenseCashTransaction))
+                return;
+
+            string address = GetAddressKonecnyPrijemce(NazevKonPrij, OddeleniKonPrij, JmenoKonPrij, UliceKonPrij, PscKonPrij, MestoKonPrij);
+            if (string.IsNullOrWhiteSpace(address))
+                return;
+
+            float top = 0.239f + GetIbanShiftPosition();
+            FontRegular.Size = 8;
+            StringApperance.Font = FontRegular;
+            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+            StringLayout.X = 0.54 * PdfPage.Width;
+            StringLayout.Y = top * PdfPage.Height;
+            StringLayout.Width = 0.38 * PdfPage.Width;
+            StringLayout.Height = FontRegular.Size;
+            PdfPage.Graphics.DrawString(GetLocalizedString("KonPrijemcePopisek"), StringApperance, StringLayout);
+
+            FontRegular.Size = 10;
+            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringLayout.X = 0.57 * PdfPage.Width;
+            StringLayout.Y = (top + 0.014f) * PdfPage.Height;
+            StringLayout.Height = 4 * FontRegular.Size;
+            PdfPage.Graphics.DrawString(address, StringApperance, StringLayout);
+        }
+
         private float GetIbanShiftPosition()
         {
             if (!IsIbanVisible)
@@ -929,7 +1012,7 @@ namespace Velsara.Pdf.PDF
 
         protected void AddIssuingFromCashRegisterSection()
         {
-            if (DocumentTypeParsed != DocumentTypeEnum.Prevodka) return;
+            if (DocumentTypeParsed != DocumentTypeEnum.ExpenseCashTransaction) return;
 
             float ibanShiftPosition = GetIbanShiftPosition();
             string popisek = GetLocalizedString("IssuingFromCashRegister");
@@ -1044,7 +1127,7 @@ namespace Velsara.Pdf.PDF
 
         private void AddExhibitAndSupplierSignatureSection(float relativePositionX, float relativePositionY)
         {
-            if(DocumentTypeParsed != DocumentTypeEnum.Prevodka)
+            if(DocumentTypeParsed != DocumentTypeEnum.ExpenseCashTransaction)
             {
                 return;
             }
@@ -1210,6 +1293,213 @@ namespace Velsara.Pdf.PDF
         #endregion DrawContent
 
         #region DrawFooter
+
+        private bool IsCompanyRegistrationInVisible => !string.IsNullOrWhiteSpace(CompanyRegister);
+
+        private bool IsCompanyInvoiceWarningVisible => !string.IsNullOrWhiteSpace(CompanyInvoiceWarning);
+
+        /// <summary>
+        /// Under the items: the note, the reverse-charge notice, the issuer with the stamp, the
+        /// received payments and the signature captions; from RekapitulaceY down the VAT
+        /// recapitulation, the EET data and the QR code; at the bottom the register entry and the
+        /// invoice warning. What the items leave below the footer start goes on a new page.
+        /// </summary>
+        protected override void DrawFooter(float relativePositionY, PdfImage stamp)
+        {
+            double usedHeight = DrawNote(relativePositionY * PdfPage.Height);
+
+            double qrCodeSize = IsQrCodeGeneratingEnabledForPdf && PdfQrCodeManager != null && PdfQrCodeManager.CalculateQrCodeHeight(PdfPage) > 0
+                ? 0.16 * PdfPage.Width
+                : 0;
+            double recapitulationTop = rekapitulaceYplatce * PdfPage.Height;
+            double footerTop = Math.Min((1 - FooterMinHeight) * PdfPage.Height, recapitulationTop - qrCodeSize - 4);
+            if (usedHeight > footerTop)
+            {
+                AddPage();
+                usedHeight = 0.033f * PdfPage.Height + FontRegular.Size;
+            }
+
+            GetVatPrices(out decimal priceLow, out decimal priceHigh, out decimal priceThird, out decimal pricePdp, out bool reverseCharge);
+
+            float relativeY = (float)(usedHeight / PdfPage.Height);
+            float danOdvedeZakaznikPositionY = 0;
+            float vystavilPositionY = 0;
+            SetPositions(reverseCharge, ref relativeY, ref danOdvedeZakaznikPositionY, ref vystavilPositionY);
+            if (reverseCharge)
+            {
+                FontRegular.Size = 9;
+                StringApperance.Font = FontRegular;
+                StringApperance.Brush = PdfRendererConstants.BlackBrush;
+                StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+                StringLayout.X = LeftTextPadding;
+                StringLayout.Y = danOdvedeZakaznikPositionY;
+                StringLayout.Width = AvailablePdfTextWidth;
+                StringLayout.Height = FontRegular.Size;
+                PdfPage.Graphics.DrawString(GetLocalizedString("DanOdvedeZakaznikPopisek"), StringApperance, StringLayout);
+            }
+
+            double issuedHeight = DrawIssued(vystavilPositionY);
+            DrawStamp((float)(vystavilPositionY + issuedHeight), stamp);
+
+            if (SaleVoucherPaymentTypes != null && SaleVoucherPaymentTypes.Count > 0 && DocumentTypeParsed.In(SaleVoucherDocumentTypes))
+            {
+                DrawPaymentTypes(0.55 * PdfPage.Width, vystavilPositionY);
+            }
+
+            AddExhibitAndSupplierSignatureSection(0.55f, relativeY);
+
+            Rekapitulace(priceLow, priceHigh, pricePdp, priceThird);
+            DrawEetData(recapitulationTop + VatRecapitulationHeight * PdfPage.Height + 3);
+
+            if (qrCodeSize > 0)
+            {
+                PdfQrCodeManager.DrawQrCode(PdfPage, 0.93 * PdfPage.Width - qrCodeSize, recapitulationTop - qrCodeSize - 4, StringApperance);
+            }
+
+            // The register and the warning end just above the created-in line of the page frame.
+            double registerHeight = CalculateHeightCompanyRegistrationAndInvWarning();
+            if (registerHeight > 0)
+            {
+                double registerY = 0.97f * PdfPage.Height - 7 * 2 - registerHeight - 2;
+                if (!WillCompanyRegisterAndWarningFitOnPageWhenIssuedPersonAndStampIsRendered(vystavilPositionY, stamp, registerY))
+                {
+                    AddPage();
+                    registerY = 0.033f * PdfPage.Height + FontRegular.Size;
+                }
+                DrawCompanyRegistrationAndInvWarning(LeftTextPadding, registerY);
+            }
+        }
+
+        /// <summary>
+        /// Draws the note below the items in 10pt lines, page by page as SplitNoteByPageHeight cuts
+        /// it, and returns the Y below it.
+        /// </summary>
+        private double DrawNote(double usedHeight)
+        {
+            if (string.IsNullOrWhiteSpace(Poznamka))
+                return usedHeight;
+
+            foreach (var textRow in SplitNoteByPageHeight())
+            {
+                if (usedHeight + textRow.Item2 > 0.97f * PdfPage.Height - 3 * FontRegular.Size)
+                {
+                    AddPage();
+                    usedHeight = 0.033f * PdfPage.Height;
+                }
+                FontRegular.Size = 10;
+                usedHeight += FontRegular.Size;
+                StringApperance.Brush = PdfRendererConstants.BlueBrush;
+                StringApperance.Font = FontRegular;
+                StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+                StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+                StringLayout.X = LeftTextPadding;
+                StringLayout.Width = AvailablePdfTextWidth;
+                StringLayout.Height = FontRegular.Size;
+                foreach (var line in textRow.Item1)
+                {
+                    StringLayout.Y = usedHeight;
+                    PdfPage.Graphics.DrawString(line.Text, StringApperance, StringLayout);
+                    usedHeight += FontRegular.Size;
+                }
+            }
+            return usedHeight;
+        }
+
+        /// <summary>
+        /// VAT recapitulation of a VAT payer from RekapitulaceY down: one row per VAT rate with the
+        /// base, the VAT and the total, then the reverse-charge amounts that are not zero. A
+        /// non-payer overrides it with nothing.
+        /// </summary>
+        protected virtual void Rekapitulace(decimal pricePDPlow, decimal pricePDPhigh, decimal pricePdp, decimal pricePDPthird)
+        {
+            double rowHeight = 0.015 * PdfPage.Height;
+            FontRegular.Size = 8;
+            StringApperance.Font = FontRegular;
+            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+            StringLayout.Height = FontRegular.Size;
+            StringLayout.Y = rekapitulaceYplatce * PdfPage.Height;
+
+            DrawRecapitulationRow(GetLocalizedString("VatPercentage"), GetLocalizedString("TotalPriceWithoutVat"), GetLocalizedString("Vat"), GetLocalizedString("TotalPrice"));
+            PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, new PdfPoint(0.5 * PdfPage.Width, StringLayout.Y + FontRegular.Size + 1), new PdfPoint(0.93 * PdfPage.Width, StringLayout.Y + FontRegular.Size + 1));
+            for (int i = 0; i < VatRateItemsCount; i++)
+            {
+                GetDataForRecapitulation(i, out string sPrice, out string sPriceVat, out string sPriceVatSum);
+                StringLayout.Y += rowHeight;
+                DrawRecapitulationRow(GetVatRateItemValue(i), sPrice, sPriceVat, sPriceVatSum);
+            }
+
+            var reverseChargeRows = new[]
+            {
+                Tuple.Create("ReverseChargeBaseVatRateLabel", pricePDPhigh),
+                Tuple.Create("ReverseChargeCuteVatRateLabel", pricePDPlow),
+                Tuple.Create("ReverseChargeCuteVatRate2Label", pricePDPthird),
+                Tuple.Create("ReverseChargeLabel", pricePdp)
+            };
+            foreach (var row in reverseChargeRows.Where(r => r.Item2 != 0))
+            {
+                StringLayout.Y += rowHeight;
+                DrawRecapitulationRow(GetLocalizedString(row.Item1), string.Format("{0:N}", row.Item2), string.Empty, string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// One recapitulation row: the rate left-aligned from half the page, the three amounts
+        /// right-aligned in equal columns up to 0.93 of the width.
+        /// </summary>
+        private void DrawRecapitulationRow(string rate, string price, string vat, string total)
+        {
+            StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            StringLayout.X = 0.5 * PdfPage.Width;
+            StringLayout.Width = 0.13 * PdfPage.Width;
+            PdfPage.Graphics.DrawString(rate ?? string.Empty, StringApperance, StringLayout);
+            StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
+            StringLayout.Width = 0.1 * PdfPage.Width;
+            string[] values = { price, vat, total };
+            for (int i = 0; i < values.Length; i++)
+            {
+                StringLayout.X = (0.63 + 0.1 * i) * PdfPage.Width;
+                PdfPage.Graphics.DrawString(values[i] ?? string.Empty, StringApperance, StringLayout);
+            }
+        }
+
+        /// <summary>
+        /// The sales record data of a document sent to EET, one label and value per row, under the
+        /// recapitulation.
+        /// </summary>
+        private void DrawEetData(double top)
+        {
+            if (!IsIEetDocument)
+                return;
+
+            var rows = new[]
+            {
+                Tuple.Create("RezimEetPopisek", RezimEET),
+                Tuple.Create("DatumTrzbyPopisek", DatumTrzby),
+                Tuple.Create("ProvozovnaPopisek", Provozovna),
+                Tuple.Create("PokladnaPopisek", Pokladna),
+                Tuple.Create("FikPopisek", FIK),
+                Tuple.Create("BkpPopisek", BKP),
+                Tuple.Create("PkpPopisek", PKP)
+            };
+            FontRegular.Size = 7;
+            StringApperance.Font = FontRegular;
+            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+            StringLayout.Height = FontRegular.Size;
+            StringLayout.Y = top;
+            foreach (var row in rows)
+            {
+                StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+                StringLayout.X = 0.5 * PdfPage.Width;
+                StringLayout.Width = 0.13 * PdfPage.Width;
+                PdfPage.Graphics.DrawString(GetLocalizedString(row.Item1), StringApperance, StringLayout);
+                StringLayout.X = 0.63 * PdfPage.Width;
+                StringLayout.Width = 0.3 * PdfPage.Width;
+                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringApperance, StringLayout);
+                StringLayout.Y += FontRegular.Size + 1;
+            }
+        }
 
         private PdfPoint DrawCompanyRegistrationAndInvWarning(double startPositionX, double startPositionY)
         {

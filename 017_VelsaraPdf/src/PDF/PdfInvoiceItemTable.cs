@@ -341,14 +341,14 @@ namespace Velsara.Pdf.PDF
             if (_firstTable)
             {
                 DrawTitle();
-                if (DocumentTypeParsed.In(DocumentTypeEnum.Dodavkaprijata) && IsItemTemplateDescriptionPrinted)
+                if (DocumentTypeParsed.In(DocumentTypeEnum.ReceivedStandardInvoice) && IsItemTemplateDescriptionPrinted)
                     DrawDetailText();
             }
 
             // Cash-sale documents first list the received payments. The item table is reached only
             // when the payments ran out of space (offsetPayment is set); otherwise the method
             // returns right after the payment sum section.
-            if (DocumentTypeParsed.In(DocumentTypeEnum.TrzbaVHotovosti, DocumentTypeEnum.TrzbaVHotovostiLikvidace))
+            if (DocumentTypeParsed.In(DocumentTypeEnum.IssuedCashBillOfSale, DocumentTypeEnum.IssuedCashBillReturn))
             {
                 DrawPaymentTypeHeader();
                 // Reserves one row of height for the header just drawn.
@@ -515,6 +515,89 @@ namespace Velsara.Pdf.PDF
             }
 
             return Document.SaleVoucherPaymentTypes.Count;
+        }
+
+        /// <summary>
+        /// Draws the totals under the last item between two rules: the sum of the items, the paid
+        /// advances when any were deducted, the rounding when it is not zero and the amount to pay.
+        /// Returns false without drawing when the section does not fit in the item area, so the
+        /// caller draws it on the next page.
+        /// </summary>
+        private bool DrawSumSection(PdfInvoiceSumData data)
+        {
+            bool hasLiquidation = data.SumLiquidationPriceFromItems != 0 || data.SumLiquidationVatFromItems != 0;
+            bool hasRounding = CanShowLineWithRounding(data.Rounding);
+            float rowHeight = ItemFontSize + 3;
+            // 0.05 of the page holds three rows; each further row adds its own height.
+            float sectionHeight = SumSectionHeight * (float)PdfPage.Height + (hasLiquidation && hasRounding ? rowHeight : 0);
+            if (sectionHeight + ItemFontSize >= _itemListAbsoluteHeight - ItemListCurrentAbsoluteHeight)
+            {
+                return false;
+            }
+
+            PdfStringAppearanceOptions sao = new PdfStringAppearanceOptions();
+            PdfStringLayoutOptions slo = new PdfStringLayoutOptions();
+            float itemStartPosition = itemListStartY * (float)PdfPage.Height + ItemFontSize;
+            float top = itemStartPosition + ItemListCurrentAbsoluteHeight;
+            PdfPage.Graphics.DrawLine(new PdfPen(PdfRgbColor.Black, 0.5), new PdfPoint(0.05f * PdfPage.Width, top), new PdfPoint((1f - 0.05f) * PdfPage.Width, top));
+
+            sao.Brush = PdfRendererConstants.BlackBrush;
+            FontNarrow.Size = ItemFontSize;
+            FontBold.Size = ItemFontSize;
+            slo.VerticalAlign = PdfStringVerticalAlign.Top;
+            slo.Height = ItemFontSize;
+            slo.Y = top + 3;
+
+            DrawSumRow(sao, slo, GetLocalizedString("SumOfItems"), FontNarrow, data.SumOfItemsPrice, data.SumOfItemsVat);
+            if (hasLiquidation)
+            {
+                slo.Y += rowHeight;
+                DrawSumRow(sao, slo, GetLocalizedString("PaidAdvance"), FontNarrow, data.SumLiquidationPriceFromItems, data.SumLiquidationVatFromItems);
+            }
+            if (hasRounding)
+            {
+                slo.Y += rowHeight;
+                DrawSumRow(sao, slo, GetLocalizedString("Rounding"), FontNarrow, null, null, data.Rounding.Value);
+            }
+            slo.Y += rowHeight;
+            DrawSumRow(sao, slo, $"{GetLocalizedString("TotalToPayUpperCase")} {GetCurrencySymbol()}", FontBold, null, null, data.TotalToPay);
+
+            PdfPage.Graphics.DrawLine(new PdfPen(PdfRgbColor.Black, 0.5), new PdfPoint(0.05f * PdfPage.Width, top + sectionHeight), new PdfPoint((1f - 0.05f) * PdfPage.Width, top + sectionHeight));
+
+            // As in the payment sum section, the tracked height becomes the absolute bottom of
+            // the section, which the footer starts from.
+            ItemListCurrentAbsoluteHeight += itemStartPosition + sectionHeight;
+            return true;
+        }
+
+        /// <summary>
+        /// One totals row: the label in the name column and the amounts in the price, VAT and
+        /// total columns that are shown. The total is price plus VAT unless given.
+        /// </summary>
+        private void DrawSumRow(PdfStringAppearanceOptions sao, PdfStringLayoutOptions slo, string label, PdfFont font, decimal? price, decimal? vat, decimal? total = null)
+        {
+            sao.Font = font;
+            slo.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            slo.X = verticalPagePadding;
+            slo.Width = (CenaColumnX - NazevCollumnX) * PdfPage.Width;
+            PdfPage.Graphics.DrawString(label, sao, slo);
+
+            slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
+            if (price.HasValue && VisibleCol[4])
+            {
+                slo.X = CenaColumnX * PdfPage.Width;
+                slo.Width = CenaColumnWidth * PdfPage.Width;
+                PdfPage.Graphics.DrawString($"{price.Value:N2}", sao, slo);
+            }
+            if (vat.HasValue && VisibleCol[6])
+            {
+                slo.X = DphColumnX * PdfPage.Width;
+                slo.Width = DphColumnWidth * PdfPage.Width;
+                PdfPage.Graphics.DrawString($"{vat.Value:N2}", sao, slo);
+            }
+            slo.X = CelkemColumnX * PdfPage.Width;
+            slo.Width = CelkemColumnWidth * PdfPage.Width;
+            PdfPage.Graphics.DrawString($"{total ?? (price ?? 0) + (vat ?? 0):N2}", sao, slo);
         }
 
         private string GetCurrencySymbol()

@@ -82,17 +82,17 @@ namespace Velsara.Pdf.PDF
                                     : GetLocalizedString("InvoiceNumberOf");
                             break;
                         }
-                    case Common.Constants.Enums.DocumentTypeEnum.CorrectiveTaxDocument:
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                         {
                             invoiceDokladPopisek = GetLocalizedString("IssuedInvoiceCorrectiveTaxDocumentNumberOf");
                             break;
                         }
-                    case Common.Constants.Enums.DocumentTypeEnum.CreditNote:
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCreditNote:
                         {
                             invoiceDokladPopisek = GetLocalizedString("IssuedInvoiceCreditNoteNumberOf");
                             break;
                         }
-                    case Common.Constants.Enums.DocumentTypeEnum.DebitNote:
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceDebitNote:
                         {
                             invoiceDokladPopisek = GetLocalizedString("IssuedInvoiceDebitNoteNumberOf");
                             break;
@@ -123,12 +123,12 @@ namespace Velsara.Pdf.PDF
                                                        : GetLocalizedString("SaleVoucherNumberOf");
                             break;
                         }
-                    case Common.Constants.Enums.DocumentTypeEnum.DepositSlip:
+                    case Common.Constants.Enums.DocumentTypeEnum.SaleVoucherDeposit:
                         {
                             invoiceDokladPopisek = HasItemWithNonZeroVatRate ? GetLocalizedString("VatPayerDepositNumberOf") : GetLocalizedString("DepositNumberOf");
                             break;
                         }
-                    case Common.Constants.Enums.DocumentTypeEnum.WithdrawalOrder:
+                    case Common.Constants.Enums.DocumentTypeEnum.SaleVoucherWithdrawal:
                         {
                             invoiceDokladPopisek = HasItemWithNonZeroVatRate
                                                        ? GetLocalizedString("VatPayerWithdrawalNumberOf")

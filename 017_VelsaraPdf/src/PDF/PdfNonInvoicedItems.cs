@@ -119,7 +119,7 @@ namespace Velsara.Pdf.PDF
             this.rectangleStartY = usedHeight;
             this.StringApperance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
             #region Headline
             this.StringLayout.X = this.AbsoluteSideContentPadding;
@@ -219,7 +219,7 @@ namespace Velsara.Pdf.PDF
             usedHeight += textSize.Height * LineHeightMargin * 2 + 12;
             this.StringApperance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
             this.StringLayout.X = this.AbsoluteSideContentPadding;
             this.StringLayout.Y = usedHeight;
@@ -356,7 +356,7 @@ namespace Velsara.Pdf.PDF
             usedHeight += textSize.Height * LineHeightMargin + 2;
             this.StringApperance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
             this.StringLayout.X = this.AbsoluteSideContentPadding;
             this.StringLayout.Y = usedHeight;
@@ -491,7 +491,7 @@ namespace Velsara.Pdf.PDF
 
             this.StringApperance.Font = this.FontRegular;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
             this.StringLayout.X = this.AbsoluteSideContentPadding;
             this.StringLayout.Y = usedHeight;

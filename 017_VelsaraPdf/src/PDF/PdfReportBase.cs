@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Velsara.Common.Models;
 using Velsara.Pdf.Components.HeadLine;
-using Velsara.Pdf.Components.RegisterInformation;
 using Velsara.Pdf.Constants;
 using Velsara.Pdf.Extensions;
 using Velsara.Pdf.Model;
@@ -17,11 +16,16 @@ namespace Velsara.Pdf.PDF
     /// Base for one report type: the constructor lays out the first page and then calls
     /// GenerateBody, so subclasses get their body drawn before their own constructor body runs.
     /// </summary>
-    public abstract class PdfReportBase<TReportData> : PdfSet where TReportData : ReportBase
+    public abstract class PdfReportBase<TReportData> : PdfSet where TReportData : Model.ReportBase
     {
         #region fields
 
         protected TReportData ReportData;
+
+        /// <summary>
+        /// Fraction of the page height where the frame ends and the footer begins.
+        /// </summary>
+        protected const double LowerLimit = 0.95;
 
         #endregion
 

@@ -163,7 +163,7 @@ namespace Velsara.Pdf.PDF
             usedHeightOfPage = AddLineIndent(usedHeightOfPage);
             usedHeightOfPage = AddLine(usedHeightOfPage, AbsoluteSidePadding);
 
-            usedHeightOfPage = AddGridRow(usedHeightOfPage, PdfStrings.CashRegisterBalance, ReportData.CashRegisterBalance.ToCzString(), true);
+            usedHeightOfPage = AddGridRow(usedHeightOfPage, PdfStrings.CashRegisterBalance, ReportData.CashRegisterBalance.ToCzString(), true, false);
 
 
             return usedHeightOfPage;

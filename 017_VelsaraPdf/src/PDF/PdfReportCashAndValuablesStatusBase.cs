@@ -3,7 +3,6 @@ using Velsara.Common.Models;
 using Velsara.Common.Models.Reports;
 using Velsara.Pdf.Constants;
 using Velsara.Pdf.Resources;
-using Velsara.Pdf.Validation;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Text;
 

@@ -73,7 +73,7 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = 9;
             StringApperance.Font = FontBold;
 
-            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justify;
+            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = usedHeightOfPage;
 
@@ -112,7 +112,7 @@ namespace Velsara.Pdf.PDF
 
             StringApperance.Font = FontBold;
 
-            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justify;
+            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = usedHeightOfPage;
 
@@ -154,7 +154,7 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = 9;
             StringApperance.Font = FontRegular;
 
-            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justify;
+            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = usedHeightOfPage;
 
@@ -295,7 +295,7 @@ namespace Velsara.Pdf.PDF
             // above.
             var footerY = PdfPage.Height - (GetFooterHeight() + FooterIndendHeight);
 
-            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justify;
+            StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = footerY;
 

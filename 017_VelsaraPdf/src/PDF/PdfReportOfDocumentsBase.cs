@@ -5,7 +5,6 @@ using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Pdf.Constants;
 using Velsara.Pdf.Extensions;
-using Velsara.Pdf.Model.Base;
 using Velsara.Pdf.Model.ReportOfDocuments;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
@@ -441,7 +440,7 @@ namespace Velsara.Pdf.PDF
             FontRegular.Size = 8;
             StringApperance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
-            StringLayout.VerticalAlign = PdfStringVerticalAlign.Center;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
             SetDrawingFirstColumn();
             string date = GetLocalizedString("ReportOfDoucmentDateTitle");
             StringLayout.Y = usedHeight;

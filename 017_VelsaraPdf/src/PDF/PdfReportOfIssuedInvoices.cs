@@ -618,7 +618,7 @@ namespace Velsara.Pdf.PDF
         {
             // The Czech language gets its own title key, and every other language uses the other
             // key.
-            return GetLocalizedString(Language == LanguageTypeEnum.Cs ? "ReportOfIssuedInvoiceTypeTitle" : "ReportOfIssuedInvoiceTypeSkTitle");
+            return GetLocalizedString(Language == LanguageTypeEnum.Czech ? "ReportOfIssuedInvoiceTypeTitle" : "ReportOfIssuedInvoiceTypeSkTitle");
         }
     }
 }

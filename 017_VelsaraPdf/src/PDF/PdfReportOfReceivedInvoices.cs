@@ -504,9 +504,9 @@ namespace Velsara.Pdf.PDF
 
         protected override string GetDocumentTypeTitle()
         {
-            // Only Cz chooses the first legend. Every other language, not just Sk, gets the Sk
+            // Only Czech chooses the first legend. Every other language, not just Sk, gets the Sk
             // variant.
-            return Language == LanguageTypeEnum.Cz ? GetLocalizedString("ReportOfIssuedInvoiceTypeTitle") : GetLocalizedString("ReportOfIssuedInvoiceTypeSkTitle");
+            return Language == LanguageTypeEnum.Czech ? GetLocalizedString("ReportOfIssuedInvoiceTypeTitle") : GetLocalizedString("ReportOfIssuedInvoiceTypeSkTitle");
         }
     }
 }

@@ -354,6 +354,33 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawString(WWW, StringApperance, StringLayout);
         }
 
+        /// <summary>
+        /// Draws the order number and order date on the row below the symbol row, right of the
+        /// head divider. Documents without an order number leave the row empty.
+        /// </summary>
+        protected virtual void AddDocumentNumbersSection()
+        {
+            if (string.IsNullOrWhiteSpace(CisloObjednavky))
+                return;
+
+            FontRegular.Size = 9;
+            StringApperance.Font = FontRegular;
+            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
+            StringLayout.X = 0.54 * PdfPage.Width;
+            StringLayout.Y = 0.04f * PdfPage.Height + FontRegular.Size + 3;
+            StringLayout.Width = 0.39 * PdfPage.Width;
+            StringLayout.Height = FontRegular.Size;
+            PdfPage.Graphics.DrawString(string.Format(_varObjednavkaPopisek, CisloObjednavky), StringApperance, StringLayout);
+
+            if (!string.IsNullOrWhiteSpace(DenObjednavky))
+            {
+                StringLayout.Y += StringLayout.Height + 3;
+                PdfPage.Graphics.DrawString($"{_varObjednavkaPopisek2} {DenObjednavky}", StringApperance, StringLayout);
+            }
+        }
+
         protected virtual void AddDocumentOrderSection()
         {
             // No order to add

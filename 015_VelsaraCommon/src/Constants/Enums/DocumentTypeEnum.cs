@@ -38,6 +38,7 @@ namespace Velsara.Common.Constants.Enums
         IssuedStandardDeliveryNote = 30,
         ReceivedStandardInvoice = 31,
         IssuedCashBillOfSale = 32,
-        IssuedCashBillReturn = 33
+        IssuedCashBillReturn = 33,
+        IssuedOrder = 34
     }
 }

@@ -22,6 +22,17 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
         private const double RelativeBankAccountBoxHeight = 0.07f;
 
         /// <summary>
+        /// Height PrintComponent takes from its start down to the bottom of the buyer and bank
+        /// boxes. The numbers or the date row returns its start plus 1.3, which is added to the
+        /// start, and the buyer box is 0.196 of the page tall.
+        /// </summary>
+        public override double CalculateHeight()
+        {
+            double customerBoxHeight = (0.09f + 0.056f + 0.05f) * PdfSet.PdfPage.Height;
+            return AbsoluteStartPointY + 1.3 + customerBoxHeight;
+        }
+
+        /// <summary>
         /// Draws the header top to bottom. The numbers and date sections are mutually exclusive:
         /// whichever one does not apply returns 0, so only one of them moves the running Y. Each
         /// section takes its start as a fraction of page height, so absolute Y is divided by
