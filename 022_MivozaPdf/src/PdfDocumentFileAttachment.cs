@@ -24,10 +24,10 @@ namespace Mivoza.Pdf
             IconSet embeddedFile = new IconSet();
 
             PathFactory embeddedFiles = new PathFactory();
-            embeddedFiles.AttachPane = embeddedFile;
+            embeddedFiles.EmbeddedFile = embeddedFile;
 
             fileSpecification = new RegistryTree();
-            fileSpecification.UncheckFile = embeddedFiles;
+            fileSpecification.FileAttachment = embeddedFiles;
 
             this.RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf
                 PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
 
                 // A missing or unknown /AFRelationship reads as Unspecified.
-                string relationshipName = fileSpecification.OpenPath.GenerateStore("/AFRelationship", "/Unspecified");
+                string relationshipName = fileSpecification.CosContainer.GenerateStore("/AFRelationship", "/Unspecified");
                 if (relationshipName == "/Source")
                 {
                     relationship = PdfFileAttachmentRelationship.Source;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf
             set
             {
                 // The enum name becomes the PDF name, for example Source becomes "/Source".
-                fileSpecification.OpenPath["/AFRelationship"] = new PdfCosName("/" + value.ToString());
+                fileSpecification.CosContainer["/AFRelationship"] = new PdfCosName("/" + value.ToString());
             }
         }
 
@@ -130,9 +130,9 @@ namespace Mivoza.Pdf
             {
                 byte[] data = null;
 
-                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                if (fileSpecification != null && fileSpecification.FileAttachment != null && fileSpecification.FileAttachment.EmbeddedFile != null)
                 {
-                    data = fileSpecification.UncheckFile.AttachPane.OpenPath;
+                    data = fileSpecification.FileAttachment.EmbeddedFile.FileData;
                 }
 
                 return data;
@@ -150,18 +150,18 @@ namespace Mivoza.Pdf
                 {
                     fileSpecification = new RegistryTree();
                 }
-                if (fileSpecification.UncheckFile == null)
+                if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.UncheckFile = new PathFactory();
+                    fileSpecification.FileAttachment = new PathFactory();
                 }
-                if (fileSpecification.UncheckFile.AttachPane == null)
+                if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
                 }
 
-                fileSpecification.UncheckFile.AttachPane.OpenPath = value;
-                fileSpecification.UncheckFile.AttachPane.SplitProject = DateTime.Now;
-                fileSpecification.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+                fileSpecification.FileAttachment.EmbeddedFile.FileData = value;
+                fileSpecification.FileAttachment.EmbeddedFile.CreationTime = DateTime.Now;
+                fileSpecification.FileAttachment.EmbeddedFile.ModificationTime = DateTime.Now;
             }
         }
 
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf
             {
                 // This reads and writes the file specification directly, with no null guard,
                 // unlike Payload.
-                return fileSpecification.AttachPane;
+                return fileSpecification.FileName;
             }
             set
             {
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf
                 // step with the specification's name.
                 if (value != FileName)
                 {
-                    fileSpecification.AttachPane = value;
+                    fileSpecification.FileName = value;
                     nameString.Value = value;
                 }
             }
@@ -197,9 +197,9 @@ namespace Mivoza.Pdf
             {
                 string mimeType = null;
 
-                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                if (fileSpecification != null && fileSpecification.FileAttachment != null && fileSpecification.FileAttachment.EmbeddedFile != null)
                 {
-                    mimeType = fileSpecification.UncheckFile.AttachPane.AttachPane;
+                    mimeType = fileSpecification.FileAttachment.EmbeddedFile.SubType;
                 }
 
                 return mimeType;
@@ -210,18 +210,18 @@ namespace Mivoza.Pdf
                 {
                     fileSpecification = new RegistryTree();
                 }
-                if (fileSpecification.UncheckFile == null)
+                if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.UncheckFile = new PathFactory();
+                    fileSpecification.FileAttachment = new PathFactory();
                 }
-                if (fileSpecification.UncheckFile.AttachPane == null)
+                if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
                 }
 
-                fileSpecification.UncheckFile.AttachPane.AttachPane = value;
+                fileSpecification.FileAttachment.EmbeddedFile.SubType = value;
                 // Changing the MIME type also stamps the modify date.
-                fileSpecification.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+                fileSpecification.FileAttachment.EmbeddedFile.ModificationTime = DateTime.Now;
             }
         }
 
@@ -232,11 +232,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return fileSpecification.SplitProject;
+                return fileSpecification.FileDescription;
             }
             set
             {
-                fileSpecification.SplitProject = value;
+                fileSpecification.FileDescription = value;
                 // Changing the description also stamps the modify date.
                 ModifyDate = DateTime.Now;
             }
@@ -252,9 +252,9 @@ namespace Mivoza.Pdf
                 // If the structure is incomplete, the date reads as DateTime.MinValue.
                 DateTime creationDate = DateTime.MinValue;
 
-                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                if (fileSpecification != null && fileSpecification.FileAttachment != null && fileSpecification.FileAttachment.EmbeddedFile != null)
                 {
-                    creationDate = fileSpecification.UncheckFile.AttachPane.SplitProject;
+                    creationDate = fileSpecification.FileAttachment.EmbeddedFile.CreationTime;
                 }
 
                 return creationDate;
@@ -265,16 +265,16 @@ namespace Mivoza.Pdf
                 {
                     fileSpecification = new RegistryTree();
                 }
-                if (fileSpecification.UncheckFile == null)
+                if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.UncheckFile = new PathFactory();
+                    fileSpecification.FileAttachment = new PathFactory();
                 }
-                if (fileSpecification.UncheckFile.AttachPane == null)
+                if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
                 }
 
-                fileSpecification.UncheckFile.AttachPane.SplitProject = value;
+                fileSpecification.FileAttachment.EmbeddedFile.CreationTime = value;
             }
         }
 
@@ -287,9 +287,9 @@ namespace Mivoza.Pdf
             {
                 DateTime modifyDate = DateTime.MinValue;
 
-                if (fileSpecification != null && fileSpecification.UncheckFile != null && fileSpecification.UncheckFile.AttachPane != null)
+                if (fileSpecification != null && fileSpecification.FileAttachment != null && fileSpecification.FileAttachment.EmbeddedFile != null)
                 {
-                    modifyDate = fileSpecification.UncheckFile.AttachPane.UncheckFile;
+                    modifyDate = fileSpecification.FileAttachment.EmbeddedFile.ModificationTime;
                 }
 
                 return modifyDate;
@@ -300,16 +300,16 @@ namespace Mivoza.Pdf
                 {
                     fileSpecification = new RegistryTree();
                 }
-                if (fileSpecification.UncheckFile == null)
+                if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.UncheckFile = new PathFactory();
+                    fileSpecification.FileAttachment = new PathFactory();
                 }
-                if (fileSpecification.UncheckFile.AttachPane == null)
+                if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.UncheckFile.AttachPane = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
                 }
 
-                fileSpecification.UncheckFile.AttachPane.UncheckFile = value;
+                fileSpecification.FileAttachment.EmbeddedFile.ModificationTime = value;
             }
         }
     }

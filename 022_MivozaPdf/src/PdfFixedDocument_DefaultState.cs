@@ -81,7 +81,7 @@ namespace Mivoza.Pdf
         PdfCosDictionary defaultConfig = this.optionalContentProperties.CosDictionary[PdfNames.D] as PdfCosDictionary;
         // The Order array is rebuilt each time from the display tree, so changes made straight in
         // the COS array are overwritten.
-        defaultConfig[PdfNames.Order] = this.optionalContentProperties.DisplayTree.Nodes.GenerateConnection();
+        defaultConfig[PdfNames.Order] = this.optionalContentProperties.DisplayTree.BuildDisplayTreeCosObject();
         PdfCosArray usageApplications = null;
         // The AS array is written only when at least one usage list has entries, so there is never
         // an empty AS.

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf
 				// 1 ignores a trailing unpaired entry, so a 5-element array yields two ranges.
 				for (int i = 0; i < numsArray.Length - 1; i += 2)
 				{
-					int pageNumber = numsArray.GetNonNegativeInt32(i);
+					int pageNumber = numsArray.GenerateClient(i);
 					PdfCosDictionary pdfPageRange = numsArray[i + 1] as PdfCosDictionary;
 					PdfPageLabelingRange range = new PdfPageLabelingRange(pdfPageRange);
 					range.DocumentPageNumber = pageNumber;
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf
 			// and the range dictionary at 7.
 			PdfCosArray numsArray = this.GetNumsArray(true);
 			numsArray.Insert(2 * index, new PdfCosNumber(newItem.DocumentPageNumber));
-			numsArray.Insert(2 * index + 1, newItem.OpenPath);
+			numsArray.Insert(2 * index + 1, newItem.RangeDictionary);
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf
 
 			PdfCosArray numsArray = this.GetNumsArray(true);
 			numsArray[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
-			numsArray[2 * index + 1] = newItem.OpenPath;
+			numsArray[2 * index + 1] = newItem.RangeDictionary;
 		}
 
 		/// <summary>

@@ -701,7 +701,7 @@ namespace Mivoza.Pdf.Annotations
                     value.URY = temp;
                 }
 
-                this.annotationDictionary[PdfNames.Rect] = value.PrintDevice;
+                this.annotationDictionary[PdfNames.Rect] = value.Boundary;
             }
         }
 

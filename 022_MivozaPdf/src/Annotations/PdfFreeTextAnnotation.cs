@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Annotations
             PdfStringLayoutOptions stringOptions = new PdfStringLayoutOptions();
             stringOptions.Width = width;
 
-            lines = TextFileOptions.SplitProject(contents, normalizedTextFontInstance, stringOptions);
+            lines = TextLayoutHelper.BreakLines(contents, normalizedTextFontInstance, stringOptions);
             // The first baseline sits 2 units below the top plus one line of leading. For example,
             // a box 100 high with a 12-point font gives 100 - 2 - 14.4 = 83.6.
             topStart = height - 2 - (normalizedTextFontInstance.Size * lineSpacing);

@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Content
 
                     for (Int32 j = 0; j < img.Image.ImageCorners.Length; j++)
                     {
-                        img.Image.ImageCorners[j] = img.Image.ImageCorners[j].FixupPoint(this.m_Page);
+                        img.Image.ImageCorners[j] = PageCoordinateHelper.UserToUnnormalizedUser(img.Image.ImageCorners[j], this.m_Page);
                     }
                 }
                 else if (visualObjects[i].Type == PdfVisualObjectType.FormXObject)
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Content
 
                     for (Int32 j = 0; j < form.FormXObjectCorners.Length; j++)
                     {
-                        form.FormXObjectCorners[j] = form.FormXObjectCorners[j].FixupPoint(this.m_Page);
+                        form.FormXObjectCorners[j] = PageCoordinateHelper.UserToUnnormalizedUser(form.FormXObjectCorners[j], this.m_Page);
                     }
 
                     // Nested form content is mapped recursively so its objects share the page
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Content
 
                         for (Int32 k = 0; k < glyph.GlyphCorners.Length; k++)
                         {
-                            glyph.GlyphCorners[k] = glyph.GlyphCorners[k].FixupPoint(this.m_Page);
+                            glyph.GlyphCorners[k] = PageCoordinateHelper.UserToUnnormalizedUser(glyph.GlyphCorners[k], this.m_Page);
                         }
                     }
 
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Content
                         {
                             for (Int32 k = 0; k < path.PathItems[j].Points.Length; k++)
                             {
-                                path.PathItems[j].Points[k] = path.PathItems[j].Points[k].FixupPoint(this.m_Page);
+                                path.PathItems[j].Points[k] = PageCoordinateHelper.UserToUnnormalizedUser(path.PathItems[j].Points[k], this.m_Page);
                             }
                         }
 
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Content
                 {
                     for (Int32 j = 0; j < imageManager.ImageCollection[i].ImageCorners.Length; j++)
                     {
-                        imageManager.ImageCollection[i].ImageCorners[j] = imageManager.ImageCollection[i].ImageCorners[j].FixupPoint(this.m_Page);
+                        imageManager.ImageCollection[i].ImageCorners[j] = PageCoordinateHelper.UserToUnnormalizedUser(imageManager.ImageCollection[i].ImageCorners[j], this.m_Page);
                     }
                 }
 
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.Content
 
                         for (Int32 k = 0; k < glyph.GlyphCorners.Length; k++)
                         {
-                            glyph.GlyphCorners[k].FixupPoint(xMin, yMin, xMax, yMax, pageRotation);
+                            PageCoordinateHelper.UserToUnnormalizedUser(glyph.GlyphCorners[k], xMin, yMin, xMax, yMax, pageRotation);
                         }
                     }
 

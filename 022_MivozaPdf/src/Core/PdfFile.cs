@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Core
 			if(contents != null)
 			{
 				NetworkStack cph = new NetworkStack();
-				cph.DisposeTreeNode = ocgName;
+				cph.OptionalContentGroupName = ocgName;
 				cph.Context = page;
 				
 				// here parse content streams
@@ -403,17 +403,17 @@ namespace Mivoza.Pdf.Core
 
 				// A page is built only if some content matched the group. Otherwise the result is
 				// null.
-				if(cph.ViewVector.Length > 0)
+				if(cph.ContentStream.Length > 0)
 				{
-					cph.ViewVector.Position = 0;
+					cph.ContentStream.Position = 0;
 					PdfCosStream content = new PdfCosStream();
-					content.InternalStream = EmulatorSettings.CloneNetwork(cph.ViewVector);
+					content.InternalStream = EmulatorSettings.CloneNetwork(cph.ContentStream);
 					content[PdfNames.Filter] = PdfNames.FlateDecode;
 					
 					PdfCosDictionary newPage = new PdfCosDictionary();
 					
 					newPage[PdfNames.Contents]  = content;
-					newPage[PdfNames.Resources] = cph.PrintPage;
+					newPage[PdfNames.Resources] = cph.Resources;
 					newPage[PdfNames.MediaBox]  = page[PdfNames.MediaBox];
 					newPage[PdfNames.CropBox]   = page[PdfNames.CropBox];
 					newPage[PdfNames.Rotate]    = page[PdfNames.Rotate];

@@ -187,12 +187,12 @@ namespace Mivoza.Pdf.Forms
             // ReadOnly is cleared around the value change and restored afterwards, so imported
             // values are applied even to read-only fields.
             this.ReadOnly = false;
-            if (settings.HideSymbol.Length > 0)
+            if (settings.Value.Length > 0)
             {
                 // A leading slash is dropped, e.g. "/Yes" becomes "Yes", to match the export
                 // values.
-                int start = settings.HideSymbol.StartsWith("/") ? 1 : 0;
-                this.Value = settings.HideSymbol.Substring(start);
+                int start = settings.Value.StartsWith("/") ? 1 : 0;
+                this.Value = settings.Value.Substring(start);
             }
             this.ReadOnly = old;
 
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Forms
             bool old = this.ReadOnly;
             // Same clear-and-restore of ReadOnly as in ApplyFieldSettings.
             this.ReadOnly = false;
-            this.Value = invoker.UncheckFile;
+            this.Value = invoker.Value;
             this.ReadOnly = old;
         }
         #endregion

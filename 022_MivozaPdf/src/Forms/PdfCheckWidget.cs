@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// A widget dictionary without a /T title is a kid; the field value then lives on
 				// its parent.
-				PdfCosDictionary fieldDictionary = this.Field.IncreaseEmulator;
+				PdfCosDictionary fieldDictionary = this.Field.CosFieldDictionary;
 				if (fieldDictionary.GenerateStore("/T", "") == "")
 				{
 					fieldDictionary = fieldDictionary[PdfNames.Parent] as PdfCosDictionary;
@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Forms
 		internal override void GenerateClient()
 		{
 			// No appearances are generated while this flag is set on the widget rectangle.
-			if (DisposePane.AttachPane)
+			if (DisposePane.IsEmpty)
 			{
 				return;
 			}

@@ -16,35 +16,35 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             // The name and type are each set twice.
-            this.ResolveActivator(name);
+            this.InspectName(name);
             this.Type = PdfFieldType.ComboBox;
 
-            ResolveActivator(name);
+            InspectName(name);
             Type = PdfFieldType.ComboBox;
-            base.IncreaseEmulator[PdfNames.FT] = PdfNames.Ch;
+            base.CosFieldDictionary[PdfNames.FT] = PdfNames.Ch;
 
             // 131072 sets only the combo flag bit of the field flags.
-            base.IncreaseEmulator[PdfNames.Ff] = new PdfCosNumber(131072);
+            base.CosFieldDictionary[PdfNames.Ff] = new PdfCosNumber(131072);
 
-            IncreaseEmulator[PdfNames.Type] = PdfNames.Annot;
-            IncreaseEmulator[PdfNames.Subtype] = PdfNames.Widget;
-            IncreaseEmulator[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            CosFieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            CosFieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            CosFieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             // 4 sets the print annotation flag.
-            IncreaseEmulator[PdfNames.F] = new PdfCosNumber(4);
+            CosFieldDictionary[PdfNames.F] = new PdfCosNumber(4);
 
-            IncreaseEmulator[PdfNames.T] = new PdfCosString(name);
+            CosFieldDictionary[PdfNames.T] = new PdfCosString(name);
 
             // option.
-            base.IncreaseEmulator[PdfNames.Opt] = new PdfCosArray();
+            base.CosFieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary bsDictionary = new PdfCosDictionary();
             bsDictionary[PdfNames.S] = PdfNames.S;
             bsDictionary[PdfNames.W] = new PdfCosNumber(1);
-            IncreaseEmulator[PdfNames.BS] = bsDictionary;
+            CosFieldDictionary[PdfNames.BS] = bsDictionary;
 
-            RemoveContext = OptionsLoader.FindVector(IncreaseEmulator);
+            CurrentParent = OptionsLoader.FindVector(CosFieldDictionary);
 
-            this.GeneratePartition();
+            this.InitField();
 
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -65,15 +65,15 @@ namespace Mivoza.Pdf.Forms
                 fieldDictionary[PdfNames.Opt] = optArray;
             }
 
-            this.IncreaseEmulator = fieldDictionary;
+            this.CosFieldDictionary = fieldDictionary;
 
             if (setName)
             {
                 this.name = fieldName;
-                RemoveContext = OptionsLoader.FindVector(IncreaseEmulator);
+                CurrentParent = OptionsLoader.FindVector(CosFieldDictionary);
             }
 
-            this.GeneratePartition();
+            this.InitField();
             this.PopulateField();
         }
 
@@ -84,12 +84,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
                 return (a & 262144) == 262144;
             }
             set
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
 
                 if (value)
                 {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Forms
                     a &= ~262144;
                 }
 
-                ProcessPciture = a;
+                FieldFlags = a;
                 // Keeps the cached edit flag in step, so ConnectDrive applies the new setting at
                 // once.
                 this.edit = Editable;
@@ -112,14 +112,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
                 // Bit 4194304 is the do-not-spell-check flag, so this property reports its
                 // opposite.
                 return !((a & 4194304) == 4194304);
             }
             set
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
 
                 if (value)
                 {
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Forms
                     a |= 4194304;
                 }
 
-                ProcessPciture = a;
+                FieldFlags = a;
             }
         }
         #endregion
@@ -140,35 +140,35 @@ namespace Mivoza.Pdf.Forms
             bool readOnlyMap = this.ReadOnly;
             this.ReadOnly = false;
             // The value is applied with read-only lifted, before base settings that may change it.
-            this.ConnectDrive = settings.HideSymbol;
+            this.ConnectDrive = settings.Value;
             this.ReadOnly = readOnlyMap;
 
-            base.ToggleDirectory(settings);
+            base.ApplyFieldSettings(settings);
 
             // long.MaxValue marks a settings value as not given.
-            if (settings.SplitAssistant != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                this.Editable = ((settings.SplitAssistant & 262144L) == 262144L);
-                this.Sort = ((settings.SplitAssistant & 524288L) == 524288L);
-                this.EnableSpellCheck = !((settings.SplitAssistant & 4194304L) == 4194304L);
-                this.CommitOnSelectionChange = ((settings.SplitAssistant & 67108864L) == 67108864L);
+                this.Editable = ((settings.FieldFlags & 262144L) == 262144L);
+                this.Sort = ((settings.FieldFlags & 524288L) == 524288L);
+                this.EnableSpellCheck = !((settings.FieldFlags & 4194304L) == 4194304L);
+                this.CommitOnSelectionChange = ((settings.FieldFlags & 67108864L) == 67108864L);
                 return;
             }
-            else if (settings.ReducePage != long.MaxValue)
+            else if (settings.SetFieldFlags != long.MaxValue)
             {
                 // This branch also reads SplitAssistant, not ReducePage.
-                this.Editable = ((settings.SplitAssistant & 262144L) == 262144L);
-                this.Sort = ((settings.SplitAssistant & 524288L) == 524288L);
-                this.EnableSpellCheck = !((settings.SplitAssistant & 4194304L) == 4194304L);
-                this.CommitOnSelectionChange = ((settings.SplitAssistant & 67108864L) == 67108864L);
+                this.Editable = ((settings.FieldFlags & 262144L) == 262144L);
+                this.Sort = ((settings.FieldFlags & 524288L) == 524288L);
+                this.EnableSpellCheck = !((settings.FieldFlags & 4194304L) == 4194304L);
+                this.CommitOnSelectionChange = ((settings.FieldFlags & 67108864L) == 67108864L);
             }
-            if (settings.IncreaseEmulator != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
                 // Here the flags are set to the opposite of the SplitAssistant bits.
-                this.Editable = !((settings.SplitAssistant & 262144L) == 262144L);
-                this.Sort = !((settings.SplitAssistant & 524288L) == 524288L);
-                this.EnableSpellCheck = ((settings.SplitAssistant & 4194304L) == 4194304L);
-                this.CommitOnSelectionChange = !((settings.SplitAssistant & 67108864L) == 67108864L);
+                this.Editable = !((settings.FieldFlags & 262144L) == 262144L);
+                this.Sort = !((settings.FieldFlags & 524288L) == 524288L);
+                this.EnableSpellCheck = ((settings.FieldFlags & 4194304L) == 4194304L);
+                this.CommitOnSelectionChange = !((settings.FieldFlags & 67108864L) == 67108864L);
             }
         }
     }

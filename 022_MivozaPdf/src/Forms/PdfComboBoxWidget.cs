@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Forms
         internal override void GenerateClient()
         {
             // Nothing is drawn when the rectangle reports AttachPane.
-            if (this.DisposePane.AttachPane) { return; }
+            if (this.DisposePane.IsEmpty) { return; }
 
             PdfStandardRectangle widgetRect = this.DisposePane;
             int angle = this.Rotation;

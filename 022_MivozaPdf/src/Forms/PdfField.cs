@@ -575,34 +575,34 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal virtual void ApplyFieldSettings(FdfFieldSettings settings)
         {
-            if (settings.SplitAssistant != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                this.ReadOnly = (settings.SplitAssistant & 1L) == 1L;
-                this.Required = (settings.SplitAssistant & 2L) == 2L;
+                this.ReadOnly = (settings.FieldFlags & 1L) == 1L;
+                this.Required = (settings.FieldFlags & 2L) == 2L;
                 // Bit 3 set here gives Export true, although bit 3 in /Ff means not exported.
-                this.Export = (settings.SplitAssistant & 4L) == 4L;
+                this.Export = (settings.FieldFlags & 4L) == 4L;
                 return;
             }
 
-            if (settings.ReducePage != long.MaxValue)
+            if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.ReadOnly = (settings.ReducePage & 1L) == 1L;
-                this.Required = (settings.ReducePage & 2L) == 2L;
-                this.Export = (settings.ReducePage & 4L) == 4L;
+                this.ReadOnly = (settings.SetFieldFlags & 1L) == 1L;
+                this.Required = (settings.SetFieldFlags & 2L) == 2L;
+                this.Export = (settings.SetFieldFlags & 4L) == 4L;
             }
 
-            if (settings.IncreaseEmulator != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
                 // Negated: a set bit clears the flag.
-                this.ReadOnly = (settings.IncreaseEmulator & 1L) != 1L;
-                this.Required = (settings.IncreaseEmulator & 2L) != 2L;
-                this.Export = (settings.IncreaseEmulator & 4L) != 4L;
+                this.ReadOnly = (settings.ClearFieldFlags & 1L) != 1L;
+                this.Required = (settings.ClearFieldFlags & 2L) != 2L;
+                this.Export = (settings.ClearFieldFlags & 4L) != 4L;
             }
         }
 
         internal virtual void ImportFieldValue(XfdfField invoker)
         {
-            this.Value = invoker.UncheckFile;
+            this.Value = invoker.Value;
         }
 
         internal virtual void UpdateFieldValue(string[] values)

@@ -104,8 +104,8 @@ namespace Mivoza.Pdf.Forms
             // field, and the new field object is not added.
             if (this[newItem.Name] != null)
             {
-                newItem.AllocateContext();
-                this[newItem.Name].AllocateContext();
+                newItem.SplitWidgetDictionary();
+                this[newItem.Name].SplitWidgetDictionary();
 
                 for (int i = 0; i < newItem.Widgets.Count; i++)
                 {
@@ -123,8 +123,8 @@ namespace Mivoza.Pdf.Forms
 
                 if (field2 != null)
                 {
-                    newItem.AllocateContext();
-                    field2.AllocateContext();
+                    newItem.SplitWidgetDictionary();
+                    field2.SplitWidgetDictionary();
 
                     for (int i = 0; i < newItem.Widgets.Count; i++)
                     {

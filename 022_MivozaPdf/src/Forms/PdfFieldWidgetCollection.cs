@@ -70,27 +70,27 @@ namespace Mivoza.Pdf.Forms
 				}
 				// Radio buttons are linked into /Kids here before the general path, and only when
 				// /Kids already exists; duplicates are skipped by the IndexOf test.
-				PdfCosArray kids = field.IncreaseEmulator[PdfNames.Kids] as PdfCosArray;
+				PdfCosArray kids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
 				if ((kids != null) && (kids.IndexOf(newItem.ProcessCondition) == -1))
 				{
 					kids.Add(newItem.ProcessCondition);
-					newItem.ProcessCondition[PdfNames.Parent] = field.IncreaseEmulator;
+					newItem.ProcessCondition[PdfNames.Parent] = field.CosFieldDictionary;
 				}
 			}
 			if (base.IndexOf(newItem) == -1)
 			{
 				// A widget whose dictionary is the field's own dictionary (merged field and
 				// widget) gets no /Kids entry, since it would point at itself.
-				if (newItem.ProcessCondition != field.IncreaseEmulator)
+				if (newItem.ProcessCondition != field.CosFieldDictionary)
 				{
 					// Called before reading /Kids, and the result is used without a null check, so
 					// this call must leave a /Kids array in place.
-					field.AllocateContext();
-					PdfCosArray fieldKids = field.IncreaseEmulator[PdfNames.Kids] as PdfCosArray;
+					field.SplitWidgetDictionary();
+					PdfCosArray fieldKids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
 					if (fieldKids.IndexOf(newItem.ProcessCondition) == -1)
 					{
 						fieldKids.Add(newItem.ProcessCondition);
-						newItem.ProcessCondition[PdfNames.Parent] = field.IncreaseEmulator;
+						newItem.ProcessCondition[PdfNames.Parent] = field.CosFieldDictionary;
 					}
 				}
 				base.InsertItem(index, newItem);
@@ -109,9 +109,9 @@ namespace Mivoza.Pdf.Forms
 		protected override void RemoveItem(int index)
 		{
 			PdfFieldWidget widget = base.Items[index];
-			widget.Field.AllocateContext();
+			widget.Field.SplitWidgetDictionary();
 			widget.Field = null;
-			PdfCosArray kids = field.IncreaseEmulator[PdfNames.Kids] as PdfCosArray;
+			PdfCosArray kids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
 			kids.Remove(widget.ProcessCondition);
 			widget.ProcessCondition[PdfNames.Parent] = null;
 			if (widget.Page != null)

@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Forms
                     // the rest still import.
                     try
                     {
-                        field.ReducePage(values);
+                        field.UpdateFieldValue(values);
                     }
                     catch
                     {
@@ -187,15 +187,15 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void IncreaseEmulator(FdfStorage fdfData)
         {
-            for (int i = 0; i < fdfData.SplitProject.Count; i++)
+            for (int i = 0; i < fdfData.Fields.Count; i++)
             {
-                FdfFieldSettings settings = fdfData.SplitProject[i];
-                PdfField field = fields[settings.PublishSymbol];
+                FdfFieldSettings settings = fdfData.Fields[i];
+                PdfField field = fields[settings.FullName];
                 if (field != null)
                 {
                     try
                     {
-                        field.ToggleDirectory(settings);
+                        field.ApplyFieldSettings(settings);
                     }
                     catch
                     {
@@ -206,17 +206,17 @@ namespace Mivoza.Pdf.Forms
 
         internal void IncreaseEmulator(XfdfDocument xfdfData)
         {
-            XfdfFieldCollection xfdfFields = xfdfData.FindVector;
+            XfdfFieldCollection xfdfFields = xfdfData.Fields;
             if (xfdfFields != null)
             {
                 for (int i = 0; i < xfdfFields.Count; i++)
                 {
-                    PdfField field = fields[xfdfFields[i].SplitProject];
+                    PdfField field = fields[xfdfFields[i].Name];
                     if (field != null)
                     {
                         try
                         {
-                            field.SplitAssistant(xfdfFields[i]);
+                            field.ImportFieldValue(xfdfFields[i]);
                         }
                         catch
                         {
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.Forms
         {
             for (int i = 0; i < document.Pages.Count; i++)
             {
-                document.Pages[i].ShowOptions();
+                document.Pages[i].UpdateFormFields();
             }
             SplitAssistant();
         }
@@ -459,12 +459,12 @@ namespace Mivoza.Pdf.Forms
         {
             if (dataFormat == PdfFormDataFormat.FDF)
             {
-                FdfStorage fdfData = FdfStorage.FindVector(stream);
+                FdfStorage fdfData = FdfStorage.LoadFrom(stream);
                 IncreaseEmulator(fdfData);
             }
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
-                XfdfDocument xfdfData = XfdfDocument.CloneNetwork(stream);
+                XfdfDocument xfdfData = XfdfDocument.Load(stream);
                 IncreaseEmulator(xfdfData);
             }
             if (dataFormat == PdfFormDataFormat.XML)
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void HideSymbol(PdfField field)
         {
-            PdfCosDictionary current = field.IncreaseEmulator;
+            PdfCosDictionary current = field.CosFieldDictionary;
             for (PdfCosDictionary parent = current[PdfNames.Parent] as PdfCosDictionary; parent != null; parent = current[PdfNames.Parent] as PdfCosDictionary)
             {
                 PdfCosArray kids = parent[PdfNames.Kids] as PdfCosArray;
@@ -513,8 +513,8 @@ namespace Mivoza.Pdf.Forms
         {
             if (fields[name] is PdfField existing)
             {
-                existing.AllocateContext();
-                field.AllocateContext();
+                existing.SplitWidgetDictionary();
+                field.SplitWidgetDictionary();
                 for (int i = 0; i < field.Widgets.Count; i++)
                 {
                     // Ownership is cleared first, because InsertItem rejects a widget that still
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfCosDictionary parent = null;
                 PdfCosArray kids = acroForm[PdfNames.Fields] as PdfCosArray;
-                List<PdfCosDictionary> hierarchy = field.AllocateConfig;
+                List<PdfCosDictionary> hierarchy = field.FieldDictionaryHierarchy;
                 // A hierarchy whose top node is already a root field is left as it is.
                 if (kids.IndexOf(hierarchy[0]) == -1)
                 {

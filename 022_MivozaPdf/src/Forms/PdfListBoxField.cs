@@ -12,31 +12,31 @@ namespace Mivoza.Pdf.Forms
         public PdfListBoxField(string name) : base(name)
         {
             // Must run before the dictionary entries below are written; those entries go into
-            // IncreaseEmulator, which this call may set up for the name.
-            ResolveActivator(name);
+            // CosFieldDictionary, which this call may set up for the name.
+            InspectName(name);
             this.Type = PdfFieldType.ListBox;
             // A list box is written as a choice field (FT Ch). Only the absence of the combo flag
             // in the field flags tells it apart from a combo box.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.FT] = Mivoza.Pdf.Core.PdfNames.Ch;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Type] = Mivoza.Pdf.Core.PdfNames.Annot;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Widget;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.FT] = Mivoza.Pdf.Core.PdfNames.Ch;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Type] = Mivoza.Pdf.Core.PdfNames.Annot;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Widget;
             // Placeholder 1x1 rectangle; callers are expected to size the widget afterwards.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Rect] = new Mivoza.Pdf.Core.Cos.PdfCosArray(new double[4] { 0, 0, 1, 1 });
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Rect] = new Mivoza.Pdf.Core.Cos.PdfCosArray(new double[4] { 0, 0, 1, 1 });
             // Annotation flag 4 marks the widget as printable.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.F] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(4);
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.T] = new Mivoza.Pdf.Core.Cos.PdfCosString(name);
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.F] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(4);
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.T] = new Mivoza.Pdf.Core.Cos.PdfCosString(name);
             // Starts with an empty option array, which the item collection keeps in step with Opt.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Opt] = new Mivoza.Pdf.Core.Cos.PdfCosArray();
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Opt] = new Mivoza.Pdf.Core.Cos.PdfCosArray();
             Mivoza.Pdf.Core.Cos.PdfCosDictionary bs = new Mivoza.Pdf.Core.Cos.PdfCosDictionary();
             // Solid border of width 1.
             bs[Mivoza.Pdf.Core.PdfNames.S] = Mivoza.Pdf.Core.PdfNames.S;
             bs[Mivoza.Pdf.Core.PdfNames.W] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(1);
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.BS] = bs;
-            // RemoveContext is derived from the finished dictionary, so every key must already be
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.BS] = bs;
+            // CurrentParent is derived from the finished dictionary, so every key must already be
             // in place by this line.
-            this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+            this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
             // Creates the widgets. Widgets[0] is used below, so this call must come first.
-            this.GeneratePartition();
+            this.InitField();
             // Default appearance is Helvetica at 10 points in black.
             this.Widgets[0].Font = new Mivoza.Pdf.Graphics.PdfStandardFont(Mivoza.Pdf.Graphics.PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new Mivoza.Pdf.Graphics.PdfRgbColor(0, 0, 0);
@@ -55,14 +55,14 @@ namespace Mivoza.Pdf.Forms
                 options = new Mivoza.Pdf.Core.Cos.PdfCosArray();
                 dictionary[Mivoza.Pdf.Core.PdfNames.Opt] = options;
             }
-            this.IncreaseEmulator = dictionary;
+            this.CosFieldDictionary = dictionary;
             if (assignName)
             {
                 name = fieldName;
-                this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+                this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
             }
             // Widgets must exist before PopulateField reads values into them.
-            this.GeneratePartition();
+            this.InitField();
             this.PopulateField();
         }
 
@@ -73,13 +73,13 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int ff = this.ProcessPciture;
+                int ff = this.FieldFlags;
                 // Bit 0x200000 is the MultiSelect bit (bit 22) of the field flags.
                 return ((ff & 0x200000) == 0x200000);
             }
             set
             {
-                int ff = this.ProcessPciture;
+                int ff = this.FieldFlags;
                 if (value)
                 {
                     ff |= 0x200000;
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Forms
                     ff &= ~0x200000;
                 }
                 // Writing the full value back leaves every other flag bit unchanged.
-                this.ProcessPciture = ff;
+                this.FieldFlags = ff;
             }
         }
 
@@ -101,20 +101,20 @@ namespace Mivoza.Pdf.Forms
         {
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
-            if (settings.ToggleDirectory == null)
+            if (settings.Values == null)
             {
                 // With no list of values, the single imported value is used as it is.
-                this.ConnectDrive = settings.HideSymbol;
+                this.ConnectDrive = settings.Value;
             }
             else
             {
                 System.Collections.Generic.List<int> idxes = new System.Collections.Generic.List<int>();
                 int idx = -1;
-                for (int i = 0; i < settings.ToggleDirectory.Length; i++)
+                for (int i = 0; i < settings.Values.Length; i++)
                 {
                     // Values with no matching item are skipped. If none match, the current
                     // selection is kept.
-                    idx = this.currentName.AttachPane(settings.ToggleDirectory[i]);
+                    idx = this.currentName.AttachPane(settings.Values[i]);
                     if (idx != -1)
                     {
                         idxes.Add(idx);
@@ -126,26 +126,26 @@ namespace Mivoza.Pdf.Forms
                 }
             }
             this.ReadOnly = readOnly;
-            base.ToggleDirectory(settings);
+            base.ApplyFieldSettings(settings);
             // long.MaxValue means the flag setting was absent from the imported data. Bit 0x80000
             // is Sort and bit 0x4000000 is CommitOnSelectionChange.
-            if (settings.SplitAssistant != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                this.Sort = (settings.SplitAssistant & 0x80000) == 0x80000;
-                this.CommitOnSelectionChange = (settings.SplitAssistant & 0x4000000) == 0x4000000;
+                this.Sort = (settings.FieldFlags & 0x80000) == 0x80000;
+                this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) == 0x4000000;
                 return;
             }
-            else if (settings.ReducePage != long.MaxValue)
+            else if (settings.SetFieldFlags != long.MaxValue)
             {
                 // This branch also reads SplitAssistant rather than ReducePage.
-                this.Sort = (settings.SplitAssistant & 0x80000) == 0x80000;
-                this.CommitOnSelectionChange = (settings.SplitAssistant & 0x4000000) == 0x4000000;
+                this.Sort = (settings.FieldFlags & 0x80000) == 0x80000;
+                this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) == 0x4000000;
             }
-            if (settings.IncreaseEmulator != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
                 // The test is inverted here: a set bit clears the property.
-                this.Sort = (settings.SplitAssistant & 0x80000) != 0x80000;
-                this.CommitOnSelectionChange = (settings.SplitAssistant & 0x4000000) != 0x4000000;
+                this.Sort = (settings.FieldFlags & 0x80000) != 0x80000;
+                this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) != 0x4000000;
             }
         }
     }

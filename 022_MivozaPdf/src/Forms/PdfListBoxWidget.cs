@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal override void GenerateClient()
         {
-            if (this.DisposePane.AttachPane)
+            if (this.DisposePane.IsEmpty)
             {
                 return;
             }

@@ -66,12 +66,12 @@ namespace Mivoza.Pdf.Forms
             {
                 // Bit 524288 of the field flags is the sort flag; the other bits are left as they
                 // are.
-                int a = ProcessPciture;
+                int a = FieldFlags;
                 return (a & 524288) == 524288;
             }
             set
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
 
                 if (value)
                 {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Forms
                     a &= ~524288;
                 }
 
-                ProcessPciture = a;
+                FieldFlags = a;
             }
         }
 
@@ -92,12 +92,12 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Bit 67108864 of the field flags is the commit-on-selection-change flag.
-                int a = ProcessPciture;
+                int a = FieldFlags;
                 return (a & 67108864) == 67108864;
             }
             set
             {
-                int a = ProcessPciture;
+                int a = FieldFlags;
 
                 if (value)
                 {
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Forms
                     a &= ~67108864;
                 }
 
-                ProcessPciture = a;
+                FieldFlags = a;
             }
         }
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Forms
                     indexArray = new PdfCosArray(new double[] { this.selectedIndex });
                 }
 
-                IncreaseEmulator[PdfNames.I] = indexArray;
+                CosFieldDictionary[PdfNames.I] = indexArray;
             }
         }
 
@@ -230,8 +230,8 @@ namespace Mivoza.Pdf.Forms
                     this.selectedIndexes = null;
                 }
 
-                IncreaseEmulator[PdfNames.I] = indexArray;
-                IncreaseEmulator[PdfNames.V] = valueArray;
+                CosFieldDictionary[PdfNames.I] = indexArray;
+                CosFieldDictionary[PdfNames.V] = valueArray;
 
                 // Unlike the single-index path, this path always regenerates appearances, even
                 // when the selection is unchanged.
@@ -351,13 +351,13 @@ namespace Mivoza.Pdf.Forms
 
             // V may be a single string (one value) or an array (several values); the array form is
             // read next.
-            PdfCosString valueMap = IncreaseEmulator[PdfNames.V] as PdfCosString;
+            PdfCosString valueMap = CosFieldDictionary[PdfNames.V] as PdfCosString;
             if (valueMap != null)
             {
                 value = valueMap.Value;
             }
 
-            PdfCosArray valueArray = IncreaseEmulator[PdfNames.V] as PdfCosArray;
+            PdfCosArray valueArray = CosFieldDictionary[PdfNames.V] as PdfCosArray;
             if (valueArray != null)
             {
                 valueIsEmpty = false;
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            PdfCosArray indexArray = IncreaseEmulator[PdfNames.I] as PdfCosArray;
+            PdfCosArray indexArray = CosFieldDictionary[PdfNames.I] as PdfCosArray;
             if (indexArray != null)
             {
                 valueIsEmpty = false;
@@ -386,11 +386,11 @@ namespace Mivoza.Pdf.Forms
             }
 
             // Bit 262144 of the field flags is the editable flag.
-            this.edit = (ProcessPciture & 262144) == 262144;
+            this.edit = (FieldFlags & 262144) == 262144;
             // OpenPath stays set while items are loaded and is cleared again at the end.
             this.currentName.OpenPath = true;
 
-            PdfCosArray optArray = IncreaseEmulator[PdfNames.Opt] as PdfCosArray;
+            PdfCosArray optArray = CosFieldDictionary[PdfNames.Opt] as PdfCosArray;
             if (optArray != null)
             {
                 for (int i = 0; i < optArray.Length; i++)
@@ -521,19 +521,19 @@ namespace Mivoza.Pdf.Forms
             bool readOnlyMap = this.ReadOnly;
             this.ReadOnly = false;
 
-            if (data.FindVector == null)
+            if (data.Values == null)
             {
-                this.ConnectDrive = data.UncheckFile;
+                this.ConnectDrive = data.Value;
             }
             else
             {
                 List<int> indexList = new List<int>();
                 int index = -1;
-                for (int i = 0; i < data.FindVector.Length; i++)
+                for (int i = 0; i < data.Values.Length; i++)
                 {
                     // AttachPane returns -1 for values with no matching item, and those are
                     // skipped.
-                    index = this.currentName.AttachPane(data.FindVector[i]);
+                    index = this.currentName.AttachPane(data.Values[i]);
                     if (index != -1)
                     {
                         indexList.Add(index);

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Forms
             if (!this.loading)
             {
                 // Each entry is written as a [value, name] pair at the same index.
-                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
+                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
                 Mivoza.Pdf.Core.Cos.PdfCosArray ar = new Mivoza.Pdf.Core.Cos.PdfCosArray();
                 ar.Add(new Mivoza.Pdf.Core.Cos.PdfCosString(newItem.Value));
                 ar.Add(new Mivoza.Pdf.Core.Cos.PdfCosString(newItem.Name));
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!this.loading)
             {
-                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
+                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
                 Mivoza.Pdf.Core.Cos.PdfCosArray ar = new Mivoza.Pdf.Core.Cos.PdfCosArray();
                 ar.Add(new Mivoza.Pdf.Core.Cos.PdfCosString(newItem.Value));
                 ar.Add(new Mivoza.Pdf.Core.Cos.PdfCosString(newItem.Name));
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!this.loading)
             {
-                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
+                Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
                 opts.RemoveAt(index);
             }
             base.RemoveItem(index);
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Forms
         {
             // This also runs while loading, unlike the other overrides, so Opt is emptied even
             // then.
-            Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
+            Mivoza.Pdf.Core.Cos.PdfCosArray opts = this.listField.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Opt] as Mivoza.Pdf.Core.Cos.PdfCosArray;
             opts.Clear();
             base.ClearItems();
         }

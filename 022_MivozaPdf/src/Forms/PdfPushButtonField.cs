@@ -11,30 +11,30 @@ namespace Mivoza.Pdf.Forms
         /// <param name="name">The name of the <see cref="PdfPushButtonField"/>.</param>
         public PdfPushButtonField(string name) : base(name)
         {
-            ResolveActivator(name);
+            InspectName(name);
             this.Type = PdfFieldType.PushButton;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.FT] = Mivoza.Pdf.Core.PdfNames.Btn;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.FT] = Mivoza.Pdf.Core.PdfNames.Btn;
             // Bit 0x10000 is the push button flag of a button field (bit 17), which separates it
             // from check boxes and radio buttons.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Ff] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(0x10000);
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Type] = Mivoza.Pdf.Core.PdfNames.Annot;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Widget;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.H] = Mivoza.Pdf.Core.PdfNames.I;
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.Rect] = new Mivoza.Pdf.Core.Cos.PdfCosArray(new double[4] { 0, 0, 1, 1 });
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Ff] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(0x10000);
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Type] = Mivoza.Pdf.Core.PdfNames.Annot;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Widget;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.H] = Mivoza.Pdf.Core.PdfNames.I;
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.Rect] = new Mivoza.Pdf.Core.Cos.PdfCosArray(new double[4] { 0, 0, 1, 1 });
             // Annotation flag 4 marks the widget as printable.
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.F] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(4);
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.T] = new Mivoza.Pdf.Core.Cos.PdfCosString(name);
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.F] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(4);
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.T] = new Mivoza.Pdf.Core.Cos.PdfCosString(name);
 
             Mivoza.Pdf.Core.Cos.PdfCosDictionary bs = new Mivoza.Pdf.Core.Cos.PdfCosDictionary();
             // Solid border of width 1.
             bs[Mivoza.Pdf.Core.PdfNames.S] = Mivoza.Pdf.Core.PdfNames.S;
             bs[Mivoza.Pdf.Core.PdfNames.W] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(1);
-            this.IncreaseEmulator[Mivoza.Pdf.Core.PdfNames.BS] = bs;
-            // RemoveContext is derived from the finished dictionary, so every key must already be
+            this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.BS] = bs;
+            // CurrentParent is derived from the finished dictionary, so every key must already be
             // in place by this line.
-            this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+            this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
             // Widgets[0] must exist before the font and colour are set below.
-            this.GeneratePartition();
+            this.InitField();
 
             this.Widgets[0].Font = new Mivoza.Pdf.Graphics.PdfStandardFont(Mivoza.Pdf.Graphics.PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new Mivoza.Pdf.Graphics.PdfRgbColor(0, 0, 0);
@@ -47,13 +47,13 @@ namespace Mivoza.Pdf.Forms
         internal PdfPushButtonField(string fieldName, Mivoza.Pdf.Core.Cos.PdfCosDictionary dictionary, bool assignName) : base(fieldName)
         {
             this.Type = PdfFieldType.PushButton;
-            this.IncreaseEmulator = dictionary;
+            this.CosFieldDictionary = dictionary;
             if (assignName)
             {
                 name = fieldName;
-                this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+                this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
             }
-            this.GeneratePartition();
+            this.InitField();
         }
 
         /// <summary>

@@ -422,8 +422,8 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void GenerateClient()
 		{
-			// No appearance is generated while DisposePane.AttachPane is set.
-			if (this.DisposePane.AttachPane)
+			// No appearance is generated while DisposePane.IsEmpty is set.
+			if (this.DisposePane.IsEmpty)
 			{
 				return;
 			}

@@ -16,20 +16,20 @@ namespace Mivoza.Pdf.Forms
 		public PdfRadioButtonField(string name)
 			: base(name)
 		{
-			this.ResolveActivator(name);
+			this.InspectName(name);
 
 			this.Type = PdfFieldType.RadioButton;
 
-			this.IncreaseEmulator[PdfNames.FT] = PdfNames.Btn;
-			this.IncreaseEmulator[PdfNames.T] = new PdfCosString(name);
+			this.CosFieldDictionary[PdfNames.FT] = PdfNames.Btn;
+			this.CosFieldDictionary[PdfNames.T] = new PdfCosString(name);
 			// A new group starts with no button selected.
-			this.IncreaseEmulator[PdfNames.V] = PdfNames.Off;
-			this.IncreaseEmulator[PdfNames.Kids] = new PdfCosArray();
+			this.CosFieldDictionary[PdfNames.V] = PdfNames.Off;
+			this.CosFieldDictionary[PdfNames.Kids] = new PdfCosArray();
 
 			// Bit 16 of /Ff (value 1 << 15) marks the button field as a radio group.
-			this.IncreaseEmulator[PdfNames.Ff] = new PdfCosNumber(1 << 15);
+			this.CosFieldDictionary[PdfNames.Ff] = new PdfCosNumber(1 << 15);
 
-			this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+			this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
 		}
 
 		/// <summary>
@@ -41,20 +41,20 @@ namespace Mivoza.Pdf.Forms
 		internal PdfRadioButtonField(string name, PdfCosDictionary namesMap, bool isRaw)
 			: base(name)
 		{
-			this.ResolveActivator(name);
+			this.InspectName(name);
 
 			this.Type = PdfFieldType.RadioButton;
-			this.IncreaseEmulator = namesMap;
+			this.CosFieldDictionary = namesMap;
 
 			if (isRaw)
 			{
 				this.name = name;
 				// The raw field is read only when it comes from raw data; otherwise the given
 				// dictionary is used as is.
-				this.RemoveContext = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.IncreaseEmulator);
+				this.CurrentParent = Mivoza.Pdf.Pcl.OptionsLoader.FindVector(this.CosFieldDictionary);
 			}
 
-			this.GeneratePartition();
+			this.InitField();
 		}
 
 		/// <summary>
@@ -65,13 +65,13 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int value = this.ProcessPciture;
+				int value = this.FieldFlags;
 				// Bit 15 of /Ff (value 1 << 14) is NoToggleToOff.
 				return (value & 1 << 14) == 1 << 14;
 			}
 			set
 			{
-				int val = this.ProcessPciture;
+				int val = this.FieldFlags;
 
 				if (value)
 				{
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Forms
 					val &= ~(1 << 14);
 				}
 
-				this.ProcessPciture = val;
+				this.FieldFlags = val;
 			}
 
 		}
@@ -96,13 +96,13 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int value = this.ProcessPciture;
+				int value = this.FieldFlags;
 				// Bit 26 of /Ff (value 1 << 25) is RadiosInUnison.
 				return (value & 1 << 25) == 1 << 25;
 			}
 			set
 			{
-				int val = this.ProcessPciture;
+				int val = this.FieldFlags;
 
 				if (value)
 				{
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Forms
 					val &= ~(1 << 25);
 				}
 
-				this.ProcessPciture = val;
+				this.FieldFlags = val;
 			}
 
 		}
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Forms
 			if (value != this.Value)
 			{
 				string val = value != null ? value.ToString() : string.Empty;
-				this.IncreaseEmulator[PdfNames.DV] = new PdfCosName(val);
+				this.CosFieldDictionary[PdfNames.DV] = new PdfCosName(val);
 			}
 		}
 
@@ -324,33 +324,33 @@ namespace Mivoza.Pdf.Forms
 			// ReadOnly is lifted only while the imported value is applied and is then restored to
 			// its earlier state.
 			this.ReadOnly = false;
-			if (settings.HideSymbol.Length > 0)
+			if (settings.Value.Length > 0)
 			{
 				// A leading slash on the imported name is stripped, e.g. "/Yes" becomes "Yes".
-				int index = settings.HideSymbol.StartsWith("/") ? 1 : 0;
-				this.ConnectDrive = settings.HideSymbol.Substring(index);
+				int index = settings.Value.StartsWith("/") ? 1 : 0;
+				this.ConnectDrive = settings.Value.Substring(index);
 			}
 			this.ReadOnly = val;
 
-			base.ToggleDirectory(settings);
+			base.ApplyFieldSettings(settings);
 
 			// SplitAssistant takes priority; long.MaxValue means the setting is absent.
-			if (settings.SplitAssistant != long.MaxValue)
+			if (settings.FieldFlags != long.MaxValue)
 			{
-				this.NoToggleToOff = (settings.SplitAssistant & 1 << 14) == 1 << 14;
+				this.NoToggleToOff = (settings.FieldFlags & 1 << 14) == 1 << 14;
 			}
 			else
 			{
-				if (settings.ReducePage != long.MaxValue)
+				if (settings.SetFieldFlags != long.MaxValue)
 				{
-					this.NoToggleToOff = (settings.ReducePage & 1 << 14) == 1 << 14;
+					this.NoToggleToOff = (settings.SetFieldFlags & 1 << 14) == 1 << 14;
 				}
 
-				if (settings.IncreaseEmulator != long.MaxValue)
+				if (settings.ClearFieldFlags != long.MaxValue)
 				{
 					// Unlike the two checks above, this one sets NoToggleToOff when bit 15 is
 					// clear, and because it runs last it overrides the ReducePage result.
-					this.NoToggleToOff = (settings.IncreaseEmulator & 1 << 14) != 1 << 14;
+					this.NoToggleToOff = (settings.ClearFieldFlags & 1 << 14) != 1 << 14;
 				}
 			}
 		}
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Forms
 			this.ReadOnly = false;
 			// The imported value must match a widget's export value, be null, "Off" or empty, or
 			// the setter throws.
-			this.ConnectDrive = actionData.UncheckFile;
+			this.ConnectDrive = actionData.Value;
 			this.ReadOnly = val;
 		}
 	}

@@ -24,40 +24,40 @@ namespace Mivoza.Pdf.Forms
         {
             // The public constructor builds a merged field-and-widget dictionary: field keys (FT,
             // T) and widget keys (Type, Subtype, Rect, F, BS) share one dictionary.
-            this.ResolveActivator(name);
+            this.InspectName(name);
             this.Type = PdfFieldType.Signature;
 
-            this.IncreaseEmulator[PdfNames.FT] = PdfNames.Sig;
-            this.IncreaseEmulator[PdfNames.T] = new PdfCosString(name);
+            this.CosFieldDictionary[PdfNames.FT] = PdfNames.Sig;
+            this.CosFieldDictionary[PdfNames.T] = new PdfCosString(name);
 
-            this.IncreaseEmulator[PdfNames.Type] = PdfNames.Annot;
-            this.IncreaseEmulator[PdfNames.Subtype] = PdfNames.Widget;
-            this.IncreaseEmulator[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
-            this.IncreaseEmulator[PdfNames.F] = new PdfCosNumber(4);
+            this.CosFieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.CosFieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.CosFieldDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.CosFieldDictionary[PdfNames.F] = new PdfCosNumber(4);
 
             PdfCosDictionary bs = new PdfCosDictionary();
             // Border style S (solid) with width 1.
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1);
-            this.IncreaseEmulator[PdfNames.BS] = bs;
+            this.CosFieldDictionary[PdfNames.BS] = bs;
 
-            // RemoveContext is derived from the finished dictionary, so this must follow every key
+            // CurrentParent is derived from the finished dictionary, so this must follow every key
             // set above.
-            this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+            this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
 
-            this.GeneratePartition();
+            this.InitField();
         }
 
         /// <summary>
-        /// Wraps an existing dictionary. RemoveContext is derived only when track is true; a
+        /// Wraps an existing dictionary. CurrentParent is derived only when track is true; a
         /// signature is read from V and a lock action from Lock only if they are dictionaries.
         /// </summary>
         internal PdfSignatureField(string name, PdfCosDictionary dictionary, bool track)
             : base(name)
         {
             this.Type = PdfFieldType.Signature;
-            this.IncreaseEmulator = dictionary;
-            PdfCosDictionary cosLock = this.IncreaseEmulator[PdfNames.Lock] as PdfCosDictionary;
+            this.CosFieldDictionary = dictionary;
+            PdfCosDictionary cosLock = this.CosFieldDictionary[PdfNames.Lock] as PdfCosDictionary;
 
             if (cosLock != null)
             {
@@ -66,17 +66,17 @@ namespace Mivoza.Pdf.Forms
 
             if (track)
             {
-                this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+                this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
             }
 
-            PdfCosDictionary signatureDictionary = this.IncreaseEmulator[PdfNames.V] as PdfCosDictionary;
+            PdfCosDictionary signatureDictionary = this.CosFieldDictionary[PdfNames.V] as PdfCosDictionary;
 
             if (signatureDictionary != null)
             {
                 this.signature = new PdfDigitalSignature(signatureDictionary);
             }
 
-            this.GeneratePartition();
+            this.InitField();
         }
         #endregion
 
@@ -98,11 +98,11 @@ namespace Mivoza.Pdf.Forms
 
                 if (this.signature == null)
                 {
-                    this.IncreaseEmulator[PdfNames.V] = null;
+                    this.CosFieldDictionary[PdfNames.V] = null;
                 }
                 else
                 {
-                    this.IncreaseEmulator[PdfNames.V] = this.signature.DisconnectDockingPane;
+                    this.CosFieldDictionary[PdfNames.V] = this.signature.DisconnectDockingPane;
                 }
 
                 this.CreateAppearance();
@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Forms
 
                 if (this.lockFieldAction == null)
                 {
-                    this.IncreaseEmulator[PdfNames.Lock] = null;
+                    this.CosFieldDictionary[PdfNames.Lock] = null;
                 }
                 else
                 {
-                    this.IncreaseEmulator[PdfNames.Lock] = this.lockFieldAction.CosDictionary;
+                    this.CosFieldDictionary[PdfNames.Lock] = this.lockFieldAction.CosDictionary;
                 }
             }
         }

@@ -18,28 +18,28 @@ namespace Mivoza.Pdf.Forms
         /// <param name="name">Name of the PdfTextBoxField.</param>
         public PdfTextBoxField(string name) : base(name)
         {
-            this.ResolveActivator(name);
+            this.InspectName(name);
 
             this.Type = PdfFieldType.TextBox;
-            this.IncreaseEmulator[PdfNames.FT] = PdfNames.Tx;
-            this.IncreaseEmulator[PdfNames.Type] = PdfNames.Annot;
-            this.IncreaseEmulator[PdfNames.Subtype] = PdfNames.Widget;
-            this.IncreaseEmulator[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
-            this.IncreaseEmulator[PdfNames.F] = new PdfCosNumber(4);
-            this.IncreaseEmulator[PdfNames.T] = new PdfCosString(name);
+            this.CosFieldDictionary[PdfNames.FT] = PdfNames.Tx;
+            this.CosFieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.CosFieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.CosFieldDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.CosFieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            this.CosFieldDictionary[PdfNames.T] = new PdfCosString(name);
 
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1);
-            this.IncreaseEmulator[PdfNames.BS] = bs;
+            this.CosFieldDictionary[PdfNames.BS] = bs;
 
-            // Scroll on and ReadOnly off are the defaults. They are set before RemoveContext is
+            // Scroll on and ReadOnly off are the defaults. They are set before CurrentParent is
             // derived so the derived dictionary carries those flags.
             this.Scroll = true;
             this.ReadOnly = false;
-            this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+            this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
 
-            this.GeneratePartition();
+            this.InitField();
 
             // The widget exists only after GeneratePartition, so the default font and colour must
             // be set after that call.
@@ -51,18 +51,18 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             this.Type = PdfFieldType.TextBox;
-            this.IncreaseEmulator = dictionary;
+            this.CosFieldDictionary = dictionary;
 
             if (track)
             {
                 this.name = name;
-                this.RemoveContext = OptionsLoader.FindVector(this.IncreaseEmulator);
+                this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
                 // When tracked, the derived dictionary's Parent is set from the AcroForm entry of
                 // the source dictionary.
-                this.RemoveContext[PdfNames.Parent] = dictionary[PdfNames.AcroForm];
+                this.CurrentParent[PdfNames.Parent] = dictionary[PdfNames.AcroForm];
             }
 
-            this.GeneratePartition();
+            this.InitField();
         }
         #endregion
 
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Null when V is absent.
-                return this.IncreaseEmulator.GenerateStore("/V", null);
+                return this.CosFieldDictionary.GenerateStore("/V", null);
             }
             set
             {
@@ -86,13 +86,13 @@ namespace Mivoza.Pdf.Forms
             {
                 // Bit 0x1000 (13) is Multiline. Turning it on clears Password and Comb, so at most
                 // one of the three stays set.
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 return (z & 0x1000) == 0x1000;
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Forms
                     z &= (~0x1000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
 
                 if (this.Multiline)
                 {
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Scroll is stored inverted: bit 0x800000 (24) set means scrolling is off, so a
                 // cleared bit reads as true.
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Forms
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Forms
                     z |= (0x800000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
             }
         }
 
@@ -144,14 +144,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Stored inverted: bit 0x400000 (23) set means spell check is off.
                 return !((z & 0x400000) == 0x400000);
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Forms
                     z |= (0x400000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
             }
         }
 
@@ -170,14 +170,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Bit 0x2000 (14). Turning it on clears Multiline and Comb.
                 return (z & 0x2000) == 0x2000;
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Forms
                     z &= (~0x2000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
 
                 if (this.Password)
                 {
@@ -202,14 +202,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Bit 0x1000000 (25). Turning it on clears Multiline and Password.
                 return (z & 0x1000000) == 0x1000000;
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Forms
                     z &= (~0x1000000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
 
                 if (value)
                 {
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Bit 0x100000 (21). Turning it on also forces spell check off, scrolling on, and
                 // Password and Multiline off.
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Forms
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Forms
                     z &= (~0x100000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
 
                 if (this.FileSelect)
                 {
@@ -269,18 +269,18 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return this.IncreaseEmulator.GenerateStore("/DV", null);
+                return this.CosFieldDictionary.GenerateStore("/DV", null);
             }
             set
             {
                 // Null removes DV, so the getter then returns null.
                 if (value == null)
                 {
-                    this.IncreaseEmulator[PdfNames.DV] = null;
+                    this.CosFieldDictionary[PdfNames.DV] = null;
                     return;
                 }
 
-                this.IncreaseEmulator[PdfNames.DV] = new PdfCosString(value);
+                this.CosFieldDictionary[PdfNames.DV] = new PdfCosString(value);
             }
         }
 
@@ -288,14 +288,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 // Bit 0x2000000 (26) in the field flags.
                 return (z & 0x2000000) == 0x2000000;
             }
             set
             {
-                int z = this.ProcessPciture;
+                int z = this.FieldFlags;
 
                 if (value)
                 {
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
                     z &= (~0x2000000);
                 }
 
-                this.ProcessPciture = z;
+                this.FieldFlags = z;
             }
         }
 
@@ -316,13 +316,13 @@ namespace Mivoza.Pdf.Forms
             {
                 // A missing MaxLen reads as 0. The setter writes only when the value changes, so
                 // setting 0 on a field with no MaxLen adds no entry.
-                return this.IncreaseEmulator.SortEditor("/MaxLen", 0);
+                return this.CosFieldDictionary.SortEditor("/MaxLen", 0);
             }
             set
             {
                 if (this.MaxLength != value)
                 {
-                    this.IncreaseEmulator[PdfNames.MaxLen] = new PdfCosNumber(value);
+                    this.CosFieldDictionary[PdfNames.MaxLen] = new PdfCosNumber(value);
                 }
             }
         }
@@ -338,11 +338,11 @@ namespace Mivoza.Pdf.Forms
                 if (value != null)
                 {
                     // Any non-null value is stored through ToString; null removes V.
-                    this.IncreaseEmulator[PdfNames.V] = new PdfCosString(value.ToString());
+                    this.CosFieldDictionary[PdfNames.V] = new PdfCosString(value.ToString());
                 }
                 else
                 {
-                    this.IncreaseEmulator[PdfNames.V] = null;
+                    this.CosFieldDictionary[PdfNames.V] = null;
                 }
 
                 for (int i = 0; i < this.Widgets.Count; i++)
@@ -358,42 +358,42 @@ namespace Mivoza.Pdf.Forms
             // restored.
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
-            this.Value = settings.HideSymbol;
-            this.Text = settings.HideSymbol;
+            this.Value = settings.Value;
+            this.Text = settings.Value;
             this.ReadOnly = readOnly;
 
-            base.ToggleDirectory(settings);
+            base.ApplyFieldSettings(settings);
 
             // long.MaxValue means the setting is absent. When SplitAssistant is present its flags
             // win and the method returns early; ReducePage is consulted only otherwise.
-            if (settings.SplitAssistant != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                this.Multiline = (settings.SplitAssistant & 0x1000L) == 0x1000L;
-                this.Password = (settings.SplitAssistant & 0x2000L) == 0x2000L;
-                this.SpellCheck = !((settings.SplitAssistant & 0x400000L) == 0x400000L);
-                this.Scroll = !((settings.SplitAssistant & 0x800000L) == 0x800000L);
-                this.Comb = (settings.SplitAssistant & 0x1000000L) == 0x1000000L;
+                this.Multiline = (settings.FieldFlags & 0x1000L) == 0x1000L;
+                this.Password = (settings.FieldFlags & 0x2000L) == 0x2000L;
+                this.SpellCheck = !((settings.FieldFlags & 0x400000L) == 0x400000L);
+                this.Scroll = !((settings.FieldFlags & 0x800000L) == 0x800000L);
+                this.Comb = (settings.FieldFlags & 0x1000000L) == 0x1000000L;
                 return;
             }
 
-            if (settings.ReducePage != long.MaxValue)
+            if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.Multiline = (settings.ReducePage & 0x1000L) == 0x1000L;
-                this.Password = (settings.ReducePage & 0x2000L) == 0x2000L;
-                this.SpellCheck = !((settings.ReducePage & 0x400000L) == 0x400000L);
-                this.Scroll = !((settings.ReducePage & 0x800000L) == 0x800000L);
-                this.Comb = (settings.ReducePage & 0x1000000L) == 0x1000000L;
+                this.Multiline = (settings.SetFieldFlags & 0x1000L) == 0x1000L;
+                this.Password = (settings.SetFieldFlags & 0x2000L) == 0x2000L;
+                this.SpellCheck = !((settings.SetFieldFlags & 0x400000L) == 0x400000L);
+                this.Scroll = !((settings.SetFieldFlags & 0x800000L) == 0x800000L);
+                this.Comb = (settings.SetFieldFlags & 0x1000000L) == 0x1000000L;
             }
 
-            // This branch checks IncreaseEmulator but reads its bits from SplitAssistant, with the
+            // This branch checks CosFieldDictionary but reads its bits from SplitAssistant, with the
             // opposite sense to the branches above.
-            if (settings.IncreaseEmulator != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
-                this.Multiline = !((settings.SplitAssistant & 0x1000) == 0x1000);
-                this.Password = !((settings.SplitAssistant & 0x2000) == 0x2000);
-                this.SpellCheck = (settings.SplitAssistant & 0x400000) == 0x400000;
-                this.Scroll = (settings.SplitAssistant & 0x800000) == 0x800000;
-                this.Comb = !((settings.SplitAssistant & 0x1000000) == 0x1000000);
+                this.Multiline = !((settings.FieldFlags & 0x1000) == 0x1000);
+                this.Password = !((settings.FieldFlags & 0x2000) == 0x2000);
+                this.SpellCheck = (settings.FieldFlags & 0x400000) == 0x400000;
+                this.Scroll = (settings.FieldFlags & 0x800000) == 0x800000;
+                this.Comb = !((settings.FieldFlags & 0x1000000) == 0x1000000);
             }
         }
 
@@ -403,8 +403,8 @@ namespace Mivoza.Pdf.Forms
             // are changed.
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
-            this.Value = configuration.UncheckFile;
-            this.Text = configuration.UncheckFile;
+            this.Value = configuration.Value;
+            this.Text = configuration.Value;
             this.ReadOnly = readOnly;
         }
         #endregion

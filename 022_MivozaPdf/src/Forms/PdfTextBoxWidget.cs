@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Forms
         internal override void GenerateClient()
         {
             // Do not generate appearance if it is not supposed to have appearance.
-            if (DisposePane.AttachPane)
+            if (DisposePane.IsEmpty)
             {
                 return;
             }
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Forms
                 combSpacing = width / TextBoxField.MaxLength;
 
                 // Draw comb guides.
-                if (TextBoxField.IncreaseEmulator["/XFld"] != null && padding[0] > 0)
+                if (TextBoxField.CosFieldDictionary["/XFld"] != null && padding[0] > 0)
                 {
                     PdfPen guidePen = new PdfPen(BorderColor, 1);
 
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Forms
 
                 layoutOptions.ForceLongWordsWrap = true;
 
-                strParts = TextFileOptions.SplitProject(fieldText, appearanceFont, layoutOptions);
+                strParts = TextLayoutHelper.BreakLines(fieldText, appearanceFont, layoutOptions);
 
                 if (!xfaForm)
                 {

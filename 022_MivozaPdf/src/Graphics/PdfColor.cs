@@ -80,11 +80,23 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// True when the other color is the same color.
+		/// True when the given component values are this color's.
 		/// </summary>
-		internal bool CloseQueue(PdfColor other)
+		internal bool CloseQueue(double[] components)
 		{
-			return other != null && this.Equals(other);
+			double[] values = this.ProcessPciture;
+			if (components == null || components.Length != values.Length)
+			{
+				return false;
+			}
+			for (int i = 0; i < values.Length; i++)
+			{
+				if (components[i] != values[i])
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		internal bool SetComponentValues(double[] components)

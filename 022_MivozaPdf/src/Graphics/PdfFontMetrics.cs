@@ -18,7 +18,9 @@ namespace Mivoza.Pdf.Graphics
             StemH = stemH;
             AverageWidth = averageWidth;
             MaximumWidth = maximumWidth;
-            FontBoundingBox = fontBoundingBox;
+            BoundingBox = fontBoundingBox != null && fontBoundingBox.Length >= 4
+                ? new PdfStandardRectangle(fontBoundingBox[0], fontBoundingBox[1], fontBoundingBox[2], fontBoundingBox[3])
+                : new PdfStandardRectangle(0, 0, 0, 0);
         }
 
         public string FontName { get; private set; }
@@ -42,8 +44,8 @@ namespace Mivoza.Pdf.Graphics
         public double MaximumWidth { get; private set; }
 
         /// <summary>
-        /// The font bounding box: left, bottom, right, top.
+        /// The font bounding box.
         /// </summary>
-        public double[] FontBoundingBox { get; private set; }
+        public PdfStandardRectangle BoundingBox { get; private set; }
     }
 }

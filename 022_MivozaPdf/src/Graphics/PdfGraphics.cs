@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                path.CloneDialog.WriteTo(this.contentStream.InternalStream);
+                path.InternalStream.WriteTo(this.contentStream.InternalStream);
 
                 if (pen != null && brush != null)
                 {
@@ -2079,16 +2079,16 @@ namespace Mivoza.Pdf.Graphics
 
             if (textRenderingMode == -1)
             {
-                textRenderingMode = TextFileOptions.PrintDevice(stringAppearanceOptions.Pen, stringAppearanceOptions.Brush);
+                textRenderingMode = TextLayoutHelper.GetTextRenderingMode(stringAppearanceOptions.Pen, stringAppearanceOptions.Brush);
             }
 
             // The text is split into lines for the layout width, and the line list is then trimmed
             // against the layout options. That second step also reports the height actually used.
-            List<string> textsLines = TextFileOptions.SplitProject(s, stringAppearanceOptions.Font, stringLayoutOptions);
+            List<string> textsLines = TextLayoutHelper.BreakLines(s, stringAppearanceOptions.Font, stringLayoutOptions);
 
             double textActualHeight = 0d;
             
-            textsLines = TextFileOptions.UncheckFile(textsLines, stringAppearanceOptions, stringLayoutOptions, out textActualHeight);
+            textsLines = TextLayoutHelper.FitLinesVertically(textsLines, stringAppearanceOptions, stringLayoutOptions, out textActualHeight);
 
             // If no line fits, nothing is emitted, not even the text object.
             if (textsLines.Count > 0)
@@ -2103,7 +2103,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The baseline origin is moved down by the measured text height and turned by the
                 // rotation before the text object is opened.
-                TextFileOptions.AttachPane(ref baselineX, ref baselineY, 0d, textActualHeight, stringLayoutOptions.Rotation);
+                TextLayoutHelper.TranslateAndRotate(ref baselineX, ref baselineY, 0d, textActualHeight, stringLayoutOptions.Rotation);
 
                 double previousLineXDelta = 0d;
                 double nextLineYDelta = 0d;
@@ -2321,7 +2321,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (textRenderingMode == -1)
             {
-                textRenderingMode = TextFileOptions.PrintDevice(textPen, textBrush);
+                textRenderingMode = TextLayoutHelper.GetTextRenderingMode(textPen, textBrush);
             }
 
             // The bytes are produced before alignment moves x and y, because OpenPath changes only
@@ -2330,7 +2330,7 @@ namespace Mivoza.Pdf.Graphics
 
             // x and y are shifted in place by the alignment and rotation. Decorations below use
             // the shifted values.
-            TextFileOptions.OpenPath(s, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
+            TextLayoutHelper.ApplyAlignment(s, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 
             BitmapProvider.BuildServer(this.contentStream.InternalStream, cleanTextBytes, fontName, font.Size, textRenderingMode, x, y, rotation);
 
@@ -2841,7 +2841,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (textRenderingMode == -1)
                     {
-                        textRenderingMode = TextFileOptions.PrintDevice(null, currentBlock.TextColor);
+                        textRenderingMode = TextLayoutHelper.GetTextRenderingMode(null, currentBlock.TextColor);
                     }
 
                     // The rendering mode is set per block because blocks may use different fonts
@@ -3022,7 +3022,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (textRenderingMode == -1)
                     {
-                        textRenderingMode = TextFileOptions.PrintDevice(null, superSub.TextColor);
+                        textRenderingMode = TextLayoutHelper.GetTextRenderingMode(null, superSub.TextColor);
                     }
 
                     BitmapProvider.OrderReference(this.contentStream.InternalStream, textRenderingMode);
@@ -3447,7 +3447,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The path is written first and the clip operator follows. Which operator is used
             // depends on the fill mode.
-            path.CloneDialog.WriteTo(this.contentStream.InternalStream);
+            path.InternalStream.WriteTo(this.contentStream.InternalStream);
 
             if (fillMode == PdfFillMode.NonZeroWinding)
             {
@@ -3758,7 +3758,7 @@ namespace Mivoza.Pdf.Graphics
             if (svgDrawing != null)
             {
                 // An SVG drawing is rendered into its form content once, on first use.
-                if (!svgDrawing.CleanMenuItem)
+                if (!svgDrawing.IsRendered)
                 {
                     svgDrawing.RenderSvgDrawing();
                 }

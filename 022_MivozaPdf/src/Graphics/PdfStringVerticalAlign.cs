@@ -7,6 +7,7 @@ namespace Mivoza.Pdf.Graphics
     {
         Top,
         Middle,
-        Bottom
+        Bottom,
+        Baseline
     }
 }

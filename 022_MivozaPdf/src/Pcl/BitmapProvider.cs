@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static double PrintDevice(double[] optionsMap)
 		{
 			PdfMatrix matrix = new PdfMatrix(optionsMap);
-			return matrix.CloneDialog();
+			return matrix.Determinant;
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static bool SplitProject(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
 		{
-			PdfPoint[] array = optionsMap.SplitProject(currentWrapper);
+			PdfPoint[] array = optionsMap.Transform(currentWrapper);
 			return array.Length > 0;
 		}
 

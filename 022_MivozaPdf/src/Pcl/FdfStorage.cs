@@ -84,15 +84,16 @@ namespace Mivoza.Pdf.Pcl
             // bytes in the stream.
             long streamOffset = stream.Position;
 
-            PdfCosStreamReader reader = new PdfCosStreamReader(stream);
-            reader.SetOffsetToPosition(streamOffset);
-            reader.ReadHeaderVersion();
-            reader.UpdateObjectStreamsCache();
-            reader.ReadCrossReferenceData();
+            ImageProvider reader = new ImageProvider(stream);
+            if (!reader.FormatFunction())
+            {
+                reader.PrintPage(0);
+            }
+            reader.GeneratePartition();
 
             // The FDF dictionary is looked up in the catalog; without it the list stays empty and
             // Content stays null.
-            PdfCosDictionary fdfTrailer = reader.Catalog[PdfNames.FDF] as PdfCosDictionary;
+            PdfCosDictionary fdfTrailer = reader.GenerateStore[PdfNames.FDF] as PdfCosDictionary;
             if (fdfTrailer != null)
             {
                 PdfCosArray fieldsArray = fdfTrailer[PdfNames.Fields] as PdfCosArray;

@@ -398,7 +398,7 @@ internal class OptionsLoader
 		Mivoza.Pdf.Graphics.PdfFont result = optionsMap;
 		if (!string.IsNullOrEmpty(currentWrapper))
 		{
-			switch (TextFileOptions.GenerateConnection(currentWrapper))
+			switch (TextLayoutHelper.DetectScript(currentWrapper))
 			{
 			case 1:
 			{

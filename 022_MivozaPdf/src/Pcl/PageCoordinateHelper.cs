@@ -24,7 +24,7 @@ class PageCoordinateHelper
 			}
 
 			// Works on a copy so the caller's point is not changed.
-			PdfPoint result = new PdfPoint (point.optionsMap, point.currentWrapper);
+			PdfPoint result = new PdfPoint (point.X, point.Y);
 			UserToUnnormalizedUser (result, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
 			return result;
 		}
@@ -36,42 +36,42 @@ class PageCoordinateHelper
 				case 0:
 					// With no rotation, y is flipped about the top edge: on a box with ury 792, a
 					// y of 700 becomes 92.
-					x = point.optionsMap - llx;
-					y = ury - point.currentWrapper;
+					x = point.X - llx;
+					y = ury - point.Y;
 					break;
 
 				case 90:
-					x = point.currentWrapper - lly;
-					y = point.optionsMap - llx;
+					x = point.Y - lly;
+					y = point.X - llx;
 					break;
 
 				case 180:
-					x = urx - point.optionsMap;
-					y = point.currentWrapper - lly;
+					x = urx - point.X;
+					y = point.Y - lly;
 					break;
 
 				// -90 and 270 are the same orientation and share one formula; -180 and -270 below
 				// likewise match 180 and 90.
 				case -90 :
 				case 270:
-					x = ury - point.currentWrapper;
-					y = urx - point.optionsMap;
+					x = ury - point.Y;
+					y = urx - point.X;
 					break;
 
 				case -180:
-					x = urx - point.optionsMap;
-					y = point.currentWrapper - lly;
+					x = urx - point.X;
+					y = point.Y - lly;
 					break;
 
 				case -270:
-					x = point.currentWrapper - lly;
-					y = point.optionsMap - llx;
+					x = point.Y - lly;
+					y = point.X - llx;
 					break;
 
 			}
 
-			point.optionsMap = x;
-			point.currentWrapper = y;
+			point.X = x;
+			point.Y = y;
 		}
 		#endregion
 		#region UnnormalizedUserToUser

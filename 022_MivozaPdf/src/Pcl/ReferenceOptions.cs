@@ -362,18 +362,18 @@ namespace Mivoza.Pdf.Pcl
                     advanceWidth += gs.WordSpacing * 1000 / gs.FontSize;
                 }
 
-                glyphAdvances[2 * i] = currentXOffset - points[0].optionsMap;
+                glyphAdvances[2 * i] = currentXOffset - points[0].X;
                 glyphAdvances[2 * i + 1] = advanceWidth;
 
                 // The box's x values are scaled by horizontal scaling, but its height is not.
-                points[0].optionsMap = (currentXOffset - points[0].optionsMap) * scale * gs.HorizontalScaling;
-                points[0].currentWrapper = 0;
-                points[1].optionsMap = points[0].optionsMap + advanceWidth * scale * gs.HorizontalScaling;
-                points[1].currentWrapper = 0;
-                points[2].optionsMap = points[1].optionsMap;
-                points[2].currentWrapper = descent * scale;
-                points[3].optionsMap = points[0].optionsMap;
-                points[3].currentWrapper = descent * scale;
+                points[0].X = (currentXOffset - points[0].X) * scale * gs.HorizontalScaling;
+                points[0].Y = 0;
+                points[1].X = points[0].X + advanceWidth * scale * gs.HorizontalScaling;
+                points[1].Y = 0;
+                points[2].X = points[1].X;
+                points[2].Y = descent * scale;
+                points[3].X = points[0].X;
+                points[3].Y = descent * scale;
 
                 currentXOffset += advanceWidth;
                 // Each box is transformed only after its x values are set, so the following

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Core.Cos
             this.optionsMap = PdfCosObjectType.Array;
         }
 
-        internal PdfCosArray(double[] values)
+        internal PdfCosArray(params double[] values)
             : this()
         {
             if (values == null)

@@ -106,6 +106,11 @@ namespace Mivoza.Pdf.Core.Encodings
             return sb.ToString();
         }
 
+        internal string FormatFile(byte[] data)
+        {
+            return FormatFile(data, 0, data.Length);
+        }
+
         /// <summary>
         /// True when every char of the text has a code in this encoding.
         /// </summary>

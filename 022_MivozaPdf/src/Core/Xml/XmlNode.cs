@@ -77,6 +77,23 @@ namespace Mivoza.Pdf.Core.Xml
         }
 
         /// <summary>
+        /// The first descendant along a path of element names, or null.
+        /// </summary>
+        internal XmlNode SelectSingleNode(string[] path)
+        {
+            return SelectSingleNode(string.Join("/", path));
+        }
+
+        /// <summary>
+        /// The elements at the end of a path of element names.
+        /// </summary>
+        internal List<XmlNode> SelectNodes(string[] path)
+        {
+            XmlNode parent = path.Length > 1 ? SelectSingleNode(string.Join("/", path, 0, path.Length - 1)) : this;
+            return parent == null ? new List<XmlNode>() : parent.SelectNodes(path[path.Length - 1]);
+        }
+
+        /// <summary>
         /// The first child element of the given name that has the attribute (with the value, when
         /// one is given), or null.
         /// </summary>

@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			}
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.PublishSymbol, out pen, out brush);
+			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, path);
 		}
 
@@ -750,7 +750,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			this.CreatePathData(tpath, pathdata);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.PublishSymbol, out pen, out brush);
+			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, tpath);
 		}
 		
@@ -999,7 +999,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 						// current point moves after every line.
 						for (int i = 0; i < argc; i++)
 						{
-							path.AddLineTo(argv[i], path.FormatFile.Y);
+							path.AddLineTo(argv[i], path.Current.Y);
 						}
 						break;
 					}
@@ -1015,7 +1015,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc; i++)
 						{
-							path.AddLineTo(path.FormatFile.X, argv[i]);
+							path.AddLineTo(path.Current.X, argv[i]);
 						}
 						break;
 					}
@@ -1122,14 +1122,14 @@ namespace Mivoza.Pdf.Graphics.Svg
 								// coordinates.
 								if (command == 'a')
 								{
-									p.X = path.FormatFile.X + p.X;
-									p.Y = path.FormatFile.Y + p.Y;
+									p.X = path.Current.X + p.X;
+									p.Y = path.Current.Y + p.Y;
 								}
 								// The arc helper's result is read by position below: entries 0 and
 								// 1 are halved sizes (doubled into w and h), 2 and 3 are a centre
 								// point that the bezier points are rotated about, and 4 and 5 are
 								// negated into the left and top arguments.
-								double[] arc = QueueService.ProcessPciture(path.FormatFile, p, radiusx, radiusy, rotation, largearc,
+								double[] arc = QueueService.ProcessPciture(path.Current, p, radiusx, radiusy, rotation, largearc,
 														   sweep);
 								x = arc[2] - arc[0];
 								y = arc[3] - arc[1];
@@ -1398,7 +1398,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			{
 				clipRule = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("clip-rule"));
 			}
-			g.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.Winding);
+			g.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);
 		}
 
 	}

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics.Text
             PdfStringLayoutOptions options = new PdfStringLayoutOptions();
             options.Width = width;
             options.ForceLongWordsWrap = forceLongWordsWrap;
-            List<string> lineStrings = TextFileOptions.SplitProject(s, font, options);
+            List<string> lineStrings = TextLayoutHelper.BreakLines(s, font, options);
             for (int i = 0; i < lineStrings.Count; i++)
             {
                 var lineText = lineStrings[i];
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics.Text
             PdfStringLayoutOptions options = new PdfStringLayoutOptions();
             options.Width = width;
             options.ForceLongWordsWrap = forceLongWordsWrap;
-            List<string> lines = TextFileOptions.SplitProject(s, font, options);
+            List<string> lines = TextLayoutHelper.BreakLines(s, font, options);
             int count = Math.Min((int)(height / font.ProcessPciture), lines.Count);
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             for (int i = 0; i < count; i++)

@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// CCITT fax (Group 3 / Group 4) decoding of image data. Not available in this build: decoding
+    /// fails with NotSupportedException.
+    /// </summary>
+    internal class FunctionStack
+    {
+        private readonly PdfCosDictionary parameters;
+
+        internal FunctionStack(PdfCosDictionary parameters)
+        {
+            this.parameters = parameters;
+        }
+
+        internal void OrderView(Stream input, PdfBlockStream output)
+        {
+            throw new NotSupportedException("CCITT fax image data cannot be decoded.");
+        }
+    }
+}

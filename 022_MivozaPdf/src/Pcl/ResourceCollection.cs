@@ -1,0 +1,54 @@
+using System.IO;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Stream object whose data stays in the caller's stream until the file is written; the
+    /// logLength handlers then copy it into the file.
+    /// </summary>
+    internal class ResourceCollection : PdfCosStream
+    {
+        private readonly Stream source;
+
+        private readonly long start;
+
+        private readonly bool disposeSource;
+
+        internal ActivityContext logLength;
+
+        internal ResourceCollection(Stream source, bool disposeSource)
+        {
+            this.source = source;
+            this.start = source.CanSeek ? source.Position : 0;
+            this.disposeSource = disposeSource;
+            InternalStream = source;
+        }
+
+        /// <summary>
+        /// Writes the dictionary with the data length, then the data through the handlers.
+        /// </summary>
+        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        {
+            if (logLength == null)
+            {
+                base.CleanToolbar(writer, objectNumber);
+                return;
+            }
+            long length = source.Length - start;
+            this[PdfNames.Length] = new PdfCosNumber(length);
+            BeginObject(writer);
+            FormatFunction(writer, SearchDialog);
+            IconProvider.AttachPane(writer.FormatFile, "\nstream\r\n");
+            source.Position = start;
+            logLength(source, writer, length);
+            IconProvider.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
+            if (disposeSource)
+            {
+                source.Dispose();
+            }
+        }
+    }
+}
