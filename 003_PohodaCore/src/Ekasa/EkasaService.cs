@@ -173,7 +173,7 @@ namespace Pohoda.Core.Ekasa
                             IsPriceWithVat = documentItem.PayVAT,
                             CanceledSaleVoucherNumber = documentItem.ItemEkasa?.CanceledSaleVoucherNumber ?? string.Empty,
                             EkasaReturnType = GetEkasaDocumentItemReturnType(documentItem.ItemEkasa),
-                            EkasaDocumentItemType = EkasaDocumentItemTypeEnum.DefaultItem,
+                            EkasaDocumentItemType = EkasaDocumentItemTypeEnum.Positive,
                         };
 
                         ekasaDocument.EkasaDocumentItems.Add(ekasaDocumentItem);
@@ -184,7 +184,7 @@ namespace Pohoda.Core.Ekasa
 
                     // A negative total after rounding is sent as a reverse document; zero or
                     // positive totals are sent as a report.
-                    request.EkasaDataSettings = new EkasaDataSettings {EkasaDataType = ekasaDocument.TotalPriceWithVat < 0 ? EkasaDataTypeEnum.Reverse : EkasaDataTypeEnum.Report};
+                    request.EkasaDataSettings = new EkasaDataSettings {EkasaDataType = ekasaDocument.TotalPriceWithVat < 0 ? EkasaDataTypeEnum.Cancellation : EkasaDataTypeEnum.SaleDocument};
                     request.EkasaPrinterSettings = GetEkasaPrinterSettings();
                     request.EkasaDocument = ekasaDocument;
 
@@ -397,7 +397,7 @@ namespace Pohoda.Core.Ekasa
             // Update response
             if (printUnblockingEkasaWithZeroDocumentResponse.PrintErrorType != EkasaPrintErrorTypeEnum.Ok)
             {
-                if (printUnblockingEkasaWithZeroDocumentResponse.PrintErrorType.In(EkasaPrintErrorTypeEnum.PrintNotStarted))
+                if (printUnblockingEkasaWithZeroDocumentResponse.PrintErrorType.In(EkasaPrintErrorTypeEnum.WarningUnblockFailed))
                 {
                     printUnblockingEkasaWithZeroDocumentResponse.ErrorMessageForUser = SharedStrings.EkasaIsCurrentlyNotBlockedByDocument;
                 }
@@ -446,7 +446,7 @@ namespace Pohoda.Core.Ekasa
                 return false;
             }
 
-            return GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress) == EkasaPrinterTypeEnum.Vx675;
+            return GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress) == EkasaPrinterTypeEnum.FiscalProVx675;
         }
 
         public bool IsPrintUnblockingEkasaWithZeroDocumentSupported()
@@ -458,7 +458,7 @@ namespace Pohoda.Core.Ekasa
 
             // Every printer type except Vx675 supports unblocking, including None;
             // IsEkasaAndPrinterSettingsValid rejects None before any print.
-            return GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress).NotIn(EkasaPrinterTypeEnum.Vx675);
+            return GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress).NotIn(EkasaPrinterTypeEnum.FiscalProVx675);
         }
 
         private async Task<CommonOperationResult<EkasaResponse>> ProcessCreditCardPayment(SaleVoucher saleVoucher)
@@ -489,7 +489,7 @@ namespace Pohoda.Core.Ekasa
             // In this way of creation printCardPaymentRequest, there is possibility to set card payment transaction ID
             printCardPaymentRequest.CardPaymentTransactionId = isFirsCardPaymentAttempt ? Guid.NewGuid() : saleVoucher.Ekasa.CardPaymentTransactionId;
 
-            printCardPaymentRequest.EkasaDataSettings = new EkasaDataSettings { EkasaDataType = EkasaDataTypeEnum.Report }; // Payment is like report always, cash in and cash outs have no card payments
+            printCardPaymentRequest.EkasaDataSettings = new EkasaDataSettings { EkasaDataType = EkasaDataTypeEnum.SaleDocument }; // Payment is like report always, cash in and cash outs have no card payments
             printCardPaymentRequest.EkasaPrinterSettings = GetEkasaPrinterSettings();
 
             EkasaResponse ekasaCardPaymentResponse;
@@ -505,8 +505,8 @@ namespace Pohoda.Core.Ekasa
                 // In case of exception, artificial error is created for processing, code will not be generally used (.NET request error, FiscalAgent request error)
                 ekasaCardPaymentResponse = new EkasaResponse
                 {
-                    PrintErrorType = EkasaPrintErrorTypeEnum.CardPaymentError,
-                    DeviceType = EkasaDeviceTypeEnum.EkasaMpohoda,
+                    PrintErrorType = EkasaPrintErrorTypeEnum.ErrorSeparateCardPaymentDenied,
+                    DeviceType = EkasaDeviceTypeEnum.Unknown,
                     DeviceSerialNumber = string.Empty,
                     ErrorMessageForUser = SharedStrings.PaymentCardPaymentProcessingWasNotSuccessful,
                 };
@@ -538,7 +538,7 @@ namespace Pohoda.Core.Ekasa
             else
             {
                 // Create artificial error code for EKASANET, not relevant ekasa code error, just for processing
-                ekasaCardPaymentResponse.PrintErrorType = EkasaPrintErrorTypeEnum.CardPaymentError;
+                ekasaCardPaymentResponse.PrintErrorType = EkasaPrintErrorTypeEnum.ErrorSeparateCardPaymentDenied;
 
                 // Error handling
                 CompleteSaleVoucherByPrintInfo(saleVoucher, ekasaCardPaymentResponse);
@@ -632,7 +632,7 @@ namespace Pohoda.Core.Ekasa
             await SaveExecutedCommandsToLogFile(ekasaResponse, nameof(ProcessEkasaResponseToPrintDocument));
 
             // Daily closing has to be done before printing
-            if (ekasaResponse.PrintErrorType.In(EkasaPrintErrorTypeEnum.DailyClosingRequired, EkasaPrintErrorTypeEnum.PreviousDayNotClosed))
+            if (ekasaResponse.PrintErrorType.In(EkasaPrintErrorTypeEnum.WarningNeedToDozReport, EkasaPrintErrorTypeEnum.CannotPrintDocumentNeedZReport))
             {
                 await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowAlertDialogAsync(SharedStrings.PrintToEkasaPrinter, SharedStrings.DailyClosingIsRequired);
                 return DocumentPrintProcessingResult.NotUpdatedAndIsOk(saleVoucher);
@@ -756,20 +756,20 @@ namespace Pohoda.Core.Ekasa
         {
             if (vatRateType == VatRateTypeEnum.VatHigh)
             {
-                return EkasaTaxRateTypeEnum.High;
+                return EkasaTaxRateTypeEnum.BaseVatRate;
             }
 
             if (vatRateType == VatRateTypeEnum.VatLow)
             {
-                return EkasaTaxRateTypeEnum.Low;
+                return EkasaTaxRateTypeEnum.CutVatRate;
             }
 
             if (vatRateType == VatRateTypeEnum.VatThird)
             {
-                return EkasaTaxRateTypeEnum.Third;
+                return EkasaTaxRateTypeEnum.CutVatRate2;
             }
 
-            return EkasaTaxRateTypeEnum.Free;
+            return EkasaTaxRateTypeEnum.ZeroVatRate;
         }
 
         private EkasaReturnTypeEnum GetEkasaDocumentItemReturnType(SaleVoucherItemEkasa saleVoucherItemEkasa)
@@ -782,8 +782,8 @@ namespace Pohoda.Core.Ekasa
             switch (saleVoucherItemEkasa.ReturnType)
             {
                 case EkasaReturnType.None: return EkasaReturnTypeEnum.None;
-                case EkasaReturnType.PackageReturn: return EkasaReturnTypeEnum.Package;
-                case EkasaReturnType.VoucherReturn: return EkasaReturnTypeEnum.Voucher;
+                case EkasaReturnType.PackageReturn: return EkasaReturnTypeEnum.PackageReturn;
+                case EkasaReturnType.VoucherReturn: return EkasaReturnTypeEnum.VoucherReturn;
             }
 
             return EkasaReturnTypeEnum.None;
@@ -903,7 +903,7 @@ namespace Pohoda.Core.Ekasa
                 return false;
             }
 
-            if (GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress) == EkasaPrinterTypeEnum.None)
+            if (GetEkasaPrinterTypeEnumFromMacAddress(App.Session.DeviceSettings.SelectedEkasaPrinterMacAddress) == EkasaPrinterTypeEnum.Undefined)
             {
                 await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowAlertDialogAsync(SharedStrings.PrintToEkasaPrinter, SharedStrings.PrinterNotSelectedCannotPrint);
                 return false;
@@ -938,7 +938,7 @@ namespace Pohoda.Core.Ekasa
             // Status starts as Error and the error code is cleared, so only
             // CompleteSaleVoucherByPrintInfo can mark the voucher as printed.
             saleVoucher.Ekasa.Status = EkasaStatusEnum.Error;
-            saleVoucher.Ekasa.ErrorCode = EkasaPrintErrorTypeEnum.None;
+            saleVoucher.Ekasa.ErrorCode = EkasaPrintErrorTypeEnum.Unknown;
             saleVoucher.Ekasa.PrintedDate = DateTime.Now;
             saleVoucher.Ekasa.PrintedByUserGuid = App.Session.UserGuid;
             saleVoucher.Ekasa.PrintedByUserFullName = GetCroppedText(saleVoucher.Ekasa.GetType(), nameof(saleVoucher.Ekasa.PrintedByUserFullName), App.Session.UserInfo.FullName);
@@ -955,7 +955,7 @@ namespace Pohoda.Core.Ekasa
             if (ekasaResponse.PrintErrorType == EkasaPrintErrorTypeEnum.Ok)
             {
                 saleVoucher.Ekasa.Status = EkasaStatusEnum.Printed;
-                saleVoucher.Ekasa.ErrorCode = EkasaPrintErrorTypeEnum.None;
+                saleVoucher.Ekasa.ErrorCode = EkasaPrintErrorTypeEnum.Unknown;
                 saleVoucher.Ekasa.ErrorMessage = null;
             }
             else
@@ -1004,12 +1004,12 @@ namespace Pohoda.Core.Ekasa
         {
             switch (macAddress)
             {
-                case "EkasaA8MacAddress": return EkasaPrinterTypeEnum.FiskalPro;
-                case "EkasaVx675MacAddress": return EkasaPrinterTypeEnum.Vx675;
-                case "EkasaN86MacAddress": return EkasaPrinterTypeEnum.N86;
+                case "EkasaA8MacAddress": return EkasaPrinterTypeEnum.FiscalProA8;
+                case "EkasaVx675MacAddress": return EkasaPrinterTypeEnum.FiscalProVx675;
+                case "EkasaN86MacAddress": return EkasaPrinterTypeEnum.FiscalProN86;
             }
 
-            return EkasaPrinterTypeEnum.None;
+            return EkasaPrinterTypeEnum.Undefined;
         }
 
         private void ModifyTotalPriceWithVatIfRoundingExists(EkasaDocument ekasaDocument)

@@ -102,7 +102,7 @@ namespace Pohoda.Core.Services.CameraScanner
 
             // MainDisplayInfo sizes are doubles, so this is a fractional ratio, e.g. 1080 / 2340 =
             // 0.4615 in portrait.
-            var controlRatio = DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Height;
+            var controlRatio = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Width / Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Height;
 
             (CameraResolution, double)? result = null;
 
@@ -132,12 +132,12 @@ namespace Pohoda.Core.Services.CameraScanner
 
         public async Task<bool> HasCameraPermissionGranted()
         {
-            if (await Permissions.CheckStatusAsync<Permissions.Camera>() == PermissionStatus.Granted)
+            if (await Xamarin.Essentials.Permissions.CheckStatusAsync<Xamarin.Essentials.Permissions.Camera>() == PermissionStatus.Granted)
             {
                 return true;
             }
 
-            if (await Permissions.RequestAsync<Permissions.Camera>() == PermissionStatus.Granted)
+            if (await Xamarin.Essentials.Permissions.RequestAsync<Xamarin.Essentials.Permissions.Camera>() == PermissionStatus.Granted)
             {
                 return true;
             }
