@@ -47,6 +47,13 @@ namespace Android.App
         protected internal virtual void OnStop() { }
         protected internal virtual void OnDestroy() { }
         protected internal virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        public virtual void OnWindowFocusChanged(bool hasFocus) { }
+        public virtual bool OnMenuOpened(int featureId, IMenu menu) => true;
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
+        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+        public virtual void OnBackPressed() => Finish();
 
         public virtual void SetContentView(int layoutResID) => contentView = LayoutInflater.Inflate(layoutResID, null);
 

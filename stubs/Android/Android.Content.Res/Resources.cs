@@ -17,6 +17,14 @@ namespace Android.Content.Res
         public Configuration Configuration { get; } = new Configuration();
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
+        /// <summary>The id of "@type/name" (or of name with defType), 0 when the app has none.</summary>
+        public int GetIdentifier(string name, string defType, string defPackage)
+        {
+            var reference = name.StartsWith("@") ? name : "@" + defType + "/" + name;
+            var id = ResourceTable.FindReference(null, reference);
+            return id == -1 ? 0 : id;
+        }
+
         public string GetString(int id) => Unescape(ResourceTable.Value("string", "String", id).Value);
 
         public string GetString(int id, params Java.Lang.Object[] formatArgs) =>

@@ -16,6 +16,11 @@ namespace Android.Content
         public virtual Context ApplicationContext => Application.Context;
         public virtual PackageManager PackageManager => PackageManager.Instance;
         public virtual string PackageName => Application.Context.PackageName;
+        public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.System;
+
+        public string GetString(int resId) => Resources.GetString(resId);
+
+        public Android.Content.Res.TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs) => new Android.Content.Res.TypedArray(set, attrs);
 
         public virtual Java.Lang.Object GetSystemService(string name) => ActivityHost.SystemService(name);
 

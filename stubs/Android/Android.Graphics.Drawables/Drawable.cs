@@ -6,9 +6,11 @@ namespace Android.Graphics.Drawables
     [Register("android/graphics/drawable/Drawable", DoNotGenerateAcw = true)]
     public abstract class Drawable : Java.Lang.Object
     {
-        public virtual int Alpha { get; set; } = 255;
-        public virtual void SetColorFilter(ColorFilter colorFilter) { }
         public virtual Rect Bounds { get; set; } = new Rect();
+        public abstract int Opacity { get; }
+        public abstract void Draw(Canvas canvas);
+        public abstract void SetAlpha(int alpha);
+        public abstract void SetColorFilter(ColorFilter colorFilter);
     }
 
     [Register("android/graphics/drawable/ColorDrawable", DoNotGenerateAcw = true)]
@@ -17,5 +19,9 @@ namespace Android.Graphics.Drawables
         public ColorDrawable(Color color) { Color = color; }
 
         public Color Color { get; set; }
+        public override int Opacity => Color.A == 255 ? -1 : Color.A == 0 ? -2 : -3;
+        public override void Draw(Canvas canvas) { }
+        public override void SetAlpha(int alpha) => Color = new Color(alpha, Color.R, Color.G, Color.B);
+        public override void SetColorFilter(ColorFilter colorFilter) { }
     }
 }

@@ -108,6 +108,9 @@ namespace Android.Views
         public void ClearAnimation() => Animation = null;
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
         public void Invalidate() { }
+        public virtual bool RequestRectangleOnScreen(Rect rectangle, bool immediate) => false;
+        public int Top => 0;
+        public int Bottom => Height;
         public virtual void RequestLayout() { }
 
         public bool Post(Action action)

@@ -58,6 +58,9 @@ namespace Android.Widget
         public virtual void SetFilters(IInputFilter[] filters) => this.filters = filters ?? Array.Empty<IInputFilter>();
         public IInputFilter[] GetFilters() => (IInputFilter[])filters.Clone();
         public void SetMaxLines(int maxLines) => MaxLines = maxLines;
+        public virtual void SetError(ICharSequence error, Android.Graphics.Drawables.Drawable icon) => Error = error?.ToString();
+        public virtual Android.Views.InputMethods.IInputConnection OnCreateInputConnection(Android.Views.InputMethods.EditorInfo outAttrs) => null;
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
 
         /// <summary>What typing does: replaces [start, end) with the input, as the filters let it through.</summary>
         public void Replace(int start, int end, string input)

@@ -448,10 +448,10 @@ namespace Android.Widget
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
         public event EventHandler DismissEvent;
 
-        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
+        public virtual void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
         public void Show() => IsShowing = true;
 
-        public void Dismiss()
+        public virtual void Dismiss()
         {
             if (!IsShowing)
                 return;

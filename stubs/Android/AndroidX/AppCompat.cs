@@ -3,6 +3,7 @@
 // Google.Android.Material's toolbar: the AppCompat names over the host's own views and dialogs.
 using System;
 using Android.Content;
+using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Util;
@@ -60,9 +61,6 @@ namespace AndroidX.AppCompat.App
             return true;
         }
 
-        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
-        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-        public virtual void OnBackPressed() => Finish();
         public virtual void InvalidateOptionsMenu() { }
     }
 
@@ -205,6 +203,10 @@ namespace AndroidX.AppCompat.Content.Res
         internal ResourceDrawable(int resId) { ResourceId = resId; }
 
         internal int ResourceId { get; }
+        public override int Opacity => -3;
+        public override void Draw(Canvas canvas) { }
+        public override void SetAlpha(int alpha) { }
+        public override void SetColorFilter(ColorFilter colorFilter) { }
     }
 }
 

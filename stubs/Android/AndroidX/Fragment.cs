@@ -34,6 +34,9 @@ namespace AndroidX.Fragment.App
 
         public FragmentManager SupportFragmentManager => fragments ??= new FragmentManager(this, null);
 
+        [System.Obsolete("deprecated")]
+        public virtual void OnAttachFragment(Fragment fragment) { }
+
         protected internal override void OnDestroy()
         {
             fragments?.RemoveAll();
@@ -85,6 +88,7 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnHiddenChanged(bool hidden) { }
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
@@ -154,6 +158,14 @@ namespace AndroidX.Fragment.App
         }
 
         public virtual void DismissAllowingStateLoss() => Dismiss();
+
+        public virtual int Show(FragmentTransaction transaction, string tag)
+        {
+            var id = transaction.Add(this, tag).Commit();
+            Dialog = OnCreateDialog(null);
+            Dialog.Show();
+            return id;
+        }
 
         public virtual void OnCancel(IDialogInterface dialog) { }
         public virtual void OnDismiss(IDialogInterface dialog) { }

@@ -36,5 +36,7 @@ namespace Java.Lang
         }
 
         protected virtual void Dispose(bool disposing) { }
+
+        protected virtual void JavaFinalize() { }
     }
 }

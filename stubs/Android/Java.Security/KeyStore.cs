@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android's Java.Security.KeyStore, with the stores an Android device has:
 // "AndroidCAStore" holds the system's trusted authorities (here the machine's trusted root store),
 // "AndroidKeyStore" the device's own keys and their chains (one store for the process, which
-// Android.Security.KeyChain reads too), and "PKCS12" a key file loaded from a stream.
+// Android.Security.KeyChain reads too), "PKCS12" a key file loaded from a stream, and "BKS" (the
+// default type) an app's own store, in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +35,7 @@ namespace Java.Security
 
         public static KeyStore GetInstance(string type) => type switch
         {
-            "AndroidCAStore" or "AndroidKeyStore" or "PKCS12" => new KeyStore(type),
+            "AndroidCAStore" or "AndroidKeyStore" or "PKCS12" or "BKS" => new KeyStore(type),
             _ => throw new KeyStoreException(type + " not found"),
         };
 
@@ -68,6 +69,14 @@ namespace Java.Security
                 throw new KeyStoreException("A private key needs its certificate chain");
             lock (DeviceKeys)
                 Loaded()[alias] = new Entry { Key = privateKey, Chain = chain };
+        }
+
+        public void SetCertificateEntry(string alias, Certificate cert)
+        {
+            if (type == "AndroidCAStore")
+                throw new KeyStoreException("The system store is read-only");
+            lock (DeviceKeys)
+                Loaded()[alias] = new Entry { Chain = new[] { cert } };
         }
 
         internal static Entry DeviceKey(string alias)

@@ -31,6 +31,7 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
 
     public interface IMvxAndroidBindingContext : IMvxBindingContext, IMvxLayoutInflaterHolder
     {
+        IMvxLayoutInflaterHolder LayoutInflaterHolder { get; }
         View BindingInflate(int resourceId, ViewGroup viewGroup);
         View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
     }
@@ -45,6 +46,8 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
             droidContext = context;
             this.layoutInflaterHolder = layoutInflaterHolder;
         }
+
+        public IMvxLayoutInflaterHolder LayoutInflaterHolder => layoutInflaterHolder ?? new MvxSimpleLayoutInflaterHolder(LayoutInflater.From(droidContext));
 
         public LayoutInflater LayoutInflater => layoutInflaterHolder?.LayoutInflater ?? LayoutInflater.From(droidContext);
 
