@@ -10,6 +10,7 @@ namespace Android.Graphics.Drawables
         public abstract int Opacity { get; }
         public abstract void Draw(Canvas canvas);
         public abstract void SetAlpha(int alpha);
+        public virtual int Alpha { get => 255; set => SetAlpha(value); }
         public abstract void SetColorFilter(ColorFilter colorFilter);
     }
 

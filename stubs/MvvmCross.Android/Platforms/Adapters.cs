@@ -193,6 +193,13 @@ namespace MvvmCross.Platforms.Android.Views.AppCompat
 
         public event EventHandler<ActionBarDrawerEventArgs> DrawerOpened;
         public event EventHandler<ActionBarDrawerEventArgs> DrawerClosed;
+        public event EventHandler<ActionBarDrawerStateChangeEventArgs> DrawerStateChanged;
+
+        public override void OnDrawerStateChanged(int newState)
+        {
+            base.OnDrawerStateChanged(newState);
+            DrawerStateChanged?.Invoke(this, new ActionBarDrawerStateChangeEventArgs(newState));
+        }
 
         public override void OnDrawerOpened(View drawerView)
         {
@@ -205,6 +212,13 @@ namespace MvvmCross.Platforms.Android.Views.AppCompat
             base.OnDrawerClosed(drawerView);
             DrawerClosed?.Invoke(this, new ActionBarDrawerEventArgs(drawerView));
         }
+    }
+
+    public class ActionBarDrawerStateChangeEventArgs : EventArgs
+    {
+        public ActionBarDrawerStateChangeEventArgs(int newState) { NewState = newState; }
+
+        public int NewState { get; }
     }
 
     public class ActionBarDrawerEventArgs : EventArgs

@@ -97,7 +97,7 @@ namespace MvvmCross.Platforms.Android.Views
         }
     }
 
-    public class MvxActivity<TViewModel> : MvxActivity, IMvxView where TViewModel : class, IMvxViewModel
+    public class MvxActivity<TViewModel> : MvxActivity, IMvxView where TViewModel : IMvxViewModel
     {
         public MvxActivity() { }
         protected MvxActivity(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -224,7 +224,7 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         }
     }
 
-    public class MvxFragment<TViewModel> : MvxFragment, IMvxView where TViewModel : class, IMvxViewModel
+    public class MvxFragment<TViewModel> : MvxFragment, IMvxView where TViewModel : IMvxViewModel
     {
         public MvxFragment() { }
         protected MvxFragment(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -274,7 +274,7 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
         }
     }
 
-    public class MvxDialogFragment<TViewModel> : MvxDialogFragment, IMvxView where TViewModel : class, IMvxViewModel
+    public class MvxDialogFragment<TViewModel> : MvxDialogFragment, IMvxView where TViewModel : IMvxViewModel
     {
         public MvxDialogFragment() { }
         protected MvxDialogFragment(IntPtr javaReference, global::Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
