@@ -132,7 +132,7 @@ namespace Velsara.Pdf.PDF
             var dataManagerName = GetDataManagerName(personalData.DataManagerCompanyName, personalData.DataManagerName, personalData.DataManagerIC);
             usedHeight = AddLabelWithValuesInLeftColumnWithLargerPadding(usedHeight, GetLocalizedString("DataManager"), dataManagerName);
 
-            usedHeight = AddLabelWithValuesInLeftColumnWithLargerPadding(usedHeight, GetLocalizedString("InformationProcessors"), GetLocalizedString("VelsaraAndZoner"));
+            usedHeight = AddLabelWithValuesInLeftColumnWithLargerPadding(usedHeight, GetLocalizedString("InformationProcessors"), GetLocalizedString("VelsaraAndQuaretix"));
             usedHeight = AddLabelWithValuesInLeftColumnWithLargerPadding(usedHeight, GetLocalizedString("DataProtectionOfficer"), personalData.DataProtectionOfficer);
             usedHeight = AddLabelWithValuesInLeftColumnWithLargerPadding(usedHeight, GetLocalizedString("Note"), personalData.Note);
 
