@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Globalization;
 using MvvmCross.Plugin.Color;
-using Pohoda.Core.Constants.Colors;
 
 namespace Pohoda.Core.Converters
 {

@@ -1,3 +1,4 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.DataModels.Interfaces;
 
 namespace Pohoda.Core.View

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;

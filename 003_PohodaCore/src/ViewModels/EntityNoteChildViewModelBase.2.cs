@@ -5,7 +5,6 @@ using MvvmCross;
 using MvvmCross.Commands;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.ViewModels.Base;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
 

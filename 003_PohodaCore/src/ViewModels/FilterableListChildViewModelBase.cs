@@ -5,7 +5,6 @@ using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Services.ViewModelServices;
-using Pohoda.Core.SmartGrid.ParameterModels;
 using Pohoda.Core.ViewModels.Messaging;
 
 namespace Pohoda.Core.ViewModels

@@ -6,7 +6,7 @@ using Pohoda.Core.EntityService;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels
 {

@@ -14,7 +14,6 @@ using Pohoda.Core.Helpers;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.ViewModels.Base;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
 

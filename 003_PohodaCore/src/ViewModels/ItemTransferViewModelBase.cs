@@ -3,7 +3,6 @@ using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Pohoda.Core.Attributes;
-using Pohoda.Core.Components.ItemTemplates;
 using Pohoda.Core.Components.SellingPrices;
 using Pohoda.Core.Components.Warehouses;
 using Pohoda.Core.DataModels;

@@ -6,7 +6,7 @@ using Pohoda.Core.Providers;
 using Pohoda.Core.Services.EntityActionMenuProviders;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 

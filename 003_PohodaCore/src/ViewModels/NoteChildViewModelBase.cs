@@ -1,5 +1,5 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels
 {

@@ -11,7 +11,7 @@ using Pohoda.Core.Services.ParentViewModelProvider;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Pohoda.Core.ViewModels.InitParameters;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Exceptions;
 using System;
 using System.Collections.Generic;

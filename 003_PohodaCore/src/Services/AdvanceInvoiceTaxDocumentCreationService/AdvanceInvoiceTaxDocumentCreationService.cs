@@ -15,7 +15,7 @@ using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.EntityService.Services.NumericalSeries;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services.BusyActionActivator;
 using Pohoda.Core.Services.CurrentTopViewModelResolver;

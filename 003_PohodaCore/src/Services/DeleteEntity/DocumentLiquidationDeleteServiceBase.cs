@@ -1,5 +1,5 @@
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.DataModels;
 using System;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-using Evtafen.Pohoda.Core.Utils;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -11,10 +11,8 @@ using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Messenger;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
-using Pohoda.Core.Localization;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.ModelErrors;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services.Calculations;
 using Pohoda.Core.Services.Calculations.CalculationProviders;

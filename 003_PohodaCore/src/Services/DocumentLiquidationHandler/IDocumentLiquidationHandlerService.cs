@@ -1,6 +1,6 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Interfaces;
-using Pohoda.Core.DataModels.Liquidations.Common;
 
 namespace Pohoda.Core.Services.DocumentLiquidationHandler
 {

@@ -1,12 +1,8 @@
-using Evtafen.Pohoda.Core.Utils;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.Lines;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.Services.DocumentRestToPay;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoiceDebitNote;
-using Pohoda.Core.ViewModels.Documents.IssuedInvoiceLines;
 
 namespace Pohoda.Core.Services.DocumentLiquidationHandler
 {

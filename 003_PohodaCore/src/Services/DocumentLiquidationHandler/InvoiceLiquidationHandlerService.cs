@@ -1,14 +1,10 @@
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.Lines;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Services.Dialogs;
-using Pohoda.Core.Services.DocumentRestToPay;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
-using Pohoda.Core.ViewModels.Documents.IssuedInvoiceLines;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.DataModels.Invoices;
 
 namespace Pohoda.Core.Services.DocumentLiquidationHandler
 {

@@ -2,18 +2,13 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.Lines;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.Localization;
 using Pohoda.Core.Services.Dialogs;
-using Pohoda.Core.Services.DocumentRestToPay;
 using Pohoda.Core.ViewModels.Documents.CashTransactions.ExpenseCashTransaction;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
-using Pohoda.Core.ViewModels.Documents.ReceivedInvoiceLines;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.DataModels.Invoices;
 
 namespace Pohoda.Core.Services.DocumentLiquidationHandler
 {

@@ -3,7 +3,6 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Eet;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services.EntityActionMenuProviders.Common;
 using Pohoda.Core.Services.PrintEntity;
 using Pohoda.Core.Services.ViewModelServices.Eet;

@@ -8,12 +8,10 @@ using Pohoda.Core.Messenger;
 using Pohoda.Core.Services.AgendaTypeResolver;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Services.Settings.Models;
-using Pohoda.Core.Tools;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.Views;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Services.StartupAgenda

@@ -4,10 +4,7 @@ using Pohoda.Core.Api.Core;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.DataModels.Rows;
-using Pohoda.Core.DataModels.Special;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.Repo.Core;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Services.ViewModelServices

@@ -8,16 +8,12 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.Decoders;
 using Pohoda.Core.EntityService;
-using Pohoda.Core.EntityService.Services.ApiErrorLogs;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Providers;
-using Pohoda.Core.Providers.DataModels;
 using Pohoda.Core.Repository.Repositories.Documents;
-using Pohoda.Core.Services.DocumentViewModelServices;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
@@ -32,13 +28,11 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using UserInteractionAppCenterCrashReport;
 
 using BankAccount = Pohoda.Core.DataModels.BankAccount;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
-using Pohoda.Core.Providers.App;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService;
-using Pohoda.Core.Services.ViewModelServices.Base;
 
 namespace Pohoda.Core.Services.ViewModelServices
 {

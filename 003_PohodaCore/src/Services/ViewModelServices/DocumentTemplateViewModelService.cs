@@ -1,3 +1,5 @@
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using IDocumentSymbols = Pohoda.Core.DataModels.Documents.IDocumentSymbols;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,11 +23,8 @@ using Pohoda.Core.Messenger;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services.AgendaTypeResolver;
 using Pohoda.Core.Services.DocumentTemplateGeneratorServices;
-using Pohoda.Core.Services.DocumentTemplateGeneratorServices.GeneratorStrategies;
 using Pohoda.Core.Services.RecordCountLimit;
-using Pohoda.Core.Services.ViewModelServices.Base;
 using Pohoda.Core.ViewModels;
-using Pohoda.Core.ViewModels.AddressBooks.BusinessPartnerList;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Constants.Enums;

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using Pohoda.Core.Repository;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
-using Pohoda.Core.DataTypes.Messages;
 using System;
 using ServiceStack;
 

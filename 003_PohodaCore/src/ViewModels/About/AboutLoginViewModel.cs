@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using Pohoda.Core.AppResources;
 using Velsara.Common.Util;
 
 namespace Pohoda.Core.ViewModels.About

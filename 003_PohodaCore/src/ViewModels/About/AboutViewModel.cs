@@ -1,7 +1,6 @@
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Pohoda.Core.AppResources;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Velsara.Common.Util;

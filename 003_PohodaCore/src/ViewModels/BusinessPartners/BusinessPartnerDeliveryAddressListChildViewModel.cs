@@ -10,7 +10,7 @@ using MvvmCross.ViewModels;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Velsara.Common.Extensions;

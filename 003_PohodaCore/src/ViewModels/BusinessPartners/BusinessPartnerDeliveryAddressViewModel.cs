@@ -13,7 +13,7 @@ using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Services;
 
 namespace Pohoda.Core.ViewModels.BusinessPartners

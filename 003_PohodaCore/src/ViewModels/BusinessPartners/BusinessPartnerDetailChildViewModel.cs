@@ -7,7 +7,6 @@ using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.BusinessPartners.BusinessPartnerDetail;
 using Pohoda.Core.ViewModels.DocumentAddresses;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
@@ -17,7 +16,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants.Enums;
 using ParentDataChanged = Pohoda.Core.ViewModels.Messaging.AppMessages.ParentDataChanged;
 

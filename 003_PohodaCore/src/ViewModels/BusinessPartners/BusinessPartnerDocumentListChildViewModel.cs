@@ -17,7 +17,6 @@ using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Providers;
 using Pohoda.Core.Filters.SectionModels;
-using Pohoda.Core.EntityService.Services.Gateway.Filter;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
@@ -25,13 +24,9 @@ using Pohoda.Core.Services.AgendaTypeResolver;
 using Pohoda.Core.Util;
 using Pohoda.Core.View;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AgendaNavigation;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using MvvmCross.Commands;
-using Pohoda.Core.EntityService.Services.Gateway.List;
 using Velsara.Common.Extensions;
-using Pohoda.Core.Interaction.Dialogs.FooterActions;
-using Pohoda.Core.ViewModels.Dialogs.FooterActions;
 using Pohoda.Core.EntityService.Services;
 
 namespace Pohoda.Core.ViewModels.BusinessPartners

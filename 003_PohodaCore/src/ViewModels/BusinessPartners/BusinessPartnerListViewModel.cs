@@ -4,9 +4,8 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.SectionModels.BusinessPartnerSections;
 using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
-using Pohoda.Core.Localization;
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Pohoda.Core.ViewModels.Messaging;
@@ -22,7 +21,6 @@ using Pohoda.Core.Filters.SectionModels;
 using Velsara.Common.Extensions;
 using Pohoda.Core.ViewModels.DocumentAddresses;
 using Velsara.Common.Util;
-using Velsara.Mobile.LorbeVik.Integration.Connector.Exceptions;
 
 namespace Pohoda.Core.ViewModels.BusinessPartners
 {

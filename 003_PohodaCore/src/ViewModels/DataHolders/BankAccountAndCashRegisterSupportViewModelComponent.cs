@@ -6,7 +6,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.DataHolders
 {

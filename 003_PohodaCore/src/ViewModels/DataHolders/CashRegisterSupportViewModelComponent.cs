@@ -8,7 +8,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
-using SharedStrings = Pohoda.Core.Localization.SharedStrings;
+using SharedStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.ViewModels.DataHolders
 {

@@ -15,7 +15,7 @@ using Pohoda.Core.Extensions;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.Dialogs;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 using Xamarin.Essentials;
 

@@ -1,6 +1,6 @@
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.DocumentAddresses
 {

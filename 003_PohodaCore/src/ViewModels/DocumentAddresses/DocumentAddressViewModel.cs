@@ -14,7 +14,7 @@ using Pohoda.Core.Extensions;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.ParentViewModelProvider;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants;
 using Velsara.Common.Services.Interfaces;
 using Velsara.Common.Util;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using MvvmCross.ViewModels;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.DocumentAddresses
 {

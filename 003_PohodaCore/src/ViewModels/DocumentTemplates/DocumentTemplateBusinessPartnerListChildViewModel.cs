@@ -9,7 +9,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.ViewModels.DocumentTemplates.GridRows;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.DocumentTemplates
 {

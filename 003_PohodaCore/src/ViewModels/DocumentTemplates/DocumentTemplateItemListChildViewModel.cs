@@ -11,7 +11,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Services;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.DocumentTemplates

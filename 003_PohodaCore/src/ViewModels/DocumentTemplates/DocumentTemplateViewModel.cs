@@ -13,7 +13,7 @@ using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
 using Pohoda.Core.Services.DocumentTemplateGeneratorServices;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.DocumentTemplates

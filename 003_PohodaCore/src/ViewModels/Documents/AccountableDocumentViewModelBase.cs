@@ -1,8 +1,6 @@
 using MvvmCross.Commands;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.OfflineSynchronization.Core;
-using Pohoda.Core.Resources;
 using Pohoda.Core.ViewModels.DataHolders;
 using ServiceStack;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Pohoda.Core.Converters;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Eet;
 using Pohoda.Core.Services;
-using Pohoda.Core.ViewModels.ChildViewModels;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.Documents

@@ -11,7 +11,6 @@ using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Pohoda.Core.Components.SellingPrices;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Commodity;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Interfaces;
@@ -28,7 +27,7 @@ using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.ViewModels.Documents.InitParameters;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.Documents;

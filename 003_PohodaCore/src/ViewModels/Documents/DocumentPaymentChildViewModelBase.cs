@@ -1,3 +1,4 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,7 +14,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.DataModels.Interfaces;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
 using Pohoda.Core.Services.Calculations;
 using Pohoda.Core.EntityService.Services.GeneralLists;

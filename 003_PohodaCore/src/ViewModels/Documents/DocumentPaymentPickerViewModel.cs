@@ -14,7 +14,6 @@ using Pohoda.Core.Helpers;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.Properties;
 using Pohoda.Core.Util;
 using Pohoda.Core.View;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;

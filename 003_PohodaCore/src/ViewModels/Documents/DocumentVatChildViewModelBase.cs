@@ -3,11 +3,10 @@ namespace Pohoda.Core.ViewModels.Documents
    using System.Linq;
    using MvvmCross;
    using Pohoda.Core.EntityService.Services.GeneralLists;
-   using Pohoda.Core.ViewModels.Messaging.AppMessages;
+   using static Pohoda.Core.ViewModels.Messaging.AppMessages;
    using Pohoda.Core.DataFactory;
    using Pohoda.Core.DataModels;
    using Pohoda.Core.ViewModels.Messaging;
-   using Velsara.Common.Core;
    using Velsara.Common.Extensions;
 
    /// <summary>

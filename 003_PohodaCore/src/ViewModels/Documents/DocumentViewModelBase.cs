@@ -31,7 +31,7 @@ using Pohoda.Core.Services.TransferServices;
 using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Exceptions;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;

@@ -13,11 +13,9 @@ using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
-using Pohoda.Core.Services.DataMigration;
 using Pohoda.Core.Services.Dialogs;
 using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Pohoda.Core.Services.ViewModelServices;
-using Pohoda.Core.SyncDataModel.Dictionaries;
 using Pohoda.Core.ViewModels.Documents.CashTransaction;
 using Pohoda.Core.ViewModels.Messaging;
 using System.Collections.Generic;
@@ -25,7 +23,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Pohoda.Core.DataModels.EetModels;
 
 namespace Pohoda.Core.ViewModels.Documents
 {

@@ -15,7 +15,7 @@ using Pohoda.Core.Services.UserCompanyRightsCheck;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.Documents.InitParameters;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants.Enums;
 using System;
 using System.Collections.Generic;

@@ -24,7 +24,6 @@ using Pohoda.Core.Messenger;
 using Pohoda.Core.ViewModels.Documents.CashTransactions.ReceiptCashTransaction;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Texts;
 using Velsara.Common;
 using Velsara.Common.Exceptions;
 using Velsara.Common.Extensions;

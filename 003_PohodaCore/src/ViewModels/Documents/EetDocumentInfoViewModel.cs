@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents
 {

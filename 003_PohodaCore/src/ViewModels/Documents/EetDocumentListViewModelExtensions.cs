@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using MvvmCross;
-using Pohoda.Core.DataTypes.PageableData;
 using Pohoda.Core.Eet;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.Services.ViewModelServices;

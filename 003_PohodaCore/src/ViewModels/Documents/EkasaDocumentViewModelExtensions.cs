@@ -17,10 +17,6 @@ using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.DataModels.Extensions;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService.Argument;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService.Model;
-using Pohoda.Core.Resources;
 
 namespace Pohoda.Core.ViewModels.Documents
 {

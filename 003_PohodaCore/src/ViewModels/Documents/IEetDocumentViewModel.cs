@@ -1,6 +1,5 @@
 using Pohoda.Core.Eet;
 using Pohoda.Core.Services.ViewModelServices.Eet;
-using Pohoda.Core.Services.ViewModelServices.Inquiries;
 using Pohoda.Core.ViewModels.Messaging;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

@@ -1,9 +1,7 @@
 using Velsara.Common.Extensions;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations;
-using Pohoda.Core.Services.RegistrationNumber;
 using Pohoda.Core.ViewModels.ItemTemplates;
-using Pohoda.Core.ViewModels.RegistrationNumbers;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Services.ItemTemplatePriceServices;
 

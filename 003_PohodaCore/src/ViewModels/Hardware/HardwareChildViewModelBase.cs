@@ -2,7 +2,7 @@ using System;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using MvvmCross.ViewModels;
 
 namespace Pohoda.Core.ViewModels.Hardware

@@ -1,7 +1,7 @@
 using MvvmCross.ViewModels;
 using Pohoda.Core.Print;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 using Velsara.Print;
 using Velsara.Print.Constants;

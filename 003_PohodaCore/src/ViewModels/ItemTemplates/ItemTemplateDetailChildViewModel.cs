@@ -4,7 +4,7 @@ using MvvmCross.Commands;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;

@@ -12,7 +12,6 @@ using Pohoda.Core.Components.Warehouses;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Services.CameraScanner;
-using Pohoda.Core.Services.NavigationServices;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Warehouse;
 using Velsara.Common.Extensions;

@@ -11,7 +11,7 @@ using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.ItemTemplates
 {

@@ -17,7 +17,7 @@ using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.GeneralLists;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations.ItemTemplate;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 

@@ -6,15 +6,11 @@ using MvvmCross.ViewModels;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.NumericalSeries.DeviceTransfer;
-using Pohoda.Core.DataModels.Shared;
-using Pohoda.Core.Services.ErrorHandler;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.Messaging.General;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.ViewModels.Messaging;
-using Velsara.Common.DataModels;
 
 namespace Pohoda.Core.ViewModels.NumericalSeries
 {

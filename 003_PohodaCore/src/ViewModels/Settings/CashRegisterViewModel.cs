@@ -1,6 +1,6 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 using System;
 using System.Threading;

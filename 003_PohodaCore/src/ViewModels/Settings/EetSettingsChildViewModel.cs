@@ -12,7 +12,6 @@ using MvvmCross.Commands;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Eet;
-using Pohoda.Core.Services.UserInteraction;
 using Pohoda.Core.Services;
 using Velsara.Eet.Models;
 using Velsara.Eet.Clients;

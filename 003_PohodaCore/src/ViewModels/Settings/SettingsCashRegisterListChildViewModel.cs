@@ -8,10 +8,9 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels;
 

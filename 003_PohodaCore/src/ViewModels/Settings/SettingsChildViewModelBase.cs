@@ -2,18 +2,12 @@ using MvvmCross.Plugin.Messenger;
 using System;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.Util.Themes;
 using Pohoda.Core.Util;
 using System.Runtime.CompilerServices;
 using MvvmCross.ViewModels;
-using Pohoda.Core.Data.DatabaseConnector;
-using Pohoda.Core.Common;
-using Pohoda.Core.Common.Interfaces;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.Services;
-using Pohoda.Core.Providers.Interfaces;
 
 namespace Pohoda.Core.ViewModels.Settings
 {

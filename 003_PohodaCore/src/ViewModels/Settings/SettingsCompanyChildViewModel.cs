@@ -1,9 +1,8 @@
 using MvvmCross;
 using MvvmCross.Commands;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Providers.Enums;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Settings
 {

@@ -1,10 +1,9 @@
 using System;
 using MvvmCross;
 using MvvmCross.Commands;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Services;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Settings
 {

@@ -1,7 +1,6 @@
 using MvvmCross.Commands;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.ViewModels.Base;
 using Pohoda.Core.ViewModels.Messaging;
 
 namespace Pohoda.Core.ViewModels.Settings

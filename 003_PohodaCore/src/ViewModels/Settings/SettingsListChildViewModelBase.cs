@@ -1,7 +1,6 @@
 using MvvmCross.Plugin.Messenger;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.ViewModels.Settings

@@ -8,14 +8,11 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Utils;
-using Pohoda.Core.EntityService.Interfaces;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Util;
-using Pohoda.Core.Licensing;
 using Pohoda.Core.ViewModels;
 using static Pohoda.Core.DataModels.Extensions.SyncableEntityExtensions;
 

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
-using Localization = Pohoda.Core.Common.Localization;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.Util;
 
 namespace Pohoda.Core.ViewModels.Settings

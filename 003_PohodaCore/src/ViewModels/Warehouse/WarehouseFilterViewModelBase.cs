@@ -4,6 +4,7 @@ using Pohoda.Core.Components.Warehouses;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Filters.AgendaFilterModels;
+using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Util;
 using System;
 using System.Threading;

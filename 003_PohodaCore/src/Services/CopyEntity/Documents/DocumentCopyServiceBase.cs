@@ -8,7 +8,6 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService;
-using Pohoda.Core.EntityService.Services.FlagServices;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.ViewModels.Documents;

@@ -1,3 +1,4 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService.Services.Documents;

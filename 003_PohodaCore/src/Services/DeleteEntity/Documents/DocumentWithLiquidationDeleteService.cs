@@ -1,3 +1,4 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using System.Linq;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels;

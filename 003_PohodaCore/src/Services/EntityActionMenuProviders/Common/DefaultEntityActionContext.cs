@@ -1,10 +1,6 @@
 using MvvmCross.ViewModels;
-using Pohoda.Core.DataInputValidation.ValidationErrors;
-using Pohoda.Core.Exceptions;
-using Pohoda.Core.Models;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
-using Velsara.DependencyInjection.Attributes;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pohoda.Core.Services.EntityActionMenuProviders.Common

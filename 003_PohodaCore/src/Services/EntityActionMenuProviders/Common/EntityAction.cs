@@ -1,7 +1,4 @@
 using MvvmCross.ViewModels;
-using Pohoda.Core.DataInputValidation.ValidationErrors;
-using Pohoda.Core.Exceptions;
-using Pohoda.Core.Models;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using System;

@@ -1,3 +1,5 @@
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Interfaces;

@@ -1,7 +1,6 @@
 using MvvmCross;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Eet;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services.EntityActionMenuProviders.Common;
 using Pohoda.Core.Services.ViewModelServices.Eet;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Pohoda.Core.Api.Core;

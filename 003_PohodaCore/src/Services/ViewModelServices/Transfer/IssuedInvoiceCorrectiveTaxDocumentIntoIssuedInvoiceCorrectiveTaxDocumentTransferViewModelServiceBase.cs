@@ -14,8 +14,6 @@ using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Repository.Repositories;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
-using Pohoda.Core.Utils;
-using Pohoda.Core.ViewModels.Documents.Base;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Util;

@@ -1,3 +1,4 @@
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Pohoda.Core.Api.Core;
@@ -14,7 +15,6 @@ using Pohoda.Core.ViewModels.Documents.IssuedOffers;
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
-using Velsara.Common.Synchronization;
 using Velsara.Common.Util;
 using System;
 using System.Collections.Generic;

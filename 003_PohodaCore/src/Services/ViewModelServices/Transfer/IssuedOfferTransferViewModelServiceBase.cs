@@ -7,7 +7,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.EntityService.Services.Settings;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
@@ -17,7 +16,6 @@ using Pohoda.Core.ViewModels.Documents.IssueSlips;
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
-using Velsara.Common.Synchronization;
 using Velsara.Common.Util;
 
 namespace Pohoda.Core.Services.ViewModelServices.Transfer

@@ -1,9 +1,9 @@
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using LanguageResources.Resources;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Pohoda.Core.Api.SyncableEntities.Documents.SaleVouchers;

@@ -1,4 +1,3 @@
-using LanguageResources.Resources;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;

@@ -8,8 +8,6 @@ using MvvmCross;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.OfflineSynchronization.Core;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.ViewModels.Messaging;
 using System;

@@ -10,8 +10,6 @@ using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.Services.ViewModelServices.Documents;
-using Pohoda.Core.ViewModels.Documents.DocumentPayment;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Constants.Enums;
 

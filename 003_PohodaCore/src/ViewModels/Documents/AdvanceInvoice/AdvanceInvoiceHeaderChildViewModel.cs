@@ -13,15 +13,12 @@ using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.ViewModels.ItemPicker;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Constants.Enums;
 using System.Threading;
 using Pohoda.Core.DataModels.Extensions.Documents;
-using Pohoda.Core.ViewModels.Documents.DocumentPayment;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Services;
-using static Pohoda.Core.ViewModels.DialogViewModels.AlertViewModel;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
 {

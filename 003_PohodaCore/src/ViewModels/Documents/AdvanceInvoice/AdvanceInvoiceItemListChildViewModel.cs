@@ -11,12 +11,12 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
+using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.SqlLocalService;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
 {

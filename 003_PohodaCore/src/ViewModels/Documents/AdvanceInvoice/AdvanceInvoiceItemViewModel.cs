@@ -10,7 +10,6 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.Services;
-using Pohoda.Core.SqlLocalService;
 using Velsara.Common.Constants.Enums;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice

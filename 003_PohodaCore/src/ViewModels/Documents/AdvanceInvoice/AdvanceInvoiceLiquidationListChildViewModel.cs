@@ -19,8 +19,6 @@ using static Pohoda.Core.Helpers.LiquidationHelper;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.ViewModelServices;
-using Pohoda.Core.SqlLocalService;
-using static Pohoda.Core.ViewModels.DialogViewModels.AlertViewModel;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
 {

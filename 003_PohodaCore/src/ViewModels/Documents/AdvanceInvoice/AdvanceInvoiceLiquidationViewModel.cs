@@ -13,7 +13,6 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.DataModels.Vat;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Messenger;

@@ -1,4 +1,3 @@
-using Pohoda.Core.CommandFaliedHandle;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;

@@ -4,7 +4,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments
 {

@@ -4,7 +4,6 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.DataModels.Items;
 using Pohoda.Core.DataModels.NumericalSeries;
 
 namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments

@@ -5,7 +5,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.DataFactory;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using CashTransactionDocument = Pohoda.Core.DataModels.Documents.CashTransaction;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransaction

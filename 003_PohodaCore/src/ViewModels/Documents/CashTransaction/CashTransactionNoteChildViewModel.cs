@@ -2,10 +2,8 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Base;
-using Pohoda.Core.ViewModels.CustomControls;
 using Pohoda.Core.ViewModels.Documents.Invoice;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransaction
 {

@@ -3,12 +3,10 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.Services.Abstraction.Calculation;
 using Pohoda.Core.ViewModels.Documents.Invoice;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
-using Pohoda.Core.Services.Abstraction;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using MvvmCross;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransaction

@@ -1,13 +1,11 @@
 using MvvmCross;
 using MvvmCross.Commands;
-using Pohoda.Core.Container;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.Extensions.Messaging;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;

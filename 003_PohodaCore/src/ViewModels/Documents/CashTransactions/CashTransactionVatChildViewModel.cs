@@ -4,8 +4,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Interfaces;
-using Pohoda.Core.Resolver;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransactions

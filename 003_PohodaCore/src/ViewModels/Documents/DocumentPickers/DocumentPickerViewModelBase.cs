@@ -10,7 +10,6 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Pohoda.Core.Api;
 using Pohoda.Core.Api.Core;
-using Pohoda.Core.Api.Exceptions;
 using Pohoda.Core.Api.SyncableEntities.Documents.IssuedInvoices;
 using Pohoda.Core.Api.SyncableEntities.Documents.IssueSlips;
 using Pohoda.Core.Api.SyncableEntities.Documents.ReceivedOrders;

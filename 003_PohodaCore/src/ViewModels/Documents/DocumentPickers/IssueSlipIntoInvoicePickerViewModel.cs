@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 
 namespace Pohoda.Core.ViewModels.Documents.DocumentPickers
 {
+    using IssuedInvoice = Pohoda.Core.DataModels.Documents.IssuedInvoice;
     /// <summary>
     /// Picks pending issue slips into an issued invoice; the server merges the slips into the
     /// invoice concept.

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 
 namespace Pohoda.Core.ViewModels.Documents.DocumentPickers
 {
+    using SaleVoucher = Pohoda.Core.DataModels.Documents.SaleVoucher;
     /// <summary>
     /// Picks pending received orders into a sale voucher through its own API client.
     /// </summary>

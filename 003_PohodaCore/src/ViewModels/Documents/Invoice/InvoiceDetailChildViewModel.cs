@@ -8,7 +8,6 @@ using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.Resources;
 using Pohoda.Core.ViewModels.Documents;
 
 namespace Pohoda.Core.ViewModels.Documents.Invoice

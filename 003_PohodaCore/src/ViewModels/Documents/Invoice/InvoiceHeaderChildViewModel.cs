@@ -12,14 +12,10 @@ using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService.Argument;
-using Pohoda.Core.Services.Dialogs.AccessControlDialogService.Model;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Documents;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.Invoice
 {

@@ -9,7 +9,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;

@@ -3,7 +3,6 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.ValuedItems;
 using Velsara.Common.Extensions;
 using System.Threading.Tasks;
 using System.ComponentModel;

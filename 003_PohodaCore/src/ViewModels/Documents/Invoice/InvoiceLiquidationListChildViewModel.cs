@@ -6,7 +6,6 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService;
-using Pohoda.Core.Resources;
 using Pohoda.Core.Services;
 using Pohoda.Core.ViewModels.Documents;
 

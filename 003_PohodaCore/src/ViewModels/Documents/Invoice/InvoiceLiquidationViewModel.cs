@@ -4,7 +4,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService;
-using Pohoda.Core.Resources;
 
 namespace Pohoda.Core.ViewModels.Documents.Invoice
 {

@@ -1,5 +1,3 @@
-using Pohoda.Core.ViewModels.Documents.EntityListBase;
-using Pohoda.Core.ViewModels.Tabs;
 
 namespace Pohoda.Core.ViewModels.Documents.Invoice
 {

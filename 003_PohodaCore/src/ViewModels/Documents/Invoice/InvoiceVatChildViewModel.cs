@@ -2,7 +2,6 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Documents.EntityListBase;
 
 namespace Pohoda.Core.ViewModels.Documents.Invoice
 {

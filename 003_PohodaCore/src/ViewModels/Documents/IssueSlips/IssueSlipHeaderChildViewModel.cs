@@ -5,8 +5,7 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.Preferences.GroupPreferences;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.Preferences.GroupPreferences;
 using Pohoda.Core.DataFactory;
 using System.Collections.Generic;
 using System.Threading;

@@ -2,7 +2,6 @@ using MvvmCross.Commands;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.Preferences.GroupPreferences;
 using Pohoda.Core.DataFactory;
 
 namespace Pohoda.Core.ViewModels.Documents.IssueSlips

@@ -7,13 +7,10 @@ using Plugin.Connectivity;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.Preferences.GroupPreferences;
-using Pohoda.Core.DataModels.DocumentFooter;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.Printing.Service.Abstractions;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
 

@@ -5,7 +5,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Util;
 using System;

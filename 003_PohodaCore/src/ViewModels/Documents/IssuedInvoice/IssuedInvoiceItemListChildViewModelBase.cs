@@ -4,23 +4,12 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.Services.AppResourcesService;
-using Pohoda.Core.Services.Loading;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.Services.Helpers;
-using Pohoda.Core.Services.Messaging;
-using Pohoda.Core.Services.Messaging.MessagingStrategies.Document;
-using Pohoda.Core.Services.PartnersPickerService;
-using Pohoda.Core.Services.PriceBoxDefinitionSwitcher;
-using Pohoda.Core.Util.Resources;
-using Pohoda.Core.ViewModels.Authentication;
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
-using Pohoda.Core.ViewModels.Messaging.ExpandCollapseMessages;
-using Pohoda.Core.ViewModels.PriceInfoBoxSummaryInfoViewModel;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
 {

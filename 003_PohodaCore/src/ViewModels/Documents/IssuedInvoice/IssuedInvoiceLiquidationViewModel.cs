@@ -6,8 +6,6 @@ using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Services.CurrentTopViewModelResolver;
-using Pohoda.Core.Services.Loading;
-using Pohoda.Core.Services.Messaging;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
 {

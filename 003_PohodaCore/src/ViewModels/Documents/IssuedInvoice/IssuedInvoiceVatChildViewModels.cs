@@ -8,7 +8,7 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.GeneralLists;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
 {

@@ -7,7 +7,6 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.EntityEnums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
@@ -36,7 +35,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Connectivity;
-using Pohoda.Core.DataModels.Liquidations.IncomingsOutgoings;
 using MvvmCross.Plugin.Messenger;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice

@@ -8,18 +8,11 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.DataModels.Messaging;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Shared.GridViewModels;
-using Pohoda.Core.ViewModels.Shared.GridViewModels.DocumentGridViewModels;
-using Pohoda.Core.ViewModels.Shared.GridViewModels.GridColumns;
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels;
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels.DocumentViewModels;
-using Velsara.Localization;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
 {

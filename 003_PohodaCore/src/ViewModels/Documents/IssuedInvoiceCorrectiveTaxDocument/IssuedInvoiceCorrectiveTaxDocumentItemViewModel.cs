@@ -1,7 +1,6 @@
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels.DocumentViewModels;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
 {

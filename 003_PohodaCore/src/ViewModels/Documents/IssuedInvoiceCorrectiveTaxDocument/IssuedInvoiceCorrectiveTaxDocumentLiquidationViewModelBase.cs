@@ -1,9 +1,6 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.ViewModels.Documents.CashReceipt;
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels.DocumentViewModels.DocumentLiquidationViewModelBases;
-using Velsara.Localization;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
 {

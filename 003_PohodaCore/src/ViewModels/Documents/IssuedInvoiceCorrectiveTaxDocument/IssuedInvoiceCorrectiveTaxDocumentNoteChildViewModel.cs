@@ -1,6 +1,5 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels.DocumentViewModels;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
 {

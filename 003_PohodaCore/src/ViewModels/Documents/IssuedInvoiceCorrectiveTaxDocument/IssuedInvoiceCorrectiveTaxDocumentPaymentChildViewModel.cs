@@ -3,7 +3,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Documents.CashReceipt;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument

@@ -1,4 +1,3 @@
-using Pohoda.Core.ViewModels.Shared.ViewModelBases.Detail.EntityViewModels;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
 {

@@ -3,12 +3,9 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.Preferences.GroupPreferences;
 using System.ComponentModel;
 using MvvmCross.ViewModels;
-using Pohoda.Core.Containers;
-using Pohoda.Core.Enums;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedOffers
 {

@@ -1,8 +1,7 @@
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataFactory;
-using Pohoda.Core.Enums;
 using Velsara.Common.Extensions;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedOffers
 {

@@ -4,7 +4,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.ViewModels.Documents.ReceivedInvoice
 {

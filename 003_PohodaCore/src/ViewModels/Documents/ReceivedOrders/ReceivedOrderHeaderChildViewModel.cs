@@ -10,7 +10,7 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders

@@ -18,7 +18,7 @@ using Pohoda.Core.ViewModels.Documents.IssueSlips;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Core.ViewModels.Messaging;
 using ServiceStack;
-using SharedStrings = Pohoda.Core.LocalizableStrings.SharedStrings;
+using SharedStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
 {

@@ -1,7 +1,7 @@
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using ResourceStrings = Pohoda.Core.LocalizableStrings;
+using ResourceStrings = Pohoda.Core;
 
 namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
 {

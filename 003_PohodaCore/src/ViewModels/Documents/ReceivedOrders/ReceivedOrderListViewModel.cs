@@ -6,7 +6,7 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Messenger;
 using Velsara.Common.Extensions;
-using ResourceStrings = Pohoda.Core.LocalizableStrings;
+using ResourceStrings = Pohoda.Core;
 
 namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
 {

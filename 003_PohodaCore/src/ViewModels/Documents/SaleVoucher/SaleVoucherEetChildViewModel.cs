@@ -4,7 +4,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Eet;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Constants;
 using Velsara.Common.Extensions;
 

@@ -7,10 +7,8 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.Documents;
-using Pohoda.Core.SessionContext.Contexts;
 using Pohoda.Core.Services.Calculations.Documents;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.Documents.DocumentItems;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 using Velsara.Terminals.Enums;
@@ -19,10 +17,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using Pohoda.Core.DataModels.SaleVoucherExtensions;
 using Pohoda.Core.Services.ViewModelServices;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.BarcodeScanner.Services;
 using Pohoda.Core.Constants;
 
 namespace Pohoda.Core.ViewModels.Documents.SaleVoucher

@@ -11,8 +11,6 @@ using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.CashTransactions.ExpenseCashTransaction;
-using Pohoda.Core.ViewModels.Documents.DocumentPayment;
-using Pohoda.Core.ViewModels.ItemPicker;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Constants.Enums;
 using System;
@@ -20,7 +18,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using static Pohoda.Core.Helpers.LiquidationHelper;
-using static Pohoda.Core.ViewModels.DialogViewModels.AlertViewModel;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransactions.ExpenseCashTransaction
 {
