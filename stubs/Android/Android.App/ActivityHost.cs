@@ -38,8 +38,8 @@ namespace Android.App
                 if (activity.IsFinishing)
                     return;
                 Instrumentation.CallActivityOnStart(activity);
-                Instrumentation.CallActivityOnResume(activity);
                 Resumed(activity);
+                Instrumentation.CallActivityOnResume(activity);
                 return;
             }
             if (intent.Action == ActionInstallCredentials && caller != null && requestCode != null)
