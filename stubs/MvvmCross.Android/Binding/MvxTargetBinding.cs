@@ -97,6 +97,18 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
+    public abstract class MvxConvertingTargetBinding<TTarget, TValue> : MvxConvertingTargetBinding where TTarget : class
+    {
+        protected MvxConvertingTargetBinding(TTarget target) : base(target) { }
+
+        protected new TTarget Target => (TTarget)base.Target;
+        public override Type TargetType => typeof(TValue);
+
+        protected sealed override void SetValueImpl(object target, object value) => SetValueImpl((TTarget)target, (TValue)MvxValueCoercion.Coerce(value, typeof(TValue)));
+
+        protected abstract void SetValueImpl(TTarget target, TValue value);
+    }
+
     /// <summary>A plain property of the target, two-way where the target raises "&lt;Property&gt;Changed".</summary>
     public class MvxPropertyInfoTargetBinding : MvxConvertingTargetBinding
     {
