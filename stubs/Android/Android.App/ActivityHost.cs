@@ -47,6 +47,8 @@ namespace Android.App
                 caller.OnActivityResult(requestCode.Value, Result.Canceled, null);
                 return;
             }
+            if (intent.Action == Intent.ActionChooser)
+                return;
             throw new ActivityNotFoundException("No Activity found to handle " + intent);
         }
 

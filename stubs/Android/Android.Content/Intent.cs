@@ -13,6 +13,8 @@ namespace Android.Content
         ClearTop = 0x04000000,
         NewTask = 0x10000000,
         ClearTask = 0x00008000,
+        GrantReadUriPermission = 0x00000001,
+        NewDocument = 0x00080000,
         NoHistory = 0x40000000,
     }
 
@@ -21,6 +23,17 @@ namespace Android.Content
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraText = "android.intent.extra.TEXT";
+        public const string ExtraTitle = "android.intent.extra.TITLE";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraCc = "android.intent.extra.CC";
+        public const string ExtraBcc = "android.intent.extra.BCC";
+        public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
@@ -35,6 +48,7 @@ namespace Android.Content
         public Android.Net.Uri Data { get; private set; }
         public string DataString => Data?.ToString();
         public ActivityFlags Flags { get; private set; }
+        public string Type { get; private set; }
         public Bundle Extras => extras;
         internal Type ComponentType { get; }
 
@@ -42,6 +56,34 @@ namespace Android.Content
         {
             Data = data;
             return this;
+        }
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
+
+        /// <summary>The system's app chooser for the target; this device has no other apps to offer.</summary>
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser);
+            chooser.PutExtra(ExtraIntent, target);
+            chooser.PutExtra(ExtraTitle, title);
+            return chooser;
         }
 
         public Intent AddFlags(ActivityFlags flags)
@@ -54,6 +96,9 @@ namespace Android.Content
         public Intent PutExtra(string name, bool value) { extras.Values[name] = value; return this; }
         public Intent PutExtra(string name, int value) { extras.Values[name] = value; return this; }
         public Intent PutExtra(string name, byte[] value) { extras.Values[name] = value; return this; }
+        public Intent PutExtra(string name, string[] value) { extras.Values[name] = value; return this; }
+        public Intent PutParcelableArrayListExtra(string name, IList<Android.OS.IParcelable> value) { extras.Values[name] = value; return this; }
+        public string[] GetStringArrayExtra(string name) => extras.Values.TryGetValue(name, out var v) ? v as string[] : null;
         public Intent PutExtra(string name, Java.Lang.Object value) { extras.Values[name] = value; return this; }
 
         public string GetStringExtra(string name) => extras.GetString(name);

@@ -22,6 +22,11 @@ namespace Android.OS
         public int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
     }
 
+    [Register("android/os/Parcelable", DoNotGenerateAcw = true)]
+    public interface IParcelable : IJavaObject, Java.Interop.IJavaPeerable
+    {
+    }
+
     [Register("android/os/CancellationSignal", DoNotGenerateAcw = true)]
     public sealed class CancellationSignal : Java.Lang.Object
     {
