@@ -1,8 +1,8 @@
 // Part of the Android host stand-in: what Android's activity manager and system services do for
 // the app. An intent naming an activity type creates it and runs its lifecycle (create, start,
 // resume); finishing one returns its result to the activity that started it for a result. System
-// screens that need a person (the credential installer) answer "canceled", as no one is there.
-// Broadcasts reach the receivers registered for their action.
+// screens that need a person (the credential installer) answer "canceled", as no one is there; the
+// app chooser has no other apps to offer, and closes. Broadcasts reach the receivers registered for their action.
 using System;
 using System.Collections.Generic;
 using System.Linq;
