@@ -21,6 +21,7 @@ namespace Android.App
         internal static Java.Lang.Object SystemService(string name) => name switch
         {
             Context.UsbService => Android.Hardware.Usb.UsbManager.Instance,
+            Context.InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
             _ => null,
         };
 

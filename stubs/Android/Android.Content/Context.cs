@@ -12,6 +12,7 @@ namespace Android.Content
     {
         public const string UsbService = "usb";
         public const string BluetoothService = "bluetooth";
+        public const string InputMethodService = "input_method";
 
         public virtual Context ApplicationContext => Application.Context;
         public virtual PackageManager PackageManager => PackageManager.Instance;

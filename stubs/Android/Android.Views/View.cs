@@ -107,6 +107,7 @@ namespace Android.Views
         public void StartAnimation(Android.Views.Animations.Animation animation) => Animation = animation;
         public void ClearAnimation() => Animation = null;
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
+        public Android.OS.IBinder WindowToken => null;
         public void Invalidate() { }
         public virtual bool RequestRectangleOnScreen(Rect rectangle, bool immediate) => false;
         public int Top => 0;
