@@ -12,7 +12,7 @@ using Plugin.Connectivity;
 using Plugin.Settings.Abstractions;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Api.Core.Clients;
 using Pohoda.Core.Api.UserAccount;

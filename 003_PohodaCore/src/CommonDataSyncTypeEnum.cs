@@ -8,6 +8,7 @@ namespace Pohoda.Core
         None = 0,
         CompanySettings = 1,
         CompanyLogo = 2,
-        CompanyStamp = 3
+        CompanyStamp = 3,
+        CompaniesList = 4
     }
 }

@@ -12,7 +12,6 @@ using Velsara.Common.Drawing;
 using Velsara.DependencyInjection;
 using Velsara.DocumentTemplateVariables;
 using Velsara.eKasa;
-using Velsara.Isdoc;
 using Velsara.QrCode;
 using Velsara.Mobile.LorbeVik.Integration;
 using Velsara.Pdf.QrCode;
@@ -62,7 +61,7 @@ namespace Pohoda.Core
                 .Concat(additionalAssemblyTypesToScanForDiTypes);
 
             // Registration is keyed to the version of the running application.
-            StwDependencyRegistrationExtensions.RegisterServicesFromAssembliesOfTypes(new StwDependencyRegistrar(), AppInfo.Instance.ApplicationVersionType.GetStwVersion(), stwAssemblyMarkers.ToArray());
+            StwDependencyRegistrationExtensions.RegisterServicesFromAssembliesOfTypes(new AlredorDependencyRegistrar(), AppInfo.Instance.ApplicationVersionType.GetStwVersion(), stwAssemblyMarkers.ToArray());
         }
 
         public static IEnumerable<Assembly> GetValueCombinerAssemblies()

@@ -190,7 +190,7 @@ namespace Pohoda.Core
                     else if (this.Status == SyncStatus.FailedCompanyAuth)
                     {
                         await this.ShowAlertDialogAsync(SharedStrings.SyncError, this.Message + "\n\n" + SharedStrings.RetryLoggingIntoCompany);
-                        await App.RedirectToLoginPage(forceLogout: true);
+                        await App.RedirectToLoginPage(true);
                         return null;
                     }
                     else

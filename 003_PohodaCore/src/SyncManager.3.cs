@@ -2,35 +2,15 @@ using System;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
-using Pohoda.Core.AppCenter;
-using Pohoda.Core.CustomExceptions;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.BaseModels;
-using Pohoda.Core.DataModels.KSH;
-using Pohoda.Core.DataModels.KSH.ReceiptCancel.Request;
-using Pohoda.Core.DataModels.KSH.ReceiptCancel.Response;
-using Pohoda.Core.DataModels.KSH.ReceiptData.Response;
-using Pohoda.Core.DataModels.KSH.ReceiptRelay.Request;
-using Pohoda.Core.DataModels.KSH.ReceiptRelay.Response;
-using Pohoda.Core.DataModels.KSH.ReceiptResend.Request;
-using Pohoda.Core.DataModels.KSH.ReceiptResend.Response;
-using Pohoda.Core.DataModels.KSH.Responses;
-using Pohoda.Core.Enums.DataOrderEnums;
-using Pohoda.Core.Enums.LicenceEnums;
-using Pohoda.Core.EntityService.Entities;
-using Pohoda.Core.EntityService.Entities.Interfaces;
-using Pohoda.Core.EntityService.Infrastructure;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.EntityService.Services.Interfaces;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.Services.Network;
 using Pohoda.Core.Services.Settings;
 using Newtonsoft.Json;
 using ServiceStack;
 using static System.Math;
-using RestResult = Pohoda.Core.DataModels.BaseModels.RestResult;
 
 namespace Pohoda.Core
 {

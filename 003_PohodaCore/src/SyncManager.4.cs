@@ -15,7 +15,6 @@ using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.Licencing.Settings;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;
@@ -28,7 +27,6 @@ using Newtonsoft.Json;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using IDeviceDisplayService = Pohoda.Core.Services.DeviceDisplay.IDeviceDisplayService;
-using Nito.AsyncEx.Context;
 
 namespace Pohoda.Core
 {

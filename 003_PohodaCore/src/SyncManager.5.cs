@@ -2,9 +2,9 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using Nito.AsyncEx.Context;
 using ServiceStack;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 using Plugin.Connectivity;
@@ -17,7 +17,6 @@ using Pohoda.Core.Api.UserAccount;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.Entities.DatabaseEntities.Services;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents;
@@ -26,8 +25,6 @@ using Pohoda.Core.Licencing;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.OfflineMode.Helpers;
-using Pohoda.Core.Scanning;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;
 using System;
@@ -363,7 +360,7 @@ namespace Pohoda.Core
 
 			await numericalSeriesService.DeleteAllNumericalSeriesAndInsertNewOnesAsync(response.Data, documentType);
 
-			return CommonOperationResult.OkWithValue<ApiResponse<List<TNumericalSeries>>>();
+			return CommonOperationResult.OkWithValue(response);
 		}
 
 		/// <summary>

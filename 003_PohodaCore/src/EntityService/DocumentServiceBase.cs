@@ -5,7 +5,6 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.Interfaces;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.EntityService.CommonOperationTypes;
 using Pohoda.Core.EntityService.Helpers;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents.Transfer;

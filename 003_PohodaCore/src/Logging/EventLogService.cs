@@ -1,4 +1,3 @@
-using ConcurrentCollections;
 using Pohoda.Core.Util;
 using Pohoda.Core.Logging.AppCenter;
 using Pohoda.Core.Logging.Firebase;
@@ -9,6 +8,7 @@ using MvvmCross;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ConcurrentCollections;
 
 namespace Pohoda.Core.Logging
 {

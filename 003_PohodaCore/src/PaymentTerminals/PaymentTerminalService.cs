@@ -5,7 +5,6 @@ using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Util;
 using MvvmCross;
 using Velsara.Common.Extensions;
-using Velsara.Common.Models.Api;
 using Velsara.Common.Util;
 using Velsara.Terminals.Enums;
 using Velsara.Terminals.Models;

@@ -1,5 +1,4 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.DataModelHelpers;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.Liquidations;

@@ -1,4 +1,4 @@
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Providers.Enums;
 using Pohoda.Core.Util;

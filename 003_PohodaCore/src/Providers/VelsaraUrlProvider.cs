@@ -1,5 +1,5 @@
 using Pohoda.Core.Constants;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Providers.Enums;
 using Pohoda.Core.Util;

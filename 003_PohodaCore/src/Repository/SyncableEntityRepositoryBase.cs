@@ -8,8 +8,6 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Repository.Repositories;
-using Pohoda.Core.RightsRestrictions;
-using Pohoda.Core.RightsRestrictions.RestrictionQueries.Strategies;
 using SQLite;
 
 

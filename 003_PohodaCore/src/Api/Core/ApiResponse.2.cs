@@ -1,6 +1,5 @@
 using System;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.Ifaces.Synchronization.SyncResponseHandlers;
 
 namespace Pohoda.Core.Api.Core
 {

@@ -1,4 +1,3 @@
-using Pohoda.Core.Resources;
 
 namespace Pohoda.Core.Api.Core
 {

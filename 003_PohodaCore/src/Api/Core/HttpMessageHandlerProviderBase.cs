@@ -1,6 +1,5 @@
 using MvvmCross;
 using Pohoda.Core.Util;
-using Pohoda.Core.Util.Security;
 using Velsara.Mobile.LorbeVik.Integration;
 using System.Net.Http;
 

@@ -20,13 +20,13 @@ namespace Pohoda.Core.Api.SyncableEntities
         /// Factory method creating instance of dto for downloading object's list with optional full filling
         /// if entity has more complex structure or it contains some microentities.
         /// </summary>
-        protected abstract GetModifiedEntityListRequestDtoBase<TEntity> CreateGetModifiedEntityListRequestDtoInstance();
+        protected virtual GetModifiedEntityListRequestDtoBase<TEntity> CreateGetModifiedEntityListRequestDtoInstance() => throw new NotSupportedException($"{GetType().Name} has no request for this operation.");
 
         /// <summary>
         /// Factory method creating instance of dto for downloading one particular instance 
         /// with optional full filling if entity has more complex structure or it contains some microentities.
         /// </summary>
-        protected abstract GetEntityRequestDtoBase<TEntity> CreateGetEntityRequestDtoInstance();
+        protected virtual GetEntityRequestDtoBase<TEntity> CreateGetEntityRequestDtoInstance() => throw new NotSupportedException($"{GetType().Name} has no request for this operation.");
 
         /// <summary>
         /// Factory method creating instance of dto for uploading one particular instance to Pohoda file.
@@ -34,17 +34,17 @@ namespace Pohoda.Core.Api.SyncableEntities
         /// <remarks>
         /// The DTO should return MSXML object as expected response.
         /// </remarks>
-        protected abstract PutEntityRequestDtoBase<TEntity> CreatePutEntityRequestDtoInstance();
+        protected virtual PutEntityRequestDtoBase<TEntity> CreatePutEntityRequestDtoInstance() => throw new NotSupportedException($"{GetType().Name} has no request for this operation.");
 
         /// <summary>
         /// Supplies the request listing guids of entities deleted since a date.
         /// </summary>
-        protected abstract GetDeletedEntityListRequestDtoBase CreateGetDeletedEntityListRequestDtoInstance();
+        protected virtual GetDeletedEntityListRequestDtoBase CreateGetDeletedEntityListRequestDtoInstance() => throw new NotSupportedException($"{GetType().Name} has no request for this operation.");
 
         /// <summary>
         /// Supplies the request deleting one entity by its guid.
         /// </summary>
-        protected abstract DeleteEntityRequestDtoBase CreateDeleteEntityRequestDtoInstance();
+        protected virtual DeleteEntityRequestDtoBase CreateDeleteEntityRequestDtoInstance() => throw new NotSupportedException($"{GetType().Name} has no request for this operation.");
 
         /// <summary>
         /// Retrieves list of all entities for specified list of guids 

@@ -1,5 +1,4 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.EntityService.ServiceBase;
 using Pohoda.Core.Repository.Repositories;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.EntityService.ServiceBase;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Repository.Repositories;
 

@@ -10,7 +10,6 @@ using Velsara.Common.Extensions;
 using Velsara.Common.Util;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.EntityService.ServiceBase;
 using Pohoda.Core.Api.Core;
 using Pohoda.Core.Api.Core.SynchronizationInfo;
 using Pohoda.Core.Extensions;

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.EntityService.ServiceBase;
 using Pohoda.Core.Repository.Repositories;
 using Velsara.Common.Extensions;
 

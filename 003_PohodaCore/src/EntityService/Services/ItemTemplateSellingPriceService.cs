@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Extensions;
-using Pohoda.Core.EntityService.ServiceBase;
 using Pohoda.Core.Repository.Repositories;
 using Pohoda.Core.Services.DatabaseServices;
 

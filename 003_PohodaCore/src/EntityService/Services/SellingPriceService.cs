@@ -1,7 +1,6 @@
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.EntityService.SyncableBase;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Repository.Repositories;
 using System;

@@ -1,6 +1,5 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.EntityService.SyncableBase;
 using Pohoda.Core.Repository.Repositories;
 using System;
 using System.Collections.Generic;

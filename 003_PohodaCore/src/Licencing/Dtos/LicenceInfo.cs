@@ -5,10 +5,10 @@ using Newtonsoft.Json;
 using Pohoda.Core.Api.Core.Clients;
 using Pohoda.Core.Licencing.Enums;
 using Pohoda.Core.Services;
-using Pohoda.Core.SharedDtos;
 using ServiceStack;
 using Velsara.Common.Attributes;
 using Velsara.Common.Licencing.Enums;
+using Pohoda.Core.DataModels.Validation.Common;
 
 namespace Pohoda.Core.Licencing.Dtos
 {

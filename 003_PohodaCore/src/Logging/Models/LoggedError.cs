@@ -3,7 +3,6 @@ using MvvmCross;
 using System;
 using System.Collections.Generic;
 using Velsara.Common.Extensions;
-using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Util;
 
 namespace Pohoda.Core.Logging.Models

@@ -1,4 +1,3 @@
-using Pohoda.Core.Logging.AppCenter;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Util;
 using Velsara.Common.Extensions;

@@ -1,5 +1,4 @@
 using MvvmCross;
-using Pohoda.Core.Constants.Api;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;

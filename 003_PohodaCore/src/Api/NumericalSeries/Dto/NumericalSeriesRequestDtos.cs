@@ -1,10 +1,8 @@
 using System;
-using Pohoda.Core.Db;
 using Velsara.Common.Constants.Enums;
 using System.Collections.Generic;
 using Pohoda.Core.DataModels;
 using ServiceStack;
-using Pohoda.Core.DataModels.Outlets;
 
 namespace Pohoda.Core.Api.NumericalSeries.Dto
 {

@@ -1,5 +1,4 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Extensions.Currencies;
 using Pohoda.Core.Repository.Repositories.DocumentTemplates;
 using Velsara.Common.Constants.Enums;
 using System;

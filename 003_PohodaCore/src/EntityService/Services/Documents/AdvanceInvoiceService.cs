@@ -7,7 +7,6 @@ using Pohoda.Core.EntityService.Services.Documents.Transfer;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Repository.Repositories.Documents;
-using Pohoda.Core.Repository.Repositories.Documents.Transfer;
 using MvvmCross;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.Repository.Repositories.Documents;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.Settings;
 
 namespace Pohoda.Core.EntityService.Services.Documents
 {

@@ -5,17 +5,13 @@ using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Helpers;
 using Pohoda.Core.Repository.Repositories;
 using Pohoda.Core.Repository.Repositories.Documents;
-using Pohoda.Core.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
-using Pohoda.Core.R;
-using Pohoda.Core.Validation;
 using Velsara.Common.Constants.Enums;
-using ItemSearch = Pohoda.Core.Datastore.ItemSearch;
 
 namespace Pohoda.Core.EntityService.Services.Documents
 {

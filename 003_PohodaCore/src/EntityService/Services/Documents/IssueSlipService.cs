@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
-using Pohoda.Core.DataModels.Collections;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
@@ -13,11 +12,9 @@ using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService.Services.Documents.Transfer;
 using Pohoda.Core.Filters.AgendaFilterModels;
-using Pohoda.Core.Repository.Repositories.Collections;
 using Pohoda.Core.Repository.Repositories.Documents;
 using ServiceStack;
 using Velsara.Common.Extensions;
-using Transaction = SQLite.Transaction;
 
 namespace Pohoda.Core.EntityService.Services.Documents
 {

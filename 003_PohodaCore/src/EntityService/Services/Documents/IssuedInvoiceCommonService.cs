@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.Repository.Repositories.Documents;
-using Velsara.Common.Constants.Constants;
 
 namespace Pohoda.Core.EntityService.Services.Documents
 {

@@ -5,7 +5,6 @@ using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.EntityService.Services.Documents.Transfer;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Repository.Repositories.Documents;
-using SharedResources;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.EntityService.Services.Documents

@@ -1,7 +1,6 @@
 #nullable enable
 using System.Collections.Generic;
 using MvvmCross;
-using Pohoda.Core.DataModels.Collections.Base;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;

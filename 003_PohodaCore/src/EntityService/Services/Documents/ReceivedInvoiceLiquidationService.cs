@@ -3,7 +3,6 @@ using MvvmCross;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.Repository.Repositories.Collections;
 using Pohoda.Core.Repository.Repositories.Documents;
 
 namespace Pohoda.Core.EntityService.Services.Documents

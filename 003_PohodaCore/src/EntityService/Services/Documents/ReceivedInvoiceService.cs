@@ -5,16 +5,11 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using SQLite;
-using Pohoda.Core.MessagesToUser;
-using SharedResources;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
-using Velsara.Mobile.Extensions.Logging;
-using Velsara.Print.Protobuf.ContentServices;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Repository.Repositories.Documents;
-using Pohoda.Core.Variables;
 using ServiceStack;
 
 namespace Pohoda.Core.EntityService.Services.Documents

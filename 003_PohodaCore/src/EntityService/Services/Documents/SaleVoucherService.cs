@@ -11,6 +11,7 @@ using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Repository.Repositories.Documents;
 using Pohoda.Core.Util;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.EntityService.Services.Documents

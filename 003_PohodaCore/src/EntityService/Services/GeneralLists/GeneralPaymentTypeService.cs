@@ -2,14 +2,11 @@ using MvvmCross;
 using Pohoda.Core.Api.Core;
 using Pohoda.Core.Api.GeneralLists.Clients;
 using Pohoda.Core.Constants;
-using Pohoda.Core.Constants.EnumFormatting;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Extensions.Currencies;
 using Pohoda.Core.DataModels.GeneralListItems;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Repository.Repositories.GeneralLists;
 using Pohoda.Core.Util;
-using Pohoda.Core.Util.UserIdea;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 

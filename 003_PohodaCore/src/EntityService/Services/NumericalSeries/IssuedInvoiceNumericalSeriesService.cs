@@ -1,11 +1,8 @@
-using Pohoda.Core.Constants.EnumFormatting;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Extensions.Currencies;
-using Pohoda.Core.DataModels.Extensions.Documents.BookedDocuments;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.NumericalSeries;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Repository.Repositories.NumericalSeries;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;

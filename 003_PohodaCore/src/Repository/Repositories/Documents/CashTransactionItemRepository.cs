@@ -1,6 +1,5 @@
 namespace Pohoda.Core.Repository.Repositories.Documents
 {
-    using Pohoda.Core.Helpers.Conversion;
     using Pohoda.Core.DataModels.DocumentItems;
 
     /// <summary>

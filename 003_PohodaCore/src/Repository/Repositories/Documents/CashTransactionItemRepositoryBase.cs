@@ -6,7 +6,6 @@ namespace Pohoda.Core.Repository.Repositories.Documents
 
     using Pohoda.Core.DataModels;
     using Pohoda.Core.DataModels.DocumentItems;
-    using Pohoda.Core.Helpers.Conversion;
 
     using SQLite;
 

@@ -5,14 +5,9 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Filters.AgendaFilterModels;
-using Pohoda.Core.LogicValidations;
-using Pohoda.Core.Repository.Repositories.Common;
 using Pohoda.Core.Repository.Repositories.NumericalSeries;
 using Pohoda.Core.Services.Settings;
-using Pohoda.Core.Services.Statistics;
 using SQLite;
-using Velsara.Common.LogicValidations;
-using Velsara.Common.Util.Objects;
 
 namespace Pohoda.Core.Repository.Repositories.Documents
 {

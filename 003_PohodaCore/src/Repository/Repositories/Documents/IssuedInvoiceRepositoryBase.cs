@@ -1,5 +1,3 @@
-using Pohoda.Core.DataModels.Base;
-using Pohoda.Core.DataModels.Bindings;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Extensions;

@@ -1,4 +1,3 @@
-using Pohoda.Core.Common.Extensions;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;

@@ -1,6 +1,5 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.GeneralListItems;
-using Pohoda.Core.Repository.Repositories.Common;
 
 namespace Pohoda.Core.Repository.Repositories.NumericalSeries
 {

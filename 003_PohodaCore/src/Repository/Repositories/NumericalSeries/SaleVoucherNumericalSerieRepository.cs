@@ -2,6 +2,7 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Pohoda.Core.Api.Core;
 using Pohoda.Core.DataModels.NumericalSeries.DeviceTransfer;
-using Pohoda.Core.DataModels.Outlets;
 using ServiceStack;
 using System;
 using System.Collections.Generic;

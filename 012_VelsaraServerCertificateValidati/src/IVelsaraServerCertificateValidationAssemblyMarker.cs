@@ -1,0 +1,9 @@
+namespace Velsara.ServerCertificateValidation
+{
+    /// <summary>
+    /// Marks this assembly for the scan that registers its services by their StwDi attributes.
+    /// </summary>
+    public interface IVelsaraServerCertificateValidationAssemblyMarker
+    {
+    }
+}
