@@ -16,6 +16,7 @@ using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Pohoda.Core.DataModels.Validation.Common;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using Pohoda.Core;
 
 namespace Pohoda.Core.DataModels
 {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using SQLite;
+using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.DataModels
 {
@@ -27,7 +28,7 @@ namespace Pohoda.Core.DataModels
 			get => createdDate;
 			// Stored with its zone adjusted, so a value read back may differ in offset from the
 			// one assigned.
-			set => createdDate = AdjustZoneForDateWithTime(value);
+			set => createdDate = DateTimeOffsetExtensions.AdjustZoneForDateWithTime(value);
 		}
 
 		public Guid CompanyGuid { get; set; }
@@ -40,7 +41,7 @@ namespace Pohoda.Core.DataModels
 			{
 				// Kind is adjusted on set; change notification is raised even when the value is
 				// unchanged.
-				_date = AdjustKindForDate(value);
+				_date = DateTimeExtensions.AdjustKindForDate(value);
 				RaisePropertyChanged(nameof(Date));
 			}
 		}

@@ -289,7 +289,7 @@ namespace Pohoda.Core.DataModels
         /// </summary>
         [Ignore]
         [IgnoreDataMember]
-        public bool IsDeleteable => PaymentTerminalStatus.NotIn(PaymentTerminalStatusEnum.ActionInProgress, PaymentTerminalStatusEnum.Done) && numberUsedSaleVoucherPayment > 1;
+        public bool IsDeleteable => PaymentTerminalStatus.NotIn(PaymentTerminalStatusEnum.InProgress, PaymentTerminalStatusEnum.Success) && numberUsedSaleVoucherPayment > 1;
 
         /// <summary>
         /// Hodnota poukazu platba

@@ -14,9 +14,9 @@ namespace Pohoda.Core.Extensions
 			{
 				return applicationVersionType switch
 				{
-					ApplicationVersionTypeEnum.Test => StwApplicationEnvironmentEnum.TestCZE,
-					ApplicationVersionTypeEnum.Production => StwApplicationEnvironmentEnum.ProductionCZE,
-					ApplicationVersionTypeEnum.Beta => StwApplicationEnvironmentEnum.BetaCZE,
+					ApplicationVersionTypeEnum.Test => StwApplicationEnvironmentEnum.TestCz,
+					ApplicationVersionTypeEnum.Production => StwApplicationEnvironmentEnum.ProductionCz,
+					ApplicationVersionTypeEnum.Beta => StwApplicationEnvironmentEnum.BetaCz,
 					_ => StwApplicationEnvironmentEnum.Development,
 				};
 			}
@@ -24,9 +24,9 @@ namespace Pohoda.Core.Extensions
 			{
 				return applicationVersionType switch
 				{
-					ApplicationVersionTypeEnum.Test => StwApplicationEnvironmentEnum.TestSVK,
-					ApplicationVersionTypeEnum.Production => StwApplicationEnvironmentEnum.ProductionSVK,
-					ApplicationVersionTypeEnum.Beta => StwApplicationEnvironmentEnum.BetaSVK,
+					ApplicationVersionTypeEnum.Test => StwApplicationEnvironmentEnum.TestSk,
+					ApplicationVersionTypeEnum.Production => StwApplicationEnvironmentEnum.ProductionSk,
+					ApplicationVersionTypeEnum.Beta => StwApplicationEnvironmentEnum.BetaSk,
 					_ => StwApplicationEnvironmentEnum.Development,
 				};
 			}

@@ -1,5 +1,6 @@
 using System;
 using Velsara.Common.Extensions;
+using Pohoda.Core;
 
 namespace Pohoda.Core.Extensions
 {

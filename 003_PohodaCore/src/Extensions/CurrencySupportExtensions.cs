@@ -3,6 +3,7 @@ using System.Linq;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using JetBrains.Annotations;
+using Pohoda.Core;
 
 namespace Pohoda.Core.Extensions
 {

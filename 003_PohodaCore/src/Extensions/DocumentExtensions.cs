@@ -7,6 +7,8 @@ using Velsara.Common.Extensions;
 using Velsara.DocumentTemplateVariables.Resources;
 using Velsara.DocumentTemplateVariables.VariableDefinition.Models;
 using Velsara.Print.DataTypes;
+using Pohoda.Core;
+using DocumentTemplate = Velsara.DocumentTemplateVariables.Resources.DocumentTemplate;
 
 namespace Pohoda.Core.Extensions
 {

@@ -2,6 +2,7 @@ using MvvmCross;
 using MvvmCross.Core;
 using Pohoda.Core.Util;
 using Velsara.Common.Extensions;
+using Pohoda.Core;
 
 namespace Pohoda.Core.Extensions
 {

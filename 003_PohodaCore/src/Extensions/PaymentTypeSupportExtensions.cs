@@ -5,6 +5,7 @@ using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Velsara.Common.Extensions;
+using Pohoda.Core;
 
 namespace Pohoda.Core.Extensions
 {

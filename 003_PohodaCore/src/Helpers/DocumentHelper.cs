@@ -29,6 +29,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 
 namespace Pohoda.Core.Helpers
 {

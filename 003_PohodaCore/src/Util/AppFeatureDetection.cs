@@ -3,6 +3,7 @@ using Velsara.Common.Extensions;
 using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels.Enums;
 using System;
+using Pohoda.Core;
 
 namespace Pohoda.Core.Util
 {
@@ -41,7 +42,7 @@ namespace Pohoda.Core.Util
             get
             {
                 // Every variant except MphLite supports registration numbers.
-                return App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.MphLite;
+                return App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None;
             }
         }
 

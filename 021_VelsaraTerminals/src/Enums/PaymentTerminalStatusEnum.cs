@@ -9,6 +9,8 @@ namespace Velsara.Terminals.Enums
         Success,
         Waiting,
         InProgress,
-        SuccessByUser
+        SuccessByUser,
+        Connected,
+        CancelPayment
     }
 }

@@ -10,6 +10,9 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Validation.Common;
+using System.ComponentModel;
+using DisplayNameAttribute = Velsara.Common.Attributes.DisplayNameAttribute;
+using Pohoda.Core.DataModels.Extensions.Documents;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

@@ -9,6 +9,9 @@ using System.Drawing;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Validation.Common;
+using System.ComponentModel;
+using DisplayNameAttribute = Velsara.Common.Attributes.DisplayNameAttribute;
+using Pohoda.Core.DataModels.Extensions.Documents;
 
 namespace Pohoda.Core.DataModels.DocumentItems
 {

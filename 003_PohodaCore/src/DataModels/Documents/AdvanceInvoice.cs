@@ -42,9 +42,9 @@ namespace Pohoda.Core.DataModels.Documents
                 switch (AdvanceInvoiceType)
                 {
                     case AdvanceInvoiceTypeEnum.IssuedAdvanceInvoice:
-                        return DocumentTypeEnum.IssuedAdvanceInvoice;
+                        return DocumentTypeEnum.AdvanceInvoice;
                     case AdvanceInvoiceTypeEnum.IssuedProformaInvoice:
-                        return DocumentTypeEnum.IssuedProformaInvoice;
+                        return DocumentTypeEnum.ProformaInvoice;
                     default:
                         throw new ArgumentException($"{nameof(AdvanceInvoiceTypeEnum)} with value {AdvanceInvoiceType} is not supported.");
                 }

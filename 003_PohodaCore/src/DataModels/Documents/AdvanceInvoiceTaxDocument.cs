@@ -18,7 +18,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// Tax document for an advance invoice, with amounts kept both in the local and in a foreign
     /// currency.
     /// </summary>
-    public class AdvanceInvoiceTaxDocument : AccountableDocument<AdvanceInvoiceTaxDocumentItem>, IAdvanceInvoiceTaxDocument, IDateTaxSupport
+    public class AdvanceInvoiceTaxDocument : AccountableDocument<AdvanceInvoiceTaxDocumentItem>, IAdvanceInvoiceTaxDocument, IDateTaxSupport, IForeignCurrencyDocument
     {
         public AdvanceInvoiceTaxDocument()
         {

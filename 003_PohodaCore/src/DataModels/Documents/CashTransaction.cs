@@ -22,7 +22,7 @@ namespace Pohoda.Core.DataModels.Documents
   /// </summary>
   [Table("CashTransaction")]
 
-  public class CashTransaction<TItem> : AccountableDocument<TItem>, ICashTransaction where TItem : CashTransactionItem, new()
+  public class CashTransaction<TItem> : AccountableDocument<TItem>, ICashTransaction, IForeignCurrencyDocument where TItem : CashTransactionItem, new()
   {
     #region Properties
 

@@ -17,6 +17,7 @@ using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Pohoda.Core.DataModels.Validation.Common;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using static Pohoda.Core.Constants.Colors.DocumentPrice;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -98,7 +99,7 @@ namespace Pohoda.Core.DataModels.Documents
         /// <inheritdoc />
         [IgnoreDataMember]
         [RangeEnum(typeof(DocumentTypeEnum))]
-        public override DocumentTypeEnum DocumentType => DocumentTypeEnum.IssuedDispatch;
+        public override DocumentTypeEnum DocumentType => DocumentTypeEnum.IssueSlip;
 
         /// <summary>
         /// Document status.

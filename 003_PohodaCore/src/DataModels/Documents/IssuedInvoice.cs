@@ -19,7 +19,7 @@ namespace Pohoda.Core.DataModels.Documents
     public IssuedInvoice()
     {
       // Sets the type that IssuedInvoiceBase.DocumentType maps to DocumentTypeEnum.IssuedInvoice.
-      InvoiceType = InvoiceTypeEnum.Issued;
+      InvoiceType = InvoiceTypeEnum.IssuedInvoice;
     }
 
     #endregion

@@ -10,6 +10,7 @@ using Velsara.Common.Extensions;
 using SQLite;
 using Pohoda.Core.DataModels.Validation.Common;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using InvoiceTypeEnum = Velsara.Common.Constants.Enums.InvoiceTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {
@@ -38,16 +39,16 @@ namespace Pohoda.Core.DataModels.Documents
       {
         switch (InvoiceType)
         {
-          case InvoiceTypeEnum.Issued:
+          case InvoiceTypeEnum.IssuedInvoice:
             return DocumentTypeEnum.IssuedInvoice;
 
-          case InvoiceTypeEnum.IssuedCorrectiveTaxDocument:
+          case InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
             return DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
 
-          case InvoiceTypeEnum.IssuedCreditNote:
+          case InvoiceTypeEnum.IssuedInvoiceCreditNote:
             return DocumentTypeEnum.IssuedInvoiceCreditNote;
 
-          case InvoiceTypeEnum.IssuedDebitNote:
+          case InvoiceTypeEnum.IssuedInvoiceDebitNote:
             return DocumentTypeEnum.IssuedInvoiceDebitNote;
         }
         throw new ArgumentOutOfRangeException();

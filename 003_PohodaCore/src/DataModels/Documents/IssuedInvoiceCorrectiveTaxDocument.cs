@@ -17,7 +17,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// </summary>
     public IssuedInvoiceCorrectiveTaxDocument()
     {
-      InvoiceType = InvoiceTypeEnum.IssuedCorrectiveTaxDocument;
+      InvoiceType = InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
     }
 
     #region properties

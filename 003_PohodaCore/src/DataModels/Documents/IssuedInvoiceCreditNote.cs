@@ -21,7 +21,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// </summary>
     public IssuedInvoiceCreditNote()
     {
-      InvoiceType = InvoiceTypeEnum.IssuedCreditNote;
+      InvoiceType = InvoiceTypeEnum.IssuedInvoiceCreditNote;
     }
 
     #region properties

@@ -17,11 +17,11 @@ namespace Pohoda.Core.DataModels.Documents
         {
             // Set in the constructor, so a new debit note is typed before any other field is
             // filled.
-            InvoiceType = InvoiceTypeEnum.DebitNote;
+            InvoiceType = InvoiceTypeEnum.IssuedInvoiceDebitNote;
         }
 
         [IgnoreDataMember]
         [RangeEnum(typeof(DocumentTypeEnum))]
-        public override DocumentTypeEnum DocumentType => DocumentTypeEnum.InvoiceDebitNote;
+        public override DocumentTypeEnum DocumentType => DocumentTypeEnum.IssuedInvoiceDebitNote;
     }
 }

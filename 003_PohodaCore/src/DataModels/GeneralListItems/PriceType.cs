@@ -56,7 +56,7 @@ namespace Pohoda.Core.DataModels.GeneralListItems
         private static List<PriceType> items;
         private static List<PriceType> itemsWithoutReverseCharge;
 
-        private static readonly PriceType PriceTypeNoVat = new PriceType {Value = SharedStrings.PriceTypeNoDPH, PriceVatType = PriceVatTypeEnum.WithoutVat};
+        private static readonly PriceType PriceTypeNoVat = new PriceType {Value = SharedStrings.PriceTypeNoDPH, PriceVatType = PriceVatTypeEnum.WithoutVAT};
 
         private static readonly PriceType PriceTypeWithVat = new PriceType {Value = SharedStrings.PriceTypeWithDPH, PriceVatType = PriceVatTypeEnum.WithVat};
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Pohoda.Core.Constants;
 using Pohoda.Core.Extensions;
 using Velsara.Common.Util;
+using Pohoda.Core;
 
 namespace Pohoda.Core.DataModels.Validation
 {

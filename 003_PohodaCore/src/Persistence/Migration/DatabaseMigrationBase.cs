@@ -101,7 +101,7 @@ namespace Pohoda.Core.Persistence.Migration
         /// than thrown, so a migration can be run again over a database that is already partly
         /// upgraded.
         /// </summary>
-        protected void AddColumnIfNotExists(string tableName, string columnName, string dataType)
+        protected void AddColumnIfNotExists(string tableName, string columnName, string columnType)
         {
             if (!ExistsTable(tableName))
             {
@@ -119,7 +119,7 @@ namespace Pohoda.Core.Persistence.Migration
                 return;
             }
 
-            AddColumn(tableName, columnName, dataType);
+            AddColumn(tableName, columnName, columnType);
         }
 
         protected void AddColumn(string tableName, string columnName, string columnDefinition)
@@ -135,8 +135,8 @@ namespace Pohoda.Core.Persistence.Migration
         /// Creates table from SQL
         /// </summary>
         /// <param name="tableName">Name of the table, used for log entries</param>
-        /// <param name="createTableScript">SQL script</param>
-        protected void CreateTableIfNotExists(string tableName, string createTableScript)
+        /// <param name="createSql">SQL script</param>
+        protected void CreateTableIfNotExists(string tableName, string createSql)
         {
             if (ExistsTable(tableName))
             {
@@ -146,7 +146,7 @@ namespace Pohoda.Core.Persistence.Migration
                 return;
             }
 
-            Connection.Execute(createTableScript);
+            Connection.Execute(createSql);
             ClearTableInfoCacheForTable(tableName);
         }
 
@@ -252,7 +252,7 @@ namespace Pohoda.Core.Persistence.Migration
 
             Connection.Execute(modifiedCreateTableSql);
 
-            var deletedColumnNameSet = deletedColumnNames.ToHashSet();
+            var deletedColumnNameSet = EnumerableExtensions.ToHashSet(deletedColumnNames);
 
             // Only surviving columns are listed, and the same list is used for both the INSERT and
             // the SELECT, so values stay in the same positions. For example, columns A, B and C

@@ -6,6 +6,7 @@ using Pohoda.Core.Extensions;
 using Pohoda.Core.DataModels.Documents;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
+using Pohoda.Core;
 
 namespace Pohoda.Core.DataModels.Validation.BankAccount
 {

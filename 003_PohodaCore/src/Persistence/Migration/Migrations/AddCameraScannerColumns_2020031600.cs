@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

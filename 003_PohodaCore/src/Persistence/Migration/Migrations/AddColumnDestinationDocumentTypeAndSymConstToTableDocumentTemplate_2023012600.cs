@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Velsara.Common.Constants.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,5 +1,6 @@
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations {
 
@@ -18,12 +19,12 @@ namespace Pohoda.Core.Persistence.Migration.Migrations {
       public override void Up() {
          if ( !ContainsColumn(itemTemplateSellingPriceTableName, syncStatusColumnName)) {
             AddColumn(itemTemplateSellingPriceTableName, syncStatusColumnName, "integer");
-            this.Connection.Execute($"UPDATE {itemTemplateSellingPriceTableName} SET {syncStatusColumnName} = {(int)Synchronization.SyncStatus.Ok}");
+            this.Connection.Execute($"UPDATE {itemTemplateSellingPriceTableName} SET {syncStatusColumnName} = {(int)ItemSyncStatus.OK}");
          }
 
          if (!ContainsColumn(ItemTemplateToItemTemplateChildSellingPriceTableName, syncStatusColumnName)) {
             AddColumn(ItemTemplateToItemTemplateChildSellingPriceTableName, syncStatusColumnName, "integer");
-            this.Connection.Execute($"UPDATE {ItemTemplateToItemTemplateChildSellingPriceTableName} SET {syncStatusColumnName} = {(int)Synchronization.SyncStatus.Ok}");
+            this.Connection.Execute($"UPDATE {ItemTemplateToItemTemplateChildSellingPriceTableName} SET {syncStatusColumnName} = {(int)ItemSyncStatus.OK}");
          }
       }
    }

@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Velsara.Common.Constants.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations {
 
@@ -18,7 +19,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations {
          if (!ContainsColumn(InvoiceTableName, InvoiceTypeColumnName)) {
             AddColumn(InvoiceTableName, InvoiceTypeColumnName, "integer");
 
-            this.Connection.Execute($"UPDATE {InvoiceTableName} SET {InvoiceTypeColumnName} = {((int)InvoiceType.Invoice)}");
+            this.Connection.Execute($"UPDATE {InvoiceTableName} SET {InvoiceTypeColumnName} = {((int)InvoiceTypeEnum.IssuedInvoice)}");
          }
 
          if (!ContainsColumn(InvoiceTableName, CorrectedDocumentGuidColumnName)) {

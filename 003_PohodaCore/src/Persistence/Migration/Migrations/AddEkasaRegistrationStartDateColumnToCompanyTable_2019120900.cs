@@ -1,6 +1,7 @@
 using System;
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,5 +1,8 @@
 using Pohoda.Core.Util;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

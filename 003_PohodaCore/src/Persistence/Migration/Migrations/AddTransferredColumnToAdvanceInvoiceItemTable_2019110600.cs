@@ -1,6 +1,7 @@
 using SQLite;
 using Velsara.Common.Migration;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.DocumentItems;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -24,7 +25,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
             // This runs every time, but IFNULL replaces only NULLs and leaves existing Transferred
             // values unchanged.
-            Connection.Execute($"UPDATE {nameof(InvoiceItem)} SET {nameof(InvoiceItem.Transferred)} = IFNULL({nameof(InvoiceItem.Transferred)}, 0)");
+            Connection.Execute($"UPDATE InvoiceItem SET Transferred = IFNULL(Transferred, 0)");
         }
     }
 }

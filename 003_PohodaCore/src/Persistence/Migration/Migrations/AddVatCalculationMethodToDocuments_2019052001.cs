@@ -2,6 +2,7 @@ using SQLite;
 using Velsara.Common.Migration;
 using System;
 using System.Collections.Generic;
+using Velsara.Calculations.VatCalculation.Constants;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -46,7 +47,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 			// Slovak locale always gets EndOfMonth; other locales decide by date.
 			if (Pohoda.Core.Util.ApplicationLocale.IsSlovak)
 			{
-				(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET VatCalculationMethod = {(int)VatCalculationMethodEnum.EndOfMonth}");
+				(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET VatCalculationMethod = {(int)VatCalculationMethodEnum.RoundedCoefficient}");
 			}
 			else
 			{
@@ -55,13 +56,13 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 				{
 					(Connection as SQLiteConnection).Execute(
 						$"UPDATE {tableName} SET VatCalculationMethod = CASE WHEN Date >= {NewVatCalculationMethodStartDate} " +
-						$"THEN {(int)VatCalculationMethodEnum.OnlyAtPayment} ELSE {(int)VatCalculationMethodEnum.EndOfMonth} END");
+						$"THEN {(int)VatCalculationMethodEnum.ExactCoefficient} ELSE {(int)VatCalculationMethodEnum.RoundedCoefficient} END");
 				}
 				else
 				{
 					(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET VatCalculationMethod = CASE WHEN " +
 						$"(Date = DateTax AND Date >= {NewVatCalculationMethodStartDate}) OR (Date <> DateTax AND DateTax >= {NewVatCalculationMethodStartDate}) " +
-						$"THEN {(int)VatCalculationMethodEnum.OnlyAtPayment} ELSE {(int)VatCalculationMethodEnum.EndOfMonth} END");
+						$"THEN {(int)VatCalculationMethodEnum.ExactCoefficient} ELSE {(int)VatCalculationMethodEnum.RoundedCoefficient} END");
 				}
 			}
 		}

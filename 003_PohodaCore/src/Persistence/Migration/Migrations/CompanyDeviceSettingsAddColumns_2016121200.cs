@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

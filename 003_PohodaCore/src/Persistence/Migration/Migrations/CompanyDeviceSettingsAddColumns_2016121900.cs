@@ -1,5 +1,6 @@
 using System;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -13,26 +14,26 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             Connection.Execute($"DELETE FROM {nameof(CompanyDeviceSettings)} WHERE (SELECT COUNT({nameof(Company)}.{nameof(Company.Guid)}) FROM {nameof(Company)} WHERE {nameof(Company)}.{nameof(Company.DeviceSettingsId)} = {nameof(CompanyDeviceSettings)}.{nameof(CompanyDeviceSettings.Guid)}) = 0;");
 
             if (!ContainsColumn(nameof(CompanyDeviceSettings),
-                nameof(CompanyDeviceSettings.IsEetEnabled)))
+                "IsEetEnabled"))
             {
                 AddColumn(nameof(CompanyDeviceSettings),
-                    nameof(CompanyDeviceSettings.IsEetEnabled),
+                    "IsEetEnabled",
                     SqliteTypes.Integer.ToString());
 
                 // Copies each company's flag into its linked device settings row. If several
                 // companies point at one row the subquery picks one of them.
-                Connection.Execute($"UPDATE {nameof(CompanyDeviceSettings)} SET {nameof(CompanyDeviceSettings.IsEetEnabled)} = (SELECT {nameof(Company)}.{nameof(Company.IsEetEnabled)} FROM {nameof(Company)} WHERE {nameof(Company)}.{nameof(Company.DeviceSettingsId)} = {nameof(CompanyDeviceSettings)}.{nameof(CompanyDeviceSettings.Guid)})");
+                Connection.Execute($"UPDATE {nameof(CompanyDeviceSettings)} SET IsEetEnabled = (SELECT {nameof(Company)}.IsEetEnabled FROM {nameof(Company)} WHERE {nameof(Company)}.{nameof(Company.DeviceSettingsId)} = {nameof(CompanyDeviceSettings)}.{nameof(CompanyDeviceSettings.Guid)})");
             }
 
             if (!ContainsColumn(nameof(CompanyDeviceSettings),
-                nameof(CompanyDeviceSettings.EetRegistrationStartDate)))
+                "EetRegistrationStartDate"))
             {
                 AddColumn(nameof(CompanyDeviceSettings),
-                    nameof(CompanyDeviceSettings.EetRegistrationStartDate),
+                    "EetRegistrationStartDate",
                     SqliteTypes.DateTime.ToString());
 
                 // The same per-company copy as above, for the registration start date.
-                Connection.Execute($"UPDATE {nameof(CompanyDeviceSettings)} SET {nameof(CompanyDeviceSettings.EetRegistrationStartDate)} = (SELECT {nameof(Company)}.{nameof(Company.EetRegistrationStartDate)} FROM {nameof(Company)} WHERE {nameof(Company)}.{nameof(Company.DeviceSettingsId)} = {nameof(CompanyDeviceSettings)}.{nameof(CompanyDeviceSettings.Guid)})");
+                Connection.Execute($"UPDATE {nameof(CompanyDeviceSettings)} SET EetRegistrationStartDate = (SELECT {nameof(Company)}.EetRegistrationStartDate FROM {nameof(Company)} WHERE {nameof(Company)}.{nameof(Company.DeviceSettingsId)} = {nameof(CompanyDeviceSettings)}.{nameof(CompanyDeviceSettings.Guid)})");
             }
         }
     }

@@ -1,4 +1,6 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -16,7 +18,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
             // UNION requires both SELECTs to have the same column count and order. It also removes
             // identical rows, but the DocumentType constant differs between the two tables.
-            Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT Guid, {(int)CommonDataSyncTypeEnum.SaleVoucher} AS DocumentType, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, Date, TotalPriceWithVAT, SyncStatus FROM {nameof(SaleVoucher)} UNION SELECT Guid, {(int)CommonDataSyncTypeEnum.CashReceipt} AS DocumentType, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, Date, TotalPriceWithVAT, SyncStatus FROM {nameof(CashTransaction)} ");
+            Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT Guid, {(int)DocumentTypeForFilterEnum.SaleVoucher} AS DocumentType, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, Date, TotalPriceWithVAT, SyncStatus FROM {nameof(SaleVoucher)} UNION SELECT Guid, {(int)DocumentTypeForFilterEnum.ReceiptCashTransaction} AS DocumentType, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, Date, TotalPriceWithVAT, SyncStatus FROM CashTransaction ");
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -26,7 +28,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
                 $"ModifiedDate";
 
 
-            Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT {String.Format(selectTemplate, (int)CommonDataSyncTypeEnum.SaleVoucher)} FROM {nameof(SaleVoucher)} UNION SELECT {String.Format(selectTemplate, (int)CommonDataSyncTypeEnum.CashReceipt)} FROM {nameof(CashTransaction)}");
+            Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT {String.Format(selectTemplate, (int)DocumentTypeForFilterEnum.SaleVoucher)} FROM {nameof(SaleVoucher)} UNION SELECT {String.Format(selectTemplate, (int)DocumentTypeForFilterEnum.ReceiptCashTransaction)} FROM CashTransaction");
         }
     }
 }

@@ -1,5 +1,6 @@
 using Velsara.Common.Migration;
 using System;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -2,6 +2,7 @@ using System;
 using SQLite;
 using Velsara.Common.Migration;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -53,9 +54,9 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
             // Only vouchers with a payment type are copied. Vouchers whose PaymentTypeGuid is NULL
             // end up with no payment row.
-            var selectQuery = $"SELECT Guid,{nameof(SaleVoucher.BankAccountGuid)},{nameof(SaleVoucher.PaymentTypeGuid)}," +
-                              $"{nameof(SaleVoucher.PaymentTerminalStatus)},{nameof(SaleVoucher.Note)},{nameof(SaleVoucher.TotalPriceWithVAT)} " +
-                              $"FROM {nameof(SaleVoucher)} WHERE {nameof(SaleVoucher.PaymentTypeGuid)} IS NOT NULL";
+            var selectQuery = $"SELECT Guid,BankAccountGuid,PaymentTypeGuid," +
+                              $"PaymentTerminalStatus,{nameof(SaleVoucher.Note)},{nameof(SaleVoucher.TotalPriceWithVAT)} " +
+                              $"FROM {nameof(SaleVoucher)} WHERE PaymentTypeGuid IS NOT NULL";
 
             foreach (var saleVoucherSql in Connection.Query<SaleVoucherSql>(selectQuery))
             {

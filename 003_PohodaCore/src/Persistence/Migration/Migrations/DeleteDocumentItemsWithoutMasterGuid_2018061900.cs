@@ -2,6 +2,9 @@ using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Velsara.Common.Migration;
 using System;
+using Pohoda.Core.Logging;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -12,11 +15,11 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         {
             // The MasterGuid indexes are created before the deletes, which then filter on that
             // column.
-            CreateIndex(nameof(InvoiceItem), nameof(InvoiceItem.MasterGuid));
+            CreateIndex("InvoiceItem", "MasterGuid");
             CreateIndex(nameof(AdvanceInvoiceItem), nameof(AdvanceInvoiceItem.MasterGuid));
             CreateIndex(nameof(CashTransactionItem), nameof(CashTransactionItem.MasterGuid));
             CreateIndex(nameof(SaleVoucherItem), nameof(SaleVoucherItem.MasterGuid));
-            DeleteDocumentItemsWithoutMasterGuid(nameof(InvoiceItem));
+            DeleteDocumentItemsWithoutMasterGuid("InvoiceItem");
             DeleteDocumentItemsWithoutMasterGuid(nameof(AdvanceInvoiceItem));
             DeleteDocumentItemsWithoutMasterGuid(nameof(CashTransactionItem));
             DeleteDocumentItemsWithoutMasterGuid(nameof(SaleVoucherItem));
@@ -34,7 +37,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
             // A MasterGuid counts as empty when it is NULL or equals Guid.Empty in "D" format.
             var numberOfDeletedItems = DeleteRecords(tableName,
-                $"Delete from {tableName} where {nameof(DocumentItemBase.MasterGuid)} is null or {nameof(DocumentItemBase.MasterGuid)} == '{Guid.Empty:D}'");
+                $"Delete from {tableName} where {nameof(DocumentItem.MasterGuid)} is null or {nameof(DocumentItem.MasterGuid)} == '{Guid.Empty:D}'");
             // Nothing is logged when no rows were deleted.
             if (numberOfDeletedItems <= 0)
             {

@@ -1,5 +1,6 @@
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -14,7 +15,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             // This relies on 2019090500 having already copied these values into
             // SaleVoucherPayment. The lower version number keeps that order, and dropping these
             // columns first would lose the payment data.
-            DropColumns(nameof(SaleVoucher), nameof(SaleVoucher.PaymentTypeGuid), nameof(SaleVoucher.PaymentTerminalStatus), nameof(SaleVoucher.BankAccountGuid));
+            DropColumns(nameof(SaleVoucher), "PaymentTypeGuid", "PaymentTerminalStatus", "BankAccountGuid");
         }
     }
 }

@@ -8,17 +8,17 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     /// pick up the value.
     /// </summary>
     [DatabaseMigration(2017090500)]
-    [ForceSyncFor(nameof(Invoice))]
+    [ForceSyncFor("Invoice")]
     [ForceSyncFor(nameof(AdvanceInvoice))]
-    [ForceSyncFor(nameof(CashTransaction))]
+    [ForceSyncFor("CashTransaction")]
     [ForceSyncFor(nameof(SaleVoucher))]
     public class DocumentAddColumnICDPH_2017090500 : DatabaseMigrationBase
     {
         public override void Up()
         {
             AddColumnIfNotExists(
-                tableName: nameof(Invoice),
-                columnName: nameof(Invoice.ICDPH),
+                tableName: "Invoice",
+                columnName: "ICDPH",
                 columnType: SqliteTypes.Varchar.ToString()
                 );
 
@@ -29,8 +29,8 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
                 );
 
             AddColumnIfNotExists(
-                tableName: nameof(CashTransaction),
-                columnName: nameof(CashTransaction.ICDPH),
+                tableName: "CashTransaction",
+                columnName: "ICDPH",
                 columnType: SqliteTypes.Varchar.ToString()
                 );
 

@@ -1,4 +1,6 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -11,8 +13,8 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         public override void Up()
         {
             AddColumnsForEetItem(nameof(AdvanceInvoice));
-            AddColumnsForEetItem(nameof(Invoice));
-            AddColumnsForEetItem(nameof(CashTransaction));
+            AddColumnsForEetItem("Invoice");
+            AddColumnsForEetItem("CashTransaction");
             AddColumnsForEetItem(nameof(SaleVoucher));
         }
 
@@ -20,12 +22,12 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         {
             // All six amounts start as NULL on existing documents. Each call is skipped when its
             // column already exists.
-            AddColumnIfNotExists(tableName, nameof(Document.EetIntendedSubsequentDrawingOrSettlementPaymentsTotalAmount), "float");
-            AddColumnIfNotExists(tableName, nameof(Document.EetSubsequentDrawingOrSettlementPaymentsTotalAmount), "float");
-            AddColumnIfNotExists(tableName, nameof(Document.EetUsedGoodsSaleWithBasicVatRateTotalAmount), "float");
-            AddColumnIfNotExists(tableName, nameof(Document.EetUsedGoodsSaleWithFirstReducedVatRateTotalAmount), "float");
-            AddColumnIfNotExists(tableName, nameof(Document.EetUsedGoodsSaleWithSecondReducedVatRateTotalAmount), "float");
-            AddColumnIfNotExists(tableName, nameof(Document.EetTravelServiceTotalAmount), "float");
+            AddColumnIfNotExists(tableName, "EetIntendedSubsequentDrawingOrSettlementPaymentsTotalAmount", "float");
+            AddColumnIfNotExists(tableName, "EetSubsequentDrawingOrSettlementPaymentsTotalAmount", "float");
+            AddColumnIfNotExists(tableName, "EetUsedGoodsSaleWithBasicVatRateTotalAmount", "float");
+            AddColumnIfNotExists(tableName, "EetUsedGoodsSaleWithFirstReducedVatRateTotalAmount", "float");
+            AddColumnIfNotExists(tableName, "EetUsedGoodsSaleWithSecondReducedVatRateTotalAmount", "float");
+            AddColumnIfNotExists(tableName, "EetTravelServiceTotalAmount", "float");
         }
     }
 }

@@ -1,5 +1,8 @@
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.Eet;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -12,7 +15,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         public override void Up()
         {
             AddColumnIntoTable(nameof(AdvanceInvoiceItem));
-            AddColumnIntoTable(nameof(InvoiceItem));
+            AddColumnIntoTable("InvoiceItem");
             AddColumnIntoTable(nameof(CashTransactionItem));
             AddColumnIntoTable(nameof(ReceivedOrderItem));
             AddColumnIntoTable(nameof(SaleVoucherItem));
@@ -22,7 +25,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         private void AddColumnIntoTable(string tableName)
         {
             // Every table uses the same column name, taken from ReceiptItem.
-            const string columnName = nameof(ReceiptItem.EetItemType);
+            const string columnName = "EetItemType";
             
             // This returns early on a table that already has the column, so existing values are
             // never reset.
@@ -32,7 +35,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             AddColumn(tableName, columnName, "integer");
                 
             // Existing items get EetItemType.Standard as their starting value.
-            Connection.Execute($"UPDATE {tableName} SET {columnName} = {(int)EetItemType.Standard}");
+            Connection.Execute($"UPDATE {tableName} SET {columnName} = {(int)EetItemTypeEnum.NotSet}");
         }
     }
 }

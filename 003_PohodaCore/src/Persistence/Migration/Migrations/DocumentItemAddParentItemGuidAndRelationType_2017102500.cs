@@ -1,5 +1,6 @@
 using Velsara.Common.Migration;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.DocumentItems;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -8,9 +9,9 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     /// flagged separately.
     /// </summary>
     [DatabaseMigration(2017102500)]
-    [ForceSyncFor(nameof(Invoice))]
+    [ForceSyncFor("Invoice")]
     [ForceSyncFor(nameof(AdvanceInvoice))]
-    [ForceSyncFor(nameof(CashTransaction))]
+    [ForceSyncFor("CashTransaction")]
     [ForceSyncFor(nameof(SaleVoucher))]
     public class DocumentItemAddParentItemGuidAndRelationType_2017102500 : DatabaseMigrationBase
     {
@@ -19,14 +20,14 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             // ParentItemGuid is nullable and sized for a guid string, while RelationType defaults
             // to 0 so existing items become non-null with value 0.
             AddColumnIfNotExists(
-                tableName: nameof(InvoiceItem),
-                columnName: nameof(InvoiceItem.ParentItemGuid),
+                tableName: "InvoiceItem",
+                columnName: "ParentItemGuid",
                 columnType: $"{SqliteTypes.Varchar}(36)"
                 );
 
             AddColumnIfNotExists(
-                tableName: nameof(InvoiceItem),
-                columnName: nameof(InvoiceItem.RelationType),
+                tableName: "InvoiceItem",
+                columnName: "RelationType",
                 columnType: $"{SqliteTypes.Integer} NOT NULL DEFAULT 0"
                 );
 

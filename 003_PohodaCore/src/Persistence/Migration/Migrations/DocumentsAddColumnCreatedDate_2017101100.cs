@@ -11,9 +11,9 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     /// existing rows.
     /// </summary>
     [DatabaseMigration(2017101100)]
-    [ForceSyncFor(nameof(Invoice))]
+    [ForceSyncFor("Invoice")]
     [ForceSyncFor(nameof(AdvanceInvoice))]
-    [ForceSyncFor(nameof(CashTransaction))]
+    [ForceSyncFor("CashTransaction")]
     [ForceSyncFor(nameof(SaleVoucher))]
     [ForceSyncFor(nameof(BusinessPartner))]
     [ForceSyncFor(nameof(DeliveryAddress))]
@@ -25,8 +25,8 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         public override void Up()
         {
             AddColumnIfNotExists(
-                tableName: nameof(Invoice),
-                columnName: nameof(Invoice.CreatedDate),
+                tableName: "Invoice",
+                columnName: "CreatedDate",
                 columnType: SqliteTypes.DateTime.ToString()
                 );
 
@@ -37,8 +37,8 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
                 );
 
             AddColumnIfNotExists(
-                tableName: nameof(CashTransaction),
-                columnName: nameof(CashTransaction.CreatedDate),
+                tableName: "CashTransaction",
+                columnName: "CreatedDate",
                 columnType: SqliteTypes.DateTime.ToString()
                 );
 

@@ -1,5 +1,6 @@
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

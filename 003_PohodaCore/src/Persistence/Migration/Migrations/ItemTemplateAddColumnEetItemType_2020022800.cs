@@ -1,4 +1,6 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.Eet;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -10,13 +12,13 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     {
         public override void Up()
         {
-            if (!ContainsColumn(nameof(ItemTemplate), nameof(ItemTemplate.EetItemType)))
+            if (!ContainsColumn(nameof(ItemTemplate), "EetItemType"))
             {
-                AddColumn(nameof(ItemTemplate), nameof(ItemTemplate.EetItemType), "integer");
+                AddColumn(nameof(ItemTemplate), "EetItemType", "integer");
                 
                 // Existing templates get ItemType.Undefined only when the column is first added.
                 // Reruns leave later values alone.
-                Connection.Execute($"UPDATE {nameof(ItemTemplate)} SET {nameof(ItemTemplate.EetItemType)} = {(int)ItemType.Undefined}");
+                Connection.Execute($"UPDATE {nameof(ItemTemplate)} SET EetItemType = {(int)EetItemTypeEnum.NotSet}");
             }
         }
     }

@@ -1,6 +1,7 @@
 using Pohoda.Core.Util;
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

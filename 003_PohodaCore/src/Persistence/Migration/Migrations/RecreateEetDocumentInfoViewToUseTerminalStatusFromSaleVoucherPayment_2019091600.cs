@@ -1,4 +1,7 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -25,10 +28,10 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             // A sale voucher gets 0 if any of its payments has terminal status 1 or 2, and 1
             // otherwise, including when it has no payments. Cash transactions always get 1. UNION
             // also removes duplicate rows.
-            Connection.Execute($"CREATE VIEW {nameof(EetDocumentInfo)} AS " +
-                               $"SELECT {string.Format(tableSource, (int)EetDocumentInfo.EetDocumentEnum.SaleVoucher, $"IFNULL((SELECT 0 FROM {nameof(SaleVoucherPayment)} svp WHERE svp.SaleVoucherGuid = sv.Guid AND svp.PaymentTerminalStatus IN (1, 2) LIMIT 1), 1) AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(SaleVoucher)} sv " +
+            Connection.Execute($"CREATE VIEW EetDocumentInfo AS " +
+                               $"SELECT {string.Format(tableSource, (int)DocumentTypeForFilterEnum.SaleVoucher, $"IFNULL((SELECT 0 FROM {nameof(SaleVoucherPayment)} svp WHERE svp.SaleVoucherGuid = sv.Guid AND svp.PaymentTerminalStatus IN (1, 2) LIMIT 1), 1) AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(SaleVoucher)} sv " +
                                $"UNION " +
-                               $"SELECT {string.Format(tableSource, (int)EetDocumentInfo.EetDocumentEnum.CashTransaction, "1 AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(CashTransaction)}");
+                               $"SELECT {string.Format(tableSource, (int)DocumentTypeForFilterEnum.ReceiptCashTransaction, "1 AS CanSendToEetByPaymentTerminalStatus")} FROM CashTransaction");
         }
     }
 }

@@ -1,5 +1,6 @@
 using SQLite;
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -1,4 +1,7 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -22,10 +25,10 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
             // Sale vouchers of any type other than 1, and those with NULL, are left out of the
             // view. Cash transactions are not filtered.
-            Connection.Execute($"CREATE VIEW {nameof(EetDocumentInfo)} AS " +
-                               $"SELECT {string.Format(tableSource, (int)EetDocumentInfo.EetDocumentEnum.SaleVoucher, $"IFNULL((SELECT 0 FROM {nameof(SaleVoucherPayment)} svp WHERE svp.SaleVoucherGuid = sv.Guid AND svp.PaymentTerminalStatus IN (1, 2) LIMIT 1), 1) AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(SaleVoucher)} sv WHERE SaleVoucherType = 1 " +
+            Connection.Execute($"CREATE VIEW EetDocumentInfo AS " +
+                               $"SELECT {string.Format(tableSource, (int)DocumentTypeForFilterEnum.SaleVoucher, $"IFNULL((SELECT 0 FROM {nameof(SaleVoucherPayment)} svp WHERE svp.SaleVoucherGuid = sv.Guid AND svp.PaymentTerminalStatus IN (1, 2) LIMIT 1), 1) AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(SaleVoucher)} sv WHERE SaleVoucherType = 1 " +
                                $"UNION " +
-                               $"SELECT {string.Format(tableSource, (int)EetDocumentInfo.EetDocumentEnum.CashTransaction, "1 AS CanSendToEetByPaymentTerminalStatus")} FROM {nameof(CashTransaction)}");
+                               $"SELECT {string.Format(tableSource, (int)DocumentTypeForFilterEnum.ReceiptCashTransaction, "1 AS CanSendToEetByPaymentTerminalStatus")} FROM CashTransaction");
         }
     }
 }

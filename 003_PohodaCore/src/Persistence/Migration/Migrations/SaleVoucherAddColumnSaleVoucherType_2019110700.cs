@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels.Documents;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {

@@ -7,7 +7,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     /// rows are resynced to fill them.
     /// </summary>
     [DatabaseMigration(2016112300)]
-    [ForceSyncFor(nameof(Domain.Models.Persistence.CashTransaction))]
+    [ForceSyncFor("CashTransaction")]
     public class TableCashTransactionAddEetColumns : DatabaseMigrationBase
     {
         /// <summary>
@@ -22,88 +22,88 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         public override void Up()
         {
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetCertificateAlias),
+                tableName: "CashTransaction",
+                columnName: "EetCertificateAlias",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetBusinessPremisesId),
+                tableName: "CashTransaction",
+                columnName: "EetBusinessPremisesId",
                 columnType: SqliteTypes.Integer.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetCashRegisterId),
+                tableName: "CashTransaction",
+                columnName: "EetCashRegisterId",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetTaxPayerSignatureCode),
+                tableName: "CashTransaction",
+                columnName: "EetTaxPayerSignatureCode",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetTaxPayerSecurityCode),
+                tableName: "CashTransaction",
+                columnName: "EetTaxPayerSecurityCode",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetFiscalIdentificationCode),
+                tableName: "CashTransaction",
+                columnName: "EetFiscalIdentificationCode",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetIsVerificationSendingMode),
+                tableName: "CashTransaction",
+                columnName: "EetIsVerificationSendingMode",
                 columnType: SqliteTypes.Integer.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetSaleMode),
+                tableName: "CashTransaction",
+                columnName: "EetSaleMode",
                 columnType: SqliteTypes.Integer.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetSaleDate),
+                tableName: "CashTransaction",
+                columnName: "EetSaleDate",
                 columnType: SqliteTypes.DateTime.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetSendingDate),
+                tableName: "CashTransaction",
+                columnName: "EetSendingDate",
                 columnType: SqliteTypes.DateTime.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetReceivedDate),
+                tableName: "CashTransaction",
+                columnName: "EetReceivedDate",
                 columnType: SqliteTypes.DateTime.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetErrorCode),
+                tableName: "CashTransaction",
+                columnName: "EetErrorCode",
                 columnType: SqliteTypes.Integer.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetResponseDetailsData),
+                tableName: "CashTransaction",
+                columnName: "EetResponseDetailsData",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetStatus),
+                tableName: "CashTransaction",
+                columnName: "EetStatus",
                 columnType: SqliteTypes.Integer.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetRequestXml),
+                tableName: "CashTransaction",
+                columnName: "EetRequestXml",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetResponseXml),
+                tableName: "CashTransaction",
+                columnName: "EetResponseXml",
                 columnType: SqliteTypes.Varchar.ToString());
 
             AddColumnIfNotExists(
-                tableName: nameof(Domain.Models.Persistence.CashTransaction),
-                columnName: nameof(Domain.Models.Persistence.CashTransaction.EetCertificateThumbprint),
+                tableName: "CashTransaction",
+                columnName: "EetCertificateThumbprint",
                 columnType: SqliteTypes.Varchar.ToString());
         }
     }

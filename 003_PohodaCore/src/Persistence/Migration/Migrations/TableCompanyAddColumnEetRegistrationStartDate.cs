@@ -1,4 +1,5 @@
 using Velsara.Common.Migration;
+using Pohoda.Core.DataModels;
 
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
@@ -13,7 +14,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         {
             AddColumnIfNotExists(
                 tableName: nameof(Company),
-                columnName: nameof(Company.EetRegistrationStartDate),
+                columnName: "EetRegistrationStartDate",
                 columnType: SqliteTypes.DateTime.ToString());
         }
     }

@@ -14,7 +14,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
         {
             AddColumnIfNotExists(
                 tableName: nameof(SaleVoucher),
-                columnName: nameof(SaleVoucher.EetCertificateThumbprint),
+                columnName: "EetCertificateThumbprint",
                 columnType: SqliteTypes.Varchar.ToString());
         }
     }

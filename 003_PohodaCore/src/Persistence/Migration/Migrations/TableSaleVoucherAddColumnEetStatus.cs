@@ -15,7 +15,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             // Existing vouchers get a null status and are resynced so the server can supply it.
             AddColumnIfNotExists(
                 tableName: nameof(SaleVoucher),
-                columnName: nameof(SaleVoucher.EetStatus),
+                columnName: "EetStatus",
                 columnType: SqliteTypes.Integer.ToString());
         }
     }

@@ -15,9 +15,9 @@ namespace Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers
         {
             switch (documentTypeEnum)
             {
-                case DocumentTypeEnum.Deposit:
+                case DocumentTypeEnum.SaleVoucherDeposit:
                     return SaleVoucherType.Deposit;
-                case DocumentTypeEnum.Withdrawal:
+                case DocumentTypeEnum.SaleVoucherWithdrawal:
                     return SaleVoucherType.Withdrawal;
                 case DocumentTypeEnum.SaleVoucher:
                     return SaleVoucherType.SaleVoucher;
@@ -35,9 +35,9 @@ namespace Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers
             switch (saleVoucherType)
             {
                 case SaleVoucherType.Deposit:
-                    return DocumentTypeEnum.Deposit;
+                    return DocumentTypeEnum.SaleVoucherDeposit;
                 case SaleVoucherType.Withdrawal:
-                    return DocumentTypeEnum.Withdrawal;
+                    return DocumentTypeEnum.SaleVoucherWithdrawal;
                 case SaleVoucherType.SaleVoucher:
                     return DocumentTypeEnum.SaleVoucher;
                 default:
