@@ -1,14 +1,18 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Velsara.Eet.Clients;
 using Velsara.Eet.Constants;
 using Velsara.Eet.Droid.Security;
 using Velsara.Eet.Models;
 using Velsara.Eet.Security;
+using Velsara.Eet.Security.XmlSigning;
+using Velsara.Eet.Serialization;
 using Xunit;
 using JavaKeyStore = Java.Security.KeyStore;
 
@@ -59,6 +63,29 @@ namespace Enterprise.Tests.EetDroid
             Assert.True(info.IsChosen);
             Assert.Equal("Shop", info.Label);
             Assert.Equal(certificate.Thumbprint, info.Thumbprint);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task SignsTheRequestXmlSoThatOnlyTheUnchangedBodyVerifies(bool tamper)
+        {
+            InstallCertificate("eet-xml", "CN=Shop Two");
+            var provider = new AndroidCertificateProvider(Android.App.Application.Context);
+            await provider.Init("eet-xml");
+            var signer = new AndroidSigner();
+            await signer.Init(provider);
+            var xmlSigner = new XmlSigner(provider, signer, new AndroidHashGenerator());
+            XNamespace eet = "http://fs.mfcr.cz/eet/schema/v3";
+            var serializer = new EetXmlSerializer();
+            var body = serializer.CreateSoapBody(new XElement(eet + "Trzba", new XElement(eet + "Data", new XAttribute("celk_trzba", "34113.00"))), "Body-1");
+            var envelope = serializer.CreateSoapEnvelope(serializer.CreateSoapHeader(), body);
+
+            serializer.AddSignature(envelope, xmlSigner.CreateSignatureElement(body));
+            if (tamper)
+                body.Descendants(eet + "Data").Single().SetAttributeValue("celk_trzba", "1.00");
+
+            Assert.Equal(!tamper, xmlSigner.VerifySignature(XDocument.Parse(envelope.ToString(SaveOptions.DisableFormatting))));
         }
 
         [Fact]
