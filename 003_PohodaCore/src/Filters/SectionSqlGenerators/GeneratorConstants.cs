@@ -1,9 +1,8 @@
-using Pohoda.Core.DataModels;
-
 namespace Pohoda.Core.Filters.SectionSqlGenerators
 {
     /// <summary>
-    /// Column names of the tables that the filter section generators query.
+    /// Column names of the tables that the filter section generators query (those of
+    /// <c>BusinessPartner</c> for its table).
     /// </summary>
     public static class GeneratorConstants
     {
@@ -11,17 +10,17 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
         {
             public static class Columns
             {
-                public const string ActivityGuid = nameof(BusinessPartner.ActivityGuid);
-                public const string CentreGuid = nameof(BusinessPartner.CentreGuid);
-                public const string City = nameof(BusinessPartner.City);
-                public const string CompanyName = nameof(BusinessPartner.CompanyName);
-                public const string Contract = nameof(BusinessPartner.Contract);
-                public const string IC = nameof(BusinessPartner.IC);
-                public const string IsCustomer = nameof(BusinessPartner.IsCustomer);
-                public const string IsSupplier = nameof(BusinessPartner.IsSupplier);
-                public const string Number = nameof(BusinessPartner.Number);
-                public const string Street = nameof(BusinessPartner.Street);
-                public const string ZIP = nameof(BusinessPartner.ZIP);
+                public const string ActivityGuid = "ActivityGuid";
+                public const string CentreGuid = "CentreGuid";
+                public const string City = "City";
+                public const string CompanyName = "CompanyName";
+                public const string Contract = "Contract";
+                public const string IC = "IC";
+                public const string IsCustomer = "IsCustomer";
+                public const string IsSupplier = "IsSupplier";
+                public const string Number = "Number";
+                public const string Street = "Street";
+                public const string ZIP = "ZIP";
             }
         }
     }

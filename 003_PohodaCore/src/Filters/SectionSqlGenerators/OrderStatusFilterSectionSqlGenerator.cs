@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MvvmCross;
+using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
@@ -112,7 +113,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
                 // past their end date.
                 SqlFragment orderDateToUnfinishedAfterEndDateConditionPart =
                     CreateConditionThat()
-                        .Column(generatorParams.EntityTableInfo, nameof(DocumentAgendaFilterSqlGeneratorResult.DateTo))
+                        .Column(generatorParams.EntityTableInfo, nameof(ReceivedOrder.DateTo))
                         .LowerThan().ValueAsExpr(() => Mvx.IoCProvider.Resolve<IDateTimeService>().Today,
                             "OrderDateToUnfinishedAfterEndDate")
                         .Apply();
@@ -130,7 +131,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
         /// keeping each name unique.
         /// </summary>
         private SqlFragment CreateOrderStatusWhereSqlOrPart(FilterQueryTableInfo tableInfo, OrderStatusEnum status) =>
-            CreateConditionThat().Column(tableInfo, nameof(DocumentAgendaFilterSqlGeneratorResult.OrderStatus))
+            CreateConditionThat().Column(tableInfo, nameof(ReceivedOrder.OrderStatus))
                 .Equal().ValueAsQueryParam(
                     this.CreateSqlQueryParameter(() => status, $"{status:G}")
                 )
@@ -142,7 +143,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             // This part is skipped when no payment type is chosen, so an empty selection does not
             // filter on PaymentTypeGuid.
             return CreateConditionThat().Column(generatorParams.EntityTableInfo,
-                    nameof(DocumentAgendaFilterSqlGeneratorResult.PaymentTypeGuid))
+                    nameof(ReceivedOrder.PaymentTypeGuid))
                 .Equal().ValueAsExpr(() => generatorParams.FilterSectionModel.PaymentTypeId)
                 .ApplyIfValueNotNullOrEmpty();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.ItemTemplateSections;
@@ -55,7 +56,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             if (filterSectionSqlGeneratorParams.FilterSectionModel.MeasureUnit.IsNullOrWhiteSpace() == false)
             {
                 SqlFragment unitConditionPart = CreateConditionThat()
-                    .Column(TableInfoFunc(filterSectionSqlGeneratorParams), nameof(AgendaFilterSqlGeneratorResult.Unit))
+                    .Column(TableInfoFunc(filterSectionSqlGeneratorParams), nameof(ItemTemplate.Unit))
                     .Contains().ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.MeasureUnit)
                     .ApplyIfValueNotNullOrEmpty();
 

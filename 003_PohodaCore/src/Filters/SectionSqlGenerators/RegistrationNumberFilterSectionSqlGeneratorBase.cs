@@ -1,3 +1,4 @@
+using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.ItemTemplateSections;
@@ -42,9 +43,9 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             // Each ticked type adds one equality on the numeric enum value; unticked ones stay
             // null and are left out of the OR.
-            string sqlSerialNumber = filterSectionSqlGeneratorParams.FilterSectionModel.HasSerialNumber ? $"{tableAlias}.RegistrationNumberType={RegistrationNumber.RegistrationNumberTypes.SerialNumber:D}" : null;
-            string sqlBatch = filterSectionSqlGeneratorParams.FilterSectionModel.HasBatch ? $"{tableAlias}.RegistrationNumberType={RegistrationNumber.RegistrationNumberTypes.Batch:D}" : null;
-            string sqlNotRegistrationNumber = filterSectionSqlGeneratorParams.FilterSectionModel.IsWithoutRegistrationNumber ? $"{tableAlias}.RegistrationNumberType={RegistrationNumber.RegistrationNumberTypes.None:D}" : null;
+            string sqlSerialNumber = filterSectionSqlGeneratorParams.FilterSectionModel.HasSerialNumber ? $"{tableAlias}.RegistrationNumberType={RegistrationNumberType.SerialNumber:D}" : null;
+            string sqlBatch = filterSectionSqlGeneratorParams.FilterSectionModel.HasBatch ? $"{tableAlias}.RegistrationNumberType={RegistrationNumberType.Batch:D}" : null;
+            string sqlNotRegistrationNumber = filterSectionSqlGeneratorParams.FilterSectionModel.IsWithoutRegistrationNumber ? $"{tableAlias}.RegistrationNumberType={RegistrationNumberType.None:D}" : null;
 
             string sqlRegistrationNumberType = new[] { sqlSerialNumber, sqlBatch, sqlNotRegistrationNumber }.CreateOrStatement();
 

@@ -5,7 +5,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results
     /// </summary>
     public class WhereSqlPart
     {
-        public WhereSqlPart(string condition, string @operator)
+        public WhereSqlPart(string condition, string @operator = null)
         {
             Condition = condition;
             Operator = @operator;

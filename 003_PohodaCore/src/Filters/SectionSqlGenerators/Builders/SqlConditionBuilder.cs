@@ -229,6 +229,21 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.Builders
         }
 
         /// <summary>
+        /// Like <see cref="ApplyIfValueNotNull"/>, and also leaves out an empty string or an empty
+        /// Guid.
+        /// </summary>
+        public SqlFragment ApplyIfValueNotNullOrEmpty()
+        {
+            var value = GetValue();
+            if (value is null || (value is string text && text.Length == 0) || (value is Guid guid && guid == Guid.Empty))
+            {
+                return null;
+            }
+
+            return Apply();
+        }
+
+        /// <summary>
         /// Checks run before processing because ProcessConfiguration changes CONTAINS to LIKE, and
         /// the CONTAINS type check would then be skipped.
         /// </summary>
@@ -336,8 +351,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.Builders
         public string EscapePercentChar(string text)
         {
             var escapeResult = SqlStringEscapeService.EscapePercentChar(text);
-            queryParam.EscapeChar = escapeResult.EscapeChar;
-            return escapeResult.escapedString;
+            queryParam.EscapeChar = escapeResult.cnt;
+            return escapeResult.sqlString;
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             // Each search type other than None fixes which of Number and Contract must be filled
             // and which must be empty; only None, Number and Contract also look at the typed text.
             if (filterSectionSqlGeneratorParams.FilterSectionModel.BusinessDataSearchType ==
-                BusinessPartnerFilterBusinessDataSearchTypeEnum.None)
+                BusinessPartnerFilterBusinessDataSearchTypeEnum.Empty)
             {
                 return CreateEmptyBusinessDataCondition(filterSectionSqlGeneratorParams);
 

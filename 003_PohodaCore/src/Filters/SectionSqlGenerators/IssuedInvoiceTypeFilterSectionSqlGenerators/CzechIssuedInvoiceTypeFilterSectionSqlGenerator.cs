@@ -30,7 +30,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.IssuedInvoiceTypeFilterSectio
                 // do not collide.
                 yield return CreateIssuedInvoiceTypeWhereSqlOrPart(
                     generatorParams.EntityTableInfo,
-                    InvoiceTypeEnum.Issued,
+                    InvoiceTypeEnum.IssuedInvoice,
                     "IssuedInvoice"
                 );
             }
@@ -38,7 +38,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.IssuedInvoiceTypeFilterSectio
             if (generatorParams.FilterSectionModel.IsCorrectiveTaxDocument) {
                 yield return CreateIssuedInvoiceTypeWhereSqlOrPart(
                     generatorParams.EntityTableInfo,
-                    InvoiceTypeEnum.CorrectiveTaxDocument,
+                    InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument,
                     "IssuedInvoiceCorrectiveTaxDocument"
                 );
             }

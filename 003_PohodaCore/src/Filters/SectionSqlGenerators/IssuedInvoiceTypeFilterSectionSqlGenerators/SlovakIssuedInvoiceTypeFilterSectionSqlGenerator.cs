@@ -36,11 +36,11 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.IssuedInvoiceTypeFilterSectio
             }
             if (generatorParams.FilterSectionModel.IsCreditNote)
             {
-                yield return CreateIssuedInvoiceTypeWhereSqlOrPart(generatorParams.EntityTableInfo, InvoiceTypeEnum.IssuedCreditNote,"IssuedInvoiceCreditNote");
+                yield return CreateIssuedInvoiceTypeWhereSqlOrPart(generatorParams.EntityTableInfo, InvoiceTypeEnum.IssuedInvoiceCreditNote,"IssuedInvoiceCreditNote");
             }
             if (generatorParams.FilterSectionModel.IsDebitNote)
             {
-                yield return CreateIssuedInvoiceTypeWhereSqlOrPart(generatorParams.EntityTableInfo, InvoiceTypeEnum.IssuedDebitNote,"IssuedInvoiceDebitNote");
+                yield return CreateIssuedInvoiceTypeWhereSqlOrPart(generatorParams.EntityTableInfo, InvoiceTypeEnum.IssuedInvoiceDebitNote,"IssuedInvoiceDebitNote");
             }
         }
 
