@@ -1,4 +1,4 @@
-// Stand-in for Clans.Fab (FloatingActionButton, FloatingActionMenu): a button, and a menu of buttons
+// Stand-in for Clans.Fab (FloatingActionButton, FloatingActionMenu, Label): a button, and a menu of buttons
 // that opens and closes; nothing is drawn.
 using System;
 using Android.Content;
@@ -46,5 +46,16 @@ namespace Clans.Fab
 
             public bool Opened { get; }
         }
+    }
+}
+
+namespace Clans.Fab
+{
+    [Register("com/github/clans/fab/Label", DoNotGenerateAcw = true)]
+    public class Label : Android.Widget.TextView
+    {
+        public Label(Context context) : base(context) { }
+        public Label(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected Label(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 }
