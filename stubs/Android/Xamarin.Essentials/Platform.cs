@@ -16,6 +16,9 @@ namespace Xamarin.Essentials
         public static void Init(Activity activity, Bundle bundle) => ActivityHost.Resumed(activity);
 
         public static void Init(Application application) { }
+
+        /// <summary>Hands a permission request's answer on; with no permission requests pending here, there is nothing to complete.</summary>
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
     }
 
     public class WebAuthenticatorCallbackActivity : Activity
