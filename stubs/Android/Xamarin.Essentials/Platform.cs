@@ -18,7 +18,7 @@ namespace Xamarin.Essentials
         public static void Init(Application application) { }
 
         /// <summary>Hands a permission request's answer on; with no permission requests pending here, there is nothing to complete.</summary>
-        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults) { }
     }
 
     public class WebAuthenticatorCallbackActivity : Activity
