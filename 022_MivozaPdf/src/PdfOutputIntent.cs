@@ -190,7 +190,7 @@ namespace Mivoza.Pdf
 				{
 					// Only the profile dictionary at index 1 of the colour space array is stored,
 					// not the whole array.
-					outputIntentDictionary[PdfNames.DestOutputProfile] = destinationOutputProfile.InsertBitmap[1];
+					outputIntentDictionary[PdfNames.DestOutputProfile] = destinationOutputProfile.ColorSpaceArray[1];
 				}
 			}
 		}

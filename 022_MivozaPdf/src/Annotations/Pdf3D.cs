@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// Only the /JS entry of the script action is stored, and only when it is a
 					// dictionary; a string /JS becomes null through the as-cast.
-					PdfCosDictionary jsScript = onInstantiate.OpenPath[PdfNames.JS] as PdfCosDictionary;
+					PdfCosDictionary jsScript = onInstantiate.CosContainer[PdfNames.JS] as PdfCosDictionary;
 					optionsMap[PdfNames.OnInstantiate] = jsScript;
 				}
 				else

@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         internal override void GenerateClient()
         {
-            if (DisposePane.AttachPane)
+            if (DisposePane.IsEmpty)
             {
                 return;
             }

@@ -31,11 +31,11 @@ namespace Mivoza.Pdf.Annotations
         {
             // The default dictionary holds a unit rectangle and zero-filled three-component border
             // and interior colors, so the first appearance build has every value it reads.
-            cosObject[PdfNames.Subtype] = PdfNames.Redact;
+            ProcessCondition[PdfNames.Subtype] = PdfNames.Redact;
 
-            cosObject[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            cosObject[PdfNames.C] = new PdfCosArray(new double[3]);
-            cosObject[PdfNames.IC] = new PdfCosArray(new double[3]);
+            ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            ProcessCondition[PdfNames.C] = new PdfCosArray(new double[3]);
+            ProcessCondition[PdfNames.IC] = new PdfCosArray(new double[3]);
 
             annotationType = PdfAnnotationType.Redaction;
 
@@ -73,8 +73,8 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor rgbColor = null;
-                PdfCosArray icArray = cosObject[PdfNames.IC] as PdfCosArray;
-                if (icArray != null && icArray.Count > 0)
+                PdfCosArray icArray = ProcessCondition[PdfNames.IC] as PdfCosArray;
+                if (icArray != null && icArray.Length > 0)
                 {
                     double[] colors = icArray.ExtractCondition();
                     switch (colors.Length)
@@ -103,13 +103,13 @@ namespace Mivoza.Pdf.Annotations
                     if (value != null)
                     {
                         double[] colors = value.ProcessPciture;
-                        cosObject[PdfNames.IC] = new PdfCosArray(colors);
+                        ProcessCondition[PdfNames.IC] = new PdfCosArray(colors);
                     }
                     else
                     {
                         // Assigning null removes the IC entry, after which the overlay rectangle
                         // is drawn with no fill.
-                        cosObject[PdfNames.IC] = null;
+                        ProcessCondition[PdfNames.IC] = null;
                     }
 
                     GenerateClient();
@@ -128,8 +128,8 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray cArray = cosObject[PdfNames.C] as PdfCosArray;
-                if (cArray != null && cArray.Count > 0)
+                PdfCosArray cArray = ProcessCondition[PdfNames.C] as PdfCosArray;
+                if (cArray != null && cArray.Length > 0)
                 {
                     double[] colors = cArray.ExtractCondition();
                     switch (colors.Length)
@@ -162,12 +162,12 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     double[] colors = value.ProcessPciture;
-                    cosObject[PdfNames.C] = new PdfCosArray(colors);
+                    ProcessCondition[PdfNames.C] = new PdfCosArray(colors);
                 }
                 else
                 {
                     // A null color removes C, and the border is then drawn without a stroke.
-                    cosObject[PdfNames.C] = null;
+                    ProcessCondition[PdfNames.C] = null;
                 }
 
                 GenerateClient();
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Without a BS dictionary or a W entry the width reads as 1.
                 double width = 1;
-                PdfCosDictionary bs = cosObject[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bs = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
                     width = bs.CleanMenuItem("/W", 1.0);
@@ -202,11 +202,11 @@ namespace Mivoza.Pdf.Annotations
 
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary bs = cosObject[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bs = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
                     if (bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        cosObject[PdfNames.BS] = bs;
+                        ProcessCondition[PdfNames.BS] = bs;
                         // The border style is written only when BS is first created; an existing
                         // BS keeps its own style.
                         bs[PdfNames.S] = PdfNames.S;
@@ -232,11 +232,11 @@ namespace Mivoza.Pdf.Annotations
                 roId = value;
                 if (roId != null)
                 {
-                    cosObject[PdfNames.RO] = roId.ContentStreamContainer;
+                    ProcessCondition[PdfNames.RO] = roId.ContentStreamContainer;
                 }
                 else
                 {
-                    cosObject[PdfNames.RO] = null;
+                    ProcessCondition[PdfNames.RO] = null;
                 }
             }
         }

@@ -32,16 +32,16 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfRichMediaAnnotation()
         {
-            cosObject[PdfNames.Subtype] = PdfNames.RichMedia;
+            ProcessCondition[PdfNames.Subtype] = PdfNames.RichMedia;
             annotationType = PdfAnnotationType.RichMedia;
 
             richMediaContent = new PdfRichMediaContent();
             // Content and settings dictionaries are created up front so the payload and activation
             // setters find them ready.
-            cosObject[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+            ProcessCondition[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
 
             richMediaSettings = new PdfRichMediaSettings();
-            cosObject[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+            ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
         }
 
         internal PdfRichMediaAnnotation(PdfCosDictionary optionsMap)
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
         {
             annotationType = PdfAnnotationType.RichMedia;
 
-            PdfCosDictionary settingsDictionary = cosObject[PdfNames.RichMediaSettings] as PdfCosDictionary;
+            PdfCosDictionary settingsDictionary = ProcessCondition[PdfNames.RichMediaSettings] as PdfCosDictionary;
             if (settingsDictionary != null)
             {
                 richMediaSettings = new PdfRichMediaSettings(settingsDictionary);
@@ -59,10 +59,10 @@ namespace Mivoza.Pdf.Annotations
                 // A loaded annotation without settings gets a new dictionary, so the activation
                 // setters always have one to write to.
                 richMediaSettings = new PdfRichMediaSettings();
-                cosObject[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
             }
 
-            PdfCosDictionary contentDictionary = cosObject[PdfNames.RichMediaContent] as PdfCosDictionary;
+            PdfCosDictionary contentDictionary = ProcessCondition[PdfNames.RichMediaContent] as PdfCosDictionary;
             if (contentDictionary != null)
             {
                 // Unlike settings, missing content is left null and created only when a payload is
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
                 richMediaContent = new PdfRichMediaContent(contentDictionary);
             }
 
-            PdfCosDictionary mkDictionary = cosObject[PdfNames.MK] as PdfCosDictionary;
+            PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
             if (mkDictionary != null)
             {
                 PdfCosStream iStream = mkDictionary[PdfNames.I] as PdfCosStream;
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 richMediaSettings = value;
                 // A null value removes the RichMediaSettings entry.
-                cosObject[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.AttachPane : null;
+                ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.AttachPane : null;
             }
         }
 
@@ -138,9 +138,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 byte[] payload = null;
                 // Only the first asset is read; with no content or no assets the result is null.
-                if(richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice.UncheckFile != null)
+                if(richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice.FileAttachment != null)
                 {
-                    payload = richMediaContent.Assets[0].PrintDevice.UncheckFile.AttachPane.OpenPath;
+                    payload = richMediaContent.Assets[0].PrintDevice.FileAttachment.EmbeddedFile.FileData;
                 }
                 return payload;
             }
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaContent == null)
                 {
                     richMediaContent = new PdfRichMediaContent();
-                    cosObject[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+                    ProcessCondition[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
                 }
 
                 // Every payload is stored under the name FlashData and replaces the first asset,
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    cosObject[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
                 }
                 richMediaSettings.MediaActivation.ActivationCondition = value;
             }
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    cosObject[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
                 }
                 richMediaSettings.MediaDeactivation.DeactivationCondition = value;
             }
@@ -249,17 +249,17 @@ namespace Mivoza.Pdf.Annotations
                     placeHolder = value;
                     if (placeHolder != null)
                     {
-                        PdfCosDictionary mkDictionary = cosObject[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
                         if (mkDictionary == null)
                         {
                             mkDictionary = new PdfCosDictionary();
-                            cosObject[PdfNames.MK] = mkDictionary;		
+                            ProcessCondition[PdfNames.MK] = mkDictionary;		
                         }
                         mkDictionary[PdfNames.I] = placeHolder.ContentStreamContainer;                       
                     }
                     else
                     {
-                        PdfCosDictionary mkDictionary = cosObject[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
                         if (mkDictionary != null)
                         {
                             // MK is removed when clearing the icon leaves it empty, so no empty MK
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
                             //remove MK dictionary if empty.
                             if (mkDictionary.Count == 0)
                             {
-                                cosObject[PdfNames.MK] = null;
+                                ProcessCondition[PdfNames.MK] = null;
                             }
                         }
                     }
@@ -336,9 +336,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Empty string, not null, when there is no first asset or file.
                 string flashFile = "";
-                if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice != null && richMediaContent.Assets[0].PrintDevice.UncheckFile != null)
+                if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice != null && richMediaContent.Assets[0].PrintDevice.FileAttachment != null)
                 {
-                    flashFile = richMediaContent.Assets[0].PrintDevice.AttachPane;
+                    flashFile = richMediaContent.Assets[0].PrintDevice.FileName;
                 }
                 return flashFile;
             }
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Both the file name and the asset name change, and only on the first asset; with
                 // no content or no assets this throws, so set FlashPayload first.
-                richMediaContent.Assets[0].PrintDevice.AttachPane = value;
+                richMediaContent.Assets[0].PrintDevice.FileName = value;
                 richMediaContent.Assets[0].AssetName = value;
             }
         }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class PdfScreenAnnotation : PdfAnnotation
 	{
-		private DialogManager movieAction;
+		private RenditionAction movieAction;
 		private PdfFormXObject placeholder;
 
 		/// <summary>
@@ -20,14 +20,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			ProcessCondition[PdfNames.Subtype] = PdfNames.Screen;
 			annotationType = PdfAnnotationType.Screen;
-			movieAction = new DialogManager();
-			movieAction.FormatFile = this;
+			movieAction = new RenditionAction();
+			movieAction.ScreenAnnotation = this;
 
-			movieAction.CloneDialog = new DiskInfo();
-			movieAction.CloneDialog.SplitProject = new StreamSite();
-			movieAction.CloneDialog.SplitProject.UncheckFile = new RegistryTree();
-			movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile = new PathFactory();
-			movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile.AttachPane = new IconSet();
+			movieAction.Rendition = new DiskInfo();
+			movieAction.Rendition.SplitProject = new StreamSite();
+			movieAction.Rendition.SplitProject.UncheckFile = new RegistryTree();
+			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new PathFactory();
+			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new IconSet();
 			// The action dictionary is attached once here; later movie property changes edit this
 			// same object tree.
 			ProcessCondition[PdfNames.A] = movieAction.CosAction;
@@ -41,8 +41,8 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// When a dictionary has no /A entry, movieAction stays null and the movie
 				// properties read as null, empty, false or -1, while setters make no change.
-				movieAction = new DialogManager(actionDictionary);
-				movieAction.FormatFile = this;
+				movieAction = new RenditionAction(actionDictionary);
+				movieAction.ScreenAnnotation = this;
 			}
 
 			var appearanceCharacteristics = dictionary[PdfNames.MK] as PdfCosDictionary;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile.AttachPane.OpenPath;
+					result = movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.FileData;
 				}
 
 				return result;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile.AttachPane.OpenPath = value;
+					movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.FileData = value;
 				}
 			}
 		}
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile.AttachPane.AttachPane;
+					result = movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.SubType;
 				}
 
 				return result;
@@ -144,8 +144,8 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// The format is written at two levels of the action tree so both copies stay
 					// the same.
-					movieAction.CloneDialog.SplitProject.SplitProject = value;
-					movieAction.CloneDialog.SplitProject.UncheckFile.UncheckFile.AttachPane.AttachPane = value;
+					movieAction.Rendition.SplitProject.SplitProject = value;
+					movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.SubType = value;
 				}
 			}
 		}
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.CloneDialog.UncheckFile;
+					result = movieAction.Rendition.UncheckFile;
 				}
 
 				return result;
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if (movieAction != null)
 				{
-					movieAction.CloneDialog.UncheckFile = value;
+					movieAction.Rendition.UncheckFile = value;
 				}
 			}
 		}
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.CloneDialog.FindVector;
+					result = movieAction.Rendition.FindVector;
 				}
 
 				return result;
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if (movieAction != null)
 				{
-					movieAction.CloneDialog.FindVector = value;
+					movieAction.Rendition.FindVector = value;
 				}
 			}
 		}
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.CloneDialog.SplitProject.UncheckFile.AttachPane;
+					result = movieAction.Rendition.SplitProject.UncheckFile.FileName;
 				}
 
 				return result;
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf.Annotations
 					// The same file name is written to three places in the action tree, and all
 					// three must change together.
 					string fileName = value;
-					movieAction.CloneDialog.SplitProject.UncheckFile.AttachPane = fileName;
-					movieAction.CloneDialog.AttachPane = fileName;
-					movieAction.CloneDialog.SplitProject.AttachPane = fileName;
+					movieAction.Rendition.SplitProject.UncheckFile.FileName = fileName;
+					movieAction.Rendition.AttachPane = fileName;
+					movieAction.Rendition.SplitProject.AttachPane = fileName;
 				}
 			}
 		}

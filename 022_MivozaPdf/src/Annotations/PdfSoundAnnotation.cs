@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
 					// A recognised name is stored as given and the appearance is redrawn; any
 					// other name is passed through SplitProject and the appearance is left
 					// unchanged.
-					if (PdfTextAnnotationName.GenerateConnection(value))
+					if (Enum.IsDefined(typeof(PdfSoundAnnotationName), value))
 					{
 						this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + value);
 						this.GenerateClient();
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Annotations
                             if (this.page != null)
                             {
                                 PdfStandardRectangle visualRectangle = PageCoordinateHelper.VisualToUserRectangle(visualRec, this.page);
-								this.ProcessCondition[PdfNames.Rect] = visualRectangle.PrintDevice;
+								this.ProcessCondition[PdfNames.Rect] = visualRectangle.Boundary;
                             }
 						}	
 					}	

@@ -700,7 +700,7 @@ namespace Mivoza.Pdf.Content
                 {
                     // The resource name is kept on the object even after the ID below has been
                     // normalised to a device name.
-                    gs.StrokeColorSpace.ToggleDirectory = colorSpaceID.Value;
+                    gs.StrokeColorSpace.Name = colorSpaceID.Value;
 
                     switch (gs.StrokeColorSpace.Type)
                     {
@@ -753,7 +753,7 @@ namespace Mivoza.Pdf.Content
                 // "/Pattern" is handled only when no resource of that name exists.
                 gs.StrokePatternColorID = "/Pattern";
                 gs.StrokeColorSpace = new PdfPatternColorSpace(null);
-                gs.StrokeColorSpace.ToggleDirectory = colorSpaceID.Value;
+                gs.StrokeColorSpace.Name = colorSpaceID.Value;
             }
         }
         #endregion
@@ -776,7 +776,7 @@ namespace Mivoza.Pdf.Content
                 gs.FillColorSpace = PdfColorSpace.CreateFromCosColorSpace(csResource);
                 if (gs.FillColorSpace != null)
                 {
-                    gs.FillColorSpace.ToggleDirectory = colorSpaceID.Value;
+                    gs.FillColorSpace.Name = colorSpaceID.Value;
 
                     switch (gs.FillColorSpace.Type)
                     {
@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.Content
             {
                 gs.FillPatternColorID = "/Pattern";
                 gs.FillColorSpace = new PdfPatternColorSpace(null);
-                gs.FillColorSpace.ToggleDirectory = colorSpaceID.Value;
+                gs.FillColorSpace.Name = colorSpaceID.Value;
             }
         }
         #endregion

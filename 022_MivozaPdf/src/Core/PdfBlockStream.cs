@@ -27,6 +27,20 @@ namespace Mivoza.Pdf.Core
         }
 
         /// <summary>
+        /// A copy of another stream's data from its start; that stream's position is kept.
+        /// </summary>
+        internal static PdfBlockStream FromStream(Stream source)
+        {
+            PdfBlockStream copy = new PdfBlockStream();
+            long position = source.Position;
+            source.Position = 0;
+            source.CopyTo(copy);
+            source.Position = position;
+            copy.Position = 0;
+            return copy;
+        }
+
+        /// <summary>
         /// The blocks holding the data (one block here).
         /// </summary>
         internal List<byte[]> IncreaseEmulator

@@ -94,6 +94,8 @@ namespace Mivoza.Pdf.Core
         public const string ColorSpace = "/ColorSpace";
         public const string Colors = "/Colors";
         public const string Columns = "/Columns";
+        public const string Condition = "/Condition";
+        public const string Configurations = "/Configurations";
         public const string ContactInfo = "/ContactInfo";
         public const string Contents = "/Contents";
         public const string Coords = "/Coords";
@@ -221,6 +223,7 @@ namespace Mivoza.Pdf.Core
         public const string Info = "/Info";
         public const string Ink = "/Ink";
         public const string InkList = "/InkList";
+        public const string Instances = "/Instances";
         public const string Interpolate = "/Interpolate";
         public const string ItalicAngle = "/ItalicAngle";
         public const string JPXDecode = "/JPXDecode";

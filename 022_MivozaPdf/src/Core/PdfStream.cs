@@ -26,5 +26,19 @@ namespace Mivoza.Pdf.Core
         /// Writes nothing here; derived streams supply their own content.
         /// </summary>
         public virtual void WriteTo(Stream stream) { }
+
+        /// <summary>
+        /// A copy of the data from the start, positioned at 0; the position of this stream is
+        /// kept.
+        /// </summary>
+        public virtual PdfStream Clone()
+        {
+            long position = this.Position;
+            this.Position = 0;
+            MemoryStream copy = new MemoryStream();
+            this.CopyTo(copy);
+            this.Position = position;
+            return new PdfMemoryStream(copy.ToArray());
+        }
     }
 }

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Forms
         }
         #endregion
 
-        internal override void ToggleDirectory(FdfFieldSettings settings)
+        internal override void ApplyFieldSettings(FdfFieldSettings settings)
         {
             bool readOnlyMap = this.ReadOnly;
             this.ReadOnly = false;

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Forms
         /// Applies imported form data. ReadOnly is cleared for the duration so the selection can
         /// still be assigned, then restored.
         /// </summary>
-        internal override void ToggleDirectory(Mivoza.Pdf.Pcl.FdfFieldSettings settings)
+        internal override void ApplyFieldSettings(Mivoza.Pdf.Pcl.FdfFieldSettings settings)
         {
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;

@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Forms
 
         #endregion
 
-        internal override void SplitAssistant(XfdfField data)
+        internal override void ImportFieldValue(XfdfField data)
         {
             // The read-only flag is lifted for the import, because ConnectDrive ignores writes to
             // read-only fields, and restored afterwards.
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Forms
             this.ReadOnly = readOnlyMap;
         }
 
-        internal override void ReducePage(string[] values)
+        internal override void UpdateFieldValue(string[] values)
         {
             bool readOnlyMap = this.ReadOnly;
             this.ReadOnly = false;

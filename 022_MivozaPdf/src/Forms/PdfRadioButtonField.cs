@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Forms
 		/// Assigns the field widget appearance setting by using the given appearance data.
 		/// </summary>
 		/// <param name="settings">The appearance data to set the field widget appearance state.</param>
-		internal override void ToggleDirectory(Mivoza.Pdf.Pcl.FdfFieldSettings settings)
+		internal override void ApplyFieldSettings(Mivoza.Pdf.Pcl.FdfFieldSettings settings)
 		{
 			bool val = this.ReadOnly;
 			// ReadOnly is lifted only while the imported value is applied and is then restored to
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Forms
 		/// Assigns the field widget action by using the given action data.
 		/// </summary>
 		/// <param name="actionData">The action data to set the field widget action.</param>
-		internal override void SplitAssistant(Mivoza.Pdf.Pcl.XfdfField actionData)
+		internal override void ImportFieldValue(Mivoza.Pdf.Pcl.XfdfField actionData)
 		{
 			bool val = this.ReadOnly;
 			this.ReadOnly = false;

@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void ToggleDirectory(FdfFieldSettings settings)
+        internal override void ApplyFieldSettings(FdfFieldSettings settings)
         {
             // ReadOnly is cleared for a moment so the imported value can be written, then
             // restored.
@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void SplitAssistant(XfdfField configuration)
+        internal override void ImportFieldValue(XfdfField configuration)
         {
             // Same read-only bypass as ToggleDirectory, but only the value is imported; no flags
             // are changed.

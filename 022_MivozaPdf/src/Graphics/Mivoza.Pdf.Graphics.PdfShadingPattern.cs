@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
                 if (shading != null)
                 {
                     // The object placed in the dictionary comes from UncheckFile on the shading.
-                    patternDictionary[PdfNames.Shading] = shading.UncheckFile;
+                    patternDictionary[PdfNames.Shading] = shading.CosDictionary;
                 }
                 else
                 {

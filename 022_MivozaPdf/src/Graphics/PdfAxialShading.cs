@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("Function", "Function cannot be null.");
 				}
 				function = value;
-				base.CosDictionary[PdfNames.Function] = function.UncheckFile;
+				base.CosDictionary[PdfNames.Function] = function.CosDictionary;
 			}
 		}
 

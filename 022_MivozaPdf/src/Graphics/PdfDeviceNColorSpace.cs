@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Graphics
             tintTransform.Domain = new double[]{0, 1};
             tintTransform.Range = new double[]{0, 1, 0, 1, 0, 1, 0, 1};
             (tintTransform as PdfPostScriptFunction).PostScript = new byte[]{0x7b, 0x64, 0x75, 0x70, 0x20, 0x64, 0x75, 0x70, 0x20, 0x64, 0x75, 0x70, 0x7d};
-            this.ColorSpaceArray.Add(tintTransform.UncheckFile);
+            this.ColorSpaceArray.Add(tintTransform.CosDictionary);
             type = PdfColorSpaceType.DeviceN;
             strokeOperator = "SCN";
             fillOperator = "scn";
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
 
                 tintTransform = value;
                 // Entry 3 is replaced so the written definition follows the new function.
-                this.ColorSpaceArray[3] = tintTransform.UncheckFile;
+                this.ColorSpaceArray[3] = tintTransform.CosDictionary;
             }
         }
 

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// Stroke and fill overprint use separate keys that differ only in case, /OP here
 				// and /op for fill; both read as false when absent.
-				return optionsMap.GetBoolean("/OP", false);
+				return optionsMap.GetKeyValueAsBool("/OP", false);
 			}
 
 			set
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetBoolean("/op", false);
+				return optionsMap.GetKeyValueAsBool("/op", false);
 			}
 
 			set
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetInteger("/OPM", 0);
+				return optionsMap.GetKeyValueAsInt("/OPM", 0);
 			}
 
 			set
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// A missing entry and any name not listed below both read back as None, so an
 				// unrecognised blend mode is not preserved through this getter.
-				string blendMode = optionsMap.GetName("/BM", "/None");
+				string blendMode = optionsMap.GetKeyValueAsString("/BM", "/None");
 
 				if (blendMode == "/Normal")
 				{
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetNumber("/CA", 1);
+				return optionsMap.GetKeyValueAsNumber("/CA", 1);
 			}
 
 			set
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetNumber("/ca", 1);
+				return optionsMap.GetKeyValueAsNumber("/ca", 1);
 			}
 
 			set

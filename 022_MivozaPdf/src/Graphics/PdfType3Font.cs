@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("FontBBox");
                 }
 
-                this.ConnectDrive[PdfNames.FontBBox] = value.PrintDevice;
+                this.ConnectDrive[PdfNames.FontBBox] = value.Boundary;
             }
         }
 
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            PdfPoint glyphMatrixMapping = this.FontMatrix.PublishSymbol();
+            PdfPoint glyphMatrixMapping = new PdfPoint(this.FontMatrix.XScale, this.FontMatrix.YScale);
 
             return (result * glyphMatrixMapping.X * 1000);
         }

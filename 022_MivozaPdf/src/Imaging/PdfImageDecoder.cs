@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Imaging
 
 
             PdfVisualImage image = new PdfVisualImage();
-            image.RemoveContext = imageObject;
+            image.CosStream = imageObject;
             image.ImageFormat = imageFormat;
             if (imageStream != null)
             {
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Imaging
                 }
             }
 
-            PdfStream resultStream = imageObject.InternalStream;
+            PdfStream resultStream = imageObject.InternalStream as PdfStream ?? PdfBlockStream.FromStream(imageObject.InternalStream);
             resultStream.Position = 0;
 
             PdfBlockStream currentStream = resultStream as PdfBlockStream;

@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 
                 PdfMatrix matrix = new PdfMatrix(state.CTM);
                 matrix.Multiply(state.Tm);
-                PdfPoint scale = matrix.PublishSymbol();
+                PdfPoint scale = new PdfPoint(matrix.XScale, matrix.YScale);
                 PdfTextFragment fragment = new PdfTextFragment();
                 fragment.FontSize = state.FontSize;
                 // Font size in device units, from the vertical scale of CTM times text matrix;
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 if ((redactContext.ProcessPciture[i] & PdfContentRedactType.Image) != 0)
                 {
-                    PdfPoint[] clipped = redactContext.AllocateConfig[i].SplitProject(corners);
+                    PdfPoint[] clipped = redactContext.AllocateConfig[i].Transform(corners);
 
                     if (clipped != null && clipped.Length > 0)
                     {

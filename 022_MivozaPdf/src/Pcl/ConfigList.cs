@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Pcl
 								imageContext.ColorSpace = PdfColorSpace.CreateFromCosColorSpace(cosObject);
 							}
 							imageContext.IsImageMask = stream.GetKeyValueAsBool(PdfNames.ImageMask, false);
-							imageContext.RemoveContext = stream;
+							imageContext.CosStream = stream;
 						}
 						imageContext.ImageID = name.Value;
 						// The unit square is mapped through the CTM, since an image always

@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Pcl
                 if (_inMarkedContent > 0)
                 {
                     IconProvider.AttachPane(_memoryStream, "\nBI\n");
-                    imageDictionary.CloseConfig(_writer, 0);
+                    imageDictionary.CleanToolbar(_writer, 0);
                     IconProvider.AttachPane(_memoryStream, "\nID");
                 }
 

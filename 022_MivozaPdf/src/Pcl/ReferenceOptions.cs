@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     PdfMatrix transform = new PdfMatrix(gs.CTM);
                     transform.Multiply(gs.Tm);
-                    PdfPoint dscale = transform.PublishSymbol();
+                    PdfPoint dscale = new PdfPoint(transform.XScale, transform.YScale);
                     PdfTextFragment fragment = new PdfTextFragment();
                     fragment.FontSize = gs.FontSize;
                     fragment.TransformedFontSize = gs.FontSize * dscale.Y;
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Pcl
                 List<PdfTextGlyph> glyphs = fe.OpenPath(text);
                 PdfMatrix transform = new PdfMatrix(gs.CTM);
                 transform.Multiply(gs.Tm);
-                PdfPoint dscale = transform.PublishSymbol();
+                PdfPoint dscale = new PdfPoint(transform.XScale, transform.YScale);
 
                 PdfTextFragment fragment = new PdfTextFragment();
                 fragment.FontSize = gs.FontSize;

@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Pcl
 
 				if (this.currentWrapper != null)
 				{
-					this.optionsMap[PdfNames.D] = this.currentWrapper.OpenPath;
+					this.optionsMap[PdfNames.D] = this.currentWrapper.CosContainer;
 				}
 				else
 				{

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				this.instructions = new List<PdfPostScriptFunction.Instruction>();
 				byte[] buffer = new byte[64];
-				MenuLayout reader = new MenuLayout((this.UncheckFile as PdfCosStream).DecodedStream);
+				MenuLayout reader = new MenuLayout((this.CosDictionary as PdfCosStream).DecodedStream);
 				this.ParseBlock(reader, buffer);
 			}
 		}

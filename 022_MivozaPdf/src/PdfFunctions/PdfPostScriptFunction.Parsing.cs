@@ -61,6 +61,12 @@ namespace Mivoza.Pdf.PdfFunctions
 
 		private class OperandStack
 		{
+			private List<double> values;
+
+			private List<byte> kinds;
+
+			private int count;
+
 			internal OperandStack()
 			{
 				this.values = new List<double>();

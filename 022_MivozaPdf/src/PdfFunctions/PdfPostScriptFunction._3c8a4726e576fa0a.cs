@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			get
 			{
-				return (this.UncheckFile as PdfCosStream).Stream;
+				return (this.CosDictionary as PdfCosStream).Stream;
 			}
 			set
 			{
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				{
 					throw new ArgumentNullException("Stream", "Stream cannot be null.");
 				}
-				(this.UncheckFile as PdfCosStream).Stream = value;
+				(this.CosDictionary as PdfCosStream).Stream = value;
 			}
 		}
 

@@ -20,22 +20,22 @@ namespace Mivoza.Pdf.PdfFunctions
 		public PdfPostScriptFunction()
 			: base(new PdfCosStream())
 		{
-			this.UncheckFile[PdfNames.FunctionType] = new PdfCosNumber(4.0);
+			this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4.0);
 		}
 
 		public PdfPostScriptFunction(byte[] postScript)
 			: this()
 		{
 			this.PostScript = postScript;
-			this.UncheckFile[PdfNames.FunctionType] = new PdfCosNumber(4.0);
+			this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4.0);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override double[] Calculate(double[] input)
 		{
 			PdfPostScriptFunction.OperandStack stack = new PdfPostScriptFunction.OperandStack();
-			int inputCount = this.FindVector;
-			int outputCount = this.SplitProject;
+			int inputCount = this.InputSize;
+			int outputCount = this.OutputSize;
 			double[] result = new double[outputCount];
 			double[] domain = this.Domain;
 			double[] range = this.Range;

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// </summary>
         public PdfSampleFunction()
         {
-            this.UncheckFile[PdfNames.FunctionType] = new PdfCosNumber(0);
+            this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(0);
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (this.UncheckFile as PdfCosStream).Stream;
+                return (this.CosDictionary as PdfCosStream).Stream;
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     throw new ArgumentNullException("Samples");
                 }
 
-                (this.UncheckFile as PdfCosStream).Stream = value;
+                (this.CosDictionary as PdfCosStream).Stream = value;
             }
         }
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 int[] result = null;
-                PdfCosArray pdfCosSize = this.UncheckFile[PdfNames.Size] as PdfCosArray;
+                PdfCosArray pdfCosSize = this.CosDictionary[PdfNames.Size] as PdfCosArray;
                 if (pdfCosSize != null)
                 {
                     result = pdfCosSize.ConnectStub();
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     throw new ArgumentNullException("Size");
                 }
 
-                this.UncheckFile[PdfNames.Size] = new PdfCosArray(value);
+                this.CosDictionary[PdfNames.Size] = new PdfCosArray(value);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] result = null;
-                PdfCosArray pdfCosEncode = this.UncheckFile[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray pdfCosEncode = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (pdfCosEncode != null)
                 {
                     result = pdfCosEncode.ExtractCondition();
@@ -114,11 +114,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    this.UncheckFile[PdfNames.Encode] = new PdfCosArray(value);
+                    this.CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
                 }
                 else
                 {
-                    this.UncheckFile[PdfNames.Encode] = null;
+                    this.CosDictionary[PdfNames.Encode] = null;
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] result = null;
-                PdfCosArray pdfCosDecode = this.UncheckFile[PdfNames.Decode] as PdfCosArray;
+                PdfCosArray pdfCosDecode = this.CosDictionary[PdfNames.Decode] as PdfCosArray;
                 if (pdfCosDecode != null)
                 {
                     result = pdfCosDecode.ExtractCondition();
@@ -142,11 +142,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    this.UncheckFile[PdfNames.Decode] = new PdfCosArray(value);
+                    this.CosDictionary[PdfNames.Decode] = new PdfCosArray(value);
                 }
                 else
                 {
-                    this.UncheckFile[PdfNames.Decode] = null;
+                    this.CosDictionary[PdfNames.Decode] = null;
                 }
             }
         }
@@ -158,11 +158,11 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return this.UncheckFile.SortEditor("/BitsPerSample", 0);
+                return this.CosDictionary.SortEditor("/BitsPerSample", 0);
             }
             set
             {
-                this.UncheckFile[PdfNames.BitsPerSample] = new PdfCosNumber(value);
+                this.CosDictionary[PdfNames.BitsPerSample] = new PdfCosNumber(value);
             }
         }
 
@@ -173,11 +173,11 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfFunctionInterpolationMode)this.UncheckFile.SortEditor("/Order", 1);
+                return (PdfFunctionInterpolationMode)this.CosDictionary.SortEditor("/Order", 1);
             }
             set
             {
-                this.UncheckFile[PdfNames.Order] = new PdfCosNumber((int)value);
+                this.CosDictionary[PdfNames.Order] = new PdfCosNumber((int)value);
             }
         }
 
@@ -203,8 +203,8 @@ namespace Mivoza.Pdf.PdfFunctions
             double x;
             int i;
             int[] size = this.Size;
-            int m = this.FindVector;
-            int n = this.SplitProject;
+            int m = this.InputSize;
+            int n = this.OutputSize;
             double[] output = new double[n];
             double[] domain = this.Domain;
             double[] range = this.Range;
@@ -326,8 +326,8 @@ namespace Mivoza.Pdf.PdfFunctions
         private void LoadSamples()
         {
             int i = 0;
-            int n = this.SplitProject;
-            int m = this.FindVector;
+            int n = this.OutputSize;
+            int m = this.InputSize;
             int[] size = this.Size;
             // These checks keep the 32-entry scratch arrays in Calculate in bounds and reject a
             // Size array shorter than the input dimension.
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 }
             }
 
-            Stream decodedStream = (this.UncheckFile as PdfCosStream).DecodedStream;
+            Stream decodedStream = (this.CosDictionary as PdfCosStream).DecodedStream;
             int bitsPerSample = this.BitsPerSample;
             // Only checked for seekable streams; each sample needs bitsPerSample bits, so 100
             // samples at 12 bits need at least 150 bytes left.

@@ -17,11 +17,11 @@ namespace Mivoza.Pdf.PdfFunctions
         internal PdfStitchingFunction(PdfCosDictionary pdfCosFunction)
             : base(pdfCosFunction)
         {
-            PdfCosArray pdfCosFunctions = this.UncheckFile[PdfNames.Functions] as PdfCosArray;
+            PdfCosArray pdfCosFunctions = this.CosDictionary[PdfNames.Functions] as PdfCosArray;
             if (pdfCosFunctions == null)
             {
                 pdfCosFunctions = new PdfCosArray();
-                this.UncheckFile[PdfNames.Functions] = pdfCosFunctions;
+                this.CosDictionary[PdfNames.Functions] = pdfCosFunctions;
             }
             // A dictionary lacking a Functions array gets an empty one stored back, so the
             // collection and the dictionary share the same array.
@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.PdfFunctions
         public PdfStitchingFunction()
         {
             PdfCosArray pdfCosFunctions = new PdfCosArray();
-            this.UncheckFile[PdfNames.Functions] = pdfCosFunctions;
+            this.CosDictionary[PdfNames.Functions] = pdfCosFunctions;
             this.functions = new PdfFunctionCollection(pdfCosFunctions);
-            this.UncheckFile[PdfNames.FunctionType] = new PdfCosNumber(3);
+            this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(3);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] result = null;
-                PdfCosArray pdfCosBounds = this.UncheckFile[PdfNames.Bounds] as PdfCosArray;
+                PdfCosArray pdfCosBounds = this.CosDictionary[PdfNames.Bounds] as PdfCosArray;
                 if (pdfCosBounds != null)
                 {
                     result = pdfCosBounds.ExtractCondition();
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     throw new ArgumentNullException("Bounds");
                 }
 
-                this.UncheckFile[PdfNames.Bounds] = new PdfCosArray(value);
+                this.CosDictionary[PdfNames.Bounds] = new PdfCosArray(value);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] result = null;
-                PdfCosArray pdfCosEncode = this.UncheckFile[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray pdfCosEncode = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (pdfCosEncode != null)
                 {
                     result = pdfCosEncode.ExtractCondition();
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     throw new ArgumentNullException("Encode");
                 }
 
-                this.UncheckFile[PdfNames.Encode] = new PdfCosArray(value);
+                this.CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
             }
         }
 

@@ -34,13 +34,13 @@ namespace Mivoza.Pdf.Spatial
 			{
 				// GCS and DCS are read once here; later direct edits to the dictionary are not
 				// reflected in these cached fields.
-				this.coordinateSystem = PdfCoordinateSystem.PrintDevice(cosCoordinateSystems);
+				this.coordinateSystem = PdfCoordinateSystem.FromCosDictionary(cosCoordinateSystems);
 			}
 
 			cosCoordinateSystems = cosDictionary[PdfNames.DCS] as PdfCosDictionary;
 			if (cosCoordinateSystems != null)
 			{
-				this.displayCoordinateSystem = PdfCoordinateSystem.PrintDevice(cosCoordinateSystems);
+				this.displayCoordinateSystem = PdfCoordinateSystem.FromCosDictionary(cosCoordinateSystems);
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Spatial
 				this.coordinateSystem = value;
                 // The cached object and the GCS entry are updated together so the getter and the
                 // written dictionary agree.
-                this.cosMeasure[PdfNames.GCS] = this.coordinateSystem.GenerateConnection;
+                this.cosMeasure[PdfNames.GCS] = this.coordinateSystem.CosDictionary;
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Spatial
 				this.displayCoordinateSystem = value;
 				if (this.displayCoordinateSystem != null)
 				{
-					this.cosMeasure[PdfNames.DCS] = this.displayCoordinateSystem.GenerateConnection;
+					this.cosMeasure[PdfNames.DCS] = this.displayCoordinateSystem.CosDictionary;
 				}
 				else
 				{

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Spatial
             if (boundsArray != null)
             {
                 bounds = new PdfStandardRectangle();
-                bounds.PrintDevice = boundsArray;
+                bounds.Boundary = boundsArray;
             }
 
             PdfCosDictionary measureCosDict = viewportDictionary[PdfNames.Measure] as PdfCosDictionary;
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Spatial
                 // removed.
                 if (value == null) throw new System.ArgumentNullException("Bounds");
                 bounds = value;
-                viewportDictionary[PdfNames.BBox] = value.PrintDevice;
+                viewportDictionary[PdfNames.BBox] = value.Boundary;
             }
         }
 

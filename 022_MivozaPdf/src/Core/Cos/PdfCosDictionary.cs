@@ -258,6 +258,12 @@ namespace Mivoza.Pdf.Core.Cos
             return array != null ? array : defaultValue;
         }
 
+        internal PdfCosDictionary DisposeControl(string key, PdfCosDictionary defaultValue)
+        {
+            PdfCosDictionary dictionary = this[key] as PdfCosDictionary;
+            return dictionary != null ? dictionary : defaultValue;
+        }
+
         /// <summary>
         /// The bytes of a string entry, or the default when the entry is not a string.
         /// </summary>

@@ -41,10 +41,14 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         /// <summary>
-        /// Sets the data unencoded: the filters are dropped.
+        /// The decoded data; setting it stores the data unencoded and drops the filters.
         /// </summary>
         internal byte[] Stream
         {
+            get
+            {
+                return ((PdfBlockStream)DecodedStream).RemoveContext();
+            }
             set
             {
                 this[PdfNames.Filter] = null;

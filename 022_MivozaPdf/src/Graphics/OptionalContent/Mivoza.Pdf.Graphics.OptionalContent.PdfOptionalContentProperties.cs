@@ -107,19 +107,19 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             {
                 // With hasON set, every group goes into onGroups, even one that is also listed in
                 // OFF.
-                if (onArray.IndexOf(groups[i].SplitProject) != -1 || hasON)
+                if (onArray.IndexOf(groups[i].CosObject) != -1 || hasON)
                 {
                     groups[i].DefaultState = PdfOptionalContentGroupDefaultState.On;
                     onGroups.Add(groups[i]);
                 }
 
-                if (offArray.IndexOf(groups[i].SplitProject) != -1)
+                if (offArray.IndexOf(groups[i].CosObject) != -1)
                 {
                     groups[i].DefaultState = PdfOptionalContentGroupDefaultState.Off;
                     offGroups.Add(groups[i]);
                 }
 
-                if (lockedArray.IndexOf(groups[i].SplitProject) != -1)
+                if (lockedArray.IndexOf(groups[i].CosObject) != -1)
                 {
                     groups[i].Locked = true;
                     lockedGroups.Add(groups[i]);

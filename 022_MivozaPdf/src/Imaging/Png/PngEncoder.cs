@@ -1,3 +1,4 @@
+using static Mivoza.Pdf.Pcl.ControlInfo;
 using System.IO;
 using sysdiag = System.Diagnostics;
 using System.ComponentModel;

@@ -1,0 +1,68 @@
+using System.Collections.ObjectModel;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// The configurations of rich media content (its /Configurations array).
+    /// </summary>
+    public class PdfRichMediaConfigurationCollection : Collection<PdfRichMediaConfiguration>
+    {
+        private readonly PdfRichMediaContent owner;
+
+        internal PdfRichMediaConfigurationCollection(PdfRichMediaContent owner, PdfRichMediaAssetCollection assets)
+        {
+            this.owner = owner;
+            PdfCosArray array = owner.AttachPane[PdfNames.Configurations] as PdfCosArray;
+            if (array == null)
+            {
+                return;
+            }
+            for (int i = 0; i < array.Length; i++)
+            {
+                PdfCosDictionary configuration = array[i] as PdfCosDictionary;
+                if (configuration != null)
+                {
+                    base.InsertItem(Count, new PdfRichMediaConfiguration(configuration, assets));
+                }
+            }
+        }
+
+        protected override void InsertItem(int index, PdfRichMediaConfiguration item)
+        {
+            base.InsertItem(index, item);
+            Array().Insert(index, item.OpenPath);
+        }
+
+        protected override void SetItem(int index, PdfRichMediaConfiguration item)
+        {
+            base.SetItem(index, item);
+            Array()[index] = item.OpenPath;
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+            Array().RemoveAt(index);
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            owner.AttachPane[PdfNames.Configurations] = null;
+        }
+
+        private PdfCosArray Array()
+        {
+            PdfCosArray array = owner.AttachPane[PdfNames.Configurations] as PdfCosArray;
+            if (array == null)
+            {
+                array = new PdfCosArray();
+                owner.AttachPane[PdfNames.Configurations] = array;
+            }
+            return array;
+        }
+    }
+}

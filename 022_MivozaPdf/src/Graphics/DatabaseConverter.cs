@@ -1,0 +1,107 @@
+using System.Globalization;
+using System.Text;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Composite (Type0) font whose descendant is a CIDFontType0 font, read from a document: two-byte
+    /// codes, widths from the descendant's /W and /DW.
+    /// </summary>
+    internal class DatabaseConverter : PdfFont
+    {
+        private readonly PdfCosDictionary descendant;
+
+        internal DatabaseConverter(PdfCosDictionary fontDictionary)
+        {
+            ConnectDrive = fontDictionary;
+            PdfCosArray descendants = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
+            descendant = descendants != null && descendants.Length > 0 ? descendants[0] as PdfCosDictionary : new PdfCosDictionary();
+            encoding = new DiskProvider();
+            PdfCosDictionary descriptor = descendant[PdfNames.FontDescriptor] as PdfCosDictionary ?? new PdfCosDictionary();
+            PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray ?? new PdfCosArray(0, 0, 1000, 1000);
+            fontMetrics = new PdfFontMetrics(TemplateCollection.UncheckFile(descriptor.GenerateStore("/FontName", "/").Substring(1)),
+                descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
+                descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
+                descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),
+                box.ExtractCondition());
+        }
+
+        /// <summary>
+        /// Cap height (or ascent, or 750) scaled to the font size.
+        /// </summary>
+        internal override double AllocateConfig
+        {
+            get
+            {
+                double height = fontMetrics.CapHeight > 0 ? fontMetrics.CapHeight : fontMetrics.Ascent > 0 ? fontMetrics.Ascent : 750;
+                return Size * height / 1000;
+            }
+        }
+
+        internal override double ProcessPciture
+        {
+            get { return Size; }
+        }
+
+        internal override bool CloseQueue
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// The text as a hex string of two-byte codes.
+        /// </summary>
+        internal override byte[] AllocateContext(string text)
+        {
+            StringBuilder hex = new StringBuilder("<");
+            foreach (char c in text)
+            {
+                hex.Append(((int)c).ToString("X4", CultureInfo.InvariantCulture));
+            }
+            hex.Append('>');
+            return ControlInfo.IncreaseEmulator.CloneDialog(hex.ToString());
+        }
+
+        /// <summary>
+        /// The width of a code from /W, else /DW, else 1000.
+        /// </summary>
+        internal override double UnregisterBuilder(char character)
+        {
+            PdfCosArray w = descendant[PdfNames.W] as PdfCosArray;
+            int code = character;
+            if (w != null)
+            {
+                for (int i = 0; i + 1 < w.Length;)
+                {
+                    int first = (int)w.GetElementAsNumber(i);
+                    PdfCosArray list = w[i + 1] as PdfCosArray;
+                    if (list != null)
+                    {
+                        if (code >= first && code < first + list.Length)
+                        {
+                            return list.GetElementAsNumber(code - first);
+                        }
+                        i += 2;
+                    }
+                    else if (i + 2 < w.Length)
+                    {
+                        if (code >= first && code <= (int)w.GetElementAsNumber(i + 1))
+                        {
+                            return w.GetElementAsNumber(i + 2);
+                        }
+                        i += 3;
+                    }
+                    else
+                    {
+                        break;
+                    }
+                }
+            }
+            return descendant.CleanMenuItem("/DW", 1000);
+        }
+    }
+}

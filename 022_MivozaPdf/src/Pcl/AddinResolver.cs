@@ -1,0 +1,65 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// State of the LZW decoder (ToolbarToken): the string table, the current code width and
+    /// codes, and the buffer of the string being written out.
+    /// </summary>
+    internal class AddinResolver
+    {
+        /// <summary>
+        /// One string of the table: its prefix code (-1 for none), first and last bytes and
+        /// length.
+        /// </summary>
+        internal struct Entry
+        {
+            internal int SplitProject;
+            internal byte CloneNetwork;
+            internal byte FindVector;
+            internal ushort UncheckFile;
+        }
+
+        /// <summary>
+        /// The string table; LZW codes are at most 12 bits.
+        /// </summary>
+        internal Entry[] RemoveContext = new Entry[4096];
+
+        /// <summary>
+        /// Set when the end-of-data code was read.
+        /// </summary>
+        internal bool PublishSymbol;
+
+        /// <summary>
+        /// The EarlyChange parameter (1 by default).
+        /// </summary>
+        internal int HideSymbol;
+
+        /// <summary>
+        /// Current code width in bits.
+        /// </summary>
+        internal int ToggleDirectory;
+
+        /// <summary>
+        /// Previous code (-1 after a table reset).
+        /// </summary>
+        internal int SplitAssistant;
+
+        /// <summary>
+        /// Next free code.
+        /// </summary>
+        internal int IncreaseEmulator;
+
+        /// <summary>
+        /// Code being decoded (-1 when none).
+        /// </summary>
+        internal int ReducePage;
+
+        /// <summary>
+        /// The bytes of the current string, and how many of them are written and held.
+        /// </summary>
+        internal byte[] AllocateConfig = new byte[4096];
+
+        internal int ProcessPciture;
+
+        internal int CloseQueue;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Unicode compatibility decomposition data: sorted (code point, decomposition index) pairs.
+    /// </summary>
+    internal static class FormContext
+    {
+        internal static int[] optionsMap
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.DecompositionIndex;
+            }
+        }
+    }
+}

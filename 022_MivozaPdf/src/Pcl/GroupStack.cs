@@ -1,0 +1,17 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Unicode compatibility decomposition data: the decomposition texts.
+    /// </summary>
+    internal static class GroupStack
+    {
+        internal static string[] optionsMap
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.Decompositions;
+            }
+        }
+    }
+}

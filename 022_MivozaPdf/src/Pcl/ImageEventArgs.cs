@@ -1,0 +1,27 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Unicode combining classes: currentWrapper maps a high byte to a page of optionsMap (-1 for
+    /// a page of starters).
+    /// </summary>
+    internal static class ImageEventArgs
+    {
+        internal static int[] currentWrapper
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.ClassPages;
+            }
+        }
+
+        internal static int[,] optionsMap
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.Classes;
+            }
+        }
+    }
+}

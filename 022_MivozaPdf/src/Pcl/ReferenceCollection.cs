@@ -1,0 +1,68 @@
+namespace Mivoza.Pdf.Pcl
+{
+    /// <summary>
+    /// Unicode canonical composition data. valuesHeader and reasonHeader give a character's slot;
+    /// slots below rootName are first characters (rows of optionsMap) and slots from rootName
+    /// to nameInitialized are second characters (columns). The single-pair lists (currentWrapper
+    /// for firsts, namesMap for seconds) are empty here.
+    /// </summary>
+    internal static class ReferenceCollection
+    {
+        internal static int[] valuesHeader
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.CompositionPages;
+            }
+        }
+
+        internal static int[,] reasonHeader
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.CompositionSlots;
+            }
+        }
+
+        internal static int[][] optionsMap
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.CompositionGrid;
+            }
+        }
+
+        internal static int rootName
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.FirstCount;
+            }
+        }
+
+        internal static int nameInitialized
+        {
+            get
+            {
+                UnicodeTables.Build();
+                return UnicodeTables.SlotCount;
+            }
+        }
+
+        internal static int childCategory
+        {
+            get
+            {
+                return nameInitialized;
+            }
+        }
+
+        internal static readonly int[,] currentWrapper = new int[0, 2];
+
+        internal static readonly int[,] namesMap = new int[0, 2];
+    }
+}
