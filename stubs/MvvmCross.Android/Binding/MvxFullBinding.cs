@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Reflection;
 using MvvmCross.Binding.Bindings.Target;
 using MvvmCross.Binding.Bindings.Target.Construction;
-using MvvmCross.Exceptions;
 
 namespace MvvmCross.Binding.BindingContext
 {
@@ -27,7 +26,12 @@ namespace MvvmCross.Binding.BindingContext
             observed = new INotifyPropertyChanged[path.Length];
             var registry = Mvx.IoCProvider.TryResolve<IMvxTargetBindingFactoryRegistry>(out var found) ? found : new MvxTargetBindingFactoryRegistry();
             if (description.TargetName == null || !registry.TryCreateBinding(target, description.TargetName, out targetBinding))
-                throw new MvxException("No binding target '" + description.TargetName + "' on " + target.GetType().Name);
+            {
+                // As MvvmCross does: a target it cannot bind is reported and left unbound.
+                System.Diagnostics.Trace.TraceWarning("MvxBind: no binding target '" + description.TargetName + "' on " + target.GetType().Name);
+                targetBinding = null;
+                return;
+            }
             if (Mode == MvxBindingMode.TwoWay || Mode == MvxBindingMode.OneWayToSource)
             {
                 targetBinding.SubscribeToEvents();
@@ -35,7 +39,7 @@ namespace MvvmCross.Binding.BindingContext
             }
         }
 
-        MvxBindingMode Mode => description.Mode == MvxBindingMode.Default ? targetBinding.DefaultMode : description.Mode;
+        MvxBindingMode Mode => description.Mode == MvxBindingMode.Default ? targetBinding?.DefaultMode ?? MvxBindingMode.OneWay : description.Mode;
 
         public object DataContext
         {
@@ -43,6 +47,8 @@ namespace MvvmCross.Binding.BindingContext
             set
             {
                 dataContext = value;
+                if (targetBinding == null)
+                    return;
                 Observe();
                 if (Mode != MvxBindingMode.OneWayToSource)
                     UpdateTarget();
@@ -137,6 +143,8 @@ namespace MvvmCross.Binding.BindingContext
                 return;
             disposed = true;
             Unobserve();
+            if (targetBinding == null)
+                return;
             targetBinding.ValueChanged -= OnTargetChanged;
             targetBinding.Dispose();
         }
