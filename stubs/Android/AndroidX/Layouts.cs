@@ -201,8 +201,35 @@ namespace AndroidX.ViewPager2.Widget
         public ViewPager2(Context context) : base(context) { }
         public ViewPager2(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter { get; set; }
+        AndroidX.RecyclerView.Widget.RecyclerView.Adapter adapter;
+        readonly Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder> pages = new Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder>();
+
+        /// <summary>The pages' adapter; the current page is made and bound at once.</summary>
+        public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                adapter = value;
+                pages.Clear();
+                RemoveAllViews();
+                current = 0;
+                ShowPage(0);
+            }
+        }
+
         public int OffscreenPageLimit { get; set; } = OffscreenPageLimitDefault;
+
+        void ShowPage(int position)
+        {
+            if (adapter == null || position < 0 || position >= adapter.ItemCount || pages.ContainsKey(position))
+                return;
+            var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
+            holder.Position = position;
+            pages[position] = holder;
+            AddView(holder.ItemView);
+            adapter.OnBindViewHolder(holder, position);
+        }
         public bool UserInputEnabled { get; set; } = true;
 
         public int CurrentItem
@@ -218,6 +245,7 @@ namespace AndroidX.ViewPager2.Widget
             if (item == current || count == 0)
                 return;
             current = item;
+            ShowPage(item);
             foreach (var callback in callbacks.ToArray())
                 callback.OnPageSelected(item);
         }
@@ -243,16 +271,21 @@ namespace AndroidX.ViewPager2.Adapter
     [Register("androidx/viewpager2/adapter/FragmentStateAdapter", DoNotGenerateAcw = true)]
     public abstract class FragmentStateAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter
     {
-        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentActivity fragmentActivity) { }
-        protected FragmentStateAdapter(AndroidX.Fragment.App.Fragment fragment) { }
-        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentManager fragmentManager, AndroidX.Lifecycle.Lifecycle lifecycle) { }
+        readonly Func<AndroidX.Fragment.App.FragmentManager> fragmentManager;
+        static int nextContainerId = 0x00FF0000;
+
+        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentActivity fragmentActivity) { fragmentManager = () => fragmentActivity.SupportFragmentManager; }
+        protected FragmentStateAdapter(AndroidX.Fragment.App.Fragment fragment) { fragmentManager = () => fragment.ChildFragmentManager; }
+        protected FragmentStateAdapter(AndroidX.Fragment.App.FragmentManager fragmentManager, AndroidX.Lifecycle.Lifecycle lifecycle) { this.fragmentManager = () => fragmentManager; }
 
         public abstract AndroidX.Fragment.App.Fragment CreateFragment(int position);
 
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType) =>
-            new FragmentViewHolder(new Android.Widget.FrameLayout(parent.Context));
+            new FragmentViewHolder(new global::Android.Widget.FrameLayout(parent.Context) { Id = System.Threading.Interlocked.Increment(ref nextContainerId) });
 
-        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position) { }
+        /// <summary>The page's fragment, made by CreateFragment, goes into the page's container.</summary>
+        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position) =>
+            fragmentManager().BeginTransaction().Add(holder.ItemView.Id, CreateFragment(position), "f" + position).CommitNow();
 
         sealed class FragmentViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder
         {
