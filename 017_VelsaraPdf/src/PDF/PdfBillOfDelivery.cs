@@ -45,6 +45,39 @@ namespace Velsara.Pdf.PDF
         }
 
         /// <summary>
+        /// Title of the note: the delivery to the document it belongs to, with its number.
+        /// </summary>
+        protected override string InvoiceDokladPopisek
+        {
+            get
+            {
+                string key;
+                switch (DocumentTypeParsed)
+                {
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoice:
+                        key = "BillOfDeliveryToInvoiceWithNumber";
+                        break;
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
+                        key = IsNonVatPayer ? "BillOfDeliveryToIssuedInvoiceCorrectiveTaxDocumentWithNumber" : "BillOfDeliveryToIssuedInvoiceCorrectiveTaxDocumentWithNumberVatPayer";
+                        break;
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCreditNote:
+                        key = "BillOfDeliveryToIssuedInvoiceCreditNoteWithNumber";
+                        break;
+                    case Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceDebitNote:
+                        key = "BillOfDeliveryToIssuedInvoiceDebitNoteWithNumber";
+                        break;
+                    case Common.Constants.Enums.DocumentTypeEnum.ReceivedOrder:
+                        key = "BillOfDeliveryToReceivedOrderWithNumber";
+                        break;
+                    default:
+                        key = "BillOfDeliveryWithNumber";
+                        break;
+                }
+                return string.Format(GetLocalizedString(key), CisloDokladu);
+            }
+        }
+
+        /// <summary>
         /// The page must exist before anything is drawn. The footer continues from the y returned
         /// by the items table.
         /// </summary>

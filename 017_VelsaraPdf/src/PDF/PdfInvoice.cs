@@ -1372,7 +1372,7 @@ namespace Velsara.Pdf.PDF
 
         /// <summary>
         /// Draws the note below the items in 10pt lines, page by page as SplitNoteByPageHeight cuts
-        /// it, and returns the Y below it.
+        /// it, and returns the Y one line below it.
         /// </summary>
         private double DrawNote(double usedHeight)
         {
@@ -1402,7 +1402,8 @@ namespace Velsara.Pdf.PDF
                     usedHeight += FontRegular.Size;
                 }
             }
-            return usedHeight;
+            // One empty line separates the note from the issuer.
+            return usedHeight + FontRegular.Size;
         }
 
         /// <summary>
