@@ -1,0 +1,180 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+using PigDocument = UglyToad.PdfPig.PdfDocument;
+
+namespace Enterprise.Tests.MivozaPdf
+{
+    public class PdfFixedDocumentSaveTests
+    {
+        private static readonly string FontPath = Path.Combine(Path.GetDirectoryName(SourceFile()), "Data", "DejaVuSans.ttf");
+
+        private static string SourceFile([CallerFilePath] string path = "")
+        {
+            return path;
+        }
+
+        // Builds a document the way 017_VelsaraPdf draws its invoices: a Unicode TrueType font
+        // from a stream, text, lines and rectangles, a PNG image and a link with a URI action.
+        private static byte[] BuildInvoice()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfUnicodeTrueTypeFont font;
+            using (FileStream fontStream = File.OpenRead(FontPath))
+            {
+                font = new PdfUnicodeTrueTypeFont(fontStream, 12, true);
+            }
+            PdfBrush brush = new PdfBrush(new PdfRgbColor(0, 0, 0));
+
+            PdfPage page = document.Pages.Add();
+            page.Graphics.DrawString("Faktura číslo 2026001", font, brush, 50, 50);
+            page.Graphics.DrawLine(new PdfPen(new PdfRgbColor(255, 0, 0), 1), 50, 80, 300, 80);
+            page.Graphics.DrawRectangle(new PdfPen(PdfRgbColor.Black, 2), 50, 100, 200, 50);
+            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(Png(40, 30))), 50, 200, 80, 60);
+
+            PdfLinkAnnotation link = new PdfLinkAnnotation();
+            page.Annotations.Add(link);
+            link.VisualRectangle = new PdfVisualRectangle(50, 300, 150, 20);
+            link.Action = new PdfUriAction("https://example.invalid/");
+
+            document.Pages.Add().Graphics.DrawString("Strana 2", font, brush, 50, 50);
+
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            return output.ToArray();
+        }
+
+        [Fact]
+        public void SavedDocumentOpensInAReaderWithPagesTextImageAndLink()
+        {
+            byte[] pdf = BuildInvoice();
+
+            using (PigDocument reader = PigDocument.Open(pdf))
+            {
+                Assert.Equal(2, reader.NumberOfPages);
+
+                var first = reader.GetPage(1);
+                Assert.Contains("Faktura číslo 2026001", first.Text);
+                var image = Assert.Single(first.GetImages());
+                Assert.Equal(40, image.WidthInSamples);
+                Assert.Equal(30, image.HeightInSamples);
+                var annotation = Assert.Single(first.GetAnnotations());
+                Assert.Equal(UglyToad.PdfPig.Annotations.AnnotationType.Link, annotation.Type);
+                Assert.Contains("https://example.invalid/", annotation.AnnotationDictionary.ToString());
+
+                Assert.Contains("Strana 2", reader.GetPage(2).Text);
+            }
+        }
+
+        [Fact]
+        public void CrossReferenceOffsetsPointAtTheObjectsWritten()
+        {
+            byte[] pdf = BuildInvoice();
+            string file = Encoding.Latin1.GetString(pdf);
+
+            Match startxref = Regex.Match(file, @"startxref\s+(\d+)\s+%%EOF\s*$");
+            Assert.True(startxref.Success);
+            int xref = int.Parse(startxref.Groups[1].Value, CultureInfo.InvariantCulture);
+            Match header = Regex.Match(file.Substring(xref), @"^xref\r\n0 (\d+)\r\n");
+            Assert.True(header.Success);
+            int count = int.Parse(header.Groups[1].Value, CultureInfo.InvariantCulture);
+            int entries = xref + header.Length;
+
+            Assert.Equal("0000000000 65535 f\r\n", file.Substring(entries, 20));
+            for (int number = 1; number < count; number++)
+            {
+                string entry = file.Substring(entries + 20 * number, 20);
+                Assert.EndsWith(" 00000 n\r\n", entry);
+                int offset = int.Parse(entry.Substring(0, 10), CultureInfo.InvariantCulture);
+                Assert.StartsWith(number + " 0 obj\n", file.Substring(offset));
+            }
+
+            Match size = Regex.Match(file.Substring(entries + 20 * count), @"^trailer\r\n<</Size (\d+)");
+            Assert.True(size.Success);
+            Assert.Equal(count, int.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void SavedDocumentLoadsBackAndSavesAgain()
+        {
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(BuildInvoice()));
+            Assert.Equal(2, loaded.Pages.Count);
+
+            MemoryStream again = new MemoryStream();
+            loaded.Save(again);
+            using (PigDocument reader = PigDocument.Open(again.ToArray()))
+            {
+                Assert.Equal(2, reader.NumberOfPages);
+                Assert.Contains("Faktura", reader.GetPage(1).Text);
+                Assert.Single(reader.GetPage(1).GetImages());
+            }
+        }
+
+        // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
+        private static byte[] Png(int width, int height)
+        {
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            byte[] header = new byte[13];
+            BigEndian(header, 0, width);
+            BigEndian(header, 4, height);
+            header[8] = 8;
+            header[9] = 2;
+            Chunk(png, "IHDR", header);
+            MemoryStream rows = new MemoryStream();
+            for (int y = 0; y < height; y++)
+            {
+                rows.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    rows.Write(new[] { (byte)(x * 255 / width), (byte)(y * 255 / height), (byte)128 }, 0, 3);
+                }
+            }
+            MemoryStream compressed = new MemoryStream();
+            using (ZLibStream zlib = new ZLibStream(compressed, CompressionLevel.Optimal, true))
+            {
+                rows.WriteTo(zlib);
+            }
+            Chunk(png, "IDAT", compressed.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static void Chunk(Stream png, string type, byte[] data)
+        {
+            byte[] bytes = new byte[12 + data.Length];
+            BigEndian(bytes, 0, data.Length);
+            Encoding.ASCII.GetBytes(type, 0, 4, bytes, 4);
+            Buffer.BlockCopy(data, 0, bytes, 8, data.Length);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= bytes[i];
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            BigEndian(bytes, 8 + data.Length, (int)(crc ^ 0xFFFFFFFF));
+            png.Write(bytes, 0, bytes.Length);
+        }
+
+        private static void BigEndian(byte[] buffer, int offset, int value)
+        {
+            buffer[offset] = (byte)(value >> 24);
+            buffer[offset + 1] = (byte)(value >> 16);
+            buffer[offset + 2] = (byte)(value >> 8);
+            buffer[offset + 3] = (byte)value;
+        }
+    }
+}
