@@ -16,13 +16,29 @@ namespace MvvmCross.Binding.BindingContext
         readonly IMvxTargetBinding targetBinding;
         readonly string[] path;
         readonly INotifyPropertyChanged[] observed;
+        readonly object constant;
         object dataContext;
         bool disposed;
+
+        /// <summary>A source that is a literal, as MvvmCross reads them: a number, or a quoted text.</summary>
+        static object Literal(string source)
+        {
+            if (string.IsNullOrEmpty(source))
+                return null;
+            if (source.Length > 1 && (source[0] == '\'' || source[0] == '"') && source[source.Length - 1] == source[0])
+                return source.Substring(1, source.Length - 2);
+            if (long.TryParse(source, NumberStyles.Integer, CultureInfo.InvariantCulture, out var whole))
+                return whole;
+            if (double.TryParse(source, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
+                return number;
+            return null;
+        }
 
         public MvxFullBinding(object target, MvxBindingDescription description)
         {
             this.description = description;
-            path = string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "." ? Array.Empty<string>() : description.SourcePath.Split('.');
+            constant = Literal(description.SourcePath);
+            path = constant != null || string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "." ? Array.Empty<string>() : description.SourcePath.Split('.');
             observed = new INotifyPropertyChanged[path.Length];
             var registry = Mvx.IoCProvider.TryResolve<IMvxTargetBindingFactoryRegistry>(out var found) ? found : new MvxTargetBindingFactoryRegistry();
             if (description.TargetName == null || !registry.TryCreateBinding(target, description.TargetName, out targetBinding))
@@ -107,6 +123,8 @@ namespace MvvmCross.Binding.BindingContext
 
         (bool Found, object Value) ReadSource()
         {
+            if (constant != null)
+                return (true, constant);
             var current = dataContext;
             foreach (var name in path)
             {

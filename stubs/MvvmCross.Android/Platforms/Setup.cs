@@ -55,6 +55,10 @@ namespace MvvmCross.Platforms.Android.Core
         {
             registry.RegisterCustomBindingFactory<TextView>("Text", view => new MvxTextViewTextTargetBinding(view));
             registry.RegisterCustomBindingFactory<CompoundButton>("Checked", view => new MvxCompoundButtonCheckedTargetBinding(view));
+            registry.RegisterCustomBindingFactory<global::Android.Views.View>("Click", view => new MvxViewClickBinding(view));
+            registry.RegisterCustomBindingFactory<ImageView>("DrawableId", view => new MvxImageViewDrawableIdBinding(view));
+            foreach (var side in new[] { "MarginBottom", "MarginLeft", "MarginRight", "MarginTop" })
+                registry.RegisterCustomBindingFactory<global::Android.Views.View>(side, view => new MvxViewMarginTargetBinding(view, side));
         }
 
         protected override IMvxAndroidViewPresenter CreateViewPresenter() => new MvxAndroidViewPresenter(AndroidViewAssemblies);
