@@ -156,7 +156,8 @@ namespace MvvmCross.Binding.Bindings.Target
         }
     }
 
-    /// <summary>Plain conversions between a bound value and the property's type.</summary>
+    /// <summary>Plain conversions between a bound value and the property's type, and MvvmCross's platform-neutral
+    /// visibility and colour as Android's.</summary>
     public static class MvxValueCoercion
     {
         public static object Coerce(object value, Type type)
@@ -170,6 +171,11 @@ namespace MvvmCross.Binding.Bindings.Target
                 return value.ToString();
             if (underlying == typeof(Android.Views.ViewStates) && value is bool visible)
                 return visible ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
+            if (underlying == typeof(Android.Views.ViewStates) && value is MvvmCross.UI.MvxVisibility visibility)
+                return visibility == MvvmCross.UI.MvxVisibility.Visible ? Android.Views.ViewStates.Visible
+                    : visibility == MvvmCross.UI.MvxVisibility.Hidden ? Android.Views.ViewStates.Invisible : Android.Views.ViewStates.Gone;
+            if (underlying == typeof(Android.Graphics.Color) && value is System.Drawing.Color color)
+                return new Android.Graphics.Color(color.A, color.R, color.G, color.B);
             if (underlying.IsEnum)
                 return value is string name ? Enum.Parse(underlying, name) : Enum.ToObject(underlying, value);
             if (value is IConvertible)
