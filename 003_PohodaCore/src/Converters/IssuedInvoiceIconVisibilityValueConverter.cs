@@ -14,9 +14,9 @@ namespace Pohoda.Core.Converters
         protected override MvxVisibility Convert(IDocument document, object parameter, CultureInfo culture)
         {
             IIssuedInvoice issuedInvoice = document as IIssuedInvoice;
-            // Only issued invoices of the Regular type show the icon. Non-invoices and other
+            // Only issued invoices of the IssuedInvoice type show the icon. Non-invoices and other
             // invoice types collapse it.
-            if (issuedInvoice == null || !issuedInvoice.InvoiceType.In(InvoiceTypeEnum.Regular))
+            if (issuedInvoice == null || !issuedInvoice.InvoiceType.In(InvoiceTypeEnum.IssuedInvoice))
             {
                 return MvxVisibility.Collapsed;
             }
