@@ -7,7 +7,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
     using DataModels;
     using Extensions;
     using Messaging;
-    using Messaging.AppMessages;
+    using static Messaging.AppMessages;
     using MvvmCross;
     using MvvmCross.ViewModels;
 

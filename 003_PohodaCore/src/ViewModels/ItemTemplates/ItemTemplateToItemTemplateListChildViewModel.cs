@@ -13,7 +13,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
     using Helpers;
     using Logging;
     using Messaging;
-    using Messaging.AppMessages;
+    using static Messaging.AppMessages;
     using MvvmCross;
     using MvvmCross.ViewModels;
 
