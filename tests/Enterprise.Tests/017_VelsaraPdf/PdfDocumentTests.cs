@@ -1,0 +1,125 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UglyToad.PdfPig;
+using Velsara.Common.Constants.Enums;
+using Velsara.Pdf.PDF;
+using Xunit;
+
+namespace Enterprise.Tests.VelsaraPdf
+{
+    public class PdfDocumentTests
+    {
+        /// <summary>
+        /// Null runs the tests. Mivoza.Pdf's TextLayoutHelper lays out its Baseline case where Top
+        /// is meant and cuts a first line taller than its box, so the top-aligned strings that
+        /// every document draws are left out of the PDF until that is mended.
+        /// </summary>
+        private const string TopAlignedTextMissing = "Mivoza.Pdf drops top-aligned strings (TextLayoutHelper)";
+
+        public PdfDocumentTests()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        }
+
+        /// <summary>Text of each page with all white space removed.</summary>
+        private static string[] PageTexts(PdfSet pdf)
+        {
+            using var stream = new MemoryStream();
+            Assert.True(pdf.TrySaveAsFile(stream));
+            using var document = PdfDocument.Open(stream.ToArray());
+            return document.GetPages().Select(p => Regex.Replace(string.Join("", p.GetWords().Select(w => w.Text)), @"\s", "")).ToArray();
+        }
+
+        private static string Squeeze(string s) => Regex.Replace(s, @"\s", "");
+
+        private static TestDocumentData InvoiceData()
+        {
+            var data = new TestDocumentData();
+            data.Items.Add(TestDocumentData.Item("Oak table", 2, 1500m, 1, 21));
+            data.Items.Add(TestDocumentData.Item("Chair cushion", 4, 250m, 2, 12));
+            return data;
+        }
+
+        [Fact(Skip = TopAlignedTextMissing)]
+        public void InvoiceWithVat_HoldsNumberPartnerItemsRecapitulationAndTotals()
+        {
+            var invoice = new TestInvoice(InvoiceData());
+
+            Assert.True(invoice.IsPrintSetInited);
+            string text = string.Concat(PageTexts(invoice));
+            Assert.Contains("FV2026-0042", text);
+            Assert.Contains(Squeeze("Partner Trading"), text);
+            Assert.Contains(Squeeze("Oak table"), text);
+            Assert.Contains(Squeeze("Chair cushion"), text);
+            // Sum of items: 4 000 without VAT, 750 VAT, 4 750 with it; the amount to pay.
+            Assert.Contains("4,000.00750.004,750.00", text);
+            Assert.Contains(Squeeze(invoice.GetLocalizedString("TotalToPayUpperCase")), text);
+            // Recapitulation row of the 21% rate: base, VAT, total.
+            Assert.Contains("21%3,000.00630.003,630.00", text);
+            Assert.Contains("12%1,000.00120.001,120.00", text);
+        }
+
+        [Fact(Skip = TopAlignedTextMissing)]
+        public void InvoiceWithoutVat_HoldsItemsAndTotalButNoRecapitulation()
+        {
+            var data = new TestDocumentData { Number = "FN2026-0007" };
+            data.Items.Add(TestDocumentData.Item("Garden work", 3, 400m, 0, 0));
+            data.Items.Add(TestDocumentData.Item("Hedge trimming", 1, 150.5m, 0, 0));
+
+            var invoice = new TestInvoiceNonPayer(data);
+
+            string text = string.Concat(PageTexts(invoice));
+            Assert.Contains("FN2026-0007", text);
+            Assert.Contains(Squeeze(invoice.GetLocalizedString("InvoiceNumberOf")).Replace("{0}", ""), text);
+            Assert.Contains(Squeeze("Partner Trading"), text);
+            Assert.Contains(Squeeze("Garden work"), text);
+            Assert.Contains(Squeeze("Hedge trimming"), text);
+            Assert.Contains("1,350.50", text);
+            Assert.DoesNotContain(Squeeze(invoice.GetLocalizedString("TotalPriceWithoutVat")), text);
+        }
+
+        [Fact(Skip = TopAlignedTextMissing)]
+        public void BillOfDelivery_HoldsNumberPartnerAndEachItemWithQuantity()
+        {
+            var data = InvoiceData();
+            data.DocumentType = DocumentTypeEnum.IssuedInvoice;
+            data.Number = "DL2026-0003";
+
+            var bill = new TestBillOfDelivery(data);
+
+            string text = string.Concat(PageTexts(bill));
+            Assert.Contains("DL2026-0003", text);
+            Assert.Contains(Squeeze("Partner Trading"), text);
+            Assert.Contains(Squeeze("Oak table") + "2pcs", text);
+            Assert.Contains(Squeeze("Chair cushion") + "4pcs", text);
+        }
+
+        [Fact(Skip = TopAlignedTextMissing)]
+        public void ItemsThatOverflowAPage_ContinueOnTheNextPageUnderARepeatedHeader()
+        {
+            var data = new TestDocumentData();
+            for (int i = 1; i <= 90; i++)
+            {
+                data.Items.Add(TestDocumentData.Item($"Article {i:000}", 1, 10m, 1, 21));
+            }
+
+            var invoice = new TestInvoice(data);
+
+            string[] pages = PageTexts(invoice);
+            Assert.True(pages.Length >= 2);
+            string quantityCaption = Squeeze(invoice.GetLocalizedString("Quantity"));
+            Assert.All(pages.Take(2), page => Assert.Contains(quantityCaption, page));
+            for (int i = 1; i <= 90; i++)
+            {
+                Assert.Equal(1, pages.Count(p => p.Contains($"Article{i:000}")));
+            }
+            Assert.Contains("Article001", pages[0]);
+            Assert.DoesNotContain("Article090", pages[0]);
+            // The totals follow the last item.
+            Assert.Contains("900.00189.001,089.00", pages.Last(p => p.Contains("Article090")) + pages.Last());
+        }
+    }
+}
