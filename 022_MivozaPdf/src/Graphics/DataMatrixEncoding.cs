@@ -8,6 +8,7 @@ namespace Mivoza.Pdf.Graphics
         Auto = 0, 
         ASCII, 
         Base256, 
-        Numeric
+        Numeric,
+        Unknown
     }
 }

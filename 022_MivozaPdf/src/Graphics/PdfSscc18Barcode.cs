@@ -1,5 +1,4 @@
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Core.Text;
 using Mivoza.Pdf.Graphics.Text;
 using Mivoza.Pdf.Pcl;
 namespace Mivoza.Pdf.Graphics
