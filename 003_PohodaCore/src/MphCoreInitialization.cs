@@ -9,6 +9,7 @@ using Pohoda.Core.Util;
 using Velsara.Calculations;
 using Velsara.Common;
 using Velsara.Common.Drawing;
+using Velsara.Isdoc;
 using Velsara.DependencyInjection;
 using Velsara.DocumentTemplateVariables;
 using Velsara.eKasa;

@@ -390,12 +390,12 @@ namespace Pohoda.Core
 				{
 					if (ApplicationLocale.IsSlovak)
 					{
-						await DownloadDeletedNumericalSerie<IssuedInvoiceCreditNoteNumericalSerie>(DocumentTypeEnum.IssuedCreditNote);
-						await DownloadDeletedNumericalSerie<IssuedInvoiceDebitNoteNumericalSerie>(DocumentTypeEnum.IssuedDebitNote);
+						await DownloadDeletedNumericalSerie<IssuedInvoiceCreditNoteNumericalSerie>(DocumentTypeEnum.IssuedInvoiceCreditNote);
+						await DownloadDeletedNumericalSerie<IssuedInvoiceDebitNoteNumericalSerie>(DocumentTypeEnum.IssuedInvoiceDebitNote);
 					}
 					else
 					{
-						await DownloadDeletedNumericalSerie<IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedCorrectiveTaxDocument);
+						await DownloadDeletedNumericalSerie<IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument);
 					}
 				}
 
@@ -405,11 +405,11 @@ namespace Pohoda.Core
 				}
 				if (AppFeatureDetection.IsAdvanceInvoiceSupported)
 				{
-					await DownloadDeletedNumericalSerie<AdvanceInvoiceNumericalSerie>(DocumentTypeEnum.IssuedAdvanceInvoice);
+					await DownloadDeletedNumericalSerie<AdvanceInvoiceNumericalSerie>(DocumentTypeEnum.AdvanceInvoice);
 				}
 				if (AppFeatureDetection.IsAdvanceInvoiceTaxDocumentSupported)
 				{
-					await DownloadDeletedNumericalSerie<AdvanceInvoiceTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedAdvanceInvoiceTaxDocument);
+					await DownloadDeletedNumericalSerie<AdvanceInvoiceTaxDocumentNumericalSerie>(DocumentTypeEnum.AdvanceInvoiceTaxDocument);
 				}
 				if (AppFeatureDetection.IsReceiptCashTransactionSupported)
 				{
@@ -445,12 +445,12 @@ namespace Pohoda.Core
 				{
 					if (ApplicationLocale.IsSlovak)
 					{
-						await DownloadNumericalSeries<IssuedInvoiceCreditNoteNumericalSerie>(DocumentTypeEnum.IssuedCreditNote);
-						await DownloadNumericalSeries<IssuedInvoiceDebitNoteNumericalSerie>(DocumentTypeEnum.IssuedDebitNote);
+						await DownloadNumericalSeries<IssuedInvoiceCreditNoteNumericalSerie>(DocumentTypeEnum.IssuedInvoiceCreditNote);
+						await DownloadNumericalSeries<IssuedInvoiceDebitNoteNumericalSerie>(DocumentTypeEnum.IssuedInvoiceDebitNote);
 					}
 					else
 					{
-						await DownloadNumericalSeries<IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedCorrectiveTaxDocument);
+						await DownloadNumericalSeries<IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument);
 					}
 				}
 
@@ -460,11 +460,11 @@ namespace Pohoda.Core
 				}
 				if (AppFeatureDetection.IsAdvanceInvoiceSupported)
 				{
-					await DownloadNumericalSeries<AdvanceInvoiceNumericalSerie>(DocumentTypeEnum.IssuedAdvanceInvoice);
+					await DownloadNumericalSeries<AdvanceInvoiceNumericalSerie>(DocumentTypeEnum.AdvanceInvoice);
 				}
 				if (AppFeatureDetection.IsAdvanceInvoiceTaxDocumentSupported)
 				{
-					await DownloadNumericalSeries<AdvanceInvoiceTaxDocumentNumericalSerie>(DocumentTypeEnum.IssuedAdvanceInvoiceTaxDocument);
+					await DownloadNumericalSeries<AdvanceInvoiceTaxDocumentNumericalSerie>(DocumentTypeEnum.AdvanceInvoiceTaxDocument);
 				}
 				if (AppFeatureDetection.IsReceiptCashTransactionSupported)
 				{

@@ -31,6 +31,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using Activity = Pohoda.Core.DataModels.Activity;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -330,7 +331,7 @@ namespace Pohoda.Core
 			where TNumericalSeries : NumericalSeriesBase, new()
 		{
 			var response = await Mvx.IoCProvider.Resolve<INumericalSeriesApiClient<TNumericalSeries>>()
-				.GetModifiedNumericalSeriesList(documentType, null, cancellationToken: CancellationToken.None);
+				.GetModifiedNumericalSeriesList(documentType, null, token: CancellationToken.None);
 
 			if (!response.IsSuccess)
 			{

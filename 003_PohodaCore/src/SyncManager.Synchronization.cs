@@ -20,7 +20,6 @@ using Pohoda.Core.Api.SyncableEntities;
 using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
@@ -32,6 +31,7 @@ using Pohoda.Core.Util;
 using Velsara.Common.Constants.Enums;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using Velsara.Common.Extensions;
+using Velsara.Common.Util;
 using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core
@@ -432,7 +432,7 @@ namespace Pohoda.Core
         /// stores them. The date becomes the server time of the first page once all pages are
         /// stored; a failed page leaves it, so the next synchronization asks again.
         /// </summary>
-        private async Task DownloadChanges<T>(string downloadMessage) where T : class, ISyncableEntity, new()
+        private async Task DownloadChanges<T>(string downloadMessage) where T : class, ISyncStatusSupport, IGuidSupport, new()
         {
             if (Status != SyncStatus.InProgress)
             {
@@ -459,7 +459,7 @@ namespace Pohoda.Core
         }
 
         private async Task<(bool IsSuccess, DateTimeOffset? ServerTime, int DownloadedCount)> DownloadChangesPagedBySkip<T>(DateTimeOffset? syncDate)
-            where T : class, ISyncableEntity, new()
+            where T : class, ISyncStatusSupport, IGuidSupport, new()
         {
             var apiClient = Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<T>>();
             DateTimeOffset? serverTime = null;
@@ -499,7 +499,7 @@ namespace Pohoda.Core
         /// from there; it is cleared once all pages are stored.
         /// </summary>
         private async Task<(bool IsSuccess, DateTimeOffset? ServerTime, int DownloadedCount)> DownloadChangesPagedByRowId<T>(DateTimeOffset? syncDate)
-            where T : class, ISyncableEntity, new()
+            where T : class, ISyncStatusSupport, IGuidSupport, new()
         {
             var apiClient = Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<T>>();
             var lastRowId = SettingsProvider.CompanySettings.GetLastRowId<T>(EntitySyncTypeEnum.DownloadChangedEntities);
@@ -542,16 +542,11 @@ namespace Pohoda.Core
             }
         }
 
-        private async Task SaveDownloadedEntities<T>(List<T> entities) where T : class, ISyncableEntity, new()
+        private async Task SaveDownloadedEntities<T>(List<T> entities) where T : class, ISyncStatusSupport, IGuidSupport, new()
         {
             if (entities.Count == 0)
             {
                 return;
-            }
-
-            foreach (var entity in entities)
-            {
-                entity.MarkAsSynchronized();
             }
 
             SyncPerformanceService?.StartDbInsertSyncPerformanceStopwatch<T>();
@@ -563,7 +558,7 @@ namespace Pohoda.Core
         /// Removes locally what the server deleted since the last date. Nothing is asked before
         /// the entity's changes were downloaded once.
         /// </summary>
-        private async Task DownloadDeletes<T>(string downloadMessage) where T : class, ISyncableEntity, new()
+        private async Task DownloadDeletes<T>(string downloadMessage) where T : class, ISyncStatusSupport, IGuidSupport, new()
         {
             if (Status != SyncStatus.InProgress)
             {
@@ -815,7 +810,6 @@ namespace Pohoda.Core
                 return false;
             }
 
-            response.Data.ForEach(x => x.MarkAsSynchronized());
             await Mvx.IoCProvider.Resolve<ISyncableEntityService<T>>().ReplaceAllEntitiesWhenDownloadedFromApiAsync(response.Data, _tokenSource.Token);
             return true;
         }

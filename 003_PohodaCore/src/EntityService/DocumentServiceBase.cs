@@ -130,7 +130,7 @@ namespace Pohoda.Core.EntityService
 
             // A null summary from the repository becomes an error result, not an empty list.
             return sumarize == null
-                ? CommonOperationResult.ErrorWithValue<List<SummaryResultModel>>(SharedStrings.FailedProcessSummaryOfDocuments)
+                ? CommonOperationResult.Error<List<SummaryResultModel>>(SharedStrings.FailedProcessSummaryOfDocuments)
                 : CommonOperationResult.OkWithValue(sumarize);
         }
 

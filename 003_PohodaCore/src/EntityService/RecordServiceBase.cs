@@ -141,7 +141,7 @@ namespace Pohoda.Core.EntityService
         /// Every database call goes through these helpers: they run on the thread pool and hold the
         /// connection lock, so only one operation uses the shared connection at a time.
         /// </summary>
-        public Task ExecuteAsyncInTransaction(Action action, CancellationToken token)
+        public Task ExecuteAsyncInTransaction(Action action, CancellationToken token = default)
         {
             return Task.Run(() =>
                 {
@@ -189,7 +189,7 @@ namespace Pohoda.Core.EntityService
             }, token);
         }
 
-        public Task<TResult> ExecuteAsyncInTransaction<TResult>(Func<TResult> action, CancellationToken token)
+        public Task<TResult> ExecuteAsyncInTransaction<TResult>(Func<TResult> action, CancellationToken token = default)
         {
             return Task.Run(() =>
             {

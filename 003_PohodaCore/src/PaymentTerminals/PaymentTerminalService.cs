@@ -29,7 +29,7 @@ namespace Pohoda.Core.PaymentTerminals
 
 			// Platny paymentType i bankAccount - status se neplatny na ceka
 			if (!newBankAccountGuid.IsNullOrEmpty()
-				&& saleVoucherPayment.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.NotUsed))
+				&& saleVoucherPayment.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.DoNotSend))
 			{
 				// A usable card account was found for a payment not yet routed to the terminal, so
 				// it waits to be sent.
@@ -42,7 +42,7 @@ namespace Pohoda.Core.PaymentTerminals
 			{
 				// No usable account any more, so a payment still waiting is taken off the terminal
 				// and its account cleared.
-				saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.NotUsed;
+				saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend;
 				saleVoucherPayment.BankAccountGuid = null;
 			}
 		}
@@ -171,7 +171,7 @@ namespace Pohoda.Core.PaymentTerminals
 
 				// The variable symbol returned by the terminal is kept on the payment only on
 				// success.
-				saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.Successful;
+				saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.Success;
 				saleVoucherPayment.VariableSymbol = paymentResult.VariableSymbol;
 				LogEventWithAttributes("SuccessfullyEventName", App.Session.DeviceSettings.PaymentTerminalType.ToString());
 				return CommonOperationResult.Ok();

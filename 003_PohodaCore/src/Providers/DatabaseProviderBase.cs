@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Nito.AsyncEx;
 using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Polly;
 using SQLite;

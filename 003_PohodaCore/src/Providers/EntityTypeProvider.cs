@@ -56,9 +56,9 @@ namespace Pohoda.Core.Providers
             {
                 // The same numerical series type is synchronized once per document type passed as
                 // the filter parameter.
-                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.PaidAdvanceInvoice.ToString());
-                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.PrepaymentInvoice.ToString());
-                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.FinalInvoice.ToString());
+                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.SaleVoucher.ToString());
+                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.MoneyCompensationCashTransaction.ToString());
+                yield return (typeof(SaleVoucherNumericalSerie), MethodFilterParameter: DocumentTypeEnum.MoneyCompensationExpenseCashTransaction.ToString());
             }
 
             if (AppFeatureDetection.IsReceiptCashTransactionSupported)

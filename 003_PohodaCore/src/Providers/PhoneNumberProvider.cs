@@ -1,5 +1,6 @@
 using Pohoda.Core.Constants;
 using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Providers.Enums;
 using Pohoda.Core.Util;

@@ -1,4 +1,5 @@
 using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Providers.Enums;
 using Pohoda.Core.Util;

@@ -65,7 +65,7 @@ namespace Pohoda.Core.Repository
         public int GetNewNotSynchronizedEntityCount()
         {
             return GetQuery()
-                .Count(x => (int)x.SyncStatus == (int)ItemSyncStatusFlags.Created);
+                .Count(x => (int)x.SyncStatus == (int)ItemSyncStatus.NEW);
         }
     }
 }

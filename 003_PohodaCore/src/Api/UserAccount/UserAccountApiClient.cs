@@ -15,6 +15,7 @@ using Pohoda.Core.Api.UserAccount.Models;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;

@@ -55,9 +55,8 @@ namespace Pohoda.Core.EntityService.Services
                 return;
             }
 
-            var parentIds = itemTemplateSuitesAndCompletes
-                .Select(x => x.Guid)
-                .ToHashSet();
+            var parentIds = Enumerable.ToHashSet(itemTemplateSuitesAndCompletes
+                .Select(x => x.Guid));
             // Stock rows and parent-child links are fetched once for all parents, so the
             // per-template loop below makes no further queries.
             var itemTemplateAvailableQuantityHolders = this.Repository.GetItemTemplateAvailableQuantityInfoListByParentIds(parentIds);

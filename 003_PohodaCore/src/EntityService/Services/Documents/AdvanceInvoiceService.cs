@@ -122,7 +122,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
             }
             else
             {
-                if (App.Session.Company.PayerType == PayerTypeEnum.NonPayer)
+                if (App.Session.Company.PayerType == PayerTypeEnum.NotVatPayer)
                 {
                     return status;
                 }
@@ -137,7 +137,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                     // the 16th gives 15 days, still within; on the 17th it gives 16 days, which is
                     // late.
                     var daysDifference = (DateTime.Today.Date - advanceInvoicePaymentDate.Date).TotalDays;
-                    status = daysDifference <= 15 ? AdvanceInvoiceTaxDocumentCreationStatusEnum.AllPaymentsToDayWithin15Days : AdvanceInvoiceTaxDocumentCreationStatusEnum.AllPaymentsToDayLate;
+                    status = daysDifference <= 15 ? AdvanceInvoiceTaxDocumentCreationStatusEnum.AllPaymentsWithoutAdvanceInvoiceTaxDocumentBefore15Days : AdvanceInvoiceTaxDocumentCreationStatusEnum.AllPaymentsWithoutAdvanceInvoiceTaxDocumentAfter15Days;
                 }
             }
             return status;

@@ -142,16 +142,16 @@ namespace Pohoda.Core.EntityService.Services.Documents
                     // Invoice types not listed here leave their liquidation untouched.
                     switch (invoiceType)
                     {
-                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.issuedInvoice:
+                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoice:
                             MarkLiquidationAsDeleted<IssuedInvoice, IssuedInvoiceItem, IssuedInvoiceLiquidation>(item.InvoiceLiquidationGuid.Value);
                             break;
-                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.issuedInvoiceCorrectiveTaxDocument:
+                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                             MarkLiquidationAsDeleted<IssuedInvoiceCorrectiveTaxDocument, IssuedInvoiceCorrectiveTaxDocumentItem, IssuedInvoiceCorrectiveTaxDocumentLiquidation>(item.InvoiceLiquidationGuid.Value);
                             break;
-                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.issuedCreditNote:
+                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceCreditNote:
                             MarkLiquidationAsDeleted<IssuedInvoiceCreditNote, IssuedInvoiceCorrectiveTaxDocumentItem, IssuedInvoiceCreditNoteLiquidation>(item.InvoiceLiquidationGuid.Value);
                             break;
-                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.issuedInvoiceDebitNote:
+                        case Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoiceDebitNote:
                             MarkLiquidationAsDeleted<IssuedInvoiceDebitNote, IssuedInvoiceCorrectiveTaxDocumentItem, IssuedInvoiceDebitNoteLiquidation>(item.InvoiceLiquidationGuid.Value);
                             break;
                     }

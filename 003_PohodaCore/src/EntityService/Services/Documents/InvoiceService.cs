@@ -316,8 +316,8 @@ namespace Pohoda.Core.EntityService.Services.Documents
                         // Created; otherwise it becomes PartiallyDelivered. This can downgrade a
                         // Finished order to PartiallyDelivered.
                         receivedOrder.OrderStatus = notDeliveredItems.Count() == receivedOrder.Items.Count
-                            ? OrderStatusEnum.Created
-                            : OrderStatusEnum.PartiallyDelivered;
+                            ? OrderStatusEnum.Unfinished
+                            : OrderStatusEnum.PartiallyFinished;
 
                         documetsToUpdate.AddIfNotExists(receivedOrder);
                         // An order item Guid belongs to a single order, so the search stops at the
@@ -378,8 +378,8 @@ namespace Pohoda.Core.EntityService.Services.Documents
                         // If every slip item has TransferredQuantity 0, the slip goes back to
                         // Created; otherwise it becomes PartiallyTransferred.
                         issueSlip.IssueSlipStatus = notDeliveredItems.Count() == issueSlip.Items.Count
-                            ? IssueSlipStatusEnum.Created
-                            : IssueSlipStatusEnum.PartiallyTransferred;
+                            ? IssueSlipStatusEnum.Unfinished
+                            : IssueSlipStatusEnum.PartiallyFinished;
 
                         documetsToUpdate.AddIfNotExists(issueSlip);
                         break;

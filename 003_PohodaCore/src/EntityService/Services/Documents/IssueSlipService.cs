@@ -186,7 +186,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                         // If every item is back to 0 delivered, the order returns to
                         // PermanentDocument; otherwise it becomes PartiallyFinished. For example,
                         // with 2 of 3 items at 0 it is PartiallyFinished.
-                        receivedOrder.OrderStatus = zeroDeliveredItems.Count() == receivedOrder.Items.Count ? OrderStatusEnum.PermanentDocument : OrderStatusEnum.PartiallyFinished;
+                        receivedOrder.OrderStatus = zeroDeliveredItems.Count() == receivedOrder.Items.Count ? OrderStatusEnum.PermanentOrder : OrderStatusEnum.PartiallyFinished;
 
                         // An order touched by several slip items is saved only once.
                         receivedOrdersForUpdate.AddIfNotExists(receivedOrder);

@@ -206,7 +206,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 						// is back to exactly zero; any other remainder leaves it
 						// PartiallyFinished.
 						receiveOrder.OrderStatus = zeroDeliveredItems.Count() == receiveOrder.Items.Count
-							? OrderStatusEnum.NotFinished
+							? OrderStatusEnum.Unfinished
 							: OrderStatusEnum.PartiallyFinished;
 
 						updatedReceiveOrders.AddIfNotExists(receiveOrder);
@@ -264,7 +264,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 						// The slip returns to NotFinished only when all of its items are back to
 						// zero transferred; otherwise it stays PartiallyFinished.
 						issueSlip.IssueSlipStatus = zeroTransferredQuantityItems.Count() == issueSlip.Items.Count
-							? IssueSlipStatusEnum.NotFinished
+							? IssueSlipStatusEnum.Unfinished
 							: IssueSlipStatusEnum.PartiallyFinished;
 
 						updatedIssueSlips.AddIfNotExists(issueSlip);

@@ -10,6 +10,6 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
         /// Tells the shared base which invoice type this series serves: corrective tax documents
         /// for issued invoices.
         /// </summary>
-        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.InvoiceCorrTaxDocumentEnum;
+        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
     }
 }

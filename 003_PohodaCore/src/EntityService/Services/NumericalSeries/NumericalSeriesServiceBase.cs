@@ -6,6 +6,7 @@ using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.EntityService.Services.NumericalSeries;
 using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Repository.Repositories.NumericalSeries;
 using Velsara.Common.Constants.Enums;

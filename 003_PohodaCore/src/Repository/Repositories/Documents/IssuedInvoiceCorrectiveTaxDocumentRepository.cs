@@ -12,12 +12,12 @@ namespace Pohoda.Core.Repository.Repositories.Documents
     public class IssuedInvoiceCorrectiveTaxDocumentRepository : IssuedInvoiceRepositoryBase<IssuedInvoiceCorrectiveTaxDocument, IssuedInvoiceCorrectiveTaxDocumentItem>
     {
         /// <summary>
-        /// Narrows the shared invoice table to the CorrTaxRcvdDoc type. Every query built on
+        /// Narrows the shared invoice table to the corrective tax document type. Every query built on
         /// GetQuery inherits this filter.
         /// </summary>
         public override TableQuery<IssuedInvoiceCorrectiveTaxDocument> GetQuery()
         {
-            return base.GetQuery().Where(x => x.InvoiceType == DocumentTypeEnum.CorrTaxRcvdDoc);
+            return base.GetQuery().Where(x => x.InvoiceType == InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument);
         }
     }
 }

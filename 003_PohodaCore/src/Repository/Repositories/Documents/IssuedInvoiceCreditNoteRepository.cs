@@ -9,11 +9,11 @@ namespace Pohoda.Core.Repository.Repositories.Documents
     public class IssuedInvoiceCreditNoteRepository : IssuedInvoiceRepositoryBase<IssuedInvoiceCreditNote, IssuedInvoiceCorrectiveTaxDocumentItem>
     {
         /// <summary>
-        /// Keeps only CreditNote rows of the shared table. Derived queries inherit this filter.
+        /// Keeps only credit note rows of the shared table. Derived queries inherit this filter.
         /// </summary>
         public override TableQuery<IssuedInvoiceCreditNote> GetQuery()
         {
-            return base.GetQuery().Where(x => x.InvoiceType == DocumentTypeEnum.CreditNote);
+            return base.GetQuery().Where(x => x.InvoiceType == InvoiceTypeEnum.IssuedInvoiceCreditNote);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         /// </summary>
         public override TableQuery<IssuedInvoiceDebitNote> GetQuery()
         {
-            return base.GetQuery().Where(x => x.InvoiceType == DocumentTypeEnum.DebitNote);
+            return base.GetQuery().Where(x => x.InvoiceType == InvoiceTypeEnum.IssuedInvoiceDebitNote);
         }
     }
 }

@@ -8,6 +8,6 @@ namespace Pohoda.Core.Repository.Repositories.NumericalSeries
 	    /// <summary>
 	    /// Tells the shared corrective-document base which invoice type this series serves.
 	    /// </summary>
-	    public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.IssuedCorrectiveTaxDocument;
+	    public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
 	}
 }

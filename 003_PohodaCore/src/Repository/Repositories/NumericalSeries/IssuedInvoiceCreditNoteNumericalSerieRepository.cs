@@ -8,6 +8,6 @@ namespace Pohoda.Core.Repository.Repositories.NumericalSeries
         /// <summary>
         /// Sets the credit-note invoice type that the corrective base repository works with.
         /// </summary>
-        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.CreditNote;
+        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.IssuedInvoiceCreditNote;
     }
 }

@@ -8,6 +8,6 @@ namespace Pohoda.Core.Repository.Repositories.NumericalSeries
         /// <summary>
         /// Sets the debit-note invoice type that the corrective base repository works with.
         /// </summary>
-        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.DebitNote;
+        public override InvoiceTypeEnum InvoiceType => InvoiceTypeEnum.IssuedInvoiceDebitNote;
     }
 }

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace Pohoda.Core.Api.SyncableEntities.Documents.Invoices
 {
-	public class InvoiceApiClient : SyncableEntityApiClientBase<Invoice>
+	public class InvoiceApiClient : SyncableEntityWithAdditionalInfoListApiClient<Invoice>
 	{
 		/// <summary>
 		/// Sends the concept invoice and order guids; the server returns the concept with the
