@@ -59,17 +59,18 @@ namespace Pohoda.Core.DataTypes
             IsMenuButtonHighlightedAfterSelection = false;
         }
 
-        public MenuItemInfo(string title, MainMenuItemTypeEnum menuItemType, Type targetViewModel, string identifier = null)
+        public MenuItemInfo(string title, MainMenuItemTypeEnum menuItemType, Type viewModelType, NavigationParentItemDetail viewModelParam = null, string identifier = null)
         {
+            Type targetViewModel = viewModelType;
             Title = title;
             MenuItemType = menuItemType;
             Action = () =>
             {
                 ClearParentViewModelsAndDoAction(() =>
                 {
-                    // Navigates with a new, empty NavigationParentItemDetail each time it is
-                    // invoked.
-                    Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(targetViewModel, new NavigationParentItemDetail());
+                    // Navigates with the given parameter, else with a new, empty
+                    // NavigationParentItemDetail each time it is invoked.
+                    Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(targetViewModel, viewModelParam ?? new NavigationParentItemDetail());
                 });
             };
             TargetViewModelType = targetViewModel;

@@ -1,3 +1,4 @@
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using MvvmCross;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;

@@ -1,3 +1,4 @@
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

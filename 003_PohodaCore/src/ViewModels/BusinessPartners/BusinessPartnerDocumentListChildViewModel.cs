@@ -277,6 +277,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 		/// The detail view model is chosen by the document's type, and only the Guid is passed to
 		/// it.
 		/// </summary>
+		private static T Resolve<T>() where T : class => Mvx.IoCProvider.Resolve<T>();
+
 		protected override async Task ItemSelectedAction(IDocument item)
 		{
 			var parentDataMessage = new NavigationParentItemDetail

@@ -1,3 +1,4 @@
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Plugin.Connectivity;
@@ -257,7 +258,7 @@ namespace Pohoda.Core.ViewModels.Documents
                         {
                             //cannot edit advance invoice, some of its homecurrency amount is in income
                             //so amount to pay is calc differenlty
-                            i.CanEditLiquidatedAmount = i.DocumentType != DocumentTypeEnum.ADVANCE_INVOICE;
+                            i.CanEditLiquidatedAmount = i.DocumentType != DocumentTypeEnum.AdvanceInvoice;
                             currentSearchedItemIds.Add(i.Guid);
                             currentSearchedItems.Add(i);
                         }
@@ -309,40 +310,40 @@ namespace Pohoda.Core.ViewModels.Documents
         /// </summary>
         private async Task<LiquidatedDocumentGridRow> CreateLiquidatedDocumentRow(LiquidatedDocumentInfo liquidatedDocumentInfo)
         {
-            if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ISSUED_INVOICE)
+            if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.IssuedInvoice)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<IssuedInvoice>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.IssuedInvoice>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
-            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ADVANCE_INVOICE)
+            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.AdvanceInvoice)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<AdvanceInvoice>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.AdvanceInvoice>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
-            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ISSUED_INVOICE_CORRECTIVE)
+            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<IssuedInvoiceCorrectiveTaxDocument>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
-            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ISSUED_INVOICE_CREDIT)
+            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.IssuedInvoiceCreditNote)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<IssuedInvoiceCreditNote>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.IssuedInvoiceCreditNote>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
-            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ISSUED_INVOICE_DEBIT)
+            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.IssuedInvoiceDebitNote)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<IssuedInvoiceDebitNote>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.IssuedInvoiceDebitNote>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
-            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.RECEIVED_INVOICE)
+            else if (liquidatedDocumentInfo.DocumentType == DocumentTypeEnum.ReceivedInvoice)
             {
                 return await Mvx.IoCProvider.Resolve<DocumentLiquidationByCashTransactionServiceResolver>()
-                    .GetDocumentLiquidationServiceTypeByEntityType<ReceivedInvoice>()
+                    .GetDocumentLiquidationServiceTypeByEntityType<DataModels.Documents.ReceivedInvoice>()
                     .CreateLiquidatedDocumentGridRow(liquidatedDocumentInfo.Guid);
             }
 
@@ -363,7 +364,7 @@ namespace Pohoda.Core.ViewModels.Documents
                         item.RestToPay = 0;
                         MarkItemSelected(item, isSelected: true);
                     }
-                    else if (AppInfo.Instance.Platform == ApplicationPlatform.Ios || item.DocumentType.IsAnyIssuedInvoiceType() || item.DocumentType.In(DocumentTypeEnum.ADVANCE_INVOICE))
+                    else if (AppInfo.Instance.Platform == ApplicationPlatform.Ios || item.DocumentType.IsAnyIssuedInvoiceType() || item.DocumentType.In(DocumentTypeEnum.AdvanceInvoice))
                     {
                         //on iOS rows can be deselected without showing the dialog
                         //or if the document is invoice or advance invoice
@@ -376,7 +377,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
                     //select = to change amount to pay
                     //deselet = to reset pay value (but check if disable the event in such case)
-                    if (AppInfo.Instance.Platform == ApplicationPlatform.Android && item.DocumentType.In(DocumentTypeEnum.ISSUED_INVOICE, DocumentTypeEnum.RECEIVED_INVOICE))
+                    if (AppInfo.Instance.Platform == ApplicationPlatform.Android && item.DocumentType.In(DocumentTypeEnum.IssuedInvoice, DocumentTypeEnum.ReceivedInvoice))
                     {
                         var dialogService = Mvx.IoCProvider.Resolve<IEnterDocumentLiquidatedAmountDialogService>();
 

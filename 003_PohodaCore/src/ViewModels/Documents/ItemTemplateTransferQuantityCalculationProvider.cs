@@ -20,16 +20,16 @@ namespace Pohoda.Core.ViewModels.Documents
 			// with -1 add stock and may start from a negative availability.
 			ItemTemplateQuantityIdentifierDictionary[typeof(ReceiptCashTransaction)] = CreateWithPositiveCoefficient();
 			ItemTemplateQuantityIdentifierDictionary[typeof(ExpenseCashTransaction)] = CreateWithNegativeCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(IssuedInvoice)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(IssuedInvoiceCorrectiveTaxDocument)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(IssuedInvoiceCreditNote)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(IssuedInvoiceDebitNote)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(AdvanceInvoice)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.IssuedInvoice)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.IssuedInvoiceCreditNote)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.IssuedInvoiceDebitNote)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.AdvanceInvoice)] = CreateWithPositiveCoefficient();
 			ItemTemplateQuantityIdentifierDictionary[typeof(ReceivedOrder)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(SaleVoucher)] = CreateWithPositiveCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.SaleVoucher)] = CreateWithPositiveCoefficient();
 			ItemTemplateQuantityIdentifierDictionary[typeof(IssuedOffer)] = CreateWithPositiveCoefficient();
 			ItemTemplateQuantityIdentifierDictionary[typeof(IssueSlip)] = CreateWithPositiveCoefficient();
-			ItemTemplateQuantityIdentifierDictionary[typeof(ReceivedInvoice)] = CreateWithNegativeCoefficient();
+			ItemTemplateQuantityIdentifierDictionary[typeof(DataModels.Documents.ReceivedInvoice)] = CreateWithNegativeCoefficient();
 		}
 
 		private ItemTemplateCalculationQuantityHolder CreateWithPositiveCoefficient() => new ItemTemplateCalculationQuantityHolder(1, false);

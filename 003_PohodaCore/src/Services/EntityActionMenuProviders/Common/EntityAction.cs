@@ -19,11 +19,11 @@ namespace Pohoda.Core.Services.EntityActionMenuProviders.Common
         /// <summary>
         /// The handler is stored as given and run only when the user picks the entry.
         /// </summary>
-        public EntityAction(string name, Func<Task> action, ActionTypeEnum type = ActionTypeEnum.Neutral)
+        public EntityAction(string text, Func<Task> action, ActionTypeEnum actionType = ActionTypeEnum.Neutral)
         {
-            Name = name;
+            Name = text;
             Action = action;
-            Type = type;
+            Type = actionType;
         }
     }
 }

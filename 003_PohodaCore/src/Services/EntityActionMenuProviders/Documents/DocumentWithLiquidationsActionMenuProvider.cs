@@ -1,3 +1,4 @@
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using System.Threading.Tasks;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,12 @@ using MvvmCross.ViewModels;
 
 namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 {
+    using ReceivedInvoice = Pohoda.Core.DataModels.Documents.ReceivedInvoice;
+    using IssuedInvoiceDebitNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceDebitNote;
+    using IssuedInvoiceCreditNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceCreditNote;
+    using IssuedInvoiceCorrectiveTaxDocument = Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
+    using IssuedInvoice = Pohoda.Core.DataModels.Documents.IssuedInvoice;
+    using AdvanceInvoice = Pohoda.Core.DataModels.Documents.AdvanceInvoice;
     public abstract class CashTransactionViewModel<TDocument,
             TDocumentItem,
             TCasTransactionViewModel,

@@ -1,3 +1,4 @@
+using InvoiceTypeEnum = Velsara.Common.Constants.Enums.InvoiceTypeEnum;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -39,6 +39,9 @@ using MvvmCross.Plugin.Messenger;
 
 namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
 {
+  using IssuedInvoiceDebitNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceDebitNote;
+  using IssuedInvoiceCreditNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceCreditNote;
+  using IssuedInvoiceCorrectiveTaxDocument = Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
   public class IssuedInvoiceViewModel : IssuedInvoiceViewModelBase<Pohoda.Core.DataModels.Documents.IssuedInvoice, Pohoda.Core.DataModels.DocumentItems.IssuedInvoiceItem, IssuedInvoiceLiquidationViewModel, IssuedInvoiceViewModel, IssuedInvoiceNumericalSerie, IssuedInvoiceFactory, IssuedInvoiceItemViewModel, Pohoda.Core.DataModels.Liquidations.IssuedInvoiceLiquidation>
   {
     private MvxSubscriptionToken onIssuedInvoiceCorrectiveTaxDocumentChangeSubscriptionToken;

@@ -1,3 +1,4 @@
+using ChoiceDialogService = Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,3 +1,4 @@
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -153,7 +154,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions.ReceiptCashTransacti
 		{
 			var liquidatedInvoices = Data.Items.Where(i => i.InvoiceGuid != null)
 				.GroupBy(i => i.InvoiceGuid.Value)
-				.Select(g => new LiquidatedDocumentInfo(g.Key, DocumentTypeEnum.Issued, g.Sum(i => i.Price + i.PriceVAT)));
+				.Select(g => new LiquidatedDocumentInfo(g.Key, DocumentTypeEnum.IssuedInvoice, g.Sum(i => i.Price + i.PriceVAT)));
 
 			var liquidatedAdvanceInvoices = Data.Items.Where(i => i.AdvanceInvoiceGuid != null)
 				.GroupBy(i => i.AdvanceInvoiceGuid.Value)
