@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using MvvmCross;
-using Pohoda.Core.Logging.LogProvider;
+using static Pohoda.Core.Logging.LogProvider;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Files;

@@ -684,7 +684,7 @@ namespace Pohoda.Core.Export
 
             PdfQrCodeManager = Mvx.IoCProvider.Resolve<IPdfQrCodeManager>();
             var qrCodeInitData = Mvx.IoCProvider.Resolve<QrCodeService>().CreateQrCodeInitData(this, pdfAdditionalData, invoice);
-            var qrCodeService = Mvx.IoCProvider.Resolve<IStwQrCodeService>();
+            var qrCodeService = Mvx.IoCProvider.Resolve<IAlredorQrCodeService>();
             qrCodeService.InitializeQrCodeService(qrCodeInitData);
             // The QR image is kept on PdfAdditionalData so the same PNG is handed to the QR code
             // manager.

@@ -24,7 +24,7 @@ using Pohoda.Core.Services.Settings.Models;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;

@@ -9,7 +9,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.Settings;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;

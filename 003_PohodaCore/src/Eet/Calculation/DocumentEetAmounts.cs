@@ -4,7 +4,7 @@ namespace Pohoda.Core.Eet.Calculation
 {
     /// <summary>
     /// VO - objekt uchovávající property dle <see cref="IEetSaleAmounts"/>, které mají položky
-    /// <see cref="IStwEetDocument.Items"/> pro každé jednotlivé <see cref="IStwEetDocumentItem.StwVatRateType"/>
+    /// <see cref="IAlredorEetDocument.Items"/> pro každé jednotlivé <see cref="IAlredorEetDocumentItem.AlredorVatRateType"/>
     /// </summary>
     public class DocumentEetAmounts
     {

@@ -4,18 +4,18 @@ using Velsara.Eet.Models.Interfaces;
 namespace Pohoda.Core.Eet.Calculation
 {
     /// <summary>
-    /// <see cref="IStwEetDocument"/> implementace, obsahuje vlastní logiku pro přepočtení
+    /// <see cref="IAlredorEetDocument"/> implementace, obsahuje vlastní logiku pro přepočtení
     /// <see cref="IEetSaleAmounts"/>, které na základě typu položky
-    /// (<see cref="IStwEetDocumentItem.StwVatRateType"/>), vatRate, rsv atp.
+    /// (<see cref="IAlredorEetDocumentItem.AlredorVatRateType"/>), vatRate, rsv atp.
     /// </summary>
-    public class StwEetDocument : IStwEetDocument
+    public class StwEetDocument : IAlredorEetDocument
     {
         /// <summary>
         /// A plain data holder; the amounts are not recomputed from Items here, whoever fills them
         /// must keep them consistent.
         /// </summary>
         public decimal RoundingAmount { get; set; }
-        public IEnumerable<IStwEetDocumentItem> Items { get; set; }
+        public IEnumerable<IAlredorEetDocumentItem> Items { get; set; }
         public decimal? SaleTotalAmount { get; set; }
         public decimal? BasicVatRateTotalTaxBase { get; set; }
         public decimal? BasicVatRateTotalVat { get; set; }

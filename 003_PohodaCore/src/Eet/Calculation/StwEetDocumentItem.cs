@@ -4,10 +4,10 @@ using Velsara.Eet.Models.Interfaces;
 namespace Pohoda.Core.Eet.Calculation
 {
     /// <summary>
-    /// Implementace <see cref="IStwEetDocumentItem"/>, obsahuje pouze potřebné property pro EET, které
+    /// Implementace <see cref="IAlredorEetDocumentItem"/>, obsahuje pouze potřebné property pro EET, které
     /// jsou používeny pro přepočítaní <see cref="IEetSaleAmounts"/> v <see cref="StwEetDocument"/>
     /// </summary>
-    public class StwEetDocumentItem : IStwEetDocumentItem
+    public class StwEetDocumentItem : IAlredorEetDocumentItem
     {
         /// <summary>
         /// Only the values the EET amount calculation reads; nothing here keeps PriceWithVat equal
@@ -15,8 +15,8 @@ namespace Pohoda.Core.Eet.Calculation
         /// </summary>
         public decimal Price { get; set; }
         public bool ReverseCharge { get; set; }
-        public StwEetItemType StwEetItemType { get; set; }
-        public StwVatRateType StwVatRateType { get; set; }
+        public AlredorEetItemType AlredorEetItemType { get; set; }
+        public AlredorVatRateType AlredorVatRateType { get; set; }
         public decimal Vat { get; set; }
 
         public decimal PriceWithVat

@@ -22,7 +22,7 @@ namespace Pohoda.Core.Services.Calculations
     {
         protected VatCalculationMethodDeterminingInfo VatCalculationMethodDeterminingInfo;
 
-        private AlredorDocumentCalculationService alredorDocumentCalculationService;
+        private StwDocumentCalculationService alredorDocumentCalculationService;
         private DocumentRoundingInfo defaultRoundingInfo;
         private IRoundingService roundingService;
         private IForeignCurrencyConverter foreignCurrencyConverter;
@@ -37,7 +37,7 @@ namespace Pohoda.Core.Services.Calculations
         /// Created on first use from the info present at that moment;
         /// InitializeVatCalculationMethodDeterminingInfo after that has no effect on this instance.
         /// </summary>
-        protected AlredorDocumentCalculationService AlredorDocumentCalculationService
+        protected StwDocumentCalculationService AlredorDocumentCalculationService
         {
             get
             {

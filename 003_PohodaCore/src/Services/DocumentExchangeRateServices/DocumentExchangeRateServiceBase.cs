@@ -10,7 +10,6 @@ using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
-using Pohoda.Core.ViewModels.ViewModelParts;
 
 namespace Pohoda.Core.Services.DocumentExchangeRateServices
 {

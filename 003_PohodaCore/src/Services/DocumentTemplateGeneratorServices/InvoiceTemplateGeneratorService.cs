@@ -2,7 +2,6 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.DocumentTemplates;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.NumericalSeries;
 using System;

@@ -1,5 +1,5 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.Services.Isdoc.Models;
+using Velsara.Isdoc.DataModels;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Services.Isdoc

@@ -1,5 +1,6 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
+using Velsara.Isdoc.DataModels;
 
 namespace Pohoda.Core.Services.Isdoc
 {

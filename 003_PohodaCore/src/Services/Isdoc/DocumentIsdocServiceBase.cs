@@ -19,6 +19,7 @@ using Velsara.Common;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
+using Velsara.Isdoc.DataModels;
 using Velsara.Isdoc.Services;
 using System;
 using System.Collections.Generic;
@@ -26,6 +27,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ItemType = Velsara.Isdoc.DataModels.ItemType;
 
 namespace Pohoda.Core.Services.Isdoc
 {

@@ -7,6 +7,7 @@ using Pohoda.Core.EntityService.Services.Documents;
 using SQLite;
 using Velsara.Calculations.Constants;
 using Velsara.Common.Extensions;
+using Velsara.Isdoc.DataModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

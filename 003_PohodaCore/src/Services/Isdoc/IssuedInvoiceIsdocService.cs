@@ -5,6 +5,7 @@ using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Extensions;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Extensions;
+using Velsara.Isdoc.DataModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

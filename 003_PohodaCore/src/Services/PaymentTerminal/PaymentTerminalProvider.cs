@@ -1,6 +1,4 @@
-using Pohoda.Core.Services.Resources.Keys;
 using Pohoda.Core.Util;
-using Velsara.Terminals.Adapters;
 using Velsara.Terminals.Models;
 using Velsara.Terminals.Providers;
 using System.Collections.Generic;

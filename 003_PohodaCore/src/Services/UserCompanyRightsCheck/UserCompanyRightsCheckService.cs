@@ -12,7 +12,7 @@ using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services.RecordCountLimit;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Common.Extensions;
 
 namespace Pohoda.Core.Services.UserCompanyRightsCheck

@@ -90,7 +90,7 @@ namespace Pohoda.Core.Eet.Calculation.Services
         /// themselves.
         /// </summary>
         private DocumentEetAmounts GetEetSumsFromStwDocument(
-            IStwEetDocument stwEetDocument) =>
+            IAlredorEetDocument stwEetDocument) =>
             new()
             {
                 BasicVatRateTotalTaxBase = stwEetDocument.BasicVatRateTotalTaxBase,
@@ -112,14 +112,14 @@ namespace Pohoda.Core.Eet.Calculation.Services
         /// <summary>
         /// A missing rounding amount counts as zero.
         /// </summary>
-        private IStwEetDocument CreateStwEetDocument(TDocument document) =>
+        private IAlredorEetDocument CreateStwEetDocument(TDocument document) =>
             new StwEetDocument
             {
                 Items = CreateItems(document),
                 RoundingAmount = ((Document<TDocumentItem>)document).RoundingAmount.GetValueOrDefault()
             };
 
-        private IEnumerable<IStwEetDocumentItem> CreateItems(TDocument document) =>
+        private IEnumerable<IAlredorEetDocumentItem> CreateItems(TDocument document) =>
             FilterRelevantDocumentItems(document)
                 .Select(CreateStwEetDocumentItem);
 
@@ -127,11 +127,11 @@ namespace Pohoda.Core.Eet.Calculation.Services
         /// Item type and VAT rate type are converted from the document's own enums. Price and Vat
         /// are per-item amounts, while PriceWithVat is the item total.
         /// </summary>
-        private IStwEetDocumentItem CreateStwEetDocumentItem(TDocumentItem documentItem) =>
+        private IAlredorEetDocumentItem CreateStwEetDocumentItem(TDocumentItem documentItem) =>
             new StwEetDocumentItem
             {
-                StwEetItemType = documentItem.GetStwEetItemTypeFromEetItemType(),
-                StwVatRateType = documentItem.GetStwVatRateTypeFromRateVat(),
+                AlredorEetItemType = documentItem.GetStwEetItemTypeFromEetItemType(),
+                AlredorVatRateType = documentItem.GetStwVatRateTypeFromRateVat(),
                 Price = documentItem.Price,
                 Vat = documentItem.PriceVAT,
                 PriceWithVat = documentItem.TotalPriceWithVat,

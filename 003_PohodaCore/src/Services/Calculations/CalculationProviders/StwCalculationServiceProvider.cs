@@ -28,7 +28,7 @@ namespace Pohoda.Core.Services.Calculations.CalculationProviders
                 Mvx.IoCProvider.Resolve<StwDocumentCalculationService>();
             // Rounding info is converted to the calculation library's own type before
             // initialization.
-            stwDocumentCalculationService.InitializeRounding(roundingInfo.ToStwDocumentRoundingInfo());
+            stwDocumentCalculationService.InitializeRounding(roundingInfo.ToAlredorDocumentRoundingInfo());
             stwDocumentCalculationService.InitializeVatCalculationMethod(vatCalculationMethodDeterminingInfo);
 
             return stwDocumentCalculationService;

@@ -8,7 +8,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding
         /// <summary>
         /// VatSumRoundingInfo takes Amount's method and precision, not Vat's.
         /// </summary>
-        public static AlredorDocumentRoundingInfo ToAlredorDocumentRoundingInfo(this DocumentRoundingInfo roundingInfo) =>
+        public static StwDocumentRoundingInfo ToAlredorDocumentRoundingInfo(this DocumentRoundingInfo roundingInfo) =>
             new()
             {
                 AmountRoundingInfo = new(GetAlredorRoundingMethod(roundingInfo.Amount.Method),
