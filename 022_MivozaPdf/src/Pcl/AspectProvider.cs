@@ -450,11 +450,11 @@ namespace Mivoza.Pdf.Pcl
                             // Area covers the whole image.
                             if (minX == 0 && maxX == image.Width - 1 && minY == 0 && maxY == image.Height - 1)
                             {
-                                image.CloseQueue();
+                                image.ClearImageData();
                             }
                             else
                             {
-                                image.AllocateContext(minX, minY, maxX, maxY);
+                                image.RedactArea(minX, minY, maxX, maxY);
                             }
                         }
                         else
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 if (rows[row] != null)
                                 {
-                                    image.ResolveActivator(rows[row][0], rows[row][1], row + minY);
+                                    image.RedactRow(rows[row][0], rows[row][1], row + minY);
                                 }
                             }
                         }

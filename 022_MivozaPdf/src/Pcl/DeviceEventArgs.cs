@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (streamList != null)
             {
-                ReferenceDictionary toParse = new ReferenceDictionary(this);
+                ContentTransformParser toParse = new ContentTransformParser(this);
 
                 toParse.Context = this.context;
 

@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Transforms
                 contentStream[PdfNames.Filter] = filterName;
                 contentStream.InternalStream = outputStream;
                 this.context.ContentStreamContainer[PdfNames.Contents] = contentStream;
-                (this.context as PdfPage).DisconnectCondition();
+                (this.context as PdfPage).InitializeBackground();
             }
             else {
                 (this.context.ContentStreamContainer as PdfCosStream).InternalStream = outputStream;
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Transforms
             // unchanged and names a pattern. Shading patterns give null here and are skipped.
             if ((strokeColorOperator != null) && (this.outputOperators.IndexOf(strokeColorOperator) != -1) && (strokeColorOperator.PatternID != null)) {
                 PdfCosDictionary strokePatternResource = this.context.GetPatternResource(strokeColorOperator.PatternID);
-                PdfTilingPattern strokePattern = PdfPattern.AttachPane(strokePatternResource) as PdfTilingPattern;
+                PdfTilingPattern strokePattern = PdfPattern.LoadPattern(strokePatternResource) as PdfTilingPattern;
                 if (strokePattern != null) {
                     this.outputOperators.Clear();
                     this.TransformNested(strokePattern.PatternContainer);
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Transforms
             PdfSetFillColorNOperator fillColorOperator = inputOperator as PdfSetFillColorNOperator;
             if ((fillColorOperator != null) && (this.outputOperators.IndexOf(fillColorOperator) != -1) && (fillColorOperator.PatternID != null)) {
                 PdfCosDictionary fillPatternResource = this.context.GetPatternResource(fillColorOperator.PatternID);
-                PdfTilingPattern fillPattern = PdfPattern.AttachPane(fillPatternResource) as PdfTilingPattern;
+                PdfTilingPattern fillPattern = PdfPattern.LoadPattern(fillPatternResource) as PdfTilingPattern;
                 if (fillPattern != null) {
                     this.outputOperators.Clear();
                     this.TransformNested(fillPattern.PatternContainer);

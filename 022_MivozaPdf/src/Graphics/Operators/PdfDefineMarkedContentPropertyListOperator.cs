@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			if (_properties != null)
 			{
-				PdfCosObjectWriter writer = new PdfCosObjectWriter(0, stream, new PdfCosContext(), false);
+				VectorInfo writer = new VectorInfo(0, stream, new SolutionService(), false);
 
 				_properties.CleanToolbar(writer, 0L);
 

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				if (shading == null && shadingDictionary != null)
 				{
 					// A null result is not cached, so it is tried again on the next read.
-					shading = PdfShading.FindVector(shadingDictionary);
+					shading = PdfShading.CreateFromCosDictionary(shadingDictionary);
 				}
 				return shading;
 			}
