@@ -87,6 +87,55 @@ namespace Pohoda.Core.ViewModels
             await ChangeCompanyAsync();
         }
 
+        /// <summary>
+        /// Opens the new company as the login does: a company ready for offline use is activated
+        /// at once; otherwise its data is loaded, the numbering series transfer is offered when
+        /// possible, and the company is synchronized. Any failure restores the previous company.
+        /// </summary>
+        private async System.Threading.Tasks.Task ChangeCompanyAsync()
+        {
+            try
+            {
+                var activeCompanyManagementService = Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>();
+                var userId = App.Session.UserGuid;
+
+                if (activeCompanyManagementService.IsCompanyReadyForOfflineUsage(userId, newCompanyGuid))
+                {
+                    await activeCompanyManagementService.ActivateCompany(userId, newCompanyGuid);
+                    NavigateBackToCompany();
+                    return;
+                }
+
+                activeCompanyManagementService.ClearSessionBeforeCompanyChange(userId, newCompanyGuid);
+                await activeCompanyManagementService.InitializeServicesForCompany(userId, newCompanyGuid);
+                await activeCompanyManagementService.InitializeCompanyNecessaryData(newCompanyGuid);
+                await activeCompanyManagementService.InitializeCompanyMemorySession(userId, newCompanyGuid);
+
+                LoadingText = SharedStrings.NumericalSeriesCheck;
+                var availabilityCheckResult = await Mvx.IoCProvider.Resolve<NumericalSeriesAdministrationService>().CheckDeviceNumericalSeriesForTransfer();
+                if (!availabilityCheckResult.IsSuccess)
+                {
+                    await OnCompanyChangeError(availabilityCheckResult.Exception);
+                    await UserInteractionService.ShowAlertDialogAsync(SharedStrings.ErrorChangeCompany, availabilityCheckResult.ErrorMessage);
+                    return;
+                }
+
+                if (availabilityCheckResult.Data.IsNumericalSeriesTransferPossible)
+                {
+                    await OnNumericalSeriesTransferCompleted(await NavigateToNumericalSeriesAdministration());
+                }
+                else
+                {
+                    await SynchronizeAndOpenCompanyAsync(userId, newCompanyGuid);
+                }
+            }
+            catch (Exception exception)
+            {
+                await OnCompanyChangeError(exception);
+                await UserInteractionService.ShowAlertAsync(SharedStrings.ErrorChangeCompany);
+            }
+        }
+
         private async System.Threading.Tasks.Task OnCompanyChangeError(Exception exception)
         {
             if (exception != null)

@@ -339,7 +339,7 @@ namespace Pohoda.Core.ViewModels
 
             // Data.Guid is read here, so Data must not be null once persisting is required.
             // HasUnsavedChanges follows the edit mode at the moment of backup.
-            if (IsCurrentStatePersistingRequired && CurrentApplicationPositionId != ApplicationPositionEnum.None)
+            if (IsCurrentStatePersistingRequired && CurrentApplicationPositionId != AgendaTypeEnum.Unknown)
             {
                 var currentApplicationPosition = new ApplicationPositionBackup
                                                  {

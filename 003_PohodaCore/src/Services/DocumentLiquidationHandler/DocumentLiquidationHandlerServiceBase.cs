@@ -207,8 +207,8 @@ public abstract class DocumentLiquidationHandlerServiceBase<TDocument, TDetailVi
                   switch (result.ErrorCode)
                   {
                         case ErrorCode.Unauthorized:
-                              await UserInteractionService.ShowAlertDialogAsync(Localization.SharedStrings.Error,
-                                    Localization.SharedStrings.CurrentAuthenticationExpiredYouWillBeLoggedOut);
+                              await UserInteractionService.ShowAlertDialogAsync(SharedStrings.Error,
+                                    SharedStrings.CurrentAuthenticationExpiredYouWillBeLoggedOut);
 
                               // An expired login ends the session; the redirect comes after the
                               // alert so the user sees why.

@@ -268,7 +268,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 return;
             }
 
-            if (message.Property == nameof(IEditableDocument.Date))
+            if (message.Property == nameof(DataModels.IDocument.Date))
             {
                 // The date is checked first, then the threshold flag is recomputed, because the
                 // threshold result may depend on the new date.

@@ -274,7 +274,7 @@ public abstract class DocumentItemListChildViewModelBase<TDocument, TDocumentIte
                     foreach (var childItem in childItems)
                     {
                         childItem.Data.ParentItemGuid = null;
-                        childItem.Data.RelationType = (int)DocumentItemRelationTypeEnum.Unspecified;
+                        childItem.Data.RelationType = (int)DocumentItemRelationType.NoRelation;
                     }
             }
         }

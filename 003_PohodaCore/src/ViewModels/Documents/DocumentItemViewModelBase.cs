@@ -1122,6 +1122,9 @@ namespace Pohoda.Core.ViewModels.Documents
         public virtual bool IsPriceTypeEditable =>
             CanEditSignificantProperties;
 
+        public virtual bool CanEditQuantity =>
+            CanEditSignificantProperties;
+
         public virtual bool IsDiscountPercentageEditable =>
             CanEditSignificantProperties;
 

@@ -6,6 +6,7 @@ namespace Pohoda.Core.ViewModels.Documents
    using static Pohoda.Core.ViewModels.Messaging.AppMessages;
    using Pohoda.Core.DataFactory;
    using Pohoda.Core.DataModels;
+   using Pohoda.Core.DataModels.Enums;
    using Pohoda.Core.ViewModels.Messaging;
    using Velsara.Common.Extensions;
 
@@ -62,22 +63,22 @@ namespace Pohoda.Core.ViewModels.Documents
       /// <summary>
       /// Gets basic vat rate.
       /// </summary>
-      public string BasicVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatRateItemSort.BasicVatRate)?.Value;
+      public string BasicVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatSortType.BaseVatRate)?.Value;
 
       /// <summary>
       /// Gets first reduced vat rate
       /// </summary>
-      public string FirstReducedVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatRateItemSort.FirstReducedVatRate)?.Value;
+      public string FirstReducedVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatSortType.CutVatRate)?.Value;
 
       /// <summary>
       /// Gets second reduced vat rate.
       /// </summary>
-      public string SecondReducedVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatRateItemSort.SecondReducedVatRate)?.Value;
+      public string SecondReducedVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatSortType.CutVatRate2)?.Value;
 
       /// <summary>
       /// Gets tax free vat rate.
       /// </summary>
-      public string TaxFreeVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatRateItemSort.TaxFreeVatRate)?.Value;
+      public string TaxFreeVatRate => App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == (int) VatSortType.ZeroVatRate)?.Value;
 
       /// <summary>
       /// Gets a value indicating whether Third Vat rate is valid at the time of document.

@@ -135,7 +135,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
         /// </summary>
         private void OnSessionChanged(SessionChanged e)
         {
-            if (!e.Property.Equals(nameof(Session.Company)))
+            if (!e.Property.Equals(nameof(CurrentSession.Company)))
             {
                 return;
             }

@@ -1,3 +1,4 @@
+using AccountancyTypeEnum = Pohoda.Core.DataModels.Enums.AccountancyTypeEnum;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 
@@ -12,7 +13,7 @@ namespace Pohoda.Core.Services.EntityActionMenuProviders.Documents
         {
             // Companies with single-entry accounting always pay credit notes with a standalone
             // payment.
-            return App.Session.Company.AccountancyType == AccountancyTypeEnum.Single
+            return App.Session.Company.AccountancyType == (int)AccountancyTypeEnum.DanovaEvidence
                    || base.ShouldLiquidateWithStandaloneLiquidation();
         }
     }

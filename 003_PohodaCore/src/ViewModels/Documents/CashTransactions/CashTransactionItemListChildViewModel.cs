@@ -1,3 +1,4 @@
+using AccountancyTypeEnum = Pohoda.Core.DataModels.Enums.AccountancyTypeEnum;
 using MvvmCross;
 using MvvmCross.Commands;
 using Pohoda.Core.DataFactory;
@@ -224,7 +225,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                     // kept.
                     if (item.Data.AdvanceInvoiceGuid.HasValue || item.Data.InvoiceGuid.HasValue || item.Data.ReceivedInvoiceGuid.HasValue)
                     {
-                        if (App.Session.Company.AccountancyType == (int)AccountancyType.Double)
+                        if (App.Session.Company.AccountancyType == (int)AccountancyTypeEnum.Podvojne)
                         {
                             var countOfMatchedItemsInPd = 0;
 
@@ -272,7 +273,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
             if (item.Data.AdvanceInvoiceGuid.HasValue || item.Data.InvoiceGuid.HasValue || item.Data.ReceivedInvoiceGuid.HasValue)
             {
-                if (App.Session.Company.AccountancyType == (int)AccountancyType.Double)
+                if (App.Session.Company.AccountancyType == (int)AccountancyTypeEnum.Podvojne)
                 {
                     Func<TDocumentItem, bool> predicateType = null;
                     Predicate<TDocumentItem> removeType = null;

@@ -113,7 +113,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
             // Creation is refused while a synchronisation is running, so a new document cannot be
             // added in the middle of a sync.
-            return !CheckIfSynchronizationInProgress(PohodaSyncActionEnum.NewEntityAction.ToString());
+            return !CheckIfSynchronizationInProgress("NewEntityAction");
         }
 
         /// <summary>

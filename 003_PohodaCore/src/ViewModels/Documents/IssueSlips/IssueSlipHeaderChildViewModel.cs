@@ -54,7 +54,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssueSlips
             base.HandleDataChange(e);
             // Only a status change needs the selected item raised again; other properties are left
             // alone.
-            if (e.Property.Equals(nameof(Data.IssueSlipStatus)))
+            if (e.Property.Equals(nameof(IssueSlip.IssueSlipStatus)))
             {
                 RaisePropertyChanged(nameof(SelectedIssueSlipStatus));
             }

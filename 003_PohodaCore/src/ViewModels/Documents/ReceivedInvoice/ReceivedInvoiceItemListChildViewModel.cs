@@ -93,7 +93,7 @@ namespace Pohoda.Core.ViewModels.Documents.ReceivedInvoice
             }
 
             // A changed item price changes the total, so the rest to pay is raised again.
-            if (message.Property.Equals(nameof(DocumentItem.GridPrice)))
+            if (message.Property.Equals(nameof(DataModels.DocumentItem.GridPrice)))
             {
                 RaisePropertyChanged(nameof(DocumentRestToPayInForeignCurrency));
             }

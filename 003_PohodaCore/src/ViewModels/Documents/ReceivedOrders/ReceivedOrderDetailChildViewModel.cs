@@ -14,7 +14,7 @@ namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
         /// </summary>
         public override bool IsReceivedDocumentVisible => true;
 
-        public string DateToTitle => LocalizableStrings.SharedStrings.OrderDeliverEndDate;
+        public string DateToTitle => SharedStrings.OrderDeliverEndDate;
 
         public bool IsDateFromToEditable => Parent.IsInEditMode;
 

@@ -19,7 +19,7 @@ namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
     {
         public override bool ShowVatPayer => false;
 
-        public override string DateLabelTitle => LocalizableStrings.SharedStrings.EntryDate;
+        public override string DateLabelTitle => SharedStrings.EntryDate;
 
         private bool isBusinessPartnerError;
         public bool IsBusinessPartnerError

@@ -139,7 +139,7 @@ namespace Pohoda.Core.ViewModels.Documents.ReceivedOrders
                     RaisePropertyChanged(nameof(Errors));
                 }
             }
-            else if (e.PropertyName.Equals(nameof(DocumentBase.HasRelationToInvoice)))
+            else if (e.PropertyName.Equals(nameof(ReceivedOrder.HasRelationToInvoice)))
             {
                 RaisePropertyChanged(nameof(IsForeignCurrencyEditable));
             }

@@ -25,7 +25,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
         /// <summary>
         /// Cached name compared in OnPropertyChanged whenever a property changes.
         /// </summary>
-        private readonly string selectedPaymentTypePropertyName = nameof(SelectedPaymentType);
+        private readonly string selectedPaymentTypePropertyName = nameof(SaleVoucherHeaderChildViewModel.SelectedPaymentType);
 
         #region Property
 

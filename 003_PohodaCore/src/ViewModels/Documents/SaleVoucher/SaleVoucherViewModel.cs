@@ -741,8 +741,8 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
             else
             {
-                Data.RoundingDocument = (int)DocumentRoundingType.NoRounding;
-                Data.RoundingVAT = (int)VATRoundingType.NoRounding;
+                Data.RoundingDocument = (int)SupportedDocumentRoundingTypeEnum.None;
+                Data.RoundingVAT = (int)SupportedVatRoundingTypeEnum.None;
                 // pri výdeji a srážce se nastaví na None
             }
         }
