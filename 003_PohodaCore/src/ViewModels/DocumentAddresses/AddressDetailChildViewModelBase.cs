@@ -61,7 +61,7 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
             {
                 // Re-selecting the same instance does nothing, so the fill dialog is not shown
                 // twice for one pick.
-                if (ReferenceEquals(value: selectedSubjectExternalSystemData, obj: value))
+                if (ReferenceEquals(selectedSubjectExternalSystemData, value))
                 {
                     return;
                 }
@@ -191,7 +191,7 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
             get => subjectExternalSystemDataList ??= new List<SubjectExternalSystemData>();
             set
             {
-                if (ReferenceEquals(value: subjectExternalSystemDataList, obj: value))
+                if (ReferenceEquals(subjectExternalSystemDataList, value))
                 {
                     return;
                 }

@@ -26,7 +26,7 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
     /// and the delivery-address tab.
     /// </summary>
     public class DocumentAddressViewModel : TabbedEditableViewModelBase<DocumentAddress, DocumentAddressInitParameters>,
-        IAddressViewModel<DocumentAddress>, IMvxViewModel<DocumentAddressInitParameters, CommonOperationResult<DocumentAddress>>
+        IAddressViewModel<DocumentAddress>, IMvxViewModel<DocumentAddressInitParameters, CommonOperationResult<DocumentAddress>>, IParentViewModel
     {
         public DocumentDeliveryAddressDetailChildViewModel DocumentDeliveryAddressDetailChildViewModel { get; protected set; }
         public DocumentAddressDetailChildViewModel DetailViewModel { get; private set; }

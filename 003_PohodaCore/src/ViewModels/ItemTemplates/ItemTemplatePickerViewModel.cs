@@ -771,9 +771,8 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
         /// </summary>
         public void RecomputeAvailableQuantitiesOfOtherAffectedRows(ItemTemplateTransferGridRowViewModel changedRow)
         {
-            var affectedItemTemplates = changedRow.TransferredItemTemplateQuantityMap
-                .Select(kv => kv.Value.Id)
-                .ToHashSet();
+            var affectedItemTemplates = System.Linq.Enumerable.ToHashSet(changedRow.TransferredItemTemplateQuantityMap
+                .Select(kv => kv.Value.Id));
 
             var affectedRows = Items
                 .Where(r => r != changedRow && r.IsAffectedByItemTemplateChange(affectedItemTemplates))

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Services.PrintEntity;

@@ -127,7 +127,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             {
                 var vatRoundingTypeList = new List<SupportedVatRoundingTypeEnum>
                 {
-                    SupportedVatRoundingTypeEnum.NoRounding
+                    SupportedVatRoundingTypeEnum.None
                 };
 
                 // A stored value of zero adds nothing, so the list then holds only NoRounding.
@@ -157,7 +157,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 // type.
                 var documentRoundingTypeList = new List<SupportedDocumentRoundingTypeEnum>
                 {
-                    SupportedDocumentRoundingTypeEnum.NoRounding, SupportedDocumentRoundingTypeEnum.RoundOnCents
+                    SupportedDocumentRoundingTypeEnum.None, SupportedDocumentRoundingTypeEnum.RoundOnCents
                 };
                 DocumentRoundingTypeList = documentRoundingTypeList;
                 return;

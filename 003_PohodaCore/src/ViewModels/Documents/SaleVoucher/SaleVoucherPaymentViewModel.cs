@@ -440,8 +440,8 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                Data.Name = SelectedPaymentType.Name;
                // Empty Guids are stored as null so that placeholder entries such as the
                // not-selected bank account are never saved as references.
-               Data.PaymentTypeGuid = SelectedPaymentType?.Guid.IsNullOrEmpty() == false ? SelectedPaymentType?.Guid : null;
-               Data.BankAccountGuid = SelectedBankAccount?.Guid.IsNullOrEmpty() == false ? SelectedBankAccount?.Guid : null;
+               Data.PaymentTypeGuid = (SelectedPaymentType?.Guid).IsNullOrEmpty() == false ? SelectedPaymentType?.Guid : null;
+               Data.BankAccountGuid = (SelectedBankAccount?.Guid).IsNullOrEmpty() == false ? SelectedBankAccount?.Guid : null;
                #endregion
 
                var results = new List<ValidationResult>();

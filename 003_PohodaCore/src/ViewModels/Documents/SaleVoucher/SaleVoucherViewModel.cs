@@ -935,7 +935,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
 
             decimal totalAmount = unsentSaleVoucherPayments.Sum(x => x.ReceivedAmount);
-            PriceWithoutCurrencySymbolValueConverter converter = new PriceWithoutCurrencySymbolValueConverter();
+            DecimalWithoutCurrencyValueConverter converter = new DecimalWithoutCurrencyValueConverter();
             var formattedTotalAmount = $"{converter.Convert(totalAmount, typeof(string), null, CultureInfo.CurrentCulture)} {saleVoucher.CurrencySymbol}";
 
             bool answer = await UserInteractionService.ShowYesNoDialogAsync(SharedStrings.PaymentTerminalTitle,
