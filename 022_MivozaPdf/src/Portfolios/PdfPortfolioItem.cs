@@ -27,9 +27,9 @@ namespace Mivoza.Pdf.Portfolios
             // so the payload and date setters find every level present.
             IconSet embeddedFile = new IconSet();
             PathFactory embeddedFiles = new PathFactory();
-            embeddedFiles.AttachPane = embeddedFile;
+            embeddedFiles.EmbeddedFile = embeddedFile;
             fileSpec = new RegistryTree();
-            fileSpec.UncheckFile = embeddedFiles;
+            fileSpec.FileAttachment = embeddedFiles;
             fileNameString = new PdfCosString();
             DateTime now = DateTime.Now;
             CreationDate = now;
@@ -94,9 +94,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 byte[] result = null;
                 // Returns null when any level of the spec chain is missing, rather than throwing.
-                if (fileSpec != null && fileSpec.UncheckFile != null && fileSpec.UncheckFile.AttachPane != null)
+                if (fileSpec != null && fileSpec.FileAttachment != null && fileSpec.FileAttachment.EmbeddedFile != null)
                 {
-                    result = fileSpec.UncheckFile.AttachPane.OpenPath;
+                    result = fileSpec.FileAttachment.EmbeddedFile.FileData;
                 }
                 return result;
             }
@@ -112,18 +112,18 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     fileSpec = new RegistryTree();
                 }
-                if (fileSpec.UncheckFile == null)
+                if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.UncheckFile = new PathFactory();
+                    fileSpec.FileAttachment = new PathFactory();
                 }
-                if (fileSpec.UncheckFile.AttachPane == null)
+                if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.UncheckFile.AttachPane = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
                 }
-                fileSpec.UncheckFile.AttachPane.OpenPath = value;
+                fileSpec.FileAttachment.EmbeddedFile.FileData = value;
                 // Setting a payload resets both dates to the current time.
-                fileSpec.UncheckFile.AttachPane.SplitProject = DateTime.Now;
-                fileSpec.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+                fileSpec.FileAttachment.EmbeddedFile.CreationTime = DateTime.Now;
+                fileSpec.FileAttachment.EmbeddedFile.ModificationTime = DateTime.Now;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return fileSpec.AttachPane;
+                return fileSpec.FileName;
             }
             set
             {
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Portfolios
                 // must stay equal; an unchanged value skips both writes.
                 if (value != FileName)
                 {
-                    fileSpec.AttachPane = value;
+                    fileSpec.FileName = value;
                     fileNameString.Value = value;
                 }
             }
@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Portfolios
             get
             {
                 string mimeType = null;
-                if (fileSpec != null && fileSpec.UncheckFile != null && fileSpec.UncheckFile.AttachPane != null)
+                if (fileSpec != null && fileSpec.FileAttachment != null && fileSpec.FileAttachment.EmbeddedFile != null)
                 {
-                    mimeType = fileSpec.UncheckFile.AttachPane.AttachPane;
+                    mimeType = fileSpec.FileAttachment.EmbeddedFile.SubType;
                 }
                 return mimeType;
             }
@@ -162,18 +162,18 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     fileSpec = new RegistryTree();
                 }
-                if (fileSpec.UncheckFile == null)
+                if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.UncheckFile = new PathFactory();
+                    fileSpec.FileAttachment = new PathFactory();
                 }
-                if (fileSpec.UncheckFile.AttachPane == null)
+                if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.UncheckFile.AttachPane = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
                 }
-                fileSpec.UncheckFile.AttachPane.AttachPane = value;
+                fileSpec.FileAttachment.EmbeddedFile.SubType = value;
                 // Changing the MIME type also updates the modification date, but not the creation
                 // date.
-                fileSpec.UncheckFile.AttachPane.UncheckFile = DateTime.Now;
+                fileSpec.FileAttachment.EmbeddedFile.ModificationTime = DateTime.Now;
             }
         }
 
@@ -181,11 +181,11 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return fileSpec.SplitProject;
+                return fileSpec.FileDescription;
             }
             set
             {
-                fileSpec.SplitProject = value;
+                fileSpec.FileDescription = value;
                 // Editing the description also refreshes the modification date.
                 ModifyDate = DateTime.Now;
             }
@@ -197,9 +197,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 // DateTime.MinValue marks a missing embedded file.
                 DateTime date = DateTime.MinValue;
-                if (fileSpec != null && fileSpec.UncheckFile != null && fileSpec.UncheckFile.AttachPane != null)
+                if (fileSpec != null && fileSpec.FileAttachment != null && fileSpec.FileAttachment.EmbeddedFile != null)
                 {
-                    date = fileSpec.UncheckFile.AttachPane.SplitProject;
+                    date = fileSpec.FileAttachment.EmbeddedFile.CreationTime;
                 }
                 return date;
             }
@@ -209,15 +209,15 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     fileSpec = new RegistryTree();
                 }
-                if (fileSpec.UncheckFile == null)
+                if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.UncheckFile = new PathFactory();
+                    fileSpec.FileAttachment = new PathFactory();
                 }
-                if (fileSpec.UncheckFile.AttachPane == null)
+                if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.UncheckFile.AttachPane = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
                 }
-                fileSpec.UncheckFile.AttachPane.SplitProject = value;
+                fileSpec.FileAttachment.EmbeddedFile.CreationTime = value;
             }
         }
 
@@ -226,9 +226,9 @@ namespace Mivoza.Pdf.Portfolios
             get
             {
                 DateTime date = DateTime.MinValue;
-                if (fileSpec != null && fileSpec.UncheckFile != null && fileSpec.UncheckFile.AttachPane != null)
+                if (fileSpec != null && fileSpec.FileAttachment != null && fileSpec.FileAttachment.EmbeddedFile != null)
                 {
-                    date = fileSpec.UncheckFile.AttachPane.UncheckFile;
+                    date = fileSpec.FileAttachment.EmbeddedFile.ModificationTime;
                 }
                 return date;
             }
@@ -238,15 +238,15 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     fileSpec = new RegistryTree();
                 }
-                if (fileSpec.UncheckFile == null)
+                if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.UncheckFile = new PathFactory();
+                    fileSpec.FileAttachment = new PathFactory();
                 }
-                if (fileSpec.UncheckFile.AttachPane == null)
+                if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.UncheckFile.AttachPane = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
                 }
-                fileSpec.UncheckFile.AttachPane.UncheckFile = value;
+                fileSpec.FileAttachment.EmbeddedFile.ModificationTime = value;
             }
         }
 
@@ -265,11 +265,11 @@ namespace Mivoza.Pdf.Portfolios
                     // null here.
                     if (attributes != null)
                     {
-                        fileSpec.OpenPath[PdfNames.CI] = attributes.PrintDevice;
+                        fileSpec.CosContainer[PdfNames.CI] = attributes.PrintDevice;
                     }
                     else
                     {
-                        fileSpec.OpenPath[PdfNames.CI] = null;
+                        fileSpec.CosContainer[PdfNames.CI] = null;
                     }
                 }
             }
