@@ -75,6 +75,11 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 
         #region Protected functions
         
+        public override System.Collections.Generic.List<string> GetActionList(DeliveryAddress item)
+        {
+            return new System.Collections.Generic.List<string>();
+        }
+
         protected override bool CheckItemOwnership(DeliveryAddress item)
         {
             return item.BusinessPartnerGuid == Parent.Data.Guid;

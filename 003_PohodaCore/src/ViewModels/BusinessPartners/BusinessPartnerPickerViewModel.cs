@@ -49,6 +49,11 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
         /// <summary>
         /// Choosing a row closes the picker at once with that partner as the result.
         /// </summary>
+        /// <summary>
+        /// A pick closes the screen at once (ItemSelected), so there is nothing to confirm.
+        /// </summary>
+        public ICommand ConfirmCommand => new MvxCommand(() => { }, () => false);
+
         public override ICommand ItemSelected => new MvxCommand<BusinessPartner>(async item =>
         {
             await NavigationService.Close(this, new DocumentAddressPickerResult { BusinessPartner = item });

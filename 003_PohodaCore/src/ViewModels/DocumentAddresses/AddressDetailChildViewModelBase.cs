@@ -316,21 +316,21 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
             else
             {
                 UserInteractionService.ShowThreeChoiceDialogAsync(
-                    message: SharedStrings.VerificationSubjectInExternSystem,
-                    description: string.Format(SharedStrings.DataOnSubjectWithdrawnFromSystemIsDifferentFromThoseAlreadyEntered, Parent.Data.IC),
-                    choice1:
+                    title: SharedStrings.VerificationSubjectInExternSystem,
+                    message: string.Format(SharedStrings.DataOnSubjectWithdrawnFromSystemIsDifferentFromThoseAlreadyEntered, Parent.Data.IC),
+                    firstChoice:
                     new DialogChoice
                     {
                         ButtonText = SharedStrings.ReplaceAll,
                         ButtonAction = () => { SetExternalSystemDataIntoBusinessPartner(subjectExternalSystemData, true); }
                     },
-                    choice2:
+                    secondChoice:
                     new DialogChoice
                     {
                         ButtonText = SharedStrings.FillMissing,
                         ButtonAction = () => { SetExternalSystemDataIntoBusinessPartner(subjectExternalSystemData, false); }
                     },
-                    choice3:
+                    thirdChoice:
                     new DialogChoice
                     {
                         ButtonText = SharedStrings.DoNotUpdate,

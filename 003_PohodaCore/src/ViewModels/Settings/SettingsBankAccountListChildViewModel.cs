@@ -20,7 +20,7 @@ namespace Pohoda.Core.ViewModels.Settings
     /// Bank account list tab. It builds row view models from App.Session.BankAccounts, marks the
     /// company default and reloads when the session's BankAccounts property changes.
     /// </summary>
-    public class SettingsBankAccountListChildViewModel : SettingsListChildViewModelBase<BankAccount>
+    public class SettingsBankAccountListChildViewModel : SettingsListChildViewModelBase<BankAccount, BankAccountViewModel>
     {
         private MvxSubscriptionToken onSessionChangedSubscriptionToken;
 

@@ -22,7 +22,7 @@ namespace Pohoda.Core.ViewModels.Settings
     /// Settings list of the session's cash registers, each wrapped in a row view model that carries
     /// a default flag and a currency symbol.
     /// </summary>
-    public class SettingsCashRegisterListChildViewModel : SettingsListChildViewModelBase<CashRegister>
+    public class SettingsCashRegisterListChildViewModel : SettingsListChildViewModelBase<CashRegister, CashRegisterViewModel>
     {
         public override string Title => SharedStrings.TabSettingsCashRegisters;
 

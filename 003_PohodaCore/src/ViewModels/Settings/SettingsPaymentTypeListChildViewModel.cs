@@ -24,7 +24,7 @@ namespace Pohoda.Core.ViewModels.Settings
     /// Settings list of the session's payment types, excluding deleted ones, marking the company's
     /// defaults.
     /// </summary>
-    public class SettingsPaymentTypeListChildViewModel : SettingsListChildViewModelBase<PaymentType>
+    public class SettingsPaymentTypeListChildViewModel : SettingsListChildViewModelBase<PaymentType, PaymentTypeViewModel>
     {
         public override string Title => SharedStrings.TabSettingsPaymentTypes;
 

@@ -102,7 +102,7 @@ namespace Pohoda.Core.ViewModels.Settings
             // in.
             this.InitParameters.Guid = App.Session.CompanyGuid;
 
-            this.RootViewModel.AddModelReference(this);
+            RootViewModel.AddModelReference(this);
         }
 
         protected override void LoadChildrenViewModels()
@@ -223,7 +223,7 @@ namespace Pohoda.Core.ViewModels.Settings
         protected override void SyncManagerOnPropertyChanged(SyncManagerPropertyChanged message)
         {
             base.SyncManagerOnPropertyChanged(message);
-            if (message.Property.Equals(nameof(ISyncManager.IsBusy)))
+            if (message.Property.Equals(nameof(SyncManager.IsBusy)))
             {
                 this.IsEditable = !this.SyncManager.IsBusy;
             }

@@ -27,5 +27,10 @@ namespace Pohoda.Core.ViewModels.Warehouse
         }
 
         public override string GridIsEmptyText => SharedStrings.WarehouseGridIsEmptyText;
+
+        /// <summary>
+        /// Always false: the order of existing rows is never treated as changed.
+        /// </summary>
+        protected override bool CheckItemOrderChange(Storage oldItem, Storage newItem) => false;
     }
 }
