@@ -6,7 +6,6 @@ namespace Pohoda.Droid {
     /// <summary>
     ///  Wrapper for the ResourceDesigner class that maps resources in the designer to resource files compiled during build.
     /// </summary>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
     public partial class Resource {
         
         public partial class Color {

@@ -15,6 +15,7 @@ namespace Android.App
         public string Name { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
+        public bool StateNotNeeded { get; set; }
         public bool Exported { get; set; }
         public bool ClearTaskOnLaunch { get; set; }
         public LaunchMode LaunchMode { get; set; }
