@@ -1,4 +1,5 @@
 using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Interfaces;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Repository;
@@ -143,7 +144,7 @@ namespace Pohoda.Core.EntityService
                 {
                     // ItemTemplateType.Value is read whenever a template Guid is set, so such
                     // items are expected to have a type.
-                    if (documentItem.ItemTemplateType.Value.In((int)ItemTemplateTypeEnum.Complete, (int)ItemTemplateTypeEnum.Suit))
+                    if (documentItem.ItemTemplateType.Value.In((int)ItemTemplateTypeEnum.Complet, (int)ItemTemplateTypeEnum.Suite))
                     {
                         // A missing complete or suit template marks the parent so that its child
                         // items are dropped in the next pass.

@@ -300,7 +300,7 @@ namespace Pohoda.Core.Providers
 
                         clearOverallSyncDate = true;
                     }
-                    else if (forceSyncForAttributeItem.CommonDataSyncDateType != SyncDateTypeEnum.Unknown)
+                    else if (forceSyncForAttributeItem.CommonDataSyncDateType != CommonDataSyncTypeEnum.None)
                     {
                         SettingsProvider.CompanySettings.ClearSyncDate(forceSyncForAttributeItem.CommonDataSyncDateType);
                         clearOverallSyncDate = true;

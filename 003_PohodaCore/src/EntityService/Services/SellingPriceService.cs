@@ -42,7 +42,7 @@ namespace Pohoda.Core.EntityService.Services
         public Task<bool> IsSellingPriceValidAsync(string sellingPriceType, DateTime documentIssueDate, CancellationToken token = default)
             => ExistAsync(sp =>
                 sp.Code == sellingPriceType &&
-                sp.ValidityType != ValidityTypeEnum.Permanent &&
+                sp.ValidityType != SellingPriceValidityTypeEnum.Permanent &&
                 (sp.ValidFrom == null || sp.ValidFrom <= documentIssueDate) &&
                 (sp.ValidTo == null || sp.ValidTo >= documentIssueDate)
             , token);
