@@ -37,7 +37,7 @@ namespace Pohoda.Core.ViewModels.Documents {
             }
         }
 
-        public bool IsRefundedSaleVoucherItemIconVisible => this.RefundedDocumentRefundType != RefundDocumentTypeEnum.NONE;
+        public bool IsRefundedSaleVoucherItemIconVisible => this.RefundedDocumentRefundType != RefundDocumentTypeEnum.None;
 
         public bool IsDeleteable => this.Data.IsDeleteable;
 

@@ -513,9 +513,9 @@ namespace Pohoda.Core.ViewModels.Documents
                         };
 
                         //these liquidations information are only displayed in the mobile since they were created in the previous cash transaction version
-                        HashSet<Guid> liquidatedDocumentsUnchangedInCurrentTransfer = transferData.CurrentlyLiquidatedAmounts
+                        HashSet<Guid> liquidatedDocumentsUnchangedInCurrentTransfer = System.Linq.Enumerable.ToHashSet(transferData.CurrentlyLiquidatedAmounts
                             .Where(cla => info.LiquidationInfos.Any(la => la.Guid == cla.Guid && la.Amount == cla.Amount))
-                            .Select(cla => cla.Guid).ToHashSet();
+                            .Select(cla => cla.Guid));
 
                         //keep only document items from the cash transaction whose liquidations stay unchanged
                         cashTransaction.Items = cashTransaction.Items.Where(i =>

@@ -76,7 +76,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
                 {
                     // If the currency is not in the session list, the row keeps whatever currency
                     // code it already had.
-                    var currency = this.App.Session.Currencies.Find(x => x.Guid == relatedSellingPrice.CurrencyGuid);
+                    var currency = App.Session.Currencies.Find(x => x.Guid == relatedSellingPrice.CurrencyGuid);
                     if (currency != null)
                         sellingPrice.SelectedCurrencyCode = currency.GetSymbolOrCode();
                 }

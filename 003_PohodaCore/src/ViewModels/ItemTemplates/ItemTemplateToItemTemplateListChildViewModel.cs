@@ -179,7 +179,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
 
                 foreach (var sellingPrice in this.SellingPriceList)
                 {
-                    var currency = this.App.Session.Currencies.Find(x => x.Guid == sellingPrice.CurrencyGuid);
+                    var currency = App.Session.Currencies.Find(x => x.Guid == sellingPrice.CurrencyGuid);
 
                     if (currency != null)
                     {
@@ -246,7 +246,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
                 if (this.SelectedSellingPrice.CurrencyGuid != null)
                 {
                     var currency =
-                        this.App.Session.Currencies.Find(x => x.Guid == this.SelectedSellingPrice.CurrencyGuid);
+                        App.Session.Currencies.Find(x => x.Guid == this.SelectedSellingPrice.CurrencyGuid);
 
                     // An unknown currency leaves the previous code in place.
                     if (currency != null)

@@ -241,7 +241,7 @@ namespace Pohoda.Core.ViewModels.Documents.DocumentPickers
             // result is synchronised from the API in the next steps.
             var documents = Mvx.IoCProvider.Resolve<IDocumentService<TDocument>>().GetDocumentsWithItems(SelectedItems.Select(x => x.Guid));
 
-            var hashSet = documents.Select(x => x.Guid).ToHashSet();
+            var hashSet = System.Linq.Enumerable.ToHashSet(documents.Select(x => x.Guid));
             var listOfUnsynchronizedGuids = SelectedItems.Where(x => !hashSet.Contains(x.Guid)).Select(x => x.Guid);
 
             // A failed sync aborts the whole transfer, so the target document is never sent with
