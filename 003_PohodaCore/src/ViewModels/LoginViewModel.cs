@@ -552,7 +552,7 @@ namespace Pohoda.Core.ViewModels
             IsBusy = true;
             try
             {
-                var twoFactorType = TwoFactorType == TwoFactorType.NotSet ? TwoFactorType.EmailCode : TwoFactorType;
+                var twoFactorType = TwoFactorType == TwoFactorType.Unknown ? TwoFactorType.EmailCode : TwoFactorType;
                 var response = await UserAccountApiClient.LoginByCode(Code, twoFactorType);
                 await ProcessLoginResponse(response);
             }
@@ -825,7 +825,7 @@ namespace Pohoda.Core.ViewModels
             switch (twoFactorTypeResponse.Data.TwoFactorType)
             {
                 case TwoFactorType.EmailCode:
-                case TwoFactorType.SmsCode:
+                case TwoFactorType.PhoneCode:
                     secondAuthStepResponse = await UserAccountApiClient.DeliverSecondAuthStepCodeToDevice(twoFactorTypeResponse.Data.TwoFactorType, CancellationToken.None);
                     break;
                 case TwoFactorType.GoogleAuthenticator:
