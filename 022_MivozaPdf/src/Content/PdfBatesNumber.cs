@@ -46,12 +46,12 @@ namespace Mivoza.Pdf.Content
             properties[PdfNames.Subtype] = PdfNames.BatesN;
 
             // Computed once and stored unchanged in every page's piece info.
-            var project = batesNumberProvider.SplitProject();
+            var project = batesNumberProvider.ToXml();
 
             for (var i = 0; i < document.Pages.Count; i++)
             {
                 // The page text is asked for by zero-based page index.
-                var message = batesNumberProvider.UncheckFile(i);
+                var message = batesNumberProvider.FormatBatesNumber(i);
 
                 var stringAppearenceOptions = new PdfStringAppearanceOptions(batesNumberAppearance.Font, null, batesNumberAppearance.Brush);
                 var stringLayoutOptions = new PdfStringLayoutOptions();

@@ -85,42 +85,42 @@ namespace Mivoza.Pdf.Standards
 		/// PdfA2u. An unlisted format sets only FindVector and leaves both values unchanged.
 		/// </summary>
 		internal override void FindVector(PdfFixedDocument document) {
-			document.XmpMetadata.FindVector = true;
+			document.XmpMetadata.IsPdfA = true;
 
 			switch (format) {
 			case PdfAFormat.PdfA1b:
-				document.XmpMetadata.CloneNetwork = "1";
-				document.XmpMetadata.CloneDialog = "B";
+				document.XmpMetadata.PdfAPart = "1";
+				document.XmpMetadata.PdfAConformance = "B";
 				break;
 
 			case PdfAFormat.PdfA2a:
-				document.XmpMetadata.CloneNetwork = "2";
-				document.XmpMetadata.CloneDialog = "A";
+				document.XmpMetadata.PdfAPart = "2";
+				document.XmpMetadata.PdfAConformance = "A";
 				break;
 
 			case PdfAFormat.PdfA2b:
-				document.XmpMetadata.CloneNetwork = "2";
-				document.XmpMetadata.CloneDialog = "B";
+				document.XmpMetadata.PdfAPart = "2";
+				document.XmpMetadata.PdfAConformance = "B";
 				break;
 
 			case PdfAFormat.PdfA2u:
-				document.XmpMetadata.CloneNetwork = "2";
-				document.XmpMetadata.CloneDialog = "U";
+				document.XmpMetadata.PdfAPart = "2";
+				document.XmpMetadata.PdfAConformance = "U";
 				break;
 
 			case PdfAFormat.PdfA3a:
-				document.XmpMetadata.CloneNetwork = "3";
-				document.XmpMetadata.CloneDialog = "A";
+				document.XmpMetadata.PdfAPart = "3";
+				document.XmpMetadata.PdfAConformance = "A";
 				break;
 
 			case PdfAFormat.PdfA3b:
-				document.XmpMetadata.CloneNetwork = "3";
-				document.XmpMetadata.CloneDialog = "B";
+				document.XmpMetadata.PdfAPart = "3";
+				document.XmpMetadata.PdfAConformance = "B";
 				break;
 
 			case PdfAFormat.PdfA3u:
-				document.XmpMetadata.CloneNetwork = "3";
-				document.XmpMetadata.CloneDialog = "U";
+				document.XmpMetadata.PdfAPart = "3";
+				document.XmpMetadata.PdfAConformance = "U";
 				break;
 
 			default:
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Standards
 			}
 
 			if (annotation[PdfNames.F] == null) {
-				errors.Add(new PdfAException(PdfAError.AnnotationFlagKeyIsMandatory, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation F (Flags) key is mandatory in a " + standardName + " document."));
+				errors.Add(new PdfAException(PdfAError.AnnotationFKeyIsMissing, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation F (Flags) key is mandatory in a " + standardName + " document."));
 			}
 			else {
 				// Bit 1 is Invisible, bit 2 Hidden, bit 4 Print, bit 8 NoZoom and bit 16 NoRotate.
@@ -402,24 +402,24 @@ namespace Mivoza.Pdf.Standards
 				int flags = annotation.SortEditor("/F", 0);
 
 				if ((flags & 1) == 1) {
-					errors.Add(new PdfAException(PdfAError.InvisibleAnnotationIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Invisible annotation is not allowed in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationIsNotVisible, "Page " + pageIndex + " Annotation " + annotationIndex + ": Invisible annotation is not allowed in a " + standardName + " document."));
 				}
 
 				if ((flags & 2) == 2) {
-					errors.Add(new PdfAException(PdfAError.HiddenAnnotationIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation cannot be hidden in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationIsHidden, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation cannot be hidden in a " + standardName + " document."));
 				}
 
 				if ((flags & 4) == 0) {
-					errors.Add(new PdfAException(PdfAError.UnprintableAnnotationIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Unprintable annotation is not allowed in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationIsNotPrintable, "Page " + pageIndex + " Annotation " + annotationIndex + ": Unprintable annotation is not allowed in a " + standardName + " document."));
 				}
 
 				if (subtype == "/Text") {
 					if ((flags & 8) == 0) {
-						errors.Add(new PdfAException(PdfAError.TextAnnotationNoZoomFlagIsNotSetIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Text annotation with NoZoom flag set to false is not allowed in a " + standardName + " document."));
+						errors.Add(new PdfAException(PdfAError.TextAnnotationCanBeZoomed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Text annotation with NoZoom flag set to false is not allowed in a " + standardName + " document."));
 					}
 
 					if ((flags & 16) == 0) {
-						errors.Add(new PdfAException(PdfAError.TextAnnotationNoRotateFlagIsNotSetIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Text annotation with NoRotate flag set to false is not allowed in a " + standardName + " document."));
+						errors.Add(new PdfAException(PdfAError.TextAnnotationCanBeRotated, "Page " + pageIndex + " Annotation " + annotationIndex + ": Text annotation with NoRotate flag set to false is not allowed in a " + standardName + " document."));
 					}
 				}
 			}
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Standards
 				}
 
 				if (!isValidColor) {
-					errors.Add(new PdfAException(PdfAError.AnnotationColorIsNotRGB, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation color must be RGB and document Output Profile must be RGB in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationColorIsNotRgb, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation color must be RGB and document Output Profile must be RGB in a " + standardName + " document."));
 				}
 			}
 
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Standards
 				}
 
 				if (!isValidInteriorColor) {
-					errors.Add(new PdfAException(PdfAError.AnnotationInteriorColorIsNotRGB, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation interior color must be RGB and document Output Profile must be RGB in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationInteriorColorIsNotRgb, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation interior color must be RGB and document Output Profile must be RGB in a " + standardName + " document."));
 				}
 			}
 
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Standards
 			// stops the remaining appearance checks for this annotation.
 			if (appearance != null) {
 				if (appearance[PdfNames.N] == null) {
-					errors.Add(new PdfAException(PdfAError.AnnotationNormalAppearanceKeyIsMandatory, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance is mandatory in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationNormalAppearanceIsMissing, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance is mandatory in a " + standardName + " document."));
 
 					return;
 				}
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Standards
 				// Any entry besides /N, such as /D or /R, makes the count exceed 1 and is
 				// reported.
 				if (appearance.Count != 1) {
-					errors.Add(new PdfAException(PdfAError.AnnotationDownAndRolloverAppearancesAreNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation down and rollover appearances are not allowed in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationAppearancesAreNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation down and rollover appearances are not allowed in a " + standardName + " document."));
 				}
 
 				// /N may be a stream or a dictionary of appearance states. A /N that is a stream
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Standards
 				PdfCosDictionary normalAppearance = appearance[PdfNames.N] as PdfCosDictionary;
 
 				if (normalAppearance == null) {
-					errors.Add(new PdfAException(PdfAError.AnnotationNormalAppearanceKeyIsMandatory, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance is mandatory in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.AnnotationNormalAppearanceIsMissing, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance is mandatory in a " + standardName + " document."));
 
 					return;
 				}
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Standards
 					PdfCosStream appearanceStream = normalAppearance[key] as PdfCosStream;
 
 					if (appearanceStream == null) {
-						errors.Add(new PdfAException(PdfAError.AnnotationNormalAppearanceMustBeAFormXObject, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance must be a form XObject in a " + standardName + " document."));
+						errors.Add(new PdfAException(PdfAError.AnnotationAppearanceIsInvalid, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation normal appearance must be a form XObject in a " + standardName + " document."));
 					}
 					else {
 						PdfCosDictionary streamResources = appearanceStream[PdfNames.Resources] as PdfCosDictionary;
@@ -522,20 +522,20 @@ namespace Mivoza.Pdf.Standards
 			PdfCosDictionary action = widget[PdfNames.A] as PdfCosDictionary;
 
 			if (action != null) {
-				errors.Add(new PdfAException(PdfAError.WidgetActionIsNotAllowed, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget action is not allowed in a " + standardName + " document."));
+				errors.Add(new PdfAException(PdfAError.FieldWidgetActionIsNotAllowed, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget action is not allowed in a " + standardName + " document."));
 			}
 
 			PdfCosDictionary appearance = widget[PdfNames.AP] as PdfCosDictionary;
 
 			if (appearance == null || appearance.Count == 0) {
-				errors.Add(new PdfAException(PdfAError.WidgetNormalAppearanceMandatory, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget normal appearance is mandatory in a " + standardName + " document."));
+				errors.Add(new PdfAException(PdfAError.FieldWidgetAppearanceIsMissing, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget normal appearance is mandatory in a " + standardName + " document."));
 			}
 
 			for (PdfCosDictionary parent = widget[PdfNames.Parent] as PdfCosDictionary; parent != null; parent = (parent[PdfNames.Parent] as PdfCosDictionary)) {
 				PdfCosDictionary additionalActions = parent[PdfNames.AA] as PdfCosDictionary;
 
 				if (additionalActions != null) {
-					errors.Add(new PdfAException(PdfAError.WidgetAdditionalActionsAreNotAllowed, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget additional actions are not allowed in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.FieldWidgetAdditionalActionsAreNotAllowed, "Page " + pageIndex + " Widget annotation " + annotationIndex + ": Widget additional actions are not allowed in a " + standardName + " document."));
 				}
 			}
 		}
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.Standards
 				}
 
 				if (subtype == "/PS") {
-					errors.Add(new PdfAException(PdfAError.XObjectPostscriptFormIsNotAllowed, location + " " + name + " XObject resource: PostScript form XObject is not allowed in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.PostScriptFormXObjectIsNotAllowed, location + " " + name + " XObject resource: PostScript form XObject is not allowed in a " + standardName + " document."));
 				}
 
 				PdfCosDictionary resources = xObject[PdfNames.Resources] as PdfCosDictionary;
@@ -773,7 +773,7 @@ namespace Mivoza.Pdf.Standards
 			string renderingIntent = extGState.GenerateStore("/RI", "/RelativeColorimetric");
 
 			if (renderingIntent != "/RelativeColorimetric" && renderingIntent != "/AbsoluteColorimetric" && renderingIntent != "/Perceptual" && renderingIntent != "/Saturation") {
-				errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateRIKeyRenderingIntentIsNotAllowed, location + " Extended Graphic State Resource: Rendering intent \"" + renderingIntent + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
+				errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateRenderingIntentIsNotAllowed, location + " Extended Graphic State Resource: Rendering intent \"" + renderingIntent + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
 			}
 
 			// Soft masks, blend modes and alpha are restricted only for PDF/A-1. Both alpha checks
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Standards
 				string blendMode = extGState.GenerateStore("/BM", "/Normal");
 
 				if (blendMode != "/Normal" && blendMode != "/Compatible") {
-					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateBMKeyBlendModeIsNotAllowed, location + " Extended Graphic State Resource: Blend mode \"" + blendMode + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
+					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateBlendModeIsNotAllowed, location + " Extended Graphic State Resource: Blend mode \"" + blendMode + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
 				}
 
 				double alpha = extGState.CleanMenuItem("/CA", 1.0);

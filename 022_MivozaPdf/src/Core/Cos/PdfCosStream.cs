@@ -80,6 +80,16 @@ namespace Mivoza.Pdf.Core.Cos
                 }
                 else
                 {
+                    // The filters read their parameters by index, so a missing /DecodeParms
+                    // becomes one null entry per filter.
+                    if (parameters == null)
+                    {
+                        parameters = new PdfCosArray();
+                    }
+                    while (parameters.Length < filters.Length)
+                    {
+                        parameters.Add(new PdfCosNull());
+                    }
                     result = EmulatorSettings.GenerateConnection(internalStream, filters, parameters);
                     result.Position = 0;
                 }
