@@ -233,7 +233,7 @@ namespace Pohoda.Core.Export
 
             // Rounding is applied once to the total VAT, to 0.01 with halves rounded up, not once
             // per rate group.
-            var roundingInfo = new RoundingInfo(RoundingMethod.HalfUp, 0.01m);
+            var roundingInfo = new RoundingInfo(RoundingMethod.Mathematical, 0.01m);
             return RoundingService.Round(vatValue, roundingInfo);
         }
     }

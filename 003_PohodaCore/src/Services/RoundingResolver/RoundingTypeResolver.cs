@@ -53,19 +53,19 @@ namespace Pohoda.Core.Services.RoundingResolver
             roundingMethodByDocumentRoundingType ??= new Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod>
             {
                 {SupportedDocumentRoundingTypeEnum.NoRounding, RoundingMethod.NoRounding},
-                {SupportedDocumentRoundingTypeEnum.MathToOne, RoundingMethod.CommonRounding},
-                {SupportedDocumentRoundingTypeEnum.MathToHalf, RoundingMethod.CommonRounding},
-                {SupportedDocumentRoundingTypeEnum.MathToTenth, RoundingMethod.CommonRounding},
+                {SupportedDocumentRoundingTypeEnum.MathToOne, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.MathToHalf, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.MathToTenth, RoundingMethod.Mathematical},
 
-                {SupportedDocumentRoundingTypeEnum.Math5Cent, RoundingMethod.Round5Cents},
+                {SupportedDocumentRoundingTypeEnum.Math5Cent, RoundingMethod.RoundingTo5Cent},
 
-                {SupportedDocumentRoundingTypeEnum.UpToOne, RoundingMethod.RoundUp},
-                {SupportedDocumentRoundingTypeEnum.UpToHalf, RoundingMethod.RoundUp},
-                {SupportedDocumentRoundingTypeEnum.UpToTenth, RoundingMethod.RoundUp},
+                {SupportedDocumentRoundingTypeEnum.UpToOne, RoundingMethod.Up},
+                {SupportedDocumentRoundingTypeEnum.UpToHalf, RoundingMethod.Up},
+                {SupportedDocumentRoundingTypeEnum.UpToTenth, RoundingMethod.Up},
 
-                {SupportedDocumentRoundingTypeEnum.DownToOne, RoundingMethod.RoundDown},
-                {SupportedDocumentRoundingTypeEnum.DownToHalf, RoundingMethod.RoundDown},
-                {SupportedDocumentRoundingTypeEnum.DownToTenth, RoundingMethod.RoundDown},
+                {SupportedDocumentRoundingTypeEnum.DownToOne, RoundingMethod.Down},
+                {SupportedDocumentRoundingTypeEnum.DownToHalf, RoundingMethod.Down},
+                {SupportedDocumentRoundingTypeEnum.DownToTenth, RoundingMethod.Down},
             };
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace Pohoda.Core.Services.Calculations.DocumentItems
                 sellingPriceRoundingPrecision = App.Session.BasicSellingPrice?.Rounding ?? DefaultRoundingInfo.UnitPrice.Precision;
             }
 
-            var sellingPriceRoundingInfo = new RoundingInfo(Velsara.Calculations.Rounding.Enums.RoundingMethod.RoundHalfAwayFromZero, sellingPriceRoundingPrecision.Value);
+            var sellingPriceRoundingInfo = new RoundingInfo(Velsara.Calculations.Rounding.Enums.RoundingMethod.Mathematical, sellingPriceRoundingPrecision.Value);
 
             // Rounded twice: first to the default unit price precision, then to the selling price
             // precision, so the selling precision works on an already normalised value.

@@ -29,7 +29,7 @@ namespace Pohoda.Core.Services.Calculations.DocumentItems
             // given unit price rounding applies.
             var roundingInfoToUse = basicSellingPrice == null
                 ? unitPriceRoundingInfo
-                : new RoundingInfo(Velsara.Calculations.Rounding.Enums.RoundingMethod.RoundHalfAwayFromZero, basicSellingPrice.Rounding);
+                : new RoundingInfo(Velsara.Calculations.Rounding.Enums.RoundingMethod.Mathematical, basicSellingPrice.Rounding);
 
             var unitPriceRounded = RoundingService.Round(itemTemplateUnitPrice, roundingInfoToUse);
 

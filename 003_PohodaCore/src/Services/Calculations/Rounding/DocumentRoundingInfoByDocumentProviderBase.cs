@@ -78,14 +78,14 @@ namespace Pohoda.Core.Services.Calculations.Rounding
         {
             var info = new DocumentRoundingInfo
             {
-                Quantity = new RoundingInfo(RoundingMethod.Round, 0.0001m),
-                UnitPrice = new RoundingInfo(RoundingMethod.Round, 0.0001m),
-                DiscountPercentage = new RoundingInfo(RoundingMethod.Round, 0.01m),
-                Amount = new RoundingInfo(RoundingMethod.Round, 0.01m),
-                Vat = new RoundingInfo(RoundingMethod.Round, 0.01m),
+                Quantity = new RoundingInfo(RoundingMethod.Mathematical, 0.0001m),
+                UnitPrice = new RoundingInfo(RoundingMethod.Mathematical, 0.0001m),
+                DiscountPercentage = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                Amount = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                Vat = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
                 Document = Mvx.IoCProvider.Resolve<IRoundingTypeResolver>()
                     .GetRoundingInfoByDocumentRoundingType(documentRoundingType),
-                ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Round, 0.01m),
+                ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
                 DocumentRoundingType = documentRoundingType,
                 VatRoundingType = vatRoundingType,
                 IsVatCalculatedFromRounding = false

@@ -34,11 +34,11 @@ namespace Pohoda.Core.Services.Calculations.Rounding
         private static RoundingMethod GetAlredorRoundingMethod(RoundingMethod roundingMethod) =>
             roundingMethod switch
             {
-                RoundingMethod.Round => RoundingMethod.Round,
+                RoundingMethod.Mathematical => RoundingMethod.Mathematical,
                 RoundingMethod.Up => RoundingMethod.Up,
                 RoundingMethod.Down => RoundingMethod.Down,
-                RoundingMethod.None => RoundingMethod.None,
-                RoundingMethod.Commercial => RoundingMethod.Commercial,
+                RoundingMethod.NoRounding => RoundingMethod.NoRounding,
+                RoundingMethod.RoundingTo5Cent => RoundingMethod.RoundingTo5Cent,
                 _ => roundingMethod,
             };
     }

@@ -11,7 +11,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding
         {
             var roundingMethod = roundingInfo.Method;
 
-            if (roundingMethod != RoundingMethod.None && roundingInfo.Precision == decimal.Zero)
+            if (roundingMethod != RoundingMethod.NoRounding && roundingInfo.Precision == decimal.Zero)
             {
                 throw new ArgumentException($"Invalid rounding precision: '{roundingInfo.Precision}'");
             }
@@ -25,16 +25,16 @@ namespace Pohoda.Core.Services.Calculations.Rounding
                 roundingPrecision = -roundingPrecision;
             }
 
-            if (roundingMethod == RoundingMethod.Commercial)
+            if (roundingMethod == RoundingMethod.RoundingTo5Cent)
             {
-                // Commercial rounds normally from 0.05 in magnitude up, and rounds smaller amounts
-                // away from zero, so 0.01 at 0.1 precision becomes 0.1.
-                roundingMethod = Math.Abs(number) >= 0.05m ? RoundingMethod.Round : RoundingMethod.Up;
+                // The 5-cent method rounds normally from 0.05 in magnitude up, and rounds smaller
+                // amounts away from zero, so 0.01 at 0.05 precision becomes 0.05.
+                roundingMethod = Math.Abs(number) >= 0.05m ? RoundingMethod.Mathematical : RoundingMethod.Up;
             }
 
             switch (roundingMethod)
             {
-                case RoundingMethod.Round:
+                case RoundingMethod.Mathematical:
                     // Midpoints go away from zero: 2.345 at 0.01 gives 2.35, -2.345 gives -2.35.
                     return Math.Round(number / roundingPrecision, MidpointRounding.AwayFromZero) *
                            roundingPrecision;
@@ -45,7 +45,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding
                 case RoundingMethod.Down:
                     return Math.Floor(number / roundingPrecision) * roundingPrecision;
 
-                case RoundingMethod.None:
+                case RoundingMethod.NoRounding:
                     return number;
 
                 default:

@@ -14,13 +14,13 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Czech
         private readonly DocumentRoundingInfo roundingInfo =
             new DocumentRoundingInfo
             {
-                Quantity = new RoundingInfo(RoundingMethod.Arithmetic,0.0001m),
-                UnitPrice = new RoundingInfo(RoundingMethod.Arithmetic, 0.0001m),
-                DiscountPercentage = new RoundingInfo(RoundingMethod.Arithmetic, 0.01m),
-                Amount = new RoundingInfo(RoundingMethod.Arithmetic, 0.01m),
-                Vat = new RoundingInfo(RoundingMethod.Arithmetic, 0.01m),
-                Document = new RoundingInfo(RoundingMethod.Arithmetic, 0.01m),
-                ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Arithmetic, 0.01m),
+                Quantity = new RoundingInfo(RoundingMethod.Mathematical,0.0001m),
+                UnitPrice = new RoundingInfo(RoundingMethod.Mathematical, 0.0001m),
+                DiscountPercentage = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                Amount = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                Vat = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                Document = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
+                ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Mathematical, 0.01m),
                 DocumentRoundingType = SupportedDocumentRoundingTypeEnum.None,
                 VatRoundingType = SupportedVatRoundingTypeEnum.None,
                 IsVatCalculatedFromRounding = false

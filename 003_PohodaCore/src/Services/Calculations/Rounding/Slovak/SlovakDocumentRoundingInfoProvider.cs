@@ -18,13 +18,13 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         /// </summary>
         private readonly DocumentRoundingInfo roundingInfo = new DocumentRoundingInfo
         {
-            Quantity = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.0001M),
-            UnitPrice = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.0001M),
-            DiscountPercentage = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.01M),
-            Amount = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.01M),
-            Vat = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.01M),
-            Document = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.01M),
-            ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Mathematics_RealSk, 0.01M),
+            Quantity = new RoundingInfo(RoundingMethod.Mathematical, 0.0001M),
+            UnitPrice = new RoundingInfo(RoundingMethod.Mathematical, 0.0001M),
+            DiscountPercentage = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
+            Amount = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
+            Vat = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
+            Document = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
+            ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
             DocumentRoundingType = SupportedDocumentRoundingTypeEnum.NoRoundingSk,
             VatRoundingType = SupportedVatRoundingTypeEnum.Mathematics_10ths_Cents,
             IsVatCalculatedFromRounding = false
