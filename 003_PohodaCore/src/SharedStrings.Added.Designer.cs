@@ -484,12 +484,6 @@ namespace Pohoda.Core {
             }
         }
         
-        public static string PriceVAT {
-            get {
-                return ResourceManager.GetString("PriceVAT", resourceCulture);
-            }
-        }
-        
         public static string ReleaseFromWarehouse {
             get {
                 return ResourceManager.GetString("ReleaseFromWarehouse", resourceCulture);

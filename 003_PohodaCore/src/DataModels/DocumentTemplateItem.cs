@@ -288,7 +288,7 @@ namespace Pohoda.Core.DataModels
             }
         }
 
-        [Display(ResourceType = typeof(SharedStrings), Name = nameof(SharedStrings.PriceVAT))]
+        [Display(ResourceType = typeof(SharedStrings), Name = nameof(SharedStrings.PriceVat))]
         [Required(ErrorMessageResourceName = nameof(SharedStrings.FieldRequiredValidation), ErrorMessageResourceType = typeof(SharedStrings))]
         [Range(
             typeof(decimal),
