@@ -813,6 +813,7 @@ namespace Pohoda.Core.ViewModels
             // Gathers the API message and the exception message and drops blank ones. The list
             // therefore has 0 to 2 entries.
             var errorMessageList = new[] { sm.ApiMessage, sm.Exception?.Message }
+                .Create()
                 .WhereNotNullOrWhitespace()
                 .ToList();
 

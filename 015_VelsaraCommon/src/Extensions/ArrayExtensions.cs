@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Velsara.Common.Extensions
 {
@@ -12,6 +13,14 @@ namespace Velsara.Common.Extensions
 			var result = new T[length];
 			Array.Copy(data, index, result, 0, length);
 			return result;
+		}
+
+		/// <summary>
+		/// A new list holding the items in their order.
+		/// </summary>
+		public static List<T> Create<T>(this T[] items)
+		{
+			return new List<T>(items);
 		}
 	}
 }

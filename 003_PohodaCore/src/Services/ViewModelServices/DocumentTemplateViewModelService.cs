@@ -183,7 +183,7 @@ namespace Pohoda.Core.Services.ViewModelServices
 
                                     issuedInvoice.IsSyncing = true;
 
-                                    SyncResult syncResult = await SyncManager.SyncSendItem(issuedInvoice);
+                                    var syncResult = await SyncManager.SyncSendItem(issuedInvoice);
 
                                     // A null result counts as a failure just as an unsuccessful
                                     // one does.

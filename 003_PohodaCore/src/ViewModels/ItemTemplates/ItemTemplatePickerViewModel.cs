@@ -553,7 +553,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
                 ItemTemplateService itemTemplateService = Mvx.IoCProvider.Resolve<ItemTemplateService>();
                 ItemTemplate itemTemplate = await itemTemplateService.GetEntityAsync(itemTemplateId);
 
-                IItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder =
+                ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder =
                     ItemTemplateTransferQuantityCalculationProvider.GetItemTemplateCalculationQuantityHolder(DocumentType);
                 
                 var itemTemplatePriceService = ItemTemplatePriceForDocumentResolver.GetItemTemplatePriceServiceByDocumentType(DocumentType);

@@ -74,7 +74,7 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
                     Parent.NumericalSerieTokenSource?.Cancel();
                     Parent.NumericalSerieTokenSource = new CancellationTokenSource();
 
-                    WebActionResult getNumericalSerieResult = await Parent.LoadNumericalSerie(Parent.NumericalSerieTokenSource.Token);
+                    var getNumericalSerieResult = await Parent.LoadNumericalSerie(Parent.NumericalSerieTokenSource.Token);
                     if (!getNumericalSerieResult.IsOk)
                     {
                         // Restores the previous date so the date never sits outside a valid

@@ -42,6 +42,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
   using IssuedInvoiceDebitNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceDebitNote;
   using IssuedInvoiceCreditNote = Pohoda.Core.DataModels.Documents.IssuedInvoiceCreditNote;
   using IssuedInvoiceCorrectiveTaxDocument = Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
+  using AdvanceInvoiceDeductionPickerViewModel = Pohoda.Core.ViewModels.Documents.AdvanceInvoice.AdvanceInvoiceDeductionPickerViewModel;
   public class IssuedInvoiceViewModel : IssuedInvoiceViewModelBase<Pohoda.Core.DataModels.Documents.IssuedInvoice, Pohoda.Core.DataModels.DocumentItems.IssuedInvoiceItem, IssuedInvoiceLiquidationViewModel, IssuedInvoiceViewModel, IssuedInvoiceNumericalSerie, IssuedInvoiceFactory, IssuedInvoiceItemViewModel, Pohoda.Core.DataModels.Liquidations.IssuedInvoiceLiquidation>
   {
     private MvxSubscriptionToken onIssuedInvoiceCorrectiveTaxDocumentChangeSubscriptionToken;
