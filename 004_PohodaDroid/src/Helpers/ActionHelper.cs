@@ -26,7 +26,7 @@ namespace Pohoda.Droid.Helpers
             await Task.Run(() => ZipFile.CreateFromDirectory(inputDir, outputFile));
         }
 
-        public static void HideKeyboardFrom(Activity activity)
+        public static void HideKeyboardFrom(Android.App.Activity activity)
         {
             if (activity == null)
             {

@@ -8,107 +8,107 @@ namespace Pohoda.Droid.Helpers
     /// </summary>
     public class DroidActivityLifecycleCallbacks : Java.Lang.Object, Application.IActivityLifecycleCallbacks
     {
-        public void OnActivityCreated(Activity activity, Bundle savedInstanceState)
+        public void OnActivityCreated(Android.App.Activity activity, Bundle savedInstanceState)
         {
 
         }
 
-        public void OnActivityDestroyed(Activity activity)
+        public void OnActivityDestroyed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPaused(Activity activity)
+        public void OnActivityPaused(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityResumed(Activity activity)
+        public void OnActivityResumed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivitySaveInstanceState(Activity activity, Bundle outState)
+        public void OnActivitySaveInstanceState(Android.App.Activity activity, Bundle outState)
         {
 
         }
 
-        public void OnActivityStarted(Activity activity)
+        public void OnActivityStarted(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityStopped(Activity activity)
+        public void OnActivityStopped(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPostCreated(Activity activity, Bundle savedInstanceState)
+        public void OnActivityPostCreated(Android.App.Activity activity, Bundle savedInstanceState)
         {
 
         }
 
-        public void OnActivityPostDestroyed(Activity activity)
+        public void OnActivityPostDestroyed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPostPaused(Activity activity)
+        public void OnActivityPostPaused(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPostResumed(Activity activity)
+        public void OnActivityPostResumed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPostSaveInstanceState(Activity activity, Bundle outState)
+        public void OnActivityPostSaveInstanceState(Android.App.Activity activity, Bundle outState)
         {
 
         }
 
-        public void OnActivityPostStarted(Activity activity)
+        public void OnActivityPostStarted(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPostStopped(Activity activity)
+        public void OnActivityPostStopped(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPreCreated(Activity activity, Bundle savedInstanceState)
+        public void OnActivityPreCreated(Android.App.Activity activity, Bundle savedInstanceState)
         {
 
         }
 
-        public void OnActivityPreDestroyed(Activity activity)
+        public void OnActivityPreDestroyed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPrePaused(Activity activity)
+        public void OnActivityPrePaused(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPreResumed(Activity activity)
+        public void OnActivityPreResumed(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPreSaveInstanceState(Activity activity, Bundle outState)
+        public void OnActivityPreSaveInstanceState(Android.App.Activity activity, Bundle outState)
         {
 
         }
 
-        public void OnActivityPreStarted(Activity activity)
+        public void OnActivityPreStarted(Android.App.Activity activity)
         {
 
         }
 
-        public void OnActivityPreStopped(Activity activity)
+        public void OnActivityPreStopped(Android.App.Activity activity)
         {
 
         }

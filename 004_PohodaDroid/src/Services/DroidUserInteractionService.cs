@@ -24,7 +24,7 @@ namespace Pohoda.Droid.Services;
 [IocRegisterIncludingInterfacesAsSingleton]
 public class DroidUserInteractionService : IUserInteractionService
 {
-    private Activity currentActivity;
+    private Android.App.Activity currentActivity;
 
     /// <summary>
     /// Scopes a specific activity for the calls made until the returned handle is disposed;
@@ -57,7 +57,7 @@ public class DroidUserInteractionService : IUserInteractionService
         return new UsingBlockExecutionHandler(() => { currentActivity = originalActivity; });
     }
 
-    private Activity GetActivity()
+    private Android.App.Activity GetActivity()
     {
         // An explicitly scoped activity wins; otherwise the top activity at the moment of the call
         // is used.
@@ -278,7 +278,7 @@ public class DroidUserInteractionService : IUserInteractionService
         return tcs.Task;
     }
 
-    private static View GetRootView(Activity currentActivity)
+    private static View GetRootView(Android.App.Activity currentActivity)
     {
         // Falls back from the app layout root to the content view and finally to the decor view's
         // root.

@@ -7,5 +7,5 @@ namespace Pohoda.Droid.Services;
 /// </summary>
 public interface ICurrentActivityResolver
 {
-    Activity CurrentTopActivity { get; }
+    Android.App.Activity CurrentTopActivity { get; }
 }

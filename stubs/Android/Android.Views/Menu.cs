@@ -19,6 +19,7 @@ namespace Android.Views
         IMenuItem SetVisible(bool visible);
         IMenuItem SetEnabled(bool enabled);
         IMenuItem SetTitle(string title);
+        IMenuItem SetIcon(int iconRes);
         IMenuItem SetShowAsAction(ShowAsAction actionEnum);
         IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener);
     }
@@ -71,11 +72,13 @@ namespace Android.Views
         public string TitleFormatted { get; private set; }
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
+        internal int IconRes { get; private set; }
         internal IMenuItemOnMenuItemClickListener Listener { get; private set; }
 
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
+        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
         public IMenuItem SetShowAsAction(ShowAsAction actionEnum) => this;
         public IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener) { Listener = menuItemClickListener; return this; }
     }

@@ -13,7 +13,7 @@ namespace Pohoda.Droid.Print.Pdf
     /// </summary>
     public class DroidPdfFontProvider : PdfFontProviderBase
     {
-        private Activity AndroidContext => Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+        private Android.App.Activity AndroidContext => Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
 
         public override void AddFontsToPdfContext(Dictionary<string, object> context)
         {

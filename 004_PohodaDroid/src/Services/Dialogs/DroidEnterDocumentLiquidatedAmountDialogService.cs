@@ -169,7 +169,7 @@ namespace Pohoda.Droid.Services.Dialogs
             return null;
         }
 
-        private async void HandleFocus(Activity activity, EditText editText)
+        private async void HandleFocus(Android.App.Activity activity, EditText editText)
         {
             // This waits briefly so the caret is moved after the platform has placed its own
             // selection on focus.

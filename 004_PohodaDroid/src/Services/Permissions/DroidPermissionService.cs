@@ -36,17 +36,17 @@ public class DroidPermissionService : PermissionServiceBase
         return ContextCompat.CheckSelfPermission(context, permission) == Permission.Granted;
     }
 
-    public bool ShouldShowPermissionRequestRationale(Activity activity, string permission)
+    public bool ShouldShowPermissionRequestRationale(Android.App.Activity activity, string permission)
     {
         return ActivityCompat.ShouldShowRequestPermissionRationale(activity, permission);
     }
 
-    public Task<PermissionResult> RequestPermission(Activity activity, string permission, int requestCode)
+    public Task<PermissionResult> RequestPermission(Android.App.Activity activity, string permission, int requestCode)
     {
         return RequestPermissions(activity, new string[] {permission}, requestCode);
     }
 
-    public Task<PermissionResult> RequestPermissions(Activity activity,  string[] permissions, int requestCode)
+    public Task<PermissionResult> RequestPermissions(Android.App.Activity activity,  string[] permissions, int requestCode)
     {
         var permissionRequestTask = new TaskCompletionSource<PermissionResult>();
         var permissionRequest = new PermissionRequest
@@ -84,12 +84,12 @@ public class DroidPermissionService : PermissionServiceBase
             Manifest.Permission.BluetoothConnect, SharedStrings.BluetoothPermissionRequestRationale);
     }
 
-    public Task<PermissionResult> CheckAndRequestVideoCallPermission(Activity activity)
+    public Task<PermissionResult> CheckAndRequestVideoCallPermission(Android.App.Activity activity)
     {
         return CheckAndRequestPermission(activity, VideoCallPermissionRequestCode, Manifest.Permission.CallPhone, SharedStrings.VideoCallPemissionRequestRationale);
     }
 
-    private async Task<PermissionResult> CheckAndRequestPermission(Activity activity, int requestCode, string permission, string rationaleText)
+    private async Task<PermissionResult> CheckAndRequestPermission(Android.App.Activity activity, int requestCode, string permission, string rationaleText)
     {
         if (HasPermission(activity, permission))
         {
@@ -134,6 +134,6 @@ public class DroidPermissionService : PermissionServiceBase
     {
         public int RequestCode { get; set; }
         public TaskCompletionSource<PermissionResult> TaskCompletionSource { get; set; }
-        public Activity Activity { get; set; }
+        public Android.App.Activity Activity { get; set; }
     }
 }

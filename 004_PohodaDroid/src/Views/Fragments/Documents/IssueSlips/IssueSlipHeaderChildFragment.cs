@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssueSlips;
 
 using Pohoda.Core.ViewModels.Documents.IssueSlips;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Issue slip header tab, with behaviour inherited unchanged.

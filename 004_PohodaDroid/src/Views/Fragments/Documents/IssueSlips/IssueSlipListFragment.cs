@@ -14,6 +14,7 @@ using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Views.Fragments.Base;
 using Pohoda.Droid.Views.Fragments.RecyclerView;
 using Pohoda.Droid.Widgets;
+using Android.Runtime;
 
 /// <summary>
 /// Issue slip list. IsFilterable is not overridden, and the filter action opens a local status

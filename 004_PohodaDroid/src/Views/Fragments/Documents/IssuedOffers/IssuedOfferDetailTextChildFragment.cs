@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Editable text tab for issued offers, which supplies only its own layout.

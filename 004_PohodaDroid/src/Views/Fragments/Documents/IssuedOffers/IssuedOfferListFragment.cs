@@ -3,6 +3,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Root-hosted list of issued offers, shown in the main content frame.

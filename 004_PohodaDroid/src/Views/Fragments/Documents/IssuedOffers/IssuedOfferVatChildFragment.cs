@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Issued offer VAT tab, with the VAT summary handled by the document VAT base.

@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Received invoice item list, with the base handling the list and its lifetime.

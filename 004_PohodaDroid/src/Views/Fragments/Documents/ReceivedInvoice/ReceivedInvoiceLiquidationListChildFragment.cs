@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Lists the settlements recorded against a received invoice, each with its own

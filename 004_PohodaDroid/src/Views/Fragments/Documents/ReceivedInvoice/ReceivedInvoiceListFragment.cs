@@ -3,6 +3,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Root-hosted received invoice list. The liquidation-aware list base adds settlement handling, and

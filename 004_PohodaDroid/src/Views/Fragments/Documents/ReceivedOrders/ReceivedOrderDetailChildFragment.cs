@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Received order detail tab. It uses the plain document detail base, not the accountable one.

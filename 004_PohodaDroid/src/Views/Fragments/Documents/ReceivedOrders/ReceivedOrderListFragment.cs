@@ -3,6 +3,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Root-hosted list of received orders, shown in the main content frame.

@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Received order VAT tab, with the VAT summary handled by the document VAT base.

@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Sale voucher detail tab. All behaviour comes from the accountable-document base, and the

@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Sale voucher header tab. Behaviour is inherited from the accountable-document header base, and

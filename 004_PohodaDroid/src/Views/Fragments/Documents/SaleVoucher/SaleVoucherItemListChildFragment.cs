@@ -2,6 +2,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 [Register("pohoda.droid.views.fragments.documents.salevoucher.SaleVoucherItemListChildFragment")]
 public class SaleVoucherItemListChildFragment : DocumentItemListFragment<SaleVoucherItemListChildViewModel, Core.DataModels.Documents.SaleVoucher, Core.DataModels.DocumentItems.SaleVoucherItem, SaleVoucherViewModel, Core.DataModels.NumericalSeries.SaleVoucherNumericalSerie, Core.DataFactory.SaleVoucherFactory, SaleVoucherItemViewModel>

@@ -5,6 +5,7 @@ using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Droid.Views.Fragments.Base;
+using Android.Runtime;
 
 /// <summary>
 /// Shown in the root view model's content frame, so it replaces whatever list is currently there.
