@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
@@ -12,9 +13,9 @@ namespace Pohoda.Core.Filters.AgendaFilterViewModels
 
         public DateFromToFilterSectionViewModel TaxDateFromToFilterViewModel { get; set; }
 
-        protected override void InitializeFilterViewModel()
+        protected override async Task InitializeFilterViewModel()
         {
-            base.InitializeFilterViewModel();
+            await base.InitializeFilterViewModel();
 
             // Shares the model's section instance, so edits in the view model write straight into
             // FilterModel.

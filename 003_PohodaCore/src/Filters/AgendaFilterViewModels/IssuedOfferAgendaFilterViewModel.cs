@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.DTO.Views;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.EntityService.Union;
-using Pohoda.Core.Enums;
-using Pohoda.Core.EnumsShared;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Interfaces;
-using Pohoda.Core.Filters.Parsers;
 using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core.Util;

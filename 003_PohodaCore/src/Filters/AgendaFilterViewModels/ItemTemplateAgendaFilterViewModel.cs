@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Pohoda.Core.DataModels.Entities;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.EnumsShared;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Interfaces;

@@ -4,12 +4,10 @@ using MvvmCross;
 using MvvmCross.ViewModels;
 using Pohoda.Core.Components.Warehouses;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.EnumsShared;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Interfaces;
 using Pohoda.Core.Filters.SectionViewModels;
-using Pohoda.Core.ViewModels.CommonForIssuedAndReceivedDocuments;
 using Velsara.Common.Util;
 
 namespace Pohoda.Core.Filters.AgendaFilterViewModels

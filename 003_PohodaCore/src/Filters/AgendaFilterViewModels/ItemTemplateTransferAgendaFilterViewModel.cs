@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Pohoda.Core.DataModels.Entities;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.EnumsShared;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Interfaces;
@@ -12,7 +10,6 @@ using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Services.ParentViewModelProvider;
 using Pohoda.Core.Util;
-using Velsara.Common.Enums;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross;
 using Pohoda.Core.Services.FilterAgendaTypeResolver;

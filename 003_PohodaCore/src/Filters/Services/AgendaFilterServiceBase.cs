@@ -4,12 +4,11 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.Providers;
-using Velsara.Common.Providers;
 using Velsara.Common.Util;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static Pohoda.Core.Filters.Services.NewtonsoftJsonSerializerSettings;
+using static Pohoda.Core.Filters.NewtonsoftJsonSerializerSettings;
 
 namespace Pohoda.Core.Filters.Services
 {
