@@ -209,11 +209,11 @@ namespace Pohoda.Core.Services.AdvanceInvoiceTaxDocumentCreationService
       {
          var advanceInvoiceTaxDocumentNumericalSeriesService = Mvx.IoCProvider.Resolve<AdvanceInvoiceTaxDocumentNumericalSeriesService>();
 
-         var cachedNumericalSerie = await advanceInvoiceTaxDocumentNumericalSeriesService.FindNumericalSerieAsync(DocumentTypeEnum.AdvanceInvoiceTaxDocument, date);
+         var cachedNumericalSerie = await advanceInvoiceTaxDocumentNumericalSeriesService.FindNumericalSerieAsync(DocumentTypeEnum.AdvanceInvoiceTaxDocument, date, null);
          if (cachedNumericalSerie != null && !cachedNumericalSerie.IsOnline)
          {
             var apiClient = Mvx.IoCProvider.Resolve<INumericalSeriesApiClient<AdvanceInvoiceTaxDocumentNumericalSerie>>();
-            var response = await apiClient.GetNumericalSeries(DocumentTypeEnum.AdvanceInvoiceTaxDocument, date);
+            var response = await apiClient.GetNumericalSeries(DocumentTypeEnum.AdvanceInvoiceTaxDocument, date, null);
             // A failed download is ignored and the old cached series stays in place.
             if (response.IsSuccess)
             {

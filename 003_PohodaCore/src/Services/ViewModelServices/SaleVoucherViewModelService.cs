@@ -38,7 +38,7 @@ namespace Pohoda.Core.Services.ViewModelServices
         public async Task<bool> CheckTerminalStatusByApiIfOnlineNumericalSeries(SaleVoucher saleVoucher, ItemActionEnum action)
         {
             var numericalSeries = await MvvmCross.Mvx
-                .IoCProvider.Resolve<SaleVoucherNumericalSeriesService>().FindNumericalSerieAsync(saleVoucher.DocumentType, saleVoucher.Date);
+                .IoCProvider.Resolve<SaleVoucherNumericalSeriesService>().FindNumericalSerieAsync(saleVoucher.DocumentType, saleVoucher.Date, null);
 
             return numericalSeries?.IsOnline != true || await CanEditOrDeleteByApiTerminalStatus(saleVoucher, action, SharedStrings.PaymentTerminalStatusEditDialog);
         }
