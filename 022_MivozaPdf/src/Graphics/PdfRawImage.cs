@@ -152,10 +152,10 @@ namespace Mivoza.Pdf.Graphics
                         activeFrame = 0;
                     }
 
-                    PartitionStream frame = tiffFile.PrintDevice[activeFrame];
-                    if (frame.SplitAssistant.ContainsKey(AssistantHelper.childCategory))
+                    TiffFrame frame = tiffFile.PrintDevice[activeFrame];
+                    if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
                     {
-                        DiskConverter compressionTag = frame.SplitAssistant[AssistantHelper.childCategory];
+                        DiskConverter compressionTag = frame.TagsData[AssistantHelper.childCategory];
                         ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
                         if (compression == ComponentDesigner.childCategory || compression == ComponentDesigner.valuesHeader || compression == ComponentDesigner.currentName)
                         {
@@ -166,8 +166,8 @@ namespace Mivoza.Pdf.Graphics
                         }
                     }
 
-                    int width = frame.CloseQueue;
-                    int height = frame.AllocateContext;
+                    int width = frame.Width;
+                    int height = frame.Height;
                     if (width * height == 0)
                     {
                         throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Passing false means frame data is read without disposing the stream, which
                     // keeps later frame switches possible.
-                    this.FormatFile = frame.UpdateActivity(false);
+                    this.FormatFile = frame.ToPdfImage(false);
                     this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.FormatFile[PdfNames.ColorSpace]);
                 }
             }

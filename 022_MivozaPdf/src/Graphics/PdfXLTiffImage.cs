@@ -133,12 +133,12 @@ namespace Mivoza.Pdf.Graphics
                 frameIndex = 0;
             }
 
-            PartitionStream frame = tiffFile.PrintDevice[frameIndex];
+            TiffFrame frame = tiffFile.PrintDevice[frameIndex];
             // Compression is only checked when the tag is present; a frame with no compression tag
             // goes straight on to the size check.
-            if (frame.SplitAssistant.ContainsKey(AssistantHelper.childCategory))
+            if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
             {
-                DiskConverter compressionTag = frame.SplitAssistant[AssistantHelper.childCategory];
+                DiskConverter compressionTag = frame.TagsData[AssistantHelper.childCategory];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
                 ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
@@ -148,8 +148,8 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            int width = frame.CloseQueue;
-            int height = frame.AllocateContext;
+            int width = frame.Width;
+            int height = frame.Height;
             // A zero product means width or height is zero. A product that overflows to exactly
             // zero is also rejected here.
             if (width * height == 0)
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
 
             // FormatFile is replaced before the color space is built from it, so the color space
             // always matches the loaded frame.
-            this.FormatFile = frame.UpdateActivity(disposeStream);
+            this.FormatFile = frame.ToPdfImage(disposeStream);
             this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.FormatFile[PdfNames.ColorSpace]);
         }
     }

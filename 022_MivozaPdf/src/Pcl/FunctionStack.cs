@@ -23,5 +23,12 @@ namespace Mivoza.Pdf.Pcl
         {
             throw new NotSupportedException("CCITT fax image data cannot be decoded.");
         }
+
+        /// <summary>
+        /// Resets the decoder before the next strip; there is no decoder state in this build.
+        /// </summary>
+        internal void RegisterNetwork()
+        {
+        }
     }
 }

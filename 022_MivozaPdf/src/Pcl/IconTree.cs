@@ -6,13 +6,13 @@ namespace Mivoza.Pdf.Pcl
 {
     internal class IconTree
     {
-        private List<PartitionStream> images;
+        private List<TiffFrame> images;
 
         internal IconTree()
         {
-            images = new List<PartitionStream>();
+            images = new List<TiffFrame>();
         }
-        internal List<PartitionStream> PrintDevice
+        internal List<TiffFrame> PrintDevice
         {
             get { return images; }
         }
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
                     short entryCount = reader.AttachPane();
                     if (entryCount >= 0)
                     {
-                        var pageImage = new PartitionStream(reader, !processImages);
+                        var pageImage = new TiffFrame(reader, !processImages);
                         this.images.Add(pageImage);
                         while (entryCount > 0)
                         {
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
                             if (entry == null)
                                 break;
 
-                            pageImage.SplitAssistant[entry.SplitProject] = entry;
+                            pageImage.TagsData[entry.SplitProject] = entry;
                             entryCount--;
                         }
                     }
@@ -71,24 +71,24 @@ namespace Mivoza.Pdf.Pcl
 
             for (int i = 0; i < this.images.Count; i++)
             {
-                this.images[i].DisableAction();
+                this.images[i].ReadBitsPerSample();
             }
             for (int i = 0; i < this.images.Count; i++)
             {
-                this.images[i].CleanToolbar();
+                this.images[i].ReadExtraSamples();
             }
             if (processImages)
             {
                 for (int i = 0; i < this.images.Count; i++)
                 {
-                    this.images[i].InsertBitmap();
+                    this.images[i].ReadColorMap();
                 }
             }
             if (completeImages)
             {
                 for (int i = 0; i < this.images.Count; i++)
                 {
-                    this.images[i].ConnectDrive();
+                    this.images[i].LoadData();
                 }
             }
         }

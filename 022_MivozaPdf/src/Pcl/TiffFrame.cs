@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Filters;
 
 namespace Mivoza.Pdf.Pcl
 {

@@ -42,6 +42,48 @@ namespace Mivoza.Pdf.Core.Security
             output.Write(data, 0, data.Length);
         }
 
+        private MemoryStream pendingData;
+        private int pendingObjectNumber;
+        private int pendingGeneration;
+
+        /// <summary>
+        /// Starts encrypting a stream that is written piece by piece (DisableAction) and finished
+        /// by CleanToolbar.
+        /// </summary>
+        internal virtual void ConnectDrive(int objectNumber, int generation)
+        {
+            pendingData = new MemoryStream();
+            pendingObjectNumber = objectNumber;
+            pendingGeneration = generation;
+        }
+
+        /// <summary>
+        /// Adds a piece of the stream started by ConnectDrive; the encrypted bytes reach the
+        /// output when the stream is finished.
+        /// </summary>
+        internal virtual void DisableAction(byte[] data, int offset, int count, Stream output)
+        {
+            if (pendingData == null)
+            {
+                ConnectDrive(0, 0);
+            }
+            pendingData.Write(data, offset, count);
+        }
+
+        /// <summary>
+        /// Encrypts the pieces collected since ConnectDrive and writes them to the output.
+        /// </summary>
+        internal virtual void CleanToolbar(Stream output)
+        {
+            if (pendingData == null)
+            {
+                return;
+            }
+            byte[] encrypted = UnregisterBuilder(pendingData.ToArray(), pendingObjectNumber, pendingGeneration);
+            output.Write(encrypted, 0, encrypted.Length);
+            pendingData = null;
+        }
+
         /// <summary>
         /// The file identifier the keys are derived from.
         /// </summary>
