@@ -33,6 +33,8 @@ namespace Pohoda.Core.ViewModels.Messaging
 		public bool IsDocumentVariableSymbolSetFromBusinessPartner { get; set; }
 		public string DocumentTypeAssemblyQualifiedName { get; set; }
 		public bool IsOpenedFromErrorCloning { get; set; }
+		public bool IsOpenedFromEetAgenda { get; set; }
+		public bool ShouldCheckEetCertificate { get; set; }
 	}
 
     /// <summary>

@@ -130,7 +130,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 Mvx.IoCProvider.Resolve<SaleVoucherService>().FillSaleVoucherPaymentPropertiesByParentDocument(Parent.Data);
                 Parent.WasChanged = true;
 
-                Parent.DetailViewModel?.RaisePropertyChanged(nameof(Parent.DetailViewModel.SelectedPaymentType));
+                Parent.DetailViewModel?.RaisePropertyChanged(nameof(SelectedPaymentType));
                 base.RaisePropertyChanged(nameof(SelectedPaymentType));
                 RecalculateAfterPaymentTypeChanged();
             }

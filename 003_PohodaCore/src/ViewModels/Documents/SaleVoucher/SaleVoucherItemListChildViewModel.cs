@@ -44,7 +44,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             base.OnItemsChanged(sender, notifyCollectionChangedEventArgs);
             // Whether the receipt type can be edited depends on the item collection, so the header
             // re-evaluates it on every change.
-            Parent.HeaderViewModel.RaisePropertyChanged(nameof(Parent.HeaderViewModel.IsSaleVoucherTypeEditable));
+            Parent.HeaderViewModel.RaisePropertyChanged(nameof(SaleVoucherHeaderChildViewModel.IsSaleVoucherTypeEditable));
         }
 
         protected override async Task ItemSelectedAction(DocumentItemGridRowViewModel<SaleVoucherItem> item)

@@ -119,7 +119,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 return;
             }
 
-            if (eP.PropertyName.Equals(nameof(Data.IsInEditMode)))
+            if (eP.PropertyName.Equals(nameof(IsInEditMode)))
             {
                 RaisePropertyChanged(nameof(IsReturnTypeEditable));
                 RaisePropertyChanged(nameof(IsEkasaRefIdEditable));
