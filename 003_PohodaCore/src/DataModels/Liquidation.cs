@@ -12,7 +12,7 @@ namespace Pohoda.Core.DataModels
     /// <summary>
     /// Base class for a payment that settles an invoice, with sync state from PhSyncableEntityBase.
     /// </summary>
-    public abstract class Liquidation : PhSyncableEntityBase, ILiquidation
+    public abstract class Liquidation : PhSyncableEntityBase, ILiquidation, ICreatedDateSupport
     {
         private DateTimeOffset createdDate;
 

@@ -6,7 +6,7 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.Extensions;
-using static Pohoda.Core.Logging.LogProvider;
+using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services.Dialogs;
