@@ -171,7 +171,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 return;
             // The alert is awaited before the payment is removed, so it is shown while the item is
             // still in the list.
-            await Mvx.IoCProvider.Resolve<IDocumentLiquidationViewModelService<TLiquidation>>().ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(item, isDeletion: true);
+            await Mvx.IoCProvider.Resolve<IDocumentLiquidationViewModelService<TLiquidation>>().ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(item, isDeleting: true);
 
             Items.Remove(item);
             IsListEmpty = Items.Count == 0;

@@ -133,7 +133,7 @@ namespace Pohoda.Core.ViewModels.Documents
         {
             DocumentLiquidationFactory<TLiquidation> factory = new DocumentLiquidationFactory<TLiquidation>();
             // Missing amounts to pay start as zero in both currencies.
-            Data = factory.Instantiate(parentGuid: ParentGuid, InitParameters.AmountToPayInForeignCurrency ?? decimal.Zero, InitParameters.AmountToPayInHomeCurrency ?? decimal.Zero);
+            Data = factory.Instantiate(documentGuid: ParentGuid, InitParameters.AmountToPayInForeignCurrency ?? decimal.Zero, InitParameters.AmountToPayInHomeCurrency ?? decimal.Zero);
 
             // Hooked up so foreign currency edits can be copied to the home amount when only one
             // currency is shown.
@@ -217,12 +217,12 @@ namespace Pohoda.Core.ViewModels.Documents
                 var liquidationInDb = await Mvx.IoCProvider.Resolve<IDocumentLiquidationService<TLiquidation>>().GetEntityAsync(Data.Guid);
                 if (liquidationInDb != null && (liquidationInDb.Amount != Data.Amount || liquidationInDb.AmountInForeignCurrency != Data.AmountInForeignCurrency))
                     await Mvx.IoCProvider.Resolve<IDocumentLiquidationViewModelService<TLiquidation>>()
-                        .ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(Data, isDeletion: false);
+                        .ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(Data, isDeleting: false);
             }
             else
             {
                 await Mvx.IoCProvider.Resolve<IDocumentLiquidationViewModelService<TLiquidation>>()
-                    .ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(Data, isDeletion: false);
+                    .ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists(Data, isDeleting: false);
             }
         }
 
