@@ -16,7 +16,6 @@ using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.Components.Warehouses
 {
