@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -48,23 +49,37 @@ namespace Mivoza.Pdf.Pcl
                 List<int> marks = new List<int>();
                 for (int c = 0; c <= 0xFFFF; c++)
                 {
-                    if ((c >= 0xD800 && c <= 0xDFFF) || (c >= 0xAC00 && c <= 0xD7AF))
+                    // Unassigned code points and non-characters have no decomposition, and the
+                    // normalizer rejects them.
+                    if ((c >= 0xD800 && c <= 0xDFFF) || (c >= 0xAC00 && c <= 0xD7AF)
+                        || CharUnicodeInfo.GetUnicodeCategory((char)c) == UnicodeCategory.OtherNotAssigned)
                     {
                         continue;
                     }
                     string text = ((char)c).ToString();
-                    if (!text.IsNormalized(NormalizationForm.FormKD))
+                    string compatible;
+                    string canonical;
+                    try
+                    {
+                        compatible = text.Normalize(NormalizationForm.FormKD);
+                        canonical = text.Normalize(NormalizationForm.FormD);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // The system's normalizer may know fewer code points than the runtime.
+                        continue;
+                    }
+                    if (compatible != text)
                     {
                         index.Add(c);
                         index.Add(decompositions.Count);
-                        decompositions.Add(text.Normalize(NormalizationForm.FormKD));
+                        decompositions.Add(compatible);
                     }
                     UnicodeCategory category = CharUnicodeInfo.GetUnicodeCategory((char)c);
                     if (category == UnicodeCategory.NonSpacingMark || category == UnicodeCategory.EnclosingMark)
                     {
                         marks.Add(c);
                     }
-                    string canonical = text.Normalize(NormalizationForm.FormD);
                     if (canonical.Length == 2 && canonical.Normalize(NormalizationForm.FormC) == text)
                     {
                         if (!firsts.ContainsKey(canonical[0]))

@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
 
 namespace Mivoza.Pdf.Core.Security
 {
@@ -35,7 +36,7 @@ namespace Mivoza.Pdf.Core.Security
         internal void SelectView(bool validatedUser, byte[] userKey, byte[] userEncryption, byte[] ownerKey, byte[] ownerEncryption, byte[] permissionsKey)
         {
             string password = (validatedUser ? UserPassword : OwnerPassword) ?? "";
-            byte[] bytes = Encoding.UTF8.GetBytes(password);
+            byte[] bytes = Encoding.UTF8.GetBytes(ReferenceSettings.GenerateConnection(password));
             if (bytes.Length > 127)
             {
                 Array.Resize(ref bytes, 127);
@@ -63,6 +64,83 @@ namespace Mivoza.Pdf.Core.Security
             {
                 aes.Key = Slice(hash, 0, 32);
                 fileKey = aes.DecryptCbc(Slice(encrypted, 0, 32), new byte[16], PaddingMode.None);
+            }
+        }
+
+        private byte[] userEncryptionKey;
+        private byte[] ownerEncryptionKey;
+        private byte[] permissionsKey;
+
+        /// <summary>
+        /// For a 256 bit key (revision 6) a random file key is made and /U, /UE, /O, /OE and
+        /// /Perms are derived from it; a 128 bit key takes the revision 4 path of the base class.
+        /// </summary>
+        internal override void GenerateReference(byte[] ownerKeyData)
+        {
+            if (KeySize != 256)
+            {
+                fileKey = null;
+                base.GenerateReference(ownerKeyData);
+                return;
+            }
+            UseEnhancedPasswordValidation = true;
+            fileKey = RandomNumberGenerator.GetBytes(32);
+            byte[] userSalts = RandomNumberGenerator.GetBytes(16);
+            userKey = new byte[48];
+            Buffer.BlockCopy(RevisionSixHash(UserPassword, userSalts, 0, null), 0, userKey, 0, 32);
+            Buffer.BlockCopy(userSalts, 0, userKey, 32, 16);
+            userEncryptionKey = WrapFileKey(RevisionSixHash(UserPassword, userSalts, 8, null));
+            byte[] ownerSalts = RandomNumberGenerator.GetBytes(16);
+            ownerKey = new byte[48];
+            Buffer.BlockCopy(RevisionSixHash(OwnerPassword, ownerSalts, 0, userKey), 0, ownerKey, 0, 32);
+            Buffer.BlockCopy(ownerSalts, 0, ownerKey, 32, 16);
+            ownerEncryptionKey = WrapFileKey(RevisionSixHash(OwnerPassword, ownerSalts, 8, userKey));
+            byte[] perms = new byte[16];
+            long permissions = NavigateForm;
+            for (int i = 0; i < 4; i++)
+            {
+                perms[i] = (byte)(permissions >> (8 * i));
+                perms[i + 4] = 0xFF;
+            }
+            perms[8] = (byte)(EncryptMetadata ? 'T' : 'F');
+            perms[9] = (byte)'a';
+            perms[10] = (byte)'d';
+            perms[11] = (byte)'b';
+            Buffer.BlockCopy(RandomNumberGenerator.GetBytes(4), 0, perms, 12, 4);
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = fileKey;
+                permissionsKey = aes.EncryptEcb(perms, PaddingMode.None);
+            }
+        }
+
+        /// <summary>
+        /// The revision 6 hash of a password with the 8 byte salt at saltOffset of salts (and the
+        /// 48 bytes of /U for the owner).
+        /// </summary>
+        private byte[] RevisionSixHash(string password, byte[] salts, int saltOffset, byte[] u)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(ReferenceSettings.GenerateConnection(password ?? ""));
+            if (bytes.Length > 127)
+            {
+                Array.Resize(ref bytes, 127);
+            }
+            byte[] input = new byte[bytes.Length + 8 + (u == null ? 0 : 48)];
+            Buffer.BlockCopy(bytes, 0, input, 0, bytes.Length);
+            Buffer.BlockCopy(salts, saltOffset, input, bytes.Length, 8);
+            if (u != null)
+            {
+                Buffer.BlockCopy(u, 0, input, bytes.Length + 8, 48);
+            }
+            return Slice(ComputeStrongHash(bytes, SHA256.HashData(input), u), 0, 32);
+        }
+
+        private byte[] WrapFileKey(byte[] key)
+        {
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = key;
+                return aes.EncryptCbc(fileKey, new byte[16], PaddingMode.None);
             }
         }
 
@@ -105,17 +183,24 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// /V 4 /R 4 with a standard crypt filter using AESV2.
+        /// /V 4 /R 4 with a standard crypt filter using AESV2, or /V 5 /R 6 with AESV3 for a 256 bit key.
         /// </summary>
         internal override PdfCosDictionaryContainer CleanWindow()
         {
             PdfCosDictionaryContainer encryptDictionary = base.CleanWindow();
-            encryptDictionary[PdfNames.V] = new PdfCosNumber(4);
-            encryptDictionary[PdfNames.R] = new PdfCosNumber(4);
-            encryptDictionary[PdfNames.Length] = new PdfCosNumber(128);
+            bool revisionSix = KeySize == 256 && permissionsKey != null;
+            if (revisionSix)
+            {
+                encryptDictionary["/UE"] = new PdfCosString(userEncryptionKey);
+                encryptDictionary["/OE"] = new PdfCosString(ownerEncryptionKey);
+                encryptDictionary["/Perms"] = new PdfCosString(permissionsKey);
+            }
+            encryptDictionary[PdfNames.V] = new PdfCosNumber(revisionSix ? 5 : 4);
+            encryptDictionary[PdfNames.R] = new PdfCosNumber(revisionSix ? 6 : 4);
+            encryptDictionary[PdfNames.Length] = new PdfCosNumber(revisionSix ? 256 : 128);
             PdfCosDictionary filter = new PdfCosDictionary();
-            filter[PdfNames.CFM] = PdfNames.GetMatchingName("/AESV2");
-            filter[PdfNames.Length] = new PdfCosNumber(16);
+            filter[PdfNames.CFM] = PdfNames.GetMatchingName(revisionSix ? "/AESV3" : "/AESV2");
+            filter[PdfNames.Length] = new PdfCosNumber(revisionSix ? 32 : 16);
             filter["/AuthEvent"] = PdfNames.GetMatchingName("/DocOpen");
             PdfCosDictionary filters = new PdfCosDictionary();
             filters[PdfNames.StdCF] = filter;
