@@ -5,5 +5,6 @@ namespace Pohoda.Core.Eet
     /// </summary>
     public interface IEetDataSupportDocument : IDocumentWithEetItemTypeItems
     {
+        DocumentEetStatusEnum EetStatus { get; set; }
     }
 }
