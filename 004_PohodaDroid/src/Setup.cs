@@ -27,8 +27,6 @@ using MvvmCross.Views;
 using Pohoda.Core;
 using Pohoda.Core.Constants;
 using Pohoda.Core.Converters;
-using Pohoda.Core.Converters.Amounts;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
@@ -45,12 +43,10 @@ using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Providers;
 using Pohoda.Droid.Services;
 using Pohoda.Droid.Services.Dialogs;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using Serilog;
 using Serilog.Extensions.Logging;
 using Velsara.Common.Droid;
-using Velsara.Common.Droid.Widgets;
 using Velsara.Mobile.LorbeVik.Integration.Droid;
 using Velsara.Print.Droid;
 using Velsara.ServerCertificateValidation.Droid;
@@ -246,7 +242,7 @@ namespace Pohoda.Droid
         {
             switch (applicationLocale)
             {
-                case ApplicationLocaleEnum.CzechRepublic: return CultureInfo.CreateSpecificCulture(
+                case ApplicationLocaleEnum.Czech: return CultureInfo.CreateSpecificCulture(
                             "cs-CZ");
 
                 case ApplicationLocaleEnum.Slovak: return CultureInfo.CreateSpecificCulture(

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using MvvmCross.Converters;
-using Pohoda.App.Resources;
 using Pohoda.Core.DataModels.Enums;
 
 namespace Pohoda.Droid.Converters

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using MvvmCross;
 using MvvmCross.Converters;
-using Pohoda.App.Resources;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Services;
 

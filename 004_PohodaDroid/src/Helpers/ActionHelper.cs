@@ -5,11 +5,9 @@ using Android.Content;
 using Android.Views.InputMethods;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
-using Pohoda.Core.App;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService.Services;
-using Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Velsara.Print.Models;
 
 namespace Pohoda.Droid.Helpers

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content.PM;
 using Pohoda.Core.ViewModels.About;
-using Pohoda.Droid.Resources;
 
 namespace Pohoda.Droid.Views
 {

@@ -5,12 +5,10 @@ using Android.Runtime;
 using Android.Text.Method;
 using AndroidX.AppCompat.App;
 using AndroidX.AppCompat.Widget;
-using Pohoda.Core.Resources;
 using AndroidActivity = Android.App.Activity;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using Pohoda.Core.ViewModels;
 using Android.Widget;
-using Pohoda.Droid.Resources;
 
 namespace Pohoda.Droid.Views
 {

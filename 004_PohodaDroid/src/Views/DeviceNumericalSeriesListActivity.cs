@@ -9,7 +9,6 @@ using MvvmCross.DroidX.RecyclerView;
 using Pohoda.Core;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.NumericalSeries;
-using Pohoda.Droid.Controls;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views

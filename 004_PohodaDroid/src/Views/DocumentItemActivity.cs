@@ -10,7 +10,6 @@ using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.InitParameters;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
-using Pohoda.Droid.Views.Shared;
 
 namespace Pohoda.Droid.Views
 {

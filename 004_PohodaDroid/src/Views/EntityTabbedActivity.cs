@@ -9,7 +9,6 @@ using Pohoda.Core;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.InitParameters;
-using Pohoda.Core.SystemInteraction;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.EntityActionMenuProviders.Common;

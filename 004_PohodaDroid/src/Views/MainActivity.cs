@@ -20,7 +20,6 @@ using Pohoda.Core.ViewModels.About;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Settings;
 using Pohoda.Droid.Helpers;
-using Pohoda.Droid.Utils;
 using Pohoda.Droid.Views.Fragments;
 using Pohoda.Droid.Views.Fragments.Hardware;
 using Pohoda.Droid.Views.Fragments.Settings;

@@ -4,6 +4,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Pohoda.Core.Services.Dialogs;
+using ChoiceDialogService = Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Droid.Services.Dialogs;
 using MvvmCross;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Views;
-using Pohoda.Droid.Resources;
 
 namespace Pohoda.Droid.Widgets
 {

@@ -14,7 +14,7 @@ namespace Pohoda.Droid.Services.Logging;
 /// Registered only for the CS application locale, so other locales get no instance from this
 /// attribute.
 /// </summary>
-[IocRegisterIncludingInterfacesAsSingleton(OnlyForAppLocale = ApplicationLocaleEnum.CS)]
+[IocRegisterIncludingInterfacesAsSingleton(OnlyForAppLocale = ApplicationLocaleEnum.Czech)]
 public class AndroidFirebaseEventLogService : IFirebaseEventLogService
 {
     public void LogEvent(LoggedEvent loggedEvent)

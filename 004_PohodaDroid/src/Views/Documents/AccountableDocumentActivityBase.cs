@@ -2,7 +2,6 @@ using AndroidX.Fragment.App;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.ViewModels.Base;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.InitParameters;
 using Pohoda.Droid.Widgets;

@@ -7,18 +7,10 @@ using Pohoda.Core;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
-using Pohoda.Core.ServiceFeatures.ScannerService;
-using Pohoda.Core.Services.Auth;
 using Pohoda.Core.Services.BusyActionActivator;
-using Pohoda.Core.Services.DatabaseLookup;
-using Pohoda.Core.Services.Invalidation;
-using Pohoda.Core.Services.Printing;
-using Pohoda.Core.Services.Providers;
-using Pohoda.Core.Services.Statistic;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoice;
 using Pohoda.Droid.Helpers;
-using Pohoda.Droid.ScannerHelpers;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 
 namespace Pohoda.Droid.Views.Documents

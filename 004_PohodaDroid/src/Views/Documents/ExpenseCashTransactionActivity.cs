@@ -2,7 +2,6 @@ using Android.Content.PM;
 using Android.OS;
 using DynamicData.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.Platforms.Android.Widget;
 using Pohoda.Core;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.Documents;

@@ -5,7 +5,6 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.Tabs;
 using MvvmCross.Commands;
-using MvvmCross.Error.Messages;
 using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Views;
 using Pohoda.Core.DataModels.Documents;
@@ -13,8 +12,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoiceDebitNote;
-using Pohoda.Core.ViewModels.Documents.Liquidation.IssuedInvoiceCorrectiveTaxDocumentLiquidation;
-using Pohoda.Droid.Views.Fragments.Documents.Liquidation.IssuedInvoiceDebitNoteLiquidation;
 using Pohoda.Droid.Widgets;
 using static MvvmCross.Binding.Bindings.Target.Construction.MvxBindingDescription;
 

@@ -4,7 +4,6 @@ using Android.Views;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.ViewModels.Documents.IssueSlips;
-using Pohoda.Core.ViewModels.Helpers;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
 using CoreStrings = Pohoda.Core.SharedStrings;

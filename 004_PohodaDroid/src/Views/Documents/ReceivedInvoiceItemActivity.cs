@@ -4,7 +4,6 @@ using Android.Views;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
-using Pohoda.Core.ViewModels.Helpers;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
 using Core = Pohoda.Core.Helpers;

@@ -5,7 +5,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
-using Pohoda.Core.ViewModels.Helpers;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
 using Data = Pohoda.Core.DataModels;

@@ -13,12 +13,10 @@ using Pohoda.Core.Util;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Popups;
 using Android.Graphics;
 using Pohoda.Core.View;
 using Pohoda.Core;
 using Pohoda.Core.Services;
-using Pohoda.Core.Common.Constants;
 
 namespace Pohoda.Droid.Views.Fragments
 {

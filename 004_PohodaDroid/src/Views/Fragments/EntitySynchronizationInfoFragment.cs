@@ -7,9 +7,7 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using MvvmCross.Platforms.Android.Views.Fragments;
-using MvvmCross.Platforms.Android.Views.ViewGroups;
 using Pohoda.Core.ViewModels;
-using Pohoda.Droid.Bindings;
 
 namespace Pohoda.Droid.Views.Fragments
 {

@@ -13,13 +13,11 @@ using MvvmCross;
 using MvvmCross.Commands;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.Localization;
 using Pohoda.Core.Services.EntityActionMenuProviders.Common;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Droid.Extensions;
 using Pohoda.Droid.Helpers;
-using Pohoda.Droid.Services.EntityActionMenu;
 using Pohoda.Droid.Widgets;
 using Velsara.Common.Extensions;
 

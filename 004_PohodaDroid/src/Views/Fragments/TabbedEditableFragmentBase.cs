@@ -12,7 +12,6 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.View;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Base.Interfaces;
 using Pohoda.Droid.Dialogs;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;

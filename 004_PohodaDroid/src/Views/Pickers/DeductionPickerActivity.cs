@@ -1,5 +1,4 @@
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.Resources;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
 

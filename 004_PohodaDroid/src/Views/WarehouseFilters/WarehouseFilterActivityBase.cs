@@ -9,7 +9,6 @@ using Pohoda.Core.DataTypes;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Warehouse;
-using Pohoda.Droid.Views.Agenda;
 
 namespace Pohoda.Droid.Views.WarehouseFilters
 {

@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Util;
 using AndroidX.CoordinatorLayout.Widget;
 using Java.Lang.Ref;
-using Pohoda.Core.Config;
 using CoordinatorLayoutBehavior = AndroidX.CoordinatorLayout.Widget.CoordinatorLayout.Behavior;
 
 namespace Pohoda.Droid.Widgets.FloatingActionBehaviors

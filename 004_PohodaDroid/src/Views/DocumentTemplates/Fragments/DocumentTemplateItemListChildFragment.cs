@@ -3,7 +3,6 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Pohoda.Core.ViewModels.DocumentTemplates;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using System.ComponentModel;
 

@@ -8,7 +8,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Plugin.Visibility;
 using Pohoda.Core;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Core.Filters.SectionModels.ItemTemplateSections;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;

@@ -7,10 +7,8 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Plugin.Visibility;
 using Pohoda.Core;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core.Filters.SectionModels;
-using Pohoda.Droid.Resources;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
 

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Plugin.Color.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.Views;
 using Pohoda.Core.Converters;
 using Pohoda.Core.Filters.SectionViewModels;

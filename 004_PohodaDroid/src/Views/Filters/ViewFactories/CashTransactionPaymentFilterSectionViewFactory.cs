@@ -5,7 +5,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.Views;
 using Pohoda.Core;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;

@@ -6,7 +6,6 @@ using MvvmCross.Binding.BindingContext;
 using Pohoda.Core;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;
-using Pohoda.Droid.Widgets.Views;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

@@ -5,7 +5,6 @@ using MvvmCross.Binding.BindingContext;
 using Pohoda.Core;
 using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Core.Filters.SectionViewModels;
-using Pohoda.Droid.Resources;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
 

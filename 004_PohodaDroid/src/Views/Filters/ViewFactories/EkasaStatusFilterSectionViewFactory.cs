@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
-using Pohoda.Resource;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

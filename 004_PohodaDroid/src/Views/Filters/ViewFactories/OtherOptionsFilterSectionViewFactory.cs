@@ -6,7 +6,6 @@ using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core;
 using Pohoda.Droid.Views.BindingContext;
 using Android.Widget;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories

@@ -7,8 +7,6 @@ using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.Views;
 using Pohoda.Core;
 using Pohoda.Core.Converters;
-using Pohoda.Core.Converters.Amounts;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core.Util;
 using Pohoda.Droid.Views.BindingContext;

@@ -3,7 +3,6 @@ using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding;
-using MvvmCross.Platforms.Android.Binding.Binders;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;
 

@@ -4,7 +4,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core;
-using Pohoda.Core.Converters.Amounts.Prices;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
 

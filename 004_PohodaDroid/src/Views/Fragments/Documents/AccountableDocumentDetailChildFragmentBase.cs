@@ -5,7 +5,6 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.Documents

@@ -6,14 +6,12 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;
-using Pohoda.Core.ViewModels.Documents.ReceiptIssue;
 using Android.Runtime;
 using Pohoda.Core.DataModels.Documents;
 

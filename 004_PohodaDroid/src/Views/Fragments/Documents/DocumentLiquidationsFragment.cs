@@ -16,16 +16,12 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.NumericalSeries;
-using Pohoda.Core.DataModels.PricesInput;
 using Pohoda.Core.Helpers;
-using Pohoda.Core.Messages;
 using Pohoda.Core.Services.EntityActionMenuProviders;
 using Pohoda.Core.Services.EntityActionMenuProviders.Common;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;
-using Pohoda.Core.ViewModels.Documents.ReceiptIssue;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using Pohoda.Droid.Helpers;
 

@@ -6,7 +6,6 @@ using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Pohoda.Droid.Helpers;
-using Pohoda.Translations;
 using Pohoda.Core;
 
 namespace Pohoda.Droid.Views.Fragments.Documents

@@ -6,7 +6,6 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Documents;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.Documents

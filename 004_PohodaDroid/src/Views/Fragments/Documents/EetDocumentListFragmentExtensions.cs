@@ -6,24 +6,17 @@ using Android.Graphics;
 using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
 using Pohoda.Core;
-using Pohoda.Core.DataModels.Agenda;
-using Pohoda.Core.DataModels.CashBooks;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.Enums;
 using Pohoda.Core.Eet;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Filters.AgendaFilterModels;
-using Pohoda.Core.Messaging;
-using Pohoda.Core.Services.Manufactures;
-using Pohoda.Core.Services.News;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
-using Pohoda.Droid.Widgets.WarehouseDocuments;
 
 namespace Pohoda.Droid.Views.Fragments.Documents
 {

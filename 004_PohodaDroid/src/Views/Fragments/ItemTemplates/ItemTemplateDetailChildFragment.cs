@@ -9,7 +9,6 @@ using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels.ItemTemplates;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Droid.Helpers;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.ItemTemplates

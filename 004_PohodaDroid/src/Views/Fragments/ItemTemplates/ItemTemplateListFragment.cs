@@ -14,7 +14,6 @@ using Pohoda.Core.ViewModels.ItemTemplates;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Droid.Services;
 using Pohoda.Droid.Services.CameraScanner;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.ItemTemplates

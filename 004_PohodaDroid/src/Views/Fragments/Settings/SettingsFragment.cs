@@ -4,7 +4,6 @@ using Android.Widget;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
-using MvvmCross.WeakSubscription;
 using Pohoda.Core;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Util;

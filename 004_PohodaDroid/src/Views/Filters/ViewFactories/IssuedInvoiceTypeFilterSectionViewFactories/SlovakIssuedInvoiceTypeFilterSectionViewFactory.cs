@@ -14,7 +14,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories.IssuedInvoiceTypeFilterSectio
     /// Registered only when the app locale is Slovakia; it reveals the credit note and debit note
     /// rows.
     /// </summary>
-    [IocRegisterIncludingInterfacesAsMultiInstance(OnlyForAppLocale = ApplicationLocaleEnum.Slovakia)]
+    [IocRegisterIncludingInterfacesAsMultiInstance(OnlyForAppLocale = ApplicationLocaleEnum.Slovak)]
     public sealed class SlovakIssuedInvoiceTypeFilterSectionViewFactory : IssuedInvoiceTypeFilterSectionViewFactoryBase<SlovakIssuedInvoiceTypeFilterSectionViewModel, SlovakIssuedInvoiceTypeFilterSectionModel>
     {
         protected override void AddSpecificViews(Context context, View view, CommonBindingContextOwner commonBindingContextOwner, MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, SlovakIssuedInvoiceTypeFilterSectionViewModel> set)

@@ -5,7 +5,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;
-using Pohoda.Core.ViewModels.Documents.StockReceipts;
 using Pohoda.Core.ViewModels.Messaging;
 
 namespace Pohoda.Droid.Views.Fragments.Documents.CashTransaction

@@ -11,8 +11,6 @@ using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssueSlips;
 using Pohoda.Droid.Extensions;
 using Pohoda.Droid.Helpers;
-using Pohoda.Droid.Views.Fragments.Base;
-using Pohoda.Droid.Views.Fragments.RecyclerView;
 using Pohoda.Droid.Widgets;
 using Android.Runtime;
 

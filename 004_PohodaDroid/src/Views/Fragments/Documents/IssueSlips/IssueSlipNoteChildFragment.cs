@@ -1,7 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.IssueSlips;
 
 using Pohoda.Core.ViewModels.Documents.IssueSlips;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 [Register("pohoda.droid.views.fragments.documents.issueslips.IssueSlipNoteChildFragment")]

@@ -5,10 +5,6 @@ using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.ViewModels;
-using Pohoda.Droid.DbContexts;
-using Pohoda.Droid.DependencyServices;
-using Pohoda.Droid.Presenters;
-using Pohoda.Droid.Utils;
 using Pohoda.Droid.Views;
 using Pohoda.Droid.Views.Fragments.Documents;
 

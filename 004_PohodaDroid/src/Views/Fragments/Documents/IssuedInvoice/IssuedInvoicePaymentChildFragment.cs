@@ -2,7 +2,6 @@ using Android.Runtime;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
-using Pohoda.Droid.Presenters;
 using IssuedInvoiceLiquidation = Pohoda.Core.DataModels.Liquidations.IssuedInvoiceLiquidation;
 using IssuedInvoiceDocument = Pohoda.Core.DataModels.Documents.IssuedInvoice;
 using IssuedInvoiceDocumentItem = Pohoda.Core.DataModels.DocumentItems.IssuedInvoiceItem;

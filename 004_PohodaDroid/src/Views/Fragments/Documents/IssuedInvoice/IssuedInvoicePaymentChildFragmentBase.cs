@@ -10,9 +10,6 @@ using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
-using Pohoda.Droid.DependencyServices;
-using Pohoda.Droid.Listeners.RecyclerView;
-using Pohoda.Droid.Utils;
 using Plugin.CurrentActivity;
 
 namespace Pohoda.Droid.Views.Fragments.Documents.IssuedInvoice

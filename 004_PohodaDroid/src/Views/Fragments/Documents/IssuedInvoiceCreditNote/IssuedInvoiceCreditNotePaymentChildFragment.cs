@@ -3,7 +3,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoiceCreditNote;
-using Pohoda.Droid.Presenters;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Droid.Views.Fragments.Documents.IssuedInvoice;
 using IssuedInvoiceCreditNoteNumericalSerie = Pohoda.Core.DataModels.NumericalSeries.IssuedInvoiceCreditNoteNumericalSerie;

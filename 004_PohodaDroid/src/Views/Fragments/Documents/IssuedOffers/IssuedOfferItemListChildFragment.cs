@@ -1,7 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

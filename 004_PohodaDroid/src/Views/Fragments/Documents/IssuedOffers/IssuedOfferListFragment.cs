@@ -2,7 +2,6 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

@@ -1,7 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

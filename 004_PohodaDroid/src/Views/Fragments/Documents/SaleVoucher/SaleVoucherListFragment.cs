@@ -4,7 +4,6 @@ using Android.Views;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

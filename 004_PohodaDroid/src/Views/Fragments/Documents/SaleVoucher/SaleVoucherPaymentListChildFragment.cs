@@ -6,7 +6,6 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Core.ViewModels.Messaging;
-using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher

@@ -1,7 +1,6 @@
 using Android.Runtime;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.DataModels.PricesInput;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 
 namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher
