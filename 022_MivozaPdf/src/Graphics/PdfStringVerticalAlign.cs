@@ -7,7 +7,6 @@ namespace Mivoza.Pdf.Graphics
     {
         Top,
         Middle,
-        Bottom,
-        Baseline
+        Bottom
     }
 }

@@ -68,7 +68,7 @@ class TextLayoutHelper
 		internal static void ApplyAlignment (double textWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation) {
 			double offsetX = 0;
 			double offsetY = 0;
-			if (verticalAlign == PdfStringVerticalAlign.Baseline) {
+			if (verticalAlign == PdfStringVerticalAlign.Top) {
 				offsetY = font.AllocateConfig;
 			}
 
@@ -144,7 +144,7 @@ class TextLayoutHelper
 			// A zero or negative layout height means lines are never cut off.
 			bool unlimitedHeight = layout.Height <= 0;
 			List<string> result = new List<string> ();
-			if (layout.VerticalAlign == PdfStringVerticalAlign.Baseline) {
+			if (layout.VerticalAlign == PdfStringVerticalAlign.Top) {
 				firstBaseline = appearance.Font.AllocateConfig;
 				double usedHeight = 0;
 				for (int i = 0; i < lines.Count; i++) {
@@ -152,7 +152,10 @@ class TextLayoutHelper
 						result.Add (lines [i]);
 					} else {
 						// The tolerance keeps a last line whose bottom only just passes the limit.
-						if (((usedHeight + lineHeight) - layout.Height) > 1.0E-03) {
+						// As with the other alignments, the first line needs only its ascent inside
+						// the box.
+						double needed = i == 0 ? appearance.Font.AllocateConfig : lineHeight;
+						if (((usedHeight + needed) - layout.Height) > 1.0E-03) {
 							i = lines.Count;
 							continue;
 						}

@@ -143,8 +143,10 @@ namespace Mivoza.Pdf.Pcl
                 int version = ReadUInt16(os2);
                 averageWidth = ReadInt16(os2 + 2);
                 weightClass = ReadUInt16(os2 + 4);
-                ascender = ReadInt16(os2 + 68) != 0 ? ReadInt16(os2 + 68) : ascender;
-                descender = ReadInt16(os2 + 70) != 0 ? ReadInt16(os2 + 70) : descender;
+                // The horizontal header's ascender and descender come first; the typographic
+                // values of OS/2 stand in when it has none.
+                ascender = ascender != 0 ? ascender : ReadInt16(os2 + 68);
+                descender = descender != 0 ? descender : ReadInt16(os2 + 70);
                 if (version >= 2 && tables["OS/2"][1] >= 90)
                 {
                     xHeight = ReadInt16(os2 + 86);
