@@ -7,7 +7,8 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// JPEG 2000 images: reads the size and component count from a JP2 file (ihdr box) or a bare
-    /// codestream (SIZ marker).
+    /// codestream (SIZ marker). Decoding the pixels is not available in this build: it fails with
+    /// NotSupportedException.
     /// </summary>
     internal class NodeContext
     {
