@@ -1,0 +1,109 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.IoC;
+using Pohoda.Core.Api.Core.Clients;
+using Pohoda.Core.Licencing;
+using Pohoda.Core.Licencing.Dtos;
+using Pohoda.Core.Licencing.Enums;
+using Pohoda.Core.Services;
+using Pohoda.Core.Services.Settings.Models;
+using ServiceStack;
+using Xunit;
+
+namespace Enterprise.Tests.PohodaCore.AreaB
+{
+    [Collection(MvxContainerCollection.Name)]
+    public class LicenceStatusTests : IDisposable
+    {
+        private readonly ServerTimeApiClient apiClient = new ServerTimeApiClient();
+        private readonly DeviceClock deviceClock = new DeviceClock();
+
+        public LicenceStatusTests()
+        {
+            MvxIoCContainer.Reset();
+            MvxIoCContainer.Initialize();
+            Mvx.IoCProvider.RegisterSingleton<ICommonApiClient>(apiClient);
+            Mvx.IoCProvider.RegisterSingleton<IDateTimeOffsetService>(deviceClock);
+            CommonApiClientProvider.DisposeCommonApiClient();
+        }
+
+        public void Dispose()
+        {
+            CommonApiClientProvider.DisposeCommonApiClient();
+            MvxIoCContainer.Reset();
+        }
+
+        [Fact]
+        public void TheServerDateDecidesTheLicenceWhenTheServerSentOne_TheDeviceClockOtherwise()
+        {
+            var licence = new LicenceInfo { LicenceEffectiveValidTo = new DateTime(2026, 5, 5) };
+            deviceClock.Now = new DateTimeOffset(2026, 5, 1, 12, 0, 0, TimeSpan.Zero);
+
+            // A device clock set back does not extend a licence the server says has ended.
+            apiClient.ServerTimeFromLastResponse = new DateTimeOffset(2026, 5, 6, 8, 0, 0, TimeSpan.Zero);
+            Assert.Equal(LicenceStatusEnum.Expired, licence.LicenceStatus);
+            Assert.False(new LicenceCheckResult { IsLocalLicenceInfoUsable = true, CurrentLicenceInfo = licence }.IsLicenceValid);
+
+            // The last day is still valid, to its end.
+            apiClient.ServerTimeFromLastResponse = new DateTimeOffset(2026, 5, 5, 23, 30, 0, TimeSpan.Zero);
+            Assert.Equal(LicenceStatusEnum.Valid, licence.LicenceStatus);
+            Assert.True(new LicenceCheckResult { IsLocalLicenceInfoUsable = true, CurrentLicenceInfo = licence }.IsLicenceValid);
+            // A stored licence that may not be used is never valid.
+            Assert.False(new LicenceCheckResult { IsLocalLicenceInfoUsable = false, CurrentLicenceInfo = licence }.IsLicenceValid);
+
+            apiClient.ServerTimeFromLastResponse = null;
+            deviceClock.Now = new DateTimeOffset(2026, 5, 7, 9, 0, 0, TimeSpan.Zero);
+            Assert.Equal(LicenceStatusEnum.Expired, licence.LicenceStatus);
+
+            Assert.Equal(LicenceStatusEnum.None, new LicenceInfo().LicenceStatus);
+        }
+
+        private class DeviceClock : IDateTimeOffsetService
+        {
+            public DateTimeOffset Now { get; set; }
+
+            public DateTimeOffset UtcNow => Now.ToUniversalTime();
+        }
+
+        private class ServerTimeApiClient : ICommonApiClient
+        {
+            public DateTimeOffset? ServerTimeFromLastResponse { get; set; }
+
+            public IServiceClient HttpClient => null;
+
+            public Guid? CurrentCompanyGuid => null;
+
+            public DateTimeOffset? UserCompanyRightsModifiedDateFromLastResponse => null;
+
+            public string CustomApiUrl => null;
+
+            public void Initialize(string customApiUrl)
+            {
+            }
+
+            public void InitializeForUser(CurrentUserInfo userInfo)
+            {
+            }
+
+            public void InitializeForCompany(CurrentCompanyInfo companyInfo)
+            {
+            }
+
+            public Task<TResponse> SendRequestAsync<TResponse>(IReturn<TResponse> requestDto, CancellationToken token = default) => throw new NotSupportedException();
+
+            public Task SendRequestAsync(IReturnVoid requestDto, CancellationToken token = default) => throw new NotSupportedException();
+
+            public Task<TResponse> SendPutRequestAsync<TResponse>(IReturn<TResponse> requestDto, TResponse requestData, CancellationToken token = default) => throw new NotSupportedException();
+
+            public void ClearCookies()
+            {
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xunit;
+
+namespace Enterprise.Tests.PohodaCore.AreaB
+{
+    /// <summary>
+    /// Tests that fill the one process-wide MvvmCross container run one after another.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public class MvxContainerCollection
+    {
+        public const string Name = "Mvx container";
+    }
+}
