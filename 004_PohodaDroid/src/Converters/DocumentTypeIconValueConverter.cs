@@ -42,7 +42,7 @@ namespace Pohoda.Droid.Converters
                 case DocumentTypeEnum.IssuedOffer:
                     return Resource.Drawable.material_icon_issued_offer_activated;
 
-                case DocumentTypeEnum.IssuedAdvanceInvoice:
+                case DocumentTypeEnum.AdvanceInvoice:
                     return Resource.Drawable.material_icon_issued_advance_invoice_activated;
 
                 // For these three refund types the icon comes from RefundDocumentType, not from

@@ -14,7 +14,7 @@ namespace Pohoda.Droid.Converters
         {
             switch (value)
             {
-                case TransactionTypeEnum.Expense:
+                case TransactionTypeEnum.Issue:
                     return Resource.Drawable.document_expense;
                 case TransactionTypeEnum.Receipt:
                     return Resource.Drawable.document_receipt;

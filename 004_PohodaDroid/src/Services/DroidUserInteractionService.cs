@@ -32,9 +32,9 @@ public class DroidUserInteractionService : IUserInteractionService
     /// </summary>
     public IDisposable DoWithViewContext(object viewContext)
     {
-        Activity originalActivity = currentActivity;
+        Android.App.Activity originalActivity = currentActivity;
 
-        if (viewContext is Activity activity)
+        if (viewContext is Android.App.Activity activity)
         {
             currentActivity = activity;
         }
@@ -66,7 +66,7 @@ public class DroidUserInteractionService : IUserInteractionService
 
     public void ShowToast(string message)
     {
-        Activity activity = GetActivity();
+        Android.App.Activity activity = GetActivity();
         activity.RunOnUiThread(() =>
         {
             var spanned = new SpannableString(message);
@@ -79,7 +79,7 @@ public class DroidUserInteractionService : IUserInteractionService
 
     public Task ShowAlertDialogAsync(string title, string message)
     {
-        Activity activity = GetActivity();
+        Android.App.Activity activity = GetActivity();
         var task = new TaskCompletionSource<object>();
         // The dialog must be shown on the UI thread; the returned task completes only after the
         // dialog helper's task finishes.
@@ -94,7 +94,7 @@ public class DroidUserInteractionService : IUserInteractionService
 
     public Task ShowAlertDialogWithClickableMessageAsync(string title, string message, string url)
     {
-        Activity activity = GetActivity();
+        Android.App.Activity activity = GetActivity();
         var task = new TaskCompletionSource<object>();
         activity.RunOnUiThread(async () =>
         {
@@ -119,7 +119,7 @@ public class DroidUserInteractionService : IUserInteractionService
             return ShowAlertDialogAsync(string.Empty, message);
         }
 
-        Activity currentActivity = GetActivity();
+        Android.App.Activity currentActivity = GetActivity();
         View rootView = GetRootView(currentActivity);
 
         MaterialHelper.ShowSnackBar(currentActivity,
@@ -140,7 +140,7 @@ public class DroidUserInteractionService : IUserInteractionService
 
     private Task ShowMessageInternal(string message)
     {
-        Activity currentActivity = GetActivity();
+        Android.App.Activity currentActivity = GetActivity();
         View rootView = GetRootView(currentActivity);
 
         // This exact string is matched by value and replaced with a snackbar that opens the app
@@ -237,7 +237,7 @@ public class DroidUserInteractionService : IUserInteractionService
 
     public void ShowDecisionAlert(string title, string message, DialogChoice firstChoice)
     {
-        Activity activity = GetActivity();
+        Android.App.Activity activity = GetActivity();
         View rootView = GetRootView(activity);
         // The snackbar gets the application context, not the activity, unlike the alert path.
         MaterialHelper.ShowSnackBar(activity.ApplicationContext,

@@ -159,6 +159,7 @@ namespace Android.Views
         }
 
         public T FindViewById<T>(int id) where T : View => FindById(id) as T;
+        public View FindViewById(int id) => FindById(id);
 
         internal virtual View FindById(int id) => Id == id && id != NoId ? this : null;
     }

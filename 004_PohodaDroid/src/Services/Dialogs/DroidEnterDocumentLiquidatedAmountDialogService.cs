@@ -45,7 +45,7 @@ namespace Pohoda.Droid.Services.Dialogs
 
         private Dialog CreateDialog(EnterDocumentLiquidatedAmountDialogArgs args)
         {
-            Activity activity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+            Android.App.Activity activity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
             var inputFilters = new List<IInputFilter>
             {
                 new MaxDecimalPlaceCountInputFilter(2), new DecimalInputFilter(-999999999999999999.9999999999m, 999999999999999999.9999999999m)

@@ -25,7 +25,7 @@ namespace Pohoda.Droid.Services.Dialogs
 
         private Dialog CreateDialog(ReceivedOrderTransferDialogArgs args)
         {
-            Activity currentActivity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
+            Android.App.Activity currentActivity = Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>().Activity;
             var builder = new AlertDialog.Builder(currentActivity);
             var view = LayoutInflater.FromContext(currentActivity).Inflate(Resource.Layout.receivedorder_transfer_dialog, null);
 

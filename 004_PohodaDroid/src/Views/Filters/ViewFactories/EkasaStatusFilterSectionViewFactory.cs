@@ -24,9 +24,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 
             // Each checkbox gets an icon, a label and a two-way binding to one flag on the filter.
             // The icon and label pair decides what the user sees for that flag.
-            InitCheckbox(showNotPrinted, Drawables.baseline_highlight_off_24px, SharedStrings.EkasaWasNotPrinted, set, vm => vm.Filter.ShowNotPrinted);
-            InitCheckbox(showPrinted, Drawables.baseline_done_24px, SharedStrings.EkasaWasPrinted, set, vm => vm.Filter.ShowPrinted);
-            InitCheckbox(showError, Drawables.baseline_warning_24px, SharedStrings.EkasaErrorPrinting, set, vm => vm.Filter.ShowError);
+            InitCheckbox(showNotPrinted, Resource.Drawable.baseline_highlight_off_24px, SharedStrings.EkasaWasNotPrinted, set, vm => vm.Filter.ShowNotPrinted);
+            InitCheckbox(showPrinted, Resource.Drawable.baseline_done_24px, SharedStrings.EkasaWasPrinted, set, vm => vm.Filter.ShowPrinted);
+            InitCheckbox(showError, Resource.Drawable.baseline_warning_24px, SharedStrings.EkasaErrorPrinting, set, vm => vm.Filter.ShowError);
         }
     }
 }

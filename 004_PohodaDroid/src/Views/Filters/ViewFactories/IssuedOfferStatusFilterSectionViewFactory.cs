@@ -27,17 +27,17 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 
             // Offers reuse the order status strings for unfinished, partially finished, finished
             // and permanent, and only sent for approval and rejected use offer strings.
-            InitCheckbox(showUnfinished, Drawables.baseline_error_outline_24px, SharedStrings.OrderStatusUnfinished, set, vm => vm.Filter.ShowUnfinished);
-            InitCheckbox(showUnfinishedAfterEndDate, Drawables.baseline_error_24px, SharedStrings.OrderStatusUnfinishedAfterEndDateShort, set, vm => vm.Filter.ShowUnfinishedAfterEndDate);
-            InitCheckbox(showSentForApproval, Drawables.hour_glass_empty_24px, SharedStrings.OfferStatusSentForApproval, set, vm => vm.Filter.ShowSentForApproval);
-            InitCheckbox(showPartiallyFinished, Drawables.retweeted_24px, SharedStrings.OrderStatusPartiallyFinished, set, vm => vm.Filter.ShowPartiallyFinished);
-            InitCheckbox(showFinished, Drawables.baseline_check_circle_outline_24px, SharedStrings.OrderStatusFinished, set, vm => vm.Filter.ShowFinished);
+            InitCheckbox(showUnfinished, Resource.Drawable.baseline_error_outline_24px, SharedStrings.OrderStatusUnfinished, set, vm => vm.Filter.ShowUnfinished);
+            InitCheckbox(showUnfinishedAfterEndDate, Resource.Drawable.baseline_error_24px, SharedStrings.OrderStatusUnfinishedAfterEndDateShort, set, vm => vm.Filter.ShowUnfinishedAfterEndDate);
+            InitCheckbox(showSentForApproval, Resource.Drawable.hour_glass_empty_24px, SharedStrings.OfferStatusSentForApproval, set, vm => vm.Filter.ShowSentForApproval);
+            InitCheckbox(showPartiallyFinished, Resource.Drawable.retweeted_24px, SharedStrings.OrderStatusPartiallyFinished, set, vm => vm.Filter.ShowPartiallyFinished);
+            InitCheckbox(showFinished, Resource.Drawable.baseline_check_circle_outline_24px, SharedStrings.OrderStatusFinished, set, vm => vm.Filter.ShowFinished);
             // Rejected is set up before permanent, which is the reverse of the lookup order. Each
             // call only touches its own view, so the order does not matter.
-            InitCheckbox(showRejected, Drawables.baseline_thumb_down_24px, SharedStrings.OfferStatusRejected, set, vm => vm.Filter.ShowRejected);
+            InitCheckbox(showRejected, Resource.Drawable.baseline_thumb_down_24px, SharedStrings.OfferStatusRejected, set, vm => vm.Filter.ShowRejected);
             // The permanent checkbox binds to ShowPermanentDocument rather than to a property
             // named after the checkbox id.
-            InitCheckbox(showPermanent, Drawables.baseline_repeat_24px, SharedStrings.OrderStatusPermanentOrder, set, vm => vm.Filter.ShowPermanentDocument);
+            InitCheckbox(showPermanent, Resource.Drawable.baseline_repeat_24px, SharedStrings.OrderStatusPermanentOrder, set, vm => vm.Filter.ShowPermanentDocument);
         }
     }
 }

@@ -31,15 +31,15 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 
             // The sale voucher icon depends on the app locale. The Slovak locale shows the receipt
             // icon, and every other locale shows the invoice icon.
-            var showSaleVoucherDrawable = ApplicationLocale.IsSlovak ? Drawables.baseline_receipt_24px : Drawables.invoice_48px;
+            var showSaleVoucherDrawable = ApplicationLocale.IsSlovak ? Resource.Drawable.baseline_receipt_24px : Resource.Drawable.invoice_48px;
 
             InitCheckbox(showSaleVoucher, showSaleVoucherDrawable, SharedStrings.SaleVoucher, set, vm => vm.Filter.IsSaleVoucher);
-            InitCheckbox(showDeposit, Drawables.baseline_add_24px, SharedStrings.SaleVoucherType_Deposit, set, vm => vm.Filter.IsDeposit);
-            InitCheckbox(showWithdrawal, Drawables.baseline_remove_24px, SharedStrings.SaleVoucherType_Withdrawal, set, vm => vm.Filter.IsWithdrawal);
-            InitCheckbox(showRefundingDocument, Drawables.baseline_repeat_24px, SharedStrings.SaleVoucherRefundingDocument, set, vm => vm.Filter.IsRefundingDocument);
-            InitCheckbox(showRefundingDocumentWithoutBinding, Drawables.baseline_repeat_one_24px, SharedStrings.SaleVoucherRefundingDocumentWithoutBinding, set, vm => vm.Filter.IsRefundingDocumentWithoutBinding);
-            InitCheckbox(showRefundedDocument, Drawables.repeat_two_tone_24px, SharedStrings.SaleVoucherRefundedDocument, set, vm => vm.Filter.IsRefundedDocument);
-            InitCheckbox(showPartiallyRefunded, Drawables.sync_problem_24px, SharedStrings.SaleVoucherPartiallyRefundedDocument, set, vm => vm.Filter.IsPartiallyRefundedDocument);
+            InitCheckbox(showDeposit, Resource.Drawable.baseline_add_24px, SharedStrings.SaleVoucherType_Deposit, set, vm => vm.Filter.IsDeposit);
+            InitCheckbox(showWithdrawal, Resource.Drawable.baseline_remove_24px, SharedStrings.SaleVoucherType_Withdrawal, set, vm => vm.Filter.IsWithdrawal);
+            InitCheckbox(showRefundingDocument, Resource.Drawable.baseline_repeat_24px, SharedStrings.SaleVoucherRefundingDocument, set, vm => vm.Filter.IsRefundingDocument);
+            InitCheckbox(showRefundingDocumentWithoutBinding, Resource.Drawable.baseline_repeat_one_24px, SharedStrings.SaleVoucherRefundingDocumentWithoutBinding, set, vm => vm.Filter.IsRefundingDocumentWithoutBinding);
+            InitCheckbox(showRefundedDocument, Resource.Drawable.repeat_two_tone_24px, SharedStrings.SaleVoucherRefundedDocument, set, vm => vm.Filter.IsRefundedDocument);
+            InitCheckbox(showPartiallyRefunded, Resource.Drawable.sync_problem_24px, SharedStrings.SaleVoucherPartiallyRefundedDocument, set, vm => vm.Filter.IsPartiallyRefundedDocument);
         }
     }
 }
