@@ -1,0 +1,23 @@
+using System.Globalization;
+using Pohoda.Core;
+using Pohoda.Core.Converters;
+using Pohoda.Core.DataModels.Enums;
+using Xunit;
+
+namespace Enterprise.Tests.PohodaCore.AreaE
+{
+    public class ViewModelGlueTests
+    {
+        [Fact]
+        public void DocumentListShowsSyncStatusTextByItsSyncState()
+        {
+            var converter = new DocumentSynchronizationStatusTextValueConverter();
+            string Text(ItemSyncStatus status) => (string)converter.Convert(status, typeof(string), null, CultureInfo.InvariantCulture);
+
+            Assert.Equal(SharedStrings.SyncErrorOnApi, Text(ItemSyncStatus.CHANGED));
+            Assert.Equal(SharedStrings.AlrightSynchronizedToApi, Text(ItemSyncStatus.OK));
+            Assert.Equal(SharedStrings.AlrightSynchronizedToApi, Text(ItemSyncStatus.DELETED));
+            Assert.Equal(SharedStrings.NotYetSynchronizedToApi, Text(ItemSyncStatus.NEW));
+        }
+    }
+}
