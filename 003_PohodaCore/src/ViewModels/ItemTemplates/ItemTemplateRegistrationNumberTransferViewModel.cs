@@ -322,7 +322,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
                 {
                     // Messages are suppressed so that restoring the earlier picks does not fire
                     // selection handling for each row.
-                    using (rowViewModel.DoWithMessagesSuppressed())
+                    using (rowViewModel.DoWithMessagesSuppressed(true))
                     {
                         rowViewModel.IsSelected = true;
                         rowViewModel.TransferredQuantity = value.TransferredQuantity;

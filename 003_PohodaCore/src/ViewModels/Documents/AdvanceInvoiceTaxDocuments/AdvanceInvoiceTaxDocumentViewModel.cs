@@ -81,7 +81,7 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments
 
             // Checked on each load because the related advance invoice may have been transferred
             // to an issued invoice since.
-            var hasIsDocumentTransferredToIssuedInvoice = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().IsAdvanceInvoiceTransferredToIssuedInvoice(Data.AdvanceInvoiceGuid);
+            var hasIsDocumentTransferredToIssuedInvoice = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().IsAdvanceInvoiceTransferredToIssuedInvoice(Data.AdvanceInvoiceGuid, token);
             this.IsRelatedAdvanceInvoiceTransferredToIssuedInvoice = hasIsDocumentTransferredToIssuedInvoice;
         }
         public override async Task<CommonOperationResult<ApiResponse<AdvanceInvoiceTaxDocument>>> SaveNewDocumentOnline()

@@ -43,7 +43,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCreditNote
         {
             get
             {
-                if (App.Session.Company.AccountancyType == Velsara.Common.Constants.AccountancyType.DoubleEntry)
+                if (App.Session.Company.AccountancyType == (int)Pohoda.Core.DataModels.Enums.AccountancyTypeEnum.Podvojne)
                 {
                     return base.CanAddCashTransactionLiquidation;
                 }
