@@ -227,7 +227,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
             // empty and no template changes.
             var itemTemplateChanges = DetermineQuantityChangesForItemTemplates(newItems, changedItems, removedItems);
 
-            UpdateItemTemplateQuantities(itemTemplateChanges.Difference, (it, d) =>
+            UpdateItemTemplateQuantities(itemTemplateChanges.itemTemplateQuantityDifferences, (it, d) =>
             {
                 // Difference is positive for added reservation and negative for released.
                 it.ReceivedOrderQuantity += d;
