@@ -464,8 +464,8 @@ namespace Pohoda.Core.ViewModels.About
 
             foreach (var entityTypeWithName in entityTypeProvider.GetEntityTypesWithSeparatedPartialSyncOfChangesAndDeletes())
             {
-                var entityType = entityTypeWithName.entityType;
-                var name = entityTypeWithName.name;
+                var entityType = entityTypeWithName.Type;
+                var name = entityTypeWithName.MethodFilterParameter;
 
                 var changedEntitiesSyncDate = companySettings.GetSyncDate(entityType, name, EntitySyncTypeEnum.DownloadChangedEntities);
                 var deletedEntitiesSyncDate = companySettings.GetSyncDate(entityType, name, EntitySyncTypeEnum.DownloadDeletedEntities);
