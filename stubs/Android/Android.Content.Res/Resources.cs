@@ -33,6 +33,10 @@ namespace Android.Content.Res
         public string[] GetStringArray(int id) =>
             ResourceTable.Value("string-array", "Array", id).Elements("item").Select(e => Unescape(e.Value)).ToArray();
 
+        /// <summary>An image resource of the app: a blank drawable, as no image is drawn here.</summary>
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) =>
+            ResourceTable.FindName("Drawable", id) == null ? throw new NotFoundException("No drawable resource 0x" + id.ToString("x8")) : new Android.Graphics.Drawables.ColorDrawable(Color.Transparent);
+
         public Color GetColor(int id, Theme theme) => Color.ParseColor(ResourceTable.Value("color", "Color", id).Value.Trim());
 
         public float GetDimension(int id)

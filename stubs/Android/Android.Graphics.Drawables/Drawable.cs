@@ -12,6 +12,9 @@ namespace Android.Graphics.Drawables
         public abstract void SetAlpha(int alpha);
         public virtual int Alpha { get => 255; set => SetAlpha(value); }
         public abstract void SetColorFilter(ColorFilter colorFilter);
+        public virtual int IntrinsicWidth => -1;
+        public virtual int IntrinsicHeight => -1;
+        public void SetBounds(int left, int top, int right, int bottom) => Bounds = new Rect(left, top, right, bottom);
     }
 
     [Register("android/graphics/drawable/ColorDrawable", DoNotGenerateAcw = true)]
