@@ -11,13 +11,6 @@ namespace Enterprise.Tests.VelsaraPdf
 {
     public class PdfDocumentTests
     {
-        /// <summary>
-        /// Null runs the tests. Mivoza.Pdf's TextLayoutHelper lays out its Baseline case where Top
-        /// is meant and cuts a first line taller than its box, so the top-aligned strings that
-        /// every document draws are left out of the PDF until that is mended.
-        /// </summary>
-        private const string TopAlignedTextMissing = "Mivoza.Pdf drops top-aligned strings (TextLayoutHelper)";
-
         public PdfDocumentTests()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -43,7 +36,7 @@ namespace Enterprise.Tests.VelsaraPdf
             return data;
         }
 
-        [Fact(Skip = TopAlignedTextMissing)]
+        [Fact]
         public void InvoiceWithVat_HoldsNumberPartnerItemsRecapitulationAndTotals()
         {
             var invoice = new TestInvoice(InvoiceData());
@@ -62,7 +55,7 @@ namespace Enterprise.Tests.VelsaraPdf
             Assert.Contains("12%1,000.00120.001,120.00", text);
         }
 
-        [Fact(Skip = TopAlignedTextMissing)]
+        [Fact]
         public void InvoiceWithoutVat_HoldsItemsAndTotalButNoRecapitulation()
         {
             var data = new TestDocumentData { Number = "FN2026-0007" };
@@ -81,7 +74,7 @@ namespace Enterprise.Tests.VelsaraPdf
             Assert.DoesNotContain(Squeeze(invoice.GetLocalizedString("TotalPriceWithoutVat")), text);
         }
 
-        [Fact(Skip = TopAlignedTextMissing)]
+        [Fact]
         public void BillOfDelivery_HoldsNumberPartnerAndEachItemWithQuantity()
         {
             var data = InvoiceData();
@@ -97,7 +90,7 @@ namespace Enterprise.Tests.VelsaraPdf
             Assert.Contains(Squeeze("Chair cushion") + "4pcs", text);
         }
 
-        [Fact(Skip = TopAlignedTextMissing)]
+        [Fact]
         public void ItemsThatOverflowAPage_ContinueOnTheNextPageUnderARepeatedHeader()
         {
             var data = new TestDocumentData();
