@@ -70,8 +70,9 @@ namespace Velsara.Pdf.PDF
                         key = "BillOfDeliveryToReceivedOrderWithNumber";
                         break;
                     default:
-                        key = "BillOfDeliveryWithNumber";
-                        break;
+                        // This caption is also the label beside the number box, so it holds no
+                        // placeholder and the number follows it.
+                        return $"{GetLocalizedString("BillOfDeliveryWithNumber")} {CisloDokladu}";
                 }
                 return string.Format(GetLocalizedString(key), CisloDokladu);
             }
