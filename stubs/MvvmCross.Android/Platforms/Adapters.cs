@@ -148,6 +148,12 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             set => base.Adapter = value;
         }
 
+        public int DropDownItemTemplateId
+        {
+            get => Adapter.DropDownItemTemplateId;
+            set => Adapter.DropDownItemTemplateId = value;
+        }
+
         public IEnumerable ItemsSource
         {
             get => Adapter?.ItemsSource;
