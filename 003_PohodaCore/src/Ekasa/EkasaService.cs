@@ -754,17 +754,17 @@ namespace Pohoda.Core.Ekasa
 
         private EkasaTaxRateTypeEnum GetVatRateType(VatRateTypeEnum vatRateType)
         {
-            if (vatRateType == VatRateTypeEnum.VatHigh)
+            if (vatRateType == VatRateTypeEnum.High)
             {
                 return EkasaTaxRateTypeEnum.BaseVatRate;
             }
 
-            if (vatRateType == VatRateTypeEnum.VatLow)
+            if (vatRateType == VatRateTypeEnum.Low)
             {
                 return EkasaTaxRateTypeEnum.CutVatRate;
             }
 
-            if (vatRateType == VatRateTypeEnum.VatThird)
+            if (vatRateType == VatRateTypeEnum.Third)
             {
                 return EkasaTaxRateTypeEnum.CutVatRate2;
             }

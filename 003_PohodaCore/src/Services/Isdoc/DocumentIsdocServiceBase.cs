@@ -276,10 +276,10 @@ namespace Pohoda.Core.Services.Isdoc
 
             // Subtotals are requested in this fixed rate order, which sets their order in the
             // output.
-            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.Registration);
-            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.LowerRate);
-            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.NilRate);
-            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.TransferToHigherRate);
+            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.None);
+            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.Low);
+            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.Third);
+            AddTaxSubTotalType(taxSubTotalList, document, isdocInvoice, VatRateTypeEnum.High);
 
             taxTotalType.TaxSubTotal = taxSubTotalList.ToArray();
 
@@ -497,7 +497,7 @@ namespace Pohoda.Core.Services.Isdoc
             //When the unit price is with vat, we need to remove vat and give isdoc the price without it.
             if (documentItem.PayVAT &&
                 documentItem.ReverseCharge == false &&
-                vatRateItem.VatRateType != VatRateTypeEnum.Registration)
+                vatRateItem.VatRateType != VatRateTypeEnum.None)
             {
                 invoiceLineType.UnitPrice = DocumentCalculationServiceProvider.Instance
                     .CreateDocumentCalculationService<TDocument, TDocumentItem>(document)
@@ -512,7 +512,7 @@ namespace Pohoda.Core.Services.Isdoc
             //so we round the value according to the document and work with that instead of unit prices
             if (documentItem.PayVAT == false &&
                 documentItem.ReverseCharge == false &&
-                vatRateItem.VatRateType != VatRateTypeEnum.Registration)
+                vatRateItem.VatRateType != VatRateTypeEnum.None)
             {
 
                 ICommonCalculationService serv = CommonCalculationServiceProvider.Instance
