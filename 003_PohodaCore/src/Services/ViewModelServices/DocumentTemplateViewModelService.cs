@@ -257,7 +257,7 @@ namespace Pohoda.Core.Services.ViewModelServices
             // moment.
             CommonOperationResult<TNumericalSeries> numericalSeriesResult =
                 await Mvx.IoCProvider.Resolve<INumericalSerieService<TNumericalSeries>>()
-                    .GetNumericalSeriesAsync(documentType, DateTime.Now);
+                    .GetNumericalSeriesAsync(documentType, DateTime.Now, null);
 
             // A null result counts as failure, the same as IsOk being false.
             if (numericalSeriesResult?.IsOk != true)
