@@ -237,8 +237,10 @@ namespace Android.Widget
         public ArrayAdapter(Context context, int resource) { this.context = context; this.resource = resource; }
         public ArrayAdapter(Context context, int resource, IList<Java.Lang.Object> objects) : this(context, resource) { items.AddRange(objects); }
 
+        public Context Context => context;
         public override int Count => items.Count;
-        public override Java.Lang.Object GetItem(int position) => items[position];
+        public override Java.Lang.Object GetItem(int position) => ItemAt(position);
+        protected virtual Java.Lang.Object ItemAt(int position) => items[position];
         public override long GetItemId(int position) => position;
         public void Add(Java.Lang.Object item) { items.Add(item); NotifyDataSetChanged(); }
         public void Clear() { items.Clear(); NotifyDataSetChanged(); }
@@ -247,7 +249,7 @@ namespace Android.Widget
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             var view = convertView as TextView ?? new TextView(context);
-            view.Text = items[position]?.ToString();
+            view.Text = ItemAt(position)?.ToString();
             return view;
         }
     }
@@ -261,7 +263,8 @@ namespace Android.Widget
         public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource) { values.AddRange(objects); }
 
         public override int Count => values.Count;
-        public override Java.Lang.Object GetItem(int position) => values[position] as Java.Lang.Object ?? new Java.Lang.String(values[position]?.ToString());
+        protected override Java.Lang.Object ItemAt(int position) => values[position] as Java.Lang.Object ?? new Java.Lang.String(values[position]?.ToString());
+        public new T GetItem(int position) => values[position];
     }
 
     [Register("android/widget/AdapterView", DoNotGenerateAcw = true)]
