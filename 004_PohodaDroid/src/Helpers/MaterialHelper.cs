@@ -31,12 +31,12 @@ namespace Pohoda.Droid.Helpers
                 return;
             }
 
-            // The Medium setting maps to Snackbar's long duration, and unknown values do too.
+            // Long maps to Snackbar's long duration, and unknown values do too.
             int length = message.Duration switch
             {
                 AlertMessageEventArgs.MessageLength.Short => Snackbar.LengthShort,
-                AlertMessageEventArgs.MessageLength.Medium => Snackbar.LengthLong,
-                AlertMessageEventArgs.MessageLength.IninifyLasting => Snackbar.LengthIndefinite,
+                AlertMessageEventArgs.MessageLength.Long => Snackbar.LengthLong,
+                AlertMessageEventArgs.MessageLength.Infinite => Snackbar.LengthIndefinite,
                 _ => Snackbar.LengthLong,
             };
 

@@ -179,9 +179,12 @@ namespace Android.App
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Neutral, text, handler));
             public Builder SetAdapter(IListAdapter adapter, EventHandler<DialogClickEventArgs> handler) => Step(d => { d.ItemAdapter = adapter; d.ItemHandler = handler; });
 
+            /// <summary>The dialog that Create fills; a library's builder makes its own kind.</summary>
+            protected virtual AlertDialog NewDialog(Context context) => new AlertDialog(context);
+
             public AlertDialog Create()
             {
-                var dialog = new AlertDialog(context);
+                var dialog = NewDialog(context);
                 foreach (var step in steps)
                     step(dialog);
                 return dialog;

@@ -74,6 +74,10 @@ namespace AndroidX.AppCompat.App
         {
             public Builder(Context context) : base(context) { }
             public Builder(Context context, int themeResId) : base(context, themeResId) { }
+
+            protected override Android.App.AlertDialog NewDialog(Context context) => new AlertDialog(context);
+            public new AlertDialog Create() => (AlertDialog)base.Create();
+            public new AlertDialog Show() => (AlertDialog)base.Show();
         }
     }
 
