@@ -79,26 +79,6 @@ namespace Pohoda.Core.DataTypes
             IsMenuButtonHighlightedAfterSelection = true;
         }
 
-        public MenuItemInfo(string title, MainMenuItemTypeEnum menuItemType, Type targetViewModel,
-            NavigationParentItemDetail navigationParentItemDetail,
-            string identifier = null)
-        {
-            Title = title;
-            MenuItemType = menuItemType;
-            Action = () =>
-            {
-                ClearParentViewModelsAndDoAction(() =>
-                {
-                    // The same detail instance is reused on every invocation of this entry.
-                    Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(targetViewModel, navigationParentItemDetail);
-                });
-            };
-            TargetViewModelType = targetViewModel;
-
-            Identifier = identifier;
-            IsMenuButtonHighlightedAfterSelection = true;
-        }
-
         /// <summary>
         /// Clearing must come before the action so the new screen does not start with stale parent
         /// view models.

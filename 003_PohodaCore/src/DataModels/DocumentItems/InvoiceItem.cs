@@ -56,7 +56,7 @@ namespace Pohoda.Core.DataModels.DocumentItems
 
         [IgnoreDataMember]
         [Ignore]
-        public override bool HasDocument => AdvanceInvoiceGuid != null;
+        public bool HasDocument => AdvanceInvoiceGuid != null;
 
         [IgnoreDataMember]
         [Ignore]

@@ -251,11 +251,11 @@ namespace Pohoda.Core.DataModels.Documents
         #region --- overrides ---
 
         [IgnoreDataMember]
-        public override InvoiceTypeEnum DocumentType
+        public override Velsara.Common.Constants.Enums.DocumentTypeEnum DocumentType
         {
             get
             {
-                return InvoiceTypeEnum.IssuedCashTransaction;
+                return TransactionType == TransactionTypeEnum.Issue ? Velsara.Common.Constants.Enums.DocumentTypeEnum.ExpenseCashTransaction : Velsara.Common.Constants.Enums.DocumentTypeEnum.ReceiptCashTransaction;
             }
         }
 

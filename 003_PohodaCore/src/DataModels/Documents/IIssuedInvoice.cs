@@ -14,7 +14,7 @@ namespace Pohoda.Core.DataModels.Documents
         IDocumentSymbols,
         IDateTaxSupport,
         IDocumentWithReverseCharge,
-        IDocumentWithLiquidations,
+        Interfaces.IDocumentWithLiquidations,
         IAccountableDocument,
         IOrderDateOrderNumberSupport,
         ICashRegisterSupport,

@@ -6,7 +6,7 @@ using System;
 namespace Pohoda.Core.DataModels.Documents
 {
     public interface IIssuedInvoiceCorrectiveTaxDocument :
-        IDocumentWithLiquidations
+        Interfaces.IDocumentWithLiquidations
     {
         /// <summary>
         /// Non-nullable, so a corrective document always refers to the document it corrects.

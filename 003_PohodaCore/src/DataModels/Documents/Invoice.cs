@@ -8,13 +8,14 @@ using Pohoda.Core.DataModels.Extensions.Documents;
 using Velsara.Common.Extensions;
 using Pohoda.Core.DataModels.Validation.Common;
 using Pohoda.Core.Eet;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataModels.Documents
 {
     /// <summary>
     /// Issued invoice with payment symbols, tax date, reverse charge and an optional template.
     /// </summary>
-    public class Invoice : DocumentWithLiquidations<InvoiceItem, InvoiceLiquidation>, IEetDataSupportDocument, IDocumentSymbols, IDateTaxSupport, IDocumentWithReverseCharge
+    public class Invoice : DocumentWithLiquidations<InvoiceItem>, IEetDataSupportDocument, IDocumentSymbols, IDateTaxSupport, IDocumentWithReverseCharge
     {
         public Invoice()
         {
@@ -130,17 +131,29 @@ namespace Pohoda.Core.DataModels.Documents
         }
         private Guid? documentTemplateGuid;
 
+        public DocumentEetStatusEnum EetStatus
+        {
+            get => eetStatus;
+            set
+            {
+                if (eetStatus == value) return;
+                eetStatus = value;
+                RaisePropertyChanged(nameof(EetStatus));
+            }
+        }
+        private DocumentEetStatusEnum eetStatus;
+
         #endregion
 
         #region --- overrides ---
 
         [IgnoreDataMember]
-        [RangeEnum(typeof(InvoiceTypeEnum))]
-        public override InvoiceTypeEnum DocumentType
+        [RangeEnum(typeof(DocumentTypeEnum))]
+        public override DocumentTypeEnum DocumentType
         {
             get
             {
-                return InvoiceTypeEnum.IssuedInvoice;
+                return DocumentTypeEnum.IssuedInvoice;
             }
         }
 

@@ -14,7 +14,8 @@ namespace Pohoda.Core.DataModels.Interfaces
         IIsdocSupport,
         IForeignCurrencyDocument,
         IDocumentSymbols,
-        IDateDueSupport
+        IDateDueSupport,
+        Pohoda.Core.DataModels.IDocumentWithLiquidations
     {
         DateTime DateDue { get; set; }
 
