@@ -28,7 +28,6 @@ using Velsara.eKasa.Responses;
 using Velsara.eKasa.Services;
 using MvvmCross;
 using Pohoda.Core.Services;
-using Velsara.Common.Interface.Enums;
 
 namespace Pohoda.Core.Ekasa
 {

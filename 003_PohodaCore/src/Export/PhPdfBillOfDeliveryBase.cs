@@ -2,15 +2,13 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Extensions;
-using Pohoda.Core.PDF;
 using Velsara.Common.Constants.Enums;
 using Velsara.Pdf.Constants;
-using Velsara.Pdf.Export;
-using Velsara.Pdf.Export.Context;
 using Velsara.Pdf.Model;
 using Velsara.Pdf.PDF;
 using System;
 using System.Collections.Generic;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.Export
 {
@@ -40,21 +38,21 @@ namespace Pohoda.Core.Export
                 switch (document)
                 {
                     case IssuedInvoice _:
-                        return DocumentTypeEnum.typeInvoice;
+                        return DocumentTypeEnum.IssuedInvoice;
                     case IssuedInvoiceCorrectiveTaxDocument _:
-                        return DocumentTypeEnum.typeOpravnyDanovyDoklad;
+                        return DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
                     case IssuedInvoiceCreditNote _:
-                        return DocumentTypeEnum.typeCreditNote;
+                        return DocumentTypeEnum.IssuedInvoiceCreditNote;
                     case IssuedInvoiceDebitNote _:
-                        return DocumentTypeEnum.typeDebitNote;
+                        return DocumentTypeEnum.IssuedInvoiceDebitNote;
                     case ReceivedOrder _:
-                        return DocumentTypeEnum.typeASR;
+                        return DocumentTypeEnum.ReceivedOrder;
                     case AdvanceInvoice _:
-                        return DocumentTypeEnum.typeAdvance;
+                        return DocumentTypeEnum.AdvanceInvoice;
                     case IssueSlip _:
-                        return DocumentTypeEnum.typeVydejka;
+                        return DocumentTypeEnum.IssueSlip;
                     case IssuedOffer _:
-                        return DocumentTypeEnum.typeNabVydana;
+                        return DocumentTypeEnum.IssuedOffer;
                     default:
                         // Any other document type fails when the type is read, rather than
                         // printing with a guessed type.

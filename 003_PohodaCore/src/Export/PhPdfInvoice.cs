@@ -18,7 +18,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using CommonExtensions = Velsara.Common.Extensions.CommonExtensions;
-using SharedStrings = Pohoda.Core.Constants.SharedStrings;
+using SharedStrings = Pohoda.Core.SharedStrings;
 
 namespace Pohoda.Core.Export
 {

@@ -1,7 +1,6 @@
 using System;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.Documents.Interfaces;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataTypes;
 using System.Globalization;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Pohoda.Core.Eet.Testing.Models;
 using Pohoda.Core.Services;
-using Pohoda.Core.Services.Calculation.EditorActions;
 using Velsara.Eet.Models;
 using MvvmCross;
 using Velsara.Common.Exceptions;

@@ -1,5 +1,4 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Documents.Interfaces;
 using Pohoda.Core.Extensions;
 using Velsara.Print.Models.Documents;
 using Velsara.Print.Models.Interfaces;

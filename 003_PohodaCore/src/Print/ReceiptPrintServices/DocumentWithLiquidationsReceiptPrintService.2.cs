@@ -1,6 +1,5 @@
 using MvvmCross;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.Exceptions;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.EntityService.Services.Documents;

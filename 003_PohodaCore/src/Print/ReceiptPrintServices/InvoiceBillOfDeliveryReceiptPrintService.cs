@@ -1,9 +1,6 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
-using Pohoda.Core.Services.Firebase.PromotionBanner;
-using Pohoda.Core.Services.Printing;
-using Pohoda.Core.ViewModels.Agenda.ReceiptPrint;
 using Velsara.Print.Managers;
 using Velsara.Print.Models.Documents;
 

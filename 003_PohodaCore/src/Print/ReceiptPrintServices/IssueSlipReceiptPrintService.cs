@@ -1,8 +1,6 @@
 using MvvmCross;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.Interfaces.Print.ReceiptPrintServices;
-using Pohoda.Core.Print.Receipt;
 using Pohoda.Core.Util;
 using Velsara.Print.Managers;
 using Velsara.Print.Models.Documents;

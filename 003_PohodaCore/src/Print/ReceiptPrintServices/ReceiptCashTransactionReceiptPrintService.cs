@@ -1,13 +1,11 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.Print.Receipt;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Velsara.Print.Managers;
 using Velsara.Print.Models.Documents;
 using MvvmCross;
-using Pohoda.Core.Interfaces.Print.ReceiptPrintServices;
 using Velsara.Print.Models;
 using System.Linq;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.IoC;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.Interfaces.Print.ReceiptPrintServices;
 using Pohoda.Core.Util;
 using Velsara.Print.Interfaces;
 using Velsara.Print.Models;

@@ -1,12 +1,10 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.Print.Receipt;
 using System;
 using MvvmCross;
 using Velsara.Print.Managers;
 using Velsara.Print.Models.Documents;
-using Pohoda.Core.Interfaces.Print.ReceiptPrintServices;
 
 namespace Pohoda.Core.Print.ReceiptPrintServices
 {

@@ -1,8 +1,6 @@
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;
-using Pohoda.Core.Print.Receipt;
 using MvvmCross;
-using Pohoda.Core.Interfaces.Print.ReceiptPrintServices;
 using Velsara.Print.Models.Documents;
 using Velsara.Print.Managers;
 

@@ -22,6 +22,7 @@ using Pohoda.Core.ViewModels.BusinessPartners;
 using Pohoda.Core.ViewModels.DocumentTemplates;
 using Pohoda.Core.ViewModels.ItemTemplates;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.Services.AgendaTypeResolver
 {
@@ -92,19 +93,19 @@ namespace Pohoda.Core.Services.AgendaTypeResolver
             Dictionary<Type, DocumentTypeEnum> documentTypeByDetailViewModelTypeRaw =
                 new()
                 {
-                    { typeof(IssuedInvoiceViewModel), DocumentTypeEnum.issuedInvoice },
-                    { typeof(IssuedInvoiceCorrectiveTaxDocumentViewModel), DocumentTypeEnum.issuedCorrectiveTax },
-                    { typeof(IssuedInvoiceCreditNoteViewModel), DocumentTypeEnum.issuedCreditNote },
-                    { typeof(IssuedInvoiceDebitNoteViewModel), DocumentTypeEnum.issuedDebitNote },
-                    { typeof(ReceivedInvoiceViewModel), DocumentTypeEnum.receivedInvoice },
-                    { typeof(AdvanceInvoiceViewModel), DocumentTypeEnum.issuedAdvance },
-                    { typeof(AdvanceInvoiceTaxDocumentViewModel), DocumentTypeEnum.issuedAdvanceTax },
-                    { typeof(IssueSlipViewModel), DocumentTypeEnum.consumptionSlip },
-                    { typeof(ReceivedOrderViewModel), DocumentTypeEnum.receivedOrder },
-                    { typeof(IssuedOfferViewModel), DocumentTypeEnum.issuedOffer },
-                    { typeof(ReceiptCashTransactionViewModel), DocumentTypeEnum.receiptCashTransaction },
-                    { typeof(ExpenseCashTransactionViewModel), DocumentTypeEnum.expenseCashTransaction },
-                    { typeof(SaleVoucherViewModel), DocumentTypeEnum.voucher }
+                    { typeof(IssuedInvoiceViewModel), DocumentTypeEnum.IssuedInvoice },
+                    { typeof(IssuedInvoiceCorrectiveTaxDocumentViewModel), DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument },
+                    { typeof(IssuedInvoiceCreditNoteViewModel), DocumentTypeEnum.IssuedInvoiceCreditNote },
+                    { typeof(IssuedInvoiceDebitNoteViewModel), DocumentTypeEnum.IssuedInvoiceDebitNote },
+                    { typeof(ReceivedInvoiceViewModel), DocumentTypeEnum.ReceivedInvoice },
+                    { typeof(AdvanceInvoiceViewModel), DocumentTypeEnum.AdvanceInvoice },
+                    { typeof(AdvanceInvoiceTaxDocumentViewModel), DocumentTypeEnum.AdvanceInvoiceTaxDocument },
+                    { typeof(IssueSlipViewModel), DocumentTypeEnum.IssueSlip },
+                    { typeof(ReceivedOrderViewModel), DocumentTypeEnum.ReceivedOrder },
+                    { typeof(IssuedOfferViewModel), DocumentTypeEnum.IssuedOffer },
+                    { typeof(ReceiptCashTransactionViewModel), DocumentTypeEnum.ReceiptCashTransaction },
+                    { typeof(ExpenseCashTransactionViewModel), DocumentTypeEnum.ExpenseCashTransaction },
+                    { typeof(SaleVoucherViewModel), DocumentTypeEnum.SaleVoucher }
                 };
             // Both directions are built from one source table so they cannot drift apart.
             documentTypeByDetailViewModelType =

@@ -1,5 +1,6 @@
 using Pohoda.Core.DataModels.Enums;
 using Velsara.Common.Constants.Enums;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using System;
 
 namespace Pohoda.Core.Services.AgendaTypeResolver

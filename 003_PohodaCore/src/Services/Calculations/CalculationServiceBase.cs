@@ -2,7 +2,6 @@ using System;
 using MvvmCross;
 using Velsara.Calculations.VatCalculation.DataModels;
 using Velsara.Calculations.DocumentCalculation;
-using Velsara.Calculations.ItemsPosition.Constants;
 using Velsara.Calculations.VatCalculation.Constants;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
 using Pohoda.Core.Services.Calculations.ForeignCurrency;

@@ -1,3 +1,5 @@
+using Pohoda.Core.Interfaces.Print.Pdf;
+using System.Threading.Tasks;
 using System.Globalization;
 using MvvmCross;
 using Pohoda.Core.DataModels;

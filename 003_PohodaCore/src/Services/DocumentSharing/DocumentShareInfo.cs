@@ -1,3 +1,4 @@
+using Pohoda.Core.Interfaces.Print.Pdf;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Print.Pdf.ReportInfos;
 using Pohoda.Core.Services.FileSharing;

@@ -1,3 +1,5 @@
+using Pohoda.Core.Interfaces.Print.Pdf;
+using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService;

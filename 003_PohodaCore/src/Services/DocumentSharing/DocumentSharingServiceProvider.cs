@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.DataModels;
 

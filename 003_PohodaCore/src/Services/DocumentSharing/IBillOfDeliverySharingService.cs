@@ -1,3 +1,4 @@
+using Pohoda.Core.Interfaces.Print.Pdf;
 using System.Globalization;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels;

@@ -5,7 +5,6 @@ using MvvmCross.ViewModels;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
-using Pohoda.Core.Resources;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;

@@ -12,7 +12,6 @@ using Pohoda.Core.Helpers.RoundingUtils;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services.Calculations;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
-using Pohoda.Core.Services.Calculations.CalculationServices;
 using Pohoda.Core.Services.Calculations.Rounding;
 using Pohoda.Core.Util;
 using Velsara.Common;

@@ -1,8 +1,6 @@
 using Pohoda.Core.Logging.Models;
-using Pohoda.Core.Logging.Providers;
 using Pohoda.Core.Services.Permissions.Interfaces;
 using Pohoda.Core.Util;
-using Velsara.Common.Permissions;
 using Velsara.Common.Util;
 using System.Threading.Tasks;
 

@@ -2,10 +2,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.Services.FileSharing;
-using Pohoda.Core.ViewModels.ListViewModelData.Messages;
 using Velsara.Common.Extensions;
-using Velsara.Mobile.LorbeVik.Integration.Aop.Post.Models;
-using Velsara.Pdf.Pdf.Enums;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

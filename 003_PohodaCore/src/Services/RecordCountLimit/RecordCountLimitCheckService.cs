@@ -7,7 +7,6 @@ using Pohoda.Core.Licencing;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Providers;
-using Pohoda.Core.Services.UserInteraction;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
 using Velsara.Common.Extensions;

@@ -68,7 +68,7 @@ namespace Pohoda.Core.Services.Settings
             {
                 LogProvider.ErrorLog.LogError(LoggedError.Create("Current user settings could not be initialized.", $"{nameof(App)}.{nameof(InitializeCurrentUserSettingsWithUserGuidFromGlobalSettings)}"));
                 await Mvx.IoCProvider!.Resolve<IUserInteractionService>().ShowAlertDialogAsync(SharedStrings.Error, SharedStrings.ErrorWithRedirectToLoginPage);
-                await App.RedirectToLoginPage(askToCleanData: false);
+                await App.RedirectToLoginPage(false);
             }
         }
 

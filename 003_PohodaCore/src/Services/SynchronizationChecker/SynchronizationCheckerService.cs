@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LanguageResources.Resources;
 using MvvmCross;
 using Pohoda.Core.Util;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using LanguageResources.Resources;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Nito.AsyncEx;

@@ -1,12 +1,7 @@
 using Pohoda.Core.DataModels;
-using Pohoda.Core.DataModels.EnumsModelParsers;
 using Pohoda.Core.DataModels.GeneralListItems;
-using Pohoda.Core.Enums;
-using Pohoda.Core.Enums.Extensions;
-using Pohoda.Core.Interfaces.GeneratorService.Pdf;
 using Pohoda.Core.Print.Pdf.ReportInfos;
 using Pohoda.Core.Interfaces.Print.Pdf;
-using Pohoda.Core.Repositories;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Velsara.Pdf.Constants;

@@ -18,7 +18,7 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices
     /// </summary>
     [IocRegisterIncludingInterfacesAsSingleton]
     public abstract class PdfReportGeneratorServiceBase<TReport, TData> : IPdfReportGeneratorService<TReport>
-        where TReport : PdfReportBase<TData>
+        where TReport : ReportInfos.PdfReportBase<TData>
     {
         protected abstract Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<TData> report);
         protected IFileService FileService => Mvx.IoCProvider.Resolve<IFileService>();

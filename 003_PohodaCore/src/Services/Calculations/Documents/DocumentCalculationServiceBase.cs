@@ -17,7 +17,6 @@ using IDocumentItem = Pohoda.Core.DataModels.IDocumentItem;
 using Pohoda.Core.Services.Calculations.DocumentItems;
 using Pohoda.Core.Services.Calculations.Recapitulation;
 using Pohoda.Core.Services.Calculations.Rounding;
-using Velsara.Calculations.Enums;
 using Velsara.Calculations.VatCalculation.Constants;
 using Velsara.Common.Exceptions;
 using Velsara.Common.Extensions;

@@ -6,7 +6,6 @@ using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataTypes;
-using Pohoda.Core.Helpers.Operations;
 using Pohoda.Core.Services.Calculations.Rounding;
 using Velsara.Common.Util;
 

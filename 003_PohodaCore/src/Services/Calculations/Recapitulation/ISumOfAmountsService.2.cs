@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.GeneralListItems;
-using Pohoda.Core.Helpers.Recapitulations;
 using Pohoda.Core.Services.Calculations.Rounding;
 
 namespace Pohoda.Core.Services.Calculations.Recapitulation

@@ -1,4 +1,3 @@
-using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService.Services.Documents;

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;

@@ -1,7 +1,5 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.Print.Pdf.ReportInfos.CashTransactions;
-using Pohoda.Core.Resources.Strings;
 using Pohoda.Core.Services.FileSharing;
 
 namespace Pohoda.Core.Services.DocumentSharing.Documents

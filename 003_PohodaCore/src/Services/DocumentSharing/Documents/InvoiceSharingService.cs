@@ -3,7 +3,6 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.Print.Pdf.ReportInfos.Invoices;
-using Pohoda.Core.Resources.Strings;
 using Pohoda.Core.Services.FileSharing;
 using Pohoda.Core.Services.Isdoc.Generators;
 using MvvmCross;

@@ -12,9 +12,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// Builds the delivery note PDF for advance invoices, passing data, company, context,
     /// additional data and language straight through to the generator.
     /// </summary>
-    public class AdvanceInvoiceBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<AdvanceInvoiceBillOfDeliveryPdfReport, AdvanceInvoice, AdvanceInvoiceItem>
+    public class AdvanceInvoiceBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<AdvanceInvoiceBillOfDeliveryPdfReport, DataModels.Documents.AdvanceInvoice, AdvanceInvoiceItem>
     {
-        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<AdvanceInvoice> parameters)
+        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<DataModels.Documents.AdvanceInvoice> parameters)
         {
             PrintSet pr = new PhPdfAdvanceInvoiceBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
 

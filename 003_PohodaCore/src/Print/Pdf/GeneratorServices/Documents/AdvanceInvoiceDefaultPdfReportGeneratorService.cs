@@ -13,9 +13,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// <summary>
     /// Default PDF for advance invoices: title, amount still to pay, and QR code validation.
     /// </summary>
-    public class AdvanceInvoiceDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<AdvanceInvoice, AdvanceInvoiceItem>
+    public class AdvanceInvoiceDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<DataModels.Documents.AdvanceInvoice, AdvanceInvoiceItem>
     {
-        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<AdvanceInvoice> report)
+        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<DataModels.Documents.AdvanceInvoice> report)
         {
             return SharedStrings.AdvanceInvoiceNumberOf;
         }
@@ -25,7 +25,7 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
         /// document's own currency.
         /// </summary>
         protected override async Task<decimal> CalculateAmountToPay(
-            DefaultDocumentPdfReport<AdvanceInvoice> document)
+            DefaultDocumentPdfReport<DataModels.Documents.AdvanceInvoice> document)
         {
             var liquidationSums = await
                 Mvx.IoCProvider.Resolve<AdvanceInvoiceLiquidationService>()

@@ -11,9 +11,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// <summary>
     /// Builds the issue slip delivery note PDF from the generator parameters as given.
     /// </summary>
-    public class IssueSlipBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<IssueSlipBillOfDeliveryPdfReport, IssueSlip, IssueSlipItem>
+    public class IssueSlipBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<IssueSlipBillOfDeliveryPdfReport, DataModels.Documents.IssueSlip, IssueSlipItem>
     {
-        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<IssueSlip> parameters)
+        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<DataModels.Documents.IssueSlip> parameters)
         {
             PrintSet pr = new PhPdfIssueSlipBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
 

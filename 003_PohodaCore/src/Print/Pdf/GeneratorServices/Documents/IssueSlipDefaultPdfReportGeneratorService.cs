@@ -9,9 +9,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// Issue slips use the release-from-warehouse string as their title instead of a "number of"
     /// format.
     /// </summary>
-    public class IssueSlipDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<IssueSlip, IssueSlipItem>
+    public class IssueSlipDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<DataModels.Documents.IssueSlip, IssueSlipItem>
     {
-        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<IssueSlip> report)
+        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<DataModels.Documents.IssueSlip> report)
         {
             return SharedStrings.ReleaseFromWarehouse;
         }

@@ -11,9 +11,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// <summary>
     /// Builds the delivery note PDF for received orders from the generator parameters as given.
     /// </summary>
-    public class ReceivedOrderBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<ReceivedOrderBillOfDeliveryPdfReport, ReceivedOrder, ReceivedOrderItem>
+    public class ReceivedOrderBillOfDeliveryPdfReportGeneratorService : DocumentBillOfDeliveryPdfReportGeneratorServiceBase<ReceivedOrderBillOfDeliveryPdfReport, DataModels.Documents.ReceivedOrder, ReceivedOrderItem>
     {
-        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<ReceivedOrder> parameters)
+        protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<DataModels.Documents.ReceivedOrder> parameters)
         {
             PrintSet pr = new PhPdfReceivedOrderBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
 

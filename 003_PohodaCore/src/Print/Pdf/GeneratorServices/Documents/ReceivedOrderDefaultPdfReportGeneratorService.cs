@@ -8,9 +8,9 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     /// <summary>
     /// Received orders keep the base PDF behaviour and only supply their own title.
     /// </summary>
-    public class ReceivedOrderDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<ReceivedOrder, ReceivedOrderItem>
+    public class ReceivedOrderDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<DataModels.Documents.ReceivedOrder, ReceivedOrderItem>
     {
-        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<ReceivedOrder> report)
+        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<DataModels.Documents.ReceivedOrder> report)
         {
             return SharedStrings.ReceivedOrderNumberOf;
         }

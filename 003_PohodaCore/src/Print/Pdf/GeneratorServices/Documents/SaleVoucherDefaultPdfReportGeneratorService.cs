@@ -9,9 +9,9 @@ using Pohoda.Core.Util;
 
 namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
 {
-    public class SaleVoucherDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<SaleVoucher, SaleVoucherItem>
+    public class SaleVoucherDefaultPdfReportGeneratorService : DocumentDefaultPdfReportGeneratorServiceBase<DataModels.Documents.SaleVoucher, SaleVoucherItem>
     {
-        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<SaleVoucher> report)
+        protected override string GetReportTitleFormatString(DefaultDocumentPdfReport<DataModels.Documents.SaleVoucher> report)
         {
             return SharedStrings.SaleVoucherNumberOf;
         }
@@ -20,7 +20,7 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
         /// A voucher can have several payments; only the first sets the payment type shown on the
         /// PDF.
         /// </summary>
-        protected override PaymentType GetPaymentTypeForPdf(SaleVoucher document)
+        protected override PaymentType GetPaymentTypeForPdf(DataModels.Documents.SaleVoucher document)
         {
             var firstPayment = document.SaleVoucherPayments.FirstOrDefault();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core.Licencing;
-using Pohoda.Core.Resources.Strings;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.ViewModels.Dialogs;
 using Velsara.Common.Extensions;
