@@ -13,6 +13,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.NumericalSeries;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Eet;
 using Pohoda.Core.Eet.Calculation.Services;

@@ -1,6 +1,7 @@
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Interfaces;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.Helpers;
 using Pohoda.Core.Services.Dialogs;
 using System;

@@ -13,7 +13,7 @@ namespace Pohoda.Core.Services.DocumentExchangeRateServices
     /// </summary>
     public interface IDocumentExchangeRateService<TDocument> where TDocument : IDocument, new()
     {
-        (DateTime exchangeRateSetLoadDate, bool shouldSayAllFormatIsUsed) DetermineExchangeRateSetLoadDate(DateTime vatPayerDate);
+        (DateTime DateTime, bool WasLoadedFromServerResponse) DetermineExchangeRateSetLoadDate(DateTime vatPayerDate);
 
         /// <summary>
         /// Ties the service to a view model for the length of a using block.

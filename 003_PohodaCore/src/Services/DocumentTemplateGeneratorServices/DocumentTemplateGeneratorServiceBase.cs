@@ -179,7 +179,7 @@ namespace Pohoda.Core.Services.DocumentTemplateGeneratorServices
         /// item Guid; unlike the protected overload it neither remaps parent links nor expands text
         /// variables.
         /// </summary>
-        public async Task<(TDocument document, Dictionary<Guid, Guid> templateItemGuidDocumentItemGuidDictionary)> InstantiateDocumentFromTemplate(DocumentTemplate template)
+        public async Task<(TDocument document, Dictionary<Guid, Guid> oldToNewGuidDictionary)> InstantiateDocumentFromTemplate(DocumentTemplate template)
         {
             TDocument document = await DocumentFactory.Instantiate();
 

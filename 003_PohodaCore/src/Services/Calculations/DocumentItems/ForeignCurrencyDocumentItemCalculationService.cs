@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using Velsara.Common.Util;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;

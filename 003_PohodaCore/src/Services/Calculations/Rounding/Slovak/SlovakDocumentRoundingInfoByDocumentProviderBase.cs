@@ -119,7 +119,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         /// </summary>
         protected override List<SupportedVatRoundingTypeEnum> GetAllowedVatRoundingList()
         {
-            var allowedVatRoundingTypes = new List<SupportedVatRoundingTypeEnum> { SupportedVatRoundingTypeEnum.NoVatRounding };
+            var allowedVatRoundingTypes = new List<SupportedVatRoundingTypeEnum> { SupportedVatRoundingTypeEnum.None };
             if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.NON)
             {
                 allowedVatRoundingTypes.Add(SupportedVatRoundingTypeEnum.Mathematics_10ths_Cents);
@@ -153,7 +153,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         /// </summary>
         protected SupportedVatRoundingTypeEnum GetVatRoundingType()
         {
-            return SupportedVatRoundingTypeEnum.NoVatRounding;
+            return SupportedVatRoundingTypeEnum.None;
         }
         
         private SupportedDocumentRoundingTypeEnum GetDocumentRoundingType(TDocument document = null)
@@ -208,7 +208,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
             return paymentType?.GeneralPaymentTypeCode == "cash";
         }
         
-        private DocumentRoundingInfo GetFromCache(SupportedDocumentRoundingTypeEnum documentRoundingType, SupportedVatRoundingTypeEnum vatRoundingType = SupportedVatRoundingTypeEnum.NoVatRounding)
+        private DocumentRoundingInfo GetFromCache(SupportedDocumentRoundingTypeEnum documentRoundingType, SupportedVatRoundingTypeEnum vatRoundingType = SupportedVatRoundingTypeEnum.None)
         {
             var key = new RoundingInfoKey(documentRoundingType, vatRoundingType);
             // On a miss the info is built and stored, so the next call with the same pair returns

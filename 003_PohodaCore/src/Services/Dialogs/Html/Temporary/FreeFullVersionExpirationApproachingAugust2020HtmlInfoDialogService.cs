@@ -120,17 +120,17 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
                    && base.CanShowDialog();
         }
 
-        protected override string CreateContentHtml()
+        protected override Task<string> CreateContentHtml()
         {
             var remainingLicenseDays = GetRemainingLicenseDays();
             // Picks the Czech or Slovak plural form of "day" for the count.
             var daysWord = remainingLicenseDays.GetCorrectWordFormByCount(SharedStrings.DaysMoreThanFive,
                 SharedStrings.DaysMoreThanOneLessThanFive, SharedStrings.Day);
 
-            return string.Format(SharedStrings.TemporaryFreeFullVersionExpirationApproachingAugust2020InfoDialogHtmlContent,
+            return Task.FromResult(string.Format(SharedStrings.TemporaryFreeFullVersionExpirationApproachingAugust2020InfoDialogHtmlContent,
                 GetColorFromRemainingLicenseDays(remainingLicenseDays),
                 remainingLicenseDays,
-                daysWord);
+                daysWord));
         }
 
         private static int GetRemainingLicenseDays()
