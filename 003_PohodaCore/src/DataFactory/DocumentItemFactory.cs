@@ -16,6 +16,7 @@ using Pohoda.Core.Services.Calculations.Documents;
 using Pohoda.Core.Services.Calculations.DocumentItems;
 using Pohoda.Core.Services.ItemTemplatePriceServices;
 using Pohoda.Core.Util;
+using Velsara.Common.Extensions;
 using Velsara.Common.Extensions.SpecificEnumExtensions;
 using System;
 using System.Collections.Generic;

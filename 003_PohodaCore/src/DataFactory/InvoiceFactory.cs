@@ -33,7 +33,7 @@ namespace Pohoda.Core.DataFactory
 			{
 				// Blocks on the due-date task with .Result inside an async method; the due date is
 				// worked out for an issued invoice from the document date and partner.
-				document.DateDue = Pohoda.Core.Helpers.DocumentHelper.GetDueDate(document.Date, document.Guid, InvoiceTypeEnum.IssuedInvoice, document.BusinessPartnerGuid).Result;
+				document.DateDue = Pohoda.Core.Helpers.DocumentHelper.GetDueDate(document.Date, document.Guid, Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoice, document.BusinessPartnerGuid, document.PaymentTypeGuid).Result;
 			}
 
 			// The tax date starts equal to the document date.
@@ -108,7 +108,7 @@ namespace Pohoda.Core.DataFactory
 
 			// The due date is recomputed from the clone's own date and partner rather than kept
 			// from the original.
-			clone.DateDue = await DocumentHelper.GetDueDate(clone.Date, originalDocument.Guid, InvoiceTypeEnum.IssuedInvoice, clone.BusinessPartnerGuid);
+			clone.DateDue = await DocumentHelper.GetDueDate(clone.Date, originalDocument.Guid, Velsara.Common.Constants.Enums.DocumentTypeEnum.IssuedInvoice, clone.BusinessPartnerGuid, clone.PaymentTypeGuid);
 			clone.DateTax = clone.Date;
 
 			await this.CloneForeignCurrencyProperties(clone, originalDocument);

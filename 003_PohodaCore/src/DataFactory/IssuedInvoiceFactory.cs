@@ -9,6 +9,7 @@ using Pohoda.Core.DataTypes.Results;
 using Pohoda.Core.Helpers;
 using Velsara.Common.Constants.Enums;
 using Velsara.Common.Util;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
 namespace Pohoda.Core.DataFactory
 {

@@ -26,7 +26,7 @@ namespace Pohoda.Core.DataFactory
                 return null;
 
             if(App.Session.Company != null)
-                item.DateDue = await DocumentHelper.GetDueDateForLiabilities<ReceivedInvoice>(item.Date, item.BusinessPartnerGuid, item.PaymentTypeGuid, documentGuid: item.Guid);
+                item.DateDue = await DocumentHelper.GetDueDateForLiabilities<ReceivedInvoice>(item.Date, item.BusinessPartnerGuid, item.PaymentTypeGuid, sourceDocumentGuid: item.Guid);
             // Tax date starts equal to the issue date.
             item.DateTax = item.Date;
             if (App.Session.Company != null)
@@ -59,7 +59,7 @@ namespace Pohoda.Core.DataFactory
 
             // Due date is recomputed from the clone's new date; the copy made in
             // CloneDocumentInstance is overwritten.
-            clone.DateDue = await DocumentHelper.GetDueDateForLiabilities<ReceivedInvoice>(clone.Date, clone.BusinessPartnerGuid, clone.PaymentTypeGuid, documentGuid: originalDocument.Guid);
+            clone.DateDue = await DocumentHelper.GetDueDateForLiabilities<ReceivedInvoice>(clone.Date, clone.BusinessPartnerGuid, clone.PaymentTypeGuid, sourceDocumentGuid: originalDocument.Guid);
             // Unlike issued invoices, the tax date is the current local time, not the clone's
             // date.
             clone.DateTax = System.DateTime.Now;

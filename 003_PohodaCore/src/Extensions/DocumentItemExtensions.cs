@@ -75,11 +75,11 @@ namespace Pohoda.Core.Extensions
 
 			switch (rateVatType)
 			{
-				case VatRateTypeEnum.HighLimit:
+				case VatRateTypeEnum.High:
 					return AlredorVatRateType.BasicVatRate;
-				case VatRateTypeEnum.LowLimit:
+				case VatRateTypeEnum.Low:
 					return AlredorVatRateType.FirstReducedVatRate;
-				case VatRateTypeEnum.SecondLowLimit:
+				case VatRateTypeEnum.Third:
 					return AlredorVatRateType.SecondReducedVatRate;
 				case VatRateTypeEnum.None:
 					return AlredorVatRateType.ZeroVatRate;

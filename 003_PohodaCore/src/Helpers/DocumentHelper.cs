@@ -321,27 +321,27 @@ namespace Pohoda.Core.Helpers
                 IDocumentWithLiquidations sourceDocument;
                 switch (documentType)
                 {
-                    case DocumentTypeEnum.ISSUED_INVOICE:
+                    case DocumentTypeEnum.IssuedInvoice:
                         sourceDocument = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 
-                    case DocumentTypeEnum.ADVANCE_INVOICE:
+                    case DocumentTypeEnum.AdvanceInvoice:
                         sourceDocument = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 
-                    case DocumentTypeEnum.CORRECTIVE_TAX_DOCUMENT:
+                    case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                         sourceDocument = await Mvx.IoCProvider.Resolve<IssuedInvoiceCorrectiveTaxDocumentService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 
-                    case DocumentTypeEnum.CREDIT_NOTE:
+                    case DocumentTypeEnum.IssuedInvoiceCreditNote:
                         sourceDocument = await Mvx.IoCProvider.Resolve<IssuedInvoiceCreditNoteService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 
-                    case DocumentTypeEnum.DEBIT_NOTE:
+                    case DocumentTypeEnum.IssuedInvoiceDebitNote:
                         sourceDocument = await Mvx.IoCProvider.Resolve<IssuedInvoiceDebitNoteService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 
-                    case DocumentTypeEnum.RECEIVED_INVOICE:
+                    case DocumentTypeEnum.ReceivedInvoice:
                         sourceDocument = await Mvx.IoCProvider.Resolve<ReceivedInvoiceService>().GetEntityAsync(sourceDocumentGuid.Value);
                         break;
 

@@ -51,7 +51,7 @@ namespace Pohoda.Core.DataModels.Documents
             {
                 // Unlike other setters here there is no equality check, so assigning the same date
                 // still passes through AdjustKindForDate and raises a change notification.
-                _dateTax = AdjustKindForDate(value);
+                _dateTax = value.AdjustKindForDate();
                 RaisePropertyChanged(nameof(DateTax));
             }
         }
@@ -69,7 +69,7 @@ namespace Pohoda.Core.DataModels.Documents
             {
                 // Same as DateTax: no early return, so every assignment normalises the kind and
                 // notifies.
-                _datePayment = AdjustKindForDate(value);
+                _datePayment = value.AdjustKindForDate();
                 RaisePropertyChanged(nameof(DatePayment));
             }
         }

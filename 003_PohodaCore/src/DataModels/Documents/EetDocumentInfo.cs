@@ -276,7 +276,7 @@ namespace Pohoda.Core.DataModels.Documents
                 EetStatusGroup = DocumentEetStatusGroupEnum.DoNotSend;
             }
 
-            EetSaleDateGroup = document.EetSaleDate != null ? EetSaleDateGroupEnum.Filled : EetSaleDateGroupEnum.NotFilled;
+            EetSaleDateGroup = document.EetSaleDate != null ? EetSaleDateGroupEnum.SaleDateIsNotNull : EetSaleDateGroupEnum.SaleDateIsNull;
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace Pohoda.Core.DataModels.Documents
                 // The equality check compares the raw value before AdjustKindForDate, so a value
                 // differing only in kind from the stored one is still stored and notified.
                 if (_dateTax == value) return;
-                this._dateTax = AdjustKindForDate(value);
+                this._dateTax = value.AdjustKindForDate();
                 this.RaisePropertyChanged(nameof(DateTax));
             }
         }
