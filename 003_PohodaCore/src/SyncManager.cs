@@ -440,10 +440,7 @@ namespace Pohoda.Core
             return response;
         }
 
-        /// <summary>
-        /// This is async void, so a caller cannot await it or observe its exceptions.
-        /// </summary>
-        public async void AsyncDeleteItem<T>(T item) where T : class, ISyncableEntity, new()
+        public async Task AsyncDeleteItem<T>(T item) where T : class, ISyncableEntity, new()
         {
             await SyncDeleteItem(item);
         }

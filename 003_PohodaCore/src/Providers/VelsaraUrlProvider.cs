@@ -119,14 +119,14 @@ namespace Pohoda.Core.Providers
         }
 
         /// <summary>
-        /// Demo and beta builds always go to the Czech test host, even for Slovak users, and only
+        /// Test and beta builds always go to the Czech test host, even for Slovak users, and only
         /// the query parameter changes by locale.
         /// </summary>
         private string GetServiceBoxUrl()
         {
             switch (AppInfo.Instance.ApplicationVersionType)
             {
-                case ApplicationVersionTypeEnum.DemoCz:
+                case ApplicationVersionTypeEnum.Test:
                 case ApplicationVersionTypeEnum.Beta:
                     // The test relative URL ends with "Stw-Server-Name=" so the appended parameter
                     // becomes its value.

@@ -40,7 +40,7 @@ namespace Pohoda.Core.Repository {
                                sourceDocumentItemId + "=" + tableNameSourceDocumentItem + ".Guid) LEFT JOIN " + tableNameTargetDocument +
                                " AS " + tableNameTargetDocument + " ON (" + tableNameTargetDocument + ".Guid=" +
                                tableNameTargetDocumentItem + ".MasterGuid)" +
-                               $" WHERE {tableNameTargetDocument}.{nameof(DocumentModelBase.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {nameof(DocumentModelBase.SyncStatus)}" +
+                               $" WHERE {tableNameTargetDocument}.{nameof(ISyncStatusSupport.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {nameof(ISyncStatusSupport.SyncStatus)}" +
                                " AND " + tableNameSourceDocumentItem + ".MasterGuid IN (" + quotedSourceDocumentIds.JoinStringsWith(",") + ")";
             return queryString;
         }
@@ -59,7 +59,7 @@ namespace Pohoda.Core.Repository {
                                    " ON (" + tableNameTargetDocumentItem + "." + documentItemToDocumentRelationColumnName + "=" +
                                    tableNameSourceDocument + ".Guid) LEFT JOIN " + tableNameTargetDocument + " AS " + tableNameTargetDocument +
                                    " ON (" + tableNameTargetDocument + ".Guid=" + tableNameTargetDocumentItem + ".MasterGuid)" +
-                                   $" WHERE {tableNameTargetDocument}.{nameof(DocumentModelBase.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameTargetDocument}.{nameof(DocumentModelBase.SyncStatus)}" +
+                                   $" WHERE {tableNameTargetDocument}.{nameof(ISyncStatusSupport.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameTargetDocument}.{nameof(ISyncStatusSupport.SyncStatus)}" +
                                    " AND " + tableNameSourceDocument + ".Guid IN (" + GetCommaSeparatedQuotedGuidListQueryString(quotedSourceDocumentIds) + ")";
             return selectStatement;
         }
@@ -81,7 +81,7 @@ namespace Pohoda.Core.Repository {
                                sourceDocumentItemId + ") LEFT JOIN " + tableNameSourceDocument + " AS " +
                                tableNameSourceDocument + " ON (" + tableNameSourceDocument + ".Guid=" + tableNameSourceDocumentItem +
                                ".MasterGuid)" +
-                               $" WHERE {tableNameSourceDocument}.{nameof(DocumentModelBase.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameSourceDocument}.{nameof(DocumentModelBase.SyncStatus)}" +
+                               $" WHERE {tableNameSourceDocument}.{nameof(ISyncStatusSupport.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameSourceDocument}.{nameof(ISyncStatusSupport.SyncStatus)}" +
                                " AND " + tableNameTargetDocumentItem + ".MasterGuid IN (" +
                                quotedTargetDocumentIds.JoinStringsWith(",") + ")";
             return queryString;
@@ -99,7 +99,7 @@ namespace Pohoda.Core.Repository {
                                    tableNameTargetDocumentItem + " LEFT JOIN " + tableNameSourceDocument + " AS " + tableNameSourceDocument +
                                    " ON (" + tableNameSourceDocument + ".Guid=" + tableNameTargetDocumentItem + "." +
                                    documentItemToDocumentRelationColumnName + ")" +
-                                   $" WHERE {tableNameSourceDocument}.{nameof(DocumentModelBase.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameSourceDocument}.{nameof(DocumentModelBase.SyncStatus)}" +
+                                   $" WHERE {tableNameSourceDocument}.{nameof(ISyncStatusSupport.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {tableNameSourceDocument}.{nameof(ISyncStatusSupport.SyncStatus)}" +
                                    " AND " + tableNameTargetDocumentItem + ".MasterGuid IN (" +
                                    GetCommaSeparatedQuotedGuidListQueryString(quotedTargetDocumentIds) + ")";
             return selectStatement;
@@ -124,7 +124,7 @@ namespace Pohoda.Core.Repository {
                                sourceDocumentItemId + "=" + tableNameSourceDocumentItem + ".Guid) LEFT JOIN " + tableNameTargetDocument +
                                " AS " + tableNameTargetDocument + " ON (" + tableNameTargetDocument + ".Guid=" +
                                tableNameTargetDocumentItem + ".MasterGuid)" +
-                               $" WHERE {tableNameTargetDocument}.{nameof(DocumentModelBase.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {nameof(DocumentModelBase.SyncStatus)}" +
+                               $" WHERE {tableNameTargetDocument}.{nameof(ISyncStatusSupport.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {nameof(ISyncStatusSupport.SyncStatus)}" +
                                " AND " + tableNameTargetDocumentItem + ".TransferredQuantity < " +
                                tableNameTargetDocumentItem + ".Quantity AND " + tableNameSourceDocumentItem +
                                ".MasterGuid IN (" + quotedSourceDocumentIds.JoinStringsWith(",") + ")";
@@ -150,9 +150,9 @@ namespace Pohoda.Core.Repository {
             // Only the one newest Date among the given documents is read; the sort is descending
             // with LIMIT 1.
             var mapping = GetConnection().GetMapping<TDocument>();
-            string sql = "SELECT " + nameof(SyncableEntityBase.Date) + " FROM " + mapping.TableName + " WHERE " + nameof(SyncableEntityBase.Guid) + " IN (" +
+            string sql = "SELECT " + nameof(IDocument.Date) + " FROM " + mapping.TableName + " WHERE " + nameof(SyncableEntityBase.Guid) + " IN (" +
                          GetCommaSeparatedQuotedGuidListQueryString(documentIds) +
-                         ")ORDER BY " + nameof(SyncableEntityBase.Date) + " DESC LIMIT 1";
+                         ")ORDER BY " + nameof(IDocument.Date) + " DESC LIMIT 1";
             // If no document matches, ExecuteScalar returns default(DateTime) instead of throwing,
             // so callers receive DateTime.MinValue.
             DateTime latestDate = GetConnection().ExecuteScalar<DateTime>(sql);

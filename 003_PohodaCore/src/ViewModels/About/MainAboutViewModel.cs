@@ -380,7 +380,7 @@ namespace Pohoda.Core.ViewModels.About
                         catch (Exception exc)
                         {
                             await UserInteractionService.ShowAlertDialogAsync(SharedStrings.Error, SharedStrings.ErrorLoginDatabase);
-                            await App.RedirectToLoginPage(isOnline: true);
+                            await App.RedirectToLoginPage(true);
                             
                             ErrorLog.LogError(LoggedError.Create(exc, "export_app_data_initializeDB"));
                         }

@@ -216,7 +216,7 @@ namespace Pohoda.Core.ViewModels.Documents
                         // An expired login sends the user back to the login page. Nothing else in
                         // this view model is updated.
                         await UserInteractionService.ShowAlertDialogAsync(SharedStrings.Error, SharedStrings.CurrentAuthenticationExpiredYouWillBeLoggedOut);
-                        await App.RedirectToLoginPage(showInfoAboutLoginTimeExceeding: false);
+                        await App.RedirectToLoginPage(false);
                         return;
 
                     // The document no longer exists on the server, so the local copy is deleted

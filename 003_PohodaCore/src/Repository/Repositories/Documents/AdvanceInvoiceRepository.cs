@@ -69,8 +69,8 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         }
 
         /// <summary>
-        /// The link column name is taken from AdvanceInvoiceItem.AdvanceInvoiceGuid. It must match
-        /// the column on the issued invoice items.
+        /// The link column name is taken from IssuedInvoiceItem.AdvanceInvoiceGuid, the column
+        /// on the issued invoice items.
         /// </summary>
         private List<DocumentIntoDocumentRelationInfo> GetAdvanceInvoiceIssuedInvoiceRelationInfo(IEnumerable<Guid> advanceInvoiceIds)
         {
@@ -83,7 +83,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
                 tableNameSourceDocument,
                 tableNameTargetDocument,
                 tableNameTargetDocumentItem,
-                nameof(AdvanceInvoiceItem.AdvanceInvoiceGuid));
+                nameof(IssuedInvoiceItem.AdvanceInvoiceGuid));
             return GetConnection().Query<DocumentIntoDocumentRelationInfo>(sqlExpression);
         }
     }

@@ -19,11 +19,11 @@ namespace Pohoda.Core.Repository.Repositories.Documents
     {
         /// <summary>
         /// Every query built from this repository, including counts and deletion checks, sees only
-        /// rows with InvoiceType RegularInvoice.
+        /// rows with InvoiceType IssuedInvoice.
         /// </summary>
         public override TableQuery<IssuedInvoice> GetQuery()
         {
-            return base.GetQuery().Where(x => x.InvoiceType == InvoiceType.RegularInvoice);
+            return base.GetQuery().Where(x => x.InvoiceType == Velsara.Common.Constants.Enums.InvoiceTypeEnum.IssuedInvoice);
         }
 
         public List<DocumentIntoDocumentRelationInfo> LoadRelationsToReceivedOrder(IEnumerable<Guid> invoiceIds)
@@ -112,7 +112,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             // The whole issued invoice table is searched, not only regular invoices, because
             // GetQuery is not used here.
             var sql = "SELECT EXISTS (SELECT * FROM " + tableNameProvider.GetTableName<IssuedInvoice>() + " " +
-                $"WHERE {nameof(IssuedInvoice.CorrectedDocumentGuid)} = '{invoiceGuid}' " +
+                $"WHERE {nameof(IssuedInvoiceDbEntity.CorrectedDocumentGuid)} = '{invoiceGuid}' " +
             ")";
 
             // SQLite returns EXISTS as 0 or 1, which maps to false or true.

@@ -86,7 +86,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             foreach (var idsPart in receivedOrderIds.Split(200))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
-                var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(ReceivedOrderItem.ReceivedOrderItemGuid));
+                var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssuedInvoiceItem.ReceivedOrderItemGuid));
                 result.AddRange(((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql));
             }
             return result;
@@ -106,7 +106,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             foreach (var idsPart in receivedOrderIds.Split(200))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
-                var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(ReceivedOrderItem.ReceivedOrderItemGuid));
+                var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssueSlipItem.ReceivedOrderItemGuid));
                 result.AddRange(((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql));
             }
             return result;
@@ -128,7 +128,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<SaleVoucherItem>();
             var guidStringsWithMarksToEnd = receivedOrderIds.Select(guid => $"'{guid}'");
 
-            var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(ReceivedOrderItem.ReceivedOrderItemGuid));
+            var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(SaleVoucherItem.ReceivedOrderItemGuid));
 
             return ((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql);
         }
@@ -149,7 +149,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlipItem>();
             var guidStringsWithMarksToEnd = receivedOrderIds.Select(guid => $"'{guid}'");
 
-            var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosUnfinishedTargetBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(ReceivedOrderItem.ReceivedOrderItemGuid));
+            var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosUnfinishedTargetBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssueSlipItem.ReceivedOrderItemGuid));
 
             return ((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql);
         }

@@ -106,7 +106,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var query =
                 $@"SELECT sv.RefundDocumentType FROM {saleVoucherItemTableName} AS svi " +
                 $@"JOIN {saleVoucherTableName} AS sv ON svi.MasterGuid = sv.Guid " + 
-                $@"WHERE svi.{nameof(DataModels.DocumentItems.DocumentItemBase.Guid)} = '{refundedSaleVoucherItemId}';";
+                $@"WHERE svi.{nameof(DataModels.DocumentItem.Guid)} = '{refundedSaleVoucherItemId}';";
 
             // ExecuteScalar yields the default int when no row matches, which casts to the enum
             // member with value zero.
