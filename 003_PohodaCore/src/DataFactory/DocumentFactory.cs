@@ -30,6 +30,7 @@ using Pohoda.Core.Util;
 using Velsara.Calculations.Rounding.Enums;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
+using Velsara.Common.Extensions.SpecificEnumExtensions;
 using Velsara.DependencyInjection;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 

@@ -1,5 +1,6 @@
 using System;
 using Velsara.Common.Constants.Enums;
+using Velsara.Common.Extensions;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.DocumentItems;

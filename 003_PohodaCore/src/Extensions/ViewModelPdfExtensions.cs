@@ -261,7 +261,7 @@ namespace Pohoda.Core.Extensions
 			// True only when the selected port is PDF and a printer name is set. The
 			// null-conditional chain makes a missing session or device settings compare unequal to
 			// the PDF port, so the second operand runs only once both are known to be non-null.
-			return App.Session?.DeviceSettings?.SelectedPrinterPort == (int)PrintPortTypeEnum.PDF &&
+			return App.Session?.DeviceSettings?.SelectedPrinterPort == (int)Velsara.Print.Constants.PrinterPort.PDF &&
 			       !string.IsNullOrWhiteSpace(App.Session.DeviceSettings.SelectedPrinterName);
 		}
 

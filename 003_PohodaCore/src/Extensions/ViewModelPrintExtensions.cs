@@ -4,6 +4,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
+using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.ViewModels;
 using Velsara.Common.Util;
 using MvvmCross;

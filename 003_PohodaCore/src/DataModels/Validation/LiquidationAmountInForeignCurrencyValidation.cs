@@ -6,6 +6,7 @@ using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.Repository;
 using Pohoda.Core.Services;
+using Pohoda.Core.Services.Calculations;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
 using Velsara.Common.Extensions;
 
