@@ -161,12 +161,12 @@ namespace Pohoda.Core.Helpers
             invoice.CreatedDate = DateTimeOffset.UtcNow;
             invoice.CurrencyGuid = item.CurrencyGuid;
 
-            var issuedInvoiceNS = await Mvx.IoCProvider.Resolve<IssuedInvoiceNumericalSeriesService>().FindNumericalSerieAsync(invoice.DocumentType, invoice.Date, token: token);
+            var issuedInvoiceNS = await Mvx.IoCProvider.Resolve<IssuedInvoiceNumericalSeriesService>().FindNumericalSerieAsync(invoice.DocumentType, invoice.Date, invoice.CashRegisterGuid, token: token);
             // A missing or online numerical series is fetched from the server and cached locally
             // before a number is taken from it.
             if (issuedInvoiceNS == null || issuedInvoiceNS.IsOnline)
             {
-                ApiResponse<IssuedInvoiceNumericalSerie> numericalSerieResponse = await Mvx.IoCProvider.Resolve<INumericalSeriesApiClient<IssuedInvoiceNumericalSerie>>().GetNumericalSeries(invoice.DocumentType, invoice.Date, cancellationToken: token);
+                ApiResponse<IssuedInvoiceNumericalSerie> numericalSerieResponse = await Mvx.IoCProvider.Resolve<INumericalSeriesApiClient<IssuedInvoiceNumericalSerie>>().GetNumericalSeries(invoice.DocumentType, invoice.Date, invoice.CashRegisterGuid, token: token);
                 if (!numericalSerieResponse.IsSuccess)
                 {
                     response.ErrorCode = numericalSerieResponse.ApiErrorCode;
@@ -521,7 +521,7 @@ namespace Pohoda.Core.Helpers
             // With no source document, the company's default term for liabilities applies.
             if (sourceDocumentGuid.IsNullOrEmpty())
             {
-                CompanySettingsClass company = App.Session.Company;
+                Company company = App.Session.Company;
                 return company.DateDueForLiabilities;
             }
 
