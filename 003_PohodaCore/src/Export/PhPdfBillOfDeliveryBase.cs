@@ -51,7 +51,7 @@ namespace Pohoda.Core.Export
                         return DocumentTypeEnum.AdvanceInvoice;
                     case IssueSlip _:
                         return DocumentTypeEnum.IssueSlip;
-                    case IssuedOffer _:
+                    case DataModels.Documents.IssuedOffer _:
                         return DocumentTypeEnum.IssuedOffer;
                     default:
                         // Any other document type fails when the type is read, rather than
@@ -78,8 +78,8 @@ namespace Pohoda.Core.Export
         public override string Mobil => company.MobilePhone ?? string.Empty;
         public override string Email => company.Email ?? string.Empty;
         public override string WWW => company.Web ?? string.Empty;
-        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.LOGO };
-        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.LOGO };
+        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.Jpg };
+        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.Jpg };
         /// <summary>
         /// Unlike the other company fields, there is no empty-string fallback, so a missing
         /// register text stays null.

@@ -12,7 +12,6 @@ using Velsara.Pdf.PDF;
 using System.Linq;
 using System.Collections.Generic;
 
-using StockItemChild = Pohoda.Core.DataModels.DocumentItems.StockItemChild;
 
 namespace Pohoda.Core.Export
 {

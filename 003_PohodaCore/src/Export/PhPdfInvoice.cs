@@ -93,9 +93,9 @@ namespace Pohoda.Core.Export
         /// <summary>
         /// The logo and the stamp are always tagged as JPEG, whatever bytes the company stores.
         /// </summary>
-        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.JPG };
+        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.Jpg };
 
-        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.JPG };
+        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.Jpg };
 
         /// <summary>
         /// Only the listed document types carry an order number. Every other type prints an empty
@@ -139,9 +139,9 @@ namespace Pohoda.Core.Export
             get
             {
                 DateTime? dateTo = null;
-                if (invoice is IssuedOffer)
+                if (invoice is DataModels.Documents.IssuedOffer)
                 {
-                    dateTo = (invoice as IssuedOffer).DateTo;
+                    dateTo = (invoice as DataModels.Documents.IssuedOffer).DateTo;
                 }
 
                 return dateTo;
@@ -258,7 +258,7 @@ namespace Pohoda.Core.Export
         /// delivery company or a delivery name. On every other type the customer block always shows
         /// the billing address.
         /// </summary>
-        private bool IsSetDeliveryAddress => (!string.IsNullOrEmpty(invoice.DeliveryCompanyName) || !string.IsNullOrEmpty(invoice.DeliveryName)) && DocumentTypeParsed == DocumentTypeEnum.Issue_Slip;
+        private bool IsSetDeliveryAddress => (!string.IsNullOrEmpty(invoice.DeliveryCompanyName) || !string.IsNullOrEmpty(invoice.DeliveryName)) && DocumentTypeParsed == DocumentTypeEnum.IssueSlip;
 
         public override string IcOdberatel => invoice.IC ?? string.Empty;
 
@@ -289,9 +289,9 @@ namespace Pohoda.Core.Export
         /// <summary>
         /// Customer phone numbers are printed only on received orders.
         /// </summary>
-        public override string TelefonOdberatel => DocumentTypeParsed == DocumentTypeEnum.Received_Order ? (invoice.Phone ?? string.Empty) : string.Empty;
+        public override string TelefonOdberatel => DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder ? (invoice.Phone ?? string.Empty) : string.Empty;
 
-        public override string MobilOdberatel => DocumentTypeParsed == DocumentTypeEnum.Received_Order ? (invoice.MobilePhone ?? string.Empty) : string.Empty;
+        public override string MobilOdberatel => DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder ? (invoice.MobilePhone ?? string.Empty) : string.Empty;
 
         #endregion
 
@@ -321,19 +321,19 @@ namespace Pohoda.Core.Export
             {
                 switch (DocumentTypeParsed)
                 {
-                    case DocumentTypeEnum.Issued_Invoice:
-                    case DocumentTypeEnum.Issued_Invoice_Credit_Note:
-                    case DocumentTypeEnum.Issued_Invoice_Debit_Note:
-                    case DocumentTypeEnum.Corrective_Tax_Document:
+                    case DocumentTypeEnum.IssuedInvoice:
+                    case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                    case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                    case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                         return (invoice as IDateTaxSupport)?.DateTax ?? invoice?.Date ?? DateTimeService.Now;
-                    case DocumentTypeEnum.Advance_Invoice_Tax_Document:
+                    case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                         return (invoice as IDateTaxSupport)?.DateTax ?? DateTimeService.Now;
-                    case DocumentTypeEnum.Received_Invoice:
-                    case DocumentTypeEnum.Cash_Transaction_Receipt:
+                    case DocumentTypeEnum.ReceivedInvoice:
+                    case DocumentTypeEnum.ReceiptCashTransaction:
                         return (invoice as IDateTaxSupport)?.DateTax ?? invoice?.Date ?? DateTimeService.Now;
-                    case DocumentTypeEnum.Sale_Voucher:
-                    case DocumentTypeEnum.Sale_Voucher_Deposit:
-                    case DocumentTypeEnum.Sale_Voucher_Sales_Ticket:
+                    case DocumentTypeEnum.SaleVoucher:
+                    case DocumentTypeEnum.SaleVoucherDeposit:
+                    case DocumentTypeEnum.SaleVoucherWithdrawal:
                         return (invoice as SaleVoucher)?.Date ?? DateTimeService.Now;
                     default:
                         return DateTimeService.Now;
@@ -437,43 +437,43 @@ namespace Pohoda.Core.Export
             {
                 DocumentTypeEnum documentType;
                 if (invoice is IssuedInvoice)
-                    documentType = DocumentTypeEnum.Issued_Invoice;
+                    documentType = DocumentTypeEnum.IssuedInvoice;
                 else if (invoice is IssuedInvoiceCreditNote)
-                    documentType = DocumentTypeEnum.Issued_Invoice_Credit_Note;
+                    documentType = DocumentTypeEnum.IssuedInvoiceCreditNote;
                 else if (invoice is IssuedInvoiceDebitNote)
-                    documentType = DocumentTypeEnum.Issued_Invoice_Debit_Note;
+                    documentType = DocumentTypeEnum.IssuedInvoiceDebitNote;
                 else if (invoice is IssuedInvoiceCorrectiveTaxDocument)
-                    documentType = DocumentTypeEnum.Corrective_Tax_Document;
+                    documentType = DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
                 else if (invoice is AdvanceInvoice)
-                    documentType = DocumentTypeEnum.Advance_Invoice;
+                    documentType = DocumentTypeEnum.AdvanceInvoice;
                 else if (invoice is AdvanceInvoiceTaxDocument)
-                    documentType = DocumentTypeEnum.Advance_Invoice_Tax_Document;
+                    documentType = DocumentTypeEnum.AdvanceInvoiceTaxDocument;
                 else if (invoice is ReceiptCashTransaction)
-                    documentType = DocumentTypeEnum.Cash_Transaction_Receipt;
+                    documentType = DocumentTypeEnum.ReceiptCashTransaction;
                 else if (invoice is ExpenseCashTransaction)
-                    documentType = DocumentTypeEnum.Cash_Transaction_Expense;
+                    documentType = DocumentTypeEnum.ExpenseCashTransaction;
                 else if (invoice is SaleVoucher)
                 {
                     var customInvoice = invoice as SaleVoucher;
 
                     // The Withdrawal voucher type is printed as a sales ticket.
                     if (customInvoice.SaleVoucherType == SaleVoucherType.SaleVoucher)
-                        documentType = DocumentTypeEnum.Sale_Voucher;
+                        documentType = DocumentTypeEnum.SaleVoucher;
                     else if (customInvoice.SaleVoucherType == SaleVoucherType.Deposit)
-                        documentType = DocumentTypeEnum.Sale_Voucher_Deposit;
+                        documentType = DocumentTypeEnum.SaleVoucherDeposit;
                     else if (customInvoice.SaleVoucherType == SaleVoucherType.Withdrawal)
-                        documentType = DocumentTypeEnum.Sale_Voucher_Sales_Ticket;
+                        documentType = DocumentTypeEnum.SaleVoucherWithdrawal;
                     else
                         throw new NotImplementedException("DocumentTypeForFilterEnum is not implemented in PhPdfInvoice.");
                 }
                 else if (invoice is ReceivedOrder)
-                    documentType = DocumentTypeEnum.Received_Order;
+                    documentType = DocumentTypeEnum.ReceivedOrder;
                 else if (invoice is IssueSlip)
-                    documentType = DocumentTypeEnum.Issue_Slip;
-                else if (invoice is IssuedOffer)
-                    documentType = DocumentTypeEnum.Issued_Offer;
+                    documentType = DocumentTypeEnum.IssueSlip;
+                else if (invoice is DataModels.Documents.IssuedOffer)
+                    documentType = DocumentTypeEnum.IssuedOffer;
                 else if (invoice is ReceivedInvoice)
-                    documentType = DocumentTypeEnum.Received_Invoice;
+                    documentType = DocumentTypeEnum.ReceivedInvoice;
                 else
                     throw new NotImplementedException("DocumentTypeForFilterEnum is not implemented in PhPdfInvoice.");
 
@@ -646,14 +646,14 @@ namespace Pohoda.Core.Export
             {
                 switch (DocumentTypeParsed)
                 {
-                    case DocumentTypeEnum.Issued_Invoice:
-                    case DocumentTypeEnum.Issued_Invoice_Credit_Note:
-                    case DocumentTypeEnum.Issued_Invoice_Debit_Note:
-                    case DocumentTypeEnum.Corrective_Tax_Document:
+                    case DocumentTypeEnum.IssuedInvoice:
+                    case DocumentTypeEnum.IssuedInvoiceCreditNote:
+                    case DocumentTypeEnum.IssuedInvoiceDebitNote:
+                    case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                         return (invoice as IIssuedInvoice)?.DateTax;
-                    case DocumentTypeEnum.Advance_Invoice_Tax_Document:
+                    case DocumentTypeEnum.AdvanceInvoiceTaxDocument:
                         return (invoice as AdvanceInvoiceTaxDocument)?.DateTax;
-                    case DocumentTypeEnum.Cash_Transaction_Receipt:
+                    case DocumentTypeEnum.ReceiptCashTransaction:
                         return (invoice as ReceiptCashTransaction)?.DateTax;
                     default:
                         return null;
@@ -731,7 +731,7 @@ namespace Pohoda.Core.Export
             // amount into pricePdp and return early, leaving the low, high and third totals at
             // zero. Other document types, or these types with no reverse-charge item, fall through
             // to the per-rate loop below.
-            if (invoice.DocumentType.In(DocumentTypeEnum.Received_Invoice, DocumentTypeEnum.Cash_Transaction_Expense))
+            if (invoice.DocumentType.In(DocumentTypeEnum.ReceivedInvoice, DocumentTypeEnum.ExpenseCashTransaction))
             {
                 if (invoice is IDocumentWithReverseCharge)
                 {

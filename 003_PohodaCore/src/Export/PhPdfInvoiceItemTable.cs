@@ -53,11 +53,11 @@ namespace Pohoda.Core.Export
 
         protected override string InvoiceText => invoice.Text ?? string.Empty;
 
-        protected override string DetailText => invoice is IssuedOffer offer
+        protected override string DetailText => invoice is DataModels.Documents.IssuedOffer offer
                     ? offer.DetailText
                     : string.Empty;
 
-        protected override string DetailTextInEnglish => invoice is IssuedOffer offer
+        protected override string DetailTextInEnglish => invoice is DataModels.Documents.IssuedOffer offer
                     ? offer.DetailTextInEnglish
                     : string.Empty;
 

@@ -162,9 +162,9 @@ namespace Pohoda.Core.Export
 
         protected override string CashBoxEmail => string.Empty;
 
-        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.Logo };
+        protected override ImageSupport Logo => new ImageSupport { ImageBytes = company.Logo, ImageType = ImageType.Jpg };
 
-        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.Logo };
+        protected override ImageSupport Stamp => new ImageSupport { ImageBytes = company.Stamp, ImageType = ImageType.Jpg };
 
         /// <summary>
         /// The tax number is printed only when the helper allows it for this document; otherwise it
@@ -206,7 +206,7 @@ namespace Pohoda.Core.Export
             }
         }
 
-        public override DateTime? DateTo => (invoice as IssuedOffer)?.DateTo;
+        public override DateTime? DateTo => (invoice as DataModels.Documents.IssuedOffer)?.DateTo;
 
         /// <summary>
         /// Only issued, advance and received invoices carry a variable symbol; other documents
@@ -560,7 +560,7 @@ namespace Pohoda.Core.Export
                 {
                     docType = DocumentTypeEnum.IssueSlip;
                 }
-                else if (invoice is IssuedOffer)
+                else if (invoice is DataModels.Documents.IssuedOffer)
                 {
                     docType = DocumentTypeEnum.IssuedOffer;
                 }
@@ -916,25 +916,25 @@ namespace Pohoda.Core.Export
             {
                 // The non-VAT line includes the rounding amount. Example: Price 99.60 with
                 // RoundingAmount 0.40 prints 100.00; with RoundingAmount null it prints 99.60.
-                case (int)VatSortTypeEnum.Nonvat:
+                case (int)VatSortTypeEnum.ZeroVatRate:
                     sPrice = String.Format("{0:N}", invoice.RoundingAmount != null ? invoice.Price + invoice.RoundingAmount : invoice.Price);
                     sPriceVat = String.Empty;
                     sPriceVaTsum = String.Empty;
                     break;
 
-                case (int)VatSortTypeEnum.VatLow:
+                case (int)VatSortTypeEnum.CutVatRate:
                     sPrice = String.Format("{0:N}", invoice.PriceLow);
                     sPriceVat = String.Format("{0:N}", invoice.PriceLowVAT);
                     sPriceVaTsum = String.Format("{0:N}", (invoice.PriceLow + invoice.PriceLowVAT));
                     break;
 
-                case (int)VatSortTypeEnum.VatHigh:
+                case (int)VatSortTypeEnum.BaseVatRate:
                     sPrice = String.Format("{0:N}", invoice.PriceHigh);
                     sPriceVat = String.Format("{0:N}", invoice.PriceHighVAT);
                     sPriceVaTsum = String.Format("{0:N}", (invoice.PriceHigh + invoice.PriceHighVAT));
                     break;
 
-                case (int)VatSortTypeEnum.VatThird:
+                case (int)VatSortTypeEnum.CutVatRate2:
                     sPrice = String.Format("{0:N}", invoice.PriceThird);
                     sPriceVat = String.Format("{0:N}", invoice.PriceThirdVAT);
                     sPriceVaTsum = String.Format("{0:N}", (invoice.PriceThird + invoice.PriceThirdVAT));

@@ -10,6 +10,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.Interfaces;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;

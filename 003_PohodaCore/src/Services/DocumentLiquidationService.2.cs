@@ -13,6 +13,7 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Extensions;
 using Pohoda.Core.DataModels.NumericalSeries;
+using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Eet;
@@ -341,7 +342,7 @@ namespace Pohoda.Core.Services
             var nsResponse = await Mvx.IoCProvider
                                       .Resolve<INumericalSeriesApiClient<ReceiptCashTransactionNumericalSerie>>()
                                       .GetNumericalSeries(
-                                          DocumentTypeEnum.PPT,
+                                          DocumentTypeEnum.ReceiptCashTransaction,
                                           date,
                                           cashRegisterGuid);
 

@@ -1,6 +1,7 @@
 using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Interfaces;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Velsara.Pdf.Constants;
@@ -22,8 +23,8 @@ namespace Pohoda.Core.Export.QrCode
             if (document is IDocumentWithLiquidations documentWithLiquidations)
             {
                 // Only tax base and VAT are needed per rate; the third output is discarded.
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.Basic, out string basicVatRateTaxBase, out string basicVatRateVat, out _);
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.FirstReduced, out string firstReducedVatRateTaxBase, out string firstReducedVatRateVat, out _);
+                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.BaseVatRate, out string basicVatRateTaxBase, out string basicVatRateVat, out _);
+                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate, out string firstReducedVatRateTaxBase, out string firstReducedVatRateVat, out _);
 
                 IDateTimeService dateTimeService = Mvx.IoCProvider.Resolve<IDateTimeService>();
                 string secondReducedVatRateTaxBase = null;
@@ -32,10 +33,10 @@ namespace Pohoda.Core.Export.QrCode
                 // VAT stay null in the QR data.
                 if (ApplicationLocale.IsCzech)
                 {
-                    pdfInovice.GetPricesByRateVat(VatSortTypeEnum.SecondReduced, out secondReducedVatRateTaxBase, out secondReducedVatRateVat, out var _);
+                    pdfInovice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate2, out secondReducedVatRateTaxBase, out secondReducedVatRateVat, out var _);
                 }
                 // For the zero rate only the tax base is taken, since there is no VAT to report.
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.Zero, out string zeroReducedVatRate, out _, out _);
+                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.ZeroVatRate, out string zeroReducedVatRate, out _, out _);
 
                 return new QrCodeInitData
                 {

@@ -160,10 +160,10 @@ namespace Pohoda.Core.Filters.AgendaFilterViewModels
 
         protected override void SetHomeCurrencyPropertiesToSummary(IReadOnlyCollection<SummaryResultModel> summaryResultModel)
         {
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalAmountReceipt = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Receipt).Sum(x => x.TotalPrice);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalVatReceipt = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Receipt).Sum(x => x.TotalVat);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalAmountIssue = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Issue).Sum(x => x.TotalPrice);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalVatIssue = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Issue).Sum(x => x.TotalVat);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalAmountReceipt = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Receipt).Sum(x => x.TotalPrice);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalVatReceipt = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Receipt).Sum(x => x.TotalVat);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalAmountIssue = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Issue).Sum(x => x.TotalPrice);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.TotalVatIssue = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Issue).Sum(x => x.TotalVat);
 
             // Net totals are receipts minus issues, so they go negative when issues outweigh
             // receipts. For example, receipts 1200 and issues 1500 give a TotalPrice of -300.
@@ -183,10 +183,10 @@ namespace Pohoda.Core.Filters.AgendaFilterViewModels
 
             // Rows whose DocumentType is neither Receipt nor Issue count toward ForeignTotalPrice
             // above but toward none of these four per-type sums.
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalAmountReceipt = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Receipt).Sum(x => x.TotalPriceInForeignCurrency);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVatReceipt = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Receipt).Sum(x => x.TotalPriceVatInForeignCurrency);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalAmountIssue = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Issue).Sum(x => x.TotalPriceInForeignCurrency);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVatIssue = summaryResultModel.Where(i => i.DocumentType == (int)DocumentTypeEnum.Issue).Sum(x => x.TotalPriceVatInForeignCurrency);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalAmountReceipt = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Receipt).Sum(x => x.TotalPriceInForeignCurrency);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVatReceipt = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Receipt).Sum(x => x.TotalPriceVatInForeignCurrency);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalAmountIssue = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Issue).Sum(x => x.TotalPriceInForeignCurrency);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVatIssue = summaryResultModel.Where(i => i.DocumentType == (int)TransactionTypeEnum.Issue).Sum(x => x.TotalPriceVatInForeignCurrency);
         }
 
         /// <summary>

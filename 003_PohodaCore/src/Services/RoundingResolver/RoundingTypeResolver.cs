@@ -52,20 +52,20 @@ namespace Pohoda.Core.Services.RoundingResolver
         private Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod> RoundingMethodByDocumentRoundingType =>
             roundingMethodByDocumentRoundingType ??= new Dictionary<SupportedDocumentRoundingTypeEnum, RoundingMethod>
             {
-                {SupportedDocumentRoundingTypeEnum.NoRounding, RoundingMethod.NoRounding},
-                {SupportedDocumentRoundingTypeEnum.MathToOne, RoundingMethod.Mathematical},
-                {SupportedDocumentRoundingTypeEnum.MathToHalf, RoundingMethod.Mathematical},
-                {SupportedDocumentRoundingTypeEnum.MathToTenth, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.None, RoundingMethod.NoRounding},
+                {SupportedDocumentRoundingTypeEnum.Math2One, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math2Half, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math2Tenth, RoundingMethod.Mathematical},
 
                 {SupportedDocumentRoundingTypeEnum.Math5Cent, RoundingMethod.RoundingTo5Cent},
 
-                {SupportedDocumentRoundingTypeEnum.UpToOne, RoundingMethod.Up},
-                {SupportedDocumentRoundingTypeEnum.UpToHalf, RoundingMethod.Up},
-                {SupportedDocumentRoundingTypeEnum.UpToTenth, RoundingMethod.Up},
+                {SupportedDocumentRoundingTypeEnum.Up2One, RoundingMethod.Up},
+                {SupportedDocumentRoundingTypeEnum.Up2Half, RoundingMethod.Up},
+                {SupportedDocumentRoundingTypeEnum.Up2Tenth, RoundingMethod.Up},
 
-                {SupportedDocumentRoundingTypeEnum.DownToOne, RoundingMethod.Down},
-                {SupportedDocumentRoundingTypeEnum.DownToHalf, RoundingMethod.Down},
-                {SupportedDocumentRoundingTypeEnum.DownToTenth, RoundingMethod.Down},
+                {SupportedDocumentRoundingTypeEnum.Down2One, RoundingMethod.Down},
+                {SupportedDocumentRoundingTypeEnum.Down2Half, RoundingMethod.Down},
+                {SupportedDocumentRoundingTypeEnum.Down2Tenth, RoundingMethod.Down},
             };
 
         /// <summary>
@@ -74,18 +74,18 @@ namespace Pohoda.Core.Services.RoundingResolver
         private Dictionary<SupportedDocumentRoundingTypeEnum, decimal> PrecisionByDocumentRoundingType =>
                         precisionByDocumentRoundingType ??= new Dictionary<SupportedDocumentRoundingTypeEnum, decimal>
             {
-                {SupportedDocumentRoundingTypeEnum.NoRounding, NoRoundingDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.MathToOne, OneDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.MathToHalf, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.MathToTenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.None, NoRoundingDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math2One, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math2Half, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math2Tenth, TenthCentDefaultPrecision},
 
-                {SupportedDocumentRoundingTypeEnum.UpToOne, OneDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.UpToHalf, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.UpToTenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Up2One, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Up2Half, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Up2Tenth, TenthCentDefaultPrecision},
 
-                {SupportedDocumentRoundingTypeEnum.DownToOne, OneDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.DownToHalf, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.DownToTenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Down2One, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Down2Half, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Down2Tenth, TenthCentDefaultPrecision},
 
                 {SupportedDocumentRoundingTypeEnum.Math5Cent, Math5CentDefaultPrecision},
             };

@@ -84,9 +84,9 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         protected override List<SupportedDocumentRoundingTypeEnum> GetAllowedDocumentRoundingList(TDocument newDocument)
         {
             var allowedDocumentRoundingTypes = new List<SupportedDocumentRoundingTypeEnum>();
-            // Licences with a variant other than NON get every rounding type; NON gets exactly
+            // Licences with a variant other than None get every rounding type; None gets exactly
             // one, chosen by payment type.
-            if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.NON)
+            if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.None)
             {
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.NoRoundingSk);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Mathematics_RealSk);
@@ -120,7 +120,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         protected override List<SupportedVatRoundingTypeEnum> GetAllowedVatRoundingList()
         {
             var allowedVatRoundingTypes = new List<SupportedVatRoundingTypeEnum> { SupportedVatRoundingTypeEnum.None };
-            if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.NON)
+            if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.None)
             {
                 allowedVatRoundingTypes.Add(SupportedVatRoundingTypeEnum.Mathematics_10ths_Cents);
             }

@@ -29,7 +29,7 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
 
             var licenceInfo = App.Session.LicenceInfo;
 
-            if (licenceInfo == null || licenceInfo.MphVariant != MphVariantEnum.Standard)
+            if (licenceInfo == null || licenceInfo.MphVariant != MphVariantEnum.Basic)
                 return false;
 
             return SettingsProvider.CompanySettings.GetCanShowTemporaryBasicVariantInfoDialog() && base.CanShowDialog();

@@ -36,7 +36,7 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
 
          // A time-limited Start licence from a bundle is excluded; the same variant without an
          // expiry date still qualifies.
-         bool fromSetupBundle = licenceInfo.MphVariant == MphVariantEnum.StartVersion && licenceInfo.LicenceOrigin == Licencing.Enums.LicenceOriginEnum.Bundle && licenceInfo.LicenceValidTo.HasValue;
+         bool fromSetupBundle = licenceInfo.MphVariant == MphVariantEnum.None && licenceInfo.LicenceOrigin == Licencing.Enums.LicenceOriginEnum.Bundle && licenceInfo.LicenceValidTo.HasValue;
          return !fromSetupBundle && SettingsProvider.CompanySettings.GetCanShowTemporaryRewardProductPurchaseInfoDialog() && base.CanShowDialog();
       }
 
@@ -47,17 +47,17 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
          // formatted into the text.
          switch (licenceInfo?.MphVariant)
          {
-            case MphVariantEnum.StartVersion:
-            case MphVariantEnum.BasicVariant:
+            case MphVariantEnum.None:
+            case MphVariantEnum.Basic:
                {
                   return null;
                }
-            case MphVariantEnum.ProVersion:
+            case MphVariantEnum.Pro:
                {
                   // Pro licences that come from a PH licence get their own wording.
                   return Task.FromResult(string.Format(licenceInfo.LicenceOrigin == Licencing.Enums.LicenceOriginEnum.PhLicence ? SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPhPro : SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPro, LoadImage("ico_mPH_Pro.svg")));
                }
-            case MphVariantEnum.ProMicrophoneVariant:
+            case MphVariantEnum.Mic:
                {
                   return Task.FromResult(string.Format(SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogProMic, LoadImage("ico_mPH_Pro.svg")));
                }
