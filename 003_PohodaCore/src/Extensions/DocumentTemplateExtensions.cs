@@ -144,7 +144,7 @@ namespace Pohoda.Core.Extensions
             }
         }
 
-        private static async Task<TNumericalSeries> GetNumericalSeries<TNumericalSeries>(InvoiceTypeEnum documentType, DocumentTemplate documentTemplate)
+        private static async Task<TNumericalSeries> GetNumericalSeries<TNumericalSeries>(Velsara.Common.Constants.Enums.DocumentTypeEnum documentType, DocumentTemplate documentTemplate)
             where TNumericalSeries : NumericalSeriesBase, new()
         {
             var resultNumericalSeriesRetrive = await Mvx.IoCProvider.Resolve<INumericalSerieService<TNumericalSeries>>().GetNumericalSeriesAsync(documentType,
