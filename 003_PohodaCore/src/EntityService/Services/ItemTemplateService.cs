@@ -79,7 +79,7 @@ namespace Pohoda.Core.EntityService.Services
             // are ignored.
             string whereClause = $" WHERE ItemTemplateGuid {(itemTeplateGuid.HasValue ? $"= '{itemTeplateGuid.Value}' " : "IS NOT NULL ")}"
                                     + $" AND Quantity IS NOT NULL  AND QuantityOnApi != Quantity"
-                                    + $" AND {nameof(DocumentItemBase.MasterGuid)} IS NOT NULL AND {nameof(DocumentItemBase.MasterGuid)} <> '{Guid.Empty:D}'";
+                                    + $" AND {nameof(DocumentItem.MasterGuid)} IS NOT NULL AND {nameof(DocumentItem.MasterGuid)} <> '{Guid.Empty:D}'";
 
             string issuedInvoiceQuery = selectClause + issuedInvoiceFromClause + whereClause;
             string cashTransactionQuery = selectClause + cashTransactionFromClause + whereClause;
@@ -162,10 +162,9 @@ namespace Pohoda.Core.EntityService.Services
             string selectClause = $"SELECT {itemTemplateTable}.Guid";
             string itemTemplateFromClause = $" FROM {itemTemplateTable}";
             string itemTemplateToItemTemplateChildJoin = $" INNER JOIN {itemTemplateToItemTemplateChildTable} ON {itemTemplateTable}.Guid={itemTemplateToItemTemplateChildTable}.{nameof(ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)}";
-            // Parents that are unknown, deleted or rejected for deletion do not count as
-            // containing the child. The enum values are written as their integer codes, matching
-            // how the status column is stored.
-            string whereClause = $" WHERE {itemTemplateTable}.{nameof(ItemTemplate.SyncStatus)} NOT IN({SyncStatesEnum.Unknown.GetHashCode()}, {SyncStatesEnum.Deleted.GetHashCode()}, {SyncStatesEnum.RejectedDeletion.GetHashCode()}) "
+            // Parents that are unknown or deleted do not count as containing the child. The flags
+            // are written as their integer codes, matching how the status column is stored.
+            string whereClause = $" WHERE {itemTemplateTable}.{nameof(ItemTemplate.SyncStatus)} & {ItemSyncStatusFlags.SyncDeletedFlag:D} <> {itemTemplateTable}.{nameof(ItemTemplate.SyncStatus)} "
                                  + $"AND {itemTemplateToItemTemplateChildTable}.{nameof(ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)}='{itemTemplateGuid}'";
             string limitClause = $" LIMIT 1";
 
@@ -218,12 +217,12 @@ namespace Pohoda.Core.EntityService.Services
             string itemTemplateToItemTemplateChildFromClause = $" FROM {itemTemplateToItemTemplateChildTable} ";
             string itemTemplateJoin = $"INNER JOIN {itemTemplateTable} ON {itemTemplateTable}.Guid={itemTemplateToItemTemplateChildTable}.{nameof(ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)}";
             string whereClause = $" WHERE {itemTemplateToItemTemplateChildTable}.{nameof(ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)}='{parentItemTemplateGuid}' "
-                + $"AND {itemTemplateTable}.{nameof(ItemTemplate.SyncStatus)}={SyncStatesEnum.Synchronized.GetHashCode()}";
+                + $"AND {itemTemplateTable}.{nameof(ItemTemplate.SyncStatus)}={ItemSyncStatus.OK.GetHashCode()}";
 
             // For a company that is not a VAT payer every child is returned with a VAT rate of
             // zero, whatever is stored on the item.
             if (App.Session.Company.PayerType ==
-                Utils.NumericConstants.PaymentVAT.NotPayer)
+                PayerTypeEnum.NotVatPayer)
                 selectClause += $", {0} as {nameof(ItemTemplate.RateVAT)}";
 
             if (sellingPriceGuid.HasValue)

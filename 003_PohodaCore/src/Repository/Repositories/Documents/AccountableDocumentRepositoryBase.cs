@@ -1,6 +1,8 @@
 namespace Pohoda.Core.Repository.Repositories.Documents
 {
+    using System;
     using Pohoda.Core.DataModels;
+    using Pohoda.Core.Eet;
     using Pohoda.Core.Filters.AgendaFilterModels;
 
     /// <summary>
@@ -11,5 +13,15 @@ namespace Pohoda.Core.Repository.Repositories.Documents
          where TAccountableDocument : SyncableEntityBase, IAccountableDocument, new()
          where TDocumentFilterModel : DocumentAgendaFilterModel
     {
+        /// <summary>
+        /// True when another document of this table carries the same EET signature and security code.
+        /// </summary>
+        public bool ExistsDocumentWithSameEetIntegrityCode(Guid excludedDocumentGuid, string taxPayerSignatureCode, string taxPayerSecurityCode)
+        {
+            var mapping = GetConnection().GetMapping<TAccountableDocument>();
+            string sql = $"SELECT EXISTS (SELECT * FROM {mapping.TableName} WHERE {nameof(SyncableEntityBase.Guid)} <> ? " +
+                         $"AND {nameof(IEetDocument.EetTaxPayerSignatureCode)} = ? AND {nameof(IEetDocument.EetTaxPayerSecurityCode)} = ?)";
+            return GetConnection().ExecuteScalar<bool>(sql, excludedDocumentGuid, taxPayerSignatureCode, taxPayerSecurityCode);
+        }
     }
 }
