@@ -1,8 +1,12 @@
+using System;
 using System.Globalization;
 using System.Threading.Tasks;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataTypes;
+using Pohoda.Core.Print;
+using Pohoda.Core.Services;
 using Pohoda.Core.Services.Dialogs.ChoiceDialogService;
 using ChoiceEnums = Pohoda.Core.Services.Dialogs.ChoiceDialogService.ChoiceEnums;
 using Pohoda.Core.ViewModels;
@@ -248,6 +252,32 @@ namespace Pohoda.Core.Extensions
             // Uses the same dialog arguments and service call as the other pickers.
             var args = ChoiceDialogArgs.CreateWithTitle(SharedStrings.ListItemActionPrintReceipt, choiceItems, true);
             await Mvx.IoCProvider.Resolve<IChoiceDialogService>().ShowDialogAndExecuteAction(args);
+        }
+
+        private static Task<DocumentPrintProcessingResult<TDocument>> PrintDocumentWithProgressIndicator<TDocument, TDocumentItem>(
+            this IViewModel viewModel, TDocument document, CultureInfo cultureInfo = null) where TDocument : IDocument =>
+            viewModel.PrintWithProgressIndicator(document, cultureInfo, MPohodaPrintHelper.PrintDocument);
+
+        private static Task<DocumentPrintProcessingResult<TDocument>> PrintBillOfDeliveryWithProgressIndicator<TDocument, TDocumentItem>(
+            this IViewModel viewModel, TDocument document, CultureInfo cultureInfo = null) where TDocument : IDocument =>
+            viewModel.PrintWithProgressIndicator(document, cultureInfo, MPohodaPrintHelper.PrintBillOfDelivery);
+
+        private static async Task<DocumentPrintProcessingResult<TDocument>> PrintWithProgressIndicator<TDocument>(this IViewModel viewModel,
+            TDocument document, CultureInfo cultureInfo, Func<TDocument, CultureInfo, Task<DocumentPrintProcessingResult<TDocument>>> printFunc)
+            where TDocument : IDocument
+        {
+            using (viewModel.DoWithProgressIndicator(SharedStrings.PrintingInProgress))
+            {
+                try
+                {
+                    return await printFunc(document, cultureInfo);
+                }
+                catch (Exception e)
+                {
+                    await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowAlertAsync(e.Message);
+                    return DocumentPrintProcessingResult.NotPrinted(document);
+                }
+            }
         }
     }
 }
