@@ -11,7 +11,7 @@ namespace Pohoda.Core.Eet
     public class EetResultDisplayService
     {
         /// <summary>
-        /// Nothing is shown on success. A missing error type falls back to ErrorType.Error.
+        /// Nothing is shown on success. A missing error type falls back to ErrorType.UnspecifiedError.
         /// </summary>
         public async Task DisplayMessageWhenError<TDocument>(EetResult<TDocument> result)
         {
@@ -20,7 +20,7 @@ namespace Pohoda.Core.Eet
                 return;
             }
             
-            await this.DisplayErrorMessage(result.ErrorType ?? ErrorType.Error, result.Message);
+            await this.DisplayErrorMessage(result.ErrorType ?? ErrorType.UnspecifiedError, result.Message);
         }
 
         public async Task DisplayErrorMessage(ErrorType errorType, string message)

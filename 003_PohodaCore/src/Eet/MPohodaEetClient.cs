@@ -377,7 +377,7 @@ namespace Pohoda.Core.Eet
             // the first sending.
             if (!CrossConnectivity.Current.IsConnected)
             {
-                document.SetError(ErrorType.CommunicationError, SharedStrings.EetNoInternetConnection);
+                document.SetError(ErrorType.NoInternetConnection, SharedStrings.EetNoInternetConnection);
                 return CommonOperationResult.Error(SharedStrings.EetNoInternetConnection);
             }
 
@@ -413,7 +413,7 @@ namespace Pohoda.Core.Eet
             document.EetRequestXml = request.RequestXml;
             if (firstFinishedTask == timeoutTask)
             {
-                document.SetError(ErrorType.ServerConnectionTimeout, SharedStrings.EetDocumentSendingTimeout);
+                document.SetError(ErrorType.Timeout, SharedStrings.EetDocumentSendingTimeout);
                 return CommonOperationResult.Error(SharedStrings.EetDocumentSendingTimeout);
             }
 
@@ -445,7 +445,7 @@ namespace Pohoda.Core.Eet
                         .ToList());
                 // An error response can still carry the OK code; then the status follows the
                 // warnings instead of being marked as an error.
-                if (document.EetErrorCode != (int)ErrorType.OK)
+                if (document.EetErrorCode != (int)ErrorType.SaleRegistrationRequestSuccessfullyProcessed)
                 {
                     document.EetStatus = DocumentEetStatusEnum.Error;
                 }
@@ -723,7 +723,7 @@ namespace Pohoda.Core.Eet
             string message = e.Message;
             // Validation errors show a general message to the user while the raw message stays
             // stored on the document.
-            if (e.EetError == ErrorType.ValidationError)
+            if (e.EetError == ErrorType.RequestXmlValidationError)
             {
                 message = SharedStrings.EetDocumentRequestXmlValidationError;
             }

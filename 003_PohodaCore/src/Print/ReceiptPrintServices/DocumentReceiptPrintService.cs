@@ -152,7 +152,7 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
                 var printableDocumentItem = new PrintableDocumentItem()
                 {
                     Id = documentItem.Guid,
-                    ParentItemId = documentItem.RelationType.In(DocumentItemRelationTypeEnum.CompletItem, DocumentItemRelationTypeEnum.SuiteItem) ? documentItem.ParentItemGuid : null,
+                    ParentItemId = documentItem.RelationType.In((int)DocumentItemRelationType.CompletRelation, (int)DocumentItemRelationType.SuiteRelation) ? documentItem.ParentItemGuid : null,
                     Code = documentItem.Code,
                     Text = documentItem.Text,
                     Note = documentItem.Note,
@@ -165,9 +165,9 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
                     DiscountPercentage = documentItem.DiscountPercentage,
                     ShowPriceAndVat = true,
                     ShowItem = false,
-                    IsCompletOrSuite = documentItem.ItemTemplateType.In((int?)TypeOfItemTemplateEnum.Complet, (int?)TypeOfItemTemplateEnum.Suite),
-                    IsCompletOrSuiteItem = documentItem.RelationType.In(DocumentItemRelationTypeEnum.CompletItem, DocumentItemRelationTypeEnum.SuiteItem),
-                    IsTextItem = documentItem.ItemTemplateType == DocumentStockItemTypeEnum.Text,
+                    IsCompletOrSuite = documentItem.ItemTemplateType.In((int?)ItemTemplateTypeEnum.Complet, (int?)ItemTemplateTypeEnum.Suite),
+                    IsCompletOrSuiteItem = documentItem.RelationType.In((int)DocumentItemRelationType.CompletRelation, (int)DocumentItemRelationType.SuiteRelation),
+                    IsTextItem = documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Text,
                     IsVatIncluded = documentItem.PayVAT,
                     IsLiquidationFromAdvanceInvoice = IsItemWithLiquidationFromAdvanceInvoice(documentItem),
                     HasReverseCharge = documentItem.ReverseCharge,

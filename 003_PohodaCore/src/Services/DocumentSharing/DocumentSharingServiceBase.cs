@@ -13,6 +13,8 @@ using Pohoda.Core.Util;
 using Velsara.Common.Util;
 using Velsara.Common.Extensions;
 using Velsara.Pdf.PDF;
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 

@@ -15,7 +15,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         {
             return new List<SupportedVatRoundingTypeEnum>
             {
-                SupportedVatRoundingTypeEnum.NoVatRounding, 
+                SupportedVatRoundingTypeEnum.None, 
                 SupportedVatRoundingTypeEnum.Mathematics_10ths_Cents
             };
         }

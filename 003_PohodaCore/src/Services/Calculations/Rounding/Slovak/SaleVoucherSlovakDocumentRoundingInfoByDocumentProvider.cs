@@ -34,7 +34,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         protected override List<SupportedVatRoundingTypeEnum> GetAllowedVatRoundingList()
         {
             // Only no VAT rounding is ever offered for sale vouchers.
-            return new List<SupportedVatRoundingTypeEnum> { SupportedVatRoundingTypeEnum.NoVatRounding };
+            return new List<SupportedVatRoundingTypeEnum> { SupportedVatRoundingTypeEnum.None };
         }
 
         protected override List<SupportedDocumentRoundingTypeEnum> GetAllowedDocumentRoundingList(SaleVoucher newDocument)

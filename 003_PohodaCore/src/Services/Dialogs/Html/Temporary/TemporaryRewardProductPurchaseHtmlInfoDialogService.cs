@@ -36,7 +36,7 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
 
          // A time-limited Start licence from a bundle is excluded; the same variant without an
          // expiry date still qualifies.
-         bool fromSetupBundle = licenceInfo.MphVariant == MphVariantEnum.None && licenceInfo.LicenceOrigin == Licencing.Enums.LicenceOriginEnum.Bundle && licenceInfo.LicenceValidTo.HasValue;
+         bool fromSetupBundle = licenceInfo.MphVariant == MphVariantEnum.None && licenceInfo.LicenceOrigin == Velsara.Common.Licencing.Enums.LicenceOriginEnum.Bundle && licenceInfo.LicenceValidTo.HasValue;
          return !fromSetupBundle && SettingsProvider.CompanySettings.GetCanShowTemporaryRewardProductPurchaseInfoDialog() && base.CanShowDialog();
       }
 
@@ -55,7 +55,7 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
             case MphVariantEnum.Pro:
                {
                   // Pro licences that come from a PH licence get their own wording.
-                  return Task.FromResult(string.Format(licenceInfo.LicenceOrigin == Licencing.Enums.LicenceOriginEnum.PhLicence ? SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPhPro : SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPro, LoadImage("ico_mPH_Pro.svg")));
+                  return Task.FromResult(string.Format(licenceInfo.LicenceOrigin == Velsara.Common.Licencing.Enums.LicenceOriginEnum.PhLicence ? SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPhPro : SharedStrings.TemporaryRewardProductPurchaseHtmlInfoDialogPro, LoadImage("ico_mPH_Pro.svg")));
                }
             case MphVariantEnum.Mic:
                {
