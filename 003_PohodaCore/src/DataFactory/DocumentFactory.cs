@@ -512,7 +512,7 @@ namespace Pohoda.Core.DataFactory
 
 			documentCalculationService.SetVatCalculationMethodForDocument(newDocument);
 			documentItemCalculationService.SetDefaultSettingsForDocumentItem(newDocument);
-			itemTemplateCalculationService.AdjustDocumentItemsByAvailableStockQuantity(newDocument, isItemTemplateTransferredQuantityReduced, itemTemplateQuantityCheckResult);
+			itemTemplateCalculationService.AdjustDocumentItemsByAvailableStockQuantity<TDocument, TDocumentItem>(newDocument, isItemTemplateTransferredQuantityReduced, itemTemplateQuantityCheckResult);
 
 			// Rounding is set after the item defaults and before the recalculation below, so the
 			// totals are worked out with the rounding the copy ends up with.
