@@ -52,7 +52,7 @@ namespace Pohoda.Core.Eet
             // only for companies recognised as test companies for the current year.
             if (AppInfo.Instance.ApplicationVersionType != ApplicationVersionTypeEnum.Production)
             {
-                return EetServiceEnvironment.Test;
+                return EetServiceEnvironment.Playground;
             }
 
             var testCompany = new TestCompany
@@ -63,7 +63,7 @@ namespace Pohoda.Core.Eet
                 DecisiveYear = Mvx.IoCProvider.Resolve<IDateTimeService>().Now.Year
             };
             bool isTestCompany = Mvx.IoCProvider.Resolve<ITestCompaniesProvider>().IsTestCompany(testCompany).IsOk;
-            return isTestCompany ? EetServiceEnvironment.Test : EetServiceEnvironment.Production;
+            return isTestCompany ? EetServiceEnvironment.Playground : EetServiceEnvironment.Production;
         }
 
         private static Company Company

@@ -17,6 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
+using Velsara.Common.Extensions;
 using CommonExtensions = Velsara.Common.Extensions.CommonExtensions;
 using SharedStrings = Pohoda.Core.SharedStrings;
 
@@ -615,7 +616,7 @@ namespace Pohoda.Core.Export
                 }
                 else if (isAllNotReverseCharging)
                 {
-                    reverseChargeType = ReverseChargeType.Not;
+                    reverseChargeType = ReverseChargeType.None;
                 }
 
                 return reverseChargeType;

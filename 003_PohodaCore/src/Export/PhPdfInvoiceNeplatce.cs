@@ -743,15 +743,15 @@ namespace Pohoda.Core.Export
         {
             get
             {
-                ReverseChargeType reverseChargeType = ReverseChargeType.CorrectPrice;
+                ReverseChargeType reverseChargeType = ReverseChargeType.ContainsAtLeastOne;
                 bool reverseCharge = invoice.Items.All(x => x.ReverseCharge), normalCharge = invoice.Items.All(x => !x.ReverseCharge);
                 if (reverseCharge)
                 {
-                    reverseChargeType = ReverseChargeType.ReverseCharge;
+                    reverseChargeType = ReverseChargeType.All;
                 }
                 else if (normalCharge)
                 {
-                    reverseChargeType = ReverseChargeType.NormalCharge;
+                    reverseChargeType = ReverseChargeType.None;
                 }
                 return reverseChargeType;
             }

@@ -40,7 +40,7 @@ namespace Pohoda.Core.Export.QrCode
 
                 return new QrCodeInitData
                 {
-                    PaymentTypeCode = additionalData.PaymentTypeCode,
+                    PaymentTypeCode = (Velsara.QrCode.Constants.PaymentType)additionalData.PaymentTypeCode,
                     IsQrCodeGeneratingEnabledForPdf = pdfInovice.IsQrCodeGeneratingEnabledForPdf,
                     IsDocumentInForeignCurrency = pdfInovice.IsInForeignCurrency,
                     IBAN = pdfInovice.IBAN,
@@ -55,7 +55,7 @@ namespace Pohoda.Core.Export.QrCode
                     CompanyFullName = pdfInovice.CompanyFullName,
                     DocumentNumber = pdfInovice.CisloDokladu,
                     Date = pdfInovice.DatVystav,
-                    ReverseChargeType = pdfInovice.ReverseChargeType,
+                    ReverseChargeType = (Velsara.QrCode.Constants.ReverseChargeType)pdfInovice.ReverseChargeType,
                     DocumentTypeParsed = pdfInovice.DocumentTypeParsed,
                     IsDocumentContainsAdvanceInvoiceReference = pdfInovice.IsDocumentContainsAdvanceInvoiceReference,
                     Text = pdfInovice.Poznamka,

@@ -32,7 +32,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
                 yield break;
             }
 
-            if (filterSectionSqlGeneratorParams.FilterSectionModel.SelectedExpirationDate == ExpirationDateEnum.DoesNotMatterIfWithOrWithoutExpirationDate)
+            if (filterSectionSqlGeneratorParams.FilterSectionModel.SelectedExpirationDate == ExpirationDateEnum.EmptyValue)
             {
                 yield break;
             }

@@ -41,12 +41,12 @@ namespace Pohoda.Core.Filters.SectionModels.ItemTemplateSections
         /// Default requires NotFiltered and no dates. A date set on its own still counts as a
         /// change.
         /// </summary>
-        public override bool IsDefault() => SelectedShowItemTemplateWithMovement == ShowItemTemplateWithMovementEnum.NotFiltered && DateFromToFilter.DateFrom == null && DateFromToFilter.DateTo == null;
+        public override bool IsDefault() => SelectedShowItemTemplateWithMovement == ShowItemTemplateWithMovementEnum.None && DateFromToFilter.DateFrom == null && DateFromToFilter.DateTo == null;
 
         /// <summary>
         /// The same condition as IsDefault, so an unfiltered section is never reported as excluding
         /// everything.
         /// </summary>
-        public override bool IsEmpty() => SelectedShowItemTemplateWithMovement == ShowItemTemplateWithMovementEnum.NotFiltered && DateFromToFilter.DateFrom == null && DateFromToFilter.DateTo == null;
+        public override bool IsEmpty() => SelectedShowItemTemplateWithMovement == ShowItemTemplateWithMovementEnum.None && DateFromToFilter.DateFrom == null && DateFromToFilter.DateTo == null;
     }
 }

@@ -35,12 +35,12 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
         private IEnumerable<SqlFragment> CreateBusinessPartnerAddressUsageOrStatementCondition(
             BusinessPartnerSectionSqlGeneratorParams<BusinessPartnerAddressUsageFilterSectionModel> filterSectionSqlGeneratorParams)
         {
-            // NotSpecified adds no condition.
-            if (filterSectionSqlGeneratorParams.FilterSectionModel.AddressUsageSearchType == BusinessPartnerFilterAddressUsageSearchTypeEnum.NotSpecified)
+            // NotSelected adds no condition.
+            if (filterSectionSqlGeneratorParams.FilterSectionModel.AddressUsageSearchType == BusinessPartnerFilterAddressUsageSearchTypeEnum.NotSelected)
             {
                 yield break;
             }
-            if (filterSectionSqlGeneratorParams.FilterSectionModel.AddressUsageSearchType != BusinessPartnerFilterAddressUsageSearchTypeEnum.NotSpecified)
+            if (filterSectionSqlGeneratorParams.FilterSectionModel.AddressUsageSearchType != BusinessPartnerFilterAddressUsageSearchTypeEnum.NotSelected)
             {
                 // Without either date bound no usage condition is produced, so the section leaves
                 // the partner list unrestricted.
