@@ -16,6 +16,7 @@ using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Messenger;
 using Pohoda.Core.Util;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Core.Components.Warehouses
 {

@@ -98,7 +98,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             var tableAlias = filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias;
 
             // Single quotes are doubled so the id can sit inside a quoted SQL literal.
-            var sellingPriceIdLiteral = filterSectionSqlGeneratorParams.FilterSectionModel.SellingPriceId.Replace("'", "''");
+            var sellingPriceIdLiteral = filterSectionSqlGeneratorParams.FilterSectionModel.SellingPriceId.ToString().Replace("'", "''");
 
             // Matches templates that have a row for this selling price whose Amount lies in range.
             // For example, from 10 and to 20 gives "...SellingPriceGuid='id') AND (Amount>=10) AND

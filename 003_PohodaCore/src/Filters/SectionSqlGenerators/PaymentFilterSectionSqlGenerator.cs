@@ -150,7 +150,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             filterSectionSqlGeneratorResult.IsGroupByEntityIdGenerated = true;
 
-            return filterSectionSqlGeneratorParams.EntityTableInfo.CreateColumnNameWithAliasSql("Guid");
+            return filterSectionSqlGeneratorParams.EntityTableInfo.GetColumnWithAlias("Guid");
         }
 
         /// <summary>

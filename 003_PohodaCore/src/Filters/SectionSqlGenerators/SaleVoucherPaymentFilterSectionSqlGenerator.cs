@@ -59,7 +59,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             if (filterSectionSqlGeneratorParams.FilterSectionModel.PaymentTypeId.HasValue)
             {
-                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.PaymentTableInfo, nameof(Core.DataModels.Documents.PaymentType.PaymentTypeGuid)).Equal().ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.PaymentTypeId).ApplyIfValueNotNullOrEmpty();
+                yield return CreateConditionThat().Column(filterSectionSqlGeneratorParams.PaymentTableInfo, nameof(Core.DataModels.SaleVoucherPayment.PaymentTypeGuid)).Equal().ValueAsExpr(() => filterSectionSqlGeneratorParams.FilterSectionModel.PaymentTypeId).ApplyIfValueNotNullOrEmpty();
             }
         }
     }

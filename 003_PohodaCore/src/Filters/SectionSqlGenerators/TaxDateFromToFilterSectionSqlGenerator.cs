@@ -7,6 +7,6 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 	/// </summary>
 	public class TaxDateFromToFilterSectionSqlGenerator : DateFromToFilterSectionSqlGeneratorBase<TaxDateFromToFilterSectionModel>
 	{
-		protected override string DatePropertyName => nameof(TaxDateFromToFilterSectionModel.DateTax);
+		protected override string DatePropertyName => nameof(Pohoda.Core.DataModels.Documents.IDateTaxSupport.DateTax);
 	}
 }

@@ -96,14 +96,14 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
             if (filterSectionSqlGeneratorParams.FilterSectionModel.DateFromToFilter.DateFrom.HasValue)
             {
                 // Bounds are inclusive on both ends.
-                sqlActiveAddresses.Append($" AND {nameof(Document.Date)} >= {dateFromParameter.Name}");
+                sqlActiveAddresses.Append($" AND {nameof(Document<DocumentItem>.Date)} >= {dateFromParameter.Name}");
                 parameters.Add(dateFromParameter);
             }
 
 
             if (filterSectionSqlGeneratorParams.FilterSectionModel.DateFromToFilter.DateTo.HasValue)
             {
-                sqlActiveAddresses.Append($" AND {nameof(Document.Date)} <= {dateToParameter.Name}");
+                sqlActiveAddresses.Append($" AND {nameof(Document<DocumentItem>.Date)} <= {dateToParameter.Name}");
                 parameters.Add(dateToParameter);
             }            
 
