@@ -310,7 +310,19 @@ namespace Pohoda.Core
         /// </summary>
         private UsingBlockExecutionHandler DoOnServiceWithEntityChangedMessageRaisingEnabled(IEntityService service)
         {
-            return isExecutingOverallSync ? UsingBlockExecutionHandler.Empty : service.DoWithEntityChangedMessageRaisingEnabled();
+            return isExecutingOverallSync && !isEntityChangedMessageRaisingEnabled ? UsingBlockExecutionHandler.Empty : service.DoWithEntityChangedMessageRaisingEnabled();
+        }
+
+        private bool isEntityChangedMessageRaisingEnabled;
+
+        /// <summary>
+        /// Inside the block, the records this manager saves raise their change messages even while
+        /// the overall synchronization runs.
+        /// </summary>
+        public UsingBlockExecutionHandler DoWithEntityChangedMessageRaisingEnabled()
+        {
+            isEntityChangedMessageRaisingEnabled = true;
+            return new UsingBlockExecutionHandler(() => isEntityChangedMessageRaisingEnabled = false);
         }
 
         /// <summary>

@@ -26,11 +26,11 @@ namespace Pohoda.Core.EntityService.Services.Documents
     /// Shared logic for cash transactions: soft deletion, home-currency exchange rates, and
     /// removing the payments (liquidations) that link items to invoices.
     /// </summary>
-    public abstract class CashTransactionServiceBase<TDocument, TDocumentItem, TCashTransactionItemRepository, TCashTransactionRepository> : DocumentServiceBase<TDocument, TDocumentItem, TCashTransactionRepository, CashTransactionAgendaFilterModel> 
+    public abstract class CashTransactionServiceBase<TDocument, TDocumentItem, TCashTransactionItemRepository, TCashTransactionRepository> : AccountableDocumentServiceBase<TDocument, TDocumentItem, TCashTransactionRepository, CashTransactionAgendaFilterModel> 
         where TDocument : CashTransaction<TDocumentItem>, new()
         where TDocumentItem : CashTransactionItem, new()
         where TCashTransactionItemRepository : CashTransactionItemRepositoryBase<TDocumentItem>
-        where TCashTransactionRepository : DocumentRepositoryBase<TDocument, CashTransactionAgendaFilterModel>
+        where TCashTransactionRepository : AccountableDocumentRepositoryBase<TDocument, CashTransactionAgendaFilterModel>
     {
         protected CashRegisterRepository CashRegisterRepository { get; set;  }
         /// <summary>

@@ -20,7 +20,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 	/// Sale voucher documents: saves, loads and deletes payments and fiscal (Ekasa) records
 	/// alongside the voucher and its items.
 	/// </summary>
-	public class SaleVoucherService : DocumentServiceBase<SaleVoucher, SaleVoucherItem, SaleVoucherRepository, SaleVoucherAgendaFilterModel>
+	public class SaleVoucherService : AccountableDocumentServiceBase<SaleVoucher, SaleVoucherItem, SaleVoucherRepository, SaleVoucherAgendaFilterModel>
 	{
 		private SaleVoucherItemRepository saleVoucherItemRepository;
 
