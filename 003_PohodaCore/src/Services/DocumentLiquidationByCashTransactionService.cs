@@ -274,7 +274,7 @@ namespace Pohoda.Core.Services
                 DateTax = date,
                 Document = string.Empty,
                 Number = string.Empty,
-                TransactionType = typeof(TCashTransaction) == typeof(ReceiptCashTransaction) ? TransactionTypeEnum.Receipt : TransactionTypeEnum.Payment,
+                TransactionType = typeof(TCashTransaction) == typeof(ReceiptCashTransaction) ? TransactionTypeEnum.Receipt : TransactionTypeEnum.Issue,
                 AmountToPay = default,
                 BusinessPartnerGuid = serverResponse.Data.BusinessPartnerGuid,
                 CashRegisterGuid = cashRegisterGuid,
@@ -374,7 +374,7 @@ namespace Pohoda.Core.Services
             // still unsent.
             using (documentFactory.ExecuteWithDocumentCheckingSuppressed())
             {
-                await documentFactory.InsertNewRecord<TCashTransactionNumericalSerie>(cashTransaction, cts: default);
+                await documentFactory.InsertNewRecord<TCashTransactionNumericalSerie>(cashTransaction, token: default);
             }
 
             var ctResponse = await SendToApi(cashTransaction, ns);
@@ -543,7 +543,7 @@ namespace Pohoda.Core.Services
 
             var documentFactory = Mvx.IoCProvider.Resolve<IDocumentFactory<TCashTransaction>>();
             cashTransaction.DocumentNumber = ns.GetNextDocumentNumber();
-            await documentFactory.IncreaseNumericalSerie(ns, cts: default);
+            await documentFactory.IncreaseNumericalSerie(ns, token: default);
             return ctResponse;
         }
     }

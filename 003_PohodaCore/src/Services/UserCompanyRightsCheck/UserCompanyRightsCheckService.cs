@@ -100,7 +100,7 @@ namespace Pohoda.Core.Services.UserCompanyRightsCheck
         {
             // Only a user-info change clears the cache; other session properties keep the current
             // rights.
-            if (sessionChanged.Property == nameof(Session.UserInfo))
+            if (sessionChanged.Property == nameof(CurrentSession.UserInfo))
                 ClearRights();
         }
 
