@@ -24,7 +24,7 @@ namespace Pohoda.Core.Services.PrintEntity
                 ChoiceDialogItem.Create(SharedStrings.PrintBillOfDeliveryInEnglish, PrintTypeChoiceEnum.PrintBillOfDelivery, async () => { await PrintBillOfDeliveryInEnglish(); }));
 
             // The cancel option is added here, so the items list holds only real print actions.
-            ChoiceDialogArgs<PrintTypeChoiceEnum> config = ChoiceDialogArgs.CreateWithTitle(SharedStrings.ListItemActionPrintReceipt, items, addCancelOption: true);
+            ChoiceDialogArgs<PrintTypeChoiceEnum> config = ChoiceDialogArgs.CreateWithTitle(SharedStrings.ListItemActionPrintReceipt, items, isCancellable: true);
             return MvvmCross.Mvx.IoCProvider.Resolve<IChoiceDialogService>().ShowDialogAndExecuteAction(config);
         }
 
@@ -41,7 +41,7 @@ namespace Pohoda.Core.Services.PrintEntity
                 ChoiceDialogItem.Create(SharedStrings.PrintBillOfDeliveryInEnglish, ReceivedOrderPdfTypeToShareChoiceEnum.ShowBillOfDelivery, async () => { await ExportBillOfDeliveryPdfInEnglish(shareType); }));
 
             // The shared base picker shows the dialog; this override only supplies the items.
-            return ShowReportTypePicker(items: items, shareType: shareType);
+            return ShowReportTypePicker(actions: items, shareType: shareType);
         }
     }
 }

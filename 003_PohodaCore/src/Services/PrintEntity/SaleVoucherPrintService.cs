@@ -20,7 +20,7 @@ namespace Pohoda.Core.Services.PrintEntity
                 ChoiceDialogItem.Create(SharedStrings.SaleVoucher, PrintTypeChoiceEnum.PrintSaleVoucher, async () => { await this.Print(); }),
                 ChoiceDialogItem.Create(SharedStrings.SaleVoucherInEnglish, PrintTypeChoiceEnum.PrintSaleVoucher, async () => { await PrintInEnglish(); }));
 
-            ChoiceDialogArgs<PrintTypeChoiceEnum> config = ChoiceDialogArgs.CreateWithTitle(SharedStrings.ListItemActionPrintReceipt, items, addCancelOption: true);
+            ChoiceDialogArgs<PrintTypeChoiceEnum> config = ChoiceDialogArgs.CreateWithTitle(SharedStrings.ListItemActionPrintReceipt, items, isCancellable: true);
             return MvvmCross.Mvx.IoCProvider.Resolve<IChoiceDialogService>().ShowDialogAndExecuteAction(config);
         }
 
@@ -34,7 +34,7 @@ namespace Pohoda.Core.Services.PrintEntity
                 ChoiceDialogItem.Create(SharedStrings.SaleVoucher, SaleVoucherPdfTypeToShareChoiceEnum.ShowSaleVoucher, async () => { await ExportPdf(shareType); }),
                 ChoiceDialogItem.Create(SharedStrings.SaleVoucherInEnglish, SaleVoucherPdfTypeToShareChoiceEnum.ShowSaleVoucher, async () => { await ExportPdfInEnglish(shareType); }));
 
-            return ShowReportTypePicker(items: items, shareType: shareType);
+            return ShowReportTypePicker(actions: items, shareType: shareType);
         }
     }
 }
