@@ -2,6 +2,7 @@ using MvvmCross;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Liquidations;
+using IDocumentWithLiquidations = Pohoda.Core.DataModels.Interfaces.IDocumentWithLiquidations;
 
 namespace Pohoda.Core.Services
 {
