@@ -144,7 +144,7 @@ namespace Pohoda.Core.Services.ViewModelServices
             }
         }
 
-        public List<PaymentType> LoadPaymentTypes(SaleVoucher saleVoucher, SaleVoucherPayment saleVoucherPayment)
+        public List<PaymentType> LoadPaymentTypes(SaleVoucher saleVoucher, SaleVoucherPayment saleVoucherPayment = null)
         {
             // A receipt whose type is not SaleVoucher may offer only cash payment types. Deleted
             // types and types not flagged for receipts are always excluded.

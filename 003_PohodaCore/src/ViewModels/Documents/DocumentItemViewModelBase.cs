@@ -179,9 +179,9 @@ namespace Pohoda.Core.ViewModels.Documents
                             selectedRegistrationNumberId
                         },
                         DocumentService.SupportedRegistrationNumberTypes,
-                        multiSelect: false,
+                        isFilterOpenedFromItemTemplateTransferAgenda: false,
                         agendaType: agendaType,
-                        showStockedRegistrationNumbers: GetShowStockedRegistrationNumbers);
+                        showStockedRegistrationNumber: GetShowStockedRegistrationNumbers);
 
                     // The picker reads the current selection and this line's quantity from the
                     // static cache, so the cache has to be filled before navigating.
@@ -1259,7 +1259,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 Data,
                 VatRate,
                 InitParameters.ExchangeRate ?? 1m,
-                calculationPrecision: 1)
+                exchangeRateQuantity: 1)
                 .IsOk)
             {
                 if (warning)
@@ -1281,7 +1281,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 Data,
                 VatRate,
                 InitParameters.ExchangeRate ?? 1m,
-                calculationPrecision: 1)
+                exchangeRateQuantity: 1)
                 .IsOk)
             {
                 UserInteractionService.ShowMessageAsync(SharedStrings.ErrorCantCalculate);

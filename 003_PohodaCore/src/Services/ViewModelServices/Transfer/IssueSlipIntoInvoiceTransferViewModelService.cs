@@ -53,7 +53,7 @@ public class IssueSlipIntoInvoiceTransferViewModelService : IssueSlipTransferVie
 
     protected override void SetExchangeRateAndExchangeRateQuantity(Invoice invoice)
     {
-        invoice.SetExchangeRateAndExchangeRateQuantity();
+        invoice.SetExchangeRateAndExchangeRateQuantity(invoice.ExchangeRate, invoice.ExchangeRateQuantity);
     }
 
     protected override async Task<List<Invoice>> GetTargetDocumentsBySourceDocumentAsync(Guid sourceDocumentId)

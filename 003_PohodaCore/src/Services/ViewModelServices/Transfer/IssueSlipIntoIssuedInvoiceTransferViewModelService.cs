@@ -58,7 +58,7 @@ namespace Pohoda.Core.Services.ViewModelServices.Transfer
         }
 
         /// <inheritdoc/>
-        protected override void SetExchangeRateAndExchangeRateQuantity(IssuedInvoice issuedInvoice) => issuedInvoice.SetExchangeRateAndExchangeRateQuantity();
+        protected override void SetExchangeRateAndExchangeRateQuantity(IssuedInvoice issuedInvoice) => issuedInvoice.SetExchangeRateAndExchangeRateQuantity(issuedInvoice.ExchangeRate, issuedInvoice.ExchangeRateQuantity);
 
         /// <inheritdoc/>
         protected override async Task<List<IssuedInvoice>> GetTargetDocumentsBySourceDocumentAsync(Guid sourceDocumentId)

@@ -65,7 +65,7 @@ namespace Pohoda.Core.Services.ViewModelServices.Transfer
         }
 
         /// <inheritdoc/>
-        protected override void SetExchangeRateAndExchangeRateQuantity(ReceivedOrder receivedOrder) => receivedOrder.SetExchangeRateAndExchangeRateQuantity();
+        protected override void SetExchangeRateAndExchangeRateQuantity(ReceivedOrder receivedOrder) => receivedOrder.SetExchangeRateAndExchangeRateQuantity(receivedOrder.ExchangeRate, receivedOrder.ExchangeRateQuantity);
 
         /// <inheritdoc/>
         protected override async Task<List<ReceivedOrder>> GetTargetDocumentsBySourceDocumentAsync(Guid sourceDocumentId)

@@ -138,7 +138,7 @@ namespace Pohoda.Core.Services.ViewModelServices.Transfer
 
         protected override void SetExchangeRateAndExchangeRateQuantity(IssuedInvoice issuedInvoice)
         {
-            issuedInvoice.SetExchangeRateAndExchangeRateQuantity();
+            issuedInvoice.SetExchangeRateAndExchangeRateQuantity(issuedInvoice.ExchangeRate, issuedInvoice.ExchangeRateQuantity);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Pohoda.Core.Services.ViewModelServices.Transfer
 
         protected override void SetExchangeRateAndExchangeRateQuantity(IssueSlip issueSlip)
         {
-            issueSlip.SetExchangeRateAndExchangeRateQuantity();
+            issueSlip.SetExchangeRateAndExchangeRateQuantity(issueSlip.ExchangeRate, issueSlip.ExchangeRateQuantity);
         }
 
         /// <summary>
