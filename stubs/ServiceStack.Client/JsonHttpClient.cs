@@ -93,6 +93,12 @@ namespace ServiceStack
 
         public string ResolveTypedUrl(string httpMethod, object requestDto)
         {
+            return CombineWithBaseUri(ToRelativeUrl(httpMethod, requestDto));
+        }
+
+        /// <summary>The request's route with its placeholders filled, plus the query string for verbs without a body.</summary>
+        internal static string ToRelativeUrl(string httpMethod, object requestDto)
+        {
             Type requestType = requestDto.GetType();
             List<PropertyInfo> properties = GetReadableProperties(requestType);
             RouteAttribute route = ChooseRoute(requestType, httpMethod, requestDto, properties);
@@ -105,10 +111,9 @@ namespace ServiceStack
                 return Uri.EscapeDataString(ToUrlValue(property.GetValue(requestDto)));
             });
 
-            string url = CombineWithBaseUri(path);
             return HasBody(httpMethod)
-                ? url
-                : AppendQueryString(url, requestDto, properties.Where(p => !usedPropertyNames.Contains(p.Name)));
+                ? path
+                : AppendQueryString(path, requestDto, properties.Where(p => !usedPropertyNames.Contains(p.Name)));
         }
 
         public void ClearCookies()

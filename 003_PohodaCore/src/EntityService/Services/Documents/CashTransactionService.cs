@@ -11,8 +11,10 @@ using Pohoda.Core.Repository;
 using Pohoda.Core.Repository.Repositories;
 using Pohoda.Core.Repository.Repositories.Documents;
 using Pohoda.Core.Util;
+using Velsara.Common.Extensions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -76,6 +78,26 @@ namespace Pohoda.Core.EntityService.Services.Documents
                 cashTransaction.SetExchangeRateAndExchangeRateQuantity(cashTransaction.ExchangeRate ?? 1, 1);
                 return;
             }
+        }
+
+        /// <summary>
+        /// Loads the issued, advance and received invoices that the items of the cash transaction
+        /// pay, once each. A document no longer stored locally is skipped.
+        /// </summary>
+        public Task<List<IDocumentWithLiquidations>> LoadLiquidatedDocumentsAsync(AccountableDocument<TDocumentItem> cashTransaction, CancellationToken token = default)
+        {
+            return ExecuteAsync(() =>
+            {
+                var issuedInvoiceRepository = Mvx.IoCProvider.Resolve<IssuedInvoiceCommonRepository>();
+                var advanceInvoiceRepository = Mvx.IoCProvider.Resolve<AdvanceInvoiceRepository>();
+                var receivedInvoiceRepository = Mvx.IoCProvider.Resolve<ReceivedInvoiceRepository>();
+
+                var documents = new List<IDocumentWithLiquidations>();
+                documents.AddRange(cashTransaction.Items.Select(i => i.InvoiceGuid).WhereNotNull().Distinct().Select(g => issuedInvoiceRepository.GetEntity(g)));
+                documents.AddRange(cashTransaction.Items.Select(i => i.AdvanceInvoiceGuid).WhereNotNull().Distinct().Select(g => advanceInvoiceRepository.GetEntity(g)));
+                documents.AddRange(cashTransaction.Items.Select(i => i.ReceivedInvoiceGuid).WhereNotNull().Distinct().Select(g => receivedInvoiceRepository.GetEntity(g)));
+                return documents.Where(d => d != null).ToList();
+            }, token);
         }
 
         /// <summary>
