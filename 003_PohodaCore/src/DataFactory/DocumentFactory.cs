@@ -846,7 +846,7 @@ namespace Pohoda.Core.DataFactory
 
 			foreach (var cloneItem in cloneItems)
 			{
-				if ((cloneItem.ParentItemGuid.HasValue) && (cloneItem.RelationType.In((int)DocumentItemsRelationTypeEnum.KitVariant, (int)DocumentItemsRelationTypeEnum.KitPriceSum)))
+				if ((cloneItem.ParentItemGuid.HasValue) && (cloneItem.RelationType.In((int)DocumentItemRelationType.CompletRelation, (int)DocumentItemRelationType.SuiteRelation)))
 					cloneItem.ParentItemGuid = mappingDictionary.GetValueOrNull(cloneItem.ParentItemGuid.Value);
 			}
 		}

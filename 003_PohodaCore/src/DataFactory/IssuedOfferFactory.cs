@@ -35,11 +35,10 @@ namespace Pohoda.Core.DataFactory
 
         protected override async Task<CommonOperationResult> SpecificClone(IssuedOffer clone, IssuedOffer originalDocument)
         {
-            // A copy of a permanent offer is approved standard; any other status restarts as just
-            // input.
+            // A copy of a permanent offer stays permanent; any other status restarts as unfinished.
             clone.OfferStatus = originalDocument.OfferStatus.NotIn(OfferStatusEnum.PermanentDocument)
-                ? OfferStatusEnum.JustInput
-                : OfferStatusEnum.ApprovedStandard;
+                ? OfferStatusEnum.Unfinished
+                : OfferStatusEnum.PermanentDocument;
 
             await CloneForeignCurrencyProperties(clone, originalDocument);
             return CommonOperationResult.Ok();

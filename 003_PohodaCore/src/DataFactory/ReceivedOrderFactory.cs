@@ -43,10 +43,10 @@ namespace Pohoda.Core.DataFactory
             // The copy holds no reservation and no linked document.
             clone.IsReserved = false;
             clone.Document = null;
-            // A copy of a permanent order is confirmed; any other status restarts as input.
+            // A copy of a permanent order stays permanent; any other status restarts as unfinished.
             clone.OrderStatus = originalDocument.OrderStatus.NotIn(OrderStatusEnum.PermanentOrder)
-                ? OrderStatusEnum.Input
-                : OrderStatusEnum.Confirmed;
+                ? OrderStatusEnum.Unfinished
+                : OrderStatusEnum.PermanentOrder;
 
             await CloneForeignCurrencyProperties(clone, originalDocument);
             return CommonOperationResult.Ok();

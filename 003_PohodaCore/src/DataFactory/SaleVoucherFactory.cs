@@ -88,7 +88,7 @@ namespace Pohoda.Core.DataFactory
                         PaymentTypeGuid = defaultPaymentType.Guid,
                         ExchangeRateQuantity = defaultPaymentType.Quantity,
                         ExchangeRate = defaultPaymentType.ExchangeRate,
-                        PaymentTerminalStatus = PaymentTerminalStatusEnum.None,
+                        PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend,
                         SaleVoucherGuid = item.Guid,
                         Name = SaleVoucherPaymentService.GetPaymentTypeName(defaultPaymentType.Guid),
                     };
@@ -233,7 +233,7 @@ namespace Pohoda.Core.DataFactory
                 SaleVoucherGuid = newDocument.Guid,
                 Note = string.Empty,
                 Order = 1,
-                PaymentTerminalStatus = PaymentTerminalStatusEnum.None,
+                PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend,
                 PaymentTypeGuid = defaultPaymentTypeCashPaymentTypeGuid,
                 ReceivedAmount = originalDocument.TotalPriceWithVAT,
                 ReceivedAmountInHomeCurrency = originalDocument.TotalPriceWithVAT,

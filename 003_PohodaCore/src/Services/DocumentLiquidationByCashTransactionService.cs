@@ -172,7 +172,7 @@ namespace Pohoda.Core.Services
                 BusinessPartnerGuid = document.BusinessPartnerGuid,
                 AmountToPay = document.TotalPriceWithVAT - docLiquidationSums.LiquidatedAmountInHomeCurrency + advanceInvoiceDeduction,
                 DateDue = document.DateDue,
-                PaymentStatus = PaymentStatusEnum.DocumentNotPaid,
+                PaymentStatus = (int)DocumentPaymentStatus.Unpaid,
                 IsSelected = true,
                 VariableSymbol = document.SymVar
             };

@@ -85,7 +85,7 @@ namespace Pohoda.Core.Services
             decimal liquidatedAmount;
 
             if ((document.DocumentType)
-                .In(DocumentTypeEnum.FA))
+                .In(DocumentTypeEnum.AdvanceInvoice))
             {
                 liquidatedAmount = document.TotalPriceWithVAT;
             }
@@ -207,7 +207,7 @@ namespace Pohoda.Core.Services
                 AmountToPay = document.TotalPriceWithVAT - sums.LiquidatedAmountInHomeCurrency +
                               issuedInvoiceAdvanceInvoiceDeduction,
                 DateDue = document.DateDue,
-                PaymentStatus = PaymentStatusEnum.NotPaid,
+                PaymentStatus = (int)DocumentPaymentStatus.Unpaid,
                 IsSelected = true
             };
         }

@@ -176,7 +176,7 @@ namespace Pohoda.Core.Services
                 BusinessPartnerGuid = document.BusinessPartnerGuid,
                 AmountToPay = document.TotalPriceWithVAT - amountPaid.LiquidatedAmountInHomeCurrency,
                 DateDue = document.DateDue,
-                PaymentStatus = PaymentStatusEnum.NotPaid,
+                PaymentStatus = (int)DocumentPaymentStatus.Unpaid,
                 IsSelected = true,
             };
         }

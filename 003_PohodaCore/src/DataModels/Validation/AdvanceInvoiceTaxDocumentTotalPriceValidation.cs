@@ -23,7 +23,7 @@ namespace Pohoda.Core.DataModels.Validation
 			}
 			// Single entrepreneurs skip the liquidation lookup, so num stays zero and the document
 			// total must then be exactly zero to pass.
-			bool isSingleEntrepreneur = App.Session.Company.AccountancyType == Constants.Enums.CompanyAsAccountingUnitEnum.SingleEntrepreneur;
+			bool isSingleEntrepreneur = App.Session.Company.AccountancyType == (int)Pohoda.Core.DataModels.Enums.AccountancyTypeEnum.DanovaEvidence;
 			Guid id = entity.AdvanceInvoiceGuid;
 			decimal num = default(decimal);
 			if (!isSingleEntrepreneur)

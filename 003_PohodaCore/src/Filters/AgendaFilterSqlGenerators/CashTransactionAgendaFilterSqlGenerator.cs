@@ -51,7 +51,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
         /// </summary>
         protected override string GetTotalPricePropertyName()
         {
-            return nameof(CashTransactionAgendaFilterModel.TotalPriceInForeignCurrency);
+            return nameof(CashTransaction.TotalPriceInForeignCurrency);
         }
 
         /// <summary>
@@ -65,8 +65,8 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
                 yield return column;
             }
 
-            yield return tableInfo.GetColumnWithAlias(nameof(CashTransactionAgendaFilterModel.CurrencyGuid));
-            yield return tableInfo.GetColumnWithAlias(nameof(CashTransactionAgendaFilterModel.TransactionType));
+            yield return tableInfo.GetColumnWithAlias(nameof(CashTransaction.CurrencyGuid));
+            yield return tableInfo.GetColumnWithAlias(nameof(CashTransaction.TransactionType));
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
         /// </summary>
         protected virtual string GetTotalPricePropertyName()
         {
-            return nameof(DocumentAgendaFilterModel.TotalPriceWithVAT);
+            return nameof(Document<>.TotalPriceWithVAT);
         }
 
         /// <summary>
@@ -134,17 +134,17 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
         /// </summary>
         protected virtual IEnumerable<string> GetDocumentSqlSelectPartColumns(FilterQueryTableInfo tableInfo)
         {
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.Guid));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.DocumentNumber));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.Date));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.PhSyncDate));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.SyncStatus));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.Name));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.CompanyName));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.CreatedDate));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.SyncDate));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.ServerModifiedDate));
-            yield return tableInfo.GetColumnWithAlias(nameof(DocumentAgendaFilterModel.ModifiedDate));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.Guid));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.DocumentNumber));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.Date));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.PhSyncDate));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.SyncStatus));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.Name));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.CompanyName));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.CreatedDate));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.SyncDate));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.ServerModifiedDate));
+            yield return tableInfo.GetColumnWithAlias(nameof(Document<>.ModifiedDate));
             yield return tableInfo.GetColumnWithAlias(GetTotalPricePropertyName());
         }
 

@@ -53,8 +53,8 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
                 yield return column;
             }
 
-            yield return tableInfo.GetColumnWithAlias(nameof(IssueSlipAgendaFilterModel.IssueSlipStatus));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssueSlipAgendaFilterModel.CurrencyGuid));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssueSlip.IssueSlipStatus));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssueSlip.CurrencyGuid));
         }
     }
 }

@@ -65,16 +65,16 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
                 yield return column;
             }
 
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceAgendaFilterModel.Zaplacena));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceAgendaFilterModel.DateDue));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceAgendaFilterModel.CurrencyGuid));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceAgendaFilterModel.InvoiceType));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceAgendaFilterModel.DemandForPaymentGuid));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceBase<>.Zaplacena));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceBase<>.DateDue));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceBase<>.CurrencyGuid));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceBase<>.InvoiceType));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedInvoiceBase<>.DemandForPaymentGuid));
         }
 
         protected override string GetTotalPricePropertyName()
         {
-            return nameof(IssuedInvoiceAgendaFilterModel.TotalPriceInForeignCurrency);
+            return nameof(IssuedInvoiceBase<>.TotalPriceInForeignCurrency);
         }
 
         /// <summary>

@@ -57,9 +57,9 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
                 yield return column;
             }
 
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOfferAgendaFilterModel.OfferStatus));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOfferAgendaFilterModel.CurrencyGuid));
-            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOfferAgendaFilterModel.DateTo));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOffer.OfferStatus));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOffer.CurrencyGuid));
+            yield return tableInfo.GetColumnWithAlias(nameof(IssuedOffer.DateTo));
         }
     }
 }

@@ -151,9 +151,9 @@ public abstract class DocumentSharingServiceBase<TDocument, TDocumentItem> : IDo
             },
             FileShareType = documentShareInfo.FileShareType
         };
-        // SelectRecipient shares only the PDF path, with no title, recipients, email text or extra
+        // View shares only the PDF path, with no title, recipients, email text or extra
         // attachments.
-        if (documentShareInfo.FileShareType == FileShareTypeEnum.SelectRecipient)
+        if (documentShareInfo.FileShareType == FileShareTypeEnum.View)
         {
             return Task.FromResult<FileShareInfo>(share);
         }

@@ -199,7 +199,7 @@ namespace Pohoda.Core.Services.DocumentTemplateGeneratorServices
             // Accessory and content items still point at template item Guids after copying; they
             // are remapped to the new document item Guids, and a parent not found in the map
             // leaves the link null.
-            foreach (TDocumentItem item in document.Items.Where(item => item.ParentItemGuid.HasValue && item.RelationType.In((int)ItemRelationType.AccessoriesItem, (int)ItemRelationType.ContentItem)))
+            foreach (TDocumentItem item in document.Items.Where(item => item.ParentItemGuid.HasValue && item.RelationType.In((int)Pohoda.Core.DataModels.Enums.DocumentItemRelationType.TiedRelation, (int)Pohoda.Core.DataModels.Enums.DocumentItemRelationType.CompletRelation)))
             {
                 item.ParentItemGuid = templateItemGuidDocumentItemGuidDictionary.GetValueOrNull(item.ParentItemGuid.Value);
             }
@@ -307,7 +307,7 @@ namespace Pohoda.Core.Services.DocumentTemplateGeneratorServices
             if (template.RoundingDocument != null &&
                 document is IPaymentTypeSupport paymentTypeSupportDocument &&
                 paymentTypeSupportDocument.PaymentTypeGuid == template.PaymentTypeGuid &&
-                App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.Unknown)
+                App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None)
             {
                 return (SupportedDocumentRoundingTypeEnum)template.RoundingDocument.Value;
             }
@@ -323,7 +323,7 @@ namespace Pohoda.Core.Services.DocumentTemplateGeneratorServices
             if (template.RoundingVat != null &&
                 document is IPaymentTypeSupport paymentTypeSupportDocument &&
                 paymentTypeSupportDocument.PaymentTypeGuid == template.PaymentTypeGuid &&
-                App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.Unknown)
+                App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None)
             {
                 return (SupportedVatRoundingTypeEnum)template.RoundingVat.Value;
             }

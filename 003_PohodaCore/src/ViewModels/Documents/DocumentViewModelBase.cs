@@ -2057,7 +2057,7 @@ namespace Pohoda.Core.ViewModels.Documents
 		private async Task<IEnumerable<DocumentItemFromItemTemplateResult<TDocumentItem>>> TransferCompleteOrSuiteChildItems(ItemTemplateMessage multiPickerMessage, DocumentItemFactory<TDocument, TDocumentItem> factory, TransferredItemTemplateInfo item, TDocumentItem transferredItem)
 		{
 			IEnumerable<ItemTemplate> itemTemplate = await LoadChildItemTemplates(item.Entity, ItemsViewModel.SellingPricePicker.SelectedSellingPrice?.Guid);
-			DocumentItemRelationType relationType = item.Entity.Type == ItemTemplateTypeEnum.Complet ? DocumentItemRelationType.CompleteComponent : DocumentItemRelationType.SuitComponent;
+			DocumentItemRelationType relationType = item.Entity.Type == ItemTemplateTypeEnum.Complet ? DocumentItemRelationType.CompletRelation : DocumentItemRelationType.SuiteRelation;
 			List<TransferredItemTemplateInfo> transferredItemTemplateInfos = itemTemplate.Select(it => new TransferredItemTemplateInfo(it)).ToList();
 
 			foreach (TransferredItemTemplateInfo transferredItemTemplateInfo in transferredItemTemplateInfos)
