@@ -248,11 +248,11 @@ public abstract class DocumentItemListChildViewModelBase<TDocument, TDocumentIte
         if (!item.Data.IsDeleteable)
             return;
 
-        // Composition and registration number set items own child rows through ParentItemGuid. The
+        // Complet and suite items own child rows through ParentItemGuid. The
         // user chooses between deleting the children too and detaching them.
         if (item.Data.ItemTemplateType.In(
-                (int)ItemTemplateTypeEnum.Composition,
-                (int)ItemTemplateTypeEnum.RegistrationNumbersSet))
+                (int)ItemTemplateTypeEnum.Complet,
+                (int)ItemTemplateTypeEnum.Suite))
         {
             var childItems = Items.Where(i => i.Data.ParentItemGuid == item.Guid).ToList();
             if (childItems.Any())

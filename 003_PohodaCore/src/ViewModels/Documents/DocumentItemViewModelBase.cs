@@ -399,7 +399,7 @@ namespace Pohoda.Core.ViewModels.Documents
                     return false;
                 }
 
-                if (Data?.ItemTemplateType == ItemTemplateTypes.Service)
+                if (Data?.ItemTemplateType == (int)ItemTemplateTypeEnum.Service)
                 {
                     return true;
                 }

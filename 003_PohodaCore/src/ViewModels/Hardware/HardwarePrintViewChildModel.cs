@@ -161,7 +161,7 @@ namespace Pohoda.Core.ViewModels.Hardware
             {
                 // Shown only for the Czech locale and only for a printer that is not on USB; with
                 // no printer selected it is hidden.
-                if (ApplicationLocale.IsCzech && SelectedPrinter is PrinterInfo p && p.PrinterPort != PrinterPort._Usb)
+                if (ApplicationLocale.IsCzech && SelectedPrinter is PrinterInfo p && p.PrinterPort != PrinterPort.USB)
                 {
                     return true;
                 }
@@ -423,14 +423,14 @@ namespace Pohoda.Core.ViewModels.Hardware
         {
             if (printerInfo != null)
             {
-                IsPrintTcpIpAndPortVisible = printerInfo.PrinterPort == PrinterPort._TcpIp;
+                IsPrintTcpIpAndPortVisible = printerInfo.PrinterPort == PrinterPort.TCP;
                 // Network printers whose MAC is recognised by PrintHelper.IsEkasaPrinter get no
                 // protocol picker.
-                IsPrintTcpProtocolVisible = printerInfo.PrinterPort == PrinterPort._TcpIp && !PrintHelper.IsEkasaPrinter(printerInfo.MacAddress);
+                IsPrintTcpProtocolVisible = printerInfo.PrinterPort == PrinterPort.TCP && !PrintHelper.IsEkasaPrinter(printerInfo.MacAddress);
 
                 // The printer's own TCP port is copied in only when none is stored yet (0), so a
                 // port the user already set is kept.
-                if (DeviceSettings.SelectedPrinterTcpPort == 0 && printerInfo.PrinterPort == PrinterPort._TcpIp)
+                if (DeviceSettings.SelectedPrinterTcpPort == 0 && printerInfo.PrinterPort == PrinterPort.TCP)
                     DeviceSettings.SelectedPrinterTcpPort = printerInfo.TcpPortNumber;
 
             }
@@ -467,7 +467,7 @@ namespace Pohoda.Core.ViewModels.Hardware
             if (!IsDataLoaded ||
                 PrintProtocolInfoItemList == null ||
                 SelectedPrinter == null ||
-                SelectedPrinter.PrinterPort.NotIn(PrinterPort._TcpIp, PrinterPort.BluetoothWindows))
+                SelectedPrinter.PrinterPort.NotIn(PrinterPort.TCP, PrinterPort.BT))
             {
                 return;
             }

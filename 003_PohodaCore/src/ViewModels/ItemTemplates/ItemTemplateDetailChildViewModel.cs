@@ -205,7 +205,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
 
                         break;
                     }
-                case nameof(this.Parent.Data.PurchasePriceType):
+                case nameof(this.Parent.Data.PurchaseReverseCharge):
                     {
                         this.RaisePropertyChanged(nameof(this.IsPurchaseVatRateEditable));
                         break;
