@@ -31,8 +31,8 @@ namespace Pohoda.Core.Eet
                 return;
             }
 
-            // certificate is not selected (RuntimeError 1004) or EET settings are incomplete
-            if (errorType == ErrorType.RuntimeError && message.In(SharedStrings.EetCertificateNotSelectedChooseInSettings, SharedStrings.EetCertificateInvalidChooseInSettings, SharedStrings.EetDocumentSettingsIncompleteMissingTaxId, SharedStrings.EetSettingsIncomplete))
+            // certificate is not selected (EetSettingsIncomplete 1004) or EET settings are incomplete
+            if (errorType == ErrorType.EetSettingsIncomplete && message.In(SharedStrings.EetCertificateNotSelectedChooseInSettings, SharedStrings.EetCertificateInvalidChooseInSettings, SharedStrings.EetDocumentSettingsIncompleteMissingTaxId, SharedStrings.EetSettingsIncomplete))
             {
                 await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowAlertDialogAsync(SharedStrings.Error, message);
                 return;

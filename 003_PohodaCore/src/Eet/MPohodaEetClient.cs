@@ -367,7 +367,7 @@ namespace Pohoda.Core.Eet
 
             // Simplified mode during automatic sending is never transmitted; the document keeps
             // its computed data and is only marked, and the connectivity check is skipped.
-            if (IsAutomaticSending && document.EetSaleMode is int eetSaleMode && eetSaleMode == (int)SaleMode.SimplifiedMode)
+            if (IsAutomaticSending && document.EetSaleMode is int eetSaleMode && eetSaleMode == (int)SaleMode.Simplified)
             {
                 document.EetStatus = DocumentEetStatusEnum.SimplifiedMode;
                 return CommonOperationResult.Ok();
@@ -749,14 +749,14 @@ namespace Pohoda.Core.Eet
         private static string HandleEetSettingsMissingCertificate(IEetDocument document)
         {
             FillSaleDate(document, DateTimeOffset.Now);
-            document.SetInvalidData(ErrorType.OtherFailuresExceptCommunicationFailures, SharedStrings.EetDocumentSettingsIncompleteMissingCertificate);
+            document.SetInvalidData(ErrorType.EetSettingsIncomplete, SharedStrings.EetDocumentSettingsIncompleteMissingCertificate);
             return SharedStrings.EetCertificateNotSelectedChooseInSettings;
         }
 
         private static string HandleEetSettingsInvalidCertificate(IEetDocument document, DateTimeOffset currentTime)
         {
             FillSaleDate(document, currentTime);
-            document.SetInvalidData(ErrorType.OtherFailuresExceptCommunicationFailures, SharedStrings.EetDocumentSettingsInvalidCertificate);
+            document.SetInvalidData(ErrorType.EetSettingsIncomplete, SharedStrings.EetDocumentSettingsInvalidCertificate);
             return SharedStrings.EetCertificateInvalidChooseInSettings;
         }
 
@@ -817,7 +817,7 @@ namespace Pohoda.Core.Eet
                 return result;
             }
 
-            document.SetInvalidData(ErrorType.OtherFailuresExceptCommunicationFailures, result.Info);
+            document.SetInvalidData(ErrorType.EetSettingsIncomplete, result.Info);
             return result;
         }
 

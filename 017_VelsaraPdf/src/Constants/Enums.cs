@@ -124,6 +124,7 @@ namespace Velsara.Pdf.Constants
     public enum LanguageTypeEnum
     {
         Czech,
-        Slovak
+        Slovak,
+        English
     }
 }

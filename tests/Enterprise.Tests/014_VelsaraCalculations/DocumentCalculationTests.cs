@@ -146,7 +146,8 @@ namespace Enterprise.Tests.Calculations
 
             Assert.Equal(expected, rounding.Round(457.26m, RoundingByType[type]));
             Assert.Equal(expectedNegative, rounding.Round(-457.26m, RoundingByType[type]));
-            Assert.Equal(Enum.GetValues<SupportedDocumentRoundingTypeEnum>().Length, RoundingByType.Count);
+            // The Slovak and Czech types after Math5Cent are resolved by Core's RoundingTypeResolver.
+            Assert.Equal(Enum.GetValues<SupportedDocumentRoundingTypeEnum>().Count(t => t <= SupportedDocumentRoundingTypeEnum.Math5Cent), RoundingByType.Count);
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Pohoda.Core.Services.Calculations
                         throw new Exception($"VAT calculation method determining info not specified.");
                     }
 
-                    alredorDocumentCalculationService = AlredorCalculationServiceProvider.Instance
+                    alredorDocumentCalculationService = StwCalculationServiceProvider.Instance
                         .CreateDocumentCalculationService(DefaultRoundingInfo, VatCalculationMethodDeterminingInfo);
                 }
 

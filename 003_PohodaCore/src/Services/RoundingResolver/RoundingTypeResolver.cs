@@ -66,6 +66,17 @@ namespace Pohoda.Core.Services.RoundingResolver
                 {SupportedDocumentRoundingTypeEnum.Down2One, RoundingMethod.Down},
                 {SupportedDocumentRoundingTypeEnum.Down2Half, RoundingMethod.Down},
                 {SupportedDocumentRoundingTypeEnum.Down2Tenth, RoundingMethod.Down},
+
+                {SupportedDocumentRoundingTypeEnum.NoRoundingSk, RoundingMethod.NoRounding},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_RealSk, RoundingMethod.RoundingTo5Cent},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_1h, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_50h, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math1X, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math10X, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math50X, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math100X, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Math500X, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Whole, RoundingMethod.Mathematical},
             };
 
         /// <summary>
@@ -88,6 +99,17 @@ namespace Pohoda.Core.Services.RoundingResolver
                 {SupportedDocumentRoundingTypeEnum.Down2Tenth, TenthCentDefaultPrecision},
 
                 {SupportedDocumentRoundingTypeEnum.Math5Cent, Math5CentDefaultPrecision},
+
+                {SupportedDocumentRoundingTypeEnum.NoRoundingSk, NoRoundingDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_RealSk, Math5CentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_1h, NoRoundingDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Mathematics_50h, HalfDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math1X, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math10X, 10m},
+                {SupportedDocumentRoundingTypeEnum.Math50X, 50m},
+                {SupportedDocumentRoundingTypeEnum.Math100X, 100m},
+                {SupportedDocumentRoundingTypeEnum.Math500X, 500m},
+                {SupportedDocumentRoundingTypeEnum.Whole, OneDefaultPrecision},
             };
 
         /// <summary>

@@ -288,7 +288,7 @@ namespace Pohoda.Core.Services.ViewModelServices
                 ekasaNoteContent.Add(SharedStrings.PrinterSerialNumber + ": " + sourceSaleVoucher.Ekasa.DeviceSerialNumber);
             }
 
-            if (sourceSaleVoucher.Ekasa.DeviceType != EkasaDeviceTypeEnum.NotSet && targetSaleVoucher.Ekasa.DeviceType != sourceSaleVoucher.Ekasa.DeviceType)
+            if (sourceSaleVoucher.Ekasa.DeviceType != EkasaDeviceTypeEnum.Unknown && targetSaleVoucher.Ekasa.DeviceType != sourceSaleVoucher.Ekasa.DeviceType)
             {
                 ekasaNoteContent.Add($"{SharedStrings.EkasaDeviceType}{": "}{sourceSaleVoucher.Ekasa.DeviceType}");
             }

@@ -35,5 +35,33 @@ namespace Velsara.Calculations.Rounding.Enums
 		Down2Tenth = 9,
 		[LocalizedDescription("Math5Cent", typeof(SupportedDocumentRoundingType))]
 		Math5Cent = 10,
+		[LocalizedDescription("Math1X", typeof(SupportedDocumentRoundingType))]
+		Math1X = 11,
+		[LocalizedDescription("Math2X", typeof(SupportedDocumentRoundingType))]
+		Math2X = 12,
+		[LocalizedDescription("Math10X", typeof(SupportedDocumentRoundingType))]
+		Math10X = 13,
+		[LocalizedDescription("Math50X", typeof(SupportedDocumentRoundingType))]
+		Math50X = 14,
+		[LocalizedDescription("Math100X", typeof(SupportedDocumentRoundingType))]
+		Math100X = 15,
+		[LocalizedDescription("Math500X", typeof(SupportedDocumentRoundingType))]
+		Math500X = 16,
+		[LocalizedDescription("Math10X50", typeof(SupportedDocumentRoundingType))]
+		Math10X50 = 17,
+		[LocalizedDescription("Mathematics_1h", typeof(SupportedDocumentRoundingType))]
+		Mathematics_1h = 18,
+		[LocalizedDescription("Mathematics_50h", typeof(SupportedDocumentRoundingType))]
+		Mathematics_50h = 19,
+		[LocalizedDescription("Mathematics_RealSk", typeof(SupportedDocumentRoundingType))]
+		Mathematics_RealSk = 20,
+		[LocalizedDescription("NoRoundingSk", typeof(SupportedDocumentRoundingType))]
+		NoRoundingSk = 21,
+		[LocalizedDescription("Significant", typeof(SupportedDocumentRoundingType))]
+		Significant = 22,
+		[LocalizedDescription("AutoSignificant", typeof(SupportedDocumentRoundingType))]
+		AutoSignificant = 23,
+		[LocalizedDescription("Whole", typeof(SupportedDocumentRoundingType))]
+		Whole = 24,
 	}
 }

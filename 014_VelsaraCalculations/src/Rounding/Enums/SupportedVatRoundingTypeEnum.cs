@@ -28,5 +28,9 @@ namespace Velsara.Calculations.Rounding.Enums
 		Math2HalfEveryRate = 6,
 		[LocalizedDescription("Math2IntEveryRate", typeof(SupportedVatRoundingType))]
 		Math2IntEveryRate = 7,
+		[LocalizedDescription("AutomaticCalculation", typeof(SupportedVatRoundingType))]
+		AutomaticCalculation = 8,
+		[LocalizedDescription("Mathematics_10ths_Cents", typeof(SupportedVatRoundingType))]
+		Mathematics_10ths_Cents = 9,
 	}
 }

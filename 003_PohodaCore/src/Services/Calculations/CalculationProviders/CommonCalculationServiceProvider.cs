@@ -33,7 +33,7 @@ namespace Pohoda.Core.Services.Calculations.CalculationProviders
         {
             // Without a document there is no method to read, so the standard VAT calculation
             // method is assumed.
-            return CreateCommonCalculationService(VatCalculationMethodEnum.Standard, documentVatDate);
+            return CreateCommonCalculationService(VatCalculationMethodEnum.Unknown, documentVatDate);
         }
 
         private ICommonCalculationService CreateCommonCalculationService(

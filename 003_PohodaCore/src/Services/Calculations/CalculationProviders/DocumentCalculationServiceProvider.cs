@@ -38,7 +38,7 @@ namespace Pohoda.Core.Services.Calculations.CalculationProviders
             where TDocumentItem : DocumentItem, new()
         {
             // Only a date is known here, so the standard VAT calculation method is used.
-            return CreateDocumentCalculationService<TDocument, TDocumentItem>(VatCalculationMethodEnum.Standard,
+            return CreateDocumentCalculationService<TDocument, TDocumentItem>(VatCalculationMethodEnum.Unknown,
                 documentVatDate);
         }
 

@@ -38,7 +38,7 @@ namespace Pohoda.Core.Services.Calculations.CalculationProviders
             where TDocumentItem : DocumentItem, new()
         {
             // With only a date available, the standard VAT calculation method is assumed.
-            return CreateDocumentItemCalculationService<TDocument, TDocumentItem>(VatCalculationMethodEnum.Standard,
+            return CreateDocumentItemCalculationService<TDocument, TDocumentItem>(VatCalculationMethodEnum.Unknown,
                 documentVatDate);
         }
 

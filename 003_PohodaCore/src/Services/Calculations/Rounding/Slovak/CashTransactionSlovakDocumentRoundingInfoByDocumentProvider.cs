@@ -1,6 +1,7 @@
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
+using Velsara.Calculations.Rounding.Enums;
 using Pohoda.Core.DataModels.Extensions.Documents.CashTransactions;
 
 namespace Pohoda.Core.Services.Calculations.Rounding.Slovak

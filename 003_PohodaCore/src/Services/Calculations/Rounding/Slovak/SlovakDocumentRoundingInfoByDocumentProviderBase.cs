@@ -62,7 +62,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         public override DocumentRoundingInfo DetermineRoundingInfo(TDocument document)
         {
             var documentRoundingType = GetDocumentRoundingType(document);
-            var vatRoundingType = GetVatRoundingType();
+            var vatRoundingType = GetVatRoundingType(document);
 
             return GetFromCache(documentRoundingType, vatRoundingType);
         }
@@ -148,10 +148,10 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         }
 
         /// <summary>
-        /// The VAT rounding type chosen automatically is always none, whatever the allowed list
-        /// holds.
+        /// The VAT rounding type chosen automatically is none, whatever the allowed list holds,
+        /// unless a document type's provider chooses by the document.
         /// </summary>
-        protected SupportedVatRoundingTypeEnum GetVatRoundingType()
+        protected virtual SupportedVatRoundingTypeEnum GetVatRoundingType(TDocument document = null)
         {
             return SupportedVatRoundingTypeEnum.None;
         }

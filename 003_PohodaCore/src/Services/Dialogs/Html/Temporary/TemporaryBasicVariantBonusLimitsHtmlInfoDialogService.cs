@@ -140,13 +140,12 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
             // sort last because false orders before true. The first seven are kept, giving eight
             // rows at most together with business partners. Example: with eleven agendas present,
             // three of the ten non-partner agendas are dropped.
-            var agendasToHide = rowDataList
+            var agendasToHide = System.Linq.Enumerable.ToHashSet(rowDataList
                                 .Where(x => x.AgendaType != AgendaTypeEnum.BusinessPartner)
                                 .OrderByDescending(x => x.CurrentCount)
                                 .ThenBy(x => x.AgendaType.In(AgendaTypeEnum.IssuedOffer, AgendaTypeEnum.ItemTemplate))
                                 .Skip(AgendaCountInTable - 1)
-                                .Select(x => x.AgendaType)
-                                .ToHashSet();
+                                .Select(x => x.AgendaType));
 
             rowDataList.RemoveAll(x => agendasToHide.Contains(x.AgendaType));
 
