@@ -2086,9 +2086,9 @@ namespace Pohoda.Core.ViewModels.Documents
 				// throws after the quantity was already raised, and the caller reports the error.
 				duplicitDocumentItem.Quantity += documentItem.Quantity;
 
-				if (documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Set || documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Batch)
+				if (documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Suite || documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Complet)
 				{
-					// For sets and batches, the new item takes the existing line's Guid. Child
+					// For suites and complets, the new item takes the existing line's Guid. Child
 					// components that reference it then attach to the merged line.
 					documentItem.Guid = duplicitDocumentItem.Guid;
 				}
