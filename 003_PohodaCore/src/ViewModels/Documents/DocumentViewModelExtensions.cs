@@ -35,7 +35,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 // The progress indicator is disposed even when printing fails.
                 using (viewModel.DoWithProgressIndicator(SharedStrings.ReceiptPrintingInProgress))
                 {
-                    await MPohodaPrintHelper.ShareDocument(document, currentDevice, cultureInfo);
+                    await MPohodaPrintHelper.PrintDocument(document, cultureInfo);
                 }
             }
             catch (System.Exception e)

@@ -299,7 +299,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 }
 
                 PaymentListViewModel.UpdateTotalReceivedAndReturnedAmount();
-                RecalculateDocumentItemsAndRecapitulation(DocumentCalculationReason.PaymentsChanged);
+                RecalculateDocumentItemsAndRecapitulation(calculationReason: DocumentCalculationReason.PaymentsChanged);
                 // This runs after the recalculation so it compares against the recalculated total
                 // and rounding amount.
                 CompleteTotalPaymentWhenDiffersOnlyByRounding();
