@@ -24,8 +24,8 @@ namespace Pohoda.Core.Eet
         string EetCertificateThumbprint { get; set; }
         int? EetBusinessPremisesId { get; set; }
         string EetCashRegisterId { get; set; }
-        int EetSaleMode { get; set; }
-        bool EetIsVerificationSendingMode { get; set; }
+        int? EetSaleMode { get; set; }
+        bool? EetIsVerificationSendingMode { get; set; }
         string EetTaxIdentificationNumber { get; set; }
         string EetTaxPayerSignatureCode { get; set; }
         string EetTaxPayerSecurityCode { get; set; }

@@ -16,7 +16,7 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
     {
         protected override IPrintManager<PrintableCashTransaction> CreatePrintManager(CashTransaction cashTransaction)
         {
-            return new CashTransactionPrintManager();
+            return MvvmCross.Mvx.IoCProvider.Resolve<CashTransactionPrintManager>();
         }
 
         /// <summary>

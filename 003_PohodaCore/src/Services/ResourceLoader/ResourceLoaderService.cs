@@ -37,7 +37,7 @@ namespace Pohoda.Core.Services.ResourceLoader
             // GetManifestResourceStream returns null for an unknown name, so a missing resource
             // fails when the stream is read.
             using var stream = this.ReadAsStream(folder, resourceName);
-            return stream.ToBytes();
+            return stream.ReadFully();
         }
 
         public async Task<string> ReadAsTextAsync(string folder, string resourceName)
