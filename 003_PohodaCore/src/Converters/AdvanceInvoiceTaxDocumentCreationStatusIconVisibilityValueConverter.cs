@@ -2,6 +2,7 @@ using MvvmCross.Plugin.Visibility;
 using MvvmCross.UI;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Util;
 using System;
 using System.Globalization;
@@ -17,7 +18,7 @@ namespace Pohoda.Core.Converters
             if (!AppFeatureDetection.IsAdvanceInvoiceTaxDocumentSupported) { return MvxVisibility.Collapsed; }
 
             var specifiedDocument = value as AdvanceInvoice;
-            if (specifiedDocument == null || specifiedDocument.AdvanceInvoiceTaxDocumentCreationStatus == AdvanceInvoiceTaxDocumentCreationStatusEnum.NoneOrNull) { return MvxVisibility.Collapsed; }
+            if (specifiedDocument == null || specifiedDocument.AdvanceInvoiceTaxDocumentCreationStatus == AdvanceInvoiceTaxDocumentCreationStatusEnum.None) { return MvxVisibility.Collapsed; }
 
             return MvxVisibility.Visible;
         }
