@@ -160,9 +160,9 @@ namespace Pohoda.Core.ViewModels.DocumentTemplates
             Parent?.Data?.ReverseCharge == true ? SharedStrings.DocumentReverseChargeOnSwithText : SharedStrings.DocumentReverseChargeOffSwithText;
 
         public bool IsVatRoundingTypeVisible =>
-            App.Session.Company.PayerType == PayerTypeEnum.VatPayer && App.Session.LicenceInfo.MphVariant != MphVariants.MphNone;
+            App.Session.Company.PayerType == PayerTypeEnum.VatPayer && App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None;
 
-        public bool IsDocumentRoundingTypeVisible => App.Session.LicenceInfo.MphVariant != MphVariants.MphNone;
+        public bool IsDocumentRoundingTypeVisible => App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None;
         /// <summary>
         /// VAT rounding is locked for foreign-currency templates; a null Data counts as not
         /// foreign.

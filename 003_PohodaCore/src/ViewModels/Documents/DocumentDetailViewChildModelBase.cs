@@ -315,9 +315,9 @@ namespace Pohoda.Core.ViewModels.Documents
             }
         }
 
-        public virtual bool IsVatRoundingTypeVisible => Parent.IsVatViewModelAllowed && App.Session.LicenceInfo.MphVariant != MphVariants.Neshop;
+        public virtual bool IsVatRoundingTypeVisible => Parent.IsVatViewModelAllowed && App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None;
 
-        public virtual bool IsDocumentRoundingTypeVisible => App.Session.LicenceInfo.MphVariant != MphVariants.Neshop;
+        public virtual bool IsDocumentRoundingTypeVisible => App.Session.LicenceInfo.MphVariant != Velsara.Common.Licencing.Enums.MphVariantEnum.None;
 
         public virtual bool IsRoundingEditable
         {
