@@ -157,7 +157,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 // type.
                 var documentRoundingTypeList = new List<SupportedDocumentRoundingTypeEnum>
                 {
-                    SupportedDocumentRoundingTypeEnum.None, SupportedDocumentRoundingTypeEnum.RoundOnCents
+                    SupportedDocumentRoundingTypeEnum.None, SupportedDocumentRoundingTypeEnum.Math5Cent
                 };
                 DocumentRoundingTypeList = documentRoundingTypeList;
                 return;

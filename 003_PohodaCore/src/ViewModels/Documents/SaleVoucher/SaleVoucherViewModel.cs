@@ -325,7 +325,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             // is not already cash rounding.
             bool mustAddCashRounding = ApplicationLocale.IsSlovak &&
                 newSaleVoucherPayment.HasCashPaymentType() &&
-                Data.RoundingDocument != (int)Velsara.Calculations.Rounding.Enums.DocumentRoundingType.CashRounding;
+                Data.RoundingDocument != (int)Velsara.Calculations.Rounding.Enums.SupportedDocumentRoundingTypeEnum.Math5Cent;
             if (!mustAddCashRounding)
             {
                 return;
@@ -340,9 +340,9 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
 
             if (Mvx.IoCProvider.Resolve<IDocumentRoundingInfoByDocumentProvider<DataModels.Documents.SaleVoucher,
-                                       SaleVoucherItem>>().CanUseDocumentRoundingType(Data, Velsara.Calculations.Rounding.Enums.SupportedDocumentRoundingTypeEnum.CashRounding))
+                                       SaleVoucherItem>>().CanUseDocumentRoundingType(Data, Velsara.Calculations.Rounding.Enums.SupportedDocumentRoundingTypeEnum.Math5Cent))
             {
-                Data.RoundingDocument = (int)Velsara.Calculations.Rounding.Enums.DocumentRoundingType.CashRounding;
+                Data.RoundingDocument = (int)Velsara.Calculations.Rounding.Enums.SupportedDocumentRoundingTypeEnum.Math5Cent;
             }
         }
 
