@@ -1,4 +1,5 @@
 using System;
+using Pohoda.Core.Extensions;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.ItemTemplates;

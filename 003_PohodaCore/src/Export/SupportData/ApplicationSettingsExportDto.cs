@@ -25,5 +25,7 @@ namespace Pohoda.Core.Export.SupportData
         /// dictionary.
         /// </summary>
         public SyncKeyInfoDto EntitySyncKeyInfo { get; set; }
+
+        public SyncDateInfoDto EntitySyncDateInfo { get; set; }
     }
 }

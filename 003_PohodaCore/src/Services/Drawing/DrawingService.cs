@@ -17,7 +17,7 @@ namespace Pohoda.Core.Services.Drawing
             {
                 // Medium filter quality is used for scaling; the original aspect ratio is not
                 // kept.
-                original.ScalePixels(scaled, SKFilterQuality.Medium);
+                original.ScalePixels(scaled, new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.Nearest));
 
                 using (var image = SKImage.FromBitmap(scaled))
                 using (var data = image.Encode())
@@ -40,14 +40,11 @@ namespace Pohoda.Core.Services.Drawing
                 using (var canvas = surface.Canvas)
                 using (var paint = new SKPaint
                 {
-                    TextSize = textSize,
                     IsAntialias = true,
                     IsStroke = false,
-                    Color = SKColors.Black,
-                    TextAlign = SKTextAlign.Center,
-                    FilterQuality = SKFilterQuality.Medium,
-                    Typeface = SKTypeface.FromFamilyName("Arial", SKFontStyleWeight.ExtraBold, SKFontStyleWidth.SemiExpanded, SKFontStyleSlant.Upright)
+                    Color = SKColors.Black
                 })
+                using (var font = new SKFont(SKTypeface.FromFamilyName("Arial", SKFontStyleWeight.ExtraBold, SKFontStyleWidth.SemiExpanded, SKFontStyleSlant.Upright), textSize))
                 {
                     // The white clear fills the new caption strip and shows through any
                     // transparent pixels.
@@ -57,8 +54,8 @@ namespace Pohoda.Core.Services.Drawing
                     var xText = original.Width / 2f;
                     // The baseline is textSize plus 2 above the bottom edge; with the numbers
                     // above it sits at 318.
-                    var yText = newHeight - paint.TextSize - 2;
-                    canvas.DrawText(text, xText, yText, paint);
+                    var yText = newHeight - font.Size - 2;
+                    canvas.DrawText(text, xText, yText, SKTextAlign.Center, font, paint);
 
                     return GetBytesFromSurface(surface);
                 }

@@ -79,7 +79,7 @@ namespace Pohoda.Core.Services.ViewModelServices
                 // overwritten with the server state first. The answer then rests only on that
                 // fresh copy: true if any payment has no terminal status, otherwise an alert and
                 // false.
-                if (response.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus == PaymentTerminalStatusEnum.None || x.PaymentTerminalStatus == PaymentTerminalStatusEnum.Waiting) == true)
+                if (response.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus == PaymentTerminalStatusEnum.DoNotSend || x.PaymentTerminalStatus == PaymentTerminalStatusEnum.Waiting) == true)
                 {
                     await SaveSaleVoucherAndPublishChanges(response);
 
@@ -87,7 +87,7 @@ namespace Pohoda.Core.Services.ViewModelServices
                     // caller's instance.
                     saleVoucher = response.Data;
 
-                    var hasPaymentWithoutTerminalStatus = saleVoucher.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus == PaymentTerminalStatusEnum.None);
+                    var hasPaymentWithoutTerminalStatus = saleVoucher.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus == PaymentTerminalStatusEnum.DoNotSend);
 
                     if (!hasPaymentWithoutTerminalStatus)
                     {

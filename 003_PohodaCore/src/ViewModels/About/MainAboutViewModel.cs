@@ -481,10 +481,10 @@ namespace Pohoda.Core.ViewModels.About
                 entitySyncDateInfo.AddEntitySyncDateInfo(entityType.Name, syncDate);
             }
 
-            // NotDefined is left out because it is not a real sync category.
+            // None is left out because it is not a real sync category.
             var commonDataSyncTypes = Enum.GetValues(typeof(CommonDataSyncTypeEnum))
                 .Cast<CommonDataSyncTypeEnum>()
-                .Where(v => v != CommonDataSyncTypeEnum.NotDefined);
+                .Where(v => v != CommonDataSyncTypeEnum.None);
 
             foreach (var commonDataSyncType in commonDataSyncTypes)
             {
@@ -565,7 +565,7 @@ namespace Pohoda.Core.ViewModels.About
 
             // Clearing every sync date makes the next sync download all data from the start. This
             // must happen before StartSync.
-            SettingsProvider.CompanySettings.ClearAllSyncDates();
+            SettingsProvider.CompanySettings.ClearAllSyncKey();
 
             SyncManager.Instance.StartSync();
 

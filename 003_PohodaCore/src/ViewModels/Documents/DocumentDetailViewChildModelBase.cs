@@ -726,8 +726,8 @@ namespace Pohoda.Core.ViewModels.Documents
             }
 
             documentRoundingTypes = EnumHelper.GetEnumValuesAsList<SupportedDocumentRoundingTypeEnum>().Where(i =>
-                i.In(SupportedDocumentRoundingTypeEnum.DoNotRound,
-                    SupportedDocumentRoundingTypeEnum.AlgorithmicRoundingForCZK,
+                i.In(SupportedDocumentRoundingTypeEnum.None,
+                    SupportedDocumentRoundingTypeEnum.Math2One,
                     SupportedDocumentRoundingTypeEnum.FinancialRounding)).ToList();
 
             // A stored document rounding outside the listed values is added so that the existing

@@ -357,7 +357,7 @@ namespace Pohoda.Core.ViewModels.Documents.DocumentPickers
             // message to this view model.
             if (Messenger.HasSubscriptionsFor<ItemChangedMessage<SyncableEntityBase>>())
             {
-                Messenger.Publish(new ItemChangedMessage<SyncableEntityBase>(this, ItemActionEnum.Added, documentWithLinkedDocumentIds?.TargetDocument), excludeCurrent: false);
+                Messenger.Publish(new ItemChangedMessage<SyncableEntityBase>(this, ItemActionEnum.CHANGE, documentWithLinkedDocumentIds?.TargetDocument), excludeCurrent: false);
             }
         }
 

@@ -67,7 +67,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument
             {
                 choices.Add(ChoiceDialogItem.Create(SharedStrings.InvoiceToItemDetail, ItemDetailChoiceEnum.ShowItemDetail, async () => await NavigateToItemDetailAsync(item)));
                 
-                var choiceArgs = ChoiceDialogArgs.CreateWithTitle(SharedStrings.Display, choices, isItemTitleVisible: true);
+                var choiceArgs = ChoiceDialogArgs.CreateWithTitle(SharedStrings.Display, choices, true);
 
                 await Mvx.IoCProvider.Resolve<IChoiceDialogService>().ShowDialogAndExecuteAction(choiceArgs);
             }

@@ -33,7 +33,7 @@ public abstract class IssuedInvoiceCorrectiveTaxDocumentViewModelBase<TIssuedInv
         var choices = new System.Collections.Generic.List<ChoiceDialogItem<ItemDetailChoiceEnum>>();
 
         ChoiceDialogArgs<ItemDetailChoiceEnum> choiceArgs = ChoiceDialogArgs.CreateWithTitle(
-            SharedStrings.TransferDocument, choices, isItemTitleVisible: true);
+            SharedStrings.TransferDocument, choices, true);
 
         await Mvx.IoCProvider.Resolve<IChoiceDialogService>().ShowDialogAndExecuteAction(choiceArgs);
     }

@@ -113,7 +113,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                         ExchangeRate = selectedPaymentType.ExchangeRate,
                         ExchangeRateQuantity = selectedPaymentType.Quantity,
                         Name = SaleVoucherPaymentService.GetPaymentTypeName(selectedPaymentType.Guid),
-                        PaymentTerminalStatus = PaymentTerminalStatusEnum.Disabled,
+                        PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend,
                         TicketValue = selectedPaymentType.TicketValue,
                     });
                 }
@@ -286,7 +286,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 {
                     if (Parent.Data.SaleVoucherPayments.Any(x => x.HasCashConsideredPaymentType()))
                     {
-                        Parent.Data.SaleVoucherPayments.Find(x => x.HasCashConsideredPaymentType()).PaymentTerminalStatus = PaymentTerminalStatusEnum.Disabled;
+                        Parent.Data.SaleVoucherPayments.Find(x => x.HasCashConsideredPaymentType()).PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend;
                     }
                 }
 

@@ -222,7 +222,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                   // Unmarking a payment also drops the terminal-related bank account and variable
                   // symbol.
                   ClearBankAccountAndVariableSymbol();
-                  Data.PaymentTerminalStatus = PaymentTerminalStatusEnum.None;
+                  Data.PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend;
                }
             }
 

@@ -206,7 +206,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
 
             // Only payments in the IsWaiting state count as unsent.
-            int countOfUnSentPayment = Data.SaleVoucherPayments.Count(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.IsWaiting));
+            int countOfUnSentPayment = Data.SaleVoucherPayments.Count(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting));
             if (countOfUnSentPayment == 0)
             {
                 return true;
@@ -468,7 +468,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             {
                 // The shortfall is handled only when no payment has a terminal status. Payments
                 // tied to a terminal are never completed here.
-                if (!Data.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus != PaymentTerminalStatusEnum.None))
+                if (!Data.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus != PaymentTerminalStatusEnum.DoNotSend))
                 {
                     // jsme v situaci, kdy je jen tato platba a je neúplná a může se doplatit automaticky nebo se nemá doplácet automaticky (Ticket restaurant)
                     if (Data.SaleVoucherPayments != null && Data.SaleVoucherPayments.Count == 1 && Data.SaleVoucherPayments[0].PaymentTerminalStatus.NotIn(PaymentTerminalStatusEnum.IsSent, PaymentTerminalStatusEnum.BySaleVoucherPaymentAmount)
@@ -514,7 +514,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             if (cashPayment == null)
             {
                 cashPayment = new SaleVoucherPaymentFactory().Instantiate(Data.Guid);
-                cashPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.None;
+                cashPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.DoNotSend;
                 cashPayment.Order = Data.SaleVoucherPayments == null ? 1 : Data.SaleVoucherPayments.Count + 1;
                 // If the session has no cash payment type, the new payment gets no payment type.
                 cashPayment.PaymentTypeGuid = App.Session.PaymentTypes.FirstOrDefault(x => x.GeneralPaymentTypeCode == "cash")?.Guid;
@@ -791,7 +791,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
         private async Task<DocumentPrintProcessingResult<DataModels.Documents.SaleVoucher>> SendSaleVoucherPaymentsToPaymentTerminal(DataModels.Documents.SaleVoucher saleVoucher, bool isNeedFirstSendToApi)
         {
             List<SaleVoucherPayment> saleVoucherPayments = saleVoucher.SaleVoucherPayments
-                .Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.IsWaiting)).ToList();
+                .Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting)).ToList();
 
             if (!saleVoucherPayments.Any())
             {
@@ -815,7 +815,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                     // The reload replaced Data with a fresh instance, so the waiting payments are
                     // selected again from it. The loop below then sends objects that belong to the
                     // current Data rather than to the copy sent to the API.
-                    saleVoucherPayments = Data.SaleVoucherPayments.Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.IsWaiting)).ToList();
+                    saleVoucherPayments = Data.SaleVoucherPayments.Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting)).ToList();
                 }
 
                 foreach (SaleVoucherPayment saleVoucherPayment in saleVoucherPayments)
@@ -909,7 +909,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
 
         private bool HasUnsentPaymentToPaymentTerminal(List<SaleVoucherPayment> saleVoucherPayments)
         {
-            return saleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.IsWaiting));
+            return saleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting));
         }
 
         public async void UpdatePaymentTerminalStatusByPaymentType(Guid? selectedPaymentTypeId, Guid? selectedCentreId)
@@ -925,7 +925,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
         private async Task<bool> UserDoesNotWantSendToPaymentTerminal(DataModels.Documents.SaleVoucher saleVoucher)
         {
             List<SaleVoucherPayment> unsentSaleVoucherPayments = saleVoucher.SaleVoucherPayments
-                .Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.IsWaiting)).ToList();
+                .Where(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting)).ToList();
 
             // No question is asked unless there are waiting payments and the device settings
             // require confirmation. The amount shown is the sum in document currency.
