@@ -13,7 +13,7 @@ using Pohoda.Core.Services;
 using Pohoda.Core.Services.DocumentTemplateGeneratorServices;
 using Pohoda.Core.Services.RecordCountLimit;
 using Pohoda.Core.ViewModels;
-using Pohoda.Core.ViewModels.Documents.Invoice;
+using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Extensions;
 using Velsara.Common.Util;
@@ -62,7 +62,7 @@ namespace Pohoda.Core.Extensions
                     // the editor is asked to reload the numerical series and, unless the template
                     // uses a daily exchange rate, to keep the rate fixed.
                     NavigationStaticCache.CachedObject = resultGenerator.Value[0];
-                    viewModel.NavigateTo<InvoiceViewModel>(new NavigationParentItemDetail { ReloadNumericalSerie = true, IsExchangeRateFixed = !documentTemplate.IsExchangeRateDaily, IsOpenedAfterTransfer = true });
+                    viewModel.NavigateTo<IssuedInvoiceViewModel>(new NavigationParentItemDetail { ReloadNumericalSerie = true, IsExchangeRateFixed = !documentTemplate.IsExchangeRateDaily, IsOpenedAfterTransfer = true });
 
                     return;
                 }
@@ -80,7 +80,7 @@ namespace Pohoda.Core.Extensions
 
                     if (result.IsSuccess)
                     {
-                        var documentService = Mvx.IoCProvider.Resolve<InvoiceService>();
+                        var documentService = Mvx.IoCProvider.Resolve<IssuedInvoiceService>();
                         foreach (var invoice in result.Data)
                         {
                             // Setting the sync date to the modified date marks each downloaded
@@ -139,8 +139,8 @@ namespace Pohoda.Core.Extensions
                     await Mvx.IoCProvider.Resolve<RecordCountLimitCheckService>().CheckRecordCountLimitAndShowMessageWhenNeeded<TDocument>(0);
                 }
 
-                viewModel.NavigateTo<InvoiceListViewModel>(new NavigationParentItemDetail());
-                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new SelectedAgendaChangedMessage(viewModel, typeof(InvoiceListViewModel)));
+                viewModel.NavigateTo<IssuedInvoiceListViewModel>(new NavigationParentItemDetail());
+                Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new SelectedAgendaChangedMessage(viewModel, typeof(IssuedInvoiceListViewModel)));
             }
         }
 
