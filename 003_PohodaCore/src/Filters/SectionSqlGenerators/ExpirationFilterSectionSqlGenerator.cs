@@ -41,8 +41,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             // the agenda query uses for its template join.
             var itemTemplateTableInfo = new FilterQueryTableInfo(MvvmCross.Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<ItemTemplate>().TableName);
             // Any expiration choice restricts results to templates whose registration type is
-            // Expiration.
-            var filterBySelectedTemplateType = $"{itemTemplateTableInfo.TableAlias}.{nameof(ItemTemplate.RegistrationNumberType)}={(int) ItemTemplate.RegistrationTypesEnum.Expiration}";
+            // Batch, the only type with expirations.
+            var filterBySelectedTemplateType = $"{itemTemplateTableInfo.TableAlias}.{nameof(ItemTemplate.RegistrationNumberType)}={(int) Pohoda.Core.DataModels.Enums.RegistrationNumberType.Batch}";
             yield return new SqlFragment(filterBySelectedTemplateType);
 
             if (filterSectionSqlGeneratorParams.FilterSectionModel.SelectedExpirationDate == ExpirationDateEnum.WithoutExpirationDate)

@@ -5,7 +5,7 @@ using Velsara.Common.Extensions;
 namespace Pohoda.Core.Services.Isdoc
 {
     public class AccountableIsdocService<TAccountableDocument, TDocumentItem> : DocumentIsdocServiceBase<TAccountableDocument, TDocumentItem>
-        where TAccountableDocument : AccountableDocument<TDocumentItem>, IIsdocSupport, new()
+        where TAccountableDocument : AccountableDocument<TDocumentItem>, IIsdocSupport, Pohoda.Core.DataModels.Documents.IForeignCurrencyDocument, new()
         where TDocumentItem : DocumentItem, new()
     {
         /// <summary>

@@ -32,7 +32,7 @@ namespace Pohoda.Core.Services.Isdoc
 {
     [IocRegisterIncludingInterfacesAsMultiInstance]
     public partial class DocumentIsdocServiceBase<TDocument, TDocumentItem> : IDocumentIsdocService<TDocument>
-        where TDocument : Document<TDocumentItem>, IIsdocSupport, new()
+        where TDocument : Document<TDocumentItem>, IIsdocSupport, IForeignCurrencyDocument, new()
         where TDocumentItem : DocumentItem, new()
     {
         #region Fields

@@ -353,11 +353,11 @@ namespace Pohoda.Core.ViewModels.Documents.DocumentPickers
 
         private void SendItemChangedMessage()
         {
-            // Publishing is skipped when nobody subscribes; excludeCurrent false also delivers the
-            // message to this view model.
+            // Publishing is skipped when nobody subscribes; the message is also delivered to
+            // this view model.
             if (Messenger.HasSubscriptionsFor<ItemChangedMessage<SyncableEntityBase>>())
             {
-                Messenger.Publish(new ItemChangedMessage<SyncableEntityBase>(this, ItemActionEnum.CHANGE, documentWithLinkedDocumentIds?.TargetDocument), excludeCurrent: false);
+                Messenger.Publish(new ItemChangedMessage<SyncableEntityBase>(this, ItemActionEnum.CHANGE, documentWithLinkedDocumentIds?.TargetDocument));
             }
         }
 

@@ -37,7 +37,7 @@ public class SaleVoucherSlovakSumOfAmountsService : SlovakSumOfAmountsServiceBas
     {
         // The stored rounding setting is cast to the supported enum; any other rounding type keeps
         // the base behaviour of rounding the whole total.
-        var isMath5CentRounding = (SupportedRoundingMathTypeEnum?)saleVoucher.RoundingDocument == SupportedRoundingMathTypeEnum.Math5Cent;
+        var isMath5CentRounding = (SupportedDocumentRoundingTypeEnum?)saleVoucher.RoundingDocument == SupportedDocumentRoundingTypeEnum.Math5Cent;
 
         return isMath5CentRounding
             ? GetAmountToRoundForMath5CentRounding(saleVoucher, documentTotalAmountWithoutRounding, calculationReason)
