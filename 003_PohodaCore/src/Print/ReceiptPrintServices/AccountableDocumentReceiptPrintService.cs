@@ -44,7 +44,7 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
             // fill with reverse charge
             if (printableAccountableDocument is IPrintableDocumentReverseChargeSupport)
             {
-                ((IPrintableDocumentReverseChargeSupport)printableAccountableDocument).SumItemWithReverseCharge = document.GetSumItemWithReverseCharge();
+                ((IPrintableDocumentReverseChargeSupport)printableAccountableDocument).SumItemWithReverseCharge = DocumentExtensions.GetSumItemWithReverseCharge<TDocument, TDocumentItem>(document);
             }
         }
     }

@@ -130,7 +130,7 @@ namespace Pohoda.Core.Services.DocumentTemplateGeneratorServices
                 documentCalculationService.SetVatCalculationMethodForDocument(instantiatedDocumentFromTemplate);
                 DocumentItemCalculationServiceProvider.Instance.CreateDocumentItemCalculationService<TDocument, TDocumentItem>(instantiatedDocumentFromTemplate).SetDefaultSettingsForDocumentItem(instantiatedDocumentFromTemplate);
 
-                Mvx.IoCProvider.Resolve<IItemTemplateCalculationService>().AdjustDocumentItemsByAvailableStockQuantity(instantiatedDocumentFromTemplate,
+                Mvx.IoCProvider.Resolve<IItemTemplateCalculationService>().AdjustDocumentItemsByAvailableStockQuantity<TDocument, TDocumentItem>(instantiatedDocumentFromTemplate,
                                                                                                                         adjustItemTemplateQuantityOnProjectedStockOnly,
                                                                                                                         itemTemplateQuantityCheckResult);
 
