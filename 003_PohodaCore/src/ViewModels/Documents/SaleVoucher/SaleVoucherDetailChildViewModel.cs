@@ -47,7 +47,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                     // Rounding stays locked while any payment is pending or canceled at the
                     // terminal; with no data loaded the null-coalescing yields true, so it is
                     // locked too.
-                    return !(Parent.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Pending, PaymentTerminalStatusEnum.Canceled)) ?? true);
+                    return !(Parent.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.InProgress, PaymentTerminalStatusEnum.CancelPayment)) ?? true);
                 }
                 return false;
             }

@@ -66,7 +66,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
         /// and this could lead to inconsistent state of payment and sales voucher if user modify the PaymentType
         /// (for example the card could be blocked without created payment items)
         /// </summary>
-        public bool IsPaymentTerminalStatusInSuccessState => Parent.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Success, PaymentTerminalStatusEnum.Inactive)) == true;
+        public bool IsPaymentTerminalStatusInSuccessState => Parent.Data?.SaleVoucherPayments.Any(x => x.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Success, PaymentTerminalStatusEnum.Connected)) == true;
 
         public override PaymentType SelectedPaymentType
         {

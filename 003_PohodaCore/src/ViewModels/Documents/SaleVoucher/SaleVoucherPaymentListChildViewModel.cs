@@ -86,7 +86,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 // A payment not yet sent, or still being sent, to the terminal gets a
                 // terminal-specific warning; every other status gets the plain delete
                 // confirmation.
-                if (item.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.NotSentToPaymentTerminal, PaymentTerminalStatusEnum.SendingToPaymentTerminal))
+                if (item.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting, PaymentTerminalStatusEnum.InProgress))
                 {
                     DialogChoice saveAndCloseOption = new DialogChoice { ButtonText = SharedStrings.Yes };
                     DialogChoice cancelChoice = new DialogChoice { ButtonText = SharedStrings.No };
@@ -277,7 +277,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             // A payment already on the terminal, or a receipt printed on the Ekasa printer, opens
             // read-only even in edit mode.
             bool isEditable = Parent.IsInEditMode
-                              && saleVoucherPayment.PaymentTerminalStatus.NotIn(PaymentTerminalStatusEnum.OnPaymentTerminal)
+                              && saleVoucherPayment.PaymentTerminalStatus.NotIn(PaymentTerminalStatusEnum.InProgress)
                               && !Parent.IsPrintedOnEkasaPrinter;
 
             DocumentItemViewModelInitParam parameters = new DocumentItemViewModelInitParam
@@ -395,7 +395,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
 
             // The two terminal questions cover different states: not yet sent or being sent, and
             // waiting for confirmation.
-            if (saleVoucherPayment.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.NotSentToPaymentTerminal, PaymentTerminalStatusEnum.SendingToPaymentTerminal))
+            if (saleVoucherPayment.PaymentTerminalStatus.In(PaymentTerminalStatusEnum.Waiting, PaymentTerminalStatusEnum.InProgress))
             {
                 DialogChoice saveAndCloseOption = new DialogChoice { ButtonText = SharedStrings.Yes };
                 DialogChoice cancelChoice = new DialogChoice { ButtonText = SharedStrings.No };
