@@ -1,4 +1,6 @@
 // Stand-in for Mono.Android's Android.App.Application: the one application context of the process.
+// Its data folder (Android's /data/data/<package>) lies beside the program; as Android's runtime
+// does, HOME points at its "files" folder, so the special folders (MyDocuments) lie under it.
 using Android.Content;
 using Android.Runtime;
 
@@ -8,6 +10,13 @@ namespace Android.App
     public class Application : ContextWrapper
     {
         internal static readonly Application Instance = new Application();
+
+        static Application()
+        {
+            var files = System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "files");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(files, "Documents"));
+            System.Environment.SetEnvironmentVariable("HOME", files);
+        }
 
         public static Context Context => Instance;
 

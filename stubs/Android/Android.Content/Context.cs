@@ -16,6 +16,7 @@ namespace Android.Content
 
         public virtual Context ApplicationContext => Application.Context;
         public virtual PackageManager PackageManager => PackageManager.Instance;
+        public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual string PackageName => Application.Context.PackageName;
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.System;
 
