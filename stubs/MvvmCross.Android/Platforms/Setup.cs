@@ -69,7 +69,10 @@ namespace MvvmCross.Platforms.Android.Core
         protected override IMvxApplication CreateApp(IMvxIoCProvider iocProvider) => iocProvider.IoCConstruct<TApplication>();
     }
 
-    /// <summary>The app's one setup: the MvxAndroidSetup class of the loaded assemblies (the one named "Setup" first).</summary>
+    /// <summary>
+    /// The app's one setup: the MvxAndroidSetup class of the app assembly (the splash screen's), or,
+    /// before a splash screen named it, of the loaded assemblies (the one named "Setup" first).
+    /// </summary>
     public sealed class MvxAndroidSetupSingleton
     {
         static MvxAndroidSetupSingleton instance;
@@ -80,11 +83,11 @@ namespace MvvmCross.Platforms.Android.Core
 
         public MvxAndroidSetup Setup => setup;
 
-        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext)
+        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext, Assembly appAssembly = null)
         {
             if (instance != null)
                 return instance;
-            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+            var type = (appAssembly == null ? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic) : new[] { appAssembly })
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
                 .Where(t => !t.IsAbstract && typeof(MvxAndroidSetup).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
                 .OrderBy(t => t.Name == "Setup" ? 0 : 1).FirstOrDefault()

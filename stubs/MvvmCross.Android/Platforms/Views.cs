@@ -111,7 +111,7 @@ namespace MvvmCross.Platforms.Android.Views
         protected override Type ViewModelType => typeof(TViewModel);
     }
 
-    /// <summary>Shows its layout, makes sure the setup has run, and starts the app (IMvxAppStart).</summary>
+    /// <summary>Shows its layout, runs the app assembly's setup, and starts the app (IMvxAppStart).</summary>
     public abstract class MvxSplashScreenActivity : MvxActivity
     {
         readonly int resourceId;
@@ -120,7 +120,7 @@ namespace MvvmCross.Platforms.Android.Views
 
         protected override void OnCreate(Bundle bundle)
         {
-            MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext, GetType().Assembly).EnsureInitialized();
             base.OnCreate(bundle);
             if (resourceId != 0)
                 SetContentView(resourceId);
