@@ -181,7 +181,7 @@ namespace Pohoda.Core.Export
             return pdfDocumentItem;
         }
         /// <summary>
-        /// Checks if given <paramref name="documentItem"/> template type is <see cref="TypePositionEnum.TextRow"/> and quantity is 0.
+        /// Checks if given <paramref name="documentItem"/> template type is <see cref="ItemTemplateTypeEnum.Text"/> and quantity is 0.
         /// </summary>
         /// <param name="documentItem">Document item.</param>
         /// <returns><c>true</c> if condition is met, otherwise <c>false</c>.</returns>
@@ -189,7 +189,7 @@ namespace Pohoda.Core.Export
         {
             // The quantity must be exactly 0m. A null quantity, if the type allows one, does not
             // match.
-            return documentItem.ItemTemplateType == (int)TypePositionEnum.TextRow && documentItem.Quantity == 0m;
+            return documentItem.ItemTemplateType == (int)ItemTemplateTypeEnum.Text && documentItem.Quantity == 0m;
         }
     }
 }

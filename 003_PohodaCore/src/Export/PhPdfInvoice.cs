@@ -712,7 +712,7 @@ namespace Pohoda.Core.Export
         /// </summary>
         protected override DocumentEetStatusEnum GetDocumentEetStatus()
         {
-            return DocumentEetStatusEnum.NotSubmitting;
+            return DocumentEetStatusEnum.DoNotSend;
         }
 
         /// <summary>

@@ -820,7 +820,7 @@ namespace Pohoda.Core.Export
 
         protected override DocumentEetStatusEnum GetDocumentEetStatus()
         {
-            return DocumentEetStatusEnum.NotEnabled;
+            return DocumentEetStatusEnum.DoNotSend;
         }
 
         /// <summary>

@@ -410,7 +410,6 @@ namespace Pohoda.Core.Services
                 <ReceiptCashTransaction, ReceiptCashTransactionItem>(cashTransaction);
 
             liquidationHelper.SetVatCalculationMethodForDocument(cashTransaction);
-            cashTransaction.InitializeDocumentEetStatusWhenNotSent();
 
             var validationResults = new System.Collections.Generic.List<ValidationResult>();
 
@@ -485,21 +484,6 @@ namespace Pohoda.Core.Services
 
             cashTransaction.SyncStatus = ItemSyncStatus.OK;
 
-            // A receipt marked as waiting for EET is switched to DoNotSend when none of its
-            // liquidated documents are kept as ones sent to EET.
-            if (cashTransaction.EetStatus == DocumentEetStatusEnum.Waiting)
-            {
-                var retainedLiquidatedDocuments =
-                    await Mvx.IoCProvider.Resolve<ReceiptCashTransactionService>()
-                             .LoadLiquidatedDocumentsAsync(cashTransaction);
-
-                if (!Mvx.IoCProvider.Resolve<ReceiptCashTransactionEetCalculationService>()
-                        .RetainLiquidatedDocumentsSentToEet(retainedLiquidatedDocuments).Any())
-                {
-                    cashTransaction.EetStatus = DocumentEetStatusEnum.DoNotSend;
-                }
-            }
-
             await Mvx.IoCProvider.Resolve<ReceiptCashTransactionService>()
                      .InsertOrUpdateEntityAfterSendingToApiAsync(cashTransaction);
 
@@ -544,7 +528,7 @@ namespace Pohoda.Core.Services
 
             result.IsSuccess = true;
             result.Document = serverResponse.Data;
-            result.ReceiptCashTransaction = cashTransaction;
+            result.CashTransaction = cashTransaction;
 
             #endregion Create cash transaction model
 

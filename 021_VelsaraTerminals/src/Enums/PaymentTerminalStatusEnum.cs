@@ -11,6 +11,9 @@ namespace Velsara.Terminals.Enums
         InProgress,
         SuccessByUser,
         Connected,
-        CancelPayment
+        CancelPayment,
+        WaitingForPaymentConfirmation,
+        IsSent,
+        BySaleVoucherPaymentAmount
     }
 }

@@ -21,6 +21,7 @@ namespace Velsara.Terminals.Enums
         NexgoComGate,
         IngenicoCsGpe,
         IngenicoFio,
-        PaxCsob
+        PaxCsob,
+        EGatewayIntegrated
     }
 }

@@ -11,5 +11,9 @@ namespace Pohoda.Core.Licencing.Enums
         /// </summary>
         Valid = 1,
         Expired = 2,
+        /// <summary>
+        /// A licence without an end date; the about screen then shows no remaining days.
+        /// </summary>
+        Full = 3,
     }
 }

@@ -78,9 +78,8 @@ namespace Pohoda.Core.Services.RecordCountLimit
             Velsara.Common.Util.CommonOperationResult result;
             using (progressIndicatorHandler.EmptyIfNull())
             {
-                // forceUpdate makes the licence refresh from the API even when local licence data
-                // exists.
-                result = await Mvx.IoCProvider.Resolve<LicenceService>().UpdateLicenseInfoFromApi(forceUpdate: true);
+                // The licence is always refreshed from the API, even when local licence data exists.
+                result = await Mvx.IoCProvider.Resolve<LicenceService>().UpdateLicenseInfoFromApi();
             }
 
             if (!result.IsOk)
@@ -167,7 +166,7 @@ namespace Pohoda.Core.Services.RecordCountLimit
             Velsara.Common.Util.CommonOperationResult result;
             using (progressIndicatorHandler.EmptyIfNull())
             {
-                result = await Mvx.IoCProvider.Resolve<LicenceService>().UpdateLicenseInfoFromApi(forceUpdate: true);
+                result = await Mvx.IoCProvider.Resolve<LicenceService>().UpdateLicenseInfoFromApi();
             }
 
             if (!result.IsOk)

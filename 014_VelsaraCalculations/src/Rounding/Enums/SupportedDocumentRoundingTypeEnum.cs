@@ -63,5 +63,7 @@ namespace Velsara.Calculations.Rounding.Enums
 		AutoSignificant = 23,
 		[LocalizedDescription("Whole", typeof(SupportedDocumentRoundingType))]
 		Whole = 24,
+		[LocalizedDescription("FinancialRounding", typeof(SupportedDocumentRoundingType))]
+		FinancialRounding = 25,
 	}
 }

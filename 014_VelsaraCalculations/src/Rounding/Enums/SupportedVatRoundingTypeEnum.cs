@@ -32,5 +32,9 @@ namespace Velsara.Calculations.Rounding.Enums
 		AutomaticCalculation = 8,
 		[LocalizedDescription("Mathematics_10ths_Cents", typeof(SupportedVatRoundingType))]
 		Mathematics_10ths_Cents = 9,
+		[LocalizedDescription("AlgorithmicMidPoint", typeof(SupportedVatRoundingType))]
+		AlgorithmicMidPoint = 10,
+		[LocalizedDescription("FinancialMidPoint", typeof(SupportedVatRoundingType))]
+		FinancialMidPoint = 11,
 	}
 }
