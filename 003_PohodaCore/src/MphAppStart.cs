@@ -9,6 +9,16 @@ namespace Pohoda.Core
 {
     public class MphAppStart : MvxAppStart<LoginViewModel>
     {
+        /// <summary>
+        /// The login screen's steps (LoginViewModel.LoginStep) after the first, on which the API
+        /// address and the credentials have been taken: Back signs out and returns to the first.
+        /// </summary>
+        public enum LoginStep
+        {
+            CustomApiUrl = 1,
+            LoginAndPassword = 2
+        }
+
         #region Private Fields
 
         private bool isStarted;
