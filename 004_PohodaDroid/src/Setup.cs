@@ -313,7 +313,7 @@ namespace Pohoda.Droid
                     .WriteTo.AndroidLog()
                     .CreateLogger();
 
-            var loggerFactory = new SerilogLoggerFactory(logger: null, dispose: false, providers: null);
+            var loggerFactory = new SerilogLoggerFactory(logger: null, dispose: false, providerCollection: null);
 
             return loggerFactory;
         }

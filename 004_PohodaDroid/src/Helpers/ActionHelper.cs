@@ -9,6 +9,8 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.EntityService.Services;
 using Velsara.Print.Models;
+using static Pohoda.Core.App;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 
 namespace Pohoda.Droid.Helpers
 {

@@ -55,6 +55,21 @@ namespace Android.App
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnBackPressed() => Finish();
 
+        public string Title { get; set; }
+
+        /// <summary>The view of the content that has the focus, if any.</summary>
+        public View CurrentFocus => Focused(contentView);
+
+        static View Focused(View view)
+        {
+            if (view == null || view.IsFocused)
+                return view;
+            for (var i = 0; view is ViewGroup group && i < group.ChildCount; i++)
+                if (Focused(group.GetChildAt(i)) is View focused)
+                    return focused;
+            return null;
+        }
+
         public virtual void SetContentView(int layoutResID) => contentView = LayoutInflater.Inflate(layoutResID, null);
 
         public virtual void SetContentView(View view) => contentView = view;
