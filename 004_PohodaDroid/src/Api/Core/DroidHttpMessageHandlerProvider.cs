@@ -20,7 +20,7 @@ namespace Pohoda.Droid.Api.Core
         {
             // All three must hold: Slovak locale, a development build, and Android 7.0 (N) or
             // older.
-            return Pohoda.Core.Util.ApplicationLocale.IsSlovak && AppInfo.Instance.ApplicationVersionType == ApplicationVersionTypeEnum.Development && Build.VERSION.SdkInt <= BuildVersionCodes.N;
+            return Pohoda.Core.Util.ApplicationLocale.IsSlovak && AppInfo.Instance.ApplicationVersionType == ApplicationVersionTypeEnum.Test && Build.VERSION.SdkInt <= BuildVersionCodes.N;
         }
     }
 }
