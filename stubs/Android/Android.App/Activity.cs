@@ -70,9 +70,9 @@ namespace Android.App
             return null;
         }
 
-        public virtual void SetContentView(int layoutResID) => contentView = LayoutInflater.Inflate(layoutResID, null);
+        public virtual void SetContentView(int layoutResID) => Window.Content = contentView = LayoutInflater.Inflate(layoutResID, null);
 
-        public virtual void SetContentView(View view) => contentView = view;
+        public virtual void SetContentView(View view) => Window.Content = contentView = view;
 
         public T FindViewById<T>(int id) where T : View => contentView?.FindViewById<T>(id);
 

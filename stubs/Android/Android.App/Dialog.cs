@@ -241,5 +241,12 @@ namespace Android.Views
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+
+        /// <summary>The content set on the window's activity; the decor view holds it.</summary>
+        internal View Content { get; set; }
+
+        public View DecorView => Content?.RootView ?? (Content = new Android.Widget.FrameLayout(Android.App.Application.Context));
+
+        public View FindViewById(int id) => Content?.FindViewById<View>(id);
     }
 }

@@ -21,6 +21,8 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
+        public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
         protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
@@ -52,6 +54,8 @@ namespace Android.Widget
         public int Length() => text.Length;
 
         public virtual void SetText(string value, BufferType type) => Text = value;
+        public void SetText(ICharSequence value, BufferType type) => SetText(value?.ToString(), type);
+        public void SetText(ICharSequence value, BufferType type) => SetText(value?.ToString(), type);
         public void SetText(int resid) => Text = Resources.GetString(resid);
         public void SetTextColor(Color color) => CurrentTextColor = color;
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
@@ -61,6 +65,16 @@ namespace Android.Widget
         public virtual void SetError(ICharSequence error, Android.Graphics.Drawables.Drawable icon) => Error = error?.ToString();
         public virtual Android.Views.InputMethods.IInputConnection OnCreateInputConnection(Android.Views.InputMethods.EditorInfo outAttrs) => null;
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
+        public int TextAppearance { get; private set; }
+        public void SetTextAppearance(int resId) => TextAppearance = resId;
+
+        /// <summary>The drawables beside the text (left, top, right, bottom); none is drawn.</summary>
+        public Android.Graphics.Drawables.Drawable[] GetCompoundDrawables() => (Android.Graphics.Drawables.Drawable[])compoundDrawables.Clone();
+
+        public void SetCompoundDrawables(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom) =>
+            compoundDrawables = new[] { left, top, right, bottom };
+
+        Android.Graphics.Drawables.Drawable[] compoundDrawables = new Android.Graphics.Drawables.Drawable[4];
 
         /// <summary>What typing does: replaces [start, end) with the input, as the filters let it through.</summary>
         public void Replace(int start, int end, string input)
@@ -146,6 +160,8 @@ namespace Android.Widget
     {
         public CheckedTextView(Context context) : base(context) { }
         public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public CheckedTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public CheckedTextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes) { }
         protected CheckedTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public virtual bool Checked { get; set; }

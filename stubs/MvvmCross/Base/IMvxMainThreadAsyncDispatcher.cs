@@ -6,6 +6,8 @@ namespace MvvmCross.Base
 {
     public interface IMvxMainThreadAsyncDispatcher
     {
+        bool IsOnMainThread { get; }
+
         Task ExecuteOnMainThreadAsync(Action action, bool maskExceptions = true);
 
         Task ExecuteOnMainThreadAsync(Func<Task> action, bool maskExceptions = true);
