@@ -77,6 +77,8 @@ namespace Pohoda.Core.Services.RoundingResolver
                 {SupportedDocumentRoundingTypeEnum.Math100X, RoundingMethod.Mathematical},
                 {SupportedDocumentRoundingTypeEnum.Math500X, RoundingMethod.Mathematical},
                 {SupportedDocumentRoundingTypeEnum.Whole, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.Significant, RoundingMethod.Mathematical},
+                {SupportedDocumentRoundingTypeEnum.AutoSignificant, RoundingMethod.Mathematical},
             };
 
         /// <summary>
@@ -110,6 +112,8 @@ namespace Pohoda.Core.Services.RoundingResolver
                 {SupportedDocumentRoundingTypeEnum.Math100X, 100m},
                 {SupportedDocumentRoundingTypeEnum.Math500X, 500m},
                 {SupportedDocumentRoundingTypeEnum.Whole, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Significant, OneDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.AutoSignificant, OneDefaultPrecision},
             };
 
         /// <summary>
