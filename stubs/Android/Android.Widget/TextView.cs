@@ -22,7 +22,6 @@ namespace Android.Widget
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
         protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
@@ -54,7 +53,6 @@ namespace Android.Widget
         public int Length() => text.Length;
 
         public virtual void SetText(string value, BufferType type) => Text = value;
-        public void SetText(ICharSequence value, BufferType type) => SetText(value?.ToString(), type);
         public void SetText(ICharSequence value, BufferType type) => SetText(value?.ToString(), type);
         public void SetText(int resid) => Text = Resources.GetString(resid);
         public void SetTextColor(Color color) => CurrentTextColor = color;
