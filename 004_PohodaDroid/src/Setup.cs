@@ -165,7 +165,7 @@ namespace Pohoda.Droid
                 yield return typeof(EmptyCollectionVisibilityValueConverter).Assembly;
                 yield return typeof(NullIfEmptyValueConverter).Assembly;
                 yield return typeof(BusinessPartnerNameStyleForGridValueConverter).Assembly;
-                yield return typeof(MainMenuItemDroidIconValueConverter).Assembly;
+                yield return typeof(MenuItemDroidIconValueConverter).Assembly;
                 yield return typeof(MenuItemDroidIconValueConverter).Assembly;
                 yield return typeof(CurrencyExchangeRateQuantityVisibilityValueConverter).Assembly;
                 yield return typeof(CurrencyExchangeRateValueConverter).Assembly;

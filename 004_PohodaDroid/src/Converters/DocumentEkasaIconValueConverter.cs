@@ -13,7 +13,7 @@ namespace Pohoda.Droid.Converters
     {
         protected override int Convert(SaleVoucherEkasa value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A voucher without eKasa data shows the same online icon as a processed one.
+            // A voucher without eKasa data shows the same online icon as a printed one.
             if (value == null)
             {
                 return Resource.Drawable.material_icon_online;
@@ -21,13 +21,13 @@ namespace Pohoda.Droid.Converters
 
             switch (value.Status)
             {
-                case EkasaStatusEnum.Waiting:
+                case EkasaStatusEnum.NotPrinted:
                     return Resource.Drawable.material_icon_unsent_to_ekasa;
 
-                case EkasaStatusEnum.Processed:
+                case EkasaStatusEnum.Printed:
                     return Resource.Drawable.material_icon_online;
 
-                // Any status other than Waiting or Processed is shown as an error.
+                // Any status other than NotPrinted or Printed is shown as an error.
                 default:
                     return Resource.Drawable.material_icon_ekasa_error;
             }

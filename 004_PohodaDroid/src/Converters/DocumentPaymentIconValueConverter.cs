@@ -19,7 +19,7 @@ namespace Pohoda.Droid.Converters
             if (value == DocumentPaymentStatus.PartimentPaid)
                 return Resource.Drawable.brown_arrow;
 
-            if (value == DocumentPaymentStatus.NotPaid)
+            if (value == DocumentPaymentStatus.Unpaid)
                 return Resource.Drawable.red_arrow;
 
             return 0;

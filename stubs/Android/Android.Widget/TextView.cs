@@ -55,6 +55,7 @@ namespace Android.Widget
         public virtual void SetText(string value, BufferType type) => Text = value;
         public void SetText(ICharSequence value, BufferType type) => SetText(value?.ToString(), type);
         public void SetText(int resid) => Text = Resources.GetString(resid);
+        public void Append(string text) => Text += text;
         public void SetTextColor(Color color) => CurrentTextColor = color;
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
         public virtual void SetFilters(IInputFilter[] filters) => this.filters = filters ?? Array.Empty<IInputFilter>();

@@ -39,6 +39,12 @@ namespace AndroidX.RecyclerView.Widget
             Rebind();
         }
 
+        /// <summary>As SetAdapter; here no views are recycled that could be kept.</summary>
+        public virtual void SwapAdapter(Adapter adapter, bool removeAndRecycleExistingViews) => SetAdapter(adapter);
+
+        public int ItemViewCacheSize { get; private set; } = 2;
+        public void SetItemViewCacheSize(int size) => ItemViewCacheSize = size;
+
         public LayoutManager GetLayoutManager() => layoutManager;
         LayoutManager layoutManager;
         public virtual void SetLayoutManager(LayoutManager layout) => layoutManager = layout;

@@ -18,5 +18,9 @@ namespace Pohoda.Core.DataModels.Enums
         /// Po splatnosti
         /// </summary>
         Overdue,
+        /// <summary>
+        /// Uhrazeno částečně
+        /// </summary>
+        PartimentPaid,
     }
 }

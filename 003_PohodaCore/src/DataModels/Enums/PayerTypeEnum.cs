@@ -9,6 +9,7 @@ namespace Pohoda.Core.DataModels.Enums
     public enum PayerTypeEnum
     {
         NotVatPayer = 0,
-        VatPayer = 1
+        VatPayer = 1,
+        NaturalPerson = 2
     }
 }

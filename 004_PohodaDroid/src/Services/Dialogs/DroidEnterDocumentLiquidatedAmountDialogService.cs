@@ -90,7 +90,7 @@ namespace Pohoda.Droid.Services.Dialogs
                 }
             };
 
-            if (args.LiquidatedDocument.DocumentType == DocumentTypeEnum.advanceInvoice)
+            if (args.LiquidatedDocument.DocumentType == DocumentTypeEnum.AdvanceInvoice)
             {
                 // For advance invoices the amount is fixed to the prefilled AmountToPay.
                 amountToPayEditText.Enabled = false;
