@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Enterprise.Tests.Core;
+using MvvmCross;
+using Pohoda.Core;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.NumericalSeries;
+using Pohoda.Core.Providers;
+using Pohoda.Core.Repository;
+using Xunit;
+
+namespace Enterprise.Tests.PohodaCore.AreaA
+{
+    [Collection(CoreProgramCollection.Name)]
+    public class PersistenceSchemaTests
+    {
+        /// <summary>
+        /// The older version's invoice and cash transaction models, whose services and screens are left out
+        /// (README): their series tables were renamed in 2022 and their EET columns dropped in 2023.
+        /// </summary>
+        private static readonly Type[] OlderVersionEntities =
+        {
+            typeof(Invoice), typeof(InvoiceItem), typeof(InvoiceNumericalSerie), typeof(CashTransactionNumericalSerie),
+        };
+
+        public PersistenceSchemaTests(CoreProgram program)
+        {
+        }
+
+        [Fact]
+        public void TheMigratedNewDatabaseHoldsEveryColumnTheRepositoriesMap()
+        {
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            var entityTypes = typeof(App).Assembly.GetTypes()
+                .Where(t => !t.IsAbstract && !t.ContainsGenericParameters)
+                .Select(RepositoryEntityType)
+                .Where(t => t != null && !OlderVersionEntities.Contains(t))
+                .Distinct();
+
+            var missing = new List<string>();
+            foreach (var entityType in entityTypes)
+            {
+                var mapping = connection.GetMapping(entityType);
+                var columns = connection.GetTableInfo(mapping.TableName).Select(c => c.Name).ToHashSet(StringComparer.OrdinalIgnoreCase);
+                missing.AddRange(mapping.Columns.Where(c => !columns.Contains(c.Name)).Select(c => mapping.TableName + "." + c.Name));
+            }
+
+            Assert.True(missing.Count == 0, string.Join(", ", missing));
+        }
+
+        private static Type RepositoryEntityType(Type type)
+        {
+            for (var baseType = type.BaseType; baseType != null; baseType = baseType.BaseType)
+            {
+                if (baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(RecordRepositoryBase<>))
+                    return baseType.GetGenericArguments()[0];
+            }
+
+            return null;
+        }
+    }
+}
