@@ -1,5 +1,6 @@
 using System.Text;
 using Velsara.Common.Interfaces;
+using Velsara.DependencyInjection;
 
 namespace Velsara.Print.Utils
 {
@@ -7,6 +8,7 @@ namespace Velsara.Print.Utils
     /// Encodes text into the named .NET encoding; the printers' code pages (e.g. "ibm852") come from
     /// the code pages provider.
     /// </summary>
+    [StwDi.Singleton]
     public class StringEncoder : IStringEncoder
     {
         static StringEncoder()
