@@ -25,6 +25,7 @@ namespace Android.Views
         public LayoutInflater(Context context) { this.context = context; }
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
+        public static LayoutInflater FromContext(Context context) => From(context);
 
         public Context Context => context;
 

@@ -22,6 +22,19 @@ namespace Android.Views
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetShowAsAction(ShowAsAction actionEnum);
         IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener);
+        bool IsCheckable { get; }
+        bool IsChecked { get; }
+        IMenuItem SetCheckable(bool checkable);
+        IMenuItem SetChecked(bool @checked);
+        ISubMenu SubMenu { get; }
+        bool HasSubMenu { get; }
+        View ActionView { get; }
+    }
+
+    [Register("android/view/SubMenu", DoNotGenerateAcw = true)]
+    public interface ISubMenu : IMenu
+    {
+        IMenuItem Item { get; }
     }
 
     [Register("android/view/MenuItem$OnMenuItemClickListener", DoNotGenerateAcw = true)]
@@ -37,11 +50,12 @@ namespace Android.Views
         IMenuItem GetItem(int index);
         IMenuItem FindItem(int id);
         IMenuItem Add(int groupId, int itemId, int order, string title);
+        ISubMenu AddSubMenu(int groupId, int itemId, int order, string title);
         void RemoveItem(int id);
         void Clear();
     }
 
-    internal sealed class Menu : Java.Lang.Object, IMenu
+    internal class Menu : Java.Lang.Object, IMenu
     {
         readonly List<MenuItem> items = new List<MenuItem>();
 
@@ -56,8 +70,23 @@ namespace Android.Views
             return item;
         }
 
+        /// <summary>An item that opens a menu of its own.</summary>
+        public ISubMenu AddSubMenu(int groupId, int itemId, int order, string title)
+        {
+            var item = (MenuItem)Add(groupId, itemId, order, title);
+            item.SubMenu = new SubMenu(item);
+            return item.SubMenu;
+        }
+
         public void RemoveItem(int id) => items.RemoveAll(i => i.ItemId == id);
         public void Clear() => items.Clear();
+    }
+
+    internal sealed class SubMenu : Menu, ISubMenu
+    {
+        internal SubMenu(IMenuItem item) { Item = item; }
+
+        public IMenuItem Item { get; }
     }
 
     internal sealed class MenuItem : Java.Lang.Object, IMenuItem
@@ -81,6 +110,13 @@ namespace Android.Views
         public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
         public IMenuItem SetShowAsAction(ShowAsAction actionEnum) => this;
         public IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener) { Listener = menuItemClickListener; return this; }
+        public bool IsCheckable { get; private set; }
+        public bool IsChecked { get; private set; }
+        public IMenuItem SetCheckable(bool checkable) { IsCheckable = checkable; return this; }
+        public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }
+        public ISubMenu SubMenu { get; internal set; }
+        public bool HasSubMenu => SubMenu != null;
+        public View ActionView { get; set; }
     }
 
     [Register("android/view/MenuInflater", DoNotGenerateAcw = true)]

@@ -38,6 +38,7 @@ namespace Android.Views
         public virtual float Alpha { get; set; } = 1f;
         public virtual float TranslationY { get; set; }
         public Java.Lang.Object Tag { get; set; }
+        public virtual string ContentDescription { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }

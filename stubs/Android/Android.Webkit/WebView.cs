@@ -47,5 +47,17 @@ namespace Android.Webkit
         public virtual void SetWebViewClient(WebViewClient client) => WebViewClient = client;
 
         public virtual void LoadUrl(string url) => Url = url;
+
+        /// <summary>The page given as data (its MIME type and encoding, e.g. "base64"); nothing is rendered.</summary>
+        public virtual void LoadData(string data, string mimeType, string encoding)
+        {
+            Data = data;
+            DataMimeType = mimeType;
+            DataEncoding = encoding;
+        }
+
+        public string Data { get; private set; }
+        public string DataMimeType { get; private set; }
+        public string DataEncoding { get; private set; }
     }
 }

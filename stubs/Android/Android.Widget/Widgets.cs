@@ -25,6 +25,8 @@ namespace Android.Widget
 
         public virtual void SetImageResource(int resId) { ImageResource = resId; Drawable = null; }
         public virtual void SetImageDrawable(Drawable drawable) { Drawable = drawable; ImageResource = 0; }
+        public Android.Graphics.Color? ColorFilter { get; private set; }
+        public void SetColorFilter(Android.Graphics.Color color) => ColorFilter = color;
     }
 
     [Register("android/widget/ImageButton", DoNotGenerateAcw = true)]
@@ -388,8 +390,30 @@ namespace Android.Widget
         public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected RatingBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public float Rating { get; set; }
+        float rating;
+
+        public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
+
+        public float Rating
+        {
+            get => rating;
+            set
+            {
+                rating = value;
+                RatingBarChange?.Invoke(this, new RatingBarChangeEventArgs(this, value, false));
+            }
+        }
+
         public int NumStars { get; set; } = 5;
+
+        public class RatingBarChangeEventArgs : EventArgs
+        {
+            public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser) { RatingBar = ratingBar; Rating = rating; FromUser = fromUser; }
+
+            public RatingBar RatingBar { get; }
+            public float Rating { get; }
+            public bool FromUser { get; }
+        }
     }
 
     [Register("android/widget/ViewFlipper", DoNotGenerateAcw = true)]
@@ -442,6 +466,11 @@ namespace Android.Widget
         readonly Context context;
 
         public PopupMenu(Context context, View anchor) { this.context = context; Anchor = anchor; }
+        public PopupMenu(Context context, View anchor, GravityFlags gravity) : this(context, anchor) { Gravity = gravity; }
+        public PopupMenu(Context context, View anchor, GravityFlags gravity, int popupStyleAttr, int popupStyleRes) : this(context, anchor, gravity) { }
+        protected PopupMenu(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public GravityFlags Gravity { get; }
 
         public View Anchor { get; }
         public IMenu Menu { get; } = new Android.Views.Menu();

@@ -89,6 +89,7 @@ namespace AndroidX.AppCompat.App
 
         public bool DrawerIndicatorEnabled { get; set; } = true;
         public void SyncState() { }
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnDrawerOpened(View drawerView) { }
         public virtual void OnDrawerClosed(View drawerView) { }
@@ -180,6 +181,15 @@ namespace AndroidX.AppCompat.Widget
     public class PopupMenu : Android.Widget.PopupMenu
     {
         public PopupMenu(Context context, View anchor) : base(context, anchor) { }
+    }
+
+    [Register("androidx/appcompat/widget/AppCompatTextView", DoNotGenerateAcw = true)]
+    public class AppCompatTextView : Android.Widget.TextView
+    {
+        public AppCompatTextView(Context context) : base(context) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 
     [Register("androidx/appcompat/widget/AppCompatEditText", DoNotGenerateAcw = true)]

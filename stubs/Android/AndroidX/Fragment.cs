@@ -63,6 +63,7 @@ namespace AndroidX.Fragment.App
         public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         public bool UserVisibleHint { get; set; } = true;
         public bool RetainInstance { get; set; }
+        public bool HasOptionsMenu { get; set; }
         public FragmentManager ParentFragmentManager { get; internal set; }
         public FragmentManager FragmentManager => ParentFragmentManager;
         public FragmentManager ChildFragmentManager => children ??= new FragmentManager(Activity, this);

@@ -312,6 +312,7 @@ namespace AndroidX.Core.Widget
         protected NestedScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ScrollY { get; private set; }
+        public bool FillViewport { get; set; }
         public void ScrollTo(int x, int y) => ScrollY = y;
         public void SmoothScrollTo(int x, int y) => ScrollY = y;
     }

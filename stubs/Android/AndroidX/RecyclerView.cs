@@ -155,6 +155,18 @@ namespace AndroidX.RecyclerView.Widget
 
             public virtual void SmoothScrollToPosition(RecyclerView recyclerView, State state, int position) { }
             public virtual void ScrollToPosition(int position) { }
+
+            /// <summary>Scrolls as the scroller asks: with no layout here, it ends at once at its target.</summary>
+            public void StartSmoothScroll(SmoothScroller smoothScroller) => ScrollToPosition(smoothScroller.TargetPosition);
+        }
+
+        [Register("androidx/recyclerview/widget/RecyclerView$SmoothScroller", DoNotGenerateAcw = true)]
+        public abstract class SmoothScroller : Java.Lang.Object
+        {
+            protected SmoothScroller() { }
+            protected SmoothScroller(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+            public int TargetPosition { get; set; } = NoPosition;
         }
 
         [Register("androidx/recyclerview/widget/RecyclerView$State", DoNotGenerateAcw = true)]
@@ -197,6 +209,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; ReverseLayout = reverseLayout; }
+        public LinearLayoutManager(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context) { }
         protected LinearLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int Orientation { get; set; }
@@ -220,10 +233,15 @@ namespace AndroidX.RecyclerView.Widget
     }
 
     [Register("androidx/recyclerview/widget/LinearSmoothScroller", DoNotGenerateAcw = true)]
-    public class LinearSmoothScroller : Java.Lang.Object
+    public class LinearSmoothScroller : RecyclerView.SmoothScroller
     {
+        public const int SnapToStart = -1;
+        public const int SnapToEnd = 1;
+        public const int SnapToAny = 0;
+
         public LinearSmoothScroller(Context context) { }
 
-        public int TargetPosition { get; set; }
+        /// <summary>How far the view must move to show it; views have no place on a screen here.</summary>
+        public virtual int CalculateDyToMakeVisible(View view, int snapPreference) => 0;
     }
 }

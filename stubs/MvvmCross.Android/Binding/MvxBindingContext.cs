@@ -94,8 +94,10 @@ namespace MvvmCross.Binding.BindingContext
     }
 
     /// <summary>A binding context whose data context changes are applied on the thread pool's next turn.</summary>
-    public class MvxTaskBasedBindingContext : MvxBindingContext
+    public class MvxTaskBasedBindingContext : MvxBindingContext, IDisposable
     {
+        public void Dispose() => ClearAllBindings();
+
         public MvxTaskBasedBindingContext() { }
         public MvxTaskBasedBindingContext(object dataContext) : base(dataContext) { }
 

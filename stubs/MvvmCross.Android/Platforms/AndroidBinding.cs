@@ -15,12 +15,17 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Bindings.Target;
 using MvvmCross.Converters;
 
-namespace MvvmCross.Platforms.Android.Binding.BindingContext
+namespace MvvmCross.Platforms.Android.Binding.Views
 {
     public interface IMvxLayoutInflaterHolder
     {
         LayoutInflater LayoutInflater { get; }
     }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.BindingContext
+{
+    using MvvmCross.Platforms.Android.Binding.Views;
 
     public class MvxSimpleLayoutInflaterHolder : IMvxLayoutInflaterHolder
     {

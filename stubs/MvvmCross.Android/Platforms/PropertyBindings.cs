@@ -1,7 +1,8 @@
 // Stand-in for MvvmCross.Platforms.Android.Binding's property names for fluent bindings
-// (v => v.BindText(), BindChecked, BindClick, BindDrawableId, BindMargin...) and the Android target
-// bindings behind the ones that are no plain property: Click runs a command (the view enabled as the
-// command can run), DrawableId sets an image resource, a margin is set in dp.
+// (v => v.BindText(), BindChecked, BindClick, BindDrawableId, BindVisible, BindMargin...) and the Android
+// target bindings behind the ones that are no plain property: Click runs a command (the view enabled as the
+// command can run), DrawableId sets an image resource, Visible shows or hides (gone) the view, a margin
+// is set in dp.
 using System;
 using System.Windows.Input;
 using Android.Views;
@@ -17,6 +18,7 @@ namespace MvvmCross.Platforms.Android.Binding
         public const string CompoundButton_Checked = "Checked";
         public const string View_Click = "Click";
         public const string ImageView_DrawableId = "DrawableId";
+        public const string View_Visible = "Visible";
         public const string View_MarginBottom = "MarginBottom";
         public const string View_MarginLeft = "MarginLeft";
         public const string View_MarginRight = "MarginRight";
@@ -26,6 +28,7 @@ namespace MvvmCross.Platforms.Android.Binding
         public static string BindChecked(this CompoundButton compoundButton) => CompoundButton_Checked;
         public static string BindClick(this View view) => View_Click;
         public static string BindDrawableId(this ImageView imageView) => ImageView_DrawableId;
+        public static string BindVisible(this View view) => View_Visible;
         public static string BindMarginBottom(this View view) => View_MarginBottom;
         public static string BindMarginLeft(this View view) => View_MarginLeft;
         public static string BindMarginRight(this View view) => View_MarginRight;
@@ -81,6 +84,13 @@ namespace MvvmCross.Platforms.Android.Binding.Target
         public MvxImageViewDrawableIdBinding(ImageView view) : base(view) { }
 
         protected override void SetValueImpl(ImageView target, int value) => target.SetImageResource(value);
+    }
+
+    public class MvxViewVisibleBinding : MvxAndroidTargetBinding<View, bool>
+    {
+        public MvxViewVisibleBinding(View view) : base(view) { }
+
+        protected override void SetValueImpl(View target, bool value) => target.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
     }
 
     public class MvxViewMarginTargetBinding : MvxAndroidTargetBinding<View, float>

@@ -57,6 +57,7 @@ namespace MvvmCross.Platforms.Android.Core
             registry.RegisterCustomBindingFactory<CompoundButton>("Checked", view => new MvxCompoundButtonCheckedTargetBinding(view));
             registry.RegisterCustomBindingFactory<global::Android.Views.View>("Click", view => new MvxViewClickBinding(view));
             registry.RegisterCustomBindingFactory<ImageView>("DrawableId", view => new MvxImageViewDrawableIdBinding(view));
+            registry.RegisterCustomBindingFactory<global::Android.Views.View>("Visible", view => new MvxViewVisibleBinding(view));
             foreach (var side in new[] { "MarginBottom", "MarginLeft", "MarginRight", "MarginTop" })
                 registry.RegisterCustomBindingFactory<global::Android.Views.View>(side, view => new MvxViewMarginTargetBinding(view, side));
         }

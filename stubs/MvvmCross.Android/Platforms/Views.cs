@@ -9,6 +9,7 @@ using Android.OS;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding.Views;
 using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.ViewModels;
@@ -20,7 +21,7 @@ namespace MvvmCross.Platforms.Android.Views
     {
     }
 
-    public class MvxActivity : AndroidX.AppCompat.App.AppCompatActivity, IMvxAndroidView
+    public class MvxActivity : AndroidX.AppCompat.App.AppCompatActivity, IMvxAndroidView, IMvxLayoutInflaterHolder
     {
         IMvxViewModel viewModel;
 
@@ -144,6 +145,13 @@ namespace MvvmCross.Platforms.Android.Views.Fragments
 {
     public interface IMvxFragmentView : IMvxView, IMvxBindingContextOwner
     {
+    }
+
+    public static class MvxFragmentExtensions
+    {
+        /// <summary>Makes sure the app's setup has run before the fragment binds (a fragment can be made before any activity).</summary>
+        public static void EnsureSetupInitialized(this IMvxFragmentView fragmentView) =>
+            MvxAndroidSetupSingleton.EnsureSingletonAvailable(global::Android.App.Application.Context).EnsureInitialized();
     }
 
     public class MvxFragment : AndroidX.Fragment.App.Fragment, IMvxFragmentView, IMvxLayoutInflaterHolder
