@@ -1,15 +1,26 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using MvvmCross;
 using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Core;
+using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Presenters.Hints;
+using MvvmCross.ViewModels;
 using Pohoda.Core;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.GeneralListItems;
+using Pohoda.Core.DataModels.NumericalSeries;
+using Velsara.Common.Constants.Enums;
 using Pohoda.Core.DataModels.Rights;
 using Pohoda.Core.Extensions;
 using Pohoda.Core.EntityService.Services;
@@ -19,6 +30,7 @@ using Pohoda.Core.Services;
 using Pohoda.Core.Services.SecureStorage;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Util;
+using Pohoda.Core.ViewModels;
 using Pohoda.Droid.Providers;
 using Pohoda.Droid.Services;
 using Velsara.Common.Droid;
@@ -46,10 +58,25 @@ namespace Enterprise.Tests.Core
     /// </summary>
     public sealed class CoreProgram : IDisposable
     {
-        public static readonly Guid UserGuid = Guid.NewGuid(), CompanyGuid = Guid.NewGuid();
+        public static readonly Guid UserGuid = Guid.NewGuid(), CompanyGuid = Guid.NewGuid(), DraftGuid = Guid.NewGuid(), CashGuid = Guid.NewGuid();
 
         /// <summary>The person at the phone: reads what the program shows and answers its questions.</summary>
         public static readonly TestUser User = new TestUser();
+
+        /// <summary>The phone's screen: the view models shown, the top one last.</summary>
+        public static readonly TestScreen Screen = new TestScreen();
+
+        /// <summary>The company data server: on this machine, and not answering (a test may listen there).</summary>
+        public static readonly string ServerUrl = "http://127.0.0.1:" + FreePort() + "/";
+
+        private static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
 
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "core-program-" + Guid.NewGuid().ToString("N"));
 
@@ -62,12 +89,13 @@ namespace Enterprise.Tests.Core
             var setup = new ProgramSetup();
             setup.PlatformInitialize(context);
             setup.Initialize();
-            OpenCompany().GetAwaiter().GetResult();
+            OpenCompany(this).GetAwaiter().GetResult();
         }
 
         /// <summary>What OpenCompanyAsync does for a company not yet ready offline, the server's answers given by the test.</summary>
-        private static async Task OpenCompany()
+        private static async Task OpenCompany(CoreProgram program)
         {
+            SettingsProvider.GlobalSettings.SetCustomApiUrl(ServerUrl);
             SettingsProvider.InitializeUserSettings(UserGuid);
             await SettingsProvider.GlobalSettings.UpdateCurrentUserInfo(userInfo => { userInfo.Guid = UserGuid; userInfo.FullName = "Test User"; });
             SettingsProvider.GetCompanySettingsFor(UserGuid, CompanyGuid).EnsureIsUsingLegacyDeviceIdInitialized(false);
@@ -94,7 +122,22 @@ namespace Enterprise.Tests.Core
                 ZIP = "60200",
                 PayerType = PayerTypeEnum.VatPayer,
                 InvDateDue = 14,
+                DefaultPaymentTypeGuid = DraftGuid,
+                DefaultPaymentTypeForSaleVoucherGuid = CashGuid,
+                VatRateForIssuedDocuments = VatSortType.BaseVatRate,
+                PriceVatTypeForIssuedDocuments = PriceVatTypeEnum.WithoutVAT,
             });
+            program.Save(new VatRateItem { Key = "high", Value = "21 %", VatSort = (int)VatSortType.BaseVatRate, VatTariff = 21m, Coefficient = 0.1736m },
+                new VatRateItem { Key = "low", Value = "12 %", VatSort = (int)VatSortType.CutVatRate, VatTariff = 12m, Coefficient = 0.1071m },
+                new VatRateItem { Key = "none", Value = "0 %", VatSort = (int)VatSortType.ZeroVatRate, VatTariff = 0m });
+            program.Save(new PaymentType { Guid = DraftGuid, Name = "Bank transfer", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Draft, IsUsedInOtherAgendas = true, IsDefault = true },
+                new PaymentType { Guid = CashGuid, Name = "Cash", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Cash, IsUsedInSaleVoucher = true, IsUsedInOtherAgendas = true });
+            program.Save(new IssuedInvoiceNumericalSerie
+            {
+                NsDocumentGuid = Guid.NewGuid(), PrefixNumber = "FV", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 7,
+                DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
+            });
+            program.Save(new Currency { Guid = Guid.NewGuid(), Code = SharedStrings.DefaultCurrencyCode, Name = "Czech crown", Symbol = "Kč" });
             SettingsProvider.CompanySettings.SetLicenseInfo(new LicenceInfo
             {
                 LicenceValidTo = DateTime.Today.AddYears(1),
@@ -141,9 +184,73 @@ namespace Enterprise.Tests.Core
                 return ioc;
             }
 
+            protected override void InitializeFirstChance(IMvxIoCProvider iocProvider)
+            {
+                base.InitializeFirstChance(iocProvider);
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CreateSpecificCulture("cs-CZ"); // the Czech build
+                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
+                this.CommonInitializeFirstChance();
+            }
+
+            protected override void InitializeLastChance(IMvxIoCProvider iocProvider)
+            {
+                base.InitializeLastChance(iocProvider);
+                new CloseViewModelNavigationHandler().Register();
+            }
+
+            protected override IMvxAndroidViewPresenter CreateViewPresenter() => Screen;
+
             protected override ILoggerProvider CreateLogProvider() => null;
 
             protected override ILoggerFactory CreateLogFactory() => null;
+        }
+
+        /// <summary>Shows a view model as an activity does (created, started, resumed) and closes it likewise.</summary>
+        public sealed class TestScreen : IMvxAndroidViewPresenter
+        {
+            private readonly Dictionary<IMvxViewModel, Task> initialized = new Dictionary<IMvxViewModel, Task>();
+
+            public List<IMvxViewModel> Shown { get; } = new List<IMvxViewModel>();
+
+            /// <summary>The top view model once its view created it (its data loaded).</summary>
+            public async Task<T> Top<T>() where T : class, IMvxViewModel
+            {
+                var viewModel = (T)Shown.Last();
+                var ready = initialized[viewModel];
+                Assert.True(ready == await Task.WhenAny(ready, Task.Delay(10000)), viewModel.GetType().Name + " did not initialize: " + string.Join(" | ", User.Messages));
+                return viewModel;
+            }
+
+            public Task<bool> Show(MvxViewModelRequest request)
+            {
+                var viewModel = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
+                var ready = new TaskCompletionSource<bool>();
+                initialized[viewModel] = ready.Task;
+                Shown.Add(viewModel);
+                viewModel.ViewCreated();
+                if (viewModel is IViewModel view)
+                {
+                    ((dynamic)view).RegisterEventForProcessingAfterViewInitialized((Action)(() => ready.TrySetResult(true)));
+                    view.HandleDataInitializationAfterViewIsCreated();
+                }
+                else
+                    ready.SetResult(true);
+                viewModel.ViewAppearing();
+                viewModel.ViewAppeared();
+                return Task.FromResult(true);
+            }
+
+            public Task<bool> ChangePresentation(MvxPresentationHint hint) => hint is MvxClosePresentationHint close ? Close(close.ViewModelToClose) : Task.FromResult(false);
+
+            public Task<bool> Close(IMvxViewModel viewModel)
+            {
+                if (!Shown.Remove(viewModel))
+                    return Task.FromResult(false);
+                viewModel.ViewDisappearing();
+                viewModel.ViewDisappeared();
+                viewModel.ViewDestroy();
+                return Task.FromResult(true);
+            }
         }
 
         /// <summary>Records each message the program shows; answers yes, or with a dialog's positive (last) choice.</summary>

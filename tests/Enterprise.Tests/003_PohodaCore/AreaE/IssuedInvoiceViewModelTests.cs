@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Pohoda.Core;
+using Pohoda.Core.DataModels.NumericalSeries;
+using Pohoda.Core.EntityService;
+using Pohoda.Core.EntityService.Services.Documents;
+using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
+using Pohoda.Core.ViewModels.Messaging;
+using Velsara.Common.Constants.Enums;
+using Xunit;
+
+namespace Enterprise.Tests.Core.AreaE
+{
+    [Collection(CoreProgramCollection.Name)]
+    public class IssuedInvoiceViewModelTests
+    {
+        [Fact]
+        public async Task ANewInvoiceWithTwoItemsIsSavedUnderTheNextNumberOfItsSeries_WithItsTotals()
+        {
+            var series = Mvx.IoCProvider.Resolve<INumericalSerieService<IssuedInvoiceNumericalSerie>>();
+            var number = (await series.FindNumericalSerieAsync(DocumentTypeEnum.IssuedInvoice, DateTime.Today, null)).GetNextDocumentNumber();
+            var invoice = await OpenNewInvoice();
+            Assert.Equal(number, invoice.Data.DocumentNumber);
+
+            invoice.Data.Text = "Invoice for consulting";
+            await AddItem(invoice, "Consulting", 2m, 100m);
+            await AddItem(invoice, "Travel", 1m, 50m);
+            await invoice.MainFabActionAsync();
+
+            var saved = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetDocumentWithItemsAsync(invoice.Data.Guid, default);
+            Assert.Equal(number, saved.DocumentNumber);
+            Assert.Equal(new[] { "Consulting", "Travel" }, saved.Items.OrderBy(i => i.Order).Select(i => i.Text));
+            Assert.Equal((250m, 52.5m, 302.5m), (saved.PriceHigh, saved.PriceHighVAT, saved.TotalPriceWithVAT));
+            Assert.NotEqual(number, (await series.FindNumericalSerieAsync(DocumentTypeEnum.IssuedInvoice, DateTime.Today, null)).GetNextDocumentNumber());
+        }
+
+        [Fact]
+        public async Task AnInvoiceWithoutItsHeaderTextIsRefused_WithTheRequiredFieldMessage()
+        {
+            var invoice = await OpenNewInvoice();
+            await AddItem(invoice, "Consulting", 1m, 100m);
+            invoice.Data.Text = "";
+
+            await invoice.MainFabActionAsync();
+
+            Assert.Equal(string.Format(SharedStrings.FieldRequiredValidation, SharedStrings.DocHeaderText), invoice.Errors[nameof(invoice.Data.Text)]);
+            Assert.True(invoice.IsInEditMode);
+            Assert.False(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(invoice.Data.Guid));
+        }
+
+        private static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
+        {
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
+            return await CoreProgram.Screen.Top<IssuedInvoiceViewModel>();
+        }
+
+        /// <summary>The item screen opened from the invoice, filled and confirmed.</summary>
+        private static async Task AddItem(IssuedInvoiceViewModel invoice, string text, decimal quantity, decimal unitPrice)
+        {
+            invoice.NewItemCommand.Execute(null);
+            var item = await CoreProgram.Screen.Top<IssuedInvoiceItemViewModel>();
+            item.Data.Text = text;
+            item.Data.Quantity = quantity;
+            item.UnitPrice = unitPrice;
+            await item.MainFabActionAsync();
+        }
+    }
+}
