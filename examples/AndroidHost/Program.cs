@@ -1,0 +1,12 @@
+// Plays the Android host's part: creates the application context, starts the launcher activity
+// (SplashScreen) as Android starts an app, and prints each activity shown, with the view model bound
+// to it, until the login screen is shown.
+using System;
+using AndroidHost;
+
+var shown = Host.StartApp(activity => Console.WriteLine(
+    $"shown: {activity.GetType().FullName}, view model: {Host.ViewModelOf(activity)?.GetType().FullName ?? "none"}"));
+if (shown != null)
+    return 0;
+Console.Error.WriteLine("The login screen was not shown.");
+return 1;
