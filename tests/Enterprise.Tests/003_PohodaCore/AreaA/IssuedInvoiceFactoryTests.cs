@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Threading.Tasks;
+using Enterprise.Tests.Core;
+using MvvmCross;
+using Pohoda.Core;
+using Pohoda.Core.DataFactory;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.Providers;
+using Pohoda.Core.Services;
+using Xunit;
+
+namespace Enterprise.Tests.PohodaCore.AreaA
+{
+    [Collection(CoreProgramCollection.Name)]
+    public class IssuedInvoiceFactoryTests : IDisposable
+    {
+        private readonly PaymentType transfer = new PaymentType { Guid = Guid.NewGuid(), Name = "Bank transfer", GeneralPaymentTypeCode = "transfer", IsUsedInOtherAgendas = true };
+        private readonly PaymentType cash = new PaymentType { Guid = Guid.NewGuid(), Name = "Cash", GeneralPaymentTypeCode = "cash", IsUsedInOtherAgendas = true };
+
+        public IssuedInvoiceFactoryTests(CoreProgram program)
+        {
+            // The company's payment types as the synchronization saves them, then reloaded into the session.
+            program.Save(transfer, cash);
+            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().ReloadSessionPaymentTypes().GetAwaiter().GetResult();
+        }
+
+        public void Dispose()
+        {
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            connection.Delete<PaymentType>(transfer.Guid);
+            connection.Delete<PaymentType>(cash.Guid);
+            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().ReloadSessionPaymentTypes().GetAwaiter().GetResult();
+        }
+
+        [Fact]
+        public async Task ANewIssuedInvoiceIsDatedTodayWithTheCompanysInvoiceDefaults()
+        {
+            var company = App.Session.Company;
+            var invoice = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+
+            Assert.Equal(DateTime.Today, invoice.Date);
+            Assert.Equal(invoice.Date, invoice.DateTax);
+            Assert.Equal(invoice.Date.AddDays(company.InvDateDue), invoice.DateDue);
+            Assert.Equal(transfer.Guid, invoice.PaymentTypeGuid);
+            Assert.Equal("0308", invoice.SymConst);
+            Assert.Equal("We invoice you for", invoice.Text);
+            Assert.Empty(invoice.Items);
+        }
+
+        [Fact]
+        public async Task ANewIssuedInvoicePaidInCashIsDueOnItsDate()
+        {
+            var invoice = await WithCompanyDefaults(cash, () => new IssuedInvoiceFactory().Instantiate());
+
+            Assert.Equal(cash.Guid, invoice.PaymentTypeGuid);
+            Assert.Equal(invoice.Date, invoice.DateDue);
+        }
+
+        [Fact]
+        public async Task ANewIssuedInvoiceIsRefusedWithoutItems_AndWithAnOrderDateOrDueDateBeforeItsDate()
+        {
+            var invoice = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+            Assert.Contains(nameof(IssuedInvoice.Items), InvalidMembers(invoice));
+            Assert.DoesNotContain(nameof(IssuedInvoice.DateDue), InvalidMembers(invoice));
+
+            invoice.DateOrder = invoice.Date.AddDays(1);
+            invoice.DateDue = invoice.Date.AddDays(-1);
+
+            var invalid = InvalidMembers(invoice);
+            Assert.Contains(nameof(IssuedInvoice.DateOrder), invalid);
+            Assert.Contains(nameof(IssuedInvoice.DateDue), invalid);
+        }
+
+        /// <summary>Runs the call with the company's invoice settings as the server sends them, then puts the session's back.</summary>
+        private static async Task<T> WithCompanyDefaults<T>(PaymentType defaultPaymentType, Func<Task<T>> call)
+        {
+            var company = App.Session.Company;
+            var (paymentTypeGuid, symConst, text) = (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText);
+            (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText) = (defaultPaymentType.Guid, "0308", "We invoice you for");
+            try
+            {
+                return await call();
+            }
+            finally
+            {
+                (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText) = (paymentTypeGuid, symConst, text);
+            }
+        }
+
+        /// <summary>The members the document screens' check (Validator.TryValidateObject, all properties) refuses.</summary>
+        private static List<string> InvalidMembers(IssuedInvoice invoice)
+        {
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(invoice, new ValidationContext(invoice), results, true);
+            return results.SelectMany(r => r.MemberNames).ToList();
+        }
+    }
+}
