@@ -137,6 +137,11 @@ namespace Enterprise.Tests.Core
                 NsDocumentGuid = Guid.NewGuid(), PrefixNumber = "FV", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 7,
                 DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
             });
+            program.Save(new SaleVoucherNumericalSerie
+            {
+                NsDocumentGuid = Guid.NewGuid(), SaleVoucherType = SaleVoucherType.SaleVoucher, PrefixNumber = "PR", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 1,
+                DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
+            });
             program.Save(new Currency { Guid = Guid.NewGuid(), Code = SharedStrings.DefaultCurrencyCode, Name = "Czech crown", Symbol = "Kč" });
             SettingsProvider.CompanySettings.SetLicenseInfo(new LicenceInfo
             {

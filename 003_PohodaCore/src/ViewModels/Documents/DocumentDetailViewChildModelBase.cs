@@ -735,7 +735,7 @@ namespace Pohoda.Core.ViewModels.Documents
             if (Parent?.Data?.RoundingDocument != null && Parent.Data.RoundingDocument.NotIn(0, 1, 7, 4))
             {
                 var roundingDocument = (SupportedDocumentRoundingTypeEnum)Enum.ToObject(typeof(SupportedDocumentRoundingTypeEnum), Parent.Data.RoundingDocument.Value);
-                documentRoundingTypes.Insert(4, roundingDocument);
+                documentRoundingTypes.Add(roundingDocument);
             }
 
             DocumentRoundingTypeList = documentRoundingTypes;
