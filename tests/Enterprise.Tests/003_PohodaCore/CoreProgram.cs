@@ -58,7 +58,7 @@ namespace Enterprise.Tests.Core
     /// </summary>
     public sealed class CoreProgram : IDisposable
     {
-        public static readonly Guid UserGuid = Guid.NewGuid(), CompanyGuid = Guid.NewGuid(), DraftGuid = Guid.NewGuid(), CashGuid = Guid.NewGuid();
+        public static readonly Guid UserGuid = Guid.NewGuid(), CompanyGuid = Guid.NewGuid(), DraftGuid = Guid.NewGuid(), CashGuid = Guid.NewGuid(), CashRegisterGuid = Guid.NewGuid();
 
         /// <summary>The person at the phone: reads what the program shows and answers its questions.</summary>
         public static readonly TestUser User = new TestUser();
@@ -124,6 +124,7 @@ namespace Enterprise.Tests.Core
                 InvDateDue = 14,
                 DefaultPaymentTypeGuid = DraftGuid,
                 DefaultPaymentTypeForSaleVoucherGuid = CashGuid,
+                DefaultCashRegisterGuid = CashRegisterGuid,
                 VatRateForIssuedDocuments = VatSortType.BaseVatRate,
                 PriceVatTypeForIssuedDocuments = PriceVatTypeEnum.WithoutVAT,
             });
@@ -140,6 +141,12 @@ namespace Enterprise.Tests.Core
             program.Save(new SaleVoucherNumericalSerie
             {
                 NsDocumentGuid = Guid.NewGuid(), SaleVoucherType = SaleVoucherType.SaleVoucher, PrefixNumber = "PR", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 1,
+                DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
+            });
+            program.Save(new CashRegister { Guid = CashRegisterGuid, Code = "HP", Name = "Main cash desk", IsOffered = true });
+            program.Save(new ReceiptCashTransactionNumericalSerie
+            {
+                NsDocumentGuid = Guid.NewGuid(), CashRegisterGuid = CashRegisterGuid, PrefixNumber = "PP", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 1,
                 DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
             });
             program.Save(new Currency { Guid = Guid.NewGuid(), Code = SharedStrings.DefaultCurrencyCode, Name = "Czech crown", Symbol = "Kč" });
