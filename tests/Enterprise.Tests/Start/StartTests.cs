@@ -4,7 +4,11 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Widget;
 using AndroidHost;
+using MvvmCross;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using MvvmCross.Converters;
 using MvvmCross.IoC;
 using Pohoda.Core.ViewModels;
 using Pohoda.Droid;
@@ -39,6 +43,10 @@ namespace Enterprise.Tests.Start
             Assert.Same(initialized, await Task.WhenAny(initialized, Task.Delay(TimeSpan.FromSeconds(10))));
             Assert.Equal(0, viewModel.LoginStep);
             Assert.Equal("cs-CZ", CultureInfo.DefaultThreadCurrentCulture.Name);
+            var converters = Mvx.IoCProvider.Resolve<IMvxValueConverterRegistry>();
+            Assert.NotNull(converters.Find("Zip"));
+            Assert.NotNull(converters.Find("DocumentEkasaIcon"));
+            Assert.True(Mvx.IoCProvider.Resolve<IMvxTargetBindingFactoryRegistry>().TryCreateBinding(new ImageButton(login), "PickDate", out _));
         }
     }
 }
