@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Enterprise.Tests.Core;
 using MvvmCross;
 using Pohoda.Core;
@@ -9,6 +11,8 @@ using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Repository;
+using Pohoda.Droid.Providers;
+using Velsara.Common.Migration;
 using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaA
@@ -49,6 +53,36 @@ namespace Enterprise.Tests.PohodaCore.AreaA
 
             Assert.True(missing.Count == 0, string.Join(", ", missing));
         }
+
+        [Fact]
+        public async Task ADatabaseOneVersionBehindGetsThePendingMigrationWhenTheCompanyIsOpened()
+        {
+            var provider = new AndroidDatabaseProvider();
+            Guid userGuid = CoreProgram.UserGuid, companyGuid = Guid.NewGuid();
+            await provider.Initialize(userGuid, companyGuid);
+            foreach (var column in DeductionColumns)
+                provider.Connection.Execute($"ALTER TABLE ReceivedInvoice DROP COLUMN {column}");
+            provider.Connection.Execute("UPDATE SchemaChangeLog SET Version = 2023081100");
+
+            await provider.Initialize(userGuid, companyGuid);
+
+            var connection = provider.Connection;
+            var columns = connection.GetTableInfo("ReceivedInvoice").Select(c => c.Name).ToList();
+            var lastMigration = connection.Table<SchemaChangeLog>().OrderByDescending(l => l.ExecutionOrder).First();
+            var path = provider.CurrentDbPath;
+            provider.Clear();
+            File.Delete(path);
+
+            Assert.All(DeductionColumns, column => Assert.Contains(column, columns));
+            Assert.Equal((2023081600, "AddDeductionColumnsToReceivedInvoiceTable_2023081600", MigrationExecutionStatus.Success),
+                (lastMigration.Version, lastMigration.MigrationId, lastMigration.ExecutionStatus));
+        }
+
+        private static readonly string[] DeductionColumns =
+        {
+            "TaxAdvanceInvoiceDeductionPrice", "TaxAdvanceInvoiceDeductionPriceInForeignCurrency",
+            "NonTaxAdvanceInvoiceDeductionPrice", "NonTaxAdvanceInvoiceDeductionPriceInForeignCurrency",
+        };
 
         private static Type RepositoryEntityType(Type type)
         {
