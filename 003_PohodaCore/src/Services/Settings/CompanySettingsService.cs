@@ -410,9 +410,9 @@ namespace Pohoda.Core.Services.Settings
                 ClearSyncDate(entityType, EntitySyncTypeEnum.DownloadChangedEntities);
             }
 
-            // CompaniesList has no entry in commonDataSyncTypeKeyMap, and ClearSyncDate would
-            // throw for it. Every other enum value must stay in the map for this loop to succeed.
-            foreach (CommonDataSyncTypeEnum syncType in Enum.GetValues(typeof(CommonDataSyncTypeEnum)).Cast<CommonDataSyncTypeEnum>().Where(v => v != CommonDataSyncTypeEnum.CompaniesList))
+            // None and CompaniesList have no entry in commonDataSyncTypeKeyMap, and ClearSyncDate
+            // would throw for them. Every other enum value must stay in the map for this loop to succeed.
+            foreach (CommonDataSyncTypeEnum syncType in Enum.GetValues(typeof(CommonDataSyncTypeEnum)).Cast<CommonDataSyncTypeEnum>().Where(v => v != CommonDataSyncTypeEnum.None && v != CommonDataSyncTypeEnum.CompaniesList))
             {
                 ClearSyncDate(syncType);
             }
