@@ -9,15 +9,18 @@ namespace Pohoda.Core.DataModels.Extensions.Documents.SaleVouchers
     {
         /// <summary>
         /// Only deposit, withdrawal and sale voucher have a voucher type; any other document type
-        /// throws ArgumentException.
+        /// throws ArgumentException. The synchronization asks for the deposit and withdrawal series
+        /// under the money compensation cash transaction types.
         /// </summary>
         public static SaleVoucherType GetSaleVoucherTypeByInvoiceType(this DocumentTypeEnum documentTypeEnum)
         {
             switch (documentTypeEnum)
             {
                 case DocumentTypeEnum.SaleVoucherDeposit:
+                case DocumentTypeEnum.MoneyCompensationCashTransaction:
                     return SaleVoucherType.Deposit;
                 case DocumentTypeEnum.SaleVoucherWithdrawal:
+                case DocumentTypeEnum.MoneyCompensationExpenseCashTransaction:
                     return SaleVoucherType.Withdrawal;
                 case DocumentTypeEnum.SaleVoucher:
                     return SaleVoucherType.SaleVoucher;
