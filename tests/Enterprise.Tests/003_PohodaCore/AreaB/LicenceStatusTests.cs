@@ -12,6 +12,7 @@ using Pohoda.Core.Services;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.Services.Settings.Models;
 using ServiceStack;
+using Enterprise.Tests.Core;
 using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaB
@@ -62,47 +63,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
             Assert.Equal(LicenceStatusEnum.None, new LicenceInfo().LicenceStatus);
         }
 
-        [Fact]
-        public async Task AStoredLicenceServesOfflineTenDaysFromTheServersLastAnswer_NotWithTheClockSetBackMoreThanTwoHours()
-        {
-            using var server = new LocalServer(request => request.Path == "/Company/GetLicenceInfo" && deviceClock.Now.Year == 2026
-                ? (200, "{\"LicenceValidTo\":\"2026-01-31T00:00:00\",\"LicenceEffectiveValidTo\":\"2026-01-31T00:00:00\"}")
-                : (503, "{\"Message\":\"Unavailable\"}"));
-            ProgramHost.Start();
-            Mvx.IoCProvider.RegisterSingleton<IDateTimeOffsetService>(deviceClock);
-            SettingsProvider.InitializeUserSettings(Guid.NewGuid());
-            SettingsProvider.InitializeCompanySettings(SettingsProvider.UserSettings.UserId, Guid.NewGuid());
-            CommonApiClientProvider.Initialize(server.ApiUrl);
-            var licenceService = Mvx.IoCProvider.Resolve<LicenceService>();
-            LicenceCheckResult CheckAt(TimeSpan sinceServerAnswer)
-            {
-                deviceClock.Now = server.ServerTime + sinceServerAnswer;
-                return licenceService.CheckLicenseOffline();
-            }
-
-            Assert.False(CheckAt(TimeSpan.Zero).IsLocalLicenceInfoUsable);
-
-            deviceClock.Now = server.ServerTime.AddDays(3);
-            Assert.True((await licenceService.UpdateLicenseInfoFromApi(false)).IsOk);
-            // A failed check returns the stored licence and leaves the date of the last answer.
-            deviceClock.Now = server.ServerTime.AddYears(1);
-            var failed = await licenceService.UpdateLicenseInfoFromApi(false);
-            Assert.False(failed.IsOk);
-            Assert.Equal(new DateTime(2026, 1, 31), failed.Value.LicenceEffectiveValidTo);
-
-            Assert.True(CheckAt(TimeSpan.FromDays(10) - TimeSpan.FromMinutes(1)).IsLocalLicenceInfoUsable);
-            Assert.True(CheckAt(TimeSpan.FromMinutes(-119)).IsLocalLicenceInfoUsable);
-            var tenDaysLate = CheckAt(TimeSpan.FromDays(10) + TimeSpan.FromMinutes(1));
-            Assert.False(tenDaysLate.IsLocalLicenceInfoUsable);
-            Assert.Equal(SharedStrings.CouldNotVerifyLicenseFromApi, tenDaysLate.LocalLicenceInfoNotUsableReasonMessage);
-            var clockSetBack = CheckAt(TimeSpan.FromMinutes(-121));
-            Assert.False(clockSetBack.IsLocalLicenceInfoUsable);
-            Assert.Equal(SharedStrings.CouldNotVerifyLicenseBecauseOfDateShiftedBack, clockSetBack.LocalLicenceInfoNotUsableReasonMessage);
-            // The server's licence has ended: usable or not, it is not valid.
-            Assert.False(CheckAt(TimeSpan.FromDays(1)).IsLicenceValid);
-        }
-
-        private class DeviceClock : IDateTimeOffsetService
+        internal class DeviceClock : IDateTimeOffsetService
         {
             public DateTimeOffset Now { get; set; }
 
@@ -146,6 +107,65 @@ namespace Enterprise.Tests.PohodaCore.AreaB
             public void Dispose()
             {
             }
+        }
+    }
+
+    /// <summary>
+    /// The licence rules of the open company; the licence server (the local server) answers with a
+    /// licence that has ended.
+    /// </summary>
+    [Collection(CoreProgramCollection.Name)]
+    public class LicenceCheckTests : IDisposable
+    {
+        private readonly LicenceStatusTests.DeviceClock deviceClock = new LicenceStatusTests.DeviceClock();
+        private readonly LicenceInfo companyLicence = SettingsProvider.CompanySettings.GetLicenseInfo();
+        private readonly DateTimeOffset? companyLicenceCheckDate = SettingsProvider.CompanySettings.GetLicenseLastCheckDate();
+        private readonly LocalServer server;
+
+        public LicenceCheckTests(CoreProgram program)
+        {
+            server = new LocalServer(request => request.Path == "/Company/GetLicenceInfo" && deviceClock.Now.Year == 2026
+                ? (200, "{\"LicenceValidTo\":\"2026-01-31T00:00:00\",\"LicenceEffectiveValidTo\":\"2026-01-31T00:00:00\"}")
+                : (503, "{\"Message\":\"Unavailable\"}")).PointTheProgramHere();
+            Mvx.IoCProvider.RegisterSingleton<IDateTimeOffsetService>(deviceClock);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Mvx.IoCProvider.RegisterType<IDateTimeOffsetService, DateTimeOffsetService>();
+            SettingsProvider.CompanySettings.SetLicenseInfo(companyLicence);
+            SettingsProvider.CompanySettings.SetLicenseLastCheckDate(companyLicenceCheckDate.Value);
+        }
+
+        [Fact]
+        public async Task AStoredLicenceServesOfflineTenDaysFromTheServersLastAnswer_NotWithTheClockSetBackMoreThanTwoHours()
+        {
+            var licenceService = Mvx.IoCProvider.Resolve<LicenceService>();
+            LicenceCheckResult CheckAt(TimeSpan sinceServerAnswer)
+            {
+                deviceClock.Now = server.ServerTime + sinceServerAnswer;
+                return licenceService.CheckLicenseOffline();
+            }
+
+            deviceClock.Now = server.ServerTime.AddDays(3);
+            Assert.True((await licenceService.UpdateLicenseInfoFromApi(false)).IsOk);
+            // A failed check returns the stored licence and leaves the date of the last answer.
+            deviceClock.Now = server.ServerTime.AddYears(1);
+            var failed = await licenceService.UpdateLicenseInfoFromApi(false);
+            Assert.False(failed.IsOk);
+            Assert.Equal(new DateTime(2026, 1, 31), failed.Value.LicenceEffectiveValidTo);
+
+            Assert.True(CheckAt(TimeSpan.FromDays(10) - TimeSpan.FromMinutes(1)).IsLocalLicenceInfoUsable);
+            Assert.True(CheckAt(TimeSpan.FromMinutes(-119)).IsLocalLicenceInfoUsable);
+            var tenDaysLate = CheckAt(TimeSpan.FromDays(10) + TimeSpan.FromMinutes(1));
+            Assert.False(tenDaysLate.IsLocalLicenceInfoUsable);
+            Assert.Equal(SharedStrings.CouldNotVerifyLicenseFromApi, tenDaysLate.LocalLicenceInfoNotUsableReasonMessage);
+            var clockSetBack = CheckAt(TimeSpan.FromMinutes(-121));
+            Assert.False(clockSetBack.IsLocalLicenceInfoUsable);
+            Assert.Equal(SharedStrings.CouldNotVerifyLicenseBecauseOfDateShiftedBack, clockSetBack.LocalLicenceInfoNotUsableReasonMessage);
+            // The server's licence has ended: usable or not, it is not valid.
+            Assert.False(CheckAt(TimeSpan.FromDays(1)).IsLicenceValid);
         }
     }
 }

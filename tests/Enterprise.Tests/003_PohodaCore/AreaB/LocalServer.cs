@@ -5,6 +5,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Pohoda.Core.Api.Core.Clients;
+using Pohoda.Core.Services.Settings;
 
 namespace Enterprise.Tests.PohodaCore.AreaB
 {
@@ -38,6 +40,19 @@ namespace Enterprise.Tests.PohodaCore.AreaB
         public List<Request> Requests { get; } = new List<Request>();
 
         public void Dispose() => listener.Close();
+
+        /// <summary>
+        /// Points the open company at this server through the custom API address, as the login
+        /// screen stores it and the company's services are set up from it.
+        /// </summary>
+        public LocalServer PointTheProgramHere()
+        {
+            SettingsProvider.GlobalSettings.SetCustomApiUrl(ApiUrl);
+            CommonApiClientProvider.Initialize(SettingsProvider.GlobalSettings.GetCustomApiUrl());
+            CommonApiClientProvider.InitializeForUser(SettingsProvider.GlobalSettings.GetCurrentUserInfo().GetAwaiter().GetResult());
+            CommonApiClientProvider.InitializeForCompany(SettingsProvider.UserSettings.GetCurrentCompanyInfo());
+            return this;
+        }
 
         private async Task Serve()
         {
