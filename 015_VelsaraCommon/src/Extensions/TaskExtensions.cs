@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 
 namespace Velsara.Common.Extensions
@@ -11,6 +12,14 @@ namespace Velsara.Common.Extensions
         public static void IgnoreErrorsUntilCompleted(this Task task)
         {
             task.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+        /// <summary>
+        /// Lets a task that is not awaited run to its end and hands its failure, if any, to onError.
+        /// </summary>
+        public static void LogErrorsIfFailed(this Task task, Action<Exception> onError)
+        {
+            task.ContinueWith(t => onError(t.Exception.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
         }
     }
 }

@@ -1,5 +1,6 @@
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.ViewModels.Documents;
+using Pohoda.Core.ViewModels.Documents.AdvanceInvoice;
 using Pohoda.Core.ViewModels.Messaging;
 
 namespace Pohoda.Droid.Views.Pickers

@@ -15,11 +15,9 @@ using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Droid.Extensions;
 using Pohoda.Droid.Services;
 using Pohoda.Droid.Services.CameraScanner;
-using Pohoda.Droid.Util;
 using Xamarin.Essentials;
 using FragmentManager = AndroidX.Fragment.App.FragmentManager;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
-using SelectionTrackerHelper = Pohoda.Core.Helpers.SelectionTrackerHelper;
 
 namespace Pohoda.Droid.Views.Pickers
 {

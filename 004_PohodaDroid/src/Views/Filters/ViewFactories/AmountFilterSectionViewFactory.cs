@@ -13,6 +13,7 @@ using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
 using System.Linq.Expressions;
+using Pohoda.Core.Converters.Amounts.Prices;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

@@ -11,6 +11,7 @@ using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
+using Pohoda.Core.Converters.Amounts.Prices;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

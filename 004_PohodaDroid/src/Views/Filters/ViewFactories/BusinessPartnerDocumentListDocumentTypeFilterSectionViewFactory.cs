@@ -59,7 +59,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             if (AppFeatureDetection.IsAdvanceInvoiceTaxDocumentSupported)
             {
-                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.AdvInvoiceTaxDocument,
+                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.AdvanceInvoiceTaxDocument,
                     Resource.Drawable.icon_document_advance_invoice_tax_document,
                     SharedStrings.AdvanceInvoiceTaxDocument, bindingSet));
             }
@@ -71,7 +71,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
                     SharedStrings.ReceivedInvoiceReversedName, bindingSet));
             }
 
-            filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.IssuedInvoice,
+            filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.Invoice,
                 Resource.Drawable.icon_document_issued_invoice, SharedStrings.IssuedInvoiceReversedName,
                 bindingSet));
 
@@ -116,20 +116,20 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
                     ? Resource.Drawable.icon_document_sale_voucher_sk
                     : Resource.Drawable.icon_document_sale_voucher_eu;
 
-                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.SalesVoucher, imageId,
+                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.SaleVoucher, imageId,
                     SharedStrings.SaleVoucher, bindingSet));
             }
 
             if (AppFeatureDetection.IsIssueSlipSupported)
             {
-                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.IssuedSlip,
+                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.IssueSlip,
                     Resource.Drawable.icon_document_issued_slip,
                     SharedStrings.IssueSlipTitle, bindingSet));
             }
             
             if (AppFeatureDetection.IsAdvanceInvoiceSupported)
             {
-                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.IssuedAdvInvoice,
+                filterItems.Add(CreateFilterItem(DocumentTypeForFilterEnum.AdvanceInvoice,
                     Resource.Drawable.icon_document_advance_invoice, SharedStrings.IssuedAdvanceInvoiceReversedName,
                     bindingSet));
             }

@@ -8,6 +8,7 @@ using Pohoda.Core;
 using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
+using Pohoda.Core.Converters.Amounts.Prices;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

@@ -7,6 +7,7 @@ using Pohoda.Core;
 using Pohoda.Droid.Views.BindingContext;
 using Android.Widget;
 using Pohoda.Droid.Widgets;
+using Pohoda.Core.Converters.Amounts.Prices;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {

@@ -6,6 +6,7 @@ using Pohoda.Core.Filters.SectionViewModels;
 using Pohoda.Core;
 using Pohoda.Droid.Views.BindingContext;
 using Pohoda.Droid.Widgets;
+using Pohoda.Core.Converters.Amounts.Prices;
 
 namespace Pohoda.Droid.Views.Filters.ViewFactories
 {
