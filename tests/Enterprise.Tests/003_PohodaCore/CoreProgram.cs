@@ -149,6 +149,8 @@ namespace Enterprise.Tests.Core
                 NsDocumentGuid = Guid.NewGuid(), CashRegisterGuid = CashRegisterGuid, PrefixNumber = "PP", SuffixNumberWithoutDocumentNumberOrder = "26", DocumentNumberOrder = 1,
                 DocumentNumberOrderFormat = "0000", ValidFrom = DateTime.Today.AddYears(-1), ValidTo = DateTime.Today.AddYears(1),
             });
+            program.Save(new Country { Guid = Guid.NewGuid(), Code = "CZ", Name = "Česká republika", EnglishName = "Czech Republic", NumericCode = 203 },
+                new Country { Guid = Guid.NewGuid(), Code = "SK", Name = "Slovensko", EnglishName = "Slovakia", NumericCode = 703 });
             program.Save(new Currency { Guid = Guid.NewGuid(), Code = SharedStrings.DefaultCurrencyCode, Name = "Czech crown", Symbol = "Kč" });
             SettingsProvider.CompanySettings.SetLicenseInfo(new LicenceInfo
             {
@@ -165,11 +167,9 @@ namespace Enterprise.Tests.Core
         /// <summary>Saves rows as the synchronization stores what the server sends.</summary>
         public void Save<T>(params T[] entities) => Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.InsertAll(entities);
 
+        /// <summary>Leaves the screens open and the program's state in place, for work the view models still run in the background.</summary>
         public void Dispose()
         {
-            App.UpdateSession(null);
-            Mvx.IoCProvider.Resolve<IDatabaseProvider>().Clear();
-            MvxIoCContainer.Reset();
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
 
@@ -224,12 +224,14 @@ namespace Enterprise.Tests.Core
 
             public List<IMvxViewModel> Shown { get; } = new List<IMvxViewModel>();
 
-            /// <summary>The top view model once its view created it (its data loaded).</summary>
+            /// <summary>The top view model once its view created it (its data loaded) and no synchronization runs.</summary>
             public async Task<T> Top<T>() where T : class, IMvxViewModel
             {
                 var viewModel = (T)Shown.Last();
                 var ready = initialized[viewModel];
                 Assert.True(ready == await Task.WhenAny(ready, Task.Delay(10000)), viewModel.GetType().Name + " did not initialize: " + string.Join(" | ", User.Messages));
+                for (var wait = 0; SyncManager.Instance.IsBusy && wait < 500; wait++)
+                    await Task.Delay(20); // an earlier save's sending to the server ends (saving waits for it)
                 return viewModel;
             }
 

@@ -134,8 +134,13 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 			SetSkipAndLoadList();
 		}
 
+		/// <summary>
+		/// The partner's documents do not depend on its fields; the list reloads when the partner
+		/// itself is replaced (HandleParentChange).
+		/// </summary>
 		public override void HandleDataChange(ParentDataChanged message)
-			=> throw new NotImplementedException();
+		{
+		}
 
 		public override void ViewAppearing()
 		{

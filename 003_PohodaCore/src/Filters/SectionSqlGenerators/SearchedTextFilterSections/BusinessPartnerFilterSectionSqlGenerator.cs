@@ -27,7 +27,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.SearchedTextFilterSections
 
         /// <summary>
         /// The partner condition comes first and is ANDed with whatever the base adds, including
-        /// the text search.
+        /// the text search when there is searched text (with none, the partner alone limits).
         /// </summary>
         protected override IEnumerable<SqlFragment> CreateWhereSqlAndParts(
             DocumentFilterSectionSqlGeneratorParams<BusinessPartnerSearchFilterSectionModel> filterParams)
@@ -38,6 +38,11 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.SearchedTextFilterSections
                 .Equal()
                 .ValueAsExpr(() => filterParams.FilterSectionModel.SearchedEntityId)
                 .ApplyIfValueNotNull();
+            if (!base.CanFilterBeApplied(filterParams))
+            {
+                yield break;
+            }
+
             foreach (var whereSqlAndPart in base.CreateWhereSqlAndParts(filterParams))
             {
                 yield return whereSqlAndPart;

@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using Pohoda.Core;
+using Pohoda.Core.EntityService.Services;
+using Pohoda.Core.ViewModels.BusinessPartners;
+using Pohoda.Core.ViewModels.Messaging;
+using Xunit;
+
+namespace Enterprise.Tests.Core.AreaE
+{
+    [Collection(CoreProgramCollection.Name)]
+    public class BusinessPartnerViewModelTests
+    {
+        [Fact]
+        public async Task ANewPartnerIsSaved_ASecondOneWithItsNumberIsRefusedWithTheNumberMessage()
+        {
+            var first = await OpenNewPartner("BP-0001", "Alpha s.r.o.");
+            await ((MvxAsyncCommand)first.MainFabCommand).ExecuteAsync();
+            Assert.False(first.IsInEditMode);
+            Assert.Equal("Alpha s.r.o.", (await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(first.Data.Guid)).CompanyName);
+
+            var second = await OpenNewPartner("BP-0001", "Beta a.s.");
+            await ((MvxAsyncCommand)second.MainFabCommand).ExecuteAsync();
+
+            Assert.Equal(SharedStrings.BusinessPartnerValidationNumber, second.Errors[nameof(second.Data.Number)]);
+            Assert.True(second.IsInEditMode);
+            Assert.False(await Mvx.IoCProvider.Resolve<BusinessPartnerService>().ExistsAsync(second.Data.Guid));
+        }
+
+        private static async Task<BusinessPartnerViewModel> OpenNewPartner(string number, string companyName)
+        {
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<BusinessPartnerViewModel, DocumentAddressInitParameters>(new DocumentAddressInitParameters());
+            var partner = await CoreProgram.Screen.Top<BusinessPartnerViewModel>();
+            partner.Data.Number = number;
+            partner.Data.CompanyName = companyName;
+            partner.Data.City = "Brno";
+            partner.Data.ZIP = "60200";
+            return partner;
+        }
+    }
+}
