@@ -10,13 +10,13 @@ namespace Pohoda.Droid.Services.Dialogs.IconProviders
 	public class IssuedOfferPdfTypeToShareChoiceIconProvider : DroidChoiceIconProviderBase<IssuedOfferPdfTypeToShareChoiceEnum>
 	{
 		/// <summary>
-		/// OriginalDocument is the only mapped choice; every other value throws.
+		/// ShowIssuedOffer is the only mapped choice; every other value throws.
 		/// </summary>
 		protected override int GetIcon(IssuedOfferPdfTypeToShareChoiceEnum choice)
 		{
 			switch (choice)
 			{
-				case (IssuedOfferPdfTypeToShareChoiceEnum.OriginalDocument):
+				case (IssuedOfferPdfTypeToShareChoiceEnum.ShowIssuedOffer):
 					return 2131165407;
 				default:
 					throw new Exception("Unable to determine icon");

@@ -10,13 +10,13 @@ namespace Pohoda.Droid.Services.Dialogs.IconProviders
 	public class SaleVoucherPdfTypeToShareChoiceIconProvider : DroidChoiceIconProviderBase<SaleVoucherPdfTypeToShareChoiceEnum>
 	{
 		/// <summary>
-		/// AllData is the only mapped choice; every other value throws.
+		/// ShowSaleVoucher is the only mapped choice; every other value throws.
 		/// </summary>
 		protected override int GetIcon(SaleVoucherPdfTypeToShareChoiceEnum choice)
 		{
 			switch (choice)
 			{
-				case (SaleVoucherPdfTypeToShareChoiceEnum.AllData):
+				case (SaleVoucherPdfTypeToShareChoiceEnum.ShowSaleVoucher):
 					return 2131165391;
 				default:
 					throw new Exception("Unable to determine icon");
