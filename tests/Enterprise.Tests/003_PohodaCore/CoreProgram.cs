@@ -167,9 +167,11 @@ namespace Enterprise.Tests.Core
         /// <summary>Saves rows as the synchronization stores what the server sends.</summary>
         public void Save<T>(params T[] entities) => Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.InsertAll(entities);
 
-        /// <summary>Leaves the screens open and the program's state in place, for work the view models still run in the background.</summary>
+        /// <summary>Leaves the program's state in place once the background work (synchronization) has ended.</summary>
         public void Dispose()
         {
+            for (var wait = 0; SyncManager.Instance.IsBusy && wait < 500; wait++)
+                Thread.Sleep(20);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
 

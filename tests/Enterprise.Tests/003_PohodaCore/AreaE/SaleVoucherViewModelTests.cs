@@ -1,10 +1,14 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Pohoda.Core.DataModels.NumericalSeries;
+using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Core.ViewModels.Messaging;
+using Velsara.Common.Constants.Enums;
 using Xunit;
 
 namespace Enterprise.Tests.Core.AreaE
@@ -15,6 +19,8 @@ namespace Enterprise.Tests.Core.AreaE
         [Fact]
         public async Task ASalePaidInCashIsSavedRoundedToWholeCrowns_WithItsPaymentForTheWholeTotal()
         {
+            var number = (await Mvx.IoCProvider.Resolve<INumericalSerieService<SaleVoucherNumericalSerie>>()
+                .FindNumericalSerieAsync(DocumentTypeEnum.SaleVoucher, DateTime.Today, null)).GetNextDocumentNumber();
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<SaleVoucherViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
             var voucher = await CoreProgram.Screen.Top<SaleVoucherViewModel>();
             voucher.Data.Text = "Sale";
@@ -28,7 +34,7 @@ namespace Enterprise.Tests.Core.AreaE
             await voucher.MainFabActionAsync();
 
             var saved = await Mvx.IoCProvider.Resolve<SaleVoucherService>().GetDocumentWithItemsAsync(voucher.Data.Guid, default);
-            Assert.Equal("PR260001", saved.DocumentNumber);
+            Assert.Equal(number, saved.DocumentNumber);
             Assert.Equal(145m, saved.TotalPriceWithVAT);
             var payment = Assert.Single(saved.SaleVoucherPayments);
             Assert.Equal((CoreProgram.CashGuid, 145m), (payment.PaymentTypeGuid, payment.ReceivedAmount));
