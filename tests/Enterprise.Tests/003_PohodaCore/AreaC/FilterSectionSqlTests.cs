@@ -1,97 +1,74 @@
 using System;
-using System.IO;
-using System.Linq;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
-using Pohoda.Core.Extensions;
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Filters;
+using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
 using Pohoda.Core.Filters.SectionSqlGenerators;
 using Pohoda.Core.Filters.SectionSqlGenerators.Params;
-using Pohoda.Core.Filters.SectionSqlGenerators.SearchedTextFilterSections;
-using Pohoda.Core.Filters.SqlGenerators;
+using Pohoda.Core.Providers;
 using Pohoda.Core.Services.Sql;
-using SQLite;
+using Velsara.Common.Extensions;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaC
+namespace Enterprise.Tests.Core.AreaC
 {
-    public class FilterSectionSqlTests : IDisposable
+    [Collection(CoreProgramCollection.Name)]
+    public class FilterSectionSqlTests
     {
-        private readonly string dbPath = Path.Combine(Path.GetTempPath(), "areaC-" + Guid.NewGuid() + ".db");
-        private readonly SQLiteConnection connection;
-
-        public FilterSectionSqlTests()
+        public FilterSectionSqlTests(CoreProgram program)
         {
-            // Registered the way the program registers its assembly: by the IoC attributes.
-            new[] { typeof(BasicSqlGenerator), typeof(SqlStringEscapeService), typeof(RegistrationNumberSearchedTextFilterSectionSqlGenerator) }
-                .RegisterTypesToDependencyContainer();
-            // The host's setup loads the messenger plugin; section models publish through it.
-            if (!Mvx.IoCProvider.CanResolve<IMvxMessenger>())
+            // Rows in the company database that the migrations built, as the synchronization stores them.
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            if (!connection.Table<RegistrationNumber>().Any(r => r.Name == "SN 50% A"))
             {
-                Mvx.IoCProvider.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
+                var itemTemplate = Guid.NewGuid();
+                connection.Insert(new ItemTemplate { Guid = itemTemplate, Code = "SN", Name = "Scanner", RegistrationNumberType = RegistrationNumberType.SerialNumber });
+                connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 50% A", Quantity = 1, ItemTemplateGuid = itemTemplate });
+                connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 500 B", Quantity = 1, ItemTemplateGuid = itemTemplate });
             }
-
-            connection = new SQLiteConnection(dbPath);
-            connection.CreateTable<RegistrationNumber>();
-            connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 50% A", ItemTemplateGuid = Guid.NewGuid() });
-            connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 500 B", ItemTemplateGuid = Guid.NewGuid() });
         }
 
-        public void Dispose()
+        /// <summary>The serial-number picker of an issued invoice, searched as its screen does (SearchFilterAsync).</summary>
+        private static RegistrationNumberTransferAgendaFilterModel SearchFilter(string searchedKeyword)
         {
-            connection.Dispose();
-            File.Delete(dbPath);
-        }
-
-        private AgendaFilterSqlGeneratorResult ApplySearch(string searchedText)
-        {
-            var generator = Mvx.IoCProvider.Resolve<IFilterSectionSqlGenerator<RegistrationNumberSearchedTextFilterSectionModel>>();
-            var sectionParams = new RegistrationNumberTransferSectionSqlGeneratorParams<RegistrationNumberSearchedTextFilterSectionModel>
-            {
-                FilterSectionModel = new RegistrationNumberSearchedTextFilterSectionModel { SearchedText = searchedText },
-                EntityTableInfo = new FilterQueryTableInfo(connection.GetMapping<RegistrationNumber>().TableName),
-                EntityType = typeof(RegistrationNumber)
-            };
-
-            var agendaResult = new AgendaFilterSqlGeneratorResult();
-            generator.GenerateSql(sectionParams).MergeFilterSectionResultToAgendaSqlResult(agendaResult);
-            return agendaResult;
+            var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>()
+                .GetAgendaFilterByAgendaType<RegistrationNumberTransferAgendaFilterModel>(FilterAgendaTypeEnum.RegistrationNumberTransferForInvoice);
+            filter.RegistrationNumberSearchedTextFilterSectionModel.IsActive = true;
+            filter.RegistrationNumberSearchedTextFilterSectionModel.SearchedText = searchedKeyword.NormalizeForSearch();
+            return filter;
         }
 
         [Fact]
-        public void RegistrationNumberSearchMatchesAPercentSignLiterallyOnTheDatabase()
+        public async Task RegistrationNumberSearch_MatchesAPercentSignLiterallyOnTheDatabase()
         {
-            var result = ApplySearch("50%");
+            var filter = SearchFilter("50%");
 
-            var where = Assert.Single(result.WhereSqlPartList);
-            Assert.Equal("((rn.Name LIKE @RegistrationNumberSearchedText_NormalizedSearchedText ESCAPE '-'))", where.Condition);
-            Assert.Equal(" AND ", where.Operator);
-            var parameter = Assert.IsType<SqlQueryParameter<string>>(Assert.Single(result.SqlQueryParameters));
-            Assert.Equal("@RegistrationNumberSearchedText_NormalizedSearchedText", parameter.Name);
+            var query = Mvx.IoCProvider.Resolve<RegistrationNumberTransferAgendaFilterSqlGenerator>().GenerateQuerySql(filter);
+            Assert.Contains("(rn.Name LIKE @RegistrationNumberSearchedText_NormalizedSearchedText ESCAPE '-')", query.SqlFragment.Sql);
+            var parameter = Assert.Single(query.SqlFragment.QueryParameters, p => p.Name == "@RegistrationNumberSearchedText_NormalizedSearchedText");
             Assert.Equal("%50-%%", parameter.Value);
 
-            var command = connection.CreateCommand("SELECT rn.* FROM RegistrationNumber AS rn WHERE (" + where.Condition + ")");
-            foreach (var queryParameter in result.SqlQueryParameters)
-            {
-                command.Bind(queryParameter.Name, queryParameter.Value);
-            }
-
-            var found = command.ExecuteQuery<RegistrationNumber>();
-            Assert.Equal(new[] { "SN 50% A" }, found.Select(r => r.Name));
+            var rows = await Mvx.IoCProvider.Resolve<RegistrationNumberTransferService>().LoadRegistrationNumberTransferGridRowAsync(filter, CancellationToken.None);
+            Assert.Equal(new[] { "SN 50% A" }, rows.Select(r => r.Name));
         }
 
         [Fact]
         public void ABlankSearchAddsNoCondition()
         {
-            var result = ApplySearch("   ");
+            var query = Mvx.IoCProvider.Resolve<RegistrationNumberTransferAgendaFilterSqlGenerator>().GenerateQuerySql(SearchFilter("   "));
 
-            Assert.Empty(result.WhereSqlPartList);
-            Assert.Empty(result.SqlQueryParameters);
+            Assert.DoesNotContain("LIKE", query.SqlFragment.Sql);
+            Assert.Empty(query.SqlFragment.QueryParameters);
         }
 
         [Fact]
@@ -109,14 +86,13 @@ namespace Enterprise.Tests.PohodaCore.AreaC
         {
             var section = new RegistrationNumberSearchedTextFilterSectionModel();
             var senders = new List<object>();
-            var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<RecomputeDocumentSummaryMessage>(m => senders.Add(m.Sender));
+            using var token = Mvx.IoCProvider.Resolve<IMvxMessenger>().Subscribe<RecomputeDocumentSummaryMessage>(m => senders.Add(m.Sender));
 
             section.IsActive = true;
             Assert.Empty(senders);
 
             section.SearchedText = "A1";
             Assert.Same(section, Assert.Single(senders));
-            token.Dispose();
         }
     }
 }

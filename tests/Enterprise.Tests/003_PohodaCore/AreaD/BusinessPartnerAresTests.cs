@@ -7,7 +7,7 @@ using Ares.PCL;
 using Pohoda.Core.Services;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaD
+namespace Enterprise.Tests.Core.AreaD
 {
     public class BusinessPartnerAresTests
     {

@@ -1,0 +1,194 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using MvvmCross;
+using Pohoda.Core;
+using Pohoda.Core.Constants;
+using Pohoda.Core.DataFactory;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.DataModels.GeneralListItems;
+using Pohoda.Core.Print;
+using Pohoda.Core.Providers;
+using Pohoda.Core.Services;
+using Pohoda.Core.Services.Calculations.CalculationProviders;
+using Pohoda.Core.Services.Isdoc;
+using Velsara.Common.Constants.Enums;
+using Xunit;
+
+namespace Enterprise.Tests.Core.AreaD
+{
+    [Collection(CoreProgramCollection.Name)]
+    public class DocumentServicesTests
+    {
+        private static readonly XNamespace Isdoc = "http://isdoc.cz/namespace/2013";
+        public DocumentServicesTests(CoreProgram program)
+        {
+            if (App.Session.PaymentTypes.Any(p => p.Guid == CoreProgram.CashGuid))
+            {
+                return;
+            }
+
+            // A synchronization test in the collection replaced the general lists with the local server's empty ones: the company's lists again, as the server sends them.
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            connection.InsertOrReplace(new VatRateItem { Key = "high", Value = "21 %", VatSort = (int)VatRateTypeEnum.High, VatTariff = 21m });
+            connection.InsertOrReplace(new VatRateItem { Key = "low", Value = "12 %", VatSort = (int)VatRateTypeEnum.Low, VatTariff = 12m });
+            connection.InsertOrReplace(new VatRateItem { Key = "none", Value = "0 %", VatSort = (int)VatRateTypeEnum.None, VatTariff = 0m });
+            connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.DraftGuid, Name = "Bank transfer", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Draft, IsUsedInOtherAgendas = true, IsDefault = true });
+            connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.CashGuid, Name = "Cash", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Cash, IsUsedInSaleVoucher = true, IsUsedInOtherAgendas = true });
+            if (!connection.Table<Currency>().Any(c => c.Code == "CZK"))
+            {
+                connection.Insert(new Currency { Guid = Guid.NewGuid(), Code = "CZK", Name = "Czech crown", Symbol = "Kč" });
+            }
+
+            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().InitializeCompanyMemorySession(CoreProgram.UserGuid, CoreProgram.CompanyGuid, false).GetAwaiter().GetResult();
+        }
+
+        /// <summary>An issued invoice as its screen builds it: from the factory, with items priced without VAT, recalculated.</summary>
+        private static async Task<IssuedInvoice> NewIssuedInvoice(Guid paymentType, params (string text, decimal quantity, decimal unitPrice, VatRateTypeEnum rate)[] lines)
+        {
+            var factory = new IssuedInvoiceFactory();
+            IssuedInvoice invoice = await factory.Instantiate();
+            invoice.DocumentNumber = "FV2024001";
+            invoice.CompanyName = "Odběratel a.s.";
+            invoice.IC = "25596641";
+            invoice.DIC = "CZ25596641";
+            invoice.Street = "Hlavní 12";
+            invoice.City = "Praha";
+            invoice.ZIP = "11000";
+            invoice.PaymentTypeGuid = paymentType;
+            foreach (var (text, quantity, unitPrice, rate) in lines)
+            {
+                var item = factory.GetItemFactory().Instantiate(invoice.Guid);
+                item.Text = text;
+                item.Unit = "ks";
+                item.Quantity = quantity;
+                item.UnitPriceInForeignCurrency = unitPrice; // what the item screen sets on items of a currency document
+                item.PayVAT = false;
+                item.RateVAT = (int)rate;
+                invoice.Items.Add(item);
+            }
+
+            var calculation = DocumentCalculationServiceProvider.Instance.CreateDocumentCalculationService<IssuedInvoice, IssuedInvoiceItem>(invoice);
+            calculation.SetRoundingInfo(invoice);
+            calculation.RecalculateDocumentItemsAndRecapitulation(invoice);
+            return invoice;
+        }
+
+        [Fact]
+        public async Task IssuedInvoiceTotals_ArePerVatRate_AndRoundToWholeCrownsOnlyWhenPaidInCash()
+        {
+            var lines = new[] { ("Zboží", 3m, 33.33m, VatRateTypeEnum.High), ("Kniha", 1m, 10.10m, VatRateTypeEnum.Low) };
+            IssuedInvoice byTransfer = await NewIssuedInvoice(CoreProgram.DraftGuid, lines);
+            IssuedInvoice inCash = await NewIssuedInvoice(CoreProgram.CashGuid, lines);
+
+            foreach (var invoice in new[] { byTransfer, inCash })
+            {
+                Assert.Equal(99.99m, invoice.PriceHigh);
+                Assert.Equal(21.00m, invoice.PriceHighVAT);
+                Assert.Equal(10.10m, invoice.PriceLow);
+                Assert.Equal(1.21m, invoice.PriceLowVAT);
+            }
+
+            Assert.Equal(132.30m, byTransfer.TotalPriceWithVAT);
+            Assert.Equal(0m, byTransfer.RoundingAmount);
+            Assert.Equal(132m, inCash.TotalPriceWithVAT);
+            Assert.Equal(-0.30m, inCash.RoundingAmount);
+        }
+
+        private static decimal Amount(XElement element) => decimal.Parse(element.Value, CultureInfo.InvariantCulture);
+
+        [Fact]
+        public async Task IssuedInvoiceIsdocFile_HoldsNumberPartnerLinesAndTotals()
+        {
+            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Zboží", 2.5m, 40m, VatRateTypeEnum.High));
+
+            // What the ISDOC file that sharing an issued invoice attaches is written from (InvoiceIsdocGeneratorService.SaveIsdocToFile).
+            XDocument xml = await Mvx.IoCProvider.Resolve<IDocumentIsdocService<IssuedInvoice>>().CreateIsdocDocument(invoice);
+
+            XElement root = xml.Root;
+            Assert.Equal(Isdoc + "Invoice", root.Name);
+            Assert.Equal("1", root.Element(Isdoc + "DocumentType").Value);
+            Assert.Equal("FV2024001", root.Element(Isdoc + "ID").Value);
+            var names = root.Elements().Select(e => e.Name.LocalName).ToList();
+            Assert.True(names.IndexOf("ID") < names.IndexOf("IssueDate"));
+            Assert.True(names.IndexOf("AccountingSupplierParty") < names.IndexOf("AccountingCustomerParty"));
+
+            XElement supplier = root.Element(Isdoc + "AccountingSupplierParty").Element(Isdoc + "Party");
+            Assert.Equal(App.Session.Company.IC, supplier.Element(Isdoc + "PartyIdentification").Element(Isdoc + "ID").Value);
+            XElement customer = root.Element(Isdoc + "AccountingCustomerParty").Element(Isdoc + "Party");
+            Assert.Equal("25596641", customer.Element(Isdoc + "PartyIdentification").Element(Isdoc + "ID").Value);
+            Assert.Equal("Odběratel a.s.", customer.Element(Isdoc + "PartyName").Element(Isdoc + "Name").Value);
+            Assert.Equal("CZ25596641", customer.Element(Isdoc + "PartyTaxScheme").Element(Isdoc + "CompanyID").Value);
+            XElement address = customer.Element(Isdoc + "PostalAddress");
+            Assert.Equal("Hlavní", address.Element(Isdoc + "StreetName").Value);
+            Assert.Equal("12", address.Element(Isdoc + "BuildingNumber").Value);
+
+            XElement line = Assert.Single(root.Element(Isdoc + "InvoiceLines").Elements(Isdoc + "InvoiceLine"));
+            Assert.Equal(2.5m, Amount(line.Element(Isdoc + "InvoicedQuantity")));
+            Assert.Equal("ks", line.Element(Isdoc + "InvoicedQuantity").Attribute("unitCode").Value);
+            Assert.Equal(100m, Amount(line.Element(Isdoc + "LineExtensionAmount")));
+            Assert.Equal(121m, Amount(line.Element(Isdoc + "LineExtensionAmountTaxInclusive")));
+            Assert.Equal("0", line.Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "VATCalculationMethod").Value);
+            Assert.Equal(21m, Amount(line.Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "Percent")));
+            // Foreign-currency amounts stay out of a home-currency invoice.
+            Assert.Null(line.Element(Isdoc + "LineExtensionAmountCurr"));
+
+            XElement subtotal = Assert.Single(root.Element(Isdoc + "TaxTotal").Elements(Isdoc + "TaxSubTotal"));
+            Assert.Equal(100m, Amount(subtotal.Element(Isdoc + "TaxableAmount")));
+            Assert.Equal(21m, Amount(root.Element(Isdoc + "TaxTotal").Element(Isdoc + "TaxAmount")));
+            Assert.Equal(121m, Amount(root.Element(Isdoc + "LegalMonetaryTotal").Element(Isdoc + "PayableAmount")));
+        }
+
+        [Fact]
+        public async Task SaleVoucherReceipt_GoesToTheNetworkPrinterWithItemsAndTotal()
+        {
+            var printer = new TcpListener(IPAddress.Loopback, 0);
+            printer.Start();
+            Task<byte[]> received = Task.Run(async () =>
+            {
+                using TcpClient client = await printer.AcceptTcpClientAsync();
+                using var bytes = new MemoryStream();
+                await client.GetStream().CopyToAsync(bytes);
+                return bytes.ToArray();
+            });
+
+            var settings = App.Session.DeviceSettings;
+            settings.SelectedPrinterName = "LAN";
+            settings.SelectedPrinterPort = 2;
+            settings.SelectedPrinterIp = "127.0.0.1";
+            settings.SelectedPrinterTcpPort = ((IPEndPoint)printer.LocalEndpoint).Port;
+            settings.IsPrintedWithoutDiacritics = true;
+
+            var factory = new SaleVoucherFactory();
+            SaleVoucher voucher = await factory.Instantiate();
+            voucher.DocumentNumber = "PR0001";
+            var item = factory.GetItemFactory().Instantiate(voucher.Guid);
+            item.Text = "Káva";
+            item.Quantity = 2;
+            item.UnitPrice = 45.50m;
+            item.PayVAT = true;
+            item.RateVAT = (int)VatRateTypeEnum.Low;
+            voucher.Items.Add(item);
+            DocumentCalculationServiceProvider.Instance.CreateSaleVoucherCalculationService(voucher).RecalculateDocumentItemsAndRecapitulation(voucher);
+            voucher.SaleVoucherPayments.Single().ReceivedAmount = voucher.TotalPriceWithVAT;
+
+            var result = await MPohodaPrintHelper.PrintDocument(voucher);
+
+            string text = Encoding.ASCII.GetString(await received.WaitAsync(TimeSpan.FromSeconds(20)));
+            printer.Stop();
+            Assert.Same(voucher, result.Document);
+            Assert.Contains("PR0001", text);
+            Assert.Contains("Kava", text);
+            Assert.Contains("91", text);
+            Assert.Equal(91m, voucher.TotalPriceWithVAT);
+        }
+    }
+}
