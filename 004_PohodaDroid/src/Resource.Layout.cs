@@ -10,6 +10,14 @@ namespace Pohoda.Droid
 			public const int partial_filter_section_cash_transaction_document_filter_summary = 2131427437;
 			// BusinessPartnerDocumentListDocumentTypeFilterSectionViewFactory: the rows of its FilterAdapter
 			public const int item_filter_checkbox = 2131427555;
+			// DroidCameraScanner.CreateWithCustomOverlay
+			public const int camera_scanner_overlay = 2131427361;
+			// DocumentTemplateBusinessPartnerListChildFragment, DocumentTemplateItemListChildFragment
+			public const int fragment_document_template_business_partner_list_child = 2131427489;
+			public const int fragment_document_template_item_list_child = 2131427492;
+			// SalesOverviewFilterSectionViewFactory: its spinners' item and drop-down item templates
+			public const int filter_spinner_item = 2131427562;
+			public const int filter_spinner_dropdown_item = 2131427578;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Pohoda.Droid.Services.CameraScanner
 		public void CreateWithCustomOverlay()
 		{
 			this.UseCustomOverlay = true;
-			Activity currentActivity = Mvx.IoCProvider.Resolve<ICurrentActivityResolver>().CurrentTopActivity;
+			Android.App.Activity currentActivity = Mvx.IoCProvider.Resolve<ICurrentActivityResolver>().CurrentTopActivity;
 			this.CustomOverlay = currentActivity.LayoutInflater.Inflate(2131427361, null);
 			if (this.CustomOverlay == null)
 			{

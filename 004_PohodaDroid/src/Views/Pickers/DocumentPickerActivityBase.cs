@@ -39,10 +39,10 @@ namespace Pohoda.Droid.Views.Pickers
 		public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
 		{
 			// Same result as the base confirm handling, written as a guard clause.
-			if (item.ItemId != Resource.Id.action_savetemplate || !ViewModel.ConfirmCommand.CanExecute())
+			if (item.ItemId != Resource.Id.action_savetemplate || !ViewModel.ConfirmCommand.CanExecute(null))
 				return base.OnOptionsItemSelected(item);
 
-			ViewModel.ConfirmCommand.Execute();
+			ViewModel.ConfirmCommand.Execute(null);
 			return true;
 		}
 	}

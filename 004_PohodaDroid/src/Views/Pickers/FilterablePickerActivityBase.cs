@@ -18,6 +18,7 @@ using Pohoda.Droid.Services.CameraScanner;
 using Xamarin.Essentials;
 using FragmentManager = AndroidX.Fragment.App.FragmentManager;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
+using Pohoda.Droid.Util;
 
 namespace Pohoda.Droid.Views.Pickers
 {
@@ -104,7 +105,7 @@ namespace Pohoda.Droid.Views.Pickers
 				case Resource.Id.action_camera_scanner:
 					// Null PackageManager yields false, so the scanner command runs when the
 					// camera feature cannot be checked.
-					if (!PackageManager?.HasSystemFeature(PackageManager.FeatureCamera) ?? false)
+					if (!PackageManager?.HasSystemFeature(Android.Content.PM.PackageManager.FeatureCamera) ?? false)
 					{
 						// The alert is fire-and-forget; the task is not awaited and the handler
 						// returns at once.

@@ -69,9 +69,9 @@ namespace Pohoda.Droid.Views.Pickers
 			// When the confirm command cannot run, the tap falls through to base handling.
 			if (item.ItemId == Resource.Id.action_savetemplate)
 			{
-				if (ViewModel.ConfirmCommand.CanExecute())
+				if (ViewModel.ConfirmCommand.CanExecute(null))
 				{
-					ViewModel.ConfirmCommand.Execute();
+					ViewModel.ConfirmCommand.Execute(null);
 					return true;
 				}
 			}

@@ -1,6 +1,7 @@
 using Android.OS;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Pohoda.Core.ViewModels.DocumentTemplates;
 using Pohoda.Droid.Widgets;

@@ -1,8 +1,10 @@
 using Android.OS;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using Pohoda.Core.ViewModels.DocumentTemplates;
+using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using System.ComponentModel;
 

@@ -6,6 +6,7 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Messaging;
+using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;

@@ -4,6 +4,7 @@ using AndroidX.RecyclerView.Widget;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.ViewModels.ItemTemplates;
 using Pohoda.Core.ViewModels.Messaging;
+using Pohoda.Droid.Util;
 using Pohoda.Droid.Widgets;
 
 namespace Pohoda.Droid.Views.Fragments.ItemTemplates

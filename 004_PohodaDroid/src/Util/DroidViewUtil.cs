@@ -2,7 +2,7 @@ using Android.Content.Res;
 using Android.Views;
 using Android.Widget;
 
-namespace Pohoda.Droid
+namespace Pohoda.Droid.Util
 {
 	/// <summary>
 	/// View helpers shared by the screens.
