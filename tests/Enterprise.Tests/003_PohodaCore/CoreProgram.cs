@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Extensions.Logging;
 using MvvmCross;
 using MvvmCross.IoC;
-using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.Presenters.Hints;
 using MvvmCross.ViewModels;
@@ -22,22 +18,15 @@ using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.DataModels.NumericalSeries;
 using Velsara.Common.Constants.Enums;
 using Pohoda.Core.DataModels.Rights;
-using Pohoda.Core.Extensions;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Licencing.Dtos;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.SecureStorage;
 using Pohoda.Core.Services.Settings;
-using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
-using Pohoda.Droid.Providers;
-using Pohoda.Droid.Services;
-using Velsara.Common.Droid;
+using Pohoda.Droid;
 using Velsara.Common.Licencing.Enums;
-using Velsara.Mobile.LorbeVik.Integration.Droid;
-using Velsara.Print.Droid;
-using Velsara.ServerCertificateValidation.Droid;
 using Xunit;
 
 namespace Enterprise.Tests.Core
@@ -52,7 +41,7 @@ namespace Enterprise.Tests.Core
     }
 
     /// <summary>
-    /// The program after login with one company open: the IoC as the Android setup and App build it,
+    /// The program after login with one company open: the IoC as the program's Android setup (Setup, App) builds it,
     /// the company's database (in a temp folder) migrated, the data the server sends for the user and
     /// company saved, and App.Session built for the company.
     /// </summary>
@@ -175,48 +164,18 @@ namespace Enterprise.Tests.Core
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
 
-        /// <summary>The Android setup's registrations (Pohoda.Droid.Setup.InitializeIoC), without the Android log sink.</summary>
-        private sealed class ProgramSetup : MvxAndroidSetup<App>
+        /// <summary>The program's Android setup, with this test's screen, user and the device's secure store.</summary>
+        private sealed class ProgramSetup : Setup
         {
             protected override IMvxIoCProvider InitializeIoC()
             {
                 var ioc = base.InitializeIoC();
-                ioc.RegisterSingleton<IAppInfoProvider>(new DroidAppInfoProvider(ApplicationContext));
-                ioc.RegisterSingleton<IDatabaseProvider>(() => new AndroidDatabaseProvider());
-                ioc.RegisterSingleton<IDeviceIdentificationService>(() => new AndroidDeviceIdentificationService(ApplicationContext));
-                ioc.RegisterSingleton(typeof(Android.Content.Context), ApplicationContext);
-                MphCoreInitialization.RegisterTypesToDependencyInjectionContainer(new[]
-                {
-                    typeof(IVelsaraCommonDroidAssemblyMarker),
-                    typeof(IVelsaraPrintDroidAssemblyMarker),
-                    typeof(IVelsaraServerCertificateValidationDroidAssemblyMarker),
-                    typeof(IVelsaraMobileLorbeVikIntegrationDroidAssemblyMarker)
-                });
-                typeof(DroidAppInfoProvider).GetTypeInfo().Assembly.RegisterTypesFromAssemblyToDependencyContainer();
                 ioc.RegisterSingleton<ISecureStorageService>(new DeviceSecureStorage());
                 ioc.RegisterSingleton<IUserInteractionService>(User);
                 return ioc;
             }
 
-            protected override void InitializeFirstChance(IMvxIoCProvider iocProvider)
-            {
-                base.InitializeFirstChance(iocProvider);
-                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CreateSpecificCulture("cs-CZ"); // the Czech build
-                Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
-                this.CommonInitializeFirstChance();
-            }
-
-            protected override void InitializeLastChance(IMvxIoCProvider iocProvider)
-            {
-                base.InitializeLastChance(iocProvider);
-                new CloseViewModelNavigationHandler().Register();
-            }
-
             protected override IMvxAndroidViewPresenter CreateViewPresenter() => Screen;
-
-            protected override ILoggerProvider CreateLogProvider() => null;
-
-            protected override ILoggerFactory CreateLogFactory() => null;
         }
 
         /// <summary>Shows a view model as an activity does (created, started, resumed) and closes it likewise.</summary>
