@@ -18,6 +18,7 @@ namespace Pohoda.Droid.Widgets
 		private readonly IListSectionInfoProvider listSectionInfoProvider;
 		private readonly Paint textPaint = new Paint { AntiAlias = true, Color = Color.Black };
 		private readonly Paint backgroundPaint = new Paint { Color = new Color(unchecked((int)0xFFEEEEEE)) };
+		private int? headerHeight;
 
 		public StickyHeaderDecoration(MvxRecyclerViewAdapterWithMenu adapter, IListSectionInfoProvider listSectionInfoProvider = null, bool enableFastScroll = true)
 		{
@@ -63,7 +64,7 @@ namespace Pohoda.Droid.Widgets
 
 		public override void OnDrawOver(Canvas c, RecyclerView parent, RecyclerView.State state)
 		{
-			var headerHeight = HeaderHeight(parent);
+			var height = HeaderHeight(parent);
 			var left = parent.PaddingLeft;
 			var right = parent.Width - parent.PaddingRight;
 
@@ -77,23 +78,37 @@ namespace Pohoda.Droid.Widgets
 
 				// The top row's header is pinned at the top of the list; the next section's header
 				// pushes it up when it reaches it.
-				var top = Math.Max(0, child.Top - headerHeight);
+				var top = Math.Max(0, child.Top - height);
 				if (i == 0 && i + 1 < parent.ChildCount)
 				{
 					var next = parent.GetChildAt(i + 1);
 					if (IsSectionStart(parent.GetChildAdapterPosition(next)))
-						top = Math.Min(top, next.Top - 2 * headerHeight);
+						top = Math.Min(top, next.Top - 2 * height);
 				}
 
-				c.DrawRect(new Rect(left, top, right, top + headerHeight), backgroundPaint);
-				c.DrawText(sectionInfo.Title ?? string.Empty, left + headerHeight / 2f, top + headerHeight * 0.7f, textPaint);
+				c.DrawRect(new Rect(left, top, right, top + height), backgroundPaint);
+				c.DrawText(sectionInfo.Title ?? string.Empty, left + height / 2f, top + height * 0.7f, textPaint);
 			}
+		}
+
+		/// <summary>
+		/// Forgets the measured header height, so the next drawing measures it again (after a
+		/// configuration change).
+		/// </summary>
+		public void ClearHeaderCache()
+		{
+			headerHeight = null;
 		}
 
 		private int HeaderHeight(RecyclerView parent)
 		{
-			textPaint.TextSize = parent.Context.Resources.GetDimension(Resource.Dimension.global_margin_medium);
-			return (int)(textPaint.TextSize * 2);
+			if (headerHeight == null)
+			{
+				textPaint.TextSize = parent.Context.Resources.GetDimension(Resource.Dimension.global_margin_medium);
+				headerHeight = (int)(textPaint.TextSize * 2);
+			}
+
+			return headerHeight.Value;
 		}
 	}
 }
