@@ -119,6 +119,7 @@ namespace Enterprise.Tests.Core
             });
             program.Save(new VatRateItem { Key = "high", Value = "21 %", VatSort = (int)VatSortType.BaseVatRate, VatTariff = 21m, Coefficient = 0.1736m },
                 new VatRateItem { Key = "low", Value = "12 %", VatSort = (int)VatSortType.CutVatRate, VatTariff = 12m, Coefficient = 0.1071m },
+                new VatRateItem { Key = "third", Value = "10 %", VatSort = (int)VatSortType.CutVatRate2, VatTariff = 10m, Coefficient = 0.0909m },
                 new VatRateItem { Key = "none", Value = "0 %", VatSort = (int)VatSortType.ZeroVatRate, VatTariff = 0m });
             program.Save(new PaymentType { Guid = DraftGuid, Name = "Bank transfer", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Draft, IsUsedInOtherAgendas = true, IsDefault = true },
                 new PaymentType { Guid = CashGuid, Name = "Cash", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Cash, IsUsedInSaleVoucher = true, IsUsedInOtherAgendas = true });
