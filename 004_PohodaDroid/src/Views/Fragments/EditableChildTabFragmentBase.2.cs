@@ -35,6 +35,8 @@ namespace Pohoda.Droid.Views.Fragments
         /// </summary>
         public abstract bool CheckError();
 
+        public System.Threading.Tasks.Task<bool> CheckFragmentForErrors() => System.Threading.Tasks.Task.FromResult(CheckError());
+
         public bool IsInitialized { get; set; }
 
         /// <summary>
