@@ -18,6 +18,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Func<Request, (int Status, string Body)> answer;
+        private string previousApiUrl;
 
         public LocalServer(Func<Request, (int Status, string Body)> answer)
         {
@@ -39,19 +40,33 @@ namespace Enterprise.Tests.PohodaCore.AreaB
 
         public List<Request> Requests { get; } = new List<Request>();
 
-        public void Dispose() => listener.Close();
+        public void Dispose()
+        {
+            listener.Close();
+            if (previousApiUrl != null)
+            {
+                PointTheProgramAt(previousApiUrl);
+            }
+        }
 
         /// <summary>
         /// Points the open company at this server through the custom API address, as the login
-        /// screen stores it and the company's services are set up from it.
+        /// screen stores it and the company's services are set up from it; the address before is
+        /// set back when the server stops.
         /// </summary>
         public LocalServer PointTheProgramHere()
         {
-            SettingsProvider.GlobalSettings.SetCustomApiUrl(ApiUrl);
+            previousApiUrl = SettingsProvider.GlobalSettings.GetCustomApiUrl() ?? string.Empty;
+            PointTheProgramAt(ApiUrl);
+            return this;
+        }
+
+        private static void PointTheProgramAt(string apiUrl)
+        {
+            SettingsProvider.GlobalSettings.SetCustomApiUrl(apiUrl);
             CommonApiClientProvider.Initialize(SettingsProvider.GlobalSettings.GetCustomApiUrl());
             CommonApiClientProvider.InitializeForUser(SettingsProvider.GlobalSettings.GetCurrentUserInfo().GetAwaiter().GetResult());
             CommonApiClientProvider.InitializeForCompany(SettingsProvider.UserSettings.GetCurrentCompanyInfo());
-            return this;
         }
 
         private async Task Serve()
