@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
 using Pohoda.Core;
@@ -92,6 +93,26 @@ namespace Enterprise.Tests.PohodaCore.AreaB
             Assert.Equal(SyncErrorTypeEnum.OtherException, notJson.ErrorType);
             Assert.Equal(SharedStrings.ErrorService, notJson.ErrorMessage);
             Assert.Equal(404, Assert.IsType<WebServiceException>(notJson.Exception).StatusCode);
+        }
+
+        [Fact]
+        public async Task ARefusedLoginIsRenewedOnceAndTheRequestSentAgain_ASecondRefusalAsksToSignInAgain()
+        {
+            const string Denied = "{\"Message\":\"Authorization has been denied for this request.\"}";
+            var refusals = 1;
+            reply = request => request.Path == "/account/login" ? (200, "\"OK\"") : refusals-- > 0 ? (401, Denied) : (200, "[]");
+
+            var renewed = await Client.GetDeletedEntityList(null);
+
+            Assert.True(renewed.IsSuccess);
+            Assert.Equal(new[] { "GET /businesspartner/deleted", "POST /account/login", "GET /businesspartner/deleted" }, server.Requests.Select(r => r.Method + " " + r.Path));
+
+            refusals = 2;
+            var refused = await Client.GetDeletedEntityList(null);
+
+            Assert.Equal(6, server.Requests.Count);
+            Assert.Equal(ErrorCode.Unauthorized, refused.ApiErrorCode);
+            Assert.Equal(SharedStrings.LoginHasExpiredOnTheServerSignInAgain, refused.ErrorMessage);
         }
     }
 }
