@@ -22,6 +22,7 @@ using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Licencing.Dtos;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
+using Pohoda.Core.Services.CurrentTopViewModelResolver;
 using Pohoda.Core.Services.SecureStorage;
 using Pohoda.Core.Services.Settings;
 using Pohoda.Core.ViewModels;
@@ -165,7 +166,7 @@ namespace Enterprise.Tests.Core
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
 
-        /// <summary>The program's Android setup, with this test's screen, user and the device's secure store.</summary>
+        /// <summary>The program's Android setup, with this test's screen (and its top view model), user and the device's secure store.</summary>
         private sealed class ProgramSetup : Setup
         {
             protected override IMvxIoCProvider InitializeIoC()
@@ -173,6 +174,7 @@ namespace Enterprise.Tests.Core
                 var ioc = base.InitializeIoC();
                 ioc.RegisterSingleton<ISecureStorageService>(new DeviceSecureStorage());
                 ioc.RegisterSingleton<IUserInteractionService>(User);
+                ioc.RegisterSingleton<ICurrentTopViewModelResolver>(new ScreenTop());
                 return ioc;
             }
 
@@ -227,6 +229,12 @@ namespace Enterprise.Tests.Core
                 viewModel.ViewDestroy();
                 return Task.FromResult(true);
             }
+        }
+
+        /// <summary>The top screen's view model is the one the test's screen shows last.</summary>
+        private sealed class ScreenTop : CurrentTopViewModelResolverBase
+        {
+            public override IMvxViewModel TopMvxViewModel => Screen.Shown.LastOrDefault();
         }
 
         /// <summary>Records each message the program shows; answers yes, or with a dialog's positive (last) choice.</summary>

@@ -51,6 +51,27 @@ namespace Enterprise.Tests.Core.AreaE
             Assert.False(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(invoice.Data.Guid));
         }
 
+        [Fact]
+        public async Task ASavedInvoiceCopiedFromItsMenu_IsSavedUnderTheNextNumber_WithItsItemsAndTotal()
+        {
+            var invoice = await OpenNewInvoice();
+            invoice.Data.Text = "Invoice for consulting";
+            await AddItem(invoice, "Consulting", 3m, 100m);
+            await invoice.MainFabActionAsync();
+
+            var menu = await invoice.ActionMenuProvider.GetEntityActionMenuHolder(invoice.Data);
+            await menu.Actions.Single(action => action.Name == SharedStrings.ListItemActionCopy).Action();
+            for (var wait = 0; CoreProgram.Screen.Shown.Last() == invoice && wait < 500; wait++)
+                await Task.Delay(20); // the user opens the copy from the finished message
+            var copy = await CoreProgram.Screen.Top<IssuedInvoiceViewModel>();
+
+            Assert.NotEqual(invoice.Data.Guid, copy.Data.Guid);
+            Assert.NotEqual(invoice.Data.DocumentNumber, copy.Data.DocumentNumber);
+            Assert.Equal("Consulting", Assert.Single(copy.Data.Items).Text);
+            Assert.Equal(invoice.Data.TotalPriceWithVAT, copy.Data.TotalPriceWithVAT);
+            Assert.True(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(copy.Data.Guid));
+        }
+
         private static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
