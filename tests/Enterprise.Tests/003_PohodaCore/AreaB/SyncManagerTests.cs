@@ -28,6 +28,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
         private readonly Guid companyGuid = Guid.NewGuid();
         private readonly Dictionary<string, (int, string)> answers = new Dictionary<string, (int, string)>(StringComparer.OrdinalIgnoreCase);
         private readonly string userInfo;
+        private Action<LocalServer.Request> onRequest;
         private readonly LocalServer server;
 
         public SyncManagerTests(CoreProgram program)
@@ -113,10 +114,31 @@ namespace Enterprise.Tests.PohodaCore.AreaB
             Assert.NotNull(SettingsProvider.CompanySettings.GetOverallSyncDate());
         }
 
+        [Fact]
+        public async Task AStoppedSyncEndsStopped_TheDownloadItStoppedAndTheOverallDateDoNotMove()
+        {
+            onRequest = request =>
+            {
+                if (request.Method + " " + request.Path == "GET /businesspartner")
+                {
+                    SyncManager.StopSync();
+                }
+            };
+
+            await SyncManager.Instance.SynchronizeAsync();
+
+            Assert.Equal(SyncManager.SyncStatus.Stopped, SyncManager.Status);
+            Assert.Equal(SharedStrings.SyncStop, SyncManager.Message);
+            Assert.Null(SettingsProvider.CompanySettings.GetSyncDate<BusinessPartner>(EntitySyncTypeEnum.DownloadChangedEntities));
+            Assert.Null(SettingsProvider.CompanySettings.GetOverallSyncDate());
+            Assert.Equal("GET /businesspartner", server.Requests.Last().ToString().Split('?')[0]);
+        }
+
         private static SyncManager SyncManager => SyncManager.Instance;
 
         private (int, string) Answer(LocalServer.Request request)
         {
+            onRequest?.Invoke(request);
             var key = request.Method + " " + request.Path;
             if (answers.TryGetValue(key, out var answer))
             {
