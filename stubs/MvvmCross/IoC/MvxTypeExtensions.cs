@@ -8,7 +8,7 @@ namespace MvvmCross.IoC
 {
     public static class MvxTypeExtensions
     {
-        /// <summary>The non-abstract, non-generic classes of the assembly that have a public constructor.</summary>
+        /// <summary>The non-abstract classes of the assembly that have a public constructor; an open generic class is registered for its closed forms.</summary>
         public static IEnumerable<Type> CreatableTypes(this Assembly assembly)
         {
             Type[] types;
@@ -21,7 +21,7 @@ namespace MvvmCross.IoC
                 types = e.Types.Where(t => t != null).ToArray();
             }
 
-            return types.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
+            return types.Where(t => t.IsClass && !t.IsAbstract && (!t.ContainsGenericParameters || t.IsGenericTypeDefinition)
                                     && t.GetConstructors(BindingFlags.Public | BindingFlags.Instance).Length > 0);
         }
 

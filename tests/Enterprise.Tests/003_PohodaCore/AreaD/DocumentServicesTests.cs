@@ -16,10 +16,12 @@ using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.Print;
+using Pohoda.Core.Print.Pdf.GeneratorServices;
+using Pohoda.Core.Print.Pdf.ReportInfos;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
-using Pohoda.Core.Services.Isdoc;
+using Pohoda.Core.Services.Isdoc.Generators;
 using Velsara.Common.Constants.Enums;
 using Xunit;
 
@@ -40,6 +42,7 @@ namespace Enterprise.Tests.Core.AreaD
             var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
             connection.InsertOrReplace(new VatRateItem { Key = "high", Value = "21 %", VatSort = (int)VatRateTypeEnum.High, VatTariff = 21m });
             connection.InsertOrReplace(new VatRateItem { Key = "low", Value = "12 %", VatSort = (int)VatRateTypeEnum.Low, VatTariff = 12m });
+            connection.InsertOrReplace(new VatRateItem { Key = "third", Value = "10 %", VatSort = (int)VatRateTypeEnum.Third, VatTariff = 10m });
             connection.InsertOrReplace(new VatRateItem { Key = "none", Value = "0 %", VatSort = (int)VatRateTypeEnum.None, VatTariff = 0m });
             connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.DraftGuid, Name = "Bank transfer", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Draft, IsUsedInOtherAgendas = true, IsDefault = true });
             connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.CashGuid, Name = "Cash", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Cash, IsUsedInSaleVoucher = true, IsUsedInOtherAgendas = true });
@@ -106,14 +109,31 @@ namespace Enterprise.Tests.Core.AreaD
         private static decimal Amount(XElement element) => decimal.Parse(element.Value, CultureInfo.InvariantCulture);
 
         [Fact]
-        public async Task IssuedInvoiceIsdocFile_HoldsNumberPartnerLinesAndTotals()
+        public async Task SharingAnIssuedInvoice_ItsPdfAndIsdocHoldNumberPartnerItemsAndTotals()
         {
-            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Zboží", 2.5m, 40m, VatRateTypeEnum.High));
+            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High), ("Polštář", 4m, 250m, VatRateTypeEnum.Low));
 
-            // What the ISDOC file that sharing an issued invoice attaches is written from (InvoiceIsdocGeneratorService.SaveIsdocToFile).
-            XDocument xml = await Mvx.IoCProvider.Resolve<IDocumentIsdocService<IssuedInvoice>>().CreateIsdocDocument(invoice);
+            // What sharing an issued invoice generates, in its order (DocumentSharingServiceBase.ShareDefaultDocumentReport): the PDF, then the ISDOC.
+            var report = new DefaultDocumentPdfReport<IssuedInvoice> { Data = invoice };
+            await Mvx.IoCProvider.Resolve<IPdfReportGeneratorService<DefaultDocumentPdfReport<IssuedInvoice>>>().GeneratePdfReport(report);
+            var isdocFile = await Mvx.IoCProvider.Resolve<InvoiceIsdocGeneratorService>().SaveIsdocToFile(invoice);
 
-            XElement root = xml.Root;
+            Assert.True(report.Result.IsOk);
+            Assert.Contains("FV2024001", report.ReportTitle);
+            using (var pdf = UglyToad.PdfPig.PdfDocument.Open(report.GeneratedPdfPath))
+            {
+                string text = string.Concat(pdf.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
+                Assert.Contains("FV2024001", text);
+                Assert.Contains(App.Session.Company.CompanyName.Replace(" ", ""), text);
+                Assert.Contains("Odběratela.s.", text);
+                Assert.Contains("Dubovýstůl", text);
+                Assert.Contains("Polštář", text);
+                // 3 000 + 21 % and 1 000 + 12 %: 4 750 to pay.
+                Assert.Matches(@"4\D?750[,.]00", text);
+            }
+
+            Assert.EndsWith("_fv2024001.isdoc", isdocFile.FilePath);
+            XElement root = XDocument.Load(isdocFile.FilePath).Root;
             Assert.Equal(Isdoc + "Invoice", root.Name);
             Assert.Equal("1", root.Element(Isdoc + "DocumentType").Value);
             Assert.Equal("FV2024001", root.Element(Isdoc + "ID").Value);
@@ -131,20 +151,23 @@ namespace Enterprise.Tests.Core.AreaD
             Assert.Equal("Hlavní", address.Element(Isdoc + "StreetName").Value);
             Assert.Equal("12", address.Element(Isdoc + "BuildingNumber").Value);
 
-            XElement line = Assert.Single(root.Element(Isdoc + "InvoiceLines").Elements(Isdoc + "InvoiceLine"));
-            Assert.Equal(2.5m, Amount(line.Element(Isdoc + "InvoicedQuantity")));
-            Assert.Equal("ks", line.Element(Isdoc + "InvoicedQuantity").Attribute("unitCode").Value);
-            Assert.Equal(100m, Amount(line.Element(Isdoc + "LineExtensionAmount")));
-            Assert.Equal(121m, Amount(line.Element(Isdoc + "LineExtensionAmountTaxInclusive")));
-            Assert.Equal("0", line.Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "VATCalculationMethod").Value);
-            Assert.Equal(21m, Amount(line.Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "Percent")));
+            var lines = root.Element(Isdoc + "InvoiceLines").Elements(Isdoc + "InvoiceLine").ToList();
+            Assert.Equal(2, lines.Count);
+            Assert.Equal("Dubový stůl", lines[0].Element(Isdoc + "Item").Element(Isdoc + "Description").Value);
+            Assert.Equal(2m, Amount(lines[0].Element(Isdoc + "InvoicedQuantity")));
+            Assert.Equal("ks", lines[0].Element(Isdoc + "InvoicedQuantity").Attribute("unitCode").Value);
+            Assert.Equal(3000m, Amount(lines[0].Element(Isdoc + "LineExtensionAmount")));
+            Assert.Equal(3630m, Amount(lines[0].Element(Isdoc + "LineExtensionAmountTaxInclusive")));
+            Assert.Equal("0", lines[0].Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "VATCalculationMethod").Value);
+            Assert.Equal(21m, Amount(lines[0].Element(Isdoc + "ClassifiedTaxCategory").Element(Isdoc + "Percent")));
             // Foreign-currency amounts stay out of a home-currency invoice.
-            Assert.Null(line.Element(Isdoc + "LineExtensionAmountCurr"));
+            Assert.Null(lines[0].Element(Isdoc + "LineExtensionAmountCurr"));
 
-            XElement subtotal = Assert.Single(root.Element(Isdoc + "TaxTotal").Elements(Isdoc + "TaxSubTotal"));
-            Assert.Equal(100m, Amount(subtotal.Element(Isdoc + "TaxableAmount")));
-            Assert.Equal(21m, Amount(root.Element(Isdoc + "TaxTotal").Element(Isdoc + "TaxAmount")));
-            Assert.Equal(121m, Amount(root.Element(Isdoc + "LegalMonetaryTotal").Element(Isdoc + "PayableAmount")));
+            // One subtotal per rate in use, the reduced rate first.
+            var subtotals = root.Element(Isdoc + "TaxTotal").Elements(Isdoc + "TaxSubTotal").ToList();
+            Assert.Equal(new[] { 1000m, 3000m }, subtotals.Select(t => Amount(t.Element(Isdoc + "TaxableAmount"))));
+            Assert.Equal(750m, Amount(root.Element(Isdoc + "TaxTotal").Element(Isdoc + "TaxAmount")));
+            Assert.Equal(4750m, Amount(root.Element(Isdoc + "LegalMonetaryTotal").Element(Isdoc + "PayableAmount")));
         }
 
         [Fact]
