@@ -237,10 +237,13 @@ namespace Enterprise.Tests.Core
             public override IMvxViewModel TopMvxViewModel => Screen.Shown.LastOrDefault();
         }
 
-        /// <summary>Records each message the program shows; answers yes, or with a dialog's positive (last) choice.</summary>
+        /// <summary>Records each message the program shows; answers yes (or as told), or with a dialog's positive (last) choice.</summary>
         public sealed class TestUser : IUserInteractionService
         {
             public ConcurrentQueue<string> Messages { get; } = new ConcurrentQueue<string>();
+
+            /// <summary>The answer to yes/no questions.</summary>
+            public bool Answer { get; set; } = true;
 
             private Task Show(string message) { Messages.Enqueue(message); return Task.CompletedTask; }
 
@@ -252,7 +255,7 @@ namespace Enterprise.Tests.Core
             public Task ShowAlertDialogWithClickableMessageAsync(string title, string message, string url) => Show(message);
             public void HideSnackBar() { }
             public Task ShowAlertAsync(string message) => Show(message);
-            public async Task<bool> ShowYesNoDialogAsync(string title, string message) { await Show(message); return true; }
+            public async Task<bool> ShowYesNoDialogAsync(string title, string message) { await Show(message); return Answer; }
             public void ShowDecisionDialog(string title, string message, DialogChoice firstChoice, DialogChoice secondChoice) => Choose(message, secondChoice);
             public void ShowDecisionAlert(string title, string message, DialogChoice firstChoice) => Choose(message, firstChoice);
             public Task<DialogChoice> ShowDecisionDialogAsync(string title, string message, DialogChoice negativeOption, DialogChoice positiveOption) => Task.FromResult(Choose(message, positiveOption));

@@ -72,6 +72,21 @@ namespace Enterprise.Tests.Core.AreaE
             Assert.True(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(copy.Data.Guid));
         }
 
+        [Fact]
+        public async Task ADateThatNoSeriesServes_TheSeriesDownloadDeclined_KeepsTheDateAndClosesTheNewInvoice()
+        {
+            var invoice = await OpenNewInvoice();
+            var date = invoice.Data.Date;
+
+            CoreProgram.User.Answer = false; // the server does not answer: no retry
+            try { await invoice.HeaderViewModel.SetDateAsync(date.AddYears(3)); }
+            finally { CoreProgram.User.Answer = true; }
+
+            Assert.Equal(date, invoice.Data.Date);
+            Assert.DoesNotContain(invoice, CoreProgram.Screen.Shown);
+            Assert.False(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(invoice.Data.Guid));
+        }
+
         private static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
