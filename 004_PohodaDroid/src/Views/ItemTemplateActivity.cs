@@ -88,8 +88,8 @@ namespace Pohoda.Droid.Views
                 fragments.Add(new MvxFragmentPagerAdapterSingleViewModel.FragmentInfo(SharedStrings.ItemTemplateRegistrationNumbers, typeof(ItemTemplateRegistrationNumberListChildFragment), ViewModel.RegistrationNumberListChildViewModel));
             }
 
-            // Child items apply only to sets and variants; with no data yet the tab is left out.
-            if (ViewModel.Data?.Type.In(ItemTemplateTypeEnum.Set, ItemTemplateTypeEnum.Variant) == true)
+            // Child items apply only to suites and complets; with no data yet the tab is left out.
+            if (ViewModel.Data?.Type.In(ItemTemplateTypeEnum.Suite, ItemTemplateTypeEnum.Complet) == true)
             {
                 fragments.Add(new MvxFragmentPagerAdapterSingleViewModel.FragmentInfo(SharedStrings.ItemTemplateChildItems, typeof(ItemTemplateToItemTemplateListChildFragment), ViewModel.ViewModel));
             }

@@ -131,9 +131,9 @@ namespace Pohoda.Droid.Views
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
         {
-            if (item.ItemId == Resource.Id.action_mainfab && ViewModel.MainFabCommand.CanExecute())
+            if (item.ItemId == Resource.Id.action_mainfab && ViewModel.MainFabCommand.CanExecute(null))
             {
-                ViewModel.MainFabCommand.Execute();
+                ViewModel.MainFabCommand.Execute(null);
                 return true;
             }
 
@@ -174,7 +174,7 @@ namespace Pohoda.Droid.Views
         protected async void NavigateBack()
         {
             // Lets the view model finish its closing work before the activity is finished.
-            await ViewModel.OnClosed();
+            ViewModel.OnClosed();
             base.OnBackPressed();
         }
 

@@ -242,6 +242,10 @@ namespace Android.Views
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
 
+        /// <summary>The window's width and height (a size in pixels, or MatchParent/WrapContent).</summary>
+        public (int Width, int Height) Layout { get; private set; }
+        public void SetLayout(int width, int height) => Layout = (width, height);
+
         /// <summary>The content set on the window's activity; the decor view holds it.</summary>
         internal View Content { get; set; }
 

@@ -19,6 +19,7 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual string PackageName => Application.Context.PackageName;
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.System;
+        public virtual Android.Content.Res.AssetManager Assets => Android.Content.Res.AssetManager.App;
 
         public string GetString(int resId) => Resources.GetString(resId);
 

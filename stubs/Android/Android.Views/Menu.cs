@@ -21,6 +21,7 @@ namespace Android.Views
         IMenuItem SetTitle(string title);
         IMenuItem SetIcon(int iconRes);
         IMenuItem SetShowAsAction(ShowAsAction actionEnum);
+        IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum);
         IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener);
         bool IsCheckable { get; }
         bool IsChecked { get; }
@@ -35,6 +36,7 @@ namespace Android.Views
     public interface ISubMenu : IMenu
     {
         IMenuItem Item { get; }
+        ISubMenu SetIcon(int iconRes);
     }
 
     [Register("android/view/MenuItem$OnMenuItemClickListener", DoNotGenerateAcw = true)]
@@ -87,6 +89,12 @@ namespace Android.Views
         internal SubMenu(IMenuItem item) { Item = item; }
 
         public IMenuItem Item { get; }
+
+        public ISubMenu SetIcon(int iconRes)
+        {
+            Item.SetIcon(iconRes);
+            return this;
+        }
     }
 
     internal sealed class MenuItem : Java.Lang.Object, IMenuItem
@@ -109,6 +117,7 @@ namespace Android.Views
         public IMenuItem SetTitle(string title) { TitleFormatted = title; return this; }
         public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
         public IMenuItem SetShowAsAction(ShowAsAction actionEnum) => this;
+        public IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum) => this;
         public IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener) { Listener = menuItemClickListener; return this; }
         public bool IsCheckable { get; private set; }
         public bool IsChecked { get; private set; }

@@ -13,7 +13,6 @@ using Pohoda.Core.ViewModels.Documents.CashTransactions.ExpenseCashTransaction;
 using Pohoda.Droid.Views.Fragments.Documents.CashTransactions.ExpenseCashTransaction;
 using Pohoda.Droid.Widgets;
 using System.Collections.Generic;
-using static MvvmCross.Binding.Bindings.Target.Construction.MvxBindingDescription;
 
 namespace Pohoda.Droid.Views.Documents
 {

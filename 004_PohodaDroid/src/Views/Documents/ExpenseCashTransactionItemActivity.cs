@@ -10,7 +10,6 @@ using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.CashTransactions.ExpenseCashTransaction;
 using Pohoda.Droid.Views.Fragments.Documents.CashTransactions.ExpenseCashTransaction;
 using Pohoda.Droid.Widgets;
-using static MvvmCross.Binding.Bindings.Target.Construction.MvxBindingDescription;
 
 namespace Pohoda.Droid.Views.Documents
 {

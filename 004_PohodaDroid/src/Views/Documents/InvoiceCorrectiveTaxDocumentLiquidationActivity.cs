@@ -13,7 +13,6 @@ using Pohoda.Core.DataModels.Liquidations;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
 using Pohoda.Droid.Widgets;
-using static MvvmCross.Binding.Bindings.Target.Construction.MvxBindingDescription;
 
 namespace Pohoda.Droid.Views.Documents
 {

@@ -16,7 +16,7 @@ using Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 using Android.Animation;
 using Android.Runtime;
 using Android.Views;
-using static Velsara.Common.Constants.Enums;
+using Velsara.Common.Constants.Enums;
 
 namespace Pohoda.Droid.Views.Documents
 {

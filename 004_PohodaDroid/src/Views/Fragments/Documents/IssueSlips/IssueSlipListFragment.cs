@@ -1,5 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.IssueSlips;
 
+using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Android.Views;
 using Pohoda.Core;
 using Pohoda.Core.Constants;

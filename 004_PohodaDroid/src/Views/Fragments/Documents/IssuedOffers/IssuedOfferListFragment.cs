@@ -1,5 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.IssuedOffers;
 
+using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.IssuedOffers;
 using Android.Runtime;

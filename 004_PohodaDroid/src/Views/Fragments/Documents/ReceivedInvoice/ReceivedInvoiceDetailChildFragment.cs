@@ -1,7 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
 
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

@@ -1,5 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedInvoice;
 
+using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
 using Android.Runtime;

@@ -1,5 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.ReceivedOrders;
 
+using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.Documents.ReceivedOrders;
 using Android.Runtime;

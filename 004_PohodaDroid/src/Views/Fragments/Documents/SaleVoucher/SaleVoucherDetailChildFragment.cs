@@ -1,7 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
-using Pohoda.Droid.Views.Fragments.Base;
 using Android.Runtime;
 
 /// <summary>

@@ -1,5 +1,6 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.SaleVoucher;
 
+using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Android.Views;
 using Pohoda.Core.Util;
 using Pohoda.Core.ViewModels;
