@@ -7,6 +7,8 @@ using MvvmCross;
 using MvvmCross.Plugin.Messenger;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.EntityService;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Filters;
 using Pohoda.Core.Filters.AgendaFilterModels;
@@ -60,6 +62,25 @@ namespace Enterprise.Tests.Core.AreaC
 
             var rows = await Mvx.IoCProvider.Resolve<RegistrationNumberTransferService>().LoadRegistrationNumberTransferGridRowAsync(filter, CancellationToken.None);
             Assert.Equal(new[] { "SN 50% A" }, rows.Select(r => r.Name));
+        }
+
+        [Fact]
+        public async Task IssuedInvoiceList_FilteredByAmount_KeepsTotalsWithinBothBoundsInclusive()
+        {
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            foreach (var (number, total) in new[] { ("FA-C-1000", 1000m), ("FA-C-1500", 1500m), ("FA-C-2000", 2000m), ("FA-C-2500", 2500m) })
+            {
+                connection.Insert(new IssuedInvoice { Guid = Guid.NewGuid(), DocumentNumber = number, Date = DateTime.Today, TotalPriceWithVAT = total, TotalPriceInForeignCurrency = total, CompanyName = "Amount filter" });
+            }
+
+            // The issued invoice list's filter, as its filter screen sets an amount range.
+            var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
+            filter.AmountFromToFilterSectionModel.IsActive = true;
+            filter.AmountFromToFilterSectionModel.AmountFrom = 1000m;
+            filter.AmountFromToFilterSectionModel.AmountTo = 2000m;
+            var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<IssuedInvoice>>().LoadGridDataAsync(filter, CancellationToken.None);
+
+            Assert.Equal(new[] { "FA-C-1000", "FA-C-1500", "FA-C-2000" }, rows.Where(r => r.CompanyName == "Amount filter").Select(r => r.DocumentNumber).OrderBy(n => n));
         }
 
         [Fact]
