@@ -155,6 +155,9 @@ namespace Enterprise.Tests.Core
             await companies.InitializeCompanyMemorySession(UserGuid, CompanyGuid, false);
         }
 
+        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand).</summary>
+        public static Task Tap(System.Windows.Input.ICommand command) => ((MvvmCross.Commands.IMvxAsyncCommand)command).ExecuteAsync();
+
         /// <summary>Saves rows as the synchronization stores what the server sends.</summary>
         public void Save<T>(params T[] entities) => Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.InsertAll(entities);
 

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using MvvmCross;
-using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using Pohoda.Core;
 using Pohoda.Core.EntityService.Services;
@@ -17,12 +16,12 @@ namespace Enterprise.Tests.Core.AreaE
         public async Task ANewPartnerIsSaved_ASecondOneWithItsNumberIsRefusedWithTheNumberMessage()
         {
             var first = await OpenNewPartner("BP-0001", "Alpha s.r.o.");
-            await ((MvxAsyncCommand)first.MainFabCommand).ExecuteAsync();
+            await CoreProgram.Tap(first.MainFabCommand);
             Assert.False(first.IsInEditMode);
             Assert.Equal("Alpha s.r.o.", (await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(first.Data.Guid)).CompanyName);
 
             var second = await OpenNewPartner("BP-0001", "Beta a.s.");
-            await ((MvxAsyncCommand)second.MainFabCommand).ExecuteAsync();
+            await CoreProgram.Tap(second.MainFabCommand);
 
             Assert.Equal(SharedStrings.BusinessPartnerValidationNumber, second.Errors[nameof(second.Data.Number)]);
             Assert.True(second.IsInEditMode);

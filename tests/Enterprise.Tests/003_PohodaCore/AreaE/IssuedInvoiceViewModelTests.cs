@@ -28,7 +28,7 @@ namespace Enterprise.Tests.Core.AreaE
             invoice.Data.Text = "Invoice for consulting";
             await AddItem(invoice, "Consulting", 2m, 100m);
             await AddItem(invoice, "Travel", 1m, 50m);
-            await invoice.MainFabActionAsync();
+            await CoreProgram.Tap(invoice.MainFabCommand);
 
             var saved = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetDocumentWithItemsAsync(invoice.Data.Guid, default);
             Assert.Equal(number, saved.DocumentNumber);
@@ -44,7 +44,7 @@ namespace Enterprise.Tests.Core.AreaE
             await AddItem(invoice, "Consulting", 1m, 100m);
             invoice.Data.Text = "";
 
-            await invoice.MainFabActionAsync();
+            await CoreProgram.Tap(invoice.MainFabCommand);
 
             Assert.Equal(string.Format(SharedStrings.FieldRequiredValidation, SharedStrings.DocHeaderText), invoice.Errors[nameof(invoice.Data.Text)]);
             Assert.True(invoice.IsInEditMode);
@@ -57,7 +57,7 @@ namespace Enterprise.Tests.Core.AreaE
             var invoice = await OpenNewInvoice();
             invoice.Data.Text = "Invoice for consulting";
             await AddItem(invoice, "Consulting", 3m, 100m);
-            await invoice.MainFabActionAsync();
+            await CoreProgram.Tap(invoice.MainFabCommand);
 
             var menu = await invoice.ActionMenuProvider.GetEntityActionMenuHolder(invoice.Data);
             await menu.Actions.Single(action => action.Name == SharedStrings.ListItemActionCopy).Action();
@@ -101,7 +101,7 @@ namespace Enterprise.Tests.Core.AreaE
             item.Data.Text = text;
             item.Data.Quantity = quantity;
             item.UnitPrice = unitPrice;
-            await item.MainFabActionAsync();
+            await CoreProgram.Tap(item.MainFabCommand);
         }
     }
 }

@@ -28,9 +28,9 @@ namespace Enterprise.Tests.Core.AreaE
             item.Data.Text = "Deposit";
             item.Data.Quantity = 1m;
             item.UnitPrice = 99.9m;
-            await item.MainFabActionAsync();
+            await CoreProgram.Tap(item.MainFabCommand);
 
-            await receipt.MainFabActionAsync();
+            await CoreProgram.Tap(receipt.MainFabCommand);
 
             var saved = await Mvx.IoCProvider.Resolve<ReceiptCashTransactionService>().GetDocumentWithItemsAsync(receipt.Data.Guid, default);
             Assert.Equal((CoreProgram.CashRegisterGuid, series.GetNextDocumentNumber()), (saved.CashRegisterGuid, saved.DocumentNumber));

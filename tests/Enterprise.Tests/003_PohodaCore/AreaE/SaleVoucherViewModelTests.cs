@@ -29,9 +29,9 @@ namespace Enterprise.Tests.Core.AreaE
             item.Data.Text = "Coffee";
             item.Data.Quantity = 3m;
             item.UnitPrice = 40m;
-            await item.MainFabActionAsync();
+            await CoreProgram.Tap(item.MainFabCommand);
 
-            await voucher.MainFabActionAsync();
+            await CoreProgram.Tap(voucher.MainFabCommand);
 
             var saved = await Mvx.IoCProvider.Resolve<SaleVoucherService>().GetDocumentWithItemsAsync(voucher.Data.Guid, default);
             Assert.Equal(number, saved.DocumentNumber);
