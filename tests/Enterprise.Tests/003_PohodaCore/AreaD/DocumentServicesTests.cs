@@ -21,6 +21,7 @@ using Pohoda.Core.Print.Pdf.ReportInfos;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
+using Pohoda.Core.Services.DocumentExchangeRateServices;
 using Pohoda.Core.Services.Isdoc.Generators;
 using Velsara.Common.Constants.Enums;
 using Xunit;
@@ -168,6 +169,31 @@ namespace Enterprise.Tests.Core.AreaD
             Assert.Equal(new[] { 1000m, 3000m }, subtotals.Select(t => Amount(t.Element(Isdoc + "TaxableAmount"))));
             Assert.Equal(750m, Amount(root.Element(Isdoc + "TaxTotal").Element(Isdoc + "TaxAmount")));
             Assert.Equal(4750m, Amount(root.Element(Isdoc + "LegalMonetaryTotal").Element(Isdoc + "PayableAmount")));
+        }
+
+        [Fact]
+        public async Task AnInvoiceInEurosDatedOnASunday_TakesTheRateListOfTheFridayBefore()
+        {
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            var euro = new Currency { Guid = Guid.NewGuid(), Code = "EUR", Name = "Euro", Symbol = "€" };
+            connection.Insert(euro);
+            DateTime sunday = DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek);
+            foreach (var (date, rate) in new[] { (sunday.AddDays(-3), 24.90m), (sunday.AddDays(-2), 25.10m), (sunday.AddDays(1), 25.50m) })
+            {
+                // The rate lists of the national bank, as the synchronization stores them.
+                var set = new ExchangeRateSet { Guid = Guid.NewGuid(), Date = date };
+                connection.Insert(set);
+                connection.Insert(new CurrencyExchangeRateItem { Guid = Guid.NewGuid(), ExchangeRateSetGuid = set.Guid, CurrencyGuid = euro.Guid, Quantity = 1, ExchangeRate = rate });
+            }
+
+            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Zboží", 1m, 100m, VatRateTypeEnum.High));
+            invoice.Date = sunday;
+            invoice.DateTax = sunday;
+            invoice.CurrencyGuid = euro.Guid;
+            await Mvx.IoCProvider.Resolve<IDocumentExchangeRateService<IssuedInvoice>>().LoadDocumentExchangeRate(invoice);
+
+            Assert.Equal(25.10m, invoice.ExchangeRate);
+            Assert.Equal(1, invoice.ExchangeRateQuantity);
         }
 
         [Fact]
