@@ -87,14 +87,14 @@ namespace Enterprise.Tests.Core.AreaE
             Assert.False(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(invoice.Data.Guid));
         }
 
-        private static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
+        internal static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
             return await CoreProgram.Screen.Top<IssuedInvoiceViewModel>();
         }
 
         /// <summary>The item screen opened from the invoice, filled and confirmed.</summary>
-        private static async Task AddItem(IssuedInvoiceViewModel invoice, string text, decimal quantity, decimal unitPrice)
+        internal static async Task AddItem(IssuedInvoiceViewModel invoice, string text, decimal quantity, decimal unitPrice)
         {
             invoice.NewItemCommand.Execute(null);
             var item = await CoreProgram.Screen.Top<IssuedInvoiceItemViewModel>();

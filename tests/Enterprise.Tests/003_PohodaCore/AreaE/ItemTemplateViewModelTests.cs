@@ -16,6 +16,8 @@ namespace Enterprise.Tests.Core.AreaE
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ItemTemplateViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
             var itemTemplate = await CoreProgram.Screen.Top<ItemTemplateViewModel>();
+            for (var wait = 0; itemTemplate.VatRate == null && wait < 250; wait++)
+                await Task.Delay(20); // the screen shows its VAT rate once the rates are read
             itemTemplate.Data.Code = "COFFEE-1";
             itemTemplate.Data.Name = "Coffee beans 1 kg";
             itemTemplate.Data.UnitPrice = 400m;
