@@ -4,11 +4,14 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Ares.PCL;
+using MvvmCross;
+using Pohoda.Core;
 using Pohoda.Core.Services;
 using Xunit;
 
 namespace Enterprise.Tests.Core.AreaD
 {
+    [Collection(CoreProgramCollection.Name)]
     public class BusinessPartnerAresTests
     {
         // The register answers with one element a line.
@@ -30,8 +33,8 @@ namespace Enterprise.Tests.Core.AreaD
  </are:Odpoved>
 </are:Ares_odpovedi>";
 
-        [Fact]
-        public async Task RegisterAnswer_FillsThePartnerFields()
+        /// <summary>Points the register's address at a listener on this machine that gives one answer; returns the query it was asked.</summary>
+        private static async Task<(T result, string query)> AskTheRegister<T>(string answer, Func<Task<T>> ask)
         {
             int port = FreePort();
             string requestedQuery = null;
@@ -42,7 +45,7 @@ namespace Enterprise.Tests.Core.AreaD
             {
                 HttpListenerContext context = await listener.GetContextAsync();
                 requestedQuery = context.Request.Url.Query;
-                byte[] body = Encoding.UTF8.GetBytes(AresAnswer);
+                byte[] body = Encoding.UTF8.GetBytes(answer);
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 await context.Response.OutputStream.WriteAsync(body);
                 context.Response.Close();
@@ -52,23 +55,44 @@ namespace Enterprise.Tests.Core.AreaD
             AresService.BasicDataUrl = $"http://127.0.0.1:{port}/ares";
             try
             {
-                var partners = await new BusinessPartnerExternalDataCzService().GetSubjectExternalSystemDataList("25596641", null);
+                T result = await ask();
                 await serving;
-
-                Assert.Equal("?ico=25596641", requestedQuery);
-                var partner = Assert.Single(partners);
-                Assert.Equal("25596641", partner.Cin);
-                Assert.Equal("CZ25596641", partner.Tin);
-                Assert.Equal("Testovací firma s.r.o.", partner.Name);
-                Assert.Equal("Hlavní", partner.Street);
-                Assert.Equal("1200/5a", partner.StreetNumber);
-                Assert.Equal("11000", partner.PostalCode);
-                Assert.Equal("Praha", partner.Municipality);
+                return (result, requestedQuery);
             }
             finally
             {
                 AresService.BasicDataUrl = previousUrl;
             }
+        }
+
+        private static IBusinessPartnerExternalDataService Register => Mvx.IoCProvider.Resolve<IBusinessPartnerExternalDataService>();
+
+        [Fact]
+        public async Task RegisterAnswer_FillsThePartnerFields()
+        {
+            var (partners, query) = await AskTheRegister(AresAnswer, () => Register.GetSubjectExternalSystemDataList("25596641", null));
+
+            Assert.Equal("?ico=25596641", query);
+            var partner = Assert.Single(partners);
+            Assert.Equal("25596641", partner.Cin);
+            Assert.Equal("CZ25596641", partner.Tin);
+            Assert.Equal("Testovací firma s.r.o.", partner.Name);
+            Assert.Equal("Hlavní", partner.Street);
+            Assert.Equal("1200/5a", partner.StreetNumber);
+            Assert.Equal("11000", partner.PostalCode);
+            Assert.Equal("Praha", partner.Municipality);
+        }
+
+        [Fact]
+        public async Task ASubjectTheRegisterDoesNotKnow_IsReportedToTheUserAsNotFound()
+        {
+            CoreProgram.User.Messages.Clear();
+            const string noSubject = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<are:Ares_odpovedi xmlns:are=\"urn:test:ares\">\n <are:Odpoved>\n  <are:Pocet_zaznamu>0</are:Pocet_zaznamu>\n </are:Odpoved>\n</are:Ares_odpovedi>";
+
+            var (partners, _) = await AskTheRegister(noSubject, () => Register.GetSubjectExternalSystemDataList("12345679", null));
+
+            Assert.Null(partners);
+            Assert.Equal(new[] { SharedStrings.AresNotFound }, CoreProgram.User.Messages);
         }
 
         private static int FreePort()
