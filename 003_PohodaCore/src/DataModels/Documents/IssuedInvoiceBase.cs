@@ -19,7 +19,7 @@ namespace Pohoda.Core.DataModels.Documents
   /// </summary>
   /// <typeparam name="TDocumentItem">Konkrétní typ položky, která se bude ukládat do kolekce položek documentu Faktury vystavené.</typeparam>
   [Table(TableName)]
-  public class IssuedInvoiceBase<TDocumentItem> : InvoiceBase<TDocumentItem>, IIssuedInvoice, IDocumentSymbols, IDateAccountingSupport
+  public class IssuedInvoiceBase<TDocumentItem> : InvoiceBase<TDocumentItem>, IIssuedInvoice, IDocumentSymbols, IDateAccountingSupport, IBankAccountSupport
     where TDocumentItem : IssuedInvoiceItemBase, new()
   {
     /// <summary>

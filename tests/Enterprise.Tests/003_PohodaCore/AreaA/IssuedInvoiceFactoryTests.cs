@@ -75,6 +75,47 @@ namespace Enterprise.Tests.PohodaCore.AreaA
             Assert.Contains(nameof(IssuedInvoice.DateDue), invalid);
         }
 
+        [Fact]
+        public async Task AnInvoicePaidInCashTakesTheCompanysRegister_AndIsRefusedWithoutARegister_OrAnAccountWhenPaidByTransfer_InUseOnItsDate()
+        {
+            var session = App.Session;
+            var register = new CashRegister { Guid = Guid.NewGuid(), Name = "Till", IsOffered = true };
+            var cancelledRegister = new CashRegister { Guid = Guid.NewGuid(), Name = "Old till", IsOffered = true, CancelationDate = DateTime.Today };
+            var account = new BankAccount { Guid = Guid.NewGuid(), Name = "Account", IsOffered = true };
+            var cancelledAccount = new BankAccount { Guid = Guid.NewGuid(), Name = "Old account", IsOffered = true, CancelationDate = DateTime.Today };
+            session.CashRegisters.Add(register);
+            session.CashRegisters.Add(cancelledRegister);
+            session.BankAccounts.Add(account);
+            session.BankAccounts.Add(cancelledAccount);
+            try
+            {
+                var paidInCash = await WithCompanyDefaults(cash, () => new IssuedInvoiceFactory().Instantiate());
+                var paidByTransfer = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+                Assert.Equal(session.Company.DefaultCashRegisterGuid, paidInCash.CashRegisterGuid);
+                Assert.Null(paidByTransfer.CashRegisterGuid);
+                Assert.DoesNotContain(nameof(IssuedInvoice.BankAccountGuid), InvalidMembers(paidInCash));
+                Assert.DoesNotContain(nameof(IssuedInvoice.CashRegisterGuid), InvalidMembers(paidByTransfer));
+
+                foreach (var (registerGuid, accountGuid) in new Guid?[] { null, cancelledRegister.Guid }.Zip(new Guid?[] { null, cancelledAccount.Guid }))
+                {
+                    (paidInCash.CashRegisterGuid, paidByTransfer.BankAccountGuid) = (registerGuid, accountGuid);
+                    Assert.Contains(nameof(IssuedInvoice.CashRegisterGuid), InvalidMembers(paidInCash));
+                    Assert.Contains(nameof(IssuedInvoice.BankAccountGuid), InvalidMembers(paidByTransfer));
+                }
+
+                (paidInCash.CashRegisterGuid, paidByTransfer.BankAccountGuid) = (register.Guid, account.Guid);
+                Assert.DoesNotContain(nameof(IssuedInvoice.CashRegisterGuid), InvalidMembers(paidInCash));
+                Assert.DoesNotContain(nameof(IssuedInvoice.BankAccountGuid), InvalidMembers(paidByTransfer));
+            }
+            finally
+            {
+                session.CashRegisters.Remove(register);
+                session.CashRegisters.Remove(cancelledRegister);
+                session.BankAccounts.Remove(account);
+                session.BankAccounts.Remove(cancelledAccount);
+            }
+        }
+
         /// <summary>Runs the call with the company's invoice settings as the server sends them, then puts the session's back.</summary>
         private static async Task<T> WithCompanyDefaults<T>(PaymentType defaultPaymentType, Func<Task<T>> call)
         {
