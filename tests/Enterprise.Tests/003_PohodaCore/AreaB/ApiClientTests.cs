@@ -7,6 +7,7 @@ using Pohoda.Core.Api.Core;
 using Pohoda.Core.Api.SyncableEntities;
 using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
+using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.Services;
 using ServiceStack;
 using Enterprise.Tests.Core;
@@ -50,17 +51,19 @@ namespace Enterprise.Tests.PohodaCore.AreaB
         }
 
         [Fact]
-        public async Task ListsAreAskedWithTheirParametersInTheQuery_ADeleteNamesTheGuidInItsRoute()
+        public async Task ListsAreAskedWithTheirParametersInTheQuery_GuidListsArePostedInTheBody_ADeleteNamesTheGuidInItsRoute()
         {
-            reply = request => (200, request.Path == "/businesspartner/deleted" ? "[\"" + Guid.Empty + "\"]" : "[]");
+            reply = request => (200, request.Path == "/businesspartner/deleted" ? "[\"" + Guid.Empty + "\"]" : request.Method == "POST" ? "{\"EntityList\":[]}" : "[]");
             var partnerGuid = Guid.NewGuid();
 
             var changes = await Client.GetModifiedEntityList(new DateTimeOffset(2026, 5, 1, 0, 0, 0, TimeSpan.Zero), 500, 1000);
             var deletes = await Client.GetDeletedEntityList(null);
+            var vouchers = await Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<SaleVoucher>>().GetEntityListByGuids(new[] { partnerGuid });
             var delete = await Client.DeleteEntity(partnerGuid);
 
-            Assert.True(changes.IsSuccess && deletes.IsSuccess && delete.IsSuccess);
+            Assert.True(changes.IsSuccess && deletes.IsSuccess && vouchers.IsSuccess && delete.IsSuccess);
             Assert.Equal(Guid.Empty, Assert.Single(deletes.Data));
+            Assert.Empty(vouchers.Data.EntityList);
             Assert.Collection(server.Requests,
                 get =>
                 {
@@ -70,6 +73,11 @@ namespace Enterprise.Tests.PohodaCore.AreaB
                     Assert.Contains("Skip=1000", get.Query);
                 },
                 get => Assert.Equal("GET /businesspartner/deleted", get.ToString()),
+                post =>
+                {
+                    Assert.Equal("POST /salevoucher/list", post.ToString());
+                    Assert.Contains("\"EntityGuidList\":[\"" + partnerGuid.ToString("N"), post.Body.Replace("-", string.Empty));
+                },
                 delete => Assert.Equal($"DELETE /businesspartner/{partnerGuid.ToString("N")}", delete.Method + " " + delete.Path.Replace("-", string.Empty)));
         }
 
