@@ -84,6 +84,26 @@ namespace Enterprise.Tests.Core.AreaC
         }
 
         [Fact]
+        public async Task IssuedInvoiceList_FilteredByOneIssueDay_KeepsTheInvoicesOfThatDayOnly()
+        {
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            DateTime day = DateTime.Today.AddDays(-5);
+            foreach (var (number, date) in new[] { ("FA-D-1", day.AddDays(-1).AddHours(23)), ("FA-D-2", day), ("FA-D-3", day.AddHours(18)), ("FA-D-4", day.AddDays(1)) })
+            {
+                connection.Insert(new IssuedInvoice { Guid = Guid.NewGuid(), DocumentNumber = number, Date = date, CompanyName = "Date filter" });
+            }
+
+            // The issued invoice list's filter, as its filter screen sets the same day as both limits.
+            var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
+            filter.IssueDateFromToFilterSectionModel.IsActive = true;
+            filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateFrom = day;
+            filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateTo = day;
+            var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<IssuedInvoice>>().LoadGridDataAsync(filter, CancellationToken.None);
+
+            Assert.Equal(new[] { "FA-D-2", "FA-D-3" }, rows.Where(r => r.CompanyName == "Date filter").Select(r => r.DocumentNumber).OrderBy(n => n));
+        }
+
+        [Fact]
         public void ABlankSearchAddsNoCondition()
         {
             var query = Mvx.IoCProvider.Resolve<RegistrationNumberTransferAgendaFilterSqlGenerator>().GenerateQuerySql(SearchFilter("   "));
