@@ -190,7 +190,7 @@ namespace Pohoda.Droid.Views
 				}
 			}
 
-			if (propertyChangedEventArgs.PropertyName.Equals(nameof(DocumentViewModelBase<TDocument, TDocumentItem, TDocumentViewModel, TNumericalSeries, TDocumentFactory, TDocumentItemViewModel>.Items)))
+			if (propertyChangedEventArgs.PropertyName.Equals(nameof(Document<TDocumentItem>.Items)))
 			{
 				// The fragments are rebuilt only when the VAT permission computed from the items
 				// differs from the stored one, after which the stored value is updated.
@@ -221,7 +221,7 @@ namespace Pohoda.Droid.Views
 		{
 			// Assumes the pager adapter was created by AttachFragments; errors keyed to Items are
 			// routed to the fragment that shows them.
-			await ((MvxFragmentPagerAdapterSingleViewModel)ViewPager.Adapter).CheckFragmentsForErrors(ViewPager, ViewModel.Errors, nameof(ViewModel.Items));
+			await ((MvxFragmentPagerAdapterSingleViewModel)ViewPager.Adapter).CheckFragmentsForErrors(ViewPager, ViewModel.Errors, nameof(Document<TDocumentItem>.Items));
 		}
 
 		#endregion

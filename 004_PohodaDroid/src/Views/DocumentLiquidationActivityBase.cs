@@ -5,6 +5,7 @@ using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.InitParameters;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Widgets;
+using Velsara.Common.Constants.Enums;
 
 namespace Pohoda.Droid.Views
 {
@@ -54,7 +55,7 @@ namespace Pohoda.Droid.Views
             // While Data is null the record counts as its own, so the note follows isEnabled
             // alone.
             if (ViewModel.Data != null)
-                isFromOtherDocument = ViewModel.Data.LiquidationOrigin != DocumentLiquidationOriginEnum.IdOrigin;
+                isFromOtherDocument = ViewModel.Data.LiquidationOrigin != LiquidationOriginEnum.ZAKLADNI_DOKLAD;
 
             Note.Enabled = isEnabled && !isFromOtherDocument;
         }

@@ -25,6 +25,12 @@ public abstract class DocumentWithLiquidationActivityBase<TDocument, TDocumentIt
     where TLiquidation : Liquidation, new()
     where TLiquidationViewModel : DocumentLiquidationViewModelBase<TDocument, TDocumentItem, TLiquidation>
 {
+    // The tabs' order (header, payment, detail, items, VAT when allowed, note, liquidations):
+    // without VAT the liquidations come fifth; with VAT the payment buttons show on the VAT tab.
+    protected const int TabDocumentItemsIndex = 3;
+    protected const int TabVatIndex = 4;
+    protected const int TabLiquidationIndex = 5;
+
     protected FloatingActionButton FabLiq;
 
     protected FloatingActionMenu FabLiqMenu;

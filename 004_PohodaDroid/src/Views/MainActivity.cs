@@ -19,6 +19,7 @@ using Pohoda.Core.ViewModels;
 using Pohoda.Core.ViewModels.About;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Core.ViewModels.Settings;
+using Pohoda.Core.ViewModels.Hardware;
 using Pohoda.Droid.Helpers;
 using Pohoda.Droid.Views.Fragments;
 using Pohoda.Droid.Views.Fragments.Hardware;
@@ -67,7 +68,7 @@ namespace Pohoda.Droid.Views
             // Receivers must be registered before the printer scan, because the scan passes
             // PermissionReceiver, which is null until registration creates it.
             RegisterBroadcastReceivers();
-            DroidPrintHelper.FindUsbPrinters(this, PermissionReceiver);
+            DroidPrintHelper.FindUsbPrinters(this, PermissionReceiver, invokePostAction: false);
 
             DrawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawerLayout);
         }
@@ -216,7 +217,7 @@ namespace Pohoda.Droid.Views
                         appStart.OnAppClosed();
                     }
                 },
-                message: SharedStrings.CloseApplication);
+                title: null, text: SharedStrings.CloseApplication);
             }
         }
 

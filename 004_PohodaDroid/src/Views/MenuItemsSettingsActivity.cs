@@ -58,17 +58,17 @@ namespace Pohoda.Droid.Views
             if (item.ItemId == Resource.Id.reset)
             {
                 // Reset is allowed under the same condition as save, SaveCommand.CanExecute.
-                if (ViewModel.SaveCommand.CanExecute())
+                if (ViewModel.SaveCommand.CanExecute(null))
                 {
-                    ViewModel.SetDefaultCommand.Execute();
+                    ViewModel.SetDefaultCommand.Execute(null);
                     return true;
                 }
             }
             else if (item.ItemId == Resource.Id.save)
             {
-                if (ViewModel.SaveCommand.CanExecute())
+                if (ViewModel.SaveCommand.CanExecute(null))
                 {
-                    ViewModel.SaveCommand.Execute();
+                    ViewModel.SaveCommand.Execute(null);
                     return true;
                 }
             }

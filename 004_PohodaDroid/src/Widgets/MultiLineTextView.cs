@@ -30,6 +30,9 @@ namespace Pohoda.Droid.Widgets
 
 		public bool IsNewLineEnabled { get; set; }
 
+		/// <summary>The error shown on the field goes as soon as its text is changed.</summary>
+		public void EnableClearErrorOnTextChange() => TextChanged += (sender, e) => Error = null;
+
 		public bool IsAlphanumeric
 		{
 			get => isAlphanumeric;

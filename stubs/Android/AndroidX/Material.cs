@@ -94,7 +94,7 @@ namespace Google.Android.Material.Tabs
         public TabLayoutMediator(TabLayout tabLayout, AndroidX.ViewPager2.Widget.ViewPager2 viewPager, ITabConfigurationStrategy tabConfigurationStrategy)
             : this(tabLayout, viewPager, true, true, tabConfigurationStrategy) { }
 
-        public TabLayoutMediator(TabLayout tabLayout, AndroidX.ViewPager2.Widget.ViewPager2 viewPager, bool autoRefresh, bool smoothScroll, ITabConfigurationStrategy tabConfigurationStrategy)
+        public TabLayoutMediator(TabLayout tabLayout, AndroidX.ViewPager2.Widget.ViewPager2 viewPager, bool attachLazily, bool autoRefresh, ITabConfigurationStrategy tabConfigurationStrategy)
         {
             this.tabLayout = tabLayout;
             this.viewPager = viewPager;

@@ -25,6 +25,7 @@ using Pohoda.Core.Services;
 using Pohoda.Core.Util;
 using Pohoda.Core.View;
 using Pohoda.Core.ViewModels;
+using static Pohoda.Core.ViewModels.Messaging.AppMessages;
 using Pohoda.Droid.Constants;
 using Pohoda.Droid.Converters;
 using Pohoda.Droid.Helpers;

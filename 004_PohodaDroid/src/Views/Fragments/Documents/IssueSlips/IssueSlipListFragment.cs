@@ -1,6 +1,7 @@
 namespace Pohoda.Droid.Views.Fragments.Documents.IssueSlips;
 
 using MvvmCross.Platforms.Android.Presenters.Attributes;
+using System.Collections.Generic;
 using Android.Views;
 using Pohoda.Core;
 using Pohoda.Core.Constants;
