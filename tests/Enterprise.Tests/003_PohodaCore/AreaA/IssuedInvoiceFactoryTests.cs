@@ -9,8 +9,10 @@ using Pohoda.Core;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.Helpers;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
+using Velsara.Common.Constants.Enums;
 using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaA
@@ -21,8 +23,11 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         private readonly PaymentType transfer = new PaymentType { Guid = Guid.NewGuid(), Name = "Bank transfer", GeneralPaymentTypeCode = "transfer", IsUsedInOtherAgendas = true };
         private readonly PaymentType cash = new PaymentType { Guid = Guid.NewGuid(), Name = "Cash", GeneralPaymentTypeCode = "cash", IsUsedInOtherAgendas = true };
 
+        private readonly CoreProgram program;
+
         public IssuedInvoiceFactoryTests(CoreProgram program)
         {
+            this.program = program;
             // The company's payment types as the synchronization saves them, then reloaded into the session.
             program.Save(transfer, cash);
             Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().ReloadSessionPaymentTypes().GetAwaiter().GetResult();
@@ -58,6 +63,31 @@ namespace Enterprise.Tests.PohodaCore.AreaA
 
             Assert.Equal(cash.Guid, invoice.PaymentTypeGuid);
             Assert.Equal(invoice.Date, invoice.DateDue);
+        }
+
+        [Fact]
+        public async Task APartnersOwnDueDaysWinOverTheCompanys_ExceptOnACashInvoiceForAPartnerWhoDoesNotPayInCash()
+        {
+            var today = DateTime.Today;
+            var payingByTransfer = new BusinessPartner { Guid = Guid.NewGuid(), CompanyName = "Transfer a.s.", City = "Brno", Country = "CZ", DueDateLimit = 30, PaymentTypeGuid = transfer.Guid };
+            var payingInCash = new BusinessPartner { Guid = Guid.NewGuid(), CompanyName = "Cash a.s.", City = "Brno", Country = "CZ", DueDateLimit = 7, PaymentTypeGuid = cash.Guid };
+            program.Save(payingByTransfer, payingInCash);
+
+            Task<DateTime> DueDate(BusinessPartner partner, PaymentType paymentType) =>
+                DocumentHelper.GetDueDate(today, null, DocumentTypeEnum.IssuedInvoice, partner.Guid, paymentType.Guid);
+
+            try
+            {
+                Assert.Equal(today.AddDays(30), await DueDate(payingByTransfer, transfer));
+                Assert.Equal(today, await DueDate(payingByTransfer, cash));
+                Assert.Equal(today.AddDays(7), await DueDate(payingInCash, cash));
+            }
+            finally
+            {
+                var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+                connection.Delete<BusinessPartner>(payingByTransfer.Guid);
+                connection.Delete<BusinessPartner>(payingInCash.Guid);
+            }
         }
 
         [Fact]
