@@ -68,6 +68,7 @@ namespace Enterprise.Tests.Core.AreaD
             invoice.City = "Praha";
             invoice.ZIP = "11000";
             invoice.PaymentTypeGuid = paymentType;
+            invoice.CurrencyGuid = App.Session.HomeCurrency.Guid; // the header screen's currency for a new document
             foreach (var (text, quantity, unitPrice, rate) in lines)
             {
                 var item = factory.GetItemFactory().Instantiate(invoice.Guid);
@@ -196,26 +197,37 @@ namespace Enterprise.Tests.Core.AreaD
             Assert.Equal(1, invoice.ExchangeRateQuantity);
         }
 
-        [Fact]
-        public async Task SaleVoucherReceipt_GoesToTheNetworkPrinterWithItemsAndTotal()
+        /// <summary>A network printer on this machine, chosen in the device settings as the printer setup saves it; gives what it receives.</summary>
+        private static Task<string> SelectNetworkPrinter()
         {
             var printer = new TcpListener(IPAddress.Loopback, 0);
             printer.Start();
-            Task<byte[]> received = Task.Run(async () =>
-            {
-                using TcpClient client = await printer.AcceptTcpClientAsync();
-                using var bytes = new MemoryStream();
-                await client.GetStream().CopyToAsync(bytes);
-                return bytes.ToArray();
-            });
-
             var settings = App.Session.DeviceSettings;
             settings.SelectedPrinterName = "LAN";
             settings.SelectedPrinterPort = 2;
             settings.SelectedPrinterIp = "127.0.0.1";
             settings.SelectedPrinterTcpPort = ((IPEndPoint)printer.LocalEndpoint).Port;
             settings.IsPrintedWithoutDiacritics = true;
+            return Task.Run(async () =>
+            {
+                try
+                {
+                    using TcpClient client = await printer.AcceptTcpClientAsync();
+                    using var bytes = new MemoryStream();
+                    await client.GetStream().CopyToAsync(bytes);
+                    return Encoding.ASCII.GetString(bytes.ToArray());
+                }
+                finally
+                {
+                    printer.Stop();
+                }
+            });
+        }
 
+        [Fact]
+        public async Task SaleVoucherReceipt_GoesToTheNetworkPrinterWithItemsAndTotal()
+        {
+            Task<string> printed = SelectNetworkPrinter();
             var factory = new SaleVoucherFactory();
             SaleVoucher voucher = await factory.Instantiate();
             voucher.DocumentNumber = "PR0001";
@@ -231,13 +243,28 @@ namespace Enterprise.Tests.Core.AreaD
 
             var result = await MPohodaPrintHelper.PrintDocument(voucher);
 
-            string text = Encoding.ASCII.GetString(await received.WaitAsync(TimeSpan.FromSeconds(20)));
-            printer.Stop();
+            string text = await printed.WaitAsync(TimeSpan.FromSeconds(20));
             Assert.Same(voucher, result.Document);
             Assert.Contains("PR0001", text);
             Assert.Contains("Kava", text);
             Assert.Contains("91", text);
             Assert.Equal(91m, voucher.TotalPriceWithVAT);
+        }
+
+        [Fact]
+        public async Task IssuedInvoiceReceipt_PrintsNumberPartnerItemsAndTotal()
+        {
+            Task<string> printed = SelectNetworkPrinter();
+            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
+
+            var result = await MPohodaPrintHelper.PrintDocument(invoice);
+
+            string text = await printed.WaitAsync(TimeSpan.FromSeconds(20));
+            Assert.True(result.IsOk, result.Message);
+            Assert.Contains("FV2024001", text);
+            Assert.Contains("Odberatel a.s.", text);
+            Assert.Contains("Dubovy stul", text);
+            Assert.Matches(@"3\D?630[,.]00", text);
         }
     }
 }
