@@ -96,6 +96,14 @@ namespace Android.App
             ActivityHost.Finish(this);
         }
 
+        /// <summary>Finishes this activity and those beneath it in the task.</summary>
+        public void FinishAffinity()
+        {
+            foreach (var activity in ActivityHost.Beneath(this))
+                activity.Finish();
+            Finish();
+        }
+
         public void RunOnUiThread(Action action) => action();
     }
 

@@ -72,6 +72,18 @@ namespace Android.App
             }
         }
 
+        /// <summary>The activities of the task beneath the activity, the nearest first.</summary>
+        internal static List<Activity> Beneath(Activity activity)
+        {
+            lock (Started)
+            {
+                var index = Started.IndexOf(activity);
+                var beneath = index <= 0 ? new List<Activity>() : Started.GetRange(0, index);
+                beneath.Reverse();
+                return beneath;
+            }
+        }
+
         internal static void Finish(Activity activity)
         {
             lock (Started)
