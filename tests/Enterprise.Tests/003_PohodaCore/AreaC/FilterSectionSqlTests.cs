@@ -17,6 +17,7 @@ using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
 using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
 using Pohoda.Core.Filters.SectionSqlGenerators;
 using Pohoda.Core.Filters.SectionSqlGenerators.Params;
+using Pohoda.Core.Filters.Services;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services.Sql;
 using Velsara.Common.Extensions;
@@ -101,6 +102,33 @@ namespace Enterprise.Tests.Core.AreaC
             var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<IssuedInvoice>>().LoadGridDataAsync(filter, CancellationToken.None);
 
             Assert.Equal(new[] { "FA-D-2", "FA-D-3" }, rows.Where(r => r.CompanyName == "Date filter").Select(r => r.DocumentNumber).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task ASavedListFilter_IsTheOneTheListGetsAfterTheCompanyIsOpenedAgain()
+        {
+            var cache = Mvx.IoCProvider.Resolve<IAgendaFilterCache>();
+            var filters = Mvx.IoCProvider.Resolve<IAgendaFilterService<IssuedInvoiceAgendaFilterModel>>();
+            var original = cache.GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
+            var filter = cache.GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
+            filter.AmountFromToFilterSectionModel.IsActive = true;
+            filter.AmountFromToFilterSectionModel.AmountFrom = 100m;
+            filter.AmountFromToFilterSectionModel.AmountTo = 250.5m;
+            try
+            {
+                // What the filter screen does on confirming, then what opening the company does.
+                await filters.InsertOrUpdateAgendaFilter(filter, FilterAgendaTypeEnum.IssuedInvoice);
+                await cache.InitializeAgendaFilterByAgendaTypeDictionary();
+
+                var reopened = cache.GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
+                Assert.True(reopened.AmountFromToFilterSectionModel.IsActive);
+                Assert.Equal(100m, reopened.AmountFromToFilterSectionModel.AmountFrom);
+                Assert.Equal(250.5m, reopened.AmountFromToFilterSectionModel.AmountTo);
+            }
+            finally
+            {
+                await filters.InsertOrUpdateAgendaFilter(original, FilterAgendaTypeEnum.IssuedInvoice);
+            }
         }
 
         [Fact]
