@@ -106,7 +106,7 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         }
 
         [Fact]
-        public async Task AnInvoicePaidInCashTakesTheCompanysRegister_AndIsRefusedWithoutARegister_OrAnAccountWhenPaidByTransfer_InUseOnItsDate()
+        public async Task AnInvoiceTakesTheCompanysRegisterWhenPaidInCash_OrItsAccountByTransfer_AndIsRefusedWithoutOneInUseOnItsDate()
         {
             var session = App.Session;
             var register = new CashRegister { Guid = Guid.NewGuid(), Name = "Till", IsOffered = true };
@@ -120,9 +120,9 @@ namespace Enterprise.Tests.PohodaCore.AreaA
             try
             {
                 var paidInCash = await WithCompanyDefaults(cash, () => new IssuedInvoiceFactory().Instantiate());
-                var paidByTransfer = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+                var paidByTransfer = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate(), account.Guid);
                 Assert.Equal(session.Company.DefaultCashRegisterGuid, paidInCash.CashRegisterGuid);
-                Assert.Null(paidByTransfer.CashRegisterGuid);
+                Assert.Equal((null, account.Guid), (paidByTransfer.CashRegisterGuid, paidByTransfer.BankAccountGuid));
                 Assert.DoesNotContain(nameof(IssuedInvoice.BankAccountGuid), InvalidMembers(paidInCash));
                 Assert.DoesNotContain(nameof(IssuedInvoice.CashRegisterGuid), InvalidMembers(paidByTransfer));
 
@@ -147,18 +147,18 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         }
 
         /// <summary>Runs the call with the company's invoice settings as the server sends them, then puts the session's back.</summary>
-        private static async Task<T> WithCompanyDefaults<T>(PaymentType defaultPaymentType, Func<Task<T>> call)
+        private static async Task<T> WithCompanyDefaults<T>(PaymentType defaultPaymentType, Func<Task<T>> call, Guid? defaultBankAccountGuid = null)
         {
             var company = App.Session.Company;
-            var (paymentTypeGuid, symConst, text) = (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText);
-            (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText) = (defaultPaymentType.Guid, "0308", "We invoice you for");
+            var (paymentTypeGuid, bankAccountGuid, symConst, text) = (company.DefaultPaymentTypeGuid, company.DefaultBankAccountGuid, company.InvSymConst, company.InvText);
+            (company.DefaultPaymentTypeGuid, company.DefaultBankAccountGuid, company.InvSymConst, company.InvText) = (defaultPaymentType.Guid, defaultBankAccountGuid, "0308", "We invoice you for");
             try
             {
                 return await call();
             }
             finally
             {
-                (company.DefaultPaymentTypeGuid, company.InvSymConst, company.InvText) = (paymentTypeGuid, symConst, text);
+                (company.DefaultPaymentTypeGuid, company.DefaultBankAccountGuid, company.InvSymConst, company.InvText) = (paymentTypeGuid, bankAccountGuid, symConst, text);
             }
         }
 
