@@ -50,6 +50,7 @@ namespace AndroidX.RecyclerView.Widget
         public virtual void SetLayoutManager(LayoutManager layout) => layoutManager = layout;
 
         public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
+        public void AddItemDecoration(ItemDecoration decor, int index) => decorations.Insert(index < 0 || index > decorations.Count ? decorations.Count : index, decor);
         /// <summary>The item views stand in adapter order (nothing scrolls here), so a child's index is its position.</summary>
         public int GetChildAdapterPosition(View child) { for (int i = 0; i < ChildCount; i++) if (GetChildAt(i) == child) return i; return NoPosition; }
         public void RemoveItemDecoration(ItemDecoration decor) => decorations.Remove(decor);

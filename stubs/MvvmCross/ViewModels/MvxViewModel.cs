@@ -7,6 +7,11 @@ namespace MvvmCross.ViewModels
     {
         public Task InitializeTask { get; set; }
 
+        /// <summary>Called by views when they (re)start; nothing to do unless a view model overrides it.</summary>
+        public virtual void Start()
+        {
+        }
+
         public virtual void ViewCreated()
         {
         }

@@ -146,29 +146,20 @@ namespace Pohoda.Droid.Views.Fragments
 
         private async Task HandleMenuClicked(ListItemMenuClickEventArgs args)
         {
-            var entity = args.Entity as TEntity;
-            
-            var context = new EntityMenuContext<TEntity>(entity, args.AnchorView, Theme);
-            context.MenuItems = ViewModel.GetMenuItemsForEntity(entity);
-            
-            ViewModel.OnEntityPopupMenuOpening(context);
+            var entity = args.Item as TEntity;
 
-            var provider = new EntityActionMenuProviderForList<TEntity>(context) { Fragment = this };
-
-            IEntityActionMenuHolder menuHolder = await provider.GetHolder();
+            // The row's actions come from the view model's action menu holder; the popup is
+            // anchored to the row whose menu was clicked.
+            IEntityActionMenuHolder menuHolder = await ViewModel.GetEntityActionMenuHolder(entity);
             if (menuHolder == null)
             {
-                // Fallback menu when the provider supplies no holder; Preview is removed from it.
-                context.MenuItems.RemoveAll(x => x.Item1 == MenuItemType.Preview);
-                
-                // Duplicate item types would make ToDictionary throw.
-                menuHolder = new EntityActionMenuHolder<TEntity>(entity, Theme, context.MenuItems.ToDictionary(
-                    x => (int)x.Item1,
-                    x => new Tuple<int, string>(x.Item2, Dictionary.Cancel))
-                );
+                return;
             }
 
-            CurrentlyShownPopupMenu = this.ShowMenu<TEntity>(menuHolder, args.MenuItemId, context, new BasicEntityActionCommandHelper<TEntity>(ViewModel));
+            CurrentlyShownPopupMenu?.Dismiss();
+            CurrentlyShownPopupMenu = new PopupMenu(Activity, args.Sender as View);
+            CurrentlyShownPopupMenu.Menu.CreateMenuItems(menuHolder);
+            CurrentlyShownPopupMenu.Show();
         }
 
         public override void OnResume()
