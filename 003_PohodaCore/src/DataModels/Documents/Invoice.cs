@@ -131,6 +131,10 @@ namespace Pohoda.Core.DataModels.Documents
         }
         private Guid? documentTemplateGuid;
 
+        /// <summary>
+        /// Not stored: the EET columns were dropped (DropEetColumnsAndView_2023062800).
+        /// </summary>
+        [SQLite.Ignore]
         public DocumentEetStatusEnum EetStatus
         {
             get => eetStatus;
