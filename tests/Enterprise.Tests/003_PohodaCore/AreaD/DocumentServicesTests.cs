@@ -9,12 +9,10 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using MvvmCross;
 using Pohoda.Core;
-using Pohoda.Core.Constants;
 using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
-using Pohoda.Core.DataModels.GeneralListItems;
 using Pohoda.Core.Print;
 using Pohoda.Core.Print.Pdf.GeneratorServices;
 using Pohoda.Core.Print.Pdf.ReportInfos;
@@ -32,29 +30,6 @@ namespace Enterprise.Tests.Core.AreaD
     public class DocumentServicesTests
     {
         private static readonly XNamespace Isdoc = "http://isdoc.cz/namespace/2013";
-        public DocumentServicesTests(CoreProgram program)
-        {
-            if (App.Session.PaymentTypes.Any(p => p.Guid == CoreProgram.CashGuid))
-            {
-                return;
-            }
-
-            // A synchronization test in the collection replaced the general lists with the local server's empty ones: the company's lists again, as the server sends them.
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            connection.InsertOrReplace(new VatRateItem { Key = "high", Value = "21 %", VatSort = (int)VatRateTypeEnum.High, VatTariff = 21m });
-            connection.InsertOrReplace(new VatRateItem { Key = "low", Value = "12 %", VatSort = (int)VatRateTypeEnum.Low, VatTariff = 12m });
-            connection.InsertOrReplace(new VatRateItem { Key = "third", Value = "10 %", VatSort = (int)VatRateTypeEnum.Third, VatTariff = 10m });
-            connection.InsertOrReplace(new VatRateItem { Key = "none", Value = "0 %", VatSort = (int)VatRateTypeEnum.None, VatTariff = 0m });
-            connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.DraftGuid, Name = "Bank transfer", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Draft, IsUsedInOtherAgendas = true, IsDefault = true });
-            connection.InsertOrReplace(new PaymentType { Guid = CoreProgram.CashGuid, Name = "Cash", GeneralPaymentTypeCode = GeneralPaymentTypeCodeEnum.Cash, IsUsedInSaleVoucher = true, IsUsedInOtherAgendas = true });
-            if (!connection.Table<Currency>().Any(c => c.Code == "CZK"))
-            {
-                connection.Insert(new Currency { Guid = Guid.NewGuid(), Code = "CZK", Name = "Czech crown", Symbol = "Kč" });
-            }
-
-            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().InitializeCompanyMemorySession(CoreProgram.UserGuid, CoreProgram.CompanyGuid, false).GetAwaiter().GetResult();
-        }
-
         /// <summary>An issued invoice as its screen builds it: from the factory, with items priced without VAT, recalculated.</summary>
         private static async Task<IssuedInvoice> NewIssuedInvoice(Guid paymentType, params (string text, decimal quantity, decimal unitPrice, VatRateTypeEnum rate)[] lines)
         {
