@@ -161,11 +161,14 @@ namespace Enterprise.Tests.Core
         /// <summary>Saves rows as the synchronization stores what the server sends.</summary>
         public void Save<T>(params T[] entities) => Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.InsertAll(entities);
 
-        /// <summary>Leaves the program's state in place once the background work (synchronization) has ended.</summary>
+        /// <summary>Closes the screens and leaves the program's state in place once the background work (synchronization, list loads) has ended.</summary>
         public void Dispose()
         {
+            foreach (var viewModel in Screen.Shown.AsEnumerable().Reverse().ToList())
+                Screen.Close(viewModel);
             for (var wait = 0; SyncManager.Instance.IsBusy && wait < 500; wait++)
                 Thread.Sleep(20);
+            Thread.Sleep(500);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
         }
 

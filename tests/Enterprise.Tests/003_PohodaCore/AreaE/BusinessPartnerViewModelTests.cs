@@ -26,6 +26,8 @@ namespace Enterprise.Tests.Core.AreaE
             Assert.Equal(SharedStrings.BusinessPartnerValidationNumber, second.Errors[nameof(second.Data.Number)]);
             Assert.True(second.IsInEditMode);
             Assert.False(await Mvx.IoCProvider.Resolve<BusinessPartnerService>().ExistsAsync(second.Data.Guid));
+            for (var wait = 0; (first.DocumentListViewModel.Items == null || second.DocumentListViewModel.Items == null) && wait < 250; wait++)
+                await Task.Delay(20); // the partners' document lists end loading
         }
 
         private static async Task<BusinessPartnerViewModel> OpenNewPartner(string number, string companyName)
