@@ -13,6 +13,7 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.EntityService;
 using Pohoda.Core.Print;
 using Pohoda.Core.Print.Pdf.GeneratorServices;
 using Pohoda.Core.Print.Pdf.ReportInfos;
@@ -81,6 +82,29 @@ namespace Enterprise.Tests.Core.AreaD
             Assert.Equal(0m, byTransfer.RoundingAmount);
             Assert.Equal(132m, inCash.TotalPriceWithVAT);
             Assert.Equal(-0.30m, inCash.RoundingAmount);
+        }
+
+        [Fact]
+        public async Task SavingAnIssuedInvoiceWithAWrongTotal_StoresTheTotalOfItsItems_AndKeepsABackupSayingSo()
+        {
+            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
+            invoice.DocumentNumber = "FV2024002";
+            invoice.TotalPriceWithVAT = 1000m;
+            var invoices = Mvx.IoCProvider.Resolve<IDocumentService<IssuedInvoice>>();
+
+            await invoices.InsertDocumentWithItemsAsync(invoice);
+
+            Assert.Equal(3630m, (await invoices.GetDocumentWithItemsAsync(invoice.Guid)).TotalPriceWithVAT);
+            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
+            EntityBackup backup = null;
+            for (int i = 0; i < 50 && backup == null; i++)
+            {
+                await Task.Delay(100); // the backup is written in the background
+                backup = connection.Table<EntityBackup>().FirstOrDefault(b => b.EntityGuid == invoice.Guid);
+            }
+
+            Assert.NotNull(backup);
+            Assert.Equal(SharedStrings.AmountDoesNotfitAndWillBeRecalculated, backup.Description);
         }
 
         private static decimal Amount(XElement element) => decimal.Parse(element.Value, CultureInfo.InvariantCulture);
