@@ -24,6 +24,7 @@ using Pohoda.Core.ViewModels.Documents.CashTransactions;
 using Pohoda.Core.ViewModels.Messaging;
 using Pohoda.Droid.Widgets;
 using Pohoda.Droid.Helpers;
+using Pohoda.Droid.Extensions;
 
 namespace Pohoda.Droid.Views.Fragments.Documents
 {
@@ -163,25 +164,18 @@ namespace Pohoda.Droid.Views.Fragments.Documents
 
         /// <summary>
         /// Only one menu may be in progress at a time. The waitingForAction flag also blocks
-        /// re-entry while MenuHolderGetter is still being awaited.
+        /// re-entry while the menu holder is still being awaited.
         /// </summary>
         private async Task HandleMenuClicked(ListItemMenuClickEventArgs args)
         {
-            if (!RecyclerView.HasCurrentlyActiveMenu && !waitingForAction)
+            if (!waitingForAction)
             {
                 waitingForAction = true;
-                MvxRecyclerViewAdapterWithMenu adapter = RecyclerView.Adapter as MvxRecyclerViewAdapterWithMenu;
-
                 try
                 {
-                    // The row is marked active and redrawn before the await, so its highlight
-                    // shows while the menu holder loads.
-                    RecyclerView.CurrentlyActiveMenuActivated(args.Position);
-                    adapter.NotifyItemChanged(args.Position);
-                    IEntityActionMenuHolder menuHolder = await args.MenuHolderGetter(args.Position);
-
-                    ButtonActionDelegate edit = new ButtonActionDelegate(ViewModel.EditCommand, args.Item, ViewModel.LoggingService);
-                    ButtonActionDelegate delete = new ButtonActionDelegate(ViewModel.DeleteCommand, args.Item, ViewModel.LoggingService);
+                    // The row's actions (edit, delete…) come from the view model's action menu
+                    // holder; the popup is anchored to the row whose menu was clicked.
+                    IEntityActionMenuHolder menuHolder = await ViewModel.GetEntityActionMenuHolder(args.Item as TLiquidation);
 
                     // A previous popup is dismissed first, so at most one popup is on screen.
                     if (CurrentlyShownPopupMenu != null)
@@ -189,16 +183,15 @@ namespace Pohoda.Droid.Views.Fragments.Documents
                         CurrentlyShownPopupMenu.Dismiss();
                     }
 
-                    CurrentlyShownPopupMenu = PopupMenuHelper.ShowEntityMenu(Activity, args.MenuView, this, menuHolder, edit, delete);
+                    if (menuHolder != null)
+                    {
+                        CurrentlyShownPopupMenu = new AndroidX.AppCompat.Widget.PopupMenu(Activity, args.Sender as View);
+                        CurrentlyShownPopupMenu.Menu.CreateMenuItems(menuHolder);
+                        CurrentlyShownPopupMenu.Show();
+                    }
                 }
                 catch (Exception)
                 {
-                }
-                finally
-                {
-                    // The active row is cleared and redrawn whether or not the popup was shown.
-                    RecyclerView.CurrentlyActiveMenuDeactivated();
-                    adapter.NotifyItemChanged(args.Position);
                 }
 
                 // This line is reached after any exception as well, because every exception is
