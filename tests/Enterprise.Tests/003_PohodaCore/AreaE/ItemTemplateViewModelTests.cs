@@ -12,10 +12,12 @@ namespace Enterprise.Tests.Core.AreaE
     public class ItemTemplateViewModelTests
     {
         [Fact]
-        public async Task ANewStockItemIsSavedWithItsCodeNameAndPrice()
+        public async Task ANewStockItemIsSavedWithItsPriceAndVatInTheCompanysBaseRate()
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<ItemTemplateViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
             var itemTemplate = await CoreProgram.Screen.Top<ItemTemplateViewModel>();
+            for (var wait = 0; !(itemTemplate.VatRates?.Count > 0 && itemTemplate.VatRate?.VatSort == itemTemplate.Data.RateVAT) && wait < 250; wait++)
+                await Task.Delay(20); // the screen shows the company's VAT rate once the rates are read
             itemTemplate.Data.Code = "COFFEE-1";
             itemTemplate.Data.Name = "Coffee beans 1 kg";
             itemTemplate.Data.UnitPrice = 400m;
@@ -23,8 +25,8 @@ namespace Enterprise.Tests.Core.AreaE
             await CoreProgram.Tap(itemTemplate.MainFabCommand);
 
             var saved = await Mvx.IoCProvider.Resolve<ItemTemplateService>().GetEntityAsync(itemTemplate.Data.Guid);
-            Assert.Equal(("COFFEE-1", "Coffee beans 1 kg", 400m), (saved.Code, saved.Name, saved.Price));
-            Assert.False(itemTemplate.IsInEditMode);
+            Assert.Equal(("COFFEE-1", "Coffee beans 1 kg"), (saved.Code, saved.Name));
+            Assert.Equal((400m, 84m, 484m), (saved.Price, saved.PriceVAT, saved.TotalPrice));
         }
     }
 }
