@@ -96,6 +96,13 @@ namespace Android.App
             ActivityHost.Finish(this);
         }
 
+        /// <summary>Goes up to the parent activity: this one finishes, which shows the one beneath it.</summary>
+        public virtual bool OnNavigateUp()
+        {
+            Finish();
+            return true;
+        }
+
         /// <summary>Finishes this activity and those beneath it in the task.</summary>
         public void FinishAffinity()
         {

@@ -37,7 +37,7 @@ namespace Pohoda.Droid.Views.Documents
         {
             if (ViewModel.IsBusyActionRunning)
             {
-                AlertDialog.Builder alertDialog = this.GetDialogBuilder();
+                AlertDialog.Builder alertDialog = MaterialHelper.GetDialogBuilder(this);
                 alertDialog.SetMessage(SharedStrings.DialogZFLiquidation);
                 alertDialog.SetPositiveButton(SharedStrings.DialogZFLiquidationYes, (sender, args) =>
                 {
@@ -76,7 +76,7 @@ namespace Pohoda.Droid.Views.Documents
         /// </summary>
         private void AdvanceInvoiceNotFound(object sender, EventArgs args)
         {
-            AlertDialog.Builder alertDialog = this.GetDialogBuilder();
+            AlertDialog.Builder alertDialog = MaterialHelper.GetDialogBuilder(this);
             alertDialog.SetMessage(SharedStrings.DialogZFNotExist);
             alertDialog.SetNeutralButton(SharedStrings.DialogClose, (dialogSender, dialogArgs) => { OnNavigateUp(); });
             alertDialog.Show();
