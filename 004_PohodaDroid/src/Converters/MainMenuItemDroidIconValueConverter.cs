@@ -16,53 +16,31 @@ namespace Pohoda.Droid.Converters
             switch (value)
             {
                 // Issue slips and issued offers have Slovak-specific icons.
-                case MainMenuItemTypeEnum.ZAK_Z:
+                case MainMenuItemTypeEnum.IssueSlips:
                     return ApplicationLocale.IsSlovak ?
                         Resource.Drawable.material_icon_issue_slip_sk : Resource.Drawable.material_icon_issue_slip;
 
-                // This entry shares the settings icon with Settings.
-                case MainMenuItemTypeEnum.PavucEvidence:
-                    return Resource.Drawable.material_icon_settings;
-
-                case MainMenuItemTypeEnum.Company_Switch:
-                    return Resource.Drawable.material_transfer_company;
-
-                case MainMenuItemTypeEnum.ReceivedOrder:
+                case MainMenuItemTypeEnum.ReceivedOrders:
                     return Resource.Drawable.material_icon_received_order;
 
-                case MainMenuItemTypeEnum.WBL_E:
-                    return Resource.Drawable.material_icon_warehouse;
-
-                case MainMenuItemTypeEnum.VFA:
+                case MainMenuItemTypeEnum.IssuedInvoices:
                     return Resource.Drawable.material_icon_issued_invoice;
 
-                case MainMenuItemTypeEnum.PrehledPary:
+                case MainMenuItemTypeEnum.Addressbook:
                     return Resource.Drawable.material_icon_partners;
 
-                case MainMenuItemTypeEnum.WIU_NA:
+                case MainMenuItemTypeEnum.IssuedOffers:
                     return ApplicationLocale.IsSlovak ?
                         Resource.Drawable.material_issued_offer_sk : Resource.Drawable.material_issued_offer;
 
-                case MainMenuItemTypeEnum.CenikSkladoveKarty:
+                case MainMenuItemTypeEnum.ItemTemplates:
                     return Resource.Drawable.material_pricelist;
 
-                case MainMenuItemTypeEnum.CashIssued_Withdrawal:
-                    return Resource.Drawable.material_icon_cash_issued_withdrawal;
-
-                case MainMenuItemTypeEnum.CashIssued_Deposit:
-                    return Resource.Drawable.material_icon_cash_issued_deposit;
-
-                case MainMenuItemTypeEnum.SaleVoucher:
+                case MainMenuItemTypeEnum.SaleVouchers:
                     return Resource.Drawable.material_icon_menu_sale_voucher;
 
-                case MainMenuItemTypeEnum.PPD:
+                case MainMenuItemTypeEnum.ReceivedInvoices:
                     return Resource.Drawable.material_icon_received_invoice;
-
-                case MainMenuItemTypeEnum.Uoctovani:
-                    return Resource.Drawable.material_icon_accounting;
-
-                case MainMenuItemTypeEnum.ReceivedOffer:
-                    return Resource.Drawable.material_icon_received_offer;
 
                 case MainMenuItemTypeEnum.Settings:
                     return Resource.Drawable.material_icon_settings;

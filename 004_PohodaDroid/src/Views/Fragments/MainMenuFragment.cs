@@ -159,7 +159,7 @@ namespace Pohoda.Droid.Views.Fragments
             MainMenuItemDroidIconValueConverter mainMenuItemDroidIconValueConverter = new MainMenuItemDroidIconValueConverter();
             LinearLayout viewGroup = new LinearLayout(Activity)
             {
-                Orientation = Orientation.Vertical,
+                Orientation = Android.Widget.Orientation.Vertical,
                 Clickable = false,
                 LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent)
                 {
