@@ -60,7 +60,7 @@ namespace AndroidHost
         }
 
         /// <summary>The device's secure store (Android's keystore), which the served Xamarin.Essentials cannot reach off a phone.</summary>
-        private sealed class DeviceSecureStorage : ISecureStorageService
+        public sealed class DeviceSecureStorage : ISecureStorageService
         {
             private readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
 

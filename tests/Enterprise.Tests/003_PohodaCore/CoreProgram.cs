@@ -178,7 +178,7 @@ namespace Enterprise.Tests.Core
             protected override IMvxIoCProvider InitializeIoC()
             {
                 var ioc = base.InitializeIoC();
-                ioc.RegisterSingleton<ISecureStorageService>(new DeviceSecureStorage());
+                ioc.RegisterSingleton<ISecureStorageService>(new AndroidHost.Host.DeviceSecureStorage());
                 ioc.RegisterSingleton<IUserInteractionService>(User);
                 ioc.RegisterSingleton<ICurrentTopViewModelResolver>(new ScreenTop());
                 return ioc;
@@ -267,20 +267,6 @@ namespace Enterprise.Tests.Core
             public Task<DialogChoice> ShowDecisionDialogAsync(string title, string message, DialogChoice negativeOption, DialogChoice positiveOption) => Task.FromResult(Choose(message, positiveOption));
             public Task<DialogChoice> ShowThreeChoiceDialogAsync(string title, string message, DialogChoice firstChoice, DialogChoice secondChoice, DialogChoice thirdChoice) => Task.FromResult(Choose(message, thirdChoice));
             public Task ShowMessageAsync(string message) => Show(message);
-        }
-
-        /// <summary>The device's secure store (Android's keystore), which the served Xamarin.Essentials lacks off a phone.</summary>
-        private sealed class DeviceSecureStorage : ISecureStorageService
-        {
-            private readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
-
-            public Task Set(string key, string value) { values[key] = value; return Task.CompletedTask; }
-
-            public Task<string> Get(string key) => Task.FromResult(values.TryGetValue(key, out var value) ? value : null);
-
-            public bool Remove(string key) => values.TryRemove(key, out _);
-
-            public void RemoveAll() => values.Clear();
         }
     }
 }
