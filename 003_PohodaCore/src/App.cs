@@ -140,6 +140,10 @@ namespace Pohoda.Core
 
         public override void Initialize()
         {
+            // The outside services' addresses: an environment setting, when given, points the
+            // business register (ARES_URL) or the support service (SERVICEBOX_URL) at another machine.
+            Ares.PCL.AresService.BasicDataUrl = Environment.GetEnvironmentVariable("ARES_URL") ?? Ares.PCL.AresService.BasicDataUrl;
+            VelsaraUrlProvider.ServiceBoxUrl = Environment.GetEnvironmentVariable("SERVICEBOX_URL");
             this.RegisterCustomAppStart<MphAppStart>();
         }
 

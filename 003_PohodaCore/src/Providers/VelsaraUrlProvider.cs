@@ -28,6 +28,12 @@ namespace Pohoda.Core.Providers
         private const string SkTestServiceBoxParameter = "SiteTestSKRedirect";
 
         /// <summary>
+        /// The support service's address when a setting gives it (App.Initialize); null: the
+        /// address by build type and locale.
+        /// </summary>
+        public static string ServiceBoxUrl { get; set; }
+
+        /// <summary>
         /// For most types the result is the locale base URL plus a relative path; Home gives just
         /// the base URL.
         /// </summary>
@@ -52,7 +58,7 @@ namespace Pohoda.Core.Providers
                 case VelsaraUrlTypeEnum.ServiceBox:
                     // Service box returns a full URL that depends on the build type, skipping the
                     // locale base URL.
-                    return GetServiceBoxUrl();
+                    return ServiceBoxUrl ?? GetServiceBoxUrl();
 
                 default:
                     throw new Exception("Unknown velsara URL type.");
