@@ -1,7 +1,9 @@
 // The host's part of an Android start: the application context, the launcher activity started as
 // Android starts it, the device's secure store, and a record of the activities shown (started).
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -59,18 +61,41 @@ namespace AndroidHost
             public void OnActivityDestroyed(Activity activity) { }
         }
 
-        /// <summary>The device's secure store (Android's keystore), which the served Xamarin.Essentials cannot reach off a phone.</summary>
+        /// <summary>
+        /// The device's secure store (Android's keystore), which the served Xamarin.Essentials cannot reach off a phone:
+        /// as on a phone, its entries lie in the app's data folder (one file), so a later start finds what an earlier one stored.
+        /// </summary>
         public sealed class DeviceSecureStorage : ISecureStorageService
         {
-            private readonly ConcurrentDictionary<string, string> values = new ConcurrentDictionary<string, string>();
+            private static string File => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "shared_prefs", "SecureStorage.json");
 
-            public Task Set(string key, string value) { values[key] = value; return Task.CompletedTask; }
+            private static Dictionary<string, string> Read() => System.IO.File.Exists(File)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
+                : new Dictionary<string, string>();
 
-            public Task<string> Get(string key) => Task.FromResult(values.TryGetValue(key, out var value) ? value : null);
+            private static bool Change(Func<Dictionary<string, string>, bool> change)
+            {
+                lock (typeof(DeviceSecureStorage))
+                {
+                    var values = Read();
+                    var changed = change(values);
+                    Directory.CreateDirectory(Path.GetDirectoryName(File));
+                    System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values));
+                    return changed;
+                }
+            }
 
-            public bool Remove(string key) => values.TryRemove(key, out _);
+            public Task Set(string key, string value) { Change(values => { values[key] = value; return true; }); return Task.CompletedTask; }
 
-            public void RemoveAll() => values.Clear();
+            public Task<string> Get(string key)
+            {
+                lock (typeof(DeviceSecureStorage))
+                    return Task.FromResult(Read().TryGetValue(key, out var value) ? value : null);
+            }
+
+            public bool Remove(string key) => Change(values => values.Remove(key));
+
+            public void RemoveAll() => Change(values => { values.Clear(); return true; });
         }
     }
 }

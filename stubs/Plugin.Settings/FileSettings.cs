@@ -77,14 +77,13 @@ namespace Plugin.Settings
 
         private Dictionary<string, string> GetFile(string fileName)
         {
-            string name = fileName ?? DefaultFileName;
-            if (!loadedFiles.TryGetValue(name, out Dictionary<string, string> file))
+            string path = GetPath(fileName ?? DefaultFileName);
+            if (!loadedFiles.TryGetValue(path, out Dictionary<string, string> file))
             {
-                string path = GetPath(name);
                 file = File.Exists(path)
                     ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) ?? new Dictionary<string, string>()
                     : new Dictionary<string, string>();
-                loadedFiles[name] = file;
+                loadedFiles[path] = file;
             }
 
             return file;

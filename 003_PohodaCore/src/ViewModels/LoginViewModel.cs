@@ -623,7 +623,16 @@ namespace Pohoda.Core.ViewModels
         private async Task LoginWithLorbeVik(CancellationToken cancellationToken)
         {
             var alredorAuthorityUpdater = Mvx.IoCProvider.Resolve<ILorbeVikAuthorityUpdater>();
-            alredorAuthorityUpdater.UpdateByUrl(CustomApiUrl);
+            try
+            {
+                alredorAuthorityUpdater.UpdateByUrl(CustomApiUrl);
+            }
+            catch (ArgumentException exception)
+            {
+                // An address without a sign-in authority: the sign-in cannot start, and the form says why.
+                await UserInteractionService.ShowAlertAsync(exception.Message);
+                return;
+            }
 
             var connectResult = await Mvx.IoCProvider.Resolve<ILorbeVikConnector>().Connect(cancellationToken);
 

@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android's dialogs (Android.App.Dialog, AlertDialog with its Builder,
 // DatePickerDialog, Android.Content.IDialogInterface and its listeners): a dialog keeps what it shows
 // (title, message, buttons, content view) and runs its listeners as a person's tap would
-// (PerformButtonClick, Cancel); nothing is drawn.
+// (PerformButtonClick, Cancel); the dialogs showing are listed, the last shown on top, as the window
+// manager stacks their windows; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -65,6 +66,18 @@ namespace Android.App
         public Dialog(Context context, int themeResId) : this(context) { }
         protected Dialog(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
+        static readonly List<Dialog> showing = new List<Dialog>();
+
+        /// <summary>The dialogs showing now, the last shown on top (last).</summary>
+        public static IReadOnlyList<Dialog> Showing
+        {
+            get
+            {
+                lock (showing)
+                    return showing.ToArray();
+            }
+        }
+
         public Context Context { get; }
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
@@ -87,6 +100,8 @@ namespace Android.App
             if (IsShowing)
                 return;
             IsShowing = true;
+            lock (showing)
+                showing.Add(this);
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
@@ -95,6 +110,8 @@ namespace Android.App
             if (!IsShowing)
                 return;
             IsShowing = false;
+            lock (showing)
+                showing.Remove(this);
             dismissListener?.OnDismiss(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }

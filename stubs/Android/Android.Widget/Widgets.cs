@@ -425,10 +425,22 @@ namespace Android.Widget
 
         int displayed;
 
+        /// <summary>As Android's ViewAnimator: only the displayed child is visible, the others are gone.</summary>
         public virtual int DisplayedChild
         {
             get => displayed;
-            set => displayed = ChildCount == 0 ? 0 : value >= ChildCount ? 0 : value < 0 ? ChildCount - 1 : value;
+            set
+            {
+                displayed = ChildCount == 0 ? 0 : value >= ChildCount ? 0 : value < 0 ? ChildCount - 1 : value;
+                for (var i = 0; i < ChildCount; i++)
+                    GetChildAt(i).Visibility = i == displayed ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
+
+        public override void AddView(View child)
+        {
+            base.AddView(child);
+            child.Visibility = ChildCount - 1 == displayed ? ViewStates.Visible : ViewStates.Gone;
         }
 
         public Android.Views.Animations.Animation InAnimation { get; set; }

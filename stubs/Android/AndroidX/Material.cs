@@ -1,6 +1,8 @@
 // Stand-in for Google.Android.Material's views (TabLayout with TabLayoutMediator, TextInputLayout and
 // TextInputEditText, FloatingActionButton, Snackbar, NavigationView, MaterialAlertDialogBuilder):
-// tabs are kept and selected, a pager's pages get their tabs; nothing is drawn.
+// tabs are kept and selected, a pager's pages get their tabs; a snackbar shown lies at the end of its
+// anchor's root view (its text in "snackbar_text", as Material's layout has it) until dismissed;
+// nothing is drawn.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -179,15 +181,20 @@ namespace Google.Android.Material.Snackbar
         public const int LengthShort = -1;
         public const int LengthLong = 0;
 
+        readonly View anchor;
+        readonly global::Android.Widget.TextView text;
+
         Snackbar(View anchor, string text, int duration)
         {
+            this.anchor = anchor;
             View = new SnackbarLayout(anchor.Context);
-            Text = text;
+            this.text = new global::Android.Widget.TextView(anchor.Context) { Text = text, Id = global::Android.Content.Res.ResourceTable.FindId(null, "Id", "snackbar_text") };
+            ((SnackbarLayout)View).AddView(this.text);
             Duration = duration;
         }
 
         public View View { get; }
-        public string Text { get; private set; }
+        public string Text { get => text.Text; private set => text.Text = value; }
         public int Duration { get; set; }
         public bool IsShown { get; private set; }
 
@@ -200,8 +207,18 @@ namespace Google.Android.Material.Snackbar
         public string ActionText { get; private set; }
         Action<View> clickHandler;
 
-        public void Show() => IsShown = true;
-        public void Dismiss() => IsShown = false;
+        public void Show()
+        {
+            if (!IsShown && anchor.RootView is ViewGroup root)
+                root.AddView(View);
+            IsShown = true;
+        }
+
+        public void Dismiss()
+        {
+            View.Parent?.RemoveView(View);
+            IsShown = false;
+        }
 
         /// <summary>As a tap on the action: its handler runs and the bar closes.</summary>
         public void PerformAction()

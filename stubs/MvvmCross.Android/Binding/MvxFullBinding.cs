@@ -1,10 +1,14 @@
 // Stand-in for MvvmCross.Binding's full binding: follows a property path of the data context
-// (watching each step's PropertyChanged), converts the value and sets it on the target; in two-way
-// modes a change of the target is converted back and set on the source property.
+// (watching each step's PropertyChanged; a step may index a dictionary or list, "Errors[Password]"),
+// converts the value and sets it on the target; in two-way modes a change of the target is converted
+// back and set on the source property.
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using MvvmCross.Binding.Bindings.Target;
 using MvvmCross.Binding.Bindings.Target.Construction;
 
@@ -38,7 +42,8 @@ namespace MvvmCross.Binding.BindingContext
         {
             this.description = description;
             constant = Literal(description.SourcePath);
-            path = constant != null || string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "." ? Array.Empty<string>() : description.SourcePath.Split('.');
+            path = constant != null || string.IsNullOrEmpty(description.SourcePath) || description.SourcePath == "." ? Array.Empty<string>()
+                : Regex.Matches(description.SourcePath, @"[^.\[\]]+|\[[^\]]*\]").Select(m => m.Value.Trim()).ToArray();
             observed = new INotifyPropertyChanged[path.Length];
             var registry = Mvx.IoCProvider.TryResolve<IMvxTargetBindingFactoryRegistry>(out var found) ? found : new MvxTargetBindingFactoryRegistry();
             if (description.TargetName == null || !registry.TryCreateBinding(target, description.TargetName, out targetBinding))
@@ -82,7 +87,7 @@ namespace MvvmCross.Binding.BindingContext
                     observed[i] = notifying;
                     notifying.PropertyChanged += OnSourceChanged;
                 }
-                current = i + 1 < path.Length ? PropertyOf(current, path[i])?.GetValue(current) : null;
+                current = i + 1 < path.Length ? Step(current, path[i]).Value : null;
             }
         }
 
@@ -128,10 +133,10 @@ namespace MvvmCross.Binding.BindingContext
             var current = dataContext;
             foreach (var name in path)
             {
-                var property = current == null ? null : PropertyOf(current, name);
-                if (property == null)
+                var (found, value) = Step(current, name);
+                if (!found)
                     return (false, null);
-                current = property.GetValue(current);
+                current = value;
             }
             return (dataContext != null || path.Length == 0, current);
         }
@@ -142,7 +147,7 @@ namespace MvvmCross.Binding.BindingContext
                 return;
             var owner = dataContext;
             for (int i = 0; i < path.Length - 1 && owner != null; i++)
-                owner = PropertyOf(owner, path[i])?.GetValue(owner);
+                owner = Step(owner, path[i]).Value;
             var property = owner == null ? null : PropertyOf(owner, path[path.Length - 1]);
             if (property == null || !property.CanWrite)
                 return;
@@ -150,6 +155,22 @@ namespace MvvmCross.Binding.BindingContext
                 ? description.Converter.ConvertBack(e.Value, property.PropertyType, description.ConverterParameter, CultureInfo.CurrentUICulture)
                 : MvxValueCoercion.Coerce(e.Value, property.PropertyType);
             property.SetValue(owner, value);
+        }
+
+        /// <summary>One step of the path: a property of the source, or an item of a dictionary or list ("[key]").</summary>
+        static (bool Found, object Value) Step(object source, string step)
+        {
+            if (source != null && step.StartsWith("["))
+            {
+                var key = step.Substring(1, step.Length - 2).Trim().Trim('\'', '"');
+                if (source is IDictionary dictionary)
+                    return dictionary.Contains(key) ? (true, dictionary[key]) : (false, null);
+                if (source is IList list && int.TryParse(key, out var index) && index >= 0 && index < list.Count)
+                    return (true, list[index]);
+                return (false, null);
+            }
+            var property = source == null ? null : PropertyOf(source, step);
+            return property == null ? (false, null) : (true, property.GetValue(source));
         }
 
         static PropertyInfo PropertyOf(object source, string name) =>

@@ -222,7 +222,10 @@ namespace MvvmCross.Binding.Bindings.Target.Construction
                     binding = pair.Value(target);
                     return true;
                 }
-            var property = target.GetType().GetProperty(targetName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            // The most derived property of that name (a view may hide its base's, as a spinner's SelectedItem does).
+            System.Reflection.PropertyInfo property = null;
+            for (var type = target.GetType(); property == null && type != null; type = type.BaseType)
+                property = type.GetProperty(targetName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
             binding = property == null ? null : new MvxPropertyInfoTargetBinding(target, property);
             return binding != null;
         }

@@ -72,13 +72,16 @@ namespace MvvmCross.Platforms.Android.Core
 
     /// <summary>
     /// The app's one setup: the MvxAndroidSetup class of the app assembly (the splash screen's), or,
-    /// before a splash screen named it, of the loaded assemblies (the one named "Setup" first).
+    /// before a splash screen named it, of the loaded assemblies (the one named "Setup" first). As
+    /// MvvmCross's singletons are cleared together, a setup whose container was dropped
+    /// (MvxIoCContainer.Reset) is made anew.
     /// </summary>
     public sealed class MvxAndroidSetupSingleton
     {
         static MvxAndroidSetupSingleton instance;
 
         readonly MvxAndroidSetup setup;
+        MvxIoCContainer container;
 
         MvxAndroidSetupSingleton(MvxAndroidSetup setup) { this.setup = setup; }
 
@@ -86,7 +89,7 @@ namespace MvvmCross.Platforms.Android.Core
 
         public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext, Assembly appAssembly = null)
         {
-            if (instance != null)
+            if (instance != null && (instance.container == null || instance.container == MvxIoCContainer.Instance))
                 return instance;
             var type = (appAssembly == null ? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic) : new[] { appAssembly })
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
@@ -98,6 +101,10 @@ namespace MvvmCross.Platforms.Android.Core
             return instance = new MvxAndroidSetupSingleton(setup);
         }
 
-        public void EnsureInitialized() => setup.Initialize();
+        public void EnsureInitialized()
+        {
+            setup.Initialize();
+            container = MvxIoCContainer.Instance;
+        }
     }
 }

@@ -1,0 +1,199 @@
+// The phone in a person's hands: the program started as the host starts it (examples/AndroidHost: the
+// launcher activity, the program's own presenter and activities), and what a person does on its screens.
+// Every job test drives the program through it.
+//   Start(dataFolder)          starts the program with its data folder there, as a new process; returns at the login screen
+//   Launch()                   taps the program's icon again (after it was closed), returns at the login screen
+//   Back()                     presses the back key on the activity in front
+//   Activity                   the activity in front
+//   Screen<TActivity>()        waits until an activity of that type is in front, and returns it
+//   Shown<TViewModel>()        waits until a view (activity or shown fragment) of that view model is shown and its data
+//                              is loaded, and returns the view model
+//   View<TView>(id)            waits until the view with that Resource.Id is shown (the top dialog first, then the activity)
+//   Type(id, text)             types the text into an edit text, in place of what it held
+//   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code)
+//   Pick(id, position)         picks a row of a list (spinner, list view, recycler view)
+//   Text(id), Error(id)        the text a view shows, the error shown at a field
+//   Message                    the message shown at the bottom of the screen (snackbar), null while none
+//   Dialog()                   waits for a dialog and returns it; Answer(button) taps one of its buttons
+//   Until(condition, what)     waits until the condition holds; fails the test after a minute
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidHost;
+using AndroidX.Fragment.App;
+using MvvmCross.IoC;
+using MvvmCross.ViewModels;
+using MvvmCross.Views;
+using Pohoda.Core;
+using Pohoda.Droid;
+using Xunit;
+
+namespace Enterprise.Tests.Phone
+{
+    public sealed class Phone
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromMinutes(1);
+
+        public string DataFolder { get; }
+
+        private Phone(string dataFolder) { DataFolder = dataFolder; }
+
+        /// <summary>Starts the program as Android starts it in a new process, its data folder (HOME) there.</summary>
+        public static Phone Start(string dataFolder)
+        {
+            _ = Android.App.Application.Context; // the host's application sets its own HOME first
+            Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", dataFolder);
+            MvxIoCContainer.Reset();
+            var phone = new Phone(dataFolder);
+            phone.Launch();
+            return phone;
+        }
+
+        public void Launch() => Assert.True(Host.StartApp(activity => { }) != null, "The login screen was not shown.");
+
+        public Activity Activity => Xamarin.Essentials.Platform.CurrentActivity;
+
+        public void Back() => Activity.OnBackPressed();
+
+        public TActivity Screen<TActivity>() where TActivity : Activity
+        {
+            Until(() => Activity is TActivity, typeof(TActivity).Name + " in front");
+            return (TActivity)Activity;
+        }
+
+        public TViewModel Shown<TViewModel>() where TViewModel : class, IMvxViewModel
+        {
+            TViewModel viewModel = null;
+            Until(() => (viewModel = Views(Activity).Select(view => view.ViewModel).OfType<TViewModel>().LastOrDefault()) != null, typeof(TViewModel).Name + " shown");
+            if (viewModel is Pohoda.Core.ViewModels.IViewModel)
+            {
+                Task loaded = ((dynamic)viewModel).RegisterEventForProcessingAfterViewInitialized((Action)(() => { }));
+                Assert.True(loaded.Wait(Timeout), typeof(TViewModel).Name + " did not load its data. " + Shows());
+            }
+            Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
+            return viewModel;
+        }
+
+        /// <summary>The activity's view and the views of its fragments shown (their child fragments too).</summary>
+        private static IEnumerable<IMvxView> Views(Activity activity)
+        {
+            if (activity is IMvxView view)
+                yield return view;
+            var fragments = new Queue<Fragment>((activity as FragmentActivity)?.SupportFragmentManager.Fragments ?? new List<Fragment>());
+            while (fragments.Count > 0)
+            {
+                var fragment = fragments.Dequeue();
+                if (fragment is IMvxView fragmentView && fragment.IsAdded)
+                    yield return fragmentView;
+                foreach (var child in fragment.ChildFragmentManager.Fragments)
+                    fragments.Enqueue(child);
+            }
+        }
+
+        public TView View<TView>(int id) where TView : View
+        {
+            TView found = null;
+            Until(() => (found = Find(id) as TView) != null && IsShown(found), "view " + id + " shown");
+            return found;
+        }
+
+        private View Find(int id) =>
+            Android.App.Dialog.Showing.Reverse().Select(dialog => dialog.FindViewById<View>(id)).FirstOrDefault(view => view != null)
+            ?? Activity?.FindViewById(id);
+
+        private static bool IsShown(View view)
+        {
+            for (; view != null; view = view.Parent)
+                if (view.Visibility != ViewStates.Visible)
+                    return false;
+            return true;
+        }
+
+        public void Type(int id, string text) => View<EditText>(id).Text = text;
+
+        public void Tap(int id) => Tap(View<View>(id));
+
+        private void Tap(View view)
+        {
+            Until(() => view.Enabled, "view " + view.Id + " enabled");
+            view.PerformClick();
+        }
+
+        public void TapText(string text)
+        {
+            TextView found = null;
+            Until(() => (found = TextViews(Activity?.Window.DecorView).LastOrDefault(view => view.Text == text && IsShown(view))) != null, "\"" + text + "\" shown");
+            Tap(found);
+        }
+
+        private static IEnumerable<TextView> TextViews(View view)
+        {
+            if (view is TextView text)
+                yield return text;
+            for (var i = 0; view is ViewGroup group && i < group.ChildCount; i++)
+                foreach (var child in TextViews(group.GetChildAt(i)))
+                    yield return child;
+        }
+
+        public void Pick(int id, int position)
+        {
+            var list = View<View>(id);
+            switch (list)
+            {
+                case Spinner spinner:
+                    spinner.SetSelection(position);
+                    break;
+                case ListView listView:
+                    listView.PerformItemClick(null, position, position);
+                    break;
+                case ViewGroup rows:
+                    Until(() => rows.ChildCount > position, "row " + position + " of view " + id);
+                    Tap(rows.GetChildAt(position));
+                    break;
+            }
+        }
+
+        public string Text(int id) => View<View>(id) switch
+        {
+            TextView text => text.Text,
+            Spinner spinner => spinner.SelectedItemPosition < 0 ? null : (spinner.Adapter.GetView(spinner.SelectedItemPosition, null, spinner) as TextView)?.Text,
+            _ => null,
+        };
+
+        public string Error(int id) => View<TextView>(id).Error;
+
+        public string Message => (Find(Resource.Id.snackbar_text) as TextView)?.Text;
+
+        public AlertDialog Dialog()
+        {
+            AlertDialog dialog = null;
+            Until(() => (dialog = Android.App.Dialog.Showing.OfType<AlertDialog>().LastOrDefault()) != null, "a dialog");
+            return dialog;
+        }
+
+        public void Answer(DialogButtonType button) => Dialog().PerformButtonClick(button);
+
+        public void Until(Func<bool> condition, string what)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < deadline, "Waited in vain for " + what + ". " + Shows());
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>What the screen shows, for a failed wait's message.</summary>
+        private string Shows() =>
+            "Shown: " + Activity?.GetType().Name + " (" + string.Join(", ", Views(Activity).Select(view => view.ViewModel?.GetType().Name)) + ")"
+            + string.Concat(Android.App.Dialog.Showing.OfType<AlertDialog>().Select(dialog => "; dialog: " + dialog.Title + " " + dialog.Message))
+            + (Message == null ? "" : "; message: " + Message);
+    }
+}
