@@ -6,9 +6,11 @@ using System.Reflection;
 namespace Pohoda.Droid.Providers
 {
 	/// <summary>
-	/// The Android build's application information. This is the Czech beta build: its sign-in
-	/// callback scheme is the beta one, and only the Czech locale has a beta server. The version
-	/// comes from the app assembly; the build's API key is not in the source, so there is none.
+	/// The Android build's application information; the build chooses the country (AppLocale in
+	/// Pohoda.Droid.csproj), one app per country. The Czech app is the beta build: its sign-in
+	/// callback scheme is the beta one. The Slovak app is the production build, as the code holds
+	/// Slovak servers and sign-in clients for test and production only. The version comes from the
+	/// app assembly; the build's API key is not in the source, so there is none.
 	/// </summary>
 	public class DroidAppInfoProvider : AppInfoProviderBase
 	{
@@ -21,9 +23,15 @@ namespace Pohoda.Droid.Providers
 
 		protected override string GetApplicationApiKey() => null;
 
-		protected override ApplicationVersionTypeEnum GetApplicationVersionType() => ApplicationVersionTypeEnum.Beta;
+#if APP_LOCALE_SLOVAK
+		public override ApplicationLocaleEnum GetApplicationLocale() => ApplicationLocaleEnum.Slovak;
 
+		protected override ApplicationVersionTypeEnum GetApplicationVersionType() => ApplicationVersionTypeEnum.Production;
+#else
 		public override ApplicationLocaleEnum GetApplicationLocale() => ApplicationLocaleEnum.Czech;
+
+		protected override ApplicationVersionTypeEnum GetApplicationVersionType() => ApplicationVersionTypeEnum.Beta;
+#endif
 
 		protected override string GetApplicationName() => "Pohoda";
 
