@@ -272,7 +272,7 @@ namespace CompanyServer
         /// <summary>
         /// The routes that the alias table and the generic store do not cover: the account, the company's
         /// settings and information, the general lists' change dates and the numerical series (the
-        /// transfer and concept helpers are added by <see cref="AddHelperRoutes"/>).
+        /// transfer and concept helpers are added in Helpers.cs).
         /// </summary>
         private Dictionary<string, (Access, Func<Request, Reply>)> CreateRoutes()
         {
@@ -531,9 +531,14 @@ namespace CompanyServer
                     return Ok(Array(collection.Records.Where(x => Json.Guid(x.Data["InvoiceGuid"]) == document).Select(x => x.Data)));
                 case "P":
                     var entity = request.Body as JsonObject ?? throw new ApiError(400, "The request is invalid.");
-                    return Ok(store.Put(collection, entity, request.Time).Data.DeepClone());
+                    var stored = store.Put(collection, entity, request.Time).Data.DeepClone();
+                    UpdateSources(request.Company, name, request.Time);
+                    return Ok(stored);
                 case "X":
-                    return store.Delete(collection, guid.Value, request.Time) ? Ok(null) : throw NotFound();
+                    if (!store.Delete(collection, guid.Value, request.Time))
+                        throw NotFound();
+                    UpdateSources(request.Company, name, request.Time);
+                    return Ok(null);
                 default:
                     var guids = request.BodyObject["EntityGuidList"]?.AsArray().Select(g => Json.Guid(g)).ToHashSet() ?? new HashSet<Guid?>();
                     return Ok(new JsonObject { ["EntityList"] = Array(collection.Records.Where(x => guids.Contains(x.Guid)).Select(x => x.Data)) });
