@@ -247,8 +247,7 @@ namespace CompanyServer
         {
             if (access == Access.Anyone)
                 return;
-            var cookies = request.Http.Request.Headers["Cookie"].SelectMany(h => h.Split(';', ','))
-                .Select(c => c.Trim().Split('=', 2)).Where(c => c.Length == 2).ToList();
+            var cookies = Cookies(request);
             var wanted = access == Access.TwoFactor ? TwoFactorCookie : AppCookie;
             request.Session = cookies.Where(c => c[0] == wanted).Select(c => sessions.GetValueOrDefault(c[1]))
                 .FirstOrDefault(s => s != null && s.Verified == (access != Access.TwoFactor));
@@ -260,6 +259,9 @@ namespace CompanyServer
             if (companyGuid == null || !UserCompanies(request.Session.User).Contains(companyGuid.Value) || !store.Companies.TryGetValue(companyGuid.Value, out request.Company))
                 throw new ApiError(404, "COMPANY_NOT_FOUND");
         }
+
+        private static List<string[]> Cookies(Request request) => request.Http.Request.Headers["Cookie"].SelectMany(h => h.Split(';', ','))
+            .Select(c => c.Trim().Split('=', 2)).Where(c => c.Length == 2).ToList();
 
         private static IEnumerable<Guid> UserCompanies(JsonObject user) => user["Companies"].AsArray().Select(c => Json.Guid(c).Value);
 
@@ -286,9 +288,9 @@ namespace CompanyServer
                 })),
                 ["POST account/sendcode"] = (Access.TwoFactor, SendCode),
                 ["POST account/verifycode"] = (Access.TwoFactor, VerifyCode),
-                ["POST account/logout"] = (Access.User, q =>
+                ["POST account/logout"] = (Access.Anyone, q =>
                 {
-                    foreach (var token in sessions.Where(s => s.Value == q.Session).Select(s => s.Key).ToList())
+                    foreach (var token in Cookies(q).Select(c => c[1]))
                         sessions.Remove(token);
                     return Ok(JsonValue.Create("Logged out"));
                 }),
