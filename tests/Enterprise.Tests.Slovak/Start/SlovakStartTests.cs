@@ -1,10 +1,11 @@
+using System;
 using System.Globalization;
-using AndroidHost;
+using System.IO;
 using MvvmCross;
 using Pohoda.Core.Constants;
 using Pohoda.Core.Ekasa;
 using Pohoda.Core.Util;
-using Pohoda.Core.ViewModels;
+using Pohoda.Droid.Views;
 using Velsara.Calculations.VatCalculation;
 using Xunit;
 
@@ -15,15 +16,16 @@ namespace Enterprise.Tests.Start
         [Fact]
         public void TheSlovakAppStartsToItsLoginScreenWithTheSlovakLocaleAndItsEkasaServices()
         {
-            var login = Host.StartApp(activity => { });
+            var phone = Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "slovak-start-" + Guid.NewGuid().ToString("N")));
 
-            Assert.NotNull(login);
-            Assert.IsType<LoginViewModel>(login.ViewModel);
+            phone.Screen<LoginActivity>();
             Assert.Equal(ApplicationLocaleEnum.Slovak, AppInfo.Instance.ApplicationLocale);
             Assert.Equal("sk-SK", CultureInfo.DefaultThreadCurrentCulture.Name);
             Assert.True(AppFeatureDetection.IsFiscalModuleSupported);
             Assert.NotNull(Mvx.IoCProvider.Resolve<EkasaService>());
             Assert.IsType<SkStwVatCalculationService>(Mvx.IoCProvider.Resolve<IStwVatCalculationService>());
+            phone.Activity.FinishAffinity();
+            try { Directory.Delete(phone.DataFolder, true); } catch (IOException) { }
         }
     }
 }
