@@ -562,7 +562,7 @@ namespace Pohoda.Core
             }
 
             SyncPerformanceService?.StartDbInsertSyncPerformanceStopwatch<T>();
-            await Mvx.IoCProvider.Resolve<ISyncableEntityService<T>>().InsertOrUpdateEntitiesDownloadedFromApiAsync(entities);
+            await Mvx.IoCProvider.Resolve<IDownloadableEntityServiceBase<T>>().InsertOrUpdateEntitiesDownloadedFromApiAsync(entities);
             SyncPerformanceService?.StopDbInsertSyncPerformanceStopwatch<T>(entities.Count);
         }
 

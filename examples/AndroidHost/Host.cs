@@ -1,5 +1,5 @@
 // The host's part of an Android start: the application context, the launcher activity started as
-// Android starts it, the device's secure store, and a record of the activities shown (started).
+// Android starts it, the device's secure store and display, and a record of the activities shown (started).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,7 @@ using Android.OS;
 using MvvmCross;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
+using Pohoda.Core.Services.DeviceDisplay;
 using Pohoda.Core.Services.SecureStorage;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
@@ -44,7 +45,10 @@ namespace AndroidHost
             public void OnActivityCreated(Activity activity, Bundle savedInstanceState)
             {
                 if (activity is SplashScreen)
+                {
                     Mvx.IoCProvider.RegisterSingleton<ISecureStorageService>(new DeviceSecureStorage());
+                    Mvx.IoCProvider.RegisterSingleton<IDeviceDisplayService>(new DeviceDisplay());
+                }
             }
 
             public void OnActivityStarted(Activity activity) => shown(activity);
@@ -96,6 +100,12 @@ namespace AndroidHost
             public bool Remove(string key) => Change(values => values.Remove(key));
 
             public void RemoveAll() => Change(values => { values.Clear(); return true; });
+        }
+
+        /// <summary>The device's display, whose keep-screen-on switch the served Xamarin.Essentials cannot reach off a phone: it is kept here.</summary>
+        public sealed class DeviceDisplay : IDeviceDisplayService
+        {
+            public bool KeepScreenOn { get; set; }
         }
     }
 }
