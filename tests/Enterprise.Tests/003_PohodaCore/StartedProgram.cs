@@ -1,6 +1,12 @@
 using System;
 using System.IO;
-using Enterprise.Tests.Phone;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using Pohoda.Core;
+using Pohoda.Core.ViewModels;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
 using Xunit;
@@ -15,30 +21,105 @@ namespace Enterprise.Tests.Core
     }
 
     /// <summary>
-    /// The program started on the phone as the host starts it, its data folder in a temp folder; a test brings it
-    /// to the screen it starts from (the login screen) through the screens, as a person would.
+    /// The company data server's stand-in started on a free port, and the program started on the phone as the host
+    /// starts it (its data folder in a temp folder), logged in through the login screen with the first user of the
+    /// server's data file and its Czech company opened and synchronized. A test brings the program to the screen it
+    /// starts from through the screens, as a person would (<see cref="OpenCompany"/>, <see cref="LoginScreen"/>).
     /// </summary>
     public sealed class StartedProgram : IDisposable
     {
+        public const string User = "anna@novak.example", Password = "anna-heslo", Company = "Novák Obchod s.r.o.", OtherCompany = "Novák Trade s.r.o.";
+
         private readonly string previousHome = Environment.GetEnvironmentVariable("HOME");
+        private RootViewModel settledRoot;
 
-        public Phone.Phone Phone { get; } = Tests.Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "started-program-" + Guid.NewGuid().ToString("N")));
+        /// <summary>What the server writes: the two-factor codes that it "sends".</summary>
+        public StringWriter ServerLog { get; } = new StringWriter();
 
-        /// <summary>The login screen, its first step (the user name and password).</summary>
+        public CompanyServer.Server Server { get; }
+
+        public Phone.Phone Phone { get; }
+
+        public StartedProgram()
+        {
+            Server = CompanyServer.Server.Start(0, null, TextWriter.Synchronized(ServerLog));
+            Phone = Tests.Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "started-program-" + Guid.NewGuid().ToString("N")));
+            OpenCompany();
+        }
+
+        /// <summary>The main screen with the company open (logged in again when the program shows the login screen).</summary>
+        public MainMenuViewModel OpenCompany(string company = Company)
+        {
+            if (Phone.Activity is MainActivity && CompanyShown == company)
+                return MainScreen(company);
+            LogIn(User, Password);
+            var login = (LoginActivity)Phone.Activity;
+            Phone.Until(() => login.ViewModel.LoginStep == 2 && !login.ViewModel.IsBusy, "the company choice");
+            var spinner = Phone.View<Spinner>(Resource.Id.companySpinner);
+            Phone.Pick(Resource.Id.companySpinner, Enumerable.Range(0, spinner.Adapter.Count).First(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == company));
+            Phone.Tap(Resource.Id.loginButton);
+            return MainScreen(company);
+        }
+
+        /// <summary>
+        /// Waits until the main screen shows the company: its main menu with the company's name, the agenda that it
+        /// starts with (the users of the data file start with the issued invoices), and the checks made when a company
+        /// opens done.
+        /// </summary>
+        public MainMenuViewModel MainScreen(string company = Company)
+        {
+            Phone.Screen<MainActivity>();
+            var menu = Phone.Shown<MainMenuViewModel>();
+            Phone.Until(() => CompanyShown == company, "the company's name in the main menu");
+            Phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceListViewModel>();
+            var root = Phone.Shown<RootViewModel>();
+            Phone.Until(() => root.InitParameters?.IsCompanyBeingOpened != true, "the checks made when a company opens");
+            if (root != settledRoot)
+                Thread.Sleep(1500); // the info dialogs of an opened company come a second later (HtmlInfoDialogServiceBase)
+            settledRoot = root;
+            return menu;
+        }
+
+        /// <summary>The company name that the main menu shows.</summary>
+        public string CompanyShown => (Phone.Activity?.FindViewById(Resource.Id.mainMenuCompanyNameTextView) as TextView)?.Text;
+
+        /// <summary>The login screen's form (logged out from the main menu when a company is open).</summary>
         public LoginActivity LoginScreen()
         {
+            if (Phone.Activity is MainActivity)
+                LogOut();
             var login = Phone.Screen<LoginActivity>();
             Phone.Until(() => login.ViewModel.LoginStep == 0 && !login.ViewModel.IsBusy, "the login form");
             return login;
         }
 
+        /// <summary>Logs out through the main menu: the drawer opened, its Logout row tapped and the question answered yes.</summary>
+        public void LogOut()
+        {
+            MainScreen(CompanyShown);
+            var main = Phone.Screen<MainActivity>();
+            main.DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            Phone.TapText(SharedStrings.Logout);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Screen<LoginActivity>();
+        }
+
+        /// <summary>Types the server's address, the user name and password into the login form and taps the login button.</summary>
+        public void LogIn(string user, string password)
+        {
+            LoginScreen();
+            TypeServerAddress(Server.ApiUrl);
+            Phone.Type(Resource.Id.loginEditText, user);
+            Phone.Type(Resource.Id.passwordEditText, password);
+            Phone.Tap(Resource.Id.loginButton);
+        }
+
         /// <summary>Shows the custom server address field (ten taps on the logo), ticks it and types the address.</summary>
         public void TypeServerAddress(string address)
         {
-            for (var tap = 0; tap < 10 && Phone.Activity.FindViewById(Resource.Id.isCustomApiUrlUsedCheckBox).Visibility != Android.Views.ViewStates.Visible; tap++)
+            for (var tap = 0; tap < 10 && Phone.Activity.FindViewById(Resource.Id.isCustomApiUrlUsedCheckBox).Visibility != ViewStates.Visible; tap++)
                 Phone.Tap(Resource.Id.loginLogoImageView);
-            var used = Phone.View<Android.Widget.CheckBox>(Resource.Id.isCustomApiUrlUsedCheckBox);
-            if (!used.Checked)
+            if (!Phone.View<CheckBox>(Resource.Id.isCustomApiUrlUsedCheckBox).Checked)
                 Phone.Tap(Resource.Id.isCustomApiUrlUsedCheckBox);
             Phone.Type(Resource.Id.customApiUrlEditText, address);
         }
@@ -52,9 +133,16 @@ namespace Enterprise.Tests.Core
             return port;
         }
 
+        /// <summary>Leaves the program logged out and closed, once its background work has ended.</summary>
         public void Dispose()
         {
+            if (Phone.Activity is MainActivity)
+                LogOut();
             Phone.Activity?.FinishAffinity();
+            for (var wait = 0; SyncManager.Instance.IsBusy && wait < 500; wait++)
+                Thread.Sleep(20);
+            Thread.Sleep(500);
+            Server.Dispose();
             Environment.SetEnvironmentVariable("HOME", previousHome);
             try { Directory.Delete(Phone.DataFolder, true); } catch (IOException) { }
         }

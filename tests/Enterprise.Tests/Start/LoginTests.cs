@@ -1,9 +1,13 @@
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
+using Pohoda.Core.ViewModels;
 using Pohoda.Droid;
+using Pohoda.Droid.Views;
 using Xunit;
 
 namespace Enterprise.Tests.Start
@@ -19,9 +23,6 @@ namespace Enterprise.Tests.Start
             this.program = program;
         }
 
-        /// <summary>A port on this machine where nothing listens: whatever the program sent there would fail and say so.</summary>
-        private static string NoServer => "http://127.0.0.1:" + StartedProgram.FreePort() + "/api";
-
         [Fact]
         public void AnEmptyOrShortPasswordShowsTheFormsMessageAndSendsNothing()
         {
@@ -29,7 +30,7 @@ namespace Enterprise.Tests.Start
             server.Start();
             var login = program.LoginScreen();
             program.TypeServerAddress("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/api");
-            program.Phone.Type(Resource.Id.loginEditText, "anna");
+            program.Phone.Type(Resource.Id.loginEditText, StartedProgram.User);
             program.Phone.Type(Resource.Id.passwordEditText, "");
 
             program.Phone.Tap(Resource.Id.loginButton);
@@ -46,15 +47,39 @@ namespace Enterprise.Tests.Start
         }
 
         [Fact]
+        public void AWrongPasswordShowsTheServersError()
+        {
+            var login = program.LoginScreen();
+
+            program.LogIn(StartedProgram.User, "not-the-password");
+
+            program.Phone.Until(() => program.Phone.Message == "The user name or password is incorrect.", "the server's error");
+            Assert.Same(login, program.LoginScreen());
+        }
+
+        [Fact]
+        public void TheSecondUserLogsInWithTheCodeTheServerSentAndItsOneCompanyOpens()
+        {
+            var login = program.LoginScreen();
+
+            program.LogIn("petr@novak.example", "petr-heslo");
+            program.Phone.Until(() => login.ViewModel.LoginStep == 1 && !login.ViewModel.IsBusy, "the code step");
+            var code = Regex.Matches(program.ServerLog.ToString(), @"two-factor code for petr@novak\.example: (\d{6})").Last().Groups[1].Value;
+            program.Phone.Type(Resource.Id.codeEditText, code);
+            program.Phone.Tap(Resource.Id.loginButton);
+
+            program.MainScreen(StartedProgram.Company);
+        }
+
+        [Fact]
         public void TheSignInServiceButtonWithAnAddressOnThisMachineSaysItCannotSignInAndTheFormStays()
         {
             var login = program.LoginScreen();
-            program.TypeServerAddress(NoServer);
+            program.TypeServerAddress("http://127.0.0.1:" + StartedProgram.FreePort() + "/api");
 
             program.Phone.Tap(Resource.Id.lorbeVikLoginButton);
 
-            program.Phone.Until(() => program.Phone.Message != null, "the sign-in's message");
-            Assert.Contains("LorbeVik URL", program.Phone.Message);
+            program.Phone.Until(() => program.Phone.Message?.Contains("LorbeVik URL") == true, "the sign-in's message");
             Assert.Same(login, program.LoginScreen());
             program.Phone.Type(Resource.Id.loginEditText, "anna");
             Assert.Equal("anna", login.ViewModel.Login);

@@ -116,8 +116,8 @@ namespace Pohoda.Droid.Views.Fragments
             }
 
             // Messenger callbacks may arrive off the UI thread, and menu items must be changed on
-            // it.
-            MainThread.BeginInvokeOnMainThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(FilterMenuItem, IsFilterable, filterStatusChangedMessage.AgendaFilterStatus); });
+            // it: the host's UI thread, as Xamarin.Essentials' MainThread cannot reach it off a phone.
+            Activity?.RunOnUiThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(FilterMenuItem, IsFilterable, filterStatusChangedMessage.AgendaFilterStatus); });
         }
     }
 }
