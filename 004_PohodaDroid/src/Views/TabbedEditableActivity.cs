@@ -131,7 +131,7 @@ namespace Pohoda.Droid.Views
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)
         {
-            if (item.ItemId == Resource.Id.action_mainfab && ViewModel.MainFabCommand.CanExecute(null))
+            if ((item.ItemId == Resource.Id.action_mainfab || item.ItemId == Resource.Id.action_edit_mode) && ViewModel.MainFabCommand.CanExecute(null))
             {
                 ViewModel.MainFabCommand.Execute(null);
                 return true;
