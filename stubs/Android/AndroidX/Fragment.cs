@@ -218,7 +218,7 @@ namespace AndroidX.Fragment.App
             return true;
         }
 
-        internal void Add(Fragment fragment, int containerId, string tag)
+        internal void Add(Fragment fragment, int containerId, string tag, ViewGroup container = null)
         {
             if (added.Contains(fragment))
                 throw new Java.Lang.IllegalStateException("Fragment already added: " + fragment);
@@ -226,8 +226,7 @@ namespace AndroidX.Fragment.App
             fragment.Tag = tag;
             fragment.ParentFragmentManager = this;
             added.Add(fragment);
-            ViewGroup container = null;
-            if (containerId != 0)
+            if (container == null && containerId != 0)
                 container = (ParentFragment?.View ?? (View)null)?.FindViewById<ViewGroup>(containerId) ?? Host?.FindViewById<ViewGroup>(containerId);
             fragment.MoveUp(container);
         }

@@ -283,9 +283,9 @@ namespace AndroidX.ViewPager2.Adapter
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType) =>
             new FragmentViewHolder(new global::Android.Widget.FrameLayout(parent.Context) { Id = System.Threading.Interlocked.Increment(ref nextContainerId) });
 
-        /// <summary>The page's fragment, made by CreateFragment, goes into the page's container.</summary>
+        /// <summary>The page's fragment, made by CreateFragment, goes into the page's container (found before the pager is shown).</summary>
         public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position) =>
-            fragmentManager().BeginTransaction().Add(holder.ItemView.Id, CreateFragment(position), "f" + position).CommitNow();
+            fragmentManager().Add(CreateFragment(position), holder.ItemView.Id, "f" + position, (ViewGroup)holder.ItemView);
 
         sealed class FragmentViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder
         {

@@ -108,7 +108,7 @@ namespace MvvmCross.DroidX.RecyclerView
         IEnumerable itemsSource;
 
         public MvxRecyclerAdapter() : this(null) { }
-        public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext) { BindingContext = bindingContext; }
+        public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext) { BindingContext = bindingContext ?? MvxAndroidBindingContextHelpers.Current(); }
         protected MvxRecyclerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         protected IMvxAndroidBindingContext BindingContext { get; set; }
@@ -179,10 +179,29 @@ namespace MvvmCross.DroidX.RecyclerView
         protected virtual View InflateViewForHolder(ViewGroup parent, int viewType, IMvxAndroidBindingContext bindingContext) =>
             bindingContext.BindingInflate(viewType, parent, false);
 
+        /// <summary>The row shows its item; a tap on it runs the adapter's ItemClick (also for holders that an adapter made itself).</summary>
         public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
         {
             if (holder is IMvxRecyclerViewHolder viewHolder)
+            {
                 viewHolder.DataContext = GetItem(position);
+                viewHolder.Click ??= new Current(() => ItemClick);
+                viewHolder.LongClick ??= new Current(() => ItemLongClick);
+            }
+        }
+
+        /// <summary>Runs the adapter's command as it is when the row is tapped.</summary>
+        sealed class Current : ICommand
+        {
+            readonly Func<ICommand> command;
+
+            internal Current(Func<ICommand> command) { this.command = command; }
+
+            public event EventHandler CanExecuteChanged { add { } remove { } }
+
+            public bool CanExecute(object parameter) => command()?.CanExecute(parameter) == true;
+
+            public void Execute(object parameter) => command().Execute(parameter);
         }
 
         protected virtual void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => NotifyDataSetChanged();

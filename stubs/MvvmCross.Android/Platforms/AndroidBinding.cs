@@ -62,7 +62,15 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
         {
             var inflater = LayoutInflater.CloneInContext(droidContext);
             inflater.Factory2 = new BindingFactory(this, inflater);
-            return inflater.Inflate(resourceId, viewGroup, attachToRoot);
+            MvxAndroidBindingContextHelpers.Inflating.Push(this);
+            try
+            {
+                return inflater.Inflate(resourceId, viewGroup, attachToRoot);
+            }
+            finally
+            {
+                MvxAndroidBindingContextHelpers.Inflating.Pop();
+            }
         }
 
         sealed class BindingFactory : Java.Lang.Object, LayoutInflater.IFactory2
@@ -88,6 +96,16 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
                 return view;
             }
         }
+    }
+
+    /// <summary>The binding context whose layout is being inflated (the views it makes take it, e.g. a list's adapter).</summary>
+    public static class MvxAndroidBindingContextHelpers
+    {
+        [ThreadStatic] static Stack<IMvxAndroidBindingContext> inflating;
+
+        internal static Stack<IMvxAndroidBindingContext> Inflating => inflating ??= new Stack<IMvxAndroidBindingContext>();
+
+        public static IMvxAndroidBindingContext Current() => Inflating.Count > 0 ? Inflating.Peek() : null;
     }
 
     public static class MvxBindingContextOwnerExtensions

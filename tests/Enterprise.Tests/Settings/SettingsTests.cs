@@ -1,0 +1,78 @@
+using System.Linq;
+using Android.Views;
+using AndroidX.Fragment.App;
+using AndroidX.ViewPager2.Widget;
+using Enterprise.Tests.Core;
+using Google.Android.Material.Tabs;
+using Pohoda.Core;
+using Pohoda.Core.ViewModels.Settings;
+using Pohoda.Droid;
+using Pohoda.Droid.Views;
+using Xunit;
+
+namespace Enterprise.Tests.Settings
+{
+    /// <summary>The settings screen of the main menu: the company's data, e-mail and sale tabs and its lists.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class SettingsTests
+    {
+        private readonly StartedProgram program;
+
+        public SettingsTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>Opens a row of the main menu.</summary>
+        public static void OpenFromMenu(StartedProgram program, string row)
+        {
+            program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            program.Phone.TapText(row);
+        }
+
+        /// <summary>Taps the settings tab and returns the view of its page.</summary>
+        private View Tab(int position)
+        {
+            program.Phone.View<TabLayout>(Resource.Id.tabs).GetTabAt(position).Select();
+            Assert.Equal(position, program.Phone.View<ViewPager2>(Resource.Id.viewpager).CurrentItem);
+            return ((FragmentActivity)program.Phone.Activity).SupportFragmentManager.FindFragmentByTag("f" + position).View;
+        }
+
+        private string OpenRow<TActivity>(int tab, string title, int detailId) where TActivity : Android.App.Activity
+        {
+            var rows = (ViewGroup)Tab(tab).FindViewById(Resource.Id.contentRecyclerView);
+            program.Phone.Until(() => rows.ChildCount > 0, "the list's rows");
+            Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt).Single(row => Texts(row).Contains(title)).PerformClick();
+            program.Phone.Screen<TActivity>();
+            program.Phone.Until(() => program.Phone.Text(detailId) != "", "the opened row's data");
+            var text = program.Phone.Text(detailId);
+            program.Phone.Back();
+            program.Phone.Screen<MainActivity>();
+            return text;
+        }
+
+        private static string[] Texts(View row) =>
+            Enumerable.Range(0, ((ViewGroup)row).ChildCount).Select(((ViewGroup)row).GetChildAt).OfType<Android.Widget.TextView>().Select(t => t.Text).ToArray();
+
+        [Fact]
+        public void SettingsShowTheCompanyAsTheServerHoldsItAndOpenItsBankAccountsCashRegistersAndPaymentTypes()
+        {
+            program.OpenCompany();
+
+            OpenFromMenu(program, SharedStrings.SettingsTitle);
+            var settings = program.Phone.Shown<SettingsViewModel>();
+
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.settingsCompanyNameTextView) == StartedProgram.Company, "the company's name");
+            Assert.Equal("27082440", program.Phone.Text(Resource.Id.settingsCompanyIcTextView));
+            Assert.Equal("Masarykova 12", program.Phone.Text(Resource.Id.settingsCompanyStreetTextView));
+            Assert.Equal("14", Tab(1).FindViewById<Android.Widget.TextView>(Resource.Id.settingsInvDateDueTextView).Text);
+            Assert.Equal("Fakturujeme vám za dodané zboží:", program.Phone.Text(Resource.Id.settingsInvTextTextView));
+            Assert.Equal("Dobrý den, v příloze vám zasíláme doklad.", Tab(5).FindViewById<Android.Widget.TextView>(Resource.Id.settingsMailingTextTextView).Text);
+
+            Assert.Equal("2001234567", OpenRow<BankAccountActivity>(2, "Běžný účet", Resource.Id.bankAccountDetailNumberTextView));
+            Assert.Equal("Hlavní pokladna", OpenRow<DetailCashRegisterActivity>(3, "Hlavní pokladna", Resource.Id.cashRegisterDetailNameTextView));
+            Assert.Equal("Kartou", OpenRow<PaymentTypeActivity>(4, "Kartou", Resource.Id.paymentTypeDetailNameTextView));
+            Assert.False(settings.IsSaveBtnEnabled);
+        }
+    }
+}
