@@ -26,6 +26,7 @@ namespace Android.App
     {
         ActionBar actionBar;
         View contentView;
+        IMenu optionsMenu;
 
         public virtual Intent Intent { get; set; }
         public virtual ActionBar ActionBar => actionBar ??= new ActionBar();
@@ -53,6 +54,24 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+        /// <summary>The options menu of the action bar as it shows now: made when first asked for, and again once invalidated.</summary>
+        public IMenu OptionsMenu => optionsMenu ??= CreateOptionsMenu();
+
+        public virtual void InvalidateOptionsMenu() => optionsMenu = null;
+
+        private protected virtual IMenu CreateOptionsMenu()
+        {
+            var menu = new Menu();
+            OnCreateOptionsMenu(menu);
+            return menu;
+        }
+
+        /// <summary>As a tap on an item of the options menu (or of a sub-menu): its own listener, else OnOptionsItemSelected.</summary>
+        public bool PerformOptionsItemSelected(IMenuItem item) =>
+            item.IsEnabled && ((item as MenuItem)?.Listener?.OnMenuItemClick(item) == true || OptionsItemSelected(item));
+
+        private protected virtual bool OptionsItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
         public virtual void OnBackPressed() => Finish();
 
         public string Title { get; set; }

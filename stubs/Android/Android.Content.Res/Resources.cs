@@ -48,10 +48,11 @@ namespace Android.Content.Res
 
         public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
 
-        internal IEnumerable<(int Id, string Title)> MenuItems(int menuRes) =>
+        internal IEnumerable<(int Id, string Title, string ActionViewClass)> MenuItems(int menuRes) =>
             ResourceTable.Load("menu", "Menu", menuRes).Root.Descendants("item").Select(item => (
                 ResourceTable.FindReference(null, (string)item.Attribute(ResourceTable.AndroidNs + "id")),
-                Text((string)item.Attribute(ResourceTable.AndroidNs + "title"))));
+                Text((string)item.Attribute(ResourceTable.AndroidNs + "title")),
+                (string)item.Attributes().FirstOrDefault(a => a.Name.LocalName == "actionViewClass")));
 
         /// <summary>A literal, or the app's string that "@string/name" names.</summary>
         internal string Text(string value)

@@ -135,11 +135,15 @@ namespace Android.Views
 
         public MenuInflater(Context context) { this.context = context; }
 
-        /// <summary>Adds the items of the app's menu resource (its "item" elements with ids and titles).</summary>
+        /// <summary>Adds the items of the app's menu resource (its "item" elements with ids, titles and action views).</summary>
         public virtual void Inflate(int menuRes, IMenu menu)
         {
-            foreach (var (id, title) in Android.Content.Res.Resources.System.MenuItems(menuRes))
-                menu.Add(0, id, 0, title);
+            foreach (var (id, title, actionViewClass) in Android.Content.Res.Resources.System.MenuItems(menuRes))
+            {
+                var item = (MenuItem)menu.Add(0, id, 0, title);
+                if (actionViewClass != null)
+                    item.ActionView = new LayoutInflater(context).CreateView(actionViewClass, null, null);
+            }
         }
     }
 

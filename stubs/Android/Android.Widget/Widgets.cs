@@ -492,21 +492,42 @@ namespace Android.Widget
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
         public event EventHandler DismissEvent;
 
+        static readonly List<PopupMenu> showing = new List<PopupMenu>();
+
+        /// <summary>The popup menus showing now, the last shown last.</summary>
+        public static IReadOnlyList<PopupMenu> Showing
+        {
+            get
+            {
+                lock (showing)
+                    return showing.ToArray();
+            }
+        }
+
         public virtual void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
-        public void Show() => IsShowing = true;
+
+        public void Show()
+        {
+            IsShowing = true;
+            lock (showing)
+                showing.Add(this);
+        }
 
         public virtual void Dismiss()
         {
             if (!IsShowing)
                 return;
             IsShowing = false;
+            lock (showing)
+                showing.Remove(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
+        public bool PerformItemClick(int itemId) => PerformItemClick(Menu.FindItem(itemId));
+
         /// <summary>As a tap on the item: the item's own listener, else MenuItemClick; the menu closes.</summary>
-        public bool PerformItemClick(int itemId)
+        public bool PerformItemClick(IMenuItem item)
         {
-            var item = Menu.FindItem(itemId);
             if (item == null || !item.IsEnabled)
                 return false;
             var handled = (item as Android.Views.MenuItem)?.Listener?.OnMenuItemClick(item) ?? false;

@@ -60,8 +60,6 @@ namespace AndroidX.AppCompat.App
             Finish();
             return true;
         }
-
-        public virtual void InvalidateOptionsMenu() { }
     }
 
     [Register("androidx/appcompat/app/AlertDialog", DoNotGenerateAcw = true)]

@@ -37,6 +37,32 @@ namespace AndroidX.Fragment.App
         [System.Obsolete("deprecated")]
         public virtual void OnAttachFragment(Fragment fragment) { }
 
+        /// <summary>The fragments shown (their child fragments after them).</summary>
+        IEnumerable<Fragment> ShownFragments()
+        {
+            var queue = new Queue<Fragment>(fragments?.Fragments ?? new List<Fragment>());
+            while (queue.Count > 0)
+            {
+                var fragment = queue.Dequeue();
+                yield return fragment;
+                foreach (var child in fragment.ChildFragmentManager.Fragments)
+                    queue.Enqueue(child);
+            }
+        }
+
+        /// <summary>The activity's items, then those of the fragments shown that have an options menu.</summary>
+        private protected override IMenu CreateOptionsMenu()
+        {
+            var menu = base.CreateOptionsMenu();
+            foreach (var fragment in ShownFragments().Where(f => f.HasOptionsMenu && f.IsAdded).ToList())
+                fragment.OnCreateOptionsMenu(menu, MenuInflater);
+            return menu;
+        }
+
+        /// <summary>The activity first, then the fragments with an options menu, until one handles the item.</summary>
+        private protected override bool OptionsItemSelected(IMenuItem item) =>
+            base.OptionsItemSelected(item) || ShownFragments().Where(f => f.HasOptionsMenu && f.IsAdded).ToList().Any(f => f.OnOptionsItemSelected(item));
+
         protected internal override void OnDestroy()
         {
             fragments?.RemoveAll();
@@ -93,7 +119,7 @@ namespace AndroidX.Fragment.App
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-        public virtual void SetHasOptionsMenu(bool hasMenu) { }
+        public virtual void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
 
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
         public void StartActivityForResult(Intent intent, int requestCode) => RequireActivity().StartActivityForResult(intent, requestCode);

@@ -30,10 +30,14 @@ namespace Google.Android.Material.Tabs
         public Tab NewTab() => new Tab(this);
         public Tab GetTabAt(int index) => index >= 0 && index < tabs.Count ? tabs[index] : null;
 
+        /// <summary>The tab shows as a view with its text; tapping it selects the tab.</summary>
         public void AddTab(Tab tab)
         {
             tab.Position = tabs.Count;
             tabs.Add(tab);
+            tab.View = new global::Android.Widget.TextView(Context) { Text = tab.Text };
+            tab.View.Click += (s, e) => SelectTab(tab);
+            AddView(tab.View);
             if (SelectedTabPosition == -1)
                 SelectTab(tab);
         }
@@ -41,6 +45,7 @@ namespace Google.Android.Material.Tabs
         public void RemoveAllTabs()
         {
             tabs.Clear();
+            RemoveAllViews();
             SelectedTabPosition = -1;
         }
 
@@ -73,7 +78,15 @@ namespace Google.Android.Material.Tabs
             public string Text { get; private set; }
             public bool IsSelected => Parent.SelectedTabPosition == Position;
 
-            public Tab SetText(string text) { Text = text; return this; }
+            internal global::Android.Widget.TextView View { get; set; }
+
+            public Tab SetText(string text)
+            {
+                Text = text;
+                if (View != null)
+                    View.Text = text;
+                return this;
+            }
             public Tab SetText(int resId) => SetText(global::Android.Content.Res.Resources.System.GetString(resId));
             public void Select() => Parent.SelectTab(this);
         }

@@ -35,7 +35,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         readonly Context context;
         IEnumerable itemsSource;
 
-        public MvxAdapter(Context context) : this(context, null) { }
+        public MvxAdapter(Context context) : this(context, MvxAndroidBindingContextHelpers.Current()) { }
 
         public MvxAdapter(Context context, IMvxAndroidBindingContext bindingContext)
         {

@@ -28,8 +28,9 @@ namespace MvvmCross.Base
                     action();
                     completion.TrySetResult(null);
                 }
-                catch (Exception) when (maskExceptions)
+                catch (Exception e) when (maskExceptions)
                 {
+                    Masked(e);
                     completion.TrySetResult(null);
                 }
                 catch (Exception e)
@@ -53,8 +54,9 @@ namespace MvvmCross.Base
             {
                 await started.ConfigureAwait(false);
             }
-            catch (Exception) when (maskExceptions)
+            catch (Exception e) when (maskExceptions)
             {
+                Masked(e);
             }
         }
 
@@ -64,9 +66,13 @@ namespace MvvmCross.Base
             {
                 action();
             }
-            catch (Exception) when (maskExceptions)
+            catch (Exception e) when (maskExceptions)
             {
+                Masked(e);
             }
         }
+
+        /// <summary>As MvvmCross does, a masked exception is logged (here to the standard error).</summary>
+        private static void Masked(Exception e) => Console.Error.WriteLine("MvxMainThreadAsyncDispatcher: exception masked " + e);
     }
 }

@@ -12,6 +12,9 @@
 //   Type(id, text)             types the text into an edit text, in place of what it held
 //   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code)
 //   Pick(id, position)         picks a row of a list (spinner, list view, recycler view)
+//   TapMenu(id), TapMenu(title) taps an item of the popup menu shown, else of the options menu of the activity in front
+//                              (its sub-menus' items too)
+//   Search(text)               types the text into the search field of the options menu and submits it
 //   Text(id), Error(id)        the text a view shows, the error shown at a field
 //   Message                    the message shown at the bottom of the screen (snackbar), null while none
 //   Dialog()                   waits for a dialog and returns it; Answer(button) taps one of its buttons
@@ -158,6 +161,39 @@ namespace Enterprise.Tests.Phone
                     Tap(rows.GetChildAt(position));
                     break;
             }
+        }
+
+        public void TapMenu(int id) => TapMenu(item => item.ItemId == id, "menu item " + id);
+
+        public void TapMenu(string title) => TapMenu(item => item.TitleFormatted == title, "menu item \"" + title + "\"");
+
+        private void TapMenu(Func<IMenuItem, bool> matches, string what)
+        {
+            PopupMenu popup = null;
+            IMenuItem found = null;
+            Until(() => (found = MenuItems((popup = PopupMenu.Showing.LastOrDefault())?.Menu ?? Activity?.OptionsMenu).FirstOrDefault(item => item.IsVisible && matches(item))) != null, what + " shown");
+            Until(() => found.IsEnabled, what + " enabled");
+            if (popup != null)
+                popup.PerformItemClick(found);
+            else
+                Activity.PerformOptionsItemSelected(found);
+        }
+
+        private static IEnumerable<IMenuItem> MenuItems(IMenu menu)
+        {
+            for (var i = 0; menu != null && i < menu.Size(); i++)
+            {
+                yield return menu.GetItem(i);
+                foreach (var item in MenuItems(menu.GetItem(i).SubMenu))
+                    yield return item;
+            }
+        }
+
+        public void Search(string text)
+        {
+            AndroidX.AppCompat.Widget.SearchView search = null;
+            Until(() => (search = Activity?.OptionsMenu.FindItem(Resource.Id.action_search)?.ActionView as AndroidX.AppCompat.Widget.SearchView) != null, "the search field");
+            search.SetQuery(text, true);
         }
 
         public string Text(int id) => View<View>(id) switch
