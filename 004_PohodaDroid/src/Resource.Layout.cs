@@ -18,6 +18,9 @@ namespace Pohoda.Droid
 			// SalesOverviewFilterSectionViewFactory: its spinners' item and drop-down item templates
 			public const int filter_spinner_item = 2131427562;
 			public const int filter_spinner_dropdown_item = 2131427578;
+			// BusinessPartnerDeliveryAddressListChildFragment, BusinessPartnerDocumentListChildFragment
+			public const int fragment_business_partner_delivery_address_list_child = 2131427474;
+			public const int fragment_business_partner_document_list_child = 2131427476;
 		}
 	}
 }

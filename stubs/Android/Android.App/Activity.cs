@@ -55,10 +55,14 @@ namespace Android.App
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
-        /// <summary>The options menu of the action bar as it shows now: made when first asked for, and again once invalidated.</summary>
+        /// <summary>The options menu of the action bar as it shows now: made when first asked for, and made again at once when invalidated after that (Android remakes a menu it shows).</summary>
         public IMenu OptionsMenu => optionsMenu ??= CreateOptionsMenu();
 
-        public virtual void InvalidateOptionsMenu() => optionsMenu = null;
+        public virtual void InvalidateOptionsMenu()
+        {
+            if (optionsMenu != null)
+                optionsMenu = CreateOptionsMenu();
+        }
 
         private protected virtual IMenu CreateOptionsMenu()
         {

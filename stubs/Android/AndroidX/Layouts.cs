@@ -3,6 +3,7 @@
 // current page and tell their listeners; nothing is measured or drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -210,6 +211,7 @@ namespace AndroidX.ViewPager2.Widget
             get => adapter;
             set
             {
+                (adapter as AndroidX.ViewPager2.Adapter.FragmentStateAdapter)?.RemoveFragments();
                 adapter = value;
                 pages.Clear();
                 RemoveAllViews();
@@ -283,9 +285,25 @@ namespace AndroidX.ViewPager2.Adapter
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType) =>
             new FragmentViewHolder(new global::Android.Widget.FrameLayout(parent.Context) { Id = System.Threading.Interlocked.Increment(ref nextContainerId) });
 
+        readonly List<AndroidX.Fragment.App.Fragment> added = new List<AndroidX.Fragment.App.Fragment>();
+
         /// <summary>The page's fragment, made by CreateFragment, goes into the page's container (found before the pager is shown).</summary>
-        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position) =>
-            fragmentManager().Add(CreateFragment(position), holder.ItemView.Id, "f" + position, (ViewGroup)holder.ItemView);
+        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
+        {
+            var fragment = CreateFragment(position);
+            added.Add(fragment);
+            fragmentManager().Add(fragment, holder.ItemView.Id, "f" + position, (ViewGroup)holder.ItemView);
+        }
+
+        /// <summary>The pager lets its pages go (another adapter takes its place): their fragments are removed.</summary>
+        internal void RemoveFragments()
+        {
+            var transaction = fragmentManager().BeginTransaction();
+            foreach (var fragment in added.Where(f => f.IsAdded))
+                transaction.Remove(fragment);
+            transaction.CommitNow();
+            added.Clear();
+        }
 
         sealed class FragmentViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder
         {

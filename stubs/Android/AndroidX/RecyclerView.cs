@@ -59,18 +59,23 @@ namespace AndroidX.RecyclerView.Widget
         public virtual void ScrollToPosition(int position) { }
         public virtual void SmoothScrollToPosition(int position) { }
 
-        /// <summary>The item views: one bound view holder per item of the adapter.</summary>
+        readonly object rebinding = new object();
+
+        /// <summary>The item views: one bound view holder per item of the adapter (made anew by one change at a time: the data may change on any thread here).</summary>
         internal void Rebind()
         {
-            RemoveAllViews();
-            if (adapter == null)
-                return;
-            for (int position = 0; position < adapter.ItemCount; position++)
+            lock (rebinding)
             {
-                var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
-                holder.Position = position;
-                adapter.OnBindViewHolder(holder, position);
-                AddView(holder.ItemView);
+                RemoveAllViews();
+                if (adapter == null)
+                    return;
+                for (int position = 0; position < adapter.ItemCount; position++)
+                {
+                    var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
+                    holder.Position = position;
+                    adapter.OnBindViewHolder(holder, position);
+                    AddView(holder.ItemView);
+                }
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for MvvmCross.Binding's full binding: follows a property path of the data context
 // (watching each step's PropertyChanged; a step may index a dictionary or list, "Errors[Password]"),
 // converts the value and sets it on the target; in two-way modes a change of the target is converted
-// back and set on the source property.
+// back and set on the source property. A source getter that throws gives the fallback value.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -170,7 +170,17 @@ namespace MvvmCross.Binding.BindingContext
                 return (false, null);
             }
             var property = source == null ? null : PropertyOf(source, step);
-            return property == null ? (false, null) : (true, property.GetValue(source));
+            if (property == null)
+                return (false, null);
+            try
+            {
+                return (true, property.GetValue(source));
+            }
+            catch (TargetInvocationException)
+            {
+                // As MvvmCross does: a getter that throws leaves the value unset (the fallback).
+                return (false, null);
+            }
         }
 
         static PropertyInfo PropertyOf(object source, string name) =>

@@ -25,7 +25,9 @@ namespace MvvmCross.Commands
         public bool CanExecute(T parameter)
             => (allowConcurrentExecutions || Volatile.Read(ref runningCount) == 0) && (canExecute == null || canExecute(parameter));
 
-        public bool CanExecute(object parameter) => CanExecute(MvxCommandParameter.Cast<T>(parameter));
+        /// <summary>As MvvmCross does, the parameter is only turned into T for a canExecute function to judge.</summary>
+        public bool CanExecute(object parameter)
+            => canExecute == null ? allowConcurrentExecutions || Volatile.Read(ref runningCount) == 0 : CanExecute(MvxCommandParameter.Cast<T>(parameter));
 
         public bool CanExecute() => CanExecute(default(T));
 

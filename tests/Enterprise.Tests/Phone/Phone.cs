@@ -8,7 +8,8 @@
 //   Screen<TActivity>()        waits until an activity of that type is in front, and returns it
 //   Shown<TViewModel>()        waits until a view (activity or shown fragment) of that view model is shown and its data
 //                              is loaded, and returns the view model
-//   View<TView>(id)            waits until the view with that Resource.Id is shown (the top dialog first, then the activity)
+//   View<TView>(id)            waits until the view with that Resource.Id is shown (the top dialog first, then the fragment
+//                              shown last, then the activity)
 //   Type(id, text)             types the text into an edit text, in place of what it held
 //   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code)
 //   Pick(id, position)         picks a row of a list (spinner, list view, recycler view)
@@ -107,8 +108,10 @@ namespace Enterprise.Tests.Phone
             return found;
         }
 
+        /// <summary>The top dialog's view first, then that of the fragment shown last (the main screen's agendas lie in frames side by side), then the activity's.</summary>
         private View Find(int id) =>
             Android.App.Dialog.Showing.Reverse().Select(dialog => dialog.FindViewById<View>(id)).FirstOrDefault(view => view != null)
+            ?? Views(Activity).OfType<Fragment>().Reverse().Select(fragment => fragment.View?.FindViewById<View>(id)).FirstOrDefault(view => view != null)
             ?? Activity?.FindViewById(id);
 
         private static bool IsShown(View view)
@@ -157,8 +160,9 @@ namespace Enterprise.Tests.Phone
                     listView.PerformItemClick(null, position, position);
                     break;
                 case ViewGroup rows:
-                    Until(() => rows.ChildCount > position, "row " + position + " of view " + id);
-                    Tap(rows.GetChildAt(position));
+                    View row = null;
+                    Until(() => (row = rows.GetChildAt(position)) != null, "row " + position + " of view " + id);
+                    Tap(row);
                     break;
             }
         }

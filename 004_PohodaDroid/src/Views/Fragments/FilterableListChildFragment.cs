@@ -114,8 +114,9 @@ namespace Pohoda.Droid.Views.Fragments
 			if (!typeof(TFilterModel).IsAssignableFrom(filterStatusChangedMessage.AgendaModelType))
 				return;
 
-			// The icon is updated on the UI thread, since messages may come from other threads.
-			MainThread.BeginInvokeOnMainThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(FilterMenuItem, IsFilterable, filterStatusChangedMessage.AgendaFilterStatus); });
+			// The icon is updated on the UI thread, since messages may come from other threads: the
+			// host's UI thread, as Xamarin.Essentials' MainThread cannot reach it off a phone.
+			Activity?.RunOnUiThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(FilterMenuItem, IsFilterable, filterStatusChangedMessage.AgendaFilterStatus); });
 		}
 	}
 }

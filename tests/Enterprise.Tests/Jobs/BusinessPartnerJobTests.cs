@@ -1,0 +1,116 @@
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Core.DataModels;
+using Pohoda.Core.ViewModels;
+using Pohoda.Core.ViewModels.InitParameters;
+using Pohoda.Core.ViewModels.BusinessPartners;
+using Pohoda.Droid;
+using Pohoda.Droid.Views;
+using Xunit;
+
+namespace Enterprise.Tests.Jobs
+{
+    /// <summary>Issue 24, jobs 3 and 4: the address book of the company opened from the login screen.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class BusinessPartnerJobTests
+    {
+        private readonly StartedProgram program;
+
+        public BusinessPartnerJobTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        private Phone.Phone Phone => program.Phone;
+
+        /// <summary>The address book from the main menu, its partners listed.</summary>
+        private BusinessPartnerListViewModel AddressBook()
+        {
+            program.OpenCompany();
+            Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            Phone.TapText(SharedStrings.BusinessPartnerListTitle);
+            var list = Phone.Shown<BusinessPartnerListViewModel>();
+            Phone.Until(() => !list.IsLoadListInProgress && list.Items?.Count > 0, "the partners listed");
+            return list;
+        }
+
+        private string[] Rows(int listId, int textId)
+        {
+            var rows = Phone.View<ViewGroup>(listId);
+            return Enumerable.Range(0, rows.ChildCount).Select(row => (rows.GetChildAt(row)?.FindViewById(textId) as TextView)?.Text).ToArray();
+        }
+
+        /// <summary>The row of the list that shows the text, once listed.</summary>
+        private View Row(int listId, int textId, string text)
+        {
+            View row = null;
+            Phone.Until(() => (row = Phone.View<ViewGroup>(listId).GetChildAt(System.Array.IndexOf(Rows(listId, textId), text))) != null, "\"" + text + "\" listed");
+            return row;
+        }
+
+        /// <summary>Taps the save (edit) item of the screen's menu and waits until the screen is in that mode and done saving.</summary>
+        private void Save<TData, TInit>(EntityViewModelBase<TData, TInit> screen, bool editMode = false) where TData : DataMemberWithGuid, new() where TInit : DetailViewModelInitParameterBase, new()
+        {
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => screen.IsInEditMode == editMode && !screen.IsSavingInProgress, editMode ? "edit mode" : "saved");
+        }
+
+        /// <summary>What the screen refuses while the synchronization runs (a saved record is sent at once) waits for it.</summary>
+        private void SyncEnded() => Phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
+
+        [Fact]
+        public void APartnerIsCreatedWithItsAddressAndADeliveryAddress_Edited_Deleted_AndAPartnersDocumentsListed()
+        {
+            AddressBook();
+            Phone.Tap(Resource.Id.fab_new);
+            var partner = Phone.Shown<BusinessPartnerViewModel>();
+            Save(partner, editMode: true);
+            Phone.Until(() => Phone.Error(Resource.Id.bpCompanyEditText) != null, "the name's message");
+            Assert.Equal(SharedStrings.ErrorNoNameOrCompanyName, Phone.Error(Resource.Id.bpCompanyEditText));
+
+            Phone.Type(Resource.Id.bpCompanyEditText, "Gama Trade s.r.o.");
+            Phone.Type(Resource.Id.bpStreetEditText, "Dlouhá 5");
+            Phone.Type(Resource.Id.bpZipEditText, "60200");
+            Phone.Type(Resource.Id.bpCityEditText, "Brno");
+            Save(partner);
+
+            Phone.TapText(SharedStrings.BPDeliveryAddresses);
+            SyncEnded();
+            Phone.Tap(Resource.Id.fab_delivery);
+            var address = Phone.Shown<BusinessPartnerDeliveryAddressViewModel>();
+            Phone.Type(Resource.Id.accountingCompany, "Gama Trade - sklad");
+            Phone.Type(Resource.Id.accountingStreet, "Krátká 9");
+            Phone.Type(Resource.Id.accountingZip, "61200");
+            Phone.Type(Resource.Id.accountingCity, "Brno");
+            Save(address);
+            Phone.Back();
+            Phone.Screen<BusinessPartnerActivity>();
+            Phone.Until(() => Rows(Resource.Id.recyclerView, Resource.Id.deliveryAddressNameTextView).Contains("Gama Trade - sklad"), "the delivery address listed");
+
+            SyncEnded();
+            Save(partner, editMode: true);
+            Phone.Type(Resource.Id.bpCityEditText, "Blansko");
+            Save(partner);
+            Phone.Back();
+            Phone.Until(() => Rows(Resource.Id.list, Resource.Id.businessPartnerCityTextView).Contains("Blansko"), "the edited partner listed");
+
+            SyncEnded();
+            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Gama Trade s.r.o.").FindViewById(Resource.Id.bn_more).PerformClick();
+            Phone.TapMenu(SharedStrings.ListItemActionDelete);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => !Rows(Resource.Id.list, Resource.Id.businessPartnerNameTextView).Contains("Gama Trade s.r.o."), "the partner deleted");
+
+            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Alfa Servis s.r.o.").PerformClick();
+            Phone.Shown<BusinessPartnerViewModel>();
+            Phone.TapText(SharedStrings.BPDocuments);
+            Phone.Until(() => Rows(Resource.Id.recyclerView, Resource.Id.documentNumberTextView).Contains("FV000001"), "the partner's documents listed");
+            Assert.Contains("ZF000001", Rows(Resource.Id.recyclerView, Resource.Id.documentNumberTextView));
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+        }
+    }
+}
