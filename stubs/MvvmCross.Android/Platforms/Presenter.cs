@@ -93,11 +93,17 @@ namespace MvvmCross.Platforms.Android.Presenters
             return Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null, null);
         }
 
-        Type ViewTypeFor(Type viewModelType) =>
-            androidViewAssemblies.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
-                .Where(t => !t.IsAbstract && typeof(IMvxView).IsAssignableFrom(t))
-                .FirstOrDefault(t => t.GetProperties().Any(p => p.Name == "ViewModel" && p.PropertyType == viewModelType))
+        /// <summary>The view whose ViewModel is of the type, else (its ViewModel being of a base type) the view named after it: FooActivity, FooFragment or FooView for FooViewModel.</summary>
+        Type ViewTypeFor(Type viewModelType)
+        {
+            var views = androidViewAssemblies.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
+                .Where(t => !t.IsAbstract && typeof(IMvxView).IsAssignableFrom(t)).ToList();
+            var name = viewModelType.Name.EndsWith("ViewModel") ? viewModelType.Name.Substring(0, viewModelType.Name.Length - "ViewModel".Length) : null;
+            return views.FirstOrDefault(t => t.GetProperties().Any(p => p.Name == "ViewModel" && p.PropertyType == viewModelType))
+                ?? views.FirstOrDefault(t => name != null && new[] { "Activity", "Fragment", "View" }.Any(postfix => t.Name == name + postfix)
+                    && t.GetProperties().Any(p => p.Name == "ViewModel" && p.PropertyType.IsAssignableFrom(viewModelType)))
                 ?? throw new Exceptions.MvxException("No view for " + viewModelType.Name);
+        }
 
         public virtual Task<bool> Show(MvxViewModelRequest request)
         {

@@ -90,7 +90,8 @@ namespace MvvmCross.Navigation
 
         /// <summary>
         /// Closes the view and hands the result to the caller waiting on the navigation; a close
-        /// that is cancelled before it starts does neither.
+        /// that is cancelled before it starts does neither. The view model lets go of the source
+        /// while its view closes, so the view going away does not cancel the caller's wait.
         /// </summary>
         public async Task<bool> Close<TResult>(IMvxViewModelResult<TResult> viewModel, TResult result, CancellationToken cancellationToken = default)
         {
@@ -99,8 +100,10 @@ namespace MvvmCross.Navigation
                 return false;
             }
 
+            var completion = viewModel.CloseCompletionSource;
+            viewModel.CloseCompletionSource = null;
             var closed = await Close((IMvxViewModel)viewModel).ConfigureAwait(false);
-            viewModel.CloseCompletionSource?.TrySetResult(result);
+            completion?.TrySetResult(result);
             return closed;
         }
 

@@ -40,9 +40,14 @@ namespace Enterprise.Tests.Core
 
         public Phone.Phone Phone { get; }
 
+        /// <summary>The support service's stand-in, which the program reaches through SERVICEBOX_URL (read where it starts).</summary>
+        public global::ServiceBox.Running ServiceBox { get; }
+
         public StartedProgram()
         {
             Server = CompanyServer.Server.Start(0, null, TextWriter.Synchronized(ServerLog));
+            ServiceBox = global::ServiceBox.Server.Start(0, Path.Combine(Path.GetTempPath(), "servicebox-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("SERVICEBOX_URL", ServiceBox.Url);
             Phone = Tests.Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "started-program-" + Guid.NewGuid().ToString("N")));
             OpenCompany();
         }
@@ -143,6 +148,9 @@ namespace Enterprise.Tests.Core
                 Thread.Sleep(20);
             Thread.Sleep(500);
             Server.Dispose();
+            ServiceBox.Dispose();
+            Environment.SetEnvironmentVariable("SERVICEBOX_URL", null);
+            try { Directory.Delete(ServiceBox.Folder, true); } catch (IOException) { }
             Environment.SetEnvironmentVariable("HOME", previousHome);
             try { Directory.Delete(Phone.DataFolder, true); } catch (IOException) { }
         }

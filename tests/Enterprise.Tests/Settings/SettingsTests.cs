@@ -38,6 +38,8 @@ namespace Enterprise.Tests.Settings
             return ((FragmentActivity)program.Phone.Activity).SupportFragmentManager.FindFragmentByTag("f" + position).View;
         }
 
+        private string TabText(int tab, int id) => Tab(tab).FindViewById<Android.Widget.TextView>(id).Text;
+
         private string OpenRow<TActivity>(int tab, string title, int detailId) where TActivity : Android.App.Activity
         {
             var rows = (ViewGroup)Tab(tab).FindViewById(Resource.Id.contentRecyclerView);
@@ -62,16 +64,16 @@ namespace Enterprise.Tests.Settings
             OpenFromMenu(program, SharedStrings.SettingsTitle);
             var settings = program.Phone.Shown<SettingsViewModel>();
 
-            program.Phone.Until(() => program.Phone.Text(Resource.Id.settingsCompanyNameTextView) == StartedProgram.Company, "the company's name");
-            Assert.Equal("27082440", program.Phone.Text(Resource.Id.settingsCompanyIcTextView));
-            Assert.Equal("Masarykova 12", program.Phone.Text(Resource.Id.settingsCompanyStreetTextView));
-            Assert.Equal("14", Tab(1).FindViewById<Android.Widget.TextView>(Resource.Id.settingsInvDateDueTextView).Text);
-            Assert.Equal("Fakturujeme vám za dodané zboží:", program.Phone.Text(Resource.Id.settingsInvTextTextView));
-            Assert.Equal("Dobrý den, v příloze vám zasíláme doklad.", Tab(5).FindViewById<Android.Widget.TextView>(Resource.Id.settingsMailingTextTextView).Text);
+            program.Phone.Until(() => TabText(0, Resource.Id.companyNameTextView) == StartedProgram.Company, "the company's name");
+            Assert.Equal("27082440", TabText(0, Resource.Id.icTextView));
+            Assert.Equal("Brno", TabText(0, Resource.Id.cityTextView));
+            Assert.Equal("14", TabText(1, Resource.Id.invDateDueTextView));
+            Assert.Equal("Fakturujeme vám za dodané zboží:", TabText(1, Resource.Id.invTextTextView));
+            Assert.Equal("Dobrý den, v příloze vám zasíláme doklad.", TabText(5, Resource.Id.mailingTextTextView));
 
-            Assert.Equal("2001234567", OpenRow<BankAccountActivity>(2, "Běžný účet", Resource.Id.bankAccountDetailNumberTextView));
-            Assert.Equal("Hlavní pokladna", OpenRow<DetailCashRegisterActivity>(3, "Hlavní pokladna", Resource.Id.cashRegisterDetailNameTextView));
-            Assert.Equal("Kartou", OpenRow<PaymentTypeActivity>(4, "Kartou", Resource.Id.paymentTypeDetailNameTextView));
+            Assert.Equal("2001234567", OpenRow<BankAccountActivity>(2, "Běžný účet", Resource.Id.bankAccountText));
+            Assert.Equal("Hlavní pokladna", OpenRow<DetailCashRegisterActivity>(3, "Hlavní pokladna", Resource.Id.nameTextView));
+            Assert.Equal("Kartou", OpenRow<PaymentTypeActivity>(4, "Kartou", Resource.Id.nameTextView));
             Assert.False(settings.IsSaveBtnEnabled);
         }
     }
