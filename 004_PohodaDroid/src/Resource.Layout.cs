@@ -21,6 +21,8 @@ namespace Pohoda.Droid
 			// BusinessPartnerDeliveryAddressListChildFragment, BusinessPartnerDocumentListChildFragment
 			public const int fragment_business_partner_delivery_address_list_child = 2131427474;
 			public const int fragment_business_partner_document_list_child = 2131427476;
+			// HardwareFragment.FragmentId
+			public const int fragment_hardware = 2131427496;
 		}
 	}
 }

@@ -291,6 +291,25 @@ namespace Android.Widget
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
         }
 
+        /// <summary>
+        /// A selection that a change of the adapter's data makes: selected at once, and reported as Android reports it,
+        /// on the next layout (on the main thread, after the code that changed the data has gone on), unless another
+        /// selection was made by then.
+        /// </summary>
+        protected void SetSelectionOnLayout(int position)
+        {
+            if (position == SelectedItemPosition)
+                return;
+            SelectedItemPosition = position;
+            PostDelayed(() =>
+            {
+                if (SelectedItemPosition == position)
+                    ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+            }, LayoutDelayMillis);
+        }
+
+        const int LayoutDelayMillis = 250;
+
         public bool PerformItemClick(View view, int position, long id)
         {
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));

@@ -50,7 +50,7 @@ namespace AndroidX.Core.App
         public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode)
         {
             var results = Array.ConvertAll(permissions, p => Granted.Contains(p) ? Permission.Granted : Permission.Denied);
-            (activity as IOnRequestPermissionsResultCallback)?.OnRequestPermissionsResult(requestCode, permissions, results);
+            activity?.OnRequestPermissionsResult(requestCode, permissions, results);
         }
 
         [Register("androidx/core/app/ActivityCompat$OnRequestPermissionsResultCallback", DoNotGenerateAcw = true)]

@@ -161,7 +161,10 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             {
                 Adapter.ItemsSource = value;
                 var position = Adapter.GetPosition(selectedItem);
-                SetSelection(position >= 0 ? position : Adapter.Count > 0 ? 0 : InvalidPosition);
+                if (position >= 0)
+                    SetSelection(position);
+                else // the row selected stays (the first one when none was), reported on the next layout
+                    SetSelectionOnLayout(Adapter.Count == 0 ? InvalidPosition : Math.Max(0, Math.Min(SelectedItemPosition, Adapter.Count - 1)));
             }
         }
 
