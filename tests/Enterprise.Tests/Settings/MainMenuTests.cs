@@ -1,0 +1,104 @@
+using System.Linq;
+using Android.App;
+using Android.Widget;
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Droid;
+using Pohoda.Droid.Views;
+using Xunit;
+
+namespace Enterprise.Tests.Settings
+{
+    /// <summary>What the main menu offers besides the agendas: the company change and the menu's settings.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class MainMenuTests
+    {
+        private readonly StartedProgram program;
+
+        public MainMenuTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>Picks the company in the main menu's company choice, confirms the change, and reads the opened company in its settings.</summary>
+        private void ChangeCompany(string company)
+        {
+            program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            var spinner = program.Phone.View<Spinner>(Resource.Id.companySelectionSpinner);
+            program.Phone.Pick(Resource.Id.companySelectionSpinner, Enumerable.Range(0, spinner.Adapter.Count).First(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == company));
+            Assert.Equal(string.Format(SharedStrings.ChangeCompanyDialogText, company), program.Phone.Dialog().Message);
+            program.Phone.Answer(DialogButtonType.Positive);
+            program.MainScreen(company);
+            SettingsTests.OpenFromMenu(program, SharedStrings.SettingsTitle);
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.companyNameTextView) == company, "the opened company's settings");
+            SettingsTests.OpenFromMenu(program, SharedStrings.InvoiceFVList);
+            program.MainScreen(company);
+        }
+
+        /// <summary>The texts of the main menu's rows, from the top.</summary>
+        private string[] MenuRows()
+        {
+            var texts = new System.Collections.Generic.List<string>();
+            void Walk(Android.Views.View view)
+            {
+                if (view is TextView text)
+                    texts.Add(text.Text);
+                for (var i = 0; view is Android.Views.ViewGroup group && i < group.ChildCount; i++)
+                    Walk(group.GetChildAt(i));
+            }
+            Walk(program.Phone.View<Android.Views.View>(Resource.Id.navigation_frame));
+            return texts.ToArray();
+        }
+
+        private void OpenMenuItemsSettings()
+        {
+            program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            program.Phone.Tap(Resource.Id.textViewHeaderMphAccount);
+            program.Phone.Screen<AccountActivity>();
+            program.Phone.Tap(Resource.Id.buttonMenuItemsSettings);
+            program.Phone.Screen<MenuItemsSettingsActivity>();
+        }
+
+        [Fact]
+        public void AnAgendaMovedUpInTheMainMenuSettingsStaysThereAfterTheProgramStartsAgain()
+        {
+            program.OpenCompany();
+            var menu = MenuRows();
+            Assert.True(System.Array.IndexOf(menu, SharedStrings.ReceivedOrderListTitle) < System.Array.IndexOf(menu, SharedStrings.InvoicePRList));
+
+            OpenMenuItemsSettings();
+            var rows = program.Phone.View<Android.Views.ViewGroup>(Resource.Id.issuedDocumentsRecyclerView);
+            Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt)
+                .Single(row => row.FindViewById<TextView>(Resource.Id.nameTextView).Text == SharedStrings.InvoicePRList)
+                .FindViewById(Resource.Id.moveUpImageButton).PerformClick();
+            program.Phone.TapMenu(Resource.Id.save);
+            program.Phone.Screen<AccountActivity>();
+            program.Phone.Back();
+            program.MainScreen();
+            program.Phone.Back(); // closes the drawer
+            program.Phone.Back();
+            program.Phone.Answer(DialogButtonType.Positive);
+            Assert.Null(program.Phone.Activity);
+            program.Phone.Launch();
+            program.MainScreen();
+
+            menu = MenuRows();
+            Assert.True(System.Array.IndexOf(menu, SharedStrings.InvoicePRList) < System.Array.IndexOf(menu, SharedStrings.ReceivedOrderListTitle));
+            OpenMenuItemsSettings();
+            program.Phone.TapMenu(Resource.Id.reset);
+            program.Phone.TapMenu(Resource.Id.save);
+            program.Phone.Screen<AccountActivity>();
+            program.Phone.Back();
+            program.MainScreen();
+        }
+
+        [Fact]
+        public void TheOtherCompanyChosenInTheMainMenuOpensOnTheMainScreenAndTheFirstOneAgain()
+        {
+            program.OpenCompany();
+
+            ChangeCompany(StartedProgram.OtherCompany);
+            ChangeCompany(StartedProgram.Company);
+        }
+    }
+}
