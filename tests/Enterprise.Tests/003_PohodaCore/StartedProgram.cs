@@ -43,11 +43,15 @@ namespace Enterprise.Tests.Core
         /// <summary>The support service's stand-in, which the program reaches through SERVICEBOX_URL (read where it starts).</summary>
         public global::ServiceBox.Running ServiceBox { get; }
 
+        /// <summary>The business register's stand-in, which the program reaches through ARES_URL (read where it starts).</summary>
+        public global::Ares.Running Register { get; } = global::Ares.Server.Start();
+
         public StartedProgram()
         {
             Server = CompanyServer.Server.Start(0, null, TextWriter.Synchronized(ServerLog));
             ServiceBox = global::ServiceBox.Server.Start(0, Path.Combine(Path.GetTempPath(), "servicebox-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("SERVICEBOX_URL", ServiceBox.Url);
+            Environment.SetEnvironmentVariable("ARES_URL", Register.Url);
             Phone = Tests.Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "started-program-" + Guid.NewGuid().ToString("N")));
             OpenCompany();
         }
@@ -150,6 +154,8 @@ namespace Enterprise.Tests.Core
             Server.Dispose();
             ServiceBox.Dispose();
             Environment.SetEnvironmentVariable("SERVICEBOX_URL", null);
+            Register.Dispose();
+            Environment.SetEnvironmentVariable("ARES_URL", null);
             try { Directory.Delete(ServiceBox.Folder, true); } catch (IOException) { }
             Environment.SetEnvironmentVariable("HOME", previousHome);
             try { Directory.Delete(Phone.DataFolder, true); } catch (IOException) { }

@@ -112,5 +112,28 @@ namespace Enterprise.Tests.Jobs
             Phone.Back();
             Phone.Screen<MainActivity>();
         }
+
+        [Fact]
+        public void ACompanyNumberTypedIntoANewPartnerFillsItsNameAddressAndVatNumberFromTheRegister_AnUnknownOneIsNotFound()
+        {
+            AddressBook();
+            Phone.Tap(Resource.Id.fab_new);
+            var partner = Phone.Shown<BusinessPartnerViewModel>();
+            Phone.Type(Resource.Id.bpIcEditText, "25596641");
+            Phone.Tap(Resource.Id.bpAresButton);
+            Phone.Until(() => Phone.Text(Resource.Id.bpCompanyEditText) == "Testovací firma s.r.o.", "the register's name");
+            Assert.Equal("CZ25596641", Phone.Text(Resource.Id.bpDicEditText));
+            Assert.Equal("Hlavní 1200/5a", Phone.Text(Resource.Id.bpStreetEditText));
+            Assert.Equal("11000", Phone.Text(Resource.Id.bpZipEditText));
+            Assert.Equal("Praha", Phone.Text(Resource.Id.bpCityEditText));
+            Assert.Equal("Česká republika", Phone.Text(Resource.Id.bpCountrySpinner));
+
+            Phone.Type(Resource.Id.bpIcEditText, "87654326");
+            Phone.Tap(Resource.Id.bpAresButton);
+            Phone.Until(() => Phone.Message == SharedStrings.AresNotFound, "the register's not found");
+            Assert.Equal("Testovací firma s.r.o.", Phone.Text(Resource.Id.bpCompanyEditText));
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+        }
     }
 }
