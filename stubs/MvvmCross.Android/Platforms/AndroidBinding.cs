@@ -130,14 +130,15 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
                 for (int i = 1; i < clauses.Length; i++)
                 {
                     var pair = clauses[i].Split('=', 2, StringSplitOptions.TrimEntries);
-                    var value = pair.Length > 1 ? pair[1].Trim('\'', '"') : null;
+                    var raw = pair.Length > 1 ? pair[1] : null;
+                    var value = raw?.Trim('\'', '"');
                     switch (pair[0])
                     {
                         case "Converter":
                             description.Converter = Mvx.IoCProvider.TryResolve<IMvxValueConverterRegistry>(out var registry) ? registry.Find(value) : null;
                             break;
                         case "ConverterParameter":
-                            description.ConverterParameter = value;
+                            description.ConverterParameter = Literal(raw);
                             break;
                         case "FallbackValue":
                             description.FallbackValue = value;
@@ -149,6 +150,20 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
                 }
                 yield return description;
             }
+        }
+
+        /// <summary>A literal as MvvmCross reads it: quoted text, true or false, a whole or decimal number, else the text.</summary>
+        static object Literal(string raw)
+        {
+            if (raw == null || raw.StartsWith('\'') || raw.StartsWith('"'))
+                return raw?.Trim('\'', '"');
+            if (bool.TryParse(raw, out var flag))
+                return flag;
+            if (long.TryParse(raw, NumberStyles.Integer, CultureInfo.InvariantCulture, out var whole))
+                return whole;
+            if (double.TryParse(raw, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
+                return number;
+            return raw;
         }
     }
 }

@@ -11,7 +11,8 @@
 //   View<TView>(id)            waits until the view with that Resource.Id is shown (the top dialog first, then the fragment
 //                              shown last, then the activity)
 //   Type(id, text)             types the text into an edit text, in place of what it held
-//   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code)
+//   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code);
+//                              a tap on a view that takes none lands on the view around it (a list row)
 //   Pick(id, position)         picks a row of a list (spinner, list view, recycler view)
 //   TapMenu(id), TapMenu(title) taps an item of the popup menu shown, else of the options menu of the activity in front
 //                              (its sub-menus' items too)
@@ -126,10 +127,13 @@ namespace Enterprise.Tests.Phone
 
         public void Tap(int id) => Tap(View<View>(id));
 
+        /// <summary>A tap lands on the view, or on the nearest view around it that takes taps (a list row around its text).</summary>
         private void Tap(View view)
         {
             Until(() => view.Enabled, "view " + view.Id + " enabled");
-            view.PerformClick();
+            for (var target = view; target != null && !target.PerformClick(); target = target.Parent)
+            {
+            }
         }
 
         public void TapText(string text)
