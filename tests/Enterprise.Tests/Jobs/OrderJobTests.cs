@@ -90,13 +90,17 @@ namespace Enterprise.Tests.Jobs
             phone.Until(() => Rows(phone, Resource.Id.recyclerView).Contains(item + " " + quantity), "the item listed on the document");
 
             phone.TapMenu(Resource.Id.action_edit_mode);
-            phone.Until(() => !document.IsInEditMode && phone.Activity.FindViewById(Resource.Id.fab_item).Visibility != ViewStates.Visible, "the document saved, its item buttons gone");
+            Saved(phone);
             phone.TapText(SharedStrings.DocHeaderTitle);
             var number = phone.Text(Resource.Id.documentNumberTextView);
             phone.Back();
             phone.Screen<MainActivity>();
             return number;
         }
+
+        /// <summary>Waits until the document screen shows a saved document: its menu holds the document's actions.</summary>
+        internal static void Saved(Phone.Phone phone) =>
+            phone.Until(() => phone.Activity.OptionsMenu.FindItem(Pohoda.Droid.Views.Documents.IssuedOfferActivity.ActionMenuId) != null, "the saved document's actions");
 
         [Fact]
         public void OffersOrdersAndIssueSlipsAreCreatedWithAPartnerAndItemsSavedAndListed()
