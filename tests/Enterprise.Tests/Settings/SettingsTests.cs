@@ -8,6 +8,7 @@ using Pohoda.Core;
 using Pohoda.Core.ViewModels.Settings;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
+using Pohoda.Droid.Views.Documents;
 using Xunit;
 
 namespace Enterprise.Tests.Settings
@@ -57,7 +58,7 @@ namespace Enterprise.Tests.Settings
             Enumerable.Range(0, ((ViewGroup)row).ChildCount).Select(((ViewGroup)row).GetChildAt).OfType<Android.Widget.TextView>().Select(t => t.Text).ToArray();
 
         [Fact]
-        public void SettingsShowTheCompanyAsTheServerHoldsItAndOpenItsBankAccountsCashRegistersAndPaymentTypes()
+        public void SettingsShowTheCompanyAsTheServerHoldsItOpenItsListsAndTheNextInvoiceTakesTheSaleText()
         {
             program.OpenCompany();
 
@@ -75,6 +76,13 @@ namespace Enterprise.Tests.Settings
             Assert.Equal("Hlavní pokladna", OpenRow<DetailCashRegisterActivity>(3, "Hlavní pokladna", Resource.Id.nameTextView));
             Assert.Equal("Kartou", OpenRow<PaymentTypeActivity>(4, "Kartou", Resource.Id.nameTextView));
             Assert.False(settings.IsSaveBtnEnabled);
+
+            OpenFromMenu(program, SharedStrings.InvoiceFVList);
+            program.Phone.Tap(Resource.Id.fab);
+            program.Phone.Screen<IssuedInvoiceActivity>();
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.DocText) == "Fakturujeme vám za dodané zboží:", "the sale settings' text on the new invoice");
+            program.Phone.Back();
+            program.MainScreen();
         }
     }
 }
