@@ -2,10 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using Android.Widget;
 using Pohoda.Core;
+using Pohoda.Core.Constants;
 using Pohoda.Core.ViewModels;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
@@ -13,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Core
 {
-    /// <summary>The program on the phone is one per process: the tests that use it run one after another.</summary>
+    /// <summary>The program on the phone is one per process (its IoC, its open company): the tests that use it run one after another.</summary>
     [CollectionDefinition(Name, DisableParallelization = true)]
     public class StartedProgramCollection : ICollectionFixture<StartedProgram>
     {
@@ -46,19 +48,40 @@ namespace Enterprise.Tests.Core
         /// <summary>The business register's stand-in, which the program reaches through ARES_URL (read where it starts).</summary>
         public global::Ares.Running Register { get; } = global::Ares.Server.Start();
 
+        private static StartedProgram current;
+
         public StartedProgram()
         {
+            current = this;
             Server = CompanyServer.Server.Start(0, null, TextWriter.Synchronized(ServerLog));
             ServiceBox = global::ServiceBox.Server.Start(0, Path.Combine(Path.GetTempPath(), "servicebox-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("SERVICEBOX_URL", ServiceBox.Url);
             Environment.SetEnvironmentVariable("ARES_URL", Register.Url);
             Phone = Tests.Phone.Phone.Start(Path.Combine(Path.GetTempPath(), "started-program-" + Guid.NewGuid().ToString("N")));
             OpenCompany();
+            var session = App.Session;
+            (UserGuid, CompanyGuid, CashRegisterGuid) = (session.UserInfo.Guid, session.CompanyGuid, session.Company.DefaultCashRegisterGuid ?? Guid.Empty);
+            DraftGuid = session.PaymentTypes.First(type => type.GeneralPaymentTypeCode == GeneralPaymentTypeCodeEnum.Draft).Guid;
+            CashGuid = session.PaymentTypes.First(type => type.GeneralPaymentTypeCode == GeneralPaymentTypeCodeEnum.Cash).Guid;
         }
+
+        /// <summary>The user and the company that the fixture opened, with the company's transfer and cash payment types and its default cash register (the server's data, synchronized).</summary>
+        public static Guid UserGuid { get; private set; }
+        public static Guid CompanyGuid { get; private set; }
+        public static Guid DraftGuid { get; private set; }
+        public static Guid CashGuid { get; private set; }
+        public static Guid CashRegisterGuid { get; private set; }
+
+        /// <summary>The view model of the view shown in front, once its data is loaded (see <see cref="Tests.Phone.Phone.Shown{TViewModel}"/>).</summary>
+        public static TViewModel Shown<TViewModel>() where TViewModel : class, MvvmCross.ViewModels.IMvxViewModel => current.Phone.Shown<TViewModel>();
+
+        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand).</summary>
+        public static Task Tap(System.Windows.Input.ICommand command) => ((MvvmCross.Commands.IMvxAsyncCommand)command).ExecuteAsync();
 
         /// <summary>The main screen with the company open (logged in again when the program shows the login screen).</summary>
         public MainMenuViewModel OpenCompany(string company = Company)
         {
+            CloseScreensInFront();
             if (Phone.Activity is MainActivity && CompanyShown == company)
                 return MainScreen(company);
             LogIn(User, Password);
@@ -95,11 +118,19 @@ namespace Enterprise.Tests.Core
         /// <summary>The login screen's form (logged out from the main menu when a company is open).</summary>
         public LoginActivity LoginScreen()
         {
+            CloseScreensInFront();
             if (Phone.Activity is MainActivity)
                 LogOut();
             var login = Phone.Screen<LoginActivity>();
             Phone.Until(() => login.ViewModel.LoginStep == 0 && !login.ViewModel.IsBusy, "the login form");
             return login;
+        }
+
+        /// <summary>Closes the screens that earlier tests left open in front of the main or login screen.</summary>
+        private void CloseScreensInFront()
+        {
+            while (Phone.Activity != null && !(Phone.Activity is MainActivity) && !(Phone.Activity is LoginActivity))
+                Phone.Activity.Finish();
         }
 
         /// <summary>Logs out through the main menu: the drawer opened, its Logout row tapped and the question answered yes.</summary>
@@ -145,6 +176,7 @@ namespace Enterprise.Tests.Core
         /// <summary>Leaves the program logged out and closed, once its background work has ended.</summary>
         public void Dispose()
         {
+            CloseScreensInFront();
             if (Phone.Activity is MainActivity)
                 LogOut();
             Phone.Activity?.FinishAffinity();

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -14,7 +15,7 @@ namespace Enterprise.Tests.Start
 {
     /// <summary>The login screen's jobs, from the program's start.</summary>
     [Collection(StartedProgramCollection.Name)]
-    public class LoginTests
+    public class LoginTests : IDisposable
     {
         private readonly StartedProgram program;
 
@@ -22,6 +23,9 @@ namespace Enterprise.Tests.Start
         {
             this.program = program;
         }
+
+        /// <summary>The other tests find the fixture's company open again.</summary>
+        public void Dispose() => program.OpenCompany();
 
         [Fact]
         public void AnEmptyOrShortPasswordShowsTheFormsMessageAndSendsNothing()
@@ -69,6 +73,7 @@ namespace Enterprise.Tests.Start
             program.Phone.Tap(Resource.Id.loginButton);
 
             program.MainScreen(StartedProgram.Company);
+            program.LogOut();
         }
 
         [Fact]

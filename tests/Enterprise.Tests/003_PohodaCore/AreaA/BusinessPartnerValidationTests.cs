@@ -9,10 +9,10 @@ using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaA
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerValidationTests
     {
-        public BusinessPartnerValidationTests(CoreProgram program)
+        public BusinessPartnerValidationTests(StartedProgram program)
         {
         }
 

@@ -17,40 +17,23 @@ using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaA
 {
-    [Collection(CoreProgramCollection.Name)]
-    public class IssuedInvoiceFactoryTests : IDisposable
+    [Collection(StartedProgramCollection.Name)]
+    public class IssuedInvoiceFactoryTests
     {
-        private readonly PaymentType transfer = new PaymentType { Guid = Guid.NewGuid(), Name = "Bank transfer", GeneralPaymentTypeCode = "transfer", IsUsedInOtherAgendas = true };
-        private readonly PaymentType cash = new PaymentType { Guid = Guid.NewGuid(), Name = "Cash", GeneralPaymentTypeCode = "cash", IsUsedInOtherAgendas = true };
-
-        private readonly CoreProgram program;
-
-        public IssuedInvoiceFactoryTests(CoreProgram program)
-        {
-            this.program = program;
-            // The company's payment types as the synchronization saves them, then reloaded into the session.
-            program.Save(transfer, cash);
-            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().ReloadSessionPaymentTypes().GetAwaiter().GetResult();
-        }
-
-        public void Dispose()
-        {
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            connection.Delete<PaymentType>(transfer.Guid);
-            connection.Delete<PaymentType>(cash.Guid);
-            Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>().ReloadSessionPaymentTypes().GetAwaiter().GetResult();
-        }
+        /// <summary>The company's payment types by transfer and in cash (the server's, synchronized).</summary>
+        private static PaymentType Transfer => App.Session.PaymentTypes.Single(type => type.Guid == StartedProgram.DraftGuid);
+        private static PaymentType Cash => App.Session.PaymentTypes.Single(type => type.Guid == StartedProgram.CashGuid);
 
         [Fact]
         public async Task ANewIssuedInvoiceIsDatedTodayWithTheCompanysInvoiceDefaults()
         {
             var company = App.Session.Company;
-            var invoice = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+            var invoice = await WithCompanyDefaults(Transfer, () => new IssuedInvoiceFactory().Instantiate());
 
             Assert.Equal(DateTime.Today, invoice.Date);
             Assert.Equal(invoice.Date, invoice.DateTax);
             Assert.Equal(invoice.Date.AddDays(company.InvDateDue), invoice.DateDue);
-            Assert.Equal(transfer.Guid, invoice.PaymentTypeGuid);
+            Assert.Equal(Transfer.Guid, invoice.PaymentTypeGuid);
             Assert.Equal("0308", invoice.SymConst);
             Assert.Equal("We invoice you for", invoice.Text);
             Assert.Empty(invoice.Items);
@@ -59,9 +42,9 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         [Fact]
         public async Task ANewIssuedInvoicePaidInCashIsDueOnItsDate()
         {
-            var invoice = await WithCompanyDefaults(cash, () => new IssuedInvoiceFactory().Instantiate());
+            var invoice = await WithCompanyDefaults(Cash, () => new IssuedInvoiceFactory().Instantiate());
 
-            Assert.Equal(cash.Guid, invoice.PaymentTypeGuid);
+            Assert.Equal(Cash.Guid, invoice.PaymentTypeGuid);
             Assert.Equal(invoice.Date, invoice.DateDue);
         }
 
@@ -69,31 +52,22 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         public async Task APartnersOwnDueDaysWinOverTheCompanys_ExceptOnACashInvoiceForAPartnerWhoDoesNotPayInCash()
         {
             var today = DateTime.Today;
-            var payingByTransfer = new BusinessPartner { Guid = Guid.NewGuid(), CompanyName = "Transfer a.s.", City = "Brno", Country = "CZ", DueDateLimit = 30, PaymentTypeGuid = transfer.Guid };
-            var payingInCash = new BusinessPartner { Guid = Guid.NewGuid(), CompanyName = "Cash a.s.", City = "Brno", Country = "CZ", DueDateLimit = 7, PaymentTypeGuid = cash.Guid };
-            program.Save(payingByTransfer, payingInCash);
+            // The server's partners with their own due days: 30 days by transfer, and 7 days in cash.
+            var payingByTransfer = new BusinessPartner { Guid = Guid.Parse("5d0c2a8e-7b1f-5c43-9e6a-2f4b8d1c3a70") };
+            var payingInCash = new BusinessPartner { Guid = Guid.Parse("8e3f1b6d-2c4a-5d97-a1e8-6b0c9f2d4e15") };
 
             Task<DateTime> DueDate(BusinessPartner partner, PaymentType paymentType) =>
                 DocumentHelper.GetDueDate(today, null, DocumentTypeEnum.IssuedInvoice, partner.Guid, paymentType.Guid);
 
-            try
-            {
-                Assert.Equal(today.AddDays(30), await DueDate(payingByTransfer, transfer));
-                Assert.Equal(today, await DueDate(payingByTransfer, cash));
-                Assert.Equal(today.AddDays(7), await DueDate(payingInCash, cash));
-            }
-            finally
-            {
-                var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-                connection.Delete<BusinessPartner>(payingByTransfer.Guid);
-                connection.Delete<BusinessPartner>(payingInCash.Guid);
-            }
+            Assert.Equal(today.AddDays(30), await DueDate(payingByTransfer, Transfer));
+            Assert.Equal(today, await DueDate(payingByTransfer, Cash));
+            Assert.Equal(today.AddDays(7), await DueDate(payingInCash, Cash));
         }
 
         [Fact]
         public async Task ANewIssuedInvoiceIsRefusedWithoutItems_AndWithAnOrderDateOrDueDateBeforeItsDate()
         {
-            var invoice = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate());
+            var invoice = await WithCompanyDefaults(Transfer, () => new IssuedInvoiceFactory().Instantiate());
             Assert.Contains(nameof(IssuedInvoice.Items), InvalidMembers(invoice));
             Assert.DoesNotContain(nameof(IssuedInvoice.DateDue), InvalidMembers(invoice));
 
@@ -119,8 +93,8 @@ namespace Enterprise.Tests.PohodaCore.AreaA
             session.BankAccounts.Add(cancelledAccount);
             try
             {
-                var paidInCash = await WithCompanyDefaults(cash, () => new IssuedInvoiceFactory().Instantiate());
-                var paidByTransfer = await WithCompanyDefaults(transfer, () => new IssuedInvoiceFactory().Instantiate(), account.Guid);
+                var paidInCash = await WithCompanyDefaults(Cash, () => new IssuedInvoiceFactory().Instantiate());
+                var paidByTransfer = await WithCompanyDefaults(Transfer, () => new IssuedInvoiceFactory().Instantiate(), account.Guid);
                 Assert.Equal(session.Company.DefaultCashRegisterGuid, paidInCash.CashRegisterGuid);
                 Assert.Equal((null, account.Guid), (paidByTransfer.CashRegisterGuid, paidByTransfer.BankAccountGuid));
                 Assert.DoesNotContain(nameof(IssuedInvoice.BankAccountGuid), InvalidMembers(paidInCash));

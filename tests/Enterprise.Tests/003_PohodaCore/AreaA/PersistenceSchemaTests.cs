@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaA
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class PersistenceSchemaTests
     {
         /// <summary>
@@ -29,7 +29,7 @@ namespace Enterprise.Tests.PohodaCore.AreaA
             typeof(Invoice), typeof(InvoiceItem), typeof(InvoiceNumericalSerie), typeof(CashTransactionNumericalSerie),
         };
 
-        public PersistenceSchemaTests(CoreProgram program)
+        public PersistenceSchemaTests(StartedProgram program)
         {
         }
 
@@ -58,7 +58,7 @@ namespace Enterprise.Tests.PohodaCore.AreaA
         public async Task ADatabaseOneVersionBehindGetsThePendingMigrationWhenTheCompanyIsOpened()
         {
             var provider = new AndroidDatabaseProvider();
-            Guid userGuid = CoreProgram.UserGuid, companyGuid = Guid.NewGuid();
+            Guid userGuid = StartedProgram.UserGuid, companyGuid = Guid.NewGuid();
             await provider.Initialize(userGuid, companyGuid);
             foreach (var column in DeductionColumns)
                 provider.Connection.Execute($"ALTER TABLE ReceivedInvoice DROP COLUMN {column}");

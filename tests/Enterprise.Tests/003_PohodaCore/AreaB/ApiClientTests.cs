@@ -15,13 +15,13 @@ using Xunit;
 
 namespace Enterprise.Tests.PohodaCore.AreaB
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class ApiClientTests : IDisposable
     {
         private readonly LocalServer server;
         private Func<LocalServer.Request, (int, string)> reply = _ => (200, "{}");
 
-        public ApiClientTests(CoreProgram program)
+        public ApiClientTests(StartedProgram program)
         {
             server = new LocalServer(request => reply(request)).PointTheProgramHere();
         }

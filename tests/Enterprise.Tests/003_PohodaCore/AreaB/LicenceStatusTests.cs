@@ -114,7 +114,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
     /// The licence rules of the open company; the licence server (the local server) answers with a
     /// licence that has ended.
     /// </summary>
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class LicenceCheckTests : IDisposable
     {
         private readonly LicenceStatusTests.DeviceClock deviceClock = new LicenceStatusTests.DeviceClock();
@@ -122,7 +122,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
         private readonly DateTimeOffset? companyLicenceCheckDate = SettingsProvider.CompanySettings.GetLicenseLastCheckDate();
         private readonly LocalServer server;
 
-        public LicenceCheckTests(CoreProgram program)
+        public LicenceCheckTests(StartedProgram program)
         {
             server = new LocalServer(request => request.Path == "/Company/GetLicenceInfo" && deviceClock.Now.Year == 2026
                 ? (200, "{\"LicenceValidTo\":\"2026-01-31T00:00:00\",\"LicenceEffectiveValidTo\":\"2026-01-31T00:00:00\"}")

@@ -22,7 +22,7 @@ namespace Enterprise.Tests.PohodaCore.AreaB
     /// sync on; the local server plays the company's server. The test company is opened again
     /// afterwards.
     /// </summary>
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class SyncManagerTests : IDisposable
     {
         private readonly Guid companyGuid = Guid.NewGuid();
@@ -31,27 +31,27 @@ namespace Enterprise.Tests.PohodaCore.AreaB
         private Action<LocalServer.Request> onRequest;
         private readonly LocalServer server;
 
-        public SyncManagerTests(CoreProgram program)
+        public SyncManagerTests(StartedProgram program)
         {
-            var rights = Mvx.IoCProvider.Resolve<UserInfoService>().CreateDefaultUserCompanyRights(CoreProgram.UserGuid, companyGuid);
-            userInfo = Json(new UserInfo { Guid = CoreProgram.UserGuid, UserName = "test", FullName = "Test User", UserCompanyRights = rights });
+            var rights = Mvx.IoCProvider.Resolve<UserInfoService>().CreateDefaultUserCompanyRights(StartedProgram.UserGuid, companyGuid);
+            userInfo = Json(new UserInfo { Guid = StartedProgram.UserGuid, UserName = "test", FullName = "Test User", UserCompanyRights = rights });
             if (!(Mvx.IoCProvider.Resolve<IDeviceDisplayService>() is PhoneScreen))
             {
                 Mvx.IoCProvider.RegisterSingleton<IDeviceDisplayService>(new PhoneScreen());
             }
 
-            Companies.ClearSessionBeforeCompanyChange(CoreProgram.UserGuid, companyGuid);
-            Companies.InitializeServicesForCompany(CoreProgram.UserGuid, companyGuid).GetAwaiter().GetResult();
+            Companies.ClearSessionBeforeCompanyChange(StartedProgram.UserGuid, companyGuid);
+            Companies.InitializeServicesForCompany(StartedProgram.UserGuid, companyGuid).GetAwaiter().GetResult();
             server = new LocalServer(Answer).PointTheProgramHere();
-            Companies.InitializeCompanyMemorySession(CoreProgram.UserGuid, companyGuid).GetAwaiter().GetResult();
+            Companies.InitializeCompanyMemorySession(StartedProgram.UserGuid, companyGuid).GetAwaiter().GetResult();
         }
 
         public void Dispose()
         {
             server.Dispose();
-            Companies.ClearSessionBeforeCompanyChange(CoreProgram.UserGuid, CoreProgram.CompanyGuid);
-            Companies.InitializeServicesForCompany(CoreProgram.UserGuid, CoreProgram.CompanyGuid).GetAwaiter().GetResult();
-            Companies.InitializeCompanyMemorySession(CoreProgram.UserGuid, CoreProgram.CompanyGuid).GetAwaiter().GetResult();
+            Companies.ClearSessionBeforeCompanyChange(StartedProgram.UserGuid, StartedProgram.CompanyGuid);
+            Companies.InitializeServicesForCompany(StartedProgram.UserGuid, StartedProgram.CompanyGuid).GetAwaiter().GetResult();
+            Companies.InitializeCompanyMemorySession(StartedProgram.UserGuid, StartedProgram.CompanyGuid).GetAwaiter().GetResult();
         }
 
         private static ActiveCompanyManagementService Companies => Mvx.IoCProvider.Resolve<ActiveCompanyManagementService>();

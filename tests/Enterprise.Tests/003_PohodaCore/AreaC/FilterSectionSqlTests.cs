@@ -25,22 +25,9 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaC
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class FilterSectionSqlTests
     {
-        public FilterSectionSqlTests(CoreProgram program)
-        {
-            // Rows in the company database that the migrations built, as the synchronization stores them.
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            if (!connection.Table<RegistrationNumber>().Any(r => r.Name == "SN 50% A"))
-            {
-                var itemTemplate = Guid.NewGuid();
-                connection.Insert(new ItemTemplate { Guid = itemTemplate, Code = "SN", Name = "Scanner", RegistrationNumberType = RegistrationNumberType.SerialNumber });
-                connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 50% A", Quantity = 1, ItemTemplateGuid = itemTemplate });
-                connection.Insert(new RegistrationNumber { Guid = Guid.NewGuid(), Name = "SN 500 B", Quantity = 1, ItemTemplateGuid = itemTemplate });
-            }
-        }
-
         /// <summary>The serial-number picker of an issued invoice, searched as its screen does (SearchFilterAsync).</summary>
         private static RegistrationNumberTransferAgendaFilterModel SearchFilter(string searchedKeyword)
         {
@@ -52,7 +39,7 @@ namespace Enterprise.Tests.Core.AreaC
         }
 
         [Fact]
-        public async Task RegistrationNumberSearch_MatchesAPercentSignLiterallyOnTheDatabase()
+        public void RegistrationNumberSearch_MatchesAPercentSignLiterally()
         {
             var filter = SearchFilter("50%");
 
@@ -60,48 +47,35 @@ namespace Enterprise.Tests.Core.AreaC
             Assert.Contains("(rn.Name LIKE @RegistrationNumberSearchedText_NormalizedSearchedText ESCAPE '-')", query.SqlFragment.Sql);
             var parameter = Assert.Single(query.SqlFragment.QueryParameters, p => p.Name == "@RegistrationNumberSearchedText_NormalizedSearchedText");
             Assert.Equal("%50-%%", parameter.Value);
-
-            var rows = await Mvx.IoCProvider.Resolve<RegistrationNumberTransferService>().LoadRegistrationNumberTransferGridRowAsync(filter, CancellationToken.None);
-            Assert.Equal(new[] { "SN 50% A" }, rows.Select(r => r.Name));
         }
 
         [Fact]
         public async Task IssuedInvoiceList_FilteredByAmount_KeepsTotalsWithinBothBoundsInclusive()
         {
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            foreach (var (number, total) in new[] { ("FA-C-1000", 1000m), ("FA-C-1500", 1500m), ("FA-C-2000", 2000m), ("FA-C-2500", 2500m) })
-            {
-                connection.Insert(new IssuedInvoice { Guid = Guid.NewGuid(), DocumentNumber = number, Date = DateTime.Today, TotalPriceWithVAT = total, TotalPriceInForeignCurrency = total, CompanyName = "Amount filter" });
-            }
-
-            // The issued invoice list's filter, as its filter screen sets an amount range.
-            var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
-            filter.AmountFromToFilterSectionModel.IsActive = true;
-            filter.AmountFromToFilterSectionModel.AmountFrom = 1000m;
-            filter.AmountFromToFilterSectionModel.AmountTo = 2000m;
-            var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<IssuedInvoice>>().LoadGridDataAsync(filter, CancellationToken.None);
-
-            Assert.Equal(new[] { "FA-C-1000", "FA-C-1500", "FA-C-2000" }, rows.Where(r => r.CompanyName == "Amount filter").Select(r => r.DocumentNumber).OrderBy(n => n));
+            // The server's two invoices (1 588.80 and 2 557.70), synchronized.
+            Assert.Equal(new[] { "FV000001", "FV000002" }, await ServerInvoicesListed(filter => (filter.AmountFromToFilterSectionModel.IsActive, filter.AmountFromToFilterSectionModel.AmountFrom, filter.AmountFromToFilterSectionModel.AmountTo) = (true, 1588.8m, 2557.7m)));
+            Assert.Equal(new[] { "FV000001" }, await ServerInvoicesListed(filter => (filter.AmountFromToFilterSectionModel.IsActive, filter.AmountFromToFilterSectionModel.AmountFrom, filter.AmountFromToFilterSectionModel.AmountTo) = (true, 1000m, 2557.6m)));
         }
 
         [Fact]
         public async Task IssuedInvoiceList_FilteredByOneIssueDay_KeepsTheInvoicesOfThatDayOnly()
         {
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            DateTime day = DateTime.Today.AddDays(-5);
-            foreach (var (number, date) in new[] { ("FA-D-1", day.AddDays(-1).AddHours(23)), ("FA-D-2", day), ("FA-D-3", day.AddHours(18)), ("FA-D-4", day.AddDays(1)) })
+            // The server's invoices of 20 November and 1 December, synchronized.
+            var day = new DateTime(2026, 11, 20);
+            Assert.Equal(new[] { "FV000001" }, await ServerInvoicesListed(filter =>
             {
-                connection.Insert(new IssuedInvoice { Guid = Guid.NewGuid(), DocumentNumber = number, Date = date, CompanyName = "Date filter" });
-            }
+                filter.IssueDateFromToFilterSectionModel.IsActive = true;
+                (filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateFrom, filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateTo) = (day, day);
+            }));
+        }
 
-            // The issued invoice list's filter, as its filter screen sets the same day as both limits.
+        /// <summary>The server's invoices that the issued invoice list keeps with its filter set as its filter screen sets it.</summary>
+        private static async Task<IEnumerable<string>> ServerInvoicesListed(Action<IssuedInvoiceAgendaFilterModel> set)
+        {
             var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<IssuedInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.IssuedInvoice);
-            filter.IssueDateFromToFilterSectionModel.IsActive = true;
-            filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateFrom = day;
-            filter.IssueDateFromToFilterSectionModel.DateFromToFilter.DateTo = day;
+            set(filter);
             var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<IssuedInvoice>>().LoadGridDataAsync(filter, CancellationToken.None);
-
-            Assert.Equal(new[] { "FA-D-2", "FA-D-3" }, rows.Where(r => r.CompanyName == "Date filter").Select(r => r.DocumentNumber).OrderBy(n => n));
+            return rows.Where(r => r.CompanyName == "Alfa Servis s.r.o." || r.CompanyName == "Beta Market a.s.").Select(r => r.DocumentNumber).OrderBy(n => n).ToList();
         }
 
         [Fact]

@@ -10,9 +10,16 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaD
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerAresTests
     {
+        private readonly StartedProgram program;
+
+        public BusinessPartnerAresTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
         /// <summary>Points the register's address at the register stand-in (stubs/Ares, its own subjects) and asks it for the number.</summary>
         private static async Task<List<SubjectExternalSystemData>> AskTheRegister(string number)
         {
@@ -46,10 +53,8 @@ namespace Enterprise.Tests.Core.AreaD
         [Fact]
         public async Task ASubjectTheRegisterDoesNotKnow_IsReportedToTheUserAsNotFound()
         {
-            CoreProgram.User.Messages.Clear();
-
             Assert.Null(await AskTheRegister("87654326"));
-            Assert.Equal(new[] { SharedStrings.AresNotFound }, CoreProgram.User.Messages);
+            program.Phone.Until(() => program.Phone.Message == SharedStrings.AresNotFound, "the register's answer shown");
         }
     }
 }

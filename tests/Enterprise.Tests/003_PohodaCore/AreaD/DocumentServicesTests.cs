@@ -27,7 +27,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaD
 {
-    [Collection(CoreProgramCollection.Name)]
+    [Collection(StartedProgramCollection.Name)]
     public class DocumentServicesTests
     {
         private static readonly XNamespace Isdoc = "http://isdoc.cz/namespace/2013";
@@ -67,8 +67,8 @@ namespace Enterprise.Tests.Core.AreaD
         public async Task IssuedInvoiceTotals_ArePerVatRate_AndRoundToWholeCrownsOnlyWhenPaidInCash()
         {
             var lines = new[] { ("Zboží", 3m, 33.33m, VatRateTypeEnum.High), ("Kniha", 1m, 10.10m, VatRateTypeEnum.Low) };
-            IssuedInvoice byTransfer = await NewIssuedInvoice(CoreProgram.DraftGuid, lines);
-            IssuedInvoice inCash = await NewIssuedInvoice(CoreProgram.CashGuid, lines);
+            IssuedInvoice byTransfer = await NewIssuedInvoice(StartedProgram.DraftGuid, lines);
+            IssuedInvoice inCash = await NewIssuedInvoice(StartedProgram.CashGuid, lines);
 
             foreach (var invoice in new[] { byTransfer, inCash })
             {
@@ -87,7 +87,7 @@ namespace Enterprise.Tests.Core.AreaD
         [Fact]
         public async Task SavingAnIssuedInvoiceWithAWrongTotal_StoresTheTotalOfItsItems_AndKeepsABackupSayingSo()
         {
-            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
             invoice.DocumentNumber = "FV2024002";
             invoice.TotalPriceWithVAT = 1000m;
             var invoices = Mvx.IoCProvider.Resolve<IDocumentService<IssuedInvoice>>();
@@ -112,7 +112,7 @@ namespace Enterprise.Tests.Core.AreaD
         [Fact]
         public async Task SharingAnIssuedInvoice_ItsPdfAndIsdocHoldNumberPartnerItemsAndTotals()
         {
-            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High), ("Polštář", 4m, 250m, VatRateTypeEnum.Low));
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High), ("Polštář", 4m, 250m, VatRateTypeEnum.Low));
 
             // What sharing an issued invoice generates, in its order (DocumentSharingServiceBase.ShareDefaultDocumentReport): the PDF, then the ISDOC.
             var report = new DefaultDocumentPdfReport<IssuedInvoice> { Data = invoice };
@@ -172,27 +172,19 @@ namespace Enterprise.Tests.Core.AreaD
         }
 
         [Fact]
-        public async Task AnInvoiceInEurosDatedOnASunday_TakesTheRateListOfTheFridayBefore()
+        public async Task AnInvoiceInEurosDatedOnASunday_TakesTheRateListOfTheLastWorkingDayBefore()
         {
-            var connection = Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection;
-            var euro = new Currency { Guid = Guid.NewGuid(), Code = "EUR", Name = "Euro", Symbol = "€" };
-            connection.Insert(euro);
-            DateTime sunday = DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek);
-            foreach (var (date, rate) in new[] { (sunday.AddDays(-3), 24.90m), (sunday.AddDays(-2), 25.10m), (sunday.AddDays(1), 25.50m) })
-            {
-                // The rate lists of the national bank, as the synchronization stores them.
-                var set = new ExchangeRateSet { Guid = Guid.NewGuid(), Date = date };
-                connection.Insert(set);
-                connection.Insert(new CurrencyExchangeRateItem { Guid = Guid.NewGuid(), ExchangeRateSetGuid = set.Guid, CurrencyGuid = euro.Guid, Quantity = 1, ExchangeRate = rate });
-            }
+            // The server's rate list of Tuesday 1 December (EUR 25.00), synchronized; none later.
+            var euro = App.Session.Currencies.Single(currency => currency.Code == "EUR");
+            DateTime sunday = new DateTime(2026, 12, 6);
 
-            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Zboží", 1m, 100m, VatRateTypeEnum.High));
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Zboží", 1m, 100m, VatRateTypeEnum.High));
             invoice.Date = sunday;
             invoice.DateTax = sunday;
             invoice.CurrencyGuid = euro.Guid;
             await Mvx.IoCProvider.Resolve<IDocumentExchangeRateService<IssuedInvoice>>().LoadDocumentExchangeRate(invoice);
 
-            Assert.Equal(25.10m, invoice.ExchangeRate);
+            Assert.Equal(25.00m, invoice.ExchangeRate);
             Assert.Equal(1, invoice.ExchangeRateQuantity);
         }
 
@@ -254,7 +246,7 @@ namespace Enterprise.Tests.Core.AreaD
         public async Task IssuedInvoiceReceipt_PrintsNumberPartnerItemsAndTotal()
         {
             Task<string> printed = SelectNetworkPrinter();
-            IssuedInvoice invoice = await NewIssuedInvoice(CoreProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));
 
             var result = await MPohodaPrintHelper.PrintDocument(invoice);
 
