@@ -114,8 +114,8 @@ namespace Velsara.QrCode.Services
                 IsInvoiceIntegration = IsQrCodePaymentGeneratingEnabled
             };
 
-            // Only these three document types have a code. Any other type throws, so Initialize
-            // fails for it.
+            // Only these document types have a code. Any other type throws, so Initialize fails
+            // for it.
             switch (initData.DocumentTypeParsed)
             {
                 case DocumentTypeEnum.ProformaInvoice:
@@ -124,6 +124,7 @@ namespace Velsara.QrCode.Services
                 case DocumentTypeEnum.AdvanceInvoice:
                     InvoiceQrCodeCode.DocumentType = "1";
                     break;
+                case DocumentTypeEnum.IssuedInvoice:
                 case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                     InvoiceQrCodeCode.DocumentType = "9";
                     break;

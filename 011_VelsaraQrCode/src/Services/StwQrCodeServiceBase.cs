@@ -26,7 +26,7 @@ namespace Velsara.QrCode.Services
         /// </summary>
         private static readonly DocumentTypeEnum[] SupportedDocumentTypes =
         {
-            DocumentTypeEnum.ProformaInvoice, DocumentTypeEnum.AdvanceInvoice, DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument
+            DocumentTypeEnum.ProformaInvoice, DocumentTypeEnum.AdvanceInvoice, DocumentTypeEnum.IssuedInvoice, DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument
         };
 
         protected StwQrCodeServiceBase(IDrawingService drawingService)

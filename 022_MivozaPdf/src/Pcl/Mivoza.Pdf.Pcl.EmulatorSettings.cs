@@ -675,10 +675,10 @@ namespace Mivoza.Pdf.Pcl
 						break;
 
 					default:
-						// undefined PNG algorithm
+						// undefined PNG algorithm, or the end of the data: no row to write
 
 						proceed = false;
-						break;
+						continue;
 				}
 
 				outputStream.Write(bufOut, 0, rowLength);

@@ -2,7 +2,7 @@
 // the app. An intent naming an activity type creates it and runs its lifecycle (create, start,
 // resume); finishing one returns its result to the activity that started it for a result. System
 // screens that need a person (the credential installer) answer "canceled", as no one is there; the
-// app chooser has no other apps to offer, and closes. Broadcasts reach the receivers registered for their action.
+// app chooser offers the device's share target (DeviceApps), which is picked. Broadcasts reach the receivers registered for their action.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +49,17 @@ namespace Android.App
                 return;
             }
             if (intent.Action == Intent.ActionChooser)
+            {
+                // the share target is the one app the chooser offers, and it is picked
+                if (intent.GetParcelableExtra(Intent.ExtraIntent) is Intent target && DeviceApps.Resolve(target) != null)
+                    DeviceApps.Start(target);
                 return;
+            }
+            if (DeviceApps.Resolve(intent) != null)
+            {
+                DeviceApps.Start(intent);
+                return;
+            }
             throw new ActivityNotFoundException("No Activity found to handle " + intent);
         }
 

@@ -161,9 +161,14 @@ namespace Android.App
             Dismiss();
         }
 
-        /// <summary>As a tap on a list item: its handler runs and the dialog closes.</summary>
+        /// <summary>
+        /// As a tap on a list item: the item's view takes the tap when it handles clicks itself (as a list row with its
+        /// own click listener does); else the dialog's handler runs and the dialog closes.
+        /// </summary>
         public void PerformItemClick(int position)
         {
+            if (ItemAdapter?.GetView(position, null, null)?.PerformClick() == true)
+                return;
             ItemHandler?.Invoke(this, new DialogClickEventArgs(position));
             Dismiss();
         }

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android's Android.Content.PM.PackageManager: resolves an intent to an activity
-// of this app (one named by its type); this device has no other apps, so no browser either, and of
-// the hardware features only USB host.
+// of this app (one named by its type) or to one of the device's other apps (DeviceApps: a share target
+// and a file viewer; no browser); of the hardware features only USB host.
 using Android.Runtime;
 
 namespace Android.Content.PM
@@ -20,6 +20,6 @@ namespace Android.Content.PM
         internal ComponentName ResolveActivity(Intent intent) =>
             intent.ComponentType != null && typeof(Android.App.Activity).IsAssignableFrom(intent.ComponentType)
                 ? new ComponentName(Android.App.Application.Context.PackageName, intent.ComponentType.FullName)
-                : null;
+                : Android.App.DeviceApps.Resolve(intent);
     }
 }

@@ -283,28 +283,32 @@ namespace Android.Widget
 
         public virtual int SelectedItemPosition { get; private set; } = InvalidPosition;
 
+        /// <summary>A selection made on the data changed, that the next layout reports (InvalidPosition for none).</summary>
+        int reportedOnLayout = InvalidPosition;
+
         public virtual void SetSelection(int position)
         {
-            if (position == SelectedItemPosition)
+            if (position == SelectedItemPosition && position != reportedOnLayout)
                 return;
+            reportedOnLayout = InvalidPosition;
             SelectedItemPosition = position;
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
         }
 
         /// <summary>
         /// A selection that a change of the adapter's data makes: selected at once, and reported as Android reports it,
-        /// on the next layout (on the main thread, after the code that changed the data has gone on), unless another
-        /// selection was made by then.
+        /// on the next layout (on the main thread, after the code that changed the data has gone on; at the latest when
+        /// the row is selected again), unless another selection was made by then.
         /// </summary>
         protected void SetSelectionOnLayout(int position)
         {
             if (position == SelectedItemPosition)
                 return;
-            SelectedItemPosition = position;
+            SelectedItemPosition = reportedOnLayout = position;
             PostDelayed(() =>
             {
-                if (SelectedItemPosition == position)
-                    ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+                if (reportedOnLayout == position)
+                    SetSelection(position);
             }, LayoutDelayMillis);
         }
 

@@ -26,9 +26,23 @@ namespace AndroidX.Core.Content
     [Register("androidx/core/content/FileProvider", DoNotGenerateAcw = true)]
     public class FileProvider : Java.Lang.Object
     {
-        /// <summary>A content: URI for the file, under the provider's authority.</summary>
-        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file) =>
-            Android.Net.Uri.Parse("content://" + authority + "/files/" + Uri.EscapeDataString(file.Name));
+        static readonly System.Collections.Generic.Dictionary<string, string> Files = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>A content: URI for the file, under the provider's authority; the provider serves the file under it.</summary>
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
+        {
+            var uri = "content://" + authority + "/files/" + Uri.EscapeDataString(file.Name);
+            lock (Files)
+                Files[uri] = file.AbsolutePath;
+            return Android.Net.Uri.Parse(uri);
+        }
+
+        /// <summary>The path of the file that the provider serves under the URI, null for another URI.</summary>
+        internal static string FileOf(Android.Net.Uri uri)
+        {
+            lock (Files)
+                return uri != null && Files.TryGetValue(uri.ToString(), out var path) ? path : null;
+        }
     }
 }
 

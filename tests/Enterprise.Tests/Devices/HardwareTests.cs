@@ -52,6 +52,18 @@ namespace Enterprise.Tests.Devices
             phone.Pick(spinnerId, Enumerable.Range(0, spinner.Adapter.Count).Single(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == text));
         }
 
+        /// <summary>Chooses the network receipt printer on the hardware screen, at this machine's port, and saves it.</summary>
+        public static void SetReceiptPrinter(Phone.Phone phone, int port)
+        {
+            var hardware = OpenHardware(phone);
+            PickText(phone, Resource.Id.SettingsSelectedPrinterSpinner, "Net printer");
+            phone.Type(Resource.Id.SettingsPrintPrinterIpAddressEditText, "127.0.0.1");
+            phone.Type(Resource.Id.SettingsPrintPrinterTcpPortEditText, port.ToString());
+            if (hardware.WasChanged)
+                phone.TapMenu(Resource.Id.menu_edit_save);
+            phone.Until(() => !hardware.WasChanged, "the settings saved");
+        }
+
         [Fact]
         public void TheReceiptPrinterTerminalAndScannerTypedAreSavedAndReadBackAfterTheProgramStartsAgain()
         {

@@ -1,0 +1,50 @@
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
+using Pohoda.Droid;
+using Xunit;
+
+namespace Enterprise.Tests.Devices
+{
+    /// <summary>Documents printed from their screens on the network receipt printer.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class PrintTests
+    {
+        private readonly StartedProgram program;
+
+        public PrintTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        private Phone.Phone Phone => program.Phone;
+
+        [Fact]
+        public void AnIssuedInvoicePrintedFromItsScreenComesOutOfTheReceiptPrinter()
+        {
+            using var printer = new ReceiptPrinter();
+            program.OpenCompany();
+            HardwareTests.SetReceiptPrinter(Phone, printer.Port);
+            HardwareTests.OpenFromMenu(Phone, SharedStrings.InvoiceFVList);
+            var list = Phone.Shown<IssuedInvoiceListViewModel>();
+            Phone.Until(() => list.Items.Count > 0, "the invoices listed");
+            Phone.Pick(Resource.Id.list, 0);
+            Phone.Shown<IssuedInvoiceViewModel>();
+            Phone.Until(() => Phone.Text(Resource.Id.businessPartnerTextView) != "", "the invoice's partner");
+            var number = Phone.Text(Resource.Id.documentNumberTextView);
+            var partner = Phone.Text(Resource.Id.businessPartnerTextView);
+
+            Phone.TapMenu(SharedStrings.ListItemActionPrintReceipt);
+            Assert.Equal(SharedStrings.ListItemActionPrintReceipt, Phone.Dialog().Title);
+            Phone.Dialog().PerformItemClick(0); // the invoice, in the company's language
+            var receipt = printer.NextReceipt();
+
+            Assert.Contains(number, receipt);
+            Assert.Contains(partner, receipt);
+            Assert.Contains("Mlýnek na kávu", receipt);
+            Assert.Contains("Čaj zelený 100 g", receipt);
+            Assert.Contains("557,70", receipt);
+            Phone.Back();
+        }
+    }
+}
