@@ -61,7 +61,7 @@ namespace Enterprise.Tests.Core
             OpenCompany();
             var session = App.Session;
             (UserGuid, CompanyGuid, CashRegisterGuid) = (session.UserInfo.Guid, session.CompanyGuid, session.Company.DefaultCashRegisterGuid ?? Guid.Empty);
-            DraftGuid = session.PaymentTypes.First(type => type.GeneralPaymentTypeCode == GeneralPaymentTypeCodeEnum.Draft).Guid;
+            DraftGuid = session.PaymentTypes.First(type => type.GeneralPaymentTypeCode == GeneralPaymentTypeCodeEnum.Transfer).Guid;
             CashGuid = session.PaymentTypes.First(type => type.GeneralPaymentTypeCode == GeneralPaymentTypeCodeEnum.Cash).Guid;
         }
 
