@@ -15,6 +15,8 @@ namespace Pohoda.Droid
 			// DocumentTemplateBusinessPartnerListChildFragment, DocumentTemplateItemListChildFragment
 			public const int fragment_document_template_business_partner_list_child = 2131427489;
 			public const int fragment_document_template_item_list_child = 2131427492;
+			// AdvanceInvoiceTaxDocumentListFragment.FragmentId
+			public const int fragment_document_list = 2131427473;
 			// SalesOverviewFilterSectionViewFactory: its spinners' item and drop-down item templates
 			public const int filter_spinner_item = 2131427562;
 			public const int filter_spinner_dropdown_item = 2131427578;

@@ -298,12 +298,16 @@ namespace CompanyServer
             return invoice;
         }
 
-        /// <summary>An advance invoice tax document of the advance invoice: its items, scaled to the amount when one is given.</summary>
-        private static JsonObject TaxDocument(Request q, JsonObject advance, decimal? amount)
+        /// <summary>
+        /// An advance invoice tax document of the advance invoice: its items, scaled to the amount when one is given; the server
+        /// numbers it, as only the server makes them: the next number of the series, which moves on.
+        /// </summary>
+        private JsonObject TaxDocument(Request q, JsonObject advance, decimal? amount)
         {
             var document = Concept(q, advance, null, null);
             document["AdvanceInvoiceGuid"] = advance["Guid"]?.DeepClone();
             document["DateTax"] = document["Date"]?.DeepClone();
+            document["DocumentNumber"] = TakeNumber(q, "AdvanceInvoiceTaxDocument", q.Time.Date);
             var total = Json.Number(advance["TotalPriceWithVAT"]);
             if (amount != null && total != 0)
             {
@@ -313,6 +317,19 @@ namespace CompanyServer
                 SumUp(document);
             }
             return document;
+        }
+
+        /// <summary>The next document number of the series of the document type valid on the date; the series moves on.</summary>
+        private string TakeNumber(Request q, string documentType, DateTime date)
+        {
+            var series = q.Company["NumericalSeries"].Records.FirstOrDefault(x => Json.Is(x.Data["DocumentType"], documentType)
+                    && Json.Date(x.Data["ValidFrom"])?.Date <= date && date <= Json.Date(x.Data["ValidTo"])?.Date)
+                ?? throw new ApiError(400, "The company has no numerical series for this document.", "NumericalSerieDefinitionNotExist");
+            var data = series.Data.DeepClone().AsObject();
+            var order = Math.Max(Json.Number(data["DocumentNumberOrder"]), Json.Number(data["MinimalDocumentNumber"]));
+            data["DocumentNumberOrder"] = order + 1;
+            store.Put(q.Company["NumericalSeries"], data, q.Time);
+            return Json.Text(data["PrefixNumber"]) + Json.Text(data["SuffixNumberWithoutDocumentNumberOrder"]) + order.ToString(Json.Text(data["DocumentNumberOrderFormat"]));
         }
 
         /// <summary>A document for each partner of the template, with the template's header and items.</summary>

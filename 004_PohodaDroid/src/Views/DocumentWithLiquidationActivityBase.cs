@@ -26,7 +26,7 @@ public abstract class DocumentWithLiquidationActivityBase<TDocument, TDocumentIt
     where TLiquidationViewModel : DocumentLiquidationViewModelBase<TDocument, TDocumentItem, TLiquidation>
 {
     // The tabs' order (header, payment, detail, items, VAT when allowed, note, liquidations):
-    // without VAT the liquidations come fifth; with VAT the payment buttons show on the VAT tab.
+    // without VAT the liquidations come at index 5; with VAT, at index 6.
     protected const int TabDocumentItemsIndex = 3;
     protected const int TabVatIndex = 4;
     protected const int TabLiquidationIndex = 5;
@@ -75,8 +75,7 @@ public abstract class DocumentWithLiquidationActivityBase<TDocument, TDocumentIt
             case TabDocumentItemsIndex:
                 ResolveMainFabVisibility();
                 break;
-            // When VAT is allowed, the liquidation tab shows no floating buttons and the payment
-            // buttons move to the VAT tab.
+            // When VAT is allowed, index 5 is the note tab and the liquidations come one later.
             case TabLiquidationIndex:
                 if (ViewModel.CheckIfIsVatViewModelAllowed())
                 {
@@ -87,7 +86,7 @@ public abstract class DocumentWithLiquidationActivityBase<TDocument, TDocumentIt
                     ResolveTabLiquidationFabVisibility();
                 }
                 break;
-            case TabVatIndex:
+            case TabLiquidationIndex + 1:
                 if (ViewModel.CheckIfIsVatViewModelAllowed())
                 {
                     ResolveTabLiquidationFabVisibility();
