@@ -55,13 +55,17 @@ namespace Android.App
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
-        /// <summary>The options menu of the action bar as it shows now: made when first asked for, and made again at once when invalidated after that (Android remakes a menu it shows).</summary>
+        /// <summary>
+        /// The options menu of the action bar as it shows now: made when first asked for, and again once invalidated (a menu
+        /// that shows is made again on the main thread, as Android does before the next input).
+        /// </summary>
         public IMenu OptionsMenu => optionsMenu ??= CreateOptionsMenu();
 
         public virtual void InvalidateOptionsMenu()
         {
             if (optionsMenu != null)
-                optionsMenu = CreateOptionsMenu();
+                Android.OS.Looper.MainLooper.Post(() => optionsMenu ??= CreateOptionsMenu());
+            optionsMenu = null;
         }
 
         private protected virtual IMenu CreateOptionsMenu()

@@ -3,7 +3,7 @@
 // Every job test drives the program through it.
 //   Start(dataFolder)          starts the program with its data folder there, as a new process; returns at the login screen
 //   Launch()                   taps the program's icon again (after it was closed), returns at the login screen
-//   Back()                     presses the back key on the activity in front
+//   Back()                     presses the back key on the activity in front (once the main thread has done its posted work)
 //   Activity                   the activity in front
 //   Screen<TActivity>()        waits until an activity of that type is in front, and returns it
 //   Shown<TViewModel>()        waits until a view (activity or shown fragment) of that view model is shown and its data
@@ -65,7 +65,14 @@ namespace Enterprise.Tests.Phone
 
         public Activity Activity => Xamarin.Essentials.Platform.CurrentActivity;
 
-        public void Back() => Activity.OnBackPressed();
+        /// <summary>The back key, once the main thread has done the work posted to it (a menu made again after a change).</summary>
+        public void Back()
+        {
+            var idle = new ManualResetEventSlim();
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(idle.Set);
+            Assert.True(idle.Wait(Timeout), "The main thread stayed busy.");
+            Activity.OnBackPressed();
+        }
 
         public TActivity Screen<TActivity>() where TActivity : Activity
         {
