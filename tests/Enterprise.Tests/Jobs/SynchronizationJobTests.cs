@@ -26,39 +26,11 @@ namespace Enterprise.Tests.Jobs
 
         private Phone.Phone Phone => program.Phone;
 
-        /// <summary>Another client of the server, logged in as the same user: it reads and writes the company's documents through the server's API.</summary>
-        private sealed class OtherClient
-        {
-            private readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
-            private readonly string api;
-
-            public OtherClient(string api, string company)
-            {
-                this.api = api;
-                Send(HttpMethod.Post, "account/login", new JsonObject { ["UserName"] = StartedProgram.User, ["Password"] = StartedProgram.Password });
-                var companyGuid = (string)Send(HttpMethod.Get, "account/company/grid").AsArray().First(c => (string)c["CompanyName"] == company)["Guid"];
-                http.DefaultRequestHeaders.Add("CompanyGuid", companyGuid);
-            }
-
-            public JsonNode Send(HttpMethod method, string path, JsonNode body = null)
-            {
-                var request = new HttpRequestMessage(method, api + "/" + path);
-                if (body != null)
-                    request.Content = new StringContent(body.ToJsonString(), Encoding.UTF8, "application/json");
-                var response = http.Send(request);
-                var text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                Assert.True(response.IsSuccessStatusCode, method + " " + path + ": " + (int)response.StatusCode + " " + text);
-                return string.IsNullOrEmpty(text) ? null : JsonNode.Parse(text);
-            }
-        }
-
         [Fact]
         public void ADocumentAddedOnTheServerComesDownAndOneDeletedThereGoesAwayAtTheNextSynchronization()
         {
-            program.OpenCompany();
-            Phone.OpenAgenda(SharedStrings.InvoicePRList);
-            Phone.Shown<SaleVoucherListViewModel>();
-            var server = new OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            OrderJobTests.OpenList<SaleVoucherListViewModel>(program, SharedStrings.InvoicePRList);
+            var server = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
             var guid = Guid.NewGuid();
             server.Send(HttpMethod.Put, "salevoucher", JsonNode.Parse("{\"Guid\":\"" + guid + "\",\"DocumentNumber\":\"PR-OTHER\",\"Date\":\"" + DateTime.Today.ToString("s")
                 + "\",\"SaleVoucherType\":\"SaleVoucher\",\"CurrencyGuid\":\"1bf19315-ed5e-588b-9b40-9f9a9bc7896d\",\"Price\":100,\"TotalPriceWithVAT\":100,"
