@@ -80,7 +80,18 @@ namespace CompanyServer
                     return Ok(concept);
                 });
 
-            routes["GET salevoucher/refund/{id}"] = (Access.Company, q => Ok(Concept(q, Find(q, "SaleVoucher", q.Id), Transfers.First(t => t.Source == "SaleVoucher"), null, -1)));
+            routes["GET salevoucher/refund/{id}"] = (Access.Company, q =>
+            {
+                // A refunding voucher bound to the voucher by its items, rounded as the voucher: the program opens it as
+                // it comes (it does not number it) and saves it.
+                var voucher = Find(q, "SaleVoucher", q.Id);
+                var refund = Concept(q, voucher, Transfers.First(t => t.Source == "SaleVoucher"), null, -1);
+                foreach (var field in new[] { "RoundingDocument", "RoundingVAT" })
+                    refund[field] = voucher[field]?.DeepClone();
+                refund["RefundDocumentType"] = "RefundingDocumentWithBinding";
+                refund["DocumentNumber"] = TakeNumber(q, "SaleVoucher", q.Time.Date);
+                return Ok(refund);
+            });
 
             routes["GET advanceinvoicetaxdocument/concept"] = (Access.Company, q => Ok(TaxDocument(q, Find(q, "AdvanceInvoice", q.Q("Guid")), null)));
             routes["GET advanceinvoicetaxdocument/createfromcashtransaction/{id}"] = (Access.Company, q => Ok(new JsonObject
