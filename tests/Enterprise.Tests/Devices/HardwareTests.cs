@@ -64,6 +64,17 @@ namespace Enterprise.Tests.Devices
             phone.Until(() => !hardware.WasChanged, "the settings saved");
         }
 
+        /// <summary>Opens the server's issued invoice FV000002 (paid by transfer) from the issued invoice list.</summary>
+        public static void OpenServersInvoice(Phone.Phone phone)
+        {
+            OpenFromMenu(phone, SharedStrings.InvoiceFVList);
+            var list = phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceListViewModel>();
+            phone.Until(() => list.Items.Any(invoice => invoice.DocumentNumber == "FV000002"), "the server's invoice listed");
+            phone.Pick(Resource.Id.list, list.Items.ToList().FindIndex(invoice => invoice.DocumentNumber == "FV000002"));
+            phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceViewModel>();
+            phone.Until(() => phone.Text(Resource.Id.businessPartnerTextView) != "", "the invoice's partner");
+        }
+
         [Fact]
         public void TheReceiptPrinterTerminalAndScannerTypedAreSavedAndReadBackAfterTheProgramStartsAgain()
         {

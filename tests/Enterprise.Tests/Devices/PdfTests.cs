@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
-using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Droid;
 using SkiaSharp;
 using UglyToad.PdfPig;
@@ -52,12 +51,7 @@ namespace Enterprise.Tests.Devices
             if (hardware.WasChanged)
                 Phone.TapMenu(Resource.Id.menu_edit_save);
             Phone.Until(() => !hardware.WasChanged, "the settings saved");
-            HardwareTests.OpenFromMenu(Phone, SharedStrings.InvoiceFVList);
-            var list = Phone.Shown<IssuedInvoiceListViewModel>();
-            Phone.Until(() => list.Items.Count > 0, "the invoices listed");
-            Phone.Pick(Resource.Id.list, 0); // paid by transfer to the company's bank account
-            Phone.Shown<IssuedInvoiceViewModel>();
-            Phone.Until(() => Phone.Text(Resource.Id.businessPartnerTextView) != "", "the invoice's partner");
+            HardwareTests.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
 

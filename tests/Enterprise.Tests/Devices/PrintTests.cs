@@ -1,6 +1,5 @@
 using Enterprise.Tests.Core;
 using Pohoda.Core;
-using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Droid;
 using Xunit;
 
@@ -25,12 +24,7 @@ namespace Enterprise.Tests.Devices
             using var printer = new ReceiptPrinter();
             program.OpenCompany();
             HardwareTests.SetReceiptPrinter(Phone, printer.Port);
-            HardwareTests.OpenFromMenu(Phone, SharedStrings.InvoiceFVList);
-            var list = Phone.Shown<IssuedInvoiceListViewModel>();
-            Phone.Until(() => list.Items.Count > 0, "the invoices listed");
-            Phone.Pick(Resource.Id.list, 0);
-            Phone.Shown<IssuedInvoiceViewModel>();
-            Phone.Until(() => Phone.Text(Resource.Id.businessPartnerTextView) != "", "the invoice's partner");
+            HardwareTests.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
 
