@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using Android.App;
+using Android.Views;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
@@ -37,6 +40,31 @@ namespace Enterprise.Tests.Jobs
             Phone.Screen<SaleVoucherActivity>();
         }
 
+        private static IEnumerable<string> MenuTitles(IMenu menu) => Enumerable.Range(0, menu?.Size() ?? 0)
+            .SelectMany(i => MenuTitles(menu.GetItem(i).SubMenu).Prepend(menu.GetItem(i).TitleFormatted?.ToString()));
+
+        [Fact]
+        public void AVoucherWithoutItemsIsRefusedWithTheProgramsMessageAndNotSaved()
+        {
+            OrderJobTests.OpenList<SaleVoucherListViewModel>(program, SharedStrings.InvoicePRList);
+            var listed = Phone.ListedNumbers<SaleVoucherListFragment>();
+            Phone.TapIn<SaleVoucherListFragment>(Resource.Id.fab);
+            Phone.Screen<SaleVoucherActivity>();
+            var voucher = Phone.Shown<SaleVoucherViewModel>();
+            Phone.Type(Resource.Id.DocText, "Bez položek");
+
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+
+            Phone.Until(() => Phone.Message == SharedStrings.DocItemsValidationError, "the program's message");
+            Assert.True(voucher.IsInEditMode);
+            Phone.Back();
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Screen<MainActivity>();
+            Assert.Equal(listed, Phone.ListedNumbers<SaleVoucherListFragment>());
+            Assert.DoesNotContain(new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company).Send(HttpMethod.Get, "salevoucher").AsArray(),
+                d => (string)d["Text"] == "Bez položek");
+        }
+
         [Fact]
         public void AVoucherWithTwoItemsPaidInCashIsSavedAndItsRefundIsSavedAsARefundingVoucher()
         {
@@ -72,6 +100,7 @@ namespace Enterprise.Tests.Jobs
             var refund = Phone.Text(Resource.Id.documentNumberTextView);
             Assert.Matches("^PR[0-9]{6}$", refund);
             Assert.NotEqual(number, refund);
+            Assert.DoesNotContain(SharedStrings.ListItemActionRefund, MenuTitles(Phone.Activity.OptionsMenu)); // a refund is not refunded again
             Phone.Back();
             Phone.Back();
             Phone.Screen<MainActivity>();
