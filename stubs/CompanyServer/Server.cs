@@ -355,7 +355,7 @@ namespace CompanyServer
                 ["GET numericalserie/deviceswithnumericalseries"] = (Access.Company, q => Ok(new JsonObject { ["DeviceWithNumericalSeriesList"] = Array(OtherDevices(q)) })),
                 ["POST numericalserie/transferfromdevice/{id}"] = (Access.Company, q =>
                 {
-                    var source = q.Company.Devices.Keys.FirstOrDefault(k => k.User == q.UserGuid && Json.Guid(k.Installation) == Json.Guid(q.Id));
+                    var source = q.Company.Devices.FirstOrDefault(d => d.Key.User == q.UserGuid && Json.Guid(d.Value["Guid"]) == Json.Guid(q.Id)).Key;
                     if (!q.Company.Devices.Remove(source, out var device))
                         throw new ApiError(404, "The device has no numerical series.", "EntityNotFound");
                     RecordDevice(q);
