@@ -358,7 +358,7 @@ namespace CompanyServer
                     var source = q.Company.Devices.FirstOrDefault(d => d.Key.User == q.UserGuid && Json.Guid(d.Value["Guid"]) == Json.Guid(q.Id)).Key;
                     if (!q.Company.Devices.Remove(source, out var device))
                         throw new ApiError(404, "The device has no numerical series.", "EntityNotFound");
-                    RecordDevice(q);
+                    RecordDevice(q, device["NumericalSeriesList"]?.AsArray().Select(x => x.AsObject()).ToArray());
                     return Ok(null);
                 }),
             };
@@ -459,16 +459,39 @@ namespace CompanyServer
                 throw new ApiError(400, "An online numerical series is numbered by the server.", "CanNotChangeNextDocumentNumberOfOnlineNumericalSerie");
             var data = series.Data.DeepClone().AsObject();
             data["DocumentNumberOrder"] = Math.Max(Json.Number(data["DocumentNumberOrder"]), Json.Number(body["NextDocumentNumber"]));
-            RecordDevice(request);
-            return Ok(store.Put(request.Company["NumericalSeries"], data, request.Time).Data.DeepClone());
+            var stored = store.Put(request.Company["NumericalSeries"], data, request.Time).Data;
+            RecordDevice(request, new[] { DeviceSeries(stored) });
+            return Ok(stored.DeepClone());
         }
 
-        private void RecordDevice(Request request)
+        /// <summary>A series as a device holds it: its document type for a description, its next number and format.</summary>
+        private static JsonObject DeviceSeries(JsonObject series)
+        {
+            string prefix = Json.Text(series["PrefixNumber"]), suffix = Json.Text(series["SuffixNumber"]), format = Json.Text(series["DocumentNumberOrderFormat"]);
+            return new JsonObject
+            {
+                ["Guid"] = series["NsDocumentGuid"]?.DeepClone(),
+                ["Description"] = series["DocumentType"]?.DeepClone(),
+                ["ValidFrom"] = series["ValidFrom"]?.DeepClone(),
+                ["ValidTo"] = series["ValidTo"]?.DeepClone(),
+                ["DocumentNumberOrder"] = series["DocumentNumberOrder"]?.DeepClone(),
+                ["NextDocumentNumber"] = prefix + Json.Number(series["DocumentNumberOrder"]).ToString(format) + suffix,
+                ["DocumentNumberFormat"] = prefix + format + suffix,
+                ["IsOnline"] = series["IsOnline"]?.DeepClone(),
+                ["CashRegisterGuid"] = series["CashRegisterGuid"]?.DeepClone(),
+                ["ModifiedDate"] = series["ModifiedDate"]?.DeepClone(),
+            };
+        }
+
+        /// <summary>The device that asked, with the series it numbered from (those it held before, and the ones given).</summary>
+        private void RecordDevice(Request request, JsonObject[] series)
         {
             var installation = request.Http.Request.Headers["InstallationGuid"].ToString();
             var headers = request.Http.Request.Headers;
+            var held = request.Company.Devices.TryGetValue((request.UserGuid, installation), out var known) ? known["NumericalSeriesList"].AsArray().Select(x => x.AsObject()) : Enumerable.Empty<JsonObject>();
             request.Company.Devices[(request.UserGuid, installation)] = new JsonObject
             {
+                ["NumericalSeriesList"] = Array(held.Where(x => series.All(y => Json.Guid(y["Guid"]) != Json.Guid(x["Guid"]))).Concat(series)),
                 ["Guid"] = (Json.Guid(installation) ?? Guid.NewGuid()).ToString(),
                 ["InstallationGuid"] = installation,
                 ["DeviceOs"] = headers["Platform"].ToString(),
