@@ -33,7 +33,7 @@ namespace Enterprise.Tests.Settings
         private static string Field(XElement form, string name) => (string)form.Elements().Single(e => e.Name.LocalName == name);
 
         [Fact]
-        public void AboutShowsTheVersionAndTheCustomerReportWithoutASubjectShowsTheFormsMessageThenReachesTheSupportService()
+        public void AboutShowsTheVersionAndCopyrightAndTheCustomerReportWithoutASubjectShowsTheFormsMessageThenReachesTheSupportService()
         {
             program.OpenCompany();
 
@@ -41,6 +41,7 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<AboutActivity>();
             Assert.Equal(string.Format(SharedStrings.AppVersionText, AppInfo.Instance.Version, App.BuildNumber, App.BuilDateTime.ToString("d")),
                 program.Phone.Text(Resource.Id.appVersionTextTextView));
+            Assert.Equal(string.Format(SharedStrings.AboutCopyright, App.BuilDateTime.Year), program.Phone.Text(Resource.Id.copyrightTextTextView));
 
             program.Phone.Tap(Resource.Id.customerSupportTextTextView);
             program.Phone.Screen<SendCustomerReportActivity>();
