@@ -74,7 +74,7 @@ namespace Enterprise.Tests.Settings
         }
 
         [Fact]
-        public void AFeatureSuggestionWithoutAMessageShowsTheFormsMessageThenReachesTheSupportServiceWithoutTheDatabase()
+        public void AFeatureSuggestionWithoutAMessageOrWithAWrongEmailShowsTheFormsMessageThenReachesTheSupportServiceWithoutTheDatabase()
         {
             program.OpenCompany();
             SettingsTests.OpenFromMenu(program, SharedStrings.AboutTitle);
@@ -88,6 +88,10 @@ namespace Enterprise.Tests.Settings
 
             program.Phone.Until(() => program.Phone.Message == string.Format(SharedStrings.FieldRequiredValidation, SharedStrings.Message), "the form's message");
             program.Phone.Type(Resource.Id.emailMessageTextView, "Prosíme o tisk dodacího listu.");
+            program.Phone.Type(Resource.Id.userEmailTextView, "anna.novak.example");
+            program.Phone.Tap(Resource.Id.sendButton);
+            program.Phone.Until(() => program.Phone.Message == string.Format(SharedStrings.ValidationInvalidEmail, SharedStrings.BPEmail), "the e-mail's message");
+            program.Phone.Type(Resource.Id.userEmailTextView, StartedProgram.User);
             program.Phone.Tap(Resource.Id.sendButton);
 
             program.Phone.Screen<AboutActivity>();

@@ -93,6 +93,24 @@ namespace Enterprise.Tests.Settings
         }
 
         [Fact]
+        public void ACompanyChangeDeclinedKeepsTheCompanyOpen()
+        {
+            program.OpenCompany();
+            program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            var spinner = program.Phone.View<Spinner>(Resource.Id.companySelectionSpinner);
+            program.Phone.Pick(Resource.Id.companySelectionSpinner, Enumerable.Range(0, spinner.Adapter.Count).First(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == StartedProgram.OtherCompany));
+
+            program.Phone.Answer(DialogButtonType.Negative);
+
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.companySelectionSpinner) == StartedProgram.Company, "the company chosen again");
+            Assert.IsType<MainActivity>(program.Phone.Activity);
+            SettingsTests.OpenFromMenu(program, SharedStrings.SettingsTitle);
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.companyNameTextView) == StartedProgram.Company, "the open company's settings");
+            SettingsTests.OpenFromMenu(program, SharedStrings.InvoiceFVList);
+            program.MainScreen();
+        }
+
+        [Fact]
         public void TheOtherCompanyChosenInTheMainMenuOpensOnTheMainScreenAndTheFirstOneAgain()
         {
             program.OpenCompany();
