@@ -46,12 +46,12 @@ namespace Enterprise.Tests.Devices
         public void AnIssuedInvoiceSharedAsPdfHoldsItsPartiesItemsTotalsAndPaymentQrCodeAndPrintsOnThePdfPrinter()
         {
             program.OpenCompany();
-            var hardware = HardwareTests.OpenHardware(Phone);
-            HardwareTests.PickText(Phone, Resource.Id.SettingsSelectedPrinterSpinner, "Show pdf");
+            var hardware = DeviceScreens.OpenHardware(Phone);
+            DeviceScreens.PickText(Phone, Resource.Id.SettingsSelectedPrinterSpinner, "Show pdf");
             if (hardware.WasChanged)
                 Phone.TapMenu(Resource.Id.menu_edit_save);
             Phone.Until(() => !hardware.WasChanged, "the settings saved");
-            HardwareTests.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
+            DeviceScreens.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
 

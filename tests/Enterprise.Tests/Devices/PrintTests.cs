@@ -23,8 +23,8 @@ namespace Enterprise.Tests.Devices
         {
             using var printer = new ReceiptPrinter();
             program.OpenCompany();
-            HardwareTests.SetReceiptPrinter(Phone, printer.Port);
-            HardwareTests.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
+            DeviceScreens.SetReceiptPrinter(Phone, printer.Port);
+            DeviceScreens.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
 
@@ -38,6 +38,26 @@ namespace Enterprise.Tests.Devices
             Assert.Contains("Mlýnek na kávu", receipt);
             Assert.Contains("Čaj zelený 100 g", receipt);
             Assert.Contains("557,70", receipt);
+            Phone.Back();
+        }
+
+        [Fact]
+        public void ASaleVoucherPrintedFromItsScreenComesOutOfTheReceiptPrinter()
+        {
+            using var printer = new ReceiptPrinter();
+            program.OpenCompany();
+            DeviceScreens.SetReceiptPrinter(Phone, printer.Port);
+            var number = DeviceScreens.NewSaleVoucher(Phone, "Espresso", "3", "40", "Hotově", "200", "Beta Market a.s.");
+
+            Phone.TapMenu(SharedStrings.ListItemActionPrintReceipt);
+            Assert.Equal(SharedStrings.ListItemActionPrintReceipt, Phone.Dialog().Title);
+            Phone.Dialog().PerformItemClick(0);
+            var receipt = printer.NextReceipt();
+
+            Assert.Contains(number, receipt);
+            Assert.Contains("Beta Market a.s.", receipt);
+            Assert.Contains("Espresso", receipt);
+            Assert.Contains("145,20", receipt); // 3 x 40 with VAT at 21 %
             Phone.Back();
         }
     }
