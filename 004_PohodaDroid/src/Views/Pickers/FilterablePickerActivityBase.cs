@@ -165,8 +165,8 @@ namespace Pohoda.Droid.Views.Pickers
 				return;
 
 			// Messages may come from a background thread; toolbar icons may only change on the UI
-			// thread.
-			MainThread.BeginInvokeOnMainThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(filterMenuItem, true, filterStatusChangedMessage.AgendaFilterStatus); });
+			// thread: the host's, as Xamarin.Essentials' MainThread cannot reach it off a phone.
+			RunOnUiThread(() => { FilterService.DetermineAndSetToolbarFilterIcon(filterMenuItem, true, filterStatusChangedMessage.AgendaFilterStatus); });
 		}
 
 		private void CreateWarehouseNavigationMenu(IMenu menu)

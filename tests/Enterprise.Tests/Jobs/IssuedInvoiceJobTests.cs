@@ -1,0 +1,147 @@
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
+using Pohoda.Droid;
+using Pohoda.Droid.Views;
+using Pohoda.Droid.Views.Documents;
+using Pohoda.Droid.Views.Filters;
+using Pohoda.Droid.Views.Pickers;
+using Xunit;
+
+namespace Enterprise.Tests.Jobs
+{
+    /// <summary>Issue 23, jobs 1–3: issued invoices, their payments and the documents made from them.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class IssuedInvoiceJobTests
+    {
+        private readonly StartedProgram program;
+
+        public IssuedInvoiceJobTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        private Phone.Phone Phone => program.Phone;
+
+        private System.Collections.Generic.List<string> Rows(int listId) => OrderJobTests.Rows(Phone, listId);
+
+        /// <summary>An amount as the screens show it (the program's price converter).</summary>
+        private static string Price(decimal amount) => amount.ToString("N2", CultureInfo.CurrentUICulture) + " " + SharedStrings.HomeCurrencyShortcut;
+
+        /// <summary>Opens the invoice of that number from the list and waits for its header.</summary>
+        private IssuedInvoiceViewModel OpenInvoice(string number)
+        {
+            Phone.TapText(number);
+            Phone.Screen<IssuedInvoiceActivity>();
+            var invoice = Phone.Shown<IssuedInvoiceViewModel>();
+            Phone.Until(() => Phone.Text(Resource.Id.documentNumberTextView) == number, "invoice " + number + " on its header");
+            return invoice;
+        }
+
+        [Fact]
+        public void IssuedInvoicesAreListedSearchedFilteredCreatedEditedDeletedAndRefusedWithoutItems()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            Phone.Until(() => Rows(Resource.Id.list).Contains("FV000001 Alfa Servis s.r.o. 1588,8") && Rows(Resource.Id.list).Contains("FV000002 Beta Market a.s. 2557,7"), "the server's invoices listed");
+            var listed = Rows(Resource.Id.list);
+
+            Phone.Search("FV000002");
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(new[] { "FV000002 Beta Market a.s. 2557,7" }), "the invoice searched for");
+            Phone.Search("");
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "the whole list again");
+
+            Phone.TapMenu(Resource.Id.menu_filter);
+            Phone.Screen<IssuedInvoiceAgendaFilterActivity>();
+            Phone.TapText(SharedStrings.LQAmount);
+            Phone.Type(Resource.Id.filter_amount_numeric_value_from, "2500");
+            Phone.Type(Resource.Id.filter_amount_numeric_value_to, "2600");
+            Phone.TapMenu(Resource.Id.action_apply);
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(new[] { "FV000002 Beta Market a.s. 2557,7" }), "the invoices from 2500 to 2600");
+            Phone.TapMenu(Resource.Id.menu_filter);
+            Phone.Screen<IssuedInvoiceAgendaFilterActivity>();
+            Phone.TapText(SharedStrings.LQAmount);
+            Phone.Type(Resource.Id.filter_amount_numeric_value_from, "");
+            Phone.Type(Resource.Id.filter_amount_numeric_value_to, "");
+            Phone.TapMenu(Resource.Id.action_apply);
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "the whole list, unfiltered");
+
+            // A new invoice: a partner, a stock item and a typed item; its VAT recapitulation and total.
+            var next = "FV" + (listed.Select(row => row.Split(' ')[0]).Where(number => Regex.IsMatch(number, "^FV[0-9]{6}$")).Max(number => int.Parse(number.Substring(2))) + 1).ToString("000000");
+            Phone.Tap(Resource.Id.fab);
+            Phone.Screen<IssuedInvoiceActivity>();
+            Phone.Shown<IssuedInvoiceViewModel>();
+            Assert.Equal(next, Phone.Text(Resource.Id.documentNumberTextView));
+            Phone.Tap(Resource.Id.businessPartnerImageButton);
+            Phone.Screen<BusinessPartnerPickerActivity>();
+            Phone.TapText("Alfa Servis s.r.o.");
+            Phone.Screen<IssuedInvoiceActivity>();
+            Phone.Until(() => Phone.Text(Resource.Id.businessPartnerTextView) == "Alfa Servis s.r.o.", "the partner on the header");
+            Phone.TapText(SharedStrings.DocDetailItems);
+            Phone.Tap(Resource.Id.pickItemTemplateCommandFab);
+            Phone.Screen<ItemTemplatePickerActivity>();
+            Phone.TapText("Káva zrnková 1 kg");
+            Phone.TapMenu(Resource.Id.action_savetemplate);
+            Phone.Screen<IssuedInvoiceActivity>();
+            Phone.Until(() => Rows(Resource.Id.recyclerView).Contains("Káva zrnková 1 kg 1"), "the stock item on the invoice");
+            Phone.Tap(Resource.Id.newItemCommandFab);
+            Phone.Screen<IssuedInvoiceItemActivity>();
+            Phone.Type(Resource.Id.nameMultiLineTextView, "Montáž");
+            Phone.Type(Resource.Id.quantityEditText, "2");
+            Phone.Type(Resource.Id.unitPriceEditText, "500");
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Screen<IssuedInvoiceActivity>();
+            Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { "Káva zrnková 1 kg 1", "Montáž 2" }), "both items on the invoice");
+            Phone.TapText(SharedStrings.DocVatTitle);
+            Assert.Equal(new[] { "21 %", Price(1000m), Price(210m), "12 %", Price(450m), Price(54m), Price(1714m) },
+                new[] { Resource.Id.basicVatRateTextView, Resource.Id.priceHighTextView, Resource.Id.priceHighVATTextView, Resource.Id.firstReducedVatRateTextView, Resource.Id.priceLowTextView, Resource.Id.priceLowVATTextView, Resource.Id.totalPriceTextView }.Select(Phone.Text));
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            OrderJobTests.Saved(Phone);
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Rows(Resource.Id.list).Contains(next + " Alfa Servis s.r.o. 1714"), "the new invoice listed under its number");
+
+            // Edited and saved again.
+            var edited = OpenInvoice(next);
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => edited.IsInEditMode, "the invoice in edit mode");
+            Phone.Type(Resource.Id.DocText, "Montáž a káva");
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            OrderJobTests.Saved(Phone);
+            Phone.Back();
+            OpenInvoice(next);
+            Assert.Equal("Montáž a káva", Phone.Text(Resource.Id.DocText));
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+
+            // Deleted from its row's action menu, asked first.
+            var rows = Phone.View<ViewGroup>(Resource.Id.list);
+            Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt)
+                .Single(row => ((TextView)row.FindViewById(Resource.Id.documentNumberTextView)).Text == next)
+                .FindViewById(Resource.Id.bn_more).PerformClick();
+            Phone.TapMenu(SharedStrings.ListItemActionDelete);
+            Assert.Contains(next, Phone.Dialog().Message);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "the invoice deleted from the list");
+
+            // Saved without items: refused with the code's message, not saved.
+            Phone.Tap(Resource.Id.fab);
+            Phone.Screen<IssuedInvoiceActivity>();
+            Phone.Shown<IssuedInvoiceViewModel>();
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => Phone.Message == SharedStrings.DocItemsValidationError, "the refusal's message");
+            Phone.Back();
+            Assert.Equal(SharedStrings.WarningDataLost, Phone.Dialog().Message);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "no invoice added");
+        }
+    }
+}
