@@ -65,9 +65,10 @@ namespace Enterprise.Tests.Jobs
 
         /// <summary>
         /// Taps the list's new button, picks the partner on the header tab, adds an item on the items tab (its name,
-        /// quantity and price typed, saved), saves the document and returns its number, shown on the header.
+        /// quantity and price typed, saved), types what else the document asks for (beforeSave), saves the document and returns its
+        /// number, shown on the header.
         /// </summary>
-        internal static string CreateDocument<TViewModel, TActivity, TItemActivity>(Phone.Phone phone, string partner, string item, string quantity, string price)
+        internal static string CreateDocument<TViewModel, TActivity, TItemActivity>(Phone.Phone phone, string partner, string item, string quantity, string price, System.Action beforeSave = null)
             where TViewModel : class, Pohoda.Core.ViewModels.Documents.IDocumentViewModel where TActivity : Android.App.Activity where TItemActivity : Android.App.Activity
         {
             phone.Tap(Resource.Id.fab);
@@ -89,6 +90,7 @@ namespace Enterprise.Tests.Jobs
             phone.Screen<TActivity>();
             phone.Until(() => Rows(phone, Resource.Id.recyclerView).Contains(item + " " + quantity), "the item listed on the document");
 
+            beforeSave?.Invoke();
             phone.TapMenu(Resource.Id.action_edit_mode);
             Saved(phone);
             phone.TapText(SharedStrings.DocHeaderTitle);
