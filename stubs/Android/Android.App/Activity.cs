@@ -64,7 +64,7 @@ namespace Android.App
         public virtual void InvalidateOptionsMenu()
         {
             if (optionsMenu != null)
-                Android.OS.Looper.MainLooper.Post(() => optionsMenu ??= CreateOptionsMenu());
+                Android.OS.Looper.MainLooper.Post(() => { if (!IsFinishing && !IsDestroyed) optionsMenu ??= CreateOptionsMenu(); });
             optionsMenu = null;
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Android.App;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
@@ -32,15 +33,30 @@ namespace Enterprise.Tests.Jobs
             var number = OrderJobTests.CreateDocument<ReceivedInvoiceViewModel, ReceivedInvoiceActivity, ReceivedInvoiceItemActivity>(Phone, "Beta Market a.s.", "Papír A4", "10", "120",
                 () =>
                 {
-                    // The received invoice asks for its text and the supplier's number (or a variable symbol).
+                    // Without the supplier's number or a variable symbol the program says so and does not save.
                     Phone.TapText(SharedStrings.DocHeaderTitle);
                     Phone.Type(Resource.Id.DocText, "Kancelářské potřeby");
+                    Phone.TapMenu(Resource.Id.action_edit_mode);
+                    Assert.Equal(SharedStrings.EnterVariableSymbolOrDocumentNumber, Phone.Dialog().Message);
+                    Phone.Answer(DialogButtonType.Negative);
+                    Assert.True(Phone.Shown<ReceivedInvoiceViewModel>().IsInEditMode);
                     Phone.TapText(SharedStrings.DocDetailTitle);
-                    Phone.Type(Resource.Id.supplierDocumentNumberEditText, "2024-0815");
+                    Phone.Type(Resource.Id.supplierDocumentNumberEditText, "FA-2024/0815");
                 });
 
             Assert.Matches("^FP\\d{6}$", number);
-            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(number + " Beta Market a.s.")), "the received invoice listed");
+            int row = -1;
+            Phone.Until(() => (row = OrderJobTests.Rows(Phone, Resource.Id.list).FindIndex(text => text.StartsWith(number + " Beta Market a.s."))) >= 0, "the received invoice listed");
+
+            // Opened from the list, it holds the supplier's number and the variable symbol made of its digits.
+            Phone.Pick(Resource.Id.list, row);
+            var invoice = Phone.Shown<ReceivedInvoiceViewModel>();
+            Phone.Until(() => Phone.Text(Resource.Id.documentNumberTextView) == number, "the received invoice opened");
+            Assert.Equal("20240815", invoice.Data.SymVar);
+            Phone.TapText(SharedStrings.DocDetailTitle);
+            Assert.Equal("FA-2024/0815", Phone.Text(Resource.Id.supplierDocumentNumberEditText));
+            Phone.Back();
+            Phone.Screen<MainActivity>();
         }
     }
 }
