@@ -5,7 +5,8 @@ namespace MvvmCross.Plugin.Messenger
 {
     public interface IMvxMessenger
     {
-        MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage;
+        /// <summary>Delivers each message of the type on the publishing thread; weakly held by default (see <see cref="MvxReference"/>).</summary>
+        MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak) where TMessage : MvxMessage;
 
         void Unsubscribe<TMessage>(MvxSubscriptionToken token) where TMessage : MvxMessage;
 

@@ -1,4 +1,5 @@
-// Stands in for MvvmCross: a subscription; disposing it unsubscribes.
+// Stands in for MvvmCross: a subscription; disposing it unsubscribes. It keeps its dependent objects
+// (a weak subscription's delivery action) alive as long as it is itself alive.
 using System;
 using System.Threading;
 
@@ -7,11 +8,13 @@ namespace MvvmCross.Plugin.Messenger
     public sealed class MvxSubscriptionToken : IDisposable
     {
         private Action unsubscribe;
+        private readonly object[] dependentObjects;
 
-        public MvxSubscriptionToken(Guid id, Action unsubscribe)
+        public MvxSubscriptionToken(Guid id, Action unsubscribe, params object[] dependentObjects)
         {
             Id = id;
             this.unsubscribe = unsubscribe;
+            this.dependentObjects = dependentObjects;
         }
 
         public Guid Id { get; }
