@@ -316,15 +316,22 @@ namespace Pohoda.Core.Providers
         }
 
         /// <summary>
-        /// Safe to call repeatedly; after it, the Connection getter reinitializes on next use.
+        /// Safe to call repeatedly, also from several threads; after it, the Connection getter reinitializes on next use.
+        /// The connection is closed under its lock, once the work running on it (ExecuteAsync) has ended.
         /// </summary>
         public void Clear()
         {
-            if (!(connection is null))
+            var open = connection;
+            if (!(open is null))
             {
-                connection.Close();
-                connection.Dispose();
-                connection = null;
+                using (open.Lock())
+                {
+                    if (Interlocked.CompareExchange(ref connection, null, open) == open)
+                    {
+                        open.Close();
+                        open.Dispose();
+                    }
+                }
             }
 
             CurrentDbPath = null;
