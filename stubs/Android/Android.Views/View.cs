@@ -168,7 +168,10 @@ namespace Android.Views
     [Register("android/view/ViewGroup", DoNotGenerateAcw = true)]
     public class ViewGroup : View
     {
-        readonly List<View> children = new List<View>();
+        // Copied on each change and swapped in whole: a reader on another thread sees the children before or after
+        // a change, never a list half changed (off a device the views change on any thread).
+        volatile List<View> children = new List<View>();
+        readonly object changing = new object();
 
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, IAttributeSet attrs) : base(context) { }
@@ -176,17 +179,31 @@ namespace Android.Views
         protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount => children.Count;
-        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+        public View GetChildAt(int index)
+        {
+            var shown = children;
+            return index >= 0 && index < shown.Count ? shown[index] : null;
+        }
+
+        void Change(Action<List<View>> change)
+        {
+            lock (changing)
+            {
+                var changed = new List<View>(children);
+                change(changed);
+                children = changed;
+            }
+        }
 
         public virtual void AddView(View child)
         {
-            children.Add(child);
+            Change(views => views.Add(child));
             child.Parent = this;
         }
 
         public virtual void AddView(View child, int index)
         {
-            children.Insert(index < 0 ? children.Count : index, child);
+            Change(views => views.Insert(index < 0 ? views.Count : index, child));
             child.Parent = this;
         }
 
@@ -196,16 +213,30 @@ namespace Android.Views
             AddView(child);
         }
 
-        public virtual void RemoveAllViews()
+        public virtual void RemoveAllViews() => ReplaceViews(new List<View>());
+
+        /// <summary>Puts the views in place of all the children in one change.</summary>
+        internal void ReplaceViews(List<View> views)
         {
-            foreach (var child in children)
-                child.Parent = null;
-            children.Clear();
+            List<View> removed = null;
+            Change(old =>
+            {
+                removed = new List<View>(old);
+                old.Clear();
+                old.AddRange(views);
+            });
+            foreach (var child in removed)
+                if (!views.Contains(child))
+                    child.Parent = null;
+            foreach (var child in views)
+                child.Parent = this;
         }
 
         public virtual void RemoveView(View view)
         {
-            if (children.Remove(view))
+            var removed = false;
+            Change(views => removed = views.Remove(view));
+            if (removed)
                 view.Parent = null;
         }
 
@@ -243,8 +274,9 @@ namespace Android.Views
         internal override View FindById(int id)
         {
             var found = base.FindById(id);
-            for (int i = 0; found == null && i < children.Count; i++)
-                found = children[i].FindById(id);
+            var shown = children;
+            for (int i = 0; found == null && i < shown.Count; i++)
+                found = shown[i].FindById(id);
             return found;
         }
     }

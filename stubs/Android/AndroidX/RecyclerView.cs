@@ -61,21 +61,23 @@ namespace AndroidX.RecyclerView.Widget
 
         readonly object rebinding = new object();
 
-        /// <summary>The item views: one bound view holder per item of the adapter (made anew by one change at a time: the data may change on any thread here).</summary>
+        /// <summary>
+        /// The item views: one bound view holder per item of the adapter, made anew by one change at a time (the data may
+        /// change on any thread here) and put in place of the old ones at once, so the list never shows some of its rows.
+        /// </summary>
         internal void Rebind()
         {
             lock (rebinding)
             {
-                RemoveAllViews();
-                if (adapter == null)
-                    return;
-                for (int position = 0; position < adapter.ItemCount; position++)
+                var rows = new List<View>();
+                for (int position = 0; adapter != null && position < adapter.ItemCount; position++)
                 {
                     var holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(position));
                     holder.Position = position;
                     adapter.OnBindViewHolder(holder, position);
-                    AddView(holder.ItemView);
+                    rows.Add(holder.ItemView);
                 }
+                ReplaceViews(rows);
             }
         }
 
