@@ -166,10 +166,11 @@ namespace Pohoda.Core.ViewModels.Hardware
                     return;
                 }
 
-                // Data is assigned before Company; EnsureCorrectCompanyLoaded relies on Data being
+                // Company is assigned before Data; EnsureCorrectCompanyLoaded relies on Data being
                 // non-null only once Company is also set.
-                Data = await Mvx.IoCProvider.Resolve<CompanyDeviceSettingsService>().GetEntityAsync(loadedCompany.DeviceSettingsId, token);
+                var deviceSettings = await Mvx.IoCProvider.Resolve<CompanyDeviceSettingsService>().GetEntityAsync(loadedCompany.DeviceSettingsId, token);
                 Company = loadedCompany;
+                Data = deviceSettings;
 
                 // Tabs should be loaded only if SP is loaded
                 await HardwarePrintViewModel.LoadPrintViewModelData();
