@@ -1,7 +1,8 @@
 // Stand-in for Google.Android.Material's views (TabLayout with TabLayoutMediator, TextInputLayout and
 // TextInputEditText, FloatingActionButton, Snackbar, NavigationView, MaterialAlertDialogBuilder):
 // tabs are kept and selected, a pager's pages get their tabs; a snackbar shown lies at the end of its
-// anchor's root view (its text in "snackbar_text", as Material's layout has it) until dismissed;
+// anchor's root view (its text in "snackbar_text" and its action in "snackbar_action", as Material's
+// layout has them) until dismissed;
 // nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -215,7 +216,20 @@ namespace Google.Android.Material.Snackbar
         public static Snackbar Make(View view, int resId, int duration) => new Snackbar(view, global::Android.Content.Res.Resources.System.GetString(resId), duration);
 
         public Snackbar SetText(string message) { Text = message; return this; }
-        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; this.clickHandler = clickHandler; return this; }
+        /// <summary>Its action shows as a button ("snackbar_action", as Material's layout has it) whose tap runs it.</summary>
+        public Snackbar SetAction(string text, Action<View> clickHandler)
+        {
+            if (ActionText == null)
+            {
+                var button = new global::Android.Widget.Button(View.Context) { Id = global::Android.Content.Res.ResourceTable.FindId(null, "Id", "snackbar_action") };
+                button.Click += (s, e) => PerformAction();
+                ((SnackbarLayout)View).AddView(button);
+            }
+            ActionText = text;
+            ((global::Android.Widget.Button)((SnackbarLayout)View).GetChildAt(1)).Text = text;
+            this.clickHandler = clickHandler;
+            return this;
+        }
         public Snackbar SetActionTextColor(global::Android.Graphics.Color color) => this;
         public string ActionText { get; private set; }
         Action<View> clickHandler;

@@ -42,9 +42,8 @@ namespace Enterprise.Tests.Core
     }
 
     /// <summary>
-    /// Left for the area E screen tests (invoice, sale voucher, receipt, stock item, partner screens) until their
-    /// activities run on the host: every other Core test runs on <see cref="StartedProgram"/>, which logs in and
-    /// opens the company from the program's start.
+    /// Left for the area E stock item screen test until the stock item activity runs on the host: every other Core
+    /// test runs on <see cref="StartedProgram"/>, which logs in and opens the company from the program's start.
     /// The program after login with one company open: the IoC as the program's Android setup (Setup, App) builds it,
     /// the company's database (in a temp folder) migrated, the data the server sends for the user and
     /// company saved, and App.Session built for the company.

@@ -75,8 +75,13 @@ namespace Enterprise.Tests.Core
         /// <summary>The view model of the view shown in front, once its data is loaded (see <see cref="Tests.Phone.Phone.Shown{TViewModel}"/>).</summary>
         public static TViewModel Shown<TViewModel>() where TViewModel : class, MvvmCross.ViewModels.IMvxViewModel => current.Phone.Shown<TViewModel>();
 
-        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand).</summary>
-        public static Task Tap(System.Windows.Input.ICommand command) => ((MvvmCross.Commands.IMvxAsyncCommand)command).ExecuteAsync();
+        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand), and waits until it has done its work (a question it asks fails the wait, with what the screen shows).</summary>
+        public static async Task Tap(System.Windows.Input.ICommand command)
+        {
+            var running = ((MvvmCross.Commands.IMvxAsyncCommand)command).ExecuteAsync();
+            current.Phone.Until(() => running.IsCompleted, "the tapped command to end");
+            await running;
+        }
 
         /// <summary>The main screen with the company open (logged in again when the program shows the login screen).</summary>
         public MainMenuViewModel OpenCompany(string company = Company)
@@ -126,11 +131,21 @@ namespace Enterprise.Tests.Core
             return login;
         }
 
-        /// <summary>Closes the screens that earlier tests left open in front of the main or login screen.</summary>
+        /// <summary>
+        /// Closes the screens that earlier tests left open in front of the main or login screen, as a person does: the back
+        /// key, and yes to a question whether to leave (a screen closed so lets go of its view models).
+        /// </summary>
         private void CloseScreensInFront()
         {
-            while (Phone.Activity != null && !(Phone.Activity is MainActivity) && !(Phone.Activity is LoginActivity))
-                Phone.Activity.Finish();
+            while (Phone.Activity is Activity front && !(front is MainActivity) && !(front is LoginActivity))
+            {
+                var asked = Android.App.Dialog.Showing.OfType<AlertDialog>().ToList();
+                Phone.Back();
+                Phone.Until(() => Phone.Activity != front || Android.App.Dialog.Showing.OfType<AlertDialog>().Except(asked).Any(), "the screen closed");
+                if (Phone.Activity == front)
+                    Phone.Answer(DialogButtonType.Positive);
+                Phone.Until(() => Phone.Activity != front, "the screen closed");
+            }
         }
 
         /// <summary>Logs out through the main menu: the drawer opened, its Logout row tapped and the question answered yes.</summary>

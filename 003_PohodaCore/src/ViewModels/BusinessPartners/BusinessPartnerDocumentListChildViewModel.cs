@@ -739,7 +739,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 			loadCancellationTokenSource = new CancellationTokenSource();
 
 			SetSkip();
-			await LoadListAsync(loadCancellationTokenSource.Token);
+			// Through LoadList, which lets the cancelled earlier load end quietly.
+			LoadList(loadCancellationTokenSource.Token);
 		}
 
 		private void SetSkip()

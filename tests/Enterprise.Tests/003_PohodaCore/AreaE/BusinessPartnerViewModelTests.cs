@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -9,19 +10,29 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaE
 {
-    [Collection(CoreProgramCollection.Name)]
-    public class BusinessPartnerViewModelTests
+    [Collection(StartedProgramCollection.Name)]
+    public class BusinessPartnerViewModelTests : IDisposable
     {
+        private readonly StartedProgram program;
+
+        public BusinessPartnerViewModelTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>The screens the test opened are closed: the next test starts on the main screen.</summary>
+        public void Dispose() => program.OpenCompany();
+
         [Fact]
         public async Task ANewPartnerIsSaved_ASecondOneWithItsNumberIsRefusedWithTheNumberMessage()
         {
             var first = await OpenNewPartner("BP-0001", "Alpha s.r.o.");
-            await CoreProgram.Tap(first.MainFabCommand);
+            await StartedProgram.Tap(first.MainFabCommand);
             Assert.False(first.IsInEditMode);
             Assert.Equal("Alpha s.r.o.", (await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(first.Data.Guid)).CompanyName);
 
             var second = await OpenNewPartner("BP-0001", "Beta a.s.");
-            await CoreProgram.Tap(second.MainFabCommand);
+            await StartedProgram.Tap(second.MainFabCommand);
 
             Assert.Equal(SharedStrings.BusinessPartnerValidationNumber, second.Errors[nameof(second.Data.Number)]);
             Assert.True(second.IsInEditMode);
@@ -33,7 +44,7 @@ namespace Enterprise.Tests.Core.AreaE
         private static async Task<BusinessPartnerViewModel> OpenNewPartner(string number, string companyName)
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<BusinessPartnerViewModel, DocumentAddressInitParameters>(new DocumentAddressInitParameters());
-            var partner = await CoreProgram.Screen.Top<BusinessPartnerViewModel>();
+            var partner = StartedProgram.Shown<BusinessPartnerViewModel>();
             partner.Data.Number = number;
             partner.Data.CompanyName = companyName;
             partner.Data.City = "Brno";

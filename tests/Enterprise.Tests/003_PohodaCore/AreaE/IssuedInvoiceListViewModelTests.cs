@@ -1,26 +1,41 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Pohoda.Core;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
+using Pohoda.Droid.Views;
 using Pohoda.Core.ViewModels.Messaging;
 using Xunit;
 
 namespace Enterprise.Tests.Core.AreaE
 {
-    [Collection(CoreProgramCollection.Name)]
-    public class IssuedInvoiceListViewModelTests
+    [Collection(StartedProgramCollection.Name)]
+    public class IssuedInvoiceListViewModelTests : IDisposable
     {
+        private readonly StartedProgram program;
+
+        public IssuedInvoiceListViewModelTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>The screens the test opened are closed: the next test starts on the main screen.</summary>
+        public void Dispose() => program.OpenCompany();
+
         [Fact]
         public async Task TheInvoiceListFindsASavedInvoiceByItsNumber_AndNothingForAnUnknownOne()
         {
             var invoice = await IssuedInvoiceViewModelTests.OpenNewInvoice();
             invoice.Data.Text = "Invoice for consulting";
             await IssuedInvoiceViewModelTests.AddItem(invoice, "Consulting", 1m, 100m);
-            await CoreProgram.Tap(invoice.MainFabCommand);
+            await StartedProgram.Tap(invoice.MainFabCommand);
 
-            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceListViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
-            var list = await CoreProgram.Screen.Top<IssuedInvoiceListViewModel>();
+            program.OpenCompany(); // the invoice closed, then the main menu's issued invoices
+            program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            program.Phone.TapText(SharedStrings.InvoiceFVList);
+            var list = StartedProgram.Shown<IssuedInvoiceListViewModel>();
 
             Assert.Equal(invoice.Data.Guid, Assert.Single(await Search(list, invoice.Data.DocumentNumber)).Guid);
             Assert.Empty(await Search(list, "XX999"));

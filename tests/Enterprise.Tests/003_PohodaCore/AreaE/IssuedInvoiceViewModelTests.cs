@@ -14,9 +14,19 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaE
 {
-    [Collection(CoreProgramCollection.Name)]
-    public class IssuedInvoiceViewModelTests
+    [Collection(StartedProgramCollection.Name)]
+    public class IssuedInvoiceViewModelTests : IDisposable
     {
+        private readonly StartedProgram program;
+
+        public IssuedInvoiceViewModelTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>The screens the test opened are closed: the next test starts on the main screen.</summary>
+        public void Dispose() => program.OpenCompany();
+
         [Fact]
         public async Task ANewInvoiceWithTwoItemsIsSavedUnderTheNextNumberOfItsSeries_WithItsTotals()
         {
@@ -28,7 +38,7 @@ namespace Enterprise.Tests.Core.AreaE
             invoice.Data.Text = "Invoice for consulting";
             await AddItem(invoice, "Consulting", 2m, 100m);
             await AddItem(invoice, "Travel", 1m, 50m);
-            await CoreProgram.Tap(invoice.MainFabCommand);
+            await StartedProgram.Tap(invoice.MainFabCommand);
 
             var saved = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetDocumentWithItemsAsync(invoice.Data.Guid, default);
             Assert.Equal(number, saved.DocumentNumber);
@@ -44,7 +54,7 @@ namespace Enterprise.Tests.Core.AreaE
             await AddItem(invoice, "Consulting", 1m, 100m);
             invoice.Data.Text = "";
 
-            await CoreProgram.Tap(invoice.MainFabCommand);
+            await StartedProgram.Tap(invoice.MainFabCommand);
 
             Assert.Equal(string.Format(SharedStrings.FieldRequiredValidation, SharedStrings.DocHeaderText), invoice.Errors[nameof(invoice.Data.Text)]);
             Assert.True(invoice.IsInEditMode);
@@ -57,13 +67,16 @@ namespace Enterprise.Tests.Core.AreaE
             var invoice = await OpenNewInvoice();
             invoice.Data.Text = "Invoice for consulting";
             await AddItem(invoice, "Consulting", 3m, 100m);
-            await CoreProgram.Tap(invoice.MainFabCommand);
+            await StartedProgram.Tap(invoice.MainFabCommand);
 
             var menu = await invoice.ActionMenuProvider.GetEntityActionMenuHolder(invoice.Data);
-            await menu.Actions.Single(action => action.Name == SharedStrings.ListItemActionCopy).Action();
-            for (var wait = 0; CoreProgram.Screen.Shown.Last() == invoice && wait < 500; wait++)
-                await Task.Delay(20); // the user opens the copy from the finished message
-            var copy = await CoreProgram.Screen.Top<IssuedInvoiceViewModel>();
+            var copying = menu.Actions.Single(action => action.Name == SharedStrings.ListItemActionCopy).Action();
+            program.Phone.Answer(Android.App.DialogButtonType.Positive); // the copy's question: copy it
+            program.Phone.Until(() => copying.IsCompleted, "the copy made");
+            await copying;
+            program.Phone.Tap(Pohoda.Droid.Resource.Id.snackbar_action); // the finished message's button opens the copy
+            IssuedInvoiceViewModel copy = null;
+            program.Phone.Until(() => (copy = StartedProgram.Shown<IssuedInvoiceViewModel>()) != invoice, "the copy shown");
 
             Assert.NotEqual(invoice.Data.Guid, copy.Data.Guid);
             Assert.NotEqual(invoice.Data.DocumentNumber, copy.Data.DocumentNumber);
@@ -78,30 +91,33 @@ namespace Enterprise.Tests.Core.AreaE
             var invoice = await OpenNewInvoice();
             var date = invoice.Data.Date;
 
-            CoreProgram.User.Answer = false; // the server does not answer: no retry
-            try { await invoice.HeaderViewModel.SetDateAsync(date.AddYears(3)); }
-            finally { CoreProgram.User.Answer = true; }
+            var setting = invoice.HeaderViewModel.SetDateAsync(new DateTime(2036, 1, 2)) /* the server's series serve 2020–2035 */;
+            program.Phone.Answer(Android.App.DialogButtonType.Negative); // no retry
+            await setting;
 
             Assert.Equal(date, invoice.Data.Date);
-            Assert.DoesNotContain(invoice, CoreProgram.Screen.Shown);
+            program.Phone.Until(() => (program.Phone.Activity as MvvmCross.Views.IMvxView)?.ViewModel != invoice, "the new invoice closed");
             Assert.False(await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().ExistsAsync(invoice.Data.Guid));
         }
 
         internal static async Task<IssuedInvoiceViewModel> OpenNewInvoice()
         {
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<IssuedInvoiceViewModel, NavigationParentItemDetail>(new NavigationParentItemDetail());
-            return await CoreProgram.Screen.Top<IssuedInvoiceViewModel>();
+            var invoice = StartedProgram.Shown<IssuedInvoiceViewModel>();
+            for (var wait = 0; invoice.Data.DocumentNumber == null && wait < 500; wait++)
+                await Task.Delay(20); // the number comes from its series once the screen has read it
+            return invoice;
         }
 
         /// <summary>The item screen opened from the invoice, filled and confirmed.</summary>
         internal static async Task AddItem(IssuedInvoiceViewModel invoice, string text, decimal quantity, decimal unitPrice)
         {
             invoice.NewItemCommand.Execute(null);
-            var item = await CoreProgram.Screen.Top<IssuedInvoiceItemViewModel>();
+            var item = StartedProgram.Shown<IssuedInvoiceItemViewModel>();
             item.Data.Text = text;
             item.Data.Quantity = quantity;
             item.UnitPrice = unitPrice;
-            await CoreProgram.Tap(item.MainFabCommand);
+            await StartedProgram.Tap(item.MainFabCommand);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
@@ -8,30 +9,37 @@ using Xunit;
 
 namespace Enterprise.Tests.Core.AreaE
 {
-    [Collection(CoreProgramCollection.Name)]
-    public class ItemTemplatePickerTests
+    [Collection(StartedProgramCollection.Name)]
+    public class ItemTemplatePickerTests : IDisposable
     {
+        private readonly StartedProgram program;
+
+        public ItemTemplatePickerTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        /// <summary>The screens the test opened are closed: the next test starts on the main screen.</summary>
+        public void Dispose() => program.OpenCompany();
+
         [Fact]
         public async Task AStockItemPickedIntoAnInvoice_TwoOfIt_BecomesAnItemOfTwoAtItsPrice()
         {
-            var tea = await ItemTemplateFactory.GetInstance().Instantiate();
-            (tea.Code, tea.Name, tea.UnitPrice, tea.Quantity) = ("TEA-1", "Green tea", 50m, 1m);
-            await Mvx.IoCProvider.Resolve<ItemTemplateService>().InsertEntityAsync(tea); // as the server sends the price list
             var invoice = await IssuedInvoiceViewModelTests.OpenNewInvoice();
 
             invoice.PickItemTemplateCommamd.Execute(null);
-            var picker = await CoreProgram.Screen.Top<ItemTemplatePickerViewModel>();
-            for (var wait = 0; !picker.Items.Any(row => row.Data.Guid == tea.Guid) && wait < 250; wait++)
+            var picker = StartedProgram.Shown<ItemTemplatePickerViewModel>();
+            for (var wait = 0; !picker.Items.Any(row => row.Data.Code == "HRNEK01") && wait < 250; wait++)
                 await Task.Delay(20);
-            var row = picker.Items.Single(r => r.Data.Guid == tea.Guid);
+            var row = picker.Items.Single(r => r.Data.Code == "HRNEK01"); // the server's porcelain mug, 120 at the base rate
             row.IsSelected = true; // its check box
             row.IncrementTransferredQuantityCommand.Execute(null);
-            await CoreProgram.Tap(picker.ConfirmCommand);
+            await StartedProgram.Tap(picker.ConfirmCommand);
             for (var wait = 0; invoice.Data.Items.Count == 0 && wait < 250; wait++)
                 await Task.Delay(20);
 
             var item = Assert.Single(invoice.Data.Items);
-            Assert.Equal(("Green tea", 2m, 50m, 100m), (item.Text, item.Quantity, item.UnitPrice, invoice.Data.PriceHigh));
+            Assert.Equal(("Hrnek porcelánový", 2m, 120m, 240m), (item.Text, item.Quantity, item.UnitPrice, invoice.Data.PriceHigh));
         }
     }
 }
