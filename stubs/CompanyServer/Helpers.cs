@@ -33,7 +33,7 @@ namespace CompanyServer
             "BusinessPartnerGuid", "CompanyName", "Name", "Division", "Street", "ZIP", "City", "Country", "IC", "DIC", "ICDPH", "Email", "Phone", "MobilePhone", "Fax",
             "DeliveryAddressGuid", "DeliveryCompanyName", "DeliveryName", "DeliveryDivision", "DeliveryStreet", "DeliveryZIP", "DeliveryCity", "DeliveryCountry", "DeliveryPhone", "DeliveryEmail",
             "CurrencyGuid", "ExchangeRate", "ExchangeRateQuantity", "PaymentTypeGuid", "PaymentType", "BankAccountGuid", "CashRegisterGuid", "CentreGuid", "ActivityGuid",
-            "Contract", "Text", "SellingPriceType", "ReverseCharge", "VatCalculationMethod", "SaleVoucherType", "InvoiceType",
+            "Contract", "Text", "SellingPriceType", "ReverseCharge", "VatCalculationMethod", "SaleVoucherType", "InvoiceType", "RoundingDocument", "RoundingVAT",
         };
 
         /// <summary>The documents that a cash transaction pays: their list, their liquidations and the item field that points at them.</summary>
@@ -49,15 +49,31 @@ namespace CompanyServer
 
         partial void AddHelperRoutes(Dictionary<string, (Access, Func<Request, Reply>)> routes)
         {
-            Reply From(Request q, string source, string parameter, string transferred) =>
-                Ok(Concept(q, Find(q, source, q.Q(parameter)), Transfers.First(t => t.Source == source), transferred));
+            Reply From(Request q, string source, string parameter, string target, string transferred)
+            {
+                var concept = Concept(q, Find(q, source, q.Q(parameter)), Transfers.First(t => t.Source == source), transferred);
+                concept["DocumentNumber"] = NextNumber(q, target);
+                if (target == "IssuedInvoice")
+                {
+                    concept["SymVar"] = new string((Json.Text(concept["DocumentNumber"]) ?? "").Where(char.IsDigit).ToArray()); // the number's digits
+                    var payment = concept["PaymentTypeGuid"] == null ? q.Company["PaymentType"].Records.Select(x => x.Data).FirstOrDefault(x => Json.Text(x["IsDefault"]) == "true") : null;
+                    if (payment != null) // a source without a payment type: the company's default one
+                    {
+                        concept["PaymentTypeGuid"] = payment["Guid"]?.DeepClone();
+                        concept["PaymentType"] = payment["GeneralPaymentTypeCode"]?.DeepClone();
+                    }
+                }
+                if (target == "SaleVoucher")
+                    concept["SaleVoucherType"] = "SaleVoucher"; // a sale, the kind of voucher that an order becomes
+                return Ok(concept);
+            }
 
-            routes["GET invoice/conceptfromreceivedorder"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", "ItemFromReceivedOrder"));
-            routes["GET salevoucher/concept"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", null));
-            routes["GET issueslip/concept"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", null));
-            routes["GET receivedorder/concept"] = (Access.Company, q => From(q, "IssuedOffer", "SourceIssuedOffer", null));
+            routes["GET invoice/conceptfromreceivedorder"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", "IssuedInvoice", "ItemFromReceivedOrder"));
+            routes["GET salevoucher/concept"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", "SaleVoucher", null));
+            routes["GET issueslip/concept"] = (Access.Company, q => From(q, "ReceivedOrder", "SourceReceivedOrder", "IssueSlip", null));
+            routes["GET receivedorder/concept"] = (Access.Company, q => From(q, "IssuedOffer", "SourceIssuedOffer", "ReceivedOrder", null));
             routes["GET invoice/concept"] = (Access.Company, q => q.Q("SourceIssueSlip") != null
-                ? From(q, "IssueSlip", "SourceIssueSlip", "ItemFromIssueSlip")
+                ? From(q, "IssueSlip", "SourceIssueSlip", "IssuedInvoice", "ItemFromIssueSlip")
                 : Ok(AddDeductions(q, Concept(q, Find(q, "AdvanceInvoice", q.Q("SourceAdvanceInvoice")), null, "ItemFromAdvanceInvoice"), new[] { Json.Guid(q.Q("SourceAdvanceInvoice")) })));
 
             routes["PUT invoice/invoicewithreceivedordersconcept"] = (Access.Company, q => AddInto(q, "Document", "ReceivedOrder", "ReceivedOrderGuids", "ReceivedOrderItemGuids", "ItemFromReceivedOrder"));
@@ -141,7 +157,25 @@ namespace CompanyServer
         private static decimal Remaining(CompanyData company, Transfer transfer, JsonObject item) =>
             transfer == null ? Json.Number(item["Quantity"]) : Json.Number(item["Quantity"]) - Taken(company, transfer, Json.Guid(item["Guid"]).Value);
 
-        /// <summary>A new document (no number: the program numbers it) with the source's partner, currency and payment, dated today.</summary>
+        /// <summary>
+        /// The number of a transfer's new document: the next number of the list's series valid today, past the numbers
+        /// of the list's documents that the server holds (the program keeps a transferred concept's number).
+        /// </summary>
+        private static string NextNumber(Request q, string list)
+        {
+            var series = q.Company["NumericalSeries"].Records.Select(x => x.Data).FirstOrDefault(x => Json.Is(x["DocumentType"], list)
+                && Json.Date(x["ValidFrom"])?.Date <= q.Time.Date && q.Time.Date <= Json.Date(x["ValidTo"])?.Date);
+            if (series == null)
+                return null;
+            string prefix = Json.Text(series["PrefixNumber"]) ?? "", suffix = Json.Text(series["SuffixNumber"]) ?? "";
+            var used = q.Company[list].Records.Select(x => Json.Text(x.Data["DocumentNumber"]) ?? "")
+                .Where(n => n.StartsWith(prefix) && n.EndsWith(suffix) && n.Length > prefix.Length + suffix.Length)
+                .Select(n => long.TryParse(n.Substring(prefix.Length, n.Length - prefix.Length - suffix.Length), out var order) ? order : 0);
+            var next = Math.Max((long)Json.Number(series["DocumentNumberOrder"]), used.DefaultIfEmpty(0).Max() + 1);
+            return prefix + next.ToString(Json.Text(series["DocumentNumberOrderFormat"]) ?? "0") + suffix;
+        }
+
+        /// <summary>A new document with the source's partner, currency and payment, dated today.</summary>
         private static JsonObject NewDocument(Request q, JsonObject source)
         {
             var document = new JsonObject
@@ -247,7 +281,7 @@ namespace CompanyServer
         {
             var value = document[transfer.Status];
             var index = System.Array.IndexOf(StatusNames, Json.Text(value));
-            return value == null ? 0 : index >= 0 ? index : value is JsonValue number && number.TryGetValue(out int n) ? n : StatusNames.Length;
+            return value == null ? 0 : index >= 0 ? index : value is JsonValue number && (number.TryGetValue(out int n) || int.TryParse(Json.Text(value), out n)) ? n : StatusNames.Length;
         }
 
         /// <summary>

@@ -100,6 +100,25 @@ namespace Enterprise.Tests.Jobs
             return number;
         }
 
+        /// <summary>Taps the menu button of the list's row that starts with the text (a document's number), which shows the row's actions.</summary>
+        internal static void RowMenu(Phone.Phone phone, int listId, string start)
+        {
+            View row = null;
+            phone.Until(() => (row = Row(phone.View<ViewGroup>(listId), start)) != null, "the row of " + start);
+            row.FindViewById(Resource.Id.bn_more).PerformClick();
+        }
+
+        private static View Row(ViewGroup list, string start) =>
+            Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).FirstOrDefault(row => string.Join(" ", Texts(row).Select(t => t.Text)).StartsWith(start + " "));
+
+        /// <summary>The titles of the actions that the popup menu shown offers.</summary>
+        internal static List<string> Actions(Phone.Phone phone)
+        {
+            PopupMenu popup = null;
+            phone.Until(() => (popup = PopupMenu.Showing.LastOrDefault()) != null, "the row's actions");
+            return Enumerable.Range(0, popup.Menu.Size()).Select(i => popup.Menu.GetItem(i).TitleFormatted).ToList();
+        }
+
         /// <summary>Waits until the document screen shows a saved document: its menu holds the document's actions.</summary>
         internal static void Saved(Phone.Phone phone) =>
             phone.Until(() => phone.Activity.OptionsMenu.FindItem(Pohoda.Droid.Views.Documents.IssuedOfferActivity.ActionMenuId) != null, "the saved document's actions");
@@ -122,6 +141,83 @@ namespace Enterprise.Tests.Jobs
             Assert.StartsWith("NAB", offer);
             Assert.StartsWith("OBP", order);
             Assert.StartsWith("VYD", slip);
+        }
+
+        /// <summary>
+        /// Taps the transfer in the source row's actions, answers its question, saves the new document that the server built
+        /// from the source and returns its number; the new document's items are checked on its items tab.
+        /// </summary>
+        private string Transfer<TTargetViewModel, TTargetActivity>(string source, string transfer, string item, bool askedOnSave = false, string text = null, int questions = 1)
+            where TTargetViewModel : class, Pohoda.Core.ViewModels.Documents.IDocumentViewModel where TTargetActivity : Android.App.Activity
+        {
+            RowMenu(Phone, Resource.Id.list, source);
+            Phone.TapMenu(transfer);
+            for (var question = 0; question < questions; question++)
+                Phone.Answer(Android.App.DialogButtonType.Positive);
+            Phone.Screen<TTargetActivity>();
+            Phone.Shown<TTargetViewModel>();
+            Phone.TapText(SharedStrings.DocDetailItems);
+            Phone.Until(() => Rows(Phone, Resource.Id.recyclerView).Any(row => row.StartsWith(item + " ")), "the source's item on the new document");
+            if (text != null)
+            {
+                // The program checks the new document a moment after it opens and says what it lacks: its text.
+                Phone.Until(() => Phone.Message != null && Phone.Message.Contains(SharedStrings.DocHeaderText), "the message that the text is required");
+                Phone.TapText(SharedStrings.DocHeaderTitle);
+                Phone.Type(Resource.Id.DocText, text);
+            }
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            if (askedOnSave)
+                Phone.Answer(Android.App.DialogButtonType.Positive);
+            Saved(Phone);
+            Phone.TapText(SharedStrings.DocHeaderTitle);
+            var number = Phone.Text(Resource.Id.documentNumberTextView);
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+            return number;
+        }
+
+        /// <summary>Taps the main menu's synchronization button and waits until the synchronization ends.</summary>
+        internal static void Synchronize(Phone.Phone phone)
+        {
+            phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            phone.Tap(Resource.Id.mainMenuSynchronizationButton);
+            phone.Until(() => !Pohoda.Core.SyncManager.Instance.IsBusy, "the synchronization to end");
+        }
+
+        /// <summary>After a synchronization a wholly transferred source leaves its list, which shows the unfinished documents.</summary>
+        private void ShowsTransferred(string source)
+        {
+            Synchronize(Phone);
+            Phone.Until(() => !Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(source + " ")), source + " gone from the unfinished documents");
+        }
+
+        [Fact]
+        public void AnOfferIsTransferredIntoAnOrderAndOrdersIntoAnIssueSlipASaleVoucherAndAnInvoiceAndAnIssueSlipIntoAnInvoice()
+        {
+            OpenList<IssuedOfferListViewModel>(program, SharedStrings.IssuedOfferListTitle);
+            var offer = CreateDocument<IssuedOfferViewModel, Pohoda.Droid.Views.Documents.IssuedOfferActivity, Pohoda.Droid.Views.Documents.IssuedOfferItemActivity>(Phone, "Alfa Servis s.r.o.", "Mlýnek na kávu", "1", "1200");
+            var order = Transfer<ReceivedOrderViewModel, Pohoda.Droid.Views.Documents.ReceivedOrderActivity>(offer, SharedStrings.TransferToReceivedOrder, "Mlýnek na kávu", askedOnSave: true);
+            RowMenu(Phone, Resource.Id.list, offer);
+            Assert.Contains(SharedStrings.ShowReceivedOrder, Actions(Phone));
+            Assert.DoesNotContain(SharedStrings.TransferToReceivedOrder, Actions(Phone));
+            PopupMenu.Showing.Last().Dismiss();
+            ShowsTransferred(offer);
+
+            OpenList<ReceivedOrderListViewModel>(program, SharedStrings.ReceivedOrderListTitle);
+            var slip = Transfer<IssueSlipViewModel, Pohoda.Droid.Views.Documents.IssueSlipActivity>(order, SharedStrings.TransferToIssueSlip, "Mlýnek na kávu");
+            ShowsTransferred(order);
+
+            var forVoucher = CreateDocument<ReceivedOrderViewModel, Pohoda.Droid.Views.Documents.ReceivedOrderActivity, Pohoda.Droid.Views.Documents.ReceivedOrderItemActivity>(Phone, "Beta Market a.s.", "Čaj zelený", "5", "60");
+            Transfer<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherViewModel, Pohoda.Droid.Views.Documents.SaleVoucherActivity>(forVoucher, SharedStrings.TransferToSaleVoucher, "Čaj zelený", text: "Prodej čaje");
+            ShowsTransferred(forVoucher);
+
+            var forInvoice = CreateDocument<ReceivedOrderViewModel, Pohoda.Droid.Views.Documents.ReceivedOrderActivity, Pohoda.Droid.Views.Documents.ReceivedOrderItemActivity>(Phone, "Beta Market a.s.", "Káva zrnková", "2", "320");
+            Transfer<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceViewModel, Pohoda.Droid.Views.Documents.IssuedInvoiceActivity>(forInvoice, SharedStrings.TransferToInvoice, "Káva zrnková", text: "Fakturujeme vám kávu", questions: 2);
+            ShowsTransferred(forInvoice);
+
+            OpenList<IssueSlipListViewModel>(program, SharedStrings.IssueSlipListTitle);
+            Transfer<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceViewModel, Pohoda.Droid.Views.Documents.IssuedInvoiceActivity>(slip, SharedStrings.TransferToInvoice, "Mlýnek na kávu", text: "Fakturujeme vám mlýnek");
+            ShowsTransferred(slip);
         }
     }
 }
