@@ -119,6 +119,17 @@ namespace Enterprise.Tests.Jobs
             return Enumerable.Range(0, popup.Menu.Size()).Select(i => popup.Menu.GetItem(i).TitleFormatted).ToList();
         }
 
+        /// <summary>
+        /// The program checks a new document opened from a transfer or a template one second after the screen opens (and
+        /// says what it lacks); a test leaves it only after that, so the check never runs on a program already logged out.
+        /// </summary>
+        internal static void AfterTheConceptCheck(System.DateTime opened)
+        {
+            var left = opened.AddSeconds(1.5) - System.DateTime.UtcNow;
+            if (left > System.TimeSpan.Zero)
+                System.Threading.Thread.Sleep(left);
+        }
+
         /// <summary>Waits until the document screen shows a saved document: its menu holds the document's actions.</summary>
         internal static void Saved(Phone.Phone phone) =>
             phone.Until(() => phone.Activity.OptionsMenu.FindItem(Pohoda.Droid.Views.Documents.IssuedOfferActivity.ActionMenuId) != null, "the saved document's actions");
@@ -155,6 +166,7 @@ namespace Enterprise.Tests.Jobs
             for (var question = 0; question < questions; question++)
                 Phone.Answer(Android.App.DialogButtonType.Positive);
             Phone.Screen<TTargetActivity>();
+            var opened = System.DateTime.UtcNow;
             Phone.Shown<TTargetViewModel>();
             Phone.TapText(SharedStrings.DocDetailItems);
             Phone.Until(() => Rows(Phone, Resource.Id.recyclerView).Any(row => row.StartsWith(item + " ")), "the source's item on the new document");
@@ -171,15 +183,17 @@ namespace Enterprise.Tests.Jobs
             Saved(Phone);
             Phone.TapText(SharedStrings.DocHeaderTitle);
             var number = Phone.Text(Resource.Id.documentNumberTextView);
+            AfterTheConceptCheck(opened);
             Phone.Back();
             Phone.Screen<MainActivity>();
             return number;
         }
 
-        /// <summary>Taps the main menu's synchronization button and waits until the synchronization ends.</summary>
+        /// <summary>Taps the main menu's synchronization button once no synchronization runs, and waits until it ends.</summary>
         internal static void Synchronize(Phone.Phone phone)
         {
             phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            phone.Until(() => !Pohoda.Core.SyncManager.Instance.IsBusy, "the running synchronization to end (a tap would stop it)");
             phone.Tap(Resource.Id.mainMenuSynchronizationButton);
             phone.Until(() => !Pohoda.Core.SyncManager.Instance.IsBusy, "the synchronization to end");
         }
