@@ -162,6 +162,7 @@ namespace Enterprise.Tests.Jobs
             where TTargetViewModel : class, Pohoda.Core.ViewModels.Documents.IDocumentViewModel where TTargetActivity : Android.App.Activity
         {
             RowMenu(Phone, Resource.Id.list, source);
+            Assert.Contains(transfer, Actions(Phone)); // the row's actions shown (the main screen's own menu is left alone)
             Phone.TapMenu(transfer);
             for (var question = 0; question < questions; question++)
                 Phone.Answer(Android.App.DialogButtonType.Positive);
@@ -198,11 +199,23 @@ namespace Enterprise.Tests.Jobs
             phone.Until(() => !Pohoda.Core.SyncManager.Instance.IsBusy, "the synchronization to end");
         }
 
-        /// <summary>After a synchronization a wholly transferred source leaves its list, which shows the unfinished documents.</summary>
-        private void ShowsTransferred(string source)
+        /// <summary>
+        /// After a synchronization the source shows as transferred, in its list loaded again (the server's document of
+        /// the list shown): a wholly transferred offer or order leaves the list, which shows the unfinished ones; an issue
+        /// slip stays, its actions offering to show the new invoice and no longer the transfer.
+        /// </summary>
+        private void ShowsTransferred(string source, string servers, string show = null, string transfer = null)
         {
             Synchronize(Phone);
-            Phone.Until(() => !Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(source + " ")), source + " gone from the unfinished documents");
+            Phone.Until(() => Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(servers + " ")) && (show != null || !Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(source + " "))),
+                show == null ? source + " gone from the unfinished documents" : "the list loaded");
+            if (show == null)
+                return;
+            RowMenu(Phone, Resource.Id.list, source);
+            var actions = Actions(Phone);
+            Assert.Contains(show, actions);
+            Assert.DoesNotContain(transfer, actions);
+            PopupMenu.Showing.Last().Dismiss();
         }
 
         [Fact]
@@ -215,23 +228,23 @@ namespace Enterprise.Tests.Jobs
             Assert.Contains(SharedStrings.ShowReceivedOrder, Actions(Phone));
             Assert.DoesNotContain(SharedStrings.TransferToReceivedOrder, Actions(Phone));
             PopupMenu.Showing.Last().Dismiss();
-            ShowsTransferred(offer);
+            ShowsTransferred(offer, "NAB000001");
 
             OpenList<ReceivedOrderListViewModel>(program, SharedStrings.ReceivedOrderListTitle);
             var slip = Transfer<IssueSlipViewModel, Pohoda.Droid.Views.Documents.IssueSlipActivity>(order, SharedStrings.TransferToIssueSlip, "Mlýnek na kávu");
-            ShowsTransferred(order);
+            ShowsTransferred(order, "OBP000001");
 
             var forVoucher = CreateDocument<ReceivedOrderViewModel, Pohoda.Droid.Views.Documents.ReceivedOrderActivity, Pohoda.Droid.Views.Documents.ReceivedOrderItemActivity>(Phone, "Beta Market a.s.", "Čaj zelený", "5", "60");
             Transfer<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherViewModel, Pohoda.Droid.Views.Documents.SaleVoucherActivity>(forVoucher, SharedStrings.TransferToSaleVoucher, "Čaj zelený", text: "Prodej čaje");
-            ShowsTransferred(forVoucher);
+            ShowsTransferred(forVoucher, "OBP000001");
 
             var forInvoice = CreateDocument<ReceivedOrderViewModel, Pohoda.Droid.Views.Documents.ReceivedOrderActivity, Pohoda.Droid.Views.Documents.ReceivedOrderItemActivity>(Phone, "Beta Market a.s.", "Káva zrnková", "2", "320");
             Transfer<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceViewModel, Pohoda.Droid.Views.Documents.IssuedInvoiceActivity>(forInvoice, SharedStrings.TransferToInvoice, "Káva zrnková", text: "Fakturujeme vám kávu", questions: 2);
-            ShowsTransferred(forInvoice);
+            ShowsTransferred(forInvoice, "OBP000001");
 
             OpenList<IssueSlipListViewModel>(program, SharedStrings.IssueSlipListTitle);
             Transfer<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceViewModel, Pohoda.Droid.Views.Documents.IssuedInvoiceActivity>(slip, SharedStrings.TransferToInvoice, "Mlýnek na kávu", text: "Fakturujeme vám mlýnek");
-            ShowsTransferred(slip);
+            ShowsTransferred(slip, "VYD000001", SharedStrings.ShowIssuedInvoice, SharedStrings.TransferToInvoice);
         }
     }
 }
