@@ -254,6 +254,8 @@ namespace AndroidX.Fragment.App
             added.Add(fragment);
             if (container == null && containerId != 0)
                 container = (ParentFragment?.View ?? (View)null)?.FindViewById<ViewGroup>(containerId) ?? Host?.FindViewById<ViewGroup>(containerId);
+            if (Host?.IsDestroyed == true)
+                return; // a destroyed activity's fragments are not created or shown any more
             fragment.MoveUp(container);
         }
 

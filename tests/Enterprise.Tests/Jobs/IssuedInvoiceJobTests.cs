@@ -74,11 +74,13 @@ namespace Enterprise.Tests.Jobs
             Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "the whole list, unfiltered");
 
             // A new invoice: a partner, a stock item and a typed item; its VAT recapitulation and total.
-            var next = "FV" + (listed.Select(row => row.Split(' ')[0]).Where(number => Regex.IsMatch(number, "^FV[0-9]{6}$")).Max(number => int.Parse(number.Substring(2))) + 1).ToString("000000");
+            var last = listed.Select(row => row.Split(' ')[0]).Where(number => Regex.IsMatch(number, "^FV[0-9]{6}$")).Max(number => int.Parse(number.Substring(2)));
             Phone.Tap(Resource.Id.fab);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Shown<IssuedInvoiceViewModel>();
-            Assert.Equal(next, Phone.Text(Resource.Id.documentNumberTextView));
+            var next = Phone.Text(Resource.Id.documentNumberTextView); // the series' next number: past the listed ones (other tests may have used some since the list was loaded)
+            Assert.Matches("^FV[0-9]{6}$", next);
+            Assert.True(int.Parse(next.Substring(2)) > last, next + " follows FV" + last.ToString("000000"));
             Phone.Tap(Resource.Id.businessPartnerImageButton);
             Phone.Screen<BusinessPartnerPickerActivity>();
             Phone.TapText("Alfa Servis s.r.o.");

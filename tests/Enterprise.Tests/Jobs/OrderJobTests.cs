@@ -130,9 +130,11 @@ namespace Enterprise.Tests.Jobs
                 System.Threading.Thread.Sleep(left);
         }
 
-        /// <summary>Waits until the document screen shows a saved document: its menu holds the document's actions.</summary>
+        /// <summary>Waits until the document screen shows a saved document: its menu holds the document's actions, its item buttons are gone.</summary>
         internal static void Saved(Phone.Phone phone) =>
-            phone.Until(() => phone.Activity.OptionsMenu.FindItem(Pohoda.Droid.Views.Documents.IssuedOfferActivity.ActionMenuId) != null, "the saved document's actions");
+            phone.Until(() => phone.Activity.OptionsMenu.FindItem(Pohoda.Droid.Views.Documents.IssuedOfferActivity.ActionMenuId) != null
+                && (phone.Activity.FindViewById(Resource.Id.fab_item) ?? phone.Activity.FindViewById(Resource.Id.fab_new))?.Visibility != ViewStates.Visible,
+                "the saved document's actions, its item buttons gone");
 
         [Fact]
         public void OffersOrdersAndIssueSlipsAreCreatedWithAPartnerAndItemsSavedAndListed()

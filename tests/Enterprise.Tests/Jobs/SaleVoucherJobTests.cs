@@ -47,7 +47,6 @@ namespace Enterprise.Tests.Jobs
         public void AVoucherWithoutItemsIsRefusedWithTheProgramsMessageAndNotSaved()
         {
             OrderJobTests.OpenList<SaleVoucherListViewModel>(program, SharedStrings.InvoicePRList);
-            var listed = Phone.ListedNumbers<SaleVoucherListFragment>();
             Phone.TapIn<SaleVoucherListFragment>(Resource.Id.fab);
             Phone.Screen<SaleVoucherActivity>();
             var voucher = Phone.Shown<SaleVoucherViewModel>();
@@ -57,10 +56,11 @@ namespace Enterprise.Tests.Jobs
 
             Phone.Until(() => Phone.Message == SharedStrings.DocItemsValidationError, "the program's message");
             Assert.True(voucher.IsInEditMode);
+            var refused = voucher.Data.DocumentNumber;
             Phone.Back();
             Phone.Answer(DialogButtonType.Positive);
             Phone.Screen<MainActivity>();
-            Assert.Equal(listed, Phone.ListedNumbers<SaleVoucherListFragment>());
+            Assert.DoesNotContain(refused, Phone.ListedNumbers<SaleVoucherListFragment>()); // (other tests' vouchers may come into the list meanwhile)
             Assert.DoesNotContain(new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company).Send(HttpMethod.Get, "salevoucher").AsArray(),
                 d => (string)d["Text"] == "Bez položek");
         }
