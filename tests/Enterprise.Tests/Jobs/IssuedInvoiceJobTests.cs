@@ -145,5 +145,40 @@ namespace Enterprise.Tests.Jobs
             Phone.Screen<MainActivity>();
             Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "no invoice added");
         }
+
+        /// <summary>On the invoice's liquidations tab: taps the button for a standalone payment, types the amount (else the rest to pay stays) and saves the payment.</summary>
+        private void Pay(string amount = null)
+        {
+            Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
+            var payment = Phone.Shown<IssuedInvoiceLiquidationViewModel>();
+            if (amount != null)
+                Phone.Type(Resource.Id.amountInForeignCurrencyEditText, amount);
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => !payment.IsInEditMode, "the payment saved");
+            Phone.Back();
+            Phone.Screen<IssuedInvoiceActivity>();
+        }
+
+        [Fact]
+        public void AnIssuedInvoicePaidInPartAndThenInFullListsItsPaymentsAndOffersNoMorePayment()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            var number = OrderJobTests.CreateDocument<IssuedInvoiceViewModel, IssuedInvoiceActivity, IssuedInvoiceItemActivity>(Phone, "Delta Doprava s.r.o.", "Přeprava zboží", "1", "1000");
+            OpenInvoice(number);
+            Phone.TapText(SharedStrings.DocLiquidationsTitle);
+            var today = System.DateTime.Today.ToShortDateString();
+            Pay("500");
+            Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { today + " " + Price(500m) }), "the part payment listed");
+            Assert.Equal(ViewStates.Visible, Phone.Activity.FindViewById(Resource.Id.fab_liq_menu).Visibility); // partly paid: the rest can be paid
+
+            Pay(); // the rest to pay, as the payment screen offers it
+            Phone.Until(() => Rows(Resource.Id.recyclerView).OrderBy(row => row).SequenceEqual(new[] { today + " " + Price(500m), today + " " + Price(710m) }), "both payments listed");
+            Phone.Until(() => Phone.Activity.FindViewById(Resource.Id.fab_liq_menu).Visibility == ViewStates.Gone, "the payment buttons gone from the paid invoice");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
+            Assert.DoesNotContain(SharedStrings.ListItemActionPay, OrderJobTests.Actions(Phone));
+            PopupMenu.Showing.Last().Dismiss();
+        }
     }
 }

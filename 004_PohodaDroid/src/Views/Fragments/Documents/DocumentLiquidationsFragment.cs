@@ -91,6 +91,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents
             View view = this.BindingInflate(Resource.Layout.document_list_child_fragment, null);
 
             RecyclerView = view.FindViewById<MvxRecyclerViewWithMenu>(Resource.Id.recyclerView);
+            RecyclerView.ItemTemplateId = Resource.Layout.item_list_liquidation; // the list layout's own rows are the document items'
             // Rows are all one size, so the RecyclerView can skip re-measuring itself when items
             // change.
             RecyclerView.HasFixedSize = true;
