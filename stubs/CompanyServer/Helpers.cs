@@ -93,6 +93,8 @@ namespace CompanyServer
                     var concept = Concept(q, Find(q, "IssuedInvoice", q.Q("SourceIssuedInvoiceGuid")), null, "ItemFromIssuedInvoice", sign);
                     concept["CorrectedDocumentGuid"] = q.Q("SourceIssuedInvoiceGuid");
                     concept["InvoiceType"] = kind;
+                    concept["DocumentNumber"] = NextNumber(q, kind);
+                    concept["SymVar"] = new string((Json.Text(concept["DocumentNumber"]) ?? "").Where(char.IsDigit).ToArray()); // the number's digits, as an invoice's
                     return Ok(concept);
                 });
 

@@ -7,6 +7,7 @@ using Android.Widget;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
+using Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
 using Pohoda.Droid.Views.Documents;
@@ -179,6 +180,37 @@ namespace Enterprise.Tests.Jobs
             OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
             Assert.DoesNotContain(SharedStrings.ListItemActionPay, OrderJobTests.Actions(Phone));
             PopupMenu.Showing.Last().Dismiss();
+        }
+
+        [Fact]
+        public void ACorrectiveTaxDocumentMadeFromAnInvoicesActionsIsSavedAndListedWithTheInvoices()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            var number = OrderJobTests.CreateDocument<IssuedInvoiceViewModel, IssuedInvoiceActivity, IssuedInvoiceItemActivity>(Phone, "Beta Market a.s.", "Servis kávovaru", "2", "400");
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
+            Assert.DoesNotContain(SharedStrings.IssuedInvoiceCreditNote, OrderJobTests.Actions(Phone)); // credit and debit notes are the Slovak app's
+            Phone.TapMenu(SharedStrings.IssuedInvoiceCorrectiveTaxDocument);
+            Phone.Screen<IssuedInvoiceCorrectiveTaxDocumentActivity>();
+            var opened = System.DateTime.UtcNow;
+            Phone.Shown<IssuedInvoiceCorrectiveTaxDocumentViewModel>();
+            Phone.TapText(SharedStrings.DocDetailItems);
+            Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { "Servis kávovaru -2" }), "the invoice's item taken back");
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            OrderJobTests.Saved(Phone);
+            Phone.TapText(SharedStrings.DocHeaderTitle);
+            var corrective = Phone.Text(Resource.Id.documentNumberTextView);
+            Assert.Matches("^OD[0-9]{6}$", corrective);
+            OrderJobTests.AfterTheConceptCheck(opened);
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Rows(Resource.Id.list).Contains(corrective + " Beta Market a.s. -968"), "the corrective tax document listed with the invoices");
+
+            // On the server, the saved document names the invoice that it corrects.
+            var server = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            var invoice = (string)server.Send(System.Net.Http.HttpMethod.Get, "issuedinvoice").AsArray().Single(d => (string)d["DocumentNumber"] == number)["Guid"];
+            System.Text.Json.Nodes.JsonNode saved = null;
+            Phone.Until(() => (saved = server.Send(System.Net.Http.HttpMethod.Get, "issuedinvoicecorrectivetaxdocument").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == corrective)) != null, "the corrective tax document on the server");
+            Assert.Equal(System.Guid.Parse(invoice), System.Guid.Parse((string)saved["CorrectedDocumentGuid"]));
         }
     }
 }
