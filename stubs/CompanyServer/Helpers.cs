@@ -87,7 +87,8 @@ namespace CompanyServer
             routes["GET issuedoffer/unfinishedissuedoffers"] = (Access.Company, q => Unfinished(q, "IssuedOffer", "IssuedOfferStatus"));
             routes["GET issueslip/unfinishedissueslips"] = (Access.Company, q => Unfinished(q, "IssueSlip", "IssueSlipStatus"));
 
-            foreach (var (kind, sign) in new[] { ("IssuedInvoiceCorrectiveTaxDocument", -1m), ("IssuedInvoiceCreditNote", -1m), ("IssuedInvoiceDebitNote", 1m) })
+            // A corrective tax document takes the items back; a credit note holds them as they are (the program refuses its negative total), as a debit note does.
+            foreach (var (kind, sign) in new[] { ("IssuedInvoiceCorrectiveTaxDocument", -1m), ("IssuedInvoiceCreditNote", 1m), ("IssuedInvoiceDebitNote", 1m) })
                 routes[$"GET {kind.ToLowerInvariant()}/concept"] = (Access.Company, q =>
                 {
                     var concept = Concept(q, Find(q, "IssuedInvoice", q.Q("SourceIssuedInvoiceGuid")), null, "ItemFromIssuedInvoice", sign);
