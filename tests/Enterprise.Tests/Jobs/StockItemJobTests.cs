@@ -1,0 +1,100 @@
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Core.ViewModels.ItemTemplates;
+using Pohoda.Droid;
+using Pohoda.Droid.Views;
+using Xunit;
+
+namespace Enterprise.Tests.Jobs
+{
+    /// <summary>Issue 24, job 5: stock items (the main menu's item templates).</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class StockItemJobTests
+    {
+        private readonly StartedProgram program;
+
+        public StockItemJobTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        private Phone.Phone Phone => program.Phone;
+
+        /// <summary>The item templates from the main menu, their list shown (reopened, the list is not loaded again).</summary>
+        private ItemTemplateListViewModel StockItems()
+        {
+            program.OpenCompany();
+            Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)GravityFlags.Start);
+            Phone.TapText(SharedStrings.ItemTemplateListTitle);
+            return Phone.Shown<ItemTemplateListViewModel>();
+        }
+
+        private System.Collections.Generic.List<string> Listed() => OrderJobTests.Rows(Phone, Resource.Id.list);
+
+        /// <summary>Types a price as a person does: the field emptied first, then the digits (its filter takes numbers only).</summary>
+        private void TypePrice(string price)
+        {
+            Phone.Type(Resource.Id.PriceSaleTextView, "");
+            Phone.Type(Resource.Id.PriceSaleTextView, price);
+        }
+
+        /// <summary>Picks the row of the spinner that shows the text.</summary>
+        private void PickText(int spinnerId, string text)
+        {
+            var spinner = Phone.View<Spinner>(spinnerId);
+            Phone.Until(() => spinner.Adapter?.Count > 0, "the spinner's rows");
+            Phone.Pick(spinnerId, Enumerable.Range(0, spinner.Adapter.Count).First(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == text));
+        }
+
+        /// <summary>What the program refuses while the synchronization runs (a saved item is sent at once) waits for it.</summary>
+        private void SyncEnded() => Phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
+
+        /// <summary>Taps save and waits until the screen shows the saved item (its actions in the menu), then goes back to the list.</summary>
+        private void SaveAndLeave(ItemTemplateViewModel item)
+        {
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => !item.IsInEditMode && Phone.Activity.OptionsMenu.FindItem(ItemTemplateActivity.ActionMenuId) != null, "the saved item's actions");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+        }
+
+        [Fact]
+        public void StockItemsAreListed_OneIsCreatedWithItsPriceAndVat_Edited_Deleted()
+        {
+            StockItems();
+            Phone.Until(() => Listed().SequenceEqual(new[] { "Čaj zelený 100 g CAJ01", "Hrnek porcelánový HRNEK01", "Káva zrnková 1 kg KAVA01", "Mlýnek na kávu MLYNEK01" }), "the server's items listed");
+
+            Phone.Tap(Resource.Id.fab_new);
+            Phone.Screen<ItemTemplateActivity>();
+            var item = Phone.Shown<ItemTemplateViewModel>();
+            Phone.Type(Resource.Id.codeEditText, "KAVA02");
+            Phone.Type(Resource.Id.nameEditText, "Káva mletá 250 g");
+            TypePrice("150");
+            Phone.Until(() => Phone.Text(Resource.Id.vatRateSpinner) == "21 %", "the company's VAT rate of issued documents");
+            PickText(Resource.Id.vatRateSpinner, "12 %");
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == "168.00 " + SharedStrings.HomeCurrencyShortcut, "the price with VAT");
+            SaveAndLeave(item);
+            Phone.Until(() => Listed().Contains("Káva mletá 250 g KAVA02"), "the new item listed");
+
+            Phone.TapText("Káva mletá 250 g");
+            item = Phone.Shown<ItemTemplateViewModel>();
+            Phone.Until(() => Phone.Text(Resource.Id.vatRateSpinner) == "12 %" && Phone.Text(Resource.Id.totalPriceTextView) == "168.00 " + SharedStrings.HomeCurrencyShortcut, "the saved item's VAT and price");
+            SyncEnded();
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => item.IsInEditMode, "edit mode");
+            TypePrice("200");
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == "224.00 " + SharedStrings.HomeCurrencyShortcut, "the new price with VAT");
+            SaveAndLeave(item);
+
+            SyncEnded();
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, "Káva mletá 250 g");
+            Phone.TapMenu(SharedStrings.ListItemActionDelete);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => !Listed().Contains("Káva mletá 250 g KAVA02") && Listed().Count == 4, "the item deleted");
+        }
+    }
+}
