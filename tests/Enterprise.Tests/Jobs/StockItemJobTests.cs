@@ -53,6 +53,13 @@ namespace Enterprise.Tests.Jobs
         /// <summary>What the program refuses while the synchronization runs (a saved item is sent at once) waits for it.</summary>
         private void SyncEnded() => Phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
 
+        /// <summary>The item template picker's row of the item.</summary>
+        private View PickerRow(string name)
+        {
+            var rows = Phone.View<ViewGroup>(Resource.Id.MVxRecyclerView);
+            return Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt).First(row => (row.FindViewById(Resource.Id.itemTemplateNameTextView) as TextView)?.Text == name);
+        }
+
         /// <summary>Taps save and waits until the screen shows the saved item (its actions in the menu), then goes back to the list.</summary>
         private void SaveAndLeave(ItemTemplateViewModel item)
         {
@@ -66,7 +73,7 @@ namespace Enterprise.Tests.Jobs
         public void StockItemsAreListed_OneIsCreatedWithItsPriceAndVat_Edited_Deleted()
         {
             StockItems();
-            Phone.Until(() => Listed().SequenceEqual(new[] { "Čaj zelený 100 g CAJ01", "Hrnek porcelánový HRNEK01", "Káva zrnková 1 kg KAVA01", "Mlýnek na kávu MLYNEK01" }), "the server's items listed");
+            Phone.Until(() => Listed().SequenceEqual(new[] { "Čaj zelený 100 g CAJ01", "Hrnek porcelánový HRNEK01", "Káva zrnková 1 kg KAVA01", "Kávovar pákový KAVOVAR01", "Mlýnek na kávu MLYNEK01" }), "the server's items listed");
 
             Phone.Tap(Resource.Id.fab_new);
             Phone.Screen<ItemTemplateActivity>();
@@ -94,7 +101,40 @@ namespace Enterprise.Tests.Jobs
             OrderJobTests.RowMenu(Phone, Resource.Id.list, "Káva mletá 250 g");
             Phone.TapMenu(SharedStrings.ListItemActionDelete);
             Phone.Answer(DialogButtonType.Positive);
-            Phone.Until(() => !Listed().Contains("Káva mletá 250 g KAVA02") && Listed().Count == 4, "the item deleted");
+            Phone.Until(() => !Listed().Contains("Káva mletá 250 g KAVA02") && Listed().Count == 5, "the item deleted");
+
+            Phone.TapMenu(Resource.Id.WarehouseFilterMenu);
+            Phone.Screen<Pohoda.Droid.Views.WarehouseFilters.ItemTemplateWarehouseFilterActivity>();
+            Phone.TapText("PRODEJNA");
+            Phone.TapMenu(Resource.Id.action_filter_apply);
+            Phone.Screen<MainActivity>();
+            Phone.Until(() => Listed().SequenceEqual(new[] { "Kávovar pákový KAVOVAR01" }) && Phone.Text(Resource.Id.selectedWarehouse) == "PRODEJNA", "the items of the shop's storage");
+            Phone.Tap(Resource.Id.rootWarehouse);
+            Phone.Until(() => Listed().Count == 5, "the items of every storage");
+
+            // Picked into a new issue slip with quantities; the coffee machine's serial numbers are hidden (the licence is refused).
+            OrderJobTests.OpenList<Pohoda.Core.ViewModels.Documents.IssueSlips.IssueSlipListViewModel>(program, SharedStrings.IssueSlipListTitle);
+            Phone.Tap(Resource.Id.fab);
+            Phone.Screen<Pohoda.Droid.Views.Documents.IssueSlipActivity>();
+            Phone.Shown<Pohoda.Core.ViewModels.Documents.IssueSlips.IssueSlipViewModel>();
+            Phone.TapText(SharedStrings.DocDetailItems);
+            Phone.Tap(Resource.Id.pickItemTemplateCommandFab);
+            Phone.Screen<Pohoda.Droid.Views.Pickers.ItemTemplatePickerActivity>();
+            Phone.TapText("Hrnek porcelánový");
+            PickerRow("Hrnek porcelánový").FindViewById(Resource.Id.incrementTransferredQuantityImageButton).PerformClick();
+            Phone.TapText("Kávovar pákový");
+            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.MVxRecyclerView).Any(row => row.StartsWith("Hrnek porcelánový HRNEK01 2 "))
+                && OrderJobTests.Rows(Phone, Resource.Id.MVxRecyclerView).Any(row => row.StartsWith("Kávovar pákový KAVOVAR01 1 ")), "the picked quantities");
+            Assert.NotEqual(ViewStates.Visible, PickerRow("Kávovar pákový").FindViewById(Resource.Id.registrationNumberCountTextView).Visibility);
+            Phone.TapMenu(Resource.Id.action_savetemplate);
+            Phone.Screen<Pohoda.Droid.Views.Documents.IssueSlipActivity>();
+            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).SequenceEqual(new[] { "Hrnek porcelánový 2", "Kávovar pákový 1" }), "the picked items on the issue slip");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+
+            // The main screen of the stand-in keeps each agenda's list beside the one shown, their menus joined (the
+            // item template list's search and filter would take the next list's): logged out, the next test starts afresh.
+            program.LogOut();
         }
     }
 }
