@@ -53,6 +53,9 @@ namespace Enterprise.Tests.Jobs
         /// <summary>What the program refuses while the synchronization runs (a saved item is sent at once) waits for it.</summary>
         private void SyncEnded() => Phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
 
+        private static System.Collections.Generic.IEnumerable<TextView> Texts(View view) =>
+            view is ViewGroup group ? Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt).OfType<TextView>() : Enumerable.Empty<TextView>();
+
         /// <summary>The item template picker's row of the item.</summary>
         private View PickerRow(string name)
         {
@@ -70,8 +73,11 @@ namespace Enterprise.Tests.Jobs
         }
 
         [Fact]
-        public void StockItemsAreListed_OneIsCreatedWithItsPriceAndVat_Edited_Deleted()
+        public void StockItemsAreListed_Created_Edited_Deleted_FilteredByStorage_AndPickedIntoAnIssueSlip_TheirSerialNumbersAProFunction()
         {
+            // The stand-in's main screen keeps each agenda's list beside the one shown, their menus joined: the job starts on
+            // a main screen opened afresh, and leaves the program logged out.
+            program.LoginScreen();
             StockItems();
             Phone.Until(() => Listed().SequenceEqual(new[] { "Čaj zelený 100 g CAJ01", "Hrnek porcelánový HRNEK01", "Káva zrnková 1 kg KAVA01", "Kávovar pákový KAVOVAR01", "Mlýnek na kávu MLYNEK01" }), "the server's items listed");
 
@@ -109,6 +115,13 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_filter_apply);
             Phone.Screen<MainActivity>();
             Phone.Until(() => Listed().SequenceEqual(new[] { "Kávovar pákový KAVOVAR01" }) && Phone.Text(Resource.Id.selectedWarehouse) == "PRODEJNA", "the items of the shop's storage");
+            Phone.TapText("Kávovar pákový");
+            Phone.Shown<ItemTemplateViewModel>();
+            Phone.TapText(SharedStrings.ItemTemplateRegistrationNumbers);
+            Phone.Until(() => Texts(Phone.In<Pohoda.Droid.Views.Fragments.ItemTemplates.ItemTemplateRegistrationNumberListChildFragment, View>(Resource.Id.contentRecyclerView).Parent)
+                .Any(text => text.Text == SharedStrings.ProFunctionInfo && text.Visibility == ViewStates.Visible), "the serial numbers' tab telling that they are a PRO function");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
             Phone.Tap(Resource.Id.rootWarehouse);
             Phone.Until(() => Listed().Count == 5, "the items of every storage");
 
@@ -132,9 +145,7 @@ namespace Enterprise.Tests.Jobs
             Phone.Back();
             Phone.Screen<MainActivity>();
 
-            // The main screen of the stand-in keeps each agenda's list beside the one shown, their menus joined (the
-            // item template list's search and filter would take the next list's): logged out, the next test starts afresh.
-            program.LogOut();
+            program.LogOut(); // the item template list's menu would take the search and filter of the next test's list
         }
     }
 }
