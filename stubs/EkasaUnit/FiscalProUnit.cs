@@ -212,10 +212,10 @@ namespace EkasaUnit
             switch (name)
             {
                 case "FRINFO":
-                    // Serial number, five payment names, five VAT rates, fiscalization on (1),
-                    // application version, payment application active.
+                    // Serial number, five payment names, five VAT rates (the Slovak rates: basic, reduced,
+                    // second reduced), fiscalization on (1), application version, payment application active.
                     return string.Join("\n", "STANDIN0001", "Cash", "Card", "Voucher", "Other", "Returned",
-                        "20.00", "10.00", "0.00", "0.00", "0.00", "1", "1.0", "1");
+                        "23.00", "19.00", "5.00", "0.00", "0.00", "1", "1.0", "1");
                 case "FRSTAT":
                     var status = isOpen ? (isInPayment ? 2 : 1) : 0;
                     return string.Join("\n", status, Flag(IsZReportNeeded), "0", Flag(IsPaperOut), "", "0");

@@ -25,12 +25,17 @@ namespace Enterprise.Tests.Core
     /// <summary>
     /// The company data server's stand-in started on a free port, and the program started on the phone as the host
     /// starts it (its data folder in a temp folder), logged in through the login screen with the first user of the
-    /// server's data file and its Czech company opened and synchronized. A test brings the program to the screen it
+    /// server's data file and its Czech company (in the Slovak app's tests its Slovak one) opened and synchronized. A test brings the program to the screen it
     /// starts from through the screens, as a person would (<see cref="OpenCompany"/>, <see cref="LoginScreen"/>).
     /// </summary>
     public sealed class StartedProgram : IDisposable
     {
-        public const string User = "anna@novak.example", Password = "anna-heslo", Company = "Novák Obchod s.r.o.", OtherCompany = "Novák Trade s.r.o.";
+        public const string User = "anna@novak.example", Password = "anna-heslo";
+#if SLOVAK_APP // the Slovak app's tests open the user's Slovak company
+        public const string Company = "Novák Trade s.r.o.", OtherCompany = "Novák Obchod s.r.o.";
+#else
+        public const string Company = "Novák Obchod s.r.o.", OtherCompany = "Novák Trade s.r.o.";
+#endif
 
         private readonly string previousHome = Environment.GetEnvironmentVariable("HOME");
         private RootViewModel settledRoot;

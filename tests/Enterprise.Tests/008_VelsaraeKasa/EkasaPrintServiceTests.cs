@@ -79,7 +79,7 @@ namespace Enterprise.Tests.Ekasa
         private static EkasaDocumentItem Item(string name, decimal quantity, decimal unitPrice, decimal total) => new EkasaDocumentItem
         {
             TaxRateType = EkasaTaxRateTypeEnum.BaseVatRate,
-            TaxRateValue = 20m,
+            TaxRateValue = 23m,
             Name = name,
             Unit = "ks",
             Quantity = quantity,

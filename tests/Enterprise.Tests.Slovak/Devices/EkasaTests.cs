@@ -1,0 +1,68 @@
+using System.Linq;
+using Android.App;
+using EkasaUnit;
+using Enterprise.Tests.Core;
+using Pohoda.Core;
+using Pohoda.Droid;
+using Xunit;
+
+namespace Enterprise.Tests.Devices
+{
+    /// <summary>The Slovak app's eKasa unit, set on the hardware screen: sale vouchers and the daily reports printed on it.</summary>
+    [Collection(StartedProgramCollection.Name)]
+    public class EkasaTests
+    {
+        private readonly StartedProgram program;
+
+        public EkasaTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
+        private Phone.Phone Phone => program.Phone;
+
+        [Fact]
+        public void ASaleVoucherPrintedOnTheEkasaUnitGetsItsUidAndOkpTheListPrintsTheXAndZReportsAndTheUnitsErrorIsShown()
+        {
+            using var unit = new FiscalProUnit();
+            program.OpenCompany();
+            DeviceScreens.OpenFromMenu(Phone, SharedStrings.InvoicePRList); // the sale voucher list first: the Android stand-in makes the options menu again only when a screen asks (the hardware screen's save), not when a list is shown
+            Phone.Shown<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherListViewModel>();
+            var hardware = DeviceScreens.OpenHardware(Phone);
+            Phone.TapText(SharedStrings.TabHardwareEkasa);
+            Phone.Until(() => hardware.HardwareEkasaViewModel.SelectedPrinter != null, "the eKasa units listed");
+            DeviceScreens.PickText(Phone, Resource.Id.SettingsEkasaSelectedPrinterSpinner, Velsara.Print.Resources.Strings.PrinterNameFiscalProVx675);
+            Phone.Type(Resource.Id.SettingsEkasaPrinterIpAddressEditText, unit.Address);
+            Phone.Type(Resource.Id.SettingsEkasaPrinterTcpPortEditText, unit.Port.ToString());
+            Phone.TapMenu(Resource.Id.menu_edit_save);
+            Phone.Until(() => !hardware.WasChanged, "the settings saved");
+
+            DeviceScreens.NewSaleVoucher(Phone, "Espresso", "1", "10", "V hotovosti", "20"); // 12,30 with VAT at 23 %
+            Phone.TapMenu(SharedStrings.ListItemActionPrintReceipt);
+            Phone.Until(() => unit.Receipts.Count == 1, "the receipt issued");
+            var receipt = unit.Receipts.Values.Single();
+            Assert.Contains("FTOTA12.30", unit.Commands);
+            Phone.TapText(SharedStrings.EkasaDocumentTabTitle);
+            Phone.Until(() => Phone.Text(Resource.Id.ekasaDocumentUuidTextView) == receipt.Uid, "the UID on the voucher");
+            Assert.Equal(receipt.Okp, Phone.Text(Resource.Id.ekasaBusinessVerificationCodeTextView));
+
+            Phone.Back(); // the sale voucher list
+            Phone.Shown<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherListViewModel>();
+            Phone.TapMenu(Resource.Id.action_print_list);
+            Phone.Dialog().PerformItemClick(0); // the X report (daily continuous closing)
+            Phone.Until(() => unit.Commands.Any(command => command.StartsWith("FXREPF")), "the X report printed");
+            Phone.TapMenu(Resource.Id.action_print_list);
+            Phone.Dialog().PerformItemClick(1); // the Z report (daily closing), asked first
+            Assert.Equal(SharedStrings.AreYouSureYouWantToPrintEkasaDailyReport, Phone.Dialog().Message);
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => unit.Commands.Contains("FZREP"), "the Z report printed");
+
+            unit.IsPaperOut = true; // the unit answers the next X report with its error
+            Phone.TapMenu(Resource.Id.action_print_list);
+            Phone.Dialog().PerformItemClick(0);
+            Phone.Until(() => Phone.Dialog().Title == SharedStrings.PrintToEkasaPrinter, "the unit's error shown");
+            Assert.Equal(Velsara.eKasa.Resources.Strings.PrinterIsOutOfPaper, Phone.Dialog().Message);
+            Phone.Answer(DialogButtonType.Negative);
+        }
+    }
+}
