@@ -71,7 +71,7 @@ namespace Enterprise.Tests.Jobs
         [Fact]
         public void ACreditNoteAndADebitNoteMadeFromAnInvoicesActionsAreSavedAndListedWithTheInvoices()
         {
-            program.OpenCompany(StartedProgram.OtherCompany);
+            program.OpenCompany(); // the Slovak company, which the fixture opens in the Slovak tests
             DeviceScreens.OpenFromMenu(Phone, SharedStrings.InvoiceFVList);
             Phone.Shown<IssuedInvoiceListViewModel>();
             var creditNote = MakeFrom<IssuedInvoiceCreditNoteViewModel>("FV000001", SharedStrings.IssuedInvoiceCreditNote, "Dobropis k FV000001");
