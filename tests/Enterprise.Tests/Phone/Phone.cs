@@ -65,11 +65,12 @@ namespace Enterprise.Tests.Phone
 
         public Activity Activity => Xamarin.Essentials.Platform.CurrentActivity;
 
-        /// <summary>The back key, once the main thread has done the work posted to it (a menu made again after a change).</summary>
+        /// <summary>The back key, once the main thread has done the work posted to it and the work that this posted (a change raised there makes the menu again).</summary>
         public void Back()
         {
             var idle = new ManualResetEventSlim();
-            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(idle.Set);
+            var main = new Android.OS.Handler(Android.OS.Looper.MainLooper);
+            main.Post(() => main.Post(idle.Set));
             Assert.True(idle.Wait(Timeout), "The main thread stayed busy.");
             Activity.OnBackPressed();
         }
