@@ -128,6 +128,8 @@ namespace AndroidX.Fragment.App
         {
             var activity = Activity;
             OnAttach(activity);
+            if (ParentFragment == null)
+                activity?.OnAttachFragment(this); // as AndroidX: the activity hears of its own fragments, after their OnAttach
             OnCreate(null);
             View = OnCreateView(new LayoutInflater(activity), container, null);
             if (View != null)

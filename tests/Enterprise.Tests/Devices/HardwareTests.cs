@@ -29,6 +29,7 @@ namespace Enterprise.Tests.Devices
         {
             program.OpenCompany();
             var hardware = DeviceScreens.OpenHardware(Phone);
+            Assert.False(Phone.Activity.OptionsMenu.FindItem(Resource.Id.menu_edit_save)?.IsVisible ?? false); // the menu shown: no save before a change
 
             DeviceScreens.PickText(Phone, Resource.Id.SettingsSelectedPrinterSpinner, "Net printer");
             Phone.Type(Resource.Id.SettingsPrintPrinterIpAddressEditText, "127.0.0.1");
