@@ -21,8 +21,10 @@ namespace Enterprise.Tests.Devices
 
         private Phone.Phone Phone => program.Phone;
 
+        private static string Price(decimal amount) => amount.ToString("N2", System.Globalization.CultureInfo.CurrentUICulture) + " " + SharedStrings.HomeCurrencyShortcut;
+
         [Fact]
-        public void ASaleVoucherPrintedOnTheEkasaUnitGetsItsUidAndOkpTheListPrintsTheXAndZReportsAndTheUnitsErrorIsShown()
+        public void ACashSaleVoucherRoundedTo5CentsPrintedOnTheEkasaUnitGetsItsUidAndOkpTheListPrintsTheXAndZReportsAndTheUnitsErrorIsShown()
         {
             using var unit = new FiscalProUnit();
             program.OpenCompany();
@@ -37,11 +39,16 @@ namespace Enterprise.Tests.Devices
             Phone.TapMenu(Resource.Id.menu_edit_save);
             Phone.Until(() => !hardware.WasChanged, "the settings saved");
 
-            DeviceScreens.NewSaleVoucher(Phone, "Espresso", "1", "10", "V hotovosti", "20"); // 12,30 with VAT at 23 %
+            // 9,53 with VAT at 23 %, paid in cash: rounded to 5 cents, 9,55
+            DeviceScreens.NewSaleVoucher(Phone, "Espresso", "1", "7,75", "V hotovosti", "20");
+            Phone.TapText(SharedStrings.DocVatTitle);
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(9.55m), "the total rounded to 5 cents");
+            Assert.Equal(Price(9.53m), Phone.Text(Resource.Id.priceHighWithVatTextView)); // the items' total at 23 %
             Phone.TapMenu(SharedStrings.ListItemActionPrintReceipt);
             Phone.Until(() => unit.Receipts.Count == 1, "the receipt issued");
             var receipt = unit.Receipts.Values.Single();
-            Assert.Contains("FTOTA12.30", unit.Commands);
+            Assert.Contains("FTOTA9.53", unit.Commands); // the items' total, with the cash payment's rounding
+            Assert.Contains("FPAYD0.02", unit.Commands);
             Phone.TapText(SharedStrings.EkasaDocumentTabTitle);
             Phone.Until(() => Phone.Text(Resource.Id.ekasaDocumentUuidTextView) == receipt.Uid, "the UID on the voucher");
             Assert.Equal(receipt.Okp, Phone.Text(Resource.Id.ekasaBusinessVerificationCodeTextView));

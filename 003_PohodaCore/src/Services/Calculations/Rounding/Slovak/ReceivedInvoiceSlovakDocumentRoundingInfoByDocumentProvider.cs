@@ -26,13 +26,13 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         {
             return new List<SupportedDocumentRoundingTypeEnum>
             {
-                SupportedDocumentRoundingTypeEnum.NoRoundingSk,
-                SupportedDocumentRoundingTypeEnum.Mathematics_RealSk,
-                SupportedDocumentRoundingTypeEnum.Mathematics_50h,
+                SupportedDocumentRoundingTypeEnum.None,
+                SupportedDocumentRoundingTypeEnum.Math5Cent,
+                SupportedDocumentRoundingTypeEnum.Math2Half,
                 SupportedDocumentRoundingTypeEnum.Mathematics_1h,
                 SupportedDocumentRoundingTypeEnum.Math10X,
                 SupportedDocumentRoundingTypeEnum.Math50X,
-                SupportedDocumentRoundingTypeEnum.Math1X,
+                SupportedDocumentRoundingTypeEnum.Math2One,
                 SupportedDocumentRoundingTypeEnum.Math100X,
                 SupportedDocumentRoundingTypeEnum.Math500X,
                 SupportedDocumentRoundingTypeEnum.Math2X,

@@ -41,8 +41,8 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         {
             return new List<SupportedDocumentRoundingTypeEnum>
             {
-                SupportedDocumentRoundingTypeEnum.NoRoundingSk,
-                SupportedDocumentRoundingTypeEnum.Mathematics_RealSk
+                SupportedDocumentRoundingTypeEnum.None,
+                SupportedDocumentRoundingTypeEnum.Math5Cent
             };
         }
     }

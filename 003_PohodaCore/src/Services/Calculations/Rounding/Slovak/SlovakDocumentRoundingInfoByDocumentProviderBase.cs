@@ -41,10 +41,10 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
 
             if (CanSetMath5CentRounding(document))
             {
-                return roundingType.In(SupportedDocumentRoundingTypeEnum.Mathematics_RealSk, SupportedDocumentRoundingTypeEnum.NoRoundingSk);
+                return roundingType.In(SupportedDocumentRoundingTypeEnum.Math5Cent, SupportedDocumentRoundingTypeEnum.None);
             }
 
-            return roundingType == SupportedDocumentRoundingTypeEnum.NoRoundingSk;
+            return roundingType == SupportedDocumentRoundingTypeEnum.None;
         }
 
         /// <summary>
@@ -88,13 +88,13 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
             // one, chosen by payment type.
             if (App.Session.LicenceInfo.MphVariant != MphVariantEnum.None)
             {
-                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.NoRoundingSk);
-                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Mathematics_RealSk);
-                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Mathematics_50h);
+                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.None);
+                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math5Cent);
+                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math2Half);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Mathematics_1h);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math10X);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math50X);
-                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math1X);
+                allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math2One);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math100X);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math500X);
                 allowedDocumentRoundingTypes.Add(SupportedDocumentRoundingTypeEnum.Math2X);
@@ -108,7 +108,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
                 var paymentType = documentWithPaymentType.GetPaymentType();
                 var generalPaymentTypeService = Mvx.IoCProvider.Resolve<GeneralPaymentTypeService>();
                 // Cash documents get real-value 5-cent rounding, other documents get none.
-                allowedDocumentRoundingTypes.Add(generalPaymentTypeService.IsCashPaymentType(paymentType.GeneralPaymentTypeCode) ? SupportedDocumentRoundingTypeEnum.Mathematics_RealSk : SupportedDocumentRoundingTypeEnum.NoRoundingSk);
+                allowedDocumentRoundingTypes.Add(generalPaymentTypeService.IsCashPaymentType(paymentType.GeneralPaymentTypeCode) ? SupportedDocumentRoundingTypeEnum.Math5Cent : SupportedDocumentRoundingTypeEnum.None);
             }
             return allowedDocumentRoundingTypes;
         }
@@ -160,8 +160,8 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
         {
             // Any failed check (currency, date, subclass rule or payment type) falls back to no
             // rounding.
-            if (!CanAutomaticallySetMath5CentRounding(document)) return SupportedDocumentRoundingTypeEnum.NoRoundingSk;            
-            return SupportedDocumentRoundingTypeEnum.Mathematics_RealSk;
+            if (!CanAutomaticallySetMath5CentRounding(document)) return SupportedDocumentRoundingTypeEnum.None;            
+            return SupportedDocumentRoundingTypeEnum.Math5Cent;
         }
         
         private bool CanAutomaticallySetMath5CentRounding(TDocument document)

@@ -25,7 +25,7 @@ namespace Pohoda.Core.Services.Calculations.Rounding.Slovak
             Vat = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
             Document = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
             ForeignCurrencyDocument = new RoundingInfo(RoundingMethod.Mathematical, 0.01M),
-            DocumentRoundingType = SupportedDocumentRoundingTypeEnum.NoRoundingSk,
+            DocumentRoundingType = SupportedDocumentRoundingTypeEnum.None,
             VatRoundingType = SupportedVatRoundingTypeEnum.Mathematics_10ths_Cents,
             IsVatCalculatedFromRounding = false
         };
