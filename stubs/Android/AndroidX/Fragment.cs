@@ -131,6 +131,7 @@ namespace AndroidX.Fragment.App
             if (ParentFragment == null)
                 activity?.OnAttachFragment(this); // as AndroidX: the activity hears of its own fragments, after their OnAttach
             OnCreate(null);
+            OnCreatingView();
             View = OnCreateView(new LayoutInflater(activity), container, null);
             if (View != null)
             {
@@ -142,6 +143,9 @@ namespace AndroidX.Fragment.App
             OnResume();
             IsResumed = true;
         }
+
+        /// <summary>Before the view is made (a dialog fragment makes its dialog then, as AndroidX does).</summary>
+        private protected virtual void OnCreatingView() { }
 
         internal void MoveDown()
         {
@@ -173,11 +177,20 @@ namespace AndroidX.Fragment.App
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(RequireContext());
 
+        /// <summary>The dialog is made before the fragment's view, which becomes its content (AndroidX: onGetLayoutInflater, onActivityCreated).</summary>
+        private protected override void OnCreatingView() => Dialog = ShowsDialog ? OnCreateDialog(null) : null;
+
+        void ShowDialog()
+        {
+            if (View != null)
+                Dialog?.SetContentView(View);
+            Dialog?.Show();
+        }
+
         public virtual void Show(FragmentManager manager, string tag)
         {
             manager.BeginTransaction().Add(this, tag).Commit();
-            Dialog = OnCreateDialog(null);
-            Dialog.Show();
+            ShowDialog();
         }
 
         public virtual void Dismiss()
@@ -191,8 +204,7 @@ namespace AndroidX.Fragment.App
         public virtual int Show(FragmentTransaction transaction, string tag)
         {
             var id = transaction.Add(this, tag).Commit();
-            Dialog = OnCreateDialog(null);
-            Dialog.Show();
+            ShowDialog();
             return id;
         }
 

@@ -89,26 +89,26 @@ namespace Enterprise.Tests.Core
         }
 
         /// <summary>The main screen with the company open (logged in again when the program shows the login screen).</summary>
-        public MainMenuViewModel OpenCompany(string company = Company)
+        public MainMenuViewModel OpenCompany(string company = Company, bool answerInfoDialog = true)
         {
             CloseScreensInFront();
             if (Phone.Activity is MainActivity && CompanyShown == company)
-                return MainScreen(company);
+                return MainScreen(company, answerInfoDialog);
             LogIn(User, Password);
             var login = (LoginActivity)Phone.Activity;
             Phone.Until(() => login.ViewModel.LoginStep == 2 && !login.ViewModel.IsBusy, "the company choice");
             var spinner = Phone.View<Spinner>(Resource.Id.companySpinner);
             Phone.Pick(Resource.Id.companySpinner, Enumerable.Range(0, spinner.Adapter.Count).First(row => (spinner.Adapter.GetView(row, null, spinner) as TextView)?.Text == company));
             Phone.Tap(Resource.Id.loginButton);
-            return MainScreen(company);
+            return MainScreen(company, answerInfoDialog);
         }
 
         /// <summary>
         /// Waits until the main screen shows the company: its main menu with the company's name, the agenda that it
         /// starts with (the users of the data file start with the issued invoices), and the checks made when a company
-        /// opens done.
+        /// opens done, and the info dialog that it then shows confirmed (unless the test answers it).
         /// </summary>
-        public MainMenuViewModel MainScreen(string company = Company)
+        public MainMenuViewModel MainScreen(string company = Company, bool answerInfoDialog = true)
         {
             Phone.Screen<MainActivity>();
             var menu = Phone.Shown<MainMenuViewModel>();
@@ -116,11 +116,27 @@ namespace Enterprise.Tests.Core
             Phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceListViewModel>();
             var root = Phone.Shown<RootViewModel>();
             Phone.Until(() => root.InitParameters?.IsCompanyBeingOpened != true, "the checks made when a company opens");
-            if (root != settledRoot)
-                Thread.Sleep(1500); // the info dialogs of an opened company come a second later (HtmlInfoDialogServiceBase)
+            if (root != settledRoot && answerInfoDialog && InfoDialogShown())
+            {
+                Phone.Tap(Resource.Id.confirmButton);
+                Phone.Until(() => !InfoDialogShowing, "the info dialog closed");
+            }
             settledRoot = root;
             return menu;
         }
+
+        /// <summary>
+        /// Whether the info dialog of an opened company shows: it comes a second after the checks made when a company opens
+        /// (HtmlInfoDialogServiceBase), unless the user ticked "do not show again" in it for the company.
+        /// </summary>
+        public bool InfoDialogShown()
+        {
+            var until = DateTime.UtcNow.AddSeconds(5);
+            Phone.Until(() => InfoDialogShowing || DateTime.UtcNow > until, "the info dialog of an opened company");
+            return InfoDialogShowing;
+        }
+
+        private static bool InfoDialogShowing => Android.App.Dialog.Showing.Any(dialog => dialog.FindViewById<View>(Resource.Id.htmlDialogWebView) != null);
 
         /// <summary>The company name that the main menu shows.</summary>
         public string CompanyShown => (Phone.Activity?.FindViewById(Resource.Id.mainMenuCompanyNameTextView) as TextView)?.Text;
