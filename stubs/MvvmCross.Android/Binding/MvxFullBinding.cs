@@ -1,5 +1,6 @@
 // Stand-in for MvvmCross.Binding's full binding: follows a property path of the data context
-// (watching each step's PropertyChanged; a step may index a dictionary or list, "Errors[Password]"),
+// (watching each step's PropertyChanged; a step may index a dictionary, a list or an object's text indexer,
+// "Errors[Password]", "[Send]"),
 // converts the value and sets it on the target; in two-way modes a change of the target is converted
 // back and set on the source property. A source getter that throws gives the fallback value.
 using System;
@@ -167,6 +168,9 @@ namespace MvvmCross.Binding.BindingContext
                     return dictionary.Contains(key) ? (true, dictionary[key]) : (false, null);
                 if (source is IList list && int.TryParse(key, out var index) && index >= 0 && index < list.Count)
                     return (true, list[index]);
+                var indexer = source.GetType().GetProperties().FirstOrDefault(p => p.GetIndexParameters() is { Length: 1 } key1 && key1[0].ParameterType == typeof(string));
+                if (indexer != null)
+                    return (true, indexer.GetValue(source, new object[] { key }));
                 return (false, null);
             }
             var property = source == null ? null : PropertyOf(source, step);

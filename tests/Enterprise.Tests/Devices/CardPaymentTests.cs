@@ -97,6 +97,7 @@ namespace Enterprise.Tests.Devices
             Phone.Screen<SaleVoucherPaymentActivity>();
             Assert.Equal(symbol, Phone.Text(Resource.Id.FragmentInputPaymentFromCardVariableSymbol));
             Assert.Equal(SharedStrings.IsPaymentSentToTerminal, Phone.Text(Resource.Id.CustomComponentSwitchWithTwoStates));
+            Assert.True(Phone.View<Switch>(Resource.Id.CustomComponentSwitchWithTwoStates).Checked);
             Phone.Back();
             Phone.Screen<SaleVoucherActivity>();
         }

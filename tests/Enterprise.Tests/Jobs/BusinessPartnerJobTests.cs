@@ -109,6 +109,8 @@ namespace Enterprise.Tests.Jobs
             Phone.TapText(SharedStrings.BPDocuments);
             Phone.Until(() => Rows(Resource.Id.recyclerView, Resource.Id.documentNumberTextView).Contains("FV000001"), "the partner's documents listed");
             Assert.Contains("ZF000001", Rows(Resource.Id.recyclerView, Resource.Id.documentNumberTextView));
+            var totals = Rows(Resource.Id.recyclerView, Resource.Id.documentNumberTextView).Zip(Rows(Resource.Id.recyclerView, Resource.Id.documentTotalTextView)).ToDictionary(row => row.First, row => row.Second);
+            Assert.Equal("1588,8", totals["FV000001"]); // the document's total, as the invoice list shows it
             Phone.Back();
             Phone.Screen<MainActivity>();
         }

@@ -90,7 +90,8 @@ namespace Enterprise.Tests.Jobs
             Phone.TapText(SharedStrings.DocDetailItems);
             Phone.Tap(Resource.Id.pickItemTemplateCommandFab);
             Phone.Screen<ItemTemplatePickerActivity>();
-            Phone.TapText("Káva zrnková 1 kg");
+            Phone.Search("KAVA01"); // its code typed: the one item found is picked, and the search is cleared for the next code
+            Phone.Until(() => Rows(Resource.Id.MVxRecyclerView).Any(row => row.StartsWith("Káva zrnková 1 kg KAVA01 1 ")), "the item found by its code, picked");
             Phone.TapMenu(Resource.Id.action_savetemplate);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => Rows(Resource.Id.recyclerView).Contains("Káva zrnková 1 kg 1"), "the stock item on the invoice");
@@ -116,11 +117,16 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Until(() => edited.IsInEditMode, "the invoice in edit mode");
             Phone.Type(Resource.Id.DocText, "Montáž a káva");
+            Phone.TapText(SharedStrings.TabPayment); // paid by transfer, its variable symbol typed
+            Enterprise.Tests.Devices.DeviceScreens.PickText(Phone, Resource.Id.paymentTypeSpinner, "Příkazem");
+            Phone.Type(Resource.Id.variableSymbol, "77001234");
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             Phone.Back();
             OpenInvoice(next);
             Assert.Equal("Montáž a káva", Phone.Text(Resource.Id.DocText));
+            Phone.TapText(SharedStrings.TabPayment);
+            Assert.Equal(new[] { "Příkazem", "77001234" }, new[] { Resource.Id.paymentTypeSpinner, Resource.Id.variableSymbol }.Select(Phone.Text));
             Phone.Back();
             Phone.Screen<MainActivity>();
 

@@ -50,7 +50,7 @@ namespace Enterprise.Tests.Settings
             var sent = Directory.GetDirectories(program.ServiceBox.Folder).Length;
             program.Phone.Type(Resource.Id.emailSubjectTextView, "");
             program.Phone.Type(Resource.Id.emailMessageTextView, "Faktura se nevytiskne.");
-            program.Phone.Tap(Resource.Id.sendButton);
+            program.Phone.TapText(SharedStrings.Send);
 
             program.Phone.Until(() => program.Phone.Message == string.Format(SharedStrings.FieldRequiredValidation, SharedStrings.Subject), "the form's message");
             Assert.IsType<SendCustomerReportActivity>(program.Phone.Activity);

@@ -55,7 +55,7 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
             program.Phone.Tap(Resource.Id.textViewHeaderMphAccount);
             program.Phone.Screen<AccountActivity>();
-            program.Phone.Tap(Resource.Id.buttonMenuItemsSettings);
+            program.Phone.TapText(SharedStrings.UserProfileMenuItemsSettingsButton);
             program.Phone.Screen<MenuItemsSettingsActivity>();
         }
 

@@ -59,14 +59,14 @@ namespace Enterprise.Tests.Settings
             program.Phone.Pick(Resource.Id.numericalSeriesHandlingSpinner, 1);
             Assert.Equal(SharedStrings.NumericalSeriesTransferFromDevice, program.Phone.Text(Resource.Id.numericalSeriesHandlingSpinner));
             Assert.Equal("Google Pixel 8", program.Phone.Text(Resource.Id.deviceSpinner));
-            program.Phone.Tap(Resource.Id.showNumericalSeriesButton);
+            program.Phone.TapText(SharedStrings.NumericalSeriesAdministrationShowDeviceNumericalSeries);
             program.Phone.Screen<DeviceNumericalSeriesListActivity>();
             var series = program.Phone.View<Android.Views.ViewGroup>(Resource.Id.MVxRecyclerView);
             program.Phone.Until(() => series.ChildCount == 1, "the other phone's series");
             Assert.StartsWith("FV", series.GetChildAt(0).FindViewById<TextView>(Resource.Id.nextDocumentNumberTextView).Text);
             program.Phone.Back();
             program.Phone.Screen<NumericalSeriesAdministrationActivity>();
-            program.Phone.Tap(Resource.Id.agreementCheckBox);
+            program.Phone.TapText(SharedStrings.NumericalSeriesAdministrationConfirmationCheckText);
             program.Phone.TapMenu(Resource.Id.action_save_numerical_series);
             Assert.Equal(string.Format(SharedStrings.NumericalSeriesAdministrationTransferConfirmationQuestion, "Google Pixel 8"), program.Phone.Dialog().Message);
             program.Phone.Answer(DialogButtonType.Positive);

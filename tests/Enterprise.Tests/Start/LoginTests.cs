@@ -82,7 +82,7 @@ namespace Enterprise.Tests.Start
             var login = program.LoginScreen();
             program.TypeServerAddress("http://127.0.0.1:" + StartedProgram.FreePort() + "/api");
 
-            program.Phone.Tap(Resource.Id.lorbeVikLoginButton);
+            program.Phone.TapText(SharedStrings.LoginHeaderLorbeVik); // the button shows its text
 
             program.Phone.Until(() => program.Phone.Message?.Contains("LorbeVik URL") == true, "the sign-in's message");
             Assert.Same(login, program.LoginScreen());
