@@ -62,6 +62,10 @@ namespace Enterprise.Tests.Jobs
         public void ATemplateWithItsPartnerAndItemsMakesANewInvoiceAndANewAdvanceInvoice()
         {
             OpenTemplate();
+            Phone.Until(() => Phone.Text(Resource.Id.documentTemplateNameText) == Template, "the template's name on its header");
+            Assert.Equal(new[] { "Fakturujeme vám měsíční servis kávovarů:", "CZK" }, new[] { Resource.Id.DocText, Resource.Id.currencyTextView }.Select(Phone.Text));
+            Phone.TapText(SharedStrings.TabPayment);
+            Assert.Equal(new[] { "Příkazem", "14" }, new[] { Resource.Id.paymentTypeTextView, Resource.Id.documentTemplateDateDueText }.Select(Phone.Text));
             Phone.TapText(SharedStrings.BusinessPartnerTitle);
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list_recycler).SequenceEqual(new[] { Partner }), "the template's partner");
             Phone.TapText(SharedStrings.DocDetailItems);

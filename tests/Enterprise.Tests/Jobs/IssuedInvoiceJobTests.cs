@@ -117,8 +117,9 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Until(() => edited.IsInEditMode, "the invoice in edit mode");
             Phone.Type(Resource.Id.DocText, "Montáž a káva");
-            Phone.TapText(SharedStrings.TabPayment); // paid by transfer, its variable symbol typed
-            Enterprise.Tests.Devices.DeviceScreens.PickText(Phone, Resource.Id.paymentTypeSpinner, "Příkazem");
+            Phone.TapText(SharedStrings.TabPayment); // paid by card (a new invoice is paid by transfer, the company's default), its variable symbol typed
+            Assert.Equal("Příkazem", Phone.Text(Resource.Id.paymentTypeSpinner));
+            Enterprise.Tests.Devices.DeviceScreens.PickText(Phone, Resource.Id.paymentTypeSpinner, "Kartou");
             Phone.Type(Resource.Id.variableSymbol, "77001234");
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
@@ -126,7 +127,7 @@ namespace Enterprise.Tests.Jobs
             OpenInvoice(next);
             Assert.Equal("Montáž a káva", Phone.Text(Resource.Id.DocText));
             Phone.TapText(SharedStrings.TabPayment);
-            Assert.Equal(new[] { "Příkazem", "77001234" }, new[] { Resource.Id.paymentTypeSpinner, Resource.Id.variableSymbol }.Select(Phone.Text));
+            Assert.Equal(new[] { "Kartou", "77001234" }, new[] { Resource.Id.paymentTypeSpinner, Resource.Id.variableSymbol }.Select(Phone.Text));
             Phone.Back();
             Phone.Screen<MainActivity>();
 

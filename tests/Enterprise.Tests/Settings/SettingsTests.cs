@@ -69,6 +69,9 @@ namespace Enterprise.Tests.Settings
             Assert.Equal("27082440", TabText(0, Resource.Id.icTextView));
             Assert.Equal("Brno", TabText(0, Resource.Id.cityTextView));
             Assert.Equal("14", TabText(1, Resource.Id.invDateDueTextView));
+            Assert.Equal(SharedStrings.PriceTypeNoDPH, TabText(1, Resource.Id.vatTypeLayout)); // the company's prices without VAT, by their name
+            Assert.Equal(SharedStrings.IsDocumentItemsGroupingAllowedEnabled, TabText(1, Resource.Id.settingsSaleIsDocumentItemsGroupingAllowedGroupSwitch));
+            Assert.Equal(SharedStrings.IsQrCodeGeneratingEnabledForPdfEnabled, TabText(1, Resource.Id.settingsPrintIsQrCodeGeneratingEnabledForPdfSwitchTextSwitch));
             Assert.Equal("Fakturujeme vám za dodané zboží:", TabText(1, Resource.Id.invTextTextView));
             Assert.Equal("Dobrý den, v příloze vám zasíláme doklad.", TabText(5, Resource.Id.mailingTextTextView));
 
