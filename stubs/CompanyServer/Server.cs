@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace CompanyServer
@@ -168,6 +169,9 @@ namespace CompanyServer
             server.ApiUrl = server.app.Urls.First().TrimEnd('/') + "/api";
             return server;
         }
+
+        /// <summary>Waits until the web host is asked to stop (SIGINT, SIGTERM), and stops it.</summary>
+        public void WaitForShutdown() => app.WaitForShutdown();
 
         public void Dispose()
         {

@@ -6,7 +6,9 @@
 // values split by '\'. It keeps the open document, checks its total against its items and, on
 // FTCLOSE, issues the receipt id (UID, 34 characters) and OKP (44 characters) for the document id
 // set by FTUID. Its card terminal accepts a card payment (FTCARDSTART) unless told to decline,
-// and reports it by payment id (FTCARDINFO).
+// and reports it by payment id (FTCARDINFO). Out of paper, it refuses every print (documents, the
+// X and Z reports, copies) with its paper-out code. Each command received and each reply is written
+// to Log when one is set (the program's console).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -94,6 +96,9 @@ namespace EkasaUnit
         /// Every command text received, in order.
         /// </summary>
         public IReadOnlyList<string> Commands { get { lock (sync) return commands.ToList(); } }
+
+        /// <summary>Where each command received and each reply is written (none: not written).</summary>
+        public Action<string> Log { get; set; }
 
         /// <summary>
         /// Receipts issued so far by document id: (UID, OKP).
@@ -193,13 +198,10 @@ namespace EkasaUnit
             lock (sync)
             {
                 commands.Add(commandText);
+                Log?.Invoke("received: " + commandText);
                 var name = CommandNames.Where(commandText.StartsWith).OrderByDescending(x => x.Length).FirstOrDefault();
-                if (name == null)
-                {
-                    return new[] { CommandIsForbidden };
-                }
-
-                var reply = Execute(name, commandText.Substring(name.Length));
+                var reply = name == null ? CommandIsForbidden : Execute(name, commandText.Substring(name.Length));
+                Log?.Invoke("answered: " + (reply is string text ? text.Replace("\n", " | ") : ReturnCodeName((byte)reply)));
                 return reply is string data ? encoding.GetBytes(data) : new[] { (byte)reply };
             }
         }
@@ -250,11 +252,6 @@ namespace EkasaUnit
                         .Concat(Enumerable.Repeat(string.Empty, 10))
                         .Concat(new[] { payment.Accepted ? "Accepted" : "Declined", "VS: " + paymentId.ToString("N").Substring(0, 10),
                             FormattableString.Invariant($"AMOUNT: {payment.Amount:0.00}") }));
-                case "FZREP":
-                    IsZReportNeeded = false;
-                    return Ok;
-                case "FDCOPY":
-                    return receipts.Count == 0 ? FunctionCannotBePerformed : Ok;
                 case "FTUID":
                     if (!Guid.TryParse(parameter, out documentId))
                     {
@@ -267,6 +264,15 @@ namespace EkasaUnit
             if (IsPaperOut)
             {
                 return PaperOut;
+            }
+
+            switch (name)
+            {
+                case "FZREP":
+                    IsZReportNeeded = false;
+                    return Ok;
+                case "FDCOPY":
+                    return receipts.Count == 0 ? FunctionCannotBePerformed : Ok;
             }
 
             if (IsZReportNeeded && name == "FTOPEN")
@@ -323,6 +329,10 @@ namespace EkasaUnit
                     return Ok;
             }
         }
+
+        /// <summary>The name of a return code, as the constants above spell it.</summary>
+        private static string ReturnCodeName(byte code) =>
+            typeof(FiscalProUnit).GetFields().FirstOrDefault(f => f.IsLiteral && (byte)f.GetValue(null) == code)?.Name ?? code.ToString(CultureInfo.InvariantCulture);
 
         private static string Flag(bool value) => value ? "1" : "0";
 

@@ -8,7 +8,8 @@
 // amount (B), an approval code (F), a masked card number (P) and a sequence id (i); the client's
 // confirmation frame is then read. Application info is answered at once.
 // Rule: an amount up to ApprovalLimit (10 000.00 by default) is approved (code 000); a larger
-// amount is declined with code 051 and no approval code.
+// amount is declined with code 051 and no approval code. Each frame received and answered is
+// written to Log when one is set (the program's console).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,6 +53,9 @@ namespace PaymentTerminal
         public string TerminalId { get; }
 
         public decimal ApprovalLimit { get; }
+
+        /// <summary>Where each frame received and answered is written, with its fields (none: not written).</summary>
+        public Action<string> Log { get; set; }
 
         /// <summary>
         /// Transaction types of the requests received so far, confirmations included (as "").
@@ -126,6 +130,7 @@ namespace PaymentTerminal
         {
             var fields = ParseFields(frame);
             fields.TryGetValue('T', out var transactionType);
+            Log?.Invoke("received: " + Describe(frame.Length > 2 ? frame[2] : (byte)'?', fields));
             lock (ReceivedTransactionTypes)
             {
                 ReceivedTransactionTypes.Add(transactionType ?? string.Empty);
@@ -195,6 +200,18 @@ namespace PaymentTerminal
             bytes.Add(Etx);
             stream.Write(bytes.ToArray(), 0, bytes.Count);
             stream.Flush();
+            Log?.Invoke("answered: " + Describe((byte)messageNumber, fields.ToDictionary(f => f.Id[0], f => f.Data)));
+        }
+
+        /// <summary>A frame's message number and fields, with its kind and result in words.</summary>
+        private static string Describe(byte messageNumber, Dictionary<char, string> fields)
+        {
+            fields.TryGetValue('T', out var type);
+            fields.TryGetValue('R', out var code);
+            var kind = messageNumber == '0' ? "acknowledgement" : type == null ? "confirmation"
+                : type == "00" ? "purchase" : type == "10" ? "reversal" : type == "80" ? "application info" : "transaction " + type;
+            var result = code == null || type == "80" ? "" : code == ApprovedResponseCode ? ", approved" : ", declined";
+            return $"{kind}{result} (message {(char)messageNumber}{string.Concat(fields.Select(f => $", {f.Key}={f.Value}"))})";
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Enterprise.Tests.Devices
         private static string Price(decimal amount) => amount.ToString("N2", System.Globalization.CultureInfo.CurrentUICulture) + " " + SharedStrings.HomeCurrencyShortcut;
 
         [Fact]
-        public void ACashSaleVoucherRoundedTo5CentsPrintedOnTheEkasaUnitGetsItsUidAndOkpTheListPrintsTheXAndZReportsAndTheUnitsErrorIsShown()
+        public void ACashSaleVoucherRoundedTo5CentsPrintedOnTheEkasaUnitGetsItsUidAndOkpTheListPrintsTheXAndZReportsAndTheUnitsErrorIsShownForBoth()
         {
             using var unit = new FiscalProUnit();
             program.OpenCompany();
@@ -69,6 +69,12 @@ namespace Enterprise.Tests.Devices
             Phone.Dialog().PerformItemClick(0);
             Phone.Until(() => Phone.Dialog().Title == SharedStrings.PrintToEkasaPrinter, "the unit's error shown");
             Assert.Equal(Velsara.eKasa.Resources.Strings.PrinterIsOutOfPaper, Phone.Dialog().Message);
+            Phone.Answer(DialogButtonType.Negative);
+            Phone.TapMenu(Resource.Id.action_print_list);
+            Phone.Dialog().PerformItemClick(1); // the Z report, refused the same way
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => Phone.Dialog().Message == Velsara.eKasa.Resources.Strings.PrinterIsOutOfPaper, "the unit's error shown for the Z report");
+            Assert.Equal(SharedStrings.PrintToEkasaPrinter, Phone.Dialog().Title);
             Phone.Answer(DialogButtonType.Negative);
         }
     }

@@ -21,7 +21,7 @@ namespace Enterprise.Tests.Devices
         [Fact]
         public void AnIssuedInvoicePrintedFromItsScreenComesOutOfTheReceiptPrinter()
         {
-            using var printer = new ReceiptPrinter();
+            using var printer = new ReceiptPrinter.ReceiptPrinter();
             program.OpenCompany();
             DeviceScreens.SetReceiptPrinter(Phone, printer.Port);
             DeviceScreens.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
@@ -44,7 +44,7 @@ namespace Enterprise.Tests.Devices
         [Fact]
         public void ASaleVoucherPrintedFromItsScreenComesOutOfTheReceiptPrinter()
         {
-            using var printer = new ReceiptPrinter();
+            using var printer = new ReceiptPrinter.ReceiptPrinter();
             program.OpenCompany();
             DeviceScreens.SetReceiptPrinter(Phone, printer.Port);
             var number = DeviceScreens.NewSaleVoucher(Phone, "Espresso", "3", "40", "Hotově", "200", "Beta Market a.s.");
