@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Widget text views (TextView, EditText, Button, CheckedTextView):
-// the text, as Android sets it, passes the view's input filters first, then raises the change events.
+// the text, as Android sets it, passes the view's input filters first (text set whole with an empty destination),
+// then raises the change events.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -32,7 +33,7 @@ namespace Android.Widget
         public virtual string Text
         {
             get => text;
-            set => Replace(0, text.Length, value ?? string.Empty);
+            set => Replace(0, text.Length, value ?? string.Empty, true);
         }
 
         public ICharSequence TextFormatted
@@ -76,12 +77,16 @@ namespace Android.Widget
         Android.Graphics.Drawables.Drawable[] compoundDrawables = new Android.Graphics.Drawables.Drawable[4];
 
         /// <summary>What typing does: replaces [start, end) with the input, as the filters let it through.</summary>
-        public void Replace(int start, int end, string input)
+        public void Replace(int start, int end, string input) => Replace(start, end, input, false);
+
+        /// <summary>Text set whole (SetText) passes the filters as Android passes it: all of it as the source, the destination empty.</summary>
+        void Replace(int start, int end, string input, bool whole)
         {
             ICharSequence source = new Java.Lang.String(input);
             foreach (var filter in filters)
             {
-                var filtered = filter.FilterFormatted(source, 0, source.Length(), new SpannableString(text), start, end);
+                var filtered = whole ? filter.FilterFormatted(source, 0, source.Length(), new SpannableString(string.Empty), 0, 0)
+                    : filter.FilterFormatted(source, 0, source.Length(), new SpannableString(text), start, end);
                 if (filtered != null)
                     source = filtered;
             }

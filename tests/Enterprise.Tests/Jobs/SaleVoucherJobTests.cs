@@ -27,15 +27,16 @@ namespace Enterprise.Tests.Jobs
 
         private Phone.Phone Phone => program.Phone;
 
-        /// <summary>Adds an item on the voucher's items tab: the new item button, its name, quantity and price typed, saved.</summary>
-        private void AddItem(string name, string quantity, string price)
+        /// <summary>Adds an item on the voucher's items tab: the new item button, its name, quantity and price typed (prices typed whole, each over the one before), saved.</summary>
+        private void AddItem(string name, string quantity, params string[] prices)
         {
             Phone.TapText(SharedStrings.DocDetailItems);
             Phone.Tap(Resource.Id.newItemCommandFab);
             Phone.Screen<SaleVoucherItemActivity>();
             Phone.Type(Resource.Id.nameMultiLineTextView, name);
             Phone.Type(Resource.Id.quantityEditText, quantity);
-            Phone.Type(Resource.Id.unitPriceEditText, price);
+            foreach (var price in prices)
+                Phone.Type(Resource.Id.unitPriceEditText, price);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Screen<SaleVoucherActivity>();
         }
@@ -74,7 +75,7 @@ namespace Enterprise.Tests.Jobs
             var voucher = Phone.Shown<SaleVoucherViewModel>();
             Phone.Type(Resource.Id.DocText, "Prodej v kavárně");
             AddItem("Káva", "2", "50");
-            AddItem("Dort", "1", "80");
+            AddItem("Dort", "1", "79,90", "80,00"); // the price corrected, typed whole over the one before
 
             Phone.TapText(SharedStrings.DocLiquidationsTitle);
             Phone.In<SaleVoucherPaymentListChildFragment, Android.Views.ViewGroup>(Resource.Id.recyclerView).GetChildAt(0).PerformClick();
