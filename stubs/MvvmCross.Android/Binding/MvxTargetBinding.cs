@@ -64,10 +64,11 @@ namespace MvvmCross.Binding.Bindings.Target
         protected abstract void SetValue(TValue value);
     }
 
-    /// <summary>Sets the value unless the view itself is what changed it.</summary>
+    /// <summary>Sets the value unless the view itself is what changed it; a change that the view raises while it is set is not sent back.</summary>
     public abstract class MvxConvertingTargetBinding : MvxTargetBinding
     {
         bool isUpdatingSource;
+        bool isUpdatingTarget;
 
         protected MvxConvertingTargetBinding(object target) : base(target) { }
 
@@ -76,7 +77,15 @@ namespace MvvmCross.Binding.Bindings.Target
             var target = Target;
             if (target == null || isUpdatingSource || ShouldSkipSetValueForViewSpecificReasons(target, value))
                 return;
-            SetValueImpl(target, value);
+            isUpdatingTarget = true;
+            try
+            {
+                SetValueImpl(target, value);
+            }
+            finally
+            {
+                isUpdatingTarget = false;
+            }
         }
 
         protected virtual bool ShouldSkipSetValueForViewSpecificReasons(object target, object value) => false;
@@ -85,6 +94,8 @@ namespace MvvmCross.Binding.Bindings.Target
 
         protected override void FireValueChanged(object newValue)
         {
+            if (isUpdatingTarget)
+                return;
             isUpdatingSource = true;
             try
             {

@@ -40,9 +40,10 @@ namespace Enterprise.Tests.Jobs
 
         /// <summary>
         /// Taps the action in the invoice row's menu, types the text that the program asks for on the new document's header,
-        /// saves the document and returns its number; the new document holds the invoice's two items.
+        /// saves the document and returns its number; the new document holds the invoice's two items. Given a quantity (a credit note), the
+        /// saved document's first item is then opened, given that quantity and saved again.
         /// </summary>
-        private string MakeFrom<TViewModel>(string invoice, string action, string text) where TViewModel : class, IDocumentViewModel
+        private string MakeFrom<TViewModel>(string invoice, string action, string text, string quantity = null) where TViewModel : class, IDocumentViewModel
         {
             Phone.Until(() => Rows(Resource.Id.list).Any(row => row.StartsWith(invoice + " ")), invoice + " listed");
             var rows = Phone.View<ViewGroup>(Resource.Id.list);
@@ -59,6 +60,18 @@ namespace Enterprise.Tests.Jobs
             Phone.Type(Resource.Id.DocText, text);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Until(() => !document.IsInEditMode && Phone.Activity.FindViewById(Resource.Id.fab_new).Visibility != ViewStates.Visible, "the document saved");
+            if (quantity != null)
+            {
+                Phone.TapMenu(Resource.Id.action_edit_mode);
+                Phone.TapText(SharedStrings.DocDetailItems);
+                Phone.Pick(Resource.Id.recyclerView, 0);
+                Phone.Screen<Pohoda.Droid.Views.Documents.IssuedInvoiceCreditNoteItemActivity>();
+                Phone.Type(Resource.Id.quantityEditText, quantity);
+                Phone.TapMenu(Resource.Id.action_edit_mode);
+                Phone.Screen<Pohoda.Droid.Views.Documents.IssuedInvoiceCreditNoteActivity>();
+                Phone.TapMenu(Resource.Id.action_edit_mode);
+                Phone.Until(() => !document.IsInEditMode, "the document saved again");
+            }
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var left = opened.AddSeconds(1.5) - DateTime.UtcNow; // left after the program's check
             if (left > TimeSpan.Zero)
@@ -74,13 +87,14 @@ namespace Enterprise.Tests.Jobs
             program.OpenCompany(); // the Slovak company, which the fixture opens in the Slovak tests
             DeviceScreens.OpenFromMenu(Phone, SharedStrings.InvoiceFVList);
             Phone.Shown<IssuedInvoiceListViewModel>();
-            var creditNote = MakeFrom<IssuedInvoiceCreditNoteViewModel>("FV000001", SharedStrings.IssuedInvoiceCreditNote, "Dobropis k FV000001");
+            var creditNote = MakeFrom<IssuedInvoiceCreditNoteViewModel>("FV000001", SharedStrings.IssuedInvoiceCreditNote, "Dobropis k FV000001", quantity: "1");
             var debitNote = MakeFrom<IssuedInvoiceDebitNoteViewModel>("FV000001", SharedStrings.IssuedInvoiceDebitNote, "Ťarchopis k FV000001");
 
             Assert.Matches("^DBP[0-9]{6}$", creditNote);
             Assert.Matches("^TVR[0-9]{6}$", debitNote);
-            Phone.Until(() => Rows(Resource.Id.list).Contains(creditNote + " Alfa Servis s.r.o. 68,39") && Rows(Resource.Id.list).Contains(debitNote + " Alfa Servis s.r.o. 68,39"),
-                "both listed with the issued invoices, for the invoice's amount");
+            // The credit note's first item (2 × 18 € and 23 % VAT: 44,28 €; the other 24,11 €), opened once saved, keeps its price at quantity 1.
+            Phone.Until(() => Rows(Resource.Id.list).Contains(creditNote + " Alfa Servis s.r.o. 46,25") && Rows(Resource.Id.list).Contains(debitNote + " Alfa Servis s.r.o. 68,39"),
+                "both listed with the issued invoices, the credit note for its item's new quantity, the debit note for the invoice's amount");
         }
     }
 }
