@@ -2,7 +2,7 @@
 // (watching each step's PropertyChanged; a step may index a dictionary, a list or an object's text indexer,
 // "Errors[Password]", "[Send]"),
 // converts the value and sets it on the target; in two-way modes a change of the target is converted
-// back and set on the source property. A source getter that throws gives the fallback value.
+// back and set on the source property (a value that does not convert leaves it). A source getter that throws gives the fallback value.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -152,9 +152,19 @@ namespace MvvmCross.Binding.BindingContext
             var property = owner == null ? null : PropertyOf(owner, path[path.Length - 1]);
             if (property == null || !property.CanWrite)
                 return;
-            var value = description.Converter != null
-                ? description.Converter.ConvertBack(e.Value, property.PropertyType, description.ConverterParameter, CultureInfo.CurrentUICulture)
-                : MvxValueCoercion.Coerce(e.Value, property.PropertyType);
+            object value;
+            try
+            {
+                value = description.Converter != null
+                    ? description.Converter.ConvertBack(e.Value, property.PropertyType, description.ConverterParameter, CultureInfo.CurrentUICulture)
+                    : MvxValueCoercion.Coerce(e.Value, property.PropertyType);
+            }
+            catch (Exception exception) when (exception is FormatException || exception is InvalidCastException || exception is OverflowException)
+            {
+                // As MvvmCross does: a value that does not convert is reported, and the source is left as it was.
+                System.Diagnostics.Trace.TraceWarning("MvxBind: '" + e.Value + "' not set on " + description.SourcePath + ": " + exception.Message);
+                return;
+            }
             property.SetValue(owner, value);
         }
 

@@ -35,6 +35,9 @@ namespace Enterprise.Tests.Devices
             Phone.Until(() => hardware.HardwareEkasaViewModel.SelectedPrinter != null, "the eKasa units listed");
             DeviceScreens.PickText(Phone, Resource.Id.SettingsEkasaSelectedPrinterSpinner, Velsara.Print.Resources.Strings.PrinterNameFiscalProVx675);
             Phone.Type(Resource.Id.SettingsEkasaPrinterIpAddressEditText, unit.Address);
+            var port = hardware.HardwareEkasaViewModel.DeviceSettings.SelectedEkasaPrinterTcpPort;
+            Phone.Type(Resource.Id.SettingsEkasaPrinterTcpPortEditText, ""); // emptied, no number: the port stays as it was
+            Assert.Equal(port, hardware.HardwareEkasaViewModel.DeviceSettings.SelectedEkasaPrinterTcpPort);
             Phone.Type(Resource.Id.SettingsEkasaPrinterTcpPortEditText, unit.Port.ToString());
             Phone.TapMenu(Resource.Id.menu_edit_save);
             Phone.Until(() => !hardware.WasChanged, "the settings saved");

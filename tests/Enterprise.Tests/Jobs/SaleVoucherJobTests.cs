@@ -81,6 +81,7 @@ namespace Enterprise.Tests.Jobs
             Phone.In<SaleVoucherPaymentListChildFragment, Android.Views.ViewGroup>(Resource.Id.recyclerView).GetChildAt(0).PerformClick();
             Phone.Screen<SaleVoucherPaymentActivity>();
             Assert.Equal("Hotově", Phone.Text(Resource.Id.paymentTypeSpinner));
+            Phone.Type(Resource.Id.FragmentInputPaymentReceivedAmount, ""); // emptied, no number: the amount stays as it was
             Phone.Type(Resource.Id.FragmentInputPaymentReceivedAmount, "500");
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Screen<SaleVoucherActivity>();
