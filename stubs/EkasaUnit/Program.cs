@@ -4,11 +4,8 @@
 // paper, so that it refuses every print with its paper-out error. It writes each command that it receives and
 // its reply.
 using System;
-using System.Text;
 using System.Threading;
 
-// The unit speaks code page 1250, as the client does where that code page is registered.
-Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 using var unit = new EkasaUnit.FiscalProUnit(args.Length > 0 && int.TryParse(args[0], out var port) ? port : 6090)
 {
     IsPaperOut = Array.IndexOf(args, "paper-out") >= 0,

@@ -130,7 +130,7 @@ namespace PaymentTerminal
         {
             var fields = ParseFields(frame);
             fields.TryGetValue('T', out var transactionType);
-            Log?.Invoke("received: " + Describe(frame.Length > 2 ? frame[2] : (byte)'?', fields));
+            Log?.Invoke(Describe("received", fields));
             lock (ReceivedTransactionTypes)
             {
                 ReceivedTransactionTypes.Add(transactionType ?? string.Empty);
@@ -200,18 +200,18 @@ namespace PaymentTerminal
             bytes.Add(Etx);
             stream.Write(bytes.ToArray(), 0, bytes.Count);
             stream.Flush();
-            Log?.Invoke("answered: " + Describe((byte)messageNumber, fields.ToDictionary(f => f.Id[0], f => f.Data)));
+            Log?.Invoke(Describe("answered", fields.ToDictionary(f => f.Id[0], f => f.Data)));
         }
 
-        /// <summary>A frame's message number and fields, with its kind and result in words.</summary>
-        private static string Describe(byte messageNumber, Dictionary<char, string> fields)
+        /// <summary>A frame received or answered: its kind and result in words, and its fields.</summary>
+        private static string Describe(string direction, Dictionary<char, string> fields)
         {
             fields.TryGetValue('T', out var type);
             fields.TryGetValue('R', out var code);
-            var kind = messageNumber == '0' ? "acknowledgement" : type == null ? "confirmation"
+            var kind = type == null ? (direction == "received" ? "confirmation" : "acknowledgement")
                 : type == "00" ? "purchase" : type == "10" ? "reversal" : type == "80" ? "application info" : "transaction " + type;
             var result = code == null || type == "80" ? "" : code == ApprovedResponseCode ? ", approved" : ", declined";
-            return $"{kind}{result} (message {(char)messageNumber}{string.Concat(fields.Select(f => $", {f.Key}={f.Value}"))})";
+            return $"{direction}: {kind}{result}" + (fields.Count == 0 ? "" : $" ({string.Join(", ", fields.Select(f => $"{f.Key}={f.Value}"))})");
         }
     }
 }
