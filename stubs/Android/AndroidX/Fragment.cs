@@ -89,7 +89,19 @@ namespace AndroidX.Fragment.App
         public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         public bool UserVisibleHint { get; set; } = true;
         public bool RetainInstance { get; set; }
-        public bool HasOptionsMenu { get; set; }
+        bool hasOptionsMenu;
+
+        /// <summary>Whether the fragment adds items to the options menu; a change while added makes the menu again (as AndroidX's setHasOptionsMenu).</summary>
+        public bool HasOptionsMenu
+        {
+            get => hasOptionsMenu;
+            set
+            {
+                if (hasOptionsMenu != value && IsAdded)
+                    Activity?.InvalidateOptionsMenu();
+                hasOptionsMenu = value;
+            }
+        }
         public FragmentManager ParentFragmentManager { get; internal set; }
         public FragmentManager FragmentManager => ParentFragmentManager;
         public FragmentManager ChildFragmentManager => children ??= new FragmentManager(Activity, this);
@@ -271,6 +283,8 @@ namespace AndroidX.Fragment.App
             if (Host?.IsDestroyed == true)
                 return; // a destroyed activity's fragments are not created or shown any more
             fragment.MoveUp(container);
+            if (fragment.HasOptionsMenu)
+                Host?.InvalidateOptionsMenu(); // the options menu is made again with the added fragment's items
         }
 
         internal void Remove(Fragment fragment)
@@ -279,6 +293,8 @@ namespace AndroidX.Fragment.App
                 return;
             fragment.MoveDown();
             fragment.ParentFragmentManager = null;
+            if (fragment.HasOptionsMenu)
+                Host?.InvalidateOptionsMenu(); // and without the removed fragment's items
         }
 
         internal void RemoveAll()

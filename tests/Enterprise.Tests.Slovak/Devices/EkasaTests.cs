@@ -28,8 +28,6 @@ namespace Enterprise.Tests.Devices
         {
             using var unit = new FiscalProUnit();
             program.OpenCompany();
-            DeviceScreens.OpenFromMenu(Phone, SharedStrings.InvoicePRList); // the sale voucher list first: the Android stand-in makes the options menu again only when a screen asks (the hardware screen's save), not when a list is shown
-            Phone.Shown<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherListViewModel>();
             var hardware = DeviceScreens.OpenHardware(Phone);
             Phone.TapText(SharedStrings.TabHardwareEkasa);
             Phone.Until(() => hardware.HardwareEkasaViewModel.SelectedPrinter != null, "the eKasa units listed");

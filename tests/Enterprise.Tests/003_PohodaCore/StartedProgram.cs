@@ -104,7 +104,7 @@ namespace Enterprise.Tests.Core
         }
 
         /// <summary>
-        /// Waits until the main screen shows the company: its main menu with the company's name, the agenda that it
+        /// Waits until the main screen shows the company: its main menu with the company's name, once opened the agenda that it
         /// starts with (the users of the data file start with the issued invoices), and the checks made when a company
         /// opens done, and the info dialog that it then shows confirmed (unless the test answers it).
         /// </summary>
@@ -113,8 +113,9 @@ namespace Enterprise.Tests.Core
             Phone.Screen<MainActivity>();
             var menu = Phone.Shown<MainMenuViewModel>();
             Phone.Until(() => CompanyShown == company, "the company's name in the main menu");
-            Phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceListViewModel>();
             var root = Phone.Shown<RootViewModel>();
+            if (root != settledRoot)
+                Phone.Shown<Pohoda.Core.ViewModels.Documents.IssuedInvoice.IssuedInvoiceListViewModel>();
             Phone.Until(() => root.InitParameters?.IsCompanyBeingOpened != true, "the checks made when a company opens");
             if (root != settledRoot && answerInfoDialog && InfoDialogShown())
             {

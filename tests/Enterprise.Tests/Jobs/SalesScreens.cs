@@ -46,8 +46,8 @@ namespace Enterprise.Tests.Jobs
         }
 
         /// <summary>
-        /// The view of that id within the last fragment of that type that the activity in front shows (the main screen
-        /// keeps earlier agendas' lists beside the one shown, and a document screen's pager keeps its tabs' pages).
+        /// The view of that id within the last fragment of that type that the activity in front shows (a document screen's
+        /// pager keeps its tabs' pages).
         /// </summary>
         public static TView In<TFragment, TView>(this Phone.Phone phone, int id) where TFragment : Fragment where TView : View
         {
@@ -79,7 +79,7 @@ namespace Enterprise.Tests.Jobs
             phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
         }
 
-        /// <summary>The document numbers on the rows of the agenda list that the fragment shows (the main screen keeps earlier agendas' lists beside it).</summary>
+        /// <summary>The document numbers on the rows of the agenda list that the fragment shows.</summary>
         public static string[] ListedNumbers<TFragment>(this Phone.Phone phone) where TFragment : Fragment
         {
             var rows = phone.In<TFragment, ViewGroup>(Resource.Id.list);

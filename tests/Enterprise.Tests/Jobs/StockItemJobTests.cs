@@ -75,9 +75,6 @@ namespace Enterprise.Tests.Jobs
         [Fact]
         public void StockItemsAreListed_Created_Edited_Deleted_FilteredByStorage_AndPickedIntoAnIssueSlip_TheirSerialNumbersAProFunction()
         {
-            // The stand-in's main screen keeps each agenda's list beside the one shown, their menus joined: the job starts on
-            // a main screen opened afresh, and leaves the program logged out.
-            program.LoginScreen();
             StockItems();
             Phone.Until(() => Listed().SequenceEqual(new[] { "Čaj zelený 100 g CAJ01", "Hrnek porcelánový HRNEK01", "Káva zrnková 1 kg KAVA01", "Kávovar pákový KAVOVAR01", "Mlýnek na kávu MLYNEK01" }), "the server's items listed");
 
@@ -145,7 +142,7 @@ namespace Enterprise.Tests.Jobs
             Phone.Back();
             Phone.Screen<MainActivity>();
 
-            program.LogOut(); // the item template list's menu would take the search and filter of the next test's list
+            program.LogOut(); // the next tests start on a main screen opened afresh (on this one kept, the issued invoice job's deleted invoice stayed listed)
         }
     }
 }

@@ -117,7 +117,7 @@ namespace Enterprise.Tests.Phone
             return found;
         }
 
-        /// <summary>The top dialog's view first, then that of the fragment shown last (the main screen's agendas lie in frames side by side), then the activity's.</summary>
+        /// <summary>The top dialog's view first, then that of the fragment shown last, then the activity's.</summary>
         private View Find(int id) =>
             Android.App.Dialog.Showing.Reverse().Select(dialog => dialog.FindViewById<View>(id)).FirstOrDefault(view => view != null)
             ?? Views(Activity).OfType<Fragment>().Reverse().Select(fragment => fragment.View?.FindViewById<View>(id)).FirstOrDefault(view => view != null)

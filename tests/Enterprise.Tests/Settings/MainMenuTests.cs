@@ -93,6 +93,40 @@ namespace Enterprise.Tests.Settings
         }
 
         [Fact]
+        public void ListsOpenedOneAfterAnotherShowTheLastWithItsMenuOnly_AndChangedHardwareLeftThroughTheMainMenuAsksFirst()
+        {
+            var phone = program.Phone;
+            program.OpenCompany();
+            SettingsTests.OpenFromMenu(program, SharedStrings.ItemTemplateListTitle);
+            phone.Shown<Pohoda.Core.ViewModels.ItemTemplates.ItemTemplateListViewModel>();
+            phone.Until(() => phone.Activity.OptionsMenu.FindItem(Resource.Id.WarehouseFilterMenu) != null, "the item list's storage filter in the menu");
+
+            SettingsTests.OpenFromMenu(program, SharedStrings.InvoicePRList);
+            phone.Shown<Pohoda.Core.ViewModels.Documents.SaleVoucher.SaleVoucherListViewModel>();
+            Assert.Equal(1, phone.View<Android.Views.ViewGroup>(Resource.Id.content_frame).ChildCount);
+            Assert.Null(phone.Activity.OptionsMenu.FindItem(Resource.Id.WarehouseFilterMenu));
+
+            var hardware = Devices.DeviceScreens.OpenHardware(phone);
+            phone.TapText(SharedStrings.TabHardwareScanner);
+            phone.Tap(Resource.Id.isTorchAutomaticSwitch);
+            phone.Until(() => hardware.WasChanged, "the change");
+            var drawer = phone.Screen<MainActivity>().DrawerLayout;
+            drawer.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            Assert.Equal(SharedStrings.WarningDataLost, phone.Dialog().Message);
+            phone.Answer(DialogButtonType.Negative);
+            phone.Until(() => !drawer.IsDrawerOpen((int)Android.Views.GravityFlags.Start), "the main menu closed");
+            Assert.True(hardware.WasChanged);
+
+            drawer.OpenDrawer((int)Android.Views.GravityFlags.Start);
+            phone.Answer(DialogButtonType.Positive);
+            phone.Until(() => !hardware.WasChanged, "the change dropped");
+            phone.Until(() => phone.Dialog().Message == SharedStrings.UnableToWorkWithBluetoothPrinterBecauseAppHasNotBeenGrantedNecessaryPermissions, "the Bluetooth warning of the settings loaded again");
+            phone.Answer(DialogButtonType.Negative);
+            phone.TapText(SharedStrings.InvoiceFVList);
+            program.MainScreen();
+        }
+
+        [Fact]
         public void ACompanyChangeDeclinedKeepsTheCompanyOpen()
         {
             program.OpenCompany();

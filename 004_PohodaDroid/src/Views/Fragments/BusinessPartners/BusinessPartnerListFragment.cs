@@ -12,7 +12,7 @@ namespace Pohoda.Droid.Views.Fragments.BusinessPartners
     /// </summary>
     [MvxFragmentPresentation(
         ActivityHostViewModelType = typeof(RootViewModel),
-        FragmentContentId = Resource.Id.root_content_frame)]
+        FragmentContentId = Resource.Id.content_frame)]
     [Register("pohoda.droid.views.fragments.businesspartners.BusinessPartnerListFragment")]
     public class BusinessPartnerListFragment
         : FilterableListFragment<BusinessPartner, BusinessPartnerListViewModel, BusinessPartnerAgendaFilterModel>

@@ -15,7 +15,7 @@ namespace Pohoda.Droid.Views.Fragments.Hardware
     /// Device settings screen with one tab per kind of hardware, all sharing one HardwareViewModel.
     /// </summary>
     [MvxFragmentPresentation(ActivityHostViewModelType = typeof(RootViewModel),
-        FragmentContentId = Resource.Id.MainViewPager)]
+        FragmentContentId = Resource.Id.content_frame)]
     [Register("pohoda.droid.views.fragments.hardware.HardwareFragment")]
     public class HardwareFragment : TabbedEditableFragmentBase<CompanyDeviceSettings, HardwareViewModel>
     {

@@ -19,7 +19,7 @@ using Pohoda.Droid.Widgets;
 namespace Pohoda.Droid.Views.Fragments.ItemTemplates
 {
     [MvxFragmentPresentation(ActivityHostViewModelType = typeof(RootViewModel),
-        FragmentContentId = Resource.Id.MainViewPager)]
+        FragmentContentId = Resource.Id.content_frame)]
     [Register("pohoda.droid.views.fragments.itemtemplates.ItemTemplateListFragment")]
     public class ItemTemplateListFragment : FilterableListFragment<ItemTemplate, ItemTemplateListViewModel,
         ItemTemplateAgendaFilterModel>

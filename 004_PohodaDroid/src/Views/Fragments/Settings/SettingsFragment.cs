@@ -17,7 +17,7 @@ namespace Pohoda.Droid.Views.Fragments.Settings
 {
     [MvxFragmentPresentation(
         ActivityHostViewModelType = typeof(RootViewModel),
-        FragmentContentId = Resource.Id.root_content_frame)]
+        FragmentContentId = Resource.Id.content_frame)]
     [Register("pohoda.droid.views.fragments.settings.SettingsFragment")]
     public class SettingsFragment
         : TabbedEditableFragmentBase<Company, SettingsViewModel>

@@ -10,11 +10,11 @@ using Pohoda.Core.ViewModels.Messaging;
 namespace Pohoda.Droid.Views.Fragments.Documents.CashTransaction
 {
     /// <summary>
-    /// Shown inside the contentFrame of the activity that hosts RootViewModel.
+    /// Shown inside the content_frame of the activity that hosts RootViewModel.
     /// </summary>
     [MvxFragmentPresentation(
         ActivityHostViewModelType = typeof(RootViewModel),
-        FragmentContentId = Resource.Id.contentFrame)]
+        FragmentContentId = Resource.Id.content_frame)]
     [Register("pohoda.droid.views.fragments.documents.cashtransaction.CashTransactionListFragment")]
     public class CashTransactionListFragment : DocumentListFragment<Core.DataModels.Documents.CashTransaction<CashTransactionItem>,
         CashTransactionItem,

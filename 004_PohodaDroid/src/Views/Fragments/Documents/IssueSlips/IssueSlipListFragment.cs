@@ -20,7 +20,7 @@ using Android.Runtime;
 /// Issue slip list. IsFilterable is not overridden, and the filter action opens a local status
 /// picker instead.
 /// </summary>
-[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.content_frame)]
 [Register("pohoda.droid.views.fragments.documents.issueslips.IssueSlipListFragment")]
 public class IssueSlipListFragment : DocumentListFragment<Core.DataModels.Documents.IssueSlip, Core.DataModels.DocumentItems.IssueSlipItem, IssueSlipListViewModel, Core.Filters.AgendaFilterModels.IssueSlipAgendaFilterModel>
 {

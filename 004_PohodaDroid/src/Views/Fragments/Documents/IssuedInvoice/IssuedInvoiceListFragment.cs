@@ -16,7 +16,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.IssuedInvoice
   /// concrete ones.
   /// </summary>
   [MvxFragmentPresentation(ActivityHostViewModelType = typeof(RootViewModel),
-    FragmentContentId = Resource.Id.frame_maincontent)]
+    FragmentContentId = Resource.Id.content_frame)]
   [Android.Runtime.Register("pohoda.droid.views.fragments.documents.issuedinvoice.IssuedInvoiceListFragment")]
   public class IssuedInvoiceListFragment : DocumentWithLiquidationListFragment<IssuedInvoiceBase<IssuedInvoiceItemBase>, IssuedInvoiceItemBase, IssuedInvoiceListViewModel, IssuedInvoiceLiquidationBase, IssuedInvoiceAgendaFilterModel>
   {

@@ -8,7 +8,7 @@ using Android.Runtime;
 /// <summary>
 /// Root-hosted list of issued offers, shown in the main content frame.
 /// </summary>
-[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.content_frame)]
 [Register("pohoda.droid.views.fragments.documents.issuedoffers.IssuedOfferListFragment")]
 public class IssuedOfferListFragment : DocumentListFragment<Core.DataModels.Documents.IssuedOffer, Core.DataModels.DocumentItems.IssuedOfferItem, IssuedOfferListViewModel, Core.Filters.AgendaFilterModels.IssuedOfferAgendaFilterModel>
 {

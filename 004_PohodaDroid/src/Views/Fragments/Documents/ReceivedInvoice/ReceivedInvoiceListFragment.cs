@@ -9,7 +9,7 @@ using Android.Runtime;
 /// Root-hosted received invoice list. The liquidation-aware list base adds settlement handling, and
 /// filtering uses ReceivedInvoiceAgendaFilterModel.
 /// </summary>
-[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.content_frame)]
 [Register("pohoda.droid.views.fragments.documents.receivedinvoice.ReceivedInvoiceListFragment")]
 public class ReceivedInvoiceListFragment : DocumentWithLiquidationListFragment<Core.DataModels.Documents.ReceivedInvoice, Core.DataModels.DocumentItems.ReceivedInvoiceItem, ReceivedInvoiceListViewModel, Core.DataModels.Liquidations.ReceivedInvoiceLiquidation, Core.Filters.AgendaFilterModels.ReceivedInvoiceAgendaFilterModel>
 {

@@ -8,7 +8,7 @@ using Android.Runtime;
 /// <summary>
 /// Root-hosted list of received orders, shown in the main content frame.
 /// </summary>
-[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.content_frame)]
 [Register("pohoda.droid.views.fragments.documents.receivedorders.ReceivedOrderListFragment")]
 public class ReceivedOrderListFragment : DocumentListFragment<Core.DataModels.Documents.ReceivedOrder, Core.DataModels.DocumentItems.ReceivedOrderItem, ReceivedOrderListViewModel, Core.Filters.AgendaFilterModels.ReceivedOrderAgendaFilterModel>
 {

@@ -10,7 +10,7 @@ using Android.Runtime;
 /// <summary>
 /// Shown in the root view model's content frame, so it replaces whatever list is currently there.
 /// </summary>
-[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.frame_content)]
+[MvxFragmentPresentation(typeof(RootViewModel), Resource.Id.content_frame)]
 [Register("pohoda.droid.views.fragments.documents.salevoucher.SaleVoucherListFragment")]
 public class SaleVoucherListFragment : DocumentListFragment<Core.DataModels.Documents.SaleVoucher, Core.DataModels.DocumentItems.SaleVoucherItem, SaleVoucherListViewModel, Core.Filters.AgendaFilterModels.SaleVoucherAgendaFilterModel>
 {
