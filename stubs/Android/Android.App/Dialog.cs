@@ -144,13 +144,26 @@ namespace Android.App
 
         public void SetButton(DialogButtonType whichButton, string text, EventHandler<DialogClickEventArgs> handler) => buttons[whichButton] = (text, handler);
 
+        readonly Dictionary<DialogButtonType, Button> buttonViews = new Dictionary<DialogButtonType, Button>();
+
+        /// <summary>The button's one view; a tap on it runs its default (handler, then close) unless a Click handler was added, which replaces it.</summary>
         public Button GetButton(int whichButton)
         {
             if (!buttons.TryGetValue((DialogButtonType)whichButton, out var button))
                 return null;
-            var view = new Button(Context) { Text = button.Text };
-            view.Click += (s, e) => PerformButtonClick((DialogButtonType)whichButton);
+            if (!buttonViews.TryGetValue((DialogButtonType)whichButton, out var view))
+            {
+                buttonViews[(DialogButtonType)whichButton] = view = new Button(Context) { Text = button.Text };
+                view.SetOnClickListener(new DefaultButtonClick(() => { if (!view.HasClickHandlers) PerformButtonClick((DialogButtonType)whichButton); }));
+            }
             return view;
+        }
+
+        class DefaultButtonClick : Java.Lang.Object, View.IOnClickListener
+        {
+            readonly Action click;
+            public DefaultButtonClick(Action click) { this.click = click; }
+            public void OnClick(View v) => click();
         }
 
         /// <summary>As a tap on the button: its handler runs and the dialog closes.</summary>

@@ -60,6 +60,7 @@ namespace Android.Views
         IOnClickListener clickListener;
 
         public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+        internal bool HasClickHandlers => Click != null;
 
         /// <summary>As a tap on the view: its click listener and Click handlers run.</summary>
         public virtual bool PerformClick()

@@ -230,7 +230,7 @@ namespace Enterprise.Tests.Phone
             return dialog;
         }
 
-        public void Answer(DialogButtonType button) => Dialog().PerformButtonClick(button);
+        public void Answer(DialogButtonType button) => Dialog().GetButton((int)button).PerformClick();
 
         public void Until(Func<bool> condition, string what)
         {
