@@ -452,7 +452,25 @@ namespace CompanyServer
                 });
             }
             SumUp(cash);
+            cash["TotalPriceInForeignCurrency"] = cash["TotalPriceWithVAT"].DeepClone(); // the home currency's total, which the list shows
             return Ok(cash);
+        }
+
+        /// <summary>The payments that a saved cash transaction's items make of the documents they name (an item's Guid is its payment's); those of its items gone, or of it deleted (cash null), go.</summary>
+        private void LiquidateBy(CompanyData company, Guid cashTransaction, JsonObject cash, DateTimeOffset time)
+        {
+            var items = cash == null ? new List<JsonObject>() : Items(cash).ToList();
+            foreach (var (list, liquidations, link) in Payable.Values)
+            {
+                foreach (var gone in company[liquidations].Records.Where(x => Json.Guid(x.Data["CashTransactionGuid"]) == cashTransaction && !items.Any(i => Json.Guid(i["Guid"]) == x.Guid)).ToList())
+                    store.Delete(company[liquidations], gone.Guid, time);
+                foreach (var item in items.Where(i => Json.Guid(i[link]) is Guid document && company[list].Find(document) != null))
+                    store.Put(company[liquidations], new JsonObject
+                    {
+                        ["Guid"] = item["Guid"]?.DeepClone(), ["CompanyGuid"] = company.Guid.ToString(), ["InvoiceGuid"] = item[link].DeepClone(), ["Date"] = cash["Date"]?.DeepClone(),
+                        ["Amount"] = Total(item), ["AmountInForeignCurrency"] = Total(item), ["CashTransactionGuid"] = cashTransaction.ToString(), ["CashTransactionDocumentNumber"] = cash["DocumentNumber"]?.DeepClone(),
+                    }, time);
+            }
         }
     }
 }

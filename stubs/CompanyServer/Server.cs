@@ -562,11 +562,15 @@ namespace CompanyServer
                     var entity = request.Body as JsonObject ?? throw new ApiError(400, "The request is invalid.");
                     var stored = store.Put(collection, entity, request.Time).Data.DeepClone();
                     UpdateSources(request.Company, name, request.Time);
+                    if (name == "CashTransaction")
+                        LiquidateBy(request.Company, Json.Guid(stored["Guid"]).Value, (JsonObject)stored, request.Time);
                     return Ok(stored);
                 case "X":
                     if (!store.Delete(collection, guid.Value, request.Time))
                         throw NotFound();
                     UpdateSources(request.Company, name, request.Time);
+                    if (name == "CashTransaction")
+                        LiquidateBy(request.Company, guid.Value, null, request.Time);
                     return Ok(null);
                 default:
                     var guids = request.BodyObject["EntityGuidList"]?.AsArray().Select(g => Json.Guid(g)).ToHashSet() ?? new HashSet<Guid?>();

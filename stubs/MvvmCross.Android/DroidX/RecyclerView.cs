@@ -116,10 +116,16 @@ namespace MvvmCross.DroidX.RecyclerView
         public ICommand ItemClick { get; set; }
         public ICommand ItemLongClick { get; set; }
 
+        /// <summary>A new template redisplays the rows (on a phone they are made at layout, after the view has set its template).</summary>
         public int ItemTemplateId
         {
             get => ItemTemplateSelector.ItemTemplateId;
-            set => ItemTemplateSelector.ItemTemplateId = value;
+            set
+            {
+                ItemTemplateSelector.ItemTemplateId = value;
+                if (itemsSource != null)
+                    NotifyDataSetChanged();
+            }
         }
 
         public virtual IEnumerable ItemsSource

@@ -6,12 +6,14 @@ using Android.Views;
 using Android.Widget;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
+using Pohoda.Core.ViewModels.Documents.CashTransactions;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoiceCorrectiveTaxDocument;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
 using Pohoda.Droid.Views.Documents;
 using Pohoda.Droid.Views.Filters;
+using Pohoda.Droid.Views.Fragments.Documents.CashTransaction;
 using Pohoda.Droid.Views.Pickers;
 using Xunit;
 
@@ -187,6 +189,33 @@ namespace Enterprise.Tests.Jobs
             OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
             Assert.DoesNotContain(SharedStrings.ListItemActionPay, OrderJobTests.Actions(Phone));
             PopupMenu.Showing.Last().Dismiss();
+        }
+
+        /// <summary>The receipts listed: a row's number, partner and amount.</summary>
+        private string[] Receipts()
+        {
+            var rows = Phone.In<CashTransactionListFragment, ViewGroup>(Resource.Id.list);
+            return Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt).Select(row => string.Join(" ", new[] { Resource.Id.documentNumberTextView, Resource.Id.documentPartnerTextView, Resource.Id.documentPriceTextView }.Select(id => row.FindViewById<TextView>(id).Text))).ToArray();
+        }
+
+        [Fact]
+        public void AnIssuedInvoicePaidInPartWithAReceiptFromItsPayActionListsTheReceiptWithItsAmountAndThePayment()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            var number = OrderJobTests.CreateDocument<IssuedInvoiceViewModel, IssuedInvoiceActivity, IssuedInvoiceItemActivity>(Phone, "Delta Doprava s.r.o.", "Přeprava zboží", "1", "1000");
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
+            Phone.TapMenu(SharedStrings.ListItemActionPay);
+            Phone.Dialog().PerformItemClick(1); // with a cash transaction (the first choice: a standalone payment)
+            Phone.Type(Resource.Id.dialog_pay_amount_to_pay, "400");
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => Phone.Message == SharedStrings.CTPayFinished, "the payment's message");
+
+            OpenInvoice(number);
+            Phone.TapText(SharedStrings.DocLiquidationsTitle);
+            Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { System.DateTime.Today.ToShortDateString() + " " + Price(400m) }), "the payment listed");
+            Phone.Back();
+            OrderJobTests.OpenList<CashTransactionListViewModel>(program, SharedStrings.InvoicePDList);
+            Phone.Until(() => Receipts().Any(row => Regex.IsMatch(row, "^PP[0-9]{6} Delta Doprava s.r.o. 400$")), "the receipt listed with its amount");
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
     public class
         ExpenseCashTransactionService : CashTransactionServiceBase<ExpenseCashTransaction,
             ExpenseCashTransactionItem, ExpenseCashTransactionItemRepository,
-            ExpenseCashTransactionRepository>
+            ExpenseCashTransactionRepository>, ICashTransactionService<ExpenseCashTransaction, ExpenseCashTransactionItem>
     {
         /// <summary>
         /// Expense cash documents count as received documents.

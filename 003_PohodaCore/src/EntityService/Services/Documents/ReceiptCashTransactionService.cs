@@ -13,7 +13,7 @@ using Pohoda.Core.Filters.AgendaFilterModels;
 
 namespace Pohoda.Core.EntityService.Services.Documents
 {
-    public class ReceiptCashTransactionService : CashTransactionServiceBase<ReceiptCashTransaction, ReceiptCashTransactionItem, ReceiptCashTransactionItemRepository, ReceiptCashTransactionRepository>
+    public class ReceiptCashTransactionService : CashTransactionServiceBase<ReceiptCashTransaction, ReceiptCashTransactionItem, ReceiptCashTransactionItemRepository, ReceiptCashTransactionRepository>, ICashTransactionService<ReceiptCashTransaction, ReceiptCashTransactionItem>
     {
         public Task<bool> IsCashTransactionWithLiquidationAsync(Guid cashTransactionGuid, CancellationToken token = default)
         {
