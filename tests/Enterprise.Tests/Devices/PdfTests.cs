@@ -54,6 +54,12 @@ namespace Enterprise.Tests.Devices
             DeviceScreens.OpenServersInvoice(Phone); // paid by transfer to the company's bank account
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
+            Phone.TapMenu(Resource.Id.action_edit_mode); // its variable symbol typed on its payment tab (and the text that saving asks for)
+            Phone.Type(Resource.Id.DocText, "Fakturujeme vám dodané zboží:");
+            Phone.TapText(SharedStrings.TabPayment);
+            Phone.Type(Resource.Id.variableSymbol, "20260002");
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Jobs.OrderJobTests.Saved(Phone);
 
             var had = DeviceApps.Receptions.Count;
             Phone.TapMenu(SharedStrings.ListItemActionShare);
@@ -75,6 +81,7 @@ namespace Enterprise.Tests.Devices
                 Assert.StartsWith("SPD*1.0*", qrCode);
                 Assert.Contains("*ACC:CZ6520100000002001234567+FIOBCZPPXXX*AM:2557.70*CC:CZK*", qrCode);
                 Assert.Contains("ID:" + number, qrCode);
+                Assert.Contains("*X-VS:20260002*", qrCode + "*");
             }
 
             Phone.TapMenu(SharedStrings.ListItemActionPrintReceipt);
