@@ -81,6 +81,7 @@ namespace Enterprise.Tests.Jobs
             Phone.Tap(Resource.Id.fab);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Shown<IssuedInvoiceViewModel>();
+            Phone.Until(() => Phone.Text(Resource.Id.documentNumberTextView) != "", "the new invoice's number"); // shown once its series answers
             var next = Phone.Text(Resource.Id.documentNumberTextView); // the series' next number: past the listed ones (other tests may have used some since the list was loaded)
             Assert.Matches("^FV[0-9]{6}$", next);
             Assert.True(int.Parse(next.Substring(2)) > last, next + " follows FV" + last.ToString("000000"));
