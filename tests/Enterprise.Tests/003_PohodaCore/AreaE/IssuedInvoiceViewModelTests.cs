@@ -76,7 +76,7 @@ namespace Enterprise.Tests.Core.AreaE
             await copying;
             program.Phone.Tap(Pohoda.Droid.Resource.Id.snackbar_action); // the finished message's button opens the copy
             IssuedInvoiceViewModel copy = null;
-            program.Phone.Until(() => (copy = StartedProgram.Shown<IssuedInvoiceViewModel>()) != invoice, "the copy shown");
+            program.Phone.Until(() => (copy = StartedProgram.Shown<IssuedInvoiceViewModel>()) != null && copy != invoice && copy.Data != null, "the copy shown");
 
             Assert.NotEqual(invoice.Data.Guid, copy.Data.Guid);
             Assert.NotEqual(invoice.Data.DocumentNumber, copy.Data.DocumentNumber);
