@@ -1,6 +1,6 @@
-// Stand-in for Mono.Android's Android.Provider.Settings.Secure: the device's secure settings. The
-// device is this machine, so its Android id is the first 16 hex digits of the machine id
-// (/etc/machine-id); without one there is none (null).
+// Stand-in for Mono.Android's Android.Provider.Settings.Secure: the device's secure settings. Android
+// gives an app its Android id per install: 16 hex digits made at random the first time the app asks,
+// kept in the app's data folder (HOME, its files folder), so each data folder is a phone of its own.
 using Android.Content;
 using Android.Runtime;
 
@@ -16,10 +16,12 @@ namespace Android.Provider
 
             public static string GetString(ContentResolver resolver, string name)
             {
-                if (name != AndroidId || !System.IO.File.Exists("/etc/machine-id"))
+                if (name != AndroidId)
                     return null;
-                var machineId = System.IO.File.ReadAllText("/etc/machine-id").Trim();
-                return machineId.Length < 16 ? null : machineId.Substring(0, 16);
+                var file = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), "android_id");
+                if (!System.IO.File.Exists(file))
+                    System.IO.File.WriteAllText(file, System.Guid.NewGuid().ToString("N").Substring(0, 16));
+                return System.IO.File.ReadAllText(file);
             }
         }
     }

@@ -48,7 +48,7 @@ namespace Enterprise.Tests.Settings
                 .Select(device => (string)device["InstallationGuid"]).ToArray();
 
         [Fact]
-        public void TheSeriesOfTheUsersOtherPhoneMoveToThisPhoneWhenTheCompanyOpensHereTheFirstTime()
+        public void TheSeriesOfTheUsersOtherPhoneMoveToThisPhoneWhenTheCompanyOpensHereTheFirstTimeAndHerNextPhoneIsOfferedThem()
         {
             using var otherPhone = OtherPhoneOf("eva@novak.example", "eva-heslo");
             otherPhone.PutAsJsonAsync("numericalserie/nextdocumentnumber", new JsonObject { ["NumericalSerieDocumentGuid"] = InvoiceSeries, ["NextDocumentNumber"] = 1 }).Result.EnsureSuccessStatusCode();
@@ -77,6 +77,17 @@ namespace Enterprise.Tests.Settings
             var devices = DevicesSeenBy(otherPhone);
             Assert.DoesNotContain(OtherPhone, devices);
             Assert.Single(devices);
+
+            // her next phone, the program started beside this one with a data folder of its own, is offered the series that this one now numbers from
+            System.IO.Directory.Delete(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data"), true);
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+            foreach (var argument in new[] { System.IO.Path.Combine(System.AppContext.BaseDirectory, "AndroidHost.dll"), program.Server.ApiUrl, "eva@novak.example", "eva-heslo" })
+                start.ArgumentList.Add(argument);
+            using var nextPhone = System.Diagnostics.Process.Start(start);
+            string line;
+            while ((line = nextPhone.StandardOutput.ReadLine()) != null && !line.StartsWith("shown: " + typeof(NumericalSeriesAdministrationActivity).FullName) && !line.StartsWith("company:")) { }
+            nextPhone.Kill(true);
+            Assert.StartsWith("shown: " + typeof(NumericalSeriesAdministrationActivity).FullName, line);
             program.LoginScreen();
             program.OpenCompany();
         }
