@@ -112,7 +112,15 @@ namespace CompanyServer
                 return Ok(refund);
             });
 
-            routes["GET advanceinvoicetaxdocument/concept"] = (Access.Company, q => Ok(TaxDocument(q, Find(q, "AdvanceInvoice", q.Q("Guid")), null)));
+            routes["GET advanceinvoicetaxdocument/concept"] = (Access.Company, q =>
+            {
+                // For what is paid of the advance invoice and no tax document covers yet.
+                var advance = Find(q, "AdvanceInvoice", q.Q("Guid"));
+                var guid = Json.Guid(advance["Guid"]);
+                var amount = Paid(q.Company, "AdvanceInvoiceLiquidation", guid.Value) - q.Company["AdvanceInvoiceTaxDocument"].Records
+                    .Where(x => Json.Guid(x.Data["AdvanceInvoiceGuid"]) == guid).Sum(x => Json.Number(x.Data["TotalPriceWithVAT"]));
+                return amount > 0 ? Ok(TaxDocument(q, advance, amount)) : throw new ApiError(400, "Each payment of the advance invoice has its tax document already.");
+            });
             routes["GET advanceinvoicetaxdocument/createfromcashtransaction/{id}"] = (Access.Company, q => Ok(new JsonObject
             {
                 ["AdvanceInvoiceTaxDocuments"] = Array(Find(q, "CashTransaction", q.Id)["Items"].AsArray().OfType<JsonObject>()
@@ -347,7 +355,7 @@ namespace CompanyServer
         }
 
         /// <summary>
-        /// An advance invoice tax document of the advance invoice: its items, scaled to the amount when one is given; the server
+        /// An advance invoice tax document of the advance invoice: its items, their prices scaled to the amount when one is given; the server
         /// numbers it, as only the server makes them: the next number of the series, which moves on.
         /// </summary>
         private JsonObject TaxDocument(Request q, JsonObject advance, decimal? amount)
@@ -360,7 +368,7 @@ namespace CompanyServer
             if (amount != null && total != 0)
             {
                 foreach (var item in Items(document))
-                    foreach (var field in new[] { "Quantity", "Price", "PriceVAT" })
+                    foreach (var field in new[] { "UnitPrice", "Price", "PriceVAT", "UnitPriceInForeignCurrency", "PriceInForeignCurrency", "PriceVatInForeignCurrency" }.Where(item.ContainsKey))
                         item[field] = Math.Round(Json.Number(item[field]) * amount.Value / total, 2);
                 SumUp(document);
             }

@@ -32,10 +32,11 @@ namespace Enterprise.Tests.Jobs
         public void AnAdvanceInvoiceIsSavedItsPaymentMakesItsTaxDocumentAndAnIssuedInvoiceDeductsIt()
         {
             OrderJobTests.OpenList<AdvanceInvoiceListViewModel>(program, SharedStrings.AdvanceInvoiceTitle);
+            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list).Contains("ZF000001 Alfa Servis s.r.o. 5000"), "the server's advance invoice listed with its total");
             var advanceNumber = OrderJobTests.CreateDocument<AdvanceInvoiceViewModel, AdvanceInvoiceActivity, AdvanceInvoiceItemActivity>(Phone, Customer, "Záloha na montáž", "1", "5000");
             Assert.Matches("^ZF\\d{6}$", advanceNumber);
 
-            // Opened from its list and paid, the switch making its tax document on: the tax document opens and is saved.
+            // Opened from its list and paid in part, the switch making its tax document on: the tax document for that part opens and is saved.
             int row = -1;
             Phone.Until(() => (row = OrderJobTests.Rows(Phone, Resource.Id.list).FindIndex(text => text.StartsWith(advanceNumber + " " + Customer))) >= 0, "the advance invoice listed");
             Phone.Pick(Resource.Id.list, row);
@@ -46,6 +47,7 @@ namespace Enterprise.Tests.Jobs
             Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
             Phone.Screen<AdvanceInvoiceLiquidationActivity>();
             Assert.Equal(6050m, decimal.Parse(Phone.Text(Resource.Id.amountInForeignCurrencyEditText), new System.Globalization.CultureInfo("cs-CZ")));
+            Phone.Type(Resource.Id.amountInForeignCurrencyEditText, "2000");
             Phone.Tap(Resource.Id.isAdvanceInvoiceTaxDocumentCreationEnabledSwitch);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Screen<AdvanceInvoiceTaxDocumentActivity>();
@@ -54,7 +56,7 @@ namespace Enterprise.Tests.Jobs
             OrderJobTests.Saved(Phone);
             var taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView);
             Assert.Matches("^ZD\\d{6}$", taxDocumentNumber);
-            Assert.Equal(6050m, taxDocument.Data.TotalPriceWithVAT);
+            Assert.Equal(2000m, taxDocument.Data.TotalPriceWithVAT);
             Phone.Back();
             Phone.Screen<AdvanceInvoiceLiquidationActivity>();
             Phone.Back();
@@ -95,7 +97,7 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_savetemplate);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).Any(text => text.Contains(advanceNumber)), "the deduction listed in the invoice");
-            Assert.Equal(-6050m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == advance.Data.Guid).TotalPriceWithVat);
+            Assert.Equal(-2000m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == advance.Data.Guid).TotalPriceWithVat);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             Assert.Matches("^FV\\d{6}$", Phone.Text(Resource.Id.documentNumberTextView));
