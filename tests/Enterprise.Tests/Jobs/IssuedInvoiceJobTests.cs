@@ -133,6 +133,7 @@ namespace Enterprise.Tests.Jobs
             Assert.Equal(new[] { "Kartou", "77001234" }, new[] { Resource.Id.paymentTypeSpinner, Resource.Id.variableSymbol }.Select(Phone.Text));
             Phone.Back();
             Phone.Screen<MainActivity>();
+            Phone.Shown<IssuedInvoiceListViewModel>(); // any synchronization has ended: the program deletes nothing while one runs (SyncDeleteItem)
 
             // Deleted from its row's action menu, asked first.
             var rows = Phone.View<ViewGroup>(Resource.Id.list);
