@@ -63,9 +63,10 @@ namespace Android.App
 
         public virtual void InvalidateOptionsMenu()
         {
-            if (optionsMenu != null)
+            var shown = optionsMenu != null;
+            optionsMenu = null; // before the rebuild is posted: called off the main thread, the rebuild could otherwise run first and be dropped
+            if (shown)
                 Android.OS.Looper.MainLooper.Post(() => { if (!IsFinishing && !IsDestroyed) optionsMenu ??= CreateOptionsMenu(); });
-            optionsMenu = null;
         }
 
         private protected virtual IMenu CreateOptionsMenu()

@@ -97,7 +97,7 @@ namespace Android.Views
         }
     }
 
-    internal sealed class MenuItem : Java.Lang.Object, IMenuItem
+    public sealed class MenuItem : Java.Lang.Object, IMenuItem
     {
         internal MenuItem(int itemId, string title)
         {
@@ -109,7 +109,8 @@ namespace Android.Views
         public string TitleFormatted { get; private set; }
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
-        internal int IconRes { get; private set; }
+        /// <summary>The icon that the toolbar shows for the item (its Icon on Android).</summary>
+        public int IconRes { get; private set; }
         internal IMenuItemOnMenuItemClickListener Listener { get; private set; }
 
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }

@@ -50,7 +50,7 @@ namespace Enterprise.Tests.Jobs
             Enumerable.Range(0, rows.ChildCount).Select(rows.GetChildAt).Single(row => row.FindViewById<TextView>(Resource.Id.documentNumberTextView).Text == invoice)
                 .FindViewById(Resource.Id.bn_more).PerformClick();
             Phone.TapMenu(action);
-            var document = Phone.Shown<TViewModel>();
+            Phone.Shown<TViewModel>();
             var opened = DateTime.UtcNow;
             Phone.TapText(SharedStrings.DocDetailItems);
             Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { "Káva zrnková 1 kg", "Hrnček porcelánový" }), "the invoice's items on the new document");
@@ -59,7 +59,7 @@ namespace Enterprise.Tests.Jobs
             Phone.TapText(SharedStrings.DocHeaderTitle);
             Phone.Type(Resource.Id.DocText, text);
             Phone.TapMenu(Resource.Id.action_edit_mode);
-            Phone.Until(() => !document.IsInEditMode && Phone.Activity.FindViewById(Resource.Id.fab_new).Visibility != ViewStates.Visible, "the document saved");
+            Phone.Saved();
             if (quantity != null)
             {
                 Phone.TapMenu(Resource.Id.action_edit_mode);
@@ -70,7 +70,7 @@ namespace Enterprise.Tests.Jobs
                 Phone.TapMenu(Resource.Id.action_edit_mode);
                 Phone.Screen<Pohoda.Droid.Views.Documents.IssuedInvoiceCreditNoteActivity>();
                 Phone.TapMenu(Resource.Id.action_edit_mode);
-                Phone.Until(() => !document.IsInEditMode, "the document saved again");
+                Phone.Saved();
             }
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var left = opened.AddSeconds(1.5) - DateTime.UtcNow; // left after the program's check

@@ -162,11 +162,11 @@ namespace Enterprise.Tests.Jobs
         private void Pay(string amount = null)
         {
             Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
-            var payment = Phone.Shown<IssuedInvoiceLiquidationViewModel>();
+            Phone.Shown<IssuedInvoiceLiquidationViewModel>();
             if (amount != null)
                 Phone.Type(Resource.Id.amountInForeignCurrencyEditText, amount);
             Phone.TapMenu(Resource.Id.action_edit_mode);
-            Phone.Until(() => !payment.IsInEditMode, "the payment saved");
+            Phone.Saved();
             Phone.Back();
             Phone.Screen<IssuedInvoiceActivity>();
         }

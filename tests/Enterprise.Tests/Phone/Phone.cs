@@ -179,6 +179,9 @@ namespace Enterprise.Tests.Phone
             }
         }
 
+        /// <summary>Waits until the toolbar shows the saved screen's edit icon, the save icon gone, as a user sees a save end.</summary>
+        public void Saved() => Until(() => (Activity?.OptionsMenu.FindItem(Resource.Id.action_edit_mode) as MenuItem)?.IconRes == Resource.Drawable.ic_edit_white_24dp, "the saved screen's edit icon");
+
         public void TapMenu(int id) => TapMenu(item => item.ItemId == id, "menu item " + id);
 
         public void TapMenu(string title) => TapMenu(item => item.TitleFormatted == title, "menu item \"" + title + "\"");
