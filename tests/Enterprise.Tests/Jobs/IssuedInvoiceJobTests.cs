@@ -193,6 +193,27 @@ namespace Enterprise.Tests.Jobs
             PopupMenu.Showing.Last().Dismiss();
         }
 
+        [Fact]
+        public void AnInvoicePaidOnTheUsersOtherPhoneListsItsPaymentsHereAfterASynchronization()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            var number = OrderJobTests.CreateDocument<IssuedInvoiceViewModel, IssuedInvoiceActivity, IssuedInvoiceItemActivity>(Phone, "Delta Doprava s.r.o.", "Přeprava zboží", "1", "1000");
+            var otherPhone = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company); // the same user on her other phone, which sends its two payments to the server
+            System.Text.Json.Nodes.JsonNode invoice = null;
+            Phone.Until(() => (invoice = otherPhone.Send(System.Net.Http.HttpMethod.Get, "issuedinvoice").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == number)) != null, "the invoice on the server");
+            foreach (var amount in new[] { 500, 710 })
+                otherPhone.Send(System.Net.Http.HttpMethod.Put, "liquidation", System.Text.Json.Nodes.JsonNode.Parse("{\"Guid\":\"" + System.Guid.NewGuid() + "\",\"InvoiceGuid\":\"" + invoice["Guid"]
+                    + "\",\"Date\":\"" + System.DateTime.Today.ToString("s") + "\",\"Amount\":" + amount + ",\"AmountInForeignCurrency\":" + amount + ",\"LiquidationOrigin\":\"ZAKLADNI_DOKLAD\"}"));
+
+            Phone.Synchronize();
+            OpenInvoice(number);
+            Phone.TapText(SharedStrings.DocLiquidationsTitle);
+            var today = System.DateTime.Today.ToShortDateString();
+            Phone.Until(() => Rows(Resource.Id.recyclerView).OrderBy(row => row).SequenceEqual(new[] { today + " " + Price(500m), today + " " + Price(710m) }), "both payments listed with their dates and amounts");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
+        }
+
         /// <summary>The receipts listed: a row's number, partner and amount.</summary>
         private string[] Receipts()
         {
