@@ -2,7 +2,7 @@
 // TextInputEditText, FloatingActionButton, Snackbar, NavigationView, MaterialAlertDialogBuilder):
 // tabs are kept and selected, a pager's pages get their tabs; a snackbar shown lies at the end of its
 // anchor's root view (its text in "snackbar_text" and its action in "snackbar_action", as Material's
-// layout has them) until dismissed;
+// layout has them) until its duration ends, it is dismissed or another is shown;
 // nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -234,17 +234,30 @@ namespace Google.Android.Material.Snackbar
         public string ActionText { get; private set; }
         Action<View> clickHandler;
 
+        static Snackbar shown;
+        object turn;
+
+        /// <summary>One bar shows at a time (a new one replaces it); it goes after its duration (short 2 s, long 3.5 s, else the ms given) unless indefinite.</summary>
         public void Show()
         {
+            if (shown != this)
+                shown?.Dismiss();
             if (!IsShown && anchor.RootView is ViewGroup root)
                 root.AddView(View);
             IsShown = true;
+            shown = this;
+            var mine = turn = new object();
+            if (Duration != LengthIndefinite)
+                new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).PostDelayed(() => { if (turn == mine) Dismiss(); }, Duration == LengthShort ? 2000 : Duration == LengthLong ? 3500 : Duration);
         }
 
         public void Dismiss()
         {
             View.Parent?.RemoveView(View);
             IsShown = false;
+            turn = null;
+            if (shown == this)
+                shown = null;
         }
 
         /// <summary>As a tap on the action: its handler runs and the bar closes.</summary>

@@ -56,7 +56,10 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_edit_mode);
 
             Phone.Until(() => Phone.Message == SharedStrings.DocItemsValidationError, "the program's message");
+            var seen = System.DateTime.UtcNow;
             Assert.True(voucher.IsInEditMode);
+            Phone.Until(() => Phone.Message == null, "the message gone after its time");
+            Assert.True(System.DateTime.UtcNow - seen > System.TimeSpan.FromSeconds(2), "The message went at once."); // a long one: about 3.5 s
             var refused = voucher.Data.DocumentNumber;
             Phone.Back();
             Phone.Answer(DialogButtonType.Positive);
