@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.App.Activity and ContextThemeWrapper: the lifecycle methods
-// that ActivityHost and Instrumentation drive as Android does, the content view inflated from the
+// that ActivityHost and Instrumentation drive as Android does (paused while another activity comes in
+// front, stopped once it is covered, restarted when it is brought back), the content view inflated from the
 // app's own layout resources, starting other activities (for a result).
 using System;
 using Android.Content;
@@ -40,10 +41,17 @@ namespace Android.App
         public Intent ResultData { get; private set; }
         internal Activity CallingActivity { get; set; }
         internal int? RequestCode { get; set; }
+        internal bool IsStarted { get; set; }
+        internal bool IsResumed { get; set; }
+        /// <summary>Started once and stopped since (a fragment added now waits for the restart).</summary>
+        internal bool IsStopped { get; set; }
 
         protected internal virtual void OnCreate(Bundle savedInstanceState) { }
+        protected internal virtual void OnRestart() { }
         protected internal virtual void OnStart() { }
         protected internal virtual void OnResume() { }
+        protected internal virtual void OnPostResume() { }
+        protected internal virtual void OnNewIntent(Intent intent) { }
         protected internal virtual void OnPause() { }
         protected internal virtual void OnStop() { }
         protected internal virtual void OnDestroy() { }

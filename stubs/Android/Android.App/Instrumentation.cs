@@ -20,8 +20,12 @@ namespace Android.App
             Each(c => c.OnActivityCreated(activity, icicle));
         }
 
+        public virtual void CallActivityOnRestart(Activity activity) => activity.OnRestart();
+
         public virtual void CallActivityOnStart(Activity activity)
         {
+            activity.IsStopped = false;
+            activity.IsStarted = true;
             activity.OnStart();
             Each(c => c.OnActivityStarted(activity));
         }
@@ -29,20 +33,27 @@ namespace Android.App
         public virtual void CallActivityOnResume(Activity activity)
         {
             activity.OnResume();
+            activity.IsResumed = true;
             Each(c => c.OnActivityResumed(activity));
+            activity.OnPostResume();
         }
 
         public virtual void CallActivityOnPause(Activity activity)
         {
+            activity.IsResumed = false;
             activity.OnPause();
             Each(c => c.OnActivityPaused(activity));
         }
 
         public virtual void CallActivityOnStop(Activity activity)
         {
+            activity.IsStarted = false;
             activity.OnStop();
+            activity.IsStopped = true;
             Each(c => c.OnActivityStopped(activity));
         }
+
+        public virtual void CallActivityOnNewIntent(Activity activity, Android.Content.Intent intent) => activity.OnNewIntent(intent);
 
         public virtual void CallActivityOnDestroy(Activity activity)
         {

@@ -283,14 +283,14 @@ namespace Android.Widget
 
         public virtual int SelectedItemPosition { get; private set; } = InvalidPosition;
 
-        /// <summary>A selection made on the data changed, that the next layout reports (InvalidPosition for none).</summary>
-        int reportedOnLayout = InvalidPosition;
+        /// <summary>A selection made on the data changed, that the next layout reports (null for none).</summary>
+        int? reportedOnLayout;
 
         public virtual void SetSelection(int position)
         {
             if (position == SelectedItemPosition && position != reportedOnLayout)
                 return;
-            reportedOnLayout = InvalidPosition;
+            reportedOnLayout = null;
             SelectedItemPosition = position;
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
         }
@@ -304,7 +304,8 @@ namespace Android.Widget
         {
             if (position == SelectedItemPosition)
                 return;
-            SelectedItemPosition = reportedOnLayout = position;
+            SelectedItemPosition = position;
+            reportedOnLayout = position;
             PostDelayed(() =>
             {
                 if (reportedOnLayout == position)

@@ -1,8 +1,10 @@
 // Stand-in for AndroidX.Fragment (Fragment, DialogFragment, FragmentActivity, FragmentManager,
 // FragmentTransaction, FragmentFactory) and AndroidX.Activity's ComponentActivity: a committed
 // transaction runs each fragment's lifecycle (attach, create, create its view into the container
-// view found by id, start, resume), as AndroidX does when the activity is running; removing one
-// runs it back down. The back stack pops the last transaction added to it.
+// view found by id, start, resume), as AndroidX does when the activity is running (while it is
+// stopped, up to its view); removing one runs it back down. The fragments added (their child
+// fragments too) pause and stop with their activity, and start and resume with it again.
+// The back stack pops the last transaction added to it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,6 +65,30 @@ namespace AndroidX.Fragment.App
         private protected override bool OptionsItemSelected(IMenuItem item) =>
             base.OptionsItemSelected(item) || ShownFragments().Where(f => f.HasOptionsMenu && f.IsAdded).ToList().Any(f => f.OnOptionsItemSelected(item));
 
+        protected internal override void OnStart()
+        {
+            base.OnStart();
+            fragments?.Dispatch(f => f.DispatchStart());
+        }
+
+        protected internal override void OnPostResume()
+        {
+            base.OnPostResume();
+            fragments?.Dispatch(f => f.DispatchResume());
+        }
+
+        protected internal override void OnPause()
+        {
+            base.OnPause();
+            fragments?.Dispatch(f => f.DispatchPause());
+        }
+
+        protected internal override void OnStop()
+        {
+            base.OnStop();
+            fragments?.Dispatch(f => f.DispatchStop());
+        }
+
         protected internal override void OnDestroy()
         {
             fragments?.RemoveAll();
@@ -86,6 +112,7 @@ namespace AndroidX.Fragment.App
         public int Id { get; internal set; }
         public bool IsAdded => ParentFragmentManager != null;
         public bool IsResumed { get; private set; }
+        bool isStarted;
         public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         public bool UserVisibleHint { get; set; } = true;
         public bool RetainInstance { get; set; }
@@ -151,9 +178,49 @@ namespace AndroidX.Fragment.App
                 OnViewCreated(View, null);
             }
             OnActivityCreated(null);
+            if (activity?.IsStopped == true)
+                return; // started and resumed with its activity
             OnStart();
+            isStarted = true;
             OnResume();
             IsResumed = true;
+        }
+
+        internal void DispatchStart()
+        {
+            if (!isStarted)
+            {
+                OnStart();
+                isStarted = true;
+            }
+            children?.Dispatch(f => f.DispatchStart());
+        }
+
+        internal void DispatchResume()
+        {
+            if (isStarted && !IsResumed)
+            {
+                OnResume();
+                IsResumed = true;
+            }
+            children?.Dispatch(f => f.DispatchResume());
+        }
+
+        /// <summary>Its child fragments first, then itself.</summary>
+        internal void DispatchPause()
+        {
+            children?.Dispatch(f => f.DispatchPause());
+            if (IsResumed)
+                OnPause();
+            IsResumed = false;
+        }
+
+        internal void DispatchStop()
+        {
+            children?.Dispatch(f => f.DispatchStop());
+            if (isStarted)
+                OnStop();
+            isStarted = false;
         }
 
         /// <summary>Before the view is made (a dialog fragment makes its dialog then, as AndroidX does).</summary>
@@ -164,7 +231,9 @@ namespace AndroidX.Fragment.App
             if (IsResumed)
                 OnPause();
             IsResumed = false;
-            OnStop();
+            if (isStarted)
+                OnStop();
+            isStarted = false;
             children?.RemoveAll();
             if (View != null)
             {
@@ -304,6 +373,13 @@ namespace AndroidX.Fragment.App
         }
 
         internal void PushBackStack(List<Action> undo) => backStack.Push(undo);
+
+        /// <summary>The activity's lifecycle step, to each fragment added.</summary>
+        internal void Dispatch(Action<Fragment> step)
+        {
+            foreach (var fragment in added.ToList())
+                step(fragment);
+        }
     }
 
     [Register("androidx/fragment/app/FragmentTransaction", DoNotGenerateAcw = true)]

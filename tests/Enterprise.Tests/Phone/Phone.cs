@@ -3,13 +3,14 @@
 // Every job test drives the program through it.
 //   Start(dataFolder)          starts the program with its data folder there, as a new process; returns at the login screen
 //   Launch()                   taps the program's icon again (after it was closed), returns at the login screen
-//   Back()                     presses the back key on the activity in front (once the main thread has done its posted work)
+//   Back()                     presses the back key on the activity in front (once it is resumed and the main thread has done its posted work)
 //   Activity                   the activity in front
-//   Screen<TActivity>()        waits until an activity of that type is in front, and returns it
+//   Screen<TActivity>()        waits until an activity of that type is in front and resumed (a screen closed in front of it
+//                              brings it back a moment later), and returns it
 //   Shown<TViewModel>()        waits until a view (activity or shown fragment) of that view model is shown and its data
 //                              is loaded, and returns the view model
-//   View<TView>(id)            waits until the view with that Resource.Id is shown (the top dialog first, then the fragment
-//                              shown last, then the activity)
+//   View<TView>(id)            waits until the view with that Resource.Id is shown on the resumed activity in front (the top
+//                              dialog first, then the fragment shown last, then the activity)
 //   Type(id, text)             types the text into an edit text, in place of what it held
 //   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code);
 //                              a tap on a view that takes none lands on the view around it (a list row)
@@ -49,10 +50,14 @@ namespace Enterprise.Tests.Phone
 
         private Phone(string dataFolder) { DataFolder = dataFolder; }
 
+        private static ResumedActivities resumed;
+
         /// <summary>Starts the program as Android starts it in a new process, its data folder (HOME) there.</summary>
         public static Phone Start(string dataFolder)
         {
-            _ = Android.App.Application.Context; // the host's application sets its own HOME first
+            var application = (Android.App.Application)Android.App.Application.Context; // the host's application sets its own HOME first
+            if (resumed == null)
+                application.RegisterActivityLifecycleCallbacks(resumed = new ResumedActivities());
             Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", dataFolder);
             MvxIoCContainer.Reset();
@@ -68,17 +73,42 @@ namespace Enterprise.Tests.Phone
         /// <summary>The back key, once the main thread has done the work posted to it and the work that this posted (a change raised there makes the menu again).</summary>
         public void Back()
         {
+            Until(() => IsResumed(Activity), "the screen in front resumed");
+            Idle();
+            Activity.OnBackPressed();
+        }
+
+        private static void Idle()
+        {
             var idle = new ManualResetEventSlim();
             var main = new Android.OS.Handler(Android.OS.Looper.MainLooper);
             main.Post(() => main.Post(idle.Set));
             Assert.True(idle.Wait(Timeout), "The main thread stayed busy.");
-            Activity.OnBackPressed();
         }
 
         public TActivity Screen<TActivity>() where TActivity : Activity
         {
-            Until(() => Activity is TActivity, typeof(TActivity).Name + " in front");
+            Until(() => Activity is TActivity && IsResumed(Activity), typeof(TActivity).Name + " in front");
+            Idle(); // its fragments resumed after it
             return (TActivity)Activity;
+        }
+
+        private static bool IsResumed(Activity activity) => activity != null && resumed.Contains(activity);
+
+        /// <summary>The activities that Android has resumed and not paused since (only those take a person's taps).</summary>
+        private sealed class ResumedActivities : Java.Lang.Object, Android.App.Application.IActivityLifecycleCallbacks
+        {
+            private readonly HashSet<Activity> activities = new HashSet<Activity>();
+
+            public bool Contains(Activity activity) { lock (activities) return activities.Contains(activity); }
+
+            public void OnActivityResumed(Activity activity) { lock (activities) activities.Add(activity); }
+            public void OnActivityPaused(Activity activity) { lock (activities) activities.Remove(activity); }
+            public void OnActivityDestroyed(Activity activity) { lock (activities) activities.Remove(activity); }
+            public void OnActivityCreated(Activity activity, Android.OS.Bundle savedInstanceState) { }
+            public void OnActivityStarted(Activity activity) { }
+            public void OnActivityStopped(Activity activity) { }
+            public void OnActivitySaveInstanceState(Activity activity, Android.OS.Bundle outState) { }
         }
 
         public TViewModel Shown<TViewModel>() where TViewModel : class, IMvxViewModel
@@ -113,7 +143,7 @@ namespace Enterprise.Tests.Phone
         public TView View<TView>(int id) where TView : View
         {
             TView found = null;
-            Until(() => (found = Find(id) as TView) != null && IsShown(found), "view " + id + " shown");
+            Until(() => IsResumed(Activity) && (found = Find(id) as TView) != null && IsShown(found), "view " + id + " shown");
             return found;
         }
 
@@ -147,7 +177,7 @@ namespace Enterprise.Tests.Phone
         public void TapText(string text)
         {
             TextView found = null;
-            Until(() => (found = TextViews(Activity?.Window.DecorView).LastOrDefault(view => view.Text == text && IsShown(view))) != null, "\"" + text + "\" shown");
+            Until(() => IsResumed(Activity) && (found = TextViews(Activity?.Window.DecorView).LastOrDefault(view => view.Text == text && IsShown(view))) != null, "\"" + text + "\" shown");
             Tap(found);
         }
 
@@ -190,7 +220,7 @@ namespace Enterprise.Tests.Phone
         {
             PopupMenu popup = null;
             IMenuItem found = null;
-            Until(() => (found = MenuItems((popup = PopupMenu.Showing.LastOrDefault())?.Menu ?? Activity?.OptionsMenu).FirstOrDefault(item => item.IsVisible && matches(item))) != null, what + " shown");
+            Until(() => IsResumed(Activity) && (found = MenuItems((popup = PopupMenu.Showing.LastOrDefault())?.Menu ?? Activity?.OptionsMenu).FirstOrDefault(item => item.IsVisible && matches(item))) != null, what + " shown");
             Until(() => found.IsEnabled, what + " enabled");
             if (popup != null)
                 popup.PerformItemClick(found);

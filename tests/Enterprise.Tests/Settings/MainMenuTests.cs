@@ -59,8 +59,9 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<MenuItemsSettingsActivity>();
         }
 
+        /// <summary>The main menu brought back after the settings are saved shows the new order at once, and again after a restart.</summary>
         [Fact]
-        public void AnAgendaMovedUpInTheMainMenuSettingsStaysThereAfterTheProgramStartsAgain()
+        public void AnAgendaMovedUpInTheMainMenuSettingsShowsAtOnceAndStaysThereAfterTheProgramStartsAgain()
         {
             program.OpenCompany();
             var menu = MenuRows();
@@ -75,6 +76,7 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<AccountActivity>();
             program.Phone.Back();
             program.MainScreen();
+            program.Phone.Until(() => { var rows = MenuRows(); return System.Array.IndexOf(rows, SharedStrings.InvoicePRList) < System.Array.IndexOf(rows, SharedStrings.ReceivedOrderListTitle); }, "the moved agenda above in the main menu");
             program.Phone.Back(); // closes the drawer
             program.Phone.Back();
             program.Phone.Answer(DialogButtonType.Positive);
