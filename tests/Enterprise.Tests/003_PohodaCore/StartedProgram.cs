@@ -80,9 +80,10 @@ namespace Enterprise.Tests.Core
         /// <summary>The view model of the view shown in front, once its data is loaded (see <see cref="Tests.Phone.Phone.Shown{TViewModel}"/>).</summary>
         public static TViewModel Shown<TViewModel>() where TViewModel : class, MvvmCross.ViewModels.IMvxViewModel => current.Phone.Shown<TViewModel>();
 
-        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand), and waits until it has done its work (a question it asks fails the wait, with what the screen shows).</summary>
+        /// <summary>The user taps a button bound to the command (e.g. a screen's save button, MainFabCommand) on the screen in front once it shows (resumed), and waits until it has done its work (a question it asks fails the wait, with what the screen shows).</summary>
         public static async Task Tap(System.Windows.Input.ICommand command)
         {
+            current.Phone.Screen<Activity>();
             var running = ((MvvmCross.Commands.IMvxAsyncCommand)command).ExecuteAsync();
             current.Phone.Until(() => running.IsCompleted, "the tapped command to end");
             await running;
