@@ -62,10 +62,10 @@ namespace Enterprise.Tests.Jobs
         public void ATemplateWithItsPartnerAndItemsMakesANewInvoiceAndANewAdvanceInvoice()
         {
             OpenTemplate();
-            Phone.Until(() => Phone.Text(Resource.Id.documentTemplateNameText) == Template, "the template's name on its header");
-            Assert.Equal(new[] { "Fakturujeme vám měsíční servis kávovarů:", "CZK" }, new[] { Resource.Id.DocText, Resource.Id.currencyTextView }.Select(Phone.Text));
+            Phone.Until(() => new[] { Resource.Id.documentTemplateNameText, Resource.Id.DocText, Resource.Id.currencyTextView }.Select(Phone.Text).SequenceEqual(new[] { Template, "Fakturujeme vám měsíční servis kávovarů:", "CZK" }),
+                "the template's name, text and currency on its header"); // each shown once bound
             Phone.TapText(SharedStrings.TabPayment);
-            Assert.Equal(new[] { "Příkazem", "14" }, new[] { Resource.Id.paymentTypeTextView, Resource.Id.documentTemplateDateDueText }.Select(Phone.Text));
+            Phone.Until(() => new[] { Resource.Id.paymentTypeTextView, Resource.Id.documentTemplateDateDueText }.Select(Phone.Text).SequenceEqual(new[] { "Příkazem", "14" }), "the template's payment type and due days");
             Phone.TapText(SharedStrings.BusinessPartnerTitle);
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list_recycler).SequenceEqual(new[] { Partner }), "the template's partner");
             Phone.TapText(SharedStrings.DocDetailItems);
