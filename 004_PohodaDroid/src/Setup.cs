@@ -231,6 +231,7 @@ namespace Pohoda.Droid
         private void SetupCultureInfo()
         {
             CultureInfo.DefaultThreadCurrentCulture = this.DetermineCultureInfo(AppInfo.Instance.ApplicationLocale);
+            CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture;
             Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentCulture;
         }

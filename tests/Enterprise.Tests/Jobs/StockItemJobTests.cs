@@ -33,6 +33,9 @@ namespace Enterprise.Tests.Jobs
             return Phone.Shown<ItemTemplateListViewModel>();
         }
 
+        /// <summary>A price as the program shows it: two decimals in the app's culture and the home currency's shortcut.</summary>
+        private static string Price(decimal amount) => amount.ToString("N2", System.Globalization.CultureInfo.CurrentUICulture) + " " + SharedStrings.HomeCurrencyShortcut;
+
         private System.Collections.Generic.List<string> Listed() => OrderJobTests.Rows(Phone, Resource.Id.list);
 
         /// <summary>Types a price as a person does: the field emptied first, then the digits (its filter takes numbers only).</summary>
@@ -86,18 +89,20 @@ namespace Enterprise.Tests.Jobs
             TypePrice("150");
             Phone.Until(() => Phone.Text(Resource.Id.vatRateSpinner) == "21 %", "the company's VAT rate of issued documents");
             PickText(Resource.Id.vatRateSpinner, "12 %");
-            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == "168.00 " + SharedStrings.HomeCurrencyShortcut, "the price with VAT");
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(168m), "the price with VAT");
             SaveAndLeave(item);
             Phone.Until(() => Listed().Contains("Káva mletá 250 g KAVA02"), "the new item listed");
 
             Phone.TapText("Káva mletá 250 g");
             item = Phone.Shown<ItemTemplateViewModel>();
-            Phone.Until(() => Phone.Text(Resource.Id.vatRateSpinner) == "12 %" && Phone.Text(Resource.Id.totalPriceTextView) == "168.00 " + SharedStrings.HomeCurrencyShortcut, "the saved item's VAT and price");
+            Phone.Until(() => Phone.Text(Resource.Id.vatRateSpinner) == "12 %" && Phone.Text(Resource.Id.totalPriceTextView) == Price(168m), "the saved item's VAT and price");
+            Assert.Equal("168,00 Kč", Phone.Text(Resource.Id.totalPriceTextView)); // the Czech app's home currency
+            Assert.Equal(150m, decimal.Parse(Phone.Text(Resource.Id.PriceSaleTextView))); // its price, as typed or as currency without the shortcut
             SyncEnded();
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Until(() => item.IsInEditMode, "edit mode");
             TypePrice("200");
-            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == "224.00 " + SharedStrings.HomeCurrencyShortcut, "the new price with VAT");
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(224m), "the new price with VAT");
             SaveAndLeave(item);
 
             SyncEnded();

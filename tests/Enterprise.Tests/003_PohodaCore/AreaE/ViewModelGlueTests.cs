@@ -19,5 +19,23 @@ namespace Enterprise.Tests.PohodaCore.AreaE
             Assert.Equal(SharedStrings.AlrightSynchronizedToApi, Text(ItemSyncStatus.DELETED));
             Assert.Equal(SharedStrings.NotYetSynchronizedToApi, Text(ItemSyncStatus.NEW));
         }
+
+        [Theory]
+        [InlineData("cs-CZ")]
+        [InlineData("sk-SK")]
+        public void ASavedPriceIsShownInItsFieldAsCurrencyWithoutTheHomeCurrencysShortcut(string name)
+        {
+            var thread = System.Threading.Thread.CurrentThread;
+            var (culture, uiCulture) = (thread.CurrentCulture, thread.CurrentUICulture);
+            thread.CurrentCulture = thread.CurrentUICulture = CultureInfo.CreateSpecificCulture(name);
+            try
+            {
+                Assert.Equal("150,00", new PriceEditableValueConverter().Convert(150m, typeof(string), true, thread.CurrentUICulture));
+            }
+            finally
+            {
+                (thread.CurrentCulture, thread.CurrentUICulture) = (culture, uiCulture);
+            }
+        }
     }
 }
