@@ -67,14 +67,21 @@ namespace Android.App
         /// The options menu of the action bar as it shows now: made when first asked for, and again once invalidated (a menu
         /// that shows is made again on the main thread, as Android does before the next input).
         /// </summary>
-        public IMenu OptionsMenu => optionsMenu ??= CreateOptionsMenu();
+        public IMenu OptionsMenu { get { lock (menuTurn) return optionsMenu ??= CreateOptionsMenu(); } }
+
+        /// <summary>Held while the menu is made or dropped: one made from an earlier state is dropped only once it is done.</summary>
+        readonly object menuTurn = new object();
 
         public virtual void InvalidateOptionsMenu()
         {
-            var shown = optionsMenu != null;
-            optionsMenu = null; // before the rebuild is posted: called off the main thread, the rebuild could otherwise run first and be dropped
+            bool shown;
+            lock (menuTurn)
+            {
+                shown = optionsMenu != null;
+                optionsMenu = null; // before the rebuild is posted: called off the main thread, the rebuild could otherwise run first and be dropped
+            }
             if (shown)
-                Android.OS.Looper.MainLooper.Post(() => { if (!IsFinishing && !IsDestroyed) optionsMenu ??= CreateOptionsMenu(); });
+                Android.OS.Looper.MainLooper.Post(() => { if (!IsFinishing && !IsDestroyed) _ = OptionsMenu; });
         }
 
         private protected virtual IMenu CreateOptionsMenu()
