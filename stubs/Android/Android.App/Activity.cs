@@ -47,11 +47,9 @@ namespace Android.App
         internal bool IsStopped { get; set; }
 
         protected internal virtual void OnCreate(Bundle savedInstanceState) { }
-        protected internal virtual void OnRestart() { }
         protected internal virtual void OnStart() { }
         protected internal virtual void OnResume() { }
         protected internal virtual void OnPostResume() { }
-        protected internal virtual void OnNewIntent(Intent intent) { }
         protected internal virtual void OnPause() { }
         protected internal virtual void OnStop() { }
         protected internal virtual void OnDestroy() { }

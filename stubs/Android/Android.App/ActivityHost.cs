@@ -1,9 +1,9 @@
 // Part of the Android host stand-in: what Android's activity manager and system services do for
 // the app. An intent naming an activity type creates it and runs its lifecycle (create, start,
 // resume), the activity in front paused before and stopped after (finished if it keeps no history);
-// a single-top activity in front gets the intent instead. Finishing the activity in front pauses it,
-// then (on the main thread, after the work that finished it) brings back the one beneath it (restart,
-// start, resume), then stops and destroys it; its result goes to the activity that started it for a result. System
+// a single-top activity in front is not made again. Finishing the activity in front pauses it,
+// then (on the main thread, after the work that finished it) brings back the one beneath it (started again
+// if it was stopped, resumed), then stops and destroys it; its result goes to the activity that started it for a result. System
 // screens that need a person (the credential installer) answer "canceled", as no one is there; the
 // app chooser offers the device's share target (DeviceApps), which is picked. Broadcasts reach the receivers registered for their action.
 using System;
@@ -69,8 +69,7 @@ namespace Android.App
                 Instrumentation.CallActivityOnPause(front);
             if (front?.GetType() == type && Manifest(type)?.LaunchMode == Android.Content.PM.LaunchMode.SingleTop)
             {
-                // the activity in front gets the intent, and is not made again
-                Instrumentation.CallActivityOnNewIntent(front, intent);
+                // the activity in front gets the intent, and is not made again (the program handles no new intent)
                 if (paused)
                     Instrumentation.CallActivityOnResume(front);
                 return;
@@ -156,10 +155,7 @@ namespace Android.App
                     if (!beneath.IsFinishing && CurrentActivity == beneath && !beneath.IsResumed)
                     {
                         if (beneath.IsStopped)
-                        {
-                            Instrumentation.CallActivityOnRestart(beneath);
-                            Instrumentation.CallActivityOnStart(beneath);
-                        }
+                            Instrumentation.CallActivityOnStart(beneath); // restarted: the program handles no OnRestart
                         SendResult(activity); // as Android: before the caller resumes
                         Instrumentation.CallActivityOnResume(beneath);
                     }

@@ -20,8 +20,6 @@ namespace Android.App
             Each(c => c.OnActivityCreated(activity, icicle));
         }
 
-        public virtual void CallActivityOnRestart(Activity activity) => activity.OnRestart();
-
         public virtual void CallActivityOnStart(Activity activity)
         {
             activity.IsStopped = false;
@@ -52,8 +50,6 @@ namespace Android.App
             activity.IsStopped = true;
             Each(c => c.OnActivityStopped(activity));
         }
-
-        public virtual void CallActivityOnNewIntent(Activity activity, Android.Content.Intent intent) => activity.OnNewIntent(intent);
 
         public virtual void CallActivityOnDestroy(Activity activity)
         {
