@@ -57,6 +57,7 @@ namespace Enterprise.Tests.Devices
             Phone.TapMenu(Resource.Id.action_edit_mode); // its variable symbol typed on its payment tab (and the text that saving asks for)
             Phone.Type(Resource.Id.DocText, "Fakturujeme vám dodané zboží:");
             Phone.TapText(SharedStrings.TabPayment);
+            Phone.Until(() => Phone.Text(Resource.Id.variableSymbol) != "", "the invoice's variable symbol on its payment tab"); // typed once the tab is bound, which would write over it
             Phone.Type(Resource.Id.variableSymbol, "20260002");
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Jobs.OrderJobTests.Saved(Phone);
