@@ -133,7 +133,8 @@ namespace Enterprise.Tests.Jobs
             Assert.Equal(new[] { "Kartou", "77001234" }, new[] { Resource.Id.paymentTypeSpinner, Resource.Id.variableSymbol }.Select(Phone.Text));
             Phone.Back();
             Phone.Screen<MainActivity>();
-            Phone.Shown<IssuedInvoiceListViewModel>(); // any synchronization has ended: the program deletes nothing while one runs (SyncDeleteItem)
+            var list = Phone.Shown<IssuedInvoiceListViewModel>(); // any synchronization has ended: the program deletes nothing while one runs (SyncDeleteItem)
+            Phone.Until(() => !list.IsLoadListInProgress, "the list loaded"); // as it comes back: a load ending after the delete would list the invoice again
 
             // Deleted from its row's action menu, asked first.
             var rows = Phone.View<ViewGroup>(Resource.Id.list);

@@ -31,6 +31,10 @@ namespace Enterprise.Tests.Settings
             program.Phone.TapText(row);
         }
 
+        /// <summary>Waits until the settings tab shows these texts, each once its page is bound.</summary>
+        private void Shows(int tab, params (int Id, string Text)[] texts) =>
+            program.Phone.Until(() => texts.All(text => TabText(tab, text.Id) == text.Text), "tab " + tab + ": " + string.Join(", ", texts.Select(text => text.Text)));
+
         /// <summary>Taps the settings tab and returns the view of its page.</summary>
         private View Tab(int position)
         {
@@ -66,15 +70,13 @@ namespace Enterprise.Tests.Settings
             var settings = program.Phone.Shown<SettingsViewModel>();
 
             program.Phone.Until(() => TabText(0, Resource.Id.companyNameTextView) == StartedProgram.Company, "the company's name");
-            Assert.Equal("27082440", TabText(0, Resource.Id.icTextView));
-            Assert.Equal("Brno", TabText(0, Resource.Id.cityTextView));
-            Assert.Equal("14", TabText(1, Resource.Id.invDateDueTextView));
-            Assert.Equal(SharedStrings.PriceTypeNoDPH, TabText(1, Resource.Id.vatTypeLayout)); // the company's prices without VAT, by their name
-            Assert.Equal(SharedStrings.IsDocumentItemsGroupingAllowedEnabled, TabText(1, Resource.Id.settingsSaleIsDocumentItemsGroupingAllowedGroupSwitch));
-            Assert.Equal(SharedStrings.IsQrCodeGeneratingEnabledForPdfEnabled, TabText(1, Resource.Id.settingsPrintIsQrCodeGeneratingEnabledForPdfSwitchTextSwitch));
-            Assert.Equal("Fakturujeme vám za dodané zboží:", TabText(1, Resource.Id.invTextTextView));
-            Assert.Equal("Dobrý den, v příloze vám zasíláme doklad.", TabText(5, Resource.Id.mailingTextTextView));
-
+            Shows(0, (Resource.Id.icTextView, "27082440"), (Resource.Id.cityTextView, "Brno"));
+            Shows(1, (Resource.Id.invDateDueTextView, "14"),
+                (Resource.Id.vatTypeLayout, SharedStrings.PriceTypeNoDPH), // the company's prices without VAT, by their name
+                (Resource.Id.settingsSaleIsDocumentItemsGroupingAllowedGroupSwitch, SharedStrings.IsDocumentItemsGroupingAllowedEnabled),
+                (Resource.Id.settingsPrintIsQrCodeGeneratingEnabledForPdfSwitchTextSwitch, SharedStrings.IsQrCodeGeneratingEnabledForPdfEnabled),
+                (Resource.Id.invTextTextView, "Fakturujeme vám za dodané zboží:"));
+            Shows(5, (Resource.Id.mailingTextTextView, "Dobrý den, v příloze vám zasíláme doklad."));
             Assert.Equal("2001234567", OpenRow<BankAccountActivity>(2, "Běžný účet", Resource.Id.bankAccountText));
             Assert.Equal("Hlavní pokladna", OpenRow<DetailCashRegisterActivity>(3, "Hlavní pokladna", Resource.Id.nameTextView));
             Assert.Equal("Kartou", OpenRow<PaymentTypeActivity>(4, "Kartou", Resource.Id.nameTextView));

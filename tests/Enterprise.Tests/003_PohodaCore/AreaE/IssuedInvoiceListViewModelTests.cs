@@ -45,7 +45,8 @@ namespace Enterprise.Tests.Core.AreaE
         private static async Task<System.Collections.Generic.List<Pohoda.Core.DataModels.Documents.IssuedInvoiceBase<Pohoda.Core.DataModels.DocumentItems.IssuedInvoiceItemBase>>> Search(IssuedInvoiceListViewModel list, string keyword)
         {
             list.Keyword = keyword;
-            for (var wait = 0; (list.SearchKeyword != keyword.ToLowerInvariant() || list.IsLoadListInProgress) && wait < 250; wait++)
+            // until the search's load has replaced the rows (a load begun before it, as the list comes back, may end after it)
+            for (var wait = 0; (list.SearchKeyword != keyword.ToLowerInvariant() || list.IsLoadListInProgress || list.Items.Any(item => item.DocumentNumber?.Contains(keyword) != true)) && wait < 250; wait++)
                 await Task.Delay(20);
             return list.Items.ToList();
         }
