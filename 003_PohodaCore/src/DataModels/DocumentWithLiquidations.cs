@@ -18,7 +18,7 @@ namespace Pohoda.Core.DataModels
     /// Base for documents paid in instalments. It adds the due date, the payment symbols,
     /// foreign-currency totals and the exchange rate to the accountable document.
     /// </summary>
-    public abstract class DocumentWithLiquidations<TDocumentItem> : AccountableDocument<TDocumentItem>, Interfaces.IDocumentWithLiquidations, Documents.IForeignCurrencyDocument, Documents.IPaymentTypeSupport
+    public abstract class DocumentWithLiquidations<TDocumentItem> : AccountableDocument<TDocumentItem>, Interfaces.IDocumentWithLiquidations, Documents.IForeignCurrencyDocument, Documents.IPaymentTypeSupport, Documents.ILegacyPaymentTypeSupport
         where TDocumentItem : DocumentItem, new()
     {
         private Guid? paymentTypeGuid;

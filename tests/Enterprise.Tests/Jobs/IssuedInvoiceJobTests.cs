@@ -75,6 +75,11 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_apply);
             Phone.Screen<MainActivity>();
             Phone.Until(() => Rows(Resource.Id.list).SequenceEqual(listed), "the whole list, unfiltered");
+            OpenInvoice("FV000001"); // the server's invoice, by transfer: its payment tab shows the company's bank account
+            Phone.TapText(SharedStrings.TabPayment);
+            Phone.Until(() => Phone.Text(Resource.Id.bankAccountSpinner) == "Běžný účet", "the server invoice's bank account");
+            Phone.Back();
+            Phone.Screen<MainActivity>();
 
             // A new invoice: a partner, a stock item and a typed item; its VAT recapitulation and total.
             var last = listed.Select(row => row.Split(' ')[0]).Where(number => Regex.IsMatch(number, "^FV[0-9]{6}$")).Max(number => int.Parse(number.Substring(2)));
@@ -106,6 +111,8 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => Rows(Resource.Id.recyclerView).SequenceEqual(new[] { "Káva zrnková 1 kg 1", "Montáž 2" }), "both items on the invoice");
+            Phone.TapText(SharedStrings.TabPayment); // by transfer, the company's default: the company's bank account
+            Phone.Until(() => Phone.Text(Resource.Id.bankAccountSpinner) == "Běžný účet", "the new invoice's bank account");
             Phone.TapText(SharedStrings.DocVatTitle);
             Assert.Equal(new[] { "21 %", Price(1000m), Price(210m), "12 %", Price(450m), Price(54m), Price(1714m) },
                 new[] { Resource.Id.basicVatRateTextView, Resource.Id.priceHighTextView, Resource.Id.priceHighVATTextView, Resource.Id.firstReducedVatRateTextView, Resource.Id.priceLowTextView, Resource.Id.priceLowVATTextView, Resource.Id.totalPriceTextView }.Select(Phone.Text));
@@ -122,6 +129,8 @@ namespace Enterprise.Tests.Jobs
             Phone.Type(Resource.Id.DocText, "Montáž a káva");
             Phone.TapText(SharedStrings.TabPayment); // paid by card (a new invoice is paid by transfer, the company's default), its variable symbol typed
             Assert.Equal("Příkazem", Phone.Text(Resource.Id.paymentTypeSpinner));
+            Enterprise.Tests.Devices.DeviceScreens.PickText(Phone, Resource.Id.paymentTypeSpinner, "Hotově"); // by cash: the cash register instead of the bank account
+            Phone.Until(() => Phone.Text(Resource.Id.cashRegisterSpinner) == "Hlavní pokladna" && Phone.Activity.FindViewById(Resource.Id.bankAccountSpinner).Visibility == ViewStates.Gone, "the cash register instead of the bank account");
             Enterprise.Tests.Devices.DeviceScreens.PickText(Phone, Resource.Id.paymentTypeSpinner, "Kartou");
             Phone.Type(Resource.Id.variableSymbol, "77001234");
             Phone.TapMenu(Resource.Id.action_edit_mode);

@@ -24,7 +24,7 @@ namespace Pohoda.Core.DataModels.Documents
     /// through its interfaces.
     /// </summary>
     [BusinessPartnerRequiredValidation]
-    public class ReceivedOrder : Document<ReceivedOrderItem>, IForeignCurrencyDocument, IPaymentTypeSupport, IDocumentWithReverseCharge, IBusinessPartnerRequired, ISellingPriceSupport
+    public class ReceivedOrder : Document<ReceivedOrderItem>, IForeignCurrencyDocument, IPaymentTypeSupport, ILegacyPaymentTypeSupport, IDocumentWithReverseCharge, IBusinessPartnerRequired, ISellingPriceSupport
     {
         [IgnoreDataMember]
         [RangeEnum(typeof(DocumentTypeEnum))]
