@@ -140,6 +140,7 @@ namespace Enterprise.Tests.Jobs
         public void OffersOrdersAndIssueSlipsAreCreatedWithAPartnerAndItemsSavedAndListed()
         {
             OpenList<IssuedOfferListViewModel>(program, SharedStrings.IssuedOfferListTitle);
+            Phone.Until(() => Rows(Phone, Resource.Id.list).Contains("NAB000001 Alfa Servis s.r.o. 3993"), "the server's offer listed with its total");
             var offer = CreateDocument<IssuedOfferViewModel, Pohoda.Droid.Views.Documents.IssuedOfferActivity, Pohoda.Droid.Views.Documents.IssuedOfferItemActivity>(Phone, "Beta Market a.s.", "Servis kávovaru", "2", "150");
             Phone.Until(() => Rows(Phone, Resource.Id.list).Any(row => row.StartsWith(offer + " Beta Market a.s.")), "the offer listed");
 
