@@ -55,6 +55,8 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<MainActivity>().DrawerLayout.OpenDrawer((int)Android.Views.GravityFlags.Start);
             program.Phone.Tap(Resource.Id.textViewHeaderMphAccount);
             program.Phone.Screen<AccountActivity>();
+            var deleteAccountText = AndroidX.Core.Text.HtmlCompat.FromHtml(program.Phone.Shown<Pohoda.Core.ViewModels.AccountViewModel>().DeleteAccountInfoText, AndroidX.Core.Text.HtmlCompat.FromHtmlModeLegacy).ToString();
+            program.Phone.Until(() => deleteAccountText != "" && program.Phone.Text(Resource.Id.tv_deleteAccountLink) == deleteAccountText, "the account's delete text");
             program.Phone.TapText(SharedStrings.UserProfileMenuItemsSettingsButton);
             program.Phone.Screen<MenuItemsSettingsActivity>();
         }
