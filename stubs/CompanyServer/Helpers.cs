@@ -358,6 +358,12 @@ namespace CompanyServer
         /// An advance invoice tax document of the advance invoice: its items, their prices scaled to the amount when one is given; the server
         /// numbers it, as only the server makes them: the next number of the series, which moves on.
         /// </summary>
+        /// <remarks>
+        /// The amount paid includes VAT: each item takes its share of it as its price with VAT (PayVAT), the last item what is left, so the
+        /// items sum to the amount. Its VAT is the program's from a price with VAT at the item's rate (21/121 of it at 21 %, the exact
+        /// coefficient) rounded half away from zero to the haléř, and its price the rest; the program prices the item from its unit price
+        /// and quantity (to four places) again when it saves. The document is in the home currency: its foreign prices are the home ones.
+        /// </remarks>
         private JsonObject TaxDocument(Request q, JsonObject advance, decimal? amount)
         {
             var document = Concept(q, advance, null, null);
@@ -367,9 +373,21 @@ namespace CompanyServer
             var total = Json.Number(advance["TotalPriceWithVAT"]);
             if (amount != null && total != 0)
             {
-                foreach (var item in Items(document))
-                    foreach (var field in new[] { "UnitPrice", "Price", "PriceVAT", "UnitPriceInForeignCurrency", "PriceInForeignCurrency", "PriceVatInForeignCurrency" }.Where(item.ContainsKey))
-                        item[field] = Math.Round(Json.Number(item[field]) * amount.Value / total, 2);
+                var items = Items(document).ToList();
+                var left = amount.Value;
+                foreach (var item in items)
+                {
+                    var units = Json.Number(item["Quantity"]) * (1 - Json.Number(item["DiscountPercentage"]) / 100);
+                    var share = item == items.Last() ? left : Math.Round(Total(item) * amount.Value / total, 2, MidpointRounding.AwayFromZero);
+                    var unitPrice = units == 0 ? 0 : Math.Round(share / units, 4, MidpointRounding.AwayFromZero);
+                    share = Math.Round(units * unitPrice, 2, MidpointRounding.AwayFromZero);
+                    left -= share;
+                    var tariff = Json.Number(q.Company["VatRateItem"].Records.FirstOrDefault(x => Json.Number(x.Data["VatSort"]) == Json.Number(item["RateVAT"]))?.Data["VatTariff"]);
+                    var vat = Math.Round(share * tariff / (100 + tariff), 2, MidpointRounding.AwayFromZero);
+                    item["PayVAT"] = true;
+                    foreach (var (field, value) in new[] { ("UnitPrice", unitPrice), ("Price", share - vat), ("PriceVAT", vat), ("UnitPriceInForeignCurrency", unitPrice), ("PriceInForeignCurrency", share - vat), ("PriceVatInForeignCurrency", vat) })
+                        item[field] = value;
+                }
                 SumUp(document);
             }
             return document;

@@ -28,35 +28,54 @@ namespace Enterprise.Tests.Jobs
 
         private Phone.Phone Phone => program.Phone;
 
+        private static string Price(decimal amount) => amount.ToString("N2", System.Globalization.CultureInfo.CurrentUICulture) + " " + SharedStrings.HomeCurrencyShortcut;
+
         [Fact]
         public void AnAdvanceInvoiceIsSavedItsPaymentMakesItsTaxDocumentAndAnIssuedInvoiceDeductsIt()
         {
             OrderJobTests.OpenList<AdvanceInvoiceListViewModel>(program, SharedStrings.AdvanceInvoiceTitle);
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list).Contains("ZF000001 Alfa Servis s.r.o. 5000"), "the server's advance invoice listed with its total");
-            var advanceNumber = OrderJobTests.CreateDocument<AdvanceInvoiceViewModel, AdvanceInvoiceActivity, AdvanceInvoiceItemActivity>(Phone, Customer, "Záloha na montáž", "1", "5000");
+            var advanceNumber = OrderJobTests.CreateDocument<AdvanceInvoiceViewModel, AdvanceInvoiceActivity, AdvanceInvoiceItemActivity>(Phone, Customer, "Záloha na montáž", "1", "4000", () =>
+            {
+                // A second item at the reduced rate: 4 000 at 21 % and 3 × 450 at 12 %, 6 352,00 in all.
+                Phone.Tap(Resource.Id.newItemCommandFab);
+                Phone.Screen<AdvanceInvoiceItemActivity>();
+                Phone.Type(Resource.Id.nameMultiLineTextView, "Materiál");
+                Phone.Type(Resource.Id.quantityEditText, "3");
+                Phone.Type(Resource.Id.unitPriceEditText, "450");
+                var rates = Phone.View<Android.Widget.Spinner>(Resource.Id.rateVatSpinner); // the first of the two reduced rates of 12 %
+                Phone.Pick(Resource.Id.rateVatSpinner, Enumerable.Range(0, rates.Adapter.Count).First(row => (rates.Adapter.GetView(row, null, rates) as Android.Widget.TextView)?.Text == "12 %"));
+                Phone.TapMenu(Resource.Id.action_edit_mode);
+                Phone.Screen<AdvanceInvoiceActivity>();
+                Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).Contains("Materiál 3"), "the second item listed");
+            });
             Assert.Matches("^ZF\\d{6}$", advanceNumber);
 
-            // Opened from its list and paid in part, the switch making its tax document on: the tax document for that part opens and is saved.
+            // Opened from its list and paid in part, the switch making its tax document on: the tax document for that part opens and is saved,
+            // its total the amount paid (each rate's VAT from its share of the payment).
             int row = -1;
             Phone.Until(() => (row = OrderJobTests.Rows(Phone, Resource.Id.list).FindIndex(text => text.StartsWith(advanceNumber + " " + Customer))) >= 0, "the advance invoice listed");
             Phone.Pick(Resource.Id.list, row);
             var advance = Phone.Shown<AdvanceInvoiceViewModel>();
             Phone.Until(() => Phone.Text(Resource.Id.documentNumberTextView) == advanceNumber, "the advance invoice opened");
-            Assert.Equal(6050m, advance.Data.TotalPriceWithVAT);
+            Assert.Equal(6352m, advance.Data.TotalPriceWithVAT);
             Phone.TapText(SharedStrings.DocLiquidationsTitle);
             Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
             Phone.Screen<AdvanceInvoiceLiquidationActivity>();
-            Assert.Equal(6050m, decimal.Parse(Phone.Text(Resource.Id.amountInForeignCurrencyEditText), new System.Globalization.CultureInfo("cs-CZ")));
-            Phone.Type(Resource.Id.amountInForeignCurrencyEditText, "2000");
+            Assert.Equal(6352m, decimal.Parse(Phone.Text(Resource.Id.amountInForeignCurrencyEditText), new System.Globalization.CultureInfo("cs-CZ")));
+            Phone.Type(Resource.Id.amountInForeignCurrencyEditText, "2500");
             Phone.Tap(Resource.Id.isAdvanceInvoiceTaxDocumentCreationEnabledSwitch);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             Phone.Screen<AdvanceInvoiceTaxDocumentActivity>();
-            var taxDocument = Phone.Shown<AdvanceInvoiceTaxDocumentViewModel>();
+            Phone.Shown<AdvanceInvoiceTaxDocumentViewModel>();
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             var taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView);
             Assert.Matches("^ZD\\d{6}$", taxDocumentNumber);
-            Assert.Equal(2000m, taxDocument.Data.TotalPriceWithVAT);
+            Phone.TapText(SharedStrings.DocVatTitle);
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(2500m), "the tax document's total, the amount paid");
+            Assert.Equal(new[] { "21 %", Price(1574.31m), Price(330.60m), "12 %", Price(531.33m), Price(63.76m) },
+                new[] { Resource.Id.basicVatRateTextView, Resource.Id.priceHighTextView, Resource.Id.priceHighVATTextView, Resource.Id.firstReducedVatRateTextView, Resource.Id.priceLowTextView, Resource.Id.priceLowVATTextView }.Select(Phone.Text));
             Phone.Back();
             Phone.Screen<AdvanceInvoiceLiquidationActivity>();
             Phone.Back();
@@ -97,7 +116,7 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_savetemplate);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).Any(text => text.Contains(advanceNumber)), "the deduction listed in the invoice");
-            Assert.Equal(-2000m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == advance.Data.Guid).TotalPriceWithVat);
+            Assert.Equal(-2500m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == advance.Data.Guid).TotalPriceWithVat);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             Assert.Matches("^FV\\d{6}$", Phone.Text(Resource.Id.documentNumberTextView));
