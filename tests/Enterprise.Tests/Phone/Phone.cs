@@ -161,7 +161,22 @@ namespace Enterprise.Tests.Phone
             return true;
         }
 
-        public void Type(int id, string text) => View<EditText>(id).Text = text;
+        /// <summary>Typed on the main thread, where Android hands a person's keys to the view (typed off it, a binding writing the view there could drop the typed text).</summary>
+        public void Type(int id, string text)
+        {
+            var view = View<EditText>(id);
+            Exception failed = null;
+            var done = new ManualResetEventSlim();
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
+            {
+                try { view.Text = text; }
+                catch (Exception e) { failed = e; }
+                finally { done.Set(); }
+            });
+            Assert.True(done.Wait(Timeout), "The main thread stayed busy.");
+            if (failed != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(failed);
+        }
 
         public void Tap(int id) => Tap(View<View>(id));
 
