@@ -125,7 +125,8 @@ namespace CompanyServer
             {
                 ["AdvanceInvoiceTaxDocuments"] = Array(Find(q, "CashTransaction", q.Id)["Items"].AsArray().OfType<JsonObject>()
                     .Where(i => Json.Guid(i["AdvanceInvoiceGuid"]) != null)
-                    .Select(i => TaxDocument(q, Find(q, "AdvanceInvoice", Json.Text(i["AdvanceInvoiceGuid"])), Total(i)))),
+                    .Select(i => store.Put(q.Company["AdvanceInvoiceTaxDocument"], TaxDocument(q, Find(q, "AdvanceInvoice", Json.Text(i["AdvanceInvoiceGuid"])), Total(i)), q.Time).Data)), // made and saved by the server
+                ["AdditionalInfoList"] = new JsonArray(), // no warnings
             }));
             routes["GET advanceinvoice/nonappliedadvanceinvoice"] = (Access.Company, q => Ok(Array(Matching(q, "AdvanceInvoice")
                 .Where(a => Deducted(q.Company, a.Guid) < Json.Number(a.Data["TotalPriceWithVAT"])).Select(a => a.Data))));

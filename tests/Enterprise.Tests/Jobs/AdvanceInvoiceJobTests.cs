@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoice;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments;
+using Pohoda.Core.ViewModels.Documents.CashTransactions;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
@@ -51,35 +54,29 @@ namespace Enterprise.Tests.Jobs
             });
             Assert.Matches("^ZF\\d{6}$", advanceNumber);
 
-            // Opened from its list and paid in part, the switch making its tax document on: the tax document for that part opens and is saved,
-            // its total the amount paid (each rate's VAT from its share of the payment).
-            int row = -1;
-            Phone.Until(() => (row = OrderJobTests.Rows(Phone, Resource.Id.list).FindIndex(text => text.StartsWith(advanceNumber + " " + Customer))) >= 0, "the advance invoice listed");
-            Phone.Pick(Resource.Id.list, row);
-            var advance = Phone.Shown<AdvanceInvoiceViewModel>();
-            Phone.Until(() => Phone.Text(Resource.Id.documentNumberTextView) == advanceNumber, "the advance invoice opened");
-            Assert.Equal(6352m, advance.Data.TotalPriceWithVAT);
-            Phone.TapText(SharedStrings.DocLiquidationsTitle);
-            Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
-            Phone.Screen<AdvanceInvoiceLiquidationActivity>();
-            Assert.Equal(6352m, decimal.Parse(Phone.Text(Resource.Id.amountInForeignCurrencyEditText), new System.Globalization.CultureInfo("cs-CZ")));
-            Phone.Type(Resource.Id.amountInForeignCurrencyEditText, "2500");
-            Phone.Tap(Resource.Id.isAdvanceInvoiceTaxDocumentCreationEnabledSwitch);
-            Phone.TapMenu(Resource.Id.action_edit_mode);
+            // The user's other client pays 2 500 of it on the server by a receipt, as the program makes one (the phone pays an advance
+            // invoice once, its whole total). Synchronized, the phone makes the receipt's tax document from the receipt's actions: its
+            // total the amount paid, each rate's VAT from its share of it.
+            var otherClient = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            JsonNode advance = null;
+            Phone.Until(() => (advance = otherClient.Send(HttpMethod.Get, "advanceinvoice").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == advanceNumber)) != null, "the advance invoice on the server");
+            Assert.Equal(6352m, (decimal)advance["TotalPriceWithVAT"]);
+            var receiptNumber = "PP9" + advanceNumber.Substring(3);
+            otherClient.Send(HttpMethod.Put, "receiptcashtransaction", otherClient.Send(HttpMethod.Post, "receiptcashtransaction/concept/liquidation", JsonNode.Parse(
+                "{\"CashTransaction\":{\"Guid\":\"" + Guid.NewGuid() + "\",\"DocumentNumber\":\"" + receiptNumber + "\",\"Date\":\"" + DateTime.Today.ToString("s") + "\",\"TransactionType\":1,\"CashRegisterGuid\":\""
+                + otherClient.Send(HttpMethod.Get, "company/cashregister").AsArray().Single()["Guid"] + "\"},\"LiquidationInfos\":[{\"Guid\":\"" + advance["Guid"] + "\",\"Amount\":2500,\"DocumentType\":\"AdvanceInvoice\"}]}")));
+            Phone.Synchronize();
+            OrderJobTests.OpenList<CashTransactionListViewModel>(program, SharedStrings.InvoicePDList);
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, receiptNumber);
+            Phone.TapMenu(SharedStrings.ListItemActionCreateAdvanceInvoiceTaxDocument);
             Phone.Screen<AdvanceInvoiceTaxDocumentActivity>();
             Phone.Shown<AdvanceInvoiceTaxDocumentViewModel>();
-            Phone.TapMenu(Resource.Id.action_edit_mode);
-            OrderJobTests.Saved(Phone);
             var taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView);
             Assert.Matches("^ZD\\d{6}$", taxDocumentNumber);
             Phone.TapText(SharedStrings.DocVatTitle);
             Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(2500m), "the tax document's total, the amount paid");
             Assert.Equal(new[] { "21 %", Price(1574.31m), Price(330.60m), "12 %", Price(531.33m), Price(63.76m) },
                 new[] { Resource.Id.basicVatRateTextView, Resource.Id.priceHighTextView, Resource.Id.priceHighVATTextView, Resource.Id.firstReducedVatRateTextView, Resource.Id.priceLowTextView, Resource.Id.priceLowVATTextView }.Select(Phone.Text));
-            Phone.Back();
-            Phone.Screen<AdvanceInvoiceLiquidationActivity>();
-            Phone.Back();
-            Phone.Screen<AdvanceInvoiceActivity>();
             Phone.Back();
 
             OrderJobTests.OpenList<AdvanceInvoiceTaxDocumentListViewModel>(program, SharedStrings.AdvanceInvoiceTaxDocumentTitle);
@@ -116,7 +113,7 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_savetemplate);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).Any(text => text.Contains(advanceNumber)), "the deduction listed in the invoice");
-            Assert.Equal(-2500m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == advance.Data.Guid).TotalPriceWithVat);
+            Assert.Equal(-2500m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == Guid.Parse((string)advance["Guid"])).TotalPriceWithVat);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             Assert.Matches("^FV\\d{6}$", Phone.Text(Resource.Id.documentNumberTextView));

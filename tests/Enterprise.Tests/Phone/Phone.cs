@@ -11,7 +11,7 @@
 //                              is loaded, and returns the view model
 //   View<TView>(id)            waits until the view with that Resource.Id is shown on the resumed activity in front (the top
 //                              dialog first, then the fragment shown last, then the activity)
-//   Type(id, text)             types the text into an edit text, in place of what it held
+//   Type(id, text)             types the text into an edit text, in place of what it held, once it takes input (enabled)
 //   Tap(id), TapText(text)     taps a view; TapText taps the shown view that shows the text (a menu row built in code);
 //                              a tap on a view that takes none lands on the view around it (a list row)
 //   Pick(id, position)         picks a row of a list (spinner, list view, recycler view)
@@ -165,6 +165,7 @@ namespace Enterprise.Tests.Phone
         public void Type(int id, string text)
         {
             var view = View<EditText>(id);
+            Until(() => view.Enabled, "view " + id + " enabled");
             Exception failed = null;
             var done = new ManualResetEventSlim();
             new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
