@@ -1,6 +1,6 @@
 // Part of the Android host stand-in: what Android's activity manager and system services do for
 // the app. An intent naming an activity type creates it and runs its lifecycle (create, start,
-// resume), the activity in front paused before and stopped after (finished if it keeps no history);
+// resume) on the main thread, the activity in front paused before and stopped after (finished if it keeps no history);
 // a single-top activity in front is not made again. Finishing the activity in front pauses it,
 // then (on the main thread, after the work that finished it) brings back the one beneath it (started again
 // if it was stopped, resumed), then stops and destroys it; its result goes to the activity that started it for a result. System
@@ -35,8 +35,16 @@ namespace Android.App
             var caller = from as Activity;
             if (intent.ComponentType != null && typeof(Activity).IsAssignableFrom(intent.ComponentType))
             {
-                lock (Turn)
-                    StartActivity(intent.ComponentType, intent, requestCode == null ? null : caller, requestCode);
+                // made on the main thread, as on Android: at once when started there, else in a later message of it
+                void Start()
+                {
+                    lock (Turn)
+                        StartActivity(intent.ComponentType, intent, requestCode == null ? null : caller, requestCode);
+                }
+                if (Android.OS.Looper.MainLooper.IsCurrentThread)
+                    Start();
+                else
+                    new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(Start);
                 return;
             }
             if (intent.Action == ActionInstallCredentials && caller != null && requestCode != null)

@@ -1,7 +1,8 @@
 // Stand-in for MvvmCross.Platforms.Android.Core (MvxAndroidSetup, MvxAndroidSetup<TApplication>,
 // MvxAndroidSetupSingleton) and IMvxAndroidCurrentTopActivity: the Android setup runs MvxSetup's
 // start-up with the application context, registers the Android view presenter, the current top
-// activity and the binding target factories (Android's own, then the app's).
+// activity, the binding target factories (Android's own, then the app's) and the view dispatcher
+// (MvxAndroidViewDispatcher), which runs main-thread work on the main looper.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,9 @@ using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Binding.Target;
 using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.Presenters;
+using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
+using MvvmCross.Views;
 
 namespace MvvmCross.Platforms.Android
 {
@@ -27,6 +30,24 @@ namespace MvvmCross.Platforms.Android
     internal sealed class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
     {
         public Activity Activity => Xamarin.Essentials.Platform.CurrentActivity;
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Views
+{
+    /// <summary>Runs main-thread work on Android's main looper: at once when called there, else posted to it.</summary>
+    public class MvxAndroidViewDispatcher : MvxViewDispatcher
+    {
+        public MvxAndroidViewDispatcher(IMvxViewPresenter presenter) : base(presenter) { }
+
+        public override bool IsOnMainThread => global::Android.OS.Looper.MainLooper.IsCurrentThread;
+
+        public override bool RequestMainThreadAction(Action action, bool maskExceptions = true)
+        {
+            if (IsOnMainThread)
+                return base.RequestMainThreadAction(action, maskExceptions);
+            return new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(() => base.RequestMainThreadAction(action, maskExceptions));
+        }
     }
 }
 
@@ -63,6 +84,8 @@ namespace MvvmCross.Platforms.Android.Core
         }
 
         protected override IMvxAndroidViewPresenter CreateViewPresenter() => new MvxAndroidViewPresenter(AndroidViewAssemblies);
+
+        protected override IMvxViewDispatcher CreateViewDispatcher() => new MvxAndroidViewDispatcher(Mvx.IoCProvider.Resolve<IMvxViewPresenter>());
     }
 
     public abstract class MvxAndroidSetup<TApplication> : MvxAndroidSetup where TApplication : class, IMvxApplication, new()

@@ -20,7 +20,7 @@ namespace MvvmCross.Base
                 return Task.CompletedTask;
             }
 
-            var completion = new TaskCompletionSource<object>();
+            var completion = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
             RequestMainThreadAction(() =>
             {
                 try

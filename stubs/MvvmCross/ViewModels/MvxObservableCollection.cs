@@ -1,8 +1,11 @@
-// Stands in for MvvmCross: an observable collection that can add many items at once.
+// Stands in for MvvmCross: an observable collection that can add many items at once and raises its
+// changes on the main thread, through the registered main-thread dispatcher.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using MvvmCross.Base;
 
 namespace MvvmCross.ViewModels
 {
@@ -35,6 +38,21 @@ namespace MvvmCross.ViewModels
             OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e) => InvokeOnMainThread(() => base.OnCollectionChanged(e));
+
+        protected override void OnPropertyChanged(PropertyChangedEventArgs e) => InvokeOnMainThread(() => base.OnPropertyChanged(e));
+
+        private static void InvokeOnMainThread(Action action)
+        {
+            if (Mvx.IoCProvider.TryResolve(out IMvxMainThreadAsyncDispatcher dispatcher))
+            {
+                dispatcher.ExecuteOnMainThreadAsync(action);
+                return;
+            }
+
+            action();
         }
     }
 }

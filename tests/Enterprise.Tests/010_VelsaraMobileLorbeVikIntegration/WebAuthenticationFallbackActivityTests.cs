@@ -18,7 +18,10 @@ namespace Enterprise.Tests.LorbeVikIntegrationDroid
             var intent = new Intent(Application.Context, typeof(FallbackActivity));
             intent.SetData(Android.Net.Uri.Parse(url));
             Application.Context.StartActivity(intent);
-            var activity = Xamarin.Essentials.Platform.CurrentActivity;
+            var started = new System.Threading.Tasks.TaskCompletionSource<Activity>();
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => started.SetResult(Xamarin.Essentials.Platform.CurrentActivity)); // made on the main thread before this
+            Assert.True(started.Task.Wait(System.TimeSpan.FromSeconds(10)));
+            var activity = started.Task.Result;
             return (activity, activity.FindViewById<WebView>(Resource.Id.webAuthenticator));
         }
 

@@ -89,6 +89,9 @@ namespace Enterprise.Tests.PrintDroid
                 File.WriteAllBytes(pdf, content);
 
                 new DroidPrintService().AndroidApiPrint(pdf, typeof(PrintActivity));
+                var started = new System.Threading.ManualResetEventSlim();
+                new Handler(Looper.MainLooper).Post(started.Set); // the activity is made on the main thread before this
+                Assert.True(started.Wait(TimeSpan.FromSeconds(10)));
                 Assert.Equal(pdf, PrintActivity.PdfPath);
 
                 var spooled = new MemoryStream();

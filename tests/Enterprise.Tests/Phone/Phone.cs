@@ -21,7 +21,7 @@
 //   Text(id), Error(id)        the text a view shows, the error shown at a field
 //   Message                    the message shown at the bottom of the screen (snackbar), null while none
 //   Dialog()                   waits for a dialog and returns it; Answer(button) taps one of its buttons
-//   Until(condition, what)     waits until the condition holds; fails the test after a minute
+//   Until(condition, what)     waits until the condition holds, read once the main thread has done its posted work; fails the test after a minute
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,6 +80,8 @@ namespace Enterprise.Tests.Phone
 
         private static void Idle()
         {
+            if (Android.OS.Looper.MainLooper.IsCurrentThread)
+                return;
             var idle = new ManualResetEventSlim();
             var main = new Android.OS.Handler(Android.OS.Looper.MainLooper);
             main.Post(() => main.Post(idle.Set));
@@ -88,9 +90,15 @@ namespace Enterprise.Tests.Phone
 
         public TActivity Screen<TActivity>() where TActivity : Activity
         {
-            Until(() => Activity is TActivity && IsResumed(Activity), typeof(TActivity).Name + " in front");
-            Idle(); // its fragments resumed after it
-            return (TActivity)Activity;
+            TActivity found;
+            do
+            {
+                found = null;
+                Until(() => (found = Activity as TActivity) != null && IsResumed(found), typeof(TActivity).Name + " in front");
+                Idle(); // its fragments resumed after it
+            }
+            while (Activity != found); // another screen came in front meanwhile
+            return found;
         }
 
         private static bool IsResumed(Activity activity) => activity != null && resumed.Contains(activity);
@@ -284,7 +292,7 @@ namespace Enterprise.Tests.Phone
         public void Until(Func<bool> condition, string what)
         {
             var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
+            for (Idle(); !condition(); Idle())
             {
                 Assert.True(DateTime.UtcNow < deadline, "Waited in vain for " + what + ". " + Shows());
                 Thread.Sleep(50);

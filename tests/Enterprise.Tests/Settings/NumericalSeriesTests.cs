@@ -58,7 +58,7 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<NumericalSeriesAdministrationActivity>();
             program.Phone.Pick(Resource.Id.numericalSeriesHandlingSpinner, 1);
             Assert.Equal(SharedStrings.NumericalSeriesTransferFromDevice, program.Phone.Text(Resource.Id.numericalSeriesHandlingSpinner));
-            Assert.Equal("Google Pixel 8", program.Phone.Text(Resource.Id.deviceSpinner));
+            program.Phone.Until(() => program.Phone.Text(Resource.Id.deviceSpinner) == "Google Pixel 8", "the other phone offered");
             program.Phone.TapText(SharedStrings.NumericalSeriesAdministrationShowDeviceNumericalSeries);
             program.Phone.Screen<DeviceNumericalSeriesListActivity>();
             var series = program.Phone.View<Android.Views.ViewGroup>(Resource.Id.MVxRecyclerView);
