@@ -107,7 +107,7 @@ namespace Enterprise.Tests.Devices
         {
             using var terminal = new BProtocolTerminal();
             var text = "Kartou " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            PayByCard(terminal, text, "9000"); // 10 890 with VAT, over the terminal's limit
+            var voucher = PayByCard(terminal, text, "9000"); // 10 890 with VAT, over the terminal's limit
 
             var decline = Phone.Dialog();
             Assert.Equal(SharedStrings.SendingPaymentToPaymentTerminal, decline.Title);
@@ -117,6 +117,7 @@ namespace Enterprise.Tests.Devices
             var saved = SavedPayment(text);
             Assert.Equal(PaymentTerminalStatusEnum.Waiting, Status(saved)); // still to be sent
             Assert.True(string.IsNullOrEmpty((string)saved["VariableSymbol"]));
+            Phone.Until(() => voucher.IsInEditMode, "the voucher in edit mode again");
             Phone.Pick(Resource.Id.recyclerView, 0);
             Assert.Equal(SharedStrings.QuestionCanEditPayment, Phone.Dialog().Message); // asked for a payment not yet sent
             Phone.Answer(DialogButtonType.Negative);

@@ -71,8 +71,8 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(SharedStrings.ListItemActionCreateAdvanceInvoiceTaxDocument);
             Phone.Screen<AdvanceInvoiceTaxDocumentActivity>();
             Phone.Shown<AdvanceInvoiceTaxDocumentViewModel>();
-            var taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView);
-            Assert.Matches("^ZD\\d{6}$", taxDocumentNumber);
+            string taxDocumentNumber = null;
+            Phone.Until(() => System.Text.RegularExpressions.Regex.IsMatch(taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView) ?? "", "^ZD\\d{6}$"), "the tax document's number");
             Phone.TapText(SharedStrings.DocVatTitle);
             Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(2500m), "the tax document's total, the amount paid");
             Assert.Equal(new[] { "21 %", Price(1574.31m), Price(330.60m), "12 %", Price(531.33m), Price(63.76m) },

@@ -35,7 +35,7 @@ namespace Enterprise.Tests.Core.AreaE
             row.IsSelected = true; // its check box
             row.IncrementTransferredQuantityCommand.Execute(null);
             await StartedProgram.Tap(picker.ConfirmCommand);
-            for (var wait = 0; invoice.Data.Items.Count == 0 && wait < 250; wait++)
+            for (var wait = 0; (invoice.Data.Items.Count == 0 || invoice.Data.PriceHigh == 0) && wait < 250; wait++) // the item, then the totals recalculated
                 await Task.Delay(20);
 
             var item = Assert.Single(invoice.Data.Items);
