@@ -1,7 +1,7 @@
 // Stand-in for AndroidX.RecyclerView.Widget (RecyclerView with its Adapter, ViewHolder, LayoutManager,
 // item decorations and scroll listeners; LinearLayoutManager, DividerItemDecoration): the adapter is
-// asked for its item count and binds a view holder for each item when the data changes; no scrolling
-// or drawing.
+// asked for its item count and binds a view holder for each item when the data changes, at the next
+// layout pass (a later message of the main thread); no scrolling or drawing.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -36,7 +36,7 @@ namespace AndroidX.RecyclerView.Widget
             this.adapter?.Detach(this);
             this.adapter = adapter;
             adapter?.Attach(this);
-            Rebind();
+            RequestRebind();
         }
 
         /// <summary>As SetAdapter; here no views are recycled that could be kept.</summary>
@@ -60,6 +60,24 @@ namespace AndroidX.RecyclerView.Widget
         public virtual void SmoothScrollToPosition(int position) { }
 
         readonly object rebinding = new object();
+        bool rebindPending;
+
+        /// <summary>As Android lays a changed list out at its next layout pass: the rows are made in a later message of the main thread, once for all changes made before it.</summary>
+        internal void RequestRebind()
+        {
+            lock (rebinding)
+            {
+                if (rebindPending)
+                    return;
+                rebindPending = true;
+            }
+            new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
+            {
+                lock (rebinding)
+                    rebindPending = false;
+                Rebind();
+            });
+        }
 
         /// <summary>
         /// The item views: one bound view holder per item of the adapter, made anew by one change at a time (the data may
@@ -117,7 +135,7 @@ namespace AndroidX.RecyclerView.Widget
                 foreach (var observer in observers.ToArray())
                     notify(observer);
                 foreach (var view in attached.ToArray())
-                    view.Rebind();
+                    view.RequestRebind();
             }
 
             internal void Attach(RecyclerView view)

@@ -117,10 +117,14 @@ namespace Enterprise.Tests.Devices
             var saved = SavedPayment(text);
             Assert.Equal(PaymentTerminalStatusEnum.Waiting, Status(saved)); // still to be sent
             Assert.True(string.IsNullOrEmpty((string)saved["VariableSymbol"]));
-            Phone.Until(() => voucher.IsInEditMode, "the voucher in edit mode again");
+            Phone.Saved(); // the voucher saved with its payment still to be sent
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            Phone.Until(() => voucher.IsInEditMode, "the voucher in edit mode");
             Phone.Pick(Resource.Id.recyclerView, 0);
             Assert.Equal(SharedStrings.QuestionCanEditPayment, Phone.Dialog().Message); // asked for a payment not yet sent
             Phone.Answer(DialogButtonType.Negative);
+            Phone.TapMenu(Resource.Id.action_edit_mode); // left unchanged
+            Phone.Saved();
         }
     }
 }
