@@ -83,7 +83,7 @@ namespace AndroidX.RecyclerView.Widget
         /// The item views: one bound view holder per item of the adapter, made anew by one change at a time (the data may
         /// change on any thread here) and put in place of the old ones at once, so the list never shows some of its rows.
         /// </summary>
-        internal void Rebind()
+        void Rebind()
         {
             lock (rebinding)
             {

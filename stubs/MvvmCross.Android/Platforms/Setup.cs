@@ -15,8 +15,8 @@ using MvvmCross.Core;
 using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Binding.Target;
 using MvvmCross.Platforms.Android.Presenters;
-using MvvmCross.Presenters;
 using MvvmCross.Platforms.Android.Views;
+using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
 using MvvmCross.Views;
 
