@@ -4,13 +4,18 @@ using System.Net.Http;
 using System.Text.Json.Nodes;
 using Enterprise.Tests.Core;
 using Pohoda.Core;
+using Pohoda.Core.DataModels.DocumentItems;
+using Pohoda.Core.DataModels.Documents;
+using Pohoda.Core.ViewModels.Documents;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoice;
 using Pohoda.Core.ViewModels.Documents.AdvanceInvoiceTaxDocuments;
 using Pohoda.Core.ViewModels.Documents.CashTransactions;
+using Pohoda.Core.ViewModels.Documents.CashTransactions.ReceiptCashTransaction;
 using Pohoda.Core.ViewModels.Documents.IssuedInvoice;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
 using Pohoda.Droid.Views.Documents;
+using Pohoda.Droid.Views.Fragments.Documents.CashTransaction;
 using Pohoda.Droid.Views.Pickers;
 using Xunit;
 
@@ -54,19 +59,38 @@ namespace Enterprise.Tests.Jobs
             });
             Assert.Matches("^ZF\\d{6}$", advanceNumber);
 
-            // The user's other client pays 2 500 of it on the server by a receipt, as the program makes one (the phone pays an advance
-            // invoice once, its whole total). Synchronized, the phone makes the receipt's tax document from the receipt's actions: its
-            // total the amount paid, each rate's VAT from its share of it.
+            // The user's other client pays 2 500 of it on the server by a receipt, as the program makes one. Synchronized, the phone
+            // pays the rest by a new receipt: its pay button, the advance invoice picked at what is left to pay. The tax document made
+            // from the receipt's actions has that rest for its total, each rate's VAT from its share of it.
             var otherClient = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
             JsonNode advance = null;
             Phone.Until(() => (advance = otherClient.Send(HttpMethod.Get, "advanceinvoice").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == advanceNumber)) != null, "the advance invoice on the server");
             Assert.Equal(6352m, (decimal)advance["TotalPriceWithVAT"]);
-            var receiptNumber = "PP9" + advanceNumber.Substring(3);
             otherClient.Send(HttpMethod.Put, "receiptcashtransaction", otherClient.Send(HttpMethod.Post, "receiptcashtransaction/concept/liquidation", JsonNode.Parse(
-                "{\"CashTransaction\":{\"Guid\":\"" + Guid.NewGuid() + "\",\"DocumentNumber\":\"" + receiptNumber + "\",\"Date\":\"" + DateTime.Today.ToString("s") + "\",\"TransactionType\":1,\"CashRegisterGuid\":\""
+                "{\"CashTransaction\":{\"Guid\":\"" + Guid.NewGuid() + "\",\"DocumentNumber\":\"PP9" + advanceNumber.Substring(3) + "\",\"Date\":\"" + DateTime.Today.ToString("s") + "\",\"TransactionType\":1,\"CashRegisterGuid\":\""
                 + otherClient.Send(HttpMethod.Get, "company/cashregister").AsArray().Single()["Guid"] + "\"},\"LiquidationInfos\":[{\"Guid\":\"" + advance["Guid"] + "\",\"Amount\":2500,\"DocumentType\":\"AdvanceInvoice\"}]}")));
             Phone.Synchronize();
             OrderJobTests.OpenList<CashTransactionListViewModel>(program, SharedStrings.InvoicePDList);
+            Phone.TapIn<CashTransactionListFragment>(Resource.Id.addReceiptCashTransactionFab);
+            var receipt = Phone.Shown<ReceiptCashTransactionViewModel>();
+            Phone.TapText(SharedStrings.DocDetailItems);
+            Phone.Tap(Resource.Id.payDocumentCommandFab);
+            Phone.Screen<ReceiptCashTransactionPaymentPickerActivity>();
+            var toPay = Phone.Shown<DocumentPaymentPickerViewModel<ReceiptCashTransaction, ReceiptCashTransactionItem>>();
+            Phone.Until(() => toPay.Items?.Any(row => row.DocumentNumber == advanceNumber && row.RestToPay == 3852m) == true, "the advance invoice offered with the rest to pay");
+            Phone.Pick(Resource.Id.MVxRecyclerView, toPay.Items.IndexOf(toPay.Items.Single(row => row.DocumentNumber == advanceNumber)));
+            Phone.Until(() => toPay.Items.Single(row => row.DocumentNumber == advanceNumber).AmountToPay == 3852m, "the rest picked to pay");
+            Phone.TapMenu(Resource.Id.action_savetemplate);
+            Phone.Screen<ReceiptCashTransactionActivity>();
+            Phone.Until(() => receipt.Data.Items.Any(i => i.AdvanceInvoiceGuid == Guid.Parse((string)advance["Guid"])), "the payment in the receipt");
+            Assert.Equal(3852m, receipt.Data.TotalPriceWithVAT);
+            Phone.TapText(SharedStrings.DocHeaderTitle);
+            Phone.Type(Resource.Id.DocText, "Doplatek zálohy");
+            Phone.TapMenu(Resource.Id.action_edit_mode);
+            OrderJobTests.Saved(Phone);
+            var receiptNumber = Phone.Text(Resource.Id.documentNumberTextView);
+            Phone.Back();
+            Phone.Screen<MainActivity>();
             OrderJobTests.RowMenu(Phone, Resource.Id.list, receiptNumber);
             Phone.TapMenu(SharedStrings.ListItemActionCreateAdvanceInvoiceTaxDocument);
             Phone.Screen<AdvanceInvoiceTaxDocumentActivity>();
@@ -74,8 +98,8 @@ namespace Enterprise.Tests.Jobs
             string taxDocumentNumber = null;
             Phone.Until(() => System.Text.RegularExpressions.Regex.IsMatch(taxDocumentNumber = Phone.Text(Resource.Id.documentNumberTextView) ?? "", "^ZD\\d{6}$"), "the tax document's number");
             Phone.TapText(SharedStrings.DocVatTitle);
-            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(2500m), "the tax document's total, the amount paid");
-            Assert.Equal(new[] { "21 %", Price(1574.31m), Price(330.60m), "12 %", Price(531.33m), Price(63.76m) },
+            Phone.Until(() => Phone.Text(Resource.Id.totalPriceTextView) == Price(3852m), "the tax document's total, the rest paid");
+            Assert.Equal(new[] { "21 %", Price(2425.69m), Price(509.40m), "12 %", Price(818.67m), Price(98.24m) },
                 new[] { Resource.Id.basicVatRateTextView, Resource.Id.priceHighTextView, Resource.Id.priceHighVATTextView, Resource.Id.firstReducedVatRateTextView, Resource.Id.priceLowTextView, Resource.Id.priceLowVATTextView }.Select(Phone.Text));
             Phone.Back();
 
@@ -113,7 +137,7 @@ namespace Enterprise.Tests.Jobs
             Phone.TapMenu(Resource.Id.action_savetemplate);
             Phone.Screen<IssuedInvoiceActivity>();
             Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.recyclerView).Any(text => text.Contains(advanceNumber)), "the deduction listed in the invoice");
-            Assert.Equal(-2500m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == Guid.Parse((string)advance["Guid"])).TotalPriceWithVat);
+            Assert.Equal(-6352m, invoice.Data.Items.Single(i => i.AdvanceInvoiceGuid == Guid.Parse((string)advance["Guid"])).TotalPriceWithVat);
             Phone.TapMenu(Resource.Id.action_edit_mode);
             OrderJobTests.Saved(Phone);
             Assert.Matches("^FV\\d{6}$", Phone.Text(Resource.Id.documentNumberTextView));
