@@ -55,6 +55,7 @@ namespace Enterprise.Tests.Devices
             var number = Phone.Text(Resource.Id.documentNumberTextView);
             var partner = Phone.Text(Resource.Id.businessPartnerTextView);
             Phone.TapMenu(Resource.Id.action_edit_mode); // its variable symbol typed on its payment tab (and the text that saving asks for)
+            Phone.Editing();
             Phone.Type(Resource.Id.DocText, "Fakturujeme vám dodané zboží:");
             Phone.TapText(SharedStrings.TabPayment);
             Phone.Until(() => Phone.Text(Resource.Id.variableSymbol) != "", "the invoice's variable symbol on its payment tab"); // typed once the tab is bound, which would write over it

@@ -123,9 +123,9 @@ namespace Enterprise.Tests.Jobs
             Phone.Until(() => Rows(Resource.Id.list).Contains(next + " Alfa Servis s.r.o. 1714"), "the new invoice listed under its number");
 
             // Edited and saved again.
-            var edited = OpenInvoice(next);
+            OpenInvoice(next);
             Phone.TapMenu(Resource.Id.action_edit_mode);
-            Phone.Until(() => edited.IsInEditMode, "the invoice in edit mode");
+            Phone.Editing();
             Phone.Type(Resource.Id.DocText, "Montáž a káva");
             Phone.TapText(SharedStrings.TabPayment); // paid by card (a new invoice is paid by transfer, the company's default), its variable symbol typed
             Assert.Equal("Příkazem", Phone.Text(Resource.Id.paymentTypeSpinner));

@@ -233,6 +233,9 @@ namespace Enterprise.Tests.Phone
             }
         }
 
+        /// <summary>Waits until the toolbar shows the save icon, as a user sees edit mode begin: the screen sets it once its pages are made again for editing.</summary>
+        public void Editing() => Until(() => (Activity?.OptionsMenu.FindItem(Resource.Id.action_edit_mode) as MenuItem)?.IconRes == Resource.Drawable.ic_save_white_24dp, "the edit mode's save icon");
+
         /// <summary>Waits until the toolbar shows the saved screen's edit icon, the save icon gone, as a user sees a save end.</summary>
         public void Saved() => Until(() => (Activity?.OptionsMenu.FindItem(Resource.Id.action_edit_mode) as MenuItem)?.IconRes == Resource.Drawable.ic_edit_white_24dp, "the saved screen's edit icon");
 
@@ -292,9 +295,11 @@ namespace Enterprise.Tests.Phone
         public void Until(Func<bool> condition, string what)
         {
             var deadline = DateTime.UtcNow + Timeout;
+            string seen = null; // a message that came and went while waiting
             for (Idle(); !condition(); Idle())
             {
-                Assert.True(DateTime.UtcNow < deadline, "Waited in vain for " + what + ". " + Shows());
+                seen = Message ?? seen;
+                Assert.True(DateTime.UtcNow < deadline, "Waited in vain for " + what + ". " + Shows() + (seen == null || seen == Message ? "" : "; message seen: " + seen));
                 Thread.Sleep(50);
             }
         }
