@@ -363,7 +363,7 @@ namespace CompanyServer
         /// The amount paid includes VAT: each item takes its share of it as its price with VAT (PayVAT), the last item what is left, so the
         /// items sum to the amount. Its VAT is the program's from a price with VAT at the item's rate (21/121 of it at 21 %, the exact
         /// coefficient) rounded half away from zero to the haléř, and its price the rest; the program prices the item from its unit price
-        /// and quantity (to four places) again when it saves. The document is in the home currency: its foreign prices are the home ones.
+        /// and quantity (to four places) again when it saves. The document is in the home currency: its foreign prices and total are the home ones.
         /// </remarks>
         private JsonObject TaxDocument(Request q, JsonObject advance, decimal? amount)
         {
@@ -391,6 +391,7 @@ namespace CompanyServer
                 }
                 SumUp(document);
             }
+            document["TotalPriceInForeignCurrency"] = document["TotalPriceWithVAT"]?.DeepClone(); // the home currency's total, which the list shows
             return document;
         }
 

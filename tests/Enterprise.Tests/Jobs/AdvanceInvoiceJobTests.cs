@@ -104,7 +104,7 @@ namespace Enterprise.Tests.Jobs
             Phone.Back();
 
             OrderJobTests.OpenList<AdvanceInvoiceTaxDocumentListViewModel>(program, SharedStrings.AdvanceInvoiceTaxDocumentTitle);
-            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list).Any(text => text.StartsWith(taxDocumentNumber + " " + Customer)), "the tax document listed");
+            Phone.Until(() => OrderJobTests.Rows(Phone, Resource.Id.list).Contains(taxDocumentNumber + " " + Customer + " 3852"), "the tax document listed with its total, the rest paid");
 
             // A new issued invoice for the customer deducts the advance: the transfer button's choice, the advance ticked.
             OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
