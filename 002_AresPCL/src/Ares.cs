@@ -116,11 +116,14 @@ D:CO - Cislo orientacni
 D:PSC - PSC
 D:N - Nazev obce
                 */
-                while (await xmlreader.ReadAsync())
+                bool moved = false;
+                while (moved || await xmlreader.ReadAsync())
                 {
+                    moved = false;
                     if (xmlreader.IsStartElement())
                     {
                         string tagName = xmlreader.Name;
+                        moved = true;
                         // Elements are matched by their prefixed name, so the match holds only
                         // while the response uses the "D" prefix. If a tag repeats, its last value
                         // wins.
@@ -150,6 +153,9 @@ D:N - Nazev obce
                                 break;
                             case "D:N":
                                 aresBasicResponse.Nazev_obce = await xmlreader.ReadElementContentAsStringAsync();
+                                break;
+                            default:
+                                moved = false;
                                 break;
                         }
                     }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Ares.PCL;
 using MvvmCross;
@@ -20,12 +23,12 @@ namespace Enterprise.Tests.Core.AreaD
             this.program = program;
         }
 
-        /// <summary>Points the register's address at the register stand-in (stubs/Ares, its own subjects) and asks it for the number.</summary>
-        private static async Task<List<SubjectExternalSystemData>> AskTheRegister(string number)
+        /// <summary>Points the register's address at the register stand-in (stubs/Ares, its own subjects), or at the given address, and asks it for the number.</summary>
+        private static async Task<List<SubjectExternalSystemData>> AskTheRegister(string number, string registerUrl = null)
         {
-            using var register = Ares.Server.Start();
+            using var register = registerUrl == null ? Ares.Server.Start() : null;
             string previousUrl = AresService.BasicDataUrl;
-            AresService.BasicDataUrl = register.Url;
+            AresService.BasicDataUrl = registerUrl ?? register.Url;
             try
             {
                 return await Mvx.IoCProvider.Resolve<IBusinessPartnerExternalDataService>().GetSubjectExternalSystemDataList(number, null);
@@ -48,6 +51,32 @@ namespace Enterprise.Tests.Core.AreaD
             Assert.Equal("1200/5a", partner.StreetNumber);
             Assert.Equal("11000", partner.PostalCode);
             Assert.Equal("Praha", partner.Municipality);
+        }
+
+        [Fact]
+        public async Task ARegisterAnswerWithoutLineBreaks_FillsEveryField()
+        {
+            const string answer = "<?xml version=\"1.0\" encoding=\"utf-8\"?><are:Ares_odpovedi xmlns:are=\"urn:a\" xmlns:D=\"urn:d\"><are:Odpoved><D:VBAS>"
+                + "<D:ICO>25596641</D:ICO><D:DIC>CZ25596641</D:DIC><D:OF>Testovací firma s.r.o.</D:OF><D:NU>Hlavní</D:NU><D:CD>1200</D:CD><D:CO>5a</D:CO><D:PSC>11000</D:PSC><D:N>Praha</D:N>"
+                + "</D:VBAS></are:Odpoved></are:Ares_odpovedi>";
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using var register = new HttpListener();
+            register.Prefixes.Add($"http://127.0.0.1:{port}/");
+            register.Start();
+            _ = Task.Run(async () =>
+            {
+                var context = await register.GetContextAsync();
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(answer));
+                context.Response.Close();
+            });
+
+            var partner = Assert.Single(await AskTheRegister("25596641", $"http://127.0.0.1:{port}/darv_bas.cgi"));
+
+            Assert.Equal(("25596641", "CZ25596641", "Testovací firma s.r.o.", "Hlavní", "1200/5a", "11000", "Praha"),
+                (partner.Cin, partner.Tin, partner.Name, partner.Street, partner.StreetNumber, partner.PostalCode, partner.Municipality));
         }
 
         [Fact]
