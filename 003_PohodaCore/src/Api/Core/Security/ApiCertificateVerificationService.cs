@@ -72,10 +72,10 @@ namespace Pohoda.Core.Api.Core.Security
                 return false;
             }
 
-            // The cache is keyed by thumbprint alone, not by host. A certificate accepted for one
-            // host is also accepted for any other host whose request reaches this point.
+            // The cache is keyed by thumbprint alone, not by host, so it is consulted only when
+            // the platform reported no policy errors.
             CommonOperationResult vResult = VerifyApiCertificateThumbprintInCache(certificate);
-            if (vResult.IsOk)
+            if (vResult.IsOk && sslPolicyErrors == SslPolicyErrors.None)
             {
                 return true;
             } 
