@@ -364,9 +364,13 @@ namespace Pohoda.Core.Api.UserAccount
         /// </summary>
         public async Task<ApiResponse<string>> LogoutAsync()
         {
-            // Unlike Login, a missing auth info is not checked here, so both session and settings
-            // must hold one before logout.
+            // When neither session nor settings hold an auth info, an error response is returned
+            // before logout.
             var userAuthInfo = App.TryGetSession()?.UserAuthInfo ?? await SettingsProvider.GlobalSettings.GetCurrentUserAuthInfo();
+            if (userAuthInfo == null)
+            {
+                return ApiResponseFactory.CreateError<string>();
+            }
             var isLorbeVik = string.IsNullOrWhiteSpace(userAuthInfo.LorbeVikId) == false;
             if (isLorbeVik == false)
             {
