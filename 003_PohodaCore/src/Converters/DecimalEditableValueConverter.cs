@@ -17,8 +17,9 @@ namespace Pohoda.Core.Converters
             }
 
             decimal val;
+            // Dots are changed to the decimal separator of the current culture before parsing.
             // Unparsable text becomes 0, not null.
-            decimal.TryParse(value, out val);
+            decimal.TryParse(value.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator), out val);
             return val;
         }
 

@@ -33,9 +33,8 @@ namespace Pohoda.Core.Converters
             wasWithoutZero = value.StartsWith(",") || value.StartsWith(".");
             wasWithoutZeroNegative = value.StartsWith("-,") || value.StartsWith("-.");
             wasSet = true;
-            // Dots are not changed to commas here, so the decimal separator must match the current
-            // culture.
-            if (decimal.TryParse(value.Replace(" ", ""), out decimal number))
+            // Dots are changed to the decimal separator of the current culture before parsing.
+            if (decimal.TryParse(value.Replace(" ", "").Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator), out decimal number))
             {
                 return number;
             }
