@@ -70,7 +70,7 @@ namespace Pohoda.Core.DataFactory
                 Quantity = quantityToSet,
                 UnitPrice = 0,
 
-                ReverseCharge = DocumentService.GetDefaultPriceVatTypeForDocument().ToPayVatBool(),
+                ReverseCharge = DocumentService.GetDefaultPriceVatTypeForDocument().ToReverseChargeBool(),
                 PayVAT = DocumentService.GetDefaultPriceVatTypeForDocument().ToPayVatBool(),
                 RateVAT = (int)DocumentService.GetDefaultVatSortTypeForDocument(),
             };

@@ -120,6 +120,40 @@ namespace Enterprise.Tests.PohodaCore.AreaA
             }
         }
 
+        [Theory]
+        [InlineData(PriceVatTypeEnum.WithVat, true, false)]
+        [InlineData(PriceVatTypeEnum.WithReverseCharge, false, true)]
+        [InlineData(PriceVatTypeEnum.WithoutVAT, false, false)]
+        public async Task ANewItemTakesItsPriceTypeFromTheCompanysSettingForIssuedDocuments(PriceVatTypeEnum priceVatType, bool payVat, bool reverseCharge)
+        {
+            var company = App.Session.Company;
+            var previous = company.PriceVatTypeForIssuedDocuments;
+            company.PriceVatTypeForIssuedDocuments = priceVatType;
+            try
+            {
+                var factory = new IssuedInvoiceFactory();
+                var invoice = await WithCompanyDefaults(Transfer, () => factory.Instantiate());
+                var item = factory.GetItemFactory().Instantiate(invoice.Guid);
+
+                Assert.Equal((payVat, reverseCharge), (item.PayVAT, item.ReverseCharge));
+            }
+            finally
+            {
+                company.PriceVatTypeForIssuedDocuments = previous;
+            }
+        }
+
+        [Fact]
+        public async Task AnUnpaidInvoiceIsOverdueOnlyAfterItsDueDay()
+        {
+            var invoice = await WithCompanyDefaults(Transfer, () => new IssuedInvoiceFactory().Instantiate());
+
+            invoice.DateDue = DateTime.Today;
+            Assert.Equal(Pohoda.Core.DataModels.Enums.DocumentPaymentStatus.Unpaid, invoice.PaymentStatus);
+            invoice.DateDue = DateTime.Today.AddDays(-1);
+            Assert.Equal(Pohoda.Core.DataModels.Enums.DocumentPaymentStatus.Overdue, invoice.PaymentStatus);
+        }
+
         /// <summary>Runs the call with the company's invoice settings as the server sends them, then puts the session's back.</summary>
         private static async Task<T> WithCompanyDefaults<T>(PaymentType defaultPaymentType, Func<Task<T>> call, Guid? defaultBankAccountGuid = null)
         {
