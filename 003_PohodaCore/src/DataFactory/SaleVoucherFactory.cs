@@ -166,14 +166,14 @@ namespace Pohoda.Core.DataFactory
             await CloneDocumentItemsInstance(document, clone);
 
             // Must run after the items are cloned and before the check below, which reads the
-            // first payment of both receipts; an original with no payments makes First() throw.
+            // first payment of both receipts.
             AddSaleVoucherPayment(document, clone);
 
             clone.SaleVoucherType = document.SaleVoucherType;
 
             // When the copy's payment type differs from the original's, rounding, totals and
             // received amount are recalculated for the new type.
-            if (document.SaleVoucherPayments.First().GetPaymentType() != clone.SaleVoucherPayments.First().GetPaymentType())
+            if (document.SaleVoucherPayments.FirstOrDefault()?.GetPaymentType() != clone.SaleVoucherPayments.First().GetPaymentType())
             {
                 var saleVoucherCalculationService = DocumentCalculationServiceProvider.Instance.CreateSaleVoucherCalculationService(clone);
                 saleVoucherCalculationService.SetRoundingInfo(clone);
