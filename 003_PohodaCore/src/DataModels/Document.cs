@@ -471,7 +471,7 @@ namespace Pohoda.Core.DataModels
                     // A five-character ZIP for CZ or SK gets a space after the third character.
                     // Example: "12345" with City "Praha" gives "123 45 Praha". Any other ZIP is
                     // copied as it is, followed by a space. With no ZIP the result is just City.
-                    if (ZIP.Length == 5 && (Country.Equals("CZ") || Country.Equals("SK")))
+                    if (ZIP.Length == 5 && (Country == "CZ" || Country == "SK"))
                     {
                         result += $"{ZIP.Insert(3, " ")} ";
                     }
@@ -757,7 +757,7 @@ namespace Pohoda.Core.DataModels
                 {
                     // Same formatting as ZIPCity, applied to the delivery fields. Example: "81101"
                     // in SK with DeliveryCity "Bratislava" gives "811 01 Bratislava".
-                    if (DeliveryZIP.Length == 5 && (DeliveryCountry.Equals("CZ") || DeliveryCountry.Equals("SK")))
+                    if (DeliveryZIP.Length == 5 && (DeliveryCountry == "CZ" || DeliveryCountry == "SK"))
                     {
                         result += $"{DeliveryZIP.Insert(3, " ")} ";
                     }
