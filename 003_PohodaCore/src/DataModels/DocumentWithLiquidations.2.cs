@@ -102,9 +102,9 @@ namespace Pohoda.Core.DataModels
                     return DocumentPaymentStatus.Paid;
                 }
 
-                // The due date is compared with the local current time, so a document due today
-                // counts as overdue once any time of day has passed its stored time.
-                if (DateDue < DateTime.Now)
+                // The due date is compared with the local current date, so a document due today
+                // counts as overdue only from the following day.
+                if (DateDue.Date < DateTime.Today)
                 {
                     return DocumentPaymentStatus.Overdue;
                 }
