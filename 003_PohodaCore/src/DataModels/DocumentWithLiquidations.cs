@@ -116,8 +116,8 @@ namespace Pohoda.Core.DataModels
 
         /// <summary>
         /// Computed on each read and never stored. Paid takes precedence over overdue. A document
-        /// becomes overdue once the current local time passes DateDue, including the time part, so
-        /// a due date of midnight counts as overdue for the whole of that day.
+        /// becomes overdue once the current local date is after the date part of DateDue, so it is
+        /// not overdue during the due day itself.
         /// </summary>
         [Ignore]
         [IgnoreDataMember]
@@ -126,7 +126,7 @@ namespace Pohoda.Core.DataModels
         {
             get
             {
-                var isOverdue = DateDue < DateTime.Now;
+                var isOverdue = DateDue.Date < DateTime.Today;
                 if (Zaplacena)
                 {
                     return DocumentPaymentStatus.Paid;

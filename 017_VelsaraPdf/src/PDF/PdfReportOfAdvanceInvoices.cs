@@ -147,10 +147,10 @@ namespace Velsara.Pdf.PDF
             // drawn here.
             var stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currencyTitle, FontRegular);
 
-            // Overdue means a due date strictly before the current local time, read once here, so
-            // a document due later today is not counted; the overdue figures are a subset of the
+            // Overdue means a due date strictly before the current local date, read once here, so
+            // a document due today is not counted; the overdue figures are a subset of the
             // totals above them.
-            var allDocumentsAfterDueDate = groupByCurrency.Where(x => x.DateDue < DateTime.Now).ToList();
+            var allDocumentsAfterDueDate = groupByCurrency.Where(x => x.DateDue < DateTime.Today).ToList();
 
             // The font is set to bold here, and every label and value that follows is drawn bold.
             StringApperance.Font = FontBold;
