@@ -33,9 +33,9 @@ namespace Pohoda.Core.DataModels
                                                 .First()
                                                 .NormalizeTimeZone();
 
-            // The invoice date keeps its time of day but the corrective date is cut to midnight.
-            // An invoice at 14:00 and a correction later that same day therefore fail.
-            if ( !( issuedInvoiceDate <= correctiveInvoiceDate.Date ) )
+            // Both dates are cut to midnight, so only the calendar day is compared.
+            // An invoice at 14:00 and a correction later that same day therefore pass.
+            if ( !( issuedInvoiceDate.Date <= correctiveInvoiceDate.Date ) )
             {
                 return new ValidationResult(
                     string.Format( SharedStrings.IssuedInvoiceCorrectiveTaxDocumentDateCannotByBiggerThenIssuedInvoiceDate,
