@@ -44,7 +44,9 @@ namespace Pohoda.Core.DataTypes.TransferGridRow
                 {
                     name = value;
                     NameNormalized = name.NormalizeForSearch();
+                    CompanyNameOrNameNormalized = string.IsNullOrWhiteSpace(CompanyNameNormalized) ? NameNormalized : CompanyNameNormalized;
                     RaisePropertyChanged(nameof(NameNormalized));
+                    RaisePropertyChanged(nameof(CompanyNameOrNameNormalized));
                     RaisePropertyChanged(nameof(CompanyNameOrName));
                 }
             }
@@ -59,8 +61,8 @@ namespace Pohoda.Core.DataTypes.TransferGridRow
                 {
                     companyName = value;
                     CompanyNameNormalized = companyName.NormalizeForSearch();
-                    // Falls back to NameNormalized as it stands now. If Name is set after
-                    // CompanyName, this fallback keeps the old name.
+                    // Falls back to NameNormalized as it stands now. The Name setter refreshes
+                    // this fallback when Name changes later.
                     CompanyNameOrNameNormalized = string.IsNullOrWhiteSpace(CompanyNameNormalized) ? NameNormalized : CompanyNameNormalized;
                     RaisePropertyChanged(nameof(CompanyName));
                     RaisePropertyChanged(nameof(CompanyNameOrName));
