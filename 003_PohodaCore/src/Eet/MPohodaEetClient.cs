@@ -772,7 +772,7 @@ namespace Pohoda.Core.Eet
             };
             var saleData = new SaleData
             {
-                SaleMode = (SaleMode)DeviceSettings.EetSaleMode.GetValueOrDefault(),
+                SaleMode = (SaleMode)document.EetSaleMode.GetValueOrDefault(),
                 SaleDate = document.EetSaleDate!.Value.ToLocalTime(),
                 TaxIdentificationNumber = Company.DIC,
                 BusinessPremisesId = document.EetBusinessPremisesId.GetValueOrDefault(),
