@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading.Tasks;
@@ -82,7 +83,7 @@ namespace Pohoda.Core.Ekasa
                 var directoryPath = Path.Combine(Path.Combine(ekasaCommandsLoggerInfo.DataDirPath, ekasaCommandsLoggerInfo.ActualDateTime.Year.ToString()), ekasaCommandsLoggerInfo.ActualDateTime.Month.ToString("D2"));
                 FileService.CreateDirectory(directoryPath);
 
-                var fileName = $"{ekasaCommandsLoggerInfo.ActualDateTime.ToShortDateString()} {ekasaCommandsLoggerInfo.ActualDateTime.ToLongTimeString()}.{TextFileSuffix}";
+                var fileName = $"{ekasaCommandsLoggerInfo.ActualDateTime.ToString("yyyy-MM-dd HH-mm-ss", CultureInfo.InvariantCulture)}.{TextFileSuffix}";
                 var filePath = Path.Combine(directoryPath, fileName);
 
                 await using var fileStream = File.OpenWrite(filePath);
