@@ -985,7 +985,7 @@ namespace Pohoda.Core.EntityService
                         AddQuantityDifference(
                             itemTemplateRegistrationNumberQuantityDifferences,
                             updateRegistrationNumberSupport.RegistrationNumberGuid.Value,
-                            -newQuantity); // we need to decrement registration number changes from the old item and increment it to the new item, so we're doing change on old registration number's quantity here (decremented by new quantity)
+                            newQuantity); // we need to decrement registration number changes from the old item and increment it to the new item, so we're doing change on new registration number's quantity here (incremented by new quantity)
 
                     }
 
