@@ -126,7 +126,7 @@ namespace Pohoda.Core.EntityService.Services
                         // A deleted line returns to stock what the server already counted for it.
                         // Example: QuantityOnApi 3 on a deleted line adds 3 back, so the server
                         // stock of 10 becomes 13.
-                        availableQuantityOnDevice -= quantityInfo.QuantityOnApi;
+                        availableQuantityOnDevice += quantityInfo.QuantityOnApi;
                     }
                     else
                     {
