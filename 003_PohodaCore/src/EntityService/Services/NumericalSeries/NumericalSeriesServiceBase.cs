@@ -75,12 +75,12 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
         }
 
         /// <summary>
-        /// The local lookup uses today's date while the server call uses the given date, so which
-        /// branch runs depends on today, not on the document date.
+        /// The local lookup and the server call both use the given date, so which branch runs
+        /// depends on the document date.
         /// </summary>
         public async Task<CommonOperationResult<TNumericalSeries>> GetNumericalSeriesAsync(DocumentTypeEnum documentType, DateTime date, Guid? cashRegisterGuid, CancellationToken token = default)
         {
-            var ns = await FindNumericalSerieAsync(documentType, DateTime.Now.Date, cashRegisterGuid, token);
+            var ns = await FindNumericalSerieAsync(documentType, date.Date, cashRegisterGuid, token);
 
             // Series marked online, or missing locally, are fetched from the server so its current
             // state is used; a local offline series is returned as it is.
@@ -108,7 +108,7 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
         /// </summary>
         public async Task<CommonOperationResult<string>> GetNextDocumentNumberAsync(DocumentTypeEnum documentType, DateTime date, Guid? cashRegisterGuid, CancellationToken token = default)
         {
-            var ns = await FindNumericalSerieAsync(documentType, DateTime.Now.Date, cashRegisterGuid, token);
+            var ns = await FindNumericalSerieAsync(documentType, date.Date, cashRegisterGuid, token);
 
             if (ns == null || ns.IsOnline)
             {
