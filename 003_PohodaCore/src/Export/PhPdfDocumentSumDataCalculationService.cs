@@ -48,14 +48,13 @@ namespace Pohoda.Core.Export
                     // deduction sum. Zero-rate ones reach only the general liquidation totals.
                     if (issuedInvoiceItem.Transferred == TransferTypeEnum.LiquidationFromAdvanceInvoiceTaxDocument && issuedInvoiceItem.RateVAT != 0)
                     {
-                        // Foreign-currency amounts are used here even for documents in the home
-                        // currency.
-                        sumTaxDeductionPriceFromItemsWithoutZeroVatRate += issuedInvoiceItem.PriceInForeignCurrency;
-                        sumTaxDeductionVatFromItemsWithoutZeroVatRate += issuedInvoiceItem.PriceVatInForeignCurrency;
+                        // Amounts are taken in the currency of the printed document.
+                        sumTaxDeductionPriceFromItemsWithoutZeroVatRate += pdfDocument.IsInForeignCurrency ? issuedInvoiceItem.PriceInForeignCurrency : issuedInvoiceItem.Price;
+                        sumTaxDeductionVatFromItemsWithoutZeroVatRate += pdfDocument.IsInForeignCurrency ? issuedInvoiceItem.PriceVatInForeignCurrency : issuedInvoiceItem.PriceVAT;
                     }
 
-                    data.SumLiquidationPriceFromItems += issuedInvoiceItem.PriceInForeignCurrency;
-                    data.SumLiquidationVatFromItems += issuedInvoiceItem.PriceVatInForeignCurrency;
+                    data.SumLiquidationPriceFromItems += pdfDocument.IsInForeignCurrency ? issuedInvoiceItem.PriceInForeignCurrency : issuedInvoiceItem.Price;
+                    data.SumLiquidationVatFromItems += pdfDocument.IsInForeignCurrency ? issuedInvoiceItem.PriceVatInForeignCurrency : issuedInvoiceItem.PriceVAT;
                 }
                 else
                 {
