@@ -345,7 +345,7 @@ namespace Pohoda.Core.Export
         public override DateTime DatVystav => invoice.Date;
 
         /// <summary>
-        /// Due date for the document. Issued and advance invoices convert their due date to UTC,
+        /// Due date for the document. Issued and advance invoices use their due date as stored,
         /// while cash receipts use their payment date and received invoices use their due date as
         /// stored. Every other type gets the current time.
         /// </summary>
@@ -357,11 +357,11 @@ namespace Pohoda.Core.Export
 
                 if (invoice is IIssuedInvoice)
                 {
-                    dateDue = (invoice as IIssuedInvoice).DateDue.ToUniversalTime();
+                    dateDue = (invoice as IIssuedInvoice).DateDue;
                 }
                 else if (invoice is AdvanceInvoice)
                 {
-                    dateDue = (invoice as AdvanceInvoice).DateDue.ToUniversalTime();
+                    dateDue = (invoice as AdvanceInvoice).DateDue;
                 }
                 else if (invoice is ReceiptCashTransaction)
                 {

@@ -407,9 +407,8 @@ namespace Pohoda.Core.Export
         public override DateTime DatVystav => invoice.Date;
 
         /// <summary>
-        /// Issued and advance invoices convert their due date to UTC, while cash receipts and
-        /// received invoices pass their dates through unchanged. When no date applies, the current
-        /// time is used.
+        /// Issued and advance invoices, cash receipts and received invoices pass their dates
+        /// through unchanged. When no date applies, the current time is used.
         /// </summary>
         public override DateTime DatSplat
         {
@@ -419,11 +418,11 @@ namespace Pohoda.Core.Export
 
                 if (invoice is IIssuedInvoice)
                 {
-                    dateDue = (invoice as IIssuedInvoice).DateDue.ToUniversalTime();
+                    dateDue = (invoice as IIssuedInvoice).DateDue;
                 }
                 else if (invoice is AdvanceInvoice)
                 {
-                    dateDue = (invoice as AdvanceInvoice).DateDue.ToUniversalTime();
+                    dateDue = (invoice as AdvanceInvoice).DateDue;
                 }
                 else if (invoice is ReceiptCashTransaction)
                 {
