@@ -52,16 +52,20 @@ namespace Pohoda.Core.Export
                         newDocumentItem.Quantity = (decimal)documentItemIndex;
                     }
 
+                    var isForeignCurrency = document is IForeignCurrencyDocument foreignDocument && foreignDocument.IsDocumentInForeignCurrency;
                     foreach (var childDocumentItem in childrenDocumentItems)
                     {
                         newDocumentItem.VatRate = childDocumentItem.RateVAT;
+                        var childUnitPrice = isForeignCurrency ? ((IForeignCurrencyDocumentItem)childDocumentItem).UnitPriceInForeignCurrency : childDocumentItem.UnitPrice;
+                        var childPrice = isForeignCurrency ? ((IForeignCurrencyDocumentItem)childDocumentItem).PriceInForeignCurrency : childDocumentItem.Price;
+                        var childPriceVat = isForeignCurrency ? ((IForeignCurrencyDocumentItem)childDocumentItem).PriceVatInForeignCurrency : childDocumentItem.PriceVAT;
                         // Each part adds its line total spread over the parent quantity. Example:
                         // parent unit price 10, quantity 2, part 4 pieces at 5: 10 + 20 / 2 = 20.
-                        newDocumentItem.UnitPrice = newDocumentItem.UnitPrice + (childDocumentItem.UnitPrice * childDocumentItem.Quantity) / newDocumentItem.Quantity;
-                        // These child amounts are always base-currency values, even when the
-                        // parent row carries foreign-currency prices.
-                        newDocumentItem.Price += childDocumentItem.Price;
-                        newDocumentItem.PriceVat += childDocumentItem.PriceVAT;
+                        newDocumentItem.UnitPrice = newDocumentItem.UnitPrice + (childUnitPrice * childDocumentItem.Quantity) / newDocumentItem.Quantity;
+                        // These child amounts are taken in the same currency as the parent row's
+                        // prices.
+                        newDocumentItem.Price += childPrice;
+                        newDocumentItem.PriceVat += childPriceVat;
                     }
                 }
                 else
