@@ -52,12 +52,12 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
             
             // The subquery groups payments per invoice, so the outer join gives at most one row
             // per document. For example, payments of 100 and 50 on one invoice appear as TotalPaid
-            // 150. Date is not aggregated, so each group takes the date from one of its rows.
+            // 150. Date is the latest payment date within each group.
             yield return
                 "LEFT JOIN (SELECT " + payoffInfo.TableAlias + ".InvoiceGuid, " +
                 "SUM (" + payoffInfo.TableAlias + ".Amount)  AS TotalPaid,  " +
                 "SUM (" + payoffInfo.TableAlias + ".AmountInForeignCurrency) AS TotalPaidInForeignCurrency,  " +
-                payoffInfo.TableAlias + ".Date  " +
+                "MAX (" + payoffInfo.TableAlias + ".Date) AS Date  " +
                 "FROM " + payoffInfo.TableName + " " + payoffInfo.TableAlias + "  " +
                 "GROUP BY " + payoffInfo.TableAlias + ".InvoiceGuid) AS " + payoffInfo.TableAlias + "  " +
                 "ON (" + tableInfo.TableAlias + ".Guid=" + payoffInfo.TableAlias + ".InvoiceGuid)";
