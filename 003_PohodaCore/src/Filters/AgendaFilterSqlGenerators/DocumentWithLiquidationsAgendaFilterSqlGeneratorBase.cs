@@ -61,7 +61,7 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 
             var liquidationTableInfo = GetLiquidationTableInfo();
             yield return
-                $"LEFT JOIN (SELECT {liquidationTableInfo.TableAlias}.InvoiceGuid, SUM ({liquidationTableInfo.TableAlias}.Amount)  AS TotalPaid,  SUM ({liquidationTableInfo.TableAlias}.AmountInForeignCurrency) AS TotalPaidInForeignCurrency,  {liquidationTableInfo.TableAlias}.Date  FROM {liquidationTableInfo.TableName} {liquidationTableInfo.TableAlias}  GROUP BY {liquidationTableInfo.TableAlias}.InvoiceGuid) AS {liquidationTableInfo.TableAlias}  ON ({tableInfo.TableAlias}.Guid={liquidationTableInfo.TableAlias}.InvoiceGuid)";
+                $"LEFT JOIN (SELECT {liquidationTableInfo.TableAlias}.InvoiceGuid, SUM ({liquidationTableInfo.TableAlias}.Amount)  AS TotalPaid,  SUM ({liquidationTableInfo.TableAlias}.AmountInForeignCurrency) AS TotalPaidInForeignCurrency,  MAX ({liquidationTableInfo.TableAlias}.Date) AS Date  FROM {liquidationTableInfo.TableName} {liquidationTableInfo.TableAlias}  GROUP BY {liquidationTableInfo.TableAlias}.InvoiceGuid) AS {liquidationTableInfo.TableAlias}  ON ({tableInfo.TableAlias}.Guid={liquidationTableInfo.TableAlias}.InvoiceGuid)";
         }
 
         /// <summary>
