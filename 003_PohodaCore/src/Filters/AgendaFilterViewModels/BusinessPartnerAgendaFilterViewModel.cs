@@ -151,6 +151,7 @@ public class BusinessPartnerAgendaFilterViewModel : AgendaFilterViewModelBase<Bu
         this.BusinessPartnerBusinessDataFilterSectionViewModel.Filter = this.FilterModel.BusinessPartnerBusinessDataFilterSectionModel;
 
         this.BusinessPartnerPaymentDataFilterSectionViewModel.Filter = this.FilterModel.BusinessPartnerPaymentDataFilterSectionModel;
+        this.BusinessPartnerPaymentDataFilterSectionViewModel.PaymentTypeComponent.Filter = this.FilterModel.BusinessPartnerPaymentDataFilterSectionModel;
         // For selling prices, currencies, centres and activities, picking the first item is the
         // default choice; for payment types it is the "not selected" placeholder inserted by
         // GetPaymentTypes.
