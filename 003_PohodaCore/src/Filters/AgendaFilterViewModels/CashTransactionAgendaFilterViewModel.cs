@@ -176,10 +176,9 @@ namespace Pohoda.Core.Filters.AgendaFilterViewModels
             // Find returns null when the selected Guid is not among the session currencies, and
             // the summary then holds foreign totals with no currency.
             DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignCurrency = App.Session.Currencies.Find(x => x.Guid == CashTransactionPaymentFilterSectionViewModel.Filter.CurrencyGuid);
-            // Unlike the home-currency totals, these grand totals add receipts and issues together
-            // rather than subtracting issues.
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalPrice = summaryResultModel.Sum(x => x.TotalPriceInForeignCurrency);
-            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVat = summaryResultModel.Sum(x => x.TotalPriceVatInForeignCurrency);
+            // As with the home-currency totals, these grand totals subtract issues from receipts.
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalPrice = summaryResultModel.Sum(x => x.DocumentType == (int)TransactionTypeEnum.Issue ? -x.TotalPriceInForeignCurrency : x.TotalPriceInForeignCurrency);
+            DocumentFilterSummaryViewModel.DocumentFilterSummary.ForeignTotalVat = summaryResultModel.Sum(x => x.DocumentType == (int)TransactionTypeEnum.Issue ? -x.TotalPriceVatInForeignCurrency : x.TotalPriceVatInForeignCurrency);
 
             // Rows whose DocumentType is neither Receipt nor Issue count toward ForeignTotalPrice
             // above but toward none of these four per-type sums.
