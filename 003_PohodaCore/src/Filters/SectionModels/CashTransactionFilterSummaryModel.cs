@@ -43,6 +43,7 @@ namespace Pohoda.Core.Filters.SectionModels
                 // TotalPrice also depends on this value, so bindings to it are refreshed too; a
                 // change in either receipt or issue amount refreshes it.
                 RaisePropertyChanged(nameof(TotalPrice));
+                RaisePropertyChanged(nameof(TotalPriceWithoutVatReceipt));
             }
         }
         
@@ -82,6 +83,7 @@ namespace Pohoda.Core.Filters.SectionModels
                 totalAmountIssue = value;
                 RaisePropertyChanged(nameof(TotalAmountIssue));
                 RaisePropertyChanged(nameof(TotalPrice));
+                RaisePropertyChanged(nameof(TotalPriceWithoutVatIssue));
             }
         }
 
@@ -116,6 +118,7 @@ namespace Pohoda.Core.Filters.SectionModels
                 foreignTotalAmountReceipt = value;
                 RaisePropertyChanged(nameof(ForeignTotalAmountReceipt));
                 RaisePropertyChanged(nameof(ForeignTotalPrice));
+                RaisePropertyChanged(nameof(ForeignTotalPriceWithoutVatReceipt));
             }
         }
 
@@ -150,6 +153,7 @@ namespace Pohoda.Core.Filters.SectionModels
                 foreignTotalAmountIssue = value;
                 RaisePropertyChanged(nameof(ForeignTotalAmountIssue));
                 RaisePropertyChanged(nameof(ForeignTotalPrice));
+                RaisePropertyChanged(nameof(ForeignTotalPriceWithoutVatIssue));
             }
         }
 
