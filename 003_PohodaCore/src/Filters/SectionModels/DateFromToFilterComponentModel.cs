@@ -190,9 +190,9 @@ namespace Pohoda.Core.Filters.SectionModels
                         break;
 
                     case PredefinedFilterDateRangeEnum.Last30Days:
-                        // This range ends yesterday and starts 29 days back, so it covers 29 days
-                        // and excludes today, the same as LessThan30DaysAgo.
-                        DateTo = todayDate.AddDays(-1);
+                        // This range ends today and starts 29 days back, so it covers 30 days
+                        // including today.
+                        DateTo = todayDate;
                         DateFrom = todayDate.AddDays(-29);
                         break;
 
@@ -290,21 +290,20 @@ namespace Pohoda.Core.Filters.SectionModels
                         break;
 
                     case PredefinedFilterDateRangeEnum.From30To90DaysAgo:
-                        // With today as day 0, this range covers days 31 to 89 ago. Days 30 and 90
-                        // fall into no bucket, and the same holds for the gaps at 90 and 180 in
-                        // the next ranges.
+                        // With today as day 0, this range covers days 30 to 89 ago; the next
+                        // ranges follow on from day 90 and day 180 without gaps.
                         DateFrom = todayDate.AddDays(-89);
-                        DateTo = todayDate.AddDays(-31);
+                        DateTo = todayDate.AddDays(-30);
                         break;
 
                     case PredefinedFilterDateRangeEnum.From90To180Days:
                         DateFrom = todayDate.AddDays(-179);
-                        DateTo = todayDate.AddDays(-91);
+                        DateTo = todayDate.AddDays(-90);
                         break;
 
                     case PredefinedFilterDateRangeEnum.From180To360Days:
                         DateFrom = todayDate.AddDays(-359);
-                        DateTo = todayDate.AddDays(-181);
+                        DateTo = todayDate.AddDays(-180);
                         break;
 
                     case PredefinedFilterDateRangeEnum.MoreThan360DaysAgo:
