@@ -57,7 +57,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
             string valueToSearch;
 
-            // Text containing % becomes a substring search: the typed % is escaped to match
+            // Text containing % is a substring search too: the typed % is escaped to match
             // literally, and wildcards are added on both sides with an ESCAPE clause.
             if (filterSectionSqlGeneratorParams.FilterSectionModel.RegistrationNumber.Contains('%'))
             {
@@ -70,8 +70,8 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
             }
             else
             {
-                // Without %, LIKE compares the whole name, so "A1" does not match "A12".
-                valueToSearch = $"'{filterSectionSqlGeneratorParams.FilterSectionModel.RegistrationNumber.Replace("'", "''")}'";
+                // Without %, no escaping is needed; wildcards on both sides make it a substring search.
+                valueToSearch = $"'%{filterSectionSqlGeneratorParams.FilterSectionModel.RegistrationNumber.Replace("'", "''")}%'";
             }
 
             string sql = PrepareSqlStringForSqlFragment(tableAlias, "rn", valueToSearch, sqlRegistrationNumberType);

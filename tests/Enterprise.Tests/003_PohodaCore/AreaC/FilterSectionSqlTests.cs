@@ -14,11 +14,14 @@ using Pohoda.Core.Filters;
 using Pohoda.Core.Filters.AgendaFilterModels;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators;
 using Pohoda.Core.Filters.AgendaFilterSqlGenerators.Results;
+using Pohoda.Core.Filters.Enums;
+using Pohoda.Core.Filters.SectionModels;
 using Pohoda.Core.Filters.SectionModels.SearchFilterSections;
 using Pohoda.Core.Filters.SectionSqlGenerators;
 using Pohoda.Core.Filters.SectionSqlGenerators.Params;
 using Pohoda.Core.Filters.Services;
 using Pohoda.Core.Providers;
+using Pohoda.Core.Services;
 using Pohoda.Core.Services.Sql;
 using Velsara.Common.Extensions;
 using Xunit;
@@ -47,6 +50,35 @@ namespace Enterprise.Tests.Core.AreaC
             Assert.Contains("(rn.Name LIKE @RegistrationNumberSearchedText_NormalizedSearchedText ESCAPE '-')", query.SqlFragment.Sql);
             var parameter = Assert.Single(query.SqlFragment.QueryParameters, p => p.Name == "@RegistrationNumberSearchedText_NormalizedSearchedText");
             Assert.Equal("%50-%%", parameter.Value);
+        }
+
+        [Fact]
+        public void RegistrationNumberSearch_WithoutAPercentSign_FindsTheNumbersThatContainTheText()
+        {
+            var filter = SearchFilter("   ");
+            filter.RegistrationNumberForRegistrationNumberFilterSectionModel.HasSerialNumber = true;
+            filter.RegistrationNumberForRegistrationNumberFilterSectionModel.RegistrationNumber = "A1";
+
+            var query = Mvx.IoCProvider.Resolve<RegistrationNumberTransferAgendaFilterSqlGenerator>().GenerateQuerySql(filter);
+            Assert.Contains("(rn.Name LIKE '%A1%')", query.SqlFragment.Sql);
+        }
+
+        [Fact]
+        public void DatePresets_Last30DaysEndsToday_AndTheAgeBucketsLeaveNoDayOut()
+        {
+            var today = Mvx.IoCProvider.Resolve<IDateTimeService>().Now.Date;
+            var range = new DateFromToFilterComponentModel();
+            (DateTime?, DateTime?) Preset(PredefinedFilterDateRangeEnum preset)
+            {
+                range.SelectedDateRangeType = preset;
+                return (range.DateFrom, range.DateTo);
+            }
+
+            Assert.Equal((today.AddDays(-29), today), Preset(PredefinedFilterDateRangeEnum.Last30Days));
+            Assert.Equal((today.AddDays(-29), today.AddDays(-1)), Preset(PredefinedFilterDateRangeEnum.LessThan30DaysAgo));
+            Assert.Equal((today.AddDays(-89), today.AddDays(-30)), Preset(PredefinedFilterDateRangeEnum.From30To90DaysAgo));
+            Assert.Equal((today.AddDays(-179), today.AddDays(-90)), Preset(PredefinedFilterDateRangeEnum.From90To180Days));
+            Assert.Equal((today.AddDays(-359), today.AddDays(-180)), Preset(PredefinedFilterDateRangeEnum.From180To360Days));
         }
 
         [Fact]
