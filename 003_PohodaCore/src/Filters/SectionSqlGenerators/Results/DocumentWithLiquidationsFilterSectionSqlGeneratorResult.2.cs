@@ -16,7 +16,7 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.Results
 
             // The flag is combined with OR, so once any merged result reports the join as
             // generated, it stays set.
-            IsJoinToLiquidationGenerated = IsJoinToLiquidationGenerated || filterSectionResult.IsJoinToLiquidationGenerated;
+            filterSectionResult.IsJoinToLiquidationGenerated = filterSectionResult.IsJoinToLiquidationGenerated || IsJoinToLiquidationGenerated;
         }
     }
 }
