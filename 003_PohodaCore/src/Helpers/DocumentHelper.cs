@@ -180,9 +180,9 @@ namespace Pohoda.Core.Helpers
             }
 
             invoice.DocumentNumber = issuedInvoiceNS.GetNextDocumentNumber();
-            // The variable symbol is the first run of digits in the document number. Example:
-            // "FV2024-015" gives "2024".
-            invoice.SymVar = Regex.Match(invoice.DocumentNumber, "\\d+").Value;
+            // The variable symbol is every digit of the document number, in order. Example:
+            // "FV2024-015" gives "2024015".
+            invoice.SymVar = ParseSymVar(invoice.DocumentNumber);
             invoice.ModifiedDate = DateTimeOffset.UtcNow;
             // The final invoice is marked paid because the deposit already covers it.
             invoice.Zaplacena = true;
@@ -278,7 +278,7 @@ namespace Pohoda.Core.Helpers
         #region Misc
 
         /// <summary>
-        /// Every digit is kept in order, unlike the first-run match used for deductions. Example:
+        /// Every digit is kept in order, as used for deductions. Example:
         /// "FV2024-015" gives "2024015". Null or blank input gives null, not an empty string.
         /// </summary>
         public static string ParseSymVar(string documentNumber)
