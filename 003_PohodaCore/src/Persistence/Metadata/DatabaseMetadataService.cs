@@ -63,7 +63,7 @@ namespace Pohoda.Core.Persistence.Metadata
             // as a regex without escaping.
             var regex = $"FROM\\s*(\\s+|[\\[\"`]){tableName}(\\s+|[|\\]\"`]|$)";
             viewCandidates = viewCandidates
-                .Where(w => Regex.IsMatch(w.Sql, regex));
+                .Where(w => Regex.IsMatch(w.Sql, regex, RegexOptions.IgnoreCase));
             return viewCandidates.ToList();
         }
 
@@ -77,7 +77,7 @@ namespace Pohoda.Core.Persistence.Metadata
         {
             // The quotes around the name are optional, and the name itself is not escaped, so any
             // regex characters in it act as regex syntax.
-            return $@"(?<namePart>((""|')?{columnName}(""|')?\s+)){columnDataType}";
+            return $@"(?<namePart>(?<![\w""'])((""|')?{columnName}(""|')?\s+)){columnDataType}";
         }
     }
 }
