@@ -190,10 +190,8 @@ CREATE TABLE ""AdvanceInvoiceTaxDocumentNumericalSerie"" (
         {
             CreateTableIfNotExists("AdvanceInvoiceTaxDocument", AdvanceInvoiceTaxDocumentCreateTableScript);
             CreateTableIfNotExists("AdvanceInvoiceTaxDocumentItem", AdvanceInvoiceTaxDocumentItemScript);
-            // The existence check uses "AdvanceInvoiceTaxDocumentNumericalSeries" with a trailing
-            // s, while the script creates "AdvanceInvoiceTaxDocumentNumericalSerie". Keep both
-            // names in mind when touching either.
-            CreateTableIfNotExists("AdvanceInvoiceTaxDocumentNumericalSeries", AdvanceInvoiceTaxDocumentNumericalSeriesCreateTableScript);
+            // The existence check uses the table name the script creates.
+            CreateTableIfNotExists("AdvanceInvoiceTaxDocumentNumericalSerie", AdvanceInvoiceTaxDocumentNumericalSeriesCreateTableScript);
         }
     }
 }
