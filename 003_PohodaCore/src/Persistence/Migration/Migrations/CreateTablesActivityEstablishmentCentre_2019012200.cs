@@ -4,7 +4,7 @@ using System;
 namespace Pohoda.Core.Persistence.Migration.Migrations
 {
     /// <summary>
-    /// Invoice is listed twice here.
+    /// Invoice is listed here together with InvoiceItem.
     /// </summary>
     [DatabaseMigration(2019012200)]
     [ForceSyncFor("Activity")]
@@ -13,7 +13,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
     [ForceSyncFor("UserInfo")]
     [ForceSyncFor("BusinessPartner")]
     [ForceSyncFor("Invoice")]
-    [ForceSyncFor("Invoice")]
+    [ForceSyncFor("InvoiceItem")]
     [ForceSyncFor("AdvanceInvoice")]
     [ForceSyncFor("AdvanceInvoiceItem")]
     [ForceSyncFor("ReceivedOrder")]
