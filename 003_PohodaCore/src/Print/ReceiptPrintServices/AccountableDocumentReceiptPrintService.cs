@@ -36,10 +36,9 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
         /// <param name="printableAccountableDocument">Model that will be used for printing.</param>
         private void FillPrintableAccountableDocument(TDocument document, TPrintableAccountableDocument printableAccountableDocument)
         {
-            // These two lines assign each property to itself, so DateOrder and NumberOrder keep
-            // whatever the base fill set.
-            printableAccountableDocument.DateOrder = printableAccountableDocument.DateOrder;
-            printableAccountableDocument.NumberOrder = printableAccountableDocument.NumberOrder;
+            // These two lines copy DateOrder and NumberOrder from the original document.
+            printableAccountableDocument.DateOrder = document.DateOrder;
+            printableAccountableDocument.NumberOrder = document.NumberOrder;
 
             // fill with reverse charge
             if (printableAccountableDocument is IPrintableDocumentReverseChargeSupport)
