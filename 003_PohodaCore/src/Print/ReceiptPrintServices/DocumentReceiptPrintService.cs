@@ -98,10 +98,9 @@ namespace Pohoda.Core.Print.ReceiptPrintServices
             printableDocument.DocumentNumber = document.DocumentNumber;
             printableDocument.DocumentText = document.Text;
             printableDocument.Date = document.Date;
-            // Lifted nullable addition: if either Price or RoundingAmount is null the sum is null
-            // and the printed price becomes 0, not the other value. Example: 100.40 + (-0.40)
+            // A missing RoundingAmount counts as 0, so the price alone is printed. Example: 100.40 + (-0.40)
             // prints 100.00.
-            printableDocument.Price = (document.Price + document.RoundingAmount).GetValueOrDefault();
+            printableDocument.Price = document.Price + (document.RoundingAmount ?? 0);
             printableDocument.PriceHigh = document.PriceHigh;
             printableDocument.PriceHighVat = document.PriceHighVAT;
             printableDocument.PriceLow = document.PriceLow;
