@@ -48,10 +48,9 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         {
             var saleVoucherTableName = GetSaleVoucherTableName();
 
-            // ModifiedDate goes in as its quoted string form, while UpdateModifiedDate writes
-            // ticks instead.
+            // ModifiedDate goes in as raw ticks, the same form UpdateModifiedDate writes.
             var sql = $"UPDATE {saleVoucherTableName} SET {nameof(DataModels.Documents.SaleVoucher.SyncStatus)} = {(int)saleVoucher.SyncStatus}, " +
-                      $"{nameof(DataModels.Documents.SaleVoucher.ModifiedDate)} = '{saleVoucher.ModifiedDate}' " +
+                      $"{nameof(DataModels.Documents.SaleVoucher.ModifiedDate)} = {saleVoucher.ModifiedDate.Ticks} " +
                       $"WHERE {nameof(DataModels.Documents.SaleVoucher.Guid)} = '{saleVoucher.Guid}' ";
             GetConnection().Execute(sql);
         }
