@@ -92,8 +92,9 @@ namespace Pohoda.Core.ServiceBox
                var requestContent = new StringContent(request.ToString(), Encoding.UTF8, "text/xml");
                var response = await client.PostAsync(serviceBoxUrl, requestContent);
 
-               // A non-success HTTP status is not thrown and ends the call quietly; only a parsed
-               // failure result throws.
+               // A non-success HTTP status throws, and so does a parsed
+               // failure result.
+               response.EnsureSuccessStatusCode();
                if (response.IsSuccessStatusCode)
                {
                   Stream stream = await response.Content.ReadAsStreamAsync();
