@@ -68,7 +68,7 @@ namespace Pohoda.Core.Services.BusyActionActivator
                 }, token, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
 
             // On cancellation the indicator is cleared again.
-            waitForBusyIndicationTask.ContinueWith(_ => FinishBusyAction(), TaskContinuationOptions.OnlyOnCanceled);
+            waitForBusyIndicationTask.ContinueWith(_ => SetBusyAction(false), TaskContinuationOptions.OnlyOnCanceled);
             waitForBusyIndicationTask.ContinueWith(task =>
             {
                 // A fault clears the indicator before logging, so a failed start never leaves the
