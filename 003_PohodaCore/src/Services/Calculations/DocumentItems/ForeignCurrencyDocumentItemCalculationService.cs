@@ -98,11 +98,11 @@ namespace Pohoda.Core.Services.Calculations.DocumentItems
 
             documentItem.UnitPriceInForeignCurrency = calculatedItemTemplateUnitPriceResult.Value;
 
-            // The home unit price is derived with amount rounding, while
-            // RecalculateAndSetDocumentItemUnitPrice uses the unit price rounding it is given.
+            // The home unit price is derived with unit price rounding, as in
+            // RecalculateAndSetDocumentItemUnitPrice with its default rounding.
             var priceConvertInfo = new ForeignCurrencyUnitPriceConvertInfo(
                 documentItem.UnitPriceInForeignCurrency,
-                DefaultRoundingInfo.Amount,
+                DefaultRoundingInfo.UnitPrice,
                 foreignCurrencyDocument.CurrencyGuid,
                 foreignCurrencyDocument.ExchangeRate,
                 foreignCurrencyDocument.ExchangeRateQuantity);
