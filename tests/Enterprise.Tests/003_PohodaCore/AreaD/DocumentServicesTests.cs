@@ -85,6 +85,27 @@ namespace Enterprise.Tests.Core.AreaD
         }
 
         [Fact]
+        public async Task RecalculatingAnIssuedInvoiceWithAnAdvanceDeduction_CountsTheDeductionOnce()
+        {
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Zboží", 1m, 5000m, VatRateTypeEnum.High));
+            var deduction = new IssuedInvoiceFactory().GetItemFactory().Instantiate(invoice.Guid);
+            deduction.Text = "Odpočet zálohy";
+            deduction.Transferred = Pohoda.Core.DataModels.Enums.TransferTypeEnum.LiquidationFromAdvanceInvoice;
+            deduction.RateVAT = (int)VatRateTypeEnum.High;
+            deduction.Price = -1000m;
+            deduction.PriceVAT = -210m;
+            invoice.Items.Add(deduction);
+            var calculation = DocumentCalculationServiceProvider.Instance.CreateDocumentCalculationService<IssuedInvoice, IssuedInvoiceItem>(invoice);
+
+            calculation.RecalculateDocumentRecapitulationWithAdditionalData(invoice);
+            decimal total = invoice.TotalPriceWithVAT;
+            calculation.RecalculateDocumentRecapitulationWithAdditionalData(invoice);
+
+            Assert.Equal(-1210m, invoice.TaxAdvanceInvoiceDeductionPrice);
+            Assert.Equal(total, invoice.TotalPriceWithVAT);
+        }
+
+        [Fact]
         public async Task SavingAnIssuedInvoiceWithAWrongTotal_StoresTheTotalOfItsItems_AndKeepsABackupSayingSo()
         {
             IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));

@@ -110,6 +110,10 @@ namespace Pohoda.Core.Services.Calculations.Documents
         /// </summary>
         private void RecalculateAdvanceInvoiceDeductionPrices(IssuedInvoice document)
         {
+            document.NonTaxAdvanceInvoiceDeductionPrice = 0;
+            document.NonTaxAdvanceInvoiceDeductionPriceInForeignCurrency = 0;
+            document.TaxAdvanceInvoiceDeductionPrice = 0;
+            document.TaxAdvanceInvoiceDeductionPriceInForeignCurrency = 0;
             foreach (var item in document.Items.Where(i => i.Transferred.In(TransferTypeEnum.Rounding, TransferTypeEnum.LiquidationFromAdvanceInvoice, TransferTypeEnum.LiquidationFromAdvanceInvoiceTaxDocument)))
             {
                 if (item.RateVAT == 0)
