@@ -53,8 +53,11 @@ namespace Pohoda.Core.Services.Calculations.Documents
 
             // The first payment absorbs the new total; with no payments FirstOrDefault yields
             // null.
-            CalculateReceivedAmountForSaleVoucherPaymentType(document,
-                document.SaleVoucherPayments.FirstOrDefault());
+            var firstPayment = document.SaleVoucherPayments.FirstOrDefault();
+            if (firstPayment != null)
+            {
+                CalculateReceivedAmountForSaleVoucherPaymentType(document, firstPayment);
+            }
         }
 
         /// <summary>
@@ -62,9 +65,10 @@ namespace Pohoda.Core.Services.Calculations.Documents
         /// </summary>
         public void CalculateReceivedAmountForSaleVoucherPaymentType(SaleVoucher document, SaleVoucherPayment saleVoucherPayment)
         {
-            if (saleVoucherPayment.GetPaymentType(null).GeneralPaymentTypeCode.In(GeneralPaymentTypeCodeEnum.TypesForTicket))
+            if (saleVoucherPayment.GetPaymentType(null).GeneralPaymentTypeCode.In(GeneralPaymentTypeCodeEnum.TypesForTicket)
+                && saleVoucherPayment.GetPaymentType(null).TicketValue.GetValueOrDefault(0) != 0)
             {
-                // With no ticket value set, the default of 0 makes the division below throw.
+                // The condition above ensures a non-zero ticket value for the division below.
                 var ticketValue = saleVoucherPayment.GetPaymentType(null).TicketValue.GetValueOrDefault(0);
                 var receivedAmount = (document.TotalPriceWithVAT - (document.SaleVoucherPayments.Where(x => x.Guid != saleVoucherPayment.Guid).Sum(x => x.ReceivedAmountInHomeCurrency))) / ticketValue;
                 // Only whole tickets count, e.g. 530 remaining at 100 per ticket gives 5 tickets,
