@@ -258,6 +258,8 @@ namespace Pohoda.Core.Services.Calculations.ItemTemplate
 				return;
 
 			var registrationNumber = itemTemplateQuantityCheckResult.RegistrationNumbers.GetValueOrDefault(registrationNumberSupportItem.RegistrationNumberGuid.Value);
+			if (registrationNumber == null)
+				return;
 			var tempQuantityProvider = MvvmCross.Mvx.IoCProvider.Resolve<ItemTemplateTransferQuantityCalculationProvider>();
 			ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder = tempQuantityProvider.GetItemTemplateCalculationQuantityHolder(typeof(TDocument));
 
