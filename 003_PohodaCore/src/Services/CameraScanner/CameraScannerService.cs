@@ -298,8 +298,8 @@ namespace Pohoda.Core.Services.CameraScanner
         }
 
         /// <summary>
-        /// The returned task completes only when the scanner calls the resolution selector; if
-        /// starting fails it is only logged and the task never completes.
+        /// The returned task completes when the scanner calls the resolution selector; if
+        /// starting fails it is logged and the task completes with null.
         /// </summary>
         private Task<List<DataTypes.CameraScannerResolution>> ScanForGettingResolutionList()
         {
@@ -314,6 +314,7 @@ namespace Pohoda.Core.Services.CameraScanner
             {
                 LogProvider.ErrorLog.LogError(LoggedError.Create(e,
                     $"{GetType().Name}.ScanForGettingResolutionList(): failed to starts camera scanning ."));
+                loadCameraScannerResolutionListTaskCompletionSource.TrySetResult(null);
             }
 
             return loadCameraScannerResolutionListTaskCompletionSource.Task;
