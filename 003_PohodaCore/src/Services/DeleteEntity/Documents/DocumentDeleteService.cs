@@ -105,8 +105,8 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                decimal correctedTransferValue = transferValue.Value * -1;
 
                // Are there enough accompanying warehouses
-               ItemTemplate itemTemplate = relatedItemTemplateList?.First(x => x.Guid == documentItem.ItemTemplateGuid);
-               bool isValueAvailable = itemTemplateCalculationService.CanTransferItemTemplate(itemTemplate, new DataTypes.ItemTemplateTransferredQuantityHolder(correctedTransferValue, itemTemplateTransferQuantityCalculationProvider.GetItemTemplateCalculationQuantityHolder(typeof (TDocument))), null);
+               ItemTemplate itemTemplate = relatedItemTemplateList?.FirstOrDefault(x => x.Guid == documentItem.ItemTemplateGuid);
+               bool isValueAvailable = itemTemplate == null || itemTemplateCalculationService.CanTransferItemTemplate(itemTemplate, new DataTypes.ItemTemplateTransferredQuantityHolder(correctedTransferValue, itemTemplateTransferQuantityCalculationProvider.GetItemTemplateCalculationQuantityHolder(typeof (TDocument))), null);
 
                // Are there enough registration number quantities
                bool isValueDesiredInRegistrationNumber = true;
@@ -115,7 +115,7 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                   // Check quantities if possible
                   if (documentItemRegistrationNumberSupport.RegistrationNumberGuid.HasValue)
                   {
-                     RegistrationNumber relevantRegistrationNumber = relatedRegistrationNumberList?.First(x => x.Guid == documentItemRegistrationNumberSupport.RegistrationNumberGuid);
+                     RegistrationNumber relevantRegistrationNumber = relatedRegistrationNumberList?.FirstOrDefault(x => x.Guid == documentItemRegistrationNumberSupport.RegistrationNumberGuid);
                      // The registration number check is skipped when either record was not found.
                      if (relevantRegistrationNumber != null && itemTemplate != null)
                      {
