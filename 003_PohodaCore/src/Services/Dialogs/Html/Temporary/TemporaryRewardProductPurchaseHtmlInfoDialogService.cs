@@ -50,7 +50,7 @@ namespace Pohoda.Core.Services.Dialogs.Html.Temporary
             case MphVariantEnum.None:
             case MphVariantEnum.Basic:
                {
-                  return null;
+                  return Task.FromResult<string>(null);
                }
             case MphVariantEnum.Pro:
                {
