@@ -6,14 +6,14 @@ namespace Pohoda.Core.Services.Drawing
     public class DrawingService : IDrawingService
     {
         /// <summary>
-        /// The parameter order is height, then width, but SKImageInfo takes width first, so a
-        /// request for 100 by 200 yields a 100-wide, 200-tall bitmap. Output uses SkiaSharp's
+        /// The parameter order is height, then width, while SKImageInfo takes width first, so a
+        /// request for height 100 and width 200 yields a 200-wide, 100-tall bitmap. Output uses SkiaSharp's
         /// default encoding.
         /// </summary>
         public byte[] Resize(byte[] bitmap, int height, int width)
         {
             using (var original = SKBitmap.Decode(bitmap))
-            using (var scaled = new SKBitmap(new SKImageInfo(height, width)))
+            using (var scaled = new SKBitmap(new SKImageInfo(width, height)))
             {
                 // Medium filter quality is used for scaling; the original aspect ratio is not
                 // kept.
