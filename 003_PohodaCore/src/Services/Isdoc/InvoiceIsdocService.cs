@@ -145,10 +145,10 @@ namespace Pohoda.Core.Services.Isdoc
             legalMonetaryTotalType.PayableRoundingAmountSpecified = true;
 
             // Liquidations of plain advance invoices, which are not tax documents, are reported as
-            // paid deposits rather than as claimed tax. GetDeductionAmount returns the same sum.
-            legalMonetaryTotalType.PaidDepositsAmount = invoice.Items
+            // paid deposits rather than as claimed tax. GetDeductionAmount returns the same sum with its sign kept.
+            legalMonetaryTotalType.PaidDepositsAmount = Math.Abs(invoice.Items
                 .Where(x => x.Transferred == TransferTypeEnum.LiquidationFromAdvanceInvoice)
-                .Sum(x => x.Price);
+                .Sum(x => x.Price));
 
             // The payable amount is the document total minus every payment recorded against this
             // invoice. GetPaidAmount uses the same formula.
