@@ -133,11 +133,11 @@ namespace Pohoda.Core.Services.Isdoc
             invoiceLegalMonetaryTotal.PayableRoundingAmount = issuedInvoice.RoundingAmount != null ? issuedInvoice.RoundingAmount.Value : 0;
             invoiceLegalMonetaryTotal.PayableRoundingAmountSpecified = true;
 
-            // This value is not passed through Math.Abs, unlike PaidDepositsAmountCurr further
-            // down, so it keeps the sign the item prices carry.
-            invoiceLegalMonetaryTotal.PaidDepositsAmount = issuedInvoice.Items
+            // This value is passed through Math.Abs, like PaidDepositsAmountCurr further
+            // down, so it is positive whatever sign the item prices carry.
+            invoiceLegalMonetaryTotal.PaidDepositsAmount = Math.Abs(issuedInvoice.Items
                 .Where(x => x.Transferred == TransferTypeEnum.LiquidationFromAdvanceInvoice)
-                .Sum(x => x.Price);
+                .Sum(x => x.Price));
 
             // Liquidations recorded against this invoice are subtracted, and the two deduction
             // prices are added rather than subtracted, so they are expected to be stored as
