@@ -352,7 +352,7 @@ namespace Pohoda.Core.Services.Settings
         {
             string entityTypeName = GetEntityTypeName(entityType);
 
-            ClearLastRowIdKey(entityTypeName, entitySyncType);
+            ClearLastRowIdKey(entityTypeName + GetEntityDescriptionForSyncKeys(entityType), entitySyncType);
         }
 
         public void ClearLastRowIdKey(string entityTypeName, EntitySyncTypeEnum entitySyncType)
@@ -373,7 +373,7 @@ namespace Pohoda.Core.Services.Settings
         {
             string entityTypeName = GetEntityTypeName(entityType);
 
-            ClearSyncDate(entityTypeName, entitySyncType);
+            ClearSyncDate(entityTypeName + GetEntityDescriptionForSyncKeys(entityType), entitySyncType);
         }
 
         public void ClearSyncDate(string entityTypeName, EntitySyncTypeEnum entitySyncType)
@@ -1033,6 +1033,13 @@ namespace Pohoda.Core.Services.Settings
             var attribute = Attribute.GetCustomAttribute(typeof(TEntity), typeof(UseClassNameAsEntityDescriptionForSyncKeysAttribute));
 
             return attribute != null;
+        }
+
+        private string GetEntityDescriptionForSyncKeys(Type entityType)
+        {
+            var attribute = Attribute.GetCustomAttribute(entityType, typeof(UseClassNameAsEntityDescriptionForSyncKeysAttribute));
+
+            return attribute != null ? entityType.Name : string.Empty;
         }
 
         #endregion private methods
