@@ -101,10 +101,11 @@ namespace Pohoda.Core.Services.Settings
             {
                 if (companySettingsService == null)
                 {
-                    companySettingsService = Mvx.IoCProvider!.Resolve<ICompanySettingsService>();
+                    var newCompanySettingsService = Mvx.IoCProvider!.Resolve<ICompanySettingsService>();
                     // Depends on CurrentUserSettings, so with no current user this can trigger the
                     // login redirect and then fail on a null user service.
-                    companySettingsService.Initialize(CurrentUserSettings.UserId, CurrentUserSettings.GetCurrentCompanyInfo().Guid);
+                    newCompanySettingsService.Initialize(CurrentUserSettings.UserId, CurrentUserSettings.GetCurrentCompanyInfo().Guid);
+                    companySettingsService = newCompanySettingsService;
                     
                     LogProvider.EventLog.LogEvent(LoggedEvent.CreateWithIdentification("CurrentCompanySettingsNotInitialized_AutomaticallyInitialized"));
                 }
