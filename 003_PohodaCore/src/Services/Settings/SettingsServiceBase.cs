@@ -269,9 +269,8 @@ namespace Pohoda.Core.Services.Settings
         protected void RemoveValueFromSecureStorage(string key)
         {
             RemoveValue(key);
-            // Uses the raw key, not CreateSecureStorageKeyWithPrefix, so this matches what Get and
-            // Set used only when the prefix method returns the key unchanged.
-            Mvx.IoCProvider!.Resolve<ISecureStorageService>().Remove(key);
+            // Uses CreateSecureStorageKeyWithPrefix, so this matches the key that Get and Set used.
+            Mvx.IoCProvider!.Resolve<ISecureStorageService>().Remove(CreateSecureStorageKeyWithPrefix(key));
         }
         #endregion
     }
