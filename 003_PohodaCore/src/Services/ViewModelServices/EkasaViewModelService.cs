@@ -73,7 +73,7 @@ namespace Pohoda.Core.Services.ViewModelServices
                 // printed. Any other date leaves the using block and shows the sync-required alert
                 // instead.
                 if (!apiResponse.IsSuccess || apiResponse.Data == null ||
-                    apiResponse.Data.ServerModifiedDate.Equals(saleVoucher.ModifiedDate))
+                    apiResponse.Data.ServerModifiedDate.Equals(saleVoucher.ServerModifiedDate))
                 {
                     return await this.HandleEkasaDocumentPrintReceipt(saleVoucher, isAutomatically, skipAutomaticPrintCheck);
                 }
@@ -247,7 +247,7 @@ namespace Pohoda.Core.Services.ViewModelServices
         private async Task<bool> HasLocalEntitySameVersionAsApi(SaleVoucher saleVoucher)
         {
             ApiResponse<SaleVoucher> apiResponse = await SyncManager.DownloadItemFromApiAndUpdateSyncStatus<SaleVoucher>(saleVoucher.Guid);
-            if (apiResponse == null || !apiResponse.IsSuccess)
+            if (apiResponse == null || !apiResponse.IsSuccess || apiResponse.Data == null)
             {
                 return true;
             }
