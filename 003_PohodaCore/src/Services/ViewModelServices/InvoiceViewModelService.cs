@@ -194,6 +194,22 @@ public class InvoiceViewModelService : DocumentViewModelServiceBase<Invoice, Inv
             isError = true;
         }
 
+        /* advanceInvoice */
+        var relatedAdvanceInvoiceIds = items
+                                       .Select(x => x.AdvanceInvoiceGuid)
+                                       .WhereNotNull()
+                                       .Distinct()
+                                       .ToList();
+        if (relatedAdvanceInvoiceIds.Any())
+        {
+            var synchronizeAdvanceInvoicesResponse = await SyncManager.SynchronizeEntitiesFromApiAsync<AdvanceInvoice>(relatedAdvanceInvoiceIds);
+
+            if (!synchronizeAdvanceInvoicesResponse.IsSuccess)
+            {
+                isError = true;
+            }
+        }
+
         // A single combined alert is shown for any failed group; the caller is not told which one
         // failed.
         if (isError)
