@@ -185,10 +185,10 @@ namespace Pohoda.Core
 
             try
             {
-                if (item is IDocument document)
+                if (item is IDocument document && item.SyncStatus == ItemSyncStatus.NEW)
                 {
-                    // The serie is lowered before the delete is attempted, so it is lowered even
-                    // when the delete later fails or is rejected.
+                    // A record never uploaded lowers the serie at once; a synced one lowers it only
+                    // after the delete succeeds.
                     await CheckAndDecreaseNumericalSeries(document);
                 }
 
@@ -241,6 +241,11 @@ namespace Pohoda.Core
                     }
 
                     resp = await DeleteEntityOnApiAndSaveAsync(item);
+
+                    if (resp.IsSuccess && item is IDocument deletedDocument)
+                    {
+                        await CheckAndDecreaseNumericalSeries(deletedDocument);
+                    }
                 }
 
                 // Both branches end here, so a server error code from the list can still replace
