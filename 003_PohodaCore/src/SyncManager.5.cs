@@ -271,14 +271,14 @@ namespace Pohoda.Core
 		}
 
 		/// <summary>
-		/// A series always matches itself, so a count above one means it overlaps at least one
+		/// A series never matches itself, so any count above zero means it overlaps at least one
 		/// other series. The first list is passed twice to check local series against each other.
 		/// </summary>
 		private bool IsSeriesOverlap<TNumericalSeries>(List<TNumericalSeries> firstSeriesList, List<TNumericalSeries> secondSeriesList)
 			where TNumericalSeries : NumericalSeriesBase, new()
 		{
 			return firstSeriesList.Any(firstSeries => secondSeriesList
-				.Count(secondSeries => IsSeriesOverlap(firstSeries, secondSeries)) > 1);
+				.Count(secondSeries => IsSeriesOverlap(firstSeries, secondSeries)) > 0);
 		}
 
 
