@@ -19,6 +19,11 @@ namespace Pohoda.Core.View
             // While searching, everything groups by the name's prefix, whatever the loading mode.
             if (((ISearchableViewModel)ViewModel).SearchKeyword.IsNullOrWhiteSpace() == false)
             {
+                if (item.Data.Name.IsNullOrWhiteSpace() || item.Guid.IsEmpty())
+                {
+                    return CreateEmptyListSectionInfo();
+                }
+
                 return CreateListSectionInfoByName(item);
             }
 
