@@ -141,9 +141,9 @@ namespace Pohoda.Core.ViewModels.DataHolders
                 // The dependent properties are set from the register currency before
                 // SelectedCashRegister is assigned, because the change handler skips writing the
                 // guid unless IsCashRegisterDependentPropertiesSets is true. If no register is
-                // found, cashRegisterToSelect is null and CurrencyGuid throws.
+                // found, cashRegisterToSelect is null and a null currency guid is passed.
                 CashRegisterSupportViewModelComponent.IsCashRegisterDependentPropertiesSets =
-                    await funcSetCashRegisterDependentProperties(cashRegisterToSelect.CurrencyGuid);
+                    await funcSetCashRegisterDependentProperties(cashRegisterToSelect?.CurrencyGuid);
                 CashRegisterSupportViewModelComponent.SelectedCashRegister = cashRegisterToSelect;
             }
             else if (BankAccountSupportViewModelComponent.BankAccounts != null && parentViewModel.Data.IsBankAccountRequired())

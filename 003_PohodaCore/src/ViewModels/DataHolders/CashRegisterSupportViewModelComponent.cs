@@ -119,7 +119,7 @@ namespace Pohoda.Core.ViewModels.DataHolders
         /// <summary>
         /// Priority: the document's guid, then the only register of a concept, then in edit mode
         /// the user default, the company default, and the first entry. The result can be null
-        /// outside edit mode, and the caller then reads CurrencyGuid from it.
+        /// outside edit mode.
         /// </summary>
         public CashRegister GetPreselectDefaultCashRegister()
         {
