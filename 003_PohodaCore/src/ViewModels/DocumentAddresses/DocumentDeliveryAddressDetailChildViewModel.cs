@@ -38,9 +38,10 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
 
         public override void HandleParentChange(ParentDataObjectChanged message)
         {
-            // Every parent data change resets the delivery country to the application's own state,
-            // whatever was stored before.
-            SelectedCountry = App.Session.Countries.FindByCode(SharedStrings.StateShortcut);
+            // Every parent data change selects the stored delivery country, or the application's own state
+            // when none was stored before.
+            var storedCountry = Parent.Data.DeliveryAddress?.Country;
+            SelectedCountry = App.Session.Countries.FindByCode(string.IsNullOrEmpty(storedCountry) ? SharedStrings.StateShortcut : storedCountry);
         }
 
         public override void HandleDataChange(ParentDataChanged message)
