@@ -42,7 +42,7 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
             // calling the server.
             if (SelectedItems.Count == 0 && _data.AdvanceInvoiceGuids.Count() == 0)
             {
-                _data.IssuedInvoice.Items.RemoveAll(x => notFilteredList.Any(y =>
+                _data.IssuedInvoice.Items.RemoveAll(x => notFilteredList != null && notFilteredList.Any(y =>
                     x.AdvanceInvoiceGuid.HasValue && x.AdvanceInvoiceGuid.Value == y.Guid));
                 _data.AdvanceInvoiceGuids = new List<Guid>();
 
@@ -194,7 +194,12 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
             LoadingText = SharedStrings.LoadingDeductionDocuments;
             var response = await Mvx.IoCProvider.Resolve<AdvanceInvoiceApiClient>().GetNonAppliedAdvanceInvoiceList(_businessPartnerGuid, currencyGuid, cancelToken);
 
-            if (!response.IsSuccess) return;
+            if (!response.IsSuccess)
+            {
+                if (!cancelToken.IsCancellationRequested)
+                    await UserInteractionService.ShowMessageAsync(response.ErrorMessage);
+                return;
+            }
 
             // The list is filtered again by partner on the client when a partner is set. It is
             // sorted oldest first, and on equal dates by descending document number.
