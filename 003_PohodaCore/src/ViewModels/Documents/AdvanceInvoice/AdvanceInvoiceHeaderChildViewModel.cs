@@ -60,11 +60,13 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
                 if (Parent.DefaultNumericalSerie != null && Parent.DefaultNumericalSerie.ValidFrom <= date && Parent.DefaultNumericalSerie.ValidTo >= date)
                 {
                     // Switching to the default series also takes its document number, and the
-                    // variable symbol is rebuilt from the partner's source. This requires a
-                    // business partner to be set.
+                    // variable symbol is rebuilt from the partner's source, or from the document
+                    // number when no business partner is set.
                     Parent.Data.DocumentNumber = Parent.DefaultDocumentNumber;
                     Parent.ActualNumericalSerie = Parent.DefaultNumericalSerie;
-                    var variableSymbolSource = await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetBusinessPartnerVariableSymbolSource(Parent.Data.BusinessPartnerGuid.Value);
+                    var variableSymbolSource = Parent.Data.BusinessPartnerGuid.HasValue
+                        ? await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetBusinessPartnerVariableSymbolSource(Parent.Data.BusinessPartnerGuid.Value)
+                        : default;
                     await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().SetVariableSymbol(Parent.Data, variableSymbolSource);
                 }
                 else
