@@ -146,15 +146,15 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
         {
             Parent.WasChanged = true;
 
-            // Batch delete: every item sharing the advance-invoice Guid, else the invoice Guid,
-            // leaves both the visible list and the data. The advance-invoice link is checked
-            // first.
+            // Batch delete: every item sharing the invoice Guid, else the advance-invoice Guid,
+            // leaves both the visible list and the data. The invoice link is checked first, as in
+            // the delete dialog.
             if ((item.AdvanceInvoiceGuid.HasValue || item.InvoiceGuid.HasValue) && App.Session.Company.AccountancyType == AccountancyType.Accounting)
             {
                 // Remove also invoice or advance invoice items with equal GUID in buffer
                 IEnumerable<CashTransactionItem> predicate;
                 Predicate<CashTransactionItem> removePredicate;
-                if (item.AdvanceInvoiceGuid.HasValue)
+                if (!item.InvoiceGuid.HasValue)
                 {
                     predicate = Parent.Data.Items.
                         Where((x) => x.AdvanceInvoiceGuid == item.AdvanceInvoiceGuid);

@@ -229,8 +229,8 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                         {
                             var countOfMatchedItemsInPd = 0;
 
-                            // Here the issued invoice is counted first, while DeleteItem checks
-                            // the advance invoice first.
+                            // Here the issued invoice is counted first, in the same order that
+                            // DeleteItem checks the links.
                             if (item.Data.InvoiceGuid.HasValue)
                             {
                                 countOfMatchedItemsInPd = Parent.Data.Items.Count(x => x.InvoiceGuid == item.Data.InvoiceGuid);
@@ -278,18 +278,18 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                     Func<TDocumentItem, bool> predicateType = null;
                     Predicate<TDocumentItem> removeType = null;
 
-                    // When a line carries several links, the advance invoice is checked first,
-                    // then the issued invoice, then the received invoice. This order must match
+                    // When a line carries several links, the issued invoice is checked first,
+                    // then the advance invoice, then the received invoice. This order must match
                     // the one the delete dialog uses to count lines.
-                    if (item.Data.AdvanceInvoiceGuid.HasValue)
-                    {
-                        predicateType = x => x.AdvanceInvoiceGuid == item.Data.AdvanceInvoiceGuid;
-                        removeType = x => x.AdvanceInvoiceGuid == item.Data.AdvanceInvoiceGuid;
-                    }
-                    else if (item.Data.InvoiceGuid.HasValue)
+                    if (item.Data.InvoiceGuid.HasValue)
                     {
                         predicateType = x => x.InvoiceGuid == item.Data.InvoiceGuid;
                         removeType = x => x.InvoiceGuid == item.Data.InvoiceGuid;
+                    }
+                    else if (item.Data.AdvanceInvoiceGuid.HasValue)
+                    {
+                        predicateType = x => x.AdvanceInvoiceGuid == item.Data.AdvanceInvoiceGuid;
+                        removeType = x => x.AdvanceInvoiceGuid == item.Data.AdvanceInvoiceGuid;
                     }
                     else if (item.Data.ReceivedInvoiceGuid.HasValue)
                     {
