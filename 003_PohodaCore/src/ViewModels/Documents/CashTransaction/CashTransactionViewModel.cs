@@ -820,6 +820,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                             }
                             catch (OperationCanceledException)
                             {
+                                return;
                             }
                         }
 

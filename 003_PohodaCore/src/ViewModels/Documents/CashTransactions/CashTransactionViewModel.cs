@@ -861,11 +861,12 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                         catch (OperationCanceledException)
                         {
                             // Operation was cancelled
+                            return;
                         }
                     }
 
-                    // Reached only when no earlier step returned. A cancellation caught above also
-                    // ends up here.
+                    // Reached only when no earlier step returned. A cancellation caught above
+                    // returns before reaching here.
                     WasChanged = false;
                     if (CrossConnectivity.Current.IsConnected)
                     {
