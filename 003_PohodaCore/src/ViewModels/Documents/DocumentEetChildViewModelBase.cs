@@ -30,7 +30,7 @@ namespace Pohoda.Core.ViewModels.Documents
         {
             get
             {
-                return Document.EetStatus != DocumentEetStatusEnum.NotSetted && Document.EetStatus != DocumentEetStatusEnum.DoNotEnter;
+                return Document.EetStatus != DocumentEetStatusEnum.NotSetted && Document.EetStatus != DocumentEetStatusEnum.DoNotEnter && Document.EetStatus != DocumentEetStatusEnum.DoNotSend;
             }
             set
             {
@@ -55,6 +55,10 @@ namespace Pohoda.Core.ViewModels.Documents
                 else if (!value && Document.EetStatus == DocumentEetStatusEnum.Waiting)
                 {
                     Document.EetStatus = DocumentEetStatusEnum.DoNotSend;
+                }
+                else if (value && Document.EetStatus == DocumentEetStatusEnum.DoNotSend)
+                {
+                    Document.EetStatus = DocumentEetStatusEnum.Waiting;
                 }
                 else if (value && Document.EetStatus == DocumentEetStatusEnum.DoNotEnter && !Document.GetShouldBeSentToEetWithRespectToTotalAmount())
                 {
