@@ -643,7 +643,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
         public IMvxAsyncCommand DeliveryPhoneCommand => new MvxAsyncCommand(async () =>
         {
-            await MvvmCross.Mvx.IoCProvider.Resolve<Services.IPhoneService>().Call(Parent.Data.Phone);
+            await MvvmCross.Mvx.IoCProvider.Resolve<Services.IPhoneService>().Call(Parent.Data.DeliveryPhone);
         });
 
         public ICommand PickBPCommand => new MvxCommand(async () =>
