@@ -308,11 +308,11 @@ public abstract class DocumentItemListChildViewModelBase<TDocument, TDocumentIte
 
     public override void SearchFilter(string keyword)
     {
-        // Matches the whole item text exactly, case-sensitive, not a substring. An empty keyword
-        // shows only items whose text equals it.
+        // Matches any part of the item text, ignoring case. An empty keyword shows all items.
         if (Parent?.Data?.Items != null)
             Items = new MvxObservableCollection<DocumentItemGridRowViewModel<TDocumentItem>>(
-                Parent.Data.Items.Where(x => x.Text.Equals(keyword))
+                Parent.Data.Items.Where(x => string.IsNullOrEmpty(keyword) ||
+                                             (x.Text?.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0)
                     .Select(x => new DocumentItemGridRowViewModel<TDocumentItem>(Parent.DocumentService.SupportedRegistrationNumberTypes, x)));
 
         IsListEmpty = Items.Count == 0;
