@@ -139,7 +139,14 @@ namespace Pohoda.Core.ViewModels.Documents
             var document = Parent.Data;
             // Recomputed from stored data rather than from Items, so the paid flag follows what
             // the service counts as a full liquidation.
-            document.Zaplacena = await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>().IsDocumentFullyLiquidatedAsync(Parent.Data, token);
+            try
+            {
+                document.Zaplacena = await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>().IsDocumentFullyLiquidatedAsync(Parent.Data, token);
+            }
+            catch (OperationCanceledException)
+            {
+                //the current paid flag is kept when the reload is cancelled
+            }
 
             Parent.IsDeletable = Parent.Data.IsDeletable;
             Parent.HasLiquidation = Items.Any();
