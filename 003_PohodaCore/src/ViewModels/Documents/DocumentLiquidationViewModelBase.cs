@@ -85,7 +85,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
         public virtual bool IsAmountInForeignCurrencyEditable => CanEditAmountAndDate;
 
-        public virtual bool IsDateEditable => true;
+        public virtual bool IsDateEditable => CanEditAmountAndDate;
 
         /// <summary>
         /// A new command instance is created on every read; it does nothing without a linked cash
@@ -154,17 +154,21 @@ namespace Pohoda.Core.ViewModels.Documents
             if (Data.Guid == Guid.Empty)
             {
                 await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>().InsertDocumentLiquidationAsync(Data.InvoiceGuid, Data, MainFabCommandTokenSource.Token);
+
+                // Runs after the insert. For a non-concept payment the alert appears only when the
+                // stored amounts differ from Data; a concept always gets the alert.
+                await ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists();
             }
             else //update existing row
             {
+                // Runs before the update, so the stored amounts can still be compared with Data;
+                // a concept always gets the alert.
+                await ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists();
+
                 // Marks the entity as changed before the update is written.
                 Data.Changed();
                 await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>().UpdateDocumentLiquidationAsync(Data.InvoiceGuid, Data, MainFabCommandTokenSource.Token);
             }
-
-            // Runs after the write. For a non-concept payment the alert appears only when the
-            // stored amounts differ from Data; a concept always gets the alert.
-            await ShowLiquidationModificationInfoAlertWhenDemandForPaymentExists();
         }
 
         protected override void NotifyChildren(ParentDataObjectChanged message)
