@@ -70,7 +70,7 @@ namespace Pohoda.Core.ViewModels.Documents
 		/// Sentinel used instead of null when the service allows "not selected"; compared by
 		/// reference.
 		/// </summary>
-		protected PaymentType NotSelectedPaymentType { get; } //It is used when payment type not selected
+		protected PaymentType NotSelectedPaymentType { get; } = new PaymentType { Name = SharedStrings.NotSelected }; //It is used when payment type not selected
 
 		public virtual PaymentType SelectedPaymentType
 		{
