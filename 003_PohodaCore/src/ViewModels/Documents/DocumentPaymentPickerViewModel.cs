@@ -294,6 +294,8 @@ namespace Pohoda.Core.ViewModels.Documents
 
                     Items = new MvxObservableCollection<LiquidatedDocumentGridRow>(gridData);
 
+                    // The server returns every unpaid row in one response, so there is no further page to load.
+                    IsListFullyLoaded = true;
                     isDataLoaded = true;
                 }
                 finally
