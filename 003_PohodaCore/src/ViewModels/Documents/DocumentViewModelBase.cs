@@ -241,7 +241,7 @@ namespace Pohoda.Core.ViewModels.Documents
 		{
 			// Only deliveries of this screen's document type are handled. Items are renumbered
 			// from 1 in list order.
-			if (!(message?.Item is TDocument document))
+			if (!(message?.Item is TDocument document) || document.Guid != Data?.Guid)
 			{
 				return;
 			}
@@ -1182,6 +1182,11 @@ namespace Pohoda.Core.ViewModels.Documents
 
 		public virtual async Task<CommonOperationResult> SaveNewDocument(TDocument originalDocument, CancellationToken token)
 		{
+			if (ActualNumericalSerie == null)
+			{
+				return CommonOperationResult.Error(SharedStrings.CannotSaveDocumentBecauseCannotDetermineNumericalSeries);
+			}
+
 			Data.CreatedDate = DateTimeOffset.UtcNow;
 
 			CommonOperationResult result;

@@ -435,6 +435,12 @@ namespace Pohoda.Core.ViewModels.Documents.Invoice
                                 {
                                     if (IsConcept)
                                     {
+                                        if (ActualNumericalSerie == null)
+                                        {
+                                            await UserInteractionService.ShowAlertAsync(SharedStrings.CannotSaveDocumentBecauseCannotDetermineNumericalSeries);
+                                            return;
+                                        }
+
                                         Data.CreatedDate = DateTimeOffset.UtcNow;
                                         //creation of new conceipt
                                         if (ActualNumericalSerie.IsOnline)//check if we are working with online numerical serie
