@@ -111,7 +111,7 @@ namespace Pohoda.Core.ViewModels.Documents
 						return await EkasaDocumentSaleRegistrationAndPrint(viewModel, sVoucher);
 					}
 
-					await viewModel.ShowSaleVoucherPrintReceiptPicker(saleVoucher);
+					await viewModel.ShowSaleVoucherPrintReceiptPicker(sVoucher);
 				}
 				catch (Exception ex)
 				{
