@@ -421,7 +421,7 @@ namespace Pohoda.Core.ViewModels.Documents.Invoice
                                 // Adding or removing deduction items compared with the loaded
                                 // snapshot forces online saving; items are matched by Guid, so
                                 // every newly added deduction counts as new.
-                                if (ItemsWithDeductionHaveChanged(originalAdvanceItems))
+                                if (ItemsWithDeductionHaveChanged(Data.Items.Where(x => x.AdvanceInvoiceGuid.HasValue).ToList()))
                                 {
                                     ForceOnlineSaving(SharedStrings.InternetConnectionRequiredWhenSavingInvoiceWithReceivedOrderWithChangedItems);
                                 }
@@ -709,7 +709,7 @@ namespace Pohoda.Core.ViewModels.Documents.Invoice
 
         protected override async Task DeleteEntityAsync()
         {
-            var advanceItems = Data.Items.Where(x => x.HasReceivedOrder);
+            var advanceItems = Data.Items.Where(x => x.HasReceivedOrder || x.AdvanceInvoiceGuid.HasValue);
             var issueSlipItems = Data.Items.Where(x => x.HasIssueSlip);
             //if invoice is with advance invoice and isnt liquidated then it has relation to advance invoice
             //if we delete all items except advance invoice, we are using custom method for deleting invoice from database
