@@ -402,7 +402,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
                     bool hasNewDeduction = itemsWithDeduction.Count > 0;
                     // Lines are compared by Guid with the snapshot taken at load or on entering
                     // edit mode. Added or removed deduction lines require an online save.
-                    if (ItemsWithDeductionHaveChanged(itemsWithDeduction))
+                    if (ItemsWithDeductionHaveChanged(Data.Items.Where(x => x.AdvanceInvoiceGuid.HasValue).ToList()))
                     {
                       ForceOnlineSaving(SharedStrings.InternetConnectionRequiredWhenSavingInvoiceWithReceivedOrderWithChangedItems);
                     }
