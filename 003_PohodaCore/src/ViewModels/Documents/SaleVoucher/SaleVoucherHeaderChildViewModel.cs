@@ -304,13 +304,14 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
 
             // Payment types are reloaded only while editing and not saving, and not for an unsaved
-            // concept. Otherwise edit-mode or editability changes refresh
+            // concept. Edit-mode or editability changes always refresh
             // IsSaleVoucherTypeEditable.
             if (!Parent.IsSavingInProgress && Parent.IsInEditMode && (!Parent.IsConcept || !Parent.Data?.Guid.IsEmpty() == true))
             {
                 await ReloadPaymentTypesIfNeeded();
             }
-            else if (args.PropertyName.In(nameof(Parent.IsInEditMode), nameof(Parent.IsEditable)))
+
+            if (args.PropertyName.In(nameof(Parent.IsInEditMode), nameof(Parent.IsEditable)))
             {
                 await RaisePropertyChanged(nameof(IsSaleVoucherTypeEditable));
             }
