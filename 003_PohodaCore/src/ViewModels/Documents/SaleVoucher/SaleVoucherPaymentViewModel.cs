@@ -368,7 +368,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
 
       protected override Task CreateNewEntityAsync()
       {
-         SaleVoucherPaymentDetailTransferData = NavigationStaticCache.CachedObject as SaleVoucherPaymentDetailTransferData;
+         SaleVoucherPaymentDetailTransferData = NavigationStaticCache.CachedObject as SaleVoucherPaymentDetailTransferData ?? SaleVoucherPaymentDetailTransferData;
 
          var saleVoucherPaymentFactory = new SaleVoucherPaymentFactory();
          Data = saleVoucherPaymentFactory.Instantiate(SaleVoucherPaymentDetailTransferData.SaleVoucher.Guid);
@@ -565,7 +565,7 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                // The document recapitulation, including rounding, is recalculated only when this
                // is the first payment of the receipt and the change switches between cash and
                // non-cash types.
-               if ( SaleVoucherPaymentDetailTransferData?.SaleVoucherPayment.Guid == SaleVoucherPaymentDetailTransferData?.SaleVoucher?.SaleVoucherPayments[ 0 ].Guid
+               if ( SaleVoucherPaymentDetailTransferData?.SaleVoucherPayment?.Guid == SaleVoucherPaymentDetailTransferData?.SaleVoucher?.SaleVoucherPayments.FirstOrDefault()?.Guid
                   && isChangeToCashAndNonCashPaymentType )
                {
                   var calculationService = Pohoda.Core.Services.Calculations.CalculationProviders.DocumentCalculationServiceProvider.Instance.CreateDocumentCalculationService<Pohoda.Core.DataModels.Documents.SaleVoucher, SaleVoucherItem>( SaleVoucherPaymentDetailTransferData?.SaleVoucher );
@@ -578,12 +578,12 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                // receipt has exactly one payment; otherwise a change of general code resets both
                // amounts to zero so no amount carries over between unlike types.
                if ( SelectedPaymentType.GeneralPaymentTypeCode.In( GeneralPaymentTypeCodeEnum.TypesForTicket ) ||
-                  PreviousSelectedPaymentType.GeneralPaymentTypeCode.In( GeneralPaymentTypeCodeEnum.TypesForTicket ) ||
+                  PreviousSelectedPaymentType?.GeneralPaymentTypeCode.In( GeneralPaymentTypeCodeEnum.TypesForTicket ) == true ||
                   SaleVoucherPaymentDetailTransferData?.SaleVoucher?.SaleVoucherPayments.Count == 1 )
                {
                   SaleVoucherCalculationService.CalculateReceivedAmountForSaleVoucherPaymentType( SaleVoucherPaymentDetailTransferData?.SaleVoucher, Data );
                }
-               else if ( SelectedPaymentType.GeneralPaymentTypeCode != PreviousSelectedPaymentType.GeneralPaymentTypeCode )
+               else if ( PreviousSelectedPaymentType != null && SelectedPaymentType.GeneralPaymentTypeCode != PreviousSelectedPaymentType.GeneralPaymentTypeCode )
                {
                   Data.ReceivedAmount = 0;
                   Data.ReceivedAmountInHomeCurrency = 0;
