@@ -133,8 +133,11 @@ namespace Pohoda.Core.ViewModels
         {
             await base.InitializeAsync();
 
-            // Runs after Prepare. entity is used here without a null check, so this screen relies
-            // on being opened with a cached record.
+            // Runs after Prepare. Without a cached record there is nothing to load, so the
+            // synchronization entries stay empty.
+            if (entity == null)
+                return;
+
             var entitySynchronizationInfos = await entitySynchronizationInfoService.GetSynchronizationInfosForEntityAsync(entity.Guid);
             EntitySynchronizationInfos = entitySynchronizationInfos;
 
