@@ -61,11 +61,14 @@ namespace Pohoda.Core.ViewModels
         
         private async Task LoadGridDataAsync(CancellationToken token)
         {
-            // Appends to the items already present and does not clear them first.
-            Items.AddRange(await GetGridData(token));
-            // Compares the total item count, not the size of the last page. For example, 37 items
-            // gives true and 100 gives false.
-            IsListFullyLoaded = Items.Count < Take;
+            // Appends to the items already present and does not clear them first. Items is read
+            // before the load, as a list that replaces Items while it loads fills the new one itself.
+            var items = Items;
+            var page = await GetGridData(token);
+            items.AddRange(page);
+            // Compares the size of the last page, not the total item count. For example, a page of
+            // 37 items gives true and 100 gives false.
+            IsListFullyLoaded = page.Count < Take;
         }
     }
 }
