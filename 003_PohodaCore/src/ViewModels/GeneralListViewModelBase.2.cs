@@ -71,7 +71,15 @@ namespace Pohoda.Core.ViewModels
 
             // Skip is a page index: with Take 100, Skip 2 asks the loader for the third page.
             Skip++;
-            await LoadListAsync();
+            IsLoadListInProgress = true;
+            try
+            {
+                await LoadListAsync();
+            }
+            finally
+            {
+                IsLoadListInProgress = false;
+            }
         }
 
 
@@ -238,6 +246,10 @@ namespace Pohoda.Core.ViewModels
                 LoadListCancellationTokenSource = new CancellationTokenSource();
 
                 await LoadListAsync(Skip, LoadListCancellationTokenSource.Token);
+            }
+            catch (OperationCanceledException)
+            {
+                // A newer load replaced this one; nothing to report.
             }
             catch (Exception ex)
             {
