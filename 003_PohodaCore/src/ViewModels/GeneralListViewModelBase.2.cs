@@ -238,14 +238,15 @@ namespace Pohoda.Core.ViewModels
                 }
             }
 
+            var cancellationTokenSource = new CancellationTokenSource();
             try
             {
                 // A load still running is cancelled so its late results cannot overwrite the new
                 // page.
                 LoadListCancellationTokenSource?.Cancel();
-                LoadListCancellationTokenSource = new CancellationTokenSource();
+                LoadListCancellationTokenSource = cancellationTokenSource;
 
-                await LoadListAsync(Skip, LoadListCancellationTokenSource.Token);
+                await LoadListAsync(Skip, cancellationTokenSource.Token);
             }
             catch (OperationCanceledException)
             {
@@ -260,10 +261,13 @@ namespace Pohoda.Core.ViewModels
             finally
             {
                 // The empty state is refreshed even after a failed load, based on whatever Items
-                // holds.
-                FinishBusyAction();
+                // holds; a load that a newer one replaced leaves both to the newer load.
+                if (LoadListCancellationTokenSource == cancellationTokenSource)
+                {
+                    FinishBusyAction();
 
-                IsListEmpty = Items.Count == 0;
+                    IsListEmpty = Items.Count == 0;
+                }
             }
         }
 

@@ -234,13 +234,17 @@ namespace Pohoda.Core.ViewModels
 				BusyActionActivatorService.StartBusyActionWithDelay();
 			}
 
+			var cancellationTokenSource = new CancellationTokenSource();
 			try
 			{
 				// Any load still in flight is cancelled, so an older response cannot overwrite a
 				// newer one.
 				LoadListCancellationTokenSource?.Cancel();
-				LoadListCancellationTokenSource = new CancellationTokenSource();
-				await LoadListAsync(Skip, LoadListCancellationTokenSource.Token);
+				LoadListCancellationTokenSource = cancellationTokenSource;
+				await LoadListAsync(Skip, cancellationTokenSource.Token);
+			}
+			catch(OperationCanceledException) when(cancellationTokenSource.IsCancellationRequested)
+			{
 			}
 			catch(Exception e)
 			{
@@ -251,12 +255,15 @@ namespace Pohoda.Core.ViewModels
 			}
 			finally
 			{
-				IsLoadListInProgress = false;
-				BusyActionActivatorService.FinishBusyAction();
+				if(LoadListCancellationTokenSource == cancellationTokenSource)
+				{
+					IsLoadListInProgress = false;
+					BusyActionActivatorService.FinishBusyAction();
 
-				// This is set after every load, including failed ones, so the empty state matches
-				// whatever is left in Items.
-				IsListEmpty = Items.Count == 0;
+					// This is set after every load that was not superseded, including failed ones,
+					// so the empty state matches whatever is left in Items.
+					IsListEmpty = Items.Count == 0;
+				}
 			}
 		}
 
