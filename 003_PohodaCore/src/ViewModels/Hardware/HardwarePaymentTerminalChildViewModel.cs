@@ -78,7 +78,7 @@ namespace Pohoda.Core.ViewModels.Hardware
                 // loopback address means integrated.
                 if (!isInitialized) //inicializuje sa nastavenim spinneru SelectedPaymentTerminal
                 {
-                    isTerminalIntegrateInDevice = DeviceSettings.PaymentTerminalIpAddress == LocalhostIp;
+                    isTerminalIntegrateInDevice = DeviceSettings?.PaymentTerminalIpAddress == LocalhostIp;
                 }
 
                 return isTerminalIntegrateInDevice;
