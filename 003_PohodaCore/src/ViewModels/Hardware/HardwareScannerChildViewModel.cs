@@ -135,21 +135,27 @@ namespace Pohoda.Core.ViewModels.Hardware
                 // The user is told first, because reading the resolutions starts the camera for a
                 // moment.
                 await UserInteractionService.ShowAlertDialogAsync(SharedStrings.Info, SharedStrings.ToLoadTheCameraScannerResolutionListTheReaderWillBeStartedForWhile);
-                var resolutionList = await CameraScannerService.GetResolution();
+                try
+                {
+                    var resolutionList = await CameraScannerService.GetResolution();
 
-                // Sorted widest first, so the default below is also the first entry in the list.
-                CameraScannerResolutionList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(resolutionList, x => x.Width));
+                    // Sorted widest first, so the default below is also the first entry in the list.
+                    CameraScannerResolutionList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(resolutionList, x => x.Width));
 
-                var maxWidthCameraScannerResolution = System.Linq.Enumerable.Max(CameraScannerResolutionList, m => m.Width);
-                // The widest resolution becomes the default; when several share that width, the
-                // first one listed wins.
-                SelectedCameraScannerResolution = System.Linq.Enumerable.FirstOrDefault(CameraScannerResolutionList, x => x.Width == maxWidthCameraScannerResolution);
-                // The list is cached in global settings so InitAdditionalData can restore it
-                // without starting the camera.
-                SettingsProvider.GlobalSettings.SetCameraScannerResolutionList(CameraScannerResolutionList);
-                // A short wait after the camera screen is shown, before the scanner is closed.
-                await Task.Delay(DelayForCloseScannerAfterShowingCameraScreen);
-                CameraScannerService.CloseScanner();
+                    var maxWidthCameraScannerResolution = System.Linq.Enumerable.Max(CameraScannerResolutionList, m => m.Width);
+                    // The widest resolution becomes the default; when several share that width, the
+                    // first one listed wins.
+                    SelectedCameraScannerResolution = System.Linq.Enumerable.FirstOrDefault(CameraScannerResolutionList, x => x.Width == maxWidthCameraScannerResolution);
+                    // The list is cached in global settings so InitAdditionalData can restore it
+                    // without starting the camera.
+                    SettingsProvider.GlobalSettings.SetCameraScannerResolutionList(CameraScannerResolutionList);
+                    // A short wait after the camera screen is shown, before the scanner is closed.
+                    await Task.Delay(DelayForCloseScannerAfterShowingCameraScreen);
+                }
+                finally
+                {
+                    CameraScannerService.CloseScanner();
+                }
             }
             catch (Exception ex)
             {
