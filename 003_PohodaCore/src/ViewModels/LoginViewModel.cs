@@ -331,6 +331,8 @@ namespace Pohoda.Core.ViewModels
                             await UserInteractionService.ShowAlertAsync(reloadUserCompanyListResult.Message);
                             break;
                         }
+
+                        break;
                     }
 
                     await OpenCompanyAsync();
@@ -747,6 +749,12 @@ namespace Pohoda.Core.ViewModels
             try
             {
                 var companyGridRows = await GetUserCompanyList();
+
+                // GetUserCompanyList has already shown the error, so it is not shown again.
+                if (companyGridRows == null)
+                {
+                    return CommonOperationResult.Ok();
+                }
 
                 if (companyGridRows?.Count == 0)
                 {
