@@ -26,9 +26,8 @@ namespace Pohoda.Core.ViewModels.NumericalSeries
 		{
 			get
 			{
-				// Returns true when the list has items and false when it is null or empty, the
-				// opposite of what the name suggests.
-				return this.Device?.NumericalSeriesList?.Any() == true;
+				// Returns true when the list is null or empty and false when it has items.
+				return this.Device?.NumericalSeriesList?.Any() != true;
 			}
 		}
 
@@ -48,6 +47,7 @@ namespace Pohoda.Core.ViewModels.NumericalSeries
 				this.device = value;
 				this.RaisePropertyChanged(nameof(Device));
 				this.RaisePropertyChanged(nameof(DeviceOperatingSystem));
+				this.RaisePropertyChanged(nameof(IsListEmpty));
 			}
 		}
 
