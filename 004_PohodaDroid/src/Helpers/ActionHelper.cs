@@ -85,7 +85,7 @@ namespace Pohoda.Droid.Helpers
                     settingsChanged = true;
                 }
             }
-            else if (usbPrinterEventEnum == UsbPrinterEventEnum.Detached && printerInfo.MacAddress == companyDeviceSettings.SelectedPrinterMacAddress)
+            else if (usbPrinterEventEnum == UsbPrinterEventEnum.Detached && printerInfo != null && printerInfo.MacAddress == companyDeviceSettings.SelectedPrinterMacAddress)
             {
                 companyDeviceSettings.SelectedPrinterName = null;
                 companyDeviceSettings.SelectedPrinterMacAddress = null;
