@@ -57,9 +57,9 @@ namespace Pohoda.Droid.InputFilters
         /// <returns>null = accept the input characters, String.Empty = delete the input characters, new Java.Lang.String() - replace the input characters</returns>
         public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
         {
-            // The filter judges the text as it would look after the edit, built by inserting the
-            // new characters at dstart.
-            string input = dest.ToString().Insert(dstart, source.ToString());
+            // The filter judges the text as it would look after the edit, built by replacing the
+            // range dstart..dend with the new characters.
+            string input = dest.ToString().Remove(dstart, dend - dstart).Insert(dstart, source.ToString());
             // A dot is never kept: it is swapped for a comma when none is present yet, and a
             // second separator is dropped.
             if (input.Contains("."))

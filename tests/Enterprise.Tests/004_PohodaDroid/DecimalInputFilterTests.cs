@@ -22,5 +22,18 @@ namespace Enterprise.Tests.PohodaDroid
 
             Assert.Equal(expected, result?.ToString());
         }
+
+        // A key typed over a selection replaces the selected text.
+        [Theory]
+        [InlineData("999", 0, 3, "5", null)]     // 999 typed over with 5: kept
+        [InlineData("12,5", 2, 4, ".", ",")]     // ",5" typed over with a dot: it becomes the comma
+        public void KeyTypedOverASelectionIsJudgedOnTheReplacedText(string text, int selectionStart, int selectionEnd, string typed, string expected)
+        {
+            var filter = new DecimalInputFilter(-1000m, 1000m);
+
+            var result = filter.FilterFormatted(new Java.Lang.String(typed), 0, typed.Length, new SpannableString(text), selectionStart, selectionEnd);
+
+            Assert.Equal(expected, result?.ToString());
+        }
     }
 }
