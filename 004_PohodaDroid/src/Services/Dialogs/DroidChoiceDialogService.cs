@@ -45,7 +45,10 @@ namespace Pohoda.Droid.Services.Dialogs
             var adapter = new ChoiceDialogAdapter<TValue>(currentActivity, items);
 
             builder.SetTitle(args.Title);
-            builder.SetMessage(args.Message);
+            if (items.Count == 0)
+            {
+                builder.SetMessage(args.Message);
+            }
 
             // An empty click handler is passed because selection is reported through the adapter's
             // ChoiceSelected event instead.
