@@ -271,9 +271,12 @@ public class DroidUserInteractionService : IUserInteractionService
             tcs.TrySetResult(secondChoice);
         });
 
-        // Cancelling runs the third choice's action but never completes the task, so an awaiting
-        // caller keeps waiting.
-        alert.SetOnCancelListener(new DialogOnCancelListener(d => thirdChoice.ButtonAction?.Invoke()));
+        // Cancelling runs the third choice's action and completes the task with the third choice.
+        alert.SetOnCancelListener(new DialogOnCancelListener(d =>
+        {
+            thirdChoice.ButtonAction?.Invoke();
+            tcs.TrySetResult(thirdChoice);
+        }));
         alert.Show();
         return tcs.Task;
     }
