@@ -61,9 +61,9 @@ namespace Pohoda.Droid.Views
         {
             base.OnStart();
 
-            // This runs on every start, including a return from the background, and assumes
-            // ViewModel is set by now, unlike OnCreate and OnPause, which check for null.
-            this.ViewModel.HandleDataInitializationAfterViewIsCreated();
+            // This runs on every start, including a return from the background, and, like
+            // OnCreate and OnPause, checks ViewModel for null.
+            this.ViewModel?.HandleDataInitializationAfterViewIsCreated();
         }
 
         protected override void OnPause()
