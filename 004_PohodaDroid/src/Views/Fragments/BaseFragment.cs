@@ -41,6 +41,16 @@ namespace Pohoda.Droid.Views.Fragments
             return Root;
         }
 
+        public override void OnDestroyView()
+        {
+            if (DrawerToggle != null)
+            {
+                ((MainActivity)Activity)?.DrawerLayout?.RemoveDrawerListener(DrawerToggle);
+            }
+
+            base.OnDestroyView();
+        }
+
         public override void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
         {
             base.OnConfigurationChanged(newConfig);
