@@ -76,6 +76,7 @@ namespace Pohoda.Droid.Views.Fragments
             base.OnCreateView(inflater, container, savedInstanceState);
 
             var createdView = this.BindingInflate(LayoutId, null);
+            ErrorProneFields.Clear();
             // A layout whose root is not a ViewGroup yields no error-prone fields, so
             // CheckFragmentForErrors then always returns false.
             if (createdView is ViewGroup root)
