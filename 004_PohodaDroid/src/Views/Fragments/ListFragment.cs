@@ -109,9 +109,9 @@ namespace Pohoda.Droid.Views.Fragments
                 return;
             }
 
-            // Loads more while the first visible position stays within LoadThreshold plus Skip ×
-            // Take; with Skip 2 and Take 50 that is any position up to 175.
-            if (position <= LoadThreshold + ViewModel.Skip * ViewModel.Take)
+            // Loads more once the first visible position comes within LoadThreshold of the
+            // (Skip + 1) × Take items loaded; with Skip 2 and Take 100 that is any position from 225.
+            if (position + LoadThreshold >= (ViewModel.Skip + 1) * ViewModel.Take)
             {
                 await ViewModel.LoadNextAsync();
             }
