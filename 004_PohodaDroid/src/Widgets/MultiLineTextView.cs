@@ -133,7 +133,8 @@ namespace Pohoda.Droid.Widgets
 
 			if (IsAlphanumeric)
 			{
-				inputFilters.Add(new AlphanumericCharsInputFilter());
+				alphanumericCharsInputFilter = new AlphanumericCharsInputFilter();
+				inputFilters.Add(alphanumericCharsInputFilter);
 			}
 
 			if (!IsNewLineEnabled)
