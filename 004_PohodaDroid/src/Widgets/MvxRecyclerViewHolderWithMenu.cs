@@ -66,7 +66,7 @@ namespace Pohoda.Droid.Widgets
 		private bool menuClickOverloaded = false;
 		private void EnsureMenuClickOverloaded()
 		{
-			if (this.menuClickOverloaded)
+			if (this.menuClickOverloaded || this.MenuButton == null)
 				return;
 
 			this.menuClickOverloaded = true;
