@@ -290,6 +290,7 @@ namespace Velsara.CertValidator
                 return CommonOperationResult.Ok();
 
             chain.ChainPolicy.ExtraStore.Add(certificateForRebuilding);
+            chain.ChainPolicy.VerificationFlags |= X509VerificationFlags.AllowUnknownCertificateAuthority;
 
             // Element zero is the end-entity certificate, so the build starts from it again with
             // the extra issuer available.
