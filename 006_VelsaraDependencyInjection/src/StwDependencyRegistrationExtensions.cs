@@ -68,13 +68,13 @@ namespace Velsara.DependencyInjection
                 // registered.
                 if (t.IsAbstract || t.IsInterface) return false;
 
-                var attribute = t.GetCustomAttribute<StwDi.RegistrationAttribute>();
+                var attributes = t.GetCustomAttributes<StwDi.RegistrationAttribute>();
                 // None means every environment. Otherwise any shared flag matches, e.g. Czech
                 // marked types register for Development, because Czech includes Development. If
                 // the requested environment is None, HasFlag(0) is always true, so every marked
                 // type registers.
-                return attribute != null && (attribute.Environment == StwApplicationEnvironmentEnum.None ||
-                                             attribute.Environment.HasFlag(environment));
+                return attributes.Any(attribute => attribute.Environment == StwApplicationEnvironmentEnum.None ||
+                                                   attribute.Environment.HasFlag(environment));
             };
         }
 
