@@ -127,9 +127,9 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
                 return false;
             }
 
-            // SourceText is the placeholder itself, not the whole text, so this compares against
-            // the placeholder's own length, not the text's.
-            if (singleVariableDefintion.EndIndex < singleVariableDefintion.SourceText.Length - 1)
+            // The placeholder must end at the last character of the whole text, so this compares
+            // against the text's length.
+            if (singleVariableDefintion.EndIndex < sourceText.Length - 1)
             {
                 return false;
             }

@@ -62,6 +62,7 @@ namespace Enterprise.Tests.DocumentTemplateVariables
             Assert.Equal(new DateTime(2024, 3, 20), service.GetDocumentTemplateTaxDate(date, "{d+5}"));
             Assert.True(service.IsDocumentTemplateTaxDateDefinitionValid("{d+5}"));
             Assert.Null(service.GetDocumentTemplateTaxDate(date, "tax {d+5}"));
+            Assert.Null(service.GetDocumentTemplateTaxDate(date, "{d+5} tax"));
             Assert.False(service.IsDocumentTemplateTaxDateDefinitionValid("{" + DocumentTemplate.DocumentTemplateDateVariable_DueDate + "}"));
         }
     }
