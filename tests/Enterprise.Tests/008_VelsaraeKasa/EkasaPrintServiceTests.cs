@@ -105,6 +105,18 @@ namespace Enterprise.Tests.Ekasa
         }
 
         [Fact]
+        public async Task PrintDocument_OnAPhoneSetToEnglish_ReadsTheUnitsVatRates()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            var request = SaleRequest();
+
+            var response = await Service().PrintDocument(request);
+
+            Assert.Equal(EkasaPrintErrorTypeEnum.Ok, response.PrintErrorType);
+            Assert.True(unit.Receipts.ContainsKey(request.EkasaDocument.DocumentId));
+        }
+
+        [Fact]
         public async Task PrintDocument_Again_ReturnsTheStoredReceiptWithoutFiscalizingTwice()
         {
             var request = SaleRequest();

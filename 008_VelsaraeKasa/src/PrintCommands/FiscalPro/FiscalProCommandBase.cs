@@ -260,12 +260,12 @@ namespace Velsara.eKasa.PrintCommands.FiscalPro
         {
             ThrowExceptionIfConvertingValueNotExists(responseValue);
 
-            // Dots become commas before parsing with the current culture, so this relies on a
-            // culture whose decimal separator is a comma; elsewhere "21.00" becomes "21,00" and is
-            // read as 2100.
-            responseValue = responseValue.Replace('.', ',');
+            // Commas become dots before parsing with the invariant culture, so "21,00" and "21.00"
+            // are both read as 21 regardless of the current culture.
+            responseValue = responseValue.Replace(',', '.');
 
-            var result = decimal.TryParse(responseValue, out var decimalResult);
+            var result = decimal.TryParse(
+                responseValue, NumberStyles.Number, CultureInfo.InvariantCulture, out var decimalResult);
             if (!result)
             {
                 throw new EkasaException(
