@@ -77,13 +77,26 @@ namespace Velsara.eKasa.Services.FiscalPro
         private async Task<string> ReadResponse(NetworkStream networkStream, FiscalProCommandLog fiscalProCommandLog)
         {
             var readBuffer = new byte[ReadBufferMaxLength];
-            // A single read is taken as the whole reply; a reply split across TCP segments is not
-            // reassembled here.
+            // Reads until the two length bytes, the data and the LRC byte have arrived, so a reply
+            // split across TCP segments is reassembled here.
             var readTotalBytes = await networkStream.ReadAsync(readBuffer, 0, readBuffer.Length);
             if (readTotalBytes <= 0)
             {
                 throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorEmptyResponse,
                     $"ReadResponse() - failed to read response from stream. Read buffer is empty.");
+            }
+
+            while ((readTotalBytes < 2 || readTotalBytes < readBuffer[0] * 256 + readBuffer[1] + 3)
+                   && readTotalBytes < readBuffer.Length)
+            {
+                var readBytes = await networkStream.ReadAsync(readBuffer, readTotalBytes,
+                    readBuffer.Length - readTotalBytes);
+                if (readBytes <= 0)
+                {
+                    break;
+                }
+
+                readTotalBytes += readBytes;
             }
 
             var dataWithoutHeader = ReadPacketData(readBuffer, fiscalProCommandLog);
