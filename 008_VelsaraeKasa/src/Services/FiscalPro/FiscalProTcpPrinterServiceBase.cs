@@ -1099,10 +1099,9 @@ namespace Velsara.eKasa.Services.FiscalPro
 
             SetResultPrintDocumentIntoResponse(ekasaPrintDocumentRequest, ftekasagetokpfResponse.Data, isPrePrint: true);
 
-            // A document counts as already printed only when both OKP and UID are non-blank. An
-            // OKP with an empty UID, which the check above lets through, makes the caller print
-            // the document again.
-            return !ekasaPrintDocumentRequest.DocumentOkp.IsNullOrWhiteSpace() && !ekasaPrintDocumentRequest.DocumentUid.IsNullOrWhiteSpace();
+            // A document counts as already printed when its OKP is non-blank. An OKP with an
+            // empty UID, which the check above lets through, also counts as printed.
+            return !ekasaPrintDocumentRequest.DocumentOkp.IsNullOrWhiteSpace();
         }
 
         private void SetResultPrintDocumentIntoResponse(EkasaPrintDocumentResponse ekasaPrintDocumentResponse, object data, bool isPrePrint)
