@@ -76,8 +76,8 @@ namespace Velsara.eKasa.Services.FiscalPro
         }
 
         /// <summary>
-        /// Every non-positive item ends with quantity, unit price and total all negative, unless
-        /// quantity and price are both already negative, in which case nothing is changed.
+        /// Every non-positive item ends with quantity, unit price and total all negative; when
+        /// quantity and price are both already negative, only the total is changed.
         /// </summary>
         private void SetAmountsToNegativeForNonPositiveDocumentItem(EkasaDocumentItem ekasaDocumentItem)
         {
@@ -87,9 +87,9 @@ namespace Velsara.eKasa.Services.FiscalPro
                 {
                     ekasaDocumentItem.Quantity = GetAlwaysNegativeValue(ekasaDocumentItem.Quantity);
                     ekasaDocumentItem.UnitPrice = GetAlwaysNegativeValue(ekasaDocumentItem.UnitPrice);
-                    ekasaDocumentItem.TotalPriceWithVat =
-                        GetAlwaysNegativeValue(ekasaDocumentItem.TotalPriceWithVat);
                 }
+                ekasaDocumentItem.TotalPriceWithVat =
+                    GetAlwaysNegativeValue(ekasaDocumentItem.TotalPriceWithVat);
             }
         }
 

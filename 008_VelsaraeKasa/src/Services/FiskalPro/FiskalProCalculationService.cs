@@ -79,11 +79,12 @@ namespace Velsara.eKasa.Services.FiskalPro
         {
             if (ekasaDocumentItem.EkasaDocumentItemType != EkasaDocumentItemTypeEnum.Positive)
             {
-                // Skipped only when both quantity and unit price are already negative; the total
-                // is then left with whatever sign it has.
+                // When both quantity and unit price are already negative, only the total is
+                // made negative.
                 if (ekasaDocumentItem.Quantity < 0 && ekasaDocumentItem.UnitPrice < 0)
                 {
-                    // amounts were already negative, no need for conversion
+                    // amounts were already negative, only the total may need conversion
+                    ekasaDocumentItem.TotalPriceWithVat = GetAlwaysNegativeValue(ekasaDocumentItem.TotalPriceWithVat);
                     return;
                 }
 
