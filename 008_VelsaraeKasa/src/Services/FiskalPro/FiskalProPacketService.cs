@@ -62,11 +62,21 @@ namespace Velsara.eKasa.Services.FiskalPro
         private async Task<string> ReadResponse(NetworkStream networkStream)
         {
             byte[] readBuffer = new byte[ReadBufferMaxLength];
-            // A single read; a response split across several TCP segments arrives only in part.
+            // Reads until the length bytes, the data and the LRC byte have all arrived.
             int numberOfBytesRead = await networkStream.ReadAsync(readBuffer, 0, readBuffer.Length);
             if (numberOfBytesRead <= 0)
             {
                 throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorEmptyResponse, $"ReadResponse() - failed to read response from stream. Read buffer is empty.");
+            }
+            int totalBytesRead = numberOfBytesRead;
+            while ((totalBytesRead < 2 || totalBytesRead < readBuffer[0] * 256 + readBuffer[1] + 3) && totalBytesRead < readBuffer.Length)
+            {
+                int bytesRead = await networkStream.ReadAsync(readBuffer, totalBytesRead, readBuffer.Length - totalBytesRead);
+                if (bytesRead <= 0)
+                {
+                    break;
+                }
+                totalBytesRead += bytesRead;
             }
 
             // The whole 65536-byte buffer is passed on, not just the bytes read, so the length
