@@ -190,7 +190,7 @@ namespace Velsara.Mobile.LorbeVik.Integration
 
 			await events.OnRefreshTokenSuccess(new LorbeVikRefreshTokenContext(refreshTokenResult, refreshedTokens), cancellationToken);
 
-			return CommonOperationResult.OkWithValue(tokens);
+			return CommonOperationResult.OkWithValue(refreshedTokens);
 		}
 	}
 }
