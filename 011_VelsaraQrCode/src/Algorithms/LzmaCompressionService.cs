@@ -22,7 +22,10 @@ namespace Velsara.QrCode.Algorithms
                 {
                     // -1 leaves the output size open and no progress callback is given. Coder
                     // properties are not written to outStream, only the coded data.
-                    encoder.Code(inStreamCustom, outStream, inStreamCustom.Length, -1L, null);
+                    lock (encoder)
+                    {
+                        encoder.Code(inStreamCustom, outStream, inStreamCustom.Length, -1L, null);
+                    }
                     return outStream.ToArray();
                 }
             }
