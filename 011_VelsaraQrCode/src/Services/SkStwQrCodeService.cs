@@ -145,10 +145,10 @@ namespace Velsara.QrCode.Services
         {
             // Reads the input 5 bits at a time, most significant bit first, and treats bits past
             // the end as zero. No '=' padding is added. Example: a single byte 0xFF gives 11111 ->
-            // 'V', 111+00 -> 'S', 00000 -> '0', so "VS0".
+            // 'V', 111+00 -> 'S', so "VS".
             var stringBuilder = new StringBuilder();
             int numBits = buff.Length * 8;
-            for (int offset = 0; offset <= numBits; offset += 5)
+            for (int offset = 0; offset < numBits; offset += 5)
             {
                 int value = 0;
                 for (int i = 0; i <= 4; ++i)
