@@ -107,7 +107,7 @@ namespace Velsara.Common.Extensions
                     int pow = Convert.ToInt32(Math.Floor(mantDAdjusted)) - Convert.ToInt32(Math.Floor(mantD));
                     if (pow != 0)
                     {
-                        mantD = mantD * 10 / (-pow);
+                        mantD = pow > 0 ? mantD / 10 : mantD * 10;
                         mantDAdjusted = mantD + resultAdjust * 0.000001m;
                     }
                     expD += pow;
@@ -161,23 +161,26 @@ namespace Velsara.Common.Extensions
         /// <returns>peněžní formát pro kulturu <see cref="CultureInfo.CurrentCulture"/></returns>
         private static NumberFormatInfo GetNumberFormatInfo()
         {
-            if (NumberFormatInfos.TryGetValue(CultureInfo.CurrentCulture.Name, out NumberFormatInfo value))
+            lock (NumberFormatInfos)
             {
-                return value;
+                if (NumberFormatInfos.TryGetValue(CultureInfo.CurrentCulture.Name, out NumberFormatInfo value))
+                {
+                    return value;
+                }
+
+                // The clone keeps the current culture's own format from being changed; a predefined
+                // culture's format is read-only anyway.
+                NumberFormatInfo numberFormat = (NumberFormatInfo)CultureInfo.CurrentCulture.NumberFormat.Clone();
+
+                if (CultureInfo.CurrentCulture.Name == "cs-CZ" || CultureInfo.CurrentCulture.Name == "sk-SK")
+                {
+                    numberFormat.CurrencyGroupSeparator = numberFormat.NumberGroupSeparator = numberFormat.PercentGroupSeparator = " "; // uzavřena mezera
+                }
+
+                // Later calls for the same culture name return this same instance.
+                NumberFormatInfos[CultureInfo.CurrentCulture.Name] = numberFormat;
+                return NumberFormatInfos[CultureInfo.CurrentCulture.Name];
             }
-
-            // The clone keeps the current culture's own format from being changed; a predefined
-            // culture's format is read-only anyway.
-            NumberFormatInfo numberFormat = (NumberFormatInfo)CultureInfo.CurrentCulture.NumberFormat.Clone();
-
-            if (CultureInfo.CurrentCulture.Name == "cs-CZ" || CultureInfo.CurrentCulture.Name == "sk-SK")
-            {
-                numberFormat.CurrencyGroupSeparator = numberFormat.NumberGroupSeparator = numberFormat.PercentGroupSeparator = " "; // uzavřena mezera
-            }
-
-            // Later calls for the same culture name return this same instance.
-            NumberFormatInfos[CultureInfo.CurrentCulture.Name] = numberFormat;
-            return NumberFormatInfos[CultureInfo.CurrentCulture.Name];
         }
 
     }
