@@ -17,7 +17,7 @@ namespace Velsara.Common.Extensions
             var propertiesToDispose = objectType.GetRuntimeProperties().Where(x => typeof(IDisposable).IsAssignableFrom(x.PropertyType));
             var fieldsToDispose = objectType.GetRuntimeFields().Where(x => typeof(IDisposable).IsAssignableFrom(x.FieldType));
 
-            // Properties go first. For an auto-property, the backing field is then already null
+            // Properties go first. For an auto-property with a setter, the backing field is then already null
             // and is skipped, so nothing is disposed twice.
             foreach (var property in propertiesToDispose)
             {
@@ -29,7 +29,8 @@ namespace Velsara.Common.Extensions
                     if (objectToDispose != null)
                     {
                         objectToDispose.Dispose();
-                        property.SetValue(disposable, null);
+                        if (property.CanWrite)
+                            property.SetValue(disposable, null);
                     }
                 }
                 catch (ObjectDisposedException)
