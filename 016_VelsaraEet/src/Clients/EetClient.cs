@@ -62,7 +62,7 @@ namespace Velsara.Eet.Clients
 
             // Same alias as before means the existing signer and generators stay in use, but the
             // environment may still change.
-            if (prevConfig?.CertificateAlias == config.CertificateAlias)
+            if (prevConfig?.CertificateAlias == config.CertificateAlias && securityCodeGenerator != null)
                 return true;
 
             // On failure the stored configuration is already replaced while the generators keep
