@@ -28,7 +28,7 @@ namespace Velsara.Eet.Security.XmlSigning
     private XElement CanonicalizeElement(XElement element)
     {
       XElement result = new XElement(element.Name);
-      List<XAttribute> currentElementNamespaces = element.Attributes().Where(a => a.IsNamespaceDeclaration).ToList();
+      List<XAttribute> currentElementNamespaces = element.Attributes().Where(a => a.IsNamespaceDeclaration && IsNamespaceUsed(element, a)).ToList();
       foreach (XAttribute nsAttribute in currentElementNamespaces)
       {
         processedNamespaces.Add(nsAttribute.Value);
@@ -55,12 +55,12 @@ namespace Velsara.Eet.Security.XmlSigning
         }
       }
 
-      foreach (XAttribute a in currentElementNamespaces.Concat(namespaceAttributes).OrderBy(a => a.Name.LocalName))
+      foreach (XAttribute a in currentElementNamespaces.Concat(namespaceAttributes).OrderBy(a => a.Name.Namespace == XNamespace.Xmlns ? a.Name.LocalName : string.Empty, StringComparer.Ordinal))
       {
         result.Add(a);
       }
 
-      foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration).OrderBy(a => a.Name.LocalName))
+      foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration).OrderBy(a => a.Name.NamespaceName, StringComparer.Ordinal).ThenBy(a => a.Name.LocalName, StringComparer.Ordinal))
       {
         result.Add(attribute);
       }
@@ -106,6 +106,14 @@ namespace Velsara.Eet.Security.XmlSigning
       processedNamespaces.Add(ns.NamespaceName);
 
       return result;
+    }
+
+    private bool IsNamespaceUsed(XElement element, XAttribute declaration)
+    {
+      string prefix = declaration.Name.Namespace == XNamespace.Xmlns ? declaration.Name.LocalName : string.Empty;
+      return element.Attributes().Where(a => !a.IsNamespaceDeclaration).Select(a => a.Name.Namespace)
+        .Concat(new[] { element.Name.Namespace })
+        .Any(ns => ns != XNamespace.None && ns.NamespaceName == declaration.Value && GetNamespacePrefix(element, ns) == prefix);
     }
 
     private string GetNamespacePrefix(XElement element, XNamespace ns)
