@@ -64,8 +64,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
         protected double AddSupplierSection(double absouletPointY)
         {
             PdfImage logo;
-            // The TryGetImage result is ignored. The logo is drawn only when the model's Logo is
-            // not null.
+            // The logo is drawn only when the model's Logo is not null and the image could be
+            // loaded.
             BasicPdfRenderer.TryGetImage(DataModel.SupplierModel.Logo, out logo);
 
 
@@ -88,7 +88,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(supplierString, PdfSet.StringApperance,
                 PdfSet.StringLayout);
 
-            if (DataModel.SupplierModel.Logo != null)
+            if (DataModel.SupplierModel.Logo != null && logo != null)
             {
                 //Size
                 //nastavujem maximumu sirku tak aj vysku....
@@ -359,18 +359,18 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var country = DataModel.CustomerModel?.Country;
 
 
-            // For each field, the delivery value replaces the main value only when the main value
-            // is non-empty. An empty main field stays empty even if a delivery value exists.
+            // For each field, the delivery value replaces the main value only when the delivery
+            // value is non-empty. An empty delivery field keeps the main value.
             if (DataModel.CustomerModel != null && !DataModel.CustomerModel.ShowOnlyCustomerMainAddress &&
                 DataModel.CustomerModel.IsSetableDeliveryAddress)
             {
-                if (!string.IsNullOrEmpty(company)) company = DataModel.CustomerModel.DeliveryCompanyName;
-                if (!string.IsNullOrEmpty(division)) division = DataModel.CustomerModel.DeliveryDivision;
-                if (!string.IsNullOrEmpty(name)) name = DataModel.CustomerModel.DeliveryName;
-                if (!string.IsNullOrEmpty(street)) street = DataModel.CustomerModel.DeliveryStreet;
-                if (!string.IsNullOrEmpty(zip)) zip = DataModel.CustomerModel.DeliveryZIP;
-                if (!string.IsNullOrEmpty(city)) city = DataModel.CustomerModel.DeliveryCity;
-                if (!string.IsNullOrEmpty(country)) country = DataModel.CustomerModel.DeliveryCountry;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryCompanyName)) company = DataModel.CustomerModel.DeliveryCompanyName;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryDivision)) division = DataModel.CustomerModel.DeliveryDivision;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryName)) name = DataModel.CustomerModel.DeliveryName;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryStreet)) street = DataModel.CustomerModel.DeliveryStreet;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryZIP)) zip = DataModel.CustomerModel.DeliveryZIP;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryCity)) city = DataModel.CustomerModel.DeliveryCity;
+                if (!string.IsNullOrEmpty(DataModel.CustomerModel.DeliveryCountry)) country = DataModel.CustomerModel.DeliveryCountry;
             }
 
             var address = PdfSet.BasicPdfRenderer.GetAddress(company, division, name, street, zip, city, country);
