@@ -13,9 +13,11 @@ namespace Velsara.Pdf.Components.Stamp
 		{
 			if (DataModel.StampImage != null)
 			{
-				// The result of TryGetImage is not checked, so the size is taken from whatever
-				// image comes out.
-				BasicPdfRenderer.TryGetImage(DataModel.StampImage, out PdfImage stampImage);
+				// When the image cannot be loaded, the height is zero.
+				if (!BasicPdfRenderer.TryGetImage(DataModel.StampImage, out PdfImage stampImage))
+				{
+					return 0f;
+				}
 
 				var imageBoxSize = BasicRenderer.GetStampSize(stampImage);
 
@@ -33,7 +35,10 @@ namespace Velsara.Pdf.Components.Stamp
 
 			if (DataModel.StampImage != null)
 			{
-				BasicPdfRenderer.TryGetImage(DataModel.StampImage, out PdfImage stampImage);
+				if (!BasicPdfRenderer.TryGetImage(DataModel.StampImage, out PdfImage stampImage))
+				{
+					return 0f;
+				}
 
 				var imageBoxSize = BasicRenderer.GetStampSize(stampImage);
 
