@@ -43,7 +43,7 @@ namespace Velsara.Pdf.PDF
         protected const float ItemFontSize = 9f;
         protected float itemListStartY;
 
-        protected readonly float _itemListAbsoluteHeight;
+        protected float _itemListAbsoluteHeight;
         private float? _itemAbsoluteSpacing;
 
         private const float ConsTnazevCollumnX = 0.07f;
@@ -253,8 +253,8 @@ namespace Velsara.Pdf.PDF
             itemListAbsoluteFreeSpace -= HeaderHeight;
             if (firstTable)
             {
-                // TitleHight is 0 during construction, so this subtracts nothing; the measured
-                // title height is never taken off the available space.
+                // TitleHight is 0 during construction, so this subtracts nothing; DrawTitle takes
+                // the measured title height off the remaining space.
                 itemListAbsoluteFreeSpace -= TitleHight;
                 itemListStartY += TitleHight;
             }
@@ -345,9 +345,9 @@ namespace Velsara.Pdf.PDF
                     DrawDetailText();
             }
 
-            // Cash-sale documents first list the received payments. The item table is reached only
-            // when the payments ran out of space (offsetPayment is set); otherwise the method
-            // returns right after the payment sum section.
+            // Cash-sale documents list the received payments. When the payments run out of space,
+            // the first payment that did not fit is returned; otherwise the method returns right
+            // after the payment sum section.
             if (DocumentTypeParsed.In(DocumentTypeEnum.IssuedCashBillOfSale, DocumentTypeEnum.IssuedCashBillReturn))
             {
                 DrawPaymentTypeHeader();
@@ -358,6 +358,7 @@ namespace Velsara.Pdf.PDF
                 {
                     return DrawPaymentTypeSumSection();
                 }
+                return offsetPayment;
             }
 
             DrawHeader();
@@ -688,7 +689,7 @@ namespace Velsara.Pdf.PDF
             // Height is reserved for all title lines plus the registration rows before anything is
             // drawn, so an item is never split across pages.
             float spaceNeeded = (numCollums * ItemFontSize) + ItemAbsoluteSpacing;
-            if (spaceNeeded > _spaceLeft)
+            if (spaceNeeded + GetItemDescriptionSpace(item) > _spaceLeft)
                 return false;
             if (VisibleCol[0])
             {
@@ -812,9 +813,8 @@ namespace Velsara.Pdf.PDF
                 var briefDescription = IsPrintingInEnglish ? item.BriefDescriptionInEnglish : item.BriefDescription;
                 if (!string.IsNullOrWhiteSpace(briefDescription))
                 {
-                    // The row is already committed at this point. If a description does not fit,
-                    // false makes the caller stop, so the next page starts again with this same
-                    // item, row included.
+                    // The row is already committed at this point. Space for the descriptions was
+                    // checked together with the row before it was drawn.
                     bool canBePrinted = DrawItemDescription(slo, sao, briefDescription);
                     if (!canBePrinted)
                     {
@@ -860,6 +860,30 @@ namespace Velsara.Pdf.PDF
             itemListStartY = itemListStartY + descriptionHeight;
             _spaceLeft -= descriptionLength;
             return true;
+        }
+
+        private float GetItemDescriptionSpace(PdfDocumentItem item)
+        {
+            if (!IsItemTemplateDescriptionPrinted)
+            {
+                return 0;
+            }
+
+            double width = PdfPage.Width - (2 * verticalPagePadding);
+            float space = 0;
+            foreach (var description in new[]
+                     {
+                         IsPrintingInEnglish ? item.BriefDescriptionInEnglish : item.BriefDescription,
+                         IsPrintingInEnglish ? item.DetailedDescriptionInEnglish : item.DetailedDescription
+                     })
+            {
+                if (!string.IsNullOrWhiteSpace(description))
+                {
+                    space += (PdfTextEngine.WrapString(description.RemoveHtmlTags(), FontNarrow, width, true).Count * ItemFontSize) + ItemAbsoluteSpacing;
+                }
+            }
+
+            return space;
         }
 
         protected abstract string GetVatRateValueByDocItemVatRate(int vatRate);
@@ -980,6 +1004,8 @@ namespace Velsara.Pdf.PDF
             // turns it into a page fraction.
             TitleHight = (float)(titleStartPageAbs / PdfPage.Height);
             itemListStartY += TitleHight;
+            _spaceLeft -= titleStartPageAbs;
+            _itemListAbsoluteHeight -= titleStartPageAbs;
         }
 
         /// <summary>
@@ -1004,6 +1030,8 @@ namespace Velsara.Pdf.PDF
                 Convert.ToSingle(PdfPage.Graphics.DrawContentAndWrapIfNeeded(slo, sao, text));
             float detailText = (float)(titleStartPageAbs / PdfPage.Height);
             itemListStartY += detailText;
+            _spaceLeft -= titleStartPageAbs;
+            _itemListAbsoluteHeight -= titleStartPageAbs;
         }
 
         private bool CanShowLineWithRounding(decimal? roundingValue)

@@ -111,8 +111,28 @@ namespace Enterprise.Tests.VelsaraPdf
             }
             Assert.Contains("Article001", pages[0]);
             Assert.DoesNotContain("Article090", pages[0]);
+            Assert.Contains("Strana2dokladuFV2026-0042", pages[1]);
             // The totals follow the last item.
             Assert.Contains("900.00189.001,089.00", pages.Last(p => p.Contains("Article090")) + pages.Last());
+        }
+
+        [Fact]
+        public void ItemsWithDescriptions_ArePrintedOnceEachAcrossPages()
+        {
+            var data = new TestDocumentData { DescriptionsPrinted = true };
+            for (int i = 1; i <= 60; i++)
+            {
+                var item = TestDocumentData.Item($"Article {i:000}", 1, 10m, 1, 21);
+                item.BriefDescription = $"Note {i:000}";
+                data.Items.Add(item);
+            }
+
+            string text = string.Concat(PageTexts(new TestInvoice(data)));
+            for (int i = 1; i <= 60; i++)
+            {
+                Assert.Equal(1, Regex.Matches(text, $"Article{i:000}").Count);
+                Assert.Equal(1, Regex.Matches(text, $"Note{i:000}").Count);
+            }
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Enterprise.Tests.VelsaraPdf
         public string Text = string.Empty;
         public string Note = string.Empty;
         public decimal? Rounding;
+        public bool DescriptionsPrinted;
         public List<PdfDocumentItem> Items = new List<PdfDocumentItem>();
 
         /// <summary>VatSort, printed rate; VatSort 0 is the zero rate, 1 the high, 2 the low one.</summary>
@@ -103,7 +104,7 @@ namespace Enterprise.Tests.VelsaraPdf
         public override bool IsEmailOnInvoicePrinted => false;
         public override bool IsItemTemplateCodePrinted => false;
         public override bool IsDocumentItemNotePrinted => false;
-        public override bool IsItemTemplateDescriptionPrinted => false;
+        public override bool IsItemTemplateDescriptionPrinted => Data.DescriptionsPrinted;
         public override DocumentTypeEnum DocumentTypeParsed => Data.DocumentType;
         public override bool IsDocumentWithRounding => Data.Rounding.HasValue;
         public override string BusinessPremises => string.Empty;
