@@ -239,15 +239,21 @@ namespace Velsara.Pdf.PDF
             if (!ExistsSpaceOnPage(StringLayout.Y, textDimension.Height))
             {
                 var originalX = StringLayout.X;
-                // InitPage changes the shared font, X and alignment through the footer drawing, so
+                // InitPage changes the shared font, X, size and alignment through the footer drawing, so
                 // they are saved here and restored after the page is added.
                 var originalFontSettings = new PdfUnicodeTrueTypeFont((PdfUnicodeTrueTypeFont)StringApperance.Font, StringApperance.Font.Size);
                 var originalAlignment = StringLayout.HorizontalAlign;
+                var originalVerticalAlignment = StringLayout.VerticalAlign;
+                var originalWidth = StringLayout.Width;
+                var originalHeight = StringLayout.Height;
 
                 StringLayout.Y = AddPage();
                 StringLayout.X = originalX;
                 StringApperance.Font = originalFontSettings;
                 StringLayout.HorizontalAlign = originalAlignment;
+                StringLayout.VerticalAlign = originalVerticalAlignment;
+                StringLayout.Width = originalWidth;
+                StringLayout.Height = originalHeight;
             }
 
             PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringApperance, StringLayout);
