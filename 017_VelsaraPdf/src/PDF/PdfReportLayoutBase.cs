@@ -286,21 +286,31 @@ namespace Velsara.Pdf.PDF
 		}
 
 		/// <summary>
-		/// Breaks to a new page when the text would cross the bottom padding; AddPage rewrites
-		/// StringLayout while drawing the header, so X, Width and alignment are saved and restored,
-		/// and Y becomes the new page's content start.
+		/// Breaks to a new page when the text would reach the footer; AddPage rewrites StringLayout
+		/// and the font while drawing the header and footer, so X, Width, Height, alignments and font
+		/// are saved and restored, and Y becomes the new page's content start.
 		/// </summary>
 		protected void DrawTextAndCheckPageOverflow(string text, PdfSize textDimension)
 		{
 			var outputX = StringLayout.X;
 			var outputWidth = StringLayout.Width;
 			var outputAlignment = StringLayout.HorizontalAlign;
-			if (StringLayout.Y + textDimension.Height * LineHeight > AbsoluteBottomPadding)
+			var outputVerticalAlignment = StringLayout.VerticalAlign;
+			var outputHeight = StringLayout.Height;
+			var outputFont = StringApperance.Font;
+			var outputFontSize = outputFont.Size;
+			var footerHeight = GetFooterHeight();
+			outputFont.Size = outputFontSize;
+			if (StringLayout.Y + textDimension.Height * LineHeight > AbsoluteBottomPadding - footerHeight)
 			{
 				StringLayout.Y = AddPage();
 				StringLayout.X = outputX;
 				StringLayout.Width = outputWidth;
 				StringLayout.HorizontalAlign = outputAlignment;
+				StringLayout.VerticalAlign = outputVerticalAlignment;
+				StringLayout.Height = outputHeight;
+				StringApperance.Font = outputFont;
+				outputFont.Size = outputFontSize;
 			}
 			PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringApperance, StringLayout);
 		}
