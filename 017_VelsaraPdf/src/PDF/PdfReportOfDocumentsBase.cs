@@ -400,7 +400,7 @@ namespace Velsara.Pdf.PDF
                     SetDrawingTenthColumn();
                     // A missing liquidation date is passed on as null instead of a formatted date.
                     string liquidationDate = documentData.LiquidationDate != null ? ((DateTime)documentData.LiquidationDate).ToString("dd.MM.yyyy") : null;
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(liquidationDate, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(liquidationDate ?? date, StringApperance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(liquidationDate, textSize);
 
