@@ -43,8 +43,8 @@ namespace Velsara.Pdf.PDF
 
         private double PrintRecapitulationRowCountOfInvoice(double usedHeight, List<ReportOfDocumentModel> groupByCurrency, bool isRecapitulationInHomeCurrency, string currency)
         {
-            // Only IssuedInvoice documents are counted in this row. Every other type is left out.
-            var isInvoice = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.IssuedInvoice).ToList();
+            // Only IssuedInvoice and ReceivedInvoice documents are counted in this row. Every other type is left out.
+            var isInvoice = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.IssuedInvoice || x.DocumentType == DocumentTypeEnum.ReceivedInvoice).ToList();
             string titleRow = GetLocalizedString("ReportOfDocumentsCountInvoiceTitle");
             return PrintRecapitulationOverallRow(usedHeight, isInvoice, isRecapitulationInHomeCurrency, currency, titleRow);
         }
