@@ -273,9 +273,10 @@ namespace Velsara.Pdf.PDF
 
             var fileStream = new MemoryStream();
 
-            // The stream position is left at the end after saving; the reader must seek back to
-            // zero before reading it.
+            // The stream position is set back to zero after saving, so the reader can read it
+            // from the start.
             PdfFixedDocument.Save(fileStream);
+            fileStream.Position = 0;
 
             return fileStream;
         }
