@@ -535,9 +535,9 @@ namespace Velsara.Pdf.PDF
             StringApperance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
-            // The text box starts at the right edge of the previous layout, so this relies on
+            // Right aligned in a box from the left margin to 93% of the page; the Y relies on
             // StringLayout still holding the last drawn box when pagination runs.
-            StringLayout.X += StringLayout.Width;
+            StringLayout.X = PdfPage.Width * 0.07f;
             StringLayout.Y += FontRegular.Size;
             StringLayout.Height = FontRegular.Size;
             StringLayout.Width = (0.93 * PdfPage.Width) - StringLayout.X;

@@ -170,10 +170,9 @@ namespace Velsara.Pdf.PDF
                 StringApperance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
-                // Starts at the right edge of the footer box and goes one font size lower; the
-                // computed width is zero or less unless StringLayout.X lies left of 93% of the
-                // page.
-                StringLayout.X = StringLayout.X + StringLayout.Width;
+                // Right aligned in a box from the left margin to 93% of the page, one font size
+                // lower than the footer text.
+                StringLayout.X = PdfPage.Width * 0.07f;
                 StringLayout.Y = StringLayout.Y + FontRegular.Size;
                 StringLayout.Height = FontRegular.Size;
                 StringLayout.Width = PdfPage.Width * 0.93f - StringLayout.X;

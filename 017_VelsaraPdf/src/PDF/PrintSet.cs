@@ -620,7 +620,7 @@ namespace Velsara.Pdf.PDF
                 StringApperance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
-                StringLayout.X += StringLayout.Width;
+                StringLayout.X = 0.07f * PdfPage.Width;
                 StringLayout.Y = 0.97f * PdfPage.Height - FontRegular.Size * 3;
                 StringLayout.Height = FontRegular.Size;
                 StringLayout.Width = 0.93f * PdfPage.Width - StringLayout.X;
