@@ -38,7 +38,7 @@ namespace Velsara.Pdf.QrCode {
             if (!IsQrCodeGeneratingEnabled()) {
                 return 0;
             }
-            return pdfPage.Width / (pdfPage.Width * PercentEnlargeQrCodeImage) / 100;
+            return pdfPage.Width * PercentEnlargeQrCodeImage;
         }
 
         public virtual void DrawQrCode(PdfPage pdfPage, double coordinatesX, double coordinatesY, PdfStringAppearanceOptions stringApperance) {
