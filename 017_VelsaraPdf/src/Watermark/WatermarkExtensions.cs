@@ -50,12 +50,12 @@ namespace Velsara.Pdf.Watermark
             var position = new WatermarkTextPosition(axix, axisY);
             do
             {
-                DrawWatermarkText(pdfPage, text, watermarkPageSettings, position);
-                // When the next copy would pass the right limit, the row starts again at the left.
-                if (position.ShiftRight(textSize.Width * 2) == false)
+                do
                 {
-                    position.ShiftLeftToStart();
-                }
+                    DrawWatermarkText(pdfPage, text, watermarkPageSettings, position);
+                } while (position.ShiftRight(textSize.Width * 2));
+                // When the next copy would pass the right limit, the row starts again at the left.
+                position.ShiftLeftToStart();
             } while (position.ShiftDown(textSize.Height * 2));
             return pdfPage;
         }
