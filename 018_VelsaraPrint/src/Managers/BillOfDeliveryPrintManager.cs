@@ -18,13 +18,13 @@ namespace Velsara.Print.Managers
         }
 
         /// <summary>
-        /// Widest short unit among printed items, used to right-align units. Needs at least one
-        /// item that is not an advance-invoice liquidation, because Max on an empty sequence
-        /// throws. A null unit counts as length 0.
+        /// Widest short unit among printed items, used to right-align units. Gives 0 when every
+        /// item is an advance-invoice liquidation or there are no items.
+        /// A null unit counts as length 0.
         /// </summary>
         private int GetMaxLengthOfUnitOfMeasurementShort(TPrintableDocumentBillOfDelivery document)
         {
-            return document.Items.Where(i => i.IsLiquidationFromAdvanceInvoice == false).Select(j => j.UnitOfMeasurementShort ?? string.Empty).Max(m => m.Length);
+            return document.Items.Where(i => i.IsLiquidationFromAdvanceInvoice == false).Select(j => (j.UnitOfMeasurementShort ?? string.Empty).Length).DefaultIfEmpty(0).Max();
         }
 
         protected override IEnumerable<byte> GetIssuedByUserData(TPrintableDocumentBillOfDelivery document)
