@@ -88,7 +88,7 @@ namespace Velsara.Print.Managers
                 string dateFromString = GetLocalizedString("From") + " " + startOfPeriodString;
                 printableBytes.AddRange(Printer.FormatLongString(dateFromString, leaveWhitespaceAtEnd: true));
                 printableBytes.AddRange(Printer.LineFeed);
-                string dateToString = GetLocalizedString("From") + " " + endOfPeriodString;
+                string dateToString = GetLocalizedString("To") + " " + endOfPeriodString;
                 printableBytes.AddRange(Printer.FormatLongString(dateToString, leaveWhitespaceAtEnd: true));
             }
             else
