@@ -88,13 +88,13 @@ namespace Velsara.Print.TextFormatting.Tables
             }
 
             var totalLengthOfColumns = columnLengthDictionary.Values.Sum();
-            // Example: with 32 chars per row and lengths 10+8+6 = 24, two fill columns give 8.
-            // Less one reserved gap, that leaves 7 to distribute.
+            // Example: with 32 chars per row and lengths 10+8+6 = 24 over three columns, two of
+            // them fill, 8 remain. Less two reserved gaps, that leaves 6 to distribute.
             var availableSpaces = this.Printer.NumberOfCharsPrintedOnRow - totalLengthOfColumns;
 
             // to prevent lost of data when printer doesnt have been initialized correctly, print single spaces between columns
-            var spacesBetweenColumns = fillAvailableSizeColumns.Count-1;
-            // The reserve counts gaps between fill columns only, not between all columns.
+            var spacesBetweenColumns = table.Columns.Count-1;
+            // The reserve counts gaps between all columns.
             availableSpaces -= spacesBetweenColumns;
 
             // This also covers a row already wider than the printer, where the value is negative.
