@@ -64,10 +64,11 @@ namespace Velsara.Print.Droid.BroadcastReceivers
                         {
                             var permissionIntent = new Intent(PermissionReceiver.ActionUsbPermission);
                             permissionIntent.PutExtra(PermissionReceiver.InvokePostAction, true);
+                            permissionIntent.SetPackage(context.PackageName);
                             // Same action and request code as FindUsbPrinters, so the
                             // PermissionReceiver handles both kinds of request.
                             var pendingIntent = PendingIntent.GetBroadcast(context
-                              , 0, permissionIntent, PendingIntentFlags.Immutable);
+                              , 0, permissionIntent, PendingIntentFlags.Mutable);
 
                             if (pendingIntent != null)
                                 usbManager.RequestPermission(usbDevice, pendingIntent);

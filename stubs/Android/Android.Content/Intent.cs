@@ -58,6 +58,14 @@ namespace Android.Content
             return this;
         }
 
+        public string Package { get; private set; }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
+
         public Intent SetType(string type)
         {
             Type = type;
