@@ -170,7 +170,7 @@ namespace Velsara.Print.Droid.Services
                 throw new Exception(Resources.Strings.SelectedBluetoothDeviceNotFound);
             }
 
-            BluetoothSocket blueToothSocket;
+            BluetoothSocket blueToothSocket = null;
 
             try
             {
@@ -181,6 +181,7 @@ namespace Velsara.Print.Droid.Services
             }
             catch (Java.IO.IOException)
             {
+                blueToothSocket?.Close();
                 try
                 {
                     var method = device.GetType().GetMethod("CreateRfcommSocketToServiceRecord");
@@ -190,32 +191,40 @@ namespace Velsara.Print.Droid.Services
                 }
                 catch (System.Exception ex)
                 {
+                    blueToothSocket?.Close();
                     throw new Exception(Resources.Strings.CannotLinkToPrintDevice, ex);
                 }
             }
 
-            if (!blueToothSocket.IsConnected)
+            try
             {
-                throw new Exception(Resources.Strings.BluetoothDeviceNotConnected);
+                if (!blueToothSocket.IsConnected)
+                {
+                    throw new Exception(Resources.Strings.BluetoothDeviceNotConnected);
+                }
+
+                var inReader = new BufferedReader(new InputStreamReader(blueToothSocket.InputStream));
+                var outReader = new BufferedWriter(new OutputStreamWriter(blueToothSocket.OutputStream));
+                var printData = printableDocument.ToArray();
+
+                // Pauses half a second after connecting before sending; the thread is blocked during
+                // the pause.
+                System.Threading.Thread.Sleep(500);
+                await blueToothSocket.OutputStream.WriteAsync(printData, 0, printData.Length);
+                await outReader.FlushAsync();
+                // Keeps the socket open for timeoutAfterPrint ms so the printer can receive the data
+                // before the port closes.
+                System.Threading.Thread.Sleep(timeoutAfterPrint);
+                inReader.Ready();
+                inReader.Skip(0);
+                inReader.Close();
+                blueToothSocket.Close();
+                outReader.Close();
             }
-
-            var inReader = new BufferedReader(new InputStreamReader(blueToothSocket.InputStream));
-            var outReader = new BufferedWriter(new OutputStreamWriter(blueToothSocket.OutputStream));
-            var printData = printableDocument.ToArray();
-
-            // Pauses half a second after connecting before sending; the thread is blocked during
-            // the pause.
-            System.Threading.Thread.Sleep(500);
-            await blueToothSocket.OutputStream.WriteAsync(printData, 0, printData.Length);
-            await outReader.FlushAsync();
-            // Keeps the socket open for timeoutAfterPrint ms so the printer can receive the data
-            // before the port closes.
-            System.Threading.Thread.Sleep(timeoutAfterPrint);
-            inReader.Ready();
-            inReader.Skip(0);
-            inReader.Close();
-            blueToothSocket.Close();
-            outReader.Close();
+            finally
+            {
+                blueToothSocket.Close();
+            }
         }
 
         #endregion
@@ -271,19 +280,22 @@ namespace Velsara.Print.Droid.Services
 
                     var byteData = printableDocument.ToArray();
 
-                    // Each endpoint is tried in order with a 3000 ms timeout; the first transfer
+                    // Each output endpoint is tried in order with a 3000 ms timeout; the first transfer
                     // that moves any bytes ends the method.
                     for (int i = 0; i < usbInterface.EndpointCount; i++)
                     {
                         using (var usbEndpoint = usbInterface.GetEndpoint(i)) //bulk transfer endpoint
                         {
-                            if (await usbDeviceConn.BulkTransferAsync(usbEndpoint, byteData, byteData.Length, 3000) > 0)
+                            if (usbEndpoint.Direction == UsbAddressing.Out && await usbDeviceConn.BulkTransferAsync(usbEndpoint, byteData, byteData.Length, 3000) > 0)
                             {
+                                usbDeviceConn.ReleaseInterface(usbInterface);
+                                usbDeviceConn.Close();
                                 return;
                             }
                         }
                     }
                     // Only reached when no endpoint accepted data.
+                    usbDeviceConn.ReleaseInterface(usbInterface);
                     usbDeviceConn.Close();
                 }
             }

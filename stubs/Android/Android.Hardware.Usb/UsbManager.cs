@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Hardware.Usb (UsbManager, UsbDevice, UsbInterface, UsbEndpoint,
-// UsbDeviceConnection, UsbClass): the USB host of this machine, with no devices attached to it.
+// UsbDeviceConnection, UsbClass, UsbAddressing): the USB host of this machine, with no devices attached to it.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.App;
@@ -13,6 +13,12 @@ namespace Android.Hardware.Usb
         Printer = 7,
         MassStorage = 8,
         VendorSpec = 255,
+    }
+
+    public enum UsbAddressing
+    {
+        Out = 0,
+        In = 128,
     }
 
     [Register("android/hardware/usb/UsbManager", DoNotGenerateAcw = true)]
@@ -67,6 +73,8 @@ namespace Android.Hardware.Usb
     public class UsbEndpoint : Java.Lang.Object
     {
         UsbEndpoint() { }
+
+        public UsbAddressing Direction { get; }
     }
 
     [Register("android/hardware/usb/UsbDeviceConnection", DoNotGenerateAcw = true)]
@@ -75,6 +83,7 @@ namespace Android.Hardware.Usb
         UsbDeviceConnection() { }
 
         public bool ClaimInterface(UsbInterface intf, bool force) => false;
+        public bool ReleaseInterface(UsbInterface intf) => false;
         public Task<int> BulkTransferAsync(UsbEndpoint endpoint, byte[] buffer, int length, int timeout) => Task.FromResult(-1);
         public void Close() { }
     }
