@@ -63,11 +63,12 @@ namespace Velsara.Print.Droid.Utils
                     {
                         var permissionIntent = new Intent(PermissionReceiver.ActionUsbPermission);
                         permissionIntent.PutExtra(PermissionReceiver.InvokePostAction, invokePostAction);
+                        permissionIntent.SetPackage(activity.PackageName);
                         // Request code 0 with the same action means every device shares one
                         // pending intent; the device itself comes back in the permission broadcast
                         // extras.
                         var pendingIntent = PendingIntent.GetBroadcast(activity
-                          , 0, permissionIntent, PendingIntentFlags.Immutable);
+                          , 0, permissionIntent, PendingIntentFlags.Mutable);
 
                         if (pendingIntent != null)
                             usbManager.RequestPermission(device, pendingIntent);
