@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -79,7 +80,15 @@ namespace Velsara.Terminals.Clients.Network
 
             // This is a single blocking Read despite the Task return type; a reply split across
             // several TCP segments yields only the first part.
-            var numberOfBytes = networkStream.Read(readBuffer, 0, readBuffer.Length);
+            int numberOfBytes;
+            try
+            {
+                numberOfBytes = networkStream.Read(readBuffer, 0, readBuffer.Length);
+            }
+            catch (IOException ex) when ((ex.InnerException as SocketException)?.SocketErrorCode is SocketError.TimedOut or SocketError.WouldBlock)
+            {
+                return Task.FromResult(result);
+            }
 
             // Zero bytes means the peer closed the stream; this is reported as a timeout with no
             // response.

@@ -70,7 +70,15 @@ namespace Velsara.Terminals.Clients.Network
 			var readBuffer = new byte[client.ReceiveBufferSize];
 			networkStream.ReadTimeout = timeout;
 
-			var numberOfBytes = networkStream.Read(readBuffer, 0, readBuffer.Length);
+			int numberOfBytes;
+			try
+			{
+				numberOfBytes = networkStream.Read(readBuffer, 0, readBuffer.Length);
+			}
+			catch (System.IO.IOException ex) when ((ex.InnerException as SocketException)?.SocketErrorCode is SocketError.TimedOut or SocketError.WouldBlock)
+			{
+				return Task.FromResult(new ResponseContainer { Timeouted = true });
+			}
 
 			// Zero bytes means the peer closed the stream: a timeout with no response.
 			if (numberOfBytes == 0)
