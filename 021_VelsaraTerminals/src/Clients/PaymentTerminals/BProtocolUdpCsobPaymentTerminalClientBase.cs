@@ -122,6 +122,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 if (responseContainer.Timeouted)
                 {
                     timeouted = true;
+                    terminalResult.Timeouted = isReversal;
                     break;
                 }
 
@@ -219,6 +220,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                     var testTerminalResultLoop = await TestConnection().ConfigureAwait(false);
                     if (testTerminalResultLoop.Timeouted)
                     {
+                        testTerminalResult = testTerminalResultLoop;
                         continue;
                     }
 
@@ -226,8 +228,8 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                     break;
                 }
                 
-                // If every attempt timed out, testTerminalResult is the fresh instance and its
-                // Timeouted flag is not set from the loop.
+                // If every attempt timed out, testTerminalResult is the last timed-out attempt and
+                // its Timeouted flag is set.
                 if (testTerminalResult.Success)
                 {
                     return true;
