@@ -106,10 +106,11 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 // 3.2 If payment transaction has not been started in the time interval, we should quit the method.
                 if (!isTransactionStartedSuccessfully)
                 {
-                    // Reached both on timeout and when the query count runs out. No confirm or
-                    // reject is sent to the terminal on this path.
+                    // Reached both on timeout and when the query count runs out. The terminal is
+                    // told to reject the started transaction on this path.
                     paymentTerminalResult.Success = false;
                     paymentTerminalResult.FullResponseMessageForUser = Strings.FailedToLoadCardWithinTimeout;
+                    await this.PerformActionSendTransactionConfirm(paymentTerminalResult.PaymentAuthorizationData, false);
                     return paymentTerminalResult;
                 }
 
@@ -233,6 +234,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 {
                     reversalTerminalResult.Success = false;
                     reversalTerminalResult.FullResponseMessageForUser = Strings.FailedToLoadCardWithinTimeout;
+                    await this.PerformActionSendTransactionConfirm(reversalTerminalResult.PaymentAuthorizationData, false);
                     return reversalTerminalResult;
                 }
 
