@@ -86,7 +86,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
             NexoResponseContainer nexoPurchaseResponse = await TerminalNetworkClient.ReceiveResponse().ConfigureAwait(false);
 
             // After a successful send, the outcome comes only from the terminal's Success flag.
-            terminalResult.Success = nexoPurchaseResponse.Response.Success;
+            terminalResult.Success = nexoPurchaseResponse.Response?.Success ?? false;
 
             if (!terminalResult.Success)
             {

@@ -76,10 +76,10 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 
             var responseContainer = await TerminalNetworkClient.ReceiveResponse().ConfigureAwait(false);
 
-            terminalResult.Success = responseContainer.Response.Success;
+            terminalResult.Success = responseContainer?.Response?.Success ?? false;
             if (!terminalResult.Success)
             {
-                terminalResult.ResponseMessage = GetTerminalResponseMessage(responseContainer.Response);
+                terminalResult.ResponseMessage = GetTerminalResponseMessage(responseContainer?.Response);
             }
             
             return terminalResult;
