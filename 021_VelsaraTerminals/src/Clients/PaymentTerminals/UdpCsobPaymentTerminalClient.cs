@@ -132,6 +132,8 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 if(responseContainer.Timeouted)
                 {
                     timeouted = true;
+                    if(isReversal)
+                        terminalResult.Timeouted = true;
                     break;
                 }
 
@@ -235,16 +237,16 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 for(var i = 0; i < TestRequestMaximumNumberOfRepetitions; i++)
                 {
                     var testTerminalResult = await TestConnection().ConfigureAwait(false);
+                    lastTestTerminalResult = testTerminalResult;
 
                     if(!testTerminalResult.Timeouted)
                     {
-                        lastTestTerminalResult = testTerminalResult;
                         break;
                     }
                 }
 
-                // If all 8 tries time out, lastTestTerminalResult is still the blank result
-                // created before the loop.
+                // If all 8 tries time out, lastTestTerminalResult holds the last timed-out
+                // result.
                 if(lastTestTerminalResult.Success)
                     return true;
 
