@@ -24,7 +24,7 @@ namespace Velsara.Terminals.Models.Datas.MpasProtocol.Response
             try
             {
                 // Custom format letters are case-sensitive: mm is minutes and MM is month.
-                return DateTime.ParseExact(transactionTimeAsText, "yyyymmddHHMMSS", CultureInfo.InvariantCulture);
+                return DateTime.ParseExact(transactionTimeAsText, "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
