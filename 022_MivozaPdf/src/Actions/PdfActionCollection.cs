@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Actions
                     PdfAction action = PdfAction.CreateAction(cosDict);
                     // The base insert is called directly so the overridden InsertItem does not
                     // insert the dictionary into the array a second time.
-                    base.InsertItem(i, action);
+                    base.InsertItem(Count, action);
                 }
             }
         }
@@ -69,7 +69,18 @@ namespace Mivoza.Pdf.Actions
 
         protected override void SetItem(int index, PdfAction action)
         {
+            PdfAction oldAction = base[index];
             base.SetItem(index, action);
+            int cosIndex = oldAction != null ? cosArray.IndexOf(oldAction.CosAction) : -1;
+            if (cosIndex != -1)
+            {
+                cosArray.Remove(oldAction.CosAction);
+                cosArray.Insert(cosIndex, action.CosAction);
+            }
+            else if (cosArray.IndexOf(action.CosAction) == -1)
+            {
+                cosArray.Insert(index, action.CosAction);
+            }
         }
 
         protected override void RemoveItem(int index)

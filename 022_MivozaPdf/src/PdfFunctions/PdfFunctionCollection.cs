@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     PdfFunction function = PdfFunction.CreateFromCosFunction(item);
                     // Calls the base method so loading does not write the entries back into the
                     // array; a null function is still added.
-                    base.InsertItem(i, function);
+                    base.InsertItem(Count, function);
                 }
             }
         }

@@ -22,8 +22,7 @@ namespace Mivoza.Pdf.Spatial
 		}
 
 		/// <summary>
-		/// Wraps an existing array; non-dictionary elements are skipped, and InsertItem uses the
-		/// loop index, so a skipped element shifts later items' positions.
+		/// Wraps an existing array; non-dictionary elements are skipped.
 		/// </summary>
 		internal PdfNumberFormatCollection(PdfCosArray cosFormats)
 		{
@@ -37,7 +36,7 @@ namespace Mivoza.Pdf.Spatial
 					PdfNumberFormat numberFormat = new PdfNumberFormat(cosFormat);
 					// Calling the base directly avoids the override, which would re-insert the
 					// dictionary into the array being read.
-					base.InsertItem(i, numberFormat);
+					base.InsertItem(Count, numberFormat);
 				}
 			}
 		}
@@ -75,9 +74,13 @@ namespace Mivoza.Pdf.Spatial
 		/// <param name="viewport">The new value for the element at the specified index. The value can be null for reference types.</param>
 		protected override void SetItem(int index, PdfNumberFormat viewport)
 		{
-			// Replacing an item updates only the managed list; the backing array keeps the old
-			// dictionary.
+			// The new dictionary takes the old one's place in the backing array.
+			int cosIndex = this.cosFormats.IndexOf(base[index].PrintDevice);
 			base.SetItem(index, viewport);
+			if (cosIndex != -1)
+			{
+				this.cosFormats[cosIndex] = viewport.PrintDevice;
+			}
 		}
 
 		/// <summary>

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Spatial
                     PdfViewport viewport = new PdfViewport(viewportCosDict);
                     // The base insert is called directly because the dictionaries are already in
                     // the array; the override would only check for them and add nothing.
-                    base.InsertItem(i, viewport);
+                    base.InsertItem(Count, viewport);
                 }
             }
         }
@@ -67,9 +67,13 @@ namespace Mivoza.Pdf.Spatial
         /// <param name="viewport">The new value for the element at the specified index.</param>
         protected override void SetItem(int index, PdfViewport viewport)
         {
-            // Only the managed list changes here; the cos array keeps the old viewport's
-            // dictionary.
+            // The new dictionary takes the old viewport's place in the cos array.
+            int cosIndex = viewportArray.IndexOf(base[index].SplitProject);
             base.SetItem(index, viewport);
+            if (cosIndex != -1)
+            {
+                viewportArray[cosIndex] = viewport.SplitProject;
+            }
         }
 
         /// <summary>
