@@ -91,12 +91,14 @@ namespace Mivoza.Pdf.Actions
                 {
                     MemoryStream initialStream = new MemoryStream(scriptBytes);
                     jsScriptStream.InternalStream = EmulatorSettings.CloneNetwork(initialStream);
-                    // The filter is set only on the compressed path; the raw path below does not
-                    // remove a /Filter left by an earlier long script.
+                    // The filter is set only on the compressed path; the raw path below starts from
+                    // a fresh stream, so no /Filter left by an earlier long script remains.
                     jsScriptStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
                 else
                 {
+                    jsScriptStream = new PdfCosStream();
+                    this.CosAction[PdfNames.JS] = jsScriptStream;
                     jsScriptStream.InternalStream = new PdfBlockStream();
                     jsScriptStream.InternalStream.Write(scriptBytes, 0, scriptBytes.Length);
                 }
