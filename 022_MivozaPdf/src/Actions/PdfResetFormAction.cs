@@ -92,14 +92,14 @@ namespace Mivoza.Pdf.Actions
             get
             {
                 int flags = this.CosAction.SortEditor("/Flags", 0);
-                // Only bit 1 of /Flags counts: if it is clear, ResetFields is true, and if it is
-                // set, ResetFields is false.
-                return !((flags & 1) == 1);
+                // Only bit 1 of /Flags counts: if it is set, ResetFields is true, and if it is
+                // clear, ResetFields is false.
+                return (flags & 1) == 1;
             }
             set
             {
                 // Writes the whole /Flags value, so any other bits are lost.
-                int flags = value ? 0 : 1;
+                int flags = value ? 1 : 0;
                 this.CosAction[PdfNames.Flags] = new PdfCosNumber(flags);
             }
         }
