@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Actions {
       fields = new List<string>();
       // Clearing bit 0 here means the field list names the fields to include, not the ones to
       // exclude.
-      SubmitFields = false;
+      SubmitFields = true;
       // FDF is the format used when none of the 0x04, 0x20 or 0x100 bits is set, so this clears
       // all three.
       DataFormat = PdfSubmitDataFormat.FDF;
