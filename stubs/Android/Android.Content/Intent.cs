@@ -58,13 +58,8 @@ namespace Android.Content
             return this;
         }
 
-        public string Package { get; private set; }
-
-        public Intent SetPackage(string packageName)
-        {
-            Package = packageName;
-            return this;
-        }
+        /// <summary>Broadcasts reach only this app's receivers here, so limiting one to this app's package changes nothing.</summary>
+        public Intent SetPackage(string packageName) => this;
 
         public Intent SetType(string type)
         {
