@@ -796,7 +796,7 @@ namespace Mivoza.Pdf.Annotations
 				if (viewMap != null)
 				{
 					Pdf3DView view = new Pdf3DView(viewMap);
-					base.Add(view);
+					Items.Add(view);
 				}
 			}
 		}
