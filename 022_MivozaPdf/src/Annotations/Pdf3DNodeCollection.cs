@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Annotations
                     if (td != null)
                     {
                         var q = new Pdf3DNode(td);
-                        Add(q);
+                        Items.Add(q);
                     }
                 }
             }
