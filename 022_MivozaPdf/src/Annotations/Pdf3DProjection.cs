@@ -17,10 +17,10 @@ namespace Mivoza.Pdf.Annotations
         {
             optionsMap = new PdfCosDictionaryContainer();
 
-            // These values are written as strings, but the getters read them back through
+            // These values are written as names, and the getters read them back through
             // GenerateStore, just as they read other names.
-            optionsMap[PdfNames.Subtype] = new PdfCosString("/P");
-            optionsMap[PdfNames.CS] = new PdfCosString("/ANF");
+            optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName("/P");
+            optionsMap[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
             optionsMap[PdfNames.FOV] = new PdfCosNumber(90);
         }
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string name = value == Pdf3DProjectionType.Orthographic ? "/O" : "/P";
-                optionsMap[PdfNames.Subtype] = new PdfCosString(name);
+                optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string name = value == Pdf3DProjectionClippingStyle.AutomaticNearFar ? "/ANF" : "/XNF";
-                optionsMap[PdfNames.CS] = new PdfCosString(name);
+                optionsMap[PdfNames.CS] = PdfNames.GetMatchingName(name);
             }
         }
 
