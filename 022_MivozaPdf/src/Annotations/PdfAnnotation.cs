@@ -990,7 +990,7 @@ namespace Mivoza.Pdf.Annotations
                 string appearanceState = this.annotationDictionary.GenerateStore("/AS", "");
                 // When /N is a state dictionary, /AS selects the stream. If /N is already a
                 // stream, the cast below is used directly.
-                if (appearanceState != "" && map != null)
+                if (appearanceState != "" && map != null && !(map is PdfCosStream))
                 {
                     map = map[appearanceState] as PdfCosDictionary;
                 }
@@ -1170,9 +1170,9 @@ namespace Mivoza.Pdf.Annotations
                 double scaley = boundingBoxArray[3] == boundingBoxArray[1] ? 0 : h / (boundingBoxArray[3] - boundingBoxArray[1]);
 
                 // Translation moves the transformed box origin to the rectangle's lower-left
-                // corner. Example: box starting at 10 and rectangle at x 200 gives tx 190.
-                double tx = (x - boundingBoxArray[0]);
-                double ty = (y - boundingBoxArray[1]);
+                // corner. Example: box starting at 10 with scalex 2 and rectangle at x 200 gives tx 180.
+                double tx = (x - boundingBoxArray[0] * scalex);
+                double ty = (y - boundingBoxArray[1] * scaley);
 
                 // Output is always appended, so earlier flattened annotations in the same layer
                 // stream are kept.
