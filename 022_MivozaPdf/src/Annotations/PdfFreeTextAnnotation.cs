@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Annotations
                 // Splitting on '/' as well strips the leading slash from the font name, so it is
                 // put back when the name is stored. The loop walks backwards without stopping, so
                 // the Tf that appears first in the string is the one kept.
-                string[] parts = da.Split(new char[] { ' ', '/' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = da.Split(new char[] { ' ', '/', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int index = parts.Length - 1; index >= 0; index--)
                 {
@@ -552,6 +552,7 @@ namespace Mivoza.Pdf.Annotations
             // Without a font, the appearance is left with only the border and fill.
             if (Font == null)
             {
+                appearance.Graphics.CompressAndClose();
                 return;
             }
 
@@ -607,7 +608,7 @@ namespace Mivoza.Pdf.Annotations
             double lineSpacing = 1.2f;
 
             PdfStringLayoutOptions stringOptions = new PdfStringLayoutOptions();
-            stringOptions.Width = width;
+            stringOptions.Width = width - Math.Max(borders[0] * 2.0, 2.0) - borders[2];
 
             lines = TextLayoutHelper.BreakLines(contents, normalizedTextFontInstance, stringOptions);
             // The first baseline sits 2 units below the top plus one line of leading. For example,
