@@ -121,9 +121,9 @@ namespace Mivoza.Pdf.Annotations
             }
             internal set
             {
-                // Only the field changes; the RichMediaContent entry in the dictionary keeps its
-                // previous value.
+                // A null value removes the RichMediaContent entry.
                 richMediaContent = value;
+                ProcessCondition[PdfNames.RichMediaContent] = richMediaContent != null ? richMediaContent.AttachPane : null;
             }
         }
 
