@@ -262,6 +262,8 @@ namespace Mivoza.Pdf.Content {
 			PdfTextFragment fragment = new PdfTextFragment();
 			fragment.PostScriptFontName = this._postScriptFontName;
 			fragment.FontSize = this._fontSize;
+			fragment.TransformedFontSize = this._transformedFontSize;
+			fragment.FormatFile = this._content;
 			fragment.Pen = this._pen;
 			fragment.Brush = this._brush;
 
