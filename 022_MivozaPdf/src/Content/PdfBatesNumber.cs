@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Content
                 var pendingCount = 0;
                 // Runs of consecutive streams whose PrintSymbol is false are merged into one
                 // buffer, and each run is rewritten as one compressed stream when the next stream
-                // with PrintSymbol set is reached.
+                // with PrintSymbol set, or the end of the array, is reached.
                 do
                 {
                     var stream = contents[i] as PdfCosStream;
@@ -201,6 +201,7 @@ namespace Mivoza.Pdf.Content
                                 }
 
                                 contents.Insert(firstIndex, stream);
+                                i = firstIndex;
                                 firstIndex = -1;
                                 buffer.SetLength(0);
                             }
@@ -225,6 +226,25 @@ namespace Mivoza.Pdf.Content
 
                     i++;
                 } while (i < contents.Length);
+
+                if (buffer.Position > 0)
+                {
+                    buffer.Position = 0;
+                    parser.ConnectStub = new PdfBlockStream();
+                    parser.ParseContent(buffer, true, true);
+                    parser.ConnectStub.Position = 0;
+                    var merged = new PdfCosStream();
+                    merged[PdfNames.Filter] = PdfNames.FlateDecode;
+                    merged.InternalStream = EmulatorSettings.CloneNetwork(parser.ConnectStub);
+                    while (pendingCount > 0)
+                    {
+                        contents.RemoveAt(firstIndex);
+                        pendingCount--;
+                    }
+
+                    contents.Insert(firstIndex, merged);
+                    buffer.SetLength(0);
+                }
             }
         }
 
