@@ -97,8 +97,8 @@ namespace Mivoza.Pdf.Content {
         #region Methods
         internal string ToXml()
         {
-            // Prefix and suffix are inserted as given, with no XML escaping.
-            string xml = string.Format(CultureInfo.InvariantCulture, "<Bates start=\"{0}\" ndigits=\"{1}\" prefix=\"{2}\" suffix=\"{3}\"/>", this.startNumber, this.numberOfDigits, this.prefix, this.suffix);
+            // Prefix and suffix are XML escaped before they are inserted as attribute values.
+            string xml = string.Format(CultureInfo.InvariantCulture, "<Bates start=\"{0}\" ndigits=\"{1}\" prefix=\"{2}\" suffix=\"{3}\"/>", this.startNumber, this.numberOfDigits, System.Security.SecurityElement.Escape(this.prefix), System.Security.SecurityElement.Escape(this.suffix));
             return xml;
         }
 
