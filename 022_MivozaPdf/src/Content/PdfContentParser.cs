@@ -1186,7 +1186,7 @@ namespace Mivoza.Pdf.Content
             if (data == '\r' || data == '\n' || data == ' ')
             {
                 optionsMap.AttachPane.ReadByte();
-                if (optionsMap.AttachPane.Peek() == '\n')
+                if (data == '\r' && optionsMap.AttachPane.Peek() == '\n')
                 {
                     data = optionsMap.AttachPane.ReadByte();
                 }

@@ -200,13 +200,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					element.DpiY = element.Height * 72 / element.DisplayHeight;
 				}
-				// One byte after the inline image dictionary is consumed, and a CR followed by LF
-				// counts as a single separator, so the data read starts at its first byte.
-				var num = this.optionsMap.AttachPane.ReadByte();
-				if (num == 13 && this.optionsMap.AttachPane.Peek() == 10)
-				{
-					num = this.optionsMap.AttachPane.ReadByte();
-				}
+				// HandleInlineImage skips the separator after the dictionary.
 				var contentStreamContainer = HandleInlineImage(new PdfContentStreamContainer(this.context as PdfCosDictionaryContainer), pdfCosDictionary, this.syncObjectEnabled);
 				if (contentStreamContainer != null)
 				{
