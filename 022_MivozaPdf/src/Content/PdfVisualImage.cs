@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Content {
             this.imageCorners = source.imageCorners;
             // The stream is cloned so that reading or redacting the copy does not move the
             // source's position; the corners, color space and chroma key array are shared.
-            this.imageStream = source.imageStream.Clone();
+            this.imageStream = source.imageStream != null ? source.imageStream.Clone() : null;
             this.bitsPerComponent = source.bitsPerComponent;
             this.colorSpace = source.colorSpace;
             this.chromaKeyMask = source.chromaKeyMask;
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Content {
 
             // The bits per pixel choose the routine: 1 for bilevel, 8 for one byte, 24 for RGB, 32
             // for four components; any other depth throws.
-            int numOfBits = this.bitsPerComponent * this.colorSpace.ColorComponentCount;
+            int numOfBits = this.bitsPerComponent * (this.colorSpace != null ? this.colorSpace.ColorComponentCount : 1);
             switch (numOfBits)
             {
                 case 1:
@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Content {
             int localLength = Math.Min(operateLen, 8 - localStart);
             // Bits are counted from the high end; for example startX 3 and length 2 give mask
             // 00011000, and inverting it clears just those two pixels to 0.
-            int tempBitMask = 255 >> localStart;
+            int tempBitMask = (1 << localLength) - 1;
             tempBitMask <<= 8 - (localStart + localLength);
             tempBitMask = ~tempBitMask;
             stream.Buffer[bytePos] = (byte)(b & tempBitMask);
