@@ -2,6 +2,7 @@ namespace Mivoza.Pdf.Core.Cos
 {
     using System.ComponentModel;
     using System.IO;
+    using System.Linq;
     using Mivoza.Pdf.Pcl;
 
     /// <summary>
@@ -195,8 +196,7 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         /// <summary>
-        /// Compares only the text values; two strings built from different raw bytes with no text
-        /// compare as equal, since both values are null.
+        /// Compares the text values and the raw bytes.
         /// </summary>
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
         {
@@ -207,16 +207,21 @@ namespace Mivoza.Pdf.Core.Cos
                 return false;
             }
 
-            return match.Value == Value;
+            if (match.Value != Value)
+            {
+                return false;
+            }
+
+            return match.binaryValue == binaryValue
+                || (match.binaryValue != null && binaryValue != null && match.binaryValue.SequenceEqual(binaryValue));
         }
 
         /// <summary>
-        /// The copy carries only the text value; raw bytes are not carried over, so a copy made
-        /// from bytes alone has no content.
+        /// The copy carries the text value and a copy of the raw bytes.
         /// </summary>
         internal override PdfCosObject CleanWindow()
         {
-            return new PdfCosString(stringValue);
+            return new PdfCosString(stringValue) { binaryValue = binaryValue == null ? null : (byte[])binaryValue.Clone() };
         }
     }
 }
