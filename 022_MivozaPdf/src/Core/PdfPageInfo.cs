@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Core
             var rotValue = Pcl.PageCoordinateHelper.GetInheritedValue(pageDictionary, PdfNames.Rotate) as PdfCosNumber;
             if (rotValue != null)
             {
-                this.rotation = (int)rotValue.Value;
+                this.Rotation = (int)rotValue.Value;
             }
         }
 
