@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.FlowDocument
                             left = namesMap + (nameInitialized - currentCellTotalLayout[2].Width) / 2;
                             break;
                         case PdfGraphicAlign.Far:
-                            left = namesMap + nameInitialized - currentCellTotalLayout[2].Width;
+                            left = namesMap + nameInitialized - InnerMargins.Right - borderOffsetRight - currentCellTotalLayout[2].Width;
                             break;
                     }
 
