@@ -371,6 +371,11 @@ namespace Mivoza.Pdf.FlowDocument
                     corrFirstTable.Rows.Add(m_RowsCache[i].UncheckFile());
                 }
 
+                for (int i = 0; i < HeaderRows.Count; i++)
+                {
+                    corrFirstTable.HeaderRows.Add(HeaderRows[i].UncheckFile());
+                }
+
                 PdfFlowTableContent corrSecondTable = new PdfFlowTableContent(m_Columns);
                 corrSecondTable.DefaultCell = m_DefaultCell;
                 corrSecondTable.Background = Background;
@@ -392,6 +397,11 @@ namespace Mivoza.Pdf.FlowDocument
                 for (int i = m_LastLayoutRow + 1; i < m_RowsCache.Count; i++)
                 {
                     corrSecondTable.Rows.Add(m_RowsCache[i].UncheckFile());
+                }
+
+                for (int i = 0; i < HeaderRows.Count; i++)
+                {
+                    corrSecondTable.HeaderRows.Add(HeaderRows[i].UncheckFile());
                 }
 
 
@@ -903,6 +913,7 @@ namespace Mivoza.Pdf.FlowDocument
                     if (m_Columns[i].Width == 0)
                     {
                         m_ColumnWidths[i] = ColumnWidth;
+                        calculatedSpecifiedWidth += ColumnWidth;
                     }
                 }
             }
