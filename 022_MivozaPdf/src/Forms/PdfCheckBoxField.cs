@@ -165,12 +165,6 @@ namespace Mivoza.Pdf.Forms
 
         protected override void SetFieldDefaultValue(object value)
         {
-            if (value == this.Value)
-            {
-                // no need to do anything
-                return;
-            }
-
             var strVal = (value != null) ? value.ToString() : "";
             // Stored as a name, not a string, because check box states are names such as /Yes and
             // /Off.

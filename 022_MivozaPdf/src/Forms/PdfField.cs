@@ -450,14 +450,6 @@ namespace Mivoza.Pdf.Forms
 
         protected virtual void SetFieldDefaultValue(object value)
         {
-            // Compares with Value, not DefaultValue, so setting a default that matches the current
-            // value does not write /DV.
-            if (value == this.Value)
-            {
-                // no need to do anything
-                return;
-            }
-
             var strVal = (value != null) ? value.ToString() : "";
             this.cosFieldDictionary[PdfNames.DV] = new PdfCosString(strVal);
         }

@@ -305,13 +305,8 @@ namespace Mivoza.Pdf.Forms
 		/// <param name="value">A value to be assigned.</param>
 		protected override void SetFieldDefaultValue(object value)
 		{
-			// This compares references, so an equal string held in a different object still writes
-			// /DV.
-			if (value != this.Value)
-			{
-				string val = value != null ? value.ToString() : string.Empty;
-				this.CosFieldDictionary[PdfNames.DV] = new PdfCosName(val);
-			}
+			string val = value != null ? value.ToString() : string.Empty;
+			this.CosFieldDictionary[PdfNames.DV] = new PdfCosName(val);
 		}
 
 		/// <summary>
