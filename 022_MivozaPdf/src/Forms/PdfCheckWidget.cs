@@ -244,7 +244,7 @@ namespace Mivoza.Pdf.Forms
 				// value, so it is moved from the old key to the new one.
 				if (optionIndex == -1)
 				{
-					string oldStateName = "/" + TemplateCollection.SplitProject(exportValue);
+					string oldStateName = "/" + exportValue;
 					exportValue = value;
 					PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
 					if (appearanceDictionary != null)
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							PdfCosObject checkedAppearance = normalAppearances[oldStateName];
 							normalAppearances.DeleteAddin(oldStateName);
-							normalAppearances["/" + TemplateCollection.SplitProject(exportValue)] = checkedAppearance;
+							normalAppearances["/" + exportValue] = checkedAppearance;
 						}
 					}
 				}
@@ -274,8 +274,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (optionIndex == -1)
 				{
-					// Compares against the raw export value, while the stored state name is its
-					// encoded form.
+					// Names are held decoded, so /AS holds the export value as it is.
 					return DisconnectCondition == "/" + ExportValue;
 				}
 
@@ -436,11 +435,9 @@ namespace Mivoza.Pdf.Forms
 
 		private void UpdateAppearanceStream(string appearanceType, string stateName, PdfAnnotationAppearance stateAppearance)
 		{
-			// The state name is decoded from the slash-prefixed form, encoded again and
-			// re-prefixed before it is used as a key.
-			stateName = stateName.Substring(1);
-			stateName = TemplateCollection.SplitProject(stateName);
-			stateName = "/" + stateName;
+			// Names are held decoded and encoded only when written, so the key is the decoded
+			// state name, the same name that Checked writes to /AS.
+			stateName = TemplateCollection.UncheckFile(stateName);
 
 			if (stateAppearance != null)
 			{
