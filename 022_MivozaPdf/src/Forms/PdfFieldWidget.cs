@@ -677,12 +677,12 @@ namespace Mivoza.Pdf.Forms
             var fontName = "";
             double fontSize = 0;
             var req = OptionsLoader.OpenPath(ProcessCondition);
-            // Only spaces are split on here, so a font name and size joined by a line break would
-            // not be found. The scan goes backwards without stopping, so the last Tf seen in that
+            // Line breaks are split on as well as spaces, since the string may spread operators
+            // over several lines. The scan goes backwards without stopping, so the last Tf seen in that
             // scan, which is the first one in the string, decides the font.
             if (req != "")
             {
-                var tfParts = req.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var tfParts = req.Split(new[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = tfParts.Length - 1; i >= 0; --i)
                 {
                     if (tfParts[i] == "Tf")
