@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Forms
                 if (char.IsDigit(name[0]))
                 {
                     writer.WriteStartElement("field");
-                    writer.WriteAttributeString("xfdf:original", name);
+                    writer.WriteAttributeString("xfdf", "original", "http://ns.adobe.com/xfdf/", name);
                 }
                 else
                 {
