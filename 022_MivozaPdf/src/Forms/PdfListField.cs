@@ -322,15 +322,15 @@ namespace Mivoza.Pdf.Forms
                         {
                             // On a non-editable field, a value that matches no item only clears
                             // the selection and is not stored.
+                            // The index change to -1 comes first; it clears selectedIndexes and, if
+                            // the index was not already -1, sets the field value to null before
+                            // the flag and field value are set.
+                            this.InternalSelectedIndex = -1;
                             if (this.edit)
                             {
                                 this.isUnlistedValue = true;
                                 base.SetFieldValue(value);
                             }
-                            // The flag and field value are set first; the index change to -1 then
-                            // clears selectedIndexes and, if the index was not already -1, also
-                            // sets the field value to null.
-                            this.InternalSelectedIndex = -1;
                         }
                     }
                 }
@@ -374,7 +374,6 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray indexArray = CosFieldDictionary[PdfNames.I] as PdfCosArray;
             if (indexArray != null)
             {
-                valueIsEmpty = false;
                 indexList.AddRange(indexArray.ConnectStub());
             }
 
@@ -475,6 +474,11 @@ namespace Mivoza.Pdf.Forms
             }
 
             #endregion
+
+            if (this.edit && (value != null) && (this.selectedIndex == -1))
+            {
+                this.isUnlistedValue = true;
+            }
 
 
             this.currentName.OpenPath = false;
