@@ -481,10 +481,16 @@ namespace Mivoza.Pdf.Forms
 			// set the caption text
 
 			string caption = this.Caption;
-			// With no font or no caption only the background is written and the text object is
-			// never opened.
+			// With no font or no caption only the background and a centred icon are written and
+			// the text object is never opened.
 			if (this.Font == null || string.IsNullOrEmpty(caption))
 			{
+				if (this.m_icon != null && this.m_iconsize != null && this.m_iconsize.Width > 0 && this.m_iconsize.Height > 0 && this.IconLayout != PdfPushButtonIconLayout.NoIcon)
+				{
+					targetAppearance.Graphics.DrawFormXObject(this.m_icon, (targetAppearance.Width - this.m_iconsize.Width) / 2,
+						(targetAppearance.Height - this.m_iconsize.Height) / 2, this.m_iconsize.Width, this.m_iconsize.Height);
+				}
+				targetAppearance.Graphics.CompressAndClose();
 				return;
 			}
 
@@ -570,7 +576,7 @@ namespace Mivoza.Pdf.Forms
 							double yTop = (height - this.Font.AllocateConfig - this.m_iconsize.Height) / 2;
 							targetAppearance.Graphics.DrawFormXObject(this.m_icon, (targetAppearance.Width - this.m_iconsize.Width) / 2,
 								yTop, this.m_iconsize.Width, this.m_iconsize.Height);
-							y = yTop + this.m_iconsize.Height + this.Font.AllocateConfig + 1;
+							y = yTop + this.m_iconsize.Height + 1;
 						}
 						break;
 					case PdfPushButtonIconLayout.IconBottom:
@@ -634,7 +640,7 @@ namespace Mivoza.Pdf.Forms
 				}
 			}
 
-			// IconOnly writes no caption, but the text object opened above is then not closed with
+			// IconOnly writes no caption, but the text object opened above is still closed with
 			// ET.
 			if (this.IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
@@ -647,6 +653,10 @@ namespace Mivoza.Pdf.Forms
 				targetAppearance.Graphics.FindVector.InternalStream.Write(textComponent, 0, textComponent.Length);
 				Mivoza.Pdf.Pcl.IconProvider.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, " Tj\n");
 
+				Mivoza.Pdf.Pcl.IconProvider.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
+			}
+			else
+			{
 				Mivoza.Pdf.Pcl.IconProvider.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
 			}
 
