@@ -152,7 +152,10 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					if (wrappedLines[j].ToggleDirectory || j == 0)
 					{
 						i++;
-						ownParams[i] += wrappedLines[j].ReducePage.SpacingBefore;
+						if (wrappedLines[j].ToggleDirectory)
+						{
+							ownParams[i] += wrappedLines[j].ReducePage.SpacingBefore;
+						}
 					}
 
 					if (wrappedLines[j].ToggleDirectory || j == 0)
@@ -459,6 +462,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (lines.Count == 0)
 				{
 					wrappedLines[wrappedLines.Count - 1].CloneNetwork.Add(new PdfFormattedTextBlock(" "));
+					wrappedLines[wrappedLines.Count - 1].SplitAssistant = true;
 				}
 				else
 				{
