@@ -322,9 +322,13 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 {
                     for (int i00 = 0; i00 < this.blocks.Count; i00++)
                     {
-                        // The cast result is used without a null check, so any block that is not a
-                        // PdfFormattedTextBlock throws NullReferenceException here.
+                        // Blocks that are not a PdfFormattedTextBlock have no word chunks and are
+                        // skipped here.
                         sourceTextBlock = this.blocks[i00] as PdfFormattedTextBlock;
+                        if (sourceTextBlock == null)
+                        {
+                            continue;
+                        }
                         List<PdfFormattedTextBlock> tokens = sourceTextBlock.InsertBitmap();
                         if (tokens.Count > 0)
                         {
