@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
                 // entries of the individual parts no longer apply.
                 excerpt[PdfNames.Filter] = PdfNames.FlateDecode;
             }
-            else
+            else if (dictionary.Length == 1)
             {
                 // A single stream is reused as it is, together with its own /Filter, so the data
                 // keeps its original encoding and is not decoded.
@@ -113,9 +113,9 @@ namespace Mivoza.Pdf.Graphics
             lowerLeftX[2] = frontLowerRightY;
             lowerLeftX[3] = lowerLeftY;
 
-            // A missing /Rotate counts as 0. For any value other than 0, 90, 180, 270 or -90 the
-            // matrix stays null.
-            int screenCoordX = optionsMap.SortEditor("/Rotate", 0);
+            // A missing /Rotate counts as 0. The value is brought into the range 0 to 359 first,
+            // so -90 becomes 270 and 450 becomes 90.
+            int screenCoordX = (optionsMap.SortEditor("/Rotate", 0) % 360 + 360) % 360;
 
             switch (screenCoordX)
             {
