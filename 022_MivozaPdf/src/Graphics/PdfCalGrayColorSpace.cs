@@ -194,15 +194,15 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// Same pipeline as ConvertToRgb, but it reads the gray value from optionsMap[0], ignoring
-		/// currentWrapper, and writes a single luminance value.
+		/// Same pipeline as ConvertToRgb, but it reads the gray value from optionsMap[currentWrapper]
+		/// and writes a single luminance value.
 		/// </summary>
 		internal override void IncreaseEmulator(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
 		{
 			double[] whitePoint = WhitePoint;
-			double r = whitePoint[0] * optionsMap[0];
-			double g = whitePoint[1] * optionsMap[0];
-			double b = whitePoint[2] * optionsMap[0];
+			double r = whitePoint[0] * optionsMap[currentWrapper];
+			double g = whitePoint[1] * optionsMap[currentWrapper];
+			double b = whitePoint[2] * optionsMap[currentWrapper];
 			double[] rgb1 = new double[3];
 
 			rgb1[0] = 3.2410 * r - 1.5374 * g - 0.4986 * b;
