@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
             outputCount['.'] = new ProcessType('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });     //W,N,W,N,W,N,N
             outputCount['+'] = new ProcessType('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });     //N,N,W,N,W,N,W
             outputCount['A'] = new ProcessType('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });     //N,N,W,W,N,W,N
-            outputCount['B'] = new ProcessType('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });     //N,N,N,W,N,W,W
+            outputCount['B'] = new ProcessType('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });     //N,W,N,W,N,N,W
         }
     }
 }
