@@ -31,6 +31,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="data">The data to encode.</param>
         public PdfCode128Barcode(string data)
+            : this()
         {
             Data = data;
         }
@@ -153,7 +154,9 @@ namespace Mivoza.Pdf.Graphics
 
                     sum %= 103;
                     char check = code128CodeSetA.GetSymbolByValue(sum);
-                    outputCount[check] = code128CodeSetA.AddDevice[check];
+                    char checkKey = GetUniqueSymbol((char)sum);
+                    checkSumOffset = checkKey - sum;
+                    outputCount[checkKey] = code128CodeSetA.AddDevice[check];
 
                     return originalData;
                 }
@@ -173,7 +176,9 @@ namespace Mivoza.Pdf.Graphics
 
                     sum %= 103;
                     char check = code128CodeSetB.GetSymbolByValue(sum);
-                    outputCount[check] = code128CodeSetB.AddDevice[check];
+                    char checkKey = GetUniqueSymbol((char)sum);
+                    checkSumOffset = checkKey - sum;
+                    outputCount[checkKey] = code128CodeSetB.AddDevice[check];
 
                     return originalData;
                 }
@@ -522,7 +527,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         char GetUniqueSymbol(char symbol)
         {
-            while (outputCount[symbol] != null)
+            while (outputCount.ContainsKey(symbol))
                 symbol += (char)256;
 
             return symbol;
