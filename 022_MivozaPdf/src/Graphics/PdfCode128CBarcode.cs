@@ -166,25 +166,19 @@ namespace Mivoza.Pdf.Graphics
                 int tempValue = currProcessType.UncheckFile; // start symbol value
                 string checkString = GetDataForChecksum();
 
-                // Pads to an even length the same way GetDataToEncode does, so the weighted pairs
+                // Builds the symbols the same way GetDataToEncode does, so the weighted symbols
                 // match the encoded symbols.
-                if (checkString.Length % 2 == 1) // odd
-                {
-                    checkString = "0" + checkString;
-                }
+                checkString = GetDataToEncode(checkString);
 
                 // iterate
-                for (int i = 0; i < checkString.Length; i += 2)
+                for (int i = 0; i < checkString.Length; i++)
                 {
-                    // Each pair is weighted by its position counted from 1, e.g. "1234" gives 105
+                    // Each symbol is weighted by its position counted from 1, e.g. "1234" gives 105
                     // + 12*1 + 34*2 = 185, and 185 % 103 = 82.
-                    string substr = checkString.Substring(i, 2);
-                    // Non-digit text such as the FNC1 char makes Int32.Parse throw here.
-                    int currIntValue = Int32.Parse(substr);
-                    currProcessType = outputCount[(char)currIntValue];
-                    // Pairs with no table entry are left out of the sum rather than failing.
+                    currProcessType = outputCount[checkString[i]];
+                    // Symbols with no table entry are left out of the sum rather than failing.
                     if (currProcessType != null)
-                        tempValue += currProcessType.UncheckFile * ((i / 2) + 1);
+                        tempValue += currProcessType.UncheckFile * (i + 1);
                 }
 
                 tempValue %= 103;
@@ -215,17 +209,24 @@ namespace Mivoza.Pdf.Graphics
             StringBuilder sb = new StringBuilder();
             string testString = originalData;
 
-            // An odd count gets a leading zero, so the numeric value is kept and every symbol
-            // holds exactly two digits.
-            if (originalData.Length % 2 == 1) // odd
-            {
-                testString = "0" + testString;
-            }
-
             for (int i = 0; i < testString.Length; i += 2)
             {
+                // FNC1 is a symbol of its own and takes a single char.
+                if (testString[i] == (Char)240)
+                {
+                    sb.Append(testString[i]);
+                    i--;
+                    continue;
+                }
+                // A run of digits with an odd count gets a leading zero, so the numeric value is
+                // kept and every digit symbol holds exactly two digits.
+                int runEnd = testString.IndexOf((Char)240, i);
+                if (((runEnd < 0 ? testString.Length : runEnd) - i) % 2 == 1) // odd
+                {
+                    testString = testString.Insert(i, "0");
+                }
                 string substr = testString.Substring(i, 2);
-                // Int32.Parse throws on non-digit pairs, so only digit data gets through.
+                // Int32.Parse throws on non-digit pairs, so only digit pairs and FNC1 get through.
                 char currChar = (Char)Int32.Parse(substr);
 
                 sb.Append(currChar);
