@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Graphics
 			// The input is at most nine digits (999,999,999), which fits in int. Six base-32
 			// symbols are enough, since 32^6 is greater than that.
 			int dData = int.Parse (originalData);
-			// An all-zero input skips the loop, so the result is just "0".
+			// An all-zero input skips the loop, so the result is only the zero padding.
 			while (dData != 0)
 			{
 				// The remainder 0..31 indexes symbolAlphabet. Each of its characters must have an
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
 				// most-significant-first order.
 				convertedString.Insert (0, symbolAlphabet [rem].ToString ());
 			}
-			return "0" + convertedString.ToString ();
+			return convertedString.ToString ().PadLeft (6, '0');
 		}
 
 		/// <summary>
