@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
             outputCount['1'] = new ProcessType('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
             outputCount['2'] = new ProcessType('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
             outputCount['3'] = new ProcessType('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            outputCount['4'] = new ProcessType('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            outputCount['4'] = new ProcessType('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
             outputCount['5'] = new ProcessType('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
             outputCount['6'] = new ProcessType('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
             outputCount['7'] = new ProcessType('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
