@@ -128,9 +128,9 @@ namespace Mivoza.Pdf.Graphics
 		public override PdfColor Copy()
 		{
 			PdfDeviceNColor copy = new PdfDeviceNColor(ColorSpace as PdfDeviceNColorSpace);
-			// A new array is assigned, so the setter's length check against the colorant names
-			// applies here as well.
-			copy.ColorComponents = new double[m_colorComponents.Length];
+			// A new array is assigned to the field directly, so the copy keeps this color's
+			// component count.
+			copy.m_colorComponents = new double[m_colorComponents.Length];
 			Array.Copy(m_colorComponents, copy.ColorComponents, m_colorComponents.Length);
 
 			return copy;
