@@ -267,6 +267,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Escaping comes first so that the parentheses inserted below for spacing are not
             // escaped themselves.
+            double measuredWidth = DisposeActivity(text);
             text = this.GeneratePartition(text);
 
             double calculateWordSpacing = 0;
@@ -276,7 +277,7 @@ namespace Mivoza.Pdf.Graphics
                 // Word spacing in thousandths of text space per space: the leftover width is split
                 // evenly. With width 100, measured 90, 4 spaces and size 10 the result is 1000 *
                 // 10 / 4 / 10 = 250. A size of zero divides by zero.
-                calculateWordSpacing = 1000 * (width - DisposeActivity(text)) / spaces / this.Size;
+                calculateWordSpacing = 1000 * (width - measuredWidth) / spaces / this.Size;
                 // Each space closes the string, emits a negative adjustment that widens the gap,
                 // then reopens the string with the space, as in "a)-250( b".
                 text = text.Replace(" ", String.Format(CultureInfo.InvariantCulture, ")-{0:0.######}( ", calculateWordSpacing));
