@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Graphics
           this.graphics.DrawImage(image, width, height, width, height, 180);
           break;
         case PdfImageOrientation.BottomLeft:
-          this.graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
+          this.graphics.DrawImage(image, width, height, width, height, 180, PdfFlipDirection.HorizontalFlip);
           break;
         case PdfImageOrientation.LeftTop:
           this.graphics.DrawImage(image, width, 0, width, height, -90, PdfFlipDirection.HorizontalFlip);
