@@ -2195,9 +2195,8 @@ namespace Mivoza.Pdf.Graphics
                     // monospaced and about 0.83 otherwise.
                     double lineWidth = iWidth == mWidth ? iWidth / 10d : iWidth / 3d;
 
-                    // Decorations take the brush color, so a brush with a color is needed when
-                    // Underline or Strikethrough is set.
-                    PdfPen pen = new PdfPen(stringAppearanceOptions.Brush.Color, lineWidth);
+                    // Decorations take the brush color, or the pen color when there is no brush.
+                    PdfPen pen = new PdfPen(stringAppearanceOptions.Brush != null ? stringAppearanceOptions.Brush.Color : stringAppearanceOptions.Pen.Color, lineWidth);
 
                     for (int k = 0; k < textLinesUnderlinesStrikethroughsRectangles.Count; k = k + 3)
                     {
@@ -2343,7 +2342,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Point text decorations use 0.75 of the computed line width, unlike paragraph
                 // text.
-                PdfPen blockPen = new PdfPen(textBrush.Color, lineWidth * 0.75d);
+                PdfPen blockPen = new PdfPen(textBrush != null ? textBrush.Color : textPen.Color, lineWidth * 0.75d);
 
                 if (font.Underline)
                 {
