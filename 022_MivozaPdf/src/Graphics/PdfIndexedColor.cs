@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfIndexedColorSpace indexedColorSpace = this.ColorSpace as PdfIndexedColorSpace;
                 // The colour space sets the valid span: 0 to ColorCount - 1.
-                if (colorIndex < 0 || colorIndex >= indexedColorSpace.ColorCount)
+                if (value < 0 || value >= indexedColorSpace.ColorCount)
                 {
                     throw new ArgumentOutOfRangeException("ColorIndex", "ColorIndex cannot be less than 0 or greater than number of colors defined in the colorspace.");
                 }
