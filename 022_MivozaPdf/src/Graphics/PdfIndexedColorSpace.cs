@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     acc[k] = ct[(j * numColorants) + k] / 255.0;
                                 }
-                                baseColorSpace.IncreaseEmulator(acc, 0, colorTable, j * numColorants);
+                                baseColorSpace.IncreaseEmulator(acc, 0, colorTable, j * numComp);
                             }
                             break;
                         }
@@ -398,10 +398,20 @@ namespace Mivoza.Pdf.Graphics
         {
             int coffset = (int)color[colorOffset];
             int ncl = baseColorSpace.ColorComponentCount;
+            PdfDeviceNColorSpace dncs = baseColorSpace as PdfDeviceNColorSpace;
+            if (dncs != null)
+            {
+                ncl = dncs.AlternateColorSpace.ColorComponentCount;
+            }
+            PdfSeparationColorSpace sepcs = baseColorSpace as PdfSeparationColorSpace;
+            if (sepcs != null)
+            {
+                ncl = sepcs.AlternateColorSpace.ColorComponentCount;
+            }
             for(int i = 0; i < ncl; i++)
             {
-                // Entries are read with a stride of the base component count, starting at index ×
-                // count.
+                // Entries are read with the same stride the table was built with, starting at
+                // index × stride.
                 inColor[inColorOffset + i] = colorTable[(ncl * coffset) + i];
             }
         }
