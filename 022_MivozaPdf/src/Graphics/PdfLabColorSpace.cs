@@ -203,11 +203,10 @@ namespace Mivoza.Pdf.Graphics
 		internal override void IncreaseEmulator(double[] color, int colorOffset, double[] rgb,
 		                                        int rgbOffset)
 		{
-			// Reads from index 0 regardless of colorOffset, so the source values must start at the
-			// beginning of the array.
-			double l = color[0];
-			double a = color[1];
-			double b = color[2];
+			// Reads the three source values starting at colorOffset.
+			double l = color[colorOffset];
+			double a = color[colorOffset + 1];
+			double b = color[colorOffset + 2];
 			double t2;
 			double t1 = (l + 16) / 116;
 			t2 = t1 + a / 500;
