@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
 				scaleX = 1;
 			}
 
-			PdfPoint[] origEllipseHieghtPoints = new PdfPoint[] { new PdfPoint(1, 0) };
+			PdfPoint[] origEllipseHieghtPoints = new PdfPoint[] { new PdfPoint(0, 1) };
 
 			// in-place transform origEllipseHieghtPoints
 			TransformVectors(origEllipseHieghtPoints);
