@@ -73,8 +73,13 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    // A remainder of 1 gives 11 - 1 = 10, producing ':' rather than a digit.
+                    // A remainder of 1 gives 11 - 1 = 10, written as the two digits '1' and '0'.
                     // Example: "12" sums 2*2 + 1*3 = 7, so the check is 11 - 7 = 4.
+                    if (sum % 11 == 1)
+                    {
+                        return new char[] { '1', '0' };
+                    }
+
                     result[0] = (char)('0' + (11 - sum % 11));
                 }
 
