@@ -506,6 +506,7 @@ namespace Mivoza.Pdf.Graphics
       // own dictionary, metrics, widths and codes.
       if (captionPosition < 100)
       {
+        currentName = null;
         connectDrive = new PdfCosDictionaryContainer();
         connectDrive[PdfNames.Type] = PdfNames.Font;
         connectDrive[PdfNames.Subtype] = PdfNames.Type1;
@@ -521,8 +522,9 @@ namespace Mivoza.Pdf.Graphics
       }
       else
       {
-        // currentName is assigned only here, so every later "currentName == null" test means
-        // "table-backed face" and chooses between the SolutionFactory tables and the resolver.
+        // currentName is set only here and cleared for built-in faces, so every later
+        // "currentName == null" test means "table-backed face" and chooses between the
+        // SolutionFactory tables and the resolver.
         currentName = new PartitionResolver(this.rootOptions, Size);
         connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
         encoding = new DiskProvider();
