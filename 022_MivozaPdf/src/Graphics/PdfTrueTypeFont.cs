@@ -589,6 +589,16 @@ namespace Mivoza.Pdf.Graphics
                         hex.Append(adjustment);
                     }
 
+                    if (fontFile == null)
+                    {
+                        byte[] charData = encoding.CloneDialog(text[j].ToString());
+                        for (int k = 0; k < charData.Length; k++)
+                        {
+                            hex.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", charData[k]);
+                        }
+                        continue;
+                    }
+
                     int glyph = fontFile.BuildServer(text[j]);
                     // Unmapped chars are written as glyph 0 so that each char keeps its place.
                     if (glyph == -1) 
