@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosDictionary fontDescriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
                 // The cap height falls back to Ascent and then to 750. The value is in thousandths
                 // of the font size, so Size 12 with CapHeight 700 gives 8.4.
-                capheightInThousands = fontDescriptor.CleanMenuItem("/CapHeight", -1);
+                capheightInThousands = fontDescriptor?.CleanMenuItem("/CapHeight", -1) ?? -1;
 
                 if (capheightInThousands < 0)
                 {
-                    capheightInThousands = fontDescriptor.CleanMenuItem("/Ascent", -1);
+                    capheightInThousands = fontDescriptor?.CleanMenuItem("/Ascent", -1) ?? -1;
 
                     if (capheightInThousands < 0)
                     {
@@ -240,9 +240,9 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double UnregisterBuilder(char character)
         {
-            var result = Pcl.ControlInfo.IncreaseEmulator.CloneDialog(character.ToString());
+            var result = encoding.CloneDialog(character.ToString());
             double width = 0;
-            if (result[0] < charWidths.Length)
+            if (charWidths != null && result[0] < charWidths.Length)
             {
                 width = charWidths[result[0]];
             }
