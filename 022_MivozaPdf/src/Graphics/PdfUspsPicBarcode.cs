@@ -46,9 +46,9 @@ namespace Mivoza.Pdf.Graphics
 		protected override string GetBarcodeText()
 		{
 			var dataSource = GetDataForChecksum();
-			// A "91" prefix shows the number in 4-digit groups; any other prefix uses a 3-digit
-			// group first and assumes at least 29 characters.
-			if (dataSource.StartsWith("91"))
+			// A "91" prefix or a short number shows the number in 4-digit groups; any other
+			// prefix uses a 3-digit group first and needs at least 28 characters.
+			if (dataSource.StartsWith("91") || dataSource.Length < 28)
 			{
 				return dataSource.Substring(0, 4) + " " + dataSource.Substring(4, 4) + " " + dataSource.Substring(8, 4) + " " +
 					   dataSource.Substring(12, 4) + " " + dataSource.Substring(16, 4) + " " + dataSource.Substring(20);
