@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			node.Attributes.TryGetValue(this.m_xmlNameCache.GetName("viewBox"), out str);
 			if (str != null)
 			{
-				string[] array = str.Split(new[] { ' ', ',' });
+				string[] array = str.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 				if (array.Length >= 4)
 				{
 					double.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out docx);
@@ -173,19 +173,19 @@ namespace Mivoza.Pdf.Graphics.Svg
 			// is taken relative to that extent, so 50% of an extent of 200 gives 100.
 			if (w <= 0)
 			{
-				w = docwidth - docx;
+				w = docwidth;
 			}
 			else if (widthIsPercent)
 			{
-				w = w * (docwidth - docx) / 100;
+				w = w * docwidth / 100;
 			}
 			if (h <= 0)
 			{
-				h = docheight - docy;
+				h = docheight;
 			}
 			else if (heightIsPercent)
 			{
-				h = h * (docheight - docy) / 100;
+				h = h * docheight / 100;
 			}
 			// Nothing is drawn unless both sizes are positive. With no width and height attributes
 			// and no viewBox, the drawing stays empty.
@@ -201,13 +201,14 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// When a viewBox is present, the content is drawn into a nested form of viewBox
 				// size. The outer graphics are scaled uniformly by the smaller ratio, so a 200×100
 				// viewBox in a 100×100 box gets a factor of 0.5.
-				if (docwidth - docx > 0 && docheight - docy > 0)
+				if (docwidth > 0 && docheight > 0)
 				{
-					double docfactor = Math.Min(w / (docwidth - docx), h / (docheight - docy));
+					double docfactor = Math.Min(w / docwidth, h / docheight);
 					this.Graphics.ScaleTransform(docfactor, docfactor);
-					PdfFormXObject xObject = new PdfFormXObject(docwidth - docx, docheight - docy);
+					PdfFormXObject xObject = new PdfFormXObject(docwidth, docheight);
 					this.Graphics.DrawFormXObject(xObject, 0, 0, xObject.Width, xObject.Height);
 					activeGraphics = xObject.Graphics;
+					activeGraphics.TranslateTransform(-docx, -docy);
 				}
 				for (int i = 0; i < node.ChildNodes.Count; i++)
 				{
@@ -399,7 +400,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			node.Attributes.TryGetValue(this.m_xmlNameCache.GetName("viewBox"), out str);
 			if (str != null)
 			{
-				string[] arr = str.Split(new[] { ' ', ',' });
+				string[] arr = str.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 				if (arr.Length < 4)
 				{
 					return;
@@ -412,10 +413,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 				double.TryParse(arr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out docw);
 				double doch = 0;
 				double.TryParse(arr[3], NumberStyles.Float, CultureInfo.InvariantCulture, out doch);
-				if (docw - docx > 0 && doch - docy > 0)
+				if (docw > 0 && doch > 0)
 				{
-					double docwidth = docw - docx;
-					double docheight = doch - docy;
+					double docwidth = docw;
+					double docheight = doch;
 					bool isDefaultScaling = true;
 					str = "";
 					node.Attributes.TryGetValue(this.m_xmlNameCache.GetName("preserveAspectRatio"), out str);
@@ -540,8 +541,9 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						// With no usable alignment, each axis is scaled separately to fill the
 						// viewport, which may distort the drawing.
-						g.ScaleTransform(w / (docw - docx), h / (doch - docy));
+						g.ScaleTransform(w / docw, h / doch);
 					}
+					g.TranslateTransform(-docx, -docy);
 				}
 			}
 		}
