@@ -326,6 +326,10 @@ namespace Mivoza.Pdf.Imaging
                         {
                             break;
                         }
+                        if (currentStream == resultStream)
+                        {
+                            currentStream = new PdfBlockStream();
+                        }
                         swapStream = currentStream;
                         currentStream = otherStream;
                         otherStream = swapStream;
