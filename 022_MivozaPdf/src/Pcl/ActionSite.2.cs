@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.Pcl
             BookmarkLoader code;
             bool stop = false;
 
-            while (nextKeywords < dataCollection)
+            while (nextKeywords < dataCollection && !stop)
             {
                 if (!ViewVector(out code, 7))
                 {
