@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
@@ -19,6 +20,7 @@ namespace Mivoza.Pdf.Pcl
         PdfBlockStream outputStream;
         PdfContentStreamOperatorType lastOperator;
         List<PdfCosStream> formStack;
+        Double[] showOperands;
 
         internal AspectProvider()
         {
@@ -55,6 +57,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // These show-text variants reach BuildServer through the base handler, which
                 // writes their replacement or original bytes.
+                showOperands = doubleOperands;
                 base.HandleOperator(op, doubleOperands, objectOperands);
             }
             else if (op == PdfContentStreamOperatorType.ShowText2)
@@ -125,6 +128,14 @@ namespace Mivoza.Pdf.Pcl
 
             if (replacement != null)
             {
+                if (operatorType == PdfContentStreamOperatorType.ShowText3)
+                {
+                    IconProvider.AttachPane(outputStream, "\nT*\n");
+                }
+                else if (operatorType == PdfContentStreamOperatorType.ShowText4 && showOperands != null && showOperands[0] >= 2)
+                {
+                    IconProvider.AttachPane(outputStream, "\n" + showOperands[1].ToString(CultureInfo.InvariantCulture) + " Tw " + showOperands[2].ToString(CultureInfo.InvariantCulture) + " Tc T*\n");
+                }
                 VectorInfo writer = new VectorInfo(0, outputStream, new SolutionService(), false);
                 replacement.CleanToolbar(writer, 0);
                 IconProvider.AttachPane(outputStream, "TJ\n");
@@ -723,6 +734,7 @@ namespace Mivoza.Pdf.Pcl
 
             provider.CheckCondition.Position = 0;
             form[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
+            form[PdfNames.DecodeParms] = null;
             // The rewritten content is Flate-encoded, matching the Filter set above.
             form.InternalStream = EmulatorSettings.CloneNetwork(provider.CheckCondition);
         }

@@ -198,8 +198,8 @@ namespace Mivoza.Pdf.Pcl
             {
                 // The spacing values are set before the move and the show, so they apply to this
                 // string.
-                gs.WordSpacing = doubleOperands[0];
-                gs.CharacterSpacing = doubleOperands[1];
+                gs.WordSpacing = doubleOperands[1];
+                gs.CharacterSpacing = doubleOperands[2];
                 HandleMoveStartNextTextLine(gs);
                 PdfCosString text = objectOperands[0] as PdfCosString;
                 BuildServer(gs, context as EmulatorType, text, op);
