@@ -12,26 +12,39 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.buffer = new byte[8];
 		}
+		private void ReadFully(int count)
+		{
+			int offset = 0;
+			while (offset < count)
+			{
+				int read = this.optionsMap.Read(this.buffer, offset, count - offset);
+				if (read <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				offset += read;
+			}
+		}
 		internal override short AttachPane()
 		{
-			// The byte count returned by Read is ignored. On a short read, stale bytes from
-			// earlier calls fill the value.
-			this.optionsMap.Read(this.buffer, 0, 2);
+			// All requested bytes are read. If the stream ends first, an
+			// EndOfStreamException is thrown.
+			this.ReadFully(2);
 			return (short)((int)this.buffer[1] + (int)this.buffer[0] * 256);
 		}
 		internal override ushort SplitProject()
 		{
-			this.optionsMap.Read(this.buffer, 0, 2);
+			this.ReadFully(2);
 			return (ushort)((int)this.buffer[1] + (int)this.buffer[0] * 256);
 		}
 		internal override int UncheckFile()
 		{
-			this.optionsMap.Read(this.buffer, 0, 4);
+			this.ReadFully(4);
 			return (int)this.buffer[3] + (int)this.buffer[2] * 256 + (int)this.buffer[1] * 256 * 256 + (int)this.buffer[0] * 256 * 256 * 256;
 		}
 		internal override uint FindVector()
 		{
-			this.optionsMap.Read(this.buffer, 0, 4);
+			this.ReadFully(4);
 			return (uint)((int)this.buffer[3] + (int)this.buffer[2] * 256 + (int)this.buffer[1] * 256 * 256 + (int)this.buffer[0] * 256 * 256 * 256);
 		}
 	}

@@ -14,21 +14,35 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
+        private void ReadFully(int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = this.optionsMap.Read(this.buffer, offset, count - offset);
+                if (read <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                offset += read;
+            }
+        }
+
         internal override short AttachPane()
         {
-            this.optionsMap.Read(this.buffer, 0, 2);
+            this.ReadFully(2);
             return (short)(this.buffer[0] | (this.buffer[1] << 8));
         }
 
         internal override ushort SplitProject()
         {
-            this.optionsMap.Read(this.buffer, 0, 2);
+            this.ReadFully(2);
             return (ushort)(this.buffer[0] | (this.buffer[1] << 8));
         }
 
         internal override int UncheckFile()
         {
-            this.optionsMap.Read(this.buffer, 0, 4);
+            this.ReadFully(4);
             return this.buffer[0] | (this.buffer[1] << 8) | (this.buffer[2] << 16) | (this.buffer[3] << 24);
         }
 
