@@ -585,7 +585,8 @@ namespace Mivoza.Pdf.Pcl
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
 			// The stroke pen is set before the brush so that a fill-and-stroke item carries both.
-			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.FillEvenOddStroke
+				|| currentWrapper == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
 			FindClient(optionsMap, pathObject);
 			if (optionsMap.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.RemoveContext(optionsMap.FillColor) as PdfPatternColor);
