@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl {
                 //Simple font type 3
                 for (int i = 0; i < text.Length; i++) {
                     PdfTextGlyph g = new PdfTextGlyph();
-                    if (text[i] < 128) {
+                    if (text[i] < 128 || i + 1 >= text.Length) {
                         int charCode = (int)text[i];
                         g.SplitProject = charCode;
                         g.Text = new string(this._encoding.CloneNetwork(charCode));
@@ -189,6 +189,9 @@ namespace Mivoza.Pdf.Pcl {
 			}
 
 			this.SetEncoding(baseEncodingName, true);
+			if (this._encoding == null) {
+				this.SetEncoding(PdfNames.WinAnsiEncoding, true);
+			}
 
 			//Check differences
 			PdfCosArray differencesList = encodingProperties[PdfNames.Differences] as PdfCosArray;
