@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// Parses each stream of a Contents array in order through one parser, so state carries
-        /// across the streams; if Contents is not an array, nothing is parsed.
+        /// across the streams; a single Contents stream is parsed on its own.
         /// </summary>
         internal override void CloneDialog()
         {
@@ -39,17 +39,21 @@ namespace Mivoza.Pdf.Pcl
 
             this.Setup();
 
-            PdfCosArray streamList = this.context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+            var contents = this.context.ContentStreamContainer[PdfNames.Contents];
+            PdfCosArray streamList = contents as PdfCosArray;
+            PdfCosStream singleStream = contents as PdfCosStream;
 
-            if (streamList != null)
+            if (streamList != null || singleStream != null)
             {
                 ContentTransformParser toParse = new ContentTransformParser(this);
 
                 toParse.Context = this.context;
 
-                for (int i = 0; i < streamList.Length; i++)
+                int streamCount = streamList != null ? streamList.Length : 1;
+
+                for (int i = 0; i < streamCount; i++)
                 {
-                    PdfCosStream stream = streamList[i] as PdfCosStream;
+                    PdfCosStream stream = streamList != null ? streamList[i] as PdfCosStream : singleStream;
 
                     if (stream != null)
                     {
