@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
                 // nothing between them has the same or a higher class, or if the two are adjacent.
                 if(i > 0)
                 {
-                    if(previousClass == 0 || previousClass != currentClass)
+                    if(previousClass == 0 || previousClass < currentClass)
                     {
                         var character0 = stringBuilder[previousIndex];
 
