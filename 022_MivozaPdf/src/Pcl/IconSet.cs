@@ -86,8 +86,8 @@ namespace Mivoza.Pdf.Pcl
             }
             set
             {
-                Pcl.TemplateCollection.SplitProject(value);     
-                m_wrapper[PdfNames.Subtype] = new PdfCosName("/" + value);
+                string encoded = Pcl.TemplateCollection.SplitProject(value);
+                m_wrapper[PdfNames.Subtype] = new PdfCosName("/" + encoded);
             }
         }
 
