@@ -390,8 +390,8 @@ internal class OptionsLoader
 	/// <summary>
 	/// Picks a font that can show the given text. The text class decides between a TrueType
 	/// replacement for standard fonts, one of three East Asian fonts, or the original font. Created
-	/// fonts are cached in the shared dictionary under "Font:" plus the face name, so every field
-	/// reuses one instance; an empty text returns the input font.
+	/// fonts are cached in the shared dictionary under "Font:" plus the face name, so fields
+	/// reuse one instance where the size allows; an empty text returns the input font.
 	/// </summary>
 	internal static Mivoza.Pdf.Graphics.PdfFont FormatFile(Mivoza.Pdf.Graphics.PdfFont optionsMap, string currentWrapper, System.Collections.Generic.Dictionary<string, object> namesMap)
 	{
@@ -418,11 +418,10 @@ internal class OptionsLoader
 						text2 = "Times New Roman";
 						break;
 					}
-					if (namesMap.ContainsKey("Font:" + text2))
+					if (namesMap.ContainsKey("Font:" + text2) && namesMap["Font:" + text2] is Mivoza.Pdf.Graphics.PdfTrueTypeFont cachedFont && cachedFont.Size == optionsMap.Size)
 					{
-						// A cached font keeps the size it was created with, not the size of this
-						// input font.
-						result = namesMap["Font:" + text2] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+						// A cached font is reused only when its size matches this input font.
+						result = cachedFont;
 					}
 					else
 					{
@@ -463,7 +462,7 @@ internal class OptionsLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium"))
+				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium") && (namesMap["Font:HanyangSystemsGothicMedium"] as PartitionResolver).Size == optionsMap.Size)
 				{
 					result = namesMap["Font:HanyangSystemsGothicMedium"] as PartitionResolver;
 				}
@@ -478,7 +477,7 @@ internal class OptionsLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:SinoTypeSongLight"))
+				else if (namesMap.ContainsKey("Font:SinoTypeSongLight") && (namesMap["Font:SinoTypeSongLight"] as PartitionResolver).Size == optionsMap.Size)
 				{
 					result = namesMap["Font:SinoTypeSongLight"] as PartitionResolver;
 				}
@@ -493,7 +492,7 @@ internal class OptionsLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:KozMinProVIRegular"))
+				else if (namesMap.ContainsKey("Font:KozMinProVIRegular") && (namesMap["Font:KozMinProVIRegular"] as PartitionResolver).Size == optionsMap.Size)
 				{
 					result = namesMap["Font:KozMinProVIRegular"] as PartitionResolver;
 				}
