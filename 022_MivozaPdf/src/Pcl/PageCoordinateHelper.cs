@@ -200,9 +200,9 @@ class PageCoordinateHelper
 								if (descendants != null) {
 									// Composite fonts keep their descriptor on the first
 									// descendant font.
-									font = descendants [0] as PdfCosDictionary;
-									if (font != null) {
-										descriptor = font [PdfNames.FontDescriptor] as PdfCosDictionary;
+									PdfCosDictionary descendant = descendants [0] as PdfCosDictionary;
+									if (descendant != null) {
+										descriptor = descendant [PdfNames.FontDescriptor] as PdfCosDictionary;
 									}
 								}
 							}
