@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             value0 = row[i * (rowLength + 1) * 16 / 8 + rowLength * 16 / 8];
                             value1 = row[i * (rowLength + 1) * 16 / 8 + rowLength * 16 / 8 + 1];
-                            maskByte = (byte)((value0 + value1) / 2);
+                            maskByte = value0;
                         }
 
                         mask.WriteByte(maskByte);

@@ -120,6 +120,28 @@ namespace Enterprise.Tests.MivozaPdf
             }
         }
 
+        [Fact]
+        public void SixteenBitPngAlphaKeepsItsHighByteInTheSoftMask()
+        {
+            // One RGBA pixel at 16 bits a sample, alpha 0x8000: half transparent.
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 16, 6, 0, 0, 0 });
+            MemoryStream compressed = new MemoryStream();
+            using (ZLibStream zlib = new ZLibStream(compressed, CompressionLevel.Optimal, true))
+            {
+                zlib.Write(new byte[] { 0, 0, 0, 0, 0, 0, 0, 0x80, 0x00 }, 0, 9);
+            }
+            Chunk(png, "IDAT", compressed.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            png.Position = 0;
+
+            PdfPngImage image = new PdfPngImage(png);
+
+            Mivoza.Pdf.Core.Cos.PdfCosStream softMask = Assert.IsType<Mivoza.Pdf.Core.Cos.PdfCosStream>(image.CosDictionary["/SMask"]);
+            Assert.Equal(0x80, softMask.DecodedStream.ReadByte());
+        }
+
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
         private static byte[] Png(int width, int height)
         {
