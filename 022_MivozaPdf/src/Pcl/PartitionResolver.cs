@@ -65,12 +65,12 @@ namespace Mivoza.Pdf.Pcl
             get { return this.pclFontId; }
             set
             {
-                // The dictionary is rebuilt only when the id really changes; the metrics are not
-                // recomputed here.
+                // The dictionary and the metrics are rebuilt only when the id really changes.
                 if (value != this.pclFontId)
                 {
                     this.pclFontId = value;
                     this.ConnectDrive = CreateFontDictionary();
+                    this.InitializeMetrics();
                 }
             }
         }
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 fittedTextLength = newLine + 1;
             }
-            else if ((y == x) || (x == textLength))
+            else if (x == textLength)
             {
                 fittedTextLength = x;
             }
@@ -341,8 +341,9 @@ namespace Mivoza.Pdf.Pcl
             }
             else
             {
-                // Other overflows cut after the overflowing character, not at the last space.
-                fittedTextLength = y + 1;
+                // Other overflows cut after the last space, or before the overflowing character
+                // when no space precedes it.
+                fittedTextLength = (z > 0) ? z + 1 : y;
             }
 
             return fittedTextLength;
