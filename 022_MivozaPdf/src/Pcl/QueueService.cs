@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Pcl
 			double x1 = ToggleDirectory(optionsMap, new XmlName("x1"), 0d);
 			double y1 = ToggleDirectory(optionsMap, new XmlName("y1"), 0d);
 			double x2 = ToggleDirectory(optionsMap, new XmlName("x2"), 1d);
-			double y2 = ToggleDirectory(optionsMap, new XmlName("y2"), 1d);
+			double y2 = ToggleDirectory(optionsMap, new XmlName("y2"), 0d);
 			// When gradientUnits is absent, the default is "objectBoundingBox".
 			string gradientUnits = "objectBoundingBox";
 			if (!optionsMap.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
@@ -284,10 +284,11 @@ namespace Mivoza.Pdf.Pcl
 				gradientUnits = "objectBoundingBox";
 			}
 			if (gradientUnits == "objectBoundingBox") {
-				cx = currentWrapper.Left + currentWrapper.Left * cx;
-				cy = currentWrapper.Top + currentWrapper.Top * cy;
-				r = currentWrapper.Left + currentWrapper.Width * r;
-				fx = currentWrapper.Top + currentWrapper.Height * fx;
+				cx = currentWrapper.Left + currentWrapper.Width * cx;
+				cy = currentWrapper.Top + currentWrapper.Height * cy;
+				r = currentWrapper.Width * r;
+				fx = currentWrapper.Left + currentWrapper.Width * fx;
+				fy = currentWrapper.Top + currentWrapper.Height * fy;
 			}
 
 			PdfFunction function = CloneNetwork(optionsMap);
@@ -1006,9 +1007,23 @@ namespace Mivoza.Pdf.Pcl
 						}
 						returnValue.Translate(val, y);
 					} else if (transformation == "rotate") {
+						string[] rotateValues = parts[i + 1].Trim().Split(new char[]{' ', ','}, StringSplitOptions.RemoveEmptyEntries);
 						double rotateValue = 0;
-						double.TryParse(parts[i + 1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out rotateValue);
-						returnValue.Rotate(rotateValue);
+						if (rotateValues.Length > 0) {
+							double.TryParse(rotateValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out rotateValue);
+						}
+						// A rotate with a centre point turns about that point instead of the origin.
+						if (rotateValues.Length > 2) {
+							double rotateX = 0;
+							double.TryParse(rotateValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out rotateX);
+							double rotateY = 0;
+							double.TryParse(rotateValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out rotateY);
+							returnValue.Translate(rotateX, rotateY);
+							returnValue.Rotate(rotateValue);
+							returnValue.Translate(-rotateX, -rotateY);
+						} else {
+							returnValue.Rotate(rotateValue);
+						}
 					} else if (transformation == "scale") {
 						string[] scaleValues = parts[i + 1].Trim().Split(new char[]{' ', ','}, StringSplitOptions.RemoveEmptyEntries);
 						double val = 0;
