@@ -43,6 +43,8 @@ class SoftMaskHelper
 					// the new alpha.
 					if (decodedMask.Peek () != 0) {
 						decodedMask.WriteByte (alphaByte);
+					} else {
+						decodedMask.WriteByte ((byte)0);
 					}
 				}
 
