@@ -183,6 +183,10 @@ pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage);
 internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CloneNetwork(byte[] buffer, long objectNumber, int generation)
 {
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, objectNumber, generation);
+if (dictionary == null)
+{
+return null;
+}
 return new Mivoza.Pdf.Core.Cos.PdfCosDictionary(dictionary);
 }
 
