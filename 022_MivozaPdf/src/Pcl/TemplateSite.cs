@@ -523,7 +523,7 @@ namespace Mivoza.Pdf.Pcl
                 // Splitting on spaces and semicolons turns "C 32 ; WX 250 ; N space ;" into the
                 // tokens C, 32, WX, 250, N, space.
                 arrayLine = line.Split(new char[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
-                int currentChar = 0;
+                int currentChar = -1;
 
                 for (int i = 0; i < arrayLine.Length; i++)
                 {
