@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
 			{
-				DiskConverter tag = m_TagsData[AssistantHelper.logLength];
+				DiskConverter tag = m_TagsData[AssistantHelper.logList];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				DiskConverter tag2 = m_TagsData[AssistantHelper.containerHeader];
+				DiskConverter tag2 = m_TagsData[AssistantHelper.variableEnabled];
 				if (!FitsInFile(tag2))
 				{
 					return;
@@ -846,6 +846,10 @@ namespace Mivoza.Pdf.Pcl
 
 								if (m_ExtraSamples != null)
 								{
+									if (swapBuffer.Length < stripRowLength)
+									{
+										swapBuffer = new byte[stripRowLength];
+									}
 									readIndex = 0;
 									for (int j = 0; j < stripRowLength; j += 4)
 									{
@@ -885,6 +889,10 @@ namespace Mivoza.Pdf.Pcl
 							{
 								if (m_ExtraSamples != null)
 								{
+									if (swapBuffer.Length < stripRowLength)
+									{
+										swapBuffer = new byte[stripRowLength];
+									}
 									readIndex = 0;
 									for (int j = 0; j < stripRowLength; j += 4)
 									{
@@ -931,7 +939,7 @@ namespace Mivoza.Pdf.Pcl
 						int pixelIndex = 0;
 						int colorIndex = 0;
 
-						int selectedColors = 0;
+						int selectedColors = 1;
 						switch (m_Photometric)
 						{
 							case PluginInvoker.namesMap:
@@ -1105,6 +1113,10 @@ namespace Mivoza.Pdf.Pcl
 								rowDecoder.ToggleDirectory(buffer, 0, count);
 								stripRow = rowDecodedStream.Buffer;
 								stripRowLength = rowDecodedStream.Position;
+								if (swapBuffer.Length < (stripRowLength + 3) / 4)
+								{
+									swapBuffer = new byte[(stripRowLength + 3) / 4];
+								}
 								readIndex = 0;
 								for (int j = 0; j < stripRowLength; j += 4)
 								{
@@ -1128,6 +1140,10 @@ namespace Mivoza.Pdf.Pcl
 							stripRowLength = rowDecodedStream.Position;
 							if (stripRowLength > 0)
 							{
+								if (swapBuffer.Length < (stripRowLength + 3) / 4)
+								{
+									swapBuffer = new byte[(stripRowLength + 3) / 4];
+								}
 								readIndex = 0;
 								for (int j = 0; j < stripRowLength; j += 4)
 								{
