@@ -126,7 +126,6 @@ namespace Mivoza.Pdf.Pcl
                 if ((optionsMap.Length == optionsMap.Position) && this.currentWrapper.NoMoreData)
                 {
                     this.optionsMap.PublishSymbol = true;
-                    return;
                 }
 
                 if (this.rootName == 257) // if code = End Of Information
