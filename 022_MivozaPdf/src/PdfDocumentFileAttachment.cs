@@ -40,15 +40,21 @@ namespace Mivoza.Pdf
 
         internal PdfDocumentFileAttachment(PdfCosDictionary dictionary)
         {
-            // Here nameString starts empty and is not filled from the dictionary. Setting the two
-            // dates writes the current time into the loaded entry.
+            // Here nameString starts empty and is not filled from the dictionary. A date that the
+            // loaded entry lacks is set to the current time.
             nameString = new PdfCosString();
 
             this.fileSpecification = new RegistryTree(dictionary);
 
             DateTime currentTime = DateTime.Now;
-            CreationDate = currentTime;
-            ModifyDate = currentTime;
+            if (CreationDate == DateTime.MinValue)
+            {
+                CreationDate = currentTime;
+            }
+            if (ModifyDate == DateTime.MinValue)
+            {
+                ModifyDate = currentTime;
+            }
         }
 
         /// <summary>
