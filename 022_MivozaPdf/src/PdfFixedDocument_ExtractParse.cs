@@ -91,7 +91,7 @@ namespace Mivoza.Pdf
 
       this.nextObjectNumber = 1;
 
-      if (this.documentFeatures != null)
+      if (this.documentFeatures != null && this.pdfFile.ReducePage != null)
       {
         // Object numbering continues from the existing file, which the incremental save path
         // relies on.
