@@ -56,8 +56,11 @@ namespace Mivoza.Pdf
 
     private void LoadFileAttachments()
     {
-      // Always replaces the catalog AF entry with an empty array before the attachments are read.
-      this.pdfFile.HideSymbol["/AF"] = new PdfCosArray();
+      // Creates an empty catalog AF entry, when none exists, before the attachments are read.
+      if (this.pdfFile.HideSymbol["/AF"] == null)
+      {
+        this.pdfFile.HideSymbol["/AF"] = new PdfCosArray();
+      }
       this.fileAttachments = new PdfDocumentFileAttachmentCollection(this.pdfFile.HideSymbol);
     }
     #endregion
