@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.PdfFunctions
 								stack.PushNumber(Math.Cos(operand1 * 3.1415926535897931 / 180.0));
 								continue;
 							case 8:
-								stack.PushNumber(stack.PopNumber());
+								stack.PushNumber((int)stack.PopNumber());
 								continue;
 							case 9:
 								stack.PushNumber(stack.PopNumber());
