@@ -55,6 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
 					firstBlock = this.instructions.Count;
+					secondBlock = -1;
 					result = this.ParseBlock(reader, buffer);
 					if (result)
 					{
