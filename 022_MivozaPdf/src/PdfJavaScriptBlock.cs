@@ -129,6 +129,10 @@ namespace Mivoza.Pdf
                     stream = Pcl.EmulatorSettings.CloneNetwork(stream);
                     jsCos[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
+                else
+                {
+                    jsCos[PdfNames.Filter] = null;
+                }
 				
                 jsCos.InternalStream = stream;
             }
