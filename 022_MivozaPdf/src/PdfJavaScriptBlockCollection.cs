@@ -124,9 +124,9 @@ namespace Mivoza.Pdf
 
                 if (string.IsNullOrEmpty(newItem.Name))
                 {
-                    // The generated name is stored only in the array; the item's own Script string
-                    // keeps its empty name.
-                    m_namedJS.Insert(index * 2, new PdfCosString(DateTime.Now.Ticks.ToString() + base.Count.ToString()));
+                    // The generated name is stored in the array and in the item's own Script string.
+                    newItem.Script = new PdfCosString(DateTime.Now.Ticks.ToString() + base.Count.ToString());
+                    m_namedJS.Insert(index * 2, newItem.Script);
                 }
                 else
                 {
