@@ -119,6 +119,14 @@ namespace Mivoza.Pdf
 			oldItem.Parent = null;
 			base.SetItem(index, newItem);
 			newItem.Parent = parentItem;
+			if (parentItem == null)
+			{
+				PdfCosDictionary outlinesDict = document.DisableDatabase.HideSymbol[PdfNames.Outlines] as PdfCosDictionary;
+				if (outlinesDict != null)
+				{
+					newItem.OutlineDictionary[PdfNames.Parent] = outlinesDict;
+				}
+			}
 			LinkItem(index, newItem);
 		}
 
