@@ -449,7 +449,7 @@ namespace Mivoza.Pdf
 				for (int i = 0; i < contents.Length; i++)
 				{
 					PdfCosStream contentStream = contents[i] as PdfCosStream;
-					if (contentStream.GetKeyValueAsString("/XFPdf:Type", "") == "/FormFieldsLayer")
+					if (contentStream != null && contentStream.GetKeyValueAsString("/XFPdf:Type", "") == "/FormFieldsLayer")
 					{
 						formFieldsLayerStream = contentStream;
 						contentStreamIndirectReferenceCreated = false;
@@ -1101,7 +1101,10 @@ namespace Mivoza.Pdf
             contentStreamContainer[PdfNames.Resources] = resources;
             contentStreamContainer[PdfNames.Type] = PdfNames.Page;
 			
-			RemoveBitmaps(resources);
+			if (resources != null)
+			{
+				RemoveBitmaps(resources);
+			}
             #endregion
 		}
 
