@@ -147,14 +147,42 @@ namespace Mivoza.Pdf
 		/// <param name="newItem">The page to set.</param>
 		protected override void SetItem(int index, PdfPage newItem)
 		{
-			// Assumes the page tree is flat: the root Kids slot at the same index is overwritten
-			// and Count is reset from its length.
+			// The old page's slot in its own parent's Kids array is overwritten; the page count
+			// does not change, so no Count entry is touched.
+			PdfPage oldPage = this[index];
+			PdfCosDictionary parent = FindParent(pagesDictionary, oldPage.CosDictionary, new HashSet<PdfCosDictionary>());
 			base.SetItem(index, newItem);
-			PdfCosArray kids = pagesDictionary[PdfNames.Kids] as PdfCosArray;
-			kids[index] = newItem.ContentStreamContainer;
-			newItem.ContentStreamContainer[PdfNames.Parent] = pagesDictionary;
-			pagesDictionary[PdfNames.Count] = new PdfCosNumber(kids.Length);
+			PdfCosArray kids = parent[PdfNames.Kids] as PdfCosArray;
+			kids[kids.IndexOf(oldPage.CosDictionary)] = newItem.ContentStreamContainer;
+			newItem.ContentStreamContainer[PdfNames.Parent] = parent;
 			newItem.Document = document;
+		}
+
+		/// <summary>
+		/// Returns the node under node whose Kids array holds the page; a loaded page has no
+		/// /Parent, so the tree is searched from the root.
+		/// </summary>
+		private static PdfCosDictionary FindParent(PdfCosDictionary node, PdfCosDictionary pageDictionary, HashSet<PdfCosDictionary> visited)
+		{
+			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+			if(kids == null || !visited.Add(node))
+			{
+				return null;
+			}
+			if(kids.IndexOf(pageDictionary) >= 0)
+			{
+				return node;
+			}
+			for(int i = 0; i < kids.Length; i++)
+			{
+				PdfCosDictionary kid = kids[i] as PdfCosDictionary;
+				PdfCosDictionary parent = kid != null ? FindParent(kid, pageDictionary, visited) : null;
+				if(parent != null)
+				{
+					return parent;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

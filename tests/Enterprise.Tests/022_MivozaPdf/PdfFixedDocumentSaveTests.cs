@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
@@ -140,6 +141,40 @@ namespace Enterprise.Tests.MivozaPdf
 
             Mivoza.Pdf.Core.Cos.PdfCosStream softMask = Assert.IsType<Mivoza.Pdf.Core.Cos.PdfCosStream>(image.CosDictionary["/SMask"]);
             Assert.Equal(0x80, softMask.DecodedStream.ReadByte());
+        }
+
+        [Fact]
+        public void ReplacingAPageOfALoadedNestedPageTreeKeepsTheOtherPages()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            for (int width = 200; width <= 400; width += 100)
+            {
+                document.Pages.Add().Width = width;
+            }
+            // The first two pages go under an intermediate node, as larger files store them.
+            PdfCosDictionary root = (PdfCosDictionary)document.CosDictionary["/Pages"];
+            PdfCosArray rootKids = (PdfCosArray)root["/Kids"];
+            PdfCosArray kids = new PdfCosArray();
+            kids.Add(rootKids[0]);
+            kids.Add(rootKids[1]);
+            PdfCosDictionaryContainer node = new PdfCosDictionaryContainer();
+            node["/Type"] = new PdfCosName("/Pages");
+            node["/Kids"] = kids;
+            node["/Count"] = new PdfCosNumber(2);
+            node["/Parent"] = root;
+            rootKids.RemoveAt(1);
+            rootKids[0] = node;
+            MemoryStream nested = new MemoryStream();
+            document.Save(nested);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(nested.ToArray()));
+            loaded.Pages[1] = new PdfPage();
+            MemoryStream output = new MemoryStream();
+            loaded.Save(output);
+            using (PigDocument reader = PigDocument.Open(output.ToArray()))
+            {
+                Assert.Equal(new double[] { 200, 612, 400 }, reader.GetPages().Select(page => page.Width));
+            }
         }
 
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
