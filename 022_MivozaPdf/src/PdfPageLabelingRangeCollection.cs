@@ -116,6 +116,7 @@ namespace Mivoza.Pdf
 			{
 				throw new ArgumentNullException("PageLabelingRange");
 			}
+			FlattenPageLabels();
 			base.InsertItem(index, newItem);
 
 			// Item index i maps to Nums slots 2i and 2i+1, so index 3 writes the page number at 6
@@ -140,6 +141,7 @@ namespace Mivoza.Pdf
 			{
 				throw new ArgumentNullException("PageLabelingRange");
 			}
+			FlattenPageLabels();
 			base.SetItem(index, newItem);
 
 			PdfCosArray numsArray = this.GetNumsArray(true);
@@ -155,6 +157,7 @@ namespace Mivoza.Pdf
 		/// </param>
 		protected override void RemoveItem(int index)
 		{
+			FlattenPageLabels();
 			base.RemoveItem(index);
 
 			// Passes false so removing from a collection with no stored array does not create an
@@ -167,6 +170,28 @@ namespace Mivoza.Pdf
 				// the same index is removed again.
 				numsArray.RemoveAt(2 * index); //Remove two times page number & range             
 			}
+		}
+
+		/// <summary>
+		/// Replaces a PageLabels tree that uses Kids with a single root Nums array built from the
+		/// loaded items, so item indices match the stored pairs.
+		/// </summary>
+		private void FlattenPageLabels()
+		{
+			PdfCosDictionary pageLabelsDictionary = optionsMap[PdfNames.PageLabels] as PdfCosDictionary;
+			if (pageLabelsDictionary == null || !(pageLabelsDictionary[PdfNames.Kids] is PdfCosArray))
+			{
+				return;
+			}
+			PdfCosArray numsArray = new PdfCosArray();
+			foreach (PdfPageLabelingRange range in this)
+			{
+				numsArray.Insert(numsArray.Length, new PdfCosNumber(range.DocumentPageNumber));
+				numsArray.Insert(numsArray.Length, range.RangeDictionary);
+			}
+			PdfCosDictionary flatDictionary = new PdfCosDictionaryContainer();
+			flatDictionary[PdfNames.Nums] = numsArray;
+			optionsMap[PdfNames.PageLabels] = flatDictionary;
 		}
 
 		/// <summary>
