@@ -58,6 +58,9 @@ namespace Mivoza.Pdf
           case "/1.7":
             ver = PdfVersion.Version17;
             break;
+          case "/2.0":
+            ver = PdfVersion.Version20;
+            break;
         }
 
         return ver;
@@ -97,6 +100,9 @@ namespace Mivoza.Pdf
             break;
           case PdfVersion.Version17:
             strVersion = "/1.7";
+            break;
+          case PdfVersion.Version20:
+            strVersion = "/2.0";
             break;
         }
 

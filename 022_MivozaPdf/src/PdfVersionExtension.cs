@@ -118,7 +118,7 @@ namespace Mivoza.Pdf
                 PdfVersion pdfVersion = PdfVersion.Unknown;
                 string pdfVersionString = optionsMap.GetKeyValue("/BaseVersion", "");
 
-                // Any base version other than 1.0 to 1.7, or no entry at all, reads back as
+                // Any base version other than 1.0 to 1.7 or 2.0, or no entry at all, reads back as
                 // Unknown.
                 switch (pdfVersionString)
                 {
@@ -145,6 +145,9 @@ namespace Mivoza.Pdf
                         break;
                     case "/1.7":
                         pdfVersion = PdfVersion.Version17;
+                        break;
+                    case "/2.0":
+                        pdfVersion = PdfVersion.Version20;
                         break;
                 }
                 return pdfVersion;
@@ -185,6 +188,9 @@ namespace Mivoza.Pdf
                         break;
                     case PdfVersion.Version17:
                         pdfVersionString = "/1.7";
+                        break;
+                    case PdfVersion.Version20:
+                        pdfVersionString = "/2.0";
                         break;
                 }
                 optionsMap[PdfNames.BaseVersion] = new PdfCosName(pdfVersionString);

@@ -67,6 +67,9 @@ namespace Mivoza.Pdf.Portfolios
 					case "/1.7":
 						version = PdfVersion.Version17;
 						break;
+					case "/2.0":
+						version = PdfVersion.Version20;
+						break;
 					default:
 						break;
 				}
@@ -104,6 +107,9 @@ namespace Mivoza.Pdf.Portfolios
 						break;
 					case PdfVersion.Version17:
 						versionName = "/1.7";
+						break;
+					case PdfVersion.Version20:
+						versionName = "/2.0";
 						break;
 					default:
 						versionName = "/1.4";
