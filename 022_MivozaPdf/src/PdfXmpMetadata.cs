@@ -234,6 +234,7 @@ namespace Mivoza.Pdf
 				}
 
                 // Truncated before writing so an old, longer packet leaves no trailing bytes.
+                cosStream[PdfNames.Filter] = null;
                 cosStream.InternalStream.SetLength(0);
 
 				// The packet header and trailer wrap the serialized XML; the trailer's "w" marks
