@@ -38,8 +38,8 @@ namespace Mivoza.Pdf.Portfolios
 
         internal PdfPortfolioItem(PdfCosDictionary dictionary)
         {
-            // Loaded items also get both dates set to now, overwriting any dates stored in the
-            // embedded file.
+            // A date that the loaded item lacks is set to the current time; dates stored in the
+            // embedded file are kept.
             fileNameString = new PdfCosString();
             this.fileSpec = new RegistryTree(dictionary);
             PdfCosDictionary attributesDictionary = dictionary[PdfNames.CI] as PdfCosDictionary;
@@ -48,8 +48,14 @@ namespace Mivoza.Pdf.Portfolios
                 attributes = new PdfPortfolioItemAttributes(attributesDictionary);
             }
             DateTime now = DateTime.Now;
-            CreationDate = now;
-            ModifyDate = now;
+            if (CreationDate == DateTime.MinValue)
+            {
+                CreationDate = now;
+            }
+            if (ModifyDate == DateTime.MinValue)
+            {
+                ModifyDate = now;
+            }
         }
 
         internal PdfPortfolioItem(byte[] data) : this()
