@@ -267,10 +267,11 @@ namespace Mivoza.Pdf.Redaction
 		{
 			// Redaction is done by parsing and rewriting the page content streams.
 			PdfCosArray contents = _page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+			PdfCosStream singleContent = _page.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
 			
-			// If the Contents entry is not an array, no content is rewritten and only the color
-			// fills below are drawn.
-			if (contents != null)
+			// If the Contents entry is a single stream rather than an array, that stream is
+			// rewritten in place.
+			if (contents != null || singleContent != null)
 			{
 				AspectProvider renderContext = new AspectProvider();
 
@@ -289,12 +290,13 @@ namespace Mivoza.Pdf.Redaction
 				// index element 0.
 				do
 				{
-					PdfCosStream contentStream = contents[index] as PdfCosStream;
+					PdfCosStream contentStream = contents != null ? contents[index] as PdfCosStream : singleContent;
 					if(contentStream != null)
 					{
 						// Streams without PrintSymbol are gathered into one buffer and parsed
-						// together when the next stream with PrintSymbol appears.
-						if(!contentStream.PrintSymbol)
+						// together when the next stream with PrintSymbol appears or the last
+						// stream is reached.
+						if(!contentStream.PrintSymbol && contents != null && index < contents.Length - 1)
 						{
 							if(firstMergedIndex == -1)
 							{
@@ -306,11 +308,19 @@ namespace Mivoza.Pdf.Redaction
 						}
 						else
 						{
-							// A stream with PrintSymbol that follows a gathered run flushes the
-							// merged buffer; this stream itself is left unparsed and is then
-							// removed as part of the run.
+							// A stream with PrintSymbol, or the last stream, that follows a gathered
+							// run flushes the merged buffer. The last stream joins the run unless it
+							// has PrintSymbol; a stream with PrintSymbol stays in the array, as the
+							// page graphics still draw into it, and is parsed on its own below.
+							bool joinsRun = false;
 							if(mergedStream.Position > 0)
 							{
+								joinsRun = !contentStream.PrintSymbol;
+								if(joinsRun)
+								{
+									contentStream.DecodedStream.WriteTo(mergedStream);
+									mergedCount++;
+								}
 								mergedStream.Position = 0;
 								renderContext.CheckCondition = new PdfBlockStream();
 								// The parsed result is written to CheckCondition, which is
@@ -319,11 +329,11 @@ namespace Mivoza.Pdf.Redaction
 								renderContext.ParseContent(mergedStream, true, true);
 								renderContext.CheckCondition.Position = 0; 
 
-								contentStream = new PdfCosStream();
+								PdfCosStream mergedContent = new PdfCosStream();
 								// The replacement stream is always marked FlateDecode, so the data
 								// passed through CloneNetwork is taken to be in that encoding.
-								contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
-								contentStream.InternalStream = EmulatorSettings.CloneNetwork(renderContext.CheckCondition); 
+								mergedContent[PdfNames.Filter] = PdfNames.FlateDecode;
+								mergedContent.InternalStream = EmulatorSettings.CloneNetwork(renderContext.CheckCondition); 
 
 								// The range of removed streams starts at firstMergedIndex and
 								// covers mergedCount entries. For example, a run at 2 and 3 with
@@ -334,14 +344,16 @@ namespace Mivoza.Pdf.Redaction
 								}
 								
 								// One stream now takes the place of several, so the array shrinks.
-								// Because index is not adjusted, the entries that moved into the
-								// removed positions are skipped.
-								contents.Insert(firstMergedIndex, contentStream);
+								// index is moved back to the new stream, or to this stream after it,
+								// so that the entries that moved into the removed positions are
+								// still visited.
+								contents.Insert(firstMergedIndex, mergedContent);
+								index = joinsRun ? firstMergedIndex : firstMergedIndex + 1;
 								
 								firstMergedIndex = -1;
 								mergedStream.SetLength(0);
 							}
-							else
+							if(!joinsRun)
 							{
 								renderContext.CheckCondition = new PdfBlockStream();
 								renderContext.ParseContent(contentStream.DecodedStream, true, true);
@@ -357,13 +369,17 @@ namespace Mivoza.Pdf.Redaction
 								else
 								{
 									contentStream.InternalStream = renderContext.CheckCondition;
+									// Page graphics append to this stream, so it is left at its end,
+									// after a line break.
+									contentStream.InternalStream.Position = contentStream.InternalStream.Length;
+									IconProvider.AttachPane(contentStream.InternalStream, "\n");
 								}
 							}
 						}
 					}
 					index++;
 				}
-				while (index < contents.Length);
+				while (contents != null && index < contents.Length);
 			}
 			
 			//Visual feedback
