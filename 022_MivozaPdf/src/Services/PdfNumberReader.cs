@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Services
 
 		public static double ReadFixed (Stream stream, byte[] buffer) {
 			// 16.16 fixed point: 0x00018000 reads as 1.5.
-			return ((float)ReadUInt (stream, buffer) / 65536f);
+			return ((float)ReadInt (stream, buffer) / 65536f);
 		}
 
 		public static ushort ReadUShort (Stream stream, byte[] buffer) {
