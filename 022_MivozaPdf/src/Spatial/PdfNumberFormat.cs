@@ -293,9 +293,8 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				// The setter writes the names /P or /S, not a boolean, so this boolean read may
-				// not reflect the value written.
-				return this.cosNumberFormat.ShowSolution("/O", false);
+				// The setter writes the names /P or /S; an absent /O reads as /S.
+				return this.cosNumberFormat.GenerateStore("/O", "/S") == "/P";
 			}
 
 			set
