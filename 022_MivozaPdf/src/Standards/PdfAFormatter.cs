@@ -67,11 +67,13 @@ namespace Mivoza.Pdf.Standards
 
 		/// <summary>
 		/// The error list is cleared first, so reusing one formatter for a second document does not
-		/// carry over the previous document's errors. The profile flags are not reset here, so a
-		/// profile detected in an earlier run stays set if the next document has none.
+		/// carry over the previous document's errors. The profile flags are reset here as well, so a
+		/// profile detected in an earlier run does not stay set if the next document has none.
 		/// </summary>
 		internal override void UncheckFile(PdfFixedDocument document, bool checkFontEmbedding) {
 			errors.Clear();
+			hasRgbOutputProfile = false;
+			hasCmykOutputProfile = false;
 
 			ValidateDocument(document.CosDictionary, checkFontEmbedding);
 
@@ -248,9 +250,9 @@ namespace Mivoza.Pdf.Standards
 		}
 
 		/// <summary>
-		/// Only the root /Kids array is walked, and a kid that is not a dictionary is skipped. The
-		/// page index still advances for a skipped kid, so reported page numbers match positions in
-		/// /Kids, zero-based. A nested Pages node is itself passed to ValidatePage.
+		/// The /Kids arrays are walked through nested Pages nodes, and a kid that is not a dictionary
+		/// is skipped. The page index still advances for a skipped kid, so reported page numbers
+		/// follow leaf positions in tree order, zero-based.
 		/// </summary>
 		private void ValidatePages(PdfCosDictionary catalog, bool checkFontEmbedding, PdfAFormat format, string standardName) {
 			PdfCosDictionary pages = catalog[PdfNames.Pages] as PdfCosDictionary;
@@ -260,16 +262,26 @@ namespace Mivoza.Pdf.Standards
 				PdfCosArray kids = pages[PdfNames.Kids] as PdfCosArray;
 
 				if (kids != null) {
-					for (int i = 0; i < kids.Length; i++) {
-						PdfCosDictionary page = kids[i] as PdfCosDictionary;
-
-						if (page != null) {
-							ValidatePage(page, pageIndex, checkFontEmbedding, format, standardName);
-						}
-
-						pageIndex++;
-					}
+					ValidatePageTree(kids, ref pageIndex, checkFontEmbedding, format, standardName);
 				}
+			}
+		}
+
+		private void ValidatePageTree(PdfCosArray kids, ref int pageIndex, bool checkFontEmbedding, PdfAFormat format, string standardName) {
+			for (int i = 0; i < kids.Length; i++) {
+				PdfCosDictionary page = kids[i] as PdfCosDictionary;
+				PdfCosArray childKids = (page != null) ? (page[PdfNames.Kids] as PdfCosArray) : null;
+
+				if (childKids != null) {
+					ValidatePageTree(childKids, ref pageIndex, checkFontEmbedding, format, standardName);
+					continue;
+				}
+
+				if (page != null) {
+					ValidatePage(page, pageIndex, checkFontEmbedding, format, standardName);
+				}
+
+				pageIndex++;
 			}
 		}
 
