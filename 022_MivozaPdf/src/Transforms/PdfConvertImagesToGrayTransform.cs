@@ -56,7 +56,10 @@ namespace Mivoza.Pdf.Transforms
                                 PdfCosStream grayImageStream = ConvertImageToGray(image);
                                 // This replaces the entry in the resources dictionary itself, so
                                 // every later draw that uses the same name gets the gray stream.
-                                xObjectDictionary[displayImageOperator.ImageID] = grayImageStream;
+                                if (grayImageStream != null)
+                                {
+                                    xObjectDictionary[displayImageOperator.ImageID] = grayImageStream;
+                                }
                             }
                         }
                     }
@@ -160,6 +163,10 @@ namespace Mivoza.Pdf.Transforms
                     }
                 }
             }
+            else
+            {
+                return null;
+            }
 
             // The stream is rewound so the clone below reads from the first gray sample.
             imageStream.Position = 0;
@@ -224,6 +231,10 @@ namespace Mivoza.Pdf.Transforms
                     byte gray = (byte)(0.21 * workBuffer[0] + 0.72 * workBuffer[1] + 0.07 * workBuffer[2] + 0.5);
                     imageStream.WriteByte(gray);
                 }
+            }
+            else
+            {
+                return null;
             }
 
             imageStream.Position = 0;
