@@ -70,10 +70,12 @@ namespace Mivoza.Pdf.Transforms
             }
             else if (input.Type == PdfContentStreamOperatorType.RestoreGraphicsState)
             {
-                // An unbalanced Q at the base level would empty the stack and make the next color
-                // operator fail on index -1.
-                strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
-                fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
+                // An unbalanced Q at the base level is ignored, so the base entry stays for the
+                // next color operator.
+                if (strokeColorSpaces.Count > 1)
+                    strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
+                if (fillColorSpaces.Count > 1)
+                    fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
             }
             else if (input.Type == PdfContentStreamOperatorType.SetStrokeColorSpace || input.Type == PdfContentStreamOperatorType.SetFillColorSpace)
             {
@@ -105,6 +107,10 @@ namespace Mivoza.Pdf.Transforms
                 else if (colorSpaceName.Value == "/DeviceRGB" || colorSpaceName.Value == "/DeviceCMYK" || colorSpaceName.Value == "/DeviceGray")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceName);
+                }
+                else if (colorSpaceName.Value == "/Pattern")
+                {
+                    colorSpace = new PdfPatternColorSpace(null);
                 }
                 else
                 {
@@ -312,6 +318,11 @@ namespace Mivoza.Pdf.Transforms
                         beginImageData.ImageData = (convertedImage.DecodedStream as PdfBlockStream).RemoveContext();
                         // The dictionary's color space is updated to match the rewritten bytes.
                         beginImageData.ImageDictionary[PdfNames.ColorSpace] = convertedImage[PdfNames.ColorSpace];
+                        // The bytes are decoded, so no filter applies, and the depth follows the
+                        // rewritten data.
+                        beginImageData.ImageDictionary[PdfNames.Filter] = null;
+                        beginImageData.ImageDictionary[PdfNames.DecodeParms] = null;
+                        beginImageData.ImageDictionary[PdfNames.BitsPerComponent] = convertedImage[PdfNames.BitsPerComponent];
                     }
                 }
             }
@@ -394,6 +405,11 @@ namespace Mivoza.Pdf.Transforms
             {
                 // Other images are fully decoded and re-encoded as new 8-bit DeviceCMYK streams.
                 PdfVisualImage visualImage = PdfImageDecoder.GenerateConnection(imageStream, true);
+                // Only 8-bit samples are converted; an image of another depth is kept as it is.
+                if (visualImage.BitsPerComponent != 8)
+                {
+                    return imageStream;
+                }
                 imageStream = CreateCmykImageStream(visualImage, compress);
                 // The new stream does not copy the original dictionary, so the soft mask has to be
                 // put back explicitly.
@@ -422,8 +438,8 @@ namespace Mivoza.Pdf.Transforms
             byte[] pixel = workBuffer;
             PdfBlockStream cmykData = new PdfBlockStream();
             int componentCount = image.ColorSpace.ColorComponentCount;
-            // Only 8-bit samples are converted; for other depths the loop is skipped and the
-            // stream gets no pixel data.
+            // Only 8-bit samples reach this point; ConvertImageToCmyk keeps images of other
+            // depths as they are.
             if (image.BitsPerComponent == 8)
             {
                 double[] components = new double[componentCount];
