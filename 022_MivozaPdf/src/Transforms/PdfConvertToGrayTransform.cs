@@ -101,6 +101,10 @@ namespace Mivoza.Pdf.Transforms
                 {
                     toDispose = PdfColorSpace.CreateFromCosColorSpace(pdfCosName);
                 }
+                else if (pdfCosName.Value == "/Pattern")
+                {
+                    toDispose = new PdfPatternColorSpace(null);
+                }
                 else
                 {
                     PdfCosDictionary resources = this.Context.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -326,6 +330,11 @@ namespace Mivoza.Pdf.Transforms
                             PdfBlockStream block = graySTream.DecodedStream as PdfBlockStream;
                             beginImageDataOperator.ImageData = block.RemoveContext();
                             beginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = graySTream[PdfNames.ColorSpace];
+                            // The bytes are decoded, so no filter applies, and the depth follows
+                            // the rewritten data.
+                            beginImageDataOperator.ImageDictionary[PdfNames.Filter] = null;
+                            beginImageDataOperator.ImageDictionary[PdfNames.DecodeParms] = null;
+                            beginImageDataOperator.ImageDictionary[PdfNames.BitsPerComponent] = graySTream[PdfNames.BitsPerComponent];
                         }
                     }
                 }
@@ -420,8 +429,8 @@ namespace Mivoza.Pdf.Transforms
             int width = image.Width;
             int height = image.Height;
             bool isRgb = image.ColorSpace.Type == PdfColorSpaceType.Rgb;
-            // Only 8-bit samples are converted. For other depths, grayData stays empty while the
-            // dictionary still declares the full width and height.
+            // 8-bit samples are read byte by byte. Other depths are unpacked from rows padded to a
+            // whole byte and written as 8-bit gray as well.
             if (image.BitsPerComponent == 8)
             {
                 double[] cache = new double[colorComponents];
@@ -472,6 +481,51 @@ namespace Mivoza.Pdf.Transforms
                     }
                 }
             }
+            else
+            {
+                int bitsPerComponent = image.BitsPerComponent;
+                double maxValue = (1 << bitsPerComponent) - 1;
+                double[] cache = new double[colorComponents];
+                double r = 0, g = 0, b = 0, grayLevel = 0;
+                byte[] buf = new byte[((width * colorComponents * bitsPerComponent) + 7) / 8];
+
+                for (h = 0; h < height; h++)
+                {
+                    image.ImageStream.Read(buf, 0, buf.Length);
+                    for (w = 0; w < width; w++)
+                    {
+                        for (j = 0; j < colorComponents; j++)
+                        {
+                            cache[j] = ReadSample(buf, (w * colorComponents) + j, bitsPerComponent) / maxValue;
+                        }
+
+                        if (isRgb)
+                        {
+                            grayLevel = 0.21 * cache[0] + 0.72 * cache[1] + 0.07 * cache[2];
+                        }
+                        else
+                        {
+                            image.ColorSpace.IncreaseEmulator(cache, 0, this.convertedColor, 0);
+
+                            if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                            {
+                                grayLevel = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
+                            }
+                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                            {
+                                PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
+                                grayLevel = 0.21 * r + 0.72 * g + 0.07 * b;
+                            }
+                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                            {
+                                grayLevel = this.convertedColor[0];
+                            }
+                        }
+
+                        grayData.WriteByte((byte)((grayLevel * 255) + 0.5));
+                    }
+                }
+            }
 
             // The stream is rewound so that readers, and the compression step, start at the first
             // sample.
@@ -497,6 +551,18 @@ namespace Mivoza.Pdf.Transforms
             }
 
             return gray;
+        }
+
+        private static int ReadSample(byte[] row, int index, int bitsPerComponent)
+        {
+            if (bitsPerComponent == 16)
+            {
+                return (row[index * 2] << 8) | row[(index * 2) + 1];
+            }
+
+            int bitOffset = index * bitsPerComponent;
+            int shift = 8 - (bitOffset % 8) - bitsPerComponent;
+            return (row[bitOffset / 8] >> shift) & ((1 << bitsPerComponent) - 1);
         }
     }
 }
