@@ -77,10 +77,16 @@ namespace Mivoza.Pdf.Transforms
             }
             else if (input.Type == PdfContentStreamOperatorType.RestoreGraphicsState)
             {
-                // An unbalanced Q here would empty the stack, and the next color operator would
-                // then fail on an index of -1.
-                this.strokeColorSpaces.RemoveAt(this.strokeColorSpaces.Count - 1);
-                this.fillColorSpaces.RemoveAt(this.fillColorSpaces.Count - 1);
+                // An unbalanced Q is ignored, so the bottom entry of each stack is never removed.
+                if (this.strokeColorSpaces.Count > 1)
+                {
+                    this.strokeColorSpaces.RemoveAt(this.strokeColorSpaces.Count - 1);
+                }
+
+                if (this.fillColorSpaces.Count > 1)
+                {
+                    this.fillColorSpaces.RemoveAt(this.fillColorSpaces.Count - 1);
+                }
             }
             else if (input.Type == PdfContentStreamOperatorType.SetStrokeColorSpace || input.Type == PdfContentStreamOperatorType.SetFillColorSpace)
             {
@@ -115,6 +121,10 @@ namespace Mivoza.Pdf.Transforms
                 else if (name.Value == "/DeviceRGB" || name.Value == "/DeviceCMYK" || name.Value == "/DeviceGray")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(name);
+                }
+                else if (name.Value == "/Pattern")
+                {
+                    colorSpace = new PdfPatternColorSpace(null);
                 }
                 else
                 {
@@ -316,6 +326,11 @@ namespace Mivoza.Pdf.Transforms
                         PdfCosStream rgb = this.ConvertImageToRgb(imageStream, imageColorSpace, false);
                         op.ImageData = (rgb.DecodedStream as PdfBlockStream).RemoveContext();
                         op.ImageDictionary[PdfNames.ColorSpace] = rgb[PdfNames.ColorSpace];
+                        // The bytes are decoded, so no filter applies, and the depth follows the
+                        // rewritten data.
+                        op.ImageDictionary[PdfNames.Filter] = null;
+                        op.ImageDictionary[PdfNames.DecodeParms] = null;
+                        op.ImageDictionary[PdfNames.BitsPerComponent] = rgb[PdfNames.BitsPerComponent];
                     }
                 }
             }
@@ -404,8 +419,8 @@ namespace Mivoza.Pdf.Transforms
         }
 
         /// <summary>
-        /// Only 8-bit samples are converted; for any other depth the result has correct dimensions
-        /// but empty data.
+        /// Samples of 1, 2, 4, 8 or 16 bits are converted; for any other depth the result has
+        /// correct dimensions but empty data.
         /// </summary>
         private PdfCosStream CreateRgbImage(PdfVisualImage image, bool compress)
         {
@@ -426,6 +441,33 @@ namespace Mivoza.Pdf.Transforms
 
                     image.ColorSpace.ConvertToRgb(c, 0, this.workBuffer, 0);
                     dataStream.Write(this.workBuffer, 0, 3);
+                }
+            }
+            else if (image.BitsPerComponent == 1 || image.BitsPerComponent == 2 || image.BitsPerComponent == 4 || image.BitsPerComponent == 16)
+            {
+                int bits = (int)image.BitsPerComponent;
+                int width = (int)image.Width;
+                // Rows start on a byte boundary, so samples are unpacked one row at a time.
+                byte[] row = new byte[(width * componentCount * bits + 7) / 8];
+                double[] c = new double[componentCount];
+                double maxValue = (1 << bits) - 1;
+
+                while (image.ImageStream.Read(row, 0, row.Length) == row.Length)
+                {
+                    for (int x = 0; x < width; x++)
+                    {
+                        for (int i = 0; i < componentCount; i++)
+                        {
+                            int sample = x * componentCount + i;
+                            int value = bits == 16
+                                ? (row[2 * sample] << 8) | row[2 * sample + 1]
+                                : (row[(sample * bits) >> 3] >> (8 - bits - ((sample * bits) & 7))) & ((1 << bits) - 1);
+                            c[i] = value / maxValue;
+                        }
+
+                        image.ColorSpace.ConvertToRgb(c, 0, this.workBuffer, 0);
+                        dataStream.Write(this.workBuffer, 0, 3);
+                    }
                 }
             }
 
