@@ -77,7 +77,13 @@ namespace Mivoza.Pdf.Transforms
             PdfCosArray array = this.context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (array == null) {
                 array = new PdfCosArray();
-                array.Add(this.Context.ContentStreamContainer);
+                PdfCosStream singleContents = this.context.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+                if (singleContents != null) {
+                    array.Add(singleContents);
+                }
+                else {
+                    array.Add(this.Context.ContentStreamContainer);
+                }
             }
             if (array != null) {
                 ContentTransformParser parser = new ContentTransformParser(this);
@@ -99,9 +105,9 @@ namespace Mivoza.Pdf.Transforms
                 outputStream = EmulatorSettings.CloneNetwork(outputStream);
                 filterName = PdfNames.FlateDecode;
             }
-            // A page, which has a Contents entry, gets a single new stream in place of the old
-            // array. A form or pattern has its own stream data and filter replaced in place.
-            if (this.context.ContentStreamContainer[PdfNames.Contents] != null) {
+            // A page gets a single new stream in place of its old Contents. A form or pattern
+            // has its own stream data and filter replaced in place.
+            if (this.context is PdfPage) {
                 PdfCosStream contentStream = new PdfCosStream();
                 contentStream[PdfNames.Filter] = filterName;
                 contentStream.InternalStream = outputStream;
