@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 3 in the Slovak app, which offers credit and debit notes of an issued invoice (the Czech app a corrective tax document).</summary>
+    /// <summary>Issued invoices in the Slovak app, which offers credit and debit notes of an issued invoice (the Czech app a corrective tax document).</summary>
     [Collection(StartedProgramCollection.Name)]
     public class IssuedInvoiceJobTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Devices
 {
-    /// <summary>Issue 25, job 6: the camera barcode scanner of the item template picker, on a phone without a camera.</summary>
+    /// <summary>The camera barcode scanner of the item template picker, on a phone without a camera.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class CameraScannerTests
     {

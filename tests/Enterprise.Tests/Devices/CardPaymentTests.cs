@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Devices
 {
-    /// <summary>Issue 25, job 4: sale vouchers paid by card through the payment terminal of the hardware settings.</summary>
+    /// <summary>Sale vouchers paid by card through the payment terminal of the hardware settings.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class CardPaymentTests
     {

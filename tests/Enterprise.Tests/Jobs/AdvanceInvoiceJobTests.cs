@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 4: advance invoices, from the main menu of the company opened from the login screen.</summary>
+    /// <summary>Advance invoices, from the main menu of the company opened from the login screen.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class AdvanceInvoiceJobTests
     {

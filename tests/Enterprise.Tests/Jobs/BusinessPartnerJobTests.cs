@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 24, jobs 3 and 4: the address book of the company opened from the login screen.</summary>
+    /// <summary>The address book of the company opened from the login screen.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerJobTests
     {

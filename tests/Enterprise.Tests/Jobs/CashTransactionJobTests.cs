@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 7: cash transactions from the main menu of the company opened from the login screen.</summary>
+    /// <summary>Cash transactions from the main menu of the company opened from the login screen.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class CashTransactionJobTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 24, job 6: document templates (the server's; the program shows them and does not edit them).</summary>
+    /// <summary>Document templates (the server's; the program shows them and does not edit them).</summary>
     [Collection(StartedProgramCollection.Name)]
     public class DocumentTemplateJobTests
     {

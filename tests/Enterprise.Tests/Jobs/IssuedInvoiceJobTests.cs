@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, jobs 1–3: issued invoices, their payments and the documents made from them.</summary>
+    /// <summary>Issued invoices, their payments and the documents made from them.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class IssuedInvoiceJobTests
     {

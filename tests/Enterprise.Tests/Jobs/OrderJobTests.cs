@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 24, jobs 1 and 2: issued offers, received orders and issue slips, and the transfers between them.</summary>
+    /// <summary>Issued offers, received orders and issue slips, and the transfers between them.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class OrderJobTests
     {

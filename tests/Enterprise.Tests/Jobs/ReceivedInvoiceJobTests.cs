@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 5: received invoices, from the main menu of the company opened from the login screen.</summary>
+    /// <summary>Received invoices, from the main menu of the company opened from the login screen.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class ReceivedInvoiceJobTests
     {

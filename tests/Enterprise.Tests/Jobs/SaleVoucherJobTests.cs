@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 6: sale vouchers from the main menu of the company opened from the login screen.</summary>
+    /// <summary>Sale vouchers from the main menu of the company opened from the login screen.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class SaleVoucherJobTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 24, job 5: stock items (the main menu's item templates).</summary>
+    /// <summary>Stock items (the main menu's item templates).</summary>
     [Collection(StartedProgramCollection.Name)]
     public class StockItemJobTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Jobs
 {
-    /// <summary>Issue 23, job 8: the program's synchronization with the server, from the main menu.</summary>
+    /// <summary>The program's synchronization with the server, from the main menu.</summary>
     [Collection(StartedProgramCollection.Name)]
     public class SynchronizationJobTests
     {
