@@ -25,7 +25,7 @@ using Pohoda.Core.Services.Isdoc.Generators;
 using Velsara.Common.Constants.Enums;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaD
+namespace Enterprise.Tests.Core.Services
 {
     [Collection(StartedProgramCollection.Name)]
     public class DocumentServicesTests

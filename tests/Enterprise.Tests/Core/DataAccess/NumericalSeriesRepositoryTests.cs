@@ -11,7 +11,7 @@ using SQLite;
 using Velsara.Common.Constants.Enums;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     [Collection(MvxContainerCollection.Name)]
     public class NumericalSeriesRepositoryTests : IDisposable

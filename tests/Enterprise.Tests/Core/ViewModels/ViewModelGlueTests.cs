@@ -4,7 +4,7 @@ using Pohoda.Core.Converters;
 using Pohoda.Core.DataModels.Enums;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     public class ViewModelGlueTests
     {

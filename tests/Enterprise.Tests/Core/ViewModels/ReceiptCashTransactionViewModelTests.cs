@@ -10,7 +10,7 @@ using Pohoda.Core.ViewModels.Messaging;
 using Velsara.Common.Constants.Enums;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     [Collection(StartedProgramCollection.Name)]
     public class ReceiptCashTransactionViewModelTests : IDisposable

@@ -1,6 +1,6 @@
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     /// <summary>
     /// Tests that fill the one process-wide MvvmCross container run one after another.

@@ -15,7 +15,7 @@ using Pohoda.Droid.Providers;
 using Velsara.Common.Migration;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaA
+namespace Enterprise.Tests.Core.Foundation
 {
     [Collection(StartedProgramCollection.Name)]
     public class PersistenceSchemaTests

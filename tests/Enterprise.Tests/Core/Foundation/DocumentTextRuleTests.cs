@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using Pohoda.Core.DataModels.Documents;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaA
+namespace Enterprise.Tests.Core.Foundation
 {
     public class DocumentTextRuleTests
     {

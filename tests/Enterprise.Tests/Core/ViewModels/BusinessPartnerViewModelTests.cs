@@ -8,7 +8,7 @@ using Pohoda.Core.ViewModels.BusinessPartners;
 using Pohoda.Core.ViewModels.Messaging;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerViewModelTests : IDisposable

@@ -4,7 +4,7 @@ using Pohoda.Core.ViewModels.DocumentAddresses;
 using Pohoda.Core.ViewModels.Messaging;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     [Collection(StartedProgramCollection.Name)]
     public class DocumentAddressViewModelTests

@@ -13,7 +13,7 @@ using ServiceStack;
 using Enterprise.Tests.Core;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     [Collection(StartedProgramCollection.Name)]
     public class ApiClientTests : IDisposable

@@ -15,7 +15,7 @@ using Pohoda.Core.Services;
 using Velsara.Common.Constants.Enums;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaA
+namespace Enterprise.Tests.Core.Foundation
 {
     [Collection(StartedProgramCollection.Name)]
     public class IssuedInvoiceFactoryTests

@@ -11,7 +11,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.Services;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaD
+namespace Enterprise.Tests.Core.Services
 {
     [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerAresTests

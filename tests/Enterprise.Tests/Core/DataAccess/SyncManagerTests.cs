@@ -15,7 +15,7 @@ using Pohoda.Core.Services.Settings;
 using Enterprise.Tests.Core;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     /// <summary>
     /// The synchronization of a company the user opens beside the test company, from its first

@@ -7,7 +7,7 @@ using Pohoda.Core.DataFactory;
 using Pohoda.Core.DataModels;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaA
+namespace Enterprise.Tests.Core.Foundation
 {
     [Collection(StartedProgramCollection.Name)]
     public class BusinessPartnerValidationTests

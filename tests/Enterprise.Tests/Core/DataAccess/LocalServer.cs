@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Pohoda.Core.Api.Core.Clients;
 using Pohoda.Core.Services.Settings;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     /// <summary>
     /// Plays the company data server on this machine: every request is recorded and answered by

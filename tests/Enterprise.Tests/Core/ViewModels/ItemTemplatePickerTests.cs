@@ -7,7 +7,7 @@ using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.ViewModels.ItemTemplates;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     [Collection(StartedProgramCollection.Name)]
     public class ItemTemplatePickerTests : IDisposable

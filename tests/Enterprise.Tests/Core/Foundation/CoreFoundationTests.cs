@@ -10,7 +10,7 @@ using Velsara.Common.Extensions;
 using Xunit;
 using DocumentTypeEnum = Velsara.Common.Constants.Enums.DocumentTypeEnum;
 
-namespace Enterprise.Tests.PohodaCore.AreaA
+namespace Enterprise.Tests.Core.Foundation
 {
     public class CoreFoundationTests
     {

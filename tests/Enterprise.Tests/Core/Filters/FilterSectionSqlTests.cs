@@ -26,7 +26,7 @@ using Pohoda.Core.Services.Sql;
 using Velsara.Common.Extensions;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaC
+namespace Enterprise.Tests.Core.Filters
 {
     [Collection(StartedProgramCollection.Name)]
     public class FilterSectionSqlTests

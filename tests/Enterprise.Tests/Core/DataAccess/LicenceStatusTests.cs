@@ -15,7 +15,7 @@ using ServiceStack;
 using Enterprise.Tests.Core;
 using Xunit;
 
-namespace Enterprise.Tests.PohodaCore.AreaB
+namespace Enterprise.Tests.Core.DataAccess
 {
     [Collection(MvxContainerCollection.Name)]
     public class LicenceStatusTests : IDisposable

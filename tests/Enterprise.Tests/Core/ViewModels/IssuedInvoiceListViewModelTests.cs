@@ -9,7 +9,7 @@ using Pohoda.Droid.Views;
 using Pohoda.Core.ViewModels.Messaging;
 using Xunit;
 
-namespace Enterprise.Tests.Core.AreaE
+namespace Enterprise.Tests.Core.ViewModels
 {
     [Collection(StartedProgramCollection.Name)]
     public class IssuedInvoiceListViewModelTests : IDisposable
