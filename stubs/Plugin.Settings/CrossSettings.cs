@@ -1,4 +1,4 @@
-// Stand-in for Xam.Plugin.Settings' CrossSettings (not served): the shared settings store.
+// Stand-in for Xam.Plugins.Settings' CrossSettings (not served): the shared settings store.
 using System;
 using Plugin.Settings.Abstractions;
 

@@ -1,4 +1,4 @@
-// Stand-in for Xam.Plugin.Settings' platform implementation (not served): each settings file is a
+// Stand-in for Xam.Plugins.Settings' platform implementation (not served): each settings file is a
 // JSON object of strings in the "shared_prefs" folder under the app's data folder (the user's
 // documents folder, where the app keeps its other files), written on every change.
 using System;

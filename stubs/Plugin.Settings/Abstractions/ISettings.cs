@@ -1,4 +1,4 @@
-// Stand-in for Xam.Plugin.Settings' ISettings (not served): a key/value store, optionally split into
+// Stand-in for Xam.Plugins.Settings' ISettings (not served): a key/value store, optionally split into
 // named files (null names the default file).
 namespace Plugin.Settings.Abstractions
 {
