@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Velsara.CertValidator.Util
 {
-    public static class Ext
+    public static class CommonExtensions
     {
         public static string JoinStringsWith(this IEnumerable<string> strings, string separator) => string.Join(separator, strings);
 
