@@ -4,7 +4,7 @@ namespace Velsara.QrCode.DataModels
     /// Codes are plain strings, so callers compare by value; renaming a string breaks existing
     /// matches.
     /// </summary>
-    public static class QrCodevalidationErrorConst
+    public static class QrCodeValidationErrorConst
     {
         public const string ErrorInvalidStructure = "ERROR_INVALID_STRUCTURE";
 
