@@ -14,7 +14,7 @@ namespace Velsara.Terminals.Clients.Network
     /// Opens a fresh TcpClient per job, so Connect and the stream methods must run inside
     /// ProcessClientJob, where the client field is set.
     /// </summary>
-    internal class BProtocolTcpTerminalClient : TcpOrUpdTerminalClientBase<IBProtocolRequest, BProtocolTerminalResponse, BProtocolResponseContainer>
+    internal class BProtocolTcpTerminalClient : TcpOrUdpTerminalClientBase<IBProtocolRequest, BProtocolTerminalResponse, BProtocolResponseContainer>
     {
         private TcpClient client;
         private NetworkStream networkStream;

@@ -15,7 +15,7 @@ namespace Velsara.Terminals.Clients.Network
     /// The UdpClient is bound to the local port that equals the terminal's Port, so the same port
     /// is used on both ends.
     /// </summary>
-    internal class BProtocolUdpTerminalClient : TcpOrUpdTerminalClientBase<IBProtocolRequest, BProtocolTerminalResponse, BProtocolResponseContainer>
+    internal class BProtocolUdpTerminalClient : TcpOrUdpTerminalClientBase<IBProtocolRequest, BProtocolTerminalResponse, BProtocolResponseContainer>
     {
         private UdpClient client;
         private const int DefaultSendRequestTimeout = 5000;

@@ -16,7 +16,7 @@ namespace Velsara.Terminals.Clients.Network
     /// Frames use ACK/NAK/ENQ/EOT control bytes with a sequence number; only the custom send and
     /// ReceiveAndVerifyResponse paths are supported, and the generic overloads throw.
     /// </summary>
-    internal class EcrTcpTerminalClient : TcpOrUpdTerminalClientBase<IEcrTerminalRequest, EcrTerminalResponseBase, EcrResponseContainer>
+    internal class EcrTcpTerminalClient : TcpOrUdpTerminalClientBase<IEcrTerminalRequest, EcrTerminalResponseBase, EcrResponseContainer>
     {
         private TcpClient client;
         private NetworkStream networkStream;
