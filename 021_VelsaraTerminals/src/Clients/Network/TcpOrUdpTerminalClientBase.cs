@@ -8,7 +8,7 @@ namespace Velsara.Terminals.Clients.Network
     /// Base for clients with an explicit connect, send, receive and close cycle; each subclass
     /// supplies the transport.
     /// </summary>
-    internal abstract class TcpOrUdpTerminalClientBase<TTerminalRequest, TTerminalResponse, TResponseContainer> : TerminalClientBase<TTerminalRequest, TTerminalResponse, TResponseContainer>, ITcpOrUpdTerminalClient<TTerminalRequest, TTerminalResponse, TResponseContainer>
+    internal abstract class TcpOrUdpTerminalClientBase<TTerminalRequest, TTerminalResponse, TResponseContainer> : TerminalClientBase<TTerminalRequest, TTerminalResponse, TResponseContainer>, ITcpOrUdpTerminalClient<TTerminalRequest, TTerminalResponse, TResponseContainer>
                 where TTerminalRequest : IRequest
                 where TTerminalResponse : ITerminalResponse
                 where TResponseContainer : IResponseContainer<TTerminalResponse>

@@ -27,7 +27,7 @@ namespace Velsara.Terminals.Clients.Network
     /// Contract for clients that manage a connection themselves; the overloads without a timeout
     /// leave the wait to the implementation.
     /// </summary>
-    internal interface ITcpOrUpdTerminalClient<in TTerminalRequest, TTerminalResponse, TResponseContainer> where
+    internal interface ITcpOrUdpTerminalClient<in TTerminalRequest, TTerminalResponse, TResponseContainer> where
                 TTerminalRequest : IRequest
                 where TTerminalResponse : ITerminalResponse
                 where TResponseContainer : IResponseContainer<TTerminalResponse>
