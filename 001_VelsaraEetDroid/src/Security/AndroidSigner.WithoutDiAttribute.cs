@@ -45,8 +45,8 @@ namespace Velsara.Eet.Droid.Security
         /// </summary>
         public bool VerifySignature(string certificate, byte[] data, byte[] signature)
         {
-            var cert = CertificateFactory.GetInstance("X.509");
-            var toto = cert.GenerateCertificate(new MemoryStream(Convert.FromBase64String(certificate)));
+            var factory = CertificateFactory.GetInstance("X.509");
+            var toto = factory.GenerateCertificate(new MemoryStream(Convert.FromBase64String(certificate)));
             using (var signatureInstance = Signature.GetInstance("SHA256WithRSA"))
             {
                 signatureInstance.InitVerify(toto);
