@@ -46,10 +46,10 @@ namespace Velsara.Eet.Droid.Security
         public bool VerifySignature(string certificate, byte[] data, byte[] signature)
         {
             var factory = CertificateFactory.GetInstance("X.509");
-            var toto = factory.GenerateCertificate(new MemoryStream(Convert.FromBase64String(certificate)));
+            var signerCertificate = factory.GenerateCertificate(new MemoryStream(Convert.FromBase64String(certificate)));
             using (var signatureInstance = Signature.GetInstance("SHA256WithRSA"))
             {
-                signatureInstance.InitVerify(toto);
+                signatureInstance.InitVerify(signerCertificate);
                 signatureInstance.Update(data);
                 return signatureInstance.Verify(signature);
             }
