@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Redaction
 			// rewritten in place.
 			if (contents != null || singleContent != null)
 			{
-				AspectProvider renderContext = new AspectProvider();
+				ContentRedactionRewriter renderContext = new ContentRedactionRewriter();
 
 				NodeEventArgs renderConfig = new NodeEventArgs(_page.ContentStreamContainer);
 				renderConfig.AllocateConfig.AddRange(redactionAreas);

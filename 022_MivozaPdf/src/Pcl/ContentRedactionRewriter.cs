@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
     /// Rewrites a content stream operator by operator into CheckCondition, copying untouched
     /// operators verbatim and re-emitting text, images and forms with covered content removed.
     /// </summary>
-    internal class AspectProvider : TextFileEditor
+    internal class ContentRedactionRewriter : TextFileEditor
     {
         Byte[] copyBuffer;
         PdfBlockStream outputStream;
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         List<PdfCosStream> formStack;
         Double[] showOperands;
 
-        internal AspectProvider()
+        internal ContentRedactionRewriter()
         {
             outputStream = new PdfBlockStream();
             // Copy buffer size only bounds each read; operators longer than this are copied in
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
             formStack = new List<PdfCosStream>();
         }
 
-        internal AspectProvider(PdfGraphicsState state)
+        internal ContentRedactionRewriter(PdfGraphicsState state)
             : base(state)
         {
             outputStream = new PdfBlockStream();
@@ -716,7 +716,7 @@ namespace Mivoza.Pdf.Pcl
                 state.CTM.Multiply(formMatrix);
             }
 
-            AspectProvider provider = new AspectProvider(state);
+            ContentRedactionRewriter provider = new ContentRedactionRewriter(state);
             // The child gets its own copy of the path, so sibling forms do not see each other.
             provider.formStack.AddRange(formStack);
             provider.formStack.Add(form);
