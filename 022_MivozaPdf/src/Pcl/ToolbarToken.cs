@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
 
     internal class ToolbarToken
     {
-        private AddinResolver optionsMap;
+        private LzwDecoderState optionsMap;
         private BitStreamReader currentWrapper; 
         
         private int namesMap;
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (this.optionsMap == null)
             {
-                this.optionsMap = new AddinResolver();
+                this.optionsMap = new LzwDecoderState();
             }
 
             this.optionsMap.PublishSymbol = false;

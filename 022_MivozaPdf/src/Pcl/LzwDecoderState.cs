@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
     /// State of the LZW decoder (ToolbarToken): the string table, the current code width and
     /// codes, and the buffer of the string being written out.
     /// </summary>
-    internal class AddinResolver
+    internal class LzwDecoderState
     {
         /// <summary>
         /// One string of the table: its prefix code (-1 for none), first and last bytes and
