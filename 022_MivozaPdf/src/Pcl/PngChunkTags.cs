@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// PNG chunk tags
     /// </summary>
-    internal class LineSite
+    internal class PngChunkTags
     {
         internal const int optionsMap = 1229472850; // 'IHDR'
 
