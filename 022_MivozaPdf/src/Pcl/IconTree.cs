@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
             if (firstMarker == 73 && secondMarker == 73)
                 reader = new MenuInfo(stream);
             else if (firstMarker == 77 && secondMarker == 77)
-                reader = new BuilderInfo(stream);
+                reader = new BigEndianStreamReader(stream);
             else
                 throw new TiffDecodeException("Invalid TIFF marker, unknown byte order");
 

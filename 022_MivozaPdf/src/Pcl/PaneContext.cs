@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosNumber colorsNumber = new PdfCosNumber(3);
             imageDictionary[PdfNames.Colors] = colorsNumber;
 
-            BuilderInfo chunkReader = new BuilderInfo(input);
+            BigEndianStreamReader chunkReader = new BigEndianStreamReader(input);
 
             int read = chunkHeader.Length;
             int readRemaining = 0;

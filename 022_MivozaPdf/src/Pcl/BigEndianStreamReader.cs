@@ -5,10 +5,10 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Reads big-endian integers. For example, bytes 01 02 give 258.
 	/// </summary>
-	internal class BuilderInfo : NodeStream
+	internal class BigEndianStreamReader : NodeStream
 	{
 		private byte[] buffer;
-		internal BuilderInfo(Stream stream) : base(stream)
+		internal BigEndianStreamReader(Stream stream) : base(stream)
 		{
 			this.buffer = new byte[8];
 		}
