@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/CCITTFaxDecode":
                     case "/CCF":
-                        FunctionStack faxDecoder = new FunctionStack(decodeParams[i] as PdfCosDictionary);
+                        CcittFaxDecoder faxDecoder = new CcittFaxDecoder(decodeParams[i] as PdfCosDictionary);
                         faxDecoder.OrderView(currentStream, otherStream);
                         break;
                     case "/JBIG2Decode":

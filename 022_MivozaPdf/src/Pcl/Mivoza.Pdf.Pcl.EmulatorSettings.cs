@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else if (filter == "/CCITTFaxDecode" || filter == "/CCF")
 					{
-						var image = new FunctionStack(decodeParameters[c] as PdfCosDictionary);
+						var image = new CcittFaxDecoder(decodeParameters[c] as PdfCosDictionary);
 
 						image.OrderView(input, output);
 

@@ -675,7 +675,7 @@ namespace Mivoza.Pdf.Pcl
 									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[AssistantHelper.nextNames].FindVector);
 								}
 
-								FunctionStack decoder = new FunctionStack(filterParameters);
+								CcittFaxDecoder decoder = new CcittFaxDecoder(filterParameters);
 								for (int i = 0; i < m_StripsData.Count; i++)
 								{
 									PdfBlockStream stripStream = new PdfBlockStream();

@@ -10,11 +10,11 @@ namespace Mivoza.Pdf.Pcl
     /// CCITT fax (Group 3 / Group 4) decoding of image data. Not available in this build: decoding
     /// fails with NotSupportedException.
     /// </summary>
-    internal class FunctionStack
+    internal class CcittFaxDecoder
     {
         private readonly PdfCosDictionary parameters;
 
-        internal FunctionStack(PdfCosDictionary parameters)
+        internal CcittFaxDecoder(PdfCosDictionary parameters)
         {
             this.parameters = parameters;
         }
