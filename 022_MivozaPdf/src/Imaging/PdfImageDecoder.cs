@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/JBIG2Decode":
                     case "/JBIG2":
-                        BuilderProvider jbigDecoder = new BuilderProvider(decodeParams[i] as PdfCosDictionary);
+                        Jbig2Decoder jbigDecoder = new Jbig2Decoder(decodeParams[i] as PdfCosDictionary);
                         jbigDecoder.PrintDevice(currentStream, otherStream);
                         break;
                     case "/DCTDecode":

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						try
 						{
-							var jbig = new BuilderProvider(decodeParameters[c] as PdfCosDictionary);
+							var jbig = new Jbig2Decoder(decodeParameters[c] as PdfCosDictionary);
 							jbig.PrintDevice(input, output);
 						}
 						catch

@@ -10,11 +10,11 @@ namespace Mivoza.Pdf.Pcl
     /// JBIG2 decoding of image data. Not available in this build: decoding fails with
     /// NotSupportedException, which the filter chain turns into empty image data.
     /// </summary>
-    internal class BuilderProvider
+    internal class Jbig2Decoder
     {
         private readonly PdfCosDictionary parameters;
 
-        internal BuilderProvider(PdfCosDictionary parameters)
+        internal Jbig2Decoder(PdfCosDictionary parameters)
         {
             this.parameters = parameters;
         }
