@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.Pcl
     /// Reed-Solomon style helper. It builds GF(fieldSize) log and antilog tables from the primitive
     /// polynomial, then returns the remainder of the data divided by the generator polynomial.
     /// </summary>
-    internal class CommandScope
+    internal class ReedSolomonEncoder
     {
-        protected CommandScope()
+        protected ReedSolomonEncoder()
         {
         }
 
