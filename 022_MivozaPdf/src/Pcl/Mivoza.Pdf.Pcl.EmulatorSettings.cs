@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			var bufferLen = 4096;
 			var buf = new byte[bufferLen];
-			var predictor = new CommandStack(outputStream, mode, SelectionDictionary.rootOptions);
+			var predictor = new FlateCodec(outputStream, mode, SelectionDictionary.rootOptions);
 
 			try
 			{
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
 			var diff = 0;
 
 			var buf = new byte[bufferLen];
-			var predictor = new CommandStack(outputStream, AssistantLayout.currentWrapper, SelectionDictionary.rootOptions);
+			var predictor = new FlateCodec(outputStream, AssistantLayout.currentWrapper, SelectionDictionary.rootOptions);
 
 			var bytesRead = inputStream.Read(buf, 0, bufferLen);
 

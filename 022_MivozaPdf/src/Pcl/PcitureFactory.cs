@@ -8,12 +8,12 @@ namespace Mivoza.Pdf.Pcl
   {
     private byte[] buffer = new byte[16384];
     private Stream stream;
-    private CommandStack deflater;
+    private FlateCodec deflater;
 
     internal PcitureFactory(Stream inputStream)
     {
       this.stream = inputStream;
-      this.deflater = new CommandStack(inputStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
+      this.deflater = new FlateCodec(inputStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
     }
 
     internal void AttachPane(Stream inputStream)

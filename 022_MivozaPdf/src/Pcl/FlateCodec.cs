@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     /// data given to ToggleDirectory, AssistantLayout.currentWrapper decompresses it.
     /// SplitAssistant finishes the data and ReducePage flushes the output.
     /// </summary>
-    internal class CommandStack
+    internal class FlateCodec
     {
         private readonly Stream output;
 
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 
         private MemoryStream compressed;
 
-        internal CommandStack(Stream output, AssistantLayout mode, SelectionDictionary level)
+        internal FlateCodec(Stream output, AssistantLayout mode, SelectionDictionary level)
         {
             this.output = output;
             this.mode = mode;
