@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Implicit values: optionsMap is 0 and currentWrapper is 1.
 	/// </summary>
-	internal enum AssistantLayout : int
+	internal enum FlateCodecMode : int
 	{
 		optionsMap,
 		currentWrapper,

@@ -4,25 +4,25 @@ using System.IO.Compression;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Flate (zlib) codec writing into an output stream: AssistantLayout.optionsMap compresses the
-    /// data given to ToggleDirectory, AssistantLayout.currentWrapper decompresses it.
+    /// Flate (zlib) codec writing into an output stream: FlateCodecMode.optionsMap compresses the
+    /// data given to ToggleDirectory, FlateCodecMode.currentWrapper decompresses it.
     /// SplitAssistant finishes the data and ReducePage flushes the output.
     /// </summary>
     internal class FlateCodec
     {
         private readonly Stream output;
 
-        private readonly AssistantLayout mode;
+        private readonly FlateCodecMode mode;
 
         private ZLibStream compressor;
 
         private MemoryStream compressed;
 
-        internal FlateCodec(Stream output, AssistantLayout mode, SelectionDictionary level)
+        internal FlateCodec(Stream output, FlateCodecMode mode, SelectionDictionary level)
         {
             this.output = output;
             this.mode = mode;
-            if (mode == AssistantLayout.optionsMap)
+            if (mode == FlateCodecMode.optionsMap)
             {
                 compressor = new ZLibStream(output, CompressionLevel.Optimal, true);
             }

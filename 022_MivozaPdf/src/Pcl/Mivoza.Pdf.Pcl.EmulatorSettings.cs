@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		private static void SplitProject(Stream inputStream, PdfBlockStream outputStream, AssistantLayout mode)
+		private static void SplitProject(Stream inputStream, PdfBlockStream outputStream, FlateCodecMode mode)
 		{
 			var bufferLen = 4096;
 			var buf = new byte[bufferLen];
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
 			var diff = 0;
 
 			var buf = new byte[bufferLen];
-			var predictor = new FlateCodec(outputStream, AssistantLayout.currentWrapper, SelectionDictionary.rootOptions);
+			var predictor = new FlateCodec(outputStream, FlateCodecMode.currentWrapper, SelectionDictionary.rootOptions);
 
 			var bytesRead = inputStream.Read(buf, 0, bufferLen);
 
@@ -435,14 +435,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			var resultStream = new PdfBlockStream();
 
-			SplitProject(inputStream, resultStream, AssistantLayout.currentWrapper);
+			SplitProject(inputStream, resultStream, FlateCodecMode.currentWrapper);
 
 			return resultStream;
 		}
 
 		internal static void FindVector(Stream inputStream, PdfBlockStream outputStream)
 		{
-			SplitProject(inputStream, outputStream, AssistantLayout.currentWrapper);
+			SplitProject(inputStream, outputStream, FlateCodecMode.currentWrapper);
 		}
 
 		internal static PdfBlockStream CloneNetwork(Stream inputStream)
@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Pcl
 
 			var resultStream = new PdfBlockStream();
 
-			SplitProject(inputStream, resultStream, AssistantLayout.optionsMap);
+			SplitProject(inputStream, resultStream, FlateCodecMode.optionsMap);
 
 			return resultStream;
 		}
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			inputStream.Position = 0;
 
-			SplitProject(inputStream, outputStream, AssistantLayout.optionsMap);
+			SplitProject(inputStream, outputStream, FlateCodecMode.optionsMap);
 		}
 
 		internal static void CloneDialog(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     internal PcitureFactory(Stream inputStream)
     {
       this.stream = inputStream;
-      this.deflater = new FlateCodec(inputStream, AssistantLayout.optionsMap, SelectionDictionary.rootOptions);
+      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, SelectionDictionary.rootOptions);
     }
 
     internal void AttachPane(Stream inputStream)
