@@ -1470,7 +1470,7 @@ namespace Mivoza.Pdf.Core
 				{
 					PdfCosStream objectStream = new PdfCosStream();
 
-					byte[] encodedString = ControlInfo.IncreaseEmulator.CloneDialog(sb.ToString());
+					byte[] encodedString = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(sb.ToString());
 
 					PdfBlockStream blockStream = new PdfBlockStream();
 					PcitureFactory ns = new PcitureFactory(blockStream);

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
                 hex.Append(((int)c).ToString("X4", CultureInfo.InvariantCulture));
             }
             hex.Append('>');
-            return ControlInfo.IncreaseEmulator.CloneDialog(hex.ToString());
+            return PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
         }
 
         /// <summary>

@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
             // never set it again.
             isSubset = true;
             enableTextCopy = true;
-            encoding = ControlInfo.IncreaseEmulator;
+            encoding = PdfWinAnsiEncoding.IncreaseEmulator;
             
             // Called before the name and dictionary are read from the font file, in the same order
             // as in RegisterNetwork.
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Graphics
             if (CloseQueue) 
             {
                 text = GeneratePartition(text);
-                data = ControlInfo.IncreaseEmulator.CloneDialog(text);
+                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
             }
             else if (fontFile != null)
             {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = ControlInfo.IncreaseEmulator.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
             }
 
             return data;
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             hex.Append(">");
-            data = ControlInfo.IncreaseEmulator.CloneDialog(hex.ToString());
+            data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
 
             return data;
         }
@@ -610,7 +610,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = ControlInfo.IncreaseEmulator.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
             }
 
             return data;

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Graphics
             // This must run before LoadFontMetrics, which reads the descriptor back from
             // ConnectDrive.
             ConnectDrive = CreateFontDictionary(xfont, embed ? fontStream : null);
-            encoding = Pcl.ControlInfo.IncreaseEmulator;
+            encoding = Pcl.PdfWinAnsiEncoding.IncreaseEmulator;
             LoadFontMetrics();
         }
 

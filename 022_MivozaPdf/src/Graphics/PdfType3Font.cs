@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] AllocateContext(string text)
         {
             text = "(" + GeneratePartition(text) + ")";
-            return Pcl.ControlInfo.IncreaseEmulator.CloneDialog(text);
+            return Pcl.PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
         }
 
         internal override double UnregisterBuilder(char character)

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return result;
             }
-            ControlInfo encoding = ControlInfo.IncreaseEmulator;
+            PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.IncreaseEmulator;
             for (int code = 32; code < 256; code++)
             {
                 char[] chars = encoding.CloneNetwork(code);

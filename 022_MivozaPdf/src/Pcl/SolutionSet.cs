@@ -143,7 +143,7 @@ pdfCosArray.Add(pdfCosDictionary);
 continue;
 case MethodToken.outputHeader:
 // Name tokens come back without their leading slash, so it is added before the name table lookup.
-pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
+pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
 continue;
 case MethodToken.currentWrapper:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol)));
@@ -230,7 +230,7 @@ if (methodToken != MethodToken.outputHeader)
 {
 return null;
 }
-key = ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol);
+key = PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -253,7 +253,7 @@ return null;
 }
 break;
 case MethodToken.outputHeader:
-item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case MethodToken.currentWrapper:
 item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
@@ -359,7 +359,7 @@ container.OriginalObjectNumber = objectNumber;
 pdfCosObject = container;
 break;
 case MethodToken.outputHeader:
-pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case MethodToken.optionsMap:
 case MethodToken.currentWrapper:
@@ -429,7 +429,7 @@ if (obj == null)
 return null;
 break;
 case MethodToken.outputHeader:
-obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + ControlInfo.IncreaseEmulator.FormatFile(buffer, 0, symbol));
+obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case MethodToken.currentWrapper:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));

@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else
             {
-                ControlInfo encoding = ControlInfo.IncreaseEmulator;
+                PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.IncreaseEmulator;
                 double[] widths = new double[224];
                 for (int code = 32; code < 256; code++)
                 {

@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 case "/PdfDocEncoding":
                     return new Mivoza.Pdf.Pcl.PaneConverter();
                 default:
-                    return new Mivoza.Pdf.Pcl.ControlInfo();
+                    return new Mivoza.Pdf.Pcl.PdfWinAnsiEncoding();
             }
         }
 

@@ -1,4 +1,4 @@
-using static Mivoza.Pdf.Pcl.ControlInfo;
+using static Mivoza.Pdf.Pcl.PdfWinAnsiEncoding;
 using System.IO;
 using sysdiag = System.Diagnostics;
 using System.ComponentModel;

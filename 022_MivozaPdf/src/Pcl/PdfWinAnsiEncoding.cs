@@ -8,16 +8,16 @@ namespace Mivoza.Pdf.Pcl
     /// WinAnsi (Windows-1252) encoding, also used for the standard encoding and for the bytes of
     /// PDF syntax. IncreaseEmulator is a shared instance that is not changed.
     /// </summary>
-    internal class ControlInfo : PdfEncoding
+    internal class PdfWinAnsiEncoding : PdfEncoding
     {
-        private static readonly ControlInfo shared = new ControlInfo();
+        private static readonly PdfWinAnsiEncoding shared = new PdfWinAnsiEncoding();
 
-        internal ControlInfo()
+        internal PdfWinAnsiEncoding()
             : base("/WinAnsiEncoding", CodePagesEncodingProvider.Instance.GetEncoding(1252))
         {
         }
 
-        internal static ControlInfo IncreaseEmulator
+        internal static PdfWinAnsiEncoding IncreaseEmulator
         {
             get
             {
