@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Graphics
             ConnectDrive = fontDictionary;
             PdfCosArray descendants = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
             descendant = descendants != null && descendants.Length > 0 ? descendants[0] as PdfCosDictionary : new PdfCosDictionary();
-            encoding = new DiskProvider();
+            encoding = new PdfIdentityEncoding();
             PdfCosDictionary descriptor = descendant[PdfNames.FontDescriptor] as PdfCosDictionary ?? new PdfCosDictionary();
             PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray ?? new PdfCosArray(0, 0, 1000, 1000);
             fontMetrics = new PdfFontMetrics(TemplateCollection.UncheckFile(descriptor.GenerateStore("/FontName", "/").Substring(1)),

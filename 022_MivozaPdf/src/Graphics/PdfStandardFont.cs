@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Graphics
         // SolutionFactory tables and the resolver.
         currentName = new PartitionResolver(this.rootOptions, Size);
         connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
-        encoding = new DiskProvider();
+        encoding = new PdfIdentityEncoding();
       }
 
       // Metrics are rebuilt on every dictionary rebuild so that widths, baseline and the

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Pcl {
 					glyphs.Add(g);
 				}
 			}
-			else if (this._encoding is TreeNodeLayout || this._encoding is DiskProvider) {
+			else if (this._encoding is TreeNodeLayout || this._encoding is PdfIdentityEncoding) {
 				//CMap type 2
 				for (int i = 0; i < text.Length / 2; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Pcl {
 						encodingNames.Value == "/UniKS-UCS2-H" || encodingNames.Value == "/UniKS-UCS2-V" ||
 						encodingNames.Value == "/UniKS-UTF16-H" || encodingNames.Value == "/UniKS-UTF16-V" ||
 						encodingNames.Value == "/Identity-H" || encodingNames.Value == "/Identity-V") {
-				this._encoding = DiskProvider.IncreaseEmulator;
+				this._encoding = PdfIdentityEncoding.IncreaseEmulator;
 			}
 		}
 

@@ -456,9 +456,9 @@ internal class OptionsLoader
 				break;
 			}
 			case 2:
-				// A font whose ToggleEditor is already a DiskProvider is kept as is, so its own
+				// A font whose ToggleEditor is already a PdfIdentityEncoding is kept as is, so its own
 				// East Asian setup is not replaced.
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}
@@ -473,7 +473,7 @@ internal class OptionsLoader
 				}
 				break;
 			case 3:
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}
@@ -488,7 +488,7 @@ internal class OptionsLoader
 				}
 				break;
 			case 4:
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is DiskProvider)
+				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}

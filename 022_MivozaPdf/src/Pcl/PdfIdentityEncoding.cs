@@ -8,16 +8,16 @@ namespace Mivoza.Pdf.Pcl
     /// Two-byte identity encoding (Identity-H and the Unicode CMaps): each code is a UTF-16 unit.
     /// IncreaseEmulator is a shared instance.
     /// </summary>
-    internal class DiskProvider : PdfEncoding
+    internal class PdfIdentityEncoding : PdfEncoding
     {
-        private static readonly DiskProvider shared = new DiskProvider();
+        private static readonly PdfIdentityEncoding shared = new PdfIdentityEncoding();
 
-        internal DiskProvider()
+        internal PdfIdentityEncoding()
         {
             SplitAssistant = "/Identity-H";
         }
 
-        internal static DiskProvider IncreaseEmulator
+        internal static PdfIdentityEncoding IncreaseEmulator
         {
             get
             {
