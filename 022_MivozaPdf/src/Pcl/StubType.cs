@@ -2,21 +2,21 @@ namespace Mivoza.Pdf.Pcl
 {
 	internal sealed class StubType
 	{
-		private ConnectionProvider first;
-		private ConnectionProvider second;
+		private ByteBuffer first;
+		private ByteBuffer second;
 
-		internal StubType(ConnectionProvider first, ConnectionProvider second)
+		internal StubType(ByteBuffer first, ByteBuffer second)
 		{
 			this.first = first;
 			this.second = second;
 		}
 
-		internal ConnectionProvider OpenPath()
+		internal ByteBuffer OpenPath()
 		{
 			return first;
 		}
 
-		internal ConnectionProvider AttachPane()
+		internal ByteBuffer AttachPane()
 		{
 			return second;
 		}

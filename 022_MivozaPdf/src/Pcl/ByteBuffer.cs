@@ -5,25 +5,25 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Growable byte buffer. The byte[] constructor keeps the caller's array instead of copying it.
 	/// </summary>
-	internal sealed class ConnectionProvider
+	internal sealed class ByteBuffer
 	{
 		private const int InitialCapacity = 0x20;
 		private byte[] bytes;
 		private int size;
 
-		internal ConnectionProvider()
+		internal ByteBuffer()
 		{
 			this.bytes = null;
 			this.size = 0;
 		}
 
-		internal ConnectionProvider(int size)
+		internal ByteBuffer(int size)
 		{
 			this.bytes = new byte[size];
 			this.size = size;
 		}
 
-		internal ConnectionProvider(byte[] bytes)
+		internal ByteBuffer(byte[] bytes)
 		{
 			this.bytes = bytes;
 			this.size = this.bytes.Length;
