@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl {
                     glyphs.Add(g);
                 }
             }
-            else if (this._encoding is ConditionList) {
+            else if (this._encoding is PdfType3FontEncoding) {
                 //Simple font type 3
                 for (int i = 0; i < text.Length; i++) {
                     PdfTextGlyph g = new PdfTextGlyph();
