@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl {
 
         internal List<PdfTextGlyph> OpenPath(byte[] text) {
             List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-            if (this._encoding is DockingPaneInvoker) {
+            if (this._encoding is PdfBuiltInFontEncoding) {
                 //Simple font type 0
                 for (int i = 0; i < text.Length; i++) {
                     int charCode = (int)text[i];

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// Encoding of text extraction: single-byte codes of a simple font with a built-in encoding. The codes map to text through the table inherited
     /// from PdfEncoding.
     /// </summary>
-    internal class DockingPaneInvoker : PdfEncoding
+    internal class PdfBuiltInFontEncoding : PdfEncoding
     {
     }
 }
