@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (emulator.HideSymbol.ContainsKey(state.FontDictionary))
             {
-                FileProvider fontDecoder = emulator.HideSymbol[state.FontDictionary];
+                FontDecoder fontDecoder = emulator.HideSymbol[state.FontDictionary];
                 List<PdfTextGlyph> glyphs = fontDecoder.OpenPath(bytes);
 
                 Int32 j;

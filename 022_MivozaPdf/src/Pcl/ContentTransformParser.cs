@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl {
     /// </summary>
     internal class ContentTransformParser : PdfContentParser {
         private Mivoza.Pdf.Transforms.PdfPageTransform transform;
-        private FileProvider fontProvider;
+        private FontDecoder fontProvider;
 
         internal ContentTransformParser(Mivoza.Pdf.Transforms.PdfPageTransform transform) {
             this.transform = transform;
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl {
                 if (font != null) {
                     // The font provider follows the most recent Tf operator and is reset to null
                     // when that font cannot be resolved.
-                    this.fontProvider = new FileProvider(font.ConnectDrive, null);
+                    this.fontProvider = new FontDecoder(font.ConnectDrive, null);
                 }
                 else {
                     this.fontProvider = null;

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
     class EmulatorType
     {
         PdfCosDictionary resources;
-        Dictionary<PdfCosDictionary, FileProvider> fontDecoders;
+        Dictionary<PdfCosDictionary, FontDecoder> fontDecoders;
         Dictionary<PdfCosDictionary, PdfFontMetrics> fontMetrics;
         PdfEncodingCollection encodings;
         PdfTextExtractionOptions extractionOptions;
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         internal EmulatorType(PdfCosDictionary resources)
         {
             this.resources = resources;
-            fontDecoders = new Dictionary<PdfCosDictionary, FileProvider>();
+            fontDecoders = new Dictionary<PdfCosDictionary, FontDecoder>();
             fontMetrics = new Dictionary<PdfCosDictionary, PdfFontMetrics>();
         }
 
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// These decoders are keyed by font dictionary and filled lazily on font selection.
         /// </summary>
-        internal Dictionary<PdfCosDictionary, FileProvider> HideSymbol
+        internal Dictionary<PdfCosDictionary, FontDecoder> HideSymbol
         { get { return this.fontDecoders; } }
         internal Dictionary<PdfCosDictionary, PdfFontMetrics> ToggleDirectory
         { get { return fontMetrics; } }

@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Pcl
                     // including nested forms.
                     if (!tw.HideSymbol.ContainsKey(gs.FontDictionary))
                     {
-                        tw.HideSymbol[gs.FontDictionary] = new FileProvider(gs.FontDictionary, tw.SplitAssistant);
+                        tw.HideSymbol[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.SplitAssistant);
                     }
 
                     if (!tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Pcl
                 if (gs.FontDictionary != null && tw.HideSymbol.ContainsKey(gs.FontDictionary))
                 {
                     List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-                    FileProvider fe = tw.HideSymbol[gs.FontDictionary];
+                    FontDecoder fe = tw.HideSymbol[gs.FontDictionary];
                     double xoffset = 0, xoffsetsum = 0;
                     for (int i = 0; i < textArray.Length; i++)
                     {
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
             byte[] text = textString.BinaryValue;
             if (gs.FontDictionary != null && emulator.HideSymbol.ContainsKey(gs.FontDictionary))
             {
-                FileProvider fe = emulator.HideSymbol[gs.FontDictionary];
+                FontDecoder fe = emulator.HideSymbol[gs.FontDictionary];
                 List<PdfTextGlyph> glyphs = fe.OpenPath(text);
                 PdfMatrix transform = new PdfMatrix(gs.CTM);
                 transform.Multiply(gs.Tm);

@@ -10,10 +10,10 @@ using Mivoza.Pdf.Content;
 
 
 namespace Mivoza.Pdf.Pcl {
-	internal class FileProvider {
+	internal class FontDecoder {
         #region Construction
 
-        internal FileProvider(PdfCosDictionary fontDictionary, PdfEncodingCollection encodings) {
+        internal FontDecoder(PdfCosDictionary fontDictionary, PdfEncodingCollection encodings) {
             this._encoding = LoadEncoding(fontDictionary, encodings);
 		}
 
