@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Core
 			// after this probe.
 			long position = stream.Position;
 
-			ImageProvider ip = new ImageProvider(stream);
+			PdfFileReader ip = new PdfFileReader(stream);
 			bool ok = ip.FormatFunction();
 			if(!ok)
 			{
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Core
 
             long position = optionsMap.Position;
 
-            ImageProvider ip = new ImageProvider(optionsMap);
+            PdfFileReader ip = new PdfFileReader(optionsMap);
             bool decideFit = ip.FormatFunction();
             if (!decideFit)
             {
@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.Core
 			set { this.nameInitialized = value; }
 		}
 
-		internal ImageProvider ReducePage
+		internal PdfFileReader ReducePage
 		{
 			get { return this.valuesHeader; }
 			set { this.valuesHeader = value; }
@@ -754,7 +754,7 @@ namespace Mivoza.Pdf.Core
 		private void AllocateConfig(Stream optionsMap, string currentWrapper)
 		{
 			long position = optionsMap.Position;
-			this.valuesHeader = new ImageProvider(optionsMap);
+			this.valuesHeader = new PdfFileReader(optionsMap);
 			// If the normal header and trailer parsing fails, a second attempt starts from the
 			// original position. Loading continues only if one of them succeeds.
 			bool decideFit = this.valuesHeader.FormatFunction();
@@ -780,7 +780,7 @@ namespace Mivoza.Pdf.Core
 		private long ProcessPciture(Stream optionsMap, string currentWrapper, PdfDocumentFeatures namesMap)
 		{
 			long position = optionsMap.Position;
-			this.valuesHeader = new ImageProvider(optionsMap);
+			this.valuesHeader = new PdfFileReader(optionsMap);
 			long startxref = 0;
 			bool decideFit = this.valuesHeader.FormatFunction();
             if(!decideFit)
@@ -1512,7 +1512,7 @@ namespace Mivoza.Pdf.Core
 		private PdfCosDictionaryContainer rootName = null;
 		private PdfCosDictionaryContainer nameInitialized = null;
 		private PdfSecurityHandler childCategory = null;
-		private ImageProvider valuesHeader;
+		private PdfFileReader valuesHeader;
 		#endregion
 	}
 }

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
             // bytes in the stream.
             long streamOffset = stream.Position;
 
-            ImageProvider reader = new ImageProvider(stream);
+            PdfFileReader reader = new PdfFileReader(stream);
             if (!reader.FormatFunction())
             {
                 reader.PrintPage(0);

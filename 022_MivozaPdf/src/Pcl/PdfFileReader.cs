@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
     /// trailers, and the objects they locate. Loaded objects have their references replaced by
     /// the objects themselves, so the document model works on plain object graphs.
     /// </summary>
-    internal class ImageProvider
+    internal class PdfFileReader
     {
         private static readonly Regex ObjectHeader = new Regex(@"(?<![0-9])(\d+)\s+(\d+)\s+obj\b");
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly Dictionary<long, List<PdfCosObject>> objectStreams = new Dictionary<long, List<PdfCosObject>>();
 
-        internal ImageProvider(Stream stream)
+        internal PdfFileReader(Stream stream)
         {
             data = new PdfBlockStream();
             stream.CopyTo(data);
