@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 	/// </summary>
 	public class PdfDigitalSignature : PdfCosObject
 	{
-		AssemblyType signatureDictionary;
+		PdfSignatureDictionary signatureDictionary;
 		/// <summary>
 		/// The value defaults to 4. This class only stores it.
 		/// </summary>
@@ -20,14 +20,14 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		internal PdfDigitalSignature(PdfCosDictionary dictionary)
 		{
-			signatureDictionary = new AssemblyType(dictionary);
+			signatureDictionary = new PdfSignatureDictionary(dictionary);
 
 			// The wrapped dictionary is set up once here, when the object is built from an
 			// existing dictionary.
 			signatureDictionary.OrderView = false;
 		}
 
-		internal AssemblyType DisconnectDockingPane
+		internal PdfSignatureDictionary DisconnectDockingPane
 		{
 			get
 			{

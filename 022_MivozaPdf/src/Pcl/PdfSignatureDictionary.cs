@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     /// Signature dictionary that records file offsets of its Contents and ByteRange while written,
     /// so they can be patched after the file length is known.
     /// </summary>
-    internal class AssemblyType : PdfCosDictionaryContainer
+    internal class PdfSignatureDictionary : PdfCosDictionaryContainer
     {
         private PdfDigitalSignature signature;
         private long contentsStart;
@@ -20,12 +20,12 @@ namespace Mivoza.Pdf.Pcl
 
         private long byteRangePosition;
 
-        internal AssemblyType(PdfDigitalSignature digitalSignature)
+        internal PdfSignatureDictionary(PdfDigitalSignature digitalSignature)
         {
             signature = digitalSignature;
         }
 
-        internal AssemblyType(PdfCosDictionary dictionary)
+        internal PdfSignatureDictionary(PdfCosDictionary dictionary)
         {
             string[] keys = dictionary.Keys;
             foreach (string key in keys)
