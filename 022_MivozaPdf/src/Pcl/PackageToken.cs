@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// SHA-256 with a 32-byte digest. Input is buffered into 4-byte big-endian words, and a block
 	/// is compressed every 16 words.
 	/// </summary>
-	internal class PackageToken : ImageInvoker
+	internal class PackageToken : DigestAlgorithm
 	{
 		private const int DigestSize = 32;
 		private uint h0;

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// SHA-384 or SHA-512, chosen by bitLength, with 8-byte big-endian words, 16-word blocks and 80
 	/// rounds. Any other bitLength leaves the state zero.
 	/// </summary>
-	internal class ProcessContext : ImageInvoker
+	internal class ProcessContext : DigestAlgorithm
 	{
 		protected int logLength;
 		private byte[] wordBuffer;

@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.Core.Security
             ProcessContext SHA384 = new ProcessContext(384);
             ProcessContext SHA512 = new ProcessContext(512);
 
-            ImageInvoker[] K_HASHES = {SHA256, SHA384, SHA512};
+            DigestAlgorithm[] K_HASHES = {SHA256, SHA384, SHA512};
 
             byte[] K1 = new byte[65536];
 

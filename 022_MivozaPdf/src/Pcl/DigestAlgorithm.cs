@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Base of the message digests (SHA-256, SHA-384, SHA-512).
     /// </summary>
-    internal abstract class ImageInvoker
+    internal abstract class DigestAlgorithm
     {
         /// <summary>
         /// The digest of length bytes of input from offset.
