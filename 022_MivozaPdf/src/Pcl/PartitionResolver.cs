@@ -122,47 +122,47 @@ namespace Mivoza.Pdf.Pcl
 			// to 7 share row 1.
 			int fontIndex = fontId / 4;
             PdfCosDictionary panoseFontDescriptor = new PdfCosDictionary();
-            panoseFontDescriptor[PdfNames.Panose] = new PdfCosString(AssemblyService.currentWrapper[fontIndex][3]);
+            panoseFontDescriptor[PdfNames.Panose] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][3]);
 
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
 
 			fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName(AssemblyService.optionsMap[fontId]);
-            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AssemblyService.nameInitialized[fontIndex]);
-            fontDescriptor[PdfNames.FontBBox] = new PaneCollection(AssemblyService.childCategory[fontIndex]);
-            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][0]);
-            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][1]);
-            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][2]);
-            fontDescriptor[PdfNames.Leading] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][3]);
-            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][4]);
-            fontDescriptor[PdfNames.XHeight] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][5]);
-            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][6]);
-            fontDescriptor[PdfNames.StemH] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][7]);
-            fontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][8]);
-            fontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][9]);
-            fontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(AssemblyService.valuesHeader[fontIndex][10]);
+            fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.nameInitialized[fontIndex]);
+            fontDescriptor[PdfNames.FontBBox] = new PaneCollection(AsianStandardFontData.childCategory[fontIndex]);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
+            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][1]);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][2]);
+            fontDescriptor[PdfNames.Leading] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][3]);
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][4]);
+            fontDescriptor[PdfNames.XHeight] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][5]);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][6]);
+            fontDescriptor[PdfNames.StemH] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][7]);
+            fontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][8]);
+            fontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][9]);
+            fontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][10]);
             fontDescriptor[PdfNames.Style] = panoseFontDescriptor;
 
             PdfCosDictionary cidSystemInfo = new PdfCosDictionary();
-            cidSystemInfo[PdfNames.Registry] = new PdfCosString(AssemblyService.currentWrapper[fontIndex][0]);
-            cidSystemInfo[PdfNames.Ordering] = new PdfCosString(AssemblyService.currentWrapper[fontIndex][1]);
-            cidSystemInfo[PdfNames.Supplement] = new PaneCollection(AssemblyService.currentWrapper[fontIndex][2]);
+            cidSystemInfo[PdfNames.Registry] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][0]);
+            cidSystemInfo[PdfNames.Ordering] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][1]);
+            cidSystemInfo[PdfNames.Supplement] = new PaneCollection(AsianStandardFontData.currentWrapper[fontIndex][2]);
 
             PdfCosDictionaryContainer descendantFont = new PdfCosDictionaryContainer();
             descendantFont[PdfNames.Type] = PdfNames.Font;
             descendantFont[PdfNames.Subtype] = PdfNames.CIDFontType2;
-            descendantFont[PdfNames.BaseFont] = new PdfCosName(AssemblyService.optionsMap[fontId]);
+            descendantFont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
             descendantFont[PdfNames.CIDSystemInfo] = cidSystemInfo;
             descendantFont[PdfNames.FontDescriptor] = fontDescriptor;
-            descendantFont[PdfNames.W] = new PaneCollection(AssemblyService.rootName[fontIndex]);
+            descendantFont[PdfNames.W] = new PaneCollection(AsianStandardFontData.rootName[fontIndex]);
             // Default width 1000 matches the full-em width used for wide characters.
             descendantFont[PdfNames.DW] = new PdfCosNumber(1000);
 
             PdfCosDictionaryContainer pfont = new PdfCosDictionaryContainer();
             pfont[PdfNames.Type] = PdfNames.Font;
             pfont[PdfNames.Subtype] = PdfNames.Type0;
-            pfont[PdfNames.Encoding] = new PdfCosName(AssemblyService.namesMap[fontIndex]);
-            pfont[PdfNames.BaseFont] = new PdfCosName(AssemblyService.optionsMap[fontId]);
+            pfont[PdfNames.Encoding] = new PdfCosName(AsianStandardFontData.namesMap[fontIndex]);
+            pfont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
             PdfCosArray descendantFonts = new PdfCosArray();
             descendantFonts.Add(descendantFont);
             pfont[PdfNames.DescendantFonts] = descendantFonts;
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Pcl
                 int fontIndex = fontId / 4;
                 // Scales the table's cap height, which is in thousandths of an em, to the font
                 // size.
-                return this.Size * AssemblyService.valuesHeader[fontIndex][4] / 1000;
+                return this.Size * AsianStandardFontData.valuesHeader[fontIndex][4] / 1000;
             }
         }
 

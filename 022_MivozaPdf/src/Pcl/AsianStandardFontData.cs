@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     /// bounding box, metrics, widths and the Unicode CMap. The metrics are the generic
     /// full-width CJK values (1000 units wide, half-width Latin) that these fonts share.
     /// </summary>
-    internal static class AssemblyService
+    internal static class AsianStandardFontData
     {
         private static readonly string[] faces =
         {
