@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 		/// <summary>
 		/// Prepares a password by rejecting unassigned code points, removing some characters,
-		/// mapping others to a space, passing the text through EmulatorProvider.FormatFile, and
+		/// mapping others to a space, passing the text through UnicodeNormalizer.FormatFile, and
 		/// then checking prohibited characters and the bidirectional rule. A null password throws
 		/// NullReferenceException.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			// The prohibited check must follow FormatFile, because that call can produce
 			// characters that were not in the input.
-			text = new StringBuilder(EmulatorProvider.FormatFile(text.ToString()));
+			text = new StringBuilder(UnicodeNormalizer.FormatFile(text.ToString()));
 			if (ContainsAny(text, DiskEventArgs.reasonHeader) || ContainsAny(text, DiskEventArgs.rootOptions)
 				|| ContainsAny(text, DiskEventArgs.currentName) || ContainsAny(text, DiskEventArgs.syncObjectEnabled)
 				|| ContainsAny(text, DiskEventArgs.versionToken) || ContainsAny(text, DiskEventArgs.log)

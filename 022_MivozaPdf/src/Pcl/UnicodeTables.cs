@@ -6,7 +6,7 @@ using System.Text;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Builds the Unicode tables that EmulatorProvider (NFKC normalization of passwords) reads,
+    /// Builds the Unicode tables that UnicodeNormalizer (NFKC normalization of passwords) reads,
     /// from the platform's Unicode normalization data.
     /// </summary>
     internal static class UnicodeTables

@@ -2,7 +2,7 @@ using System.Text;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class EmulatorProvider
+    internal class UnicodeNormalizer
     {
         private const int optionsMap = 44032;
         private const int currentWrapper = 4352;
@@ -24,13 +24,13 @@ namespace Mivoza.Pdf.Pcl
 
                 // Hangul syllables are split algorithmically. Every other character goes through
                 // the decomposition table lookup.
-                if(c >= EmulatorProvider.optionsMap && c <= 0xD7AF)
+                if(c >= UnicodeNormalizer.optionsMap && c <= 0xD7AF)
                 {
-                    stringBuilder.Append(EmulatorProvider.IncreaseEmulator(c));
+                    stringBuilder.Append(UnicodeNormalizer.IncreaseEmulator(c));
                 }
                 else
                 {
-                    var composedIndex = EmulatorProvider.PublishSymbol(c);
+                    var composedIndex = UnicodeNormalizer.PublishSymbol(c);
 
                     if(composedIndex == -1)
                     {
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Canonical ordering has to run before composition, so that marks of equal class keep
             // their relative order and blocked pairs are detected correctly.
-            EmulatorProvider.ToggleDirectory(stringBuilder);
+            UnicodeNormalizer.ToggleDirectory(stringBuilder);
 
             var previousClass = 0;
 
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
 
             for(var i = 0; i < stringBuilder.Length; i++)
             {
-                var currentClass = EmulatorProvider.HideSymbol(stringBuilder[i]);
+                var currentClass = UnicodeNormalizer.HideSymbol(stringBuilder[i]);
 
                 // previousIndex tracks the last starter (class 0). A mark composes with it only if
                 // nothing between them has the same or a higher class, or if the two are adjacent.
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
 
                         var character1 = stringBuilder[i];
 
-                        var composedCharacter = EmulatorProvider.ReducePage(character0, character1);
+                        var composedCharacter = UnicodeNormalizer.ReducePage(character0, character1);
 
                         if(composedCharacter != -1)
                         {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
                                 continue;
                             }
 
-                            previousClass = EmulatorProvider.HideSymbol(stringBuilder[i - 1]);
+                            previousClass = UnicodeNormalizer.HideSymbol(stringBuilder[i - 1]);
                             continue;
                         }
                     }
@@ -180,18 +180,18 @@ namespace Mivoza.Pdf.Pcl
 
                 if(optionsMap.Length > 0)
                 {
-                    canonicalClass = EmulatorProvider.HideSymbol(optionsMap[0]);
+                    canonicalClass = UnicodeNormalizer.HideSymbol(optionsMap[0]);
                 }
 
                 for(var i = 0; i < optionsMap.Length - 1; i++)
                 {
-                    var nextClass = EmulatorProvider.HideSymbol(optionsMap[i + 1]);
+                    var nextClass = UnicodeNormalizer.HideSymbol(optionsMap[i + 1]);
 
                     if(nextClass != 0 && canonicalClass > nextClass)
                     {
                         for(var j = i + 1; j > 0; j--)
                         {
-                            if(EmulatorProvider.HideSymbol(optionsMap[j - 1]) <= nextClass)
+                            if(UnicodeNormalizer.HideSymbol(optionsMap[j - 1]) <= nextClass)
                             {
                                 break;
                             }
@@ -238,14 +238,14 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private static int ReducePage(char optionsMap, char currentWrapper)
         {
-            var character = EmulatorProvider.RemoveContext(optionsMap, currentWrapper);
+            var character = UnicodeNormalizer.RemoveContext(optionsMap, currentWrapper);
 
             if(character != -1)
             {
                 return character;
             }
 
-            var index = EmulatorProvider.SplitAssistant(optionsMap);
+            var index = UnicodeNormalizer.SplitAssistant(optionsMap);
 
             if(index >= ReferenceCollection.nameInitialized && index < ReferenceCollection.childCategory)
             {
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Pcl
                 return -1;
             }
 
-            var index1 = EmulatorProvider.SplitAssistant(currentWrapper);
+            var index1 = UnicodeNormalizer.SplitAssistant(currentWrapper);
 
             if(index1 >= ReferenceCollection.childCategory)
             {
@@ -293,10 +293,10 @@ namespace Mivoza.Pdf.Pcl
 
         private static string IncreaseEmulator(char optionsMap)
         {
-            var composedIndex = optionsMap - EmulatorProvider.optionsMap;
+            var composedIndex = optionsMap - UnicodeNormalizer.optionsMap;
 
             // Code points outside the 11172 syllables (19*588) pass through unchanged.
-            if(composedIndex < 0 || composedIndex >= EmulatorProvider.rootOptions)
+            if(composedIndex < 0 || composedIndex >= UnicodeNormalizer.rootOptions)
             {
                 return optionsMap.ToString();
             }
@@ -306,12 +306,12 @@ namespace Mivoza.Pdf.Pcl
             // This is the standard Hangul arithmetic: 588 = 21*28 syllables share each lead jamo.
             // For example, 44033 gives index 1, which yields lead 4352, vowel 4449 + (1%588)/28 =
             // 4449, and trailing 4519 + 1 = 4520.
-            var composedIndexQuot = EmulatorProvider.currentWrapper + composedIndex/EmulatorProvider.reasonHeader;
+            var composedIndexQuot = UnicodeNormalizer.currentWrapper + composedIndex/UnicodeNormalizer.reasonHeader;
 
-            var composedIndexQuotRem = EmulatorProvider.namesMap + composedIndex%EmulatorProvider.reasonHeader/
-                                       EmulatorProvider.valuesHeader;
+            var composedIndexQuotRem = UnicodeNormalizer.namesMap + composedIndex%UnicodeNormalizer.reasonHeader/
+                                       UnicodeNormalizer.valuesHeader;
 
-            var composedIndexQuotRemRem = EmulatorProvider.rootName + composedIndex%EmulatorProvider.valuesHeader;
+            var composedIndexQuotRemRem = UnicodeNormalizer.rootName + composedIndex%UnicodeNormalizer.valuesHeader;
 
             composedCharacter.Append((char) composedIndexQuot);
 
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Trailing offset 0 means the syllable has no final consonant, so only two jamo are
             // emitted.
-            if(composedIndexQuotRemRem != EmulatorProvider.rootName)
+            if(composedIndexQuotRemRem != UnicodeNormalizer.rootName)
             {
                 composedCharacter.Append((char) composedIndexQuotRemRem);
             }
@@ -329,35 +329,35 @@ namespace Mivoza.Pdf.Pcl
 
         private static int RemoveContext(char optionsMap, char currentWrapper)
         {
-            var composedIndexLead = optionsMap - EmulatorProvider.currentWrapper;
+            var composedIndexLead = optionsMap - UnicodeNormalizer.currentWrapper;
 
             int composedIndexTrail;
 
-            if(0 <= composedIndexLead && composedIndexLead < EmulatorProvider.nameInitialized)
+            if(0 <= composedIndexLead && composedIndexLead < UnicodeNormalizer.nameInitialized)
             {
-                composedIndexTrail = currentWrapper - EmulatorProvider.namesMap;
+                composedIndexTrail = currentWrapper - UnicodeNormalizer.namesMap;
 
-                if(0 <= composedIndexTrail && composedIndexTrail < EmulatorProvider.childCategory)
+                if(0 <= composedIndexTrail && composedIndexTrail < UnicodeNormalizer.childCategory)
                 {
                     // Lead jamo plus vowel jamo gives an LV syllable with no trailing consonant.
                     // For example, 4352 and 4449 give index (0*21+0)*28 = 0, which is 44032.
-                    return EmulatorProvider.optionsMap +
-                           (composedIndexLead*EmulatorProvider.childCategory + composedIndexTrail)*
-                           EmulatorProvider.valuesHeader;
+                    return UnicodeNormalizer.optionsMap +
+                           (composedIndexLead*UnicodeNormalizer.childCategory + composedIndexTrail)*
+                           UnicodeNormalizer.valuesHeader;
                 }
             }
 
-            var composedIndex = optionsMap - EmulatorProvider.optionsMap;
+            var composedIndex = optionsMap - UnicodeNormalizer.optionsMap;
 
             // Only syllables whose index is a multiple of 28 have no trailing consonant, so only
             // those can take a trailing jamo here. The result is the syllable plus the trailing
             // offset.
-            if(0 <= composedIndex && composedIndex < EmulatorProvider.rootOptions &&
-               composedIndex%EmulatorProvider.valuesHeader == 0)
+            if(0 <= composedIndex && composedIndex < UnicodeNormalizer.rootOptions &&
+               composedIndex%UnicodeNormalizer.valuesHeader == 0)
             {
-                composedIndexTrail = currentWrapper - EmulatorProvider.rootName;
+                composedIndexTrail = currentWrapper - UnicodeNormalizer.rootName;
 
-                if(0 <= composedIndexTrail && composedIndexTrail <= EmulatorProvider.valuesHeader)
+                if(0 <= composedIndexTrail && composedIndexTrail <= UnicodeNormalizer.valuesHeader)
                 {
                     return optionsMap + composedIndexTrail;
                 }
