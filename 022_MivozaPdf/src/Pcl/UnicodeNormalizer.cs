@@ -106,24 +106,24 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// This is a binary search over pairs stored as (code point, index) in
-        /// FormContext.optionsMap, which must be sorted by code point. It returns -1 when the
+        /// UnicodeDecompositionIndex.optionsMap, which must be sorted by code point. It returns -1 when the
         /// character has no decomposition.
         /// </summary>
         private static int PublishSymbol(char optionsMap)
         {
             var min = 0;
 
-            var max = FormContext.optionsMap.Length/2;
+            var max = UnicodeDecompositionIndex.optionsMap.Length/2;
 
             while(true)
             {
                 var mid = (min + max)/2;
 
-                var optionsMap1 = FormContext.optionsMap[mid*2];
+                var optionsMap1 = UnicodeDecompositionIndex.optionsMap[mid*2];
 
                 if(optionsMap == optionsMap1)
                 {
-                    return FormContext.optionsMap[mid*2 + 1];
+                    return UnicodeDecompositionIndex.optionsMap[mid*2 + 1];
                 }
 
                 // Once the range has narrowed to one slot without a match, the search stops, so

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Unicode compatibility decomposition data: sorted (code point, decomposition index) pairs.
     /// </summary>
-    internal static class FormContext
+    internal static class UnicodeDecompositionIndex
     {
         internal static int[] optionsMap
         {
