@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        stringBuilder.Append(GroupStack.optionsMap[composedIndex]);
+                        stringBuilder.Append(UnicodeDecompositionTexts.optionsMap[composedIndex]);
                     }
                 }
             }

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Unicode compatibility decomposition data: the decomposition texts.
     /// </summary>
-    internal static class GroupStack
+    internal static class UnicodeDecompositionTexts
     {
         internal static string[] optionsMap
         {
