@@ -154,11 +154,11 @@ namespace Mivoza.Pdf.Pcl
 
             var elementId = optionsMap & 0xFF;
 
-            var branchPosition = ImageEventArgs.currentWrapper[hide];
+            var branchPosition = UnicodeCombiningClasses.currentWrapper[hide];
 
             if(branchPosition > -1)
             {
-                return ImageEventArgs.optionsMap[branchPosition, elementId];
+                return UnicodeCombiningClasses.optionsMap[branchPosition, elementId];
             }
 
             return 0;

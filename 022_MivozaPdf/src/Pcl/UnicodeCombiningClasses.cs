@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
     /// Unicode combining classes: currentWrapper maps a high byte to a page of optionsMap (-1 for
     /// a page of starters).
     /// </summary>
-    internal static class ImageEventArgs
+    internal static class UnicodeCombiningClasses
     {
         internal static int[] currentWrapper
         {
