@@ -22,16 +22,16 @@ namespace Mivoza.Pdf.Pcl
 			StringBuilder text = new StringBuilder(password);
 
 			// The unassigned check runs on the raw input, before anything is removed or mapped.
-			if (ContainsAny(text, DiskEventArgs.optionsMap))
+			if (ContainsAny(text, SaslPrepTables.optionsMap))
 				throw new ArgumentException("Password contains unassigned codepoints.");
 
-			RemoveAll(text, DiskEventArgs.currentWrapper);
+			RemoveAll(text, SaslPrepTables.currentWrapper);
 			int i;
 			for (i = 0; i < text.Length; i++)
 			{
 				// Each character found in reasonHeader becomes a single space, so the length does
 				// not change here.
-				if (Array.IndexOf(DiskEventArgs.reasonHeader, text[i]) != -1)
+				if (Array.IndexOf(SaslPrepTables.reasonHeader, text[i]) != -1)
 				{
 					text[i] = ' ';
 				}
@@ -39,14 +39,14 @@ namespace Mivoza.Pdf.Pcl
 			// The prohibited check must follow FormatFile, because that call can produce
 			// characters that were not in the input.
 			text = new StringBuilder(UnicodeNormalizer.FormatFile(text.ToString()));
-			if (ContainsAny(text, DiskEventArgs.reasonHeader) || ContainsAny(text, DiskEventArgs.rootOptions)
-				|| ContainsAny(text, DiskEventArgs.currentName) || ContainsAny(text, DiskEventArgs.syncObjectEnabled)
-				|| ContainsAny(text, DiskEventArgs.versionToken) || ContainsAny(text, DiskEventArgs.log)
-				|| ContainsAny(text, DiskEventArgs.captionHeader) || ContainsAny(text, DiskEventArgs.dataCollection)
-				|| ContainsAny(text, DiskEventArgs.logLength))
+			if (ContainsAny(text, SaslPrepTables.reasonHeader) || ContainsAny(text, SaslPrepTables.rootOptions)
+				|| ContainsAny(text, SaslPrepTables.currentName) || ContainsAny(text, SaslPrepTables.syncObjectEnabled)
+				|| ContainsAny(text, SaslPrepTables.versionToken) || ContainsAny(text, SaslPrepTables.log)
+				|| ContainsAny(text, SaslPrepTables.captionHeader) || ContainsAny(text, SaslPrepTables.dataCollection)
+				|| ContainsAny(text, SaslPrepTables.logLength))
 				throw new ArgumentException("Password contains prohibited characters.");
-			bool hasRightToLeft = ContainsAny(text, DiskEventArgs.currentVersion);
-			bool hasLeftToRight = ContainsAny(text, DiskEventArgs.captionPosition);
+			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.currentVersion);
+			bool hasLeftToRight = ContainsAny(text, SaslPrepTables.captionPosition);
 			if (hasRightToLeft)
 			{
 				if (hasLeftToRight)
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
 			// are no characters.
 			if (hasRightToLeft)
 			{
-				if (!ContainsAny(text[0], DiskEventArgs.currentVersion) || !ContainsAny(text[text.Length - 1], DiskEventArgs.currentVersion))
+				if (!ContainsAny(text[0], SaslPrepTables.currentVersion) || !ContainsAny(text[text.Length - 1], SaslPrepTables.currentVersion))
 				{
 					throw new ArgumentException("Password contains an invalid combination or LTR and RTL characters.");
 				}

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.Pcl
 {
-    internal partial class DiskEventArgs
+    internal partial class SaslPrepTables
     {
         /// <summary>
         /// These static tables are null until assigned, and one copy is shared by every instance

@@ -9,9 +9,9 @@ namespace Mivoza.Pdf.Pcl
     /// Unassigned code points and left-to-right characters are taken from this runtime's Unicode
     /// data; the right-to-left ranges are those of table D.1.
     /// </summary>
-    internal partial class DiskEventArgs
+    internal partial class SaslPrepTables
     {
-        static DiskEventArgs()
+        static SaslPrepTables()
         {
             // B.1: commonly mapped to nothing.
             currentWrapper = Chars(0x00AD, 0x034F, 0x1806, 0x180B, 0x180C, 0x180D, 0x200B, 0x200C, 0x200D, 0x2060,
