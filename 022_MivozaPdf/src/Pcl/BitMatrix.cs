@@ -7,18 +7,18 @@ namespace Mivoza.Pdf.Pcl
 	/// Bit matrix stored row by row, with namesMap ints per row and bit x &amp; 0x1F of word x
 	/// &gt;&gt; 5 for column x.
 	/// </summary>
-	internal sealed class DialogSite
+	internal sealed class BitMatrix
 	{
 		internal int optionsMap;
 		internal int currentWrapper;
 		internal int namesMap;
 		internal int[] rootName;
 
-		internal DialogSite(int dimension) : this(dimension, dimension)
+		internal BitMatrix(int dimension) : this(dimension, dimension)
 		{
 		}
 
-		internal DialogSite(int width, int height)
+		internal BitMatrix(int width, int height)
 		{
 			if ((width < 1) || (height < 1))
 			{
