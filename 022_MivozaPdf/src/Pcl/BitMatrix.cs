@@ -92,13 +92,13 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal DatabaseCollection PublishSymbol(int y, DatabaseCollection row)
+		internal BitArray PublishSymbol(int y, BitArray row)
 		{
 			// Reuses the caller's row only if it holds at least the matrix width; otherwise a new
 			// one is returned. Callers must use the returned row.
 			if ((row == null) || (row.AttachPane() < this.optionsMap))
 			{
-				row = new DatabaseCollection(this.optionsMap);
+				row = new BitArray(this.optionsMap);
 			}
 			int num = y * this.namesMap;
 			for (int i = 0; i < this.namesMap; i++)

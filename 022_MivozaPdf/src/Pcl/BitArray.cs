@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Bit array packed 32 bits per int; bit index &amp; 0x1F lives in word index &gt;&gt; 5.
 	/// </summary>
-	internal sealed class DatabaseCollection
+	internal sealed class BitArray
 	{
 		internal int[] optionsMap;
 		internal int currentWrapper;
 
-		internal DatabaseCollection(int size)
+		internal BitArray(int size)
 		{
 			if (size < 1)
 			{
