@@ -5,13 +5,13 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Signed-byte grid indexed as [y][x], so rows are the outer array.
 	/// </summary>
-	internal sealed class ComponentSerializer
+	internal sealed class ByteMatrix
 	{
 		private sbyte[][] bytes;
 		private int width;
 		private int height;
 
-		internal ComponentSerializer(int width, int height)
+		internal ByteMatrix(int width, int height)
 		{
 			this.bytes = new sbyte[height][];
 			for (int i = 0; i < height; i++)
