@@ -504,7 +504,7 @@ namespace Mivoza.Pdf
 
 			if (resources != null)
 			{
-				CosConverter.CreatePropertyLists(resources);
+				ResourceDictionaryHelper.CreatePropertyLists(resources);
 			}
 
 			if (this.annotations != null)

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Helpers on page resource dictionaries.
     /// </summary>
-    internal static class CosConverter
+    internal static class ResourceDictionaryHelper
     {
         /// <summary>
         /// Makes sure the resources hold a /Properties dictionary, where marked-content property
