@@ -21,7 +21,7 @@ namespace Mivoza.Pdf
         {
             // The attachment structure has three levels: the file specification holds the embedded
             // files object, which holds the embedded file.
-            IconSet embeddedFile = new IconSet();
+            EmbeddedFileStream embeddedFile = new EmbeddedFileStream();
 
             PathFactory embeddedFiles = new PathFactory();
             embeddedFiles.EmbeddedFile = embeddedFile;
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
 
                 fileSpecification.FileAttachment.EmbeddedFile.FileData = value;
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
 
                 fileSpecification.FileAttachment.EmbeddedFile.SubType = value;
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
 
                 fileSpecification.FileAttachment.EmbeddedFile.CreationTime = value;
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
 
                 fileSpecification.FileAttachment.EmbeddedFile.ModificationTime = value;

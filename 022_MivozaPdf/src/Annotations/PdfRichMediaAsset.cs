@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Annotations
             fileSpecification = new RegistryTree();
             fileSpecification.FileName = name;
             fileSpecification.FileAttachment = new PathFactory();
-            fileSpecification.FileAttachment.EmbeddedFile = new IconSet();
+            fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
             fileSpecification.FileAttachment.EmbeddedFile.FileData = data;
         }
 

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Annotations
 			movieAction.Rendition.SplitProject = new StreamSite();
 			movieAction.Rendition.SplitProject.UncheckFile = new RegistryTree();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new PathFactory();
-			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new IconSet();
+			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
 			// The action dictionary is attached once here; later movie property changes edit this
 			// same object tree.
 			ProcessCondition[PdfNames.A] = movieAction.CosAction;

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     class PathFactory
 	{
         private Core.Cos.PdfCosDictionary m_wrapper;
-        private IconSet m_fileAttachment;
+        private EmbeddedFileStream m_fileAttachment;
 
         internal PathFactory()
         {
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 			if (cosStream != null)
 			{
 				// This stays null when /F is missing or is not a stream.
-				m_fileAttachment = new IconSet(cosStream);
+				m_fileAttachment = new EmbeddedFileStream(cosStream);
 			}
 		}
 
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal IconSet EmbeddedFile
+        internal EmbeddedFileStream EmbeddedFile
         {
 	        get 
 	        { 

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             // Builds the file spec chain: spec, then embedded-file container, then embedded file,
             // so the payload and date setters find every level present.
-            IconSet embeddedFile = new IconSet();
+            EmbeddedFileStream embeddedFile = new EmbeddedFileStream();
             PathFactory embeddedFiles = new PathFactory();
             embeddedFiles.EmbeddedFile = embeddedFile;
             fileSpec = new RegistryTree();
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
                 fileSpec.FileAttachment.EmbeddedFile.FileData = value;
                 // Setting a payload resets both dates to the current time.
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
                 fileSpec.FileAttachment.EmbeddedFile.SubType = value;
                 // Changing the MIME type also updates the modification date, but not the creation
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
                 fileSpec.FileAttachment.EmbeddedFile.CreationTime = value;
             }
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
-                    fileSpec.FileAttachment.EmbeddedFile = new IconSet();
+                    fileSpec.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
                 }
                 fileSpec.FileAttachment.EmbeddedFile.ModificationTime = value;
             }

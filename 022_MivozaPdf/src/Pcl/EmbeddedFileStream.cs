@@ -8,16 +8,16 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Wraps an embedded file stream and its /Params dictionary.
     /// </summary>
-    class IconSet
+    class EmbeddedFileStream
     {
         private PdfCosStream m_wrapper;
 
-        internal IconSet()
+        internal EmbeddedFileStream()
         {
             m_wrapper = new Core.Cos.PdfCosStream();
         }
 
-        internal IconSet(PdfCosStream cosContainer)
+        internal EmbeddedFileStream(PdfCosStream cosContainer)
         {
             m_wrapper = cosContainer;
         }
