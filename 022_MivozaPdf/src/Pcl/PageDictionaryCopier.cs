@@ -7,9 +7,9 @@ namespace Mivoza.Pdf.Pcl
     ///<summary>
     ///<para>Copies page dictionaries together with their annotations and contents arrays.</para>
     ///</summary>
-    internal class FunctionHelper
+    internal class PageDictionaryCopier
     {
-        public FunctionHelper()
+        public PageDictionaryCopier()
         {}
 
         ///<summary>
