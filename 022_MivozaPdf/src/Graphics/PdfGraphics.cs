@@ -2063,7 +2063,7 @@ namespace Mivoza.Pdf.Graphics
             // known to it.
             if (ttfUnicodeFont != null)
             {
-                ImageContext fontPrivateData = stringAppearanceOptions.Font.ConnectDrive["/XFPDF:P"] as ImageContext;
+                PdfCosNullPlaceholder fontPrivateData = stringAppearanceOptions.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                 if (fontPrivateData != null)
                 {
@@ -2306,7 +2306,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (ttfUnicodeFont != null)
             {
-                ImageContext fontPrivateData = font.ConnectDrive["/XFPDF:P"] as ImageContext;
+                PdfCosNullPlaceholder fontPrivateData = font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
                 
                 if (fontPrivateData != null)
                 {
@@ -2853,7 +2853,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (ttfUnicodeFont != null)
                     {
-                        ImageContext fontPrivateData = currentBlock.Font.ConnectDrive["/XFPDF:P"] as ImageContext;
+                        PdfCosNullPlaceholder fontPrivateData = currentBlock.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                         if (fontPrivateData != null)
                         {
@@ -3032,7 +3032,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (ttfUnicodeFont != null)
                     {
-                        ImageContext fontPrivateData = superSub.Font.ConnectDrive["/XFPDF:P"] as ImageContext;
+                        PdfCosNullPlaceholder fontPrivateData = superSub.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                         if (fontPrivateData != null)
                         {

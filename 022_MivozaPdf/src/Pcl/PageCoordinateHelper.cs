@@ -174,7 +174,7 @@ class PageCoordinateHelper
 					PdfCosName fontName = PdfNames.GetMatchingName (fontKey);
 					PdfCosDictionary font = fonts [fontName] as PdfCosDictionary;
 					if (font != null) {
-						ImageContext fontProgram = font ["/XFPDF:P"] as ImageContext;
+						PdfCosNullPlaceholder fontProgram = font ["/XFPDF:P"] as PdfCosNullPlaceholder;
 						if (fontProgram != null) {
 							MethodResolver subsetter = fontProgram.EditFile as MethodResolver;
 							string encoding = font.GenerateStore ("/Encoding", "");

@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Pcl
             }
             if (embed)
             {
-                font["/XFPDF:P"] = new ImageContext(this);
+                font["/XFPDF:P"] = new PdfCosNullPlaceholder(this);
             }
             return font;
         }

@@ -5,15 +5,15 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Null placeholder that carries an arbitrary object; it always writes the PDF keyword null.
     /// </summary>
-    internal class ImageContext : PdfCosObject
+    internal class PdfCosNullPlaceholder : PdfCosObject
     {
         private object innerObject;
 
-        internal ImageContext()
+        internal PdfCosNullPlaceholder()
         {
         }
 
-        internal ImageContext(object obj)
+        internal PdfCosNullPlaceholder(object obj)
         {
             innerObject = obj;
         }
