@@ -12,18 +12,18 @@ namespace Mivoza.Pdf.Pcl
 	/// Collects the images drawn by a content stream, including those inside nested forms, with
 	/// page corners, size, resolution and colour data.
 	/// </summary>
-	internal class ConfigList: PdfContentParser
+	internal class VisualImageCollector: PdfContentParser
 	{
 		private bool syncObjectEnabled;
 		private List<PdfVisualImage> versionToken;
 		private List<object> formChain;
 
-		internal ConfigList()
+		internal VisualImageCollector()
 		{
 			this.versionToken = new List<PdfVisualImage>();
 		}
 
-		internal ConfigList(PdfGraphicsState optionsMap) : base(optionsMap)
+		internal VisualImageCollector(PdfGraphicsState optionsMap) : base(optionsMap)
 		{
 			this.versionToken = new List<PdfVisualImage>();
 		}
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Pcl
 							pdfGraphicsState = new PdfGraphicsState(pdfGraphicsState);
 							pdfGraphicsState.CTM.Multiply(pdfMatrix);
 						}
-						var configList = new ConfigList(pdfGraphicsState);
+						var configList = new VisualImageCollector(pdfGraphicsState);
 						stream[PdfNames.Parent] = this.context as PdfCosDictionary;
 						configList.Context = stream;
 						configList.UnregisterSolution = this.syncObjectEnabled;
