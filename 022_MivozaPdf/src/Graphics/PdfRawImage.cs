@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
 	/// </summary>
     public class PdfTiffImage : PdfImage
     {
-        private IconTree tiffFile;
+        private TiffFile tiffFile;
         private int frameCount;
         private int activeFrame;
 
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream, int frameIndex)
         {
-            tiffFile = new IconTree();
+            tiffFile = new TiffFile();
             tiffFile.OpenPath(stream);
             frameCount = tiffFile.PrintDevice.Count;
             // Setting -1 first makes the ActiveFrame setter see a change even when frameIndex is

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
 	/// </summary>
     public class PdfXLTiffImage : PdfImage
     {
-        private IconTree tiffFile;
+        private TiffFile tiffFile;
         private int frameCount;
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream, int frameIndex, bool disposeStream)
         {
-            tiffFile = new IconTree();
+            tiffFile = new TiffFile();
             // The extra arguments passed here differ from PdfTiffImage, which calls OpenPath with
             // the stream alone.
             tiffFile.OpenPath(stream, 0L, false, true);

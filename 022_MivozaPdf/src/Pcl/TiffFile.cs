@@ -4,11 +4,11 @@ using Mivoza.Pdf.Imaging.Tiff;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class IconTree
+    internal class TiffFile
     {
         private List<TiffFrame> images;
 
-        internal IconTree()
+        internal TiffFile()
         {
             images = new List<TiffFrame>();
         }
