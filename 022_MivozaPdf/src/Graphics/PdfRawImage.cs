@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Graphics
                     TiffFrame frame = tiffFile.PrintDevice[activeFrame];
                     if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
                     {
-                        DiskConverter compressionTag = frame.TagsData[AssistantHelper.childCategory];
+                        TiffDirectoryEntry compressionTag = frame.TagsData[AssistantHelper.childCategory];
                         ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
                         if (compression == ComponentDesigner.childCategory || compression == ComponentDesigner.valuesHeader || compression == ComponentDesigner.currentName)
                         {

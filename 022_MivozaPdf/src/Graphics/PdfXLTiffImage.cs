@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Graphics
             // goes straight on to the size check.
             if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
             {
-                DiskConverter compressionTag = frame.TagsData[AssistantHelper.childCategory];
+                TiffDirectoryEntry compressionTag = frame.TagsData[AssistantHelper.childCategory];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
                 ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;

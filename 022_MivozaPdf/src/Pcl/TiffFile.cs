@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
                         this.images.Add(pageImage);
                         while (entryCount > 0)
                         {
-                            DiskConverter entry = ReadEntry(reader);
+                            TiffDirectoryEntry entry = ReadEntry(reader);
 
                             if (entry == null)
                                 break;
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private DiskConverter ReadEntry(NodeStream reader)
+        private TiffDirectoryEntry ReadEntry(NodeStream reader)
         {
             ushort tag = reader.SplitProject();
             if (tag <= 0)
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Pcl
             else
                 value = reader.FindVector();
 
-            return new DiskConverter()
+            return new TiffDirectoryEntry()
               {
                   UncheckFile = kind,
                   FindVector = value,

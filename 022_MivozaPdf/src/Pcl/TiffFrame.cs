@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private NodeStream m_FileStream;
 
-		private Dictionary<AssistantHelper, DiskConverter> m_TagsData;
+		private Dictionary<AssistantHelper, TiffDirectoryEntry> m_TagsData;
 
 		private uint[] m_StripOffsets;
 
@@ -41,12 +41,12 @@ namespace Mivoza.Pdf.Pcl
 		{
 			m_FileStream = fileStream;
 			m_IsMaskFrame = isMaskFrame;
-			m_TagsData = new Dictionary<AssistantHelper, DiskConverter>();
+			m_TagsData = new Dictionary<AssistantHelper, TiffDirectoryEntry>();
 			m_StripsData = new List<byte[]>();
 			m_RawData = new List<byte[]>();
 		}
 
-		internal Dictionary<AssistantHelper, DiskConverter> TagsData
+		internal Dictionary<AssistantHelper, TiffDirectoryEntry> TagsData
 		{
 			get
 			{
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
 				int ret = -1;
 				if (m_TagsData.ContainsKey(AssistantHelper.namesMap))
 				{
-					DiskConverter currentTag = m_TagsData[AssistantHelper.namesMap];
+					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.namesMap];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Pcl
 				int ret = -1;
 				if (m_TagsData.ContainsKey(AssistantHelper.rootName))
 				{
-					DiskConverter currentTag = m_TagsData[AssistantHelper.rootName];
+					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.rootName];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Pcl
 				int ret = -1;
 				if (m_TagsData.ContainsKey(AssistantHelper.nextOptions))
 				{
-					DiskConverter currentTag = m_TagsData[AssistantHelper.nextOptions];
+					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.nextOptions];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
 				int ret = -1;
 				if (m_TagsData.ContainsKey(AssistantHelper.outputPosition))
 				{
-					DiskConverter currentTag = m_TagsData[AssistantHelper.outputPosition];
+					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.outputPosition];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
 			{
-				DiskConverter tag = m_TagsData[AssistantHelper.logList];
+				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.logList];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				DiskConverter tag2 = m_TagsData[AssistantHelper.variableEnabled];
+				TiffDirectoryEntry tag2 = m_TagsData[AssistantHelper.variableEnabled];
 				if (!FitsInFile(tag2))
 				{
 					return;
@@ -259,8 +259,8 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (m_TagsData.ContainsKey(AssistantHelper.logLength) && m_TagsData.ContainsKey(AssistantHelper.containerHeader))
 			{
-				DiskConverter tag = m_TagsData[AssistantHelper.logLength];
-				DiskConverter byteTag = m_TagsData[AssistantHelper.containerHeader];
+				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.logLength];
+				TiffDirectoryEntry byteTag = m_TagsData[AssistantHelper.containerHeader];
 				if (!FitsInFile(tag) || !FitsInFile(byteTag))
 				{
 					m_StripOffsets = null;
@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (m_TagsData.ContainsKey(AssistantHelper.sessionCount))
 			{
-				DiskConverter tag = m_TagsData[AssistantHelper.sessionCount];
+				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.sessionCount];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		// Checks that the values of a tag stored outside the IFD entry can be held by the file.
-		private bool FitsInFile(DiskConverter tag)
+		private bool FitsInFile(TiffDirectoryEntry tag)
 		{
 			return tag.CloneNetwork <= 1 || (long)tag.CloneNetwork * 2 <= m_FileStream.CloneNetwork.Length;
 		}
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Pcl
 			// BitsPerSample
 			if (m_TagsData.ContainsKey(AssistantHelper.nameInitialized))
 			{
-				DiskConverter bitsPerSampleTag = m_TagsData[AssistantHelper.nameInitialized];
+				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[AssistantHelper.nameInitialized];
 				if (bitsPerSampleTag.CloneNetwork == 1)
 				{
 					m_BitsPerSample = new uint[1];
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (m_TagsData.ContainsKey(AssistantHelper.childUserData))
 			{
-				DiskConverter extraSamplesTag = m_TagsData[AssistantHelper.childUserData];
+				TiffDirectoryEntry extraSamplesTag = m_TagsData[AssistantHelper.childUserData];
 				if (extraSamplesTag.CloneNetwork == 1)
 				{
 					m_ExtraSamples = new uint[1];
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal PdfCosStream ToPdfImage(bool option)
 		{
-			DiskConverter photometricTag = null;
+			TiffDirectoryEntry photometricTag = null;
 			m_Photometric = PluginInvoker.optionsMap;
 			if (!m_TagsData.ContainsKey(AssistantHelper.valuesHeader))
 			{
@@ -453,14 +453,14 @@ namespace Mivoza.Pdf.Pcl
 			m_Compression = ComponentDesigner.optionsMap;
 			if (m_TagsData.ContainsKey(AssistantHelper.childCategory))
 			{
-				DiskConverter compressionTag = m_TagsData[AssistantHelper.childCategory];
+				TiffDirectoryEntry compressionTag = m_TagsData[AssistantHelper.childCategory];
 				m_Compression = (ComponentDesigner)compressionTag.FindVector;
 			}
 
 			m_Predictor = 1;
 			if (m_TagsData.ContainsKey(AssistantHelper.childCancel))
 			{
-				DiskConverter predictorTag = m_TagsData[AssistantHelper.childCancel];
+				TiffDirectoryEntry predictorTag = m_TagsData[AssistantHelper.childCancel];
 				m_Predictor = (int)predictorTag.FindVector;
 			}
 

@@ -4,14 +4,14 @@ namespace Mivoza.Pdf.Pcl
 	/// Plain holder of four related settings; it does no validation and never touches a PDF
 	/// dictionary, so callers keep the values consistent.
 	/// </summary>
-	internal class DiskConverter
+	internal class TiffDirectoryEntry
 	{
 		private AssistantHelper optionsMap;
 		private GroupTree currentWrapper;
 		private uint namesMap;
 		private int rootName;
 
-		internal DiskConverter()
+		internal TiffDirectoryEntry()
 		{
 		}
 
