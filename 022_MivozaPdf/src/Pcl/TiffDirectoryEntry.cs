@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
 	internal class TiffDirectoryEntry
 	{
 		private AssistantHelper optionsMap;
-		private GroupTree currentWrapper;
+		private TiffFieldType currentWrapper;
 		private uint namesMap;
 		private int rootName;
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal GroupTree UncheckFile
+		internal TiffFieldType UncheckFile
 		{
 			get
 			{

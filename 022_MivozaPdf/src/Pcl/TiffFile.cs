@@ -99,11 +99,11 @@ namespace Mivoza.Pdf.Pcl
             if (tag <= 0)
                 return null;
 
-            var kind = (GroupTree)reader.AttachPane();
+            var kind = (TiffFieldType)reader.AttachPane();
             int count = reader.UncheckFile();
 
             uint value = 0;
-            if (kind == GroupTree.currentWrapper && count == 1)
+            if (kind == TiffFieldType.currentWrapper && count == 1)
             {
                 value = reader.SplitProject();
                 reader.AttachPane();

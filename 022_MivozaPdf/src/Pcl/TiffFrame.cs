@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < offsets.Length; i++)
 					{
-						if (tag.UncheckFile == GroupTree.namesMap)
+						if (tag.UncheckFile == TiffFieldType.namesMap)
 						{
 							offsets[i] = m_FileStream.FindVector();
 						}
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.CloneNetwork.Seek(tag2.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < byteCounts.Length; j++)
 					{
-						if (tag2.UncheckFile == GroupTree.namesMap)
+						if (tag2.UncheckFile == TiffFieldType.namesMap)
 						{
 							byteCounts[j] = m_FileStream.FindVector();
 						}
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < m_StripOffsets.Length; i++)
 					{
-						if (tag.UncheckFile == GroupTree.namesMap)
+						if (tag.UncheckFile == TiffFieldType.namesMap)
 						{
 							m_StripOffsets[i] = m_FileStream.FindVector();
 						}
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.CloneNetwork.Seek(byteTag.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < m_StripByteCounts.Length; j++)
 					{
-						if (byteTag.UncheckFile == GroupTree.namesMap)
+						if (byteTag.UncheckFile == TiffFieldType.namesMap)
 						{
 							m_StripByteCounts[j] = m_FileStream.FindVector();
 						}
@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Pcl
 				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
 				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
 				{
-					if (bitsPerSampleTag.UncheckFile == GroupTree.currentWrapper)
+					if (bitsPerSampleTag.UncheckFile == TiffFieldType.currentWrapper)
 					{
 						m_BitsPerSample[i] = m_FileStream.SplitProject();
 					}
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Pcl
 				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
 				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
 				{
-					if (extraSamplesTag.UncheckFile == GroupTree.currentWrapper)
+					if (extraSamplesTag.UncheckFile == TiffFieldType.currentWrapper)
 					{
 						m_ExtraSamples[i] = m_FileStream.SplitProject();
 					}

@@ -1,9 +1,9 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// Numbering starts at 2, so default(GroupTree), which is 0, is no member.
+	/// Numbering starts at 2, so default(TiffFieldType), which is 0, is no member.
 	/// </summary>
-	internal enum GroupTree : int
+	internal enum TiffFieldType : int
 	{
 		optionsMap = 2,
 		currentWrapper = 3,
