@@ -153,9 +153,9 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     TiffFrame frame = tiffFile.PrintDevice[activeFrame];
-                    if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
+                    if (frame.TagsData.ContainsKey(TiffTag.childCategory))
                     {
-                        TiffDirectoryEntry compressionTag = frame.TagsData[AssistantHelper.childCategory];
+                        TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
                         ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
                         if (compression == ComponentDesigner.childCategory || compression == ComponentDesigner.valuesHeader || compression == ComponentDesigner.currentName)
                         {

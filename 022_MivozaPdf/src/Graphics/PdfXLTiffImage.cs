@@ -136,9 +136,9 @@ namespace Mivoza.Pdf.Graphics
             TiffFrame frame = tiffFile.PrintDevice[frameIndex];
             // Compression is only checked when the tag is present; a frame with no compression tag
             // goes straight on to the size check.
-            if (frame.TagsData.ContainsKey(AssistantHelper.childCategory))
+            if (frame.TagsData.ContainsKey(TiffTag.childCategory))
             {
-                TiffDirectoryEntry compressionTag = frame.TagsData[AssistantHelper.childCategory];
+                TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
                 ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;

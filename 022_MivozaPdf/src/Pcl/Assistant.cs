@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 	/// beyond the rest. Members cannot be renumbered, and a new member needs its own explicit
 	/// value.
 	/// </summary>
-	internal enum AssistantHelper : int
+	internal enum TiffTag : int
 	{
 		optionsMap = 0x000000FE,
 		currentWrapper = 0x000000FF,

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class TiffDirectoryEntry
 	{
-		private AssistantHelper optionsMap;
+		private TiffTag optionsMap;
 		private TiffFieldType currentWrapper;
 		private uint namesMap;
 		private int rootName;
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 		}
 
-		internal AssistantHelper SplitProject
+		internal TiffTag SplitProject
 		{
 			get
 			{

@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Pcl
               {
                   UncheckFile = kind,
                   FindVector = value,
-                  SplitProject = (AssistantHelper)tag,
+                  SplitProject = (TiffTag)tag,
                   CloneNetwork = count
               };
         }

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private NodeStream m_FileStream;
 
-		private Dictionary<AssistantHelper, TiffDirectoryEntry> m_TagsData;
+		private Dictionary<TiffTag, TiffDirectoryEntry> m_TagsData;
 
 		private uint[] m_StripOffsets;
 
@@ -41,12 +41,12 @@ namespace Mivoza.Pdf.Pcl
 		{
 			m_FileStream = fileStream;
 			m_IsMaskFrame = isMaskFrame;
-			m_TagsData = new Dictionary<AssistantHelper, TiffDirectoryEntry>();
+			m_TagsData = new Dictionary<TiffTag, TiffDirectoryEntry>();
 			m_StripsData = new List<byte[]>();
 			m_RawData = new List<byte[]>();
 		}
 
-		internal Dictionary<AssistantHelper, TiffDirectoryEntry> TagsData
+		internal Dictionary<TiffTag, TiffDirectoryEntry> TagsData
 		{
 			get
 			{
@@ -111,9 +111,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(AssistantHelper.namesMap))
+				if (m_TagsData.ContainsKey(TiffTag.namesMap))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.namesMap];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.namesMap];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -125,9 +125,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(AssistantHelper.rootName))
+				if (m_TagsData.ContainsKey(TiffTag.rootName))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.rootName];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.rootName];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -139,9 +139,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(AssistantHelper.nextOptions))
+				if (m_TagsData.ContainsKey(TiffTag.nextOptions))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.nextOptions];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.nextOptions];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -153,9 +153,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(AssistantHelper.outputPosition))
+				if (m_TagsData.ContainsKey(TiffTag.outputPosition))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[AssistantHelper.outputPosition];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.outputPosition];
 					ret = (int)currentTag.FindVector;
 				}
 				return ret;
@@ -164,11 +164,11 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void LoadData()
 		{
-			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
+			if (m_TagsData.ContainsKey(TiffTag.logList) && m_TagsData.ContainsKey(TiffTag.variableEnabled))
 			{
 				LoadRawData();
 			}
-			else if (m_TagsData.ContainsKey(AssistantHelper.logLength) && m_TagsData.ContainsKey(AssistantHelper.containerHeader))
+			else if (m_TagsData.ContainsKey(TiffTag.logLength) && m_TagsData.ContainsKey(TiffTag.containerHeader))
 			{
 				LoadStripsData();
 			}
@@ -176,9 +176,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void LoadRawData()
 		{
-			if (m_TagsData.ContainsKey(AssistantHelper.logList) && m_TagsData.ContainsKey(AssistantHelper.variableEnabled))
+			if (m_TagsData.ContainsKey(TiffTag.logList) && m_TagsData.ContainsKey(TiffTag.variableEnabled))
 			{
-				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.logList];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.logList];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				TiffDirectoryEntry tag2 = m_TagsData[AssistantHelper.variableEnabled];
+				TiffDirectoryEntry tag2 = m_TagsData[TiffTag.variableEnabled];
 				if (!FitsInFile(tag2))
 				{
 					return;
@@ -257,10 +257,10 @@ namespace Mivoza.Pdf.Pcl
 
 		private void ReadStripLayout()
 		{
-			if (m_TagsData.ContainsKey(AssistantHelper.logLength) && m_TagsData.ContainsKey(AssistantHelper.containerHeader))
+			if (m_TagsData.ContainsKey(TiffTag.logLength) && m_TagsData.ContainsKey(TiffTag.containerHeader))
 			{
-				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.logLength];
-				TiffDirectoryEntry byteTag = m_TagsData[AssistantHelper.containerHeader];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.logLength];
+				TiffDirectoryEntry byteTag = m_TagsData[TiffTag.containerHeader];
 				if (!FitsInFile(tag) || !FitsInFile(byteTag))
 				{
 					m_StripOffsets = null;
@@ -342,9 +342,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void ReadColorMap()
 		{
-			if (m_TagsData.ContainsKey(AssistantHelper.sessionCount))
+			if (m_TagsData.ContainsKey(TiffTag.sessionCount))
 			{
-				TiffDirectoryEntry tag = m_TagsData[AssistantHelper.sessionCount];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.sessionCount];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -387,9 +387,9 @@ namespace Mivoza.Pdf.Pcl
 		internal void ReadBitsPerSample()
 		{
 			// BitsPerSample
-			if (m_TagsData.ContainsKey(AssistantHelper.nameInitialized))
+			if (m_TagsData.ContainsKey(TiffTag.nameInitialized))
 			{
-				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[AssistantHelper.nameInitialized];
+				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[TiffTag.nameInitialized];
 				if (bitsPerSampleTag.CloneNetwork == 1)
 				{
 					m_BitsPerSample = new uint[1];
@@ -414,9 +414,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void ReadExtraSamples()
 		{
-			if (m_TagsData.ContainsKey(AssistantHelper.childUserData))
+			if (m_TagsData.ContainsKey(TiffTag.childUserData))
 			{
-				TiffDirectoryEntry extraSamplesTag = m_TagsData[AssistantHelper.childUserData];
+				TiffDirectoryEntry extraSamplesTag = m_TagsData[TiffTag.childUserData];
 				if (extraSamplesTag.CloneNetwork == 1)
 				{
 					m_ExtraSamples = new uint[1];
@@ -443,24 +443,24 @@ namespace Mivoza.Pdf.Pcl
 		{
 			TiffDirectoryEntry photometricTag = null;
 			m_Photometric = PluginInvoker.optionsMap;
-			if (!m_TagsData.ContainsKey(AssistantHelper.valuesHeader))
+			if (!m_TagsData.ContainsKey(TiffTag.valuesHeader))
 			{
 				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
-			photometricTag = m_TagsData[AssistantHelper.valuesHeader];
+			photometricTag = m_TagsData[TiffTag.valuesHeader];
 			m_Photometric = (PluginInvoker)photometricTag.FindVector;
 
 			m_Compression = ComponentDesigner.optionsMap;
-			if (m_TagsData.ContainsKey(AssistantHelper.childCategory))
+			if (m_TagsData.ContainsKey(TiffTag.childCategory))
 			{
-				TiffDirectoryEntry compressionTag = m_TagsData[AssistantHelper.childCategory];
+				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.childCategory];
 				m_Compression = (ComponentDesigner)compressionTag.FindVector;
 			}
 
 			m_Predictor = 1;
-			if (m_TagsData.ContainsKey(AssistantHelper.childCancel))
+			if (m_TagsData.ContainsKey(TiffTag.childCancel))
 			{
-				TiffDirectoryEntry predictorTag = m_TagsData[AssistantHelper.childCancel];
+				TiffDirectoryEntry predictorTag = m_TagsData[TiffTag.childCancel];
 				m_Predictor = (int)predictorTag.FindVector;
 			}
 
@@ -655,14 +655,14 @@ namespace Mivoza.Pdf.Pcl
 							{
 								int rowsPerStrip = 0;
 								int codingOptions = 1;
-								if (m_TagsData.ContainsKey(AssistantHelper.nextNames))
+								if (m_TagsData.ContainsKey(TiffTag.nextNames))
 								{
-									rowsPerStrip = (int)m_TagsData[AssistantHelper.nextNames].FindVector;
+									rowsPerStrip = (int)m_TagsData[TiffTag.nextNames].FindVector;
 								}
 
-								if (m_TagsData.ContainsKey(AssistantHelper.syncObjectEnabled))
+								if (m_TagsData.ContainsKey(TiffTag.syncObjectEnabled))
 								{
-									codingOptions = (int)m_TagsData[AssistantHelper.syncObjectEnabled].FindVector;
+									codingOptions = (int)m_TagsData[TiffTag.syncObjectEnabled].FindVector;
 								}
 								ActionSite decodingStream = new ActionSite(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
 
@@ -670,9 +670,9 @@ namespace Mivoza.Pdf.Pcl
 							}
 							else
 							{
-								if (m_TagsData.ContainsKey(AssistantHelper.nextNames))
+								if (m_TagsData.ContainsKey(TiffTag.nextNames))
 								{
-									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[AssistantHelper.nextNames].FindVector);
+									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[TiffTag.nextNames].FindVector);
 								}
 
 								CcittFaxDecoder decoder = new CcittFaxDecoder(filterParameters);
