@@ -1179,20 +1179,20 @@ namespace Mivoza.Pdf.Annotations
                 pageLayer.Seek(0, SeekOrigin.End);
                 // The q/Q pair isolates the clip and cm below, so they do not leak into later page
                 // content.
-                IconProvider.AttachPane(pageLayer, " q\n");
-                IconProvider.FindVector(pageLayer, new double[] { x, y, w, h });
+                PdfTokenWriter.AttachPane(pageLayer, " q\n");
+                PdfTokenWriter.FindVector(pageLayer, new double[] { x, y, w, h });
                 // Clips drawing to the annotation rectangle before the form is painted.
-                IconProvider.AttachPane(pageLayer, " re W n\n");
+                PdfTokenWriter.AttachPane(pageLayer, " re W n\n");
 
-                IconProvider.FindVector(pageLayer, new double[] { scalex, 0, 0, scaley, tx, ty });
-                IconProvider.AttachPane(pageLayer, " cm\n");
+                PdfTokenWriter.FindVector(pageLayer, new double[] { scalex, 0, 0, scaley, tx, ty });
+                PdfTokenWriter.AttachPane(pageLayer, " cm\n");
 
                 // A fresh GUID name keeps each flattened form from colliding with existing XObject
                 // resource names on the page.
                 string formXObjectName = "/" + Guid.NewGuid().ToString().ToUpper();
-                IconProvider.AttachPane(pageLayer, formXObjectName + " Do\n");
+                PdfTokenWriter.AttachPane(pageLayer, formXObjectName + " Do\n");
 
-                IconProvider.AttachPane(pageLayer, " Q\n");
+                PdfTokenWriter.AttachPane(pageLayer, " Q\n");
 
                 // The resources and XObject dictionaries are created on demand so the Do operator
                 // written above always resolves to a registered form.

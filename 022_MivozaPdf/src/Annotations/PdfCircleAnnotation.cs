@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 			bufferMap[PdfNames.Matrix] = new PdfCosArray(bitmap);
 
 			bufferMap.InternalStream = new PdfBlockStream();
-			IconProvider.AttachPane(bufferMap.InternalStream, workItem);
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, workItem);
 			double borderWidth = this.BorderWidth;
 
 			//initializing string []commands                      
@@ -258,21 +258,21 @@ namespace Mivoza.Pdf.Annotations
 			if (this.BorderColor != null && borderWidth > 0)
 			{
 				int doc = this.BorderColor.AllocateConfig(this.doubleBuffer, 0);
-				IconProvider.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
+				PdfTokenWriter.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
 				eventName = 2;
 			}
 
 			if (this.InteriorColor != null)
 			{
 				int doc = this.InteriorColor.AllocateConfig(this.doubleBuffer, 0);
-				IconProvider.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
+				PdfTokenWriter.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
 				eventName++;
 			}
 
 			if (borderWidth > 0)
 			{
-				Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { borderWidth });
-				IconProvider.AttachPane(bufferMap.InternalStream, "w\n");
+				Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { borderWidth });
+				PdfTokenWriter.AttachPane(bufferMap.InternalStream, "w\n");
 			}
 
 			// This is the usual Bezier factor for approximating a quarter ellipse with one cubic
@@ -287,22 +287,22 @@ namespace Mivoza.Pdf.Annotations
 
 			// The path starts at the right-hand point and runs counterclockwise through four
 			// quarter arcs back to that point.
-			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
-			IconProvider.AttachPane(bufferMap.InternalStream, "m\n");
+			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "m\n");
 
-			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
-			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
 
-			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
-			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
 
-			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
-			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
 
-			Pcl.IconProvider.FindVector(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
-			IconProvider.AttachPane(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
 
-			IconProvider.AttachPane(bufferMap.InternalStream, commands[eventName] + "\n");
+			PdfTokenWriter.AttachPane(bufferMap.InternalStream, commands[eventName] + "\n");
 			bufferMap.InternalStream = EmulatorSettings.CloneNetwork(bufferMap.InternalStream);
 			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
 

@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Annotations
             }
             form[PdfNames.Resources] = resource;
             form.InternalStream = new PdfBlockStream();
-            IconProvider.AttachPane(form.InternalStream, pane);
+            PdfTokenWriter.AttachPane(form.InternalStream, pane);
             PdfStandardRectangle rect = DisposePane;
             double width = rect.Width;
             double height = rect.Height;
@@ -496,8 +496,8 @@ namespace Mivoza.Pdf.Annotations
                 height = rect.Width;
                 double ratiox = rect.Width / width;
                 double ratioy = rect.Height / height;
-                IconProvider.FindVector(form.InternalStream, new double[] {ratioy, 0, 0, ratiox});
-                IconProvider.AttachPane(form.InternalStream, "0 0 cm\n");
+                PdfTokenWriter.FindVector(form.InternalStream, new double[] {ratioy, 0, 0, ratiox});
+                PdfTokenWriter.AttachPane(form.InternalStream, "0 0 cm\n");
             }
             double[] bbox = new double[] {0, 0, width, height};
             form[PdfNames.BBox] = new PdfCosArray(bbox);
@@ -513,19 +513,19 @@ namespace Mivoza.Pdf.Annotations
             if (LineColor != null && lineWidth > 0)
             {
                 int strokeColorOffset = LineColor.AllocateConfig(doubleBuffer, 0);
-                IconProvider.OpenPath(form.InternalStream, doubleBuffer, 0, strokeColorOffset, true);
+                PdfTokenWriter.OpenPath(form.InternalStream, doubleBuffer, 0, strokeColorOffset, true);
                 paintNum = 2;
             }
             if (InteriorColor != null)
             {
                 int fillColorOffset = InteriorColor.AllocateConfig(doubleBuffer, 0);
-                IconProvider.OpenPath(form.InternalStream, doubleBuffer, 0, fillColorOffset, false);
+                PdfTokenWriter.OpenPath(form.InternalStream, doubleBuffer, 0, fillColorOffset, false);
                 paintNum += 1;
             }
             if (lineWidth > 0)
             {
-                IconProvider.FindVector(form.InternalStream, new double[] {lineWidth});
-                IconProvider.AttachPane(form.InternalStream, "w\n");
+                PdfTokenWriter.FindVector(form.InternalStream, new double[] {lineWidth});
+                PdfTokenWriter.AttachPane(form.InternalStream, "w\n");
             }
             PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
             if (line != null && line.Length == 4)
@@ -538,12 +538,12 @@ namespace Mivoza.Pdf.Annotations
                 // returns where the shaft should begin or end so it meets the marker.
                 PdfPoint start = ShowSelection(form.InternalStream, startPoint, endPoint);
                 PdfPoint end = JoinDatabase(form.InternalStream, startPoint, endPoint);
-                IconProvider.FindVector(form.InternalStream, new double[] {start.X, start.Y});
-                IconProvider.AttachPane(form.InternalStream, "m\n");
-                IconProvider.FindVector(form.InternalStream, new double[] {end.X, end.Y});
+                PdfTokenWriter.FindVector(form.InternalStream, new double[] {start.X, start.Y});
+                PdfTokenWriter.AttachPane(form.InternalStream, "m\n");
+                PdfTokenWriter.FindVector(form.InternalStream, new double[] {end.X, end.Y});
                 // One paint operator ends the whole path, so markers and shaft share the same
                 // stroke and fill settings.
-                IconProvider.AttachPane(form.InternalStream, "l " + operators[paintNum] + "\n");
+                PdfTokenWriter.AttachPane(form.InternalStream, "l " + operators[paintNum] + "\n");
             }
             // The content is run through CloneNetwork before the stream is marked FlateDecode, so
             // the Filter entry must describe the bytes it produces.
@@ -620,18 +620,18 @@ namespace Mivoza.Pdf.Annotations
             double yret = y3 - (arrowLength / 2) * Math.Cos(angle);
             double xret2 = x3 + (arrowLength / 2) * Math.Sin(angle);
             double yret2 = y3 + (arrowLength / 2) * Math.Cos(angle);
-            IconProvider.FindVector(optionsMap, new double[] {xret, yret});
-            IconProvider.AttachPane(optionsMap, "m ");
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
-            IconProvider.AttachPane(optionsMap, "l ");
-            IconProvider.FindVector(optionsMap, new double[] {xret2, yret2});
-            IconProvider.AttachPane(optionsMap, "l ");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {xret, yret});
+            PdfTokenWriter.AttachPane(optionsMap, "m ");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
+            PdfTokenWriter.AttachPane(optionsMap, "l ");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {xret2, yret2});
+            PdfTokenWriter.AttachPane(optionsMap, "l ");
             // Only the closed arrow is closed into a triangle, so the fill or stroke operator
             // appended later paints it as a solid head; the open arrow stays a two-segment
             // chevron.
             if (!rootName)
             {
-                IconProvider.AttachPane(optionsMap, "h ");
+                PdfTokenWriter.AttachPane(optionsMap, "h ");
             }
             // For an open arrow the shaft still runs to the tip; for a closed arrow it stops at
             // the base of the triangle so it does not draw through the head.
@@ -654,16 +654,16 @@ namespace Mivoza.Pdf.Annotations
             const double SplitTerm = 0.552299976348877;
             // The circle starts at its rightmost point and is drawn counter-clockwise in four
             // quarter arcs, centred on the line end itself.
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
-            IconProvider.AttachPane(optionsMap, "m\n");
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
-            IconProvider.AttachPane(optionsMap, "c\n");
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
-            IconProvider.AttachPane(optionsMap, "c\n");
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
-            IconProvider.AttachPane(optionsMap, "c\n");
-            IconProvider.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
-            IconProvider.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.AttachPane(optionsMap, "m\n");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
+            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
+            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.AttachPane(optionsMap, "c\n");
             // The shaft is shortened to the circle's edge so the line does not pass through the
             // marker.
             return new PdfPoint(x3, y3);

@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             appearanceStream.InternalStream = new PdfBlockStream();
-            IconProvider.AttachPane(appearanceStream.InternalStream, paneChar);
+            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, paneChar);
 
             // Paint operator by index: 0 ends the path unpainted, 1 fills, 2 strokes, 3 does both.
             string[] operators = new string[] { "", "f", "S", "B" };
@@ -333,22 +333,22 @@ namespace Mivoza.Pdf.Annotations
                 // The stroke color is chosen only when there is a width to draw with, and only
                 // then is the path stroked.
                 int colorProcessConfig = BorderColor.AllocateConfig(doubleBuffer, 0);
-                IconProvider.OpenPath(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
+                PdfTokenWriter.OpenPath(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
                 index = 2;
             }
 
             //set line width
             if (borderWidth > 0)
             {
-                IconProvider.FindVector(appearanceStream.InternalStream, new double[] { borderWidth });
-                IconProvider.AttachPane(appearanceStream.InternalStream, "w\n");
+                PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth });
+                PdfTokenWriter.AttachPane(appearanceStream.InternalStream, "w\n");
             }
             
             // The rectangle is inset by half the stroke so the stroke stays inside the box; with
             // width 2 on a 100 x 40 box this gives 1 1 98 38.
-            IconProvider.FindVector(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-            IconProvider.AttachPane(appearanceStream.InternalStream, "re\n");
-            IconProvider.AttachPane(appearanceStream.InternalStream, operators[index] + "\n");
+            PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, "re\n");
+            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, operators[index] + "\n");
 
             // The stream is compressed after all content is written, and the Filter entry has to
             // match it.
@@ -415,8 +415,8 @@ namespace Mivoza.Pdf.Annotations
 
                 // The overlay form is scaled to fill the box; a form with zero width or height
                 // divides by zero here.
-                IconProvider.FindVector(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
-                IconProvider.AttachPane(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
+                PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
+                PdfTokenWriter.AttachPane(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
             }
             else
             {
@@ -429,14 +429,14 @@ namespace Mivoza.Pdf.Annotations
                 if (OverlayInteriorColor != null)
                 {
                     var colorProcessConfig = OverlayInteriorColor.AllocateConfig(doubleBuffer, 0);
-                    IconProvider.OpenPath(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
+                    PdfTokenWriter.OpenPath(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
                     // With an interior color the index becomes 1 and the rectangle is filled;
                     // otherwise the path is left unpainted.
                     index++;
                 }
-                IconProvider.FindVector(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-                IconProvider.AttachPane(splitDevice.InternalStream, "re\n");
-                IconProvider.AttachPane(splitDevice.InternalStream, operators[index] + "\n");
+                PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+                PdfTokenWriter.AttachPane(splitDevice.InternalStream, "re\n");
+                PdfTokenWriter.AttachPane(splitDevice.InternalStream, operators[index] + "\n");
             }
             splitDevice.InternalStream = EmulatorSettings.CloneNetwork(splitDevice.InternalStream);
             splitDevice[PdfNames.Filter] = PdfNames.FlateDecode;

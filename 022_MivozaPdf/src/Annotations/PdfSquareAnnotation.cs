@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
 			content[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             content.InternalStream = new PdfBlockStream();
-			IconProvider.AttachPane(content.InternalStream, op);			
+			PdfTokenWriter.AttachPane(content.InternalStream, op);			
 			double lw = this.BorderWidth;
 
 			// The index is a sum: border adds 2 (S) and interior adds 1 (f), so both give 3 (B)
@@ -281,28 +281,28 @@ namespace Mivoza.Pdf.Annotations
 			if (this.BorderColor != null && lw > 0)
 			{
 				int offset = this.BorderColor.AllocateConfig(doubleBuffer, 0);
-				IconProvider.OpenPath(content.InternalStream, doubleBuffer, 0, offset, true);
+				PdfTokenWriter.OpenPath(content.InternalStream, doubleBuffer, 0, offset, true);
 				fillOp = 2;
 			}	
 
 			if (this.InteriorColor != null)
 			{
 				int noff = this.InteriorColor.AllocateConfig(doubleBuffer, 0);
-				IconProvider.OpenPath(content.InternalStream, doubleBuffer, 0, noff, false);
+				PdfTokenWriter.OpenPath(content.InternalStream, doubleBuffer, 0, noff, false);
 				fillOp += 1;
 			}	
 
 			if (lw > 0)
 			{
-				IconProvider.FindVector(content.InternalStream, new double[]{lw});
-				IconProvider.AttachPane(content.InternalStream, "w\n");
+				PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw});
+				PdfTokenWriter.AttachPane(content.InternalStream, "w\n");
 			}	
 
 			// The rectangle is inset by half the line width so the stroke stays inside the BBox;
 			// for example, with width 2 on a 100 by 50 box: 1 1 98 48 re.
-			IconProvider.FindVector(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
-			IconProvider.AttachPane(content.InternalStream, "re\n");
-			IconProvider.AttachPane(content.InternalStream, ops[fillOp] + "\n");
+			PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
+			PdfTokenWriter.AttachPane(content.InternalStream, "re\n");
+			PdfTokenWriter.AttachPane(content.InternalStream, ops[fillOp] + "\n");
             // Compression comes after all operators are written, and the FlateDecode filter is set
             // to match.
             content.InternalStream = EmulatorSettings.CloneNetwork(content.InternalStream);

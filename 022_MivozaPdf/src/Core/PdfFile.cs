@@ -915,7 +915,7 @@ namespace Mivoza.Pdf.Core
 			string version = this.namesMap.GetKeyValueAsString(PdfNames.Version, "/1.4");
 			version = version.Substring(1);
 			
-			IconProvider.GenerateConnection(optionsMap, version);
+			PdfTokenWriter.GenerateConnection(optionsMap, version);
 		}
 		
 		private VectorInfo ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
@@ -1017,14 +1017,14 @@ namespace Mivoza.Pdf.Core
 			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
 			// endings so that each entry is exactly 20 bytes.
 			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", optionsMap.HideSymbol.Length);
-			IconProvider.AttachPane(optionsMap.FormatFile, resultSet);
+			PdfTokenWriter.AttachPane(optionsMap.FormatFile, resultSet);
 			// the first entry
-			IconProvider.AttachPane(optionsMap.FormatFile, "0000000000 65535 f\r\n");
+			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "0000000000 65535 f\r\n");
 			
 			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
 			{
 				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[i]);
-				IconProvider.AttachPane(optionsMap.FormatFile, series);
+				PdfTokenWriter.AttachPane(optionsMap.FormatFile, series);
 			}
 			return startxref;
 		}
@@ -1043,7 +1043,7 @@ namespace Mivoza.Pdf.Core
 			// the xref stream dictionary.
 			if(namesMap >= 0 && !nameInitialized)
 			{
-				IconProvider.AttachPane(optionsMap.FormatFile, "trailer\r\n");
+				PdfTokenWriter.AttachPane(optionsMap.FormatFile, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
 				trailer[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
 				trailer[PdfNames.Root] = this.namesMap;
@@ -1101,9 +1101,9 @@ namespace Mivoza.Pdf.Core
 				trailerStream.CleanToolbar(optionsMap, 0);
 			}
 
-			IconProvider.AttachPane(optionsMap.FormatFile, "\r\nstartxref\r\n");
-			IconProvider.FindVector(optionsMap.FormatFile, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
+			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\nstartxref\r\n");
+			PdfTokenWriter.FindVector(optionsMap.FormatFile, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
 		}
 
 		internal VectorInfo DisposeActivity(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
@@ -1249,7 +1249,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(!currentWrapper)
 			{
-				IconProvider.AttachPane(optionsMap.FormatFile, "xref\n");
+				PdfTokenWriter.AttachPane(optionsMap.FormatFile, "xref\n");
 				for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
 				{
 					if(optionsMap.HideSymbol[i] != 0)
@@ -1263,12 +1263,12 @@ namespace Mivoza.Pdf.Core
 						}
 						
 						string ser = String.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, length);
-						IconProvider.AttachPane(optionsMap.FormatFile, ser);
+						PdfTokenWriter.AttachPane(optionsMap.FormatFile, ser);
 
 						for(int j = i; j < i + length; j++)
 						{
 							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[j]);
-							IconProvider.AttachPane(optionsMap.FormatFile, series);
+							PdfTokenWriter.AttachPane(optionsMap.FormatFile, series);
 						}
 
 						i += length;
@@ -1279,7 +1279,7 @@ namespace Mivoza.Pdf.Core
 				// added so the table is not left without any subsection.
 				if(optionsMap.FormatFile.Position - startxref <= 5)
 				{
-					IconProvider.AttachPane(optionsMap.FormatFile, "0 0\n");
+					PdfTokenWriter.AttachPane(optionsMap.FormatFile, "0 0\n");
 				}
 			}
 

@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Forms
             VectorInfo writeContext = new VectorInfo(1, stream, new SolutionService(), false) {
                 HideSymbol = new long[2]
             };
-            IconProvider.AttachPane(stream, "%FDF-1.2\n");
+            PdfTokenWriter.AttachPane(stream, "%FDF-1.2\n");
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
             root.GenerateReference(writeContext, 1L);
             PdfCosDictionary fdf = new PdfCosDictionary();
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
             }
             root[PdfNames.FDF] = fdf;
             root.CleanToolbar(writeContext, 1L);
-            IconProvider.AttachPane(stream, "trailer\n<</Root 1 0 R>>\n");
+            PdfTokenWriter.AttachPane(stream, "trailer\n<</Root 1 0 R>>\n");
             stream.Flush();
         }
 

@@ -46,13 +46,13 @@ namespace Mivoza.Pdf.Graphics
 
             if (coloredGlyph)
             {
-                IconProvider.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width });
-                IconProvider.AttachPane(myGraphics.FindVector.InternalStream, " 0 d0\n");
+                PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width });
+                PdfTokenWriter.AttachPane(myGraphics.FindVector.InternalStream, " 0 d0\n");
             }
             else
             {
-                IconProvider.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                IconProvider.AttachPane(myGraphics.FindVector.InternalStream, " d1\n");
+                PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PdfTokenWriter.AttachPane(myGraphics.FindVector.InternalStream, " d1\n");
             }
 
             // clip to glyph BBox

@@ -374,58 +374,58 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (childCategory == 0)
 			{
-				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
-				IconProvider.FindVector(optionsMap, new double[] { currentWrapper, nameInitialized });
-				IconProvider.AttachPane(optionsMap, "cm\n");
-				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, nameInitialized });
+				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 			if (childCategory == 90)
 			{
-				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
-				IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-				IconProvider.AttachPane(optionsMap, "cm\n");
-				IconProvider.AttachPane(optionsMap, "0 1 -1 0 0 0 cm\n");
-				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "0 1 -1 0 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 			if (childCategory == 180)
 			{
-				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
-				IconProvider.FindVector(optionsMap, new double[] { rootName, namesMap });
-				IconProvider.AttachPane(optionsMap, "cm\n");
-				IconProvider.AttachPane(optionsMap, "-1 0 0 1 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, namesMap });
+				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "-1 0 0 1 0 0 cm\n");
 			}
 			if (childCategory == 270 || childCategory == -90)
 			{
-				IconProvider.AttachPane(optionsMap, "1 0 0 1 ");
-				IconProvider.FindVector(optionsMap, new double[] { rootName, nameInitialized });
-				IconProvider.AttachPane(optionsMap, "cm\n");
-				IconProvider.AttachPane(optionsMap, "0 -1 1 0 0 0 cm\n");
-				IconProvider.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, nameInitialized });
+				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "0 -1 1 0 0 0 cm\n");
+				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 		}
 
 		internal static void IncreaseEmulator(Stream optionsMap, double currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "w\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "w\n");
 		}
 
 		internal static void RemoveContext(Stream optionsMap, double currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "M\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "M\n");
 		}
 
 		internal static void AllocateConfig(Stream optionsMap, int currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "J\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "J\n");
 		}
 
 		internal static void ProcessPciture(Stream optionsMap, int currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "j\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "j\n");
 		}
 
 		/// <summary>
@@ -436,26 +436,26 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (currentWrapper == null)
 			{
-				IconProvider.AttachPane(optionsMap, "[] 0 d\n");
+				PdfTokenWriter.AttachPane(optionsMap, "[] 0 d\n");
 				return;
 			}
-			IconProvider.AttachPane(optionsMap, "[");
-			IconProvider.FindVector(optionsMap, currentWrapper);
-			IconProvider.AttachPane(optionsMap, "] ");
-			IconProvider.FindVector(optionsMap, new double[] { namesMap });
-			IconProvider.AttachPane(optionsMap, "d\n");
+			PdfTokenWriter.AttachPane(optionsMap, "[");
+			PdfTokenWriter.FindVector(optionsMap, currentWrapper);
+			PdfTokenWriter.AttachPane(optionsMap, "] ");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
+			PdfTokenWriter.AttachPane(optionsMap, "d\n");
 		}
 
 		internal static void AllocateContext(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			IconProvider.AttachPane(optionsMap, "cm\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
 		}
 
 		internal static void ResolveActivator(Stream optionsMap, string currentWrapper)
 		{
-			IconProvider.AttachPane(optionsMap, currentWrapper);
-			IconProvider.AttachPane(optionsMap, " gs\n");
+			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
+			PdfTokenWriter.AttachPane(optionsMap, " gs\n");
 		}
 
 		/// <summary>
@@ -464,12 +464,12 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void GeneratePartition(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "q\n");
+			PdfTokenWriter.AttachPane(optionsMap, "q\n");
 		}
 
 		internal static void InsertBitmap(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "Q\n");
+			PdfTokenWriter.AttachPane(optionsMap, "Q\n");
 		}
 
 		/// <summary>
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisposeActivity(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "W\nn\n");
+			PdfTokenWriter.AttachPane(optionsMap, "W\nn\n");
 		}
 
 		/// <summary>
@@ -486,19 +486,19 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void UnregisterBuilder(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "W*\nn\n");
+			PdfTokenWriter.AttachPane(optionsMap, "W*\nn\n");
 		}
 
 		internal static void ToggleEditor(Stream optionsMap, string currentWrapper)
 		{
-			IconProvider.AttachPane(optionsMap, currentWrapper);
-			IconProvider.AttachPane(optionsMap, " CS\n");
+			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
+			PdfTokenWriter.AttachPane(optionsMap, " CS\n");
 		}
 
 		internal static void ConnectDrive(Stream optionsMap, string currentWrapper)
 		{
-			IconProvider.AttachPane(optionsMap, currentWrapper);
-			IconProvider.AttachPane(optionsMap, " cs\n");
+			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
+			PdfTokenWriter.AttachPane(optionsMap, " cs\n");
 		}
 
 		/// <summary>
@@ -507,8 +507,8 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
-			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
+			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
 		}
 
 		/// <summary>
@@ -519,19 +519,19 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (rootName != null)
 			{
-				IconProvider.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.FindVector(optionsMap, rootName, nameInitialized, childCategory);
 			}
 			if (namesMap != null)
 			{
-				IconProvider.AttachPane(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.AttachPane(optionsMap, string.Concat(namesMap, " "));
 			}
-			IconProvider.AttachPane(optionsMap, "SCN\n");
+			PdfTokenWriter.AttachPane(optionsMap, "SCN\n");
 		}
 
 		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
-			IconProvider.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
+			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
 		}
 
 		/// <summary>
@@ -541,84 +541,84 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (rootName != null)
 			{
-				IconProvider.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.FindVector(optionsMap, rootName, nameInitialized, childCategory);
 			}
 			if (namesMap != null)
 			{
-				IconProvider.AttachPane(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.AttachPane(optionsMap, string.Concat(namesMap, " "));
 			}
-			IconProvider.AttachPane(optionsMap, "scn\n");
+			PdfTokenWriter.AttachPane(optionsMap, "scn\n");
 		}
 
 		internal static void GenerateReference(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "S\n");
+			PdfTokenWriter.AttachPane(optionsMap, "S\n");
 		}
 
 		internal static void PrintSolution(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "f\n");
+			PdfTokenWriter.AttachPane(optionsMap, "f\n");
 		}
 
 		internal static void CloseGroup(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "f*\n");
+			PdfTokenWriter.AttachPane(optionsMap, "f*\n");
 		}
 
 		internal static void SearchDialog(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "B\n");
+			PdfTokenWriter.AttachPane(optionsMap, "B\n");
 		}
 
 		internal static void NavigateForm(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "B*\n");
+			PdfTokenWriter.AttachPane(optionsMap, "B*\n");
 		}
 
 		internal static void DisableDatabase(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "n\n");
+			PdfTokenWriter.AttachPane(optionsMap, "n\n");
 		}
 
 		internal static void ConnectPage(Stream optionsMap, string currentWrapper)
 		{
-			IconProvider.AttachPane(optionsMap, currentWrapper);
-			IconProvider.AttachPane(optionsMap, " sh\n");
+			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
+			PdfTokenWriter.AttachPane(optionsMap, " sh\n");
 		}
 
 		internal static void RegisterNetwork(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "h\n");
+			PdfTokenWriter.AttachPane(optionsMap, "h\n");
 		}
 
 		internal static void DisposeControl(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			IconProvider.AttachPane(optionsMap, "m\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.AttachPane(optionsMap, "m\n");
 		}
 
 		internal static void CleanMenuItem(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			IconProvider.AttachPane(optionsMap, "l\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.AttachPane(optionsMap, "l\n");
 		}
 
 		internal static void SortEditor(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			IconProvider.AttachPane(optionsMap, "c\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			PdfTokenWriter.AttachPane(optionsMap, "c\n");
 		}
 
 		internal static void GenerateStore(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			IconProvider.AttachPane(optionsMap, "v\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			PdfTokenWriter.AttachPane(optionsMap, "v\n");
 		}
 
 		internal static void ShowSolution(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			IconProvider.AttachPane(optionsMap, "y\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			PdfTokenWriter.AttachPane(optionsMap, "y\n");
 		}
 
 		/// <summary>
@@ -1000,12 +1000,12 @@ namespace Mivoza.Pdf.Pcl
 			{
 				BitmapProvider.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
 			}
-			IconProvider.AttachPane(optionsMap, "q\n");
-			IconProvider.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
-			IconProvider.AttachPane(optionsMap, "cm\n");
-			IconProvider.FindVector(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
-			IconProvider.AttachPane(optionsMap, "cm\n");
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
+			PdfTokenWriter.AttachPane(optionsMap, "q\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
+			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
+			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
 		}
 
 		/// <summary>
@@ -1030,16 +1030,16 @@ namespace Mivoza.Pdf.Pcl
 			nameInitialized = -nameInitialized;
 			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
 			double cos = Math.Cos(3.1415926535897931 * nameInitialized / 180);
-			IconProvider.AttachPane(optionsMap, "BT\n");
-			IconProvider.FindVector(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
-			IconProvider.AttachPane(optionsMap, "Tm\n");
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " Tr\n"));
+			PdfTokenWriter.AttachPane(optionsMap, "BT\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
+			PdfTokenWriter.AttachPane(optionsMap, "Tm\n");
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " Tr\n"));
 		}
 
 		internal static void OrderReference(Stream optionsMap, int currentWrapper)
 		{
-			IconProvider.CloneNetwork(optionsMap, new long[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "Tr\n");
+			PdfTokenWriter.CloneNetwork(optionsMap, new long[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "Tr\n");
 		}
 
 		/// <summary>
@@ -1050,43 +1050,43 @@ namespace Mivoza.Pdf.Pcl
 		{
 			optionsMap.WriteByte(91);
 			optionsMap.Write(currentWrapper, 0, currentWrapper.Length);
-			IconProvider.AttachPane(optionsMap, "] TJ\n");
+			PdfTokenWriter.AttachPane(optionsMap, "] TJ\n");
 		}
 
 		internal static void ConnectStub(Stream optionsMap, double currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "Tw\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "Tw\n");
 		}
 
 		internal static void ExtractCondition(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			IconProvider.AttachPane(optionsMap, "Td\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.AttachPane(optionsMap, "Td\n");
 		}
 
 		internal static void EditFile(Stream optionsMap, string currentWrapper, double namesMap)
 		{
-			IconProvider.AttachPane(optionsMap, string.Concat(currentWrapper, " "));
-			IconProvider.FindVector(optionsMap, new double[] { namesMap });
-			IconProvider.AttachPane(optionsMap, "Tf\n");
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " "));
+			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
+			PdfTokenWriter.AttachPane(optionsMap, "Tf\n");
 		}
 
 		internal static void PublishAspect(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "ET\n");
+			PdfTokenWriter.AttachPane(optionsMap, "ET\n");
 		}
 
 		internal static void UnregisterSolution(Stream optionsMap, double currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "Tc\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "Tc\n");
 		}
 
 		internal static void ProcessCondition(Stream optionsMap, double currentWrapper)
 		{
-			IconProvider.FindVector(optionsMap, new double[] { currentWrapper });
-			IconProvider.AttachPane(optionsMap, "Tz\n");
+			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.AttachPane(optionsMap, "Tz\n");
 		}
 
 		/// <summary>
@@ -1096,7 +1096,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
 		{
 			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
-			IconProvider.AttachPane(optionsMap, string.Concat(tag, " BMC\n"));
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " BMC\n"));
 		}
 
 		/// <summary>
@@ -1106,10 +1106,10 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
 		{
 			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
-			IconProvider.AttachPane(optionsMap, string.Concat(tag, " "));
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " "));
 			VectorInfo vectorInfo = new VectorInfo(0, optionsMap, new SolutionService(), false);
 			namesMap.CleanToolbar(vectorInfo, 0L);
-			IconProvider.AttachPane(optionsMap, " BDC\n");
+			PdfTokenWriter.AttachPane(optionsMap, " BDC\n");
 		}
 
 		/// <summary>
@@ -1117,7 +1117,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void ViewVector(Stream optionsMap, string currentWrapper)
 		{
-			IconProvider.AttachPane(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
+			PdfTokenWriter.AttachPane(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
 		}
 
 		/// <summary>
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void PrintPage(Stream optionsMap)
 		{
-			IconProvider.AttachPane(optionsMap, "EMC\n");
+			PdfTokenWriter.AttachPane(optionsMap, "EMC\n");
 		}
 	}
 }

@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.Pcl
 
                 if (_inMarkedContent > 0)
                 {
-                    IconProvider.AttachPane(_memoryStream, "\nBI\n");
+                    PdfTokenWriter.AttachPane(_memoryStream, "\nBI\n");
                     imageDictionary.CleanToolbar(_writer, 0);
-                    IconProvider.AttachPane(_memoryStream, "\nID");
+                    PdfTokenWriter.AttachPane(_memoryStream, "\nID");
                 }
 
                 var b = optionsMap.AttachPane.ReadByte();
@@ -468,7 +468,7 @@ namespace Mivoza.Pdf.Pcl
                         // had in the page.
                         if (_inMarkedContent == 0)
                         {
-                            IconProvider.AttachPane(_memoryStream, "\n");
+                            PdfTokenWriter.AttachPane(_memoryStream, "\n");
 
                             //add graphics state operators before
                             var numGS = graphicsState.Count;
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Pcl
                             for (var i = 0; i < numGS - 1; i++)
                             {
                                 AddAction(_memoryStream, stack[i]);
-                                IconProvider.AttachPane(_memoryStream, "q\n");
+                                PdfTokenWriter.AttachPane(_memoryStream, "q\n");
                             }
 
                             for (var i = 0; i < stack.Count; i++)
@@ -503,21 +503,21 @@ namespace Mivoza.Pdf.Pcl
                             // only state operators are allowed between BT and the content.
                             if (_inTextObject)
                             {
-                                IconProvider.AttachPane(_memoryStream, "BT\n");
+                                PdfTokenWriter.AttachPane(_memoryStream, "BT\n");
 
                                 //add text state operators before
                                 if (!string.IsNullOrEmpty(gs.FontDictionaryID))
                                 {
-                                    IconProvider.AttachPane(_memoryStream, gs.FontDictionaryID + " ");
-                                    IconProvider.FindVector(_memoryStream, gs.FontSize);
-                                    IconProvider.AttachPane(_memoryStream, "Tf\n");
+                                    PdfTokenWriter.AttachPane(_memoryStream, gs.FontDictionaryID + " ");
+                                    PdfTokenWriter.FindVector(_memoryStream, gs.FontSize);
+                                    PdfTokenWriter.AttachPane(_memoryStream, "Tf\n");
                                 }
 
-                                IconProvider.CloneNetwork(_memoryStream, (int) gs.TextRenderingMode);
-                                IconProvider.AttachPane(_memoryStream, "Tr\n");
+                                PdfTokenWriter.CloneNetwork(_memoryStream, (int) gs.TextRenderingMode);
+                                PdfTokenWriter.AttachPane(_memoryStream, "Tr\n");
 
-                                IconProvider.FindVector(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
-                                IconProvider.AttachPane(_memoryStream, "Tm\n");
+                                PdfTokenWriter.FindVector(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
+                                PdfTokenWriter.AttachPane(_memoryStream, "Tm\n");
                             }
                         }
                     }
@@ -550,14 +550,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (_inTextObject)
                     {
-                        IconProvider.AttachPane(_memoryStream, "ET\n");
+                        PdfTokenWriter.AttachPane(_memoryStream, "ET\n");
                     }
 
-                    IconProvider.AttachPane(_memoryStream, "\nEMC\n");
+                    PdfTokenWriter.AttachPane(_memoryStream, "\nEMC\n");
 
                     for (var i = 0; i < graphicsState.Count - 1; i++)
                     {
-                        IconProvider.AttachPane(_memoryStream, "Q\n");
+                        PdfTokenWriter.AttachPane(_memoryStream, "Q\n");
                     }
                 }
 
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        IconProvider.FindVector(_memoryStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PdfTokenWriter.FindVector(_memoryStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
 
                     for (var i = 0; i < objectOperands.Count; i++)
@@ -598,14 +598,14 @@ namespace Mivoza.Pdf.Pcl
 
                     if (doubleOperands[0] > 0)
                     {
-                        IconProvider.FindVector(_memoryStream, doubleOperands, 1, (int) doubleOperands[0]);
+                        PdfTokenWriter.FindVector(_memoryStream, doubleOperands, 1, (int) doubleOperands[0]);
                     }
                 }
 
                 //add operator & newline
 
                 var opTemplate = PdfContentStreamOperator.ExtractTemplate(opId);
-                IconProvider.AttachPane(_memoryStream, opTemplate + "\n");
+                PdfTokenWriter.AttachPane(_memoryStream, opTemplate + "\n");
             }
         }
 
@@ -642,19 +642,19 @@ namespace Mivoza.Pdf.Pcl
             BitmapProvider.CloseQueue(stream, pathState.DashPattern, pathState.DashPhase);
 
             // text state parameters
-            IconProvider.AttachPane(stream, "BT\n");
+            PdfTokenWriter.AttachPane(stream, "BT\n");
             if (!string.IsNullOrEmpty(pathState.FontDictionaryID))
             {
-                IconProvider.AttachPane(stream, pathState.FontDictionaryID + " ");
-                IconProvider.FindVector(stream, pathState.FontSize);
-                IconProvider.AttachPane(stream, "Tf\n");
+                PdfTokenWriter.AttachPane(stream, pathState.FontDictionaryID + " ");
+                PdfTokenWriter.FindVector(stream, pathState.FontSize);
+                PdfTokenWriter.AttachPane(stream, "Tf\n");
             }
-            IconProvider.CloneNetwork(stream, (int) pathState.TextRenderingMode);
-            IconProvider.AttachPane(stream, "Tr\n");
-            IconProvider.FindVector(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
+            PdfTokenWriter.CloneNetwork(stream, (int) pathState.TextRenderingMode);
+            PdfTokenWriter.AttachPane(stream, "Tr\n");
+            PdfTokenWriter.FindVector(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
                 pathState.Tm.M22, pathState.Tm.TX, pathState.Tm.TY);
-            IconProvider.AttachPane(stream, "Tm\n");
-            IconProvider.AttachPane(stream, "ET\n");
+            PdfTokenWriter.AttachPane(stream, "Tm\n");
+            PdfTokenWriter.AttachPane(stream, "ET\n");
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void CleanToolbar(VectorInfo context, long objectNumber)
         {
-            IconProvider.AttachPane(context.FormatFile, ToString());
+            PdfTokenWriter.AttachPane(context.FormatFile, ToString());
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, "null");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "null");
         }
     }
 }

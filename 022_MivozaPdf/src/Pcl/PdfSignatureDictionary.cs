@@ -90,20 +90,20 @@ namespace Mivoza.Pdf.Pcl
             this[PdfNames.Contents] = new PaneCollection(placeholder);
             // Records where this object starts, for the cross-reference table.
             writer.HideSymbol[SearchDialog] = writer.FormatFile.Position;
-            IconProvider.CloneNetwork(writer.FormatFile, SearchDialog);
-            IconProvider.AttachPane(writer.FormatFile, "0 obj\n");
-            IconProvider.AttachPane(writer.FormatFile, "<<\n");
+            PdfTokenWriter.CloneNetwork(writer.FormatFile, SearchDialog);
+            PdfTokenWriter.AttachPane(writer.FormatFile, "0 obj\n");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "<<\n");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
             {
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    IconProvider.AttachPane(writer.FormatFile, entry.Key.Value + " ");
-                    IconProvider.CloneNetwork(writer.FormatFile, container.SearchDialog);
-                    IconProvider.AttachPane(writer.FormatFile, "0 R\n");
+                    PdfTokenWriter.AttachPane(writer.FormatFile, entry.Key.Value + " ");
+                    PdfTokenWriter.CloneNetwork(writer.FormatFile, container.SearchDialog);
+                    PdfTokenWriter.AttachPane(writer.FormatFile, "0 R\n");
                     continue;
                 }
-                IconProvider.AttachPane(writer.FormatFile, entry.Key.Value + " ");
+                PdfTokenWriter.AttachPane(writer.FormatFile, entry.Key.Value + " ");
                 if (entry.Key.Equals(PdfNames.ByteRange))
                 {
                     // Offsets are taken after the key and its space, so they point at the value
@@ -122,8 +122,8 @@ namespace Mivoza.Pdf.Pcl
                     contentsEnd = writer.FormatFile.Position;
                 }
             }
-            IconProvider.AttachPane(writer.FormatFile, ">>");
-            IconProvider.AttachPane(writer.FormatFile, "\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.FormatFile, ">>");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
         }
     }
 }

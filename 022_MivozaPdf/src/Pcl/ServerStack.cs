@@ -57,8 +57,8 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.CloneNetwork(writer.FormatFile, number, generation);
-            IconProvider.AttachPane(writer.FormatFile, "R");
+            PdfTokenWriter.CloneNetwork(writer.FormatFile, number, generation);
+            PdfTokenWriter.AttachPane(writer.FormatFile, "R");
         }
 
         /// <summary>

@@ -304,22 +304,22 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, "[");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "[");
             for (int i = 0; i < items.Count; i++)
             {
                 PdfCosDictionaryContainer container = items[i] as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    IconProvider.CloneNetwork(writer.FormatFile, container.SearchDialog);
-                    IconProvider.AttachPane(writer.FormatFile, "0 R ");
+                    PdfTokenWriter.CloneNetwork(writer.FormatFile, container.SearchDialog);
+                    PdfTokenWriter.AttachPane(writer.FormatFile, "0 R ");
                 }
                 else
                 {
                     items[i].CleanToolbar(writer, objectNumber);
-                    IconProvider.AttachPane(writer.FormatFile, " ");
+                    PdfTokenWriter.AttachPane(writer.FormatFile, " ");
                 }
             }
-            IconProvider.AttachPane(writer.FormatFile, "]");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "]");
         }
 
         /// <summary>

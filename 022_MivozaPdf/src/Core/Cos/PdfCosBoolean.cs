@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, (boolValue ? "true" : "false"));
+            PdfTokenWriter.AttachPane(writer.FormatFile, (boolValue ? "true" : "false"));
         }
 
         /// <summary>

@@ -303,24 +303,24 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, "<<");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "<<");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in entries)
             {
                 entry.Key.CleanToolbar(writer, objectNumber);
-                IconProvider.AttachPane(writer.FormatFile, " ");
+                PdfTokenWriter.AttachPane(writer.FormatFile, " ");
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    IconProvider.CloneNetwork(writer.FormatFile, container.SearchDialog);
-                    IconProvider.AttachPane(writer.FormatFile, "0 R");
+                    PdfTokenWriter.CloneNetwork(writer.FormatFile, container.SearchDialog);
+                    PdfTokenWriter.AttachPane(writer.FormatFile, "0 R");
                 }
                 else
                 {
                     entry.Value.CleanToolbar(writer, objectNumber);
                 }
-                IconProvider.AttachPane(writer.FormatFile, "\n");
+                PdfTokenWriter.AttachPane(writer.FormatFile, "\n");
             }
-            IconProvider.AttachPane(writer.FormatFile, ">>");
+            PdfTokenWriter.AttachPane(writer.FormatFile, ">>");
         }
 
         internal override void UpdateActivity()

@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             BeginObject(writer);
             base.CleanToolbar(writer, number);
-            IconProvider.AttachPane(writer.FormatFile, "\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
         }
 
         internal void BeginObject(VectorInfo writer)
@@ -140,8 +140,8 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 writer.HideSymbol[number] = writer.FormatFile.Position;
             }
-            IconProvider.CloneNetwork(writer.FormatFile, number);
-            IconProvider.AttachPane(writer.FormatFile, "0 obj\n");
+            PdfTokenWriter.CloneNetwork(writer.FormatFile, number);
+            PdfTokenWriter.AttachPane(writer.FormatFile, "0 obj\n");
         }
 
         internal override PdfCosObject CleanWindow()

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             // The name goes through TemplateCollection.SplitProject before it is written, so the
             // bytes in the file can differ from Value.
-            IconProvider.AttachPane(writer.FormatFile, TemplateCollection.SplitProject(nameValue, true));
+            PdfTokenWriter.AttachPane(writer.FormatFile, TemplateCollection.SplitProject(nameValue, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, "null");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "null");
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.FindVector(writer.FormatFile, numberValue);
+            PdfTokenWriter.FindVector(writer.FormatFile, numberValue);
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

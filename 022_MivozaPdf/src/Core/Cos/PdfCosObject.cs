@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal virtual void CleanToolbar(VectorInfo writer, long objectNumber)
         {
-            IconProvider.AttachPane(writer.FormatFile, ToString());
+            PdfTokenWriter.AttachPane(writer.FormatFile, ToString());
         }
 
         /// <summary>

@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Core.Cos
 
             BeginObject(writer);
             FormatFunction(writer, SearchDialog);
-            IconProvider.AttachPane(writer.FormatFile, "\nstream\r\n");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "\nstream\r\n");
             writer.FormatFile.Write(bytes, 0, bytes.Length);
-            IconProvider.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
         }
 
         internal override PdfCosObject CleanWindow()

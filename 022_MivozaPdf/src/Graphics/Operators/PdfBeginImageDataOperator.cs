@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_imageDictionary != null)
 			{
-				IconProvider.AttachPane(stream, "BI\n");
+				PdfTokenWriter.AttachPane(stream, "BI\n");
 
 				VectorInfo writer = new VectorInfo(0, stream, new SolutionService(), false);
 
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// inlined.
 				foreach (System.Collections.Generic.KeyValuePair<PdfCosName, PdfCosObject> kvp in _imageDictionary.Entries)
 				{
-					IconProvider.AttachPane(stream, kvp.Key.Value);
+					PdfTokenWriter.AttachPane(stream, kvp.Key.Value);
 
 					stream.WriteByte(0x20);
 
@@ -73,9 +73,9 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 					if (dictionaryContainter != null)
 					{
-						IconProvider.CloneNetwork(stream, new long[] { dictionaryContainter.ObjectNumber });
+						PdfTokenWriter.CloneNetwork(stream, new long[] { dictionaryContainter.ObjectNumber });
 
-						IconProvider.AttachPane(stream, "0 R");
+						PdfTokenWriter.AttachPane(stream, "0 R");
 					}
 					else
 					{
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					stream.WriteByte(0x0A);
 				}
 
-				IconProvider.AttachPane(stream, "ID\n");
+				PdfTokenWriter.AttachPane(stream, "ID\n");
 
 				// ImageData must be non-null here once a dictionary is set, because its Length is
 				// read.
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				//make sure EI is on new line
 				stream.WriteByte(0x0A);
 
-				IconProvider.AttachPane(stream, "EI\n");
+				PdfTokenWriter.AttachPane(stream, "EI\n");
 			}
 		}
 	}

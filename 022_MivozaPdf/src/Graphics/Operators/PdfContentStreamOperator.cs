@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal virtual void PrintComponent(Stream stream)
         {
-            Pcl.IconProvider.AttachPane(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
+            Pcl.PdfTokenWriter.AttachPane(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
         }
 
         internal static PdfContentStreamOperatorType DisconnectDockingPane(string data)

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Writes "tx ty" before the keyword.
-			IconProvider.FindVector(stream, new double[] { _tx, _ty });
+			PdfTokenWriter.FindVector(stream, new double[] { _tx, _ty });
 			
 			base.PrintComponent(stream);
 		}

@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// explicit space after it.
 			if (_colorComponents != null)
 			{
-				IconProvider.FindVector(stream, _colorComponents);
+				PdfTokenWriter.FindVector(stream, _colorComponents);
 			}
 
 			if (_patternID != null)
 			{
-				IconProvider.AttachPane(stream, _patternID.Value);
+				PdfTokenWriter.AttachPane(stream, _patternID.Value);
 
 				stream.WriteByte(0x20);
 			}

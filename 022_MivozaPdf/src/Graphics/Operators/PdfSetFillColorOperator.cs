@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
-			IconProvider.FindVector(stream, _colorComponents);
+			PdfTokenWriter.FindVector(stream, _colorComponents);
 			
 			base.PrintComponent(stream);
 		}

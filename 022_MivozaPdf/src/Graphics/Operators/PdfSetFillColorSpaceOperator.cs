@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_colorSpaceID != null)
 			{
-				IconProvider.AttachPane(stream, _colorSpaceID.Value);
+				PdfTokenWriter.AttachPane(stream, _colorSpaceID.Value);
 
 				stream.WriteByte(0x20);
 

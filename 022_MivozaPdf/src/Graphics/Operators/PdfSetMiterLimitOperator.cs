@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The single operand has to come before the keyword the base writes.
-			IconProvider.FindVector(stream, new double[] { miterLimit });
+			PdfTokenWriter.FindVector(stream, new double[] { miterLimit });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -79,13 +79,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (components != null)
 			{
 				// The array is written as loose operands without brackets.
-				IconProvider.FindVector(stream, components);
+				PdfTokenWriter.FindVector(stream, components);
 			}
 
 			// Null means no name operand, for example when only components are given.
 			if (patternName != null)
 			{
-				IconProvider.AttachPane(stream, patternName.Value);
+				PdfTokenWriter.AttachPane(stream, patternName.Value);
 				stream.WriteByte((byte)' ');
 			}
 

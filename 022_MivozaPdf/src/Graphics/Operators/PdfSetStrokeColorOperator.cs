@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// Always called, even when the components are null; the array goes in as is.
-			IconProvider.FindVector(stream, components);
+			PdfTokenWriter.FindVector(stream, components);
 			// The keyword follows the component operands.
 			base.PrintComponent(stream);
 		}

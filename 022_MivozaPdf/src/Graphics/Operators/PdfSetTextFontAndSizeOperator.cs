@@ -106,10 +106,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (fontName != null)
 			{
-				IconProvider.AttachPane(stream, fontName.Value);
+				PdfTokenWriter.AttachPane(stream, fontName.Value);
 				stream.WriteByte((byte)' ');
 				// Operand order is the name, then the size, then 'Tf'. Example: /F1 12 Tf.
-				IconProvider.FindVector(stream, new double[] { size });
+				PdfTokenWriter.FindVector(stream, new double[] { size });
 				base.PrintComponent(stream);
 
 				// The font is added to the content stream's resources only when it changed and a

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operand goes before the keyword, which the base writes.
-			IconProvider.FindVector(stream, new double[] { scaling });
+			PdfTokenWriter.FindVector(stream, new double[] { scaling });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Writes PDF tokens (text, numbers, colours, the file header) to a stream.
     /// </summary>
-    internal static class IconProvider
+    internal static class PdfTokenWriter
     {
         internal static void AttachPane(Stream stream, string text)
         {
