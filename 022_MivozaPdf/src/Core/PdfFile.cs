@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Core
 			pagesMap[PdfNames.Type]  = PdfNames.Pages;
 			pagesMap[PdfNames.Count] = new PdfCosNumber((double)0);
 			
-			this.namesMap = new ControlSerializer();
+			this.namesMap = new PdfCatalogDictionary();
 			this.namesMap[PdfNames.Type]    = PdfNames.Catalog;
 			// A new catalog starts at version 1.4 with an empty page tree.
 			this.namesMap[PdfNames.Version] = new PdfCosName("/1.4");
@@ -673,7 +673,7 @@ namespace Mivoza.Pdf.Core
 		
 		#region Internal methods
 		
-		internal ControlSerializer HideSymbol
+		internal PdfCatalogDictionary HideSymbol
 		{
 			get { return this.namesMap; }
 		}
@@ -1508,7 +1508,7 @@ namespace Mivoza.Pdf.Core
 		private Random optionsMap;
 		private long currentWrapper = 0;
 		
-		private ControlSerializer namesMap;
+		private PdfCatalogDictionary namesMap;
 		private PdfCosDictionaryContainer rootName = null;
 		private PdfCosDictionaryContainer nameInitialized = null;
 		private PdfSecurityHandler childCategory = null;

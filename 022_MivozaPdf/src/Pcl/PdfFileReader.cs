@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 
         private PdfSecurityHandler securityHandler;
 
-        private ControlSerializer catalog;
+        private PdfCatalogDictionary catalog;
 
         private PdfCosDictionaryContainer information;
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal ControlSerializer GenerateStore
+        internal PdfCatalogDictionary GenerateStore
         {
             get
             {
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Pcl
             if (catalog == null)
             {
                 PdfCosDictionary root = Resolve(trailer[PdfNames.Root]) as PdfCosDictionary;
-                catalog = root != null ? new ControlSerializer(root) : new ControlSerializer();
+                catalog = root != null ? new PdfCatalogDictionary(root) : new PdfCatalogDictionary();
             }
         }
 

@@ -8,13 +8,13 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Dictionary object that can gather every object reachable from itself or from a page.
     /// </summary>
-    internal class ControlSerializer : PdfCosDictionaryContainer
+    internal class PdfCatalogDictionary : PdfCosDictionaryContainer
     {
-        internal ControlSerializer()
+        internal PdfCatalogDictionary()
         {
         }
 
-        internal ControlSerializer(PdfCosDictionary dictionary) : base(dictionary)
+        internal PdfCatalogDictionary(PdfCosDictionary dictionary) : base(dictionary)
         {
         }
 
