@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Content
     /// </summary>
     public class PdfContentExtractionContext
     {
-        private EmulatorType openPath;
+        private PageParsingContext openPath;
         private DialogResolver attachPane;
 
         /// <summary>
@@ -16,14 +16,14 @@ namespace Mivoza.Pdf.Content
         public PdfContentExtractionContext()
         {
             // Both helpers are created at construction, so OpenPath and AttachPane are never null.
-            openPath = new EmulatorType(null);
+            openPath = new PageParsingContext(null);
             attachPane = new DialogResolver(null);
         }
 
         /// <summary>
         /// Gets the internal extraction state that holds the text extraction options.
         /// </summary>
-        internal EmulatorType OpenPath
+        internal PageParsingContext OpenPath
         {
             get
             {

@@ -64,11 +64,11 @@ namespace Mivoza.Pdf.Pcl
             {
                 // TJ arrays are rebuilt element by element so each string keeps the kerning number
                 // that preceded it.
-                DisconnectCondition(graphicsState.Peek(), context as EmulatorType, objectOperands[0] as PdfCosArray);
+                DisconnectCondition(graphicsState.Peek(), context as PageParsingContext, objectOperands[0] as PdfCosArray);
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
-                EmulatorType emulator = (context as EmulatorType);
+                PageParsingContext emulator = (context as PageParsingContext);
 
                 PdfCosDictionary resources = emulator.PublishSymbol;
                 PdfCosName xObjectName = objectOperands[0] as PdfCosName;
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Pcl
         /// Writes a single shown string either as a TJ array with covered glyphs replaced by
         /// spacing, or as its original bytes when nothing is covered.
         /// </summary>
-        protected internal override void BuildServer(PdfGraphicsState state, EmulatorType emulator, PdfCosString text, PdfContentStreamOperatorType operatorType)
+        protected internal override void BuildServer(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, PdfContentStreamOperatorType operatorType)
         {
             // A plain string has no preceding kerning value, so the start offset is zero.
             PdfCosArray replacement = NavigateContext(state, emulator, text, 0);
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private void DisconnectCondition(PdfGraphicsState state, EmulatorType emulator, PdfCosArray operands)
+        private void DisconnectCondition(PdfGraphicsState state, PageParsingContext emulator, PdfCosArray operands)
         {
             // Starts the rebuilt TJ on a new line so it cannot run into the previous token.
             PdfTokenWriter.AttachPane(outputStream, "\n");
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Pcl
         /// Returns null when the font is unknown, has no metrics, or no glyph is covered; the
         /// caller then keeps the original string.
         /// </summary>
-        private PdfCosArray NavigateContext(PdfGraphicsState state, EmulatorType emulator, PdfCosString text, Double startX)
+        private PdfCosArray NavigateContext(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, Double startX)
         {
             PdfCosArray result = null;
 

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     /// Rendering context for redaction; the three lists are parallel, one entry per area at the
     /// same index.
     /// </summary>
-    internal class NodeEventArgs : EmulatorType
+    internal class NodeEventArgs : PageParsingContext
     {
         List<PdfStandardRectangle> rectangles;
         List<PdfContentRedactType> redactTypes;

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             if (!IsValidOperator(op, doubleOperands, objectOperands))
                 return;
 
-            EmulatorType tw = context as EmulatorType;
+            PageParsingContext tw = context as PageParsingContext;
 
             PdfGraphicsState gs = graphicsState.Peek();
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
-                tw = context as EmulatorType;
+                tw = context as PageParsingContext;
                 PdfCosDictionary resources = tw.PublishSymbol;
                 PdfCosName name = objectOperands[0] as PdfCosName;
                 PdfCosStream xObject = FindXObjectInResources(resources, name);
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.SetTextFontAndSize)
             {
-                tw = context as EmulatorType;
+                tw = context as PageParsingContext;
                 gs.FontSize = doubleOperands[1];
                 PdfCosName fontDictionaryID = objectOperands[0] as PdfCosName;
                 gs.FontDictionaryID = (fontDictionaryID != null) ? fontDictionaryID.Value : "";
@@ -185,14 +185,14 @@ namespace Mivoza.Pdf.Pcl
             else if (op == PdfContentStreamOperatorType.ShowText)
             {
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as EmulatorType, text, op);
+                BuildServer(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText3)
             {
                 // The move to the next line must happen before the string is shown.
                 HandleMoveStartNextTextLine(gs);
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as EmulatorType, text, op);
+                BuildServer(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText4)
             {
@@ -202,12 +202,12 @@ namespace Mivoza.Pdf.Pcl
                 gs.CharacterSpacing = doubleOperands[2];
                 HandleMoveStartNextTextLine(gs);
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as EmulatorType, text, op);
+                BuildServer(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText2)
             {
                 PdfCosArray textArray = objectOperands[0] as PdfCosArray;
-                tw = context as EmulatorType;
+                tw = context as PageParsingContext;
                 // Without a decoder for the current font, the array produces no fragment and the
                 // line matrix does not move.
                 if (gs.FontDictionary != null && tw.HideSymbol.ContainsKey(gs.FontDictionary))
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
         /// This produces one fragment per string. If the current font has no decoder, nothing is
         /// added and the line matrix does not move.
         /// </summary>
-        protected internal virtual void BuildServer(PdfGraphicsState gs, EmulatorType emulator, PdfCosString textString, PdfContentStreamOperatorType op)
+        protected internal virtual void BuildServer(PdfGraphicsState gs, PageParsingContext emulator, PdfCosString textString, PdfContentStreamOperatorType op)
         {
             byte[] text = textString.BinaryValue;
             if (gs.FontDictionary != null && emulator.HideSymbol.ContainsKey(gs.FontDictionary))

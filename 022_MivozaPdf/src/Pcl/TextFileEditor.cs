@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (!IsValidOperator(op, doubleOperands, objectOperands))
                 return;
-            EmulatorType tw = context as EmulatorType;
+            PageParsingContext tw = context as PageParsingContext;
             PdfGraphicsState gs = graphicsState.Peek();
             if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
             {

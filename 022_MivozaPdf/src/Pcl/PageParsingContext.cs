@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     /// This is the page context shared by a parser and all nested form parsers. It holds the
     /// current resources and the per-font caches.
     /// </summary>
-    class EmulatorType
+    class PageParsingContext
     {
         PdfCosDictionary resources;
         Dictionary<PdfCosDictionary, FontDecoder> fontDecoders;
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         PdfEncodingCollection encodings;
         PdfTextExtractionOptions extractionOptions;
 
-        internal EmulatorType(PdfCosDictionary resources)
+        internal PageParsingContext(PdfCosDictionary resources)
         {
             this.resources = resources;
             fontDecoders = new Dictionary<PdfCosDictionary, FontDecoder>();
