@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Standards
 			bool usesRgb = false;
 			bool usesCmyk = false;
 			bool usesGray = false;
-			GroupCollection groupCollection = new GroupCollection();
+			DeviceColorSpaceDetector groupCollection = new DeviceColorSpaceDetector();
 
 			groupCollection.Context = page;
 			for (int i = 0; i < contents.Length; i++) {

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 {
     // This class is used to determine which device colorspaces are used in page and subsequently
     // to determine whether it is possible to generate PDF/X-1a compliant files.
-    internal class GroupCollection : PdfContentParser
+    internal class DeviceColorSpaceDetector : PdfContentParser
     {
         /// <summary>
         /// The flags only move from false to true; once a color space is seen it stays reported for
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         bool usesCmyk;
         bool usesGray;
 
-        internal GroupCollection()
+        internal DeviceColorSpaceDetector()
         {
         }
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
                     if (subType == "/Form")
                     {
                         // parse XObject
-                        GroupCollection formParser = new GroupCollection();
+                        DeviceColorSpaceDetector formParser = new DeviceColorSpaceDetector();
 
                         // get access to resources from page
                         xObject[PdfNames.Parent] = (this.context as PdfCosDictionary);
