@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Content
             var contents = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (contents != null)
             {
-                var parser = new DockingPaneType();
+                var parser = new BatesNumberArtifactParser();
                 parser.Context = page.ContentStreamContainer;
                 for (var i = 0; i < contents.Length; i++)
                 {
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Content
             var contents = optionsMap.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (contents != null)
             {
-                var parser = new DockingPaneType();
+                var parser = new BatesNumberArtifactParser();
                 parser.Context = optionsMap.ContentStreamContainer;
                 parser.GenerateClient = true;
                 var buffer = new PdfBlockStream();

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
     /// ExtractCondition, and with GenerateClient set the content is copied to ConnectStub without
     /// them.
     /// </summary>
-    internal class DockingPaneType
+    internal class BatesNumberArtifactParser
     {
         private readonly List<string> batesNumbers = new List<string>();
         private int batesDepth;
