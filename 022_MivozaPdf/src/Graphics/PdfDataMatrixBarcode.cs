@@ -231,9 +231,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Returns data encoding scheme that can be used to encode data with.
         /// </summary>
-        private ComponentSettings SelectDataScheme(DataMatrixEncoding dataEncoding)
+        private DataMatrixEncodingScheme SelectDataScheme(DataMatrixEncoding dataEncoding)
         {
-            ComponentSettings resultDataScheme = null;
+            DataMatrixEncodingScheme resultDataScheme = null;
 
             switch (dataEncoding)
             {
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
         private byte[] GetEncodedData()
         {
             DataMatrixEncoding dataEncoding = SelectDataEncoding();
-            ComponentSettings dataScheme = SelectDataScheme(dataEncoding);
+            DataMatrixEncodingScheme dataScheme = SelectDataScheme(dataEncoding);
 
             byte[] encodedData = dataScheme.GenerateConnection(GetData());
 

@@ -98,9 +98,9 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class ComponentSettings
+    internal class DataMatrixEncodingScheme
     {
-        public ComponentSettings()
+        public DataMatrixEncodingScheme()
         {
         }
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class FunctionQueue : ComponentSettings
+    internal class FunctionQueue : DataMatrixEncodingScheme
     {
         internal FunctionQueue()
         {
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class DirectoryLoader : ComponentSettings
+    internal class DirectoryLoader : DataMatrixEncodingScheme
     {
         internal DirectoryLoader()
         {
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class MenuEventArgs : ComponentSettings
+    internal class MenuEventArgs : DataMatrixEncodingScheme
     {
         internal MenuEventArgs()
         {
