@@ -244,7 +244,7 @@ namespace Mivoza.Pdf.Graphics
                     resultDataScheme = new DirectoryLoader();
                     break;
                 default:
-                    resultDataScheme = new FunctionQueue();
+                    resultDataScheme = new DataMatrixAsciiScheme();
                     break;
             }
 

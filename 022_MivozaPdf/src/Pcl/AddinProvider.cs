@@ -110,9 +110,9 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class FunctionQueue : DataMatrixEncodingScheme
+    internal class DataMatrixAsciiScheme : DataMatrixEncodingScheme
     {
-        internal FunctionQueue()
+        internal DataMatrixAsciiScheme()
         {
         }
 
