@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics
                     resultDataScheme = new MenuEventArgs();
                     break;
                 case DataMatrixEncoding.Base256:
-                    resultDataScheme = new DirectoryLoader();
+                    resultDataScheme = new DataMatrixBase256Scheme();
                     break;
                 default:
                     resultDataScheme = new DataMatrixAsciiScheme();

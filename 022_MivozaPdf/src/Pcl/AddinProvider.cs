@@ -162,9 +162,9 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class DirectoryLoader : DataMatrixEncodingScheme
+    internal class DataMatrixBase256Scheme : DataMatrixEncodingScheme
     {
-        internal DirectoryLoader()
+        internal DataMatrixBase256Scheme()
         {
         }
 
