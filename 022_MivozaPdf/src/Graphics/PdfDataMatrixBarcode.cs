@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
             switch (dataEncoding)
             {
                 case DataMatrixEncoding.Numeric:
-                    resultDataScheme = new MenuEventArgs();
+                    resultDataScheme = new DataMatrixNumericScheme();
                     break;
                 case DataMatrixEncoding.Base256:
                     resultDataScheme = new DataMatrixBase256Scheme();

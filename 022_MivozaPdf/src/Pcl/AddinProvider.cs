@@ -415,9 +415,9 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class MenuEventArgs : DataMatrixEncodingScheme
+    internal class DataMatrixNumericScheme : DataMatrixEncodingScheme
     {
-        internal MenuEventArgs()
+        internal DataMatrixNumericScheme()
         {
         }
 
