@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Graphics
 
             byte[] codewords = AddErrorCorrection(encodedData, parameterSet);
 
-            MenuItemOptions convertor = new MenuItemOptions();
+            DataMatrixModulePlacement convertor = new DataMatrixModulePlacement();
 
             int[] interiorMapping = convertor.FormatFile(parameterSet.ReducePage, parameterSet.IncreaseEmulator);
 

@@ -224,13 +224,13 @@ namespace Mivoza.Pdf.Pcl
     }
 
     // module placement
-    internal class MenuItemOptions
+    internal class DataMatrixModulePlacement
     {
         private int numRows;
         private int numColumns;
         private int[] modules;
 
-        internal MenuItemOptions()
+        internal DataMatrixModulePlacement()
         {
         }
 
