@@ -79,37 +79,37 @@ namespace Mivoza.Pdf.Graphics
         /// Data Codewords Per Block
         /// </summary>
 
-        private static PartitionSet[] parameterSets = new PartitionSet[]{
-            new PartitionSet(10, 10, 1, 1, 3, 5, 1, 3),
-            new PartitionSet(12, 12, 1, 1, 5, 7, 1, 5),
-            new PartitionSet(14, 14, 1, 1, 8, 10, 1, 8),
-            new PartitionSet(16, 16, 1, 1, 12, 12, 1, 12),
-            new PartitionSet(18, 18, 1, 1, 18, 14, 1, 18),
-            new PartitionSet(20, 20, 1, 1, 22, 18, 1, 22),
-            new PartitionSet(22, 22, 1, 1, 30, 20, 1, 30),
-            new PartitionSet(24, 24, 1, 1, 36, 24, 1, 32),
-            new PartitionSet(26, 26, 1, 1, 44, 28, 1, 44),
-            new PartitionSet(32, 32, 2, 2, 62, 36, 1, 62),
-            new PartitionSet(36, 36, 2, 2, 86, 42, 1, 86),
-            new PartitionSet(40, 40, 2, 2, 114, 48, 1, 114),
-            new PartitionSet(44, 44, 2, 2, 144, 56, 1, 144),
-            new PartitionSet(48, 48, 2, 2, 174, 68, 1, 174),
-            new PartitionSet(52, 52, 2, 2, 204, 84, 2, 102),
-            new PartitionSet(64, 64, 4, 4, 280, 112, 2, 140),
-            new PartitionSet(72, 72, 4, 4, 368, 144, 4, 92),
-            new PartitionSet(80, 80, 4, 4, 456, 192, 4, 114),
-            new PartitionSet(88, 88, 4, 4, 576, 224, 4, 144),
-            new PartitionSet(96, 96, 4, 4, 696, 272, 4, 174),
-            new PartitionSet(104, 104, 4, 4, 816, 336, 6, 136),
-            new PartitionSet(120, 120, 6, 6, 1050, 408, 6, 175),
-            new PartitionSet(132, 132, 6, 6, 1304, 496, 8, 163),
-            new PartitionSet(144, 144, 6, 6, 1558, 620, 10, 156),
-            new PartitionSet(8, 18, 1, 1, 5, 7, 1, 5),
-            new PartitionSet(8, 32, 2, 1, 10, 11, 1, 10),
-            new PartitionSet(12, 26, 1, 1, 16, 14, 1, 16),
-            new PartitionSet(12, 36, 2, 1, 22, 18, 1, 22),
-            new PartitionSet(16, 36, 2, 1, 32, 24, 1, 32),
-            new PartitionSet(16, 48, 2, 1, 49, 28, 1, 49)
+        private static DataMatrixParameterSet[] parameterSets = new DataMatrixParameterSet[]{
+            new DataMatrixParameterSet(10, 10, 1, 1, 3, 5, 1, 3),
+            new DataMatrixParameterSet(12, 12, 1, 1, 5, 7, 1, 5),
+            new DataMatrixParameterSet(14, 14, 1, 1, 8, 10, 1, 8),
+            new DataMatrixParameterSet(16, 16, 1, 1, 12, 12, 1, 12),
+            new DataMatrixParameterSet(18, 18, 1, 1, 18, 14, 1, 18),
+            new DataMatrixParameterSet(20, 20, 1, 1, 22, 18, 1, 22),
+            new DataMatrixParameterSet(22, 22, 1, 1, 30, 20, 1, 30),
+            new DataMatrixParameterSet(24, 24, 1, 1, 36, 24, 1, 32),
+            new DataMatrixParameterSet(26, 26, 1, 1, 44, 28, 1, 44),
+            new DataMatrixParameterSet(32, 32, 2, 2, 62, 36, 1, 62),
+            new DataMatrixParameterSet(36, 36, 2, 2, 86, 42, 1, 86),
+            new DataMatrixParameterSet(40, 40, 2, 2, 114, 48, 1, 114),
+            new DataMatrixParameterSet(44, 44, 2, 2, 144, 56, 1, 144),
+            new DataMatrixParameterSet(48, 48, 2, 2, 174, 68, 1, 174),
+            new DataMatrixParameterSet(52, 52, 2, 2, 204, 84, 2, 102),
+            new DataMatrixParameterSet(64, 64, 4, 4, 280, 112, 2, 140),
+            new DataMatrixParameterSet(72, 72, 4, 4, 368, 144, 4, 92),
+            new DataMatrixParameterSet(80, 80, 4, 4, 456, 192, 4, 114),
+            new DataMatrixParameterSet(88, 88, 4, 4, 576, 224, 4, 144),
+            new DataMatrixParameterSet(96, 96, 4, 4, 696, 272, 4, 174),
+            new DataMatrixParameterSet(104, 104, 4, 4, 816, 336, 6, 136),
+            new DataMatrixParameterSet(120, 120, 6, 6, 1050, 408, 6, 175),
+            new DataMatrixParameterSet(132, 132, 6, 6, 1304, 496, 8, 163),
+            new DataMatrixParameterSet(144, 144, 6, 6, 1558, 620, 10, 156),
+            new DataMatrixParameterSet(8, 18, 1, 1, 5, 7, 1, 5),
+            new DataMatrixParameterSet(8, 32, 2, 1, 10, 11, 1, 10),
+            new DataMatrixParameterSet(12, 26, 1, 1, 16, 14, 1, 16),
+            new DataMatrixParameterSet(12, 36, 2, 1, 22, 18, 1, 22),
+            new DataMatrixParameterSet(16, 36, 2, 1, 32, 24, 1, 32),
+            new DataMatrixParameterSet(16, 48, 2, 1, 49, 28, 1, 49)
         };
 
         #endregion
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
             double actualWidth = 0;
             byte[] encodedData = GetEncodedData();
 
-            PartitionSet parameterSet = SelectBarcodeParameterSet(encodedData);
+            DataMatrixParameterSet parameterSet = SelectBarcodeParameterSet(encodedData);
 
             if (parameterSet != null)
             {
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
             double actualHeight = 0;
             byte[] encodedData = GetEncodedData();
 
-            PartitionSet parameterSet = SelectBarcodeParameterSet(encodedData);
+            DataMatrixParameterSet parameterSet = SelectBarcodeParameterSet(encodedData);
 
             if (parameterSet != null)
             {
@@ -267,9 +267,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Returns barcode parameter set that can be used to encode data with.
         /// </summary>
-        private PartitionSet SelectBarcodeParameterSet(byte[] data)
+        private DataMatrixParameterSet SelectBarcodeParameterSet(byte[] data)
         {
-            PartitionSet selectedParameterSet = null;
+            DataMatrixParameterSet selectedParameterSet = null;
 
             if (barcodeSize != DataMatrixBarcodeSize.Auto)
             {
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Complete data with pad codewords.
         /// </summary>
-        private byte[] AddPadCodewords(byte[] data, PartitionSet parameterSet)
+        private byte[] AddPadCodewords(byte[] data, DataMatrixParameterSet parameterSet)
         {
             byte[] completedData = data;
 
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Calculate error correction codewords, generate interleaved data and returning it.
         /// </summary>
-        private byte[] AddErrorCorrection(byte[] data, PartitionSet parameterSet)
+        private byte[] AddErrorCorrection(byte[] data, DataMatrixParameterSet parameterSet)
         {
             byte[] resultData = null;
 
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Graphics
         {
             byte[] encodedData = GetEncodedData();
 
-            PartitionSet parameterSet = SelectBarcodeParameterSet(encodedData);
+            DataMatrixParameterSet parameterSet = SelectBarcodeParameterSet(encodedData);
 
             // Render throws here, while the size getters quietly return 0.
             if (parameterSet == null)

@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class PartitionSet
+    internal class DataMatrixParameterSet
     {
         private int rows;
         private int columns;
@@ -468,7 +468,7 @@ namespace Mivoza.Pdf.Pcl
         private int dataBlockSize;
         private int errorBlockSize;
 
-        internal PartitionSet(int rows, int columns, int horizontalRegions, int verticalRegions, int dataCodewords, int errorCodewords, int dataBlockSize, int errorBlockSize)
+        internal DataMatrixParameterSet(int rows, int columns, int horizontalRegions, int verticalRegions, int dataCodewords, int errorCodewords, int dataBlockSize, int errorBlockSize)
         {
             this.rows = rows;
             this.columns = columns;
