@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public abstract class PdfBarcode
     {
-        internal FileEditor optionsMap;
+        internal BarcodeDrawer optionsMap;
 
         /// <summary>
         /// Initializes a new instance of the PdfBarcode class.
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Graphics
             this.backgroundColor = new PdfRgbColor(255, 255, 255);
             this.barColor = new PdfRgbColor(0, 0, 0);
             this.textColor = new PdfRgbColor(0, 0, 0);
-            this.optionsMap = new FileEditor();
+            this.optionsMap = new BarcodeDrawer();
 
             // The default bar width and bar height of a linear barcode. Pdf2DBarcode replaces both
             // in its own constructor.

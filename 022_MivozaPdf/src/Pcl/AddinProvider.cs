@@ -4,11 +4,11 @@ using Mivoza.Pdf.Pcl;
 namespace Mivoza.Pdf.Pcl
 {
     // drawing
-    internal class FileEditor
+    internal class BarcodeDrawer
     {
         private PdfGraphics graphics;
 
-        internal FileEditor()
+        internal BarcodeDrawer()
         {
         }
 
