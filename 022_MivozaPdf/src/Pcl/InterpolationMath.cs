@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Interpolation helpers used by functions and image decoding.
     /// </summary>
-    internal static class AddinProvider
+    internal static class InterpolationMath
     {
         /// <summary>
         /// Maps x from [xMin, xMax] linearly onto [yMin, yMax]; an empty input range gives yMin.
