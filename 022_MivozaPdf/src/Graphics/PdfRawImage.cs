@@ -156,8 +156,8 @@ namespace Mivoza.Pdf.Graphics
                     if (frame.TagsData.ContainsKey(TiffTag.childCategory))
                     {
                         TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
-                        ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
-                        if (compression == ComponentDesigner.childCategory || compression == ComponentDesigner.valuesHeader || compression == ComponentDesigner.currentName)
+                        TiffCompression compression = (TiffCompression)(int)compressionTag.FindVector;
+                        if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
                         {
                             // The frame index has already been changed at this point, so if this
                             // throws, ActiveFrame reports the new frame while FormatFile still

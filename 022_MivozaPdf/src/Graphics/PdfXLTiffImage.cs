@@ -141,8 +141,8 @@ namespace Mivoza.Pdf.Graphics
                 TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
-                ComponentDesigner compression = (ComponentDesigner)(int)compressionTag.FindVector;
-                if (compression == ComponentDesigner.childCategory || compression == ComponentDesigner.valuesHeader || compression == ComponentDesigner.currentName)
+                TiffCompression compression = (TiffCompression)(int)compressionTag.FindVector;
+                if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
                 {
                     throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                 }

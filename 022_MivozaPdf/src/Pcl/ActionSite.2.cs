@@ -77,15 +77,15 @@ namespace Mivoza.Pdf.Pcl
         {
             switch (childCancel)
             {
-                case ComponentDesigner.currentWrapper:
+                case TiffCompression.currentWrapper:
                     {
                         return DisconnectDockingPane(buffer, offset, count);
                     }
-                case ComponentDesigner.namesMap:
+                case TiffCompression.namesMap:
                     {
                         return ExtractTemplate(buffer, offset, count);
                     }
-                case ComponentDesigner.rootName:
+                case TiffCompression.rootName:
                     {
                         return ResolveEmulator(buffer, offset, count);
                     }
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool PrintComponent()
         {
-            bool twoDimensional = childCancel == ComponentDesigner.namesMap || childCancel == ComponentDesigner.rootName;
+            bool twoDimensional = childCancel == TiffCompression.namesMap || childCancel == TiffCompression.rootName;
             previousUri = null;
 
             int runCount = (dataCollection + 31) / 32 * 32;
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Pcl
             versionCache = 0;
             lastName = twoDimensional ? runCount : -1;
 
-            if (childCancel == ComponentDesigner.namesMap)
+            if (childCancel == TiffCompression.namesMap)
             {
                 timerID = PcitureDictionary.currentWrapper;
             }

@@ -45,8 +45,8 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 parentCancel;
 		private byte[] uriEnabled;
 		private Int32 outputCount;
-		private ComponentDesigner lockPosition;
-		private ComponentDesigner childCancel;
+		private TiffCompression lockPosition;
+		private TiffCompression childCancel;
 		private Int32 generatorList;
 		private Int32 categoryHeader;
 		private byte[] sessionCount;
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
 		/// The parameter names shadow the constants of the same names inside this constructor, so
 		/// the body reads the arguments, not the constant values.
 		/// </summary>
-		internal ActionSite(ComponentDesigner optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
+		internal ActionSite(TiffCompression optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
 			: base()
 		{
 			// All six arguments are stored as given without null or range checks; captionPosition

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
 	{
 		private bool m_IsMaskFrame;
 
-		private ComponentDesigner m_Compression;
+		private TiffCompression m_Compression;
 
 		private PluginInvoker m_Photometric;
 
@@ -450,11 +450,11 @@ namespace Mivoza.Pdf.Pcl
 			photometricTag = m_TagsData[TiffTag.valuesHeader];
 			m_Photometric = (PluginInvoker)photometricTag.FindVector;
 
-			m_Compression = ComponentDesigner.optionsMap;
+			m_Compression = TiffCompression.optionsMap;
 			if (m_TagsData.ContainsKey(TiffTag.childCategory))
 			{
 				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.childCategory];
-				m_Compression = (ComponentDesigner)compressionTag.FindVector;
+				m_Compression = (TiffCompression)compressionTag.FindVector;
 			}
 
 			m_Predictor = 1;
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
 			return imageStream;
 		}
 
-		private PdfCosStream CreateImageStream(ComponentDesigner compression, int predictor, PluginInvoker photometric, bool option)
+		private PdfCosStream CreateImageStream(TiffCompression compression, int predictor, PluginInvoker photometric, bool option)
 		{
 			PdfCosStream imageDictionary = null;
 			if (!m_IsMaskFrame)
@@ -532,8 +532,8 @@ namespace Mivoza.Pdf.Pcl
 			{
 				switch (compression)
 				{
-					case ComponentDesigner.namesMap:
-					case ComponentDesigner.rootName:
+					case TiffCompression.namesMap:
+					case TiffCompression.rootName:
 						{
 							imageDictionary[PdfNames.BitsPerComponent] = new PdfCosNumber(1);
 							break;
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfBlockStream filterStream = new PdfBlockStream();
 			switch (compression)
 			{
-				case ComponentDesigner.optionsMap:
+				case TiffCompression.optionsMap:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -580,8 +580,8 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case ComponentDesigner.reasonHeader:
-				case ComponentDesigner.rootOptions:
+				case TiffCompression.reasonHeader:
+				case TiffCompression.rootOptions:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case ComponentDesigner.nameInitialized:
+				case TiffCompression.nameInitialized:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -637,13 +637,13 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case ComponentDesigner.currentWrapper:
-				case ComponentDesigner.namesMap:
-				case ComponentDesigner.rootName:
+				case TiffCompression.currentWrapper:
+				case TiffCompression.namesMap:
+				case TiffCompression.rootName:
 					{
 						PdfCosDictionary filterParameters = new PdfCosDictionary();
 						filterParameters[PdfNames.Columns] = new PdfCosNumber(Width);
-						filterParameters[PdfNames.K] = new PdfCosNumber(compression == ComponentDesigner.namesMap ? 0 : (compression == ComponentDesigner.currentWrapper ? 1 : -1));
+						filterParameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.namesMap ? 0 : (compression == TiffCompression.currentWrapper ? 1 : -1));
 						if (photometric == PluginInvoker.optionsMap)
 						{
 							filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf.Pcl
 
 						if (!m_IsMaskFrame)
 						{
-							if (compression == ComponentDesigner.rootName)
+							if (compression == TiffCompression.rootName)
 							{
 								int rowsPerStrip = 0;
 								int codingOptions = 1;
@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.Pcl
 			int count = 0;
 			switch (m_Compression)
 			{
-				case ComponentDesigner.optionsMap:
+				case TiffCompression.optionsMap:
 					{
 						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
@@ -824,8 +824,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
 						break;
 					}
-				case ComponentDesigner.reasonHeader:
-				case ComponentDesigner.rootOptions:
+				case TiffCompression.reasonHeader:
+				case TiffCompression.rootOptions:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -927,7 +927,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
 						break;
 					}
-				case ComponentDesigner.nameInitialized:
+				case TiffCompression.nameInitialized:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -1064,7 +1064,7 @@ namespace Mivoza.Pdf.Pcl
 			int count = 0;
 			switch (m_Compression)
 			{
-				case ComponentDesigner.optionsMap:
+				case TiffCompression.optionsMap:
 					{
 						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
@@ -1094,8 +1094,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
 						break;
 					}
-				case ComponentDesigner.reasonHeader:
-				case ComponentDesigner.rootOptions:
+				case TiffCompression.reasonHeader:
+				case TiffCompression.rootOptions:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -1166,7 +1166,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
 						break;
 					}
-				case ComponentDesigner.nameInitialized:
+				case TiffCompression.nameInitialized:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;

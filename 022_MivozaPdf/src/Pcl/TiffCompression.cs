@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Sequential from 1 to 8, then two larger explicit values; no member is 0.
 	/// </summary>
-	internal enum ComponentDesigner : int
+	internal enum TiffCompression : int
 	{
 		optionsMap = 0x00000001,
 		currentWrapper = 0x00000002,
