@@ -664,7 +664,7 @@ namespace Mivoza.Pdf.Pcl
 								{
 									codingOptions = (int)m_TagsData[TiffTag.syncObjectEnabled].FindVector;
 								}
-								ActionSite decodingStream = new ActionSite(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
+								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
 
 								filterStream = decodingStream.Exit();
 							}

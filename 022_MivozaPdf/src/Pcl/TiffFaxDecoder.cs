@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal partial class ActionSite
+	internal partial class TiffFaxDecoder
 	{
 		private const int optionsMap = 1;
 		private const byte currentWrapper = (byte)0;
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 nextNames;
 		private Int32 containerHeader;
 		private byte[] generatorInstance;
-		private ActionSite.PcitureDictionary timerID;
+		private TiffFaxDecoder.PcitureDictionary timerID;
 		private Int32 outputHeader;
 		private Int32 idID;
 		private Int32 childSyncObject;
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
 		/// The parameter names shadow the constants of the same names inside this constructor, so
 		/// the body reads the arguments, not the constant values.
 		/// </summary>
-		internal ActionSite(TiffCompression optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
+		internal TiffFaxDecoder(TiffCompression optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
 			: base()
 		{
 			// All six arguments are stored as given without null or range checks; captionPosition

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.Pcl
 {
-    internal partial class ActionSite
+    internal partial class TiffFaxDecoder
     {
         #region Fields
 
