@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
             //used to read data from streams and convert them to bit streams
             if (currentWrapper)
             {
-                this.currentWrapper = new ClientInvoker();
+                this.currentWrapper = new ChainedStreamBitReader();
             }
             else
             {

@@ -3,14 +3,14 @@ using System.IO;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class ClientInvoker : Mivoza.Pdf.Core.BitStreamReader
+    internal class ChainedStreamBitReader : Mivoza.Pdf.Core.BitStreamReader
     {
         private Stream nextStream;
         private int availableBits;
         private int currentByte;
-        internal ClientInvoker() { }
+        internal ChainedStreamBitReader() { }
 
-        public ClientInvoker(Stream stream) : base(stream) { }
+        public ChainedStreamBitReader(Stream stream) : base(stream) { }
 
         internal override void AttachPane(Stream stream)
         {
