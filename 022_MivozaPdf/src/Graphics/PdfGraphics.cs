@@ -2888,7 +2888,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // A tab block is pushed to the tab position. For example, with tab position
                     // 100, current x 30 and advance 20, delta is 50.
-                    LineContext blockTabulation = currentBlock as LineContext;
+                    FormattedTabBlock blockTabulation = currentBlock as FormattedTabBlock;
 
                     if (blockTabulation != null)
                     {
@@ -3278,7 +3278,7 @@ namespace Mivoza.Pdf.Graphics
                     // Other containers get no annotations.
                     if (textBlock.Action != null)
                     {
-                        LineContext blockTabulation = textBlock as LineContext;
+                        FormattedTabBlock blockTabulation = textBlock as FormattedTabBlock;
 
                         if (blockTabulation != null)
                         {

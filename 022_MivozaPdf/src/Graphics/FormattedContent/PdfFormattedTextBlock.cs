@@ -444,8 +444,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 												block2.superscript.Count == 0;
 			}
 
-			// LineContext blocks are never merged.
-			if (other is LineContext)
+			// FormattedTabBlock blocks are never merged.
+			if (other is FormattedTabBlock)
 			{
 				canMakeMerge = false;
 			}
