@@ -537,8 +537,8 @@ namespace Mivoza.Pdf.Annotations
 
             // The clip rectangle is inset by the borders so the fill and text cannot paint over
             // the border.
-            BitmapProvider.SearchToolbar(appearance.Graphics.FindVector.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
-            BitmapProvider.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
+            ContentOperatorWriter.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
 
             PdfColor interiorColor = this.InteriorColor;
 
@@ -677,22 +677,22 @@ namespace Mivoza.Pdf.Annotations
                 double width = optionsMap.Width;
                 double height = optionsMap.Height;
 
-                BitmapProvider.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
-                BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
-                BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
-                BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
-                BitmapProvider.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
+                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
+                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
+                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
+                ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
 
-                BitmapProvider.ToggleEditor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.ToggleDirectory);
+                ContentOperatorWriter.ToggleEditor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.ToggleDirectory);
 
                 // Colour components are copied into the shared buffer, and the returned count says
                 // how many of them are valid.
                 int colorComponentsLength = borderColor.AllocateConfig(doubleBuffer);
 
-                BitmapProvider.DisableAction(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+                ContentOperatorWriter.DisableAction(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
-                BitmapProvider.IncreaseEmulator(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
-                BitmapProvider.GenerateReference(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.IncreaseEmulator(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
+                ContentOperatorWriter.GenerateReference(optionsMap.Graphics.FindVector.InternalStream);
 
                 topBorder = rightBorder = bottomBorder = leftBorder = borderWidth;
             }
@@ -709,18 +709,18 @@ namespace Mivoza.Pdf.Annotations
             double width = optionsMap.Width;
             double height = optionsMap.Height;
 
-            BitmapProvider.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
-            BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, 0);
-            BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, height);
-            BitmapProvider.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);
-            BitmapProvider.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
+            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, 0);
+            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, height);
+            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);
+            ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
 
-            BitmapProvider.ConnectDrive(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.ToggleDirectory);
+            ContentOperatorWriter.ConnectDrive(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.ToggleDirectory);
 
             int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
 
-            BitmapProvider.UpdateActivity(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
-            BitmapProvider.PrintSolution(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.UpdateActivity(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+            ContentOperatorWriter.PrintSolution(optionsMap.Graphics.FindVector.InternalStream);
         }
     }
 }

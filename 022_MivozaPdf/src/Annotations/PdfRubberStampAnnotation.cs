@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
 
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
 
-			double[] matrix = BitmapProvider.OpenPath(boundingBox, Rotation);
+			double[] matrix = ContentOperatorWriter.OpenPath(boundingBox, Rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			// With no colour, the stream keeps only the opacity prefix and is neither drawn into
@@ -123,19 +123,19 @@ namespace Mivoza.Pdf.Annotations
 			if (Color != null)
 			{
 				int channels = Color.AllocateConfig(doubleBuffer, 0);
-				BitmapProvider.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
-				BitmapProvider.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
-				BitmapProvider.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
-				BitmapProvider.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
-				BitmapProvider.IncreaseEmulator(appearanceStream.InternalStream, 1);
+				ContentOperatorWriter.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				ContentOperatorWriter.IncreaseEmulator(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide
 				// frame with corner radius 5.
-				BitmapProvider.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
-				BitmapProvider.GenerateReference(appearanceStream.InternalStream);
-				BitmapProvider.AllocateContext(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
+				ContentOperatorWriter.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
+				ContentOperatorWriter.GenerateReference(appearanceStream.InternalStream);
+				ContentOperatorWriter.AllocateContext(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
 				// The text form is scaled to the box minus an 8 unit margin across and to the full
 				// box height down.
-				BitmapProvider.ClearStream(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);
+				ContentOperatorWriter.ClearStream(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);
 				appearanceStream.InternalStream = EmulatorSettings.CloneNetwork(appearanceStream.InternalStream);
 				// The Filter entry is set only in this branch, which matches the only branch that
 				// compresses the stream.

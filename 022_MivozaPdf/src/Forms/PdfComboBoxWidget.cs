@@ -72,9 +72,9 @@ namespace Mivoza.Pdf.Forms
             double[] margins = this.UnregisterSolution(appearance, false);
 
             // Clip
-            BitmapProvider.SearchToolbar(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
+            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
 
-            BitmapProvider.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
 
             if (this.Font == null) { return; }
             // Returning here leaves the border and clip drawn but no text.

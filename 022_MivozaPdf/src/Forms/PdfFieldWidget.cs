@@ -801,17 +801,17 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw background
-                BitmapProvider.DisposeControl(appearance.Graphics.FindVector.InternalStream, 0, 0);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, 0);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
-                BitmapProvider.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                BitmapProvider.ConnectDrive(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.ToggleDirectory);
+                ContentOperatorWriter.DisposeControl(appearance.Graphics.FindVector.InternalStream, 0, 0);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, 0);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
+                ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.ConnectDrive(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.ToggleDirectory);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
-                BitmapProvider.UpdateActivity(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
-                BitmapProvider.PrintSolution(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.UpdateActivity(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.PrintSolution(appearance.Graphics.FindVector.InternalStream);
             }
         }
 
@@ -837,16 +837,16 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw border
-                BitmapProvider.DisposeControl(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
-                BitmapProvider.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
-                BitmapProvider.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                BitmapProvider.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.ToggleDirectory);
+                ContentOperatorWriter.DisposeControl(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
+                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
+                ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.ToggleDirectory);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
-                BitmapProvider.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
-                BitmapProvider.IncreaseEmulator(appearance.Graphics.FindVector.InternalStream, bw);
-                BitmapProvider.GenerateReference(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.IncreaseEmulator(appearance.Graphics.FindVector.InternalStream, bw);
+                ContentOperatorWriter.GenerateReference(appearance.Graphics.FindVector.InternalStream);
 
                 // The returned array, in left, bottom, right, top order, holds the full border
                 // width on each side, or zeros when no border was drawn.

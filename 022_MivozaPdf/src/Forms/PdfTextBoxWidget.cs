@@ -135,9 +135,9 @@ namespace Mivoza.Pdf.Forms
 
             // The inner area is the box minus padding on each side; padding holds left, top,
             // right, bottom in that order.
-            BitmapProvider.SearchToolbar(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
+            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
 
-            BitmapProvider.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
 
             // If this is a comb, draw comb guides before initiating text.
             double combSpacing = 0;

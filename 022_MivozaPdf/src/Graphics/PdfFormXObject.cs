@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
       graphics = new PdfGraphics(this);
       graphics.FindVector = contentStreamContainer as PdfCosStream;
       graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.BitmapProvider.ReducePage(graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(graphics.FindVector.InternalStream, 0, 0, width, height, 0);
     }
 
     #endregion
@@ -226,8 +226,8 @@ namespace Mivoza.Pdf.Graphics
     {
       // These two calls pass (1 0 0 1 0 Height) and then (1 0 0 -1 0 0), the values of a shift up
       // by Height followed by a mirror in y. The Height value is read at call time.
-      Mivoza.Pdf.Pcl.BitmapProvider.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, 1, 0, Height);
-      Mivoza.Pdf.Pcl.BitmapProvider.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, -1, 0, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, 1, 0, Height);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, -1, 0, 0);
     }
 
     internal override void CleanToolbar()
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
       double right = bBoх.GetElementAsNumber(2);
       double bottom = bBoх.GetElementAsNumber(3);
 
-      Mivoza.Pdf.Pcl.BitmapProvider.ReducePage(graphics.FindVector.InternalStream, left, top, right, bottom, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(graphics.FindVector.InternalStream, left, top, right, bottom, 0);
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Graphics
       this.graphics = new PdfGraphics(this);
       this.graphics.FindVector = contentStreamContainer as PdfCosStream;
       this.graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.BitmapProvider.ReducePage(this.graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(this.graphics.FindVector.InternalStream, 0, 0, width, height, 0);
 
       // The image is drawn with its orientation set to TopLeft, and the switch applies the
       // original orientation through offsets, rotation and flips. The original value is put back

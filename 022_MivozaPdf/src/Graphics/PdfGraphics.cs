@@ -72,9 +72,9 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                BitmapProvider.DeleteAddin(this.contentStream.InternalStream, x1, y1, x2, y2);
+                ContentOperatorWriter.DeleteAddin(this.contentStream.InternalStream, x1, y1, x2, y2);
 
-                BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
             }
         }
 
@@ -254,19 +254,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.SearchToolbar(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -466,19 +466,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.OrderView(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
+                ContentOperatorWriter.OrderView(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -582,26 +582,26 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (fillMode == PdfFillMode.NonZeroWinding)
                     {
-                        BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                        ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                     }
                     else
                     {
-                        BitmapProvider.NavigateForm(this.contentStream.InternalStream);
+                        ContentOperatorWriter.NavigateForm(this.contentStream.InternalStream);
                     }
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (fillMode == PdfFillMode.NonZeroWinding)
                     {
-                        BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                     }
                     else
                     {
-                        BitmapProvider.CloseGroup(this.contentStream.InternalStream);
+                        ContentOperatorWriter.CloseGroup(this.contentStream.InternalStream);
                     }
                 }
             }
@@ -766,19 +766,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.FormatFunction(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ContentOperatorWriter.FormatFunction(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -978,19 +978,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
+                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -1190,19 +1190,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
+                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -1402,19 +1402,19 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                BitmapProvider.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
+                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 
                 if (pen != null && brush != null)
                 {
-                    BitmapProvider.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
-                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                 }
                 else
                 {
-                    BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                 }
             }
         }
@@ -1482,9 +1482,9 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                BitmapProvider.ExtractPane(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
+                ContentOperatorWriter.ExtractPane(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
-                BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
             }
         }
 
@@ -1678,7 +1678,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The resolved width and height are passed twice, as the placement box and as the
                 // scale factors.
-                BitmapProvider.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
+                ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
             }
             else
             {
@@ -1891,7 +1891,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Unlike DrawFormXObject, the scale here is the target size itself and is not divided
             // by a native size.
-            BitmapProvider.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
+            ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
             
             return actualSize;
         }
@@ -2112,9 +2112,9 @@ namespace Mivoza.Pdf.Graphics
                 // kept only for underline and strikethrough placement.
                 double nextLineStartY = textActualHeight;
                 
-                BitmapProvider.DisposePane(this.contentStream.InternalStream, textRenderingMode, baselineX, baselineY, stringLayoutOptions.Rotation);
+                ContentOperatorWriter.DisposePane(this.contentStream.InternalStream, textRenderingMode, baselineX, baselineY, stringLayoutOptions.Rotation);
 
-                BitmapProvider.EditFile(this.contentStream.InternalStream, fontName, stringAppearanceOptions.Font.Size);
+                ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, stringAppearanceOptions.Font.Size);
 
                 for (int i = 0; i < textsLines.Count; i++)
                 {
@@ -2147,7 +2147,7 @@ namespace Mivoza.Pdf.Graphics
                     // Each line move is relative to the previous line start, so the previous
                     // alignment offset is subtracted. For example, a line at x = 40 followed by
                     // one at x = 25 moves by -15.
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, x - previousLineXDelta, nextLineYDelta);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, x - previousLineXDelta, nextLineYDelta);
                     
                     byte[] cleanLineTextBytes = null;
 
@@ -2165,7 +2165,7 @@ namespace Mivoza.Pdf.Graphics
                         cleanLineTextBytes = stringAppearanceOptions.Font.AllocateContext(textLine);
                     }
 
-                    BitmapProvider.GenerateClient(this.contentStream.InternalStream, cleanLineTextBytes);
+                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLineTextBytes);
 
                     // Three numbers are stored per line: start x, baseline y and width. The
                     // decoration loop reads them back in steps of 3.
@@ -2183,7 +2183,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The text object is closed before any decoration lines are drawn, since DrawLine
                 // emits path operators.
-                BitmapProvider.PublishAspect(this.contentStream.InternalStream);
+                ContentOperatorWriter.PublishAspect(this.contentStream.InternalStream);
                 
                 if (stringAppearanceOptions.Font.Underline || stringAppearanceOptions.Font.Strikethrough)
                 {
@@ -2211,8 +2211,8 @@ namespace Mivoza.Pdf.Graphics
 
                             // The end points are rotated around the text origin so the decoration
                             // follows rotated text.
-                            BitmapProvider.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
-                            BitmapProvider.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
+                            ContentOperatorWriter.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
+                            ContentOperatorWriter.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
 
                             this.DrawLine(pen, x1, y1, x2, y2);
                         }
@@ -2227,8 +2227,8 @@ namespace Mivoza.Pdf.Graphics
                             double x2 = x1 + textLinesUnderlinesStrikethroughsRectangles[k + 2];
                             double y2 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.AllocateConfig / 2d;
 
-                            BitmapProvider.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
-                            BitmapProvider.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
+                            ContentOperatorWriter.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
+                            ContentOperatorWriter.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
 
                             this.DrawLine(pen, x1, y1, x2, y2);
                         }
@@ -2331,7 +2331,7 @@ namespace Mivoza.Pdf.Graphics
             // the shifted values.
             TextLayoutHelper.ApplyAlignment(s, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 
-            BitmapProvider.BuildServer(this.contentStream.InternalStream, cleanTextBytes, fontName, font.Size, textRenderingMode, x, y, rotation);
+            ContentOperatorWriter.BuildServer(this.contentStream.InternalStream, cleanTextBytes, fontName, font.Size, textRenderingMode, x, y, rotation);
 
             if (font.Underline || font.Strikethrough)
             {
@@ -2352,8 +2352,8 @@ namespace Mivoza.Pdf.Graphics
                     double underlineX2 = underlineX1 + font.DisposeActivity(s);
                     double underlineY2 = y + lineWidth;
 
-                    BitmapProvider.GenerateConnection(x, y, underlineX1, underlineY1, rotation, out underlineX1, out underlineY1);
-                    BitmapProvider.GenerateConnection(x, y, underlineX2, underlineY2, rotation, out underlineX2, out underlineY2);
+                    ContentOperatorWriter.GenerateConnection(x, y, underlineX1, underlineY1, rotation, out underlineX1, out underlineY1);
+                    ContentOperatorWriter.GenerateConnection(x, y, underlineX2, underlineY2, rotation, out underlineX2, out underlineY2);
 
                     this.DrawLine(blockPen, underlineX1, underlineY1, underlineX2, underlineY2);
                 }
@@ -2380,8 +2380,8 @@ namespace Mivoza.Pdf.Graphics
                         strikethroughY2 -= font.StrikethroughOffset;
                     }
 
-                    BitmapProvider.GenerateConnection(x, y, strikethroughX1, strikethroughY1, rotation, out strikethroughX1, out strikethroughY1);
-                    BitmapProvider.GenerateConnection(x, y, strikethroughX2, strikethroughY2, rotation, out strikethroughX2, out strikethroughY2);
+                    ContentOperatorWriter.GenerateConnection(x, y, strikethroughX1, strikethroughY1, rotation, out strikethroughX1, out strikethroughY1);
+                    ContentOperatorWriter.GenerateConnection(x, y, strikethroughX2, strikethroughY2, rotation, out strikethroughX2, out strikethroughY2);
 
                     this.DrawLine(blockPen, strikethroughX1, strikethroughY1, strikethroughX2, strikethroughY2);
                 }
@@ -2548,7 +2548,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(textState);
 
-            BitmapProvider.GeneratePartition(this.contentStream.InternalStream);
+            ContentOperatorWriter.GeneratePartition(this.contentStream.InternalStream);
             
             // The translation is built first and then rotated, so the rotation turns about the
             // given x, y.
@@ -2556,9 +2556,9 @@ namespace Mivoza.Pdf.Graphics
 
             offset.Rotate(rotation);
 
-            BitmapProvider.AllocateContext(this.contentStream.InternalStream, offset.M11, offset.M12, offset.M21, offset.M22, offset.TX, offset.TY);
+            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, offset.M11, offset.M12, offset.M21, offset.M22, offset.TX, offset.TY);
 
-            BitmapProvider.AllocateContext(this.contentStream.InternalStream, 1d, 0d, 0d, 1d, 0d, textAdjustmentY);
+            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, 1d, 0d, 0d, 1d, 0d, textAdjustmentY);
 
             // Only the lines that fit in the height are drawn. All four passes use the same count.
             int lineCount = text.PublishSymbol(height);
@@ -2573,7 +2573,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.DecorateTextBoxList(txtInfo, lineCount);
 
-            BitmapProvider.InsertBitmap(this.contentStream.InternalStream);
+            ContentOperatorWriter.InsertBitmap(this.contentStream.InternalStream);
 
             // The pop must follow the restore operator so the state stack mirrors the stream.
             this.graphicsStates.Pop();
@@ -2616,9 +2616,9 @@ namespace Mivoza.Pdf.Graphics
 
                         // The height is negative, so the rectangle extends upward from the current
                         // baseline.
-                        BitmapProvider.SearchToolbar(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
+                        ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
 
-                        BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                     }
 
                     // The next paragraph's background starts where this one ended.
@@ -2696,9 +2696,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, curBlock.BackgroundColor, this.graphicsContainer);
 
-                        BitmapProvider.SearchToolbar(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
+                        ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
 
-                        BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                     }
 
                     lineX += blockAdvanceWidth;
@@ -2738,9 +2738,9 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, superSub.BackgroundColor, this.graphicsContainer);
 
-                                BitmapProvider.SearchToolbar(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
+                                ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
 
-                                BitmapProvider.PrintSolution(this.contentStream.InternalStream);
+                                ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
                             }
 
                             deltaX = deltaX + superSubAdvanceWidth;
@@ -2797,14 +2797,14 @@ namespace Mivoza.Pdf.Graphics
             // One text object covers all lines. Every move below is relative to the current line
             // start, since the text-positioning operator measures from the line start and not from
             // the end of shown text.
-            BitmapProvider.DisposePane(this.contentStream.InternalStream, 2, 0d, 0d, 0d);
+            ContentOperatorWriter.DisposePane(this.contentStream.InternalStream, 2, 0d, 0d, 0d);
 
             for (int j = 0; j < lineCount; j++)
             {
                 if (textInfo[j].ToggleDirectory)
                 {
                     // The space before a paragraph is applied as a downward move.
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
                 }
 
                 blockCollection = textInfo[j].CloneNetwork;
@@ -2813,7 +2813,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (currentX != 0d)
                 {
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, currentX, 0d);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, currentX, 0d);
                 }
 
                 i = 0;
@@ -2845,7 +2845,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // The rendering mode is set per block because blocks may use different fonts
                     // and colors.
-                    BitmapProvider.OrderReference(this.contentStream.InternalStream, textRenderingMode);
+                    ContentOperatorWriter.OrderReference(this.contentStream.InternalStream, textRenderingMode);
 
                     string fontName = this.graphicsContainer.CloseGroup(currentBlock.Font);
 
@@ -2863,7 +2863,7 @@ namespace Mivoza.Pdf.Graphics
                         ttfUnicodeFont.InsertBitmap(name);
                     }
 
-                    BitmapProvider.EditFile(this.contentStream.InternalStream, fontName, currentBlock.Font.Size);
+                    ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, currentBlock.Font.Size);
 
                     byte[] cleanTextBytes = null;
 
@@ -2905,13 +2905,13 @@ namespace Mivoza.Pdf.Graphics
 
                             if (leaderRepetitions > 0)
                             {
-                                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, delta - (leaderRepetitions * leaderBlockAdvance), 0d);
+                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, delta - (leaderRepetitions * leaderBlockAdvance), 0d);
 
                                 string leaderText = "".PadLeft(leaderRepetitions, blockTabulation.DisposeActivity);
 
                                 byte[] cleanLeaderTextBytes = blockTabulation.Font.AllocateContext(leaderText);
 
-                                BitmapProvider.GenerateClient(this.contentStream.InternalStream, cleanLeaderTextBytes);
+                                ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLeaderTextBytes);
 
                                 // After the leader is shown, the line-start move must still cover
                                 // its width, because showing text does not move the line start.
@@ -2919,22 +2919,22 @@ namespace Mivoza.Pdf.Graphics
                             }
                         }
 
-                        BitmapProvider.ExtractCondition(this.contentStream.InternalStream, delta, 0d);
+                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, delta, 0d);
 
                         // currentX is set to the tab position less the advance, so adding the
                         // advance below lands exactly on the tab position.
                         currentX = tabPosition - blockAdvanceWidth;
                     }
 
-                    BitmapProvider.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
+                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
 
                     // Each shown run is followed by a move of its own advance, because the next
                     // move is measured from the line start.
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
 
                     this.DrawSuperscriptSubscript(currentBlock);
 
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, fontDescent, 0d);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, fontDescent, 0d);
 
                     currentX = currentX + blockAdvanceWidth + fontDescent;
                 }
@@ -2945,31 +2945,31 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (textInfo[j].SplitAssistant)
                     {
-                        BitmapProvider.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
+                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
                         
                         // Moving by -currentX returns to the left edge, and the next line's height
                         // sets the step down.
-                        BitmapProvider.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
                     }
                     else
                     {
                         switch (textInfo[j + 1].ReducePage.LineSpacingMode)
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
-                                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Exact:
-                                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Multiple:
-                                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog * textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog * textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                         }
                     }
                 }
             }
 
-            BitmapProvider.PublishAspect(this.contentStream.InternalStream);
+            ContentOperatorWriter.PublishAspect(this.contentStream.InternalStream);
         }
 
         /// <summary>
@@ -3006,7 +3006,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Each pass moves up or down to its script baseline and is undone by the opposite
                 // move at the end. The caller's position is therefore unchanged after both passes.
-                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, deltaX, deltaY);
+                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, deltaX, deltaY);
 
                 for (int i = 0; i < superSubBlocks.Count; i++)
                 {
@@ -3024,7 +3024,7 @@ namespace Mivoza.Pdf.Graphics
                         textRenderingMode = TextLayoutHelper.GetTextRenderingMode(null, superSub.TextColor);
                     }
 
-                    BitmapProvider.OrderReference(this.contentStream.InternalStream, textRenderingMode);
+                    ContentOperatorWriter.OrderReference(this.contentStream.InternalStream, textRenderingMode);
 
                     string fontName = this.graphicsContainer.CloseGroup(superSub.Font);
 
@@ -3042,7 +3042,7 @@ namespace Mivoza.Pdf.Graphics
                         ttfUnicodeFont.InsertBitmap(superSub.Text);
                     }
 
-                    BitmapProvider.EditFile(this.contentStream.InternalStream, fontName, superSub.Font.Size);
+                    ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, superSub.Font.Size);
 
                     byte[] cleanTextBytes = null;
 
@@ -3056,16 +3056,16 @@ namespace Mivoza.Pdf.Graphics
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 
-                    BitmapProvider.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
+                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
 
-                    BitmapProvider.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
+                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
 
                     // deltaX sums the full widths so the undo move returns exactly to where the
                     // pass began.
                     deltaX = deltaX + blockAdvanceWidth + fontDescent;
                 }
 
-                BitmapProvider.ExtractCondition(this.contentStream.InternalStream, -deltaX, -deltaY);
+                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -deltaX, -deltaY);
             }
         }
 
@@ -3125,8 +3125,8 @@ namespace Mivoza.Pdf.Graphics
                             if (curBlock.Font.Underline)
                             {
                                 // The underline is placed 1.5 line widths below the baseline.
-                                BitmapProvider.DisposeControl(this.contentStream.InternalStream, lineX, lineY + lineWidth * 1.5d);
-                                BitmapProvider.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY + lineWidth * 1.5d);
+                                ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY + lineWidth * 1.5d);
+                                ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY + lineWidth * 1.5d);
                             }
 
                             if (curBlock.Font.Strikethrough)
@@ -3134,11 +3134,11 @@ namespace Mivoza.Pdf.Graphics
                                 // A zero StrikethroughOffset means half of AllocateConfig is used.
                                 double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.AllocateConfig / 2d : curBlock.Font.StrikethroughOffset;
 
-                                BitmapProvider.DisposeControl(this.contentStream.InternalStream, lineX, lineY - y);
-                                BitmapProvider.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
+                                ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY - y);
+                                ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
                             }
 
-                            BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                            ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                         }
                     }
 
@@ -3186,19 +3186,19 @@ namespace Mivoza.Pdf.Graphics
 
                                     if (superSub.Font.Underline)
                                     {
-                                        BitmapProvider.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY + lineWidth * 1.5d);
-                                        BitmapProvider.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY + lineWidth * 1.5d);
+                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY + lineWidth * 1.5d);
+                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY + lineWidth * 1.5d);
                                     }
 
                                     if (superSub.Font.Strikethrough)
                                     {
                                         // Superscript and subscript strikethroughs always use half
                                         // of AllocateConfig, even when StrikethroughOffset is set.
-                                        BitmapProvider.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.AllocateConfig / 2d);
-                                        BitmapProvider.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.AllocateConfig / 2d);
+                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.AllocateConfig / 2d);
+                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.AllocateConfig / 2d);
                                     }
 
-                                    BitmapProvider.GenerateReference(this.contentStream.InternalStream);
+                                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
                                 }
                             }
 
@@ -3410,7 +3410,7 @@ namespace Mivoza.Pdf.Graphics
 
             string elementName = this.graphicsContainer.DisableDatabase(shading);
 
-            BitmapProvider.ConnectPage(this.contentStream.InternalStream, elementName);
+            ContentOperatorWriter.ConnectPage(this.contentStream.InternalStream, elementName);
         }
 
         #endregion
@@ -3450,11 +3450,11 @@ namespace Mivoza.Pdf.Graphics
 
             if (fillMode == PdfFillMode.NonZeroWinding)
             {
-                BitmapProvider.DisposeActivity(this.contentStream.InternalStream);
+                ContentOperatorWriter.DisposeActivity(this.contentStream.InternalStream);
             }
             else
             {
-                BitmapProvider.UnregisterBuilder(this.contentStream.InternalStream);
+                ContentOperatorWriter.UnregisterBuilder(this.contentStream.InternalStream);
             }
         }
 
@@ -3474,7 +3474,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(newState);
 
-            BitmapProvider.GeneratePartition(this.contentStream.InternalStream);
+            ContentOperatorWriter.GeneratePartition(this.contentStream.InternalStream);
         }
 
         /// <summary>
@@ -3490,7 +3490,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // The restore operator is written before the pop so stream and stack stay paired.
-            BitmapProvider.InsertBitmap(this.contentStream.InternalStream);
+            ContentOperatorWriter.InsertBitmap(this.contentStream.InternalStream);
 
             this.graphicsStates.Pop();
         }
@@ -3527,7 +3527,7 @@ namespace Mivoza.Pdf.Graphics
         {
             string subResName = this.graphicsContainer.SearchDialog(extendedGraphicState);
 
-            BitmapProvider.ResolveActivator(this.contentStream.InternalStream, subResName);
+            ContentOperatorWriter.ResolveActivator(this.contentStream.InternalStream, subResName);
         }
 
         #endregion
@@ -3557,7 +3557,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void MultiplyTransform(double m11, double m12, double m21, double m22, double tx, double ty)
         {
-            BitmapProvider.AllocateContext(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
+            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
         }
 
         /// <summary>
@@ -3770,7 +3770,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The scale is target size over the form's own size. For example, a 100 wide form
             // drawn at 50 gives 0.5.
-            BitmapProvider.ClearStream(this.contentStream.InternalStream, graphics, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, vflip, hflip);
+            ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, graphics, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, vflip, hflip);
         }
 
         #endregion
@@ -3785,7 +3785,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void BeginMarkedContent(string tag)
         {
-            BitmapProvider.DisposeTreeNode(this.contentStream.InternalStream, tag);
+            ContentOperatorWriter.DisposeTreeNode(this.contentStream.InternalStream, tag);
         }
 
         /// <summary>
@@ -3799,7 +3799,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void BeginMarkedContent(string tag, PdfCosDictionary inlineDictionary)
         {
-            BitmapProvider.DisposeTreeNode(this.contentStream.InternalStream, tag, inlineDictionary);
+            ContentOperatorWriter.DisposeTreeNode(this.contentStream.InternalStream, tag, inlineDictionary);
         }
 
         /// <summary>
@@ -3807,7 +3807,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            BitmapProvider.PrintPage(this.contentStream.InternalStream);
+            ContentOperatorWriter.PrintPage(this.contentStream.InternalStream);
         }
 
         #endregion

@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Graphics
                         // colour operator below is written in every case.
                         if (!pen.Color.ColorSpace.Equals(this.strokeColorSpace))
                         {
-                            BitmapProvider.ToggleEditor(output, si_colorspace);
+                            ContentOperatorWriter.ToggleEditor(output, si_colorspace);
                         }
 
                         // The pen's component array is stored as it is, not copied.
@@ -637,15 +637,15 @@ namespace Mivoza.Pdf.Graphics
                         // or a pattern name with the uncolored paint components.
                         if (pattern_name == null)
                         {
-                            BitmapProvider.DisableAction(output, this.strokeColorSpace, this.strokeColor, 0, this.strokeColor.Length);
+                            ContentOperatorWriter.DisableAction(output, this.strokeColorSpace, this.strokeColor, 0, this.strokeColor.Length);
                         }
                         else if (uncolored_pattern_components == null)
                         {
-                            BitmapProvider.CleanToolbar(output, this.strokeColorSpace, pattern_name, null, 0, 0);
+                            ContentOperatorWriter.CleanToolbar(output, this.strokeColorSpace, pattern_name, null, 0, 0);
                         }
                         else
                         {
-                            BitmapProvider.CleanToolbar(output, this.strokeColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
+                            ContentOperatorWriter.CleanToolbar(output, this.strokeColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
                         }
                     }
                 }
@@ -655,19 +655,19 @@ namespace Mivoza.Pdf.Graphics
                 if (pen.Width != this.lineWidth)
                 {
                     this.lineWidth = pen.Width;
-                    BitmapProvider.IncreaseEmulator(output, this.lineWidth);
+                    ContentOperatorWriter.IncreaseEmulator(output, this.lineWidth);
                 }
 
                 if (pen.LineCap != this.lineCap)
                 {
                     this.lineCap = pen.LineCap;
-                    BitmapProvider.AllocateConfig(output, (int)this.lineCap);
+                    ContentOperatorWriter.AllocateConfig(output, (int)this.lineCap);
                 }
 
                 if (pen.LineJoin != this.lineJoin)
                 {
                     this.lineJoin = pen.LineJoin;
-                    BitmapProvider.ProcessPciture(output, (int)this.lineJoin);
+                    ContentOperatorWriter.ProcessPciture(output, (int)this.lineJoin);
                 }
 
                 // Dash arrays are compared by reference, so an equal but separate array still
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Graphics
                     // The pattern is cloned so later edits to the pen's array do not change the
                     // recorded state.
                     this.dashPattern = (pen.DashPattern != null) ? (double[])pen.DashPattern.Clone() : null;
-                    BitmapProvider.CloseQueue(output, this.dashPattern, this.dashPhase);
+                    ContentOperatorWriter.CloseQueue(output, this.dashPattern, this.dashPhase);
                 }
             }
         }
@@ -740,7 +740,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (!brush.Color.ColorSpace.Equals(this.fillColorSpace))
                         {
-                            BitmapProvider.ConnectDrive(output, si_colorspace);
+                            ContentOperatorWriter.ConnectDrive(output, si_colorspace);
                         }
 
                         this.fillColor = brush.Color.ProcessPciture;
@@ -748,15 +748,15 @@ namespace Mivoza.Pdf.Graphics
 
                         if (pattern_name == null)
                         {
-                            BitmapProvider.UpdateActivity(output, this.fillColorSpace, this.fillColor, 0, this.fillColor.Length);
+                            ContentOperatorWriter.UpdateActivity(output, this.fillColorSpace, this.fillColor, 0, this.fillColor.Length);
                         }
                         else if (uncolored_pattern_components == null)
                         {
-                            BitmapProvider.CleanWindow(output, this.fillColorSpace, pattern_name, null, 0, 0);
+                            ContentOperatorWriter.CleanWindow(output, this.fillColorSpace, pattern_name, null, 0, 0);
                         }
                         else
                         {
-                            BitmapProvider.CleanWindow(output, this.fillColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
+                            ContentOperatorWriter.CleanWindow(output, this.fillColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
                         }
                     }
                 }

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics
 			// This cast assumes the container is a PdfPage. Any other container gives null and a
 			// NullReferenceException.
 			int rotation = (graphicsContainer as PdfPage).Rotation;
-			BitmapProvider.ReducePage(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
+			ContentOperatorWriter.ReducePage(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
 		}
 
 		/// <summary>
@@ -166,13 +166,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// start the group in the content stream
-			BitmapProvider.ViewVector(FindVector.InternalStream, ocg.Name);
+			ContentOperatorWriter.ViewVector(FindVector.InternalStream, ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()
 		{
 			// end the group in the content stream
-			BitmapProvider.PrintPage(FindVector.InternalStream);
+			ContentOperatorWriter.PrintPage(FindVector.InternalStream);
 		}
 
 		#endregion Public methods

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.Y = y;
             this.start.X = x;
             this.start.Y = y;
-            BitmapProvider.DisposeControl(path, x, y);
+            ContentOperatorWriter.DisposeControl(path, x, y);
             // Clearing c1 stops a later smooth curve from reflecting a control point from the
             // previous subpath.
             c1 = null;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.Y += dy;
             this.start.X = this.curr.X;
             this.start.Y = this.curr.Y;
-            BitmapProvider.DisposeControl(path, this.curr.X, this.curr.Y);
+            ContentOperatorWriter.DisposeControl(path, this.curr.X, this.curr.Y);
             c1 = null;
 
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.curr.X = x;
             this.curr.Y = y;
-            BitmapProvider.CleanMenuItem(path, x, y);
+            ContentOperatorWriter.CleanMenuItem(path, x, y);
             c1 = null;
             
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.curr.X += dx;
             this.curr.Y += dy;
-            BitmapProvider.CleanMenuItem(path, this.curr.X, this.curr.Y);
+            ContentOperatorWriter.CleanMenuItem(path, this.curr.X, this.curr.Y);
             c1 = null;
 
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Graphics
             // IndexOutOfRangeException.
             for (int i = 0; i < points.Length; i++)
             {
-                BitmapProvider.CleanMenuItem(path, points[i].X, points[i].Y);
+                ContentOperatorWriter.CleanMenuItem(path, points[i].X, points[i].Y);
                 this.SetMinMax(points[i].X, points[i].Y);
             }
 
@@ -177,15 +177,15 @@ namespace Mivoza.Pdf.Graphics
 
             // The first point starts a new subpath, but start is not updated, so CloseSubpath
             // returns to the older start point.
-            BitmapProvider.DisposeControl(path, points[0].X, points[0].Y);
+            ContentOperatorWriter.DisposeControl(path, points[0].X, points[0].Y);
             this.SetMinMax(points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
             {
-                BitmapProvider.CleanMenuItem(path, points[i].X, points[i].Y);
+                ContentOperatorWriter.CleanMenuItem(path, points[i].X, points[i].Y);
                 this.SetMinMax(points[i].X, points[i].Y);
             }
 
-            BitmapProvider.RegisterNetwork(path);
+            ContentOperatorWriter.RegisterNetwork(path);
             this.curr.X = points[points.Length - 1].X;
             this.curr.Y = points[points.Length - 1].Y;
             c1 = null;
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Graphics
         public void AddRectangle(double left, double top, double width, double height)
         {
             // Only the bounds change; curr and c1 are left as they were.
-            BitmapProvider.SearchToolbar(path, left, top, width, height, 0);
+            ContentOperatorWriter.SearchToolbar(path, left, top, width, height, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ellipseHeight">height of the ellipse that defines curve of the rounded rectangle.</param>
         public void AddRoundRectangle(double left, double top, double width, double height, double ellipseWidth, double ellipseHeight)
         {
-            BitmapProvider.SearchMethod(path, left, top, width, height, ellipseWidth, ellipseHeight, 0);
+            ContentOperatorWriter.SearchMethod(path, left, top, width, height, ellipseWidth, ellipseHeight, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">Y-offset of the third control point.</param>
         public void AddBezierTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            BitmapProvider.SortEditor(path, x1, y1, x2, y2, x3, y3);
+            ContentOperatorWriter.SortEditor(path, x1, y1, x2, y2, x3, y3);
             this.curr.X = x3;
             this.curr.Y = y3;
 
@@ -257,12 +257,12 @@ namespace Mivoza.Pdf.Graphics
             // With no previous curve, the first control point falls back to the current point.
             if (this.c1 != null)
             {
-                BitmapProvider.SortEditor(path, this.c1.X, this.c1.Y, x2, y2, x3, y3);
+                ContentOperatorWriter.SortEditor(path, this.c1.X, this.c1.Y, x2, y2, x3, y3);
                 this.SetMinMax(this.c1.X, this.c1.Y);
             }
             else
             {
-                BitmapProvider.SortEditor(path, this.curr.X, this.curr.Y, x2, y2, x3, y3);
+                ContentOperatorWriter.SortEditor(path, this.curr.X, this.curr.Y, x2, y2, x3, y3);
                 this.SetMinMax(this.curr.X, this.curr.Y);
             }
             this.SetMinMax(x2, y2);
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Graphics
             double x2 = (cx * (2.0 / 3.0)) + (x * (1.0 / 3.0));
             double y2 = (cy * (2.0 / 3.0)) + (y * (1.0 / 3.0));
 
-            BitmapProvider.SortEditor(path, x1, y1, x2, y2, x, y);
+            ContentOperatorWriter.SortEditor(path, x1, y1, x2, y2, x, y);
             this.curr.X = x;
             this.curr.Y = y;
 
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">height of the ellipse.</param>
         public void AddEllipse(double left, double top, double width, double height)
         {
-            BitmapProvider.FormatFunction(path, left, top, width, height, 0);
+            ContentOperatorWriter.FormatFunction(path, left, top, width, height, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.X = this.start.X;
             this.curr.Y = this.start.Y;
 
-            BitmapProvider.RegisterNetwork(path);
+            ContentOperatorWriter.RegisterNetwork(path);
         }
     }
 }

@@ -618,28 +618,28 @@ namespace Mivoza.Pdf.Pcl
         private void AddAction(Stream stream, PdfGraphicsState pathState)
         {
             //add default line attributes and color state
-            BitmapProvider.AllocateContext(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
+            ContentOperatorWriter.AllocateContext(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
                 pathState.CTM.M22, pathState.CTM.TX, pathState.CTM.TY);
-            BitmapProvider.AllocateConfig(stream, (int) pathState.LineCap);
-            BitmapProvider.ProcessPciture(stream, (int) pathState.LineJoin);
-            BitmapProvider.IncreaseEmulator(stream, pathState.LineWidth);
-            BitmapProvider.RemoveContext(stream, pathState.MiterLimit);
-            BitmapProvider.ToggleEditor(stream, pathState.StrokeColorSpaceID);
+            ContentOperatorWriter.AllocateConfig(stream, (int) pathState.LineCap);
+            ContentOperatorWriter.ProcessPciture(stream, (int) pathState.LineJoin);
+            ContentOperatorWriter.IncreaseEmulator(stream, pathState.LineWidth);
+            ContentOperatorWriter.RemoveContext(stream, pathState.MiterLimit);
+            ContentOperatorWriter.ToggleEditor(stream, pathState.StrokeColorSpaceID);
             if (pathState.StrokeColorSpaceID == "/Pattern" ||
                 pathState.StrokeColorSpace != null && pathState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
-                BitmapProvider.CleanToolbar(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
+                ContentOperatorWriter.CleanToolbar(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
                     pathState.StrokeColor, 0, pathState.StrokeColor.Length);
             else
-                BitmapProvider.DisableAction(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
+                ContentOperatorWriter.DisableAction(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
                     pathState.StrokeColor.Length);
-            BitmapProvider.ConnectDrive(stream, pathState.FillColorSpaceID);
+            ContentOperatorWriter.ConnectDrive(stream, pathState.FillColorSpaceID);
             if (pathState.FillColorSpaceID == "/Pattern" ||
                 pathState.FillColorSpace != null && pathState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
-                BitmapProvider.CleanWindow(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
+                ContentOperatorWriter.CleanWindow(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
                     pathState.FillColor.Length);
             else
-                BitmapProvider.UpdateActivity(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
-            BitmapProvider.CloseQueue(stream, pathState.DashPattern, pathState.DashPhase);
+                ContentOperatorWriter.UpdateActivity(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
+            ContentOperatorWriter.CloseQueue(stream, pathState.DashPattern, pathState.DashPhase);
 
             // text state parameters
             PdfTokenWriter.AttachPane(stream, "BT\n");

@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// at 1×1 before the size was known.
 				this.contentStreamContainer[PdfNames.BBox] = bBox;
 				this.Graphics.FindVector.InternalStream = new PdfBlockStream();
-				BitmapProvider.ReducePage(this.Graphics.FindVector.InternalStream, 0, 0, w, h, 0);
+				ContentOperatorWriter.ReducePage(this.Graphics.FindVector.InternalStream, 0, 0, w, h, 0);
 				PdfGraphics activeGraphics = this.Graphics;
 				// When a viewBox is present, the content is drawn into a nested form of viewBox
 				// size. The outer graphics are scaled uniformly by the smaller ratio, so a 200×100
@@ -1139,7 +1139,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 								double h = arc[1] * 2;
 								double left = -arc[4];
 								double top = -arc[5];
-								double[] bezarc = BitmapProvider.SplitAssistant(x, y, w, h, left, top);
+								double[] bezarc = ContentOperatorWriter.SplitAssistant(x, y, w, h, left, top);
 								PdfMatrix m = new PdfMatrix();
 								// The rotation is applied about the point (arc[2], arc[3]): first
 								// translate by its negation, then rotate by the arc's x-axis

@@ -10,9 +10,9 @@ namespace Mivoza.Pdf.Pcl
 	/// supplies the point, matrix and polygon maths those operators need. It keeps no state, so
 	/// every method works only on its arguments.
 	/// </summary>
-	internal class BitmapProvider
+	internal class ContentOperatorWriter
 	{
-		public BitmapProvider()
+		public ContentOperatorWriter()
 		{
 		}
 
@@ -112,10 +112,10 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static PdfPoint[] UncheckFile(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
 		{
-			List<PdfPoint> points = BitmapProvider.FindVector(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
-			points = BitmapProvider.CloneNetwork(optionsMap[1].X, points);
-			points = BitmapProvider.CloneDialog(optionsMap[0].Y, points);
-			points = BitmapProvider.FormatFile(optionsMap[0].X, points);
+			List<PdfPoint> points = ContentOperatorWriter.FindVector(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
+			points = ContentOperatorWriter.CloneNetwork(optionsMap[1].X, points);
+			points = ContentOperatorWriter.CloneDialog(optionsMap[0].Y, points);
+			points = ContentOperatorWriter.FormatFile(optionsMap[0].X, points);
 			return points.ToArray();
 		}
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Pcl
 					// the same X.
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = BitmapProvider.HideSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.HideSymbol(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Pcl
 					// line equation is not needed.
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = BitmapProvider.PublishSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.PublishSymbol(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = BitmapProvider.HideSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.HideSymbol(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = BitmapProvider.PublishSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.PublishSymbol(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double slope;
 			double intercept;
-			BitmapProvider.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
 				X = optionsMap,
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double slope;
 			double intercept;
-			BitmapProvider.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
 				X = (optionsMap - intercept) / slope,
@@ -626,8 +626,8 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DeleteAddin(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
-			BitmapProvider.CleanMenuItem(optionsMap, rootName, nameInitialized);
+			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, rootName, nameInitialized);
 		}
 
 		/// <summary>
@@ -639,18 +639,18 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double x1;
 			double y1;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
 			double x2;
 			double y2;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
 			double x3;
 			double y3;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
-			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
-			BitmapProvider.CleanMenuItem(optionsMap, x1, y1);
-			BitmapProvider.CleanMenuItem(optionsMap, x2, y2);
-			BitmapProvider.CleanMenuItem(optionsMap, x3, y3);
-			BitmapProvider.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
+			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x2, y2);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x3, y3);
+			ContentOperatorWriter.RegisterNetwork(optionsMap);
 		}
 
 		/// <summary>
@@ -685,29 +685,29 @@ namespace Mivoza.Pdf.Pcl
 			double y10 = y3 - valuesHeader / 2;
 			double x11 = x0;
 			double y11 = y0 + valuesHeader / 2;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
 			// The path starts after the first horizontal inset. Each y curve uses a rotated box
 			// corner as its only control point and ends on the next side. The last curve returns
 			// to the start, and no close operator is written.
-			BitmapProvider.DisposeControl(optionsMap, x4, y4);
-			BitmapProvider.CleanMenuItem(optionsMap, x5, y5);
-			BitmapProvider.ShowSolution(optionsMap, x1, y1, x6, y6);
-			BitmapProvider.CleanMenuItem(optionsMap, x7, y7);
-			BitmapProvider.ShowSolution(optionsMap, x2, y2, x8, y8);
-			BitmapProvider.CleanMenuItem(optionsMap, x9, y9);
-			BitmapProvider.ShowSolution(optionsMap, x3, y3, x10, y10);
-			BitmapProvider.CleanMenuItem(optionsMap, x11, y11);
-			BitmapProvider.ShowSolution(optionsMap, x0, y0, x4, y4);
+			ContentOperatorWriter.DisposeControl(optionsMap, x4, y4);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
+			ContentOperatorWriter.ShowSolution(optionsMap, x1, y1, x6, y6);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x7, y7);
+			ContentOperatorWriter.ShowSolution(optionsMap, x2, y2, x8, y8);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x9, y9);
+			ContentOperatorWriter.ShowSolution(optionsMap, x3, y3, x10, y10);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x11, y11);
+			ContentOperatorWriter.ShowSolution(optionsMap, x0, y0, x4, y4);
 		}
 
 		/// <summary>
@@ -755,32 +755,32 @@ namespace Mivoza.Pdf.Pcl
 			// The last curve ends back on the start point, so the outline closes without h.
 			double x16 = x0;
 			double y16 = y0;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x0, y0, reasonHeader, out x0, out y0);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x12, y12, reasonHeader, out x12, out y12);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x13, y13, reasonHeader, out x13, out y13);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
-			BitmapProvider.DisposeControl(optionsMap, x0, y0);
-			BitmapProvider.CleanMenuItem(optionsMap, x1, y1);
-			BitmapProvider.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
-			BitmapProvider.CleanMenuItem(optionsMap, x5, y5);
-			BitmapProvider.SortEditor(optionsMap, x6, y6, x7, y7, x8, y8);
-			BitmapProvider.CleanMenuItem(optionsMap, x9, y9);
-			BitmapProvider.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
-			BitmapProvider.CleanMenuItem(optionsMap, x13, y13);
-			BitmapProvider.SortEditor(optionsMap, x14, y14, x15, y15, x16, y16);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x0, y0, reasonHeader, out x0, out y0);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x12, y12, reasonHeader, out x12, out y12);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x13, y13, reasonHeader, out x13, out y13);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
+			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
+			ContentOperatorWriter.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
+			ContentOperatorWriter.SortEditor(optionsMap, x6, y6, x7, y7, x8, y8);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x9, y9);
+			ContentOperatorWriter.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+			ContentOperatorWriter.CleanMenuItem(optionsMap, x13, y13);
+			ContentOperatorWriter.SortEditor(optionsMap, x14, y14, x15, y15, x16, y16);
 		}
 
 		/// <summary>
@@ -789,12 +789,12 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void SelectView(Stream optionsMap, double[] currentWrapper)
 		{
-			BitmapProvider.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 2)
 			{
-				BitmapProvider.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
+				ContentOperatorWriter.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
 			}
-			BitmapProvider.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.RegisterNetwork(optionsMap);
 		}
 
 		/// <summary>
@@ -805,7 +805,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			for (int i = 0; i < currentWrapper.Length; i++)
 			{
-				BitmapProvider.SelectView(optionsMap, currentWrapper[i]);
+				ContentOperatorWriter.SelectView(optionsMap, currentWrapper[i]);
 			}
 		}
 
@@ -845,24 +845,24 @@ namespace Mivoza.Pdf.Pcl
 			double y11 = namesMap + halfHeight - kappa * halfHeight;
 			double x12 = currentWrapper + rootName;
 			double y12 = namesMap + halfHeight;
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
-			BitmapProvider.GenerateConnection(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
-			BitmapProvider.DisposeControl(optionsMap, x0, y0);
-			BitmapProvider.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
-			BitmapProvider.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
-			BitmapProvider.SortEditor(optionsMap, x7, y7, x8, y8, x9, y9);
-			BitmapProvider.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
+			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
+			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
+			ContentOperatorWriter.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
+			ContentOperatorWriter.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
+			ContentOperatorWriter.SortEditor(optionsMap, x7, y7, x8, y8, x9, y9);
+			ContentOperatorWriter.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
 		}
 
 		/// <summary>
@@ -912,11 +912,11 @@ namespace Mivoza.Pdf.Pcl
 				}
 				// The centre is rotated together with the points so that the pie lines meet the
 				// rotated arc.
-				BitmapProvider.GenerateConnection(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
-				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
-				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
-				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
-				BitmapProvider.GenerateConnection(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
+				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
+				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
+				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
+				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
+				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
 				// Only the first segment begins the path. Later segments go on from the previous
 				// end point.
 				if (first)
@@ -926,23 +926,23 @@ namespace Mivoza.Pdf.Pcl
 						case 0:
 						case 2:
 						{
-							BitmapProvider.DisposeControl(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.DisposeControl(optionsMap, points[0], points[1]);
 							break;
 						}
 						case 1:
 						{
-							BitmapProvider.DisposeControl(optionsMap, centerX, centerY);
-							BitmapProvider.CleanMenuItem(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.DisposeControl(optionsMap, centerX, centerY);
+							ContentOperatorWriter.CleanMenuItem(optionsMap, points[0], points[1]);
 							break;
 						}
 					}
 					first = false;
 				}
-				BitmapProvider.SortEditor(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
+				ContentOperatorWriter.SortEditor(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
 			}
 			if (rootOptions == 1 || rootOptions == 2)
 			{
-				BitmapProvider.RegisterNetwork(optionsMap);
+				ContentOperatorWriter.RegisterNetwork(optionsMap);
 			}
 		}
 
@@ -951,8 +951,8 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void ExtractPane(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
 		{
-			BitmapProvider.DisposeControl(optionsMap, currentWrapper, namesMap);
-			BitmapProvider.SortEditor(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
+			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.SortEditor(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
 		}
 
 		/// <summary>
@@ -961,12 +961,12 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void PrintSymbol(Stream optionsMap, double[] currentWrapper)
 		{
-			BitmapProvider.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 6)
 			{
-				BitmapProvider.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
+				ContentOperatorWriter.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
 			}
-			BitmapProvider.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.RegisterNetwork(optionsMap);
 		}
 
 		/// <summary>
@@ -989,7 +989,7 @@ namespace Mivoza.Pdf.Pcl
 			double offsetY = rootName + childCategory * cos;
 			if (currentName == -1 && syncObjectEnabled == -1)
 			{
-				BitmapProvider.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
 			}
 			else if (currentName == -1)
 			{
@@ -998,7 +998,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (syncObjectEnabled == -1)
 			{
-				BitmapProvider.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
 			}
 			PdfTokenWriter.AttachPane(optionsMap, "q\n");
 			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
@@ -1014,10 +1014,10 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void BuildServer(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
-			BitmapProvider.DisposePane(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
-			BitmapProvider.EditFile(optionsMap, namesMap, rootName);
-			BitmapProvider.GenerateClient(optionsMap, currentWrapper);
-			BitmapProvider.PublishAspect(optionsMap);
+			ContentOperatorWriter.DisposePane(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
+			ContentOperatorWriter.EditFile(optionsMap, namesMap, rootName);
+			ContentOperatorWriter.GenerateClient(optionsMap, currentWrapper);
+			ContentOperatorWriter.PublishAspect(optionsMap);
 		}
 
 		/// <summary>
