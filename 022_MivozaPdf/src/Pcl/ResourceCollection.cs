@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly bool disposeSource;
 
-        internal ActivityContext logLength;
+        internal StreamDataWriter logLength;
 
         internal ResourceCollection(Stream source, bool disposeSource)
         {

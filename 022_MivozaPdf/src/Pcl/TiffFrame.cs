@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Pcl
 			else
 			{
 				ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, m_ExtraSamples != null ? false : option);
-				maskImageStream.logLength += new ActivityContext(DecodeImage);
+				maskImageStream.logLength += new StreamDataWriter(DecodeImage);
 				imageDictionary = maskImageStream;
 			}
 
@@ -703,7 +703,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_IsMaskFrame)
 				{
 					ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, option);
-					maskImageStream.logLength += new ActivityContext(DecodeAlphaMask);
+					maskImageStream.logLength += new StreamDataWriter(DecodeAlphaMask);
 					maskImageDict = maskImageStream;
 				}
 				else
