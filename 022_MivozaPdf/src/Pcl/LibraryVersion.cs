@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// These are fixed version strings.
     /// </summary>
-    internal class DirectorySite
+    internal class LibraryVersion
     {
         private const string assemblyShortVersion = "8.4.0";
         internal const string currentWrapper = "8.4.0.19";
