@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Annotations
 			movieAction = new RenditionAction();
 			movieAction.ScreenAnnotation = this;
 
-			movieAction.Rendition = new DiskInfo();
+			movieAction.Rendition = new MediaRendition();
 			movieAction.Rendition.SplitProject = new StreamSite();
 			movieAction.Rendition.SplitProject.UncheckFile = new RegistryTree();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new PathFactory();

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal class RenditionAction : PdfAction
     {
-        protected DiskInfo rendition;
+        protected MediaRendition rendition;
 
         /// <summary>
         /// Class constructor.
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
             CosAction[PdfNames.S] = PdfNames.Rendition;
 
             // Setting Rendition also writes /R.
-            Rendition = new DiskInfo();
+            Rendition = new MediaRendition();
             Operation = 0;
             // Clears /Next, which the base constructor leaves untouched for a new dictionary.
             CosAction[PdfNames.Next] = null;
@@ -38,14 +38,14 @@ namespace Mivoza.Pdf.Pcl
            PdfCosDictionaryContainer renditionDictionary = cosAction[PdfNames.R] as PdfCosDictionaryContainer;
             if (renditionDictionary != null)
             {
-                rendition = new DiskInfo(renditionDictionary);
+                rendition = new MediaRendition(renditionDictionary);
             }
         }
 
         /// <summary>
         /// Gets or sets the rendition.
         /// </summary>
-        internal DiskInfo Rendition
+        internal MediaRendition Rendition
         {
             get { return this.rendition; }
             set

@@ -8,12 +8,12 @@ namespace Mivoza.Pdf.Pcl
 	/// Rendition dictionary. The parameterless constructor builds a fresh media rendition; the
 	/// other wraps an existing one unchanged.
 	/// </summary>
-	internal class DiskInfo
+	internal class MediaRendition
 	{
 		private PdfCosDictionaryContainer optionsMap;
 		private StreamSite currentWrapper;
 
-		internal DiskInfo()
+		internal MediaRendition()
 			: this(new PdfCosDictionaryContainer())
 		{
 			this.optionsMap[PdfNames.Type] = PdfNames.Rendition;
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 			this.UncheckFile = false;
 		}
 
-		internal DiskInfo(PdfCosDictionaryContainer optionsMap)
+		internal MediaRendition(PdfCosDictionaryContainer optionsMap)
 		{
 			this.optionsMap = optionsMap;
 		}
