@@ -14,11 +14,11 @@ namespace Mivoza.Pdf.Pcl
     /// Collects every operator of the page into ResolveActivator, and writes only form XObject
     /// display operators to the output.
     /// </summary>
-    internal class DeviceEventArgs : PdfPageTransform
+    internal class PageOperatorCollector : PdfPageTransform
     {
         private PdfContentStreamOperatorCollection operators;              //The Operators that are pushed out here
 
-        internal DeviceEventArgs()
+        internal PageOperatorCollector()
         {
             this.operators = new PdfContentStreamOperatorCollection();
         }
