@@ -9,14 +9,14 @@ using Mivoza.Pdf.Imaging;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal class BuilderTable : PdfContentParser
+	internal class VisualObjectCollector : PdfContentParser
 	{
-		internal BuilderTable()
+		internal VisualObjectCollector()
 			: this(new PdfGraphicsState())
 		{
 		}
 
-		internal BuilderTable(PdfGraphicsState optionsMap)
+		internal VisualObjectCollector(PdfGraphicsState optionsMap)
 			: base(optionsMap)
 		{
 			lineCollection = new List<PdfVisualObject>();
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Pcl
 							currentGraphicsState.CTM.Multiply(matrix);
 						}
 
-						var contentPageConvertor = new BuilderTable(currentGraphicsState);
+						var contentPageConvertor = new VisualObjectCollector(currentGraphicsState);
 						// The form gets the current resource holder as its Parent for the length
 						// of the parse, and PublishSymbol is switched to the form, so resource
 						// lookups inside it start at the form. Both are restored afterwards in the
