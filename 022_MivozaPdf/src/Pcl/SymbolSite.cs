@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal PluginSettings PrintDevice(System.IO.Stream pfmStream)
         {
-            MenuInfo stream = new MenuInfo(pfmStream);
+            LittleEndianReader stream = new LittleEndianReader(pfmStream);
 
             MemoryLayout memLayout = ReadHeader(stream);
 

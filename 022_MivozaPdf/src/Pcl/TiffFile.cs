@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
             var firstMarker = stream.ReadByte();
             var secondMarker = stream.ReadByte();
             if (firstMarker == 73 && secondMarker == 73)
-                reader = new MenuInfo(stream);
+                reader = new LittleEndianReader(stream);
             else if (firstMarker == 77 && secondMarker == 77)
                 reader = new BigEndianStreamReader(stream);
             else

@@ -6,11 +6,11 @@ namespace Mivoza.Pdf.Pcl
     /// Reads little-endian integers (TIFF "II" files, PFM metrics). For example, bytes 01 02 give
     /// 513.
     /// </summary>
-    internal class MenuInfo : NodeStream
+    internal class LittleEndianReader : NodeStream
     {
         private readonly byte[] buffer = new byte[8];
 
-        internal MenuInfo(Stream stream) : base(stream)
+        internal LittleEndianReader(Stream stream) : base(stream)
         {
         }
 
