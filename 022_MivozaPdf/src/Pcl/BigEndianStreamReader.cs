@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Reads big-endian integers. For example, bytes 01 02 give 258.
 	/// </summary>
-	internal class BigEndianStreamReader : NodeStream
+	internal class BigEndianStreamReader : ByteStreamReader
 	{
 		private byte[] buffer;
 		internal BigEndianStreamReader(Stream stream) : base(stream)

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// Reads little-endian integers (TIFF "II" files, PFM metrics). For example, bytes 01 02 give
     /// 513.
     /// </summary>
-    internal class LittleEndianReader : NodeStream
+    internal class LittleEndianReader : ByteStreamReader
     {
         private readonly byte[] buffer = new byte[8];
 

@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private MemoryLayout ReadHeader(NodeStream stream)
+        private MemoryLayout ReadHeader(ByteStreamReader stream)
         {
             MemoryLayout result = new MemoryLayout();
 
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private PackageType ReadExtendedMetrics(NodeStream stream, long offset)
+        private PackageType ReadExtendedMetrics(ByteStreamReader stream, long offset)
         {
 
             stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private string ReadFontName(NodeStream stream, long offset)
+        private string ReadFontName(ByteStreamReader stream, long offset)
         {
             stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
 
@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private int[] ReadWidths(NodeStream stream, long offset, byte firstChar, byte lastChar)
+        private int[] ReadWidths(ByteStreamReader stream, long offset, byte firstChar, byte lastChar)
         {
             int[] result = new int[lastChar - firstChar + 1];
 

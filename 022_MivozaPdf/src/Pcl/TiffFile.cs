@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal void OpenPath(Stream stream, long baseOffset, bool processImages, bool completeImages)
         {
-            NodeStream reader = null;
+            ByteStreamReader reader = null;
             var firstMarker = stream.ReadByte();
             var secondMarker = stream.ReadByte();
             if (firstMarker == 73 && secondMarker == 73)
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private TiffDirectoryEntry ReadEntry(NodeStream reader)
+        private TiffDirectoryEntry ReadEntry(ByteStreamReader reader)
         {
             ushort tag = reader.SplitProject();
             if (tag <= 0)

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private int m_Predictor;
 
-		private NodeStream m_FileStream;
+		private ByteStreamReader m_FileStream;
 
 		private Dictionary<TiffTag, TiffDirectoryEntry> m_TagsData;
 
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 		private uint[] m_ExtraSamples;
 
 		// Constructor.
-		internal TiffFrame(NodeStream fileStream, bool isMaskFrame)
+		internal TiffFrame(ByteStreamReader fileStream, bool isMaskFrame)
 		{
 			m_FileStream = fileStream;
 			m_IsMaskFrame = isMaskFrame;

@@ -7,10 +7,10 @@ namespace Mivoza.Pdf.Pcl
 	/// Base stream reader. The integer reads return fixed placeholder values unless a subclass
 	/// overrides them.
 	/// </summary>
-	internal class NodeStream
+	internal class ByteStreamReader
 	{
 		protected Stream optionsMap;
-		internal NodeStream(Stream stream)
+		internal ByteStreamReader(Stream stream)
 		{
 			this.optionsMap = stream;
 		}
