@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
         protected char stopSymbol;
         protected double intercharacterGapSize;
         protected string allowedSymbols;
-        internal Dictionary<char, ProcessType> outputCount;
+        internal Dictionary<char, BarcodeSymbol> outputCount;
 
         public Pdf1DBarcode()
         {
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = string.Empty;
-            outputCount = new Dictionary<char, ProcessType>();
+            outputCount = new Dictionary<char, BarcodeSymbol>();
             barWidthReduction = 0;
 
             // Runs after the defaults above, so subclasses can override startSymbol, stopSymbol,
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal Dictionary<char, ProcessType> AddDevice
+        internal Dictionary<char, BarcodeSymbol> AddDevice
         {
             get
             {
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double CloseConfig(char symbolChar, double x, double y, double height, double moduleWidth)
         {
-            ProcessType symbol = outputCount[symbolChar];
+            BarcodeSymbol symbol = outputCount[symbolChar];
             double currentRight = x;
 
             x += left;
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal virtual double ExtractPane(char symbolChar)
         {
-            ProcessType symbol = outputCount[symbolChar];
+            BarcodeSymbol symbol = outputCount[symbolChar];
 
             if (symbol == null)
             {
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         protected char GetSymbolByValue(int checkValue)
         {
-            foreach (KeyValuePair<char, ProcessType> symbol in outputCount)
+            foreach (KeyValuePair<char, BarcodeSymbol> symbol in outputCount)
             {
                 if (symbol.Value.UncheckFile == checkValue)
                     return symbol.Value.SplitProject;

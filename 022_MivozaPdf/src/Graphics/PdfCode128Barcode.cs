@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
                 string dataToEncode = GetDataToEncode(data);
 
                 //start symbol
-                ProcessType codeItem = outputCount[startSymbol];
+                BarcodeSymbol codeItem = outputCount[startSymbol];
                 int sum = codeItem.UncheckFile;
                 for (int i = 0; i < dataToEncode.Length; i++)
                 {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics
             // starts from an empty map.
             outputCount.Clear();
 
-            ProcessType codeItem = null;
+            BarcodeSymbol codeItem = null;
             int sum = 0;
 
             // Null or empty data is encoded as set A start and stop around a single '\0' entry.

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Graphics
 	{
 		/// <summary>
 		/// These are 32 characters, one per base-32 value. Their order must match the values given
-		/// to the ProcessType entries in Initialize.
+		/// to the BarcodeSymbol entries in Initialize.
 		/// </summary>
 		private string symbolAlphabet = ("0123456789BCDFGHJKLMNPQRSTUVWXYZ");
 
@@ -44,41 +44,41 @@ namespace Mivoza.Pdf.Graphics
 			{ 8 };
 			showCheckSum = true;
 
-			outputCount ['0'] = new ProcessType ('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
-			outputCount ['1'] = new ProcessType ('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
-			outputCount ['2'] = new ProcessType ('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
-			outputCount ['3'] = new ProcessType ('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
-			outputCount ['4'] = new ProcessType ('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
-			outputCount ['5'] = new ProcessType ('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
-			outputCount ['6'] = new ProcessType ('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
-			outputCount ['7'] = new ProcessType ('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
-			outputCount ['8'] = new ProcessType ('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
-			outputCount ['9'] = new ProcessType ('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
-			outputCount ['B'] = new ProcessType ('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
-			outputCount ['C'] = new ProcessType ('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
-			outputCount ['D'] = new ProcessType ('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
-			outputCount ['F'] = new ProcessType ('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
-			outputCount ['G'] = new ProcessType ('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
-			outputCount ['H'] = new ProcessType ('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
-			outputCount ['J'] = new ProcessType ('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
-			outputCount ['K'] = new ProcessType ('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
-			outputCount ['L'] = new ProcessType ('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
-			outputCount ['M'] = new ProcessType ('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
-			outputCount ['N'] = new ProcessType ('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
-			outputCount ['P'] = new ProcessType ('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
-			outputCount ['Q'] = new ProcessType ('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
-			outputCount ['R'] = new ProcessType ('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
-			outputCount ['S'] = new ProcessType ('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
-			outputCount ['T'] = new ProcessType ('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
-			outputCount ['U'] = new ProcessType ('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
-			outputCount ['V'] = new ProcessType ('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
-			outputCount ['W'] = new ProcessType ('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
-			outputCount ['X'] = new ProcessType ('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
-			outputCount ['Y'] = new ProcessType ('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
-			outputCount ['Z'] = new ProcessType ('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+			outputCount ['0'] = new BarcodeSymbol ('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+			outputCount ['1'] = new BarcodeSymbol ('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+			outputCount ['2'] = new BarcodeSymbol ('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+			outputCount ['3'] = new BarcodeSymbol ('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+			outputCount ['4'] = new BarcodeSymbol ('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+			outputCount ['5'] = new BarcodeSymbol ('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+			outputCount ['6'] = new BarcodeSymbol ('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+			outputCount ['7'] = new BarcodeSymbol ('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+			outputCount ['8'] = new BarcodeSymbol ('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+			outputCount ['9'] = new BarcodeSymbol ('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+			outputCount ['B'] = new BarcodeSymbol ('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+			outputCount ['C'] = new BarcodeSymbol ('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+			outputCount ['D'] = new BarcodeSymbol ('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+			outputCount ['F'] = new BarcodeSymbol ('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+			outputCount ['G'] = new BarcodeSymbol ('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+			outputCount ['H'] = new BarcodeSymbol ('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+			outputCount ['J'] = new BarcodeSymbol ('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+			outputCount ['K'] = new BarcodeSymbol ('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+			outputCount ['L'] = new BarcodeSymbol ('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+			outputCount ['M'] = new BarcodeSymbol ('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+			outputCount ['N'] = new BarcodeSymbol ('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+			outputCount ['P'] = new BarcodeSymbol ('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+			outputCount ['Q'] = new BarcodeSymbol ('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+			outputCount ['R'] = new BarcodeSymbol ('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+			outputCount ['S'] = new BarcodeSymbol ('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+			outputCount ['T'] = new BarcodeSymbol ('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+			outputCount ['U'] = new BarcodeSymbol ('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+			outputCount ['V'] = new BarcodeSymbol ('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+			outputCount ['W'] = new BarcodeSymbol ('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+			outputCount ['X'] = new BarcodeSymbol ('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+			outputCount ['Y'] = new BarcodeSymbol ('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+			outputCount ['Z'] = new BarcodeSymbol ('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
 			// The start/stop symbol '*' is only used as a frame and is never produced by the
 			// base-32 conversion.
-			outputCount ['*'] = new ProcessType ('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+			outputCount ['*'] = new BarcodeSymbol ('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
 		}
 
 		/// <summary>

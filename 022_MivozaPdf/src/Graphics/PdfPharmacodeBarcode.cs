@@ -57,8 +57,8 @@ namespace Mivoza.Pdf.Graphics
 
             // Each symbol is a single bar: '0' is wide and '1' is narrow, matching the bit string
             // built by GetDataToEncode.
-            this.outputCount['0'] = new ProcessType('0', 0x00, new byte[] { 0x03 });
-            this.outputCount['1'] = new ProcessType('1', 0x01, new byte[] { 0x01 });
+            this.outputCount['0'] = new BarcodeSymbol('0', 0x00, new byte[] { 0x03 });
+            this.outputCount['1'] = new BarcodeSymbol('1', 0x01, new byte[] { 0x01 });
         }
 
         internal override double CloseConfig(char symbol, double position, double top, double height, double barWidth)

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal override double CloseConfig(char symbolChar, double x, double y, double height, double moduleWidth)
         {
-            Mivoza.Pdf.Pcl.ProcessType symbol;
+            Mivoza.Pdf.Pcl.BarcodeSymbol symbol;
             if (!outputCount.TryGetValue(symbolChar, out symbol) || symbol == null)
             {
                 return 0;

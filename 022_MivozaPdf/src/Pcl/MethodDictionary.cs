@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
     /// Width is 2 * length - 1 regardless of the stored widths or the ratio. For example, 5
     /// elements give 9, and an empty array gives -1.
     /// </summary>
-    internal class MethodDictionary : ProcessType
+    internal class MethodDictionary : BarcodeSymbol
     {
         internal MethodDictionary()
         {

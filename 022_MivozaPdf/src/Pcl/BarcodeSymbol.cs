@@ -4,17 +4,17 @@ namespace Mivoza.Pdf.Pcl
     /// One encodable symbol: its character, its numeric value used for check digits, and its
     /// element widths in modules. Even indices are bars and odd indices are spaces.
     /// </summary>
-    internal class ProcessType
+    internal class BarcodeSymbol
     {
         protected char optionsMap;
         protected int currentWrapper;
         protected byte[] namesMap;
 
-        internal ProcessType()
+        internal BarcodeSymbol()
         {
         }
 
-        internal ProcessType(char symbol, int value, byte[] bars)
+        internal BarcodeSymbol(char symbol, int value, byte[] bars)
         {
             this.optionsMap = symbol;
             this.currentWrapper = value;
