@@ -4,13 +4,13 @@ namespace Mivoza.Pdf.Pcl
     /// Width is 2 * length - 1 regardless of the stored widths or the ratio. For example, 5
     /// elements give 9, and an empty array gives -1.
     /// </summary>
-    internal class MethodDictionary : BarcodeSymbol
+    internal class PostalBarcodeSymbol : BarcodeSymbol
     {
-        internal MethodDictionary()
+        internal PostalBarcodeSymbol()
         {
         }
 
-        internal MethodDictionary(char symbol, int value, byte[] bars)
+        internal PostalBarcodeSymbol(char symbol, int value, byte[] bars)
             : base(symbol, value, bars)
         {
         }
