@@ -878,7 +878,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.FormatFile[PdfNames.Filter] = PdfNames.DCTDecode;
 
-            ResourceSerializer imageParser = new ResourceSerializer(this.FormatFile.InternalStream);
+            JpegDecoder imageParser = new JpegDecoder(this.FormatFile.InternalStream);
             imageParser.DisconnectDockingPane();
 
             int minDecodeValue = 0;
@@ -1021,7 +1021,7 @@ namespace Mivoza.Pdf.Graphics
             this.FormatFile[PdfNames.Subtype] = PdfNames.Image;
             this.FormatFile[PdfNames.Filter] = PdfNames.DCTDecode;
 
-            ResourceSerializer imageParser = new ResourceSerializer(stream);
+            JpegDecoder imageParser = new JpegDecoder(stream);
             imageParser.DisconnectDockingPane();
 
             // Restore the image start position.

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
 		internal void UncheckFile(Stream input, PdfStream output, bool flag)
 		{
 
-			var serializer = new ResourceSerializer(input);
+			var serializer = new JpegDecoder(input);
 			serializer.ClearStream(isCmyk);
 			serializer.BuildServer(output, flag);
 

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// JPEG (DCT) images: DisconnectDockingPane reads the header (size, components, Adobe
     /// marker, EXIF orientation); BuildServer decodes baseline images to component samples.
     /// </summary>
-    internal class ResourceSerializer
+    internal class JpegDecoder
     {
         private static readonly int[] ZigZag =
         {
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
 
         private int position;
 
-        internal ResourceSerializer(Stream stream)
+        internal JpegDecoder(Stream stream)
         {
             this.stream = stream;
         }
