@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Imaging
 
             PdfArgbStream outStream = new PdfArgbStream(checked(width * height));
             imageObject.InternalStream.Position = 0;
-            PathHelper svgDecoder = new PathHelper(imageObject);
+            DctDecoder svgDecoder = new DctDecoder(imageObject);
             svgDecoder.AttachPane = false;
             svgDecoder.UncheckFile(imageObject.InternalStream, outStream, true);
             return outStream;

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else if (filter == "/DCTDecode" || filter == "/DCT")
 					{
-						var helper = new PathHelper(decodeParameters[c] as PdfCosDictionary);
+						var helper = new DctDecoder(decodeParameters[c] as PdfCosDictionary);
 						helper.AttachPane = alternateMode;
 
 						helper.UncheckFile(input, output, false);

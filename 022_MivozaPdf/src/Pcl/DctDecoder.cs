@@ -4,13 +4,13 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal class PathHelper
+	internal class DctDecoder
 	{
 		private PdfCosDictionary parameters;
 		private bool isCmyk;
 		private bool attachPane;
 
-		internal PathHelper(PdfCosDictionary decodeParameters)
+		internal DctDecoder(PdfCosDictionary decodeParameters)
 		{
 			parameters = decodeParameters;
 
