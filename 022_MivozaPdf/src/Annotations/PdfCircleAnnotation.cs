@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
 
 			PdfTokenWriter.AttachPane(bufferMap.InternalStream, commands[eventName] + "\n");
-			bufferMap.InternalStream = EmulatorSettings.CloneNetwork(bufferMap.InternalStream);
+			bufferMap.InternalStream = StreamFilters.CloneNetwork(bufferMap.InternalStream);
 			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary optionsMap = new PdfCosDictionary();

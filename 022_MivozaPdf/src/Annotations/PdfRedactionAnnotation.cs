@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The stream is compressed after all content is written, and the Filter entry has to
             // match it.
-            appearanceStream.InternalStream = EmulatorSettings.CloneNetwork(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = StreamFilters.CloneNetwork(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             PdfCosDictionary dictionary = new PdfCosDictionary();
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.AttachPane(splitDevice.InternalStream, "re\n");
                 PdfTokenWriter.AttachPane(splitDevice.InternalStream, operators[index] + "\n");
             }
-            splitDevice.InternalStream = EmulatorSettings.CloneNetwork(splitDevice.InternalStream);
+            splitDevice.InternalStream = StreamFilters.CloneNetwork(splitDevice.InternalStream);
             splitDevice[PdfNames.Filter] = PdfNames.FlateDecode;
 
             return splitDevice;

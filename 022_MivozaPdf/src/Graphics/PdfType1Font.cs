@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfBlockStream sourceStream = Pcl.SymbolSite.GenerateConnection(fontStream, out metadata);
 
                 PdfCosStream fontProgram = new PdfCosStream();
-                fontProgram.InternalStream = Pcl.EmulatorSettings.CloneNetwork(sourceStream);
+                fontProgram.InternalStream = Pcl.StreamFilters.CloneNetwork(sourceStream);
                 sourceStream.Dispose();
                 sourceStream = null;
 

@@ -308,19 +308,19 @@ namespace Mivoza.Pdf.Imaging
                 {
                     case "/ASCIIHexDecode":
                     case "/AHx":
-                        EmulatorSettings.OpenPath(currentStream, otherStream);
+                        StreamFilters.OpenPath(currentStream, otherStream);
                         break;
                     case "/ASCII85Decode":
                     case "/A85":
-                        EmulatorSettings.AttachPane(currentStream, otherStream);
+                        StreamFilters.AttachPane(currentStream, otherStream);
                         break;
                     case "/RunLengthDecode":
                     case "/RL":
-                        EmulatorSettings.PrintDevice(currentStream, otherStream);
+                        StreamFilters.PrintDevice(currentStream, otherStream);
                         break;
                     case "/FlateDecode":
                     case "/Fl":
-                        EmulatorSettings.FindVector(currentStream, otherStream);
+                        StreamFilters.FindVector(currentStream, otherStream);
                         PdfCosDictionary dict = decodeParams[i] as PdfCosDictionary;
                         if (dict == null)
                         {
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Imaging
                         currentStream = otherStream;
                         otherStream = swapStream;
                         otherStream.SetLength(0, false);
-                        EmulatorSettings.CloneDialog(currentStream, dict, otherStream);
+                        StreamFilters.CloneDialog(currentStream, dict, otherStream);
                         break;
                     case "/CCITTFaxDecode":
                     case "/CCF":

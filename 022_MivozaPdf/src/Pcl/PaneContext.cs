@@ -162,19 +162,19 @@ namespace Mivoza.Pdf.Pcl
             }
 
             this.pixelData.Position = 0;
-            PdfBlockStream uncompressedImageData = EmulatorSettings.FindVector(this.pixelData);
+            PdfBlockStream uncompressedImageData = StreamFilters.FindVector(this.pixelData);
             this.pixelData.SetLength(0, false);
 
             if (interlace == 0) // interlace
             {
                 // noninterlace
 
-                EmulatorSettings.CloneDialog(uncompressedImageData, imageDictionary, this.pixelData); 
+                StreamFilters.CloneDialog(uncompressedImageData, imageDictionary, this.pixelData); 
                 return;
             }
 
             int bytesPerRow = ((this.bitsPerComponent * (int)colorsNumber.Value) + 7) / 8; // stride or bytes per line
-            EmulatorSettings.HideSymbol(uncompressedImageData, this.width, this.height, bytesPerRow, this.pixelData);
+            StreamFilters.HideSymbol(uncompressedImageData, this.width, this.height, bytesPerRow, this.pixelData);
 
         }
 
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
                 case 3:
                     {
                         PdfCosStream colorTable = new PdfCosStream();
-                        colorTable.InternalStream = EmulatorSettings.CloneNetwork(this.palette);
+                        colorTable.InternalStream = StreamFilters.CloneNetwork(this.palette);
                         colorTable[PdfNames.Filter] = PdfNames.FlateDecode;
 
                         PdfCosArray colorSpaceArray = new PdfCosArray();
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
-            imageStream.InternalStream = EmulatorSettings.CloneNetwork(this.pixelData);
+            imageStream.InternalStream = StreamFilters.CloneNetwork(this.pixelData);
 
             if ((maskData != null) && (maskData.Length > 0))
             {
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Pcl
                 softMask[PdfNames.Filter] = PdfNames.FlateDecode;
                 softMask[PdfNames.Subtype] = PdfNames.Image;
                 softMask[PdfNames.ColorSpace] = PdfNames.DeviceGray;
-                softMask.InternalStream = EmulatorSettings.CloneNetwork(maskData);
+                softMask.InternalStream = StreamFilters.CloneNetwork(maskData);
                 imageStream[PdfNames.SMask] = softMask;
             }
 

@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							PdfCosStream colorTable = new PdfCosStream();
 							colorTable[PdfNames.Filter] = PdfNames.FlateDecode;
-							colorTable.InternalStream = EmulatorSettings.CloneNetwork(new MemoryStream(m_ColorMapData));
+							colorTable.InternalStream = StreamFilters.CloneNetwork(new MemoryStream(m_ColorMapData));
 							PdfCosArray indexedColorSpace = new PdfCosArray();
 							indexedColorSpace.Add(PdfNames.Indexed);
 							indexedColorSpace.Add(PdfNames.DeviceRGB);
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							for (int i = 0; i < m_StripsData.Count; i++)
 							{
-								PdfBlockStream decodedStream = EmulatorSettings.FindVector(new MemoryStream(m_StripsData[i]));
+								PdfBlockStream decodedStream = StreamFilters.FindVector(new MemoryStream(m_StripsData[i]));
 								if (m_ExtraSamples != null)
 								{
 									decodedStream = SplitAlphaChannel(decodedStream, photometric, decompressedStream);
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Pcl
 								decodedStream.WriteTo(filterStream);
 							}
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
 								if (predictor == 2)
 								{
 									PdfBlockStream expandedStrip = new PdfBlockStream();
-									EmulatorSettings.CloneDialog(currentStrip, filterParameters, expandedStrip);
+									StreamFilters.CloneDialog(currentStrip, filterParameters, expandedStrip);
 									currentStrip = expandedStrip;
 								}
 
@@ -632,7 +632,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = EmulatorSettings.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -718,7 +718,7 @@ namespace Mivoza.Pdf.Pcl
 				maskImageDict[PdfNames.Filter] = PdfNames.FlateDecode;
 				if (!m_IsMaskFrame)
 				{
-					maskImageDict.InternalStream = EmulatorSettings.CloneNetwork(decompressedStream);
+					maskImageDict.InternalStream = StreamFilters.CloneNetwork(decompressedStream);
 				}
 				imageDictionary[PdfNames.SMask] = maskImageDict;
 			}

@@ -6,7 +6,7 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal class EmulatorSettings
+	internal class StreamFilters
 	{
 		internal static PdfBlockStream GenerateConnection(Stream stream, PdfCosArray filters, PdfCosArray decodeParameters)
 		{
