@@ -746,7 +746,7 @@ namespace Mivoza.Pdf.Graphics
             // The position is reset so the header parser reads from the first byte.
             this.FormatFile.InternalStream.Position = 0;
 
-            var jpxParser = new NodeContext();
+            var jpxParser = new Jpeg2000Decoder();
             int imageWidth = 0;
             int imageHeight = 0;
             // If the header cannot be read, width and height stay 0 and three components are

@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						try
 						{
-							var jpeg2000 = new NodeContext();
+							var jpeg2000 = new Jpeg2000Decoder();
 							jpeg2000.SplitProject(input, output);
 						}
 						catch (Exception)

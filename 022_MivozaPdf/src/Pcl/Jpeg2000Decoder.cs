@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
     /// codestream (SIZ marker). Decoding the pixels is not available in this build: it fails with
     /// NotSupportedException.
     /// </summary>
-    internal class NodeContext
+    internal class Jpeg2000Decoder
     {
         internal void AttachPane(Stream stream, out int width, out int height, out int components)
         {
