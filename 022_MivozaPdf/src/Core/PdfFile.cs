@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(contents != null)
 			{
-				NetworkStack cph = new NetworkStack();
+				OptionalContentGroupExtractor cph = new OptionalContentGroupExtractor();
 				cph.OptionalContentGroupName = ocgName;
 				cph.Context = page;
 				

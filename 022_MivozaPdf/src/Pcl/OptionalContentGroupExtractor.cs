@@ -10,7 +10,7 @@ using Mivoza.Pdf.Graphics.Operators;
 namespace Mivoza.Pdf.Pcl
 {
     //NOTE!: inside text object - only graphics state operators and text state operators are allowed
-    internal class NetworkStack : PdfContentParser
+    internal class OptionalContentGroupExtractor : PdfContentParser
     {
         private string _optionalContentGroupName;
         /// <summary>
@@ -30,11 +30,11 @@ namespace Mivoza.Pdf.Pcl
         private PdfCosDictionary _patterns;
         private PdfCosDictionary _properties;
 
-        internal NetworkStack() : this(new PdfGraphicsState())
+        internal OptionalContentGroupExtractor() : this(new PdfGraphicsState())
         {
         }
 
-        internal NetworkStack(PdfGraphicsState options) : base(options)
+        internal OptionalContentGroupExtractor(PdfGraphicsState options) : base(options)
         {
             _memoryStream = new PdfBlockStream();
             // _writer is bound to the stream created here. Replacing ContentStream later does not
