@@ -1473,7 +1473,7 @@ namespace Mivoza.Pdf.Core
 					byte[] encodedString = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(sb.ToString());
 
 					PdfBlockStream blockStream = new PdfBlockStream();
-					PcitureFactory ns = new PcitureFactory(blockStream);
+					FlateStreamWriter ns = new FlateStreamWriter(blockStream);
 					ns.AttachPane(new MemoryStream(encodedString));
 					objectsStream.Position = 0;
 					ns.AttachPane(objectsStream);

@@ -4,13 +4,13 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Pcl
 {
-  internal class PcitureFactory
+  internal class FlateStreamWriter
   {
     private byte[] buffer = new byte[16384];
     private Stream stream;
     private FlateCodec deflater;
 
-    internal PcitureFactory(Stream inputStream)
+    internal FlateStreamWriter(Stream inputStream)
     {
       this.stream = inputStream;
       this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, SelectionDictionary.rootOptions);
