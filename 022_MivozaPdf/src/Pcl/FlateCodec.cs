@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 
         private MemoryStream compressed;
 
-        internal FlateCodec(Stream output, FlateCodecMode mode, SelectionDictionary level)
+        internal FlateCodec(Stream output, FlateCodecMode mode, FlateCompressionLevel level)
         {
             this.output = output;
             this.mode = mode;

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     internal FlateStreamWriter(Stream inputStream)
     {
       this.stream = inputStream;
-      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, SelectionDictionary.rootOptions);
+      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, FlateCompressionLevel.rootOptions);
     }
 
     internal void AttachPane(Stream inputStream)

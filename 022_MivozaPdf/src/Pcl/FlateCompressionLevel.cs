@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
 	/// Several names share a value (0, 1, 6 and 9), so ToString returns only one name for each
 	/// shared value.
 	/// </summary>
-	internal enum SelectionDictionary
+	internal enum FlateCompressionLevel
 	{
 		optionsMap = 0,
 		currentWrapper = 0,
