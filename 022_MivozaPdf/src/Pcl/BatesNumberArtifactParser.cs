@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
             PdfBlockStream source = new PdfBlockStream(data);
             source.Position = 0;
             SolutionSet parser = new SolutionSet(source);
-            MenuLayout lexer = parser.SplitProject;
+            ContentStreamLexer lexer = parser.SplitProject;
             byte[] buffer = new byte[data.Length + 16];
             List<PdfCosObject> operands = new List<PdfCosObject>();
             long segmentStart = 0;

@@ -8,13 +8,13 @@ namespace Mivoza.Pdf.Pcl
 internal class SolutionSet
 {
 private Mivoza.Pdf.Core.PdfStream stream;
-private MenuLayout lexer;
+private ContentStreamLexer lexer;
 private Mivoza.Pdf.Core.Security.PdfSecurityHandler securityHandler;
 
 internal SolutionSet(Mivoza.Pdf.Core.PdfStream stream)
 {
 this.stream = stream;
-lexer = new MenuLayout(stream);
+lexer = new ContentStreamLexer(stream);
 securityHandler = new SolutionService();
 }
 
@@ -26,7 +26,7 @@ return stream;
 }
 }
 
-internal MenuLayout SplitProject
+internal ContentStreamLexer SplitProject
 {
 get
 {

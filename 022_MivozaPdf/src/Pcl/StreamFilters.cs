@@ -251,16 +251,16 @@ namespace Mivoza.Pdf.Pcl
 					break;
 				}
 
-				if (MenuLayout.PrintDevice(b))
+				if (ContentStreamLexer.PrintDevice(b))
 				{
 					if (!waitingForEOD)
 					{
-						value = MenuLayout.OpenPath(b);
+						value = ContentStreamLexer.OpenPath(b);
 						waitingForEOD = true;
 					}
 					else
 					{
-						c = MenuLayout.OpenPath(b);
+						c = ContentStreamLexer.OpenPath(b);
 						c = (value << 4) | c;
 						outputStream.WriteByte((byte)c);
 						waitingForEOD = false;

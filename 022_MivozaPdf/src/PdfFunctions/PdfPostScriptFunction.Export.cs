@@ -13,12 +13,12 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				this.instructions = new List<PdfPostScriptFunction.Instruction>();
 				byte[] buffer = new byte[64];
-				MenuLayout reader = new MenuLayout((this.CosDictionary as PdfCosStream).DecodedStream);
+				ContentStreamLexer reader = new ContentStreamLexer((this.CosDictionary as PdfCosStream).DecodedStream);
 				this.ParseBlock(reader, buffer);
 			}
 		}
 
-		private bool ParseBlock(MenuLayout reader, byte[] buffer)
+		private bool ParseBlock(ContentStreamLexer reader, byte[] buffer)
 		{
 			bool result = true;
 			int length = 0;

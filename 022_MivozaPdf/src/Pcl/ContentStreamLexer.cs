@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.Pcl
     //
     // Content stream lexer
     //
-    internal class MenuLayout
+    internal class ContentStreamLexer
     {
         private PdfStream stream;
 
-        internal MenuLayout(PdfStream stream)
+        internal ContentStreamLexer(PdfStream stream)
         {
             this.stream = stream;
         }
