@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Content
 
             // The reader is stored in a field so that handlers called during the loop, such as the
             // inline image handler, can read further from the same position.
-            optionsMap = new SolutionSet(stream);
+            optionsMap = new CosObjectParser(stream);
 
             while (!done)
             {
@@ -1366,7 +1366,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         protected Stack<PdfGraphicsState> graphicsState;
 
-        internal SolutionSet optionsMap;
+        internal CosObjectParser optionsMap;
         /// <summary>
         /// Volatile, so a Stop call from another thread is seen by the parsing loop.
         /// </summary>

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
             byte[] data = copy.ToArray();
             PdfBlockStream source = new PdfBlockStream(data);
             source.Position = 0;
-            SolutionSet parser = new SolutionSet(source);
+            CosObjectParser parser = new CosObjectParser(source);
             ContentStreamLexer lexer = parser.SplitProject;
             byte[] buffer = new byte[data.Length + 16];
             List<PdfCosObject> operands = new List<PdfCosObject>();

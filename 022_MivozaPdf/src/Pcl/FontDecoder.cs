@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Pcl {
 			
 			MethodToken token;
 
-			SolutionSet contentLexer = new SolutionSet(decodedStream);
+			CosObjectParser contentLexer = new CosObjectParser(decodedStream);
 
 			while (!processedAllCMapContent) {
 				length = contentLexer.SplitProject.PublishSymbol(symbolBuffer, out token);

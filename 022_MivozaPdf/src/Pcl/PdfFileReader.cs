@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly PdfBlockStream data;
 
-        private readonly SolutionSet parser;
+        private readonly CosObjectParser parser;
 
         private readonly byte[] buffer = new byte[1 << 20];
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
             data = new PdfBlockStream();
             stream.CopyTo(data);
             data.Position = 0;
-            parser = new SolutionSet(data);
+            parser = new CosObjectParser(data);
         }
 
         /// <summary>
@@ -728,7 +728,7 @@ namespace Mivoza.Pdf.Pcl
             PdfBlockStream content = (PdfBlockStream)stream.DecodedStream;
             byte[] bytes = content.RemoveContext();
             string[] header = Encoding.Latin1.GetString(bytes, 0, Math.Min(first, bytes.Length)).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            SolutionSet objectParser = new SolutionSet(content);
+            CosObjectParser objectParser = new CosObjectParser(content);
             for (int i = 0; i < count && 2 * i + 1 < header.Length; i++)
             {
                 int number = int.Parse(header[2 * i], CultureInfo.InvariantCulture);

@@ -5,13 +5,13 @@ namespace Mivoza.Pdf.Pcl
 /// space; each token's bytes sit at the start of the buffer and its length is the returned symbol
 /// count.
 /// </summary>
-internal class SolutionSet
+internal class CosObjectParser
 {
 private Mivoza.Pdf.Core.PdfStream stream;
 private ContentStreamLexer lexer;
 private Mivoza.Pdf.Core.Security.PdfSecurityHandler securityHandler;
 
-internal SolutionSet(Mivoza.Pdf.Core.PdfStream stream)
+internal CosObjectParser(Mivoza.Pdf.Core.PdfStream stream)
 {
 this.stream = stream;
 lexer = new ContentStreamLexer(stream);
