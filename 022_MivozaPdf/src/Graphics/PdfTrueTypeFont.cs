@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Graphics
         /// Shared with copies made by the copy constructor and with the font returned by
         /// RegisterNetwork, so changes made through one instance are seen by the others.
         /// </summary>
-        private MethodResolver                      fontFile;
+        private FontProgram                      fontFile;
         /// <summary>
         /// Flat list of triples (first code, last code, width), filled by LoadGlyphWidths and
         /// scanned three entries at a time by UnregisterBuilder.
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
             InitializeFromFontFile(embed, unicode);
         }
 
-        internal MethodResolver SearchDialog
+        internal FontProgram SearchDialog
         {
             get { return fontFile; }
             set { fontFile = value; }
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else 
                     {
-                        Stream systemFontStream = MethodResolver.DisposeTreeNode(DisableAction, 0);
+                        Stream systemFontStream = FontProgram.DisposeTreeNode(DisableAction, 0);
                         if (systemFontStream != null) 
                         {
                             fontFile = new VectorSite(systemFontStream);

@@ -176,7 +176,7 @@ class PageCoordinateHelper
 					if (font != null) {
 						PdfCosNullPlaceholder fontProgram = font ["/XFPDF:P"] as PdfCosNullPlaceholder;
 						if (fontProgram != null) {
-							MethodResolver subsetter = fontProgram.EditFile as MethodResolver;
+							FontProgram subsetter = fontProgram.EditFile as FontProgram;
 							string encoding = font.GenerateStore ("/Encoding", "");
 							// Only Identity-H fonts get a /ToUnicode map from the subsetter.
 							if (encoding == "/Identity-H") {

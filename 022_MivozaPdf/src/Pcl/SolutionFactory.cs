@@ -94,10 +94,10 @@ namespace Mivoza.Pdf.Pcl
             {
                 return result;
             }
-            MethodResolver program = null;
+            FontProgram program = null;
             foreach (string name in compatibleFonts[face])
             {
-                Stream file = MethodResolver.DisposeTreeNode(name, 0);
+                Stream file = FontProgram.DisposeTreeNode(name, 0);
                 if (file != null)
                 {
                     program = new VectorSite(file);

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     /// font dictionary, and at save time gives the (subset) font data and the ToUnicode map for
     /// the glyphs used.
     /// </summary>
-    internal abstract class MethodResolver
+    internal abstract class FontProgram
     {
         /// <summary>
         /// Reads the font program.
