@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (fontFileStream != null && loadFontFile != false) 
                 {
-                    fontFile = new VectorSite(fontFileStream.DecodedStream);
+                    fontFile = new TrueTypeFontProgram(fontFileStream.DecodedStream);
                     fontName = fontFile.DisposeActivity;
                 }
                 else 
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics
         {
             Size = size;
 
-            fontFile = new VectorSite(stream);
+            fontFile = new TrueTypeFontProgram(stream);
             InitializeFromFontFile(embed, unicode);
         }
 
@@ -112,8 +112,8 @@ namespace Mivoza.Pdf.Graphics
         {
             Size = size;
 
-            fontFile = new VectorSite(stream);
-            (fontFile as VectorSite).ViewVector = index;
+            fontFile = new TrueTypeFontProgram(stream);
+            (fontFile as TrueTypeFontProgram).ViewVector = index;
 
             InitializeFromFontFile(embed, unicode);
         }
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Graphics
                     PdfCosStream fontFileStream = descriptor[PdfNames.FontFile2] as PdfCosStream;
                     if (fontFileStream != null)
                     {
-                        fontFile = new VectorSite(fontFileStream.DecodedStream);
+                        fontFile = new TrueTypeFontProgram(fontFileStream.DecodedStream);
                         fontFile.NavigateForm();
                     }
                     else 
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Graphics
                         Stream systemFontStream = FontProgram.DisposeTreeNode(DisableAction, 0);
                         if (systemFontStream != null) 
                         {
-                            fontFile = new VectorSite(systemFontStream);
+                            fontFile = new TrueTypeFontProgram(systemFontStream);
                             fontFile.NavigateForm();
                         }
                     }

@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Pcl
                 Stream file = FontProgram.DisposeTreeNode(name, 0);
                 if (file != null)
                 {
-                    program = new VectorSite(file);
+                    program = new TrueTypeFontProgram(file);
                     program.NavigateForm();
                     break;
                 }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// TrueType font program (a .ttf file, or one font of a .ttc collection chosen by ViewVector).
     /// </summary>
-    internal class VectorSite : FontProgram
+    internal class TrueTypeFontProgram : FontProgram
     {
         private static readonly string[] KeptTables = { "head", "hhea", "hmtx", "maxp", "loca", "glyf", "cmap", "name", "post", "OS/2", "cvt ", "fpgm", "prep" };
 
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool parsed;
 
-        internal VectorSite(Stream stream)
+        internal TrueTypeFontProgram(Stream stream)
         {
             MemoryStream buffer = new MemoryStream();
             stream.CopyTo(buffer);
