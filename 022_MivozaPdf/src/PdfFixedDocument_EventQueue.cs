@@ -17,13 +17,13 @@ namespace Mivoza.Pdf
     /// <summary>
     /// Set only by BeginSave and used by EndSave, so EndSave needs a prior BeginSave call.
     /// </summary>
-    private VectorInfo saveWriter;
+    private SaveContext saveWriter;
 
     /// <summary>
     /// Exposes the writer of the current BeginSave/EndSave pair; it is null before the first
     /// BeginSave.
     /// </summary>
-    internal VectorInfo SelectView
+    internal SaveContext SelectView
     {
       get
       {

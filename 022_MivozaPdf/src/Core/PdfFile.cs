@@ -897,7 +897,7 @@ namespace Mivoza.Pdf.Core
 		internal void CloseQueue(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, bool rootName)
 		{
 			this.AllocateContext(optionsMap);
-			VectorInfo ci = this.ResolveActivator(optionsMap, namesMap, rootName);
+			SaveContext ci = this.ResolveActivator(optionsMap, namesMap, rootName);
 			long xrefStart = 0;
 
 			if(!rootName)
@@ -918,10 +918,10 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.GenerateConnection(optionsMap, version);
 		}
 		
-		private VectorInfo ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
+		private SaveContext ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
 		{
 			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
-			VectorInfo ci = new VectorInfo(this.optionsMap.Next(), optionsMap, ph, false);
+			SaveContext ci = new SaveContext(this.optionsMap.Next(), optionsMap, ph, false);
 
 			long maxObjectNumber = 1;
 			ci.ToggleDirectory = maxObjectNumber;
@@ -1010,7 +1010,7 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long GeneratePartition(VectorInfo optionsMap)
+		private long GeneratePartition(SaveContext optionsMap)
 		{
 			long startxref = optionsMap.FormatFile.Position;
 			
@@ -1029,7 +1029,7 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 		
-		private void InsertBitmap(VectorInfo optionsMap, long currentWrapper, long namesMap, byte[] rootName, bool nameInitialized)
+		private void InsertBitmap(SaveContext optionsMap, long currentWrapper, long namesMap, byte[] rootName, bool nameInitialized)
 		{
 			// The file identifier is the first 16 bytes as hex. Both /ID entries use the same
 			// value. At least 16 bytes are required.
@@ -1106,7 +1106,7 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
 		}
 
-		internal VectorInfo DisposeActivity(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		internal SaveContext DisposeActivity(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
 		{
 			bool nameInitialized = true;
 			// Only the first section (namesMap == 1) writes the file header. Otherwise the writer
@@ -1124,14 +1124,14 @@ namespace Mivoza.Pdf.Core
 
 			Random random = new Random();
 			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
-			VectorInfo ci = new VectorInfo(random.Next(), optionsMap, ph, nameInitialized);
+			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, nameInitialized);
 			PdfCosDictionaryContainer pages = this.namesMap[PdfNames.Pages] as PdfCosDictionaryContainer;
 			namesMap = pages.GenerateReference(ci, namesMap);
 			ci.ToggleDirectory = namesMap;
 			return ci;
 		}
 		
-		internal void UnregisterBuilder(VectorInfo optionsMap, byte[] currentWrapper)
+		internal void UnregisterBuilder(SaveContext optionsMap, byte[] currentWrapper)
 		{
 			long maxObjectNumber = optionsMap.ToggleDirectory;
 			
@@ -1196,16 +1196,16 @@ namespace Mivoza.Pdf.Core
 			// keeps the new objects off the last line of the old trailer.
 			optionsMap.Seek(0, SeekOrigin.End);
 			optionsMap.WriteByte((byte)10);
-			VectorInfo ci = this.ConnectDrive(optionsMap, namesMap, rootName);
+			SaveContext ci = this.ConnectDrive(optionsMap, namesMap, rootName);
 			long startxref = this.DisableAction(ci, this.currentWrapper < 0 ? true : false);
 			this.InsertBitmap(ci, startxref, this.currentWrapper, currentWrapper, false);
 		}
 
-		private VectorInfo ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		private SaveContext ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
 		{
 			Random random = new Random();
 			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
-			VectorInfo ci = new VectorInfo(random.Next(), optionsMap, ph, true);
+			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, true);
 			ci.ToggleDirectory = namesMap;
 			
 			if(this.rootName != null)
@@ -1243,7 +1243,7 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long DisableAction(VectorInfo optionsMap, bool currentWrapper)
+		private long DisableAction(SaveContext optionsMap, bool currentWrapper)
 		{
 			long startxref = optionsMap.FormatFile.Position;
 			
@@ -1300,7 +1300,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private PdfCosStream UpdateActivity(VectorInfo optionsMap, long currentWrapper)
+		private PdfCosStream UpdateActivity(SaveContext optionsMap, long currentWrapper)
 		{
 			// The last slot is reserved for the xref stream itself, so it is set to the current
 			// position before the field width is computed from it.
@@ -1375,7 +1375,7 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 		
-		private PdfCosStream CleanWindow(VectorInfo optionsMap)
+		private PdfCosStream CleanWindow(SaveContext optionsMap)
 		{
 			// Only the next-to-last entry is used to size the field, which assumes it holds the
 			// largest offset in this incremental section.
@@ -1439,13 +1439,13 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 
-		private List<PdfCosStream> GenerateReference(VectorInfo optionsMap, List<OutlineHelper> currentWrapper, ref long namesMap)
+		private List<PdfCosStream> GenerateReference(SaveContext optionsMap, List<OutlineHelper> currentWrapper, ref long namesMap)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 			int objectInStreamNumber = 0;
 
 			PdfBlockStream objectsStream = new PdfBlockStream();
-			VectorInfo ci = new VectorInfo(this.optionsMap.Next(), objectsStream, new SolutionService(), false);
+			SaveContext ci = new SaveContext(this.optionsMap.Next(), objectsStream, new SolutionService(), false);
 
 			StringBuilder sb = new StringBuilder();
 

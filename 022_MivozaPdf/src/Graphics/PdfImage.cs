@@ -1108,7 +1108,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        private void WriteImageData(Stream stream, VectorInfo info, long length)
+        private void WriteImageData(Stream stream, SaveContext info, long length)
         {
             // The length is narrowed to int, so data longer than int.MaxValue bytes gets a wrong
             // length.

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private int _inMarkedContent;
         private bool _inTextObject;
-        private VectorInfo _writer;
+        private SaveContext _writer;
         private PdfBlockStream _memoryStream;
         private PdfCosDictionary _resources;
         private PdfCosDictionary _xObjects;
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             _memoryStream = new PdfBlockStream();
             // _writer is bound to the stream created here. Replacing ContentStream later does not
             // redirect what _writer writes.
-            _writer = new VectorInfo(0, _memoryStream, new SolutionService(), false);
+            _writer = new SaveContext(0, _memoryStream, new SolutionService(), false);
             _inMarkedContent = 0;
             _inTextObject = false;
             _xObjects = new PdfCosDictionary();

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
             // Contents is always replaced by a hex string of 4096 zero bytes before writing,
             // discarding any value copied in, so its length is fixed.

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes the dictionary with the data length, then the data through the handlers.
         /// </summary>
-        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
             if (logLength == null)
             {

@@ -766,7 +766,7 @@ namespace Mivoza.Pdf.Pcl
 			return outputStream;
 		}
 
-		private void DecodeImage(Stream inputStream, VectorInfo decodeInformation, long indexedColorCount)
+		private void DecodeImage(Stream inputStream, SaveContext decodeInformation, long indexedColorCount)
 		{
 			ReadStripLayout();
 			if (m_StripOffsets == null)
@@ -1045,7 +1045,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		private void DecodeAlphaMask(Stream inputStream, VectorInfo decodeInformation, long indexedColorCount)
+		private void DecodeAlphaMask(Stream inputStream, SaveContext decodeInformation, long indexedColorCount)
 		{
 			if (m_StripOffsets == null)
 			{

@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Container elements are written as indirect references "N 0 R" rather than inline, so a
         /// shared object is emitted once in its own place.
         /// </summary>
-        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "[");
             for (int i = 0; i < items.Count; i++)

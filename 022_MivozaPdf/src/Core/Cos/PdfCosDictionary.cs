@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Writes "&lt;&lt;/Key value ...&gt;&gt;"; indirect objects are written as references.
         /// </summary>
-        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "<<");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in entries)

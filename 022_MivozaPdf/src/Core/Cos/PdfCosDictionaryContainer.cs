@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Gives this object the next free number of the save, once per save, and returns the next
         /// free number.
         /// </summary>
-        internal long GenerateReference(VectorInfo writer, long objectNumber)
+        internal long GenerateReference(SaveContext writer, long objectNumber)
         {
             if (numbered && numberedBy == writer.CloneDialog)
             {
@@ -108,18 +108,18 @@ namespace Mivoza.Pdf.Core.Cos
 
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return GenerateReference((VectorInfo)saveContext, objectNumber);
+            return GenerateReference((SaveContext)saveContext, objectNumber);
         }
 
         public void Write(object saveContext, long objectNumber)
         {
-            CleanToolbar((VectorInfo)saveContext, objectNumber);
+            CleanToolbar((SaveContext)saveContext, objectNumber);
         }
 
         /// <summary>
         /// Writes the dictionary itself, without the object header (used inside object streams).
         /// </summary>
-        internal void FormatFunction(VectorInfo writer, long objectNumber)
+        internal void FormatFunction(SaveContext writer, long objectNumber)
         {
             base.CleanToolbar(writer, objectNumber);
         }
@@ -127,14 +127,14 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Writes the whole indirect object and records its offset for the cross-reference table.
         /// </summary>
-        internal override void CleanToolbar(VectorInfo writer, long objectNumber)
+        internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
             BeginObject(writer);
             base.CleanToolbar(writer, number);
             PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
         }
 
-        internal void BeginObject(VectorInfo writer)
+        internal void BeginObject(SaveContext writer)
         {
             if (writer.HideSymbol != null && number < writer.HideSymbol.Length)
             {

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			if (_properties != null)
 			{
-				VectorInfo writer = new VectorInfo(0, stream, new SolutionService(), false);
+				SaveContext writer = new SaveContext(0, stream, new SolutionService(), false);
 
 				_properties.CleanToolbar(writer, 0L);
 

@@ -5,7 +5,7 @@ using Mivoza.Pdf.Standards;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class VectorInfo
+    internal class SaveContext
     {
         private int length;
         private Stream contents;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The offsets array stays null until it is assigned or ReducePage is called.
         /// </summary>
-        internal VectorInfo(int length, Stream contents, PdfSecurityHandler securityHandler, bool isEncrypted)
+        internal SaveContext(int length, Stream contents, PdfSecurityHandler securityHandler, bool isEncrypted)
         {
             this.length = length;
             this.contents = contents;
