@@ -418,13 +418,13 @@ namespace Mivoza.Pdf
 				string subType = annotations[i].ProcessCondition.GetKeyValueAsString("/Subtype", "");
 				if (subType == "/Widget")
 				{
-					PdfCosDictionary annotationDictionary = OptionsLoader.SplitProject(annotations[i].ProcessCondition);
+					PdfCosDictionary annotationDictionary = FormFieldLoader.SplitProject(annotations[i].ProcessCondition);
 					if (annotationDictionary != null)
 					{
 
 						annotationDictionary[PdfNames.AcroForm] = acroForm; //insert indirect reference to AcroForm dictionary
 
-						PdfField field = OptionsLoader.CloneNetwork(annotationDictionary, true);
+						PdfField field = FormFieldLoader.CloneNetwork(annotationDictionary, true);
 						annotations[i] = field.Widgets[0];
 						fields.Add(field);
 					}

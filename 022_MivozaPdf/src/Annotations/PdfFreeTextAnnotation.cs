@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor result = null;
 
-                string da = OptionsLoader.OpenPath(ProcessCondition);
+                string da = FormFieldLoader.OpenPath(ProcessCondition);
 
                 if (da != "")
                 {
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
             string fontName = "";
             double fontSize = 0.0d;
 
-            string da = OptionsLoader.OpenPath(ProcessCondition);
+            string da = FormFieldLoader.OpenPath(ProcessCondition);
 
             if (da != "")
             {
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (fontName != "")
             {
-                PdfCosDictionary fontDictionaryContainer = OptionsLoader.AttachPane(ProcessCondition, fontName);
+                PdfCosDictionary fontDictionaryContainer = FormFieldLoader.AttachPane(ProcessCondition, fontName);
 
                 if (fontDictionaryContainer != null)
                 {
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The font may be replaced by one that can encode the text. When it is replaced, that
             // font is given the text itself and also goes into the appearance resources.
-            PdfFont normalizedTextFontInstance = OptionsLoader.FormatFile(Font, contents, null);
+            PdfFont normalizedTextFontInstance = FormFieldLoader.FormatFile(Font, contents, null);
 
             if (normalizedTextFontInstance != Font)
             {

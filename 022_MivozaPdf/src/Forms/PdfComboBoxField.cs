@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Forms
             bsDictionary[PdfNames.W] = new PdfCosNumber(1);
             CosFieldDictionary[PdfNames.BS] = bsDictionary;
 
-            CurrentParent = OptionsLoader.FindVector(CosFieldDictionary);
+            CurrentParent = FormFieldLoader.FindVector(CosFieldDictionary);
 
             this.InitField();
 
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
             if (setName)
             {
                 this.name = fieldName;
-                CurrentParent = OptionsLoader.FindVector(CosFieldDictionary);
+                CurrentParent = FormFieldLoader.FindVector(CosFieldDictionary);
             }
 
             this.InitField();

@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Forms
                 this.cosFieldDictionary[PdfNames.T] = new PdfCosString(value);
                 // The namespace parent is recomputed after /T is written, because it depends on
                 // the updated dictionary.
-                this.namespaceParent = OptionsLoader.FindVector(this.cosFieldDictionary);
+                this.namespaceParent = FormFieldLoader.FindVector(this.cosFieldDictionary);
 
                 if (this.form != null)
                 {
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Forms
                 annotationIndex = this.widgets[0].Page.Annotations.IndexOf(this.widgets[0]);
             }
 
-            PdfCosDictionary widgetDictionary = OptionsLoader.GenerateConnection(this.cosFieldDictionary);
+            PdfCosDictionary widgetDictionary = FormFieldLoader.GenerateConnection(this.cosFieldDictionary);
             if (widgetDictionary != null)
             {
                 this.widgets[0].ProcessCondition = widgetDictionary;

@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 PdfColor result = null;
-                var da = OptionsLoader.OpenPath(ProcessCondition);
+                var da = FormFieldLoader.OpenPath(ProcessCondition);
 
                 if (da != "")
                 {
@@ -676,7 +676,7 @@ namespace Mivoza.Pdf.Forms
 
             var fontName = "";
             double fontSize = 0;
-            var req = OptionsLoader.OpenPath(ProcessCondition);
+            var req = FormFieldLoader.OpenPath(ProcessCondition);
             // Line breaks are split on as well as spaces, since the string may spread operators
             // over several lines. The scan goes backwards without stopping, so the last Tf seen in that
             // scan, which is the first one in the string, decides the font.
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The font is looked up by its resource name, so a name with no matching resource
                 // leaves the font field unset.
-                var resources = OptionsLoader.AttachPane(ProcessCondition, fontName);
+                var resources = FormFieldLoader.AttachPane(ProcessCondition, fontName);
                 if (resources != null)
                 {
                     font = PdfFont.UpdateActivity(resources);

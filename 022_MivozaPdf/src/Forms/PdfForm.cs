@@ -553,8 +553,8 @@ namespace Mivoza.Pdf.Forms
                             {
                                 // The full path already exists, so the new leaf's kids are moved
                                 // under the existing node.
-                                OptionsLoader.GenerateConnection(parent);
-                                OptionsLoader.GenerateConnection(hierarchy[j]);
+                                FormFieldLoader.GenerateConnection(parent);
+                                FormFieldLoader.GenerateConnection(hierarchy[j]);
                                 PdfCosArray parentKids = parent[PdfNames.Kids] as PdfCosArray;
                                 PdfCosArray childKids = hierarchy[j][PdfNames.Kids] as PdfCosArray;
                                 for (int m = 0; m < childKids.Length; m++)
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Forms
                 // array.Length, so /Fields must be an array when this method runs.
                 if (array != null)
                 {
-                    OptionsLoader.UncheckFile(array, fields);
+                    FormFieldLoader.UncheckFile(array, fields);
                 }
                 for (int i = 0; i < fields.Count; i++)
                 {

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Forms
 
             // CurrentParent is derived from the finished dictionary, so this must follow every key
             // set above.
-            this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
+            this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
 
             this.InitField();
         }
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 
             if (track)
             {
-                this.CurrentParent = OptionsLoader.FindVector(this.CosFieldDictionary);
+                this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
             }
 
             PdfCosDictionary signatureDictionary = this.CosFieldDictionary[PdfNames.V] as PdfCosDictionary;

@@ -7,9 +7,9 @@ namespace Mivoza.Pdf.Pcl;
 /// <summary>
 /// Auxiliary class with functions for loading PDF form fields from document.
 /// </summary>
-internal class OptionsLoader
+internal class FormFieldLoader
 {
-	public OptionsLoader()
+	public FormFieldLoader()
 	{
 	}
 
