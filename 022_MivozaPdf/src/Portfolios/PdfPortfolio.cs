@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Portfolios
 	/// </summary>
 	public class PdfPortfolio : PdfDocument
 	{
-		NodeTree navigation;
+		PortfolioCollection navigation;
 		PdfVersionExtension versionExtension;
 		private PdfPortfolioItemCollection items;
 
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Portfolios
             PdfCosDictionary collections = pdfFile.HideSymbol[PdfNames.Collection] as PdfCosDictionary;
             if (collections != null)
 			{
-                navigation = new NodeTree(collections);
+                navigation = new PortfolioCollection(collections);
 				// The default item is found by comparing names with /D; if names repeat, the last
 				// match wins.
 				string defaultNameKey = navigation.UncheckFile.GenerateStore("/D", "");
@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Portfolios
 			}
 			else
 			{
-                navigation = new NodeTree();
+                navigation = new PortfolioCollection();
                 // A new portfolio opens in Details mode.
                 navigation.FindVector = PdfPortfolioDisplayMode.Details;
 

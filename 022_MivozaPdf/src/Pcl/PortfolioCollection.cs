@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Wraps the /Collection dictionary: view mode, sort, schema and the root folder.
     /// </summary>
-    internal class NodeTree
+    internal class PortfolioCollection
     {
         #region Fields.
 
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 
         #region Constructors.
 
-        internal NodeTree()
+        internal PortfolioCollection()
         {
             dictionary = new PdfCosDictionary();
             dictionary[PdfNames.Type] = PdfNames.Collection;
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
             PublishSymbol = new PdfPortfolioFolder();
         }
 
-        internal NodeTree(PdfCosDictionary dictionary)
+        internal PortfolioCollection(PdfCosDictionary dictionary)
         {
             this.dictionary = dictionary;
             PdfCosDictionary sortDictionary = dictionary[PdfNames.Sort] as PdfCosDictionary;
