@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			for (int i = 0; i < paragraphs.Count; i++)
 			{
-				wrappedLines.Add(new QueueInvoker());
+				wrappedLines.Add(new WrappedLine());
 				wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
 				wrappedLines[wrappedLines.Count - 1].ToggleDirectory = true;
 
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						// line, even if it is too wide.
 						if ((line.ToggleDirectory > widthLeft && currentLine > 0) || hasLineBreak)
 						{
-							wrappedLines.Add(new QueueInvoker());
+							wrappedLines.Add(new WrappedLine());
 							wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
 
 							widthLeft = lineWidth;
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						widthLeft = widthLeft - line.ToggleDirectory;
 						isLineStart = false;
 
-						QueueInvoker newLine = wrappedLines[wrappedLines.Count - 1];
+						WrappedLine newLine = wrappedLines[wrappedLines.Count - 1];
 						newLine.ReducePage = paragraphs[i];
 
 						for (int j = 0; j < line.UnregisterBuilder.Count; j++)
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				// final blocks.
 				wrappedLines[i].ProcessPciture();
 
-				wrappedLines[i].IncreaseEmulator = QueueInvoker.AllocateConfig(
+				wrappedLines[i].IncreaseEmulator = WrappedLine.AllocateConfig(
 					wrappedLines[i], width);
 
 				widthLeft = wrappedLines[i].RemoveContext;

@@ -4,7 +4,7 @@ using Mivoza.Pdf.Graphics.FormattedContent;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal class QueueInvoker
+	internal class WrappedLine
 	{
 		private PdfFormattedBlockCollection blocks;
 		private bool endsWithLineBreak;
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 		/// One wrapped line: its blocks, the paragraph it belongs to, its first and last line
 		/// flags, its available width and its horizontal offset.
 		/// </summary>
-		internal QueueInvoker()
+		internal WrappedLine()
 		{
 			blocks = new PdfFormattedBlockCollection();
 		}
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
 		/// right alignment. For example, width 200, left indent 10, content 100 and centred give 10
 		/// + (190-100)/2 = 55.
 		/// </summary>
-		internal static double AllocateConfig(QueueInvoker line, double width)
+		internal static double AllocateConfig(WrappedLine line, double width)
 		{
 			double lineBulletWidth = line.ReducePage.Bullet != null && !line.ToggleDirectory ? line.ReducePage.Bullet.ToggleDirectory : 0;
 			double lineWidth = width - line.ReducePage.LeftIndentation - line.ReducePage.RightIndentation - lineBulletWidth;
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 	}
 
-	internal class ActionToken : Collection<QueueInvoker>
+	internal class ActionToken : Collection<WrappedLine>
 	{
 		internal ActionToken()
 		{
