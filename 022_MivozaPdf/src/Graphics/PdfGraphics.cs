@@ -2508,7 +2508,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Layout is done once for the width. Every later pass walks the same line list, so
             // their y bookkeeping must stay in step.
-            ActionToken txtInfo = text.FormatFile(width);
+            WrappedLineCollection txtInfo = text.FormatFile(width);
 
             double textActualHeight = txtInfo.GenerateConnection;
 
@@ -2586,7 +2586,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Draws paragraph backgrounds.
         /// </summary>
-        private void DrawTextBoxList(ActionToken textInfo, int lineCount, double width)
+        private void DrawTextBoxList(WrappedLineCollection textInfo, int lineCount, double width)
         {
             double paragraphY = 0d;
             double lineY = 0d;
@@ -2652,7 +2652,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Draws text block backgrounds.
         /// </summary>
-        private void DrawBlockBackgrounds(ActionToken textInfo, int lineCount)
+        private void DrawBlockBackgrounds(WrappedLineCollection textInfo, int lineCount)
         {
             PdfFormattedTextBlock curBlock = null;
 
@@ -2780,7 +2780,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Draws text lines
         /// </summary>
-        private void DrawMultiScript(ActionToken textInfo, int lineCount, double tabPosition)
+        private void DrawMultiScript(WrappedLineCollection textInfo, int lineCount, double tabPosition)
         {
             PdfFormattedTextBlock currentBlock = null;
 
@@ -3072,7 +3072,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Draws underlines and strikeoffs.
         /// </summary>
-        private void DecorateTextBoxList(ActionToken textInfo, int lineCount)
+        private void DecorateTextBoxList(WrappedLineCollection textInfo, int lineCount)
         {
             PdfFormattedTextBlock curBlock = null;
 
@@ -3239,7 +3239,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Adds link annotations for text blocks that have actions.
         /// </summary>
-        private void AddLinkAnnotations(ActionToken textInfo, double x, double y, int lineCount, double tabPosition)
+        private void AddLinkAnnotations(WrappedLineCollection textInfo, double x, double y, int lineCount, double tabPosition)
         {
             PdfFormattedTextBlock textBlock = null;
 

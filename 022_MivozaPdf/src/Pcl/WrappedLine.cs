@@ -213,9 +213,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 	}
 
-	internal class ActionToken : Collection<WrappedLine>
+	internal class WrappedLineCollection : Collection<WrappedLine>
 	{
-		internal ActionToken()
+		internal WrappedLineCollection()
 		{
 		}
 

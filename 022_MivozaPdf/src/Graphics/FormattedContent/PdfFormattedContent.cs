@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// Lines produced by the last wrap, each tied to its paragraph. They are rebuilt whenever
 		/// the wrap width changes.
 		/// </summary>
-		private ActionToken wrappedLines;
+		private WrappedLineCollection wrappedLines;
 		private double wrapWidth;
 		private bool isSplit;
 
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal ActionToken SplitProject
+		internal WrappedLineCollection SplitProject
 		{
 			get
 			{
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				return null;
 			}
 
-			ActionToken ownParams = new ActionToken();
+			WrappedLineCollection ownParams = new WrappedLineCollection();
 
 			// The count of lines is taken from the full wrapped list before any lines are moved
 			// out.
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal void CloneNetwork(ActionToken lines, double width)
+		internal void CloneNetwork(WrappedLineCollection lines, double width)
 		{
 			wrappedLines = lines;
 			wrapWidth = width;
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			paragraphs.Insert(0, paragraph);
 		}
 
-		internal ActionToken FormatFile(double width)
+		internal WrappedLineCollection FormatFile(double width)
 		{
 			// A width of zero means reuse the last positive width. Otherwise 999999 is used, which
 			// in effect means no wrapping.
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			double lineWidth = width;
 			double widthLeft = lineWidth;
 
-			wrappedLines = new ActionToken();
+			wrappedLines = new WrappedLineCollection();
 
 			bool isLineStart = true;
 			List<ResourceStack> lines = null;
