@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(bytes, 0, toBeHashed, 0, length);
                 System.Array.Copy(valSalt, 0, toBeHashed, length, 8);
 
-                PackageToken sha256 = new PackageToken();
+                Sha256Digest sha256 = new Sha256Digest();
                 byte[] hash = sha256.GeneratePartition(toBeHashed);
 
                 if (CloseGroup == 6)
@@ -727,7 +727,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(valSalt, 0, toBeHashed, length, 8);
                 System.Array.Copy(userValue, 0, toBeHashed, length + 8, 48);
 
-                PackageToken sha256 = new PackageToken();
+                Sha256Digest sha256 = new Sha256Digest();
                 byte[] iv = sha256.GeneratePartition(toBeHashed);
 
                 if (CloseGroup == 6)
@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.Core.Security
         {
             // Algorithm 2.B: Computing a hash (revision 6 and later)
 
-            PackageToken SHA256 = new PackageToken();
+            Sha256Digest SHA256 = new Sha256Digest();
             ProcessContext SHA384 = new ProcessContext(384);
             ProcessContext SHA512 = new ProcessContext(512);
 

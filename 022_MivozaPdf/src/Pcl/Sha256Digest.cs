@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// SHA-256 with a 32-byte digest. Input is buffered into 4-byte big-endian words, and a block
 	/// is compressed every 16 words.
 	/// </summary>
-	internal class PackageToken : DigestAlgorithm
+	internal class Sha256Digest : DigestAlgorithm
 	{
 		private const int DigestSize = 32;
 		private uint h0;
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 		private byte[] wordBuffer;
 		private int wordBufferOffset;
 		private long byteCount;
-		internal PackageToken()
+		internal Sha256Digest()
 		{
 			Reset();
 		}
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Pcl
 			for (i = 16; i <= 63; i++)
 			{
 				// Expands the message schedule to 64 words from the 16 input words.
-				this.words[i] = PackageToken.Sigma1(this.words[i - 2]) + this.words[i - 7] + PackageToken.Sigma0(this.words[i - 15]) + this.words[i - 16];
+				this.words[i] = Sha256Digest.Sigma1(this.words[i - 2]) + this.words[i - 7] + Sha256Digest.Sigma0(this.words[i - 15]) + this.words[i - 16];
 			}
 			uint stateA = this.h0;
 			uint stateB = this.h1;
@@ -190,37 +190,37 @@ namespace Mivoza.Pdf.Pcl
 			// each round instead of being shifted.
 			for (int group = 0; group < 8; group++)
 			{
-				stateH += PackageToken.Sum1Choice(stateE, stateF, stateG) + PackageToken.RoundConstants[round] + this.words[round];
+				stateH += Sha256Digest.Sum1Choice(stateE, stateF, stateG) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateD += stateH;
-				stateH += PackageToken.Sum0Majority(stateA, stateB, stateC);
+				stateH += Sha256Digest.Sum0Majority(stateA, stateB, stateC);
 				round++;
-				stateG += PackageToken.Sum1Choice(stateD, stateE, stateF) + PackageToken.RoundConstants[round] + this.words[round];
+				stateG += Sha256Digest.Sum1Choice(stateD, stateE, stateF) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateC += stateG;
-				stateG += PackageToken.Sum0Majority(stateH, stateA, stateB);
+				stateG += Sha256Digest.Sum0Majority(stateH, stateA, stateB);
 				round++;
-				stateF += PackageToken.Sum1Choice(stateC, stateD, stateE) + PackageToken.RoundConstants[round] + this.words[round];
+				stateF += Sha256Digest.Sum1Choice(stateC, stateD, stateE) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateB += stateF;
-				stateF += PackageToken.Sum0Majority(stateG, stateH, stateA);
+				stateF += Sha256Digest.Sum0Majority(stateG, stateH, stateA);
 				round++;
-				stateE += PackageToken.Sum1Choice(stateB, stateC, stateD) + PackageToken.RoundConstants[round] + this.words[round];
+				stateE += Sha256Digest.Sum1Choice(stateB, stateC, stateD) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateA += stateE;
-				stateE += PackageToken.Sum0Majority(stateF, stateG, stateH);
+				stateE += Sha256Digest.Sum0Majority(stateF, stateG, stateH);
 				round++;
-				stateD += PackageToken.Sum1Choice(stateA, stateB, stateC) + PackageToken.RoundConstants[round] + this.words[round];
+				stateD += Sha256Digest.Sum1Choice(stateA, stateB, stateC) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateH += stateD;
-				stateD += PackageToken.Sum0Majority(stateE, stateF, stateG);
+				stateD += Sha256Digest.Sum0Majority(stateE, stateF, stateG);
 				round++;
-				stateC += PackageToken.Sum1Choice(stateH, stateA, stateB) + PackageToken.RoundConstants[round] + this.words[round];
+				stateC += Sha256Digest.Sum1Choice(stateH, stateA, stateB) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateG += stateC;
-				stateC += PackageToken.Sum0Majority(stateD, stateE, stateF);
+				stateC += Sha256Digest.Sum0Majority(stateD, stateE, stateF);
 				round++;
-				stateB += PackageToken.Sum1Choice(stateG, stateH, stateA) + PackageToken.RoundConstants[round] + this.words[round];
+				stateB += Sha256Digest.Sum1Choice(stateG, stateH, stateA) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateF += stateB;
-				stateB += PackageToken.Sum0Majority(stateC, stateD, stateE);
+				stateB += Sha256Digest.Sum0Majority(stateC, stateD, stateE);
 				round++;
-				stateA += PackageToken.Sum1Choice(stateF, stateG, stateH) + PackageToken.RoundConstants[round] + this.words[round];
+				stateA += Sha256Digest.Sum1Choice(stateF, stateG, stateH) + Sha256Digest.RoundConstants[round] + this.words[round];
 				stateE += stateA;
-				stateA += PackageToken.Sum0Majority(stateB, stateC, stateD);
+				stateA += Sha256Digest.Sum0Majority(stateB, stateC, stateD);
 				round++;
 			}
 			this.h0 += stateA;
