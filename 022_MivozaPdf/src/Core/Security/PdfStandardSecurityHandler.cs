@@ -819,8 +819,8 @@ namespace Mivoza.Pdf.Core.Security
             // Algorithm 2.B: Computing a hash (revision 6 and later)
 
             Sha256Digest SHA256 = new Sha256Digest();
-            ProcessContext SHA384 = new ProcessContext(384);
-            ProcessContext SHA512 = new ProcessContext(512);
+            Sha384Or512Digest SHA384 = new Sha384Or512Digest(384);
+            Sha384Or512Digest SHA512 = new Sha384Or512Digest(512);
 
             DigestAlgorithm[] K_HASHES = {SHA256, SHA384, SHA512};
 

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// SHA-384 or SHA-512, chosen by bitLength, with 8-byte big-endian words, 16-word blocks and 80
 	/// rounds. Any other bitLength leaves the state zero.
 	/// </summary>
-	internal class ProcessContext : DigestAlgorithm
+	internal class Sha384Or512Digest : DigestAlgorithm
 	{
 		protected int logLength;
 		private byte[] wordBuffer;
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong rootOptions;
 		private int wordOffset;
 		private ulong[] words = new ulong[80];
-		internal ProcessContext(int bitLength)
+		internal Sha384Or512Digest(int bitLength)
 		{
 			this.logLength = bitLength;
 			this.wordBuffer = new byte[8];
