@@ -6,13 +6,13 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Growable bit buffer filled from the most significant bit of each byte first.
 	/// </summary>
-	internal sealed class PackageHelper
+	internal sealed class BitBuffer
 	{
 		private const int DefaultSize = 0x20;
 		private int size;
 		private byte[] bytes;
 
-		internal PackageHelper()
+		internal BitBuffer()
 		{
 			this.size = 0;
 			this.bytes = new byte[DefaultSize];
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal void FormatFile(PackageHelper other)
+		internal void FormatFile(BitBuffer other)
 		{
 			int otherSize = other.UncheckFile();
 			for (int i = 0; i < otherSize; i++)
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// XORs in place over this buffer's used bytes; other must be at least that long.
 		/// </summary>
-		internal void PublishSymbol(PackageHelper other)
+		internal void PublishSymbol(BitBuffer other)
 		{
 			int num2 = (this.size + 7) >> 3;
 			for (int i = 0; i < num2; i++)
