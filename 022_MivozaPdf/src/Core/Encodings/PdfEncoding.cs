@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Core.Encodings
             switch (encodingName)
             {
                 case "/MacRomanEncoding":
-                    return new Mivoza.Pdf.Pcl.PageProvider();
+                    return new Mivoza.Pdf.Pcl.MacRomanEncoding();
                 case "/PdfDocEncoding":
                     return new Mivoza.Pdf.Pcl.PaneConverter();
                 default:

@@ -7,16 +7,16 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Mac OS Roman encoding (/MacRomanEncoding). IncreaseEmulator is a shared instance.
     /// </summary>
-    internal class PageProvider : PdfEncoding
+    internal class MacRomanEncoding : PdfEncoding
     {
-        private static readonly PageProvider shared = new PageProvider();
+        private static readonly MacRomanEncoding shared = new MacRomanEncoding();
 
-        internal PageProvider()
+        internal MacRomanEncoding()
             : base("/MacRomanEncoding", CodePagesEncodingProvider.Instance.GetEncoding(10000))
         {
         }
 
-        internal static PageProvider IncreaseEmulator
+        internal static MacRomanEncoding IncreaseEmulator
         {
             get
             {
