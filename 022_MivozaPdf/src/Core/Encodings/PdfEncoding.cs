@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 case "/MacRomanEncoding":
                     return new Mivoza.Pdf.Pcl.MacRomanEncoding();
                 case "/PdfDocEncoding":
-                    return new Mivoza.Pdf.Pcl.PaneConverter();
+                    return new Mivoza.Pdf.Pcl.PdfDocEncoding();
                 default:
                     return new Mivoza.Pdf.Pcl.PdfWinAnsiEncoding();
             }
