@@ -857,7 +857,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Buffer.BlockCopy(k, 0, key, 0, 16);
                 System.Buffer.BlockCopy(k, 16, iv, 0, 16);
 
-                PaneList mode = new PaneList();
+                AesCbcCipher mode = new AesCbcCipher();
                 mode.CloneNetwork(true, iv, key);
 
                 for (int j = 0; j < K_LEN; j += 16)

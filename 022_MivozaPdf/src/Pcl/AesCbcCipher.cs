@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// AES in CBC mode, one 16-byte block at a time, without padding.
     /// </summary>
-    internal class PaneList
+    internal class AesCbcCipher
     {
         private Aes aes;
 
