@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.Graphics
                         // font.
                         if (index > 0)
                         {
-                            font = new PartitionResolver(fontDictionary);
+                            font = new PdfPclFont(fontDictionary);
                         }
                         else
                         {

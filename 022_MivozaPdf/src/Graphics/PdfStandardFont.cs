@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Graphics
   /// </summary>
   public class PdfStandardFont : PdfFont
   {
-    private PartitionResolver currentName;
+    private PdfPclFont currentName;
 
     private PdfStandardFontFace rootOptions;
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
       this.rootOptions = fontFace;
       Underline = false;
       Strikethrough = false;
-      // The dictionary is built after Size is set, because faces handled by PartitionResolver take
+      // The dictionary is built after Size is set, because faces handled by PdfPclFont take
       // the size when they are created.
       ConnectDrive = PrintSolution();
     }
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
 
       int captionPosition = (int)rootOptions;
       // Face values below 100 are treated as the built-in Type1 faces described by the
-      // SolutionFactory tables; 100 and above are handed to PartitionResolver, which supplies its
+      // SolutionFactory tables; 100 and above are handed to PdfPclFont, which supplies its
       // own dictionary, metrics, widths and codes.
       if (captionPosition < 100)
       {
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Graphics
         // currentName is set only here and cleared for built-in faces, so every later
         // "currentName == null" test means "table-backed face" and chooses between the
         // SolutionFactory tables and the resolver.
-        currentName = new PartitionResolver(this.rootOptions, Size);
+        currentName = new PdfPclFont(this.rootOptions, Size);
         connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
       }

@@ -462,13 +462,13 @@ internal class FormFieldLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium") && (namesMap["Font:HanyangSystemsGothicMedium"] as PartitionResolver).Size == optionsMap.Size)
+				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium") && (namesMap["Font:HanyangSystemsGothicMedium"] as PdfPclFont).Size == optionsMap.Size)
 				{
-					result = namesMap["Font:HanyangSystemsGothicMedium"] as PartitionResolver;
+					result = namesMap["Font:HanyangSystemsGothicMedium"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PartitionResolver(OptionsContext.log, optionsMap.Size);
+					result = new PdfPclFont(OptionsContext.log, optionsMap.Size);
 					namesMap["Font:HanyangSystemsGothicMedium"] = result;
 				}
 				break;
@@ -477,13 +477,13 @@ internal class FormFieldLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:SinoTypeSongLight") && (namesMap["Font:SinoTypeSongLight"] as PartitionResolver).Size == optionsMap.Size)
+				else if (namesMap.ContainsKey("Font:SinoTypeSongLight") && (namesMap["Font:SinoTypeSongLight"] as PdfPclFont).Size == optionsMap.Size)
 				{
-					result = namesMap["Font:SinoTypeSongLight"] as PartitionResolver;
+					result = namesMap["Font:SinoTypeSongLight"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PartitionResolver(OptionsContext.nextKeywords, optionsMap.Size);
+					result = new PdfPclFont(OptionsContext.nextKeywords, optionsMap.Size);
 					namesMap["Font:SinoTypeSongLight"] = result;
 				}
 				break;
@@ -492,13 +492,13 @@ internal class FormFieldLoader
 				{
 					result = optionsMap;
 				}
-				else if (namesMap.ContainsKey("Font:KozMinProVIRegular") && (namesMap["Font:KozMinProVIRegular"] as PartitionResolver).Size == optionsMap.Size)
+				else if (namesMap.ContainsKey("Font:KozMinProVIRegular") && (namesMap["Font:KozMinProVIRegular"] as PdfPclFont).Size == optionsMap.Size)
 				{
-					result = namesMap["Font:KozMinProVIRegular"] as PartitionResolver;
+					result = namesMap["Font:KozMinProVIRegular"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PartitionResolver(OptionsContext.rootOptions, optionsMap.Size);
+					result = new PdfPclFont(OptionsContext.rootOptions, optionsMap.Size);
 					namesMap["Font:KozMinProVIRegular"] = result;
 				}
 				break;

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Specifies PCL font implementation.
 	/// </summary>
-	internal class PartitionResolver : PdfFont
+	internal class PdfPclFont : PdfFont
 	{
         /// <summary>
         /// Font id.
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="font">The font type.</param>
 		/// <param name="size">The size.</param>
-        internal PartitionResolver(PdfStandardFontFace font, double size)
+        internal PdfPclFont(PdfStandardFontFace font, double size)
         {
             int fontId = (int)font;
             // The face enum value is offset by 100 from the font id.
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         /// <param name="font">The font Id.</param>
         /// <param name="size">The size.</param>
-        internal PartitionResolver(OptionsContext font, double size)
+        internal PdfPclFont(OptionsContext font, double size)
         {
             this.pclFontId = font; 
 			this.Size = size;
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
         /// Initializes a new instance of the PdfPclFont class.
         /// </summary>
         /// <param name="font">The font Cos.</param>
-        internal PartitionResolver(PdfCosDictionary font)
+        internal PdfPclFont(PdfCosDictionary font)
         {
 			this.ConnectDrive = font;
 			this.InitializeMetrics();
