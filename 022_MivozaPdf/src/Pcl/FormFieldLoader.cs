@@ -468,7 +468,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(OptionsContext.log, optionsMap.Size);
+					result = new PdfPclFont(PclFontId.log, optionsMap.Size);
 					namesMap["Font:HanyangSystemsGothicMedium"] = result;
 				}
 				break;
@@ -483,7 +483,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(OptionsContext.nextKeywords, optionsMap.Size);
+					result = new PdfPclFont(PclFontId.nextKeywords, optionsMap.Size);
 					namesMap["Font:SinoTypeSongLight"] = result;
 				}
 				break;
@@ -498,7 +498,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(OptionsContext.rootOptions, optionsMap.Size);
+					result = new PdfPclFont(PclFontId.rootOptions, optionsMap.Size);
 					namesMap["Font:KozMinProVIRegular"] = result;
 				}
 				break;

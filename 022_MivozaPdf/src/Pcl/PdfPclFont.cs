@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Font id.
         /// </summary>
-        private OptionsContext pclFontId;
+        private PclFontId pclFontId;
 
         /// <summary>
 		/// Initializes a new instance of the PdfPclFont class.
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
         {
             int fontId = (int)font;
             // The face enum value is offset by 100 from the font id.
-            this.pclFontId = (OptionsContext)(fontId - 100);
+            this.pclFontId = (PclFontId)(fontId - 100);
 			this.Size = size;
 			this.ConnectDrive = CreateFontDictionary();
             this.InitializeMetrics();
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         /// <param name="font">The font Id.</param>
         /// <param name="size">The size.</param>
-        internal PdfPclFont(OptionsContext font, double size)
+        internal PdfPclFont(PclFontId font, double size)
         {
             this.pclFontId = font; 
 			this.Size = size;
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Gets the internal FontId.
         /// </summary>
-        internal OptionsContext CleanWindow
+        internal PclFontId CleanWindow
         {
             get { return this.pclFontId; }
             set

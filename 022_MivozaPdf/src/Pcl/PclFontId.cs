@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
 	/// captionDisposed is set to 21, which is also timerID's value. A switch cannot list both, and
 	/// ToString may return either name.
 	/// </summary>
-	internal enum OptionsContext
+	internal enum PclFontId
 	{
 		optionsMap,
 		currentWrapper,
