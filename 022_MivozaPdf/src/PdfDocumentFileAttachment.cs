@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
             // files object, which holds the embedded file.
             EmbeddedFileStream embeddedFile = new EmbeddedFileStream();
 
-            PathFactory embeddedFiles = new PathFactory();
+            EmbeddedFileDictionary embeddedFiles = new EmbeddedFileDictionary();
             embeddedFiles.EmbeddedFile = embeddedFile;
 
             fileSpecification = new RegistryTree();
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.FileAttachment = new PathFactory();
+                    fileSpecification.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.FileAttachment = new PathFactory();
+                    fileSpecification.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.FileAttachment = new PathFactory();
+                    fileSpecification.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
-                    fileSpecification.FileAttachment = new PathFactory();
+                    fileSpecification.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpecification.FileAttachment.EmbeddedFile == null)
                 {

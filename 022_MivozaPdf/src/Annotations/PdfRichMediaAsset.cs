@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
             AssetName = name;
             fileSpecification = new RegistryTree();
             fileSpecification.FileName = name;
-            fileSpecification.FileAttachment = new PathFactory();
+            fileSpecification.FileAttachment = new EmbeddedFileDictionary();
             fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
             fileSpecification.FileAttachment.EmbeddedFile.FileData = data;
         }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
     class RegistryTree
     {
         private Core.Cos.PdfCosDictionary m_wrapper;
-        private PathFactory m_fileAttachment;
+        private EmbeddedFileDictionary m_fileAttachment;
 
         internal RegistryTree()
             : this(new Core.Cos.PdfCosDictionaryContainer())
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
 
 			if (ef != null)
 			{
-				m_fileAttachment = new PathFactory(ef);
+				m_fileAttachment = new EmbeddedFileDictionary(ef);
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PathFactory FileAttachment
+        internal EmbeddedFileDictionary FileAttachment
         {
 	        get 
 	        { 

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Portfolios
             // Builds the file spec chain: spec, then embedded-file container, then embedded file,
             // so the payload and date setters find every level present.
             EmbeddedFileStream embeddedFile = new EmbeddedFileStream();
-            PathFactory embeddedFiles = new PathFactory();
+            EmbeddedFileDictionary embeddedFiles = new EmbeddedFileDictionary();
             embeddedFiles.EmbeddedFile = embeddedFile;
             fileSpec = new RegistryTree();
             fileSpec.FileAttachment = embeddedFiles;
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.FileAttachment = new PathFactory();
+                    fileSpec.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.FileAttachment = new PathFactory();
+                    fileSpec.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.FileAttachment = new PathFactory();
+                    fileSpec.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec.FileAttachment == null)
                 {
-                    fileSpec.FileAttachment = new PathFactory();
+                    fileSpec.FileAttachment = new EmbeddedFileDictionary();
                 }
                 if (fileSpec.FileAttachment.EmbeddedFile == null)
                 {

@@ -6,17 +6,17 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Wraps the /EF dictionary of a file specification; the embedded stream is stored under /F.
     /// </summary>
-    class PathFactory
+    class EmbeddedFileDictionary
 	{
         private Core.Cos.PdfCosDictionary m_wrapper;
         private EmbeddedFileStream m_fileAttachment;
 
-        internal PathFactory()
+        internal EmbeddedFileDictionary()
         {
 			m_wrapper = new Core.Cos.PdfCosDictionary();
         }
 
-		internal PathFactory(Core.Cos.PdfCosDictionary cosContainer)
+		internal EmbeddedFileDictionary(Core.Cos.PdfCosDictionary cosContainer)
 		{
 			// wrapper = embeddedFile
 			m_wrapper = cosContainer;
