@@ -11,7 +11,7 @@ namespace Mivoza.Pdf
     /// </summary>
     public class PdfDocumentFileAttachment
     {
-        RegistryTree fileSpecification;
+        FileSpecification fileSpecification;
         PdfCosString nameString;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
             EmbeddedFileDictionary embeddedFiles = new EmbeddedFileDictionary();
             embeddedFiles.EmbeddedFile = embeddedFile;
 
-            fileSpecification = new RegistryTree();
+            fileSpecification = new FileSpecification();
             fileSpecification.FileAttachment = embeddedFiles;
 
             this.RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
             // loaded entry lacks is set to the current time.
             nameString = new PdfCosString();
 
-            this.fileSpecification = new RegistryTree(dictionary);
+            this.fileSpecification = new FileSpecification(dictionary);
 
             DateTime currentTime = DateTime.Now;
             if (CreationDate == DateTime.MinValue)
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf
             Payload = fileData;
         }
 
-        internal RegistryTree OpenPath
+        internal FileSpecification OpenPath
         {
             get
             {
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf
 
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new RegistryTree();
+                    fileSpecification = new FileSpecification();
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new RegistryTree();
+                    fileSpecification = new FileSpecification();
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new RegistryTree();
+                    fileSpecification = new FileSpecification();
                 }
                 if (fileSpecification.FileAttachment == null)
                 {
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new RegistryTree();
+                    fileSpecification = new FileSpecification();
                 }
                 if (fileSpecification.FileAttachment == null)
                 {

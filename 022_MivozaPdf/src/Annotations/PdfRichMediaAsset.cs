@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class PdfRichMediaAsset
     {
-        private readonly RegistryTree fileSpecification;
+        private readonly FileSpecification fileSpecification;
 
         /// <summary>
         /// Initializes a new asset holding the given data.
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfRichMediaAsset(string name, byte[] data)
         {
             AssetName = name;
-            fileSpecification = new RegistryTree();
+            fileSpecification = new FileSpecification();
             fileSpecification.FileName = name;
             fileSpecification.FileAttachment = new EmbeddedFileDictionary();
             fileSpecification.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Annotations
         internal PdfRichMediaAsset(string name, PdfCosDictionary fileSpecificationDictionary)
         {
             AssetName = name;
-            fileSpecification = new RegistryTree(fileSpecificationDictionary);
+            fileSpecification = new FileSpecification(fileSpecificationDictionary);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// The file specification of the asset.
         /// </summary>
-        internal RegistryTree PrintDevice
+        internal FileSpecification PrintDevice
         {
             get { return fileSpecification; }
         }

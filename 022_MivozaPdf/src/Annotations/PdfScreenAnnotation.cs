@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 
 			movieAction.Rendition = new MediaRendition();
 			movieAction.Rendition.SplitProject = new StreamSite();
-			movieAction.Rendition.SplitProject.UncheckFile = new RegistryTree();
+			movieAction.Rendition.SplitProject.UncheckFile = new FileSpecification();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new EmbeddedFileDictionary();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
 			// The action dictionary is attached once here; later movie property changes edit this

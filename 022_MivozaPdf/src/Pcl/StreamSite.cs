@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 	internal class StreamSite
 	{
 		private PdfCosDictionaryContainer optionsMap;
-		private RegistryTree currentWrapper = null;
+		private FileSpecification currentWrapper = null;
 
 		internal StreamSite()
 		{
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal RegistryTree UncheckFile
+		internal FileSpecification UncheckFile
 		{
 			get
 			{

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Portfolios
     {
         #region Fields.
 
-        private RegistryTree fileSpec;
+        private FileSpecification fileSpec;
         private PdfCosString fileNameString;
         private PdfPortfolioItemAttributes attributes;
         private PdfPortfolioFolder folder;
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Portfolios
             EmbeddedFileStream embeddedFile = new EmbeddedFileStream();
             EmbeddedFileDictionary embeddedFiles = new EmbeddedFileDictionary();
             embeddedFiles.EmbeddedFile = embeddedFile;
-            fileSpec = new RegistryTree();
+            fileSpec = new FileSpecification();
             fileSpec.FileAttachment = embeddedFiles;
             fileNameString = new PdfCosString();
             DateTime now = DateTime.Now;
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Portfolios
             // A date that the loaded item lacks is set to the current time; dates stored in the
             // embedded file are kept.
             fileNameString = new PdfCosString();
-            this.fileSpec = new RegistryTree(dictionary);
+            this.fileSpec = new FileSpecification(dictionary);
             PdfCosDictionary attributesDictionary = dictionary[PdfNames.CI] as PdfCosDictionary;
             if (attributesDictionary != null)
             {
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Internal Properties.
 
-        internal RegistryTree SplitProject
+        internal FileSpecification SplitProject
         {
             get
             {
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 if (fileSpec == null)
                 {
-                    fileSpec = new RegistryTree();
+                    fileSpec = new FileSpecification();
                 }
                 if (fileSpec.FileAttachment == null)
                 {
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpec == null)
                 {
-                    fileSpec = new RegistryTree();
+                    fileSpec = new FileSpecification();
                 }
                 if (fileSpec.FileAttachment == null)
                 {
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpec == null)
                 {
-                    fileSpec = new RegistryTree();
+                    fileSpec = new FileSpecification();
                 }
                 if (fileSpec.FileAttachment == null)
                 {
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpec == null)
                 {
-                    fileSpec = new RegistryTree();
+                    fileSpec = new FileSpecification();
                 }
                 if (fileSpec.FileAttachment == null)
                 {

@@ -7,19 +7,19 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Wraps a file specification dictionary and its /EF dictionary.
     /// </summary>
-    class RegistryTree
+    class FileSpecification
     {
         private Core.Cos.PdfCosDictionary m_wrapper;
         private EmbeddedFileDictionary m_fileAttachment;
 
-        internal RegistryTree()
+        internal FileSpecification()
             : this(new Core.Cos.PdfCosDictionaryContainer())
         {
             // Only a newly built spec gets /Type /Filespec; a wrapped one is left as it is.
             m_wrapper[PdfNames.Type] = PdfNames.Filespec;
         }
 
-		internal RegistryTree(Core.Cos.PdfCosDictionary cosContainer)
+		internal FileSpecification(Core.Cos.PdfCosDictionary cosContainer)
 		{
 			m_wrapper = cosContainer;
 			Core.Cos.PdfCosDictionary ef = m_wrapper[PdfNames.EF] as PdfCosDictionary;
