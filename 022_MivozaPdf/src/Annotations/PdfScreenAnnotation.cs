@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
 			movieAction.ScreenAnnotation = this;
 
 			movieAction.Rendition = new MediaRendition();
-			movieAction.Rendition.SplitProject = new StreamSite();
+			movieAction.Rendition.SplitProject = new MediaClipData();
 			movieAction.Rendition.SplitProject.UncheckFile = new FileSpecification();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new EmbeddedFileDictionary();
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();

@@ -11,14 +11,14 @@ namespace Mivoza.Pdf.Pcl
 	internal class MediaRendition
 	{
 		private PdfCosDictionaryContainer optionsMap;
-		private StreamSite currentWrapper;
+		private MediaClipData currentWrapper;
 
 		internal MediaRendition()
 			: this(new PdfCosDictionaryContainer())
 		{
 			this.optionsMap[PdfNames.Type] = PdfNames.Rendition;
 			this.optionsMap[PdfNames.S] = PdfNames.MR;
-			this.SplitProject = new StreamSite();
+			this.SplitProject = new MediaClipData();
 			// Writes /P /BE /C false explicitly, so a new rendition always carries the flag.
 			this.UncheckFile = false;
 		}
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal StreamSite SplitProject
+		internal MediaClipData SplitProject
 		{
 			get
 			{

@@ -7,12 +7,12 @@ namespace Mivoza.Pdf.Pcl
 	/// Media clip dictionary. A new instance always starts with /S /MCD and a /P entry whose /TF is
 	/// "TEMPACCESS".
 	/// </summary>
-	internal class StreamSite
+	internal class MediaClipData
 	{
 		private PdfCosDictionaryContainer optionsMap;
 		private FileSpecification currentWrapper = null;
 
-		internal StreamSite()
+		internal MediaClipData()
 		{
 			this.optionsMap = new PdfCosDictionaryContainer();
 			this.optionsMap[PdfNames.S] = PdfNames.MCD;
