@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/LZWDecode":
                     case "/LZW":
-                        ToolbarToken scanner = new ToolbarToken(decodeParams[i] as PdfCosDictionary);
+                        LzwDecoder scanner = new LzwDecoder(decodeParams[i] as PdfCosDictionary);
                         scanner.FormatFile();
                         scanner.PublishSymbol(currentStream, otherStream);
                         break;

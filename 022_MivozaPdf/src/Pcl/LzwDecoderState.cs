@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// State of the LZW decoder (ToolbarToken): the string table, the current code width and
+    /// State of the LZW decoder (LzwDecoder): the string table, the current code width and
     /// codes, and the buffer of the string being written out.
     /// </summary>
     internal class LzwDecoderState

@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else if (filter == "/LZWDecode" || filter == "/LZW")
 					{
-						var image = new ToolbarToken(decodeParameters[c] as PdfCosDictionary);
+						var image = new LzwDecoder(decodeParameters[c] as PdfCosDictionary);
 
 						image.FormatFile();
 

@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Pcl
 							filterParameters[PdfNames.Columns] = imageDictionary[PdfNames.Width];
 							filterParameters[PdfNames.Predictor] = new PdfCosNumber(2);
 
-							ToolbarToken decoder = new ToolbarToken((PdfCosDictionary)null);
+							LzwDecoder decoder = new LzwDecoder((PdfCosDictionary)null);
 							for (int i = 0; i < m_StripsData.Count; i++)
 							{
 								decoder.CloneNetwork(null, false);
@@ -933,7 +933,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						MemoryStream inputStripMemoryStream = new MemoryStream(buffer);
 						PdfMemoryStream memoryStream = new PdfMemoryStream(8388608);
-						ToolbarToken decoder2 = new ToolbarToken((PdfCosDictionary)null, true);
+						LzwDecoder decoder2 = new LzwDecoder((PdfCosDictionary)null, true);
 
 						int[] color = new int[4] { 0, 0, 0, 0 };
 						int pixelIndex = 0;
@@ -1172,7 +1172,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						MemoryStream inputStripMemoryStream = new MemoryStream(buffer);
 						PdfMemoryStream memoryStream = new PdfMemoryStream(8388608);
-						ToolbarToken decoder2 = new ToolbarToken((PdfCosDictionary)null, true);
+						LzwDecoder decoder2 = new LzwDecoder((PdfCosDictionary)null, true);
 
 						int[] color = new int[4] { 0, 0, 0, 0 };
 						int pixelIndex = 0;

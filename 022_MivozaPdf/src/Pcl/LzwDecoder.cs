@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
 {
     #region --------------- LZW Decoding ------------------------
 
-    internal class ToolbarToken
+    internal class LzwDecoder
     {
         private LzwDecoderState optionsMap;
         private BitStreamReader currentWrapper; 
@@ -17,12 +17,12 @@ namespace Mivoza.Pdf.Pcl
         private int childCategory;
         private int valuesHeader;
 
-        internal ToolbarToken(Core.Cos.PdfCosDictionary optionsMap)
+        internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap)
             : this(optionsMap, false)
         {
         }
 
-        internal ToolbarToken(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
+        internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
         {
             this.CloneNetwork(optionsMap, currentWrapper);
         }
