@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Core
 			// cached on its table entry, so later calls return the same instance.
 			if(objectNumber < this.valuesHeader.SearchMethod.Length)
 			{
-				TreeNodeLoader tn = this.valuesHeader.SearchMethod[objectNumber];
+				XrefEntry tn = this.valuesHeader.SearchMethod[objectNumber];
 				if(tn != null)
 				{
 					if(tn.CloneNetwork != null)

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly byte[] buffer = new byte[1 << 20];
 
-        private TreeNodeLoader[] table = new TreeNodeLoader[0];
+        private XrefEntry[] table = new XrefEntry[0];
 
         private PdfCosDictionary trailer;
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The cross-reference table, indexed by object number.
         /// </summary>
-        internal TreeNodeLoader[] SearchMethod
+        internal XrefEntry[] SearchMethod
         {
             get
             {
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Pcl
                     return false;
                 }
                 startxref = long.Parse(number.Value, CultureInfo.InvariantCulture);
-                Dictionary<long, TreeNodeLoader> entries = new Dictionary<long, TreeNodeLoader>();
+                Dictionary<long, XrefEntry> entries = new Dictionary<long, XrefEntry>();
                 HashSet<long> seen = new HashSet<long>();
                 long offset = startxref;
                 bool first = true;
@@ -242,11 +242,11 @@ namespace Mivoza.Pdf.Pcl
             {
                 ReadVersion();
                 string text = Text(position, (int)(data.Length - position));
-                Dictionary<long, TreeNodeLoader> entries = new Dictionary<long, TreeNodeLoader>();
+                Dictionary<long, XrefEntry> entries = new Dictionary<long, XrefEntry>();
                 foreach (Match match in ObjectHeader.Matches(text))
                 {
                     long number = long.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
-                    entries[number] = new TreeNodeLoader(position + match.Index, int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture), 'n');
+                    entries[number] = new XrefEntry(position + match.Index, int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture), 'n');
                 }
                 BuildTable(entries);
                 trailer = null;
@@ -659,7 +659,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return null;
             }
-            TreeNodeLoader entry = table[number];
+            XrefEntry entry = table[number];
             if (entry.CloneNetwork != null)
             {
                 return entry.CloneNetwork;
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.Pcl
             return objects;
         }
 
-        private PdfCosDictionary ReadSection(long offset, Dictionary<long, TreeNodeLoader> entries, out bool isStream)
+        private PdfCosDictionary ReadSection(long offset, Dictionary<long, XrefEntry> entries, out bool isStream)
         {
             isStream = false;
             data.Position = offset;
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.Pcl
             return stream;
         }
 
-        private PdfCosDictionary ReadTable(long offset, Dictionary<long, TreeNodeLoader> entries)
+        private PdfCosDictionary ReadTable(long offset, Dictionary<long, XrefEntry> entries)
         {
             string text = Text(offset, (int)Math.Min(data.Length - offset, int.MaxValue / 2));
             int trailerIndex = text.IndexOf("trailer", StringComparison.Ordinal);
@@ -779,7 +779,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         long entryOffset = long.Parse(tokens[position], CultureInfo.InvariantCulture);
                         int generation = int.Parse(tokens[position + 1], CultureInfo.InvariantCulture);
-                        entries[number] = tokens[position + 2] == "n" ? new TreeNodeLoader(entryOffset, generation, 'n') : null;
+                        entries[number] = tokens[position + 2] == "n" ? new XrefEntry(entryOffset, generation, 'n') : null;
                     }
                 }
             }
@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.Pcl
             return ReadDictionary();
         }
 
-        private void ReadStreamEntries(PdfCosStream stream, Dictionary<long, TreeNodeLoader> entries)
+        private void ReadStreamEntries(PdfCosStream stream, Dictionary<long, XrefEntry> entries)
         {
             PdfCosArray widths = stream[PdfNames.W] as PdfCosArray;
             if (widths == null || widths.Length < 3)
@@ -818,11 +818,11 @@ namespace Mivoza.Pdf.Pcl
                     }
                     if (type == 1)
                     {
-                        entries[number] = new TreeNodeLoader(field2, (int)field3, 'n');
+                        entries[number] = new XrefEntry(field2, (int)field3, 'n');
                     }
                     else if (type == 2)
                     {
-                        entries[number] = new TreeNodeLoader(field2, (int)field3, 'c');
+                        entries[number] = new XrefEntry(field2, (int)field3, 'c');
                     }
                     else
                     {
@@ -854,15 +854,15 @@ namespace Mivoza.Pdf.Pcl
             return entries == null ? null : new PdfCosDictionary(entries);
         }
 
-        private void BuildTable(Dictionary<long, TreeNodeLoader> entries)
+        private void BuildTable(Dictionary<long, XrefEntry> entries)
         {
             long size = 0;
             foreach (long number in entries.Keys)
             {
                 size = Math.Max(size, number + 1);
             }
-            table = new TreeNodeLoader[size];
-            foreach (KeyValuePair<long, TreeNodeLoader> entry in entries)
+            table = new XrefEntry[size];
+            foreach (KeyValuePair<long, XrefEntry> entry in entries)
             {
                 table[entry.Key] = entry.Value;
             }

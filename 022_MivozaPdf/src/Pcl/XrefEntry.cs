@@ -2,7 +2,7 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class TreeNodeLoader
+    internal class XrefEntry
     {
         private long objectNumber;
         private int generation;
@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Holds an object number, a generation and a one-character type. CloneNetwork starts null.
         /// </summary>
-        internal TreeNodeLoader(long objectNumber, int generation, char type)
+        internal XrefEntry(long objectNumber, int generation, char type)
         {
             this.objectNumber = objectNumber;
             this.generation = generation;
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Copies every field. The CloneNetwork reference is shared with the copy, not duplicated.
         /// </summary>
-        internal TreeNodeLoader(TreeNodeLoader copy)
+        internal XrefEntry(XrefEntry copy)
         {
             this.objectNumber = copy.objectNumber;
             this.generation = copy.generation;
