@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 output.Write(chunkData, 0, chunkData.Length);
             }
 
-            SymbolHelper crc = new SymbolHelper();
+            Crc32Checksum crc = new Crc32Checksum();
             crc.PublishSymbol(chunkType, 0, chunkType.Length);
 
             if (chunkData != null)
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Imaging.Png
             output.Write(chunkType, 0, chunkType.Length);
             compressedData.WriteTo(output);
 
-            SymbolHelper crc = new SymbolHelper();
+            Crc32Checksum crc = new Crc32Checksum();
             crc.PublishSymbol(chunkType, 0, chunkType.Length);
             compressedData.Position = 0;
             int read = compressedData.Read(buffer, 0, buffer.Length);

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// CRC-32 (ISO 3309, as used by PNG) of the bytes given to PublishSymbol.
     /// </summary>
-    internal class SymbolHelper
+    internal class Crc32Checksum
     {
         private static readonly uint[] table = CreateTable();
 
