@@ -4,7 +4,7 @@ using System;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class SymbolSite
+    internal class PfbReader
     {
         #region Public Methods
 
