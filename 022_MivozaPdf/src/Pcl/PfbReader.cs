@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
 
         #endregion
     }
-    internal class MemoryLayout
+    internal class PfmHeader
     {
         internal ushort version;
 
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Pcl
         {
             LittleEndianReader stream = new LittleEndianReader(pfmStream);
 
-            MemoryLayout memLayout = ReadHeader(stream);
+            PfmHeader memLayout = ReadHeader(stream);
 
             PackageType fontHeader = ReadExtendedMetrics(stream, (long)memLayout.extMetricsOffset);
 
@@ -229,9 +229,9 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private MemoryLayout ReadHeader(ByteStreamReader stream)
+        private PfmHeader ReadHeader(ByteStreamReader stream)
         {
-            MemoryLayout result = new MemoryLayout();
+            PfmHeader result = new PfmHeader();
 
             // read font info
             result.version = stream.SplitProject();
