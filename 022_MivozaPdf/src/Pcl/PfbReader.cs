@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal ulong driverInfo;
     }
-    internal class PackageType
+    internal class PfmExtendedMetrics
     {
         internal ushort size;
 
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Pcl
 
             PfmHeader memLayout = ReadHeader(stream);
 
-            PackageType fontHeader = ReadExtendedMetrics(stream, (long)memLayout.extMetricsOffset);
+            PfmExtendedMetrics fontHeader = ReadExtendedMetrics(stream, (long)memLayout.extMetricsOffset);
 
             string familyName = ReadFontName(stream, (long)memLayout.driverInfo);
 
@@ -274,12 +274,12 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        private PackageType ReadExtendedMetrics(ByteStreamReader stream, long offset)
+        private PfmExtendedMetrics ReadExtendedMetrics(ByteStreamReader stream, long offset)
         {
 
             stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
 
-            PackageType result = new PackageType();
+            PfmExtendedMetrics result = new PfmExtendedMetrics();
 
             result.size = stream.SplitProject();
             result.pointSizeData = stream.CloneDialog(12);
