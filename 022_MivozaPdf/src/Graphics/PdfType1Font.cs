@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                var parser = new Pcl.AddinContext("");
+                var parser = new Pcl.PfmReader("");
                 xfont = parser.PrintDevice(metricsStream);
             }
 

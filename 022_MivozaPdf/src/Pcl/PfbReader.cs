@@ -171,11 +171,11 @@ namespace Mivoza.Pdf.Pcl
 
         internal short underlineWidth;
     }
-    internal class AddinContext
+    internal class PfmReader
     {
         protected string optionsMap;
 
-        internal AddinContext(string fileName)
+        internal PfmReader(string fileName)
         {
             this.optionsMap = fileName;
         }
