@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfType1Font(Stream metricsStream, bool isAfmMetrics, Stream fontStream, double size, bool embed)
         {
             Size = size;
-            Pcl.PluginSettings xfont;
+            Pcl.Type1FontMetrics xfont;
 
             if (isAfmMetrics)
             {
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics
         /// Always writes 256 widths for codes 0 to 255. Codes with no metrics width get
         /// CleanMenuItem, which the AFM parser sets to the space width.
         /// </summary>
-        private PdfCosDictionaryContainer CreateFontDictionary(Pcl.PluginSettings metrics, Stream fontStream)
+        private PdfCosDictionaryContainer CreateFontDictionary(Pcl.Type1FontMetrics metrics, Stream fontStream)
         {
             charWidths = new double[256];
             for (int i = 0; i <= 255; i++)

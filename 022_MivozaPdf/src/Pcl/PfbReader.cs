@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Pcl
             this.optionsMap = fileName;
         }
 
-        internal PluginSettings PrintDevice(System.IO.Stream pfmStream)
+        internal Type1FontMetrics PrintDevice(System.IO.Stream pfmStream)
         {
             LittleEndianReader stream = new LittleEndianReader(pfmStream);
 
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
 
             int[] glyphWidths = ReadWidths(stream, (long)memLayout.extentTable, memLayout.firstChar, memLayout.lastChar);
 
-            PluginSettings result = new PluginSettings();
+            Type1FontMetrics result = new Type1FontMetrics();
             result.GeneratePartition = familyName;
             result.ConnectDrive = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
             result.SearchDialog = memLayout.ascent;

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// Holds metrics parsed from an AFM file. The constructor values apply whenever the file omits
     /// a key.
     /// </summary>
-    internal class PluginSettings
+    internal class Type1FontMetrics
     {
         private string fontName;
         private string fullName;
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
         private int firstChar;
         private int lastChar;
 
-        internal PluginSettings()
+        internal Type1FontMetrics()
         {
             this.fontName = "";
             this.fullName = "";
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Pcl
         /// EndCharMetrics, then the remaining lines until EndFontMetrics. Throws on an empty
         /// stream, on a wrong first line, or if any of these sections is missing.
         /// </summary>
-        internal static PluginSettings GenerateConnection(System.IO.Stream stream)
+        internal static Type1FontMetrics GenerateConnection(System.IO.Stream stream)
         {
             // The stream is read as UTF-8 text.
             var sr = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8);
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Pcl
                 throw new System.Exception("The AFM Stream is not valid because it does not starts with StartFontMetrics tag.");
             }
 
-            var xfont = new PluginSettings();
+            var xfont = new Type1FontMetrics();
             bool startCharMetricsFound = false;
             string[] arrayLine;
 
