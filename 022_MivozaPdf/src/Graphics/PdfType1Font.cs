@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (isAfmMetrics)
             {
-                xfont = Pcl.TemplateSite.GenerateConnection(metricsStream);
+                xfont = Pcl.AfmParser.GenerateConnection(metricsStream);
             }
             else
             {

@@ -363,9 +363,9 @@ namespace Mivoza.Pdf.Pcl
         }
     }
 
-    internal class TemplateSite
+    internal class AfmParser
     {
-        public TemplateSite()
+        public AfmParser()
         {
         }
 
