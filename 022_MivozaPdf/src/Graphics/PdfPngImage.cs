@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The decoder result becomes FormatFile before the name and color space are derived
             // from it.
-            PaneContext decoder = new PaneContext();
+            PngDecoder decoder = new PngDecoder();
             decoder.CloneNetwork(stream);
             this.FormatFile = decoder.CloneDialog();
 

@@ -9,7 +9,7 @@ using Mivoza.Pdf.Imaging.Png;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class PaneContext
+    internal class PngDecoder
     {
         private int width;
         private int height;
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         private PdfBlockStream transparency;
         private PdfBlockStream pixelData;
 
-        internal PaneContext()
+        internal PngDecoder()
         {
             this.pixelData = new PdfBlockStream();
         }
