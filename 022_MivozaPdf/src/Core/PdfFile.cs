@@ -1035,8 +1035,8 @@ namespace Mivoza.Pdf.Core
 			// value. At least 16 bytes are required.
 			string s = String.Format(CultureInfo.InvariantCulture, "<{0:X02}{1:X02}{2:X02}{3:X02}{4:X02}{5:X02}{6:X02}{7:X02}{8:X02}{9:X02}{10:X02}{11:X02}{12:X02}{13:X02}{14:X02}{15:X02}>", rootName[0], rootName[1], rootName[2], rootName[3], rootName[4], rootName[5], rootName[6], rootName[7], rootName[8], rootName[9], rootName[10], rootName[11], rootName[12], rootName[13], rootName[14], rootName[15]);
 			PdfCosArray id = new PdfCosArray();
-			id.Add(new PaneCollection(s));
-			id.Add(new PaneCollection(s));
+			id.Add(new PdfCosRawText(s));
+			id.Add(new PdfCosRawText(s));
 			
 			// A classic trailer dictionary is written only when the previous section was a table
 			// (namesMap >= 0) and no xref stream was requested. Otherwise the trailer keys go into

@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosDictionary fdf = new PdfCosDictionary();
             fdf[PdfNames.F] = new PdfCosString(pdfFileName);
             PdfCosArray ids = new PdfCosArray();
-            PaneCollection id = new PaneCollection(TemplateLoader.OpenPath(document.ID));
+            PdfCosRawText id = new PdfCosRawText(TemplateLoader.OpenPath(document.ID));
             ids.Add(id);
             ids.Add(id);
             fdf[PdfNames.ID] = ids;

@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
 			fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
             fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.nameInitialized[fontIndex]);
-            fontDescriptor[PdfNames.FontBBox] = new PaneCollection(AsianStandardFontData.childCategory[fontIndex]);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.childCategory[fontIndex]);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][1]);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][2]);
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary cidSystemInfo = new PdfCosDictionary();
             cidSystemInfo[PdfNames.Registry] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][0]);
             cidSystemInfo[PdfNames.Ordering] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][1]);
-            cidSystemInfo[PdfNames.Supplement] = new PaneCollection(AsianStandardFontData.currentWrapper[fontIndex][2]);
+            cidSystemInfo[PdfNames.Supplement] = new PdfCosRawText(AsianStandardFontData.currentWrapper[fontIndex][2]);
 
             PdfCosDictionaryContainer descendantFont = new PdfCosDictionaryContainer();
             descendantFont[PdfNames.Type] = PdfNames.Font;
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Pcl
             descendantFont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
             descendantFont[PdfNames.CIDSystemInfo] = cidSystemInfo;
             descendantFont[PdfNames.FontDescriptor] = fontDescriptor;
-            descendantFont[PdfNames.W] = new PaneCollection(AsianStandardFontData.rootName[fontIndex]);
+            descendantFont[PdfNames.W] = new PdfCosRawText(AsianStandardFontData.rootName[fontIndex]);
             // Default width 1000 matches the full-em width used for wide characters.
             descendantFont[PdfNames.DW] = new PdfCosNumber(1000);
 
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // The bounding box may be held as a text collection; it is parsed only when
                 // exactly four numbers result, and an unparsable part becomes 0.
-                PaneCollection collection = fontDescriptor[PdfNames.FontBBox] as PaneCollection;
+                PdfCosRawText collection = fontDescriptor[PdfNames.FontBBox] as PdfCosRawText;
                 if (collection != null)
                 {
                     string[] parts = collection.AddAction.Split(new char[] { ' ', '[', ']' }, StringSplitOptions.RemoveEmptyEntries);

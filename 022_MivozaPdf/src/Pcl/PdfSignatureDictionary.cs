@@ -38,11 +38,11 @@ namespace Mivoza.Pdf.Pcl
             if (contents != null)
             {
                 hex = TemplateLoader.OpenPath(contents.BinaryValue);
-                this[PdfNames.Contents] = new PaneCollection(hex);
+                this[PdfNames.Contents] = new PdfCosRawText(hex);
             }
             // Blank fixed-width placeholder reserves room to write the real byte range over it
             // later without shifting file offsets.
-            this[PdfNames.ByteRange] = new PaneCollection("[                                ]");
+            this[PdfNames.ByteRange] = new PdfCosRawText("[                                ]");
         }
 
         internal long PublishAspect
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
             // discarding any value copied in, so its length is fixed.
             int placeholderSize = 4096;
             string placeholder = TemplateLoader.OpenPath(new byte[placeholderSize]);
-            this[PdfNames.Contents] = new PaneCollection(placeholder);
+            this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
             writer.HideSymbol[SearchDialog] = writer.FormatFile.Position;
             PdfTokenWriter.CloneNetwork(writer.FormatFile, SearchDialog);

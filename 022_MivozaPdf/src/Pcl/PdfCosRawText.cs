@@ -7,15 +7,15 @@ namespace Mivoza.Pdf.Pcl
     /// Holds a single non-empty name value; the parameterless constructor leaves it null until
     /// AddAction is set.
     /// </summary>
-    internal class PaneCollection : PdfCosObject
+    internal class PdfCosRawText : PdfCosObject
     {
         private string nameValue;
 
-        internal PaneCollection()
+        internal PdfCosRawText()
         {
         }
 
-        internal PaneCollection(string name)
+        internal PdfCosRawText(string name)
         {
             AddAction = name;
         }
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
         {
-            PaneCollection match = objectToMatch as PaneCollection;
+            PdfCosRawText match = objectToMatch as PdfCosRawText;
 
             if (match == null)
             {
