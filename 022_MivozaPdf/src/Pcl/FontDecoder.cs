@@ -63,9 +63,9 @@ namespace Mivoza.Pdf.Pcl {
 					glyphs.Add(g);
 				}
 			}
-			else if (this._encoding is ResourceType) {
+			else if (this._encoding is ToUnicodeCMapEncoding) {
 				//CMap type 0
-				ResourceType encoding = this._encoding as ResourceType;
+				ToUnicodeCMapEncoding encoding = this._encoding as ToUnicodeCMapEncoding;
 				for (int i = 0; i < text.Length; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
 					if (encoding.RemoveContext(text[i])) {
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Pcl {
 			//Check does the font have ToUnicode cmap
 			PdfCosStream toUnicodeCmapStream = fontDictionary[PdfNames.ToUnicode] as PdfCosStream;
 			if (toUnicodeCmapStream != null) {
-				this._encoding = new ResourceType();
+				this._encoding = new ToUnicodeCMapEncoding();
 				this.ParseToUnicodeCMap(toUnicodeCmapStream);
 			}
 
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Pcl {
 					string dstString = new string(t.ToArray());
 					this._encoding.UncheckFile(i, dstString);
 
-					((ResourceType)this._encoding).ProcessPciture(i, bytesDst[0]);
+					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
 
 					lastChar++;
 					t[t.Count - 1] = (char)lastChar;
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Pcl {
 					string dstString = new string(t.ToArray());
 					this._encoding.UncheckFile(i, dstString);
 
-					((ResourceType)this._encoding).ProcessPciture(i, bytesDst[0]);
+					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
 				}
 			}
 		}
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Pcl {
 				string dstString = new string(dst[0].ToArray());
 				this._encoding.UncheckFile(charCode[0], dstString);
 
-				((ResourceType)this._encoding).ProcessPciture(charCode[0], bytesDst[0]);
+				((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(charCode[0], bytesDst[0]);
 			}
 		}
 

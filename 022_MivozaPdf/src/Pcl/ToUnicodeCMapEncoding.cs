@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     /// Encoding read from a font's ToUnicode CMap: each code maps to text, and each code has its
     /// own length in bytes.
     /// </summary>
-    internal class ResourceType : PdfEncoding
+    internal class ToUnicodeCMapEncoding : PdfEncoding
     {
         private readonly Dictionary<int, string> codeToText = new Dictionary<int, string>();
 
