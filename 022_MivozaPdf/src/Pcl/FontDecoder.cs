@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Pcl {
 					glyphs.Add(g);
 				}
 			}
-			else if (this._encoding is TreeNodeLayout || this._encoding is PdfIdentityEncoding) {
+			else if (this._encoding is CompositeFontEncoding || this._encoding is PdfIdentityEncoding) {
 				//CMap type 2
 				for (int i = 0; i < text.Length / 2; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();

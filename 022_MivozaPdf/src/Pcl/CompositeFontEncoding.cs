@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// Encoding of text extraction: two-byte codes of a CMap-based composite font. The codes map to text through the table inherited
     /// from PdfEncoding.
     /// </summary>
-    internal class TreeNodeLayout : PdfEncoding
+    internal class CompositeFontEncoding : PdfEncoding
     {
     }
 }
