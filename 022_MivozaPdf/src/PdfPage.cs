@@ -1052,10 +1052,10 @@ namespace Mivoza.Pdf
 				document.SelectView.PublishSymbol.DisposeActivity();
 			}
 
-			Dictionary<OutlineHelper, bool> objectList = document.DisableDatabase.HideSymbol.ViewVector(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> objectList = document.DisableDatabase.HideSymbol.ViewVector(contentStreamContainer);
 			long objectNumber = document.SelectView.ToggleDirectory;
 
-			foreach (KeyValuePair<OutlineHelper, bool> item in objectList)
+			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
 			{
 				// Numbers are assigned to every object before any is written, so references
 				// between objects resolve to their final numbers.
@@ -1068,7 +1068,7 @@ namespace Mivoza.Pdf
 
 			PdfCosName fontDescriptorName = null;
 			PdfCosDictionaryContainer objectContainer = null;
-			foreach (KeyValuePair<OutlineHelper, bool> item in objectList)
+			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
 			{
 				objectContainer = item.Key as PdfCosDictionaryContainer;
 				if (objectContainer != null)
@@ -1124,7 +1124,7 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			List<OutlineHelper> allObjects = new List<OutlineHelper>();
+			List<IIndirectObject> allObjects = new List<IIndirectObject>();
 
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources != null)
@@ -1138,8 +1138,8 @@ namespace Mivoza.Pdf
 						PdfCosStream xForm = xObject[key] as PdfCosStream;
 						if (xForm != null)
 						{
-							Dictionary<OutlineHelper, bool> xFormContent = document.DisableDatabase.HideSymbol.ViewVector(xForm);
-							foreach (KeyValuePair<OutlineHelper, bool> item in xFormContent)
+							Dictionary<IIndirectObject, bool> xFormContent = document.DisableDatabase.HideSymbol.ViewVector(xForm);
+							foreach (KeyValuePair<IIndirectObject, bool> item in xFormContent)
 							{
 								allObjects.Add(item.Key);
 							}

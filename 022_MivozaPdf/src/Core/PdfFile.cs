@@ -937,8 +937,8 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.nameInitialized.GenerateReference(ci, maxObjectNumber);
 			}
 			
-			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
-			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(ci, maxObjectNumber);
 			}
@@ -966,15 +966,15 @@ namespace Mivoza.Pdf.Core
 			if(namesMap)
 			{
 				// create and write object streams
-				List<OutlineHelper> directObjects = new List<OutlineHelper>();
-				List<OutlineHelper> objectStreamObjects = new List<OutlineHelper>();
+				List<IIndirectObject> directObjects = new List<IIndirectObject>();
+				List<IIndirectObject> objectStreamObjects = new List<IIndirectObject>();
 
-				foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+				foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 				{
 					PdfCosStream ostream = keyPair.Key as PdfCosStream;
 					if(ostream != null)
 					{
-						objectStreamObjects.Add((OutlineHelper)(object)ostream);
+						objectStreamObjects.Add((IIndirectObject)(object)ostream);
 					}
 					else
 					{
@@ -1001,7 +1001,7 @@ namespace Mivoza.Pdf.Core
 			}
 			else
 			{
-				foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+				foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 				{
 					keyPair.Key.Write(ci, keyPair.Key.Number);
 				}
@@ -1145,8 +1145,8 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.nameInitialized.GenerateReference(optionsMap, maxObjectNumber);
 			}
 
-			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
-			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(optionsMap, maxObjectNumber);
 			}
@@ -1169,7 +1169,7 @@ namespace Mivoza.Pdf.Core
 				optionsMap.PublishSymbol = sh;
 			}
 
-			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				keyPair.Key.Write(optionsMap, keyPair.Key.Number);
 			}
@@ -1213,8 +1213,8 @@ namespace Mivoza.Pdf.Core
 				namesMap = this.rootName.GenerateReference(ci, namesMap);
 			}
 			
-			Dictionary<OutlineHelper, bool> dict = this.namesMap.DisposeTreeNode();
-			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				namesMap = keyPair.Key.AssignObjectNumber(ci, namesMap);
 			}
@@ -1235,7 +1235,7 @@ namespace Mivoza.Pdf.Core
 				this.rootName.CleanToolbar(ci, this.rootName.SearchDialog);
 			}
 			
-			foreach(KeyValuePair<OutlineHelper, bool> keyPair in dict)
+			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				keyPair.Key.Write(ci, keyPair.Key.Number);
 			}
@@ -1439,7 +1439,7 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 
-		private List<PdfCosStream> GenerateReference(SaveContext optionsMap, List<OutlineHelper> currentWrapper, ref long namesMap)
+		private List<PdfCosStream> GenerateReference(SaveContext optionsMap, List<IIndirectObject> currentWrapper, ref long namesMap)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 			int objectInStreamNumber = 0;

@@ -23,11 +23,11 @@ namespace Mivoza.Pdf.Pcl
         /// reached. Containers are marked when popped, so a cycle through containers ends; plain
         /// dictionaries and arrays are not tracked and a cycle made only of them would never end.
         /// </summary>
-        internal Dictionary<OutlineHelper, bool> DisposeTreeNode()
+        internal Dictionary<IIndirectObject, bool> DisposeTreeNode()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(this);
-            Dictionary<OutlineHelper, bool> visited = new Dictionary<OutlineHelper, bool>();
+            Dictionary<IIndirectObject, bool> visited = new Dictionary<IIndirectObject, bool>();
             while (stack.Count > 0)
             {
                 PdfCosObject current = stack.Pop();
@@ -138,14 +138,14 @@ namespace Mivoza.Pdf.Pcl
         /// Same walk as DisposeTreeNode, starting at a page, but it does not descend into /Page or
         /// /Pages containers, so other pages and the page tree are left out.
         /// </summary>
-        internal Dictionary<OutlineHelper, bool> ViewVector(PdfCosDictionary page)
+        internal Dictionary<IIndirectObject, bool> ViewVector(PdfCosDictionary page)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(page);
             // The page's /Type is cleared during the walk so it is not itself stopped as a /Page,
             // and restored afterwards; an exception in between leaves it cleared.
             page[PdfNames.Type] = null;
-            Dictionary<OutlineHelper, bool> visited = new Dictionary<OutlineHelper, bool>();
+            Dictionary<IIndirectObject, bool> visited = new Dictionary<IIndirectObject, bool>();
             while (stack.Count > 0)
             {
                 PdfCosObject current = stack.Pop();

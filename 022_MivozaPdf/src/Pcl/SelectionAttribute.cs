@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// Base of objects that are written as indirect objects of their own but are not dictionaries
     /// (their Type is CosContainer); the document walk numbers and writes them like containers.
     /// </summary>
-    internal abstract class SelectionAttribute : PdfCosObject, OutlineHelper
+    internal abstract class SelectionAttribute : PdfCosObject, IIndirectObject
     {
         protected SelectionAttribute()
         {

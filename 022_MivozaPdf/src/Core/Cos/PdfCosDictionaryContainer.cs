@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Core.Cos
     /// Dictionary written as an indirect object ("N 0 obj ... endobj"); other objects refer to it
     /// by its number.
     /// </summary>
-    public class PdfCosDictionaryContainer : PdfCosDictionary, OutlineHelper
+    public class PdfCosDictionaryContainer : PdfCosDictionary, IIndirectObject
     {
         private long number;
 
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Core.Cos
             }
         }
 
-        long OutlineHelper.Number
+        long IIndirectObject.Number
         {
             get
             {

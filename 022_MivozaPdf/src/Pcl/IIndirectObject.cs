@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Write takes the same saveContext and object number that AssignObjectNumber is given.
 	/// </summary>
-	internal interface OutlineHelper
+	internal interface IIndirectObject
 	{
 		long Number { get; set; }
 
