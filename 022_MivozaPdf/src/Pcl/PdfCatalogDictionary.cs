@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Depth-first walk with an explicit stack, returning each container and SelectionAttribute
+        /// Depth-first walk with an explicit stack, returning each container and PdfCosIndirectObject
         /// reached. Containers are marked when popped, so a cycle through containers ends; plain
         /// dictionaries and arrays are not tracked and a cycle made only of them would never end.
         /// </summary>
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case PdfCosObjectType.CosContainer:
                         {
-                            SelectionAttribute attribute = current as SelectionAttribute;
+                            PdfCosIndirectObject attribute = current as PdfCosIndirectObject;
                             if (!visited.ContainsKey(attribute))
                             {
                                 visited[attribute] = true;
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case PdfCosObjectType.CosContainer:
                         {
-                            SelectionAttribute attribute = current as SelectionAttribute;
+                            PdfCosIndirectObject attribute = current as PdfCosIndirectObject;
                             if (!visited.ContainsKey(attribute))
                             {
                                 visited[attribute] = true;

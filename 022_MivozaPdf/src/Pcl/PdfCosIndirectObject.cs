@@ -6,9 +6,9 @@ namespace Mivoza.Pdf.Pcl
     /// Base of objects that are written as indirect objects of their own but are not dictionaries
     /// (their Type is CosContainer); the document walk numbers and writes them like containers.
     /// </summary>
-    internal abstract class SelectionAttribute : PdfCosObject, IIndirectObject
+    internal abstract class PdfCosIndirectObject : PdfCosObject, IIndirectObject
     {
-        protected SelectionAttribute()
+        protected PdfCosIndirectObject()
         {
             optionsMap = PdfCosObjectType.CosContainer;
         }
