@@ -150,7 +150,7 @@ namespace Mivoza.Pdf
 
       for (int i = 0; i < order.Length; i++)
       {
-        ServerStack groupReference = order[i] as ServerStack;
+        PdfCosReference groupReference = order[i] as PdfCosReference;
         if (groupReference != null)
         {
           for (int j = 0; j < this.optionalContentProperties.OptionalContentGroups.Count; j++)

@@ -238,7 +238,7 @@ namespace Mivoza.Pdf
 								{
 									for (int i = 0; i < on.Length; i++)
 									{
-										ServerStack on_ref = on[i] as ServerStack;
+										PdfCosReference on_ref = on[i] as PdfCosReference;
 										// Matching uses the group's object number from the source
 										// file, so only indirect references in ON, OFF or Locked
 										// can match.
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf
 								{
 									for (int i = 0; i < off.Length; i++)
 									{
-										ServerStack off_ref = off[i] as ServerStack;
+										PdfCosReference off_ref = off[i] as PdfCosReference;
 										if (off_ref != null && off_ref.SearchDialog == c.OriginalObjectNumber)
 										{
 											g.DefaultState = PdfOptionalContentGroupDefaultState.Off;
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf
 								{
 									for (int i = 0; i < locked.Length; i++)
 									{
-										ServerStack lock_ref = locked[i] as ServerStack;
+										PdfCosReference lock_ref = locked[i] as PdfCosReference;
 										if (lock_ref != null && lock_ref.SearchDialog == c.OriginalObjectNumber)
 										{
 											g.Locked = true;
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf
 	            }
 	            else
 	            {
-					ServerStack reference = ContentStreamContainer[PdfNames.Contents] as ServerStack;
+					PdfCosReference reference = ContentStreamContainer[PdfNames.Contents] as PdfCosReference;
                     if (reference != null)
                     {
                         contentStreams.Add(reference);

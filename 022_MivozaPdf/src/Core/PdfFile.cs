@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Core
 					}
 					else
 					{
-						ServerStack rn = new ServerStack((int)objectNumber, 0);
+						PdfCosReference rn = new PdfCosReference((int)objectNumber, 0);
 						retValue = this.valuesHeader.ConnectStub(rn, this.childCategory);
 						tn.CloneNetwork = retValue;
 					}
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Core
 						// Destinations that point to a page reference are turned into page-number
 						// destinations. A negative lookup result means the page is not in this
 						// file, and the reference is kept.
-						ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+						PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 						if(pr != null)
 						{
 							int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Core
 							pdd = gta.Destination as PdfPageDirectDestination;
 							if(pdd != null)
 							{
-								ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+								PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 								if(pr != null)
 								{
 									int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
@@ -563,7 +563,7 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pdd = dests[i].Destination as PdfPageDirectDestination;
 				if(pdd != null)
 				{
-					ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 					if(pr != null)
 					{
 						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pdd = outlineItem.Destination as PdfPageDirectDestination;
 				if(pdd != null)
 				{
-					ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 					if(pr != null)
 					{
 						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Core
 						pdd = gta.Destination as PdfPageDirectDestination;
 						if(pdd != null)
 						{
-							ServerStack pr = pdd.UncheckFile[0] as ServerStack;
+							PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 							if(pr != null)
 							{
 								int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);

@@ -122,7 +122,7 @@ if (pendingNumbers != 2)
 {
 return null;
 }
-pdfCosArray.Add(new ServerStack(firstNumber, secondNumber));
+pdfCosArray.Add(new PdfCosReference(firstNumber, secondNumber));
 pendingNumbers = 0;
 continue;
 case MethodToken.nextNames:
@@ -310,7 +310,7 @@ return null;
 }
 if (methodToken == MethodToken.namesMap)
 {
-item = new ServerStack((int)firstNumber, (int)secondNumber);
+item = new PdfCosReference((int)firstNumber, (int)secondNumber);
 break;
 }
 }
@@ -479,7 +479,7 @@ if (symbol < 0)
 return null;
 if (methodToken == MethodToken.namesMap)
 {
-obj = new ServerStack(firstValue, secondValue);
+obj = new PdfCosReference(firstValue, secondValue);
 break;
 }
 }

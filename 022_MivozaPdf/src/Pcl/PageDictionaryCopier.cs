@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
  					{
  						// References are kept as they are and still resolve to shared objects.
  						// Entries that are neither dictionaries nor references are dropped.
- 						ServerStack reference = annotations[i] as ServerStack;
+ 						PdfCosReference reference = annotations[i] as PdfCosReference;
  						if (reference != null)
  						{
  							annotationsCopy.Add(reference);

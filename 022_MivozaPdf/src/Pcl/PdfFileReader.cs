@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Pcl
                         if (candidate != null && candidate.GenerateStore("/Type", "") == "/Catalog")
                         {
                             trailer = new PdfCosDictionary();
-                            trailer[PdfNames.Root] = new ServerStack(i, 0);
+                            trailer[PdfNames.Root] = new PdfCosReference(i, 0);
                             break;
                         }
                     }
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The object a reference points to, loaded; null for a free or missing object.
         /// </summary>
-        internal PdfCosObject ConnectStub(ServerStack reference, PdfSecurityHandler handler)
+        internal PdfCosObject ConnectStub(PdfCosReference reference, PdfSecurityHandler handler)
         {
             return LoadObject(reference.SearchDialog);
         }
@@ -588,7 +588,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private PdfCosObject Resolve(PdfCosObject value)
         {
-            ServerStack reference = value as ServerStack;
+            PdfCosReference reference = value as PdfCosReference;
             return reference != null ? LoadObject(reference.SearchDialog) : value;
         }
 
@@ -617,7 +617,7 @@ namespace Mivoza.Pdf.Pcl
                     foreach (string key in dictionary.Keys)
                     {
                         PdfCosObject child = dictionary[key];
-                        if (child is ServerStack)
+                        if (child is PdfCosReference)
                         {
                             child = Resolve(child);
                             dictionary[key] = child is PdfCosDictionary || child is PdfCosArray ? child : child ?? PdfCosNull.PrintPage;
@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Pcl
                     for (int i = 0; i < array.Length; i++)
                     {
                         PdfCosObject child = array[i];
-                        if (child is ServerStack)
+                        if (child is PdfCosReference)
                         {
                             child = Resolve(child) ?? PdfCosNull.PrintPage;
                             array[i] = child;
@@ -684,7 +684,7 @@ namespace Mivoza.Pdf.Pcl
                 data.Position = entry.SplitProject;
                 result = parser.PublishSymbol(buffer);
                 PdfCosStream stream = result as PdfCosStream;
-                if (stream != null && stream.BuildServer > 0 && stream[PdfNames.Length] is ServerStack)
+                if (stream != null && stream.BuildServer > 0 && stream[PdfNames.Length] is PdfCosReference)
                 {
                     entry.CloneNetwork = stream;
                     PdfCosNumber length = Resolve(stream[PdfNames.Length]) as PdfCosNumber;

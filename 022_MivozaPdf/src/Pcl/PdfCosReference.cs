@@ -7,12 +7,12 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Indirect reference holding an object number and a generation, written as "N G R".
     /// </summary>
-    internal class ServerStack : PdfCosObject
+    internal class PdfCosReference : PdfCosObject
     {
         private long number;
         private int generation;
 
-        public ServerStack()
+        public PdfCosReference()
         {
             optionsMap = PdfCosObjectType.IndirectReference;
         }
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The int object number widens to the long field.
         /// </summary>
-        public ServerStack(int objectNumber, int generationNumber) : this()
+        public PdfCosReference(int objectNumber, int generationNumber) : this()
         {
             number = objectNumber;
             generation = generationNumber;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
         {
-            ServerStack other = objectToMatch as ServerStack;
+            PdfCosReference other = objectToMatch as PdfCosReference;
             if (other == null)
             {
                 return false;
