@@ -1012,7 +1012,7 @@ namespace Mivoza.Pdf.Graphics
             long imageStreamStartPosition = stream.Position;
             // The data is not copied; the returned stream reads from the caller's stream when the
             // image is written, and disposes it only if disposeStream is true.
-            ResourceCollection encodedResourceStream = new ResourceCollection(stream, disposeStream);
+            PdfCosDeferredStream encodedResourceStream = new PdfCosDeferredStream(stream, disposeStream);
             // The handler writes the image data out at write time rather than holding it in
             // memory.
             encodedResourceStream.logLength += this.WriteImageData;

@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else
 			{
-				ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, m_ExtraSamples != null ? false : option);
+				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.CloneNetwork, m_ExtraSamples != null ? false : option);
 				maskImageStream.logLength += new StreamDataWriter(DecodeImage);
 				imageDictionary = maskImageStream;
 			}
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Pcl
 				PdfCosStream maskImageDict = null;
 				if (m_IsMaskFrame)
 				{
-					ResourceCollection maskImageStream = new ResourceCollection(m_FileStream.CloneNetwork, option);
+					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.CloneNetwork, option);
 					maskImageStream.logLength += new StreamDataWriter(DecodeAlphaMask);
 					maskImageDict = maskImageStream;
 				}

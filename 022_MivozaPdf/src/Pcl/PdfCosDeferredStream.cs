@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// Stream object whose data stays in the caller's stream until the file is written; the
     /// logLength handlers then copy it into the file.
     /// </summary>
-    internal class ResourceCollection : PdfCosStream
+    internal class PdfCosDeferredStream : PdfCosStream
     {
         private readonly Stream source;
 
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal StreamDataWriter logLength;
 
-        internal ResourceCollection(Stream source, bool disposeSource)
+        internal PdfCosDeferredStream(Stream source, bool disposeSource)
         {
             this.source = source;
             this.start = source.CanSeek ? source.Position : 0;
