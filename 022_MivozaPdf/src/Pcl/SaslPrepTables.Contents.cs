@@ -4,7 +4,7 @@ using System.Globalization;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// The SASLprep (RFC 4013, stringprep RFC 3454) tables that ReferenceSettings checks a
+    /// The SASLprep (RFC 4013, stringprep RFC 3454) tables that SaslPrep checks a
     /// revision 6 password against, for the UTF-16 code units of the Basic Multilingual Plane.
     /// Unassigned code points and left-to-right characters are taken from this runtime's Unicode
     /// data; the right-to-left ranges are those of table D.1.

@@ -4,9 +4,9 @@ using System.Text;
 
 namespace Mivoza.Pdf.Pcl
 {
-	internal class ReferenceSettings
+	internal class SaslPrep
 	{
-		public ReferenceSettings()
+		public SaslPrep()
 		{
 		}
 		/// <summary>
