@@ -221,14 +221,14 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private static int SplitAssistant(char optionsMap)
         {
-            if((optionsMap >> 8) >= ReferenceCollection.valuesHeader.Length)
+            if((optionsMap >> 8) >= UnicodeCompositionData.valuesHeader.Length)
             {
                 return -1;
             }
 
-            var index = ReferenceCollection.valuesHeader[optionsMap >> 8];
+            var index = UnicodeCompositionData.valuesHeader[optionsMap >> 8];
 
-            return index == -1 ? -1 : ReferenceCollection.reasonHeader[index, optionsMap & 0xFF];
+            return index == -1 ? -1 : UnicodeCompositionData.reasonHeader[index, optionsMap & 0xFF];
         }
 
         /// <summary>
@@ -247,11 +247,11 @@ namespace Mivoza.Pdf.Pcl
 
             var index = UnicodeNormalizer.SplitAssistant(optionsMap);
 
-            if(index >= ReferenceCollection.nameInitialized && index < ReferenceCollection.childCategory)
+            if(index >= UnicodeCompositionData.nameInitialized && index < UnicodeCompositionData.childCategory)
             {
-                if(currentWrapper == ReferenceCollection.currentWrapper[index - ReferenceCollection.nameInitialized, 0])
+                if(currentWrapper == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 0])
                 {
-                    return ReferenceCollection.currentWrapper[index - ReferenceCollection.nameInitialized, 1];
+                    return UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 1];
                 }
 
                 return -1;
@@ -259,24 +259,24 @@ namespace Mivoza.Pdf.Pcl
 
             var index1 = UnicodeNormalizer.SplitAssistant(currentWrapper);
 
-            if(index1 >= ReferenceCollection.childCategory)
+            if(index1 >= UnicodeCompositionData.childCategory)
             {
-                if(optionsMap == ReferenceCollection.namesMap[index1 - ReferenceCollection.childCategory, 0])
+                if(optionsMap == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 0])
                 {
-                    return ReferenceCollection.namesMap[index1 - ReferenceCollection.childCategory, 1];
+                    return UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 1];
                 }
 
                 return -1;
             }
 
-            if(index >= 0 && index < ReferenceCollection.rootName && index1 >= ReferenceCollection.rootName &&
-               index1 < ReferenceCollection.nameInitialized)
+            if(index >= 0 && index < UnicodeCompositionData.rootName && index1 >= UnicodeCompositionData.rootName &&
+               index1 < UnicodeCompositionData.nameInitialized)
             {
-                var row = ReferenceCollection.optionsMap[index];
+                var row = UnicodeCompositionData.optionsMap[index];
 
-                if(index1 - ReferenceCollection.rootName < row.Length)
+                if(index1 - UnicodeCompositionData.rootName < row.Length)
                 {
-                    var composed = row[index1 - ReferenceCollection.rootName];
+                    var composed = row[index1 - UnicodeCompositionData.rootName];
 
                     // A zero in the grid means this pair has no composite.
                     if(composed == 0)

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// to nameInitialized are second characters (columns). The single-pair lists (currentWrapper
     /// for firsts, namesMap for seconds) are empty here.
     /// </summary>
-    internal static class ReferenceCollection
+    internal static class UnicodeCompositionData
     {
         internal static int[] valuesHeader
         {
