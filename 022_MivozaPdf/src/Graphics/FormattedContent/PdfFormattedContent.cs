@@ -420,8 +420,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			wrappedLines = new WrappedLineCollection();
 
 			bool isLineStart = true;
-			List<ResourceStack> lines = null;
-			ResourceStack line = null;
+			List<PdfFormattedWord> lines = null;
+			PdfFormattedWord line = null;
 
 			PdfStringLayoutOptions stringLayoutOptions = new PdfStringLayoutOptions();
 

@@ -311,12 +311,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
 		/// Gets the paragraph text split into word chunks.
         /// </summary>
-		internal List<ResourceStack> ToggleDirectory
+		internal List<PdfFormattedWord> ToggleDirectory
         {
             get
             {
                 PdfFormattedTextBlock sourceTextBlock = null;
-				var result = new List<ResourceStack>();
+				var result = new List<PdfFormattedWord>();
 
                 if (this.blocks.Count > 0)
                 {
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                             // token already merged above.
                             for (int i01 = skippedTokensCount; i01 < tokens.Count; i01++)
                             {
-                                var nextString = new ResourceStack();
+                                var nextString = new PdfFormattedWord();
 								result.Add(nextString);
 								nextString.UnregisterBuilder.Add(tokens[i01]);
                             }

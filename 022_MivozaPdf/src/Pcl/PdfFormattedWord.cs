@@ -6,14 +6,14 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Represents a group of text blocks that form a single word chunk.
     /// </summary>
-	internal class ResourceStack : PdfFormattedBlock
+	internal class PdfFormattedWord : PdfFormattedBlock
     {
         private List<PdfFormattedTextBlock> textBlocks;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ResourceStack"/> class.
+        /// Initializes a new instance of the <see cref="PdfFormattedWord"/> class.
         /// </summary>
-        internal ResourceStack()
+        internal PdfFormattedWord()
         {
             this.textBlocks = new List<PdfFormattedTextBlock>();
         }
