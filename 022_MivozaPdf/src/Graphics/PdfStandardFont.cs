@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics
         byte[] startContainer = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(optionsMap.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
-        return SolutionFactory.logLength[(int)rootOptions][(int)startContainer[0]];
+        return StandardFontMetrics.logLength[(int)rootOptions][(int)startContainer[0]];
       }
 
       return currentName.GenerateReference(optionsMap);
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
         {
           // The table value is in thousandths of the font size; for example 718 at size 10 gives a
           // baseline of 7.18.
-          return Size * SolutionFactory.nextNames[(int)rootOptions] / 1000d;
+          return Size * StandardFontMetrics.nextNames[(int)rootOptions] / 1000d;
         }
 
         return currentName.AllocateConfig;
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
 
       int captionPosition = (int)rootOptions;
       // Face values below 100 are treated as the built-in Type1 faces described by the
-      // SolutionFactory tables; 100 and above are handed to PdfPclFont, which supplies its
+      // StandardFontMetrics tables; 100 and above are handed to PdfPclFont, which supplies its
       // own dictionary, metrics, widths and codes.
       if (captionPosition < 100)
       {
@@ -517,14 +517,14 @@ namespace Mivoza.Pdf.Graphics
           connectDrive[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
         }
 
-        connectDrive[PdfNames.BaseFont] = new PdfCosName(SolutionFactory.optionsMap[captionPosition]);
+        connectDrive[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.optionsMap[captionPosition]);
         encoding = new PdfWinAnsiEncoding();
       }
       else
       {
         // currentName is set only here and cleared for built-in faces, so every later
         // "currentName == null" test means "table-backed face" and chooses between the
-        // SolutionFactory tables and the resolver.
+        // StandardFontMetrics tables and the resolver.
         currentName = new PdfPclFont(this.rootOptions, Size);
         connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
@@ -544,17 +544,17 @@ namespace Mivoza.Pdf.Graphics
         int currentPosition = (int)rootOptions;
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
         // font name.
-        string bits = SolutionFactory.optionsMap[currentPosition].Substring(1);
-        double[] maxBuffers = SolutionFactory.timerID[currentPosition];
-        double default1 = SolutionFactory.currentVersion[currentPosition];
-        double queueIndex = SolutionFactory.captionPosition[currentPosition];
+        string bits = StandardFontMetrics.optionsMap[currentPosition].Substring(1);
+        double[] maxBuffers = StandardFontMetrics.timerID[currentPosition];
+        double default1 = StandardFontMetrics.currentVersion[currentPosition];
+        double queueIndex = StandardFontMetrics.captionPosition[currentPosition];
         // Values fixed at zero here are not read from any table for the built-in faces.
         double fifteenMinutes = 0;
-        double maximumQueueSize = SolutionFactory.nextNames[currentPosition];
-        double maximumLogSize = SolutionFactory.containerHeader[currentPosition];
+        double maximumQueueSize = StandardFontMetrics.nextNames[currentPosition];
+        double maximumLogSize = StandardFontMetrics.containerHeader[currentPosition];
         double id = 0;
         double enable = 0;
-        double pointsToPixels = SolutionFactory.generatorInstance[currentPosition];
+        double pointsToPixels = StandardFontMetrics.generatorInstance[currentPosition];
         double by = 0;
 
         fontMetrics = new PdfFontMetrics(bits, default1, queueIndex, fifteenMinutes, maximumQueueSize, maximumLogSize, id, enable, pointsToPixels, by, maxBuffers);

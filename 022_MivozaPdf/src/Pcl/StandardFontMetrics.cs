@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
     /// metric-compatible TrueType font installed on the machine (Liberation Sans and Serif, or
     /// Arial and Times New Roman), and failing that from DejaVu, or an average width.
     /// </summary>
-    internal static class SolutionFactory
+    internal static class StandardFontMetrics
     {
         internal static readonly string[] optionsMap =
         {
