@@ -131,8 +131,8 @@ namespace Mivoza.Pdf.Core
 
 			if(ip.RegisterNetwork != null)
 			{
-				// A SolutionService handler is reported as no encryption.
-				if(ip.RegisterNetwork is SolutionService)
+				// A PdfNoSecurityHandler handler is reported as no encryption.
+				if(ip.RegisterNetwork is PdfNoSecurityHandler)
 				{
 					retValue = PdfEncryptionAlgorithm.None;
 				}
@@ -920,7 +920,7 @@ namespace Mivoza.Pdf.Core
 		
 		private SaveContext ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
 		{
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(this.optionsMap.Next(), optionsMap, ph, false);
 
 			long maxObjectNumber = 1;
@@ -958,7 +958,7 @@ namespace Mivoza.Pdf.Core
 				// strings must stay plain for readers to derive the key. The handler is restored
 				// afterwards.
 				PdfSecurityHandler sh = ci.PublishSymbol;
-				ci.PublishSymbol = new SolutionService();
+				ci.PublishSymbol = new PdfNoSecurityHandler();
 				this.nameInitialized.CleanToolbar(ci, this.nameInitialized.SearchDialog);
 				ci.PublishSymbol = sh;
 			}
@@ -1097,7 +1097,7 @@ namespace Mivoza.Pdf.Core
 				trailerStream[PdfNames.ID] = id;
 				// The xref stream is written with a non-encrypting handler, because
 				// cross-reference streams must not be encrypted.
-				optionsMap.PublishSymbol = new SolutionService();
+				optionsMap.PublishSymbol = new PdfNoSecurityHandler();
 				trailerStream.CleanToolbar(optionsMap, 0);
 			}
 
@@ -1123,7 +1123,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			Random random = new Random();
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, nameInitialized);
 			PdfCosDictionaryContainer pages = this.namesMap[PdfNames.Pages] as PdfCosDictionaryContainer;
 			namesMap = pages.GenerateReference(ci, namesMap);
@@ -1164,7 +1164,7 @@ namespace Mivoza.Pdf.Core
 			if(this.nameInitialized != null)
 			{
 				PdfSecurityHandler sh     = optionsMap.PublishSymbol;
-				optionsMap.PublishSymbol = new SolutionService();
+				optionsMap.PublishSymbol = new PdfNoSecurityHandler();
 				this.nameInitialized.CleanToolbar(optionsMap, this.nameInitialized.SearchDialog);
 				optionsMap.PublishSymbol = sh;
 			}
@@ -1204,7 +1204,7 @@ namespace Mivoza.Pdf.Core
 		private SaveContext ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
 		{
 			Random random = new Random();
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new SolutionService();
+			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, true);
 			ci.ToggleDirectory = namesMap;
 			
@@ -1445,7 +1445,7 @@ namespace Mivoza.Pdf.Core
 			int objectInStreamNumber = 0;
 
 			PdfBlockStream objectsStream = new PdfBlockStream();
-			SaveContext ci = new SaveContext(this.optionsMap.Next(), objectsStream, new SolutionService(), false);
+			SaveContext ci = new SaveContext(this.optionsMap.Next(), objectsStream, new PdfNoSecurityHandler(), false);
 
 			StringBuilder sb = new StringBuilder();
 

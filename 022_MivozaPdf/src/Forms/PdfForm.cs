@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Forms
         {
             // The FDF root dictionary is written as object 1, and the trailer below refers to it
             // as "1 0 R".
-            SaveContext writeContext = new SaveContext(1, stream, new SolutionService(), false) {
+            SaveContext writeContext = new SaveContext(1, stream, new PdfNoSecurityHandler(), false) {
                 HideSymbol = new long[2]
             };
             PdfTokenWriter.AttachPane(stream, "%FDF-1.2\n");

@@ -1107,7 +1107,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " "));
-			SaveContext vectorInfo = new SaveContext(0, optionsMap, new SolutionService(), false);
+			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
 			namesMap.CleanToolbar(vectorInfo, 0L);
 			PdfTokenWriter.AttachPane(optionsMap, " BDC\n");
 		}

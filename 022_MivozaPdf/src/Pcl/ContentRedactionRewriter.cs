@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     PdfTokenWriter.AttachPane(outputStream, "\n" + showOperands[1].ToString(CultureInfo.InvariantCulture) + " Tw " + showOperands[2].ToString(CultureInfo.InvariantCulture) + " Tc T*\n");
                 }
-                SaveContext writer = new SaveContext(0, outputStream, new SolutionService(), false);
+                SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
                 replacement.CleanToolbar(writer, 0);
                 PdfTokenWriter.AttachPane(outputStream, "TJ\n");
             }
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
 
-            SaveContext writer = new SaveContext(0, outputStream, new SolutionService(), false);
+            SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
             result.CleanToolbar(writer, 0);
             PdfTokenWriter.AttachPane(outputStream, "TJ\n");
         }

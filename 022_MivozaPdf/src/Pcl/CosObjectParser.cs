@@ -15,7 +15,7 @@ internal CosObjectParser(Mivoza.Pdf.Core.PdfStream stream)
 {
 this.stream = stream;
 lexer = new ContentStreamLexer(stream);
-securityHandler = new SolutionService();
+securityHandler = new PdfNoSecurityHandler();
 }
 
 internal Mivoza.Pdf.Core.PdfStream AttachPane

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             _memoryStream = new PdfBlockStream();
             // _writer is bound to the stream created here. Replacing ContentStream later does not
             // redirect what _writer writes.
-            _writer = new SaveContext(0, _memoryStream, new SolutionService(), false);
+            _writer = new SaveContext(0, _memoryStream, new PdfNoSecurityHandler(), false);
             _inMarkedContent = 0;
             _inTextObject = false;
             _xObjects = new PdfCosDictionary();

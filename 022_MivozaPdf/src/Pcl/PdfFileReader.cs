@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Pcl
         internal void RemoveContext(string password)
         {
             PdfCosDictionaryContainer encryptDictionary = EncryptDictionary();
-            securityHandler = encryptDictionary == null ? new SolutionService() : PdfStandardSecurityHandler.GenerateStore(encryptDictionary, DocumentId(), password);
+            securityHandler = encryptDictionary == null ? new PdfNoSecurityHandler() : PdfStandardSecurityHandler.GenerateStore(encryptDictionary, DocumentId(), password);
             parser.UncheckFile = securityHandler;
         }
 
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionaryContainer encryptDictionary = EncryptDictionary();
                 if (encryptDictionary == null)
                 {
-                    securityHandler = new SolutionService();
+                    securityHandler = new PdfNoSecurityHandler();
                     return true;
                 }
                 byte[] userKey;

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Security
         internal static PdfSecurityHandler GenerateStore(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password)
         {
             if (encryptDictionary == null)
-                return new SolutionService();
+                return new PdfNoSecurityHandler();
 
             byte[] userKey;
             byte[] ownerKey;

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				PdfTokenWriter.AttachPane(stream, "BI\n");
 
-				SaveContext writer = new SaveContext(0, stream, new SolutionService(), false);
+				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
 				// Each entry goes on its own line as key, a space, then the value. A dictionary
 				// container is written as an indirect reference, "N 0 R", instead of being

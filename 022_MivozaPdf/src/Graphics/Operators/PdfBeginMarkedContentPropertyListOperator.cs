@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// A fresh writer and context is used per call. Indirect objects are not tracked
 				// across operators.
-				SaveContext writer = new SaveContext(0, stream, new SolutionService(), false);
+				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
 				_properties.CleanToolbar(writer, 0L);
 

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			if (_properties != null)
 			{
-				SaveContext writer = new SaveContext(0, stream, new SolutionService(), false);
+				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
 				_properties.CleanToolbar(writer, 0L);
 

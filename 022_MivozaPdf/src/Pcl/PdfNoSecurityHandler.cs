@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Security handler of a file that is not encrypted: data passes through unchanged.
     /// </summary>
-    internal class SolutionService : PdfSecurityHandler
+    internal class PdfNoSecurityHandler : PdfSecurityHandler
     {
         internal override byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation)
         {
