@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
 				// The stored name keeps its leading slash, which is removed here; a missing entry
 				// gives "/", which becomes an empty string.
 				string name = ProcessCondition.GenerateStore("/Name", "/").Substring(1);
-				return TemplateCollection.UncheckFile(name);
+				return PdfSyntaxHelper.UncheckFile(name);
 			}
 			set
 			{
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 					else
 					{
-						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + TemplateCollection.SplitProject(value));
+						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntaxHelper.SplitProject(value));
 					}
 				}
 			}

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 				// Names are stored with a leading slash, which Substring(1) strips; a "/" default
 				// gives an empty string here.
 				string iconName = this.ProcessCondition.GenerateStore("/Name", "/").Substring(1);
-				return TemplateCollection.UncheckFile(iconName);
+				return PdfSyntaxHelper.UncheckFile(iconName);
 			}	
 
 			set
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
 					}	
 					else
 					{
-						 this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + TemplateCollection.SplitProject(value));
+						 this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + PdfSyntaxHelper.SplitProject(value));
 					}	
 				}	
 			}	

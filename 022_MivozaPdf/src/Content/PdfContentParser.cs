@@ -1340,9 +1340,9 @@ namespace Mivoza.Pdf.Content
                     // "EI" counts only when the byte after 'I' passes OpenPath, and the byte
                     // before 'E' passes it too or is '>' or '~'. This keeps an "EI" inside binary
                     // data from ending the image.
-                    if (data == 'I' && TemplateCollection.OpenPath(optionsMap.AttachPane.Peek()))
+                    if (data == 'I' && PdfSyntaxHelper.OpenPath(optionsMap.AttachPane.Peek()))
                     {
-                        if (TemplateCollection.OpenPath(lastData) || lastData == '>' || lastData == '~')
+                        if (PdfSyntaxHelper.OpenPath(lastData) || lastData == '>' || lastData == '~')
                         {
                             break;
                         }

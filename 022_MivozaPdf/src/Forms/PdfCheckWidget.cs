@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							// The appearance-state name is stored with a leading slash and
 							// encoded; strip the slash and decode it to get the export value.
-							exportValue = TemplateCollection.UncheckFile(stateName.Substring(1));
+							exportValue = PdfSyntaxHelper.UncheckFile(stateName.Substring(1));
 
 							PdfCosDictionary parent = ProcessCondition[PdfNames.Parent] as PdfCosDictionary;
 							if (parent == null)
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Forms
 				string stateName = "";
 				if (optionIndex == -1)
 				{
-					stateName = "/" + TemplateCollection.SplitProject(ExportValue);
+					stateName = "/" + PdfSyntaxHelper.SplitProject(ExportValue);
 				}
 				else
 				{
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == ExportValue)
 						{
-							widget.DisconnectCondition = TemplateCollection.UncheckFile(widget.CheckCondition);
+							widget.DisconnectCondition = PdfSyntaxHelper.UncheckFile(widget.CheckCondition);
 							fieldDictionary[PdfNames.V] = new PdfCosName(widget.DisconnectCondition);
 						}
 						else
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			// Names are held decoded and encoded only when written, so the key is the decoded
 			// state name, the same name that Checked writes to /AS.
-			stateName = TemplateCollection.UncheckFile(stateName);
+			stateName = PdfSyntaxHelper.UncheckFile(stateName);
 
 			if (stateAppearance != null)
 			{

@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Forms
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = TemplateCollection.UncheckFile(value);
+                        value = PdfSyntaxHelper.UncheckFile(value);
                     }
                     writer.WriteString(value);
                 }
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Forms
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = TemplateCollection.UncheckFile(value);
+                        value = PdfSyntaxHelper.UncheckFile(value);
                     }
                     writer.WriteString(value);
                     writer.WriteEndElement();

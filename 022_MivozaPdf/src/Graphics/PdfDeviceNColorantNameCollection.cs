@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					// Strips the leading slash and decodes the name; base.InsertItem is called so
 					// the array is not written back while it is being read.
-					string colorantName = TemplateCollection.UncheckFile(item.Value.Substring(1));
+					string colorantName = PdfSyntaxHelper.UncheckFile(item.Value.Substring(1));
 					base.InsertItem(j, colorantName);
 					j++;
 				}
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
 			base.InsertItem(index, newItem);
 			// Keeps the array in step by index; this only lines up when the array holds names
 			// only.
-			m_cosArray.Insert(index, new PdfCosName("/" + TemplateCollection.SplitProject(newItem)));
+			m_cosArray.Insert(index, new PdfCosName("/" + PdfSyntaxHelper.SplitProject(newItem)));
 		}
 		/// <summary>
 		/// Replaces the element at the specified index.
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			base.SetItem(index, newItem);
 			// Encodes the name the same way as InsertItem, with a leading slash.
-			m_cosArray[index] = new PdfCosName("/" + TemplateCollection.SplitProject(newItem));
+			m_cosArray[index] = new PdfCosName("/" + PdfSyntaxHelper.SplitProject(newItem));
 		}
 		/// <summary>
 		/// Removes the element at the specified index of the System.Collections.ObjectModel.Collection{string}.

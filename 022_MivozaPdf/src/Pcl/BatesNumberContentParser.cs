@@ -156,9 +156,9 @@ namespace Mivoza.Pdf.Pcl {
                     if (code == 'E')
                     {
                         code = this.optionsMap.AttachPane.ReadByte();
-                        if (code == 'I' && TemplateCollection.OpenPath(this.optionsMap.AttachPane.Peek()))
+                        if (code == 'I' && PdfSyntaxHelper.OpenPath(this.optionsMap.AttachPane.Peek()))
                         {
-                            if (TemplateCollection.OpenPath(lastCode) || lastCode == '>')
+                            if (PdfSyntaxHelper.OpenPath(lastCode) || lastCode == '>')
                             {
                                 return;
                             }

@@ -1091,11 +1091,11 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Opens marked content. The tag gets a leading slash handled through
-		/// TemplateCollection.SplitProject, and every call must be paired with PrintPage.
+		/// PdfSyntaxHelper.SplitProject, and every call must be paired with PrintPage.
 		/// </summary>
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
 		{
-			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " BMC\n"));
 		}
 
@@ -1105,7 +1105,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
 		{
-			string tag = TemplateCollection.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " "));
 			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
 			namesMap.CleanToolbar(vectorInfo, 0L);

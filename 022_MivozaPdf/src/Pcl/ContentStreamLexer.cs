@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Consumes bytes for as long as TemplateCollection.OpenPath accepts them. The first
+        /// Consumes bytes for as long as PdfSyntaxHelper.OpenPath accepts them. The first
         /// rejected byte is pushed back so the caller reads it next; at end of stream nothing is
         /// pushed back.
         /// </summary>
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 current = this.stream.ReadByte();
 
-                if (TemplateCollection.OpenPath(current) == false)
+                if (PdfSyntaxHelper.OpenPath(current) == false)
                 {
                     if (current != -1)
                     {

@@ -79,14 +79,14 @@ namespace Mivoza.Pdf.Pcl
                     // Removes the leading "/" of the name before decoding; the setter adds the "/"
                     // back.
                     type = type.Substring(1);
-                    type = Pcl.TemplateCollection.UncheckFile(type);
+                    type = Pcl.PdfSyntaxHelper.UncheckFile(type);
                 }
 
                 return type;
             }
             set
             {
-                string encoded = Pcl.TemplateCollection.SplitProject(value);
+                string encoded = Pcl.PdfSyntaxHelper.SplitProject(value);
                 m_wrapper[PdfNames.Subtype] = new PdfCosName("/" + encoded);
             }
         }

@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Pcl
                 var l = 0;
 
                 // This scans byte by byte for E then I, where the next byte passes
-                // TemplateCollection.OpenPath and the byte before E passes it or is > or ~. This
+                // PdfSyntaxHelper.OpenPath and the byte before E passes it or is > or ~. This
                 // keeps an "EI" inside the image data from ending the image. The loop also stops
                 // at end of stream (-1).
                 while (b != -1)
@@ -353,10 +353,10 @@ namespace Mivoza.Pdf.Pcl
                             _memoryStream.WriteByte((byte)b);
                         }
 
-                        if (b == 0x49 && TemplateCollection.OpenPath(optionsMap.AttachPane.Peek()))
+                        if (b == 0x49 && PdfSyntaxHelper.OpenPath(optionsMap.AttachPane.Peek()))
                         {
                             // I
-                            if (TemplateCollection.OpenPath(l) || l == 0x3E || l == 0x7E) // > ~
+                            if (PdfSyntaxHelper.OpenPath(l) || l == 0x3E || l == 0x7E) // > ~
                             {
                                 if (_inMarkedContent <= 0)
                                 {

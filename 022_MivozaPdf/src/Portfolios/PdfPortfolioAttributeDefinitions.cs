@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Portfolios
 				}
 				// Keys are stored as names with a leading slash, so callers pass and get keys
 				// without it.
-				key = "/" + TemplateCollection.SplitProject(key);
+				key = "/" + PdfSyntaxHelper.SplitProject(key);
 				if(definitions.ContainsKey(key))
 				{
 					return definitions[key];
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Portfolios
 				{
 					throw new ArgumentException("key", "'Type' is a reserved key.");
 				}
-				key = "/" + TemplateCollection.SplitProject(key);
+				key = "/" + PdfSyntaxHelper.SplitProject(key);
 
 				if(value != null)
 				{
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Portfolios
                 for(int i = 0; i < result.Length; i++)
 				{
 					// Drops the leading slash and converts each key back to its plain form.
-					result[i] = TemplateCollection.UncheckFile(result[i].Substring(1));
+					result[i] = PdfSyntaxHelper.UncheckFile(result[i].Substring(1));
 				}
 				return result;
 			}

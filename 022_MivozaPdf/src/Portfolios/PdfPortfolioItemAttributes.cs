@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
-                attributeKey = "/" + TemplateCollection.SplitProject(attributeKey);
+                attributeKey = "/" + PdfSyntaxHelper.SplitProject(attributeKey);
                 return dictionary[attributeKey];
             }
             set
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     throw new ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
                 }
-                attributeKey = "/" + TemplateCollection.SplitProject(attributeKey);
+                attributeKey = "/" + PdfSyntaxHelper.SplitProject(attributeKey);
                 // Assigning null deletes the entry instead of storing a null value.
                 if (value != null)
                 {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Portfolios
                     // plain form.
                     if (keys[i] != "/Type")
                     {
-                        string key = TemplateCollection.UncheckFile(keys[i].Substring(1));
+                        string key = PdfSyntaxHelper.UncheckFile(keys[i].Substring(1));
                         result.Add(key);
                     }
                 }

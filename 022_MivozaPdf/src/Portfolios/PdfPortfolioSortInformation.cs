@@ -123,10 +123,10 @@ namespace Mivoza.Pdf.Portfolios
                     {
                         string a = objectArray.GetElementAsString(i);
                         // Drops the leading slash of the name's text form before decoding it with
-                        // TemplateCollection.UncheckFile.
+                        // PdfSyntaxHelper.UncheckFile.
                         if (a.StartsWith("/"))
                             a = a.Substring(1);
-                        a = TemplateCollection.UncheckFile(a);
+                        a = PdfSyntaxHelper.UncheckFile(a);
                         s[i] = a;
                     }
                 }
@@ -143,9 +143,9 @@ namespace Mivoza.Pdf.Portfolios
                 var objectArray = new PdfCosArray();
                 for (int i = 0; i < value.Length; i++)
                 {
-                    // The mirror of the getter: encode with TemplateCollection.SplitProject, then
+                    // The mirror of the getter: encode with PdfSyntaxHelper.SplitProject, then
                     // add the leading slash.
-                    var a = "/" + TemplateCollection.SplitProject(value[i]);
+                    var a = "/" + PdfSyntaxHelper.SplitProject(value[i]);
                     objectArray.Add(new PdfCosName(a));
                 }
 

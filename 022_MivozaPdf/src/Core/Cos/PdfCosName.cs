@@ -57,9 +57,9 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void CleanToolbar(SaveContext writer, long objectNumber)
         {
-            // The name goes through TemplateCollection.SplitProject before it is written, so the
+            // The name goes through PdfSyntaxHelper.SplitProject before it is written, so the
             // bytes in the file can differ from Value.
-            PdfTokenWriter.AttachPane(writer.FormatFile, TemplateCollection.SplitProject(nameValue, true));
+            PdfTokenWriter.AttachPane(writer.FormatFile, PdfSyntaxHelper.SplitProject(nameValue, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Helpers for PDF names and byte scanning: #xx escapes in names, white space, pattern search.
     /// </summary>
-    internal static class TemplateCollection
+    internal static class PdfSyntaxHelper
     {
         /// <summary>
         /// Escapes the characters a name cannot hold as #xx; with skipSlash the leading '/' is
