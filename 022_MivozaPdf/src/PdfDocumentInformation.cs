@@ -139,13 +139,13 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    return Pcl.TemplateLoader.FindVector(dateText);
+                    return Pcl.PdfValueConverter.FindVector(dateText);
                 }
 	        }
 	        set 
 	        {
                 // MinValue is the marker for "no date" and is never written as a date string.
-                string date = (value == DateTime.MinValue) ? null : Pcl.TemplateLoader.UncheckFile(value);
+                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.UncheckFile(value);
                 SetCosValue(PdfNames.CreationDate, date);
 	        }
         }
@@ -162,12 +162,12 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    return Pcl.TemplateLoader.FindVector(dateText);
+                    return Pcl.PdfValueConverter.FindVector(dateText);
                 }
             }
             set
             {
-                string date = (value == DateTime.MinValue) ? null : Pcl.TemplateLoader.UncheckFile(value);
+                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.UncheckFile(value);
                 SetCosValue(PdfNames.ModDate, date);
             }
         }

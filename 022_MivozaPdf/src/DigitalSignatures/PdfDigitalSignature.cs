@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				if (date != null)
 				{
-					return TemplateLoader.FindVector(date);
+					return PdfValueConverter.FindVector(date);
 				}
 				return DateTime.MinValue;
 			}
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			{
 				// Assigning DateTime.MinValue stores the current local time instead, so the round
 				// trip of MinValue does not hold.
-				string dateString = TemplateLoader.UncheckFile(value == DateTime.MinValue ? DateTime.Now : value);
+				string dateString = PdfValueConverter.UncheckFile(value == DateTime.MinValue ? DateTime.Now : value);
 				signatureDictionary[PdfNames.M] = new PdfCosString(dateString);
 			}
 		}

@@ -71,10 +71,10 @@ namespace Mivoza.Pdf.Pcl
                         continue;
                     case MethodToken.optionsMap:
                     case MethodToken.currentWrapper:
-                        operands.Add(new PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, count)));
+                        operands.Add(new PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, count)));
                         continue;
                     case MethodToken.idID:
-                        operands.Add(new PdfCosString(TemplateLoader.PrintDevice(buffer, 0, count)));
+                        operands.Add(new PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, count)));
                         continue;
                     case MethodToken.rootName:
                     case MethodToken.nameInitialized:

@@ -108,11 +108,11 @@ if (pendingNumbers == 0)
 {
 // Integer tokens are truncated to int; only the first two are stored, and the counter stays at 2
 // or below because of the shift above.
-firstNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+firstNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 }
 if (pendingNumbers == 1)
 {
-secondNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+secondNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 }
 ++pendingNumbers;
 continue;
@@ -146,7 +146,7 @@ case MethodToken.outputHeader:
 pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
 continue;
 case MethodToken.currentWrapper:
-pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol)));
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol)));
 continue;
 case MethodToken.idID:
 byte[] data = new byte[symbol];
@@ -159,7 +159,7 @@ if (data == null)
 // A string the handler rejects becomes empty here, not null, so the array keeps its element count.
 data = new byte[0];
 }
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 pdfCosArray.Add(pdfCosString);
 continue;
@@ -256,7 +256,7 @@ case MethodToken.outputHeader:
 item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case MethodToken.currentWrapper:
-item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
 case MethodToken.idID:
 byte[] data = new byte[symbol];
@@ -264,7 +264,7 @@ System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
 if (data != null)
 {
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 item = pdfCosString;
 }
@@ -285,7 +285,7 @@ case MethodToken.rootOptions:
 item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case MethodToken.optionsMap:
-firstNumber = (long)TemplateLoader.AttachPane(buffer, 0, symbol);
+firstNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -302,7 +302,7 @@ continue;
 }
 if (methodToken == MethodToken.optionsMap)
 {
-secondNumber = (long)TemplateLoader.AttachPane(buffer, 0, symbol);
+secondNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -363,10 +363,10 @@ pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding
 break;
 case MethodToken.optionsMap:
 case MethodToken.currentWrapper:
-pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
 case MethodToken.idID:
-pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(buffer, 0, symbol));
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, symbol));
 break;
 case MethodToken.rootName:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
@@ -400,13 +400,13 @@ if (symbol < 0)
 return null;
 if (methodToken != MethodToken.optionsMap)
 return null;
-objectNumber = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+objectNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken != MethodToken.optionsMap)
 return null;
-generation = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+generation = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
@@ -432,7 +432,7 @@ case MethodToken.outputHeader:
 obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case MethodToken.currentWrapper:
-obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(TemplateLoader.AttachPane(buffer, 0, symbol));
+obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
 case MethodToken.idID:
 byte[] data = new byte[symbol];
@@ -440,7 +440,7 @@ System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
 if (data != null)
 {
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(TemplateLoader.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 obj = pdfCosString;
 }
@@ -459,7 +459,7 @@ case MethodToken.rootOptions:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case MethodToken.optionsMap:
-int firstValue = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+int firstValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
@@ -473,7 +473,7 @@ break;
 }
 if (methodToken == MethodToken.optionsMap)
 {
-int secondValue = (int)TemplateLoader.AttachPane(buffer, 0, symbol);
+int secondValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (dateText != "")
                     {
-                        result = Pcl.TemplateLoader.FindVector(dateText);
+                        result = Pcl.PdfValueConverter.FindVector(dateText);
                     }
                 }
 
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Pcl
                     m_wrapper[PdfNames.Params] = fileParams;
                 }
 
-                fileParams[PdfNames.CreationDate] = new PdfCosString(Pcl.TemplateLoader.UncheckFile(value));
+                fileParams[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.UncheckFile(value));
             }
         }
 
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (dateText != "")
                     {
-                        result = Pcl.TemplateLoader.FindVector(dateText);
+                        result = Pcl.PdfValueConverter.FindVector(dateText);
                     }
                 }
 
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
                     m_wrapper[PdfNames.Params] = fileParams;
                 }
 
-                fileParams[PdfNames.ModDate] = new PdfCosString(Pcl.TemplateLoader.UncheckFile(value));                
+                fileParams[PdfNames.ModDate] = new PdfCosString(Pcl.PdfValueConverter.UncheckFile(value));                
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				case MethodToken.optionsMap:
 				case MethodToken.currentWrapper:
 				{
-					double value = TemplateLoader.AttachPane(buffer, 0, length);
+					double value = PdfValueConverter.AttachPane(buffer, 0, length);
 					instruction = new PdfPostScriptFunction.Instruction(PdfPostScriptFunction.InstructionKind.Number, value);
 					this.instructions.Add(instruction);
 					break;

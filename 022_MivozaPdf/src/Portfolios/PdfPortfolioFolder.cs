@@ -139,13 +139,13 @@ namespace Mivoza.Pdf.Portfolios
                 string value = dictionary.GenerateStore("/CreationDate", "");
                 if (value != "")
                 {
-                    date = TemplateLoader.FindVector(value);
+                    date = PdfValueConverter.FindVector(value);
                 }
                 return date;
             }
             set
             {
-                dictionary[PdfNames.CreationDate] = new PdfCosString(TemplateLoader.UncheckFile(value));
+                dictionary[PdfNames.CreationDate] = new PdfCosString(PdfValueConverter.UncheckFile(value));
             }
         }
 
@@ -157,13 +157,13 @@ namespace Mivoza.Pdf.Portfolios
                 string value = dictionary.GenerateStore("/ModDate", "");
                 if (value != "")
                 {
-                    date = TemplateLoader.FindVector(value);
+                    date = PdfValueConverter.FindVector(value);
                 }
                 return date;
             }
             set
             {
-                dictionary[PdfNames.ModDate] = new PdfCosString(TemplateLoader.UncheckFile(value));
+                dictionary[PdfNames.ModDate] = new PdfCosString(PdfValueConverter.UncheckFile(value));
             }
         }
 

@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void CleanToolbar(SaveContext context, long objectNumber)
         {
-            var data = TemplateLoader.GenerateConnection(stringValue);
+            var data = PdfValueConverter.GenerateConnection(stringValue);
 
             if (binaryValue != null)
             {

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Conversions between PDF text strings, numbers, hex and dates and their .NET values.
     /// </summary>
-    internal static class TemplateLoader
+    internal static class PdfValueConverter
     {
         /// <summary>
         /// Text as PDF string bytes: ISO 8859-1 when every char fits, else UTF-16BE with its mark.
