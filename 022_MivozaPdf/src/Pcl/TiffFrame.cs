@@ -788,7 +788,7 @@ namespace Mivoza.Pdf.Pcl
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
@@ -835,7 +835,7 @@ namespace Mivoza.Pdf.Pcl
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
@@ -970,7 +970,7 @@ namespace Mivoza.Pdf.Pcl
 							decoder2.FormatFile();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
@@ -1070,7 +1070,7 @@ namespace Mivoza.Pdf.Pcl
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
@@ -1105,7 +1105,7 @@ namespace Mivoza.Pdf.Pcl
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
@@ -1195,7 +1195,7 @@ namespace Mivoza.Pdf.Pcl
 							decoder2.FormatFile();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-							ViewContext stripStream = new ViewContext(inputStream, m_StripByteCounts[i]);
+							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
 							count = stripStream.Read(buffer, 0, buffer.Length);
 							while (count > 0)
 							{
