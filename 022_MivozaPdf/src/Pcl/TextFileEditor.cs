@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     /// This parser adds tracking of color, line width, cap and join to the text parser, so
     /// fragments can carry a brush and a pen.
     /// </summary>
-    class TextFileEditor : ReferenceOptions
+    class TextFileEditor : TextExtractionParser
     {
         public TextFileEditor()
         {

@@ -9,7 +9,7 @@ using Mivoza.Pdf.Graphics.Operators;
 
 namespace Mivoza.Pdf.Pcl
 {
-    class ReferenceOptions : PdfContentParser
+    class TextExtractionParser : PdfContentParser
     {
         /// <summary>
         /// This holds the fragments in drawing order, including fragments from nested forms.
@@ -17,14 +17,14 @@ namespace Mivoza.Pdf.Pcl
         protected List<PdfTextFragment> previousUri;
         PdfContentStreamOperatorType lastOperator;
 
-        public ReferenceOptions()
+        public TextExtractionParser()
         {
             previousUri = new List<PdfTextFragment>();
             lastOperator = PdfContentStreamOperatorType.Stroke;
 
         }
 
-        internal ReferenceOptions(PdfGraphicsState initialState)
+        internal TextExtractionParser(PdfGraphicsState initialState)
             : base(initialState)
         {
             previousUri = new List<PdfTextFragment>();
