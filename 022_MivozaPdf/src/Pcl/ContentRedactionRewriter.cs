@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
     /// Rewrites a content stream operator by operator into CheckCondition, copying untouched
     /// operators verbatim and re-emitting text, images and forms with covered content removed.
     /// </summary>
-    internal class ContentRedactionRewriter : TextFileEditor
+    internal class ContentRedactionRewriter : StyledTextExtractionParser
     {
         Byte[] copyBuffer;
         PdfBlockStream outputStream;

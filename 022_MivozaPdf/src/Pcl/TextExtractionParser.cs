@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
                         // The child parser shares this context, so font decoders and metrics
                         // cached inside the form are reused. Its fragments are appended after any
                         // fragments already collected.
-                        TextFileEditor t = new TextFileEditor(gs);
+                        StyledTextExtractionParser t = new StyledTextExtractionParser(gs);
                         // Parent links the form to the outer resources before they are swapped, so
                         // a nested check can walk back through every enclosing form.
                         xObject[PdfNames.Parent] = tw.PublishSymbol;

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 			: base(optionsMap)
 		{
 			lineCollection = new List<PdfVisualObject>();
-			versionCache = new TextFileEditor(optionsMap);
+			versionCache = new StyledTextExtractionParser(optionsMap);
 			nextKeywords = new List<PdfPathItem>();
 		}
 
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Pcl
 			return false;
 		}
 
-		private TextFileEditor versionCache;
+		private StyledTextExtractionParser versionCache;
 		private List<PdfPathItem> nextKeywords;
 		private List<PdfVisualObject> lineCollection;
 		private List<PdfCosStream> openForms = new List<PdfCosStream>();

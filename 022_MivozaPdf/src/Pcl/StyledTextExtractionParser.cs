@@ -13,13 +13,13 @@ namespace Mivoza.Pdf.Pcl
     /// This parser adds tracking of color, line width, cap and join to the text parser, so
     /// fragments can carry a brush and a pen.
     /// </summary>
-    class TextFileEditor : TextExtractionParser
+    class StyledTextExtractionParser : TextExtractionParser
     {
-        public TextFileEditor()
+        public StyledTextExtractionParser()
         {
         }
 
-        internal TextFileEditor(PdfGraphicsState initialState)
+        internal StyledTextExtractionParser(PdfGraphicsState initialState)
             : base(initialState)
         {
         }
