@@ -85,14 +85,14 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // The image stream is edited in place, so the Do operator is re-emitted
                         // unchanged and draws the blanked image.
-                        SaveDisk(graphicsState.Peek(), context as NodeEventArgs, xObject);
+                        SaveDisk(graphicsState.Peek(), context as RedactionContext, xObject);
                         PdfTokenWriter.AttachPane(outputStream, xObjectName.Value + " Do\n");
                     }
                     else if (subtype == "/Form")
                     {
                         // The form stream is rewritten in place before its Do operator is
                         // re-emitted.
-                        GenerateOutline(graphicsState.Peek(), context as NodeEventArgs, xObject);
+                        GenerateOutline(graphicsState.Peek(), context as RedactionContext, xObject);
                         PdfTokenWriter.AttachPane(outputStream, xObjectName.Value + " Do\n");
                     }
                 }
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Pcl
 
             Byte[] bytes = text.BinaryValue;
 
-            NodeEventArgs redactContext = emulator as NodeEventArgs;
+            RedactionContext redactContext = emulator as RedactionContext;
 
             if (emulator.HideSymbol.ContainsKey(state.FontDictionary))
             {
@@ -378,7 +378,7 @@ namespace Mivoza.Pdf.Pcl
         /// Blanks the parts of an image covered by image-type areas and rewrites the image stream
         /// in place.
         /// </summary>
-        private void SaveDisk(PdfGraphicsState state, NodeEventArgs redactContext, PdfCosStream imageStream)
+        private void SaveDisk(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream imageStream)
         {
             // Images occupy the unit square in image space, so its corners under the CTM give the
             // image outline on the page.
@@ -697,7 +697,7 @@ namespace Mivoza.Pdf.Pcl
         /// Rewrites a form XObject's content with the same areas, in the form's own coordinate
         /// space, replacing its stream with the result.
         /// </summary>
-        private void GenerateOutline(PdfGraphicsState state, NodeEventArgs redactContext, PdfCosStream form)
+        private void GenerateOutline(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream form)
         {
             for (Int32 i = 0; i < formStack.Count; i++)
             {
@@ -723,7 +723,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Areas, types and partial flags are copied in the same order; the three lists are
             // read by matching index.
-            NodeEventArgs formContext = new NodeEventArgs(form);
+            RedactionContext formContext = new RedactionContext(form);
             formContext.AllocateConfig.AddRange(redactContext.AllocateConfig);
             formContext.ProcessPciture.AddRange(redactContext.ProcessPciture);
             formContext.CloseQueue.AddRange(redactContext.CloseQueue);

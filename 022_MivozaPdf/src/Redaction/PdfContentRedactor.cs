@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Redaction
 			{
 				ContentRedactionRewriter renderContext = new ContentRedactionRewriter();
 
-				NodeEventArgs renderConfig = new NodeEventArgs(_page.ContentStreamContainer);
+				RedactionContext renderConfig = new RedactionContext(_page.ContentStreamContainer);
 				renderConfig.AllocateConfig.AddRange(redactionAreas);
 				renderConfig.ProcessPciture.AddRange(redactTypes);
 				renderConfig.CloseQueue.AddRange(includePartialCharacters);

@@ -11,13 +11,13 @@ namespace Mivoza.Pdf.Pcl
     /// Rendering context for redaction; the three lists are parallel, one entry per area at the
     /// same index.
     /// </summary>
-    internal class NodeEventArgs : PageParsingContext
+    internal class RedactionContext : PageParsingContext
     {
         List<PdfStandardRectangle> rectangles;
         List<PdfContentRedactType> redactTypes;
         List<Boolean> partialFlags;
 
-        internal NodeEventArgs(PdfCosDictionary dictionary)
+        internal RedactionContext(PdfCosDictionary dictionary)
             : base(dictionary)
         {
             rectangles = new List<PdfStandardRectangle>();
