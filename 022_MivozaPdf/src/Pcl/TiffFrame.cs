@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private TiffCompression m_Compression;
 
-		private PluginInvoker m_Photometric;
+		private TiffPhotometricInterpretation m_Photometric;
 
 		private int m_Predictor;
 
@@ -442,13 +442,13 @@ namespace Mivoza.Pdf.Pcl
 		internal PdfCosStream ToPdfImage(bool option)
 		{
 			TiffDirectoryEntry photometricTag = null;
-			m_Photometric = PluginInvoker.optionsMap;
+			m_Photometric = TiffPhotometricInterpretation.optionsMap;
 			if (!m_TagsData.ContainsKey(TiffTag.valuesHeader))
 			{
 				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
 			photometricTag = m_TagsData[TiffTag.valuesHeader];
-			m_Photometric = (PluginInvoker)photometricTag.FindVector;
+			m_Photometric = (TiffPhotometricInterpretation)photometricTag.FindVector;
 
 			m_Compression = TiffCompression.optionsMap;
 			if (m_TagsData.ContainsKey(TiffTag.childCategory))
@@ -467,18 +467,18 @@ namespace Mivoza.Pdf.Pcl
 			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, option);
 			switch (m_Photometric)
 			{
-				case PluginInvoker.optionsMap:
-				case PluginInvoker.currentWrapper:
+				case TiffPhotometricInterpretation.optionsMap:
+				case TiffPhotometricInterpretation.currentWrapper:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 						break;
 					}
-				case PluginInvoker.namesMap:
+				case TiffPhotometricInterpretation.namesMap:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
 						break;
 					}
-				case PluginInvoker.rootName:
+				case TiffPhotometricInterpretation.rootName:
 					{
 						if (m_ColorMapData != null)
 						{
@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						break;
 					}
-				case PluginInvoker.childCategory:
+				case TiffPhotometricInterpretation.childCategory:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
 						break;
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
 			return imageStream;
 		}
 
-		private PdfCosStream CreateImageStream(TiffCompression compression, int predictor, PluginInvoker photometric, bool option)
+		private PdfCosStream CreateImageStream(TiffCompression compression, int predictor, TiffPhotometricInterpretation photometric, bool option)
 		{
 			PdfCosStream imageDictionary = null;
 			if (!m_IsMaskFrame)
@@ -644,7 +644,7 @@ namespace Mivoza.Pdf.Pcl
 						PdfCosDictionary filterParameters = new PdfCosDictionary();
 						filterParameters[PdfNames.Columns] = new PdfCosNumber(Width);
 						filterParameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.namesMap ? 0 : (compression == TiffCompression.currentWrapper ? 1 : -1));
-						if (photometric == PluginInvoker.optionsMap)
+						if (photometric == TiffPhotometricInterpretation.optionsMap)
 						{
 							filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
 						}
@@ -725,14 +725,14 @@ namespace Mivoza.Pdf.Pcl
 			return imageDictionary;
 		}
 
-		private PdfBlockStream SplitAlphaChannel(Stream sampleStream, PluginInvoker photometric, Stream decompressedStream)
+		private PdfBlockStream SplitAlphaChannel(Stream sampleStream, TiffPhotometricInterpretation photometric, Stream decompressedStream)
 		{
 			PdfBlockStream outputStream = new PdfBlockStream();
 			int sampleSize = 0;
 			int decompressedSize = 0;
 			int columnsPerRow = Width;
 			bool notFullyTransparent = false;
-			if (photometric == PluginInvoker.namesMap)
+			if (photometric == TiffPhotometricInterpretation.namesMap)
 			{
 				// RGB.
 				sampleSize = m_BitsPerSample.Length * columnsPerRow;
@@ -942,12 +942,12 @@ namespace Mivoza.Pdf.Pcl
 						int selectedColors = 1;
 						switch (m_Photometric)
 						{
-							case PluginInvoker.namesMap:
+							case TiffPhotometricInterpretation.namesMap:
 								{
 									selectedColors = 3; // RGB
 									break;
 								}
-							case PluginInvoker.childCategory:
+							case TiffPhotometricInterpretation.childCategory:
 								{
 									selectedColors = 4; // CMYK
 									break;

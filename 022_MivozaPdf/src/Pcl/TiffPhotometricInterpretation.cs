@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// reasonHeader is set to 8, so no member has the value 7.
 	/// </summary>
-	internal enum PluginInvoker
+	internal enum TiffPhotometricInterpretation
 	{
 		optionsMap,
 		currentWrapper,
