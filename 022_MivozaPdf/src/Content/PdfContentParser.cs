@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Content
         public void ParseContent(PdfStream stream, bool clearOperandsList, bool notifyEndParsing)
         {
             PdfContentStreamOperatorType operatorType;
-            MethodToken methodToken;
+            ContentTokenType methodToken;
 
             int data = 0;
 
@@ -141,27 +141,27 @@ namespace Mivoza.Pdf.Content
                 {
                     // Either token kind ends the loop. Operands read after the last operator are
                     // left in the lists.
-                    case MethodToken.syncObjectEnabled:
-                    case MethodToken.dataCollection:
+                    case ContentTokenType.syncObjectEnabled:
+                    case ContentTokenType.dataCollection:
                         done = true;
                         break;
-                    case MethodToken.nextNames:
+                    case ContentTokenType.nextNames:
                         currentOperand = optionsMap.FindVector(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
-                    case MethodToken.currentVersion:
+                    case ContentTokenType.currentVersion:
 
                         currentOperand = optionsMap.CloneNetwork(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
-                    case MethodToken.outputHeader:
+                    case ContentTokenType.outputHeader:
 
                         // A leading slash is added so the name matches the form used by PdfNames,
                         // for example "/F1".
                         currentOperand = PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(workBuffer, 0, data));
                         _objectOperands.Add(currentOperand);
                         break;
-                    case MethodToken.optionsMap:
+                    case ContentTokenType.optionsMap:
                         // Example: with 64 numbers already stored, 64 + 1 >= 65 and the 65th
                         // number is rejected.
                         if ((int)_doubleOperands[0] + 1 >= _doubleOperands.Length)
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Content
                         _doubleOperands[0]++;
                         _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.AttachPane(workBuffer, 0, data);
                         break;
-                    case MethodToken.currentWrapper:
+                    case ContentTokenType.currentWrapper:
                         if ((int)_doubleOperands[0] + 1 >= _doubleOperands.Length)
                         {
                             throw new PdfInvalidPageContentException("Too many operands in page content stream.");
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Content
                         _doubleOperands[0]++;
                         _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.AttachPane(workBuffer, 0, data);
                         break;
-                    case MethodToken.idID:
+                    case ContentTokenType.idID:
                         // The bytes are copied into a new array so the string does not change when
                         // the buffer is reused.
                         byte[] binaryValue = new byte[data];
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Content
                         ((currentOperand as PdfCosString)).BinaryValue = binaryValue;
                         _objectOperands.Add(currentOperand);
                         break;
-                    case MethodToken.captionHeader:
+                    case ContentTokenType.captionHeader:
                         // The span runs from the end of the previous operator to the end of this
                         // one, so it covers this operator's operands as well.
                         operatorStartIndex = operatorEndIndex;

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Pcl
 
             while (source.Position < data.Length)
             {
-                MethodToken token;
+                ContentTokenType token;
                 int count = lexer.PublishSymbol(buffer, out token);
                 if (count < 0)
                 {
@@ -59,30 +59,30 @@ namespace Mivoza.Pdf.Pcl
 
                 switch (token)
                 {
-                    case MethodToken.nextNames:
+                    case ContentTokenType.nextNames:
                         operands.Add(parser.FindVector(buffer, 0L, 0));
                         continue;
-                    case MethodToken.currentVersion:
+                    case ContentTokenType.currentVersion:
                         Dictionary<PdfCosName, PdfCosObject> entries = parser.CloneDialog(buffer, 0L, 0);
                         operands.Add(entries != null ? new PdfCosDictionary(entries) : null);
                         continue;
-                    case MethodToken.outputHeader:
+                    case ContentTokenType.outputHeader:
                         operands.Add(new PdfCosName("/" + Encoding.ASCII.GetString(buffer, 0, count)));
                         continue;
-                    case MethodToken.optionsMap:
-                    case MethodToken.currentWrapper:
+                    case ContentTokenType.optionsMap:
+                    case ContentTokenType.currentWrapper:
                         operands.Add(new PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, count)));
                         continue;
-                    case MethodToken.idID:
+                    case ContentTokenType.idID:
                         operands.Add(new PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, count)));
                         continue;
-                    case MethodToken.rootName:
-                    case MethodToken.nameInitialized:
-                    case MethodToken.rootOptions:
+                    case ContentTokenType.rootName:
+                    case ContentTokenType.nameInitialized:
+                    case ContentTokenType.rootOptions:
                         operands.Add(null);
                         continue;
-                    case MethodToken.dataCollection:
-                    case MethodToken.logLength:
+                    case ContentTokenType.dataCollection:
+                    case ContentTokenType.logLength:
                         if (count == 0)
                         {
                             continue;

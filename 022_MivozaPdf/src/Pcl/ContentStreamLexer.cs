@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         /// picks the candidates, and the length plus every byte must match exactly. A length of
         /// zero or any unmatched word gives captionHeader.
         /// </summary>
-        internal static MethodToken AttachPane(byte[] buffer, int length)
+        internal static ContentTokenType AttachPane(byte[] buffer, int length)
         {
             if (length > 0)
             {
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 5 && buffer[0] == 0x66 && buffer[1] == 0x61 && buffer[2] == 0x6C && buffer[3] == 0x73 && buffer[4] == 0x65)
                             {
-                                return MethodToken.nameInitialized;
+                                return ContentTokenType.nameInitialized;
                             }
                             break;
                         }
@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 6 && buffer[0] == 0x65 && buffer[1] == 0x6E && buffer[2] == 0x64 && buffer[3] == 0x6F && buffer[4] == 0x62 && buffer[5] == 0x6A)
                             {
-                                return MethodToken.reasonHeader;
+                                return ContentTokenType.reasonHeader;
                             }
                             else if (length == 9 && buffer[0] == 0x65 && buffer[1] == 0x6E && buffer[2] == 0x64 && buffer[3] == 0x73 && buffer[4] == 0x74 && buffer[5] == 0x72 && buffer[6] == 0x65 && buffer[7] == 0x61 && buffer[8] == 0x6D)
                             {
-                                return MethodToken.syncObjectEnabled;
+                                return ContentTokenType.syncObjectEnabled;
                             }
                             break;
                         }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 1 && buffer[0] == 0x52)
                             {
-                                return MethodToken.namesMap;
+                                return ContentTokenType.namesMap;
                             }
                             break;
                         }
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x74 && buffer[1] == 0x72 && buffer[2] == 0x75 && buffer[3] == 0x65)
                             {
-                                return MethodToken.rootName;
+                                return ContentTokenType.rootName;
                             }
                             else if (length == 7 && buffer[0] == 0x74 && buffer[1] == 0x72 && buffer[2] == 0x61 && buffer[3] == 0x69 && buffer[4] == 0x6C && buffer[5] == 0x65 && buffer[6] == 0x72)
                             {
-                                return MethodToken.childCategory;
+                                return ContentTokenType.childCategory;
                             }
                             break;
                         }
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x6E && buffer[1] == 0x75 && buffer[2] == 0x6C && buffer[3] == 0x6C)
                             {
-                                return MethodToken.rootOptions;
+                                return ContentTokenType.rootOptions;
                             }
                             break;
                         }
@@ -114,11 +114,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 6 && buffer[0] == 0x73 && buffer[1] == 0x74 && buffer[2] == 0x72 && buffer[3] == 0x65 && buffer[4] == 0x61 && buffer[5] == 0x6D)
                             {
-                                return MethodToken.currentName;
+                                return ContentTokenType.currentName;
                             }
                             else if (length == 9 && buffer[0] == 0x73 && buffer[1] == 0x74 && buffer[2] == 0x61 && buffer[3] == 0x72 && buffer[4] == 0x74 && buffer[5] == 0x78 && buffer[6] == 0x72 && buffer[7] == 0x65 && buffer[8] == 0x66)
                             {
-                                return MethodToken.versionToken;
+                                return ContentTokenType.versionToken;
                             }
                             break;
                         }
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 3 && buffer[0] == 0x6F && buffer[1] == 0x62 && buffer[2] == 0x6A)
                             {
-                                return MethodToken.valuesHeader;
+                                return ContentTokenType.valuesHeader;
                             }
                             break;
                         }
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x78 && buffer[1] == 0x72 && buffer[2] == 0x65 && buffer[3] == 0x66)
                             {
-                                return MethodToken.log;
+                                return ContentTokenType.log;
                             }
                             break;
                         }
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                 }
             }
-            return MethodToken.captionHeader;
+            return ContentTokenType.captionHeader;
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
         /// stores five bytes and reports currentWrapper, while "42" stores two and keeps
         /// optionsMap.
         /// </summary>
-        internal int FindVector(byte[] buffer, out MethodToken tokenType)
+        internal int FindVector(byte[] buffer, out ContentTokenType tokenType)
         {
             int count           = 0;
 
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Pcl
             //
             int current     = this.stream.ReadByte();
 
-            tokenType       = MethodToken.optionsMap;
+            tokenType       = ContentTokenType.optionsMap;
 
             switch (current)
             {
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         buffer[count++]        = (byte)(current);
 
-                        tokenType               = MethodToken.currentWrapper;
+                        tokenType               = ContentTokenType.currentWrapper;
                         hasDecimalPoint         = true;
 
                         break;
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Pcl
                                 // The '.' ends the integer loop and hands over to the fractional
                                 // loop. A second '.' is therefore never accepted.
                                 buffer[count++]        = (byte)current;
-                                tokenType               = MethodToken.currentWrapper;
+                                tokenType               = ContentTokenType.currentWrapper;
                                 hasDecimalPoint         = true;
                                 done                    = true;
 
@@ -869,7 +869,7 @@ namespace Mivoza.Pdf.Pcl
         /// are skipped in a loop until a token starts. Names, strings and numbers leave their bytes
         /// in buffer, while delimiter tokens return zero bytes.
         /// </summary>
-        internal int PublishSymbol(byte[] buffer, out MethodToken tokenType)
+        internal int PublishSymbol(byte[] buffer, out ContentTokenType tokenType)
         {
             int count            = 0;
             int current          = 0;
@@ -886,7 +886,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // End of stream is reported as the dataCollection kind with zero
                             // length.
-                            tokenType   = MethodToken.dataCollection;
+                            tokenType   = ContentTokenType.dataCollection;
 
                             return(count);
                         }
@@ -916,7 +916,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // The '/' has already been consumed, so only the name body is stored.
                             count                    = CloneNetwork(buffer);
-                            tokenType                = MethodToken.outputHeader;
+                            tokenType                = ContentTokenType.outputHeader;
 
                             return(count);
                         }
@@ -924,14 +924,14 @@ namespace Mivoza.Pdf.Pcl
                     case 0x28: // (
                         {
                             count                    = CloneDialog(buffer);
-                            tokenType                = MethodToken.idID;
+                            tokenType                = ContentTokenType.idID;
 
                             return(count);
                         }
 
                     case 0x29: // )
                         {
-                            tokenType      = MethodToken.logLength;
+                            tokenType      = ContentTokenType.logLength;
                             reading        = false;
 
                             continue;
@@ -945,14 +945,14 @@ namespace Mivoza.Pdf.Pcl
 
                             if (current == 0x3C) // <<
                             {
-                                tokenType = MethodToken.currentVersion;
+                                tokenType = ContentTokenType.currentVersion;
                             }
                             else
                             {
                                 this.stream.Seek(-1, SeekOrigin.Current);
 
                                 count                    = FormatFile(buffer);
-                                tokenType                = MethodToken.idID;
+                                tokenType                = ContentTokenType.idID;
                             }
 
                             return(count);
@@ -966,13 +966,13 @@ namespace Mivoza.Pdf.Pcl
 
                             if (current == 0x3E) // >>
                             {
-                                tokenType = MethodToken.captionPosition;
+                                tokenType = ContentTokenType.captionPosition;
 
                                 return(count);
                             }
                             else
                             {
-                                tokenType      = MethodToken.logLength;
+                                tokenType      = ContentTokenType.logLength;
                                 reading        = false;
 
                                 continue;
@@ -981,28 +981,28 @@ namespace Mivoza.Pdf.Pcl
 
                     case 0x5B: // [
                         {
-                            tokenType = MethodToken.nextNames;
+                            tokenType = ContentTokenType.nextNames;
 
                             return(count);
                         }
 
                     case 0x5D: // ]
                         {
-                            tokenType = MethodToken.containerHeader;
+                            tokenType = ContentTokenType.containerHeader;
 
                             return(count);
                         }
 
                     case 0x7B: // {
                         {
-                            tokenType = MethodToken.generatorInstance;
+                            tokenType = ContentTokenType.generatorInstance;
 
                             return(count);
                         }
 
                     case 0x7D: // }
                         {
-                            tokenType = MethodToken.timerID;
+                            tokenType = ContentTokenType.timerID;
 
                             return(count);
                         }
@@ -1044,7 +1044,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
 
-            tokenType = MethodToken.logLength;
+            tokenType = ContentTokenType.logLength;
 
             return(-1);
         }

@@ -51,7 +51,7 @@ internal Mivoza.Pdf.Core.Cos.PdfCosArray FindVector(byte[] buffer, long objectNu
 int firstNumber = 0;
 int secondNumber = 0;
 int pendingNumbers = 0;
-MethodToken methodToken;
+ContentTokenType methodToken;
 int symbol;
 Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray = new Mivoza.Pdf.Core.Cos.PdfCosArray();
 while (true)
@@ -65,8 +65,8 @@ return null;
 }
 switch (methodToken)
 {
-case MethodToken.optionsMap:
-case MethodToken.namesMap:
+case ContentTokenType.optionsMap:
+case ContentTokenType.namesMap:
 break;
 default:
 // Numbers are held back because two integers may be the start of an "n g R" reference; once any
@@ -84,7 +84,7 @@ break;
 }
 // A third integer shifts the window: the oldest held number is committed and the second becomes
 // the first, so "1 2 3 0 R" yields 1, 2 and a reference to object 3, generation 0.
-if (methodToken == MethodToken.optionsMap && pendingNumbers == 2)
+if (methodToken == ContentTokenType.optionsMap && pendingNumbers == 2)
 {
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber));
 firstNumber = secondNumber;
@@ -92,18 +92,18 @@ firstNumber = secondNumber;
 }
 switch (methodToken)
 {
-case MethodToken.childCategory:
-case MethodToken.valuesHeader:
-case MethodToken.reasonHeader:
-case MethodToken.captionPosition:
-case MethodToken.generatorInstance:
-case MethodToken.timerID:
+case ContentTokenType.childCategory:
+case ContentTokenType.valuesHeader:
+case ContentTokenType.reasonHeader:
+case ContentTokenType.captionPosition:
+case ContentTokenType.generatorInstance:
+case ContentTokenType.timerID:
 return null;
-case MethodToken.containerHeader:
+case ContentTokenType.containerHeader:
 // OrderView is set to false only on the array returned here, after a successful parse.
 pdfCosArray.OrderView = false;
 return pdfCosArray;
-case MethodToken.optionsMap:
+case ContentTokenType.optionsMap:
 if (pendingNumbers == 0)
 {
 // Integer tokens are truncated to int; only the first two are stored, and the counter stays at 2
@@ -116,7 +116,7 @@ secondNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 }
 ++pendingNumbers;
 continue;
-case MethodToken.namesMap:
+case ContentTokenType.namesMap:
 // A reference marker without two held integers makes the whole array invalid.
 if (pendingNumbers != 2)
 {
@@ -125,7 +125,7 @@ return null;
 pdfCosArray.Add(new PdfCosReference(firstNumber, secondNumber));
 pendingNumbers = 0;
 continue;
-case MethodToken.nextNames:
+case ContentTokenType.nextNames:
 Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray1 = this.FindVector(buffer, objectNumber, generation);
 if (pdfCosArray1 == null)
 {
@@ -133,7 +133,7 @@ return null;
 }
 pdfCosArray.Add(pdfCosArray1);
 continue;
-case MethodToken.currentVersion:
+case ContentTokenType.currentVersion:
 Mivoza.Pdf.Core.Cos.PdfCosDictionary pdfCosDictionary = this.CloneNetwork(buffer, objectNumber, generation);
 if (pdfCosDictionary == null)
 {
@@ -141,14 +141,14 @@ return null;
 }
 pdfCosArray.Add(pdfCosDictionary);
 continue;
-case MethodToken.outputHeader:
+case ContentTokenType.outputHeader:
 // Name tokens come back without their leading slash, so it is added before the name table lookup.
 pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
 continue;
-case MethodToken.currentWrapper:
+case ContentTokenType.currentWrapper:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol)));
 continue;
-case MethodToken.idID:
+case ContentTokenType.idID:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 // String bytes are copied out before decryption, because the buffer is reused by the next token;
@@ -163,13 +163,13 @@ Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosSt
 pdfCosString.BinaryValue = data;
 pdfCosArray.Add(pdfCosString);
 continue;
-case MethodToken.rootName:
+case ContentTokenType.rootName:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true));
 continue;
-case MethodToken.nameInitialized:
+case ContentTokenType.nameInitialized:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false));
 continue;
-case MethodToken.rootOptions:
+case ContentTokenType.rootOptions:
 break;
 default:
 return null;
@@ -196,7 +196,7 @@ return new Mivoza.Pdf.Core.Cos.PdfCosDictionary(dictionary);
 /// </summary>
 internal System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> CloneDialog(byte[] buffer, long objectNumber, int generation)
 {
-MethodToken methodToken;
+ContentTokenType methodToken;
 string key = null;
 Mivoza.Pdf.Core.Cos.PdfCosObject item;
 int symbol;
@@ -217,16 +217,16 @@ reparse = true;
 while (reparse)
 {
 reparse = false;
-if (methodToken == MethodToken.captionPosition)
+if (methodToken == ContentTokenType.captionPosition)
 {
 return dictionary;
 }
 // A two-byte "ID" keyword (bytes 73, 68) also ends the dictionary, as in an inline image header.
-if (methodToken == MethodToken.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
+if (methodToken == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
 {
 return dictionary;
 }
-if (methodToken != MethodToken.outputHeader)
+if (methodToken != ContentTokenType.outputHeader)
 {
 return null;
 }
@@ -238,27 +238,27 @@ return null;
 }
 switch (methodToken)
 {
-case MethodToken.nextNames:
+case ContentTokenType.nextNames:
 item = this.FindVector(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
 }
 break;
-case MethodToken.currentVersion:
+case ContentTokenType.currentVersion:
 item = this.CloneNetwork(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
 }
 break;
-case MethodToken.outputHeader:
+case ContentTokenType.outputHeader:
 item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
-case MethodToken.currentWrapper:
+case ContentTokenType.currentWrapper:
 item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
-case MethodToken.idID:
+case ContentTokenType.idID:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
@@ -275,16 +275,16 @@ else
 item = new Mivoza.Pdf.Core.Cos.PdfCosString();
 }
 break;
-case MethodToken.rootName:
+case ContentTokenType.rootName:
 item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case MethodToken.nameInitialized:
+case ContentTokenType.nameInitialized:
 item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case MethodToken.rootOptions:
+case ContentTokenType.rootOptions:
 item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
-case MethodToken.optionsMap:
+case ContentTokenType.optionsMap:
 firstNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
@@ -293,14 +293,14 @@ return null;
 }
 // A number followed by a terminator or name is a plain value; it is stored under the current key,
 // and that lookahead token is parsed again.
-if (methodToken == MethodToken.captionPosition || methodToken == MethodToken.outputHeader || (methodToken == MethodToken.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
+if (methodToken == ContentTokenType.captionPosition || methodToken == ContentTokenType.outputHeader || (methodToken == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
 {
 Mivoza.Pdf.Core.Cos.PdfCosName numberName = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + key);
 dictionary[numberName] = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber);
 reparse = true;
 continue;
 }
-if (methodToken == MethodToken.optionsMap)
+if (methodToken == ContentTokenType.optionsMap)
 {
 secondNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
@@ -308,7 +308,7 @@ if (symbol < 0)
 {
 return null;
 }
-if (methodToken == MethodToken.namesMap)
+if (methodToken == ContentTokenType.namesMap)
 {
 item = new PdfCosReference((int)firstNumber, (int)secondNumber);
 break;
@@ -337,19 +337,19 @@ item = null;
 /// </summary>
 internal Mivoza.Pdf.Core.Cos.PdfCosObject FormatFile(byte[] buffer, int objectNumber)
 {
-MethodToken methodToken;
+ContentTokenType methodToken;
 int symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
 Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
 switch (methodToken)
 {
-case MethodToken.nextNames:
+case ContentTokenType.nextNames:
 pdfCosObject = this.FindVector(buffer, 0L, 0);
 if (pdfCosObject == null)
 return null;
 break;
-case MethodToken.currentVersion:
+case ContentTokenType.currentVersion:
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, 0L, 0);
 if (dictionary == null)
 return null;
@@ -358,23 +358,23 @@ container.ExtractPane = objectNumber;
 container.OriginalObjectNumber = objectNumber;
 pdfCosObject = container;
 break;
-case MethodToken.outputHeader:
+case ContentTokenType.outputHeader:
 pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
-case MethodToken.optionsMap:
-case MethodToken.currentWrapper:
+case ContentTokenType.optionsMap:
+case ContentTokenType.currentWrapper:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
-case MethodToken.idID:
+case ContentTokenType.idID:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, symbol));
 break;
-case MethodToken.rootName:
+case ContentTokenType.rootName:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case MethodToken.nameInitialized:
+case ContentTokenType.nameInitialized:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case MethodToken.rootOptions:
+case ContentTokenType.rootOptions:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNull();
 break;
 default:
@@ -393,24 +393,24 @@ Mivoza.Pdf.Core.Cos.PdfCosObject obj = null;
 long objectNumber = 0L;
 int generation = 0;
 long dataOffset = 0L;
-MethodToken methodToken;
+ContentTokenType methodToken;
 Mivoza.Pdf.Core.PdfBlockStream streamData = null;
 int symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
-if (methodToken != MethodToken.optionsMap)
+if (methodToken != ContentTokenType.optionsMap)
 return null;
 objectNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
-if (methodToken != MethodToken.optionsMap)
+if (methodToken != ContentTokenType.optionsMap)
 return null;
 generation = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
-if (methodToken != MethodToken.valuesHeader)
+if (methodToken != ContentTokenType.valuesHeader)
 return null;
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
@@ -418,23 +418,23 @@ return null;
 bool tokenRead = false;
 switch (methodToken)
 {
-case MethodToken.nextNames:
+case ContentTokenType.nextNames:
 obj = this.FindVector(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;
-case MethodToken.currentVersion:
+case ContentTokenType.currentVersion:
 obj = this.CloneNetwork(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;
-case MethodToken.outputHeader:
+case ContentTokenType.outputHeader:
 obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
-case MethodToken.currentWrapper:
+case ContentTokenType.currentWrapper:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
-case MethodToken.idID:
+case ContentTokenType.idID:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
@@ -449,42 +449,42 @@ else
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 }
 break;
-case MethodToken.rootName:
+case ContentTokenType.rootName:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case MethodToken.nameInitialized:
+case ContentTokenType.nameInitialized:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case MethodToken.rootOptions:
+case ContentTokenType.rootOptions:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
-case MethodToken.optionsMap:
+case ContentTokenType.optionsMap:
 int firstValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
 // A number followed directly by the stream keyword or the end-object token is a plain number; that
 // token has then already been read.
-if (methodToken == MethodToken.currentName || methodToken == MethodToken.reasonHeader)
+if (methodToken == ContentTokenType.currentName || methodToken == ContentTokenType.reasonHeader)
 {
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstValue);
 tokenRead = true;
 break;
 }
-if (methodToken == MethodToken.optionsMap)
+if (methodToken == ContentTokenType.optionsMap)
 {
 int secondValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
-if (methodToken == MethodToken.namesMap)
+if (methodToken == ContentTokenType.namesMap)
 {
 obj = new PdfCosReference(firstValue, secondValue);
 break;
 }
 }
 return null;
-case MethodToken.reasonHeader:
+case ContentTokenType.reasonHeader:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 tokenRead = true;
 break;
@@ -497,7 +497,7 @@ symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
 }
-if (methodToken == MethodToken.currentName)
+if (methodToken == ContentTokenType.currentName)
 {
 // After the stream keyword, spaces are skipped and a CR LF pair is consumed, so the data offset
 // points at the first data byte. A bare CR, once consumed, is not put back.
@@ -515,7 +515,7 @@ if (length >= 0)
 streamData = HideSymbol(length, (int)objectNumber, generation, securityHandler, buffer);
 }
 }
-else if (methodToken == MethodToken.reasonHeader)
+else if (methodToken == ContentTokenType.reasonHeader)
 dataOffset = 0L;
 if (obj.Type == Mivoza.Pdf.Core.Cos.PdfCosObjectType.Dictionary)
 {

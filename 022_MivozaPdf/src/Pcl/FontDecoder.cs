@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Pcl {
 			int length = 0;
 			int numberCodes = 0;
 			
-			MethodToken token;
+			ContentTokenType token;
 
 			CosObjectParser contentLexer = new CosObjectParser(decodedStream);
 
@@ -298,20 +298,20 @@ namespace Mivoza.Pdf.Pcl {
 				}
 
 				switch(token) {
-					case MethodToken.syncObjectEnabled:
-					case MethodToken.dataCollection: {
+					case ContentTokenType.syncObjectEnabled:
+					case ContentTokenType.dataCollection: {
 							processedAllCMapContent = true;
 							break;
 						}
-					case MethodToken.nextNames: {
+					case ContentTokenType.nextNames: {
 							//Collect the destination of the character range map
-							while (token != MethodToken.containerHeader && token != MethodToken.syncObjectEnabled && token != MethodToken.dataCollection) {
-								if (token == MethodToken.nextNames) {
+							while (token != ContentTokenType.containerHeader && token != ContentTokenType.syncObjectEnabled && token != ContentTokenType.dataCollection) {
+								if (token == ContentTokenType.nextNames) {
 									mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + length);
 									Array.Copy(symbolBuffer, 0, mapBuffer, mapLength, length);
 									mapLength += length;
 								}
-								else if (token == MethodToken.idID) {
+								else if (token == ContentTokenType.idID) {
 									mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + 2 * length + 2);
 									mapBuffer[mapLength++] = (byte)'<';
 									for (int i = 0; i < length; i++) {
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Pcl {
 								length = contentLexer.SplitProject.PublishSymbol(symbolBuffer, out token);
 							}
 
-							if (token == MethodToken.containerHeader) {
+							if (token == ContentTokenType.containerHeader) {
 								mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + length);
 								Array.Copy(symbolBuffer, 0, mapBuffer, mapLength, length);
 								mapLength += length;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case MethodToken.idID: {
+					case ContentTokenType.idID: {
 							mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + 2 * length + 2);
 							mapBuffer[mapLength++] = (byte)'<';
 							for (int i = 0; i < length; i++) {
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case MethodToken.captionHeader: {
+					case ContentTokenType.captionHeader: {
 							//Buffer should contain either begin or end of bfchar or bfrange
 							string beginCommand = PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(symbolBuffer, 0, length);
 							if (beginCommand == "beginbfchar") {
@@ -397,8 +397,8 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case MethodToken.versionToken:
-					case MethodToken.log: {
+					case ContentTokenType.versionToken:
+					case ContentTokenType.log: {
 							break;
 						}
 				}

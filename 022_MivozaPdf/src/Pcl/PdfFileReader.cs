@@ -844,9 +844,9 @@ namespace Mivoza.Pdf.Pcl
 
         private PdfCosDictionary ReadDictionary()
         {
-            MethodToken token;
+            ContentTokenType token;
             int symbol = parser.SplitProject.PublishSymbol(buffer, out token);
-            if (symbol < 0 || token != MethodToken.currentVersion)
+            if (symbol < 0 || token != ContentTokenType.currentVersion)
             {
                 return null;
             }

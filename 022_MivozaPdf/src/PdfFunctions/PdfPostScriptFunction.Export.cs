@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			bool result = true;
 			int length = 0;
-			MethodToken token = MethodToken.rootOptions;
+			ContentTokenType token = ContentTokenType.rootOptions;
 			PdfPostScriptFunction.Instruction instruction = null;
 			int start = -1;
 			int firstBlock = -1;
@@ -37,18 +37,18 @@ namespace Mivoza.Pdf.PdfFunctions
 				}
 				switch (token)
 				{
-				case MethodToken.dataCollection:
+				case ContentTokenType.dataCollection:
 					result = false;
 					break;
-				case MethodToken.optionsMap:
-				case MethodToken.currentWrapper:
+				case ContentTokenType.optionsMap:
+				case ContentTokenType.currentWrapper:
 				{
 					double value = PdfValueConverter.AttachPane(buffer, 0, length);
 					instruction = new PdfPostScriptFunction.Instruction(PdfPostScriptFunction.InstructionKind.Number, value);
 					this.instructions.Add(instruction);
 					break;
 				}
-				case MethodToken.generatorInstance:
+				case ContentTokenType.generatorInstance:
 					start = this.instructions.Count;
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.PdfFunctions
 							result = false;
 							break;
 						}
-						if (token == MethodToken.generatorInstance)
+						if (token == ContentTokenType.generatorInstance)
 						{
 							secondBlock = this.instructions.Count;
 							result = this.ParseBlock(reader, buffer);
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.PdfFunctions
 								break;
 							}
 						}
-						if (token != MethodToken.captionHeader)
+						if (token != ContentTokenType.captionHeader)
 						{
 							result = false;
 							break;
@@ -122,13 +122,13 @@ namespace Mivoza.Pdf.PdfFunctions
 						}
 					}
 					break;
-				case MethodToken.timerID:
+				case ContentTokenType.timerID:
 					instruction = new PdfPostScriptFunction.Instruction();
 					instruction.Kind = PdfPostScriptFunction.InstructionKind.Operator;
 					instruction.Value = (double)Array.IndexOf<string>(PdfPostScriptFunction.operatorNames, "return");
 					this.instructions.Add(instruction);
 					return true;
-				case MethodToken.captionHeader:
+				case ContentTokenType.captionHeader:
 				{
 					string name = PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, length);
 					int index = Array.IndexOf<string>(PdfPostScriptFunction.operatorNames, name);

@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
 	/// Values run 0 to 23 in the same order and names as the first 24 members of PclFontId, so
 	/// casting between the two keeps the names lined up.
 	/// </summary>
-	internal enum MethodToken
+	internal enum ContentTokenType
 	{
 		optionsMap,
 		currentWrapper,
