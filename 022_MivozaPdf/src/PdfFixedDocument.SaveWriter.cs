@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
     /// Exposes the writer of the current BeginSave/EndSave pair; it is null before the first
     /// BeginSave.
     /// </summary>
-    internal SaveContext SelectView
+    internal SaveContext SaveWriter
     {
       get
       {

@@ -1042,29 +1042,29 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("The page must be included in a document before it can be saved.");
 			}
 
-			if (document.SelectView == null)
+			if (document.SaveWriter == null)
 			{
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the page.");
 			}
 
-			if (document.SelectView.PublishSymbol != null)
+			if (document.SaveWriter.PublishSymbol != null)
 			{
-				document.SelectView.PublishSymbol.DisposeActivity();
+				document.SaveWriter.PublishSymbol.DisposeActivity();
 			}
 
 			Dictionary<IIndirectObject, bool> objectList = document.DisableDatabase.HideSymbol.ViewVector(contentStreamContainer);
-			long objectNumber = document.SelectView.ToggleDirectory;
+			long objectNumber = document.SaveWriter.ToggleDirectory;
 
 			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
 			{
 				// Numbers are assigned to every object before any is written, so references
 				// between objects resolve to their final numbers.
-				objectNumber = item.Key.AssignObjectNumber(document.SelectView, objectNumber);
+				objectNumber = item.Key.AssignObjectNumber(document.SaveWriter, objectNumber);
 			}
 
 			// Reserves space in the writer up to the last assigned number, which is one below the
 			// next free number.
-			document.SelectView.ReducePage(objectNumber - 1);
+			document.SaveWriter.ReducePage(objectNumber - 1);
 
 			PdfCosName fontDescriptorName = null;
 			PdfCosDictionaryContainer objectContainer = null;
@@ -1082,9 +1082,9 @@ namespace Mivoza.Pdf
 					}
 				}
 
-				item.Key.Write(document.SelectView, item.Key.Number);
+				item.Key.Write(document.SaveWriter, item.Key.Number);
 			}
-			document.SelectView.ToggleDirectory = objectNumber;
+			document.SaveWriter.ToggleDirectory = objectNumber;
 
 			#region clear page object
 			//free resources
@@ -1119,7 +1119,7 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("The page must be included in a document before images can be saved.");
 			}
 
-			if (document.SelectView == null)
+			if (document.SaveWriter == null)
 			{
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
@@ -1149,20 +1149,20 @@ namespace Mivoza.Pdf
 			}
 
 
-			long objectNumber = document.SelectView.ToggleDirectory;
+			long objectNumber = document.SaveWriter.ToggleDirectory;
 
 			for (int i = 0; i < allObjects.Count; i ++)
 			{
-				objectNumber = allObjects[i].AssignObjectNumber(document.SelectView, objectNumber);
+				objectNumber = allObjects[i].AssignObjectNumber(document.SaveWriter, objectNumber);
 			}
 
-			document.SelectView.ReducePage(objectNumber - 1);
+			document.SaveWriter.ReducePage(objectNumber - 1);
 
 			for (int i = 0; i < allObjects.Count; i++)
 			{
-				allObjects[i].Write(document.SelectView, allObjects[i].Number);
+				allObjects[i].Write(document.SaveWriter, allObjects[i].Number);
 			}
-			document.SelectView.ToggleDirectory = objectNumber;
+			document.SaveWriter.ToggleDirectory = objectNumber;
 
 			#region clear page object
 			//free resources
@@ -1189,35 +1189,35 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("The page must be included in a document before images can be saved.");
 			}
 
-			if (document.SelectView == null)
+			if (document.SaveWriter == null)
 			{
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			long objectNumber = document.SelectView.ToggleDirectory;
+			long objectNumber = document.SaveWriter.ToggleDirectory;
 			PdfCosArray contentStreams = contentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			for (int i = 0; i < contentStreams.Length; i ++)
 			{
 				PdfCosStream stream = contentStreams[i] as PdfCosStream;
 				if (stream != null && stream[PdfNames.Filter] != null)
 				{
-					objectNumber = stream.AssignObjectNumber(document.SelectView, objectNumber);
+					objectNumber = stream.AssignObjectNumber(document.SaveWriter, objectNumber);
 				}
 			}
-			document.SelectView.ReducePage(objectNumber - 1);
+			document.SaveWriter.ReducePage(objectNumber - 1);
 
 			for (int i = 0; i < contentStreams.Length; i++)
 			{
 				PdfCosStream stream = contentStreams[i] as PdfCosStream;
 				if (stream != null && stream[PdfNames.Filter] != null)
 				{
-					stream.Write(document.SelectView, stream.ObjectNumber);
+					stream.Write(document.SaveWriter, stream.ObjectNumber);
 
 					stream.InternalStream = null;
 				}
 			}
 
-			document.SelectView.ToggleDirectory = objectNumber;
+			document.SaveWriter.ToggleDirectory = objectNumber;
 		
 		}
 
