@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseEnterAction = value;
-                this.ViewVector("/E", this.mouseEnterAction);
+                this.SetAdditionalAction("/E", this.mouseEnterAction);
             }
         }
 
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseLeaveAction = value;
-                this.ViewVector("/X", this.mouseLeaveAction);
+                this.SetAdditionalAction("/X", this.mouseLeaveAction);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseDownAction = value;
-                this.ViewVector("/D", this.mouseDownAction);
+                this.SetAdditionalAction("/D", this.mouseDownAction);
             }
         }
 
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseUpAction = value;
-                this.ViewVector("/U", this.mouseUpAction);
+                this.SetAdditionalAction("/U", this.mouseUpAction);
                 // The mouse-up action is kept in /AA /U, so any plain /A action is dropped to
                 // avoid two competing activation actions.
                 this.annotationDictionary[PdfNames.A] = null;
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageOpenAction = value;
-                this.ViewVector("/PO", this.pageOpenAction);
+                this.SetAdditionalAction("/PO", this.pageOpenAction);
             }
         }
 
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageCloseAction = value;
-                this.ViewVector("/PC", this.pageCloseAction);
+                this.SetAdditionalAction("/PC", this.pageCloseAction);
             }
         }
 
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageVisibleAction = value;
-                this.ViewVector("/PV", this.pageVisibleAction);
+                this.SetAdditionalAction("/PV", this.pageVisibleAction);
             }
         }
 
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageInvisibleAction = value;
-                this.ViewVector("/PI", this.pageInvisibleAction);
+                this.SetAdditionalAction("/PI", this.pageInvisibleAction);
             }
         }
         #endregion
@@ -1036,14 +1036,14 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         internal void PreserveAction()
         {
-            this.ViewVector("/E", this.mouseEnterAction);
-            this.ViewVector("/X", this.mouseLeaveAction);
-            this.ViewVector("/D", this.mouseDownAction);
-            this.ViewVector("/U", this.mouseUpAction);
-            this.ViewVector("/PO", this.pageOpenAction);
-            this.ViewVector("/PC", this.pageCloseAction);
-            this.ViewVector("/PV", this.pageVisibleAction);
-            this.ViewVector("/PI", this.pageInvisibleAction);
+            this.SetAdditionalAction("/E", this.mouseEnterAction);
+            this.SetAdditionalAction("/X", this.mouseLeaveAction);
+            this.SetAdditionalAction("/D", this.mouseDownAction);
+            this.SetAdditionalAction("/U", this.mouseUpAction);
+            this.SetAdditionalAction("/PO", this.pageOpenAction);
+            this.SetAdditionalAction("/PC", this.pageCloseAction);
+            this.SetAdditionalAction("/PV", this.pageVisibleAction);
+            this.SetAdditionalAction("/PI", this.pageInvisibleAction);
         }
 
         internal virtual void ExtractCondition()
@@ -1093,7 +1093,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="actionKey">Action key.</param>
         /// <param name="action">Current action.</param>
-        internal void ViewVector(string actionKey, PdfAction action)
+        internal void SetAdditionalAction(string actionKey, PdfAction action)
         {
             // A null action removes the key, and an emptied /AA dictionary is removed entirely.
             if (action != null)

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 focus = value;
-                ViewVector("/Fo", focus);
+                SetAdditionalAction("/Fo", focus);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 blur = value;
-                ViewVector("/Bl", blur);
+                SetAdditionalAction("/Bl", blur);
             }
         }
 
