@@ -511,7 +511,7 @@ namespace Mivoza.Pdf
 			{
 				for (int i = 0; i < this.annotations.Count; i++)
 				{
-					this.annotations[i].PreserveAction();
+					this.annotations[i].WriteAdditionalActions();
 				}
 			}
 		}

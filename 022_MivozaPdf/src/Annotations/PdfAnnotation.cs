@@ -1034,7 +1034,7 @@ namespace Mivoza.Pdf.Annotations
         /// Writes the annotation's actions back into its /AA dictionary, so they are kept when the
         /// page is rewritten.
         /// </summary>
-        internal void PreserveAction()
+        internal void WriteAdditionalActions()
         {
             this.SetAdditionalAction("/E", this.mouseEnterAction);
             this.SetAdditionalAction("/X", this.mouseLeaveAction);
