@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations
             // Order matters: the appearance stub is connected before actions are read, and both
             // rely on the dictionary assigned above.
             this.ConnectStub();
-            this.ExtractCondition();
+            this.LoadAdditionalActions();
         }
 
         /// <summary>
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.Annotations
             this.SetAdditionalAction("/PI", this.pageInvisibleAction);
         }
 
-        internal virtual void ExtractCondition()
+        internal virtual void LoadAdditionalActions()
         {
             // Additional condition actions.
             PdfCosDictionary aaMap = this.annotationDictionary[PdfNames.AA] as PdfCosDictionary;

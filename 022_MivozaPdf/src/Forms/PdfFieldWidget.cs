@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Forms
         {
             annotationType = PdfAnnotationType.Widget;
 
-            ExtractCondition();
+            LoadAdditionalActions();
         }
 
         /// <summary>
@@ -714,9 +714,9 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void ExtractCondition()
+        internal override void LoadAdditionalActions()
         {
-            base.ExtractCondition();
+            base.LoadAdditionalActions();
 
             // Focus and blur actions exist only in the /AA dictionary; without one both stay null.
             var aaDict = ProcessCondition[PdfNames.AA] as PdfCosDictionary;
