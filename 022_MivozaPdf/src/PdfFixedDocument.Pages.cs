@@ -33,7 +33,7 @@ namespace Mivoza.Pdf
     {
       for (int i = 0; i < this.pages.Count; i++)
       {
-        this.pages[i].PreserveAnnotations();
+        this.pages[i].LoadAnnotations();
 
         PdfAnnotationCollection annots = this.pages[i].Annotations;
 

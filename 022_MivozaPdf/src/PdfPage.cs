@@ -372,7 +372,7 @@ namespace Mivoza.Pdf
 		/// Turns each annotation dictionary in /Annots into an annotation object and links it back
 		/// to this page through /P. It needs fields to be created first.
 		/// </summary>
-		internal void PreserveAnnotations()
+		internal void LoadAnnotations()
 		{
 			PdfCosArray annots = ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 

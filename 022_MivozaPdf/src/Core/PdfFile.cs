@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.Core
         {
             PdfCosDictionary pageAsCosDictionary = this.valuesHeader.CloseGroup(optionsMap, true, currentWrapper);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
-            retPage.PreserveAnnotations();
+            retPage.LoadAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links
             // do not keep references into the source file.
             this.FormatFile(retPage); // update links and GoTo actions destinations - fix page Refs
