@@ -24,7 +24,7 @@ namespace Mivoza.Pdf
       {
         for (int i = 0; i < this.Pages.Count; i++)
         {
-          this.Pages[i].PreserveBookmarks();
+          this.Pages[i].PrepareForSave();
         }
       }
     }

@@ -498,7 +498,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal void PreserveBookmarks()
+		internal void PrepareForSave()
 		{
 			PdfCosDictionary resources = ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
