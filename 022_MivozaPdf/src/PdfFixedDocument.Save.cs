@@ -32,7 +32,7 @@ namespace Mivoza.Pdf
       this.UpdateFileAttachments();
       this.UpdateOptionalContentProperties();
       this.UpdateXmpMetadata();
-      this.FormatFunction();
+      this.UpdatePageAnnotations();
       this.OnBeforeSave();
 
       if (securityHandler != null)
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf
       }
 
       this.UpdateXmpMetadata();
-      this.FormatFunction();
+      this.UpdatePageAnnotations();
 
       this.OnBeforeSave();
 

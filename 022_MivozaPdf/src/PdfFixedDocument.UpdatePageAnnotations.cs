@@ -17,7 +17,7 @@ namespace Mivoza.Pdf
     /// <summary>
     /// Run before each save so every page brings its annotations up to date.
     /// </summary>
-    internal void FormatFunction()
+    internal void UpdatePageAnnotations()
     {
       //Fix Pages Annotations
       if (this.pages != null)

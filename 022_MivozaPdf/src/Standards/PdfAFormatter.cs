@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Standards
 		public static void Save(PdfFixedDocument document, Stream stream, PdfAFormat format) {
 			PdfAFormatter formatter = new PdfAFormatter(format);
 
-			document.FormatFunction();
+			document.UpdatePageAnnotations();
 			// Embedding is always checked here, so a TrueType font without FontFile2 fails on this
 			// path even though UncheckFile can skip that check.
 			formatter.ValidateDocument(document.CosDictionary, true);
