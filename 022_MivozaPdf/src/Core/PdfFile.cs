@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core
 		{
 			this.AllocateConfig(stream, password);
 			
-			this.namesMap      = this.valuesHeader.GenerateStore;
+			this.catalog      = this.valuesHeader.GenerateStore;
 			this.rootName      = this.valuesHeader.SearchToolbar;
 			this.childCategory = this.valuesHeader.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
@@ -52,11 +52,11 @@ namespace Mivoza.Pdf.Core
 			pagesMap[PdfNames.Type]  = PdfNames.Pages;
 			pagesMap[PdfNames.Count] = new PdfCosNumber((double)0);
 			
-			this.namesMap = new PdfCatalogDictionary();
-			this.namesMap[PdfNames.Type]    = PdfNames.Catalog;
+			this.catalog = new PdfCatalogDictionary();
+			this.catalog[PdfNames.Type]    = PdfNames.Catalog;
 			// A new catalog starts at version 1.4 with an empty page tree.
-			this.namesMap[PdfNames.Version] = new PdfCosName("/1.4");
-			this.namesMap[PdfNames.Pages]   = pagesMap;
+			this.catalog[PdfNames.Version] = new PdfCosName("/1.4");
+			this.catalog[PdfNames.Pages]   = pagesMap;
 
 			this.optionsMap = this.IncreaseEmulator();
 		}
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Core
 				throw new PdfException("Cannot load PDF file.", ex);
 			}
 			
-			this.namesMap      = this.valuesHeader.GenerateStore;
+			this.catalog      = this.valuesHeader.GenerateStore;
 			this.rootName      = this.valuesHeader.SearchToolbar;
 			this.childCategory = this.valuesHeader.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Core
 		public PdfJavaScriptBlockCollection ExtractJavaScriptFragments() 
 		{
 			this.valuesHeader.UpdateActivity();
-			PdfJavaScriptBlockCollection javaScriptBlocks = new PdfJavaScriptBlockCollection(this.namesMap);
+			PdfJavaScriptBlockCollection javaScriptBlocks = new PdfJavaScriptBlockCollection(this.catalog);
 			return javaScriptBlocks;
 		}
 
@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.Core
 		public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup) 
 		{
 			this.valuesHeader.GenerateReference();
-			PdfNamedDestinationCollection dests = new PdfNamedDestinationCollection(this.namesMap, enableFastLookup);
+			PdfNamedDestinationCollection dests = new PdfNamedDestinationCollection(this.catalog, enableFastLookup);
 			
 			for(int i = 0; i < dests.Count; i++)
 			{
@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Core
 		public PdfDocumentFileAttachmentCollection ExtractFileAttachments() 
 		{
 			this.valuesHeader.CleanWindow();
-			PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(this.namesMap);
+			PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(this.catalog);
 			return fileAttachments;
 		}
 		
@@ -675,7 +675,7 @@ namespace Mivoza.Pdf.Core
 		
 		internal PdfCatalogDictionary HideSymbol
 		{
-			get { return this.namesMap; }
+			get { return this.catalog; }
 		}
 		
 		internal PdfCosDictionaryContainer ToggleDirectory
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Core
 		{
 			// The version is stored as a name such as "/1.4". The leading slash is removed before
 			// the header is written.
-			string version = this.namesMap.GetKeyValueAsString(PdfNames.Version, "/1.4");
+			string version = this.catalog.GetKeyValueAsString(PdfNames.Version, "/1.4");
 			version = version.Substring(1);
 			
 			PdfTokenWriter.GenerateConnection(optionsMap, version);
@@ -937,7 +937,7 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.nameInitialized.GenerateReference(ci, maxObjectNumber);
 			}
 			
-			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(ci, maxObjectNumber);
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.Core
 				PdfTokenWriter.AttachPane(optionsMap.FormatFile, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
 				trailer[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
-				trailer[PdfNames.Root] = this.namesMap;
+				trailer[PdfNames.Root] = this.catalog;
 				
 				if(this.rootName != null)
 				{
@@ -1086,7 +1086,7 @@ namespace Mivoza.Pdf.Core
 					trailerStream = this.CleanWindow(optionsMap);
 				}
 
-				trailerStream[PdfNames.Root] = this.namesMap;
+				trailerStream[PdfNames.Root] = this.catalog;
 				trailerStream[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
 				
 				if(namesMap != 0)
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Core
 			Random random = new Random();
 			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, nameInitialized);
-			PdfCosDictionaryContainer pages = this.namesMap[PdfNames.Pages] as PdfCosDictionaryContainer;
+			PdfCosDictionaryContainer pages = this.catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 			namesMap = pages.GenerateReference(ci, namesMap);
 			ci.ToggleDirectory = namesMap;
 			return ci;
@@ -1145,7 +1145,7 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.nameInitialized.GenerateReference(optionsMap, maxObjectNumber);
 			}
 
-			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(optionsMap, maxObjectNumber);
@@ -1213,7 +1213,7 @@ namespace Mivoza.Pdf.Core
 				namesMap = this.rootName.GenerateReference(ci, namesMap);
 			}
 			
-			Dictionary<IIndirectObject, bool> dict = this.namesMap.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				namesMap = keyPair.Key.AssignObjectNumber(ci, namesMap);
@@ -1508,7 +1508,7 @@ namespace Mivoza.Pdf.Core
 		private Random optionsMap;
 		private long currentWrapper = 0;
 		
-		private PdfCatalogDictionary namesMap;
+		private PdfCatalogDictionary catalog;
 		private PdfCosDictionaryContainer rootName = null;
 		private PdfCosDictionaryContainer nameInitialized = null;
 		private PdfSecurityHandler childCategory = null;
