@@ -57,7 +57,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return pdfFile.HideSymbol;
+				return pdfFile.Catalog;
 			}
 		}
 
@@ -99,11 +99,11 @@ namespace Mivoza.Pdf
 				documentSecurityStore = value;
 				if (documentSecurityStore == null)
 				{
-					pdfFile.HideSymbol[PdfNames.DSS] = null;
+					pdfFile.Catalog[PdfNames.DSS] = null;
 				}
 				else
 				{
-					pdfFile.HideSymbol[PdfNames.DSS] = documentSecurityStore.SplitProject;
+					pdfFile.Catalog[PdfNames.DSS] = documentSecurityStore.SplitProject;
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
       {
         PdfVersion ver = PdfVersion.Unknown;
 
-				string versionString = DisableDatabase.HideSymbol.GetKeyValueAsString(PdfNames.Version, "");
+				string versionString = DisableDatabase.Catalog.GetKeyValueAsString(PdfNames.Version, "");
 
         // When the catalog has no Version, the file header version is used.
         if (versionString == "")
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf
             break;
         }
 
-        DisableDatabase.HideSymbol[PdfNames.Version] = new PdfCosName(strVersion);
+        DisableDatabase.Catalog[PdfNames.Version] = new PdfCosName(strVersion);
       }
     }
 
@@ -124,11 +124,11 @@ namespace Mivoza.Pdf
         this.openAction = value;
         if (this.openAction != null)
         {
-          this.DisableDatabase.HideSymbol[PdfNames.OpenAction] = this.openAction.CosAction;
+          this.DisableDatabase.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
         }
         else
         {
-          this.DisableDatabase.HideSymbol[PdfNames.OpenAction] = null;
+          this.DisableDatabase.Catalog[PdfNames.OpenAction] = null;
         }
       }
     }
@@ -143,26 +143,26 @@ namespace Mivoza.Pdf
     {
       if (action != null)
       {
-        PdfCosDictionary aaCosDictionary = this.DisableDatabase.HideSymbol[PdfNames.AA] as PdfCosDictionary;
+        PdfCosDictionary aaCosDictionary = this.DisableDatabase.Catalog[PdfNames.AA] as PdfCosDictionary;
 
         if (aaCosDictionary == null)
         {
           aaCosDictionary = new PdfCosDictionary();
-          this.DisableDatabase.HideSymbol[PdfNames.AA] = aaCosDictionary;
+          this.DisableDatabase.Catalog[PdfNames.AA] = aaCosDictionary;
         }
 
         aaCosDictionary[actionName] = action.CosAction;
       }
       else
       {
-        PdfCosDictionary aaCosDictionary = this.DisableDatabase.HideSymbol[PdfNames.AA] as PdfCosDictionary;
+        PdfCosDictionary aaCosDictionary = this.DisableDatabase.Catalog[PdfNames.AA] as PdfCosDictionary;
 
         if (aaCosDictionary != null)
         {
           aaCosDictionary[actionName] = null;
           if (aaCosDictionary.Count == 0)
           {
-            this.DisableDatabase.HideSymbol[PdfNames.AA] = null;
+            this.DisableDatabase.Catalog[PdfNames.AA] = null;
           }
         }
       }
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf
           else
           {
             this.DisableDatabase.ToggleDirectory = null;
-            this.DisableDatabase.HideSymbol[PdfNames.Metadata] = null;
+            this.DisableDatabase.Catalog[PdfNames.Metadata] = null;
           }
         }
       }
@@ -280,11 +280,11 @@ namespace Mivoza.Pdf
 
           if (this.viewerPreferences != null)
           {
-            this.DisableDatabase.HideSymbol[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
+            this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
           }
           else
           {
-            this.DisableDatabase.HideSymbol[PdfNames.ViewerPreferences] = null;
+            this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] = null;
           }
         }
       }
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf
       {
         PdfDisplayMode mode = PdfDisplayMode.UseNone;
 
-				string dm = DisableDatabase.HideSymbol.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
+				string dm = DisableDatabase.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
 
         if (dm == "/UseNone")
         {
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf
         if (this.DisplayMode != value)
         {
           // The enum member name must match the PDF name exactly.
-          this.DisableDatabase.HideSymbol[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
+          this.DisableDatabase.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
         }
       }
     }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf
       {
         PdfPageLayout layout = PdfPageLayout.SinglePage;
 
-				string pl = DisableDatabase.HideSymbol.GenerateStore("/PageLayout", "/SinglePage");
+				string pl = DisableDatabase.Catalog.GenerateStore("/PageLayout", "/SinglePage");
 
         if (pl == "/SinglePage")
         {
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf
       {
         if (this.PageLayout != value)
         {
-          this.DisableDatabase.HideSymbol[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
+          this.DisableDatabase.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
         }
       }
     }

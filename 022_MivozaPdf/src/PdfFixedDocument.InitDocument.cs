@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
       PdfDocumentFeatures features = this.documentFeatures ?? new PdfDocumentFeatures(true);
 
       // The Perms entry is always removed on load.
-      pdfFile.HideSymbol[PdfNames.Perms] = null;
+      pdfFile.Catalog[PdfNames.Perms] = null;
 
       if (features.EnablePages)
       {
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf
 
       if (features.EnablePages && features.EnableDocumentFormFields)
       {
-        this.LoadForm(pdfFile.HideSymbol);
+        this.LoadForm(pdfFile.Catalog);
       }
 
       if (features.EnablePages && features.EnablePageAnnotations)
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf
 
       this.LoadDocumentInformation();
 
-      PdfCosDictionary dss = this.pdfFile.HideSymbol[PdfNames.DSS] as PdfCosDictionary;
+      PdfCosDictionary dss = this.pdfFile.Catalog[PdfNames.DSS] as PdfCosDictionary;
 
       if (dss != null)
       {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf
       }
 
       // Reset after all loaders so the setup writes above are not taken as user edits.
-      this.pdfFile.HideSymbol.OrderView = false;
+      this.pdfFile.Catalog.OrderView = false;
 
       this.nextObjectNumber = 1;
 

@@ -24,13 +24,13 @@ namespace Mivoza.Pdf
       {
         this.documentInformation = new PdfDocumentInformation(this.DisableDatabase.ToggleDirectory);
       }
-      PdfCosDictionary viewerPreferences = this.DisableDatabase.HideSymbol[PdfNames.ViewerPreferences] as PdfCosDictionary;
+      PdfCosDictionary viewerPreferences = this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
       if (viewerPreferences != null)
       {
         this.viewerPreferences = new PdfViewerPreferences(viewerPreferences);
       }
       // The metadata must be a stream; an entry of any other type is ignored.
-      PdfCosStream metadata = this.DisableDatabase.HideSymbol[PdfNames.Metadata] as PdfCosStream;
+      PdfCosStream metadata = this.DisableDatabase.Catalog[PdfNames.Metadata] as PdfCosStream;
       if (metadata != null)
       {
         this.xmpMetadata = new PdfXmpMetadata(metadata);

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf
     {
       // Page-direct targets are bound to loaded pages; targets whose page is not found keep no
       // page.
-      this.namedDestinations = new  Mivoza.Pdf.Destinations.PdfNamedDestinationCollection(this.pdfFile.HideSymbol, false);
+      this.namedDestinations = new  Mivoza.Pdf.Destinations.PdfNamedDestinationCollection(this.pdfFile.Catalog, false);
       for (int i = 0; i < this.namedDestinations.Count; i++)
       {
         PdfPageDirectDestination dir = this.namedDestinations[i].Destination as PdfPageDirectDestination;
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf
     #region JavaScriptBlocks
     private void LoadJavaScriptBlocks()
     {
-      this.javaScriptBlocks = new PdfJavaScriptBlockCollection(this.pdfFile.HideSymbol);
+      this.javaScriptBlocks = new PdfJavaScriptBlockCollection(this.pdfFile.Catalog);
     }
 
     #endregion
@@ -57,11 +57,11 @@ namespace Mivoza.Pdf
     private void LoadFileAttachments()
     {
       // Creates an empty catalog AF entry, when none exists, before the attachments are read.
-      if (this.pdfFile.HideSymbol["/AF"] == null)
+      if (this.pdfFile.Catalog["/AF"] == null)
       {
-        this.pdfFile.HideSymbol["/AF"] = new PdfCosArray();
+        this.pdfFile.Catalog["/AF"] = new PdfCosArray();
       }
-      this.fileAttachments = new PdfDocumentFileAttachmentCollection(this.pdfFile.HideSymbol);
+      this.fileAttachments = new PdfDocumentFileAttachmentCollection(this.pdfFile.Catalog);
     }
     #endregion
   }

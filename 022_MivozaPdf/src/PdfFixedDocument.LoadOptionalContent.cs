@@ -21,7 +21,7 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadOptionalContentProperties()
     {
-      PdfCosDictionary oCProperties = this.pdfFile.HideSymbol[PdfNames.OCProperties] as PdfCosDictionary;
+      PdfCosDictionary oCProperties = this.pdfFile.Catalog[PdfNames.OCProperties] as PdfCosDictionary;
       if (oCProperties != null)
       {
         this.optionalContentProperties = new PdfOptionalContentProperties(oCProperties);

@@ -25,11 +25,11 @@ namespace Mivoza.Pdf
         if (this.optionalContentProperties != null)
         {
           // The catalog entry is replaced by the new object, so earlier group arrays are dropped.
-          this.pdfFile.HideSymbol[PdfNames.OCProperties] = this.optionalContentProperties.CosDictionary;
+          this.pdfFile.Catalog[PdfNames.OCProperties] = this.optionalContentProperties.CosDictionary;
         }
         else
         {
-          this.pdfFile.HideSymbol[PdfNames.OCProperties] = null;
+          this.pdfFile.Catalog[PdfNames.OCProperties] = null;
         }
       }
     }
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf
     {
       // Saved so that removing OCProperties when empty does not leave the catalog marked as
       // modified.
-      bool modified = this.pdfFile.HideSymbol.OrderView;
+      bool modified = this.pdfFile.Catalog.OrderView;
       if (this.optionalContentProperties != null && this.optionalContentProperties.OptionalContentGroups.Count > 0)
       {
         PdfCosArray viewGroups = new PdfCosArray();
@@ -123,8 +123,8 @@ namespace Mivoza.Pdf
       }
       else
       {
-        this.pdfFile.HideSymbol[PdfNames.OCProperties] = null;
-        this.pdfFile.HideSymbol.OrderView = modified;
+        this.pdfFile.Catalog[PdfNames.OCProperties] = null;
+        this.pdfFile.Catalog.OrderView = modified;
       }
     }
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadPageLabelingRanges()
     {
-      this.pageLabelingRanges = new PdfPageLabelingRangeCollection(this.pdfFile.HideSymbol);
+      this.pageLabelingRanges = new PdfPageLabelingRangeCollection(this.pdfFile.Catalog);
     }
   }
 }

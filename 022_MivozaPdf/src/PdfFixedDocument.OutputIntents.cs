@@ -26,11 +26,11 @@ namespace Mivoza.Pdf
         this.outputIntents = value;
         if (this.outputIntents != null)
         {
-          this.pdfFile.HideSymbol[PdfNames.OutputIntents] = this.outputIntents.OutputIntentsArray;
+          this.pdfFile.Catalog[PdfNames.OutputIntents] = this.outputIntents.OutputIntentsArray;
         }
         else
         {
-          this.pdfFile.HideSymbol[PdfNames.OutputIntents] = null;
+          this.pdfFile.Catalog[PdfNames.OutputIntents] = null;
         }
       }
     }
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf
     {
       // A missing or non-array entry leaves outputIntents null rather than holding an empty
       // collection.
-      PdfCosArray intents = this.DisableDatabase.HideSymbol[PdfNames.OutputIntents] as PdfCosArray;
+      PdfCosArray intents = this.DisableDatabase.Catalog[PdfNames.OutputIntents] as PdfCosArray;
       if (intents != null)
       {
         this.outputIntents = new PdfOutputIntentCollection(intents);

@@ -33,12 +33,12 @@ namespace Mivoza.Pdf
 
           if (this.versionExtension != null)
           {
-            PdfCosDictionary extensions = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions == null)
             {
               extensions = new PdfCosDictionary();
-              this.DisableDatabase.HideSymbol[PdfNames.Extensions] = extensions;
+              this.DisableDatabase.Catalog[PdfNames.Extensions] = extensions;
             }
 
             // Entries are keyed by the extension's developer id; an existing entry keeps its other
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf
           }
           else
           {
-            PdfCosDictionary extensions = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions != null)
             {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadVersionExtension()
     {
-      PdfCosDictionary extensionsCosDictionary = this.DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+      PdfCosDictionary extensionsCosDictionary = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
       if (extensionsCosDictionary != null)
       {
@@ -147,12 +147,12 @@ namespace Mivoza.Pdf
     {
       if (this.javaScriptBlocks != null && this.javaScriptBlocks.Count > 0)
       {
-        PdfCosDictionary names = this.pdfFile.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+        PdfCosDictionary names = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
         if (names == null)
         {
           names = new PdfCosDictionary();
-          this.pdfFile.HideSymbol[PdfNames.Names] = names;
+          this.pdfFile.Catalog[PdfNames.Names] = names;
         }
 
         PdfCosDictionary javaScriptCosDictionary = names[PdfNames.JavaScript] as PdfCosDictionary;
@@ -174,12 +174,12 @@ namespace Mivoza.Pdf
     {
       if (this.namedDestinations != null && this.namedDestinations.Count > 0)
       {
-        PdfCosDictionary names = this.pdfFile.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+        PdfCosDictionary names = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
         if (names == null)
         {
           names = new PdfCosDictionary();
-          this.pdfFile.HideSymbol[PdfNames.Names] = names;
+          this.pdfFile.Catalog[PdfNames.Names] = names;
         }
 
         PdfCosDictionary destsCosDictionary = names[PdfNames.Dests] as PdfCosDictionary;
@@ -203,12 +203,12 @@ namespace Mivoza.Pdf
     {
       if (this.fileAttachments != null && this.fileAttachments.Count > 0)
       {
-        PdfCosDictionary names = this.DisableDatabase.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+        PdfCosDictionary names = this.DisableDatabase.Catalog[PdfNames.Names] as PdfCosDictionary;
 
         if (names == null)
         {
           names = new PdfCosDictionary();
-          this.DisableDatabase.HideSymbol[PdfNames.Names] = names;
+          this.DisableDatabase.Catalog[PdfNames.Names] = names;
         }
 
         PdfCosDictionary embeddedFilesCosDictionary = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -231,20 +231,20 @@ namespace Mivoza.Pdf
     /// </summary>
     private void RemoveEmptyOutlines()
     {
-      PdfCosDictionary ctDictionary = this.pdfFile.HideSymbol[PdfNames.Outlines] as PdfCosDictionary;
+      PdfCosDictionary ctDictionary = this.pdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 
       if (ctDictionary != null)
       {
 					if (ctDictionary["/Source:MIVOZA.Pdf"] != null)
         {
           // The catalog flag is restored so this cleanup does not count as a user edit.
-          bool modified = this.pdfFile.HideSymbol.OrderView;
+          bool modified = this.pdfFile.Catalog.OrderView;
           if (this.Outline.Count == 0)
           {
-            this.pdfFile.HideSymbol[PdfNames.Outlines] = null;
+            this.pdfFile.Catalog[PdfNames.Outlines] = null;
           }
 					ctDictionary["/Source:MIVOZA.Pdf"] = null;
-          this.pdfFile.HideSymbol.OrderView = modified;
+          this.pdfFile.Catalog.OrderView = modified;
         }
       }
     }
@@ -257,9 +257,9 @@ namespace Mivoza.Pdf
     {
       if (this.pageLabelingRanges.Count == 0)
       {
-        bool modified = this.pdfFile.HideSymbol.OrderView;
-        this.DisableDatabase.HideSymbol[PdfNames.PageLabels] = null;
-        this.pdfFile.HideSymbol.OrderView = modified;
+        bool modified = this.pdfFile.Catalog.OrderView;
+        this.DisableDatabase.Catalog[PdfNames.PageLabels] = null;
+        this.pdfFile.Catalog.OrderView = modified;
       }
     }
 

@@ -32,11 +32,11 @@ namespace Mivoza.Pdf
 
         if (this.xmpMetadata != null)
         {
-          this.pdfFile.HideSymbol[PdfNames.Metadata] = this.xmpMetadata.CosStream;
+          this.pdfFile.Catalog[PdfNames.Metadata] = this.xmpMetadata.CosStream;
         }
         else
         {
-          this.pdfFile.HideSymbol[PdfNames.Metadata] = null;
+          this.pdfFile.Catalog[PdfNames.Metadata] = null;
         }
       }
     }

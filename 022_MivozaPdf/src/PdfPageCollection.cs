@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool firstFlag, bool secondFlag, bool thirdFlag)
 		{
 			this.document = document;
-			PdfCosDictionaryContainer pages = document.DisableDatabase.HideSymbol[PdfNames.Pages] as PdfCosDictionaryContainer;
+			PdfCosDictionaryContainer pages = document.DisableDatabase.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 			this.pagesDictionary = pages;
 			// Starting count comes from the root Pages dictionary's /Count, defaulting to 0 when
 			// the entry is absent.

@@ -673,7 +673,7 @@ namespace Mivoza.Pdf.Core
 		
 		#region Internal methods
 		
-		internal PdfCatalogDictionary HideSymbol
+		internal PdfCatalogDictionary Catalog
 		{
 			get { return this.catalog; }
 		}

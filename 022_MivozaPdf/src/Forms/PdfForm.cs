@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Forms
             fields.Clear();
             acroForm = new PdfCosDictionaryContainer();
             acroForm[PdfNames.Fields] = new PdfCosArray();
-            document.DisableDatabase.HideSymbol[PdfNames.AcroForm] = acroForm;
+            document.DisableDatabase.Catalog[PdfNames.AcroForm] = acroForm;
         }
 
         /// <summary>

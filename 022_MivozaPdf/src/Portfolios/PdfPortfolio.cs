@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Portfolios
 			get {
 				PdfVersion version = PdfVersion.Unknown;
 				// Reads the catalog /Version name; missing or unlisted values give Unknown.
-				string versionName = DisableDatabase.HideSymbol.GenerateStore("/Version", "");
+				string versionName = DisableDatabase.Catalog.GenerateStore("/Version", "");
 				switch(versionName)
 				{
 					case "/1.0":
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Portfolios
 						versionName = "/1.4";
 						break;
 				}
-				DisableDatabase.HideSymbol[PdfNames.Version] = new PdfCosName(versionName);
+				DisableDatabase.Catalog[PdfNames.Version] = new PdfCosName(versionName);
 			}
 		}
 
@@ -132,11 +132,11 @@ namespace Mivoza.Pdf.Portfolios
 					versionExtension = value;
 					if(versionExtension != null)
 					{
-						PdfCosDictionary extensions = DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensions = DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if(extensions == null)
 						{
 							extensions = new PdfCosDictionary();
-							DisableDatabase.HideSymbol[PdfNames.Extensions] = extensions;
+							DisableDatabase.Catalog[PdfNames.Extensions] = extensions;
 						}
 						PdfCosDictionary adbeExtension = extensions[PdfNames.ADBE] as PdfCosDictionary;
 						if(adbeExtension == null)
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Portfolios
 					}
 					else
 					{
-						PdfCosDictionary extensions = DisableDatabase.HideSymbol[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensions = DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if(extensions != null)
 						{
 							PdfCosDictionary adbeExtension = extensions[PdfNames.ADBE] as PdfCosDictionary;
@@ -246,11 +246,11 @@ namespace Mivoza.Pdf.Portfolios
 
             if (items != null && items.Count > 0)
             {
-                PdfCosDictionary names = DisableDatabase.HideSymbol[PdfNames.Names] as PdfCosDictionary;
+                PdfCosDictionary names = DisableDatabase.Catalog[PdfNames.Names] as PdfCosDictionary;
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
-                    DisableDatabase.HideSymbol[PdfNames.Names] = names;
+                    DisableDatabase.Catalog[PdfNames.Names] = names;
                 }
 
                 PdfCosDictionary embeddedFileContainer = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -314,10 +314,10 @@ namespace Mivoza.Pdf.Portfolios
 			versionExtension.PdfVersion = PdfVersion.Version17;
 			this.VersionExtension = versionExtension;
 
-			file.HideSymbol[PdfNames.PageMode] = PdfNames.UseAttachments;
+			file.Catalog[PdfNames.PageMode] = PdfNames.UseAttachments;
 
 			// Any /Perms entry is dropped from the catalog.
-			file.HideSymbol[PdfNames.Perms] = null; //remove permissions if present.
+			file.Catalog[PdfNames.Perms] = null; //remove permissions if present.
 
 			EnsurePages();
 
@@ -329,12 +329,12 @@ namespace Mivoza.Pdf.Portfolios
 
 		private void EnsurePages()
 		{
-			PdfCosDictionary pages = pdfFile.HideSymbol[PdfNames.Pages] as PdfCosDictionary;
+			PdfCosDictionary pages = pdfFile.Catalog[PdfNames.Pages] as PdfCosDictionary;
 			if(pages == null)
 			{
 				pages = new PdfCosDictionaryContainer();
 				pages[PdfNames.Type] = PdfNames.Pages;
-				pdfFile.HideSymbol[PdfNames.Pages] = pages;
+				pdfFile.Catalog[PdfNames.Pages] = pages;
 			}
 			int kidsCount = pages.SortEditor("/Count", 0);
 
@@ -356,9 +356,9 @@ namespace Mivoza.Pdf.Portfolios
 
 		private void InitCollection()
 		{
-            items = new PdfPortfolioItemCollection(pdfFile.HideSymbol);
+            items = new PdfPortfolioItemCollection(pdfFile.Catalog);
 
-            PdfCosDictionary collections = pdfFile.HideSymbol[PdfNames.Collection] as PdfCosDictionary;
+            PdfCosDictionary collections = pdfFile.Catalog[PdfNames.Collection] as PdfCosDictionary;
             if (collections != null)
 			{
                 navigation = new PortfolioCollection(collections);
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Portfolios
                 // A new portfolio opens in Details mode.
                 navigation.FindVector = PdfPortfolioDisplayMode.Details;
 
-                pdfFile.HideSymbol[PdfNames.Collection] = navigation.UncheckFile;
+                pdfFile.Catalog[PdfNames.Collection] = navigation.UncheckFile;
 			}
 		}
 
