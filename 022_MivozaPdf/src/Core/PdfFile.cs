@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Core
 			this.AllocateConfig(stream, password);
 			
 			this.catalog      = this.valuesHeader.GenerateStore;
-			this.rootName      = this.valuesHeader.SearchToolbar;
+			this.info      = this.valuesHeader.SearchToolbar;
 			this.childCategory = this.valuesHeader.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
 		}
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Core
 			}
 			
 			this.catalog      = this.valuesHeader.GenerateStore;
-			this.rootName      = this.valuesHeader.SearchToolbar;
+			this.info      = this.valuesHeader.SearchToolbar;
 			this.childCategory = this.valuesHeader.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
 		}
@@ -257,9 +257,9 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfDocumentInformation retValue = null;
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				retValue = new PdfDocumentInformation(this.rootName);
+				retValue = new PdfDocumentInformation(this.info);
 			}
 
 			return retValue;
@@ -680,8 +680,8 @@ namespace Mivoza.Pdf.Core
 		
 		internal PdfCosDictionaryContainer ToggleDirectory
 		{
-			get { return this.rootName; }
-			set { this.rootName = value; }
+			get { return this.info; }
+			set { this.info = value; }
 		}
 
 		internal PdfCosDictionaryContainer SplitAssistant
@@ -926,9 +926,9 @@ namespace Mivoza.Pdf.Core
 			long maxObjectNumber = 1;
 			ci.ToggleDirectory = maxObjectNumber;
 
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				maxObjectNumber = this.rootName.GenerateReference(ci, maxObjectNumber);
+				maxObjectNumber = this.info.GenerateReference(ci, maxObjectNumber);
 			}
 
 			if(currentWrapper != null)
@@ -947,9 +947,9 @@ namespace Mivoza.Pdf.Core
 			// With numbering starting at 1, slot 0 is the free entry.
 			ci.HideSymbol = new long[maxObjectNumber - ci.ToggleDirectory + 1];
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				this.rootName.CleanToolbar(ci, this.rootName.SearchDialog);
+				this.info.CleanToolbar(ci, this.info.SearchDialog);
 			}
 			
 			if(this.nameInitialized != null)
@@ -1048,9 +1048,9 @@ namespace Mivoza.Pdf.Core
 				trailer[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
 				trailer[PdfNames.Root] = this.catalog;
 				
-				if(this.rootName != null)
+				if(this.info != null)
 				{
-					trailer[PdfNames.Info] = this.rootName;
+					trailer[PdfNames.Info] = this.info;
 				}
 				
 				if(this.nameInitialized != null)
@@ -1135,9 +1135,9 @@ namespace Mivoza.Pdf.Core
 		{
 			long maxObjectNumber = optionsMap.ToggleDirectory;
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				maxObjectNumber = this.rootName.GenerateReference(optionsMap, maxObjectNumber);
+				maxObjectNumber = this.info.GenerateReference(optionsMap, maxObjectNumber);
 			}
 			
 			if(this.nameInitialized != null)
@@ -1156,9 +1156,9 @@ namespace Mivoza.Pdf.Core
 			optionsMap.ReducePage(maxObjectNumber - 1);
 			optionsMap.ToggleDirectory = maxObjectNumber;
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				this.rootName.CleanToolbar(optionsMap, this.rootName.SearchDialog);
+				this.info.CleanToolbar(optionsMap, this.info.SearchDialog);
 			}
 			
 			if(this.nameInitialized != null)
@@ -1208,9 +1208,9 @@ namespace Mivoza.Pdf.Core
 			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, true);
 			ci.ToggleDirectory = namesMap;
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				namesMap = this.rootName.GenerateReference(ci, namesMap);
+				namesMap = this.info.GenerateReference(ci, namesMap);
 			}
 			
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -1230,9 +1230,9 @@ namespace Mivoza.Pdf.Core
 
 			ci.HideSymbol = new long[namesMap];
 			
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				this.rootName.CleanToolbar(ci, this.rootName.SearchDialog);
+				this.info.CleanToolbar(ci, this.info.SearchDialog);
 			}
 			
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
@@ -1367,9 +1367,9 @@ namespace Mivoza.Pdf.Core
 			index.Add(new PdfCosNumber((double)optionsMap.HideSymbol.Length));
 			trailerStream[PdfNames.Index] = index;
 
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				trailerStream[PdfNames.Info] = this.rootName;
+				trailerStream[PdfNames.Info] = this.info;
 			}
 
 			return trailerStream;
@@ -1431,9 +1431,9 @@ namespace Mivoza.Pdf.Core
 			trailerStream[PdfNames.W]      = new PdfCosArray(new double[] { 1, trailerOffsetSize, 1 });
 			trailerStream[PdfNames.Index]  = index;
 
-			if(this.rootName != null)
+			if(this.info != null)
 			{
-				trailerStream[PdfNames.Info] = this.rootName;
+				trailerStream[PdfNames.Info] = this.info;
 			}
 
 			return trailerStream;
@@ -1509,7 +1509,7 @@ namespace Mivoza.Pdf.Core
 		private long currentWrapper = 0;
 		
 		private PdfCatalogDictionary catalog;
-		private PdfCosDictionaryContainer rootName = null;
+		private PdfCosDictionaryContainer info = null;
 		private PdfCosDictionaryContainer nameInitialized = null;
 		private PdfSecurityHandler childCategory = null;
 		private PdfFileReader valuesHeader;
