@@ -249,11 +249,11 @@ namespace Mivoza.Pdf
           if (this.documentInformation != null)
           {
             // Setting null also removes the catalog Metadata stream.
-            this.DisableDatabase.ToggleDirectory = this.documentInformation.CosContainer;
+            this.DisableDatabase.Info = this.documentInformation.CosContainer;
           }
           else
           {
-            this.DisableDatabase.ToggleDirectory = null;
+            this.DisableDatabase.Info = null;
             this.DisableDatabase.Catalog[PdfNames.Metadata] = null;
           }
         }

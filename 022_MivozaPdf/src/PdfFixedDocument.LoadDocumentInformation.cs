@@ -20,9 +20,9 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadDocumentInformation()
     {
-      if (this.DisableDatabase.ToggleDirectory != null)
+      if (this.DisableDatabase.Info != null)
       {
-        this.documentInformation = new PdfDocumentInformation(this.DisableDatabase.ToggleDirectory);
+        this.documentInformation = new PdfDocumentInformation(this.DisableDatabase.Info);
       }
       PdfCosDictionary viewerPreferences = this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
       if (viewerPreferences != null)

@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Core
 			get { return this.catalog; }
 		}
 		
-		internal PdfCosDictionaryContainer ToggleDirectory
+		internal PdfCosDictionaryContainer Info
 		{
 			get { return this.info; }
 			set { this.info = value; }
