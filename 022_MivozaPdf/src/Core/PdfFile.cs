@@ -33,9 +33,9 @@ namespace Mivoza.Pdf.Core
 		{
 			this.AllocateConfig(stream, password);
 			
-			this.catalog      = this.valuesHeader.GenerateStore;
-			this.info      = this.valuesHeader.SearchToolbar;
-			this.childCategory = this.valuesHeader.RegisterNetwork;
+			this.catalog      = this.parser.GenerateStore;
+			this.info      = this.parser.SearchToolbar;
+			this.childCategory = this.parser.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
 		}
 
@@ -93,9 +93,9 @@ namespace Mivoza.Pdf.Core
 				throw new PdfException("Cannot load PDF file.", ex);
 			}
 			
-			this.catalog      = this.valuesHeader.GenerateStore;
-			this.info      = this.valuesHeader.SearchToolbar;
-			this.childCategory = this.valuesHeader.RegisterNetwork;
+			this.catalog      = this.parser.GenerateStore;
+			this.info      = this.parser.SearchToolbar;
+			this.childCategory = this.parser.RegisterNetwork;
 			this.optionsMap    = this.IncreaseEmulator();
 		}
 		
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public int GetCosObjectCount()
 		{
-			return this.valuesHeader.SearchMethod.Length;
+			return this.parser.SearchMethod.Length;
 		}
 
 		/// <summary>
@@ -229,9 +229,9 @@ namespace Mivoza.Pdf.Core
 			
 			// Object numbers past the table return null, as do free slots. A loaded object is
 			// cached on its table entry, so later calls return the same instance.
-			if(objectNumber < this.valuesHeader.SearchMethod.Length)
+			if(objectNumber < this.parser.SearchMethod.Length)
 			{
-				XrefEntry tn = this.valuesHeader.SearchMethod[objectNumber];
+				XrefEntry tn = this.parser.SearchMethod[objectNumber];
 				if(tn != null)
 				{
 					if(tn.CloneNetwork != null)
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Core
 					else
 					{
 						PdfCosReference rn = new PdfCosReference((int)objectNumber, 0);
-						retValue = this.valuesHeader.ConnectStub(rn, this.childCategory);
+						retValue = this.parser.ConnectStub(rn, this.childCategory);
 						tn.CloneNetwork = retValue;
 					}
 				}
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="clipRectangle">A rectangle that defines the clip area of page content.</param>
 		public PdfPageContent ExtractPageContent(int pageNumber, PdfVisualRectangle clipRectangle)
 		{
-			PdfCosDictionary page = this.valuesHeader.DisableDatabase(pageNumber);
+			PdfCosDictionary page = this.parser.DisableDatabase(pageNumber);
 
 			if(clipRectangle != null)
 			{
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Core
 		/// <returns>An array of optional content group names or null if optional content groups are not marked for use.</returns>
 		public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
 		{
-			PdfCosDictionary page = this.valuesHeader.CloseGroup(pageNumber, true, false);
+			PdfCosDictionary page = this.parser.CloseGroup(pageNumber, true, false);
 			
 			List<string> retValueList = new List<string>();
 			PdfCosDictionary resources = page[PdfNames.Resources] as PdfCosDictionary;
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Core
 		public PdfPageOptionalContent ExtractPageOptionalContentGroup(int pageNumber, string ocgName)
 		{
 			PdfPageOptionalContent retValue = null;
-			PdfCosDictionary page = this.valuesHeader.DisableDatabase(pageNumber);
+			PdfCosDictionary page = this.parser.DisableDatabase(pageNumber);
 			
 			PdfCosArray contents = page[PdfNames.Contents] as PdfCosArray;
 
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="pageNumber">A zero based page number.</param>
 		public PdfPageInfo ExtractPageInfo(int pageNumber)
 		{
-			PdfCosDictionary page = this.valuesHeader.CloseGroup(pageNumber, false, false);
+			PdfCosDictionary page = this.parser.CloseGroup(pageNumber, false, false);
 
 			PdfPageInfo retValue = new PdfPageInfo(page);				
 			
@@ -467,14 +467,14 @@ namespace Mivoza.Pdf.Core
 
         internal PdfPage CloneDialog(int optionsMap, bool currentWrapper)
         {
-            PdfCosDictionary pageAsCosDictionary = this.valuesHeader.CloseGroup(optionsMap, true, currentWrapper);
+            PdfCosDictionary pageAsCosDictionary = this.parser.CloseGroup(optionsMap, true, currentWrapper);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
             retPage.LoadAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links
             // do not keep references into the source file.
             this.FormatFile(retPage); // update links and GoTo actions destinations - fix page Refs
-            retPage.PreserveFields(this.valuesHeader.DeleteAddin);
-            retPage.CheckOptionalContentGroups(this.valuesHeader.ShowSolution);
+            retPage.PreserveFields(this.parser.DeleteAddin);
+            retPage.CheckOptionalContentGroups(this.parser.ShowSolution);
             return retPage;
         }
 
@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Core
 						PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 						if(pr != null)
 						{
-							int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+							int pn = this.parser.ProcessCondition(pr.SearchDialog);
 							if(pn >= 0)
 							{
 								pdd.UncheckFile[0] = new PdfCosNumber(pn);
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Core
 								PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 								if(pr != null)
 								{
-									int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+									int pn = this.parser.ProcessCondition(pr.SearchDialog);
 									if(pn >= 0)
 									{
 										pdd.UncheckFile[0] = new PdfCosNumber(pn);
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public PdfJavaScriptBlockCollection ExtractJavaScriptFragments() 
 		{
-			this.valuesHeader.UpdateActivity();
+			this.parser.UpdateActivity();
 			PdfJavaScriptBlockCollection javaScriptBlocks = new PdfJavaScriptBlockCollection(this.catalog);
 			return javaScriptBlocks;
 		}
@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="enableFastLookup">Specify true to enable fast search among main collection items. Use this option for extremely large collection or of fast searching of named destinations is required.</param>
 		public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup) 
 		{
-			this.valuesHeader.GenerateReference();
+			this.parser.GenerateReference();
 			PdfNamedDestinationCollection dests = new PdfNamedDestinationCollection(this.catalog, enableFastLookup);
 			
 			for(int i = 0; i < dests.Count; i++)
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Core
 					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 					if(pr != null)
 					{
-						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+						int pn = this.parser.ProcessCondition(pr.SearchDialog);
 						if(pn >= 0)
 						{
 							pdd.UncheckFile[0] = new PdfCosNumber(pn);
@@ -586,7 +586,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public PdfDocumentFileAttachmentCollection ExtractFileAttachments() 
 		{
-			this.valuesHeader.CleanWindow();
+			this.parser.CleanWindow();
 			PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(this.catalog);
 			return fileAttachments;
 		}
@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfFixedDocument pd = new PdfFixedDocument();
 
-			PdfCosDictionary outlines = this.valuesHeader.CleanToolbar();
+			PdfCosDictionary outlines = this.parser.CleanToolbar();
 			if(outlines != null)
 			{
 				PdfCosDictionary outlineItem = outlines[PdfNames.First] as PdfCosDictionary;
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Core
 					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 					if(pr != null)
 					{
-						int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+						int pn = this.parser.ProcessCondition(pr.SearchDialog);
 						if(pn >= 0)
 						{
 							pdd.UncheckFile[0] = new PdfCosNumber(pn);
@@ -652,7 +652,7 @@ namespace Mivoza.Pdf.Core
 							PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
 							if(pr != null)
 							{
-								int pn = this.valuesHeader.ProcessCondition(pr.SearchDialog);
+								int pn = this.parser.ProcessCondition(pr.SearchDialog);
 								if(pn >= 0)
 								{
 									pdd.UncheckFile[0] = new PdfCosNumber(pn);
@@ -692,8 +692,8 @@ namespace Mivoza.Pdf.Core
 
 		internal PdfFileReader ReducePage
 		{
-			get { return this.valuesHeader; }
-			set { this.valuesHeader = value; }
+			get { return this.parser; }
+			set { this.parser = value; }
 		}
 		#endregion
 
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public int PageCount
 		{
-			get { return this.valuesHeader.SelectView; }
+			get { return this.parser.SelectView; }
 		}
 		
 		#endregion
@@ -746,46 +746,46 @@ namespace Mivoza.Pdf.Core
 		private void RemoveContext(Stream optionsMap, string currentWrapper)
 		{
 			this.AllocateConfig(optionsMap, currentWrapper);
-			this.valuesHeader.GeneratePartition();
-			this.valuesHeader.ConnectDrive();
-			this.valuesHeader.EditFile();
+			this.parser.GeneratePartition();
+			this.parser.ConnectDrive();
+			this.parser.EditFile();
 		}
 		
 		private void AllocateConfig(Stream optionsMap, string currentWrapper)
 		{
 			long position = optionsMap.Position;
-			this.valuesHeader = new PdfFileReader(optionsMap);
+			this.parser = new PdfFileReader(optionsMap);
 			// If the normal header and trailer parsing fails, a second attempt starts from the
 			// original position. Loading continues only if one of them succeeds.
-			bool decideFit = this.valuesHeader.FormatFunction();
+			bool decideFit = this.parser.FormatFunction();
             if(!decideFit)
             {
-            	decideFit = this.valuesHeader.PrintPage(position);
+            	decideFit = this.parser.PrintPage(position);
             }
 
 			if(decideFit)
 			{
 				// These calls run in sequence against the parser, and the password is applied
 				// before the catalog and objects are read.
-				this.valuesHeader.RemoveContext(currentWrapper);
-				this.valuesHeader.ProcessPciture();
-				this.valuesHeader.ResolveActivator();
-				this.valuesHeader.AllocateContext();
-				this.valuesHeader.CloseQueue();
-				this.valuesHeader.InsertBitmap();
-				this.valuesHeader.ToggleEditor();
+				this.parser.RemoveContext(currentWrapper);
+				this.parser.ProcessPciture();
+				this.parser.ResolveActivator();
+				this.parser.AllocateContext();
+				this.parser.CloseQueue();
+				this.parser.InsertBitmap();
+				this.parser.ToggleEditor();
 			}
 		}
 
 		private long ProcessPciture(Stream optionsMap, string currentWrapper, PdfDocumentFeatures namesMap)
 		{
 			long position = optionsMap.Position;
-			this.valuesHeader = new PdfFileReader(optionsMap);
+			this.parser = new PdfFileReader(optionsMap);
 			long startxref = 0;
-			bool decideFit = this.valuesHeader.FormatFunction();
+			bool decideFit = this.parser.FormatFunction();
             if(!decideFit)
             {
-            	decideFit = this.valuesHeader.PrintPage(position);
+            	decideFit = this.parser.PrintPage(position);
             }
 
 			if(decideFit)
@@ -793,22 +793,22 @@ namespace Mivoza.Pdf.Core
 				// The original startxref is kept as the /Prev target for incremental saves. It is
 				// negated when the source used an xref stream, so later writers can choose the
 				// same format.
-				startxref = this.valuesHeader.CleanMenuItem;
-				if(this.valuesHeader.SortEditor)
+				startxref = this.parser.CleanMenuItem;
+				if(this.parser.SortEditor)
 				{
 					startxref = -startxref;
 				}
 
-				this.valuesHeader.RemoveContext(currentWrapper);
-				this.valuesHeader.ProcessPciture();
-				this.valuesHeader.ResolveActivator();
+				this.parser.RemoveContext(currentWrapper);
+				this.parser.ProcessPciture();
+				this.parser.ResolveActivator();
 				if(namesMap.EnablePages)
 				{
-					this.valuesHeader.InsertBitmap();
-					this.valuesHeader.GeneratePartition();
+					this.parser.InsertBitmap();
+					this.parser.GeneratePartition();
 				}
 				
-				string[] keys = this.valuesHeader.GenerateStore.Keys;
+				string[] keys = this.parser.GenerateStore.Keys;
 				// Catalog entries that are not handled below are always loaded. The named cases
 				// are loaded only when the matching feature is enabled.
 				foreach(string key in keys)
@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 						
-							this.valuesHeader.DisableAction(key);
+							this.parser.DisableAction(key);
 							continue;
 							
 						case "/Outlines":
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.valuesHeader.DisableAction("/Outlines");
+							this.parser.DisableAction("/Outlines");
 							continue;
 							
 						case "/AcroForm":
@@ -839,28 +839,28 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.valuesHeader.DisableAction("/AcroForm");
+							this.parser.DisableAction("/AcroForm");
 							continue;
 							
 						case "/Names":
 							if(namesMap.EnableDocumentJavaScriptFragments)
 							{
-								this.valuesHeader.DisableAction("/JavaScripts");
+								this.parser.DisableAction("/JavaScripts");
 							}
 							if(namesMap.EnableDocumentFileAttachments)
 							{
-								this.valuesHeader.DisableAction("/EmbeddedFiles");
+								this.parser.DisableAction("/EmbeddedFiles");
 							}
 							if(namesMap.EnableDocumentNamedDestinations)
 							{
-								this.valuesHeader.DisableAction("/Dests");
+								this.parser.DisableAction("/Dests");
 							}
 							if(!namesMap.PublishSymbol)
 							{
 								continue;
 							}
 							
-							this.valuesHeader.DisableAction("/Threads");
+							this.parser.DisableAction("/Threads");
 							continue;
 							
 						case "/StructTreeRoot":
@@ -869,26 +869,26 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.valuesHeader.DisableAction("/StructTreeRoot");
+							this.parser.DisableAction("/StructTreeRoot");
 							continue;
 							
 						default:
-							this.valuesHeader.DisableAction(key);
+							this.parser.DisableAction(key);
 							break;
 					}
 				}
 				
 				if(namesMap.EnablePages)
 				{
-					for(int i = 0; i < this.valuesHeader.SelectView; i++)
+					for(int i = 0; i < this.parser.SelectView; i++)
 					{
-						this.valuesHeader.PrintSolution(i, namesMap.EnablePageAnnotations, namesMap.EnablePageGraphics);
+						this.parser.PrintSolution(i, namesMap.EnablePageAnnotations, namesMap.EnablePageGraphics);
 					}
 				}
 				
 				// The catalog is marked as not modified after loading, so the selective loading
 				// itself does not count as a change.
-				this.valuesHeader.GenerateStore.OrderView = false;
+				this.parser.GenerateStore.OrderView = false;
 			}
 			
 			return startxref;
@@ -1512,7 +1512,7 @@ namespace Mivoza.Pdf.Core
 		private PdfCosDictionaryContainer info = null;
 		private PdfCosDictionaryContainer nameInitialized = null;
 		private PdfSecurityHandler childCategory = null;
-		private PdfFileReader valuesHeader;
+		private PdfFileReader parser;
 		#endregion
 	}
 }
