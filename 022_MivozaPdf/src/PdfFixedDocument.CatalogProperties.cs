@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
         // When the catalog has no Version, the file header version is used.
         if (versionString == "")
         {
-          versionString = "/" + pdfFile.ReducePage.DisposeControl;
+          versionString = "/" + pdfFile.Parser.DisposeControl;
         }
 
         // Unlisted strings give Unknown.

@@ -91,22 +91,22 @@ namespace Mivoza.Pdf
 
       this.nextObjectNumber = 1;
 
-      if (this.documentFeatures != null && this.pdfFile.ReducePage != null)
+      if (this.documentFeatures != null && this.pdfFile.Parser != null)
       {
         // Object numbering continues from the existing file, which the incremental save path
         // relies on.
-        this.nextObjectNumber = this.pdfFile.ReducePage.Exit;
+        this.nextObjectNumber = this.pdfFile.Parser.Exit;
       }
 
-      if (this.pdfFile.ReducePage != null)
+      if (this.pdfFile.Parser != null)
       {
         // Snapshot of the file's objects, indexed by object number, for GetCosObjectByNumber.
-        this.cosObjects = new PdfCosObject[this.pdfFile.ReducePage.SearchMethod.Length];
+        this.cosObjects = new PdfCosObject[this.pdfFile.Parser.SearchMethod.Length];
         for (int i = 0; i < this.cosObjects.Length; i++)
         {
-          if (this.pdfFile.ReducePage.SearchMethod[i] != null)
+          if (this.pdfFile.Parser.SearchMethod[i] != null)
           {
-            this.cosObjects[i] = this.pdfFile.ReducePage.SearchMethod[i].CloneNetwork;
+            this.cosObjects[i] = this.pdfFile.Parser.SearchMethod[i].CloneNetwork;
           }
         }
       }

@@ -44,16 +44,16 @@ namespace Mivoza.Pdf
 
             // When the flattened page list is present, its length replaces the root /Count, so
             // nested trees load every leaf page.
-            if (document.DisableDatabase.ReducePage != null)
+            if (document.DisableDatabase.Parser != null)
             {
-                pagesCounter = document.DisableDatabase.ReducePage.OrderView.Count;
+                pagesCounter = document.DisableDatabase.Parser.OrderView.Count;
             }
             
 			for(int curKidIndex = 0; curKidIndex < pagesCounter; curKidIndex++)
 			{
 				// Pages are read from the flattened list, so a non-zero /Count with no such list
 				// fails here.
-				PdfPage pane = new PdfPage(document.DisableDatabase.ReducePage.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
+				PdfPage pane = new PdfPage(document.DisableDatabase.Parser.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
 				pane.Document = document;
 				pane.ContentStreamContainer.OrderView = false;
 				// Calls the base insert directly so loading does not write the pages back into the

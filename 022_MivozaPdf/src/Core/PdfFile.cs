@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.Core
 			set { this.nameInitialized = value; }
 		}
 
-		internal PdfFileReader ReducePage
+		internal PdfFileReader Parser
 		{
 			get { return this.parser; }
 			set { this.parser = value; }

@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Portfolios
 			InitCollection();
 
 			// The flattened page list is cleared once the single cover page is ensured.
-			pdfFile.ReducePage = null; 
+			pdfFile.Parser = null; 
 		}
 
 		private void EnsurePages()
