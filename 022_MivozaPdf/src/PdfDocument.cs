@@ -42,7 +42,7 @@ namespace Mivoza.Pdf
 			pdfFile = new PdfFile();
 		}
 
-		internal PdfFile DisableDatabase
+		internal PdfFile PdfFile
 		{
 			get
 			{

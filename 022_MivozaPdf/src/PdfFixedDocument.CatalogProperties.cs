@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
       {
         PdfVersion ver = PdfVersion.Unknown;
 
-				string versionString = DisableDatabase.Catalog.GetKeyValueAsString(PdfNames.Version, "");
+				string versionString = PdfFile.Catalog.GetKeyValueAsString(PdfNames.Version, "");
 
         // When the catalog has no Version, the file header version is used.
         if (versionString == "")
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf
             break;
         }
 
-        DisableDatabase.Catalog[PdfNames.Version] = new PdfCosName(strVersion);
+        PdfFile.Catalog[PdfNames.Version] = new PdfCosName(strVersion);
       }
     }
 
@@ -124,11 +124,11 @@ namespace Mivoza.Pdf
         this.openAction = value;
         if (this.openAction != null)
         {
-          this.DisableDatabase.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
+          this.PdfFile.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
         }
         else
         {
-          this.DisableDatabase.Catalog[PdfNames.OpenAction] = null;
+          this.PdfFile.Catalog[PdfNames.OpenAction] = null;
         }
       }
     }
@@ -143,26 +143,26 @@ namespace Mivoza.Pdf
     {
       if (action != null)
       {
-        PdfCosDictionary aaCosDictionary = this.DisableDatabase.Catalog[PdfNames.AA] as PdfCosDictionary;
+        PdfCosDictionary aaCosDictionary = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
 
         if (aaCosDictionary == null)
         {
           aaCosDictionary = new PdfCosDictionary();
-          this.DisableDatabase.Catalog[PdfNames.AA] = aaCosDictionary;
+          this.PdfFile.Catalog[PdfNames.AA] = aaCosDictionary;
         }
 
         aaCosDictionary[actionName] = action.CosAction;
       }
       else
       {
-        PdfCosDictionary aaCosDictionary = this.DisableDatabase.Catalog[PdfNames.AA] as PdfCosDictionary;
+        PdfCosDictionary aaCosDictionary = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
 
         if (aaCosDictionary != null)
         {
           aaCosDictionary[actionName] = null;
           if (aaCosDictionary.Count == 0)
           {
-            this.DisableDatabase.Catalog[PdfNames.AA] = null;
+            this.PdfFile.Catalog[PdfNames.AA] = null;
           }
         }
       }
@@ -249,12 +249,12 @@ namespace Mivoza.Pdf
           if (this.documentInformation != null)
           {
             // Setting null also removes the catalog Metadata stream.
-            this.DisableDatabase.Info = this.documentInformation.CosContainer;
+            this.PdfFile.Info = this.documentInformation.CosContainer;
           }
           else
           {
-            this.DisableDatabase.Info = null;
-            this.DisableDatabase.Catalog[PdfNames.Metadata] = null;
+            this.PdfFile.Info = null;
+            this.PdfFile.Catalog[PdfNames.Metadata] = null;
           }
         }
       }
@@ -280,11 +280,11 @@ namespace Mivoza.Pdf
 
           if (this.viewerPreferences != null)
           {
-            this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
+            this.PdfFile.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
           }
           else
           {
-            this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] = null;
+            this.PdfFile.Catalog[PdfNames.ViewerPreferences] = null;
           }
         }
       }
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf
       {
         PdfDisplayMode mode = PdfDisplayMode.UseNone;
 
-				string dm = DisableDatabase.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
+				string dm = PdfFile.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
 
         if (dm == "/UseNone")
         {
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf
         if (this.DisplayMode != value)
         {
           // The enum member name must match the PDF name exactly.
-          this.DisableDatabase.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
+          this.PdfFile.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
         }
       }
     }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf
       {
         PdfPageLayout layout = PdfPageLayout.SinglePage;
 
-				string pl = DisableDatabase.Catalog.GenerateStore("/PageLayout", "/SinglePage");
+				string pl = PdfFile.Catalog.GenerateStore("/PageLayout", "/SinglePage");
 
         if (pl == "/SinglePage")
         {
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf
       {
         if (this.PageLayout != value)
         {
-          this.DisableDatabase.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
+          this.PdfFile.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
         }
       }
     }

@@ -20,17 +20,17 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadDocumentInformation()
     {
-      if (this.DisableDatabase.Info != null)
+      if (this.PdfFile.Info != null)
       {
-        this.documentInformation = new PdfDocumentInformation(this.DisableDatabase.Info);
+        this.documentInformation = new PdfDocumentInformation(this.PdfFile.Info);
       }
-      PdfCosDictionary viewerPreferences = this.DisableDatabase.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
+      PdfCosDictionary viewerPreferences = this.PdfFile.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
       if (viewerPreferences != null)
       {
         this.viewerPreferences = new PdfViewerPreferences(viewerPreferences);
       }
       // The metadata must be a stream; an entry of any other type is ignored.
-      PdfCosStream metadata = this.DisableDatabase.Catalog[PdfNames.Metadata] as PdfCosStream;
+      PdfCosStream metadata = this.PdfFile.Catalog[PdfNames.Metadata] as PdfCosStream;
       if (metadata != null)
       {
         this.xmpMetadata = new PdfXmpMetadata(metadata);

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf
     {
       this.outline = new PdfOutlineItemCollection(null);
       this.outline.Document = this;
-      PdfCosDictionary outlines = this.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+      PdfCosDictionary outlines = this.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
       if (outlines != null)
       {
         PdfCosDictionary first = outlines[PdfNames.First] as PdfCosDictionary;
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf
         // it is still empty at save time.
         outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
         outlines.OrderView = false;
-        this.DisableDatabase.Catalog[PdfNames.Outlines] = outlines;
+        this.PdfFile.Catalog[PdfNames.Outlines] = outlines;
       }
     }
 
@@ -189,14 +189,14 @@ namespace Mivoza.Pdf
     private void LoadActions()
     {
       // Open Action
-      PdfCosDictionary actionCosDictionary = this.DisableDatabase.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
+      PdfCosDictionary actionCosDictionary = this.PdfFile.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
       if (actionCosDictionary != null)
       {
         this.openAction = PdfAction.CreateAction(actionCosDictionary);
       }
 
       // Additional Actions
-      PdfCosDictionary aa = this.DisableDatabase.Catalog[PdfNames.AA] as PdfCosDictionary;
+      PdfCosDictionary aa = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
       if (aa != null)
       {
         // Each additional action is kept only if it is a JavaScript action; other types leave the

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf
     {
       // A missing or non-array entry leaves outputIntents null rather than holding an empty
       // collection.
-      PdfCosArray intents = this.DisableDatabase.Catalog[PdfNames.OutputIntents] as PdfCosArray;
+      PdfCosArray intents = this.PdfFile.Catalog[PdfNames.OutputIntents] as PdfCosArray;
       if (intents != null)
       {
         this.outputIntents = new PdfOutputIntentCollection(intents);

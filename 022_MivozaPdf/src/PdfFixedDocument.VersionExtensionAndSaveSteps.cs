@@ -33,12 +33,12 @@ namespace Mivoza.Pdf
 
           if (this.versionExtension != null)
           {
-            PdfCosDictionary extensions = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions == null)
             {
               extensions = new PdfCosDictionary();
-              this.DisableDatabase.Catalog[PdfNames.Extensions] = extensions;
+              this.PdfFile.Catalog[PdfNames.Extensions] = extensions;
             }
 
             // Entries are keyed by the extension's developer id; an existing entry keeps its other
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf
           }
           else
           {
-            PdfCosDictionary extensions = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions != null)
             {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf
     /// </summary>
     private void LoadVersionExtension()
     {
-      PdfCosDictionary extensionsCosDictionary = this.DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+      PdfCosDictionary extensionsCosDictionary = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
       if (extensionsCosDictionary != null)
       {
@@ -203,12 +203,12 @@ namespace Mivoza.Pdf
     {
       if (this.fileAttachments != null && this.fileAttachments.Count > 0)
       {
-        PdfCosDictionary names = this.DisableDatabase.Catalog[PdfNames.Names] as PdfCosDictionary;
+        PdfCosDictionary names = this.PdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
         if (names == null)
         {
           names = new PdfCosDictionary();
-          this.DisableDatabase.Catalog[PdfNames.Names] = names;
+          this.PdfFile.Catalog[PdfNames.Names] = names;
         }
 
         PdfCosDictionary embeddedFilesCosDictionary = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf
       if (this.pageLabelingRanges.Count == 0)
       {
         bool modified = this.pdfFile.Catalog.OrderView;
-        this.DisableDatabase.Catalog[PdfNames.PageLabels] = null;
+        this.PdfFile.Catalog[PdfNames.PageLabels] = null;
         this.pdfFile.Catalog.OrderView = modified;
       }
     }

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf
 			{
 				// Top-level items have no parent item, so their /Parent points at the /Outlines
 				// dictionary.
-				outlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+				outlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 				if (outlinesDict != null)
 				{
 					newItem.OutlineDictionary[PdfNames.Parent] = outlinesDict;
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
 			}
 			else
 			{
-				currentOutlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+				currentOutlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 			}
 			if (!isLoading)
 			{
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf
 			newItem.Parent = parentItem;
 			if (parentItem == null)
 			{
-				PdfCosDictionary outlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+				PdfCosDictionary outlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 				if (outlinesDict != null)
 				{
 					newItem.OutlineDictionary[PdfNames.Parent] = outlinesDict;
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf
 			}
 			else
 			{
-				currentOutlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+				currentOutlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 			}
 			if (index == 0)
 			{
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf
 			}
 			else
 			{
-				currentOutlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+				currentOutlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 			}
 			currentOutlinesDict[PdfNames.First] = null;
 			currentOutlinesDict[PdfNames.Last] = null;
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					currentOutlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+					currentOutlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 				}
 				currentOutlinesDict[PdfNames.First] = item.OutlineDictionary;
 			}
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					currentOutlinesDict = document.DisableDatabase.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+					currentOutlinesDict = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 				}
 				currentOutlinesDict[PdfNames.Last] = item.OutlineDictionary;
 			}

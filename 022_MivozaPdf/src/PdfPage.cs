@@ -1052,7 +1052,7 @@ namespace Mivoza.Pdf
 				document.SaveWriter.PublishSymbol.DisposeActivity();
 			}
 
-			Dictionary<IIndirectObject, bool> objectList = document.DisableDatabase.Catalog.ViewVector(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.ViewVector(contentStreamContainer);
 			long objectNumber = document.SaveWriter.ToggleDirectory;
 
 			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
@@ -1138,7 +1138,7 @@ namespace Mivoza.Pdf
 						PdfCosStream xForm = xObject[key] as PdfCosStream;
 						if (xForm != null)
 						{
-							Dictionary<IIndirectObject, bool> xFormContent = document.DisableDatabase.Catalog.ViewVector(xForm);
+							Dictionary<IIndirectObject, bool> xFormContent = document.PdfFile.Catalog.ViewVector(xForm);
 							foreach (KeyValuePair<IIndirectObject, bool> item in xFormContent)
 							{
 								allObjects.Add(item.Key);

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool firstFlag, bool secondFlag, bool thirdFlag)
 		{
 			this.document = document;
-			PdfCosDictionaryContainer pages = document.DisableDatabase.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
+			PdfCosDictionaryContainer pages = document.PdfFile.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 			this.pagesDictionary = pages;
 			// Starting count comes from the root Pages dictionary's /Count, defaulting to 0 when
 			// the entry is absent.
@@ -44,16 +44,16 @@ namespace Mivoza.Pdf
 
             // When the flattened page list is present, its length replaces the root /Count, so
             // nested trees load every leaf page.
-            if (document.DisableDatabase.Parser != null)
+            if (document.PdfFile.Parser != null)
             {
-                pagesCounter = document.DisableDatabase.Parser.OrderView.Count;
+                pagesCounter = document.PdfFile.Parser.OrderView.Count;
             }
             
 			for(int curKidIndex = 0; curKidIndex < pagesCounter; curKidIndex++)
 			{
 				// Pages are read from the flattened list, so a non-zero /Count with no such list
 				// fails here.
-				PdfPage pane = new PdfPage(document.DisableDatabase.Parser.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
+				PdfPage pane = new PdfPage(document.PdfFile.Parser.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
 				pane.Document = document;
 				pane.ContentStreamContainer.OrderView = false;
 				// Calls the base insert directly so loading does not write the pages back into the

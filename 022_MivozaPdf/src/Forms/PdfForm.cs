@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Forms
             fields.Clear();
             acroForm = new PdfCosDictionaryContainer();
             acroForm[PdfNames.Fields] = new PdfCosArray();
-            document.DisableDatabase.Catalog[PdfNames.AcroForm] = acroForm;
+            document.PdfFile.Catalog[PdfNames.AcroForm] = acroForm;
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Portfolios
 			get {
 				PdfVersion version = PdfVersion.Unknown;
 				// Reads the catalog /Version name; missing or unlisted values give Unknown.
-				string versionName = DisableDatabase.Catalog.GenerateStore("/Version", "");
+				string versionName = PdfFile.Catalog.GenerateStore("/Version", "");
 				switch(versionName)
 				{
 					case "/1.0":
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Portfolios
 						versionName = "/1.4";
 						break;
 				}
-				DisableDatabase.Catalog[PdfNames.Version] = new PdfCosName(versionName);
+				PdfFile.Catalog[PdfNames.Version] = new PdfCosName(versionName);
 			}
 		}
 
@@ -132,11 +132,11 @@ namespace Mivoza.Pdf.Portfolios
 					versionExtension = value;
 					if(versionExtension != null)
 					{
-						PdfCosDictionary extensions = DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensions = PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if(extensions == null)
 						{
 							extensions = new PdfCosDictionary();
-							DisableDatabase.Catalog[PdfNames.Extensions] = extensions;
+							PdfFile.Catalog[PdfNames.Extensions] = extensions;
 						}
 						PdfCosDictionary adbeExtension = extensions[PdfNames.ADBE] as PdfCosDictionary;
 						if(adbeExtension == null)
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Portfolios
 					}
 					else
 					{
-						PdfCosDictionary extensions = DisableDatabase.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensions = PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if(extensions != null)
 						{
 							PdfCosDictionary adbeExtension = extensions[PdfNames.ADBE] as PdfCosDictionary;
@@ -246,11 +246,11 @@ namespace Mivoza.Pdf.Portfolios
 
             if (items != null && items.Count > 0)
             {
-                PdfCosDictionary names = DisableDatabase.Catalog[PdfNames.Names] as PdfCosDictionary;
+                PdfCosDictionary names = PdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
-                    DisableDatabase.Catalog[PdfNames.Names] = names;
+                    PdfFile.Catalog[PdfNames.Names] = names;
                 }
 
                 PdfCosDictionary embeddedFileContainer = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
