@@ -47,12 +47,12 @@ namespace Mivoza.Pdf
 
             if (extDict == null)
             {
-              extensions[this.versionExtension.ExtensionDeveloperID] = this.versionExtension.OpenPath;
+              extensions[this.versionExtension.ExtensionDeveloperID] = this.versionExtension.CosDictionary;
             }
             else
             {
-              extDict[PdfNames.ExtensionLevel] = this.versionExtension.OpenPath[PdfNames.ExtensionLevel];
-              extDict[PdfNames.BaseVersion] = this.versionExtension.OpenPath[PdfNames.BaseVersion];
+              extDict[PdfNames.ExtensionLevel] = this.versionExtension.CosDictionary[PdfNames.ExtensionLevel];
+              extDict[PdfNames.BaseVersion] = this.versionExtension.CosDictionary[PdfNames.BaseVersion];
             }
           }
           else

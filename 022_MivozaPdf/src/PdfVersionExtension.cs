@@ -60,7 +60,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Exposes the wrapped dictionary so the owning document can store it or swap it.
         /// </summary>
-        internal PdfCosDictionary OpenPath
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

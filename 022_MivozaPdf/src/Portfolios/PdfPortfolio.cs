@@ -143,12 +143,12 @@ namespace Mivoza.Pdf.Portfolios
 						{
 							// With no existing ADBE entry the extension's own dictionary is
 							// stored, so later changes to that object show in the file.
-							extensions[PdfNames.ADBE] = versionExtension.OpenPath;
+							extensions[PdfNames.ADBE] = versionExtension.CosDictionary;
 						}
 						else
 						{
-							adbeExtension[PdfNames.ExtensionLevel] = versionExtension.OpenPath[PdfNames.ExtensionLevel];
-							adbeExtension[PdfNames.BaseVersion] = versionExtension.OpenPath[PdfNames.BaseVersion];
+							adbeExtension[PdfNames.ExtensionLevel] = versionExtension.CosDictionary[PdfNames.ExtensionLevel];
+							adbeExtension[PdfNames.BaseVersion] = versionExtension.CosDictionary[PdfNames.BaseVersion];
 						}
 					}
 					else
