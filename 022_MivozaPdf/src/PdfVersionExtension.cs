@@ -12,7 +12,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Value of extension dictionary.
         /// </summary>
-        PdfCosDictionary optionsMap;
+        PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Name of developer which defined this type of object.
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf
         /// </summary>
         internal PdfVersionExtension(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.cosDictionary = optionsMap;
             currentWrapper = new PdfCosName("/ADBE");
         }
 
@@ -64,11 +64,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return this.optionsMap;
+                return this.cosDictionary;
             }
             set
             {
-                this.optionsMap = value;
+                this.cosDictionary = value;
             }
         }
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf
             get
             {
                 // An absent or unreadable level reads as 0.
-                return optionsMap.GetKeyValueAsInt("/ExtensionLevel", 0);
+                return cosDictionary.GetKeyValueAsInt("/ExtensionLevel", 0);
             }
             set
             {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf
                 {
                     value = 0;
                 }
-                optionsMap[PdfNames.ExtensionLevel] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.ExtensionLevel] = new PdfCosNumber(value);
             }
         }
 
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf
             get
             {
                 PdfVersion pdfVersion = PdfVersion.Unknown;
-                string pdfVersionString = optionsMap.GetKeyValue("/BaseVersion", "");
+                string pdfVersionString = cosDictionary.GetKeyValue("/BaseVersion", "");
 
                 // Any base version other than 1.0 to 1.7 or 2.0, or no entry at all, reads back as
                 // Unknown.
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf
                         pdfVersionString = "/2.0";
                         break;
                 }
-                optionsMap[PdfNames.BaseVersion] = new PdfCosName(pdfVersionString);
+                cosDictionary[PdfNames.BaseVersion] = new PdfCosName(pdfVersionString);
             }
         }
     }
