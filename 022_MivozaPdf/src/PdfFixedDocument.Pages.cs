@@ -52,7 +52,7 @@ namespace Mivoza.Pdf
 
               if (pageDictionary != null)
               {
-                int pageIndex = this.Pages.OpenPath(pageDictionary);
+                int pageIndex = this.Pages.IndexOfPageDictionary(pageDictionary);
 
                 // The index is also checked against the page count to guard against stale lookups.
                 if (pageIndex != -1 && pageIndex < this.Pages.Count)
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
 
                 if (pageDictionary != null)
                 {
-                  int pageIndex = this.Pages.OpenPath(pageDictionary);
+                  int pageIndex = this.Pages.IndexOfPageDictionary(pageDictionary);
 
                   if (pageIndex != -1 && pageIndex < this.Pages.Count)
                   {

@@ -221,7 +221,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		/// <param name="pageDictionary">The PdfCosDictionary that contains the page to locate.</param>
 		/// <returns>Returns the index of the page, or -1 if it is not found.</returns>
-		internal int OpenPath(PdfCosDictionary pageDictionary)
+		internal int IndexOfPageDictionary(PdfCosDictionary pageDictionary)
 		{
 			for(int i = 0; i < base.Count; i ++)
 			{
