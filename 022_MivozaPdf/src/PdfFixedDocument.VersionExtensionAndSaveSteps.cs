@@ -192,7 +192,7 @@ namespace Mivoza.Pdf
 
         this.namedDestinations.UncheckFile();
 
-        destsCosDictionary[PdfNames.Names] = this.namedDestinations.OpenPath;
+        destsCosDictionary[PdfNames.Names] = this.namedDestinations.NamesArray;
         // Kids is cleared so the flat Names array is the only source and stale subtrees are not
         // kept alongside it.
         destsCosDictionary[PdfNames.Kids] = null;

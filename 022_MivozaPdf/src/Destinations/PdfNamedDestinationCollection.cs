@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Destinations
         /// The flat /Names array [name1 destination1 name2 destination2 ...], built by
         /// UncheckFile.
         /// </summary>
-        internal PdfCosArray OpenPath { get; private set; }
+        internal PdfCosArray NamesArray { get; private set; }
 
         /// <summary>
         /// Builds the /Names array from the items, sorted by name as a name tree requires.
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Destinations
                 array.Add(new PdfCosString(item.Name));
                 array.Add(item.Destination.UncheckFile);
             }
-            OpenPath = array;
+            NamesArray = array;
         }
 
         protected override void InsertItem(int index, PdfNamedDestination item)
