@@ -190,7 +190,7 @@ namespace Mivoza.Pdf
           names[PdfNames.Dests] = destsCosDictionary;
         }
 
-        this.namedDestinations.UncheckFile();
+        this.namedDestinations.BuildNamesArray();
 
         destsCosDictionary[PdfNames.Names] = this.namedDestinations.NamesArray;
         // Kids is cleared so the flat Names array is the only source and stale subtrees are not

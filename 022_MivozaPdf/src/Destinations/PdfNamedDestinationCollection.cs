@@ -76,14 +76,14 @@ namespace Mivoza.Pdf.Destinations
 
         /// <summary>
         /// The flat /Names array [name1 destination1 name2 destination2 ...], built by
-        /// UncheckFile.
+        /// BuildNamesArray.
         /// </summary>
         internal PdfCosArray NamesArray { get; private set; }
 
         /// <summary>
         /// Builds the /Names array from the items, sorted by name as a name tree requires.
         /// </summary>
-        internal void UncheckFile()
+        internal void BuildNamesArray()
         {
             List<PdfNamedDestination> items = new List<PdfNamedDestination>(this);
             items.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
