@@ -183,7 +183,7 @@ namespace Mivoza.Pdf
       this.form = new PdfForm(this, catalog);
 	      // The form reads its fields right away, so it must be loaded after the pages it binds
 	      // widgets to.
-	      this.form.ToggleDirectory();
+	      this.form.LoadFields();
     }
 
     private void LoadActions()

@@ -600,7 +600,7 @@ namespace Mivoza.Pdf.Forms
         /// Rebuilds the field collection from /AcroForm and links each widget to the page whose
         /// /Annots lists its dictionary.
         /// </summary>
-        internal void ToggleDirectory()
+        internal void LoadFields()
         {
             if (acroForm != null)
             {
