@@ -102,11 +102,11 @@ namespace Mivoza.Pdf
     {
       if (this.Form != null)
       {
-        PdfCosDictionary formDA = this.Form.CloneDialog[PdfNames.DR] as PdfCosDictionary;
+        PdfCosDictionary formDA = this.Form.AcroForm[PdfNames.DR] as PdfCosDictionary;
 
         if (this.Form != null)
         {
-          PdfCosArray fields = this.Form.CloneDialog[PdfNames.Fields] as PdfCosArray;
+          PdfCosArray fields = this.Form.AcroForm[PdfNames.Fields] as PdfCosArray;
 
           if (fields != null)
           {
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf
             }
           }
 
-          this.Form.CloneDialog[PdfNames.DR] = formDA;
+          this.Form.AcroForm[PdfNames.DR] = formDA;
         }
       }
     }

@@ -19,11 +19,11 @@ namespace Mivoza.Pdf.Forms
             _owner = owner;
             if (owner != null)
             {
-                PdfCosArray calcCosArray = _owner.CloneDialog[Core.PdfNames.CO] as PdfCosArray;
+                PdfCosArray calcCosArray = _owner.AcroForm[Core.PdfNames.CO] as PdfCosArray;
                 if (calcCosArray == null)
                 {
                     calcCosArray = new PdfCosArray();
-                    _owner.CloneDialog[Core.PdfNames.CO] = calcCosArray;
+                    _owner.AcroForm[Core.PdfNames.CO] = calcCosArray;
                 }
             }
         }
@@ -38,11 +38,11 @@ namespace Mivoza.Pdf.Forms
             // duplicates.
             if (base.IndexOf(newItem) == -1)
             {
-                PdfCosArray fieldsCosArray = _owner.CloneDialog[Core.PdfNames.CO] as PdfCosArray;
+                PdfCosArray fieldsCosArray = _owner.AcroForm[Core.PdfNames.CO] as PdfCosArray;
                 if (fieldsCosArray == null)
                 {
                     fieldsCosArray = new PdfCosArray();
-                    _owner.CloneDialog[Core.PdfNames.CO] = fieldsCosArray;
+                    _owner.AcroForm[Core.PdfNames.CO] = fieldsCosArray;
                 }
                 // The list is updated before /CO; if the insert index is out of range the list
                 // throws first and /CO is left unchanged.
@@ -58,11 +58,11 @@ namespace Mivoza.Pdf.Forms
         protected override void SetItem(int index, PdfField newItem)
         {
             base.SetItem(index, newItem);
-            PdfCosArray fieldsCosArray = _owner.CloneDialog[Core.PdfNames.CO] as PdfCosArray;
+            PdfCosArray fieldsCosArray = _owner.AcroForm[Core.PdfNames.CO] as PdfCosArray;
             if (fieldsCosArray == null)
             {
                 fieldsCosArray = new PdfCosArray();
-                _owner.CloneDialog[Core.PdfNames.CO] = fieldsCosArray;
+                _owner.AcroForm[Core.PdfNames.CO] = fieldsCosArray;
             }
             fieldsCosArray[index] = newItem.CosFieldDictionary;
         }
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Forms
         protected override void RemoveItem(int index)
         {
             base.RemoveItem(index);
-            PdfCosArray fieldsCosArray = _owner.CloneDialog[Core.PdfNames.CO] as PdfCosArray;
+            PdfCosArray fieldsCosArray = _owner.AcroForm[Core.PdfNames.CO] as PdfCosArray;
             // Assumes /CO exists; it is recreated on construction, insert and set, but Clear sets
             // it to null.
             fieldsCosArray.RemoveAt(index);
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Forms
         {
             // Clearing removes /CO itself rather than emptying it; a later insert creates it
             // again.
-            _owner.CloneDialog[Core.PdfNames.CO] = null;
+            _owner.AcroForm[Core.PdfNames.CO] = null;
             base.ClearItems();
         }
     }

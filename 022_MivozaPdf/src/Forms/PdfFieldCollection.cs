@@ -36,11 +36,11 @@ namespace Mivoza.Pdf.Forms
             if (form != null)
             {
                 // Ensures the form dictionary has a Fields array before any field is added.
-                PdfCosArray fArray = form.CloneDialog[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray fArray = form.AcroForm[PdfNames.Fields] as PdfCosArray;
                 if (fArray == null)
                 {
                     fArray = new PdfCosArray();
-                    form.CloneDialog[PdfNames.Fields] = fArray;
+                    form.AcroForm[PdfNames.Fields] = fArray;
                 }
             }
         }

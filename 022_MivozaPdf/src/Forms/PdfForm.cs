@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Forms
             writer.WriteAttributeString("modified", id);
             writer.WriteEndElement();
             writer.WriteStartElement("fields");
-            if (CloneDialog[PdfNames.Fields] is PdfCosArray array)
+            if (AcroForm[PdfNames.Fields] is PdfCosArray array)
             {
                 for (int i = 0; i < array.Length; i++)
                 {
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.Forms
             XmlWriter writer = XmlWriter.Create(stream, settings);
             writer.WriteStartDocument();
             writer.WriteStartElement("fields");
-            if (CloneDialog[PdfNames.Fields] is PdfCosArray array)
+            if (AcroForm[PdfNames.Fields] is PdfCosArray array)
             {
                 for (int i = 0; i < array.Length; i++)
                 {
@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.Forms
             }
             if (current != null)
             {
-                PdfCosArray rootFields = CloneDialog[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray rootFields = AcroForm[PdfNames.Fields] as PdfCosArray;
                 rootFields.Remove(current);
             }
         }
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfCosDictionary CloneDialog
+        internal PdfCosDictionary AcroForm
         {
             get
             {

@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Forms
 
             // XFA forms place the first line from the font baseline; AcroForms place it from the
             // top of the font.
-            bool xfaForm = Field.Form != null && Field.Form.CloneDialog[PdfNames.XFA] != null;
+            bool xfaForm = Field.Form != null && Field.Form.AcroForm[PdfNames.XFA] != null;
 
             // Split multiline text into lines :
             List<string> strParts = null;
