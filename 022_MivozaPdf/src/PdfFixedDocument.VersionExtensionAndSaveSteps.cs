@@ -268,7 +268,7 @@ namespace Mivoza.Pdf
       // XMP is synced from the information dictionary only when both are present.
       if (this.xmpMetadata != null && this.documentInformation != null)
       {
-        this.xmpMetadata.FormatFile(this.documentInformation);
+        this.xmpMetadata.UpdateFromDocumentInformation(this.documentInformation);
       }
     }
 

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf
 		/// already present in the stream. Every exception is swallowed, so on a parse or write
 		/// failure the stream can be left empty or partly written.
 		/// </summary>
-		internal void FormatFile(PdfDocumentInformation documentInformation)
+		internal void UpdateFromDocumentInformation(PdfDocumentInformation documentInformation)
 		{
 			XmlDocument xmpMetadata = new XmlDocument();
 			XmlDocument esistingMetadata = new XmlDocument();
