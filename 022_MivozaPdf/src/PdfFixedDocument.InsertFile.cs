@@ -214,9 +214,9 @@ namespace Mivoza.Pdf
                 PdfPageNumberDestination pgNumDest = link.Destination as PdfPageNumberDestination;
                 PdfCosArray array = new PdfCosArray();
 
-                for (int i = 0; i < pgNumDest.UncheckFile.Length; i++)
+                for (int i = 0; i < pgNumDest.DestinationArray.Length; i++)
                 {
-                  array.Add(pgNumDest.UncheckFile[i]);
+                  array.Add(pgNumDest.DestinationArray[i]);
                 }
 
                 PdfPageDirectDestination dir = null;
@@ -249,9 +249,9 @@ namespace Mivoza.Pdf
                   PdfPageNumberDestination pgNumDest = va.Destination as PdfPageNumberDestination;
                   PdfCosArray array = new PdfCosArray();
 
-                  for (int i = 0; i < pgNumDest.UncheckFile.Length; i++)
+                  for (int i = 0; i < pgNumDest.DestinationArray.Length; i++)
                   {
-                    array.Add(pgNumDest.UncheckFile[i]);
+                    array.Add(pgNumDest.DestinationArray[i]);
                   }
 
                   PdfPageDirectDestination dir = null;
@@ -293,9 +293,9 @@ namespace Mivoza.Pdf
             PdfPageNumberDestination pgNumDest = items[i].Destination as PdfPageNumberDestination;
             PdfCosArray array = new PdfCosArray();
 
-            for (int j = 0; j < pgNumDest.UncheckFile.Length; j++)
+            for (int j = 0; j < pgNumDest.DestinationArray.Length; j++)
             {
-              array.Add(pgNumDest.UncheckFile[j]);
+              array.Add(pgNumDest.DestinationArray[j]);
             }
 
             PdfPageDirectDestination dir = new PdfPageDirectDestination(array);
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf
               PdfPageNumberDestination pgNumDest = va.Destination as PdfPageNumberDestination;
               PdfCosArray array = new PdfCosArray();
 
-              for (int j = 0; j < pgNumDest.UncheckFile.Length; j++)
+              for (int j = 0; j < pgNumDest.DestinationArray.Length; j++)
               {
-                array.Add(pgNumDest.UncheckFile[j]);
+                array.Add(pgNumDest.DestinationArray[j]);
               }
 
               PdfPageDirectDestination dir = new PdfPageDirectDestination(array);

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 
         if (dir != null)
         {
-          PdfCosDictionaryContainer pgDictionary = dir.UncheckFile[0] as PdfCosDictionaryContainer;
+          PdfCosDictionaryContainer pgDictionary = dir.DestinationArray[0] as PdfCosDictionaryContainer;
 
           if (pgDictionary != null)
           {

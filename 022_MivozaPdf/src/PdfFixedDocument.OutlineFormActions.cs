@@ -130,7 +130,7 @@ namespace Mivoza.Pdf
         PdfPageDirectDestination destination = (item.Destination as PdfPageDirectDestination);
         if (destination != null)
         {
-          PdfCosDictionary pageDictionary = destination.UncheckFile[0] as PdfCosDictionary;
+          PdfCosDictionary pageDictionary = destination.DestinationArray[0] as PdfCosDictionary;
           if (pageDictionary != null)
           {
             // Matched by dictionary identity, so a destination only binds to a page object from
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf
             destination = goToAction.Destination as PdfPageDirectDestination;
             if (destination != null)
             {
-              PdfCosDictionary pageDictionary = destination.UncheckFile[0] as PdfCosDictionary;
+              PdfCosDictionary pageDictionary = destination.DestinationArray[0] as PdfCosDictionary;
               if (pageDictionary != null)
               {
                 for (int j = 0; j < Pages.Count; j++)

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf
             // Named targets are skipped here and resolved through the named destinations.
             if (action != null && action.Destination != null && action.Destination.Type != PdfDestinationType.NamedDestination)
             {
-              PdfCosDictionary pageDictionary = action.Destination.UncheckFile[0] as PdfCosDictionary;
+              PdfCosDictionary pageDictionary = action.Destination.DestinationArray[0] as PdfCosDictionary;
 
               if (pageDictionary != null)
               {
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf
 
               if (dest != null)
               {
-                PdfCosDictionary pageDictionary = dest.UncheckFile[0] as PdfCosDictionary;
+                PdfCosDictionary pageDictionary = dest.DestinationArray[0] as PdfCosDictionary;
 
                 if (pageDictionary != null)
                 {

@@ -285,7 +285,7 @@ namespace Mivoza.Pdf
 						}
 						else
 						{
-							outlineDictionary[PdfNames.Dest] = destination.UncheckFile;
+							outlineDictionary[PdfNames.Dest] = destination.DestinationArray;
 						}
 						// Setting a destination removes /A and clears the action field.
 						outlineDictionary[PdfNames.A] = null;

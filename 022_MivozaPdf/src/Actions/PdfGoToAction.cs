@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Actions
                         }
                         else
                         {
-                            this.CosAction[PdfNames.D] = this.destination.UncheckFile;
+                            this.CosAction[PdfNames.D] = this.destination.DestinationArray;
                         }
                     }
                 }

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Actions
                     }
                     else
                     {
-                        this.CosAction[Core.PdfNames.D] = this.destination.UncheckFile;
+                        this.CosAction[Core.PdfNames.D] = this.destination.DestinationArray;
                     }
                 }
             }

@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
                     return;
                 }
                 PdfNamedDestination named = value as PdfNamedDestination;
-                this.ProcessCondition[PdfNames.Dest] = named != null ? named.CloneNetwork : value.UncheckFile;
+                this.ProcessCondition[PdfNames.Dest] = named != null ? named.CloneNetwork : value.DestinationArray;
                 this.action = null;
                 this.ProcessCondition[PdfNames.A] = null;
             }

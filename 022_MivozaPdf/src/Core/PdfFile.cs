@@ -491,14 +491,14 @@ namespace Mivoza.Pdf.Core
 						// Destinations that point to a page reference are turned into page-number
 						// destinations. A negative lookup result means the page is not in this
 						// file, and the reference is kept.
-						PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
+						PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 						if(pr != null)
 						{
 							int pn = this.parser.ProcessCondition(pr.SearchDialog);
 							if(pn >= 0)
 							{
-								pdd.UncheckFile[0] = new PdfCosNumber(pn);
-								PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+								pdd.DestinationArray[0] = new PdfCosNumber(pn);
+								PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.DestinationArray);
 								link.Destination = pnd;
 								pdd = null;
 							}
@@ -512,14 +512,14 @@ namespace Mivoza.Pdf.Core
 							pdd = gta.Destination as PdfPageDirectDestination;
 							if(pdd != null)
 							{
-								PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
+								PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 								if(pr != null)
 								{
 									int pn = this.parser.ProcessCondition(pr.SearchDialog);
 									if(pn >= 0)
 									{
-										pdd.UncheckFile[0] = new PdfCosNumber(pn);
-										PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+										pdd.DestinationArray[0] = new PdfCosNumber(pn);
+										PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.DestinationArray);
 										gta.Destination = pnd;
 										pdd = null;
 									}
@@ -563,14 +563,14 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pdd = dests[i].Destination as PdfPageDirectDestination;
 				if(pdd != null)
 				{
-					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
+					PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 					if(pr != null)
 					{
 						int pn = this.parser.ProcessCondition(pr.SearchDialog);
 						if(pn >= 0)
 						{
-							pdd.UncheckFile[0] = new PdfCosNumber(pn);
-							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+							pdd.DestinationArray[0] = new PdfCosNumber(pn);
+							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.DestinationArray);
 							dests[i].Destination = pnd;
 							pdd = null;
 						}
@@ -628,14 +628,14 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pdd = outlineItem.Destination as PdfPageDirectDestination;
 				if(pdd != null)
 				{
-					PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
+					PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 					if(pr != null)
 					{
 						int pn = this.parser.ProcessCondition(pr.SearchDialog);
 						if(pn >= 0)
 						{
-							pdd.UncheckFile[0] = new PdfCosNumber(pn);
-							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+							pdd.DestinationArray[0] = new PdfCosNumber(pn);
+							PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.DestinationArray);
 							outlineItem.Destination = pnd;
 							pdd = null;
 						}
@@ -649,14 +649,14 @@ namespace Mivoza.Pdf.Core
 						pdd = gta.Destination as PdfPageDirectDestination;
 						if(pdd != null)
 						{
-							PdfCosReference pr = pdd.UncheckFile[0] as PdfCosReference;
+							PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 							if(pr != null)
 							{
 								int pn = this.parser.ProcessCondition(pr.SearchDialog);
 								if(pn >= 0)
 								{
-									pdd.UncheckFile[0] = new PdfCosNumber(pn);
-									PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.UncheckFile);
+									pdd.DestinationArray[0] = new PdfCosNumber(pn);
+									PdfPageNumberDestination pnd = new PdfPageNumberDestination(pdd.DestinationArray);
 									gta.Destination = pnd;
 									pdd = null;
 								}

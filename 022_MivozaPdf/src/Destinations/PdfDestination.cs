@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Destinations
         /// <summary>
         /// The destination array as written in a file: [page mode parameters...].
         /// </summary>
-        internal PdfCosArray UncheckFile
+        internal PdfCosArray DestinationArray
         {
             get
             {

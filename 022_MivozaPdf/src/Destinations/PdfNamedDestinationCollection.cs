@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Destinations
                     continue;
                 }
                 array.Add(new PdfCosString(item.Name));
-                array.Add(item.Destination.UncheckFile);
+                array.Add(item.Destination.DestinationArray);
             }
             NamesArray = array;
         }

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Destinations
 			{
 				PdfDestinationZoomMode zoomMode = PdfDestinationZoomMode.XYZ;
 
-				PdfCosName zoomName = UncheckFile[1] as PdfCosName;
+				PdfCosName zoomName = DestinationArray[1] as PdfCosName;
 				if (zoomName != null)
 				{
 					switch (zoomName.Value)
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					// This assumes index 1 already holds a name object; it is renamed in place
 					// rather than replaced.
-					PdfCosName zoomName = UncheckFile[1] as PdfCosName;
+					PdfCosName zoomName = DestinationArray[1] as PdfCosName;
 					// The enum member name becomes the PDF name, for example FitBH becomes
 					// "/FitBH".
 					zoomName.Value = "/" + value;
@@ -109,18 +109,18 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.XYZ:
 						{
-							top = UncheckFile.GetElementAsNumber(3);
+							top = DestinationArray.GetElementAsNumber(3);
 							break;
 						}
 					case PdfDestinationZoomMode.FitH:
 					case PdfDestinationZoomMode.FitBH:
 						{
-							top = UncheckFile.GetElementAsNumber(2);
+							top = DestinationArray.GetElementAsNumber(2);
 							break;
 						}
 					case PdfDestinationZoomMode.FitR:
 						{
-							top = UncheckFile.GetElementAsNumber(5);
+							top = DestinationArray.GetElementAsNumber(5);
 							break;
 						}
 				}
@@ -133,18 +133,18 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.XYZ:
 						{
-							UncheckFile[3] = new PdfCosNumber(value);
+							DestinationArray[3] = new PdfCosNumber(value);
 							break;
 						}
 					case PdfDestinationZoomMode.FitH:
 					case PdfDestinationZoomMode.FitBH:
 						{
-							UncheckFile[2] = new PdfCosNumber(value);
+							DestinationArray[2] = new PdfCosNumber(value);
 							break;
 						}
 					case PdfDestinationZoomMode.FitR:
 						{
-							UncheckFile[5] = new PdfCosNumber(value);
+							DestinationArray[5] = new PdfCosNumber(value);
 							break;
 						}
 				}
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Destinations
 					case PdfDestinationZoomMode.FitR:
 					case PdfDestinationZoomMode.FitBV:
 						{
-							left = UncheckFile.GetElementAsNumber(2);
+							left = DestinationArray.GetElementAsNumber(2);
 							break;
 						}
 				}
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Destinations
 					case PdfDestinationZoomMode.FitR:
 					case PdfDestinationZoomMode.FitBV:
 						{
-							UncheckFile[2] = new PdfCosNumber(value);
+							DestinationArray[2] = new PdfCosNumber(value);
 							break;
 						}
 				}
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.FitR:
 						{
-							bottom = UncheckFile.GetElementAsNumber(3);
+							bottom = DestinationArray.GetElementAsNumber(3);
 							break;
 						}
 				}
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.FitR:
 						{
-							UncheckFile[3] = new PdfCosNumber(value);
+							DestinationArray[3] = new PdfCosNumber(value);
 							break;
 						}
 				}
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.FitR:
 						{
-							right = UncheckFile.GetElementAsNumber(4);
+							right = DestinationArray.GetElementAsNumber(4);
 							break;
 						}
 				}
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.FitR:
 						{
-							UncheckFile[4] = new PdfCosNumber(value);
+							DestinationArray[4] = new PdfCosNumber(value);
 							break;
 						}
 				}
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Destinations
 				{
 					case PdfDestinationZoomMode.XYZ:
 						{
-							zoom = UncheckFile.GetElementAsNumber(4);
+							zoom = DestinationArray.GetElementAsNumber(4);
 							break;
 						}
 				}
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Destinations
 					case PdfDestinationZoomMode.XYZ:
 						{
 							// 150 percent is stored as 1.5.
-							UncheckFile[4] = new PdfCosNumber(value / 100f);
+							DestinationArray[4] = new PdfCosNumber(value / 100f);
 							break;
 						}
 				}
@@ -301,15 +301,15 @@ namespace Mivoza.Pdf.Destinations
 				case PdfDestinationZoomMode.XYZ:
 					{
 						//REMOVE EXTRA ELEMENTS
-						while (UncheckFile.Length > 5)
+						while (DestinationArray.Length > 5)
 						{
-							UncheckFile.RemoveAt(UncheckFile.Length - 1);
+							DestinationArray.RemoveAt(DestinationArray.Length - 1);
 						}
 
 						//ENSURE RIGHT AMOUNT OF ELEMENTS
-						while (UncheckFile.Length < 5)
+						while (DestinationArray.Length < 5)
 						{
-							UncheckFile.Add(new PdfCosNumber(0));
+							DestinationArray.Add(new PdfCosNumber(0));
 						}
 						break;
 					}
@@ -318,9 +318,9 @@ namespace Mivoza.Pdf.Destinations
 				case PdfDestinationZoomMode.FitB:
 					{
 						//REMOVE EXTRA ELEMENTS
-						while (UncheckFile.Length > 2)
+						while (DestinationArray.Length > 2)
 						{
-							UncheckFile.RemoveAt(UncheckFile.Length - 1);
+							DestinationArray.RemoveAt(DestinationArray.Length - 1);
 						}
 						break;
 					}
@@ -331,15 +331,15 @@ namespace Mivoza.Pdf.Destinations
 				case PdfDestinationZoomMode.FitBV:
 					{
 						//REMOVE EXTRA ELEMENTS
-						while (UncheckFile.Length > 3)
+						while (DestinationArray.Length > 3)
 						{
-							UncheckFile.RemoveAt(UncheckFile.Length - 1);
+							DestinationArray.RemoveAt(DestinationArray.Length - 1);
 						}
 
 						//ENSURE RIGHT AMOUNT OF ELEMENTS
-						while (UncheckFile.Length < 3)
+						while (DestinationArray.Length < 3)
 						{
-							UncheckFile.Add(new PdfCosNumber(0));
+							DestinationArray.Add(new PdfCosNumber(0));
 						}
 						break;
 					}
@@ -348,9 +348,9 @@ namespace Mivoza.Pdf.Destinations
 					{
 						// FitR is only padded and never trimmed, because six is the largest length
 						// any mode uses.
-						while (UncheckFile.Length < 6)
+						while (DestinationArray.Length < 6)
 						{
-							UncheckFile.Add(new PdfCosNumber(0));
+							DestinationArray.Add(new PdfCosNumber(0));
 						}
 						break;
 					}

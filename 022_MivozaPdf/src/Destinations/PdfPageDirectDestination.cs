@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Destinations
 		/// </summary>
 		internal PdfPageDirectDestination(PdfCosArray args)
 		{
-			UncheckFile = args;
+			DestinationArray = args;
 			type = PdfDestinationType.PageDestination;
 		}
 
@@ -45,13 +45,13 @@ namespace Mivoza.Pdf.Destinations
 					if (page == null)
 					{
 						//UPDATE PAGE OBJECT
-						UncheckFile[0] = new PdfCosNull();
+						DestinationArray[0] = new PdfCosNull();
 					}
 					else
 					{
 						// Slot 0 gets the page's own object, so the destination refers to that
 						// page.
-						UncheckFile[0] = page.ContentStreamContainer;
+						DestinationArray[0] = page.ContentStreamContainer;
 					}
 				}
 			}

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Destinations
 
 		internal PdfPageNumberDestination(PdfCosArray args)
 		{
-			UncheckFile = args;
+			DestinationArray = args;
 			type = PdfDestinationType.PageNumberDestination;
 		}
 
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Destinations
 			// This throws if slot 0 is not a number.
 			get
 			{
-				PdfCosNumber pageIndex = UncheckFile[0] as PdfCosNumber;
+				PdfCosNumber pageIndex = DestinationArray[0] as PdfCosNumber;
 				return (int)pageIndex.Value;
 			}
 			set
@@ -41,11 +41,11 @@ namespace Mivoza.Pdf.Destinations
 					throw new ArgumentOutOfRangeException("PageNumber", "PageNumber cannot be less than 0.");
 				}
 				// If slot 0 holds a non-number, it is replaced by a fresh number.
-				PdfCosNumber pageIndex = UncheckFile[0] as PdfCosNumber;
+				PdfCosNumber pageIndex = DestinationArray[0] as PdfCosNumber;
 				if (pageIndex == null)
 				{
 					pageIndex = new PdfCosNumber();
-					UncheckFile[0] = pageIndex;
+					DestinationArray[0] = pageIndex;
 				}
 				pageIndex.Value = value;
 			}
