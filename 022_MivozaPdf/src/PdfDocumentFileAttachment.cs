@@ -78,7 +78,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosString AttachPane
+        internal PdfCosString NameString
         {
             get
             {

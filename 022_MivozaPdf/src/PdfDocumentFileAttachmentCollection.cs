@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
             {
                 PdfCosDictionary dictionary = m_wrapper[i + 1] as PdfCosDictionary;
                 PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(dictionary);
-                attachment.AttachPane = m_wrapper[i] as PdfCosString;
+                attachment.NameString = m_wrapper[i] as PdfCosString;
                 // Goes to the base class on purpose, so loading neither renames items nor inserts
                 // them into m_wrapper a second time.
                 base.InsertItem(i / 2, attachment);
@@ -130,15 +130,15 @@ namespace Mivoza.Pdf
 			{
 				base.InsertItem(index, newItem);
 
-				if ((newItem.AttachPane.Value == null) || (newItem.AttachPane.Value.Length ==0))
+				if ((newItem.NameString.Value == null) || (newItem.NameString.Value.Length ==0))
 				{
 					// An empty name gets a tick count with the new count appended, to make a
 					// collision unlikely.
-					newItem.AttachPane.Value = (DateTime.Now).Ticks.ToString() + base.Count.ToString();
+					newItem.NameString.Value = (DateTime.Now).Ticks.ToString() + base.Count.ToString();
 				}
 												
 				// The name must go in before the value so the pair lands at 2*index and 2*index+1.
-				m_wrapper.Insert(index * 2, newItem.AttachPane);
+				m_wrapper.Insert(index * 2, newItem.NameString);
 				m_wrapper.Insert((index * 2) + 1, newItem.OpenPath.CosContainer);
 
                 // add to AF array 
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf
 		{
 			base.SetItem(index, newItem);
 
-			m_wrapper[(index * 2)] = newItem.AttachPane;
+			m_wrapper[(index * 2)] = newItem.NameString;
 			m_wrapper[(index * 2) + 1] = newItem.OpenPath.CosContainer;
 
             // add to AF array 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf
 
 			for(int i = 0; i < base.Count;i++)
 			{
-				this[i].AttachPane.Value = encoding.FormatFile(encoding.CloneDialog(this[i].AttachPane.Value));
+				this[i].NameString.Value = encoding.FormatFile(encoding.CloneDialog(this[i].NameString.Value));
 			}
             
 			// This is a bubble sort through the indexer, so each swap also rewrites the matching
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf
 
 				for (int i = 0; i < base.Count - 1; i++)
 				{
-					if (String.CompareOrdinal(this[i].AttachPane.Value, this[i + 1].AttachPane.Value) > 0)
+					if (String.CompareOrdinal(this[i].NameString.Value, this[i + 1].NameString.Value) > 0)
 					{
                         PdfDocumentFileAttachment tempWrapper = this[i];
 						this[i] = this[i + 1];
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf
 
 				for (int i = 0; i < base.Count; i++)
 				{
-					if (this[i].AttachPane.Value == name)
+					if (this[i].NameString.Value == name)
 					{
 						result = this[i];
 						break;

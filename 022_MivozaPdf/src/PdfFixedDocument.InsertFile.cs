@@ -101,14 +101,14 @@ namespace Mivoza.Pdf
       {
         suffix = 0;
 
-        if (this.FileAttachments[externalFileAttachments[i].AttachPane.Value] != null)
+        if (this.FileAttachments[externalFileAttachments[i].NameString.Value] != null)
         {
-          externalFileAttachments[i].AttachPane.Value = externalFileAttachments[i].AttachPane.Value + "_" + suffix;
+          externalFileAttachments[i].NameString.Value = externalFileAttachments[i].NameString.Value + "_" + suffix;
 
-          while (this.FileAttachments[externalFileAttachments[i].AttachPane.Value] != null)
+          while (this.FileAttachments[externalFileAttachments[i].NameString.Value] != null)
           {
             ++suffix;
-            externalFileAttachments[i].AttachPane.Value = externalFileAttachments[i].AttachPane.Value + "_" + suffix;
+            externalFileAttachments[i].NameString.Value = externalFileAttachments[i].NameString.Value + "_" + suffix;
           }
         }
 
