@@ -34,7 +34,7 @@ namespace Mivoza.Pdf
       //inserting
       for (int i = 0; i < externalDocument.PageCount; i++)
       {
-        newPage = externalDocument.CloneDialog(i, true);
+        newPage = externalDocument.LoadPage(i, true);
         // Pages go in one after another, so source page i ends up at pageIndex + i; for example, 3
         // pages at index 2 take indices 2 to 4.
         this.Pages.Insert(pageIndex + i, newPage);

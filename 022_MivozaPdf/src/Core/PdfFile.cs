@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="pageNumber">A zero based page number.</param>
 		public PdfPage ExtractPage(int pageNumber) 
 		{
-			return this.CloneDialog(pageNumber, false);
+			return this.LoadPage(pageNumber, false);
 		}
 
 		/// <summary>
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Core
 			return retValue;
 		}
 
-        internal PdfPage CloneDialog(int optionsMap, bool currentWrapper)
+        internal PdfPage LoadPage(int optionsMap, bool currentWrapper)
         {
             PdfCosDictionary pageAsCosDictionary = this.parser.CloseGroup(optionsMap, true, currentWrapper);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
