@@ -169,7 +169,7 @@ namespace Mivoza.Pdf
 		{
 			// Any handler passed here is used for this save only and is not stored in the
 			// securityHandler field.
-			pdfFile.CloseQueue(stream, id, securityHandler, enableObjectCompression);
+			pdfFile.Save(stream, id, securityHandler, enableObjectCompression);
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf
       // continuing from nextObjectNumber.
       if (this.documentFeatures == null)
       {
-        this.pdfFile.CloseQueue(stream, this.id, securityHandler, enableObjectCompression);
+        this.pdfFile.Save(stream, this.id, securityHandler, enableObjectCompression);
       }
       else
       {

@@ -894,7 +894,7 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 
-		internal void CloseQueue(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, bool rootName)
+		internal void Save(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, bool rootName)
 		{
 			this.AllocateContext(optionsMap);
 			SaveContext ci = this.ResolveActivator(optionsMap, namesMap, rootName);

@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Portfolios
 			// Names and the embedded-file tree must be rebuilt before writing, or saved names
 			// would be out of step with items and folders.
 			UpdateFileAttachments();
-			pdfFile.CloseQueue(stream, id, securityHandler, enableObjectCompression);
+			pdfFile.Save(stream, id, securityHandler, enableObjectCompression);
 		}
 
 
