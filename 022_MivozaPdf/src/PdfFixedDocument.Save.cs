@@ -49,7 +49,7 @@ namespace Mivoza.Pdf
       }
       else
       {
-        this.pdfFile.ToggleEditor(stream, this.id, securityHandler, this.nextObjectNumber);
+        this.pdfFile.SaveIncrementally(stream, this.id, securityHandler, this.nextObjectNumber);
       }
 
       this.OnAfterSave(stream);

@@ -1190,7 +1190,7 @@ namespace Mivoza.Pdf.Core
 			this.InsertBitmap(optionsMap, startxref, this.currentWrapper, currentWrapper, false);
 		}
 		
-		internal void ToggleEditor(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, long rootName)
+		internal void SaveIncrementally(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, long rootName)
 		{
 			// The incremental update is appended after the existing file content. The newline
 			// keeps the new objects off the last line of the old trailer.
