@@ -68,7 +68,7 @@ namespace Mivoza.Pdf
         securityHandler.DisposeActivity();
       }
 
-      this.saveWriter = this.pdfFile.DisposeActivity(stream, securityHandler, this.nextObjectNumber);
+      this.saveWriter = this.pdfFile.BeginSave(stream, securityHandler, this.nextObjectNumber);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
     /// </summary>
     public void BeginSave(IO::Stream stream, PdfStandardFormatter standardFormatter)
     {
-      this.saveWriter = this.pdfFile.DisposeActivity(stream, null, this.nextObjectNumber);
+      this.saveWriter = this.pdfFile.BeginSave(stream, null, this.nextObjectNumber);
       this.saveWriter.CloneNetwork = standardFormatter;
     }
 

@@ -1106,7 +1106,7 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
 		}
 
-		internal SaveContext DisposeActivity(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		internal SaveContext BeginSave(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
 		{
 			bool nameInitialized = true;
 			// Only the first section (namesMap == 1) writes the file header. Otherwise the writer
