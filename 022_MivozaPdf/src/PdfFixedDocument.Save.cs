@@ -108,7 +108,7 @@ namespace Mivoza.Pdf
       }
 
       // Needs an earlier BeginSave; otherwise saveWriter is null here.
-      this.pdfFile.UnregisterBuilder(this.saveWriter, this.id);
+      this.pdfFile.EndSave(this.saveWriter, this.id);
       this.OnAfterSave(this.saveWriter.FormatFile);
     }
 

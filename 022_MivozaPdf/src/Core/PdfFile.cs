@@ -1131,7 +1131,7 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		internal void UnregisterBuilder(SaveContext optionsMap, byte[] currentWrapper)
+		internal void EndSave(SaveContext optionsMap, byte[] currentWrapper)
 		{
 			long maxObjectNumber = optionsMap.ToggleDirectory;
 			
