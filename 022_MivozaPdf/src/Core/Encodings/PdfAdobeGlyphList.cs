@@ -11,14 +11,14 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// One static map shared by all instances; each value is a single UTF-16 unit.
         /// </summary>
-        private static Dictionary<String, Char> optionsMap;
+        private static Dictionary<String, Char> glyphMap;
 
         /// <summary>
         /// The glyph name to character map.
         /// </summary>
         internal static Dictionary<String, Char> PrintDevice
         {
-            get { return optionsMap; }
+            get { return glyphMap; }
         }
     }
 }
