@@ -894,18 +894,18 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 
-		internal void Save(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, bool rootName)
+		internal void Save(Stream stream, byte[] id, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
-			this.AllocateContext(optionsMap);
-			SaveContext ci = this.ResolveActivator(optionsMap, namesMap, rootName);
+			this.AllocateContext(stream);
+			SaveContext ci = this.ResolveActivator(stream, securityHandler, enableObjectCompression);
 			long xrefStart = 0;
 
-			if(!rootName)
+			if(!enableObjectCompression)
 			{
 				xrefStart = this.GeneratePartition(ci);
 			}
 
-			this.InsertBitmap(ci, xrefStart, 0, currentWrapper, rootName);
+			this.InsertBitmap(ci, xrefStart, 0, id, enableObjectCompression);
 		}
 
 		private void AllocateContext(Stream optionsMap)
