@@ -1106,28 +1106,28 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
 		}
 
-		internal SaveContext BeginSave(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
 			bool nameInitialized = true;
 			// Only the first section (namesMap == 1) writes the file header. Otherwise the writer
 			// runs in incremental mode.
-			if(namesMap == 1)
+			if(nextObjectNumber == 1)
 			{
-				this.AllocateContext(optionsMap);
+				this.AllocateContext(stream);
 				nameInitialized = false;
 			}
 
-			if(currentWrapper != null)
+			if(securityHandler != null)
 			{
-				this.nameInitialized = currentWrapper.CleanWindow();
+				this.nameInitialized = securityHandler.CleanWindow();
 			}
 
 			Random random = new Random();
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
-			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, nameInitialized);
+			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
+			SaveContext ci = new SaveContext(random.Next(), stream, ph, nameInitialized);
 			PdfCosDictionaryContainer pages = this.catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
-			namesMap = pages.GenerateReference(ci, namesMap);
-			ci.ToggleDirectory = namesMap;
+			nextObjectNumber = pages.GenerateReference(ci, nextObjectNumber);
+			ci.ToggleDirectory = nextObjectNumber;
 			return ci;
 		}
 		
