@@ -1131,63 +1131,63 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		internal void EndSave(SaveContext optionsMap, byte[] currentWrapper)
+		internal void EndSave(SaveContext writer, byte[] id)
 		{
-			long maxObjectNumber = optionsMap.ToggleDirectory;
+			long maxObjectNumber = writer.ToggleDirectory;
 			
 			if(this.info != null)
 			{
-				maxObjectNumber = this.info.GenerateReference(optionsMap, maxObjectNumber);
+				maxObjectNumber = this.info.GenerateReference(writer, maxObjectNumber);
 			}
 			
 			if(this.nameInitialized != null)
 			{
-				maxObjectNumber = this.nameInitialized.GenerateReference(optionsMap, maxObjectNumber);
+				maxObjectNumber = this.nameInitialized.GenerateReference(writer, maxObjectNumber);
 			}
 
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
-				maxObjectNumber = keyPair.Key.AssignObjectNumber(optionsMap, maxObjectNumber);
+				maxObjectNumber = keyPair.Key.AssignObjectNumber(writer, maxObjectNumber);
 			}
 			
 			// The offsets array must cover every number assigned up to maxObjectNumber - 1 before
 			// any object is written.
-			optionsMap.ReducePage(maxObjectNumber - 1);
-			optionsMap.ToggleDirectory = maxObjectNumber;
+			writer.ReducePage(maxObjectNumber - 1);
+			writer.ToggleDirectory = maxObjectNumber;
 			
 			if(this.info != null)
 			{
-				this.info.CleanToolbar(optionsMap, this.info.SearchDialog);
+				this.info.CleanToolbar(writer, this.info.SearchDialog);
 			}
 			
 			if(this.nameInitialized != null)
 			{
-				PdfSecurityHandler sh     = optionsMap.PublishSymbol;
-				optionsMap.PublishSymbol = new PdfNoSecurityHandler();
-				this.nameInitialized.CleanToolbar(optionsMap, this.nameInitialized.SearchDialog);
-				optionsMap.PublishSymbol = sh;
+				PdfSecurityHandler sh     = writer.PublishSymbol;
+				writer.PublishSymbol = new PdfNoSecurityHandler();
+				this.nameInitialized.CleanToolbar(writer, this.nameInitialized.SearchDialog);
+				writer.PublishSymbol = sh;
 			}
 
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
-				keyPair.Key.Write(optionsMap, keyPair.Key.Number);
+				keyPair.Key.Write(writer, keyPair.Key.Number);
 			}
 
 			long startxref = 0;
 			
-			if(optionsMap.SplitAssistant)
+			if(writer.SplitAssistant)
 			{
 				// An incremental section uses an xref stream or a table to match the source. A
 				// negative currentWrapper means the source used a stream.
-				startxref = this.DisableAction(optionsMap, this.currentWrapper < 0 ? true : false);
+				startxref = this.DisableAction(writer, this.currentWrapper < 0 ? true : false);
 			}
 			else
 			{
-				startxref = this.GeneratePartition(optionsMap);
+				startxref = this.GeneratePartition(writer);
 			}
 			
-			this.InsertBitmap(optionsMap, startxref, this.currentWrapper, currentWrapper, false);
+			this.InsertBitmap(writer, startxref, this.currentWrapper, id, false);
 		}
 		
 		internal void SaveIncrementally(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, long rootName)
