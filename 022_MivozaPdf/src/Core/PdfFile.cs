@@ -1190,15 +1190,15 @@ namespace Mivoza.Pdf.Core
 			this.InsertBitmap(writer, startxref, this.currentWrapper, id, false);
 		}
 		
-		internal void SaveIncrementally(Stream optionsMap, byte[] currentWrapper, PdfSecurityHandler namesMap, long rootName)
+		internal void SaveIncrementally(Stream stream, byte[] id, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
 			// The incremental update is appended after the existing file content. The newline
 			// keeps the new objects off the last line of the old trailer.
-			optionsMap.Seek(0, SeekOrigin.End);
-			optionsMap.WriteByte((byte)10);
-			SaveContext ci = this.ConnectDrive(optionsMap, namesMap, rootName);
+			stream.Seek(0, SeekOrigin.End);
+			stream.WriteByte((byte)10);
+			SaveContext ci = this.ConnectDrive(stream, securityHandler, nextObjectNumber);
 			long startxref = this.DisableAction(ci, this.currentWrapper < 0 ? true : false);
-			this.InsertBitmap(ci, startxref, this.currentWrapper, currentWrapper, false);
+			this.InsertBitmap(ci, startxref, this.currentWrapper, id, false);
 		}
 
 		private SaveContext ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
