@@ -1109,7 +1109,7 @@ namespace Mivoza.Pdf.Core
 		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
 			bool nameInitialized = true;
-			// Only the first section (namesMap == 1) writes the file header. Otherwise the writer
+			// Only the first section (nextObjectNumber == 1) writes the file header. Otherwise the writer
 			// runs in incremental mode.
 			if(nextObjectNumber == 1)
 			{
