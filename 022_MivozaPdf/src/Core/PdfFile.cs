@@ -472,13 +472,13 @@ namespace Mivoza.Pdf.Core
             retPage.LoadAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links
             // do not keep references into the source file.
-            this.FormatFile(retPage); // update links and GoTo actions destinations - fix page Refs
+            this.ConvertLinkDestinationsToPageNumbers(retPage); // update links and GoTo actions destinations - fix page Refs
             retPage.PreserveFields(this.parser.DeleteAddin);
             retPage.CheckOptionalContentGroups(this.parser.ShowSolution);
             return retPage;
         }
 
-		private void FormatFile(PdfPage optionsMap)
+		private void ConvertLinkDestinationsToPageNumbers(PdfPage optionsMap)
 		{
 			for(int i = 0; i < optionsMap.Annotations.Count; i++)
 			{
