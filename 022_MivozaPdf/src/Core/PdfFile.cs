@@ -478,13 +478,13 @@ namespace Mivoza.Pdf.Core
             return retPage;
         }
 
-		private void ConvertLinkDestinationsToPageNumbers(PdfPage optionsMap)
+		private void ConvertLinkDestinationsToPageNumbers(PdfPage page)
 		{
-			for(int i = 0; i < optionsMap.Annotations.Count; i++)
+			for(int i = 0; i < page.Annotations.Count; i++)
 			{
-				if(optionsMap.Annotations[i].Type == PdfAnnotationType.Link)
+				if(page.Annotations[i].Type == PdfAnnotationType.Link)
 				{
-					PdfLinkAnnotation link = optionsMap.Annotations[i] as PdfLinkAnnotation;
+					PdfLinkAnnotation link = page.Annotations[i] as PdfLinkAnnotation;
 					PdfPageDirectDestination pdd = link.Destination as PdfPageDirectDestination;
 					if(pdd != null)
 					{
