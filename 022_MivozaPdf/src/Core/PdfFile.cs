@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Core
 			if(outlines != null)
 			{
 				PdfCosDictionary outlineItem = outlines[PdfNames.First] as PdfCosDictionary;
-				this.PublishSymbol(outlineItem, pd.Outline);
+				this.LoadOutlineItems(outlineItem, pd.Outline);
 			}
 
 			PdfOutlineItemCollection ret = pd.Outline;
@@ -614,7 +614,7 @@ namespace Mivoza.Pdf.Core
 			return ret;
 		}
 		
-		private void PublishSymbol(PdfCosDictionary optionsMap, PdfOutlineItemCollection currentWrapper)
+		private void LoadOutlineItems(PdfCosDictionary optionsMap, PdfOutlineItemCollection currentWrapper)
 		{
 			while(optionsMap != null)
 			{
@@ -665,7 +665,7 @@ namespace Mivoza.Pdf.Core
 					}
 				}
 
-				this.PublishSymbol(optionsMap[PdfNames.First] as PdfCosDictionary, outlineItem.Items);
+				this.LoadOutlineItems(optionsMap[PdfNames.First] as PdfCosDictionary, outlineItem.Items);
 				optionsMap = next;
 			}
 		}
