@@ -614,16 +614,16 @@ namespace Mivoza.Pdf.Core
 			return ret;
 		}
 		
-		private void LoadOutlineItems(PdfCosDictionary optionsMap, PdfOutlineItemCollection currentWrapper)
+		private void LoadOutlineItems(PdfCosDictionary itemDictionary, PdfOutlineItemCollection items)
 		{
-			while(optionsMap != null)
+			while(itemDictionary != null)
 			{
 				// The next sibling is read before recursing into the children. The outline tree is
 				// walked depth-first, and the collection keeps its order.
-				PdfCosDictionary next = optionsMap[PdfNames.Next] as PdfCosDictionary;
+				PdfCosDictionary next = itemDictionary[PdfNames.Next] as PdfCosDictionary;
 
-				PdfOutlineItem outlineItem = new PdfOutlineItem(optionsMap);
-				currentWrapper.Add(outlineItem);
+				PdfOutlineItem outlineItem = new PdfOutlineItem(itemDictionary);
+				items.Add(outlineItem);
 
 				PdfPageDirectDestination pdd = outlineItem.Destination as PdfPageDirectDestination;
 				if(pdd != null)
@@ -665,8 +665,8 @@ namespace Mivoza.Pdf.Core
 					}
 				}
 
-				this.LoadOutlineItems(optionsMap[PdfNames.First] as PdfCosDictionary, outlineItem.Items);
-				optionsMap = next;
+				this.LoadOutlineItems(itemDictionary[PdfNames.First] as PdfCosDictionary, outlineItem.Items);
+				itemDictionary = next;
 			}
 		}
 		#endregion
