@@ -743,18 +743,18 @@ namespace Mivoza.Pdf.Core
 			return ret;
 		}
 		
-		private void RemoveContext(Stream optionsMap, string currentWrapper)
+		private void RemoveContext(Stream stream, string password)
 		{
-			this.AllocateConfig(optionsMap, currentWrapper);
+			this.AllocateConfig(stream, password);
 			this.parser.GeneratePartition();
 			this.parser.ConnectDrive();
 			this.parser.EditFile();
 		}
 		
-		private void AllocateConfig(Stream optionsMap, string currentWrapper)
+		private void AllocateConfig(Stream stream, string password)
 		{
-			long position = optionsMap.Position;
-			this.parser = new PdfFileReader(optionsMap);
+			long position = stream.Position;
+			this.parser = new PdfFileReader(stream);
 			// If the normal header and trailer parsing fails, a second attempt starts from the
 			// original position. Loading continues only if one of them succeeds.
 			bool decideFit = this.parser.FormatFunction();
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.Core
 			{
 				// These calls run in sequence against the parser, and the password is applied
 				// before the catalog and objects are read.
-				this.parser.RemoveContext(currentWrapper);
+				this.parser.RemoveContext(password);
 				this.parser.ProcessPciture();
 				this.parser.ResolveActivator();
 				this.parser.AllocateContext();
@@ -777,10 +777,10 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private long ProcessPciture(Stream optionsMap, string currentWrapper, PdfDocumentFeatures namesMap)
+		private long ProcessPciture(Stream stream, string password, PdfDocumentFeatures features)
 		{
-			long position = optionsMap.Position;
-			this.parser = new PdfFileReader(optionsMap);
+			long position = stream.Position;
+			this.parser = new PdfFileReader(stream);
 			long startxref = 0;
 			bool decideFit = this.parser.FormatFunction();
             if(!decideFit)
@@ -799,10 +799,10 @@ namespace Mivoza.Pdf.Core
 					startxref = -startxref;
 				}
 
-				this.parser.RemoveContext(currentWrapper);
+				this.parser.RemoveContext(password);
 				this.parser.ProcessPciture();
 				this.parser.ResolveActivator();
-				if(namesMap.EnablePages)
+				if(features.EnablePages)
 				{
 					this.parser.InsertBitmap();
 					this.parser.GeneratePartition();
@@ -816,7 +816,7 @@ namespace Mivoza.Pdf.Core
 					switch(key)
 					{
 						case "/Pages":
-							if(!namesMap.EnablePages)
+							if(!features.EnablePages)
 							{
 								continue;
 							}
@@ -825,7 +825,7 @@ namespace Mivoza.Pdf.Core
 							continue;
 							
 						case "/Outlines":
-							if(!namesMap.EnableDocumentOutline)
+							if(!features.EnableDocumentOutline)
 							{
 								continue;
 							}
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Core
 							continue;
 							
 						case "/AcroForm":
-							if(!namesMap.EnableDocumentFormFields)
+							if(!features.EnableDocumentFormFields)
 							{
 								continue;
 							}
@@ -843,19 +843,19 @@ namespace Mivoza.Pdf.Core
 							continue;
 							
 						case "/Names":
-							if(namesMap.EnableDocumentJavaScriptFragments)
+							if(features.EnableDocumentJavaScriptFragments)
 							{
 								this.parser.DisableAction("/JavaScripts");
 							}
-							if(namesMap.EnableDocumentFileAttachments)
+							if(features.EnableDocumentFileAttachments)
 							{
 								this.parser.DisableAction("/EmbeddedFiles");
 							}
-							if(namesMap.EnableDocumentNamedDestinations)
+							if(features.EnableDocumentNamedDestinations)
 							{
 								this.parser.DisableAction("/Dests");
 							}
-							if(!namesMap.PublishSymbol)
+							if(!features.PublishSymbol)
 							{
 								continue;
 							}
@@ -864,7 +864,7 @@ namespace Mivoza.Pdf.Core
 							continue;
 							
 						case "/StructTreeRoot":
-							if(!namesMap.HideSymbol)
+							if(!features.HideSymbol)
 							{
 								continue;
 							}
@@ -878,11 +878,11 @@ namespace Mivoza.Pdf.Core
 					}
 				}
 				
-				if(namesMap.EnablePages)
+				if(features.EnablePages)
 				{
 					for(int i = 0; i < this.parser.SelectView; i++)
 					{
-						this.parser.PrintSolution(i, namesMap.EnablePageAnnotations, namesMap.EnablePageGraphics);
+						this.parser.PrintSolution(i, features.EnablePageAnnotations, features.EnablePageGraphics);
 					}
 				}
 				
