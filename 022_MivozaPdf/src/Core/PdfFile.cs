@@ -188,13 +188,13 @@ namespace Mivoza.Pdf.Core
 			return PdfFile.CloneNetwork(stream, password, 2); 
 		}
 
-        private static bool CloneNetwork(Stream optionsMap, string currentWrapper, int namesMap)
+        private static bool CloneNetwork(Stream stream, string currentWrapper, int namesMap)
         {
             bool orderView = false;
 
-            long position = optionsMap.Position;
+            long position = stream.Position;
 
-            PdfFileReader ip = new PdfFileReader(optionsMap);
+            PdfFileReader ip = new PdfFileReader(stream);
             bool decideFit = ip.FormatFunction();
             if (!decideFit)
             {
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Core
                 orderView = ip.AllocateConfig(currentWrapper, namesMap);
             }
 
-            optionsMap.Position = position;
+            stream.Position = position;
 
             return orderView;
         }
