@@ -37,7 +37,7 @@ namespace Mivoza.Pdf
 
       if (securityHandler != null)
       {
-        securityHandler.PrintSolution = this.id;
+        securityHandler.DocumentId = this.id;
         securityHandler.DisposeActivity();
       }
 
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf
     {
       if (securityHandler != null)
       {
-        securityHandler.PrintSolution = this.id;
+        securityHandler.DocumentId = this.id;
         securityHandler.DisposeActivity();
       }
 

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// The file identifier the keys are derived from.
         /// </summary>
-        internal byte[] PrintSolution
+        internal byte[] DocumentId
         {
             get
             {

@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Core.Security
             securityHandler.CloseGroup = r;
             securityHandler.UserPassword = password;
             securityHandler.OwnerPassword = password;
-            securityHandler.PrintSolution = documentId;
+            securityHandler.DocumentId = documentId;
 
             if (v == 1)
                 securityHandler.KeySize = 40;
