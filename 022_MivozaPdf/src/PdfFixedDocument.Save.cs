@@ -38,7 +38,7 @@ namespace Mivoza.Pdf
       if (securityHandler != null)
       {
         securityHandler.DocumentId = this.id;
-        securityHandler.DisposeActivity();
+        securityHandler.PrepareForSave();
       }
 
       // A document opened with explicit features is written incrementally, with numbering
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf
       if (securityHandler != null)
       {
         securityHandler.DocumentId = this.id;
-        securityHandler.DisposeActivity();
+        securityHandler.PrepareForSave();
       }
 
       this.saveWriter = this.pdfFile.BeginSave(stream, securityHandler, this.nextObjectNumber);

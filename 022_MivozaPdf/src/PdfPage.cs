@@ -1049,7 +1049,7 @@ namespace Mivoza.Pdf
 
 			if (document.SaveWriter.PublishSymbol != null)
 			{
-				document.SaveWriter.PublishSymbol.DisposeActivity();
+				document.SaveWriter.PublishSymbol.PrepareForSave();
 			}
 
 			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.ViewVector(contentStreamContainer);

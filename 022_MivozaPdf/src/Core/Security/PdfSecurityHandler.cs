@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Prepares the keys before the handler is used for a save.
         /// </summary>
-        internal virtual void DisposeActivity()
+        internal virtual void PrepareForSave()
         {
         }
 

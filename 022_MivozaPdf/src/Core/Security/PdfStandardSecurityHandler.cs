@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal override void DisposeActivity()
+        internal override void PrepareForSave()
         {
             GenerateReference(null);
         }
