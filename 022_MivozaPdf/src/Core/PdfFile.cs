@@ -686,8 +686,8 @@ namespace Mivoza.Pdf.Core
 
 		internal PdfCosDictionaryContainer SplitAssistant
 		{
-			get { return this.nameInitialized; }
-			set { this.nameInitialized = value; }
+			get { return this.encryptDictionary; }
+			set { this.encryptDictionary = value; }
 		}
 
 		internal PdfFileReader Parser
@@ -933,8 +933,8 @@ namespace Mivoza.Pdf.Core
 
 			if(currentWrapper != null)
 			{
-				this.nameInitialized = currentWrapper.CleanWindow();
-				maxObjectNumber = this.nameInitialized.GenerateReference(ci, maxObjectNumber);
+				this.encryptDictionary = currentWrapper.CleanWindow();
+				maxObjectNumber = this.encryptDictionary.GenerateReference(ci, maxObjectNumber);
 			}
 			
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -952,14 +952,14 @@ namespace Mivoza.Pdf.Core
 				this.info.CleanToolbar(ci, this.info.SearchDialog);
 			}
 			
-			if(this.nameInitialized != null)
+			if(this.encryptDictionary != null)
 			{
 				// The /Encrypt dictionary is written with a non-encrypting handler, because its
 				// strings must stay plain for readers to derive the key. The handler is restored
 				// afterwards.
 				PdfSecurityHandler sh = ci.PublishSymbol;
 				ci.PublishSymbol = new PdfNoSecurityHandler();
-				this.nameInitialized.CleanToolbar(ci, this.nameInitialized.SearchDialog);
+				this.encryptDictionary.CleanToolbar(ci, this.encryptDictionary.SearchDialog);
 				ci.PublishSymbol = sh;
 			}
 			
@@ -1053,9 +1053,9 @@ namespace Mivoza.Pdf.Core
 					trailer[PdfNames.Info] = this.info;
 				}
 				
-				if(this.nameInitialized != null)
+				if(this.encryptDictionary != null)
 				{
-					trailer[PdfNames.Encrypt] = this.nameInitialized;
+					trailer[PdfNames.Encrypt] = this.encryptDictionary;
 				}
 				
 				// /Prev links to the previous cross-reference section. Its sign only records
@@ -1076,9 +1076,9 @@ namespace Mivoza.Pdf.Core
 				{
 					currentWrapper = optionsMap.FormatFile.Position;
 					trailerStream = this.UpdateActivity(optionsMap, currentWrapper);
-					if(this.nameInitialized != null)
+					if(this.encryptDictionary != null)
 					{
-						trailerStream[PdfNames.Encrypt] = this.nameInitialized;
+						trailerStream[PdfNames.Encrypt] = this.encryptDictionary;
 					}
 				}
 				else
@@ -1119,7 +1119,7 @@ namespace Mivoza.Pdf.Core
 
 			if(securityHandler != null)
 			{
-				this.nameInitialized = securityHandler.CleanWindow();
+				this.encryptDictionary = securityHandler.CleanWindow();
 			}
 
 			Random random = new Random();
@@ -1140,9 +1140,9 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.info.GenerateReference(writer, maxObjectNumber);
 			}
 			
-			if(this.nameInitialized != null)
+			if(this.encryptDictionary != null)
 			{
-				maxObjectNumber = this.nameInitialized.GenerateReference(writer, maxObjectNumber);
+				maxObjectNumber = this.encryptDictionary.GenerateReference(writer, maxObjectNumber);
 			}
 
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -1161,11 +1161,11 @@ namespace Mivoza.Pdf.Core
 				this.info.CleanToolbar(writer, this.info.SearchDialog);
 			}
 			
-			if(this.nameInitialized != null)
+			if(this.encryptDictionary != null)
 			{
 				PdfSecurityHandler sh     = writer.PublishSymbol;
 				writer.PublishSymbol = new PdfNoSecurityHandler();
-				this.nameInitialized.CleanToolbar(writer, this.nameInitialized.SearchDialog);
+				this.encryptDictionary.CleanToolbar(writer, this.encryptDictionary.SearchDialog);
 				writer.PublishSymbol = sh;
 			}
 
@@ -1510,7 +1510,7 @@ namespace Mivoza.Pdf.Core
 		
 		private PdfCatalogDictionary catalog;
 		private PdfCosDictionaryContainer info = null;
-		private PdfCosDictionaryContainer nameInitialized = null;
+		private PdfCosDictionaryContainer encryptDictionary = null;
 		private PdfSecurityHandler childCategory = null;
 		private PdfFileReader parser;
 		#endregion
