@@ -684,7 +684,7 @@ namespace Mivoza.Pdf.Core
 			set { this.info = value; }
 		}
 
-		internal PdfCosDictionaryContainer SplitAssistant
+		internal PdfCosDictionaryContainer EncryptDictionary
 		{
 			get { return this.encryptDictionary; }
 			set { this.encryptDictionary = value; }
