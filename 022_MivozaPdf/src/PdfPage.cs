@@ -399,7 +399,7 @@ namespace Mivoza.Pdf
 
 					if (annotation == null)
 					{
-						annotation = PdfAnnotation.DisposeTreeNode(annotationDictionary);
+						annotation = PdfAnnotation.CreateAnnotation(annotationDictionary);
 					}
 					annotations.Add(annotation);
 

@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="dictionary">A dictionary to parse.</param>
         /// <returns>Return the newly created annotation.</returns>
-        internal static PdfAnnotation DisposeTreeNode(PdfCosDictionary dictionary)
+        internal static PdfAnnotation CreateAnnotation(PdfCosDictionary dictionary)
         {
             // Maps /Subtype to the matching annotation class. The four text-markup subtypes share
             // one class, and unknown or missing subtypes fall back to the base class.
