@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
 			this.childCategory = this.parser.RegisterNetwork;
-			this.optionsMap    = this.IncreaseEmulator();
+			this.optionsMap    = this.CreateRandom();
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog[PdfNames.Version] = new PdfCosName("/1.4");
 			this.catalog[PdfNames.Pages]   = pagesMap;
 
-			this.optionsMap = this.IncreaseEmulator();
+			this.optionsMap = this.CreateRandom();
 		}
 
 		internal PdfFile(Stream stream, string password, PdfDocumentFeatures features)
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
 			this.childCategory = this.parser.RegisterNetwork;
-			this.optionsMap    = this.IncreaseEmulator();
+			this.optionsMap    = this.CreateRandom();
 		}
 		
 		/// <summary>
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Core
 
 		#region Private methods
 
-		private Random IncreaseEmulator()
+		private Random CreateRandom()
 		{
 			// The seed mixes the clock ticks with the non-zero GUID bytes, so that PdfFile
 			// instances created within the same tick get different generators. Zero bytes are
