@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
 			this.childCategory = this.parser.RegisterNetwork;
-			this.optionsMap    = this.CreateRandom();
+			this.random    = this.CreateRandom();
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog[PdfNames.Version] = new PdfCosName("/1.4");
 			this.catalog[PdfNames.Pages]   = pagesMap;
 
-			this.optionsMap = this.CreateRandom();
+			this.random = this.CreateRandom();
 		}
 
 		internal PdfFile(Stream stream, string password, PdfDocumentFeatures features)
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Core
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
 			this.childCategory = this.parser.RegisterNetwork;
-			this.optionsMap    = this.CreateRandom();
+			this.random    = this.CreateRandom();
 		}
 		
 		/// <summary>
@@ -921,7 +921,7 @@ namespace Mivoza.Pdf.Core
 		private SaveContext ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
 		{
 			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
-			SaveContext ci = new SaveContext(this.optionsMap.Next(), optionsMap, ph, false);
+			SaveContext ci = new SaveContext(this.random.Next(), optionsMap, ph, false);
 
 			long maxObjectNumber = 1;
 			ci.ToggleDirectory = maxObjectNumber;
@@ -1445,7 +1445,7 @@ namespace Mivoza.Pdf.Core
 			int objectInStreamNumber = 0;
 
 			PdfBlockStream objectsStream = new PdfBlockStream();
-			SaveContext ci = new SaveContext(this.optionsMap.Next(), objectsStream, new PdfNoSecurityHandler(), false);
+			SaveContext ci = new SaveContext(this.random.Next(), objectsStream, new PdfNoSecurityHandler(), false);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -1505,7 +1505,7 @@ namespace Mivoza.Pdf.Core
 		#endregion
 		
 		#region Private fields
-		private Random optionsMap;
+		private Random random;
 		private long currentWrapper = 0;
 		
 		private PdfCatalogDictionary catalog;
