@@ -9,20 +9,20 @@ namespace Pohoda.Droid.Widgets
 	/// <summary>
 	/// Popup menu that can skip one dismissal, so it stays open after an item is picked.
 	/// </summary>
-	class FilterPopoupMenu : PopupMenu
+	class FilterPopupMenu : PopupMenu
 	{
 		public bool FromItem
 		{
 			get;
 			set;
 		}
-		public FilterPopoupMenu(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+		public FilterPopupMenu(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public FilterPopoupMenu(Context context, View anchor) : base(context, anchor) { }
+		public FilterPopupMenu(Context context, View anchor) : base(context, anchor) { }
 
-		public FilterPopoupMenu(Context context, View anchor, GravityFlags gravity) : base(context, anchor, gravity) { }
+		public FilterPopupMenu(Context context, View anchor, GravityFlags gravity) : base(context, anchor, gravity) { }
 
-		public FilterPopoupMenu(Context context, View anchor, GravityFlags gravity, int popupStyleAttr, int popupStyleRes) : base(context, anchor, gravity, popupStyleAttr, popupStyleRes) { }
+		public FilterPopupMenu(Context context, View anchor, GravityFlags gravity, int popupStyleAttr, int popupStyleRes) : base(context, anchor, gravity, popupStyleAttr, popupStyleRes) { }
 
 		public override void Inflate(int menuRes)
 		{
