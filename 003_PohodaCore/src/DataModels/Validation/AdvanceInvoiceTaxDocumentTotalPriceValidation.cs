@@ -21,32 +21,32 @@ namespace Pohoda.Core.DataModels.Validation
 			{
 				return ValidationResult.Success;
 			}
-			// Single entrepreneurs skip the liquidation lookup, so num stays zero and the document
+			// Single entrepreneurs skip the liquidation lookup, so liquidationAmount stays zero and the document
 			// total must then be exactly zero to pass.
 			bool isSingleEntrepreneur = App.Session.Company.AccountancyType == (int)Pohoda.Core.DataModels.Enums.AccountancyTypeEnum.DanovaEvidence;
 			Guid id = entity.AdvanceInvoiceGuid;
-			decimal num = default(decimal);
+			decimal liquidationAmount = default(decimal);
 			if (!isSingleEntrepreneur)
 			{
 				// Other accounting types need an existing liquidation of the advance invoice;
 				// without one the check fails before any amount is compared.
-				AdvanceInvoiceLiquidationRepository strategy = Mvx.IoCProvider.Resolve<AdvanceInvoiceLiquidationRepository>();
-				if (!strategy.ExistLiquidationForDocument(id))
+				AdvanceInvoiceLiquidationRepository liquidationRepository = Mvx.IoCProvider.Resolve<AdvanceInvoiceLiquidationRepository>();
+				if (!liquidationRepository.ExistLiquidationForDocument(id))
 				{
 					return new ValidationResult(SharedStrings.AdvanceInvoiceLiquidationNotFound, Enumerables.Create(validationContext.MemberName));
 				}
 				// Only the first matching liquidation amount is compared; with several
 				// liquidations for one invoice, the rest are ignored.
-				num = (from i in strategy.GetQuery().Where((i) => i.InvoiceGuid == id)
+				liquidationAmount = (from i in liquidationRepository.GetQuery().Where((i) => i.InvoiceGuid == id)
 					   select i.Amount).FirstOrDefault();
 			}
 			// Exact decimal equality, so 100.00 and 100.001 differ.
-			if (num == entity.TotalPriceWithVAT)
+			if (liquidationAmount == entity.TotalPriceWithVAT)
 			{
 				return ValidationResult.Success;
 			}
 			string currencySymbol = entity.CurrencySymbol;
-			return new ValidationResult(string.Format(SharedStrings.AdvanceInvoiceTaxDocumentAmountAndLiquidationAmountMustBeSame, num.ToCzString(), currencySymbol), Enumerables.Create(validationContext.MemberName));
+			return new ValidationResult(string.Format(SharedStrings.AdvanceInvoiceTaxDocumentAmountAndLiquidationAmountMustBeSame, liquidationAmount.ToCzString(), currencySymbol), Enumerables.Create(validationContext.MemberName));
 		}
 
 	}
