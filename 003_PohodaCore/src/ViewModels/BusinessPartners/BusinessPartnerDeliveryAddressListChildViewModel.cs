@@ -47,10 +47,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
                 return;
             }
 
-            object obj = args.Item;
-
             // Only DeliveryAddress items can be deleted here; any other menu item is ignored.
-            if (!(obj is DeliveryAddress item))
+            if (!(args.Item is DeliveryAddress item))
             {
                 return;
             }
