@@ -33,18 +33,18 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
       /// </summary>
       protected override async Task<bool> CanDeleteEntity()
       {
-         bool val = await base.CanDeleteEntity();
-         if (val)
+         bool canDelete = await base.CanDeleteEntity();
+         if (canDelete)
          {
-            val = await Mvx.IoCProvider.Resolve<IDocumentViewModelService<TDocument>>().CheckIfCanDeleteDocumentAccordingToRightsForItemTemplates(Entity);
+            canDelete = await Mvx.IoCProvider.Resolve<IDocumentViewModelService<TDocument>>().CheckIfCanDeleteDocumentAccordingToRightsForItemTemplates(Entity);
          }
 
-         if (val)
+         if (canDelete)
          {
-            val = await CheckQuantityOfItemTemplatesBeforeDeleteDocument(Entity);
+            canDelete = await CheckQuantityOfItemTemplatesBeforeDeleteDocument(Entity);
          }
 
-         return val;
+         return canDelete;
       }
 
       /// <summary>
