@@ -42,16 +42,16 @@ namespace Pohoda.Core
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    var ret = await this.RetryRecordSync(item);
+                    var retryResult = await this.RetryRecordSync(item);
 
-                    if (ret is null)
+                    if (retryResult is null)
                     {
                         return OperationResult.CreateWithStringInfo(response);
                     }
 
-                    if (ret.Value.IsSuccess)
+                    if (retryResult.Value.IsSuccess)
                     {
-                        return ret;
+                        return retryResult;
                     }
                 }
                 return OperationResult.CreateWithStringInfo(response);
