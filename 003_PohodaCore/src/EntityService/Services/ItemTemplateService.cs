@@ -58,11 +58,11 @@ namespace Pohoda.Core.EntityService.Services
                 Mvx.IoCProvider.Resolve<IssueSlipService>().FixDocumentItemQuantityOnApiForSynchronizedDocuments();
             }
 
-            var quantityInfoGroups = GetQuantitesOfItemTemplatesInUnsynchronizedDocuments(itemTemplateGuid);
+            var quantityInfoGroups = GetQuantitiesOfItemTemplatesInUnsynchronizedDocuments(itemTemplateGuid);
             AdjustItemTemplateAvailableQuantityByQuantityInUnsynchronizedDocuments(quantityInfoGroups);
         }
 
-        private List<IGrouping<Guid, QuantityInfo>> GetQuantitesOfItemTemplatesInUnsynchronizedDocuments(Guid? itemTeplateGuid)
+        private List<IGrouping<Guid, QuantityInfo>> GetQuantitiesOfItemTemplatesInUnsynchronizedDocuments(Guid? itemTeplateGuid)
         {
             string selectClause = "SELECT ItemTemplateGuid, Quantity, QuantityOnApi, IsDeleted";
 
