@@ -62,7 +62,7 @@ namespace Pohoda.Core.EntityService.Services
             AdjustItemTemplateAvailableQuantityByQuantityInUnsynchronizedDocuments(quantityInfoGroups);
         }
 
-        private List<IGrouping<Guid, QuantityInfo>> GetQuantitiesOfItemTemplatesInUnsynchronizedDocuments(Guid? itemTeplateGuid)
+        private List<IGrouping<Guid, QuantityInfo>> GetQuantitiesOfItemTemplatesInUnsynchronizedDocuments(Guid? itemTemplateGuid)
         {
             string selectClause = "SELECT ItemTemplateGuid, Quantity, QuantityOnApi, IsDeleted";
 
@@ -77,7 +77,7 @@ namespace Pohoda.Core.EntityService.Services
             // Rows are picked only where the local quantity differs from the one the server knows
             // and the line belongs to a document; lines without a master or with the empty master
             // are ignored.
-            string whereClause = $" WHERE ItemTemplateGuid {(itemTeplateGuid.HasValue ? $"= '{itemTeplateGuid.Value}' " : "IS NOT NULL ")}"
+            string whereClause = $" WHERE ItemTemplateGuid {(itemTemplateGuid.HasValue ? $"= '{itemTemplateGuid.Value}' " : "IS NOT NULL ")}"
                                     + $" AND Quantity IS NOT NULL  AND QuantityOnApi != Quantity"
                                     + $" AND {nameof(DocumentItem.MasterGuid)} IS NOT NULL AND {nameof(DocumentItem.MasterGuid)} <> '{Guid.Empty:D}'";
 
