@@ -69,7 +69,7 @@ namespace Pohoda.Core.ViewModels.Documents
 		protected MvxSubscriptionToken onItemChangedSubscriptionToken;
 		private MvxSubscriptionToken onForceOnlineSaveSubscriptionToken;
 		protected MvxSubscriptionToken OnDocumentDeliverySubscriptionToken;
-		protected CancellationTokenSource _bussinessPartnerTokenSource;
+		protected CancellationTokenSource _businessPartnerTokenSource;
 		protected CancellationTokenSource CheckLiquidationTokenSource;
 		public CancellationTokenSource NumericalSerieTokenSource;
 		protected TNumericalSeries defaultNumericalSerie;
@@ -1636,9 +1636,9 @@ namespace Pohoda.Core.ViewModels.Documents
 				// changes are detected and announced with a toast.
 				var oldDocumentData = CreateDocumentDataTransferredFromBusinessPartner();
 
-				_bussinessPartnerTokenSource?.Cancel();
-				_bussinessPartnerTokenSource = new CancellationTokenSource();
-				await LoadBusinessPartner(_bussinessPartnerTokenSource.Token);
+				_businessPartnerTokenSource?.Cancel();
+				_businessPartnerTokenSource = new CancellationTokenSource();
+				await LoadBusinessPartner(_businessPartnerTokenSource.Token);
 				await HeaderViewModel.SetCurrencyFromAddressBookByBusinessPartner(isFromStaticCache);
 
 				if (!CheckDocumentDataEquals(oldDocumentData))
