@@ -1360,9 +1360,9 @@ namespace Pohoda.Core.EntityService
 
             foreach (var document in documents)
             {
-                var addtionalInfo = sumarize?.FirstOrDefault(x => x.DocumentId == document.Guid);
+                var additionalInfo = sumarize?.FirstOrDefault(x => x.DocumentId == document.Guid);
                 // A document without a delivered-sum row counts as having zero delivered quantity.
-                document.HasAllItemsWithZeroDeliveredQuantity = addtionalInfo == null || addtionalInfo.DeliveredQuantity == decimal.Zero;
+                document.HasAllItemsWithZeroDeliveredQuantity = additionalInfo == null || additionalInfo.DeliveredQuantity == decimal.Zero;
             }
         }
 
