@@ -82,7 +82,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalCountRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.TotalAmountReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.TotalAmountReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.TotalAmountReceiptTitle);
 
 			// Celkova DPH
@@ -91,7 +91,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalVatRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.TotalVatReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.TotalVatReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.TotalVatTitle);
 
 			// Hides only the VAT-dependent rows. The receipt total above stays visible for
@@ -108,7 +108,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalPriceWithoutVatRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatTitle);
 
 			set.Bind(totalPriceWithoutVatRow).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -120,7 +120,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalAmountRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.TotalAmountIssue,
+				amountExpression: vm => vm.DocumentFilterSummary.TotalAmountIssue,
 				titleExpression: vm => vm.DocumentFilterSummary.TotalAmountIssueTitle);
 
 			// Celkova DPH
@@ -131,7 +131,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 			totalAmountRow: totalVatRow2,
 			set: set,
-			amountExpession: vm => vm.DocumentFilterSummary.TotalVatIssue,
+			amountExpression: vm => vm.DocumentFilterSummary.TotalVatIssue,
 			titleExpression: vm => vm.DocumentFilterSummary.TotalVatTitle);
 
 			set.Bind(totalVatRow2).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -145,7 +145,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalPriceWithoutVatRow2,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatIssue,
+				amountExpression: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatIssue,
 				titleExpression: vm => vm.DocumentFilterSummary.TotalPriceWithoutVatTitle);
 
 			set.Bind(totalPriceWithoutVatRow2).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -167,7 +167,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalCountRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalAmountReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalAmountReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalAmountReceiptTitle);
 
 			// Celkova DPH
@@ -176,7 +176,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalVatRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalVatReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalVatReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalVatTitle);
 
 			set.Bind(totalVatRow).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -190,7 +190,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalPriceWithoutVatRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatReceipt,
+				amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatReceipt,
 				titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatTitle);
 
 			set.Bind(totalPriceWithoutVatRow).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -201,7 +201,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalAmountRow,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalAmountIssue,
+				amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalAmountIssue,
 				titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalAmountIssueTitle);
 
 			// Celkova DPH
@@ -211,7 +211,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 			totalAmountRow: totalVatRow2,
 			set: set,
-			amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalVatIssue,
+			amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalVatIssue,
 			titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalVatTitle);
 
 			set.Bind(totalVatRow2).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);
@@ -223,7 +223,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 			InitTextAndAmount(
 				totalAmountRow: totalPriceWithoutVatRow2,
 				set: set,
-				amountExpession: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatIssue,
+				amountExpression: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatIssue,
 				titleExpression: vm => vm.DocumentFilterSummary.ForeignTotalPriceWithoutVatTitle);
 
 			set.Bind(totalPriceWithoutVatRow2).For((v) => v.BindVisible()).To(vm => vm.DocumentFilterSummary.AreVatPayerDependentPropertiesVisible);

@@ -84,7 +84,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         /// </summary>
         protected void InitTextAndAmount(View totalAmountRow,
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, DocumentFilterSummaryViewModel<TDocumentFilterSummaryModel>> set,
-            Expression<Func<DocumentFilterSummaryViewModel<TDocumentFilterSummaryModel>, object>> amountExpession,
+            Expression<Func<DocumentFilterSummaryViewModel<TDocumentFilterSummaryModel>, object>> amountExpression,
             Expression<Func<DocumentFilterSummaryViewModel<TDocumentFilterSummaryModel>, object>> titleExpression,
             bool isVatPayerDependent = false)
         {
@@ -95,7 +95,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             var amountTextView = totalAmountRow.FindViewById<TextView>(Resource.Id.amountTextView);
 
             set.Bind(titleTextView).For(v => v.BindText()).To(titleExpression);
-            set.Bind(amountTextView).For(v => v.BindText()).To(amountExpession)
+            set.Bind(amountTextView).For(v => v.BindText()).To(amountExpression)
                 .WithConversion<PriceWithoutCurrencySymbolValueConverter>();
 
             if (isVatPayerDependent)
