@@ -116,8 +116,8 @@ namespace Pohoda.Core.Eet.Testing
             stringBuilder.AppendLine();
 
             var tableRows = CreateHumanReadableTableData(result);
-            var columnLegths = ComputeColumnLengths(tableRows);
-            SerializeTestResultRowsToBuilder(tableRows, columnLegths, stringBuilder);
+            var columnLengths = ComputeColumnLengths(tableRows);
+            SerializeTestResultRowsToBuilder(tableRows, columnLengths, stringBuilder);
             return stringBuilder.ToString();
         }
 
