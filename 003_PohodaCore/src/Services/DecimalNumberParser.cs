@@ -13,11 +13,11 @@ namespace Pohoda.Core.Services
         {
             // Matches a '.' or ',' followed by at least max+1 digits. With max 2, "1,234" matches
             // and fails, while "1,23" passes.
-            var decimalPlaceCapturRegexStr = $@"^.*?[.,][0-9]{{{maxDecimalPlaceCount + 1},}}";
+            var decimalPlaceCaptureRegexStr = $@"^.*?[.,][0-9]{{{maxDecimalPlaceCount + 1},}}";
 
             // The pattern is anchored only at the start, so any later separator with too many
             // digits also fails the check.
-            var match = Regex.Match(numberStr, decimalPlaceCapturRegexStr);
+            var match = Regex.Match(numberStr, decimalPlaceCaptureRegexStr);
 
             return !match.Success;
         }
