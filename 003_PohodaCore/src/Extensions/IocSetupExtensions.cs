@@ -21,10 +21,10 @@ namespace Pohoda.Core.Extensions
         /// </summary>
         public static void RegisterTypesToDependencyContainer(this IEnumerable<System.Type> types)
         {
-            var groupSingltonTypes = new List<System.Type>();
+            var groupSingletonTypes = new List<System.Type>();
             var groupTransientTypes = new List<System.Type>();
 
-            var groupSingltonSelfTypes = new List<System.Type>();
+            var groupSingletonSelfTypes = new List<System.Type>();
             var groupTransientSelfTypes = new List<System.Type>();
 
             foreach (var type in types)
@@ -47,7 +47,7 @@ namespace Pohoda.Core.Extensions
                         {
                             if (iocRegisterAttribute.AsSingleton)
                             {
-                                groupSingltonSelfTypes.Add(type);
+                                groupSingletonSelfTypes.Add(type);
                             }
                             else
                             {
@@ -58,7 +58,7 @@ namespace Pohoda.Core.Extensions
                         {
                             if (iocRegisterAttribute.AsSingleton)
                             {
-                                groupSingltonTypes.Add(type);
+                                groupSingletonTypes.Add(type);
                             }
                             else
                             {
@@ -70,9 +70,9 @@ namespace Pohoda.Core.Extensions
             }
             // Singletons are created lazily on first resolve, and transient types get a new
             // instance on every resolve.
-            groupSingltonTypes.AsServiceAndImplementationPairs().RegisterAsLazySingleton();
+            groupSingletonTypes.AsServiceAndImplementationPairs().RegisterAsLazySingleton();
             groupTransientTypes.AsServiceAndImplementationPairs().RegisterAsDynamic();
-            groupSingltonSelfTypes.AsSelfTypeServiceAndImplementationPairs().RegisterAsLazySingleton();
+            groupSingletonSelfTypes.AsSelfTypeServiceAndImplementationPairs().RegisterAsLazySingleton();
             groupTransientSelfTypes.AsSelfTypeServiceAndImplementationPairs().RegisterAsDynamic();
         }
 
