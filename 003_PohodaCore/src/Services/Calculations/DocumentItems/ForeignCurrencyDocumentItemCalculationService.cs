@@ -34,22 +34,22 @@ namespace Pohoda.Core.Services.Calculations.DocumentItems
 
             var unitPriceRounded = RoundingService.Round(itemTemplateUnitPrice, roundingInfoToUse);
 
-            var selllingPriceCurrencyGuid = sellingPrice?.CurrencyGuid ?? homeCurrencyGuid;
+            var sellingPriceCurrencyGuid = sellingPrice?.CurrencyGuid ?? homeCurrencyGuid;
 
             // When the document and the selling price share a currency, no conversion happens and
             // only the rounding applies.
-            if (foreignCurrencyDocument.CurrencyGuid == selllingPriceCurrencyGuid)
+            if (foreignCurrencyDocument.CurrencyGuid == sellingPriceCurrencyGuid)
             {
                 return CommonOperationResult.OkWithValue(unitPriceRounded);
             }
 
             // The rate quantity is not used for the selling price rate here, only the rate itself;
             // home or missing rates count as 1.
-            var selllingPriceExchangeRate = selllingPriceCurrencyGuid == homeCurrencyGuid
+            var sellingPriceExchangeRate = sellingPriceCurrencyGuid == homeCurrencyGuid
                 ? 1
                 : sellingPrice?.ExchangeRate ?? 1;
 
-            var unitPriceInHomeCurrency = ForeignCurrencyConverter.ConvertAmountToHomeCurrency(unitPriceRounded, selllingPriceExchangeRate);
+            var unitPriceInHomeCurrency = ForeignCurrencyConverter.ConvertAmountToHomeCurrency(unitPriceRounded, sellingPriceExchangeRate);
 
             // Rounded in home currency before the conversion, so the result depends on both
             // roundings.
