@@ -126,7 +126,7 @@ namespace Pohoda.Core.EntityService.Services
 
             // Services count toward the result only when no child is a Card or Product, so a set
             // made only of services still gets a quantity.
-            var isServiceTypeForciglyIncludedInComputation = IsServiceTypeForciglyIncludedInComputation(
+            var isServiceTypeForciblyIncludedInComputation = IsServiceTypeForciblyIncludedInComputation(
                 isCheckingQuantityForTransfer,
                 itemTemplateChildGuids,
                 itemTemplateAvailableQuantityInfoMap);
@@ -145,7 +145,7 @@ namespace Pohoda.Core.EntityService.Services
                     if (itemTemplateAvailableQuantityHolder.AvailableQuantityOnDeviceForUse.HasValue)
                     {
                         var itemTemplateCalculationService = Mvx.IoCProvider.Resolve<IItemTemplateCalculationService>();
-                        if (isServiceTypeForciglyIncludedInComputation && itemTemplateAvailableQuantityHolder.Type == ItemTemplateTypeEnum.Service
+                        if (isServiceTypeForciblyIncludedInComputation && itemTemplateAvailableQuantityHolder.Type == ItemTemplateTypeEnum.Service
                                                                        || itemTemplateCalculationService.IsItemTemplateTypeWithQuantityCheck(itemTemplateAvailableQuantityHolder.Type))
                         {
                             // A checked-type child with no stock left hides the set from views
@@ -222,7 +222,7 @@ namespace Pohoda.Core.EntityService.Services
         /// False for transfers and whenever any known child is a Card or Product; children missing
         /// from the map are ignored.
         /// </summary>
-        private bool IsServiceTypeForciglyIncludedInComputation(bool isCheckingQuantityForTransfer,
+        private bool IsServiceTypeForciblyIncludedInComputation(bool isCheckingQuantityForTransfer,
             IEnumerable<ItemTemplateChildRelationInfo> itemTemplateChildRelationInfos,
             Dictionary<Guid, ItemTemplateAvailableQuantityInfo> itemTemplateAvailableQuantityInfoMap)
         {
