@@ -18,13 +18,13 @@ namespace Pohoda.Core.Export.QrCode
         /// Builds payment QR data only for documents that carry liquidations; any other document
         /// yields null and callers must handle that.
         /// </summary>
-        public QrCodeInitData CreateQrCodeInitData(PdfInvoice pdfInovice, PdfAdditionalData additionalData, IDocument document)
+        public QrCodeInitData CreateQrCodeInitData(PdfInvoice pdfInvoice, PdfAdditionalData additionalData, IDocument document)
         {
             if (document is IDocumentWithLiquidations documentWithLiquidations)
             {
                 // Only tax base and VAT are needed per rate; the third output is discarded.
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.BaseVatRate, out string basicVatRateTaxBase, out string basicVatRateVat, out _);
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate, out string firstReducedVatRateTaxBase, out string firstReducedVatRateVat, out _);
+                pdfInvoice.GetPricesByRateVat(VatSortTypeEnum.BaseVatRate, out string basicVatRateTaxBase, out string basicVatRateVat, out _);
+                pdfInvoice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate, out string firstReducedVatRateTaxBase, out string firstReducedVatRateVat, out _);
 
                 IDateTimeService dateTimeService = Mvx.IoCProvider.Resolve<IDateTimeService>();
                 string secondReducedVatRateTaxBase = null;
@@ -33,38 +33,38 @@ namespace Pohoda.Core.Export.QrCode
                 // VAT stay null in the QR data.
                 if (ApplicationLocale.IsCzech)
                 {
-                    pdfInovice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate2, out secondReducedVatRateTaxBase, out secondReducedVatRateVat, out var _);
+                    pdfInvoice.GetPricesByRateVat(VatSortTypeEnum.CutVatRate2, out secondReducedVatRateTaxBase, out secondReducedVatRateVat, out var _);
                 }
                 // For the zero rate only the tax base is taken, since there is no VAT to report.
-                pdfInovice.GetPricesByRateVat(VatSortTypeEnum.ZeroVatRate, out string zeroReducedVatRate, out _, out _);
+                pdfInvoice.GetPricesByRateVat(VatSortTypeEnum.ZeroVatRate, out string zeroReducedVatRate, out _, out _);
 
                 return new QrCodeInitData
                 {
                     PaymentTypeCode = (Velsara.QrCode.Constants.PaymentType)additionalData.PaymentTypeCode,
-                    IsQrCodeGeneratingEnabledForPdf = pdfInovice.IsQrCodeGeneratingEnabledForPdf,
-                    IsDocumentInForeignCurrency = pdfInovice.IsInForeignCurrency,
-                    IBAN = pdfInovice.IBAN,
-                    SWIFT = pdfInovice.SWIFT,
+                    IsQrCodeGeneratingEnabledForPdf = pdfInvoice.IsQrCodeGeneratingEnabledForPdf,
+                    IsDocumentInForeignCurrency = pdfInvoice.IsInForeignCurrency,
+                    IBAN = pdfInvoice.IBAN,
+                    SWIFT = pdfInvoice.SWIFT,
                     AmountToPay = additionalData.AmountToPay,
-                    ForeignCurrencyCode = pdfInovice.ForeignCurrencyCode,
+                    ForeignCurrencyCode = pdfInvoice.ForeignCurrencyCode,
                     DateDue = dateTimeService.Now,
-                    SymVar = pdfInovice.VarSymb,
-                    SymSpec = pdfInovice.SpecificSymb,
-                    SymConst = pdfInovice.KonstSymb,
-                    CompanyName = pdfInovice.NazevFirmy,
-                    CompanyFullName = pdfInovice.CompanyFullName,
-                    DocumentNumber = pdfInovice.CisloDokladu,
-                    Date = pdfInovice.DatVystav,
-                    ReverseChargeType = (Velsara.QrCode.Constants.ReverseChargeType)pdfInovice.ReverseChargeType,
-                    DocumentTypeParsed = pdfInovice.DocumentTypeParsed,
-                    IsDocumentContainsAdvanceInvoiceReference = pdfInovice.IsDocumentContainsAdvanceInvoiceReference,
-                    Text = pdfInovice.Poznamka,
-                    NumberOrder = pdfInovice.CisloObjednavky,
-                    BussinesPartnerDIC = pdfInovice.DicOdberatel,
-                    BussinesPartnerIC = pdfInovice.IcOdberatel,
-                    CompanyIC = pdfInovice.IC,
-                    CompanyDIC = pdfInovice.DIC,
-                    DateTax = pdfInovice.DatUskutecneni,
+                    SymVar = pdfInvoice.VarSymb,
+                    SymSpec = pdfInvoice.SpecificSymb,
+                    SymConst = pdfInvoice.KonstSymb,
+                    CompanyName = pdfInvoice.NazevFirmy,
+                    CompanyFullName = pdfInvoice.CompanyFullName,
+                    DocumentNumber = pdfInvoice.CisloDokladu,
+                    Date = pdfInvoice.DatVystav,
+                    ReverseChargeType = (Velsara.QrCode.Constants.ReverseChargeType)pdfInvoice.ReverseChargeType,
+                    DocumentTypeParsed = pdfInvoice.DocumentTypeParsed,
+                    IsDocumentContainsAdvanceInvoiceReference = pdfInvoice.IsDocumentContainsAdvanceInvoiceReference,
+                    Text = pdfInvoice.Poznamka,
+                    NumberOrder = pdfInvoice.CisloObjednavky,
+                    BussinesPartnerDIC = pdfInvoice.DicOdberatel,
+                    BussinesPartnerIC = pdfInvoice.IcOdberatel,
+                    CompanyIC = pdfInvoice.IC,
+                    CompanyDIC = pdfInvoice.DIC,
+                    DateTax = pdfInvoice.DatUskutecneni,
                     BasicVatRateTaxBase = basicVatRateTaxBase,
                     BasicVatRateVat = basicVatRateVat,
                     FirstReducedVatRateTaxBase = firstReducedVatRateTaxBase,
@@ -72,12 +72,12 @@ namespace Pohoda.Core.Export.QrCode
                     SecondReducedVatRateTaxBase = secondReducedVatRateTaxBase,
                     SecondReducedVatRateVat = secondReducedVatRateVat,
                     ZeroReducedVatRate = zeroReducedVatRate,
-                    ExchangeRate = pdfInovice.ExchangeRate,
-                    ExchangeRateQuantity = pdfInovice.ExchangeRateQuantity,
-                    DeliveryCompanyName = pdfInovice.NazevKonPrij,
-                    DeliveryStreet = pdfInovice.UliceKonPrij,
-                    DeliveryZIP = pdfInovice.PscKonPrij,
-                    DeliveryCity = pdfInovice.MestoKonPrij
+                    ExchangeRate = pdfInvoice.ExchangeRate,
+                    ExchangeRateQuantity = pdfInvoice.ExchangeRateQuantity,
+                    DeliveryCompanyName = pdfInvoice.NazevKonPrij,
+                    DeliveryStreet = pdfInvoice.UliceKonPrij,
+                    DeliveryZIP = pdfInvoice.PscKonPrij,
+                    DeliveryCity = pdfInvoice.MestoKonPrij
                 };
             }
 
