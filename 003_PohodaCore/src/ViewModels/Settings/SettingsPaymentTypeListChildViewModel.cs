@@ -98,11 +98,11 @@ namespace Pohoda.Core.ViewModels.Settings
                 // IsDefaultForCompany flag, so up to two rows show as default.
                 if (company.DefaultPaymentTypeGuid != null)
                 {
-                    var paymentTypeRegularInovice = PaymentTypes.FirstOrDefault(p => p.Data.Guid == company.DefaultPaymentTypeGuid);
+                    var paymentTypeRegularInvoice = PaymentTypes.FirstOrDefault(p => p.Data.Guid == company.DefaultPaymentTypeGuid);
 
-                    if (paymentTypeRegularInovice != null)
+                    if (paymentTypeRegularInvoice != null)
                     {
-                        paymentTypeRegularInovice.IsDefaultForCompany = true;
+                        paymentTypeRegularInvoice.IsDefaultForCompany = true;
                     }
                 }
 
