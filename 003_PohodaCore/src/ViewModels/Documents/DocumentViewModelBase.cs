@@ -73,7 +73,7 @@ namespace Pohoda.Core.ViewModels.Documents
 		protected CancellationTokenSource CheckLiquidationTokenSource;
 		public CancellationTokenSource NumericalSerieTokenSource;
 		protected TNumericalSeries defaultNumericalSerie;
-		protected string defualtDocumentNumber;
+		protected string defaultDocumentNumber;
 
 		private List<TransferredItemTemplateInfo> originalTransferredItemTemplateQuantities = new List<TransferredItemTemplateInfo>();
 
@@ -113,7 +113,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
 		public TNumericalSeries DefaultNumericalSerie => defaultNumericalSerie;
 
-		public string DefaultDocumentNumber => defualtDocumentNumber;
+		public string DefaultDocumentNumber => defaultDocumentNumber;
 
 		private bool _isCloneAble;
 
@@ -421,7 +421,7 @@ namespace Pohoda.Core.ViewModels.Documents
 				}
 
 				ActualNumericalSerie = defaultNumericalSerie;
-				defualtDocumentNumber = Data.DocumentNumber;
+				defaultDocumentNumber = Data.DocumentNumber;
 
 				Exported = Data.Exported();
 				// A liquidation check that is still running from an earlier load is cancelled, so
@@ -1207,7 +1207,7 @@ namespace Pohoda.Core.ViewModels.Documents
 			// The baseline series and number are moved only after a successful save. A failed save
 			// leaves them pointing at the previous values.
 			defaultNumericalSerie = ActualNumericalSerie;
-			defualtDocumentNumber = Data.DocumentNumber;
+			defaultDocumentNumber = Data.DocumentNumber;
 
 			using (DocumentViewModelService.DoWithViewModel(this))
 			{
@@ -1368,7 +1368,7 @@ namespace Pohoda.Core.ViewModels.Documents
 				// After a successful save the current series and number become the new baseline,
 				// so a later save of the same series does not count as a change again.
 				defaultNumericalSerie = ActualNumericalSerie;
-				defualtDocumentNumber = Data.DocumentNumber;
+				defaultDocumentNumber = Data.DocumentNumber;
 			}
 
 			// Updates that were not sent to the API synchronously are pushed in the background.
@@ -1561,7 +1561,7 @@ namespace Pohoda.Core.ViewModels.Documents
 			}
 
 			ActualNumericalSerie = defaultNumericalSerie;
-			defualtDocumentNumber = Data.DocumentNumber;
+			defaultDocumentNumber = Data.DocumentNumber;
 		}
 
 		protected override async Task CreateNewEntityAsync()
@@ -1665,9 +1665,9 @@ namespace Pohoda.Core.ViewModels.Documents
 			{
 				// Returning to the series that was loaded with the document restores the original
 				// number, so toggling series does not consume a new number.
-				if (defaultNumericalSerie != null && defaultNumericalSerie.NsDocumentGuid == ActualNumericalSerie.NsDocumentGuid && !string.IsNullOrWhiteSpace(defualtDocumentNumber))
+				if (defaultNumericalSerie != null && defaultNumericalSerie.NsDocumentGuid == ActualNumericalSerie.NsDocumentGuid && !string.IsNullOrWhiteSpace(defaultDocumentNumber))
 				{
-					Data.DocumentNumber = defualtDocumentNumber;
+					Data.DocumentNumber = defaultDocumentNumber;
 					await AfterDocumentNumberChangedByNumericalSeriesChange(prevDocNumber);
 				}
 				return CommonOperationResult.Ok();
@@ -1701,9 +1701,9 @@ namespace Pohoda.Core.ViewModels.Documents
 				// the series matches the default, so the document keeps its original number.
 				Data.DocumentNumber = resultNumericalSeries.Value.GetNextDocumentNumber();
 
-				if (defaultNumericalSerie != null && ActualNumericalSerie != null && defaultNumericalSerie.NsDocumentGuid == ActualNumericalSerie.NsDocumentGuid && !string.IsNullOrWhiteSpace(defualtDocumentNumber))
+				if (defaultNumericalSerie != null && ActualNumericalSerie != null && defaultNumericalSerie.NsDocumentGuid == ActualNumericalSerie.NsDocumentGuid && !string.IsNullOrWhiteSpace(defaultDocumentNumber))
 				{
-					Data.DocumentNumber = defualtDocumentNumber;
+					Data.DocumentNumber = defaultDocumentNumber;
 					await AfterDocumentNumberChangedByNumericalSeriesChange(prevDocNumber);
 					return CommonOperationResult.Ok();
 				}

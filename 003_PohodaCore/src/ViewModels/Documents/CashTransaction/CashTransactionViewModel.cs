@@ -254,7 +254,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                 }
 
                 ActualNumericalSerie = defaultNumericalSerie;
-                defualtDocumentNumber = Data.DocumentNumber;
+                defaultDocumentNumber = Data.DocumentNumber;
                 Exported = Data.Exported();
 
                 CheckLiquidationTokenSource?.Cancel();
@@ -454,7 +454,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                                 Data.IsSyncing = true;
                                 isNewlyInserted = true;
                                 defaultNumericalSerie = ActualNumericalSerie;
-                                defualtDocumentNumber = Data.DocumentNumber;
+                                defaultDocumentNumber = Data.DocumentNumber;
                             }
                             else if (defaultNumericalSerie == null || defaultNumericalSerie.NsDocumentGuid != ActualNumericalSerie.NsDocumentGuid)
                             {
@@ -472,7 +472,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                                 }
 
                                 defaultNumericalSerie = ActualNumericalSerie;
-                                defualtDocumentNumber = Data.DocumentNumber;
+                                defaultDocumentNumber = Data.DocumentNumber;
 
                                 // Pushes the next number of the offline series to the server after
                                 // the local increase.
@@ -645,7 +645,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                                         }
 
                                         defaultNumericalSerie = ActualNumericalSerie;
-                                        defualtDocumentNumber = Data.DocumentNumber;
+                                        defaultDocumentNumber = Data.DocumentNumber;
                                     }
                                 }
                                 else //update
@@ -691,7 +691,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                                             }
 
                                             defaultNumericalSerie = ActualNumericalSerie;
-                                            defualtDocumentNumber = Data.DocumentNumber;
+                                            defaultDocumentNumber = Data.DocumentNumber;
 
                                             if (!ActualNumericalSerie.IsOnline)
                                             {

@@ -367,7 +367,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                             // Remembers the series and number just used. A later save can then
                             // tell whether the user switched series.
                             defaultNumericalSerie = ActualNumericalSerie;
-                            defualtDocumentNumber = Data.DocumentNumber;
+                            defaultDocumentNumber = Data.DocumentNumber;
                         }
                         else
                         {
@@ -401,7 +401,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                                 defaultNumericalSerie = ActualNumericalSerie;
                                 // Reset even if the next server update fails, so a retry does not
                                 // adjust the counters a second time.
-                                defualtDocumentNumber = Data.DocumentNumber;
+                                defaultDocumentNumber = Data.DocumentNumber;
 
                                 if (!ActualNumericalSerie.IsOnline)
                                 {
@@ -657,7 +657,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                                     }
 
                                     defaultNumericalSerie = ActualNumericalSerie;
-                                    defualtDocumentNumber = Data.DocumentNumber;
+                                    defaultDocumentNumber = Data.DocumentNumber;
                                 }
                             }
                             else
@@ -704,7 +704,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
                                         // always update defaults
                                         defaultNumericalSerie = ActualNumericalSerie;
-                                        defualtDocumentNumber = Data.DocumentNumber;
+                                        defaultDocumentNumber = Data.DocumentNumber;
 
                                         if (!ActualNumericalSerie.IsOnline)
                                         {

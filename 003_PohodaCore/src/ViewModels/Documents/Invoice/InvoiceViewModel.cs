@@ -469,7 +469,7 @@ namespace Pohoda.Core.ViewModels.Documents.Invoice
                                             await SyncManager.GetInstance().SyncSendItem(Data);
 
                                             defaultNumericalSerie = ActualNumericalSerie;
-                                            defualtDocumentNumber = Data.DocumentNumber;
+                                            defaultDocumentNumber = Data.DocumentNumber;
                                         }
                                     }
                                     else
@@ -549,7 +549,7 @@ namespace Pohoda.Core.ViewModels.Documents.Invoice
                                                 await invoiceFactory.IncreaseNumericalSerie<InvoiceNumericalSerie>(Data.DocumentType, Data.Date, Data.CashRegisterGuid, token);
                                             }
                                             defaultNumericalSerie = ActualNumericalSerie;
-                                            defualtDocumentNumber = Data.DocumentNumber;
+                                            defaultDocumentNumber = Data.DocumentNumber;
                                         }
                                         foreach (var item in advanceInvoiceGuids.Distinct())
                                         {

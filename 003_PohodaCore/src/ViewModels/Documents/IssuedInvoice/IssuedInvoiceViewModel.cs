@@ -472,7 +472,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
                           }
 
                           defaultNumericalSerie = ActualNumericalSerie;
-                          defualtDocumentNumber = Data.DocumentNumber;
+                          defaultDocumentNumber = Data.DocumentNumber;
                         }
 
                         foreach (var advanceInvoiceGuid in advanceInvoiceGuids.Distinct())
@@ -540,7 +540,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
                         await SyncManager.SyncSendItem(Data);
 
                         defaultNumericalSerie = ActualNumericalSerie;
-                        defualtDocumentNumber = Data.DocumentNumber;
+                        defaultDocumentNumber = Data.DocumentNumber;
                       }
                     }
                     else
