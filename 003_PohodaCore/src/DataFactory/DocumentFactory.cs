@@ -116,7 +116,7 @@ namespace Pohoda.Core.DataFactory
 				// The series is checked and the number repaired before the insert, and the counter
 				// is moved up only after the insert succeeds. If the insert fails, the series does
 				// not skip a number.
-				await CheckAndRepareDocumentNumberAndNumericalSerie<TNumericalSeries>(document, nsCashRegisterGuid, token);
+				await CheckAndRepairDocumentNumberAndNumericalSerie<TNumericalSeries>(document, nsCashRegisterGuid, token);
 
 				// The suppression flag set on this factory is passed on to the document service
 				// only for the length of the insert.
@@ -241,7 +241,7 @@ namespace Pohoda.Core.DataFactory
 			}
 		}
 
-		public async Task CheckAndRepareDocumentNumberAndNumericalSerie<TNumericalSeries>(TDocument document, Guid? cashRegisterGuid, CancellationToken token)
+		public async Task CheckAndRepairDocumentNumberAndNumericalSerie<TNumericalSeries>(TDocument document, Guid? cashRegisterGuid, CancellationToken token)
 			where TNumericalSeries : NumericalSeriesBase, new()
 		{
 			try
