@@ -26,7 +26,7 @@ namespace Pohoda.Core.DataModels
         private decimal? _rebate;
         private decimal? _discount;
         private bool _isVatIncluded;
-        private decimal _rouding;
+        private decimal _rounding;
         private Guid? currencyGuid;
         private decimal? _exchangeRate;
         private string currencyCode;
@@ -257,17 +257,15 @@ namespace Pohoda.Core.DataModels
         [Range(typeof(decimal), "-999999999999999999,9999999999", "999999999999999999,9999999999", ErrorMessageResourceName = nameof(SharedStrings.FieldRangeValidation), ErrorMessageResourceType = typeof(SharedStrings))]
         public decimal Rounding
         {
-            // The backing field is spelled differently from the property, but serialization and
-            // SQLite use the property name Rounding.
-            get => _rouding;
+            get => _rounding;
             set
             {
-                if (_rouding == value)
+                if (_rounding == value)
                 {
                     return;
                 }
 
-                _rouding = value;
+                _rounding = value;
                 RaisePropertyChanged(nameof(Rounding));
             }
         }
