@@ -126,12 +126,12 @@ namespace Pohoda.Core.EntityService
                 throw new ArgumentException($"Passed query parameters are not as expected. Type of parameters: {documentAgendaFilterModel.GetType()}. Expected: {typeof(TDocumentFilterModel)}");
             }
 
-            var sumarize = await GetDocumentSummaryForFilterAsync(documentFilterModel, token);
+            var summary = await GetDocumentSummaryForFilterAsync(documentFilterModel, token);
 
             // A null summary from the repository becomes an error result, not an empty list.
-            return sumarize == null
+            return summary == null
                 ? CommonOperationResult.Error<List<SummaryResultModel>>(SharedStrings.FailedProcessSummaryOfDocuments)
-                : CommonOperationResult.OkWithValue(sumarize);
+                : CommonOperationResult.OkWithValue(summary);
         }
 
         private Task<List<SummaryResultModel>> GetDocumentSummaryForFilterAsync(TDocumentFilterModel documentFilterModel, CancellationToken token = default)
