@@ -1351,16 +1351,16 @@ namespace Pohoda.Core.EntityService
                 return;
             }
 
-            var sumarize = GetInfoIfDocumentHasAllItemsWithZeroDeliveredQuantity(documents);
+            var deliveredQuantitySummary = GetInfoIfDocumentHasAllItemsWithZeroDeliveredQuantity(documents);
             // When the database returns no info, existing flags are left untouched.
-            if (sumarize == null || !sumarize.Any())
+            if (deliveredQuantitySummary == null || !deliveredQuantitySummary.Any())
             {
                 return;
             }
 
             foreach (var document in documents)
             {
-                var additionalInfo = sumarize?.FirstOrDefault(x => x.DocumentId == document.Guid);
+                var additionalInfo = deliveredQuantitySummary?.FirstOrDefault(x => x.DocumentId == document.Guid);
                 // A document without a delivered-sum row counts as having zero delivered quantity.
                 document.HasAllItemsWithZeroDeliveredQuantity = additionalInfo == null || additionalInfo.DeliveredQuantity == decimal.Zero;
             }
