@@ -238,7 +238,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 return App.Session.VatRateItems.FirstOrDefault(i => i.VatSort == 3)?.Value;
             }
         }
-        public decimal TaxFreeRoungindValue
+        public decimal TaxFreeRoundingValue
         {
             get
             {
