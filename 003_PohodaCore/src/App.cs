@@ -29,7 +29,7 @@ namespace Pohoda.Core
     {
         #region Public Properties
 
-        public static DateTime BuilDateTime { get; set; }
+        public static DateTime BuildDateTime { get; set; }
         public static string BuildNumber { get; set; }
 
         #endregion

@@ -11,7 +11,7 @@ namespace Pohoda.Core.Extensions
 		public static void CommonInitializeFirstChance(this MvxSetup setup)
 		{
 			var appInfo = AppInfo.Instance;
-			App.BuilDateTime = appInfo.BuildDate;
+			App.BuildDateTime = appInfo.BuildDate;
 			App.BuildNumber = appInfo.BuildNumber;
 		}
 

@@ -41,10 +41,10 @@ namespace Enterprise.Tests.Settings
             program.Phone.Screen<AboutActivity>();
             // This build's date: the app's automatic version, given when it was compiled, just before its file was written.
             var built = File.GetLastWriteTime(typeof(MainActivity).Assembly.Location);
-            Assert.InRange(App.BuilDateTime, built.AddHours(-1), built.AddMinutes(1));
-            Assert.Equal(string.Format(SharedStrings.AppVersionText, AppInfo.Instance.Version, App.BuildNumber, App.BuilDateTime.ToString("d")),
+            Assert.InRange(App.BuildDateTime, built.AddHours(-1), built.AddMinutes(1));
+            Assert.Equal(string.Format(SharedStrings.AppVersionText, AppInfo.Instance.Version, App.BuildNumber, App.BuildDateTime.ToString("d")),
                 program.Phone.Text(Resource.Id.appVersionTextTextView));
-            Assert.Equal(string.Format(SharedStrings.AboutCopyright, App.BuilDateTime.Year), program.Phone.Text(Resource.Id.copyrightTextTextView));
+            Assert.Equal(string.Format(SharedStrings.AboutCopyright, App.BuildDateTime.Year), program.Phone.Text(Resource.Id.copyrightTextTextView));
 
             program.Phone.Tap(Resource.Id.customerSupportTextTextView);
             program.Phone.Screen<SendCustomerReportActivity>();

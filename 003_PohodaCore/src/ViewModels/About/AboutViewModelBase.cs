@@ -81,7 +81,7 @@ namespace Pohoda.Core.ViewModels.About
         public string AboutText => string.Format(SharedStrings.AboutText, AppInfo.Instance.ApplicationName);
 
         public string AppVersionText => string.Format(SharedStrings.AppVersionText,
-            AppInfo.Instance.Version, App.BuildNumber, App.BuilDateTime.ToString("d"));
+            AppInfo.Instance.Version, App.BuildNumber, App.BuildDateTime.ToString("d"));
 
         /// <summary>
         /// Not cached: each read asks LicenceService again, so the text follows the current day
@@ -156,7 +156,7 @@ namespace Pohoda.Core.ViewModels.About
         public string CopyrightUrl => copyrightUrl ?? (copyrightUrl =
                                           VelsaraUrlProvider.GetVelsaraUrl(VelsaraUrlTypeEnum.Home));
 
-        public string CopyrightText => string.Format(SharedStrings.AboutCopyright, App.BuilDateTime.Year);
+        public string CopyrightText => string.Format(SharedStrings.AboutCopyright, App.BuildDateTime.Year);
 
         public IFileService FileService =>
             fileService ?? (fileService = Mvx.IoCProvider.Resolve<IFileService>());

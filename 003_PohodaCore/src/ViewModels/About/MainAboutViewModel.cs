@@ -100,7 +100,7 @@ namespace Pohoda.Core.ViewModels.About
         /// Application version text.
         /// </summary>
         public string AppVersionText => string.Format(SharedStrings.AppVersionText,
-            AppInfo.Instance.Version, App.BuildNumber, App.BuilDateTime.ToString("d"));
+            AppInfo.Instance.Version, App.BuildNumber, App.BuildDateTime.ToString("d"));
         /// <summary>
         /// Number of days until license expiration text.
         /// </summary>
@@ -193,7 +193,7 @@ namespace Pohoda.Core.ViewModels.About
         /// <summary>
         /// Copyright text.
         /// </summary>
-        public string CopyrightText => string.Format(SharedStrings.AboutCopyright, App.BuilDateTime.Year);
+        public string CopyrightText => string.Format(SharedStrings.AboutCopyright, App.BuildDateTime.Year);
         private IFileService fileService;
         /// <summary>
         /// File service.
