@@ -258,8 +258,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 
         public ICommand GetChoiceDialogItems => new MvxCommand(async () =>
         {
-            var r = Mvx.IoCProvider.Resolve<BusinessPartnerViewModelService>();
-            await r.ShowAddDocumentChoiceDialog(Data);
+            var viewModelService = Mvx.IoCProvider.Resolve<BusinessPartnerViewModelService>();
+            await viewModelService.ShowAddDocumentChoiceDialog(Data);
 
         });
 
