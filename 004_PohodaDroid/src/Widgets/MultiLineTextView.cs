@@ -113,7 +113,7 @@ namespace Pohoda.Droid.Widgets
 
 		public override IInputConnection OnCreateInputConnection(EditorInfo outAttrs)
 		{
-			var t = base.OnCreateInputConnection(outAttrs);
+			var inputConnection = base.OnCreateInputConnection(outAttrs);
 
 			if (!IsNewLineEnabled)
 			{
@@ -122,7 +122,7 @@ namespace Pohoda.Droid.Widgets
 				outAttrs.ImeOptions = outAttrs.ImeOptions & ~ImeFlags.NoEnterAction;
 			}
 
-			return t;
+			return inputConnection;
 		}
 
 		private void Initialize()
