@@ -20,8 +20,7 @@ namespace Pohoda.Droid.InputFilters
 				return source;
 			}
             // Every dot is replaced, so "1.5" becomes "1,5".
-            ICharSequence r = new Java.Lang.String(newText!.Replace(".", ","));
-			return r;
+            return new Java.Lang.String(newText!.Replace(".", ","));
 		}
 	}
 }
