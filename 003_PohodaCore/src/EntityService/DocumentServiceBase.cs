@@ -1085,7 +1085,7 @@ namespace Pohoda.Core.EntityService
         private void AddQuantityDifference(
             Dictionary<Guid, decimal> currentQuantityDifferences,
             Guid id,
-            decimal quantityDiference)
+            decimal quantityDifference)
         {
             // Totals build up per id, so several items on the same template or registration number
             // add up before any row is written.
@@ -1096,7 +1096,7 @@ namespace Pohoda.Core.EntityService
             // The difference is scaled by the transfer coefficient for this document type. For
             // example, a coefficient of -1 and a quantity of 5 add -5 to the running total for
             // that id.
-            currentQuantityDifference += quantityDiference * itemTemplateCalculationQuantityHolder.TransferQuantityCoefficient;
+            currentQuantityDifference += quantityDifference * itemTemplateCalculationQuantityHolder.TransferQuantityCoefficient;
             currentQuantityDifferences[id] = currentQuantityDifference;
         }
 
