@@ -309,17 +309,17 @@ namespace Pohoda.Core.Services.Calculations.DocumentItems
         /// </summary>
         public void SetDefaultSettingsForDocumentItem(TDocument document)
         {
-            foreach (var doumentItem in document.Items)
+            foreach (var documentItem in document.Items)
             {
-                doumentItem.MasterGuid = Guid.Empty;
-                SetAdditionalDocumentItemProperties(doumentItem);
+                documentItem.MasterGuid = Guid.Empty;
+                SetAdditionalDocumentItemProperties(documentItem);
                 if (App.Session.Company.PayerType != PayerTypeEnum.VatPayer)
                 {
-                    if (doumentItem.RateVAT > 0 || doumentItem.PayVAT || doumentItem.ReverseCharge)
+                    if (documentItem.RateVAT > 0 || documentItem.PayVAT || documentItem.ReverseCharge)
                     {
-                        doumentItem.RateVAT = 0;
-                        doumentItem.PayVAT = false;
-                        doumentItem.ReverseCharge = false;
+                        documentItem.RateVAT = 0;
+                        documentItem.PayVAT = false;
+                        documentItem.ReverseCharge = false;
                     }
                 }
             }
