@@ -176,13 +176,13 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
             if (IsInEditMode && (WasChanged || Data.Guid == Guid.Empty)) //non-Clean entity => saving
             {
                 Errors.Clear();
-                List<ValidationResult> outputValidationErorrs = new List<ValidationResult>();
+                List<ValidationResult> outputValidationErrors = new List<ValidationResult>();
                 if (Data == null)
                 {
                     return;
                 }
 
-                if (await ValidateEntity(outputValidationErorrs))
+                if (await ValidateEntity(outputValidationErrors))
                 {
                     //attach command tokens
                     MainFabCommandTokenSource?.Cancel();
@@ -228,7 +228,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
                 }
                 else
                 {
-                    AttachErrors(outputValidationErorrs);
+                    AttachErrors(outputValidationErrors);
                     RaisePropertyChanged(() => Errors);
                     NotifyErrorEvent();
                     return;
