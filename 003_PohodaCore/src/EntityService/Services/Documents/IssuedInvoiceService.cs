@@ -217,14 +217,14 @@ namespace Pohoda.Core.EntityService.Services.Documents
 				}
 			}
 
-			var receveOrderService = Mvx.IoCProvider.Resolve<ReceivedOrderService>();
+			var receivedOrderService = Mvx.IoCProvider.Resolve<ReceivedOrderService>();
 			foreach (var updatedReceiveOrder in updatedReceiveOrders)
 			{
-				using (receveOrderService.DoWithEntityChangedMessageRaisingEnabled())
+				using (receivedOrderService.DoWithEntityChangedMessageRaisingEnabled())
 				{
 					// Each order is saved inside DoWithEntityChangedMessageRaisingEnabled so the
 					// update publishes a change message.
-					receveOrderService.UpdateDocumentWithItems(updatedReceiveOrder);
+					receivedOrderService.UpdateDocumentWithItems(updatedReceiveOrder);
 				}
 			}
 		}
