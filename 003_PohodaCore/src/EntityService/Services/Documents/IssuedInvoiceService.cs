@@ -344,7 +344,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 
 			var relatedReceivedOrderItems = receivedOrder.SelectMany(x => x.Items).ToList();
 
-			var removedRelatedItemsWithReceivedOrderRerservation = new List<IssuedInvoiceItem>();
+			var removedRelatedItemsWithReceivedOrderReservation = new List<IssuedInvoiceItem>();
 			// Credits are summed per item template, so several removed lines for the same template
 			// add up to one update.
 			var reservedOrderCreditQuantityPairs = new Dictionary<Guid, decimal>();
@@ -353,11 +353,11 @@ namespace Pohoda.Core.EntityService.Services.Documents
 			{
 				if (relatedReceivedOrderItems.Count(x => x.Guid == invoiceItem.ReceivedOrderItemGuid!.Value) > 0)
 				{
-					removedRelatedItemsWithReceivedOrderRerservation.Add(invoiceItem);
+					removedRelatedItemsWithReceivedOrderReservation.Add(invoiceItem);
 				}
 			}
 
-			foreach (var invoiceItem in removedRelatedItemsWithReceivedOrderRerservation)
+			foreach (var invoiceItem in removedRelatedItemsWithReceivedOrderReservation)
 			{
 				if (invoiceItem.Quantity.HasValue)
 				{
