@@ -147,18 +147,18 @@ namespace Pohoda.Core.Extensions
         private static async Task<TNumericalSeries> GetNumericalSeries<TNumericalSeries>(Velsara.Common.Constants.Enums.DocumentTypeEnum documentType, DocumentTemplate documentTemplate)
             where TNumericalSeries : NumericalSeriesBase, new()
         {
-            var resultNumericalSeriesRetrive = await Mvx.IoCProvider.Resolve<INumericalSerieService<TNumericalSeries>>().GetNumericalSeriesAsync(documentType,
+            var resultNumericalSeriesRetrieve = await Mvx.IoCProvider.Resolve<INumericalSerieService<TNumericalSeries>>().GetNumericalSeriesAsync(documentType,
                 DateTime.Now, documentTemplate.CashRegisterGuid);
             // A null result and a not-OK result are handled the same way: the user gets an alert
             // and the method returns null.
-            if (resultNumericalSeriesRetrive?.IsOk != true)
+            if (resultNumericalSeriesRetrieve?.IsOk != true)
             {
                 await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowAlertAsync(SharedStrings.CannotSaveDocumentBecauseCannotDetermineNumericalSeries);
 
                 return default;
             }
 
-            return resultNumericalSeriesRetrive.Value;
+            return resultNumericalSeriesRetrieve.Value;
         }
         
         private static async Task SetDocumentNumberAndSymVar<TDocument, TNumericalSeries>(TDocument document, DocumentTemplate documentTemplate)
