@@ -630,8 +630,8 @@ namespace Pohoda.Core.DataFactory
 			if (documentRoundingInfoByDocumentProvider.CanCopyDocumentRounding(newDocument, originalDocument))
 				return (SupportedDocumentRoundingTypeEnum)originalDocument.RoundingDocument.Value;
 
-			var newDocRoundinginfo = documentRoundingInfoByDocumentProvider.DetermineRoundingInfo(newDocument);
-			return newDocRoundinginfo.DocumentRoundingType;
+			var newDocRoundingInfo = documentRoundingInfoByDocumentProvider.DetermineRoundingInfo(newDocument);
+			return newDocRoundingInfo.DocumentRoundingType;
 		}
 
 		private SupportedVatRoundingTypeEnum GetVatRounding(TDocument newDocument, TDocument originalDocument)
@@ -641,8 +641,8 @@ namespace Pohoda.Core.DataFactory
 			if (documentRoundingInfoByDocumentProvider.CanCopyVatRounding(newDocument, originalDocument))
 				return (SupportedVatRoundingTypeEnum)originalDocument.RoundingVAT.Value;
 
-			var newDocRoundinginfo = documentRoundingInfoByDocumentProvider.DetermineRoundingInfo(newDocument);
-			return newDocRoundinginfo.VatRoundingType;
+			var newDocRoundingInfo = documentRoundingInfoByDocumentProvider.DetermineRoundingInfo(newDocument);
+			return newDocRoundingInfo.VatRoundingType;
 		}
 
 		private async Task CloneSellingPrice(TDocument originalDocument, TDocument newDocument, CancellationToken cancellationToken)
