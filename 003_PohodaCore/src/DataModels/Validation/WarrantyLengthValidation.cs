@@ -15,23 +15,23 @@ namespace Pohoda.Core.DataModels.Validation
 
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
-            var isWarantySupport = validationContext.ObjectInstance as IWarrantySupport;
+            var warrantySupport = validationContext.ObjectInstance as IWarrantySupport;
 
-            if (isWarantySupport == null)
+            if (warrantySupport == null)
                 return ValidationResult.Success;
 
             // Side effect: for these units the length is cleared on the model during validation,
             // so a stale value is not kept.
-            if (isWarantySupport.WarrantyUnit.In(new[] { WarrantyUnitEnum.None, WarrantyUnitEnum.AccordingToPriceList }))
+            if (warrantySupport.WarrantyUnit.In(new[] { WarrantyUnitEnum.None, WarrantyUnitEnum.AccordingToPriceList }))
             {
-                isWarantySupport.WarrantyLength = null;
+                warrantySupport.WarrantyLength = null;
                 return ValidationResult.Success;
             }
 
             // A null length fails here, because any real unit needs a value.
-            if (isWarantySupport.WarrantyLength == null ||
-                isWarantySupport.WarrantyLength < 1 ||
-                isWarantySupport.WarrantyLength > MaxValue)
+            if (warrantySupport.WarrantyLength == null ||
+                warrantySupport.WarrantyLength < 1 ||
+                warrantySupport.WarrantyLength > MaxValue)
             {
                 return new ValidationResult(string.Format(SharedStrings.FieldRangeValidation, SharedStrings.WarrantyLength, 1, MaxValue), new[] { validationContext.MemberName });
             }
