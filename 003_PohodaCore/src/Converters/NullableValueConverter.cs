@@ -16,8 +16,8 @@ namespace Pohoda.Core.Converters
         {
             // For a non-nullable target the value is converted directly. For a nullable target,
             // null or blank input maps to null.
-            var notNuallbleType = Nullable.GetUnderlyingType(targetType);
-            if (notNuallbleType == null)
+            var notNullableType = Nullable.GetUnderlyingType(targetType);
+            if (notNullableType == null)
             {
                 return System.Convert.ChangeType(value, targetType);
             }
@@ -32,7 +32,7 @@ namespace Pohoda.Core.Converters
                 return null;
             }
 
-            return System.Convert.ChangeType(value, notNuallbleType);
+            return System.Convert.ChangeType(value, notNullableType);
         }
     }
 }
