@@ -144,7 +144,7 @@ namespace Pohoda.Droid.InputFilters
             return (int)(Java.Lang.Math.Log10(value) + 1);
         }
 
-        private static int GetNumerOfDecimals(decimal d)
+        private static int GetNumberOfDecimals(decimal d)
         {
             return BitConverter.GetBytes(decimal.GetBits(d)[3])[2];
         }
