@@ -128,10 +128,10 @@ namespace Pohoda.Core.Services.RoundingResolver
             var roundingMethod = this.RoundingMethodByDocumentRoundingType[documentRoundingType];
             // MathToOne, UpToOne and DownToOne share the precision 1.00 and differ only in the
             // method chosen above.
-            var precission = this.PrecisionByDocumentRoundingType[documentRoundingType];
+            var precision = this.PrecisionByDocumentRoundingType[documentRoundingType];
 
             // Example: UpToHalf resolves to RoundUp with precision 0.50.
-            return new RoundingInfo(roundingMethod, precission);
+            return new RoundingInfo(roundingMethod, precision);
         }
     }
 }
