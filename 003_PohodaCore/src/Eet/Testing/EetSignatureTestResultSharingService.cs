@@ -50,11 +50,11 @@ namespace Pohoda.Core.Eet.Testing
             // eet-signature-test-result-2020-01-31-14-05-09.
             var now = System.DateTime.Now;
 
-            var humandReadableResultString = SerializeTestResultToHumanReadableFormat(result);
+            var humanReadableResultString = SerializeTestResultToHumanReadableFormat(result);
             // The human-readable table and the JSON go into the same folder, and both are packed
             // into one archive.
             await File.WriteAllTextAsync(Path.Combine(eetSignatureResultDirectory,
-                $"eet-signature-test-result-{now:yyyy-MM-dd-HH-mm-ss}.txt"), humandReadableResultString, Encoding.UTF8);
+                $"eet-signature-test-result-{now:yyyy-MM-dd-HH-mm-ss}.txt"), humanReadableResultString, Encoding.UTF8);
 
             var jsonSerializationService = Mvx.IoCProvider.Resolve<IJsonSerializationService>();
             var jsonSerializedResult = jsonSerializationService.SerializeToString(result);
