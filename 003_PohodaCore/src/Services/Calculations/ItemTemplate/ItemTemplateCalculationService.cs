@@ -268,8 +268,8 @@ namespace Pohoda.Core.Services.Calculations.ItemTemplate
 				registrationNumberSupportItem.RegistrationNumberGuid = null;
 				registrationNumberSupportItem.RegistrationNumberName = null;
 
-				if (item is IRegistrationNumberWithExpirationSupport registrationNumberWithExpiratioSupportItem)
-					registrationNumberWithExpiratioSupportItem.ExpirationDate = null;
+				if (item is IRegistrationNumberWithExpirationSupport registrationNumberWithExpirationSupportItem)
+					registrationNumberWithExpirationSupportItem.ExpirationDate = null;
 			}
 		}
 
