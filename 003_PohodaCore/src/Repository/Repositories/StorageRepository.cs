@@ -76,9 +76,9 @@ namespace Pohoda.Core.Repository.Repositories
             warehouses.AddRange(latestLevelNodes);
             foreach (var node in latestLevelNodes)
             {
-                var firstLevelnodes = GetFirstLevelNodesForParentId(node.Guid);
-                warehouses.AddRange(firstLevelnodes);
-                var pendingNodes = new Queue<WarehouseHolder>(firstLevelnodes);
+                var firstLevelNodes = GetFirstLevelNodesForParentId(node.Guid);
+                warehouses.AddRange(firstLevelNodes);
+                var pendingNodes = new Queue<WarehouseHolder>(firstLevelNodes);
                 // Every dequeued node costs one query, so a tree with n descendants runs about n+1
                 // queries.
                 while (pendingNodes.Count > 0)
