@@ -15,10 +15,10 @@ namespace Pohoda.Core.ViewModels
     /// Note tab of a syncable record that also shows the record's synchronization state. The state
     /// is refreshed on appearance and on every parent change.
     /// </summary>
-    public abstract class EntityNoteChildViewModelBase<TSyncableViewModel, TSyncableRecord, TInitParametr> : NoteChildViewModelBase<TSyncableViewModel>
-        where TSyncableViewModel : SyncableEntityViewModelBase<TSyncableRecord, TInitParametr>
+    public abstract class EntityNoteChildViewModelBase<TSyncableViewModel, TSyncableRecord, TInitParameter> : NoteChildViewModelBase<TSyncableViewModel>
+        where TSyncableViewModel : SyncableEntityViewModelBase<TSyncableRecord, TInitParameter>
         where TSyncableRecord : SyncableEntityBase, new()
-        where TInitParametr : NavigationParentItemDetail, new()
+        where TInitParameter : NavigationParentItemDetail, new()
     {
         private EntitySynchronizationInfoTypeEnum entitySynchronizationInfoType;
 
@@ -98,7 +98,7 @@ namespace Pohoda.Core.ViewModels
 
             // Both note flags depend only on the parent's edit mode, so bindings have to be told
             // again whenever it changes.
-            if (args.PropertyName.In(nameof(EntityViewModelBase<TSyncableRecord, TInitParametr>.IsInEditMode)))
+            if (args.PropertyName.In(nameof(EntityViewModelBase<TSyncableRecord, TInitParameter>.IsInEditMode)))
             {
                 RaisePropertyChanged(() => IsNoteEditable);
                 RaisePropertyChanged(() => IsInternalNoteEditable);

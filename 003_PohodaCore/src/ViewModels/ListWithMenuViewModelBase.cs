@@ -11,9 +11,9 @@ using System.Threading.Tasks;
 
 namespace Pohoda.Core.ViewModels
 {
-    public abstract class ListWithMenuViewModelBase<TEntity, TInitParametr> : RootListViewModelBase<TEntity, TInitParametr>
+    public abstract class ListWithMenuViewModelBase<TEntity, TInitParameter> : RootListViewModelBase<TEntity, TInitParameter>
         where TEntity : DataMemberWithGuid, new()
-        where TInitParametr : NavigationParentItemDetail, new()
+        where TInitParameter : NavigationParentItemDetail, new()
     {
         private IMvxAsyncCommand<ListItemMenuClickEventArgs> menuClicked;
         public IMvxAsyncCommand<ListItemMenuClickEventArgs> MenuClicked

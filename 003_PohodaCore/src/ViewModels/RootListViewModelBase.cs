@@ -14,11 +14,11 @@ namespace Pohoda.Core.ViewModels
     /// Base for top-level agenda lists; each opens its rows in the detail view model registered for
     /// TEntity.
     /// </summary>
-    public abstract class RootListViewModelBase<TEntity, TInitParametr> : ListViewModelBase<TEntity, TInitParametr>
+    public abstract class RootListViewModelBase<TEntity, TInitParameter> : ListViewModelBase<TEntity, TInitParameter>
         where TEntity : DataMemberWithGuid, new()
-        where TInitParametr : NavigationParentItemDetail, new()
+        where TInitParameter : NavigationParentItemDetail, new()
     {
-        public override void Prepare(TInitParametr parameters)
+        public override void Prepare(TInitParameter parameters)
         {
             base.Prepare(parameters);
             LogAgendaOpenedEvent();
@@ -37,8 +37,8 @@ namespace Pohoda.Core.ViewModels
             {
                 Type viewModelType = Mvx.IoCProvider.Resolve<DetailViewModelProvider>().GetDetailViewModelType(typeof(TEntity));
 
-                var parameter = new TInitParametr();
-                // Direct cast: TInitParametr must derive from DetailViewModelInitParameterBase or
+                var parameter = new TInitParameter();
+                // Direct cast: TInitParameter must derive from DetailViewModelInitParameterBase or
                 // this throws and is only logged.
                 var detailParameter = (DetailViewModelInitParameterBase)parameter;
                 // A null entity opens the detail with an empty Guid, which the detail treats as a

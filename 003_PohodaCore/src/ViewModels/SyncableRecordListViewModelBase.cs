@@ -5,9 +5,9 @@ using Pohoda.Core.ViewModels.Messaging;
 
 namespace Pohoda.Core.ViewModels
 {
-    public abstract class SyncableRecordListViewModelBase<TEntity, TInitParametr> : ListWithMenuViewModelBase<TEntity, TInitParametr>
+    public abstract class SyncableRecordListViewModelBase<TEntity, TInitParameter> : ListWithMenuViewModelBase<TEntity, TInitParameter>
         where TEntity : SyncableEntityBase, new()
-        where TInitParametr : NavigationParentItemDetail, new()
+        where TInitParameter : NavigationParentItemDetail, new()
     {
         protected SyncableRecordListViewModelBase()
         {

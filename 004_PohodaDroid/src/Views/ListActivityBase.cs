@@ -13,7 +13,7 @@ namespace Pohoda.Droid.Views
 	/// Base for list screens: sets up the recycler, its divider and toolbar, and asks the view
 	/// model for the next page as the user scrolls toward the end.
 	/// </summary>
-	public abstract class ListActivityBase<TEntity, TViewModel, TInitParametr> : AppCompatActivityBase<TViewModel> where TEntity : IGuidSupport where TViewModel : GeneralListViewModelBase<TEntity, TInitParametr> where TInitParametr : NavigationParentItemDetail, new()
+	public abstract class ListActivityBase<TEntity, TViewModel, TInitParameter> : AppCompatActivityBase<TViewModel> where TEntity : IGuidSupport where TViewModel : GeneralListViewModelBase<TEntity, TInitParameter> where TInitParameter : NavigationParentItemDetail, new()
 	{
 		protected MvxRecyclerViewWithMenu RecyclerView;
 		protected LinearLayoutManagerWithSmoothScrolling LayoutManager;

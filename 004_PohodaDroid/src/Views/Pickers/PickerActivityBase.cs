@@ -17,11 +17,11 @@ namespace Pohoda.Droid.Views.Pickers
 	/// Common picker screen: search, optional confirm button, title updates and scroll requests
 	/// from the view model.
 	/// </summary>
-	public abstract class PickerActivityBase<TEntity, TViewModel, TInitParametr>
-		: ListActivityBase<TEntity, TViewModel, TInitParametr>
+	public abstract class PickerActivityBase<TEntity, TViewModel, TInitParameter>
+		: ListActivityBase<TEntity, TViewModel, TInitParameter>
 		where TEntity : IGuidSupport
-		where TViewModel : GeneralListViewModelBase<TEntity, TInitParametr>, IPickerViewModel
-		where TInitParametr : NavigationParentItemDetail, new()
+		where TViewModel : GeneralListViewModelBase<TEntity, TInitParameter>, IPickerViewModel
+		where TInitParameter : NavigationParentItemDetail, new()
 	{
 		protected virtual bool HasSaveButton { get; } = true;
 
