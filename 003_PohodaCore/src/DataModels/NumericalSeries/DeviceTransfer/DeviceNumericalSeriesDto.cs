@@ -62,13 +62,13 @@ namespace Pohoda.Core.DataModels.NumericalSeries.DeviceTransfer
 
                         // Assumes NextDocumentNumber follows the format; a shorter number makes
                         // Substring throw.
-                        var numberendsWith = NextDocumentNumber.Substring(0, boldStartPosition);
+                        var numberPrefix = NextDocumentNumber.Substring(0, boldStartPosition);
 
                         var nextNumber = NextDocumentNumber.Substring(boldStartPosition, deviceLength);
 
-                        var numberStartsWith = NextDocumentNumber.Substring(boldStartPosition + deviceLength);
+                        var numberSuffix = NextDocumentNumber.Substring(boldStartPosition + deviceLength);
 
-                        this.htmlNextDocumentNumber = $"{numberendsWith}<b>{nextNumber}</b>{numberStartsWith}";
+                        this.htmlNextDocumentNumber = $"{numberPrefix}<b>{nextNumber}</b>{numberSuffix}";
                     }
                     else
                     {
