@@ -251,7 +251,7 @@ namespace Pohoda.Core.DataFactory
 				var nsLocal = await GetNumericalSerie<TNumericalSeries>(document.DocumentType, document.Date, cashRegisterGuid, token);
 				if (nsLocal != null)
 				{
-					var oldsn = document.DocumentNumber;
+					var oldDocumentNumber = document.DocumentNumber;
 					// Each pass moves the series one step and rebuilds the number until no stored
 					// document uses it. The series is saved afterwards even when no step was
 					// needed, and its ModifiedDate is updated either way.
@@ -267,7 +267,7 @@ namespace Pohoda.Core.DataFactory
 
 					// The SymVar is rebuilt only when it still equals the number the document came
 					// in with. A SymVar the user typed by hand is kept.
-					if (document is IDocumentSymbols documentSymbols && oldsn == documentSymbols.SymVar)
+					if (document is IDocumentSymbols documentSymbols && oldDocumentNumber == documentSymbols.SymVar)
 					{
 						LoadSymVar(ref document);
 					}
