@@ -514,7 +514,7 @@ namespace Pohoda.Core.Services.Isdoc
                 vatRateItem.VatRateType != VatRateTypeEnum.None)
             {
 
-                ICommonCalculationService serv = CommonCalculationServiceProvider.Instance
+                ICommonCalculationService calculationService = CommonCalculationServiceProvider.Instance
                      .CreateCommonCalculationService(document);
 
                 // The gross price is computed per single unit, so the quantity is fixed at one.
@@ -522,7 +522,7 @@ namespace Pohoda.Core.Services.Isdoc
                 // Null leaves the decimal places on prices to the calculation service.
                 int? decimalPlacesOnPrices = null;
 
-                CommonOperationResult<PriceAndVatValues> priceAndVat = serv.CalculatePriceAndVat(QUANTITY,
+                CommonOperationResult<PriceAndVatValues> priceAndVat = calculationService.CalculatePriceAndVat(QUANTITY,
                     documentItem.UnitPrice,
                     documentItem.DiscountPercentage, 
                     documentItem.PayVAT, 
