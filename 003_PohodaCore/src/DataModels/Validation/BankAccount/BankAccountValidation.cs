@@ -81,9 +81,9 @@ namespace Pohoda.Core.DataModels.Validation.BankAccount
         /// </summary>
         private List<IBankAccountSupport> GetBankAccountSupportList(IAccountableDocument document)
         {
-            if (document is IBankAccountSupport ibas)
+            if (document is IBankAccountSupport bankAccountSupport)
             {
-                return new List<IBankAccountSupport> { ibas};
+                return new List<IBankAccountSupport> { bankAccountSupport};
             }
             if (document is SaleVoucher saleVoucher)
             {
