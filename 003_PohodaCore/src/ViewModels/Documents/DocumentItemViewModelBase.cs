@@ -723,9 +723,9 @@ namespace Pohoda.Core.ViewModels.Documents
         /// Reacts to edits made directly on the item. Quantity and price edits recalculate only in
         /// edit mode, so loading data does not reset a manual VAT.
         /// </summary>
-        protected override void _data_PropertyChanged(object sendr, PropertyChangedEventArgs eP)
+        protected override void _data_PropertyChanged(object sender, PropertyChangedEventArgs eP)
         {
-            base._data_PropertyChanged(sendr, eP);
+            base._data_PropertyChanged(sender, eP);
             if (IsInEditMode)
             {
                 WasChanged = true;

@@ -99,9 +99,9 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
             }
         }
 
-        protected override void _data_PropertyChanged(object sendr, System.ComponentModel.PropertyChangedEventArgs eP)
+        protected override void _data_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs eP)
         {
-            base._data_PropertyChanged(sendr, eP);
+            base._data_PropertyChanged(sender, eP);
 
             // A replaced fiscal detail object needs the handler moved to it; nothing else changes
             // here.
