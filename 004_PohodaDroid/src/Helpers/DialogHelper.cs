@@ -109,9 +109,9 @@ namespace Pohoda.Droid.Helpers
         /// Show Document Copy prompt
         /// </summary>
         /// <param name="context">context</param>
-        /// <param name="clonecAction">action to call after confirming the copy</param>
+        /// <param name="cloneAction">action to call after confirming the copy</param>
         /// <param name="documentNumber">number of document to copy</param>
-        public static void ShowDocumentCopyDialog(Context context, Action clonecAction, string documentNumber)
+        public static void ShowDocumentCopyDialog(Context context, Action cloneAction, string documentNumber)
         {
             var builder = MaterialHelper.GetDialogBuilder(context);
             builder.SetTitle(SharedStrings.ListItemActionCopy);
@@ -120,7 +120,7 @@ namespace Pohoda.Droid.Helpers
             builder.SetPositiveButton(SharedStrings.DialogPositiveButton, (sendr, args) =>
             {
                 // The negative button does nothing, so only the positive button runs the copy.
-                clonecAction();
+                cloneAction();
             });
             builder.Show();
         }
