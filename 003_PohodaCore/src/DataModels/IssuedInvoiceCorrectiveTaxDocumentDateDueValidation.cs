@@ -16,9 +16,7 @@ namespace Pohoda.Core.DataModels
     {
         protected override ValidationResult IsValid( object? value, ValidationContext validationContext )
         {
-            object objInst = validationContext.ObjectInstance;
-
-            if ( !( objInst is IIssuedInvoiceCorrectiveTaxDocument doc ) )
+            if ( !( validationContext.ObjectInstance is IIssuedInvoiceCorrectiveTaxDocument doc ) )
             {
                 return ValidationResult.Success;
             }
