@@ -167,8 +167,7 @@ namespace Pohoda.Core.ViewModels.Settings
         {
             await base.InitializeAsync();
 
-            var gpts = await Mvx.IoCProvider.Resolve<GeneralPaymentTypeService>().GetAllEntitiesAsync();
-            GeneralPaymentTypes = gpts;
+            GeneralPaymentTypes = await Mvx.IoCProvider.Resolve<GeneralPaymentTypeService>().GetAllEntitiesAsync();
             await RaisePropertyChanged(() => PaymentTypeName);
             await RaisePropertyChanged(() => EkasaPaymentTypeName);
             await RaisePropertyChanged(() => IsDefaultPaymentTypeFromCompanySettings);
