@@ -24,12 +24,12 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             CommonBindingContextOwner commonBindingContextOwner,
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, OtherOptionsFilterSectionViewModel> set)
         {
-            var caption1 = view.FindViewById<TextView>(2131232040);
-            var caption2 = view.FindViewById<TextView>(2131232038);
+            var quantityCaption = view.FindViewById<TextView>(2131232040);
+            var measureUnitCaption = view.FindViewById<TextView>(2131232038);
             var quantityView = view.FindViewById<MultiLineTextView>(2131231733);
             var measureUnitView = view.FindViewById<MultiLineTextView>(2131231550);
-            caption1.Text = SharedStrings.ItemTemplateQuantityOnDeviceForUse;
-            caption2.Text = SharedStrings.ITUnit;
+            quantityCaption.Text = SharedStrings.ItemTemplateQuantityOnDeviceForUse;
+            measureUnitCaption.Text = SharedStrings.ITUnit;
             // Quantity is shown through a converter that keeps at most four decimal places, so a
             // typed value is reformatted on binding.
             set.Bind(quantityView).For(v => v.BindText())
