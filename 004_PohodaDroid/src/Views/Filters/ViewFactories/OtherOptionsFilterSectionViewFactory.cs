@@ -24,10 +24,10 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             CommonBindingContextOwner commonBindingContextOwner,
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, OtherOptionsFilterSectionViewModel> set)
         {
-            var quantityCaption = view.FindViewById<TextView>(2131232040);
-            var measureUnitCaption = view.FindViewById<TextView>(2131232038);
-            var quantityView = view.FindViewById<MultiLineTextView>(2131231733);
-            var measureUnitView = view.FindViewById<MultiLineTextView>(2131231550);
+            var quantityCaption = view.FindViewById<TextView>(Resource.Id.titleQuantityTextView);
+            var measureUnitCaption = view.FindViewById<TextView>(Resource.Id.titleMeasureUnitTextView);
+            var quantityView = view.FindViewById<MultiLineTextView>(Resource.Id.quantityTextView);
+            var measureUnitView = view.FindViewById<MultiLineTextView>(Resource.Id.measureUnitTextView);
             quantityCaption.Text = SharedStrings.ItemTemplateQuantityOnDeviceForUse;
             measureUnitCaption.Text = SharedStrings.ITUnit;
             // Quantity is shown through a converter that keeps at most four decimal places, so a
