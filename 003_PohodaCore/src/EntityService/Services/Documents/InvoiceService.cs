@@ -295,7 +295,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                 .Where(x => x.OrderStatus.In(OrderStatusEnum.PartiallyFinished, OrderStatusEnum.Finished))
                 .ToList();
 
-            var documetsToUpdate = new List<ReceivedOrder>();
+            var documentsToUpdate = new List<ReceivedOrder>();
 
             foreach (var invoiceItem in invoiceItemWithReceivedOrderRelation)
             {
@@ -319,7 +319,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                             ? OrderStatusEnum.Unfinished
                             : OrderStatusEnum.PartiallyFinished;
 
-                        documetsToUpdate.AddIfNotExists(receivedOrder);
+                        documentsToUpdate.AddIfNotExists(receivedOrder);
                         // An order item Guid belongs to a single order, so the search stops at the
                         // first order that contains it.
                         break;
@@ -328,7 +328,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
             }
 
             var updateService = Mvx.IoCProvider.Resolve<ReceivedOrderService>();
-            foreach (var receivedOrder in documetsToUpdate)
+            foreach (var receivedOrder in documentsToUpdate)
             {
                 // Change messages are enabled only for the duration of each update, so that views
                 // showing the order refresh.
@@ -359,7 +359,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                 .Where(x => x.IssueSlipStatus.In(IssueSlipStatusEnum.PartiallyFinished, IssueSlipStatusEnum.Finished))
                 .ToList();
 
-            var documetsToUpdate = new List<IssueSlip>();
+            var documentsToUpdate = new List<IssueSlip>();
 
             foreach (var invoiceItem in invoiceItemWithIssueSlipRelation)
             {
@@ -381,14 +381,14 @@ namespace Pohoda.Core.EntityService.Services.Documents
                             ? IssueSlipStatusEnum.Unfinished
                             : IssueSlipStatusEnum.PartiallyFinished;
 
-                        documetsToUpdate.AddIfNotExists(issueSlip);
+                        documentsToUpdate.AddIfNotExists(issueSlip);
                         break;
                     }
                 }
             }
 
             var updateService = Mvx.IoCProvider.Resolve<IssueSlipService>();
-            foreach (var issueSlip in documetsToUpdate)
+            foreach (var issueSlip in documentsToUpdate)
             {
                 using (updateService.DoWithEntityChangedMessageRaisingEnabled())
                 {
