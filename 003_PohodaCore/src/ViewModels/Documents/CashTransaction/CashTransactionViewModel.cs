@@ -381,12 +381,12 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                     // The differences are computed against the amounts captured when edit mode was
                     // turned on, not against the last saved state.
                     var liquidatedAmounts = ComputeLiquidatedAmounts();
-                    var liquadatedAmountsDifferences = ComputeLiquidatedAmountDifference(originalLiquidatedAmounts, liquidatedAmounts);
+                    var liquidatedAmountsDifferences = ComputeLiquidatedAmountDifference(originalLiquidatedAmounts, liquidatedAmounts);
 
                     // Keeps a copy of the items before the picker opens; OnItemChangedMessage
                     // compares against this copy to find items the picker removed.
                     originalItems = new List<CashTransactionItem>(Data.Items);
-                    NavigationStaticCache.CachedObject = new DocumentPaymentPickerTransferData(Data, liquidatedAmounts, liquadatedAmountsDifferences);
+                    NavigationStaticCache.CachedObject = new DocumentPaymentPickerTransferData(Data, liquidatedAmounts, liquidatedAmountsDifferences);
                     NavigateTo<DocumentPaymentPickerViewModel>(new NavigationParentItemDetail());
                 });
             }
