@@ -374,7 +374,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
             {
               if (WasChanged || IsConcept)
               {
-                using (var progressIndikator = DoWithProgressIndicator(SharedStrings.DocumentSaveOnline))
+                using (var progressIndicator = DoWithProgressIndicator(SharedStrings.DocumentSaveOnline))
                 {
                   NotifyHideKeyboard();
 
@@ -412,7 +412,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
                     IDocumentFactory<Pohoda.Core.DataModels.Documents.IssuedInvoice> factory = Mvx.IoCProvider.Resolve<IDocumentFactory<Pohoda.Core.DataModels.Documents.IssuedInvoice>>();
                     if (hasNewDeduction)
                     {
-                      using var progressIndikatorDeduction = DoWithProgressIndicator(SharedStrings.DocumentAddDeductionLoading);
+                      using var progressIndicatorDeduction = DoWithProgressIndicator(SharedStrings.DocumentAddDeductionLoading);
 
                       // A null result means there was no connection, so the save stops here. A
                       // non-empty list means the server no longer backs some deductions. Those
