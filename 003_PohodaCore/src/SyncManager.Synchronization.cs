@@ -78,7 +78,7 @@ namespace Pohoda.Core
         private CancellationTokenSource _tokenSource = new CancellationTokenSource();
 
         private bool isExecutingOverallSync;
-        private bool isAlertDialogShowingSupressed;
+        private bool isAlertDialogShowingSuppressed;
         private bool isCheckConnectionMessageHandled;
         private bool isPropertyChangedMessageSuppressed;
 
@@ -212,8 +212,8 @@ namespace Pohoda.Core
 
         public UsingBlockExecutionHandler ExecuteWithAlertDialogSuppressed()
         {
-            isAlertDialogShowingSupressed = true;
-            return new UsingBlockExecutionHandler(() => isAlertDialogShowingSupressed = false);
+            isAlertDialogShowingSuppressed = true;
+            return new UsingBlockExecutionHandler(() => isAlertDialogShowingSuppressed = false);
         }
 
         public UsingBlockExecutionHandler ExecuteWithSyncErrorMessageSuppressed()
@@ -296,7 +296,7 @@ namespace Pohoda.Core
 
         private async Task ShowAlertDialogAsync(string title, string alertMessage)
         {
-            if (isAlertDialogShowingSupressed)
+            if (isAlertDialogShowingSuppressed)
             {
                 return;
             }

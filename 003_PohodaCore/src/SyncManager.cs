@@ -140,7 +140,7 @@ namespace Pohoda.Core
         {
             // No limit dialog appears during a full sync or while dialogs are suppressed, so bulk
             // sends do not raise one alert per record.
-            if (isExecutingOverallSync || isAlertDialogShowingSupressed)
+            if (isExecutingOverallSync || isAlertDialogShowingSuppressed)
             {
                 return;
             }
