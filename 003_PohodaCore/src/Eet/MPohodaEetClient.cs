@@ -39,7 +39,7 @@ namespace Pohoda.Core.Eet
     public class MPohodaEetClient
     {
         private EetClient eetClient;
-        private bool isAlertDialogShowingSupressed;
+        private bool isAlertDialogShowingSuppressed;
 
         public static EetConfiguration ActiveCompanyEetConfiguration
         {
@@ -142,16 +142,16 @@ namespace Pohoda.Core.Eet
         /// </summary>
         public UsingBlockExecutionHandler ExecuteWithAlertDialogSupressed()
         {
-            isAlertDialogShowingSupressed = true;
+            isAlertDialogShowingSuppressed = true;
             return new UsingBlockExecutionHandler(() =>
             {
-                isAlertDialogShowingSupressed = false;
+                isAlertDialogShowingSuppressed = false;
             });
         }
 
         private async Task ShowAlertDialogAsync(string title, string message)
         {
-            if (isAlertDialogShowingSupressed)
+            if (isAlertDialogShowingSuppressed)
             {
                 return;
             }
