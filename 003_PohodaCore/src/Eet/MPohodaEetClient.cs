@@ -140,7 +140,7 @@ namespace Pohoda.Core.Eet
         /// Use in a using block; disposing restores alerts. Nesting is not counted, so the inner
         /// block's dispose re-enables alerts early.
         /// </summary>
-        public UsingBlockExecutionHandler ExecuteWithAlertDialogSupressed()
+        public UsingBlockExecutionHandler ExecuteWithAlertDialogSuppressed()
         {
             isAlertDialogShowingSuppressed = true;
             return new UsingBlockExecutionHandler(() =>

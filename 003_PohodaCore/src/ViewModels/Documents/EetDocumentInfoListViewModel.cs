@@ -350,7 +350,7 @@ namespace Pohoda.Core.ViewModels.Documents
 			// results are reported once in the summary at the end.
 			using (var handler = DoWithProgressIndicator(SharedStrings.SendAllDocumentsToEet))
 			using (SyncManager.ExecuteWithAlertDialogSuppressed())
-			using (client.ExecuteWithAlertDialogSupressed())
+			using (client.ExecuteWithAlertDialogSuppressed())
 			{
 				var pendingEetDocumentInfos = await GetAllPendingEetDocuments();
 				totalCount = pendingEetDocumentInfos.Count;
