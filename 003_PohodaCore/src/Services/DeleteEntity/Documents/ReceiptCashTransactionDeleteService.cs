@@ -137,7 +137,7 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                     return;
                 }
 
-                var advanceInvoices = new List<Guid>();
+                var issuedInvoiceGuids = new List<Guid>();
 
                 var itemsWithInvoiceLiquidation = Entity.Items.Where(x => x.InvoiceGuid.HasValue).ToList();
 
@@ -147,11 +147,10 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                 {
                     if (item.InvoiceLiquidationGuid.HasValue)
                     {
-                        // The list is named advanceInvoices, but it holds issued invoice Guids,
-                        // and only for items that also have a liquidation Guid.
-                        if (!advanceInvoices.Contains(item.InvoiceGuid.Value))
+                        // Only items that also have a liquidation Guid are listed.
+                        if (!issuedInvoiceGuids.Contains(item.InvoiceGuid.Value))
                         {
-                            advanceInvoices.Add(item.InvoiceGuid.Value);
+                            issuedInvoiceGuids.Add(item.InvoiceGuid.Value);
                         }
                     }
                 }
@@ -163,9 +162,9 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                 // issued invoice was changed (cash transaction item link removed).
                 if (messenger.HasSubscriptionsFor<ItemChangedMessage<IssuedInvoice>>())
                 {
-                    foreach (var advanceInvoice in advanceInvoices)
+                    foreach (var issuedInvoiceGuid in issuedInvoiceGuids)
                     {
-                        var invoice = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetDocumentWithItemsAsync(advanceInvoice, token);
+                        var invoice = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetDocumentWithItemsAsync(issuedInvoiceGuid, token);
                         if (invoice != null)
                         {
                             messenger.Publish(new ItemChangedMessage<IssuedInvoice>(this, ItemActionEnum.CHANGE, invoice), false);
