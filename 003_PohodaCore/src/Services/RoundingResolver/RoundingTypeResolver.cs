@@ -22,10 +22,9 @@ namespace Pohoda.Core.Services.RoundingResolver
         /// </summary>
         private const decimal Math5CentDefaultPrecision = 0.05m;
         /// <summary>
-        /// Despite the name, this is a step of 0.10, shared by the MathToTenth, UpToTenth and
-        /// DownToTenth types.
+        /// A step of 0.10, shared by the MathToTenth, UpToTenth and DownToTenth types.
         /// </summary>
-        private const decimal TenthCentDefaultPrecision = 0.10m;
+        private const decimal TenthDefaultPrecision = 0.10m;
         /// <summary>
         /// Shared by all three "Half" types; for example 12.30 rounds up to 12.50 and down to
         /// 12.00.
@@ -90,15 +89,15 @@ namespace Pohoda.Core.Services.RoundingResolver
                 {SupportedDocumentRoundingTypeEnum.None, NoRoundingDefaultPrecision},
                 {SupportedDocumentRoundingTypeEnum.Math2One, OneDefaultPrecision},
                 {SupportedDocumentRoundingTypeEnum.Math2Half, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.Math2Tenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Math2Tenth, TenthDefaultPrecision},
 
                 {SupportedDocumentRoundingTypeEnum.Up2One, OneDefaultPrecision},
                 {SupportedDocumentRoundingTypeEnum.Up2Half, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.Up2Tenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Up2Tenth, TenthDefaultPrecision},
 
                 {SupportedDocumentRoundingTypeEnum.Down2One, OneDefaultPrecision},
                 {SupportedDocumentRoundingTypeEnum.Down2Half, HalfDefaultPrecision},
-                {SupportedDocumentRoundingTypeEnum.Down2Tenth, TenthCentDefaultPrecision},
+                {SupportedDocumentRoundingTypeEnum.Down2Tenth, TenthDefaultPrecision},
 
                 {SupportedDocumentRoundingTypeEnum.Math5Cent, Math5CentDefaultPrecision},
 
