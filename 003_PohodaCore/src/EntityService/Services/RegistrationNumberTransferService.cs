@@ -11,7 +11,7 @@ namespace Pohoda.Core.EntityService.Services
     public class RegistrationNumberTransferService : RegistrationNumberServiceBase<RegistrationNumberTransferRepository, RegistrationNumberTransferAgendaFilterModel>
     {
         /// <summary>
-        /// Async wrapper; the sync overload below does the repository work on the ExecuteAsync
+        /// Async wrapper; the sync method below does the repository work on the ExecuteAsync
         /// path.
         /// </summary>
         public Task<List<RegistrationNumberTransferGridRow>> LoadRegistrationNumberTransferGridRowAsync(
@@ -19,14 +19,14 @@ namespace Pohoda.Core.EntityService.Services
             CancellationToken token)
         {
             return this.ExecuteAsync(
-                () => LoadRegistrationNumberTransferGridRowAsync(filterModel),
+                () => LoadRegistrationNumberTransferGridRow(filterModel),
                 token);
         }
 
         /// <summary>
-        /// Despite its name this overload is synchronous and is meant to run inside ExecuteAsync.
+        /// Synchronous; meant to run inside ExecuteAsync.
         /// </summary>
-        protected List<RegistrationNumberTransferGridRow> LoadRegistrationNumberTransferGridRowAsync(
+        protected List<RegistrationNumberTransferGridRow> LoadRegistrationNumberTransferGridRow(
             RegistrationNumberTransferAgendaFilterModel filterModel)
         {
             return this.Repository.GetRegistrationNumberTransferGridRows(filterModel);
