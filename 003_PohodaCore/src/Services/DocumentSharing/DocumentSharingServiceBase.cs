@@ -213,10 +213,9 @@ public abstract class DocumentSharingServiceBase<TDocument, TDocumentItem> : IDo
         }
 
         var directory = Mvx.IoCProvider.Resolve<IFileService>().GetDocumentShareDirPath();
-        // Despite the name, this holds the file name without extension, e.g. "inv01.pdf" gives
-        // "inv01_qrkod.png".
-        var filenameWithExt = Path.GetFileNameWithoutExtension(report.GeneratedPdfPath);
-        var filePath = Path.Combine(directory, filenameWithExt + "_qrkod.png");
+        // For example, "inv01.pdf" gives "inv01_qrkod.png".
+        var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(report.GeneratedPdfPath);
+        var filePath = Path.Combine(directory, fileNameWithoutExtension + "_qrkod.png");
         // Overwrites any earlier QR file of the same name in the share directory.
         File.WriteAllBytes(filePath, report.PdfGenerator.PdfAdditionalData.QrCodePng);
         return new FileDetailInfo
