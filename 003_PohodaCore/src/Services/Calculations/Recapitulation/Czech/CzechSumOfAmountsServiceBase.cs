@@ -39,9 +39,8 @@ public abstract class CzechSumOfAmountsServiceBase<TDocument, TDocumentItem> : S
         var tbWoVatSum = GetRoundedTotalAmount(itemsForRateVat.Where(i => !i.IsWithVat).Select(i => i.TaxBase), documentRoundingInfo.Amount);
         var vatWoVatSum = GetRoundedTotalAmount(itemsForRateVat.Where(i => !i.IsWithVat).Select(i => i.VAT), documentRoundingInfo.Vat);
             
-        // Despite its name this is the gross total of the items priced without VAT: their rounded
-        // base plus rounded VAT.
-        var vatWithVatSum = vatWoVatSum + tbWoVatSum;
+        // The gross total of the items priced without VAT: their rounded base plus rounded VAT.
+        var grossWoVatSum = vatWoVatSum + tbWoVatSum;
             
         var tbWithVatSum = GetRoundedTotalAmount(itemsForRateVat.Where(i => i.IsWithVat).Select(i => i.TaxBase + i.VAT), documentRoundingInfo.Amount);
         // VAT is taken out of the rounded gross using the coefficient rate/(100+rate). Example:
@@ -53,7 +52,7 @@ public abstract class CzechSumOfAmountsServiceBase<TDocument, TDocumentItem> : S
             TaxBase = tbWoVatSum + tbWithVatTbSum,
             RateVAT = rateVat,
             VAT = vatWoVatSum + tbWithVatVatSum,
-            TotalAmount = vatWithVatSum + tbWithVatSum
+            TotalAmount = grossWoVatSum + tbWithVatSum
         };
     }
 }
