@@ -24,8 +24,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerPaymentDataFilterSectionViewModel>
                 bindingSet)
         {
-            // Despite the name this is a text field; its hint and text are set below.
-            var dueDateLimitContainer = view.FindViewById<MultiLineTextView>(2131231666);
+            var dueDateLimitTextView = view.FindViewById<MultiLineTextView>(2131231666);
             var sellingPriceTypeLabel = view.FindViewById<TextView>(2131231841);
             var paymentTypeLabel = view.FindViewById<TextView>(2131231679);
             var currencyLabel = view.FindViewById<TextView>(2131231101);
@@ -34,13 +33,13 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             var paymentTypeContainer = view.FindViewById<LinearLayout>(2131231675);
             var currencyContainer = view.FindViewById<LinearLayout>(2131231097);
             
-            dueDateLimitContainer.Hint = SharedStrings.DueDateLimit;
+            dueDateLimitTextView.Hint = SharedStrings.DueDateLimit;
             sellingPriceTypeLabel.Text = SharedStrings.BPSellingPriceType;
             paymentTypeLabel.Text = SharedStrings.BPPaymentType;
             currencyLabel.Text = SharedStrings.Currency;
             
             // bind text
-            bindingSet.Bind(dueDateLimitContainer)
+            bindingSet.Bind(dueDateLimitTextView)
                 .For(v => v.Text)
                 .To(vm => vm.Filter.DueDateLimit)
                 .WithConversion<DueDateLimitConverter>();
