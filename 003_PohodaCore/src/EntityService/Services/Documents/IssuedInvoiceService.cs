@@ -152,10 +152,9 @@ namespace Pohoda.Core.EntityService.Services.Documents
 			var grouped = undeliveredQuantities.GroupBy(x => x.ItemTemplateGuid);
 			foreach (var group in grouped)
 			{
-				// The sum is of undelivered quantity, despite the variable name. Groups whose
-				// undelivered total is zero leave the transferred quantity untouched.
-				var totalDeliveredQuantity = group.Sum(x => x.UnDeliveredQuantity);
-				if (totalDeliveredQuantity == 0)
+				// Groups whose undelivered total is zero leave the transferred quantity untouched.
+				var totalUndeliveredQuantity = group.Sum(x => x.UnDeliveredQuantity);
+				if (totalUndeliveredQuantity == 0)
 					continue;
 
 				var transferedTemplate = transferredItemTemplateInfos.FirstOrDefault(x => x.Id == group.Key);
@@ -164,7 +163,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 					// Subtracting the undelivered remainder keeps reserved stock that is still
 					// open on the order from counting as freely transferred. For example, an order
 					// for 10 with 4 delivered lowers the transferred quantity by 6.
-					transferedTemplate.TransferredQuantity -= totalDeliveredQuantity;
+					transferedTemplate.TransferredQuantity -= totalUndeliveredQuantity;
 				}
 			}
 
