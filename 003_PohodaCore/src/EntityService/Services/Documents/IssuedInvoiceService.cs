@@ -157,13 +157,13 @@ namespace Pohoda.Core.EntityService.Services.Documents
 				if (totalUndeliveredQuantity == 0)
 					continue;
 
-				var transferedTemplate = transferredItemTemplateInfos.FirstOrDefault(x => x.Id == group.Key);
-				if (transferedTemplate != null)
+				var transferredTemplate = transferredItemTemplateInfos.FirstOrDefault(x => x.Id == group.Key);
+				if (transferredTemplate != null)
 				{
 					// Subtracting the undelivered remainder keeps reserved stock that is still
 					// open on the order from counting as freely transferred. For example, an order
 					// for 10 with 4 delivered lowers the transferred quantity by 6.
-					transferedTemplate.TransferredQuantity -= totalUndeliveredQuantity;
+					transferredTemplate.TransferredQuantity -= totalUndeliveredQuantity;
 				}
 			}
 
