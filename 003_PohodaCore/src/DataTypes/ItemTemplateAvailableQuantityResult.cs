@@ -26,16 +26,12 @@ namespace Pohoda.Core.DataTypes
             
         }
 
-        /// <summary>
-        /// The third argument is stored as-is in the Show... property even though its name says
-        /// hide, so callers must pass the value they want shown.
-        /// </summary>
         public ItemTemplateAvailableQuantityResult(decimal? positiveAvailableQuantity, 
-            decimal? negativeAvailableQuantity, bool hideItemTemplateSuitOrCompleteIfHasChildItemWithNegativeAvailableQuantity)
+            decimal? negativeAvailableQuantity, bool showItemTemplateSuitOrCompleteIfHasNotChildItemWithNegativeAvailableQuantity)
         {
             PositiveAvailableQuantity = positiveAvailableQuantity;
             NegativeAvailableQuantity = negativeAvailableQuantity;
-            ShowItemTemplateSuitOrCompleteIfHasNotChildItemWithNegativeAvailableQuantity = hideItemTemplateSuitOrCompleteIfHasChildItemWithNegativeAvailableQuantity;
+            ShowItemTemplateSuitOrCompleteIfHasNotChildItemWithNegativeAvailableQuantity = showItemTemplateSuitOrCompleteIfHasNotChildItemWithNegativeAvailableQuantity;
             // Always false here; set it after construction if there is reserved quantity.
             HasPhReservedQuantity = false;
         }
