@@ -154,9 +154,8 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                 }
                 else // without liquidation
                 {
-                    // Despite its name, this list holds invoice guids and is published as Invoice
-                    // changes below.
-                    List<Guid> advanceInvoiceGuids = new List<Guid>();
+                    // This list holds invoice guids and is published as Invoice changes below.
+                    List<Guid> invoiceGuids = new List<Guid>();
                     // Liquidation links to invoices are removed before the transaction itself is
                     // removed from the list and queued for deletion.
                     List<CashTransactionItem> itemsWithLiquidation = item.Items.Where(x => x.InvoiceGuid != null).ToList();
@@ -168,9 +167,9 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                         // other invoice-linked items are unlinked without a notification.
                         if (cti.InvoiceLiquidationGuid != null)
                         {
-                            if (!advanceInvoiceGuids.Contains(cti.InvoiceGuid.Value))
+                            if (!invoiceGuids.Contains(cti.InvoiceGuid.Value))
                             {
-                                advanceInvoiceGuids.Add(cti.InvoiceGuid.Value);
+                                invoiceGuids.Add(cti.InvoiceGuid.Value);
                             }
                         }
                     }
@@ -186,7 +185,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
 
                     if (Messenger.HasSubscriptionsFor<ItemChangedMessage<DataModels.Documents.Invoice>>())
                     {
-                        foreach (Guid guid in advanceInvoiceGuids)
+                        foreach (Guid guid in invoiceGuids)
                         {
                             var invoice = await Mvx.IoCProvider.Resolve<InvoiceService>().GetEntityAsync(guid, token);
                             if (invoice != null)
