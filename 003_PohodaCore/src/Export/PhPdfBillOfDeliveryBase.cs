@@ -101,22 +101,22 @@ namespace Pohoda.Core.Export
         /// A delivery address counts as set when either its company name or its person name is
         /// filled in. The other delivery fields are then used even if they are empty.
         /// </summary>
-        public bool IsSetDelivevyAddress => !string.IsNullOrEmpty(document.DeliveryCompanyName) || !string.IsNullOrEmpty(document.DeliveryName);
+        public bool IsSetDeliveryAddress => !string.IsNullOrEmpty(document.DeliveryCompanyName) || !string.IsNullOrEmpty(document.DeliveryName);
         /// <summary>
         /// When the delivery address is used, its fields are passed through without the
         /// empty-string fallback, so they may be null.
         /// </summary>
-        public override string SpolecnostOdberatel => IsSetDelivevyAddress ? document.DeliveryCompanyName : (document.CompanyName ?? string.Empty);
-        public override string UtvarOdberatel => IsSetDelivevyAddress ? document.DeliveryDivision : (document.Division ?? string.Empty);
-        public override string JmenoOdberatel => IsSetDelivevyAddress ? document.DeliveryName : (document.Name ?? string.Empty);
-        public override string UliceOdberatel => IsSetDelivevyAddress ? document.DeliveryStreet : (document.Street ?? string.Empty);
-        public override string PscOdberatel => IsSetDelivevyAddress ? document.DeliveryZIP : (document.ZIP ?? string.Empty);
-        public override string MestoOdberatel => IsSetDelivevyAddress ? document.DeliveryCity : (document.City ?? string.Empty);
+        public override string SpolecnostOdberatel => IsSetDeliveryAddress ? document.DeliveryCompanyName : (document.CompanyName ?? string.Empty);
+        public override string UtvarOdberatel => IsSetDeliveryAddress ? document.DeliveryDivision : (document.Division ?? string.Empty);
+        public override string JmenoOdberatel => IsSetDeliveryAddress ? document.DeliveryName : (document.Name ?? string.Empty);
+        public override string UliceOdberatel => IsSetDeliveryAddress ? document.DeliveryStreet : (document.Street ?? string.Empty);
+        public override string PscOdberatel => IsSetDeliveryAddress ? document.DeliveryZIP : (document.ZIP ?? string.Empty);
+        public override string MestoOdberatel => IsSetDeliveryAddress ? document.DeliveryCity : (document.City ?? string.Empty);
         /// <summary>
         /// The country is chosen by the same delivery-or-billing rule, so it always matches the
         /// rest of the printed address.
         /// </summary>
-        public override string ZemeOdberatel => PdfCultureInfo.GetCountryTextByCultureInfoAndCountryCode(IsSetDelivevyAddress ? document.DeliveryCountry : document.Country);
+        public override string ZemeOdberatel => PdfCultureInfo.GetCountryTextByCultureInfoAndCountryCode(IsSetDeliveryAddress ? document.DeliveryCountry : document.Country);
         public override string TelefonOdberatel => string.Empty;
         public override string MobilOdberatel => string.Empty;
 
