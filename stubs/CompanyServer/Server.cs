@@ -1,5 +1,5 @@
 // Stand-in for the company data server that the program logs into and synchronizes with (written
-// from the program's API clients, 003_PohodaCore/src/Api/**): an HTTP server on 127.0.0.1 that
+// from the program's API clients, Pohoda.Core/src/Api/**): an HTTP server on 127.0.0.1 that
 // answers under /api from its data file and from what the program sends. Account routes keep
 // sessions by the ".AspNet.ApplicationCookie" cookie; every other route needs one (401 without it)
 // and works on the company of the request's CompanyGuid header. Each reply carries the ServerTime

@@ -25,7 +25,7 @@ namespace Enterprise.Tests.MivozaPdf
             return path;
         }
 
-        // Builds a document the way 017_VelsaraPdf draws its invoices: a Unicode TrueType font
+        // Builds a document the way Velsara.Pdf draws its invoices: a Unicode TrueType font
         // from a stream, text, lines and rectangles, a PNG image and a link with a URI action.
         private static byte[] BuildInvoice()
         {

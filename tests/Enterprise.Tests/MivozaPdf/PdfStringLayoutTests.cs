@@ -14,7 +14,7 @@ namespace Enterprise.Tests.MivozaPdf
             return Path.Combine(Path.GetDirectoryName(path), "Data", "DejaVuSans.ttf");
         }
 
-        // 017_VelsaraPdf draws single lines in boxes exactly one font size high; each alignment
+        // Velsara.Pdf draws single lines in boxes exactly one font size high; each alignment
         // keeps such a line. Top-aligned text cuts the lines below the box.
         [Theory]
         [InlineData(PdfStringVerticalAlign.Top, "Celkem k úhradě\nsecond line")]
