@@ -40,7 +40,7 @@ namespace Pohoda.Core.Services
         where TCashTransactionItem : Pohoda.Core.DataModels.DocumentItems.CashTransactionItem, new()
         where TCashTransactionNumericalSerie : NumericalSeriesBase, Pohoda.Core.DataModels.NumericalSeries.ICashTransactionNumericalSerie, new()
     {
-        public ViewModelProgressIndikatorHandler ProgressHandler { get; set; }
+        public ViewModelProgressIndicatorHandler ProgressHandler { get; set; }
 
         public IMvxMessenger Messenger { get; set; }
 

@@ -48,7 +48,7 @@ namespace Pohoda.Core.Services
 
         #region Properties
 
-        public ViewModelProgressIndikatorHandler ProgressHandler { get; set; }
+        public ViewModelProgressIndicatorHandler ProgressHandler { get; set; }
 
         public IMvxMessenger Messenger { get; set; }
 

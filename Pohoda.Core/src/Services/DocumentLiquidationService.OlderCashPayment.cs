@@ -42,7 +42,7 @@ namespace Pohoda.Core.Services
         where TDocumentItem : DocumentItem, new()
         where TLiquidation : Liquidation<TLiquidation>, new()
     {
-        public ViewModelProgressIndikatorHandler ProgressHandler { get; set; }
+        public ViewModelProgressIndicatorHandler ProgressHandler { get; set; }
 
         public IMvxMessenger Messenger { get; set; }
 

@@ -20,7 +20,7 @@ namespace Pohoda.Core.Services
         /// <summary>
         /// For Invoice and Advance invoice it should be null
         /// </summary>
-        ViewModelProgressIndikatorHandler ProgressHandler { get; set; }
+        ViewModelProgressIndicatorHandler ProgressHandler { get; set; }
 
         /// <summary>
         /// Builds the grid row shown for a document liquidated by a cash transaction.

@@ -7,6 +7,6 @@ namespace Pohoda.Core.ViewModels
         /// <summary>
         /// The message is optional and defaults to null. The returned handler scopes the indicator.
         /// </summary>
-        ViewModelProgressIndikatorHandler DoWithProgressIndicator(string message = null);
+        ViewModelProgressIndicatorHandler DoWithProgressIndicator(string message = null);
     }
 }

@@ -774,9 +774,9 @@ namespace Pohoda.Core.ViewModels
             OnClosed();
         }
 
-        public ViewModelProgressIndikatorHandler DoWithProgressIndicator(string message = null)
+        public ViewModelProgressIndicatorHandler DoWithProgressIndicator(string message = null)
         {
-            var handler = new ViewModelProgressIndikatorHandler(this);
+            var handler = new ViewModelProgressIndicatorHandler(this);
 
             // Without a message the handler is returned without showing anything. The caller can
             // show it later.

@@ -167,7 +167,7 @@ namespace Pohoda.Core.Services.DocumentLiquidationHandler
 
             // The progress indicator stays on for the whole liquidation and is closed when the
             // block ends, on every return path.
-            using (ViewModelProgressIndikatorHandler progressHandler = Mvx.IoCProvider.Resolve<ICurrentTopViewModelResolver>().TopProgressIndicatorViewModel.DoWithProgressIndicator())
+            using (ViewModelProgressIndicatorHandler progressHandler = Mvx.IoCProvider.Resolve<ICurrentTopViewModelResolver>().TopProgressIndicatorViewModel.DoWithProgressIndicator())
             {
                 DocumentLiquidationService<TDocument, TLiquidation> documentLiquidationService = DocumentLiquidationService.ResolveInstance<TDocument, TLiquidation>();
                 documentLiquidationService.ProgressHandler = progressHandler;

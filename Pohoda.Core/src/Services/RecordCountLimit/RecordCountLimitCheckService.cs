@@ -71,7 +71,7 @@ namespace Pohoda.Core.Services.RecordCountLimit
 
             // The cast throws if the current view model is not an IProgressIndicatorViewModel; a
             // null view model only skips the indicator.
-            ViewModelProgressIndikatorHandler progressIndicatorHandler =
+            ViewModelProgressIndicatorHandler progressIndicatorHandler =
                 ((IProgressIndicatorViewModel) viewModelContextProvider.CurrentViewModel)?.DoWithProgressIndicator(
                     SharedStrings.LicenseVerificationInProgress);
 
@@ -159,7 +159,7 @@ namespace Pohoda.Core.Services.RecordCountLimit
 
             var viewModelContextProvider = Mvx.IoCProvider.Resolve<IViewModelContextProvider>();
 
-            ViewModelProgressIndikatorHandler progressIndicatorHandler =
+            ViewModelProgressIndicatorHandler progressIndicatorHandler =
                 ((IProgressIndicatorViewModel) viewModelContextProvider.CurrentViewModel)?.DoWithProgressIndicator(
                     SharedStrings.LicenseVerificationInProgress);
 

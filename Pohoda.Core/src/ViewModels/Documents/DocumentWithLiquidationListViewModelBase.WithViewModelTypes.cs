@@ -155,7 +155,7 @@ namespace Pohoda.Core.ViewModels.Documents
                 return;
             }
 
-            using ViewModelProgressIndikatorHandler progressHandler = DoWithProgressIndicator();
+            using ViewModelProgressIndicatorHandler progressHandler = DoWithProgressIndicator();
 
             DocumentLiquidationService<TDocumentWithLiquidations, TDocumentItem, TLiquidation>
                 documentLiquidationService

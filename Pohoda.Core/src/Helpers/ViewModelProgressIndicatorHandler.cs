@@ -4,14 +4,14 @@ namespace Pohoda.Core.Helpers
 {
     // tato trida je iba pro zobrazovani a schovavani progressu a prejmenovaní jeho zpravy
     // Pouziti
-    //          using (var progress = new ViewModelProgressIndikatorHandler(this))
+    //          using (var progress = new ViewModelProgressIndicatorHandler(this))
     //          {
     //              progress.Show("messageS");
     //              await Task.Delay(10000);
     //              progress.UpdateMessage("ahoooooooooooo");
     //              await Task.Delay(5000);
     //          }
-    public class ViewModelProgressIndikatorHandler : IDisposable
+    public class ViewModelProgressIndicatorHandler : IDisposable
     {
         /// <summary>
         /// Id of the progress item currently shown, or null when nothing is shown.
@@ -19,7 +19,7 @@ namespace Pohoda.Core.Helpers
         readonly ViewModels.IViewModel viewModel;
         Guid? progressItemId;
 
-        public ViewModelProgressIndikatorHandler(ViewModels.IViewModel viewModel)
+        public ViewModelProgressIndicatorHandler(ViewModels.IViewModel viewModel)
         {
             this.viewModel = viewModel;
         }
