@@ -92,7 +92,7 @@ namespace Pohoda.Core.EntityService
         /// <summary>
         /// All inserts and updates run in one transaction, so a failure rolls back the whole batch.
         /// </summary>
-        public Task InsertOrUpdateEntititesAsync(IEnumerable<TEntity> entities, CancellationToken token = default)
+        public Task InsertOrUpdateEntitiesAsync(IEnumerable<TEntity> entities, CancellationToken token = default)
         {
             return this.ExecuteAsyncInTransaction(() => this.InsertOrUpdateEntities(entities), token);
         }

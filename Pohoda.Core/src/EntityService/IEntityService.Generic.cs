@@ -60,7 +60,7 @@ namespace Pohoda.Core.EntityService
         /// 
         /// </summary>
         /// <param name="entities">Seznam obsahující entity, které se mají uložit</param>
-        Task InsertOrUpdateEntititesAsync(IEnumerable<TEntity> entities, CancellationToken token = default(CancellationToken));
+        Task InsertOrUpdateEntitiesAsync(IEnumerable<TEntity> entities, CancellationToken token = default(CancellationToken));
 
         /// <summary>
         /// Asynchronní metoda, která slouží k uložení daného záznamu i s vazbami,

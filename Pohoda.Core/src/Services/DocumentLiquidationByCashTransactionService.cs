@@ -236,7 +236,7 @@ namespace Pohoda.Core.Services
                 {
                     item.SyncStatus = ItemSyncStatus.OK;
                 }
-                await dlService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await dlService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
                 // The server's liquidations must add up exactly to the server total. In that case
                 // the document is marked Zaplacena locally and the method returns
                 // InvoiceIsAlreadyPaid without creating a cash transaction.
@@ -405,7 +405,7 @@ namespace Pohoda.Core.Services
                 {
                     item.SyncStatus = ItemSyncStatus.OK;
                 }
-                await dlService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await dlService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
             }
 
             var docLiquidationService = Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>();

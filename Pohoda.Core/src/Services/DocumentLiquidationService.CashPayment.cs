@@ -306,7 +306,7 @@ namespace Pohoda.Core.Services
                     liquidation.SyncStatus = ItemSyncStatus.OK;
                 }
 
-                await documentLiquidationService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await documentLiquidationService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
 
                 // The document counts as already paid only when the liquidations add up exactly to
                 // the total. If they add up to more, this check does not stop the payment.
@@ -507,7 +507,7 @@ namespace Pohoda.Core.Services
                     liquidation.SyncStatus = ItemSyncStatus.OK;
                 }
 
-                await documentLiquidationService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await documentLiquidationService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
             }
 
             #endregion Load liquidations of document from API

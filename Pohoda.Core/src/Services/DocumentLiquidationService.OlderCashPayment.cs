@@ -245,7 +245,7 @@ namespace Pohoda.Core.Services
                 {
                     liquidation.SyncStatus = ItemSyncStatus.OK;
                 }
-                await documentLiquidationService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await documentLiquidationService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
 
                 var actualLiquidationSum = liquidationListResponse.Data.Sum(x => x.Amount);
                 // Exact equality only: a partly paid document continues to payment. The document
@@ -424,7 +424,7 @@ namespace Pohoda.Core.Services
                 {
                     liquidation.SyncStatus = ItemSyncStatus.OK;
                 }
-                await documentLiquidationService.InsertOrUpdateEntititesAsync(liquidationListResponse.Data);
+                await documentLiquidationService.InsertOrUpdateEntitiesAsync(liquidationListResponse.Data);
             }
 
             var documentWithLiquidationService = Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>();

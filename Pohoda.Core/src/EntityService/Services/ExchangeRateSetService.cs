@@ -51,7 +51,7 @@ namespace Pohoda.Core.EntityService.Services
             // items are saved are the same objects.
             var exchangeRateSets = exchangeRateSetList.AsList();
 
-            await InsertOrUpdateEntititesAsync(exchangeRateSets, token).ConfigureAwait(false);
+            await InsertOrUpdateEntitiesAsync(exchangeRateSets, token).ConfigureAwait(false);
 
             foreach (var item in exchangeRateSets)
             {
@@ -67,7 +67,7 @@ namespace Pohoda.Core.EntityService.Services
             // the right set.
             exchangeRateSetItems.ForEach(x => x.ExchangeRateSetGuid = exchangeRateSet.Guid);
 
-            await Mvx.IoCProvider.Resolve<CurrencyExchangeRateItemService>().InsertOrUpdateEntititesAsync(exchangeRateSetItems, token).ConfigureAwait(false);
+            await Mvx.IoCProvider.Resolve<CurrencyExchangeRateItemService>().InsertOrUpdateEntitiesAsync(exchangeRateSetItems, token).ConfigureAwait(false);
         }
     }
 }

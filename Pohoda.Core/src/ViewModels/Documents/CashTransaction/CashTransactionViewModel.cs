@@ -939,7 +939,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
                     {
                         item.SyncStatus = ItemSyncStatus.OK;
                     }
-                    await documentLiquidationService.InsertOrUpdateEntititesAsync(invLiqResponse.Data);
+                    await documentLiquidationService.InsertOrUpdateEntitiesAsync(invLiqResponse.Data);
                 }
 
                 await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocument, TLiquidation>>()

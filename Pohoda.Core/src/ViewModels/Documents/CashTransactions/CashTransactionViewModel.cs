@@ -245,7 +245,7 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                         liq.SyncStatus = ItemSyncStatus.OK;
                     }
 
-                    await documentLiquidationService.InsertOrUpdateEntititesAsync(invLiqResponse.Data);
+                    await documentLiquidationService.InsertOrUpdateEntitiesAsync(invLiqResponse.Data);
                 }
 
                 // Runs after the liquidations are replaced, so the status is computed from the
