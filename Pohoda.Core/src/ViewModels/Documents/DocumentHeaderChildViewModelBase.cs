@@ -62,7 +62,7 @@ namespace Pohoda.Core.ViewModels.Documents
         // Optimization against loading exchange rate batch when picking currency
         // in combo box.
         //
-        // As we no longer reload exchange rate batch when switching currencies (bugfix #30764),
+        // As we no longer reload exchange rate batch when switching currencies,
         // if this is still there, we would reload it only when changing document date or
         // refreshing exchange rate (since we do not save validity dates - they must be always
         // newly determined).
@@ -178,7 +178,7 @@ namespace Pohoda.Core.ViewModels.Documents
         /// <summary>
         /// In-memory dictionary used to optimize loading exchange rate batch.
         ///
-        /// As we no longer reload exchange rate batch when switching currencies (bugfix #30764),
+        /// As we no longer reload exchange rate batch when switching currencies,
         /// if this is still there, we would reload it only when changing document date or
         /// refreshing exchange rate (since we do not save validity dates - they must be always
         /// newly determined).
