@@ -53,12 +53,12 @@ namespace Pohoda.Droid.Services.CameraScanner
 		{
 			this.UseCustomOverlay = true;
 			Android.App.Activity currentActivity = Mvx.IoCProvider.Resolve<ICurrentActivityResolver>().CurrentTopActivity;
-			this.CustomOverlay = currentActivity.LayoutInflater.Inflate(2131427361, null);
+			this.CustomOverlay = currentActivity.LayoutInflater.Inflate(Resource.Layout.camera_scanner_overlay, null);
 			if (this.CustomOverlay == null)
 			{
 				return;
 			}
-			scanButton = (Button)this.CustomOverlay.FindViewById(2131231951);
+			scanButton = (Button)this.CustomOverlay.FindViewById(Resource.Id.startScanButton);
 			if (scanButton != null)
 			{
 				scanButton.Text = Core.SharedStrings.CameraScannerScan;
@@ -69,7 +69,7 @@ namespace Pohoda.Droid.Services.CameraScanner
 					ToggleAnalysis();
 				};
 			}
-			Button torchButton = (Button)this.CustomOverlay.FindViewById(2131232047);
+			Button torchButton = (Button)this.CustomOverlay.FindViewById(Resource.Id.toggleTorchButton);
 			if (torchButton != null)
 			{
 				torchButton.Text = Core.SharedStrings.CameraScannerTorch;
@@ -81,7 +81,7 @@ namespace Pohoda.Droid.Services.CameraScanner
 					ToggleTorch();
 				};
 			}
-			ImageButton cancelButton = (ImageButton)this.CustomOverlay.FindViewById(2131231046);
+			ImageButton cancelButton = (ImageButton)this.CustomOverlay.FindViewById(Resource.Id.closeCameraButton);
 			if (cancelButton != null)
 			{
 				cancelButton.Click += delegate
@@ -89,7 +89,7 @@ namespace Pohoda.Droid.Services.CameraScanner
 					Cancel();
 				};
 			}
-			description = (TextView)this.CustomOverlay.FindViewById(2131231142);
+			description = (TextView)this.CustomOverlay.FindViewById(Resource.Id.descriptionTextView);
 			if (description != null)
 			{
 				description.Text = Core.SharedStrings.CameraScannerDescription;
