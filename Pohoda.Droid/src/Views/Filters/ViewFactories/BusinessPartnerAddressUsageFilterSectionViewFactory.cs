@@ -25,9 +25,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             // The container is passed to InitSpinnerWithEnum, which hosts the address-usage
             // drop-down inside it; a missing view would fail at that call.
-            var dateLiqContainer = view.FindViewById<LinearLayout>(2131230907);
+            var dateLiqContainer = view.FindViewById<LinearLayout>(Resource.Id.addressUsageSpinnerLinearLayout);
 
-            var dateLiq = view.FindViewById<TextView>(2131230906);
+            var dateLiq = view.FindViewById<TextView>(Resource.Id.addressUsageDateTitleTextView);
             // The label text is set in code from SharedStrings, so the layout's own text is
             // replaced on every build of the section.
             dateLiq.Text = SharedStrings.LiqDate;
