@@ -22,9 +22,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerBusinessDataFilterSectionViewModel> bindingSet)
         {
             // Host for the business-data drop-down built by InitSpinnerWithEnum below.
-            var container = view.FindViewById<LinearLayout>(2131231149);
+            var container = view.FindViewById<LinearLayout>(Resource.Id.detailLinearLayout);
 
-            var numberOrContract = view.FindViewById<MultiLineTextView>(2131231634);
+            var numberOrContract = view.FindViewById<MultiLineTextView>(Resource.Id.numberOrContractTextView);
             numberOrContract.Hint = SharedStrings.BusinessPartnerFilterBusinessDataNumberOrContract;
             bindingSet.Bind(numberOrContract).For(v => v.Text).To(vm => vm.Filter.NumberOrContract);
             // The text field is hidden or shown by the filter's IsNumberOrContractVisible flag, so
