@@ -21,9 +21,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             // The three row views are looked up by resource id; each is turned into a bound
             // checkbox by InitCheckbox.
-            var isNotSelected = view.FindViewById<View>(2131231426);
-            var isCustomerAndSupplier = view.FindViewById<View>(2131231408);
-            var isSupplierAndSupplier = view.FindViewById<View>(2131231450);
+            var isNotSelected = view.FindViewById<View>(Resource.Id.isNotSelected);
+            var isCustomerAndSupplier = view.FindViewById<View>(Resource.Id.isCustomer);
+            var isSupplierAndSupplier = view.FindViewById<View>(Resource.Id.isSupplier);
 
             // Each checkbox binds to its own filter flag, so any combination, including none, can
             // be checked.
