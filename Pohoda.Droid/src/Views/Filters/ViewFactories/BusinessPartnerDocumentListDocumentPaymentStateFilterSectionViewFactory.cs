@@ -22,9 +22,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             // The three rows are fetched here but initialised below in paid, unpaid, overdue
             // order.
-            var areUnpaidDocumentsVisible = view.FindViewById<View>(2131230943);
-            var arePaidDocumentsVisible = view.FindViewById<View>(2131230942);
-            var areOverdueDocumentsVisible = view.FindViewById<View>(2131230941);
+            var areUnpaidDocumentsVisible = view.FindViewById<View>(Resource.Id.areUnpaidDocumentsVisible);
+            var arePaidDocumentsVisible = view.FindViewById<View>(Resource.Id.arePaidDocumentsVisible);
+            var areOverdueDocumentsVisible = view.FindViewById<View>(Resource.Id.areOverdueDocumentsVisible);
 
             // This overload also takes a resource id per row, which differs for each of the three
             // states.
