@@ -29,7 +29,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerDocumentListDocumentTypeFilterSectionViewModel>
                 bindingSet)
         {
-            var container = view.FindViewById<RecyclerView>(2131231277);
+            var container = view.FindViewById<RecyclerView>(Resource.Id.filter_recyclerView);
 
             // Add filter items. Bind FilterItem.Checked to filter property via converter.
             var filterItems = new List<object>();
@@ -38,7 +38,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // The null-conditional calls skip setting up the list if the layout has no such view,
             // but the bindings below still receive the null view.
             container?.SetLayoutManager(new LinearLayoutManager(context));
-            container?.SetAdapter(new FilterAdapter(filterItems, 2131427555));
+            container?.SetAdapter(new FilterAdapter(filterItems, Resource.Layout.item_filter_checkbox));
 
             // Show only when options are enabled
             bindingSet.Bind(container).For(v => v.Visibility).To(vm => vm.Filter.IsActive)
