@@ -21,10 +21,10 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             // Four independent criteria; each checkbox binds to one flag of the duplicate-record
             // filter.
-            var company = view.FindViewById<View>(2131231399);
-            var identificationNumber = view.FindViewById<View>(2131231416);
-            var street = view.FindViewById<View>(2131231448);
-            var address = view.FindViewById<View>(2131231394);
+            var company = view.FindViewById<View>(Resource.Id.isCompanyDuplicate);
+            var identificationNumber = view.FindViewById<View>(Resource.Id.isIdentificationNumberDuplicate);
+            var street = view.FindViewById<View>(Resource.Id.isStreetDuplicate);
+            var address = view.FindViewById<View>(Resource.Id.isAddressDuplicate);
 
             // Checking several rows sets several flags at once; the flags are not exclusive.
             InitCheckbox(
