@@ -24,14 +24,14 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, BusinessPartnerPaymentDataFilterSectionViewModel>
                 bindingSet)
         {
-            var dueDateLimitTextView = view.FindViewById<MultiLineTextView>(2131231666);
-            var sellingPriceTypeLabel = view.FindViewById<TextView>(2131231841);
-            var paymentTypeLabel = view.FindViewById<TextView>(2131231679);
-            var currencyLabel = view.FindViewById<TextView>(2131231101);
+            var dueDateLimitTextView = view.FindViewById<MultiLineTextView>(Resource.Id.paymentDueTextView);
+            var sellingPriceTypeLabel = view.FindViewById<TextView>(Resource.Id.sellingPriceTitleTextView);
+            var paymentTypeLabel = view.FindViewById<TextView>(Resource.Id.paymentTypeTitleTextView);
+            var currencyLabel = view.FindViewById<TextView>(Resource.Id.currencyTitleTextView);
             
-            var sellingPriceTypeContainer = view.FindViewById<LinearLayout>(2131231838);
-            var paymentTypeContainer = view.FindViewById<LinearLayout>(2131231675);
-            var currencyContainer = view.FindViewById<LinearLayout>(2131231097);
+            var sellingPriceTypeContainer = view.FindViewById<LinearLayout>(Resource.Id.sellingPriceLinearLayout);
+            var paymentTypeContainer = view.FindViewById<LinearLayout>(Resource.Id.paymentTypeLinearLayout);
+            var currencyContainer = view.FindViewById<LinearLayout>(Resource.Id.currencyLinearLayout);
             
             dueDateLimitTextView.Hint = SharedStrings.DueDateLimit;
             sellingPriceTypeLabel.Text = SharedStrings.BPSellingPriceType;
