@@ -20,9 +20,9 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         protected override void AddSpecificViews(Context context, View view, CommonBindingContextOwner commonBindingContextOwner, MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, RegistrationNumberForRegistrationNumberFilterSectionViewModel> set)
         {
             var registrationNumberView = view.FindViewById<MultiLineTextView>(Resource.Id.filterOptionsItemNumberEditText);
-            var serialNumberView = view.FindViewById<View>(2131231339);
-            var withSerialNumberView = view.FindViewById<View>(2131231329);
-            var withoutSerialNumberView = view.FindViewById<View>(2131231461);
+            var serialNumberView = view.FindViewById<View>(Resource.Id.hasSerialNumberFilterCheckboxWithoutImage);
+            var withSerialNumberView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
+            var withoutSerialNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
 
             set.Bind(registrationNumberView).For(v => v.Text)
                .To(vm => vm.Filter.RegistrationNumber);
