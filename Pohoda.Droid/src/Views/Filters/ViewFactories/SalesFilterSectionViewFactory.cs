@@ -16,8 +16,8 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 
         protected override void AddSpecificViews(Context context, View view, CommonBindingContextOwner commonBindingContextOwner, MvxFluentBindingDescriptionSet<IMvxBindingContextOwner, SalesFilterSectionViewModel> set)
         {
-            var hasOfferView = view.FindViewById<View>(2131231333);
-            var hasNotOfferView = view.FindViewById<View>(2131231332);
+            var hasOfferView = view.FindViewById<View>(Resource.Id.hasOfferFilterCheckboxWithoutImage);
+            var hasNotOfferView = view.FindViewById<View>(Resource.Id.hasNotOfferFilterCheckboxWithoutImage);
 
             InitCheckbox(hasOfferView, Core.SharedStrings.Offer, set, vm => vm.Filter.HasOffer);
             InitCheckbox(hasNotOfferView, Core.SharedStrings.NotOffer, set, vm => vm.Filter.HasNotOffer);
