@@ -21,8 +21,8 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             var fromTextView = view.FindViewById<MultiLineTextView>(Resource.Id.fromTextView);
             var toTextView = view.FindViewById<MultiLineTextView>(Resource.Id.toTextView);
-            var hasItemsWithZeroView = view.FindViewById<View>(2131231331);
-            var hasItemsWithNegativeStockView = view.FindViewById<View>(2131231330);
+            var hasItemsWithZeroView = view.FindViewById<View>(Resource.Id.hasItemsWithZeroFilterCheckboxWithoutImage);
+            var hasItemsWithNegativeStockView = view.FindViewById<View>(Resource.Id.hasItemsWithNegativeStockFilterCheckboxWithoutImage);
 
             fromTextView.Hint = SharedStrings.From;
             toTextView.Hint = SharedStrings.To;
