@@ -20,7 +20,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             var textView = view.FindViewById<MultiLineTextView>(Resource.Id.textFilterText);
             var caption2 = view.FindViewById<TextView>(Resource.Id.caption2);
-            var noteView = view.FindViewById<MultiLineTextView>(2131231627);
+            var noteView = view.FindViewById<MultiLineTextView>(Resource.Id.noteTextView);
             caption2.Text = SharedStrings.Note;
 
             // Text and note bind Text directly with no conversion, so values reach the filter
