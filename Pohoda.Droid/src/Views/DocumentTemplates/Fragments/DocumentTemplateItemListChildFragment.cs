@@ -35,7 +35,7 @@ namespace Pohoda.Droid.Views.DocumentTemplates.Fragments
             base.OnCreateView(inflater, container, savedInstanceState);
             // Inflated with a null parent, so the layout's root layout parameters are not applied
             // against the container.
-            var view = this.BindingInflate(2131427492, null);
+            var view = this.BindingInflate(Resource.Layout.fragment_document_template_item_list_child, null);
             recyclerView = view.FindViewById<MvxRecyclerViewWithMenu>(Resource.Id.list_recycler);
             recyclerView.HasFixedSize = true;
             layoutManager = new LinearLayoutManager(Activity);
