@@ -18,7 +18,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 	/// </summary>
 	public class CashTransactionFilterSummarySectionViewFactory : DocumentFilterSummarySectionViewFactoryBase<CashTransactionFilterSummaryModel>
 	{
-		protected override int SectionViewId => 2131427437;
+		protected override int SectionViewId => Resource.Layout.partial_filter_section_cash_transaction_document_filter_summary;
 
 		/// <summary>
 		/// Binds the home and foreign header rows, the expand arrows, the visibility of the
