@@ -35,8 +35,8 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             var withMovementSpinner = new MvxAppCompatSpinner(context, null , new MvxAdapter(context, commonBindingContextOwner.AndroidBindingContext));
             // Only left padding, so the spinner text lines up with the caption above it.
             withMovementSpinner.SetPadding(ElementMarginMedium, 0, 0, 0);
-            withMovementSpinner.ItemTemplateId = 2131427562;
-            withMovementSpinner.DropDownItemTemplateId = 2131427578;
+            withMovementSpinner.ItemTemplateId = Resource.Layout.filter_spinner_item;
+            withMovementSpinner.DropDownItemTemplateId = Resource.Layout.filter_spinner_dropdown_item;
             
             withMovementContainer.AddView(withMovementSpinner);
 
@@ -51,8 +51,8 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // Second spinner, configured the same way as the movement spinner, so both look alike.
             var intervalSalesSpinner = new MvxAppCompatSpinner(context, null, new MvxAdapter(context, commonBindingContextOwner.AndroidBindingContext));
             intervalSalesSpinner.SetPadding(ElementMarginMedium, 0, 0, 0);
-            intervalSalesSpinner.ItemTemplateId = 2131427562;
-            intervalSalesSpinner.DropDownItemTemplateId = 2131427578;
+            intervalSalesSpinner.ItemTemplateId = Resource.Layout.filter_spinner_item;
+            intervalSalesSpinner.DropDownItemTemplateId = Resource.Layout.filter_spinner_dropdown_item;
 
             intervalSalesViewContainer.AddView(intervalSalesSpinner);
 
