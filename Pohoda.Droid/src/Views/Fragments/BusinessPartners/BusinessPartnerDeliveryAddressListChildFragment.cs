@@ -20,7 +20,7 @@ namespace Pohoda.Droid.Views.Fragments.BusinessPartners
     [Register("pohoda.droid.views.fragments.businesspartners.BusinessPartnerDeliveryAddressListChildFragment")]
     public class BusinessPartnerDeliveryAddressListChildFragment : EntityEditableChildTabFragmentBase<BusinessPartner, BusinessPartnerDeliveryAddressListChildViewModel, BusinessPartnerViewModel, DocumentAddressInitParameters>
     {
-        protected override int LayoutId => 2131427474;
+        protected override int LayoutId => Resource.Layout.fragment_business_partner_delivery_address_list_child;
 
         protected override void AdditionalViewCreation(View view)
         {
