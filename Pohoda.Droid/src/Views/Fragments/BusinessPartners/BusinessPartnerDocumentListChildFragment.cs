@@ -32,7 +32,7 @@ namespace Pohoda.Droid.Views.Fragments.BusinessPartners
 
         private bool isLoading;
 
-        protected override int LayoutId => 2131427476;
+        protected override int LayoutId => Resource.Layout.fragment_business_partner_document_list_child;
 
         protected override bool IsFilterable => true;
 
