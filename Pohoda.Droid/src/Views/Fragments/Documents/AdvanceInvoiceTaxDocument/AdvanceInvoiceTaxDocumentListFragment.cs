@@ -21,7 +21,7 @@ namespace Pohoda.Droid.Views.Fragments.Documents.AdvanceInvoiceTaxDocument
         /// </summary>
         protected override bool IsFilterable => true;
 
-        protected override int FragmentId => 2131427473;
+        protected override int FragmentId => Resource.Layout.fragment_document_list;
 
         /// <summary>
         /// The menu that holds the list actions, including the filter entry.
