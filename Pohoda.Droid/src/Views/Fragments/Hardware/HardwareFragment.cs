@@ -19,7 +19,7 @@ namespace Pohoda.Droid.Views.Fragments.Hardware
     [Register("pohoda.droid.views.fragments.hardware.HardwareFragment")]
     public class HardwareFragment : TabbedEditableFragmentBase<CompanyDeviceSettings, HardwareViewModel>
     {
-        protected override int FragmentId => 2131427496;
+        protected override int FragmentId => Resource.Layout.fragment_hardware;
 
         /// <summary>
         /// The save button follows the view model's flag, not just the base class's edit state.
