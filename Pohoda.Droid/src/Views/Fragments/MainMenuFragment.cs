@@ -40,7 +40,7 @@ namespace Pohoda.Droid.Views.Fragments
     /// Main side-drawer menu, built in code at runtime rather than from a menu resource, so every
     /// redraw rebuilds all rows.
     /// </summary>
-    [MvxFragmentPresentation(ActivityHostViewModelType = typeof(RootViewModel), FragmentContentId = 2131231607)]
+    [MvxFragmentPresentation(ActivityHostViewModelType = typeof(RootViewModel), FragmentContentId = Resource.Id.navigation_frame)]
     [Register("pohoda.droid.views.fragments.MainMenuFragment")]
     public class MainMenuFragment : MvxFragment<MainMenuViewModel>
     {
@@ -110,7 +110,7 @@ namespace Pohoda.Droid.Views.Fragments
             this.EnsureSetupInitialized();
             base.OnCreateView(inflater, container, savedInstanceState);
 
-            elementMarginZero = Convert.ToInt32(Activity.Resources.GetDimension(2131099796));
+            elementMarginZero = Convert.ToInt32(Activity.Resources.GetDimension(Resource.Dimension.global_margin_zero));
             elementMarginSmall = Convert.ToInt32(Activity.Resources.GetDimension(Resource.Dimension.global_margin_small));
             elementMarginMedium = Convert.ToInt32(Activity.Resources.GetDimension(Resource.Dimension.global_margin_medium));
             elementMarginLarge = Convert.ToInt32(Activity.Resources.GetDimension(Resource.Dimension.global_margin_large));
