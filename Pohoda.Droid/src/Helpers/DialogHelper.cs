@@ -116,8 +116,8 @@ namespace Pohoda.Droid.Helpers
             var builder = MaterialHelper.GetDialogBuilder(context);
             builder.SetTitle(SharedStrings.ListItemActionCopy);
             builder.SetMessage(string.Format(SharedStrings.DocumentCopyDialog, documentNumber));
-            builder.SetNegativeButton(SharedStrings.DialogNegativeButton, (sendr, args) => { });
-            builder.SetPositiveButton(SharedStrings.DialogPositiveButton, (sendr, args) =>
+            builder.SetNegativeButton(SharedStrings.DialogNegativeButton, (sender, args) => { });
+            builder.SetPositiveButton(SharedStrings.DialogPositiveButton, (sender, args) =>
             {
                 // The negative button does nothing, so only the positive button runs the copy.
                 cloneAction();
@@ -165,11 +165,11 @@ namespace Pohoda.Droid.Helpers
             var builder = MaterialHelper.GetDialogBuilder(context);
             builder.SetTitle(title);
             builder.SetMessage(text);
-            builder.SetNegativeButton(negativeButtonText, (sendr, args) =>
+            builder.SetNegativeButton(negativeButtonText, (sender, args) =>
             {
                 negativeAction();
             });
-            builder.SetPositiveButton(positiveButtonText, (sendr, args) =>
+            builder.SetPositiveButton(positiveButtonText, (sender, args) =>
             {
                 positiveAction();
             });
@@ -230,11 +230,11 @@ namespace Pohoda.Droid.Helpers
 
             // Unlike ShowYesNoDialog, the title is optional and the buttons show the Cancel and OK
             // texts.
-            builder.SetNegativeButton(SharedStrings.DialogCancelButton, (sendr, args) =>
+            builder.SetNegativeButton(SharedStrings.DialogCancelButton, (sender, args) =>
             {
                 cancelledAction();
             });
-            builder.SetPositiveButton(SharedStrings.DialogOkButton, (sendr, args) =>
+            builder.SetPositiveButton(SharedStrings.DialogOkButton, (sender, args) =>
             {
                 confirmedAction();
             });

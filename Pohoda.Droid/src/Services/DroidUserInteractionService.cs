@@ -217,13 +217,13 @@ public class DroidUserInteractionService : IUserInteractionService
         alert.SetTitle(title);
         alert.SetMessage(message);
 
-        alert.SetNegativeButton(negativeOption.ButtonText, (sendr, args) =>
+        alert.SetNegativeButton(negativeOption.ButtonText, (sender, args) =>
         {
             negativeOption.ButtonAction?.Invoke();
             completionSource.TrySetResult(negativeOption);
         });
 
-        alert.SetPositiveButton(positiveOption.ButtonText, (sendr, args) =>
+        alert.SetPositiveButton(positiveOption.ButtonText, (sender, args) =>
         {
             positiveOption.ButtonAction?.Invoke();
             completionSource.TrySetResult(positiveOption);
@@ -253,19 +253,19 @@ public class DroidUserInteractionService : IUserInteractionService
         alert.SetTitle(title);
         alert.SetMessage(text);
 
-        alert.SetPositiveButton(thirdChoice.ButtonText, (sendr, args) =>
+        alert.SetPositiveButton(thirdChoice.ButtonText, (sender, args) =>
         {
             thirdChoice.ButtonAction?.Invoke();
             tcs.TrySetResult(thirdChoice);
         });
 
-        alert.SetNeutralButton(firstChoice.ButtonText, (sendr, args) =>
+        alert.SetNeutralButton(firstChoice.ButtonText, (sender, args) =>
         {
             firstChoice.ButtonAction?.Invoke();
             tcs.TrySetResult(firstChoice);
         });
 
-        alert.SetNegativeButton(secondChoice.ButtonText, (sendr, args) =>
+        alert.SetNegativeButton(secondChoice.ButtonText, (sender, args) =>
         {
             secondChoice.ButtonAction?.Invoke();
             tcs.TrySetResult(secondChoice);

@@ -32,7 +32,7 @@ namespace Pohoda.Droid.Services.Dialogs
             var builder = new AlertDialog.Builder(currentActivity);
 
             builder.SetTitle(SharedStrings.TabSettingsCashRegisters);
-            builder.SetNegativeButton(SharedStrings.ListItemActionCancel, (sendr, e) => { onCancelAction(); });
+            builder.SetNegativeButton(SharedStrings.ListItemActionCancel, (sender, e) => { onCancelAction(); });
             builder.SetOnCancelListener(new DialogOnCancelListener((d) => onCancelAction()));
             var view = LayoutInflater.FromContext(currentActivity).Inflate(Resource.Layout.dialog_select_cash_register, null);
             builder.SetView(view);
@@ -49,7 +49,7 @@ namespace Pohoda.Droid.Services.Dialogs
 
             listView.Adapter = new ArrayAdapter<string>(currentActivity, Resource.Layout.decimal_input_dialog_item, balanceInvoiceCashRegisterItems);
 
-            listView.ItemClick += (sendr, e2) =>
+            listView.ItemClick += (sender, e2) =>
             {
                 dialog.Dismiss();
                 // The list position indexes the same filtered list that built the adapter, so the
