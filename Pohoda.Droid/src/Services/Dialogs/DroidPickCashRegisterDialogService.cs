@@ -44,8 +44,8 @@ namespace Pohoda.Droid.Services.Dialogs
             var today = System.DateTime.Today;
             // Only registers that are valid today and have no currency are offered. An empty
             // result shows an empty list, and the dialog can then only be cancelled.
-            var advanceInvoices = Core.App.Session.CashRegisters.FilterValidWithNoCurrency(today).ToList();
-            var balanceInvoiceCashRegisterItems = advanceInvoices.Select(x => x.Name).ToArray();
+            var cashRegisters = Core.App.Session.CashRegisters.FilterValidWithNoCurrency(today).ToList();
+            var balanceInvoiceCashRegisterItems = cashRegisters.Select(x => x.Name).ToArray();
 
             listView.Adapter = new ArrayAdapter<string>(currentActivity, Resource.Layout.decimal_input_dialog_item, balanceInvoiceCashRegisterItems);
 
@@ -54,7 +54,7 @@ namespace Pohoda.Droid.Services.Dialogs
                 dialog.Dismiss();
                 // The list position indexes the same filtered list that built the adapter, so the
                 // two must stay in the same order.
-                args.SelectedCashRegisterId = advanceInvoices[e2.Position].Guid;
+                args.SelectedCashRegisterId = cashRegisters[e2.Position].Guid;
                 args.DialogCompleted(true);
             };
             
