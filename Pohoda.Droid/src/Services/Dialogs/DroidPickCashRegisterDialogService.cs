@@ -45,9 +45,9 @@ namespace Pohoda.Droid.Services.Dialogs
             // Only registers that are valid today and have no currency are offered. An empty
             // result shows an empty list, and the dialog can then only be cancelled.
             var cashRegisters = Core.App.Session.CashRegisters.FilterValidWithNoCurrency(today).ToList();
-            var balanceInvoiceCashRegisterItems = cashRegisters.Select(x => x.Name).ToArray();
+            var cashRegisterNames = cashRegisters.Select(x => x.Name).ToArray();
 
-            listView.Adapter = new ArrayAdapter<string>(currentActivity, Resource.Layout.decimal_input_dialog_item, balanceInvoiceCashRegisterItems);
+            listView.Adapter = new ArrayAdapter<string>(currentActivity, Resource.Layout.decimal_input_dialog_item, cashRegisterNames);
 
             listView.ItemClick += (sender, e2) =>
             {
