@@ -22,7 +22,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // The three row views are looked up by resource id; each is turned into a bound
             // checkbox by InitCheckbox.
             var isNotSelected = view.FindViewById<View>(Resource.Id.isNotSelected);
-            var isCustomerAndSupplier = view.FindViewById<View>(Resource.Id.isCustomer);
+            var isCustomer = view.FindViewById<View>(Resource.Id.isCustomer);
             var isSupplierAndSupplier = view.FindViewById<View>(Resource.Id.isSupplier);
 
             // Each checkbox binds to its own filter flag, so any combination, including none, can
@@ -35,7 +35,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
 
 
             InitCheckbox(
-                isCustomerAndSupplier,
+                isCustomer,
                 SharedStrings.BPIsCustomer,
                 bindingSet,
                 vm => vm.Filter.IsCustomer);
