@@ -23,7 +23,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // checkbox by InitCheckbox.
             var isNotSelected = view.FindViewById<View>(Resource.Id.isNotSelected);
             var isCustomer = view.FindViewById<View>(Resource.Id.isCustomer);
-            var isSupplierAndSupplier = view.FindViewById<View>(Resource.Id.isSupplier);
+            var isSupplier = view.FindViewById<View>(Resource.Id.isSupplier);
 
             // Each checkbox binds to its own filter flag, so any combination, including none, can
             // be checked.
@@ -41,7 +41,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
                 vm => vm.Filter.IsCustomer);
 
             InitCheckbox(
-                isSupplierAndSupplier,
+                isSupplier,
                 SharedStrings.BPIsSupplier,
                 bindingSet,
                 vm => vm.Filter.IsSupplier);
