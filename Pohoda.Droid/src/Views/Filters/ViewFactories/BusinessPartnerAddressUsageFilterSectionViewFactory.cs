@@ -25,7 +25,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             // The container is passed to InitSpinnerWithEnum, which hosts the address-usage
             // drop-down inside it; a missing view would fail at that call.
-            var dateLiqContainer = view.FindViewById<LinearLayout>(Resource.Id.addressUsageSpinnerLinearLayout);
+            var addressUsageSpinnerContainer = view.FindViewById<LinearLayout>(Resource.Id.addressUsageSpinnerLinearLayout);
 
             var dateLiq = view.FindViewById<TextView>(Resource.Id.addressUsageDateTitleTextView);
             // The label text is set in code from SharedStrings, so the layout's own text is
@@ -35,7 +35,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             InitSpinnerWithEnum(
                 context,
                 commonBindingContextOwner,
-                dateLiqContainer,
+                addressUsageSpinnerContainer,
                 bindingSet,
                 vm => vm.UsedAddressTypes,
                 vm => vm.Filter.AddressUsageSearchType);
