@@ -19,7 +19,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             var registrationNumberView = view.FindViewById<MultiLineTextView>(Resource.Id.filterOptionsItemNumberEditText);
             var serialNumberView = view.FindViewById<View>(Resource.Id.hasSerialNumberFilterCheckboxWithoutImage);
-            var withSerialNumberView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
+            var batchView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
             var withoutSerialNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
 
             set.Bind(registrationNumberView).For(v => v.Text)
@@ -32,7 +32,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // InitCheckbox here gets no enabled expression, so these checkboxes stay editable
             // regardless of view model state.
             InitCheckbox(serialNumberView, SharedStrings.RegistrationNumberTypeSerialNumber, set, vm => vm.Filter.HasSerialNumber);
-            InitCheckbox(withSerialNumberView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch);
+            InitCheckbox(batchView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch);
             InitCheckbox(withoutSerialNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
         }
     }

@@ -21,7 +21,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
         {
             var registrationNumberView = view.FindViewById<MultiLineTextView>(Resource.Id.filterOptionsItemNumberEditText);
             var serialNumberView = view.FindViewById<View>(Resource.Id.hasSerialNumberFilterCheckboxWithoutImage);
-            var withSerialNumberView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
+            var batchView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
             var withoutSerialNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
 
             set.Bind(registrationNumberView).For(v => v.Text)
@@ -35,7 +35,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // Serial and batch checkboxes share one enabled flag, so both are locked or unlocked
             // together.
             InitCheckbox(serialNumberView, SharedStrings.RegistrationNumberTypeSerialNumber, set, vm => vm.Filter.HasSerialNumber, vm => vm.IsHasSerialNumberEnabled);
-            InitCheckbox(withSerialNumberView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch, vm => vm.IsHasSerialNumberEnabled);
+            InitCheckbox(batchView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch, vm => vm.IsHasSerialNumberEnabled);
             // No enabled expression here: the "without number" choice is governed only by its
             // visibility.
             InitCheckbox(withoutSerialNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
