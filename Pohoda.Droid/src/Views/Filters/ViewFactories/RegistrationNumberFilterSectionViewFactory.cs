@@ -20,7 +20,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             var registrationNumberView = view.FindViewById<MultiLineTextView>(Resource.Id.filterOptionsItemNumberEditText);
             var serialNumberView = view.FindViewById<View>(Resource.Id.hasSerialNumberFilterCheckboxWithoutImage);
             var batchView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
-            var withoutSerialNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
+            var withoutRegistrationNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
 
             set.Bind(registrationNumberView).For(v => v.Text)
                 .To(vm => vm.Filter.RegistrationNumber);
@@ -33,7 +33,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             // regardless of view model state.
             InitCheckbox(serialNumberView, SharedStrings.RegistrationNumberTypeSerialNumber, set, vm => vm.Filter.HasSerialNumber);
             InitCheckbox(batchView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch);
-            InitCheckbox(withoutSerialNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
+            InitCheckbox(withoutRegistrationNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
         }
     }
 }

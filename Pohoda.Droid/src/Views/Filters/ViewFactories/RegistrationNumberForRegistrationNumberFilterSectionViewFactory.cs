@@ -22,7 +22,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             var registrationNumberView = view.FindViewById<MultiLineTextView>(Resource.Id.filterOptionsItemNumberEditText);
             var serialNumberView = view.FindViewById<View>(Resource.Id.hasSerialNumberFilterCheckboxWithoutImage);
             var batchView = view.FindViewById<View>(Resource.Id.hasBatchFilterCheckboxWithoutImage);
-            var withoutSerialNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
+            var withoutRegistrationNumberView = view.FindViewById<View>(Resource.Id.isWithoutRegistrationNumberCheckboxWithoutImage);
 
             set.Bind(registrationNumberView).For(v => v.Text)
                .To(vm => vm.Filter.RegistrationNumber);
@@ -30,7 +30,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
                 .To(vm => vm.CanEditRegistrationNumberText);
             // The "without number" checkbox is hidden or shown by a boolean through
             // MvxVisibilityValueConverter; when hidden it still binds its flag.
-            set.Bind(withoutSerialNumberView).For(v => v.Visibility)
+            set.Bind(withoutRegistrationNumberView).For(v => v.Visibility)
                 .To(vm => vm.IsWithoutRegistrationNumberVisible).WithConversion<MvxVisibilityValueConverter>();
             // Serial and batch checkboxes share one enabled flag, so both are locked or unlocked
             // together.
@@ -38,7 +38,7 @@ namespace Pohoda.Droid.Views.Filters.ViewFactories
             InitCheckbox(batchView, SharedStrings.RegistrationNumberTypeBatch, set, vm => vm.Filter.HasBatch, vm => vm.IsHasSerialNumberEnabled);
             // No enabled expression here: the "without number" choice is governed only by its
             // visibility.
-            InitCheckbox(withoutSerialNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
+            InitCheckbox(withoutRegistrationNumberView, SharedStrings.RegistrationNumberTypeNone, set, vm => vm.Filter.IsWithoutRegistrationNumber);
         }
     }
 }
