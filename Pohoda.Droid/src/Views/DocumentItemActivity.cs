@@ -149,9 +149,9 @@ namespace Pohoda.Droid.Views
 
             // Views that are not in the layout are stored as null in toCheck. Such an entry would
             // throw here, because x.Error is read without a null check.
-            var et = toCheck.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.Error));
+            var firstViewWithError = toCheck.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.Error));
             // Focus is requested 200 ms later, so it lands after the error text has been shown.
-            et?.PostDelayed(() => { et.RequestFocus(); }, 200);
+            firstViewWithError?.PostDelayed(() => { firstViewWithError.RequestFocus(); }, 200);
         }
 
         protected override void ReloadOldDataByViewModel()
