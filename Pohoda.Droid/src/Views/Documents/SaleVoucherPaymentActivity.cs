@@ -87,11 +87,11 @@ namespace Pohoda.Droid.Views.Documents
             if (ViewModel.Errors == null || ViewModel.Errors.Count == 0)
                 return;
 
-            MultiLineTextView et = toCheck
+            MultiLineTextView firstViewWithError = toCheck
                 .FirstOrDefault(x => !string.IsNullOrWhiteSpace(x.Error));
             // Focus is requested after 200 ms rather than at once, and only when a field shows an
             // error.
-            et?.PostDelayed(() => { et.RequestFocus(); }, 200);
+            firstViewWithError?.PostDelayed(() => { firstViewWithError.RequestFocus(); }, 200);
         }
 
         protected override void ViewModelOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
