@@ -30,9 +30,9 @@ namespace Pohoda.Droid.Views
 
             // Each recycler view needs its own layout manager; one instance cannot be attached to
             // two views.
-            var layoutManager1 = new AndroidX.RecyclerView.Widget.LinearLayoutManager(this);
+            var issuedDocumentsLayoutManager = new AndroidX.RecyclerView.Widget.LinearLayoutManager(this);
             issuedDocumentsRecyclerView = FindViewById<MvxRecyclerView>(Resource.Id.issuedDocumentsRecyclerView);
-            issuedDocumentsRecyclerView.SetLayoutManager(layoutManager1);
+            issuedDocumentsRecyclerView.SetLayoutManager(issuedDocumentsLayoutManager);
             issuedDocumentsRecyclerView.AddItemDecoration(new SimpleDividerItemDecor(this));
             // Nested scrolling is off so that both lists scroll together with the outer layout.
             issuedDocumentsRecyclerView.NestedScrollingEnabled = false;
