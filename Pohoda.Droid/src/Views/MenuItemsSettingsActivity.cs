@@ -37,9 +37,9 @@ namespace Pohoda.Droid.Views
             // Nested scrolling is off so that both lists scroll together with the outer layout.
             issuedDocumentsRecyclerView.NestedScrollingEnabled = false;
 
-            var layoutManager2 = new AndroidX.RecyclerView.Widget.LinearLayoutManager(this);
+            var receivedDocumentsLayoutManager = new AndroidX.RecyclerView.Widget.LinearLayoutManager(this);
             receivedDocumentsRecyclerView = FindViewById<MvxRecyclerView>(Resource.Id.receivedDocumentsRecyclerView);
-            receivedDocumentsRecyclerView.SetLayoutManager(layoutManager2);
+            receivedDocumentsRecyclerView.SetLayoutManager(receivedDocumentsLayoutManager);
             receivedDocumentsRecyclerView.AddItemDecoration(new SimpleDividerItemDecor(this));
             receivedDocumentsRecyclerView.NestedScrollingEnabled = false;
         }
