@@ -156,14 +156,14 @@ namespace Pohoda.Droid.Services.Dialogs
         {
             // The invariant format is tried first; if that fails, commas are turned into points so
             // "12,50" parses as 12.50. Thousands separators are rejected.
-            if (decimal.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo, out decimal a))
+            if (decimal.TryParse(text, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo, out decimal amount))
             {
-                return a;
+                return amount;
             }
 
-            if (decimal.TryParse(text.Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo, out a))
+            if (decimal.TryParse(text.Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, NumberFormatInfo.InvariantInfo, out amount))
             {
-                return a;
+                return amount;
             }
 
             return null;
