@@ -136,8 +136,8 @@ namespace Pohoda.Droid.Services.Dialogs
                     if (amountToPay == null || (args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations < 0 && (amountToPay >= 0 || amountToPay < args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations))
                         || (args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations >= 0 && (amountToPay <= 0 || amountToPay > args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations)))
                     {
-                        object errorMessage = new DecimalValueConverter().Convert(args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations, typeof(string), null, CultureInfo.CurrentCulture);
-                        amountToPayEditText.Error = string.Format(SharedStrings.AmountToBePaidInRange, 0, errorMessage, SharedStrings.HomeCurrencyShortcut);
+                        object restToPayText = new DecimalValueConverter().Convert(args.LiquidatedDocument.RestToPayWithoutCurrentLiquidations, typeof(string), null, CultureInfo.CurrentCulture);
+                        amountToPayEditText.Error = string.Format(SharedStrings.AmountToBePaidInRange, 0, restToPayText, SharedStrings.HomeCurrencyShortcut);
                         // The keyboard is brought back so the user can correct the value straight
                         // away.
                         inputMethodManager.ShowSoftInput(amountToPayEditText, ShowFlags.Forced);
