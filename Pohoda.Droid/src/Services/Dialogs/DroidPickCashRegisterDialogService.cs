@@ -49,12 +49,12 @@ namespace Pohoda.Droid.Services.Dialogs
 
             listView.Adapter = new ArrayAdapter<string>(currentActivity, Resource.Layout.decimal_input_dialog_item, cashRegisterNames);
 
-            listView.ItemClick += (sender, e2) =>
+            listView.ItemClick += (sender, e) =>
             {
                 dialog.Dismiss();
                 // The list position indexes the same filtered list that built the adapter, so the
                 // two must stay in the same order.
-                args.SelectedCashRegisterId = cashRegisters[e2.Position].Guid;
+                args.SelectedCashRegisterId = cashRegisters[e.Position].Guid;
                 args.DialogCompleted(true);
             };
             
