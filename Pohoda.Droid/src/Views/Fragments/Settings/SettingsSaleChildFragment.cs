@@ -36,10 +36,10 @@ namespace Pohoda.Droid.Views.Fragments.Settings
                 // views in the layout or the cast fails.
                 var vatTypeDefaultAgenda = childFragmentView.FindViewById<TextView>(Resource.Id.vatTypeLayout);
                 var paymentTypeLayoutDefaultAgenda = childFragmentView.FindViewById<TextView>(Resource.Id.paymentTypeLayout);
-                var MobileMinimalizeCondition = childFragmentView.FindViewById<TextView>(Resource.Id.checkBoxMobileMinimalizeCondition);
+                var mobileMinimalizeCondition = childFragmentView.FindViewById<TextView>(Resource.Id.checkBoxMobileMinimalizeCondition);
 
                 vatTypeDefaultAgenda.Visibility = ViewStates.Gone;
-                MobileMinimalizeCondition.Visibility = ViewStates.Gone;
+                mobileMinimalizeCondition.Visibility = ViewStates.Gone;
                 paymentTypeLayoutDefaultAgenda.Visibility = ViewStates.Gone;
             }
 
