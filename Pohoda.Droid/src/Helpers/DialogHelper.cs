@@ -72,10 +72,10 @@ namespace Pohoda.Droid.Helpers
             var builder = MaterialHelper.GetDialogBuilder(activity);
             // The activity must be an MvvmCross binding context owner, or this cast throws.
             var view = ((IMvxBindingContextOwner)activity).BindingInflate(Resource.Layout.DialogHtmlClick, null);
-            var htmlEntities = view.FindViewById<HtmlTextView>(Resource.Id.htmlText);
-            if (htmlEntities != null)
+            var htmlTextView = view.FindViewById<HtmlTextView>(Resource.Id.htmlText);
+            if (htmlTextView != null)
             {
-                htmlEntities.HtmlText = HtmlCompat.FromHtml(message, HtmlCompat.FromHtmlModeLegacy);
+                htmlTextView.HtmlText = HtmlCompat.FromHtml(message, HtmlCompat.FromHtmlModeLegacy);
             }
             
             builder.SetView(view);
@@ -101,7 +101,7 @@ namespace Pohoda.Droid.Helpers
             builder.Show();
             // The link handling is set after Show, so the text view must exist in the layout; a
             // null view would fail here but not in the check above.
-            htmlEntities.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
+            htmlTextView.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
             return tcs.Task;
         }
 
