@@ -12,7 +12,7 @@ namespace Velsara.Common.Services
         /// <returns>
         ///   <c>true</c> if ip match IPv4 format; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsIpAdress(string ipAddress)
+        public static bool IsIpAddress(string ipAddress)
         {
             if (string.IsNullOrEmpty(ipAddress))
             {

@@ -24,8 +24,8 @@ namespace Pohoda.Core.DataModels.Validation.NetValidation
                 return new ValidationResult(SharedStrings.WrongIpAddressFormat, Enumerables.Create(validationContext.MemberName));
             }
 
-            // The format check is done by NetValidationUtils.IsIpAdress.
-            if (!textValue.IsNullOrEmpty() && !Velsara.Common.Services.NetValidationUtils.IsIpAdress(textValue))
+            // The format check is done by NetValidationUtils.IsIpAddress.
+            if (!textValue.IsNullOrEmpty() && !Velsara.Common.Services.NetValidationUtils.IsIpAddress(textValue))
             {
                 return new ValidationResult(SharedStrings.WrongIpAddressFormat, Enumerables.Create(validationContext.MemberName));
             }
