@@ -116,8 +116,8 @@ namespace Velsara.Pdf.PDF
             // print 'bill of delivery' label
             ((PdfFont)FontBold).Size = 10.0;
 
-            StringApperance.Font = FontBold;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
 
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             // Measured after the bold font is set to size 10, so the width matches the drawn text.
@@ -125,19 +125,19 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = VerticalPagePadding;
             StringLayout.Y = (0.17f * PdfPage.Height) + 26.0;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("BillOfDeliveryWithNumber"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("BillOfDeliveryWithNumber"), StringAppearance, StringLayout);
             // end printing of 'bill of delivery' label
 
             // print issued
             ((PdfFont)FontRegular).Size = 10.0;
             var sizeOfLabelText = PdfTextEngine.MeasureString(GetLocalizedString("IssuedWithColon"), (PdfFont)FontRegular);
 
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.Width = sizeOfLabelText.Width;
             StringLayout.Y += 13.0;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("IssuedWithColon"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("IssuedWithColon"), StringAppearance, StringLayout);
 
             // print bill of delivery no
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
@@ -146,11 +146,11 @@ namespace Velsara.Pdf.PDF
             // Goes back to the label row so the number lines up with the label.
             StringLayout.Y = (0.17f * PdfPage.Height) + 26.0;
 
-            PdfPage.Graphics.DrawString(CisloDokladu, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(CisloDokladu, StringAppearance, StringLayout);
             StringLayout.Y += 13.0;
 
             // print issued date
-            PdfPage.Graphics.DrawString(DatVystav.Date.ToString("dd.MM.yyyy"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(DatVystav.Date.ToString("dd.MM.yyyy"), StringAppearance, StringLayout);
             // end printing 'issued'
 
             double usedHeight = (0.17f * PdfPage.Height) + 26 - 3;
@@ -213,7 +213,7 @@ namespace Velsara.Pdf.PDF
             ((PdfFont)FontRegular).Size = 9.0;
             var labellingSize = PdfTextEngine.MeasureString(GetLocalizedString("SupplyLabelling"), (PdfFont)FontRegular);
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
             StringLayout.X = VerticalPagePadding;
@@ -221,7 +221,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = labellingSize.Width;
             StringLayout.Height = tableHeaderHeight;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("SupplyLabelling"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("SupplyLabelling"), StringAppearance, StringLayout);
 
             // draw quantity
             labellingSize = PdfTextEngine.MeasureString(GetLocalizedString("Quantity"), (PdfFont)FontRegular);
@@ -230,7 +230,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = PdfPage.Width - VerticalPagePadding - labellingSize.Width;
             StringLayout.Width = labellingSize.Width;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("Quantity"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("Quantity"), StringAppearance, StringLayout);
             return usedHeight + tableHeaderHeight;
         }
 
@@ -246,8 +246,8 @@ namespace Velsara.Pdf.PDF
             float preInvoiceItemTextOffsetY = 3f;
             float postInvoiceItemTextOffsetY = 3f;
 
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = VerticalPagePadding;
@@ -256,7 +256,7 @@ namespace Velsara.Pdf.PDF
 
             // The value returned is the height the wrapped text used, which moves the first item
             // row down.
-            var offsetY = Convert.ToSingle(PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringApperance, InvoiceText));
+            var offsetY = Convert.ToSingle(PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringAppearance, InvoiceText));
 
             // add spacing
             usedHeight += offsetY + postInvoiceItemTextOffsetY;
@@ -276,7 +276,7 @@ namespace Velsara.Pdf.PDF
 
                 // quantity and unit
                 var grey = new PdfBrush(new PdfRgbColor(0x0, 0x0, 0x0));
-                // Per-item options keep item styling out of the shared StringApperance and
+                // Per-item options keep item styling out of the shared StringAppearance and
                 // StringLayout.
                 PdfStringAppearanceOptions appereance = new PdfStringAppearanceOptions();
                 PdfStringLayoutOptions layout = new PdfStringLayoutOptions
@@ -473,8 +473,8 @@ namespace Velsara.Pdf.PDF
                     // vypis poznamku
                     ((PdfFont)FontRegular).Size = 10.0;
 
-                    StringApperance.Brush = PdfRendererConstants.BlueBrush;
-                    StringApperance.Font = FontRegular;
+                    StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+                    StringAppearance.Font = FontRegular;
                     StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                     StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
                     StringLayout.X = VerticalPagePadding;
@@ -486,7 +486,7 @@ namespace Velsara.Pdf.PDF
                     // Lines are stacked one font size (10 points) apart.
                     foreach (var lineText in textRow.Item1)
                     {
-                        PdfPage.Graphics.DrawString(lineText.Text, StringApperance, StringLayout);
+                        PdfPage.Graphics.DrawString(lineText.Text, StringAppearance, StringLayout);
                         usedHeight += fontCharacterSize;
                         StringLayout.Y += fontCharacterSize;
                     }
@@ -512,11 +512,11 @@ namespace Velsara.Pdf.PDF
             // print company registracni_cislo
             if (!CompanyRegister.IsNullOrWhiteSpace())
             {
-                StringApperance.Brush = PdfRendererConstants.BlackBrush;
+                StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 
                 ((PdfFont)FontRegular).Size = 7.0;
 
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
                 StringLayout.X = VerticalPagePadding;
@@ -526,7 +526,7 @@ namespace Velsara.Pdf.PDF
                 StringLayout.Height = companyRegistrationSectionHeight;
                 StringLayout.Width = PageWidthWithoutSidePaddings;
 
-                PdfPage.Graphics.DrawString(CompanyRegister, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(CompanyRegister, StringAppearance, StringLayout);
             }
 
             // draw line
@@ -536,10 +536,10 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawLine(new PdfPen(PdfRgbColor.Black, 0.5f), new PdfPoint(0.05f * PdfPage.Width, consYofLine), new PdfPoint(0.95f * PdfPage.Width, consYofLine));
 
             // uvitacka
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             ((PdfFont)FontRegular).Size = 8.0;
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
 
@@ -551,7 +551,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Height = uvitackaSize.Height;
             StringLayout.Width = uvitackaSize.Width;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("PrevzalPopisek"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("PrevzalPopisek"), StringAppearance, StringLayout);
 
             // print cisto razitko
             uvitackaSize = PdfTextEngine.MeasureString(GetLocalizedString("RazitkoPopisek"), FontRegular);
@@ -562,7 +562,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Height = uvitackaSize.Height;
             StringLayout.Width = uvitackaSize.Width;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("RazitkoPopisek"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("RazitkoPopisek"), StringAppearance, StringLayout);
         }
 
         public override string GetFileName()

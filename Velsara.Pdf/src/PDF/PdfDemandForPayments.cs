@@ -149,7 +149,7 @@ namespace Velsara.Pdf.PDF
 
             FontRegular.Size = 8;
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
             StringLayout.X = 7 * 0.01 * PdfPage.Width;
@@ -163,7 +163,7 @@ namespace Velsara.Pdf.PDF
             // height actually used, and that value advances the position.
             StringLayout.Height = supplierOfMailTextMeasure.Height;
 
-            var supplierOfMailTextInfo = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringApperance, supplierOfMailText);
+            var supplierOfMailTextInfo = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringAppearance, supplierOfMailText);
 
             return StringLayout.Y + supplierOfMailTextInfo + 10;
         }
@@ -177,7 +177,7 @@ namespace Velsara.Pdf.PDF
             var usedHeight = relativePostionY * PdfPage.Height;
             FontRegular.Size = 8;
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -189,7 +189,7 @@ namespace Velsara.Pdf.PDF
             var headerNumberTitleMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(numberTitle, FontRegular);
             StringLayout.Height = headerNumberTitleMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(numberTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(numberTitle, StringAppearance, StringLayout);
 
             SetDrawingSecondColumn();
 
@@ -199,7 +199,7 @@ namespace Velsara.Pdf.PDF
             var headerVarableSymbolMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(variableSymbol, FontRegular);
             StringLayout.Height = headerVarableSymbolMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(variableSymbol, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(variableSymbol, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
@@ -209,7 +209,7 @@ namespace Velsara.Pdf.PDF
             var headerDateDueMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(dateDue, FontRegular);
             StringLayout.Height = headerDateDueMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dateDue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dateDue, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -219,7 +219,7 @@ namespace Velsara.Pdf.PDF
             var headerPastDueMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(pastDue, FontRegular);
             StringLayout.Height = headerPastDueMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(pastDue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(pastDue, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
@@ -229,7 +229,7 @@ namespace Velsara.Pdf.PDF
             var headerRemindedAmountMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(remindedAmount, FontRegular);
             StringLayout.Height = headerRemindedAmountMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(remindedAmount, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(remindedAmount, StringAppearance, StringLayout);
 
             SetDrawingSixththColumn();
 
@@ -239,7 +239,7 @@ namespace Velsara.Pdf.PDF
             var headerRemainsToBePaidMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(remainsToBePaid, FontRegular);
             StringLayout.Height = headerRemainsToBePaidMeasure.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(remainsToBePaid, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(remainsToBePaid, StringAppearance, StringLayout);
 
             PdfPage.Graphics.DrawLine(
                 PdfRendererConstants.LightBlackLine,
@@ -274,14 +274,14 @@ namespace Velsara.Pdf.PDF
             {
                 var firstColumnDemandForPaymentByDateTitle = GetLocalizedString("DemandForPaymentByDateTitle");
                 firstColumnDemandForPaymentByDateTitle = string.Format(firstColumnDemandForPaymentByDateTitle, demandForPaymentsByDate.Key.ToString("dd.MM.yyyy"));
-                StringApperance.Font = FontBold;
+                StringAppearance.Font = FontBold;
                 // This sets the size on the shared FontBold instance, so the size also applies to
                 // later users of that font.
-                StringApperance.Font.Size = 8;
+                StringAppearance.Font.Size = 8;
 
                 SetDrawingFirstColumn();
 
-                var firstColumnDemandForPaymentByDateTitleMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(firstColumnDemandForPaymentByDateTitle, StringApperance.Font);
+                var firstColumnDemandForPaymentByDateTitleMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(firstColumnDemandForPaymentByDateTitle, StringAppearance.Font);
 
                 StringLayout.Height = firstColumnDemandForPaymentByDateTitleMeasure.Height;
                 // The width is set to the measured text so the date title is not clipped to the 15
@@ -297,12 +297,12 @@ namespace Velsara.Pdf.PDF
                 {
                     var firstColumnDemandForPaymentOrderTitle = GetLocalizedString("OrderDemandForPaymentTitle");
                     firstColumnDemandForPaymentOrderTitle = string.Format(firstColumnDemandForPaymentOrderTitle, demandForPayments.Key);
-                    StringApperance.Font = FontBold;
-                    StringApperance.Font.Size = 8;
+                    StringAppearance.Font = FontBold;
+                    StringAppearance.Font.Size = 8;
 
                     SetDrawingFirstColumn();
 
-                    var firstColumnDemandForPaymentOrderTitleMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(firstColumnDemandForPaymentOrderTitle, StringApperance.Font);
+                    var firstColumnDemandForPaymentOrderTitleMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(firstColumnDemandForPaymentOrderTitle, StringAppearance.Font);
                     StringLayout.Height = firstColumnDemandForPaymentOrderTitleMeasure.Height;
 
                     DrawTextAndCheckPageOverflow(firstColumnDemandForPaymentOrderTitle, firstColumnDemandForPaymentOrderTitleMeasure);
@@ -310,14 +310,14 @@ namespace Velsara.Pdf.PDF
 
                     foreach (var demandForPayment in demandForPayments)
                     {
-                        StringApperance.Font = FontRegular;
-                        StringApperance.Font.Size = 8;
+                        StringAppearance.Font = FontRegular;
+                        StringAppearance.Font.Size = 8;
 
                         SetDrawingFirstColumn();
 
                         var demandForPaymentNumber = demandForPayment.DocumentNumber;
 
-                        var demandForPaymentNumberMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentNumber, StringApperance.Font);
+                        var demandForPaymentNumberMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentNumber, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentNumberMeasure.Height;
 
@@ -329,7 +329,7 @@ namespace Velsara.Pdf.PDF
                         SetDrawingSecondColumn();
 
                         var demandForPaymentVariableSymbol = demandForPayment.VarSym;
-                        var demandForPaymentVariableSymbolMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentVariableSymbol, StringApperance.Font);
+                        var demandForPaymentVariableSymbolMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentVariableSymbol, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentVariableSymbolMeasure.Height;
 
@@ -338,7 +338,7 @@ namespace Velsara.Pdf.PDF
                         SetDrawingThirdColumn();
 
                         var demandForPaymentDueDate = demandForPayment.DateDue.ToString("dd.MM.yyyy");
-                        var demandForPaymentDueDateMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentDueDate, StringApperance.Font);
+                        var demandForPaymentDueDateMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentDueDate, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentDueDateMeasure.Height;
 
@@ -347,7 +347,7 @@ namespace Velsara.Pdf.PDF
                         SetDrawingFourthColumn();
 
                         var demandForPaymentNumberOfDatesAfterDue = demandForPayment.NumberOfDatesAfterDue.ToString();
-                        var demandForPaymentNumberOfDatesAfterDueMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentNumberOfDatesAfterDue, StringApperance.Font);
+                        var demandForPaymentNumberOfDatesAfterDueMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentNumberOfDatesAfterDue, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentNumberOfDatesAfterDueMeasure.Height;
 
@@ -356,7 +356,7 @@ namespace Velsara.Pdf.PDF
                         SetDrawingFifthColumn();
 
                         var demandForPaymentAmountInDocumentCurrency = demandForPayment.DemandForPaymentAmountInDocumentCurrency.ToString("N2");
-                        var demandForPaymentAmountInDocumentCurrencyMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentAmountInDocumentCurrency, StringApperance.Font);
+                        var demandForPaymentAmountInDocumentCurrencyMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentAmountInDocumentCurrency, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentAmountInDocumentCurrencyMeasure.Height;
 
@@ -365,7 +365,7 @@ namespace Velsara.Pdf.PDF
                         SetDrawingSixththColumn();
 
                         var demandForPaymentAmountToPay = demandForPayment.AmountToPay.ToString("N2");
-                        var demandForPaymentAmountToPayMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentAmountToPay, StringApperance.Font);
+                        var demandForPaymentAmountToPayMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentAmountToPay, StringAppearance.Font);
 
                         StringLayout.Height = demandForPaymentAmountToPayMeasure.Height;
 
@@ -396,7 +396,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y += 3;
 
             var demandForPaymentSumToalAmountFifthColumn = string.Format(GetLocalizedString("DemandForPaymentSumToalAmountTitle"), demandForPaymentses.CurrencyCode);
-            var demandForPaymentSumToalAmountFifthColumnMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentSumToalAmountFifthColumn, StringApperance.Font);
+            var demandForPaymentSumToalAmountFifthColumnMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentSumToalAmountFifthColumn, StringAppearance.Font);
 
             StringLayout.Height = demandForPaymentSumToalAmountFifthColumnMeasure.Height;
 
@@ -407,7 +407,7 @@ namespace Velsara.Pdf.PDF
             // string.Format with only the already formatted number returns it unchanged. A brace
             // in that text would make it throw a FormatException.
             var demandForPaymentSumToalAmountSixthColumn = string.Format(demandForPaymentses.TotalAmount.ToString("N2"));
-            var demandForPaymentSumToalAmountSixthColumnMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentSumToalAmountSixthColumn, StringApperance.Font);
+            var demandForPaymentSumToalAmountSixthColumnMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentSumToalAmountSixthColumn, StringAppearance.Font);
 
             StringLayout.Height = demandForPaymentSumToalAmountSixthColumnMeasure.Height;
 
@@ -426,8 +426,8 @@ namespace Velsara.Pdf.PDF
             FontRegular.Size = 7;
             var registerInformationMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, FontRegular);
 
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
 
             StringLayout.Y = usedHeight;
             var registerInformationHeight = CalculateRegistrInformationHeight();
@@ -463,7 +463,7 @@ namespace Velsara.Pdf.PDF
             // sits just above 97 percent of the page height.
             StringLayout.Y = LowerLimitForRenderingContent - registerInformationHeight;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, StringAppearance, StringLayout);
 
             // The stamp is drawn after the register text; where it is placed is decided by the
             // stamp component.
@@ -532,7 +532,7 @@ namespace Velsara.Pdf.PDF
         {
             FontRegular.Size = 10;
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             // Right aligned in a box from the left margin to 93% of the page; the Y relies on
@@ -550,7 +550,7 @@ namespace Velsara.Pdf.PDF
                 ? string.Format("{0} {1} {2} {3}", stringPage, pageCount, documentNumberLabel, ReportData.DocumentNumber)
                 : string.Format("{0} {1}", stringPage, pageCount);
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(paginationText, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(paginationText, StringAppearance, StringLayout);
 
         }
 

@@ -474,18 +474,18 @@ namespace Velsara.Pdf.PDF
             if (isBusinessPremisesDataFilled)
             {
                 FontRegular.Size = 8;
-                StringApperance.Brush = PdfRendererConstants.BlueBrush;
+                StringAppearance.Brush = PdfRendererConstants.BlueBrush;
                 StringLayout.X = 0.28 * PdfPage.Width;
                 StringLayout.Y = 0.11f * PdfPage.Height;
                 PdfSize textSize = PdfTextEngine.MeasureString(GetLocalizedString("ProvozovnaPopisek"), FontRegular);
                 // The caption width is 3.2 times its measured width. The address block below
                 // reuses this same StringLayout.Width.
                 StringLayout.Width = textSize.Width * 3.2;
-                PdfPage.Graphics.DrawString(GetLocalizedString("ProvozovnaPopisek"), StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(GetLocalizedString("ProvozovnaPopisek"), StringAppearance, StringLayout);
             }
 
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontBold;
             StringLayout.X = 0.28 * PdfPage.Width;
             // The address starts one 8pt caption row below 0.11 of the page height, whether or not
             // the caption was drawn.
@@ -495,18 +495,18 @@ namespace Velsara.Pdf.PDF
             // them further down.
             StringLayout.Height = FontBold.Size * 7;
             string BusinessPremisesAddress = GetCashBoxAddress().ToString();
-            double textHeight = PdfTextEngine.GetStringHeight(BusinessPremisesAddress, StringApperance.Font, StringLayout.Width);
-            PdfPage.Graphics.DrawString(BusinessPremisesAddress, StringApperance, StringLayout);
+            double textHeight = PdfTextEngine.GetStringHeight(BusinessPremisesAddress, StringAppearance.Font, StringLayout.Width);
+            PdfPage.Graphics.DrawString(BusinessPremisesAddress, StringAppearance, StringLayout);
 
             if (!string.IsNullOrEmpty(CashBoxPhone) || !string.IsNullOrEmpty(CashBoxMobilPhone) || !string.IsNullOrEmpty(CashBoxEmail))
             {
                 FontRegular.Size = 9;
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.Y = StringLayout.Y + Math.Min(textHeight, StringLayout.Height) + FontBold.Size;
                 string BusinessPremisesContacts = GetCashBoxContacts().ToString();
-                double height = PdfTextEngine.GetStringHeight(BusinessPremisesContacts, StringApperance.Font, StringLayout.Width);
+                double height = PdfTextEngine.GetStringHeight(BusinessPremisesContacts, StringAppearance.Font, StringLayout.Width);
                 StringLayout.Height = height;
-                PdfPage.Graphics.DrawString(BusinessPremisesContacts, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(BusinessPremisesContacts, StringAppearance, StringLayout);
             }
         }
 
@@ -521,7 +521,7 @@ namespace Velsara.Pdf.PDF
                 return;
 
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y = 0.04f * PdfPage.Height;
@@ -532,7 +532,7 @@ namespace Velsara.Pdf.PDF
             // An order shows only its document reference and skips the base numbers.
             if (DocumentTypeParsed == DocumentTypeEnum.ReceivedOrder)
             {
-                PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("DokladPopisek"), Doklad), StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("DokladPopisek"), Doklad), StringAppearance, StringLayout);
                 return;
             }
 
@@ -540,7 +540,7 @@ namespace Velsara.Pdf.PDF
             {
                 PdfPage.Graphics.DrawString(
                     string.Format(GetLocalizedString("DocumentNumberText"), SupplierDocumentNumber),
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
 
                 StringLayout.Y += StringLayout.Height + 3;
             }
@@ -553,14 +553,14 @@ namespace Velsara.Pdf.PDF
             if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.ReceiptCashTransaction, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
             {
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("VarSymbolPopisek"), VarSymb),
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
             }
 
             if (DocumentTypeParsed == DocumentTypeEnum.ReceivedInvoice)
             {
                 StringLayout.Y += StringLayout.Height + 3;
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("SpecificSymbolText"), SpecificSymb),
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
             }
 
             // The constant symbol goes in a second column on the same first row as the variable
@@ -572,7 +572,7 @@ namespace Velsara.Pdf.PDF
             if (DocumentTypeParsed.NotIn(new[] { DocumentTypeEnum.ReceiptCashTransaction, DocumentTypeEnum.IssueSlip }) && DocumentTypeParsed.NotIn(SaleVoucherDocumentTypes))
             {
                 PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("KonstSymbolPopisek"), KonstSymb),
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
             }
 
             // The base numbers are drawn last, after the layout changes made here.
@@ -587,8 +587,8 @@ namespace Velsara.Pdf.PDF
             // is visible.
             double top = (0.240f + ibanShiftPosition - 0f) * PdfPage.Height;
             FontRegular.Size = 10;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
 
@@ -839,9 +839,9 @@ namespace Velsara.Pdf.PDF
         {
             if (pdfFont != null)
             {
-                StringApperance.Font = pdfFont;
+                StringAppearance.Font = pdfFont;
             }
-            PdfSize textSize = PdfTextEngine.MeasureString(label, StringApperance.Font);
+            PdfSize textSize = PdfTextEngine.MeasureString(label, StringAppearance.Font);
             StringLayout.Width = textSize.Width;
             StringLayout.X = LeftTextPadding;
 
@@ -849,10 +849,10 @@ namespace Velsara.Pdf.PDF
             // uses the same step so both columns stay aligned.
             if (!isFirst) StringLayout.Y += (StringLayout.Height + (odsazeni ? 2 : 1) * 3);
 
-            if (color != null) StringApperance.Brush = color;
-            PdfPage.Graphics.DrawString(label, StringApperance, StringLayout);
-            if (color != null) StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            if (color != null) StringAppearance.Brush = color;
+            PdfPage.Graphics.DrawString(label, StringAppearance, StringLayout);
+            if (color != null) StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
         }
 
         /// <summary>
@@ -863,7 +863,7 @@ namespace Velsara.Pdf.PDF
         {
             if (!isFirst) StringLayout.Y += (StringLayout.Height + (odsazeni ? 2 : 1) * 3);
 
-            if (color != null) StringApperance.Brush = color;
+            if (color != null) StringAppearance.Brush = color;
             if (setWidthByText)
             {
                 // Whitespace-only text is blanked so that measuring and drawing work on an empty
@@ -879,8 +879,8 @@ namespace Velsara.Pdf.PDF
             }
             // Without setWidthByText the text can still be null here, so it falls back to an empty
             // string.
-            PdfPage.Graphics.DrawString(text ?? string.Empty, StringApperance, StringLayout);
-            if (color != null) StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            PdfPage.Graphics.DrawString(text ?? string.Empty, StringAppearance, StringLayout);
+            if (color != null) StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 
         }
 
@@ -894,12 +894,12 @@ namespace Velsara.Pdf.PDF
 
             FontRegular.Size = 8;
             PdfSize textSize = PdfTextEngine.MeasureString(GetLocalizedString("CisloUctuPopisek"), FontRegular);
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.Width = textSize.Width;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y = top * PdfPage.Height;
-            PdfPage.Graphics.DrawString(GetLocalizedString("CisloUctuPopisek"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("CisloUctuPopisek"), StringAppearance, StringLayout);
 
             string separator = string.Empty;
 
@@ -915,7 +915,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = textSize.Width;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y += StringLayout.Height + 1;
-            PdfPage.Graphics.DrawString(finalAccountName, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(finalAccountName, StringAppearance, StringLayout);
         }
 
         /// <summary>
@@ -926,7 +926,7 @@ namespace Velsara.Pdf.PDF
         protected void AddBankAccountOrCashRegisterSection()
         {
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.Height = FontRegular.Size;
@@ -955,14 +955,14 @@ namespace Velsara.Pdf.PDF
 
             foreach (var row in rows)
             {
-                StringApperance.Brush = PdfRendererConstants.BlueBrush;
+                StringAppearance.Brush = PdfRendererConstants.BlueBrush;
                 StringLayout.X = LeftTextPadding;
                 StringLayout.Width = 0.08 * PdfPage.Width;
-                PdfPage.Graphics.DrawString(row.Item1, StringApperance, StringLayout);
-                StringApperance.Brush = PdfRendererConstants.BlackBrush;
+                PdfPage.Graphics.DrawString(row.Item1, StringAppearance, StringLayout);
+                StringAppearance.Brush = PdfRendererConstants.BlackBrush;
                 StringLayout.X = LeftTextPadding + StringLayout.Width;
                 StringLayout.Width = 0.42 * PdfPage.Width - StringLayout.X;
-                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringAppearance, StringLayout);
                 StringLayout.Y += StringLayout.Height + 3;
             }
         }
@@ -983,22 +983,22 @@ namespace Velsara.Pdf.PDF
 
             float top = 0.239f + GetIbanShiftPosition();
             FontRegular.Size = 8;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y = top * PdfPage.Height;
             StringLayout.Width = 0.38 * PdfPage.Width;
             StringLayout.Height = FontRegular.Size;
-            PdfPage.Graphics.DrawString(GetLocalizedString("KonPrijemcePopisek"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("KonPrijemcePopisek"), StringAppearance, StringLayout);
 
             FontRegular.Size = 10;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.X = 0.57 * PdfPage.Width;
             StringLayout.Y = (top + 0.014f) * PdfPage.Height;
             StringLayout.Height = 4 * FontRegular.Size;
-            PdfPage.Graphics.DrawString(address, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(address, StringAppearance, StringLayout);
         }
 
         private float GetIbanShiftPosition()
@@ -1020,25 +1020,25 @@ namespace Velsara.Pdf.PDF
 
             FontRegular.Size = 8;
             PdfSize textSize = PdfTextEngine.MeasureString(popisek, FontRegular);
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             StringLayout.Width = textSize.Width;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y = top * PdfPage.Height;
-            PdfPage.Graphics.DrawString(popisek, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(popisek, StringAppearance, StringLayout);
 
             // The register name starts 0.014 of the page height below its caption.
             float adressTop = top + 0.014f - 0f;
 
             FontRegular.Size = 10;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = PdfPage.Width * 0.57f;
             StringLayout.Y = PdfPage.Height * adressTop;
             StringLayout.Height = 4 * FontRegular.Size;
             StringLayout.Width = PdfPage.Width * 0.38f;
-            PdfPage.Graphics.DrawString(NazevPokladny, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(NazevPokladny, StringAppearance, StringLayout);
         }
 
         protected void AddDateAndDeliveryAddressSection()
@@ -1138,9 +1138,9 @@ namespace Velsara.Pdf.PDF
                 // room for an extra currency row drawn above them.
                 top += 11;
             }
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             FontRegular.Size = 8;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             PdfSize textSize = PdfTextEngine.MeasureString(GetLocalizedString("Exhibit"), FontRegular);
@@ -1148,7 +1148,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = top;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(GetLocalizedString("Exhibit"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("Exhibit"), StringAppearance, StringLayout);
 
             textSize = PdfTextEngine.MeasureString(GetLocalizedString("SupplierSignature"), FontRegular);
 
@@ -1158,7 +1158,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = (relativePositionX + 0.22) * PdfPage.Width;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(GetLocalizedString("SupplierSignature"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("SupplierSignature"), StringAppearance, StringLayout);
 
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
         }
@@ -1198,9 +1198,9 @@ namespace Velsara.Pdf.PDF
 
             }
 
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             FontRegular.Size = fontSize;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
 
@@ -1210,7 +1210,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = startPointY + FontRegular.Size;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
             text = GetLocalizedString("MorePaymentType_Received") + " " + HomeCurrencySymbol;
             textSize = PdfTextEngine.MeasureString(text, FontRegular);
@@ -1218,7 +1218,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = StringLayout.Y;
             StringLayout.X = paymentTypeRightEnd * PdfPage.Width - textSize.Width;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
             // The first payment row starts two font heights below the header line.
             StringLayout.Y += 2 * FontRegular.Size;
@@ -1230,13 +1230,13 @@ namespace Velsara.Pdf.PDF
                 StringLayout.Y = StringLayout.Y;
                 StringLayout.Height = textSize.Height;
                 StringLayout.Width = textSize.Width;
-                PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
                 text = string.Format("{0:N2} {1}", paymentType.ReceivedAmountInHomeCurrency, HomeCurrencySymbol);
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 StringLayout.X = columnRightStart * PdfPage.Width;
                 StringLayout.Width = columnWidth;
-                PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
                 // Each payment row advances by its measured text height plus 2pt.
                 StringLayout.Y += StringLayout.Height + 2;
@@ -1255,13 +1255,13 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = StringLayout.Y + FontRegular.Size;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
             text = string.Format("{0:N2}", sumOfReceivedAmounts);
             StringLayout.X = columnRightStart * PdfPage.Width;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.Width = columnWidth;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
             text = GetLocalizedString("MorePaymentType_ReturnedLabel") + " " + HomeCurrencySymbol;
             textSize = PdfTextEngine.MeasureString(text, FontRegular);
@@ -1269,13 +1269,13 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y += StringLayout.Height + 2;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
             text = string.Format("{0:N2}", returedAmount);
             StringLayout.X = columnRightStart * PdfPage.Width;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.Width = columnWidth;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
         }
 
         /// <summary>
@@ -1328,14 +1328,14 @@ namespace Velsara.Pdf.PDF
             if (reverseCharge)
             {
                 FontRegular.Size = 9;
-                StringApperance.Font = FontRegular;
-                StringApperance.Brush = PdfRendererConstants.BlackBrush;
+                StringAppearance.Font = FontRegular;
+                StringAppearance.Brush = PdfRendererConstants.BlackBrush;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                 StringLayout.X = LeftTextPadding;
                 StringLayout.Y = danOdvedeZakaznikPositionY;
                 StringLayout.Width = AvailablePdfTextWidth;
                 StringLayout.Height = FontRegular.Size;
-                PdfPage.Graphics.DrawString(GetLocalizedString("DanOdvedeZakaznikPopisek"), StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(GetLocalizedString("DanOdvedeZakaznikPopisek"), StringAppearance, StringLayout);
             }
 
             double issuedHeight = DrawIssued(vystavilPositionY);
@@ -1353,7 +1353,7 @@ namespace Velsara.Pdf.PDF
 
             if (qrCodeSize > 0)
             {
-                PdfQrCodeManager.DrawQrCode(PdfPage, 0.93 * PdfPage.Width - qrCodeSize, recapitulationTop - qrCodeSize - 4, StringApperance);
+                PdfQrCodeManager.DrawQrCode(PdfPage, 0.93 * PdfPage.Width - qrCodeSize, recapitulationTop - qrCodeSize - 4, StringAppearance);
             }
 
             // The register and the warning end just above the created-in line of the page frame.
@@ -1388,8 +1388,8 @@ namespace Velsara.Pdf.PDF
                 }
                 FontRegular.Size = 10;
                 usedHeight += FontRegular.Size;
-                StringApperance.Brush = PdfRendererConstants.BlueBrush;
-                StringApperance.Font = FontRegular;
+                StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+                StringAppearance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
                 StringLayout.X = LeftTextPadding;
@@ -1398,7 +1398,7 @@ namespace Velsara.Pdf.PDF
                 foreach (var line in textRow.Item1)
                 {
                     StringLayout.Y = usedHeight;
-                    PdfPage.Graphics.DrawString(line.Text, StringApperance, StringLayout);
+                    PdfPage.Graphics.DrawString(line.Text, StringAppearance, StringLayout);
                     usedHeight += FontRegular.Size;
                 }
             }
@@ -1415,8 +1415,8 @@ namespace Velsara.Pdf.PDF
         {
             double rowHeight = 0.015 * PdfPage.Height;
             FontRegular.Size = 8;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.Height = FontRegular.Size;
             StringLayout.Y = rekapitulaceYplatce * PdfPage.Height;
@@ -1453,14 +1453,14 @@ namespace Velsara.Pdf.PDF
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = 0.5 * PdfPage.Width;
             StringLayout.Width = 0.13 * PdfPage.Width;
-            PdfPage.Graphics.DrawString(rate ?? string.Empty, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(rate ?? string.Empty, StringAppearance, StringLayout);
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.Width = 0.1 * PdfPage.Width;
             string[] values = { price, vat, total };
             for (int i = 0; i < values.Length; i++)
             {
                 StringLayout.X = (0.63 + 0.1 * i) * PdfPage.Width;
-                PdfPage.Graphics.DrawString(values[i] ?? string.Empty, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(values[i] ?? string.Empty, StringAppearance, StringLayout);
             }
         }
 
@@ -1484,8 +1484,8 @@ namespace Velsara.Pdf.PDF
                 Tuple.Create("PkpPopisek", PKP)
             };
             FontRegular.Size = 7;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.Height = FontRegular.Size;
             StringLayout.Y = top;
@@ -1494,19 +1494,19 @@ namespace Velsara.Pdf.PDF
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                 StringLayout.X = 0.5 * PdfPage.Width;
                 StringLayout.Width = 0.13 * PdfPage.Width;
-                PdfPage.Graphics.DrawString(GetLocalizedString(row.Item1), StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(GetLocalizedString(row.Item1), StringAppearance, StringLayout);
                 StringLayout.X = 0.63 * PdfPage.Width;
                 StringLayout.Width = 0.3 * PdfPage.Width;
-                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(row.Item2 ?? string.Empty, StringAppearance, StringLayout);
                 StringLayout.Y += FontRegular.Size + 1;
             }
         }
 
         private PdfPoint DrawCompanyRegistrationAndInvWarning(double startPositionX, double startPositionY)
         {
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             FontRegular.Size = 7;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = startPositionX;
@@ -1525,7 +1525,7 @@ namespace Velsara.Pdf.PDF
                 return new PdfPoint(startPositionX, startPositionY);
             }
             StringLayout.Height = GetCompanyRegisterHeight(FontRegular, CompanyRegister);
-            PdfPage.Graphics.DrawString(CompanyRegister, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(CompanyRegister, StringAppearance, StringLayout);
             // Y is moved past the register text, but the returned point adds the height a second
             // time, so the warning begins one more register-height lower.
             StringLayout.Y += StringLayout.Height;
@@ -1539,7 +1539,7 @@ namespace Velsara.Pdf.PDF
                 return new PdfPoint(startPositionX, startPositionY);
             }
             StringLayout.Height = GetInvWarningTextHeight(FontRegular, CompanyInvoiceWarning);
-            PdfPage.Graphics.DrawString(CompanyInvoiceWarning, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(CompanyInvoiceWarning, StringAppearance, StringLayout);
             return new PdfPoint(StringLayout.X, StringLayout.Y + StringLayout.Height);
         }
 

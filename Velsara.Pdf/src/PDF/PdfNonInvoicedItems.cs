@@ -117,7 +117,7 @@ namespace Velsara.Pdf.PDF
             // The frame's top edge is saved in a field so the document and item methods can close
             // the frame on the current page before they break to a new one.
             this.rectangleStartY = usedHeight;
-            this.StringApperance.Font = this.FontBold;
+            this.StringAppearance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -129,7 +129,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Company")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Headline
 
@@ -147,14 +147,14 @@ namespace Velsara.Pdf.PDF
                 this.FontBold,
                 out _);
 
-            this.StringApperance.Font = this.FontRegular;
+            this.StringAppearance.Font = this.FontRegular;
             this.StringLayout.X = this.AbsoluteSideContentPadding + SecondRowPaddingLeft;
             this.StringLayout.Width = partnerNamePartSection_TextSize.Width;
             this.StringLayout.Height = partnerNamePartSection_TextSize.Height;
 
             this.PdfPage.Graphics.DrawString(
                 partnerNamePartSection,
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Business Partners Name or business partners key or empty string.
 
@@ -217,7 +217,7 @@ namespace Velsara.Pdf.PDF
                 string.Format("{0}", this.GetLocalizedString("Document")),
                 this.FontBold);
             usedHeight += textSize.Height * LineHeightMargin * 2 + 12;
-            this.StringApperance.Font = this.FontBold;
+            this.StringAppearance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -228,20 +228,20 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Document")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
 
             #region Document number
             PdfSize valueTextSize = PdfTextEngine.MeasureString(
                string.Format("{0}", nonInvoicedDocument.DocumentNumber),
                this.FontRegular);
-            this.StringApperance.Font = this.FontRegular;
+            this.StringAppearance.Font = this.FontRegular;
             this.StringLayout.X = this.AbsoluteSideContentPadding + SecondRowPaddingLeft;
             this.StringLayout.Width = valueTextSize.Width;
             this.StringLayout.Height = valueTextSize.Height;
             this.PdfPage.Graphics.DrawString(
                string.Format("{0}", nonInvoicedDocument.DocumentNumber),
-               this.StringApperance,
+               this.StringAppearance,
                this.StringLayout);
             #endregion Document number
 
@@ -253,14 +253,14 @@ namespace Velsara.Pdf.PDF
             // 20-point gap.
             double issueDateStartX = this.AbsoluteSideContentPadding + SecondRowPaddingLeft + valueTextSize.Width + 20;
 
-            this.StringApperance.Font = this.FontBold;
+            this.StringAppearance.Font = this.FontBold;
             this.StringLayout.X = issueDateStartX;
             this.StringLayout.Width = textSize.Width;
             this.StringLayout.Height = textSize.Height;
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Date")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
 
             #region Issue Date value
@@ -270,13 +270,13 @@ namespace Velsara.Pdf.PDF
                this.FontRegular);
             issueDateStartX += textSize.Width + 10;
 
-            this.StringApperance.Font = this.FontRegular;
+            this.StringAppearance.Font = this.FontRegular;
             this.StringLayout.X = issueDateStartX;
             this.StringLayout.Width = valueTextSize.Width;
             this.StringLayout.Height = valueTextSize.Height;
             this.PdfPage.Graphics.DrawString(
                string.Format("{0}", nonInvoicedDocument.IssueDate.ToString("dd.MM.yyyy")),
-               this.StringApperance,
+               this.StringAppearance,
                this.StringLayout);
             #endregion Issue Date value
 
@@ -285,14 +285,14 @@ namespace Velsara.Pdf.PDF
                 this.FontBold);
             double textStartX = issueDateStartX + valueTextSize.Width + 20;
 
-            this.StringApperance.Font = this.FontBold;
+            this.StringAppearance.Font = this.FontBold;
             this.StringLayout.X = textStartX;
             this.StringLayout.Width = textSize.Width;
             this.StringLayout.Height = textSize.Height;
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Text")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
 
             #region Text value
@@ -309,14 +309,14 @@ namespace Velsara.Pdf.PDF
             valueTextSize = PdfTextEngine.MeasureString(textPartSection, this.FontRegular);
             textStartX += textSize.Width + 10;
 
-            this.StringApperance.Font = this.FontRegular;
+            this.StringAppearance.Font = this.FontRegular;
             this.StringLayout.X = textStartX;
             this.StringLayout.Width = valueTextSize.Width;
             this.StringLayout.Height = valueTextSize.Height;
 
             this.PdfPage.Graphics.DrawString(
                 textPartSection,
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
 
 
@@ -354,7 +354,7 @@ namespace Velsara.Pdf.PDF
                 string.Format("{0}", this.GetLocalizedString("Code")),
                 this.FontBold);
             usedHeight += textSize.Height * LineHeightMargin + 2;
-            this.StringApperance.Font = this.FontBold;
+            this.StringAppearance.Font = this.FontBold;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -365,7 +365,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Code")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Code
 
@@ -380,7 +380,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("ItemName")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Item name
 
@@ -394,7 +394,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("QuantityUnit")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Quantity unit
 
@@ -408,7 +408,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("NonInvoiced")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion NonInvoiced
 
@@ -422,7 +422,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Invoiced")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Invoiced
 
@@ -436,7 +436,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("Quantity")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Quantity
 
@@ -489,7 +489,7 @@ namespace Velsara.Pdf.PDF
                 this.FontBold,
                 out _);
 
-            this.StringApperance.Font = this.FontRegular;
+            this.StringAppearance.Font = this.FontRegular;
             this.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             this.StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -500,7 +500,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 codePart,
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Code
 
@@ -519,7 +519,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                 itemNamePart,
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Item name
 
@@ -577,7 +577,7 @@ namespace Velsara.Pdf.PDF
             this.StringLayout.Height = valueTextSize.Height;
             this.PdfPage.Graphics.DrawString(
                 unitString,
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Unit
 
@@ -590,7 +590,7 @@ namespace Velsara.Pdf.PDF
             this.PdfPage.Graphics.DrawString(
                 string.Format(TwoOrFourDecimalPlacesNumberFormat, 
                 nonInvoicedItem.Quantity - nonInvoicedItem.Delivered),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion NonInvoiced
 
@@ -602,7 +602,7 @@ namespace Velsara.Pdf.PDF
 
             this.PdfPage.Graphics.DrawString(
                  string.Format(TwoOrFourDecimalPlacesNumberFormat, nonInvoicedItem.Delivered),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Invoiced
 
@@ -613,7 +613,7 @@ namespace Velsara.Pdf.PDF
             this.StringLayout.Height = valueTextSize.Height;
             this.PdfPage.Graphics.DrawString(
                 string.Format(TwoOrFourDecimalPlacesNumberFormat, nonInvoicedItem.Quantity),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
             #endregion Quantity
 

@@ -52,7 +52,7 @@ namespace Velsara.Pdf.PDF
             this.StringLayout.Height = textSize.Height * 4;
             this.PdfPage.Graphics.DrawString(
                 string.Format("{0}", this.GetLocalizedString("NonInvoicedItemsNote")),
-                this.StringApperance,
+                this.StringAppearance,
                 this.StringLayout);
 
             // Only one line height is added even though four are reserved, so content added after

@@ -46,7 +46,7 @@ namespace Velsara.Pdf.PDF
             // Bold and small state carries across lines: a marker left open on one line still
             // applies to the following lines.
             PdfFont actualFont = FontMonospaced;
-            StringApperance.Font = actualFont;
+            StringAppearance.Font = actualFont;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
 
@@ -66,12 +66,12 @@ namespace Velsara.Pdf.PDF
                     if (value == "##BoldOn##")
                     {
                         actualFont = FontMonospacedBold;
-                        StringApperance.Font = actualFont;
+                        StringAppearance.Font = actualFont;
                     }
                     else if (value == "##BoldOff##")
                     {
                         actualFont = FontMonospaced;
-                        StringApperance.Font = actualFont;
+                        StringAppearance.Font = actualFont;
                     }
                     else if (value == "##SmallOn##")
                     {
@@ -79,12 +79,12 @@ namespace Velsara.Pdf.PDF
                         // later BoldOn or BoldOff switches fonts; each of the two fonts keeps its
                         // own size.
                         actualFont.Size = 10;
-                        StringApperance.Font = actualFont;
+                        StringAppearance.Font = actualFont;
                     }
                     else if (value == "##SmallOff##")
                     {
                         actualFont.Size = 12;
-                        StringApperance.Font = actualFont;
+                        StringAppearance.Font = actualFont;
                     }
                     else
                     {
@@ -95,7 +95,7 @@ namespace Velsara.Pdf.PDF
                         StringLayout.Width = lineSize.Width;
                         StringLayout.Height = lineSize.Height;
 
-                        PdfPage.Graphics.DrawString(value, StringApperance, StringLayout);
+                        PdfPage.Graphics.DrawString(value, StringAppearance, StringLayout);
 
                         StringLayout.X += lineSize.Width;
                         // Width grows only. The right padding is added here so that the final page

@@ -78,8 +78,8 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = HeadlineFontSize;
             var nameLabelSize = PdfTextEngine.MeasureString(GetLocalizedString("PersonalDataCopy"), FontBold);
 
-            StringApperance.Font = FontBold;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
             StringLayout.X = AbsoluteSidePadding;
@@ -87,7 +87,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = nameLabelSize.Width;
             StringLayout.Height = nameLabelSize.Height;
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("PersonalDataCopy"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("PersonalDataCopy"), StringAppearance, StringLayout);
             return usedHeight + nameLabelSize.Height * HeadlineLineHeight;
         }
 
@@ -211,7 +211,7 @@ namespace Velsara.Pdf.PDF
             actualHeight -= fullHeight;
 
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding;
@@ -230,7 +230,7 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawString(Context["UserFullName"] as string, userApperance, userLayout);
             PdfPage.Graphics.DrawString(GetLocalizedString("IssuedWithColon"), issuedApperance, issuedLayout);
             PdfPage.Graphics.DrawString(DateTime.Today.Date.ToString(DateFormat), actualDateApperance, actualDateLayout);
-            PdfPage.Graphics.DrawString(personalData.Notice ?? string.Empty, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(personalData.Notice ?? string.Empty, StringAppearance, StringLayout);
         }
 
         double AddSectionRectangleWithHeadline(double usedHeight, string headline)
@@ -252,8 +252,8 @@ namespace Velsara.Pdf.PDF
             usedHeight += RectangleTopPadding;
 
 
-            StringApperance.Font = FontBold;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
             StringLayout.X = AbsoluteSideContentPadding;
@@ -261,7 +261,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = sectionHeadlineSize.Width;
             StringLayout.Height = sectionHeadlineSize.Height;
 
-            PdfPage.Graphics.DrawString(headline, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(headline, StringAppearance, StringLayout);
             return usedHeight + sectionHeadlineSize.Height + LabelDistanceToRectangle;
         }
 
@@ -401,7 +401,7 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = FontSize;
             var labelSize = PdfTextEngine.MeasureString(label, FontBold);
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = BusinessPartnerRightSectionLabelsPaddingLeft;
@@ -409,7 +409,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = labelSize.Width;
             StringLayout.Height = labelSize.Height;
 
-            PdfPage.Graphics.DrawString(label, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(label, StringAppearance, StringLayout);
 
 
 
@@ -424,7 +424,7 @@ namespace Velsara.Pdf.PDF
             // line.
             var wrappedLines = PdfTextEngine.WrapString(value, FontRegular, valueSize.Width == 0 ? 1 : valueSize.Width);
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = LabelValue2SmallX;
@@ -432,7 +432,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = valueSize.Width;
             StringLayout.Height = valueSize.Height;
 
-            PdfPage.Graphics.DrawString(value, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(value, StringAppearance, StringLayout);
             int numberOfNeededHeightLines = wrappedLines.Count == 0 ? 1 : wrappedLines.Count;
             return usedHeight + valueSize.Height * numberOfNeededHeightLines;
         }

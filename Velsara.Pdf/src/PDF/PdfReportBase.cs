@@ -43,7 +43,7 @@ namespace Velsara.Pdf.PDF
         {
             this.ReportData = reportData;
             this.PdfCultureInfo = this.ReportData.CultureInfo;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 
             // InitReportData must run before InitDocument, because page overflow checks read
             // LowerLimitForRenderingContent and InitPage reads ShowRegisterInformation.
@@ -132,8 +132,8 @@ namespace Velsara.Pdf.PDF
 
             var createdInString = $"{GetLocalizedString("FooterCreatedInLabel")} {PdfStrings.WebAddress}";
             var createdSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(createdInString, FontRegular);
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
 
             double currentY = bottomPoint + 3;
 
@@ -144,7 +144,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = PdfPage.Width * 0.07f;
             StringLayout.Y = currentY;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(createdInString, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(createdInString, StringAppearance, StringLayout);
 
             // The right hand footer text is right aligned in a box from 69% to 93% of the page
             // width.
@@ -154,7 +154,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = PdfPage.Width * 0.24f;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(GetLocalizedString("FooterPHLabel"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(GetLocalizedString("FooterPHLabel"), StringAppearance, StringLayout);
 
             // Pagination reads StringLayout as left by the right hand footer text, so it must be
             // called after that text is drawn.
@@ -167,7 +167,7 @@ namespace Velsara.Pdf.PDF
             if (PdfFixedDocument.Pages.Count > 1)
             {
                 FontRegular.Size = 10;
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
                 // Right aligned in a box from the left margin to 93% of the page, one font size
@@ -182,7 +182,7 @@ namespace Velsara.Pdf.PDF
 
                 string paginationTextFormated = !string.IsNullOrWhiteSpace(ReportData.DocumentNumber) ? string.Format("{0} {1} {2} {3}", pageText, PdfFixedDocument.Pages.Count, ofText, ReportData.DocumentNumber) : string.Format("{0} {1}", pageText, PdfFixedDocument.Pages.Count);
 
-                PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(paginationTextFormated, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(paginationTextFormated, StringAppearance, StringLayout);
             }
         }
         /// <summary>
@@ -195,8 +195,8 @@ namespace Velsara.Pdf.PDF
             var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, this.FontRegular);
             var newYPosition = bottomPointY - this.CalculateRegistrInformationHeight();
 
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
 
             StringLayout.X = PdfPage.Width * 0.07f;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
@@ -213,7 +213,7 @@ namespace Velsara.Pdf.PDF
 
             StringLayout.Y = newYPosition;
 
-            PdfPage.Graphics.DrawContentAndWrapIfNeeded(this.StringLayout, this.StringApperance, ReportData.RegisterInformation);
+            PdfPage.Graphics.DrawContentAndWrapIfNeeded(this.StringLayout, this.StringAppearance, ReportData.RegisterInformation);
         }
         protected double CalculateRegistrInformationHeight()
         {
@@ -240,7 +240,7 @@ namespace Velsara.Pdf.PDF
                 var originalX = StringLayout.X;
                 // InitPage changes the shared font, X, size and alignment through the footer drawing, so
                 // they are saved here and restored after the page is added.
-                var originalFontSettings = new PdfUnicodeTrueTypeFont((PdfUnicodeTrueTypeFont)StringApperance.Font, StringApperance.Font.Size);
+                var originalFontSettings = new PdfUnicodeTrueTypeFont((PdfUnicodeTrueTypeFont)StringAppearance.Font, StringAppearance.Font.Size);
                 var originalAlignment = StringLayout.HorizontalAlign;
                 var originalVerticalAlignment = StringLayout.VerticalAlign;
                 var originalWidth = StringLayout.Width;
@@ -248,14 +248,14 @@ namespace Velsara.Pdf.PDF
 
                 StringLayout.Y = AddPage();
                 StringLayout.X = originalX;
-                StringApperance.Font = originalFontSettings;
+                StringAppearance.Font = originalFontSettings;
                 StringLayout.HorizontalAlign = originalAlignment;
                 StringLayout.VerticalAlign = originalVerticalAlignment;
                 StringLayout.Width = originalWidth;
                 StringLayout.Height = originalHeight;
             }
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringAppearance, StringLayout);
         }
         /// <summary>
         /// Strict comparison: content ending exactly on the limit also counts as overflow.

@@ -31,21 +31,21 @@ namespace Velsara.Pdf.PDF
 
             // The font and bold size are restored at the end so later drawing keeps the caller's
             // settings.
-            var originalFontType = StringApperance.Font;
+            var originalFontType = StringAppearance.Font;
             var originalFontBoldSize = FontBold.Size;
             FontBold.Size = 9;
-            StringApperance.Font = this.FontBold;
+            StringAppearance.Font = this.FontBold;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
             StringLayout.Y = usedHeightOfPage;
             //payment method type
-            var measure = PdfTextEngine.MeasureString(PdfStrings.PaymentType, StringApperance.Font);
+            var measure = PdfTextEngine.MeasureString(PdfStrings.PaymentType, StringAppearance.Font);
             this.DrawText(PdfStrings.PaymentType, measure, AbsoluteSidePadding);
 
 
             //values of ticket value
-            var measure2 = PdfTextEngine.MeasureString(PdfStrings.ValueOfTicket, StringApperance.Font);
+            var measure2 = PdfTextEngine.MeasureString(PdfStrings.ValueOfTicket, StringAppearance.Font);
             // Each column is right aligned: its right edge is the side padding plus 55%, 45%, 30%
             // or 0% of the page width away from the right page edge. Data rows must use the same
             // offsets.
@@ -53,21 +53,21 @@ namespace Velsara.Pdf.PDF
 
 
             //quantity
-            var measure3 = PdfTextEngine.MeasureString(PdfStrings.State, StringApperance.Font);
+            var measure3 = PdfTextEngine.MeasureString(PdfStrings.State, StringAppearance.Font);
             this.DrawText(PdfStrings.State, measure3, PdfPage.Width - AbsoluteSidePadding - (PdfPage.Width * 0.45) - measure3.Width);
 
             //amount
-            var measure4 = PdfTextEngine.MeasureString(PdfStrings.ForeignCurrencyShort, StringApperance.Font);
+            var measure4 = PdfTextEngine.MeasureString(PdfStrings.ForeignCurrencyShort, StringAppearance.Font);
             this.DrawText(PdfStrings.ForeignCurrencyShort, measure4, (PdfPage.Width - this.AbsoluteSidePadding) - (PdfPage.Width * 0.3) - measure4.Width);
 
 
             //total amount with currency
             var currency = string.Format(PdfStrings.TotalAmount, ReportData.HomeCurrencySymbol);
-            var measure5 = PdfTextEngine.MeasureString(currency, this.StringApperance.Font);
+            var measure5 = PdfTextEngine.MeasureString(currency, this.StringAppearance.Font);
             this.DrawText(currency, measure5, PdfPage.Width - this.AbsoluteSidePadding - measure5.Width);
 
             FontBold.Size = originalFontBoldSize;
-            StringApperance.Font = originalFontType;
+            StringAppearance.Font = originalFontType;
 
             double maxTextHeigth = GetMaxValue(measure.Height, measure2.Height, measure3.Height, measure4.Height, measure5.Height);
             // The row height comes from the tallest header cell times LineHeight.
@@ -97,10 +97,10 @@ namespace Velsara.Pdf.PDF
         /// </summary>
         private double DrawCashAndValuablesStatusPrintData(double usedHeightOfPage, CashAndValuablesStatusPrintData cashAndValuablesStatusPrintData)
         {
-            var originalFontType = StringApperance.Font;
+            var originalFontType = StringAppearance.Font;
             var originalFontRegularSize = FontRegular.Size;
             FontRegular.Size = 9;
-            StringApperance.Font = this.FontRegular;
+            StringAppearance.Font = this.FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 
@@ -108,14 +108,14 @@ namespace Velsara.Pdf.PDF
 
             StringLayout.Y = usedHeightOfPage;
             //cell payment method name
-            var paymentMessageMeasure = PdfTextEngine.MeasureString(cashAndValuablesStatusPrintData.PaymentMethodName, StringApperance.Font);
+            var paymentMessageMeasure = PdfTextEngine.MeasureString(cashAndValuablesStatusPrintData.PaymentMethodName, StringAppearance.Font);
             this.DrawText(cashAndValuablesStatusPrintData.PaymentMethodName, paymentMessageMeasure, AbsoluteSidePadding);
 
             //cell for letter
             if (cashAndValuablesStatusPrintData.IsPaymentMethodNameSuffixVisible)
             {
                 var letter = cashAndValuablesStatusPrintData.PaymentMethodNameSuffix.ToString();
-                var letterMeasure = PdfTextEngine.MeasureString(letter, this.StringApperance.Font);
+                var letterMeasure = PdfTextEngine.MeasureString(letter, this.StringAppearance.Font);
                 // The suffix takes the column the header calls value of ticket, at 55% from the
                 // right edge.
                 this.DrawText(letter, letterMeasure, PdfPage.Width - AbsoluteSidePadding - (PdfPage.Width * 0.55) - letterMeasure.Width);
@@ -125,7 +125,7 @@ namespace Velsara.Pdf.PDF
             if (cashAndValuablesStatusPrintData.IsQuantityVisible)
             {
                 var quantityText = cashAndValuablesStatusPrintData.Quantity.ToCzStringOrEmptyString();
-                var quantityMeasure = PdfTextEngine.MeasureString(quantityText, this.StringApperance.Font);
+                var quantityMeasure = PdfTextEngine.MeasureString(quantityText, this.StringAppearance.Font);
                 this.DrawText(quantityText, quantityMeasure, PdfPage.Width - AbsoluteSidePadding - (PdfPage.Width * 0.45) - quantityMeasure.Width);
             }
 
@@ -133,7 +133,7 @@ namespace Velsara.Pdf.PDF
             if (cashAndValuablesStatusPrintData.IsForeignCurrencyQuantityVisible)
             {
                 var foreignCurrencyText = cashAndValuablesStatusPrintData.ForeignCurrencyQuantity.ToCzString();
-                var foreignCurrencyMeasure = PdfTextEngine.MeasureString(foreignCurrencyText, this.StringApperance.Font);
+                var foreignCurrencyMeasure = PdfTextEngine.MeasureString(foreignCurrencyText, this.StringAppearance.Font);
                 this.DrawText(foreignCurrencyText, foreignCurrencyMeasure, (PdfPage.Width - this.AbsoluteSidePadding) - (PdfPage.Width * 0.3) - foreignCurrencyMeasure.Width);
             }
 
@@ -141,12 +141,12 @@ namespace Velsara.Pdf.PDF
             if (cashAndValuablesStatusPrintData.IsTotalAmountVisible)
             {
                 var totalAmountText = cashAndValuablesStatusPrintData.TotalAmount.ToCzString();
-                var totalAmountMeasure = PdfTextEngine.MeasureString(totalAmountText, this.StringApperance.Font);
+                var totalAmountMeasure = PdfTextEngine.MeasureString(totalAmountText, this.StringAppearance.Font);
                 this.DrawText(totalAmountText, totalAmountMeasure, PdfPage.Width - this.AbsoluteSidePadding - totalAmountMeasure.Width);
             }
 
             FontRegular.Size = originalFontRegularSize;
-            StringApperance.Font = originalFontType;
+            StringAppearance.Font = originalFontType;
             // The row height is taken from the name cell alone; a taller value cell would not
             // enlarge the row.
             usedHeightOfPage += paymentMessageMeasure.Height * LineHeight;

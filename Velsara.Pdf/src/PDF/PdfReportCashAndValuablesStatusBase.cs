@@ -26,7 +26,7 @@ namespace Velsara.Pdf.PDF
         protected override double AddHeadDetailLine(double usedHeight)
         {
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.Y = usedHeight;
             var openShiftDateString = $" {ReportData.StartOfPeriodForDeadline.ToShortDateString()} {ReportData.StartOfPeriodForDeadline.ToShortTimeString()}";
             var shiftOpenedInfo = GetLocalizedString("CashBoxOpenedAtDate") + openShiftDateString;

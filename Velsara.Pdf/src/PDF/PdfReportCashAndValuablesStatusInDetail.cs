@@ -68,31 +68,31 @@ namespace Velsara.Pdf.PDF
         /// </summary>
         private double DrawHeaderRow(double usedHeightOfPage)
         {
-            var basicFont = StringApperance.Font;
+            var basicFont = StringAppearance.Font;
             var originalFontSize = FontBold.Size;
             FontBold.Size = 9;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = usedHeightOfPage;
 
-            var sizeOfPaymentMethodHeadLine = PdfTextEngine.MeasureString(PdfStrings.PaymentType, StringApperance.Font);
+            var sizeOfPaymentMethodHeadLine = PdfTextEngine.MeasureString(PdfStrings.PaymentType, StringAppearance.Font);
             DrawText(PdfStrings.PaymentType, sizeOfPaymentMethodHeadLine, AbsoluteSidePadding);
 
-            var sizeOfValueOfTicketHeadLine = PdfTextEngine.MeasureString(PdfStrings.ValueOfTicket, StringApperance.Font);
+            var sizeOfValueOfTicketHeadLine = PdfTextEngine.MeasureString(PdfStrings.ValueOfTicket, StringAppearance.Font);
             // Right-aligns the caption to a point 0.6 of the page width in from the right padding.
             // For example, on a 595-point page with 30 padding: 595 - 30 - 357 - width = 208 -
             // width.
             DrawText(PdfStrings.ValueOfTicket, sizeOfValueOfTicketHeadLine, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.6) + sizeOfValueOfTicketHeadLine.Width));
 
-            var sizeOfTheDetectedStatusHeadLine = PdfTextEngine.MeasureString(PdfStrings.RecordedStatus, StringApperance.Font);
+            var sizeOfTheDetectedStatusHeadLine = PdfTextEngine.MeasureString(PdfStrings.RecordedStatus, StringAppearance.Font);
             DrawText(PdfStrings.RecordedStatus, sizeOfTheDetectedStatusHeadLine, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeOfTheDetectedStatusHeadLine.Width));
 
             // The bold font object is shared with other drawing code, so its size and the current
             // font are put back after use.
             FontBold.Size = originalFontSize;
-            StringApperance.Font = basicFont;
+            StringAppearance.Font = basicFont;
 
             var maxValueFromSizes = GetMaxValue(sizeOfPaymentMethodHeadLine.Height, sizeOfValueOfTicketHeadLine.Height, sizeOfTheDetectedStatusHeadLine.Height);
 
@@ -106,21 +106,21 @@ namespace Velsara.Pdf.PDF
 
         private double DrawCashAndValuablesStatusSectionHeader(double usedHeightOfPage, CashAndValuablesStatusInDetailPrintData cashAndValuablesStatusInDetailPrintData)
         {
-            var basicFont = StringApperance.Font;
+            var basicFont = StringAppearance.Font;
             var originalFontSize = FontBold.Size;
             FontBold.Size = 9;
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.Y = usedHeightOfPage;
 
-            var sizeOfPaymentMethodName = PdfTextEngine.MeasureString(cashAndValuablesStatusInDetailPrintData.PaymentMethodName, StringApperance.Font);
+            var sizeOfPaymentMethodName = PdfTextEngine.MeasureString(cashAndValuablesStatusInDetailPrintData.PaymentMethodName, StringAppearance.Font);
             DrawText(cashAndValuablesStatusInDetailPrintData.PaymentMethodName, sizeOfPaymentMethodName, AbsoluteSidePadding);
 
             var value = cashAndValuablesStatusInDetailPrintData.TotalAmount.ToCzString();
-            var sizeOfTheTotalAmountText = PdfTextEngine.MeasureString(value, StringApperance.Font);
+            var sizeOfTheTotalAmountText = PdfTextEngine.MeasureString(value, StringAppearance.Font);
             // The total is right-aligned against the right padding, while its label below is
             // left-aligned at 0.675 of the width.
             DrawText(value, sizeOfTheTotalAmountText, PdfPage.Width - AbsoluteSidePadding - sizeOfTheTotalAmountText.Width);
@@ -130,11 +130,11 @@ namespace Velsara.Pdf.PDF
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
 
             var totalAmountValue = string.Format(PdfStrings.TotalAmount, cashAndValuablesStatusInDetailPrintData.PaymentMethodCurrencySymbol);
-            var sizeOfTotalAmountLabel = PdfTextEngine.MeasureString(totalAmountValue, StringApperance.Font);
+            var sizeOfTotalAmountLabel = PdfTextEngine.MeasureString(totalAmountValue, StringAppearance.Font);
             DrawText(totalAmountValue, sizeOfTotalAmountLabel, PdfPage.Width * 0.675);
 
             FontBold.Size = originalFontSize;
-            StringApperance.Font = basicFont;
+            StringAppearance.Font = basicFont;
 
             var maxValueFromSizes = GetMaxValue(sizeOfPaymentMethodName.Height, sizeOfTotalAmountLabel.Height, sizeOfTheTotalAmountText.Height);
 
@@ -147,12 +147,12 @@ namespace Velsara.Pdf.PDF
 
         private double DrawCashAndValuablesStatusSection(double usedHeightOfPage, CashAndValuablesStatusInDetailPrintData cashAndValuablesStatusInDetailPrintData)
         {
-            var basicFont = StringApperance.Font;
+            var basicFont = StringAppearance.Font;
             var originalRegularFontSize = FontRegular.Size;
             var originalBoldFontSize = FontBold.Size;
             FontRegular.Size = 9;
             FontBold.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
@@ -164,11 +164,11 @@ namespace Velsara.Pdf.PDF
 
             if (cashAndValuablesStatusInDetailPrintData.IsOpeningTotalAmountVisible)
             {
-                var sizeheadline0 = PdfTextEngine.MeasureString(PdfStrings.OpeningCashRegisterStatus, StringApperance.Font);
+                var sizeheadline0 = PdfTextEngine.MeasureString(PdfStrings.OpeningCashRegisterStatus, StringAppearance.Font);
                 DrawText(PdfStrings.OpeningCashRegisterStatus, sizeheadline0, AbsoluteSideContentPadding);
 
                 var openingTotalAmount = cashAndValuablesStatusInDetailPrintData.OpeningTotalAmount.ToCzString();
-                var sizeofvalue0 = PdfTextEngine.MeasureString(openingTotalAmount, StringApperance.Font);
+                var sizeofvalue0 = PdfTextEngine.MeasureString(openingTotalAmount, StringAppearance.Font);
                 // 0.35 gives the right edge of the value column, the same as the RecordedStatus
                 // caption in the header row.
                 DrawText(openingTotalAmount, sizeofvalue0, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeofvalue0.Width));
@@ -177,7 +177,7 @@ namespace Velsara.Pdf.PDF
                 StringLayout.Y = usedHeightOfPage;
             }
 
-            var sizeheadline1 = PdfTextEngine.MeasureString(PdfStrings.Sales, StringApperance.Font);
+            var sizeheadline1 = PdfTextEngine.MeasureString(PdfStrings.Sales, StringAppearance.Font);
             DrawText(PdfStrings.Sales, sizeheadline1, AbsoluteSideContentPadding);
 
             // The suffix goes into the ValueOfTicket column, on the same line as Sales. The line
@@ -185,13 +185,13 @@ namespace Velsara.Pdf.PDF
             if (cashAndValuablesStatusInDetailPrintData.IsPaymentMethodNameSuffixVisible)
             {
                 var additionalInformationInBrackets = cashAndValuablesStatusInDetailPrintData.PaymentMethodNameSuffix.ToString();
-                var sizeofvalue1a = PdfTextEngine.MeasureString(additionalInformationInBrackets, StringApperance.Font);
+                var sizeofvalue1a = PdfTextEngine.MeasureString(additionalInformationInBrackets, StringAppearance.Font);
                 DrawText(additionalInformationInBrackets, sizeofvalue1a, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.6) + sizeofvalue1a.Width));
             }
 
             // Sales is always printed; the other rows depend on their visibility flags.
             var totalSalesIncludingReturnedAmountInString = cashAndValuablesStatusInDetailPrintData.TotalSalesIncludingReturnedAmountInString;
-            var sizeofvalue1 = PdfTextEngine.MeasureString(totalSalesIncludingReturnedAmountInString, StringApperance.Font);
+            var sizeofvalue1 = PdfTextEngine.MeasureString(totalSalesIncludingReturnedAmountInString, StringAppearance.Font);
             DrawText(totalSalesIncludingReturnedAmountInString, sizeofvalue1, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeofvalue1.Width));
 
             usedHeightOfPage += sizeofvalue1.Height * LineHeight;
@@ -199,11 +199,11 @@ namespace Velsara.Pdf.PDF
 
             if (cashAndValuablesStatusInDetailPrintData.IsDepositTotalAmountVisible)
             {
-                var sizeheadline2 = PdfTextEngine.MeasureString(PdfStrings.Deposit, StringApperance.Font);
+                var sizeheadline2 = PdfTextEngine.MeasureString(PdfStrings.Deposit, StringAppearance.Font);
                 DrawText(PdfStrings.Deposit, sizeheadline2, AbsoluteSideContentPadding);
 
                 var depositTotalAmountValue = cashAndValuablesStatusInDetailPrintData.DepositTotalAmount.ToCzString();
-                var sizeofvalue2 = PdfTextEngine.MeasureString(depositTotalAmountValue, StringApperance.Font);
+                var sizeofvalue2 = PdfTextEngine.MeasureString(depositTotalAmountValue, StringAppearance.Font);
                 DrawText(depositTotalAmountValue, sizeofvalue2, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeofvalue2.Width));
 
                 usedHeightOfPage += sizeheadline2.Height * LineHeight;
@@ -212,11 +212,11 @@ namespace Velsara.Pdf.PDF
             
             if (cashAndValuablesStatusInDetailPrintData.IsWithdrawalTotalAmountVisible)
             {
-                var sizeheadline3 = PdfTextEngine.MeasureString(PdfStrings.Withdrawal, StringApperance.Font);
+                var sizeheadline3 = PdfTextEngine.MeasureString(PdfStrings.Withdrawal, StringAppearance.Font);
                 DrawText(PdfStrings.Withdrawal, sizeheadline3, AbsoluteSideContentPadding);
 
                 var withdrawalTotalAmountValue = cashAndValuablesStatusInDetailPrintData.WithdrawalTotalAmount.ToCzString();
-                var sizeofvalue3 = PdfTextEngine.MeasureString(withdrawalTotalAmountValue, StringApperance.Font);
+                var sizeofvalue3 = PdfTextEngine.MeasureString(withdrawalTotalAmountValue, StringAppearance.Font);
                 DrawText(withdrawalTotalAmountValue, sizeofvalue3, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeofvalue3.Width));
 
                 usedHeightOfPage += sizeheadline3.Height * LineHeight;
@@ -225,11 +225,11 @@ namespace Velsara.Pdf.PDF
             
             if (cashAndValuablesStatusInDetailPrintData.IsClosingTotalAmountVisible)
             {
-                var sizeheadline4 = PdfTextEngine.MeasureString(PdfStrings.ClosingCashRegisterStatus, StringApperance.Font);
+                var sizeheadline4 = PdfTextEngine.MeasureString(PdfStrings.ClosingCashRegisterStatus, StringAppearance.Font);
                 DrawText(PdfStrings.ClosingCashRegisterStatus, sizeheadline4, AbsoluteSideContentPadding);
 
                 var closingTotalAmount = cashAndValuablesStatusInDetailPrintData.ClosingTotalAmount.ToCzString();
-                var sizeofvalue4 = PdfTextEngine.MeasureString(closingTotalAmount, StringApperance.Font);
+                var sizeofvalue4 = PdfTextEngine.MeasureString(closingTotalAmount, StringAppearance.Font);
                 DrawText(closingTotalAmount, sizeofvalue4, PdfPage.Width - AbsoluteSidePadding - ((PdfPage.Width * 0.35) + sizeofvalue4.Width));
 
                 usedHeightOfPage += sizeheadline4.Height * LineHeight;
@@ -240,14 +240,14 @@ namespace Velsara.Pdf.PDF
             // taller.
             var height2 = usedHeightOfPage;
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
 
             usedHeightOfPage = usedHeightOfPageAtTheBegginingOfContentSection;
             StringLayout.Y = usedHeightOfPage;
 
             var detectedStatusValue = string.Format(PdfStrings.DetectedStatus, cashAndValuablesStatusInDetailPrintData.PaymentMethodCurrencySymbol);
-            var sizeofvalue34Headline = PdfTextEngine.MeasureString(detectedStatusValue, StringApperance.Font);
+            var sizeofvalue34Headline = PdfTextEngine.MeasureString(detectedStatusValue, StringAppearance.Font);
             DrawText(detectedStatusValue, sizeofvalue34Headline, PdfPage.Width * 0.675);
 
             usedHeightOfPage += sizeofvalue34Headline.Height * LineHeight;
@@ -258,14 +258,14 @@ namespace Velsara.Pdf.PDF
             usedHeightOfPage = AddLineIndent(usedHeightOfPage);
             StringLayout.Y = usedHeightOfPage;
 
-            var sizeofvalue41Headline = PdfTextEngine.MeasureString(PdfStrings.Difference, StringApperance.Font);
+            var sizeofvalue41Headline = PdfTextEngine.MeasureString(PdfStrings.Difference, StringAppearance.Font);
             DrawText(PdfStrings.Difference, sizeofvalue41Headline, PdfPage.Width * 0.675);
 
             usedHeightOfPage += sizeofvalue41Headline.Height * LineHeight;
 
             FontRegular.Size = originalRegularFontSize;
             FontBold.Size = originalBoldFontSize;
-            StringApperance.Font = basicFont;
+            StringAppearance.Font = basicFont;
 
             // The taller column wins, but the section never ends less than SectionMinHeight below
             // its start. When the minimum applies it replaces usedHeightOfPage even if the
@@ -286,10 +286,10 @@ namespace Velsara.Pdf.PDF
 
         private void DrawFooterRow()
         {
-            var basicFont = StringApperance.Font;
+            var basicFont = StringAppearance.Font;
             var originalRegularFontSize = FontRegular.Size;
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
 
             // Fixed distance from the page bottom, independent of how much content was drawn
             // above.
@@ -305,7 +305,7 @@ namespace Velsara.Pdf.PDF
             // are centered on it by subtracting half their width.
             var textIndent = (PdfPage.Width * 0.4 - AbsoluteSidePadding) / 2 + AbsoluteSidePadding;
 
-            var sizeofValue = PdfTextEngine.MeasureString(PdfStrings.ResponsiblePerson, StringApperance.Font);
+            var sizeofValue = PdfTextEngine.MeasureString(PdfStrings.ResponsiblePerson, StringAppearance.Font);
             DrawText(PdfStrings.ResponsiblePerson, sizeofValue, textIndent - (sizeofValue.Width / 2));
 
             if (!ReportData.ResponsiblePerson.IsNullOrWhiteSpace())
@@ -314,7 +314,7 @@ namespace Velsara.Pdf.PDF
                 // - 7.
                 StringLayout.Y = footerY - 20;
 
-                var sizeOfFieldRespPerson = PdfTextEngine.MeasureString(ReportData.ResponsiblePerson, StringApperance.Font);
+                var sizeOfFieldRespPerson = PdfTextEngine.MeasureString(ReportData.ResponsiblePerson, StringAppearance.Font);
 
                 // Names longer than 44 characters are left-aligned at the padding instead of
                 // centered, since a centered long name could start left of the page padding.
@@ -336,11 +336,11 @@ namespace Velsara.Pdf.PDF
             // one.
             var textIndentMinus = PdfPage.Width * 0.6 + (PdfPage.Width * 0.4 - AbsoluteSidePadding) / 2;
 
-            var sizeofValue1 = PdfTextEngine.MeasureString(PdfStrings.TookOver, StringApperance.Font);
+            var sizeofValue1 = PdfTextEngine.MeasureString(PdfStrings.TookOver, StringAppearance.Font);
             DrawText(PdfStrings.TookOver, sizeofValue1, textIndentMinus - (sizeofValue1.Width / 2));
 
             FontRegular.Size = originalRegularFontSize;
-            StringApperance.Font = basicFont;
+            StringAppearance.Font = basicFont;
         }
     }
 }

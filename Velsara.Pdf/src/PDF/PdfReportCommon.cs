@@ -40,14 +40,14 @@ namespace Velsara.Pdf.PDF
             // Leaves FontBold at size 9 after this method; the size is not restored.
             FontBold.Size = 9;
             var dateRangeSize = PdfTextEngine.MeasureString(dateRange, FontBold);
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = PdfPage.Width - AbsoluteSidePadding - dateRangeSize.Width;
             StringLayout.Y = usedHeight + reportNameSize.Height - dateRangeSize.Height;
             StringLayout.Width = dateRangeSize.Width;
             StringLayout.Height = dateRangeSize.Height;
-            PdfPage.Graphics.DrawString(dateRange, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(dateRange, StringAppearance, StringLayout);
 
             return base.AddHeadline(usedHeight);
         }
@@ -55,7 +55,7 @@ namespace Velsara.Pdf.PDF
         protected override double AddIdentificationLine(double usedHeight)
         {
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
 
             var cashBoxName =   ReportData.IsCashBoxNameVisible ? GetLocalizedString("CashboxLabel") + " " +  ReportData.CashBoxName : string.Empty;
             var cashBoxNameSize = PdfTextEngine.MeasureString(cashBoxName, FontRegular);
@@ -65,7 +65,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = usedHeight;
             StringLayout.Width = cashBoxNameSize.Width;
             StringLayout.Height = cashBoxNameSize.Height;
-            PdfPage.Graphics.DrawString(cashBoxName, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(cashBoxName, StringAppearance, StringLayout);
 
             return base.AddIdentificationLine(usedHeight);
         }
@@ -80,17 +80,17 @@ namespace Velsara.Pdf.PDF
 
         protected double AddGridRow(double usedHeightOfPage, string firstColumnText, string secondColumnText, bool isSummaryRow, bool addSeparatorLine)
         {
-            var basicFont = StringApperance.Font;
+            var basicFont = StringAppearance.Font;
             var originalBoldFontSize = FontBold.Size;
 
             // Measured in the current font first so the extra half-line gap above a summary row
             // uses the normal text height.
-            var size = PdfTextEngine.MeasureString(firstColumnText, StringApperance.Font);
+            var size = PdfTextEngine.MeasureString(firstColumnText, StringAppearance.Font);
             if (isSummaryRow)
             {
                 usedHeightOfPage += size.Height * VerticalIndentByHalfHeighOfText;
                 FontBold.Size = 9;
-                StringApperance.Font = FontBold;
+                StringAppearance.Font = FontBold;
             }
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
@@ -99,10 +99,10 @@ namespace Velsara.Pdf.PDF
 
             // Measured again because a summary row switches to the bold font, which changes the
             // size.
-            size = PdfTextEngine.MeasureString(firstColumnText, StringApperance.Font);
+            size = PdfTextEngine.MeasureString(firstColumnText, StringAppearance.Font);
             DrawText(firstColumnText, size, AbsoluteSidePadding);
 
-            var sizeofvalue = PdfTextEngine.MeasureString(secondColumnText, StringApperance.Font);
+            var sizeofvalue = PdfTextEngine.MeasureString(secondColumnText, StringAppearance.Font);
             DrawText(secondColumnText, sizeofvalue, PdfPage.Width - AbsoluteSidePadding - sizeofvalue.Width);
 
             var maxValueFromSizes = GetMaxValue(size.Height, sizeofvalue.Height);
@@ -112,7 +112,7 @@ namespace Velsara.Pdf.PDF
             if (isSummaryRow)
             {
                 FontBold.Size = originalBoldFontSize;
-                StringApperance.Font = basicFont;
+                StringAppearance.Font = basicFont;
             }
 
             // The separator line and its 2-point spacing are added only on request.
@@ -133,7 +133,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = xPosition;
             StringLayout.Width = pdfSize.Width;
             StringLayout.Height = pdfSize.Height;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
         }
     }
 }

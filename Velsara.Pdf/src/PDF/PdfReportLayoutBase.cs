@@ -42,7 +42,7 @@ namespace Velsara.Pdf.PDF
 			// construction using this culture.
 			PdfCultureInfo = ReportData.CultureInfo;
 
-			StringApperance.Brush = PdfRendererConstants.BlackBrush;
+			StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 
 			// Hook runs before any page exists, so overrides must not draw; it exists to prepare
 			// data that the page and content rely on.
@@ -115,14 +115,14 @@ namespace Velsara.Pdf.PDF
 		{
 			FontBold.Size = 9;
 			var shortenedText = BasicPdfRenderer.ShortenText(ReportData.CompanyName, 150, FontBold, out PdfSize tdim);
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
 			StringLayout.X = AbsoluteSidePadding;
 			StringLayout.Y = usedHeight;
 			StringLayout.Width = tdim.Width;
 			StringLayout.Height = tdim.Height;
-			PdfPage.Graphics.DrawString(shortenedText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(shortenedText, StringAppearance, StringLayout);
 
 			return tdim;
 		}
@@ -134,12 +134,12 @@ namespace Velsara.Pdf.PDF
 			var pageLabel = $"{GetLocalizedString("PageLabel")} {PdfFixedDocument.Pages.Count}";
 			FontRegular.Size = 9;
 			var measure = PdfTextEngine.MeasureString(pageLabel, FontRegular);
-			StringApperance.Font = FontRegular;
+			StringAppearance.Font = FontRegular;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 			StringLayout.X = PdfPage.Width - AbsoluteSidePadding - measure.Width;
 			StringLayout.Width = measure.Width;
 			StringLayout.Height = measure.Height;
-			PdfPage.Graphics.DrawString(pageLabel, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(pageLabel, StringAppearance, StringLayout);
 		}
 
 		protected virtual void PrintTime()
@@ -152,7 +152,7 @@ namespace Velsara.Pdf.PDF
 			StringLayout.X += -secondLabelDimension.Width - SpaceBetweenLabels;
 			StringLayout.Width = secondLabelDimension.Width;
 			StringLayout.Height = secondLabelDimension.Height;
-			PdfPage.Graphics.DrawString(printTime, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(printTime, StringAppearance, StringLayout);
 		}
 
 		protected void PrintIdentificationLabel(double positionX)
@@ -165,21 +165,21 @@ namespace Velsara.Pdf.PDF
 			StringLayout.X = positionX;
 			StringLayout.Width = identificationNumberLabelDimension.Width;
 			StringLayout.Height = identificationNumberLabelDimension.Height;
-			PdfPage.Graphics.DrawString(identificationNumberLabel, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(identificationNumberLabel, StringAppearance, StringLayout);
 		}
 
 		protected double PrintReportName(double usedHeight)
 		{
 			FontBold.Size = 16;
 			var measure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(ReportData.ReportName, FontBold);
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 			StringLayout.X = AbsoluteSidePadding;
 			StringLayout.Y = usedHeight;
 			StringLayout.Width = measure.Width;
 			StringLayout.Height = measure.Height;
-			PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ReportData.ReportName, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ReportData.ReportName, StringAppearance, StringLayout);
 
 			// An empty name gives a zero measure, so no headline space is reserved.
 			return usedHeight + measure.Height * HeadlineLineDoubleHeight;
@@ -189,7 +189,7 @@ namespace Velsara.Pdf.PDF
 		{
 			FontRegular.Size = 9;
 			var footerPHLabelDimension = PdfTextEngine.MeasureString(GetLocalizedString("FooterPHLabel"), FontRegular);
-			StringApperance.Font = FontRegular;
+			StringAppearance.Font = FontRegular;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
 			StringLayout.X = PdfPage.Width - AbsoluteSidePadding - footerPHLabelDimension.Width;
@@ -198,7 +198,7 @@ namespace Velsara.Pdf.PDF
 			StringLayout.Y = PdfPage.Height - AbsoluteTopPadding - footerPHLabelDimension.Height;
 			StringLayout.Width = footerPHLabelDimension.Width;
 			StringLayout.Height = footerPHLabelDimension.Height;
-			PdfPage.Graphics.DrawString(GetLocalizedString("FooterPHLabel"), StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(GetLocalizedString("FooterPHLabel"), StringAppearance, StringLayout);
 
 			if (!string.IsNullOrEmpty(createdInLabel))
 			{
@@ -208,7 +208,7 @@ namespace Velsara.Pdf.PDF
 				StringLayout.Y = PdfPage.Height - AbsoluteTopPadding - createdInLabelDimension.Height;
 				StringLayout.Width = createdInLabelDimension.Width;
 				StringLayout.Height = createdInLabelDimension.Height;
-				PdfPage.Graphics.DrawString(createdInLabel, StringApperance, StringLayout);
+				PdfPage.Graphics.DrawString(createdInLabel, StringAppearance, StringLayout);
 			}
 
 			// The rule sits one and a third text lines above the footer text.
@@ -297,7 +297,7 @@ namespace Velsara.Pdf.PDF
 			var outputAlignment = StringLayout.HorizontalAlign;
 			var outputVerticalAlignment = StringLayout.VerticalAlign;
 			var outputHeight = StringLayout.Height;
-			var outputFont = StringApperance.Font;
+			var outputFont = StringAppearance.Font;
 			var outputFontSize = outputFont.Size;
 			var footerHeight = GetFooterHeight();
 			outputFont.Size = outputFontSize;
@@ -309,10 +309,10 @@ namespace Velsara.Pdf.PDF
 				StringLayout.HorizontalAlign = outputAlignment;
 				StringLayout.VerticalAlign = outputVerticalAlignment;
 				StringLayout.Height = outputHeight;
-				StringApperance.Font = outputFont;
+				StringAppearance.Font = outputFont;
 				outputFont.Size = outputFontSize;
 			}
-			PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(text, StringAppearance, StringLayout);
 		}
 	}
 }

@@ -31,14 +31,14 @@ namespace Velsara.Pdf.PDF
 			var currencyDescriptionText = GetLocalizedString("Currency") + ": " + ReportData.CurrencyCode;
 			FontBold.Size = 9;
 			var currencyDescriptionDimension = PdfTextEngine.MeasureString(currencyDescriptionText, FontBold);
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 			StringLayout.X = AbsoluteSideContentPadding;
 			StringLayout.Y = usedHeight;
 			StringLayout.Width = currencyDescriptionDimension.Width;
 			StringLayout.Height = currencyDescriptionDimension.Height;
-			PdfPage.Graphics.DrawString(currencyDescriptionText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(currencyDescriptionText, StringAppearance, StringLayout);
 			usedHeight += currencyDescriptionDimension.Height * LineHeight;
 
 			return usedHeight;
@@ -78,14 +78,14 @@ namespace Velsara.Pdf.PDF
 			FontBold.Size = 9;
 			var meanOfPaymentNameText = meanOfPaymentName.ToUpper();
 			var meanOfPaymentNameTextDimension = PdfTextEngine.MeasureString(meanOfPaymentNameText, FontBold);
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 			StringLayout.X = AbsoluteSideContentPadding;
 			StringLayout.Y = usedHeight;
 			StringLayout.Width = meanOfPaymentNameTextDimension.Width;
 			StringLayout.Height = meanOfPaymentNameTextDimension.Height;
-			PdfPage.Graphics.DrawString(meanOfPaymentNameText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(meanOfPaymentNameText, StringAppearance, StringLayout);
 			usedHeight += meanOfPaymentNameTextDimension.Height * LineHeight;
 
 			return usedHeight;
@@ -93,13 +93,13 @@ namespace Velsara.Pdf.PDF
 
 		private double DrawMeanOfPaymentPrintDataHeaderRow(double usedHeight)
 		{
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 			return DrawGridRow(usedHeight, PdfStrings.ValueText, PdfStrings.NumberOfPieces, ReportData.CurrencyShortcut, false);
 		}
 
 		private double DrawMeanOfPaymentPrintDataList(double usedHeight, List<MeanOfPaymentPrintData> meanOfPaymentPrintDataList)
 		{
-			StringApperance.Font = FontRegular;
+			StringAppearance.Font = FontRegular;
 
 			foreach (var meanOfPaymentPrintData in meanOfPaymentPrintDataList)
 			{
@@ -117,7 +117,7 @@ namespace Velsara.Pdf.PDF
 
 		private double DrawMeanOfPaymentPrintDataFooterRow(double usedHeight, List<MeanOfPaymentPrintData> meanOfPaymentPrintDataList)
 		{
-			StringApperance.Font = FontBold;
+			StringAppearance.Font = FontBold;
 
 			var sum = meanOfPaymentPrintDataList.Sum(x => x.CurrencyValue * x.Quantity);
 			var firstColumnText = PdfStrings.TotalPriceWithoutCurrency + " " + ReportData.CurrencyShortcut;
@@ -135,23 +135,23 @@ namespace Velsara.Pdf.PDF
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 			StringLayout.Y = usedHeight;
 
-			var firstColumnDimension = PdfTextEngine.MeasureString(firstColumnText, StringApperance.Font);
+			var firstColumnDimension = PdfTextEngine.MeasureString(firstColumnText, StringAppearance.Font);
 			StringLayout.X = AbsoluteSideContentPadding + PdfPage.Width * 0.1 - firstColumnDimension.Width;
 			StringLayout.Width = firstColumnDimension.Width;
 			StringLayout.Height = firstColumnDimension.Height;
-			PdfPage.Graphics.DrawString(firstColumnText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(firstColumnText, StringAppearance, StringLayout);
 
-			var secondColumnDimension = PdfTextEngine.MeasureString(secondColumnText, StringApperance.Font);
+			var secondColumnDimension = PdfTextEngine.MeasureString(secondColumnText, StringAppearance.Font);
 			StringLayout.X = AbsoluteSideContentPadding + PdfPage.Width * 0.5 - secondColumnDimension.Width;
 			StringLayout.Width = secondColumnDimension.Width;
 			StringLayout.Height = secondColumnDimension.Height;
-			PdfPage.Graphics.DrawString(secondColumnText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(secondColumnText, StringAppearance, StringLayout);
 
-			var thirdColumnDimension = PdfTextEngine.MeasureString(thirdColumnText, StringApperance.Font);
+			var thirdColumnDimension = PdfTextEngine.MeasureString(thirdColumnText, StringAppearance.Font);
 			StringLayout.X = PdfPage.Width - AbsoluteSideContentPadding - thirdColumnDimension.Width;
 			StringLayout.Width = thirdColumnDimension.Width;
 			StringLayout.Height = thirdColumnDimension.Height;
-			PdfPage.Graphics.DrawString(thirdColumnText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(thirdColumnText, StringAppearance, StringLayout);
 
 			// Row height follows the tallest cell so cells with different text do not overlap the
 			// next row.
@@ -172,7 +172,7 @@ namespace Velsara.Pdf.PDF
 			var responsiblePersonText = GetLocalizedString("ResponsiblePerson") + ":   ________________________";
 			FontRegular.Size = 11;
 			var responsiblePersonTextDimension = PdfTextEngine.MeasureString(responsiblePersonText, FontRegular);
-			StringApperance.Font = FontRegular;
+			StringAppearance.Font = FontRegular;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
 			StringLayout.X = PdfPage.Width - AbsoluteSideContentPadding - responsiblePersonTextDimension.Width - ResponsiblePersonHorizontalIndentation;
@@ -181,7 +181,7 @@ namespace Velsara.Pdf.PDF
 			StringLayout.Y = usedHeight + ResponsiblePersonVerticalIndentation;
 			StringLayout.Width = responsiblePersonTextDimension.Width;
 			StringLayout.Height = responsiblePersonTextDimension.Height;
-			PdfPage.Graphics.DrawString(responsiblePersonText, StringApperance, StringLayout);
+			PdfPage.Graphics.DrawString(responsiblePersonText, StringAppearance, StringLayout);
 			usedHeight += responsiblePersonTextDimension.Height * LineHeight;
 
 			return usedHeight;

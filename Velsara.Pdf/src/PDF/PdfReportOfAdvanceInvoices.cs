@@ -68,43 +68,43 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingFirstColumn();
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             var recapitulationTitle = GetLocalizedString("ReportOfDocumentsRecapitulation") + " " + HomeCurrencySymbol;
 
-            var stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance.Font);
+            var stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance.Font);
 
             StringLayout.Height = stringSize.Height;
             StringLayout.Width = stringSize.Width;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
 
             var totalPriceTitle = GetLocalizedString("ReportOfDoucmentTotalPriceTitle");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVatTitle = GetLocalizedString("ReportOfDoucmentTotalVatTitle");
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             var amountToPayTitle = GetLocalizedString("ReportOfDoucmentAmountToPayTitle");
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance, StringLayout);
 
             // Rows start one title line below (height times LineHeight) and always use
             // home-currency sums over all documents, so foreign amounts are not mixed into this
@@ -153,25 +153,25 @@ namespace Velsara.Pdf.PDF
             var allDocumentsAfterDueDate = groupByCurrency.Where(x => x.DateDue < DateTime.Today).ToList();
 
             // The font is set to bold here, and every label and value that follows is drawn bold.
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             SetDrawingFirstColumn();
 
             string countDocuemnts = GetLocalizedString("ReportOfDocumentsCountDocumentsTitle");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemnts, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemnts, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
             StringLayout.Width = stringSize.Width;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemnts, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemnts, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             var countDocuemntsValue = groupByCurrency.Count.ToString();
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -182,10 +182,10 @@ namespace Velsara.Pdf.PDF
 
             var worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
@@ -195,10 +195,10 @@ namespace Velsara.Pdf.PDF
                 ? groupByCurrency.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2")
                 : groupByCurrency.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceValue, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
@@ -206,10 +206,10 @@ namespace Velsara.Pdf.PDF
                 ? groupByCurrency.Sum(x => x.TotalVatInHomeCurrency).ToString("N2")
                 : groupByCurrency.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatValue, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
@@ -217,10 +217,10 @@ namespace Velsara.Pdf.PDF
                 ? groupByCurrency.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2")
                 : groupByCurrency.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayValue, StringAppearance, StringLayout);
 
             SetDrawingFirstColumn();
 
@@ -229,20 +229,20 @@ namespace Velsara.Pdf.PDF
 
             string afterDaDateTitle = GetLocalizedString("ReportOfDocumentsAfterDateDueTitle");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(afterDaDateTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(afterDaDateTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
             StringLayout.Width = stringSize.Width;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(afterDaDateTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(afterDaDateTitle, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             var countDocuemntsAfterDateDueValue = allDocumentsAfterDueDate.Count.ToString();
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringAppearance, StringLayout);
             SetDrawingFourthColumn();
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
@@ -250,10 +250,10 @@ namespace Velsara.Pdf.PDF
 
             // The same worth label is reused for the overdue line; it is measured again because
             // StringLayout was changed by the value columns.
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
@@ -261,20 +261,20 @@ namespace Velsara.Pdf.PDF
                 ? allDocumentsAfterDueDate.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2")
                 : allDocumentsAfterDueDate.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceAfterDateDueValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceAfterDateDueValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceAfterDateDueValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceAfterDateDueValue, StringAppearance, StringLayout);
             SetDrawingSixthColumn();
 
             var totalVatAfterDateDueValue = isRecapitulationInHomeCurrency
                 ? allDocumentsAfterDueDate.Sum(x => x.TotalVatInHomeCurrency).ToString("N2")
                 : allDocumentsAfterDueDate.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatAfterDateDueValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatAfterDateDueValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatAfterDateDueValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatAfterDateDueValue, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
@@ -282,10 +282,10 @@ namespace Velsara.Pdf.PDF
                 ? allDocumentsAfterDueDate.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2")
                 : allDocumentsAfterDueDate.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayAfterDateDueValue, StringApperance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayAfterDateDueValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayAfterDateDueValue, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayAfterDateDueValue, StringAppearance, StringLayout);
 
             // Only the plain text height is added here, with no LineHeight spacing, so the box
             // border in the caller sits close under the last line.

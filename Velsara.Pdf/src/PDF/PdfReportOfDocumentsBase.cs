@@ -104,7 +104,7 @@ namespace Velsara.Pdf.PDF
         protected override double AddIdentificationLine(double usedHeight)
         {
             PdfSize companyNameSize = PrintCompanyName(usedHeight);
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             PrintIdentificationLabel(PdfPage.Width / 2);
             PrintTime();
 
@@ -114,7 +114,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = PdfPage.Width - AbsoluteSidePadding - identificationWidth.Width;
             StringLayout.Width = identificationWidth.Width;
             StringLayout.Height = identificationWidth.Height;
-            PdfPage.Graphics.DrawString(commandName, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(commandName, StringAppearance, StringLayout);
             return usedHeight + companyNameSize.Height * HeadlineLineHeight;
         }
 
@@ -137,12 +137,12 @@ namespace Velsara.Pdf.PDF
             // inherits size 9 until something sets it again.
             FontRegular.Size = 9;
             PdfSize pageNumberSize = PdfTextEngine.MeasureString(text, FontRegular);
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.X = PdfPage.Width - AbsoluteSidePadding - pageNumberSize.Width;
             StringLayout.Width = pageNumberSize.Width;
             StringLayout.Height = pageNumberSize.Height;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
         }
 
         protected override void PrintTime()
@@ -154,7 +154,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = PdfPage.Width - AbsoluteSidePadding - textSize.Width;
             StringLayout.Width = textSize.Width;
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawString(date, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(date, StringAppearance, StringLayout);
         }
 
         protected void SetDrawingFirstColumn()
@@ -250,10 +250,10 @@ namespace Velsara.Pdf.PDF
         protected void PrintCurrency(string currency)
         {
             StringLayout.X += StringLayout.Width + 1.2;
-            var currencySymbolSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currency, StringApperance.Font);
+            var currencySymbolSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currency, StringAppearance.Font);
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Width = currencySymbolSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currency, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currency, StringAppearance, StringLayout);
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace Velsara.Pdf.PDF
 
         protected double PrintReportData(double usedHeight)
         {
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             // Home currency group comes first because false sorts before true on the key
             // comparison. The remaining groups follow in ascending order of currency code, so the
             // order is stable across runs.
@@ -299,7 +299,7 @@ namespace Velsara.Pdf.PDF
                 // document in one currency group sharing the same foreign currency flag.
                 bool isRecapitulationInHomeCurrency = !currency.First().IsDocumentInForeignCurrency;
                 FontBold.Size = 9;
-                StringApperance.Font = FontBold;
+                StringAppearance.Font = FontBold;
                 SetDrawingFirstColumn();
                 string currencyTitle = GetLocalizedString("ReportOfDocumentsCurrencyTitle") + " " + currencySymbol;
                 PdfSize textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currencyTitle, FontRegular);
@@ -307,37 +307,37 @@ namespace Velsara.Pdf.PDF
                 // The title spans the full page width so it is not wrapped to the narrow first
                 // column.
                 StringLayout.Width = PdfPage.Width;
-                PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currencyTitle, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currencyTitle, StringAppearance, StringLayout);
                 // Advances by the measured title height scaled by the line height factor before
                 // the first row.
                 StringLayout.Y += textSize.Height * LineHeight;
 
                 foreach (var documentData in currency)
                 {
-                    StringApperance.Font = FontRegular;
+                    StringAppearance.Font = FontRegular;
                     SetDrawingFirstColumn();
                     string date = documentData.Date.ToString("dd.MM.yyyy");
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(date, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(date, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(date, textSize);
 
                     SetDrawingSecondColumn();
                     string number = documentData.DocumentNumber;
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(number, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(number, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(number, textSize);
 
                     SetDrawingThirdColumn();
                     string type = PrepareShortcutForInvoiceType(documentData.DocumentType);
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(type, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(type, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(type, textSize);
 
                     SetDrawingFourthColumn();
                     // The customer name is wrapped to 5 points less than the column, so wrapped
                     // lines stay clear of the next column.
-                    string customer = BasicPdfRenderer.WrapString(documentData.CustomerName, StringApperance.Font, StringLayout.Width - 5);
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(customer, StringApperance.Font);
+                    string customer = BasicPdfRenderer.WrapString(documentData.CustomerName, StringAppearance.Font, StringLayout.Width - 5);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(customer, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(customer, textSize);
 
@@ -353,7 +353,7 @@ namespace Velsara.Pdf.PDF
                     {
                         amountWithVat = documentData.TotalPriceWithVatInForeignCurrency.ToString("N2");
                     }
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountWithVat, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountWithVat, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(amountWithVat, textSize);
 
@@ -367,7 +367,7 @@ namespace Velsara.Pdf.PDF
                     {
                         vat = documentData.TotalVatInForeignCurrency.ToString("N2");
                     }
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(vat, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(vat, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(vat, textSize);
 
@@ -381,26 +381,26 @@ namespace Velsara.Pdf.PDF
                     {
                         amountToPay = documentData.AmountToPayInForeignCurrency.ToString("N2");
                     }
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(amountToPay, textSize);
 
                     SetDrawingEighthColumn();
                     date = documentData.DateDue.ToString("dd.MM.yyyy");
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(date, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(date, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(date, textSize);
 
                     SetDrawingNinthColumn();
                     var status = GetPaymentStatusDescription(documentData);
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(status, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(status, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(status, textSize);
 
                     SetDrawingTenthColumn();
                     // A missing liquidation date is passed on as null instead of a formatted date.
                     string liquidationDate = documentData.LiquidationDate != null ? ((DateTime)documentData.LiquidationDate).ToString("dd.MM.yyyy") : null;
-                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(liquidationDate ?? date, StringApperance.Font);
+                    textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(liquidationDate ?? date, StringAppearance.Font);
                     StringLayout.Height = textSize.Height;
                     DrawTextAndCheckPageOverflow(liquidationDate, textSize);
 
@@ -438,7 +438,7 @@ namespace Velsara.Pdf.PDF
         protected double PrintHeaderForReportData(double usedHeight)
         {
             FontRegular.Size = 8;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
             SetDrawingFirstColumn();
@@ -446,51 +446,51 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = usedHeight;
             PdfSize textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(date, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(date, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(date, StringAppearance, StringLayout);
             SetDrawingSecondColumn();
             string number = GetLocalizedString("ReportOfDoucmentNumberTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(number, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(number, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(number, StringAppearance, StringLayout);
             SetDrawingThirdColumn();
             string type = GetLocalizedString("ReportOfDocumentInvoiceTypeTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(type, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(type, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(type, StringAppearance, StringLayout);
             SetDrawingFourthColumn();
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(CustomerTitle, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(CustomerTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(CustomerTitle, StringAppearance, StringLayout);
             SetDrawingFifthColumn();
             string totalPrice = GetLocalizedString("ReportOfDoucmentTotalPriceTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance, StringLayout);
             SetDrawingSixthColumn();
             string vat = GetLocalizedString("ReportOfDoucmentTotalVatTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(vat, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(vat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(vat, StringAppearance, StringLayout);
             SetDrawingSeventhColumn();
             string amountToPay = GetLocalizedString("ReportOfDoucmentAmountToPayTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
             SetDrawingEighthColumn();
             string dueDate = GetLocalizedString("ReportOfDoucmentDateDueTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(dueDate, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dueDate, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dueDate, StringAppearance, StringLayout);
             SetDrawingNinthColumn();
             string status = GetLocalizedString("ReportOfDoucmentStateTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(status, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(status, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(status, StringAppearance, StringLayout);
             SetDrawingTenthColumn();
             string liquidationDateHeadline = GetLocalizedString("ReportOfDoucmentLiquidationDateTitle");
             textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(liquidationDateHeadline, FontRegular);
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(liquidationDateHeadline, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(liquidationDateHeadline, StringAppearance, StringLayout);
 
             // The rule position uses the height of the last heading measured, so all headings are
             // expected to be single lines of the same height.
@@ -507,7 +507,7 @@ namespace Velsara.Pdf.PDF
 
         /// <summary>
         /// Draws the rule and two text lines below the content area. It uses the font currently
-        /// held by StringApperance, while FontRegular is resized to 9 first.
+        /// held by StringAppearance, while FontRegular is resized to 9 first.
         /// </summary>
         protected override double AddFooter()
         {
@@ -518,16 +518,16 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = AbsoluteSidePadding;
             StringLayout.Y = PdfPage.Height - AbsoluteTopPadding + 3;
             string title = GetDocumentTypeTitle();
-            PdfSize titleSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(title, StringApperance.Font);
+            PdfSize titleSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(title, StringAppearance.Font);
             StringLayout.Height = titleSize.Height;
             StringLayout.Width = titleSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(title, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(title, StringAppearance, StringLayout);
             StringLayout.Y += titleSize.Height * LineHeight;
             string stateTitle = GetLocalizedString("ReportOfDocumentsStateTitle");
-            titleSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(stateTitle, StringApperance.Font);
+            titleSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(stateTitle, StringAppearance.Font);
             StringLayout.Height = titleSize.Height;
             StringLayout.Width = titleSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(stateTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(stateTitle, StringAppearance, StringLayout);
             // Returns the top padding, which serves as the starting height for content on the new
             // page.
             return AbsoluteTopPadding;
@@ -540,15 +540,15 @@ namespace Velsara.Pdf.PDF
         protected double PrintRecapitulationByCurrencyTitle(double usedHeight, string currency)
         {
             FontBold.Size = RecapitulationFontSize;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.Y = usedHeight;
             SetDrawingFirstColumn();
             string currencyTitle = GetLocalizedString("ReportOfDocumentsCurrencyTitle") + " " + currency;
-            PdfSize textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currencyTitle, StringApperance.Font);
+            PdfSize textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(currencyTitle, StringAppearance.Font);
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
             StringLayout.Y += LineHeight;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currencyTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(currencyTitle, StringAppearance, StringLayout);
             return StringLayout.Y + textSize.Height;
         }
     }

@@ -129,12 +129,12 @@ namespace Velsara.Pdf.PDF
             SetDrawingFirstColumn();
 
             var headline = GetLocalizedString("ReportOfDocumentsCorrectedDocumentTitle");
-            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(headline, StringApperance.Font);
+            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(headline, StringAppearance.Font);
 
             StringLayout.Y = StringLayout.Y + LineHeight;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(headline, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(headline, StringAppearance, StringLayout);
 
             // ROW 1
 
@@ -143,22 +143,22 @@ namespace Velsara.Pdf.PDF
             SetDrawingFirstColumnWithIndentation();
 
             var titleMinus = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceCreditNoteTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(titleMinus, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(titleMinus, StringAppearance.Font);
 
             // The first indented row starts below the headline. The gap scales with the measured
             // text height, not with a fixed LineHeight step.
             StringLayout.Y = StringLayout.Y + textSize.Height * LineHeight;
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(titleMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(titleMinus, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             var countDocumentsCreditNote = recapitulationDataMinus.Count.ToString();
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsCreditNote, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsCreditNote, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsCreditNote, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsCreditNote, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -166,34 +166,34 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = FourthRowWidth;
 
             var worthTitleMinus = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitleMinus, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitleMinus, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitleMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitleMinus, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
             var totalPriceWithVatMinus = isRecapitulationInHomeCurrency ? recapitulationDataMinus.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : recapitulationDataMinus.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatMinus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatMinus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatMinus, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVatMinus = isRecapitulationInHomeCurrency ? recapitulationDataMinus.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : recapitulationDataMinus.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatMinus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatMinus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatMinus, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             var amountToPayMinus = isRecapitulationInHomeCurrency ? recapitulationDataMinus.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : recapitulationDataMinus.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayMinus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayMinus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayMinus, StringAppearance, StringLayout);
 
             // The second row starts here, by the same text height step. The first-column setup
             // below resets the column position but keeps this Y.
@@ -207,53 +207,53 @@ namespace Velsara.Pdf.PDF
 
             var titlePlus = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceDebitNoteTitle");
 
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(titlePlus, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(titlePlus, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(titlePlus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(titlePlus, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             var countDocumentsDebitNote = recapitulationDataPlus.Count.ToString();
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsDebitNote ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsDebitNote ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsDebitNote, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsDebitNote, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Width = FourthRowWidth;
 
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitleMinus, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitleMinus, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitleMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitleMinus, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
             var totalPriceWithVatPlus = isRecapitulationInHomeCurrency ? recapitulationDataPlus.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : recapitulationDataPlus.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatPlus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatPlus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatPlus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatPlus, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVatPlus = isRecapitulationInHomeCurrency ? recapitulationDataPlus.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : recapitulationDataPlus.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatPlus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatPlus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatPlus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatPlus, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             amountToPayMinus = isRecapitulationInHomeCurrency ? recapitulationDataPlus.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : recapitulationDataPlus.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayMinus ?? "", StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayMinus ?? "", StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayMinus, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayMinus, StringAppearance, StringLayout);
 
             // The Y of the second row's top is returned, not its bottom. The next row printer adds
             // its own step before drawing.
@@ -273,26 +273,26 @@ namespace Velsara.Pdf.PDF
 
             StringLayout.Y = usedHeight;
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             SetDrawingFirstColumn();
 
             var totalAllDocumentsTitle = GetLocalizedString("ReportOfDocumentsCountDocumentsTitle");
-            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalAllDocumentsTitle, StringApperance.Font);
+            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalAllDocumentsTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
             StringLayout.Y = StringLayout.Y + textSize.Height * LineHeight;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalAllDocumentsTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalAllDocumentsTitle, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             // The count and sums cover every document in this currency group, whatever its type.
             var countDocuments = groupByCurrency.Count.ToString();
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuments, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuments, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuments, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuments, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -300,34 +300,34 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = FourthRowWidth;
 
             var worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
             var totalPriceWithVatTotal = isRecapitulationInHomeCurrency ? groupByCurrency.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatTotal, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVatTotal, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatTotal, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVatTotal, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVatTotal = isRecapitulationInHomeCurrency ? groupByCurrency.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTotal, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTotal, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTotal, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTotal, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             var amountToPayTotal = isRecapitulationInHomeCurrency ? groupByCurrency.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTotal, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTotal, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTotal, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTotal, StringAppearance, StringLayout);
 
             // The bottom of this row is returned, so the next row stacks directly under it.
             return StringLayout.Y + textSize.Height;
@@ -371,7 +371,7 @@ namespace Velsara.Pdf.PDF
 
             usedHeight = usedHeight + 3;
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             SetDrawingFirstColumn();
 
@@ -424,30 +424,30 @@ namespace Velsara.Pdf.PDF
             // The font size and bold face are set again here, because the other printers change
             // the shared appearance. Each row must not depend on the state the previous one left.
             FontBold.Size = RecapitulationFontSize;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.Y = usedHeight;
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             SetDrawingFirstColumn();
 
             var totalReceivables = titleRow;
-            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalReceivables, StringApperance.Font);
+            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalReceivables, StringAppearance.Font);
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
             // Each row moves down by a fixed LineHeight from the given height before drawing.
             // Callers pass the previous row's bottom, and this gives the gap between rows.
             StringLayout.Y = StringLayout.Y + LineHeight;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalReceivables, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalReceivables, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
 
             // An empty list still prints a row, with count 0 and sums of 0.00.
             var count = groupedDocuments.Count.ToString();
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringAppearance.Font);
             StringLayout.Height = textSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -457,36 +457,36 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = FourthRowWidth;
 
             var worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
             // "N2" formats with the current culture's group and decimal separators and two
             // decimals. For example, 1234.5 becomes 1,234.50 under an English culture.
             var totalPriceWithVat = isRecapitulationInHomeCurrency ? groupedDocuments.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVat, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceWithVat, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceWithVat, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVat = isRecapitulationInHomeCurrency ? groupedDocuments.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             var amountToPay = isRecapitulationInHomeCurrency ? groupedDocuments.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
 
             return StringLayout.Y + textSize.Height;
         }
@@ -537,48 +537,48 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingFirstColumn();
 
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
 
             // The title carries the home currency symbol, because the amounts in this block are
             // always in home currency.
             var recapitulationTitle = GetLocalizedString("ReportOfDocumentsRecapitulation") + " " + HomeCurrencySymbol;
-            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance.Font);
+            var textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
             StringLayout.Width = textSize.Width;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
 
             // The column headings use the regular font. The rows printed after them switch back to
             // bold themselves.
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
 
             var totalPriceTitle = GetLocalizedString("ReportOfDoucmentTotalPriceTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
 
             var totalVatTitle = GetLocalizedString("ReportOfDoucmentTotalVatTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
 
             var amountToPayTitle = GetLocalizedString("ReportOfDoucmentAmountToPayTitle");
-            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance.Font);
+            textSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance.Font);
 
             StringLayout.Height = textSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance, StringLayout);
 
             // The overall recapitulation always uses all documents in the report, in home
             // currency. The currency grouping applies only to the per-currency recapitulation.

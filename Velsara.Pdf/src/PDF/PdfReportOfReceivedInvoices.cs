@@ -82,12 +82,12 @@ namespace Velsara.Pdf.PDF
             var corectedDocument = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceCreditNote || x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceDebitNote).ToList();
             SetDrawingFirstColumn();
             string countRow = GetLocalizedString("ReportOfDocumentsCorrectedDocumentTitle");
-            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringApperance.Font);
+            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringAppearance.Font);
 
             StringLayout.Y = StringLayout.Y + LineHeight;
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringAppearance, StringLayout);
 
             var creditNote = isRecapitulationInHomeCurrency ?
                 corectedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency < 0).ToList() :
@@ -95,28 +95,28 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingFirstColumnWithIndentation();
             string credtNoteTitle = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceCreditNoteTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(credtNoteTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(credtNoteTitle, StringAppearance.Font);
             // Here the offset is the text height scaled by LineHeight, not a bare LineHeight as in
             // the heading line above.
             StringLayout.Y = StringLayout.Y + size.Height * LineHeight;
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(credtNoteTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(credtNoteTitle, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
             string count = creditNote.Count.ToString();
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Width = FourthRowWidth;
 
             string worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
             decimal totalPriceValue = isRecapitulationInHomeCurrency ? creditNote.Sum(x => x.TotalPriceWithVatInHomeCurrency) : creditNote.Sum(x => x.TotalPriceWithVatInForeignCurrency);
@@ -124,23 +124,23 @@ namespace Velsara.Pdf.PDF
             // applies. The output uses the current culture's grouping and decimal separators, for
             // example 1234.5 becomes "1,234.50" under an English culture.
             string totalPrice = totalPriceValue.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
             decimal totalVatValue = isRecapitulationInHomeCurrency ? creditNote.Sum(x => x.TotalVatInHomeCurrency) : creditNote.Sum(x => x.TotalVatInForeignCurrency);
             string totalVat = totalVatValue.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
             decimal amountToPayValue = isRecapitulationInHomeCurrency ? creditNote.Sum(x => x.AmountToPayInHomeCurrency) : creditNote.Sum(x => x.AmountToPayInForeignCurrency);
             string amountToPay = amountToPayValue.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
             // Y is advanced once after the credit-note row. All columns of the debit-note row then
             // share that Y.
             StringLayout.Y = StringLayout.Y + size.Height * LineHeight;
@@ -150,44 +150,44 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingFirstColumnWithIndentation();
             string credtNoteTitle2 = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceDebitNoteTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(credtNoteTitle2, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(credtNoteTitle2, StringAppearance.Font);
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(credtNoteTitle2, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(credtNoteTitle2, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
             string count2 = debitNote.Count.ToString();
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count2, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count2, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count2, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count2, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Width = FourthRowWidth;
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
             decimal totalPriceValue2 = isRecapitulationInHomeCurrency ? debitNote.Sum(x => x.TotalPriceWithVatInHomeCurrency) : debitNote.Sum(x => x.TotalPriceWithVatInForeignCurrency);
             string totalPrice2 = totalPriceValue2.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice2, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice2, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice2, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice2, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
             decimal totalVatValue2 = isRecapitulationInHomeCurrency ? debitNote.Sum(x => x.TotalVatInHomeCurrency) : debitNote.Sum(x => x.TotalVatInForeignCurrency);
             string totalVat2 = totalVatValue2.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat2, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat2, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat2, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat2, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
             amountToPayValue = isRecapitulationInHomeCurrency ? debitNote.Sum(x => x.AmountToPayInHomeCurrency) : debitNote.Sum(x => x.AmountToPayInForeignCurrency);
             amountToPay = amountToPayValue.ToString("N2") ?? "";
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
             return StringLayout.Y;
         }
 
@@ -200,51 +200,51 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = RecapitulationFontSize;
             StringLayout.Y = usedHeight;
             // The font is set before measuring, because the measured size depends on
-            // StringApperance.Font left by earlier drawing.
-            StringApperance.Font = FontBold;
+            // StringAppearance.Font left by earlier drawing.
+            StringAppearance.Font = FontBold;
             SetDrawingFirstColumn();
             string countRow = GetLocalizedString("ReportOfDocumentsCountDocumentsTitle");
-            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringApperance.Font);
+            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringAppearance.Font);
 
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
             StringLayout.Y += size.Height * LineHeight;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
             string count = groupByCurrency.Count.ToString();
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Width = FourthRowWidth;
 
             string worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
             string totalPrice = isRecapitulationInHomeCurrency ? 
                 groupByCurrency.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
             string totalVat =
                 isRecapitulationInHomeCurrency ? groupByCurrency.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
             string amountToPay = isRecapitulationInHomeCurrency ? groupByCurrency.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : groupByCurrency.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
             return StringLayout.Y + size.Height;
         }
 
@@ -267,7 +267,7 @@ namespace Velsara.Pdf.PDF
             usedHeight += 3;
             AddLine(usedHeight, AbsoluteSidePadding);
             usedHeight += 3;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             SetDrawingFirstColumn();
             // Because && binds tighter than ||, every IssuedInvoice is counted whatever its sign,
             // while debit notes and received invoices count only when their total with VAT is
@@ -318,25 +318,25 @@ namespace Velsara.Pdf.PDF
         private double PrintRecapitulationOverallRow(double usedHeight, List<ReportOfDocumentModel> groupedDocuments, bool isRecapitulationInHomeCurrency, string currency, string titleRow)
         {
             FontBold.Size = RecapitulationFontSize;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.Y = usedHeight;
 
             SetDrawingFirstColumn();
             string countRow = titleRow;
-            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringApperance.Font);
+            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringAppearance.Font);
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
             // The row advances by LineHeight alone, not size.Height * LineHeight as in other rows.
             // Each row's spacing therefore depends on the height this method returns (Y +
             // size.Height).
             StringLayout.Y += LineHeight;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringAppearance, StringLayout);
 
             SetDrawingThirdColumn();
             string count = groupedDocuments.Count.ToString();
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(count, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(count, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
             // SetDrawingFourthColumn may leave a different alignment and width, so the label is
@@ -346,30 +346,30 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = FourthRowWidth;
 
             string worthTitle = GetLocalizedString("ReportOfDocumentsWorthTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(worthTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
             string totalPrice = isRecapitulationInHomeCurrency ?
                 groupedDocuments.Sum(x => x.TotalPriceWithVatInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.TotalPriceWithVatInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPrice, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
             string totalVat =
                 isRecapitulationInHomeCurrency ? groupedDocuments.Sum(x => x.TotalVatInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.TotalVatInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVat, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVat, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
             string amountToPay = isRecapitulationInHomeCurrency ?
                 groupedDocuments.Sum(x => x.AmountToPayInHomeCurrency).ToString("N2") : groupedDocuments.Sum(x => x.AmountToPayInForeignCurrency).ToString("N2");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPay, StringAppearance, StringLayout);
             return StringLayout.Y + size.Height;
         }
 
@@ -409,35 +409,35 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = firstRectangleHeight + RectangleMargin;
 
             SetDrawingFirstColumn();
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             // The title carries the home currency symbol, because every figure in this box is
             // summed from the home-currency fields.
             string recapitulationTitle = GetLocalizedString("ReportOfDocumentsRecapitulation") + " " + HomeCurrencySymbol;
-            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance.Font);
+            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(recapitulationTitle, StringAppearance, StringLayout);
 
             SetDrawingFifthColumn();
             // The column headings use the regular font. Later rows switch back to FontBold
             // themselves.
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             string totalPriceTitle = GetLocalizedString("ReportOfDoucmentTotalPriceTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalPriceTitle, StringAppearance, StringLayout);
 
             SetDrawingSixthColumn();
             string totalVatTitle = GetLocalizedString("ReportOfDoucmentTotalVatTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(totalVatTitle, StringAppearance, StringLayout);
 
             SetDrawingSeventhColumn();
             string amountToPayTitle = GetLocalizedString("ReportOfDoucmentAmountToPayTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(amountToPayTitle, StringAppearance, StringLayout);
 
             // The summary always covers all documents converted to home currency, whatever their
             // original currency.
@@ -471,17 +471,17 @@ namespace Velsara.Pdf.PDF
             // the footer.
             StringLayout.Y = PdfPage.Height - AbsoluteTopPadding + 3;
             string typeOfTitle = GetDocumentTypeTitle();
-            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(typeOfTitle, StringApperance.Font);
+            var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(typeOfTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(typeOfTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(typeOfTitle, StringAppearance, StringLayout);
 
             StringLayout.Y = StringLayout.Y + size.Height * LineHeight;
             string stateTitle = GetLocalizedString("ReportOfReceivedInvoicesStateTitle");
-            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(stateTitle, StringApperance.Font);
+            size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(stateTitle, StringAppearance.Font);
             StringLayout.Height = size.Height;
             StringLayout.Width = size.Width;
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(stateTitle, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(stateTitle, StringAppearance, StringLayout);
 
             return AbsoluteTopPadding;
         }

@@ -104,14 +104,14 @@ namespace Velsara.Pdf.PDF {
             // resize it. Measuring with a leftover size would give the wrong height.
             FontBold.Size = 9.0;
             var textSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(text, FontBold);
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding;
             StringLayout.Y = usedHeight;
             StringLayout.Width = textSize.Width;
             StringLayout.Height = textSize.Height;
-            PdfPage.Graphics.DrawString(text, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
             // Text height times LineHeight gives the row advance, so line spacing scales with font
             // size.
             usedHeight += textSize.Height * LineHeight;
@@ -140,26 +140,26 @@ namespace Velsara.Pdf.PDF {
             // Gap above the header row. Together with the gap after the rule below, it gives the
             // two LineHeightMargin terms in GetPaymentMethodsHeaderHeight.
             usedHeight += methodHeaderSize.Height * LineHeightMargin;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding;
             StringLayout.Y = usedHeight;
             StringLayout.Width = width;
             StringLayout.Height = methodHeaderSize.Height;
-            PdfPage.Graphics.DrawString(methodHeader, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(methodHeader, StringAppearance, StringLayout);
             var unitsHeader = GetLocalizedString("UnitsLabel");
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Right;
             StringLayout.X = AbsoluteSideContentPadding + width;
             StringLayout.Height = methodHeaderSize.Height;
-            PdfPage.Graphics.DrawString(unitsHeader, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(unitsHeader, StringAppearance, StringLayout);
             var priceHeader = GetLocalizedString("TotalCzkLabel");
             // The amount header is measured separately because its text may differ in height, but
             // the column width is still the shared third.
             var priceHeaderSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(priceHeader, FontBold);
             StringLayout.X = PdfPage.Width - AbsoluteSideContentPadding - width;
             StringLayout.Height = priceHeaderSize.Height;
-            PdfPage.Graphics.DrawString(priceHeader, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(priceHeader, StringAppearance, StringLayout);
             usedHeight += methodHeaderSize.Height * LineHeight;
             usedHeight = AddLine(usedHeight, AbsoluteSideContentPadding);
             usedHeight += methodHeaderSize.Height * LineHeightMargin;
@@ -185,14 +185,14 @@ namespace Velsara.Pdf.PDF {
                 // it.
                 FontRegular.Size = 9.0;
                 var methodNameSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(i.PaymentMethodName, FontRegular);
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
                 StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
                 StringLayout.X = AbsoluteSideContentPadding;
                 StringLayout.Y = usedHeight;
                 StringLayout.Width = width;
                 StringLayout.Height = methodNameSize.Height;
-                PdfPage.Graphics.DrawString(i.PaymentMethodName, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(i.PaymentMethodName, StringAppearance, StringLayout);
                 // Units are optional. With null the cell stays blank, while the amount is always
                 // printed.
                 if (i.NumberOfUnits != null) {
@@ -201,14 +201,14 @@ namespace Velsara.Pdf.PDF {
                     StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Right;
                     StringLayout.X = AbsoluteSideContentPadding + width;
                     StringLayout.Height = methodUnitsSize.Height;
-                    PdfPage.Graphics.DrawString(methodUnits, StringApperance, StringLayout);
+                    PdfPage.Graphics.DrawString(methodUnits, StringAppearance, StringLayout);
                 }
                 var methodAmount = i.Amount.ToString("N2");
                 var methodAmountSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(methodAmount, FontRegular);
                 StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Right;
                 StringLayout.X = PdfPage.Width - AbsoluteSideContentPadding - width;
                 StringLayout.Height = methodAmountSize.Height;
-                PdfPage.Graphics.DrawString(methodAmount, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(methodAmount, StringAppearance, StringLayout);
                 usedHeight += methodNameSize.Height * LineHeight;
             }
             // The closing rule is drawn even for an empty list, so an empty block still has its
@@ -237,14 +237,14 @@ namespace Velsara.Pdf.PDF {
             FontBold.Size = 11.0;
             var totalSumSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(totalSum, FontBold);
             usedHeight += totalSumSize.Height * LineHeightMargin;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding;
             StringLayout.Y = usedHeight;
             StringLayout.Width = totalSumSize.Width;
             StringLayout.Height = totalSumSize.Height;
-            PdfPage.Graphics.DrawString(totalSum, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(totalSum, StringAppearance, StringLayout);
             var totalAmount = partialReport.TotalSum.ToString("N2");
             var totalAmountSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(totalAmount, FontBold);
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Right;
@@ -253,7 +253,7 @@ namespace Velsara.Pdf.PDF {
             StringLayout.X = PdfPage.Width - AbsoluteSideContentPadding - totalAmountSize.Width;
             StringLayout.Width = totalAmountSize.Width;
             StringLayout.Height = totalAmountSize.Height;
-            PdfPage.Graphics.DrawString(totalAmount, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(totalAmount, StringAppearance, StringLayout);
             usedHeight += totalSumSize.Height * LineHeight;
             usedHeight = AddFatLine(usedHeight, AbsoluteSideContentPadding);
             result = usedHeight;
@@ -323,14 +323,14 @@ namespace Velsara.Pdf.PDF {
             var headline = string.Format(GetLocalizedString("VatRecapitulationInHomeCurrencyLabel"), Velsara.Pdf.Resources.PdfStrings.CzechCurrencySymbol);
             FontRegular.Size = 8.0;
             var headlineSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(headline, FontRegular);
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing;
             StringLayout.Y = usedHeight;
             StringLayout.Width = headlineSize.Width;
             StringLayout.Height = headlineSize.Height;
-            PdfPage.Graphics.DrawString(headline, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(headline, StringAppearance, StringLayout);
             // The headline advance uses a fixed factor of 2 instead of LineHeight, leaving extra
             // room before the column headers.
             usedHeight += headlineSize.Height * VatHeadlineLineHeight;
@@ -353,14 +353,14 @@ namespace Velsara.Pdf.PDF {
             // The first column is exactly as wide as its header label. Rate names wider than that
             // label can spill or be clipped in the rows.
             firstColWidth = vatRateLabelSize.Width;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
             StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing;
             StringLayout.Y = usedHeight;
             StringLayout.Width = vatRateLabelSize.Width;
             StringLayout.Height = vatRateLabelSize.Height;
-            PdfPage.Graphics.DrawString(vatRateLabel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(vatRateLabel, StringAppearance, StringLayout);
             // The remaining inner width is split evenly into three columns for base, VAT and
             // total. Both sides subtract the padding, the border and the spacing.
             third = (PdfPage.Width - 2 * (AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing) - firstColWidth) / 3.0;
@@ -370,17 +370,17 @@ namespace Velsara.Pdf.PDF {
             StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth;
             StringLayout.Width = third;
             StringLayout.Height = baseLabelSize.Height;
-            PdfPage.Graphics.DrawString(baseLabel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(baseLabel, StringAppearance, StringLayout);
             var vatLabel = string.Format(GetLocalizedString("VatInHomeCurrencyLabel"), Velsara.Pdf.Resources.PdfStrings.CzechCurrencySymbol);
             var vatLabelSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(vatLabel, FontRegular);
             StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth + third;
             StringLayout.Height = vatLabelSize.Height;
-            PdfPage.Graphics.DrawString(vatLabel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(vatLabel, StringAppearance, StringLayout);
             var priceLabel = string.Format(GetLocalizedString("TotalPriceWithVatInHomeCurrencyLabel"), Velsara.Pdf.Resources.PdfStrings.CzechCurrencySymbol);
             var priceLabelSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(priceLabel, FontRegular);
             StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth + 2 * third;
             StringLayout.Height = priceLabelSize.Height;
-            PdfPage.Graphics.DrawString(priceLabel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(priceLabel, StringAppearance, StringLayout);
             usedHeight += vatRateLabelSize.Height * LineHeight;
             result = usedHeight;
             return result;
@@ -402,32 +402,32 @@ namespace Velsara.Pdf.PDF {
                 FontRegular.Size = 8.0;
                 var vatSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(vatName, FontRegular);
                 // The rate name is right-aligned within the first column. The font from the
-                // preceding header call stays in effect because StringApperance is shared.
+                // preceding header call stays in effect because StringAppearance is shared.
                 StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Right;
                 StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
                 StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing;
                 StringLayout.Y = usedHeight;
                 StringLayout.Width = firstColWidth;
                 StringLayout.Height = vatSize.Height;
-                PdfPage.Graphics.DrawString(vatName, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(vatName, StringAppearance, StringLayout);
                 var priceWithoutVatString = i.AmountWithoutVat.ToString("N2");
                 var priceSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(priceWithoutVatString, FontRegular);
                 StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth;
                 StringLayout.Width = third;
                 StringLayout.Height = priceSize.Height;
-                PdfPage.Graphics.DrawString(priceWithoutVatString, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(priceWithoutVatString, StringAppearance, StringLayout);
                 var vatString = i.Vat.ToString("N2");
                 var vatStringSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(vatString, FontRegular);
                 StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth + third;
                 StringLayout.Height = vatStringSize.Height;
-                PdfPage.Graphics.DrawString(vatString, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(vatString, StringAppearance, StringLayout);
                 // The total is derived, not read: base plus VAT. For example, 100.00 + 21.00
                 // prints 121.00.
                 var priceWithVatString = (i.AmountWithoutVat + i.Vat).ToString("N2");
                 var priceWithVatSize = Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString(priceWithVatString, FontRegular);
                 StringLayout.X = AbsoluteSideContentPadding + Velsara.Pdf.Constants.PdfRendererConstants.LightBlackLine.Width + VatReportSpacing + firstColWidth + 2 * third;
                 StringLayout.Height = priceWithVatSize.Height;
-                PdfPage.Graphics.DrawString(priceWithVatString, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(priceWithVatString, StringAppearance, StringLayout);
                 // The row advance uses the rate-name height only. GetVatRowsHeight must stay in
                 // step with it.
                 usedHeight += vatSize.Height * LineHeight;

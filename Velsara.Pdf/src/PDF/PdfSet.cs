@@ -37,7 +37,7 @@ namespace Velsara.Pdf.PDF
         public readonly PdfFixedDocument PdfFixedDocument;
         public PdfPage PdfPage;
 
-        public PdfStringAppearanceOptions StringApperance;
+        public PdfStringAppearanceOptions StringAppearance;
         public readonly PdfStringLayoutOptions StringLayout;
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Velsara.Pdf.PDF
                 }
             };
 
-            StringApperance = new PdfStringAppearanceOptions();
+            StringAppearance = new PdfStringAppearanceOptions();
             StringLayout = new PdfStringLayoutOptions();
 
             Language = language;

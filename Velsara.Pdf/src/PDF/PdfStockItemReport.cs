@@ -169,7 +169,7 @@ namespace Velsara.Pdf.PDF
 
         private double AddFirstColumn(double usedHeightOfPage, double columnWidth, string columnContent, PdfFont usedFont)
         {
-            StringApperance.Font = usedFont;
+            StringAppearance.Font = usedFont;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
 
@@ -179,7 +179,7 @@ namespace Velsara.Pdf.PDF
 
             // Row height is the number of wrapped lines times LineHeight; the tallest column
             // decides how far the row advances.
-            var rowHeight = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringApperance, columnContent) * LineHeight;
+            var rowHeight = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringAppearance, columnContent) * LineHeight;
 
             return rowHeight;
         }
@@ -189,7 +189,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.X = AbsoluteSideContentPadding + columnPosition * columnWidth;
 
-            var rowHeight = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringApperance, columnContent) * LineHeight;
+            var rowHeight = PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringAppearance, columnContent) * LineHeight;
             return rowHeight;
         }
 

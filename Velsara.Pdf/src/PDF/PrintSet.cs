@@ -190,8 +190,8 @@ namespace Velsara.Pdf.PDF
 
         protected void AddHeadline()
         {
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
             StringLayout.Height = ((PdfPage.Height * 0.033f) - 2);
@@ -199,12 +199,12 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = PdfPage.Width * 0.05f;
             StringLayout.Y = 0;
             PdfPage.Graphics.DrawString(BasicPdfRenderer.WrapString(NazevFirmy, FontBold, StringLayout.Width * 3 - 40),
-                StringApperance, StringLayout);
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+                StringAppearance, StringLayout);
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.Width = PdfPage.Width * 0.58f;
             StringLayout.X = PdfPage.Width * 0.37f;
-            PdfPage.Graphics.DrawString(InvoiceDokladPopisek, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(InvoiceDokladPopisek, StringAppearance, StringLayout);
         }
 
         protected void AddSupplierSection(PdfImage logo)
@@ -217,15 +217,15 @@ namespace Velsara.Pdf.PDF
             FontRegular.Size = 8;
             PdfSize pdfTextSize =
                  PdfTextEngine.MeasureString(title, FontRegular);
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.Height = pdfTextSize.Height;
             StringLayout.Width = pdfTextSize.Width;
             StringLayout.X = PdfPage.Width * 0.07f;
             StringLayout.Y = 0.04f * PdfPage.Height;
-            PdfPage.Graphics.DrawString(title, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(title, StringAppearance, StringLayout);
             if (logo != null)
             {
                 // The logo is scaled so that its longer side takes 18 % of the page width, keeping
@@ -242,8 +242,8 @@ namespace Velsara.Pdf.PDF
             }
 
             FontBold.Size = 10;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontBold;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontBold;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.Y = PdfPage.Height * 0.04f;
@@ -300,11 +300,11 @@ namespace Velsara.Pdf.PDF
                 country = PdfStrings.HomeCountryInEnglish;
             }
             sb.AppendLine(country);
-            PdfPage.Graphics.DrawString(sb.ToString(), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(sb.ToString(), StringAppearance, StringLayout);
 
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             // The blue ID lines start one regular line above the bottom of the reserved address
             // block.
             StringLayout.Y += StringLayout.Height - (FontRegular.Size + 1);
@@ -314,11 +314,11 @@ namespace Velsara.Pdf.PDF
             }
             StringLayout.Height = FontRegular.Size;
             PdfPage.Graphics.DrawString(string.Format(_dodavatelModrePopisek1, IC),
-                StringApperance, StringLayout);
+                StringAppearance, StringLayout);
             if (!string.IsNullOrEmpty(DIC))
             {
                 StringLayout.Y += StringLayout.Height + 1;
-                PdfPage.Graphics.DrawString(string.Format(_dodavatelModrePopisek2, DIC), StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(string.Format(_dodavatelModrePopisek2, DIC), StringAppearance, StringLayout);
             }
             // The third ID line is drawn only for Slovak, and it is drawn even when ICDPH is
             // empty.
@@ -326,16 +326,16 @@ namespace Velsara.Pdf.PDF
             {
                 StringLayout.Y += StringLayout.Height + 1;
                 PdfPage.Graphics.DrawString(string.Format(_dodavatelModrePopisek3,
-                    ICDPH), StringApperance, StringLayout);
+                    ICDPH), StringAppearance, StringLayout);
             }
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.Height = FontRegular.Size;
             StringLayout.Y += StringLayout.Height + 1;
             PdfPage.Graphics.DrawString(string.Format(_dodavatelTelefonPopisek, Telefon),
-                StringApperance, StringLayout);
+                StringAppearance, StringLayout);
             StringLayout.Y += StringLayout.Height + 1;
             PdfPage.Graphics.DrawString(string.Format(_dodavatelMobilPopisek, Mobil),
-                StringApperance, StringLayout);
+                StringAppearance, StringLayout);
             StringLayout.Y += StringLayout.Height + 1;
             string emailLine = string.Format(_dodavatelEmailPopisek, Email);
             PdfSize emailLineSize =
@@ -348,10 +348,10 @@ namespace Velsara.Pdf.PDF
                 StringLayout.Height += StringLayout.Height + 1;
                 heightOfNewlineShown = (float)StringLayout.Height;
             }
-            PdfPage.Graphics.DrawString(emailLine, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(emailLine, StringAppearance, StringLayout);
             StringLayout.Height = FontRegular.Size;
             StringLayout.Y += heightOfNewlineShown;
-            PdfPage.Graphics.DrawString(WWW, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(WWW, StringAppearance, StringLayout);
         }
 
         /// <summary>
@@ -364,20 +364,20 @@ namespace Velsara.Pdf.PDF
                 return;
 
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.X = 0.54 * PdfPage.Width;
             StringLayout.Y = 0.04f * PdfPage.Height + FontRegular.Size + 3;
             StringLayout.Width = 0.39 * PdfPage.Width;
             StringLayout.Height = FontRegular.Size;
-            PdfPage.Graphics.DrawString(string.Format(_varObjednavkaPopisek, CisloObjednavky), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(string.Format(_varObjednavkaPopisek, CisloObjednavky), StringAppearance, StringLayout);
 
             if (!string.IsNullOrWhiteSpace(DenObjednavky))
             {
                 StringLayout.Y += StringLayout.Height + 3;
-                PdfPage.Graphics.DrawString($"{_varObjednavkaPopisek2} {DenObjednavky}", StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString($"{_varObjednavkaPopisek2} {DenObjednavky}", StringAppearance, StringLayout);
             }
         }
 
@@ -417,13 +417,13 @@ namespace Velsara.Pdf.PDF
             PdfSize pdfTextSize =
                       PdfTextEngine.MeasureString(title,
                       FontRegular);
-            StringApperance.Brush = PdfRendererConstants.BlueBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+            StringAppearance.Font = FontRegular;
             StringLayout.Width = pdfTextSize.Width;
             StringLayout.X = relX * PdfPage.Width;
             StringLayout.Y = relY * PdfPage.Height;
             PdfPage.Graphics.DrawString(title,
-                StringApperance, StringLayout);
+                StringAppearance, StringLayout);
             float relYRectangle = relativePositionY - rectanglePositionCorrection;
             // The frame gains 5 % of the page height when the subclass asks for an extra row.
             float relHeightRectangle = (0.146f + rowForOrderNumberCorrection);
@@ -436,22 +436,22 @@ namespace Velsara.Pdf.PDF
             float relativePositionX2 = relativePositionX + 0.07f;
             float relativePositionY2 = relativePositionY + 0.01f - rectanglePositionCorrection;
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = relativePositionX2 * PdfPage.Width;
             StringLayout.Y = relativePositionY2 * PdfPage.Height;
             StringLayout.Width = 0.14f * PdfPage.Width;
             StringLayout.Height = FontRegular.Size;
             PdfPage.Graphics.DrawString(_odberatelIcPopisek,
-                StringApperance, StringLayout);
+                StringAppearance, StringLayout);
             StringLayout.Y += StringLayout.Height + 3;
-            PdfPage.Graphics.DrawString(_odberatelDicPopisek, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(_odberatelDicPopisek, StringAppearance, StringLayout);
             if (Language == LanguageTypeEnum.Slovak)
             {
                 StringLayout.Y += StringLayout.Height + 3;
                 StringLayout.Width = 0.15f * PdfPage.Width;
-                PdfPage.Graphics.DrawString(_odberatelIcDphPopisek, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(_odberatelIcDphPopisek, StringAppearance, StringLayout);
             }
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             // The value column begins where the 14 %-wide label column ends and is right-aligned
@@ -459,13 +459,13 @@ namespace Velsara.Pdf.PDF
             StringLayout.X += 0.14f * PdfPage.Width;
             StringLayout.Y = relativePositionY2 * PdfPage.Height;
             StringLayout.Width = 0.18f * PdfPage.Width;
-            PdfPage.Graphics.DrawString(IcOdberatel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(IcOdberatel, StringAppearance, StringLayout);
             StringLayout.Y += StringLayout.Height + 3;
-            PdfPage.Graphics.DrawString(DicOdberatel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(DicOdberatel, StringAppearance, StringLayout);
             if (Language == LanguageTypeEnum.Slovak)
             {
                 StringLayout.Y += StringLayout.Height + 3;
-                PdfPage.Graphics.DrawString(IcDphOdberatel, StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString(IcDphOdberatel, StringAppearance, StringLayout);
             }
             float relativePositionX3 = relativePositionX + 0.03f;
             // The address starts lower on Slovak documents to clear the extra IC DPH row.
@@ -475,7 +475,7 @@ namespace Velsara.Pdf.PDF
                 relYProjectNote = relativePositionY + 0.06f - rectanglePositionCorrection;
             }
             FontBold.Size = 10;
-            StringApperance.Font = FontBold;
+            StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = relativePositionX3 * PdfPage.Width;
             StringLayout.Y = relYProjectNote * PdfPage.Height;
@@ -484,25 +484,25 @@ namespace Velsara.Pdf.PDF
             // that fixed height, not below the text actually drawn.
             StringLayout.Height = FontBold.Size * 6;
             PdfPage.Graphics.DrawString(BasicPdfRenderer.GetAddress(SpolecnostOdberatel, UtvarOdberatel, JmenoOdberatel,
-                UliceOdberatel, PscOdberatel, MestoOdberatel, ZemeOdberatel), StringApperance, StringLayout);
+                UliceOdberatel, PscOdberatel, MestoOdberatel, ZemeOdberatel), StringAppearance, StringLayout);
 
             if (!string.IsNullOrWhiteSpace(TelefonOdberatel) || !string.IsNullOrWhiteSpace(MobilOdberatel))
             {
                 StringLayout.Y = StringLayout.Y + FontBold.Size * 6 + 2;
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.Height = FontRegular.Size * 2;
-                PdfPage.Graphics.DrawString("Tel.:", StringApperance, StringLayout);
+                PdfPage.Graphics.DrawString("Tel.:", StringAppearance, StringLayout);
                 // Values start 25 pt right of the "Tel.:" label. A landline shifts the mobile
                 // number one bold line down.
                 StringLayout.X = StringLayout.X + 25;
                 if (!string.IsNullOrWhiteSpace(TelefonOdberatel))
                 {
-                    PdfPage.Graphics.DrawString(TelefonOdberatel, StringApperance, StringLayout);
+                    PdfPage.Graphics.DrawString(TelefonOdberatel, StringAppearance, StringLayout);
                     StringLayout.Y = StringLayout.Y + 1 * FontBold.Size;
                 }
                 if (!string.IsNullOrWhiteSpace(MobilOdberatel))
                 {
-                    PdfPage.Graphics.DrawString(MobilOdberatel, StringApperance, StringLayout);
+                    PdfPage.Graphics.DrawString(MobilOdberatel, StringAppearance, StringLayout);
                 }
             }
         }
@@ -531,7 +531,7 @@ namespace Velsara.Pdf.PDF
         protected List<Tuple<List<PdfTextLine>, double>> SplitNoteByPageHeight()
         {
             // The font size must be set before measuring, because the wrap below uses
-            // StringApperance.Font and the line-height math assumes 10 pt.
+            // StringAppearance.Font and the line-height math assumes 10 pt.
             FontRegular.Size = 10;
             double lineHeight = FontRegular.Size;
             // Usable note lines per page: from the frame bottom at 0.97 of the page height, three
@@ -547,7 +547,7 @@ namespace Velsara.Pdf.PDF
             // a batch of 73 lines reports 730. An empty note yields whatever the wrapper returns
             // for empty text, and the Split extension decides how that is batched.
             List<Tuple<List<PdfTextLine>, double>> result = PdfTextEngine.WrapString(Poznamka,
-                StringApperance.Font, PageWidthWithoutSidePaddings, true)
+                StringAppearance.Font, PageWidthWithoutSidePaddings, true)
                 .Split(maximumCanDrawNoteLines)
                 .Select(lineBatch => lineBatch.ToList()).Select(lineBatch =>
                 new Tuple<List<PdfTextLine>, double>(lineBatch, lineBatch.Count * lineHeight))
@@ -567,8 +567,8 @@ namespace Velsara.Pdf.PDF
                 (PdfFixedDocument.Pages.Count == 1 ? 0.937f : 0.937f) * PdfPage.Height);
             FontRegular.Size = 7;
             var pdfTextSize = PdfTextEngine.MeasureString(FooterCreatedInLabel, FontRegular);
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             StringLayout.Height = pdfTextSize.Height;
@@ -576,7 +576,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.X = 0.07f * PdfPage.Width;
             // The footer sits two 7 pt lines above the frame bottom.
             StringLayout.Y = 0.97f * PdfPage.Height - FontRegular.Size * 2;
-            PdfPage.Graphics.DrawString(FooterCreatedInLabel, StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(FooterCreatedInLabel, StringAppearance, StringLayout);
             if (CreateLinkToWeb)
             {
                 StringLayout.X += pdfTextSize.Width;
@@ -587,7 +587,7 @@ namespace Velsara.Pdf.PDF
                     PdfTextEngine.MeasureString(WebAddress, FontRegular);
                 StringLayout.Width = pdfTextSize.Width;
                 PdfPage.Graphics.DrawString(WebAddress,
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
                 // The underline runs along the bottom edge of the measured text box.
                 PdfPage.Graphics.DrawLine(new PdfPen(PdfRgbColor.Black, 0.5),
                     new PdfPoint(StringLayout.X, StringLayout.Y + StringLayout.Height),
@@ -611,13 +611,13 @@ namespace Velsara.Pdf.PDF
             StringLayout.Height = pdfTextSize.Height;
             StringLayout.Width = 0.24f * PdfPage.Width;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
-            PdfPage.Graphics.DrawString(GetLocalizedString("FooterPHLabel"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("FooterPHLabel"), StringAppearance, StringLayout);
             // Page numbers are printed only from page two on, because the page count includes the
             // page just added. The first page therefore never shows one.
             if (PdfFixedDocument.Pages.Count > 1)
             {
                 FontRegular.Size = 10;
-                StringApperance.Font = FontRegular;
+                StringAppearance.Font = FontRegular;
                 StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
                 StringLayout.X = 0.07f * PdfPage.Width;
@@ -626,7 +626,7 @@ namespace Velsara.Pdf.PDF
                 StringLayout.Width = 0.93f * PdfPage.Width - StringLayout.X;
                 PdfPage.Graphics.DrawString(string.Format("Strana {0} dokladu {1}",
                     PdfFixedDocument.Pages.Count, CisloDokladu),
-                    StringApperance, StringLayout);
+                    StringAppearance, StringLayout);
             }
         }
 
@@ -665,9 +665,9 @@ namespace Velsara.Pdf.PDF
 
         private double DrawIssuedTitle(double usedHeight)
         {
-            StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             FontRegular.Size = 10;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             var pdfTextSize = PdfTextEngine.MeasureString(GetLocalizedString("VystavilPopisek"), FontRegular);
@@ -676,7 +676,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Y = usedHeight;
             StringLayout.Height = pdfTextSize.Height;
             StringLayout.Width = issuedTextWidth;
-            PdfPage.Graphics.DrawString(GetLocalizedString("VystavilPopisek"), StringApperance, StringLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("VystavilPopisek"), StringAppearance, StringLayout);
             return issuedTextWidth;
         }
 
@@ -694,14 +694,14 @@ namespace Velsara.Pdf.PDF
         private double DrawIssuedValue(string issuedValue, double usedHeight, double widthUsedByIssuedTitle)
         {
             FontRegular.Size = 9;
-            StringApperance.Font = FontRegular;
+            StringAppearance.Font = FontRegular;
             // Values start one 9 pt gap to the right of the measured "issued by" title and may
             // wrap up to 3 pt short of the page middle.
             StringLayout.X = 0.07f * PdfPage.Width + widthUsedByIssuedTitle + FontRegular.Size;
             StringLayout.Y = usedHeight;
             StringLayout.Height = 2 * FontRegular.Size;
             StringLayout.Width = 0.5 * PdfPage.Width - StringLayout.X - 3;
-            return PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringApperance, issuedValue);
+            return PdfPage.Graphics.DrawContentAndWrapIfNeeded(StringLayout, StringAppearance, issuedValue);
         }
 
         protected void DrawStamp(float usedHeight, PdfImage stamp)

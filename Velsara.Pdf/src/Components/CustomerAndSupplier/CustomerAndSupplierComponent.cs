@@ -75,8 +75,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var supplierString = PdfSet.GetLocalizedString("DodavatelPopisek"); // "DODAVATEL";
             var measureString = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(supplierString, PdfSet.FontRegular);
 
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlueBrush;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
 
@@ -85,7 +85,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.X = PdfSet.PdfPage.Width * RelativeBankAccountBoxHeight;
             PdfSet.StringLayout.Y = absoluteSecondY;
 
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(supplierString, PdfSet.StringApperance,
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(supplierString, PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             if (DataModel.SupplierModel.Logo != null && logo != null)
@@ -100,8 +100,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
             PdfSet.FontBold.Size = 10;
 
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlackBrush;
-            PdfSet.StringApperance.Font = PdfSet.FontBold;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlackBrush;
+            PdfSet.StringAppearance.Font = PdfSet.FontBold;
             PdfSet.StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             // This Y applies when a logo is present. Without a logo it is replaced by 4.8% of page
@@ -161,11 +161,11 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
             builder.AppendLine(country);
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(builder.ToString(),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.FontRegular.Size = 9;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlueBrush;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlueBrush;
             // Moves Y to the last regular-font line inside the address block, so the first ID line
             // overlaps the bottom of that block's height. For example, 80 - 10 = 70 points down.
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height - (PdfSet.FontRegular.Size + 1);
@@ -176,14 +176,14 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
             string ico = string.Format(PdfSet.GetLocalizedString("DodavatelModrePopisek1"), DataModel.SupplierModel.IC);
             // add ico.
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ico, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ico, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             // The tax ID line, and the 1-point gap before it, is added only when DIC is non-empty.
             if (!string.IsNullOrEmpty(DataModel.SupplierModel.DIC))
             {
                 PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 1;
                 string dic = string.Format(PdfSet.GetLocalizedString("DodavatelModrePopisek2"), DataModel.SupplierModel.DIC);
-                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dic, PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dic, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             }
 
@@ -193,17 +193,17 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             {
                 PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 1;
                 string icdph = string.Format(PdfSet.GetLocalizedString("DodavatelModrePopisek3"), DataModel.SupplierModel.ICDPH);
-                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(icdph, PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(icdph, PdfSet.StringAppearance, PdfSet.StringLayout);
             }
 
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 1; // add +1.
 
             var phone = string.Format(PdfSet.GetLocalizedString("DodavatelTelefonPopisek"), DataModel.SupplierModel.Phone); // "Tel.:  "
             // add phone
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(phone, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(phone, PdfSet.StringAppearance, PdfSet.StringLayout);
 
 
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 1;
@@ -211,7 +211,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var mobilePhone =
                 string.Format(PdfSet.GetLocalizedString("DodavatelMobilPopisek"), DataModel.SupplierModel.MobilePhone); //"Mob.:  "
             // add mobilePhone
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(mobilePhone, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(mobilePhone, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height +1;
 
@@ -225,7 +225,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 PdfSet.StringLayout.Height += PdfSet.StringLayout.Height + 1;
                 multipleHeight = PdfSet.StringLayout.Height;
             }
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(email, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(email, PdfSet.StringAppearance, PdfSet.StringLayout);
 
 
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
@@ -233,7 +233,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             // add web
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.SupplierModel.Web,
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             //get end of StringLayout rectangle.
             return PdfSet.StringLayout.Y + PdfSet.StringLayout.Height;
@@ -265,13 +265,13 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var odberatel = PdfSet.GetLocalizedString("OdberatelPopisek"); // "ODBERATEL:";
             var measureString = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(odberatel, PdfSet.FontRegular);
 
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlueBrush;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlueBrush;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.Width = measureString.Width;
             PdfSet.StringLayout.X = (absolutePositionX * PdfSet.PdfPage.Width);
             PdfSet.StringLayout.Y = (absolutePositionY * PdfSet.PdfPage.Height);
 
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(odberatel, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(odberatel, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             double ry = (relativeStartY) - 0;
             // Box height is 0.196 of page height, which is about 165 points on an 842-point page.
@@ -287,8 +287,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             double x2 = (relativePositionX + 0.07f);
             double y2 = (relativeStartY + rectangleOffsetTop) - 0;
             PdfSet.FontRegular.Size = 9;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
-            PdfSet.StringApperance.Brush = PdfRendererConstants.BlackBrush;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.X = (x2 * PdfSet.PdfPage.Width);
             PdfSet.StringLayout.Y = (y2 * PdfSet.PdfPage.Height);
@@ -296,18 +296,18 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
 
             var ico = PdfSet.GetLocalizedString("OdberatelIcPopisek"); //"IČ:";
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ico, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(ico, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 3;
             var dic = PdfSet.GetLocalizedString("OdberatelDicPopisek"); //"DIC:";
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dic, PdfSet.StringApperance, PdfSet.StringLayout);
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(dic, PdfSet.StringAppearance, PdfSet.StringLayout);
 
             if (PdfSet.Language == LanguageTypeEnum.Slovak)
             {
                 PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 3; // +3 spacing
                 var icDph = PdfSet.GetLocalizedString("OdberatelIcDphPopisek"); //"IČ DPH :";
 
-                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(icDph, PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(icDph, PdfSet.StringAppearance, PdfSet.StringLayout);
             }
 
             // The values are right-aligned in a column that starts where the label column ends,
@@ -318,16 +318,16 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Width = literalTextWidth * PdfSet.PdfPage.Width;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.CustomerModel?.IC,
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
             PdfSet.StringLayout.Y += PdfSet.StringLayout.Height + 3;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.CustomerModel?.DIC,
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
             if (PdfSet.Language == LanguageTypeEnum.Slovak)
             {
                 PdfSet.StringLayout.Y += PdfSet.StringLayout.Height +3 ;
                 PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.CustomerModel?.ICDPH,
-                    PdfSet.StringApperance, PdfSet.StringLayout);
+                    PdfSet.StringAppearance, PdfSet.StringLayout);
             }
 
             ////////// odberatel address. ///////////////
@@ -340,7 +340,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             }
             
             PdfSet.FontBold.Size = 10;
-            PdfSet.StringApperance.Font = PdfSet.FontBold;
+            PdfSet.StringAppearance.Font = PdfSet.FontBold;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.X = (x3 * PdfSet.PdfPage.Width);
             PdfSet.StringLayout.Y = (y3 * PdfSet.PdfPage.Height);
@@ -374,7 +374,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             }
 
             var address = PdfSet.BasicPdfRenderer.GetAddress(company, division, name, street, zip, city, country);
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(address, PdfSet.StringApperance,
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(address, PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             if (!string.IsNullOrWhiteSpace(DataModel.CustomerModel?.Phone) || !string.IsNullOrWhiteSpace(DataModel.CustomerModel?.MobilePhone))
@@ -382,10 +382,10 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
                // The phone line starts 2 points below the 6-line address area.
                PdfSet.StringLayout.Y = PdfSet.StringLayout.Y + 6 * PdfSet.FontBold.Size + 2;
-                PdfSet.StringApperance.Font = PdfSet.FontRegular;
+                PdfSet.StringAppearance.Font = PdfSet.FontRegular;
                 PdfSet.StringLayout.Height = 2 * PdfSet.FontRegular.Size;
 
-                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace("Tel.:", PdfSet.StringApperance,
+                PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace("Tel.:", PdfSet.StringAppearance,
                     PdfSet.StringLayout);
 
                 // Numbers are indented 25 points past the "Tel.:" label.
@@ -394,7 +394,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 if (!string.IsNullOrWhiteSpace(DataModel.CustomerModel?.Phone))
                 {
                     PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.CustomerModel?.Phone,
-                        PdfSet.StringApperance,
+                        PdfSet.StringAppearance,
                         PdfSet.StringLayout);
 
                     // The mobile number goes one bold line (10 points) lower only if a phone
@@ -405,7 +405,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 if (!string.IsNullOrWhiteSpace(DataModel.CustomerModel?.MobilePhone))
                 {
                     PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.CustomerModel?.MobilePhone,
-                        PdfSet.StringApperance,
+                        PdfSet.StringAppearance,
                         PdfSet.StringLayout);
                 }
 
@@ -436,7 +436,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             double y2 = (x) + 0.005f;
             PdfSet.FontRegular.Size = 8;
 
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.VerticalAlign = PdfStringVerticalAlign.Top;
             PdfSet.StringLayout.X = RelativeBankAccountBoxHeight * PdfSet.PdfPage.Width;
@@ -446,7 +446,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Height = 10;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("BankaPopisek"),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Width = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("SwiftPopisek"), PdfSet.FontRegular)
                 .Width;
@@ -454,14 +454,14 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Y += 13;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("SwiftPopisek"),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Width = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("IbanPopisek"), PdfSet.FontRegular)
                 .Width;
             PdfSet.StringLayout.Y += 13;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("IbanPopisek"),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Width = PdfSet.BasicPdfRenderer
                 .MeasureStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("CisloUctuPopisek"), PdfSet.FontRegular)
@@ -469,7 +469,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Y += 13;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("CisloUctuPopisek")
-                , PdfSet.StringApperance, PdfSet.StringLayout);
+                , PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.StringLayout.Width = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("KodBankyPopisek"),
                 PdfSet.FontRegular).Width;
@@ -477,10 +477,10 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.X = 0.350f * PdfSet.PdfPage.Width;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(PdfSet.GetLocalizedString("KodBankyPopisek"),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
 
             PdfSet.FontRegular.Size = 10;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.X = (0.155f * PdfSet.PdfPage.Width);
             // Values restart at the first label row, so each value sits beside its label.
@@ -489,24 +489,24 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.BankAccountModel?.BankName,
-                PdfSet.StringApperance,
+                PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             PdfSet.StringLayout.Y += 13;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.BankAccountModel?.SWIFT,
-                PdfSet.StringApperance,
+                PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             PdfSet.StringLayout.Y += 13;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.BankAccountModel?.IBAN,
-                PdfSet.StringApperance,
+                PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             var accountNoFormatted = DataModel.BankAccountModel?.AccountNo;
             PdfSet.StringLayout.Y += 13;
-            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(accountNoFormatted, PdfSet.StringApperance,
+            PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(accountNoFormatted, PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             // The bank code value stays on the account-number row and is placed right of its
@@ -515,7 +515,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var measureString = PdfSet.BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(DataModel.BankAccountModel?.BankCode,
                 PdfSet.FontRegular);
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(DataModel.BankAccountModel?.BankCode,
-                PdfSet.StringApperance,
+                PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             // Returns the absolute bottom of the bank box.
@@ -541,7 +541,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             double x = relativeStartY;
 
             PdfSet.FontRegular.Size = 9;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.X = (0.540f * PdfSet.PdfPage.Width);
             PdfSet.StringLayout.Y = (x*PdfSet.PdfPage.Height);
@@ -549,7 +549,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(
-                string.Format(PdfSet.GetLocalizedString("VarSymbolPopisek"), DataModel.SymVar), PdfSet.StringApperance,
+                string.Format(PdfSet.GetLocalizedString("VarSymbolPopisek"), DataModel.SymVar), PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
 
@@ -559,7 +559,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(
                 string.Format(PdfSet.GetLocalizedString("KonstSymbolPopisek"), DataModel.SymConst),
-                PdfSet.StringApperance, PdfSet.StringLayout);
+                PdfSet.StringAppearance, PdfSet.StringLayout);
             // The vertical divider at 52% width starts at 3.3% of page height, whatever start Y
             // was passed.
             PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, (float)0.52f * PdfSet.PdfPage.Width,
@@ -580,7 +580,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             double startY = relativeStartY;
 
             PdfSet.FontRegular.Size = 9;
-            PdfSet.StringApperance.Font = PdfSet.FontRegular;
+            PdfSet.StringAppearance.Font = PdfSet.FontRegular;
             PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             PdfSet.StringLayout.X = (0.540f * PdfSet.PdfPage.Width);
             PdfSet.StringLayout.Y = (startY * PdfSet.PdfPage.Height);
@@ -588,7 +588,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             PdfSet.StringLayout.Height = PdfSet.FontRegular.Size;
 
             PdfSet.PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(
-                string.Format(PdfSet.GetLocalizedString("DemadnForPaymentCreatedDateTitle"), DateTime.Now.ToString("dd.MM.yyyy")), PdfSet.StringApperance,
+                string.Format(PdfSet.GetLocalizedString("DemadnForPaymentCreatedDateTitle"), DateTime.Now.ToString("dd.MM.yyyy")), PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
             PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, (float)0.52f * PdfSet.PdfPage.Width,

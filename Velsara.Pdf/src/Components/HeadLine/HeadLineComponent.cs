@@ -24,11 +24,11 @@ namespace Velsara.Pdf.Components.HeadLine
 		{
 			// These settings are shared through PdfSet, so they change text drawn after this
 			// block.
-			PdfSet.StringApperance.Brush = PdfRendererConstants.BlackBrush;
+			PdfSet.StringAppearance.Brush = PdfRendererConstants.BlackBrush;
 			PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			PdfSet.StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
-			PdfSet.StringApperance.Font = PdfSet.FontRegular;
-			PdfSet.StringApperance.Font.Size = PdfRendererConstants.LargeFontSize;
+			PdfSet.StringAppearance.Font = PdfSet.FontRegular;
+			PdfSet.StringAppearance.Font.Size = PdfRendererConstants.LargeFontSize;
 
 			PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			PdfSet.StringLayout.VerticalAlign = PdfStringVerticalAlign.Bottom;
@@ -43,14 +43,14 @@ namespace Velsara.Pdf.Components.HeadLine
 			PdfSet.StringLayout.Width = size.Width;
 			PdfSet.StringLayout.X = this.AbsoluteStartPointX;
 			PdfSet.StringLayout.Y = this.AbsoluteStartPointY;
-			this.PdfSet.PdfPage.Graphics.DrawString(wrappedCompanyName, PdfSet.StringApperance, PdfSet.StringLayout);
+			this.PdfSet.PdfPage.Graphics.DrawString(wrappedCompanyName, PdfSet.StringAppearance, PdfSet.StringLayout);
 
 			// The report title is drawn in blue on the right, across from the company name.
-			PdfSet.StringApperance.Brush = PdfRendererConstants.BlueBrush;
+			PdfSet.StringAppearance.Brush = PdfRendererConstants.BlueBrush;
 			PdfSet.StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 			PdfSet.StringLayout.Width = PdfSet.PdfPage.Width * 0.53f;
 			PdfSet.StringLayout.X = PdfSet.PdfPage.Width * 0.42f;
-			this.PdfSet.PdfPage.Graphics.DrawString(DataModel.ReportNameWithNumber, PdfSet.StringApperance, PdfSet.StringLayout);
+			this.PdfSet.PdfPage.Graphics.DrawString(DataModel.ReportNameWithNumber, PdfSet.StringAppearance, PdfSet.StringLayout);
 
 			// Returns the Y below the headline, not just its height.
 			return PdfSet.StringLayout.Y + (size.Height * PdfRendererConstants.LineHeight);
