@@ -149,7 +149,7 @@ namespace Velsara.Pdf.PDF
 
             FontBold.Size = FontSize;
             var issuedWithColon = PdfTextEngine.MeasureString(GetLocalizedString("VystavilPopisek"), FontBold);
-            var issuedWithColonApperance = new PdfStringAppearanceOptions() { Font = FontBold };
+            var issuedWithColonAppearance = new PdfStringAppearanceOptions() { Font = FontBold };
             var issuedWithColonLayout = new PdfStringLayoutOptions()
             {
                 HorizontalAlign = PdfStringHorizontalAlign.Left,
@@ -162,7 +162,7 @@ namespace Velsara.Pdf.PDF
 
             FontRegular.Size = FontSize;
             var user = PdfTextEngine.MeasureString(Context["UserFullName"] as string, FontRegular);
-            var userApperance = new PdfStringAppearanceOptions() { Font = FontRegular };
+            var userAppearance = new PdfStringAppearanceOptions() { Font = FontRegular };
             var userLayout = new PdfStringLayoutOptions()
             {
                 HorizontalAlign = PdfStringHorizontalAlign.Left,
@@ -175,7 +175,7 @@ namespace Velsara.Pdf.PDF
 
             FontBold.Size = FontSize;
             var issued = PdfTextEngine.MeasureString(GetLocalizedString("IssuedWithColon"), FontBold);
-            var issuedApperance = new PdfStringAppearanceOptions() { Font = FontBold };
+            var issuedAppearance = new PdfStringAppearanceOptions() { Font = FontBold };
             var issuedLayout = new PdfStringLayoutOptions()
             {
                 HorizontalAlign = PdfStringHorizontalAlign.Left,
@@ -188,7 +188,7 @@ namespace Velsara.Pdf.PDF
 
             FontRegular.Size = FontSize;
             var actualDate = PdfTextEngine.MeasureString(DateTime.Today.Date.ToString(DateFormat), FontRegular);
-            var actualDateApperance = new PdfStringAppearanceOptions() { Font = FontRegular };
+            var actualDateAppearance = new PdfStringAppearanceOptions() { Font = FontRegular };
             var actualDateLayout = new PdfStringLayoutOptions()
             {
                 HorizontalAlign = PdfStringHorizontalAlign.Left,
@@ -226,10 +226,10 @@ namespace Velsara.Pdf.PDF
                 InitPage();
             }
 
-            PdfPage.Graphics.DrawString(GetLocalizedString("VystavilPopisek"), issuedWithColonApperance, issuedWithColonLayout);
-            PdfPage.Graphics.DrawString(Context["UserFullName"] as string, userApperance, userLayout);
-            PdfPage.Graphics.DrawString(GetLocalizedString("IssuedWithColon"), issuedApperance, issuedLayout);
-            PdfPage.Graphics.DrawString(DateTime.Today.Date.ToString(DateFormat), actualDateApperance, actualDateLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("VystavilPopisek"), issuedWithColonAppearance, issuedWithColonLayout);
+            PdfPage.Graphics.DrawString(Context["UserFullName"] as string, userAppearance, userLayout);
+            PdfPage.Graphics.DrawString(GetLocalizedString("IssuedWithColon"), issuedAppearance, issuedLayout);
+            PdfPage.Graphics.DrawString(DateTime.Today.Date.ToString(DateFormat), actualDateAppearance, actualDateLayout);
             PdfPage.Graphics.DrawString(personalData.Notice ?? string.Empty, StringAppearance, StringLayout);
         }
 
@@ -301,7 +301,7 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = FontSize;
             var labelSize = PdfTextEngine.MeasureString(label, FontBold);
 
-            var labelApperance = new PdfStringAppearanceOptions()
+            var labelAppearance = new PdfStringAppearanceOptions()
             {
                 Font = FontBold
             };
@@ -328,7 +328,7 @@ namespace Velsara.Pdf.PDF
             var valueHeight = PdfTextEngine.GetStringHeight(value, FontRegular, valueMaxWidth);
             var wrappedLines = PdfTextEngine.WrapString(value, FontRegular, valueMaxWidth);
 
-            var valueApperance = new PdfStringAppearanceOptions()
+            var valueAppearance = new PdfStringAppearanceOptions()
             {
                 Font = FontRegular,
             };
@@ -354,8 +354,8 @@ namespace Velsara.Pdf.PDF
             // larger than the top padding. Otherwise it moves to a new page.
             if (availableHeight - valueHeight > topPadding)
             {
-                PdfPage.Graphics.DrawString(label, labelApperance, labelLayout);
-                PdfPage.Graphics.DrawString(value, valueApperance, valueLayout);
+                PdfPage.Graphics.DrawString(label, labelAppearance, labelLayout);
+                PdfPage.Graphics.DrawString(value, valueAppearance, valueLayout);
             }
             else
             {
@@ -363,7 +363,7 @@ namespace Velsara.Pdf.PDF
                 usedHeight = AbsoluteTopPadding;
                 labelLayout.Y = usedHeight;
 
-                PdfPage.Graphics.DrawString(label, labelApperance, labelLayout);
+                PdfPage.Graphics.DrawString(label, labelAppearance, labelLayout);
                 usedHeight += labelLayout.Height;
 
                 // On a new page, the value is moved under the label at the left padding and no
@@ -377,7 +377,7 @@ namespace Velsara.Pdf.PDF
                     valueLayout.Height = remainingPageHeight;
                 }
 
-                PdfPage.Graphics.DrawString(value, valueApperance, valueLayout);
+                PdfPage.Graphics.DrawString(value, valueAppearance, valueLayout);
             }
 
 
