@@ -11,7 +11,7 @@ namespace Velsara.Pdf.Interfaces
     public interface IPdfQrCodeManager
     {
         double CalculateQrCodeHeight(PdfPage pdfPage);
-        void DrawQrCode(PdfPage pdfPage, double coordinatesX, double coordinatesY, PdfStringAppearanceOptions stringApperance);
+        void DrawQrCode(PdfPage pdfPage, double coordinatesX, double coordinatesY, PdfStringAppearanceOptions stringAppearance);
         void InitializeData(PdfInvoice pdfDocument, byte[] qrCodePng, bool showQrCodeLayer = false);
     }
 }

@@ -41,7 +41,7 @@ namespace Velsara.Pdf.QrCode {
             return pdfPage.Width * PercentEnlargeQrCodeImage;
         }
 
-        public virtual void DrawQrCode(PdfPage pdfPage, double coordinatesX, double coordinatesY, PdfStringAppearanceOptions stringApperance) {
+        public virtual void DrawQrCode(PdfPage pdfPage, double coordinatesX, double coordinatesY, PdfStringAppearanceOptions stringAppearance) {
             if (!IsQrCodeGeneratingEnabled()) {
                 return;
             }
