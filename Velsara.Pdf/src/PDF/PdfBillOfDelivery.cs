@@ -16,7 +16,7 @@ namespace Velsara.Pdf.PDF
     /// </summary>
     public abstract class PdfBillOfDelivery : PrintSet
     {
-        private const float ConsTnazevCollumnWidth = 0.7f;
+        private const float ConsTnazevColumnWidth = 0.7f;
         /// <summary>
         /// Also used as the vertical advance per line for title and subtitle rows.
         /// </summary>
@@ -33,7 +33,7 @@ namespace Velsara.Pdf.PDF
         /// The name column width as a fraction of page width, e.g. 0.76 × 595 ≈ 452 points.
         /// Subclasses may change it.
         /// </summary>
-        protected float NazevCollumnWidth = 0.76f;
+        protected float NazevColumnWidth = 0.76f;
 
         private readonly float heightOfHeader;
 
@@ -333,13 +333,13 @@ namespace Velsara.Pdf.PDF
                 }
 
                 // vypocitej velikost sloupu nazev
-                var nazevCollumnWidth = NazevCollumnWidth * PdfPage.Width;
+                var nazevColumnWidth = NazevColumnWidth * PdfPage.Width;
 
                 // zapis text polozky
                 layout.HorizontalAlign = PdfStringHorizontalAlign.Left;
                 layout.VerticalAlign = PdfStringVerticalAlign.Top;
                 layout.Y = usedHeight + 1.0f;
-                layout.Width = nazevCollumnWidth;
+                layout.Width = nazevColumnWidth;
                 // An empty text wraps to zero lines but still takes one row.
                 var numberOfLinesTextItemTook = PdfTextEngine.WrapString(itemTextToPrint, appereance.Font, layout.Width, true).Count;
                 if (numberOfLinesTextItemTook == 0)

@@ -46,11 +46,11 @@ namespace Velsara.Pdf.PDF
         protected float _itemListAbsoluteHeight;
         private float? _itemAbsoluteSpacing;
 
-        private const float ConsTnazevCollumnX = 0.07f;
-        protected float NazevCollumnX = ConsTnazevCollumnX;
-        protected float NazevCollumnWidth = 0.23f;
-        private const float ConsTnazevCollumnWidth = 0.23f;
-        private const float ConsTnazevCollumnWidthSdph = 0.14f;
+        private const float ConsTnazevColumnX = 0.07f;
+        protected float NazevColumnX = ConsTnazevColumnX;
+        protected float NazevColumnWidth = 0.23f;
+        private const float ConsTnazevColumnWidth = 0.23f;
+        private const float ConsTnazevColumnWidthSdph = 0.14f;
 
         protected float CountColumn1X = ConsTcountColumn1X;
         private const float ConsTcountColumn1X = 0.32000002f;
@@ -100,22 +100,22 @@ namespace Velsara.Pdf.PDF
         private const float ConsTcelkemColumnX = 0.825f;
 
         // Pro v8
-        // FirstCollumnCoordinatesX;
-        private const float FirstCollumnCoordinatesX = ConsTnazevCollumnX;
-        private const float FirstCollumnWidth = 0.22f;
+        // FirstColumnCoordinatesX;
+        private const float FirstColumnCoordinatesX = ConsTnazevColumnX;
+        private const float FirstColumnWidth = 0.22f;
 
-        // SecondCollumnStartX,
-        private const float SecondCollumnCoordinatesX = 0.29f;
-        private const float SecondCollumnWidth = 0.16f;
-        // ThirdCollumnStartX,
-        private const float ThirdCollumnCoordinatesX = 0.45f;
-        private const float ThirdCollumnWidth = 0.16f;
-        // FourthCollumnStartX,
-        private const float FourthCollumnCoordinatesX = 0.61f;
-        private const float FourthCollumnWidth = 0.16f;
-        // FifthCollumnStartX;
-        private const float FifthCollumnCoordinatesX = 0.77f;
-        private const float FifthCollumnWidth = 0.16f;
+        // SecondColumnStartX,
+        private const float SecondColumnCoordinatesX = 0.29f;
+        private const float SecondColumnWidth = 0.16f;
+        // ThirdColumnStartX,
+        private const float ThirdColumnCoordinatesX = 0.45f;
+        private const float ThirdColumnWidth = 0.16f;
+        // FourthColumnStartX,
+        private const float FourthColumnCoordinatesX = 0.61f;
+        private const float FourthColumnWidth = 0.16f;
+        // FifthColumnStartX;
+        private const float FifthColumnCoordinatesX = 0.77f;
+        private const float FifthColumnWidth = 0.16f;
         #endregion
 
         private bool bIsPolozkySDPH;
@@ -222,11 +222,11 @@ namespace Velsara.Pdf.PDF
             // Always draws onto the last page of the document, so a continuation table must be
             // built after the caller has appended a new page.
             PdfPage = document.PdfFixedDocument.Pages[document.PdfFixedDocument.Pages.Count - 1];
-            // Left inset of the table text, taken from NazevCollumnX before any column shift. The
+            // Left inset of the table text, taken from NazevColumnX before any column shift. The
             // same inset is mirrored on the right for full-width text (width = page width - 2 *
             // X).
             verticalPagePadding =
-                NazevCollumnX * PdfPage.Width; //Padding of left and right line of table + starts text **3
+                NazevColumnX * PdfPage.Width; //Padding of left and right line of table + starts text **3
             FontRegular = document.FontRegular;
             // The fonts are shared with the document, so the size changes made here and in the
             // draw methods carry over to other users of the same font objects.
@@ -295,7 +295,7 @@ namespace Velsara.Pdf.PDF
             bIsPolozkySDPH = HasAnyDocItemIncludedVat && !isNonVatPayer;
             if (bIsPolozkySDPH)
             {
-                NazevCollumnWidth = ConsTnazevCollumnWidthSdph;
+                NazevColumnWidth = ConsTnazevColumnWidthSdph;
                 CountColumn1X = ConsTcountColumn1Xsdph;
                 CountColumn2X = ConsTcountColumn2Xsdph;
                 JCenaColumn1X = ConsTjCenaColumn1Xsdph;
@@ -307,7 +307,7 @@ namespace Velsara.Pdf.PDF
             _bIsSleva = HasAnyDocItemDiscount;
             if (!_bIsSleva) // sleva se vypisuje jen v pripade, ze tam je, ne jako nezaskrtla V POLOZCE
             {
-                NazevCollumnWidth += SlevaColumnWidth;
+                NazevColumnWidth += SlevaColumnWidth;
                 CountColumn1X += SlevaColumnWidth;
                 CountColumn2X += SlevaColumnWidth;
                 JCenaColumn1X += SlevaColumnWidth;
@@ -435,34 +435,34 @@ namespace Velsara.Pdf.PDF
                 string name = saleVoucherPaymentType.GetLocalizedSaleVoucherPaymentTypeName(IsPrintingInEnglish);
                 // The name is drawn left-aligned and the amounts right-aligned. The alignment is
                 // reset at the end of each loop pass so the next name is left-aligned again.
-                slo.X = FirstCollumnCoordinatesX * PdfPage.Width;
-                slo.Width = FirstCollumnWidth * PdfPage.Width;
+                slo.X = FirstColumnCoordinatesX * PdfPage.Width;
+                slo.Width = FirstColumnWidth * PdfPage.Width;
                 slo.Height = Document.FontRegular.Size;
                 PdfPage.Graphics.DrawString(name, sao, slo);
 
                 slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 sao.Font = FontNarrow;
                 name = $"{saleVoucherPaymentType.ReceivedAmount:N2}";
-                slo.X = SecondCollumnCoordinatesX * PdfPage.Width;
-                slo.Width = SecondCollumnWidth * PdfPage.Width;
+                slo.X = SecondColumnCoordinatesX * PdfPage.Width;
+                slo.Width = SecondColumnWidth * PdfPage.Width;
                 PdfPage.Graphics.DrawString(name, sao, slo);
 
                 slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 name = $"{saleVoucherPaymentType.ExchangeRate:N2}";
-                slo.X = ThirdCollumnCoordinatesX * PdfPage.Width;
-                slo.Width = ThirdCollumnWidth * PdfPage.Width;
+                slo.X = ThirdColumnCoordinatesX * PdfPage.Width;
+                slo.Width = ThirdColumnWidth * PdfPage.Width;
                 PdfPage.Graphics.DrawString(name, sao, slo);
 
                 slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 name = $"{saleVoucherPaymentType.ExchangeRateQuantity:N2}";
-                slo.X = FourthCollumnCoordinatesX * PdfPage.Width;
-                slo.Width = FourthCollumnWidth * PdfPage.Width;
+                slo.X = FourthColumnCoordinatesX * PdfPage.Width;
+                slo.Width = FourthColumnWidth * PdfPage.Width;
                 PdfPage.Graphics.DrawString(name, sao, slo);
 
                 name = $"{saleVoucherPaymentType.ReceivedAmountInHomeCurrency:N2}";
                 slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
-                slo.X = FifthCollumnCoordinatesX * PdfPage.Width;
-                slo.Width = FifthCollumnWidth * PdfPage.Width;
+                slo.X = FifthColumnCoordinatesX * PdfPage.Width;
+                slo.Width = FifthColumnWidth * PdfPage.Width;
                 PdfPage.Graphics.DrawString(name, sao, slo);
 
                 slo.HorizontalAlign = PdfStringHorizontalAlign.Left;
@@ -580,7 +580,7 @@ namespace Velsara.Pdf.PDF
             sao.Font = font;
             slo.HorizontalAlign = PdfStringHorizontalAlign.Left;
             slo.X = verticalPagePadding;
-            slo.Width = (CenaColumnX - NazevCollumnX) * PdfPage.Width;
+            slo.Width = (CenaColumnX - NazevColumnX) * PdfPage.Width;
             PdfPage.Graphics.DrawString(label, sao, slo);
 
             slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
@@ -647,7 +647,7 @@ namespace Velsara.Pdf.PDF
             }
 
             int numCollums;
-            float availableNameWidthAbsolute = NazevCollumnWidth * (float)PdfPage.Width;
+            float availableNameWidthAbsolute = NazevColumnWidth * (float)PdfPage.Width;
             PdfStringAppearanceOptions sao = new PdfStringAppearanceOptions();
             PdfStringLayoutOptions slo = new PdfStringLayoutOptions();
             PdfBrush textBrush = new PdfBrush(new PdfRgbColor(0, 0, 0));
@@ -909,7 +909,7 @@ namespace Velsara.Pdf.PDF
             slo.VerticalAlign = PdfStringVerticalAlign.Middle;
             slo.X = verticalPagePadding;
             slo.Y = _positionY * PdfPage.Height;
-            slo.Width = NazevCollumnWidth * PdfPage.Width;
+            slo.Width = NazevColumnWidth * PdfPage.Width;
             slo.Height = HeaderHeight * PdfPage.Height;
             if (VisibleCol[0])
             {
@@ -1060,34 +1060,34 @@ namespace Velsara.Pdf.PDF
             sao.Font = FontRegular;
             slo.HorizontalAlign = PdfStringHorizontalAlign.Left;
             slo.VerticalAlign = PdfStringVerticalAlign.Middle;
-            slo.X = FirstCollumnCoordinatesX * PdfPage.Width;
+            slo.X = FirstColumnCoordinatesX * PdfPage.Width;
             slo.Y = _positionY * PdfPage.Height;
-            slo.Width = FirstCollumnWidth * PdfPage.Width;
+            slo.Width = FirstColumnWidth * PdfPage.Width;
             slo.Height = HeaderHeight * PdfPage.Height;
             PdfPage.Graphics.DrawString(GetLocalizedString("PaymentTypeForm"), sao, slo);
 
             // Received
             slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
-            slo.X = SecondCollumnCoordinatesX * PdfPage.Width;
-            slo.Width = SecondCollumnWidth * PdfPage.Width;
+            slo.X = SecondColumnCoordinatesX * PdfPage.Width;
+            slo.Width = SecondColumnWidth * PdfPage.Width;
             PdfPage.Graphics.DrawString(GetLocalizedString("Received"), sao, slo);
 
             // Received rate
             slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
-            slo.X = ThirdCollumnCoordinatesX * PdfPage.Width;
-            slo.Width = ThirdCollumnWidth * PdfPage.Width;
+            slo.X = ThirdColumnCoordinatesX * PdfPage.Width;
+            slo.Width = ThirdColumnWidth * PdfPage.Width;
             PdfPage.Graphics.DrawString(GetLocalizedString("ExchangeRate"), sao, slo);
 
             // Received rate quantity
             slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
-            slo.X = FourthCollumnCoordinatesX * PdfPage.Width;
-            slo.Width = FourthCollumnWidth * PdfPage.Width;
+            slo.X = FourthColumnCoordinatesX * PdfPage.Width;
+            slo.Width = FourthColumnWidth * PdfPage.Width;
             PdfPage.Graphics.DrawString(GetLocalizedString("Quantity"), sao, slo);
 
             // Received in home currency
             slo.HorizontalAlign = PdfStringHorizontalAlign.Right;
-            slo.X = FifthCollumnCoordinatesX * PdfPage.Width;
-            slo.Width = FifthCollumnWidth * PdfPage.Width;
+            slo.X = FifthColumnCoordinatesX * PdfPage.Width;
+            slo.Width = FifthColumnWidth * PdfPage.Width;
             PdfPage.Graphics.DrawString(string.Format(GetLocalizedString("TotalPricePassCurrencySymbol"), Document.HomeCurrencySymbol), sao, slo);
         }
 

@@ -12,9 +12,9 @@ namespace Velsara.Pdf.PDF
         /// <summary>
         /// Column positions and widths are fractions of the table width, not points.
         /// </summary>
-        private const float ConsTnazevCollumnX = 0.07f;
+        private const float ConsTnazevColumnX = 0.07f;
 
-        private const float ConsTnazevCollumnWidth = 0.499f;
+        private const float ConsTnazevColumnWidth = 0.499f;
 
         private const float ConsTcountColumn1X = 0.569f;
 
@@ -97,8 +97,8 @@ namespace Velsara.Pdf.PDF
         {
             // The base class reads these fields when it lays out the table, so they have to be
             // assigned in the constructor before any drawing happens.
-            NazevCollumnX = ConsTnazevCollumnX;
-            NazevCollumnWidth = ConsTnazevCollumnWidth;
+            NazevColumnX = ConsTnazevColumnX;
+            NazevColumnWidth = ConsTnazevColumnWidth;
 
             CountColumn1X = ConsTcountColumn1X;
             CountColumn1Width = ConsTcountColumn1Width;
