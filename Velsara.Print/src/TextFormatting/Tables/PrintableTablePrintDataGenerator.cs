@@ -37,8 +37,8 @@ namespace Velsara.Print.TextFormatting.Tables
             // Lengths must be final, including distributed fill space, before the gaps are
             // computed from what remains of the row.
             var columnLengths = CalculateColumnLengths(table);
-            var spacesAfterCollumns = CalculateSpacesAfterColumns(table, columnLengths);
-            return GeneratePrintData(table, columnLengths, spacesAfterCollumns);
+            var spacesAfterColumns = CalculateSpacesAfterColumns(table, columnLengths);
+            return GeneratePrintData(table, columnLengths, spacesAfterColumns);
         }
 
 
