@@ -1294,7 +1294,7 @@ namespace Velsara.Pdf.PDF
 
         #region DrawFooter
 
-        private bool IsCompanyRegistrationInVisible => !string.IsNullOrWhiteSpace(CompanyRegister);
+        private bool IsCompanyRegistrationVisible => !string.IsNullOrWhiteSpace(CompanyRegister);
 
         private bool IsCompanyInvoiceWarningVisible => !string.IsNullOrWhiteSpace(CompanyInvoiceWarning);
 
@@ -1520,7 +1520,7 @@ namespace Velsara.Pdf.PDF
 
         private PdfPoint DrawCompanyRegistration(double startPositionX, double startPositionY)
         {
-            if (!IsCompanyRegistrationInVisible)
+            if (!IsCompanyRegistrationVisible)
             {
                 return new PdfPoint(startPositionX, startPositionY);
             }
@@ -1551,7 +1551,7 @@ namespace Velsara.Pdf.PDF
         {
             FontRegular.Size = 7;
             double result = 0;
-            if (IsCompanyRegistrationInVisible)
+            if (IsCompanyRegistrationVisible)
             {
                 result += GetCompanyRegisterHeight(FontRegular, CompanyRegister);
             }
