@@ -184,14 +184,14 @@ namespace Velsara.Pdf.PDF
             {
                 if (_columns != null) return _columns;
                 _columns = new bool[9];
-                for (var i = 0; i < ColumCount; i++)
+                for (var i = 0; i < ColumnCount; i++)
                     _columns[i] = true;
                 return _columns;
             }
         }
 
         private bool IsDocumentWithRounding { get; }
-        public const int ColumCount = 9;
+        public const int ColumnCount = 9;
         private bool[] _columns;
         protected readonly LanguageTypeEnum _language;
         #endregion
