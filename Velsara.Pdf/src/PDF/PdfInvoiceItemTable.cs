@@ -28,7 +28,7 @@ namespace Velsara.Pdf.PDF
         protected readonly PdfUnicodeTrueTypeFont FontBold;
         protected float TitleHight;
 
-        protected const float FooterHight = 0.0344f;
+        protected const float FooterHeight = 0.0344f;
         protected const float SumSectionHeight = 0.05f;
         protected float RowSpacingHeight = 5f;
 
@@ -248,7 +248,7 @@ namespace Velsara.Pdf.PDF
             // Free fraction of the page below the table start. Example: start 0.3 gives 1 - 0.3 -
             // 0.06 - 0.0344 - 0.017 = 0.5886 of the page height.
             float itemListAbsoluteFreeSpace = 1 - relativePositionY - BottomPadding;
-            itemListAbsoluteFreeSpace -= FooterHight;
+            itemListAbsoluteFreeSpace -= FooterHeight;
 
             itemListAbsoluteFreeSpace -= HeaderHeight;
             if (firstTable)
