@@ -26,7 +26,7 @@ namespace Velsara.Pdf.PDF
         protected float HeaderHeight = 0.017f;
 
         protected readonly PdfUnicodeTrueTypeFont FontBold;
-        protected float TitleHight;
+        protected float TitleHeight;
 
         protected const float FooterHeight = 0.0344f;
         protected const float SumSectionHeight = 0.05f;
@@ -242,7 +242,7 @@ namespace Velsara.Pdf.PDF
             IsDocumentItemNotePrinted = document.IsDocumentItemNotePrinted;
 
             // Items start below the header band. For the first table they also start below the
-            // title, but TitleHight is still 0 at this point; DrawTitle adds the measured title
+            // title, but TitleHeight is still 0 at this point; DrawTitle adds the measured title
             // height to itemListStartY later.
             itemListStartY = relativePositionY + HeaderHeight;
             // Free fraction of the page below the table start. Example: start 0.3 gives 1 - 0.3 -
@@ -253,10 +253,10 @@ namespace Velsara.Pdf.PDF
             itemListAbsoluteFreeSpace -= HeaderHeight;
             if (firstTable)
             {
-                // TitleHight is 0 during construction, so this subtracts nothing; DrawTitle takes
+                // TitleHeight is 0 during construction, so this subtracts nothing; DrawTitle takes
                 // the measured title height off the remaining space.
-                itemListAbsoluteFreeSpace -= TitleHight;
-                itemListStartY += TitleHight;
+                itemListAbsoluteFreeSpace -= TitleHeight;
+                itemListStartY += TitleHeight;
             }
 
             _itemListAbsoluteHeight = itemListAbsoluteFreeSpace * (float)PdfPage.Height;
@@ -1002,8 +1002,8 @@ namespace Velsara.Pdf.PDF
                 Convert.ToSingle(PdfPage.Graphics.DrawContentAndWrapIfNeeded(slo, sao, InvoiceText));
             // DrawContentAndWrapIfNeeded returns a height in points; dividing by the page height
             // turns it into a page fraction.
-            TitleHight = (float)(titleStartPageAbs / PdfPage.Height);
-            itemListStartY += TitleHight;
+            TitleHeight = (float)(titleStartPageAbs / PdfPage.Height);
+            itemListStartY += TitleHeight;
             _spaceLeft -= titleStartPageAbs;
             _itemListAbsoluteHeight -= titleStartPageAbs;
         }
