@@ -28,7 +28,7 @@ namespace Velsara.Pdf.Constants
 		/// takes 13.
 		/// </summary>
 		public const double LineHeight = 1.3;
-		public const float MinumumHeight = 0.23f;
+		public const float MinimumHeight = 0.23f;
 		public const int StampMaxHeight = 100;
 
 		public const float LineSpacing3 = 3f;
