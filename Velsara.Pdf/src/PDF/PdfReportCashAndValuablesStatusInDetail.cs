@@ -28,7 +28,7 @@ namespace Velsara.Pdf.PDF
         /// Gap between the page's footer area and the signature text; the signature underline is
         /// drawn 7 points above that text.
         /// </summary>
-        private const double FooterIndendHeight = 40;
+        private const double FooterIndentHeight = 40;
 
         private const double FooterRowHeight = 30;
 
@@ -293,7 +293,7 @@ namespace Velsara.Pdf.PDF
 
             // Fixed distance from the page bottom, independent of how much content was drawn
             // above.
-            var footerY = PdfPage.Height - (GetFooterHeight() + FooterIndendHeight);
+            var footerY = PdfPage.Height - (GetFooterHeight() + FooterIndentHeight);
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Justified;
             StringLayout.VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top;
