@@ -14,7 +14,7 @@ namespace Velsara.Pdf.PDF
     /// </summary>
     public abstract class PdfReportCommon<TReportData> : PdfReportLayoutBase<TReportData> where TReportData : ReportBase
     {
-        protected const double VerticalIndentByHalfHeighOfText = 0.5;
+        protected const double VerticalIndentByHalfHeightOfText = 0.5;
         protected const int SeparatorLineVerticalIndentation = 2;
 
         protected PdfReportCommon(TReportData reportData, Dictionary<string, object> context, string createdInLabel) : base(reportData, context, createdInLabel, LanguageTypeEnum.Czech)
@@ -88,7 +88,7 @@ namespace Velsara.Pdf.PDF
             var size = PdfTextEngine.MeasureString(firstColumnText, StringAppearance.Font);
             if (isSummaryRow)
             {
-                usedHeightOfPage += size.Height * VerticalIndentByHalfHeighOfText;
+                usedHeightOfPage += size.Height * VerticalIndentByHalfHeightOfText;
                 FontBold.Size = 9;
                 StringAppearance.Font = FontBold;
             }
