@@ -94,13 +94,13 @@ namespace Velsara.Pdf.PDF
                 {
                     usedHeightOfPage = AddPage();
                 }
-                usedHeightOfPage = AddIUnitOfMeasurementSummaryLine(usedHeightOfPage, line);
+                usedHeightOfPage = AddUnitOfMeasurementSummaryLine(usedHeightOfPage, line);
             }
 
             return usedHeightOfPage;
         }
 
-        private double AddIUnitOfMeasurementSummaryLine(double usedHeightOfPage, List<string> line)
+        private double AddUnitOfMeasurementSummaryLine(double usedHeightOfPage, List<string> line)
         {
             FontRegular.Size = 9;
             var parameters = line;
