@@ -231,7 +231,7 @@ namespace Velsara.Pdf.PDF
 
             PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(remindedAmount, StringAppearance, StringLayout);
 
-            SetDrawingSixththColumn();
+            SetDrawingSixthColumn();
 
             var remainsToBePaid = GetLocalizedString("RemainsToBePaid");
             StringLayout.Y = usedHeight;
@@ -362,7 +362,7 @@ namespace Velsara.Pdf.PDF
 
                         DrawTextAndCheckPageOverflow(demandForPaymentAmountInDocumentCurrency, demandForPaymentAmountInDocumentCurrencyMeasure);
 
-                        SetDrawingSixththColumn();
+                        SetDrawingSixthColumn();
 
                         var demandForPaymentAmountToPay = demandForPayment.AmountToPay.ToString("N2");
                         var demandForPaymentAmountToPayMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(demandForPaymentAmountToPay, StringAppearance.Font);
@@ -402,7 +402,7 @@ namespace Velsara.Pdf.PDF
 
             DrawTextAndCheckPageOverflow(demandForPaymentSumToalAmountFifthColumn, demandForPaymentSumToalAmountFifthColumnMeasure);
 
-            SetDrawingSixththColumn();
+            SetDrawingSixthColumn();
 
             // string.Format with only the already formatted number returns it unchanged. A brace
             // in that text would make it throw a FormatException.
@@ -509,7 +509,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = fifthRowWidth;
         }
 
-        private void SetDrawingSixththColumn()
+        private void SetDrawingSixthColumn()
         {
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.X = sixthRowAbsolutePositionX;
