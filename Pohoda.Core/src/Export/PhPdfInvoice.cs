@@ -699,7 +699,7 @@ namespace Pohoda.Core.Export
         /// A new item table is created for each table requested, sharing the same invoice, VAT
         /// rates and liquidation flag.
         /// </summary>
-        protected override PdfInvoiceItemTable GetApropriateTable(float relativePositionY, int offset, bool firstTable)
+        protected override PdfInvoiceItemTable GetAppropriateTable(float relativePositionY, int offset, bool firstTable)
         {
             return new PhPdfInvoiceItemTable<TDocument, TDocumentItem>(invoice, vatRateItems, IsNonVatPayer,
                 relativePositionY, this, offset, firstTable, Language,

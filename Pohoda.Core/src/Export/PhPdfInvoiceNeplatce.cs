@@ -812,7 +812,7 @@ namespace Pohoda.Core.Export
         /// Item rows are drawn by the matching non-VAT-payer table, which shares this document's
         /// VAT rates and language.
         /// </summary>
-        protected override Velsara.Pdf.PDF.PdfInvoiceItemTable GetApropriateTable(float relativePositionY, int offset, bool firstTable)
+        protected override Velsara.Pdf.PDF.PdfInvoiceItemTable GetAppropriateTable(float relativePositionY, int offset, bool firstTable)
         {
             return new PhPdfInvoiceItemTableNeplatce<TDocument, TDocumentItem>(invoice, vatRateItems, IsNonVatPayer, relativePositionY, this, offset, firstTable, Language);
         }

@@ -173,7 +173,7 @@ namespace Velsara.Pdf.PDF
         public abstract DateTime? TaxableSupplyDate { get; }
 
         public abstract bool IsQrCodeGeneratingEnabledForPdf { get; }
-        protected abstract PdfInvoiceItemTable GetApropriateTable(float relativePositionY, int offset, bool firstTable = true);
+        protected abstract PdfInvoiceItemTable GetAppropriateTable(float relativePositionY, int offset, bool firstTable = true);
 
         protected abstract void GetVatPrices(out decimal priceLow, out decimal priceHigh, out decimal priceThird, out decimal pricePdp, out bool bReverseCharge);
         public abstract void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVaTsum);
@@ -1084,7 +1084,7 @@ namespace Velsara.Pdf.PDF
                 // Only the first table starts below the header at ItemHeadPositionY. Each later
                 // table starts near the top of its new page at 0.033 of the height. The offset the
                 // previous table returned tells it which item to continue from.
-                pdfInvoiceTable = GetApropriateTable(parameter == 0 ? ItemHeadPositionY : 0.033f, parameter.Value, parameter == 0);
+                pdfInvoiceTable = GetAppropriateTable(parameter == 0 ? ItemHeadPositionY : 0.033f, parameter.Value, parameter == 0);
                 pdfInvoiceTable.ItemAbsoluteSpacing = 1f;
                 pdfInvoiceTable.ItemListCurrentAbsoluteHeight = 0;
                 // DrawTable returns null once every item is drawn, and otherwise the offset to

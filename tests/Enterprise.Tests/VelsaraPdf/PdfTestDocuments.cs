@@ -153,7 +153,7 @@ namespace Enterprise.Tests.VelsaraPdf
         public override DateTime? TaxableSupplyDate => DatVystav;
         public override bool IsQrCodeGeneratingEnabledForPdf => false;
 
-        protected override PdfInvoiceItemTable GetApropriateTable(float relativePositionY, int offset, bool firstTable = true) =>
+        protected override PdfInvoiceItemTable GetAppropriateTable(float relativePositionY, int offset, bool firstTable = true) =>
             new TestItemTable(Data, relativePositionY, this, offset, firstTable, Language);
 
         protected override void GetVatPrices(out decimal priceLow, out decimal priceHigh, out decimal priceThird, out decimal pricePdp, out bool bReverseCharge)
@@ -284,7 +284,7 @@ namespace Enterprise.Tests.VelsaraPdf
         public override DateTime? TaxableSupplyDate => null;
         public override bool IsQrCodeGeneratingEnabledForPdf => false;
 
-        protected override PdfInvoiceItemTable GetApropriateTable(float relativePositionY, int offset, bool firstTable = true) =>
+        protected override PdfInvoiceItemTable GetAppropriateTable(float relativePositionY, int offset, bool firstTable = true) =>
             new TestItemTableNonPayer(Data, relativePositionY, this, offset, firstTable, Language);
 
         protected override void GetVatPrices(out decimal priceLow, out decimal priceHigh, out decimal priceThird, out decimal pricePdp, out bool bReverseCharge)
