@@ -12,7 +12,7 @@ namespace Velsara.Terminals.Clients.Network
 {
     internal class GsaHttpTerminalClient : TerminalClientBase<IGsaTerminalRequest, GsaTerminalResponseBase, GsaResponseContainer>
     {
-        private const int DefaultGetReqeustTimeout = 5000;
+        private const int DefaultGetRequestTimeout = 5000;
 
         /// <summary>
         /// One shared HttpClient for all instances, so its sockets are reused rather than opened
@@ -63,7 +63,7 @@ namespace Velsara.Terminals.Clients.Network
                 var requestUrl = GetRequestUrl(gsaTerminalRequest);
 
                 var mainTask = HttpClient.GetAsync(new Uri(requestUrl));
-                var timeoutTask = Task.Delay(DefaultGetReqeustTimeout);
+                var timeoutTask = Task.Delay(DefaultGetRequestTimeout);
 
                 // The GET is not cancelled on timeout; it runs on and its error is observed while
                 // TimeoutException reaches the caller.
