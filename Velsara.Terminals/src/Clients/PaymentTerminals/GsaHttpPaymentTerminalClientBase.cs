@@ -26,7 +26,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
         /// does.
         /// </summary>
         private const int MaximumNumberOfTransactionStatusQueries = 40;
-        private const int MinimumTimeBetweenTwoQueriesOnTransactionStatusInMilisecond = 2000;
+        private const int MinimumTimeBetweenTwoQueriesOnTransactionStatusInMillisecond = 2000;
         private const int MaximumTimeWaitingForTheTransactionToBeExecutedInSecond = 80;
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 
                     // The delay comes before the first query, so the terminal gets at least 2 s
                     // after the start before it is asked for the status.
-                    await Task.Delay(MinimumTimeBetweenTwoQueriesOnTransactionStatusInMilisecond);
+                    await Task.Delay(MinimumTimeBetweenTwoQueriesOnTransactionStatusInMillisecond);
                     var gsaTransactionStatusResponse = await this.PerformActionGetTransactionStatus(paymentTerminalResult.PaymentAuthorizationData);
                     // The double negative "not NotIn(Finished)" means the status equals Finished.
                     // A failed or null status response is not an error; the loop simply tries
@@ -219,7 +219,7 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                         break;
                     }
 
-                    await Task.Delay(MinimumTimeBetweenTwoQueriesOnTransactionStatusInMilisecond);
+                    await Task.Delay(MinimumTimeBetweenTwoQueriesOnTransactionStatusInMillisecond);
                     var gsaTransactionStatusResponse = await this.PerformActionGetTransactionStatus(reversalTerminalResult.PaymentAuthorizationData);
                     if (gsaTransactionStatusResponse != null && gsaTransactionStatusResponse.Success && !gsaTransactionStatusResponse.GsaTransactionStatus.NotIn(GsaTransactionStatusEnum.Finished))
                     {
