@@ -37,11 +37,11 @@ namespace Velsara.Eet.Droid.Serialization
 
             if (schemaSet == null)
             {
-                Initilize();
+                Initialize();
             }
         }
 
-        private void Initilize()
+        private void Initialize()
         {
             schemaSet = new XmlSchemaSet();
             // Schema imports and includes are read through GetXmlUrlResolverStream instead of

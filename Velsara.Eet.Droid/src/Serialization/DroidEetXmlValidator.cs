@@ -37,11 +37,11 @@ namespace Velsara.Eet.Droid.Serialization
 			// this singleton.
 			if (schemaSet == null)
 			{
-				Initilize();
+				Initialize();
 			}
 		}
 
-		private void Initilize()
+		private void Initialize()
 		{
 			// The resolver is set before FillSchemaSet, so includes and imports are served through
 			// GetXmlUrlResolverStream.
