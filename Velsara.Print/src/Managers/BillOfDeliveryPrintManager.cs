@@ -86,9 +86,9 @@ namespace Velsara.Print.Managers
             string leftTextPart = BuildItemText(document, printableDocumentItem);
 
             // Items that belong to a set or suite get their text changed by
-            // GetCompleteOrSuitItemText.
+            // GetCompleteOrSuiteItemText.
             leftTextPart = printableDocumentItem.IsCompletOrSuiteItem
-                      ? GetCompleteOrSuitItemText(leftTextPart)
+                      ? GetCompleteOrSuiteItemText(leftTextPart)
                       : leftTextPart;
 
             // Up to two decimals with trailing zeros dropped and digit grouping from the current

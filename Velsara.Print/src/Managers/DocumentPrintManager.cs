@@ -780,7 +780,7 @@ namespace Velsara.Print.Managers
 
                 var itemText = BuildItemText(document, item);
 
-                itemTextArray[itemIndex] = item.IsCompletOrSuiteItem ? this.GetCompleteOrSuitItemText(itemText) : itemText;
+                itemTextArray[itemIndex] = item.IsCompletOrSuiteItem ? this.GetCompleteOrSuiteItemText(itemText) : itemText;
                 // The leading blank separates the quantity from the indent; up to four decimals
                 // are kept.
                 quantityWithUnitArray[itemIndex] = $" {item.Quantity:#,0.####}";
@@ -858,7 +858,7 @@ namespace Velsara.Print.Managers
                         if (unvisibleIsCompletOrSuiteItemArray[itemCounter])
                         {
                             // Kit content rows start one blank further in, matching the indent
-                            // that GetCompleteOrSuitItemText puts on their text.
+                            // that GetCompleteOrSuiteItemText puts on their text.
                             this.Printer.AddToInternalItemString(this.Printer.BlankSpace(1, ' '));
                         }
 
@@ -1381,7 +1381,7 @@ namespace Velsara.Print.Managers
         /// <summary>
         /// Returns complete or suite item text.
         /// </summary>
-        protected string GetCompleteOrSuitItemText(string text)
+        protected string GetCompleteOrSuiteItemText(string text)
         {
             // Rewraps text into chunks of one char less than the row width, each prefixed with a
             // blank. Each chunk is therefore one full row wide when printed indented. Example: 40
