@@ -1479,21 +1479,21 @@ namespace Velsara.Print.Managers
             table.AddColumn(this.GetLocalizedString(LocalizedStringIdentifierConstants.Base), PrintableTableCellAlignmentEnum.Left).WithHeaderCellAlignment(PrintableTableCellAlignmentEnum.Left).WithDataCellAlignment(PrintableTableCellAlignmentEnum.Right);
             table.AddColumn(this.GetLocalizedString(LocalizedStringIdentifierConstants.PrintVatWithPercentage), PrintableTableCellAlignmentEnum.Right);
 
-            if (document.HasSomeDocumentItemReversChargeInSpecificVatRate(VatRateTypeEnum.High))
+            if (document.HasSomeDocumentItemReverseChargeInSpecificVatRate(VatRateTypeEnum.High))
             {
                 table.AddRow(
                     this.FormatAsNumber(withReverseChargeSupport.SumItemWithReverseCharge.PriceHigh),
                     this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForHighVatRateItem));
             }
 
-            if (document.HasSomeDocumentItemReversChargeInSpecificVatRate(VatRateTypeEnum.Low))
+            if (document.HasSomeDocumentItemReverseChargeInSpecificVatRate(VatRateTypeEnum.Low))
             {
                 table.AddRow(
                     this.FormatAsNumber(withReverseChargeSupport.SumItemWithReverseCharge.PriceLow),
                     this.GetLocalizedString(LocalizedStringIdentifierConstants.NameForLowVatRateItem));
             }
 
-            if (document.HasSomeDocumentItemReversChargeInSpecificVatRate(VatRateTypeEnum.Third))
+            if (document.HasSomeDocumentItemReverseChargeInSpecificVatRate(VatRateTypeEnum.Third))
             {
                 table.AddRow(
                     this.FormatAsNumber(withReverseChargeSupport.SumItemWithReverseCharge.PriceThird),

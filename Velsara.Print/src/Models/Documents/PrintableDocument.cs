@@ -121,7 +121,7 @@ namespace Velsara.Print.Models.Documents
             /// <summary>
             /// True only when an item in this VAT rate is also marked as reverse charge.
             /// </summary>
-            public bool HasSomeDocumentItemReversChargeInSpecificVatRate(VatRateTypeEnum vatRateType)
+            public bool HasSomeDocumentItemReverseChargeInSpecificVatRate(VatRateTypeEnum vatRateType)
             {
                 return this.Items.Any(
                                       x => x.HasReverseCharge && x.VatRate == vatRateType
