@@ -132,22 +132,22 @@ namespace Velsara.Terminals.Models.Requests.Ecr
         /// </summary>
         private byte[] PrepareRequestMessage(string headerInAscii, string dataInAscii)
         {
-            var ascciiBytes = (headerInAscii + dataInAscii).ToAsciiBytes();
+            var asciiBytes = (headerInAscii + dataInAscii).ToAsciiBytes();
 
-            var messageAndSnLength = ascciiBytes.Length + 2;
+            var messageAndSnLength = asciiBytes.Length + 2;
             var messageAndSnBytes = new byte[messageAndSnLength];
 
-            var bytesForSend = new byte[ascciiBytes.Length + 5];
+            var bytesForSend = new byte[asciiBytes.Length + 5];
 
             // Data is copied at offset 1 so the sequence number sits before it and ETX after it.
-            ascciiBytes.CopyTo(messageAndSnBytes, 1);
+            asciiBytes.CopyTo(messageAndSnBytes, 1);
             messageAndSnBytes[0] = SequenceNumber;
             messageAndSnBytes[messageAndSnBytes.Length - 1] = StandardControlBytes.ControlByteEtx;
 
             var (lSideByte, pSideByte) = ComputeCrcValue(messageAndSnBytes);
 
             // Frame layout: STX, SN, data, ETX, CRC low, CRC high.
-            ascciiBytes.CopyTo(bytesForSend, 2);
+            asciiBytes.CopyTo(bytesForSend, 2);
             bytesForSend[0] = StandardControlBytes.ControlByteStx;
             bytesForSend[1] = SequenceNumber;
             bytesForSend[bytesForSend.Length - 3] = StandardControlBytes.ControlByteEtx;
