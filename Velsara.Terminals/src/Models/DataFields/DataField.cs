@@ -48,14 +48,14 @@ namespace Velsara.Terminals.Models.DataFields
         /// </summary>
         internal static byte[] ParseDataFieldId(byte[] rawData)
         {
-            var fiedId = rawData.SubArray(0, 1);
-            return fiedId;
+            var fieldId = rawData.SubArray(0, 1);
+            return fieldId;
         }
 
         internal static string ParseDataFieldIdAsString(byte[] rawData)
         {
-            var fiedId = ParseDataFieldId(rawData);
-            return fiedId.ToAsciiString();
+            var fieldId = ParseDataFieldId(rawData);
+            return fieldId.ToAsciiString();
         }
 
         /// <summary>
