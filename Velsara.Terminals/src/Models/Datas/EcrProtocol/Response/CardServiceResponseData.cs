@@ -191,14 +191,14 @@ namespace Velsara.Terminals.Models.Datas.EcrProtocol.Response
                 if (cardNumber.IsNullOrWhiteSpace() || terminalId.IsNullOrWhiteSpace() || transactionDateTime == null)
                     return;
 
-                var lastFourChartersOfCardNumber = cardNumber.Substring(cardNumber.Length - 4, 4);
+                var lastFourCharactersOfCardNumber = cardNumber.Substring(cardNumber.Length - 4, 4);
                 var variableSymbolService = new EcrVariableSymbolService();
                 VariableSymbol = variableSymbolService.CreateVariableSymbol(
                     new EcrVariableSymbolData
                     {
                         ErcIdentification = terminalId,
                         TransactionDate = transactionDateTime.Value.Date,
-                        LastFourCharactersOfCardNumber = lastFourChartersOfCardNumber
+                        LastFourCharactersOfCardNumber = lastFourCharactersOfCardNumber
                 });
 
             }
