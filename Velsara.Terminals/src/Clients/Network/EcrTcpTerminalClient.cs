@@ -290,8 +290,8 @@ namespace Velsara.Terminals.Clients.Network
             {
                 // A read timeout shows as an IOException wrapping SocketException TimedOut (or
                 // WouldBlock); it counts as a timeout only if it came from the read loop.
-                var readTimeoutExceptionOccured = exception.InnerException is SocketException socketException && (socketException.SocketErrorCode == SocketError.TimedOut || socketException.SocketErrorCode == SocketError.WouldBlock) && timeouted;
-                return CreateEcrResponseContainerWithError("Failed to process response from terminal: " + exception.Message + exception.StackTrace, readTimeoutExceptionOccured);
+                var readTimeoutExceptionOccurred = exception.InnerException is SocketException socketException && (socketException.SocketErrorCode == SocketError.TimedOut || socketException.SocketErrorCode == SocketError.WouldBlock) && timeouted;
+                return CreateEcrResponseContainerWithError("Failed to process response from terminal: " + exception.Message + exception.StackTrace, readTimeoutExceptionOccurred);
             }
         }
 
