@@ -45,9 +45,9 @@ namespace Velsara.Pdf.Watermark
         {
             // The bottom indentation is used as the lower limit on both axes, and the top
             // indentation as the upper margin.
-            var axix = new Axis(WatermarkPageSettings.IndentationBottom, Velsara.Pdf.Settings.PageSettings.Width - WatermarkPageSettings.IndentationTop);
+            var axisX = new Axis(WatermarkPageSettings.IndentationBottom, Velsara.Pdf.Settings.PageSettings.Width - WatermarkPageSettings.IndentationTop);
             var axisY = new Axis(WatermarkPageSettings.IndentationBottom, Velsara.Pdf.Settings.PageSettings.Height - WatermarkPageSettings.IndentationTop);
-            var position = new WatermarkTextPosition(axix, axisY);
+            var position = new WatermarkTextPosition(axisX, axisY);
             do
             {
                 do
