@@ -118,9 +118,9 @@ namespace Velsara.Pdf.PDF
                 // place text far below the page.
                 partSummaryHeight = AddInformationText(partSummaryHeight / PdfPage.Height);
 
-                foreach (var demandForPaymentsWithCurencyModel in customerModel.DemadnForPaymentByCurrency)
+                foreach (var demandForPaymentsWithCurrencyModel in customerModel.DemadnForPaymentByCurrency)
                 {
-                    if (customerModel.DemadnForPaymentByCurrency.First() != demandForPaymentsWithCurencyModel)
+                    if (customerModel.DemadnForPaymentByCurrency.First() != demandForPaymentsWithCurrencyModel)
                     {
                         // Every currency after the first starts on a new page without redrawing
                         // the customer header; the page count keeps increasing.
@@ -129,7 +129,7 @@ namespace Velsara.Pdf.PDF
 
                     partSummaryHeight = AddDemandForPaymentsDataHeader(partSummaryHeight / PdfPage.Height);
 
-                    partSummaryHeight = AddDemandForPaymentsData(partSummaryHeight / PdfPage.Height, demandForPaymentsWithCurencyModel);
+                    partSummaryHeight = AddDemandForPaymentsData(partSummaryHeight / PdfPage.Height, demandForPaymentsWithCurrencyModel);
                 }
 
                 // Called once per customer, after all of that customer's currency tables.
