@@ -196,8 +196,8 @@ namespace Velsara.Pdf.PDF
             var variableSymbol = GetLocalizedString("VariableSymbolTitle");
             StringLayout.Y = usedHeight;
 
-            var headerVarableSymbolMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(variableSymbol, FontRegular);
-            StringLayout.Height = headerVarableSymbolMeasure.Height;
+            var headerVariableSymbolMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(variableSymbol, FontRegular);
+            StringLayout.Height = headerVariableSymbolMeasure.Height;
 
             PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(variableSymbol, StringAppearance, StringLayout);
 
