@@ -147,18 +147,18 @@ namespace Velsara.Pdf.PDF
         /// </summary>
         private string GetWarrantyUnitText(Common.Constants.Enums.WarrantyUnitEnum warrantyUnit, int unitQuantity)
         {
-            var infleectionService = new InflectionService(this.pdfCultureInfo);
+            var inflectionService = new InflectionService(this.pdfCultureInfo);
 
             switch (warrantyUnit)
             {
                 case Common.Constants.Enums.WarrantyUnitEnum.Hour:
-                    return infleectionService.GetInflectedHourWord(unitQuantity);
+                    return inflectionService.GetInflectedHourWord(unitQuantity);
                 case Common.Constants.Enums.WarrantyUnitEnum.Day:
-                    return infleectionService.GetInflectedDayWord(unitQuantity);
+                    return inflectionService.GetInflectedDayWord(unitQuantity);
                 case Common.Constants.Enums.WarrantyUnitEnum.Month:
-                    return infleectionService.GetInflectedMonthWord(unitQuantity);
+                    return inflectionService.GetInflectedMonthWord(unitQuantity);
                 case Common.Constants.Enums.WarrantyUnitEnum.Year:
-                    return infleectionService.GetInflectedYearWord(unitQuantity);
+                    return inflectionService.GetInflectedYearWord(unitQuantity);
                 case Common.Constants.Enums.WarrantyUnitEnum.Lifelong:
                     return GetLocalizedString("WarrantyUnitLifelong");
                 default:
