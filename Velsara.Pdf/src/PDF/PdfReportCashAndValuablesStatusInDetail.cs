@@ -160,7 +160,7 @@ namespace Velsara.Pdf.PDF
 
             // Remembered because the right-hand column (detected status, difference) is drawn
             // afterwards from this same starting y, beside the left-hand rows.
-            var usedHeightOfPageAtTheBegginingOfContentSection = usedHeightOfPage;
+            var usedHeightOfPageAtTheBeginningOfContentSection = usedHeightOfPage;
 
             if (cashAndValuablesStatusInDetailPrintData.IsOpeningTotalAmountVisible)
             {
@@ -243,7 +243,7 @@ namespace Velsara.Pdf.PDF
             StringAppearance.Font = FontBold;
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
 
-            usedHeightOfPage = usedHeightOfPageAtTheBegginingOfContentSection;
+            usedHeightOfPage = usedHeightOfPageAtTheBeginningOfContentSection;
             StringLayout.Y = usedHeightOfPage;
 
             var detectedStatusValue = string.Format(PdfStrings.DetectedStatus, cashAndValuablesStatusInDetailPrintData.PaymentMethodCurrencySymbol);
@@ -270,9 +270,9 @@ namespace Velsara.Pdf.PDF
             // The taller column wins, but the section never ends less than SectionMinHeight below
             // its start. When the minimum applies it replaces usedHeightOfPage even if the
             // right-hand column reaches lower.
-            if (height2 - usedHeightOfPageAtTheBegginingOfContentSection < SectionMinHeight)
+            if (height2 - usedHeightOfPageAtTheBeginningOfContentSection < SectionMinHeight)
             {
-                usedHeightOfPage = usedHeightOfPageAtTheBegginingOfContentSection + SectionMinHeight;
+                usedHeightOfPage = usedHeightOfPageAtTheBeginningOfContentSection + SectionMinHeight;
             }
             else if(height2 > usedHeightOfPage)
             {
