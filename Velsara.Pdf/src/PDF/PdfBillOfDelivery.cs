@@ -460,8 +460,8 @@ namespace Velsara.Pdf.PDF
             {
                 // Each chunk pairs its lines with its height. A chunk that would pass the page
                 // bottom starts a new page at 3.3% of height.
-                var splitedNote = SplitNoteByPageHeight();
-                foreach (var textRow in splitedNote)
+                var splitNote = SplitNoteByPageHeight();
+                foreach (var textRow in splitNote)
                 {
                     if (usedHeight + textRow.Item2 > PdfPage.Height)
                     {
