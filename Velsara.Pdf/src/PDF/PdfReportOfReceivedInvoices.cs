@@ -51,20 +51,20 @@ namespace Velsara.Pdf.PDF
 
         private double PrintOverallRecapitulationCountOfCorrectedDocuments(double usedHeight, List<ReportOfDocumentModel> groupByCurrency, bool isRecapitulationInHomeCurrency, string currency)
         {
-            var corectedDocument = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceCreditNote || x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceDebitNote).ToList();
+            var correctedDocument = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceCreditNote || x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceDebitNote).ToList();
 
             // The split into credit and debit notes follows the sign of the total in the chosen
             // currency, not the DocumentType. A zero total counts as a debit note.
             var creditNote = isRecapitulationInHomeCurrency ?
-                corectedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency < 0).ToList() : 
-                corectedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency < 0).ToList();
+                correctedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency < 0).ToList() : 
+                correctedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency < 0).ToList();
 
             string titleRow = GetLocalizedString("ReportOfDocumentsOverallCorrectedIssuedInvoiceCreditNoteTitle");
             usedHeight = PrintRecapitulationOverallRow(usedHeight, creditNote, isRecapitulationInHomeCurrency, currency, titleRow);
 
             var debitNote = isRecapitulationInHomeCurrency ?
-                corectedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency >= 0).ToList() :
-                corectedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency >= 0).ToList();
+                correctedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency >= 0).ToList() :
+                correctedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency >= 0).ToList();
 
             string titleDebitNoteRow = GetLocalizedString("ReportOfDocumentsOverallCorrectedIssuedInvoiceDebitNoteTitle");
             return PrintRecapitulationOverallRow(usedHeight, debitNote, isRecapitulationInHomeCurrency, currency, titleDebitNoteRow);
@@ -79,7 +79,7 @@ namespace Velsara.Pdf.PDF
         {
             FontBold.Size = RecapitulationFontSize;
             StringLayout.Y = usedHeight;
-            var corectedDocument = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceCreditNote || x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceDebitNote).ToList();
+            var correctedDocument = groupByCurrency.Where(x => x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceCreditNote || x.DocumentType == DocumentTypeEnum.CorrectedIssuedInvoiceDebitNote).ToList();
             SetDrawingFirstColumn();
             string countRow = GetLocalizedString("ReportOfDocumentsCorrectedDocumentTitle");
             var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countRow, StringAppearance.Font);
@@ -90,8 +90,8 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countRow, StringAppearance, StringLayout);
 
             var creditNote = isRecapitulationInHomeCurrency ?
-                corectedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency < 0).ToList() :
-                corectedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency < 0).ToList();
+                correctedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency < 0).ToList() :
+                correctedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency < 0).ToList();
 
             SetDrawingFirstColumnWithIndentation();
             string credtNoteTitle = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceCreditNoteTitle");
@@ -145,8 +145,8 @@ namespace Velsara.Pdf.PDF
             // share that Y.
             StringLayout.Y = StringLayout.Y + size.Height * LineHeight;
             var debitNote = isRecapitulationInHomeCurrency ?
-                corectedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency >= 0).ToList() :
-                corectedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency >= 0).ToList();
+                correctedDocument.Where(x => x.TotalPriceWithVatInHomeCurrency >= 0).ToList() :
+                correctedDocument.Where(x => x.TotalPriceWithVatInForeignCurrency >= 0).ToList();
 
             SetDrawingFirstColumnWithIndentation();
             string credtNoteTitle2 = GetLocalizedString("ReportOfDocumentsCorrectedIssuedInvoiceDebitNoteTitle");
