@@ -166,12 +166,12 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingThirdColumn();
 
-            var countDocuemntsValue = groupByCurrency.Count.ToString();
+            var countDocumentsValue = groupByCurrency.Count.ToString();
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringAppearance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsValue, StringAppearance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsValue, StringAppearance, StringLayout);
 
             SetDrawingFourthColumn();
 
@@ -237,12 +237,12 @@ namespace Velsara.Pdf.PDF
 
             SetDrawingThirdColumn();
 
-            var countDocuemntsAfterDateDueValue = allDocumentsAfterDueDate.Count.ToString();
+            var countDocumentsAfterDateDueValue = allDocumentsAfterDueDate.Count.ToString();
 
-            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringAppearance.Font);
+            stringSize = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(countDocumentsAfterDateDueValue, StringAppearance.Font);
             StringLayout.Height = stringSize.Height;
 
-            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocuemntsAfterDateDueValue, StringAppearance, StringLayout);
+            PdfPage.Graphics.DrawStringIfNotNullOrWhiteSpace(countDocumentsAfterDateDueValue, StringAppearance, StringLayout);
             SetDrawingFourthColumn();
 
             StringLayout.HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left;
