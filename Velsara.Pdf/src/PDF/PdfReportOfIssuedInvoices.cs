@@ -532,8 +532,8 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = RecapitulationFontSize;
 
             // A 10-point gap separates the frame from the document list above it.
-            var startHeigth = usedHeight + 10;
-            StringLayout.Y = startHeigth + RectangleMargin;
+            var startHeight = usedHeight + 10;
+            StringLayout.Y = startHeight + RectangleMargin;
 
             SetDrawingFirstColumn();
 
@@ -587,7 +587,7 @@ namespace Velsara.Pdf.PDF
             // The frame is drawn after its content, because its height comes from where the last
             // row ended. It reaches RectangleMargin outside the side padding on both sides. Its
             // top is the start height, so the title sits RectangleMargin below the top edge.
-            PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, AbsoluteSidePadding - RectangleMargin, startHeigth, PdfPage.Width - 2 * (AbsoluteSidePadding - RectangleMargin), usedHeight - startHeigth + RectangleMargin);
+            PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, AbsoluteSidePadding - RectangleMargin, startHeight, PdfPage.Width - 2 * (AbsoluteSidePadding - RectangleMargin), usedHeight - startHeight + RectangleMargin);
 
             return usedHeight + RectangleMargin;
         }
