@@ -45,7 +45,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
             var result = CommonOperationResult.Error<List<DocumentTemplateVariableDefinition>>("Invalid validation");
             var success = true;
 
-            var variableDefinions = new List<DocumentTemplateVariableDefinition>();
+            var variableDefinitions = new List<DocumentTemplateVariableDefinition>();
             var variables = variableParser.GetVariables(text);
             if (variables.IsOk == false)
             {
@@ -74,13 +74,13 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
                     break;
                 }
 
-                variableDefinions.Add(variableDefinition);
+                variableDefinitions.Add(variableDefinition);
             }
 
             // For the single source variable type the whole text must be exactly one placeholder,
             // or empty.
             if (variableDefinitionType == VariableDefinitionTypeEnum.SourceVariableAndFunction
-                && AreVariableDefinitionsForDateTaxValid(text, variableDefinions) == false)
+                && AreVariableDefinitionsForDateTaxValid(text, variableDefinitions) == false)
             {
                 return result;
             }
@@ -91,7 +91,7 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
             }
 
             return
-                CommonOperationResult.OkWithValue(variableDefinions);
+                CommonOperationResult.OkWithValue(variableDefinitions);
         }
 
         private bool AreVariableDefinitionsForDateTaxValid(
