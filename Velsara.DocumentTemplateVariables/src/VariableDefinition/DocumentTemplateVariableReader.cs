@@ -115,21 +115,21 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition
                 return false;
             }
 
-            var singleVariableDefintion = variableDefinitions.Single();
-            if (singleVariableDefintion.SourceValueSection != null
-                && singleVariableDefintion.SourceValueSection.VariableName != DocumentTemplate.DocumentTemplateDateVariable_Date)
+            var singleVariableDefinition = variableDefinitions.Single();
+            if (singleVariableDefinition.SourceValueSection != null
+                && singleVariableDefinition.SourceValueSection.VariableName != DocumentTemplate.DocumentTemplateDateVariable_Date)
             {
                 return false;
             }
 
-            if (singleVariableDefintion.StartIndex != 0)
+            if (singleVariableDefinition.StartIndex != 0)
             {
                 return false;
             }
 
             // The placeholder must end at the last character of the whole text, so this compares
             // against the text's length.
-            if (singleVariableDefintion.EndIndex < sourceText.Length - 1)
+            if (singleVariableDefinition.EndIndex < sourceText.Length - 1)
             {
                 return false;
             }
