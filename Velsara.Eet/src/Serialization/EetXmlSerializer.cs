@@ -292,13 +292,13 @@ namespace Velsara.Eet.Serialization
 
         private SaleRegistrationConfirmation ParseConfirmation(XElement confirmationElement)
         {
-            var confirmaton = new SaleRegistrationConfirmation
+            var confirmation = new SaleRegistrationConfirmation
             {
                 FiscalIdentificationCode = (string)confirmationElement.Attribute(Fik),
                 IsTesting = (bool?)confirmationElement.Attribute(Test)
             };
 
-            return confirmaton;
+            return confirmation;
         }
 
         private SaleRegistrationError ParseError(XElement errorElement)
