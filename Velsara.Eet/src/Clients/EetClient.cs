@@ -133,13 +133,13 @@ namespace Velsara.Eet.Clients
                 return;  // Request was manually constructed, so we don't have any information about correct PlainText.
 
             var signatureCodeItems = CreateTaxPayerSignatureCodeItems(request);
-            var integrityCoderResult = GenerateIntegrityCodes(signatureCodeItems);
+            var integrityCodeResult = GenerateIntegrityCodes(signatureCodeItems);
 
             // A match means the generated string data (possibly with the UTC date fix) is the form
             // that was signed.
-            if (integrityCoderResult.IntegrityCodes.TaxPayerSignatureCode == request.IntegrityCodes.TaxPayerSignatureCode)
+            if (integrityCodeResult.IntegrityCodes.TaxPayerSignatureCode == request.IntegrityCodes.TaxPayerSignatureCode)
             {
-                request.TaxPayerSignatureCodeItemStringData = integrityCoderResult.TaxPayerSignatureCodeItemStringData;
+                request.TaxPayerSignatureCodeItemStringData = integrityCodeResult.TaxPayerSignatureCodeItemStringData;
                 return; // Integrity codes equals => correct TaxPayerSignatureCodeItemStringData
             }
 
@@ -156,9 +156,9 @@ namespace Velsara.Eet.Clients
             if (request.IntegrityCodes is null || request.IntegrityCodes.TaxPayerSignatureCode is null)
             {
                 var signatureCodeItems = CreateTaxPayerSignatureCodeItems(request);
-                var integrityCoderResult = GenerateIntegrityCodes(signatureCodeItems);
-                request.TaxPayerSignatureCodeItemStringData = integrityCoderResult.TaxPayerSignatureCodeItemStringData;
-                request.IntegrityCodes = integrityCoderResult.IntegrityCodes;
+                var integrityCodeResult = GenerateIntegrityCodes(signatureCodeItems);
+                request.TaxPayerSignatureCodeItemStringData = integrityCodeResult.TaxPayerSignatureCodeItemStringData;
+                request.IntegrityCodes = integrityCodeResult.IntegrityCodes;
             }
             else if (request.IntegrityCodes.TaxPayerSecurityCode is null)
             {
