@@ -16,12 +16,12 @@ namespace Velsara.Calculations.Rounding.Services
 		/// </summary>
 		public decimal Round(decimal number, NumberRoundingInfo roundingInfo)
 		{
-			var roudingMethod = roundingInfo.RoundingMethod;
+			var roundingMethod = roundingInfo.RoundingMethod;
 			var roundingPrecision = roundingInfo.RoundingPrecision;
 
 			// A zero precision would divide by zero, so it is rejected unless rounding is switched
 			// off.
-			if (roudingMethod != RoundingMethod.NoRounding && roundingPrecision == decimal.Zero)
+			if (roundingMethod != RoundingMethod.NoRounding && roundingPrecision == decimal.Zero)
 			{
 				throw new ArgumentException($"Invalid rounding precision: '{roundingPrecision}'");
 			}
@@ -33,7 +33,7 @@ namespace Velsara.Calculations.Rounding.Services
 				roundingPrecision *= -1;
 			}
 
-			switch (roudingMethod)
+			switch (roundingMethod)
 			{
 				case RoundingMethod.Mathematical:
 					// With precision 0.5, 1.25 gives 2.5 halves, which rounds away from zero to 3,
@@ -49,7 +49,7 @@ namespace Velsara.Calculations.Rounding.Services
 				case RoundingMethod.NoRounding:
 					return number;
 				// RoundingTo5Cent has no case here and ends in this exception.
-				default: throw new ArgumentException($"Unknown rounding method: '{roudingMethod}'.");
+				default: throw new ArgumentException($"Unknown rounding method: '{roundingMethod}'.");
 			}
 		}
 	}
