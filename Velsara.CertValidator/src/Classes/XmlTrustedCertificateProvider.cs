@@ -27,8 +27,8 @@ namespace Velsara.CertValidator.Classes
 
             foreach (XmlNode node in nodes)
             {
-                ApiEndpointCertificate thumberprint = CreateApiEndpointCertificate(node);
-                thumbprints.Add(thumberprint);
+                ApiEndpointCertificate thumbprint = CreateApiEndpointCertificate(node);
+                thumbprints.Add(thumbprint);
             }
 
             return thumbprints;
@@ -46,8 +46,8 @@ namespace Velsara.CertValidator.Classes
             
             foreach (var node in nodes)
             {
-                var thumberprint = new TrustedRootCertificate(((XmlNode)node).InnerText);
-                thumbprints.Add(thumberprint);
+                var thumbprint = new TrustedRootCertificate(((XmlNode)node).InnerText);
+                thumbprints.Add(thumbprint);
             }
             
             return thumbprints;
