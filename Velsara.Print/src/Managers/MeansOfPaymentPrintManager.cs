@@ -107,8 +107,8 @@ namespace Velsara.Print.Managers
             // The third column is widened to the longest formatted value only when that value
             // exceeds the shortcut by more than three characters. Example: with shortcut "EUR" and
             // max "1,234.00" (8 chars), 8-3=5>3 gives width 5; with max "50.00" the width stays 3.
-            var valueLongerThanMinLenght = maxValue.Length - meansOfPaymentReport.CurrencyShortcut.Length > 3;
-            var length = valueLongerThanMinLenght ? maxValue.Length - meansOfPaymentReport.CurrencyShortcut.Length : minimalLength;
+            var valueLongerThanMinLength = maxValue.Length - meansOfPaymentReport.CurrencyShortcut.Length > 3;
+            var length = valueLongerThanMinLength ? maxValue.Length - meansOfPaymentReport.CurrencyShortcut.Length : minimalLength;
             dataList.AddRange(GetRowWithThreeColumn(ReceiptReportStrings.Value, ReceiptReportStrings.NumberOfPieces, meansOfPaymentReport.CurrencyShortcut,
                 ReceiptReportStrings.Value.Length, ReceiptReportStrings.NumberOfPieces.Length, length));
             dataList.AddRange(Printer.BoldOff);
