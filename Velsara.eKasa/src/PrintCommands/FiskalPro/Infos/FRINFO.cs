@@ -82,11 +82,11 @@ namespace Velsara.eKasa.PrintCommands.FiskalPro.Infos
         /// <returns>Printer return code</returns>
         public override FiskalProResponseWithData ParseFiscalProResponse(string responseData)
         {
-            var responsewithCode = CheckIfContainsResponseCode(responseData);
+            var responseWithCode = CheckIfContainsResponseCode(responseData);
 
-            if (responsewithCode != null)
+            if (responseWithCode != null)
             {
-                return responsewithCode;
+                return responseWithCode;
             }
 
             // Exactly 13 newline-separated fields are required, in the order assigned below. Any
