@@ -57,18 +57,18 @@ namespace Velsara.eKasa.PrintCommands.FiskalPro.Infos
             }
 
             // This reply is split on backslash rather than newline and must have exactly 7 fields.
-            var splitedData = SplitResponseData(responseData, 7, '\\');
+            var splitData = SplitResponseData(responseData, 7, '\\');
 
-            EkasaModuleStatusType = ConvertResponseDataToEkasaModuleStatusType(ConvertResponseValueToInt(splitedData[0]));
+            EkasaModuleStatusType = ConvertResponseDataToEkasaModuleStatusType(ConvertResponseValueToInt(splitData[0]));
             // The days and date fields may be empty and then become null.
-            NumberDaysUntilCertificateExpire = ConvertResponseValueToNullableInt(splitedData[1]);
-            CertificateExpirationDate = ConvertResponseValueToNullableDate(splitedData[2]);
-            CompanyTin = ConvertResponseValueToString(splitedData[3]);
+            NumberDaysUntilCertificateExpire = ConvertResponseValueToNullableInt(splitData[1]);
+            CertificateExpirationDate = ConvertResponseValueToNullableDate(splitData[2]);
+            CompanyTin = ConvertResponseValueToString(splitData[3]);
             // Only the exact, case-sensitive text "PORTABLE" gives true; anything else, empty
             // included, gives false.
-            IsPortable = ConvertResponseValueToIsPortable(splitedData[4]);
-            QuantityOfflineDocument = ConvertResponseValueToInt(splitedData[5]);
-            QuantityFreeMemoryBlock = ConvertResponseValueToInt(splitedData[6]);
+            IsPortable = ConvertResponseValueToIsPortable(splitData[4]);
+            QuantityOfflineDocument = ConvertResponseValueToInt(splitData[5]);
+            QuantityFreeMemoryBlock = ConvertResponseValueToInt(splitData[6]);
 
             return new FiskalProResponseWithData() { FiskalProReturnCode = FiskalProReturnCode.Ok, Data = this};
         }
