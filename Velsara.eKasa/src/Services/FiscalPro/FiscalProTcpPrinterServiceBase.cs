@@ -1119,9 +1119,9 @@ namespace Velsara.eKasa.Services.FiscalPro
 
             // Data of another type is rejected separately from null data, so the two cases give
             // distinct messages.
-            var ftEkasggetokpf = data as FTEKASAGETOKPF;
+            var ftekasagetokpf = data as FTEKASAGETOKPF;
 
-            if (ftEkasggetokpf == null)
+            if (ftekasagetokpf == null)
             {
                 throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorParseOkpOrUid, "SetResultPrintDocumentIntoResponse() - response data object is not of the expected type.", fiscalProPacketService.CommandList);
             }
@@ -1130,23 +1130,23 @@ namespace Velsara.eKasa.Services.FiscalPro
             // check runs on the lookup before printing as well as after printing. A stored OKP of
             // any other length therefore aborts the request before anything is sent to the
             // printer.
-            if (ftEkasggetokpf.DocumentOkp.Length != 44)
+            if (ftekasagetokpf.DocumentOkp.Length != 44)
             {
-                throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorParseOkp,"SetResultPrintDocumentIntoResponse() - OKP " + ftEkasggetokpf.DocumentOkp + " has bad length.", fiscalProPacketService.CommandList);
+                throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorParseOkp,"SetResultPrintDocumentIntoResponse() - OKP " + ftekasagetokpf.DocumentOkp + " has bad length.", fiscalProPacketService.CommandList);
             } 
             
             // A UID is accepted when it is empty, exactly 34 characters long, or contains "TEST".
             // So a 44-character OKP with an empty UID passes this check and is still written into
             // the response.
-            if (ftEkasggetokpf.DocumentUid.Length != 0 && ftEkasggetokpf.DocumentUid.Length != 34 && !ftEkasggetokpf.DocumentUid.Contains("TEST"))
+            if (ftekasagetokpf.DocumentUid.Length != 0 && ftekasagetokpf.DocumentUid.Length != 34 && !ftekasagetokpf.DocumentUid.Contains("TEST"))
             {
-                throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorParseUid,"SetResultPrintDocumentIntoResponse() - UID " + ftEkasggetokpf.DocumentUid + " has bad length.",fiscalProPacketService.CommandList);
+                throw new EkasaException(EkasaPrintErrorTypeEnum.ErrorParseUid,"SetResultPrintDocumentIntoResponse() - UID " + ftekasagetokpf.DocumentUid + " has bad length.",fiscalProPacketService.CommandList);
             }
 
             // OKP and UID are written only after both pass validation, so a failed check leaves
             // the response values unchanged.
-            ekasaPrintDocumentResponse.DocumentOkp = ftEkasggetokpf.DocumentOkp;
-            ekasaPrintDocumentResponse.DocumentUid = ftEkasggetokpf.DocumentUid;
+            ekasaPrintDocumentResponse.DocumentOkp = ftekasagetokpf.DocumentOkp;
+            ekasaPrintDocumentResponse.DocumentUid = ftekasagetokpf.DocumentUid;
 
         }
 
