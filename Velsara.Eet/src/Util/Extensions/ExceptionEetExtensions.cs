@@ -10,9 +10,9 @@ namespace Velsara.Eet.Util.Extensions
         {
             // Only the first inner exception of an AggregateException is checked. Any non-EET
             // exception becomes the generic message.
-            if (e is AggregateException aggregattException)
+            if (e is AggregateException aggregateException)
             {
-                e = aggregattException.InnerException;
+                e = aggregateException.InnerException;
             }
 
             if (e is EetException)
