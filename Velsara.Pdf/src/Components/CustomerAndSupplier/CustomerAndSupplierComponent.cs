@@ -61,7 +61,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             return AddBankAccount(((absolute - GetBankAccountHeight()) / PdfSet.PdfPage.Height));
         }
 
-        protected double AddSupplierSection(double absouletPointY)
+        protected double AddSupplierSection(double absolutePointY)
         {
             PdfImage logo;
             // The logo is drawn only when the model's Logo is not null and the image could be
@@ -69,7 +69,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             BasicPdfRenderer.TryGetImage(DataModel.SupplierModel.Logo, out logo);
 
 
-            double absoluteSecondY = absouletPointY;
+            double absoluteSecondY = absolutePointY;
 
             PdfSet.FontRegular.Size = 8;
             var supplierString = PdfSet.GetLocalizedString("DodavatelPopisek"); // "DODAVATEL";
