@@ -275,14 +275,14 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
 
             double ry = (relativeStartY) - 0;
             // Box height is 0.196 of page height, which is about 165 points on an 842-point page.
-            float odberatelAdressHeight = (0.09f + 0.056f) + relativeTextOffsetX;
+            float odberatelAddressHeight = (0.09f + 0.056f) + relativeTextOffsetX;
 
             var pen = new PdfPen(PdfRendererConstants.BlackColor, 2);
             // The box spans 52% to 95% of page width. Its left edge lines up with the divider line
             // drawn by the numbers and date sections.
             PdfSet.PdfPage.Graphics.DrawRectangle(pen, (float)0.52f * PdfSet.PdfPage.Width, ry * PdfSet.PdfPage.Height,
                 (float)0.43f * PdfSet.PdfPage.Width,
-                (float)odberatelAdressHeight * PdfSet.PdfPage.Height);
+                (float)odberatelAddressHeight * PdfSet.PdfPage.Height);
 
             double x2 = (relativePositionX + 0.07f);
             double y2 = (relativeStartY + rectangleOffsetTop) - 0;
@@ -412,7 +412,7 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             }
 
             //vrati vysku...
-            return (ry+odberatelAdressHeight) * PdfSet.PdfPage.Height;
+            return (ry+odberatelAddressHeight) * PdfSet.PdfPage.Height;
         }
 
         /// <summary>
