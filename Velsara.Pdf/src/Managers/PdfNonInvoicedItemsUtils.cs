@@ -42,7 +42,7 @@ namespace Velsara.Pdf.Managers
 
                     foreach (var docItem in document)
                     {
-                        var nonInviItem = new NonInvoicedItem
+                        var nonInvoicedItem = new NonInvoicedItem
                         {
                             Code = docItem.DocumentItemCode,
                             Text = docItem.DocumentItemText,
@@ -51,7 +51,7 @@ namespace Velsara.Pdf.Managers
                             Delivered = docItem.DocumentItemDeliveredToInvoice ?? 0
                         };
 
-                        nonInvDocumentRow.NonInvoicedItems.Add(nonInviItem);
+                        nonInvDocumentRow.NonInvoicedItems.Add(nonInvoicedItem);
                     }
                     nonInvDocument.NonInvoicedDocuments.Add(nonInvDocumentRow);
                 }
