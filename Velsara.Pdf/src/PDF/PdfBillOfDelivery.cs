@@ -278,13 +278,13 @@ namespace Velsara.Pdf.PDF
                 var grey = new PdfBrush(new PdfRgbColor(0x0, 0x0, 0x0));
                 // Per-item options keep item styling out of the shared StringAppearance and
                 // StringLayout.
-                PdfStringAppearanceOptions appereance = new PdfStringAppearanceOptions();
+                PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();
                 PdfStringLayoutOptions layout = new PdfStringLayoutOptions
                 {
                     X = VerticalPagePadding
                 };
-                appereance.Brush = grey;
-                appereance.Font = FontBold;
+                appearance.Brush = grey;
+                appearance.Font = FontBold;
                 // Sizes are set again on every item because other sections change these shared
                 // fonts.
                 FontNarrow.Size = DocumentItemFontSize;
@@ -300,7 +300,7 @@ namespace Velsara.Pdf.PDF
                         continue;
                     }
                     // Child item
-                    appereance.Font = FontNarrow;
+                    appearance.Font = FontNarrow;
                     layout.X = 0.08f * PdfPage.Width;
                 }
 
@@ -341,7 +341,7 @@ namespace Velsara.Pdf.PDF
                 layout.Y = usedHeight + 1.0f;
                 layout.Width = nazevColumnWidth;
                 // An empty text wraps to zero lines but still takes one row.
-                var numberOfLinesTextItemTook = PdfTextEngine.WrapString(itemTextToPrint, appereance.Font, layout.Width, true).Count;
+                var numberOfLinesTextItemTook = PdfTextEngine.WrapString(itemTextToPrint, appearance.Font, layout.Width, true).Count;
                 if (numberOfLinesTextItemTook == 0)
                 {
                     numberOfLinesTextItemTook = 1;
@@ -372,7 +372,7 @@ namespace Velsara.Pdf.PDF
                 }
 
                 // vypise text, v pripade, ze se text nevejde tak jej vypise do dalsi stranky
-                PdfPage.Graphics.DrawContentAndWrapIfNeeded(layout, appereance, itemTextToPrint);
+                PdfPage.Graphics.DrawContentAndWrapIfNeeded(layout, appearance, itemTextToPrint);
 
                 // When child printing is allowed, titles and subtitles only advance 9 points per
                 // line plus 1 and get no quantity or unit. Otherwise they are drawn like ordinary
@@ -403,13 +403,13 @@ namespace Velsara.Pdf.PDF
                 // Groups digits with spaces and keeps at most four decimals, e.g. 1234567.5 gives
                 // "1 234 567.5" with the current culture's decimal separator.
                 var quantitySize = PdfTextEngine.MeasureString(string.Format("{0:### ### ##0.####}", item.Quantity), FontNarrow);
-                appereance.Font = FontNarrow;
+                appearance.Font = FontNarrow;
                 layout.HorizontalAlign = PdfStringHorizontalAlign.Right;
                 // The quantity's right edge ends 1 point left of the unit, which starts 13.6
                 // points inside the right padding.
                 layout.X = PdfPage.Width - VerticalPagePadding - quantityLeftMargin - quantitySize.Width - spacingBetweenQuantityAndUnit;
                 layout.Width = quantitySize.Width;
-                PdfPage.Graphics.DrawString(string.Format("{0:### ### ##0.####}", item.Quantity), appereance, layout);
+                PdfPage.Graphics.DrawString(string.Format("{0:### ### ##0.####}", item.Quantity), appearance, layout);
 
                 // vypise jednotku
                 layout.HorizontalAlign = PdfStringHorizontalAlign.Left;
@@ -424,14 +424,14 @@ namespace Velsara.Pdf.PDF
                 }
 
                 layout.Width = PdfTextEngine.MeasureString(unit, FontNarrow).Width;
-                PdfPage.Graphics.DrawString(unit, appereance, layout);
+                PdfPage.Graphics.DrawString(unit, appearance, layout);
 
                 // add note section
                 if (canShowRegistrationNumberSection)
                 {
                     // The section is offset below the item's wrapped text lines, at 9 points per
                     // line.
-                    registracniCisloSection.DrawSection(layout, appereance, item, numberOfLinesTextItemTook * newRowToNextDocumentItemHeight, PdfPage);
+                    registracniCisloSection.DrawSection(layout, appearance, item, numberOfLinesTextItemTook * newRowToNextDocumentItemHeight, PdfPage);
                     usedHeight += newRowToNextDocumentItemHeight * registrationNumberSectionRowCount;
                 }
 
