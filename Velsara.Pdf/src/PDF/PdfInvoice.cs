@@ -1028,14 +1028,14 @@ namespace Velsara.Pdf.PDF
             PdfPage.Graphics.DrawString(popisek, StringAppearance, StringLayout);
 
             // The register name starts 0.014 of the page height below its caption.
-            float adressTop = top + 0.014f - 0f;
+            float addressTop = top + 0.014f - 0f;
 
             FontRegular.Size = 10;
             StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringAppearance.Font = FontRegular;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
             StringLayout.X = PdfPage.Width * 0.57f;
-            StringLayout.Y = PdfPage.Height * adressTop;
+            StringLayout.Y = PdfPage.Height * addressTop;
             StringLayout.Height = 4 * FontRegular.Size;
             StringLayout.Width = PdfPage.Width * 0.38f;
             PdfPage.Graphics.DrawString(NazevPokladny, StringAppearance, StringLayout);
