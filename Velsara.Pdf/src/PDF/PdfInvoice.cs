@@ -1178,7 +1178,7 @@ namespace Velsara.Pdf.PDF
             // TotalPriceWithVat. Example: 500 received on a 430 invoice gives 70. It is negative
             // when less than the total was received.
             decimal sumOfReceivedAmounts = SaleVoucherPaymentTypes.Sum(x => x.ReceivedAmountInHomeCurrency);
-            decimal returedAmount = sumOfReceivedAmounts - TotalPriceWithVat;
+            decimal returnedAmount = sumOfReceivedAmounts - TotalPriceWithVat;
 
             // This branch runs only when a derived class turns off
             // IsReturnedPriceCalculateFromPaymentTypeTicket, and only for a sale voucher that is
@@ -1189,11 +1189,11 @@ namespace Velsara.Pdf.PDF
                 // change here.
                 if (SaleVoucherPaymentTypes.All(x => x.Code == PaymentTypeEnum.ticket.ToString()))
                 {
-                    returedAmount = default;
+                    returnedAmount = default;
                 }
                 else if(SaleVoucherPaymentTypes.Where(x => x.Code == PaymentTypeEnum.ticket.ToString()).Sum(x => x.ReceivedAmountInHomeCurrency) > TotalPriceWithVat)
                 {
-                    returedAmount = SaleVoucherPaymentTypes.Where(x => x.Code != PaymentTypeEnum.ticket.ToString()).Sum(x => x.ReceivedAmountInHomeCurrency);
+                    returnedAmount = SaleVoucherPaymentTypes.Where(x => x.Code != PaymentTypeEnum.ticket.ToString()).Sum(x => x.ReceivedAmountInHomeCurrency);
                 }
 
             }
@@ -1271,7 +1271,7 @@ namespace Velsara.Pdf.PDF
             StringLayout.Width = textSize.Width;
             PdfPage.Graphics.DrawString(text, StringAppearance, StringLayout);
 
-            text = string.Format("{0:N2}", returedAmount);
+            text = string.Format("{0:N2}", returnedAmount);
             StringLayout.X = columnRightStart * PdfPage.Width;
             StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
             StringLayout.Width = columnWidth;
