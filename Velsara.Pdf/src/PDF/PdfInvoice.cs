@@ -1283,11 +1283,11 @@ namespace Velsara.Pdf.PDF
         /// paid and returned) plus 10pt for each payment type. Example: 3 types give 58 + 30 =
         /// 88pt. This must keep pace with the row spacing in DrawPaymentTypes.
         /// </summary>
-        private double CalculatePaymentTypeHeight(int countPaymenType)
+        private double CalculatePaymentTypeHeight(int countPaymentType)
         {
             int staticLines = 58;
             int paymentLineHeight = 10;
-            return staticLines + paymentLineHeight * countPaymenType;
+            return staticLines + paymentLineHeight * countPaymentType;
         }
 
         #endregion DrawContent
