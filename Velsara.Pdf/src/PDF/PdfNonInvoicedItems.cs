@@ -175,8 +175,8 @@ namespace Velsara.Pdf.PDF
                     nonInvoicedDocument);
             }
 
-            double emptyStringHeigth = textSize.Height;
-            usedHeight += emptyStringHeigth;
+            double emptyStringHeight = textSize.Height;
+            usedHeight += emptyStringHeight;
             // Closes the partner frame on the page where the last document ended.
             this.PdfPage.Graphics.DrawRectangle(
                 PdfRendererConstants.LightBlackLine,
