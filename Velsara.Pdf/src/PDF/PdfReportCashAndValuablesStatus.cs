@@ -69,9 +69,9 @@ namespace Velsara.Pdf.PDF
             FontBold.Size = originalFontBoldSize;
             StringAppearance.Font = originalFontType;
 
-            double maxTextHeigth = GetMaxValue(measure.Height, measure2.Height, measure3.Height, measure4.Height, measure5.Height);
+            double maxTextHeight = GetMaxValue(measure.Height, measure2.Height, measure3.Height, measure4.Height, measure5.Height);
             // The row height comes from the tallest header cell times LineHeight.
-            usedHeightOfPage += maxTextHeigth * LineHeight;
+            usedHeightOfPage += maxTextHeight * LineHeight;
 
             usedHeightOfPage = AddLine(usedHeightOfPage, AbsoluteSidePadding);
             usedHeightOfPage = AddLineIndent(usedHeightOfPage);
