@@ -188,17 +188,17 @@ namespace Velsara.Pdf
             }
 
             double width = stamp.Width * 1;
-            double heigth = stamp.Height * 1;
+            double height = stamp.Height * 1;
 
-            if (heigth > 100)
+            if (height > 100)
             {
-                double konst = 100 / heigth;
+                double konst = 100 / height;
 
-                heigth = 100;
+                height = 100;
                 width = width * konst;
             }
 
-            return new PdfSize(width, heigth);
+            return new PdfSize(width, height);
         }
 
         /// <summary>
