@@ -143,9 +143,9 @@ namespace Velsara.Pdf.PDF
         /// Draws CollectiveDemandEmailText across the page width between the 7 percent margins,
         /// wrapping as needed. Returns an absolute Y position 10 pt below the text.
         /// </summary>
-        private double AddInformationText(double relativePostionY)
+        private double AddInformationText(double relativePositionY)
         {
-            var usedHeight = relativePostionY;
+            var usedHeight = relativePositionY;
 
             FontRegular.Size = 8;
 
@@ -172,9 +172,9 @@ namespace Velsara.Pdf.PDF
         /// Draws the six localized column titles on one line, then a rule from 5 to 95 percent of
         /// the width 3 pt below them. Returns the absolute Y of that rule.
         /// </summary>
-        private double AddDemandForPaymentsDataHeader(double relativePostionY)
+        private double AddDemandForPaymentsDataHeader(double relativePositionY)
         {
-            var usedHeight = relativePostionY * PdfPage.Height;
+            var usedHeight = relativePositionY * PdfPage.Height;
             FontRegular.Size = 8;
 
             StringAppearance.Font = FontRegular;
