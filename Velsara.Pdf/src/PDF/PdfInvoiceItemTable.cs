@@ -646,7 +646,7 @@ namespace Velsara.Pdf.PDF
                 title += item.Note;
             }
 
-            int numCollums;
+            int lineCount;
             float availableNameWidthAbsolute = NazevColumnWidth * (float)PdfPage.Width;
             PdfStringAppearanceOptions sao = new PdfStringAppearanceOptions();
             PdfStringLayoutOptions slo = new PdfStringLayoutOptions();
@@ -676,19 +676,19 @@ namespace Velsara.Pdf.PDF
             }
             var linesInTitle = PdfTextEngine.WrapString(title, sao.Font, slo.Width, true).Count;
             var registrationNumberSection = new RegistrationNumberSection(PdfResourceManager, FontItalic, PdfCultureInfo, hasNote, verticalPagePadding, PdfPage.Width);
-            numCollums = linesInTitle;
+            lineCount = linesInTitle;
             if (hasRegistrationNumber)
             {
-                numCollums += registrationNumberSection.GetRegistrationNumberSectionRowCount(item);
+                lineCount += registrationNumberSection.GetRegistrationNumberSectionRowCount(item);
             }
             // An empty title wraps to zero lines, but the row still takes one line of height.
-            if (numCollums == 0)
+            if (lineCount == 0)
             {
-                numCollums = 1;
+                lineCount = 1;
             }
             // Height is reserved for all title lines plus the registration rows before anything is
             // drawn, so an item is never split across pages.
-            float spaceNeeded = (numCollums * ItemFontSize) + ItemAbsoluteSpacing;
+            float spaceNeeded = (lineCount * ItemFontSize) + ItemAbsoluteSpacing;
             if (spaceNeeded + GetItemDescriptionSpace(item) > _spaceLeft)
                 return false;
             if (VisibleCol[0])
@@ -702,7 +702,7 @@ namespace Velsara.Pdf.PDF
                 && (IsStockItemChildPrintingAllowed || item.IsCompletOrSuiteWithChildrenInDifferentVatRate)
                 && item.UnitPrice == 0)
             {
-                ItemListCurrentAbsoluteHeight += (ItemFontSize * numCollums) + ItemAbsoluteSpacing;
+                ItemListCurrentAbsoluteHeight += (ItemFontSize * lineCount) + ItemAbsoluteSpacing;
                 _spaceLeft -= spaceNeeded;
                 return true;
             }
@@ -805,7 +805,7 @@ namespace Velsara.Pdf.PDF
             }
 
             // Spacing is added once per item, not once per line.
-            ItemListCurrentAbsoluteHeight += (ItemFontSize * numCollums) + ItemAbsoluteSpacing;
+            ItemListCurrentAbsoluteHeight += (ItemFontSize * lineCount) + ItemAbsoluteSpacing;
             _spaceLeft -= spaceNeeded;
             // Print of brief description on next line
             if (IsItemTemplateDescriptionPrinted)
