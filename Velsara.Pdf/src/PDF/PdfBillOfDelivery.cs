@@ -291,7 +291,7 @@ namespace Velsara.Pdf.PDF
                 FontBold.Size = DocumentItemFontSize;
                 // Child rows are dropped entirely unless child printing is allowed. Allowed ones
                 // use the narrow font and are indented to 8% of the width.
-                if (item.RelationType == 3 || item.RelationType == 2)
+                if (item.RelationType == (int)DocumentItemRelationType.CompletRelation || item.RelationType == (int)DocumentItemRelationType.SuiteRelation)
                 {
                     // 3 relation is for stock items that uses note (in stock item)
                     // 2 relation is client assemply

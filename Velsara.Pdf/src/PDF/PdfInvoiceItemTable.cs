@@ -662,7 +662,7 @@ namespace Velsara.Pdf.PDF
             // Relation types 2 and 3 are child rows. They are printed in the narrow font and
             // slightly indented, and only when child printing is allowed or the parent mixes VAT
             // rates.
-            if (item.RelationType == 3 || item.RelationType == 2)
+            if (item.RelationType == (int)DocumentItemRelationType.CompletRelation || item.RelationType == (int)DocumentItemRelationType.SuiteRelation)
             {
                 if (IsStockItemChildPrintingAllowed || item.HasCompletOrSuiteRelationWithDifferentVatRate)
                 {
