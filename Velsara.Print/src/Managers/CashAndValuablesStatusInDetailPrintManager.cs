@@ -170,11 +170,11 @@ namespace Velsara.Print.Managers
             // LF twice
             bytes.AddRange(Printer.LineFeed);
 
-            string diffrenceLeft = GetLocalizedString("Difference");
+            string differenceLeft = GetLocalizedString("Difference");
 
             // Difference has no value column; the blank line after it is left for a handwritten
             // figure.
-            bytes.AddRange(Printer.GetBytes(diffrenceLeft));
+            bytes.AddRange(Printer.GetBytes(differenceLeft));
             bytes.AddRange(Printer.LineFeed);
 
             // LF twice
