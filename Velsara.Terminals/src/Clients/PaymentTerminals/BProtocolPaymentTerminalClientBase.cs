@@ -87,14 +87,14 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 
 		private void SetPrimaryAccountNumber(PaymentTerminalResult terminalResult, BProtocolResponseContainer responseContainer)
 		{
-			var primaryAccountNumber = responseContainer.Response.Data.DataFields.FirstOrDefault(df => df is PrimaryAccountNumberField) as PrimaryAccountNumberField;
+			var primaryAccountNumberField = responseContainer.Response.Data.DataFields.FirstOrDefault(df => df is PrimaryAccountNumberField) as PrimaryAccountNumberField;
 
-			if (primaryAccountNumber == null)
+			if (primaryAccountNumberField == null)
 			{
 				return;
 			}
 
-			terminalResult.PrimaryAccountNumber = primaryAccountNumber.PrimaryAccountNumber;
+			terminalResult.PrimaryAccountNumber = primaryAccountNumberField.PrimaryAccountNumber;
 		}
 
 		private void SetSequenceId(PaymentTerminalResult terminalResult, BProtocolResponseContainer responseContainer)
