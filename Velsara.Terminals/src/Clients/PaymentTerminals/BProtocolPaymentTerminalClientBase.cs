@@ -140,11 +140,11 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
 
 			if (string.IsNullOrEmpty(primaryAccountNumberField?.PrimaryAccountNumber) == false)
 			{
-				string primaryAccountNumer = primaryAccountNumberField.PrimaryAccountNumber;
+				string primaryAccountNumber = primaryAccountNumberField.PrimaryAccountNumber;
 
 				// Takes at most the last four characters; for example, "123" gives "123" and
 				// "4111111111111111" gives "1111". No card number gives an empty string.
-				lastFourCharactersOfCardNumber = primaryAccountNumer.Substring(Math.Max(0, primaryAccountNumer.Length - 4));
+				lastFourCharactersOfCardNumber = primaryAccountNumber.Substring(Math.Max(0, primaryAccountNumber.Length - 4));
 			}
 
 			return lastFourCharactersOfCardNumber;
