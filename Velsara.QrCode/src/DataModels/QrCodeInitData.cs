@@ -34,7 +34,7 @@ namespace Velsara.QrCode.DataModels
         public string NumberOrder { get; set; }
         public string CompanyDIC { get; set; }
         public string CompanyIC { get; set; }
-        public string BussinesPartnerDIC { get; set; }
+        public string BusinessPartnerDIC { get; set; }
         public string BussinesPartnerIC { get; set; }
         public DateTime? DateTax { get; set; }
         public string BasicVatRateTaxBase { get; set; }

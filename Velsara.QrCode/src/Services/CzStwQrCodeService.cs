@@ -139,7 +139,7 @@ namespace Velsara.QrCode.Services
             InvoiceQrCodeCode.OrderNumber = initData.NumberOrder;
             InvoiceQrCodeCode.IssuerTaxIdentificationNumber = initData.CompanyDIC;
             InvoiceQrCodeCode.IssuerCompanyRegistrationNumber = initData.CompanyIC;
-            InvoiceQrCodeCode.RecipientTaxIdentificationNumber = initData.BussinesPartnerDIC; //DIC prijemce
+            InvoiceQrCodeCode.RecipientTaxIdentificationNumber = initData.BusinessPartnerDIC; //DIC prijemce
             InvoiceQrCodeCode.RecipientCompanyRegistrationNumber = initData.BussinesPartnerIC; //IC prijemce
             // TaxableSupplyDate and DateDutyTax are both taken from DateTax. Both stay null when
             // DateTax is missing.

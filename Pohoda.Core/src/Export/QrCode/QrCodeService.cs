@@ -60,7 +60,7 @@ namespace Pohoda.Core.Export.QrCode
                     IsDocumentContainsAdvanceInvoiceReference = pdfInvoice.IsDocumentContainsAdvanceInvoiceReference,
                     Text = pdfInvoice.Poznamka,
                     NumberOrder = pdfInvoice.CisloObjednavky,
-                    BussinesPartnerDIC = pdfInvoice.DicOdberatel,
+                    BusinessPartnerDIC = pdfInvoice.DicOdberatel,
                     BussinesPartnerIC = pdfInvoice.IcOdberatel,
                     CompanyIC = pdfInvoice.IC,
                     CompanyDIC = pdfInvoice.DIC,
