@@ -35,7 +35,7 @@ namespace Velsara.QrCode.DataModels
         public string CompanyDIC { get; set; }
         public string CompanyIC { get; set; }
         public string BusinessPartnerDIC { get; set; }
-        public string BussinesPartnerIC { get; set; }
+        public string BusinessPartnerIC { get; set; }
         public DateTime? DateTax { get; set; }
         public string BasicVatRateTaxBase { get; set; }
         public string BasicVatRateVat { get; set; }

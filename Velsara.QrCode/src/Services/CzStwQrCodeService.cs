@@ -140,7 +140,7 @@ namespace Velsara.QrCode.Services
             InvoiceQrCodeCode.IssuerTaxIdentificationNumber = initData.CompanyDIC;
             InvoiceQrCodeCode.IssuerCompanyRegistrationNumber = initData.CompanyIC;
             InvoiceQrCodeCode.RecipientTaxIdentificationNumber = initData.BusinessPartnerDIC; //DIC prijemce
-            InvoiceQrCodeCode.RecipientCompanyRegistrationNumber = initData.BussinesPartnerIC; //IC prijemce
+            InvoiceQrCodeCode.RecipientCompanyRegistrationNumber = initData.BusinessPartnerIC; //IC prijemce
             // TaxableSupplyDate and DateDutyTax are both taken from DateTax. Both stay null when
             // DateTax is missing.
             InvoiceQrCodeCode.TaxableSupplyDate = initData.DateTax == null ? null : initData.DateTax.Value.ToString("yyyyMMdd"); // Datum zdanitelneho plneni

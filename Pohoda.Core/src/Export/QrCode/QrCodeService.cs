@@ -61,7 +61,7 @@ namespace Pohoda.Core.Export.QrCode
                     Text = pdfInvoice.Poznamka,
                     NumberOrder = pdfInvoice.CisloObjednavky,
                     BusinessPartnerDIC = pdfInvoice.DicOdberatel,
-                    BussinesPartnerIC = pdfInvoice.IcOdberatel,
+                    BusinessPartnerIC = pdfInvoice.IcOdberatel,
                     CompanyIC = pdfInvoice.IC,
                     CompanyDIC = pdfInvoice.DIC,
                     DateTax = pdfInvoice.DatUskutecneni,
