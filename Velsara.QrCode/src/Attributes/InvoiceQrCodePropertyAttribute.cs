@@ -8,6 +8,6 @@ namespace Velsara.QrCode.Attributes
         /// Unset means false, so in integration mode only the header, version and ID are marked
         /// required.
         /// </summary>
-        public bool IsRequiredInItegration { get; set; }
+        public bool IsRequiredInIntegration { get; set; }
     }
 }

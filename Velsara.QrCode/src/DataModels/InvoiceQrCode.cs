@@ -53,7 +53,7 @@ namespace Velsara.QrCode.DataModels
         /// \>= 6
         /// header - SID 
         /// </summary>
-        [InvoiceQrCodeProperty(StringLength = int.MaxValue, IsRequired = true, IsRequiredInItegration = true, Order = 1)]
+        [InvoiceQrCodeProperty(StringLength = int.MaxValue, IsRequired = true, IsRequiredInIntegration = true, Order = 1)]
         // ReSharper disable once UnusedMember.Local
         protected string Header
         {
@@ -67,7 +67,7 @@ namespace Velsara.QrCode.DataModels
         /// \>= 6
         /// verze - 1.0
         /// </summary>
-        [InvoiceQrCodeProperty(StringLength = int.MaxValue, IsRequired = true, IsRequiredInItegration = true, Order = 2)]
+        [InvoiceQrCodeProperty(StringLength = int.MaxValue, IsRequired = true, IsRequiredInIntegration = true, Order = 2)]
         // ReSharper disable once UnusedMember.Local
         protected string Version
         {
@@ -83,7 +83,7 @@ namespace Velsara.QrCode.DataModels
         [InvoiceQrCodeProperty(
             StringLength = 40,
             IsRequired = true,
-            IsRequiredInItegration = true,
+            IsRequiredInIntegration = true,
             Order = 3,
             ValidationType = QrCodeValidationType.AllCharsWithoutStar,
             KeyName = "ID",
@@ -546,7 +546,7 @@ namespace Velsara.QrCode.DataModels
          public string Amount
         {
             // IsRequired is true, yet the getter is empty in integration mode.
-            // IsRequiredInItegration is left false here, so only the header, version and ID carry
+            // IsRequiredInIntegration is left false here, so only the header, version and ID carry
             // it.
             get { return IsInvoiceIntegration ? string.Empty : amount; }
             // Formatted like TB0. The 10-character limit fits at most '1234567.89', and the setter

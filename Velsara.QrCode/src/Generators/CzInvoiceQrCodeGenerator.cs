@@ -33,7 +33,7 @@ namespace Velsara.QrCode.Generators
             List<PropertyInfo> propertiesWithEmptyValue;
             
             // Without integration, the IsRequired flag decides which fields are required. With
-            // integration, IsRequiredInItegration from InvoiceQrCodePropertyAttribute decides
+            // integration, IsRequiredInIntegration from InvoiceQrCodePropertyAttribute decides
             // instead.
             if (!IsInvoiceIntegration)
             {
@@ -46,7 +46,7 @@ namespace Velsara.QrCode.Generators
                 // and empty values both count as missing.
                 propertiesWithEmptyValue = qrCode.GetType().GetRuntimeProperties()
                     .Where(prop => prop.GetCustomAttribute<QrCodePropertyAttribute>() != null && prop.PropertyType == typeof(string) 
-                                                                                              && prop.GetCustomAttribute<InvoiceQrCodePropertyAttribute>().IsRequiredInItegration 
+                                                                                              && prop.GetCustomAttribute<InvoiceQrCodePropertyAttribute>().IsRequiredInIntegration 
                                                                                               && string.IsNullOrEmpty((string)prop.GetValue(qrCode))).ToList();
             }
 
