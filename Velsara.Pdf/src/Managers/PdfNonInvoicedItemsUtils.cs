@@ -30,7 +30,7 @@ namespace Velsara.Pdf.Managers
                 var nonInvDocument = new NonInvoicedDocumentsOfBusinessPartner();
                 // The partner name is taken from the first row of the group; other rows of the
                 // same partner are not compared.
-                nonInvDocument.BusinessParnerName = item.First().Select(i => i.BusinessPartnerName).First();
+                nonInvDocument.BusinessPartnerName = item.First().Select(i => i.BusinessPartnerName).First();
                 foreach (var document in item)
                 {
                     var nonInvDocumentRow = new NonInvoicedDocument
@@ -59,7 +59,7 @@ namespace Velsara.Pdf.Managers
             }
             // Partners are sorted by name, null names first; documents and items keep their input
             // order.
-            return nonInvDocumentsOfBusinessPartners.OrderBy(d => d.BusinessParnerName).ToList();
+            return nonInvDocumentsOfBusinessPartners.OrderBy(d => d.BusinessPartnerName).ToList();
         }
 
     }

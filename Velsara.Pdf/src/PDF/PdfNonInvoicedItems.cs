@@ -135,7 +135,7 @@ namespace Velsara.Pdf.PDF
 
             #region Business Partners Name or business partners key or empty string.
 
-            string partnerNamePartSection = nonInvoicedDocumentsOfBusinessPartner.BusinessParnerName.IsNullOrWhiteSpace() ? string.Empty : nonInvoicedDocumentsOfBusinessPartner.BusinessParnerName;
+            string partnerNamePartSection = nonInvoicedDocumentsOfBusinessPartner.BusinessPartnerName.IsNullOrWhiteSpace() ? string.Empty : nonInvoicedDocumentsOfBusinessPartner.BusinessPartnerName;
             // Measured before shortening, so the layout width follows the full name, not the
             // shortened text.
             PdfSize partnerNamePartSection_TextSize = PdfTextEngine.MeasureString(partnerNamePartSection, this.FontBold);

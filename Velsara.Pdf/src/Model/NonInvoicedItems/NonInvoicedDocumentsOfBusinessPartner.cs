@@ -7,7 +7,7 @@ namespace Velsara.Pdf.Model.NonInvoicedItems
     /// </summary>
     public class NonInvoicedDocumentsOfBusinessPartner
     {
-        public string BusinessParnerName { get; set; }
+        public string BusinessPartnerName { get; set; }
 
         public List<NonInvoicedDocument> NonInvoicedDocuments { get; set; }
 
