@@ -118,9 +118,9 @@ namespace Velsara.Pdf.PDF
                 // place text far below the page.
                 partSummaryHeight = AddInformationText(partSummaryHeight / PdfPage.Height);
 
-                foreach (var demandForPaymentsWithCurrencyModel in customerModel.DemadnForPaymentByCurrency)
+                foreach (var demandForPaymentsWithCurrencyModel in customerModel.DemandForPaymentByCurrency)
                 {
-                    if (customerModel.DemadnForPaymentByCurrency.First() != demandForPaymentsWithCurrencyModel)
+                    if (customerModel.DemandForPaymentByCurrency.First() != demandForPaymentsWithCurrencyModel)
                     {
                         // Every currency after the first starts on a new page without redrawing
                         // the customer header; the page count keeps increasing.

@@ -11,6 +11,6 @@ namespace Velsara.Pdf.Model.DemandForPayments
 
         public BankAccountModel BankAccount { get; set; }
 
-        public List<DemandForPaymentsWithCurrencyModel> DemadnForPaymentByCurrency { get; set; }
+        public List<DemandForPaymentsWithCurrencyModel> DemandForPaymentByCurrency { get; set; }
     }
 }
