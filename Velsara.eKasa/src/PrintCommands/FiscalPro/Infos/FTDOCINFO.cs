@@ -9,7 +9,7 @@ namespace Velsara.eKasa.PrintCommands.FiscalPro.Infos
     internal class FTDOCINFO : FiscalProCommandBase
     {
         //IDDOC - Číslo záznamu v jurnálu(počítáno od zapnutí daného jurnálu), nemusí odpovídat číslu na dokumentu, bude navíc odpovídat v několika jurnálech. (číslo počítadla JREC)
-        public int JurnalDocumentNumber { get; set; }
+        public int JournalDocumentNumber { get; set; }
         //FDAYNO - Fiskální den, kdy byl dokument zakázán, v době zákázání mohl být Z report již proveden a fiskální den se neshoduje s datem posledního uzavření.
         public int FiscalDayNumber { get; set; }
         //FDAY - Datum zakázání dokumentu v aktivním jurnálu
@@ -39,7 +39,7 @@ namespace Velsara.eKasa.PrintCommands.FiscalPro.Infos
 
             var responseValues = SplitResponseData(responseData, 6, 6);
 
-            JurnalDocumentNumber = ConvertResponseValueToInt(responseValues[0]);
+            JournalDocumentNumber = ConvertResponseValueToInt(responseValues[0]);
             FiscalDayNumber = ConvertResponseValueToInt(responseValues[1]);
             // The date must be present; an empty value throws, unlike the nullable parse.
             FiscalDate = ConvertResponseValueToDate(responseValues[2]);

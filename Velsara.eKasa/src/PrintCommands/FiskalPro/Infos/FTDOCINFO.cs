@@ -13,7 +13,7 @@ namespace Velsara.eKasa.PrintCommands.FiskalPro.Infos
         /// <summary>
         /// Document number in journal
         /// </summary>
-        public int JurnalDocumentNumber { get; set; }
+        public int JournalDocumentNumber { get; set; }
 
         /// <summary>
         /// number of day when document was created
@@ -59,7 +59,7 @@ namespace Velsara.eKasa.PrintCommands.FiskalPro.Infos
             // Six newline-separated fields are expected, in the order assigned below.
             var splittedData = SplitResponseData(responseData, 6, '\n');
 
-            JurnalDocumentNumber = ConvertResponseValueToInt(splittedData[0]);
+            JournalDocumentNumber = ConvertResponseValueToInt(splittedData[0]);
             FiscalDayNumber = ConvertResponseValueToInt(splittedData[1]);
             // The date field must be present. An empty field throws, unlike FTEKASASTATE's
             // nullable date.
