@@ -430,7 +430,7 @@ namespace Velsara.Pdf.PDF
             StringAppearance.Font = FontRegular;
 
             StringLayout.Y = usedHeight;
-            var registerInformationHeight = CalculateRegistrInformationHeight();
+            var registerInformationHeight = CalculateRegisterInformationHeight();
 
             var model = new StampModel()
             {

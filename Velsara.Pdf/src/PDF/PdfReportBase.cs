@@ -58,7 +58,7 @@ namespace Velsara.Pdf.PDF
             this.ShowRegisterInformation = true;
             // Content must stop above both the page's lower limit and the register text, so that
             // text never overlaps the body; with no register text the reduction is zero.
-            this.LowerLimitForRenderingContent = (this.PdfPage.Height * LowerLimit) - this.CalculateRegistrInformationHeight();
+            this.LowerLimitForRenderingContent = (this.PdfPage.Height * LowerLimit) - this.CalculateRegisterInformationHeight();
         }
 
 
@@ -193,7 +193,7 @@ namespace Velsara.Pdf.PDF
         {
             FontRegular.Size = 7;
             var size = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, this.FontRegular);
-            var newYPosition = bottomPointY - this.CalculateRegistrInformationHeight();
+            var newYPosition = bottomPointY - this.CalculateRegisterInformationHeight();
 
             StringAppearance.Brush = PdfRendererConstants.BlackBrush;
             StringAppearance.Font = FontRegular;
@@ -208,14 +208,14 @@ namespace Velsara.Pdf.PDF
             // still run into the frame content.
             if(size.Width > StringLayout.Width)
             {
-                newYPosition -= CalculateRegistrInformationHeight();
+                newYPosition -= CalculateRegisterInformationHeight();
             }
 
             StringLayout.Y = newYPosition;
 
             PdfPage.Graphics.DrawContentAndWrapIfNeeded(this.StringLayout, this.StringAppearance, ReportData.RegisterInformation);
         }
-        protected double CalculateRegistrInformationHeight()
+        protected double CalculateRegisterInformationHeight()
         {
             if(string.IsNullOrWhiteSpace(ReportData.RegisterInformation))
             {
