@@ -80,7 +80,7 @@ namespace Velsara.Pdf.PDF
         protected override void InitReportData()
         {
             ReportData.ReportName = GetLocalizedString("DemandForPaymentsReportName");
-            // The register text is drawn by AddRegistrInformationAndStamp at the end of each
+            // The register text is drawn by AddRegisterInformationAndStamp at the end of each
             // customer section instead, so the base rendering is switched off.
             ShowRegisterInformation = false;
         }
@@ -133,7 +133,7 @@ namespace Velsara.Pdf.PDF
                 }
 
                 // Called once per customer, after all of that customer's currency tables.
-                AddRegistrInformationAndStamp(partSummaryHeight);
+                AddRegisterInformationAndStamp(partSummaryHeight);
             }
 
             return usedHeight;
@@ -421,7 +421,7 @@ namespace Velsara.Pdf.PDF
         /// Places the register information and stamp at the bottom of the content area, adding a
         /// page first if the remaining space cannot hold both plus 10 pt.
         /// </summary>
-        private void AddRegistrInformationAndStamp(double usedHeight)
+        private void AddRegisterInformationAndStamp(double usedHeight)
         {
             FontRegular.Size = 7;
             var registerInformationMeasure = BasicPdfRenderer.MeasureStringIfNotNullOrWhiteSpace(ReportData.RegisterInformation, FontRegular);
