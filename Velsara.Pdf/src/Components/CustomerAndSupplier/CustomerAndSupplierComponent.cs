@@ -280,9 +280,9 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
             var pen = new PdfPen(PdfRendererConstants.BlackColor, 2);
             // The box spans 52% to 95% of page width. Its left edge lines up with the divider line
             // drawn by the numbers and date sections.
-            PdfSet.PdfPage.Graphics.DrawRectangle(pen, (float)0.52f * PdfSet.PdfPage.Width, ry * PdfSet.PdfPage.Height,
-                (float)0.43f * PdfSet.PdfPage.Width,
-                (float)odberatelAddressHeight * PdfSet.PdfPage.Height);
+            PdfSet.PdfPage.Graphics.DrawRectangle(pen, 0.52f * PdfSet.PdfPage.Width, ry * PdfSet.PdfPage.Height,
+                0.43f * PdfSet.PdfPage.Width,
+                odberatelAddressHeight * PdfSet.PdfPage.Height);
 
             double x2 = (relativePositionX + 0.07f);
             double y2 = (relativeStartY + rectangleOffsetTop) - 0;
