@@ -562,8 +562,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 PdfSet.StringAppearance, PdfSet.StringLayout);
             // The vertical divider at 52% width starts at 3.3% of page height, whatever start Y
             // was passed.
-            PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, (float)0.52f * PdfSet.PdfPage.Width,
-                (float)0.033f * PdfSet.PdfPage.Height, (float)0.52f * PdfSet.PdfPage.Width,
+            PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, 0.52f * PdfSet.PdfPage.Width,
+                0.033f * PdfSet.PdfPage.Height, 0.52f * PdfSet.PdfPage.Width,
                 (x) * PdfSet.PdfPage.Height + PdfSet.StringLayout.Y + 1.3);
 
             // Returns the absolute bottom of the row plus 1.3 points.
@@ -591,8 +591,8 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 string.Format(PdfSet.GetLocalizedString("DemadnForPaymentCreatedDateTitle"), DateTime.Now.ToString("dd.MM.yyyy")), PdfSet.StringAppearance,
                 PdfSet.StringLayout);
 
-            PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, (float)0.52f * PdfSet.PdfPage.Width,
-                (float)0.033f * PdfSet.PdfPage.Height, (float)0.52f * PdfSet.PdfPage.Width,
+            PdfSet.PdfPage.Graphics.DrawLine(PdfRendererConstants.LightBlackLine, 0.52f * PdfSet.PdfPage.Width,
+                0.033f * PdfSet.PdfPage.Height, 0.52f * PdfSet.PdfPage.Width,
                 (startY) * PdfSet.PdfPage.Height + PdfSet.StringLayout.Y + 1.3);
 
             return (PdfSet.StringLayout.Y + 1.3);
