@@ -119,7 +119,7 @@ namespace Velsara.eKasa.Services.FiscalPro
         }
 
         /// <summary>
-        /// Length is two bytes, the high byte first despite the variable names; e.g. 300 bytes
+        /// Length is two bytes, the high byte first; e.g. 300 bytes
         /// gives 0x01, 0x2C.
         /// </summary>
         private byte[] GetPacketDataLength(byte[] commandInBytes)
@@ -133,13 +133,13 @@ namespace Velsara.eKasa.Services.FiscalPro
             }
 
             var commandInBytesLength = commandInBytes.Count();
-            var lo = Convert.ToByte(commandInBytesLength / 256);
-            var hi = Convert.ToByte(commandInBytesLength % 256);
+            var highByte = Convert.ToByte(commandInBytesLength / 256);
+            var lowByte = Convert.ToByte(commandInBytesLength % 256);
 
             var lengthInByteArray = new[]
             {
-                lo,
-                hi
+                highByte,
+                lowByte
             };
             return lengthInByteArray;
         }
