@@ -33,11 +33,11 @@ namespace Velsara.eKasa.Services.FiscalPro
         public FiscalProPacketService()
         {
             SlovakEncoding = Encoding.Default;
-            var ec = Encoding.GetEncodings();
-            var ec2 = ec?.FirstOrDefault(x => x.CodePage == SlovakCodePage);
-            if (ec2 != null)
+            var allEncodings = Encoding.GetEncodings();
+            var slovakEncodingInfo = allEncodings?.FirstOrDefault(x => x.CodePage == SlovakCodePage);
+            if (slovakEncodingInfo != null)
             {
-                SlovakEncoding = Encoding.GetEncoding(ec2.Name);
+                SlovakEncoding = Encoding.GetEncoding(slovakEncodingInfo.Name);
             }
         }
 
