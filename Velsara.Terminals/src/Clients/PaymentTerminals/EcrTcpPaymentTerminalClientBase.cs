@@ -85,18 +85,18 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                 // The random system number is returned as SequenceId; ProcessReversal sends it
                 // back as SystemNumberForReversalOperation.
                 paymentTerminalResult.SequenceId = terminalRequest.RequestData.SystemNumberForReversalOperation;
-                var ar = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
-                if (ar.Timeouted)
+                var responseContainer = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
+                if (responseContainer.Timeouted)
                 {
                     paymentTerminalResult.ResponseMessage = Strings.FailedToReadResponseFromTerminalInGivenTimeInterval;
                     paymentTerminalResult.Timeouted = true;
                 }
                 else
                 {
-                    if (ar.Response.Success)
+                    if (responseContainer.Response.Success)
                     {
                         paymentTerminalResult.Success = true;
-                        ar.Response.SetResponseToResult(paymentTerminalResult);
+                        responseContainer.Response.SetResponseToResult(paymentTerminalResult);
 
                         // Runs only after a successful sale, with the variable symbol that was
                         // actually sent.
@@ -106,23 +106,23 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                     {
                         // Without a terminal message the user gets a generic text; otherwise the
                         // terminal's code and message are passed through.
-                        if (ar.Response.ResponseMessageForUser.IsNullOrWhiteSpace())
+                        if (responseContainer.Response.ResponseMessageForUser.IsNullOrWhiteSpace())
                         {
                             paymentTerminalResult.ResponseMessage = Strings.FailedToReceiveResponseFromTerminal;
                         }
                         else
                         {
-                            paymentTerminalResult.ResponseCode = ar.Response.ResponseCode;
-                            paymentTerminalResult.ResponseMessage = ar.Response.ResponseMessageForUser;
+                            paymentTerminalResult.ResponseCode = responseContainer.Response.ResponseCode;
+                            paymentTerminalResult.ResponseMessage = responseContainer.Response.ResponseMessageForUser;
                             paymentTerminalResult.SetResponseMessageForUserIfMessageFromTerminalExists();
                         }
-                        paymentTerminalResult.LogMessage = ar.Response.LogMessage;
+                        paymentTerminalResult.LogMessage = responseContainer.Response.LogMessage;
                     }
                 }
 
                 // The verified response decides the final reversal flag, overriding the value set
                 // before receiving, on timeout as well.
-                paymentTerminalResult.IsNeedReversalTransaction = ar.IsNeedReversalTransaction;
+                paymentTerminalResult.IsNeedReversalTransaction = responseContainer.IsNeedReversalTransaction;
                 return paymentTerminalResult;
             });
         }
@@ -185,32 +185,32 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                     return reversalTerminalResult;
                 }
                 // A reversal never sets IsNeedReversalTransaction, whatever the outcome.
-                var ar = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
-                if (ar.Timeouted)
+                var responseContainer = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
+                if (responseContainer.Timeouted)
                 {
                     reversalTerminalResult.ResponseMessage = Strings.FailedToReadResponseFromTerminalInGivenTimeInterval;
                     reversalTerminalResult.Timeouted = true;
                 }
                 else
                 {
-                    if (ar.Response.Success)
+                    if (responseContainer.Response.Success)
                     {
                         reversalTerminalResult.Success = true;
-                        ar.Response.SetResponseToResult(reversalTerminalResult);
+                        responseContainer.Response.SetResponseToResult(reversalTerminalResult);
                     }
                     else
                     {
-                        if (ar.Response.ResponseMessageForUser.IsNullOrWhiteSpace())
+                        if (responseContainer.Response.ResponseMessageForUser.IsNullOrWhiteSpace())
                         {
                             reversalTerminalResult.ResponseMessage = Strings.FailedToReceiveResponseFromTerminal;
                         }
                         else
                         {
-                            reversalTerminalResult.ResponseCode = ar.Response.ResponseCode;
-                            reversalTerminalResult.ResponseMessage = ar.Response.ResponseMessageForUser;
+                            reversalTerminalResult.ResponseCode = responseContainer.Response.ResponseCode;
+                            reversalTerminalResult.ResponseMessage = responseContainer.Response.ResponseMessageForUser;
                             reversalTerminalResult.SetResponseMessageForUserIfMessageFromTerminalExists();
                         }
-                        reversalTerminalResult.LogMessage = ar.Response.LogMessage;
+                        reversalTerminalResult.LogMessage = responseContainer.Response.LogMessage;
                     }
                 }
 
@@ -343,23 +343,23 @@ namespace Velsara.Terminals.Clients.PaymentTerminals
                             return terminalStateResult;
                         }
 
-                        var ar = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
-                        if (ar.Timeouted)
+                        var responseContainer = TerminalNetworkClient.ReceiveAndVerifyResponse(terminalResponse, terminalRequest);
+                        if (responseContainer.Timeouted)
                         {
                             // A timeout sets only the flag, with no user message.
                             terminalStateResult.Timeouted = true;
                         }
                         else
                         {
-                            if (!ar.Response.Success)
+                            if (!responseContainer.Response.Success)
                             {
                                 // A failed status response returns before SetResponseToResult, so
                                 // only the terminal's message is copied.
-                                terminalStateResult.ResponseMessage = ar.Response.ResponseMessageForUser;
+                                terminalStateResult.ResponseMessage = responseContainer.Response.ResponseMessageForUser;
                                 return terminalStateResult;
                             }
                             terminalStateResult.Success = true;
-                            ar.Response.SetResponseToResult(terminalStateResult);
+                            responseContainer.Response.SetResponseToResult(terminalStateResult);
                         }
 
                         return terminalStateResult;
