@@ -102,13 +102,13 @@ namespace Velsara.Eet.Droid.Security
 
 			var anchor = new TrustAnchor((Java.Security.Cert.X509Certificate)signerCert, null);
 
-			var par = new PKIXParameters(new[] { anchor });
-			par.CertStores.Add(certStore);
+			var pkixParameters = new PKIXParameters(new[] { anchor });
+			pkixParameters.CertStores.Add(certStore);
 
 			var validatorInstance = CertPathValidator.GetInstance(CertPathValidator.DefaultType);
 			try
 			{
-				validatorInstance.Validate(certificateFactory.GenerateCertPath(new[] { cert }), par);
+				validatorInstance.Validate(certificateFactory.GenerateCertPath(new[] { cert }), pkixParameters);
 				return true;
 			}
 			catch (Exception)
