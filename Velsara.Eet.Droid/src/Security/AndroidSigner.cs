@@ -92,11 +92,11 @@ namespace Velsara.Eet.Droid.Security
 
 			var cert = certificateFactory.GenerateCertificate(new MemoryStream(Convert.FromBase64String(cer)));
 
-			var str = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.qica_root_key_20090901.der");
-			var signerCert = certificateFactory.GenerateCertificate(str);
+			var resourceStream = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.qica_root_key_20090901.der");
+			var signerCert = certificateFactory.GenerateCertificate(resourceStream);
 
-			str = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.ca.crl");
-			var certCrl = certificateFactory.GenerateCRL(str);
+			resourceStream = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.ca.crl");
+			var certCrl = certificateFactory.GenerateCRL(resourceStream);
 
 			var certStore = CertStore.GetInstance("Collection", new CollectionCertStoreParameters(new object[] { signerCert, certCrl }));
 
