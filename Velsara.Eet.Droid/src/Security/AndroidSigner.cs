@@ -69,10 +69,10 @@ namespace Velsara.Eet.Droid.Security
 
 			var chain = new System.Security.Cryptography.X509Certificates.X509Chain();
 
-			var str = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.qica_root_key_20090901.der");
-			var ms = new MemoryStream();
-			str.CopyTo(ms);
-			var rootCert = new System.Security.Cryptography.X509Certificates.X509Certificate2(ms.ToArray());
+			var rootCertificateStream = typeof(ISigner).GetTypeInfo().Assembly.GetManifestResourceStream("Velsara.Eet.Cert.qica_root_key_20090901.der");
+			var memoryStream = new MemoryStream();
+			rootCertificateStream.CopyTo(memoryStream);
+			var rootCert = new System.Security.Cryptography.X509Certificates.X509Certificate2(memoryStream.ToArray());
 			chain.ChainPolicy.ExtraStore.Add(rootCert);
 
 			// Revocation is not checked for this chain, and the embedded root is only an extra
