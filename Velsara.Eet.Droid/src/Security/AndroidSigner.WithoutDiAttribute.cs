@@ -55,7 +55,7 @@ namespace Velsara.Eet.Droid.Security
             }
         }
 
-        private bool ValidateCertificate2(string certificate)
+        private bool ValidateCertificateWithX509Chain(string certificate)
         {
             var b64 = Convert.FromBase64String(certificate);
             var x509_1 = new X509Certificate2(b64);

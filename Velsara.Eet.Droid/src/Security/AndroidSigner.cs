@@ -62,7 +62,7 @@ namespace Velsara.Eet.Droid.Security
 			}
 		}
 
-		private bool ValidateCertificate2(string certificate)
+		private bool ValidateCertificateWithX509Chain(string certificate)
 		{
 			var xcert = new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(certificate));
 			xcert.Verify();
