@@ -61,10 +61,10 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition.Sections.OutputFo
 
             foreach (var detectedVariable in detectedVariables)
             {
-                var f = detectedVariable.DefinitionSourceText.First();
-                var l = detectedVariable.DefinitionSourceText.Last();
+                var firstChar = detectedVariable.DefinitionSourceText.First();
+                var lastChar = detectedVariable.DefinitionSourceText.Last();
 
-                if (f != '{' || l != '}')
+                if (firstChar != '{' || lastChar != '}')
                 {
                     return result;
                 }
