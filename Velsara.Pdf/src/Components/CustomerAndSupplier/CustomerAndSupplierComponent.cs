@@ -93,9 +93,9 @@ namespace Velsara.Pdf.Components.CustomerAndSupplier
                 //Size
                 //nastavujem maximumu sirku tak aj vysku....
                 //aby som zachoval kvoci pre vysku aj sirku.
-                var q = 0.18f * PdfSet.PdfPage.Width/Math.Max(logo.Width, logo.Height);
+                var logoScale = 0.18f * PdfSet.PdfPage.Width/Math.Max(logo.Width, logo.Height);
                 //orezem obrazok, aj ked ho nevypasujem prinajmensom zachovam kvoci pre oba rozmery.
-                PdfSet.PdfPage.Graphics.DrawImage(logo, PdfSet.PdfPage.Width * RelativeBankAccountBoxHeight, absoluteSecondY + PdfSet.FontBold.Size + 4, logo.Width*q, logo.Height*q);
+                PdfSet.PdfPage.Graphics.DrawImage(logo, PdfSet.PdfPage.Width * RelativeBankAccountBoxHeight, absoluteSecondY + PdfSet.FontBold.Size + 4, logo.Width*logoScale, logo.Height*logoScale);
             }
 
             PdfSet.FontBold.Size = 10;
