@@ -57,13 +57,13 @@ namespace Velsara.Common.Extensions
 
             // Works through the underlying numeric value, so members match by number, not by name.
             TypeCode typeCode = sourceValue.GetTypeCode();
-            var temp = Convert.ChangeType(sourceValue, typeCode);
+            var numericValue = Convert.ChangeType(sourceValue, typeCode);
             // Enum.IsDefined throws when the value's type differs from the target's underlying
             // type, so both enums need the same underlying type. Values that are not single
             // declared members give false.
-            if (Enum.IsDefined(typeof(TTargetEnum), temp))
+            if (Enum.IsDefined(typeof(TTargetEnum), numericValue))
             {
-                resultValue = (TTargetEnum)Enum.ToObject(typeof(TTargetEnum), temp);
+                resultValue = (TTargetEnum)Enum.ToObject(typeof(TTargetEnum), numericValue);
                 conversionSuccessful = true;
             }
 
