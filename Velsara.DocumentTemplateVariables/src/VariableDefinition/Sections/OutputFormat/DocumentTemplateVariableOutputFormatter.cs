@@ -36,10 +36,10 @@ namespace Velsara.DocumentTemplateVariables.VariableDefinition.Sections.OutputFo
             foreach (var marker in variableOutputSection.Markers.OrderByDescending(i => i.Order))
             {
                 // Substring is performed two times. Reason is that we are changing the end index.
-                var str = result.Substring(marker.EndIndex + 1);
+                var textAfterMarker = result.Substring(marker.EndIndex + 1);
                 // EndIndex is inclusive. For example, with StartIndex 3 and EndIndex 6, characters
                 // 3 to 6 are replaced and the text resumes at index 7.
-                result = result.Substring(0, marker.StartIndex) + GetFormattedDate(date, marker.Variable) + str;
+                result = result.Substring(0, marker.StartIndex) + GetFormattedDate(date, marker.Variable) + textAfterMarker;
             }
 
             return result;
