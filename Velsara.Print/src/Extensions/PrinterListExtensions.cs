@@ -19,9 +19,9 @@ namespace Velsara.Print.Extensions
 
             // Grouping is by exact FullName. Printers in one group are numbered in enumeration
             // order, so three named "X" get 1, 2 and 3.
-            var groupedByFullname = printerList.GroupBy(p => p.FullName);
+            var groupedByFullName = printerList.GroupBy(p => p.FullName);
 
-            foreach (var printerGroup in groupedByFullname)
+            foreach (var printerGroup in groupedByFullName)
             {
                 // A unique name keeps OrderNumber null, so a printer shows a number only when its
                 // name is ambiguous.
