@@ -112,26 +112,26 @@ namespace Velsara.Print.Managers
 			string paymentMethodName = cashAndValuablesStatusPrintData.PaymentMethodName;
 			// Suffix is rounded to an integer for display; a suffix of 0 means no suffix is shown.
 			string paymentMethodNameSuffix = System.Convert.ToInt32(cashAndValuablesStatusPrintData.PaymentMethodNameSuffix).ToString();
-			string fullpaymentMethodName = cashAndValuablesStatusPrintData.PaymentMethodNameSuffix == 0 ? paymentMethodName : paymentMethodName + " " + paymentMethodNameSuffix;
+			string fullPaymentMethodName = cashAndValuablesStatusPrintData.PaymentMethodNameSuffix == 0 ? paymentMethodName : paymentMethodName + " " + paymentMethodNameSuffix;
 			// Trims only the base name by the overflow, so the suffix stays visible; a suffix
 			// longer than the column would make Substring throw.
-			if (fullpaymentMethodName.Length > dataMaxLengthList[0] && !isTwoRowsDesign)
+			if (fullPaymentMethodName.Length > dataMaxLengthList[0] && !isTwoRowsDesign)
 			{
-				int dif = fullpaymentMethodName.Length - dataMaxLengthList[0];
+				int dif = fullPaymentMethodName.Length - dataMaxLengthList[0];
 				paymentMethodName = paymentMethodName.Substring(0, paymentMethodName.Length - dif);
-				fullpaymentMethodName = cashAndValuablesStatusPrintData.PaymentMethodNameSuffix == 0 ? paymentMethodName : paymentMethodName + " " + paymentMethodNameSuffix;
+				fullPaymentMethodName = cashAndValuablesStatusPrintData.PaymentMethodNameSuffix == 0 ? paymentMethodName : paymentMethodName + " " + paymentMethodNameSuffix;
 			}
 
 			if (isTwoRowsDesign)
 			{
-				data.AddRange(Printer.GetBytes(fullpaymentMethodName));
+				data.AddRange(Printer.GetBytes(fullPaymentMethodName));
 				data.AddRange(Printer.LineFeed);
 
 				data.AddRange(GetFormattedRowWithoutPayment(foreignCurrencyQuantity, totalAmount, quantity));
 			}
 			else
 			{
-				data.AddRange(GetFormattedRow(fullpaymentMethodName, foreignCurrencyQuantity, totalAmount, quantity));
+				data.AddRange(GetFormattedRow(fullPaymentMethodName, foreignCurrencyQuantity, totalAmount, quantity));
 			}
 
 			return data;
@@ -255,16 +255,16 @@ namespace Velsara.Print.Managers
 
 				// Always includes the suffix, even 0, so widths may be one or two chars wider than
 				// the printed name.
-				var fullpaymentMethodName = paymentMethodName + " " + paymentMethodNameSuffix;
+				var fullPaymentMethodName = paymentMethodName + " " + paymentMethodNameSuffix;
 				// Measured with plain ToString while rows print with ToCzStringOrEmptyString, so
 				// measured and printed lengths can differ.
 				var quantity = cashAndValuablesStatusPrintData.Quantity.ToString();
 				var foreignCurrencyQuantity = cashAndValuablesStatusPrintData.ForeignCurrencyQuantity.ToCzString();
 				var totalAmount = cashAndValuablesStatusPrintData.TotalAmount.ToCzString();
 
-				if (fullpaymentMethodName.Length > paymentMethodMaxLength)
+				if (fullPaymentMethodName.Length > paymentMethodMaxLength)
 				{
-					paymentMethodMaxLength = fullpaymentMethodName.Length;
+					paymentMethodMaxLength = fullPaymentMethodName.Length;
 				}
 
 				if (quantity.Length > quantityMaxLength)
