@@ -115,11 +115,11 @@ namespace Velsara.Pdf.PDF
 
             return newUsedHeight;
         }
-        private double AddLayout(double usedheight)
+        private double AddLayout(double usedHeight)
         {
-            var heightOfMainContainer = (PdfPage.Height * LowerLimit) - usedheight;
+            var heightOfMainContainer = (PdfPage.Height * LowerLimit) - usedHeight;
 
-            PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, PdfPage.Width * 0.05f, usedheight, PdfPage.Width * 0.9f, heightOfMainContainer);
+            PdfPage.Graphics.DrawRectangle(PdfRendererConstants.LightBlackLine, PdfPage.Width * 0.05f, usedHeight, PdfPage.Width * 0.9f, heightOfMainContainer);
 
             // The footer starts where the frame ends, at LowerLimit times the page height.
             return LowerLimit * PdfPage.Height;
