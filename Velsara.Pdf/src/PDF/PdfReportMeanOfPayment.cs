@@ -105,11 +105,11 @@ namespace Velsara.Pdf.PDF
 			{
 				// N2 follows the current thread culture, not PdfCultureInfo.
 				var firstColumnText = meanOfPaymentPrintData.CurrencyValue.ToString("N2");
-				var secondcolumnText = meanOfPaymentPrintData.Quantity.ToString();
+				var secondColumnText = meanOfPaymentPrintData.Quantity.ToString();
 				// Row amount is value times pieces, e.g. 20.00 × 3 gives 60.00; the footer sums
 				// the same products so rows and total agree.
 				var thirdColumnText = (meanOfPaymentPrintData.Quantity * meanOfPaymentPrintData.CurrencyValue).ToString("N2");
-				usedHeight = DrawGridRow(usedHeight, firstColumnText, secondcolumnText, thirdColumnText, false);
+				usedHeight = DrawGridRow(usedHeight, firstColumnText, secondColumnText, thirdColumnText, false);
 			}
 
 			return usedHeight;
@@ -121,9 +121,9 @@ namespace Velsara.Pdf.PDF
 
 			var sum = meanOfPaymentPrintDataList.Sum(x => x.CurrencyValue * x.Quantity);
 			var firstColumnText = PdfStrings.TotalPriceWithoutCurrency + " " + ReportData.CurrencyShortcut;
-			var secondcolumnText = string.Empty;
+			var secondColumnText = string.Empty;
 			var thirdColumnText = sum.ToString("N2");
-			return DrawGridRow(usedHeight, firstColumnText, secondcolumnText, thirdColumnText, true);
+			return DrawGridRow(usedHeight, firstColumnText, secondColumnText, thirdColumnText, true);
 		}
 
 		private double DrawGridRow(double usedHeight, string firstColumnText, string secondColumnText, string thirdColumnText, bool isSummaryRow)
