@@ -794,11 +794,11 @@ namespace Pohoda.Core.Export
         /// current culture. Outputs stay empty where a case does not set them. VAT sort 0 only
         /// fills sPrice.
         /// </summary>
-        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVaTsum)
+        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             sPrice = string.Empty;
             sPriceVat = string.Empty;
-            sPriceVaTsum = string.Empty;
+            sPriceVatSum = string.Empty;
 
             var vatRateItem = vatRateItems.First(x => x.VatSort == (int)vatSortType);
 
@@ -820,17 +820,17 @@ namespace Pohoda.Core.Export
                 case 2:
                     sPrice = string.Format("{0:N}", invoice.PriceLow);
                     sPriceVat = string.Format("{0:N}", invoice.PriceLowVAT);
-                    sPriceVaTsum = string.Format("{0:N}", (invoice.PriceLow + invoice.PriceLowVAT));
+                    sPriceVatSum = string.Format("{0:N}", (invoice.PriceLow + invoice.PriceLowVAT));
                     break;
                 case 1:
                     sPrice = string.Format("{0:N}", invoice.PriceHigh);
                     sPriceVat = string.Format("{0:N}", invoice.PriceHighVAT);
-                    sPriceVaTsum = string.Format("{0:N}", (invoice.PriceHigh + invoice.PriceHighVAT));
+                    sPriceVatSum = string.Format("{0:N}", (invoice.PriceHigh + invoice.PriceHighVAT));
                     break;
                 case 3:
                     sPrice = string.Format("{0:N}", invoice.PriceThird);
                     sPriceVat = string.Format("{0:N}", invoice.PriceThirdVAT);
-                    sPriceVaTsum = string.Format("{0:N}", (invoice.PriceThird + invoice.PriceThirdVAT));
+                    sPriceVatSum = string.Format("{0:N}", (invoice.PriceThird + invoice.PriceThirdVAT));
                     break;
                 default:
                     throw new NotImplementedException();

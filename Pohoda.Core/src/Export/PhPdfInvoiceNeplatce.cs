@@ -898,11 +898,11 @@ namespace Pohoda.Core.Export
         /// Throws when vatSortType has no entry in vatRateItems, and for any VatSort other than the
         /// four handled. Amounts use the "N" format of the current culture.
         /// </summary>
-        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVaTsum)
+        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             sPrice = String.Empty;
             sPriceVat = String.Empty;
-            sPriceVaTsum = String.Empty;
+            sPriceVatSum = String.Empty;
 
             VatRateItem rateVat = vatRateItems.FirstOrDefault(x => x.VatSort == ((int)vatSortType));
 
@@ -918,25 +918,25 @@ namespace Pohoda.Core.Export
                 case (int)VatSortTypeEnum.ZeroVatRate:
                     sPrice = String.Format("{0:N}", invoice.RoundingAmount != null ? invoice.Price + invoice.RoundingAmount : invoice.Price);
                     sPriceVat = String.Empty;
-                    sPriceVaTsum = String.Empty;
+                    sPriceVatSum = String.Empty;
                     break;
 
                 case (int)VatSortTypeEnum.CutVatRate:
                     sPrice = String.Format("{0:N}", invoice.PriceLow);
                     sPriceVat = String.Format("{0:N}", invoice.PriceLowVAT);
-                    sPriceVaTsum = String.Format("{0:N}", (invoice.PriceLow + invoice.PriceLowVAT));
+                    sPriceVatSum = String.Format("{0:N}", (invoice.PriceLow + invoice.PriceLowVAT));
                     break;
 
                 case (int)VatSortTypeEnum.BaseVatRate:
                     sPrice = String.Format("{0:N}", invoice.PriceHigh);
                     sPriceVat = String.Format("{0:N}", invoice.PriceHighVAT);
-                    sPriceVaTsum = String.Format("{0:N}", (invoice.PriceHigh + invoice.PriceHighVAT));
+                    sPriceVatSum = String.Format("{0:N}", (invoice.PriceHigh + invoice.PriceHighVAT));
                     break;
 
                 case (int)VatSortTypeEnum.CutVatRate2:
                     sPrice = String.Format("{0:N}", invoice.PriceThird);
                     sPriceVat = String.Format("{0:N}", invoice.PriceThirdVAT);
-                    sPriceVaTsum = String.Format("{0:N}", (invoice.PriceThird + invoice.PriceThirdVAT));
+                    sPriceVatSum = String.Format("{0:N}", (invoice.PriceThird + invoice.PriceThirdVAT));
                     break;
 
                 default:

@@ -162,12 +162,12 @@ namespace Enterprise.Tests.VelsaraPdf
             bReverseCharge = false;
         }
 
-        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVaTsum)
+        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             int sort = (int)vatSortType;
             sPrice = string.Format("{0:N}", Data.PriceOfRate(sort) + (sort == 0 ? Data.Rounding ?? 0 : 0));
             sPriceVat = sort == 0 ? string.Empty : string.Format("{0:N}", Data.VatOfRate(sort));
-            sPriceVaTsum = sort == 0 ? string.Empty : string.Format("{0:N}", Data.PriceOfRate(sort) + Data.VatOfRate(sort));
+            sPriceVatSum = sort == 0 ? string.Empty : string.Format("{0:N}", Data.PriceOfRate(sort) + Data.VatOfRate(sort));
         }
 
         protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum) =>
@@ -293,10 +293,10 @@ namespace Enterprise.Tests.VelsaraPdf
             bReverseCharge = false;
         }
 
-        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVaTsum)
+        public override void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             sPrice = string.Format("{0:N}", Data.Items.Sum(i => i.Price));
-            sPriceVat = sPriceVaTsum = string.Empty;
+            sPriceVat = sPriceVatSum = string.Empty;
         }
 
         protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum) =>
