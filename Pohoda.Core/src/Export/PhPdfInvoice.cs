@@ -783,10 +783,10 @@ namespace Pohoda.Core.Export
         /// <summary>
         /// index runs over vatRateItems, from 0 to VatRateItemsCount - 1.
         /// </summary>
-        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum)
+        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             var vatRateItem = vatRateItems[index];
-            GetPricesByRateVat((VatSortTypeEnum)vatRateItem.VatSort, out sPrice, out sPriceVAT, out sPriceVATsum);
+            GetPricesByRateVat((VatSortTypeEnum)vatRateItem.VatSort, out sPrice, out sPriceVat, out sPriceVatSum);
         }
 
         /// <summary>

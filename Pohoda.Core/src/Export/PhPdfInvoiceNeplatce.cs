@@ -887,11 +887,11 @@ namespace Pohoda.Core.Export
         /// <summary>
         /// index must be within vatRateItems, whose Count is what VatRateItemsCount reports.
         /// </summary>
-        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum)
+        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVat, out string sPriceVatSum)
         {
             VatRateItem rateVat = vatRateItems[index];
 
-            GetPricesByRateVat((VatSortTypeEnum)rateVat.VatSort, out sPrice, out sPriceVAT, out sPriceVATsum);
+            GetPricesByRateVat((VatSortTypeEnum)rateVat.VatSort, out sPrice, out sPriceVat, out sPriceVatSum);
         }
 
         /// <summary>

@@ -178,7 +178,7 @@ namespace Velsara.Pdf.PDF
         protected abstract void GetVatPrices(out decimal priceLow, out decimal priceHigh, out decimal priceThird, out decimal pricePdp, out bool bReverseCharge);
         public abstract void GetPricesByRateVat(VatSortTypeEnum vatSortType, out string sPrice, out string sPriceVat, out string sPriceVatSum);
 
-        protected abstract void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum);
+        protected abstract void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVat, out string sPriceVatSum);
 
         protected abstract string GetVatRateItemValue(int index);
 

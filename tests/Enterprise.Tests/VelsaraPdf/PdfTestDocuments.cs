@@ -170,8 +170,8 @@ namespace Enterprise.Tests.VelsaraPdf
             sPriceVatSum = sort == 0 ? string.Empty : string.Format("{0:N}", Data.PriceOfRate(sort) + Data.VatOfRate(sort));
         }
 
-        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum) =>
-            GetPricesByRateVat((VatSortTypeEnum)Data.VatRates[index].Item1, out sPrice, out sPriceVAT, out sPriceVATsum);
+        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVat, out string sPriceVatSum) =>
+            GetPricesByRateVat((VatSortTypeEnum)Data.VatRates[index].Item1, out sPrice, out sPriceVat, out sPriceVatSum);
 
         protected override string GetVatRateItemValue(int index) => Data.VatRates[index].Item2;
 
@@ -299,8 +299,8 @@ namespace Enterprise.Tests.VelsaraPdf
             sPriceVat = sPriceVatSum = string.Empty;
         }
 
-        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVAT, out string sPriceVATsum) =>
-            GetPricesByRateVat(VatSortTypeEnum.ZeroVatRate, out sPrice, out sPriceVAT, out sPriceVATsum);
+        protected override void GetDataForRecapitulation(int index, out string sPrice, out string sPriceVat, out string sPriceVatSum) =>
+            GetPricesByRateVat(VatSortTypeEnum.ZeroVatRate, out sPrice, out sPriceVat, out sPriceVatSum);
 
         protected override string GetVatRateItemValue(int index) => "0%";
 
