@@ -1,6 +1,7 @@
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Text;
+using Velsara.Pdf.Constants;
 using Velsara.Pdf.Model;
 using System;
 using System.IO;
@@ -190,11 +191,11 @@ namespace Velsara.Pdf
             double width = stamp.Width * 1;
             double height = stamp.Height * 1;
 
-            if (height > 100)
+            if (height > PdfRendererConstants.StampMaxHeight)
             {
-                double konst = 100 / height;
+                double konst = PdfRendererConstants.StampMaxHeight / height;
 
-                height = 100;
+                height = PdfRendererConstants.StampMaxHeight;
                 width = width * konst;
             }
 
