@@ -193,10 +193,10 @@ namespace Velsara.Pdf
 
             if (height > PdfRendererConstants.StampMaxHeight)
             {
-                double konst = PdfRendererConstants.StampMaxHeight / height;
+                double scale = PdfRendererConstants.StampMaxHeight / height;
 
                 height = PdfRendererConstants.StampMaxHeight;
-                width = width * konst;
+                width = width * scale;
             }
 
             return new PdfSize(width, height);
