@@ -37,53 +37,53 @@ namespace Pohoda.Core
             // the server. Any document type not listed here skips this step.
             if (item is IDocument && item.SyncStatus == Pohoda.Core.DataModels.Enums.ItemSyncStatus.NEW)
             {
-                if (item is DataModels.Documents.IssuedInvoice entity)
+                if (item is DataModels.Documents.IssuedInvoice issuedInvoice)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoice, DataModels.DocumentItems.IssuedInvoiceItem, DataModels.NumericalSeries.IssuedInvoiceNumericalSerie>(entity);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoice, DataModels.DocumentItems.IssuedInvoiceItem, DataModels.NumericalSeries.IssuedInvoiceNumericalSerie>(issuedInvoice);
                 }
-                else if (item is DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument entity1)
+                else if (item is DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument correctiveTaxDocument)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(entity1);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceCorrectiveTaxDocument, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceCorrectiveTaxDocumentNumericalSerie>(correctiveTaxDocument);
                 }
-                else if (item is DataModels.Documents.IssuedInvoiceCreditNote entity2)
+                else if (item is DataModels.Documents.IssuedInvoiceCreditNote creditNote)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceCreditNote, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceCreditNoteNumericalSerie>(entity2);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceCreditNote, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceCreditNoteNumericalSerie>(creditNote);
                 }
-                else if (item is DataModels.Documents.IssuedInvoiceDebitNote entity3)
+                else if (item is DataModels.Documents.IssuedInvoiceDebitNote debitNote)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceDebitNote, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceDebitNoteNumericalSerie>(entity3);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedInvoiceDebitNote, DataModels.DocumentItems.IssuedInvoiceCorrectiveTaxDocumentItem, DataModels.NumericalSeries.IssuedInvoiceDebitNoteNumericalSerie>(debitNote);
                 }
-                else if (item is DataModels.Documents.AdvanceInvoice entity4)
+                else if (item is DataModels.Documents.AdvanceInvoice advanceInvoice)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.AdvanceInvoice, DataModels.DocumentItems.AdvanceInvoiceItem, DataModels.NumericalSeries.AdvanceInvoiceNumericalSerie>(entity4);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.AdvanceInvoice, DataModels.DocumentItems.AdvanceInvoiceItem, DataModels.NumericalSeries.AdvanceInvoiceNumericalSerie>(advanceInvoice);
                 }
-                else if (item is DataModels.Documents.AdvanceInvoiceTaxDocument entity5)
+                else if (item is DataModels.Documents.AdvanceInvoiceTaxDocument advanceInvoiceTaxDocument)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.AdvanceInvoiceTaxDocument, DataModels.DocumentItems.AdvanceInvoiceTaxDocumentItem, DataModels.NumericalSeries.AdvanceInvoiceTaxDocumentNumericalSerie>(entity5);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.AdvanceInvoiceTaxDocument, DataModels.DocumentItems.AdvanceInvoiceTaxDocumentItem, DataModels.NumericalSeries.AdvanceInvoiceTaxDocumentNumericalSerie>(advanceInvoiceTaxDocument);
                 }
-                else if (item is DataModels.Documents.ReceiptCashTransaction entity6)
+                else if (item is DataModels.Documents.ReceiptCashTransaction receiptCashTransaction)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ReceiptCashTransaction, DataModels.DocumentItems.ReceiptCashTransactionItem, DataModels.NumericalSeries.ReceiptCashTransactionNumericalSerie>(entity6);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ReceiptCashTransaction, DataModels.DocumentItems.ReceiptCashTransactionItem, DataModels.NumericalSeries.ReceiptCashTransactionNumericalSerie>(receiptCashTransaction);
                 }
-                else if (item is DataModels.Documents.ExpenseCashTransaction entity7)
+                else if (item is DataModels.Documents.ExpenseCashTransaction expenseCashTransaction)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ExpenseCashTransaction, DataModels.DocumentItems.ExpenseCashTransactionItem, DataModels.NumericalSeries.ExpenseCashTransactionNumericalSerie>(entity7);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ExpenseCashTransaction, DataModels.DocumentItems.ExpenseCashTransactionItem, DataModels.NumericalSeries.ExpenseCashTransactionNumericalSerie>(expenseCashTransaction);
                 }
-                else if (item is DataModels.Documents.SaleVoucher entity8)
+                else if (item is DataModels.Documents.SaleVoucher saleVoucher)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.SaleVoucher, DataModels.DocumentItems.SaleVoucherItem, DataModels.NumericalSeries.SaleVoucherNumericalSerie>(entity8);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.SaleVoucher, DataModels.DocumentItems.SaleVoucherItem, DataModels.NumericalSeries.SaleVoucherNumericalSerie>(saleVoucher);
                 }
-                else if (item is DataModels.Documents.ReceivedOrder entity9)
+                else if (item is DataModels.Documents.ReceivedOrder receivedOrder)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ReceivedOrder, DataModels.DocumentItems.ReceivedOrderItem, DataModels.NumericalSeries.ReceivedOrderNumericalSeries>(entity9);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.ReceivedOrder, DataModels.DocumentItems.ReceivedOrderItem, DataModels.NumericalSeries.ReceivedOrderNumericalSeries>(receivedOrder);
                 }
-                else if (item is DataModels.Documents.IssueSlip entity10)
+                else if (item is DataModels.Documents.IssueSlip issueSlip)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssueSlip, DataModels.DocumentItems.IssueSlipItem, DataModels.NumericalSeries.IssueSlipNumericalSeries>(entity10);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssueSlip, DataModels.DocumentItems.IssueSlipItem, DataModels.NumericalSeries.IssueSlipNumericalSeries>(issueSlip);
                 }
-                else if (item is DataModels.Documents.IssuedOffer entity11)
+                else if (item is DataModels.Documents.IssuedOffer issuedOffer)
                 {
-                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedOffer, DataModels.DocumentItems.IssuedOfferItem, DataModels.NumericalSeries.IssuedOfferNumericalSeries>(entity11);
+                    await SendNumericalSerieUnspecific<Pohoda.Core.DataModels.Documents.IssuedOffer, DataModels.DocumentItems.IssuedOfferItem, DataModels.NumericalSeries.IssuedOfferNumericalSeries>(issuedOffer);
                 }
             }
 
