@@ -300,10 +300,10 @@ namespace Pohoda.Core.Services.ViewModelServices
                 isError = true;
             }
 
-            var bir = await SynchronizeRelatedDocuments<ReceivedOrder, ReceivedOrderItem, ReceivedOrderItemService, ReceivedOrderItemRepository>(relatedReceivedOrderItemIds);
-            var bis1 = await SynchronizeRelatedDocuments<SaleVoucher, SaleVoucherItem, SaleVoucherItemService, SaleVoucherItemRepository>(relatedSaleVoucherItemIds);
+            var receivedOrderSyncResponse = await SynchronizeRelatedDocuments<ReceivedOrder, ReceivedOrderItem, ReceivedOrderItemService, ReceivedOrderItemRepository>(relatedReceivedOrderItemIds);
+            var saleVoucherSyncResponse = await SynchronizeRelatedDocuments<SaleVoucher, SaleVoucherItem, SaleVoucherItemService, SaleVoucherItemRepository>(relatedSaleVoucherItemIds);
 
-            if (!bir.IsOk || !bis1.IsOk)
+            if (!receivedOrderSyncResponse.IsOk || !saleVoucherSyncResponse.IsOk)
             {
                 isError = true;
             }
