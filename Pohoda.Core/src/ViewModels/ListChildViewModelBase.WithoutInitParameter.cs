@@ -283,10 +283,10 @@ namespace Pohoda.Core.ViewModels
             }
             else
             {
-                var temp = filter.Compile();
-                var temp2 = filterToAdd.Compile();
+                var compiledFilter = filter.Compile();
+                var compiledFilterToAdd = filterToAdd.Compile();
 
-                filter = (x) => temp.Invoke(x) && temp2.Invoke(x);
+                filter = (x) => compiledFilter.Invoke(x) && compiledFilterToAdd.Invoke(x);
             }
         }
 

@@ -348,9 +348,9 @@ namespace Pohoda.Core.ViewModels
                 return;
             }
 
-            var f1 = filter.Compile();
-            var f2 = filterToAdd.Compile();
-            filter = x => f1.Invoke(x) && f2.Invoke(x);
+            var compiledFilter = filter.Compile();
+            var compiledFilterToAdd = filterToAdd.Compile();
+            filter = x => compiledFilter.Invoke(x) && compiledFilterToAdd.Invoke(x);
         }
 
         public int GetCount() => Items.Count;
