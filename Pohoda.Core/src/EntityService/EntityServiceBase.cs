@@ -195,12 +195,12 @@ namespace Pohoda.Core.EntityService
         /// </summary>
         protected void ReplaceAllEntities(IEnumerable<TEntity> entities)
         {
-            var es = entities.AsList();
+            var entityList = entities.AsList();
             var existingEntities = this.Repository.GetAllExistingEntityIds();
-            var ch = es.DetermineChangesFrom(existingEntities, e => e.Guid, g => g);
-            this.Repository.InsertEntities(ch.NewItems);
-            this.Repository.UpdateEntities(ch.UpdatedItems.Select(i => i.Current));
-            this.Repository.DeleteEntities(ch.RemovedItems);
+            var changes = entityList.DetermineChangesFrom(existingEntities, e => e.Guid, g => g);
+            this.Repository.InsertEntities(changes.NewItems);
+            this.Repository.UpdateEntities(changes.UpdatedItems.Select(i => i.Current));
+            this.Repository.DeleteEntities(changes.RemovedItems);
         }
 
         

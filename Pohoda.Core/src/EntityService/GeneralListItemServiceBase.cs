@@ -27,12 +27,12 @@ namespace Pohoda.Core.EntityService
         /// </summary>
         private void ReplaceAll(IEnumerable<TListItem> entities)
         {
-            var es = entities.AsList();
+            var entityList = entities.AsList();
             var existingEntities = this.Repository.GetAllExistingEntityKeys();
-            var ch = es.DetermineChangesFrom(existingEntities, e => e.Key, g => g);
-            this.Repository.InsertEntities(ch.NewItems);
-            this.Repository.UpdateEntities(ch.UpdatedItems.Select(i => i.Current));
-            this.Repository.DeleteEntities(ch.RemovedItems);
+            var changes = entityList.DetermineChangesFrom(existingEntities, e => e.Key, g => g);
+            this.Repository.InsertEntities(changes.NewItems);
+            this.Repository.UpdateEntities(changes.UpdatedItems.Select(i => i.Current));
+            this.Repository.DeleteEntities(changes.RemovedItems);
         }
     }
 }
