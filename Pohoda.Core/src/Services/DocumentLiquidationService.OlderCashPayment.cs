@@ -384,18 +384,18 @@ namespace Pohoda.Core.Services
                 await numerationFactory.InsertNewRecord<CashTransactionNumericalSerie>(cashTransaction);
             }
 
-            var r = await SendToApi(cashTransaction, ns, 0);
-            if (!r.IsSuccess)
+            var sendResponse = await SendToApi(cashTransaction, ns, 0);
+            if (!sendResponse.IsSuccess)
             {
-                result.ErrorCode = r.ApiErrorCode;
-                result.Message = r.ErrorMessage;
+                result.ErrorCode = sendResponse.ApiErrorCode;
+                result.Message = sendResponse.ErrorMessage;
                 // On a failed send the local copy is deleted so no unsent receipt remains. The
                 // document itself keeps its state from the server.
                 await Mvx.IoCProvider.Resolve<CashTransactionService>().DeleteEntityAsync(cashTransaction);
                 return result;
             }
 
-            cashTransaction = r.Data;
+            cashTransaction = sendResponse.Data;
             cashTransaction.SyncStatus = ItemSyncStatus.OK;
             // A receipt waiting for EET is switched to DoNotSend when none of its linked documents
             // are kept by RetainLiquidatedDocumentsSentToEet.
