@@ -221,13 +221,13 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
             // request.
             ActionsTokenSource?.Cancel();
             ActionsTokenSource = new CancellationTokenSource();
-            var t = ActionsTokenSource.Token;
+            var token = ActionsTokenSource.Token;
 
             try
             {
                 // Copy is offered only for a transaction without liquidation. If the check is
                 // cancelled, Copy is left out and the rest of the menu is still built.
-                var isCashTransactionWithLiquidationAsync = await Mvx.IoCProvider.Resolve<CashTransactionService>().IsCashTransactionWithLiquidationAsync(item.Guid, t);
+                var isCashTransactionWithLiquidationAsync = await Mvx.IoCProvider.Resolve<CashTransactionService>().IsCashTransactionWithLiquidationAsync(item.Guid, token);
                 if (!isCashTransactionWithLiquidationAsync)
                 {
                     actionList.Actions.Add(SharedStrings.ListItemActionCopy);
