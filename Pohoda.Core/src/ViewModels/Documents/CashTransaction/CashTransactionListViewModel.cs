@@ -227,8 +227,8 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
             {
                 // Copy is offered only for a transaction without liquidation. If the check is
                 // cancelled, Copy is left out and the rest of the menu is still built.
-                var isCashTransactionWithLiquidationAsync = await Mvx.IoCProvider.Resolve<CashTransactionService>().IsCashTransactionWithLiquidationAsync(item.Guid, token);
-                if (!isCashTransactionWithLiquidationAsync)
+                var isCashTransactionWithLiquidation = await Mvx.IoCProvider.Resolve<CashTransactionService>().IsCashTransactionWithLiquidationAsync(item.Guid, token);
+                if (!isCashTransactionWithLiquidation)
                 {
                     actionList.Actions.Add(SharedStrings.ListItemActionCopy);
                 }
