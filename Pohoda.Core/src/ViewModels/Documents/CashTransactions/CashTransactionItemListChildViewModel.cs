@@ -251,9 +251,9 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
                         }
                     }
 
-                    var showDeleteDialogAsync = await UserInteractionService.ShowYesNoDialogAsync(SharedStrings.DialogDeleteTitle, message);
+                    var confirmed = await UserInteractionService.ShowYesNoDialogAsync(SharedStrings.DialogDeleteTitle, message);
 
-                    if (showDeleteDialogAsync)
+                    if (confirmed)
                     {
                         await DeleteItem(item, CancellationToken.None);
                     }
