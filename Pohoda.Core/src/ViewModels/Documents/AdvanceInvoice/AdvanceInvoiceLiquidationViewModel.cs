@@ -355,9 +355,7 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
         /// </summary>
         async void SetFlagIsAdvanceInvoiceDeducted()
         {
-            var hasDeductionAsync = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetHasDeductionAsync(Data.InvoiceGuid);
-
-            isAdvanceInvoiceDeducted = hasDeductionAsync;
+            isAdvanceInvoiceDeducted = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetHasDeductionAsync(Data.InvoiceGuid);
             await RaisePropertyChanged(nameof(IsDateEditable));
         }
 
