@@ -119,11 +119,11 @@ namespace Pohoda.Core.Helpers
                     resp.ApiErrorCode == ErrorCode.AdvanceInvoiceDeleted)
                 {
                     // Vymazat doklad
-                    var document2 = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetDocumentWithItemsAsync(liquidation.InvoiceGuid, token);
-                    if (document2 != null)
+                    var documentToDelete = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetDocumentWithItemsAsync(liquidation.InvoiceGuid, token);
+                    if (documentToDelete != null)
                     {
-                        document2.SyncStatus = ItemSyncStatus.DELETED;
-                        await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().InsertOrUpdateEntityAsync(document2, token);
+                        documentToDelete.SyncStatus = ItemSyncStatus.DELETED;
+                        await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().InsertOrUpdateEntityAsync(documentToDelete, token);
                     }
                 }
                 result.ErrorCode = resp.ApiErrorCode;
