@@ -101,8 +101,8 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
             // An order date later than the new document date is cleared and the user is told; only
             // the day part is compared, so times of day are ignored.
-            if (Parent.Data.DateOrder is DateTime dateOrder1 &&
-                dateOrder1.Date > Parent.Data.Date.Date)
+            if (Parent.Data.DateOrder is DateTime dateOrder &&
+                dateOrder.Date > Parent.Data.Date.Date)
             {
                 Parent.Data.DateOrder = null;
                 await UserInteractionService.ShowMessageAsync(SharedStrings.DocDateOrderError);
