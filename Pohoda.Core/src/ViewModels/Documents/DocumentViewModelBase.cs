@@ -888,7 +888,7 @@ namespace Pohoda.Core.ViewModels.Documents
 						CanEditDocumentItemSignificantData = CanEditDocumentItemSignificantData,
 						CurrencySymbol = Data.CurrencySymbol,
 						ExchangeRate = PassExchangeRate(),
-						IsReverseChargeSetForDocument = ApplicationLocale.IsCzech && Data is IDocumentWithReverseCharge documentWithReverseCharge1 ? documentWithReverseCharge1.ReverseCharge : false,
+						IsReverseChargeSetForDocument = ApplicationLocale.IsCzech && Data is IDocumentWithReverseCharge documentWithReverseCharge ? documentWithReverseCharge.ReverseCharge : false,
 						VatCalculationMethod = Data.VatCalculationMethod,
 						DocumentDateForDeterminingVatCalculationMethod = Data.DetermineDocumentDateForVatCalculation(),
 						IsDocumentInVatPayerMode = IsDocumentInVatPayerMode(),
