@@ -209,21 +209,21 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
         /// This method updates document liquidation status
         /// </summary>
         /// <param name="guid">Guid of the document to update</param>
-        /// <typeparam name="T0">Type of the document to update</typeparam>
-        /// <typeparam name="T1">Type of the document's items</typeparam>
+        /// <typeparam name="TDocumentWithLiquidation">Type of the document to update</typeparam>
+        /// <typeparam name="TDocumentWithLiquidationItem">Type of the document's items</typeparam>
         /// <typeparam name="TLiquidation">Type of the liquidation</typeparam>
-        protected async Task HandleDocument<T0, T1, TLiquidation>(Guid guid)
-            where T0 : DocumentWithLiquidations<T1>, new()
-            where T1 : DocumentItem, new()
+        protected async Task HandleDocument<TDocumentWithLiquidation, TDocumentWithLiquidationItem, TLiquidation>(Guid guid)
+            where TDocumentWithLiquidation : DocumentWithLiquidations<TDocumentWithLiquidationItem>, new()
+            where TDocumentWithLiquidationItem : DocumentItem, new()
             where TLiquidation : Liquidation, new()
         {
-            var invResponse = await Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<T0>>().GetEntity(guid);
+            var invResponse = await Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<TDocumentWithLiquidation>>().GetEntity(guid);
             if (invResponse.IsSuccess)
             {
                 // Marked as synchronized before storing, so the downloaded copy is not queued to
                 // be sent back.
                 invResponse.Data.MarkAsSynchronized();
-                await Mvx.IoCProvider.Resolve<IDocumentService<T0>>().InsertOrUpdateEntityDownloadedFromApiAsync(invResponse.Data);
+                await Mvx.IoCProvider.Resolve<IDocumentService<TDocumentWithLiquidation>>().InsertOrUpdateEntityDownloadedFromApiAsync(invResponse.Data);
 
                 var invLiqResponse = await Mvx.IoCProvider
                     .Resolve<IDocumentLiquidationApiClient<TLiquidation>>()
@@ -250,12 +250,12 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
                 // Runs after the liquidations are replaced, so the status is computed from the
                 // fresh set.
-                await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<T0, TLiquidation>>()
+                await Mvx.IoCProvider.Resolve<IDocumentWithLiquidationService<TDocumentWithLiquidation, TLiquidation>>()
                     .UpdateDocumentLiquidationStatusAsync(invResponse.Data);
 
-                if (Messenger.HasSubscriptionsFor<ItemChangedMessage<T0>>())
+                if (Messenger.HasSubscriptionsFor<ItemChangedMessage<TDocumentWithLiquidation>>())
                 {
-                    Messenger.Publish(new ItemChangedMessage<T0>(this, ItemActionEnum.CHANGE, invResponse.Data));
+                    Messenger.Publish(new ItemChangedMessage<TDocumentWithLiquidation>(this, ItemActionEnum.CHANGE, invResponse.Data));
                 }
             }
         }
