@@ -109,9 +109,9 @@ namespace Pohoda.Core.EntityService.Services.Documents
         /// Marks one liquidation DELETED and then recalculates the paid status of the invoice it
         /// belongs to. A missing liquidation is ignored.
         /// </summary>
-        protected void MarkLiquidationAsDeleted<TDocumentWithLiquidation, T1, TLiquidation>(Guid liquidationGuid)
-            where TDocumentWithLiquidation : DocumentWithLiquidations<T1>, new()
-            where T1 : DocumentItem, new()
+        protected void MarkLiquidationAsDeleted<TDocumentWithLiquidation, TDocumentWithLiquidationItem, TLiquidation>(Guid liquidationGuid)
+            where TDocumentWithLiquidation : DocumentWithLiquidations<TDocumentWithLiquidationItem>, new()
+            where TDocumentWithLiquidationItem : DocumentItem, new()
             where TLiquidation : Liquidation, new()
         {
             var liquidationRepository = Mvx.IoCProvider.Resolve<IEntityRepository<TLiquidation>>();
