@@ -909,12 +909,12 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
         /// its local liquidations are swapped for the server's list, its liquidation status is
         /// recalculated, and listeners are notified. Nothing happens when the fetch fails.
         /// </summary>
-        protected async Task HandleDocument<TDocument, TDocumentItem, TLiquidation>(Guid g)
+        protected async Task HandleDocument<TDocument, TDocumentItem, TLiquidation>(Guid guid)
             where TDocument : DocumentWithLiquidations<TDocumentItem, TLiquidation>, new()
             where TDocumentItem : DocumentItem, new()
             where TLiquidation : Liquidation<TLiquidation>, new()
         {
-            var invResponse = await Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<TDocument>>().GetEntity(g);
+            var invResponse = await Mvx.IoCProvider.Resolve<ISyncableEntityApiClient<TDocument>>().GetEntity(guid);
             if (invResponse.IsSuccess)
             {
                 invResponse.Data.SetSyncDate(DateTimeOffset.UtcNow);
