@@ -324,9 +324,9 @@ namespace Pohoda.Core.DataFactory
         /// Kit and suite headers carry no price or VAT of their own; other template types are left
         /// unchanged.
         /// </summary>
-        protected void SetDocumentItemPropertiesForCompletAndSuite(ItemTemplate it, TDocumentItem item)
+        protected void SetDocumentItemPropertiesForCompletAndSuite(ItemTemplate itemTemplate, TDocumentItem item)
         {
-            if (it.Type.NotIn(ItemTemplateTypeEnum.Complet, ItemTemplateTypeEnum.Suite))
+            if (itemTemplate.Type.NotIn(ItemTemplateTypeEnum.Complet, ItemTemplateTypeEnum.Suite))
             {
                 return;
             }
