@@ -82,10 +82,10 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators
 
         private string GetSqlConditionForStandardItemTemplate(string tableAlias)
         {
-            string avaiableQuantitySql = "(" + tableAlias + ".AvailableQuantityOnDevice" + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.PhReservedQuantity) + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.ComplaintQuantity) + ")";
+            string availableQuantitySql = "(" + tableAlias + ".AvailableQuantityOnDevice" + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.PhReservedQuantity) + " - " + tableAlias + "." + nameof(Core.DataModels.ItemTemplate.ComplaintQuantity) + ")";
             // Strictly above zero, so an item whose free quantity is exactly 0 is treated as out
             // of stock. Sets, bundles, text and services are left to the other conditions.
-            string standardWhereCondition = $"(({avaiableQuantitySql} > 0.0)" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Complet})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Suite})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Text})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Service}))";
+            string standardWhereCondition = $"(({availableQuantitySql} > 0.0)" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Complet})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Suite})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Text})" + $" AND ({tableAlias}.{nameof(Core.DataModels.ItemTemplate.Type)} <> {(int)ItemTemplateTypeEnum.Service}))";
 
             return standardWhereCondition;
         }
