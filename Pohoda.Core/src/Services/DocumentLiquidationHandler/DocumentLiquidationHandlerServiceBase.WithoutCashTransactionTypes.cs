@@ -247,7 +247,7 @@ namespace Pohoda.Core.Services.DocumentLiquidationHandler
 
         private void ShowOpenCashTransactionDecisionAlert(DocumentCashTransactionLiquidationResult<TDocument> result)
         {
-            var dialogChoise = new DialogChoice()
+            var dialogChoice = new DialogChoice()
             {
                 ButtonAction = async () =>
                 {
@@ -257,7 +257,7 @@ namespace Pohoda.Core.Services.DocumentLiquidationHandler
             };
 
             // Not awaited; the receipt opens only when the user presses the button.
-            UserInteractionService.ShowDecisionAlert(string.Empty, SharedStrings.CTPayFinished, dialogChoise);
+            UserInteractionService.ShowDecisionAlert(string.Empty, SharedStrings.CTPayFinished, dialogChoice);
         }
 
         private async Task ShowCashTransaction(DocumentCashTransactionLiquidationResult<TDocument> result)
