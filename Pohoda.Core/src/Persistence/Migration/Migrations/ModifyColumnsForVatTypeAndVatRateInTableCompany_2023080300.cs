@@ -24,7 +24,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             RenameColumnIfExists(TableCompanyName, ColumnRateVatName, ColumnVatRateForIssuedDocumentsName);
             // The new received-document columns get no backfill, so existing rows stay NULL.
             AddColumnVatRateForReceivedDocuments();
-            AddColumnPriceVatTypeForReceinvedDocuments();
+            AddColumnPriceVatTypeForReceivedDocuments();
         }
         private void ReplaceColumnsPayVatAndReverseChargeWithNewColumnPriceVatTypeForIssuedDocuments()
         {
@@ -49,7 +49,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
             AddColumnIfNotExists(TableCompanyName, ColumnVatRateForReceivedDocumentsName, "integer");
         }
         
-        private void AddColumnPriceVatTypeForReceinvedDocuments()
+        private void AddColumnPriceVatTypeForReceivedDocuments()
         {
             AddColumnIfNotExists(TableCompanyName, ColumnPriceVatTypeForReceivedDocuments, "integer");
         }
