@@ -353,7 +353,7 @@ namespace Pohoda.Core.EntityService.Services
         public void DeleteItemTemplatesWithStoragePathFilledAndWarehouseDivisionGuidNotFilled()
         {
             var itemTemplateIds = Repository.GetIdsOfItemTemplatesWithStoragePathFilledAndWarehouseDivisionGuidNotFilled();
-            DeleteItemTemplatesAndCompletesContaingThem(itemTemplateIds);
+            DeleteItemTemplatesAndCompletesContainingThem(itemTemplateIds);
         }
 
         public override void DeleteAllEntitiesNotAccessibleDueToRights()
@@ -363,10 +363,10 @@ namespace Pohoda.Core.EntityService.Services
             // hand.
             Mvx.IoCProvider.Resolve<RegistrationNumberRepository>().DeleteAllRegistrationNumbersNotAccessibleDueToRights(itemTemplateIds);
 
-            DeleteItemTemplatesAndCompletesContaingThem(itemTemplateIds);
+            DeleteItemTemplatesAndCompletesContainingThem(itemTemplateIds);
         }
 
-        private void DeleteItemTemplatesAndCompletesContaingThem(List<Guid> itemTemplateIds)
+        private void DeleteItemTemplatesAndCompletesContainingThem(List<Guid> itemTemplateIds)
         {
             // Complets that contain a deleted item are removed as well, so no kit remains pointing
             // at a missing component.
