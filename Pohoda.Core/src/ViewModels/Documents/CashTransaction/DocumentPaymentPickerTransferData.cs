@@ -12,17 +12,17 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
     {
         public Pohoda.Core.DataModels.Documents.CashTransaction CashTransaction { get; set; }
         public List<LiquidatedDocumentInfo> CurrentlyLiquidatedAmounts { get; set; }
-        public List<LiquidatedDocumentInfo> LiquidatedAmountDiferences { get; set; }
+        public List<LiquidatedDocumentInfo> LiquidatedAmountDifferences { get; set; }
 
         /// <summary>
         /// The constructor stores the two lists as given, so changes made by the receiving screen
         /// are visible to the sender, and null stays null.
         /// </summary>
-        public DocumentPaymentPickerTransferData(DataModels.Documents.CashTransaction cashTransaction, List<LiquidatedDocumentInfo> currentlyLiquidatedAmounts, List<LiquidatedDocumentInfo> liquidatedAmountDiferences)
+        public DocumentPaymentPickerTransferData(DataModels.Documents.CashTransaction cashTransaction, List<LiquidatedDocumentInfo> currentlyLiquidatedAmounts, List<LiquidatedDocumentInfo> liquidatedAmountDifferences)
         {
             CashTransaction = cashTransaction;
             CurrentlyLiquidatedAmounts = currentlyLiquidatedAmounts;
-            LiquidatedAmountDiferences = liquidatedAmountDiferences;
+            LiquidatedAmountDifferences = liquidatedAmountDifferences;
         }
     }
 

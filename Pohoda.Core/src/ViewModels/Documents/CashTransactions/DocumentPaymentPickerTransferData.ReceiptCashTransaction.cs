@@ -14,13 +14,13 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransactions
 
 		public List<LiquidatedDocumentInfo> CurrentlyLiquidatedAmounts { get; set; }
 
-		public List<LiquidatedDocumentInfo> LiquidatedAmountDiferences { get; set; }
+		public List<LiquidatedDocumentInfo> LiquidatedAmountDifferences { get; set; }
 
-		public DocumentPaymentPickerTransferData(Pohoda.Core.DataModels.Documents.ReceiptCashTransaction cashTransaction, List<LiquidatedDocumentInfo> currentlyLiquidatedAmounts, List<LiquidatedDocumentInfo> liquidatedAmountDiferences)
+		public DocumentPaymentPickerTransferData(Pohoda.Core.DataModels.Documents.ReceiptCashTransaction cashTransaction, List<LiquidatedDocumentInfo> currentlyLiquidatedAmounts, List<LiquidatedDocumentInfo> liquidatedAmountDifferences)
 		{
 			CashTransaction = cashTransaction;
 			CurrentlyLiquidatedAmounts = currentlyLiquidatedAmounts;
-			LiquidatedAmountDiferences = liquidatedAmountDiferences;
+			LiquidatedAmountDifferences = liquidatedAmountDifferences;
 		}
 	}
 }
