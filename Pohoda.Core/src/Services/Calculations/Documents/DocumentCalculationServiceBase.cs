@@ -120,8 +120,8 @@ namespace Pohoda.Core.Services.Calculations.Documents
             }
 
             bool documentOrDocumentItemComputedIncorrectly = false;
-            List<string> logedErrorMessages = new List<string>();
-            List<string> logedErrorAdditionalDataMessages = new List<string>();
+            List<string> loggedErrorMessages = new List<string>();
+            List<string> loggedErrorAdditionalDataMessages = new List<string>();
             var foreignCurrencyDocument = document as IForeignCurrencyDocument;
             var jsonSerializerService = Mvx.IoCProvider.Resolve<IJsonSerializationService>();
             string issueDetectedInDocumentItemMessageIntroduction = $"Document item amounts do not match amounts computed for that document item. Action: {actionName}, " +
@@ -163,7 +163,7 @@ namespace Pohoda.Core.Services.Calculations.Documents
                     string documentItemPricesJsonSerialized = jsonSerializerService.SerializeToString(documentItemPrices);
                     string expectedDocumentItemPricesJsonSerialized = jsonSerializerService.SerializeToString(calculateItemPricesResult.Value);
                     // A separator line is added before each item's data block except the first.
-                    string tryCatchBlockSeparator = logedErrorAdditionalDataMessages.Any() ? $"------------------------------------------------------------{Environment.NewLine}" : string.Empty;
+                    string tryCatchBlockSeparator = loggedErrorAdditionalDataMessages.Any() ? $"------------------------------------------------------------{Environment.NewLine}" : string.Empty;
 
                     string additionalDataError = $"{tryCatchBlockSeparator}Document item amounts: {documentItemPricesJsonSerialized}{Environment.NewLine}" +
                                                  $"Expected item amounts: {expectedDocumentItemPricesJsonSerialized}";
@@ -171,9 +171,9 @@ namespace Pohoda.Core.Services.Calculations.Documents
                     // Only the first item message carries the introduction with the action and
                     // document id. Later item messages hold just the calculation info, which may
                     // be empty.
-                    string errorMessage = !logedErrorMessages.Any() ? $"{issueDetectedInDocumentItemMessageIntroduction}{calculationInfoError}" : calculationInfoError;
-                    logedErrorMessages.Add(errorMessage);
-                    logedErrorAdditionalDataMessages.Add(additionalDataError);
+                    string errorMessage = !loggedErrorMessages.Any() ? $"{issueDetectedInDocumentItemMessageIntroduction}{calculationInfoError}" : calculationInfoError;
+                    loggedErrorMessages.Add(errorMessage);
+                    loggedErrorAdditionalDataMessages.Add(additionalDataError);
                     // Item prices are corrected before the document totals are computed, so the
                     // totals below are built from the corrected items.
                     ItemCalculationService.SetDocumentItemPrices(documentItem, calculateItemPricesResult.Value);
@@ -214,8 +214,8 @@ namespace Pohoda.Core.Services.Calculations.Documents
                 // The document-level message is put first so the joined log reads document first,
                 // then items. The matching additional data is inserted at the same index so the
                 // two lists stay paired.
-                logedErrorMessages.Insert(0, errorMessage);
-                logedErrorAdditionalDataMessages.Insert(0, additionalDataError);
+                loggedErrorMessages.Insert(0, errorMessage);
+                loggedErrorAdditionalDataMessages.Insert(0, additionalDataError);
                 SetDocumentPrices(document, documentPrices);
                 documentOrDocumentItemComputedIncorrectly = true;
             }
@@ -223,10 +223,10 @@ namespace Pohoda.Core.Services.Calculations.Documents
             // Logging and backup happen only when at least one item or the document total was
             // corrected. The backup is taken after the corrected values were written to the
             // document.
-            if (logedErrorMessages.Any())
+            if (loggedErrorMessages.Any())
             {
-                string errorMessage = logedErrorMessages.JoinStringsWith(Environment.NewLine);
-                string additionalDataError = logedErrorAdditionalDataMessages.JoinStringsWith(Environment.NewLine);
+                string errorMessage = loggedErrorMessages.JoinStringsWith(Environment.NewLine);
+                string additionalDataError = loggedErrorAdditionalDataMessages.JoinStringsWith(Environment.NewLine);
                 LogProvider.ErrorLog.LogError(LoggedError.Create(errorMessage, GetType().Name + "." + nameof(CheckAndFixDocumentAmounts)).WithAdditionalData(additionalDataError));
                 Mvx.IoCProvider.Resolve<EntityBackupService>().BackupEntityOnBackground(document, actionName, SharedStrings.AmountDoesNotfitAndWillBeRecalculated);
             }
