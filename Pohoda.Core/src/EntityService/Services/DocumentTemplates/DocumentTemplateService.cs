@@ -100,9 +100,9 @@ namespace Pohoda.Core.EntityService.Services.DocumentTemplates
             var entityList = entities.ToList();
             entityList.ForEach(template => template.MarkAsSynchronized());
 
-            var splittedEntities = SplitEntitiesBySaveAction(entityList);
-            InsertDocumentTemplatesWithItemsAndBusinessPartnersFromApi(splittedEntities.NewEntities);
-            UpdateDocumentTemplatesWithItemsAndBusinessPartnersFromApi(splittedEntities.UpdatedEntities);
+            var splitEntities = SplitEntitiesBySaveAction(entityList);
+            InsertDocumentTemplatesWithItemsAndBusinessPartnersFromApi(splitEntities.NewEntities);
+            UpdateDocumentTemplatesWithItemsAndBusinessPartnersFromApi(splitEntities.UpdatedEntities);
 
             // Change notification and clearing of sync info happen only after all inserts and
             // updates have run.
