@@ -254,13 +254,13 @@ namespace Pohoda.Core.Services.Settings
             // The legacy value is a flat comma list in groups of three, with a trailing comma,
             // e.g. "g1,A,x,g2,B,y," gives two companies.
             companies = companies.TrimEnd(',');
-            IEnumerable<IEnumerable<string>> splittedInfos = companies
+            IEnumerable<IEnumerable<string>> splitInfos = companies
                 .Split(',')
                 .Split(3);
 
             var invalidCompanyItemInfos = new List<string>();
             var validCompanies = new List<CompanyListItemInfo>();
-            foreach (List<string> companyInfo in splittedInfos.Select(info => info.ToList()))
+            foreach (List<string> companyInfo in splitInfos.Select(info => info.ToList()))
             {
                 // A short last group means the count was not a multiple of three; it is logged and
                 // skipped.
