@@ -153,7 +153,7 @@ namespace Pohoda.Core.ViewModels
         }
         #endregion Command
 
-        #region Abtract function
+        #region Abstract function
 
         protected abstract Task<List<TGridRowViewModel>> GetGridData(CancellationToken token);
 
@@ -162,7 +162,7 @@ namespace Pohoda.Core.ViewModels
 
         protected abstract void UpdateItemPriceBySellingPrice(TGridRowViewModel row, Currency currency, List<ItemTemplateSellingPrice> itemTemplateSellingPriceList);
 
-        #endregion Abtract function
+        #endregion Abstract function
 
         #region Private function
 
