@@ -13,7 +13,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 {
 	public class EetDocumentInfoService : EntityServiceBase<EetDocumentInfo, EetDocumentInfoRepository>
 	{
-		#region Generial
+		#region General
 
 		public Task<List<EetDocumentInfo>> GetEetDocumentInfoGridDataAsync(
 			string keyword,
