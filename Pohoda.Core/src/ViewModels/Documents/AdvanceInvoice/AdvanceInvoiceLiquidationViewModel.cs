@@ -135,7 +135,7 @@ namespace Pohoda.Core.ViewModels.Documents.AdvanceInvoice
 
         #endregion
 
-        #region Commmands
+        #region Commands
 
         public ICommand ShowAdvanceInvoiceTaxDocumentCommand
         {
