@@ -20,7 +20,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
     {
         private List<WarrantyUnitEnum> warrantyUnitEnumList;
 
-        #region Properites
+        #region Properties
 
         /// <summary>
         /// Celkové množství se zobrazuje jen pro druhy ST_CARD, ST_SERVICE a ST_PRODUCT.
@@ -163,7 +163,7 @@ namespace Pohoda.Core.ViewModels.ItemTemplates
             }
         }
 
-        #endregion Properites
+        #endregion Properties
 
         public override void HandleDataChange(ParentDataChanged message)
         {
