@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
@@ -179,7 +180,7 @@ namespace Pohoda.Core.Services.CameraScanner
             // When camera is started, give it a moment to focus before attempting to enable torch:
             Task.Run(async () =>
             {
-                await Task.Delay(2000);
+                await Task.Delay(DelayConstants.CameraScannerTorchInitializationDelay);
                 Scanner.Torch(App.Session.DeviceSettings.IsTorchAutomatic);
             });
         }
