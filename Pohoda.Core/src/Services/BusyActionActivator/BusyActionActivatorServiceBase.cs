@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
+using Pohoda.Core.Constants;
 using Pohoda.Core.Logging;
 using Pohoda.Core.Logging.Models;
 using Pohoda.Core.Services.CurrentTopViewModelResolver;
@@ -58,7 +59,7 @@ namespace Pohoda.Core.Services.BusyActionActivator
         {
             // https://stackoverflow.com/questions/31983679/how-to-delay-the-action-in-taskfactory-startnew
 
-            var waitForBusyIndicationTask = Task.Run(async () => await Task.Delay(500, token), token)
+            var waitForBusyIndicationTask = Task.Run(async () => await Task.Delay(DelayConstants.IsBusyActionRunningCancellationDelay, token), token)
                 .ContinueWith(_ =>
                 {
                     // A cancel right after the delay ends is still honoured, so a finish that
