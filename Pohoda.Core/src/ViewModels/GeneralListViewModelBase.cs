@@ -9,6 +9,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.Helpers;
@@ -300,7 +301,7 @@ namespace Pohoda.Core.ViewModels
 			NormalizedKeyword = searchedKeyword.NormalizeForSearch();
 			Skip = 0;
 			// Search usage is logged at most once for each 3 s of search activity.
-			GridSearchLogDebouncingDelayService.DoWithDelay(3000, LogGridSearchUsed);
+			GridSearchLogDebouncingDelayService.DoWithDelay(DelayConstants.GridSearchDelay, LogGridSearchUsed);
 			await LoadListAsync();
 		}
 
