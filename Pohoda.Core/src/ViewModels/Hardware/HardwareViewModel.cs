@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Services.Dialogs.Html;
@@ -129,7 +130,7 @@ namespace Pohoda.Core.ViewModels.Hardware
             {
                 if (!DevicePlatformDetection.IsAndroidPlatform)
                 {
-                    await Task.Delay(700);
+                    await Task.Delay(DelayConstants.IosInitialDelay);
                 }
 
                 await EnsureCorrectCompanyLoaded();
@@ -315,7 +316,7 @@ namespace Pohoda.Core.ViewModels.Hardware
                 if (DevicePlatformDetection.IsIosPlatform)
                 {
                     // Fixes a bug that sometimes shows a "Requested Layout Operation Is not Available" Exception dialog
-                    await Task.Delay(700);
+                    await Task.Delay(DelayConstants.IosInitialDelay);
                 }
 
                 var htmlDialogAggregator = Mvx.IoCProvider.Resolve<IHtmlDialogAggregator>();

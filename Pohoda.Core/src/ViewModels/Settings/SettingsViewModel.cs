@@ -8,6 +8,7 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.EntityService.Services;
 using Pohoda.Core.Extensions;
@@ -157,7 +158,7 @@ namespace Pohoda.Core.ViewModels.Settings
             {
                 if(!DevicePlatformDetection.IsAndroidPlatform)
                 {
-                    await Task.Delay(700);
+                    await Task.Delay(DelayConstants.IosInitialDelay);
                 }
 
                 await this.EnsureCorrectCompanyLoaded();
@@ -242,7 +243,7 @@ namespace Pohoda.Core.ViewModels.Settings
                 //This helps on iOS, because our dialogs are implemented very hhackish on iOS, so directy calling show on them cause error. 700 ms is number I tested works, didn't test shorter delay
                 if(DevicePlatformDetection.IsIosPlatform)
                 {
-                    await Task.Delay(700);
+                    await Task.Delay(DelayConstants.IosInitialDelay);
                 }
 
                 IHtmlDialogAggregator htmlDialogAggregator = Mvx.IoCProvider.Resolve<IHtmlDialogAggregator>();
