@@ -1,3 +1,4 @@
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataTypes;
@@ -317,7 +318,7 @@ namespace Pohoda.Core.EntityService
             var existingEntityIdSet = new HashSet<Guid>();
 
             // here we chunk parameters because SQLIte is limited in number of parameters in query
-            foreach (var parameterChunk in entityIds.Split(200))
+            foreach (var parameterChunk in entityIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 this.Repository
                     .GetExistingEntityIds(parameterChunk)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
 using SQLite;
@@ -28,7 +29,7 @@ namespace Pohoda.Core.Repository {
             // Ids are queried in batches of up to 200 so each IN list stays bounded; results from
             // all batches are appended in order, and an empty input returns an empty list without
             // any query.
-            foreach (IEnumerable<Guid> checkDeliveryNoteLineIdsBatch in documentIds.Split(200)) {
+            foreach (IEnumerable<Guid> checkDeliveryNoteLineIdsBatch in documentIds.Split(SqlConstants.QueryParameterMaxCount)) {
                 var mapping = GetConnection().GetMapping<TDocumentItem>();
                 // Each Guid is wrapped in single quotes so it matches the text form in which the
                 // column is compared in SQL.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Util;
@@ -107,7 +108,7 @@ namespace Pohoda.Core.Repository
         /// </summary>
         protected IEnumerable<TResult> GetInBatches<TInput, TResult>(IEnumerable<TInput> inputList, Func<IEnumerable<TInput>, IEnumerable<TResult>> function)
         {
-            var groupedInputs = inputList.Split(200);
+            var groupedInputs = inputList.Split(SqlConstants.QueryParameterMaxCount);
             foreach (var inputGroup in groupedInputs)
             {
                 var results = function(inputGroup);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
 using Velsara.Common.Extensions;
@@ -18,7 +19,7 @@ namespace Pohoda.Core.Repository.Repositories
             var tableMapping = GetConnection().GetMapping<ItemTemplate>();
             var items = new List<ItemTemplateAvailableQuantityInfo>();
 
-            foreach (var batch in itemTemplateIds.Split(200))
+            foreach (var batch in itemTemplateIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStrings = batch.Select(guid => $"'{guid}'");
                 var sql = $"SELECT {nameof(ItemTemplate.Guid)}, {nameof(ItemTemplate.Type)}, {nameof(ItemTemplate.AvailableQuantityOnDevice)}, {nameof(ItemTemplate.PhReservedQuantity)}, {nameof(ItemTemplate.ComplaintQuantity)} " +

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
 using Pohoda.Core.Filters.AgendaFilterModels;
@@ -24,7 +25,7 @@ namespace Pohoda.Core.Repository.Repositories
 
             var items = new List<ItemTemplateAvailableQuantityInfo>();
 
-            foreach (var batch in parentItemTemplateIds.Split(200))
+            foreach (var batch in parentItemTemplateIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStrings = batch.Select(guid => $"'{guid}'");
                 // A child shared by parents in different batches can appear more than once in the

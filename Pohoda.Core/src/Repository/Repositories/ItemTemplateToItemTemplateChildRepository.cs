@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataTypes;
 using Velsara.Common.Extensions;
@@ -24,7 +25,7 @@ namespace Pohoda.Core.Repository.Repositories
             var tableMapping = GetConnection().GetMapping<ItemTemplateToItemTemplateChild>();
             var items = new List<ItemTemplateChildRelationInfo>();
 
-            foreach (var batch in parentItemTemplateIds.Split(200))
+            foreach (var batch in parentItemTemplateIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStrings = batch.Select(guid => $"'{guid}'");
                 var sql = $"SELECT {nameof(ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} as ParentGuid, {nameof(ItemTemplateToItemTemplateChild.ItemTemplateChildGuid)} as ChildGuid, {nameof(ItemTemplateToItemTemplateChild.Quantity)} as Quantity FROM {tableMapping.TableName} WHERE {nameof(ItemTemplateToItemTemplateChild.ItemTemplateParentGuid)} IN ({guidStrings.JoinStringsWith(",")})";

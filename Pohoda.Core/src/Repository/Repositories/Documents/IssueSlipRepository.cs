@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataTypes;
@@ -72,7 +73,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var documentDeliveredSumInfos = new List<DocumentDeliveredSumInfo>();
             // Batches of 200 ids keep each IN list short; for example 450 slips give three queries
             // of 200, 200 and 50.
-            foreach (var issueSlipBatch in issueSlipGuids.Split(200))
+            foreach (var issueSlipBatch in issueSlipGuids.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var batchGuidsString = issueSlipBatch.Select(guid => $"'{guid}'");
                 var sql =

@@ -1,3 +1,4 @@
+using Pohoda.Core.Constants;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.DataModels.Enums;
@@ -83,7 +84,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssuedInvoiceItem>();
 
             var result = new List<DocumentIntoDocumentRelationInfo>();
-            foreach (var idsPart in receivedOrderIds.Split(200))
+            foreach (var idsPart in receivedOrderIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
                 var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssuedInvoiceItem.ReceivedOrderItemGuid));
@@ -103,7 +104,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlipItem>();
 
             var result = new List<DocumentIntoDocumentRelationInfo>();
-            foreach (var idsPart in receivedOrderIds.Split(200))
+            foreach (var idsPart in receivedOrderIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
                 var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssueSlipItem.ReceivedOrderItemGuid));
@@ -165,7 +166,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
             var tableMapping = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
             var result = new List<DocumentDeliveredSumInfo>();
             // Chunks of 200 Guids keep the IN list bounded, as in the relation loaders.
-            foreach (var idsPart in guids.Split(200))
+            foreach (var idsPart in guids.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidsWithMark = idsPart.Select(guid => $"'{guid}'");
 
