@@ -3,6 +3,7 @@
 using System.Text.RegularExpressions;
 using Velsara.Common.Extensions;
 using System;
+using Pohoda.Core.Constants;
 
 #endregion
 
@@ -104,7 +105,7 @@ namespace Pohoda.Core.DataModels.NumericalSeries.DeviceTransfer
         {
             // Produces \[(z{1,2})\]: group 1 is the one or two z letters, so its length is the
             // number of device digits.
-            return string.Format("\\[({0}{{{1},{2}}})\\]", "z", 1, 2);
+            return string.Format("\\[({0}{{{1},{2}}})\\]", NumericalSeriesConstants.DeviceSymbol, NumericalSeriesConstants.DeviceMinLength, NumericalSeriesConstants.DeviceMaxLength);
         }
 
         #endregion
