@@ -42,7 +42,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
             // validity date that the check reads, the visibility is not updated.
             if (message.Property.In(nameof(IssuedInvoiceBase<TDocumentItem>.DateTax)))
             {
-                ((MvxNotifyPropertyChanged)this).RaisePropertyChanged(nameof(IsThirdVatRateVisible));
+                RaisePropertyChanged(nameof(IsThirdVatRateVisible));
             }
         }
     }
