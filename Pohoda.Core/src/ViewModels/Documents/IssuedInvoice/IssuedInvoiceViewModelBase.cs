@@ -74,7 +74,7 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
         /// The tax date takes precedence, and the document date is used only when no tax date is
         /// set. VAT rates are chosen by this date.
         /// </summary>
-        public override DateTime DocumentVatRateValidityDate => ((InvoiceBase<TDocumentItem>)Data).DateTax ?? Data.Date;
+        public override DateTime DocumentVatRateValidityDate => Data.DateTax ?? Data.Date;
 
         public IssuedInvoiceViewModelBase() : base()
         {
