@@ -13,14 +13,14 @@ namespace Pohoda.Core.ViewModels
             {
                 // Rows without data report Guid.Empty, which the section providers treat as the
                 // empty section.
-                return ((IGuidSupport)Data)?.Guid ?? default(Guid);
+                return Data?.Guid ?? default(Guid);
             }
             set
             {
                 // Setting the guid when there is no data is silently ignored.
                 if (Data != null)
                 {
-                    ((IGuidSupport)Data).Guid = value;
+                    Data.Guid = value;
                 }
             }
         }
