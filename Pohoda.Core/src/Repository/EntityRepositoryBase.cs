@@ -167,10 +167,10 @@ namespace Pohoda.Core.Repository
         public void EnsureEntitiesNotExist(IEnumerable<Guid> entityIds)
         {
             // Throws when any given id is already stored; the message lists every clashing Guid.
-            List<Guid> exitingEntityIds = GetExistingEntityIds(entityIds);
-            if (exitingEntityIds.Any())
+            List<Guid> existingEntityIds = GetExistingEntityIds(entityIds);
+            if (existingEntityIds.Any())
             {
-                var allGuids = exitingEntityIds.Select(g => g.ToString()).JoinStringsWith(", ");
+                var allGuids = existingEntityIds.Select(g => g.ToString()).JoinStringsWith(", ");
                 throw new Exception("Some entities already exist in DB. Type: " + typeof(TEntity).Name + ", Guids: " + allGuids);
             }
         }
