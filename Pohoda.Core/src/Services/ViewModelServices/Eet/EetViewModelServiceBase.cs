@@ -70,14 +70,14 @@ namespace Pohoda.Core.Services.ViewModelServices.Eet
             {
                 // The client could not be created; the document still gets its error state
                 // recorded and is synced, so the failure is not lost.
-                var hAEResult = MPohodaEetClient.HandleException(document, ex);
+                var handleExceptionResult = MPohodaEetClient.HandleException(document, ex);
 
                 var eetErrorValue = document.EetErrorCode is null
                   ? null
                 : (ErrorType?)document.EetErrorCode;
                 // With no stored error code, Unknown1000 is shown.
                 var errorType = eetErrorValue.GetValueOrDefault(ErrorType.Unknown1000);
-                await Mvx.IoCProvider.Resolve<EetResultDisplayService>().DisplayMessageWhenError(EetResult.Error(document, errorType, hAEResult.Message));
+                await Mvx.IoCProvider.Resolve<EetResultDisplayService>().DisplayMessageWhenError(EetResult.Error(document, errorType, handleExceptionResult.Message));
                 return await SyncEntity(document);
             }
 
