@@ -74,8 +74,8 @@ namespace Pohoda.Core.Api.Core.Security
 
             // The cache is keyed by thumbprint alone, not by host, so it is consulted only when
             // the platform reported no policy errors.
-            CommonOperationResult vResult = VerifyApiCertificateThumbprintInCache(certificate);
-            if (vResult.IsOk && sslPolicyErrors == SslPolicyErrors.None)
+            CommonOperationResult verificationResult = VerifyApiCertificateThumbprintInCache(certificate);
+            if (verificationResult.IsOk && sslPolicyErrors == SslPolicyErrors.None)
             {
                 return true;
             } 
@@ -97,8 +97,8 @@ namespace Pohoda.Core.Api.Core.Security
                 return false;
             }
 
-            vResult = VerifyApiCertificateThumbprint(hostName, certificate);
-            if (vResult.IsOk)
+            verificationResult = VerifyApiCertificateThumbprint(hostName, certificate);
+            if (verificationResult.IsOk)
             {
                 // Only successful results are cached. A failure is checked again on every
                 // connection.
@@ -110,14 +110,14 @@ namespace Pohoda.Core.Api.Core.Security
             // fatal. The chain check that follows can still accept the certificate.
             LogProvider.ErrorLog.LogError(Logging.Models.LoggedError
                 .Create($"API certificate thumbprint does not match expected for host: {hostName}", nameof(ApiCertificateVerificationService) + "." + nameof(VerifyApiCertificateThumbprint))
-                .WithAdditionalData(vResult.Message));
+                .WithAdditionalData(verificationResult.Message));
 
-            vResult = VerifyApiCertificateChainByAppTrustStore(chain);
-            if (!vResult.IsOk)
+            verificationResult = VerifyApiCertificateChainByAppTrustStore(chain);
+            if (!verificationResult.IsOk)
             {
                 LogProvider.ErrorLog.LogError(Logging.Models.LoggedError
                     .Create($"SSL verification failed for host: {hostName}.", nameof(ApiCertificateVerificationService) + "." + nameof(IsCertificateTrusted))
-                    .WithAdditionalData(vResult.Message));
+                    .WithAdditionalData(verificationResult.Message));
 
                 return false;
             }
@@ -281,10 +281,10 @@ namespace Pohoda.Core.Api.Core.Security
                 return CommonOperationResult.Error("No elements in certificate chain.");
             }
 
-            CommonOperationResult rebuildVResult = RebuildChainIfNeeded(chain);
-            if (!rebuildVResult.IsOk)
+            CommonOperationResult rebuildResult = RebuildChainIfNeeded(chain);
+            if (!rebuildResult.IsOk)
             {
-                return rebuildVResult;
+                return rebuildResult;
             }
 
             X509Certificate2 rootCertificate = GetRootChainElement(chain).Certificate;
