@@ -518,7 +518,7 @@ namespace Pohoda.Core.DataFactory
 			// totals are worked out with the rounding the copy ends up with.
 			CloneRounding(newDocument, originalDocument);
 
-			await documentCalculationService.ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(newDocument);
+			await documentCalculationService.ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(newDocument);
 			documentCalculationService.RecalculateDocumentRecapitulation(newDocument);
 
 			var results = new List<ValidationResult>();

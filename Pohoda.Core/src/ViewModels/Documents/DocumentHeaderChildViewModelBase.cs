@@ -1640,7 +1640,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
             if (e.Property.In(new[] { "Date", "DateTax" }))
             {
-                ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation();
+                ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation();
             }
 
             // The exchange rate is reloaded only when the changed date is the one the rate service
@@ -1655,11 +1655,11 @@ namespace Pohoda.Core.ViewModels.Documents
             }
         }
 
-        private void ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation()
+        private void ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation()
         {
             var documentCalculationService = DocumentCalculationServiceProvider.Instance.CreateDocumentCalculationService<TDocument, TDocumentItem>(Parent.Data);
             documentCalculationService.InitializeDocumentCalculationReason(DocumentCalculationReason.Unspecified);
-            documentCalculationService.ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(Parent.Data);
+            documentCalculationService.ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(Parent.Data);
         }
 
         protected virtual void OnSessionChanged(SessionChanged message)

@@ -345,7 +345,7 @@ namespace Pohoda.Core.Services.Calculations.Documents
             RecalculateDocumentRecapitulation(document);
         }
 
-        public async Task ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(TDocument document)
+        public async Task ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(TDocument document)
         {
             // Nothing changes when the third rate is still valid on the document's validity date,
             // or when no item uses rate 3.
@@ -354,7 +354,7 @@ namespace Pohoda.Core.Services.Calculations.Documents
             {
                 return;
             }
-            await ChangeVateRateAndRecalculateDocumentItemsAndRecapitulation(document);
+            await ChangeVatRateAndRecalculateDocumentItemsAndRecapitulation(document);
         }
 
         /// <summary>
@@ -366,7 +366,7 @@ namespace Pohoda.Core.Services.Calculations.Documents
             return document.Date;
         }
 
-        protected async Task ChangeVateRateAndRecalculateDocumentItemsAndRecapitulation(TDocument document)
+        protected async Task ChangeVatRateAndRecalculateDocumentItemsAndRecapitulation(TDocument document)
         {
             // Every item on rate 3 is moved to rate 1. The document is then recalculated and the
             // user is told about the change.

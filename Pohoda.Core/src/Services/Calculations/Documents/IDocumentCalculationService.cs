@@ -54,7 +54,7 @@ namespace Pohoda.Core.Services.Calculations.Documents
         /// Async because changing the VAT rate may need data that is loaded asynchronously before
         /// recalculating.
         /// </summary>
-        Task ChangeVateRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(TDocument document);
+        Task ChangeVatRateIfNeededAndRecalculateDocumentItemsAndRecapitulation(TDocument document);
 
         /// <summary>
         /// The date that selects which VAT rates apply to the document.
