@@ -16,11 +16,11 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     {
         protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<DataModels.Documents.AdvanceInvoice> parameters)
         {
-            PrintSet pr = new PhPdfAdvanceInvoiceBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
+            PrintSet pdfGenerator = new PhPdfAdvanceInvoiceBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
 
             // Creating the generator is synchronous; it is only wrapped in a Task to fit the async
             // base signature.
-            return Task.FromResult(pr);
+            return Task.FromResult(pdfGenerator);
         }
     }
 }

@@ -15,10 +15,10 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents
     {
         protected override Task<PrintSet> CreatePdfGenerator(PdfGeneratorParams<DataModels.Documents.IssueSlip> parameters)
         {
-            PrintSet pr = new PhPdfIssueSlipBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
+            PrintSet pdfGenerator = new PhPdfIssueSlipBillOfDelivery(parameters.Data, parameters.Company, parameters.Context, parameters.AdditionalData, parameters.Language);
 
             // Finishes synchronously; the Task exists only to satisfy the async override.
-            return Task.FromResult(pr);
+            return Task.FromResult(pdfGenerator);
         }
     }
 }
