@@ -268,9 +268,9 @@ namespace Pohoda.Core.Services.ViewModelServices
 
                 if (receivedOrderIds.Any())
                 {
-                    var bis = await SyncManager.SynchronizeEntitiesFromApiAsync<ReceivedOrder>(receivedOrderIds);
+                    var syncFromApiResponse = await SyncManager.SynchronizeEntitiesFromApiAsync<ReceivedOrder>(receivedOrderIds);
 
-                    if (!bis.IsSuccess)
+                    if (!syncFromApiResponse.IsSuccess)
                     {
                         isError = true;
                     }
@@ -286,9 +286,9 @@ namespace Pohoda.Core.Services.ViewModelServices
 
                 if (saleVoucherItemIds.Any())
                 {
-                    var bis = await SyncManager.SynchronizeEntitiesFromApiAsync<SaleVoucher>(saleVoucherItemIds);
+                    var syncFromApiResponse = await SyncManager.SynchronizeEntitiesFromApiAsync<SaleVoucher>(saleVoucherItemIds);
 
-                    if (!bis.IsSuccess)
+                    if (!syncFromApiResponse.IsSuccess)
                     {
                         isError = true;
                     }
