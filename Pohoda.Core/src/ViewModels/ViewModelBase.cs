@@ -794,38 +794,38 @@ namespace Pohoda.Core.ViewModels
         /// </summary>
         protected void HandleSyncManagerErrorEvent(SyncManagerPropertyChanged args)
         {
-            SyncManager sm = SyncManager.Instance;
+            SyncManager syncManager = SyncManager.Instance;
 
             // Shows nothing for non-status changes, offline failures, errors already handled, a
             // hidden screen, or while suppressed by this view model or the sync manager.
             if (!args.Property.Equals(nameof(SyncManager.Status)) ||
-                sm.Status != SyncManager.SyncStatus.Failed ||
-                sm.ErrorType == SyncErrorTypeEnum.NoInternetConnection ||
+                syncManager.Status != SyncManager.SyncStatus.Failed ||
+                syncManager.ErrorType == SyncErrorTypeEnum.NoInternetConnection ||
                 args.IsHandled ||
                 !IsDisplayed ||
                 IsSyncErrorHandled ||
                 //Hide sync error messages if it's intended to repeat the data loading action via UI
-                sm.IsSyncErrorMessageSuppressed)
+                syncManager.IsSyncErrorMessageSuppressed)
             {
                 return;
             }
 
             // Gathers the API message and the exception message and drops blank ones. The list
             // therefore has 0 to 2 entries.
-            var errorMessageList = new[] { sm.ApiMessage, sm.Exception?.Message }
+            var errorMessageList = new[] { syncManager.ApiMessage, syncManager.Exception?.Message }
                 .Create()
                 .WhereNotNullOrWhitespace()
                 .ToList();
 
             // A rights failure with a single message is marked handled without any alert.
             if (errorMessageList.Count == 1
-                && sm.SyncErrorCode.GetValueOrDefault() == ErrorCode.NotEnoughRights)
+                && syncManager.SyncErrorCode.GetValueOrDefault() == ErrorCode.NotEnoughRights)
             {
                 args.IsHandled = true;
                 return;
             }
 
-            if (sm.ErrorType == SyncErrorTypeEnum.TaskCanceledException)
+            if (syncManager.ErrorType == SyncErrorTypeEnum.TaskCanceledException)
             {
                 UserInteractionService.ShowToast(SharedStrings.SyncStopped);
                 args.IsHandled = true;
@@ -836,7 +836,7 @@ namespace Pohoda.Core.ViewModels
             {
                 // The headline differs by the presence of an exception. The detail joins both
                 // messages one per line.
-                var message = sm.Exception != null ? SharedStrings.SyncUnexpectedError : SharedStrings.SyncGeneralError;
+                var message = syncManager.Exception != null ? SharedStrings.SyncUnexpectedError : SharedStrings.SyncGeneralError;
                 var detailedMessage = errorMessageList.JoinStringsWith(Environment.NewLine);
 
                 UserInteractionService.ShowDecisionAlert(string.Empty,
