@@ -400,10 +400,10 @@ namespace Pohoda.Core.DataFactory
 
 			if (newDocument.BusinessPartnerGuid != null)
 			{
-				var bp = await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(newDocument.BusinessPartnerGuid.Value, token);
+				var businessPartner = await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(newDocument.BusinessPartnerGuid.Value, token);
 				// A partner that no longer exists, or whose sync status holds only deleted flags,
 				// is removed from the copy together with its address data.
-				if (bp == null || (bp.SyncStatus & ItemSyncStatusFlags.SyncDeletedFlag) == bp.SyncStatus)
+				if (businessPartner == null || (businessPartner.SyncStatus & ItemSyncStatusFlags.SyncDeletedFlag) == businessPartner.SyncStatus)
 				{
 					this.ClearBP(newDocument);
 				}

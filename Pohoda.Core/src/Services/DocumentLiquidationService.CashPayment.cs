@@ -586,8 +586,8 @@ namespace Pohoda.Core.Services
 
             if (cashRegisters.Count == 1)
             {
-                var cr = cashRegisters.First();
-                return CashRegisterSelectionResult.Selected(cr.Guid);
+                var cashRegister = cashRegisters.First();
+                return CashRegisterSelectionResult.Selected(cashRegister.Guid);
             }
 
             var pickCashRegisterDialogArgs = new PickCashRegisterDialogArgs { Date = validityDate };
