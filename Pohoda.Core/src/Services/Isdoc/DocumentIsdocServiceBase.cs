@@ -705,8 +705,7 @@ namespace Pohoda.Core.Services.Isdoc
 
         private async Task LoadVatRateItems()
         {
-            List<VatRateItem> vatRateItemList = await Mvx.IoCProvider.Resolve<IVatRateItemService>().GetVatRateItemsAsync();
-            vatRateItems = vatRateItemList;
+            vatRateItems = await Mvx.IoCProvider.Resolve<IVatRateItemService>().GetVatRateItemsAsync();
         }
 
         private async Task LoadBusinessPartner(TDocument document)
