@@ -717,8 +717,7 @@ namespace Pohoda.Core.Services.Isdoc
 
             // The partner is cached on this instance; when a later document has no partner the
             // previous one stays set, so one instance per document is assumed.
-            BusinessPartner bp = await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(document.BusinessPartnerGuid.Value);
-            businessPartner = bp;
+            businessPartner = await Mvx.IoCProvider.Resolve<BusinessPartnerService>().GetEntityAsync(document.BusinessPartnerGuid.Value);
         }
 
         #endregion
