@@ -79,8 +79,7 @@ namespace Pohoda.Core.ViewModels
                 return;
             }
             
-            var entitySynchronizationInfoType = await Mvx.IoCProvider.Resolve<EntitySynchronizationInfoService>().GetEntitySynchronizationInfoTypeForEntityAsync<TSyncableRecord>(Parent.Data);
-            EntitySynchronizationInfoType = entitySynchronizationInfoType;
+            EntitySynchronizationInfoType = await Mvx.IoCProvider.Resolve<EntitySynchronizationInfoService>().GetEntitySynchronizationInfoTypeForEntityAsync<TSyncableRecord>(Parent.Data);
         }
 
         public override void HandleParentChange(AppMessages.ParentDataObjectChanged message)
