@@ -138,8 +138,7 @@ namespace Pohoda.Core.ViewModels
             if (entity == null)
                 return;
 
-            var entitySynchronizationInfos = await entitySynchronizationInfoService.GetSynchronizationInfosForEntityAsync(entity.Guid);
-            EntitySynchronizationInfos = entitySynchronizationInfos;
+            EntitySynchronizationInfos = await entitySynchronizationInfoService.GetSynchronizationInfosForEntityAsync(entity.Guid);
 
             UpdateEntitySynchronizationInfoType();
         }
@@ -149,8 +148,7 @@ namespace Pohoda.Core.ViewModels
             var entitySynchronizationInfoAsyncService = Mvx.IoCProvider.Resolve<EntitySynchronizationInfoService>();
             // Computed from the list loaded just before, so it must run after
             // EntitySynchronizationInfos has been assigned.
-            var entitySynchronizationInfoType = entitySynchronizationInfoAsyncService.GetEntitySynchronizationInfoTypeForEntity(entity, EntitySynchronizationInfos);
-            EntitySynchronizationInfoType = entitySynchronizationInfoType;
+            EntitySynchronizationInfoType = entitySynchronizationInfoAsyncService.GetEntitySynchronizationInfoTypeForEntity(entity, EntitySynchronizationInfos);
         }
     }
 }
