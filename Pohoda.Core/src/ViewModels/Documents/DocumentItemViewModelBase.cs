@@ -905,8 +905,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
                 if (Data?.ItemTemplateGuid != null)
                 {
-                    var itemTemplate = await Mvx.IoCProvider.Resolve<ItemTemplateService>().GetEntityAsync(Data.ItemTemplateGuid.Value, token);
-                    ItemTemplate = itemTemplate;
+                    ItemTemplate = await Mvx.IoCProvider.Resolve<ItemTemplateService>().GetEntityAsync(Data.ItemTemplateGuid.Value, token);
                 }
 
                 if (Data is IRegistrationNumberSupport registrationNumberSupport)
@@ -915,8 +914,7 @@ namespace Pohoda.Core.ViewModels.Documents
 
                     if (registrationNumberSupport.RegistrationNumberGuid.HasValue)
                     {
-                        var registrationNumber = await Mvx.IoCProvider.Resolve<RegistrationNumberService>().GetEntityAsync(registrationNumberSupport.RegistrationNumberGuid.Value, token);
-                        RegistrationNumber = registrationNumber;
+                        RegistrationNumber = await Mvx.IoCProvider.Resolve<RegistrationNumberService>().GetEntityAsync(registrationNumberSupport.RegistrationNumberGuid.Value, token);
                     }
                 }
 
