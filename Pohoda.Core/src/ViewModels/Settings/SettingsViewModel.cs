@@ -279,8 +279,7 @@ namespace Pohoda.Core.ViewModels.Settings
 
                 // DeviceSettings is assigned before Data so it is already set when setting Data
                 // notifies the children.
-                CompanyDeviceSettings deviceSettings = await Mvx.IoCProvider.Resolve<CompanyDeviceSettingsService>().GetEntityAsync(company.DeviceSettingsId, token);
-                this.DeviceSettings = deviceSettings;
+                this.DeviceSettings = await Mvx.IoCProvider.Resolve<CompanyDeviceSettingsService>().GetEntityAsync(company.DeviceSettingsId, token);
 
                 this.Data = company;
                 this.HandleInitialTabActivation();
