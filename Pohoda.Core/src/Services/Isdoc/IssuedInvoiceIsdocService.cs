@@ -507,8 +507,7 @@ namespace Pohoda.Core.Services.Isdoc
                 .Distinct();
 
             var receivedOrderService = MvvmCross.Mvx.IoCProvider.Resolve<ReceivedOrderService>();
-            var receivedOrders = await receivedOrderService.GetDocumentsWithItemsByDocumentItemGuidsAsync(receivedOrderItemGuids);
-            this.receivedOrders = receivedOrders;
+            this.receivedOrders = await receivedOrderService.GetDocumentsWithItemsByDocumentItemGuidsAsync(receivedOrderItemGuids);
         }
 
         private async Task LoadAdvanceInvoices(DataModels.Documents.IssuedInvoice issuedInvoice)
@@ -525,16 +524,14 @@ namespace Pohoda.Core.Services.Isdoc
             var advanceInvoiceGuids = advanceInvoiceItems.Select(x => x.AdvanceInvoiceGuid.Value);
             var advanceInvoiceService = MvvmCross.Mvx.IoCProvider.Resolve<AdvanceInvoiceService>();
 
-            var advanceInvoices = await advanceInvoiceService.GetDocumentsWithItemsAsync(advanceInvoiceGuids);
-            this.advanceInvoices = advanceInvoices;
+            this.advanceInvoices = await advanceInvoiceService.GetDocumentsWithItemsAsync(advanceInvoiceGuids);
         }
 
         private async Task LoadLiquidations(DataModels.Documents.IssuedInvoice issuedInvoice)
         {
             var issuedInvoiceLiquidationService = MvvmCross.Mvx.IoCProvider.Resolve<IssuedInvoiceLiquidationService>();
 
-            var invoiceLiquidations = await issuedInvoiceLiquidationService.GetLiquidationsByInvoiceGuidAsync(issuedInvoice.Guid);
-            this.invoiceLiquidations = invoiceLiquidations;
+            this.invoiceLiquidations = await issuedInvoiceLiquidationService.GetLiquidationsByInvoiceGuidAsync(issuedInvoice.Guid);
         }
     }
 }
