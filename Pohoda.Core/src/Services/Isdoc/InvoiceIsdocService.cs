@@ -435,8 +435,7 @@ namespace Pohoda.Core.Services.Isdoc
                 .Distinct();
             // Several invoice items can come from the same order item, so the guids are
             // deduplicated before the query.
-            var receivedOrders = await Mvx.IoCProvider.Resolve<ReceivedOrderService>().GetDocumentsWithItemsByDocumentItemGuidsAsync(itemGuids);
-            this.receivedOrders = receivedOrders;
+            this.receivedOrders = await Mvx.IoCProvider.Resolve<ReceivedOrderService>().GetDocumentsWithItemsByDocumentItemGuidsAsync(itemGuids);
         }
 
         private async Task LoadAdvanceInvoices(Invoice invoice)
@@ -448,14 +447,12 @@ namespace Pohoda.Core.Services.Isdoc
             }
             // One guid is passed per linked item, so the same advance invoice may be requested
             // more than once.
-            var advanceInvoices = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetDocumentsWithItemsAsync(invoiceItems.Select(x => x.AdvanceInvoiceGuid.Value));
-            this.advanceInvoices = advanceInvoices;
+            this.advanceInvoices = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetDocumentsWithItemsAsync(invoiceItems.Select(x => x.AdvanceInvoiceGuid.Value));
         }
 
         private async Task LoadLiquidations(Invoice invoice)
         {
-            var invoiceLiquidations = await Mvx.IoCProvider.Resolve<InvoiceLiquidationService>().GetLiquidationsByInvoiceGuidAsync(invoice.Guid);
-            this.invoiceLiquidations = invoiceLiquidations;
+            this.invoiceLiquidations = await Mvx.IoCProvider.Resolve<InvoiceLiquidationService>().GetLiquidationsByInvoiceGuidAsync(invoice.Guid);
         }
     }
 }
