@@ -42,10 +42,8 @@ namespace Pohoda.Core.Services.EntityActionMenuProviders
 		/// </summary>
 		protected override async Task LoadEntityFromDatabase(AdvanceInvoiceLiquidation entity)
 		{
-			AdvanceInvoiceTaxDocument advanceInvoiceTaxDocument = await Mvx.IoCProvider.Resolve<AdvanceInvoiceTaxDocumentService>().GetAdvanceInvoiceTaxDocumentByAdvanceInvoiceGuidAsync(entity.InvoiceGuid);
-			this.AdvanceInvoiceTaxDocument = advanceInvoiceTaxDocument;
-			AdvanceInvoice advanceInvoice = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetEntityAsync(entity.InvoiceGuid, default);
-			this.AdvanceInvoice = advanceInvoice;
+			this.AdvanceInvoiceTaxDocument = await Mvx.IoCProvider.Resolve<AdvanceInvoiceTaxDocumentService>().GetAdvanceInvoiceTaxDocumentByAdvanceInvoiceGuidAsync(entity.InvoiceGuid);
+			this.AdvanceInvoice = await Mvx.IoCProvider.Resolve<AdvanceInvoiceService>().GetEntityAsync(entity.InvoiceGuid, default);
 			Entity = entity;
 			// Must run after Entity is assigned, because the flag is stored on Entity.
 			Entity.IsAdvanceInvoiceDeducted = await Mvx.IoCProvider.Resolve<IssuedInvoiceService>().GetHasDeductionAsync(entity.InvoiceGuid);
