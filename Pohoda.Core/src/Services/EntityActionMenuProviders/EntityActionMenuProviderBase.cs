@@ -96,8 +96,7 @@ namespace Pohoda.Core.Services.EntityActionMenuProviders
 
 		private async Task LoadEntityFromDatabase(Guid entityId)
 		{
-			var loadedEntity = await Mvx.IoCProvider.Resolve<IEntityService<TEntity>>().GetEntityWithChildrenAsync(entityId);
-			Entity = loadedEntity;
+			Entity = await Mvx.IoCProvider.Resolve<IEntityService<TEntity>>().GetEntityWithChildrenAsync(entityId);
 		}
 		#endregion
 	}
