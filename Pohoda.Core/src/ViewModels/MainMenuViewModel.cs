@@ -566,7 +566,7 @@ namespace Pohoda.Core.ViewModels
         public bool IsAdvanceInvoiceTaxDocumentMenuEnabled =>
             Mvx.IoCProvider.Resolve<AdvanceInvoiceTaxDocumentService>().IsAdvanceInvoiceTaxDocumentEnabled();
 
-        void OnMainMenuItemsSettingsChanged(MainMenuItemsSettingsChangedMessage obj)
+        void OnMainMenuItemsSettingsChanged(MainMenuItemsSettingsChangedMessage message)
         {
             // Only sets a flag; rebuilding the menu is left to whoever reads it.
             IsMainMenuItemsSettingsChanged = true;
