@@ -37,8 +37,6 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents.IssuedInvoice
         /// </summary>
         private void SetNegativeValuesForDocument(IPdfReport<IssuedInvoiceCreditNote> report)
         {
-            var minus = -1;
-
             foreach (var item in report.Data.Items)
             {
                 // Prices
@@ -48,7 +46,7 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents.IssuedInvoice
                 item.PriceVatInForeignCurrency = item.PriceVatInForeignCurrency * decimal.MinusOne;
 
                 // Prices per unit
-                item.UnitPrice = item.UnitPrice * minus;
+                item.UnitPrice = item.UnitPrice * decimal.MinusOne;
                 item.UnitPriceInForeignCurrency = item.UnitPriceInForeignCurrency * decimal.MinusOne;
             }
 
@@ -67,7 +65,7 @@ namespace Pohoda.Core.Print.Pdf.GeneratorServices.Documents.IssuedInvoice
             report.Data.TotalPriceInForeignCurrency *= decimal.MinusOne;
             report.Data.TotalPriceWithoutRoundingInForeignCurrency *= decimal.MinusOne;
             // Multiplying by the int -1 gives the same result as decimal.MinusOne.
-            report.Data.RoundingAmount = report.Data.RoundingAmount * minus;
+            report.Data.RoundingAmount = report.Data.RoundingAmount * decimal.MinusOne;
             report.Data.RoundingAmountInForeignCurrency *= decimal.MinusOne;
         }
     }
