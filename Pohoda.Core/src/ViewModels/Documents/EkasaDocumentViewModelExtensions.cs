@@ -61,7 +61,7 @@ namespace Pohoda.Core.ViewModels.Documents
 				{
 					// In the list view the voucher may lack items, so the full document is loaded;
 					// other views pass their own instance through.
-					var sVoucher = await GetSaleVoucher(viewModel, saleVoucher);
+					var saleVoucherToPrint = await GetSaleVoucher(viewModel, saleVoucher);
 
 					// Only this printer address takes the fiscal registration path; any other
 					// printer falls through to the receipt picker.
@@ -108,10 +108,10 @@ namespace Pohoda.Core.ViewModels.Documents
 						}
 						//zavolaj registraciu z tlacidla
 
-						return await EkasaDocumentSaleRegistrationAndPrint(viewModel, sVoucher);
+						return await EkasaDocumentSaleRegistrationAndPrint(viewModel, saleVoucherToPrint);
 					}
 
-					await viewModel.ShowSaleVoucherPrintReceiptPicker(sVoucher);
+					await viewModel.ShowSaleVoucherPrintReceiptPicker(saleVoucherToPrint);
 				}
 				catch (Exception ex)
 				{
