@@ -217,10 +217,10 @@ namespace Pohoda.Core.ViewModels.Documents.IssuedInvoice
 
             // The service decides about existence and access; on false it returns without
             // navigating here.
-            var exist = await Mvx.IoCProvider.Resolve<AdvanceInvoiceViewModelService>()
+            var existsAndIsAccessible = await Mvx.IoCProvider.Resolve<AdvanceInvoiceViewModelService>()
                 .CheckIfDocumentExistAndUserHasAccess(issuedInvoiceItem.AdvanceInvoiceGuid.Value);
 
-            if (!exist)
+            if (!existsAndIsAccessible)
             {
                 return;
             }
