@@ -134,21 +134,21 @@ namespace Pohoda.Core.Api.UserAccount
             try
             {
                 var response = await SendRequestAsync(new GetTwoFactorTypeRequestDto(), token);
-                var tfTypeResponse = ApiResponseFactory.CreateSuccess(new TwoFactorTypeResult());
+                var twoFactorTypeResponse = ApiResponseFactory.CreateSuccess(new TwoFactorTypeResult());
 
                 // An unknown provider number from the server falls back to the email code rather
                 // than casting to an undefined value.
                 if (Enum.IsDefined(typeof(TwoFactorType), response.Type))
                 {
-                    tfTypeResponse.Data.TwoFactorType = (TwoFactorType)response.Type;
+                    twoFactorTypeResponse.Data.TwoFactorType = (TwoFactorType)response.Type;
                 }
                 else
                 {
-                    tfTypeResponse.Data.TwoFactorType = TwoFactorType.EmailCode;
+                    twoFactorTypeResponse.Data.TwoFactorType = TwoFactorType.EmailCode;
                 }
-                tfTypeResponse.Data.Message = response.Message;
+                twoFactorTypeResponse.Data.Message = response.Message;
 
-                return tfTypeResponse;
+                return twoFactorTypeResponse;
             }
             catch (Exception ex)
             {
