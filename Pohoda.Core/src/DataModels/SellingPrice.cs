@@ -334,8 +334,8 @@ namespace Pohoda.Core.DataModels
             // The code is shown with its currency in brackets, for example Code "A" and currency
             // "EUR" give "A (EUR)". Since CurrencyCode falls back to a default, the bracket is
             // left out only when that default is itself blank.
-            var curr = CurrencyCode.IsNullOrWhiteSpace() ? string.Empty : $" ({CurrencyCode})";
-            return $"{Code}{curr}";
+            var currencySuffix = CurrencyCode.IsNullOrWhiteSpace() ? string.Empty : $" ({CurrencyCode})";
+            return $"{Code}{currencySuffix}";
         }
     }
 }
