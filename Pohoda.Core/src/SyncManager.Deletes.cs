@@ -475,7 +475,7 @@ namespace Pohoda.Core
             // local records the user may no longer see are deleted at once.
             if (newUserInfo.UserCompanyRights.HasAccessToDocumentsOfOtherUsers)
             {
-                DeleteSyncDateForAllEntitiesWithCheckedUserRightsAsync();
+                DeleteSyncDateForAllEntitiesWithCheckedUserRights();
                 UpdateSyncMessageWithSyncDate();
             }
             else
@@ -484,7 +484,7 @@ namespace Pohoda.Core
             }
         }
 
-        private void DeleteSyncDateForAllEntitiesWithCheckedUserRightsAsync()
+        private void DeleteSyncDateForAllEntitiesWithCheckedUserRights()
         {
             foreach (var entityType in Mvx.IoCProvider.Resolve<EntityTypeProvider>().GetEntityTypesWithCheckedUserRights())
             {
