@@ -104,9 +104,9 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                 .Select(i => i.Guid)
                 .ToList();
 
-            var canDelete = await Mvx.IoCProvider.Resolve<SaleVoucherService>().GetRefundingSaleVoucherItemIds(guidsToCheck);
+            var refundingSaleVoucherItemIds = await Mvx.IoCProvider.Resolve<SaleVoucherService>().GetRefundingSaleVoucherItemIds(guidsToCheck);
             // Any returned id means a refund still points at one of these items.
-            if (canDelete.Any())
+            if (refundingSaleVoucherItemIds.Any())
             {
                 await Mvx.IoCProvider.Resolve<IUserInteractionService>().ShowMessageAsync(SharedStrings.DialogDeleteTextForRefundedSaleVoucherWhichHasRefundedDocumentItemWithSerialNumber);
                 return false;
