@@ -24,20 +24,20 @@ namespace Pohoda.Core.DataModels.Validation
 			// Single entrepreneurs skip the liquidation lookup, so liquidationAmount stays zero and the document
 			// total must then be exactly zero to pass.
 			bool isSingleEntrepreneur = App.Session.Company.AccountancyType == (int)Pohoda.Core.DataModels.Enums.AccountancyTypeEnum.DanovaEvidence;
-			Guid id = entity.AdvanceInvoiceGuid;
+			Guid advanceInvoiceGuid = entity.AdvanceInvoiceGuid;
 			decimal liquidationAmount = default(decimal);
 			if (!isSingleEntrepreneur)
 			{
 				// Other accounting types need an existing liquidation of the advance invoice;
 				// without one the check fails before any amount is compared.
 				AdvanceInvoiceLiquidationRepository liquidationRepository = Mvx.IoCProvider.Resolve<AdvanceInvoiceLiquidationRepository>();
-				if (!liquidationRepository.ExistLiquidationForDocument(id))
+				if (!liquidationRepository.ExistLiquidationForDocument(advanceInvoiceGuid))
 				{
 					return new ValidationResult(SharedStrings.AdvanceInvoiceLiquidationNotFound, Enumerables.Create(validationContext.MemberName));
 				}
 				// Only the first matching liquidation amount is compared; with several
 				// liquidations for one invoice, the rest are ignored.
-				liquidationAmount = (from i in liquidationRepository.GetQuery().Where((i) => i.InvoiceGuid == id)
+				liquidationAmount = (from i in liquidationRepository.GetQuery().Where((i) => i.InvoiceGuid == advanceInvoiceGuid)
 					   select i.Amount).FirstOrDefault();
 			}
 			// Exact decimal equality, so 100.00 and 100.001 differ.
