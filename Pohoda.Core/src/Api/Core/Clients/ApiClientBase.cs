@@ -229,13 +229,13 @@ namespace Pohoda.Core.Api.Core.Clients
         {
             // Only the first inner exception is used to look up a platform message; with no inner
             // exceptions it passes null.
-            Exception ex = e.InnerExceptions.FirstOrDefault();
+            Exception firstInnerException = e.InnerExceptions.FirstOrDefault();
 
             apiResponse.ErrorType = SyncErrorTypeEnum.OtherException;
             apiResponse.ApiErrorCode = ErrorCode.Unknow;
             apiResponse.Exception = e;
 
-            ResolvePlatformSpecificException(apiResponse, ex);
+            ResolvePlatformSpecificException(apiResponse, firstInnerException);
         }
 
         /// <summary>
