@@ -29,10 +29,10 @@ namespace Pohoda.Core.EntityService.Localized
             sortingBuilder.Append("SELECT * FROM Country ORDER BY CASE");
             // Gives ranks 0, 1, 2 and so on, so with codes CZ and SK the query is "CASE WHEN Code
             // = ? THEN 0 WHEN Code = ? THEN 1 ELSE Name END".
-            int i = 0;
+            int rank = 0;
             foreach (string isoCode in PrioritizedOrderedCountryCodes)
             {
-                sortingBuilder.Append(string.Format(" WHEN {0} = ? THEN {1} ", nameof(Country.Code), i++));
+                sortingBuilder.Append(string.Format(" WHEN {0} = ? THEN {1} ", nameof(Country.Code), rank++));
                 parameters.Add(isoCode);
             }
 
