@@ -293,12 +293,12 @@ namespace Pohoda.Core.Persistence.Migration
         {
             var tmpTable = originalTableName + "Tmp";
             var result = tmpTable;
-            var i = 0;
+            var suffixNumber = 0;
 
             while (ExistsTable(result))
             {
-                i++;
-                result = $"{tmpTable}{i}";
+                suffixNumber++;
+                result = $"{tmpTable}{suffixNumber}";
             }
 
             return result;
