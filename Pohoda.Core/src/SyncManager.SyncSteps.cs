@@ -504,21 +504,21 @@ namespace Pohoda.Core
 
 						Message = SharedStrings.SyncCompanyDownload;
 
-						var tempCompany = await DownloadCompany();
+						var downloadedCompany = await DownloadCompany();
 
-						if (tempCompany != null)
+						if (downloadedCompany != null)
 						{
 							if (companySettingsApiLastChangeDate.HasValue)
 							{
 								SettingsProvider.CompanySettings.SetSyncDate(CommonDataSyncTypeEnum.CompanySettings, companySettingsApiLastChangeDate.Value);
 							}
-							tempCompany.Logo = originalCompany.Logo;
-							tempCompany.LogoFileType = originalCompany.LogoFileType;
-							tempCompany.Stamp = originalCompany.Stamp;
-							tempCompany.StampFileType = originalCompany.StampFileType;
-							tempCompany.DeviceSettingsId = originalCompany.DeviceSettingsId;
+							downloadedCompany.Logo = originalCompany.Logo;
+							downloadedCompany.LogoFileType = originalCompany.LogoFileType;
+							downloadedCompany.Stamp = originalCompany.Stamp;
+							downloadedCompany.StampFileType = originalCompany.StampFileType;
+							downloadedCompany.DeviceSettingsId = originalCompany.DeviceSettingsId;
 							wasChanges = true;
-							company = tempCompany;
+							company = downloadedCompany;
 						}
 					}
 
