@@ -183,8 +183,8 @@ namespace Pohoda.Core.Services.Calculations.ItemTemplate
 						// line's original quantity.
 						ClearRegistrationNumberRelationIfNeeded<TDocument, TDocumentItem>(itemTemplateQuantityCheckResult, documentItem, itemTemplate);
 
-						var tempQuantityProvider = MvvmCross.Mvx.IoCProvider.Resolve<ItemTemplateTransferQuantityCalculationProvider>();
-						ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder = tempQuantityProvider.GetItemTemplateCalculationQuantityHolder(typeof(TDocument));
+						var quantityProvider = MvvmCross.Mvx.IoCProvider.Resolve<ItemTemplateTransferQuantityCalculationProvider>();
+						ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder = quantityProvider.GetItemTemplateCalculationQuantityHolder(typeof(TDocument));
 
 						if (!this.CanTransferItemTemplate(itemTemplate, new ItemTemplateTransferredQuantityHolder(documentItem.Quantity.Value, itemTemplateCalculationQuantityHolder), hasItemTemplateStorageWithNegativeStockQuantityAllowed))
 						{
@@ -260,8 +260,8 @@ namespace Pohoda.Core.Services.Calculations.ItemTemplate
 			var registrationNumber = itemTemplateQuantityCheckResult.RegistrationNumbers.GetValueOrDefault(registrationNumberSupportItem.RegistrationNumberGuid.Value);
 			if (registrationNumber == null)
 				return;
-			var tempQuantityProvider = MvvmCross.Mvx.IoCProvider.Resolve<ItemTemplateTransferQuantityCalculationProvider>();
-			ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder = tempQuantityProvider.GetItemTemplateCalculationQuantityHolder(typeof(TDocument));
+			var quantityProvider = MvvmCross.Mvx.IoCProvider.Resolve<ItemTemplateTransferQuantityCalculationProvider>();
+			ItemTemplateCalculationQuantityHolder itemTemplateCalculationQuantityHolder = quantityProvider.GetItemTemplateCalculationQuantityHolder(typeof(TDocument));
 
 			if (!MvvmCross.Mvx.IoCProvider.Resolve<RegistrationNumberCalculationService>().DetermineIfDesiredQuantityIsValid(registrationNumber.ComplaintQuantity, registrationNumber.AvailableQuantity, new ItemTemplateTransferredQuantityHolder(item.Quantity.GetValueOrDefault(), itemTemplateCalculationQuantityHolder), itemTemplate.RootWarehouseDivisionGuid) && registrationNumber.AvailableQuantity <= 0.0M)
 			{
