@@ -756,7 +756,7 @@ namespace Pohoda.Core.ViewModels
 
         #endregion MvxNotifyPropertyChanged
 
-        #region SwithBetweenViews
+        #region SwitchBetweenViews
 
         public virtual void NotifyHideKeyboard()
         {
