@@ -34,7 +34,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 		/// </summary>
 		private void SetAmountInForeignCurrencyToValueOfAmountInHomeCurrency(string tableName)
 		{
-			(Connection as SQLite.SQLiteConnection).Execute($"UPDATE {tableName} SET AmountInForeignCurrency = Amount");
+			Connection.Execute($"UPDATE {tableName} SET AmountInForeignCurrency = Amount");
 		}
 	}
 }

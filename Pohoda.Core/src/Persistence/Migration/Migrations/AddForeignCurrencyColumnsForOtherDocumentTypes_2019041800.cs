@@ -46,14 +46,14 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 			//Fill data for old documents
 
 			Guid currencyGuid = Pohoda.Core.Util.ApplicationLocale.IsCzech ? CzkGuid : EurGuid;
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentForeignCurrencyColumnsSql("AdvanceInvoice"), currencyGuid);
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("AdvanceInvoiceItem"));
+			Connection.Execute(CreateFillDocumentForeignCurrencyColumnsSql("AdvanceInvoice"), currencyGuid);
+			Connection.Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("AdvanceInvoiceItem"));
 
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentForeignCurrencyColumnsSql("ReceivedOrder"), currencyGuid);
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("ReceivedOrderItem"));
+			Connection.Execute(CreateFillDocumentForeignCurrencyColumnsSql("ReceivedOrder"), currencyGuid);
+			Connection.Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("ReceivedOrderItem"));
 
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentForeignCurrencyColumnsSql("CashTransaction"), currencyGuid);
-			(Connection as SQLiteConnection).Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("CashTransactionItem"));
+			Connection.Execute(CreateFillDocumentForeignCurrencyColumnsSql("CashTransaction"), currencyGuid);
+			Connection.Execute(CreateFillDocumentItemForeignCurrencyColumnsSql("CashTransactionItem"));
 		}
 
 		/// <summary>

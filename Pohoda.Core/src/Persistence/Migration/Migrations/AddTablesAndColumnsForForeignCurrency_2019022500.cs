@@ -120,12 +120,12 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
 			Guid currencyGuid = Pohoda.Core.Util.ApplicationLocale.IsCzech ? czkGuid : eurGuid;
 			var currencyTableAddDefaultData = Pohoda.Core.Util.ApplicationLocale.IsCzech ? CurrencyTableAddCzechDefaultData : CurrencyTableAddSlovakDefaultData;
-			(Connection as SQLiteConnection).Execute(currencyTableAddDefaultData, currencyGuid);
+			Connection.Execute(currencyTableAddDefaultData, currencyGuid);
 
 			//Fill data for old documents
 
-			(Connection as SQLiteConnection).Execute(UpdateInvoiceTable, currencyGuid);
-			(Connection as SQLiteConnection).Execute(UpdateInvoiceItemTable);
+			Connection.Execute(UpdateInvoiceTable, currencyGuid);
+			Connection.Execute(UpdateInvoiceItemTable);
 		}
 	}
 }

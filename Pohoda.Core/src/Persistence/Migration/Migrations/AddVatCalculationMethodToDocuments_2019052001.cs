@@ -47,20 +47,20 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 			// Slovak locale always gets EndOfMonth; other locales decide by date.
 			if (Pohoda.Core.Util.ApplicationLocale.IsSlovak)
 			{
-				(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET VatCalculationMethod = {(int)VatCalculationMethodEnum.RoundedCoefficient}");
+				Connection.Execute($"UPDATE {tableName} SET VatCalculationMethod = {(int)VatCalculationMethodEnum.RoundedCoefficient}");
 			}
 			else
 			{
 				// Tables without a DateTax column compare Date alone against the cutoff.
 				if (!TablesWithTaxDate.Contains(tableName))
 				{
-					(Connection as SQLiteConnection).Execute(
+					Connection.Execute(
 						$"UPDATE {tableName} SET VatCalculationMethod = CASE WHEN Date >= {NewVatCalculationMethodStartDate} " +
 						$"THEN {(int)VatCalculationMethodEnum.ExactCoefficient} ELSE {(int)VatCalculationMethodEnum.RoundedCoefficient} END");
 				}
 				else
 				{
-					(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET VatCalculationMethod = CASE WHEN " +
+					Connection.Execute($"UPDATE {tableName} SET VatCalculationMethod = CASE WHEN " +
 						$"(Date = DateTax AND Date >= {NewVatCalculationMethodStartDate}) OR (Date <> DateTax AND DateTax >= {NewVatCalculationMethodStartDate}) " +
 						$"THEN {(int)VatCalculationMethodEnum.ExactCoefficient} ELSE {(int)VatCalculationMethodEnum.RoundedCoefficient} END");
 				}

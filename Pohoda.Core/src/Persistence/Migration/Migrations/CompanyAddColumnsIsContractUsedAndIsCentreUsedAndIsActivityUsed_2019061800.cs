@@ -18,21 +18,21 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 			{
 				AddColumn("Company", "IsContractUsed", "integer");
 
-				(Connection as SQLiteConnection).Execute("UPDATE Company SET IsContractUsed = 0");
+				Connection.Execute("UPDATE Company SET IsContractUsed = 0");
 			}
 
 			if (!ContainsColumn("Company", "IsActivityUsed"))
 			{
 				AddColumn("Company", "IsActivityUsed", "integer");
 
-				(Connection as SQLiteConnection).Execute("UPDATE Company SET IsActivityUsed = 0");
+				Connection.Execute("UPDATE Company SET IsActivityUsed = 0");
 			}
 
 			if (!ContainsColumn("Company", "IsCentreUsed"))
 			{
 				AddColumn("Company", "IsCentreUsed", "integer");
 
-				(Connection as SQLiteConnection).Execute("UPDATE Company SET IsCentreUsed = 0");
+				Connection.Execute("UPDATE Company SET IsCentreUsed = 0");
 			}
 		}
 	}

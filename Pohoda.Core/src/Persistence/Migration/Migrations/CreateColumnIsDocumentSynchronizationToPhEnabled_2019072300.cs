@@ -38,7 +38,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
 			AddColumn(tableName, "IsDocumentSynchronizationToPhEnabled", "integer");
 
-			(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET IsDocumentSynchronizationToPhEnabled = 1");
+			Connection.Execute($"UPDATE {tableName} SET IsDocumentSynchronizationToPhEnabled = 1");
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 
 			AddColumn(tableName, columnName, "integer");
 
-			(Connection as SQLiteConnection).Execute($"UPDATE {tableName} SET {columnName} = 0");
+			Connection.Execute($"UPDATE {tableName} SET {columnName} = 0");
 		}
 	}
 }

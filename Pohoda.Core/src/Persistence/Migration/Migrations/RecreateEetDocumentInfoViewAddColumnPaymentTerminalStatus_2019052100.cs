@@ -13,14 +13,14 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 	{
 		public override void Up()
 		{
-			(Connection as SQLiteConnection).Execute("DROP VIEW IF EXISTS EetDocumentInfo");
+			Connection.Execute("DROP VIEW IF EXISTS EetDocumentInfo");
 
 			// Both branches must produce the same columns in the same order for the UNION.
 			string columnsDefinition =
 				"Guid, {0} AS DocumentType, Date, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, TotalPriceWithVAT, SyncStatus, " +
 				" CASE WHEN EetStatus IN (4,5,1,6) THEN 1 WHEN EetStatus IN (2, 3) THEN 2 ELSE 3 END AS EetStatusGroup, CASE WHEN EetSaleDate IS NULL THEN 0 ELSE 1 END AS EetSaleDateGroup, ModifiedDate,{1}";
 
-			(Connection as SQLiteConnection).Execute($"CREATE VIEW EetDocumentInfo AS SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.SaleVoucher, "PaymentTerminalStatus")} FROM SaleVoucher " +
+			Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.SaleVoucher, "PaymentTerminalStatus")} FROM SaleVoucher " +
 				$"UNION SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.CashTransaction, "0 AS PaymentTerminalStatus")} FROM CashTransaction");
 		}
 	}

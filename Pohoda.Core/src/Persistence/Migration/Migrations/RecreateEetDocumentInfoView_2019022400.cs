@@ -13,7 +13,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 	{
 		public override void Up()
 		{
-			(Connection as SQLiteConnection).Execute("DROP VIEW IF EXISTS EetDocumentInfo");
+			Connection.Execute("DROP VIEW IF EXISTS EetDocumentInfo");
 
 			// {0} is filled with the document type number per branch, so both SELECTs must keep
 			// the same column order for the UNION.
@@ -21,7 +21,7 @@ namespace Pohoda.Core.Persistence.Migration.Migrations
 				"Guid, {0} AS DocumentType, Date, Name, CompanyName, CompanyNameOrNameNormalized, EetStatus, DocumentNumber, EetSaleDate, TotalPriceWithVAT, SyncStatus, " +
 				"CASE WHEN EetStatus IN (4,5,1,6) THEN 1 WHEN EetStatus IN (2, 3) THEN 2 ELSE 3 END AS EetStatusGroup, CASE WHEN EetSaleDate IS NULL THEN 0 ELSE 1 END AS EetSaleDateGroup, ModifiedDate";
 
-			(Connection as SQLiteConnection).Execute($"CREATE VIEW EetDocumentInfo AS SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.SaleVoucher)} FROM SaleVoucher " +
+			Connection.Execute($"CREATE VIEW EetDocumentInfo AS SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.SaleVoucher)} FROM SaleVoucher " +
 				$"UNION SELECT {string.Format(columnsDefinition, (int)DocumentTypeEnum.CashTransaction)} FROM CashTransaction");
 		}
 	}
