@@ -35,14 +35,14 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         /// </summary>
         private List<DocumentIntoDocumentRelationInfo> GetIssuedOfferRelationInfo(IEnumerable<Guid> issuedOfferIds)
         {
-            var tableMappingSource = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingTargetDocument = ((SQLiteConnection)GetConnection()).GetMapping<IssuedOffer>();
-            var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssuedOfferItem>();
+            var tableMappingSource = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingTargetDocument = GetConnection().GetMapping<IssuedOffer>();
+            var tableMappingTargetDocumentItem = GetConnection().GetMapping<IssuedOfferItem>();
             var guidStringsWithMarksToEnd = issuedOfferIds.Select(guid => $"'{guid}'");
 
             var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosByTargetDocumentIds(guidStringsWithMarksToEnd, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, tableMappingSource.TableName, nameof(ReceivedOrderItem.IssuedOfferItemGuid));
 
-            return ((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql);
+            return GetConnection().Query<DocumentIntoDocumentRelationInfo>(sql);
         }
 
         /// <summary>
@@ -79,16 +79,16 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         /// <returns></returns>
         public List<DocumentIntoDocumentRelationInfo> LoadRelationsToInvoice(IEnumerable<Guid> receivedOrderIds)
         {
-            var tableMappingSource = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingTargetDocument = ((SQLiteConnection)GetConnection()).GetMapping<IssuedInvoice>();
-            var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssuedInvoiceItem>();
+            var tableMappingSource = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingTargetDocument = GetConnection().GetMapping<IssuedInvoice>();
+            var tableMappingTargetDocumentItem = GetConnection().GetMapping<IssuedInvoiceItem>();
 
             var result = new List<DocumentIntoDocumentRelationInfo>();
             foreach (var idsPart in receivedOrderIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
                 var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssuedInvoiceItem.ReceivedOrderItemGuid));
-                result.AddRange(((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql));
+                result.AddRange(GetConnection().Query<DocumentIntoDocumentRelationInfo>(sql));
             }
             return result;
         }
@@ -99,16 +99,16 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         /// </summary>
         public List<DocumentIntoDocumentRelationInfo> LoadRelationsToIssueSlip(IEnumerable<Guid> receivedOrderIds)
         {
-            var tableMappingSource = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingTargetDocument = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlip>();
-            var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlipItem>();
+            var tableMappingSource = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingTargetDocument = GetConnection().GetMapping<IssueSlip>();
+            var tableMappingTargetDocumentItem = GetConnection().GetMapping<IssueSlipItem>();
 
             var result = new List<DocumentIntoDocumentRelationInfo>();
             foreach (var idsPart in receivedOrderIds.Split(SqlConstants.QueryParameterMaxCount))
             {
                 var guidStringsWithMarksToEnd = idsPart.Select(guid => $"'{guid}'").ToList();
                 var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssueSlipItem.ReceivedOrderItemGuid));
-                result.AddRange(((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql));
+                result.AddRange(GetConnection().Query<DocumentIntoDocumentRelationInfo>(sql));
             }
             return result;
         }
@@ -124,14 +124,14 @@ namespace Pohoda.Core.Repository.Repositories.Documents
 
         private List<DocumentIntoDocumentRelationInfo> GetSaleVoucherRelationInfo(IEnumerable<Guid> receivedOrderIds)
         {
-            var tableMappingSource = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingTargetDocument = ((SQLiteConnection)GetConnection()).GetMapping<SaleVoucher>();
-            var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<SaleVoucherItem>();
+            var tableMappingSource = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingTargetDocument = GetConnection().GetMapping<SaleVoucher>();
+            var tableMappingTargetDocumentItem = GetConnection().GetMapping<SaleVoucherItem>();
             var guidStringsWithMarksToEnd = receivedOrderIds.Select(guid => $"'{guid}'");
 
             var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(SaleVoucherItem.ReceivedOrderItemGuid));
 
-            return ((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql);
+            return GetConnection().Query<DocumentIntoDocumentRelationInfo>(sql);
         }
 
         /// <summary>
@@ -145,14 +145,14 @@ namespace Pohoda.Core.Repository.Repositories.Documents
 
         private List<DocumentIntoDocumentRelationInfo> GetUnfinishedIssueSlipRelationInfo(IEnumerable<Guid> receivedOrderIds)
         {
-            var tableMappingSource = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingTargetDocument = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlip>();
-            var tableMappingTargetDocumentItem = ((SQLiteConnection)GetConnection()).GetMapping<IssueSlipItem>();
+            var tableMappingSource = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingTargetDocument = GetConnection().GetMapping<IssueSlip>();
+            var tableMappingTargetDocumentItem = GetConnection().GetMapping<IssueSlipItem>();
             var guidStringsWithMarksToEnd = receivedOrderIds.Select(guid => $"'{guid}'");
 
             var sql = GetSqlStatementForGetDocumentIntoDocumentRelationInfosUnfinishedTargetBySourceDocumentIds(guidStringsWithMarksToEnd, tableMappingSource.TableName, tableMappingTargetDocument.TableName, tableMappingTargetDocumentItem.TableName, nameof(IssueSlipItem.ReceivedOrderItemGuid));
 
-            return ((SQLiteConnection)GetConnection()).Query<DocumentIntoDocumentRelationInfo>(sql);
+            return GetConnection().Query<DocumentIntoDocumentRelationInfo>(sql);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         public List<DocumentDeliveredSumInfo> GetInfoIfHasAllItemsWithZeroDeliveredQuantity(List<ReceivedOrder> receivedOrders)
         {
             var guids = receivedOrders.Select(x => x.Guid);
-            var tableMapping = ((SQLiteConnection)GetConnection()).GetMapping<ReceivedOrderItem>();
+            var tableMapping = GetConnection().GetMapping<ReceivedOrderItem>();
             var result = new List<DocumentDeliveredSumInfo>();
             // Chunks of 200 Guids keep the IN list bounded, as in the relation loaders.
             foreach (var idsPart in guids.Split(SqlConstants.QueryParameterMaxCount))
@@ -176,7 +176,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
                           $"WHERE {tableMapping.TableName}.{nameof(ReceivedOrderItem.MasterGuid)} IN ({guidsWithMark.JoinStringsWith(",")}) " +
                           $"GROUP BY {tableMapping.TableName}.{nameof(ReceivedOrderItem.MasterGuid)}";
 
-                result.AddRange(((SQLiteConnection)GetConnection()).Query<DocumentDeliveredSumInfo>(sql));
+                result.AddRange(GetConnection().Query<DocumentDeliveredSumInfo>(sql));
             }
             return result;
         }
@@ -188,10 +188,10 @@ namespace Pohoda.Core.Repository.Repositories.Documents
         /// </summary>
         public List<UnsynchronizedReservedQuantityOfItemTemplateInfo> GetUnsynchronizedReservedQuantityOfItemTemplate(Guid itemTemplateGuid)
         {
-            var tableMappingReceivedOrder = ((SQLiteConnection) GetConnection()).GetMapping<ReceivedOrder>();
-            var tableMappingReceivedOrderItem = ((SQLiteConnection) GetConnection()).GetMapping<ReceivedOrderItem>();
-            var tableMappingIssuedInvoice = ((SQLiteConnection) GetConnection()).GetMapping<IssuedInvoice>();
-            var tableMappingIssuedInvoiceItem = ((SQLiteConnection) GetConnection()).GetMapping<IssuedInvoiceItem>();
+            var tableMappingReceivedOrder = GetConnection().GetMapping<ReceivedOrder>();
+            var tableMappingReceivedOrderItem = GetConnection().GetMapping<ReceivedOrderItem>();
+            var tableMappingIssuedInvoice = GetConnection().GetMapping<IssuedInvoice>();
+            var tableMappingIssuedInvoiceItem = GetConnection().GetMapping<IssuedInvoiceItem>();
 
             // The LEFT JOINs are effectively inner joins because the WHERE clause requires a
             // non-null ReceivedOrderItemGuid and IsReserved = 1 on the joined order. Items with a
@@ -219,7 +219,7 @@ namespace Pohoda.Core.Repository.Repositories.Documents
                       $" AND {tableMappingIssuedInvoiceItem.TableName}.{nameof(IssuedInvoiceItem.ItemTemplateGuid)}='{itemTemplateGuid}'" +
                       $" AND {tableMappingIssuedInvoiceItem.TableName}.{nameof(IssuedInvoiceItem.Quantity)} IS NOT NULL" +
                       $" GROUP BY {tableMappingIssuedInvoiceItem.TableName}.{nameof(IssuedInvoiceItem.ItemTemplateGuid)}";
-            return ((SQLiteConnection)GetConnection()).Query<UnsynchronizedReservedQuantityOfItemTemplateInfo>(sql);
+            return GetConnection().Query<UnsynchronizedReservedQuantityOfItemTemplateInfo>(sql);
         }
         #endregion
     }
