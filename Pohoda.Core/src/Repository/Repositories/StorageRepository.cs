@@ -20,7 +20,7 @@ namespace Pohoda.Core.Repository.Repositories
 			// LIKE is used as an equality test here because the bound Guid value holds no
 			// wildcards.
 			var select = GetWarehouseSelect(wherePropertyName + " LIKE ?");
-			return ((SQLiteConnection)GetConnection()).FindWithQuery<WarehouseHolder>(select, id);
+			return GetConnection().FindWithQuery<WarehouseHolder>(select, id);
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Pohoda.Core.Repository.Repositories
                 select = GetWarehouseSelect("ParentId IS NULL");
             }
 
-            return ((SQLiteConnection) GetConnection()).Query<WarehouseHolder>(select + orderBy, parentId);
+            return GetConnection().Query<WarehouseHolder>(select + orderBy, parentId);
         }
 
 		/// <summary>
