@@ -94,12 +94,12 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
                 + itemTemplateTableInfo.TableAlias + ".RootWarehouseDivisionGuid AS WarehouseDivisionRootId, "
                 + storageTableInfo.TableAlias + ".Code AS WarehouseName";
 
-            var joinitemTemplate = $" LEFT JOIN ItemTemplate AS {itemTemplateTableInfo.TableAlias} ON {itemTemplateTableInfo.TableAlias}.Guid = {tableInfo.TableAlias}.ItemTemplateGuid";
+            var joinItemTemplate = $" LEFT JOIN ItemTemplate AS {itemTemplateTableInfo.TableAlias} ON {itemTemplateTableInfo.TableAlias}.Guid = {tableInfo.TableAlias}.ItemTemplateGuid";
             // Storage joins on the WarehouseDivisionRootId select alias, not on a table column, so
             // that alias must stay in the select part.
-            var joinstorage = $" LEFT JOIN Storage AS {storageTableInfo.TableAlias} ON {storageTableInfo.TableAlias}.Guid = WarehouseDivisionRootId";
+            var joinStorage = $" LEFT JOIN Storage AS {storageTableInfo.TableAlias} ON {storageTableInfo.TableAlias}.Guid = WarehouseDivisionRootId";
 
-            result.JoinSqlPartList = new List<string>() { joinitemTemplate, joinstorage };
+            result.JoinSqlPartList = new List<string>() { joinItemTemplate, joinStorage };
             // Within one item, numbers with an expiry date come first, earliest first; those with
             // no date go last, then by name.
             result.OrderBySqlPart = " ORDER BY ItemTemplateNameNormalized, CASE WHEN " + tableInfo.TableAlias + ".ExpirationDate IS NULL THEN 1 ELSE 0 END, " + tableInfo.TableAlias + ".ExpirationDate, " + tableInfo.TableAlias + ".NameNormalized";
