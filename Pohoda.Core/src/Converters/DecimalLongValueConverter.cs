@@ -13,10 +13,10 @@ namespace Pohoda.Core.Converters
 
         protected override decimal ConvertBack(string value, Type targetType, object parameter, CultureInfo culture)
         {
-            decimal val;
+            decimal parsedValue;
             // Unparsable text becomes 0.
-            decimal.TryParse(value, out val);
-            return val;
+            decimal.TryParse(value, out parsedValue);
+            return parsedValue;
         }
     }
 }
