@@ -16,11 +16,11 @@ namespace Pohoda.Core.Converters
                 return null;
             }
 
-            decimal val;
+            decimal parsedValue;
             // Dots are changed to the decimal separator of the current culture before parsing.
             // Unparsable text becomes 0, not null.
-            decimal.TryParse(value.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator), out val);
-            return val;
+            decimal.TryParse(value.Replace(".", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator), out parsedValue);
+            return parsedValue;
         }
 
         protected override string Convert(decimal? value, Type targetType, object parameter, CultureInfo culture)
