@@ -28,12 +28,12 @@ namespace Pohoda.Core.Converters
             // missing leading zero; these flags restore them.
             wasSet = true;
 
-            decimal val;
+            decimal parsedValue;
             // Spaces are removed and dots turned into commas, so parsing assumes a comma decimal
             // separator.
-            if (decimal.TryParse(value.Replace(" ", "").Replace(".", ","), out val))
+            if (decimal.TryParse(value.Replace(" ", "").Replace(".", ","), out parsedValue))
             {
-                return val;
+                return parsedValue;
             }
             return null;
         }
