@@ -47,28 +47,28 @@ namespace Pohoda.Core.Converters
             // used; the parameter must be a bool.
             if (wasSet && (bool)parameter)
             {
-                var val = value.Value.ToString("0.####################");
+                var formattedValue = value.Value.ToString("0.####################");
 
-                if (wasWithoutZero && val.StartsWith("0") && val.Length > 1)
+                if (wasWithoutZero && formattedValue.StartsWith("0") && formattedValue.Length > 1)
                 {
                     // Input ",5" stays ",5" instead of becoming "0,5".
-                    val = val.Substring(1);
+                    formattedValue = formattedValue.Substring(1);
                 }
 
-                if (wasWithoutZeroNegative && val.StartsWith("-0") && val.Length > 2)
+                if (wasWithoutZeroNegative && formattedValue.StartsWith("-0") && formattedValue.Length > 2)
                 {
                     // Input "-,5" shows "-,5" instead of "-0,5".
-                    val = "-" + val.Substring(2);
+                    formattedValue = "-" + formattedValue.Substring(2);
                 }
 
                 if (wasWithDot)
                 {
                     // A separator typed last, as in "12,", is kept so the user can keep typing
                     // decimals.
-                    val += ",";
+                    formattedValue += ",";
                 }
 
-                return val;
+                return formattedValue;
             }
 
             return value.Value.ToString("0.####");
