@@ -114,7 +114,7 @@ namespace Pohoda.Core.Services.DocumentExchangeRateServices
 
 		public (DateTime DateTime, bool WasLoadedFromServerResponse) DetermineExchangeRateSetLoadDate(DateTime vatPayerDate)
 		{
-			DateTime dateTime;
+			DateTime loadDate;
 
 			DateTimeOffset serverTime = Mvx.IoCProvider.Resolve<IDateTimeOffsetService>().UtcNow;
 			// The server time zone offset is taken for the current instant, so daylight-saving
@@ -130,7 +130,7 @@ namespace Pohoda.Core.Services.DocumentExchangeRateServices
 			{
 				// Weekend dates map to Friday: Sunday minus 2 days, Saturday minus 1.
 				case DayOfWeek.Sunday:
-					dateTime = vatPayerDate.AddDays(-2);
+					loadDate = vatPayerDate.AddDays(-2);
 					break;
 				case DayOfWeek.Monday:
 					// A Monday date falls back to Friday (minus 3 days) only when today on the
@@ -139,28 +139,28 @@ namespace Pohoda.Core.Services.DocumentExchangeRateServices
 					if (serverLocalTime.Date.DayOfWeek == DayOfWeek.Monday &&
 					    (serverLocalTime.TimeOfDay < exchangeRateSetServerDownloadTime || ApplicationLocale.IsSlovak))
 					{
-						dateTime = vatPayerDate.AddDays(-3);
+						loadDate = vatPayerDate.AddDays(-3);
 						showWarning = ApplicationLocale.IsCzech;
 					}
 					else
 					{
-						dateTime = vatPayerDate;
+						loadDate = vatPayerDate;
 					}
 					break;
 				case DayOfWeek.Saturday:
-					dateTime = vatPayerDate.AddDays(-1);
+					loadDate = vatPayerDate.AddDays(-1);
 					break;
 				default:
-					dateTime = vatPayerDate;
+					loadDate = vatPayerDate;
 					break;
 			}
 
 			// Past dates already have a published rate set; Slovak locale loads the set of the
 			// previous day, e.g. Friday 10th loads Thursday 9th.
-			if (dateTime < serverLocalTime.Date)
+			if (loadDate < serverLocalTime.Date)
 			{
 				// Je - li určené datum menší jak nynější datum, znamená to, že není potřeba stahovat kurzový lístek.
-				return (ApplicationLocale.IsSlovak ? dateTime.Date.AddDays(-1) : dateTime.Date, showWarning);
+				return (ApplicationLocale.IsSlovak ? loadDate.Date.AddDays(-1) : loadDate.Date, showWarning);
 			}
 
 			// Today or a future date before publication time loads yesterday's set, and the Czech
@@ -174,7 +174,7 @@ namespace Pohoda.Core.Services.DocumentExchangeRateServices
 
 			// After publication time a future date is clamped to today and flagged; Slovak again
 			// loads the previous day.
-			showWarning = dateTime > serverLocalTime.Date;
+			showWarning = loadDate > serverLocalTime.Date;
 
 			return (ApplicationLocale.IsSlovak ? serverLocalTime.Date.AddDays(-1) : serverLocalTime.Date, showWarning);
 		}
