@@ -163,19 +163,19 @@ namespace Pohoda.Core.ViewModels.Documents.CashTransaction
         /// </summary>
         private async Task SetCurrencyAndExchangeRateWithQuantity(Guid? currencyGuid)
         {
-            var prop = currencyGuid != null
+            var newCurrency = currencyGuid != null
                 ? Parent.HeaderViewModel.Currencies?.Find(x => x.Guid == currencyGuid.Value)
                 : App.Session.HomeCurrency;
 
             if (currencyGuid == App.Session.HomeCurrency.Guid)
             {
-                await Parent.HeaderViewModel.SetSelectedCurrency(prop);
+                await Parent.HeaderViewModel.SetSelectedCurrency(newCurrency);
                 Parent.Data.SetExchangeRateAndExchangeRateQuantity(1m, 1);
                 await RaisePropertyChanged(() => IsExchangeRateVisible);
             }
             else
             {
-                await Parent.HeaderViewModel.SetSelectedCurrency(prop);
+                await Parent.HeaderViewModel.SetSelectedCurrency(newCurrency);
                 await Parent.HeaderViewModel.LoadCurrencyExchangeRateAndQuantity();
             }
         }
