@@ -70,14 +70,14 @@ namespace Pohoda.Core.Services.DocumentLiquidationHandler
 
             // Base implementation deducts nothing; document types with advance invoices override
             // these to lower the amount to pay.
-            decimal adi = GetAdvanceInvoiceDeduction(document);
-            decimal adif = GetAdvanceInvoiceDeductionInForeignCurrency(document);
+            decimal advanceInvoiceDeduction = GetAdvanceInvoiceDeduction(document);
+            decimal advanceInvoiceDeductionInForeignCurrency = GetAdvanceInvoiceDeductionInForeignCurrency(document);
 
             Calculations.ICommonCalculationService commonCalculationService = Calculations.CalculationProviders.CommonCalculationServiceProvider.Instance.CreateCommonCalculationService(document);
             // Both currencies are computed so the payment carries a foreign and a home amount from
             // the same sums.
-            decimal amountToPayForeign = commonCalculationService.CalculateAmountToPay(document.TotalPriceInForeignCurrency, liquidationSums.LiquidatedAmountInForeignCurrency, adif);
-            decimal amountToPayHomeCurrency = commonCalculationService.CalculateAmountToPay(document.TotalPriceWithVAT, liquidationSums.LiquidatedAmountInHomeCurrency, adi);
+            decimal amountToPayForeign = commonCalculationService.CalculateAmountToPay(document.TotalPriceInForeignCurrency, liquidationSums.LiquidatedAmountInForeignCurrency, advanceInvoiceDeductionInForeignCurrency);
+            decimal amountToPayHomeCurrency = commonCalculationService.CalculateAmountToPay(document.TotalPriceWithVAT, liquidationSums.LiquidatedAmountInHomeCurrency, advanceInvoiceDeduction);
 
             DocumentLiquidationFactory<TLiquidation> liquidationFactory = new DocumentLiquidationFactory<TLiquidation>();
             TLiquidation liq = liquidationFactory.Instantiate(document.Guid, amountToPayForeign, amountToPayHomeCurrency);
