@@ -676,23 +676,23 @@ namespace Pohoda.Core.Services.Isdoc
                     return streetNumber;
 
                 // we want last value in street split by spaces
-                string bNumber = streetSeparated[streetSeparated.Length - 1];
-                streetNumber.BuildingNumber = bNumber;
+                string buildingNumber = streetSeparated[streetSeparated.Length - 1];
+                streetNumber.BuildingNumber = buildingNumber;
 
                 // Numbers with a slash, such as "12/3", are kept whole as the building number and
                 // the street keeps its full text including them.
-                if (!bNumber.Contains("/"))
+                if (!buildingNumber.Contains("/"))
                 {
                     //if number cannot be converted to int, it's probably invalid, we'll want to supress
-                    int.TryParse(bNumber, out int number);
+                    int.TryParse(buildingNumber, out int number);
                     streetNumber.BuildingNumber = number == 0 ? string.Empty : number.ToString();
                     // LastIndexOf finds the last occurrence of the token text, which is the final
                     // token because the token ends the string.
-                    int stIndex = streetWithNumber.LastIndexOf(bNumber);
+                    int buildingNumberIndex = streetWithNumber.LastIndexOf(buildingNumber);
                     // For "Main Street 12" the last token "12" parses, giving Street "Main Street"
                     // and BuildingNumber "12"; the minus one drops the separating space. For "Main
                     // Street A" the number stays empty and the street is left whole.
-                    streetNumber.Street = number == 0 ? streetWithNumber : streetWithNumber.Substring(0, stIndex - 1);
+                    streetNumber.Street = number == 0 ? streetWithNumber : streetWithNumber.Substring(0, buildingNumberIndex - 1);
                 }
             }
             catch (Exception ex)
