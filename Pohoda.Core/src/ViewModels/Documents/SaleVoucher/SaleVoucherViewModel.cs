@@ -186,14 +186,14 @@ namespace Pohoda.Core.ViewModels.Documents.SaleVoucher
                 SaleVoucherPayment = null,
             };
 
-            DocumentItemViewModelInitParam pars = new DocumentItemViewModelInitParam()
+            DocumentItemViewModelInitParam parameters = new DocumentItemViewModelInitParam()
             {
                 ParentGuid = Data.Guid,
                 IsInEditMode = IsInEditMode,
                 IsEditable = true
             };
 
-            NavigateTo<SaleVoucherPaymentViewModel, DocumentItemViewModelInitParam>(pars);
+            NavigateTo<SaleVoucherPaymentViewModel, DocumentItemViewModelInitParam>(parameters);
         }
 
         private async Task<bool> CanAddNewSaleVoucherPayment()
