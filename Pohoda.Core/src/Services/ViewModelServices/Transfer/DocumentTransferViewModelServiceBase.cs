@@ -373,14 +373,14 @@ namespace Pohoda.Core.Services.ViewModelServices.Transfer
 
         private async Task CheckTransferResultAndNavigateToTargetDocument(CommonOperationResult<ApiResponse<TTargetDocument>> result)
         {
-            var create = result.IsOk;
+            var canOpenTargetDocument = result.IsOk;
 
-            if (create)
+            if (canOpenTargetDocument)
             {
-                create = await IsServerResponseSuccessAndQuantityTransferAllowed(result.Value);
+                canOpenTargetDocument = await IsServerResponseSuccessAndQuantityTransferAllowed(result.Value);
             }
 
-            if (!create)
+            if (!canOpenTargetDocument)
             {
                 return;
             }
