@@ -77,14 +77,14 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 
 		protected override FilterQueryTableInfo GetDocumentItemTableInfo()
 		{
-			var tableName = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceItem>().TableName);
-			return tableName;
+			var tableInfo = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceItem>().TableName);
+			return tableInfo;
 		}
 
 		protected override FilterQueryTableInfo GetLiquidationTableInfo()
 		{
-			var tableName = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceLiquidation>().TableName);
-			return tableName;
+			var tableInfo = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceLiquidation>().TableName);
+			return tableInfo;
 		}
 
 		private FilterQueryTableInfo GetTaxDocumentTableInfo()
@@ -92,8 +92,8 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 			// This table name is a literal, while the other tables take their names from the
 			// database mapping. It must match the name under which AdvanceInvoiceTaxDocument is
 			// actually stored.
-			var tableName = new FilterQueryTableInfo("AdvanceInvoiceTaxDocument");
-			return tableName;
+			var tableInfo = new FilterQueryTableInfo("AdvanceInvoiceTaxDocument");
+			return tableInfo;
 		}
 
 		private FilterQueryTableInfo GetInvoiceItemsTableInfo()
