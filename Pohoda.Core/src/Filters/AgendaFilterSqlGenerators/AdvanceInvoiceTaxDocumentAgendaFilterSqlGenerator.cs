@@ -38,8 +38,8 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 
 		protected override FilterQueryTableInfo GetDocumentItemTableInfo()
 		{
-			var tableName = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceTaxDocumentItem>().TableName);
-			return tableName;
+			var tableInfo = new FilterQueryTableInfo(Mvx.IoCProvider.Resolve<IDatabaseProvider>().Connection.GetMapping<AdvanceInvoiceTaxDocumentItem>().TableName);
+			return tableInfo;
 		}
 
 		protected override string GetTotalPricePropertyName()
