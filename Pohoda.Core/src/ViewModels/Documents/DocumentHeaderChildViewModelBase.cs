@@ -1491,10 +1491,10 @@ namespace Pohoda.Core.ViewModels.Documents
                     Parent.NumericalSerieTokenSource?.Cancel();
                     Parent.NumericalSerieTokenSource = new CancellationTokenSource();
 
-                    var res = await Parent.LoadNumericalSerie(Parent.NumericalSerieTokenSource.Token);
+                    var numericalSerieResult = await Parent.LoadNumericalSerie(Parent.NumericalSerieTokenSource.Token);
                     // When no series fits the new date, the previous date is restored, so the
                     // document never holds a date without a valid series.
-                    if (!res.IsOk)
+                    if (!numericalSerieResult.IsOk)
                     {
                         //Retain previous date since it could not be changed
                         Parent.Data.Date = prevDate;
