@@ -158,8 +158,8 @@ namespace Pohoda.Core.DataFactory
 						// The deletion is first sent to the server, and the local row is removed
 						// only if the server reports success. Otherwise the code falls through to
 						// picking a new number.
-						var res = await SyncManager.Instance.SyncDeleteItem<TDocument>(docOnPos);
-						if(res != null && res.IsSuccess)
+						var deleteResponse = await SyncManager.Instance.SyncDeleteItem<TDocument>(docOnPos);
+						if(deleteResponse != null && deleteResponse.IsSuccess)
 						{
 							await documentService.DeleteEntityAsync(docOnPos, token);
 							return await InsertNewRecord<TNumericalSeries>(document, token);
