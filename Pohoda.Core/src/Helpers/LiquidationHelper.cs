@@ -234,23 +234,23 @@ namespace Pohoda.Core.Helpers
             }
 
             // No cancellation token is passed, so once started the sync runs to the end.
-            var res = await SaveAdvanceInvoiceLiquidation(liq, CancellationToken.None);
-            if (res == null)
+            var saveResult = await SaveAdvanceInvoiceLiquidation(liq, CancellationToken.None);
+            if (saveResult == null)
             {
                 return result;
             }
-            if (!res.Success)
+            if (!saveResult.Success)
             {
-                result.ErrorCode = res.ErrorCode;
+                result.ErrorCode = saveResult.ErrorCode;
                 // A liquidation returned without success means the server already had one, so flow
                 // falls through and the invoice is still marked paid.
-                if (res.Liquidation != null)
+                if (saveResult.Liquidation != null)
                 {
                     result.Message = SharedStrings.AdvanceInvoiceLiqExist; //Zalohova faktura jiz byla vyuctovana. // = invoice has been already liquidated
                 }
                 else
                 {
-                    if (res.ErrorCode == ErrorCode.AdvanceInvoiceNotFound || res.ErrorCode == ErrorCode.AdvanceInvoiceDeleted)
+                    if (saveResult.ErrorCode == ErrorCode.AdvanceInvoiceNotFound || saveResult.ErrorCode == ErrorCode.AdvanceInvoiceDeleted)
                     {
                         // ZF jiz nenajde, doklad byl smazín nebo přesunut
                         result.Message = SharedStrings.DialogZFNotExist; //Vybrana Zf nebylo mozno najit.Mohla byt presunuta nebo smazana
@@ -260,7 +260,7 @@ namespace Pohoda.Core.Helpers
                     }
                     else
                     {
-                        result.Message = res.Message;
+                        result.Message = saveResult.Message;
                     }
                     return result;
                 }
