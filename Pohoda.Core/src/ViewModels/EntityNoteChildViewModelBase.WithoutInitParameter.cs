@@ -81,10 +81,8 @@ namespace Pohoda.Core.ViewModels
             }
             
             // A fresh token that is never cancelled, so this lookup always runs to completion.
-            var res = await Mvx.IoCProvider.Resolve<EntitySynchronizationInfoService>()
+            EntitySynchronizationInfoType = await Mvx.IoCProvider.Resolve<EntitySynchronizationInfoService>()
                                       .GetEntitySynchronizationInfoTypeForEntityAsync<TSyncableRecord>(((EntityViewModelBase<TSyncableRecord, NavigationParentItemDetail>)Parent).Data, new System.Threading.CancellationToken());
-
-            EntitySynchronizationInfoType = res;
         }
         
         /// <summary>
