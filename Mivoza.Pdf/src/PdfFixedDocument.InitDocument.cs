@@ -87,7 +87,7 @@ namespace Mivoza.Pdf
       }
 
       // Reset after all loaders so the setup writes above are not taken as user edits.
-      this.pdfFile.Catalog.OrderView = false;
+      this.pdfFile.Catalog.IsModified = false;
 
       this.nextObjectNumber = 1;
 

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf
     {
       // Saved so that removing OCProperties when empty does not leave the catalog marked as
       // modified.
-      bool modified = this.pdfFile.Catalog.OrderView;
+      bool modified = this.pdfFile.Catalog.IsModified;
       if (this.optionalContentProperties != null && this.optionalContentProperties.OptionalContentGroups.Count > 0)
       {
         PdfCosArray viewGroups = new PdfCosArray();
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf
       else
       {
         this.pdfFile.Catalog[PdfNames.OCProperties] = null;
-        this.pdfFile.Catalog.OrderView = modified;
+        this.pdfFile.Catalog.IsModified = modified;
       }
     }
 

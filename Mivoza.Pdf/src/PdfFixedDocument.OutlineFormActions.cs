@@ -92,7 +92,7 @@ namespace Mivoza.Pdf
         PdfCosDictionary first = outlines[PdfNames.First] as PdfCosDictionary;
         LoadOutlineItems(first, this.outline);
         // Clearing the flag keeps the loaded tree from counting as an edit.
-        outlines.OrderView = false;
+        outlines.IsModified = false;
       }
       else
       {
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
         // This marker flags the placeholder; RemoveEmptyOutlines uses it to drop the dictionary if
         // it is still empty at save time.
         outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
-        outlines.OrderView = false;
+        outlines.IsModified = false;
         this.PdfFile.Catalog[PdfNames.Outlines] = outlines;
       }
     }
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf
         items.Add(item);
         if (items.ParentItem != null)
         {
-          items.ParentItem.OutlineDictionary.OrderView = false;
+          items.ParentItem.OutlineDictionary.IsModified = false;
         }
         PdfPageDirectDestination destination = (item.Destination as PdfPageDirectDestination);
         if (destination != null)
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf
         itemDictionary = next;
         // Cleared after recursion so that loading the children does not mark the parent as
         // modified.
-        item.OutlineDictionary.OrderView = false;
+        item.OutlineDictionary.IsModified = false;
       }
       items.IsLoading = false;
     }

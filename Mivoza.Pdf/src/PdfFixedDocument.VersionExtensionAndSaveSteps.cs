@@ -118,9 +118,9 @@ namespace Mivoza.Pdf
               {
                 // The modified flag is restored after clearing Parent, so this change alone does
                 // not count as an edit.
-                bool modified = field.OrderView;
+                bool modified = field.IsModified;
                 field[PdfNames.Parent] = null;
-                field.OrderView = modified;
+                field.IsModified = modified;
 
                 PdfCosDictionary fieldDA = field[PdfNames.DR] as PdfCosDictionary;
 
@@ -238,13 +238,13 @@ namespace Mivoza.Pdf
 					if (ctDictionary["/Source:MIVOZA.Pdf"] != null)
         {
           // The catalog flag is restored so this cleanup does not count as a user edit.
-          bool modified = this.pdfFile.Catalog.OrderView;
+          bool modified = this.pdfFile.Catalog.IsModified;
           if (this.Outline.Count == 0)
           {
             this.pdfFile.Catalog[PdfNames.Outlines] = null;
           }
 					ctDictionary["/Source:MIVOZA.Pdf"] = null;
-          this.pdfFile.Catalog.OrderView = modified;
+          this.pdfFile.Catalog.IsModified = modified;
         }
       }
     }
@@ -257,9 +257,9 @@ namespace Mivoza.Pdf
     {
       if (this.pageLabelingRanges.Count == 0)
       {
-        bool modified = this.pdfFile.Catalog.OrderView;
+        bool modified = this.pdfFile.Catalog.IsModified;
         this.PdfFile.Catalog[PdfNames.PageLabels] = null;
-        this.pdfFile.Catalog.OrderView = modified;
+        this.pdfFile.Catalog.IsModified = modified;
       }
     }
 

@@ -238,8 +238,8 @@ namespace Mivoza.Pdf
 				{
 					item.OutlineDictionary[PdfNames.Next] = base.Items[1].OutlineDictionary;
 					base.Items[1].OutlineDictionary[PdfNames.Prev] = item.OutlineDictionary;
-					// Every neighbour whose sibling link changes has OrderView cleared.
-					base.Items[1].OutlineDictionary.OrderView = false;
+					// Every neighbour whose sibling link changes has IsModified cleared.
+					base.Items[1].OutlineDictionary.IsModified = false;
 				}
 				else
 				{
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf
 				{
 					item.OutlineDictionary[PdfNames.Prev] = base.Items[index - 1].OutlineDictionary;
 					base.Items[index - 1].OutlineDictionary[PdfNames.Next] = item.OutlineDictionary;
-					base.Items[index - 1].OutlineDictionary.OrderView = false;
+					base.Items[index - 1].OutlineDictionary.IsModified = false;
 				}
 				else
 				{
@@ -284,10 +284,10 @@ namespace Mivoza.Pdf
 			{
 				item.OutlineDictionary[PdfNames.Prev] = base.Items[index - 1].OutlineDictionary;
 				base.Items[index - 1].OutlineDictionary[PdfNames.Next] = item.OutlineDictionary;
-				base.Items[index - 1].OutlineDictionary.OrderView = false;
+				base.Items[index - 1].OutlineDictionary.IsModified = false;
 				item.OutlineDictionary[PdfNames.Next] = base.Items[index + 1].OutlineDictionary;
 				base.Items[index + 1].OutlineDictionary[PdfNames.Prev] = item.OutlineDictionary;
-				base.Items[index + 1].OutlineDictionary.OrderView = false;
+				base.Items[index + 1].OutlineDictionary.IsModified = false;
 			}
 		}
 	}

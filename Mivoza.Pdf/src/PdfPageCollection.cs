@@ -55,7 +55,7 @@ namespace Mivoza.Pdf
 				// fails here.
 				PdfPage pane = new PdfPage(document.PdfFile.Parser.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
 				pane.Document = document;
-				pane.ContentStreamContainer.OrderView = false;
+				pane.ContentStreamContainer.IsModified = false;
 				// Calls the base insert directly so loading does not write the pages back into the
 				// tree a second time.
 				base.InsertItem(curKidIndex, pane);

@@ -1022,7 +1022,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     this.appearance = new PdfAnnotationAppearance(ap);
                     // Marks the existing normal appearance stream as loaded from the document.
-                    ap.OrderView = false;
+                    ap.IsModified = false;
                 }
             }
         }

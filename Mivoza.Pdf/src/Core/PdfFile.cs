@@ -888,7 +888,7 @@ namespace Mivoza.Pdf.Core
 				
 				// The catalog is marked as not modified after loading, so the selective loading
 				// itself does not count as a change.
-				this.parser.GenerateStore.OrderView = false;
+				this.parser.GenerateStore.IsModified = false;
 			}
 			
 			return startxref;

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 			// The wrapped dictionary is set up once here, when the object is built from an
 			// existing dictionary.
-			signatureDictionary.OrderView = false;
+			signatureDictionary.IsModified = false;
 		}
 
 		internal PdfSignatureDictionary DisconnectDockingPane

@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.Forms
 							if (uncheckedStream != null)
 							{
 								uncheckedNormalAppearance = new PdfAnnotationAppearance(uncheckedStream);
-								uncheckedNormalAppearance.ContentStreamContainer.OrderView = false;
+								uncheckedNormalAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Forms
 							if (checkedStream != null)
 							{
 								appearance = new PdfAnnotationAppearance(checkedStream);
-								appearance.ContentStreamContainer.OrderView = false;
+								appearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Forms
 							if (uncheckedStream != null)
 							{
 								uncheckedRolloverAppearance = new PdfAnnotationAppearance(uncheckedStream);
-								uncheckedRolloverAppearance.ContentStreamContainer.OrderView = false;
+								uncheckedRolloverAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Forms
 							if (checkedStream != null)
 							{
 								checkedRolloverAppearance = new PdfAnnotationAppearance(checkedStream);
-								checkedRolloverAppearance.ContentStreamContainer.OrderView = false;
+								checkedRolloverAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}
@@ -553,7 +553,7 @@ namespace Mivoza.Pdf.Forms
 							if (uncheckedStream != null)
 							{
 								uncheckedDownAppearance = new PdfAnnotationAppearance(uncheckedStream);
-								uncheckedDownAppearance.ContentStreamContainer.OrderView = false;
+								uncheckedDownAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Forms
 							if (checkedStream != null)
 							{
 								checkedDownAppearance = new PdfAnnotationAppearance(checkedStream);
-								checkedDownAppearance.ContentStreamContainer.OrderView = false;
+								checkedDownAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}

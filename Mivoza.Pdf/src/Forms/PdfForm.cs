@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Forms
         }
 
         /// <summary>
-        /// Sets OrderView on every field dictionary, its kids, and its normal appearance, and calls
+        /// Sets IsModified on every field dictionary, its kids, and its normal appearance, and calls
         /// Exit with the same flag. The visited map keeps shared or cyclic /Kids references from
         /// recursing forever.
         /// </summary>
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Forms
             {
                 if (fieldArray[i] is PdfCosDictionary fieldDictionary && !visited.ContainsKey(fieldDictionary))
                 {
-                    fieldDictionary.OrderView = value;
+                    fieldDictionary.IsModified = value;
                     visited[fieldDictionary] = true;
                     if (fieldDictionary[PdfNames.Kids] is PdfCosArray kids)
                     {
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Forms
                         appearance.Exit(value);
                         if (appearance[PdfNames.N] is PdfCosDictionary normalAppearance)
                         {
-                            normalAppearance.OrderView = value;
+                            normalAppearance.IsModified = value;
                             normalAppearance.Exit(value);
                         }
                     }
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Forms
                     if (array[index] is PdfCosDictionary && (array[index] as PdfCosDictionary)[PdfNames.Parent] == null)
                     {
                         (array[index] as PdfCosDictionary)[PdfNames.Parent] = acroForm;
-                        (array[index] as PdfCosDictionary).OrderView = false;
+                        (array[index] as PdfCosDictionary).IsModified = false;
                     }
                 }
                 // This null check comes too late to help: the loop above already reads
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 array = acroForm[PdfNames.Fields] as PdfCosArray;
                 Dictionary<PdfCosDictionary, bool> visited = new Dictionary<PdfCosDictionary, bool>();
-                // Clears OrderView and Exit on the whole tree once loading is done.
+                // Clears IsModified and Exit on the whole tree once loading is done.
                 ReducePage(array, false, visited);
             }
         }

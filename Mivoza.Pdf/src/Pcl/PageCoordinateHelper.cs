@@ -260,7 +260,7 @@ class PageCoordinateHelper
 
 			// The marker is removed only after all nested forms are done.
 			resources.DeleteAddin ("/SubsetInProgress");
-			resources.OrderView = false;
+			resources.IsModified = false;
 		}
 
 		internal static PdfCosDictionary MergeResources (PdfCosDictionary first, PdfCosDictionary second) {

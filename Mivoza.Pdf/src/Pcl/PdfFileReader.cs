@@ -418,7 +418,7 @@ namespace Mivoza.Pdf.Pcl
         internal void EditFile()
         {
             InsertBitmap();
-            catalog.OrderView = false;
+            catalog.IsModified = false;
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Pcl
                     node[key] = attributes[key];
                 }
                 node[PdfNames.Parent] = null;
-                node.OrderView = false;
+                node.IsModified = false;
                 pages.Add(node);
                 return;
             }
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary dictionary = current as PdfCosDictionary;
                 if (dictionary != null)
                 {
-                    bool modified = dictionary.OrderView;
+                    bool modified = dictionary.IsModified;
                     foreach (string key in dictionary.Keys)
                     {
                         PdfCosObject child = dictionary[key];
@@ -627,7 +627,7 @@ namespace Mivoza.Pdf.Pcl
                             pending.Push(child);
                         }
                     }
-                    dictionary.OrderView = modified;
+                    dictionary.IsModified = modified;
                     continue;
                 }
                 PdfCosArray array = current as PdfCosArray;
@@ -700,7 +700,7 @@ namespace Mivoza.Pdf.Pcl
             if (dictionary != null)
             {
                 dictionary.ImportedOrRead = true;
-                dictionary.OrderView = false;
+                dictionary.IsModified = false;
             }
             entry.CloneNetwork = result;
             return result;

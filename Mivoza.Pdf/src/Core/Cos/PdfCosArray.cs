@@ -82,9 +82,9 @@ namespace Mivoza.Pdf.Core.Cos
                     PdfCosDictionary dictionary = items[i] as PdfCosDictionary;
                     if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary)
                     {
-                        if (dictionary.OrderView)
+                        if (dictionary.IsModified)
                         {
-                            return dictionary.OrderView;
+                            return dictionary.IsModified;
                         }
                     }
                     else

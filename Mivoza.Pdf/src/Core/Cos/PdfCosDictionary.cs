@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// True when this dictionary or a nested dictionary or array was changed.
         /// </summary>
-        internal bool OrderView
+        internal bool IsModified
         {
             get
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Core.Cos
                 foreach (PdfCosObject value in entries.Values)
                 {
                     PdfCosDictionary dictionary = value as PdfCosDictionary;
-                    if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary && dictionary.OrderView)
+                    if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary && dictionary.IsModified)
                     {
                         return true;
                     }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Cos
             set
             {
                 internalStream = value;
-                OrderView = true;
+                IsModified = true;
             }
         }
 
