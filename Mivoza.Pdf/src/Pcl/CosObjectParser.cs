@@ -100,8 +100,8 @@ case ContentTokenType.generatorInstance:
 case ContentTokenType.timerID:
 return null;
 case ContentTokenType.containerHeader:
-// OrderView is set to false only on the array returned here, after a successful parse.
-pdfCosArray.OrderView = false;
+// IsModified is set to false only on the array returned here, after a successful parse.
+pdfCosArray.IsModified = false;
 return pdfCosArray;
 case ContentTokenType.optionsMap:
 if (pendingNumbers == 0)

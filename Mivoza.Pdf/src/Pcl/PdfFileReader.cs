@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosArray array = current as PdfCosArray;
                 if (array != null)
                 {
-                    bool modified = array.OrderView;
+                    bool modified = array.IsModified;
                     for (int i = 0; i < array.Length; i++)
                     {
                         PdfCosObject child = array[i];
@@ -647,7 +647,7 @@ namespace Mivoza.Pdf.Pcl
                             pending.Push(child);
                         }
                     }
-                    array.OrderView = modified;
+                    array.IsModified = modified;
                 }
             }
             return value;

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// True when this array or any nested dictionary or array reports a change; the recursion
         /// stops at the first hit. Setting it touches only this array's own flag.
         /// </summary>
-        internal bool OrderView
+        internal bool IsModified
         {
             get
             {
@@ -90,9 +90,9 @@ namespace Mivoza.Pdf.Core.Cos
                     else
                     {
                         PdfCosArray array = items[i] as PdfCosArray;
-                        if (array != null && array.OrderView)
+                        if (array != null && array.IsModified)
                         {
-                            return array.OrderView;
+                            return array.IsModified;
                         }
                     }
                 }

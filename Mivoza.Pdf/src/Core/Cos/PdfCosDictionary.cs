@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Core.Cos
                         return true;
                     }
                     PdfCosArray array = value as PdfCosArray;
-                    if (array != null && array.OrderView)
+                    if (array != null && array.IsModified)
                     {
                         return true;
                     }
