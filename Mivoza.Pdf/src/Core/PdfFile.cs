@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Core
 			
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
-			this.childCategory = this.parser.RegisterNetwork;
+			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
 		}
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Core
 			
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
-			this.childCategory = this.parser.RegisterNetwork;
+			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
 		}
 		
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Core
 					else
 					{
 						PdfCosReference rn = new PdfCosReference((int)objectNumber, 0);
-						retValue = this.parser.ConnectStub(rn, this.childCategory);
+						retValue = this.parser.ConnectStub(rn, this.securityHandler);
 						tn.CloneNetwork = retValue;
 					}
 				}
@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public PdfSecurityHandler SecurityHandler
 		{
-			get { return this.childCategory; }
+			get { return this.securityHandler; }
 		}
 
 		/// <summary>
@@ -1511,7 +1511,7 @@ namespace Mivoza.Pdf.Core
 		private PdfCatalogDictionary catalog;
 		private PdfCosDictionaryContainer info = null;
 		private PdfCosDictionaryContainer encryptDictionary = null;
-		private PdfSecurityHandler childCategory = null;
+		private PdfSecurityHandler securityHandler = null;
 		private PdfFileReader parser;
 		#endregion
 	}
