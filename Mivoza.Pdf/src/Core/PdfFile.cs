@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Core
 			{
 				if(features != null)
 				{
-					this.currentWrapper = this.ProcessPciture(stream, password, features);
+					this.previousStartXref = this.ProcessPciture(stream, password, features);
 				}
 				else
 				{
@@ -1179,15 +1179,15 @@ namespace Mivoza.Pdf.Core
 			if(writer.SplitAssistant)
 			{
 				// An incremental section uses an xref stream or a table to match the source. A
-				// negative currentWrapper means the source used a stream.
-				startxref = this.DisableAction(writer, this.currentWrapper < 0 ? true : false);
+				// negative previousStartXref means the source used a stream.
+				startxref = this.DisableAction(writer, this.previousStartXref < 0 ? true : false);
 			}
 			else
 			{
 				startxref = this.GeneratePartition(writer);
 			}
 			
-			this.InsertBitmap(writer, startxref, this.currentWrapper, id, false);
+			this.InsertBitmap(writer, startxref, this.previousStartXref, id, false);
 		}
 		
 		internal void SaveIncrementally(Stream stream, byte[] id, PdfSecurityHandler securityHandler, long nextObjectNumber)
@@ -1197,8 +1197,8 @@ namespace Mivoza.Pdf.Core
 			stream.Seek(0, SeekOrigin.End);
 			stream.WriteByte((byte)10);
 			SaveContext ci = this.ConnectDrive(stream, securityHandler, nextObjectNumber);
-			long startxref = this.DisableAction(ci, this.currentWrapper < 0 ? true : false);
-			this.InsertBitmap(ci, startxref, this.currentWrapper, id, false);
+			long startxref = this.DisableAction(ci, this.previousStartXref < 0 ? true : false);
+			this.InsertBitmap(ci, startxref, this.previousStartXref, id, false);
 		}
 
 		private SaveContext ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
@@ -1223,7 +1223,7 @@ namespace Mivoza.Pdf.Core
 
 			// A negative previous startxref means the source used an xref stream. One extra slot
 			// is reserved so that the new xref stream can record its own offset in the last entry.
-			if(this.currentWrapper < 0)
+			if(this.previousStartXref < 0)
 			{
 				namesMap++;
 			}
@@ -1506,7 +1506,7 @@ namespace Mivoza.Pdf.Core
 		
 		#region Private fields
 		private Random random;
-		private long currentWrapper = 0;
+		private long previousStartXref = 0;
 		
 		private PdfCatalogDictionary catalog;
 		private PdfCosDictionaryContainer info = null;
