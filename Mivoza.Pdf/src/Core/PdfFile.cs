@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Core
 			return PdfFile.CloneNetwork(stream, password, 2); 
 		}
 
-        private static bool CloneNetwork(Stream stream, string currentWrapper, int namesMap)
+        private static bool CloneNetwork(Stream stream, string password, int mode)
         {
             bool orderView = false;
 
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Core
 
             if (decideFit)
             {
-                orderView = ip.AllocateConfig(currentWrapper, namesMap);
+                orderView = ip.AllocateConfig(password, mode);
             }
 
             stream.Position = position;
