@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Core
 		{
 			// Mode 1 checks the user password and mode 2 checks the owner password. If parsing
 			// fails, the result is false.
-			return PdfFile.CloneNetwork(stream, password, 1);
+			return PdfFile.CheckPassword(stream, password, 1);
 		}
 		
 		/// <summary>
@@ -185,10 +185,10 @@ namespace Mivoza.Pdf.Core
 		/// <param name="password">A master (owner) password. If an empty password is specified then it will be checked as a master (owner) password.</param>
 		public static bool IsPdfFileOwnerPassword(Stream stream, string password)
 		{
-			return PdfFile.CloneNetwork(stream, password, 2); 
+			return PdfFile.CheckPassword(stream, password, 2); 
 		}
 
-        private static bool CloneNetwork(Stream stream, string password, int mode)
+        private static bool CheckPassword(Stream stream, string password, int mode)
         {
             bool orderView = false;
 
