@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="password">A password to encrypt the file or null if no password is required to encrypt the file. If the specified non null password was used to encrypt the file then it will be used as document-open (user) password and as master (owner) password.</param>
 		public PdfFile(Stream stream, string password)
 		{
-			this.AllocateConfig(stream, password);
+			this.Open(stream, password);
 			
 			this.catalog      = this.parser.GenerateStore;
 			this.info      = this.parser.SearchToolbar;
@@ -745,13 +745,13 @@ namespace Mivoza.Pdf.Core
 		
 		private void RemoveContext(Stream stream, string password)
 		{
-			this.AllocateConfig(stream, password);
+			this.Open(stream, password);
 			this.parser.GeneratePartition();
 			this.parser.ConnectDrive();
 			this.parser.EditFile();
 		}
 		
-		private void AllocateConfig(Stream stream, string password)
+		private void Open(Stream stream, string password)
 		{
 			long position = stream.Position;
 			this.parser = new PdfFileReader(stream);
