@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Core
 				}
 				else
 				{
-					this.RemoveContext(stream, password);
+					this.OpenAndLoadAll(stream, password);
 				}
 			}
 			catch(PdfInvalidPasswordException)
@@ -743,7 +743,7 @@ namespace Mivoza.Pdf.Core
 			return ret;
 		}
 		
-		private void RemoveContext(Stream stream, string password)
+		private void OpenAndLoadAll(Stream stream, string password)
 		{
 			this.Open(stream, password);
 			this.parser.GeneratePartition();
