@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Core
 			{
 				if(features != null)
 				{
-					this.previousStartXref = this.ProcessPciture(stream, password, features);
+					this.previousStartXref = this.OpenWithFeatures(stream, password, features);
 				}
 				else
 				{
@@ -777,7 +777,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private long ProcessPciture(Stream stream, string password, PdfDocumentFeatures features)
+		private long OpenWithFeatures(Stream stream, string password, PdfDocumentFeatures features)
 		{
 			long position = stream.Position;
 			this.parser = new PdfFileReader(stream);
