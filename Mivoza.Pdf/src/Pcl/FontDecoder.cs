@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Pcl {
 					if (diffentenceGlyphName != null) {
 						string glyphName = diffentenceGlyphName.Value.Substring(1);
 						char unicode;
-						if (PdfAdobeGlyphList.PrintDevice.TryGetValue(glyphName, out unicode)) {
+						if (PdfAdobeGlyphList.GlyphMap.TryGetValue(glyphName, out unicode)) {
 							this._encoding.UncheckFile(charCode, unicode.ToString());
 						}
 						else if (glyphName.StartsWith("uni")) {

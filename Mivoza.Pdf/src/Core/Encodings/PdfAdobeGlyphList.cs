@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// The glyph name to character map.
         /// </summary>
-        internal static Dictionary<String, Char> PrintDevice
+        internal static Dictionary<String, Char> GlyphMap
         {
             get { return glyphMap; }
         }

@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Core.Encodings
                     if (glyph != null)
                     {
                         char unicode;
-                        if (PdfAdobeGlyphList.PrintDevice.TryGetValue(glyph.Value.Substring(1), out unicode))
+                        if (PdfAdobeGlyphList.GlyphMap.TryGetValue(glyph.Value.Substring(1), out unicode))
                         {
                             encoding.UncheckFile(code, unicode.ToString());
                         }
