@@ -163,7 +163,7 @@ namespace Mivoza.Pdf
           names[PdfNames.JavaScript] = javaScriptCosDictionary;
         }
 
-        // Must run before reading PrintDevice, which holds the name array built by this call.
+        // Must run before reading CosContainer, which holds the name array built by this call.
         this.javaScriptBlocks.SortByName();
 
         javaScriptCosDictionary[PdfNames.Names] = this.javaScriptBlocks.CosContainer;
