@@ -409,7 +409,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal void PreserveFields(PdfCosDictionary acroForm)
+		internal void LoadFieldsFromWidgets(PdfCosDictionary acroForm)
 		{
 			// Replaces each widget annotation with the first widget of the field rebuilt from its
 			// dictionary, so both collections share the same object.
