@@ -11,7 +11,7 @@ using Mivoza.Pdf.Redaction;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Rewrites a content stream operator by operator into CheckCondition, copying untouched
+    /// Rewrites a content stream operator by operator into OutputStream, copying untouched
     /// operators verbatim and re-emitting text, images and forms with covered content removed.
     /// </summary>
     internal class ContentRedactionRewriter : StyledTextExtractionParser
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
             formStack = new List<PdfCosStream>();
         }
 
-        internal PdfBlockStream CheckCondition
+        internal PdfBlockStream OutputStream
         {
             get { return outputStream; }
             set { outputStream = value; }
@@ -729,14 +729,14 @@ namespace Mivoza.Pdf.Pcl
             formContext.CloseQueue.AddRange(redactContext.CloseQueue);
 
             provider.Context = formContext;
-            provider.CheckCondition = new PdfBlockStream();
+            provider.OutputStream = new PdfBlockStream();
             provider.ParseContent(form.DecodedStream, true, true);
 
-            provider.CheckCondition.Position = 0;
+            provider.OutputStream.Position = 0;
             form[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
             form[PdfNames.DecodeParms] = null;
             // The rewritten content is Flate-encoded, matching the Filter set above.
-            form.InternalStream = StreamFilters.CloneNetwork(provider.CheckCondition);
+            form.InternalStream = StreamFilters.CloneNetwork(provider.OutputStream);
         }
     }
 }

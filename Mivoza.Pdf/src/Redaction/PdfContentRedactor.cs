@@ -322,18 +322,18 @@ namespace Mivoza.Pdf.Redaction
 									mergedCount++;
 								}
 								mergedStream.Position = 0;
-								renderContext.CheckCondition = new PdfBlockStream();
+								renderContext.OutputStream = new PdfBlockStream();
 								// The parsed result is written to CheckCondition, which is
 								// replaced by a new buffer before every parse so that output from
 								// earlier runs is not carried over.
 								renderContext.ParseContent(mergedStream, true, true);
-								renderContext.CheckCondition.Position = 0; 
+								renderContext.OutputStream.Position = 0; 
 
 								PdfCosStream mergedContent = new PdfCosStream();
 								// The replacement stream is always marked FlateDecode, so the data
 								// passed through CloneNetwork is taken to be in that encoding.
 								mergedContent[PdfNames.Filter] = PdfNames.FlateDecode;
-								mergedContent.InternalStream = StreamFilters.CloneNetwork(renderContext.CheckCondition); 
+								mergedContent.InternalStream = StreamFilters.CloneNetwork(renderContext.OutputStream); 
 
 								// The range of removed streams starts at firstMergedIndex and
 								// covers mergedCount entries. For example, a run at 2 and 3 with
@@ -355,20 +355,20 @@ namespace Mivoza.Pdf.Redaction
 							}
 							if(!joinsRun)
 							{
-								renderContext.CheckCondition = new PdfBlockStream();
+								renderContext.OutputStream = new PdfBlockStream();
 								renderContext.ParseContent(contentStream.DecodedStream, true, true);
-								renderContext.CheckCondition.Position = 0;
+								renderContext.OutputStream.Position = 0;
 
 								// The output keeps the stream's current state: it goes through
 								// CloneNetwork only when the stream already has a Filter entry,
 								// and is stored raw otherwise.
 								if (contentStream[PdfNames.Filter] != null)
 								{
-									contentStream.InternalStream = StreamFilters.CloneNetwork(renderContext.CheckCondition);
+									contentStream.InternalStream = StreamFilters.CloneNetwork(renderContext.OutputStream);
 								}
 								else
 								{
-									contentStream.InternalStream = renderContext.CheckCondition;
+									contentStream.InternalStream = renderContext.OutputStream;
 									// Page graphics append to this stream, so it is left at its end,
 									// after a line break.
 									contentStream.InternalStream.Position = contentStream.InternalStream.Length;
