@@ -315,9 +315,9 @@ namespace Mivoza.Pdf.Standards
 			bool usesRgb = false;
 			bool usesCmyk = false;
 			bool usesGray = false;
-			DeviceColorSpaceDetector groupCollection = new DeviceColorSpaceDetector();
+			DeviceColorSpaceDetector colorSpaceDetector = new DeviceColorSpaceDetector();
 
-			groupCollection.Context = page;
+			colorSpaceDetector.Context = page;
 			for (int i = 0; i < contents.Length; i++) {
 				PdfCosStream stream = contents[i] as PdfCosStream;
 
@@ -326,18 +326,18 @@ namespace Mivoza.Pdf.Standards
 					// leave the stream usable for later reads or saving.
 					long position = stream.InternalStream.Position;
 
-					groupCollection.ParseContent(stream.DecodedStream, false, false);
+					colorSpaceDetector.ParseContent(stream.DecodedStream, false, false);
 					stream.InternalStream.Position = position;
 				}
 
 				// These flags are ORed across all content streams, so a colour use in any stream
 				// of the page counts. usesGray is collected but is not used in the check below.
-				usesRgb = (usesRgb || groupCollection.FreeToolbar);
-				usesCmyk = (usesCmyk || groupCollection.JoinActivator);
-				usesGray = (usesGray || groupCollection.ListServer);
+				usesRgb = (usesRgb || colorSpaceDetector.FreeToolbar);
+				usesCmyk = (usesCmyk || colorSpaceDetector.JoinActivator);
+				usesGray = (usesGray || colorSpaceDetector.ListServer);
 			}
 
-			groupCollection.HandleEndParsing();
+			colorSpaceDetector.HandleEndParsing();
 			// An RGB or CMYK use on the page is accepted when either profile is present; the
 			// profile does not have to match the colour family.
 			if (usesRgb || usesCmyk) {
