@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal bool FreeToolbar
+        internal bool UsesRgb
         {
             get
             {
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
                         xObject[PdfNames.Parent] = null;
 
                         // merge xObject flags into current flags
-                        usesRgb = usesRgb || formParser.FreeToolbar;
+                        usesRgb = usesRgb || formParser.UsesRgb;
                         usesCmyk = usesCmyk || formParser.JoinActivator;
                         usesGray = usesGray || formParser.ListServer;
                     }
