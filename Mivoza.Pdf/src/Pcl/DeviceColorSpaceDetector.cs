@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal bool JoinActivator
+        internal bool UsesCmyk
         {
             get
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
 
                         // merge xObject flags into current flags
                         usesRgb = usesRgb || formParser.UsesRgb;
-                        usesCmyk = usesCmyk || formParser.JoinActivator;
+                        usesCmyk = usesCmyk || formParser.UsesCmyk;
                         usesGray = usesGray || formParser.ListServer;
                     }
                 }

@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Standards
 				// These flags are ORed across all content streams, so a colour use in any stream
 				// of the page counts. usesGray is collected but is not used in the check below.
 				usesRgb = (usesRgb || colorSpaceDetector.UsesRgb);
-				usesCmyk = (usesCmyk || colorSpaceDetector.JoinActivator);
+				usesCmyk = (usesCmyk || colorSpaceDetector.UsesCmyk);
 				usesGray = (usesGray || colorSpaceDetector.ListServer);
 			}
 
