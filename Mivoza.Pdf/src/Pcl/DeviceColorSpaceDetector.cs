@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal bool ListServer
+        internal bool UsesGray
         {
             get
             {
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Pcl
                         // merge xObject flags into current flags
                         usesRgb = usesRgb || formParser.UsesRgb;
                         usesCmyk = usesCmyk || formParser.UsesCmyk;
-                        usesGray = usesGray || formParser.ListServer;
+                        usesGray = usesGray || formParser.UsesGray;
                     }
                 }
             }

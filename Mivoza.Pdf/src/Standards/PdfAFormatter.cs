@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Standards
 				// of the page counts. usesGray is collected but is not used in the check below.
 				usesRgb = (usesRgb || colorSpaceDetector.UsesRgb);
 				usesCmyk = (usesCmyk || colorSpaceDetector.UsesCmyk);
-				usesGray = (usesGray || colorSpaceDetector.ListServer);
+				usesGray = (usesGray || colorSpaceDetector.UsesGray);
 			}
 
 			colorSpaceDetector.HandleEndParsing();
