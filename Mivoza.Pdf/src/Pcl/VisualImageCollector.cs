@@ -146,19 +146,19 @@ namespace Mivoza.Pdf.Pcl
 							pdfGraphicsState = new PdfGraphicsState(pdfGraphicsState);
 							pdfGraphicsState.CTM.Multiply(pdfMatrix);
 						}
-						var configList = new VisualImageCollector(pdfGraphicsState);
+						var formCollector = new VisualImageCollector(pdfGraphicsState);
 						stream[PdfNames.Parent] = this.context as PdfCosDictionary;
-						configList.Context = stream;
-						configList.UnregisterSolution = this.syncObjectEnabled;
-						configList.formChain = chain;
+						formCollector.Context = stream;
+						formCollector.UnregisterSolution = this.syncObjectEnabled;
+						formCollector.formChain = chain;
 						// Parent is set only for the duration of the nested parse and cleared
 						// afterwards, so the form's resources can be looked up while the child
 						// runs.
-						configList.ParseContent(stream.DecodedStream, false, true);
+						formCollector.ParseContent(stream.DecodedStream, false, true);
 						stream[PdfNames.Parent] = null;
-						for (var i = 0; i < configList.ProcessCondition.Count; i++)
+						for (var i = 0; i < formCollector.ProcessCondition.Count; i++)
 						{
-							this.versionToken.Add(configList.ProcessCondition[i]);
+							this.versionToken.Add(formCollector.ProcessCondition[i]);
 						}
 						return;
 					}
