@@ -101,12 +101,12 @@ namespace Mivoza.Pdf
       if (this.pdfFile.Parser != null)
       {
         // Snapshot of the file's objects, indexed by object number, for GetCosObjectByNumber.
-        this.cosObjects = new PdfCosObject[this.pdfFile.Parser.SearchMethod.Length];
+        this.cosObjects = new PdfCosObject[this.pdfFile.Parser.XrefTable.Length];
         for (int i = 0; i < this.cosObjects.Length; i++)
         {
-          if (this.pdfFile.Parser.SearchMethod[i] != null)
+          if (this.pdfFile.Parser.XrefTable[i] != null)
           {
-            this.cosObjects[i] = this.pdfFile.Parser.SearchMethod[i].CloneNetwork;
+            this.cosObjects[i] = this.pdfFile.Parser.XrefTable[i].CloneNetwork;
           }
         }
       }

@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public int GetCosObjectCount()
 		{
-			return this.parser.SearchMethod.Length;
+			return this.parser.XrefTable.Length;
 		}
 
 		/// <summary>
@@ -229,9 +229,9 @@ namespace Mivoza.Pdf.Core
 			
 			// Object numbers past the table return null, as do free slots. A loaded object is
 			// cached on its table entry, so later calls return the same instance.
-			if(objectNumber < this.parser.SearchMethod.Length)
+			if(objectNumber < this.parser.XrefTable.Length)
 			{
-				XrefEntry tn = this.parser.SearchMethod[objectNumber];
+				XrefEntry tn = this.parser.XrefTable[objectNumber];
 				if(tn != null)
 				{
 					if(tn.CloneNetwork != null)

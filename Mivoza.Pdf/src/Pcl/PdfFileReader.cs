@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The cross-reference table, indexed by object number.
         /// </summary>
-        internal XrefEntry[] SearchMethod
+        internal XrefEntry[] XrefTable
         {
             get
             {
