@@ -95,7 +95,7 @@ namespace Mivoza.Pdf
       {
         // Object numbering continues from the existing file, which the incremental save path
         // relies on.
-        this.nextObjectNumber = this.pdfFile.Parser.Exit;
+        this.nextObjectNumber = this.pdfFile.Parser.NextObjectNumber;
       }
 
       if (this.pdfFile.Parser != null)

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The next free object number.
         /// </summary>
-        internal long Exit
+        internal long NextObjectNumber
         {
             get
             {
