@@ -793,7 +793,7 @@ namespace Mivoza.Pdf.Core
 				// The original startxref is kept as the /Prev target for incremental saves. It is
 				// negated when the source used an xref stream, so later writers can choose the
 				// same format.
-				startxref = this.parser.CleanMenuItem;
+				startxref = this.parser.StartXref;
 				if(this.parser.SortEditor)
 				{
 					startxref = -startxref;

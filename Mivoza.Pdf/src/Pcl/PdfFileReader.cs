@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Offset of the last cross-reference section.
         /// </summary>
-        internal long CleanMenuItem
+        internal long StartXref
         {
             get
             {
