@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Core
 				// negated when the source used an xref stream, so later writers can choose the
 				// same format.
 				startxref = this.parser.StartXref;
-				if(this.parser.SortEditor)
+				if(this.parser.IsXrefStream)
 				{
 					startxref = -startxref;
 				}

@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True when the last cross-reference section is a stream.
         /// </summary>
-        internal bool SortEditor
+        internal bool IsXrefStream
         {
             get
             {
