@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
         // When the catalog has no Version, the file header version is used.
         if (versionString == "")
         {
-          versionString = "/" + pdfFile.Parser.DisposeControl;
+          versionString = "/" + pdfFile.Parser.Version;
         }
 
         // Unlisted strings give Unknown.

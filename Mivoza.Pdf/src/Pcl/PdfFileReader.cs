@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The PDF version of the file ("1.7").
         /// </summary>
-        internal string DisposeControl
+        internal string Version
         {
             get
             {
