@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core
 		{
 			this.Open(stream, password);
 			
-			this.catalog      = this.parser.GenerateStore;
+			this.catalog      = this.parser.Catalog;
 			this.info      = this.parser.SearchToolbar;
 			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Core
 				throw new PdfException("Cannot load PDF file.", ex);
 			}
 			
-			this.catalog      = this.parser.GenerateStore;
+			this.catalog      = this.parser.Catalog;
 			this.info      = this.parser.SearchToolbar;
 			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
@@ -808,7 +808,7 @@ namespace Mivoza.Pdf.Core
 					this.parser.GeneratePartition();
 				}
 				
-				string[] keys = this.parser.GenerateStore.Keys;
+				string[] keys = this.parser.Catalog.Keys;
 				// Catalog entries that are not handled below are always loaded. The named cases
 				// are loaded only when the matching feature is enabled.
 				foreach(string key in keys)
@@ -888,7 +888,7 @@ namespace Mivoza.Pdf.Core
 				
 				// The catalog is marked as not modified after loading, so the selective loading
 				// itself does not count as a change.
-				this.parser.GenerateStore.IsModified = false;
+				this.parser.Catalog.IsModified = false;
 			}
 			
 			return startxref;

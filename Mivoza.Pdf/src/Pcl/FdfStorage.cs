@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
 
             // The FDF dictionary is looked up in the catalog; without it the list stays empty and
             // Content stays null.
-            PdfCosDictionary fdfTrailer = reader.GenerateStore[PdfNames.FDF] as PdfCosDictionary;
+            PdfCosDictionary fdfTrailer = reader.Catalog[PdfNames.FDF] as PdfCosDictionary;
             if (fdfTrailer != null)
             {
                 PdfCosArray fieldsArray = fdfTrailer[PdfNames.Fields] as PdfCosArray;

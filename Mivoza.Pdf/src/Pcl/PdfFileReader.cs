@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfCatalogDictionary GenerateStore
+        internal PdfCatalogDictionary Catalog
         {
             get
             {
