@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Core
 			this.Open(stream, password);
 			
 			this.catalog      = this.parser.Catalog;
-			this.info      = this.parser.SearchToolbar;
+			this.info      = this.parser.Information;
 			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
 		}
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Core
 			}
 			
 			this.catalog      = this.parser.Catalog;
-			this.info      = this.parser.SearchToolbar;
+			this.info      = this.parser.Information;
 			this.securityHandler = this.parser.RegisterNetwork;
 			this.random    = this.CreateRandom();
 		}

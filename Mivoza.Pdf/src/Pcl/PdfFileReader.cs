@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfCosDictionaryContainer SearchToolbar
+        internal PdfCosDictionaryContainer Information
         {
             get
             {
