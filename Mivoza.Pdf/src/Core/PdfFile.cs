@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Core
 			
 			this.catalog      = this.parser.Catalog;
 			this.info      = this.parser.Information;
-			this.securityHandler = this.parser.RegisterNetwork;
+			this.securityHandler = this.parser.SecurityHandler;
 			this.random    = this.CreateRandom();
 		}
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Core
 			
 			this.catalog      = this.parser.Catalog;
 			this.info      = this.parser.Information;
-			this.securityHandler = this.parser.RegisterNetwork;
+			this.securityHandler = this.parser.SecurityHandler;
 			this.random    = this.CreateRandom();
 		}
 		
@@ -129,22 +129,22 @@ namespace Mivoza.Pdf.Core
 			
 			stream.Position = position;
 
-			if(ip.RegisterNetwork != null)
+			if(ip.SecurityHandler != null)
 			{
 				// A PdfNoSecurityHandler handler is reported as no encryption.
-				if(ip.RegisterNetwork is PdfNoSecurityHandler)
+				if(ip.SecurityHandler is PdfNoSecurityHandler)
 				{
 					retValue = PdfEncryptionAlgorithm.None;
 				}
-				else if(ip.RegisterNetwork is PdfRc4SecurityHandler)
+				else if(ip.SecurityHandler is PdfRc4SecurityHandler)
 				{
 					retValue = PdfEncryptionAlgorithm.RC4;
-					keySize = (ip.RegisterNetwork as PdfRc4SecurityHandler).KeySize;
+					keySize = (ip.SecurityHandler as PdfRc4SecurityHandler).KeySize;
 				}
-				else if(ip.RegisterNetwork is PdfAesSecurityHandler)
+				else if(ip.SecurityHandler is PdfAesSecurityHandler)
 				{
 					retValue = PdfEncryptionAlgorithm.AES;
-					keySize = (ip.RegisterNetwork as PdfAesSecurityHandler).KeySize;
+					keySize = (ip.SecurityHandler as PdfAesSecurityHandler).KeySize;
 				}
 				else
 				{

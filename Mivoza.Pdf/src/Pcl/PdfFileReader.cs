@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfSecurityHandler RegisterNetwork
+        internal PdfSecurityHandler SecurityHandler
         {
             get
             {
