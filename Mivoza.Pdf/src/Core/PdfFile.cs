@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Core
             // The destinations are changed before the page is finalized, so that the copied links
             // do not keep references into the source file.
             this.ConvertLinkDestinationsToPageNumbers(retPage); // update links and GoTo actions destinations - fix page Refs
-            retPage.LoadFieldsFromWidgets(this.parser.DeleteAddin);
+            retPage.LoadFieldsFromWidgets(this.parser.AcroForm);
             retPage.CheckOptionalContentGroups(this.parser.ShowSolution);
             return retPage;
         }

@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The catalog's /AcroForm dictionary, or null.
         /// </summary>
-        internal PdfCosDictionary DeleteAddin
+        internal PdfCosDictionary AcroForm
         {
             get
             {
