@@ -116,9 +116,9 @@ namespace Mivoza.Pdf
       }
 
       //now update the optional content properties if any
-      if (this.optionalContentProperties != null && externalDocument.Parser.ShowSolution != null)
+      if (this.optionalContentProperties != null && externalDocument.Parser.OptionalContentProperties != null)
       {
-        PdfCosDictionary dictionary = externalDocument.Parser.ShowSolution[PdfNames.D] as PdfCosDictionary;
+        PdfCosDictionary dictionary = externalDocument.Parser.OptionalContentProperties[PdfNames.D] as PdfCosDictionary;
 
         if (dictionary != null)
         {

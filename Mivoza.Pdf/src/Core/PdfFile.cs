@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Core
             // do not keep references into the source file.
             this.ConvertLinkDestinationsToPageNumbers(retPage); // update links and GoTo actions destinations - fix page Refs
             retPage.LoadFieldsFromWidgets(this.parser.AcroForm);
-            retPage.CheckOptionalContentGroups(this.parser.ShowSolution);
+            retPage.CheckOptionalContentGroups(this.parser.OptionalContentProperties);
             return retPage;
         }
 

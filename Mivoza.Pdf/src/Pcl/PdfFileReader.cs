@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The catalog's /OCProperties dictionary, or null.
         /// </summary>
-        internal PdfCosDictionary ShowSolution
+        internal PdfCosDictionary OptionalContentProperties
         {
             get
             {
