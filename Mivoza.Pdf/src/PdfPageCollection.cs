@@ -46,14 +46,14 @@ namespace Mivoza.Pdf
             // nested trees load every leaf page.
             if (document.PdfFile.Parser != null)
             {
-                pagesCounter = document.PdfFile.Parser.OrderView.Count;
+                pagesCounter = document.PdfFile.Parser.Pages.Count;
             }
             
 			for(int curKidIndex = 0; curKidIndex < pagesCounter; curKidIndex++)
 			{
 				// Pages are read from the flattened list, so a non-zero /Count with no such list
 				// fails here.
-				PdfPage pane = new PdfPage(document.PdfFile.Parser.OrderView[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
+				PdfPage pane = new PdfPage(document.PdfFile.Parser.Pages[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
 				pane.Document = document;
 				pane.ContentStreamContainer.IsModified = false;
 				// Calls the base insert directly so loading does not write the pages back into the

@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The leaf pages in order.
         /// </summary>
-        internal List<PdfCosDictionary> OrderView
+        internal List<PdfCosDictionary> Pages
         {
             get
             {
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                return OrderView.Count;
+                return Pages.Count;
             }
         }
 
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void PrintSolution(int pageNumber, bool annotations, bool graphics)
         {
-            PdfCosDictionary page = OrderView[pageNumber];
+            PdfCosDictionary page = Pages[pageNumber];
             if (annotations)
             {
                 page[PdfNames.Annots] = ResolveAll(Resolve(page[PdfNames.Annots]));
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal PdfCosDictionary DisableDatabase(int pageNumber)
         {
-            PdfCosDictionary page = OrderView[pageNumber];
+            PdfCosDictionary page = Pages[pageNumber];
             ResolveAll(page);
             return page;
         }
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal int ProcessCondition(long objectNumber)
         {
-            List<PdfCosDictionary> list = OrderView;
+            List<PdfCosDictionary> list = Pages;
             for (int i = 0; i < list.Count; i++)
             {
                 PdfCosDictionaryContainer page = list[i] as PdfCosDictionaryContainer;
