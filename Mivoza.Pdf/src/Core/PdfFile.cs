@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public int PageCount
 		{
-			get { return this.parser.SelectView; }
+			get { return this.parser.PageCount; }
 		}
 		
 		#endregion
@@ -880,7 +880,7 @@ namespace Mivoza.Pdf.Core
 				
 				if(features.EnablePages)
 				{
-					for(int i = 0; i < this.parser.SelectView; i++)
+					for(int i = 0; i < this.parser.PageCount; i++)
 					{
 						this.parser.PrintSolution(i, features.EnablePageAnnotations, features.EnablePageGraphics);
 					}

@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal int SelectView
+        internal int PageCount
         {
             get
             {
