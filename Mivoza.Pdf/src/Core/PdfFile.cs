@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Core
 			long position = stream.Position;
 
 			PdfFileReader ip = new PdfFileReader(stream);
-			bool ok = ip.FormatFunction();
+			bool ok = ip.ReadCrossReferences();
 			if(!ok)
 			{
 				ok = ip.PrintPage(position);
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Core
             long position = stream.Position;
 
             PdfFileReader ip = new PdfFileReader(stream);
-            bool decideFit = ip.FormatFunction();
+            bool decideFit = ip.ReadCrossReferences();
             if (!decideFit)
             {
                 decideFit = ip.PrintPage(position);
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.Core
 			this.parser = new PdfFileReader(stream);
 			// If the normal header and trailer parsing fails, a second attempt starts from the
 			// original position. Loading continues only if one of them succeeds.
-			bool decideFit = this.parser.FormatFunction();
+			bool decideFit = this.parser.ReadCrossReferences();
             if(!decideFit)
             {
             	decideFit = this.parser.PrintPage(position);
@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.Core
 			long position = stream.Position;
 			this.parser = new PdfFileReader(stream);
 			long startxref = 0;
-			bool decideFit = this.parser.FormatFunction();
+			bool decideFit = this.parser.ReadCrossReferences();
             if(!decideFit)
             {
             	decideFit = this.parser.PrintPage(position);

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
             long streamOffset = stream.Position;
 
             PdfFileReader reader = new PdfFileReader(stream);
-            if (!reader.FormatFunction())
+            if (!reader.ReadCrossReferences())
             {
                 reader.PrintPage(0);
             }

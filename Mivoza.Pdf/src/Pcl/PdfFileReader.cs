@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Pcl
         /// Reads the header, the startxref offset and every cross-reference section with its
         /// trailer; false when the file cannot be read this way.
         /// </summary>
-        internal bool FormatFunction()
+        internal bool ReadCrossReferences()
         {
             try
             {
