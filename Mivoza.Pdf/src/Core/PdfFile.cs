@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Core
 			bool ok = ip.ReadCrossReferences();
 			if(!ok)
 			{
-				ok = ip.PrintPage(position);
+				ok = ip.RebuildCrossReferences(position);
 			}
 
 			if(ok)
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Core
             bool decideFit = ip.ReadCrossReferences();
             if (!decideFit)
             {
-                decideFit = ip.PrintPage(position);
+                decideFit = ip.RebuildCrossReferences(position);
             }
 
             if (decideFit)
@@ -760,7 +760,7 @@ namespace Mivoza.Pdf.Core
 			bool decideFit = this.parser.ReadCrossReferences();
             if(!decideFit)
             {
-            	decideFit = this.parser.PrintPage(position);
+            	decideFit = this.parser.RebuildCrossReferences(position);
             }
 
 			if(decideFit)
@@ -785,7 +785,7 @@ namespace Mivoza.Pdf.Core
 			bool decideFit = this.parser.ReadCrossReferences();
             if(!decideFit)
             {
-            	decideFit = this.parser.PrintPage(position);
+            	decideFit = this.parser.RebuildCrossReferences(position);
             }
 
 			if(decideFit)

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
             PdfFileReader reader = new PdfFileReader(stream);
             if (!reader.ReadCrossReferences())
             {
-                reader.PrintPage(0);
+                reader.RebuildCrossReferences(0);
             }
             reader.GeneratePartition();
 

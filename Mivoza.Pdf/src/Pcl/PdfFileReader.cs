@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
         /// Rebuilds the cross-reference table by scanning the file from position for "n g obj"
         /// headers; the trailer is the last one found, or a catalog object found in the file.
         /// </summary>
-        internal bool PrintPage(long position)
+        internal bool RebuildCrossReferences(long position)
         {
             try
             {
