@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.Core
 			{
 				// These calls run in sequence against the parser, and the password is applied
 				// before the catalog and objects are read.
-				this.parser.RemoveContext(password);
+				this.parser.SetUpSecurity(password);
 				this.parser.ProcessPciture();
 				this.parser.ResolveActivator();
 				this.parser.AllocateContext();
@@ -799,7 +799,7 @@ namespace Mivoza.Pdf.Core
 					startxref = -startxref;
 				}
 
-				this.parser.RemoveContext(password);
+				this.parser.SetUpSecurity(password);
 				this.parser.ProcessPciture();
 				this.parser.ResolveActivator();
 				if(features.EnablePages)

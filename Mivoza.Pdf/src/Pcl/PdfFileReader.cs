@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Pcl
         /// Sets up the security handler of the file with the password; an encrypted file with a
         /// wrong password throws PdfInvalidPasswordException.
         /// </summary>
-        internal void RemoveContext(string password)
+        internal void SetUpSecurity(string password)
         {
             PdfCosDictionaryContainer encryptDictionary = EncryptDictionary();
             securityHandler = encryptDictionary == null ? new PdfNoSecurityHandler() : PdfStandardSecurityHandler.GenerateStore(encryptDictionary, DocumentId(), password);
