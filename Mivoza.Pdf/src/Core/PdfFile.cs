@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Core
 			{
 				// An empty password with mode 0 is enough to set up the security handler, so the
 				// algorithm can be read without knowing the password.
-				ip.AllocateConfig(String.Empty, 0);
+				ip.CheckPassword(String.Empty, 0);
 			}
 			
 			stream.Position = position;
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Core
 
             if (decideFit)
             {
-                orderView = ip.AllocateConfig(password, mode);
+                orderView = ip.CheckPassword(password, mode);
             }
 
             stream.Position = position;

@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Pcl
         /// Probes the encryption: mode 0 only sets up the handler, mode 1 checks the user password
         /// and mode 2 the owner password. A file that is not encrypted passes every check.
         /// </summary>
-        internal bool AllocateConfig(string password, int mode)
+        internal bool CheckPassword(string password, int mode)
         {
             try
             {
