@@ -768,7 +768,7 @@ namespace Mivoza.Pdf.Core
 				// These calls run in sequence against the parser, and the password is applied
 				// before the catalog and objects are read.
 				this.parser.SetUpSecurity(password);
-				this.parser.ProcessPciture();
+				this.parser.LoadCatalog();
 				this.parser.ResolveActivator();
 				this.parser.AllocateContext();
 				this.parser.CloseQueue();
@@ -800,7 +800,7 @@ namespace Mivoza.Pdf.Core
 				}
 
 				this.parser.SetUpSecurity(password);
-				this.parser.ProcessPciture();
+				this.parser.LoadCatalog();
 				this.parser.ResolveActivator();
 				if(features.EnablePages)
 				{

@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the catalog.
         /// </summary>
-        internal void ProcessPciture()
+        internal void LoadCatalog()
         {
             if (catalog == null)
             {
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return;
             }
-            ProcessPciture();
+            LoadCatalog();
             pages = new List<PdfCosDictionary>();
             PdfCosDictionary root = Resolve(catalog[PdfNames.Pages]) as PdfCosDictionary;
             CollectPages(root, new PdfCosDictionary(), new HashSet<PdfCosDictionary>());
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void ToggleEditor()
         {
-            ProcessPciture();
+            LoadCatalog();
             PdfCosName catalogVersion = catalog[PdfNames.Version] as PdfCosName;
             if (catalogVersion != null && string.CompareOrdinal(catalogVersion.Value.Substring(1), version) > 0)
             {
@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void GeneratePartition()
         {
-            ProcessPciture();
+            LoadCatalog();
             ResolveAll(catalog);
         }
 
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void DisableAction(string key)
         {
-            ProcessPciture();
+            LoadCatalog();
             if (key == "/JavaScripts" || key == "/EmbeddedFiles" || key == "/Dests")
             {
                 PdfCosDictionary names = Resolve(catalog[PdfNames.Names]) as PdfCosDictionary;
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal PdfCosDictionary CleanToolbar()
         {
-            ProcessPciture();
+            LoadCatalog();
             return ResolveEntry(PdfNames.Outlines) as PdfCosDictionary;
         }
 
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Pcl
 
         private PdfCosObject ResolveEntry(string key)
         {
-            ProcessPciture();
+            LoadCatalog();
             PdfCosObject value = ResolveAll(Resolve(catalog[key]));
             if (value != null)
             {
