@@ -769,7 +769,7 @@ namespace Mivoza.Pdf.Core
 				// before the catalog and objects are read.
 				this.parser.SetUpSecurity(password);
 				this.parser.LoadCatalog();
-				this.parser.ResolveActivator();
+				this.parser.LoadInformation();
 				this.parser.AllocateContext();
 				this.parser.CloseQueue();
 				this.parser.InsertBitmap();
@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Core
 
 				this.parser.SetUpSecurity(password);
 				this.parser.LoadCatalog();
-				this.parser.ResolveActivator();
+				this.parser.LoadInformation();
 				if(features.EnablePages)
 				{
 					this.parser.InsertBitmap();

@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the document information dictionary.
         /// </summary>
-        internal void ResolveActivator()
+        internal void LoadInformation()
         {
             information = Resolve(trailer[PdfNames.Info]) as PdfCosDictionaryContainer;
             if (information != null)
@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void ConnectDrive()
         {
-            ResolveActivator();
+            LoadInformation();
         }
 
         /// <summary>
