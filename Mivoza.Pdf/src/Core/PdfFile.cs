@@ -770,7 +770,7 @@ namespace Mivoza.Pdf.Core
 				this.parser.SetUpSecurity(password);
 				this.parser.LoadCatalog();
 				this.parser.LoadInformation();
-				this.parser.AllocateContext();
+				this.parser.LoadOptionalContent();
 				this.parser.CloseQueue();
 				this.parser.InsertBitmap();
 				this.parser.ToggleEditor();

@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the optional content properties.
         /// </summary>
-        internal void AllocateContext()
+        internal void LoadOptionalContent()
         {
             ResolveEntry(PdfNames.OCProperties);
         }
