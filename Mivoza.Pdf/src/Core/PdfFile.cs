@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.Core
 				this.parser.LoadCatalog();
 				this.parser.LoadInformation();
 				this.parser.LoadOptionalContent();
-				this.parser.CloseQueue();
+				this.parser.LoadForm();
 				this.parser.InsertBitmap();
 				this.parser.ToggleEditor();
 			}

@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the interactive form.
         /// </summary>
-        internal void CloseQueue()
+        internal void LoadForm()
         {
             ResolveEntry(PdfNames.AcroForm);
         }
