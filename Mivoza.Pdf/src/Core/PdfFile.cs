@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.Core
 				this.parser.LoadInformation();
 				this.parser.LoadOptionalContent();
 				this.parser.LoadForm();
-				this.parser.InsertBitmap();
+				this.parser.LoadPages();
 				this.parser.ToggleEditor();
 			}
 		}
@@ -804,7 +804,7 @@ namespace Mivoza.Pdf.Core
 				this.parser.LoadInformation();
 				if(features.EnablePages)
 				{
-					this.parser.InsertBitmap();
+					this.parser.LoadPages();
 					this.parser.GeneratePartition();
 				}
 				

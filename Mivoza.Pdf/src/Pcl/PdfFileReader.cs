@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                InsertBitmap();
+                LoadPages();
                 return pages;
             }
         }
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Pcl
         /// Flattens the page tree into the page list. Inherited attributes are copied onto each
         /// page and /Parent is dropped, since the pages get a new tree when written.
         /// </summary>
-        internal void InsertBitmap()
+        internal void LoadPages()
         {
             if (pages != null)
             {
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void EditFile()
         {
-            InsertBitmap();
+            LoadPages();
             catalog.IsModified = false;
         }
 
