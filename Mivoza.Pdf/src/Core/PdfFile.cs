@@ -773,7 +773,7 @@ namespace Mivoza.Pdf.Core
 				this.parser.LoadOptionalContent();
 				this.parser.LoadForm();
 				this.parser.LoadPages();
-				this.parser.ToggleEditor();
+				this.parser.ApplyCatalogVersion();
 			}
 		}
 

@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Takes the version from the catalog when it is higher than the header's.
         /// </summary>
-        internal void ToggleEditor()
+        internal void ApplyCatalogVersion()
         {
             LoadCatalog();
             PdfCosName catalogVersion = catalog[PdfNames.Version] as PdfCosName;
