@@ -746,7 +746,7 @@ namespace Mivoza.Pdf.Core
 		private void OpenAndLoadAll(Stream stream, string password)
 		{
 			this.Open(stream, password);
-			this.parser.GeneratePartition();
+			this.parser.LoadWholeCatalog();
 			this.parser.ConnectDrive();
 			this.parser.EditFile();
 		}
@@ -805,7 +805,7 @@ namespace Mivoza.Pdf.Core
 				if(features.EnablePages)
 				{
 					this.parser.LoadPages();
-					this.parser.GeneratePartition();
+					this.parser.LoadWholeCatalog();
 				}
 				
 				string[] keys = this.parser.Catalog.Keys;

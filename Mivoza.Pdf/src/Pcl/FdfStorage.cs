@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 reader.RebuildCrossReferences(0);
             }
-            reader.GeneratePartition();
+            reader.LoadWholeCatalog();
 
             // The FDF dictionary is looked up in the catalog; without it the list stays empty and
             // Content stays null.

@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the whole catalog.
         /// </summary>
-        internal void GeneratePartition()
+        internal void LoadWholeCatalog()
         {
             LoadCatalog();
             ResolveAll(catalog);
