@@ -748,7 +748,7 @@ namespace Mivoza.Pdf.Core
 			this.Open(stream, password);
 			this.parser.LoadWholeCatalog();
 			this.parser.ConnectDrive();
-			this.parser.EditFile();
+			this.parser.FinishLoading();
 		}
 		
 		private void Open(Stream stream, string password)

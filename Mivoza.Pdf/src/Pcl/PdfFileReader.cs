@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Finishes loading: the loaded catalog counts as unchanged.
         /// </summary>
-        internal void EditFile()
+        internal void FinishLoading()
         {
             LoadPages();
             catalog.IsModified = false;
