@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 						
-							this.parser.DisableAction(key);
+							this.parser.LoadCatalogEntry(key);
 							continue;
 							
 						case "/Outlines":
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.parser.DisableAction("/Outlines");
+							this.parser.LoadCatalogEntry("/Outlines");
 							continue;
 							
 						case "/AcroForm":
@@ -839,28 +839,28 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.parser.DisableAction("/AcroForm");
+							this.parser.LoadCatalogEntry("/AcroForm");
 							continue;
 							
 						case "/Names":
 							if(features.EnableDocumentJavaScriptFragments)
 							{
-								this.parser.DisableAction("/JavaScripts");
+								this.parser.LoadCatalogEntry("/JavaScripts");
 							}
 							if(features.EnableDocumentFileAttachments)
 							{
-								this.parser.DisableAction("/EmbeddedFiles");
+								this.parser.LoadCatalogEntry("/EmbeddedFiles");
 							}
 							if(features.EnableDocumentNamedDestinations)
 							{
-								this.parser.DisableAction("/Dests");
+								this.parser.LoadCatalogEntry("/Dests");
 							}
 							if(!features.PublishSymbol)
 							{
 								continue;
 							}
 							
-							this.parser.DisableAction("/Threads");
+							this.parser.LoadCatalogEntry("/Threads");
 							continue;
 							
 						case "/StructTreeRoot":
@@ -869,11 +869,11 @@ namespace Mivoza.Pdf.Core
 								continue;
 							}
 							
-							this.parser.DisableAction("/StructTreeRoot");
+							this.parser.LoadCatalogEntry("/StructTreeRoot");
 							continue;
 							
 						default:
-							this.parser.DisableAction(key);
+							this.parser.LoadCatalogEntry(key);
 							break;
 					}
 				}

@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads one catalog entry; the name-tree keys are looked up under /Names.
         /// </summary>
-        internal void DisableAction(string key)
+        internal void LoadCatalogEntry(string key)
         {
             LoadCatalog();
             if (key == "/JavaScripts" || key == "/EmbeddedFiles" || key == "/Dests")
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void UpdateActivity()
         {
-            DisableAction("/JavaScripts");
+            LoadCatalogEntry("/JavaScripts");
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void GenerateReference()
         {
-            DisableAction("/Dests");
+            LoadCatalogEntry("/Dests");
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void CleanWindow()
         {
-            DisableAction("/EmbeddedFiles");
+            LoadCatalogEntry("/EmbeddedFiles");
         }
 
         /// <summary>
