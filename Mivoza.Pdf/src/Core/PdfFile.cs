@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.Core
 				{
 					for(int i = 0; i < this.parser.PageCount; i++)
 					{
-						this.parser.PrintSolution(i, features.EnablePageAnnotations, features.EnablePageGraphics);
+						this.parser.LoadPageParts(i, features.EnablePageAnnotations, features.EnablePageGraphics);
 					}
 				}
 				

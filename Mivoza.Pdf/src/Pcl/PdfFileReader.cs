@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads a page with its annotations and content.
         /// </summary>
-        internal void PrintSolution(int pageNumber, bool annotations, bool graphics)
+        internal void LoadPageParts(int pageNumber, bool annotations, bool graphics)
         {
             PdfCosDictionary page = Pages[pageNumber];
             if (annotations)
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal PdfCosDictionary CloseGroup(int pageNumber, bool annotations, bool graphics)
         {
-            PrintSolution(pageNumber, annotations, true);
+            LoadPageParts(pageNumber, annotations, true);
             return DisableDatabase(pageNumber);
         }
 
