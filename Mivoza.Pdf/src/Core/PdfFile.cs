@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public PdfJavaScriptBlockCollection ExtractJavaScriptFragments() 
 		{
-			this.parser.UpdateActivity();
+			this.parser.LoadJavaScript();
 			PdfJavaScriptBlockCollection javaScriptBlocks = new PdfJavaScriptBlockCollection(this.catalog);
 			return javaScriptBlocks;
 		}

@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the document's JavaScript name tree.
         /// </summary>
-        internal void UpdateActivity()
+        internal void LoadJavaScript()
         {
             LoadCatalogEntry("/JavaScripts");
         }
