@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="enableFastLookup">Specify true to enable fast search among main collection items. Use this option for extremely large collection or of fast searching of named destinations is required.</param>
 		public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup) 
 		{
-			this.parser.GenerateReference();
+			this.parser.LoadNamedDestinations();
 			PdfNamedDestinationCollection dests = new PdfNamedDestinationCollection(this.catalog, enableFastLookup);
 			
 			for(int i = 0; i < dests.Count; i++)

@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the named destinations.
         /// </summary>
-        internal void GenerateReference()
+        internal void LoadNamedDestinations()
         {
             LoadCatalogEntry("/Dests");
         }
