@@ -586,7 +586,7 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		public PdfDocumentFileAttachmentCollection ExtractFileAttachments() 
 		{
-			this.parser.CleanWindow();
+			this.parser.LoadEmbeddedFiles();
 			PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(this.catalog);
 			return fileAttachments;
 		}

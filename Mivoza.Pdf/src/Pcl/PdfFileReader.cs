@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the embedded files name tree.
         /// </summary>
-        internal void CleanWindow()
+        internal void LoadEmbeddedFiles()
         {
             LoadCatalogEntry("/EmbeddedFiles");
         }
