@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfFixedDocument pd = new PdfFixedDocument();
 
-			PdfCosDictionary outlines = this.parser.CleanToolbar();
+			PdfCosDictionary outlines = this.parser.LoadOutlines();
 			if(outlines != null)
 			{
 				PdfCosDictionary outlineItem = outlines[PdfNames.First] as PdfCosDictionary;

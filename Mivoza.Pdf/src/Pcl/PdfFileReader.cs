@@ -489,7 +489,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The loaded outline dictionary, or null.
         /// </summary>
-        internal PdfCosDictionary CleanToolbar()
+        internal PdfCosDictionary LoadOutlines()
         {
             LoadCatalog();
             return ResolveEntry(PdfNames.Outlines) as PdfCosDictionary;
