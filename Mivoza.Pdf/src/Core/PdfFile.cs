@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="clipRectangle">A rectangle that defines the clip area of page content.</param>
 		public PdfPageContent ExtractPageContent(int pageNumber, PdfVisualRectangle clipRectangle)
 		{
-			PdfCosDictionary page = this.parser.DisableDatabase(pageNumber);
+			PdfCosDictionary page = this.parser.LoadPage(pageNumber);
 
 			if(clipRectangle != null)
 			{
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Core
 		public PdfPageOptionalContent ExtractPageOptionalContentGroup(int pageNumber, string ocgName)
 		{
 			PdfPageOptionalContent retValue = null;
-			PdfCosDictionary page = this.parser.DisableDatabase(pageNumber);
+			PdfCosDictionary page = this.parser.LoadPage(pageNumber);
 			
 			PdfCosArray contents = page[PdfNames.Contents] as PdfCosArray;
 

@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The loaded page dictionary.
         /// </summary>
-        internal PdfCosDictionary DisableDatabase(int pageNumber)
+        internal PdfCosDictionary LoadPage(int pageNumber)
         {
             PdfCosDictionary page = Pages[pageNumber];
             ResolveAll(page);
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfCosDictionary CloseGroup(int pageNumber, bool annotations, bool graphics)
         {
             LoadPageParts(pageNumber, annotations, true);
-            return DisableDatabase(pageNumber);
+            return LoadPage(pageNumber);
         }
 
         /// <summary>
