@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Core
 		/// <returns>An array of optional content group names or null if optional content groups are not marked for use.</returns>
 		public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
 		{
-			PdfCosDictionary page = this.parser.CloseGroup(pageNumber, true, false);
+			PdfCosDictionary page = this.parser.LoadPage(pageNumber, true, false);
 			
 			List<string> retValueList = new List<string>();
 			PdfCosDictionary resources = page[PdfNames.Resources] as PdfCosDictionary;
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Core
 		/// <param name="pageNumber">A zero based page number.</param>
 		public PdfPageInfo ExtractPageInfo(int pageNumber)
 		{
-			PdfCosDictionary page = this.parser.CloseGroup(pageNumber, false, false);
+			PdfCosDictionary page = this.parser.LoadPage(pageNumber, false, false);
 
 			PdfPageInfo retValue = new PdfPageInfo(page);				
 			
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Core
 
         internal PdfPage LoadPage(int pageNumber, bool currentWrapper)
         {
-            PdfCosDictionary pageAsCosDictionary = this.parser.CloseGroup(pageNumber, true, currentWrapper);
+            PdfCosDictionary pageAsCosDictionary = this.parser.LoadPage(pageNumber, true, currentWrapper);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
             retPage.LoadAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links

@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The loaded page dictionary, with its annotations and graphics as asked.
         /// </summary>
-        internal PdfCosDictionary CloseGroup(int pageNumber, bool annotations, bool graphics)
+        internal PdfCosDictionary LoadPage(int pageNumber, bool annotations, bool graphics)
         {
             LoadPageParts(pageNumber, annotations, true);
             return LoadPage(pageNumber);
