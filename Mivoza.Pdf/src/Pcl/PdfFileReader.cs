@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The index of the page read as the given object, or -1.
         /// </summary>
-        internal int ProcessCondition(long objectNumber)
+        internal int IndexOfPage(long objectNumber)
         {
             List<PdfCosDictionary> list = Pages;
             for (int i = 0; i < list.Count; i++)
