@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Core
 					else
 					{
 						PdfCosReference rn = new PdfCosReference((int)objectNumber, 0);
-						retValue = this.parser.ConnectStub(rn, this.securityHandler);
+						retValue = this.parser.LoadReferencedObject(rn, this.securityHandler);
 						tn.CloneNetwork = retValue;
 					}
 				}

@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The object a reference points to, loaded; null for a free or missing object.
         /// </summary>
-        internal PdfCosObject ConnectStub(PdfCosReference reference, PdfSecurityHandler handler)
+        internal PdfCosObject LoadReferencedObject(PdfCosReference reference, PdfSecurityHandler handler)
         {
             return LoadObject(reference.SearchDialog);
         }
