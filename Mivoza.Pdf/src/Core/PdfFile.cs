@@ -465,9 +465,9 @@ namespace Mivoza.Pdf.Core
 			return retValue;
 		}
 
-        internal PdfPage LoadPage(int pageNumber, bool currentWrapper)
+        internal PdfPage LoadPage(int pageNumber, bool graphics)
         {
-            PdfCosDictionary pageAsCosDictionary = this.parser.LoadPage(pageNumber, true, currentWrapper);
+            PdfCosDictionary pageAsCosDictionary = this.parser.LoadPage(pageNumber, true, graphics);
             PdfPage retPage = new PdfPage(pageAsCosDictionary as PdfCosDictionaryContainer, true, true, true);
             retPage.LoadAnnotations();
             // The destinations are changed before the page is finalized, so that the copied links
