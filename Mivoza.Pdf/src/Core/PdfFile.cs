@@ -908,14 +908,14 @@ namespace Mivoza.Pdf.Core
 			this.InsertBitmap(ci, xrefStart, 0, id, enableObjectCompression);
 		}
 
-		private void AllocateContext(Stream optionsMap)
+		private void AllocateContext(Stream stream)
 		{
 			// The version is stored as a name such as "/1.4". The leading slash is removed before
 			// the header is written.
 			string version = this.catalog.GetKeyValueAsString(PdfNames.Version, "/1.4");
 			version = version.Substring(1);
 			
-			PdfTokenWriter.GenerateConnection(optionsMap, version);
+			PdfTokenWriter.GenerateConnection(stream, version);
 		}
 		
 		private SaveContext ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
