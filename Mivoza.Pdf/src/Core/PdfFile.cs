@@ -918,10 +918,10 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.GenerateConnection(stream, version);
 		}
 		
-		private SaveContext ResolveActivator(Stream optionsMap, PdfSecurityHandler currentWrapper, bool namesMap)
+		private SaveContext ResolveActivator(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
-			SaveContext ci = new SaveContext(this.random.Next(), optionsMap, ph, false);
+			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
+			SaveContext ci = new SaveContext(this.random.Next(), stream, ph, false);
 
 			long maxObjectNumber = 1;
 			ci.ToggleDirectory = maxObjectNumber;
@@ -931,9 +931,9 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.info.GenerateReference(ci, maxObjectNumber);
 			}
 
-			if(currentWrapper != null)
+			if(securityHandler != null)
 			{
-				this.encryptDictionary = currentWrapper.CleanWindow();
+				this.encryptDictionary = securityHandler.CleanWindow();
 				maxObjectNumber = this.encryptDictionary.GenerateReference(ci, maxObjectNumber);
 			}
 			
@@ -963,7 +963,7 @@ namespace Mivoza.Pdf.Core
 				ci.PublishSymbol = sh;
 			}
 			
-			if(namesMap)
+			if(enableObjectCompression)
 			{
 				// create and write object streams
 				List<IIndirectObject> directObjects = new List<IIndirectObject>();
