@@ -1010,21 +1010,21 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long GeneratePartition(SaveContext optionsMap)
+		private long GeneratePartition(SaveContext context)
 		{
-			long startxref = optionsMap.FormatFile.Position;
+			long startxref = context.FormatFile.Position;
 			
 			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
 			// endings so that each entry is exactly 20 bytes.
-			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", optionsMap.HideSymbol.Length);
-			PdfTokenWriter.AttachPane(optionsMap.FormatFile, resultSet);
+			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", context.HideSymbol.Length);
+			PdfTokenWriter.AttachPane(context.FormatFile, resultSet);
 			// the first entry
-			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "0000000000 65535 f\r\n");
+			PdfTokenWriter.AttachPane(context.FormatFile, "0000000000 65535 f\r\n");
 			
-			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			for(int i = 1; i < context.HideSymbol.Length; i++)
 			{
-				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[i]);
-				PdfTokenWriter.AttachPane(optionsMap.FormatFile, series);
+				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[i]);
+				PdfTokenWriter.AttachPane(context.FormatFile, series);
 			}
 			return startxref;
 		}
