@@ -1029,11 +1029,11 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 		
-		private void InsertBitmap(SaveContext optionsMap, long currentWrapper, long namesMap, byte[] rootName, bool nameInitialized)
+		private void InsertBitmap(SaveContext context, long startxref, long previousStartXref, byte[] fileId, bool useXrefStream)
 		{
 			// The file identifier is the first 16 bytes as hex. Both /ID entries use the same
 			// value. At least 16 bytes are required.
-			string s = String.Format(CultureInfo.InvariantCulture, "<{0:X02}{1:X02}{2:X02}{3:X02}{4:X02}{5:X02}{6:X02}{7:X02}{8:X02}{9:X02}{10:X02}{11:X02}{12:X02}{13:X02}{14:X02}{15:X02}>", rootName[0], rootName[1], rootName[2], rootName[3], rootName[4], rootName[5], rootName[6], rootName[7], rootName[8], rootName[9], rootName[10], rootName[11], rootName[12], rootName[13], rootName[14], rootName[15]);
+			string s = String.Format(CultureInfo.InvariantCulture, "<{0:X02}{1:X02}{2:X02}{3:X02}{4:X02}{5:X02}{6:X02}{7:X02}{8:X02}{9:X02}{10:X02}{11:X02}{12:X02}{13:X02}{14:X02}{15:X02}>", fileId[0], fileId[1], fileId[2], fileId[3], fileId[4], fileId[5], fileId[6], fileId[7], fileId[8], fileId[9], fileId[10], fileId[11], fileId[12], fileId[13], fileId[14], fileId[15]);
 			PdfCosArray id = new PdfCosArray();
 			id.Add(new PdfCosRawText(s));
 			id.Add(new PdfCosRawText(s));
@@ -1041,11 +1041,11 @@ namespace Mivoza.Pdf.Core
 			// A classic trailer dictionary is written only when the previous section was a table
 			// (namesMap >= 0) and no xref stream was requested. Otherwise the trailer keys go into
 			// the xref stream dictionary.
-			if(namesMap >= 0 && !nameInitialized)
+			if(previousStartXref >= 0 && !useXrefStream)
 			{
-				PdfTokenWriter.AttachPane(optionsMap.FormatFile, "trailer\r\n");
+				PdfTokenWriter.AttachPane(context.FormatFile, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
-				trailer[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
+				trailer[PdfNames.Size] = new PdfCosNumber((double)context.HideSymbol.Length);
 				trailer[PdfNames.Root] = this.catalog;
 				
 				if(this.info != null)
@@ -1060,22 +1060,22 @@ namespace Mivoza.Pdf.Core
 				
 				// /Prev links to the previous cross-reference section. Its sign only records
 				// whether that section was a stream, so the absolute value is the real offset.
-				if(namesMap != 0)
+				if(previousStartXref != 0)
 				{
-					trailer[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(namesMap));
+					trailer[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(previousStartXref));
 				}
 				
 				trailer[PdfNames.ID] = id;
-				trailer.CleanToolbar(optionsMap, 0);
+				trailer.CleanToolbar(context, 0);
 			}
 			else
 			{
 				PdfCosStream trailerStream = null;
 				
-				if(nameInitialized)
+				if(useXrefStream)
 				{
-					currentWrapper = optionsMap.FormatFile.Position;
-					trailerStream = this.UpdateActivity(optionsMap, currentWrapper);
+					startxref = context.FormatFile.Position;
+					trailerStream = this.UpdateActivity(context, startxref);
 					if(this.encryptDictionary != null)
 					{
 						trailerStream[PdfNames.Encrypt] = this.encryptDictionary;
@@ -1083,27 +1083,27 @@ namespace Mivoza.Pdf.Core
 				}
 				else
 				{
-					trailerStream = this.CleanWindow(optionsMap);
+					trailerStream = this.CleanWindow(context);
 				}
 
 				trailerStream[PdfNames.Root] = this.catalog;
-				trailerStream[PdfNames.Size] = new PdfCosNumber((double)optionsMap.HideSymbol.Length);
+				trailerStream[PdfNames.Size] = new PdfCosNumber((double)context.HideSymbol.Length);
 				
-				if(namesMap != 0)
+				if(previousStartXref != 0)
 				{
-					trailerStream[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(namesMap));
+					trailerStream[PdfNames.Prev] = new PdfCosNumber((double)Math.Abs(previousStartXref));
 				}
 				
 				trailerStream[PdfNames.ID] = id;
 				// The xref stream is written with a non-encrypting handler, because
 				// cross-reference streams must not be encrypted.
-				optionsMap.PublishSymbol = new PdfNoSecurityHandler();
-				trailerStream.CleanToolbar(optionsMap, 0);
+				context.PublishSymbol = new PdfNoSecurityHandler();
+				trailerStream.CleanToolbar(context, 0);
 			}
 
-			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\nstartxref\r\n");
-			PdfTokenWriter.FindVector(optionsMap.FormatFile, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap.FormatFile, "\r\n%%EOF\r\n");
+			PdfTokenWriter.AttachPane(context.FormatFile, "\r\nstartxref\r\n");
+			PdfTokenWriter.FindVector(context.FormatFile, new double[] { startxref });
+			PdfTokenWriter.AttachPane(context.FormatFile, "\r\n%%EOF\r\n");
 		}
 
 		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
