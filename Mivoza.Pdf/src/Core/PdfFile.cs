@@ -1201,34 +1201,34 @@ namespace Mivoza.Pdf.Core
 			this.InsertBitmap(ci, startxref, this.previousStartXref, id, false);
 		}
 
-		private SaveContext ConnectDrive(Stream optionsMap, PdfSecurityHandler currentWrapper, long namesMap)
+		private SaveContext ConnectDrive(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
 			Random random = new Random();
-			PdfSecurityHandler ph = currentWrapper != null ? currentWrapper : new PdfNoSecurityHandler();
-			SaveContext ci = new SaveContext(random.Next(), optionsMap, ph, true);
-			ci.ToggleDirectory = namesMap;
+			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
+			SaveContext ci = new SaveContext(random.Next(), stream, ph, true);
+			ci.ToggleDirectory = nextObjectNumber;
 			
 			if(this.info != null)
 			{
-				namesMap = this.info.GenerateReference(ci, namesMap);
+				nextObjectNumber = this.info.GenerateReference(ci, nextObjectNumber);
 			}
 			
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
-				namesMap = keyPair.Key.AssignObjectNumber(ci, namesMap);
+				nextObjectNumber = keyPair.Key.AssignObjectNumber(ci, nextObjectNumber);
 			}
 
-			ci.ToggleDirectory = namesMap;
+			ci.ToggleDirectory = nextObjectNumber;
 
 			// A negative previous startxref means the source used an xref stream. One extra slot
 			// is reserved so that the new xref stream can record its own offset in the last entry.
 			if(this.previousStartXref < 0)
 			{
-				namesMap++;
+				nextObjectNumber++;
 			}
 
-			ci.HideSymbol = new long[namesMap];
+			ci.HideSymbol = new long[nextObjectNumber];
 			
 			if(this.info != null)
 			{
