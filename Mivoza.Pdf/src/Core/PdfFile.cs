@@ -1243,32 +1243,32 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long DisableAction(SaveContext optionsMap, bool currentWrapper)
+		private long DisableAction(SaveContext context, bool xrefStream)
 		{
-			long startxref = optionsMap.FormatFile.Position;
+			long startxref = context.FormatFile.Position;
 			
-			if(!currentWrapper)
+			if(!xrefStream)
 			{
-				PdfTokenWriter.AttachPane(optionsMap.FormatFile, "xref\n");
-				for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+				PdfTokenWriter.AttachPane(context.FormatFile, "xref\n");
+				for(int i = 1; i < context.HideSymbol.Length; i++)
 				{
-					if(optionsMap.HideSymbol[i] != 0)
+					if(context.HideSymbol[i] != 0)
 					{
 						int length = 0;
 						// Counts the run of written objects starting at i, so each contiguous
 						// range becomes one "start count" subsection.
-						for(int j = i; j < optionsMap.HideSymbol.Length && optionsMap.HideSymbol[j] != 0; j++)
+						for(int j = i; j < context.HideSymbol.Length && context.HideSymbol[j] != 0; j++)
 						{
 							length++;
 						}
 						
 						string ser = String.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, length);
-						PdfTokenWriter.AttachPane(optionsMap.FormatFile, ser);
+						PdfTokenWriter.AttachPane(context.FormatFile, ser);
 
 						for(int j = i; j < i + length; j++)
 						{
-							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", optionsMap.HideSymbol[j]);
-							PdfTokenWriter.AttachPane(optionsMap.FormatFile, series);
+							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[j]);
+							PdfTokenWriter.AttachPane(context.FormatFile, series);
 						}
 
 						i += length;
@@ -1277,9 +1277,9 @@ namespace Mivoza.Pdf.Core
 
 				// If nothing beyond "xref\n" (5 bytes) was written, an empty "0 0" subsection is
 				// added so the table is not left without any subsection.
-				if(optionsMap.FormatFile.Position - startxref <= 5)
+				if(context.FormatFile.Position - startxref <= 5)
 				{
-					PdfTokenWriter.AttachPane(optionsMap.FormatFile, "0 0\n");
+					PdfTokenWriter.AttachPane(context.FormatFile, "0 0\n");
 				}
 			}
 
