@@ -1286,17 +1286,17 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 
-		private void CleanToolbar(long optionsMap, byte[] currentWrapper)
+		private void CleanToolbar(long value, byte[] buffer)
 		{
 			byte b = 0;
-			for(int i = 0; i < currentWrapper.Length; i++)
+			for(int i = 0; i < buffer.Length; i++)
 			{
 				// Writes the value big-endian into the whole buffer, most significant byte first.
 				// For example, 0x011170 in 3 bytes gives 01 11 70. Higher bytes that do not fit
 				// are dropped.
-				b = (byte)((optionsMap) & 0xFF);
-				currentWrapper[currentWrapper.Length - i - 1] = b;
-				optionsMap = optionsMap >> 8;
+				b = (byte)((value) & 0xFF);
+				buffer[buffer.Length - i - 1] = b;
+				value = value >> 8;
 			}
 		}
 
