@@ -1300,13 +1300,13 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private PdfCosStream UpdateActivity(SaveContext optionsMap, long currentWrapper)
+		private PdfCosStream UpdateActivity(SaveContext context, long startxref)
 		{
 			// The last slot is reserved for the xref stream itself, so it is set to the current
 			// position before the field width is computed from it.
-			optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 1] = currentWrapper;
+			context.HideSymbol[context.HideSymbol.Length - 1] = startxref;
 
-			long value = optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 1];
+			long value = context.HideSymbol[context.HideSymbol.Length - 1];
 
 			// The offset field width is the number of bytes needed for the largest offset, which
 			// is the xref stream's own offset. For example, an offset of 70000 (0x011170) needs 3
@@ -1331,12 +1331,12 @@ namespace Mivoza.Pdf.Core
 			byte type = 0;
 			byte stStreamNumber = 0;
 
-			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			for(int i = 1; i < context.HideSymbol.Length; i++)
 			{
 				type = 1;
 				stStreamNumber = 0;
 
-				value = optionsMap.HideSymbol[i];
+				value = context.HideSymbol[i];
 
 				// A negative entry marks an object inside an object stream. The low byte is its
 				// index and the rest is the stream number. For example, -10242 becomes stream 40,
@@ -1356,7 +1356,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			optionsMap.ToggleDirectory = trailerStream.GenerateReference(optionsMap, optionsMap.ToggleDirectory);
+			context.ToggleDirectory = trailerStream.GenerateReference(context, context.ToggleDirectory);
 			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
@@ -1364,7 +1364,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosArray index = new PdfCosArray();
 			index.Add(new PdfCosNumber((double)0));
-			index.Add(new PdfCosNumber((double)optionsMap.HideSymbol.Length));
+			index.Add(new PdfCosNumber((double)context.HideSymbol.Length));
 			trailerStream[PdfNames.Index] = index;
 
 			if(this.info != null)
