@@ -1375,11 +1375,11 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 		
-		private PdfCosStream CleanWindow(SaveContext optionsMap)
+		private PdfCosStream CleanWindow(SaveContext context)
 		{
 			// Only the next-to-last entry is used to size the field, which assumes it holds the
 			// largest offset in this incremental section.
-			long value = optionsMap.HideSymbol[optionsMap.HideSymbol.Length - 2];
+			long value = context.HideSymbol[context.HideSymbol.Length - 2];
 
 			int trailerOffsetSize = 0;
 			while(value > 0)
@@ -1393,17 +1393,17 @@ namespace Mivoza.Pdf.Core
 			PdfCosArray index = new PdfCosArray();
 			PdfBlockStream dataStream = new PdfBlockStream();
 
-			for(int i = 1; i < optionsMap.HideSymbol.Length; i++)
+			for(int i = 1; i < context.HideSymbol.Length; i++)
 			{
 				// Zero entries are objects not written in this update. They split the table into
 				// contiguous subsections, and each run adds an "first count" pair to /Index.
-				if(optionsMap.HideSymbol[i] == 0)
+				if(context.HideSymbol[i] == 0)
 				{
 					continue;
 				}
 				
 				int length = 0;
-				for(int j = i; j < optionsMap.HideSymbol.Length && optionsMap.HideSymbol[j] != 0; j++)
+				for(int j = i; j < context.HideSymbol.Length && context.HideSymbol[j] != 0; j++)
 				{
 					length++;
 				}
@@ -1414,7 +1414,7 @@ namespace Mivoza.Pdf.Core
 				for(int j = i; j < i + length; j++)
 				{
 					dataStream.WriteByte(1);
-					value = optionsMap.HideSymbol[j];
+					value = context.HideSymbol[j];
 					this.CleanToolbar(value, buffer);
 					dataStream.Write(buffer, 0, trailerOffsetSize);
 					dataStream.WriteByte(0);
@@ -1424,7 +1424,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			optionsMap.ToggleDirectory = trailerStream.GenerateReference(optionsMap, optionsMap.ToggleDirectory);
+			context.ToggleDirectory = trailerStream.GenerateReference(context, context.ToggleDirectory);
 			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
