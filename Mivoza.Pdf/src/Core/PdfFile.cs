@@ -896,7 +896,7 @@ namespace Mivoza.Pdf.Core
 
 		internal void Save(Stream stream, byte[] id, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
-			this.AllocateContext(stream);
+			this.WriteHeader(stream);
 			SaveContext ci = this.ResolveActivator(stream, securityHandler, enableObjectCompression);
 			long xrefStart = 0;
 
@@ -908,7 +908,7 @@ namespace Mivoza.Pdf.Core
 			this.InsertBitmap(ci, xrefStart, 0, id, enableObjectCompression);
 		}
 
-		private void AllocateContext(Stream stream)
+		private void WriteHeader(Stream stream)
 		{
 			// The version is stored as a name such as "/1.4". The leading slash is removed before
 			// the header is written.
@@ -1113,7 +1113,7 @@ namespace Mivoza.Pdf.Core
 			// runs in incremental mode.
 			if(nextObjectNumber == 1)
 			{
-				this.AllocateContext(stream);
+				this.WriteHeader(stream);
 				nameInitialized = false;
 			}
 
