@@ -897,7 +897,7 @@ namespace Mivoza.Pdf.Core
 		internal void Save(Stream stream, byte[] id, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
 			this.WriteHeader(stream);
-			SaveContext ci = this.ResolveActivator(stream, securityHandler, enableObjectCompression);
+			SaveContext ci = this.WriteAllObjects(stream, securityHandler, enableObjectCompression);
 			long xrefStart = 0;
 
 			if(!enableObjectCompression)
@@ -918,7 +918,7 @@ namespace Mivoza.Pdf.Core
 			PdfTokenWriter.GenerateConnection(stream, version);
 		}
 		
-		private SaveContext ResolveActivator(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
+		private SaveContext WriteAllObjects(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
 			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(this.random.Next(), stream, ph, false);
