@@ -902,7 +902,7 @@ namespace Mivoza.Pdf.Core
 
 			if(!enableObjectCompression)
 			{
-				xrefStart = this.GeneratePartition(ci);
+				xrefStart = this.WriteXrefTable(ci);
 			}
 
 			this.InsertBitmap(ci, xrefStart, 0, id, enableObjectCompression);
@@ -1010,7 +1010,7 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long GeneratePartition(SaveContext context)
+		private long WriteXrefTable(SaveContext context)
 		{
 			long startxref = context.FormatFile.Position;
 			
@@ -1184,7 +1184,7 @@ namespace Mivoza.Pdf.Core
 			}
 			else
 			{
-				startxref = this.GeneratePartition(writer);
+				startxref = this.WriteXrefTable(writer);
 			}
 			
 			this.InsertBitmap(writer, startxref, this.previousStartXref, id, false);
