@@ -905,7 +905,7 @@ namespace Mivoza.Pdf.Core
 				xrefStart = this.WriteXrefTable(ci);
 			}
 
-			this.InsertBitmap(ci, xrefStart, 0, id, enableObjectCompression);
+			this.WriteTrailer(ci, xrefStart, 0, id, enableObjectCompression);
 		}
 
 		private void WriteHeader(Stream stream)
@@ -1029,7 +1029,7 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 		
-		private void InsertBitmap(SaveContext context, long startxref, long previousStartXref, byte[] fileId, bool useXrefStream)
+		private void WriteTrailer(SaveContext context, long startxref, long previousStartXref, byte[] fileId, bool useXrefStream)
 		{
 			// The file identifier is the first 16 bytes as hex. Both /ID entries use the same
 			// value. At least 16 bytes are required.
@@ -1187,7 +1187,7 @@ namespace Mivoza.Pdf.Core
 				startxref = this.WriteXrefTable(writer);
 			}
 			
-			this.InsertBitmap(writer, startxref, this.previousStartXref, id, false);
+			this.WriteTrailer(writer, startxref, this.previousStartXref, id, false);
 		}
 		
 		internal void SaveIncrementally(Stream stream, byte[] id, PdfSecurityHandler securityHandler, long nextObjectNumber)
@@ -1198,7 +1198,7 @@ namespace Mivoza.Pdf.Core
 			stream.WriteByte((byte)10);
 			SaveContext ci = this.ConnectDrive(stream, securityHandler, nextObjectNumber);
 			long startxref = this.DisableAction(ci, this.previousStartXref < 0 ? true : false);
-			this.InsertBitmap(ci, startxref, this.previousStartXref, id, false);
+			this.WriteTrailer(ci, startxref, this.previousStartXref, id, false);
 		}
 
 		private SaveContext ConnectDrive(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
