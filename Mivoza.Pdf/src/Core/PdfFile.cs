@@ -1196,12 +1196,12 @@ namespace Mivoza.Pdf.Core
 			// keeps the new objects off the last line of the old trailer.
 			stream.Seek(0, SeekOrigin.End);
 			stream.WriteByte((byte)10);
-			SaveContext ci = this.ConnectDrive(stream, securityHandler, nextObjectNumber);
+			SaveContext ci = this.WriteChangedObjects(stream, securityHandler, nextObjectNumber);
 			long startxref = this.DisableAction(ci, this.previousStartXref < 0 ? true : false);
 			this.WriteTrailer(ci, startxref, this.previousStartXref, id, false);
 		}
 
-		private SaveContext ConnectDrive(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
+		private SaveContext WriteChangedObjects(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
 			Random random = new Random();
 			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
