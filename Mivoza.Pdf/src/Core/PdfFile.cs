@@ -1180,7 +1180,7 @@ namespace Mivoza.Pdf.Core
 			{
 				// An incremental section uses an xref stream or a table to match the source. A
 				// negative previousStartXref means the source used a stream.
-				startxref = this.DisableAction(writer, this.previousStartXref < 0 ? true : false);
+				startxref = this.WriteIncrementalXrefTable(writer, this.previousStartXref < 0 ? true : false);
 			}
 			else
 			{
@@ -1197,7 +1197,7 @@ namespace Mivoza.Pdf.Core
 			stream.Seek(0, SeekOrigin.End);
 			stream.WriteByte((byte)10);
 			SaveContext ci = this.WriteChangedObjects(stream, securityHandler, nextObjectNumber);
-			long startxref = this.DisableAction(ci, this.previousStartXref < 0 ? true : false);
+			long startxref = this.WriteIncrementalXrefTable(ci, this.previousStartXref < 0 ? true : false);
 			this.WriteTrailer(ci, startxref, this.previousStartXref, id, false);
 		}
 
@@ -1243,7 +1243,7 @@ namespace Mivoza.Pdf.Core
 			return ci;
 		}
 		
-		private long DisableAction(SaveContext context, bool xrefStream)
+		private long WriteIncrementalXrefTable(SaveContext context, bool xrefStream)
 		{
 			long startxref = context.FormatFile.Position;
 			
