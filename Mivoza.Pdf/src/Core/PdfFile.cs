@@ -1286,7 +1286,7 @@ namespace Mivoza.Pdf.Core
 			return startxref;
 		}
 
-		private void CleanToolbar(long value, byte[] buffer)
+		private void WriteBigEndian(long value, byte[] buffer)
 		{
 			byte b = 0;
 			for(int i = 0; i < buffer.Length; i++)
@@ -1324,7 +1324,7 @@ namespace Mivoza.Pdf.Core
 			// Entry 0 is the free list head: type 0, next value 0xFFFF and generation 0, matching
 			// the 65535 generation used in the classic table.
 			dataStream.WriteByte(0);
-			this.CleanToolbar(unchecked((long)0xFFFF), buffer);
+			this.WriteBigEndian(unchecked((long)0xFFFF), buffer);
 			dataStream.Write(buffer, 0, trailerOffsetSize);
 			dataStream.WriteByte(0);
 
@@ -1350,7 +1350,7 @@ namespace Mivoza.Pdf.Core
 				}
 
 				dataStream.WriteByte(type);
-				this.CleanToolbar(value, buffer);
+				this.WriteBigEndian(value, buffer);
 				dataStream.Write(buffer, 0, trailerOffsetSize);
 				dataStream.WriteByte(stStreamNumber);
 			}
@@ -1415,7 +1415,7 @@ namespace Mivoza.Pdf.Core
 				{
 					dataStream.WriteByte(1);
 					value = context.HideSymbol[j];
-					this.CleanToolbar(value, buffer);
+					this.WriteBigEndian(value, buffer);
 					dataStream.Write(buffer, 0, trailerOffsetSize);
 					dataStream.WriteByte(0);
 				}
