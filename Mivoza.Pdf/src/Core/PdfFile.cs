@@ -1075,7 +1075,7 @@ namespace Mivoza.Pdf.Core
 				if(useXrefStream)
 				{
 					startxref = context.FormatFile.Position;
-					trailerStream = this.UpdateActivity(context, startxref);
+					trailerStream = this.CreateXrefStream(context, startxref);
 					if(this.encryptDictionary != null)
 					{
 						trailerStream[PdfNames.Encrypt] = this.encryptDictionary;
@@ -1300,7 +1300,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private PdfCosStream UpdateActivity(SaveContext context, long startxref)
+		private PdfCosStream CreateXrefStream(SaveContext context, long startxref)
 		{
 			// The last slot is reserved for the xref stream itself, so it is set to the current
 			// position before the field width is computed from it.
