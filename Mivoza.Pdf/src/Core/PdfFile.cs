@@ -1083,7 +1083,7 @@ namespace Mivoza.Pdf.Core
 				}
 				else
 				{
-					trailerStream = this.CleanWindow(context);
+					trailerStream = this.CreateIncrementalXrefStream(context);
 				}
 
 				trailerStream[PdfNames.Root] = this.catalog;
@@ -1375,7 +1375,7 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 		
-		private PdfCosStream CleanWindow(SaveContext context)
+		private PdfCosStream CreateIncrementalXrefStream(SaveContext context)
 		{
 			// Only the next-to-last entry is used to size the field, which assumes it holds the
 			// largest offset in this incremental section.
