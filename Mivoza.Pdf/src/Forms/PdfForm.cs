@@ -329,11 +329,11 @@ namespace Mivoza.Pdf.Forms
                     }
                     if (fieldDictionary[PdfNames.AP] is PdfCosDictionary appearance)
                     {
-                        appearance.Exit(value);
+                        appearance.SetModifiedDeep(value);
                         if (appearance[PdfNames.N] is PdfCosDictionary normalAppearance)
                         {
                             normalAppearance.IsModified = value;
-                            normalAppearance.Exit(value);
+                            normalAppearance.SetModifiedDeep(value);
                         }
                     }
                 }

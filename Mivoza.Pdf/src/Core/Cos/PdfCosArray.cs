@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosDictionary dictionary = items[i] as PdfCosDictionary;
                 if (dictionary != null)
                 {
-                    dictionary.Exit(modified);
+                    dictionary.SetModifiedDeep(modified);
                 }
                 else
                 {

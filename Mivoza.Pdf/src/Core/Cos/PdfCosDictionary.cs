@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Sets the modified flag on this dictionary and every nested dictionary and array.
         /// </summary>
-        internal void Exit(bool modified)
+        internal void SetModifiedDeep(bool modified)
         {
             isModified = modified;
             foreach (PdfCosObject value in entries.Values)
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     if (dictionary.Type == PdfCosObjectType.Dictionary)
                     {
-                        dictionary.Exit(modified);
+                        dictionary.SetModifiedDeep(modified);
                     }
                     continue;
                 }
