@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Forms
 
         /// <summary>
         /// Sets IsModified on every field dictionary, its kids, and its normal appearance, and calls
-        /// Exit with the same flag. The visited map keeps shared or cyclic /Kids references from
+        /// SetModifiedDeep with the same flag. The visited map keeps shared or cyclic /Kids references from
         /// recursing forever.
         /// </summary>
         internal void ReducePage(PdfCosArray fieldArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 array = acroForm[PdfNames.Fields] as PdfCosArray;
                 Dictionary<PdfCosDictionary, bool> visited = new Dictionary<PdfCosDictionary, bool>();
-                // Clears IsModified and Exit on the whole tree once loading is done.
+                // Clears IsModified and SetModifiedDeep on the whole tree once loading is done.
                 ReducePage(array, false, visited);
             }
         }

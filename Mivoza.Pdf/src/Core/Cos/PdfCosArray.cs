@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Sets the flag on this array and every nested dictionary and array, so one call can mark
         /// or clear a whole subtree.
         /// </summary>
-        internal void Exit(bool modified)
+        internal void SetModifiedDeep(bool modified)
         {
             isModified = modified;
             for (int i = 0; i < items.Count; i++)
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Core.Cos
                     PdfCosArray array = items[i] as PdfCosArray;
                     if (array != null)
                     {
-                        array.Exit(modified);
+                        array.SetModifiedDeep(modified);
                     }
                 }
             }

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosArray array = value as PdfCosArray;
                 if (array != null)
                 {
-                    array.Exit(modified);
+                    array.SetModifiedDeep(modified);
                 }
             }
         }
