@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Forms
         /// SetModifiedDeep with the same flag. The visited map keeps shared or cyclic /Kids references from
         /// recursing forever.
         /// </summary>
-        internal void ReducePage(PdfCosArray fieldArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
+        internal void SetFieldsModified(PdfCosArray fieldArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
         {
             for (int i = 0; i < fieldArray.Length; i++)
             {
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Forms
                     visited[fieldDictionary] = true;
                     if (fieldDictionary[PdfNames.Kids] is PdfCosArray kids)
                     {
-                        ReducePage(kids, value, visited);
+                        SetFieldsModified(kids, value, visited);
                     }
                     if (fieldDictionary[PdfNames.AP] is PdfCosDictionary appearance)
                     {
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Forms
                 array = acroForm[PdfNames.Fields] as PdfCosArray;
                 Dictionary<PdfCosDictionary, bool> visited = new Dictionary<PdfCosDictionary, bool>();
                 // Clears IsModified and SetModifiedDeep on the whole tree once loading is done.
-                ReducePage(array, false, visited);
+                SetFieldsModified(array, false, visited);
             }
         }
 
