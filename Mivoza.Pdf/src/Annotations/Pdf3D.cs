@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
 			optionsMap[PdfNames.CV] = new PdfCosNumber(45);
 		}
 
-		internal PdfCosDictionary PrintDevice
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return optionsMap; }
 			set { optionsMap = value; }
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (renderMode != null)
 				{
-					optionsMap[PdfNames.RM] = renderMode.PrintDevice;
+					optionsMap[PdfNames.RM] = renderMode.CosDictionary;
 				}
 				else
 				{
