@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (animation != null)
 				{
-					optionsMap[PdfNames.AN] = animation.PrintDevice;
+					optionsMap[PdfNames.AN] = animation.CosDictionary;
 				}
 				else
 				{
