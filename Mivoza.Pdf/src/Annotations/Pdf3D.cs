@@ -688,7 +688,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (background != null)
 				{
-					optionsMap[PdfNames.BG] = background.PrintDevice;
+					optionsMap[PdfNames.BG] = background.CosDictionary;
 				}
 				else
 				{
