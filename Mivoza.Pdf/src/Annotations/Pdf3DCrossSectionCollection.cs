@@ -50,12 +50,12 @@ namespace Mivoza.Pdf.Annotations
 
             // A dictionary that is already in the array is ignored. The item is not added twice,
             // and no exception is thrown.
-            if (sa.IndexOf(newItem.PrintDevice) == -1)
+            if (sa.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
                 // The collection and the array are inserted at the same index so their positions
                 // stay aligned.
-                sa.Insert(index, newItem.PrintDevice);
+                sa.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
             // The base call checks the index first, so an out-of-range index throws before the
             // array is touched.
             base.SetItem(index, newItem);
-            sa[index] = newItem.PrintDevice;
+            sa[index] = newItem.CosDictionary;
         }
 
         /// <summary>Removes the element at the specified index of the Collection.</summary>
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
             var sa = optionsMap[PdfNames.SA] as PdfCosArray;
             if (sa != null)
             {
-                sa.Remove(removedItem.PrintDevice);
+                sa.Remove(removedItem.CosDictionary);
                 // An emptied array is removed, matching the state before the first insert.
                 if (sa.Length == 0)
                 {
