@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations {
       get {
         Pdf3DActivationMode toReturn = Pdf3DActivationMode.ExplicitActivation;
         // An unknown or missing A value reads as ExplicitActivation.
-        string strA = PrintDevice.GenerateStore(PdfNames.A, "");
+        string strA = CosDictionary.GenerateStore(PdfNames.A, "");
         switch (strA) {
           case PdfNames.PO: {
             toReturn = Pdf3DActivationMode.PageOpen;
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Annotations {
             break;
           }
         }
-        PrintDevice[PdfNames.A] = PdfNames.GetMatchingName(strA);
+        CosDictionary[PdfNames.A] = PdfNames.GetMatchingName(strA);
       }
     }
 
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations {
     /// </summary>
     public Pdf3DActivationState ActivationState {
       get {
-        string strAIS = PrintDevice.GenerateStore(PdfNames.AIS, PdfNames.L);
+        string strAIS = CosDictionary.GenerateStore(PdfNames.AIS, PdfNames.L);
         // Any stored value other than L, including I, reads as Instantiated. A missing entry
         // defaults to L, which reads as Live.
         Pdf3DActivationState toReturn = ((strAIS == PdfNames.L) ? Pdf3DActivationState.Live : Pdf3DActivationState.Instantiated);
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Annotations {
       }
       set {
         string strAIS = ((value == Pdf3DActivationState.Live) ? PdfNames.L : PdfNames.I);
-        PrintDevice[PdfNames.AIS] = PdfNames.GetMatchingName(strAIS);
+        CosDictionary[PdfNames.AIS] = PdfNames.GetMatchingName(strAIS);
       }
     }
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations {
       get {
         // A missing or unknown D value reads as ExplicitDeactivation.
         Pdf3DDeactivationMode toReturn = Pdf3DDeactivationMode.ExplicitDeactivation;
-        string strD = PrintDevice.GenerateStore(PdfNames.D, "");
+        string strD = CosDictionary.GenerateStore(PdfNames.D, "");
         switch (strD) {
           case PdfNames.PC: {
             toReturn = Pdf3DDeactivationMode.PageClose;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations {
             break;
           }
         }
-        PrintDevice[PdfNames.D] = PdfNames.GetMatchingName(strD);
+        CosDictionary[PdfNames.D] = PdfNames.GetMatchingName(strD);
       }
     }
 
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations {
         // A missing or unknown DIS value reads as Uninstantiated, and the setter writes U for that
         // state.
         Pdf3DDeactivationState toReturn = Pdf3DDeactivationState.Uninstantiated;
-        string strDIS = PrintDevice.GenerateStore(PdfNames.DIS, "");
+        string strDIS = CosDictionary.GenerateStore(PdfNames.DIS, "");
         switch (strDIS) {
           case PdfNames.L: {
             toReturn = Pdf3DDeactivationState.Live;
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations {
             break;
           }
         }
-        PrintDevice[PdfNames.DIS] = PdfNames.GetMatchingName(strDIS);
+        CosDictionary[PdfNames.DIS] = PdfNames.GetMatchingName(strDIS);
       }
     }
 
@@ -158,10 +158,10 @@ namespace Mivoza.Pdf.Annotations {
     /// </summary>
     public bool ShowToolbar {
       get {
-        return PrintDevice.ShowSolution(PdfNames.TB, true);
+        return CosDictionary.ShowSolution(PdfNames.TB, true);
       }
       set {
-        PrintDevice[PdfNames.TB] = new PdfCosBoolean(value);
+        CosDictionary[PdfNames.TB] = new PdfCosBoolean(value);
       }
     }
 
@@ -171,10 +171,10 @@ namespace Mivoza.Pdf.Annotations {
     public bool ShowUserInterface {
       get {
         // NP also defaults to true when absent, while the constructor writes false for it.
-        return PrintDevice.ShowSolution(PdfNames.NP, true);
+        return CosDictionary.ShowSolution(PdfNames.NP, true);
       }
       set {
-        PrintDevice[PdfNames.NP] = new PdfCosBoolean(value);
+        CosDictionary[PdfNames.NP] = new PdfCosBoolean(value);
       }
     }
   }

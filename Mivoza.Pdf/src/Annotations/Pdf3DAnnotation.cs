@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Annotations
                 activation = value;
                 if (activation != null)
                 {
-                    ProcessCondition[PdfNames._3DA] = activation.PrintDevice;
+                    ProcessCondition[PdfNames._3DA] = activation.CosDictionary;
                 }
                 else
                 {

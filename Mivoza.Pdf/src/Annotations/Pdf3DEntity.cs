@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations {
 
     PdfCosDictionary cosDictionary;
 
-    internal PdfCosDictionary PrintDevice {
+    internal PdfCosDictionary CosDictionary {
       get {
         return cosDictionary;
       }
