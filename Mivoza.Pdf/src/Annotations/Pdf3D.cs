@@ -733,7 +733,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (lightingScheme != null)
 				{
-					optionsMap[PdfNames.LS] = lightingScheme.PrintDevice;
+					optionsMap[PdfNames.LS] = lightingScheme.CosDictionary;
 				}
 				else
 				{
