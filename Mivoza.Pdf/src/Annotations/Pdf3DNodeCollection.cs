@@ -48,12 +48,12 @@ namespace Mivoza.Pdf.Annotations
             }
 
             // A node whose dictionary is already in the array is silently ignored.
-            if (na.IndexOf(newItem.PrintDevice) == -1)
+            if (na.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
                 // The collection and the array are inserted at the same index so they stay
                 // aligned.
-                na.Insert(index, newItem.PrintDevice);
+                na.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The base call checks the index before the array is written.
             base.SetItem(index, newItem);
-            na[index] = newItem.PrintDevice;
+            na[index] = newItem.CosDictionary;
         }
 
         /// <summary>Removes the element at the specified index of the Collection.</summary>
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
             var na = optionsMap.RegisterNetwork("/NA", null);
             if (na != null)
             {
-                na.Remove(removedItem.PrintDevice);
+                na.Remove(removedItem.CosDictionary);
                 // An emptied array is removed, so the NA entry disappears.
                 if (na.Length == 0)
                 {
