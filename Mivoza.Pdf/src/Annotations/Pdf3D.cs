@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (projection != null)
 				{
-					optionsMap[PdfNames.P] = projection.PrintDevice;
+					optionsMap[PdfNames.P] = projection.CosDictionary;
 				}
 				else
 				{

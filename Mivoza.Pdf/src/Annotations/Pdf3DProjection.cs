@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations
             this.optionsMap = optionsMap;
         }
 
-        internal PdfCosDictionary PrintDevice
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
