@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        internal PdfCosDictionary PrintDevice { get { return optionsMap; } }
+        internal PdfCosDictionary CosDictionary { get { return optionsMap; } }
 
         #region InsertItem()
 

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The Assets key always holds the same dictionary that the collection edits,
                     // so later changes reach the document.
-                    optionsMap[PdfNames.Assets] = namesMap.PrintDevice;
+                    optionsMap[PdfNames.Assets] = namesMap.CosDictionary;
                 }
                 else
                 {
