@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 namesMap = value;
-                optionsMap[PdfNames.Deactivation] = namesMap != null ? namesMap.PrintDevice : null;
+                optionsMap[PdfNames.Deactivation] = namesMap != null ? namesMap.CosDictionary : null;
             }
         }
 
