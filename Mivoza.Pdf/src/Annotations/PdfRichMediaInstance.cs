@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The Params key holds the parameters' own dictionary, so edits through
                     // Parameters reach the document.
-                    optionsMap[PdfNames.Params] = currentWrapper.PrintDevice;
+                    optionsMap[PdfNames.Params] = currentWrapper.CosDictionary;
                 }
                 else
                 {

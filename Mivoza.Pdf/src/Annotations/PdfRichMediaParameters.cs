@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region PrintDevice
 
-        internal PdfCosDictionary PrintDevice { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
 
         #endregion
 
