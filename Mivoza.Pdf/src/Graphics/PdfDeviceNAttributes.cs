@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 
 		}
 
-		internal PdfCosDictionary PrintDevice
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
                 attributes = value;
                 if (attributes != null)
                 {
-                    this.ColorSpaceArray[4] = attributes.PrintDevice;
+                    this.ColorSpaceArray[4] = attributes.CosDictionary;
                 }
             }
         }
