@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
 
         if (transparencyGroup != null)
         {
-          contentStreamContainer[PdfNames.Group] = transparencyGroup.PrintDevice;
+          contentStreamContainer[PdfNames.Group] = transparencyGroup.CosDictionary;
         }
         else
         {

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
             this.cosGroup = cosDictionary;
         }
 
-        internal PdfCosDictionary PrintDevice
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.cosGroup; }
         }
