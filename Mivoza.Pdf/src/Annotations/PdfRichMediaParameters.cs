@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        #region PrintDevice
+        #region CosDictionary
 
         internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
 
