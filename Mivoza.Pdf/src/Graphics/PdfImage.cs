@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             this.cosArray = new PdfCosArray();
         }
 
-        internal PdfCosArray PrintDevice
+        internal PdfCosArray CosArray
         {
             get
             {
@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // The collection's own array is written, so later edits to the collection show
                     // up in the stream without setting the property again.
-                    this.cosStream[PdfNames.Alternates] = this.alternateImages.PrintDevice;
+                    this.cosStream[PdfNames.Alternates] = this.alternateImages.CosArray;
                 }
             }
         }
