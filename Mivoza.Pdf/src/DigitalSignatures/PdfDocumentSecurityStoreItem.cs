@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			this.cosStream = cosStream;
 		}
 
-		internal PdfCosStream PrintDevice
+		internal PdfCosStream CosStream
 		{
 			get
 			{

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			if (IndexOf(newItem) == -1)
 			{
 				base.InsertItem(index, newItem);
-				cosArray.Insert(index, newItem.PrintDevice);
+				cosArray.Insert(index, newItem.CosStream);
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		{
 			// Unlike InsertItem, there is no duplicate check here.
 			base.SetItem(index, newItem);
-			cosArray[index] = newItem.PrintDevice;
+			cosArray[index] = newItem.CosStream;
 		}
 
 		/// <summary>
