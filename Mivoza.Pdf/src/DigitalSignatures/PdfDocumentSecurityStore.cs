@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 				}
 				else
 				{
-					dictionary[PdfNames.Certs] = certificates.PrintDevice;
+					dictionary[PdfNames.Certs] = certificates.CosArray;
 				}
 			}
 		}
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 				}
 				else
 				{
-					dictionary[PdfNames.OCSPs] = ocspItems.PrintDevice;
+					dictionary[PdfNames.OCSPs] = ocspItems.CosArray;
 				}
 			}
 		}
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 				}
 				else
 				{
-					dictionary[PdfNames.CRLs] = crlItems.PrintDevice;
+					dictionary[PdfNames.CRLs] = crlItems.CosArray;
 				}
 			}
 		}

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			}
 		}
 
-		internal PdfCosArray PrintDevice
+		internal PdfCosArray CosArray
 		{
 			get
 			{
