@@ -138,9 +138,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 byte[] payload = null;
                 // Only the first asset is read; with no content or no assets the result is null.
-                if(richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice.FileAttachment != null)
+                if(richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].FileSpecification.FileAttachment != null)
                 {
-                    payload = richMediaContent.Assets[0].PrintDevice.FileAttachment.EmbeddedFile.FileData;
+                    payload = richMediaContent.Assets[0].FileSpecification.FileAttachment.EmbeddedFile.FileData;
                 }
                 return payload;
             }
@@ -336,9 +336,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Empty string, not null, when there is no first asset or file.
                 string flashFile = "";
-                if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PrintDevice != null && richMediaContent.Assets[0].PrintDevice.FileAttachment != null)
+                if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].FileSpecification != null && richMediaContent.Assets[0].FileSpecification.FileAttachment != null)
                 {
-                    flashFile = richMediaContent.Assets[0].PrintDevice.FileName;
+                    flashFile = richMediaContent.Assets[0].FileSpecification.FileName;
                 }
                 return flashFile;
             }
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Both the file name and the asset name change, and only on the first asset; with
                 // no content or no assets this throws, so set FlashPayload first.
-                richMediaContent.Assets[0].PrintDevice.FileName = value;
+                richMediaContent.Assets[0].FileSpecification.FileName = value;
                 richMediaContent.Assets[0].AssetName = value;
             }
         }

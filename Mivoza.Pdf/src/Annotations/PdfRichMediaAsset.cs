@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// The file specification of the asset.
         /// </summary>
-        internal FileSpecification PrintDevice
+        internal FileSpecification FileSpecification
         {
             get { return fileSpecification; }
         }

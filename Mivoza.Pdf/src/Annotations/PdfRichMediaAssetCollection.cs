@@ -73,14 +73,14 @@ namespace Mivoza.Pdf.Annotations
             var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
             // An asset whose dictionary is already in the array is silently not added, so the same
             // asset cannot appear twice.
-            var assetLookupIndex = testPath.IndexOf(newItem.PrintDevice.CosContainer);
+            var assetLookupIndex = testPath.IndexOf(newItem.FileSpecification.CosContainer);
             
             if (assetLookupIndex == -1)
             {
                 // The name goes in before the dictionary, so both land at 2*index and 2*index+1 in
                 // that order.
                 testPath.Insert(2 * index, new PdfCosString(newItem.AssetName));
-                testPath.Insert(2 * index + 1, newItem.PrintDevice.CosContainer);
+                testPath.Insert(2 * index + 1, newItem.FileSpecification.CosContainer);
                 base.InsertItem(index, newItem);
             }
         }
@@ -94,12 +94,12 @@ namespace Mivoza.Pdf.Annotations
             var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
             // Replacing with an asset already present anywhere in the array, including the one at
             // this index, is a silent no-op.
-            var testLength = testPath.IndexOf(newItem.PrintDevice.CosContainer);
+            var testLength = testPath.IndexOf(newItem.FileSpecification.CosContainer);
             
             if (testLength == -1)
             {
                 testPath[2*index] = new PdfCosString(newItem.AssetName);
-                testPath[2*index + 1] = newItem.PrintDevice.CosContainer;
+                testPath[2*index + 1] = newItem.FileSpecification.CosContainer;
                 base.SetItem(index, newItem);
             }
         }

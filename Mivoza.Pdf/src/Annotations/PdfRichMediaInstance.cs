@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             // field, and it must not be null.
             for (var i = 0; i < currentWrapper.Count; i++)
             {
-                if (currentWrapper[i].PrintDevice.CosContainer == assetDictionary)
+                if (currentWrapper[i].FileSpecification.CosContainer == assetDictionary)
                 {
                     namesMap = currentWrapper[i];
                 }
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Only the asset's dictionary is stored under Asset, and its name is not, so
                     // the name of a loaded orphan asset cannot be recovered.
-                    optionsMap[PdfNames.Asset] = namesMap.PrintDevice.CosContainer;
+                    optionsMap[PdfNames.Asset] = namesMap.FileSpecification.CosContainer;
                 }
                 else
                 {
