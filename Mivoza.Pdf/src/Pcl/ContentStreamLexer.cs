@@ -19,14 +19,14 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True only for ASCII hex digits: 0 to 9, A to F and a to f.
         /// </summary>
-        internal static bool PrintDevice(int value)
+        internal static bool IsHexDigit(int value)
         {
             return ((value >= 0x30 && value <= 0x39) || (value >= 0x41 && value <= 0x46) || (value >= 0x61 && value <= 0x66));
         }
 
         /// <summary>
         /// Converts an ASCII hex digit to its value, so 'B' gives 11. Any other byte gives 0, so
-        /// callers check with PrintDevice first.
+        /// callers check with IsHexDigit first.
         /// </summary>
         internal static int OpenPath(int value)
         {
@@ -839,7 +839,7 @@ namespace Mivoza.Pdf.Pcl
 
                     default:
                         {
-                            if (PrintDevice(current))
+                            if (IsHexDigit(current))
                             {
                                 if (started)
                                 {

@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Pcl
 					break;
 				}
 
-				if (ContentStreamLexer.PrintDevice(b))
+				if (ContentStreamLexer.IsHexDigit(b))
 				{
 					if (!waitingForEOD)
 					{
