@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
         /// Converts an ASCII hex digit to its value, so 'B' gives 11. Any other byte gives 0, so
         /// callers check with IsHexDigit first.
         /// </summary>
-        internal static int OpenPath(int value)
+        internal static int HexDigitValue(int value)
         {
             if (value >= 0x30 && value <= 0x39)
             {
@@ -843,12 +843,12 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 if (started)
                                 {
-                                    buffer[count] = (byte)(highNibble * 16 + OpenPath(current));
+                                    buffer[count] = (byte)(highNibble * 16 + HexDigitValue(current));
                                     count++;
                                 }
                                 else
                                 {
-                                    highNibble = OpenPath(current);
+                                    highNibble = HexDigitValue(current);
                                 }
 
                                 // started flips after each hex digit, so even digits are high

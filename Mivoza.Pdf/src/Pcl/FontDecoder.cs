@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Pcl {
 					withinSquareBrackets = false;
 				}
 				else if (withinBrackets) {
-					dstCode = (dstCode << 4) + ContentStreamLexer.OpenPath(characterRangeBuffer[j]);
+					dstCode = (dstCode << 4) + ContentStreamLexer.HexDigitValue(characterRangeBuffer[j]);
 					byteCount++;
 					if (byteCount == 4) {
 						if (withinSquareBrackets) {
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Pcl {
 					byteCount = 0;
 				}
 				else if (withinBrackets) {
-					dstCode = (dstCode << 4) + ContentStreamLexer.OpenPath(characterMapBuffer[j]);
+					dstCode = (dstCode << 4) + ContentStreamLexer.HexDigitValue(characterMapBuffer[j]);
 					byteCount++;
 					if (byteCount == 4) {
 						if (withinSquareBrackets) {

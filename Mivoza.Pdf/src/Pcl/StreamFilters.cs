@@ -255,12 +255,12 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (!waitingForEOD)
 					{
-						value = ContentStreamLexer.OpenPath(b);
+						value = ContentStreamLexer.HexDigitValue(b);
 						waitingForEOD = true;
 					}
 					else
 					{
-						c = ContentStreamLexer.OpenPath(b);
+						c = ContentStreamLexer.HexDigitValue(b);
 						c = (value << 4) | c;
 						outputStream.WriteByte((byte)c);
 						waitingForEOD = false;
