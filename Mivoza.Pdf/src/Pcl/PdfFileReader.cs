@@ -903,7 +903,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosString first = id[0] as PdfCosString;
             if (first != null)
             {
-                return first.BinaryValue ?? PdfValueConverter.GenerateConnection(first.Value);
+                return first.BinaryValue ?? PdfValueConverter.TextToBytes(first.Value);
             }
             PdfCosBinaryString binary = id[0] as PdfCosBinaryString;
             return binary != null ? binary.Value : new byte[0];

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Text as PDF string bytes: ISO 8859-1 when every char fits, else UTF-16BE with its mark.
         /// </summary>
-        internal static byte[] GenerateConnection(string text)
+        internal static byte[] TextToBytes(string text)
         {
             if (text == null)
             {

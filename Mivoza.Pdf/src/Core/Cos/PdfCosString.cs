@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void CleanToolbar(SaveContext context, long objectNumber)
         {
-            var data = PdfValueConverter.GenerateConnection(stringValue);
+            var data = PdfValueConverter.TextToBytes(stringValue);
 
             if (binaryValue != null)
             {

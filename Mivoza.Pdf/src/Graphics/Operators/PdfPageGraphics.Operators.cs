@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(streamToUse, new double[] { wordSpacing, characterSpacing });
                 // Bytes already stored on the string are written as they are; only a string with
                 // no stored bytes has its bytes generated from its value.
-                byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.GenerateConnection(text.Value);
+                byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
                 text.PrintComponent(stream, textBytes);
                 // The operator keyword is written last because content stream operands precede
                 // their operator.
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (text != null)
             {
-                byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.GenerateConnection(text.Value);
+                byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
                 text.PrintComponent(stream, textBytes);
                 base.PrintComponent(stream);
             }

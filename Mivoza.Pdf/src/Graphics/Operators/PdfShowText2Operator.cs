@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 						PdfCosString textString = textArray[i] as PdfCosString;
 						// Raw bytes take priority; when they are absent, the bytes are produced
 						// from the text value.
-						byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.GenerateConnection(textString.Value);
+						byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.TextToBytes(textString.Value);
 						textString.PrintComponent(stream, bytes);
 					}
 				}

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (textString != null)
 			{
 				// Raw binary bytes are used in preference to the text value, when present.
-				byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.GenerateConnection(textString.Value);
+				byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.TextToBytes(textString.Value);
 				textString.PrintComponent(stream, bytes);
 				// The keyword is written after the string operand.
 				base.PrintComponent(stream);
