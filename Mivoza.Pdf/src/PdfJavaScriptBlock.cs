@@ -105,7 +105,7 @@ namespace Mivoza.Pdf
                 
                 // /JS is always a stream here, because every constructor guarantees one.
                 byte[] data = (jsCos.DecodedStream as PdfBlockStream).RemoveContext();
-                code = Pcl.PdfValueConverter.PrintDevice(data, 0, data.Length);
+                code = Pcl.PdfValueConverter.BytesToText(data, 0, data.Length);
                 return code;
             }
             set 

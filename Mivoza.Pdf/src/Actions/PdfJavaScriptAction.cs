@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Actions
                     return "";
                 }
                 byte[] scriptBytes = ((PdfBlockStream)jsScriptStream.DecodedStream).RemoveContext();
-                return PdfValueConverter.PrintDevice(scriptBytes, 0, scriptBytes.Length);
+                return PdfValueConverter.BytesToText(scriptBytes, 0, scriptBytes.Length);
             }
             set
             {

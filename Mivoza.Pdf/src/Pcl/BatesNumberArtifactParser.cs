@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Pcl
                         operands.Add(new PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, count)));
                         continue;
                     case ContentTokenType.idID:
-                        operands.Add(new PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, count)));
+                        operands.Add(new PdfCosString(PdfValueConverter.BytesToText(buffer, 0, count)));
                         continue;
                     case ContentTokenType.rootName:
                     case ContentTokenType.nameInitialized:

@@ -159,7 +159,7 @@ if (data == null)
 // A string the handler rejects becomes empty here, not null, so the array keeps its element count.
 data = new byte[0];
 }
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 pdfCosArray.Add(pdfCosString);
 continue;
@@ -264,7 +264,7 @@ System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
 if (data != null)
 {
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 item = pdfCosString;
 }
@@ -366,7 +366,7 @@ case ContentTokenType.currentWrapper:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
 break;
 case ContentTokenType.idID:
-pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(buffer, 0, symbol));
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(buffer, 0, symbol));
 break;
 case ContentTokenType.rootName:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
@@ -440,7 +440,7 @@ System.Array.Copy(buffer, data, symbol);
 data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
 if (data != null)
 {
-Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.PrintDevice(data, 0, data.Length));
+Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(data, 0, data.Length));
 pdfCosString.BinaryValue = data;
 obj = pdfCosString;
 }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// PDF string bytes as text: UTF-16BE when they start with its mark, else ISO 8859-1.
         /// </summary>
-        internal static string PrintDevice(byte[] data, int offset, int count)
+        internal static string BytesToText(byte[] data, int offset, int count)
         {
             if (count >= 2 && data[offset] == 0xFE && data[offset + 1] == 0xFF)
             {
