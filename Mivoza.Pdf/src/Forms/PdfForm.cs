@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Forms
             writer.WriteStartElement("ids");
             // The first document ID is written as both original and modified. Substring strips the
             // first and last character; the ID string must be at least 2 characters long.
-            string id = PdfValueConverter.OpenPath(document.ID);
+            string id = PdfValueConverter.ToHex(document.ID);
             id = id.Substring(1, id.Length - 2);
             writer.WriteAttributeString("original", id);
             writer.WriteAttributeString("modified", id);
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosDictionary fdf = new PdfCosDictionary();
             fdf[PdfNames.F] = new PdfCosString(pdfFileName);
             PdfCosArray ids = new PdfCosArray();
-            PdfCosRawText id = new PdfCosRawText(PdfValueConverter.OpenPath(document.ID));
+            PdfCosRawText id = new PdfCosRawText(PdfValueConverter.ToHex(document.ID));
             ids.Add(id);
             ids.Add(id);
             fdf[PdfNames.ID] = ids;

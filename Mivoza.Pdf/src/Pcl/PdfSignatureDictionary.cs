@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
             string hex = "";
             if (contents != null)
             {
-                hex = PdfValueConverter.OpenPath(contents.BinaryValue);
+                hex = PdfValueConverter.ToHex(contents.BinaryValue);
                 this[PdfNames.Contents] = new PdfCosRawText(hex);
             }
             // Blank fixed-width placeholder reserves room to write the real byte range over it
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
             // Contents is always replaced by a hex string of 4096 zero bytes before writing,
             // discarding any value copied in, so its length is fixed.
             int placeholderSize = 4096;
-            string placeholder = PdfValueConverter.OpenPath(new byte[placeholderSize]);
+            string placeholder = PdfValueConverter.ToHex(new byte[placeholderSize]);
             this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
             writer.HideSymbol[SearchDialog] = writer.FormatFile.Position;

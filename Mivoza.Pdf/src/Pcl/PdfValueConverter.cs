@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             return Encoding.Latin1.GetString(data, offset, count);
         }
 
-        internal static string OpenPath(byte[] data)
+        internal static string ToHex(byte[] data)
         {
             return Convert.ToHexString(data);
         }
