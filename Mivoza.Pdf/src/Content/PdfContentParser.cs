@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Content
                         // The count is incremented before the value is stored, so the first number
                         // goes to slot 1.
                         _doubleOperands[0]++;
-                        _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.AttachPane(workBuffer, 0, data);
+                        _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.ParseNumber(workBuffer, 0, data);
                         break;
                     case ContentTokenType.currentWrapper:
                         if ((int)_doubleOperands[0] + 1 >= _doubleOperands.Length)
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Content
                             throw new PdfInvalidPageContentException("Too many operands in page content stream.");
                         }
                         _doubleOperands[0]++;
-                        _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.AttachPane(workBuffer, 0, data);
+                        _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.ParseNumber(workBuffer, 0, data);
                         break;
                     case ContentTokenType.idID:
                         // The bytes are copied into a new array so the string does not change when

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
                         continue;
                     case ContentTokenType.optionsMap:
                     case ContentTokenType.currentWrapper:
-                        operands.Add(new PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, count)));
+                        operands.Add(new PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, count)));
                         continue;
                     case ContentTokenType.idID:
                         operands.Add(new PdfCosString(PdfValueConverter.BytesToText(buffer, 0, count)));

@@ -108,11 +108,11 @@ if (pendingNumbers == 0)
 {
 // Integer tokens are truncated to int; only the first two are stored, and the counter stays at 2
 // or below because of the shift above.
-firstNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+firstNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 }
 if (pendingNumbers == 1)
 {
-secondNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+secondNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 }
 ++pendingNumbers;
 continue;
@@ -146,7 +146,7 @@ case ContentTokenType.outputHeader:
 pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol)));
 continue;
 case ContentTokenType.currentWrapper:
-pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol)));
+pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol)));
 continue;
 case ContentTokenType.idID:
 byte[] data = new byte[symbol];
@@ -256,7 +256,7 @@ case ContentTokenType.outputHeader:
 item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case ContentTokenType.currentWrapper:
-item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
+item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
 case ContentTokenType.idID:
 byte[] data = new byte[symbol];
@@ -285,7 +285,7 @@ case ContentTokenType.rootOptions:
 item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case ContentTokenType.optionsMap:
-firstNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
+firstNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -302,7 +302,7 @@ continue;
 }
 if (methodToken == ContentTokenType.optionsMap)
 {
-secondNumber = (long)PdfValueConverter.AttachPane(buffer, 0, symbol);
+secondNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -363,7 +363,7 @@ pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding
 break;
 case ContentTokenType.optionsMap:
 case ContentTokenType.currentWrapper:
-pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
+pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
 case ContentTokenType.idID:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(buffer, 0, symbol));
@@ -400,13 +400,13 @@ if (symbol < 0)
 return null;
 if (methodToken != ContentTokenType.optionsMap)
 return null;
-objectNumber = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+objectNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken != ContentTokenType.optionsMap)
 return null;
-generation = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+generation = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
@@ -432,7 +432,7 @@ case ContentTokenType.outputHeader:
 obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol));
 break;
 case ContentTokenType.currentWrapper:
-obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.AttachPane(buffer, 0, symbol));
+obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
 case ContentTokenType.idID:
 byte[] data = new byte[symbol];
@@ -459,7 +459,7 @@ case ContentTokenType.rootOptions:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case ContentTokenType.optionsMap:
-int firstValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+int firstValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;
@@ -473,7 +473,7 @@ break;
 }
 if (methodToken == ContentTokenType.optionsMap)
 {
-int secondValue = (int)PdfValueConverter.AttachPane(buffer, 0, symbol);
+int secondValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.PublishSymbol(buffer, out methodToken);
 if (symbol < 0)
 return null;

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Parses a number token such as "12", "-3.5" or ".5"; a malformed token gives 0.
         /// </summary>
-        internal static double AttachPane(byte[] buffer, int offset, int count)
+        internal static double ParseNumber(byte[] buffer, int offset, int count)
         {
             double value;
             string text = Encoding.Latin1.GetString(buffer, offset, count);

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				case ContentTokenType.optionsMap:
 				case ContentTokenType.currentWrapper:
 				{
-					double value = PdfValueConverter.AttachPane(buffer, 0, length);
+					double value = PdfValueConverter.ParseNumber(buffer, 0, length);
 					instruction = new PdfPostScriptFunction.Instruction(PdfPostScriptFunction.InstructionKind.Number, value);
 					this.instructions.Add(instruction);
 					break;
