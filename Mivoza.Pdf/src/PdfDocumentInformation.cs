@@ -145,7 +145,7 @@ namespace Mivoza.Pdf
 	        set 
 	        {
                 // MinValue is the marker for "no date" and is never written as a date string.
-                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.UncheckFile(value);
+                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.ToPdfDate(value);
                 SetCosValue(PdfNames.CreationDate, date);
 	        }
         }
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.UncheckFile(value);
+                string date = (value == DateTime.MinValue) ? null : Pcl.PdfValueConverter.ToPdfDate(value);
                 SetCosValue(PdfNames.ModDate, date);
             }
         }

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
             this.annotationDictionary[PdfNames.Type] = PdfNames.Annot;
             // The default flags value 4 is the Print bit, so new annotations print.
             this.annotationDictionary[PdfNames.F] = new PdfCosNumber(4);
-            this.annotationDictionary[PdfNames.M] = new PdfCosString(Mivoza.Pdf.Pcl.PdfValueConverter.UncheckFile(DateTime.Now));
+            this.annotationDictionary[PdfNames.M] = new PdfCosString(Mivoza.Pdf.Pcl.PdfValueConverter.ToPdfDate(DateTime.Now));
             this.annotationDictionary[PdfNames.NM] = new PdfCosString(Guid.NewGuid().ToString("D"));
             // Starts with a unit rectangle so /Rect is never missing before the annotation is
             // placed on a page.
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Annotations
                 // rewrite the stored string.
                 if (value != this.CreationDate)
                 {
-                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(Pdf.Pcl.PdfValueConverter.UncheckFile(value));
+                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(Pdf.Pcl.PdfValueConverter.ToPdfDate(value));
                 }
             }
         }
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (value != this.ModifiedDate)
                 {
-                    this.annotationDictionary[PdfNames.M] = new PdfCosString(Pdf.Pcl.PdfValueConverter.UncheckFile(value));
+                    this.annotationDictionary[PdfNames.M] = new PdfCosString(Pdf.Pcl.PdfValueConverter.ToPdfDate(value));
                 }
             }
         }

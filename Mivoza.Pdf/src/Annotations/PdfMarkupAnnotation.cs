@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// A new markup annotation records its creation time and uses its runtime type name as
 			// the default subject.
-			base.ProcessCondition[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.UncheckFile(DateTime.Now));
+			base.ProcessCondition[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.ToPdfDate(DateTime.Now));
 			this.Subject = base.GetType().Name;
 		}
 

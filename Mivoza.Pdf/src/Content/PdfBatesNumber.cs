@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Content
                 // added to.
                 pieceInfo["/MIVOZAPDF:BatesNumber"] = batesInfo;
 
-                batesInfo["/LastModified"] = new PdfCosString(PdfValueConverter.UncheckFile(DateTime.Now));
+                batesInfo["/LastModified"] = new PdfCosString(PdfValueConverter.ToPdfDate(DateTime.Now));
                 // RemoveBatesNumber finds these entries by this Private value under any key.
                 batesInfo["/Private"] = new PdfCosName("/BatesN");
                 batesInfo["/DocSettings"] = new PdfCosString(project);

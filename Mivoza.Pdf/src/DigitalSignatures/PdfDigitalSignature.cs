@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			{
 				// Assigning DateTime.MinValue stores the current local time instead, so the round
 				// trip of MinValue does not hold.
-				string dateString = PdfValueConverter.UncheckFile(value == DateTime.MinValue ? DateTime.Now : value);
+				string dateString = PdfValueConverter.ToPdfDate(value == DateTime.MinValue ? DateTime.Now : value);
 				signatureDictionary[PdfNames.M] = new PdfCosString(dateString);
 			}
 		}

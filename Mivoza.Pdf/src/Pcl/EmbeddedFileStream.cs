@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Pcl
                     m_wrapper[PdfNames.Params] = fileParams;
                 }
 
-                fileParams[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.UncheckFile(value));
+                fileParams[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.ToPdfDate(value));
             }
         }
 
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
                     m_wrapper[PdfNames.Params] = fileParams;
                 }
 
-                fileParams[PdfNames.ModDate] = new PdfCosString(Pcl.PdfValueConverter.UncheckFile(value));                
+                fileParams[PdfNames.ModDate] = new PdfCosString(Pcl.PdfValueConverter.ToPdfDate(value));                
             }
         }
     }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// PDF date "D:YYYYMMDDHHmmSSOHH'mm'" as written in files.
         /// </summary>
-        internal static string UncheckFile(DateTime date)
+        internal static string ToPdfDate(DateTime date)
         {
             TimeSpan offset = date.Kind == DateTimeKind.Utc ? TimeSpan.Zero : TimeZoneInfo.Local.GetUtcOffset(date);
             string sign = offset < TimeSpan.Zero ? "-" : "+";

@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Portfolios
             }
             set
             {
-                dictionary[PdfNames.CreationDate] = new PdfCosString(PdfValueConverter.UncheckFile(value));
+                dictionary[PdfNames.CreationDate] = new PdfCosString(PdfValueConverter.ToPdfDate(value));
             }
         }
 
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Portfolios
             }
             set
             {
-                dictionary[PdfNames.ModDate] = new PdfCosString(PdfValueConverter.UncheckFile(value));
+                dictionary[PdfNames.ModDate] = new PdfCosString(PdfValueConverter.ToPdfDate(value));
             }
         }
 
