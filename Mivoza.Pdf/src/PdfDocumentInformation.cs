@@ -139,7 +139,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    return Pcl.PdfValueConverter.FindVector(dateText);
+                    return Pcl.PdfValueConverter.ParsePdfDate(dateText);
                 }
 	        }
 	        set 
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    return Pcl.PdfValueConverter.FindVector(dateText);
+                    return Pcl.PdfValueConverter.ParsePdfDate(dateText);
                 }
             }
             set

@@ -436,7 +436,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 string dateString = this.annotationDictionary.GenerateStore("/CreationDate", "");
-                return Mivoza.Pdf.Pcl.PdfValueConverter.FindVector(dateString);
+                return Mivoza.Pdf.Pcl.PdfValueConverter.ParsePdfDate(dateString);
             }
 
             set
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 string dateString = this.annotationDictionary.GenerateStore("/M", "");
-                return Mivoza.Pdf.Pcl.PdfValueConverter.FindVector(dateString);
+                return Mivoza.Pdf.Pcl.PdfValueConverter.ParsePdfDate(dateString);
             }
 
             set

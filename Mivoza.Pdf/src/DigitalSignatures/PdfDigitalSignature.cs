@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				if (date != null)
 				{
-					return PdfValueConverter.FindVector(date);
+					return PdfValueConverter.ParsePdfDate(date);
 				}
 				return DateTime.MinValue;
 			}

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The M entry holds the signing time as a PDF string; it is formatted with the
                 // invariant culture so the output does not depend on the user's locale.
-                fourth = string.Format(CultureInfo.InvariantCulture, "{0}", PdfValueConverter.FindVector(m.Value));
+                fourth = string.Format(CultureInfo.InvariantCulture, "{0}", PdfValueConverter.ParsePdfDate(m.Value));
             }
 
             double firstLength = font.DisposeActivity(first);

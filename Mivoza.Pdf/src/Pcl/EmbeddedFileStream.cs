@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (dateText != "")
                     {
-                        result = Pcl.PdfValueConverter.FindVector(dateText);
+                        result = Pcl.PdfValueConverter.ParsePdfDate(dateText);
                     }
                 }
 
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (dateText != "")
                     {
-                        result = Pcl.PdfValueConverter.FindVector(dateText);
+                        result = Pcl.PdfValueConverter.ParsePdfDate(dateText);
                     }
                 }
 

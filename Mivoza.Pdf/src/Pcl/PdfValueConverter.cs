@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
         /// Reads a PDF date; the missing trailing fields take their lowest value. An unreadable
         /// date gives DateTime.MinValue.
         /// </summary>
-        internal static DateTime FindVector(string text)
+        internal static DateTime ParsePdfDate(string text)
         {
             if (string.IsNullOrEmpty(text))
             {

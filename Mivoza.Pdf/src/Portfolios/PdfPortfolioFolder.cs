@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Portfolios
                 string value = dictionary.GenerateStore("/CreationDate", "");
                 if (value != "")
                 {
-                    date = PdfValueConverter.FindVector(value);
+                    date = PdfValueConverter.ParsePdfDate(value);
                 }
                 return date;
             }
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Portfolios
                 string value = dictionary.GenerateStore("/ModDate", "");
                 if (value != "")
                 {
-                    date = PdfValueConverter.FindVector(value);
+                    date = PdfValueConverter.ParsePdfDate(value);
                 }
                 return date;
             }
