@@ -413,7 +413,7 @@ namespace Mivoza.Pdf
 				creationDate.ParentNode = descriptionNode;
 			}
 			// Dates go through the same conversion for both creation and modification.
-			creationDate.Content = PdfValueConverter.SplitProject(documentInformation.CreationDate);
+			creationDate.Content = PdfValueConverter.ToXmpDate(documentInformation.CreationDate);
 
 			// ModifyDate
 			XmlNode modifyDate = root.SelectSingleNode("xmp:ModifyDate");
@@ -423,7 +423,7 @@ namespace Mivoza.Pdf
 				descriptionNode.ChildNodes.Add(modifyDate);
 				modifyDate.ParentNode = descriptionNode;
 			}
-			modifyDate.Content = PdfValueConverter.SplitProject(documentInformation.ModifyDate);
+			modifyDate.Content = PdfValueConverter.ToXmpDate(documentInformation.ModifyDate);
         }
 
         /// <summary>

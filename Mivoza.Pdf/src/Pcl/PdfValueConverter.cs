@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// XMP (ISO 8601) date.
         /// </summary>
-        internal static string SplitProject(DateTime date)
+        internal static string ToXmpDate(DateTime date)
         {
             return date.ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture);
         }
