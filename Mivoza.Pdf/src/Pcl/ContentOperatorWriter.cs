@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 			valuesHeader = currentWrapper - distance * Math.Sin(angle * 3.1415926535897931 / 180);
 		}
 
-		internal static double PrintDevice(double[] optionsMap)
+		internal static double Determinant(double[] optionsMap)
 		{
 			PdfMatrix matrix = new PdfMatrix(optionsMap);
 			return matrix.Determinant;
