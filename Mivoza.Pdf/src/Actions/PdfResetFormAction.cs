@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Actions
         {
             this.fields = new List<string>();
             // A missing /Fields leaves the list empty; entries that are not strings are skipped.
-            PdfCosArray array = cosAction.RegisterNetwork("/Fields", null);
+            PdfCosArray array = cosAction.GetKeyValueAsArray("/Fields", null);
             if (array != null)
             {
                 for (int i = 0; i < array.Length; i++)

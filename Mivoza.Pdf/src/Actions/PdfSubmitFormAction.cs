@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Actions {
       : base(cosDictionary) {
       fields = new List<string>();
       // The Fields array is optional. When it is absent the list stays empty rather than null.
-      PdfCosArray cosFields = cosDictionary.RegisterNetwork(PdfNames.Fields, null);
+      PdfCosArray cosFields = cosDictionary.GetKeyValueAsArray(PdfNames.Fields, null);
       if (cosFields != null) {
         for (int i = 0; i < cosFields.Length; i++) {
           // Entries that are not strings, such as references to field objects, are skipped, so the

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
 
             // Only dictionary elements are wrapped. Other entries are skipped, so Count can be
             // smaller than the array length, and later indexes then differ between the two.
-            var sa = optionsMap.RegisterNetwork("/SA", null);
+            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
             if (sa != null)
             {
                 for (int i = 0; i < sa.Length; i++)
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, Pdf3DCrossSection newItem)
         {
             // The array is created on first insert, so an empty collection has no SA entry.
-            var sa = optionsMap.RegisterNetwork("/SA", null);
+            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
             if (sa == null)
             {
                 sa = new PdfCosArray();
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void SetItem(int index, Pdf3DCrossSection newItem)
         {
-            var sa = optionsMap.RegisterNetwork("/SA", null);
+            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
             if (sa == null)
             {
                 sa = new PdfCosArray();

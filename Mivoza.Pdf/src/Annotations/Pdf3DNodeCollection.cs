@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
 
             // Non-dictionary elements are skipped, so collection indexes can drift from array
             // indexes.
-            var na = optionsMap.RegisterNetwork("/NA", null);
+            var na = optionsMap.GetKeyValueAsArray("/NA", null);
             if (na != null)
             {
                 for (int i = 0; i < na.Length; i++)
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void InsertItem(int index, Pdf3DNode newItem)
         {
-            var na = optionsMap.RegisterNetwork("/NA", null);
+            var na = optionsMap.GetKeyValueAsArray("/NA", null);
             if (na == null)
             {
                 na = new PdfCosArray();
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void SetItem(int index, Pdf3DNode newItem)
         {
-            var na = optionsMap.RegisterNetwork("/NA", null);
+            var na = optionsMap.GetKeyValueAsArray("/NA", null);
             if (na == null)
             {
                 na = new PdfCosArray();
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
             // entry.
             var removedItem = this[index];
             base.RemoveItem(index);
-            var na = optionsMap.RegisterNetwork("/NA", null);
+            var na = optionsMap.GetKeyValueAsArray("/NA", null);
             if (na != null)
             {
                 na.Remove(removedItem.CosDictionary);

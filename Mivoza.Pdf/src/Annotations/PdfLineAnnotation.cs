@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-                PdfCosArray endStyle = ProcessCondition.RegisterNetwork("/LE", null) as PdfCosArray;
+                PdfCosArray endStyle = ProcessCondition.GetKeyValueAsArray("/LE", null) as PdfCosArray;
                 if (endStyle != null)
                 {
                     // This assumes a present LE array holds a name at index 0; an unrecognised
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-                PdfCosArray endStyle = ProcessCondition.RegisterNetwork("/LE", null) as PdfCosArray;
+                PdfCosArray endStyle = ProcessCondition.GetKeyValueAsArray("/LE", null) as PdfCosArray;
                 if (endStyle != null)
                 {
                     PdfCosName style = endStyle[1] as PdfCosName;

@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Forms
                 var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
-                    var bcCosArray = mk.RegisterNetwork("/BC", null);
+                    var bcCosArray = mk.GetKeyValueAsArray("/BC", null);
                     if (bcCosArray != null)
                     {
                         var bc = bcCosArray.ExtractCondition();
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Forms
                 var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
-                    var bgCosArray = mk.RegisterNetwork("/BG", null);
+                    var bgCosArray = mk.GetKeyValueAsArray("/BG", null);
                     if (bgCosArray != null)
                     {
                         var bg = bgCosArray.ExtractCondition();

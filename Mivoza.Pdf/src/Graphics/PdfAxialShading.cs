@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				bool result = false;
-				PdfCosArray pdfCosArray = base.CosDictionary.RegisterNetwork("/Extend", null);
+				PdfCosArray pdfCosArray = base.CosDictionary.GetKeyValueAsArray("/Extend", null);
 				if (pdfCosArray != null && pdfCosArray.Length >= 2)
 				{
 					PdfCosBoolean pdfCosBoolean = pdfCosArray[0] as PdfCosBoolean;

@@ -607,7 +607,7 @@ namespace Mivoza.Pdf.Graphics
                         }
                         else
                         {
-                            PdfCosArray descendantFonts = fontDictionary.RegisterNetwork("/DescendantFonts", null);
+                            PdfCosArray descendantFonts = fontDictionary.GetKeyValueAsArray("/DescendantFonts", null);
                             if (descendantFonts != null)
                             {
                                 // Only the first descendant font is examined; its subtype decides

@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Standards
 		}
 
 		private void ValidateAnnotations(PdfCosDictionary page, int pageIndex, bool checkFontEmbedding, PdfAFormat format, string standardName) {
-			PdfCosArray annotations = page.RegisterNetwork("/Annots", null);
+			PdfCosArray annotations = page.GetKeyValueAsArray("/Annots", null);
 
 			if (annotations != null) {
 				for (int i = 0; i < annotations.Length; i++) {
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Standards
 			string[] keys = colorSpaces.Keys;
 
 			foreach (string name in keys) {
-				PdfCosArray colorSpace = colorSpaces.RegisterNetwork(name, null);
+				PdfCosArray colorSpace = colorSpaces.GetKeyValueAsArray(name, null);
 
 				if (colorSpace != null) {
 					PdfCosName family = colorSpace[0] as PdfCosName;

@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Core.Cos
             return GetKeyValueAsBool(key, defaultValue);
         }
 
-        internal PdfCosArray RegisterNetwork(string key, PdfCosArray defaultValue)
+        internal PdfCosArray GetKeyValueAsArray(string key, PdfCosArray defaultValue)
         {
             PdfCosArray array = this[key] as PdfCosArray;
             return array != null ? array : defaultValue;
