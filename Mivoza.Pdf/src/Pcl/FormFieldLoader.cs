@@ -116,7 +116,7 @@ internal class FormFieldLoader
 						PdfCosDictionary pdfCosDictionary7 = pdfCosDictionary6[PdfNames.Font] as PdfCosDictionary;
 						if (pdfCosDictionary7 != null)
 						{
-							pdfCosDictionary = pdfCosDictionary7.DisposeControl(array[i], null);
+							pdfCosDictionary = pdfCosDictionary7.GetKeyValueAsDictionary(array[i], null);
 						}
 					}
 					if (pdfCosDictionary != null)

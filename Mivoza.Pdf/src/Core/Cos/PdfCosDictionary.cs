@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Core.Cos
             return array != null ? array : defaultValue;
         }
 
-        internal PdfCosDictionary DisposeControl(string key, PdfCosDictionary defaultValue)
+        internal PdfCosDictionary GetKeyValueAsDictionary(string key, PdfCosDictionary defaultValue)
         {
             PdfCosDictionary dictionary = this[key] as PdfCosDictionary;
             return dictionary != null ? dictionary : defaultValue;
