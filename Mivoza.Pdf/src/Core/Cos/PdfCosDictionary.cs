@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// The bytes of a string entry, or the default when the entry is not a string.
         /// </summary>
-        internal byte[] ConnectPage(string key, byte[] defaultValue)
+        internal byte[] GetKeyValueAsBytes(string key, byte[] defaultValue)
         {
             PdfCosString text = this[key] as PdfCosString;
             if (text != null)

@@ -61,19 +61,19 @@ namespace Mivoza.Pdf.Core.Security
 
             int keyValueLength = (v == 5 || (v != 1 && lenght == 256)) ? 48 : 32;
 
-            userKey = encryptDictionary.ConnectPage("/U", null);
+            userKey = encryptDictionary.GetKeyValueAsBytes("/U", null);
             if (userKey == null)
                 throw new PdfEncryptionException("/U key is mising.");
             if (userKey.Length < keyValueLength)
                 throw new PdfEncryptionException("/U key is invalid.");
 
-            ownerKey = encryptDictionary.ConnectPage("/O", null);
+            ownerKey = encryptDictionary.GetKeyValueAsBytes("/O", null);
             if (ownerKey != null && ownerKey.Length < keyValueLength)
                 throw new PdfEncryptionException("/O key is invalid.");
 
-            userEncryption = encryptDictionary.ConnectPage("/UE", null);
-            ownerEncryption = encryptDictionary.ConnectPage("/OE", null);
-            permissionsKey = encryptDictionary.ConnectPage("/Perms", null);
+            userEncryption = encryptDictionary.GetKeyValueAsBytes("/UE", null);
+            ownerEncryption = encryptDictionary.GetKeyValueAsBytes("/OE", null);
+            permissionsKey = encryptDictionary.GetKeyValueAsBytes("/Perms", null);
             if (keyValueLength == 48 && permissionsKey != null && permissionsKey.Length < 16)
                 throw new PdfEncryptionException("/Perms key is invalid.");
 
