@@ -1193,7 +1193,7 @@ namespace Mivoza.Pdf.Content
             }
 
 
-            PdfCosStream image = imageDictionary.SearchMethod();
+            PdfCosStream image = imageDictionary.ToStream();
 
             // Each abbreviated key is moved to its full name and then removed. A full name that is
             // already present wins and the abbreviation is left as it is.

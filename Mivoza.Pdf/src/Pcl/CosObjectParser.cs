@@ -524,7 +524,7 @@ Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer dictionaryContainer;
 // otherwise it becomes a plain container.
 if (dataOffset > 0L)
 {
-dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SearchMethod();
+dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToStream();
 Mivoza.Pdf.Core.Cos.PdfCosStream pdfCosStream = (Mivoza.Pdf.Core.Cos.PdfCosStream)dictionaryContainer;
 pdfCosStream.InternalStream = streamData;
 pdfCosStream.BuildServer = dataOffset;

@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// A stream object holding this dictionary's entries.
         /// </summary>
-        internal PdfCosStream SearchMethod()
+        internal PdfCosStream ToStream()
         {
             return new PdfCosStream(entries);
         }
