@@ -530,7 +530,7 @@ pdfCosStream.InternalStream = streamData;
 pdfCosStream.BuildServer = dataOffset;
 }
 else
-dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SearchToolbar();
+dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToIndirectObject();
 dictionaryContainer.ExtractPane = objectNumber;
 dictionaryContainer.OriginalObjectNumber = objectNumber;
 dictionaryContainer.NavigateForm = generation;

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                     if (dictionary != null)
                     {
-                        item = dictionary.SearchToolbar();
+                        item = dictionary.ToIndirectObject();
                     }
                 }
 

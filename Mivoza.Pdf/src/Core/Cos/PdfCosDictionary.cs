@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// An indirect object holding this dictionary's entries.
         /// </summary>
-        internal PdfCosDictionaryContainer SearchToolbar()
+        internal PdfCosDictionaryContainer ToIndirectObject()
         {
             return new PdfCosDictionaryContainer(entries);
         }
