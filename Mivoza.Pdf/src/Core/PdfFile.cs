@@ -949,7 +949,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.CleanToolbar(ci, this.info.SearchDialog);
+				this.info.WriteTo(ci, this.info.SearchDialog);
 			}
 			
 			if(this.encryptDictionary != null)
@@ -959,7 +959,7 @@ namespace Mivoza.Pdf.Core
 				// afterwards.
 				PdfSecurityHandler sh = ci.PublishSymbol;
 				ci.PublishSymbol = new PdfNoSecurityHandler();
-				this.encryptDictionary.CleanToolbar(ci, this.encryptDictionary.SearchDialog);
+				this.encryptDictionary.WriteTo(ci, this.encryptDictionary.SearchDialog);
 				ci.PublishSymbol = sh;
 			}
 			
@@ -1066,7 +1066,7 @@ namespace Mivoza.Pdf.Core
 				}
 				
 				trailer[PdfNames.ID] = id;
-				trailer.CleanToolbar(context, 0);
+				trailer.WriteTo(context, 0);
 			}
 			else
 			{
@@ -1098,7 +1098,7 @@ namespace Mivoza.Pdf.Core
 				// The xref stream is written with a non-encrypting handler, because
 				// cross-reference streams must not be encrypted.
 				context.PublishSymbol = new PdfNoSecurityHandler();
-				trailerStream.CleanToolbar(context, 0);
+				trailerStream.WriteTo(context, 0);
 			}
 
 			PdfTokenWriter.AttachPane(context.FormatFile, "\r\nstartxref\r\n");
@@ -1158,14 +1158,14 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.CleanToolbar(writer, this.info.SearchDialog);
+				this.info.WriteTo(writer, this.info.SearchDialog);
 			}
 			
 			if(this.encryptDictionary != null)
 			{
 				PdfSecurityHandler sh     = writer.PublishSymbol;
 				writer.PublishSymbol = new PdfNoSecurityHandler();
-				this.encryptDictionary.CleanToolbar(writer, this.encryptDictionary.SearchDialog);
+				this.encryptDictionary.WriteTo(writer, this.encryptDictionary.SearchDialog);
 				writer.PublishSymbol = sh;
 			}
 
@@ -1232,7 +1232,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.CleanToolbar(ci, this.info.SearchDialog);
+				this.info.WriteTo(ci, this.info.SearchDialog);
 			}
 			
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)

@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
             root[PdfNames.FDF] = fdf;
-            root.CleanToolbar(writeContext, 1L);
+            root.WriteTo(writeContext, 1L);
             PdfTokenWriter.AttachPane(stream, "trailer\n<</Root 1 0 R>>\n");
             stream.Flush();
         }

@@ -1108,7 +1108,7 @@ namespace Mivoza.Pdf.Pcl
 			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " "));
 			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
-			namesMap.CleanToolbar(vectorInfo, 0L);
+			namesMap.WriteTo(vectorInfo, 0L);
 			PdfTokenWriter.AttachPane(optionsMap, " BDC\n");
 		}
 

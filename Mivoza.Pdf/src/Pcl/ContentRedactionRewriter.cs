@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfTokenWriter.AttachPane(outputStream, "\n" + showOperands[1].ToString(CultureInfo.InvariantCulture) + " Tw " + showOperands[2].ToString(CultureInfo.InvariantCulture) + " Tc T*\n");
                 }
                 SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
-                replacement.CleanToolbar(writer, 0);
+                replacement.WriteTo(writer, 0);
                 PdfTokenWriter.AttachPane(outputStream, "TJ\n");
             }
             else
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
-            result.CleanToolbar(writer, 0);
+            result.WriteTo(writer, 0);
             PdfTokenWriter.AttachPane(outputStream, "TJ\n");
         }
 

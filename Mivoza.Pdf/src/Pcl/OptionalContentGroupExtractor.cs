@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Pcl
                 if (_inMarkedContent > 0)
                 {
                     PdfTokenWriter.AttachPane(_memoryStream, "\nBI\n");
-                    imageDictionary.CleanToolbar(_writer, 0);
+                    imageDictionary.WriteTo(_writer, 0);
                     PdfTokenWriter.AttachPane(_memoryStream, "\nID");
                 }
 
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Pcl
 
                     for (var i = 0; i < objectOperands.Count; i++)
                     {
-                        objectOperands[i].CleanToolbar(_writer, 0);
+                        objectOperands[i].WriteTo(_writer, 0);
                         _memoryStream.WriteByte((byte)0x20); // space
                     }
                 }
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     for (var i = 0; i < objectOperands.Count; i++)
                     {
-                        objectOperands[i].CleanToolbar(_writer, 0);
+                        objectOperands[i].WriteTo(_writer, 0);
                         _memoryStream.WriteByte((byte)0x20); // space
                     }
 

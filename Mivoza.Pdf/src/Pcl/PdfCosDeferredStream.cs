@@ -30,11 +30,11 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes the dictionary with the data length, then the data through the handlers.
         /// </summary>
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             if (logLength == null)
             {
-                base.CleanToolbar(writer, objectNumber);
+                base.WriteTo(writer, objectNumber);
                 return;
             }
             long length = source.Length - start;

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
             return "null";
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "null");
         }

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             return nameValue;
         }
 
-        internal override void CleanToolbar(SaveContext context, long objectNumber)
+        internal override void WriteTo(SaveContext context, long objectNumber)
         {
             PdfTokenWriter.AttachPane(context.FormatFile, ToString());
         }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", number, generation);
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.CloneNetwork(writer.FormatFile, number, generation);
             PdfTokenWriter.AttachPane(writer.FormatFile, "R");

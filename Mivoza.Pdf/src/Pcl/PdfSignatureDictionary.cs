@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             // Contents is always replaced by a hex string of 4096 zero bytes before writing,
             // discarding any value copied in, so its length is fixed.
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     contentsStart = writer.FormatFile.Position;
                 }
-                entry.Value.CleanToolbar(writer, objectNumber);
+                entry.Value.WriteTo(writer, objectNumber);
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
                     // Contents end offset together with the start gives the gap the byte range

@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Container elements are written as indirect references "N 0 R" rather than inline, so a
         /// shared object is emitted once in its own place.
         /// </summary>
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "[");
             for (int i = 0; i < items.Count; i++)
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Core.Cos
                 }
                 else
                 {
-                    items[i].CleanToolbar(writer, objectNumber);
+                    items[i].WriteTo(writer, objectNumber);
                     PdfTokenWriter.AttachPane(writer.FormatFile, " ");
                 }
             }

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Core.Cos
             return "<" + sb.ToString() + ">";
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             string hexDigits = "0123456789ABCDEF";
             int digit = 0;

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Core.Cos
             return "true";
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, (boolValue ? "true" : "false"));
         }

@@ -301,12 +301,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Writes "&lt;&lt;/Key value ...&gt;&gt;"; indirect objects are written as references.
         /// </summary>
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "<<");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in entries)
             {
-                entry.Key.CleanToolbar(writer, objectNumber);
+                entry.Key.WriteTo(writer, objectNumber);
                 PdfTokenWriter.AttachPane(writer.FormatFile, " ");
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Core.Cos
                 }
                 else
                 {
-                    entry.Value.CleanToolbar(writer, objectNumber);
+                    entry.Value.WriteTo(writer, objectNumber);
                 }
                 PdfTokenWriter.AttachPane(writer.FormatFile, "\n");
             }

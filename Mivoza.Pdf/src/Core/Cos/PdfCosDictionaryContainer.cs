@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public void Write(object saveContext, long objectNumber)
         {
-            CleanToolbar((SaveContext)saveContext, objectNumber);
+            WriteTo((SaveContext)saveContext, objectNumber);
         }
 
         /// <summary>
@@ -121,16 +121,16 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal void FormatFunction(SaveContext writer, long objectNumber)
         {
-            base.CleanToolbar(writer, objectNumber);
+            base.WriteTo(writer, objectNumber);
         }
 
         /// <summary>
         /// Writes the whole indirect object and records its offset for the cross-reference table.
         /// </summary>
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             BeginObject(writer);
-            base.CleanToolbar(writer, number);
+            base.WriteTo(writer, number);
             PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
         }
 

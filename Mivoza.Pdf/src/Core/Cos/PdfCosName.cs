@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core.Cos
             return name == null ? null : PdfNames.GetMatchingName(name);
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             // The name goes through PdfSyntaxHelper.SplitProject before it is written, so the
             // bytes in the file can differ from Value.

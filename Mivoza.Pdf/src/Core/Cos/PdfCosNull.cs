@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Core.Cos
             return "null";
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, "null");
         }

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Core.Cos
             return numberValue.ToString("0.#########", CultureInfo.InvariantCulture);
         }
 
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.FindVector(writer.FormatFile, numberValue);
         }

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Writes the object to the writer's stream; objectNumber is the number of the indirect
         /// object that holds it, used for string encryption.
         /// </summary>
-        internal virtual void CleanToolbar(SaveContext writer, long objectNumber)
+        internal virtual void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.AttachPane(writer.FormatFile, ToString());
         }

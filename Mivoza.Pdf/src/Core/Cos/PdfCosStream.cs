@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Writes "N 0 obj &lt;&lt;... /Length n&gt;&gt; stream ... endstream endobj"; the data is
         /// encrypted by the writer's security handler.
         /// </summary>
-        internal override void CleanToolbar(SaveContext writer, long objectNumber)
+        internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             long position = internalStream.Position;
             internalStream.Position = 0;

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// When raw bytes are present they replace the bytes produced from the text value, so
         /// BinaryValue wins over Value.
         /// </summary>
-        internal override void CleanToolbar(SaveContext context, long objectNumber)
+        internal override void WriteTo(SaveContext context, long objectNumber)
         {
             var data = PdfValueConverter.TextToBytes(stringValue);
 

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					}
 					else
 					{
-						kvp.Value.CleanToolbar(writer, 0L);
+						kvp.Value.WriteTo(writer, 0L);
 					}
 
 					stream.WriteByte(0x0A);

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// across operators.
 				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
-				_properties.CleanToolbar(writer, 0L);
+				_properties.WriteTo(writer, 0L);
 
 				stream.WriteByte(0x20);
 			}

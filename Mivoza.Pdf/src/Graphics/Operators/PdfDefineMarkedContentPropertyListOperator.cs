@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
-				_properties.CleanToolbar(writer, 0L);
+				_properties.WriteTo(writer, 0L);
 
 				stream.WriteByte(0x20);
 			}
