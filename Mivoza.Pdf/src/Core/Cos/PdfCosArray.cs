@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Releases each child before emptying the list; the array is empty afterwards.
         /// </summary>
-        internal override void UpdateActivity()
+        internal override void ReleaseContent()
         {
             for (int i = 0; i < items.Count; i++)
             {
-                items[i].UpdateActivity();
+                items[i].ReleaseContent();
             }
             items.Clear();
         }

@@ -323,13 +323,13 @@ namespace Mivoza.Pdf.Core.Cos
             PdfTokenWriter.AttachPane(writer.FormatFile, ">>");
         }
 
-        internal override void UpdateActivity()
+        internal override void ReleaseContent()
         {
             foreach (PdfCosObject value in entries.Values)
             {
                 if (value.Type == PdfCosObjectType.Dictionary || value.Type == PdfCosObjectType.Array)
                 {
-                    value.UpdateActivity();
+                    value.ReleaseContent();
                 }
             }
             entries.Clear();

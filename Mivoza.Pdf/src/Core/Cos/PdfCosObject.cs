@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Releases the object's content.
         /// </summary>
-        internal virtual void UpdateActivity()
+        internal virtual void ReleaseContent()
         {
         }
 

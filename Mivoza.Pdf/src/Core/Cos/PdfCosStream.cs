@@ -168,9 +168,9 @@ namespace Mivoza.Pdf.Core.Cos
             return clone;
         }
 
-        internal override void UpdateActivity()
+        internal override void ReleaseContent()
         {
-            base.UpdateActivity();
+            base.ReleaseContent();
             internalStream = new PdfBlockStream();
         }
     }
