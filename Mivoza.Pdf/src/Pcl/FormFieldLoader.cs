@@ -207,7 +207,7 @@ internal class FormFieldLoader
 				// closer ancestor, is not overwritten.
 				if (pdfCosDictionaryContainer[text4] == null)
 				{
-					pdfCosDictionaryContainer[text4] = container[text4].CleanWindow();
+					pdfCosDictionaryContainer[text4] = container[text4].Copy();
 				}
 				else if (text4 == "/AA" || container[PdfNames.AA] != null)
 				{
@@ -222,7 +222,7 @@ internal class FormFieldLoader
 					string[] keys2 = pdfCosDictionary2.Keys;
 					foreach (string key in keys2)
 					{
-						pdfCosDictionary[key] = pdfCosDictionary2[key].CleanWindow();
+						pdfCosDictionary[key] = pdfCosDictionary2[key].Copy();
 					}
 					if (pdfCosDictionary.Count > 0)
 					{

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
             foreach (string key in keys)
             {
                 // Values are deep-copied so later edits leave the source dictionary unchanged.
-                this[key] = dictionary[key].CleanWindow();
+                this[key] = dictionary[key].Copy();
             }
             PdfCosString contents = dictionary[PdfNames.Contents] as PdfCosString;
             string hex = "";

@@ -335,15 +335,15 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         /// <summary>
-        /// Deep copy: each element is copied through its own CleanWindow, so the clone shares no
+        /// Deep copy: each element is copied through its own Copy, so the clone shares no
         /// children with this array.
         /// </summary>
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             PdfCosArray clone = new PdfCosArray();
             for (int i = 0; i < items.Count; i++)
             {
-                clone.Add(items[i].CleanWindow());
+                clone.Add(items[i].Copy());
             }
             return clone;
         }

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core.Cos
             return false;
         }
 
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             // The copy shares the same byte array with this object.
             return new PdfCosBinaryString(data);

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Core.Cos
             return other.Value == Value;
         }
 
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosBoolean(boolValue);
         }

@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Deep copy of direct values; indirect objects stay shared.
         /// </summary>
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosDictionary(CopyEntries());
         }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Core.Cos
             Dictionary<PdfCosName, PdfCosObject> copy = new Dictionary<PdfCosName, PdfCosObject>();
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in entries)
             {
-                copy[entry.Key] = entry.Value is PdfCosDictionaryContainer ? entry.Value : entry.Value.CleanWindow();
+                copy[entry.Key] = entry.Value is PdfCosDictionaryContainer ? entry.Value : entry.Value.Copy();
             }
             return copy;
         }

@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Core.Cos
             PdfTokenWriter.AttachPane(writer.FormatFile, "0 obj\n");
         }
 
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosDictionaryContainer(CopyEntries());
         }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core.Cos
             return other.Value == Value;
         }
 
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosNumber(numberValue);
         }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Returns a copy of the object; objects without content return themselves.
         /// </summary>
-        internal virtual PdfCosObject CleanWindow()
+        internal virtual PdfCosObject Copy()
         {
             return this;
         }

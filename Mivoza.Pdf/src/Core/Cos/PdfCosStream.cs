@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Core.Cos
             PdfTokenWriter.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
         }
 
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             PdfCosStream clone = new PdfCosStream(CopyEntries());
             long position = internalStream.Position;

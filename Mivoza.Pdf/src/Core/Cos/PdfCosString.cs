@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// The copy carries the text value and a copy of the raw bytes.
         /// </summary>
-        internal override PdfCosObject CleanWindow()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosString(stringValue) { binaryValue = binaryValue == null ? null : (byte[])binaryValue.Clone() };
         }
