@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
     {
         protected PdfCosIndirectObject()
         {
-            optionsMap = PdfCosObjectType.CosContainer;
+            objectType = PdfCosObjectType.CosContainer;
         }
 
         public long Number { get; set; }

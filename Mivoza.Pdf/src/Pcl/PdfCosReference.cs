@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 
         public PdfCosReference()
         {
-            optionsMap = PdfCosObjectType.IndirectReference;
+            objectType = PdfCosObjectType.IndirectReference;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Cos
             }
             items = list;
             isModified = true;
-            this.optionsMap = PdfCosObjectType.Array;
+            this.objectType = PdfCosObjectType.Array;
         }
 
         internal PdfCosArray(params double[] values)

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosBinaryString()
         {
-            optionsMap = PdfCosObjectType.String;
+            objectType = PdfCosObjectType.String;
         }
 
         public PdfCosBinaryString(byte[] value) : this()

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosBoolean()
         {
-            optionsMap = PdfCosObjectType.Bool;
+            objectType = PdfCosObjectType.Bool;
         }
 
         public PdfCosBoolean(bool value) : this()

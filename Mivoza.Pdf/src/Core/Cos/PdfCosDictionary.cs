@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             this.entries = entries ?? new Dictionary<PdfCosName, PdfCosObject>();
             isModified = true;
-            optionsMap = PdfCosObjectType.Dictionary;
+            objectType = PdfCosObjectType.Dictionary;
         }
 
         internal PdfCosDictionary(PdfCosDictionary dictionary)

@@ -23,12 +23,12 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> entries) : base(entries)
         {
-            optionsMap = PdfCosObjectType.Cos;
+            objectType = PdfCosObjectType.Cos;
         }
 
         internal PdfCosDictionaryContainer(PdfCosDictionary dictionary) : base(dictionary)
         {
-            optionsMap = PdfCosObjectType.Cos;
+            objectType = PdfCosObjectType.Cos;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosName()
         {
-            optionsMap = PdfCosObjectType.Name;
+            objectType = PdfCosObjectType.Name;
         }
 
         public PdfCosName(string value) : this()

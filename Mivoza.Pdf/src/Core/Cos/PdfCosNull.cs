@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosNull()
         {
-            optionsMap = PdfCosObjectType.Null;
+            objectType = PdfCosObjectType.Null;
         }
 
         internal static PdfCosNull PrintPage

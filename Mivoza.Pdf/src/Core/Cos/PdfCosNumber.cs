@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosNumber()
         {
-            optionsMap = PdfCosObjectType.Number;
+            objectType = PdfCosObjectType.Number;
         }
 
         public PdfCosNumber(double value) : this()

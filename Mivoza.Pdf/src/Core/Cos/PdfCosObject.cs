@@ -7,13 +7,13 @@ namespace Mivoza.Pdf.Core.Cos
     /// </summary>
     public abstract class PdfCosObject
     {
-        internal PdfCosObjectType optionsMap = PdfCosObjectType.Null;
+        internal PdfCosObjectType objectType = PdfCosObjectType.Null;
 
         public PdfCosObjectType Type
         {
             get
             {
-                return optionsMap;
+                return objectType;
             }
         }
 

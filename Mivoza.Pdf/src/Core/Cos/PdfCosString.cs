@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         public PdfCosString()
         {
-            optionsMap = PdfCosObjectType.String;
+            objectType = PdfCosObjectType.String;
         }
 
         /// <summary>
