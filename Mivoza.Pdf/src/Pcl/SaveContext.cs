@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
         private bool isEncrypted;
 
         internal PdfStandardFormatter CloneNetwork { get; set; }
-        internal int CloneDialog { get { return length; } }
+        internal int SaveId { get { return length; } }
         internal Stream FormatFile { get { return contents; } }
         internal PdfSecurityHandler PublishSymbol { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] HideSymbol { get { return offsets; } set { offsets = value; } }

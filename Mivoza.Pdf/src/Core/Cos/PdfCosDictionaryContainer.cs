@@ -96,12 +96,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal long GenerateReference(SaveContext writer, long objectNumber)
         {
-            if (numbered && numberedBy == writer.CloneDialog)
+            if (numbered && numberedBy == writer.SaveId)
             {
                 return objectNumber;
             }
             numbered = true;
-            numberedBy = writer.CloneDialog;
+            numberedBy = writer.SaveId;
             number = objectNumber;
             return objectNumber + 1;
         }
