@@ -7,14 +7,14 @@ namespace Mivoza.Pdf.Pcl
 {
     internal class SaveContext
     {
-        private int length;
+        private int saveId;
         private Stream contents;
         private PdfSecurityHandler securityHandler;
         private long[] offsets;
         private bool isEncrypted;
 
         internal PdfStandardFormatter CloneNetwork { get; set; }
-        internal int SaveId { get { return length; } }
+        internal int SaveId { get { return saveId; } }
         internal Stream FormatFile { get { return contents; } }
         internal PdfSecurityHandler PublishSymbol { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] HideSymbol { get { return offsets; } set { offsets = value; } }
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal SaveContext(int length, Stream contents, PdfSecurityHandler securityHandler, bool isEncrypted)
         {
-            this.length = length;
+            this.saveId = length;
             this.contents = contents;
             this.isEncrypted = isEncrypted;
             this.securityHandler = securityHandler;
