@@ -109,7 +109,7 @@ namespace Mivoza.Pdf
 
       // Needs an earlier BeginSave; otherwise saveWriter is null here.
       this.pdfFile.EndSave(this.saveWriter, this.id);
-      this.OnAfterSave(this.saveWriter.FormatFile);
+      this.OnAfterSave(this.saveWriter.Output);
     }
 
 		public int GetCosObjectCount ()

@@ -1012,19 +1012,19 @@ namespace Mivoza.Pdf.Core
 		
 		private long WriteXrefTable(SaveContext context)
 		{
-			long startxref = context.FormatFile.Position;
+			long startxref = context.Output.Position;
 			
 			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
 			// endings so that each entry is exactly 20 bytes.
 			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", context.HideSymbol.Length);
-			PdfTokenWriter.AttachPane(context.FormatFile, resultSet);
+			PdfTokenWriter.AttachPane(context.Output, resultSet);
 			// the first entry
-			PdfTokenWriter.AttachPane(context.FormatFile, "0000000000 65535 f\r\n");
+			PdfTokenWriter.AttachPane(context.Output, "0000000000 65535 f\r\n");
 			
 			for(int i = 1; i < context.HideSymbol.Length; i++)
 			{
 				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[i]);
-				PdfTokenWriter.AttachPane(context.FormatFile, series);
+				PdfTokenWriter.AttachPane(context.Output, series);
 			}
 			return startxref;
 		}
@@ -1043,7 +1043,7 @@ namespace Mivoza.Pdf.Core
 			// the xref stream dictionary.
 			if(previousStartXref >= 0 && !useXrefStream)
 			{
-				PdfTokenWriter.AttachPane(context.FormatFile, "trailer\r\n");
+				PdfTokenWriter.AttachPane(context.Output, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
 				trailer[PdfNames.Size] = new PdfCosNumber((double)context.HideSymbol.Length);
 				trailer[PdfNames.Root] = this.catalog;
@@ -1074,7 +1074,7 @@ namespace Mivoza.Pdf.Core
 				
 				if(useXrefStream)
 				{
-					startxref = context.FormatFile.Position;
+					startxref = context.Output.Position;
 					trailerStream = this.CreateXrefStream(context, startxref);
 					if(this.encryptDictionary != null)
 					{
@@ -1101,9 +1101,9 @@ namespace Mivoza.Pdf.Core
 				trailerStream.WriteTo(context, 0);
 			}
 
-			PdfTokenWriter.AttachPane(context.FormatFile, "\r\nstartxref\r\n");
-			PdfTokenWriter.FindVector(context.FormatFile, new double[] { startxref });
-			PdfTokenWriter.AttachPane(context.FormatFile, "\r\n%%EOF\r\n");
+			PdfTokenWriter.AttachPane(context.Output, "\r\nstartxref\r\n");
+			PdfTokenWriter.FindVector(context.Output, new double[] { startxref });
+			PdfTokenWriter.AttachPane(context.Output, "\r\n%%EOF\r\n");
 		}
 
 		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
@@ -1245,11 +1245,11 @@ namespace Mivoza.Pdf.Core
 		
 		private long WriteIncrementalXrefTable(SaveContext context, bool xrefStream)
 		{
-			long startxref = context.FormatFile.Position;
+			long startxref = context.Output.Position;
 			
 			if(!xrefStream)
 			{
-				PdfTokenWriter.AttachPane(context.FormatFile, "xref\n");
+				PdfTokenWriter.AttachPane(context.Output, "xref\n");
 				for(int i = 1; i < context.HideSymbol.Length; i++)
 				{
 					if(context.HideSymbol[i] != 0)
@@ -1263,12 +1263,12 @@ namespace Mivoza.Pdf.Core
 						}
 						
 						string ser = String.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, length);
-						PdfTokenWriter.AttachPane(context.FormatFile, ser);
+						PdfTokenWriter.AttachPane(context.Output, ser);
 
 						for(int j = i; j < i + length; j++)
 						{
 							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[j]);
-							PdfTokenWriter.AttachPane(context.FormatFile, series);
+							PdfTokenWriter.AttachPane(context.Output, series);
 						}
 
 						i += length;
@@ -1277,9 +1277,9 @@ namespace Mivoza.Pdf.Core
 
 				// If nothing beyond "xref\n" (5 bytes) was written, an empty "0 0" subsection is
 				// added so the table is not left without any subsection.
-				if(context.FormatFile.Position - startxref <= 5)
+				if(context.Output.Position - startxref <= 5)
 				{
-					PdfTokenWriter.AttachPane(context.FormatFile, "0 0\n");
+					PdfTokenWriter.AttachPane(context.Output, "0 0\n");
 				}
 			}
 

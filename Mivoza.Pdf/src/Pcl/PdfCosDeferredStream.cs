@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Pcl
             this[PdfNames.Length] = new PdfCosNumber(length);
             BeginObject(writer);
             FormatFunction(writer, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\nstream\r\n");
+            PdfTokenWriter.AttachPane(writer.Output, "\nstream\r\n");
             source.Position = start;
             logLength(source, writer, length);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.Output, "\r\nendstream\nendobj\r\n");
             if (disposeSource)
             {
                 source.Dispose();

@@ -57,8 +57,8 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.CloneNetwork(writer.FormatFile, number, generation);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "R");
+            PdfTokenWriter.CloneNetwork(writer.Output, number, generation);
+            PdfTokenWriter.AttachPane(writer.Output, "R");
         }
 
         /// <summary>

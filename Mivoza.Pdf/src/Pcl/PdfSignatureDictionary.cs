@@ -89,41 +89,41 @@ namespace Mivoza.Pdf.Pcl
             string placeholder = PdfValueConverter.ToHex(new byte[placeholderSize]);
             this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
-            writer.HideSymbol[SearchDialog] = writer.FormatFile.Position;
-            PdfTokenWriter.CloneNetwork(writer.FormatFile, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "0 obj\n");
-            PdfTokenWriter.AttachPane(writer.FormatFile, "<<\n");
+            writer.HideSymbol[SearchDialog] = writer.Output.Position;
+            PdfTokenWriter.CloneNetwork(writer.Output, SearchDialog);
+            PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
+            PdfTokenWriter.AttachPane(writer.Output, "<<\n");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
             {
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    PdfTokenWriter.AttachPane(writer.FormatFile, entry.Key.Value + " ");
-                    PdfTokenWriter.CloneNetwork(writer.FormatFile, container.SearchDialog);
-                    PdfTokenWriter.AttachPane(writer.FormatFile, "0 R\n");
+                    PdfTokenWriter.AttachPane(writer.Output, entry.Key.Value + " ");
+                    PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.AttachPane(writer.Output, "0 R\n");
                     continue;
                 }
-                PdfTokenWriter.AttachPane(writer.FormatFile, entry.Key.Value + " ");
+                PdfTokenWriter.AttachPane(writer.Output, entry.Key.Value + " ");
                 if (entry.Key.Equals(PdfNames.ByteRange))
                 {
                     // Offsets are taken after the key and its space, so they point at the value
                     // itself.
-                    byteRangePosition = writer.FormatFile.Position;
+                    byteRangePosition = writer.Output.Position;
                 }
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
-                    contentsStart = writer.FormatFile.Position;
+                    contentsStart = writer.Output.Position;
                 }
                 entry.Value.WriteTo(writer, objectNumber);
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
                     // Contents end offset together with the start gives the gap the byte range
                     // must skip.
-                    contentsEnd = writer.FormatFile.Position;
+                    contentsEnd = writer.Output.Position;
                 }
             }
-            PdfTokenWriter.AttachPane(writer.FormatFile, ">>");
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.Output, ">>");
+            PdfTokenWriter.AttachPane(writer.Output, "\nendobj\r\n");
         }
     }
 }

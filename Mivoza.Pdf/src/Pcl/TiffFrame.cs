@@ -804,13 +804,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(buffer, 0, count);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -820,8 +820,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -867,13 +867,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -909,13 +909,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 							}
 						}
@@ -923,8 +923,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -1022,13 +1022,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -1038,8 +1038,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 			}
@@ -1082,7 +1082,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 						}
@@ -1090,8 +1090,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -1128,7 +1128,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 
@@ -1155,15 +1155,15 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 							}
 						}
 
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -1237,7 +1237,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
+								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
@@ -1246,8 +1246,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.FormatFile);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.FormatFile);
+						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 			}

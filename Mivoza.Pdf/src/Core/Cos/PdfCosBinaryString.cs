@@ -59,18 +59,18 @@ namespace Mivoza.Pdf.Core.Cos
             // output; a null result writes an empty "<>".
             byte[] encoded = writer.PublishSymbol.UnregisterBuilder(data, (int)objectNumber, 0);
             // 60 and 62 are the ASCII codes of '<' and '>'.
-            writer.FormatFile.WriteByte(60);
+            writer.Output.WriteByte(60);
             if (encoded != null)
             {
                 for (int i = 0; i < encoded.Length; i++)
                 {
                     digit = ((encoded[i] >> 4) & 0xF);
-                    writer.FormatFile.WriteByte((byte)hexDigits[digit]);
+                    writer.Output.WriteByte((byte)hexDigits[digit]);
                     digit = (encoded[i] & 0xF);
-                    writer.FormatFile.WriteByte((byte)hexDigits[digit]);
+                    writer.Output.WriteByte((byte)hexDigits[digit]);
                 }
             }
-            writer.FormatFile.WriteByte(62);
+            writer.Output.WriteByte(62);
         }
 
         /// <summary>

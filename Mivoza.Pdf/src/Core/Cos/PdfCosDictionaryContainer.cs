@@ -131,17 +131,17 @@ namespace Mivoza.Pdf.Core.Cos
         {
             BeginObject(writer);
             base.WriteTo(writer, number);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.Output, "\nendobj\r\n");
         }
 
         internal void BeginObject(SaveContext writer)
         {
             if (writer.HideSymbol != null && number < writer.HideSymbol.Length)
             {
-                writer.HideSymbol[number] = writer.FormatFile.Position;
+                writer.HideSymbol[number] = writer.Output.Position;
             }
-            PdfTokenWriter.CloneNetwork(writer.FormatFile, number);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "0 obj\n");
+            PdfTokenWriter.CloneNetwork(writer.Output, number);
+            PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
         }
 
         internal override PdfCosObject Copy()

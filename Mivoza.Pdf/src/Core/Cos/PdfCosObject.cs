@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal virtual void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.FormatFile, ToString());
+            PdfTokenWriter.AttachPane(writer.Output, ToString());
         }
 
         /// <summary>

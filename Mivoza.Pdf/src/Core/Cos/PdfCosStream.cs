@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Core.Cos
 
             BeginObject(writer);
             FormatFunction(writer, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\nstream\r\n");
-            writer.FormatFile.Write(bytes, 0, bytes.Length);
-            PdfTokenWriter.AttachPane(writer.FormatFile, "\r\nendstream\nendobj\r\n");
+            PdfTokenWriter.AttachPane(writer.Output, "\nstream\r\n");
+            writer.Output.Write(bytes, 0, bytes.Length);
+            PdfTokenWriter.AttachPane(writer.Output, "\r\nendstream\nendobj\r\n");
         }
 
         internal override PdfCosObject Copy()

@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Core.Cos
                 data = context.PublishSymbol.UnregisterBuilder(data, (int)objectNumber, 0);
             }
 
-            PrintComponent(context.FormatFile, data);
+            PrintComponent(context.Output, data);
         }
 
         /// <summary>
