@@ -1047,9 +1047,9 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the page.");
 			}
 
-			if (document.SaveWriter.PublishSymbol != null)
+			if (document.SaveWriter.SecurityHandler != null)
 			{
-				document.SaveWriter.PublishSymbol.PrepareForSave();
+				document.SaveWriter.SecurityHandler.PrepareForSave();
 			}
 
 			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.ViewVector(contentStreamContainer);

@@ -957,10 +957,10 @@ namespace Mivoza.Pdf.Core
 				// The /Encrypt dictionary is written with a non-encrypting handler, because its
 				// strings must stay plain for readers to derive the key. The handler is restored
 				// afterwards.
-				PdfSecurityHandler sh = ci.PublishSymbol;
-				ci.PublishSymbol = new PdfNoSecurityHandler();
+				PdfSecurityHandler sh = ci.SecurityHandler;
+				ci.SecurityHandler = new PdfNoSecurityHandler();
 				this.encryptDictionary.WriteTo(ci, this.encryptDictionary.SearchDialog);
-				ci.PublishSymbol = sh;
+				ci.SecurityHandler = sh;
 			}
 			
 			if(enableObjectCompression)
@@ -1097,7 +1097,7 @@ namespace Mivoza.Pdf.Core
 				trailerStream[PdfNames.ID] = id;
 				// The xref stream is written with a non-encrypting handler, because
 				// cross-reference streams must not be encrypted.
-				context.PublishSymbol = new PdfNoSecurityHandler();
+				context.SecurityHandler = new PdfNoSecurityHandler();
 				trailerStream.WriteTo(context, 0);
 			}
 
@@ -1163,10 +1163,10 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.encryptDictionary != null)
 			{
-				PdfSecurityHandler sh     = writer.PublishSymbol;
-				writer.PublishSymbol = new PdfNoSecurityHandler();
+				PdfSecurityHandler sh     = writer.SecurityHandler;
+				writer.SecurityHandler = new PdfNoSecurityHandler();
 				this.encryptDictionary.WriteTo(writer, this.encryptDictionary.SearchDialog);
-				writer.PublishSymbol = sh;
+				writer.SecurityHandler = sh;
 			}
 
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfStandardFormatter CloneNetwork { get; set; }
         internal int SaveId { get { return saveId; } }
         internal Stream Output { get { return contents; } }
-        internal PdfSecurityHandler PublishSymbol { get { return securityHandler; } set { securityHandler = value; } }
+        internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] HideSymbol { get { return offsets; } set { offsets = value; } }
         internal long ToggleDirectory { get; set; }
         internal bool SplitAssistant { get { return isEncrypted; } }

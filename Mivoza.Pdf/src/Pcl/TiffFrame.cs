@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				case TiffCompression.optionsMap:
 					{
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -804,13 +804,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(buffer, 0, count);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -820,8 +820,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -831,7 +831,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
 						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.rootOptions);
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -867,13 +867,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -909,13 +909,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 							}
 						}
@@ -923,8 +923,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -960,7 +960,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						int columnsPerRow = Width;
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							color[0] = color[1] = color[2] = color[3] = 0;
@@ -1022,13 +1022,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
-									decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -1038,8 +1038,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 			}
@@ -1066,7 +1066,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				case TiffCompression.optionsMap:
 					{
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -1082,7 +1082,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 						}
@@ -1090,8 +1090,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -1101,7 +1101,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
 						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.rootOptions);
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -1128,7 +1128,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 
@@ -1155,15 +1155,15 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 							}
 						}
 
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -1185,7 +1185,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						int columnsPerRow = Width;
-						decodeInformation.PublishSymbol.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							color[0] = color[1] = color[2] = color[3] = 0;
@@ -1237,7 +1237,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
-								decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
@@ -1246,8 +1246,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.SplitAssistant();
 						decoder.ReducePage();
-						decodeInformation.PublishSymbol.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.PublishSymbol.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
 			}
