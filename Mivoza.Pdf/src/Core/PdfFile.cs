@@ -945,7 +945,7 @@ namespace Mivoza.Pdf.Core
 
 			// One offset slot is kept per object number from ToggleDirectory up to the maximum.
 			// With numbering starting at 1, slot 0 is the free entry.
-			ci.HideSymbol = new long[maxObjectNumber - ci.ToggleDirectory + 1];
+			ci.Offsets = new long[maxObjectNumber - ci.ToggleDirectory + 1];
 			
 			if(this.info != null)
 			{
@@ -1016,14 +1016,14 @@ namespace Mivoza.Pdf.Core
 			
 			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
 			// endings so that each entry is exactly 20 bytes.
-			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", context.HideSymbol.Length);
+			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", context.Offsets.Length);
 			PdfTokenWriter.AttachPane(context.Output, resultSet);
 			// the first entry
 			PdfTokenWriter.AttachPane(context.Output, "0000000000 65535 f\r\n");
 			
-			for(int i = 1; i < context.HideSymbol.Length; i++)
+			for(int i = 1; i < context.Offsets.Length; i++)
 			{
-				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[i]);
+				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.Offsets[i]);
 				PdfTokenWriter.AttachPane(context.Output, series);
 			}
 			return startxref;
@@ -1045,7 +1045,7 @@ namespace Mivoza.Pdf.Core
 			{
 				PdfTokenWriter.AttachPane(context.Output, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
-				trailer[PdfNames.Size] = new PdfCosNumber((double)context.HideSymbol.Length);
+				trailer[PdfNames.Size] = new PdfCosNumber((double)context.Offsets.Length);
 				trailer[PdfNames.Root] = this.catalog;
 				
 				if(this.info != null)
@@ -1087,7 +1087,7 @@ namespace Mivoza.Pdf.Core
 				}
 
 				trailerStream[PdfNames.Root] = this.catalog;
-				trailerStream[PdfNames.Size] = new PdfCosNumber((double)context.HideSymbol.Length);
+				trailerStream[PdfNames.Size] = new PdfCosNumber((double)context.Offsets.Length);
 				
 				if(previousStartXref != 0)
 				{
@@ -1228,7 +1228,7 @@ namespace Mivoza.Pdf.Core
 				nextObjectNumber++;
 			}
 
-			ci.HideSymbol = new long[nextObjectNumber];
+			ci.Offsets = new long[nextObjectNumber];
 			
 			if(this.info != null)
 			{
@@ -1250,14 +1250,14 @@ namespace Mivoza.Pdf.Core
 			if(!xrefStream)
 			{
 				PdfTokenWriter.AttachPane(context.Output, "xref\n");
-				for(int i = 1; i < context.HideSymbol.Length; i++)
+				for(int i = 1; i < context.Offsets.Length; i++)
 				{
-					if(context.HideSymbol[i] != 0)
+					if(context.Offsets[i] != 0)
 					{
 						int length = 0;
 						// Counts the run of written objects starting at i, so each contiguous
 						// range becomes one "start count" subsection.
-						for(int j = i; j < context.HideSymbol.Length && context.HideSymbol[j] != 0; j++)
+						for(int j = i; j < context.Offsets.Length && context.Offsets[j] != 0; j++)
 						{
 							length++;
 						}
@@ -1267,7 +1267,7 @@ namespace Mivoza.Pdf.Core
 
 						for(int j = i; j < i + length; j++)
 						{
-							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.HideSymbol[j]);
+							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.Offsets[j]);
 							PdfTokenWriter.AttachPane(context.Output, series);
 						}
 
@@ -1304,9 +1304,9 @@ namespace Mivoza.Pdf.Core
 		{
 			// The last slot is reserved for the xref stream itself, so it is set to the current
 			// position before the field width is computed from it.
-			context.HideSymbol[context.HideSymbol.Length - 1] = startxref;
+			context.Offsets[context.Offsets.Length - 1] = startxref;
 
-			long value = context.HideSymbol[context.HideSymbol.Length - 1];
+			long value = context.Offsets[context.Offsets.Length - 1];
 
 			// The offset field width is the number of bytes needed for the largest offset, which
 			// is the xref stream's own offset. For example, an offset of 70000 (0x011170) needs 3
@@ -1331,12 +1331,12 @@ namespace Mivoza.Pdf.Core
 			byte type = 0;
 			byte stStreamNumber = 0;
 
-			for(int i = 1; i < context.HideSymbol.Length; i++)
+			for(int i = 1; i < context.Offsets.Length; i++)
 			{
 				type = 1;
 				stStreamNumber = 0;
 
-				value = context.HideSymbol[i];
+				value = context.Offsets[i];
 
 				// A negative entry marks an object inside an object stream. The low byte is its
 				// index and the rest is the stream number. For example, -10242 becomes stream 40,
@@ -1364,7 +1364,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosArray index = new PdfCosArray();
 			index.Add(new PdfCosNumber((double)0));
-			index.Add(new PdfCosNumber((double)context.HideSymbol.Length));
+			index.Add(new PdfCosNumber((double)context.Offsets.Length));
 			trailerStream[PdfNames.Index] = index;
 
 			if(this.info != null)
@@ -1379,7 +1379,7 @@ namespace Mivoza.Pdf.Core
 		{
 			// Only the next-to-last entry is used to size the field, which assumes it holds the
 			// largest offset in this incremental section.
-			long value = context.HideSymbol[context.HideSymbol.Length - 2];
+			long value = context.Offsets[context.Offsets.Length - 2];
 
 			int trailerOffsetSize = 0;
 			while(value > 0)
@@ -1393,17 +1393,17 @@ namespace Mivoza.Pdf.Core
 			PdfCosArray index = new PdfCosArray();
 			PdfBlockStream dataStream = new PdfBlockStream();
 
-			for(int i = 1; i < context.HideSymbol.Length; i++)
+			for(int i = 1; i < context.Offsets.Length; i++)
 			{
 				// Zero entries are objects not written in this update. They split the table into
 				// contiguous subsections, and each run adds an "first count" pair to /Index.
-				if(context.HideSymbol[i] == 0)
+				if(context.Offsets[i] == 0)
 				{
 					continue;
 				}
 				
 				int length = 0;
-				for(int j = i; j < context.HideSymbol.Length && context.HideSymbol[j] != 0; j++)
+				for(int j = i; j < context.Offsets.Length && context.Offsets[j] != 0; j++)
 				{
 					length++;
 				}
@@ -1414,7 +1414,7 @@ namespace Mivoza.Pdf.Core
 				for(int j = i; j < i + length; j++)
 				{
 					dataStream.WriteByte(1);
-					value = context.HideSymbol[j];
+					value = context.Offsets[j];
 					this.WriteBigEndian(value, buffer);
 					dataStream.Write(buffer, 0, trailerOffsetSize);
 					dataStream.WriteByte(0);
@@ -1460,7 +1460,7 @@ namespace Mivoza.Pdf.Core
 				// -((stream object number << 8) + index in stream). For example, the third object
 				// in stream 40 stores -((40 << 8) + 2) = -10242. The xref stream writer later
 				// splits this back into a type 2 entry.
-				optionsMap.HideSymbol[currentWrapper[i].Number] = -((namesMap << 8) + objectInStreamNumber);
+				optionsMap.Offsets[currentWrapper[i].Number] = -((namesMap << 8) + objectInStreamNumber);
 				objectInStreamNumber++;
 				
 				// An object stream is closed after 256 objects because the index within a stream

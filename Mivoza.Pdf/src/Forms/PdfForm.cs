@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Forms
             // The FDF root dictionary is written as object 1, and the trailer below refers to it
             // as "1 0 R".
             SaveContext writeContext = new SaveContext(1, stream, new PdfNoSecurityHandler(), false) {
-                HideSymbol = new long[2]
+                Offsets = new long[2]
             };
             PdfTokenWriter.AttachPane(stream, "%FDF-1.2\n");
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Pcl
             string placeholder = PdfValueConverter.ToHex(new byte[placeholderSize]);
             this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
-            writer.HideSymbol[SearchDialog] = writer.Output.Position;
+            writer.Offsets[SearchDialog] = writer.Output.Position;
             PdfTokenWriter.CloneNetwork(writer.Output, SearchDialog);
             PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
             PdfTokenWriter.AttachPane(writer.Output, "<<\n");

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         internal int SaveId { get { return saveId; } }
         internal Stream Output { get { return contents; } }
         internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
-        internal long[] HideSymbol { get { return offsets; } set { offsets = value; } }
+        internal long[] Offsets { get { return offsets; } set { offsets = value; } }
         internal long ToggleDirectory { get; set; }
         internal bool SplitAssistant { get { return isEncrypted; } }
 

@@ -136,9 +136,9 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal void BeginObject(SaveContext writer)
         {
-            if (writer.HideSymbol != null && number < writer.HideSymbol.Length)
+            if (writer.Offsets != null && number < writer.Offsets.Length)
             {
-                writer.HideSymbol[number] = writer.Output.Position;
+                writer.Offsets[number] = writer.Output.Position;
             }
             PdfTokenWriter.CloneNetwork(writer.Output, number);
             PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
