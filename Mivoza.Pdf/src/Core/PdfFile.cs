@@ -1176,7 +1176,7 @@ namespace Mivoza.Pdf.Core
 
 			long startxref = 0;
 			
-			if(writer.SplitAssistant)
+			if(writer.IsIncremental)
 			{
 				// An incremental section uses an xref stream or a table to match the source. A
 				// negative previousStartXref means the source used a stream.

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] Offsets { get { return offsets; } set { offsets = value; } }
         internal long ToggleDirectory { get; set; }
-        internal bool SplitAssistant { get { return isEncrypted; } }
+        internal bool IsIncremental { get { return isEncrypted; } }
 
         /// <summary>
         /// The offsets array stays null until it is assigned or ReducePage is called.
