@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
         private Stream contents;
         private PdfSecurityHandler securityHandler;
         private long[] offsets;
-        private bool isEncrypted;
+        private bool incremental;
 
         internal PdfStandardFormatter CloneNetwork { get; set; }
         internal int SaveId { get { return saveId; } }
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] Offsets { get { return offsets; } set { offsets = value; } }
         internal long ToggleDirectory { get; set; }
-        internal bool IsIncremental { get { return isEncrypted; } }
+        internal bool IsIncremental { get { return incremental; } }
 
         /// <summary>
         /// The offsets array stays null until it is assigned or ReducePage is called.
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
         {
             this.saveId = length;
             this.contents = contents;
-            this.isEncrypted = isEncrypted;
+            this.incremental = isEncrypted;
             this.securityHandler = securityHandler;
         }
 
