@@ -24,11 +24,11 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The offsets array stays null until it is assigned or ReducePage is called.
         /// </summary>
-        internal SaveContext(int length, Stream contents, PdfSecurityHandler securityHandler, bool isEncrypted)
+        internal SaveContext(int saveId, Stream contents, PdfSecurityHandler securityHandler, bool incremental)
         {
-            this.saveId = length;
+            this.saveId = saveId;
             this.contents = contents;
-            this.incremental = isEncrypted;
+            this.incremental = incremental;
             this.securityHandler = securityHandler;
         }
 
