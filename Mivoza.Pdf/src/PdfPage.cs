@@ -1064,7 +1064,7 @@ namespace Mivoza.Pdf
 
 			// Reserves space in the writer up to the last assigned number, which is one below the
 			// next free number.
-			document.SaveWriter.ReducePage(objectNumber - 1);
+			document.SaveWriter.ResizeOffsets(objectNumber - 1);
 
 			PdfCosName fontDescriptorName = null;
 			PdfCosDictionaryContainer objectContainer = null;
@@ -1156,7 +1156,7 @@ namespace Mivoza.Pdf
 				objectNumber = allObjects[i].AssignObjectNumber(document.SaveWriter, objectNumber);
 			}
 
-			document.SaveWriter.ReducePage(objectNumber - 1);
+			document.SaveWriter.ResizeOffsets(objectNumber - 1);
 
 			for (int i = 0; i < allObjects.Count; i++)
 			{
@@ -1204,7 +1204,7 @@ namespace Mivoza.Pdf
 					objectNumber = stream.AssignObjectNumber(document.SaveWriter, objectNumber);
 				}
 			}
-			document.SaveWriter.ReducePage(objectNumber - 1);
+			document.SaveWriter.ResizeOffsets(objectNumber - 1);
 
 			for (int i = 0; i < contentStreams.Length; i++)
 			{

@@ -986,7 +986,7 @@ namespace Mivoza.Pdf.Core
 				// maxObjectNumber. Streams themselves cannot go inside object streams, so they are
 				// written directly.
 				List<PdfCosStream> objectStreams = this.GenerateReference(ci, directObjects, ref maxObjectNumber);
-				ci.ReducePage(maxObjectNumber);
+				ci.ResizeOffsets(maxObjectNumber);
 				ci.ToggleDirectory = maxObjectNumber;
 
 				for(int i = 0; i < objectStreamObjects.Count; i++)
@@ -1153,7 +1153,7 @@ namespace Mivoza.Pdf.Core
 			
 			// The offsets array must cover every number assigned up to maxObjectNumber - 1 before
 			// any object is written.
-			writer.ReducePage(maxObjectNumber - 1);
+			writer.ResizeOffsets(maxObjectNumber - 1);
 			writer.ToggleDirectory = maxObjectNumber;
 			
 			if(this.info != null)

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         internal bool IsIncremental { get { return incremental; } }
 
         /// <summary>
-        /// The offsets array stays null until it is assigned or ReducePage is called.
+        /// The offsets array stays null until it is assigned or ResizeOffsets is called.
         /// </summary>
         internal SaveContext(int saveId, Stream contents, PdfSecurityHandler securityHandler, bool incremental)
         {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
         /// 10. Entries below the new length are kept, extra entries are dropped, and a null array
         /// is created fresh.
         /// </summary>
-        internal void ReducePage(long index)
+        internal void ResizeOffsets(long index)
         {
             Array.Resize<long>(ref offsets, (int)index + 1);
         }
