@@ -37,11 +37,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return optionsMap.PrintDevice;
+                return optionsMap.Graphics;
             }
             set
             {
-                optionsMap.PrintDevice = value;
+                optionsMap.Graphics = value;
             }
         }
 

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal PdfGraphics PrintDevice
+        internal PdfGraphics Graphics
         {
             get
             {
