@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal void OpenPath(double x1, double y1, double x2, double y2, PdfColor color)
+        internal void DrawLine(double x1, double y1, double x2, double y2, PdfColor color)
         {
             PdfPen p = new PdfPen(color, 0.3f);
             this.graphics.DrawLine(p, x1, y1, x2, y2);
