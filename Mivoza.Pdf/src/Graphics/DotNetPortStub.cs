@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // Only bars are painted, in barColor. Spaces are left unpainted and only
                     // advance the position.
-                    this.optionsMap.AttachPane(left, top, bars[i] * barWidth, barHeight, this.barColor);
+                    this.optionsMap.FillRectangle(left, top, bars[i] * barWidth, barHeight, this.barColor);
                 }
 
                 // Each element width is a multiple of barWidth. For example, bars [2, 1, 1] with

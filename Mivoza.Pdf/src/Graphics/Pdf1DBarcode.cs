@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
             //first, draw background
             if (backgroundColor != null)
             {
-                optionsMap.AttachPane(left, currentWrapper, curWidth, curHeight, backgroundColor);
+                optionsMap.FillRectangle(left, currentWrapper, curWidth, curHeight, backgroundColor);
             }
 
             //draw the barcode lines
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Graphics
                     // by half of it keeps the bar centred in its slot. Bars that would become zero
                     // or negative width are skipped.
                     if (i % 2 == 0 && symbol.FindVector[i] * moduleWidth - barWidthReduction > 0)
-                        this.optionsMap.AttachPane(x + barWidthReduction / 2, y, symbol.FindVector[i] * moduleWidth - barWidthReduction, height, barColor);
+                        this.optionsMap.FillRectangle(x + barWidthReduction / 2, y, symbol.FindVector[i] * moduleWidth - barWidthReduction, height, barColor);
                     x += symbol.FindVector[i] * moduleWidth;
                 }
             }

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (backgroundColor != null)
 			{
-				optionsMap.AttachPane(left, currentWrapper, barcodeWidth, height, backgroundColor);
+				optionsMap.FillRectangle(left, currentWrapper, barcodeWidth, height, backgroundColor);
 			}
 
 			// The quiet zones are taken out before placing the text.
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 			var width1 = left + ClearStream * xDimension;
 			for (int i = 0; i < str.Length; i++)
 			{
-				optionsMap.AttachPane(width1, barTop, yDimension, xDimension, barColor);
+				optionsMap.FillRectangle(width1, barTop, yDimension, xDimension, barColor);
 				// Each bar is followed by a gap of the same size, so the step is twice the bar
 				// thickness.
 				barTop += 2 * xDimension;

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
             this.graphics.DrawLine(p, x1, y1, x2, y2);
         }
 
-        internal void AttachPane(double x, double y, double w, double h, PdfColor color)
+        internal void FillRectangle(double x, double y, double w, double h, PdfColor color)
         {
             // A zero-width cell is skipped so no empty rectangle is emitted.
             if (w == 0)
