@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign verticalAlign = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                optionsMap.SplitProject(text, font, left, currentWrapper + DisposePane * xDimension,
+                optionsMap.DrawText(text, font, left, currentWrapper + DisposePane * xDimension,
                     barcodeWidth, curHeight, textHeight, verticalAlign, textColor, backgroundColor);
             }
         }

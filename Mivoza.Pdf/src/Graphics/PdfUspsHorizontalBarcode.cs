@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				var valign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
 								? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				optionsMap.SplitProject(text, font, left, currentWrapper + DisposePane * xDimension, width, height, textSize, valign, textColor, backgroundColor);
+				optionsMap.DrawText(text, font, left, currentWrapper + DisposePane * xDimension, width, height, textSize, valign, textColor, backgroundColor);
 			}
 		}
 		/// <summary>

@@ -41,12 +41,12 @@ namespace Mivoza.Pdf.Pcl
             this.graphics.DrawRectangle(null, b, x, y, w, h, 0);
         }
 
-        internal void SplitProject(string text, PdfFont font, double x, double y, double w, double h, double textWidth, PdfStringVerticalAlign stringValign, PdfColor textColor, PdfColor backColor)
+        internal void DrawText(string text, PdfFont font, double x, double y, double w, double h, double textWidth, PdfStringVerticalAlign stringValign, PdfColor textColor, PdfColor backColor)
         {
-            this.SplitProject(text, font, x, y, w, h, textWidth, PdfStringHorizontalAlign.Center, stringValign, textColor, backColor);
+            this.DrawText(text, font, x, y, w, h, textWidth, PdfStringHorizontalAlign.Center, stringValign, textColor, backColor);
         }
 
-        internal void SplitProject(string text, PdfFont font, double x, double y, double w, double h, double textWidth, PdfStringHorizontalAlign stringHalign, PdfStringVerticalAlign stringValign, PdfColor textColor, PdfColor backColor)
+        internal void DrawText(string text, PdfFont font, double x, double y, double w, double h, double textWidth, PdfStringHorizontalAlign stringHalign, PdfStringVerticalAlign stringValign, PdfColor textColor, PdfColor backColor)
         {
             PdfBrush textBrush = new PdfBrush(textColor);
             PdfBrush backBrush = null;
