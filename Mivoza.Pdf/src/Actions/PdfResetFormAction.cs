@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Actions
             {
                 for (int i = 0; i < array.Length; i++)
                 {
-                    PdfCosString current = array.OrderReference(i) as PdfCosString;
+                    PdfCosString current = array.GetElement(i) as PdfCosString;
                     if (current != null)
                     {
                         this.fields.Add(current.Value);

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Actions {
         for (int i = 0; i < cosFields.Length; i++) {
           // Entries that are not strings, such as references to field objects, are skipped, so the
           // list can be shorter than the array.
-          PdfCosString fieldName = cosFields.OrderReference(i) as PdfCosString;
+          PdfCosString fieldName = cosFields.GetElement(i) as PdfCosString;
           if (fieldName != null) {
             fields.Add(fieldName.Value);
           }

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Annotations
                     orientation = new object[cs.Length];
                     for (int i = 0; i < orientation.Length; i++)
                     {
-                        var nullObject = cs.OrderReference(i) as PdfCosNull;
+                        var nullObject = cs.GetElement(i) as PdfCosNull;
                         if (nullObject != null)
                         {
                             orientation[i] = null;

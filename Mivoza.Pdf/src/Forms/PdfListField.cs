@@ -396,19 +396,19 @@ namespace Mivoza.Pdf.Forms
                 {
                     PdfListItem item = null;
 
-                    PdfCosArray array = optArray.OrderReference(i) as PdfCosArray;
+                    PdfCosArray array = optArray.GetElement(i) as PdfCosArray;
                     if (array != null)
                     {
                         string value2 = null;
                         string value3 = null;
 
-                        PdfCosString string2 = array.OrderReference(0) as PdfCosString;
+                        PdfCosString string2 = array.GetElement(0) as PdfCosString;
                         if (string2 != null)
                         {
                             value2 = string2.Value;
                         }
 
-                        PdfCosString string3 = array.OrderReference(1) as PdfCosString;
+                        PdfCosString string3 = array.GetElement(1) as PdfCosString;
                         if (string3 != null)
                         {
                             value3 = string3.Value;
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     else
                     {
-                        PdfCosString string2 = optArray.OrderReference(i) as PdfCosString;
+                        PdfCosString string2 = optArray.GetElement(i) as PdfCosString;
                         if (string2 != null)
                         {
                             item = new PdfListItem(string2.Value, string2.Value);

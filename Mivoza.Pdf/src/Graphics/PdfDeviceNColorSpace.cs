@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
             // definition, so edits to ColorantNames go into the definition.
             PdfCosArray colorantNamesArray = this.ColorSpaceArray[1] as PdfCosArray;
             colorantNames = new PdfDeviceNColorantNameCollection(colorantNamesArray);
-            PdfCosObject alternateCosColorSpace = this.ColorSpaceArray.OrderReference(2);
+            PdfCosObject alternateCosColorSpace = this.ColorSpaceArray.GetElement(2);
             alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(alternateCosColorSpace);
             PdfCosDictionary tintTransformDictionary = this.ColorSpaceArray[3] as PdfCosDictionary;
             // The tint transform is only created when entry 3 is a dictionary; with any other

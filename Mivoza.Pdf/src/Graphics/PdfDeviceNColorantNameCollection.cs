@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
 			int j = 0;
 			for (int i = 0; i < cosArray.Length; i++)
 			{
-                var item = cosArray.OrderReference(i) as PdfCosName;
+                var item = cosArray.GetElement(i) as PdfCosName;
 				if (item != null)
 				{
 					// Strips the leading slash and decodes the name; base.InsertItem is called so

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The definition array is laid out as [/Indexed, base, hival, lookup]; entry 1 is the
             // base space.
-            PdfCosObject baseCosColorSpace = this.ColorSpaceArray.OrderReference(1);
+            PdfCosObject baseCosColorSpace = this.ColorSpaceArray.GetElement(1);
             baseColorSpace = PdfColorSpace.CreateFromCosColorSpace(baseCosColorSpace);
             // An ICC base is replaced by a device space of the same type as its alternate, so
             // lookup entries are converted without the profile. Other alternate types keep the ICC
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    PdfCosString colorTableString = this.ColorSpaceArray.OrderReference(3) as PdfCosString;
+                    PdfCosString colorTableString = this.ColorSpaceArray.GetElement(3) as PdfCosString;
                     if(colorTableString != null)
                     {
                         colorTableData = colorTableString.BinaryValue;

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfSeparationColorSpace(PdfCosArray definition)
             : base(definition)
         {
-            alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(definition.OrderReference(2));
+            alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(definition.GetElement(2));
             PdfCosDictionary tintTransformDictionary = definition[3] as PdfCosDictionary;
             if (tintTransformDictionary != null)
             {

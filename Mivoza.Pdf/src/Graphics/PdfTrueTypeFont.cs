@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Graphics
                         for (int j = 0; j < wArray.Length; j++) 
                         {
                             double first = wArray.GetElementAsNumber(j);
-                            PdfCosNumber lastNumber = wArray.OrderReference(j + 1) as PdfCosNumber;
+                            PdfCosNumber lastNumber = wArray.GetElement(j + 1) as PdfCosNumber;
                             if (lastNumber != null) 
                             {
                                 double last = lastNumber.Value;

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 if (item == null)
                 {
-                    PdfCosDictionary dictionary = cosArray.OrderReference(i) as PdfCosDictionary;
+                    PdfCosDictionary dictionary = cosArray.GetElement(i) as PdfCosDictionary;
 
                     if (dictionary != null)
                     {

@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Core.Cos
             return items.IndexOf(obj);
         }
 
-        internal PdfCosObject OrderReference(int index)
+        internal PdfCosObject GetElement(int index)
         {
             if (index < 0 || index >= items.Count)
             {
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         public double GetElementAsNumber(int index)
         {
-            PdfCosNumber number = OrderReference(index) as PdfCosNumber;
+            PdfCosNumber number = GetElement(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0.0;
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal int GenerateClient(int index)
         {
-            PdfCosNumber number = OrderReference(index) as PdfCosNumber;
+            PdfCosNumber number = GetElement(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0;
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public string GetElementAsString(int index)
         {
-            PdfCosObject element = OrderReference(index);
+            PdfCosObject element = GetElement(index);
             if (element != null)
             {
                 return element.ToString();
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public bool GetElementAsBool(int index)
         {
-            PdfCosBoolean boolean = OrderReference(index) as PdfCosBoolean;
+            PdfCosBoolean boolean = GetElement(index) as PdfCosBoolean;
             if (boolean == null)
             {
                 return false;
@@ -364,8 +364,8 @@ namespace Mivoza.Pdf.Core.Cos
             }
             for (int i = 0; i < Length; i++)
             {
-                PdfCosObject otherItem = other.OrderReference(i);
-                PdfCosObject item = OrderReference(i);
+                PdfCosObject otherItem = other.GetElement(i);
+                PdfCosObject item = GetElement(i);
                 if (!item.IsLogicalMatch(otherItem))
                 {
                     return false;
