@@ -56,7 +56,7 @@ namespace Mivoza.Pdf
 				// 1 ignores a trailing unpaired entry, so a 5-element array yields two ranges.
 				for (int i = 0; i < numsArray.Length - 1; i += 2)
 				{
-					int pageNumber = numsArray.GenerateClient(i);
+					int pageNumber = numsArray.GetElementAsInt(i);
 					PdfCosDictionary pdfPageRange = numsArray[i + 1] as PdfCosDictionary;
 					PdfPageLabelingRange range = new PdfPageLabelingRange(pdfPageRange);
 					range.DocumentPageNumber = pageNumber;

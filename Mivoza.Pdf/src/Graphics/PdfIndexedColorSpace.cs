@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The stored hival is the highest index, so the count is one more. For example,
                 // hival 255 means 256 colours.
-                return this.ColorSpaceArray.GenerateClient(2) + 1;
+                return this.ColorSpaceArray.GetElementAsInt(2) + 1;
             }
             set
             {

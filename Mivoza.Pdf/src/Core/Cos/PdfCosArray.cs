@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Non-number elements yield 0; the double is truncated toward zero, so 2.9 gives 2 and
         /// -2.9 gives -2.
         /// </summary>
-        internal int GenerateClient(int index)
+        internal int GetElementAsInt(int index)
         {
             PdfCosNumber number = GetElement(index) as PdfCosNumber;
             if (number == null)
