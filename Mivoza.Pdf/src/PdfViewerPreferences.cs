@@ -290,7 +290,7 @@ namespace Mivoza.Pdf
                 if (printPageRangeArray != null)
                 {
                     // Returns null when the entry is absent or not an array.
-                    printPageRange = printPageRangeArray.ConnectStub();
+                    printPageRange = printPageRangeArray.ToIntArray();
                 }
                 return printPageRange;
             }

@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray indexArray = CosFieldDictionary[PdfNames.I] as PdfCosArray;
             if (indexArray != null)
             {
-                indexList.AddRange(indexArray.ConnectStub());
+                indexList.AddRange(indexArray.ToIntArray());
             }
 
             // Indexes are used only when their count matches the value count; otherwise matching

@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Imaging
             PdfCosArray chromaKey = imageObject[PdfNames.Mask] as PdfCosArray;
             if (chromaKey != null)
             {
-                int[] src = chromaKey.ConnectStub();
+                int[] src = chromaKey.ToIntArray();
                 int count = Math.Min(src.Length, colorComponentCount * 2);
                 chromaKeyMask = new int[colorComponentCount * 2];
                 for (int i = 0; i < count; i++)

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 PdfCosArray pdfCosSize = this.CosDictionary[PdfNames.Size] as PdfCosArray;
                 if (pdfCosSize != null)
                 {
-                    result = pdfCosSize.ConnectStub();
+                    result = pdfCosSize.ToIntArray();
                 }
                 return result;
             }

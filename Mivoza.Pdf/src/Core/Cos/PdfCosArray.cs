@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Every element must be a number; any other element throws a null reference when its value
         /// is read.
         /// </summary>
-        internal int[] ConnectStub()
+        internal int[] ToIntArray()
         {
             int[] result = new int[items.Count];
             for (int i = 0; i < result.Length; i++)
