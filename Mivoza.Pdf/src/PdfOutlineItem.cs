@@ -176,7 +176,7 @@ namespace Mivoza.Pdf
 				PdfCosArray colorArray = outlineDictionary[PdfNames.C] as PdfCosArray;
 				if (colorArray != null && colorArray.Length == 3)
 				{
-					double[] colorCondition = colorArray.ExtractCondition();
+					double[] colorCondition = colorArray.ToDoubleArray();
 					// Components in the 0..1 range are scaled to bytes with rounding. For example,
 					// 0.5 gives 255 * 0.5 + 0.5 = 128.
 					return new PdfRgbColor((byte)(255 * colorCondition[0] + .5), (byte)(255 * colorCondition[1] + .5), (byte)(255 * colorCondition[2] + .5));

@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (matrix != null)
 				{
-					result = matrix.ExtractCondition();
+					result = matrix.ToDoubleArray();
 				}
 
 				return result;

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // No length check is made here, so a document entry with any number of values
                     // is returned as is.
-                    center = cs.ExtractCondition();
+                    center = cs.ToDoubleArray();
                 }
                 return center;
             }

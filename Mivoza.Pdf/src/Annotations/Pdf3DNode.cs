@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
                 var cs = optionsMap[PdfNames.M] as PdfCosArray;
                 if (cs != null)
                 {
-                    components = cs.ExtractCondition();
+                    components = cs.ToDoubleArray();
                 }
                 return components;
             }

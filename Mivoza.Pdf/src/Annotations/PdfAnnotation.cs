@@ -1146,7 +1146,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray formMatrixCos = formXObject[PdfNames.Matrix] as PdfCosArray;
                 if (formMatrixCos != null)
                 {
-                    formMatrixArray = formMatrixCos.ExtractCondition();
+                    formMatrixArray = formMatrixCos.ToDoubleArray();
                     formMatrix = new PdfMatrix(formMatrixArray[0], formMatrixArray[1], formMatrixArray[2], formMatrixArray[3], formMatrixArray[4], formMatrixArray[5]);
                 }
 
@@ -1159,7 +1159,7 @@ namespace Mivoza.Pdf.Annotations
                     formXObject[PdfNames.BBox] = formBoundingBox;
                 }
 
-                double[] boundingBoxArray = formBoundingBox.ExtractCondition();
+                double[] boundingBoxArray = formBoundingBox.ToDoubleArray();
                 boundingBoxArray = formMatrix.TransformRectangle(boundingBoxArray[0], boundingBoxArray[1], boundingBoxArray[2], boundingBoxArray[3]);
 
                 // Scale maps the transformed bounding box onto the annotation rectangle. A

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                double[] BBox = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).ExtractCondition();
+                double[] BBox = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).ToDoubleArray();
 
                 double[] matrixArray = null;
 

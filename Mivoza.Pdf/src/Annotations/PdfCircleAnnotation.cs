@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (tablePart != null)
 				{
-					double[] initial = tablePart.ExtractCondition();
+					double[] initial = tablePart.ToDoubleArray();
 					// The number of components picks the colour space: 1 gray, 3 RGB, 4 CMYK. Any
 					// other length gives null.
 					switch (initial.Length)
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (optionsMap != null)
 				{
-					double[] initial = optionsMap.ExtractCondition();
+					double[] initial = optionsMap.ToDoubleArray();
 					switch (initial.Length)
 					{
 					case 1:

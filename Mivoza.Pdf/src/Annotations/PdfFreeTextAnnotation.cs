@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (colorArray != null)
                 {
-                    double[] colorValues = colorArray.ExtractCondition();
+                    double[] colorValues = colorArray.ToDoubleArray();
 
                     switch (colorValues.Length)
                     {

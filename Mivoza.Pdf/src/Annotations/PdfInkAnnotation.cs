@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray c = this.ProcessCondition[PdfNames.C] as PdfCosArray;
                 if (c != null)
                 {
-                    double[] color_condition = c.ExtractCondition();
+                    double[] color_condition = c.ToDoubleArray();
                     // Any other component count, such as 0 or 2, gives a null colour.
                     switch (color_condition.Length)
                     {
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Annotations
                         PdfCosArray subpoints = points[i] as PdfCosArray;
                         if ((subpoints != null) && (subpoints.Length > 0))
                         {
-                            double[] p = subpoints.ExtractCondition();
+                            double[] p = subpoints.ToDoubleArray();
 
                             if (p.Length > 1)
                             {

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray colorArary = ProcessCondition[PdfNames.IC] as PdfCosArray;
                 if (colorArary != null)
                 {
-                    double[] colorComponents = colorArary.ExtractCondition();
+                    double[] colorComponents = colorArary.ToDoubleArray();
                     // Arrays whose length is not 1, 3 or 4 give a null colour, the same as no
                     // colour at all.
                     switch (colorComponents.Length)
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray colorArary = ProcessCondition[PdfNames.C] as PdfCosArray;
                 if (colorArary != null)
                 {
-                    double[] colorComponents = colorArary.ExtractCondition();
+                    double[] colorComponents = colorArary.ToDoubleArray();
                     switch (colorComponents.Length)
                     {
                         case 1:

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray icArray = ProcessCondition[PdfNames.IC] as PdfCosArray;
                 if (icArray != null && icArray.Length > 0)
                 {
-                    double[] colors = icArray.ExtractCondition();
+                    double[] colors = icArray.ToDoubleArray();
                     switch (colors.Length)
                     {
                         case 1:
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray cArray = ProcessCondition[PdfNames.C] as PdfCosArray;
                 if (cArray != null && cArray.Length > 0)
                 {
-                    double[] colors = cArray.ExtractCondition();
+                    double[] colors = cArray.ToDoubleArray();
                     switch (colors.Length)
                     {
                         case 1:

@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (colorArray != null)
 				{
-					double[] components = colorArray.ExtractCondition();
+					double[] components = colorArray.ToDoubleArray();
 
 					switch (components.Length)
 					{

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// The array length selects the colour space: 1 is gray, 3 is RGB, 4 is CMYK.
 					// Any other length gives null.
-					double[] col = color.ExtractCondition();
+					double[] col = color.ToDoubleArray();
 					switch (col.Length)
 					{
 						case 1:
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray color = this.ProcessCondition["/XFPDF:OC"] as PdfCosArray;
 				if (color != null)
 				{
-					double[] col = color.ExtractCondition();
+					double[] col = color.ToDoubleArray();
 					switch (col.Length)
 					{
 						case 1:

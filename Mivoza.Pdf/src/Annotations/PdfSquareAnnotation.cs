@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray ic = this.ProcessCondition[PdfNames.IC] as PdfCosArray;
 				if (ic != null)
 				{
-					double[] icc = ic.ExtractCondition();
+					double[] icc = ic.ToDoubleArray();
 					switch (icc.Length)
 					{
 						case 1:
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray bc = this.ProcessCondition[PdfNames.C] as PdfCosArray;
 				if (bc != null)
 				{
-					double[] bcc = bc.ExtractCondition();
+					double[] bcc = bc.ToDoubleArray();
 					switch (bcc.Length)
 					{
 						case 1:

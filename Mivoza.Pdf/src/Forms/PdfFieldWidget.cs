@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Forms
                     var bcCosArray = mk.GetKeyValueAsArray("/BC", null);
                     if (bcCosArray != null)
                     {
-                        var bc = bcCosArray.ExtractCondition();
+                        var bc = bcCosArray.ToDoubleArray();
 
                         // An empty /BC array also gives null, which the border drawing treats as
                         // no border.
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Forms
                     var bgCosArray = mk.GetKeyValueAsArray("/BG", null);
                     if (bgCosArray != null)
                     {
-                        var bg = bgCosArray.ExtractCondition();
+                        var bg = bgCosArray.ToDoubleArray();
 
                         switch (bg.Length)
                         {

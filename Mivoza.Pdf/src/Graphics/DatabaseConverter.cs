@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
                 descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
                 descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
                 descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),
-                box.ExtractCondition());
+                box.ToDoubleArray());
         }
 
         /// <summary>

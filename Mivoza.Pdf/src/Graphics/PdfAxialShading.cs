@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					result = new PdfPoint(array[0], array[1]);
 				}
 				return result;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					result = new PdfPoint(array[2], array[3]);
 				}
 				return result;
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.ExtractCondition();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					// Returns null when no WhitePoint entry is present; ConvertToRgb and
 					// IncreaseEmulator index the result without a check.
-					whitePoint = whitePointArray.ExtractCondition();
+					whitePoint = whitePointArray.ToDoubleArray();
 				}
 
 				return whitePoint;
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (blackPointArray != null)
 				{
-					blackPoint = blackPointArray.ExtractCondition();
+					blackPoint = blackPointArray.ToDoubleArray();
 				}
 
 				return blackPoint;

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (whitePointArray != null)
 				{
-					whitePoint = whitePointArray.ExtractCondition();
+					whitePoint = whitePointArray.ToDoubleArray();
 				}
 
 				return whitePoint;
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 				var blackPointArray = dictionary[PdfNames.BlackPoint] as PdfCosArray;
 				if (blackPointArray != null)
 				{
-					blackPoint = blackPointArray.ExtractCondition();
+					blackPoint = blackPointArray.ToDoubleArray();
 				}
 
 				return blackPoint;
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (gammaArray != null)
 				{
-					gamma = gammaArray.ExtractCondition();
+					gamma = gammaArray.ToDoubleArray();
 				}
 
 				return gamma;
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (matrixArray != null)
 				{
-					matrix = matrixArray.ExtractCondition();
+					matrix = matrixArray.ToDoubleArray();
 				}
 
 				return matrix;

@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics
         // An array with any length other than six reads as no matrix.
         if (array != null && array.Length == 6)
         {
-            matrix = new PdfMatrix(array.ExtractCondition());
+            matrix = new PdfMatrix(array.ToDoubleArray());
         }
         return matrix;
       }

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.ExtractCondition();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Matrix] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.ExtractCondition();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}

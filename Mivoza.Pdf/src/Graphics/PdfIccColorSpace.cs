@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray rangeArray = iccProfileStream[PdfNames.Range] as PdfCosArray;
                 if (rangeArray != null)
                 {
-                    range = rangeArray.ExtractCondition();
+                    range = rangeArray.ToDoubleArray();
                 }
                 return range;
             }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray narrow = options[PdfNames.WhitePoint] as PdfCosArray;
 				if (narrow != null)
 				{
-					result = narrow.ExtractCondition();
+					result = narrow.ToDoubleArray();
 				}
 				return result;
 			}
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray narrow = options[PdfNames.BlackPoint] as PdfCosArray;
 				if (narrow != null)
 				{
-					result = narrow.ExtractCondition();
+					result = narrow.ToDoubleArray();
 				}
 				return result;
 			}
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray narrow = options[PdfNames.Range] as PdfCosArray;
 				if (narrow != null)
 				{
-					result = narrow.ExtractCondition();
+					result = narrow.ToDoubleArray();
 				}
 				return result;
 			}

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					result = new PdfPoint(array[0], array[1]);
 				}
 				return result;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					result = array[2];
 				}
 				return result;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					// The end center sits at indices 3 and 4, after the start radius at 2.
 					result = new PdfPoint(array[3], array[4]);
 				}
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					double[] array = pdfCosArray.ExtractCondition();
+					double[] array = pdfCosArray.ToDoubleArray();
 					result = array[5];
 				}
 				return result;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics
 				PdfCosArray pdfCosArray = base.CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.ExtractCondition();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // The array is read as six numbers in a b c d e f order, matching the order
                     // the setter writes.
-                    double[] matrixValues = matrixArray.ExtractCondition();
+                    double[] matrixValues = matrixArray.ToDoubleArray();
                     returnValue = new PdfMatrix(matrixValues);
                 }
                 return returnValue;

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal PdfStandardRectangle(PdfCosArray boundary)
 		{
-			double[] bounds = boundary.ExtractCondition();
+			double[] bounds = boundary.ToDoubleArray();
 
 			// must check to see if passed in array values are swapped
 
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal double[] ToRectangleArray()
 		{
-			return m_boundary.ExtractCondition();
+			return m_boundary.ToDoubleArray();
 		}
 
 		/// <summary>

@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray matrixArray = patternContainer.ContentStreamContainer[PdfNames.Matrix] as PdfCosArray;
                 if (matrixArray != null)
                 {
-                    double[] matrixValues = matrixArray.ExtractCondition();
+                    double[] matrixValues = matrixArray.ToDoubleArray();
                     returnValue = new PdfMatrix(matrixValues);
                 }
                 return returnValue;

@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Graphics
                 Double maxWidth = descriptor.CleanMenuItem("/MaxWidth", 0);
 
                 fontMetrics = new PdfFontMetrics(metricsFontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth,
-                                                 bbox.ExtractCondition());
+                                                 bbox.ToDoubleArray());
             }
         }
 

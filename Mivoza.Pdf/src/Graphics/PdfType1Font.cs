@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (widths != null)
             {
-                var widthValues = widths.ExtractCondition();
+                var widthValues = widths.ToDoubleArray();
                 var firstChar = fontDictionary.SortEditor("/FirstChar", 0);
                 var lastChar = fontDictionary.SortEditor("/LastChar", 255);
 
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Graphics
                     fontDescriptor.CleanMenuItem("/AvgWidth", 0.0);
                 var maxWidth = fontDescriptor.CleanMenuItem("/MaxWidth", 0.0);
 
-                fontMetrics = new PdfFontMetrics(fontName, ascender, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox.ExtractCondition());
+                fontMetrics = new PdfFontMetrics(fontName, ascender, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox.ToDoubleArray());
             }
         }
 

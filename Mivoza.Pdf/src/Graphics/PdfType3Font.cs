@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray widthCosArray = this.ConnectDrive[PdfNames.Widths] as PdfCosArray;
                 if (widthCosArray != null)
                 {
-                    result = widthCosArray.ExtractCondition();
+                    result = widthCosArray.ToDoubleArray();
                 }
 
                 return result;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray fontMatrixArray = this.ConnectDrive[PdfNames.FontMatrix] as PdfCosArray;
                 if (fontMatrixArray != null && fontMatrixArray.Length >= 6)
                 {
-                    result = new PdfMatrix(fontMatrixArray.ExtractCondition());
+                    result = new PdfMatrix(fontMatrixArray.ToDoubleArray());
                 }
 
                 return result;

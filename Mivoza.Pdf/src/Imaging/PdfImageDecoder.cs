@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Imaging
             PdfCosArray decodeCos = imageObject[PdfNames.Decode] as PdfCosArray;
             if (decodeCos != null)
             {
-                double[] src = decodeCos.ExtractCondition();
+                double[] src = decodeCos.ToDoubleArray();
                 int count = Math.Min(colorComponentCount * 2, src.Length);
                 for (int i = 0; i < count; i++)
                 {

@@ -710,7 +710,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray matrixArray = form[PdfNames.Matrix] as PdfCosArray;
             if (matrixArray != null)
             {
-                PdfMatrix formMatrix = new PdfMatrix(matrixArray.ExtractCondition());
+                PdfMatrix formMatrix = new PdfMatrix(matrixArray.ToDoubleArray());
                 // Copied so the form matrix does not alter the caller's graphics state.
                 state = new PdfGraphicsState(state);
                 state.CTM.Multiply(formMatrix);

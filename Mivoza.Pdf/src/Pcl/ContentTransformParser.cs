@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.Pcl {
                 if (array != null) {
                     // A dash array that is missing or not an array leaves the pattern null. The
                     // phase always comes from doubleOperands[1].
-                    dashPattern = array.ExtractCondition();
+                    dashPattern = array.ToDoubleArray();
                 }
                 item = new PdfSetLineDashPatternOperator(dashPattern, doubleOperands[1]);
             }

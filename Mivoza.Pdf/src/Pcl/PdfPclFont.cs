@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Pcl
 
             this.fontMetrics = new PdfFontMetrics(fontName,
                                     fontAscent, fontDescent, fontLeading, fontCapHeight, fontXHeight,
-                                    fontStemV, fontStemH, fontAvgWidth, fontMaxWidth, fontBBox.ExtractCondition());
+                                    fontStemV, fontStemH, fontAvgWidth, fontMaxWidth, fontBBox.ToDoubleArray());
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Pcl
                         PdfMatrix matrix;
                         if (matrixArray != null)
                         {
-                            matrix = new PdfMatrix(matrixArray.ExtractCondition());
+                            matrix = new PdfMatrix(matrixArray.ToDoubleArray());
                              // The state is copied before the form matrix is applied, so the
                              // form's matrix does not leak into the caller's graphics state.
                              gs = new PdfGraphicsState(gs);

@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Pcl
 						var pdfCosArray = stream[PdfNames.Matrix] as PdfCosArray;
 						if (pdfCosArray != null)
 						{
-							var pdfMatrix = new PdfMatrix(pdfCosArray.ExtractCondition());
+							var pdfMatrix = new PdfMatrix(pdfCosArray.ToDoubleArray());
 							// The form matrix is applied to a copy of the state, so the caller's
 							// CTM is left unchanged after the form returns.
 							pdfGraphicsState = new PdfGraphicsState(pdfGraphicsState);

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 if (c0Array != null)
                 {
-                    array = c0Array.ExtractCondition();
+                    array = c0Array.ToDoubleArray();
                 }
 
                 return array;
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 if (c1Array != null)
                 {
-                    array = c1Array.ExtractCondition();
+                    array = c1Array.ToDoubleArray();
                 }
 
                 return array;

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 if (domainArray != null)
                 {
-                    array = domainArray.ExtractCondition();
+                    array = domainArray.ToDoubleArray();
                 }
 
                 return array;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 if (rangeArray != null)
                 {
-                    array = rangeArray.ExtractCondition();
+                    array = rangeArray.ToDoubleArray();
                 }
 
                 return array;

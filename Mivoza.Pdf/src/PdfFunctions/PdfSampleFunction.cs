@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 PdfCosArray pdfCosEncode = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (pdfCosEncode != null)
                 {
-                    result = pdfCosEncode.ExtractCondition();
+                    result = pdfCosEncode.ToDoubleArray();
                 }
                 return result;
             }
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 PdfCosArray pdfCosDecode = this.CosDictionary[PdfNames.Decode] as PdfCosArray;
                 if (pdfCosDecode != null)
                 {
-                    result = pdfCosDecode.ExtractCondition();
+                    result = pdfCosDecode.ToDoubleArray();
                 }
                 return result;
             }

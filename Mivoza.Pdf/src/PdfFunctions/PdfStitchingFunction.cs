@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 PdfCosArray pdfCosBounds = this.CosDictionary[PdfNames.Bounds] as PdfCosArray;
                 if (pdfCosBounds != null)
                 {
-                    result = pdfCosBounds.ExtractCondition();
+                    result = pdfCosBounds.ToDoubleArray();
                 }
                 return result;
             }
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 PdfCosArray pdfCosEncode = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (pdfCosEncode != null)
                 {
-                    result = pdfCosEncode.ExtractCondition();
+                    result = pdfCosEncode.ToDoubleArray();
                 }
                 return result;
             }

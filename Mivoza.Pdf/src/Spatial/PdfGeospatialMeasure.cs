@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Spatial
 				{
 					// Ordinates are flat x,y pairs; an odd count drops the trailing value, e.g. 5
 					// numbers give 2 points.
-					double[] ordinates = cosBounds.ExtractCondition();
+					double[] ordinates = cosBounds.ToDoubleArray();
 					bounds = new PdfPoint[ordinates.Length / 2];
 
 					for (int i = 0; i < bounds.Length; i++)
@@ -423,7 +423,7 @@ namespace Mivoza.Pdf.Spatial
 				PdfCosArray cosPoints = this.cosMeasure[PdfNames.GPTS] as PdfCosArray;
 				if (cosPoints != null)
 				{
-					double[] ordinates = cosPoints.ExtractCondition();
+					double[] ordinates = cosPoints.ToDoubleArray();
 					geoPoints = new PdfPoint[ordinates.Length / 2];
 					
 					for (int i = 0; i < geoPoints.Length; i++)
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.Spatial
 				PdfCosArray cosPoints = this.cosMeasure[PdfNames.LPTS] as PdfCosArray;
 				if (cosPoints != null)
 				{
-					double[] ordinates = cosPoints.ExtractCondition();
+					double[] ordinates = cosPoints.ToDoubleArray();
 					points = new PdfPoint[ordinates.Length / 2];
 
 					for (int i = 0; i < points.Length; i++)

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Spatial
 						PdfCosArray cosNumbers = cosPoints[i] as PdfCosArray;
 						if (cosNumbers != null)
 						{
-							extendedPoints[i] = cosNumbers.ExtractCondition();
+							extendedPoints[i] = cosNumbers.ToDoubleArray();
 						}
 					}
 				}

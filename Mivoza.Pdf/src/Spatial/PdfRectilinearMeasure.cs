@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Spatial
                 PdfCosArray originCosArray = cosMeasure[PdfNames.O] as PdfCosArray;
                 if (originCosArray != null)
                 {
-                    double[] valueArray = originCosArray.ExtractCondition();
+                    double[] valueArray = originCosArray.ToDoubleArray();
                     if (valueArray.Length == 2)
                     {
                         point = new PdfPoint(valueArray[0], valueArray[1]);

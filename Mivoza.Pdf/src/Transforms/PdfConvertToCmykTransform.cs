@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Transforms
         {
             double[] cmyk = new double[4];
             // The matte operands are mapped through the image's color space like any other color.
-            double[] color = matte.ExtractCondition();
+            double[] color = matte.ToDoubleArray();
             colorSpace.IncreaseEmulator(color, 0, colorBuffer, 0);
             if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
             {

@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Non-number elements are left as 0.0 in the result instead of failing.
         /// </summary>
-        internal double[] ExtractCondition()
+        internal double[] ToDoubleArray()
         {
             double[] result = new double[items.Count];
             for (int i = 0; i < result.Length; i++)
