@@ -533,7 +533,7 @@ else
 dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToIndirectObject();
 dictionaryContainer.ExtractPane = objectNumber;
 dictionaryContainer.OriginalObjectNumber = objectNumber;
-dictionaryContainer.NavigateForm = generation;
+dictionaryContainer.OriginalGeneration = generation;
 obj = dictionaryContainer;
 }
 return obj;

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Generation number in the file the object was read from.
         /// </summary>
-        internal int NavigateForm { get; set; }
+        internal int OriginalGeneration { get; set; }
 
         /// <summary>
         /// Gives this object the next free number of the save, once per save, and returns the next
