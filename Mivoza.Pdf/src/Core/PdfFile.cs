@@ -928,13 +928,13 @@ namespace Mivoza.Pdf.Core
 
 			if(this.info != null)
 			{
-				maxObjectNumber = this.info.GenerateReference(ci, maxObjectNumber);
+				maxObjectNumber = this.info.AssignNumber(ci, maxObjectNumber);
 			}
 
 			if(securityHandler != null)
 			{
 				this.encryptDictionary = securityHandler.CleanWindow();
-				maxObjectNumber = this.encryptDictionary.GenerateReference(ci, maxObjectNumber);
+				maxObjectNumber = this.encryptDictionary.AssignNumber(ci, maxObjectNumber);
 			}
 			
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -1126,7 +1126,7 @@ namespace Mivoza.Pdf.Core
 			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(random.Next(), stream, ph, nameInitialized);
 			PdfCosDictionaryContainer pages = this.catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
-			nextObjectNumber = pages.GenerateReference(ci, nextObjectNumber);
+			nextObjectNumber = pages.AssignNumber(ci, nextObjectNumber);
 			ci.ToggleDirectory = nextObjectNumber;
 			return ci;
 		}
@@ -1137,12 +1137,12 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				maxObjectNumber = this.info.GenerateReference(writer, maxObjectNumber);
+				maxObjectNumber = this.info.AssignNumber(writer, maxObjectNumber);
 			}
 			
 			if(this.encryptDictionary != null)
 			{
-				maxObjectNumber = this.encryptDictionary.GenerateReference(writer, maxObjectNumber);
+				maxObjectNumber = this.encryptDictionary.AssignNumber(writer, maxObjectNumber);
 			}
 
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -1210,7 +1210,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				nextObjectNumber = this.info.GenerateReference(ci, nextObjectNumber);
+				nextObjectNumber = this.info.AssignNumber(ci, nextObjectNumber);
 			}
 			
 			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
@@ -1356,7 +1356,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			context.ToggleDirectory = trailerStream.GenerateReference(context, context.ToggleDirectory);
+			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
 			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
@@ -1424,7 +1424,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			context.ToggleDirectory = trailerStream.GenerateReference(context, context.ToggleDirectory);
+			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
 			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;

@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
             };
             PdfTokenWriter.AttachPane(stream, "%FDF-1.2\n");
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
-            root.GenerateReference(writeContext, 1L);
+            root.AssignNumber(writeContext, 1L);
             PdfCosDictionary fdf = new PdfCosDictionary();
             fdf[PdfNames.F] = new PdfCosString(pdfFileName);
             PdfCosArray ids = new PdfCosArray();

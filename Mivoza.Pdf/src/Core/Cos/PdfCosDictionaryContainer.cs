@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Gives this object the next free number of the save, once per save, and returns the next
         /// free number.
         /// </summary>
-        internal long GenerateReference(SaveContext writer, long objectNumber)
+        internal long AssignNumber(SaveContext writer, long objectNumber)
         {
             if (numbered && numberedBy == writer.SaveId)
             {
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return GenerateReference((SaveContext)saveContext, objectNumber);
+            return AssignNumber((SaveContext)saveContext, objectNumber);
         }
 
         public void Write(object saveContext, long objectNumber)
