@@ -1454,7 +1454,7 @@ namespace Mivoza.Pdf.Core
 				sb.AppendFormat("{0} {1} ", currentWrapper[i].Number, objectsStream.Position);
 
 				PdfCosDictionaryContainer container = currentWrapper[i] as PdfCosDictionaryContainer;
-				container.FormatFunction(ci, 0);
+				container.WriteWithoutHeader(ci, 0);
 				
 				// Objects placed in an object stream get a negative offset entry: the value is
 				// -((stream object number << 8) + index in stream). For example, the third object

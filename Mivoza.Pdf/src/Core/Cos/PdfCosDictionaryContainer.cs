@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Writes the dictionary itself, without the object header (used inside object streams).
         /// </summary>
-        internal void FormatFunction(SaveContext writer, long objectNumber)
+        internal void WriteWithoutHeader(SaveContext writer, long objectNumber)
         {
             base.WriteTo(writer, objectNumber);
         }

@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Core.Cos
             this[PdfNames.Length] = new PdfCosNumber(bytes.Length);
 
             BeginObject(writer);
-            FormatFunction(writer, SearchDialog);
+            WriteWithoutHeader(writer, SearchDialog);
             PdfTokenWriter.AttachPane(writer.Output, "\nstream\r\n");
             writer.Output.Write(bytes, 0, bytes.Length);
             PdfTokenWriter.AttachPane(writer.Output, "\r\nendstream\nendobj\r\n");
