@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Content
                     var stream = contents[i] as PdfCosStream;
                     if (stream != null)
                     {
-                        if (!stream.PrintSymbol)
+                        if (!stream.IsWrittenByLibrary)
                         {
                             if (firstIndex == -1)
                             {

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.contentStream = new PdfCosStream();
             this.contentStream.InternalStream = new PdfBlockStream();
-            this.contentStream.PrintSymbol = true;
+            this.contentStream.IsWrittenByLibrary = true;
         }
 
         #endregion

@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Redaction
 						// Streams without PrintSymbol are gathered into one buffer and parsed
 						// together when the next stream with PrintSymbol appears or the last
 						// stream is reached.
-						if(!contentStream.PrintSymbol && contents != null && index < contents.Length - 1)
+						if(!contentStream.IsWrittenByLibrary && contents != null && index < contents.Length - 1)
 						{
 							if(firstMergedIndex == -1)
 							{
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Redaction
 							bool joinsRun = false;
 							if(mergedStream.Position > 0)
 							{
-								joinsRun = !contentStream.PrintSymbol;
+								joinsRun = !contentStream.IsWrittenByLibrary;
 								if(joinsRun)
 								{
 									contentStream.DecodedStream.WriteTo(mergedStream);

@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Set for streams whose content is written by this library (page graphics).
         /// </summary>
-        internal bool PrintSymbol { get; set; }
+        internal bool IsWrittenByLibrary { get; set; }
 
         /// <summary>
         /// Offset of the data in the file the stream was read from.
