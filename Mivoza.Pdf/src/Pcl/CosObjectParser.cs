@@ -527,7 +527,7 @@ if (dataOffset > 0L)
 dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToStream();
 Mivoza.Pdf.Core.Cos.PdfCosStream pdfCosStream = (Mivoza.Pdf.Core.Cos.PdfCosStream)dictionaryContainer;
 pdfCosStream.InternalStream = streamData;
-pdfCosStream.BuildServer = dataOffset;
+pdfCosStream.DataOffset = dataOffset;
 }
 else
 dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToIndirectObject();

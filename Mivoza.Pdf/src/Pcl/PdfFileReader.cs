@@ -684,14 +684,14 @@ namespace Mivoza.Pdf.Pcl
                 data.Position = entry.SplitProject;
                 result = parser.PublishSymbol(buffer);
                 PdfCosStream stream = result as PdfCosStream;
-                if (stream != null && stream.BuildServer > 0 && stream[PdfNames.Length] is PdfCosReference)
+                if (stream != null && stream.DataOffset > 0 && stream[PdfNames.Length] is PdfCosReference)
                 {
                     entry.CloneNetwork = stream;
                     PdfCosNumber length = Resolve(stream[PdfNames.Length]) as PdfCosNumber;
                     if (length != null)
                     {
                         stream[PdfNames.Length] = length;
-                        data.Position = stream.BuildServer;
+                        data.Position = stream.DataOffset;
                         stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.UncheckFile, parser.UncheckFile, buffer);
                     }
                 }

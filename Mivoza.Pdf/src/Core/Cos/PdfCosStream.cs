@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Offset of the data in the file the stream was read from.
         /// </summary>
-        internal long BuildServer { get; set; }
+        internal long DataOffset { get; set; }
 
         private static PdfCosArray AsArray(PdfCosObject value)
         {
