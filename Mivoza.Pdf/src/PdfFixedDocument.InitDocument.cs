@@ -106,7 +106,7 @@ namespace Mivoza.Pdf
         {
           if (this.pdfFile.Parser.XrefTable[i] != null)
           {
-            this.cosObjects[i] = this.pdfFile.Parser.XrefTable[i].CloneNetwork;
+            this.cosObjects[i] = this.pdfFile.Parser.XrefTable[i].LoadedObject;
           }
         }
       }

@@ -234,15 +234,15 @@ namespace Mivoza.Pdf.Core
 				XrefEntry tn = this.parser.XrefTable[objectNumber];
 				if(tn != null)
 				{
-					if(tn.CloneNetwork != null)
+					if(tn.LoadedObject != null)
 					{
-						retValue = tn.CloneNetwork;
+						retValue = tn.LoadedObject;
 					}
 					else
 					{
 						PdfCosReference rn = new PdfCosReference((int)objectNumber, 0);
 						retValue = this.parser.LoadReferencedObject(rn, this.securityHandler);
-						tn.CloneNetwork = retValue;
+						tn.LoadedObject = retValue;
 					}
 				}
 			}

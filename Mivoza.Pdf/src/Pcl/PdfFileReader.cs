@@ -660,9 +660,9 @@ namespace Mivoza.Pdf.Pcl
                 return null;
             }
             XrefEntry entry = table[number];
-            if (entry.CloneNetwork != null)
+            if (entry.LoadedObject != null)
             {
-                return entry.CloneNetwork;
+                return entry.LoadedObject;
             }
             PdfCosObject result = null;
             if (entry.FindVector == 'c')
@@ -686,7 +686,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosStream stream = result as PdfCosStream;
                 if (stream != null && stream.DataOffset > 0 && stream[PdfNames.Length] is PdfCosReference)
                 {
-                    entry.CloneNetwork = stream;
+                    entry.LoadedObject = stream;
                     PdfCosNumber length = Resolve(stream[PdfNames.Length]) as PdfCosNumber;
                     if (length != null)
                     {
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Pcl
                 dictionary.ImportedOrRead = true;
                 dictionary.IsModified = false;
             }
-            entry.CloneNetwork = result;
+            entry.LoadedObject = result;
             return result;
         }
 

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
         private char type;
 
         /// <summary>
-        /// Holds an object number, a generation and a one-character type. CloneNetwork starts null.
+        /// Holds an object number, a generation and a one-character type. LoadedObject starts null.
         /// </summary>
         internal XrefEntry(long objectNumber, int generation, char type)
         {
@@ -19,19 +19,19 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Copies every field. The CloneNetwork reference is shared with the copy, not duplicated.
+        /// Copies every field. The LoadedObject reference is shared with the copy, not duplicated.
         /// </summary>
         internal XrefEntry(XrefEntry copy)
         {
             this.objectNumber = copy.objectNumber;
             this.generation = copy.generation;
             this.type = copy.type;
-            CloneNetwork = copy.CloneNetwork;
+            LoadedObject = copy.LoadedObject;
         }
 
         internal long SplitProject { get { return objectNumber; } }
         internal int UncheckFile { get { return generation; } }
         internal char FindVector { get { return type; } }
-        internal PdfCosObject CloneNetwork { get; set; }
+        internal PdfCosObject LoadedObject { get; set; }
     }
 }
