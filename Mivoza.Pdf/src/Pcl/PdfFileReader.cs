@@ -665,7 +665,7 @@ namespace Mivoza.Pdf.Pcl
                 return entry.LoadedObject;
             }
             PdfCosObject result = null;
-            if (entry.FindVector == 'c')
+            if (entry.Type == 'c')
             {
                 List<PdfCosObject> objects = LoadObjectStream(entry.SplitProject);
                 if (objects != null && entry.UncheckFile < objects.Count)
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                 }
             }
-            else if (entry.FindVector == 'n')
+            else if (entry.Type == 'n')
             {
                 data.Position = entry.SplitProject;
                 result = parser.PublishSymbol(buffer);

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal long SplitProject { get { return objectNumber; } }
         internal int UncheckFile { get { return generation; } }
-        internal char FindVector { get { return type; } }
+        internal char Type { get { return type; } }
         internal PdfCosObject LoadedObject { get; set; }
     }
 }
