@@ -343,13 +343,13 @@ namespace Mivoza.Pdf
 			envelope.InternalStream = new PdfBlockStream();
 			// The q/Q pair isolates the original content's graphics state, so transforms or
 			// colours left by it do not affect the overlay drawn afterwards.
-			PdfTokenWriter.AttachPane(envelope.InternalStream, " q\n");
+			PdfTokenWriter.WriteText(envelope.InternalStream, " q\n");
 			
 			contentStreams.Insert(0, envelope);
 
 			PdfCosStream endEnvelope = new PdfCosStream();
 			endEnvelope.InternalStream = new PdfBlockStream();
-			PdfTokenWriter.AttachPane(endEnvelope.InternalStream, " Q\n"); 
+			PdfTokenWriter.WriteText(endEnvelope.InternalStream, " Q\n"); 
 			
 			contentStreams.Add(endEnvelope);
 			

@@ -239,7 +239,7 @@ namespace Mivoza.Pdf
 
 				// The packet header and trailer wrap the serialized XML; the trailer's "w" marks
 				// the packet as writable.
-				PdfTokenWriter.AttachPane(cosStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
+				PdfTokenWriter.WriteText(cosStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
 
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Encoding = System.Text.Encoding.UTF8;
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf
                 xmpMetadata.Root.Save(metaDataWriter);
                 metaDataWriter.Flush();
 
-				PdfTokenWriter.AttachPane(cosStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
+				PdfTokenWriter.WriteText(cosStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
 			}
 			catch
 			{

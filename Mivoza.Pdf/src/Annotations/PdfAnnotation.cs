@@ -1179,20 +1179,20 @@ namespace Mivoza.Pdf.Annotations
                 pageLayer.Seek(0, SeekOrigin.End);
                 // The q/Q pair isolates the clip and cm below, so they do not leak into later page
                 // content.
-                PdfTokenWriter.AttachPane(pageLayer, " q\n");
+                PdfTokenWriter.WriteText(pageLayer, " q\n");
                 PdfTokenWriter.FindVector(pageLayer, new double[] { x, y, w, h });
                 // Clips drawing to the annotation rectangle before the form is painted.
-                PdfTokenWriter.AttachPane(pageLayer, " re W n\n");
+                PdfTokenWriter.WriteText(pageLayer, " re W n\n");
 
                 PdfTokenWriter.FindVector(pageLayer, new double[] { scalex, 0, 0, scaley, tx, ty });
-                PdfTokenWriter.AttachPane(pageLayer, " cm\n");
+                PdfTokenWriter.WriteText(pageLayer, " cm\n");
 
                 // A fresh GUID name keeps each flattened form from colliding with existing XObject
                 // resource names on the page.
                 string formXObjectName = "/" + Guid.NewGuid().ToString().ToUpper();
-                PdfTokenWriter.AttachPane(pageLayer, formXObjectName + " Do\n");
+                PdfTokenWriter.WriteText(pageLayer, formXObjectName + " Do\n");
 
-                PdfTokenWriter.AttachPane(pageLayer, " Q\n");
+                PdfTokenWriter.WriteText(pageLayer, " Q\n");
 
                 // The resources and XObject dictionaries are created on demand so the Do operator
                 // written above always resolves to a registered form.

@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 			bufferMap[PdfNames.Matrix] = new PdfCosArray(bitmap);
 
 			bufferMap.InternalStream = new PdfBlockStream();
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, workItem);
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, workItem);
 			double borderWidth = this.BorderWidth;
 
 			//initializing string []commands                      
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Annotations
 			if (borderWidth > 0)
 			{
 				Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { borderWidth });
-				PdfTokenWriter.AttachPane(bufferMap.InternalStream, "w\n");
+				PdfTokenWriter.WriteText(bufferMap.InternalStream, "w\n");
 			}
 
 			// This is the usual Bezier factor for approximating a quarter ellipse with one cubic
@@ -288,21 +288,21 @@ namespace Mivoza.Pdf.Annotations
 			// The path starts at the right-hand point and runs counterclockwise through four
 			// quarter arcs back to that point.
 			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "m\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, "m\n");
 
 			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
 			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
 			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
 			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, "c\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
-			PdfTokenWriter.AttachPane(bufferMap.InternalStream, commands[eventName] + "\n");
+			PdfTokenWriter.WriteText(bufferMap.InternalStream, commands[eventName] + "\n");
 			bufferMap.InternalStream = StreamFilters.CloneNetwork(bufferMap.InternalStream);
 			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
 

@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Annotations
 
                 resourcesDictionary[PdfNames.ExtGState] = opacityContainer;
 
-                PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "/Opacity gs\r\n");
+                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Opacity gs\r\n");
             }
 
             // The border is drawn first and returns its width per side, in the order left, top,
@@ -592,14 +592,14 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceFontContainer[normalizedTextFontInstance.DisableAction] = normalizedTextFontInstance.ConnectDrive;
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
 
             // DA in the dictionary names the chosen font, while the stream uses the normalized
             // font. The two can differ.
             string fontPart = EditFile(normalizedTextFontInstance, TextColor);
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, fontPart);
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, fontPart);
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
 
             List<string> lines = null;
             double topStart = 0.0d;
@@ -636,14 +636,14 @@ namespace Mivoza.Pdf.Annotations
                 // On the first pass maxY is 0, so the move is the full left inset. On later passes
                 // it cancels the previous inset, so every line starts at the same x.
                 PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, offsetLeft - maxY, offsetTop);
-                PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                 // Line breaks left by the splitter are trimmed so that they are not encoded as
                 // glyphs.
                 byte[] lineBuffer = normalizedTextFontInstance.AllocateContext(lines[index].TrimEnd(new char[] { '\r', '\n' }));
                 appearance.Graphics.FindVector.InternalStream.Write(lineBuffer, 0, lineBuffer.Length);
 
-                PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
 
                 maxY = offsetLeft;
                 // Td moves relative to the previous line start. After the first line the x step is
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Annotations
                 offsetTop = -normalizedTextFontInstance.Size * lineSpacing;
             }
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }

@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearance_stream[PdfNames.Resources] = resource_map;
             appearance_stream.InternalStream = new PdfBlockStream();
-            PdfTokenWriter.AttachPane(appearance_stream.InternalStream, opacity_code);
+            PdfTokenWriter.WriteText(appearance_stream.InternalStream, opacity_code);
 
             PdfStandardRectangle pen_rectangle = DisposePane;
             double width = pen_rectangle.Width;
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Annotations
                 double rw = pen_rectangle.Width / width;
                 double rh = pen_rectangle.Height / height;
                 PdfTokenWriter.FindVector(appearance_stream.InternalStream, rh, 0, 0, rw);
-                PdfTokenWriter.AttachPane(appearance_stream.InternalStream, "0 0 cm\n");
+                PdfTokenWriter.WriteText(appearance_stream.InternalStream, "0 0 cm\n");
             }
 
             double[] rotate_bbox = new double[] { 0, 0, width, height };
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Annotations
                 int cAR = InkColor.AllocateConfig(doubleBuffer, 0);
                 PdfTokenWriter.OpenPath(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
                 PdfTokenWriter.FindVector(appearance_stream.InternalStream, width_value);
-                PdfTokenWriter.AttachPane(appearance_stream.InternalStream, "w\n");
+                PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");
                 PdfCosArray points = ProcessCondition[PdfNames.InkList] as PdfCosArray;
 
                 if (points != null)
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Annotations
                                 double x1 = p[0] - pen_rectangle.LLX;
                                 double y1 = p[1] - pen_rectangle.LLY;
                                 PdfTokenWriter.FindVector(appearance_stream.InternalStream, x1, y1);
-                                PdfTokenWriter.AttachPane(appearance_stream.InternalStream, "m\n");
+                                PdfTokenWriter.WriteText(appearance_stream.InternalStream, "m\n");
                             }
 
                             for (int j = 2; j < p.Length; j += 2)
@@ -381,14 +381,14 @@ namespace Mivoza.Pdf.Annotations
                                 double x = p[j] - pen_rectangle.LLX;
                                 double y = p[j + 1] - pen_rectangle.LLY;
                                 PdfTokenWriter.FindVector(appearance_stream.InternalStream, x, y);
-                                PdfTokenWriter.AttachPane(appearance_stream.InternalStream, "l\n");
+                                PdfTokenWriter.WriteText(appearance_stream.InternalStream, "l\n");
                             }
 
                             // A stroke is only painted when it has at least two points; a single
                             // point adds a moveto and nothing else.
                             if (p.Length > 3)
                             {
-                                PdfTokenWriter.AttachPane(appearance_stream.InternalStream, "S\n");
+                                PdfTokenWriter.WriteText(appearance_stream.InternalStream, "S\n");
                             }
                         }
                     }

@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Annotations
             }
             form[PdfNames.Resources] = resource;
             form.InternalStream = new PdfBlockStream();
-            PdfTokenWriter.AttachPane(form.InternalStream, pane);
+            PdfTokenWriter.WriteText(form.InternalStream, pane);
             PdfStandardRectangle rect = DisposePane;
             double width = rect.Width;
             double height = rect.Height;
@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.Annotations
                 double ratiox = rect.Width / width;
                 double ratioy = rect.Height / height;
                 PdfTokenWriter.FindVector(form.InternalStream, new double[] {ratioy, 0, 0, ratiox});
-                PdfTokenWriter.AttachPane(form.InternalStream, "0 0 cm\n");
+                PdfTokenWriter.WriteText(form.InternalStream, "0 0 cm\n");
             }
             double[] bbox = new double[] {0, 0, width, height};
             form[PdfNames.BBox] = new PdfCosArray(bbox);
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Annotations
             if (lineWidth > 0)
             {
                 PdfTokenWriter.FindVector(form.InternalStream, new double[] {lineWidth});
-                PdfTokenWriter.AttachPane(form.InternalStream, "w\n");
+                PdfTokenWriter.WriteText(form.InternalStream, "w\n");
             }
             PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
             if (line != null && line.Length == 4)
@@ -539,11 +539,11 @@ namespace Mivoza.Pdf.Annotations
                 PdfPoint start = ShowSelection(form.InternalStream, startPoint, endPoint);
                 PdfPoint end = JoinDatabase(form.InternalStream, startPoint, endPoint);
                 PdfTokenWriter.FindVector(form.InternalStream, new double[] {start.X, start.Y});
-                PdfTokenWriter.AttachPane(form.InternalStream, "m\n");
+                PdfTokenWriter.WriteText(form.InternalStream, "m\n");
                 PdfTokenWriter.FindVector(form.InternalStream, new double[] {end.X, end.Y});
                 // One paint operator ends the whole path, so markers and shaft share the same
                 // stroke and fill settings.
-                PdfTokenWriter.AttachPane(form.InternalStream, "l " + operators[paintNum] + "\n");
+                PdfTokenWriter.WriteText(form.InternalStream, "l " + operators[paintNum] + "\n");
             }
             // The content is run through CloneNetwork before the stream is marked FlateDecode, so
             // the Filter entry must describe the bytes it produces.
@@ -621,17 +621,17 @@ namespace Mivoza.Pdf.Annotations
             double xret2 = x3 + (arrowLength / 2) * Math.Sin(angle);
             double yret2 = y3 + (arrowLength / 2) * Math.Cos(angle);
             PdfTokenWriter.FindVector(optionsMap, new double[] {xret, yret});
-            PdfTokenWriter.AttachPane(optionsMap, "m ");
+            PdfTokenWriter.WriteText(optionsMap, "m ");
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
-            PdfTokenWriter.AttachPane(optionsMap, "l ");
+            PdfTokenWriter.WriteText(optionsMap, "l ");
             PdfTokenWriter.FindVector(optionsMap, new double[] {xret2, yret2});
-            PdfTokenWriter.AttachPane(optionsMap, "l ");
+            PdfTokenWriter.WriteText(optionsMap, "l ");
             // Only the closed arrow is closed into a triangle, so the fill or stroke operator
             // appended later paints it as a solid head; the open arrow stays a two-segment
             // chevron.
             if (!rootName)
             {
-                PdfTokenWriter.AttachPane(optionsMap, "h ");
+                PdfTokenWriter.WriteText(optionsMap, "h ");
             }
             // For an open arrow the shaft still runs to the tip; for a closed arrow it stops at
             // the base of the triangle so it does not draw through the head.
@@ -655,15 +655,15 @@ namespace Mivoza.Pdf.Annotations
             // The circle starts at its rightmost point and is drawn counter-clockwise in four
             // quarter arcs, centred on the line end itself.
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.AttachPane(optionsMap, "m\n");
+            PdfTokenWriter.WriteText(optionsMap, "m\n");
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
-            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.WriteText(optionsMap, "c\n");
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.WriteText(optionsMap, "c\n");
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
-            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.WriteText(optionsMap, "c\n");
             PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.AttachPane(optionsMap, "c\n");
+            PdfTokenWriter.WriteText(optionsMap, "c\n");
             // The shaft is shortened to the circle's edge so the line does not pass through the
             // marker.
             return new PdfPoint(x3, y3);

@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             appearanceStream.InternalStream = new PdfBlockStream();
-            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, paneChar);
+            PdfTokenWriter.WriteText(appearanceStream.InternalStream, paneChar);
 
             // Paint operator by index: 0 ends the path unpainted, 1 fills, 2 strokes, 3 does both.
             string[] operators = new string[] { "", "f", "S", "B" };
@@ -341,14 +341,14 @@ namespace Mivoza.Pdf.Annotations
             if (borderWidth > 0)
             {
                 PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth });
-                PdfTokenWriter.AttachPane(appearanceStream.InternalStream, "w\n");
+                PdfTokenWriter.WriteText(appearanceStream.InternalStream, "w\n");
             }
             
             // The rectangle is inset by half the stroke so the stroke stays inside the box; with
             // width 2 on a 100 x 40 box this gives 1 1 98 38.
             PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, "re\n");
-            PdfTokenWriter.AttachPane(appearanceStream.InternalStream, operators[index] + "\n");
+            PdfTokenWriter.WriteText(appearanceStream.InternalStream, "re\n");
+            PdfTokenWriter.WriteText(appearanceStream.InternalStream, operators[index] + "\n");
 
             // The stream is compressed after all content is written, and the Filter entry has to
             // match it.
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Annotations
                 // The overlay form is scaled to fill the box; a form with zero width or height
                 // divides by zero here.
                 PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
-                PdfTokenWriter.AttachPane(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
+                PdfTokenWriter.WriteText(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
             }
             else
             {
@@ -435,8 +435,8 @@ namespace Mivoza.Pdf.Annotations
                     index++;
                 }
                 PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-                PdfTokenWriter.AttachPane(splitDevice.InternalStream, "re\n");
-                PdfTokenWriter.AttachPane(splitDevice.InternalStream, operators[index] + "\n");
+                PdfTokenWriter.WriteText(splitDevice.InternalStream, "re\n");
+                PdfTokenWriter.WriteText(splitDevice.InternalStream, operators[index] + "\n");
             }
             splitDevice.InternalStream = StreamFilters.CloneNetwork(splitDevice.InternalStream);
             splitDevice[PdfNames.Filter] = PdfNames.FlateDecode;

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// The opacity command is written first, so every drawing operator after it is
 			// affected.
-			PdfTokenWriter.AttachPane(appearanceStream.InternalStream, opacityCommand);
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, opacityCommand);
 			double[] rectangle = DisposePane.ToRectangleArray();
 
 			double[] boundingBox = new double[] { 0, 0, Math.Abs(rectangle[2] - rectangle[0]), Math.Abs(rectangle[3] - rectangle[1]) };

@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
 			content[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             content.InternalStream = new PdfBlockStream();
-			PdfTokenWriter.AttachPane(content.InternalStream, op);			
+			PdfTokenWriter.WriteText(content.InternalStream, op);			
 			double lw = this.BorderWidth;
 
 			// The index is a sum: border adds 2 (S) and interior adds 1 (f), so both give 3 (B)
@@ -295,14 +295,14 @@ namespace Mivoza.Pdf.Annotations
 			if (lw > 0)
 			{
 				PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw});
-				PdfTokenWriter.AttachPane(content.InternalStream, "w\n");
+				PdfTokenWriter.WriteText(content.InternalStream, "w\n");
 			}	
 
 			// The rectangle is inset by half the line width so the stroke stays inside the BBox;
 			// for example, with width 2 on a 100 by 50 box: 1 1 98 48 re.
 			PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
-			PdfTokenWriter.AttachPane(content.InternalStream, "re\n");
-			PdfTokenWriter.AttachPane(content.InternalStream, ops[fillOp] + "\n");
+			PdfTokenWriter.WriteText(content.InternalStream, "re\n");
+			PdfTokenWriter.WriteText(content.InternalStream, ops[fillOp] + "\n");
             // Compression comes after all operators are written, and the FlateDecode filter is set
             // to match.
             content.InternalStream = StreamFilters.CloneNetwork(content.InternalStream);

@@ -1017,14 +1017,14 @@ namespace Mivoza.Pdf.Core
 			// The classic table always starts at object 0 and covers every slot. It uses CRLF line
 			// endings so that each entry is exactly 20 bytes.
 			string resultSet = String.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", context.Offsets.Length);
-			PdfTokenWriter.AttachPane(context.Output, resultSet);
+			PdfTokenWriter.WriteText(context.Output, resultSet);
 			// the first entry
-			PdfTokenWriter.AttachPane(context.Output, "0000000000 65535 f\r\n");
+			PdfTokenWriter.WriteText(context.Output, "0000000000 65535 f\r\n");
 			
 			for(int i = 1; i < context.Offsets.Length; i++)
 			{
 				string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.Offsets[i]);
-				PdfTokenWriter.AttachPane(context.Output, series);
+				PdfTokenWriter.WriteText(context.Output, series);
 			}
 			return startxref;
 		}
@@ -1043,7 +1043,7 @@ namespace Mivoza.Pdf.Core
 			// the xref stream dictionary.
 			if(previousStartXref >= 0 && !useXrefStream)
 			{
-				PdfTokenWriter.AttachPane(context.Output, "trailer\r\n");
+				PdfTokenWriter.WriteText(context.Output, "trailer\r\n");
 				PdfCosDictionary trailer = new PdfCosDictionary();
 				trailer[PdfNames.Size] = new PdfCosNumber((double)context.Offsets.Length);
 				trailer[PdfNames.Root] = this.catalog;
@@ -1101,9 +1101,9 @@ namespace Mivoza.Pdf.Core
 				trailerStream.WriteTo(context, 0);
 			}
 
-			PdfTokenWriter.AttachPane(context.Output, "\r\nstartxref\r\n");
+			PdfTokenWriter.WriteText(context.Output, "\r\nstartxref\r\n");
 			PdfTokenWriter.FindVector(context.Output, new double[] { startxref });
-			PdfTokenWriter.AttachPane(context.Output, "\r\n%%EOF\r\n");
+			PdfTokenWriter.WriteText(context.Output, "\r\n%%EOF\r\n");
 		}
 
 		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
@@ -1249,7 +1249,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(!xrefStream)
 			{
-				PdfTokenWriter.AttachPane(context.Output, "xref\n");
+				PdfTokenWriter.WriteText(context.Output, "xref\n");
 				for(int i = 1; i < context.Offsets.Length; i++)
 				{
 					if(context.Offsets[i] != 0)
@@ -1263,12 +1263,12 @@ namespace Mivoza.Pdf.Core
 						}
 						
 						string ser = String.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, length);
-						PdfTokenWriter.AttachPane(context.Output, ser);
+						PdfTokenWriter.WriteText(context.Output, ser);
 
 						for(int j = i; j < i + length; j++)
 						{
 							string series = String.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", context.Offsets[j]);
-							PdfTokenWriter.AttachPane(context.Output, series);
+							PdfTokenWriter.WriteText(context.Output, series);
 						}
 
 						i += length;
@@ -1279,7 +1279,7 @@ namespace Mivoza.Pdf.Core
 				// added so the table is not left without any subsection.
 				if(context.Output.Position - startxref <= 5)
 				{
-					PdfTokenWriter.AttachPane(context.Output, "0 0\n");
+					PdfTokenWriter.WriteText(context.Output, "0 0\n");
 				}
 			}
 

@@ -125,13 +125,13 @@ namespace Mivoza.Pdf.Forms
 
             resources[PdfNames.ProcSet] = procSet;
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
             string fontAppearance2 = this.EditFile(Font, TextColor);
             // A font size of 0 means auto size; the drawn text uses size 10, while the stored
             // Font.Size is put back to 0.
             if (Font.Size == 0) { Font.Size = 10; fontAppearance2 = this.EditFile(Font, TextColor); Font.Size = 0; }
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, fontAppearance2);
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, fontAppearance2);
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
 
             // The text is centred vertically; for example, a height of 20 and AllocateConfig of 10
             // give offsetY 5. If the text is taller than the box, offsetY falls back to 1.
@@ -141,15 +141,15 @@ namespace Mivoza.Pdf.Forms
             // The left inset is twice the left margin but at least 2 points.
             double offsetX = Math.Max(margins[0] * 2, 2);
             PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { offsetX, offsetY });
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "Td\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
             // The display Name is drawn, not the export Value.
             byte[] textByte = Font.AllocateContext(GenerateOutline.SelectedItem.Name);
             appearance.Graphics.FindVector.InternalStream.Write(textByte, 0, textByte.Length);
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
             appearance.Graphics.CompressAndClose();
         }
     }

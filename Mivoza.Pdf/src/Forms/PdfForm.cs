@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Forms
             SaveContext writeContext = new SaveContext(1, stream, new PdfNoSecurityHandler(), false) {
                 Offsets = new long[2]
             };
-            PdfTokenWriter.AttachPane(stream, "%FDF-1.2\n");
+            PdfTokenWriter.WriteText(stream, "%FDF-1.2\n");
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
             root.AssignNumber(writeContext, 1L);
             PdfCosDictionary fdf = new PdfCosDictionary();
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
             }
             root[PdfNames.FDF] = fdf;
             root.WriteTo(writeContext, 1L);
-            PdfTokenWriter.AttachPane(stream, "trailer\n<</Root 1 0 R>>\n");
+            PdfTokenWriter.WriteText(stream, "trailer\n<</Root 1 0 R>>\n");
             stream.Flush();
         }
 

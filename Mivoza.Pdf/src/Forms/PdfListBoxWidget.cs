@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
             //draw selection - if any
-            Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "/Tx BMC\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "/Tx BMC\n");
             int[] indices = this.ListBoxField.SelectedIndexes;
             // When SelectedIndexes is null, SelectedIndex is used as a one-item selection.
             if (indices == null && this.ListBoxField.SelectedIndex != -1)
@@ -181,10 +181,10 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "BT\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "BT\n");
             string daFont = this.EditFile(this.Font, this.TextColor);
-            Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, daFont);
-            Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, daFont);
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "\n");
 
             double lastY = y;
             // Start at twice the left inset, and at least 2 points.
@@ -192,17 +192,17 @@ namespace Mivoza.Pdf.Forms
             for (int i = firstItemIndex; i <= lastItemIndex; i++)
             {
                 Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
-                Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
                 byte[] itemContext = this.Font.AllocateContext(this.ListBoxField.Items[i].Name);
                 this.appearance.Graphics.FindVector.InternalStream.Write(itemContext, 0, itemContext.Length);
-                Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, " Tj\n");
                 // Td moves relative to the previous line, so after the first item only the
                 // vertical step of one row downward is applied.
                 penX = 0;
                 lastY = -this.Font.Size * xLeading;
             }
 
-            Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(this.appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
             this.appearance.Graphics.CompressAndClose();
         }
     }

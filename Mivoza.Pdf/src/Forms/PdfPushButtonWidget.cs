@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Forms
 			procSet.Add(PdfNames.ImageI);
 			resources[PdfNames.ProcSet] = procSet;
 
-			Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "BT\n");
+			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "BT\n");
 
 			string fontDef = this.EditFile(captionFont, this.TextColor);
 			// A font size of 0 is replaced with 10 and the font operator is regenerated with that
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Forms
 				captionFont.Size = 10;
 				fontDef = this.EditFile(captionFont, this.TextColor);
 			}
-			Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, fontDef + "\n");
+			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, fontDef + "\n");
 
 			// The caption is centred vertically; when the font is taller than the box it is set at
 			// 1 instead of a negative value.
@@ -646,18 +646,18 @@ namespace Mivoza.Pdf.Forms
 			{
 				Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(targetAppearance.Graphics.FindVector.InternalStream,
 					new double[] { x, y });  // Td
-				Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "Td\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "Td\n");
 
 
 				byte[] textComponent = captionFont.AllocateContext(caption);
 				targetAppearance.Graphics.FindVector.InternalStream.Write(textComponent, 0, textComponent.Length);
-				Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, " Tj\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, " Tj\n");
 
-				Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
 			}
 			else
 			{
-				Mivoza.Pdf.Pcl.PdfTokenWriter.AttachPane(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
 			}
 
 			// The stream is closed last, after all text and icon operators have been written.

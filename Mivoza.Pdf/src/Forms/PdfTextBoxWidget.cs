@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Forms
             appearanceResources[PdfNames.ProcSet] = procSetArray;
 
             // Start text drawing operations.
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
 
             string textColorString = EditFile(appearanceFont, TextColor);
 
@@ -325,10 +325,10 @@ namespace Mivoza.Pdf.Forms
                 textColorString = EditFile(appearanceFont, TextColor);
             }
 
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, textColorString);
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, textColorString);
 
             // Make sure the text is on a new line.
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
 
             // XFA forms place the first line from the font baseline; AcroForms place it from the
             // top of the font.
@@ -418,13 +418,13 @@ namespace Mivoza.Pdf.Forms
                     PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { XFAtextLeftMargin - nTD_posX, nTD_posY });
                     // Td moves relative to the previous line start, so the X move is the new
                     // margin minus the previous one.
-                    PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                     // Add text string :
                     byte[] byteStr = appearanceFont.AllocateContext(strParts[i].TrimEnd('\r', '\n'));
 
                     appearance.Graphics.FindVector.InternalStream.Write(byteStr, 0, byteStr.Length);
-                    PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
 
                     nTD_posX = XFAtextLeftMargin;
                     // After the first line, each move drops by the font size times 1.2, e.g. 12 ×
@@ -468,13 +468,13 @@ namespace Mivoza.Pdf.Forms
                     PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { charPosX - prevPosX, nTD_posY });
                     // Each character is centred in its cell; Td is relative, so the move uses the
                     // difference from the previous character.
-                    PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                     // Add char string :
                     byte[] cnt = appearanceFont.AllocateContext(fieldText.Substring(i, 1));
 
                     appearance.Graphics.FindVector.InternalStream.Write(cnt, 0, cnt.Length);
-                    PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
 
                     prevPosX = charPosX;
                     // Only the first character carries the vertical offset; the rest stay on that
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             // End text drawing operations.
-            PdfTokenWriter.AttachPane(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
 
             // Compress and close appearance stream.
             appearance.Graphics.CompressAndClose();

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 			m_graphicsStatePopStream.IsLoaded = true;
 			// The pop stream must hold exactly one Q to balance the single q written by
 			// CreateTransformationMatrix.
-			PdfTokenWriter.AttachPane(m_graphicsStatePopStream.InternalStream, " Q\n");
+			PdfTokenWriter.WriteText(m_graphicsStatePopStream.InternalStream, " Q\n");
 		}
 
 		#endregion Constructors
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics
 			m_content.InternalStream.SetLength(0);
 
 			// push the existing graphics context
-			PdfTokenWriter.AttachPane(m_content.InternalStream, " q\n");
+			PdfTokenWriter.WriteText(m_content.InternalStream, " q\n");
 			// This cast assumes the container is a PdfPage. Any other container gives null and a
 			// NullReferenceException.
 			int rotation = (graphicsContainer as PdfPage).Rotation;

@@ -47,12 +47,12 @@ namespace Mivoza.Pdf.Graphics
             if (coloredGlyph)
             {
                 PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width });
-                PdfTokenWriter.AttachPane(myGraphics.FindVector.InternalStream, " 0 d0\n");
+                PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " 0 d0\n");
             }
             else
             {
                 PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                PdfTokenWriter.AttachPane(myGraphics.FindVector.InternalStream, " d1\n");
+                PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " d1\n");
             }
 
             // clip to glyph BBox

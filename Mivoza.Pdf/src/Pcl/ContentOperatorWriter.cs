@@ -374,58 +374,58 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (childCategory == 0)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
 				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, nameInitialized });
-				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 			if (childCategory == 90)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
 				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "0 1 -1 0 0 0 cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "0 1 -1 0 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 			if (childCategory == 180)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
 				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, namesMap });
-				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "-1 0 0 1 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "-1 0 0 1 0 0 cm\n");
 			}
 			if (childCategory == 270 || childCategory == -90)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 1 ");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
 				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, nameInitialized });
-				PdfTokenWriter.AttachPane(optionsMap, "cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "0 -1 1 0 0 0 cm\n");
-				PdfTokenWriter.AttachPane(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "0 -1 1 0 0 0 cm\n");
+				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 		}
 
 		internal static void IncreaseEmulator(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "w\n");
+			PdfTokenWriter.WriteText(optionsMap, "w\n");
 		}
 
 		internal static void RemoveContext(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "M\n");
+			PdfTokenWriter.WriteText(optionsMap, "M\n");
 		}
 
 		internal static void AllocateConfig(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "J\n");
+			PdfTokenWriter.WriteText(optionsMap, "J\n");
 		}
 
 		internal static void ProcessPciture(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "j\n");
+			PdfTokenWriter.WriteText(optionsMap, "j\n");
 		}
 
 		/// <summary>
@@ -436,26 +436,26 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (currentWrapper == null)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, "[] 0 d\n");
+				PdfTokenWriter.WriteText(optionsMap, "[] 0 d\n");
 				return;
 			}
-			PdfTokenWriter.AttachPane(optionsMap, "[");
+			PdfTokenWriter.WriteText(optionsMap, "[");
 			PdfTokenWriter.FindVector(optionsMap, currentWrapper);
-			PdfTokenWriter.AttachPane(optionsMap, "] ");
+			PdfTokenWriter.WriteText(optionsMap, "] ");
 			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
-			PdfTokenWriter.AttachPane(optionsMap, "d\n");
+			PdfTokenWriter.WriteText(optionsMap, "d\n");
 		}
 
 		internal static void AllocateContext(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+			PdfTokenWriter.WriteText(optionsMap, "cm\n");
 		}
 
 		internal static void ResolveActivator(Stream optionsMap, string currentWrapper)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
-			PdfTokenWriter.AttachPane(optionsMap, " gs\n");
+			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
+			PdfTokenWriter.WriteText(optionsMap, " gs\n");
 		}
 
 		/// <summary>
@@ -464,12 +464,12 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void GeneratePartition(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "q\n");
+			PdfTokenWriter.WriteText(optionsMap, "q\n");
 		}
 
 		internal static void InsertBitmap(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "Q\n");
+			PdfTokenWriter.WriteText(optionsMap, "Q\n");
 		}
 
 		/// <summary>
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisposeActivity(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "W\nn\n");
+			PdfTokenWriter.WriteText(optionsMap, "W\nn\n");
 		}
 
 		/// <summary>
@@ -486,19 +486,19 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void UnregisterBuilder(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "W*\nn\n");
+			PdfTokenWriter.WriteText(optionsMap, "W*\nn\n");
 		}
 
 		internal static void ToggleEditor(Stream optionsMap, string currentWrapper)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
-			PdfTokenWriter.AttachPane(optionsMap, " CS\n");
+			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
+			PdfTokenWriter.WriteText(optionsMap, " CS\n");
 		}
 
 		internal static void ConnectDrive(Stream optionsMap, string currentWrapper)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
-			PdfTokenWriter.AttachPane(optionsMap, " cs\n");
+			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
+			PdfTokenWriter.WriteText(optionsMap, " cs\n");
 		}
 
 		/// <summary>
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
 		}
 
 		/// <summary>
@@ -523,15 +523,15 @@ namespace Mivoza.Pdf.Pcl
 			}
 			if (namesMap != null)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.WriteText(optionsMap, string.Concat(namesMap, " "));
 			}
-			PdfTokenWriter.AttachPane(optionsMap, "SCN\n");
+			PdfTokenWriter.WriteText(optionsMap, "SCN\n");
 		}
 
 		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
 		}
 
 		/// <summary>
@@ -545,80 +545,80 @@ namespace Mivoza.Pdf.Pcl
 			}
 			if (namesMap != null)
 			{
-				PdfTokenWriter.AttachPane(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.WriteText(optionsMap, string.Concat(namesMap, " "));
 			}
-			PdfTokenWriter.AttachPane(optionsMap, "scn\n");
+			PdfTokenWriter.WriteText(optionsMap, "scn\n");
 		}
 
 		internal static void GenerateReference(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "S\n");
+			PdfTokenWriter.WriteText(optionsMap, "S\n");
 		}
 
 		internal static void PrintSolution(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "f\n");
+			PdfTokenWriter.WriteText(optionsMap, "f\n");
 		}
 
 		internal static void CloseGroup(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "f*\n");
+			PdfTokenWriter.WriteText(optionsMap, "f*\n");
 		}
 
 		internal static void SearchDialog(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "B\n");
+			PdfTokenWriter.WriteText(optionsMap, "B\n");
 		}
 
 		internal static void NavigateForm(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "B*\n");
+			PdfTokenWriter.WriteText(optionsMap, "B*\n");
 		}
 
 		internal static void DisableDatabase(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "n\n");
+			PdfTokenWriter.WriteText(optionsMap, "n\n");
 		}
 
 		internal static void ConnectPage(Stream optionsMap, string currentWrapper)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, currentWrapper);
-			PdfTokenWriter.AttachPane(optionsMap, " sh\n");
+			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
+			PdfTokenWriter.WriteText(optionsMap, " sh\n");
 		}
 
 		internal static void RegisterNetwork(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "h\n");
+			PdfTokenWriter.WriteText(optionsMap, "h\n");
 		}
 
 		internal static void DisposeControl(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.AttachPane(optionsMap, "m\n");
+			PdfTokenWriter.WriteText(optionsMap, "m\n");
 		}
 
 		internal static void CleanMenuItem(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.AttachPane(optionsMap, "l\n");
+			PdfTokenWriter.WriteText(optionsMap, "l\n");
 		}
 
 		internal static void SortEditor(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			PdfTokenWriter.AttachPane(optionsMap, "c\n");
+			PdfTokenWriter.WriteText(optionsMap, "c\n");
 		}
 
 		internal static void GenerateStore(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			PdfTokenWriter.AttachPane(optionsMap, "v\n");
+			PdfTokenWriter.WriteText(optionsMap, "v\n");
 		}
 
 		internal static void ShowSolution(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			PdfTokenWriter.AttachPane(optionsMap, "y\n");
+			PdfTokenWriter.WriteText(optionsMap, "y\n");
 		}
 
 		/// <summary>
@@ -1000,12 +1000,12 @@ namespace Mivoza.Pdf.Pcl
 			{
 				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
 			}
-			PdfTokenWriter.AttachPane(optionsMap, "q\n");
+			PdfTokenWriter.WriteText(optionsMap, "q\n");
 			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
-			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
+			PdfTokenWriter.WriteText(optionsMap, "cm\n");
 			PdfTokenWriter.FindVector(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
-			PdfTokenWriter.AttachPane(optionsMap, "cm\n");
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
+			PdfTokenWriter.WriteText(optionsMap, "cm\n");
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
 		}
 
 		/// <summary>
@@ -1030,16 +1030,16 @@ namespace Mivoza.Pdf.Pcl
 			nameInitialized = -nameInitialized;
 			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
 			double cos = Math.Cos(3.1415926535897931 * nameInitialized / 180);
-			PdfTokenWriter.AttachPane(optionsMap, "BT\n");
+			PdfTokenWriter.WriteText(optionsMap, "BT\n");
 			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
-			PdfTokenWriter.AttachPane(optionsMap, "Tm\n");
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " Tr\n"));
+			PdfTokenWriter.WriteText(optionsMap, "Tm\n");
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Tr\n"));
 		}
 
 		internal static void OrderReference(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.CloneNetwork(optionsMap, new long[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "Tr\n");
+			PdfTokenWriter.WriteText(optionsMap, "Tr\n");
 		}
 
 		/// <summary>
@@ -1050,43 +1050,43 @@ namespace Mivoza.Pdf.Pcl
 		{
 			optionsMap.WriteByte(91);
 			optionsMap.Write(currentWrapper, 0, currentWrapper.Length);
-			PdfTokenWriter.AttachPane(optionsMap, "] TJ\n");
+			PdfTokenWriter.WriteText(optionsMap, "] TJ\n");
 		}
 
 		internal static void ConnectStub(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "Tw\n");
+			PdfTokenWriter.WriteText(optionsMap, "Tw\n");
 		}
 
 		internal static void ExtractCondition(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.AttachPane(optionsMap, "Td\n");
+			PdfTokenWriter.WriteText(optionsMap, "Td\n");
 		}
 
 		internal static void EditFile(Stream optionsMap, string currentWrapper, double namesMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(currentWrapper, " "));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " "));
 			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
-			PdfTokenWriter.AttachPane(optionsMap, "Tf\n");
+			PdfTokenWriter.WriteText(optionsMap, "Tf\n");
 		}
 
 		internal static void PublishAspect(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "ET\n");
+			PdfTokenWriter.WriteText(optionsMap, "ET\n");
 		}
 
 		internal static void UnregisterSolution(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "Tc\n");
+			PdfTokenWriter.WriteText(optionsMap, "Tc\n");
 		}
 
 		internal static void ProcessCondition(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.AttachPane(optionsMap, "Tz\n");
+			PdfTokenWriter.WriteText(optionsMap, "Tz\n");
 		}
 
 		/// <summary>
@@ -1096,7 +1096,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
 		{
 			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " BMC\n"));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " BMC\n"));
 		}
 
 		/// <summary>
@@ -1106,10 +1106,10 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
 		{
 			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat(tag, " "));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " "));
 			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
 			namesMap.WriteTo(vectorInfo, 0L);
-			PdfTokenWriter.AttachPane(optionsMap, " BDC\n");
+			PdfTokenWriter.WriteText(optionsMap, " BDC\n");
 		}
 
 		/// <summary>
@@ -1117,7 +1117,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void ViewVector(Stream optionsMap, string currentWrapper)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
+			PdfTokenWriter.WriteText(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
 		}
 
 		/// <summary>
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void PrintPage(Stream optionsMap)
 		{
-			PdfTokenWriter.AttachPane(optionsMap, "EMC\n");
+			PdfTokenWriter.WriteText(optionsMap, "EMC\n");
 		}
 	}
 }

@@ -86,14 +86,14 @@ namespace Mivoza.Pdf.Pcl
                         // The image stream is edited in place, so the Do operator is re-emitted
                         // unchanged and draws the blanked image.
                         SaveDisk(graphicsState.Peek(), context as RedactionContext, xObject);
-                        PdfTokenWriter.AttachPane(outputStream, xObjectName.Value + " Do\n");
+                        PdfTokenWriter.WriteText(outputStream, xObjectName.Value + " Do\n");
                     }
                     else if (subtype == "/Form")
                     {
                         // The form stream is rewritten in place before its Do operator is
                         // re-emitted.
                         GenerateOutline(graphicsState.Peek(), context as RedactionContext, xObject);
-                        PdfTokenWriter.AttachPane(outputStream, xObjectName.Value + " Do\n");
+                        PdfTokenWriter.WriteText(outputStream, xObjectName.Value + " Do\n");
                     }
                 }
             }
@@ -130,15 +130,15 @@ namespace Mivoza.Pdf.Pcl
             {
                 if (operatorType == PdfContentStreamOperatorType.ShowText3)
                 {
-                    PdfTokenWriter.AttachPane(outputStream, "\nT*\n");
+                    PdfTokenWriter.WriteText(outputStream, "\nT*\n");
                 }
                 else if (operatorType == PdfContentStreamOperatorType.ShowText4 && showOperands != null && showOperands[0] >= 2)
                 {
-                    PdfTokenWriter.AttachPane(outputStream, "\n" + showOperands[1].ToString(CultureInfo.InvariantCulture) + " Tw " + showOperands[2].ToString(CultureInfo.InvariantCulture) + " Tc T*\n");
+                    PdfTokenWriter.WriteText(outputStream, "\n" + showOperands[1].ToString(CultureInfo.InvariantCulture) + " Tw " + showOperands[2].ToString(CultureInfo.InvariantCulture) + " Tc T*\n");
                 }
                 SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
                 replacement.WriteTo(writer, 0);
-                PdfTokenWriter.AttachPane(outputStream, "TJ\n");
+                PdfTokenWriter.WriteText(outputStream, "TJ\n");
             }
             else
             {
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Pcl
         private void DisconnectCondition(PdfGraphicsState state, PageParsingContext emulator, PdfCosArray operands)
         {
             // Starts the rebuilt TJ on a new line so it cannot run into the previous token.
-            PdfTokenWriter.AttachPane(outputStream, "\n");
+            PdfTokenWriter.WriteText(outputStream, "\n");
 
             PdfCosArray result = new PdfCosArray();
             Double lastAdjustment = 0;
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
 
             SaveContext writer = new SaveContext(0, outputStream, new PdfNoSecurityHandler(), false);
             result.WriteTo(writer, 0);
-            PdfTokenWriter.AttachPane(outputStream, "TJ\n");
+            PdfTokenWriter.WriteText(outputStream, "TJ\n");
         }
 
         /// <summary>

@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.Pcl
 
                 if (_inMarkedContent > 0)
                 {
-                    PdfTokenWriter.AttachPane(_memoryStream, "\nBI\n");
+                    PdfTokenWriter.WriteText(_memoryStream, "\nBI\n");
                     imageDictionary.WriteTo(_writer, 0);
-                    PdfTokenWriter.AttachPane(_memoryStream, "\nID");
+                    PdfTokenWriter.WriteText(_memoryStream, "\nID");
                 }
 
                 var b = optionsMap.AttachPane.ReadByte();
@@ -468,7 +468,7 @@ namespace Mivoza.Pdf.Pcl
                         // had in the page.
                         if (_inMarkedContent == 0)
                         {
-                            PdfTokenWriter.AttachPane(_memoryStream, "\n");
+                            PdfTokenWriter.WriteText(_memoryStream, "\n");
 
                             //add graphics state operators before
                             var numGS = graphicsState.Count;
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Pcl
                             for (var i = 0; i < numGS - 1; i++)
                             {
                                 AddAction(_memoryStream, stack[i]);
-                                PdfTokenWriter.AttachPane(_memoryStream, "q\n");
+                                PdfTokenWriter.WriteText(_memoryStream, "q\n");
                             }
 
                             for (var i = 0; i < stack.Count; i++)
@@ -503,21 +503,21 @@ namespace Mivoza.Pdf.Pcl
                             // only state operators are allowed between BT and the content.
                             if (_inTextObject)
                             {
-                                PdfTokenWriter.AttachPane(_memoryStream, "BT\n");
+                                PdfTokenWriter.WriteText(_memoryStream, "BT\n");
 
                                 //add text state operators before
                                 if (!string.IsNullOrEmpty(gs.FontDictionaryID))
                                 {
-                                    PdfTokenWriter.AttachPane(_memoryStream, gs.FontDictionaryID + " ");
+                                    PdfTokenWriter.WriteText(_memoryStream, gs.FontDictionaryID + " ");
                                     PdfTokenWriter.FindVector(_memoryStream, gs.FontSize);
-                                    PdfTokenWriter.AttachPane(_memoryStream, "Tf\n");
+                                    PdfTokenWriter.WriteText(_memoryStream, "Tf\n");
                                 }
 
                                 PdfTokenWriter.CloneNetwork(_memoryStream, (int) gs.TextRenderingMode);
-                                PdfTokenWriter.AttachPane(_memoryStream, "Tr\n");
+                                PdfTokenWriter.WriteText(_memoryStream, "Tr\n");
 
                                 PdfTokenWriter.FindVector(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
-                                PdfTokenWriter.AttachPane(_memoryStream, "Tm\n");
+                                PdfTokenWriter.WriteText(_memoryStream, "Tm\n");
                             }
                         }
                     }
@@ -550,14 +550,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (_inTextObject)
                     {
-                        PdfTokenWriter.AttachPane(_memoryStream, "ET\n");
+                        PdfTokenWriter.WriteText(_memoryStream, "ET\n");
                     }
 
-                    PdfTokenWriter.AttachPane(_memoryStream, "\nEMC\n");
+                    PdfTokenWriter.WriteText(_memoryStream, "\nEMC\n");
 
                     for (var i = 0; i < graphicsState.Count - 1; i++)
                     {
-                        PdfTokenWriter.AttachPane(_memoryStream, "Q\n");
+                        PdfTokenWriter.WriteText(_memoryStream, "Q\n");
                     }
                 }
 
@@ -605,7 +605,7 @@ namespace Mivoza.Pdf.Pcl
                 //add operator & newline
 
                 var opTemplate = PdfContentStreamOperator.ExtractTemplate(opId);
-                PdfTokenWriter.AttachPane(_memoryStream, opTemplate + "\n");
+                PdfTokenWriter.WriteText(_memoryStream, opTemplate + "\n");
             }
         }
 
@@ -642,19 +642,19 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.CloseQueue(stream, pathState.DashPattern, pathState.DashPhase);
 
             // text state parameters
-            PdfTokenWriter.AttachPane(stream, "BT\n");
+            PdfTokenWriter.WriteText(stream, "BT\n");
             if (!string.IsNullOrEmpty(pathState.FontDictionaryID))
             {
-                PdfTokenWriter.AttachPane(stream, pathState.FontDictionaryID + " ");
+                PdfTokenWriter.WriteText(stream, pathState.FontDictionaryID + " ");
                 PdfTokenWriter.FindVector(stream, pathState.FontSize);
-                PdfTokenWriter.AttachPane(stream, "Tf\n");
+                PdfTokenWriter.WriteText(stream, "Tf\n");
             }
             PdfTokenWriter.CloneNetwork(stream, (int) pathState.TextRenderingMode);
-            PdfTokenWriter.AttachPane(stream, "Tr\n");
+            PdfTokenWriter.WriteText(stream, "Tr\n");
             PdfTokenWriter.FindVector(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
                 pathState.Tm.M22, pathState.Tm.TX, pathState.Tm.TY);
-            PdfTokenWriter.AttachPane(stream, "Tm\n");
-            PdfTokenWriter.AttachPane(stream, "ET\n");
+            PdfTokenWriter.WriteText(stream, "Tm\n");
+            PdfTokenWriter.WriteText(stream, "ET\n");
         }
     }
 }

@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Pcl
             this[PdfNames.Length] = new PdfCosNumber(length);
             BeginObject(writer);
             WriteWithoutHeader(writer, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.Output, "\nstream\r\n");
+            PdfTokenWriter.WriteText(writer.Output, "\nstream\r\n");
             source.Position = start;
             logLength(source, writer, length);
-            PdfTokenWriter.AttachPane(writer.Output, "\r\nendstream\nendobj\r\n");
+            PdfTokenWriter.WriteText(writer.Output, "\r\nendstream\nendobj\r\n");
             if (disposeSource)
             {
                 source.Dispose();

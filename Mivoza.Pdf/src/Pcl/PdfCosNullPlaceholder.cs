@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, "null");
+            PdfTokenWriter.WriteText(writer.Output, "null");
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void WriteTo(SaveContext context, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(context.Output, ToString());
+            PdfTokenWriter.WriteText(context.Output, ToString());
         }
 
         /// <summary>

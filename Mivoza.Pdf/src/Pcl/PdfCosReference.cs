@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
             PdfTokenWriter.CloneNetwork(writer.Output, number, generation);
-            PdfTokenWriter.AttachPane(writer.Output, "R");
+            PdfTokenWriter.WriteText(writer.Output, "R");
         }
 
         /// <summary>

@@ -91,19 +91,19 @@ namespace Mivoza.Pdf.Pcl
             // Records where this object starts, for the cross-reference table.
             writer.Offsets[SearchDialog] = writer.Output.Position;
             PdfTokenWriter.CloneNetwork(writer.Output, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
-            PdfTokenWriter.AttachPane(writer.Output, "<<\n");
+            PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
+            PdfTokenWriter.WriteText(writer.Output, "<<\n");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
             {
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    PdfTokenWriter.AttachPane(writer.Output, entry.Key.Value + " ");
+                    PdfTokenWriter.WriteText(writer.Output, entry.Key.Value + " ");
                     PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
-                    PdfTokenWriter.AttachPane(writer.Output, "0 R\n");
+                    PdfTokenWriter.WriteText(writer.Output, "0 R\n");
                     continue;
                 }
-                PdfTokenWriter.AttachPane(writer.Output, entry.Key.Value + " ");
+                PdfTokenWriter.WriteText(writer.Output, entry.Key.Value + " ");
                 if (entry.Key.Equals(PdfNames.ByteRange))
                 {
                     // Offsets are taken after the key and its space, so they point at the value
@@ -122,8 +122,8 @@ namespace Mivoza.Pdf.Pcl
                     contentsEnd = writer.Output.Position;
                 }
             }
-            PdfTokenWriter.AttachPane(writer.Output, ">>");
-            PdfTokenWriter.AttachPane(writer.Output, "\nendobj\r\n");
+            PdfTokenWriter.WriteText(writer.Output, ">>");
+            PdfTokenWriter.WriteText(writer.Output, "\nendobj\r\n");
         }
     }
 }

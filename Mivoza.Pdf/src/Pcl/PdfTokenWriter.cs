@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class PdfTokenWriter
     {
-        internal static void AttachPane(Stream stream, string text)
+        internal static void WriteText(Stream stream, string text)
         {
             byte[] bytes = Encoding.Latin1.GetBytes(text);
             stream.Write(bytes, 0, bytes.Length);
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         {
             for (int i = 0; i < values.Length; i++)
             {
-                AttachPane(stream, values[i].ToString(CultureInfo.InvariantCulture) + " ");
+                WriteText(stream, values[i].ToString(CultureInfo.InvariantCulture) + " ");
             }
         }
 
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
         {
             for (int i = offset; i < offset + count; i++)
             {
-                AttachPane(stream, FormatNumber(values[i]) + " ");
+                WriteText(stream, FormatNumber(values[i]) + " ");
             }
         }
 
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
                     op = "rg";
                     break;
             }
-            AttachPane(stream, (stroke ? op.ToUpperInvariant() : op) + "\n");
+            WriteText(stream, (stroke ? op.ToUpperInvariant() : op) + "\n");
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal static void GenerateConnection(Stream stream, string version)
         {
-            AttachPane(stream, "%PDF-" + version + "\n");
+            WriteText(stream, "%PDF-" + version + "\n");
             byte[] binary = new byte[] { 37, 226, 227, 207, 211, 10 };
             stream.Write(binary, 0, binary.Length);
         }

@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.Redaction
 									// Page graphics append to this stream, so it is left at its end,
 									// after a line break.
 									contentStream.InternalStream.Position = contentStream.InternalStream.Length;
-									PdfTokenWriter.AttachPane(contentStream.InternalStream, "\n");
+									PdfTokenWriter.WriteText(contentStream.InternalStream, "\n");
 								}
 							}
 						}

@@ -304,22 +304,22 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, "[");
+            PdfTokenWriter.WriteText(writer.Output, "[");
             for (int i = 0; i < items.Count; i++)
             {
                 PdfCosDictionaryContainer container = items[i] as PdfCosDictionaryContainer;
                 if (container != null)
                 {
                     PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
-                    PdfTokenWriter.AttachPane(writer.Output, "0 R ");
+                    PdfTokenWriter.WriteText(writer.Output, "0 R ");
                 }
                 else
                 {
                     items[i].WriteTo(writer, objectNumber);
-                    PdfTokenWriter.AttachPane(writer.Output, " ");
+                    PdfTokenWriter.WriteText(writer.Output, " ");
                 }
             }
-            PdfTokenWriter.AttachPane(writer.Output, "]");
+            PdfTokenWriter.WriteText(writer.Output, "]");
         }
 
         /// <summary>

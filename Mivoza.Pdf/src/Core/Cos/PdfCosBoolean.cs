@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, (boolValue ? "true" : "false"));
+            PdfTokenWriter.WriteText(writer.Output, (boolValue ? "true" : "false"));
         }
 
         /// <summary>

@@ -303,24 +303,24 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, "<<");
+            PdfTokenWriter.WriteText(writer.Output, "<<");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in entries)
             {
                 entry.Key.WriteTo(writer, objectNumber);
-                PdfTokenWriter.AttachPane(writer.Output, " ");
+                PdfTokenWriter.WriteText(writer.Output, " ");
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
                     PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
-                    PdfTokenWriter.AttachPane(writer.Output, "0 R");
+                    PdfTokenWriter.WriteText(writer.Output, "0 R");
                 }
                 else
                 {
                     entry.Value.WriteTo(writer, objectNumber);
                 }
-                PdfTokenWriter.AttachPane(writer.Output, "\n");
+                PdfTokenWriter.WriteText(writer.Output, "\n");
             }
-            PdfTokenWriter.AttachPane(writer.Output, ">>");
+            PdfTokenWriter.WriteText(writer.Output, ">>");
         }
 
         internal override void ReleaseContent()

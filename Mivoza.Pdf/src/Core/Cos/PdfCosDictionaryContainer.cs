@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             BeginObject(writer);
             base.WriteTo(writer, number);
-            PdfTokenWriter.AttachPane(writer.Output, "\nendobj\r\n");
+            PdfTokenWriter.WriteText(writer.Output, "\nendobj\r\n");
         }
 
         internal void BeginObject(SaveContext writer)
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Core.Cos
                 writer.Offsets[number] = writer.Output.Position;
             }
             PdfTokenWriter.CloneNetwork(writer.Output, number);
-            PdfTokenWriter.AttachPane(writer.Output, "0 obj\n");
+            PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
         }
 
         internal override PdfCosObject Copy()

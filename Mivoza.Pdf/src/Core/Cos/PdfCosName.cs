@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             // The name goes through PdfSyntaxHelper.SplitProject before it is written, so the
             // bytes in the file can differ from Value.
-            PdfTokenWriter.AttachPane(writer.Output, PdfSyntaxHelper.SplitProject(nameValue, true));
+            PdfTokenWriter.WriteText(writer.Output, PdfSyntaxHelper.SplitProject(nameValue, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

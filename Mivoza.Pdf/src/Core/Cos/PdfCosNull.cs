@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, "null");
+            PdfTokenWriter.WriteText(writer.Output, "null");
         }
 
         /// <summary>

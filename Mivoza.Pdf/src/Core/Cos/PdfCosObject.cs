@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal virtual void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.AttachPane(writer.Output, ToString());
+            PdfTokenWriter.WriteText(writer.Output, ToString());
         }
 
         /// <summary>

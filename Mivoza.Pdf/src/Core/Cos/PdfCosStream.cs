@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Core.Cos
 
             BeginObject(writer);
             WriteWithoutHeader(writer, SearchDialog);
-            PdfTokenWriter.AttachPane(writer.Output, "\nstream\r\n");
+            PdfTokenWriter.WriteText(writer.Output, "\nstream\r\n");
             writer.Output.Write(bytes, 0, bytes.Length);
-            PdfTokenWriter.AttachPane(writer.Output, "\r\nendstream\nendobj\r\n");
+            PdfTokenWriter.WriteText(writer.Output, "\r\nendstream\nendobj\r\n");
         }
 
         internal override PdfCosObject Copy()

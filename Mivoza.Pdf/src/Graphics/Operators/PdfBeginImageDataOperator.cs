@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_imageDictionary != null)
 			{
-				PdfTokenWriter.AttachPane(stream, "BI\n");
+				PdfTokenWriter.WriteText(stream, "BI\n");
 
 				SaveContext writer = new SaveContext(0, stream, new PdfNoSecurityHandler(), false);
 
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// inlined.
 				foreach (System.Collections.Generic.KeyValuePair<PdfCosName, PdfCosObject> kvp in _imageDictionary.Entries)
 				{
-					PdfTokenWriter.AttachPane(stream, kvp.Key.Value);
+					PdfTokenWriter.WriteText(stream, kvp.Key.Value);
 
 					stream.WriteByte(0x20);
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					{
 						PdfTokenWriter.CloneNetwork(stream, new long[] { dictionaryContainter.ObjectNumber });
 
-						PdfTokenWriter.AttachPane(stream, "0 R");
+						PdfTokenWriter.WriteText(stream, "0 R");
 					}
 					else
 					{
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					stream.WriteByte(0x0A);
 				}
 
-				PdfTokenWriter.AttachPane(stream, "ID\n");
+				PdfTokenWriter.WriteText(stream, "ID\n");
 
 				// ImageData must be non-null here once a dictionary is set, because its Length is
 				// read.
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				//make sure EI is on new line
 				stream.WriteByte(0x0A);
 
-				PdfTokenWriter.AttachPane(stream, "EI\n");
+				PdfTokenWriter.WriteText(stream, "EI\n");
 			}
 		}
 	}

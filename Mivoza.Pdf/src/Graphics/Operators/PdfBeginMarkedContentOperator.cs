@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// setter rejects null.
 			if (_tag != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _tag.Value);
+				PdfTokenWriter.WriteText(stream, _tag.Value);
 
 				stream.WriteByte(0x20);
 			}

@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal virtual void PrintComponent(Stream stream)
         {
-            Pcl.PdfTokenWriter.AttachPane(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
+            Pcl.PdfTokenWriter.WriteText(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
         }
 
         internal static PdfContentStreamOperatorType DisconnectDockingPane(string data)

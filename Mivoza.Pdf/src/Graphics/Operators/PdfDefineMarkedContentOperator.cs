@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// A null tag comes only from a constructor, and then only the keyword is emitted.
 			if (_tag != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _tag.Value);
+				PdfTokenWriter.WriteText(stream, _tag.Value);
 
 				stream.WriteByte(0x20);
 			}

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// With no ID, nothing is written, not even the keyword.
 			if (_formXObjectID != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _formXObjectID.Value);
+				PdfTokenWriter.WriteText(stream, _formXObjectID.Value);
 				
 				stream.WriteByte(0x20);
 				

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// With no ID, nothing is written, not even the keyword.
 			if (_imageID != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _imageID.Value);
+				PdfTokenWriter.WriteText(stream, _imageID.Value);
 
 				stream.WriteByte(0x20);
 

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			if (_patternID != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _patternID.Value);
+				PdfTokenWriter.WriteText(stream, _patternID.Value);
 
 				stream.WriteByte(0x20);
 			}

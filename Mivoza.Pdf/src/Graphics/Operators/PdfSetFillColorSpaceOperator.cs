@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (_colorSpaceID != null)
 			{
-				PdfTokenWriter.AttachPane(stream, _colorSpaceID.Value);
+				PdfTokenWriter.WriteText(stream, _colorSpaceID.Value);
 
 				stream.WriteByte(0x20);
 

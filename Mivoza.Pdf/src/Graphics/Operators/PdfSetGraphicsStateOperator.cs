@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// never written.
 			if (stateName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, stateName.Value);
+				PdfTokenWriter.WriteText(stream, stateName.Value);
 				// Separates the name operand from the operator keyword that the base class writes
 				// next.
 				stream.WriteByte((byte)' ');

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// With a null intent the whole instruction, keyword included, is left out.
 			if (intentName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, intentName.Value);
+				PdfTokenWriter.WriteText(stream, intentName.Value);
 				// The space keeps the name token apart from the following 'ri' keyword.
 				stream.WriteByte((byte)' ');
 				base.PrintComponent(stream);

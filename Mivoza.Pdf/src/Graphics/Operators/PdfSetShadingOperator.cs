@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// Only the name is written. Without it, nothing is written at all.
 			if (shadingName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, shadingName.Value);
+				PdfTokenWriter.WriteText(stream, shadingName.Value);
 				stream.WriteByte((byte)' ');
 				base.PrintComponent(stream);
 			}

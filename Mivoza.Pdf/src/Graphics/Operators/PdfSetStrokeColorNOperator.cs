@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// Null means no name operand, for example when only components are given.
 			if (patternName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, patternName.Value);
+				PdfTokenWriter.WriteText(stream, patternName.Value);
 				stream.WriteByte((byte)' ');
 			}
 

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (colorSpaceName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, colorSpaceName.Value);
+				PdfTokenWriter.WriteText(stream, colorSpaceName.Value);
 				stream.WriteByte((byte)' ');
 				base.PrintComponent(stream);
 

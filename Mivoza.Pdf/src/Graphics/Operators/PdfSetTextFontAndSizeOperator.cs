@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (fontName != null)
 			{
-				PdfTokenWriter.AttachPane(stream, fontName.Value);
+				PdfTokenWriter.WriteText(stream, fontName.Value);
 				stream.WriteByte((byte)' ');
 				// Operand order is the name, then the size, then 'Tf'. Example: /F1 12 Tf.
 				PdfTokenWriter.FindVector(stream, new double[] { size });
