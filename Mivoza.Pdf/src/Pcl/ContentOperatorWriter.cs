@@ -1038,7 +1038,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void OrderReference(Stream optionsMap, int currentWrapper)
 		{
-			PdfTokenWriter.CloneNetwork(optionsMap, new long[] { currentWrapper });
+			PdfTokenWriter.WriteIntegers(optionsMap, new long[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tr\n");
 		}
 

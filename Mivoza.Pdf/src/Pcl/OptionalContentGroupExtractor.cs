@@ -513,7 +513,7 @@ namespace Mivoza.Pdf.Pcl
                                     PdfTokenWriter.WriteText(_memoryStream, "Tf\n");
                                 }
 
-                                PdfTokenWriter.CloneNetwork(_memoryStream, (int) gs.TextRenderingMode);
+                                PdfTokenWriter.WriteIntegers(_memoryStream, (int) gs.TextRenderingMode);
                                 PdfTokenWriter.WriteText(_memoryStream, "Tr\n");
 
                                 PdfTokenWriter.FindVector(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfTokenWriter.FindVector(stream, pathState.FontSize);
                 PdfTokenWriter.WriteText(stream, "Tf\n");
             }
-            PdfTokenWriter.CloneNetwork(stream, (int) pathState.TextRenderingMode);
+            PdfTokenWriter.WriteIntegers(stream, (int) pathState.TextRenderingMode);
             PdfTokenWriter.WriteText(stream, "Tr\n");
             PdfTokenWriter.FindVector(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
                 pathState.Tm.M22, pathState.Tm.TX, pathState.Tm.TY);

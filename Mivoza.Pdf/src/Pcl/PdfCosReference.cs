@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.CloneNetwork(writer.Output, number, generation);
+            PdfTokenWriter.WriteIntegers(writer.Output, number, generation);
             PdfTokenWriter.WriteText(writer.Output, "R");
         }
 

@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Pcl
             this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
             writer.Offsets[SearchDialog] = writer.Output.Position;
-            PdfTokenWriter.CloneNetwork(writer.Output, SearchDialog);
+            PdfTokenWriter.WriteIntegers(writer.Output, SearchDialog);
             PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
             PdfTokenWriter.WriteText(writer.Output, "<<\n");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Pcl
                 if (container != null)
                 {
                     PdfTokenWriter.WriteText(writer.Output, entry.Key.Value + " ");
-                    PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.WriteIntegers(writer.Output, container.SearchDialog);
                     PdfTokenWriter.WriteText(writer.Output, "0 R\n");
                     continue;
                 }

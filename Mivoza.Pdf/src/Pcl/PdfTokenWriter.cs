@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes each integer followed by a space.
         /// </summary>
-        internal static void CloneNetwork(Stream stream, params long[] values)
+        internal static void WriteIntegers(Stream stream, params long[] values)
         {
             for (int i = 0; i < values.Length; i++)
             {

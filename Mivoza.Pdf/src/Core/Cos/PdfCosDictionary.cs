@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    PdfTokenWriter.CloneNetwork(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.WriteIntegers(writer.Output, container.SearchDialog);
                     PdfTokenWriter.WriteText(writer.Output, "0 R");
                 }
                 else

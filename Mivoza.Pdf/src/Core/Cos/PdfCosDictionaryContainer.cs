@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 writer.Offsets[number] = writer.Output.Position;
             }
-            PdfTokenWriter.CloneNetwork(writer.Output, number);
+            PdfTokenWriter.WriteIntegers(writer.Output, number);
             PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
         }
 

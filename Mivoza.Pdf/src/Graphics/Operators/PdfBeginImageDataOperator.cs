@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 					if (dictionaryContainter != null)
 					{
-						PdfTokenWriter.CloneNetwork(stream, new long[] { dictionaryContainter.ObjectNumber });
+						PdfTokenWriter.WriteIntegers(stream, new long[] { dictionaryContainter.ObjectNumber });
 
 						PdfTokenWriter.WriteText(stream, "0 R");
 					}

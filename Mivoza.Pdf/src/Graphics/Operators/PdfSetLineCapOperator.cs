@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// The enum is cast to its integer value, so the stream gets the numeric cap style and
 			// not the enum member name.
-			PdfTokenWriter.CloneNetwork(stream, new long[] { (int)capStyle });
+			PdfTokenWriter.WriteIntegers(stream, new long[] { (int)capStyle });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The join style goes out as its integer value, before the keyword the base writes.
-			PdfTokenWriter.CloneNetwork(stream, new long[] { (int)joinStyle });
+			PdfTokenWriter.WriteIntegers(stream, new long[] { (int)joinStyle });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The mode is written as an integer operand.
-			PdfTokenWriter.CloneNetwork(stream, new long[] { renderingMode });
+			PdfTokenWriter.WriteIntegers(stream, new long[] { renderingMode });
 			base.PrintComponent(stream);
 		}
 		#endregion
