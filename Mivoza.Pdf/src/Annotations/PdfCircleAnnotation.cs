@@ -258,14 +258,14 @@ namespace Mivoza.Pdf.Annotations
 			if (this.BorderColor != null && borderWidth > 0)
 			{
 				int doc = this.BorderColor.AllocateConfig(this.doubleBuffer, 0);
-				PdfTokenWriter.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
+				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
 				eventName = 2;
 			}
 
 			if (this.InteriorColor != null)
 			{
 				int doc = this.InteriorColor.AllocateConfig(this.doubleBuffer, 0);
-				PdfTokenWriter.OpenPath(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
+				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
 				eventName++;
 			}
 

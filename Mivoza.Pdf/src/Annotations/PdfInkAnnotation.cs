@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Annotations
             if ((InkColor != null) && (width_value > 0))
             {
                 int cAR = InkColor.AllocateConfig(doubleBuffer, 0);
-                PdfTokenWriter.OpenPath(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
+                PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
                 PdfTokenWriter.FindVector(appearance_stream.InternalStream, width_value);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");
                 PdfCosArray points = ProcessCondition[PdfNames.InkList] as PdfCosArray;

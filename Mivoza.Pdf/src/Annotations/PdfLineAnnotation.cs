@@ -513,13 +513,13 @@ namespace Mivoza.Pdf.Annotations
             if (LineColor != null && lineWidth > 0)
             {
                 int strokeColorOffset = LineColor.AllocateConfig(doubleBuffer, 0);
-                PdfTokenWriter.OpenPath(form.InternalStream, doubleBuffer, 0, strokeColorOffset, true);
+                PdfTokenWriter.WriteDeviceColor(form.InternalStream, doubleBuffer, 0, strokeColorOffset, true);
                 paintNum = 2;
             }
             if (InteriorColor != null)
             {
                 int fillColorOffset = InteriorColor.AllocateConfig(doubleBuffer, 0);
-                PdfTokenWriter.OpenPath(form.InternalStream, doubleBuffer, 0, fillColorOffset, false);
+                PdfTokenWriter.WriteDeviceColor(form.InternalStream, doubleBuffer, 0, fillColorOffset, false);
                 paintNum += 1;
             }
             if (lineWidth > 0)

@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Annotations
                 // The stroke color is chosen only when there is a width to draw with, and only
                 // then is the path stroked.
                 int colorProcessConfig = BorderColor.AllocateConfig(doubleBuffer, 0);
-                PdfTokenWriter.OpenPath(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
+                PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
                 index = 2;
             }
 
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Annotations
                 if (OverlayInteriorColor != null)
                 {
                     var colorProcessConfig = OverlayInteriorColor.AllocateConfig(doubleBuffer, 0);
-                    PdfTokenWriter.OpenPath(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
+                    PdfTokenWriter.WriteDeviceColor(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
                     // With an interior color the index becomes 1 and the rectangle is filled;
                     // otherwise the path is left unpainted.
                     index++;

@@ -281,14 +281,14 @@ namespace Mivoza.Pdf.Annotations
 			if (this.BorderColor != null && lw > 0)
 			{
 				int offset = this.BorderColor.AllocateConfig(doubleBuffer, 0);
-				PdfTokenWriter.OpenPath(content.InternalStream, doubleBuffer, 0, offset, true);
+				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, offset, true);
 				fillOp = 2;
 			}	
 
 			if (this.InteriorColor != null)
 			{
 				int noff = this.InteriorColor.AllocateConfig(doubleBuffer, 0);
-				PdfTokenWriter.OpenPath(content.InternalStream, doubleBuffer, 0, noff, false);
+				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, noff, false);
 				fillOp += 1;
 			}	
 

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes a device colour: 1 component is gray (G/g), 3 are RGB (RG/rg), 4 are CMYK (K/k).
         /// </summary>
-        internal static void OpenPath(Stream stream, double[] values, int offset, int count, bool stroke)
+        internal static void WriteDeviceColor(Stream stream, double[] values, int offset, int count, bool stroke)
         {
             FindVector(stream, values, offset, count);
             string op;
