@@ -915,7 +915,7 @@ namespace Mivoza.Pdf.Core
 			string version = this.catalog.GetKeyValueAsString(PdfNames.Version, "/1.4");
 			version = version.Substring(1);
 			
-			PdfTokenWriter.GenerateConnection(stream, version);
+			PdfTokenWriter.WriteHeader(stream, version);
 		}
 		
 		private SaveContext WriteAllObjects(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes the file header for the given version ("1.4"), with a binary comment line.
         /// </summary>
-        internal static void GenerateConnection(Stream stream, string version)
+        internal static void WriteHeader(Stream stream, string version)
         {
             WriteText(stream, "%PDF-" + version + "\n");
             byte[] binary = new byte[] { 37, 226, 227, 207, 211, 10 };
