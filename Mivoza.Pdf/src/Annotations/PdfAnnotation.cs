@@ -1180,11 +1180,11 @@ namespace Mivoza.Pdf.Annotations
                 // The q/Q pair isolates the clip and cm below, so they do not leak into later page
                 // content.
                 PdfTokenWriter.WriteText(pageLayer, " q\n");
-                PdfTokenWriter.FindVector(pageLayer, new double[] { x, y, w, h });
+                PdfTokenWriter.WriteNumbers(pageLayer, new double[] { x, y, w, h });
                 // Clips drawing to the annotation rectangle before the form is painted.
                 PdfTokenWriter.WriteText(pageLayer, " re W n\n");
 
-                PdfTokenWriter.FindVector(pageLayer, new double[] { scalex, 0, 0, scaley, tx, ty });
+                PdfTokenWriter.WriteNumbers(pageLayer, new double[] { scalex, 0, 0, scaley, tx, ty });
                 PdfTokenWriter.WriteText(pageLayer, " cm\n");
 
                 // A fresh GUID name keeps each flattened form from colliding with existing XObject

@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (borderWidth > 0)
 			{
-				Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { borderWidth });
+				Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { borderWidth });
 				PdfTokenWriter.WriteText(bufferMap.InternalStream, "w\n");
 			}
 
@@ -287,19 +287,19 @@ namespace Mivoza.Pdf.Annotations
 
 			// The path starts at the right-hand point and runs counterclockwise through four
 			// quarter arcs back to that point.
-			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
+			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "m\n");
 
-			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
+			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
+			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
+			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.FindVector(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
+			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, commands[eventName] + "\n");

@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // On the first pass maxY is 0, so the move is the full left inset. On later passes
                 // it cancels the previous inset, so every line starts at the same x.
-                PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, offsetLeft - maxY, offsetTop);
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, offsetLeft - maxY, offsetTop);
                 PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                 // Line breaks left by the splitter are trimmed so that they are not encoded as

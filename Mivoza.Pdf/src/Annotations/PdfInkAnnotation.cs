@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Annotations
                 height = pen_rectangle.Width;
                 double rw = pen_rectangle.Width / width;
                 double rh = pen_rectangle.Height / height;
-                PdfTokenWriter.FindVector(appearance_stream.InternalStream, rh, 0, 0, rw);
+                PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, rh, 0, 0, rw);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "0 0 cm\n");
             }
 
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 int cAR = InkColor.AllocateConfig(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
-                PdfTokenWriter.FindVector(appearance_stream.InternalStream, width_value);
+                PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, width_value);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");
                 PdfCosArray points = ProcessCondition[PdfNames.InkList] as PdfCosArray;
 
@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.Annotations
                                 // (25,25).
                                 double x1 = p[0] - pen_rectangle.LLX;
                                 double y1 = p[1] - pen_rectangle.LLY;
-                                PdfTokenWriter.FindVector(appearance_stream.InternalStream, x1, y1);
+                                PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, x1, y1);
                                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "m\n");
                             }
 
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Annotations
                             {
                                 double x = p[j] - pen_rectangle.LLX;
                                 double y = p[j + 1] - pen_rectangle.LLY;
-                                PdfTokenWriter.FindVector(appearance_stream.InternalStream, x, y);
+                                PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, x, y);
                                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "l\n");
                             }
 

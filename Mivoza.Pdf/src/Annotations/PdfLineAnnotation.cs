@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Annotations
                 height = rect.Width;
                 double ratiox = rect.Width / width;
                 double ratioy = rect.Height / height;
-                PdfTokenWriter.FindVector(form.InternalStream, new double[] {ratioy, 0, 0, ratiox});
+                PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {ratioy, 0, 0, ratiox});
                 PdfTokenWriter.WriteText(form.InternalStream, "0 0 cm\n");
             }
             double[] bbox = new double[] {0, 0, width, height};
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.Annotations
             }
             if (lineWidth > 0)
             {
-                PdfTokenWriter.FindVector(form.InternalStream, new double[] {lineWidth});
+                PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {lineWidth});
                 PdfTokenWriter.WriteText(form.InternalStream, "w\n");
             }
             PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
@@ -538,9 +538,9 @@ namespace Mivoza.Pdf.Annotations
                 // returns where the shaft should begin or end so it meets the marker.
                 PdfPoint start = ShowSelection(form.InternalStream, startPoint, endPoint);
                 PdfPoint end = JoinDatabase(form.InternalStream, startPoint, endPoint);
-                PdfTokenWriter.FindVector(form.InternalStream, new double[] {start.X, start.Y});
+                PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {start.X, start.Y});
                 PdfTokenWriter.WriteText(form.InternalStream, "m\n");
-                PdfTokenWriter.FindVector(form.InternalStream, new double[] {end.X, end.Y});
+                PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {end.X, end.Y});
                 // One paint operator ends the whole path, so markers and shaft share the same
                 // stroke and fill settings.
                 PdfTokenWriter.WriteText(form.InternalStream, "l " + operators[paintNum] + "\n");
@@ -620,11 +620,11 @@ namespace Mivoza.Pdf.Annotations
             double yret = y3 - (arrowLength / 2) * Math.Cos(angle);
             double xret2 = x3 + (arrowLength / 2) * Math.Sin(angle);
             double yret2 = y3 + (arrowLength / 2) * Math.Cos(angle);
-            PdfTokenWriter.FindVector(optionsMap, new double[] {xret, yret});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {xret, yret});
             PdfTokenWriter.WriteText(optionsMap, "m ");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
             PdfTokenWriter.WriteText(optionsMap, "l ");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {xret2, yret2});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {xret2, yret2});
             PdfTokenWriter.WriteText(optionsMap, "l ");
             // Only the closed arrow is closed into a triangle, so the fill or stroke operator
             // appended later paints it as a solid head; the open arrow stays a two-segment
@@ -654,15 +654,15 @@ namespace Mivoza.Pdf.Annotations
             const double SplitTerm = 0.552299976348877;
             // The circle starts at its rightmost point and is drawn counter-clockwise in four
             // quarter arcs, centred on the line end itself.
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
             PdfTokenWriter.WriteText(optionsMap, "m\n");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
             PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
             PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
             PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.FindVector(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
+            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
             PdfTokenWriter.WriteText(optionsMap, "c\n");
             // The shaft is shortened to the circle's edge so the line does not pass through the
             // marker.

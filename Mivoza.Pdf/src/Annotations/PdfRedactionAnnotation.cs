@@ -340,13 +340,13 @@ namespace Mivoza.Pdf.Annotations
             //set line width
             if (borderWidth > 0)
             {
-                PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth });
+                PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { borderWidth });
                 PdfTokenWriter.WriteText(appearanceStream.InternalStream, "w\n");
             }
             
             // The rectangle is inset by half the stroke so the stroke stays inside the box; with
             // width 2 on a 100 x 40 box this gives 1 1 98 38.
-            PdfTokenWriter.FindVector(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+            PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
             PdfTokenWriter.WriteText(appearanceStream.InternalStream, "re\n");
             PdfTokenWriter.WriteText(appearanceStream.InternalStream, operators[index] + "\n");
 
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // The overlay form is scaled to fill the box; a form with zero width or height
                 // divides by zero here.
-                PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
+                PdfTokenWriter.WriteNumbers(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
                 PdfTokenWriter.WriteText(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
             }
             else
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Annotations
                     // otherwise the path is left unpainted.
                     index++;
                 }
-                PdfTokenWriter.FindVector(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+                PdfTokenWriter.WriteNumbers(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
                 PdfTokenWriter.WriteText(splitDevice.InternalStream, "re\n");
                 PdfTokenWriter.WriteText(splitDevice.InternalStream, operators[index] + "\n");
             }

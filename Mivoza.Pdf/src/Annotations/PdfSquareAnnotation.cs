@@ -294,13 +294,13 @@ namespace Mivoza.Pdf.Annotations
 
 			if (lw > 0)
 			{
-				PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw});
+				PdfTokenWriter.WriteNumbers(content.InternalStream, new double[]{lw});
 				PdfTokenWriter.WriteText(content.InternalStream, "w\n");
 			}	
 
 			// The rectangle is inset by half the line width so the stroke stays inside the BBox;
 			// for example, with width 2 on a 100 by 50 box: 1 1 98 48 re.
-			PdfTokenWriter.FindVector(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
+			PdfTokenWriter.WriteNumbers(content.InternalStream, new double[]{lw/2, lw/2, width - lw, height - lw});
 			PdfTokenWriter.WriteText(content.InternalStream, "re\n");
 			PdfTokenWriter.WriteText(content.InternalStream, ops[fillOp] + "\n");
             // Compression comes after all operators are written, and the FlateDecode filter is set

@@ -1102,7 +1102,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfTokenWriter.WriteText(context.Output, "\r\nstartxref\r\n");
-			PdfTokenWriter.FindVector(context.Output, new double[] { startxref });
+			PdfTokenWriter.WriteNumbers(context.Output, new double[] { startxref });
 			PdfTokenWriter.WriteText(context.Output, "\r\n%%EOF\r\n");
 		}
 

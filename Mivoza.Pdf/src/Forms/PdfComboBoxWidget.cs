@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Forms
 
             // The left inset is twice the left margin but at least 2 points.
             double offsetX = Math.Max(margins[0] * 2, 2);
-            PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { offsetX, offsetY });
+            PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { offsetX, offsetY });
             PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
             // The display Name is drawn, not the export Value.

@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Forms
             double penX = Math.Max(bount[0] * 2, 2);
             for (int i = firstItemIndex; i <= lastItemIndex; i++)
             {
-                Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
                 byte[] itemContext = this.Font.AllocateContext(this.ListBoxField.Items[i].Name);
                 this.appearance.Graphics.FindVector.InternalStream.Write(itemContext, 0, itemContext.Length);

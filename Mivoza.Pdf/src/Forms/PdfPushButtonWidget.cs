@@ -644,7 +644,7 @@ namespace Mivoza.Pdf.Forms
 			// ET.
 			if (this.IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
-				Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(targetAppearance.Graphics.FindVector.InternalStream,
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.FindVector.InternalStream,
 					new double[] { x, y });  // Td
 				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "Td\n");
 

@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Forms
                     }
 
                     // Move to new line :
-                    PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { XFAtextLeftMargin - nTD_posX, nTD_posY });
+                    PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { XFAtextLeftMargin - nTD_posX, nTD_posY });
                     // Td moves relative to the previous line start, so the X move is the new
                     // margin minus the previous one.
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Forms
                     double charPosX = (charOffset + i) * combSpacing + (combSpacing - charWidth) / 2;
 
                     // Move to new position :
-                    PdfTokenWriter.FindVector(appearance.Graphics.FindVector.InternalStream, new double[] { charPosX - prevPosX, nTD_posY });
+                    PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { charPosX - prevPosX, nTD_posY });
                     // Each character is centred in its cell; Td is relative, so the move uses the
                     // difference from the previous character.
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");

@@ -46,12 +46,12 @@ namespace Mivoza.Pdf.Graphics
 
             if (coloredGlyph)
             {
-                PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width });
+                PdfTokenWriter.WriteNumbers(myGraphics.FindVector.InternalStream, new double[] { size.Width });
                 PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " 0 d0\n");
             }
             else
             {
-                PdfTokenWriter.FindVector(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PdfTokenWriter.WriteNumbers(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
                 PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " d1\n");
             }
 

@@ -375,14 +375,14 @@ namespace Mivoza.Pdf.Pcl
 			if (childCategory == 0)
 			{
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, nameInitialized });
+				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, nameInitialized });
 				PdfTokenWriter.WriteText(optionsMap, "cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
 			}
 			if (childCategory == 90)
 			{
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 				PdfTokenWriter.WriteText(optionsMap, "cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "0 1 -1 0 0 0 cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
@@ -390,14 +390,14 @@ namespace Mivoza.Pdf.Pcl
 			if (childCategory == 180)
 			{
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, namesMap });
+				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { rootName, namesMap });
 				PdfTokenWriter.WriteText(optionsMap, "cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "-1 0 0 1 0 0 cm\n");
 			}
 			if (childCategory == 270 || childCategory == -90)
 			{
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.FindVector(optionsMap, new double[] { rootName, nameInitialized });
+				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { rootName, nameInitialized });
 				PdfTokenWriter.WriteText(optionsMap, "cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "0 -1 1 0 0 0 cm\n");
 				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
@@ -406,25 +406,25 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void IncreaseEmulator(Stream optionsMap, double currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "w\n");
 		}
 
 		internal static void RemoveContext(Stream optionsMap, double currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "M\n");
 		}
 
 		internal static void AllocateConfig(Stream optionsMap, int currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "J\n");
 		}
 
 		internal static void ProcessPciture(Stream optionsMap, int currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "j\n");
 		}
 
@@ -440,15 +440,15 @@ namespace Mivoza.Pdf.Pcl
 				return;
 			}
 			PdfTokenWriter.WriteText(optionsMap, "[");
-			PdfTokenWriter.FindVector(optionsMap, currentWrapper);
+			PdfTokenWriter.WriteNumbers(optionsMap, currentWrapper);
 			PdfTokenWriter.WriteText(optionsMap, "] ");
-			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "d\n");
 		}
 
 		internal static void AllocateContext(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
 			PdfTokenWriter.WriteText(optionsMap, "cm\n");
 		}
 
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
-			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
 		}
 
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (rootName != null)
 			{
-				PdfTokenWriter.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.WriteNumbers(optionsMap, rootName, nameInitialized, childCategory);
 			}
 			if (namesMap != null)
 			{
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
-			PdfTokenWriter.FindVector(optionsMap, namesMap, rootName, nameInitialized);
+			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
 		}
 
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			if (rootName != null)
 			{
-				PdfTokenWriter.FindVector(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.WriteNumbers(optionsMap, rootName, nameInitialized, childCategory);
 			}
 			if (namesMap != null)
 			{
@@ -593,31 +593,31 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void DisposeControl(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "m\n");
 		}
 
 		internal static void CleanMenuItem(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "l\n");
 		}
 
 		internal static void SortEditor(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
 			PdfTokenWriter.WriteText(optionsMap, "c\n");
 		}
 
 		internal static void GenerateStore(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
 			PdfTokenWriter.WriteText(optionsMap, "v\n");
 		}
 
 		internal static void ShowSolution(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
 			PdfTokenWriter.WriteText(optionsMap, "y\n");
 		}
 
@@ -1001,9 +1001,9 @@ namespace Mivoza.Pdf.Pcl
 				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
 			}
 			PdfTokenWriter.WriteText(optionsMap, "q\n");
-			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
 			PdfTokenWriter.WriteText(optionsMap, "cm\n");
-			PdfTokenWriter.FindVector(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
 			PdfTokenWriter.WriteText(optionsMap, "cm\n");
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
 		}
@@ -1031,7 +1031,7 @@ namespace Mivoza.Pdf.Pcl
 			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
 			double cos = Math.Cos(3.1415926535897931 * nameInitialized / 180);
 			PdfTokenWriter.WriteText(optionsMap, "BT\n");
-			PdfTokenWriter.FindVector(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
 			PdfTokenWriter.WriteText(optionsMap, "Tm\n");
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Tr\n"));
 		}
@@ -1055,20 +1055,20 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void ConnectStub(Stream optionsMap, double currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tw\n");
 		}
 
 		internal static void ExtractCondition(Stream optionsMap, double currentWrapper, double namesMap)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper, namesMap });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "Td\n");
 		}
 
 		internal static void EditFile(Stream optionsMap, string currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " "));
-			PdfTokenWriter.FindVector(optionsMap, new double[] { namesMap });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "Tf\n");
 		}
 
@@ -1079,13 +1079,13 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void UnregisterSolution(Stream optionsMap, double currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tc\n");
 		}
 
 		internal static void ProcessCondition(Stream optionsMap, double currentWrapper)
 		{
-			PdfTokenWriter.FindVector(optionsMap, new double[] { currentWrapper });
+			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tz\n");
 		}
 

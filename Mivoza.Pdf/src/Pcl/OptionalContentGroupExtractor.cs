@@ -509,14 +509,14 @@ namespace Mivoza.Pdf.Pcl
                                 if (!string.IsNullOrEmpty(gs.FontDictionaryID))
                                 {
                                     PdfTokenWriter.WriteText(_memoryStream, gs.FontDictionaryID + " ");
-                                    PdfTokenWriter.FindVector(_memoryStream, gs.FontSize);
+                                    PdfTokenWriter.WriteNumbers(_memoryStream, gs.FontSize);
                                     PdfTokenWriter.WriteText(_memoryStream, "Tf\n");
                                 }
 
                                 PdfTokenWriter.WriteIntegers(_memoryStream, (int) gs.TextRenderingMode);
                                 PdfTokenWriter.WriteText(_memoryStream, "Tr\n");
 
-                                PdfTokenWriter.FindVector(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
+                                PdfTokenWriter.WriteNumbers(_memoryStream, gs.Tm.M11, gs.Tm.M12, gs.Tm.M21, gs.Tm.M22, gs.Tm.TX, gs.Tm.TY);
                                 PdfTokenWriter.WriteText(_memoryStream, "Tm\n");
                             }
                         }
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        PdfTokenWriter.FindVector(_memoryStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PdfTokenWriter.WriteNumbers(_memoryStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
 
                     for (var i = 0; i < objectOperands.Count; i++)
@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (doubleOperands[0] > 0)
                     {
-                        PdfTokenWriter.FindVector(_memoryStream, doubleOperands, 1, (int) doubleOperands[0]);
+                        PdfTokenWriter.WriteNumbers(_memoryStream, doubleOperands, 1, (int) doubleOperands[0]);
                     }
                 }
 
@@ -646,12 +646,12 @@ namespace Mivoza.Pdf.Pcl
             if (!string.IsNullOrEmpty(pathState.FontDictionaryID))
             {
                 PdfTokenWriter.WriteText(stream, pathState.FontDictionaryID + " ");
-                PdfTokenWriter.FindVector(stream, pathState.FontSize);
+                PdfTokenWriter.WriteNumbers(stream, pathState.FontSize);
                 PdfTokenWriter.WriteText(stream, "Tf\n");
             }
             PdfTokenWriter.WriteIntegers(stream, (int) pathState.TextRenderingMode);
             PdfTokenWriter.WriteText(stream, "Tr\n");
-            PdfTokenWriter.FindVector(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
+            PdfTokenWriter.WriteNumbers(stream, pathState.Tm.M11, pathState.Tm.M12, pathState.Tm.M21,
                 pathState.Tm.M22, pathState.Tm.TX, pathState.Tm.TY);
             PdfTokenWriter.WriteText(stream, "Tm\n");
             PdfTokenWriter.WriteText(stream, "ET\n");

@@ -29,12 +29,12 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Writes each number followed by a space.
         /// </summary>
-        internal static void FindVector(Stream stream, params double[] values)
+        internal static void WriteNumbers(Stream stream, params double[] values)
         {
-            FindVector(stream, values, 0, values.Length);
+            WriteNumbers(stream, values, 0, values.Length);
         }
 
-        internal static void FindVector(Stream stream, double[] values, int offset, int count)
+        internal static void WriteNumbers(Stream stream, double[] values, int offset, int count)
         {
             for (int i = offset; i < offset + count; i++)
             {
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal static void WriteDeviceColor(Stream stream, double[] values, int offset, int count, bool stroke)
         {
-            FindVector(stream, values, offset, count);
+            WriteNumbers(stream, values, offset, count);
             string op;
             switch (count)
             {

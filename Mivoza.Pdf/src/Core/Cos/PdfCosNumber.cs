@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            PdfTokenWriter.FindVector(writer.Output, numberValue);
+            PdfTokenWriter.WriteNumbers(writer.Output, numberValue);
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

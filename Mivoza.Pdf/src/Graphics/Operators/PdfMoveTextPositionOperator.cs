@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Writes "tx ty" before the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { _tx, _ty });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _tx, _ty });
 			
 			base.PrintComponent(stream);
 		}

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// Writes the same two operands as the plain move. Only the keyword emitted by the base
 			// differs.
-			PdfTokenWriter.FindVector(stream, new double[] { _tx, _ty });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _tx, _ty });
 
 			base.PrintComponent(stream);
 		}

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Writes "x y" before the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { _x, _y });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _x, _y });
 			
 			base.PrintComponent(stream);
 		}

@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 Stream streamToUse = stream;
                 // The operands must come first in the stream: word spacing, then character
                 // spacing, then the string, then the operator itself.
-                Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(streamToUse, new double[] { wordSpacing, characterSpacing });
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(streamToUse, new double[] { wordSpacing, characterSpacing });
                 // Bytes already stored on the string are written as they are; only a string with
                 // no stored bytes has its bytes generated from its value.
                 byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             // The operand order is x2, y2, x3, y3, and it must match what the operator keyword
             // expects.
-            Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(stream, new double[] { x2, y2, x3, y3 });
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(stream, new double[] { x2, y2, x3, y3 });
             base.PrintComponent(stream);
         }
     }
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void PrintComponent(System.IO.Stream stream)
         {
             // The operand order is x1, y1, x3, y3, and the operator keyword follows them.
-            Mivoza.Pdf.Pcl.PdfTokenWriter.FindVector(stream, new double[] { x1, y1, x3, y3 });
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x3, y3 });
             base.PrintComponent(stream);
         }
     }

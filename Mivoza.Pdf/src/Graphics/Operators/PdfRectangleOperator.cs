@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// The operand order is x y width height. For example, 0 0 100 50 spans from 0 to 100
 			// horizontally.
-			PdfTokenWriter.FindVector(stream, new double[] { _x, _y, _width, _height });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _x, _y, _width, _height });
 
 			base.PrintComponent(stream);
 		}

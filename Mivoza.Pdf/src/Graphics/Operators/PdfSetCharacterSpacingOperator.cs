@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
 			// Written as a single operand before the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { _characterSpacing });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _characterSpacing });
 
 			base.PrintComponent(stream);
 		}

@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
-			PdfTokenWriter.FindVector(stream, new double[] { _c, _m, _y, _k });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { _c, _m, _y, _k });
 
 			base.PrintComponent(stream);
 		}

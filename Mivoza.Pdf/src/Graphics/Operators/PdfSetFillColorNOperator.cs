@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// explicit space after it.
 			if (_colorComponents != null)
 			{
-				PdfTokenWriter.FindVector(stream, _colorComponents);
+				PdfTokenWriter.WriteNumbers(stream, _colorComponents);
 			}
 
 			if (_patternID != null)

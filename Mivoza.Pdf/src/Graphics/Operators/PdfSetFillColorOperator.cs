@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void PrintComponent(System.IO.Stream stream)
 		{
-			PdfTokenWriter.FindVector(stream, _colorComponents);
+			PdfTokenWriter.WriteNumbers(stream, _colorComponents);
 			
 			base.PrintComponent(stream);
 		}

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void PrintComponent(System.IO.Stream stream)
         {
-            PdfTokenWriter.FindVector(stream, new double[] { _i });
+            PdfTokenWriter.WriteNumbers(stream, new double[] { _i });
 			
 			base.PrintComponent(stream);
         }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// The operand goes out before the base writes the keyword, because content streams put
 			// operands first.
-			PdfTokenWriter.FindVector(stream, new double[] { grayLevel });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { grayLevel });
 			base.PrintComponent(stream);
 		}
 		#endregion

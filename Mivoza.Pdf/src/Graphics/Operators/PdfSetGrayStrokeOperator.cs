@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operand must be written before the base call appends the operator keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { this.grayLevel });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { this.grayLevel });
 			base.PrintComponent(stream);
 		}
 		#endregion

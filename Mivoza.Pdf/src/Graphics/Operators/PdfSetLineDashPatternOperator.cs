@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// The values are written as given; nonnegative or not-all-zero lengths are not
 				// checked here.
-				PdfTokenWriter.FindVector(stream, dashLengths);
+				PdfTokenWriter.WriteNumbers(stream, dashLengths);
 			}
 
 			stream.WriteByte((byte)']');
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			// The phase always follows the array, then the base writes the 'd' keyword. Example:
 			// [3 2] 0 d.
-			PdfTokenWriter.FindVector(stream, new double[] { phase});
+			PdfTokenWriter.WriteNumbers(stream, new double[] { phase});
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operand comes first, then the base call appends the operator keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { lineWidth });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { lineWidth });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The single operand has to come before the keyword the base writes.
-			PdfTokenWriter.FindVector(stream, new double[] { miterLimit });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { miterLimit });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The order must be red, green, blue, with the keyword after them.
-			PdfTokenWriter.FindVector(stream, new double[] { red, green, blue });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { red, green, blue });
 			base.PrintComponent(stream);
 		}
 		#endregion

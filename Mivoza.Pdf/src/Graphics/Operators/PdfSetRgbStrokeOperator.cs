@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operands go in R G B order, then the base writes the 'RG' keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { red, green, blue });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { red, green, blue });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (components != null)
 			{
 				// The array is written as loose operands without brackets.
-				PdfTokenWriter.FindVector(stream, components);
+				PdfTokenWriter.WriteNumbers(stream, components);
 			}
 
 			// Null means no name operand, for example when only components are given.

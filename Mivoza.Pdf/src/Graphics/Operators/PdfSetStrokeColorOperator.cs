@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// Always called, even when the components are null; the array goes in as is.
-			PdfTokenWriter.FindVector(stream, components);
+			PdfTokenWriter.WriteNumbers(stream, components);
 			// The keyword follows the component operands.
 			base.PrintComponent(stream);
 		}

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				PdfTokenWriter.WriteText(stream, fontName.Value);
 				stream.WriteByte((byte)' ');
 				// Operand order is the name, then the size, then 'Tf'. Example: /F1 12 Tf.
-				PdfTokenWriter.FindVector(stream, new double[] { size });
+				PdfTokenWriter.WriteNumbers(stream, new double[] { size });
 				base.PrintComponent(stream);
 
 				// The font is added to the content stream's resources only when it changed and a

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operand goes before the keyword, which the base writes.
-			PdfTokenWriter.FindVector(stream, new double[] { scaling });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { scaling });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The single operand is followed by the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { leading });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { leading });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The rise operand comes before the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { rise });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { rise });
 			base.PrintComponent(stream);
 		}
 		#endregion

@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The order must be wx wy llx lly urx ury.
-			PdfTokenWriter.FindVector(stream, new double[] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
 			// The keyword follows all six operands.
 			base.PrintComponent(stream);
 		}

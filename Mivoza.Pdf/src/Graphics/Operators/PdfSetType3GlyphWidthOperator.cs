@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The order is wx then wy, followed by the keyword.
-			PdfTokenWriter.FindVector(stream, new double[] { widthX, widthY });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { widthX, widthY });
 			base.PrintComponent(stream);
 		}
 		#endregion

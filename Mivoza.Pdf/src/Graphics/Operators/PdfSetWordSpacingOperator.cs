@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void PrintComponent(Stream stream)
 		{
 			// The operand comes before the keyword the base writes.
-			PdfTokenWriter.FindVector(stream, new double[] { spacing });
+			PdfTokenWriter.WriteNumbers(stream, new double[] { spacing });
 			base.PrintComponent(stream);
 		}
 		#endregion

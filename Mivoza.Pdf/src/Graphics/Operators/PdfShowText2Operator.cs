@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					// silently.
 					if (textArray[i].Type == PdfCosObjectType.Number)
 					{
-						PdfTokenWriter.FindVector(stream, new double[] { (textArray[i] as PdfCosNumber).Value });
+						PdfTokenWriter.WriteNumbers(stream, new double[] { (textArray[i] as PdfCosNumber).Value });
 					}
 					else if (textArray[i].Type == PdfCosObjectType.String)
 					{
