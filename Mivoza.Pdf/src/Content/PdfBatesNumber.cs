@@ -256,9 +256,9 @@ namespace Mivoza.Pdf.Content
         /// Clears Bates piece info on this dictionary and, through form XObjects, on nested forms
         /// too.
         /// </summary>
-        private static void PrintDevice(PdfCosDictionary optionsMap)
+        private static void PrintDevice(PdfCosDictionary dictionary)
         {
-            var pieceInfo = optionsMap[PdfNames.PieceInfo] as PdfCosDictionary;
+            var pieceInfo = dictionary[PdfNames.PieceInfo] as PdfCosDictionary;
             if (pieceInfo != null)
             {
                 var pieceKeys = pieceInfo.Keys;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Content
                 }
             }
 
-            var resources = optionsMap[PdfNames.Resources] as PdfCosDictionary;
+            var resources = dictionary[PdfNames.Resources] as PdfCosDictionary;
             if (resources != null)
             {
                 var xObjects = resources[PdfNames.XObject] as PdfCosDictionary;
