@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Content
         public static void RemoveBatesNumber(PdfPage page)
         {
             GenerateConnection(page);
-            PrintDevice(page.CosDictionary);
+            ClearBatesPieceInfo(page.CosDictionary);
         }
 
         #endregion
@@ -250,13 +250,13 @@ namespace Mivoza.Pdf.Content
 
         #endregion
 
-        #region PrintDevice()
+        #region ClearBatesPieceInfo()
 
         /// <summary>
         /// Clears Bates piece info on this dictionary and, through form XObjects, on nested forms
         /// too.
         /// </summary>
-        private static void PrintDevice(PdfCosDictionary dictionary)
+        private static void ClearBatesPieceInfo(PdfCosDictionary dictionary)
         {
             var pieceInfo = dictionary[PdfNames.PieceInfo] as PdfCosDictionary;
             if (pieceInfo != null)
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Content
                             {
                                 // The recursion does not stop on form XObjects that reference each
                                 // other in a cycle.
-                                PrintDevice(xObject);
+                                ClearBatesPieceInfo(xObject);
                             }
                         }
                     }
