@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
 				// The stored name keeps its leading slash, which is removed here; a missing entry
 				// gives "/", which becomes an empty string.
 				string name = ProcessCondition.GenerateStore("/Name", "/").Substring(1);
-				return PdfSyntaxHelper.UncheckFile(name);
+				return PdfSyntaxHelper.UnescapeName(name);
 			}
 			set
 			{

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 				// Names are stored with a leading slash, which Substring(1) strips; a "/" default
 				// gives an empty string here.
 				string iconName = this.ProcessCondition.GenerateStore("/Name", "/").Substring(1);
-				return PdfSyntaxHelper.UncheckFile(iconName);
+				return PdfSyntaxHelper.UnescapeName(iconName);
 			}	
 
 			set

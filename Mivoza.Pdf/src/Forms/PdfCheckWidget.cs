@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							// The appearance-state name is stored with a leading slash and
 							// encoded; strip the slash and decode it to get the export value.
-							exportValue = PdfSyntaxHelper.UncheckFile(stateName.Substring(1));
+							exportValue = PdfSyntaxHelper.UnescapeName(stateName.Substring(1));
 
 							PdfCosDictionary parent = ProcessCondition[PdfNames.Parent] as PdfCosDictionary;
 							if (parent == null)
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == ExportValue)
 						{
-							widget.DisconnectCondition = PdfSyntaxHelper.UncheckFile(widget.CheckCondition);
+							widget.DisconnectCondition = PdfSyntaxHelper.UnescapeName(widget.CheckCondition);
 							fieldDictionary[PdfNames.V] = new PdfCosName(widget.DisconnectCondition);
 						}
 						else
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			// Names are held decoded and encoded only when written, so the key is the decoded
 			// state name, the same name that Checked writes to /AS.
-			stateName = PdfSyntaxHelper.UncheckFile(stateName);
+			stateName = PdfSyntaxHelper.UnescapeName(stateName);
 
 			if (stateAppearance != null)
 			{

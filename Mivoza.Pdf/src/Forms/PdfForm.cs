@@ -265,11 +265,11 @@ namespace Mivoza.Pdf.Forms
                 else if (value != "")
                 {
                     // A value starting with "/" is a PDF name. The slash is removed and the rest
-                    // is passed through UncheckFile before writing.
+                    // is passed through UnescapeName before writing.
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = PdfSyntaxHelper.UncheckFile(value);
+                        value = PdfSyntaxHelper.UnescapeName(value);
                     }
                     writer.WriteString(value);
                 }
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Forms
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = PdfSyntaxHelper.UncheckFile(value);
+                        value = PdfSyntaxHelper.UnescapeName(value);
                     }
                     writer.WriteString(value);
                     writer.WriteEndElement();

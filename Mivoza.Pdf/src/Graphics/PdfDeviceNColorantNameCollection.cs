@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					// Strips the leading slash and decodes the name; base.InsertItem is called so
 					// the array is not written back while it is being read.
-					string colorantName = PdfSyntaxHelper.UncheckFile(item.Value.Substring(1));
+					string colorantName = PdfSyntaxHelper.UnescapeName(item.Value.Substring(1));
 					base.InsertItem(j, colorantName);
 					j++;
 				}

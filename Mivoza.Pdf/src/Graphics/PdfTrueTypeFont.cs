@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Graphics
                 // The leading "/" of the font name is dropped, and the result is passed through
                 // UncheckFile before the metrics are built.
                 string metricsFontName = descriptor.GenerateStore("/FontName", "/").Substring(1);
-                metricsFontName = PdfSyntaxHelper.UncheckFile(metricsFontName);
+                metricsFontName = PdfSyntaxHelper.UnescapeName(metricsFontName);
 
                 PdfCosArray bbox = descriptor[PdfNames.FontBBox] as PdfCosArray;
                 // A missing /FontBBox is replaced with an all-zero box so that the metrics can

@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
             if (fontDescriptor != null)
             {
                 // Substring(1) drops the leading slash of the name.
-                var fontName = Pcl.PdfSyntaxHelper.UncheckFile(
+                var fontName = Pcl.PdfSyntaxHelper.UnescapeName(
                     fontDescriptor.GenerateStore("/FontName", "/").Substring(1));
                 var fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray
                                     ?? new PdfCosArray(new double[4]);

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
                     // Removes the leading "/" of the name before decoding; the setter adds the "/"
                     // back.
                     type = type.Substring(1);
-                    type = Pcl.PdfSyntaxHelper.UncheckFile(type);
+                    type = Pcl.PdfSyntaxHelper.UnescapeName(type);
                 }
 
                 return type;

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Turns #xx escapes back into characters.
         /// </summary>
-        internal static string UncheckFile(string name)
+        internal static string UnescapeName(string name)
         {
             if (name == null || name.IndexOf('#') < 0)
             {

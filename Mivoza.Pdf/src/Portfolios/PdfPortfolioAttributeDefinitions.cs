@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Portfolios
                 for(int i = 0; i < result.Length; i++)
 				{
 					// Drops the leading slash and converts each key back to its plain form.
-					result[i] = PdfSyntaxHelper.UncheckFile(result[i].Substring(1));
+					result[i] = PdfSyntaxHelper.UnescapeName(result[i].Substring(1));
 				}
 				return result;
 			}

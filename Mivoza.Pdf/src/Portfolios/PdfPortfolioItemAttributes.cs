@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Portfolios
                     // plain form.
                     if (keys[i] != "/Type")
                     {
-                        string key = PdfSyntaxHelper.UncheckFile(keys[i].Substring(1));
+                        string key = PdfSyntaxHelper.UnescapeName(keys[i].Substring(1));
                         result.Add(key);
                     }
                 }

@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Portfolios
                         // PdfSyntaxHelper.UncheckFile.
                         if (a.StartsWith("/"))
                             a = a.Substring(1);
-                        a = PdfSyntaxHelper.UncheckFile(a);
+                        a = PdfSyntaxHelper.UnescapeName(a);
                         s[i] = a;
                     }
                 }
