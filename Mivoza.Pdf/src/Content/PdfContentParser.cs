@@ -1337,12 +1337,12 @@ namespace Mivoza.Pdf.Content
                 if (data == 'E')
                 {
                     data = optionsMap.AttachPane.ReadByte();
-                    // "EI" counts only when the byte after 'I' passes OpenPath, and the byte
+                    // "EI" counts only when the byte after 'I' passes IsWhiteSpace, and the byte
                     // before 'E' passes it too or is '>' or '~'. This keeps an "EI" inside binary
                     // data from ending the image.
-                    if (data == 'I' && PdfSyntaxHelper.OpenPath(optionsMap.AttachPane.Peek()))
+                    if (data == 'I' && PdfSyntaxHelper.IsWhiteSpace(optionsMap.AttachPane.Peek()))
                     {
-                        if (PdfSyntaxHelper.OpenPath(lastData) || lastData == '>' || lastData == '~')
+                        if (PdfSyntaxHelper.IsWhiteSpace(lastData) || lastData == '>' || lastData == '~')
                         {
                             break;
                         }

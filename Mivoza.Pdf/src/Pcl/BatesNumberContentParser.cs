@@ -156,9 +156,9 @@ namespace Mivoza.Pdf.Pcl {
                     if (code == 'E')
                     {
                         code = this.optionsMap.AttachPane.ReadByte();
-                        if (code == 'I' && PdfSyntaxHelper.OpenPath(this.optionsMap.AttachPane.Peek()))
+                        if (code == 'I' && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.AttachPane.Peek()))
                         {
-                            if (PdfSyntaxHelper.OpenPath(lastCode) || lastCode == '>')
+                            if (PdfSyntaxHelper.IsWhiteSpace(lastCode) || lastCode == '>')
                             {
                                 return;
                             }

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 current = this.stream.ReadByte();
 
-                if (PdfSyntaxHelper.OpenPath(current) == false)
+                if (PdfSyntaxHelper.IsWhiteSpace(current) == false)
                 {
                     if (current != -1)
                     {

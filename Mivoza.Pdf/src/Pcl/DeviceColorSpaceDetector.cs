@@ -105,11 +105,11 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // found character E
                         b1 = this.optionsMap.AttachPane.ReadByte();
-                        if (b1 == 73 && PdfSyntaxHelper.OpenPath(this.optionsMap.AttachPane.Peek()))
+                        if (b1 == 73 && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.AttachPane.Peek()))
                         {
                             // found character I and char after EI operators is either EOF, space, line feed or carriage return
                             // check if preceding character is space, line feed or carriage return
-                            if (PdfSyntaxHelper.OpenPath(b0) || b0 == 62)
+                            if (PdfSyntaxHelper.IsWhiteSpace(b0) || b0 == 62)
                             {
                                 break;
                             }

@@ -353,10 +353,10 @@ namespace Mivoza.Pdf.Pcl
                             _memoryStream.WriteByte((byte)b);
                         }
 
-                        if (b == 0x49 && PdfSyntaxHelper.OpenPath(optionsMap.AttachPane.Peek()))
+                        if (b == 0x49 && PdfSyntaxHelper.IsWhiteSpace(optionsMap.AttachPane.Peek()))
                         {
                             // I
-                            if (PdfSyntaxHelper.OpenPath(l) || l == 0x3E || l == 0x7E) // > ~
+                            if (PdfSyntaxHelper.IsWhiteSpace(l) || l == 0x3E || l == 0x7E) // > ~
                             {
                                 if (_inMarkedContent <= 0)
                                 {

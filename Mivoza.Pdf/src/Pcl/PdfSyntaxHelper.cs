@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True for the PDF white-space bytes.
         /// </summary>
-        internal static bool OpenPath(int b)
+        internal static bool IsWhiteSpace(int b)
         {
             return b == 0 || b == 9 || b == 10 || b == 12 || b == 13 || b == 32;
         }

@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
 					outputStream.WriteByte((byte)c);
 					break;
 				}
-				else if (!PdfSyntaxHelper.OpenPath(b))
+				else if (!PdfSyntaxHelper.IsWhiteSpace(b))
 				{
 					break;
 				}
@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Pcl
 
 					break;
 				}
-				else if (!PdfSyntaxHelper.OpenPath(b))
+				else if (!PdfSyntaxHelper.IsWhiteSpace(b))
 				{
 					break;
 				}
