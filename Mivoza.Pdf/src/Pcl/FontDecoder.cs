@@ -244,23 +244,23 @@ namespace Mivoza.Pdf.Pcl {
 			int length = 0;
 			PdfBlockStream decodedStream = toUnicodeCmapStream.DecodedStream as PdfBlockStream;
 			while ((length = decodedStream.ProcessPciture(buffer)) > 0) {
-				if (PdfSyntaxHelper.GenerateConnection(buffer, 0, beginbfrangeArray) >= 0) {
+				if (PdfSyntaxHelper.IndexOf(buffer, 0, beginbfrangeArray) >= 0) {
 					beginbfrangeFound = true;
 				}
 				else {
 					if (beginbfrangeFound) {
-						if (PdfSyntaxHelper.GenerateConnection(buffer, 0, endbfrangeArray) >= 0) {
+						if (PdfSyntaxHelper.IndexOf(buffer, 0, endbfrangeArray) >= 0) {
 							beginbfrangeFound = false;
 							continue;
 						}
 						this.ParseRangeMap(buffer, length);
 					}
 
-					if (PdfSyntaxHelper.GenerateConnection(buffer, 0, beginbfcharArray) >= 0) {
+					if (PdfSyntaxHelper.IndexOf(buffer, 0, beginbfcharArray) >= 0) {
 						beginbfcharFound = true;
 					}
 					else if (beginbfcharFound) {
-						if (PdfSyntaxHelper.GenerateConnection(buffer, 0, endbfcharArray) >= 0) {
+						if (PdfSyntaxHelper.IndexOf(buffer, 0, endbfcharArray) >= 0) {
 							beginbfcharFound = false;
 						}
 						else {

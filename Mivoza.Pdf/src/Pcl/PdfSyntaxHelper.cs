@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Index of the first occurrence of pattern in buffer from start, or -1.
         /// </summary>
-        internal static int GenerateConnection(byte[] buffer, int start, byte[] pattern)
+        internal static int IndexOf(byte[] buffer, int start, byte[] pattern)
         {
             for (int i = start; i <= buffer.Length - pattern.Length; i++)
             {
