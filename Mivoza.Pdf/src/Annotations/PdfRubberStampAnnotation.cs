@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 					else
 					{
-						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntaxHelper.SplitProject(value));
+						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntaxHelper.EscapeName(value));
 					}
 				}
 			}

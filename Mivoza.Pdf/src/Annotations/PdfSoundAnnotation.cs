@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
 				else if (value != this.IconName)
 				{
 					// A recognised name is stored as given and the appearance is redrawn; any
-					// other name is passed through SplitProject and the appearance is left
+					// other name is passed through EscapeName and the appearance is left
 					// unchanged.
 					if (Enum.IsDefined(typeof(PdfSoundAnnotationName), value))
 					{
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
 					}	
 					else
 					{
-						 this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + PdfSyntaxHelper.SplitProject(value));
+						 this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + PdfSyntaxHelper.EscapeName(value));
 					}	
 				}	
 			}	

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Forms
 				string stateName = "";
 				if (optionIndex == -1)
 				{
-					stateName = "/" + PdfSyntaxHelper.SplitProject(ExportValue);
+					stateName = "/" + PdfSyntaxHelper.EscapeName(ExportValue);
 				}
 				else
 				{

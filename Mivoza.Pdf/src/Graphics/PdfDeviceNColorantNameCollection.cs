@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
 			base.InsertItem(index, newItem);
 			// Keeps the array in step by index; this only lines up when the array holds names
 			// only.
-			m_cosArray.Insert(index, new PdfCosName("/" + PdfSyntaxHelper.SplitProject(newItem)));
+			m_cosArray.Insert(index, new PdfCosName("/" + PdfSyntaxHelper.EscapeName(newItem)));
 		}
 		/// <summary>
 		/// Replaces the element at the specified index.
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			base.SetItem(index, newItem);
 			// Encodes the name the same way as InsertItem, with a leading slash.
-			m_cosArray[index] = new PdfCosName("/" + PdfSyntaxHelper.SplitProject(newItem));
+			m_cosArray[index] = new PdfCosName("/" + PdfSyntaxHelper.EscapeName(newItem));
 		}
 		/// <summary>
 		/// Removes the element at the specified index of the System.Collections.ObjectModel.Collection{string}.

@@ -1095,7 +1095,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
 		{
-			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " BMC\n"));
 		}
 
@@ -1105,7 +1105,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
 		{
-			string tag = PdfSyntaxHelper.SplitProject(currentWrapper, currentWrapper.StartsWith("/"));
+			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " "));
 			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
 			namesMap.WriteTo(vectorInfo, 0L);

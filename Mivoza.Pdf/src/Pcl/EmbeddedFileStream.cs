@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
             }
             set
             {
-                string encoded = Pcl.PdfSyntaxHelper.SplitProject(value);
+                string encoded = Pcl.PdfSyntaxHelper.EscapeName(value);
                 m_wrapper[PdfNames.Subtype] = new PdfCosName("/" + encoded);
             }
         }

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         /// Escapes the characters a name cannot hold as #xx; with skipSlash the leading '/' is
         /// kept as written.
         /// </summary>
-        internal static string SplitProject(string name, bool skipSlash)
+        internal static string EscapeName(string name, bool skipSlash)
         {
             if (name == null)
             {
@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.Pcl
             return sb.ToString();
         }
 
-        internal static string SplitProject(string name)
+        internal static string EscapeName(string name)
         {
-            return SplitProject(name, false);
+            return EscapeName(name, false);
         }
 
         /// <summary>

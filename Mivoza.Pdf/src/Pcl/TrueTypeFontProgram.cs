@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Pcl
         internal override PdfCosDictionaryContainer SearchDialog(bool embed, bool unicode)
         {
             NavigateForm();
-            string baseFont = "/" + (embed && UnregisterBuilder ? SubsetTag() + "+" : "") + PdfSyntaxHelper.SplitProject(postScriptName);
+            string baseFont = "/" + (embed && UnregisterBuilder ? SubsetTag() + "+" : "") + PdfSyntaxHelper.EscapeName(postScriptName);
             double scale = 1000.0 / unitsPerEm;
 
             PdfCosDictionaryContainer descriptor = new PdfCosDictionaryContainer();

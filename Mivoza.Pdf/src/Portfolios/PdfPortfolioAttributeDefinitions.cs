@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Portfolios
 				}
 				// Keys are stored as names with a leading slash, so callers pass and get keys
 				// without it.
-				key = "/" + PdfSyntaxHelper.SplitProject(key);
+				key = "/" + PdfSyntaxHelper.EscapeName(key);
 				if(definitions.ContainsKey(key))
 				{
 					return definitions[key];
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Portfolios
 				{
 					throw new ArgumentException("key", "'Type' is a reserved key.");
 				}
-				key = "/" + PdfSyntaxHelper.SplitProject(key);
+				key = "/" + PdfSyntaxHelper.EscapeName(key);
 
 				if(value != null)
 				{

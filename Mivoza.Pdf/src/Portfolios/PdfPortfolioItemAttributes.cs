@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
-                attributeKey = "/" + PdfSyntaxHelper.SplitProject(attributeKey);
+                attributeKey = "/" + PdfSyntaxHelper.EscapeName(attributeKey);
                 return dictionary[attributeKey];
             }
             set
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     throw new ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
                 }
-                attributeKey = "/" + PdfSyntaxHelper.SplitProject(attributeKey);
+                attributeKey = "/" + PdfSyntaxHelper.EscapeName(attributeKey);
                 // Assigning null deletes the entry instead of storing a null value.
                 if (value != null)
                 {

@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     // The mirror of the getter: encode with PdfSyntaxHelper.SplitProject, then
                     // add the leading slash.
-                    var a = "/" + PdfSyntaxHelper.SplitProject(value[i]);
+                    var a = "/" + PdfSyntaxHelper.EscapeName(value[i]);
                     objectArray.Add(new PdfCosName(a));
                 }
 

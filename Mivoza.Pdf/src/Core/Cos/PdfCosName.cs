@@ -57,9 +57,9 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            // The name goes through PdfSyntaxHelper.SplitProject before it is written, so the
+            // The name goes through PdfSyntaxHelper.EscapeName before it is written, so the
             // bytes in the file can differ from Value.
-            PdfTokenWriter.WriteText(writer.Output, PdfSyntaxHelper.SplitProject(nameValue, true));
+            PdfTokenWriter.WriteText(writer.Output, PdfSyntaxHelper.EscapeName(nameValue, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
