@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/RunLengthDecode":
                     case "/RL":
-                        StreamFilters.PrintDevice(currentStream, otherStream);
+                        StreamFilters.RunLengthDecode(currentStream, otherStream);
                         break;
                     case "/FlateDecode":
                     case "/Fl":

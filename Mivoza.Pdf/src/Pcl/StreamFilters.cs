@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else if (filter == "/RunLengthDecode" || filter == "/RL")
 					{
-						PrintDevice(input, output);
+						RunLengthDecode(input, output);
 
 						lossy = true;
 					}
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Pcl
 			filteredStream = result as PdfBlockStream;
 		}
 
-		internal static void PrintDevice(Stream inputStream, PdfBlockStream outputStream)
+		internal static void RunLengthDecode(Stream inputStream, PdfBlockStream outputStream)
 		{
 			var buf = new byte[128];
 			var n = 0;
