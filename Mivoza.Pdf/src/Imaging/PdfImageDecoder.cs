@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Imaging
                 {
                     case "/ASCIIHexDecode":
                     case "/AHx":
-                        StreamFilters.OpenPath(currentStream, otherStream);
+                        StreamFilters.AsciiHexDecode(currentStream, otherStream);
                         break;
                     case "/ASCII85Decode":
                     case "/A85":

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 
 					if (filter == "/ASCIIHexDecode" || filter == "/AHx")
 					{
-						OpenPath(input, output);
+						AsciiHexDecode(input, output);
 
 						lossy = true;
 					}
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		internal static void OpenPath(Stream inputStream, PdfBlockStream outputStream)
+		internal static void AsciiHexDecode(Stream inputStream, PdfBlockStream outputStream)
 		{
 			var value = 0;
 			var c = 0;
