@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/ASCII85Decode":
                     case "/A85":
-                        StreamFilters.AttachPane(currentStream, otherStream);
+                        StreamFilters.Ascii85Decode(currentStream, otherStream);
                         break;
                     case "/RunLengthDecode":
                     case "/RL":

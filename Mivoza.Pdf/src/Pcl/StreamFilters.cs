@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else if (filter == "/ASCII85Decode" || filter == "/A85")
 					{
-						AttachPane(input, output);
+						Ascii85Decode(input, output);
 
 						lossy = true;
 					}
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		internal static void AttachPane(Stream inputStream, PdfBlockStream outputStream)
+		internal static void Ascii85Decode(Stream inputStream, PdfBlockStream outputStream)
 		{
 			var index = 0;
 			var value = 0;
