@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		private static void SplitProject(Stream inputStream, PdfBlockStream outputStream, FlateCodecMode mode)
+		private static void Flate(Stream inputStream, PdfBlockStream outputStream, FlateCodecMode mode)
 		{
 			var bufferLen = 4096;
 			var buf = new byte[bufferLen];
@@ -435,14 +435,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			var resultStream = new PdfBlockStream();
 
-			SplitProject(inputStream, resultStream, FlateCodecMode.currentWrapper);
+			Flate(inputStream, resultStream, FlateCodecMode.currentWrapper);
 
 			return resultStream;
 		}
 
 		internal static void FindVector(Stream inputStream, PdfBlockStream outputStream)
 		{
-			SplitProject(inputStream, outputStream, FlateCodecMode.currentWrapper);
+			Flate(inputStream, outputStream, FlateCodecMode.currentWrapper);
 		}
 
 		internal static PdfBlockStream CloneNetwork(Stream inputStream)
@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Pcl
 
 			var resultStream = new PdfBlockStream();
 
-			SplitProject(inputStream, resultStream, FlateCodecMode.optionsMap);
+			Flate(inputStream, resultStream, FlateCodecMode.optionsMap);
 
 			return resultStream;
 		}
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			inputStream.Position = 0;
 
-			SplitProject(inputStream, outputStream, FlateCodecMode.optionsMap);
+			Flate(inputStream, outputStream, FlateCodecMode.optionsMap);
 		}
 
 		internal static void CloneDialog(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)
