@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Imaging
                         currentStream = otherStream;
                         otherStream = swapStream;
                         otherStream.SetLength(0, false);
-                        StreamFilters.CloneDialog(currentStream, dict, otherStream);
+                        StreamFilters.ApplyPredictor(currentStream, dict, otherStream);
                         break;
                     case "/CCITTFaxDecode":
                     case "/CCF":

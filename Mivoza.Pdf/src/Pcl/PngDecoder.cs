@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // noninterlace
 
-                StreamFilters.CloneDialog(uncompressedImageData, imageDictionary, this.pixelData); 
+                StreamFilters.ApplyPredictor(uncompressedImageData, imageDictionary, this.pixelData); 
                 return;
             }
 

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
 							output = temp;
 							output.SetLength(0, false);
 
-							CloneDialog(input, decodeParms, output);
+							ApplyPredictor(input, decodeParms, output);
 						}
 
 						lossy = true;
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Pcl
 			Flate(inputStream, outputStream, FlateCodecMode.optionsMap);
 		}
 
-		internal static void CloneDialog(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)
+		internal static void ApplyPredictor(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)
 		{
 			var predictor = parameters.SortEditor("/Predictor", 0);
 

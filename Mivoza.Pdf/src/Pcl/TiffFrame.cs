@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
 								if (predictor == 2)
 								{
 									PdfBlockStream expandedStrip = new PdfBlockStream();
-									StreamFilters.CloneDialog(currentStrip, filterParameters, expandedStrip);
+									StreamFilters.ApplyPredictor(currentStrip, filterParameters, expandedStrip);
 									currentStrip = expandedStrip;
 								}
 
