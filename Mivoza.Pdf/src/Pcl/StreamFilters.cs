@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (predictor == 2 && validLayout)
 			{
-				FormatFile(inputStream, bytesPerRow, columns, colors, components, output);
+				TiffPredictorDecode(inputStream, bytesPerRow, columns, colors, components, output);
 			}
 			else if (predictor >= 10 && predictor <= 15 && validLayout)
 			{
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
 			output.Position = 0;
 		}
 
-		private static void FormatFile(Stream inputStream, int rowLength, int columns, int colors, int components, PdfBlockStream outputStream)
+		private static void TiffPredictorDecode(Stream inputStream, int rowLength, int columns, int colors, int components, PdfBlockStream outputStream)
 		{
 			var bufIn = new byte[rowLength];
 			var bufOut = new byte[rowLength];
