@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (predictor >= 10 && predictor <= 15 && validLayout)
 			{
-				PublishSymbol(inputStream, bytesPerRow, bytesPerPixel, output);
+				PngPredictorDecode(inputStream, bytesPerRow, bytesPerPixel, output);
 			}
 
 			output.Position = 0;
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		private static void PublishSymbol(Stream inputStream, int rowLength, int bytesPerPixel, PdfBlockStream outputStream)
+		private static void PngPredictorDecode(Stream inputStream, int rowLength, int bytesPerPixel, PdfBlockStream outputStream)
 		{
 			var bufIn = new byte[rowLength];
 			var bufOut = new byte[rowLength];
