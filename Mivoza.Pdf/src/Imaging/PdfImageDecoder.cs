@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Imaging
                         break;
                     case "/FlateDecode":
                     case "/Fl":
-                        StreamFilters.FindVector(currentStream, otherStream);
+                        StreamFilters.FlateDecode(currentStream, otherStream);
                         PdfCosDictionary dict = decodeParams[i] as PdfCosDictionary;
                         if (dict == null)
                         {

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             this.pixelData.Position = 0;
-            PdfBlockStream uncompressedImageData = StreamFilters.FindVector(this.pixelData);
+            PdfBlockStream uncompressedImageData = StreamFilters.FlateDecode(this.pixelData);
             this.pixelData.SetLength(0, false);
 
             if (interlace == 0) // interlace

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							FindVector(input, output);
+							FlateDecode(input, output);
 						}
 
 						var decodeParms = decodeParameters[c] as PdfCosDictionary;
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		internal static PdfBlockStream FindVector(Stream inputStream)
+		internal static PdfBlockStream FlateDecode(Stream inputStream)
 		{
 			var resultStream = new PdfBlockStream();
 
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Pcl
 			return resultStream;
 		}
 
-		internal static void FindVector(Stream inputStream, PdfBlockStream outputStream)
+		internal static void FlateDecode(Stream inputStream, PdfBlockStream outputStream)
 		{
 			Flate(inputStream, outputStream, FlateCodecMode.currentWrapper);
 		}

@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							for (int i = 0; i < m_StripsData.Count; i++)
 							{
-								PdfBlockStream decodedStream = StreamFilters.FindVector(new MemoryStream(m_StripsData[i]));
+								PdfBlockStream decodedStream = StreamFilters.FlateDecode(new MemoryStream(m_StripsData[i]));
 								if (m_ExtraSamples != null)
 								{
 									decodedStream = SplitAlphaChannel(decodedStream, photometric, decompressedStream);
