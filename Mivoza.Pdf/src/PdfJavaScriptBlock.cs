@@ -126,7 +126,7 @@ namespace Mivoza.Pdf
                 // is Flate-encoded.
                 if (stream.Length > 32)
                 {
-                    stream = Pcl.StreamFilters.CloneNetwork(stream);
+                    stream = Pcl.StreamFilters.FlateEncode(stream);
                     jsCos[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
                 else

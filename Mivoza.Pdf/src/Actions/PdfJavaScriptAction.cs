@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Actions
                     if (scriptBytes.Length > 64)
                     {
                         MemoryStream initialStream = new MemoryStream(scriptBytes);
-                        jsScriptStream.InternalStream = StreamFilters.CloneNetwork(initialStream);
+                        jsScriptStream.InternalStream = StreamFilters.FlateEncode(initialStream);
                         jsScriptStream[PdfNames.Filter] = PdfNames.FlateDecode;
                     }
                     else
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Actions
                 if (scriptBytes.Length > 64)
                 {
                     MemoryStream initialStream = new MemoryStream(scriptBytes);
-                    jsScriptStream.InternalStream = StreamFilters.CloneNetwork(initialStream);
+                    jsScriptStream.InternalStream = StreamFilters.FlateEncode(initialStream);
                     // The filter is set only on the compressed path; the raw path below starts from
                     // a fresh stream, so no /Filter left by an earlier long script remains.
                     jsScriptStream[PdfNames.Filter] = PdfNames.FlateDecode;

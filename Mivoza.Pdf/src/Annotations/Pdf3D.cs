@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Annotations
 				if (value == null)
 					throw new ArgumentNullException("Content", "Content canot be null.");
 
-				(optionsMap as PdfCosStream).InternalStream = Mivoza.Pdf.Pcl.StreamFilters.CloneNetwork(new System.IO.MemoryStream(value));
+				(optionsMap as PdfCosStream).InternalStream = Mivoza.Pdf.Pcl.StreamFilters.FlateEncode(new System.IO.MemoryStream(value));
 				// The stream is marked as Flate-encoded whenever new content is set.
 				optionsMap[PdfNames.Filter] = PdfNames.FlateDecode;
 			}

@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
 
 			PdfTokenWriter.WriteText(bufferMap.InternalStream, commands[eventName] + "\n");
-			bufferMap.InternalStream = StreamFilters.CloneNetwork(bufferMap.InternalStream);
+			bufferMap.InternalStream = StreamFilters.FlateEncode(bufferMap.InternalStream);
 			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary optionsMap = new PdfCosDictionary();

@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The content is transformed before the FlateDecode filter entry is set, so the filter
             // named in the dictionary describes the stored bytes.
-            appearance_stream.InternalStream = StreamFilters.CloneNetwork(appearance_stream.InternalStream);
+            appearance_stream.InternalStream = StreamFilters.FlateEncode(appearance_stream.InternalStream);
             appearance_stream[PdfNames.Filter] = PdfNames.FlateDecode;
             PdfCosDictionary value_node = new PdfCosDictionary();
             value_node[PdfNames.N] = appearance_stream;

@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Annotations
             }
             // The content is run through CloneNetwork before the stream is marked FlateDecode, so
             // the Filter entry must describe the bytes it produces.
-            form.InternalStream = StreamFilters.CloneNetwork(form.InternalStream);
+            form.InternalStream = StreamFilters.FlateEncode(form.InternalStream);
             form[PdfNames.Filter] = PdfNames.FlateDecode;
             PdfCosDictionary appearanceMap = new PdfCosDictionary();
             appearanceMap[PdfNames.N] = form;

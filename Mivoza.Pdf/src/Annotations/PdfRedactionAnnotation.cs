@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The stream is compressed after all content is written, and the Filter entry has to
             // match it.
-            appearanceStream.InternalStream = StreamFilters.CloneNetwork(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             PdfCosDictionary dictionary = new PdfCosDictionary();
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.WriteText(splitDevice.InternalStream, "re\n");
                 PdfTokenWriter.WriteText(splitDevice.InternalStream, operators[index] + "\n");
             }
-            splitDevice.InternalStream = StreamFilters.CloneNetwork(splitDevice.InternalStream);
+            splitDevice.InternalStream = StreamFilters.FlateEncode(splitDevice.InternalStream);
             splitDevice[PdfNames.Filter] = PdfNames.FlateDecode;
 
             return splitDevice;

@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Annotations
                 MemoryStream dest = new MemoryStream(value);
                 // The sound data is compressed and tagged with FlateDecode, so the stored bytes
                 // and the /Filter entry stay in step.
-                this.nextKeywords.InternalStream = StreamFilters.CloneNetwork(dest);
+                this.nextKeywords.InternalStream = StreamFilters.FlateEncode(dest);
                 this.nextKeywords[PdfNames.Filter] = PdfNames.FlateDecode;
                 // Disposed only after the compressed copy has been made from it.
                 dest.Dispose();

@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfTokenWriter.WriteText(content.InternalStream, ops[fillOp] + "\n");
             // Compression comes after all operators are written, and the FlateDecode filter is set
             // to match.
-            content.InternalStream = StreamFilters.CloneNetwork(content.InternalStream);
+            content.InternalStream = StreamFilters.FlateEncode(content.InternalStream);
             content[PdfNames.Filter] = PdfNames.FlateDecode;            				
 						
 			PdfCosDictionary ap = new PdfCosDictionary();

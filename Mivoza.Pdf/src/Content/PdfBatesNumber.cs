@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Content
                                 parser.ConnectStub.Position = 0;
                                 stream = new PdfCosStream();
                                 stream[PdfNames.Filter] = PdfNames.FlateDecode;
-                                stream.InternalStream = StreamFilters.CloneNetwork(parser.ConnectStub);
+                                stream.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
 
                                 // The run's streams are removed at firstIndex one by one, because
                                 // each removal shifts the next one into that slot; the new stream
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Content
                                 // otherwise it gets the plain parsed output.
                                 if (stream[PdfNames.Filter] != null)
                                 {
-                                    stream.InternalStream = StreamFilters.CloneNetwork(parser.ConnectStub);
+                                    stream.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
                                 }
                                 else
                                 {
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Content
                     parser.ConnectStub.Position = 0;
                     var merged = new PdfCosStream();
                     merged[PdfNames.Filter] = PdfNames.FlateDecode;
-                    merged.InternalStream = StreamFilters.CloneNetwork(parser.ConnectStub);
+                    merged.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
                     while (pendingCount > 0)
                     {
                         contents.RemoveAt(firstIndex);

@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.Core
 				{
 					cph.ContentStream.Position = 0;
 					PdfCosStream content = new PdfCosStream();
-					content.InternalStream = StreamFilters.CloneNetwork(cph.ContentStream);
+					content.InternalStream = StreamFilters.FlateEncode(cph.ContentStream);
 					content[PdfNames.Filter] = PdfNames.FlateDecode;
 					
 					PdfCosDictionary newPage = new PdfCosDictionary();
@@ -1357,7 +1357,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream trailerStream = new PdfCosStream();
 			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
-			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
+			trailerStream.InternalStream = StreamFilters.FlateEncode(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
 			trailerStream[PdfNames.W]      = new PdfCosArray(new double[] { 1, trailerOffsetSize, 1 });
@@ -1425,7 +1425,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream trailerStream = new PdfCosStream();
 			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
-			trailerStream.InternalStream = StreamFilters.CloneNetwork(dataStream);
+			trailerStream.InternalStream = StreamFilters.FlateEncode(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
 			trailerStream[PdfNames.W]      = new PdfCosArray(new double[] { 1, trailerOffsetSize, 1 });

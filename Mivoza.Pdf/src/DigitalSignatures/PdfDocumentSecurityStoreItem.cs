@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			cosStream = new PdfCosStream();
 			cosStream.InternalStream = new PdfBlockStream();
 			cosStream.InternalStream.Write(data, 0, data.Length);
-			cosStream.InternalStream = StreamFilters.CloneNetwork((System.IO.Stream)cosStream.InternalStream);
+			cosStream.InternalStream = StreamFilters.FlateEncode((System.IO.Stream)cosStream.InternalStream);
 			cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
 		}
 

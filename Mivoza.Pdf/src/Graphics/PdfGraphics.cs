@@ -3510,7 +3510,7 @@ namespace Mivoza.Pdf.Graphics
             // The stream dictionary then describes the new bytes.
             this.contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
-            this.contentStream.InternalStream = StreamFilters.CloneNetwork(this.contentStream.InternalStream);
+            this.contentStream.InternalStream = StreamFilters.FlateEncode(this.contentStream.InternalStream);
         }
 
         #endregion

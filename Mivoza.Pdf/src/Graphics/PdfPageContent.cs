@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Graphics
                     excerpt.InternalStream.WriteByte((byte)32);
                 }
 
-                excerpt.InternalStream = StreamFilters.CloneNetwork(excerpt.InternalStream);
+                excerpt.InternalStream = StreamFilters.FlateEncode(excerpt.InternalStream);
                 // The joined stream is re-encoded and marked FlateDecode, because the /Filter
                 // entries of the individual parts no longer apply.
                 excerpt[PdfNames.Filter] = PdfNames.FlateDecode;

@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
 		public void Compress()
 		{
 			FindVector[PdfNames.Filter] = PdfNames.FlateDecode;
-			FindVector.InternalStream = StreamFilters.CloneNetwork(FindVector.InternalStream);
+			FindVector.InternalStream = StreamFilters.FlateEncode(FindVector.InternalStream);
 
 			PdfCosArray contents = graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			int grpIndex = contents.IndexOf(FindVector);

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream)
         {
             // we'll use FlateDecode filter by default
-            this.FormatFile.InternalStream = StreamFilters.CloneNetwork(stream);
+            this.FormatFile.InternalStream = StreamFilters.FlateEncode(stream);
             // Only /Filter is set here. /Width, /Height and color data must be supplied through
             // the properties or the dictionary before the image is usable.
             this.FormatFile[PdfNames.Filter] = PdfNames.FlateDecode;

@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfBlockStream sourceStream = Pcl.PfbReader.GenerateConnection(fontStream, out metadata);
 
                 PdfCosStream fontProgram = new PdfCosStream();
-                fontProgram.InternalStream = Pcl.StreamFilters.CloneNetwork(sourceStream);
+                fontProgram.InternalStream = Pcl.StreamFilters.FlateEncode(sourceStream);
                 sourceStream.Dispose();
                 sourceStream = null;
 

@@ -518,14 +518,14 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        imageStream.InternalStream = StreamFilters.CloneNetwork(image.ImageStream);
+                        imageStream.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
                         imageStream[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
                         imageStream[PdfNames.DecodeParms] = null;
                     }
                 }
                 else
                 {
-                    imageStream.InternalStream = StreamFilters.CloneNetwork(image.ImageStream);
+                    imageStream.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
                     imageStream[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
                     imageStream[PdfNames.DecodeParms] = null;
                 }
@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.Pcl
             form[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
             form[PdfNames.DecodeParms] = null;
             // The rewritten content is Flate-encoded, matching the Filter set above.
-            form.InternalStream = StreamFilters.CloneNetwork(provider.OutputStream);
+            form.InternalStream = StreamFilters.FlateEncode(provider.OutputStream);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // The data is always Flate-compressed, so /Filter is set to match the compressed
                 // stream.
-                m_wrapper.InternalStream = StreamFilters.CloneNetwork(new MemoryStream(value));
+                m_wrapper.InternalStream = StreamFilters.FlateEncode(new MemoryStream(value));
                 m_wrapper[PdfNames.Filter] = PdfNames.FlateDecode;
                 // /DL and /Params /Size both hold the uncompressed length. A 1000-byte file
                 // records 1000 in both, whatever size it compresses to.

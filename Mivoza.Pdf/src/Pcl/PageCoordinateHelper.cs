@@ -210,14 +210,14 @@ class PageCoordinateHelper
 							if (descriptor != null) {
 								descriptor [PdfNames.FontName] = new PdfCosName (baseFont);
 								PdfCosStream fontFile = new PdfCosStream ();
-								fontFile.InternalStream = StreamFilters.CloneNetwork (fontData);
+								fontFile.InternalStream = StreamFilters.FlateEncode (fontData);
 								fontFile [PdfNames.Filter] = PdfNames.FlateDecode;
 								// /Length1 records the length of the font data before compression.
 								fontFile [PdfNames.Length1] = new PdfCosNumber ((double)fontData.Length);
 								descriptor [PdfNames.FontFile2] = fontFile;
 								if (cidSet != null) {
 									PdfCosStream cidSetStream = new PdfCosStream ();
-									cidSetStream.InternalStream = StreamFilters.CloneNetwork (cidSet);
+									cidSetStream.InternalStream = StreamFilters.FlateEncode (cidSet);
 									cidSetStream [PdfNames.Filter] = PdfNames.FlateDecode;
 									descriptor [PdfNames.CIDSet] = cidSetStream;
 								}

@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
                 case 3:
                     {
                         PdfCosStream colorTable = new PdfCosStream();
-                        colorTable.InternalStream = StreamFilters.CloneNetwork(this.palette);
+                        colorTable.InternalStream = StreamFilters.FlateEncode(this.palette);
                         colorTable[PdfNames.Filter] = PdfNames.FlateDecode;
 
                         PdfCosArray colorSpaceArray = new PdfCosArray();
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
-            imageStream.InternalStream = StreamFilters.CloneNetwork(this.pixelData);
+            imageStream.InternalStream = StreamFilters.FlateEncode(this.pixelData);
 
             if ((maskData != null) && (maskData.Length > 0))
             {
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Pcl
                 softMask[PdfNames.Filter] = PdfNames.FlateDecode;
                 softMask[PdfNames.Subtype] = PdfNames.Image;
                 softMask[PdfNames.ColorSpace] = PdfNames.DeviceGray;
-                softMask.InternalStream = StreamFilters.CloneNetwork(maskData);
+                softMask.InternalStream = StreamFilters.FlateEncode(maskData);
                 imageStream[PdfNames.SMask] = softMask;
             }
 

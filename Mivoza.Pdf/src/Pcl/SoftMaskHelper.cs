@@ -30,7 +30,7 @@ class SoftMaskHelper
 				softMask [PdfNames.Filter] = PdfNames.FlateDecode;
 				softMask [PdfNames.Subtype] = PdfNames.Image;
 				softMask [PdfNames.ColorSpace] = PdfNames.DeviceGray;
-				softMask.InternalStream = StreamFilters.CloneNetwork (maskData);
+				softMask.InternalStream = StreamFilters.FlateEncode (maskData);
 				// /Length is taken from the assigned stream so it matches the bytes actually
 				// stored.
 				softMask [PdfNames.Length] = new PdfCosNumber ((double)softMask.Stream.Length);
@@ -48,7 +48,7 @@ class SoftMaskHelper
 					}
 				}
 
-				softMask.InternalStream = StreamFilters.CloneNetwork (decodedMask);
+				softMask.InternalStream = StreamFilters.FlateEncode (decodedMask);
 				softMask [PdfNames.Length] = new PdfCosNumber ((double)softMask.Stream.Length);
 
 			}

@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Pcl
 			Flate(inputStream, outputStream, FlateCodecMode.currentWrapper);
 		}
 
-		internal static PdfBlockStream CloneNetwork(Stream inputStream)
+		internal static PdfBlockStream FlateEncode(Stream inputStream)
 		{
 			inputStream.Position = 0;
 
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Pcl
 			return resultStream;
 		}
 
-		internal static void CloneNetwork(Stream inputStream, PdfBlockStream outputStream)
+		internal static void FlateEncode(Stream inputStream, PdfBlockStream outputStream)
 		{
 			inputStream.Position = 0;
 

@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							PdfCosStream colorTable = new PdfCosStream();
 							colorTable[PdfNames.Filter] = PdfNames.FlateDecode;
-							colorTable.InternalStream = StreamFilters.CloneNetwork(new MemoryStream(m_ColorMapData));
+							colorTable.InternalStream = StreamFilters.FlateEncode(new MemoryStream(m_ColorMapData));
 							PdfCosArray indexedColorSpace = new PdfCosArray();
 							indexedColorSpace.Add(PdfNames.Indexed);
 							indexedColorSpace.Add(PdfNames.DeviceRGB);
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.FlateEncode(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Pcl
 								decodedStream.WriteTo(filterStream);
 							}
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.FlateEncode(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -632,7 +632,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							filterStream.Position = 0;
-							imageDictionary.InternalStream = StreamFilters.CloneNetwork(filterStream);
+							imageDictionary.InternalStream = StreamFilters.FlateEncode(filterStream);
 						}
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
@@ -718,7 +718,7 @@ namespace Mivoza.Pdf.Pcl
 				maskImageDict[PdfNames.Filter] = PdfNames.FlateDecode;
 				if (!m_IsMaskFrame)
 				{
-					maskImageDict.InternalStream = StreamFilters.CloneNetwork(decompressedStream);
+					maskImageDict.InternalStream = StreamFilters.FlateEncode(decompressedStream);
 				}
 				imageDictionary[PdfNames.SMask] = maskImageDict;
 			}

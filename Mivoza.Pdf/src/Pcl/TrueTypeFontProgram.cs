@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
             sb.Append("endcmap\nCMapName currentdict /CMap defineresource pop\nend\nend\n");
             PdfBlockStream plain = new PdfBlockStream(Encoding.ASCII.GetBytes(sb.ToString()));
             PdfCosStream stream = new PdfCosStream();
-            stream.InternalStream = StreamFilters.CloneNetwork(plain);
+            stream.InternalStream = StreamFilters.FlateEncode(plain);
             stream[PdfNames.Filter] = PdfNames.FlateDecode;
             return stream;
         }

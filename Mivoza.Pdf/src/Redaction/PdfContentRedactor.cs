@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Redaction
 								// The replacement stream is always marked FlateDecode, so the data
 								// passed through CloneNetwork is taken to be in that encoding.
 								mergedContent[PdfNames.Filter] = PdfNames.FlateDecode;
-								mergedContent.InternalStream = StreamFilters.CloneNetwork(renderContext.OutputStream); 
+								mergedContent.InternalStream = StreamFilters.FlateEncode(renderContext.OutputStream); 
 
 								// The range of removed streams starts at firstMergedIndex and
 								// covers mergedCount entries. For example, a run at 2 and 3 with
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Redaction
 								// and is stored raw otherwise.
 								if (contentStream[PdfNames.Filter] != null)
 								{
-									contentStream.InternalStream = StreamFilters.CloneNetwork(renderContext.OutputStream);
+									contentStream.InternalStream = StreamFilters.FlateEncode(renderContext.OutputStream);
 								}
 								else
 								{

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Transforms
                 resultImage = new PdfCosStream(image.CosStream.SelectView);
                 resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
                 resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
-                resultImage.InternalStream = StreamFilters.CloneNetwork(image.ImageStream);
+                resultImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
             }
             else if (image.ColorSpace.Type == PdfColorSpaceType.Indexed)
             {
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Transforms
             resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
             // The output is always written as 8 bits per sample, whatever depth the input had.
             resultImage[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
-            resultImage.InternalStream = StreamFilters.CloneNetwork(imageStream);
+            resultImage.InternalStream = StreamFilters.FlateEncode(imageStream);
 
             return resultImage;
         }
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Transforms
             resultImage[PdfNames.ColorSpace] = indexed.CloseQueue;
             // The index values keep pointing at the same entries, so the sample data is copied
             // unchanged and only the table is swapped.
-            resultImage.InternalStream = StreamFilters.CloneNetwork(image.ImageStream);
+            resultImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
 
             return resultImage;
         }
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Transforms
             resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
             resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
             resultImage[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
-            resultImage.InternalStream = StreamFilters.CloneNetwork(imageStream);
+            resultImage.InternalStream = StreamFilters.FlateEncode(imageStream);
 
             return resultImage;
         }

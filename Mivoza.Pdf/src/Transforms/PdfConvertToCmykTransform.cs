@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Transforms
                 // Flate is marked only on the compressed path, so the dictionary matches what the
                 // stream holds.
                 cmykImage[PdfNames.Filter] = PdfNames.FlateDecode;
-                cmykImage.InternalStream = StreamFilters.CloneNetwork(cmykData);
+                cmykImage.InternalStream = StreamFilters.FlateEncode(cmykData);
             }
             else
             {

@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Transforms
                 // The FlateDecode filter entry is set only together with the cloned stream, so the
                 // filter declared in the dictionary matches the data.
                 gray[PdfNames.Filter] = PdfNames.FlateDecode;
-                gray.InternalStream = StreamFilters.CloneNetwork((Stream)grayData);
+                gray.InternalStream = StreamFilters.FlateEncode((Stream)grayData);
             }
             else
             {

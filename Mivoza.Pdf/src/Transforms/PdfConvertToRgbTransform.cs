@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Transforms
             if (compress)
             {
                 stream[PdfNames.Filter] = PdfNames.FlateDecode;
-                stream.InternalStream = StreamFilters.CloneNetwork(dataStream);
+                stream.InternalStream = StreamFilters.FlateEncode(dataStream);
             }
             else
             {

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Transforms
             // Output of 16 bytes or fewer is stored uncompressed with no Filter; anything longer
             // is compressed and marked FlateDecode.
             if (outputStream.Length > 16L) {
-                outputStream = StreamFilters.CloneNetwork(outputStream);
+                outputStream = StreamFilters.FlateEncode(outputStream);
                 filterName = PdfNames.FlateDecode;
             }
             // A page gets a single new stream in place of its old Contents. A form or pattern

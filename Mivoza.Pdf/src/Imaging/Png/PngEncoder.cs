@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 compressedData.Write(row, 0, row.Length);
             }
 
-            compressedData = StreamFilters.CloneNetwork(compressedData);
+            compressedData = StreamFilters.FlateEncode(compressedData);
 
             long dataLength = compressedData.Length;
             output.WriteByte((byte)((dataLength >> 24) & 0xff));
