@@ -8,16 +8,16 @@ namespace Mivoza.Pdf.Pcl
 {
 	internal class StreamFilters
 	{
-		internal static PdfBlockStream GenerateConnection(Stream stream, PdfCosArray filters, PdfCosArray decodeParameters)
+		internal static PdfBlockStream Decode(Stream stream, PdfCosArray filters, PdfCosArray decodeParameters)
 		{
 			var result = new PdfBlockStream();
 
-			GenerateConnection(stream, filters, decodeParameters, false, ref result);
+			Decode(stream, filters, decodeParameters, false, ref result);
 
 			return result;
 		}
 
-		internal static void GenerateConnection(Stream inputStream, PdfCosArray filters, PdfCosArray decodeParameters, bool alternateMode, ref PdfBlockStream filteredStream)
+		internal static void Decode(Stream inputStream, PdfCosArray filters, PdfCosArray decodeParameters, bool alternateMode, ref PdfBlockStream filteredStream)
 		{
 			var result = inputStream;
 

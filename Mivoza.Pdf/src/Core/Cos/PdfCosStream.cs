@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Core.Cos
                     {
                         parameters.Add(new PdfCosNull());
                     }
-                    result = StreamFilters.GenerateConnection(internalStream, filters, parameters);
+                    result = StreamFilters.Decode(internalStream, filters, parameters);
                     result.Position = 0;
                 }
                 internalStream.Position = position;
