@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Any fill mode other than NonZeroWinding selects the even-odd form "b*".
             string op = (fillMode == PdfFillMode.NonZeroWinding) ? "b " : "b* ";
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, op);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, op);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Any fill mode other than NonZeroWinding selects the even-odd form "B*".
             string op = (fillMode == PdfFillMode.NonZeroWinding) ? "B " : "B* ";
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, op);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, op);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The leading space keeps the operator apart from the last printed token, because the
             // printed properties may not end with whitespace.
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, " BDC ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, " BDC ");
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // An inline image must follow the sequence BI, then its parameters, then ID, the data,
             // and EI. This writes only the first keyword.
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "BI ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "BI ");
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics
             // The tag is escaped into PDF name syntax, so that characters such as spaces or
             // delimiters inside the tag value do not split or end the token.
             string tagCode = Writer.EscPdfName(tag.Value, true);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, tagCode + " BMC ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, tagCode + " BMC ");
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginText()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "BT ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "BT ");
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginCompatibilitySection()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "BX ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "BX ");
         }
 
         /// <summary>
@@ -228,8 +228,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The six operands must stay in control-point order, then end point: x1 y1 x2 y2 x3
             // y3.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "c ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "c ");
         }
 
         /// <summary>
@@ -245,8 +245,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The order a b c d e f must be kept, since cm reads the matrix in exactly that
             // sequence.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "cm ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "cm ");
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Graphics
             // The colour space is turned into a resource reference by the document, and that
             // reference becomes the cs operand.
             string cs = this.owner.Document.GenerateColorSpaceReference(colorSpace);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, cs + " cs ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, cs + " cs ");
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Graphics
 
             // This works as in SetFillColorSpace, but writes the stroking operator CS.
             string cs = this.owner.Document.GenerateColorSpaceReference(colorSpace);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, cs + " CS ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, cs + " CS ");
         }
 
         /// <summary>
@@ -300,19 +300,19 @@ namespace Mivoza.Pdf.Graphics
         /// to a dash array of []. </param>
         public void SetLineDashPattern(double dashPhase, double[] dashPattern)
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "[");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "[");
             // A null or empty pattern still writes the brackets, producing "[]", which the
             // operator reads as a solid line. Otherwise, for example, phase 2 with pattern {3, 1}
             // is written as the array 3 1 followed by the phase 2 and then "d".
             if (dashPattern != null && dashPattern.Length > 0)
             {
-                PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, dashPattern);
+                PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, dashPattern);
             }
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "]");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "]");
             // The phase goes after the closing bracket because the d operator takes the array
             // first and the phase second.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { dashPhase });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "d ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { dashPhase });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "d ");
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Graphics
             // The image's dictionary is registered through the document, and the returned name is
             // drawn with Do.
             string n = this.owner.Document.GenerateReference(image.CosDictionary);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " Do ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " Do ");
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Forms use the same Do operator as images. Only the referenced dictionary differs.
             string n = this.owner.Document.GenerateReference(xObject.CosDictionary);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " Do ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " Do ");
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Graphics
             tag.Print(context, 0L);
             properties.CleanToolbar(context, 0L);
 
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, " DP ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, " DP ");
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndInlineImage()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "EI ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "EI ");
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "EMC ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "EMC ");
         }
 
         /// <summary>
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndText()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "ET ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "ET ");
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndCompatibilitySection()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "EX ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "EX ");
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Any fill mode other than NonZeroWinding selects the even-odd form "f*".
             string op = (fillMode == PdfFillMode.NonZeroWinding) ? "f " : "f* ";
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, op);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, op);
         }
 
         /// <summary>
@@ -426,8 +426,8 @@ namespace Mivoza.Pdf.Graphics
             // Out-of-range gray levels are clamped rather than rejected. For example, -0.5 becomes
             // 0.0 and 1.2 becomes 1.0.
             g = (g < 0.0) ? 0.0 : ((g > 1.0) ? 1.0 : g);
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { g });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "g ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "g ");
         }
 
         /// <summary>
@@ -438,8 +438,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // This uses the same clamping as SetGrayFillColor, bounding the level to 0.0 to 1.0.
             g = (g < 0.0) ? 0.0 : ((g > 1.0) ? 1.0 : g);
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { g });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "G ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "G ");
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Graphics
             // The state object is registered with the document, and its resource name becomes the
             // gs operand.
             string n = this.owner.Document.GenerateGraphicStateReference(gs);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " gs ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " gs ");
         }
 
         /// <summary>
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "h ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "h ");
         }
 
         /// <summary>
@@ -473,8 +473,8 @@ namespace Mivoza.Pdf.Graphics
             // Flatness is clamped to 0 to 100. For example, 150 becomes 100 and -3 becomes 0,
             // where 0 means the device default.
             flatness = (flatness < 0.0) ? 0.0 : ((flatness > 100.0) ? 100.0 : flatness);
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { flatness });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "i ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { flatness });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "i ");
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The image data written next must follow this keyword, and EndInlineImage must close
             // it.
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "ID ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "ID ");
         }
 
         /// <summary>
@@ -495,8 +495,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The enum's numeric value is written directly as the operand, so the PdfLineJoin
             // values must match the line join codes of the j operator.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { (int)lineJoin });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "j ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { (int)lineJoin });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "j ");
         }
 
         /// <summary>
@@ -507,8 +507,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // Likewise, the PdfLineCap numeric values are written directly, so they must match the
             // cap codes of the J operator.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { (int)lineCap });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "J ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { (int)lineCap });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "J ");
         }
 
         /// <summary>
@@ -520,8 +520,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">The k component In range 0.0 to 1.0.</param>
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { c, m, y, k });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "k ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "k ");
         }
 
         /// <summary>
@@ -533,8 +533,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">The k component In range 0.0 to 1.0.</param>
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { c, m, y, k });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "K ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "K ");
         }
 
         /// <summary>
@@ -545,8 +545,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate of line end point.</param>
         public void LineTo(double x, double y)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x, y });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "l ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "l ");
         }
 
         /// <summary>
@@ -557,8 +557,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate.</param>
         public void MoveTo(double x, double y)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x, y });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "m ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "m ");
         }
 
         /// <summary>
@@ -567,8 +567,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="miterLimit">The miter limit.</param>
         public void SetMiterLimit(double miterLimit)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { miterLimit });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "M ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { miterLimit });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "M ");
         }
 
         /// <summary>
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Graphics
             // The escaping here matches BeginMarkedContent, so a tag is written the same way
             // whether it marks a point or a sequence.
             string tagCode = Writer.EscPdfName(tag.Value, true);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, tagCode + " MP ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, tagCode + " MP ");
         }
 
         /// <summary>
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndPath()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "n ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "n ");
         }
 
         /// <summary>
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Graphics
         public void SaveGraphicsState()
         {
             // Each q should be paired with a later Q, so that state changes stay local.
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "q ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "q ");
         }
 
         /// <summary>
@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void RestoreGraphicsState()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Q ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Q ");
         }
 
         /// <summary>
@@ -622,8 +622,8 @@ namespace Mivoza.Pdf.Graphics
         public void Rectangle(double x, double y, double width, double height)
         {
             // The operands are the corner, then width and height, in the order re expects.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x, y, width, height });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "re ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x, y, width, height });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "re ");
         }
 
         /// <summary>
@@ -634,8 +634,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">Blue color component.</param>
         public void SetRgbFillColor(double r, double g, double b)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { r, g, b });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "rg ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "rg ");
         }
 
         /// <summary>
@@ -646,8 +646,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">Blue color component.</param>
         public void SetRgbStrokeColor(double r, double g, double b)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { r, g, b });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "RG ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "RG ");
         }
 
         /// <summary>
@@ -655,7 +655,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseAndStrokePath()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "s ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "s ");
         }
 
         /// <summary>
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void StrokePath()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "S ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "S ");
         }
 
         /// <summary>
@@ -672,8 +672,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">Color components. If the current non-stroking color space is a Lab space, a, b are represented in a two's-complement form to accommodate their signed nature.</param>
         public void SetFillColor(double[] color)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, color);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "sc ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, color);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "sc ");
         }
 
         /// <summary>
@@ -682,8 +682,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">Color components. If the current stroking color space is a Lab space, a, b are represented in a two's-complement form to accommodate their signed nature.</param>
         public void SetStrokeColor(double[] color)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, color);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "SC ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, color);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "SC ");
         }
 
         /// <summary>
@@ -715,15 +715,15 @@ namespace Mivoza.Pdf.Graphics
             // A pattern alone gives "/Name scn". Components plus a pattern give "c1 c2 c3 /Name
             // scn". If both are null, only "scn " is written.
             if (color != null)
-                PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, color);
             if (pattern != null)
             {
                 // The pattern is registered through the document, and its resource name is
                 // emitted. A trailing space separates that name from the operator.
                 string n = this.owner.Document.GeneratePatternReference(pattern);
-                PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " ");
+                PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " ");
             }
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "scn ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "scn ");
         }
 
         /// <summary>
@@ -754,13 +754,13 @@ namespace Mivoza.Pdf.Graphics
             // The operand order matches SetFillColorN: components, then the pattern name, then
             // SCN.
             if (color != null)
-                PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, color);
             if (pattern != null)
             {
                 string n = this.owner.Document.GeneratePatternReference(pattern);
-                PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " ");
+                PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " ");
             }
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "SCN ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "SCN ");
         }
 
         /// <summary>
@@ -775,7 +775,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The shading is registered with the document, and its name is the sh operand.
             string n = this.owner.Document.GenerateShadingReference(sh);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, n + " sh ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, n + " sh ");
         }
 
         /// <summary>
@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void MoveToStartOfNextTextLine()
         {
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "T* ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "T* ");
         }
 
         /// <summary>
@@ -793,8 +793,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="characterSpacing">Character spacing.</param>
         public void SetCharacterSpacing(double characterSpacing)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { characterSpacing });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tc ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { characterSpacing });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tc ");
         }
 
         /// <summary>
@@ -804,8 +804,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">y coordinate.</param>
         public void MoveTextPosition(double tx, double ty)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { tx, ty });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Td ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Td ");
         }
 
         /// <summary>
@@ -815,8 +815,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">y coordinate.</param>
         public void MoveTextPositionAndSetLeading(double tx, double ty)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { tx, ty });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "TD ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "TD ");
         }
 
         /// <summary>
@@ -832,9 +832,9 @@ namespace Mivoza.Pdf.Graphics
             // The font is registered with the document, and its resource name is written first. Tf
             // needs the name before the size.
             string f = this.owner.Document.GenerateFontReference(font);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, f + " ");
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { size });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tf ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, f + " ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { size });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tf ");
         }
 
         /// <summary>
@@ -852,7 +852,7 @@ namespace Mivoza.Pdf.Graphics
             // its PDF string syntax precedes Tj.
             PrintContext context = new PrintContext(0, this.owner.ContentStream.InternalStream, new PrintSettings(), false);
             text.Print(context, 0L);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tj ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tj ");
         }
 
         /// <summary>
@@ -870,7 +870,7 @@ namespace Mivoza.Pdf.Graphics
             // written in their PDF array syntax.
             PrintContext context = new PrintContext(0, this.owner.ContentStream.InternalStream, new PrintSettings(), false);
             textArray.Print(context, 0L);
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "TJ ");
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "TJ ");
         }
 
         /// <summary>
@@ -879,8 +879,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textLeading">Default leading.</param>
         public void SetTextLeading(double textLeading)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { textLeading });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "TL ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { textLeading });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "TL ");
         }
 
         /// <summary>
@@ -895,8 +895,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetTextMatrix(double a, double b, double c, double d, double e, double f)
         {
             // The matrix operands follow the same a to f order as ConcatenateMatrix.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tm ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tm ");
         }
 
         /// <summary>
@@ -907,8 +907,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The rendering mode is written through WriteIntegers, so it appears as a whole
             // number. The enum value must match the Tr mode codes.
-            PdfTokenWriter.CloneNetwork(this.owner.ContentStream.InternalStream, new long[] { (int)textRenderingMode });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tr ");
+            PdfTokenWriter.WriteIntegers(this.owner.ContentStream.InternalStream, new long[] { (int)textRenderingMode });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tr ");
         }
 
         /// <summary>
@@ -917,8 +917,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRise">The text rise.</param>
         public void SetTextRise(double textRise)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { textRise });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Ts ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { textRise });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Ts ");
         }
 
         /// <summary>
@@ -927,8 +927,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="wordSpacing">The word spacing.</param>
         public void SetWordSpacing(double wordSpacing)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { wordSpacing });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tw ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { wordSpacing });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tw ");
         }
 
         /// <summary>
@@ -937,8 +937,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="horizontalScaling">The horizontal scaling.</param>
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { horizontalScaling });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "Tz ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { horizontalScaling });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "Tz ");
         }
 
         /// <summary>
@@ -954,8 +954,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // There are only four operands because v takes its first control point from the
             // current point.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x2, y2, x3, y3 });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "v ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x2, y2, x3, y3 });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "v ");
         }
 
         /// <summary>
@@ -964,8 +964,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineWidth">The line width.</param>
         public void SetLineWidth(double lineWidth)
         {
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { lineWidth });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "w ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { lineWidth });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "w ");
         }
 
         /// <summary>
@@ -978,7 +978,7 @@ namespace Mivoza.Pdf.Graphics
             // Any fill mode other than NonZeroWinding selects the even-odd clip "W*". The clip
             // takes effect only after the next path painting or EndPath operator.
             string op = (fillMode == PdfFillMode.NonZeroWinding) ? "W " : "W* ";
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, op);
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, op);
         }
 
         /// <summary>
@@ -994,8 +994,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // There are only four operands because y uses the end point as its second control
             // point.
-            PdfTokenWriter.FindVector(this.owner.ContentStream.InternalStream, new double[] { x1, y1, x3, y3 });
-            PdfTokenWriter.AttachPane(this.owner.ContentStream.InternalStream, "y ");
+            PdfTokenWriter.WriteNumbers(this.owner.ContentStream.InternalStream, new double[] { x1, y1, x3, y3 });
+            PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, "y ");
         }
     }
 }
