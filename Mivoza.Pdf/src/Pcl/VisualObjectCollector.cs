@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Pcl
 						var matrixArray = xobject[PdfNames.Matrix] as PdfCosArray;
 						if (matrixArray != null)
 						{
-							var matrix = new PdfMatrix(matrixArray.ExtractCondition());
+							var matrix = new PdfMatrix(matrixArray.ToDoubleArray());
 							// The state is copied before the form Matrix is multiplied in, so the
 							// caller's state on the stack keeps its own CTM. Without the copy the
 							// form matrix would leak into everything drawn after the Do operator.
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Pcl
 								// normalise them. Example: [100 50 0 0] gives x1=0, y1=0, x2=100,
 								// y2=50, Width 100, Height 50. With no BBox the corners stay null
 								// and Width and Height are 0.
-								var bbox = bboxArray.ExtractCondition();
+								var bbox = bboxArray.ToDoubleArray();
 
 								x1 = Math.Min(bbox[0], bbox[2]);
 								y1 = Math.Min(bbox[1], bbox[3]);
