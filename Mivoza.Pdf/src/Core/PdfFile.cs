@@ -1439,7 +1439,7 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 
-		private List<PdfCosStream> GenerateReference(SaveContext optionsMap, List<IIndirectObject> currentWrapper, ref long namesMap)
+		private List<PdfCosStream> GenerateReference(SaveContext context, List<IIndirectObject> objects, ref long nextObjectNumber)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 			int objectInStreamNumber = 0;
@@ -1449,24 +1449,24 @@ namespace Mivoza.Pdf.Core
 
 			StringBuilder sb = new StringBuilder();
 
-			for(int i = 0; i < currentWrapper.Count; i++)
+			for(int i = 0; i < objects.Count; i++)
 			{
-				sb.AppendFormat("{0} {1} ", currentWrapper[i].Number, objectsStream.Position);
+				sb.AppendFormat("{0} {1} ", objects[i].Number, objectsStream.Position);
 
-				PdfCosDictionaryContainer container = currentWrapper[i] as PdfCosDictionaryContainer;
+				PdfCosDictionaryContainer container = objects[i] as PdfCosDictionaryContainer;
 				container.WriteWithoutHeader(ci, 0);
 				
 				// Objects placed in an object stream get a negative offset entry: the value is
 				// -((stream object number << 8) + index in stream). For example, the third object
 				// in stream 40 stores -((40 << 8) + 2) = -10242. The xref stream writer later
 				// splits this back into a type 2 entry.
-				optionsMap.Offsets[currentWrapper[i].Number] = -((namesMap << 8) + objectInStreamNumber);
+				context.Offsets[objects[i].Number] = -((nextObjectNumber << 8) + objectInStreamNumber);
 				objectInStreamNumber++;
 				
 				// An object stream is closed after 256 objects because the index within a stream
 				// must fit in the single byte written as the third xref stream field. The last
 				// object always closes the stream that is currently open.
-				if(objectInStreamNumber > 0xFF || i == currentWrapper.Count - 1)
+				if(objectInStreamNumber > 0xFF || i == objects.Count - 1)
 				{
 					PdfCosStream objectStream = new PdfCosStream();
 
@@ -1487,14 +1487,14 @@ namespace Mivoza.Pdf.Core
 					// right after it. The header must be encoded before the objects, which is why
 					// the header bytes are written first.
 					objectStream[PdfNames.First]  = new PdfCosNumber((double)sb.Length);
-					objectStream.AssignObjectNumber(ci, namesMap);
+					objectStream.AssignObjectNumber(ci, nextObjectNumber);
 					objectStreams.Add(objectStream);
 
 					// The buffer, counter and header are reset so the next object stream starts at
 					// offset 0. The next stream also gets the next object number.
 					objectsStream.SetLength(0);
 					objectInStreamNumber = 0;
-					namesMap = namesMap + 1;
+					nextObjectNumber = nextObjectNumber + 1;
 					sb.Remove(0, sb.Length);
 				}
 			}
