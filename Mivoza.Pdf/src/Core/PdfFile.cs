@@ -985,7 +985,7 @@ namespace Mivoza.Pdf.Core
 				// Non-stream objects are packed into object streams numbered after
 				// maxObjectNumber. Streams themselves cannot go inside object streams, so they are
 				// written directly.
-				List<PdfCosStream> objectStreams = this.GenerateReference(ci, directObjects, ref maxObjectNumber);
+				List<PdfCosStream> objectStreams = this.WriteObjectStreams(ci, directObjects, ref maxObjectNumber);
 				ci.ResizeOffsets(maxObjectNumber);
 				ci.ToggleDirectory = maxObjectNumber;
 
@@ -1439,7 +1439,7 @@ namespace Mivoza.Pdf.Core
 			return trailerStream;
 		}
 
-		private List<PdfCosStream> GenerateReference(SaveContext context, List<IIndirectObject> objects, ref long nextObjectNumber)
+		private List<PdfCosStream> WriteObjectStreams(SaveContext context, List<IIndirectObject> objects, ref long nextObjectNumber)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 			int objectInStreamNumber = 0;
