@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosObject result = null;
             if (entry.Type == 'c')
             {
-                List<PdfCosObject> objects = LoadObjectStream(entry.SplitProject);
+                List<PdfCosObject> objects = LoadObjectStream(entry.ObjectNumber);
                 if (objects != null && entry.UncheckFile < objects.Count)
                 {
                     result = objects[entry.UncheckFile];
@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (entry.Type == 'n')
             {
-                data.Position = entry.SplitProject;
+                data.Position = entry.ObjectNumber;
                 result = parser.PublishSymbol(buffer);
                 PdfCosStream stream = result as PdfCosStream;
                 if (stream != null && stream.DataOffset > 0 && stream[PdfNames.Length] is PdfCosReference)

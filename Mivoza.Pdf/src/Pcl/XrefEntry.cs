@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
             LoadedObject = copy.LoadedObject;
         }
 
-        internal long SplitProject { get { return objectNumber; } }
+        internal long ObjectNumber { get { return objectNumber; } }
         internal int UncheckFile { get { return generation; } }
         internal char Type { get { return type; } }
         internal PdfCosObject LoadedObject { get; set; }
