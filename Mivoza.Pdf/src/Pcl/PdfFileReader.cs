@@ -668,9 +668,9 @@ namespace Mivoza.Pdf.Pcl
             if (entry.Type == 'c')
             {
                 List<PdfCosObject> objects = LoadObjectStream(entry.ObjectNumber);
-                if (objects != null && entry.UncheckFile < objects.Count)
+                if (objects != null && entry.Generation < objects.Count)
                 {
-                    result = objects[entry.UncheckFile];
+                    result = objects[entry.Generation];
                     PdfCosDictionaryContainer container = result as PdfCosDictionaryContainer;
                     if (container != null)
                     {
@@ -692,7 +692,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         stream[PdfNames.Length] = length;
                         data.Position = stream.DataOffset;
-                        stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.UncheckFile, parser.UncheckFile, buffer);
+                        stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.Generation, parser.UncheckFile, buffer);
                     }
                 }
             }

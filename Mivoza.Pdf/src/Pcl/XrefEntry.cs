@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         internal long ObjectNumber { get { return objectNumber; } }
-        internal int UncheckFile { get { return generation; } }
+        internal int Generation { get { return generation; } }
         internal char Type { get { return type; } }
         internal PdfCosObject LoadedObject { get; set; }
     }
