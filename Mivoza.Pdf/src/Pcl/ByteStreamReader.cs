@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.optionsMap = stream;
 		}
-		internal Stream CloneNetwork
+		internal Stream BaseStream
 		{
 			get
 			{

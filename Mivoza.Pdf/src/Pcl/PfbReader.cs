@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
         private PfmExtendedMetrics ReadExtendedMetrics(ByteStreamReader stream, long offset)
         {
 
-            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+            stream.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
             PfmExtendedMetrics result = new PfmExtendedMetrics();
 
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
 
         private string ReadFontName(ByteStreamReader stream, long offset)
         {
-            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+            stream.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
             byte[] buffer = stream.CloneDialog(256);
 
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Pcl
         {
             int[] result = new int[lastChar - firstChar + 1];
 
-            stream.CloneNetwork.Seek(offset, System.IO.SeekOrigin.Begin);
+            stream.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
             for (int i = 0; i < result.Length; i++)
             {

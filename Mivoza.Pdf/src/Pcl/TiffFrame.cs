@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				else
 				{
-					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < offsets.Length; i++)
 					{
 						if (tag.UncheckFile == TiffFieldType.namesMap)
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				else
 				{
-					m_FileStream.CloneNetwork.Seek(tag2.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag2.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < byteCounts.Length; j++)
 					{
 						if (tag2.UncheckFile == TiffFieldType.namesMap)
@@ -243,8 +243,8 @@ namespace Mivoza.Pdf.Pcl
 						return;
 					}
 					byte[] data = new byte[(long)byteCounts[i]];
-					m_FileStream.CloneNetwork.Seek((long)offsets[i], SeekOrigin.Begin);
-					int readCount = m_FileStream.CloneNetwork.Read(data, 0, data.Length);
+					m_FileStream.BaseStream.Seek((long)offsets[i], SeekOrigin.Begin);
+					int readCount = m_FileStream.BaseStream.Read(data, 0, data.Length);
 					if (readCount != data.Length)
 					{
 						return;
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				else
 				{
-					m_FileStream.CloneNetwork.Seek(tag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < m_StripOffsets.Length; i++)
 					{
 						if (tag.UncheckFile == TiffFieldType.namesMap)
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				else
 				{
-					m_FileStream.CloneNetwork.Seek(byteTag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(byteTag.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < m_StripByteCounts.Length; j++)
 					{
 						if (byteTag.UncheckFile == TiffFieldType.namesMap)
@@ -328,8 +328,8 @@ namespace Mivoza.Pdf.Pcl
 						return;
 					}
 					byte[] data = new byte[(long)m_StripByteCounts[i]];
-					m_FileStream.CloneNetwork.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
-					int readCount = m_FileStream.CloneNetwork.Read(data, 0, data.Length);
+					m_FileStream.BaseStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
+					int readCount = m_FileStream.BaseStream.Read(data, 0, data.Length);
 					if (readCount != data.Length)
 					{
 						return;
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				m_ColorMapData = new byte[tag.CloneNetwork];
 				int colorCount = tag.CloneNetwork / 3;
-				m_FileStream.CloneNetwork.Seek((long)tag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)tag.FindVector, SeekOrigin.Begin);
 				int i;
 				for (i = 0; i < colorCount; i++)
 				{
@@ -374,13 +374,13 @@ namespace Mivoza.Pdf.Pcl
 		// Checks that the values of a tag stored outside the IFD entry can be held by the file.
 		private bool FitsInFile(TiffDirectoryEntry tag)
 		{
-			return tag.CloneNetwork <= 1 || (long)tag.CloneNetwork * 2 <= m_FileStream.CloneNetwork.Length;
+			return tag.CloneNetwork <= 1 || (long)tag.CloneNetwork * 2 <= m_FileStream.BaseStream.Length;
 		}
 
 		// Checks that a block of data lies within the file.
 		private bool IsWithinFile(uint offset, uint byteCount)
 		{
-			long length = m_FileStream.CloneNetwork.Length;
+			long length = m_FileStream.BaseStream.Length;
 			return (long)offset <= length && (long)byteCount <= length - (long)offset;
 		}
 
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.Pcl
 					m_BitsPerSample[0] = bitsPerSampleTag.FindVector;
 					return;
 				}
-				m_FileStream.CloneNetwork.Seek((long)bitsPerSampleTag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)bitsPerSampleTag.FindVector, SeekOrigin.Begin);
 				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
 				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
 				{
@@ -423,7 +423,7 @@ namespace Mivoza.Pdf.Pcl
 					m_ExtraSamples[0] = extraSamplesTag.FindVector;
 					return;
 				}
-				m_FileStream.CloneNetwork.Seek((long)extraSamplesTag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)extraSamplesTag.FindVector, SeekOrigin.Begin);
 				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
 				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
 				{
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else
 			{
-				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.CloneNetwork, m_ExtraSamples != null ? false : option);
+				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, m_ExtraSamples != null ? false : option);
 				maskImageStream.logLength += new StreamDataWriter(DecodeImage);
 				imageDictionary = maskImageStream;
 			}
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Pcl
 				PdfCosStream maskImageDict = null;
 				if (m_IsMaskFrame)
 				{
-					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.CloneNetwork, option);
+					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, option);
 					maskImageStream.logLength += new StreamDataWriter(DecodeAlphaMask);
 					maskImageDict = maskImageStream;
 				}
