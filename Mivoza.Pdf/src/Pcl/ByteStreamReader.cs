@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 				return this.optionsMap;
 			}
 		}
-		internal virtual int OpenPath()
+		internal virtual int ReadByte()
 		{
 			return this.optionsMap.ReadByte();
 		}

@@ -81,10 +81,10 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 throw new PngDecodeException("Invalid PNG image, invalid image size.");
                             }
-                            this.bitsPerComponent = chunkReader.OpenPath();
+                            this.bitsPerComponent = chunkReader.ReadByte();
                             imageDictionary[PdfNames.BitsPerComponent] = new PdfCosNumber(this.bitsPerComponent);
 
-                            this.colorType = chunkReader.OpenPath();
+                            this.colorType = chunkReader.ReadByte();
                             switch (this.colorType)
                             {
                                 case 0:
@@ -110,11 +110,11 @@ namespace Mivoza.Pdf.Pcl
                                     }
                             }
 
-                            chunkReader.OpenPath(); // compression
+                            chunkReader.ReadByte(); // compression
 
-                            chunkReader.OpenPath(); // filter
+                            chunkReader.ReadByte(); // filter
 
-                            interlace = chunkReader.OpenPath(); // interlace
+                            interlace = chunkReader.ReadByte(); // interlace
 
                             break;
                         }
