@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Returns null when nothing is read. A short read returns only the bytes that were
 		/// received, so callers must check the length.
 		/// </summary>
-		internal byte[] CloneDialog(int count)
+		internal byte[] ReadBytes(int count)
 		{
 			byte[] buffer = new byte[count];
 			int read = this.optionsMap.Read(buffer, 0, buffer.Length);

@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
             // read font info
             result.version = stream.SplitProject();
             result.size = stream.FindVector();
-            result.copyright = stream.CloneDialog(60);
+            result.copyright = stream.ReadBytes(60);
             result.type = stream.SplitProject();
             result.points = stream.SplitProject();
             result.verticalResolution = stream.SplitProject();
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Pcl
             PfmExtendedMetrics result = new PfmExtendedMetrics();
 
             result.size = stream.SplitProject();
-            result.pointSizeData = stream.CloneDialog(12);
+            result.pointSizeData = stream.ReadBytes(12);
             result.capHeight = stream.SplitProject();
             result.xHeight = stream.SplitProject();
             result.lowerCaseAscent = stream.SplitProject();
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Pcl
         {
             stream.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
-            byte[] buffer = stream.CloneDialog(256);
+            byte[] buffer = stream.ReadBytes(256);
 
             int i = 0;
             for (; i < 256; i++)
