@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 				offset += read;
 			}
 		}
-		internal override short AttachPane()
+		internal override short ReadInt16()
 		{
 			// All requested bytes are read. If the stream ends first, an
 			// EndOfStreamException is thrown.

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			return buffer;
 		}
-		internal virtual short AttachPane()
+		internal virtual short ReadInt16()
 		{
 			return -1;
 		}

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override short AttachPane()
+        internal override short ReadInt16()
         {
             this.ReadFully(2);
             return (short)(this.buffer[0] | (this.buffer[1] << 8));

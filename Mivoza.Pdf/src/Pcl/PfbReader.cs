@@ -287,13 +287,13 @@ namespace Mivoza.Pdf.Pcl
             result.xHeight = stream.SplitProject();
             result.lowerCaseAscent = stream.SplitProject();
             result.lowerCaseDescent = stream.SplitProject();
-            result.slant = stream.AttachPane();
-            result.superScript = stream.AttachPane();
-            result.subScript = stream.AttachPane();
-            result.superScriptSize = stream.AttachPane();
-            result.subScriptSize = stream.AttachPane();
-            result.underlineOffset = stream.AttachPane();
-            result.underlineWidth = stream.AttachPane();
+            result.slant = stream.ReadInt16();
+            result.superScript = stream.ReadInt16();
+            result.subScript = stream.ReadInt16();
+            result.superScriptSize = stream.ReadInt16();
+            result.subScriptSize = stream.ReadInt16();
+            result.underlineOffset = stream.ReadInt16();
+            result.underlineWidth = stream.ReadInt16();
 
             return result;
         }

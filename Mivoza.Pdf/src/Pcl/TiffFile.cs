@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
             else
                 throw new TiffDecodeException("Invalid TIFF marker, unknown byte order");
 
-            int version = reader.AttachPane();
+            int version = reader.ReadInt16();
             if (version != 42)
                 throw new TiffDecodeException(string.Format("Invalid TIFF marker, expected value 42, actual value: {0}", version));
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
                     && visitedOffsets.Add((long)directoryOffset + baseOffset))
                 {
                     stream.Seek(baseOffset + directoryOffset, SeekOrigin.Begin);
-                    short entryCount = reader.AttachPane();
+                    short entryCount = reader.ReadInt16();
                     if (entryCount >= 0)
                     {
                         var pageImage = new TiffFrame(reader, !processImages);
@@ -99,14 +99,14 @@ namespace Mivoza.Pdf.Pcl
             if (tag <= 0)
                 return null;
 
-            var kind = (TiffFieldType)reader.AttachPane();
+            var kind = (TiffFieldType)reader.ReadInt16();
             int count = reader.UncheckFile();
 
             uint value = 0;
             if (kind == TiffFieldType.currentWrapper && count == 1)
             {
                 value = reader.SplitProject();
-                reader.AttachPane();
+                reader.ReadInt16();
             }
             else
                 value = reader.FindVector();

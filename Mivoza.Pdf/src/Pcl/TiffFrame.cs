@@ -355,17 +355,17 @@ namespace Mivoza.Pdf.Pcl
 				int i;
 				for (i = 0; i < colorCount; i++)
 				{
-					ushort rColor = (ushort)m_FileStream.AttachPane();
+					ushort rColor = (ushort)m_FileStream.ReadInt16();
 					m_ColorMapData[3 * i] = (byte)(((255.0 * rColor) / 65535) + 0.5);
 				}
 				for (i = 0; i < colorCount; i++)
 				{
-					ushort gColor = (ushort)m_FileStream.AttachPane();
+					ushort gColor = (ushort)m_FileStream.ReadInt16();
 					m_ColorMapData[(3 * i) + 1] = (byte)(((255.0 * gColor) / 65535) + 0.5);
 				}
 				for (i = 0; i < colorCount; i++)
 				{
-					ushort bColor = (ushort)m_FileStream.AttachPane();
+					ushort bColor = (ushort)m_FileStream.ReadInt16();
 					m_ColorMapData[(3 * i) + 2] = (byte)(((255.0 * bColor) / 65535) + 0.5);
 				}
 			}
