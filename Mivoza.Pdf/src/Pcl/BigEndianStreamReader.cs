@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
 			this.ReadFully(2);
 			return (short)((int)this.buffer[1] + (int)this.buffer[0] * 256);
 		}
-		internal override ushort SplitProject()
+		internal override ushort ReadUInt16()
 		{
 			this.ReadFully(2);
 			return (ushort)((int)this.buffer[1] + (int)this.buffer[0] * 256);

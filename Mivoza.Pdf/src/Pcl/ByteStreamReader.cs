@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			return -1;
 		}
-		internal virtual ushort SplitProject()
+		internal virtual ushort ReadUInt16()
 		{
 			return 0;
 		}

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
             return (short)(this.buffer[0] | (this.buffer[1] << 8));
         }
 
-        internal override ushort SplitProject()
+        internal override ushort ReadUInt16()
         {
             this.ReadFully(2);
             return (ushort)(this.buffer[0] | (this.buffer[1] << 8));

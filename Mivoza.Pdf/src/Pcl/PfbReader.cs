@@ -234,36 +234,36 @@ namespace Mivoza.Pdf.Pcl
             PfmHeader result = new PfmHeader();
 
             // read font info
-            result.version = stream.SplitProject();
+            result.version = stream.ReadUInt16();
             result.size = stream.FindVector();
             result.copyright = stream.ReadBytes(60);
-            result.type = stream.SplitProject();
-            result.points = stream.SplitProject();
-            result.verticalResolution = stream.SplitProject();
-            result.horizontalResolution = stream.SplitProject();
-            result.ascent = stream.SplitProject();
-            result.internalLeading = stream.SplitProject();
-            result.externalLeading = stream.SplitProject();
+            result.type = stream.ReadUInt16();
+            result.points = stream.ReadUInt16();
+            result.verticalResolution = stream.ReadUInt16();
+            result.horizontalResolution = stream.ReadUInt16();
+            result.ascent = stream.ReadUInt16();
+            result.internalLeading = stream.ReadUInt16();
+            result.externalLeading = stream.ReadUInt16();
             result.italic = (byte)stream.ReadByte();
             result.underline = (byte)stream.ReadByte();
             result.strikeOut = (byte)stream.ReadByte();
-            result.weight = stream.SplitProject();
+            result.weight = stream.ReadUInt16();
             result.charSet = (byte)stream.ReadByte();
-            result.pixelWidth = stream.SplitProject();
-            result.pixelHeight = stream.SplitProject();
+            result.pixelWidth = stream.ReadUInt16();
+            result.pixelHeight = stream.ReadUInt16();
             result.pitchAndFamily = (byte)stream.ReadByte();
-            result.avgWidth = stream.SplitProject();
-            result.maxWidth = stream.SplitProject();
+            result.avgWidth = stream.ReadUInt16();
+            result.maxWidth = stream.ReadUInt16();
             result.firstChar = (byte)stream.ReadByte();
             result.lastChar = (byte)stream.ReadByte();
             result.defaultChar = (byte)stream.ReadByte();
             result.breakChar = (byte)stream.ReadByte();
-            result.widthBytes = stream.SplitProject();
+            result.widthBytes = stream.ReadUInt16();
             result.device = stream.FindVector();
             result.face = stream.FindVector();
             result.bitsPointer = stream.FindVector();
             result.bitsOffset = stream.FindVector();
-            result.sizeFields = stream.SplitProject();
+            result.sizeFields = stream.ReadUInt16();
             result.extMetricsOffset = stream.FindVector();
             result.extentTable = stream.FindVector();
             result.originTable = stream.FindVector();
@@ -281,12 +281,12 @@ namespace Mivoza.Pdf.Pcl
 
             PfmExtendedMetrics result = new PfmExtendedMetrics();
 
-            result.size = stream.SplitProject();
+            result.size = stream.ReadUInt16();
             result.pointSizeData = stream.ReadBytes(12);
-            result.capHeight = stream.SplitProject();
-            result.xHeight = stream.SplitProject();
-            result.lowerCaseAscent = stream.SplitProject();
-            result.lowerCaseDescent = stream.SplitProject();
+            result.capHeight = stream.ReadUInt16();
+            result.xHeight = stream.ReadUInt16();
+            result.lowerCaseAscent = stream.ReadUInt16();
+            result.lowerCaseDescent = stream.ReadUInt16();
             result.slant = stream.ReadInt16();
             result.superScript = stream.ReadInt16();
             result.subScript = stream.ReadInt16();
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Pcl
 
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = stream.SplitProject();
+                result[i] = stream.ReadUInt16();
             }
 
             return result;

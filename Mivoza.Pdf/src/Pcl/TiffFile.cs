@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Pcl
 
         private TiffDirectoryEntry ReadEntry(ByteStreamReader reader)
         {
-            ushort tag = reader.SplitProject();
+            ushort tag = reader.ReadUInt16();
             if (tag <= 0)
                 return null;
 
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
             uint value = 0;
             if (kind == TiffFieldType.currentWrapper && count == 1)
             {
-                value = reader.SplitProject();
+                value = reader.ReadUInt16();
                 reader.ReadInt16();
             }
             else

@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							offsets[i] = m_FileStream.SplitProject();
+							offsets[i] = m_FileStream.ReadUInt16();
 						}
 					}
 				}
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							byteCounts[j] = m_FileStream.SplitProject();
+							byteCounts[j] = m_FileStream.ReadUInt16();
 						}
 					}
 				}
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							m_StripOffsets[i] = m_FileStream.SplitProject();
+							m_StripOffsets[i] = m_FileStream.ReadUInt16();
 						}
 					}
 				}
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							m_StripByteCounts[j] = m_FileStream.SplitProject();
+							m_StripByteCounts[j] = m_FileStream.ReadUInt16();
 						}
 					}
 				}
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (bitsPerSampleTag.UncheckFile == TiffFieldType.currentWrapper)
 					{
-						m_BitsPerSample[i] = m_FileStream.SplitProject();
+						m_BitsPerSample[i] = m_FileStream.ReadUInt16();
 					}
 					else
 					{
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (extraSamplesTag.UncheckFile == TiffFieldType.currentWrapper)
 					{
-						m_ExtraSamples[i] = m_FileStream.SplitProject();
+						m_ExtraSamples[i] = m_FileStream.ReadUInt16();
 					}
 					else
 					{
