@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 			this.ReadFully(2);
 			return (ushort)((int)this.buffer[1] + (int)this.buffer[0] * 256);
 		}
-		internal override int UncheckFile()
+		internal override int ReadInt32()
 		{
 			this.ReadFully(4);
 			return (int)this.buffer[3] + (int)this.buffer[2] * 256 + (int)this.buffer[1] * 256 * 256 + (int)this.buffer[0] * 256 * 256 * 256;

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			return 0;
 		}
-		internal virtual int UncheckFile()
+		internal virtual int ReadInt32()
 		{
 			return -1;
 		}

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
             return (ushort)(this.buffer[0] | (this.buffer[1] << 8));
         }
 
-        internal override int UncheckFile()
+        internal override int ReadInt32()
         {
             this.ReadFully(4);
             return this.buffer[0] | (this.buffer[1] << 8) | (this.buffer[2] << 16) | (this.buffer[3] << 24);
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override uint FindVector()
         {
-            return (uint)UncheckFile();
+            return (uint)ReadInt32();
         }
     }
 }

@@ -50,8 +50,8 @@ namespace Mivoza.Pdf.Pcl
 
             while (callback)
             {
-                int chunkLength = chunkReader.UncheckFile();
-                int chunkType = chunkReader.UncheckFile();
+                int chunkLength = chunkReader.ReadInt32();
+                int chunkType = chunkReader.ReadInt32();
 
                 if (chunkLength < 0)
                 {
@@ -74,9 +74,9 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case 0x49484452:
                         {
-                            this.width = chunkReader.UncheckFile();
+                            this.width = chunkReader.ReadInt32();
                             imageDictionary[PdfNames.Columns] = new PdfCosNumber(this.width);
-                            this.height = chunkReader.UncheckFile();
+                            this.height = chunkReader.ReadInt32();
                             if (this.width <= 0 || this.height <= 0)
                             {
                                 throw new PngDecodeException("Invalid PNG image, invalid image size.");

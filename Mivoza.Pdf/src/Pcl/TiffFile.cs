@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Pcl
                 return null;
 
             var kind = (TiffFieldType)reader.ReadInt16();
-            int count = reader.UncheckFile();
+            int count = reader.ReadInt32();
 
             uint value = 0;
             if (kind == TiffFieldType.currentWrapper && count == 1)
