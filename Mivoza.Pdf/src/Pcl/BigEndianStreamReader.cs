@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
 			this.ReadFully(4);
 			return (int)this.buffer[3] + (int)this.buffer[2] * 256 + (int)this.buffer[1] * 256 * 256 + (int)this.buffer[0] * 256 * 256 * 256;
 		}
-		internal override uint FindVector()
+		internal override uint ReadUInt32()
 		{
 			this.ReadFully(4);
 			return (uint)((int)this.buffer[3] + (int)this.buffer[2] * 256 + (int)this.buffer[1] * 256 * 256 + (int)this.buffer[0] * 256 * 256 * 256);

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			return -1;
 		}
-		internal virtual uint FindVector()
+		internal virtual uint ReadUInt32()
 		{
 			return 0u;
 		}

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
             return this.buffer[0] | (this.buffer[1] << 8) | (this.buffer[2] << 16) | (this.buffer[3] << 24);
         }
 
-        internal override uint FindVector()
+        internal override uint ReadUInt32()
         {
             return (uint)ReadInt32();
         }

@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Pcl
 
             // read font info
             result.version = stream.ReadUInt16();
-            result.size = stream.FindVector();
+            result.size = stream.ReadUInt32();
             result.copyright = stream.ReadBytes(60);
             result.type = stream.ReadUInt16();
             result.points = stream.ReadUInt16();
@@ -259,17 +259,17 @@ namespace Mivoza.Pdf.Pcl
             result.defaultChar = (byte)stream.ReadByte();
             result.breakChar = (byte)stream.ReadByte();
             result.widthBytes = stream.ReadUInt16();
-            result.device = stream.FindVector();
-            result.face = stream.FindVector();
-            result.bitsPointer = stream.FindVector();
-            result.bitsOffset = stream.FindVector();
+            result.device = stream.ReadUInt32();
+            result.face = stream.ReadUInt32();
+            result.bitsPointer = stream.ReadUInt32();
+            result.bitsOffset = stream.ReadUInt32();
             result.sizeFields = stream.ReadUInt16();
-            result.extMetricsOffset = stream.FindVector();
-            result.extentTable = stream.FindVector();
-            result.originTable = stream.FindVector();
-            result.pairKernTable = stream.FindVector();
-            result.trackKernTable = stream.FindVector();
-            result.driverInfo = stream.FindVector();
+            result.extMetricsOffset = stream.ReadUInt32();
+            result.extentTable = stream.ReadUInt32();
+            result.originTable = stream.ReadUInt32();
+            result.pairKernTable = stream.ReadUInt32();
+            result.trackKernTable = stream.ReadUInt32();
+            result.driverInfo = stream.ReadUInt32();
 
             return result;
         }

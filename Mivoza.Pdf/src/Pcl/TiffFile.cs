@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
             var visitedOffsets = new HashSet<long>();
             while (true)
             {
-                uint directoryOffset = reader.FindVector();
+                uint directoryOffset = reader.ReadUInt32();
 
                 if (directoryOffset > 0 && (long)directoryOffset + baseOffset < stream.Length
                     && visitedOffsets.Add((long)directoryOffset + baseOffset))
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
                 reader.ReadInt16();
             }
             else
-                value = reader.FindVector();
+                value = reader.ReadUInt32();
 
             return new TiffDirectoryEntry()
               {

@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						if (tag.UncheckFile == TiffFieldType.namesMap)
 						{
-							offsets[i] = m_FileStream.FindVector();
+							offsets[i] = m_FileStream.ReadUInt32();
 						}
 						else
 						{
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						if (tag2.UncheckFile == TiffFieldType.namesMap)
 						{
-							byteCounts[j] = m_FileStream.FindVector();
+							byteCounts[j] = m_FileStream.ReadUInt32();
 						}
 						else
 						{
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						if (tag.UncheckFile == TiffFieldType.namesMap)
 						{
-							m_StripOffsets[i] = m_FileStream.FindVector();
+							m_StripOffsets[i] = m_FileStream.ReadUInt32();
 						}
 						else
 						{
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						if (byteTag.UncheckFile == TiffFieldType.namesMap)
 						{
-							m_StripByteCounts[j] = m_FileStream.FindVector();
+							m_StripByteCounts[j] = m_FileStream.ReadUInt32();
 						}
 						else
 						{
@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else
 					{
-						m_BitsPerSample[i] = m_FileStream.FindVector();
+						m_BitsPerSample[i] = m_FileStream.ReadUInt32();
 					}
 				}
 			}
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					else
 					{
-						m_ExtraSamples[i] = m_FileStream.FindVector();
+						m_ExtraSamples[i] = m_FileStream.ReadUInt32();
 					}
 				}
 			}
