@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 			int offset = 0;
 			while (offset < count)
 			{
-				int read = this.optionsMap.Read(this.buffer, offset, count - offset);
+				int read = this.stream.Read(this.buffer, offset, count - offset);
 				if (read <= 0)
 				{
 					throw new EndOfStreamException();

@@ -9,21 +9,21 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class ByteStreamReader
 	{
-		protected Stream optionsMap;
+		protected Stream stream;
 		internal ByteStreamReader(Stream stream)
 		{
-			this.optionsMap = stream;
+			this.stream = stream;
 		}
 		internal Stream BaseStream
 		{
 			get
 			{
-				return this.optionsMap;
+				return this.stream;
 			}
 		}
 		internal virtual int ReadByte()
 		{
-			return this.optionsMap.ReadByte();
+			return this.stream.ReadByte();
 		}
 		/// <summary>
 		/// Returns null when nothing is read. A short read returns only the bytes that were
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
 		internal byte[] ReadBytes(int count)
 		{
 			byte[] buffer = new byte[count];
-			int read = this.optionsMap.Read(buffer, 0, buffer.Length);
+			int read = this.stream.Read(buffer, 0, buffer.Length);
 			if (read <= 0)
 			{
 				return null;
