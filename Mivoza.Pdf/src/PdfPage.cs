@@ -1053,7 +1053,7 @@ namespace Mivoza.Pdf
 			}
 
 			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.ViewVector(contentStreamContainer);
-			long objectNumber = document.SaveWriter.ToggleDirectory;
+			long objectNumber = document.SaveWriter.NextObjectNumber;
 
 			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
 			{
@@ -1084,7 +1084,7 @@ namespace Mivoza.Pdf
 
 				item.Key.Write(document.SaveWriter, item.Key.Number);
 			}
-			document.SaveWriter.ToggleDirectory = objectNumber;
+			document.SaveWriter.NextObjectNumber = objectNumber;
 
 			#region clear page object
 			//free resources
@@ -1149,7 +1149,7 @@ namespace Mivoza.Pdf
 			}
 
 
-			long objectNumber = document.SaveWriter.ToggleDirectory;
+			long objectNumber = document.SaveWriter.NextObjectNumber;
 
 			for (int i = 0; i < allObjects.Count; i ++)
 			{
@@ -1162,7 +1162,7 @@ namespace Mivoza.Pdf
 			{
 				allObjects[i].Write(document.SaveWriter, allObjects[i].Number);
 			}
-			document.SaveWriter.ToggleDirectory = objectNumber;
+			document.SaveWriter.NextObjectNumber = objectNumber;
 
 			#region clear page object
 			//free resources
@@ -1194,7 +1194,7 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			long objectNumber = document.SaveWriter.ToggleDirectory;
+			long objectNumber = document.SaveWriter.NextObjectNumber;
 			PdfCosArray contentStreams = contentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			for (int i = 0; i < contentStreams.Length; i ++)
 			{
@@ -1217,7 +1217,7 @@ namespace Mivoza.Pdf
 				}
 			}
 
-			document.SaveWriter.ToggleDirectory = objectNumber;
+			document.SaveWriter.NextObjectNumber = objectNumber;
 		
 		}
 

@@ -924,7 +924,7 @@ namespace Mivoza.Pdf.Core
 			SaveContext ci = new SaveContext(this.random.Next(), stream, ph, false);
 
 			long maxObjectNumber = 1;
-			ci.ToggleDirectory = maxObjectNumber;
+			ci.NextObjectNumber = maxObjectNumber;
 
 			if(this.info != null)
 			{
@@ -943,9 +943,9 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(ci, maxObjectNumber);
 			}
 
-			// One offset slot is kept per object number from ToggleDirectory up to the maximum.
+			// One offset slot is kept per object number from NextObjectNumber up to the maximum.
 			// With numbering starting at 1, slot 0 is the free entry.
-			ci.Offsets = new long[maxObjectNumber - ci.ToggleDirectory + 1];
+			ci.Offsets = new long[maxObjectNumber - ci.NextObjectNumber + 1];
 			
 			if(this.info != null)
 			{
@@ -987,7 +987,7 @@ namespace Mivoza.Pdf.Core
 				// written directly.
 				List<PdfCosStream> objectStreams = this.WriteObjectStreams(ci, directObjects, ref maxObjectNumber);
 				ci.ResizeOffsets(maxObjectNumber);
-				ci.ToggleDirectory = maxObjectNumber;
+				ci.NextObjectNumber = maxObjectNumber;
 
 				for(int i = 0; i < objectStreamObjects.Count; i++)
 				{
@@ -1127,13 +1127,13 @@ namespace Mivoza.Pdf.Core
 			SaveContext ci = new SaveContext(random.Next(), stream, ph, nameInitialized);
 			PdfCosDictionaryContainer pages = this.catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 			nextObjectNumber = pages.AssignNumber(ci, nextObjectNumber);
-			ci.ToggleDirectory = nextObjectNumber;
+			ci.NextObjectNumber = nextObjectNumber;
 			return ci;
 		}
 		
 		internal void EndSave(SaveContext writer, byte[] id)
 		{
-			long maxObjectNumber = writer.ToggleDirectory;
+			long maxObjectNumber = writer.NextObjectNumber;
 			
 			if(this.info != null)
 			{
@@ -1154,7 +1154,7 @@ namespace Mivoza.Pdf.Core
 			// The offsets array must cover every number assigned up to maxObjectNumber - 1 before
 			// any object is written.
 			writer.ResizeOffsets(maxObjectNumber - 1);
-			writer.ToggleDirectory = maxObjectNumber;
+			writer.NextObjectNumber = maxObjectNumber;
 			
 			if(this.info != null)
 			{
@@ -1206,7 +1206,7 @@ namespace Mivoza.Pdf.Core
 			Random random = new Random();
 			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
 			SaveContext ci = new SaveContext(random.Next(), stream, ph, true);
-			ci.ToggleDirectory = nextObjectNumber;
+			ci.NextObjectNumber = nextObjectNumber;
 			
 			if(this.info != null)
 			{
@@ -1219,7 +1219,7 @@ namespace Mivoza.Pdf.Core
 				nextObjectNumber = keyPair.Key.AssignObjectNumber(ci, nextObjectNumber);
 			}
 
-			ci.ToggleDirectory = nextObjectNumber;
+			ci.NextObjectNumber = nextObjectNumber;
 
 			// A negative previous startxref means the source used an xref stream. One extra slot
 			// is reserved so that the new xref stream can record its own offset in the last entry.
@@ -1356,7 +1356,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
+			context.NextObjectNumber = trailerStream.AssignNumber(context, context.NextObjectNumber);
 			trailerStream.InternalStream = StreamFilters.FlateEncode(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;
@@ -1424,7 +1424,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			PdfCosStream trailerStream = new PdfCosStream();
-			context.ToggleDirectory = trailerStream.AssignNumber(context, context.ToggleDirectory);
+			context.NextObjectNumber = trailerStream.AssignNumber(context, context.NextObjectNumber);
 			trailerStream.InternalStream = StreamFilters.FlateEncode(dataStream);
 			trailerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			trailerStream[PdfNames.Type]   = PdfNames.XRef;

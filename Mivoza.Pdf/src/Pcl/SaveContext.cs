@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
         internal Stream Output { get { return contents; } }
         internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
         internal long[] Offsets { get { return offsets; } set { offsets = value; } }
-        internal long ToggleDirectory { get; set; }
+        internal long NextObjectNumber { get; set; }
         internal bool IsIncremental { get { return incremental; } }
 
         /// <summary>
