@@ -77,7 +77,7 @@ namespace Mivoza.Pdf
     public void BeginSave(IO::Stream stream, PdfStandardFormatter standardFormatter)
     {
       this.saveWriter = this.pdfFile.BeginSave(stream, null, this.nextObjectNumber);
-      this.saveWriter.CloneNetwork = standardFormatter;
+      this.saveWriter.StandardFormatter = standardFormatter;
     }
 
     public void EndSave()
@@ -91,9 +91,9 @@ namespace Mivoza.Pdf
       this.UpdateOptionalContentProperties();
 
       // The formatter checks the document before XMP sync and again afterwards.
-      if (this.saveWriter.CloneNetwork != null)
+      if (this.saveWriter.StandardFormatter != null)
       {
-        this.saveWriter.CloneNetwork.FindVector(this);
+        this.saveWriter.StandardFormatter.FindVector(this);
       }
 
       this.UpdateXmpMetadata();
@@ -101,10 +101,10 @@ namespace Mivoza.Pdf
 
       this.OnBeforeSave();
 
-      if (this.saveWriter.CloneNetwork != null)
+      if (this.saveWriter.StandardFormatter != null)
       {
-        this.saveWriter.CloneNetwork.UncheckFile(this, true);
-        this.saveWriter.CloneNetwork.FindVector(this);
+        this.saveWriter.StandardFormatter.UncheckFile(this, true);
+        this.saveWriter.StandardFormatter.FindVector(this);
       }
 
       // Needs an earlier BeginSave; otherwise saveWriter is null here.

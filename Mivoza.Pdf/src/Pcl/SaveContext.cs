@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
         private long[] offsets;
         private bool incremental;
 
-        internal PdfStandardFormatter CloneNetwork { get; set; }
+        internal PdfStandardFormatter StandardFormatter { get; set; }
         internal int SaveId { get { return saveId; } }
         internal Stream Output { get { return contents; } }
         internal PdfSecurityHandler SecurityHandler { get { return securityHandler; } set { securityHandler = value; } }
