@@ -1182,13 +1182,13 @@ namespace Mivoza.Pdf.Content
 
             // A single space, CR or LF after the dictionary separates it from the data and is
             // skipped. A CR LF pair is skipped as one.
-            int data = optionsMap.AttachPane.Peek();
+            int data = optionsMap.Stream.Peek();
             if (data == '\r' || data == '\n' || data == ' ')
             {
-                optionsMap.AttachPane.ReadByte();
-                if (data == '\r' && optionsMap.AttachPane.Peek() == '\n')
+                optionsMap.Stream.ReadByte();
+                if (data == '\r' && optionsMap.Stream.Peek() == '\n')
                 {
-                    data = optionsMap.AttachPane.ReadByte();
+                    data = optionsMap.Stream.ReadByte();
                 }
             }
 
@@ -1265,19 +1265,19 @@ namespace Mivoza.Pdf.Content
             {
                 // The decoder reads straight from the content reader, so on return the position
                 // has moved past the image data.
-                image.InternalStream = optionsMap.AttachPane;
+                image.InternalStream = optionsMap.Stream;
                 image.ClearStream = true;
-                long position1 = optionsMap.AttachPane.Position;
+                long position1 = optionsMap.Stream.Position;
                 result = PdfImageDecoder.Decode(image, true, true, null);
-                long position2 = optionsMap.AttachPane.Position;
+                long position2 = optionsMap.Stream.Position;
                 // If the decoder did not move the reader, the data is skipped by the decoded
                 // length. This is exact only for unfiltered data.
                 if (position1 == position2)
                 {
-                    optionsMap.AttachPane.Position = optionsMap.AttachPane.Position + result.ImageStream.Length;
+                    optionsMap.Stream.Position = optionsMap.Stream.Position + result.ImageStream.Length;
                 }
 
-                data = optionsMap.AttachPane.Peek();
+                data = optionsMap.Stream.Peek();
                 // When the next byte is 'I', the 'E' has been consumed already, so the loop below
                 // starts as if it had just read it. A space is used as the preceding byte so the
                 // delimiter check passes.
@@ -1289,7 +1289,7 @@ namespace Mivoza.Pdf.Content
                 else if (data == 'E')
                 {
                     lastData = ' ';
-                    optionsMap.AttachPane.ReadByte();
+                    optionsMap.Stream.ReadByte();
                 }
             }
             else
@@ -1325,7 +1325,7 @@ namespace Mivoza.Pdf.Content
                     }
                     // Other bit depths leave the row length at 0, so nothing is skipped and the
                     // scan starts at the data.
-                    optionsMap.AttachPane.Position += (height * lineLength);
+                    optionsMap.Stream.Position += (height * lineLength);
                     // A space is set so the scan below starts by reading a fresh byte.
                     data = ' ';
                 }
@@ -1336,11 +1336,11 @@ namespace Mivoza.Pdf.Content
             {
                 if (data == 'E')
                 {
-                    data = optionsMap.AttachPane.ReadByte();
+                    data = optionsMap.Stream.ReadByte();
                     // "EI" counts only when the byte after 'I' passes IsWhiteSpace, and the byte
                     // before 'E' passes it too or is '>' or '~'. This keeps an "EI" inside binary
                     // data from ending the image.
-                    if (data == 'I' && PdfSyntaxHelper.IsWhiteSpace(optionsMap.AttachPane.Peek()))
+                    if (data == 'I' && PdfSyntaxHelper.IsWhiteSpace(optionsMap.Stream.Peek()))
                     {
                         if (PdfSyntaxHelper.IsWhiteSpace(lastData) || lastData == '>' || lastData == '~')
                         {
@@ -1350,7 +1350,7 @@ namespace Mivoza.Pdf.Content
                 }
 
                 lastData = data;
-                data = optionsMap.AttachPane.ReadByte();
+                data = optionsMap.Stream.ReadByte();
             }
 
             // Returns null when decoding was not requested.

@@ -143,11 +143,11 @@ namespace Mivoza.Pdf.Pcl {
                 // Scans inline image data for the end of the image so that it is not parsed as
                 // operators.
                 this.optionsMap.CloneNetwork(this.workBuffer, 0, 0);
-                int code = this.optionsMap.AttachPane.ReadByte();
+                int code = this.optionsMap.Stream.ReadByte();
                 // A CR LF pair after the image start is skipped as one separator.
-                if (code == '\r' && this.optionsMap.AttachPane.Peek() == '\n')
+                if (code == '\r' && this.optionsMap.Stream.Peek() == '\n')
                 {
-                    code = this.optionsMap.AttachPane.ReadByte();
+                    code = this.optionsMap.Stream.ReadByte();
                 }
 
                 int lastCode = 0;
@@ -155,8 +155,8 @@ namespace Mivoza.Pdf.Pcl {
                 {
                     if (code == 'E')
                     {
-                        code = this.optionsMap.AttachPane.ReadByte();
-                        if (code == 'I' && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.AttachPane.Peek()))
+                        code = this.optionsMap.Stream.ReadByte();
+                        if (code == 'I' && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.Stream.Peek()))
                         {
                             if (PdfSyntaxHelper.IsWhiteSpace(lastCode) || lastCode == '>')
                             {
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl {
                     }
                     
                     lastCode = code;
-                    code = this.optionsMap.AttachPane.ReadByte();
+                    code = this.optionsMap.Stream.ReadByte();
                     
                 }
             }
@@ -280,13 +280,13 @@ namespace Mivoza.Pdf.Pcl {
 
                     // The raw bytes of the operator are copied from the source, not rebuilt, so
                     // formatting and operands stay byte for byte.
-                    this.optionsMap.AttachPane.Position = this.operatorStartIndex;
+                    this.optionsMap.Stream.Position = this.operatorStartIndex;
                     while (operatorSize > 0)
                     {
                         int readBytesCount = (int)Math.Min(operatorSize, this.copyBuffer.Length);
                         // Read may return fewer bytes than asked; the loop keeps going until the
                         // whole operator is written.
-                        readBytesCount = this.optionsMap.AttachPane.Read(this.copyBuffer, 0, readBytesCount);
+                        readBytesCount = this.optionsMap.Stream.Read(this.copyBuffer, 0, readBytesCount);
 
                         this.outputStream.Write(this.copyBuffer, 0, readBytesCount);
                         operatorSize -= readBytesCount;

@@ -18,7 +18,7 @@ lexer = new ContentStreamLexer(stream);
 securityHandler = new PdfNoSecurityHandler();
 }
 
-internal Mivoza.Pdf.Core.PdfStream AttachPane
+internal Mivoza.Pdf.Core.PdfStream Stream
 {
 get
 {

@@ -88,12 +88,12 @@ namespace Mivoza.Pdf.Pcl
                 this.optionsMap.CloneNetwork(this.workBuffer, 0, 0);
 
                 // search for EI operator
-                int b1 = this.optionsMap.AttachPane.ReadByte();
+                int b1 = this.optionsMap.Stream.ReadByte();
 
                 // avoid chance to read shared parts of the line ending character sequence two times
-                if (b1 == 13 && this.optionsMap.AttachPane.Peek() == 10)
+                if (b1 == 13 && this.optionsMap.Stream.Peek() == 10)
                 {
-                    b1 = this.optionsMap.AttachPane.ReadByte();
+                    b1 = this.optionsMap.Stream.ReadByte();
                 }
 
                 int b0 = 0;
@@ -104,8 +104,8 @@ namespace Mivoza.Pdf.Pcl
                     if (b1 == 69)
                     {
                         // found character E
-                        b1 = this.optionsMap.AttachPane.ReadByte();
-                        if (b1 == 73 && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.AttachPane.Peek()))
+                        b1 = this.optionsMap.Stream.ReadByte();
+                        if (b1 == 73 && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.Stream.Peek()))
                         {
                             // found character I and char after EI operators is either EOF, space, line feed or carriage return
                             // check if preceding character is space, line feed or carriage return
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
                     }
 
                     b0 = b1;
-                    b1 = this.optionsMap.AttachPane.ReadByte();
+                    b1 = this.optionsMap.Stream.ReadByte();
                 }
             }
             else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
