@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
             PdfBlockStream source = new PdfBlockStream(data);
             source.Position = 0;
             CosObjectParser parser = new CosObjectParser(source);
-            ContentStreamLexer lexer = parser.SplitProject;
+            ContentStreamLexer lexer = parser.Lexer;
             byte[] buffer = new byte[data.Length + 16];
             List<PdfCosObject> operands = new List<PdfCosObject>();
             long segmentStart = 0;

@@ -26,7 +26,7 @@ return stream;
 }
 }
 
-internal ContentStreamLexer SplitProject
+internal ContentStreamLexer Lexer
 {
 get
 {
