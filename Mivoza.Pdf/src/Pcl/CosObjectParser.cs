@@ -34,7 +34,7 @@ return lexer;
 }
 }
 
-internal Mivoza.Pdf.Core.Security.PdfSecurityHandler UncheckFile
+internal Mivoza.Pdf.Core.Security.PdfSecurityHandler SecurityHandler
 {
 get
 {

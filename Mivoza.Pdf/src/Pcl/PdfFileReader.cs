@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Pcl
         {
             PdfCosDictionaryContainer encryptDictionary = EncryptDictionary();
             securityHandler = encryptDictionary == null ? new PdfNoSecurityHandler() : PdfStandardSecurityHandler.GenerateStore(encryptDictionary, DocumentId(), password);
-            parser.UncheckFile = securityHandler;
+            parser.SecurityHandler = securityHandler;
         }
 
         /// <summary>
@@ -692,7 +692,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         stream[PdfNames.Length] = length;
                         data.Position = stream.DataOffset;
-                        stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.Generation, parser.UncheckFile, buffer);
+                        stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.Generation, parser.SecurityHandler, buffer);
                     }
                 }
             }
