@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Content
                         done = true;
                         break;
                     case ContentTokenType.nextNames:
-                        currentOperand = optionsMap.FindVector(workBuffer, 0, 0);
+                        currentOperand = optionsMap.ParseArray(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
                     case ContentTokenType.currentVersion:

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
                 switch (token)
                 {
                     case ContentTokenType.nextNames:
-                        operands.Add(parser.FindVector(buffer, 0L, 0));
+                        operands.Add(parser.ParseArray(buffer, 0L, 0));
                         continue;
                     case ContentTokenType.currentVersion:
                         Dictionary<PdfCosName, PdfCosObject> entries = parser.CloneDialog(buffer, 0L, 0);

@@ -46,7 +46,7 @@ securityHandler = value;
 }
 }
 
-internal Mivoza.Pdf.Core.Cos.PdfCosArray FindVector(byte[] buffer, long objectNumber, int generation)
+internal Mivoza.Pdf.Core.Cos.PdfCosArray ParseArray(byte[] buffer, long objectNumber, int generation)
 {
 int firstNumber = 0;
 int secondNumber = 0;
@@ -126,7 +126,7 @@ pdfCosArray.Add(new PdfCosReference(firstNumber, secondNumber));
 pendingNumbers = 0;
 continue;
 case ContentTokenType.nextNames:
-Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray1 = this.FindVector(buffer, objectNumber, generation);
+Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray1 = this.ParseArray(buffer, objectNumber, generation);
 if (pdfCosArray1 == null)
 {
 return null;
@@ -239,7 +239,7 @@ return null;
 switch (methodToken)
 {
 case ContentTokenType.nextNames:
-item = this.FindVector(buffer, objectNumber, generation);
+item = this.ParseArray(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
@@ -345,7 +345,7 @@ Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
 switch (methodToken)
 {
 case ContentTokenType.nextNames:
-pdfCosObject = this.FindVector(buffer, 0L, 0);
+pdfCosObject = this.ParseArray(buffer, 0L, 0);
 if (pdfCosObject == null)
 return null;
 break;
@@ -419,7 +419,7 @@ bool tokenRead = false;
 switch (methodToken)
 {
 case ContentTokenType.nextNames:
-obj = this.FindVector(buffer, objectNumber, generation);
+obj = this.ParseArray(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;
