@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Content
                         break;
                     case ContentTokenType.currentVersion:
 
-                        currentOperand = optionsMap.CloneNetwork(workBuffer, 0, 0);
+                        currentOperand = optionsMap.ParseDictionary(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
                     case ContentTokenType.outputHeader:
@@ -1177,7 +1177,7 @@ namespace Mivoza.Pdf.Content
             if (imageDictionary == null)
             {
                 // With no dictionary given, one is read from the current stream position.
-                imageDictionary = optionsMap.CloneNetwork(workBuffer, 0, 0);
+                imageDictionary = optionsMap.ParseDictionary(workBuffer, 0, 0);
             }
 
             // A single space, CR or LF after the dictionary separates it from the data and is

@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Pcl {
             {
                 // Scans inline image data for the end of the image so that it is not parsed as
                 // operators.
-                this.optionsMap.CloneNetwork(this.workBuffer, 0, 0);
+                this.optionsMap.ParseDictionary(this.workBuffer, 0, 0);
                 int code = this.optionsMap.Stream.ReadByte();
                 // A CR LF pair after the image start is skipped as one separator.
                 if (code == '\r' && this.optionsMap.Stream.Peek() == '\n')

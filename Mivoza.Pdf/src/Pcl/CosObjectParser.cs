@@ -134,7 +134,7 @@ return null;
 pdfCosArray.Add(pdfCosArray1);
 continue;
 case ContentTokenType.currentVersion:
-Mivoza.Pdf.Core.Cos.PdfCosDictionary pdfCosDictionary = this.CloneNetwork(buffer, objectNumber, generation);
+Mivoza.Pdf.Core.Cos.PdfCosDictionary pdfCosDictionary = this.ParseDictionary(buffer, objectNumber, generation);
 if (pdfCosDictionary == null)
 {
 return null;
@@ -180,7 +180,7 @@ pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage);
 }
 }
 
-internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CloneNetwork(byte[] buffer, long objectNumber, int generation)
+internal Mivoza.Pdf.Core.Cos.PdfCosDictionary ParseDictionary(byte[] buffer, long objectNumber, int generation)
 {
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, objectNumber, generation);
 if (dictionary == null)
@@ -246,7 +246,7 @@ return null;
 }
 break;
 case ContentTokenType.currentVersion:
-item = this.CloneNetwork(buffer, objectNumber, generation);
+item = this.ParseDictionary(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
@@ -424,7 +424,7 @@ if (obj == null)
 return null;
 break;
 case ContentTokenType.currentVersion:
-obj = this.CloneNetwork(buffer, objectNumber, generation);
+obj = this.ParseDictionary(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;

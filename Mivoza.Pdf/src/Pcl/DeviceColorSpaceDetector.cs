@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // Inline image data is raw bytes that the operator tokenizer cannot read, so it is
                 // skipped here by scanning for EI.
-                this.optionsMap.CloneNetwork(this.workBuffer, 0, 0);
+                this.optionsMap.ParseDictionary(this.workBuffer, 0, 0);
 
                 // search for EI operator
                 int b1 = this.optionsMap.Stream.ReadByte();

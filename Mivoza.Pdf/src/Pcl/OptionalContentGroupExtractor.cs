@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Pcl
                 // The inline image is always parsed and its bytes are always consumed, even
                 // outside the layer. This keeps the parser positioned after EI, and the bytes are
                 // only copied while _inMarkedContent is above 0.
-                var imageDictionary = optionsMap.CloneNetwork(workBuffer, 0, 0);
+                var imageDictionary = optionsMap.ParseDictionary(workBuffer, 0, 0);
 
                 if (_inMarkedContent > 0)
                 {
