@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
                         operands.Add(parser.ParseArray(buffer, 0L, 0));
                         continue;
                     case ContentTokenType.currentVersion:
-                        Dictionary<PdfCosName, PdfCosObject> entries = parser.CloneDialog(buffer, 0L, 0);
+                        Dictionary<PdfCosName, PdfCosObject> entries = parser.ParseDictionaryEntries(buffer, 0L, 0);
                         operands.Add(entries != null ? new PdfCosDictionary(entries) : null);
                         continue;
                     case ContentTokenType.outputHeader:

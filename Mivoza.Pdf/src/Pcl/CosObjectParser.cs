@@ -182,7 +182,7 @@ pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage);
 
 internal Mivoza.Pdf.Core.Cos.PdfCosDictionary ParseDictionary(byte[] buffer, long objectNumber, int generation)
 {
-System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, objectNumber, generation);
+System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.ParseDictionaryEntries(buffer, objectNumber, generation);
 if (dictionary == null)
 {
 return null;
@@ -194,7 +194,7 @@ return new Mivoza.Pdf.Core.Cos.PdfCosDictionary(dictionary);
 /// Returns null on any malformed entry or early end of data, and otherwise the entries read up to
 /// the closing token or an "ID" keyword.
 /// </summary>
-internal System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> CloneDialog(byte[] buffer, long objectNumber, int generation)
+internal System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> ParseDictionaryEntries(byte[] buffer, long objectNumber, int generation)
 {
 ContentTokenType methodToken;
 string key = null;
@@ -350,7 +350,7 @@ if (pdfCosObject == null)
 return null;
 break;
 case ContentTokenType.currentVersion:
-System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.CloneDialog(buffer, 0L, 0);
+System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.ParseDictionaryEntries(buffer, 0L, 0);
 if (dictionary == null)
 return null;
 Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer container = new Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer(dictionary);

@@ -850,7 +850,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return null;
             }
-            Dictionary<PdfCosName, PdfCosObject> entries = parser.CloneDialog(buffer, 0, 0);
+            Dictionary<PdfCosName, PdfCosObject> entries = parser.ParseDictionaryEntries(buffer, 0, 0);
             return entries == null ? null : new PdfCosDictionary(entries);
         }
 
