@@ -335,7 +335,7 @@ item = null;
 /// Parses a single value with object number and generation 0, so strings are not decrypted and are
 /// taken from the raw bytes.
 /// </summary>
-internal Mivoza.Pdf.Core.Cos.PdfCosObject FormatFile(byte[] buffer, int objectNumber)
+internal Mivoza.Pdf.Core.Cos.PdfCosObject ParseObject(byte[] buffer, int objectNumber)
 {
 ContentTokenType methodToken;
 int symbol = lexer.PublishSymbol(buffer, out methodToken);

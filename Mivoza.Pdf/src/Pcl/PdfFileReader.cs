@@ -733,7 +733,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 int number = int.Parse(header[2 * i], CultureInfo.InvariantCulture);
                 content.Position = first + long.Parse(header[2 * i + 1], CultureInfo.InvariantCulture);
-                objects.Add(objectParser.FormatFile(buffer, number));
+                objects.Add(objectParser.ParseObject(buffer, number));
             }
             return objects;
         }
