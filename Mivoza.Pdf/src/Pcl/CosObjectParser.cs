@@ -387,7 +387,7 @@ return pdfCosObject;
 /// Reads an indirect object "num gen obj", then its value, and, if a stream keyword follows, the
 /// stream data.
 /// </summary>
-internal Mivoza.Pdf.Core.Cos.PdfCosObject PublishSymbol(byte[] buffer)
+internal Mivoza.Pdf.Core.Cos.PdfCosObject ParseIndirectObject(byte[] buffer)
 {
 Mivoza.Pdf.Core.Cos.PdfCosObject obj = null;
 long objectNumber = 0L;

@@ -682,7 +682,7 @@ namespace Mivoza.Pdf.Pcl
             else if (entry.Type == 'n')
             {
                 data.Position = entry.ObjectNumber;
-                result = parser.PublishSymbol(buffer);
+                result = parser.ParseIndirectObject(buffer);
                 PdfCosStream stream = result as PdfCosStream;
                 if (stream != null && stream.DataOffset > 0 && stream[PdfNames.Length] is PdfCosReference)
                 {
@@ -748,7 +748,7 @@ namespace Mivoza.Pdf.Pcl
                 return ReadTable(offset, entries);
             }
             isStream = true;
-            PdfCosStream stream = parser.PublishSymbol(buffer) as PdfCosStream;
+            PdfCosStream stream = parser.ParseIndirectObject(buffer) as PdfCosStream;
             if (stream == null)
             {
                 return null;
