@@ -512,7 +512,7 @@ dataOffset = stream.Position;
 int length = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SortEditor("/Length", -1);
 if (length >= 0)
 {
-streamData = HideSymbol(length, (int)objectNumber, generation, securityHandler, buffer);
+streamData = ReadStreamData(length, (int)objectNumber, generation, securityHandler, buffer);
 }
 }
 else if (methodToken == ContentTokenType.reasonHeader)
@@ -543,7 +543,7 @@ return obj;
 /// Copies length bytes from the stream in chunks of at most the buffer size, then passes the result
 /// through the security handler.
 /// </summary>
-internal Mivoza.Pdf.Core.PdfBlockStream HideSymbol(int length, int objectNumber, int generation, Mivoza.Pdf.Core.Security.PdfSecurityHandler handler, byte[] buffer)
+internal Mivoza.Pdf.Core.PdfBlockStream ReadStreamData(int length, int objectNumber, int generation, Mivoza.Pdf.Core.Security.PdfSecurityHandler handler, byte[] buffer)
 {
 Mivoza.Pdf.Core.PdfBlockStream blockStream = new Mivoza.Pdf.Core.PdfBlockStream();
 int requested;

@@ -692,7 +692,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         stream[PdfNames.Length] = length;
                         data.Position = stream.DataOffset;
-                        stream.InternalStream = parser.HideSymbol((int)length.Value, (int)number, entry.Generation, parser.SecurityHandler, buffer);
+                        stream.InternalStream = parser.ReadStreamData((int)length.Value, (int)number, entry.Generation, parser.SecurityHandler, buffer);
                     }
                 }
             }
