@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         /// picks the candidates, and the length plus every byte must match exactly. A length of
         /// zero or any unmatched word gives captionHeader.
         /// </summary>
-        internal static ContentTokenType AttachPane(byte[] buffer, int length)
+        internal static ContentTokenType MatchKeyword(byte[] buffer, int length)
         {
             if (length > 0)
             {
@@ -1037,7 +1037,7 @@ namespace Mivoza.Pdf.Pcl
                             count                    = CloneNetwork(buffer);
                             // AttachPane matches the bytes against fixed keywords. Any other word,
                             // including an empty one, is given the captionHeader kind.
-                            tokenType                = AttachPane(buffer, count);
+                            tokenType                = MatchKeyword(buffer, count);
 
                             return(count);
                         }
