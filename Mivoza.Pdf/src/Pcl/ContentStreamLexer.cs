@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Pcl
         /// rejected byte is pushed back so the caller reads it next; at end of stream nothing is
         /// pushed back.
         /// </summary>
-        internal void SplitProject()
+        internal void SkipWhiteSpace()
         {
             int current          = 0;
             bool done            = false;
@@ -900,7 +900,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // Skips the rest of the whitespace run; the loop then reads the next
                             // byte.
-                            SplitProject();
+                            SkipWhiteSpace();
                             break;
                         }
 
