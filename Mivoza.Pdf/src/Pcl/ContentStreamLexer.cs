@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Pcl
         /// Consumes bytes up to and including the first CR or LF, or up to the end of stream. In a
         /// CR LF pair only the CR is consumed, and the LF is then skipped as whitespace.
         /// </summary>
-        internal void UncheckFile()
+        internal void SkipLine()
         {
             int current  = 0;
             bool done    = false;
@@ -908,7 +908,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // A comment runs to the end of the line and is then skipped like
                             // whitespace.
-                            UncheckFile();
+                            SkipLine();
                             break;
                         }
 
