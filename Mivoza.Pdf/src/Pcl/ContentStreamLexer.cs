@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
         /// stores five bytes and reports currentWrapper, while "42" stores two and keeps
         /// optionsMap.
         /// </summary>
-        internal int FindVector(byte[] buffer, out ContentTokenType tokenType)
+        internal int ReadNumber(byte[] buffer, out ContentTokenType tokenType)
         {
             int count           = 0;
 
@@ -1024,7 +1024,7 @@ namespace Mivoza.Pdf.Pcl
                             // The first byte is pushed back so that FindVector sees the sign, the
                             // digit or the '.'.
                             this.stream.Seek(-1, SeekOrigin.Current);
-                            count                    = FindVector(buffer, out tokenType);
+                            count                    = ReadNumber(buffer, out tokenType);
 
                             return(count);
                         }
