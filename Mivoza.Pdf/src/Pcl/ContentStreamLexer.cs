@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Pcl
         /// left unread. Returns the number of decoded bytes. A '#' followed by two hex digits
         /// stores one byte; for example "#41" becomes 0x41.
         /// </summary>
-        internal int CloneNetwork(byte[] buffer)
+        internal int ReadName(byte[] buffer)
         {
             int count           = 0;
             bool done           = false;
@@ -915,7 +915,7 @@ namespace Mivoza.Pdf.Pcl
                     case 0x2F: // /
                         {
                             // The '/' has already been consumed, so only the name body is stored.
-                            count                    = CloneNetwork(buffer);
+                            count                    = ReadName(buffer);
                             tokenType                = ContentTokenType.outputHeader;
 
                             return(count);
@@ -1034,7 +1034,7 @@ namespace Mivoza.Pdf.Pcl
                             // bytes.
                             this.stream.Seek(-1, SeekOrigin.Current);
 
-                            count                    = CloneNetwork(buffer);
+                            count                    = ReadName(buffer);
                             // AttachPane matches the bytes against fixed keywords. Any other word,
                             // including an empty one, is given the captionHeader kind.
                             tokenType                = MatchKeyword(buffer, count);
