@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Pcl
         /// bracketDepth starts at 1 for that opening bracket, so balanced inner brackets are kept
         /// and the matching ')' is consumed but not stored. Example: "a(b)c)" yields "a(b)c".
         /// </summary>
-        internal int CloneDialog(byte[] buffer)
+        internal int ReadLiteralString(byte[] buffer)
         {
             int count                   = 0;
             int endOfString             = 0;
@@ -923,7 +923,7 @@ namespace Mivoza.Pdf.Pcl
 
                     case 0x28: // (
                         {
-                            count                    = CloneDialog(buffer);
+                            count                    = ReadLiteralString(buffer);
                             tokenType                = ContentTokenType.idID;
 
                             return(count);
