@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Pcl
         /// is skipped and the closing '&gt;' is consumed. Digits pair up as high and low nibbles,
         /// so "&lt;4 1&gt;" yields 0x41. Other bytes are ignored without changing the pairing.
         /// </summary>
-        internal int FormatFile(byte[] buffer)
+        internal int ReadHexString(byte[] buffer)
         {
             int count                   = 0;
             int endOfString             = 0;
@@ -951,7 +951,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 this.stream.Seek(-1, SeekOrigin.Current);
 
-                                count                    = FormatFile(buffer);
+                                count                    = ReadHexString(buffer);
                                 tokenType                = ContentTokenType.idID;
                             }
 
