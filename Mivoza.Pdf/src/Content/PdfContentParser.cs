@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Content
 
                 // A negative return value means the token could not be read. The whole parse fails
                 // instead of skipping the bad token.
-                data = optionsMap.Lexer.PublishSymbol(workBuffer, out methodToken);
+                data = optionsMap.Lexer.ReadToken(workBuffer, out methodToken);
                 if (data < 0)
                 {
                     throw new PdfInvalidPageContentException("Invalid token in page content stream.");

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
             while (source.Position < data.Length)
             {
                 ContentTokenType token;
-                int count = lexer.PublishSymbol(buffer, out token);
+                int count = lexer.ReadToken(buffer, out token);
                 if (count < 0)
                 {
                     continue;

@@ -869,7 +869,7 @@ namespace Mivoza.Pdf.Pcl
         /// are skipped in a loop until a token starts. Names, strings and numbers leave their bytes
         /// in buffer, while delimiter tokens return zero bytes.
         /// </summary>
-        internal int PublishSymbol(byte[] buffer, out ContentTokenType tokenType)
+        internal int ReadToken(byte[] buffer, out ContentTokenType tokenType)
         {
             int count            = 0;
             int current          = 0;

@@ -58,7 +58,7 @@ while (true)
 {
 // A negative symbol count ends parsing, and every level then returns null so a truncated array is
 // never handed back partly built.
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
 return null;
@@ -206,7 +206,7 @@ bool reparse = true;
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = new System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject>();
 while (true)
 {
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
 return null;
@@ -231,7 +231,7 @@ if (methodToken != ContentTokenType.outputHeader)
 return null;
 }
 key = PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
 return null;
@@ -286,7 +286,7 @@ item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case ContentTokenType.optionsMap:
 firstNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
 return null;
@@ -303,7 +303,7 @@ continue;
 if (methodToken == ContentTokenType.optionsMap)
 {
 secondNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
 return null;
@@ -338,7 +338,7 @@ item = null;
 internal Mivoza.Pdf.Core.Cos.PdfCosObject ParseObject(byte[] buffer, int objectNumber)
 {
 ContentTokenType methodToken;
-int symbol = lexer.PublishSymbol(buffer, out methodToken);
+int symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
@@ -395,24 +395,24 @@ int generation = 0;
 long dataOffset = 0L;
 ContentTokenType methodToken;
 Mivoza.Pdf.Core.PdfBlockStream streamData = null;
-int symbol = lexer.PublishSymbol(buffer, out methodToken);
+int symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken != ContentTokenType.optionsMap)
 return null;
 objectNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken != ContentTokenType.optionsMap)
 return null;
 generation = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken != ContentTokenType.valuesHeader)
 return null;
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 bool tokenRead = false;
@@ -460,7 +460,7 @@ obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
 break;
 case ContentTokenType.optionsMap:
 int firstValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 // A number followed directly by the stream keyword or the end-object token is a plain number; that
@@ -474,7 +474,7 @@ break;
 if (methodToken == ContentTokenType.optionsMap)
 {
 int secondValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 if (methodToken == ContentTokenType.namesMap)
@@ -493,7 +493,7 @@ return null;
 }
 if (!tokenRead)
 {
-symbol = lexer.PublishSymbol(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 return null;
 }

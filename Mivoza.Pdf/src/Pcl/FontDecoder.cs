@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Pcl {
 			CosObjectParser contentLexer = new CosObjectParser(decodedStream);
 
 			while (!processedAllCMapContent) {
-				length = contentLexer.Lexer.PublishSymbol(symbolBuffer, out token);
+				length = contentLexer.Lexer.ReadToken(symbolBuffer, out token);
 				if (length < 0) {
 					processedAllCMapContent = true;
 					return;
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Pcl {
 
 									mapBuffer[mapLength++] = (byte)'>';
 								}
-								length = contentLexer.Lexer.PublishSymbol(symbolBuffer, out token);
+								length = contentLexer.Lexer.ReadToken(symbolBuffer, out token);
 							}
 
 							if (token == ContentTokenType.containerHeader) {

@@ -845,7 +845,7 @@ namespace Mivoza.Pdf.Pcl
         private PdfCosDictionary ReadDictionary()
         {
             ContentTokenType token;
-            int symbol = parser.Lexer.PublishSymbol(buffer, out token);
+            int symbol = parser.Lexer.ReadToken(buffer, out token);
             if (symbol < 0 || token != ContentTokenType.currentVersion)
             {
                 return null;

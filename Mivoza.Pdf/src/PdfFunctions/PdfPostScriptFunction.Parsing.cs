@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.PdfFunctions
 			int secondBlock = -1;
 			while (result)
 			{
-				length = reader.PublishSymbol(buffer, out token);
+				length = reader.ReadToken(buffer, out token);
 				if (length < 0)
 				{
 					result = false;
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					result = this.ParseBlock(reader, buffer);
 					if (result)
 					{
-						length = reader.PublishSymbol(buffer, out token);
+						length = reader.ReadToken(buffer, out token);
 						if (length < 0)
 						{
 							result = false;
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.PdfFunctions
 							{
 								break;
 							}
-							length = reader.PublishSymbol(buffer, out token);
+							length = reader.ReadToken(buffer, out token);
 							if (length < 0)
 							{
 								result = false;
