@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Consumes bytes for as long as PdfSyntaxHelper.OpenPath accepts them. The first
+        /// Consumes bytes for as long as PdfSyntaxHelper.IsWhiteSpace accepts them. The first
         /// rejected byte is pushed back so the caller reads it next; at end of stream nothing is
         /// pushed back.
         /// </summary>
