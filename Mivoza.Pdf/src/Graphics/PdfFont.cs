@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
         /// Gets the Encoding.
         /// </summary>
         /// <value>The Encoding object.</value>
-        internal PdfEncoding ToggleEditor
+        internal PdfEncoding Encoding
         {
             get { return this.encoding; }
             set { this.encoding = value; }

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
             fontFile = font.SearchDialog;
             ConnectDrive = font.ConnectDrive;
             fontMetrics = font.fontMetrics;
-            encoding = font.ToggleEditor;    
+            encoding = font.Encoding;    
         }
 
         internal PdfTrueTypeFont(Stream stream, int index, Double size, bool embed, bool unicode)

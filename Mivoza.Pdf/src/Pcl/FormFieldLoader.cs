@@ -458,7 +458,7 @@ internal class FormFieldLoader
 			case 2:
 				// A font whose ToggleEditor is already a PdfIdentityEncoding is kept as is, so its own
 				// East Asian setup is not replaced.
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
+				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}
@@ -473,7 +473,7 @@ internal class FormFieldLoader
 				}
 				break;
 			case 3:
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
+				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}
@@ -488,7 +488,7 @@ internal class FormFieldLoader
 				}
 				break;
 			case 4:
-				if (optionsMap.ToggleEditor != null && optionsMap.ToggleEditor is PdfIdentityEncoding)
+				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
 				{
 					result = optionsMap;
 				}
