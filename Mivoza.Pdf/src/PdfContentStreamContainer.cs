@@ -196,7 +196,7 @@ namespace Mivoza.Pdf
       // Check if a font already exists
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in fontDict.SelectView)
       {
-        if (font.ConnectDrive == entry.Value)
+        if (font.FontDictionary == entry.Value)
         {
           fontID = entry.Key.Value;
           break;
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf
           fontID = String.Format("/F{0}", count);
         }
 
-        fontDict[fontID] = font.ConnectDrive;
+        fontDict[fontID] = font.FontDictionary;
       }
 
       return fontID;

@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary fontDictionaryContainer = new PdfCosDictionary();
                 // DR's font dictionary is replaced, not merged, so it only ever names the current
                 // font.
-                fontDictionaryContainer[optionsMap.DisableAction] = optionsMap.ConnectDrive;
+                fontDictionaryContainer[optionsMap.DisableAction] = optionsMap.FontDictionary;
                 resourcesDictionary[PdfNames.Font] = fontDictionaryContainer;
             }
         }
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Annotations
 
             PdfCosDictionary fontContainer = new PdfCosDictionary();
             defaultResourceDictionary[PdfNames.Font] = fontContainer;
-            fontContainer[Font.DisableAction] = Font.ConnectDrive;
+            fontContainer[Font.DisableAction] = Font.FontDictionary;
 
             string da = EditFile(Font, TextColor);
             ProcessCondition[PdfNames.DA] = new PdfCosString(da);
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Annotations
                 resourcesDictionary[PdfNames.Font] = appearanceFontContainer;
             }
 
-            appearanceFontContainer[normalizedTextFontInstance.DisableAction] = normalizedTextFontInstance.ConnectDrive;
+            appearanceFontContainer[normalizedTextFontInstance.DisableAction] = normalizedTextFontInstance.FontDictionary;
 
             PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
 

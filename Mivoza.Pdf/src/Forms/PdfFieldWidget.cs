@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.Forms
                 // /DR gets a fresh font dictionary holding only the current font, so fonts
                 // registered earlier are dropped from it.
                 var fontDict = new PdfCosDictionary();
-                fontDict[font.DisableAction] = font.ConnectDrive;
+                fontDict[font.DisableAction] = font.FontDictionary;
 
                 dr[PdfNames.Font] = fontDict;
             }

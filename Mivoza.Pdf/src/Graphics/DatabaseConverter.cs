@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal DatabaseConverter(PdfCosDictionary fontDictionary)
         {
-            ConnectDrive = fontDictionary;
+            FontDictionary = fontDictionary;
             PdfCosArray descendants = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
             descendant = descendants != null && descendants.Length > 0 ? descendants[0] as PdfCosDictionary : new PdfCosDictionary();
             encoding = new PdfIdentityEncoding();

@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics
         /// Gets or sets the internal PDF font wrapper.
         /// </summary>
         /// <value>The wrapper.</value>
-        internal PdfCosDictionary ConnectDrive
+        internal PdfCosDictionary FontDictionary
         {
             get { return this.wrapper; }
             set { this.wrapper = value; }

@@ -2063,7 +2063,7 @@ namespace Mivoza.Pdf.Graphics
             // known to it.
             if (ttfUnicodeFont != null)
             {
-                PdfCosNullPlaceholder fontPrivateData = stringAppearanceOptions.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
+                PdfCosNullPlaceholder fontPrivateData = stringAppearanceOptions.Font.FontDictionary["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                 if (fontPrivateData != null)
                 {
@@ -2306,7 +2306,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (ttfUnicodeFont != null)
             {
-                PdfCosNullPlaceholder fontPrivateData = font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
+                PdfCosNullPlaceholder fontPrivateData = font.FontDictionary["/XFPDF:P"] as PdfCosNullPlaceholder;
                 
                 if (fontPrivateData != null)
                 {
@@ -2853,7 +2853,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (ttfUnicodeFont != null)
                     {
-                        PdfCosNullPlaceholder fontPrivateData = currentBlock.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
+                        PdfCosNullPlaceholder fontPrivateData = currentBlock.Font.FontDictionary["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                         if (fontPrivateData != null)
                         {
@@ -3032,7 +3032,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (ttfUnicodeFont != null)
                     {
-                        PdfCosNullPlaceholder fontPrivateData = superSub.Font.ConnectDrive["/XFPDF:P"] as PdfCosNullPlaceholder;
+                        PdfCosNullPlaceholder fontPrivateData = superSub.Font.FontDictionary["/XFPDF:P"] as PdfCosNullPlaceholder;
 
                         if (fontPrivateData != null)
                         {

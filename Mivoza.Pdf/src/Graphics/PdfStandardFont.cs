@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
     {
       // The existing dictionary is kept as it is rather than rebuilt, so a font read from a
       // document keeps its original entries.
-      ConnectDrive = optionsMap;
+      FontDictionary = optionsMap;
 
       // If /BaseFont is absent or names none of the fourteen faces, rootOptions keeps its default
       // enum value.
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
       Strikethrough = false;
       // The dictionary is built after Size is set, because faces handled by PdfPclFont take
       // the size when they are created.
-      ConnectDrive = PrintSolution();
+      FontDictionary = PrintSolution();
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
       Bold = font.Bold;
       Underline = font.Underline;
       Strikethrough = font.Strikethrough;
-      ConnectDrive = PrintSolution();
+      FontDictionary = PrintSolution();
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
         if (this.rootOptions != value)
         {
           rootOptions = value;
-          ConnectDrive = PrintSolution();
+          FontDictionary = PrintSolution();
         }
       }
     }
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Graphics
         // "currentName == null" test means "table-backed face" and chooses between the
         // StandardFontMetrics tables and the resolver.
         currentName = new PdfPclFont(this.rootOptions, Size);
-        connectDrive = currentName.ConnectDrive as PdfCosDictionaryContainer;
+        connectDrive = currentName.FontDictionary as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
       }
 

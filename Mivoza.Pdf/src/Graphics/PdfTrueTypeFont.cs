@@ -35,9 +35,9 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal PdfTrueTypeFont(PdfCosDictionary fontDictionary, bool loadFontFile)
         {
-            ConnectDrive = fontDictionary;
+            FontDictionary = fontDictionary;
 
-            PdfCosDictionary   descriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+            PdfCosDictionary   descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             if (descriptor != null) 
             {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
         {
             Size = font.Size;
             fontFile = font.SearchDialog;
-            ConnectDrive = font.ConnectDrive;
+            FontDictionary = font.FontDictionary;
             fontMetrics = font.fontMetrics;
             encoding = font.Encoding;    
         }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
                         // Removing the subset tag from /BaseFont, for example "/ABCDEF+Arial" to
                         // "/Arial", keeps the name consistent with a font that is no longer
                         // subset. /Name is given the same value.
-                        String baseFont = ConnectDrive.GenerateStore("/BaseFont", "");
+                        String baseFont = FontDictionary.GenerateStore("/BaseFont", "");
                         
                         int plusIndex = baseFont.IndexOf("+");
                         if (plusIndex >= 0) 
@@ -153,8 +153,8 @@ namespace Mivoza.Pdf.Graphics
                             baseFont = "/" + baseFont.Substring(plusIndex + 1); 
                         }
 
-                        ConnectDrive[PdfNames.BaseFont] = new PdfCosName(baseFont);
-                        ConnectDrive[PdfNames.Name] = new PdfCosName(baseFont);
+                        FontDictionary[PdfNames.BaseFont] = new PdfCosName(baseFont);
+                        FontDictionary[PdfNames.Name] = new PdfCosName(baseFont);
                     }
                 }
             }
@@ -176,11 +176,11 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // A simple TrueType font holds its descriptor directly. Otherwise the
                     // descriptor is taken from the first descendant font.
-                    descriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+                    descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 }   
                 else 
                 {
-                    PdfCosArray    descendantFonts = ConnectDrive[PdfNames.DescendantFonts] as PdfCosArray;
+                    PdfCosArray    descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                     PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
                     descriptor = descendantFont[PdfNames.FontDescriptor] as PdfCosDictionary;
                 }
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // True only when /Subtype is /TrueType. Every other subtype takes the descendant-font
             // paths below.
-            get { return (ConnectDrive.GenerateStore("/Subtype", "") == "/TrueType"); }
+            get { return (FontDictionary.GenerateStore("/Subtype", "") == "/TrueType"); }
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Graphics
             fontFile.NavigateForm();
             fontName = fontFile.DisposeActivity;
 
-            ConnectDrive = fontFile.SearchDialog(embed, unicode);
+            FontDictionary = fontFile.SearchDialog(embed, unicode);
 
             LoadFontMetrics();
         }
@@ -257,11 +257,11 @@ namespace Mivoza.Pdf.Graphics
             // Widths are loaded first and do not depend on the descriptor being present.
             LoadGlyphWidths();
 
-            PdfCosDictionary descriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+            PdfCosDictionary descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             if (descriptor == null) 
             {
-                PdfCosArray descendantFonts = ConnectDrive[PdfNames.DescendantFonts] as PdfCosArray;
+                PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 if (descendantFonts != null) 
                 {
                     PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -314,10 +314,10 @@ namespace Mivoza.Pdf.Graphics
             PdfCosArray wArray = null;
             PdfCosNumber defaultWidth = null;
 
-            PdfCosArray widths = ConnectDrive[PdfNames.Widths] as PdfCosArray;
+            PdfCosArray widths = FontDictionary[PdfNames.Widths] as PdfCosArray;
             if (widths == null) 
             {
-                PdfCosArray descendantFonts = ConnectDrive[PdfNames.DescendantFonts] as PdfCosArray;
+                PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 if (descendantFonts != null) 
                 {
                     PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Each /Widths entry becomes a one-code range. For example, /FirstChar 32 with
                 // [250 333] gives 32,32,250 and 33,33,333.
-                int firstChar = ConnectDrive.SortEditor("/FirstChar", 0);
+                int firstChar = FontDictionary.SortEditor("/FirstChar", 0);
                 for (int i = 0; i < widths.Length; i++) 
                 {
                     Double width = widths.GetElementAsNumber(i);
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Graphics
             
             if (fontFile == null) 
             {
-                PdfCosDictionary descriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+                PdfCosDictionary descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 if (descriptor != null) 
                 {
                     PdfCosStream fontFileStream = descriptor[PdfNames.FontFile2] as PdfCosStream;
@@ -428,9 +428,9 @@ namespace Mivoza.Pdf.Graphics
 
             if (fontFile != null)
             {
-                font = new PdfTrueTypeFont(ConnectDrive, false);
+                font = new PdfTrueTypeFont(FontDictionary, false);
                 font.SearchDialog = fontFile;
-                font.ConnectDrive = fontFile.SearchDialog(true, true);
+                font.FontDictionary = fontFile.SearchDialog(true, true);
                 font.Size = Size;
                 font.LoadFontMetrics();
             }
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (!CloseQueue) 
             {
-                PdfCosArray descendantFonts = ConnectDrive[PdfNames.DescendantFonts] as PdfCosArray;
+                PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
                 PdfCosArray wArray = descendantFont[PdfNames.W] as PdfCosArray;
 

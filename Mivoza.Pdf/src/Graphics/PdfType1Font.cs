@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics
 
             // This must run before LoadFontMetrics, which reads the descriptor back from
             // ConnectDrive.
-            ConnectDrive = CreateFontDictionary(xfont, embed ? fontStream : null);
+            FontDictionary = CreateFontDictionary(xfont, embed ? fontStream : null);
             encoding = Pcl.PdfWinAnsiEncoding.IncreaseEmulator;
             LoadFontMetrics();
         }
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal PdfType1Font(PdfCosDictionary fontDictionary)
         {
-            ConnectDrive = fontDictionary;
+            FontDictionary = fontDictionary;
             var widths = fontDictionary[PdfNames.Widths] as PdfCosArray;
 
             if (widths != null)
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private void LoadFontMetrics()
         {
-            var fontDescriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+            var fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             if (fontDescriptor != null)
             {
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 const double defaultCapSizeInThousands = 750; // A default value of the cap height in Type 1 font program.
                 double capheightInThousands = defaultCapSizeInThousands;
-                PdfCosDictionary fontDescriptor = ConnectDrive[PdfNames.FontDescriptor] as PdfCosDictionary;
+                PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 // The cap height falls back to Ascent and then to 750. The value is in thousandths
                 // of the font size, so Size 12 with CapHeight 700 gives 8.4.
                 capheightInThousands = fontDescriptor?.CleanMenuItem("/CapHeight", -1) ?? -1;

@@ -21,18 +21,18 @@ namespace Mivoza.Pdf.Graphics
                 name = "Unknown";
             }
 
-            this.ConnectDrive = new PdfCosDictionaryContainer();
-            this.ConnectDrive[PdfNames.Name] = new PdfCosName("/" + name);
-            this.ConnectDrive[PdfNames.Type] = PdfNames.Font;
-            this.ConnectDrive[PdfNames.Subtype] = PdfNames.Type3;
-            this.ConnectDrive[PdfNames.FirstChar] = new PdfCosNumber(0);
-            this.ConnectDrive[PdfNames.LastChar] = new PdfCosNumber(255);
-            this.ConnectDrive[PdfNames.Widths] = new PdfCosArray(new Double[256]);
+            this.FontDictionary = new PdfCosDictionaryContainer();
+            this.FontDictionary[PdfNames.Name] = new PdfCosName("/" + name);
+            this.FontDictionary[PdfNames.Type] = PdfNames.Font;
+            this.FontDictionary[PdfNames.Subtype] = PdfNames.Type3;
+            this.FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
+            this.FontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
+            this.FontDictionary[PdfNames.Widths] = new PdfCosArray(new Double[256]);
             this.FontBBox = new PdfStandardRectangle(0, 0, 0, 0);
             this.FontMatrix = new PdfMatrix(1, 0, 0, 1, 0, 0);
 
-            this.ConnectDrive[PdfNames.Encoding] = CreateEncodingDictionary();
-            this.ConnectDrive[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
+            this.FontDictionary[PdfNames.Encoding] = CreateEncodingDictionary();
+            this.FontDictionary[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
 
             myGlyphsCol = new PdfType3GlyphCollection(this);
         }
@@ -49,22 +49,22 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)this.ConnectDrive.SortEditor(PdfNames.FirstChar, 0);
+                return (byte)this.FontDictionary.SortEditor(PdfNames.FirstChar, 0);
             }
             set
             {
-                this.ConnectDrive[PdfNames.FirstChar] = new PdfCosNumber(value);
+                this.FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(value);
             }
         }
         public byte LastChar
         {
             get
             {
-                return (byte)this.ConnectDrive.SortEditor(PdfNames.LastChar, 255);
+                return (byte)this.FontDictionary.SortEditor(PdfNames.LastChar, 255);
             }
             set
             {
-                this.ConnectDrive[PdfNames.LastChar] = new PdfCosNumber(value);
+                this.FontDictionary[PdfNames.LastChar] = new PdfCosNumber(value);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 double[] result = null;
-                PdfCosArray widthCosArray = this.ConnectDrive[PdfNames.Widths] as PdfCosArray;
+                PdfCosArray widthCosArray = this.FontDictionary[PdfNames.Widths] as PdfCosArray;
                 if (widthCosArray != null)
                 {
                     result = widthCosArray.ToDoubleArray();
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("Widths");
                 }
 
-                this.ConnectDrive[PdfNames.Widths] = new PdfCosArray(value);
+                this.FontDictionary[PdfNames.Widths] = new PdfCosArray(value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfStandardRectangle result = null;
-                PdfCosArray fontBBoxArray = this.ConnectDrive[PdfNames.FontBBox] as PdfCosArray;
+                PdfCosArray fontBBoxArray = this.FontDictionary[PdfNames.FontBBox] as PdfCosArray;
                 if (fontBBoxArray != null && fontBBoxArray.Length >= 4)
                 {
                     result = new PdfStandardRectangle(fontBBoxArray);
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("FontBBox");
                 }
 
-                this.ConnectDrive[PdfNames.FontBBox] = value.Boundary;
+                this.FontDictionary[PdfNames.FontBBox] = value.Boundary;
             }
         }
 
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfMatrix result = null;
-                PdfCosArray fontMatrixArray = this.ConnectDrive[PdfNames.FontMatrix] as PdfCosArray;
+                PdfCosArray fontMatrixArray = this.FontDictionary[PdfNames.FontMatrix] as PdfCosArray;
                 if (fontMatrixArray != null && fontMatrixArray.Length >= 6)
                 {
                     result = new PdfMatrix(fontMatrixArray.ToDoubleArray());
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("FontMatrix");
                 }
 
-                this.ConnectDrive[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
+                this.FontDictionary[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
             }
         }
 

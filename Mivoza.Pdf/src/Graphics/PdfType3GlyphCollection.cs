@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfType3GlyphCollection(PdfType3Font parentFont)
         {
             myParentFont = parentFont;
-            myCharProcs = myParentFont.ConnectDrive[PdfNames.CharProcs] as PdfCosDictionary;
+            myCharProcs = myParentFont.FontDictionary[PdfNames.CharProcs] as PdfCosDictionary;
         }
 
         protected override void InsertItem(int index, PdfType3Glyph newItem)

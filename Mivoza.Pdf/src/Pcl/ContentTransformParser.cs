@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl {
                 if (font != null) {
                     // The font provider follows the most recent Tf operator and is reset to null
                     // when that font cannot be resolved.
-                    this.fontProvider = new FontDecoder(font.ConnectDrive, null);
+                    this.fontProvider = new FontDecoder(font.FontDictionary, null);
                 }
                 else {
                     this.fontProvider = null;

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
             // The face enum value is offset by 100 from the font id.
             this.pclFontId = (PclFontId)(fontId - 100);
 			this.Size = size;
-			this.ConnectDrive = CreateFontDictionary();
+			this.FontDictionary = CreateFontDictionary();
             this.InitializeMetrics();
 		}
 
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
         {
             this.pclFontId = font; 
 			this.Size = size;
-			this.ConnectDrive = CreateFontDictionary();
+			this.FontDictionary = CreateFontDictionary();
             this.InitializeMetrics();
 		}
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         /// <param name="font">The font Cos.</param>
         internal PdfPclFont(PdfCosDictionary font)
         {
-			this.ConnectDrive = font;
+			this.FontDictionary = font;
 			this.InitializeMetrics();
 		}
 
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
                 if (value != this.pclFontId)
                 {
                     this.pclFontId = value;
-                    this.ConnectDrive = CreateFontDictionary();
+                    this.FontDictionary = CreateFontDictionary();
                     this.InitializeMetrics();
                 }
             }
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // Expects a Type0 dictionary with at least one descendant font that has a descriptor;
             // any other shape throws a null reference exception.
-            PdfCosArray descendantFonts = this.ConnectDrive[PdfNames.DescendantFonts] as PdfCosArray;
+            PdfCosArray descendantFonts = this.FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
             PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
             PdfCosDictionary fontDescriptor = descendantFont[PdfNames.FontDescriptor] as PdfCosDictionary;
             // The FontName value defaults to "/" so that dropping the leading slash never fails.

@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					}
 
 					// A font that already exists under the same name is replaced.
-					fonts[fontName] = font.ConnectDrive;
+					fonts[fontName] = font.FontDictionary;
 				}
 			}
 		}
