@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary fontDictionaryContainer = new PdfCosDictionary();
                 // DR's font dictionary is replaced, not merged, so it only ever names the current
                 // font.
-                fontDictionaryContainer[optionsMap.DisableAction] = optionsMap.FontDictionary;
+                fontDictionaryContainer[optionsMap.BaseFontName] = optionsMap.FontDictionary;
                 resourcesDictionary[PdfNames.Font] = fontDictionaryContainer;
             }
         }
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (optionsMap != null)
             {
-                fontPart = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", optionsMap.DisableAction, optionsMap.Size);
+                fontPart = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", optionsMap.BaseFontName, optionsMap.Size);
             }
 
             string colorPart = "";
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Annotations
 
             PdfCosDictionary fontContainer = new PdfCosDictionary();
             defaultResourceDictionary[PdfNames.Font] = fontContainer;
-            fontContainer[Font.DisableAction] = Font.FontDictionary;
+            fontContainer[Font.BaseFontName] = Font.FontDictionary;
 
             string da = EditFile(Font, TextColor);
             ProcessCondition[PdfNames.DA] = new PdfCosString(da);
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Annotations
                 resourcesDictionary[PdfNames.Font] = appearanceFontContainer;
             }
 
-            appearanceFontContainer[normalizedTextFontInstance.DisableAction] = normalizedTextFontInstance.FontDictionary;
+            appearanceFontContainer[normalizedTextFontInstance.BaseFontName] = normalizedTextFontInstance.FontDictionary;
 
             PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
 

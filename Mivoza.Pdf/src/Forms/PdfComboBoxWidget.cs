@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Forms
             // The DR font dictionary is replaced, so it holds only this widget's font.
             drDictionary[PdfNames.Font] = fDictionary;
 
-            fDictionary[Font.DisableAction] = Font.FontDictionary;
+            fDictionary[Font.BaseFontName] = Font.FontDictionary;
 
             string fontAppearance = this.EditFile(Font, TextColor);
             this.ProcessCondition[PdfNames.DA] = new PdfCosString(fontAppearance);
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Forms
                 resources[PdfNames.Font] = fontDictionary;
             }
 
-            fontDictionary[Font.DisableAction] = Font.FontDictionary;
+            fontDictionary[Font.BaseFontName] = Font.FontDictionary;
 
             // ProcSet
             PdfCosArray procSet = new PdfCosArray();

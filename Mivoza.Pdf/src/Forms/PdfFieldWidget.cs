@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.Forms
                 // Invariant culture and at most six decimals keep the operands free of locale
                 // commas and exponent notation, e.g. size 12.5 gives "/Name 12.5 Tf " with the
                 // font's resource name first.
-                da = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.DisableAction, font.Size);
+                da = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.BaseFontName, font.Size);
             }
 
             var textColorVal = "";
@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.Forms
                 // /DR gets a fresh font dictionary holding only the current font, so fonts
                 // registered earlier are dropped from it.
                 var fontDict = new PdfCosDictionary();
-                fontDict[font.DisableAction] = font.FontDictionary;
+                fontDict[font.BaseFontName] = font.FontDictionary;
 
                 dr[PdfNames.Font] = fontDict;
             }

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Forms
 
             // The same font resource name must appear both in DR and in the stream resources,
             // because DA and the content refer to it by that name.
-            font[this.Font.DisableAction] = this.Font.FontDictionary;
+            font[this.Font.BaseFontName] = this.Font.FontDictionary;
 
             string daString = this.EditFile(this.Font, this.TextColor);
             this.ProcessCondition[PdfNames.DA] = new PdfCosString(daString);
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Forms
                 res[PdfNames.Font] = font1;
             }
 
-            font1[this.Font.DisableAction] = this.Font.FontDictionary;
+            font1[this.Font.BaseFontName] = this.Font.FontDictionary;
 
             PdfCosArray procset = new PdfCosArray();
             procset.Add(PdfNames.PDF);

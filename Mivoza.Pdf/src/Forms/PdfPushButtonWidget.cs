@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			// The caption font is registered under its resource name so the font operator in the
 			// stream can resolve it.
-			fontDictionary[captionFont.DisableAction] = captionFont.FontDictionary;
+			fontDictionary[captionFont.BaseFontName] = captionFont.FontDictionary;
 
 			PdfCosArray procSet = new PdfCosArray();
 			procSet.Add(PdfNames.PDF);

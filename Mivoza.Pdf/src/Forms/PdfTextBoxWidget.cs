@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosDictionary formResourceFonts = new PdfCosDictionary();
             formResources[PdfNames.Font] = formResourceFonts;
 
-            formResourceFonts[font.DisableAction] = font.FontDictionary;
+            formResourceFonts[font.BaseFontName] = font.FontDictionary;
 
             // Generate default appearance string.
             string daTextColorString = EditFile(font, TextColor);
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Forms
                 appearanceResources[PdfNames.Font] = appearanceResourceFonts;
             }
 
-            appearanceResourceFonts[appearanceFont.DisableAction] = appearanceFont.FontDictionary;
+            appearanceResourceFonts[appearanceFont.BaseFontName] = appearanceFont.FontDictionary;
 
             PdfCosArray procSetArray = new PdfCosArray();
 

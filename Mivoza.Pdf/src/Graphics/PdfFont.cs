@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Graphics
         /// Gets the BaseFont with label.
         /// </summary>
         /// <value>The label with string font.</value>
-        internal string DisableAction
+        internal string BaseFontName
         {
             get
             {

@@ -442,14 +442,14 @@ internal class FormFieldLoader
 					Mivoza.Pdf.Graphics.PdfTrueTypeFont pdfTrueTypeFont = optionsMap as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
 					if (pdfTrueTypeFont != null && pdfTrueTypeFont.CloseQueue)
 					{
-						if (namesMap.ContainsKey("Font:" + pdfTrueTypeFont.DisableAction))
+						if (namesMap.ContainsKey("Font:" + pdfTrueTypeFont.BaseFontName))
 						{
-							result = namesMap["Font:" + pdfTrueTypeFont.DisableAction] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+							result = namesMap["Font:" + pdfTrueTypeFont.BaseFontName] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
 						}
 						else
 						{
 							result = pdfTrueTypeFont.RegisterNetwork();
-							namesMap["Font:" + pdfTrueTypeFont.DisableAction] = result;
+							namesMap["Font:" + pdfTrueTypeFont.BaseFontName] = result;
 						}
 					}
 				}
