@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
                 // The stored BaseFont may carry a subset tag ending in '+'; everything up to and
                 // including the first '+' is dropped and the leading slash is put back, so
                 // "/ABCDEF+Name" becomes "/Name".
-                string newLabelDnl = this.CleanToolbar;
+                string newLabelDnl = this.BaseFont;
                 int index = newLabelDnl.IndexOf("+");
                 if (index >= 0)
                 {
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the font name with label.
         /// </summary>
-        internal string CleanToolbar
+        internal string BaseFont
         {
             // Throws if no wrapper dictionary has been set; a missing /BaseFont entry gives an
             // empty string.
