@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets font base line.
     /// </summary>
-    internal override double AllocateConfig
+    internal override double FontFileWidth
     {
       get
       {
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Graphics
           return Size * StandardFontMetrics.nextNames[(int)rootOptions] / 1000d;
         }
 
-        return currentName.AllocateConfig;
+        return currentName.FontFileWidth;
       }
     }
 

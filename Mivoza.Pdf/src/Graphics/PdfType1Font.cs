@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double AllocateConfig
+        internal override double FontFileWidth
         {
             get
             {

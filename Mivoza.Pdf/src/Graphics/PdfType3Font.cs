@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
             get { return true; }
         }
 
-        internal override double AllocateConfig
+        internal override double FontFileWidth
         {
             get { return this.Size; }
         }

@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					return 0;
 				}
 
-				return font.AllocateConfig;
+				return font.FontFileWidth;
 			}
 		}
 
