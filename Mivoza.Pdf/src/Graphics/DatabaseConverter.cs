@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double ProcessPciture
+        internal override double FontFileHeight
         {
             get { return Size; }
         }

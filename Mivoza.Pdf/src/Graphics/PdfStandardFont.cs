@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets font size.
     /// </summary>
-    internal override double ProcessPciture
+    internal override double FontFileHeight
     {
       get
       {
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Graphics
           return Size;
         }
 
-        return currentName.ProcessPciture;
+        return currentName.FontFileHeight;
       }
     }
 

@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double ProcessPciture
+        internal override double FontFileHeight
         {
             get
             {

@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
             get { return this.Size; }
         }
 
-        internal override double ProcessPciture
+        internal override double FontFileHeight
         {
             get { return this.Size; }
         }
