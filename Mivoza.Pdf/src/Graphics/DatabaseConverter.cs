@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
             get { return Size; }
         }
 
-        internal override bool CloseQueue
+        internal override bool CanEncode
         {
             get { return false; }
         }

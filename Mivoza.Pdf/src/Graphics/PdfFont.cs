@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Graphics
         /// <value>
         /// true if provides encoding capabilities; otherwise, false.
         /// </value>
-        internal abstract bool CloseQueue
+        internal abstract bool CanEncode
         {
             get;
         }

@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets 16bit mode flag.
     /// </summary>
-    internal override bool CloseQueue
+    internal override bool CanEncode
     {
       get
       {
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.Graphics
           return true;
         }
 
-        return currentName.CloseQueue;
+        return currentName.CanEncode;
       }
     }
 

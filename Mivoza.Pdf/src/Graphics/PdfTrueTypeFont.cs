@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Graphics
 
                 PdfCosDictionary descriptor = null;
 
-                if (CloseQueue) 
+                if (CanEncode) 
                 {
                     // A simple TrueType font holds its descriptor directly. Otherwise the
                     // descriptor is taken from the first descendant font.
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool CloseQueue 
+        internal override bool CanEncode 
         {
             // True only when /Subtype is /TrueType. Every other subtype takes the descendant-font
             // paths below.
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Graphics
 
             byte[] data = null;
 
-            if (CloseQueue) 
+            if (CanEncode) 
             {
                 text = GeneratePartition(text);
                 data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Graphics
         {
             byte[] data = null;
 
-            if (CloseQueue) 
+            if (CanEncode) 
             {
                 text = "(" + GeneratePartition(text) + ")";
                 data = encoding.CloneDialog(text);
@@ -559,7 +559,7 @@ namespace Mivoza.Pdf.Graphics
         {
             byte[] data = null;
 
-            if (CloseQueue) 
+            if (CanEncode) 
             {
                 data = base.ResolveActivator(text, width);
             }
@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Graphics
         {
             fontFile.DisableDatabase(glyphs);
 
-            if (!CloseQueue) 
+            if (!CanEncode) 
             {
                 PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;

@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool CloseQueue
+        internal override bool CanEncode
         {
             get
             {

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
             return result;
         }
 
-        internal override bool CloseQueue
+        internal override bool CanEncode
         {
             get { return true; }
         }

@@ -440,7 +440,7 @@ internal class FormFieldLoader
 				else
 				{
 					Mivoza.Pdf.Graphics.PdfTrueTypeFont pdfTrueTypeFont = optionsMap as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
-					if (pdfTrueTypeFont != null && pdfTrueTypeFont.CloseQueue)
+					if (pdfTrueTypeFont != null && pdfTrueTypeFont.CanEncode)
 					{
 						if (namesMap.ContainsKey("Font:" + pdfTrueTypeFont.BaseFontName))
 						{

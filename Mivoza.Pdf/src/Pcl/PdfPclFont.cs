@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Pcl
         /// <value>
         /// true if the encoding is supported; otherwise, false.
         /// </value>
-        internal override bool CloseQueue
+        internal override bool CanEncode
         {
             get { return false; }
         }
