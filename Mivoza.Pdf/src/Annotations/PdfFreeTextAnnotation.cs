@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Line breaks left by the splitter are trimmed so that they are not encoded as
                 // glyphs.
-                byte[] lineBuffer = normalizedTextFontInstance.AllocateContext(lines[index].TrimEnd(new char[] { '\r', '\n' }));
+                byte[] lineBuffer = normalizedTextFontInstance.EncodeText(lines[index].TrimEnd(new char[] { '\r', '\n' }));
                 appearance.Graphics.FindVector.InternalStream.Write(lineBuffer, 0, lineBuffer.Length);
 
                 PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");

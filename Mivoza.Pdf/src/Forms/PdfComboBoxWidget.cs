@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Forms
             PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
             // The display Name is drawn, not the export Value.
-            byte[] textByte = Font.AllocateContext(GenerateOutline.SelectedItem.Name);
+            byte[] textByte = Font.EncodeText(GenerateOutline.SelectedItem.Name);
             appearance.Graphics.FindVector.InternalStream.Write(textByte, 0, textByte.Length);
 
             PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");

@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Forms
             {
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
-                byte[] itemContext = this.Font.AllocateContext(this.ListBoxField.Items[i].Name);
+                byte[] itemContext = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
                 this.appearance.Graphics.FindVector.InternalStream.Write(itemContext, 0, itemContext.Length);
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, " Tj\n");
                 // Td moves relative to the previous line, so after the first item only the

@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Forms
 				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "Td\n");
 
 
-				byte[] textComponent = captionFont.AllocateContext(caption);
+				byte[] textComponent = captionFont.EncodeText(caption);
 				targetAppearance.Graphics.FindVector.InternalStream.Write(textComponent, 0, textComponent.Length);
 				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, " Tj\n");
 

@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Forms
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                     // Add text string :
-                    byte[] byteStr = appearanceFont.AllocateContext(strParts[i].TrimEnd('\r', '\n'));
+                    byte[] byteStr = appearanceFont.EncodeText(strParts[i].TrimEnd('\r', '\n'));
 
                     appearance.Graphics.FindVector.InternalStream.Write(byteStr, 0, byteStr.Length);
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Forms
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
 
                     // Add char string :
-                    byte[] cnt = appearanceFont.AllocateContext(fieldText.Substring(i, 1));
+                    byte[] cnt = appearanceFont.EncodeText(fieldText.Substring(i, 1));
 
                     appearance.Graphics.FindVector.InternalStream.Write(cnt, 0, cnt.Length);
                     PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The text as a hex string of two-byte codes.
         /// </summary>
-        internal override byte[] AllocateContext(string text)
+        internal override byte[] EncodeText(string text)
         {
             StringBuilder hex = new StringBuilder("<");
             foreach (char c in text)

@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Graphics
             // The encoded form is assumed to carry one delimiter byte at each end, such as "<" and
             // ">", which are stripped here; a result shorter than two bytes makes the array length
             // negative and throws.
-            byte[] encoded = this.AllocateContext(text);
+            byte[] encoded = this.EncodeText(text);
             byte[] returnEncoded = new byte[encoded.Length - 2];
             Array.Copy(encoded, 1, returnEncoded, 0, returnEncoded.Length);
             return returnEncoded;
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="text">The text.</param>
         /// <returns></returns>
-        internal abstract byte[] AllocateContext(string text);
+        internal abstract byte[] EncodeText(string text);
 
         /// <summary>
         /// Encodes the text using fonts can encode.

@@ -2162,7 +2162,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        cleanLineTextBytes = stringAppearanceOptions.Font.AllocateContext(textLine);
+                        cleanLineTextBytes = stringAppearanceOptions.Font.EncodeText(textLine);
                     }
 
                     ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLineTextBytes);
@@ -2325,7 +2325,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The bytes are produced before alignment moves x and y, because OpenPath changes only
             // the coordinates.
-            byte[] cleanTextBytes = font.AllocateContext(s);
+            byte[] cleanTextBytes = font.EncodeText(s);
 
             // x and y are shifted in place by the alignment and rotation. Decorations below use
             // the shifted values.
@@ -2881,7 +2881,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         blockAdvanceWidth = currentBlock.ToggleDirectory;
 
-                        cleanTextBytes = currentBlock.Font.AllocateContext(name);
+                        cleanTextBytes = currentBlock.Font.EncodeText(name);
                     }
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
@@ -2909,7 +2909,7 @@ namespace Mivoza.Pdf.Graphics
 
                                 string leaderText = "".PadLeft(leaderRepetitions, blockTabulation.DisposeActivity);
 
-                                byte[] cleanLeaderTextBytes = blockTabulation.Font.AllocateContext(leaderText);
+                                byte[] cleanLeaderTextBytes = blockTabulation.Font.EncodeText(leaderText);
 
                                 ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLeaderTextBytes);
 
@@ -3052,7 +3052,7 @@ namespace Mivoza.Pdf.Graphics
 
                     blockAdvanceWidth = superSub.ToggleDirectory;
 
-                    cleanTextBytes = superSub.Font.AllocateContext(superSub.Text);
+                    cleanTextBytes = superSub.Font.EncodeText(superSub.Text);
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 

@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     /// <param name="optionsMap">String to get mapped codes for.</param>
     /// <returns>Mapped codes array.</returns>
-    internal override byte[] AllocateContext(string optionsMap)
+    internal override byte[] EncodeText(string optionsMap)
     {
       if (currentName == null)
       {
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Graphics
         return PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(optionsMap);
       }
 
-      return currentName.AllocateContext(optionsMap);
+      return currentName.EncodeText(optionsMap);
     }
   }
 }

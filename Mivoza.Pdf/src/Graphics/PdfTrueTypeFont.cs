@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Graphics
         /// Produces operand bytes for page content. A simple font gives a literal "(...)" string.
         /// Any other font gives a hex "&lt;...&gt;" string.
         /// </summary>
-        internal override byte[] AllocateContext(string text)
+        internal override byte[] EncodeText(string text)
         {
             byte[] data = null;
 

@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Wraps the text in parentheses as a string literal before it is encoded.
         /// </summary>
-        internal override byte[] AllocateContext(string text)
+        internal override byte[] EncodeText(string text)
         {
             text = GeneratePartition(text);
             text = "(" + text + ")";

@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get { return this.Size; }
         }
-        internal override byte[] AllocateContext(string text)
+        internal override byte[] EncodeText(string text)
         {
             text = "(" + GeneratePartition(text) + ")";
             return Pcl.PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);

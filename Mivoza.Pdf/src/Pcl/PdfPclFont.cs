@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="text">The text.</param>
         /// <returns>Encoded text.</returns>
-        internal override byte[] AllocateContext(string text)
+        internal override byte[] EncodeText(string text)
         {
             StringBuilder strValue = new StringBuilder("<");
             for (int i = 0; i < text.Length; i++)
