@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="text">The text.</param>
         /// <param name="width">The width.</param>
         /// <returns></returns>
-        internal virtual byte[] ResolveActivator(string text, double width)
+        internal virtual byte[] EncodeTextToWidth(string text, double width)
         {
             // Spaces are counted before escaping, which never adds or removes a space character.
             int spaces = 0;

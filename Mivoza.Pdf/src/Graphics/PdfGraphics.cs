@@ -2158,7 +2158,7 @@ namespace Mivoza.Pdf.Graphics
                         !lineEndingDetected && 
                         i != textsLines.Count - 1)
                     {
-                        cleanLineTextBytes = stringAppearanceOptions.Font.ResolveActivator(textLine, stringLayoutOptions.Width);
+                        cleanLineTextBytes = stringAppearanceOptions.Font.EncodeTextToWidth(textLine, stringLayoutOptions.Width);
                     }
                     else
                     {
@@ -2875,7 +2875,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         blockAdvanceWidth = currentBlock.SplitAssistant;
 
-                        cleanTextBytes = currentBlock.Font.ResolveActivator(name, blockAdvanceWidth);
+                        cleanTextBytes = currentBlock.Font.EncodeTextToWidth(name, blockAdvanceWidth);
                     }
                     else
                     {

@@ -555,13 +555,13 @@ namespace Mivoza.Pdf.Graphics
         /// 2 spaces and Size 10 give 1000 * 10 / 2 / 10 = 500, so "&gt;-500&lt;" is emitted before
         /// each space glyph.
         /// </summary>
-        internal override byte[] ResolveActivator(string text, double width)
+        internal override byte[] EncodeTextToWidth(string text, double width)
         {
             byte[] data = null;
 
             if (CanEncode) 
             {
-                data = base.ResolveActivator(text, width);
+                data = base.EncodeTextToWidth(text, width);
             }
             else 
             {

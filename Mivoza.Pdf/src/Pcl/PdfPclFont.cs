@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <param name="text">The text.</param>
         /// <param name="width">The width.</param>
         /// <returns>Encoded text.</returns>
-        internal override byte[] ResolveActivator(string text, double width)
+        internal override byte[] EncodeTextToWidth(string text, double width)
         {
             byte[] byt = null;
             int spaces = 0;
