@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Graphics
             // Escaping comes first so that the parentheses inserted below for spacing are not
             // escaped themselves.
             double measuredWidth = DisposeActivity(text);
-            text = this.GeneratePartition(text);
+            text = this.EscapeText(text);
 
             double calculateWordSpacing = 0;
 
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Graphics
             return Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
         }
 
-        internal virtual string GeneratePartition(string text)
+        internal virtual string EscapeText(string text)
         {
             StringBuilder strValue = new StringBuilder(text);
             // The backslash must be escaped first; otherwise the backslashes added by the later

@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Graphics
       {
         // For table-backed faces the text is wrapped in parentheses before encoding, so the
         // returned bytes form a complete string operand, delimiters included.
-        optionsMap = "(" + GeneratePartition(optionsMap) + ")";
+        optionsMap = "(" + EscapeText(optionsMap) + ")";
         return PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(optionsMap);
       }
 

@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (CanEncode) 
             {
-                text = GeneratePartition(text);
+                text = EscapeText(text);
                 data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
             }
             else if (fontFile != null)
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (CanEncode) 
             {
-                text = "(" + GeneratePartition(text) + ")";
+                text = "(" + EscapeText(text) + ")";
                 data = encoding.CloneDialog(text);
             }
             else 

@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override byte[] EncodeText(string text)
         {
-            text = GeneratePartition(text);
+            text = EscapeText(text);
             text = "(" + text + ")";
             var result = encoding.CloneDialog(text);
             return result;

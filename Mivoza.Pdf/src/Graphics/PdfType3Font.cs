@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Graphics
         }
         internal override byte[] EncodeText(string text)
         {
-            text = "(" + GeneratePartition(text) + ")";
+            text = "(" + EscapeText(text) + ")";
             return Pcl.PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
         }
 
