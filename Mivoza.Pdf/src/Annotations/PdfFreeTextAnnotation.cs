@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (normalizedTextFontInstance != Font)
             {
-                normalizedTextFontInstance.InsertBitmap(contents);
+                normalizedTextFontInstance.RecordUsedText(contents);
             }
 
             PdfCosDictionary appearanceFontContainer = resourcesDictionary[PdfNames.Font] as PdfCosDictionary;

@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			PdfFont captionFont = this.appearanceFont != null ? this.appearanceFont : this.Font;
-			captionFont.InsertBitmap(caption);
+			captionFont.RecordUsedText(caption);
 
 			PdfCosDictionary resources = targetAppearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)

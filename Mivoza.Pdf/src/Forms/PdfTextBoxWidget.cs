@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Forms
                     {
                         appearanceFont = ttf.RegisterNetwork();
 
-                        appearanceFont.InsertBitmap(fieldText);
+                        appearanceFont.RecordUsedText(fieldText);
                     }
                 }
             }
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // An appearance font already set is extended with the glyphs of the current text
                 // rather than replaced.
-                appearanceFont.InsertBitmap(fieldText);
+                appearanceFont.RecordUsedText(fieldText);
             }
 
             // Set appearane stream resources.

@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             return strValue.ToString();
         }
 
-        internal virtual void InsertBitmap(string text)
+        internal virtual void RecordUsedText(string text)
         {
         }
 

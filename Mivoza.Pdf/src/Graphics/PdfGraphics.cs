@@ -2070,7 +2070,7 @@ namespace Mivoza.Pdf.Graphics
                     ttfUnicodeFont.SearchDialog = fontPrivateData.EditFile as FontProgram;
                 }
 
-                ttfUnicodeFont.InsertBitmap(s);
+                ttfUnicodeFont.RecordUsedText(s);
             }
 
             // A rendering mode of -1 means none was set on the font. It is then chosen from which
@@ -2313,7 +2313,7 @@ namespace Mivoza.Pdf.Graphics
                     ttfUnicodeFont.SearchDialog = fontPrivateData.EditFile as FontProgram;
                 }
 
-                ttfUnicodeFont.InsertBitmap(s);
+                ttfUnicodeFont.RecordUsedText(s);
             }
 
             int textRenderingMode = (int)font.TextRenderingMode;
@@ -2860,7 +2860,7 @@ namespace Mivoza.Pdf.Graphics
                             ttfUnicodeFont.SearchDialog = fontPrivateData.EditFile as FontProgram;
                         }
 
-                        ttfUnicodeFont.InsertBitmap(name);
+                        ttfUnicodeFont.RecordUsedText(name);
                     }
 
                     ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, currentBlock.Font.Size);
@@ -3039,7 +3039,7 @@ namespace Mivoza.Pdf.Graphics
                             ttfUnicodeFont.SearchDialog = fontPrivateData.EditFile as FontProgram;
                         }
 
-                        ttfUnicodeFont.InsertBitmap(superSub.Text);
+                        ttfUnicodeFont.RecordUsedText(superSub.Text);
                     }
 
                     ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, superSub.Font.Size);

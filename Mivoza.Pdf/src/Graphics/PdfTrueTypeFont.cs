@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.Graphics
         /// Records the glyphs of text as used, dropping chars without a glyph. The text itself is
         /// recorded only while enableTextCopy is set.
         /// </summary>
-        internal override void InsertBitmap(string text)
+        internal override void RecordUsedText(string text)
         {
             if (fontFile != null) 
             {
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf.Graphics
         public void UpdateCharsSubset(char[] chars)
         {
             String text = new string(chars);
-            InsertBitmap(text);
+            RecordUsedText(text);
         }
 
         /// <summary>
