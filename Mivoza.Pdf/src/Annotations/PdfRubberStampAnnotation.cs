@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Annotations
 			string stampText = (StampName ?? " ").ToUpper();
 
 			PdfStandardFont standardFont = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10);
-			PdfFormXObject textForm = new PdfFormXObject(standardFont.DisposeActivity(stampText), standardFont.Size);
+			PdfFormXObject textForm = new PdfFormXObject(standardFont.GetTextWidth(stampText), standardFont.Size);
 			PdfStringAppearanceOptions appearanceOptions = new PdfStringAppearanceOptions()
 			{
 				Font = standardFont,

@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			// This default applies only to alignments not listed in the switch below.
-			double x = (width - (offset[0] + 2) - (offset[1] + 2) - this.Font.DisposeActivity(caption)) / 2;
+			double x = (width - (offset[0] + 2) - (offset[1] + 2) - this.Font.GetTextWidth(caption)) / 2;
 
 			switch (this.Align)
 			{
@@ -554,10 +554,10 @@ namespace Mivoza.Pdf.Forms
 					x = Math.Max(offset[0] * 2, 2);
 					break;
 				case PdfStringHorizontalAlign.Center:
-					x = (width - this.Font.DisposeActivity(caption)) / 2;
+					x = (width - this.Font.GetTextWidth(caption)) / 2;
 					break;
 				case PdfStringHorizontalAlign.Right:
-					x = width - (offset[2] + 2) - this.Font.DisposeActivity(caption);
+					x = width - (offset[2] + 2) - this.Font.GetTextWidth(caption);
 					break;
 			}
 
@@ -618,17 +618,17 @@ namespace Mivoza.Pdf.Forms
 						{
 							case PdfStringHorizontalAlign.Left:
 							case PdfStringHorizontalAlign.Justified:
-								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.DisposeActivity(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
+								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.GetTextWidth(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
 								break;
 							case PdfStringHorizontalAlign.Center:
 								// Centred text is shifted left by half the icon width so the
 								// caption and the icon stay centred as a pair.
 								x -= this.m_iconsize.Width / 2;
-								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.DisposeActivity(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
+								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.GetTextWidth(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
 								break;
 							case PdfStringHorizontalAlign.Right:
 								x -= this.m_iconsize.Width;
-								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.DisposeActivity(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
+								targetAppearance.Graphics.DrawFormXObject(this.m_icon, x + this.Font.GetTextWidth(caption) + 1, yright, this.m_iconsize.Width, this.m_iconsize.Height);
 								break;
 						}
 						break;

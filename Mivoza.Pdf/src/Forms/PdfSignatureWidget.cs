@@ -91,10 +91,10 @@ namespace Mivoza.Pdf.Forms
                 fourth = string.Format(CultureInfo.InvariantCulture, "{0}", PdfValueConverter.ParsePdfDate(m.Value));
             }
 
-            double firstLength = font.DisposeActivity(first);
-            double secondLength = font.DisposeActivity(second);
-            double thirdLength = font.DisposeActivity(third);
-            double fourthLength = font.DisposeActivity(fourth);
+            double firstLength = font.GetTextWidth(first);
+            double secondLength = font.GetTextWidth(second);
+            double thirdLength = font.GetTextWidth(third);
+            double fourthLength = font.GetTextWidth(fourth);
 
             // The text layer is as wide as the longest line plus 2, one point of margin on each
             // side.

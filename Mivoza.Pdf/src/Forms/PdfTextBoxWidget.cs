@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
                 if (!TextBoxField.Multiline && fieldText != "")
                 {
                     // Get text width :
-                    double txtWidth = appearanceFont.DisposeActivity(fieldText);
+                    double txtWidth = appearanceFont.GetTextWidth(fieldText);
 
                     // Decrease total width by horizontal margins : 2 px left + 2 px right
                     double textboxWidth = width - 2 * 2;
@@ -405,12 +405,12 @@ namespace Mivoza.Pdf.Forms
                             XFAtextLeftMargin = Math.Max(padding[0] * 2, 2);
                             break;
                         case PdfStringHorizontalAlign.Center:
-                            XFAtextLeftMargin = (width - appearanceFont.DisposeActivity(strParts[i])) / 2;
+                            XFAtextLeftMargin = (width - appearanceFont.GetTextWidth(strParts[i])) / 2;
                             break;
                         case PdfStringHorizontalAlign.Right:
                             // Right text ends the right padding plus 2 units short of the edge;
                             // centred and right text use the measured width of each line.
-                            XFAtextLeftMargin = width - (padding[2] + 2 /* right margin */ ) - appearanceFont.DisposeActivity(strParts[i]);
+                            XFAtextLeftMargin = width - (padding[2] + 2 /* right margin */ ) - appearanceFont.GetTextWidth(strParts[i]);
                             break;
                     }
 
@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Forms
                     string charStr = TextBoxField.Text.Substring(i, 1);
 
                     // Get char width :
-                    double charWidth = appearanceFont.DisposeActivity(charStr);
+                    double charWidth = appearanceFont.GetTextWidth(charStr);
 
                     // Calc cell char offset :
                     double charPosX = (charOffset + i) * combSpacing + (combSpacing - charWidth) / 2;

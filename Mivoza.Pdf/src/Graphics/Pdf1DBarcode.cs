@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
-                textHeight = font.DisposeActivity(text);
+                textHeight = font.GetTextWidth(text);
                 fontSize = font.Size;
             }
 

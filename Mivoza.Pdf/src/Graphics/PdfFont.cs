@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Escaping comes first so that the parentheses inserted below for spacing are not
             // escaped themselves.
-            double measuredWidth = DisposeActivity(text);
+            double measuredWidth = GetTextWidth(text);
             text = this.EscapeText(text);
 
             double calculateWordSpacing = 0;
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Graphics
                     isNewLine = true;
                 }
 
-                double l = DisposeActivity(text2);
+                double l = GetTextWidth(text2);
                 // A word that would overflow ends the line, but only once a word has been placed,
                 // so the first word is never rejected by this test.
                 if (isNewLine && length + l > width && !wasNewLine)
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Graphics
                                     // character is too wide the result is 0.
                                     for (fittedTextLength = 0; fittedTextLength < text2.Length; fittedTextLength++)
                                     {
-                                        letterLength = this.DisposeActivity(text2.Substring(fittedTextLength, 1));
+                                        letterLength = this.GetTextWidth(text2.Substring(fittedTextLength, 1));
                                         if (wordLength + letterLength > width)
                                         {
                                             break;
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="text">The text.</param>
         /// <returns>Text width.</returns>
-        internal virtual double DisposeActivity(string text)
+        internal virtual double GetTextWidth(string text)
         {
             double textWidth = 0;
 

@@ -2126,7 +2126,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double x = 0d;
 
-                    double textLineWidth = stringAppearanceOptions.Font.DisposeActivity(textLine);
+                    double textLineWidth = stringAppearanceOptions.Font.GetTextWidth(textLine);
 
                     if (stringLayoutOptions.HorizontalAlign == PdfStringHorizontalAlign.Left)
                     {
@@ -2187,8 +2187,8 @@ namespace Mivoza.Pdf.Graphics
                 
                 if (stringAppearanceOptions.Font.Underline || stringAppearanceOptions.Font.Strikethrough)
                 {
-                    double iWidth = stringAppearanceOptions.Font.DisposeActivity("i");
-                    double mWidth = stringAppearanceOptions.Font.DisposeActivity("m");
+                    double iWidth = stringAppearanceOptions.Font.GetTextWidth("i");
+                    double mWidth = stringAppearanceOptions.Font.GetTextWidth("m");
 
                     // When "i" and "m" have equal widths, the font is treated as monospaced and
                     // the line is thinner. For example, with i = 2.5, the line is 0.25 if
@@ -2335,8 +2335,8 @@ namespace Mivoza.Pdf.Graphics
 
             if (font.Underline || font.Strikethrough)
             {
-                double iWidth = font.DisposeActivity("i");
-                double mWidth = font.DisposeActivity("m");
+                double iWidth = font.GetTextWidth("i");
+                double mWidth = font.GetTextWidth("m");
 
                 double lineWidth = iWidth == mWidth ? iWidth / 10d : iWidth / 3d;
 
@@ -2349,7 +2349,7 @@ namespace Mivoza.Pdf.Graphics
                     double underlineX1 = x;
                     double underlineY1 = y + lineWidth;
 
-                    double underlineX2 = underlineX1 + font.DisposeActivity(s);
+                    double underlineX2 = underlineX1 + font.GetTextWidth(s);
                     double underlineY2 = y + lineWidth;
 
                     ContentOperatorWriter.GenerateConnection(x, y, underlineX1, underlineY1, rotation, out underlineX1, out underlineY1);
@@ -2361,7 +2361,7 @@ namespace Mivoza.Pdf.Graphics
                 if (font.Strikethrough)
                 {
                     double strikethroughX1 = x;
-                    double strikethroughX2 = strikethroughX1 + font.DisposeActivity(s);
+                    double strikethroughX2 = strikethroughX1 + font.GetTextWidth(s);
 
                     double strikethroughY1 = y;
                     double strikethroughY2 = y;
@@ -2896,7 +2896,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (blockTabulation.DisposeActivity != 0)
                         {
-                            double leaderBlockAdvance = currentBlock.Font.DisposeActivity(blockTabulation.DisposeActivity.ToString());
+                            double leaderBlockAdvance = currentBlock.Font.GetTextWidth(blockTabulation.DisposeActivity.ToString());
 
                             // With a leader character, the gap is filled by whole repetitions. For
                             // example, delta 50 and a leader 4 wide give 12 repetitions, with the
@@ -3111,8 +3111,8 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (curBlock.Font.Underline || curBlock.Font.Strikethrough)
                         {
-                            double iWidth = curBlock.Font.DisposeActivity("i");
-                            double mWidth = curBlock.Font.DisposeActivity("m");
+                            double iWidth = curBlock.Font.GetTextWidth("i");
+                            double mWidth = curBlock.Font.GetTextWidth("m");
 
                             double lineWidth = iWidth == mWidth ? iWidth / 10d : iWidth / 3d;
 
@@ -3175,8 +3175,8 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 if (superSub.Font.Underline || superSub.Font.Strikethrough)
                                 {
-                                    double iWidth = superSub.Font.DisposeActivity("i");
-                                    double mWidth = superSub.Font.DisposeActivity("m");
+                                    double iWidth = superSub.Font.GetTextWidth("i");
+                                    double mWidth = superSub.Font.GetTextWidth("m");
 
                                     double lineWidth = iWidth == mWidth ? iWidth / 10d : iWidth / 3d;
 

@@ -574,7 +574,7 @@ namespace Mivoza.Pdf.Graphics
                 String adjustment = "";
                 if (spaceCount > 0) 
                 {
-                    double spacing = 1000 * (width - DisposeActivity(text)) / spaceCount / Size;
+                    double spacing = 1000 * (width - GetTextWidth(text)) / spaceCount / Size;
                     // The adjustment closes the current hex string, inserts the number and reopens
                     // the string, so it must be written between whole glyphs.
                     adjustment = String.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", spacing);

@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
 			var text = GetBarcodeText();
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
-				textSize = font.DisposeActivity(text);
+				textSize = font.GetTextWidth(text);
 				textSpace = font.Size;
 			}
 

@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // Measured with the same per-character widths; the spacing is in thousandths of
                 // text space per space, and a size of zero divides by zero.
-                double wordSpasing = 1000 * (width - DisposeActivity(text)) / spaces / this.Size;
+                double wordSpasing = 1000 * (width - GetTextWidth(text)) / spaces / this.Size;
                 // Closes the hex string, emits the negative adjustment and reopens it, as in
                 // ">-250<".
                 spaceAdjustment = String.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", wordSpasing);

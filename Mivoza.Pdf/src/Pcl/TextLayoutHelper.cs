@@ -61,7 +61,7 @@ class TextLayoutHelper
 		}
 
 		internal static void ApplyAlignment (string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation) {
-			double textWidth = font.DisposeActivity (text);
+			double textWidth = font.GetTextWidth (text);
 			ApplyAlignment (textWidth, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 		}
 

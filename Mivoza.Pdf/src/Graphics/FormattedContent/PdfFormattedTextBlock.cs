@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				double measuredWidth = 0;
 				if (font != null && text != null)
 				{
-					measuredWidth = font.DisposeActivity(text);
+					measuredWidth = font.GetTextWidth(text);
 				}
 				// Superscripts and subscripts sit over the same horizontal span, so only the wider
 				// of the two groups adds to the width.

@@ -1272,7 +1272,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				}
 				PdfPen pen = null;
 				PdfBrush brush = null;
-				QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.DisposeActivity(node.Content), fontsize), out pen, out brush);
+				QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.GetTextWidth(node.Content), fontsize), out pen, out brush);
 				PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
 				layoutOptions.X = tx;
 				layoutOptions.Y = ty;
@@ -1286,7 +1286,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// A trailing space is added to the text, and the measured width includes it. This
 				// keeps adjacent spans from touching.
 				g.DrawString(node.Content + " ", appearanceOptions, layoutOptions);
-				double width = font.DisposeActivity(node.Content + " ");
+				double width = font.GetTextWidth(node.Content + " ");
 				size.Width = dtx + width;
 				size.Height = dty;
 				font.Size = oldsize;

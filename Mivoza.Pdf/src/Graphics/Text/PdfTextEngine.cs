@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics.Text
             }
 
             PdfSize size = new PdfSize();
-            size.Width = font.DisposeActivity(s);
+            size.Width = font.GetTextWidth(s);
             size.Height = font.FontFileHeight;
             return size;
         }
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Text
                 var lineText = lineStrings[i];
                 var textToDraw = lineText.TrimEnd(new char[] { ' ', '\r', '\n', '\t' });
                 PdfTextLine line = new PdfTextLine(
-                    textToDraw, new PdfVisualRectangle(0, 0, font.DisposeActivity(textToDraw), font.FontFileHeight));
+                    textToDraw, new PdfVisualRectangle(0, 0, font.GetTextWidth(textToDraw), font.FontFileHeight));
                 lines.Add(line);
             }
 
