@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The width of a code from /W, else /DW, else 1000.
         /// </summary>
-        internal override double UnregisterBuilder(char character)
+        internal override double GetCharWidth(char character)
         {
             PdfCosArray w = descendant[PdfNames.W] as PdfCosArray;
             int code = character;

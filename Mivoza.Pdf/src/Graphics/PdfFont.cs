@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 for (int i = 0; i < text.Length; i++)
                 {
-                    textWidth += this.UnregisterBuilder(text[i]);
+                    textWidth += this.GetCharWidth(text[i]);
                 }
             }
 
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="ch">The character.</param>
         /// <returns>Character width.</returns>
-        internal abstract double UnregisterBuilder(char ch);
+        internal abstract double GetCharWidth(char ch);
         #endregion
         #region Static methods
 

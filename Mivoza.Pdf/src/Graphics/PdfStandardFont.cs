@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     /// <param name="optionsMap">Character to get width of.</param>
     /// <returns>Character width.</returns>
-    internal override double UnregisterBuilder(char optionsMap)
+    internal override double GetCharWidth(char optionsMap)
     {
       if (this.currentName == null)
       {

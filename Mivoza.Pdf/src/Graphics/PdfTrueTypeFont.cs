@@ -780,7 +780,7 @@ namespace Mivoza.Pdf.Graphics
         /// Width in font units. With a font file the width is read from the glyph. Otherwise the
         /// first triple covering the char is used.
         /// </summary>
-        internal override double UnregisterBuilder(char c)
+        internal override double GetCharWidth(char c)
         {
             double width = 0;
 

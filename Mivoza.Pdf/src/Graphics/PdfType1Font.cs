@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The width is looked up by the first encoded byte. Codes beyond the width table give 0.
         /// </summary>
-        internal override double UnregisterBuilder(char character)
+        internal override double GetCharWidth(char character)
         {
             var result = encoding.CloneDialog(character.ToString());
             double width = 0;

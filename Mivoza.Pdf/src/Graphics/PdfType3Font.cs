@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Graphics
             return Pcl.PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
         }
 
-        internal override double UnregisterBuilder(char character)
+        internal override double GetCharWidth(char character)
         {
             double result = 0;
             int index = (byte)character - this.FirstChar;

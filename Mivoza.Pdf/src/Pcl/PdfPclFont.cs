@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         /// <param name="ch">The character.</param>
         /// <returns>Character width.</returns>
-        internal override double UnregisterBuilder(char ch)
+        internal override double GetCharWidth(char ch)
         {
             return this.GenerateReference(ch);
         }
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Pcl
                     break;
                 }
 
-                charLen = this.UnregisterBuilder(text[x]) * this.Size / 1000;
+                charLen = this.GetCharWidth(text[x]) * this.Size / 1000;
                  if ((lineLen + charLen) > width)
                 {
                     break;
