@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The font is rebuilt only when DR holds an entry for that name. Otherwise
                     // Font stays null, and GenerateClient then draws only the border and fill.
-                    generatorInstance = PdfFont.UpdateActivity(fontDictionaryContainer);
+                    generatorInstance = PdfFont.FromDictionary(fontDictionaryContainer);
 
                     if (generatorInstance != null)
                     {

@@ -705,7 +705,7 @@ namespace Mivoza.Pdf.Forms
                 var resources = FormFieldLoader.AttachPane(ProcessCondition, fontName);
                 if (resources != null)
                 {
-                    font = PdfFont.UpdateActivity(resources);
+                    font = PdfFont.FromDictionary(resources);
                     if (font != null)
                     {
                         font.Size = fontSize;

@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="fontDictionary">The PDF font dictionary.</param>
         /// <returns>Font object.</returns>
-        internal static PdfFont UpdateActivity(PdfCosDictionary fontDictionary)
+        internal static PdfFont FromDictionary(PdfCosDictionary fontDictionary)
         {
             PdfFont font = null;
             string subtype = fontDictionary.GenerateStore("/Subtype", String.Empty);

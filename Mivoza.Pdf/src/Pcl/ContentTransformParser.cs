@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Pcl {
                     if (fontResource != null) {
                         // A font is built only when the named font resource exists. Otherwise the
                         // operator carries a null font.
-                        font = PdfFont.UpdateActivity(fontResource);
+                        font = PdfFont.FromDictionary(fontResource);
                     }
                 }
                 PdfSetTextFontAndSizeOperator fontOperator = new PdfSetTextFontAndSizeOperator(fontResourceName, doubleOperands[1], font);
