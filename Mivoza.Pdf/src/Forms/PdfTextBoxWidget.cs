@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Forms
                     // current font cannot show them.
                     if (hasUnicodeSymbols || !ttf.Encoding.PublishSymbol(fieldText))
                     {
-                        appearanceFont = ttf.RegisterNetwork();
+                        appearanceFont = ttf.RebuildFromFontFile();
 
                         appearanceFont.RecordUsedText(fieldText);
                     }

@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Graphics
         /// It falls back to the embedded FontFile2 stream and then to the stream returned by
         /// DisposeTreeNode. If neither gives a font file, this same instance is returned unchanged.
         /// </summary>
-        internal PdfTrueTypeFont RegisterNetwork()
+        internal PdfTrueTypeFont RebuildFromFontFile()
         {
             PdfTrueTypeFont font = this;
             

@@ -448,7 +448,7 @@ internal class FormFieldLoader
 						}
 						else
 						{
-							result = pdfTrueTypeFont.RegisterNetwork();
+							result = pdfTrueTypeFont.RebuildFromFontFile();
 							namesMap["Font:" + pdfTrueTypeFont.BaseFontName] = result;
 						}
 					}
