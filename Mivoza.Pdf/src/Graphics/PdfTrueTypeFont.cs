@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Hex-encodes glyph ids given directly, skipping negative ones.
         /// </summary>
-        internal byte[] DisposeControl(int[] glyphs)
+        internal byte[] EncodeGlyphs(int[] glyphs)
         {
             byte[] data = null;
 
