@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Graphics
         /// Marks the glyphs as used in the font file. For non-simple fonts it also appends a
         /// one-glyph /W entry for any glyph not yet covered by a range.
         /// </summary>
-        internal void CleanMenuItem(int[] glyphs)
+        internal void MarkGlyphsUsed(int[] glyphs)
         {
             fontFile.DisableDatabase(glyphs);
 
@@ -706,7 +706,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
 
-                CleanMenuItem(glyphs.ToArray());
+                MarkGlyphsUsed(glyphs.ToArray());
                 
                 if (enableTextCopy) 
                 { 
@@ -773,7 +773,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="glyphs">Glyphs array.</param>
         public void UpdateGlyphsSubset(int[] glyphs) 
         {
-            CleanMenuItem(glyphs);
+            MarkGlyphsUsed(glyphs);
         }
 
         /// <summary>
