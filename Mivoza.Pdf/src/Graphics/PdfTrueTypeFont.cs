@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Sum of font-file widths in font units. Without a font file every width is 0.
         /// </summary>
-        internal int GenerateStore(int[] glyphs)
+        internal int GetGlyphsWidth(int[] glyphs)
         {
             int total = 0;
 
