@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Forms
 
             // The text is centred vertically; for example, a height of 20 and AllocateConfig of 10
             // give offsetY 5. If the text is taller than the box, offsetY falls back to 1.
-            double offsetY = (height - Font.FontFileWidth) / 2.0;
+            double offsetY = (height - Font.ScaledAscent) / 2.0;
             if (offsetY < 0) { offsetY = 1; }
 
             // The left inset is twice the left margin but at least 2 points.

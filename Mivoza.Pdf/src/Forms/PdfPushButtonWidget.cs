@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Forms
 
 			// The caption is centred vertically; when the font is taller than the box it is set at
 			// 1 instead of a negative value.
-			double y = (height - this.Font.FontFileWidth) / 2;
+			double y = (height - this.Font.ScaledAscent) / 2;
 			if (y < 0)
 			{
 				y = 1d;
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							// The icon and the caption line are centred together as a block, and
 							// the caption baseline is set just above the icon.
-							double yTop = (height - this.Font.FontFileWidth - this.m_iconsize.Height) / 2;
+							double yTop = (height - this.Font.ScaledAscent - this.m_iconsize.Height) / 2;
 							targetAppearance.Graphics.DrawFormXObject(this.m_icon, (targetAppearance.Width - this.m_iconsize.Width) / 2,
 								yTop, this.m_iconsize.Width, this.m_iconsize.Height);
 							y = yTop + this.m_iconsize.Height + 1;
@@ -583,10 +583,10 @@ namespace Mivoza.Pdf.Forms
 						{
 							// The icon sits one caption height plus 1 above the centred block, and
 							// the caption goes below it.
-							double yTop = (height - this.Font.FontFileWidth - this.m_iconsize.Height) / 2 + this.Font.FontFileWidth + 1;
+							double yTop = (height - this.Font.ScaledAscent - this.m_iconsize.Height) / 2 + this.Font.ScaledAscent + 1;
 							targetAppearance.Graphics.DrawFormXObject(this.m_icon, (targetAppearance.Width - this.m_iconsize.Width) / 2,
 								yTop, this.m_iconsize.Width, this.m_iconsize.Height);
-							y = yTop - this.Font.FontFileWidth;
+							y = yTop - this.Font.ScaledAscent;
 						}
 						break;
 					case PdfPushButtonIconLayout.IconLeft:

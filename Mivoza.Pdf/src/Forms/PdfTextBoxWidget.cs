@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Forms
                 else
                 {
                     // AP for XFA (using font baseline position)
-                    lineTopMargin = height - 1 - appearanceFont.FontFileWidth;
+                    lineTopMargin = height - 1 - appearanceFont.ScaledAscent;
                 }
             }
             else
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Forms
                 strParts.Add(fieldText);
 
                 // Single line AP (center aligned text
-                lineTopMargin = (height - appearanceFont.FontFileWidth) / 2; // First visible line Y 'padding' (from the top)
+                lineTopMargin = (height - appearanceFont.ScaledAscent) / 2; // First visible line Y 'padding' (from the top)
             }
 
             // Safe TextBox padding :

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Cap height (or ascent, or 750) scaled to the font size.
         /// </summary>
-        internal override double FontFileWidth
+        internal override double ScaledAscent
         {
             get
             {

@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Graphics
         /// Gets width of font file or 0 if cannot be obtained.
         /// </summary>
         /// <value>The width of the font file.</value>
-        internal abstract double FontFileWidth
+        internal abstract double ScaledAscent
         {
             get;
         }

@@ -2222,10 +2222,10 @@ namespace Mivoza.Pdf.Graphics
                             double x1 = textLinesUnderlinesStrikethroughsRectangles[k];
                             // The strikethrough is raised by half of the font's AllocateConfig
                             // above the baseline.
-                            double y1 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.FontFileWidth / 2d;
+                            double y1 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.ScaledAscent / 2d;
 
                             double x2 = x1 + textLinesUnderlinesStrikethroughsRectangles[k + 2];
-                            double y2 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.FontFileWidth / 2d;
+                            double y2 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.ScaledAscent / 2d;
 
                             ContentOperatorWriter.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
                             ContentOperatorWriter.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
@@ -2371,8 +2371,8 @@ namespace Mivoza.Pdf.Graphics
                     // value is used as the exact offset.
                     if (font.StrikethroughOffset == 0d)
                     {
-                        strikethroughY1 = strikethroughY1 - font.FontFileWidth / 2d + lineWidth;
-                        strikethroughY2 = strikethroughY2 - font.FontFileWidth / 2d + lineWidth;
+                        strikethroughY1 = strikethroughY1 - font.ScaledAscent / 2d + lineWidth;
+                        strikethroughY2 = strikethroughY2 - font.ScaledAscent / 2d + lineWidth;
                     }
                     else
                     {
@@ -3132,7 +3132,7 @@ namespace Mivoza.Pdf.Graphics
                             if (curBlock.Font.Strikethrough)
                             {
                                 // A zero StrikethroughOffset means half of AllocateConfig is used.
-                                double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.FontFileWidth / 2d : curBlock.Font.StrikethroughOffset;
+                                double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.ScaledAscent / 2d : curBlock.Font.StrikethroughOffset;
 
                                 ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY - y);
                                 ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
@@ -3194,8 +3194,8 @@ namespace Mivoza.Pdf.Graphics
                                     {
                                         // Superscript and subscript strikethroughs always use half
                                         // of AllocateConfig, even when StrikethroughOffset is set.
-                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.FontFileWidth / 2d);
-                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.FontFileWidth / 2d);
+                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
+                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                     }
 
                                     ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);

@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets font base line.
     /// </summary>
-    internal override double FontFileWidth
+    internal override double ScaledAscent
     {
       get
       {
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Graphics
           return Size * StandardFontMetrics.nextNames[(int)rootOptions] / 1000d;
         }
 
-        return currentName.FontFileWidth;
+        return currentName.ScaledAscent;
       }
     }
 

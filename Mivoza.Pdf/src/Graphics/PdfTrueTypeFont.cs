@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Graphics
         /// Ascent scaled to the font size. /Ascent is used first, then /CapHeight, then 750. For
         /// example, Size 12 with /Ascent 900 gives 12 * 900 / 1000 = 10.8.
         /// </summary>
-        internal override double FontFileWidth 
+        internal override double ScaledAscent 
         {
             get
             {

@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double FontFileWidth
+        internal override double ScaledAscent
         {
             get
             {

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
             get { return true; }
         }
 
-        internal override double FontFileWidth
+        internal override double ScaledAscent
         {
             get { return this.Size; }
         }

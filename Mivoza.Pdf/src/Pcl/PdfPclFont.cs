@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Pcl
         /// Gets width of font file or 0 if cannot be obtained.
         /// </summary>
         /// <value>The width of the font file.</value>
-        internal override double FontFileWidth
+        internal override double ScaledAscent
         {
             get
             {

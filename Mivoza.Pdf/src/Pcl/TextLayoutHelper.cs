@@ -69,11 +69,11 @@ class TextLayoutHelper
 			double offsetX = 0;
 			double offsetY = 0;
 			if (verticalAlign == PdfStringVerticalAlign.Top) {
-				offsetY = font.FontFileWidth;
+				offsetY = font.ScaledAscent;
 			}
 
 			if (verticalAlign == PdfStringVerticalAlign.Middle) {
-				offsetY = (font.FontFileWidth / 2);
+				offsetY = (font.ScaledAscent / 2);
 			}
 
 			if (verticalAlign == PdfStringVerticalAlign.Bottom) {
@@ -145,7 +145,7 @@ class TextLayoutHelper
 			bool unlimitedHeight = layout.Height <= 0;
 			List<string> result = new List<string> ();
 			if (layout.VerticalAlign == PdfStringVerticalAlign.Top) {
-				firstBaseline = appearance.Font.FontFileWidth;
+				firstBaseline = appearance.Font.ScaledAscent;
 				double usedHeight = 0;
 				for (int i = 0; i < lines.Count; i++) {
 					if (unlimitedHeight) {
@@ -154,7 +154,7 @@ class TextLayoutHelper
 						// The tolerance keeps a last line whose bottom only just passes the limit.
 						// As with the other alignments, the first line needs only its ascent inside
 						// the box.
-						double needed = i == 0 ? appearance.Font.FontFileWidth : lineHeight;
+						double needed = i == 0 ? appearance.Font.ScaledAscent : lineHeight;
 						if (((usedHeight + needed) - layout.Height) > 1.0E-03) {
 							i = lines.Count;
 							continue;
@@ -177,26 +177,26 @@ class TextLayoutHelper
 			if (layout.VerticalAlign == PdfStringVerticalAlign.Middle) {
 				// Block height is the first line's ascent plus one spaced line per further line; y
 				// starts at the top of the block centred in the box.
-				double totalHeight = appearance.Font.FontFileWidth + ((lines.Count - 1) * (lineHeight + layout.LineSpacingAdjustment));
+				double totalHeight = appearance.Font.ScaledAscent + ((lines.Count - 1) * (lineHeight + layout.LineSpacingAdjustment));
 				double y = (layout.Height - totalHeight) / 2;
 				double step = lineHeight;
 				for (int i = 0; i < lines.Count; i++) {
 					if (i == 0) {
-						step = appearance.Font.FontFileWidth;
+						step = appearance.Font.ScaledAscent;
 					} else {
 						step = lineHeight;
 					}
 
 					if (unlimitedHeight) {
 						if (double.IsNaN (firstBaseline)) {
-							firstBaseline = y + appearance.Font.FontFileWidth;
+							firstBaseline = y + appearance.Font.ScaledAscent;
 						}
 
 						result.Add (lines [i]);
 					} else {
-						if ((y + lineHeight) > appearance.Font.FontFileWidth) {
+						if ((y + lineHeight) > appearance.Font.ScaledAscent) {
 							if (double.IsNaN (firstBaseline)) {
-								firstBaseline = y + appearance.Font.FontFileWidth;
+								firstBaseline = y + appearance.Font.ScaledAscent;
 							}
 
 							if ((y + step) > layout.Height) {
@@ -231,7 +231,7 @@ class TextLayoutHelper
 						result.Insert (0, lines [i]);
 						y = y - lineHeight;
 					} else {
-						if ((y - appearance.Font.FontFileWidth) > 0) {
+						if ((y - appearance.Font.ScaledAscent) > 0) {
 							result.Insert (0, lines [i]);
 							y = y - lineHeight;
 							if (i == 0) {

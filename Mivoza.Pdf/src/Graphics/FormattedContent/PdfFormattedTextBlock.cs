@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					return 0;
 				}
 
-				return font.FontFileWidth;
+				return font.ScaledAscent;
 			}
 		}
 
