@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double FontFileHeight
+        internal override double LineHeight
         {
             get { return Size; }
         }

@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Graphics
         /// Gets height of font file or 0 if cannot be obtained.
         /// </summary>
         /// <value>The height of the font.</value>
-        internal abstract double FontFileHeight
+        internal abstract double LineHeight
         {
             get;
         }

@@ -2175,7 +2175,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // The step to the next line is the font line height plus the spacing
                     // adjustment. It is negated because the move goes down.
-                    nextLineYDelta = -(stringAppearanceOptions.Font.FontFileHeight + stringLayoutOptions.LineSpacingAdjustment);
+                    nextLineYDelta = -(stringAppearanceOptions.Font.LineHeight + stringLayoutOptions.LineSpacingAdjustment);
 
                     previousLineXDelta = x;
                     nextLineStartY = nextLineStartY - nextLineYDelta;

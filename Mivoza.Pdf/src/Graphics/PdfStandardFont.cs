@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets font size.
     /// </summary>
-    internal override double FontFileHeight
+    internal override double LineHeight
     {
       get
       {
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Graphics
           return Size;
         }
 
-        return currentName.FontFileHeight;
+        return currentName.LineHeight;
       }
     }
 

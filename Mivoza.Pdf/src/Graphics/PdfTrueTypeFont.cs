@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Graphics
         /// Line height is the font size unless ascent plus descent exceed 1000 units. For example,
         /// ascent 900 and descent -300 give 1200, so the height is 1.2 * Size.
         /// </summary>
-        internal override double FontFileHeight
+        internal override double LineHeight
         {
             get
             {

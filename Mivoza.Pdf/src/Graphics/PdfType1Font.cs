@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double FontFileHeight
+        internal override double LineHeight
         {
             get
             {

@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
             get { return this.Size; }
         }
 
-        internal override double FontFileHeight
+        internal override double LineHeight
         {
             get { return this.Size; }
         }

@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Pcl
         /// Gets height of font file or 0 if cannot be obtained.
         /// </summary>
         /// <value>The height of the font.</value>
-        internal override double FontFileHeight
+        internal override double LineHeight
         {
             get
             {

@@ -140,7 +140,7 @@ class TextLayoutHelper
 
 		internal static List<string> FitLinesVertically (List<string> lines, PdfStringAppearanceOptions appearance, PdfStringLayoutOptions layout, out double firstBaseline) {
 			firstBaseline = double.NaN;
-			double lineHeight = appearance.Font.FontFileHeight;
+			double lineHeight = appearance.Font.LineHeight;
 			// A zero or negative layout height means lines are never cut off.
 			bool unlimitedHeight = layout.Height <= 0;
 			List<string> result = new List<string> ();
@@ -165,7 +165,7 @@ class TextLayoutHelper
 						// Line spacing adjustment applies from the second gap onward, so the first
 						// step uses the plain line height.
 						if (i > 0) {
-							lineHeight = appearance.Font.FontFileHeight + layout.LineSpacingAdjustment;
+							lineHeight = appearance.Font.LineHeight + layout.LineSpacingAdjustment;
 						}
 
 					}
@@ -209,7 +209,7 @@ class TextLayoutHelper
 
 						y = y + step;
 						if (i > 0) {
-							lineHeight = appearance.Font.FontFileHeight + layout.LineSpacingAdjustment;
+							lineHeight = appearance.Font.LineHeight + layout.LineSpacingAdjustment;
 						}
 
 					}
@@ -245,7 +245,7 @@ class TextLayoutHelper
 						}
 
 						if (i > 0) {
-							lineHeight = appearance.Font.FontFileHeight + layout.LineSpacingAdjustment;
+							lineHeight = appearance.Font.LineHeight + layout.LineSpacingAdjustment;
 						}
 
 					}

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					return 0;
 				}
 
-				return font.FontFileHeight;
+				return font.LineHeight;
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics.Text
 
             PdfSize size = new PdfSize();
             size.Width = font.GetTextWidth(s);
-            size.Height = font.FontFileHeight;
+            size.Height = font.LineHeight;
             return size;
         }
 
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Text
                 var lineText = lineStrings[i];
                 var textToDraw = lineText.TrimEnd(new char[] { ' ', '\r', '\n', '\t' });
                 PdfTextLine line = new PdfTextLine(
-                    textToDraw, new PdfVisualRectangle(0, 0, font.GetTextWidth(textToDraw), font.FontFileHeight));
+                    textToDraw, new PdfVisualRectangle(0, 0, font.GetTextWidth(textToDraw), font.LineHeight));
                 lines.Add(line);
             }
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics.Text
         public static double GetStringHeight(string s, PdfFont font, double width, bool forceLongWordsWrap)
         {
             PdfTextLineCollection lines = WrapString(s, font, width, forceLongWordsWrap);
-            return lines.Count * font.FontFileHeight;
+            return lines.Count * font.LineHeight;
         }
 
         public static string GetStringInBox(string s, PdfFont font, double width, double height)
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics.Text
             options.Width = width;
             options.ForceLongWordsWrap = forceLongWordsWrap;
             List<string> lines = TextLayoutHelper.BreakLines(s, font, options);
-            int count = Math.Min((int)(height / font.FontFileHeight), lines.Count);
+            int count = Math.Min((int)(height / font.LineHeight), lines.Count);
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             for (int i = 0; i < count; i++)
             {
