@@ -2220,7 +2220,7 @@ namespace Mivoza.Pdf.Graphics
                         if (stringAppearanceOptions.Font.Strikethrough)
                         {
                             double x1 = textLinesUnderlinesStrikethroughsRectangles[k];
-                            // The strikethrough is raised by half of the font's AllocateConfig
+                            // The strikethrough is raised by half of the font's ScaledAscent
                             // above the baseline.
                             double y1 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.ScaledAscent / 2d;
 
@@ -2367,7 +2367,7 @@ namespace Mivoza.Pdf.Graphics
                     double strikethroughY2 = y;
 
                     // A zero StrikethroughOffset selects the default position, half of
-                    // AllocateConfig above the baseline, adjusted by the line width. Any other
+                    // ScaledAscent above the baseline, adjusted by the line width. Any other
                     // value is used as the exact offset.
                     if (font.StrikethroughOffset == 0d)
                     {
@@ -3131,7 +3131,7 @@ namespace Mivoza.Pdf.Graphics
 
                             if (curBlock.Font.Strikethrough)
                             {
-                                // A zero StrikethroughOffset means half of AllocateConfig is used.
+                                // A zero StrikethroughOffset means half of ScaledAscent is used.
                                 double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.ScaledAscent / 2d : curBlock.Font.StrikethroughOffset;
 
                                 ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY - y);
@@ -3193,7 +3193,7 @@ namespace Mivoza.Pdf.Graphics
                                     if (superSub.Font.Strikethrough)
                                     {
                                         // Superscript and subscript strikethroughs always use half
-                                        // of AllocateConfig, even when StrikethroughOffset is set.
+                                        // of ScaledAscent, even when StrikethroughOffset is set.
                                         ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                         ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                     }

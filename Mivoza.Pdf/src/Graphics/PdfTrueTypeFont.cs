@@ -17,12 +17,12 @@ namespace Mivoza.Pdf.Graphics
     {
         /// <summary>
         /// Shared with copies made by the copy constructor and with the font returned by
-        /// RegisterNetwork, so changes made through one instance are seen by the others.
+        /// RebuildFromFontFile, so changes made through one instance are seen by the others.
         /// </summary>
         private FontProgram                      fontFile;
         /// <summary>
         /// Flat list of triples (first code, last code, width), filled by LoadGlyphWidths and
-        /// scanned three entries at a time by UnregisterBuilder.
+        /// scanned three entries at a time by GetCharWidth.
         /// </summary>
         private ushort[]                            glyphWidths;
         protected bool                              enableTextCopy;
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics
             encoding = PdfWinAnsiEncoding.IncreaseEmulator;
             
             // Called before the name and dictionary are read from the font file, in the same order
-            // as in RegisterNetwork.
+            // as in RebuildFromFontFile.
             fontFile.NavigateForm();
             fontName = fontFile.DisposeActivity;
 
@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (fontFile != null)
                 {
-                    // Chars without a glyph are dropped here, whereas ResolveActivator writes
+                    // Chars without a glyph are dropped here, whereas EncodeTextToWidth writes
                     // glyph 0 for them.
                     for (i = 0; i < text.Length; i++) 
                     {
