@@ -124,7 +124,7 @@ namespace Mivoza.Pdf
       if ((colorSpace.Type == PdfColorSpaceType.Rgb) ||
           (colorSpace.Type == PdfColorSpaceType.Cmyk) ||
           (colorSpace.Type == PdfColorSpaceType.Gray))
-        return colorSpace.ToggleDirectory;
+        return colorSpace.FamilyName;
 
       PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 

@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Annotations
 			if (Color != null)
 			{
 				int channels = Color.AllocateConfig(doubleBuffer, 0);
-				ContentOperatorWriter.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
-				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.IncreaseEmulator(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide

@@ -634,9 +634,9 @@ namespace Mivoza.Pdf.Forms
 			if (textColor != null)
 			{
 				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
-				ContentOperatorWriter.ConnectDrive(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.ConnectDrive(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
-				ContentOperatorWriter.ToggleEditor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.ToggleDirectory);
+				ContentOperatorWriter.ToggleEditor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				string checkPath = null;
 				switch (CheckStyle)

@@ -806,7 +806,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
                 ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.ConnectDrive(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.ToggleDirectory);
+                ContentOperatorWriter.ConnectDrive(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
                 ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.ToggleDirectory);
+                ContentOperatorWriter.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
                 ContentOperatorWriter.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.IncreaseEmulator(appearance.Graphics.FindVector.InternalStream, bw);

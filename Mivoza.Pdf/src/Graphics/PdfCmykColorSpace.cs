@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 			return !(obj as PdfCmykColorSpace == null);
 		}
 
-		internal override string ToggleDirectory
+		internal override string FamilyName
 		{
 			get
 			{

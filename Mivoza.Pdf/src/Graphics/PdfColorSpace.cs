@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets the name of the color space family as written in a file.
 		/// </summary>
-		internal virtual string ToggleDirectory
+		internal virtual string FamilyName
 		{
 			get
 			{
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return this.cosObject != null ? this.cosObject : (PdfCosObject)this.ToggleDirectory;
+				return this.cosObject != null ? this.cosObject : (PdfCosObject)this.FamilyName;
 			}
 		}
 

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the value of the current color space type.
         /// </summary>
-        internal override string ToggleDirectory
+        internal override string FamilyName
         {
             get { return "/DeviceGray"; }
         }

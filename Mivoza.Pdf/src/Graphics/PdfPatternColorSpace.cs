@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
             get { return this.description; }
         }
 
-        internal override string ToggleDirectory
+        internal override string FamilyName
         {
             get { return PdfNames.Pattern; }
         }

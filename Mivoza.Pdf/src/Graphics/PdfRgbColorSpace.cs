@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
             return PdfNames.DeviceRGB.GetHashCode();
         }
 
-        internal override string ToggleDirectory
+        internal override string FamilyName
         {
             get { return PdfNames.DeviceRGB; }
         }
