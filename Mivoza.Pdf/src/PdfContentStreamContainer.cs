@@ -147,7 +147,7 @@ namespace Mivoza.Pdf
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in csDict.SelectView)
       {
         // Compared by reference to the stored CloseQueue object, not by content.
-        if (colorSpace.CloseQueue == entry.Value)
+        if (colorSpace.FileObject == entry.Value)
         {
           colorSpaceID = entry.Key.Value;
           break;
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf
           colorSpaceID = String.Format("/CS{0}", count);
         }
 
-        csDict[colorSpaceID] = colorSpace.CloseQueue;
+        csDict[colorSpaceID] = colorSpace.FileObject;
       }
       
       return colorSpaceID;

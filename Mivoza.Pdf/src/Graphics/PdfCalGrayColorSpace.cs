@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// Returns null when the underlying object is not an array, and every property
 				// would then throw on indexing.
-				return CloseQueue as PdfCosArray;
+				return FileObject as PdfCosArray;
 			}
 		}
 		/// <summary>

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloseQueue as PdfCosArray;
+				return FileObject as PdfCosArray;
 			}
 		}
 		/// <summary>

@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Gets the object that describes the color space in a file: its cos object, or its family
 		/// name when it has none.
 		/// </summary>
-		internal virtual PdfCosObject CloseQueue
+		internal virtual PdfCosObject FileObject
 		{
 			get
 			{

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
             // (Domain has one min/max pair) and gives four outputs (Range has four min/max pairs,
             // one per CMYK component).
             alternateColorSpace = new PdfCmykColorSpace();
-            this.ColorSpaceArray.Add(alternateColorSpace.CloseQueue);
+            this.ColorSpaceArray.Add(alternateColorSpace.FileObject);
             tintTransform = new PdfPostScriptFunction();
             tintTransform.Domain = new double[]{0, 1};
             tintTransform.Range = new double[]{0, 1, 0, 1, 0, 1, 0, 1};
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal PdfCosArray ColorSpaceArray
         {
-            get { return this.CloseQueue as PdfCosArray; }
+            get { return this.FileObject as PdfCosArray; }
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Graphics
 
                 alternateColorSpace = value;
                 // Entry 2 is replaced so the written definition follows the new alternate space.
-                this.ColorSpaceArray[2] = alternateColorSpace.CloseQueue;
+                this.ColorSpaceArray[2] = alternateColorSpace.FileObject;
             }
         }
 

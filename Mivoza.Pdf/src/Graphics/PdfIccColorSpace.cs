@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal PdfCosArray ColorSpaceArray
         {
-            get { return this.CloseQueue as PdfCosArray; }
+            get { return this.FileObject as PdfCosArray; }
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (alternateColorSpace != null)
                 {
-                    iccProfileStream[PdfNames.Alternate] = alternateColorSpace.CloseQueue;
+                    iccProfileStream[PdfNames.Alternate] = alternateColorSpace.FileObject;
                 }
             }
         }

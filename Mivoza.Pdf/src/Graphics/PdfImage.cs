@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Graphics
                 // Setting null removes the ColorSpace entry instead of leaving a stale value.
                 if (this.colorSpace != null)
                 {
-                    this.FormatFile[PdfNames.ColorSpace] = this.colorSpace.CloseQueue;
+                    this.FormatFile[PdfNames.ColorSpace] = this.colorSpace.FileObject;
                 }
                 else
                 {

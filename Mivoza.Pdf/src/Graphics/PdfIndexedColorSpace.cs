@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.ColorSpaceArray.Add(PdfNames.Indexed);
             baseColorSpace = new PdfRgbColorSpace();
-            this.ColorSpaceArray.Add(baseColorSpace.CloseQueue);
+            this.ColorSpaceArray.Add(baseColorSpace.FileObject);
             // hival 0 declares one colour, which matches the three-byte RGB lookup below.
             this.ColorSpaceArray.Add(new PdfCosNumber(0));
             PdfCosStream colorTable = new PdfCosStream();
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal PdfCosArray ColorSpaceArray
         {
-            get { return this.CloseQueue as PdfCosArray; }
+            get { return this.FileObject as PdfCosArray; }
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("BaseColorSpace", "BaseColorSpace cannot be null");
                 }
                 baseColorSpace = value;
-                this.ColorSpaceArray[1] = baseColorSpace.CloseQueue;
+                this.ColorSpaceArray[1] = baseColorSpace.FileObject;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfCosArray ToggleEditor
 		{
-			get { return CloseQueue as PdfCosArray; }
+			get { return FileObject as PdfCosArray; }
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfCosArray ColorSpaceArray
         {
-            get { return this.CloseQueue as PdfCosArray; }
+            get { return this.FileObject as PdfCosArray; }
         }
 
         /// <summary>

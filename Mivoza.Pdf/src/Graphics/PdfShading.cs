@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
 				colorSpace = value;
 				// The dictionary entry is replaced along with the field, so the two never disagree
 				// after a set.
-				cosDictionary["/ColorSpace"] = colorSpace.CloseQueue;
+				cosDictionary["/ColorSpace"] = colorSpace.FileObject;
 			}
 		}
 

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
                 // Assigning null stores null under /CS instead of leaving the old entry in place.
                 if (this.colorSpace != null)
                 {
-                    this.cosGroup[PdfNames.CS] = this.colorSpace.CloseQueue;
+                    this.cosGroup[PdfNames.CS] = this.colorSpace.FileObject;
                 }
                 else
                 {

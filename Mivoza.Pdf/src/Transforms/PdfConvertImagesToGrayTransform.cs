@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Transforms
 
             PdfCosStream resultImage = new PdfCosStream(image.CosStream.SelectView);
             resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
-            resultImage[PdfNames.ColorSpace] = indexed.CloseQueue;
+            resultImage[PdfNames.ColorSpace] = indexed.FileObject;
             // The index values keep pointing at the same entries, so the sample data is copied
             // unchanged and only the table is swapped.
             resultImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);

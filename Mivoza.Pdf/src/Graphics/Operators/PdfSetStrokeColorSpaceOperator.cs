@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					}
 
 					// An entry that already exists under this name is replaced.
-					colorSpaces[colorSpaceName] = colorSpace.CloseQueue;
+					colorSpaces[colorSpaceName] = colorSpace.FileObject;
 				}
 			}
 		}
