@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Same pipeline as ConvertToRgb, but it reads the gray value from optionsMap[currentWrapper]
 		/// and writes a single luminance value.
 		/// </summary>
-		internal override void IncreaseEmulator(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
 		{
 			double[] whitePoint = WhitePoint;
 			double r = whitePoint[0] * optionsMap[currentWrapper];

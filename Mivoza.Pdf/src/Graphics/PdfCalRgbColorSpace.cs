@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Reads three components at currentWrapper and writes three clamped, sRGB-encoded values
 		/// at rootName; no byte quantization is done at the end.
 		/// </summary>
-		internal override void IncreaseEmulator(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
 		{
 			var gamma = Gamma ?? new double[] { 1, 1, 1 };
 			Array.Copy(optionsMap, currentWrapper, m_colorBuffer, 0, 3);

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)(b * 255 + 0.5);
 		}
 
-		internal override void IncreaseEmulator(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
 		{
 			// Copies the four components unchanged; CMYK is not converted here.
 			namesMap[rootName] = optionsMap[currentWrapper];

@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Converts a color of this space into its base color space, copying the components by
 		/// default.
 		/// </summary>
-		internal virtual void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+		internal virtual void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
 		{
 			Array.Copy(color, colorOffset, inColor, inColorOffset, this.ColorComponentCount);
 		}

@@ -239,10 +239,10 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">The start index to get color information in the given color array.</param>
         /// <param name="inColor">An array of double containing the resulting color. This array must be at least the colorspace NumberOfColorComponents.</param>
         /// <param name="inColorOffset">The start index to cpet the color information in the given color array.</param>
-        internal override void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+        internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
         {
             double[] colorSpace = tintTransform.Calculate(color);
-            alternateColorSpace.IncreaseEmulator(colorSpace, 0, inColor, inColorOffset);
+            alternateColorSpace.ConvertToBaseColor(colorSpace, 0, inColor, inColorOffset);
         }
 
         /// <summary>

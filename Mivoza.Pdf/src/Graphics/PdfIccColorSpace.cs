@@ -224,9 +224,9 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">The start index to get color information in the given color array.</param>
         /// <param name="inColor">An array of double containing the resulting color. This array must be at least the colorspace NumberOfColorComponents.</param>
         /// <param name="inColorOffset">The start index to cpet the color information in the given color array.</param>
-        internal override void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+        internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
         {
-            alternateColorSpace.IncreaseEmulator(color, colorOffset, inColor, inColorOffset);
+            alternateColorSpace.ConvertToBaseColor(color, colorOffset, inColor, inColorOffset);
         }
 
         /// <summary>

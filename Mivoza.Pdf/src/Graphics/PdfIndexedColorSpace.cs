@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     acc[k] = ct[(j * ncomp) + k] / 255.0;
                                 }
-                                baseColorSpace.IncreaseEmulator(acc, 0, colorTable, j * numColorants);
+                                baseColorSpace.ConvertToBaseColor(acc, 0, colorTable, j * numColorants);
                             }
                             break;
                         }
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     acc[k] = ct[(j * numColorants) + k] / 255.0;
                                 }
-                                baseColorSpace.IncreaseEmulator(acc, 0, colorTable, j * numComp);
+                                baseColorSpace.ConvertToBaseColor(acc, 0, colorTable, j * numComp);
                             }
                             break;
                         }
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">The start index to get color information in the given color array.</param>
         /// <param name="inColor">An array of double containing the resulting color. This array must be at least the colorspace NumberOfColorComponents.</param>
         /// <param name="inColorOffset">The start index to cpet the color information in the given color array.</param>
-        internal override void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+        internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
         {
             int coffset = (int)color[colorOffset];
             int ncl = baseColorSpace.ColorComponentCount;

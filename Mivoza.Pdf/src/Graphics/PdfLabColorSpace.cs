@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)(Math.Sqrt(blue < 0 ? 0 : blue > 1 ? 1 : blue) * 255 + .5);
 		}
 
-		internal override void IncreaseEmulator(double[] color, int colorOffset, double[] rgb,
+		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] rgb,
 		                                        int rgbOffset)
 		{
 			// Reads the three source values starting at colorOffset.

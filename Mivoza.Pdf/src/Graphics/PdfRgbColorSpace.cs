@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+        internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
         {
             Array.Copy(color, colorOffset, inColor, inColorOffset, 3);
         }

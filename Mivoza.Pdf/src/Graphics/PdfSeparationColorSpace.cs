@@ -76,10 +76,10 @@ namespace Mivoza.Pdf.Graphics
             alternateColorSpace.ConvertToRgb(alternate, 0, rgb, rgbOffset);
         }
 
-        internal override void IncreaseEmulator(double[] color, int colorOffset, double[] inColor, int inColorOffset)
+        internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
         {
             double[] alternate = tintTransform.Calculate(new double[] { color[colorOffset] });
-            alternateColorSpace.IncreaseEmulator(alternate, 0, inColor, inColorOffset);
+            alternateColorSpace.ConvertToBaseColor(alternate, 0, inColor, inColorOffset);
         }
 
         internal override PdfColor RemoveContext(double[] components)

@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Transforms
                 PdfSetStrokeColorOperator strokeColorOperator = input as PdfSetStrokeColorOperator;
                 // Operands are first mapped to the space's base device color, then reduced to four
                 // inks by the base type.
-                strokeColorSpaces[strokeColorSpaces.Count - 1].IncreaseEmulator(strokeColorOperator.ColorComponents, 0, colorBuffer, 0);
+                strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, colorBuffer, 0);
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 double[] cmyk = new double[4];
                 PdfSetFillColorOperator fillColorOperator = input as PdfSetFillColorOperator;
-                fillColorSpaces[fillColorSpaces.Count - 1].IncreaseEmulator(fillColorOperator.ColorComponents, 0, colorBuffer, 0);
+                fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorOperator.ColorComponents, 0, colorBuffer, 0);
                 if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Transforms
                 // is.
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    strokeColorSpaces[strokeColorSpaces.Count - 1].IncreaseEmulator(strokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
+                    strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Transforms
                 PdfSetFillColorNOperator fillColorNOperator = input as PdfSetFillColorNOperator;
                 if (fillColorSpaces[fillColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    fillColorSpaces[fillColorSpaces.Count - 1].IncreaseEmulator(fillColorNOperator.ColorComponents, 0, colorBuffer, 0);
+                    fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Transforms
                         components[j] = (double)(pixel[j]) / 255;
                     }
 
-                    image.ColorSpace.IncreaseEmulator(components, 0, colorBuffer, 0);
+                    image.ColorSpace.ConvertToBaseColor(components, 0, colorBuffer, 0);
                     if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Transforms
             double[] cmyk = new double[4];
             // The matte operands are mapped through the image's color space like any other color.
             double[] color = matte.ToDoubleArray();
-            colorSpace.IncreaseEmulator(color, 0, colorBuffer, 0);
+            colorSpace.ConvertToBaseColor(color, 0, colorBuffer, 0);
             if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
             {
                 PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);

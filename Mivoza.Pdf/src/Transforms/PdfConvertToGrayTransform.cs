@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Transforms
                 // Operands are converted through the current stroke color space into
                 // convertedColor. The later branches then read that result as RGB, CMYK or gray,
                 // depending on SplitAssistant.
-                colorSpace.IncreaseEmulator(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
+                colorSpace.ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                 double[] args = new double[1];
                 if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfSetFillColorOperator fillColorOperator = input as PdfSetFillColorOperator;
                 PdfColorSpace colorSpace = this.fillColorSpaces[this.fillColorSpaces.Count - 1];
-                colorSpace.IncreaseEmulator(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
+                colorSpace.ConvertToBaseColor(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                 double[] args = new double[1];
                 if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Transforms
                 // instead of giving color components.
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.IncreaseEmulator(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
+                    colorSpace.ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                     double[] args = new double[1];
                     if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Transforms
 
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.IncreaseEmulator(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
+                    colorSpace.ConvertToBaseColor(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                     double[] args = new double[1];
                     if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Transforms
                                 cache[j] = (double)buf[(w * colorComponents) + j] / 255;
                             }
 
-                            image.ColorSpace.IncreaseEmulator(cache, 0, this.convertedColor, 0);
+                            image.ColorSpace.ConvertToBaseColor(cache, 0, this.convertedColor, 0);
 
                             if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
                             {
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Transforms
                         }
                         else
                         {
-                            image.ColorSpace.IncreaseEmulator(cache, 0, this.convertedColor, 0);
+                            image.ColorSpace.ConvertToBaseColor(cache, 0, this.convertedColor, 0);
 
                             if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
                             {
