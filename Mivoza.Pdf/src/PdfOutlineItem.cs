@@ -187,7 +187,7 @@ namespace Mivoza.Pdf
 			{
 				if (value != null)
 				{
-					outlineDictionary[PdfNames.C] = new PdfCosArray(value.ProcessPciture);
+					outlineDictionary[PdfNames.C] = new PdfCosArray(value.ComponentValues);
 				}
 				else
 				{

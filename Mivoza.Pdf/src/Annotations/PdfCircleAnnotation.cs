@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
 							throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
 
-						double[] dependencyMap = value.ProcessPciture;
+						double[] dependencyMap = value.ComponentValues;
 						base.ProcessCondition[PdfNames.IC] = new PdfCosArray(dependencyMap);
 					}
 					else
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] dependencyMap = value.ProcessPciture;
+					double[] dependencyMap = value.ComponentValues;
 					base.ProcessCondition[PdfNames.C] = new PdfCosArray(dependencyMap);
 				}
 				else

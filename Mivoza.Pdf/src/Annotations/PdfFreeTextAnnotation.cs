@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
 
-                    double[] colors = value.ProcessPciture;
+                    double[] colors = value.ComponentValues;
 
                     ProcessCondition[PdfNames.C] = new PdfCosArray(colors);
                 }
@@ -439,7 +439,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (currentWrapper != null)
             {
-                double[] colorComponents = currentWrapper.ProcessPciture;
+                double[] colorComponents = currentWrapper.ComponentValues;
 
                 switch (colorComponents.Length)
                 {

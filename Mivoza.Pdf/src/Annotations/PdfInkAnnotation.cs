@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("InkColor", "InkColor must be Gray, RGB or CMYK.");
                     }
 
-                    double[] condition = value.ProcessPciture;
+                    double[] condition = value.ComponentValues;
 
                     this.ProcessCondition[PdfNames.C] = new PdfCosArray(condition);
                 }

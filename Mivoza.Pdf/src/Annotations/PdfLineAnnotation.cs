@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        ProcessCondition[PdfNames.IC] = new PdfCosArray(value.ProcessPciture);
+                        ProcessCondition[PdfNames.IC] = new PdfCosArray(value.ComponentValues);
                     }
                     else
                     {
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
                     }
-                    ProcessCondition[PdfNames.C] = new PdfCosArray(value.ProcessPciture);
+                    ProcessCondition[PdfNames.C] = new PdfCosArray(value.ComponentValues);
                 }
                 else
                 {

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                this.ProcessCondition[PdfNames.C] = value == null ? null : new PdfCosArray(value.ProcessPciture);
+                this.ProcessCondition[PdfNames.C] = value == null ? null : new PdfCosArray(value.ComponentValues);
             }
         }
 

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (value != null)
                     {
-                        double[] colors = value.ProcessPciture;
+                        double[] colors = value.ComponentValues;
                         ProcessCondition[PdfNames.IC] = new PdfCosArray(colors);
                     }
                     else
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
 
-                    double[] colors = value.ProcessPciture;
+                    double[] colors = value.ComponentValues;
                     ProcessCondition[PdfNames.C] = new PdfCosArray(colors);
                 }
                 else

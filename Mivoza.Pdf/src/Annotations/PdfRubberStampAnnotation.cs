@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("Color", "Color must be Gray, RGB or CMYK.");
 					}
 
-					double[] args = value.ProcessPciture;
+					double[] args = value.ComponentValues;
 					ProcessCondition[PdfNames.C] = new PdfCosArray(args);
 				}
 				else

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 					}	
             
-					double[] col = value.ProcessPciture;                    
+					double[] col = value.ComponentValues;                    
 					this.ProcessCondition[PdfNames.C] = new PdfCosArray(col);
 				}	
 				else
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
 				}	
 
-				double[] col = value.ProcessPciture;				
+				double[] col = value.ComponentValues;				
 				this.ProcessCondition["/XFPDF:OC"] = new PdfCosArray(col);
 				this.GenerateClient();
 			}	

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Annotations
 							throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}	
             
-						double[] icc = value.ProcessPciture;                    
+						double[] icc = value.ComponentValues;                    
 						this.ProcessCondition[PdfNames.IC] = new PdfCosArray(icc);
 					}	
 					else
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}	
 
-					double[] bc = value.ProcessPciture;                    
+					double[] bc = value.ComponentValues;                    
 					this.ProcessCondition[PdfNames.C] = new PdfCosArray(bc);
 				}	
 				else

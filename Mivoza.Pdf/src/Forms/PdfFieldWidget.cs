@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Forms
                         ProcessCondition[PdfNames.MK] = mk;
                     }
 
-                    var val = value.ProcessPciture;
+                    var val = value.ComponentValues;
                     var bcArr = new PdfCosArray(val);
                     mk[PdfNames.BC] = bcArr;
                 }
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Forms
                         ProcessCondition[PdfNames.MK] = mk;
                     }
 
-                    var val = value.ProcessPciture;
+                    var val = value.ComponentValues;
                     var bgArr = new PdfCosArray(val);
                     mk[PdfNames.BG] = bgArr;
                 }

@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentException("StartColor can be set only when the shading function is a PdfExponentialFunction object.");
 				}
-				pdfExponentialFunction.C0 = startColor.ProcessPciture;
+				pdfExponentialFunction.C0 = startColor.ComponentValues;
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentException("EndColor can be set only when the shading function is a PdfExponentialFunction object.");
 				}
-				pdfExponentialFunction.C1 = endColor.ProcessPciture;
+				pdfExponentialFunction.C1 = endColor.ComponentValues;
 			}
 		}
 

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Returns array of color component values
 		/// </summary>
-		internal double[] ProcessPciture
+		internal double[] ComponentValues
 		{
 			 get
 			{
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal bool CloseQueue(double[] components)
 		{
-			double[] values = this.ProcessPciture;
+			double[] values = this.ComponentValues;
 			if (components == null || components.Length != values.Length)
 			{
 				return false;
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The RGB result depends on the color space's conversion; a space that does not
 			// override it gives the values left in its work buffer.
-			return this.colorSpace.ConvertToRgbColor(this.ProcessPciture);
+			return this.colorSpace.ConvertToRgbColor(this.ComponentValues);
 		}
 		#endregion
 	}

@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Graphics
                                 throw new ArgumentException("The pattern pen uses an uncolored pattern but it does not specify a color for painting the pattern.");
                             }
 
-                            uncolored_pattern_components = ppen.UncoloredPatternPaintColor.ProcessPciture;
+                            uncolored_pattern_components = ppen.UncoloredPatternPaintColor.ComponentValues;
 
                             string baseColorSpaceName = resources.PrintSolution(ppen.UncoloredPatternPaintColor.ColorSpace);
 
@@ -630,7 +630,7 @@ namespace Mivoza.Pdf.Graphics
                         }
 
                         // The pen's component array is stored as it is, not copied.
-                        this.strokeColor = pen.Color.ProcessPciture;
+                        this.strokeColor = pen.Color.ComponentValues;
                         this.strokeColorSpace = pen.Color.ColorSpace;
 
                         // Picks the colour operator form: plain components, a pattern name alone,
@@ -711,7 +711,7 @@ namespace Mivoza.Pdf.Graphics
                                 throw new ArgumentException("The pattern brush uses an uncolored pattern but it does not specify a color for painting the pattern.");
                             }
 
-                            uncolored_pattern_components = pbrush.UncoloredPatternPaintColor.ProcessPciture;
+                            uncolored_pattern_components = pbrush.UncoloredPatternPaintColor.ComponentValues;
 
                             string baseColorSpaceName = resources.PrintSolution(pbrush.UncoloredPatternPaintColor.ColorSpace);
 
@@ -743,7 +743,7 @@ namespace Mivoza.Pdf.Graphics
                             ContentOperatorWriter.ConnectDrive(output, si_colorspace);
                         }
 
-                        this.fillColor = brush.Color.ProcessPciture;
+                        this.fillColor = brush.Color.ComponentValues;
                         this.fillColorSpace = brush.Color.ColorSpace;
 
                         if (pattern_name == null)

@@ -97,8 +97,8 @@ namespace Mivoza.Pdf.Graphics
             // If either colour is null the method returns null and the image gets no mask entry.
             if (this.startColor != null && this.endColor != null)
             {
-                var startColorData = this.startColor.ProcessPciture;
-                var endColorData = this.endColor.ProcessPciture;
+                var startColorData = this.startColor.ComponentValues;
+                var endColorData = this.endColor.ComponentValues;
 
                 // RGB components are scaled to the 0..255 integer range and rounded to nearest,
                 // for example 0.5 becomes (int)(127.5 + 0.5) = 128. Other colour spaces keep their

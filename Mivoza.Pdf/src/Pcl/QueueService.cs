@@ -357,8 +357,8 @@ namespace Mivoza.Pdf.Pcl
 				function = new PdfExponentialFunction() {
 					Exponent = 1d,
 					Domain = new double[] {0d, 1d},
-					C0 = colors[0].ProcessPciture,
-					C1 = colors[1].ProcessPciture
+					C0 = colors[0].ComponentValues,
+					C1 = colors[1].ComponentValues
 				};
 			} else {
 				PdfStitchingFunction stitchingFunction = new PdfStitchingFunction() {
@@ -372,8 +372,8 @@ namespace Mivoza.Pdf.Pcl
 					var func = new PdfExponentialFunction() {
 						Exponent = 1,
 						Domain = new double[] {0d, 1d},
-						C0 = colors[a].ProcessPciture,
-						C1 = colors[a + 1].ProcessPciture
+						C0 = colors[a].ComponentValues,
+						C1 = colors[a + 1].ComponentValues
 					};
 				
 					stitchingFunction.Functions.Add(func);
