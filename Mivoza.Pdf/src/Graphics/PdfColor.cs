@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// True when the given component values are this color's.
 		/// </summary>
-		internal bool CloseQueue(double[] components)
+		internal bool HasComponentValues(double[] components)
 		{
 			double[] values = this.ComponentValues;
 			if (components == null || components.Length != values.Length)

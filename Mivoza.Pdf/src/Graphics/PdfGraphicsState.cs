@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Nothing is written when the pen colour already equals the current stroke
                     // colour.
-                    if (!pen.Color.CloseQueue(this.strokeColor))
+                    if (!pen.Color.HasComponentValues(this.strokeColor))
                     {
                         // The colour space operator is written only when the space changes; the
                         // colour operator below is written in every case.
@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     // Unchanged fill colours are skipped, the same as for strokes.
-                    if (!brush.Color.CloseQueue(this.fillColor))
+                    if (!brush.Color.HasComponentValues(this.fillColor))
                     {
                         if (!brush.Color.ColorSpace.Equals(this.fillColorSpace))
                         {
