@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Pcl
 					var patternName = objectOperands[0] as PdfCosName;
 					currentGraphicsState.StrokePatternColorID = patternName.Value;
 					currentGraphicsState.StrokeColorSpace = new PdfPatternColorSpace(null);
-					currentGraphicsState.StrokeColorSpace.ToggleDirectory = patternName.Value;
+					currentGraphicsState.StrokeColorSpace.FamilyName = patternName.Value;
 				}
 			}
 			else if (op == PdfContentStreamOperatorType.SetFillColor)
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Pcl
 					var patternName = objectOperands[0] as PdfCosName;
 					currentGraphicsState.FillPatternColorID = patternName.Value;
 					currentGraphicsState.FillColorSpace = new PdfPatternColorSpace(null);
-					currentGraphicsState.FillColorSpace.ToggleDirectory = patternName.Value;
+					currentGraphicsState.FillColorSpace.FamilyName = patternName.Value;
 				}
 			}
 
