@@ -2211,8 +2211,8 @@ namespace Mivoza.Pdf.Graphics
 
                             // The end points are rotated around the text origin so the decoration
                             // follows rotated text.
-                            ContentOperatorWriter.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
-                            ContentOperatorWriter.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
+                            ContentOperatorWriter.RotatePoint(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
+                            ContentOperatorWriter.RotatePoint(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
 
                             this.DrawLine(pen, x1, y1, x2, y2);
                         }
@@ -2227,8 +2227,8 @@ namespace Mivoza.Pdf.Graphics
                             double x2 = x1 + textLinesUnderlinesStrikethroughsRectangles[k + 2];
                             double y2 = textLinesUnderlinesStrikethroughsRectangles[k + 1] - stringAppearanceOptions.Font.ScaledAscent / 2d;
 
-                            ContentOperatorWriter.GenerateConnection(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
-                            ContentOperatorWriter.GenerateConnection(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
+                            ContentOperatorWriter.RotatePoint(textX, textY, x1, y1, stringLayoutOptions.Rotation, out x1, out y1);
+                            ContentOperatorWriter.RotatePoint(textX, textY, x2, y2, stringLayoutOptions.Rotation, out x2, out y2);
 
                             this.DrawLine(pen, x1, y1, x2, y2);
                         }
@@ -2352,8 +2352,8 @@ namespace Mivoza.Pdf.Graphics
                     double underlineX2 = underlineX1 + font.GetTextWidth(s);
                     double underlineY2 = y + lineWidth;
 
-                    ContentOperatorWriter.GenerateConnection(x, y, underlineX1, underlineY1, rotation, out underlineX1, out underlineY1);
-                    ContentOperatorWriter.GenerateConnection(x, y, underlineX2, underlineY2, rotation, out underlineX2, out underlineY2);
+                    ContentOperatorWriter.RotatePoint(x, y, underlineX1, underlineY1, rotation, out underlineX1, out underlineY1);
+                    ContentOperatorWriter.RotatePoint(x, y, underlineX2, underlineY2, rotation, out underlineX2, out underlineY2);
 
                     this.DrawLine(blockPen, underlineX1, underlineY1, underlineX2, underlineY2);
                 }
@@ -2380,8 +2380,8 @@ namespace Mivoza.Pdf.Graphics
                         strikethroughY2 -= font.StrikethroughOffset;
                     }
 
-                    ContentOperatorWriter.GenerateConnection(x, y, strikethroughX1, strikethroughY1, rotation, out strikethroughX1, out strikethroughY1);
-                    ContentOperatorWriter.GenerateConnection(x, y, strikethroughX2, strikethroughY2, rotation, out strikethroughX2, out strikethroughY2);
+                    ContentOperatorWriter.RotatePoint(x, y, strikethroughX1, strikethroughY1, rotation, out strikethroughX1, out strikethroughY1);
+                    ContentOperatorWriter.RotatePoint(x, y, strikethroughX2, strikethroughY2, rotation, out strikethroughX2, out strikethroughY2);
 
                     this.DrawLine(blockPen, strikethroughX1, strikethroughY1, strikethroughX2, strikethroughY2);
                 }

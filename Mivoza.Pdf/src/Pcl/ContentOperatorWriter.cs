@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 		/// start angle 0, so the result is (0,-10). A positive angle therefore moves the point
 		/// toward smaller Y.
 		/// </summary>
-		internal static void GenerateConnection(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, out double childCategory, out double valuesHeader)
+		internal static void RotatePoint(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, out double childCategory, out double valuesHeader)
 		{
 			// These assignments are overwritten below. They only exist because out parameters must
 			// be assigned.
@@ -639,13 +639,13 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double x1;
 			double y1;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
 			double x2;
 			double y2;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
 			double x3;
 			double y3;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
 			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x2, y2);
@@ -685,17 +685,17 @@ namespace Mivoza.Pdf.Pcl
 			double y10 = y3 - valuesHeader / 2;
 			double x11 = x0;
 			double y11 = y0 + valuesHeader / 2;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
 			// The path starts after the first horizontal inset. Each y curve uses a rotated box
 			// corner as its only control point and ends on the next side. The last curve returns
 			// to the start, and no close operator is written.
@@ -755,23 +755,23 @@ namespace Mivoza.Pdf.Pcl
 			// The last curve ends back on the start point, so the outline closes without h.
 			double x16 = x0;
 			double y16 = y0;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x0, y0, reasonHeader, out x0, out y0);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x12, y12, reasonHeader, out x12, out y12);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x13, y13, reasonHeader, out x13, out y13);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x0, y0, reasonHeader, out x0, out y0);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x12, y12, reasonHeader, out x12, out y12);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x13, y13, reasonHeader, out x13, out y13);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
 			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
 			ContentOperatorWriter.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
@@ -845,19 +845,19 @@ namespace Mivoza.Pdf.Pcl
 			double y11 = namesMap + halfHeight - kappa * halfHeight;
 			double x12 = currentWrapper + rootName;
 			double y12 = namesMap + halfHeight;
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
-			ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
+			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
 			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
 			ContentOperatorWriter.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
 			ContentOperatorWriter.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
@@ -912,11 +912,11 @@ namespace Mivoza.Pdf.Pcl
 				}
 				// The centre is rotated together with the points so that the pie lines meet the
 				// rotated arc.
-				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
-				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
-				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
-				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
-				ContentOperatorWriter.GenerateConnection(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
+				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
+				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
+				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
+				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
+				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
 				// Only the first segment begins the path. Later segments go on from the previous
 				// end point.
 				if (first)
@@ -989,7 +989,7 @@ namespace Mivoza.Pdf.Pcl
 			double offsetY = rootName + childCategory * cos;
 			if (currentName == -1 && syncObjectEnabled == -1)
 			{
-				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.RotatePoint(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
 			}
 			else if (currentName == -1)
 			{
@@ -998,7 +998,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (syncObjectEnabled == -1)
 			{
-				ContentOperatorWriter.GenerateConnection(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.RotatePoint(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
 			}
 			PdfTokenWriter.WriteText(optionsMap, "q\n");
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });

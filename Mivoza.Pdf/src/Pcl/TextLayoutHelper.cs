@@ -100,7 +100,7 @@ class TextLayoutHelper
 			// Subtracting the horizontal offset and adding the vertical one moves the anchor to
 			// the aligned start point.
 			double shiftedY = y + offsetY;
-			ContentOperatorWriter.GenerateConnection (x, y, shiftedX, shiftedY, rotation, out x, out y);
+			ContentOperatorWriter.RotatePoint (x, y, shiftedX, shiftedY, rotation, out x, out y);
 		}
 
 		internal static List<string> BreakLines (string text, PdfFont font, PdfStringLayoutOptions layout) {
