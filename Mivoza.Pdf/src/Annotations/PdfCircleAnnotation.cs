@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Annotations
 
 			double[] boundingBox = new double[4] { 0, 0, codeChar, digitalSig };
 			bufferMap[PdfNames.BBox] = new PdfCosArray(boundingBox);
-			double[] bitmap = ContentOperatorWriter.OpenPath(boundingBox, format);
+			double[] bitmap = ContentOperatorWriter.BuildPageRotationMatrix(boundingBox, format);
 			bufferMap[PdfNames.Matrix] = new PdfCosArray(bitmap);
 
 			bufferMap.InternalStream = new PdfBlockStream();

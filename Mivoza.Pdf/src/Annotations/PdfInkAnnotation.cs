@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.Annotations
             double[] rotate_bbox = new double[] { 0, 0, width, height };
             appearance_stream[PdfNames.BBox] = new PdfCosArray(rotate_bbox);
             // The form Matrix is derived from the swapped box and the rotation.
-            double[] matrix = ContentOperatorWriter.OpenPath(rotate_bbox, rotate);
+            double[] matrix = ContentOperatorWriter.BuildPageRotationMatrix(rotate_bbox, rotate);
             appearance_stream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             double width_value = InkWidth;

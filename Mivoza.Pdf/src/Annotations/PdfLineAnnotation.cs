@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Annotations
             }
             double[] bbox = new double[] {0, 0, width, height};
             form[PdfNames.BBox] = new PdfCosArray(bbox);
-            double[] matrix = ContentOperatorWriter.OpenPath(bbox, rotation);
+            double[] matrix = ContentOperatorWriter.BuildPageRotationMatrix(bbox, rotation);
             form[PdfNames.Matrix] = new PdfCosArray(matrix);
             double lineWidth = LineWidth;
             // Index into this table is built from flags: 2 for stroke, 1 for fill, so 0 gives no

@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Annotations
             double[] BBoxArray = new double[] { 0, 0, width, height };
             appearanceStream[PdfNames.BBox] = new PdfCosArray(BBoxArray);
             // The matrix maps the rotated box back onto the annotation rectangle.
-            double[] matrixArray = ContentOperatorWriter.OpenPath(BBoxArray, rotation);
+            double[] matrixArray = ContentOperatorWriter.BuildPageRotationMatrix(BBoxArray, rotation);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             appearanceStream.InternalStream = new PdfBlockStream();
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Annotations
             double[] BBoxArray = new double[] { 0, 0, width, height };
             splitDevice[PdfNames.BBox] = new PdfCosArray(BBoxArray);
 
-            double[] matrixArray = ContentOperatorWriter.OpenPath(BBoxArray, rotation);
+            double[] matrixArray = ContentOperatorWriter.BuildPageRotationMatrix(BBoxArray, rotation);
             splitDevice[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             splitDevice.InternalStream = new PdfBlockStream();

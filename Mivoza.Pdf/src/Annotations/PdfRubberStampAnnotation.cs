@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
 
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
 
-			double[] matrix = ContentOperatorWriter.OpenPath(boundingBox, Rotation);
+			double[] matrix = ContentOperatorWriter.BuildPageRotationMatrix(boundingBox, Rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			// With no colour, the stream keeps only the opacity prefix and is neither drawn into

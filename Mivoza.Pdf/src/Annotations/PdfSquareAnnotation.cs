@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Annotations
 			double[] bbox = new double[]{0, 0, width, height};
 			content[PdfNames.BBox] = new PdfCosArray(bbox);
 
-			double[] matrix = ContentOperatorWriter.OpenPath(bbox, rotateAngle);
+			double[] matrix = ContentOperatorWriter.BuildPageRotationMatrix(bbox, rotateAngle);
 			content[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             content.InternalStream = new PdfBlockStream();

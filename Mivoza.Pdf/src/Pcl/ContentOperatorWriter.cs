@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Pcl
 		/// to the origin. It reads optionsMap[0] to optionsMap[3] as the box's corner coordinates.
 		/// Only 0, 90, 180 and 270 are handled; any other value, including -90, returns null.
 		/// </summary>
-		internal static double[] OpenPath(double[] optionsMap, int currentWrapper)
+		internal static double[] BuildPageRotationMatrix(double[] optionsMap, int currentWrapper)
 		{
 			double[] matrix = null;
 			int rotation = currentWrapper;
