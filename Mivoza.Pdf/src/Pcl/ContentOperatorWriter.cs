@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
 		/// True when every point lies inside the rectangle, as tested by IsPointInRectangle. An
 		/// empty array gives true. Once one point fails, the later checks are skipped.
 		/// </summary>
-		internal static bool AttachPane(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		internal static bool AllPointsInRectangle(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
 		{
 			bool allInside = true;
 			for (int i = 0; i < currentWrapper.Length; i++)
