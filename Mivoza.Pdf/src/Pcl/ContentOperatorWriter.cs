@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// True when the rectangle's SplitProject returns at least one point for this polygon.
 		/// </summary>
-		internal static bool SplitProject(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		internal static bool RectangleIntersectsPolygon(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
 		{
 			PdfPoint[] array = optionsMap.Transform(currentWrapper);
 			return array.Length > 0;

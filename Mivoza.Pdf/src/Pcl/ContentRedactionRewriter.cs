@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 // A partial flag accepts a glyph touched by the area; otherwise a
                                 // different area test is used.
-                                Boolean covered = (redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.SplitProject(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners));
+                                Boolean covered = (redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.RectangleIntersectsPolygon(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners));
 
                                 if (covered)
                                 {
