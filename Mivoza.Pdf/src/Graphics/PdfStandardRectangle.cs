@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfPoint[] Transform(PdfPoint[] inValues)
 		{
 			PdfPoint[] points = new PdfPoint[] { new PdfPoint(LLX, LLY), new PdfPoint(URX, URY) };
-			return ContentOperatorWriter.UncheckFile(points, inValues);
+			return ContentOperatorWriter.ClipPolygon(points, inValues);
 		}
 
 		#endregion Internal methods

@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
 		/// pass takes the previous pass's output, so the order of the passes does not change the
 		/// final region. An empty polygon, or one that falls wholly outside, gives an empty array.
 		/// </summary>
-		internal static PdfPoint[] UncheckFile(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
+		internal static PdfPoint[] ClipPolygon(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
 		{
 			List<PdfPoint> points = ContentOperatorWriter.FindVector(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
 			points = ContentOperatorWriter.CloneNetwork(optionsMap[1].X, points);
