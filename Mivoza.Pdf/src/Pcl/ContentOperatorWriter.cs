@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static PdfPoint[] ClipPolygon(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
 		{
-			List<PdfPoint> points = ContentOperatorWriter.FindVector(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
+			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
 			points = ContentOperatorWriter.CloneNetwork(optionsMap[1].X, points);
 			points = ContentOperatorWriter.CloneDialog(optionsMap[0].Y, points);
 			points = ContentOperatorWriter.FormatFile(optionsMap[0].X, points);
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with Y at or below optionsMap. The last vertex pairs with
 		/// the first, so the closing edge is clipped too.
 		/// </summary>
-		private static List<PdfPoint> FindVector(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMaxY(double optionsMap, List<PdfPoint> currentWrapper)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 			for (int i = 0; i < currentWrapper.Count; i++)
