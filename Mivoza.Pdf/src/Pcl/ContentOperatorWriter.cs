@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static PdfPoint[] ClipPolygon(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
 		{
 			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
-			points = ContentOperatorWriter.CloneNetwork(optionsMap[1].X, points);
+			points = ContentOperatorWriter.ClipToMaxX(optionsMap[1].X, points);
 			points = ContentOperatorWriter.CloneDialog(optionsMap[0].Y, points);
 			points = ContentOperatorWriter.FormatFile(optionsMap[0].X, points);
 			return points.ToArray();
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors FindVector with
 		/// the axes swapped.
 		/// </summary>
-		private static List<PdfPoint> CloneNetwork(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMaxX(double optionsMap, List<PdfPoint> currentWrapper)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 			for (int i = 0; i < currentWrapper.Count; i++)
