@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
 			points = ContentOperatorWriter.ClipToMaxX(optionsMap[1].X, points);
-			points = ContentOperatorWriter.CloneDialog(optionsMap[0].Y, points);
+			points = ContentOperatorWriter.ClipToMinY(optionsMap[0].Y, points);
 			points = ContentOperatorWriter.FormatFile(optionsMap[0].X, points);
 			return points.ToArray();
 		}
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with Y at or above optionsMap. The boundary rules are the
 		/// same as in FindVector.
 		/// </summary>
-		private static List<PdfPoint> CloneDialog(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMinY(double optionsMap, List<PdfPoint> currentWrapper)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 			for (int i = 0; i < currentWrapper.Count; i++)
