@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Pcl
 			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
 			points = ContentOperatorWriter.ClipToMaxX(optionsMap[1].X, points);
 			points = ContentOperatorWriter.ClipToMinY(optionsMap[0].Y, points);
-			points = ContentOperatorWriter.FormatFile(optionsMap[0].X, points);
+			points = ContentOperatorWriter.ClipToMinX(optionsMap[0].X, points);
 			return points.ToArray();
 		}
 
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Keeps the part of the polygon with X at or above optionsMap.
 		/// </summary>
-		private static List<PdfPoint> FormatFile(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMinX(double optionsMap, List<PdfPoint> currentWrapper)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 			for (int i = 0; i < currentWrapper.Count; i++)
