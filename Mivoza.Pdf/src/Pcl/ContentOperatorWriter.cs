@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Pcl
 					// line equation is not needed.
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = ContentOperatorWriter.PublishSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = ContentOperatorWriter.PublishSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Finds where the line through the two points meets the vertical line X = optionsMap.
 		/// Callers only pass edges whose Y values differ.
 		/// </summary>
-		private static PdfPoint PublishSymbol(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		private static PdfPoint IntersectVertical(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
 		{
 			double slope;
 			double intercept;
