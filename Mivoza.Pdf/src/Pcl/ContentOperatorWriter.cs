@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Pcl
 					// the same X.
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = ContentOperatorWriter.HideSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = ContentOperatorWriter.HideSymbol(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(optionsMap, current, next);
 						result.Add(intersection);
 					}
 					else
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Pcl
 		/// solving y = slope*x + intercept for x. Callers only reach this when the edge strictly
 		/// crosses that line, so its Y values differ and the slope is not zero.
 		/// </summary>
-		private static PdfPoint HideSymbol(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		private static PdfPoint IntersectHorizontal(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
 		{
 			double slope;
 			double intercept;
