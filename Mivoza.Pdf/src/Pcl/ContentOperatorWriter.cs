@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double slope;
 			double intercept;
-			ContentOperatorWriter.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.GetLineEquation(currentWrapper, namesMap, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
 				X = optionsMap,
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			double slope;
 			double intercept;
-			ContentOperatorWriter.ToggleDirectory(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.GetLineEquation(currentWrapper, namesMap, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
 				X = (optionsMap - intercept) / slope,
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Pcl
 		/// (2,4) give a slope of 4/2 = 2 and an intercept of (0*2 - 4*0)/2 = 0. The points must
 		/// have different X values.
 		/// </summary>
-		private static void ToggleDirectory(PdfPoint optionsMap, PdfPoint currentWrapper, out double namesMap, out double rootName)
+		private static void GetLineEquation(PdfPoint optionsMap, PdfPoint currentWrapper, out double namesMap, out double rootName)
 		{
 			namesMap = (currentWrapper.Y - optionsMap.Y) / (currentWrapper.X - optionsMap.X);
 			rootName = (optionsMap.Y * currentWrapper.X - currentWrapper.Y * optionsMap.X) / (currentWrapper.X - optionsMap.X);
