@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized degrees and sweeps childCategory degrees. Each segment takes 8 numbers:
 		/// start, first control, second control and end, as x,y pairs.
 		/// </summary>
-		internal static double[] SplitAssistant(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static double[] BuildArcCurves(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
 		{
 			double sweep;
 			int segments;

@@ -1139,7 +1139,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 								double h = arc[1] * 2;
 								double left = -arc[4];
 								double top = -arc[5];
-								double[] bezarc = ContentOperatorWriter.SplitAssistant(x, y, w, h, left, top);
+								double[] bezarc = ContentOperatorWriter.BuildArcCurves(x, y, w, h, left, top);
 								PdfMatrix m = new PdfMatrix();
 								// The rotation is applied about the point (arc[2], arc[3]): first
 								// translate by its negation, then rotate by the arc's x-axis
