@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
       graphics = new PdfGraphics(this);
       graphics.FindVector = contentStreamContainer as PdfCosStream;
       graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.FindVector.InternalStream, 0, 0, width, height, 0);
     }
 
     #endregion
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
       double right = bBoх.GetElementAsNumber(2);
       double bottom = bBoх.GetElementAsNumber(3);
 
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(graphics.FindVector.InternalStream, left, top, right, bottom, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.FindVector.InternalStream, left, top, right, bottom, 0);
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Graphics
       this.graphics = new PdfGraphics(this);
       this.graphics.FindVector = contentStreamContainer as PdfCosStream;
       this.graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.ReducePage(this.graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(this.graphics.FindVector.InternalStream, 0, 0, width, height, 0);
 
       // The image is drawn with its orientation set to TopLeft, and the switch applies the
       // original orientation through offsets, rotation and flips. The original value is put back

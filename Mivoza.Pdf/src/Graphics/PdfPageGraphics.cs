@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics
 			// This cast assumes the container is a PdfPage. Any other container gives null and a
 			// NullReferenceException.
 			int rotation = (graphicsContainer as PdfPage).Rotation;
-			ContentOperatorWriter.ReducePage(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
+			ContentOperatorWriter.WritePageRotation(m_content.InternalStream, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, rotation);
 		}
 
 		/// <summary>

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // clip to glyph BBox
-            ContentOperatorWriter.ReducePage(myGraphics.FindVector.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ContentOperatorWriter.WritePageRotation(myGraphics.FindVector.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         internal byte DisposeControl

@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Pcl
 		/// applied later act first on user coordinates, so this order matters. Rotations other than
 		/// 0, 90, 180, 270 or -90 write nothing.
 		/// </summary>
-		internal static void ReducePage(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, int childCategory)
+		internal static void WritePageRotation(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, int childCategory)
 		{
 			if (childCategory == 0)
 			{

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
             stream.CopyTo(buffer);
             stream.Position = 0;
             stream.SetLength(0);
-            ContentOperatorWriter.ReducePage(stream, llx, lly, urx, ury, rotation);
+            ContentOperatorWriter.WritePageRotation(stream, llx, lly, urx, ury, rotation);
             buffer.Position = 0;
             buffer.CopyTo(stream);
         }
