@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.Annotations
 
                 ContentOperatorWriter.DisableAction(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
-                ContentOperatorWriter.IncreaseEmulator(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
+                ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
                 ContentOperatorWriter.GenerateReference(optionsMap.Graphics.FindVector.InternalStream);
 
                 topBorder = rightBorder = bottomBorder = leftBorder = borderWidth;

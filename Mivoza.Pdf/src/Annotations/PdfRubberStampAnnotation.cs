@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Annotations
 				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
-				ContentOperatorWriter.IncreaseEmulator(appearanceStream.InternalStream, 1);
+				ContentOperatorWriter.SetLineWidth(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide
 				// frame with corner radius 5.
 				ContentOperatorWriter.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);

@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Forms
 						ContentOperatorWriter.PrintSolution(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:
-						ContentOperatorWriter.IncreaseEmulator(stateAppearance.Graphics.FindVector.InternalStream,1d);
+						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.FindVector.InternalStream,1d);
 						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
 						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
 						ContentOperatorWriter.GenerateReference(stateAppearance.Graphics.FindVector.InternalStream);

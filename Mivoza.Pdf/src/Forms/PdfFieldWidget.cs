@@ -845,7 +845,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
                 ContentOperatorWriter.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
-                ContentOperatorWriter.IncreaseEmulator(appearance.Graphics.FindVector.InternalStream, bw);
+                ContentOperatorWriter.SetLineWidth(appearance.Graphics.FindVector.InternalStream, bw);
                 ContentOperatorWriter.GenerateReference(appearance.Graphics.FindVector.InternalStream);
 
                 // The returned array, in left, bottom, right, top order, holds the full border

@@ -655,7 +655,7 @@ namespace Mivoza.Pdf.Graphics
                 if (pen.Width != this.lineWidth)
                 {
                     this.lineWidth = pen.Width;
-                    ContentOperatorWriter.IncreaseEmulator(output, this.lineWidth);
+                    ContentOperatorWriter.SetLineWidth(output, this.lineWidth);
                 }
 
                 if (pen.LineCap != this.lineCap)

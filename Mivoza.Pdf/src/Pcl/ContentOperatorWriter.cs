@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal static void IncreaseEmulator(Stream optionsMap, double currentWrapper)
+		internal static void SetLineWidth(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "w\n");

@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Pcl
                 pathState.CTM.M22, pathState.CTM.TX, pathState.CTM.TY);
             ContentOperatorWriter.AllocateConfig(stream, (int) pathState.LineCap);
             ContentOperatorWriter.ProcessPciture(stream, (int) pathState.LineJoin);
-            ContentOperatorWriter.IncreaseEmulator(stream, pathState.LineWidth);
+            ContentOperatorWriter.SetLineWidth(stream, pathState.LineWidth);
             ContentOperatorWriter.RemoveContext(stream, pathState.MiterLimit);
             ContentOperatorWriter.ToggleEditor(stream, pathState.StrokeColorSpaceID);
             if (pathState.StrokeColorSpaceID == "/Pattern" ||
