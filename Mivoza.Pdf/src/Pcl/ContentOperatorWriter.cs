@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "w\n");
 		}
 
-		internal static void RemoveContext(Stream optionsMap, double currentWrapper)
+		internal static void SetMiterLimit(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "M\n");

@@ -623,7 +623,7 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.AllocateConfig(stream, (int) pathState.LineCap);
             ContentOperatorWriter.ProcessPciture(stream, (int) pathState.LineJoin);
             ContentOperatorWriter.SetLineWidth(stream, pathState.LineWidth);
-            ContentOperatorWriter.RemoveContext(stream, pathState.MiterLimit);
+            ContentOperatorWriter.SetMiterLimit(stream, pathState.MiterLimit);
             ContentOperatorWriter.ToggleEditor(stream, pathState.StrokeColorSpaceID);
             if (pathState.StrokeColorSpaceID == "/Pattern" ||
                 pathState.StrokeColorSpace != null && pathState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
