@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.Graphics
                 if (pen.LineCap != this.lineCap)
                 {
                     this.lineCap = pen.LineCap;
-                    ContentOperatorWriter.AllocateConfig(output, (int)this.lineCap);
+                    ContentOperatorWriter.SetLineCap(output, (int)this.lineCap);
                 }
 
                 if (pen.LineJoin != this.lineJoin)

@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "M\n");
 		}
 
-		internal static void AllocateConfig(Stream optionsMap, int currentWrapper)
+		internal static void SetLineCap(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "J\n");

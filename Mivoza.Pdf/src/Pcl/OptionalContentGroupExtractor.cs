@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
             //add default line attributes and color state
             ContentOperatorWriter.AllocateContext(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
                 pathState.CTM.M22, pathState.CTM.TX, pathState.CTM.TY);
-            ContentOperatorWriter.AllocateConfig(stream, (int) pathState.LineCap);
+            ContentOperatorWriter.SetLineCap(stream, (int) pathState.LineCap);
             ContentOperatorWriter.ProcessPciture(stream, (int) pathState.LineJoin);
             ContentOperatorWriter.SetLineWidth(stream, pathState.LineWidth);
             ContentOperatorWriter.SetMiterLimit(stream, pathState.MiterLimit);
