@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Graphics
                 if (pen.LineJoin != this.lineJoin)
                 {
                     this.lineJoin = pen.LineJoin;
-                    ContentOperatorWriter.ProcessPciture(output, (int)this.lineJoin);
+                    ContentOperatorWriter.SetLineJoin(output, (int)this.lineJoin);
                 }
 
                 // Dash arrays are compared by reference, so an equal but separate array still

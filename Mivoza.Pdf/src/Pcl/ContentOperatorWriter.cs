@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "J\n");
 		}
 
-		internal static void ProcessPciture(Stream optionsMap, int currentWrapper)
+		internal static void SetLineJoin(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "j\n");

@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.AllocateContext(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
                 pathState.CTM.M22, pathState.CTM.TX, pathState.CTM.TY);
             ContentOperatorWriter.SetLineCap(stream, (int) pathState.LineCap);
-            ContentOperatorWriter.ProcessPciture(stream, (int) pathState.LineJoin);
+            ContentOperatorWriter.SetLineJoin(stream, (int) pathState.LineJoin);
             ContentOperatorWriter.SetLineWidth(stream, pathState.LineWidth);
             ContentOperatorWriter.SetMiterLimit(stream, pathState.MiterLimit);
             ContentOperatorWriter.ToggleEditor(stream, pathState.StrokeColorSpaceID);
