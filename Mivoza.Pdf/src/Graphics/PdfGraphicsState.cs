@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Graphics
                     // The pattern is cloned so later edits to the pen's array do not change the
                     // recorded state.
                     this.dashPattern = (pen.DashPattern != null) ? (double[])pen.DashPattern.Clone() : null;
-                    ContentOperatorWriter.CloseQueue(output, this.dashPattern, this.dashPhase);
+                    ContentOperatorWriter.SetDashPattern(output, this.dashPattern, this.dashPhase);
                 }
             }
         }

@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Sets the dash pattern. A null array writes the empty pattern with phase 0, which draws
 		/// solid lines.
 		/// </summary>
-		internal static void CloseQueue(Stream optionsMap, double[] currentWrapper, double namesMap)
+		internal static void SetDashPattern(Stream optionsMap, double[] currentWrapper, double namesMap)
 		{
 			if (currentWrapper == null)
 			{

@@ -639,7 +639,7 @@ namespace Mivoza.Pdf.Pcl
                     pathState.FillColor.Length);
             else
                 ContentOperatorWriter.UpdateActivity(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
-            ContentOperatorWriter.CloseQueue(stream, pathState.DashPattern, pathState.DashPhase);
+            ContentOperatorWriter.SetDashPattern(stream, pathState.DashPattern, pathState.DashPhase);
 
             // text state parameters
             PdfTokenWriter.WriteText(stream, "BT\n");
