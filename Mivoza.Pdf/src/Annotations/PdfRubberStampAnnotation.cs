@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 				// frame with corner radius 5.
 				ContentOperatorWriter.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
 				ContentOperatorWriter.GenerateReference(appearanceStream.InternalStream);
-				ContentOperatorWriter.AllocateContext(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
+				ContentOperatorWriter.ConcatMatrix(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
 				// The text form is scaled to the box minus an 8 unit margin across and to the full
 				// box height down.
 				ContentOperatorWriter.ClearStream(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);

@@ -226,8 +226,8 @@ namespace Mivoza.Pdf.Graphics
     {
       // These two calls pass (1 0 0 1 0 Height) and then (1 0 0 -1 0 0), the values of a shift up
       // by Height followed by a mirror in y. The Height value is read at call time.
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, 1, 0, Height);
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.AllocateContext(graphics.FindVector.InternalStream, 1, 0, 0, -1, 0, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.FindVector.InternalStream, 1, 0, 0, 1, 0, Height);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.FindVector.InternalStream, 1, 0, 0, -1, 0, 0);
     }
 
     internal override void CleanToolbar()

@@ -2556,9 +2556,9 @@ namespace Mivoza.Pdf.Graphics
 
             offset.Rotate(rotation);
 
-            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, offset.M11, offset.M12, offset.M21, offset.M22, offset.TX, offset.TY);
+            ContentOperatorWriter.ConcatMatrix(this.contentStream.InternalStream, offset.M11, offset.M12, offset.M21, offset.M22, offset.TX, offset.TY);
 
-            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, 1d, 0d, 0d, 1d, 0d, textAdjustmentY);
+            ContentOperatorWriter.ConcatMatrix(this.contentStream.InternalStream, 1d, 0d, 0d, 1d, 0d, textAdjustmentY);
 
             // Only the lines that fit in the height are drawn. All four passes use the same count.
             int lineCount = text.PublishSymbol(height);
@@ -3557,7 +3557,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void MultiplyTransform(double m11, double m12, double m21, double m22, double tx, double ty)
         {
-            ContentOperatorWriter.AllocateContext(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
+            ContentOperatorWriter.ConcatMatrix(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
         }
 
         /// <summary>

@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "d\n");
 		}
 
-		internal static void AllocateContext(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		internal static void ConcatMatrix(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
 			PdfTokenWriter.WriteText(optionsMap, "cm\n");

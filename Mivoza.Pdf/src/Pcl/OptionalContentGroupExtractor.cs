@@ -618,7 +618,7 @@ namespace Mivoza.Pdf.Pcl
         private void AddAction(Stream stream, PdfGraphicsState pathState)
         {
             //add default line attributes and color state
-            ContentOperatorWriter.AllocateContext(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
+            ContentOperatorWriter.ConcatMatrix(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
                 pathState.CTM.M22, pathState.CTM.TX, pathState.CTM.TY);
             ContentOperatorWriter.SetLineCap(stream, (int) pathState.LineCap);
             ContentOperatorWriter.SetLineJoin(stream, (int) pathState.LineJoin);
