@@ -3527,7 +3527,7 @@ namespace Mivoza.Pdf.Graphics
         {
             string subResName = this.graphicsContainer.SearchDialog(extendedGraphicState);
 
-            ContentOperatorWriter.ResolveActivator(this.contentStream.InternalStream, subResName);
+            ContentOperatorWriter.SetGraphicsState(this.contentStream.InternalStream, subResName);
         }
 
         #endregion

@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "cm\n");
 		}
 
-		internal static void ResolveActivator(Stream optionsMap, string currentWrapper)
+		internal static void SetGraphicsState(Stream optionsMap, string currentWrapper)
 		{
 			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
 			PdfTokenWriter.WriteText(optionsMap, " gs\n");
