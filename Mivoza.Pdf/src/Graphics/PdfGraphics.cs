@@ -2548,7 +2548,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(textState);
 
-            ContentOperatorWriter.GeneratePartition(this.contentStream.InternalStream);
+            ContentOperatorWriter.SaveGraphicsState(this.contentStream.InternalStream);
             
             // The translation is built first and then rotated, so the rotation turns about the
             // given x, y.
@@ -3474,7 +3474,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(newState);
 
-            ContentOperatorWriter.GeneratePartition(this.contentStream.InternalStream);
+            ContentOperatorWriter.SaveGraphicsState(this.contentStream.InternalStream);
         }
 
         /// <summary>

@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Pcl
 		/// q must be balanced by a later Q from InsertBitmap, or every state change after it spills
 		/// into the rest of the page.
 		/// </summary>
-		internal static void GeneratePartition(Stream optionsMap)
+		internal static void SaveGraphicsState(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "q\n");
 		}
