@@ -2573,7 +2573,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.DecorateTextBoxList(txtInfo, lineCount);
 
-            ContentOperatorWriter.InsertBitmap(this.contentStream.InternalStream);
+            ContentOperatorWriter.RestoreGraphicsState(this.contentStream.InternalStream);
 
             // The pop must follow the restore operator so the state stack mirrors the stream.
             this.graphicsStates.Pop();
@@ -3490,7 +3490,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // The restore operator is written before the pop so stream and stack stay paired.
-            ContentOperatorWriter.InsertBitmap(this.contentStream.InternalStream);
+            ContentOperatorWriter.RestoreGraphicsState(this.contentStream.InternalStream);
 
             this.graphicsStates.Pop();
         }

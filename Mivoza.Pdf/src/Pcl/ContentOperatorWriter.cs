@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "q\n");
 		}
 
-		internal static void InsertBitmap(Stream optionsMap)
+		internal static void RestoreGraphicsState(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "Q\n");
 		}
