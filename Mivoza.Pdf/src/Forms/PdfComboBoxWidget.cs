@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
             // Clip
             ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
 
-            ContentOperatorWriter.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
 
             if (this.Font == null) { return; }
             // Returning here leaves the border and clip drawn but no text.

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
             // below.
             double[] bount = this.UnregisterSolution(this.appearance, false);
             Mivoza.Pdf.Pcl.ContentOperatorWriter.SearchToolbar(this.appearance.Graphics.FindVector.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
-            Mivoza.Pdf.Pcl.ContentOperatorWriter.DisposeActivity(this.appearance.Graphics.FindVector.InternalStream);
+            Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(this.appearance.Graphics.FindVector.InternalStream);
 
             // Only the border is drawn without a font. DA and the item text need it.
             if (this.Font == null)

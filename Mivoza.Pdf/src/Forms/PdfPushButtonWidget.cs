@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Forms
 			double[] offset = this.UnregisterSolution(targetAppearance, appearanceState == "/D");
 			Mivoza.Pdf.Pcl.ContentOperatorWriter.SearchToolbar(targetAppearance.Graphics.FindVector.InternalStream, offset[0], offset[1],
 				width - offset[0] - offset[2], height - offset[1] - offset[3], 0);
-			Mivoza.Pdf.Pcl.ContentOperatorWriter.DisposeActivity(targetAppearance.Graphics.FindVector.InternalStream);
+			Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(targetAppearance.Graphics.FindVector.InternalStream);
 
 			// set the caption text
 

@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Forms
             // right, bottom in that order.
             ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
 
-            ContentOperatorWriter.DisposeActivity(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
 
             // If this is a comb, draw comb guides before initiating text.
             double combSpacing = 0;

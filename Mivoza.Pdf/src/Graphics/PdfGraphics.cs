@@ -3450,7 +3450,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (fillMode == PdfFillMode.NonZeroWinding)
             {
-                ContentOperatorWriter.DisposeActivity(this.contentStream.InternalStream);
+                ContentOperatorWriter.ClipNonZero(this.contentStream.InternalStream);
             }
             else
             {

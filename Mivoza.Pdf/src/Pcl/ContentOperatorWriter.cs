@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Clips to the current path with the nonzero rule, and n then ends the path without
 		/// painting it.
 		/// </summary>
-		internal static void DisposeActivity(Stream optionsMap)
+		internal static void ClipNonZero(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "W\nn\n");
 		}
