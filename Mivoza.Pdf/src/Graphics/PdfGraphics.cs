@@ -3454,7 +3454,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                ContentOperatorWriter.UnregisterBuilder(this.contentStream.InternalStream);
+                ContentOperatorWriter.ClipEvenOdd(this.contentStream.InternalStream);
             }
         }
 

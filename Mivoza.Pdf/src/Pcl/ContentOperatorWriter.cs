@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Same as DisposeActivity, but with the even-odd rule.
 		/// </summary>
-		internal static void UnregisterBuilder(Stream optionsMap)
+		internal static void ClipEvenOdd(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "W*\nn\n");
 		}
