@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Annotations
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
                 ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
 
-                ContentOperatorWriter.ToggleEditor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.FamilyName);
+                ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.FamilyName);
 
                 // Colour components are copied into the shared buffer, and the returned count says
                 // how many of them are valid.

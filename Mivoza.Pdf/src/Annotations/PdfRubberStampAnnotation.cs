@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
 			if (Color != null)
 			{
 				int channels = Color.AllocateConfig(doubleBuffer, 0);
-				ContentOperatorWriter.ToggleEditor(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);

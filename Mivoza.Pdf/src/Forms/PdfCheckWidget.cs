@@ -636,7 +636,7 @@ namespace Mivoza.Pdf.Forms
 				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
 				ContentOperatorWriter.ConnectDrive(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
-				ContentOperatorWriter.ToggleEditor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				string checkPath = null;
 				switch (CheckStyle)

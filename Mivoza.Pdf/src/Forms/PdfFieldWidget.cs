@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
                 ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.ToggleEditor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
+                ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
                 ContentOperatorWriter.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.SetLineWidth(appearance.Graphics.FindVector.InternalStream, bw);

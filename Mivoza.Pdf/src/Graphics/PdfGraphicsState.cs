@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Graphics
                         // colour operator below is written in every case.
                         if (!pen.Color.ColorSpace.Equals(this.strokeColorSpace))
                         {
-                            ContentOperatorWriter.ToggleEditor(output, si_colorspace);
+                            ContentOperatorWriter.SetStrokeColorSpace(output, si_colorspace);
                         }
 
                         // The pen's component array is stored as it is, not copied.

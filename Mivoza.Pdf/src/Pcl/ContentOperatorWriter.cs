@@ -489,7 +489,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "W*\nn\n");
 		}
 
-		internal static void ToggleEditor(Stream optionsMap, string currentWrapper)
+		internal static void SetStrokeColorSpace(Stream optionsMap, string currentWrapper)
 		{
 			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
 			PdfTokenWriter.WriteText(optionsMap, " CS\n");

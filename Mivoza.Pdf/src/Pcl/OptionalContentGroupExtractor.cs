@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.SetLineJoin(stream, (int) pathState.LineJoin);
             ContentOperatorWriter.SetLineWidth(stream, pathState.LineWidth);
             ContentOperatorWriter.SetMiterLimit(stream, pathState.MiterLimit);
-            ContentOperatorWriter.ToggleEditor(stream, pathState.StrokeColorSpaceID);
+            ContentOperatorWriter.SetStrokeColorSpace(stream, pathState.StrokeColorSpaceID);
             if (pathState.StrokeColorSpaceID == "/Pattern" ||
                 pathState.StrokeColorSpace != null && pathState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
                 ContentOperatorWriter.CleanToolbar(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
