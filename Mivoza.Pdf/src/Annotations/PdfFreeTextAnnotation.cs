@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Annotations
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);
             ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
 
-            ContentOperatorWriter.ConnectDrive(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.FamilyName);
+            ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.FamilyName);
 
             int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
 

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Annotations
 				int channels = Color.AllocateConfig(doubleBuffer, 0);
 				ContentOperatorWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
-				ContentOperatorWriter.ConnectDrive(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetLineWidth(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide

@@ -634,7 +634,7 @@ namespace Mivoza.Pdf.Forms
 			if (textColor != null)
 			{
 				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
-				ContentOperatorWriter.ConnectDrive(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.DisableAction(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);

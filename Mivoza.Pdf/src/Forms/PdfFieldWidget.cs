@@ -806,7 +806,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
                 ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.ConnectDrive(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
+                ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.

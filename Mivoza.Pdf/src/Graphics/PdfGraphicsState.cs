@@ -740,7 +740,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (!brush.Color.ColorSpace.Equals(this.fillColorSpace))
                         {
-                            ContentOperatorWriter.ConnectDrive(output, si_colorspace);
+                            ContentOperatorWriter.SetFillColorSpace(output, si_colorspace);
                         }
 
                         this.fillColor = brush.Color.ComponentValues;

@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, " CS\n");
 		}
 
-		internal static void ConnectDrive(Stream optionsMap, string currentWrapper)
+		internal static void SetFillColorSpace(Stream optionsMap, string currentWrapper)
 		{
 			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
 			PdfTokenWriter.WriteText(optionsMap, " cs\n");

@@ -632,7 +632,7 @@ namespace Mivoza.Pdf.Pcl
             else
                 ContentOperatorWriter.DisableAction(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
                     pathState.StrokeColor.Length);
-            ContentOperatorWriter.ConnectDrive(stream, pathState.FillColorSpaceID);
+            ContentOperatorWriter.SetFillColorSpace(stream, pathState.FillColorSpaceID);
             if (pathState.FillColorSpaceID == "/Pattern" ||
                 pathState.FillColorSpace != null && pathState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
                 ContentOperatorWriter.CleanWindow(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
