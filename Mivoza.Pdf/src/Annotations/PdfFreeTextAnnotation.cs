@@ -689,7 +689,7 @@ namespace Mivoza.Pdf.Annotations
                 // how many of them are valid.
                 int colorComponentsLength = borderColor.AllocateConfig(doubleBuffer);
 
-                ContentOperatorWriter.DisableAction(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+                ContentOperatorWriter.SetStrokeColor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
                 ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
                 ContentOperatorWriter.GenerateReference(optionsMap.Graphics.FindVector.InternalStream);

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				int channels = Color.AllocateConfig(doubleBuffer, 0);
 				ContentOperatorWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
-				ContentOperatorWriter.DisableAction(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				ContentOperatorWriter.SetStrokeColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetLineWidth(appearanceStream.InternalStream, 1);

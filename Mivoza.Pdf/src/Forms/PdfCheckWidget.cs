@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Forms
 				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.UpdateActivity(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
-				ContentOperatorWriter.DisableAction(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
+				ContentOperatorWriter.SetStrokeColor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				string checkPath = null;
 				switch (CheckStyle)
 				{

@@ -844,7 +844,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
                 ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
-                ContentOperatorWriter.DisableAction(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.SetStrokeColor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.SetLineWidth(appearance.Graphics.FindVector.InternalStream, bw);
                 ContentOperatorWriter.GenerateReference(appearance.Graphics.FindVector.InternalStream);
 

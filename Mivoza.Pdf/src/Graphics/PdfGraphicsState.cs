@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Graphics
                         // or a pattern name with the uncolored paint components.
                         if (pattern_name == null)
                         {
-                            ContentOperatorWriter.DisableAction(output, this.strokeColorSpace, this.strokeColor, 0, this.strokeColor.Length);
+                            ContentOperatorWriter.SetStrokeColor(output, this.strokeColorSpace, this.strokeColor, 0, this.strokeColor.Length);
                         }
                         else if (uncolored_pattern_components == null)
                         {

@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Sets the stroking colour: the component values, then the operator text that the colour
 		/// space supplies. UpdateActivity does the same for the fill colour.
 		/// </summary>
-		internal static void DisableAction(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		internal static void SetStrokeColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));

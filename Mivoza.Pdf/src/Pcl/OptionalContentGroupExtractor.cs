@@ -630,7 +630,7 @@ namespace Mivoza.Pdf.Pcl
                 ContentOperatorWriter.CleanToolbar(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
                     pathState.StrokeColor, 0, pathState.StrokeColor.Length);
             else
-                ContentOperatorWriter.DisableAction(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
+                ContentOperatorWriter.SetStrokeColor(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
                     pathState.StrokeColor.Length);
             ContentOperatorWriter.SetFillColorSpace(stream, pathState.FillColorSpaceID);
             if (pathState.FillColorSpaceID == "/Pattern" ||
