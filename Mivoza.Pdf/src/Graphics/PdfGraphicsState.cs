@@ -641,11 +641,11 @@ namespace Mivoza.Pdf.Graphics
                         }
                         else if (uncolored_pattern_components == null)
                         {
-                            ContentOperatorWriter.CleanToolbar(output, this.strokeColorSpace, pattern_name, null, 0, 0);
+                            ContentOperatorWriter.SetStrokeColorN(output, this.strokeColorSpace, pattern_name, null, 0, 0);
                         }
                         else
                         {
-                            ContentOperatorWriter.CleanToolbar(output, this.strokeColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
+                            ContentOperatorWriter.SetStrokeColorN(output, this.strokeColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
                         }
                     }
                 }

@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Stroking colour through SCN. The components come first and the pattern name after them,
 		/// as the operator needs. Either part may be null and is then left out.
 		/// </summary>
-		internal static void CleanToolbar(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		internal static void SetStrokeColorN(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
 		{
 			if (rootName != null)
 			{

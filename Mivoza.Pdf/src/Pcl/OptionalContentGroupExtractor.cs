@@ -627,7 +627,7 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.SetStrokeColorSpace(stream, pathState.StrokeColorSpaceID);
             if (pathState.StrokeColorSpaceID == "/Pattern" ||
                 pathState.StrokeColorSpace != null && pathState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
-                ContentOperatorWriter.CleanToolbar(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
+                ContentOperatorWriter.SetStrokeColorN(stream, pathState.StrokeColorSpace, pathState.StrokePatternColorID,
                     pathState.StrokeColor, 0, pathState.StrokeColor.Length);
             else
                 ContentOperatorWriter.SetStrokeColor(stream, pathState.StrokeColorSpace, pathState.StrokeColor, 0,
