@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Annotations
 
             int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
 
-            ContentOperatorWriter.UpdateActivity(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+            ContentOperatorWriter.SetFillColor(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
             ContentOperatorWriter.PrintSolution(optionsMap.Graphics.FindVector.InternalStream);
         }
     }

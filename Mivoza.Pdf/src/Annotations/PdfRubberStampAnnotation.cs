@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Annotations
 				ContentOperatorWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.SetStrokeColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
-				ContentOperatorWriter.UpdateActivity(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
+				ContentOperatorWriter.SetFillColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetLineWidth(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide
 				// frame with corner radius 5.

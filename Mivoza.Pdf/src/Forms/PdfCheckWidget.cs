@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
 				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
-				ContentOperatorWriter.UpdateActivity(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
+				ContentOperatorWriter.SetFillColor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.SetStrokeColor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				string checkPath = null;

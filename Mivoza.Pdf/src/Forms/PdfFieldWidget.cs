@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Forms
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
-                ContentOperatorWriter.UpdateActivity(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.SetFillColor(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.PrintSolution(appearance.Graphics.FindVector.InternalStream);
             }
         }

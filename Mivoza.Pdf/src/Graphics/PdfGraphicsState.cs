@@ -748,7 +748,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (pattern_name == null)
                         {
-                            ContentOperatorWriter.UpdateActivity(output, this.fillColorSpace, this.fillColor, 0, this.fillColor.Length);
+                            ContentOperatorWriter.SetFillColor(output, this.fillColorSpace, this.fillColor, 0, this.fillColor.Length);
                         }
                         else if (uncolored_pattern_components == null)
                         {

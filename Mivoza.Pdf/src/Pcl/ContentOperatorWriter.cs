@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "SCN\n");
 		}
 
-		internal static void UpdateActivity(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		internal static void SetFillColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));

@@ -638,7 +638,7 @@ namespace Mivoza.Pdf.Pcl
                 ContentOperatorWriter.CleanWindow(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
                     pathState.FillColor.Length);
             else
-                ContentOperatorWriter.UpdateActivity(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
+                ContentOperatorWriter.SetFillColor(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
             ContentOperatorWriter.SetDashPattern(stream, pathState.DashPattern, pathState.DashPhase);
 
             // text state parameters
