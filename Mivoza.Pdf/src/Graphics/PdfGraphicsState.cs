@@ -752,11 +752,11 @@ namespace Mivoza.Pdf.Graphics
                         }
                         else if (uncolored_pattern_components == null)
                         {
-                            ContentOperatorWriter.CleanWindow(output, this.fillColorSpace, pattern_name, null, 0, 0);
+                            ContentOperatorWriter.SetFillColorN(output, this.fillColorSpace, pattern_name, null, 0, 0);
                         }
                         else
                         {
-                            ContentOperatorWriter.CleanWindow(output, this.fillColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
+                            ContentOperatorWriter.SetFillColorN(output, this.fillColorSpace, pattern_name, uncolored_pattern_components, 0, uncolored_pattern_components.Length);
                         }
                     }
                 }

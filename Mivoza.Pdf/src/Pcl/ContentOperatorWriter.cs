@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Same as CleanToolbar, but for the fill colour through scn.
 		/// </summary>
-		internal static void CleanWindow(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		internal static void SetFillColorN(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
 		{
 			if (rootName != null)
 			{

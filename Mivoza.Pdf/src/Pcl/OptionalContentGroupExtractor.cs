@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Pcl
             ContentOperatorWriter.SetFillColorSpace(stream, pathState.FillColorSpaceID);
             if (pathState.FillColorSpaceID == "/Pattern" ||
                 pathState.FillColorSpace != null && pathState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
-                ContentOperatorWriter.CleanWindow(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
+                ContentOperatorWriter.SetFillColorN(stream, pathState.FillColorSpace, pathState.FillPatternColorID, pathState.FillColor, 0,
                     pathState.FillColor.Length);
             else
                 ContentOperatorWriter.SetFillColor(stream, pathState.FillColorSpace, pathState.FillColor, 0, pathState.FillColor.Length);
