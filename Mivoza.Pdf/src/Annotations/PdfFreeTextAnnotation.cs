@@ -692,7 +692,7 @@ namespace Mivoza.Pdf.Annotations
                 ContentOperatorWriter.SetStrokeColor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
                 ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
-                ContentOperatorWriter.GenerateReference(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.StrokePath(optionsMap.Graphics.FindVector.InternalStream);
 
                 topBorder = rightBorder = bottomBorder = leftBorder = borderWidth;
             }

@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.Forms
 						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.FindVector.InternalStream,1d);
 						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
 						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
-						ContentOperatorWriter.GenerateReference(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.StrokePath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:
 						ContentOperatorWriter.DisposeControl(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);

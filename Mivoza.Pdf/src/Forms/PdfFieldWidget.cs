@@ -846,7 +846,7 @@ namespace Mivoza.Pdf.Forms
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
                 ContentOperatorWriter.SetStrokeColor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.SetLineWidth(appearance.Graphics.FindVector.InternalStream, bw);
-                ContentOperatorWriter.GenerateReference(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.StrokePath(appearance.Graphics.FindVector.InternalStream);
 
                 // The returned array, in left, bottom, right, top order, holds the full border
                 // width on each side, or zeros when no border was drawn.

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics
 
                 ContentOperatorWriter.DeleteAddin(this.contentStream.InternalStream, x1, y1, x2, y2);
 
-                ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
             }
         }
 
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -774,7 +774,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -986,7 +986,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -1198,7 +1198,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -1410,7 +1410,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else if (pen != null)
                 {
-                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -1484,7 +1484,7 @@ namespace Mivoza.Pdf.Graphics
 
                 ContentOperatorWriter.ExtractPane(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
-                ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
             }
         }
 
@@ -3138,7 +3138,7 @@ namespace Mivoza.Pdf.Graphics
                                 ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
                             }
 
-                            ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                            ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                         }
                     }
 
@@ -3198,7 +3198,7 @@ namespace Mivoza.Pdf.Graphics
                                         ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                     }
 
-                                    ContentOperatorWriter.GenerateReference(this.contentStream.InternalStream);
+                                    ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
                                 }
                             }
 

@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "scn\n");
 		}
 
-		internal static void GenerateReference(Stream optionsMap)
+		internal static void StrokePath(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "S\n");
 		}
