@@ -720,7 +720,7 @@ namespace Mivoza.Pdf.Annotations
             int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
 
             ContentOperatorWriter.SetFillColor(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
-            ContentOperatorWriter.PrintSolution(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.FillPath(optionsMap.Graphics.FindVector.InternalStream);
         }
     }
 }

@@ -654,7 +654,7 @@ namespace Mivoza.Pdf.Forms
 						break;
 					case PdfCheckStyle.Circle:
 						ContentOperatorWriter.FormatFunction(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
-						ContentOperatorWriter.PrintSolution(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:
 						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.FindVector.InternalStream,1d);
@@ -667,11 +667,11 @@ namespace Mivoza.Pdf.Forms
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);
-						ContentOperatorWriter.PrintSolution(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Square:
 						ContentOperatorWriter.SearchToolbar(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
-						ContentOperatorWriter.PrintSolution(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Star:
 						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, 1d, markRectangle.LLX, markRectangle.URY);

@@ -811,7 +811,7 @@ namespace Mivoza.Pdf.Forms
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
                 ContentOperatorWriter.SetFillColor(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
-                ContentOperatorWriter.PrintSolution(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.FillPath(appearance.Graphics.FindVector.InternalStream);
             }
         }
 

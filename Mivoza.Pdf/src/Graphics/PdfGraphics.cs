@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (fillMode == PdfFillMode.NonZeroWinding)
                     {
-                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
                     else
                     {
@@ -778,7 +778,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -990,7 +990,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -1202,7 +1202,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -1414,7 +1414,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                 }
             }
         }
@@ -2618,7 +2618,7 @@ namespace Mivoza.Pdf.Graphics
                         // baseline.
                         ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
 
-                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
 
                     // The next paragraph's background starts where this one ended.
@@ -2698,7 +2698,7 @@ namespace Mivoza.Pdf.Graphics
 
                         ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
 
-                        ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
 
                     lineX += blockAdvanceWidth;
@@ -2740,7 +2740,7 @@ namespace Mivoza.Pdf.Graphics
 
                                 ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
 
-                                ContentOperatorWriter.PrintSolution(this.contentStream.InternalStream);
+                                ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                             }
 
                             deltaX = deltaX + superSubAdvanceWidth;

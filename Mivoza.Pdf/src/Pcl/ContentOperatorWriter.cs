@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "S\n");
 		}
 
-		internal static void PrintSolution(Stream optionsMap)
+		internal static void FillPath(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "f\n");
 		}
