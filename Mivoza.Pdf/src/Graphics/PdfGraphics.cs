@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        ContentOperatorWriter.CloseGroup(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillPathEvenOdd(this.contentStream.InternalStream);
                     }
                 }
             }

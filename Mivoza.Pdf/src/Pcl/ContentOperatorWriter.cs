@@ -560,7 +560,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "f\n");
 		}
 
-		internal static void CloseGroup(Stream optionsMap)
+		internal static void FillPathEvenOdd(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "f*\n");
 		}
