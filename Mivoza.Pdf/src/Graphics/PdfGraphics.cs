@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
@@ -582,7 +582,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (fillMode == PdfFillMode.NonZeroWinding)
                     {
-                        ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                     }
                     else
                     {
@@ -770,7 +770,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
@@ -982,7 +982,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
@@ -1194,7 +1194,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {
@@ -1406,7 +1406,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ContentOperatorWriter.SearchDialog(this.contentStream.InternalStream);
+                    ContentOperatorWriter.FillStrokePath(this.contentStream.InternalStream);
                 }
                 else if (pen != null)
                 {

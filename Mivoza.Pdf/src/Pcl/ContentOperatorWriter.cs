@@ -565,7 +565,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "f*\n");
 		}
 
-		internal static void SearchDialog(Stream optionsMap)
+		internal static void FillStrokePath(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "B\n");
 		}
