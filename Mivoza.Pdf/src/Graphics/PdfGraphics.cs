@@ -586,7 +586,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        ContentOperatorWriter.NavigateForm(this.contentStream.InternalStream);
+                        ContentOperatorWriter.FillStrokePathEvenOdd(this.contentStream.InternalStream);
                     }
                 }
                 else if (pen != null)

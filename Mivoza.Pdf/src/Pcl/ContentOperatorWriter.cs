@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "B\n");
 		}
 
-		internal static void NavigateForm(Stream optionsMap)
+		internal static void FillStrokePathEvenOdd(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "B*\n");
 		}
