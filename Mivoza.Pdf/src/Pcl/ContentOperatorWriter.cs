@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "B*\n");
 		}
 
-		internal static void DisableDatabase(Stream optionsMap)
+		internal static void EndPath(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "n\n");
 		}
