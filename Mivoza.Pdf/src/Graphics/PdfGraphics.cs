@@ -3410,7 +3410,7 @@ namespace Mivoza.Pdf.Graphics
 
             string elementName = this.graphicsContainer.DisableDatabase(shading);
 
-            ContentOperatorWriter.ConnectPage(this.contentStream.InternalStream, elementName);
+            ContentOperatorWriter.PaintShading(this.contentStream.InternalStream, elementName);
         }
 
         #endregion

@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "n\n");
 		}
 
-		internal static void ConnectPage(Stream optionsMap, string currentWrapper)
+		internal static void PaintShading(Stream optionsMap, string currentWrapper)
 		{
 			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
 			PdfTokenWriter.WriteText(optionsMap, " sh\n");
