@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Annotations
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
-                ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
 
                 ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.FamilyName);
 
@@ -713,7 +713,7 @@ namespace Mivoza.Pdf.Annotations
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, 0);
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, height);
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);
-            ContentOperatorWriter.RegisterNetwork(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
 
             ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.FamilyName);
 

@@ -805,7 +805,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, 0);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
-                ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
                 ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
@@ -841,7 +841,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
-                ContentOperatorWriter.RegisterNetwork(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
                 ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
                 ContentOperatorWriter.SetStrokeColor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);

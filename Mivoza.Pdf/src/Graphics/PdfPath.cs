@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Graphics
                 this.SetMinMax(points[i].X, points[i].Y);
             }
 
-            ContentOperatorWriter.RegisterNetwork(path);
+            ContentOperatorWriter.ClosePath(path);
             this.curr.X = points[points.Length - 1].X;
             this.curr.Y = points[points.Length - 1].Y;
             c1 = null;
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.X = this.start.X;
             this.curr.Y = this.start.Y;
 
-            ContentOperatorWriter.RegisterNetwork(path);
+            ContentOperatorWriter.ClosePath(path);
         }
     }
 }

@@ -586,7 +586,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, " sh\n");
 		}
 
-		internal static void RegisterNetwork(Stream optionsMap)
+		internal static void ClosePath(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "h\n");
 		}
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x2, y2);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x3, y3);
-			ContentOperatorWriter.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.ClosePath(optionsMap);
 		}
 
 		/// <summary>
@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				ContentOperatorWriter.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
 			}
-			ContentOperatorWriter.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.ClosePath(optionsMap);
 		}
 
 		/// <summary>
@@ -942,7 +942,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			if (rootOptions == 1 || rootOptions == 2)
 			{
-				ContentOperatorWriter.RegisterNetwork(optionsMap);
+				ContentOperatorWriter.ClosePath(optionsMap);
 			}
 		}
 
@@ -966,7 +966,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				ContentOperatorWriter.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
 			}
-			ContentOperatorWriter.RegisterNetwork(optionsMap);
+			ContentOperatorWriter.ClosePath(optionsMap);
 		}
 
 		/// <summary>
