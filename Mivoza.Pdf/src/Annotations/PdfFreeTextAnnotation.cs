@@ -677,7 +677,7 @@ namespace Mivoza.Pdf.Annotations
                 double width = optionsMap.Width;
                 double height = optionsMap.Height;
 
-                ContentOperatorWriter.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
+                ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
                 ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
@@ -709,7 +709,7 @@ namespace Mivoza.Pdf.Annotations
             double width = optionsMap.Width;
             double height = optionsMap.Height;
 
-            ContentOperatorWriter.DisposeControl(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
+            ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, 0);
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, height);
             ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);

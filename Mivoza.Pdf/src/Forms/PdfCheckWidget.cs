@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Forms
 						ContentOperatorWriter.StrokePath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:
-						ContentOperatorWriter.DisposeControl(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);
+						ContentOperatorWriter.MoveTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
 						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);

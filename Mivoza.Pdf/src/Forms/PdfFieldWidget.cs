@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw background
-                ContentOperatorWriter.DisposeControl(appearance.Graphics.FindVector.InternalStream, 0, 0);
+                ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, 0, 0);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, 0);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
@@ -837,7 +837,7 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw border
-                ContentOperatorWriter.DisposeControl(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
+                ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
                 ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);

@@ -3125,7 +3125,7 @@ namespace Mivoza.Pdf.Graphics
                             if (curBlock.Font.Underline)
                             {
                                 // The underline is placed 1.5 line widths below the baseline.
-                                ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY + lineWidth * 1.5d);
+                                ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, lineX, lineY + lineWidth * 1.5d);
                                 ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY + lineWidth * 1.5d);
                             }
 
@@ -3134,7 +3134,7 @@ namespace Mivoza.Pdf.Graphics
                                 // A zero StrikethroughOffset means half of ScaledAscent is used.
                                 double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.ScaledAscent / 2d : curBlock.Font.StrikethroughOffset;
 
-                                ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, lineX, lineY - y);
+                                ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, lineX, lineY - y);
                                 ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
                             }
 
@@ -3186,7 +3186,7 @@ namespace Mivoza.Pdf.Graphics
 
                                     if (superSub.Font.Underline)
                                     {
-                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY + lineWidth * 1.5d);
+                                        ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, deltaX, -deltaY + lineY + lineWidth * 1.5d);
                                         ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY + lineWidth * 1.5d);
                                     }
 
@@ -3194,7 +3194,7 @@ namespace Mivoza.Pdf.Graphics
                                     {
                                         // Superscript and subscript strikethroughs always use half
                                         // of ScaledAscent, even when StrikethroughOffset is set.
-                                        ContentOperatorWriter.DisposeControl(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
+                                        ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                         ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                     }
 

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.Y = y;
             this.start.X = x;
             this.start.Y = y;
-            ContentOperatorWriter.DisposeControl(path, x, y);
+            ContentOperatorWriter.MoveTo(path, x, y);
             // Clearing c1 stops a later smooth curve from reflecting a control point from the
             // previous subpath.
             c1 = null;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
             this.curr.Y += dy;
             this.start.X = this.curr.X;
             this.start.Y = this.curr.Y;
-            ContentOperatorWriter.DisposeControl(path, this.curr.X, this.curr.Y);
+            ContentOperatorWriter.MoveTo(path, this.curr.X, this.curr.Y);
             c1 = null;
 
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The first point starts a new subpath, but start is not updated, so CloseSubpath
             // returns to the older start point.
-            ContentOperatorWriter.DisposeControl(path, points[0].X, points[0].Y);
+            ContentOperatorWriter.MoveTo(path, points[0].X, points[0].Y);
             this.SetMinMax(points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
             {

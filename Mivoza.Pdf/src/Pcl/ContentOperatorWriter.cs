@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "h\n");
 		}
 
-		internal static void DisposeControl(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void MoveTo(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "m\n");
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void DeleteAddin(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
-			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, rootName, nameInitialized);
 		}
 
@@ -646,7 +646,7 @@ namespace Mivoza.Pdf.Pcl
 			double x3;
 			double y3;
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
-			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x2, y2);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x3, y3);
@@ -699,7 +699,7 @@ namespace Mivoza.Pdf.Pcl
 			// The path starts after the first horizontal inset. Each y curve uses a rotated box
 			// corner as its only control point and ends on the next side. The last curve returns
 			// to the start, and no close operator is written.
-			ContentOperatorWriter.DisposeControl(optionsMap, x4, y4);
+			ContentOperatorWriter.MoveTo(optionsMap, x4, y4);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
 			ContentOperatorWriter.ShowSolution(optionsMap, x1, y1, x6, y6);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x7, y7);
@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x14, y14, reasonHeader, out x14, out y14);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
-			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
+			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
 			ContentOperatorWriter.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
 			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void SelectView(Stream optionsMap, double[] currentWrapper)
 		{
-			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 2)
 			{
 				ContentOperatorWriter.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
@@ -858,7 +858,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
-			ContentOperatorWriter.DisposeControl(optionsMap, x0, y0);
+			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
 			ContentOperatorWriter.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
 			ContentOperatorWriter.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
 			ContentOperatorWriter.SortEditor(optionsMap, x7, y7, x8, y8, x9, y9);
@@ -926,12 +926,12 @@ namespace Mivoza.Pdf.Pcl
 						case 0:
 						case 2:
 						{
-							ContentOperatorWriter.DisposeControl(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.MoveTo(optionsMap, points[0], points[1]);
 							break;
 						}
 						case 1:
 						{
-							ContentOperatorWriter.DisposeControl(optionsMap, centerX, centerY);
+							ContentOperatorWriter.MoveTo(optionsMap, centerX, centerY);
 							ContentOperatorWriter.CleanMenuItem(optionsMap, points[0], points[1]);
 							break;
 						}
@@ -951,7 +951,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void ExtractPane(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
 		{
-			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper, namesMap);
+			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.SortEditor(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
 		}
 
@@ -961,7 +961,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void PrintSymbol(Stream optionsMap, double[] currentWrapper)
 		{
-			ContentOperatorWriter.DisposeControl(optionsMap, currentWrapper[0], currentWrapper[1]);
+			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 6)
 			{
 				ContentOperatorWriter.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
