@@ -678,9 +678,9 @@ namespace Mivoza.Pdf.Annotations
                 double height = optionsMap.Height;
 
                 ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
-                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
-                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
-                ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
                 ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
 
                 ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.FamilyName);
@@ -710,9 +710,9 @@ namespace Mivoza.Pdf.Annotations
             double height = optionsMap.Height;
 
             ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
-            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, 0);
-            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, width, height);
-            ContentOperatorWriter.CleanMenuItem(optionsMap.Graphics.FindVector.InternalStream, 0, height);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width, 0);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width, height);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, 0, height);
             ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
 
             ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.FamilyName);

@@ -664,9 +664,9 @@ namespace Mivoza.Pdf.Forms
 						break;
 					case PdfCheckStyle.Diamond:
 						ContentOperatorWriter.MoveTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);
-						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
-						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
-						ContentOperatorWriter.CleanMenuItem(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);
 						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Square:

@@ -802,9 +802,9 @@ namespace Mivoza.Pdf.Forms
 
                 // draw background
                 ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, 0, 0);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, 0);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width, height);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, 0, height);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width, 0);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width, height);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, 0, height);
                 ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
                 ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
@@ -838,9 +838,9 @@ namespace Mivoza.Pdf.Forms
 
                 // draw border
                 ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
-                ContentOperatorWriter.CleanMenuItem(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
                 ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
                 ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);

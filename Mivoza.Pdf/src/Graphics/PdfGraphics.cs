@@ -3126,7 +3126,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 // The underline is placed 1.5 line widths below the baseline.
                                 ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, lineX, lineY + lineWidth * 1.5d);
-                                ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY + lineWidth * 1.5d);
+                                ContentOperatorWriter.LineTo(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY + lineWidth * 1.5d);
                             }
 
                             if (curBlock.Font.Strikethrough)
@@ -3135,7 +3135,7 @@ namespace Mivoza.Pdf.Graphics
                                 double y = curBlock.Font.StrikethroughOffset == 0d ? curBlock.Font.ScaledAscent / 2d : curBlock.Font.StrikethroughOffset;
 
                                 ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, lineX, lineY - y);
-                                ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
+                                ContentOperatorWriter.LineTo(this.contentStream.InternalStream, lineX + blockAdvanceWidth, lineY - y);
                             }
 
                             ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
@@ -3187,7 +3187,7 @@ namespace Mivoza.Pdf.Graphics
                                     if (superSub.Font.Underline)
                                     {
                                         ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, deltaX, -deltaY + lineY + lineWidth * 1.5d);
-                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY + lineWidth * 1.5d);
+                                        ContentOperatorWriter.LineTo(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY + lineWidth * 1.5d);
                                     }
 
                                     if (superSub.Font.Strikethrough)
@@ -3195,7 +3195,7 @@ namespace Mivoza.Pdf.Graphics
                                         // Superscript and subscript strikethroughs always use half
                                         // of ScaledAscent, even when StrikethroughOffset is set.
                                         ContentOperatorWriter.MoveTo(this.contentStream.InternalStream, deltaX, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
-                                        ContentOperatorWriter.CleanMenuItem(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
+                                        ContentOperatorWriter.LineTo(this.contentStream.InternalStream, deltaX + blockAdvanceWidth1, -deltaY + lineY - superSub.Font.ScaledAscent / 2d);
                                     }
 
                                     ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.curr.X = x;
             this.curr.Y = y;
-            ContentOperatorWriter.CleanMenuItem(path, x, y);
+            ContentOperatorWriter.LineTo(path, x, y);
             c1 = null;
             
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.curr.X += dx;
             this.curr.Y += dy;
-            ContentOperatorWriter.CleanMenuItem(path, this.curr.X, this.curr.Y);
+            ContentOperatorWriter.LineTo(path, this.curr.X, this.curr.Y);
             c1 = null;
 
             this.SetMinMax(this.curr.X, this.curr.Y);
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Graphics
             // IndexOutOfRangeException.
             for (int i = 0; i < points.Length; i++)
             {
-                ContentOperatorWriter.CleanMenuItem(path, points[i].X, points[i].Y);
+                ContentOperatorWriter.LineTo(path, points[i].X, points[i].Y);
                 this.SetMinMax(points[i].X, points[i].Y);
             }
 
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
             this.SetMinMax(points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
             {
-                ContentOperatorWriter.CleanMenuItem(path, points[i].X, points[i].Y);
+                ContentOperatorWriter.LineTo(path, points[i].X, points[i].Y);
                 this.SetMinMax(points[i].X, points[i].Y);
             }
 

@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "m\n");
 		}
 
-		internal static void CleanMenuItem(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void LineTo(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "l\n");
@@ -627,7 +627,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void DeleteAddin(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, rootName, nameInitialized);
+			ContentOperatorWriter.LineTo(optionsMap, rootName, nameInitialized);
 		}
 
 		/// <summary>
@@ -647,9 +647,9 @@ namespace Mivoza.Pdf.Pcl
 			double y3;
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x2, y2);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x3, y3);
+			ContentOperatorWriter.LineTo(optionsMap, x1, y1);
+			ContentOperatorWriter.LineTo(optionsMap, x2, y2);
+			ContentOperatorWriter.LineTo(optionsMap, x3, y3);
 			ContentOperatorWriter.ClosePath(optionsMap);
 		}
 
@@ -700,13 +700,13 @@ namespace Mivoza.Pdf.Pcl
 			// corner as its only control point and ends on the next side. The last curve returns
 			// to the start, and no close operator is written.
 			ContentOperatorWriter.MoveTo(optionsMap, x4, y4);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
+			ContentOperatorWriter.LineTo(optionsMap, x5, y5);
 			ContentOperatorWriter.ShowSolution(optionsMap, x1, y1, x6, y6);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x7, y7);
+			ContentOperatorWriter.LineTo(optionsMap, x7, y7);
 			ContentOperatorWriter.ShowSolution(optionsMap, x2, y2, x8, y8);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x9, y9);
+			ContentOperatorWriter.LineTo(optionsMap, x9, y9);
 			ContentOperatorWriter.ShowSolution(optionsMap, x3, y3, x10, y10);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x11, y11);
+			ContentOperatorWriter.LineTo(optionsMap, x11, y11);
 			ContentOperatorWriter.ShowSolution(optionsMap, x0, y0, x4, y4);
 		}
 
@@ -773,13 +773,13 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x15, y15, reasonHeader, out x15, out y15);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
 			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x1, y1);
+			ContentOperatorWriter.LineTo(optionsMap, x1, y1);
 			ContentOperatorWriter.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x5, y5);
+			ContentOperatorWriter.LineTo(optionsMap, x5, y5);
 			ContentOperatorWriter.SortEditor(optionsMap, x6, y6, x7, y7, x8, y8);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x9, y9);
+			ContentOperatorWriter.LineTo(optionsMap, x9, y9);
 			ContentOperatorWriter.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
-			ContentOperatorWriter.CleanMenuItem(optionsMap, x13, y13);
+			ContentOperatorWriter.LineTo(optionsMap, x13, y13);
 			ContentOperatorWriter.SortEditor(optionsMap, x14, y14, x15, y15, x16, y16);
 		}
 
@@ -792,7 +792,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 2)
 			{
-				ContentOperatorWriter.CleanMenuItem(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
+				ContentOperatorWriter.LineTo(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
 			}
 			ContentOperatorWriter.ClosePath(optionsMap);
 		}
@@ -932,7 +932,7 @@ namespace Mivoza.Pdf.Pcl
 						case 1:
 						{
 							ContentOperatorWriter.MoveTo(optionsMap, centerX, centerY);
-							ContentOperatorWriter.CleanMenuItem(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.LineTo(optionsMap, points[0], points[1]);
 							break;
 						}
 					}
