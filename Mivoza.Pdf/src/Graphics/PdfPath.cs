@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">Y-offset of the third control point.</param>
         public void AddBezierTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            ContentOperatorWriter.SortEditor(path, x1, y1, x2, y2, x3, y3);
+            ContentOperatorWriter.CurveTo(path, x1, y1, x2, y2, x3, y3);
             this.curr.X = x3;
             this.curr.Y = y3;
 
@@ -257,12 +257,12 @@ namespace Mivoza.Pdf.Graphics
             // With no previous curve, the first control point falls back to the current point.
             if (this.c1 != null)
             {
-                ContentOperatorWriter.SortEditor(path, this.c1.X, this.c1.Y, x2, y2, x3, y3);
+                ContentOperatorWriter.CurveTo(path, this.c1.X, this.c1.Y, x2, y2, x3, y3);
                 this.SetMinMax(this.c1.X, this.c1.Y);
             }
             else
             {
-                ContentOperatorWriter.SortEditor(path, this.curr.X, this.curr.Y, x2, y2, x3, y3);
+                ContentOperatorWriter.CurveTo(path, this.curr.X, this.curr.Y, x2, y2, x3, y3);
                 this.SetMinMax(this.curr.X, this.curr.Y);
             }
             this.SetMinMax(x2, y2);
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Graphics
             double x2 = (cx * (2.0 / 3.0)) + (x * (1.0 / 3.0));
             double y2 = (cy * (2.0 / 3.0)) + (y * (1.0 / 3.0));
 
-            ContentOperatorWriter.SortEditor(path, x1, y1, x2, y2, x, y);
+            ContentOperatorWriter.CurveTo(path, x1, y1, x2, y2, x, y);
             this.curr.X = x;
             this.curr.Y = y;
 

@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "l\n");
 		}
 
-		internal static void SortEditor(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		internal static void CurveTo(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
 			PdfTokenWriter.WriteText(optionsMap, "c\n");
@@ -774,13 +774,13 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x16, y16, reasonHeader, out x16, out y16);
 			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
 			ContentOperatorWriter.LineTo(optionsMap, x1, y1);
-			ContentOperatorWriter.SortEditor(optionsMap, x2, y2, x3, y3, x4, y4);
+			ContentOperatorWriter.CurveTo(optionsMap, x2, y2, x3, y3, x4, y4);
 			ContentOperatorWriter.LineTo(optionsMap, x5, y5);
-			ContentOperatorWriter.SortEditor(optionsMap, x6, y6, x7, y7, x8, y8);
+			ContentOperatorWriter.CurveTo(optionsMap, x6, y6, x7, y7, x8, y8);
 			ContentOperatorWriter.LineTo(optionsMap, x9, y9);
-			ContentOperatorWriter.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+			ContentOperatorWriter.CurveTo(optionsMap, x10, y10, x11, y11, x12, y12);
 			ContentOperatorWriter.LineTo(optionsMap, x13, y13);
-			ContentOperatorWriter.SortEditor(optionsMap, x14, y14, x15, y15, x16, y16);
+			ContentOperatorWriter.CurveTo(optionsMap, x14, y14, x15, y15, x16, y16);
 		}
 
 		/// <summary>
@@ -859,10 +859,10 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
 			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
 			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
-			ContentOperatorWriter.SortEditor(optionsMap, x1, y1, x2, y2, x3, y3);
-			ContentOperatorWriter.SortEditor(optionsMap, x4, y4, x5, y5, x6, y6);
-			ContentOperatorWriter.SortEditor(optionsMap, x7, y7, x8, y8, x9, y9);
-			ContentOperatorWriter.SortEditor(optionsMap, x10, y10, x11, y11, x12, y12);
+			ContentOperatorWriter.CurveTo(optionsMap, x1, y1, x2, y2, x3, y3);
+			ContentOperatorWriter.CurveTo(optionsMap, x4, y4, x5, y5, x6, y6);
+			ContentOperatorWriter.CurveTo(optionsMap, x7, y7, x8, y8, x9, y9);
+			ContentOperatorWriter.CurveTo(optionsMap, x10, y10, x11, y11, x12, y12);
 		}
 
 		/// <summary>
@@ -938,7 +938,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 					first = false;
 				}
-				ContentOperatorWriter.SortEditor(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
+				ContentOperatorWriter.CurveTo(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
 			}
 			if (rootOptions == 1 || rootOptions == 2)
 			{
@@ -952,7 +952,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void ExtractPane(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.SortEditor(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
+			ContentOperatorWriter.CurveTo(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
 		}
 
 		/// <summary>
@@ -964,7 +964,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 6)
 			{
-				ContentOperatorWriter.SortEditor(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
+				ContentOperatorWriter.CurveTo(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
 			}
 			ContentOperatorWriter.ClosePath(optionsMap);
 		}
