@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "c\n");
 		}
 
-		internal static void GenerateStore(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void CurveToV(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
 			PdfTokenWriter.WriteText(optionsMap, "v\n");
