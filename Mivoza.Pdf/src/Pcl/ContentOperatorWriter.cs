@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "v\n");
 		}
 
-		internal static void ShowSolution(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void CurveToY(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
 			PdfTokenWriter.WriteText(optionsMap, "y\n");
@@ -701,13 +701,13 @@ namespace Mivoza.Pdf.Pcl
 			// to the start, and no close operator is written.
 			ContentOperatorWriter.MoveTo(optionsMap, x4, y4);
 			ContentOperatorWriter.LineTo(optionsMap, x5, y5);
-			ContentOperatorWriter.ShowSolution(optionsMap, x1, y1, x6, y6);
+			ContentOperatorWriter.CurveToY(optionsMap, x1, y1, x6, y6);
 			ContentOperatorWriter.LineTo(optionsMap, x7, y7);
-			ContentOperatorWriter.ShowSolution(optionsMap, x2, y2, x8, y8);
+			ContentOperatorWriter.CurveToY(optionsMap, x2, y2, x8, y8);
 			ContentOperatorWriter.LineTo(optionsMap, x9, y9);
-			ContentOperatorWriter.ShowSolution(optionsMap, x3, y3, x10, y10);
+			ContentOperatorWriter.CurveToY(optionsMap, x3, y3, x10, y10);
 			ContentOperatorWriter.LineTo(optionsMap, x11, y11);
-			ContentOperatorWriter.ShowSolution(optionsMap, x0, y0, x4, y4);
+			ContentOperatorWriter.CurveToY(optionsMap, x0, y0, x4, y4);
 		}
 
 		/// <summary>
