@@ -658,8 +658,8 @@ namespace Mivoza.Pdf.Forms
 						break;
 					case PdfCheckStyle.Cross:
 						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.FindVector.InternalStream,1d);
-						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
-						ContentOperatorWriter.DeleteAddin(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
+						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
+						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
 						ContentOperatorWriter.StrokePath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                ContentOperatorWriter.DeleteAddin(this.contentStream.InternalStream, x1, y1, x2, y2);
+                ContentOperatorWriter.DrawLine(this.contentStream.InternalStream, x1, y1, x2, y2);
 
                 ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
             }

@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// A single straight segment: moveto, then lineto. It is not closed or painted.
 		/// </summary>
-		internal static void DeleteAddin(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void DrawLine(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.LineTo(optionsMap, rootName, nameInitialized);
