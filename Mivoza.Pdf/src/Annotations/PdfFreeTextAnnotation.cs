@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The clip rectangle is inset by the borders so the fill and text cannot paint over
             // the border.
-            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
             ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
 
             PdfColor interiorColor = this.InteriorColor;

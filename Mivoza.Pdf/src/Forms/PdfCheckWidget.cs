@@ -670,7 +670,7 @@ namespace Mivoza.Pdf.Forms
 						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Square:
-						ContentOperatorWriter.SearchToolbar(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
+						ContentOperatorWriter.DrawRotatedRectangle(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
 						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Star:

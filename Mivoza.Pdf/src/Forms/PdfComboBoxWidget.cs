@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
             double[] margins = this.UnregisterSolution(appearance, false);
 
             // Clip
-            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
 
             ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
 

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Forms
             // The bount array holds the left, bottom, right and top border insets that are used
             // below.
             double[] bount = this.UnregisterSolution(this.appearance, false);
-            Mivoza.Pdf.Pcl.ContentOperatorWriter.SearchToolbar(this.appearance.Graphics.FindVector.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
+            Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(this.appearance.Graphics.FindVector.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
             Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(this.appearance.Graphics.FindVector.InternalStream);
 
             // Only the border is drawn without a font. DA and the item text need it.

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Forms
 
             // The inner area is the box minus padding on each side; padding holds left, top,
             // right, bottom in that order.
-            ContentOperatorWriter.SearchToolbar(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
 
             ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
 

@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {
@@ -2616,7 +2616,7 @@ namespace Mivoza.Pdf.Graphics
 
                         // The height is negative, so the rectangle extends upward from the current
                         // baseline.
-                        ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
+                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
 
                         ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
@@ -2696,7 +2696,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, curBlock.BackgroundColor, this.graphicsContainer);
 
-                        ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
+                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
 
                         ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
@@ -2738,7 +2738,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, superSub.BackgroundColor, this.graphicsContainer);
 
-                                ContentOperatorWriter.SearchToolbar(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
+                                ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
 
                                 ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                             }

@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Graphics
         public void AddRectangle(double left, double top, double width, double height)
         {
             // Only the bounds change; curr and c1 are left as they were.
-            ContentOperatorWriter.SearchToolbar(path, left, top, width, height, 0);
+            ContentOperatorWriter.DrawRotatedRectangle(path, left, top, width, height, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }

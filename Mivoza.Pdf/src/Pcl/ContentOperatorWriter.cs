@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized, rotated by childCategory degrees about that first corner, and closes
 		/// it. The first corner is the pivot, so it is written unrotated.
 		/// </summary>
-		internal static void SearchToolbar(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static void DrawRotatedRectangle(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
 		{
 			double x1;
 			double y1;
