@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Annotations
 				ContentOperatorWriter.SetLineWidth(appearanceStream.InternalStream, 1);
 				// The rounded border is inset by 1 on each side, so a 100 wide box gives a 98 wide
 				// frame with corner radius 5.
-				ContentOperatorWriter.SearchMethod(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
+				ContentOperatorWriter.DrawRoundedRectangleYCurves(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
 				ContentOperatorWriter.StrokePath(appearanceStream.InternalStream);
 				ContentOperatorWriter.ConcatMatrix(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
 				// The text form is scaled to the box minus an 8 unit margin across and to the full

@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ellipseHeight">height of the ellipse that defines curve of the rounded rectangle.</param>
         public void AddRoundRectangle(double left, double top, double width, double height, double ellipseWidth, double ellipseHeight)
         {
-            ContentOperatorWriter.SearchMethod(path, left, top, width, height, ellipseWidth, ellipseHeight, 0);
+            ContentOperatorWriter.DrawRoundedRectangleYCurves(path, left, top, width, height, ellipseWidth, ellipseHeight, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }

@@ -659,7 +659,7 @@ namespace Mivoza.Pdf.Pcl
 		/// and valuesHeader / 2 vertically. Every point is rotated by reasonHeader degrees about
 		/// the top-left corner.
 		/// </summary>
-		internal static void SearchMethod(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		internal static void DrawRoundedRectangleYCurves(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
 			double x0 = currentWrapper;
 			double y0 = namesMap;
