@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.OrderView(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
+                ContentOperatorWriter.DrawRoundedRectangle(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
 
                 if (pen != null && brush != null)
                 {

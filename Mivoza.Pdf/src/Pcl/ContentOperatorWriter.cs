@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Pcl
 		/// with a 10 by 10 corner the arm is 0.55 * 5 = 2.75. The parameters match SearchMethod,
 		/// and the rotation is about the top-left corner.
 		/// </summary>
-		internal static void OrderView(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		internal static void DrawRoundedRectangle(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
 			double kappa = 0.55;
 			double radiusX = childCategory / 2;
