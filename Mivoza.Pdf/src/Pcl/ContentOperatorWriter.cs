@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Polygon from a flat x,y list: a moveto from the first pair, a lineto for each later
 		/// pair, then a close. The length must be even and at least 2.
 		/// </summary>
-		internal static void SelectView(Stream optionsMap, double[] currentWrapper)
+		internal static void DrawPolygon(Stream optionsMap, double[] currentWrapper)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 2)
@@ -805,7 +805,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			for (int i = 0; i < currentWrapper.Length; i++)
 			{
-				ContentOperatorWriter.SelectView(optionsMap, currentWrapper[i]);
+				ContentOperatorWriter.DrawPolygon(optionsMap, currentWrapper[i]);
 			}
 		}
 
