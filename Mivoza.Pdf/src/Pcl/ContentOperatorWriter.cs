@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes every polygon as its own closed subpath of one path, so a later fill or clip
 		/// treats them together.
 		/// </summary>
-		internal static void Exit(Stream optionsMap, double[][] currentWrapper)
+		internal static void DrawPolygons(Stream optionsMap, double[][] currentWrapper)
 		{
 			for (int i = 0; i < currentWrapper.Length; i++)
 			{
