@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Forms
 						PdfTokenWriter.WriteText(stateAppearance.Graphics.FindVector.InternalStream,checkPath);
 						break;
 					case PdfCheckStyle.Circle:
-						ContentOperatorWriter.FormatFunction(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
+						ContentOperatorWriter.DrawEllipse(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
 						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:

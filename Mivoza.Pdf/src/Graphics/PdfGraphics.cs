@@ -766,7 +766,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.FormatFunction(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ContentOperatorWriter.DrawEllipse(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {

@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">height of the ellipse.</param>
         public void AddEllipse(double left, double top, double width, double height)
         {
-            ContentOperatorWriter.FormatFunction(path, left, top, width, height, 0);
+            ContentOperatorWriter.DrawEllipse(path, left, top, width, height, 0);
             this.SetMinMax(left, top);
             this.SetMinMax(left + width, top + height);
         }

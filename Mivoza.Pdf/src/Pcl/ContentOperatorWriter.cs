@@ -814,7 +814,7 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized, rotated by childCategory degrees about that corner. It starts at the
 		/// middle of the right side and uses four curves with kappa 0.55. It is not closed.
 		/// </summary>
-		internal static void FormatFunction(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static void DrawEllipse(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
 		{
 			double kappa = 0.55;
 			double halfWidth = rootName / 2;
