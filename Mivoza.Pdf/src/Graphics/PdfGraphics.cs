@@ -978,7 +978,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
+                ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 
                 if (pen != null && brush != null)
                 {
@@ -1190,7 +1190,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
+                ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 
                 if (pen != null && brush != null)
                 {
@@ -1402,7 +1402,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ContentOperatorWriter.CloseConfig(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
+                ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 
                 if (pen != null && brush != null)
                 {

@@ -872,7 +872,7 @@ namespace Mivoza.Pdf.Pcl
 		/// lines from the centre and closes them as a pie, and 2 closes the chord. Other values
 		/// draw curves with no moveto.
 		/// </summary>
-		internal static void CloseConfig(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, int rootOptions)
+		internal static void DrawArc(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, int rootOptions)
 		{
 			double sweep;
 			int segments;
