@@ -1482,7 +1482,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                ContentOperatorWriter.ExtractPane(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
+                ContentOperatorWriter.DrawBezier(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
                 ContentOperatorWriter.StrokePath(this.contentStream.InternalStream);
             }

@@ -949,7 +949,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// A single cubic Bezier: moveto the first point, then c through the remaining three pairs.
 		/// </summary>
-		internal static void ExtractPane(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
+		internal static void DrawBezier(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
 			ContentOperatorWriter.CurveTo(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
