@@ -959,7 +959,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Flat list of a start x,y, then 6 numbers per curve, closed at the end. The length must
 		/// be 2 + 6n.
 		/// </summary>
-		internal static void PrintSymbol(Stream optionsMap, double[] currentWrapper)
+		internal static void DrawBeziers(Stream optionsMap, double[] currentWrapper)
 		{
 			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
 			for (int i = 2; i < currentWrapper.Length; i = i + 6)
