@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Annotations
 				ContentOperatorWriter.ConcatMatrix(appearanceStream.InternalStream, 1, 0, 0, -1, 0, 10);
 				// The text form is scaled to the box minus an 8 unit margin across and to the full
 				// box height down.
-				ContentOperatorWriter.ClearStream(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);
+				ContentOperatorWriter.DrawXObject(appearanceStream.InternalStream, "/StampText", 4, 0, textForm.Width, textForm.Height, 0, (boundingBox[2] - 8) / textForm.Width, boundingBox[3] / textForm.Height, 1, 1);
 				appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
 				// The Filter entry is set only in this branch, which matches the only branch that
 				// compresses the stream.

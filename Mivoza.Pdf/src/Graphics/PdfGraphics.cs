@@ -1678,7 +1678,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The resolved width and height are passed twice, as the placement box and as the
                 // scale factors.
-                ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
+                ContentOperatorWriter.DrawXObject(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
             }
             else
             {
@@ -1891,7 +1891,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Unlike DrawFormXObject, the scale here is the target size itself and is not divided
             // by a native size.
-            ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
+            ContentOperatorWriter.DrawXObject(this.contentStream.InternalStream, imageName, x, y, width, height, rotation, width, height, vflip, hflip);
             
             return actualSize;
         }
@@ -3770,7 +3770,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The scale is target size over the form's own size. For example, a 100 wide form
             // drawn at 50 gives 0.5.
-            ContentOperatorWriter.ClearStream(this.contentStream.InternalStream, graphics, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, vflip, hflip);
+            ContentOperatorWriter.DrawXObject(this.contentStream.InternalStream, graphics, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, vflip, hflip);
         }
 
         #endregion

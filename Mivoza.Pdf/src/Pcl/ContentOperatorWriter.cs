@@ -975,7 +975,7 @@ namespace Mivoza.Pdf.Pcl
 		/// (rootOptions). currentName and syncObjectEnabled are used as -1 to mirror. The height is
 		/// negated so the image stands upright in Y-down space.
 		/// </summary>
-		internal static void ClearStream(Stream optionsMap, string currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions, int currentName, int syncObjectEnabled)
+		internal static void DrawXObject(Stream optionsMap, string currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions, int currentName, int syncObjectEnabled)
 		{
 			// The angle is negated once here and negated back in the rotation calls below, so
 			// those calls turn the anchor the same way as the cm matrix.
