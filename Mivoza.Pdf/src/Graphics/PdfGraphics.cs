@@ -2331,7 +2331,7 @@ namespace Mivoza.Pdf.Graphics
             // the shifted values.
             TextLayoutHelper.ApplyAlignment(s, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 
-            ContentOperatorWriter.BuildServer(this.contentStream.InternalStream, cleanTextBytes, fontName, font.Size, textRenderingMode, x, y, rotation);
+            ContentOperatorWriter.WriteTextObject(this.contentStream.InternalStream, cleanTextBytes, fontName, font.Size, textRenderingMode, x, y, rotation);
 
             if (font.Underline || font.Strikethrough)
             {

@@ -1012,7 +1012,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes a full text object: BT with the matrix and render mode, then the font, then the
 		/// already encoded glyph bytes, then ET. Tf must come before TJ.
 		/// </summary>
-		internal static void BuildServer(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		internal static void WriteTextObject(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
 			ContentOperatorWriter.DisposePane(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
 			ContentOperatorWriter.EditFile(optionsMap, namesMap, rootName);
