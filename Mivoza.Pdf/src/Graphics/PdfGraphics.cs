@@ -2112,7 +2112,7 @@ namespace Mivoza.Pdf.Graphics
                 // kept only for underline and strikethrough placement.
                 double nextLineStartY = textActualHeight;
                 
-                ContentOperatorWriter.DisposePane(this.contentStream.InternalStream, textRenderingMode, baselineX, baselineY, stringLayoutOptions.Rotation);
+                ContentOperatorWriter.BeginText(this.contentStream.InternalStream, textRenderingMode, baselineX, baselineY, stringLayoutOptions.Rotation);
 
                 ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, stringAppearanceOptions.Font.Size);
 
@@ -2797,7 +2797,7 @@ namespace Mivoza.Pdf.Graphics
             // One text object covers all lines. Every move below is relative to the current line
             // start, since the text-positioning operator measures from the line start and not from
             // the end of shown text.
-            ContentOperatorWriter.DisposePane(this.contentStream.InternalStream, 2, 0d, 0d, 0d);
+            ContentOperatorWriter.BeginText(this.contentStream.InternalStream, 2, 0d, 0d, 0d);
 
             for (int j = 0; j < lineCount; j++)
             {

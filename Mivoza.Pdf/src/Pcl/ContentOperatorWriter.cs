@@ -1014,7 +1014,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static void WriteTextObject(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
-			ContentOperatorWriter.DisposePane(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
+			ContentOperatorWriter.BeginText(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
 			ContentOperatorWriter.EditFile(optionsMap, namesMap, rootName);
 			ContentOperatorWriter.GenerateClient(optionsMap, currentWrapper);
 			ContentOperatorWriter.PublishAspect(optionsMap);
@@ -1025,7 +1025,7 @@ namespace Mivoza.Pdf.Pcl
 		/// flipped page space, so glyphs come out upright. nameInitialized is the rotation in
 		/// degrees, and currentWrapper is the render mode.
 		/// </summary>
-		internal static void DisposePane(Stream optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void BeginText(Stream optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized)
 		{
 			nameInitialized = -nameInitialized;
 			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
