@@ -2845,7 +2845,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // The rendering mode is set per block because blocks may use different fonts
                     // and colors.
-                    ContentOperatorWriter.OrderReference(this.contentStream.InternalStream, textRenderingMode);
+                    ContentOperatorWriter.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
                     string fontName = this.graphicsContainer.CloseGroup(currentBlock.Font);
 
@@ -3024,7 +3024,7 @@ namespace Mivoza.Pdf.Graphics
                         textRenderingMode = TextLayoutHelper.GetTextRenderingMode(null, superSub.TextColor);
                     }
 
-                    ContentOperatorWriter.OrderReference(this.contentStream.InternalStream, textRenderingMode);
+                    ContentOperatorWriter.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
                     string fontName = this.graphicsContainer.CloseGroup(superSub.Font);
 

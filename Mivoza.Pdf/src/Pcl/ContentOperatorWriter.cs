@@ -1036,7 +1036,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Tr\n"));
 		}
 
-		internal static void OrderReference(Stream optionsMap, int currentWrapper)
+		internal static void SetTextRenderingMode(Stream optionsMap, int currentWrapper)
 		{
 			PdfTokenWriter.WriteIntegers(optionsMap, new long[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tr\n");
