@@ -2165,7 +2165,7 @@ namespace Mivoza.Pdf.Graphics
                         cleanLineTextBytes = stringAppearanceOptions.Font.EncodeText(textLine);
                     }
 
-                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLineTextBytes);
+                    ContentOperatorWriter.ShowTextArray(this.contentStream.InternalStream, cleanLineTextBytes);
 
                     // Three numbers are stored per line: start x, baseline y and width. The
                     // decoration loop reads them back in steps of 3.
@@ -2911,7 +2911,7 @@ namespace Mivoza.Pdf.Graphics
 
                                 byte[] cleanLeaderTextBytes = blockTabulation.Font.EncodeText(leaderText);
 
-                                ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanLeaderTextBytes);
+                                ContentOperatorWriter.ShowTextArray(this.contentStream.InternalStream, cleanLeaderTextBytes);
 
                                 // After the leader is shown, the line-start move must still cover
                                 // its width, because showing text does not move the line start.
@@ -2926,7 +2926,7 @@ namespace Mivoza.Pdf.Graphics
                         currentX = tabPosition - blockAdvanceWidth;
                     }
 
-                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
+                    ContentOperatorWriter.ShowTextArray(this.contentStream.InternalStream, cleanTextBytes);
 
                     // Each shown run is followed by a move of its own advance, because the next
                     // move is measured from the line start.
@@ -3056,7 +3056,7 @@ namespace Mivoza.Pdf.Graphics
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 
-                    ContentOperatorWriter.GenerateClient(this.contentStream.InternalStream, cleanTextBytes);
+                    ContentOperatorWriter.ShowTextArray(this.contentStream.InternalStream, cleanTextBytes);
 
                     ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
 

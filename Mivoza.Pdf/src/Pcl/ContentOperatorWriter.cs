@@ -1016,7 +1016,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			ContentOperatorWriter.BeginText(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
 			ContentOperatorWriter.EditFile(optionsMap, namesMap, rootName);
-			ContentOperatorWriter.GenerateClient(optionsMap, currentWrapper);
+			ContentOperatorWriter.ShowTextArray(optionsMap, currentWrapper);
 			ContentOperatorWriter.PublishAspect(optionsMap);
 		}
 
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes the bytes as they are between the brackets of TJ. 91 is ASCII '['. The caller
 		/// must supply properly formed array contents.
 		/// </summary>
-		internal static void GenerateClient(Stream optionsMap, byte[] currentWrapper)
+		internal static void ShowTextArray(Stream optionsMap, byte[] currentWrapper)
 		{
 			optionsMap.WriteByte(91);
 			optionsMap.Write(currentWrapper, 0, currentWrapper.Length);
