@@ -1053,7 +1053,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "] TJ\n");
 		}
 
-		internal static void ConnectStub(Stream optionsMap, double currentWrapper)
+		internal static void SetWordSpacing(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tw\n");
