@@ -2147,7 +2147,7 @@ namespace Mivoza.Pdf.Graphics
                     // Each line move is relative to the previous line start, so the previous
                     // alignment offset is subtracted. For example, a line at x = 40 followed by
                     // one at x = 25 moves by -15.
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, x - previousLineXDelta, nextLineYDelta);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, x - previousLineXDelta, nextLineYDelta);
                     
                     byte[] cleanLineTextBytes = null;
 
@@ -2804,7 +2804,7 @@ namespace Mivoza.Pdf.Graphics
                 if (textInfo[j].ToggleDirectory)
                 {
                     // The space before a paragraph is applied as a downward move.
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
                 }
 
                 blockCollection = textInfo[j].CloneNetwork;
@@ -2813,7 +2813,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (currentX != 0d)
                 {
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, currentX, 0d);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, currentX, 0d);
                 }
 
                 i = 0;
@@ -2905,7 +2905,7 @@ namespace Mivoza.Pdf.Graphics
 
                             if (leaderRepetitions > 0)
                             {
-                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, delta - (leaderRepetitions * leaderBlockAdvance), 0d);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, delta - (leaderRepetitions * leaderBlockAdvance), 0d);
 
                                 string leaderText = "".PadLeft(leaderRepetitions, blockTabulation.DisposeActivity);
 
@@ -2919,7 +2919,7 @@ namespace Mivoza.Pdf.Graphics
                             }
                         }
 
-                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, delta, 0d);
+                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, delta, 0d);
 
                         // currentX is set to the tab position less the advance, so adding the
                         // advance below lands exactly on the tab position.
@@ -2930,11 +2930,11 @@ namespace Mivoza.Pdf.Graphics
 
                     // Each shown run is followed by a move of its own advance, because the next
                     // move is measured from the line start.
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
 
                     this.DrawSuperscriptSubscript(currentBlock);
 
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, fontDescent, 0d);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, fontDescent, 0d);
 
                     currentX = currentX + blockAdvanceWidth + fontDescent;
                 }
@@ -2945,24 +2945,24 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (textInfo[j].SplitAssistant)
                     {
-                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
+                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
                         
                         // Moving by -currentX returns to the left edge, and the next line's height
                         // sets the step down.
-                        ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
                     }
                     else
                     {
                         switch (textInfo[j + 1].ReducePage.LineSpacingMode)
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
-                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Exact:
-                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Multiple:
-                                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog * textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog * textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                         }
                     }
@@ -3006,7 +3006,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Each pass moves up or down to its script baseline and is undone by the opposite
                 // move at the end. The caller's position is therefore unchanged after both passes.
-                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, deltaX, deltaY);
+                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, deltaX, deltaY);
 
                 for (int i = 0; i < superSubBlocks.Count; i++)
                 {
@@ -3058,14 +3058,14 @@ namespace Mivoza.Pdf.Graphics
 
                     ContentOperatorWriter.ShowTextArray(this.contentStream.InternalStream, cleanTextBytes);
 
-                    ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, blockAdvanceWidth, 0d);
 
                     // deltaX sums the full widths so the undo move returns exactly to where the
                     // pass began.
                     deltaX = deltaX + blockAdvanceWidth + fontDescent;
                 }
 
-                ContentOperatorWriter.ExtractCondition(this.contentStream.InternalStream, -deltaX, -deltaY);
+                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -deltaX, -deltaY);
             }
         }
 

@@ -1059,7 +1059,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "Tw\n");
 		}
 
-		internal static void ExtractCondition(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void MoveTextPosition(Stream optionsMap, double currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
 			PdfTokenWriter.WriteText(optionsMap, "Td\n");
