@@ -2114,7 +2114,7 @@ namespace Mivoza.Pdf.Graphics
                 
                 ContentOperatorWriter.BeginText(this.contentStream.InternalStream, textRenderingMode, baselineX, baselineY, stringLayoutOptions.Rotation);
 
-                ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, stringAppearanceOptions.Font.Size);
+                ContentOperatorWriter.SetFont(this.contentStream.InternalStream, fontName, stringAppearanceOptions.Font.Size);
 
                 for (int i = 0; i < textsLines.Count; i++)
                 {
@@ -2863,7 +2863,7 @@ namespace Mivoza.Pdf.Graphics
                         ttfUnicodeFont.RecordUsedText(name);
                     }
 
-                    ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, currentBlock.Font.Size);
+                    ContentOperatorWriter.SetFont(this.contentStream.InternalStream, fontName, currentBlock.Font.Size);
 
                     byte[] cleanTextBytes = null;
 
@@ -3042,7 +3042,7 @@ namespace Mivoza.Pdf.Graphics
                         ttfUnicodeFont.RecordUsedText(superSub.Text);
                     }
 
-                    ContentOperatorWriter.EditFile(this.contentStream.InternalStream, fontName, superSub.Font.Size);
+                    ContentOperatorWriter.SetFont(this.contentStream.InternalStream, fontName, superSub.Font.Size);
 
                     byte[] cleanTextBytes = null;
 

@@ -1015,7 +1015,7 @@ namespace Mivoza.Pdf.Pcl
 		internal static void WriteTextObject(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
 		{
 			ContentOperatorWriter.BeginText(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
-			ContentOperatorWriter.EditFile(optionsMap, namesMap, rootName);
+			ContentOperatorWriter.SetFont(optionsMap, namesMap, rootName);
 			ContentOperatorWriter.ShowTextArray(optionsMap, currentWrapper);
 			ContentOperatorWriter.PublishAspect(optionsMap);
 		}
@@ -1065,7 +1065,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "Td\n");
 		}
 
-		internal static void EditFile(Stream optionsMap, string currentWrapper, double namesMap)
+		internal static void SetFont(Stream optionsMap, string currentWrapper, double namesMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " "));
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { namesMap });
