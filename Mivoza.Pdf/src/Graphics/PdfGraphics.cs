@@ -2183,7 +2183,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The text object is closed before any decoration lines are drawn, since DrawLine
                 // emits path operators.
-                ContentOperatorWriter.PublishAspect(this.contentStream.InternalStream);
+                ContentOperatorWriter.EndText(this.contentStream.InternalStream);
                 
                 if (stringAppearanceOptions.Font.Underline || stringAppearanceOptions.Font.Strikethrough)
                 {
@@ -2969,7 +2969,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            ContentOperatorWriter.PublishAspect(this.contentStream.InternalStream);
+            ContentOperatorWriter.EndText(this.contentStream.InternalStream);
         }
 
         /// <summary>

@@ -1017,7 +1017,7 @@ namespace Mivoza.Pdf.Pcl
 			ContentOperatorWriter.BeginText(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
 			ContentOperatorWriter.SetFont(optionsMap, namesMap, rootName);
 			ContentOperatorWriter.ShowTextArray(optionsMap, currentWrapper);
-			ContentOperatorWriter.PublishAspect(optionsMap);
+			ContentOperatorWriter.EndText(optionsMap);
 		}
 
 		/// <summary>
@@ -1072,7 +1072,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "Tf\n");
 		}
 
-		internal static void PublishAspect(Stream optionsMap)
+		internal static void EndText(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "ET\n");
 		}
