@@ -1077,7 +1077,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "ET\n");
 		}
 
-		internal static void UnregisterSolution(Stream optionsMap, double currentWrapper)
+		internal static void SetCharacterSpacing(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tc\n");
