@@ -1083,7 +1083,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "Tc\n");
 		}
 
-		internal static void ProcessCondition(Stream optionsMap, double currentWrapper)
+		internal static void SetHorizontalScaling(Stream optionsMap, double currentWrapper)
 		{
 			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
 			PdfTokenWriter.WriteText(optionsMap, "Tz\n");
