@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// start the group in the content stream
-			ContentOperatorWriter.ViewVector(FindVector.InternalStream, ocg.Name);
+			ContentOperatorWriter.BeginOptionalContent(FindVector.InternalStream, ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()

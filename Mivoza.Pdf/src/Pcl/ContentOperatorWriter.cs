@@ -1115,7 +1115,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Marks optional content. currentWrapper must already be a properties resource name.
 		/// </summary>
-		internal static void ViewVector(Stream optionsMap, string currentWrapper)
+		internal static void BeginOptionalContent(Stream optionsMap, string currentWrapper)
 		{
 			PdfTokenWriter.WriteText(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
 		}
