@@ -3807,7 +3807,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            ContentOperatorWriter.PrintPage(this.contentStream.InternalStream);
+            ContentOperatorWriter.EndMarkedContent(this.contentStream.InternalStream);
         }
 
         #endregion

@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Graphics
 		public void EndOptionalContentGroup()
 		{
 			// end the group in the content stream
-			ContentOperatorWriter.PrintPage(FindVector.InternalStream);
+			ContentOperatorWriter.EndMarkedContent(FindVector.InternalStream);
 		}
 
 		#endregion Public methods

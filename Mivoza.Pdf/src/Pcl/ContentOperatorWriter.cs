@@ -1123,7 +1123,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Closes the most recently opened BMC or BDC.
 		/// </summary>
-		internal static void PrintPage(Stream optionsMap)
+		internal static void EndMarkedContent(Stream optionsMap)
 		{
 			PdfTokenWriter.WriteText(optionsMap, "EMC\n");
 		}
