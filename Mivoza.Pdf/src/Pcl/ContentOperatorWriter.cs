@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors FindVector with
+		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors ClipToMaxY with
 		/// the axes swapped.
 		/// </summary>
 		private static List<PdfPoint> ClipToMaxX(double optionsMap, List<PdfPoint> currentWrapper)
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Keeps the part of the polygon with Y at or above optionsMap. The boundary rules are the
-		/// same as in FindVector.
+		/// same as in ClipToMaxY.
 		/// </summary>
 		private static List<PdfPoint> ClipToMinY(double optionsMap, List<PdfPoint> currentWrapper)
 		{
@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// q must be balanced by a later Q from InsertBitmap, or every state change after it spills
+		/// q must be balanced by a later Q from RestoreGraphicsState, or every state change after it spills
 		/// into the rest of the page.
 		/// </summary>
 		internal static void SaveGraphicsState(Stream optionsMap)
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Same as DisposeActivity, but with the even-odd rule.
+		/// Same as ClipNonZero, but with the even-odd rule.
 		/// </summary>
 		internal static void ClipEvenOdd(Stream optionsMap)
 		{
@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Sets the stroking colour: the component values, then the operator text that the colour
-		/// space supplies. UpdateActivity does the same for the fill colour.
+		/// space supplies. SetFillColor does the same for the fill colour.
 		/// </summary>
 		internal static void SetStrokeColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
 		{
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Same as CleanToolbar, but for the fill colour through scn.
+		/// Same as SetStrokeColorN, but for the fill colour through scn.
 		/// </summary>
 		internal static void SetFillColorN(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
 		{
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Rounded rectangle built from cubic curves. kappa 0.55 approximates a quarter ellipse;
-		/// with a 10 by 10 corner the arm is 0.55 * 5 = 2.75. The parameters match SearchMethod,
+		/// with a 10 by 10 corner the arm is 0.55 * 5 = 2.75. The parameters match DrawRoundedRectangleYCurves,
 		/// and the rotation is about the top-left corner.
 		/// </summary>
 		internal static void DrawRoundedRectangle(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
@@ -868,7 +868,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Arc, pie or chord inside a box rotated by reasonHeader degrees about its top-left
 		/// corner. The start angle is childCategory and the sweep is valuesHeader, both in degrees,
-		/// and the segment split follows SplitAssistant. rootOptions 0 leaves the arc open, 1 adds
+		/// and the segment split follows BuildArcCurves. rootOptions 0 leaves the arc open, 1 adds
 		/// lines from the centre and closes them as a pie, and 2 closes the chord. Other values
 		/// draw curves with no moveto.
 		/// </summary>
@@ -1091,7 +1091,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Opens marked content. The tag gets a leading slash handled through
-		/// PdfSyntaxHelper.SplitProject, and every call must be paired with PrintPage.
+		/// PdfSyntaxHelper.SplitProject, and every call must be paired with EndMarkedContent.
 		/// </summary>
 		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
 		{
