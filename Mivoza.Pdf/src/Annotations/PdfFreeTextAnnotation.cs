@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Annotations
             }
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
-            NormalAppearance.Graphics.SplitProject();
+            NormalAppearance.Graphics.ClearContent();
 
             PdfCosArray matrix = PrintComponent();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;

@@ -600,13 +600,13 @@ namespace Mivoza.Pdf.Forms
 			// Setting the property first stores the new stream in /AP under the on state; the
 			// Matrix is then shared by both looks.
 			CheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-			CheckedStateNormalAppearance.Graphics.SplitProject();
+			CheckedStateNormalAppearance.Graphics.ClearContent();
 			PdfCosArray matrix = PrintComponent();
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			DrawAppearance(appearance, "/N", true);
 
 			UncheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-			UncheckedStateNormalAppearance.Graphics.SplitProject();
+			UncheckedStateNormalAppearance.Graphics.ClearContent();
 			uncheckedNormalAppearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			DrawAppearance(uncheckedNormalAppearance, "/N", false);
 		}

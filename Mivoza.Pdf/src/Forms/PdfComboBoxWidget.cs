@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Forms
 
             // Create normal appearance.
             this.NormalAppearance = new PdfAnnotationAppearance(width, height); // W x H
-            this.NormalAppearance.Graphics.SplitProject();
+            this.NormalAppearance.Graphics.ClearContent();
 
             // matrix
             PdfCosArray matrixArray = this.PrintComponent();

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             this.NormalAppearance = new PdfAnnotationAppearance(w, h);
-            this.NormalAppearance.Graphics.SplitProject();
+            this.NormalAppearance.Graphics.ClearContent();
 
             // The rotation matrix goes on the form XObject, so content is drawn in unrotated
             // coordinates.

@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			this.NormalAppearance = new PdfAnnotationAppearance(width, height);
-			this.NormalAppearance.Graphics.SplitProject();
+			this.NormalAppearance.Graphics.ClearContent();
 
 			PdfCosArray matrix = this.PrintComponent();
 			// The matrix from PrintComponent is stored on the new /N stream, so it must be set

@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Forms
 
             // Generate appearance stream.
             NormalAppearance = new PdfAnnotationAppearance(width, height);
-            NormalAppearance.Graphics.SplitProject();
+            NormalAppearance.Graphics.ClearContent();
 
             PdfCosArray matrixArray = PrintComponent();
 

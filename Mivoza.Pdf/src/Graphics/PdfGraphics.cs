@@ -3819,7 +3819,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Clears the graphics contents stream and resets the graphics state stack.
         /// </summary>
-        internal virtual void SplitProject()
+        internal virtual void ClearContent()
         {
             // The filter entry is removed, since the emptied buffer is no longer compressed.
             this.contentStream[PdfNames.Filter] = (PdfCosObject)null;

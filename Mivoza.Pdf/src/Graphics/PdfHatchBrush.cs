@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
             var ctp = pcs.Pattern as PdfColoredTilingPattern;
             var g = ctp.Graphics;
 
-            g.SplitProject();
+            g.ClearContent();
             g.UncheckFile.CleanToolbar();
 
             if (this.hatchBackgroundColor != null)
