@@ -3874,7 +3874,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a <see cref="PdfContentStreamContainer"/> that contains graphics.
         /// </summary>
-        internal PdfContentStreamContainer UncheckFile
+        internal PdfContentStreamContainer Container
         {
             get
             {

@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
             var g = ctp.Graphics;
 
             g.ClearContent();
-            g.UncheckFile.CleanToolbar();
+            g.Container.CleanToolbar();
 
             if (this.hatchBackgroundColor != null)
             {
