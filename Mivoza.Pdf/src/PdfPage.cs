@@ -100,7 +100,7 @@ namespace Mivoza.Pdf
 			ContentStreamContainer[PdfNames.Contents] = contentStreams;
 
 			contentStreams.Add(content.ContentStreamBegin);
-			contentStreams.Add(content.FindVector);
+			contentStreams.Add(content.ContentStream);
 			contentStreams.Add(content.ContentStreamEnd);
 
 			// The default size is 612 x 792 points, which is 8.5 x 11 inches at 72 points per
@@ -357,10 +357,10 @@ namespace Mivoza.Pdf
 			// These are inserted at 0 after the q envelope has been inserted, so the background
 			// streams end up in front of it and are drawn beneath the original content.
 			contentStreams.Insert(0, backgroundLayer.ContentStreamBegin);
-			contentStreams.Insert(1, backgroundLayer.FindVector);
+			contentStreams.Insert(1, backgroundLayer.ContentStream);
 			contentStreams.Insert(2, backgroundLayer.ContentStreamEnd);
 			contentStreams.Add(content.ContentStreamBegin);
-			contentStreams.Add(content.FindVector);
+			contentStreams.Add(content.ContentStream);
 			contentStreams.Add(content.ContentStreamEnd);
 
 			backgroundLayer.CreateTransformationMatrix(cropBox != null ? cropBox : mediaBox);
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf
 
 		internal override void DisableAction()
 		{
-			ContentStreamEditor.DisableExtGStateOperationsForTextSignature(this.graphics.FindVector.InternalStream);
+			ContentStreamEditor.DisableExtGStateOperationsForTextSignature(this.graphics.ContentStream.InternalStream);
 		}
 
 		/// <summary>
@@ -527,9 +527,9 @@ namespace Mivoza.Pdf
 		/// </summary>
 		internal override void PreChange()
 		{
-			ContentStreamEditor.RemoveAllDisplayOperations(this.graphics.FindVector.InternalStream);
+			ContentStreamEditor.RemoveAllDisplayOperations(this.graphics.ContentStream.InternalStream);
 			PdfStandardRectangle rect = cropBox != null ? cropBox : mediaBox;
-			ContentStreamEditor.AdjustPageContentStreamToNewRotation(this.graphics.FindVector.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, Rotation);
+			ContentStreamEditor.AdjustPageContentStreamToNewRotation(this.graphics.ContentStream.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, Rotation);
 		}
 
 		/// <summary>

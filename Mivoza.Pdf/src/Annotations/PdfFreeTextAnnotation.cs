@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Annotations
 
                 resourcesDictionary[PdfNames.ExtGState] = opacityContainer;
 
-                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Opacity gs\r\n");
+                PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Opacity gs\r\n");
             }
 
             // The border is drawn first and returns its width per side, in the order left, top,
@@ -537,8 +537,8 @@ namespace Mivoza.Pdf.Annotations
 
             // The clip rectangle is inset by the borders so the fill and text cannot paint over
             // the border.
-            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
-            ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.ContentStream.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0);
+            ContentOperatorWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             PdfColor interiorColor = this.InteriorColor;
 
@@ -592,14 +592,14 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceFontContainer[normalizedTextFontInstance.BaseFontName] = normalizedTextFontInstance.FontDictionary;
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
             // DA in the dictionary names the chosen font, while the stream uses the normalized
             // font. The two can differ.
             string fontPart = EditFile(normalizedTextFontInstance, TextColor);
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, fontPart);
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, fontPart);
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             List<string> lines = null;
             double topStart = 0.0d;
@@ -635,15 +635,15 @@ namespace Mivoza.Pdf.Annotations
 
                 // On the first pass maxY is 0, so the move is the full left inset. On later passes
                 // it cancels the previous inset, so every line starts at the same x.
-                PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, offsetLeft - maxY, offsetTop);
-                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, offsetLeft - maxY, offsetTop);
+                PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
                 // Line breaks left by the splitter are trimmed so that they are not encoded as
                 // glyphs.
                 byte[] lineBuffer = normalizedTextFontInstance.EncodeText(lines[index].TrimEnd(new char[] { '\r', '\n' }));
-                appearance.Graphics.FindVector.InternalStream.Write(lineBuffer, 0, lineBuffer.Length);
+                appearance.Graphics.ContentStream.InternalStream.Write(lineBuffer, 0, lineBuffer.Length);
 
-                PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                 maxY = offsetLeft;
                 // Td moves relative to the previous line start. After the first line the x step is
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Annotations
                 offsetTop = -normalizedTextFontInstance.Size * lineSpacing;
             }
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }
@@ -677,22 +677,22 @@ namespace Mivoza.Pdf.Annotations
                 double width = optionsMap.Width;
                 double height = optionsMap.Height;
 
-                ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, borderWidth / 2);
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), borderWidth / 2);
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, borderWidth / 2, height - (borderWidth / 2));
-                ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.MoveTo(optionsMap.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), borderWidth / 2);
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
+                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, borderWidth / 2, height - (borderWidth / 2));
+                ContentOperatorWriter.ClosePath(optionsMap.Graphics.ContentStream.InternalStream);
 
-                ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace.FamilyName);
+                ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.FamilyName);
 
                 // Colour components are copied into the shared buffer, and the returned count says
                 // how many of them are valid.
                 int colorComponentsLength = borderColor.AllocateConfig(doubleBuffer);
 
-                ContentOperatorWriter.SetStrokeColor(optionsMap.Graphics.FindVector.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+                ContentOperatorWriter.SetStrokeColor(optionsMap.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
-                ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.FindVector.InternalStream, borderWidth);
-                ContentOperatorWriter.StrokePath(optionsMap.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.ContentStream.InternalStream, borderWidth);
+                ContentOperatorWriter.StrokePath(optionsMap.Graphics.ContentStream.InternalStream);
 
                 topBorder = rightBorder = bottomBorder = leftBorder = borderWidth;
             }
@@ -709,18 +709,18 @@ namespace Mivoza.Pdf.Annotations
             double width = optionsMap.Width;
             double height = optionsMap.Height;
 
-            ContentOperatorWriter.MoveTo(optionsMap.Graphics.FindVector.InternalStream, 0, 0);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width, 0);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, width, height);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.FindVector.InternalStream, 0, height);
-            ContentOperatorWriter.ClosePath(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.MoveTo(optionsMap.Graphics.ContentStream.InternalStream, 0, 0);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width, 0);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width, height);
+            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, 0, height);
+            ContentOperatorWriter.ClosePath(optionsMap.Graphics.ContentStream.InternalStream);
 
-            ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace.FamilyName);
+            ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.ContentStream.InternalStream, currentWrapper.ColorSpace.FamilyName);
 
             int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
 
-            ContentOperatorWriter.SetFillColor(optionsMap.Graphics.FindVector.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
-            ContentOperatorWriter.FillPath(optionsMap.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.SetFillColor(optionsMap.Graphics.ContentStream.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+            ContentOperatorWriter.FillPath(optionsMap.Graphics.ContentStream.InternalStream);
         }
     }
 }

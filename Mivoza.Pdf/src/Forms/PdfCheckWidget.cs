@@ -634,54 +634,54 @@ namespace Mivoza.Pdf.Forms
 			if (textColor != null)
 			{
 				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
-				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.FindVector.InternalStream,textColor.ColorSpace.FamilyName);
-				ContentOperatorWriter.SetFillColor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
-				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace.FamilyName);
-				ContentOperatorWriter.SetStrokeColor(stateAppearance.Graphics.FindVector.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
+				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.ContentStream.InternalStream,textColor.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetFillColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
+				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.FamilyName);
+				ContentOperatorWriter.SetStrokeColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				string checkPath = null;
 				switch (CheckStyle)
 				{
 					case PdfCheckStyle.Check:
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, 1d, markRectangle.LLX, markRectangle.URY);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, 1d, markRectangle.LLX, markRectangle.URY);
 						// The glyph path is drawn in a box of about 11.83 by 11.426 units, scaled
 						// to the mark rectangle after moving to its top-left; the last two
 						// transforms shift the path origin and flip y.
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, markRectangle.Width / 11.83, 0d, 0d, markRectangle.Height / 11.426, 0d, 0d);
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, 1d, -1.3007813, 1.4000387);
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, -1d, 0d, 0d);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, markRectangle.Width / 11.83, 0d, 0d, markRectangle.Height / 11.426, 0d, 0d);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, 1d, -1.3007813, 1.4000387);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, -1d, 0d, 0d);
 						checkPath = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-						PdfTokenWriter.WriteText(stateAppearance.Graphics.FindVector.InternalStream,checkPath);
+						PdfTokenWriter.WriteText(stateAppearance.Graphics.ContentStream.InternalStream,checkPath);
 						break;
 					case PdfCheckStyle.Circle:
-						ContentOperatorWriter.DrawEllipse(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
-						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.DrawEllipse(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:
-						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.FindVector.InternalStream,1d);
-						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
-						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
-						ContentOperatorWriter.StrokePath(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.SetLineWidth(stateAppearance.Graphics.ContentStream.InternalStream,1d);
+						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
+						ContentOperatorWriter.DrawLine(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
+						ContentOperatorWriter.StrokePath(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:
-						ContentOperatorWriter.MoveTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);
-						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
-						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
-						ContentOperatorWriter.LineTo(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);
-						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.MoveTo(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2d);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.URY);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2d);
+						ContentOperatorWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX + markRectangle.Width / 2d, markRectangle.LLY);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Square:
-						ContentOperatorWriter.DrawRotatedRectangle(stateAppearance.Graphics.FindVector.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
-						ContentOperatorWriter.FillPath(stateAppearance.Graphics.FindVector.InternalStream);
+						ContentOperatorWriter.DrawRotatedRectangle(stateAppearance.Graphics.ContentStream.InternalStream,markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0d);
+						ContentOperatorWriter.FillPath(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Star:
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, 1d, markRectangle.LLX, markRectangle.URY);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, 1d, markRectangle.LLX, markRectangle.URY);
 						// Same scheme as the check mark, with a star box of about 11.9 by 11.324
 						// units.
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, markRectangle.Width / 11.9, 0d, 0d, markRectangle.Height / 11.324, 0d, 0d);
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, 1d, -1.7688802, 3.052578);
-						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.FindVector.InternalStream, 1d, 0d, 0d, -1d, 0d, 0d);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, markRectangle.Width / 11.9, 0d, 0d, markRectangle.Height / 11.324, 0d, 0d);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, 1d, -1.7688802, 3.052578);
+						ContentOperatorWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1d, 0d, 0d, -1d, 0d, 0d);
 						string starPath = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-						PdfTokenWriter.WriteText(stateAppearance.Graphics.FindVector.InternalStream,starPath);
+						PdfTokenWriter.WriteText(stateAppearance.Graphics.ContentStream.InternalStream,starPath);
 						break;
 				}
 			}

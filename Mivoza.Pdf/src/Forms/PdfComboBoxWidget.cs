@@ -72,9 +72,9 @@ namespace Mivoza.Pdf.Forms
             double[] margins = this.UnregisterSolution(appearance, false);
 
             // Clip
-            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.ContentStream.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
 
-            ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             if (this.Font == null) { return; }
             // Returning here leaves the border and clip drawn but no text.
@@ -125,13 +125,13 @@ namespace Mivoza.Pdf.Forms
 
             resources[PdfNames.ProcSet] = procSet;
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
             string fontAppearance2 = this.EditFile(Font, TextColor);
             // A font size of 0 means auto size; the drawn text uses size 10, while the stored
             // Font.Size is put back to 0.
             if (Font.Size == 0) { Font.Size = 10; fontAppearance2 = this.EditFile(Font, TextColor); Font.Size = 0; }
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, fontAppearance2);
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, fontAppearance2);
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             // The text is centred vertically; for example, a height of 20 and AllocateConfig of 10
             // give offsetY 5. If the text is taller than the box, offsetY falls back to 1.
@@ -140,16 +140,16 @@ namespace Mivoza.Pdf.Forms
 
             // The left inset is twice the left margin but at least 2 points.
             double offsetX = Math.Max(margins[0] * 2, 2);
-            PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { offsetX, offsetY });
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
+            PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { offsetX, offsetY });
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             // The display Name is drawn, not the export Value.
             byte[] textByte = Font.EncodeText(GenerateOutline.SelectedItem.Name);
-            appearance.Graphics.FindVector.InternalStream.Write(textByte, 0, textByte.Length);
+            appearance.Graphics.ContentStream.InternalStream.Write(textByte, 0, textByte.Length);
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
             appearance.Graphics.CompressAndClose();
         }
     }

@@ -801,17 +801,17 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw background
-                ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, 0, 0);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width, 0);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width, height);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, 0, height);
-                ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace.FamilyName);
+                ContentOperatorWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, 0, 0);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, 0);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, height);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, height);
+                ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
+                ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, bg.ColorSpace.FamilyName);
                 var componentCount = bg.AllocateConfig(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
-                ContentOperatorWriter.SetFillColor(appearance.Graphics.FindVector.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
-                ContentOperatorWriter.FillPath(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.FillPath(appearance.Graphics.ContentStream.InternalStream);
             }
         }
 
@@ -837,16 +837,16 @@ namespace Mivoza.Pdf.Forms
                 var height = appearance.Height;
 
                 // draw border
-                ContentOperatorWriter.MoveTo(appearance.Graphics.FindVector.InternalStream, bw / 2, bw / 2);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width - bw / 2, bw / 2);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, width - bw / 2, height - bw / 2);
-                ContentOperatorWriter.LineTo(appearance.Graphics.FindVector.InternalStream, bw / 2, height - bw / 2);
-                ContentOperatorWriter.ClosePath(appearance.Graphics.FindVector.InternalStream);
-                ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace.FamilyName);
+                ContentOperatorWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, bw / 2, bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - bw / 2, bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - bw / 2, height - bw / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, bw / 2, height - bw / 2);
+                ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
+                ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, bc.ColorSpace.FamilyName);
                 var componentCount = bc.AllocateConfig(doubleBuffer, 0);
-                ContentOperatorWriter.SetStrokeColor(appearance.Graphics.FindVector.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
-                ContentOperatorWriter.SetLineWidth(appearance.Graphics.FindVector.InternalStream, bw);
-                ContentOperatorWriter.StrokePath(appearance.Graphics.FindVector.InternalStream);
+                ContentOperatorWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
+                ContentOperatorWriter.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, bw);
+                ContentOperatorWriter.StrokePath(appearance.Graphics.ContentStream.InternalStream);
 
                 // The returned array, in left, bottom, right, top order, holds the full border
                 // width on each side, or zeros when no border was drawn.

@@ -73,8 +73,8 @@ namespace Mivoza.Pdf.Forms
             // The bount array holds the left, bottom, right and top border insets that are used
             // below.
             double[] bount = this.UnregisterSolution(this.appearance, false);
-            Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(this.appearance.Graphics.FindVector.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
-            Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(this.appearance.Graphics.FindVector.InternalStream);
+            Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(this.appearance.Graphics.ContentStream.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
+            Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(this.appearance.Graphics.ContentStream.InternalStream);
 
             // Only the border is drawn without a font. DA and the item text need it.
             if (this.Font == null)
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
             //draw selection - if any
-            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "/Tx BMC\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\n");
             int[] indices = this.ListBoxField.SelectedIndexes;
             // When SelectedIndexes is null, SelectedIndex is used as a one-item selection.
             if (indices == null && this.ListBoxField.SelectedIndex != -1)
@@ -181,28 +181,28 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "BT\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "BT\n");
             string daFont = this.EditFile(this.Font, this.TextColor);
-            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, daFont);
-            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, daFont);
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "\n");
 
             double lastY = y;
             // Start at twice the left inset, and at least 2 points.
             double penX = Math.Max(bount[0] * 2, 2);
             for (int i = firstItemIndex; i <= lastItemIndex; i++)
             {
-                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(this.appearance.Graphics.FindVector.InternalStream, new double[] { penX, lastY });
-                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "Td\n");
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { penX, lastY });
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
                 byte[] itemContext = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
-                this.appearance.Graphics.FindVector.InternalStream.Write(itemContext, 0, itemContext.Length);
-                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                this.appearance.Graphics.ContentStream.InternalStream.Write(itemContext, 0, itemContext.Length);
+                Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
                 // Td moves relative to the previous line, so after the first item only the
                 // vertical step of one row downward is applied.
                 penX = 0;
                 lastY = -this.Font.Size * xLeading;
             }
 
-            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
             this.appearance.Graphics.CompressAndClose();
         }
     }

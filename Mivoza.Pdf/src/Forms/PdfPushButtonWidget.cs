@@ -474,9 +474,9 @@ namespace Mivoza.Pdf.Forms
 			// The offset holds left, bottom, right and top insets; the fill below covers the space
 			// inside them, e.g. width 100 with insets 1 and 1 gives 98.
 			double[] offset = this.UnregisterSolution(targetAppearance, appearanceState == "/D");
-			Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(targetAppearance.Graphics.FindVector.InternalStream, offset[0], offset[1],
+			Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(targetAppearance.Graphics.ContentStream.InternalStream, offset[0], offset[1],
 				width - offset[0] - offset[2], height - offset[1] - offset[3], 0);
-			Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(targetAppearance.Graphics.FindVector.InternalStream);
+			Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(targetAppearance.Graphics.ContentStream.InternalStream);
 
 			// set the caption text
 
@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Forms
 			procSet.Add(PdfNames.ImageI);
 			resources[PdfNames.ProcSet] = procSet;
 
-			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "BT\n");
+			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, "BT\n");
 
 			string fontDef = this.EditFile(captionFont, this.TextColor);
 			// A font size of 0 is replaced with 10 and the font operator is regenerated with that
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Forms
 				captionFont.Size = 10;
 				fontDef = this.EditFile(captionFont, this.TextColor);
 			}
-			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, fontDef + "\n");
+			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, fontDef + "\n");
 
 			// The caption is centred vertically; when the font is taller than the box it is set at
 			// 1 instead of a negative value.
@@ -644,20 +644,20 @@ namespace Mivoza.Pdf.Forms
 			// ET.
 			if (this.IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
-				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.FindVector.InternalStream,
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.ContentStream.InternalStream,
 					new double[] { x, y });  // Td
-				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "Td\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, "Td\n");
 
 
 				byte[] textComponent = captionFont.EncodeText(caption);
-				targetAppearance.Graphics.FindVector.InternalStream.Write(textComponent, 0, textComponent.Length);
-				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, " Tj\n");
+				targetAppearance.Graphics.ContentStream.InternalStream.Write(textComponent, 0, textComponent.Length);
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
-				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
 			}
 			else
 			{
-				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.FindVector.InternalStream, "ET\n");
+				Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
 			}
 
 			// The stream is closed last, after all text and icon operators have been written.

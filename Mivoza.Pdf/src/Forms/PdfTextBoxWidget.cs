@@ -135,9 +135,9 @@ namespace Mivoza.Pdf.Forms
 
             // The inner area is the box minus padding on each side; padding holds left, top,
             // right, bottom in that order.
-            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.FindVector.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
+            ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.ContentStream.InternalStream, padding[0], padding[1], (width - padding[0] - padding[2]), (height - padding[1] - padding[3]), 0);
 
-            ContentOperatorWriter.ClipNonZero(appearance.Graphics.FindVector.InternalStream);
+            ContentOperatorWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             // If this is a comb, draw comb guides before initiating text.
             double combSpacing = 0;
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Forms
             appearanceResources[PdfNames.ProcSet] = procSetArray;
 
             // Start text drawing operations.
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
             string textColorString = EditFile(appearanceFont, TextColor);
 
@@ -325,10 +325,10 @@ namespace Mivoza.Pdf.Forms
                 textColorString = EditFile(appearanceFont, TextColor);
             }
 
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, textColorString);
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, textColorString);
 
             // Make sure the text is on a new line.
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             // XFA forms place the first line from the font baseline; AcroForms place it from the
             // top of the font.
@@ -415,16 +415,16 @@ namespace Mivoza.Pdf.Forms
                     }
 
                     // Move to new line :
-                    PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { XFAtextLeftMargin - nTD_posX, nTD_posY });
+                    PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { XFAtextLeftMargin - nTD_posX, nTD_posY });
                     // Td moves relative to the previous line start, so the X move is the new
                     // margin minus the previous one.
-                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
                     // Add text string :
                     byte[] byteStr = appearanceFont.EncodeText(strParts[i].TrimEnd('\r', '\n'));
 
-                    appearance.Graphics.FindVector.InternalStream.Write(byteStr, 0, byteStr.Length);
-                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                    appearance.Graphics.ContentStream.InternalStream.Write(byteStr, 0, byteStr.Length);
+                    PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                     nTD_posX = XFAtextLeftMargin;
                     // After the first line, each move drops by the font size times 1.2, e.g. 12 ×
@@ -465,16 +465,16 @@ namespace Mivoza.Pdf.Forms
                     double charPosX = (charOffset + i) * combSpacing + (combSpacing - charWidth) / 2;
 
                     // Move to new position :
-                    PdfTokenWriter.WriteNumbers(appearance.Graphics.FindVector.InternalStream, new double[] { charPosX - prevPosX, nTD_posY });
+                    PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { charPosX - prevPosX, nTD_posY });
                     // Each character is centred in its cell; Td is relative, so the move uses the
                     // difference from the previous character.
-                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "Td\n");
+                    PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
                     // Add char string :
                     byte[] cnt = appearanceFont.EncodeText(fieldText.Substring(i, 1));
 
-                    appearance.Graphics.FindVector.InternalStream.Write(cnt, 0, cnt.Length);
-                    PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, " Tj\n");
+                    appearance.Graphics.ContentStream.InternalStream.Write(cnt, 0, cnt.Length);
+                    PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                     prevPosX = charPosX;
                     // Only the first character carries the vertical offset; the rest stay on that
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             // End text drawing operations.
-            PdfTokenWriter.WriteText(appearance.Graphics.FindVector.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             // Compress and close appearance stream.
             appearance.Graphics.CompressAndClose();

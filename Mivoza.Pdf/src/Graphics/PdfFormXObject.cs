@@ -53,9 +53,9 @@ namespace Mivoza.Pdf.Graphics
       // Resources must already be set before this point, because the graphics object is built on
       // this container. InternalStream is replaced before ReducePage writes into it.
       graphics = new PdfGraphics(this);
-      graphics.FindVector = contentStreamContainer as PdfCosStream;
-      graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      graphics.ContentStream = contentStreamContainer as PdfCosStream;
+      graphics.ContentStream.InternalStream = new PdfBlockStream();
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
     }
 
     #endregion
@@ -226,8 +226,8 @@ namespace Mivoza.Pdf.Graphics
     {
       // These two calls pass (1 0 0 1 0 Height) and then (1 0 0 -1 0 0), the values of a shift up
       // by Height followed by a mirror in y. The Height value is read at call time.
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.FindVector.InternalStream, 1, 0, 0, 1, 0, Height);
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.FindVector.InternalStream, 1, 0, 0, -1, 0, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.ContentStream.InternalStream, 1, 0, 0, 1, 0, Height);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
     }
 
     internal override void CleanToolbar()
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
       double right = bBoх.GetElementAsNumber(2);
       double bottom = bBoх.GetElementAsNumber(3);
 
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.FindVector.InternalStream, left, top, right, bottom, 0);
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(graphics.ContentStream.InternalStream, left, top, right, bottom, 0);
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Graphics
       // are. A Group is read back only when it is a dictionary.
       contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
       graphics = new PdfGraphics(this);
-      graphics.FindVector = contentStreamContainer as PdfCosStream;
+      graphics.ContentStream = contentStreamContainer as PdfCosStream;
 
       PdfCosDictionary group = contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
       if (group != null)
@@ -285,9 +285,9 @@ namespace Mivoza.Pdf.Graphics
       resourcesDict[PdfNames.ProcSet] = procSetArray;
       contentStreamContainer[PdfNames.Resources] = resourcesDict;
       this.graphics = new PdfGraphics(this);
-      this.graphics.FindVector = contentStreamContainer as PdfCosStream;
-      this.graphics.FindVector.InternalStream = new PdfBlockStream();
-      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(this.graphics.FindVector.InternalStream, 0, 0, width, height, 0);
+      this.graphics.ContentStream = contentStreamContainer as PdfCosStream;
+      this.graphics.ContentStream.InternalStream = new PdfBlockStream();
+      Mivoza.Pdf.Pcl.ContentOperatorWriter.WritePageRotation(this.graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 
       // The image is drawn with its orientation set to TopLeft, and the switch applies the
       // original orientation through offsets, rotation and flips. The original value is put back

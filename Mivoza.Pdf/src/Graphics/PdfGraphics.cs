@@ -3885,7 +3885,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets an internal graphics stream.
         /// </summary>
-        internal PdfCosStream FindVector
+        internal PdfCosStream ContentStream
         {
             get
             {

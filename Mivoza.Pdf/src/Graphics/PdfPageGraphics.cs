@@ -93,10 +93,10 @@ namespace Mivoza.Pdf.Graphics
 			(graphicsContainer as PdfPage).Graphics = null;
 			PdfCosArray contents = graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			contents.Clear();
-			FindVector = new PdfCosStream();
-			FindVector.InternalStream = new PdfBlockStream();
-			FindVector.IsLoaded = true;
-			contents.Add(FindVector);
+			ContentStream = new PdfCosStream();
+			ContentStream.InternalStream = new PdfBlockStream();
+			ContentStream.IsLoaded = true;
+			contents.Add(ContentStream);
 		}
 
 		#endregion Internal methods
@@ -110,15 +110,15 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void Compress()
 		{
-			FindVector[PdfNames.Filter] = PdfNames.FlateDecode;
-			FindVector.InternalStream = StreamFilters.FlateEncode(FindVector.InternalStream);
+			ContentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			ContentStream.InternalStream = StreamFilters.FlateEncode(ContentStream.InternalStream);
 
 			PdfCosArray contents = graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-			int grpIndex = contents.IndexOf(FindVector);
-			FindVector = new PdfCosStream();
-			FindVector.InternalStream = new PdfBlockStream();
-			FindVector.IsLoaded = true;
-			contents.Insert(grpIndex + 1, FindVector);
+			int grpIndex = contents.IndexOf(ContentStream);
+			ContentStream = new PdfCosStream();
+			ContentStream.InternalStream = new PdfBlockStream();
+			ContentStream.IsLoaded = true;
+			contents.Insert(grpIndex + 1, ContentStream);
 		}
 
 		/// <summary>
@@ -166,13 +166,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// start the group in the content stream
-			ContentOperatorWriter.BeginOptionalContent(FindVector.InternalStream, ocg.Name);
+			ContentOperatorWriter.BeginOptionalContent(ContentStream.InternalStream, ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()
 		{
 			// end the group in the content stream
-			ContentOperatorWriter.EndMarkedContent(FindVector.InternalStream);
+			ContentOperatorWriter.EndMarkedContent(ContentStream.InternalStream);
 		}
 
 		#endregion Public methods

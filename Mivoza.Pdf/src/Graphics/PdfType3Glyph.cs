@@ -41,22 +41,22 @@ namespace Mivoza.Pdf.Graphics
             }
 
             myGraphics = new PdfGraphics(this);
-            myGraphics.FindVector = (this.contentStreamContainer as PdfCosStream);
-            myGraphics.FindVector.InternalStream = new PdfBlockStream();
+            myGraphics.ContentStream = (this.contentStreamContainer as PdfCosStream);
+            myGraphics.ContentStream.InternalStream = new PdfBlockStream();
 
             if (coloredGlyph)
             {
-                PdfTokenWriter.WriteNumbers(myGraphics.FindVector.InternalStream, new double[] { size.Width });
-                PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " 0 d0\n");
+                PdfTokenWriter.WriteNumbers(myGraphics.ContentStream.InternalStream, new double[] { size.Width });
+                PdfTokenWriter.WriteText(myGraphics.ContentStream.InternalStream, " 0 d0\n");
             }
             else
             {
-                PdfTokenWriter.WriteNumbers(myGraphics.FindVector.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                PdfTokenWriter.WriteText(myGraphics.FindVector.InternalStream, " d1\n");
+                PdfTokenWriter.WriteNumbers(myGraphics.ContentStream.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PdfTokenWriter.WriteText(myGraphics.ContentStream.InternalStream, " d1\n");
             }
 
             // clip to glyph BBox
-            ContentOperatorWriter.WritePageRotation(myGraphics.FindVector.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ContentOperatorWriter.WritePageRotation(myGraphics.ContentStream.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         internal byte DisposeControl

@@ -195,8 +195,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// The bounding box is set to the final width and height. The form was constructed
 				// at 1×1 before the size was known.
 				this.contentStreamContainer[PdfNames.BBox] = bBox;
-				this.Graphics.FindVector.InternalStream = new PdfBlockStream();
-				ContentOperatorWriter.WritePageRotation(this.Graphics.FindVector.InternalStream, 0, 0, w, h, 0);
+				this.Graphics.ContentStream.InternalStream = new PdfBlockStream();
+				ContentOperatorWriter.WritePageRotation(this.Graphics.ContentStream.InternalStream, 0, 0, w, h, 0);
 				PdfGraphics activeGraphics = this.Graphics;
 				// When a viewBox is present, the content is drawn into a nested form of viewBox
 				// size. The outer graphics are scaled uniformly by the smaller ratio, so a 200×100
