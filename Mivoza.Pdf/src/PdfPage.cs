@@ -335,8 +335,8 @@ namespace Mivoza.Pdf
 			this.content = new PdfPageGraphics(this);
 			// The colour spaces are reset so the overlay does not rely on a colour space state
 			// that the original content may have changed.
-			this.content.CloneNetwork.StrokeColorSpace = null;
-			this.content.CloneNetwork.FillColorSpace = null;
+			this.content.CurrentState.StrokeColorSpace = null;
+			this.content.CurrentState.FillColorSpace = null;
 
 			PdfCosStream envelope = new PdfCosStream();
 			envelope["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");

@@ -3901,7 +3901,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a current graphics state.
         /// </summary>
-        internal PdfGraphicsState CloneNetwork
+        internal PdfGraphicsState CurrentState
         {
             get
             {
