@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.Graphics
         /// Returns the font's BaseFont name without the leading slash and without any subset
         /// prefix, or an empty string when no font is set.
         /// </summary>
-        internal string ShowSolution()
+        internal string GetFontName()
         {
             var ret_val = "";
 

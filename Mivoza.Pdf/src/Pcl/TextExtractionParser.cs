@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfTextFragment fragment = new PdfTextFragment();
                     fragment.FontSize = gs.FontSize;
                     fragment.TransformedFontSize = gs.FontSize * dscale.Y;
-                    fragment.PostScriptFontName = gs.ShowSolution();
+                    fragment.PostScriptFontName = gs.GetFontName();
                     fragment.FormatFile = gs.FontDictionary;
                     fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     previousUri.Add(fragment);
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfTextFragment fragment = new PdfTextFragment();
                 fragment.FontSize = gs.FontSize;
                 fragment.TransformedFontSize = gs.FontSize * dscale.Y;
-                fragment.PostScriptFontName = gs.ShowSolution();
+                fragment.PostScriptFontName = gs.GetFontName();
                 fragment.FormatFile = gs.FontDictionary;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 previousUri.Add(fragment);
