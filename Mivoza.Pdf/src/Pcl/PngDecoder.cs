@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             int bytesPerRow = ((this.bitsPerComponent * (int)colorsNumber.Value) + 7) / 8; // stride or bytes per line
-            StreamFilters.HideSymbol(uncompressedImageData, this.width, this.height, bytesPerRow, this.pixelData);
+            StreamFilters.DeinterlaceAdam7(uncompressedImageData, this.width, this.height, bytesPerRow, this.pixelData);
 
         }
 

@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal static PdfBlockStream HideSymbol(Stream inputStream, int width, int height, int bitsPerPixel, PdfBlockStream outputStream)
+		internal static PdfBlockStream DeinterlaceAdam7(Stream inputStream, int width, int height, int bitsPerPixel, PdfBlockStream outputStream)
 		{
 			var width2 = new int[7];
 			var height2 = new int[7];
