@@ -1836,7 +1836,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentOutOfRangeException("Stencil mask width and stencil mask heigt cannot be both zero");
             }
 
-            PdfCosStream imageStream = stencilMask.OpenPath() as PdfCosStream;
+            PdfCosStream imageStream = stencilMask.GetMaskObject() as PdfCosStream;
 
             string imageName = this.graphicsContainer.GenerateReference(imageStream);
 

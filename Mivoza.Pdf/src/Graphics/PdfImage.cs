@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
         /// Returns the object written under the image's Mask or SMask entry; it may be null, in
         /// which case no mask entry is written.
         /// </summary>
-        internal abstract PdfCosObject OpenPath();
+        internal abstract PdfCosObject GetMaskObject();
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfCosObject OpenPath()
+        internal override PdfCosObject GetMaskObject()
         {
             PdfCosArray maskCosArray = null;
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
             this.maskObject = sourceImage.FormatFile;
         }
 
-        internal override PdfCosObject OpenPath()
+        internal override PdfCosObject GetMaskObject()
         {
             return this.maskObject;
         }
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.mask != null)
                 {
-                    PdfCosObject maskObject = this.mask.OpenPath();
+                    PdfCosObject maskObject = this.mask.GetMaskObject();
 
                     if (maskObject != null)
                     {
