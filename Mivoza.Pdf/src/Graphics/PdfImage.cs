@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics
             this.Image = image;
         }
 
-        internal PdfCosDictionary OpenPath
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -322,12 +322,12 @@ namespace Mivoza.Pdf.Graphics
         {
             // An alternate image whose dictionary is already present is ignored silently, so the
             // list and the array never hold the same entry twice.
-            if (this.cosArray.IndexOf(alternateImage.OpenPath) == -1)
+            if (this.cosArray.IndexOf(alternateImage.CosDictionary) == -1)
             {
                 base.InsertItem(index, alternateImage);
                 // The base list and the array are changed at the same index so their positions
                 // stay aligned.
-                this.cosArray.Insert(index, alternateImage.OpenPath);
+                this.cosArray.Insert(index, alternateImage.CosDictionary);
             }
         }
 
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
         protected override void SetItem(int index, PdfAlternateImage alternateImage)
         {
             base.SetItem(index, alternateImage);
-            this.cosArray[index] = alternateImage.OpenPath;
+            this.cosArray[index] = alternateImage.CosDictionary;
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Graphics
             base.RemoveItem(index);
             // The entry is removed by value, not by index; this is correct because InsertItem
             // keeps dictionaries unique.
-            this.cosArray.Remove(removedImage.OpenPath);
+            this.cosArray.Remove(removedImage.CosDictionary);
         }
 
         /// <summary>
