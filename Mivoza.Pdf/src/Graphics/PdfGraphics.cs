@@ -1669,7 +1669,7 @@ namespace Mivoza.Pdf.Graphics
             // in a form XObject and drawn through DrawFormXObject with the already resolved size.
             if (image.Orientation == PdfImageOrientation.TopLeft)
             {
-                string imageName = this.graphicsContainer.GenerateReference(image.FormatFile);
+                string imageName = this.graphicsContainer.GenerateReference(image.CosStream);
 
                 // Each flip flag becomes a -1 or +1 factor, and the two are tested independently
                 // so both can apply at once.

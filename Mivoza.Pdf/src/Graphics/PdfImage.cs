@@ -174,8 +174,8 @@ namespace Mivoza.Pdf.Graphics
 			// The source image's own stream becomes the mask object, so the source is changed in
 			// place and should not also be used as an ordinary image.
 			sourceImage.ColorSpace = new PdfGrayColorSpace();
-            sourceImage.FormatFile[PdfNames.ImageMask] = new PdfCosBoolean(true);
-            this.maskObject = sourceImage.FormatFile;
+            sourceImage.CosStream[PdfNames.ImageMask] = new PdfCosBoolean(true);
+            this.maskObject = sourceImage.CosStream;
         }
 
         internal override PdfCosObject GetMaskObject()
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
             sourceImage.ColorSpace = new PdfGrayColorSpace();
             // Unlike the stencil mask, no ImageMask flag is set, because a soft mask is a
             // grayscale image rather than a stencil.
-            this.maskObject = sourceImage.FormatFile;
+            this.maskObject = sourceImage.CosStream;
         }
     }
 
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Graphics
                 this.image = value;
                 // The dictionary points at the image's current stream; if the image later replaces
                 // its stream, this entry still holds the old one.
-                this.cosDictionary[PdfNames.Image] = this.image.FormatFile;
+                this.cosDictionary[PdfNames.Image] = this.image.CosStream;
             }
         }
 
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets an instance of <see cref="PdfCosStream"/> class
         /// </summary>
-        internal PdfCosStream FormatFile
+        internal PdfCosStream CosStream
         {
             get
             {
@@ -555,11 +555,11 @@ namespace Mivoza.Pdf.Graphics
                 // Setting null removes the ColorSpace entry instead of leaving a stale value.
                 if (this.colorSpace != null)
                 {
-                    this.FormatFile[PdfNames.ColorSpace] = this.colorSpace.FileObject;
+                    this.CosStream[PdfNames.ColorSpace] = this.colorSpace.FileObject;
                 }
                 else
                 {
-                    this.FormatFile[PdfNames.ColorSpace] = null;
+                    this.CosStream[PdfNames.ColorSpace] = null;
                 }
             }
         }
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/BitsPerComponent", 0);
+				return this.CosStream.SortEditor("/BitsPerComponent", 0);
             }
 
             set
@@ -583,7 +583,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("BitsPerComponent", "BitsPerComponent must be 1, 2, 4, 8 or 16.");
                 }
 
-                this.FormatFile[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
             }
         }
 
@@ -734,17 +734,17 @@ namespace Mivoza.Pdf.Graphics
             // short reads are still fully copied.
             byte[] buffer = new byte[65536];
 
-            this.FormatFile.InternalStream = new PdfBlockStream();
+            this.CosStream.InternalStream = new PdfBlockStream();
 
             int readedBytes = stream.Read(buffer, 0, buffer.Length);
             while (readedBytes > 0)
             {
-                this.FormatFile.InternalStream.Write(buffer, 0, readedBytes);
+                this.CosStream.InternalStream.Write(buffer, 0, readedBytes);
                 readedBytes = stream.Read(buffer, 0, buffer.Length);
             }
 
             // The position is reset so the header parser reads from the first byte.
-            this.FormatFile.InternalStream.Position = 0;
+            this.CosStream.InternalStream.Position = 0;
 
             var jpxParser = new Jpeg2000Decoder();
             int imageWidth = 0;
@@ -755,7 +755,7 @@ namespace Mivoza.Pdf.Graphics
 
             try
             {
-                jpxParser.AttachPane(this.FormatFile.InternalStream, out imageWidth, out imageHeight, out componentsCount);
+                jpxParser.AttachPane(this.CosStream.InternalStream, out imageWidth, out imageHeight, out componentsCount);
             }
             catch
             {
@@ -763,27 +763,27 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // The position is reset again so the stream is written from its start after parsing.
-            this.FormatFile.InternalStream.Position = 0;
+            this.CosStream.InternalStream.Position = 0;
 
-            this.FormatFile[PdfNames.Filter] = PdfNames.JPXDecode;
-            this.FormatFile[PdfNames.Width] = new PdfCosNumber(imageWidth);
-            this.FormatFile[PdfNames.Height] = new PdfCosNumber(imageHeight);
-            this.FormatFile[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            this.CosStream[PdfNames.Filter] = PdfNames.JPXDecode;
+            this.CosStream[PdfNames.Width] = new PdfCosNumber(imageWidth);
+            this.CosStream[PdfNames.Height] = new PdfCosNumber(imageHeight);
+            this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             // Any other component count leaves ColorSpace unset. The typed ColorSpace property is
             // not set here and stays null.
             switch (componentsCount)
             {
                 case 1:
-                    this.FormatFile[PdfNames.ColorSpace] = PdfNames.DeviceGray;
+                    this.CosStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                     break;
 
                 case 3:
-                    this.FormatFile[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
+                    this.CosStream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
                     break;
 
                 case 4:
-                    this.FormatFile[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
+                    this.CosStream[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
                     break;
             }
         }
@@ -795,7 +795,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Width", 0);
+				return this.CosStream.SortEditor("/Width", 0);
             }
 
             set
@@ -805,7 +805,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -816,7 +816,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Height", 0);
+				return this.CosStream.SortEditor("/Height", 0);
             }
 
             set
@@ -826,7 +826,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }
@@ -850,35 +850,35 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream)
         {
-            this.FormatFile = new PdfCosStream();
-            this.FormatFile[PdfNames.Subtype] = PdfNames.Image;
+            this.CosStream = new PdfCosStream();
+            this.CosStream[PdfNames.Subtype] = PdfNames.Image;
 
             // A PdfBlockStream is used directly without copying, so the caller must keep it open
             // for the life of the image.
             var pdfBlockStream = stream as PdfBlockStream;
             if (pdfBlockStream != null)
             {
-                this.FormatFile.InternalStream = pdfBlockStream;
+                this.CosStream.InternalStream = pdfBlockStream;
             }
             else
             {
                 byte[] buffer = new byte[65536];
 
-                this.FormatFile.InternalStream = new PdfBlockStream();
+                this.CosStream.InternalStream = new PdfBlockStream();
 
                 int readedBytes = stream.Read(buffer, 0, buffer.Length);
                 while (readedBytes > 0)
                 {
-                    this.FormatFile.InternalStream.Write(buffer, 0, readedBytes);
+                    this.CosStream.InternalStream.Write(buffer, 0, readedBytes);
                     readedBytes = stream.Read(buffer, 0, buffer.Length);
                 }
 
-                this.FormatFile.InternalStream.Position = 0;
+                this.CosStream.InternalStream.Position = 0;
             }
 
-            this.FormatFile[PdfNames.Filter] = PdfNames.DCTDecode;
+            this.CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
-            JpegDecoder imageParser = new JpegDecoder(this.FormatFile.InternalStream);
+            JpegDecoder imageParser = new JpegDecoder(this.CosStream.InternalStream);
             imageParser.DisconnectDockingPane();
 
             int minDecodeValue = 0;
@@ -900,13 +900,13 @@ namespace Mivoza.Pdf.Graphics
                 decodeArray.Add(new PdfCosNumber(maxDecodeValue));
             }
 
-            this.FormatFile[PdfNames.Decode] = decodeArray;
+            this.CosStream[PdfNames.Decode] = decodeArray;
 
             this.Orientation = (PdfImageOrientation)imageParser.ExtractPane;
             // These setters throw if the parser reports a size of zero or less.
             this.Width = imageParser.Exit;
             this.Height = imageParser.FormatFunction;
-            this.FormatFile[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             // Unlike the JPEG 2000 path, this goes through the ColorSpace property, so both the
             // field and the stream entry are set; other counts leave both unset.
@@ -933,7 +933,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Width", 0);
+				return this.CosStream.SortEditor("/Width", 0);
             }
 
             set
@@ -943,7 +943,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -954,7 +954,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Height", 0);
+				return this.CosStream.SortEditor("/Height", 0);
             }
 
             set
@@ -964,7 +964,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }
@@ -1016,10 +1016,10 @@ namespace Mivoza.Pdf.Graphics
             // The handler writes the image data out at write time rather than holding it in
             // memory.
             encodedResourceStream.logLength += this.WriteImageData;
-            this.FormatFile = encodedResourceStream;
+            this.CosStream = encodedResourceStream;
 
-            this.FormatFile[PdfNames.Subtype] = PdfNames.Image;
-            this.FormatFile[PdfNames.Filter] = PdfNames.DCTDecode;
+            this.CosStream[PdfNames.Subtype] = PdfNames.Image;
+            this.CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
             JpegDecoder imageParser = new JpegDecoder(stream);
             imageParser.DisconnectDockingPane();
@@ -1043,12 +1043,12 @@ namespace Mivoza.Pdf.Graphics
                 decodeArray.Add(new PdfCosNumber(maxDecodeValue));
             }
 
-            this.FormatFile[PdfNames.Decode] = decodeArray;
+            this.CosStream[PdfNames.Decode] = decodeArray;
 
             this.Orientation = (PdfImageOrientation)imageParser.ExtractPane;
             this.Width = imageParser.Exit;
             this.Height = imageParser.FormatFunction;
-            this.FormatFile[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             switch (imageParser.CloseConfig)
             {
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Width", 0);
+				return this.CosStream.SortEditor("/Width", 0);
             }
 
             set
@@ -1083,7 +1083,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.FormatFile.SortEditor("/Height", 0);
+				return this.CosStream.SortEditor("/Height", 0);
             }
 
             set
@@ -1104,7 +1104,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 

@@ -26,16 +26,16 @@ namespace Mivoza.Pdf.Graphics
             // from it.
             PngDecoder decoder = new PngDecoder();
             decoder.CloneNetwork(stream);
-            this.FormatFile = decoder.CloneDialog();
+            this.CosStream = decoder.CloneDialog();
 
             // A GUID in "N" format is 32 hex digits with no dashes; upper-casing gives each image
             // a distinct name, for example "/Image_" followed by those 32 characters.
             string s = Guid.NewGuid().ToString("N").ToUpper();
             var imageName = "/Image_" + s;
-            this.FormatFile[PdfNames.Name] = new PdfCosName(imageName);
+            this.CosStream[PdfNames.Name] = new PdfCosName(imageName);
             // The color space must be read after FormatFile is assigned, because it comes from
             // that dictionary's /ColorSpace entry.
-            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.FormatFile[PdfNames.ColorSpace]);
+            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.CosStream[PdfNames.ColorSpace]);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Width", 0);
+                return this.CosStream.SortEditor("/Width", 0);
             }
             set
             {
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Height", 0);
+                return this.CosStream.SortEditor("/Height", 0);
             }
             set
             {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -24,10 +24,10 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream)
         {
             // we'll use FlateDecode filter by default
-            this.FormatFile.InternalStream = StreamFilters.FlateEncode(stream);
+            this.CosStream.InternalStream = StreamFilters.FlateEncode(stream);
             // Only /Filter is set here. /Width, /Height and color data must be supplied through
             // the properties or the dictionary before the image is usable.
-            this.FormatFile[PdfNames.Filter] = PdfNames.FlateDecode;
+            this.CosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Returns 0 until a width has been set, because raw data carries no header to read
                 // it from.
-                return this.FormatFile.SortEditor("/Width", 0);
+                return this.CosStream.SortEditor("/Width", 0);
             }
             set
             {
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Height", 0);
+                return this.CosStream.SortEditor("/Height", 0);
             }
             set
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // The value is written directly to the dictionary and is not checked against the
                 // length of the raw data.
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }
@@ -175,8 +175,8 @@ namespace Mivoza.Pdf.Graphics
 
                     // Passing false means frame data is read without disposing the stream, which
                     // keeps later frame switches possible.
-                    this.FormatFile = frame.ToPdfImage(false);
-                    this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.FormatFile[PdfNames.ColorSpace]);
+                    this.CosStream = frame.ToPdfImage(false);
+                    this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.CosStream[PdfNames.ColorSpace]);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Width", 0);
+                return this.CosStream.SortEditor("/Width", 0);
             }
             set
             {
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Height", 0);
+                return this.CosStream.SortEditor("/Height", 0);
             }
             set
             {
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

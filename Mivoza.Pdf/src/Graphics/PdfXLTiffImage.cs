@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // Reads /Width from the image dictionary and returns 0 when the key is absent.
-                return this.FormatFile.SortEditor("/Width", 0);
+                return this.CosStream.SortEditor("/Width", 0);
             }
             set
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 // Writes only the dictionary entry; the pixel data is not resampled to match.
-                this.FormatFile[PdfNames.Width] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.FormatFile.SortEditor("/Height", 0);
+                return this.CosStream.SortEditor("/Height", 0);
             }
             set
             {
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
 
-                this.FormatFile[PdfNames.Height] = new PdfCosNumber(value);
+                this.CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 
@@ -159,8 +159,8 @@ namespace Mivoza.Pdf.Graphics
 
             // FormatFile is replaced before the color space is built from it, so the color space
             // always matches the loaded frame.
-            this.FormatFile = frame.ToPdfImage(disposeStream);
-            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.FormatFile[PdfNames.ColorSpace]);
+            this.CosStream = frame.ToPdfImage(disposeStream);
+            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.CosStream[PdfNames.ColorSpace]);
         }
     }
 }

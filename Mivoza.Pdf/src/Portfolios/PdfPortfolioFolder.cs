@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Portfolios
                     thumbnail = value;
                     if (thumbnail != null)
                     {
-                        dictionary[PdfNames.Thumb] = thumbnail.FormatFile;
+                        dictionary[PdfNames.Thumb] = thumbnail.CosStream;
                     }
                     else
                     {

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Transforms
                                 {
                                     // The new image is stored under NewImageID; when that differs
                                     // from the old name, the old entry stays in the resources.
-                                    xobjects[e.NewImageID] = e.NewImage.FormatFile;
+                                    xobjects[e.NewImageID] = e.NewImage.CosStream;
                                     input = new PdfDisplayImageXObjectOperator(e.NewImageID);
                                 }
                                 else
