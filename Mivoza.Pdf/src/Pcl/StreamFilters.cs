@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						if (alternateMode)
 						{
-							UncheckFile(input, output);
+							FlateDecodeAndRewind(input, output);
 						}
 						else
 						{
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Pcl
 			outputStream.Position = 0;
 		}
 
-		private static void UncheckFile(Stream inputStream, PdfBlockStream outputStream)
+		private static void FlateDecodeAndRewind(Stream inputStream, PdfBlockStream outputStream)
 		{
 			var bufferLen = 4096;
 			var diff = 0;
