@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Takes count bytes; returns the number of bytes not used (always 0 here).
         /// </summary>
-        internal int ToggleDirectory(byte[] buffer, int offset, int count)
+        internal int Write(byte[] buffer, int offset, int count)
         {
             if (compressor != null)
             {

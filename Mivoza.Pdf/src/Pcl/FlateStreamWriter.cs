@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
       int count = inputStream.Read(this.buffer, 0, this.buffer.Length);
       while (count > 0)
       {
-        this.deflater.ToggleDirectory(this.buffer, 0, count);
+        this.deflater.Write(this.buffer, 0, count);
         count = inputStream.Read(this.buffer, 0, this.buffer.Length);
       }
     }

@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Pcl
 
 				while (bytesRead > 0)
 				{
-					predictor.ToggleDirectory(buf, 0, bytesRead);
+					predictor.Write(buf, 0, bytesRead);
 
 					bytesRead = inputStream.Read(buf, 0, bufferLen);
 				}
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Pcl
 
 			while (bytesRead > 0)
 			{
-				diff = predictor.ToggleDirectory(buf, 0, bytesRead);
+				diff = predictor.Write(buf, 0, bytesRead);
 
 				if (diff > 0)
 				{

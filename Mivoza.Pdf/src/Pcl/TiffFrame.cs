@@ -803,13 +803,13 @@ namespace Mivoza.Pdf.Pcl
 									}
 
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decoder.Write(swapBuffer, 0, readIndex);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(buffer, 0, count);
+									decoder.Write(buffer, 0, count);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
@@ -840,7 +840,7 @@ namespace Mivoza.Pdf.Pcl
 							while (count > 0)
 							{
 								rowDecodedStream.Position = 0;
-								rowDecoder.ToggleDirectory(buffer, 0, count);
+								rowDecoder.Write(buffer, 0, count);
 								stripRow = rowDecodedStream.Buffer;
 								stripRowLength = rowDecodedStream.Position;
 
@@ -866,13 +866,13 @@ namespace Mivoza.Pdf.Pcl
 									}
 
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decoder.Write(swapBuffer, 0, readIndex);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decoder.Write(stripRow, 0, (int)stripRowLength);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
@@ -908,13 +908,13 @@ namespace Mivoza.Pdf.Pcl
 									}
 
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decoder.Write(swapBuffer, 0, readIndex);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decoder.Write(stripRow, 0, (int)stripRowLength);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 							}
@@ -1021,13 +1021,13 @@ namespace Mivoza.Pdf.Pcl
 									}
 
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+									decoder.Write(swapBuffer, 0, readIndex);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
-									decoder.ToggleDirectory(stripRow, 0, (int)stripRowLength);
+									decoder.Write(stripRow, 0, (int)stripRowLength);
 									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
@@ -1081,7 +1081,7 @@ namespace Mivoza.Pdf.Pcl
 								}
 
 								decodeStream.Position = 0;
-								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decoder.Write(swapBuffer, 0, readIndex);
 								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
@@ -1110,7 +1110,7 @@ namespace Mivoza.Pdf.Pcl
 							while (count > 0)
 							{
 								rowDecodedStream.Position = 0;
-								rowDecoder.ToggleDirectory(buffer, 0, count);
+								rowDecoder.Write(buffer, 0, count);
 								stripRow = rowDecodedStream.Buffer;
 								stripRowLength = rowDecodedStream.Position;
 								if (swapBuffer.Length < (stripRowLength + 3) / 4)
@@ -1127,7 +1127,7 @@ namespace Mivoza.Pdf.Pcl
 								}
 
 								decodeStream.Position = 0;
-								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decoder.Write(swapBuffer, 0, readIndex);
 								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
@@ -1154,7 +1154,7 @@ namespace Mivoza.Pdf.Pcl
 								}
 
 								decodeStream.Position = 0;
-								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decoder.Write(swapBuffer, 0, readIndex);
 								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 							}
 						}
@@ -1236,7 +1236,7 @@ namespace Mivoza.Pdf.Pcl
 								}
 
 								decodeStream.Position = 0;
-								decoder.ToggleDirectory(swapBuffer, 0, readIndex);
+								decoder.Write(swapBuffer, 0, readIndex);
 								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
