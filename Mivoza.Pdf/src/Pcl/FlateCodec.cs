@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
         /// Ends the data: the compressed stream is closed, or the gathered data is decompressed
         /// into the output. Damaged data is decompressed as far as it goes.
         /// </summary>
-        internal void SplitAssistant()
+        internal void Finish()
         {
             if (compressor != null)
             {

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
 
     internal void SplitProject()
     {
-      this.deflater.SplitAssistant();
+      this.deflater.Finish();
       this.deflater.ReducePage();
       this.stream.Position = 0L;
     }

@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Pcl
 					bytesRead = inputStream.Read(buf, 0, bufferLen);
 				}
 
-				predictor.SplitAssistant();
+				predictor.Finish();
 				predictor.ReducePage();
 			}
 			catch
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Pcl
 				bytesRead = inputStream.Read(buf, 0, bufferLen);
 			}
 
-			predictor.SplitAssistant();
+			predictor.Finish();
 			predictor.ReducePage();
 
 			outputStream.Position = 0;

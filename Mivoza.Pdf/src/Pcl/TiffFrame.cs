@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
@@ -880,7 +880,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							rowDecodedStream.Position = 0;
-							rowDecoder.SplitAssistant();
+							rowDecoder.Finish();
 							rowDecoder.ReducePage();
 
 							stripRow = rowDecodedStream.Buffer;
@@ -921,7 +921,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
@@ -1036,7 +1036,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
@@ -1088,7 +1088,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
@@ -1133,7 +1133,7 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							rowDecodedStream.Position = 0;
-							rowDecoder.SplitAssistant();
+							rowDecoder.Finish();
 							rowDecoder.ReducePage();
 
 							stripRow = rowDecodedStream.Buffer;
@@ -1160,7 +1160,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
@@ -1244,7 +1244,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						decodeStream.Position = 0;
-						decoder.SplitAssistant();
+						decoder.Finish();
 						decoder.ReducePage();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
