@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Pcl
             compressed = null;
         }
 
-        internal void ReducePage()
+        internal void Flush()
         {
             output.Flush();
         }

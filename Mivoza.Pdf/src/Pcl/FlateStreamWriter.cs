@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
     internal void SplitProject()
     {
       this.deflater.Finish();
-      this.deflater.ReducePage();
+      this.deflater.Flush();
       this.stream.Position = 0L;
     }
   }

@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 
 				predictor.Finish();
-				predictor.ReducePage();
+				predictor.Flush();
 			}
 			catch
 			{
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 
 			predictor.Finish();
-			predictor.ReducePage();
+			predictor.Flush();
 
 			outputStream.Position = 0;
 		}

@@ -819,7 +819,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
@@ -881,7 +881,7 @@ namespace Mivoza.Pdf.Pcl
 
 							rowDecodedStream.Position = 0;
 							rowDecoder.Finish();
-							rowDecoder.ReducePage();
+							rowDecoder.Flush();
 
 							stripRow = rowDecodedStream.Buffer;
 							stripRowLength = rowDecodedStream.Position;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
@@ -1037,7 +1037,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
@@ -1089,7 +1089,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.Pcl
 
 							rowDecodedStream.Position = 0;
 							rowDecoder.Finish();
-							rowDecoder.ReducePage();
+							rowDecoder.Flush();
 
 							stripRow = rowDecodedStream.Buffer;
 							stripRowLength = rowDecodedStream.Position;
@@ -1161,7 +1161,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
@@ -1245,7 +1245,7 @@ namespace Mivoza.Pdf.Pcl
 
 						decodeStream.Position = 0;
 						decoder.Finish();
-						decoder.ReducePage();
+						decoder.Flush();
 						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
