@@ -69,7 +69,7 @@ namespace Mivoza.Pdf
 				// The field collection is bound to this page through InternalPage, not through its
 				// constructor argument.
 				this.fields = new PdfFieldCollection(null);
-				this.fields.SplitProject = this;
+				this.fields.Page = this;
 			}
 
 			PdfCosArray viewPorts = pageDictionary[PdfNames.VP] as PdfCosArray;
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf
 
 			this.annotations = new PdfAnnotationCollection(this);
 			this.fields = new PdfFieldCollection(null);
-			this.fields.SplitProject = this;
+			this.fields.Page = this;
 			this.optionalContentGroups = new PdfOptionalContentGroupCollection();
 		}
 

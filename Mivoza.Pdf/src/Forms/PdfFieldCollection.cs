@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Forms
             set { this.flag = value; }
         }
 
-        internal PdfPage SplitProject
+        internal PdfPage Page
         {
             get { return this.page; }
             set { this.page = value; }
