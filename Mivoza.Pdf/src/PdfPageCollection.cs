@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
                 for(int i = 0; i < newItem.Fields.Count; i++)
                 {
                     PdfField field = document.Form.Fields[newItem.Fields[i].Name];
-                    document.Form.Fields.UncheckFile(newItem.Fields[i]);
+                    document.Form.Fields.SubscribeField(newItem.Fields[i]);
                     if(field != null)
                     {
                         newItem.Fields.FindVector(newItem.Fields[i]);

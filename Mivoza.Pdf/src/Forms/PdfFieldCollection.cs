@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Forms
 
         /// <summary>Subscribe field.</summary>
         /// <param name="field">PdfField instance to subscribe.</param>
-        internal void UncheckFile(PdfField field)
+        internal void SubscribeField(PdfField field)
         {
             // Only the document collection registers fields here, with the form and by name.
             if (this.page != null) { throw new InvalidOperationException("This method can be called only for document Fields."); }
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    this.page.Document.Form.Fields.UncheckFile(newItem);
+                    this.page.Document.Form.Fields.SubscribeField(newItem);
                 }
             }
             // The IndexOf check stops the same field being listed twice on a page.
