@@ -105,7 +105,7 @@ namespace Mivoza.Pdf
                     document.Form.Fields.SubscribeField(newItem.Fields[i]);
                     if(field != null)
                     {
-                        newItem.Fields.FindVector(newItem.Fields[i]);
+                        newItem.Fields.RemoveWithoutSync(newItem.Fields[i]);
                         newItem.Fields.CloneDialog(i, field);
                     }
                 }

@@ -209,10 +209,10 @@ namespace Mivoza.Pdf.Forms
                     // name.
                     if (this.form.Fields[value] != null)
                     {
-                        this.form.Fields.FindVector(this);
+                        this.form.Fields.RemoveWithoutSync(this);
                         for (int i = 0; i < this.form.FormatFile.Pages.Count; i++)
                         {
-                            this.form.FormatFile.Pages[i].Fields.FindVector(this);
+                            this.form.FormatFile.Pages[i].Fields.RemoveWithoutSync(this);
                         }
                     }
                     // Unregisters the old name before /T changes; PublishSymbol below registers

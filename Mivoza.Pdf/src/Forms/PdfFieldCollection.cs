@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Forms
         /// FindVector, CloneNetwork and CloneDialog change the list directly, without the page and
         /// form syncing done by InsertItem and RemoveItem.
         /// </summary>
-        internal void FindVector(PdfField field)
+        internal void RemoveWithoutSync(PdfField field)
         {
             int index = this.IndexOf(field);
             if (index != -1)
