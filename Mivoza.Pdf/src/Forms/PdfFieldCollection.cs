@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void CloneNetwork(PdfField field)
+        internal void AddWithoutSync(PdfField field)
         {
             int index = this.IndexOf(field);
             if (index == -1)

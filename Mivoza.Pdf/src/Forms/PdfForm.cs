@@ -642,7 +642,7 @@ namespace Mivoza.Pdf.Forms
                         // A widget found in no page's /Annots keeps no page link.
                         if (pageIndex >= 0)
                         {
-                            document.Pages[pageIndex].Fields.CloneNetwork(field);
+                            document.Pages[pageIndex].Fields.AddWithoutSync(field);
                             field.Widgets[j].Page = document.Pages[pageIndex];
                         }
                     }

@@ -277,7 +277,7 @@ internal class FormFieldLoader
 				continue;
 			}
 			PdfField field = CloneNetwork(pdfCosDictionary, false);
-			currentWrapper.CloneNetwork(field);
+			currentWrapper.AddWithoutSync(field);
 		}
 	}
 
