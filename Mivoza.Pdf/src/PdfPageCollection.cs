@@ -106,7 +106,7 @@ namespace Mivoza.Pdf
                     if(field != null)
                     {
                         newItem.Fields.RemoveWithoutSync(newItem.Fields[i]);
-                        newItem.Fields.CloneDialog(i, field);
+                        newItem.Fields.InsertWithoutSync(i, field);
                     }
                 }
 

@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void CloneDialog(int position, PdfField field)
+        internal void InsertWithoutSync(int position, PdfField field)
         {
             int index = this.IndexOf(field);
             if (index == -1)
