@@ -394,7 +394,7 @@ namespace Mivoza.Pdf
 					{
 						// A widget is first offered to the field collection. If no field is
 						// produced, it falls back to a generic annotation below.
-						annotation = fields.FormatFile(annotationDictionary);
+						annotation = fields.FindWidget(annotationDictionary);
 					}
 
 					if (annotation == null)

@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfFieldWidget FormatFile(PdfCosDictionary widgetDictionary)
+        internal PdfFieldWidget FindWidget(PdfCosDictionary widgetDictionary)
         {
             for (int i = 0; i < this.Count; i++)
             {
