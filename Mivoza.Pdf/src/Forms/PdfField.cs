@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     // Unregisters the old name before /T changes; PublishSymbol below registers
                     // the new one.
-                    this.form.HideSymbol(this);
+                    this.form.DetachField(this);
                 }
 
                 this.cosFieldDictionary[PdfNames.T] = new PdfCosString(value);

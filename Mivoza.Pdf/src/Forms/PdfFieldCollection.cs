@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Forms
                     item.Widgets[i].Page.Annotations.Remove(item.Widgets[i]);
                 }
 
-                this.form.HideSymbol(item);
+                this.form.DetachField(item);
             }
 
             base.RemoveItem(index);

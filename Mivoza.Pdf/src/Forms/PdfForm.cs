@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Forms
         /// the first parent that still has other kids; if none does, the topmost emptied node is
         /// removed from the root /Fields.
         /// </summary>
-        internal void HideSymbol(PdfField field)
+        internal void DetachField(PdfField field)
         {
             PdfCosDictionary current = field.CosFieldDictionary;
             for (PdfCosDictionary parent = current[PdfNames.Parent] as PdfCosDictionary; parent != null; parent = current[PdfNames.Parent] as PdfCosDictionary)
