@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (this.form != null)
                 {
-                    this.form.PublishSymbol(this, value);
+                    this.form.AttachField(this, value);
                 }
 
                 // Only the last segment is written to /T, but the cached name takes the whole

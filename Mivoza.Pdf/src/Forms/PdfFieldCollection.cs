@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Forms
 
             field.Form = this.form;
 
-            this.form.PublishSymbol(field, field.Name);
+            this.form.AttachField(field, field.Name);
 
             // Added only if the name is not taken, so the document list holds one field per name.
             if (this[field.Name] == null)

@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Forms
         /// Otherwise the field's hierarchy is grafted into the tree: matching names are followed
         /// down, and the first missing level is attached with its subtree.
         /// </summary>
-        internal void PublishSymbol(PdfField field, string name)
+        internal void AttachField(PdfField field, string name)
         {
             if (fields[name] is PdfField existing)
             {
