@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Forms
         #endregion
 
         /// <summary>
-        /// FindVector, CloneNetwork and CloneDialog change the list directly, without the page and
+        /// RemoveWithoutSync, AddWithoutSync and InsertWithoutSync change the list directly, without the page and
         /// form syncing done by InsertItem and RemoveItem.
         /// </summary>
         internal void RemoveWithoutSync(PdfField field)
