@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Forms
             {
                 document.Pages[i].UpdateFormFields();
             }
-            SplitAssistant();
+            ResetFields();
         }
 
         private void ExportXml(Stream stream)
@@ -588,7 +588,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Drops every field and installs a new empty /AcroForm in the catalog.
         /// </summary>
-        internal void SplitAssistant()
+        internal void ResetFields()
         {
             fields.Clear();
             acroForm = new PdfCosDictionaryContainer();
