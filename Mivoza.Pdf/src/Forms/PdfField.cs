@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Forms
                 annotationIndex = this.widgets[0].Page.Annotations.IndexOf(this.widgets[0]);
             }
 
-            PdfCosDictionary widgetDictionary = FormFieldLoader.GenerateConnection(this.cosFieldDictionary);
+            PdfCosDictionary widgetDictionary = FormFieldLoader.SplitWidget(this.cosFieldDictionary);
             if (widgetDictionary != null)
             {
                 this.widgets[0].ProcessCondition = widgetDictionary;

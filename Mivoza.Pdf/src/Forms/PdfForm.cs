@@ -553,8 +553,8 @@ namespace Mivoza.Pdf.Forms
                             {
                                 // The full path already exists, so the new leaf's kids are moved
                                 // under the existing node.
-                                FormFieldLoader.GenerateConnection(parent);
-                                FormFieldLoader.GenerateConnection(hierarchy[j]);
+                                FormFieldLoader.SplitWidget(parent);
+                                FormFieldLoader.SplitWidget(hierarchy[j]);
                                 PdfCosArray parentKids = parent[PdfNames.Kids] as PdfCosArray;
                                 PdfCosArray childKids = hierarchy[j][PdfNames.Kids] as PdfCosArray;
                                 for (int m = 0; m < childKids.Length; m++)

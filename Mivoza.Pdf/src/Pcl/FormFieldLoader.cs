@@ -19,7 +19,7 @@ internal class FormFieldLoader
 	/// widget-only entries are moved onto it, so the field and its widget become separate
 	/// dictionaries.
 	/// </summary>
-	internal static PdfCosDictionary GenerateConnection(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary SplitWidget(PdfCosDictionary optionsMap)
 	{
 		string text = optionsMap.GenerateStore("/Subtype", "");
 		string text2 = optionsMap.GenerateStore("/FT", "");
