@@ -40,16 +40,16 @@ internal class FormFieldLoader
 			pdfCosDictionaryContainer[PdfNames.Subtype] = PdfNames.Widget;
 			pdfCosDictionaryContainer[PdfNames.Parent] = optionsMap;
 			pdfCosArray.Add(pdfCosDictionaryContainer);
-			PrintDevice("/Type", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/Subtype", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/Rect", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/AP", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/AA", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/AS", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/F", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/MK", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/BS", optionsMap, pdfCosDictionaryContainer);
-			PrintDevice("/P", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/Type", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/Subtype", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/Rect", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/AP", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/AA", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/AS", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/F", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/MK", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/BS", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/P", optionsMap, pdfCosDictionaryContainer);
 		}
 		return pdfCosDictionaryContainer;
 	}
@@ -58,7 +58,7 @@ internal class FormFieldLoader
 	/// Moves one entry from the first dictionary to the second, removing it from the source; absent
 	/// entries are left alone.
 	/// </summary>
-	private static void PrintDevice(string optionsMap, PdfCosDictionary currentWrapper, PdfCosDictionary namesMap)
+	private static void MoveEntry(string optionsMap, PdfCosDictionary currentWrapper, PdfCosDictionary namesMap)
 	{
 		PdfCosObject pdfCosObject = currentWrapper[optionsMap];
 		if (pdfCosObject != null)
