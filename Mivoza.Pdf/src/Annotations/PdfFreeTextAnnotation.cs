@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor result = null;
 
-                string da = FormFieldLoader.OpenPath(ProcessCondition);
+                string da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
 
                 if (da != "")
                 {
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
             string fontName = "";
             double fontSize = 0.0d;
 
-            string da = FormFieldLoader.OpenPath(ProcessCondition);
+            string da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
 
             if (da != "")
             {

@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 PdfColor result = null;
-                var da = FormFieldLoader.OpenPath(ProcessCondition);
+                var da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
 
                 if (da != "")
                 {
@@ -676,7 +676,7 @@ namespace Mivoza.Pdf.Forms
 
             var fontName = "";
             double fontSize = 0;
-            var req = FormFieldLoader.OpenPath(ProcessCondition);
+            var req = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
             // Line breaks are split on as well as spaces, since the string may spread operators
             // over several lines. The scan goes backwards without stopping, so the last Tf seen in that
             // scan, which is the first one in the string, decides the font.

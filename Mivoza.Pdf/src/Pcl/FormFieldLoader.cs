@@ -72,7 +72,7 @@ internal class FormFieldLoader
 	/// Finds the default appearance string, walking up /Parent until a non-empty /DA is found;
 	/// returns an empty string when none exists.
 	/// </summary>
-	internal static string OpenPath(PdfCosDictionary optionsMap)
+	internal static string FindDefaultAppearance(PdfCosDictionary optionsMap)
 	{
 		PdfCosDictionary container = optionsMap[PdfNames.Parent] as PdfCosDictionary;
 		string text = optionsMap.GenerateStore("/DA", "");
