@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (fontName != "")
             {
-                PdfCosDictionary fontDictionaryContainer = FormFieldLoader.AttachPane(ProcessCondition, fontName);
+                PdfCosDictionary fontDictionaryContainer = FormFieldLoader.FindFontResource(ProcessCondition, fontName);
 
                 if (fontDictionaryContainer != null)
                 {

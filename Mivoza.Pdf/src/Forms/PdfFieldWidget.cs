@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The font is looked up by its resource name, so a name with no matching resource
                 // leaves the font field unset.
-                var resources = FormFieldLoader.AttachPane(ProcessCondition, fontName);
+                var resources = FormFieldLoader.FindFontResource(ProcessCondition, fontName);
                 if (resources != null)
                 {
                     font = PdfFont.FromDictionary(resources);

@@ -90,7 +90,7 @@ internal class FormFieldLoader
 	/// /Helvetica. If all fail, a standard Type1 font is built for the known Helvetica or Courier
 	/// aliases; any other name yields null.
 	/// </summary>
-	internal static PdfCosDictionary AttachPane(PdfCosDictionary optionsMap, string currentWrapper)
+	internal static PdfCosDictionary FindFontResource(PdfCosDictionary optionsMap, string currentWrapper)
 	{
 		PdfCosDictionary pdfCosDictionary = null;
 		PdfCosDictionary pdfCosDictionary2 = optionsMap[PdfNames.AP] as PdfCosDictionary;
