@@ -418,7 +418,7 @@ namespace Mivoza.Pdf
 				string subType = annotations[i].ProcessCondition.GetKeyValueAsString("/Subtype", "");
 				if (subType == "/Widget")
 				{
-					PdfCosDictionary annotationDictionary = FormFieldLoader.SplitProject(annotations[i].ProcessCondition);
+					PdfCosDictionary annotationDictionary = FormFieldLoader.FlattenField(annotations[i].ProcessCondition);
 					if (annotationDictionary != null)
 					{
 

@@ -165,7 +165,7 @@ internal class FormFieldLoader
 	/// /T replaced by the full dotted name; returns null for null input or when no /FT is found on
 	/// the field or any named ancestor.
 	/// </summary>
-	internal static PdfCosDictionary SplitProject(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary FlattenField(PdfCosDictionary optionsMap)
 	{
 		if (optionsMap == null)
 		{
