@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Forms
                 // array.Length, so /Fields must be an array when this method runs.
                 if (array != null)
                 {
-                    FormFieldLoader.UncheckFile(array, fields);
+                    FormFieldLoader.LoadFields(array, fields);
                 }
                 for (int i = 0; i < fields.Count; i++)
                 {

@@ -248,7 +248,7 @@ internal class FormFieldLoader
 	/// whose first kid is an unnamed widget counts as terminal, because its kids are widgets rather
 	/// than child fields.
 	/// </summary>
-	internal static void UncheckFile(PdfCosArray optionsMap, PdfFieldCollection currentWrapper)
+	internal static void LoadFields(PdfCosArray optionsMap, PdfFieldCollection currentWrapper)
 	{
 		for (int i = 0; i < optionsMap.Length; i++)
 		{
@@ -273,7 +273,7 @@ internal class FormFieldLoader
 			}
 			if (flag)
 			{
-				UncheckFile(pdfCosArray, currentWrapper);
+				LoadFields(pdfCosArray, currentWrapper);
 				continue;
 			}
 			PdfField field = CloneNetwork(pdfCosDictionary, false);
