@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Forms
 
             // Must run after /T is set, because the namespace parent is derived from the
             // dictionary.
-            this.CurrentParent = FormFieldLoader.FindVector(this.cosFieldDictionary);
+            this.CurrentParent = FormFieldLoader.ExpandDottedName(this.cosFieldDictionary);
 
             this.InitField();
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Forms
             if (initName)
             {
                 this.name = name;
-                this.CurrentParent = FormFieldLoader.FindVector(this.cosFieldDictionary);
+                this.CurrentParent = FormFieldLoader.ExpandDottedName(this.cosFieldDictionary);
             }
 
             this.InitField();

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Forms
             bsDictionary[PdfNames.W] = new PdfCosNumber(1);
             CosFieldDictionary[PdfNames.BS] = bsDictionary;
 
-            CurrentParent = FormFieldLoader.FindVector(CosFieldDictionary);
+            CurrentParent = FormFieldLoader.ExpandDottedName(CosFieldDictionary);
 
             this.InitField();
 
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
             if (setName)
             {
                 this.name = fieldName;
-                CurrentParent = FormFieldLoader.FindVector(CosFieldDictionary);
+                CurrentParent = FormFieldLoader.ExpandDottedName(CosFieldDictionary);
             }
 
             this.InitField();

@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Forms
                 this.cosFieldDictionary[PdfNames.T] = new PdfCosString(value);
                 // The namespace parent is recomputed after /T is written, because it depends on
                 // the updated dictionary.
-                this.namespaceParent = FormFieldLoader.FindVector(this.cosFieldDictionary);
+                this.namespaceParent = FormFieldLoader.ExpandDottedName(this.cosFieldDictionary);
 
                 if (this.form != null)
                 {

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Forms
             this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.BS] = bs;
             // CurrentParent is derived from the finished dictionary, so every key must already be
             // in place by this line.
-            this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+            this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
             // Creates the widgets. Widgets[0] is used below, so this call must come first.
             this.InitField();
             // Default appearance is Helvetica at 10 points in black.
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Forms
             if (assignName)
             {
                 name = fieldName;
-                this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+                this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
             }
             // Widgets must exist before PopulateField reads values into them.
             this.InitField();

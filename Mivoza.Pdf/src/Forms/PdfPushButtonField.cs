@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Forms
             this.CosFieldDictionary[Mivoza.Pdf.Core.PdfNames.BS] = bs;
             // CurrentParent is derived from the finished dictionary, so every key must already be
             // in place by this line.
-            this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+            this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
             // Widgets[0] must exist before the font and colour are set below.
             this.InitField();
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
             if (assignName)
             {
                 name = fieldName;
-                this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+                this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
             }
             this.InitField();
         }

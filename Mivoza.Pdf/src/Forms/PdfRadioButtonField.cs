@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Forms
 			// Bit 16 of /Ff (value 1 << 15) marks the button field as a radio group.
 			this.CosFieldDictionary[PdfNames.Ff] = new PdfCosNumber(1 << 15);
 
-			this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+			this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
 				this.name = name;
 				// The raw field is read only when it comes from raw data; otherwise the given
 				// dictionary is used as is.
-				this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.FindVector(this.CosFieldDictionary);
+				this.CurrentParent = Mivoza.Pdf.Pcl.FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
 			}
 
 			this.InitField();

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Forms
 
             // CurrentParent is derived from the finished dictionary, so this must follow every key
             // set above.
-            this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
+            this.CurrentParent = FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
 
             this.InitField();
         }
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 
             if (track)
             {
-                this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
+                this.CurrentParent = FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
             }
 
             PdfCosDictionary signatureDictionary = this.CosFieldDictionary[PdfNames.V] as PdfCosDictionary;

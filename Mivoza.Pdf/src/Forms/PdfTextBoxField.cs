@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Forms
             // derived so the derived dictionary carries those flags.
             this.Scroll = true;
             this.ReadOnly = false;
-            this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
+            this.CurrentParent = FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
 
             this.InitField();
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
             if (track)
             {
                 this.name = name;
-                this.CurrentParent = FormFieldLoader.FindVector(this.CosFieldDictionary);
+                this.CurrentParent = FormFieldLoader.ExpandDottedName(this.CosFieldDictionary);
                 // When tracked, the derived dictionary's Parent is set from the AcroForm entry of
                 // the source dictionary.
                 this.CurrentParent[PdfNames.Parent] = dictionary[PdfNames.AcroForm];

@@ -286,7 +286,7 @@ internal class FormFieldLoader
 	/// the topmost. For "a.b.c" the input keeps /T "c" under new parents "b" and then "a". A name
 	/// without dots returns the input unchanged apart from /T.
 	/// </summary>
-	internal static PdfCosDictionary FindVector(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary ExpandDottedName(PdfCosDictionary optionsMap)
 	{
 		string text = optionsMap.GenerateStore("/T", "");
 		string[] array = text.Split('.');
