@@ -424,7 +424,7 @@ namespace Mivoza.Pdf
 
 						annotationDictionary[PdfNames.AcroForm] = acroForm; //insert indirect reference to AcroForm dictionary
 
-						PdfField field = FormFieldLoader.CloneNetwork(annotationDictionary, true);
+						PdfField field = FormFieldLoader.CreateField(annotationDictionary, true);
 						annotations[i] = field.Widgets[0];
 						fields.Add(field);
 					}

@@ -276,7 +276,7 @@ internal class FormFieldLoader
 				LoadFields(pdfCosArray, currentWrapper);
 				continue;
 			}
-			PdfField field = CloneNetwork(pdfCosDictionary, false);
+			PdfField field = CreateField(pdfCosDictionary, false);
 			currentWrapper.AddWithoutSync(field);
 		}
 	}
@@ -310,7 +310,7 @@ internal class FormFieldLoader
 	/// to every typed constructor, and an unrecognised type yields a plain PdfField holding only
 	/// the name.
 	/// </summary>
-	internal static PdfField CloneNetwork(PdfCosDictionary optionsMap, bool currentWrapper)
+	internal static PdfField CreateField(PdfCosDictionary optionsMap, bool currentWrapper)
 	{
 		string text = optionsMap.GenerateStore("/FT", "");
 		int num = optionsMap.SortEditor("/Ff", 0);
