@@ -314,7 +314,7 @@ internal class FormFieldLoader
 	{
 		string text = optionsMap.GenerateStore("/FT", "");
 		int num = optionsMap.SortEditor("/Ff", 0);
-		PdfFieldType fieldType = CloneDialog(text, num);
+		PdfFieldType fieldType = GetFieldType(text, num);
 		string fieldName = optionsMap.GenerateStore("/T", "");
 		PdfField result = null;
 		switch (fieldType)
@@ -353,7 +353,7 @@ internal class FormFieldLoader
 	/// choices; for example /Btn with Ff = 0x8000 gives RadioButton, while Ff = 0x18000 gives
 	/// PushButton.
 	/// </summary>
-	private static PdfFieldType CloneDialog(string optionsMap, int currentWrapper)
+	private static PdfFieldType GetFieldType(string optionsMap, int currentWrapper)
 	{
 		PdfFieldType result = PdfFieldType.Unknown;
 		if (optionsMap == "/Tx")
