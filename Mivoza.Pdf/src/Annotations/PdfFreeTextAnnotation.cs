@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The font may be replaced by one that can encode the text. When it is replaced, that
             // font is given the text itself and also goes into the appearance resources.
-            PdfFont normalizedTextFontInstance = FormFieldLoader.FormatFile(Font, contents, null);
+            PdfFont normalizedTextFontInstance = FormFieldLoader.SelectFontForText(Font, contents, null);
 
             if (normalizedTextFontInstance != Font)
             {

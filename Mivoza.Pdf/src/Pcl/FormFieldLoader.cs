@@ -393,7 +393,7 @@ internal class FormFieldLoader
 	/// fonts are cached in the shared dictionary under "Font:" plus the face name, so fields
 	/// reuse one instance where the size allows; an empty text returns the input font.
 	/// </summary>
-	internal static Mivoza.Pdf.Graphics.PdfFont FormatFile(Mivoza.Pdf.Graphics.PdfFont optionsMap, string currentWrapper, System.Collections.Generic.Dictionary<string, object> namesMap)
+	internal static Mivoza.Pdf.Graphics.PdfFont SelectFontForText(Mivoza.Pdf.Graphics.PdfFont optionsMap, string currentWrapper, System.Collections.Generic.Dictionary<string, object> namesMap)
 	{
 		Mivoza.Pdf.Graphics.PdfFont result = optionsMap;
 		if (!string.IsNullOrEmpty(currentWrapper))
