@@ -19,37 +19,37 @@ internal class FormFieldLoader
 	/// widget-only entries are moved onto it, so the field and its widget become separate
 	/// dictionaries.
 	/// </summary>
-	internal static PdfCosDictionary SplitWidget(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary SplitWidget(PdfCosDictionary field)
 	{
-		string text = optionsMap.GenerateStore("/Subtype", "");
-		string text2 = optionsMap.GenerateStore("/FT", "");
+		string text = field.GenerateStore("/Subtype", "");
+		string text2 = field.GenerateStore("/FT", "");
 		PdfCosDictionaryContainer pdfCosDictionaryContainer = null;
-		PdfCosArray pdfCosArray = optionsMap[PdfNames.Kids] as PdfCosArray;
+		PdfCosArray pdfCosArray = field[PdfNames.Kids] as PdfCosArray;
 		if (pdfCosArray == null && text == "/Widget" && text2 == "")
 		{
-			pdfCosDictionaryContainer = optionsMap as PdfCosDictionaryContainer;
+			pdfCosDictionaryContainer = field as PdfCosDictionaryContainer;
 		}
 		else
 		{
 			pdfCosArray = new PdfCosArray();
 			// Any existing /Kids is replaced here, so only the newly created widget remains as a
 			// kid.
-			optionsMap[PdfNames.Kids] = pdfCosArray;
+			field[PdfNames.Kids] = pdfCosArray;
 			pdfCosDictionaryContainer = new PdfCosDictionaryContainer();
 			pdfCosDictionaryContainer[PdfNames.Type] = PdfNames.Annot;
 			pdfCosDictionaryContainer[PdfNames.Subtype] = PdfNames.Widget;
-			pdfCosDictionaryContainer[PdfNames.Parent] = optionsMap;
+			pdfCosDictionaryContainer[PdfNames.Parent] = field;
 			pdfCosArray.Add(pdfCosDictionaryContainer);
-			MoveEntry("/Type", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/Subtype", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/Rect", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/AP", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/AA", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/AS", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/F", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/MK", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/BS", optionsMap, pdfCosDictionaryContainer);
-			MoveEntry("/P", optionsMap, pdfCosDictionaryContainer);
+			MoveEntry("/Type", field, pdfCosDictionaryContainer);
+			MoveEntry("/Subtype", field, pdfCosDictionaryContainer);
+			MoveEntry("/Rect", field, pdfCosDictionaryContainer);
+			MoveEntry("/AP", field, pdfCosDictionaryContainer);
+			MoveEntry("/AA", field, pdfCosDictionaryContainer);
+			MoveEntry("/AS", field, pdfCosDictionaryContainer);
+			MoveEntry("/F", field, pdfCosDictionaryContainer);
+			MoveEntry("/MK", field, pdfCosDictionaryContainer);
+			MoveEntry("/BS", field, pdfCosDictionaryContainer);
+			MoveEntry("/P", field, pdfCosDictionaryContainer);
 		}
 		return pdfCosDictionaryContainer;
 	}
