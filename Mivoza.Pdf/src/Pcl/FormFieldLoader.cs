@@ -58,13 +58,13 @@ internal class FormFieldLoader
 	/// Moves one entry from the first dictionary to the second, removing it from the source; absent
 	/// entries are left alone.
 	/// </summary>
-	private static void MoveEntry(string optionsMap, PdfCosDictionary currentWrapper, PdfCosDictionary namesMap)
+	private static void MoveEntry(string key, PdfCosDictionary source, PdfCosDictionary target)
 	{
-		PdfCosObject pdfCosObject = currentWrapper[optionsMap];
+		PdfCosObject pdfCosObject = source[key];
 		if (pdfCosObject != null)
 		{
-			currentWrapper[optionsMap] = null;
-			namesMap[optionsMap] = pdfCosObject;
+			source[key] = null;
+			target[key] = pdfCosObject;
 		}
 	}
 
