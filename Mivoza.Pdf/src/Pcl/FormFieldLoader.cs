@@ -72,10 +72,10 @@ internal class FormFieldLoader
 	/// Finds the default appearance string, walking up /Parent until a non-empty /DA is found;
 	/// returns an empty string when none exists.
 	/// </summary>
-	internal static string FindDefaultAppearance(PdfCosDictionary optionsMap)
+	internal static string FindDefaultAppearance(PdfCosDictionary field)
 	{
-		PdfCosDictionary container = optionsMap[PdfNames.Parent] as PdfCosDictionary;
-		string text = optionsMap.GenerateStore("/DA", "");
+		PdfCosDictionary container = field[PdfNames.Parent] as PdfCosDictionary;
+		string text = field.GenerateStore("/DA", "");
 		while (text == "" && container != null)
 		{
 			text = container.GenerateStore("/DA", "");
