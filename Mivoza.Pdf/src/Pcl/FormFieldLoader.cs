@@ -90,22 +90,22 @@ internal class FormFieldLoader
 	/// /Helvetica. If all fail, a standard Type1 font is built for the known Helvetica or Courier
 	/// aliases; any other name yields null.
 	/// </summary>
-	internal static PdfCosDictionary FindFontResource(PdfCosDictionary optionsMap, string currentWrapper)
+	internal static PdfCosDictionary FindFontResource(PdfCosDictionary field, string fontName)
 	{
 		PdfCosDictionary pdfCosDictionary = null;
-		PdfCosDictionary pdfCosDictionary2 = optionsMap[PdfNames.AP] as PdfCosDictionary;
+		PdfCosDictionary pdfCosDictionary2 = field[PdfNames.AP] as PdfCosDictionary;
 		PdfCosDictionary pdfCosDictionary3;
 		PdfCosDictionary pdfCosDictionary4;
 		PdfCosDictionary pdfCosDictionary5;
 		if (pdfCosDictionary2 != null && (pdfCosDictionary3 = pdfCosDictionary2[PdfNames.N] as PdfCosDictionary) != null && (pdfCosDictionary4 = pdfCosDictionary3[PdfNames.Resources] as PdfCosDictionary) != null && (pdfCosDictionary5 = pdfCosDictionary4[PdfNames.Font] as PdfCosDictionary) != null)
 		{
-			pdfCosDictionary = pdfCosDictionary5[currentWrapper] as PdfCosDictionary;
+			pdfCosDictionary = pdfCosDictionary5[fontName] as PdfCosDictionary;
 		}
-		string[] array = new string[3] { currentWrapper, "/Helv", "/Helvetica" };
+		string[] array = new string[3] { fontName, "/Helv", "/Helvetica" };
 		int i = 0;
 		do
 		{
-			PdfCosDictionary container = optionsMap;
+			PdfCosDictionary container = field;
 			if (pdfCosDictionary == null)
 			{
 				while (container != null)
@@ -135,7 +135,7 @@ internal class FormFieldLoader
 		while (i != array.Length);
 		if (pdfCosDictionary == null)
 		{
-			switch (currentWrapper)
+			switch (fontName)
 			{
 			case "/Arial":
 			case "/ArialMT":
