@@ -165,17 +165,17 @@ internal class FormFieldLoader
 	/// /T replaced by the full dotted name; returns null for null input or when no /FT is found on
 	/// the field or any named ancestor.
 	/// </summary>
-	internal static PdfCosDictionary FlattenField(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary FlattenField(PdfCosDictionary field)
 	{
-		if (optionsMap == null)
+		if (field == null)
 		{
 			return null;
 		}
-		PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer(optionsMap);
+		PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer(field);
 		pdfCosDictionaryContainer[PdfNames.Parent] = null;
-		string text = optionsMap.GenerateStore("/T", "");
-		string text2 = optionsMap.GenerateStore("/FT", "");
-		PdfCosDictionary container = optionsMap[PdfNames.Parent] as PdfCosDictionary;
+		string text = field.GenerateStore("/T", "");
+		string text2 = field.GenerateStore("/FT", "");
+		PdfCosDictionary container = field[PdfNames.Parent] as PdfCosDictionary;
 		while (container != null)
 		{
 			if (text2 == "")
