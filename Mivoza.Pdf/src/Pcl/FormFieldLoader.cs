@@ -248,11 +248,11 @@ internal class FormFieldLoader
 	/// whose first kid is an unnamed widget counts as terminal, because its kids are widgets rather
 	/// than child fields.
 	/// </summary>
-	internal static void LoadFields(PdfCosArray optionsMap, PdfFieldCollection currentWrapper)
+	internal static void LoadFields(PdfCosArray fieldArray, PdfFieldCollection fields)
 	{
-		for (int i = 0; i < optionsMap.Length; i++)
+		for (int i = 0; i < fieldArray.Length; i++)
 		{
-			PdfCosDictionary pdfCosDictionary = optionsMap[i] as PdfCosDictionary;
+			PdfCosDictionary pdfCosDictionary = fieldArray[i] as PdfCosDictionary;
 			if (pdfCosDictionary == null)
 			{
 				continue;
@@ -273,11 +273,11 @@ internal class FormFieldLoader
 			}
 			if (flag)
 			{
-				LoadFields(pdfCosArray, currentWrapper);
+				LoadFields(pdfCosArray, fields);
 				continue;
 			}
 			PdfField field = CreateField(pdfCosDictionary, false);
-			currentWrapper.AddWithoutSync(field);
+			fields.AddWithoutSync(field);
 		}
 	}
 
