@@ -286,12 +286,12 @@ internal class FormFieldLoader
 	/// the topmost. For "a.b.c" the input keeps /T "c" under new parents "b" and then "a". A name
 	/// without dots returns the input unchanged apart from /T.
 	/// </summary>
-	internal static PdfCosDictionary ExpandDottedName(PdfCosDictionary optionsMap)
+	internal static PdfCosDictionary ExpandDottedName(PdfCosDictionary field)
 	{
-		string text = optionsMap.GenerateStore("/T", "");
+		string text = field.GenerateStore("/T", "");
 		string[] array = text.Split('.');
-		PdfCosDictionary pdfCosDictionary = optionsMap;
-		optionsMap[PdfNames.T] = new PdfCosString(array[array.Length - 1]);
+		PdfCosDictionary pdfCosDictionary = field;
+		field[PdfNames.T] = new PdfCosString(array[array.Length - 1]);
 		for (int num = array.Length - 2; num >= 0; num--)
 		{
 			PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer();
