@@ -310,35 +310,35 @@ internal class FormFieldLoader
 	/// to every typed constructor, and an unrecognised type yields a plain PdfField holding only
 	/// the name.
 	/// </summary>
-	internal static PdfField CreateField(PdfCosDictionary optionsMap, bool currentWrapper)
+	internal static PdfField CreateField(PdfCosDictionary dictionary, bool track)
 	{
-		string text = optionsMap.GenerateStore("/FT", "");
-		int num = optionsMap.SortEditor("/Ff", 0);
+		string text = dictionary.GenerateStore("/FT", "");
+		int num = dictionary.SortEditor("/Ff", 0);
 		PdfFieldType fieldType = GetFieldType(text, num);
-		string fieldName = optionsMap.GenerateStore("/T", "");
+		string fieldName = dictionary.GenerateStore("/T", "");
 		PdfField result = null;
 		switch (fieldType)
 		{
 		case PdfFieldType.TextBox:
-			result = new PdfTextBoxField(fieldName, optionsMap, currentWrapper);
+			result = new PdfTextBoxField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.PushButton:
-			result = new PdfPushButtonField(fieldName, optionsMap, currentWrapper);
+			result = new PdfPushButtonField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.CheckBox:
-			result = new PdfCheckBoxField(fieldName, optionsMap, currentWrapper);
+			result = new PdfCheckBoxField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.RadioButton:
-			result = new PdfRadioButtonField(fieldName, optionsMap, currentWrapper);
+			result = new PdfRadioButtonField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.ComboBox:
-			result = new PdfComboBoxField(fieldName, optionsMap, currentWrapper);
+			result = new PdfComboBoxField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.ListBox:
-			result = new PdfListBoxField(fieldName, optionsMap, currentWrapper);
+			result = new PdfListBoxField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.Signature:
-			result = new PdfSignatureField(fieldName, optionsMap, currentWrapper);
+			result = new PdfSignatureField(fieldName, dictionary, track);
 			break;
 		case PdfFieldType.Unknown:
 			result = new PdfField(fieldName);
