@@ -353,34 +353,34 @@ internal class FormFieldLoader
 	/// choices; for example /Btn with Ff = 0x8000 gives RadioButton, while Ff = 0x18000 gives
 	/// PushButton.
 	/// </summary>
-	private static PdfFieldType GetFieldType(string optionsMap, int currentWrapper)
+	private static PdfFieldType GetFieldType(string fieldType, int flags)
 	{
 		PdfFieldType result = PdfFieldType.Unknown;
-		if (optionsMap == "/Tx")
+		if (fieldType == "/Tx")
 		{
 			result = PdfFieldType.TextBox;
 		}
-		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) == 65536)
+		if (fieldType == "/Btn" && (flags & 0x10000) == 65536)
 		{
 			result = PdfFieldType.PushButton;
 		}
-		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) != 65536 && (currentWrapper & 0x8000) != 32768)
+		if (fieldType == "/Btn" && (flags & 0x10000) != 65536 && (flags & 0x8000) != 32768)
 		{
 			result = PdfFieldType.CheckBox;
 		}
-		if (optionsMap == "/Btn" && (currentWrapper & 0x10000) != 65536 && (currentWrapper & 0x8000) == 32768)
+		if (fieldType == "/Btn" && (flags & 0x10000) != 65536 && (flags & 0x8000) == 32768)
 		{
 			result = PdfFieldType.RadioButton;
 		}
-		if (optionsMap == "/Ch" && (currentWrapper & 0x20000) == 131072)
+		if (fieldType == "/Ch" && (flags & 0x20000) == 131072)
 		{
 			result = PdfFieldType.ComboBox;
 		}
-		if (optionsMap == "/Ch" && (currentWrapper & 0x20000) != 131072)
+		if (fieldType == "/Ch" && (flags & 0x20000) != 131072)
 		{
 			result = PdfFieldType.ListBox;
 		}
-		if (optionsMap == "/Sig")
+		if (fieldType == "/Sig")
 		{
 			result = PdfFieldType.Signature;
 		}
