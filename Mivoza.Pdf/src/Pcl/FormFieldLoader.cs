@@ -393,16 +393,16 @@ internal class FormFieldLoader
 	/// fonts are cached in the shared dictionary under "Font:" plus the face name, so fields
 	/// reuse one instance where the size allows; an empty text returns the input font.
 	/// </summary>
-	internal static Mivoza.Pdf.Graphics.PdfFont SelectFontForText(Mivoza.Pdf.Graphics.PdfFont optionsMap, string currentWrapper, System.Collections.Generic.Dictionary<string, object> namesMap)
+	internal static Mivoza.Pdf.Graphics.PdfFont SelectFontForText(Mivoza.Pdf.Graphics.PdfFont font, string text, System.Collections.Generic.Dictionary<string, object> cache)
 	{
-		Mivoza.Pdf.Graphics.PdfFont result = optionsMap;
-		if (!string.IsNullOrEmpty(currentWrapper))
+		Mivoza.Pdf.Graphics.PdfFont result = font;
+		if (!string.IsNullOrEmpty(text))
 		{
-			switch (TextLayoutHelper.DetectScript(currentWrapper))
+			switch (TextLayoutHelper.DetectScript(text))
 			{
 			case 1:
 			{
-				Mivoza.Pdf.Graphics.PdfStandardFont pdfStandardFont = optionsMap as Mivoza.Pdf.Graphics.PdfStandardFont;
+				Mivoza.Pdf.Graphics.PdfStandardFont pdfStandardFont = font as Mivoza.Pdf.Graphics.PdfStandardFont;
 				if (pdfStandardFont != null)
 				{
 					string text2 = "Arial";
@@ -418,7 +418,7 @@ internal class FormFieldLoader
 						text2 = "Times New Roman";
 						break;
 					}
-					if (namesMap.ContainsKey("Font:" + text2) && namesMap["Font:" + text2] is Mivoza.Pdf.Graphics.PdfTrueTypeFont cachedFont && cachedFont.Size == optionsMap.Size)
+					if (cache.ContainsKey("Font:" + text2) && cache["Font:" + text2] is Mivoza.Pdf.Graphics.PdfTrueTypeFont cachedFont && cachedFont.Size == font.Size)
 					{
 						// A cached font is reused only when its size matches this input font.
 						result = cachedFont;
@@ -430,26 +430,26 @@ internal class FormFieldLoader
 						{
 							result = new Mivoza.Pdf.Graphics.PdfTrueTypeFont(stream2, 10.0, true, true)
 							{
-								Size = optionsMap.Size
+								Size = font.Size
 							};
 							stream2 = null;
-							namesMap["Font:" + text2] = result;
+							cache["Font:" + text2] = result;
 						}
 					}
 				}
 				else
 				{
-					Mivoza.Pdf.Graphics.PdfTrueTypeFont pdfTrueTypeFont = optionsMap as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+					Mivoza.Pdf.Graphics.PdfTrueTypeFont pdfTrueTypeFont = font as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
 					if (pdfTrueTypeFont != null && pdfTrueTypeFont.CanEncode)
 					{
-						if (namesMap.ContainsKey("Font:" + pdfTrueTypeFont.BaseFontName))
+						if (cache.ContainsKey("Font:" + pdfTrueTypeFont.BaseFontName))
 						{
-							result = namesMap["Font:" + pdfTrueTypeFont.BaseFontName] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
+							result = cache["Font:" + pdfTrueTypeFont.BaseFontName] as Mivoza.Pdf.Graphics.PdfTrueTypeFont;
 						}
 						else
 						{
 							result = pdfTrueTypeFont.RebuildFromFontFile();
-							namesMap["Font:" + pdfTrueTypeFont.BaseFontName] = result;
+							cache["Font:" + pdfTrueTypeFont.BaseFontName] = result;
 						}
 					}
 				}
@@ -458,48 +458,48 @@ internal class FormFieldLoader
 			case 2:
 				// A font whose ToggleEditor is already a PdfIdentityEncoding is kept as is, so its own
 				// East Asian setup is not replaced.
-				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
+				if (font.Encoding != null && font.Encoding is PdfIdentityEncoding)
 				{
-					result = optionsMap;
+					result = font;
 				}
-				else if (namesMap.ContainsKey("Font:HanyangSystemsGothicMedium") && (namesMap["Font:HanyangSystemsGothicMedium"] as PdfPclFont).Size == optionsMap.Size)
+				else if (cache.ContainsKey("Font:HanyangSystemsGothicMedium") && (cache["Font:HanyangSystemsGothicMedium"] as PdfPclFont).Size == font.Size)
 				{
-					result = namesMap["Font:HanyangSystemsGothicMedium"] as PdfPclFont;
+					result = cache["Font:HanyangSystemsGothicMedium"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.log, optionsMap.Size);
-					namesMap["Font:HanyangSystemsGothicMedium"] = result;
+					result = new PdfPclFont(PclFontId.log, font.Size);
+					cache["Font:HanyangSystemsGothicMedium"] = result;
 				}
 				break;
 			case 3:
-				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
+				if (font.Encoding != null && font.Encoding is PdfIdentityEncoding)
 				{
-					result = optionsMap;
+					result = font;
 				}
-				else if (namesMap.ContainsKey("Font:SinoTypeSongLight") && (namesMap["Font:SinoTypeSongLight"] as PdfPclFont).Size == optionsMap.Size)
+				else if (cache.ContainsKey("Font:SinoTypeSongLight") && (cache["Font:SinoTypeSongLight"] as PdfPclFont).Size == font.Size)
 				{
-					result = namesMap["Font:SinoTypeSongLight"] as PdfPclFont;
+					result = cache["Font:SinoTypeSongLight"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.nextKeywords, optionsMap.Size);
-					namesMap["Font:SinoTypeSongLight"] = result;
+					result = new PdfPclFont(PclFontId.nextKeywords, font.Size);
+					cache["Font:SinoTypeSongLight"] = result;
 				}
 				break;
 			case 4:
-				if (optionsMap.Encoding != null && optionsMap.Encoding is PdfIdentityEncoding)
+				if (font.Encoding != null && font.Encoding is PdfIdentityEncoding)
 				{
-					result = optionsMap;
+					result = font;
 				}
-				else if (namesMap.ContainsKey("Font:KozMinProVIRegular") && (namesMap["Font:KozMinProVIRegular"] as PdfPclFont).Size == optionsMap.Size)
+				else if (cache.ContainsKey("Font:KozMinProVIRegular") && (cache["Font:KozMinProVIRegular"] as PdfPclFont).Size == font.Size)
 				{
-					result = namesMap["Font:KozMinProVIRegular"] as PdfPclFont;
+					result = cache["Font:KozMinProVIRegular"] as PdfPclFont;
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.rootOptions, optionsMap.Size);
-					namesMap["Font:KozMinProVIRegular"] = result;
+					result = new PdfPclFont(PclFontId.rootOptions, font.Size);
+					cache["Font:KozMinProVIRegular"] = result;
 				}
 				break;
 			}
