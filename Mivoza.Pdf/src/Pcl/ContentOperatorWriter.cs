@@ -404,10 +404,10 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal static void SetLineWidth(Stream optionsMap, double currentWrapper)
+		internal static void SetLineWidth(Stream output, double width)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "w\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { width });
+			PdfTokenWriter.WriteText(output, "w\n");
 		}
 
 		internal static void SetMiterLimit(Stream optionsMap, double currentWrapper)
