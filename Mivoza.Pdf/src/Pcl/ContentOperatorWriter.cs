@@ -410,10 +410,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "w\n");
 		}
 
-		internal static void SetMiterLimit(Stream optionsMap, double currentWrapper)
+		internal static void SetMiterLimit(Stream output, double limit)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "M\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { limit });
+			PdfTokenWriter.WriteText(output, "M\n");
 		}
 
 		internal static void SetLineCap(Stream optionsMap, int currentWrapper)
