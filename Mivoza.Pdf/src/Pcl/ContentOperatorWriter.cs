@@ -416,10 +416,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "M\n");
 		}
 
-		internal static void SetLineCap(Stream optionsMap, int currentWrapper)
+		internal static void SetLineCap(Stream output, int cap)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "J\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { cap });
+			PdfTokenWriter.WriteText(output, "J\n");
 		}
 
 		internal static void SetLineJoin(Stream optionsMap, int currentWrapper)
