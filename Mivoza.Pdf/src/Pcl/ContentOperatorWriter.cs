@@ -422,10 +422,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "J\n");
 		}
 
-		internal static void SetLineJoin(Stream optionsMap, int currentWrapper)
+		internal static void SetLineJoin(Stream output, int join)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "j\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { join });
+			PdfTokenWriter.WriteText(output, "j\n");
 		}
 
 		/// <summary>
