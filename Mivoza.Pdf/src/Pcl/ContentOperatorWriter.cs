@@ -432,18 +432,18 @@ namespace Mivoza.Pdf.Pcl
 		/// Sets the dash pattern. A null array writes the empty pattern with phase 0, which draws
 		/// solid lines.
 		/// </summary>
-		internal static void SetDashPattern(Stream optionsMap, double[] currentWrapper, double namesMap)
+		internal static void SetDashPattern(Stream output, double[] dashes, double phase)
 		{
-			if (currentWrapper == null)
+			if (dashes == null)
 			{
-				PdfTokenWriter.WriteText(optionsMap, "[] 0 d\n");
+				PdfTokenWriter.WriteText(output, "[] 0 d\n");
 				return;
 			}
-			PdfTokenWriter.WriteText(optionsMap, "[");
-			PdfTokenWriter.WriteNumbers(optionsMap, currentWrapper);
-			PdfTokenWriter.WriteText(optionsMap, "] ");
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { namesMap });
-			PdfTokenWriter.WriteText(optionsMap, "d\n");
+			PdfTokenWriter.WriteText(output, "[");
+			PdfTokenWriter.WriteNumbers(output, dashes);
+			PdfTokenWriter.WriteText(output, "] ");
+			PdfTokenWriter.WriteNumbers(output, new double[] { phase });
+			PdfTokenWriter.WriteText(output, "d\n");
 		}
 
 		internal static void ConcatMatrix(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
