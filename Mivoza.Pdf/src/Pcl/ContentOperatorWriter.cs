@@ -446,10 +446,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "d\n");
 		}
 
-		internal static void ConcatMatrix(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		internal static void ConcatMatrix(Stream output, double a, double b, double c, double d, double e, double f)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			PdfTokenWriter.WriteText(optionsMap, "cm\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { a, b, c, d, e, f });
+			PdfTokenWriter.WriteText(output, "cm\n");
 		}
 
 		internal static void SetGraphicsState(Stream optionsMap, string currentWrapper)
