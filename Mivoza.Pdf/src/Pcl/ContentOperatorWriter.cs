@@ -452,10 +452,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "cm\n");
 		}
 
-		internal static void SetGraphicsState(Stream optionsMap, string currentWrapper)
+		internal static void SetGraphicsState(Stream output, string name)
 		{
-			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
-			PdfTokenWriter.WriteText(optionsMap, " gs\n");
+			PdfTokenWriter.WriteText(output, name);
+			PdfTokenWriter.WriteText(output, " gs\n");
 		}
 
 		/// <summary>
