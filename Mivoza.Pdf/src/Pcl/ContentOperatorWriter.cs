@@ -489,10 +489,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "W*\nn\n");
 		}
 
-		internal static void SetStrokeColorSpace(Stream optionsMap, string currentWrapper)
+		internal static void SetStrokeColorSpace(Stream output, string name)
 		{
-			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
-			PdfTokenWriter.WriteText(optionsMap, " CS\n");
+			PdfTokenWriter.WriteText(output, name);
+			PdfTokenWriter.WriteText(output, " CS\n");
 		}
 
 		internal static void SetFillColorSpace(Stream optionsMap, string currentWrapper)
