@@ -495,10 +495,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, " CS\n");
 		}
 
-		internal static void SetFillColorSpace(Stream optionsMap, string currentWrapper)
+		internal static void SetFillColorSpace(Stream output, string name)
 		{
-			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
-			PdfTokenWriter.WriteText(optionsMap, " cs\n");
+			PdfTokenWriter.WriteText(output, name);
+			PdfTokenWriter.WriteText(output, " cs\n");
 		}
 
 		/// <summary>
