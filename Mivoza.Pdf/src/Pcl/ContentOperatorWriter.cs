@@ -580,10 +580,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "n\n");
 		}
 
-		internal static void PaintShading(Stream optionsMap, string currentWrapper)
+		internal static void PaintShading(Stream output, string name)
 		{
-			PdfTokenWriter.WriteText(optionsMap, currentWrapper);
-			PdfTokenWriter.WriteText(optionsMap, " sh\n");
+			PdfTokenWriter.WriteText(output, name);
+			PdfTokenWriter.WriteText(output, " sh\n");
 		}
 
 		internal static void ClosePath(Stream optionsMap)
