@@ -591,10 +591,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "h\n");
 		}
 
-		internal static void MoveTo(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void MoveTo(Stream output, double x, double y)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.WriteText(optionsMap, "m\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x, y });
+			PdfTokenWriter.WriteText(output, "m\n");
 		}
 
 		internal static void LineTo(Stream optionsMap, double currentWrapper, double namesMap)
