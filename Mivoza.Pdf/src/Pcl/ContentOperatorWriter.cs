@@ -597,10 +597,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "m\n");
 		}
 
-		internal static void LineTo(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void LineTo(Stream output, double x, double y)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.WriteText(optionsMap, "l\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x, y });
+			PdfTokenWriter.WriteText(output, "l\n");
 		}
 
 		internal static void CurveTo(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
