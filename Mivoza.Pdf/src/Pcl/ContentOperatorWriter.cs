@@ -603,10 +603,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "l\n");
 		}
 
-		internal static void CurveTo(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader)
+		internal static void CurveTo(Stream output, double x1, double y1, double x2, double y2, double x3, double y3)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized, childCategory, valuesHeader });
-			PdfTokenWriter.WriteText(optionsMap, "c\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x1, y1, x2, y2, x3, y3 });
+			PdfTokenWriter.WriteText(output, "c\n");
 		}
 
 		internal static void CurveToV(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
