@@ -609,10 +609,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "c\n");
 		}
 
-		internal static void CurveToV(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void CurveToV(Stream output, double x2, double y2, double x3, double y3)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			PdfTokenWriter.WriteText(optionsMap, "v\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x2, y2, x3, y3 });
+			PdfTokenWriter.WriteText(output, "v\n");
 		}
 
 		internal static void CurveToY(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
