@@ -615,10 +615,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "v\n");
 		}
 
-		internal static void CurveToY(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void CurveToY(Stream output, double x1, double y1, double x3, double y3)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap, rootName, nameInitialized });
-			PdfTokenWriter.WriteText(optionsMap, "y\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x1, y1, x3, y3 });
+			PdfTokenWriter.WriteText(output, "y\n");
 		}
 
 		/// <summary>
