@@ -1036,10 +1036,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Tr\n"));
 		}
 
-		internal static void SetTextRenderingMode(Stream optionsMap, int currentWrapper)
+		internal static void SetTextRenderingMode(Stream output, int mode)
 		{
-			PdfTokenWriter.WriteIntegers(optionsMap, new long[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "Tr\n");
+			PdfTokenWriter.WriteIntegers(output, new long[] { mode });
+			PdfTokenWriter.WriteText(output, "Tr\n");
 		}
 
 		/// <summary>
