@@ -1046,11 +1046,11 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes the bytes as they are between the brackets of TJ. 91 is ASCII '['. The caller
 		/// must supply properly formed array contents.
 		/// </summary>
-		internal static void ShowTextArray(Stream optionsMap, byte[] currentWrapper)
+		internal static void ShowTextArray(Stream output, byte[] content)
 		{
-			optionsMap.WriteByte(91);
-			optionsMap.Write(currentWrapper, 0, currentWrapper.Length);
-			PdfTokenWriter.WriteText(optionsMap, "] TJ\n");
+			output.WriteByte(91);
+			output.Write(content, 0, content.Length);
+			PdfTokenWriter.WriteText(output, "] TJ\n");
 		}
 
 		internal static void SetWordSpacing(Stream optionsMap, double currentWrapper)
