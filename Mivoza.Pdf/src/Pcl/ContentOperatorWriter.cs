@@ -1053,10 +1053,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "] TJ\n");
 		}
 
-		internal static void SetWordSpacing(Stream optionsMap, double currentWrapper)
+		internal static void SetWordSpacing(Stream output, double spacing)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "Tw\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { spacing });
+			PdfTokenWriter.WriteText(output, "Tw\n");
 		}
 
 		internal static void MoveTextPosition(Stream optionsMap, double currentWrapper, double namesMap)
