@@ -1059,10 +1059,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "Tw\n");
 		}
 
-		internal static void MoveTextPosition(Stream optionsMap, double currentWrapper, double namesMap)
+		internal static void MoveTextPosition(Stream output, double x, double y)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
-			PdfTokenWriter.WriteText(optionsMap, "Td\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x, y });
+			PdfTokenWriter.WriteText(output, "Td\n");
 		}
 
 		internal static void SetFont(Stream optionsMap, string currentWrapper, double namesMap)
