@@ -1065,11 +1065,11 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "Td\n");
 		}
 
-		internal static void SetFont(Stream optionsMap, string currentWrapper, double namesMap)
+		internal static void SetFont(Stream output, string fontName, double size)
 		{
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " "));
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { namesMap });
-			PdfTokenWriter.WriteText(optionsMap, "Tf\n");
+			PdfTokenWriter.WriteText(output, string.Concat(fontName, " "));
+			PdfTokenWriter.WriteNumbers(output, new double[] { size });
+			PdfTokenWriter.WriteText(output, "Tf\n");
 		}
 
 		internal static void EndText(Stream optionsMap)
