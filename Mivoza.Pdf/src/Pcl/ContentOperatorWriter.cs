@@ -1077,10 +1077,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "ET\n");
 		}
 
-		internal static void SetCharacterSpacing(Stream optionsMap, double currentWrapper)
+		internal static void SetCharacterSpacing(Stream output, double spacing)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "Tc\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { spacing });
+			PdfTokenWriter.WriteText(output, "Tc\n");
 		}
 
 		internal static void SetHorizontalScaling(Stream optionsMap, double currentWrapper)
