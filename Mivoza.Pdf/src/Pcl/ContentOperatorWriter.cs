@@ -1083,10 +1083,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "Tc\n");
 		}
 
-		internal static void SetHorizontalScaling(Stream optionsMap, double currentWrapper)
+		internal static void SetHorizontalScaling(Stream output, double scale)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper });
-			PdfTokenWriter.WriteText(optionsMap, "Tz\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { scale });
+			PdfTokenWriter.WriteText(output, "Tz\n");
 		}
 
 		/// <summary>
