@@ -462,9 +462,9 @@ namespace Mivoza.Pdf.Pcl
 		/// q must be balanced by a later Q from RestoreGraphicsState, or every state change after it spills
 		/// into the rest of the page.
 		/// </summary>
-		internal static void SaveGraphicsState(Stream optionsMap)
+		internal static void SaveGraphicsState(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "q\n");
+			PdfTokenWriter.WriteText(output, "q\n");
 		}
 
 		internal static void RestoreGraphicsState(Stream optionsMap)
