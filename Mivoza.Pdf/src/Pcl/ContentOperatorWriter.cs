@@ -467,9 +467,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "q\n");
 		}
 
-		internal static void RestoreGraphicsState(Stream optionsMap)
+		internal static void RestoreGraphicsState(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "Q\n");
+			PdfTokenWriter.WriteText(output, "Q\n");
 		}
 
 		/// <summary>
