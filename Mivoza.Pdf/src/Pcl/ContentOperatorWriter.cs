@@ -476,9 +476,9 @@ namespace Mivoza.Pdf.Pcl
 		/// Clips to the current path with the nonzero rule, and n then ends the path without
 		/// painting it.
 		/// </summary>
-		internal static void ClipNonZero(Stream optionsMap)
+		internal static void ClipNonZero(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "W\nn\n");
+			PdfTokenWriter.WriteText(output, "W\nn\n");
 		}
 
 		/// <summary>
