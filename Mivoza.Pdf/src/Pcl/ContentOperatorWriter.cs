@@ -484,9 +484,9 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Same as ClipNonZero, but with the even-odd rule.
 		/// </summary>
-		internal static void ClipEvenOdd(Stream optionsMap)
+		internal static void ClipEvenOdd(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "W*\nn\n");
+			PdfTokenWriter.WriteText(output, "W*\nn\n");
 		}
 
 		internal static void SetStrokeColorSpace(Stream output, string name)
