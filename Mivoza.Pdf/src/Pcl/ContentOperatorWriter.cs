@@ -550,9 +550,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(optionsMap, "scn\n");
 		}
 
-		internal static void StrokePath(Stream optionsMap)
+		internal static void StrokePath(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "S\n");
+			PdfTokenWriter.WriteText(output, "S\n");
 		}
 
 		internal static void FillPath(Stream optionsMap)
