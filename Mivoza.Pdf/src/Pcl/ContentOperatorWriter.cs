@@ -555,9 +555,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "S\n");
 		}
 
-		internal static void FillPath(Stream optionsMap)
+		internal static void FillPath(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "f\n");
+			PdfTokenWriter.WriteText(output, "f\n");
 		}
 
 		internal static void FillPathEvenOdd(Stream optionsMap)
