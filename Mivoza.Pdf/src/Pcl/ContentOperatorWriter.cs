@@ -560,9 +560,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "f\n");
 		}
 
-		internal static void FillPathEvenOdd(Stream optionsMap)
+		internal static void FillPathEvenOdd(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "f*\n");
+			PdfTokenWriter.WriteText(output, "f*\n");
 		}
 
 		internal static void FillStrokePath(Stream optionsMap)
