@@ -565,9 +565,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "f*\n");
 		}
 
-		internal static void FillStrokePath(Stream optionsMap)
+		internal static void FillStrokePath(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "B\n");
+			PdfTokenWriter.WriteText(output, "B\n");
 		}
 
 		internal static void FillStrokePathEvenOdd(Stream optionsMap)
