@@ -570,9 +570,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "B\n");
 		}
 
-		internal static void FillStrokePathEvenOdd(Stream optionsMap)
+		internal static void FillStrokePathEvenOdd(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "B*\n");
+			PdfTokenWriter.WriteText(output, "B*\n");
 		}
 
 		internal static void EndPath(Stream optionsMap)
