@@ -575,9 +575,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "B*\n");
 		}
 
-		internal static void EndPath(Stream optionsMap)
+		internal static void EndPath(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "n\n");
+			PdfTokenWriter.WriteText(output, "n\n");
 		}
 
 		internal static void PaintShading(Stream output, string name)
