@@ -586,9 +586,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, " sh\n");
 		}
 
-		internal static void ClosePath(Stream optionsMap)
+		internal static void ClosePath(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "h\n");
+			PdfTokenWriter.WriteText(output, "h\n");
 		}
 
 		internal static void MoveTo(Stream output, double x, double y)
