@@ -1072,9 +1072,9 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "Tf\n");
 		}
 
-		internal static void EndText(Stream optionsMap)
+		internal static void EndText(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "ET\n");
+			PdfTokenWriter.WriteText(output, "ET\n");
 		}
 
 		internal static void SetCharacterSpacing(Stream output, double spacing)
