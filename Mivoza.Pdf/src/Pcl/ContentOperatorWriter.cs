@@ -1123,9 +1123,9 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Closes the most recently opened BMC or BDC.
 		/// </summary>
-		internal static void EndMarkedContent(Stream optionsMap)
+		internal static void EndMarkedContent(Stream output)
 		{
-			PdfTokenWriter.WriteText(optionsMap, "EMC\n");
+			PdfTokenWriter.WriteText(output, "EMC\n");
 		}
 	}
 }
