@@ -415,10 +415,10 @@ namespace Mivoza.Pdf
 			// dictionary, so both collections share the same object.
 			for (int i = 0; i < annotations.Count; i ++)
 			{
-				string subType = annotations[i].ProcessCondition.GetKeyValueAsString("/Subtype", "");
+				string subType = annotations[i].AnnotationDictionary.GetKeyValueAsString("/Subtype", "");
 				if (subType == "/Widget")
 				{
-					PdfCosDictionary annotationDictionary = FormFieldLoader.FlattenField(annotations[i].ProcessCondition);
+					PdfCosDictionary annotationDictionary = FormFieldLoader.FlattenField(annotations[i].AnnotationDictionary);
 					if (annotationDictionary != null)
 					{
 

@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Actions
                 {
                     // Only the cached annotation object is updated here; when loaded from a
                     // dictionary this property starts as null, even if /TA is present.
-                    CosAction[PdfNames.TA] = targetAnnotation.ProcessCondition;
+                    CosAction[PdfNames.TA] = targetAnnotation.AnnotationDictionary;
                 }
                 else
                 {

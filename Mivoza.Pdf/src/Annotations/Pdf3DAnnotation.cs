@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DAnnotation()
         {
             // A new annotation is tagged with the 3D subtype so it is written out as a 3D markup.
-            ProcessCondition[PdfNames.Subtype] = PdfNames._3D;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames._3D;
             annotationType = PdfAnnotationType._3D;
         }
 
@@ -23,13 +23,13 @@ namespace Mivoza.Pdf.Annotations
         {
             // Only a dictionary value is wrapped; if the entry is missing or not a dictionary,
             // Stream stays null.
-            var td = ProcessCondition[PdfNames._3DD] as PdfCosDictionary;
+            var td = AnnotationDictionary[PdfNames._3DD] as PdfCosDictionary;
             if (td != null)
             {
                 stream3D = new Pdf3DStream(td);
             }
             // Activation is read the same way; without a dictionary entry it stays null.
-            var n3Dd = ProcessCondition[PdfNames._3DA] as PdfCosDictionary;
+            var n3Dd = AnnotationDictionary[PdfNames._3DA] as PdfCosDictionary;
             if (n3Dd != null)
             {
                 activation = new Pdf3DActivation(n3Dd);
@@ -52,11 +52,11 @@ namespace Mivoza.Pdf.Annotations
                 stream3D = value;
                 if (stream3D != null)
                 {
-                    ProcessCondition[PdfNames._3DD] = stream3D.UncheckFile;
+                    AnnotationDictionary[PdfNames._3DD] = stream3D.UncheckFile;
                 }
                 else
                 {
-                    ProcessCondition[PdfNames._3DD] = null;
+                    AnnotationDictionary[PdfNames._3DD] = null;
                 }
             }
         }
@@ -75,11 +75,11 @@ namespace Mivoza.Pdf.Annotations
                 activation = value;
                 if (activation != null)
                 {
-                    ProcessCondition[PdfNames._3DA] = activation.CosDictionary;
+                    AnnotationDictionary[PdfNames._3DA] = activation.CosDictionary;
                 }
                 else
                 {
-                    ProcessCondition[PdfNames._3DA] = null;
+                    AnnotationDictionary[PdfNames._3DA] = null;
                 }
             }
         }

@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Internal annotation dictionary.
         /// </summary>
-        internal PdfCosDictionary ProcessCondition
+        internal PdfCosDictionary AnnotationDictionary
         {
             get
             {

@@ -36,11 +36,11 @@ namespace Mivoza.Pdf.Annotations
 
 				// The dictionary is inserted only if /Annots does not hold it yet, which can leave
 				// the list and array indices out of step when the array was filled beforehand.
-				if (accumulatedPayload.IndexOf(newItem.ProcessCondition) == -1)
+				if (accumulatedPayload.IndexOf(newItem.AnnotationDictionary) == -1)
 				{
-					accumulatedPayload.Insert(index, newItem.ProcessCondition);
+					accumulatedPayload.Insert(index, newItem.AnnotationDictionary);
 					// The /P entry points the annotation dictionary back at its page dictionary.
-					newItem.ProcessCondition[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+					newItem.AnnotationDictionary[PdfNames.P] = this.optionsMap.ContentStreamContainer;
 				}
 			}
 		}
@@ -62,8 +62,8 @@ namespace Mivoza.Pdf.Annotations
 				accumulatedPayload = new PdfCosArray();
 				this.optionsMap.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
 			}
-			accumulatedPayload[index] = newItem.ProcessCondition;
-			newItem.ProcessCondition[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+			accumulatedPayload[index] = newItem.AnnotationDictionary;
+			newItem.AnnotationDictionary[PdfNames.P] = this.optionsMap.ContentStreamContainer;
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Annotations
 			// dropped.
 			for (int i = base.Count - 1; i >= 0; i--)
 			{
-				base.Items[i].ProcessCondition[PdfNames.P] = null;
+				base.Items[i].AnnotationDictionary[PdfNames.P] = null;
 			}
 
 			this.optionsMap.ContentStreamContainer[PdfNames.Annots] = null;

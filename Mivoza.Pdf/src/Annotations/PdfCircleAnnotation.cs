@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.Annotations
 	{
 		public PdfCircleAnnotation()
 		{
-			base.ProcessCondition[PdfNames.Subtype] = PdfNames.Circle;
-			base.ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			base.ProcessCondition[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
+			base.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Circle;
+			base.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			base.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
 			base.annotationType = PdfAnnotationType.Circle;
 			this.GenerateClient();
 		}
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor alarmId = null;
-				PdfCosArray tablePart = base.ProcessCondition[PdfNames.IC] as PdfCosArray;
+				PdfCosArray tablePart = base.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
 				if (tablePart != null)
 				{
@@ -71,11 +71,11 @@ namespace Mivoza.Pdf.Annotations
 						}
 
 						double[] dependencyMap = value.ComponentValues;
-						base.ProcessCondition[PdfNames.IC] = new PdfCosArray(dependencyMap);
+						base.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(dependencyMap);
 					}
 					else
 					{
-						base.ProcessCondition[PdfNames.IC] = null;
+						base.AnnotationDictionary[PdfNames.IC] = null;
 					}
 
 					this.GenerateClient();
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor alarmId = null;
-				PdfCosArray optionsMap = base.ProcessCondition[PdfNames.C] as PdfCosArray;
+				PdfCosArray optionsMap = base.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (optionsMap != null)
 				{
@@ -124,11 +124,11 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					double[] dependencyMap = value.ComponentValues;
-					base.ProcessCondition[PdfNames.C] = new PdfCosArray(dependencyMap);
+					base.AnnotationDictionary[PdfNames.C] = new PdfCosArray(dependencyMap);
 				}
 				else
 				{
-					base.ProcessCondition[PdfNames.C] = null;
+					base.AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				this.GenerateClient();
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /BS or /W means a width of 1.
 				double TimestampCheck = 1;
-				PdfCosDictionary optionsMap = base.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary optionsMap = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (optionsMap != null)
 				{
@@ -160,11 +160,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (this.BorderWidth != value)
 				{
-					PdfCosDictionary optionsMap = base.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary optionsMap = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 					if (optionsMap == null)
 					{
 						optionsMap = new PdfCosDictionary();
-						base.ProcessCondition[PdfNames.BS] = optionsMap;
+						base.AnnotationDictionary[PdfNames.BS] = optionsMap;
 						// A new border style dictionary starts with style /S, a solid border.
 						optionsMap[PdfNames.S] = PdfNames.S;
 					}
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Annotations
 
 			PdfCosDictionary optionsMap = new PdfCosDictionary();
 			optionsMap[PdfNames.N] = bufferMap;
-			base.ProcessCondition[PdfNames.AP] = optionsMap;
+			base.AnnotationDictionary[PdfNames.AP] = optionsMap;
 
 			base.appearance = new PdfAnnotationAppearance(bufferMap);
 		}

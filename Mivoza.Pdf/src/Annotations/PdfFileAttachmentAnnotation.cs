@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfFileAttachmentAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.GetMatchingName("/FileAttachment");
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/FileAttachment");
             this.annotationType = PdfAnnotationType.FileAttachment;
         }
 

@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.Annotations
         {
             // The subtype and a default DA string are written before the properties below. Their
             // setters read the DA back, so they need it present.
-            ProcessCondition[PdfNames.Subtype] = PdfNames.FreeText;
-            ProcessCondition[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.FreeText;
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
             BorderColor = new PdfRgbColor(0x00, 0x00, 0x00);
             BorderWidth = 1.0d;
             // Setting Font rewrites DA from the font and the current text colour, which is why
@@ -55,11 +55,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (value != null)
                     {
-                        ProcessCondition[PdfNames.Contents] = new PdfCosString(value);
+                        AnnotationDictionary[PdfNames.Contents] = new PdfCosString(value);
                     }
                     else
                     {
-                        ProcessCondition[PdfNames.Contents] = null;
+                        AnnotationDictionary[PdfNames.Contents] = null;
                     }
 
                     GenerateClient();
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor result = null;
 
-                PdfCosArray colorArray = ProcessCondition[PdfNames.C] as PdfCosArray;
+                PdfCosArray colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (colorArray != null)
                 {
@@ -112,11 +112,11 @@ namespace Mivoza.Pdf.Annotations
 
                     double[] colors = value.ComponentValues;
 
-                    ProcessCondition[PdfNames.C] = new PdfCosArray(colors);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colors);
                 }
                 else
                 {
-                    ProcessCondition[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 GenerateClient();
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 double result = 1.0d;
 
-                PdfCosDictionary borderStyleDictionary = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary borderStyleDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                 if (borderStyleDictionary != null)
                 {
@@ -180,12 +180,12 @@ namespace Mivoza.Pdf.Annotations
                 // it is first needed.
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary borderStyleDictionary = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary borderStyleDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                     if (borderStyleDictionary == null)
                     {
                         borderStyleDictionary = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.BS] = borderStyleDictionary;
+                        AnnotationDictionary[PdfNames.BS] = borderStyleDictionary;
 
                         borderStyleDictionary[PdfNames.S] = PdfNames.S;
                     }
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor result = null;
 
-                string da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
+                string da = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
 
                 if (da != "")
                 {
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
             string fontName = "";
             double fontSize = 0.0d;
 
-            string da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
+            string da = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
 
             if (da != "")
             {
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Annotations
 
             if (fontName != "")
             {
-                PdfCosDictionary fontDictionaryContainer = FormFieldLoader.FindFontResource(ProcessCondition, fontName);
+                PdfCosDictionary fontDictionaryContainer = FormFieldLoader.FindFontResource(AnnotationDictionary, fontName);
 
                 if (fontDictionaryContainer != null)
                 {
@@ -402,16 +402,16 @@ namespace Mivoza.Pdf.Annotations
         {
             string da = EditFile(optionsMap, currentWrapper);
 
-            ProcessCondition[PdfNames.DA] = new PdfCosString(da);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
             if (optionsMap != null)
             {
-                PdfCosDictionary resourcesDictionary = ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+                PdfCosDictionary resourcesDictionary = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
                 if (resourcesDictionary == null)
                 {
                     resourcesDictionary = new PdfCosDictionary();
-                    ProcessCondition[PdfNames.DR] = resourcesDictionary;
+                    AnnotationDictionary[PdfNames.DR] = resourcesDictionary;
                 }
 
                 PdfCosDictionary fontDictionaryContainer = new PdfCosDictionary();
@@ -556,12 +556,12 @@ namespace Mivoza.Pdf.Annotations
                 return;
             }
 
-            PdfCosDictionary defaultResourceDictionary = ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+            PdfCosDictionary defaultResourceDictionary = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
             if (defaultResourceDictionary == null)
             {
                 defaultResourceDictionary = new PdfCosDictionary();
-                ProcessCondition[PdfNames.DR] = defaultResourceDictionary;
+                AnnotationDictionary[PdfNames.DR] = defaultResourceDictionary;
             }
 
             PdfCosDictionary fontContainer = new PdfCosDictionary();
@@ -569,7 +569,7 @@ namespace Mivoza.Pdf.Annotations
             fontContainer[Font.BaseFontName] = Font.FontDictionary;
 
             string da = EditFile(Font, TextColor);
-            ProcessCondition[PdfNames.DA] = new PdfCosString(da);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
             string contents = Contents;
 

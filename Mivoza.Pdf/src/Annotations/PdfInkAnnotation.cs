@@ -18,10 +18,10 @@ namespace Mivoza.Pdf.Annotations
         {
             // A new annotation starts with no strokes, a 1 by 1 rectangle and an RGB colour of 1,
             // 0, 0.
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.Ink;
-            this.ProcessCondition[PdfNames.InkList] = new PdfCosArray();
-            this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
-            this.ProcessCondition[PdfNames.C] = new PdfCosArray(1, 0, 0);
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Ink;
+            this.AnnotationDictionary[PdfNames.InkList] = new PdfCosArray();
+            this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(1, 0, 0);
             this.annotationType = PdfAnnotationType.Ink;
         }
 
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfPoint[][] result = null;
 
-                PdfCosArray ink_list = this.ProcessCondition[PdfNames.InkList] as PdfCosArray;
+                PdfCosArray ink_list = this.AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
                 if ((ink_list != null) && (ink_list.Length > 0))
                 {
                     // A null entry in InkList gives a null stroke in the result rather than an
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Clearing the ink list returns early, so Rect and the appearance are left as
                     // they were.
-                    this.ProcessCondition[PdfNames.InkList] = null;
+                    this.AnnotationDictionary[PdfNames.InkList] = null;
                     return;
                 }
                 else
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
                     bool init = false;
 
                     PdfCosArray ink_list = new PdfCosArray();
-                    this.ProcessCondition[PdfNames.InkList] = ink_list;
+                    this.AnnotationDictionary[PdfNames.InkList] = ink_list;
                     for (int i = 0; i < value.Length; i++)
                     {
                         // Null or empty strokes are left out of InkList, so stroke indexes read
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // The rectangle keeps a margin of 25 units beyond the outermost points;
                         // for points (100,200) and (150,260) it becomes [75 175 175 285].
-                        this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(left - 25, bottom - 25, right + 25, top + 25);
+                        this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(left - 25, bottom - 25, right + 25, top + 25);
                     }
                 }
 
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor ret_val = null;
 
-                PdfCosArray c = this.ProcessCondition[PdfNames.C] as PdfCosArray;
+                PdfCosArray c = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (c != null)
                 {
                     double[] color_condition = c.ToDoubleArray();
@@ -217,11 +217,11 @@ namespace Mivoza.Pdf.Annotations
 
                     double[] condition = value.ComponentValues;
 
-                    this.ProcessCondition[PdfNames.C] = new PdfCosArray(condition);
+                    this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(condition);
                 }
                 else
                 {
-                    this.ProcessCondition[PdfNames.C] = null;
+                    this.AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 GenerateClient();
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Annotations
                 // Without a BS dictionary the width is 1.
                 double ret_val = 1;
 
-                PdfCosDictionary bs = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bs = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
                     ret_val = bs.CleanMenuItem("/W", 1);
@@ -255,11 +255,11 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else if (value != InkWidth)
                 {
-                    PdfCosDictionary bs = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bs = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        this.ProcessCondition[PdfNames.BS] = bs;
+                        this.AnnotationDictionary[PdfNames.BS] = bs;
                         bs[PdfNames.S] = PdfNames.S;
                     }
 
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
                 PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, width_value);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");
-                PdfCosArray points = ProcessCondition[PdfNames.InkList] as PdfCosArray;
+                PdfCosArray points = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
 
                 if (points != null)
                 {
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary value_node = new PdfCosDictionary();
             value_node[PdfNames.N] = appearance_stream;
             // The appearance dictionary is replaced whole and only holds the normal appearance.
-            ProcessCondition[PdfNames.AP] = value_node;
+            AnnotationDictionary[PdfNames.AP] = value_node;
             appearance = new PdfAnnotationAppearance(appearance_stream);
         }
     }

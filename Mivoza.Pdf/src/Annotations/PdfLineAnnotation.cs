@@ -18,12 +18,12 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfLineAnnotation()
         {
-            ProcessCondition[PdfNames.Subtype] = PdfNames.Line;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Line;
             // The default line colour is red with no fill, on a 1 by 1 rectangle, before any point
             // is set.
-            ProcessCondition[PdfNames.C] = new PdfCosArray(new double[] {1, 0, 0});
-            ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1});
-            ProcessCondition[PdfNames.L] = new PdfCosArray(new double[] {0, 0, 1, 1});
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] {1, 0, 0});
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1});
+            AnnotationDictionary[PdfNames.L] = new PdfCosArray(new double[] {0, 0, 1, 1});
             annotationType = PdfAnnotationType.Line;
             // The appearance is built right away so a new annotation has a visible normal
             // appearance.
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray colorArary = ProcessCondition[PdfNames.IC] as PdfCosArray;
+                PdfCosArray colorArary = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
                 if (colorArary != null)
                 {
                     double[] colorComponents = colorArary.ToDoubleArray();
@@ -84,13 +84,13 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        ProcessCondition[PdfNames.IC] = new PdfCosArray(value.ComponentValues);
+                        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(value.ComponentValues);
                     }
                     else
                     {
                         // Removing IC makes the interior transparent and removes the fill from the
                         // next rebuild.
-                        ProcessCondition[PdfNames.IC] = null;
+                        AnnotationDictionary[PdfNames.IC] = null;
                     }
                     GenerateClient();
                 }
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray colorArary = ProcessCondition[PdfNames.C] as PdfCosArray;
+                PdfCosArray colorArary = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (colorArary != null)
                 {
                     double[] colorComponents = colorArary.ToDoubleArray();
@@ -136,11 +136,11 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
                     }
-                    ProcessCondition[PdfNames.C] = new PdfCosArray(value.ComponentValues);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(value.ComponentValues);
                 }
                 else
                 {
-                    ProcessCondition[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
                 GenerateClient();
             }
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double borderWidth = 1;
-                PdfCosDictionary borderMap = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary borderMap = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (borderMap != null)
                 {
                     // A missing W entry is treated as a width of 1, matching the default when
@@ -173,17 +173,17 @@ namespace Mivoza.Pdf.Annotations
                 // appearance rebuild.
                 if (value != LineWidth)
                 {
-                    PdfCosDictionary borderMap = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary borderMap = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (borderMap == null)
                     {
                         borderMap = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.BS] = borderMap;
+                        AnnotationDictionary[PdfNames.BS] = borderMap;
                         // A new border style dictionary gets a solid style so only the width needs
                         // to change afterwards.
                         borderMap[PdfNames.S] = PdfNames.S;
                     }
                     borderMap[PdfNames.W] = new PdfCosNumber(value);
-                    PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+                    PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
                     if (line != null && line.Length == 4)
                     {
                         double x1 = line.GetElementAsNumber(0);
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Annotations
                         // The rectangle is padded by five line widths on every side so markers,
                         // which grow with width, stay inside it. Example: a line from (10, 10) to
                         // (50, 20) with width 2 gives (0, 0, 60, 30).
-                        ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(x1, x2) - 5 * oldWidth,
+                        AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(x1, x2) - 5 * oldWidth,
                                                                 Math.Min(y1, y2) - 5 * oldWidth,
                                                                 Math.Max(x1, x2) + 5 * oldWidth,
                                                                 Math.Max(y1, y2) + 5 * oldWidth});
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-                PdfCosArray endStyle = ProcessCondition.GetKeyValueAsArray("/LE", null) as PdfCosArray;
+                PdfCosArray endStyle = AnnotationDictionary.GetKeyValueAsArray("/LE", null) as PdfCosArray;
                 if (endStyle != null)
                 {
                     // This assumes a present LE array holds a name at index 0; an unrecognised
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (value != StartLineSymbol)
                 {
-                    PdfCosArray style = ProcessCondition[PdfNames.LE] as PdfCosArray;
+                    PdfCosArray style = AnnotationDictionary[PdfNames.LE] as PdfCosArray;
                     if (style == null)
                     {
                         // A fresh LE array needs both entries so the other end keeps a valid None
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Annotations
                         style = new PdfCosArray();
                         style.Add(new PdfCosName("/None"));
                         style.Add(new PdfCosName("/None"));
-                        ProcessCondition[PdfNames.LE] = style;
+                        AnnotationDictionary[PdfNames.LE] = style;
                     }
                     // The enum value's name becomes the PDF name, so the enum member names must
                     // match the names the getter recognises.
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-                PdfCosArray endStyle = ProcessCondition.GetKeyValueAsArray("/LE", null) as PdfCosArray;
+                PdfCosArray endStyle = AnnotationDictionary.GetKeyValueAsArray("/LE", null) as PdfCosArray;
                 if (endStyle != null)
                 {
                     PdfCosName style = endStyle[1] as PdfCosName;
@@ -294,13 +294,13 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (value != EndLineSymbol)
                 {
-                    PdfCosArray endStyle = ProcessCondition[PdfNames.LE] as PdfCosArray;
+                    PdfCosArray endStyle = AnnotationDictionary[PdfNames.LE] as PdfCosArray;
                     if (endStyle == null)
                     {
                         endStyle = new PdfCosArray();
                         endStyle.Add(new PdfCosName("/None"));
                         endStyle.Add(new PdfCosName("/None"));
-                        ProcessCondition[PdfNames.LE] = endStyle;
+                        AnnotationDictionary[PdfNames.LE] = endStyle;
                     }
                     // Only index 1 is replaced, leaving the start symbol untouched.
                     endStyle[1] = new PdfCosName("/" + value);
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfPoint point = null;
-                PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+                PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
                 if (line != null && line.Length == 4)
                 {
                     point = new PdfPoint();
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentNullException("StartPoint");
                 }
-                PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+                PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
                 // A missing or malformed L array is replaced with a default line from (0, 0) to
                 // (1, 1) before the start point is overwritten.
                 if (line == null || line.Length != 4)
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Annotations
                     line.Add(new PdfCosNumber(0));
                     line.Add(new PdfCosNumber(1));
                     line.Add(new PdfCosNumber(1));
-                    ProcessCondition[PdfNames.L] = line;
+                    AnnotationDictionary[PdfNames.L] = line;
                 }
                 // The point is converted to stored coordinates before writing; the getter applies
                 // the reverse conversion when a page is present.
@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Annotations
                 double width = LineWidth;
                 // The rectangle is recomputed from the new start point and the unchanged end
                 // point, padded by five line widths.
-                ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(value.X, oldX) - 5 * width,
+                AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(value.X, oldX) - 5 * width,
                                                                      Math.Min(value.Y, oldY) - 5 * width,
                                                                      Math.Max(value.X, oldX) + 5 * width,
                                                                      Math.Max(value.Y, oldY) + 5 * width});
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfPoint point = null;
-                PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+                PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
                 if (line != null && line.Length == 4)
                 {
                     point = new PdfPoint();
@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentNullException("StartPoint");
                 }
-                PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+                PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
                 if (line == null || line.Length != 4)
                 {
                     line = new PdfCosArray();
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Annotations
                     line.Add(new PdfCosNumber(0));
                     line.Add(new PdfCosNumber(1));
                     line.Add(new PdfCosNumber(1));
-                    ProcessCondition[PdfNames.L] = line;
+                    AnnotationDictionary[PdfNames.L] = line;
                 }
                 value = PageCoordinateHelper.UnnormalizedUserToUser(value, Page);
                 line[2] = new PdfCosNumber(value.X);
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.Annotations
                 double width = LineWidth;
                 // Mirror of the StartPoint setter: the end point is written and the rectangle
                 // spans it and the existing start point.
-                ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(value.X, oldX) - 5 * width,
+                AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {Math.Min(value.X, oldX) - 5 * width,
                                                                      Math.Min(value.Y, oldY) - 5 * width,
                                                                      Math.Max(value.X, oldX) + 5 * width,
                                                                      Math.Max(value.Y, oldY) + 5 * width});
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {lineWidth});
                 PdfTokenWriter.WriteText(form.InternalStream, "w\n");
             }
-            PdfCosArray line = ProcessCondition[PdfNames.L] as PdfCosArray;
+            PdfCosArray line = AnnotationDictionary[PdfNames.L] as PdfCosArray;
             if (line != null && line.Length == 4)
             {
                 // Line coordinates are made relative to the rectangle's lower-left corner because
@@ -553,7 +553,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceMap[PdfNames.N] = form;
             // The normal appearance is replaced entirely on every rebuild; any earlier appearance
             // dictionary is discarded.
-            ProcessCondition[PdfNames.AP] = appearanceMap;
+            AnnotationDictionary[PdfNames.AP] = appearanceMap;
             appearance = new PdfAnnotationAppearance(form);
         }
 

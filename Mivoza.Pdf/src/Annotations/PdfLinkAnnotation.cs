@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfLinkAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.Link;
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Link;
             this.annotationType = PdfAnnotationType.Link;
         }
 
@@ -73,13 +73,13 @@ namespace Mivoza.Pdf.Annotations
                 this.destination = value;
                 if (value == null)
                 {
-                    this.ProcessCondition[PdfNames.Dest] = null;
+                    this.AnnotationDictionary[PdfNames.Dest] = null;
                     return;
                 }
                 PdfNamedDestination named = value as PdfNamedDestination;
-                this.ProcessCondition[PdfNames.Dest] = named != null ? named.CloneNetwork : value.DestinationArray;
+                this.AnnotationDictionary[PdfNames.Dest] = named != null ? named.CloneNetwork : value.DestinationArray;
                 this.action = null;
-                this.ProcessCondition[PdfNames.A] = null;
+                this.AnnotationDictionary[PdfNames.A] = null;
             }
         }
 
@@ -95,11 +95,11 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.action = value;
-                this.ProcessCondition[PdfNames.A] = value == null ? null : value.CosAction;
+                this.AnnotationDictionary[PdfNames.A] = value == null ? null : value.CosAction;
                 if (value != null)
                 {
                     this.destination = null;
-                    this.ProcessCondition[PdfNames.Dest] = null;
+                    this.AnnotationDictionary[PdfNames.Dest] = null;
                 }
             }
         }
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                switch (this.ProcessCondition.GenerateStore(PdfNames.H, "/I"))
+                switch (this.AnnotationDictionary.GenerateStore(PdfNames.H, "/I"))
                 {
                     case "/N":
                         return PdfLinkAnnotationHighlightStyle.None;
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
                         name = "/I";
                         break;
                 }
-                this.ProcessCondition[PdfNames.H] = PdfNames.GetMatchingName(name);
+                this.AnnotationDictionary[PdfNames.H] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                PdfCosArray c = this.ProcessCondition[PdfNames.C] as PdfCosArray;
+                PdfCosArray c = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (c == null || c.Length != 3)
                 {
                     return null;
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                this.ProcessCondition[PdfNames.C] = value == null ? null : new PdfCosArray(value.ComponentValues);
+                this.AnnotationDictionary[PdfNames.C] = value == null ? null : new PdfCosArray(value.ComponentValues);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                PdfCosArray border = this.ProcessCondition[PdfNames.Border] as PdfCosArray;
+                PdfCosArray border = this.AnnotationDictionary[PdfNames.Border] as PdfCosArray;
                 return border != null && border.Length >= 3 ? border.GetElementAsNumber(2) : 1;
             }
             set
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentOutOfRangeException("BorderWidth");
                 }
-                this.ProcessCondition[PdfNames.Border] = new PdfCosArray(new double[] { 0, 0, value });
+                this.AnnotationDictionary[PdfNames.Border] = new PdfCosArray(new double[] { 0, 0, value });
             }
         }
     }

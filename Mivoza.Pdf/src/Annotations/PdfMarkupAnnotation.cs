@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// A new markup annotation records its creation time and uses its runtime type name as
 			// the default subject.
-			base.ProcessCondition[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.ToPdfDate(DateTime.Now));
+			base.AnnotationDictionary[PdfNames.CreationDate] = new PdfCosString(Pcl.PdfValueConverter.ToPdfDate(DateTime.Now));
 			this.Subject = base.GetType().Name;
 		}
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /CA means fully opaque, and stored values are clamped to the range 0
 				// to 1.
-				double wordpos = base.ProcessCondition.CleanMenuItem("/CA", 1.0);
+				double wordpos = base.AnnotationDictionary.CleanMenuItem("/CA", 1.0);
 
 				if (wordpos > 1.0)
 				{
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
 						value = 0.0;
 					}
 
-					base.ProcessCondition[PdfNames.CA] = new PdfCosNumber(value);
+					base.AnnotationDictionary[PdfNames.CA] = new PdfCosNumber(value);
 					this.GenerateClient();
 				}
 			}
@@ -67,14 +67,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return base.ProcessCondition.GenerateStore("/T", "");
+				return base.AnnotationDictionary.GenerateStore("/T", "");
 			}
 
 			set
 			{
 				if (value != this.Author)
 				{
-					base.ProcessCondition[PdfNames.T] = new PdfCosString(value);
+					base.AnnotationDictionary[PdfNames.T] = new PdfCosString(value);
 				}
 			}
 		}
@@ -83,14 +83,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return base.ProcessCondition.GenerateStore("/Subj", "");
+				return base.AnnotationDictionary.GenerateStore("/Subj", "");
 			}
 
 			set
 			{
 				if (value != this.Subject)
 				{
-					base.ProcessCondition[PdfNames.Subj] = new PdfCosString(value);
+					base.AnnotationDictionary[PdfNames.Subj] = new PdfCosString(value);
 				}
 			}
 		}
@@ -111,22 +111,22 @@ namespace Mivoza.Pdf.Annotations
 					this.versionToken = value;
 					if (this.versionToken == null)
 					{
-						base.ProcessCondition[PdfNames.IRT] = null;
-						base.ProcessCondition[PdfNames.RT] = null;
+						base.AnnotationDictionary[PdfNames.IRT] = null;
+						base.AnnotationDictionary[PdfNames.RT] = null;
 						return;
 					}
 
-					base.ProcessCondition[PdfNames.IRT] = value.ProcessCondition;
+					base.AnnotationDictionary[PdfNames.IRT] = value.AnnotationDictionary;
 					base.Hidden = true;
 
-					if (base.ProcessCondition[PdfNames.RT] == null)
+					if (base.AnnotationDictionary[PdfNames.RT] == null)
 					{
-						base.ProcessCondition[PdfNames.RT] = PdfNames.R;
+						base.AnnotationDictionary[PdfNames.RT] = PdfNames.R;
 					}
 
-					if (base.ProcessCondition[PdfNames.Rect] == null)
+					if (base.AnnotationDictionary[PdfNames.Rect] == null)
 					{
-						base.ProcessCondition[PdfNames.Rect] = this.versionToken.ProcessCondition[PdfNames.Rect];
+						base.AnnotationDictionary[PdfNames.Rect] = this.versionToken.AnnotationDictionary[PdfNames.Rect];
 					}
 				}
 			}

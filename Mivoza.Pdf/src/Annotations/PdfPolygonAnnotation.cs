@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfPolygonAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.GetMatchingName("/Polygon");
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/Polygon");
             this.annotationType = PdfAnnotationType.Polygon;
         }
 

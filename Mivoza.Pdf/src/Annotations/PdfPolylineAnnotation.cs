@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfPolylineAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.GetMatchingName("/PolyLine");
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/PolyLine");
             this.annotationType = PdfAnnotationType.Polyline;
         }
 

@@ -31,11 +31,11 @@ namespace Mivoza.Pdf.Annotations
         {
             // The default dictionary holds a unit rectangle and zero-filled three-component border
             // and interior colors, so the first appearance build has every value it reads.
-            ProcessCondition[PdfNames.Subtype] = PdfNames.Redact;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Redact;
 
-            ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            ProcessCondition[PdfNames.C] = new PdfCosArray(new double[3]);
-            ProcessCondition[PdfNames.IC] = new PdfCosArray(new double[3]);
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
+            AnnotationDictionary[PdfNames.IC] = new PdfCosArray(new double[3]);
 
             annotationType = PdfAnnotationType.Redaction;
 
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor rgbColor = null;
-                PdfCosArray icArray = ProcessCondition[PdfNames.IC] as PdfCosArray;
+                PdfCosArray icArray = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
                 if (icArray != null && icArray.Length > 0)
                 {
                     double[] colors = icArray.ToDoubleArray();
@@ -103,13 +103,13 @@ namespace Mivoza.Pdf.Annotations
                     if (value != null)
                     {
                         double[] colors = value.ComponentValues;
-                        ProcessCondition[PdfNames.IC] = new PdfCosArray(colors);
+                        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(colors);
                     }
                     else
                     {
                         // Assigning null removes the IC entry, after which the overlay rectangle
                         // is drawn with no fill.
-                        ProcessCondition[PdfNames.IC] = null;
+                        AnnotationDictionary[PdfNames.IC] = null;
                     }
 
                     GenerateClient();
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray cArray = ProcessCondition[PdfNames.C] as PdfCosArray;
+                PdfCosArray cArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (cArray != null && cArray.Length > 0)
                 {
                     double[] colors = cArray.ToDoubleArray();
@@ -162,12 +162,12 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     double[] colors = value.ComponentValues;
-                    ProcessCondition[PdfNames.C] = new PdfCosArray(colors);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colors);
                 }
                 else
                 {
                     // A null color removes C, and the border is then drawn without a stroke.
-                    ProcessCondition[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 GenerateClient();
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Without a BS dictionary or a W entry the width reads as 1.
                 double width = 1;
-                PdfCosDictionary bs = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
                     width = bs.CleanMenuItem("/W", 1.0);
@@ -202,11 +202,11 @@ namespace Mivoza.Pdf.Annotations
 
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary bs = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.BS] = bs;
+                        AnnotationDictionary[PdfNames.BS] = bs;
                         // The border style is written only when BS is first created; an existing
                         // BS keeps its own style.
                         bs[PdfNames.S] = PdfNames.S;
@@ -232,11 +232,11 @@ namespace Mivoza.Pdf.Annotations
                 roId = value;
                 if (roId != null)
                 {
-                    ProcessCondition[PdfNames.RO] = roId.ContentStreamContainer;
+                    AnnotationDictionary[PdfNames.RO] = roId.ContentStreamContainer;
                 }
                 else
                 {
-                    ProcessCondition[PdfNames.RO] = null;
+                    AnnotationDictionary[PdfNames.RO] = null;
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.D] = splitDevice;
 
             //set internal dictionary in main annotation dictionary
-            ProcessCondition[PdfNames.AP] = dictionary;
+            AnnotationDictionary[PdfNames.AP] = dictionary;
 
             appearance = new PdfAnnotationAppearance(appearanceStream);
         }

@@ -32,16 +32,16 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfRichMediaAnnotation()
         {
-            ProcessCondition[PdfNames.Subtype] = PdfNames.RichMedia;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.RichMedia;
             annotationType = PdfAnnotationType.RichMedia;
 
             richMediaContent = new PdfRichMediaContent();
             // Content and settings dictionaries are created up front so the payload and activation
             // setters find them ready.
-            ProcessCondition[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+            AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
 
             richMediaSettings = new PdfRichMediaSettings();
-            ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
         }
 
         internal PdfRichMediaAnnotation(PdfCosDictionary optionsMap)
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
         {
             annotationType = PdfAnnotationType.RichMedia;
 
-            PdfCosDictionary settingsDictionary = ProcessCondition[PdfNames.RichMediaSettings] as PdfCosDictionary;
+            PdfCosDictionary settingsDictionary = AnnotationDictionary[PdfNames.RichMediaSettings] as PdfCosDictionary;
             if (settingsDictionary != null)
             {
                 richMediaSettings = new PdfRichMediaSettings(settingsDictionary);
@@ -59,10 +59,10 @@ namespace Mivoza.Pdf.Annotations
                 // A loaded annotation without settings gets a new dictionary, so the activation
                 // setters always have one to write to.
                 richMediaSettings = new PdfRichMediaSettings();
-                ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
             }
 
-            PdfCosDictionary contentDictionary = ProcessCondition[PdfNames.RichMediaContent] as PdfCosDictionary;
+            PdfCosDictionary contentDictionary = AnnotationDictionary[PdfNames.RichMediaContent] as PdfCosDictionary;
             if (contentDictionary != null)
             {
                 // Unlike settings, missing content is left null and created only when a payload is
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
                 richMediaContent = new PdfRichMediaContent(contentDictionary);
             }
 
-            PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+            PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
             if (mkDictionary != null)
             {
                 PdfCosStream iStream = mkDictionary[PdfNames.I] as PdfCosStream;
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 richMediaSettings = value;
                 // A null value removes the RichMediaSettings entry.
-                ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.AttachPane : null;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.AttachPane : null;
             }
         }
 
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A null value removes the RichMediaContent entry.
                 richMediaContent = value;
-                ProcessCondition[PdfNames.RichMediaContent] = richMediaContent != null ? richMediaContent.AttachPane : null;
+                AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent != null ? richMediaContent.AttachPane : null;
             }
         }
 
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaContent == null)
                 {
                     richMediaContent = new PdfRichMediaContent();
-                    ProcessCondition[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
                 }
 
                 // Every payload is stored under the name FlashData and replaces the first asset,
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
                 }
                 richMediaSettings.MediaActivation.ActivationCondition = value;
             }
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    ProcessCondition[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
                 }
                 richMediaSettings.MediaDeactivation.DeactivationCondition = value;
             }
@@ -249,17 +249,17 @@ namespace Mivoza.Pdf.Annotations
                     placeHolder = value;
                     if (placeHolder != null)
                     {
-                        PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                         if (mkDictionary == null)
                         {
                             mkDictionary = new PdfCosDictionary();
-                            ProcessCondition[PdfNames.MK] = mkDictionary;		
+                            AnnotationDictionary[PdfNames.MK] = mkDictionary;		
                         }
                         mkDictionary[PdfNames.I] = placeHolder.ContentStreamContainer;                       
                     }
                     else
                     {
-                        PdfCosDictionary mkDictionary = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                         if (mkDictionary != null)
                         {
                             // MK is removed when clearing the icon leaves it empty, so no empty MK
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
                             //remove MK dictionary if empty.
                             if (mkDictionary.Count == 0)
                             {
-                                ProcessCondition[PdfNames.MK] = null;
+                                AnnotationDictionary[PdfNames.MK] = null;
                             }
                         }
                     }

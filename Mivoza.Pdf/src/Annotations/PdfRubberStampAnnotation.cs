@@ -18,10 +18,10 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// New stamps start as the standard Draft stamp with a unit rectangle and a red border
 			// colour (RGB 1, 0, 0).
-			ProcessCondition[PdfNames.Subtype] = PdfNames.Stamp;
-			ProcessCondition[PdfNames.Name] = PdfNames.Draft;
-			ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-			ProcessCondition[PdfNames.C] = new PdfCosArray(new double[] { 1.0, 0.0, 0.0 });
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Stamp;
+			AnnotationDictionary[PdfNames.Name] = PdfNames.Draft;
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1.0, 0.0, 0.0 });
 
 			annotationType = PdfAnnotationType.RubberStamp;
 		}
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Annotations
 			apDictionary[PdfNames.N] = appearanceStream;
 			// The normal appearance is replaced on every call, so no earlier stream survives a
 			// rebuild.
-			ProcessCondition[PdfNames.AP] = apDictionary;
+			AnnotationDictionary[PdfNames.AP] = apDictionary;
 			appearance = new PdfAnnotationAppearance(appearanceStream);
 		}
 
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// The stored name keeps its leading slash, which is removed here; a missing entry
 				// gives "/", which becomes an empty string.
-				string name = ProcessCondition.GenerateStore("/Name", "/").Substring(1);
+				string name = AnnotationDictionary.GenerateStore("/Name", "/").Substring(1);
 				return PdfSyntaxHelper.UnescapeName(name);
 			}
 			set
@@ -177,12 +177,12 @@ namespace Mivoza.Pdf.Annotations
 					// after conversion and the current appearance stays as it is.
 					if (PdfRubberStampAnnotationName.GenerateConnection(value))
 					{
-						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
+						AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
 						GenerateClient();
 					}
 					else
 					{
-						ProcessCondition[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntaxHelper.EscapeName(value));
+						AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntaxHelper.EscapeName(value));
 					}
 				}
 			}
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor result = null;
-				var colorArray = ProcessCondition[PdfNames.C] as PdfCosArray;
+				var colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (colorArray != null)
 				{
@@ -256,11 +256,11 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					double[] args = value.ComponentValues;
-					ProcessCondition[PdfNames.C] = new PdfCosArray(args);
+					AnnotationDictionary[PdfNames.C] = new PdfCosArray(args);
 				}
 				else
 				{
-					ProcessCondition[PdfNames.C] = null;
+					AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				// The appearance is redrawn even when the colour is cleared, leaving a stream

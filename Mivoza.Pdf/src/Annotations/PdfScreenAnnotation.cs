@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public PdfScreenAnnotation()
 		{
-			ProcessCondition[PdfNames.Subtype] = PdfNames.Screen;
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Screen;
 			annotationType = PdfAnnotationType.Screen;
 			movieAction = new RenditionAction();
 			movieAction.ScreenAnnotation = this;
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Annotations
 			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
 			// The action dictionary is attached once here; later movie property changes edit this
 			// same object tree.
-			ProcessCondition[PdfNames.A] = movieAction.CosAction;
+			AnnotationDictionary[PdfNames.A] = movieAction.CosAction;
 		}
 
 		internal PdfScreenAnnotation(PdfCosDictionary dictionary) : base(dictionary)
@@ -70,17 +70,17 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// A missing title reads as an empty string, while setting null removes the entry.
-				return ProcessCondition.GenerateStore("/T", "");
+				return AnnotationDictionary.GenerateStore("/T", "");
 			}
 			set
 			{
 				if (value != null)
 				{
-					ProcessCondition[PdfNames.T] = new PdfCosString(value);
+					AnnotationDictionary[PdfNames.T] = new PdfCosString(value);
 				}
 				else
 				{
-					ProcessCondition[PdfNames.T] = null;
+					AnnotationDictionary[PdfNames.T] = null;
 				}
 			}
 		}
@@ -167,19 +167,19 @@ namespace Mivoza.Pdf.Annotations
 
 					if (placeholder != null)
 					{
-						var appearanceCharacteristics = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+						var appearanceCharacteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
 						if (appearanceCharacteristics == null)
 						{
 							appearanceCharacteristics = new PdfCosDictionary();
-							ProcessCondition[PdfNames.MK] = appearanceCharacteristics;
+							AnnotationDictionary[PdfNames.MK] = appearanceCharacteristics;
 						}
 
 						appearanceCharacteristics[PdfNames.I] = placeholder.ContentStreamContainer;
 					}
 					else
 					{
-						var existingCharacteristics = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+						var existingCharacteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
 						if (existingCharacteristics != null)
 						{
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
 							// The MK dictionary is removed only when the icon was its last entry.
 							if (existingCharacteristics.Count == 0)
 							{
-								ProcessCondition[PdfNames.MK] = null;
+								AnnotationDictionary[PdfNames.MK] = null;
 							}
 						}
 					}

@@ -28,16 +28,16 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// The default icon name is Note, and the default rectangle is 20 by 20 units with its
 			// corner at the origin.
-			this.ProcessCondition[PdfNames.Subtype] = PdfNames.Sound;
-			this.ProcessCondition[PdfNames.Name] = PdfNames.Note;
-			this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 20, 20 });
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Sound;
+			this.AnnotationDictionary[PdfNames.Name] = PdfNames.Note;
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 20, 20 });
 			// A three-element zero array is an RGB black icon colour.
-			this.ProcessCondition[PdfNames.C] = new PdfCosArray(new double[3]);
+			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
 			
 			nextKeywords = new PdfCosStream();
 			// Stored in the dictionary before /Type is set, so the dictionary and the field refer
 			// to the same stream object.
-			this.ProcessCondition[PdfNames.Sound] = nextKeywords;
+			this.AnnotationDictionary[PdfNames.Sound] = nextKeywords;
 			nextKeywords[PdfNames.Type] = PdfNames.Sound;
 			
 			this.annotationType = PdfAnnotationType.Sound;
@@ -60,11 +60,11 @@ namespace Mivoza.Pdf.Annotations
 			
 			// A missing or non-stream /Sound entry is replaced with an empty stream, so the audio
 			// properties never see a null field.
-			nextKeywords = this.ProcessCondition[PdfNames.Sound] as PdfCosStream;
+			nextKeywords = this.AnnotationDictionary[PdfNames.Sound] as PdfCosStream;
 			if (nextKeywords == null)
 			{
 				nextKeywords = new PdfCosStream();
-				this.ProcessCondition[PdfNames.Sound] = nextKeywords;
+				this.AnnotationDictionary[PdfNames.Sound] = nextKeywords;
 			}	
 			// Runs for both branches, so a loaded stream always carries /Type /Sound.
 			nextKeywords[PdfNames.Type] = PdfNames.Sound;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Names are stored with a leading slash, which Substring(1) strips; a "/" default
 				// gives an empty string here.
-				string iconName = this.ProcessCondition.GenerateStore("/Name", "/").Substring(1);
+				string iconName = this.AnnotationDictionary.GenerateStore("/Name", "/").Substring(1);
 				return PdfSyntaxHelper.UnescapeName(iconName);
 			}	
 
@@ -98,12 +98,12 @@ namespace Mivoza.Pdf.Annotations
 					// unchanged.
 					if (Enum.IsDefined(typeof(PdfSoundAnnotationName), value))
 					{
-						this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + value);
+						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
 						this.GenerateClient();
 					}	
 					else
 					{
-						 this.ProcessCondition[PdfNames.Name] = new PdfCosName("/" + PdfSyntaxHelper.EscapeName(value));
+						 this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntaxHelper.EscapeName(value));
 					}	
 				}	
 			}	
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfColor lazyLine = null;
 				
-				PdfCosArray color = this.ProcessCondition[PdfNames.C] as PdfCosArray;
+				PdfCosArray color = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (color != null)
 				{
 					// The array length selects the colour space: 1 is gray, 3 is RGB, 4 is CMYK.
@@ -158,12 +158,12 @@ namespace Mivoza.Pdf.Annotations
 					}	
             
 					double[] col = value.ComponentValues;                    
-					this.ProcessCondition[PdfNames.C] = new PdfCosArray(col);
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(col);
 				}	
 				else
 				{
 					// Setting null removes /C, and the getter then returns null.
-					this.ProcessCondition[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}	
 
 				this.GenerateClient();
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Annotations
 				
 				// The outline colour is kept under a custom key rather than a standard annotation
 				// key.
-				PdfCosArray color = this.ProcessCondition["/XFPDF:OC"] as PdfCosArray;
+				PdfCosArray color = this.AnnotationDictionary["/XFPDF:OC"] as PdfCosArray;
 				if (color != null)
 				{
 					double[] col = color.ToDoubleArray();
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Annotations
 				}	
 
 				double[] col = value.ComponentValues;				
-				this.ProcessCondition["/XFPDF:OC"] = new PdfCosArray(col);
+				this.AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(col);
 				this.GenerateClient();
 			}	
 		}	
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 					{
 						PdfCosDictionary ap = new PdfCosDictionary();						
 						ap[PdfNames.N] = this.appearance.ContentStreamContainer;
-						this.ProcessCondition[PdfNames.AP] = ap;
+						this.AnnotationDictionary[PdfNames.AP] = ap;
 						// Marks the appearance as user-supplied.
 						isStandardAppearance = false;
 					
@@ -260,14 +260,14 @@ namespace Mivoza.Pdf.Annotations
                             if (this.page != null)
                             {
                                 PdfStandardRectangle visualRectangle = PageCoordinateHelper.VisualToUserRectangle(visualRec, this.page);
-								this.ProcessCondition[PdfNames.Rect] = visualRectangle.Boundary;
+								this.AnnotationDictionary[PdfNames.Rect] = visualRectangle.Boundary;
                             }
 						}	
 					}	
 					else
 					{
 						// Clearing the appearance removes /AP but leaves /Rect as it was.
-						this.ProcessCondition[PdfNames.AP] = null;
+						this.AnnotationDictionary[PdfNames.AP] = null;
 					}	
 				}	
 			}	

@@ -19,10 +19,10 @@ namespace Mivoza.Pdf.Annotations
 		public PdfSquareAnnotation() 
 			: base()
 		{
-			this.ProcessCondition[PdfNames.Subtype] = PdfNames.Square;
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Square;
 			// The default rectangle is 1 by 1, and the default border colour is red in RGB.
-			this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 1, 1 });
-			this.ProcessCondition[PdfNames.C] = new PdfCosArray(new double[]{ 1, 0, 0});
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 1, 1 });
+			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[]{ 1, 0, 0});
             this.annotationType = PdfAnnotationType.Square;
 			this.GenerateClient();
 		}
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfColor lazyLine = null;
 				
-				PdfCosArray ic = this.ProcessCondition[PdfNames.IC] as PdfCosArray;
+				PdfCosArray ic = this.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 				if (ic != null)
 				{
 					double[] icc = ic.ToDoubleArray();
@@ -85,11 +85,11 @@ namespace Mivoza.Pdf.Annotations
 						}	
             
 						double[] icc = value.ComponentValues;                    
-						this.ProcessCondition[PdfNames.IC] = new PdfCosArray(icc);
+						this.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(icc);
 					}	
 					else
 					{
-						this.ProcessCondition[PdfNames.IC] = null;
+						this.AnnotationDictionary[PdfNames.IC] = null;
 					}	
 
 					this.GenerateClient();
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfColor lazyLine = null;
 				
-				PdfCosArray bc = this.ProcessCondition[PdfNames.C] as PdfCosArray;
+				PdfCosArray bc = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (bc != null)
 				{
 					double[] bcc = bc.ToDoubleArray();
@@ -142,12 +142,12 @@ namespace Mivoza.Pdf.Annotations
 					}	
 
 					double[] bc = value.ComponentValues;                    
-					this.ProcessCondition[PdfNames.C] = new PdfCosArray(bc);
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(bc);
 				}	
 				else
 				{
 					// A null border colour removes /C, and GenerateClient then draws no stroke.
-					this.ProcessCondition[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}	
 
 				this.GenerateClient();
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Annotations
 			{				
 				// When there is no /BS dictionary, or it has no /W, the width is 1.
 				double lazyLine = 1;                
-				PdfCosDictionary border = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;                
+				PdfCosDictionary border = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;                
 				if (border != null)
 				{                    
 					lazyLine = border.CleanMenuItem("/W", 1);
@@ -181,11 +181,11 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.BorderWidth != value)
 				{
-					PdfCosDictionary border = this.ProcessCondition[PdfNames.BS] as PdfCosDictionary;					
+					PdfCosDictionary border = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;					
 					if (border == null)
 					{
 						border = new PdfCosDictionary();
-						this.ProcessCondition[PdfNames.BS] = border;	
+						this.AnnotationDictionary[PdfNames.BS] = border;	
 						// A new border style gets /S set to the S name.
 						border[PdfNames.S] = PdfNames.S;
 					}	
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Annotations
 						
 			PdfCosDictionary ap = new PdfCosDictionary();
 			ap[PdfNames.N] = content;
-			this.ProcessCondition[PdfNames.AP] = ap;
+			this.AnnotationDictionary[PdfNames.AP] = ap;
 			this.appearance = new PdfAnnotationAppearance(content);
 		}	
 	}	

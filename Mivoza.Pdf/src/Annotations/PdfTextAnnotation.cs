@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfTextAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.GetMatchingName("/Text");
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/Text");
             this.annotationType = PdfAnnotationType.Text;
         }
 

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfTextMarkupAnnotation()
             : base()
         {
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.GetMatchingName("/Highlight");
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/Highlight");
             this.annotationType = PdfAnnotationType.TextMarkup;
         }
 

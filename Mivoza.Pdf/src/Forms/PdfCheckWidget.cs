@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Forms
 			exportValue = "Yes";
 			optionIndex = -1;
 
-			PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (appearanceDictionary != null)
 			{
 				PdfCosDictionary normalAppearances = appearanceDictionary[PdfNames.N] as PdfCosDictionary;
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Forms
 							// encoded; strip the slash and decode it to get the export value.
 							exportValue = PdfSyntaxHelper.UnescapeName(stateName.Substring(1));
 
-							PdfCosDictionary parent = ProcessCondition[PdfNames.Parent] as PdfCosDictionary;
+							PdfCosDictionary parent = AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
 							if (parent == null)
 							{
 								break;
@@ -105,20 +105,20 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return ProcessCondition.GenerateStore("/AS", "/Off");
+				return AnnotationDictionary.GenerateStore("/AS", "/Off");
 			}
 
 			set
 			{
 				if (value != DisconnectCondition)
 				{
-					ProcessCondition[PdfNames.AS] = new PdfCosName(value);
+					AnnotationDictionary[PdfNames.AS] = new PdfCosName(value);
 
 					// /V is rewritten only when the widget dictionary already holds a non-empty /V
 					// of its own.
-					if (ProcessCondition.GenerateStore("/V", "") != "")
+					if (AnnotationDictionary.GenerateStore("/V", "") != "")
 					{
-						ProcessCondition[PdfNames.V] = new PdfCosName(value);
+						AnnotationDictionary[PdfNames.V] = new PdfCosName(value);
 					}
 				}
 			}
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfCheckStyle style = PdfCheckStyle.Unknown;
-				PdfCosDictionary appearanceCharacteristics = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary appearanceCharacteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (appearanceCharacteristics != null)
 				{
 					// Mark style is read from the /MK caption character; any unlisted caption
@@ -171,11 +171,11 @@ namespace Mivoza.Pdf.Forms
 				// Unknown removes the caption, and removes /MK too if that leaves it empty.
 				if (value != PdfCheckStyle.Unknown)
 				{
-					PdfCosDictionary appearanceCharacteristics = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary appearanceCharacteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (appearanceCharacteristics == null)
 					{
 						appearanceCharacteristics = new PdfCosDictionary();
-						ProcessCondition[PdfNames.MK] = appearanceCharacteristics;
+						AnnotationDictionary[PdfNames.MK] = appearanceCharacteristics;
 					}
 
 					string caption = "4";
@@ -208,13 +208,13 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					PdfCosDictionary existingCharacteristics = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary existingCharacteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (existingCharacteristics != null)
 					{
 						existingCharacteristics[PdfNames.CA] = null;
 						if (existingCharacteristics.Count == 0)
 						{
-							ProcessCondition[PdfNames.MK] = null;
+							AnnotationDictionary[PdfNames.MK] = null;
 						}
 					}
 				}
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					string oldStateName = "/" + exportValue;
 					exportValue = value;
-					PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+					PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 					if (appearanceDictionary != null)
 					{
 						PdfCosDictionary normalAppearances = appearanceDictionary[PdfNames.N] as PdfCosDictionary;
@@ -441,11 +441,11 @@ namespace Mivoza.Pdf.Forms
 
 			if (stateAppearance != null)
 			{
-				PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+				PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 				if (appearanceDictionary == null)
 				{
 					appearanceDictionary = new PdfCosDictionary();
-					ProcessCondition[PdfNames.AP] = appearanceDictionary;
+					AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 				}
 
 				PdfCosDictionary stateAppearances = appearanceDictionary[appearanceType] as PdfCosDictionary;
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			else 
 			{
-				PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+				PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 				if (appearanceDictionary != null)
 				{
 					PdfCosDictionary stateAppearances = appearanceDictionary[appearanceType] as PdfCosDictionary;
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void ConnectStub()
 		{
-			PdfCosDictionary appearanceDictionary = ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			
 			if (appearanceDictionary != null)
 			{

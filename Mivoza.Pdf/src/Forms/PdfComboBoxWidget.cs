@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.Forms
             // Returning here leaves the border and clip drawn but no text.
             if (GenerateOutline.SelectedIndex == -1) { return; }
 
-            PdfCosDictionary drDictionary = this.ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+            PdfCosDictionary drDictionary = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
             if (drDictionary == null)
             {
                 drDictionary = new PdfCosDictionary();
-                this.ProcessCondition[PdfNames.DR] = drDictionary;
+                this.AnnotationDictionary[PdfNames.DR] = drDictionary;
             }
 
             PdfCosDictionary fDictionary = new PdfCosDictionary();
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Forms
             fDictionary[Font.BaseFontName] = Font.FontDictionary;
 
             string fontAppearance = this.EditFile(Font, TextColor);
-            this.ProcessCondition[PdfNames.DA] = new PdfCosString(fontAppearance);
+            this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(fontAppearance);
 
             // resources
             PdfCosDictionary resources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;

@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosDictionary widgetDictionary = FormFieldLoader.SplitWidget(this.cosFieldDictionary);
             if (widgetDictionary != null)
             {
-                this.widgets[0].ProcessCondition = widgetDictionary;
+                this.widgets[0].AnnotationDictionary = widgetDictionary;
                 if (annotationIndex != -1)
                 {
                     var annots = this.widgets[0].Page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;

@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Forms
                 for (int j = 0; j < widgets.Count; j++)
                 {
                     // Dictionaries are matched by reference, not by content.
-                    if (widgets[j].ProcessCondition == widgetDictionary)
+                    if (widgets[j].AnnotationDictionary == widgetDictionary)
                     {
                         return widgets[j];
                     }

@@ -26,12 +26,12 @@ namespace Mivoza.Pdf.Forms
         {
             // A new widget gets a solid border style one unit wide, the same value the BorderWidth
             // getter falls back to when /BS or its /W is missing.
-            ProcessCondition[PdfNames.Subtype] = PdfNames.Widget;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
 
             var bsDict = new PdfCosDictionary();
             bsDict[PdfNames.S] = PdfNames.S;
             bsDict[PdfNames.W] = new PdfCosNumber(1);
-            ProcessCondition[PdfNames.BS] = bsDict;
+            AnnotationDictionary[PdfNames.BS] = bsDict;
 
             annotationType = PdfAnnotationType.Widget;
         }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 PdfColor result = null;
-                var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
                     var bcCosArray = mk.GetKeyValueAsArray("/BC", null);
@@ -147,11 +147,11 @@ namespace Mivoza.Pdf.Forms
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
 
-                    var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (mk == null)
                     {
                         mk = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.MK] = mk;
+                        AnnotationDictionary[PdfNames.MK] = mk;
                     }
 
                     var val = value.ComponentValues;
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (mk != null)
                     {
                         // Setting an entry to null removes it; the /MK dictionary itself is
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Forms
                         // remove only if empty
                         if (mk.Count == 0)
                         {
-                            ProcessCondition[PdfNames.MK] = null;
+                            AnnotationDictionary[PdfNames.MK] = null;
                         }
                     }
                 }
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 double bs = 1;
-                var bsDict = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                var bsDict = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bsDict != null)
                 {
                     bs = bsDict.CleanMenuItem("/W", 1d);
@@ -206,11 +206,11 @@ namespace Mivoza.Pdf.Forms
                 // appearance.
                 if (value != BorderWidth)
                 {
-                    var bsDict = ProcessCondition[PdfNames.BS] as PdfCosDictionary;
+                    var bsDict = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (bsDict == null)
                     {
                         bsDict = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.BS] = bsDict;
+                        AnnotationDictionary[PdfNames.BS] = bsDict;
                         // A /BS dictionary created here gets the same style entry the constructor
                         // writes, so both paths store the same shape.
                         bsDict[PdfNames.S] = PdfNames.S;
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 PdfColor result = null;
-                var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
                     var bgCosArray = mk.GetKeyValueAsArray("/BG", null);
@@ -269,11 +269,11 @@ namespace Mivoza.Pdf.Forms
                         throw new ArgumentOutOfRangeException("BackgroundColor", "BackgroundColor must be Gray, RGB or CMYK.");
                     }
 
-                    var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (mk == null)
                     {
                         mk = new PdfCosDictionary();
-                        ProcessCondition[PdfNames.MK] = mk;
+                        AnnotationDictionary[PdfNames.MK] = mk;
                     }
 
                     var val = value.ComponentValues;
@@ -282,14 +282,14 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (mk != null)
                     {
                         mk[PdfNames.BG] = null;
                         // remove only if empty
                         if (mk.Count == 0)
                         {
-                            ProcessCondition[PdfNames.MK] = null;
+                            AnnotationDictionary[PdfNames.MK] = null;
                         }
                     }
                 }
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 PdfColor result = null;
-                var da = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
+                var da = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
 
                 if (da != "")
                 {
@@ -423,7 +423,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 var rotation = 0;
-                var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
                     rotation = mk.SortEditor("/R", 0);
@@ -443,11 +443,11 @@ namespace Mivoza.Pdf.Forms
 
                         if (value != Rotation)
                         {
-                            var mk = ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+                            var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                             if (mk == null)
                             {
                                 mk = new PdfCosDictionary();
-                                ProcessCondition[PdfNames.MK] = mk;
+                                AnnotationDictionary[PdfNames.MK] = mk;
                             }
 
                             mk[PdfNames.R] = new PdfCosNumber(value);
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The enum value is written straight into /F as the annotation flags, replacing
                 // every other flag bit that was set.
-                ProcessCondition[PdfNames.F] = new PdfCosNumber((int)value);
+                AnnotationDictionary[PdfNames.F] = new PdfCosNumber((int)value);
             }
         }
 
@@ -676,7 +676,7 @@ namespace Mivoza.Pdf.Forms
 
             var fontName = "";
             double fontSize = 0;
-            var req = FormFieldLoader.FindDefaultAppearance(ProcessCondition);
+            var req = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
             // Line breaks are split on as well as spaces, since the string may spread operators
             // over several lines. The scan goes backwards without stopping, so the last Tf seen in that
             // scan, which is the first one in the string, decides the font.
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The font is looked up by its resource name, so a name with no matching resource
                 // leaves the font field unset.
-                var resources = FormFieldLoader.FindFontResource(ProcessCondition, fontName);
+                var resources = FormFieldLoader.FindFontResource(AnnotationDictionary, fontName);
                 if (resources != null)
                 {
                     font = PdfFont.FromDictionary(resources);
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Forms
             base.LoadAdditionalActions();
 
             // Focus and blur actions exist only in the /AA dictionary; without one both stay null.
-            var aaDict = ProcessCondition[PdfNames.AA] as PdfCosDictionary;
+            var aaDict = AnnotationDictionary[PdfNames.AA] as PdfCosDictionary;
             if (aaDict != null)
             {
                 InitAdditionalAction(aaDict, "/Fo", ref focus);
@@ -768,15 +768,15 @@ namespace Mivoza.Pdf.Forms
         internal void GenerateDrive(PdfFont font, PdfColor textColor)
         {
             var da = EditFile(font, textColor);
-            ProcessCondition[PdfNames.DA] = new PdfCosString(da);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
             if (font != null)
             {
-                var dr = ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+                var dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
                 if (dr == null)
                 {
                     dr = new PdfCosDictionary();
-                    ProcessCondition[PdfNames.DR] = dr;
+                    AnnotationDictionary[PdfNames.DR] = dr;
                 }
 
                 // /DR gets a fresh font dictionary holding only the current font, so fonts

@@ -71,26 +71,26 @@ namespace Mivoza.Pdf.Forms
 				// Radio buttons are linked into /Kids here before the general path, and only when
 				// /Kids already exists; duplicates are skipped by the IndexOf test.
 				PdfCosArray kids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
-				if ((kids != null) && (kids.IndexOf(newItem.ProcessCondition) == -1))
+				if ((kids != null) && (kids.IndexOf(newItem.AnnotationDictionary) == -1))
 				{
-					kids.Add(newItem.ProcessCondition);
-					newItem.ProcessCondition[PdfNames.Parent] = field.CosFieldDictionary;
+					kids.Add(newItem.AnnotationDictionary);
+					newItem.AnnotationDictionary[PdfNames.Parent] = field.CosFieldDictionary;
 				}
 			}
 			if (base.IndexOf(newItem) == -1)
 			{
 				// A widget whose dictionary is the field's own dictionary (merged field and
 				// widget) gets no /Kids entry, since it would point at itself.
-				if (newItem.ProcessCondition != field.CosFieldDictionary)
+				if (newItem.AnnotationDictionary != field.CosFieldDictionary)
 				{
 					// Called before reading /Kids, and the result is used without a null check, so
 					// this call must leave a /Kids array in place.
 					field.SplitWidgetDictionary();
 					PdfCosArray fieldKids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
-					if (fieldKids.IndexOf(newItem.ProcessCondition) == -1)
+					if (fieldKids.IndexOf(newItem.AnnotationDictionary) == -1)
 					{
-						fieldKids.Add(newItem.ProcessCondition);
-						newItem.ProcessCondition[PdfNames.Parent] = field.CosFieldDictionary;
+						fieldKids.Add(newItem.AnnotationDictionary);
+						newItem.AnnotationDictionary[PdfNames.Parent] = field.CosFieldDictionary;
 					}
 				}
 				base.InsertItem(index, newItem);
@@ -112,8 +112,8 @@ namespace Mivoza.Pdf.Forms
 			widget.Field.SplitWidgetDictionary();
 			widget.Field = null;
 			PdfCosArray kids = field.CosFieldDictionary[PdfNames.Kids] as PdfCosArray;
-			kids.Remove(widget.ProcessCondition);
-			widget.ProcessCondition[PdfNames.Parent] = null;
+			kids.Remove(widget.AnnotationDictionary);
+			widget.AnnotationDictionary[PdfNames.Parent] = null;
 			if (widget.Page != null)
 			{
 				widget.Page.Annotations.Remove(widget);

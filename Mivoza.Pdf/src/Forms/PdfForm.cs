@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Forms
                         {
                             PdfCosDictionary page = document.Pages[k].ContentStreamContainer;
                             PdfCosArray annots = page[PdfNames.Annots] as PdfCosArray;
-                            if ((annots != null) && (annots.IndexOf(field.Widgets[j].ProcessCondition) != -1))
+                            if ((annots != null) && (annots.IndexOf(field.Widgets[j].AnnotationDictionary) != -1))
                             {
                                 pageIndex = k;
                                 break;

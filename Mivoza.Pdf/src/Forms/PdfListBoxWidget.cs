@@ -83,11 +83,11 @@ namespace Mivoza.Pdf.Forms
             }
 
             //Process appearance stream.
-            PdfCosDictionary dr = this.ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+            PdfCosDictionary dr = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
             if (dr == null)
             {
                 dr = new PdfCosDictionary();
-                this.ProcessCondition[PdfNames.DR] = dr;
+                this.AnnotationDictionary[PdfNames.DR] = dr;
             }
 
             PdfCosDictionary font = new PdfCosDictionary();
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Forms
             font[this.Font.BaseFontName] = this.Font.FontDictionary;
 
             string daString = this.EditFile(this.Font, this.TextColor);
-            this.ProcessCondition[PdfNames.DA] = new PdfCosString(daString);
+            this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daString);
 
             //Produce apperance stream.
             PdfCosDictionary res = this.appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;

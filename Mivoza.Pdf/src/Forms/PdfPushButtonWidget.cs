@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.Forms
 						// The rollover look is kept under /AP /R, next to the normal /N stream, so
 						// /AP is created only when it is missing and existing entries are
 						// preserved.
-						PdfCosDictionary apDict = this.ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDict == null)
 						{
 							apDict = new PdfCosDictionary();
-							this.ProcessCondition[PdfNames.AP] = apDict;
+							this.AnnotationDictionary[PdfNames.AP] = apDict;
 						}
 						apDict[PdfNames.R] = m_rollover.ContentStreamContainer;
 					}
@@ -92,14 +92,14 @@ namespace Mivoza.Pdf.Forms
 					{
 						// Clearing removes only /R, and /AP itself is dropped once it is empty so
 						// no empty dictionary is written.
-						PdfCosDictionary apDict = this.ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDict != null)
 						{
 							apDict[PdfNames.R] = null;
 
 							if (apDict.Count == 0)
 							{
-								this.ProcessCondition[PdfNames.AP] = null;
+								this.AnnotationDictionary[PdfNames.AP] = null;
 							}
 						}
 					}
@@ -126,17 +126,17 @@ namespace Mivoza.Pdf.Forms
 					{
 						// The pressed look is kept under /AP /D and shares the /AP dictionary with
 						// /N and /R.
-						PdfCosDictionary apDict = this.ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDict == null)
 						{
 							apDict = new PdfCosDictionary();
-							this.ProcessCondition[PdfNames.AP] = apDict;
+							this.AnnotationDictionary[PdfNames.AP] = apDict;
 						}
 						apDict[PdfNames.D] = m_mousedown.ContentStreamContainer;
 					}
 					else
 					{
-						PdfCosDictionary apDict = this.ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDict != null)
 						{
 							apDict[PdfNames.D] = null;
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Forms
 							// /AP is removed only when /D was its last entry.
 							if (apDict.Count == 0)
 							{
-								this.ProcessCondition[PdfNames.AP] = null;
+								this.AnnotationDictionary[PdfNames.AP] = null;
 							}
 						}
 					}
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfPushButtonHighlightMode mode = PdfPushButtonHighlightMode.None;
 				// An unknown or missing /H value reads as None.
-				string m = this.ProcessCondition.GenerateStore("/H", string.Empty);
+				string m = this.AnnotationDictionary.GenerateStore("/H", string.Empty);
 				switch (m)
 				{
 					case "/I":
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Forms
 				// The name is built from the first letter of the enum name, e.g. Invert gives /I,
 				// Outline /O and Push /P, so each member must start with a different letter for
 				// the getter to map it back.
-				this.ProcessCondition[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
+				this.AnnotationDictionary[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
 			}
 		}
 
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				string ca = string.Empty;
 
-				PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (map != null)
 				{
 					ca = map.GenerateStore("/CA", string.Empty);
@@ -208,17 +208,17 @@ namespace Mivoza.Pdf.Forms
 				// A null or empty caption removes /CA rather than storing an empty string.
 				if (!string.IsNullOrEmpty(value))
 				{
-					PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (map == null)
 					{
 						map = new PdfCosDictionary();
-						this.ProcessCondition[PdfNames.MK] = map;
+						this.AnnotationDictionary[PdfNames.MK] = map;
 					}
 					map[PdfNames.CA] = new PdfCosString(value);
 				}
 				else
 				{
-					PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (map != null)
 					{
 						map[PdfNames.CA] = null;
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Forms
 						// if map dictionary is empty then remove it
 						if (map.Count == 0)
 						{
-							this.ProcessCondition[PdfNames.MK] = null;
+							this.AnnotationDictionary[PdfNames.MK] = null;
 						}
 					}
 				}
@@ -260,17 +260,17 @@ namespace Mivoza.Pdf.Forms
 							m_iconsize = new PdfSize(m_icon.Width, m_icon.Height);
 						}
 
-						PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (map == null)
 						{
 							map = new PdfCosDictionary();
-							this.ProcessCondition[PdfNames.MK] = map;
+							this.AnnotationDictionary[PdfNames.MK] = map;
 						}
 						map[PdfNames.I] = value.ContentStreamContainer;
 					}
 					else
 					{
-						PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (map != null)
 						{
 							map[PdfNames.I] = null;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Forms
 							// if map dictionary is empty then remove it
 							if (map.Count == 0)
 							{
-								this.ProcessCondition[PdfNames.MK] = null;
+								this.AnnotationDictionary[PdfNames.MK] = null;
 							}
 						}
 					}
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfPushButtonIconLayout layout = PdfPushButtonIconLayout.NoIcon;
-				PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (map != null)
 				{
 					// A missing /TP reads as 0, which is cast to the icon layout enum.
@@ -332,11 +332,11 @@ namespace Mivoza.Pdf.Forms
 				// other than NoIcon creates one.
 				if (this.IconLayout != value)
 				{
-					PdfCosDictionary map = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (map == null)
 					{
 						map = new PdfCosDictionary();
-						this.ProcessCondition[PdfNames.MK] = map;
+						this.AnnotationDictionary[PdfNames.MK] = map;
 					}
 					map[PdfNames.TP] = new PdfCosNumber((int)value);
 
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// A missing /Q reads as 1.
-				return (PdfStringHorizontalAlign)this.ProcessCondition.SortEditor("/Q", 1);
+				return (PdfStringHorizontalAlign)this.AnnotationDictionary.SortEditor("/Q", 1);
 			}
 			set
 			{
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					// The number is stored as a double and read back with SortEditor, so enum
 					// values must stay whole numbers.
-					this.ProcessCondition[PdfNames.Q] = new PdfCosNumber((double)value);
+					this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((double)value);
 					this.GenerateClient();
 				}
 			}
@@ -378,7 +378,7 @@ namespace Mivoza.Pdf.Forms
 			base.ConnectStub();
 
 			// parse ap
-			PdfCosDictionary apDict = this.ProcessCondition[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (apDict != null)
 			{
 				// parse ap/n .. normal appearance
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			// parse mk
-			PdfCosDictionary mkDict = this.ProcessCondition[PdfNames.MK] as PdfCosDictionary;
+			PdfCosDictionary mkDict = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 			if (mkDict != null)
 			{
 				// parse mk/i .. foreground icon

@@ -20,14 +20,14 @@ namespace Mivoza.Pdf.Forms
         {
             // The default widget is a 1x1 unit annotation at the origin that starts unselected (AS
             // set to Off); callers resize it later.
-            this.ProcessCondition[PdfNames.Type] = PdfNames.Annot;
-            this.ProcessCondition[PdfNames.Subtype] = PdfNames.Widget;
-            this.ProcessCondition[PdfNames.H] = PdfNames.I;
-            this.ProcessCondition[PdfNames.AS] = PdfNames.Off;
+            this.AnnotationDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.AnnotationDictionary[PdfNames.H] = PdfNames.I;
+            this.AnnotationDictionary[PdfNames.AS] = PdfNames.Off;
 
-            this.ProcessCondition[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
             // Annotation flag 4 is the Print bit, so the widget shows when the page is printed.
-            this.ProcessCondition[PdfNames.F] = new PdfCosNumber(4);
+            this.AnnotationDictionary[PdfNames.F] = new PdfCosNumber(4);
 
             PdfCosDictionary dictionary = new PdfCosDictionary();
             // The normal appearance maps the on-state name Yes to a placeholder; the real streams
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Forms
             dictionary[PdfNames.Yes] = PdfCosNull.PrintPage;
             PdfCosDictionary apearance = new PdfCosDictionary();
             apearance[PdfNames.N] = dictionary;
-            this.ProcessCondition[PdfNames.AP] = apearance;
+            this.AnnotationDictionary[PdfNames.AP] = apearance;
 
             // ZapfDingbats at size 1 supplies the check glyph; the size is scaled to the widget
             // when the glyph is drawn.

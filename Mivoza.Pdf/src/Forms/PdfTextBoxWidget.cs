@@ -53,11 +53,11 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Search Q entry in field object dictionary first.
-                PdfCosDictionary fieldDictionary = ProcessCondition[PdfNames.Parent] as PdfCosDictionary;
+                PdfCosDictionary fieldDictionary = AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
 
                 // The widget's own Q wins; -1 marks "not present" so the parent chain is searched
                 // next.
-                int q = ProcessCondition.SortEditor(PdfNames.Q, -1);
+                int q = AnnotationDictionary.SortEditor(PdfNames.Q, -1);
 
                 // Search Q entry in parent hierarchy if not found.
                 while (q == -1 && fieldDictionary != null)
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     // Q is always written on this widget's own dictionary, shadowing any inherited
                     // value from then on.
-                    ProcessCondition[PdfNames.Q] = new PdfCosNumber((double)value);
+                    AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((double)value);
                     GenerateClient();
                 }
             }
@@ -174,12 +174,12 @@ namespace Mivoza.Pdf.Forms
             }
 
             // Set default appearance string resources for form.
-            PdfCosDictionary formResources = ProcessCondition[PdfNames.DR] as PdfCosDictionary;
+            PdfCosDictionary formResources = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
             if (formResources == null)
             {
                 formResources = new PdfCosDictionary();
-                ProcessCondition[PdfNames.DR] = formResources;
+                AnnotationDictionary[PdfNames.DR] = formResources;
             }
 
             // A fresh font dictionary replaces any existing one, so /DR/Font ends up holding only
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Forms
             // Generate default appearance string.
             string daTextColorString = EditFile(font, TextColor);
 
-            ProcessCondition[PdfNames.DA] = new PdfCosString(daTextColorString);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(daTextColorString);
 
             // Get field contents.
             string fieldText = TextBoxField.Text ?? "";

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
             set
             {
                 // A null value would throw here, because ProcessCondition is read without a check.
-                CosAction[PdfNames.AN] = value.ProcessCondition;
+                CosAction[PdfNames.AN] = value.AnnotationDictionary;
             }
         }
 
