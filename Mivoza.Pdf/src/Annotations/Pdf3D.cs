@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Annotations
 			this.views = new Pdf3DViewCollection(views);
 		}
 
-		internal PdfCosDictionary UncheckFile
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return optionsMap; }
 			set { optionsMap = value; }

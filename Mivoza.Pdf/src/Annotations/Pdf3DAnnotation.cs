@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
                 stream3D = value;
                 if (stream3D != null)
                 {
-                    AnnotationDictionary[PdfNames._3DD] = stream3D.UncheckFile;
+                    AnnotationDictionary[PdfNames._3DD] = stream3D.CosDictionary;
                 }
                 else
                 {
