@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Actions
                 {
                     // View, ViewIndex and ViewName all share the single /V key, so setting one of
                     // them replaces whatever another set.
-                    this.CosAction[PdfNames.V] = value.CloneNetwork;
+                    this.CosAction[PdfNames.V] = value.CosDictionary;
                 }
                 else
                 {

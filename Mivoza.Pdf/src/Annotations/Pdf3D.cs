@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Annotations
 					// DefaultView, DefaultViewIndex and DefaultViewName all write the same /DV
 					// key, so the last setter called wins. Setting the index or the name does not
 					// clear the cached defaultView field.
-					optionsMap[PdfNames.DV] = defaultView.CloneNetwork;
+					optionsMap[PdfNames.DV] = defaultView.CosDictionary;
 				}
 				else
 				{
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Annotations
 			nodes = new Pdf3DNodeCollection(optionsMap);
 		}
 
-		internal PdfCosDictionary CloneNetwork
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return optionsMap; }
 		}
@@ -811,13 +811,13 @@ namespace Mivoza.Pdf.Annotations
 			// Skips a view whose dictionary is already in the backing array, so the same view
 			// cannot appear twice in the PDF array; the wrapper list is then left unchanged as
 			// well, keeping both lists the same length.
-			if (optionsMap.IndexOf(newItem.CloneNetwork) == -1)
+			if (optionsMap.IndexOf(newItem.CosDictionary) == -1)
 			{
 				base.InsertItem(index, newItem);
 
 				// Inserted at the same index as the wrapper list so that position i in this
 				// collection always matches position i in the PDF array.
-				optionsMap.Insert(index, newItem.CloneNetwork);
+				optionsMap.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// Keeps the PDF array slot in step with the replaced wrapper; unlike InsertItem, no
 			// duplicate check is made here.
-			optionsMap[index] = newItem.CloneNetwork;
+			optionsMap[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// Removes the first matching dictionary from the PDF array; the wrapper list is
 			// removed by index.
-			optionsMap.Remove(removedItem.CloneNetwork);
+			optionsMap.Remove(removedItem.CosDictionary);
 		}
 
 		/// <summary>
