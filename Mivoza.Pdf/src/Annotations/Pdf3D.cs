@@ -10,11 +10,11 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class Pdf3DRendering
 	{
-		private PdfCosDictionary optionsMap;
+		private PdfCosDictionary dictionary;
 
 		internal Pdf3DRendering(PdfCosDictionary optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.dictionary = optionsMap;
 		}
 
 		/// <summary>
@@ -24,18 +24,18 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// A new render mode starts as Solid with opacity 0.5 and a crease angle of 45,
 			// matching the getter defaults.
-			optionsMap = new PdfCosDictionaryContainer();
+			dictionary = new PdfCosDictionaryContainer();
 
-			optionsMap[PdfNames.Type] = PdfNames._3DRenderMode;
-			optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName("/Solid");
-			optionsMap[PdfNames.O] = new PdfCosNumber(0.5);
-			optionsMap[PdfNames.CV] = new PdfCosNumber(45);
+			dictionary[PdfNames.Type] = PdfNames._3DRenderMode;
+			dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/Solid");
+			dictionary[PdfNames.O] = new PdfCosNumber(0.5);
+			dictionary[PdfNames.CV] = new PdfCosNumber(45);
 		}
 
 		internal PdfCosDictionary CosDictionary
 		{
-			get { return optionsMap; }
-			set { optionsMap = value; }
+			get { return dictionary; }
+			set { dictionary = value; }
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfRgbColor result = null;
 
-				PdfCosArray colorArray = optionsMap[PdfNames.AC] as PdfCosArray;
+				PdfCosArray colorArray = dictionary[PdfNames.AC] as PdfCosArray;
 
 				// Only a four-element array of colour space name plus R, G, B is read; any other
 				// shape gives null.
@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.Annotations
 					colorArray.Add(new PdfCosNumber(value.G / (double)255));
 					colorArray.Add(new PdfCosNumber(value.B / (double)255));
 
-					optionsMap[PdfNames.AC] = colorArray;
+					dictionary[PdfNames.AC] = colorArray;
 				}
 				else
 				{
-					optionsMap[PdfNames.AC] = null;
+					dictionary[PdfNames.AC] = null;
 				}
 			}
 		}
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfRgbColor result = null;
 
-				PdfCosArray colorArray = optionsMap[PdfNames.FC] as PdfCosArray;
+				PdfCosArray colorArray = dictionary[PdfNames.FC] as PdfCosArray;
 
 				// Same four-element rule as AuxiliaryColor: the first element is the colour space
 				// name, and elements 1 to 3 are the R, G, B components.
@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Annotations
 					colorArray.Add(new PdfCosNumber(value.G / (double)255));
 					colorArray.Add(new PdfCosNumber(value.B / (double)255));
 
-					optionsMap[PdfNames.FC] = colorArray;
+					dictionary[PdfNames.FC] = colorArray;
 				}
 				else
 				{
-					optionsMap[PdfNames.FC] = null;
+					dictionary[PdfNames.FC] = null;
 				}
 			}
 		}
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Annotations
 
 				// A missing /Subtype reads as /Solid, and an unrecognised name also falls through
 				// to Solid.
-				string matchingName = optionsMap.GenerateStore("/Subtype", "/Solid");
+				string matchingName = dictionary.GenerateStore("/Subtype", "/Solid");
 
 				if (matchingName == "/Solid")
 				{
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// The enum member name is written as the PDF name, so every member must be spelled
 				// exactly like its PDF subtype for the getter to map it back.
-				optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName("/" + value.ToString());
+				dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/" + value.ToString());
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.CleanMenuItem("/O", 0.5);
+				return dictionary.CleanMenuItem("/O", 0.5);
 			}
 			set
 			{
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Annotations
 				if (value < 0) value = 0;
 				if (value > 1) value = 1;
 
-				optionsMap[PdfNames.O] = new PdfCosNumber(value);
+				dictionary[PdfNames.O] = new PdfCosNumber(value);
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.CleanMenuItem("/CV", 45);
+				return dictionary.CleanMenuItem("/CV", 45);
 			}
 			set
 			{
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Annotations
 				if (value < 0) value = 0;
 				if (value > 360) value = 360;
 
-				optionsMap[PdfNames.CV] = new PdfCosNumber(value);
+				dictionary[PdfNames.CV] = new PdfCosNumber(value);
 			}
 		}
 	}
