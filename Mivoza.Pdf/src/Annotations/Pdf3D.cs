@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class Pdf3DStream
 	{
-		private PdfCosDictionary optionsMap;
+		private PdfCosDictionary dictionary;
 		private PdfJavaScriptBlock onInstantiate;
 		private Pdf3DViewCollection views;
 		private Pdf3DView defaultView;
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Annotations
 
 		internal Pdf3DStream(PdfCosDictionary optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.dictionary = optionsMap;
 
 			// If a stream read from a file has no /VA array, an empty one is created and stored,
 			// so that views added later reach the document.
@@ -301,21 +301,21 @@ namespace Mivoza.Pdf.Annotations
 		public Pdf3DStream()
 		{
 			// The model data has to be a stream object, because Content casts it to PdfCosStream.
-			optionsMap = new PdfCosStream();
-			optionsMap[PdfNames.Type] = PdfNames._3D;
-			optionsMap[PdfNames.Subtype] = PdfNames.U3D;
+			dictionary = new PdfCosStream();
+			dictionary[PdfNames.Type] = PdfNames._3D;
+			dictionary[PdfNames.Subtype] = PdfNames.U3D;
 
 			//create views
 			PdfCosArray views = new PdfCosArray();
-			optionsMap[PdfNames.VA] = views;
+			dictionary[PdfNames.VA] = views;
 
 			this.views = new Pdf3DViewCollection(views);
 		}
 
 		internal PdfCosDictionary CosDictionary
 		{
-			get { return optionsMap; }
-			set { optionsMap = value; }
+			get { return dictionary; }
+			set { dictionary = value; }
 		}
 
 		#region Public Properties
@@ -327,16 +327,16 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return ((optionsMap as PdfCosStream).DecodedStream as PdfBlockStream).RemoveContext();
+				return ((dictionary as PdfCosStream).DecodedStream as PdfBlockStream).RemoveContext();
 			}
 			set
 			{
 				if (value == null)
 					throw new ArgumentNullException("Content", "Content canot be null.");
 
-				(optionsMap as PdfCosStream).InternalStream = Mivoza.Pdf.Pcl.StreamFilters.FlateEncode(new System.IO.MemoryStream(value));
+				(dictionary as PdfCosStream).InternalStream = Mivoza.Pdf.Pcl.StreamFilters.FlateEncode(new System.IO.MemoryStream(value));
 				// The stream is marked as Flate-encoded whenever new content is set.
-				optionsMap[PdfNames.Filter] = PdfNames.FlateDecode;
+				dictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 			}
 		}
 
@@ -355,11 +355,11 @@ namespace Mivoza.Pdf.Annotations
 					// Only the /JS entry of the script action is stored, and only when it is a
 					// dictionary; a string /JS becomes null through the as-cast.
 					PdfCosDictionary jsScript = onInstantiate.CosContainer[PdfNames.JS] as PdfCosDictionary;
-					optionsMap[PdfNames.OnInstantiate] = jsScript;
+					dictionary[PdfNames.OnInstantiate] = jsScript;
 				}
 				else
 				{
-					optionsMap[PdfNames.OnInstantiate] = null;
+					dictionary[PdfNames.OnInstantiate] = null;
 				}
 			}
 		}
@@ -389,11 +389,11 @@ namespace Mivoza.Pdf.Annotations
 					// DefaultView, DefaultViewIndex and DefaultViewName all write the same /DV
 					// key, so the last setter called wins. Setting the index or the name does not
 					// clear the cached defaultView field.
-					optionsMap[PdfNames.DV] = defaultView.CosDictionary;
+					dictionary[PdfNames.DV] = defaultView.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.DV] = null;
+					dictionary[PdfNames.DV] = null;
 				}
 			}
 		}
@@ -406,11 +406,11 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// Returns -1 when /DV is missing or is not read as an integer.
-				return optionsMap.SortEditor("/DV", -1);
+				return dictionary.SortEditor("/DV", -1);
 			}
 			set
 			{
-				optionsMap[PdfNames.DV] = new PdfCosNumber(value);
+				dictionary[PdfNames.DV] = new PdfCosNumber(value);
 			}
 		}
 
@@ -421,17 +421,17 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.GenerateStore("/DV", null);
+				return dictionary.GenerateStore("/DV", null);
 			}
 			set
 			{
 				if (value != null)
 				{
-					optionsMap[PdfNames.DV] = new PdfCosString(value);
+					dictionary[PdfNames.DV] = new PdfCosString(value);
 				}
 				else
 				{
-					optionsMap[PdfNames.DV] = null;
+					dictionary[PdfNames.DV] = null;
 				}
 			}
 		}
@@ -448,11 +448,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (animation != null)
 				{
-					optionsMap[PdfNames.AN] = animation.CosDictionary;
+					dictionary[PdfNames.AN] = animation.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.AN] = null;
+					dictionary[PdfNames.AN] = null;
 				}
 			}
 		}
