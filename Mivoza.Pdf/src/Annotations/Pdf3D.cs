@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class Pdf3DView
 	{
-		private PdfCosDictionary optionsMap;
+		private PdfCosDictionary dictionary;
 		private Pdf3DProjection projection;
 		private Pdf3DBackground background;
 		private Pdf3DRendering renderMode;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Annotations
 
 		internal Pdf3DView(PdfCosDictionary optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.dictionary = optionsMap;
 
 			// Cross-sections and nodes wrap this same dictionary, so they read and write their
 			// entries directly in the view.
@@ -518,16 +518,16 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public Pdf3DView()
 		{
-			optionsMap = new PdfCosDictionaryContainer();
-			optionsMap[PdfNames.Type] = PdfNames._3DView;
+			dictionary = new PdfCosDictionaryContainer();
+			dictionary[PdfNames.Type] = PdfNames._3DView;
 
-			crossSections = new Pdf3DCrossSectionCollection(optionsMap);
-			nodes = new Pdf3DNodeCollection(optionsMap);
+			crossSections = new Pdf3DCrossSectionCollection(dictionary);
+			nodes = new Pdf3DNodeCollection(dictionary);
 		}
 
 		internal PdfCosDictionary CosDictionary
 		{
-			get { return optionsMap; }
+			get { return dictionary; }
 		}
 
 		#region Public Properties
@@ -539,14 +539,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.GenerateStore("/XN", null);
+				return dictionary.GenerateStore("/XN", null);
 			}
 			set
 			{
 				// Clearing the name by passing null or empty is not allowed; it throws instead.
 				if (string.IsNullOrEmpty(value))
 					throw new ArgumentNullException("ExternalName", "ExternalName cannot be null or empty.");
-				optionsMap[PdfNames.XN] = new PdfCosString(value);
+				dictionary[PdfNames.XN] = new PdfCosString(value);
 			}
 		}
 
@@ -557,13 +557,13 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.GenerateStore("/IN", null);
+				return dictionary.GenerateStore("/IN", null);
 			}
 			set
 			{
 				if (string.IsNullOrEmpty(value))
 					throw new ArgumentNullException("InternalName", "InternalName cannot be null or empty.");
-				optionsMap[PdfNames.IN] = new PdfCosString(value);
+				dictionary[PdfNames.IN] = new PdfCosString(value);
 			}
 		}
 
@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				double[] result = null;
-				PdfCosArray matrix = optionsMap[PdfNames.C2W] as PdfCosArray;
+				PdfCosArray matrix = dictionary[PdfNames.C2W] as PdfCosArray;
 
 				if (matrix != null)
 				{
@@ -595,15 +595,15 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("CameraToWorldMatrix", "CameraToWorldMatrix array must have 12 elements.");
 
 					PdfCosArray matrix = new PdfCosArray(value);
-					optionsMap[PdfNames.C2W] = matrix;
-					optionsMap[PdfNames.MS] = PdfNames.M;
+					dictionary[PdfNames.C2W] = matrix;
+					dictionary[PdfNames.MS] = PdfNames.M;
 				}
 				else
 				{
 					// Clears /MS together with the matrix, so no matrix-based camera setting is
 					// left behind.
-					optionsMap[PdfNames.C2W] = null;
-					optionsMap[PdfNames.MS] = null;
+					dictionary[PdfNames.C2W] = null;
+					dictionary[PdfNames.MS] = null;
 				}
 			}
 		}
@@ -615,22 +615,22 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.GenerateStore("/U3DPath", null);
+				return dictionary.GenerateStore("/U3DPath", null);
 			}
 			set
 			{
 				if (string.IsNullOrEmpty(value))
 				{
-					optionsMap[PdfNames.U3DPath] = null;
-					optionsMap[PdfNames.MS] = null;
+					dictionary[PdfNames.U3DPath] = null;
+					dictionary[PdfNames.MS] = null;
 				}
 				else
 				{
-					optionsMap[PdfNames.U3DPath] = new PdfCosString(value);
+					dictionary[PdfNames.U3DPath] = new PdfCosString(value);
 					// Selecting a U3D path switches /MS to /U3D, which overrides any earlier
 					// matrix setting. A null or empty path clears /MS even if a matrix is still
 					// present.
-					optionsMap[PdfNames.MS] = PdfNames.U3D;
+					dictionary[PdfNames.MS] = PdfNames.U3D;
 				}
 			}
 		}
@@ -642,13 +642,13 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.CleanMenuItem("/CO", 0);
+				return dictionary.CleanMenuItem("/CO", 0);
 			}
 			set
 			{
 				// The value is not checked, so the "0 or positive" rule in the summary is not
 				// enforced here.
-				optionsMap[PdfNames.CO] = new PdfCosNumber(value);
+				dictionary[PdfNames.CO] = new PdfCosNumber(value);
 			}
 		}
 
@@ -667,11 +667,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (projection != null)
 				{
-					optionsMap[PdfNames.P] = projection.CosDictionary;
+					dictionary[PdfNames.P] = projection.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.P] = null;
+					dictionary[PdfNames.P] = null;
 				}
 			}
 		}
@@ -688,11 +688,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (background != null)
 				{
-					optionsMap[PdfNames.BG] = background.CosDictionary;
+					dictionary[PdfNames.BG] = background.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.BG] = null;
+					dictionary[PdfNames.BG] = null;
 				}
 			}
 		}
@@ -712,11 +712,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (renderMode != null)
 				{
-					optionsMap[PdfNames.RM] = renderMode.CosDictionary;
+					dictionary[PdfNames.RM] = renderMode.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.RM] = null;
+					dictionary[PdfNames.RM] = null;
 				}
 			}
 		}
@@ -733,11 +733,11 @@ namespace Mivoza.Pdf.Annotations
 
 				if (lightingScheme != null)
 				{
-					optionsMap[PdfNames.LS] = lightingScheme.CosDictionary;
+					dictionary[PdfNames.LS] = lightingScheme.CosDictionary;
 				}
 				else
 				{
-					optionsMap[PdfNames.LS] = null;
+					dictionary[PdfNames.LS] = null;
 				}
 			}
 		}
@@ -765,11 +765,11 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return optionsMap.ShowSolution("/NR", false);
+				return dictionary.ShowSolution("/NR", false);
 			}
 			set
 			{
-				optionsMap[PdfNames.NR] = new PdfCosBoolean(value);
+				dictionary[PdfNames.NR] = new PdfCosBoolean(value);
 			}
 		}
 
