@@ -781,11 +781,11 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class Pdf3DViewCollection : System.Collections.ObjectModel.Collection<Pdf3DView>
 	{
-		private PdfCosArray optionsMap;
+		private PdfCosArray views;
 
 		internal Pdf3DViewCollection(PdfCosArray optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.views = optionsMap;
 
 			// Entries that are not dictionaries are skipped, so after loading, this collection can
 			// be shorter than the PDF array and indexes may no longer line up.
@@ -811,13 +811,13 @@ namespace Mivoza.Pdf.Annotations
 			// Skips a view whose dictionary is already in the backing array, so the same view
 			// cannot appear twice in the PDF array; the wrapper list is then left unchanged as
 			// well, keeping both lists the same length.
-			if (optionsMap.IndexOf(newItem.CosDictionary) == -1)
+			if (views.IndexOf(newItem.CosDictionary) == -1)
 			{
 				base.InsertItem(index, newItem);
 
 				// Inserted at the same index as the wrapper list so that position i in this
 				// collection always matches position i in the PDF array.
-				optionsMap.Insert(index, newItem.CosDictionary);
+				views.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// Keeps the PDF array slot in step with the replaced wrapper; unlike InsertItem, no
 			// duplicate check is made here.
-			optionsMap[index] = newItem.CosDictionary;
+			views[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// Removes the first matching dictionary from the PDF array; the wrapper list is
 			// removed by index.
-			optionsMap.Remove(removedItem.CosDictionary);
+			views.Remove(removedItem.CosDictionary);
 		}
 
 		/// <summary>
@@ -859,7 +859,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			base.ClearItems();
 
-			optionsMap.Clear();
+			views.Clear();
 		}
 	}
 }
