@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.Annotations
 	{
 		private PdfCosDictionary dictionary;
 
-		internal Pdf3DRendering(PdfCosDictionary optionsMap)
+		internal Pdf3DRendering(PdfCosDictionary dictionary)
 		{
-			this.dictionary = optionsMap;
+			this.dictionary = dictionary;
 		}
 
 		/// <summary>
