@@ -269,25 +269,25 @@ namespace Mivoza.Pdf.Annotations
 		private Pdf3DView defaultView;
 		private Pdf3DAnimation animation;
 
-		internal Pdf3DStream(PdfCosDictionary optionsMap)
+		internal Pdf3DStream(PdfCosDictionary dictionary)
 		{
-			this.dictionary = optionsMap;
+			this.dictionary = dictionary;
 
 			// If a stream read from a file has no /VA array, an empty one is created and stored,
 			// so that views added later reach the document.
-			PdfCosArray views = optionsMap[PdfNames.VA] as PdfCosArray;
+			PdfCosArray views = dictionary[PdfNames.VA] as PdfCosArray;
 
 			if (views == null)
 			{
 				views = new PdfCosArray();
-				optionsMap[PdfNames.VA] = views;
+				dictionary[PdfNames.VA] = views;
 			}
 
 			this.views = new Pdf3DViewCollection(views);
 
 			// The animation wrapper is created only when /AN is a dictionary; otherwise Animation
 			// stays null.
-			PdfCosDictionary animation = optionsMap[PdfNames.AN] as PdfCosDictionary;
+			PdfCosDictionary animation = dictionary[PdfNames.AN] as PdfCosDictionary;
 
 			if (animation != null)
 			{
