@@ -473,39 +473,39 @@ namespace Mivoza.Pdf.Annotations
 		private Pdf3DCrossSectionCollection crossSections;
 		private Pdf3DNodeCollection nodes;
 
-		internal Pdf3DView(PdfCosDictionary optionsMap)
+		internal Pdf3DView(PdfCosDictionary dictionary)
 		{
-			this.dictionary = optionsMap;
+			this.dictionary = dictionary;
 
 			// Cross-sections and nodes wrap this same dictionary, so they read and write their
 			// entries directly in the view.
-			crossSections = new Pdf3DCrossSectionCollection(optionsMap);
-			nodes = new Pdf3DNodeCollection(optionsMap);
+			crossSections = new Pdf3DCrossSectionCollection(dictionary);
+			nodes = new Pdf3DNodeCollection(dictionary);
 
 			// Each sub-object is wrapped only when its entry is a dictionary; otherwise the
 			// property stays null until it is set.
-			PdfCosDictionary projection = optionsMap[PdfNames.P] as PdfCosDictionary;
+			PdfCosDictionary projection = dictionary[PdfNames.P] as PdfCosDictionary;
 
 			if (projection != null)
 			{
 				this.projection = new Pdf3DProjection(projection);
 			}
 
-			PdfCosDictionary background = optionsMap[PdfNames.BG] as PdfCosDictionary;
+			PdfCosDictionary background = dictionary[PdfNames.BG] as PdfCosDictionary;
 
 			if (background != null)
 			{
 				this.background = new Pdf3DBackground(background);
 			}
 
-			PdfCosDictionary renderMode = optionsMap[PdfNames.RM] as PdfCosDictionary;
+			PdfCosDictionary renderMode = dictionary[PdfNames.RM] as PdfCosDictionary;
 
 			if (renderMode != null)
 			{
 				this.renderMode = new Pdf3DRendering(renderMode);
 			}
 
-			PdfCosDictionary lightScheme = optionsMap[PdfNames.LS] as PdfCosDictionary;
+			PdfCosDictionary lightScheme = dictionary[PdfNames.LS] as PdfCosDictionary;
 
 			if (lightScheme != null)
 			{
