@@ -783,15 +783,15 @@ namespace Mivoza.Pdf.Annotations
 	{
 		private PdfCosArray views;
 
-		internal Pdf3DViewCollection(PdfCosArray optionsMap)
+		internal Pdf3DViewCollection(PdfCosArray views)
 		{
-			this.views = optionsMap;
+			this.views = views;
 
 			// Entries that are not dictionaries are skipped, so after loading, this collection can
 			// be shorter than the PDF array and indexes may no longer line up.
-			for (int i = 0; i < optionsMap.Length; ++i)
+			for (int i = 0; i < views.Length; ++i)
 			{
-				PdfCosDictionary viewMap = optionsMap[i] as PdfCosDictionary;
+				PdfCosDictionary viewMap = views[i] as PdfCosDictionary;
 
 				if (viewMap != null)
 				{
