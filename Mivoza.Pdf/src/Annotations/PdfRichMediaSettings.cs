@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Private
 
-        private PdfRichMediaActivation currentWrapper;
+        private PdfRichMediaActivation mediaActivation;
 
         private PdfRichMediaDeactivation namesMap;
 
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Annotations
             if (activateName != null)
             {
                 // An existing activation dictionary is wrapped and not rewritten.
-                currentWrapper = new PdfRichMediaActivation(activateName);
+                mediaActivation = new PdfRichMediaActivation(activateName);
             }
             else
             {
@@ -76,13 +76,13 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaActivation MediaActivation
         {
-            get { return currentWrapper; }
+            get { return mediaActivation; }
             internal set
             {
-                currentWrapper = value;
+                mediaActivation = value;
                 // A null value clears the Activation key, keeping the key in step with the
                 // property.
-                optionsMap[PdfNames.Activation] = currentWrapper != null ? currentWrapper.OpenPath : null;
+                optionsMap[PdfNames.Activation] = mediaActivation != null ? mediaActivation.OpenPath : null;
             }
         }
 
