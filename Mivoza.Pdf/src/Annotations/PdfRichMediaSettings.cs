@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Annotations
 
         private PdfRichMediaActivation mediaActivation;
 
-        private PdfRichMediaDeactivation namesMap;
+        private PdfRichMediaDeactivation mediaDeactivation;
 
         #endregion
 
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
             var testSeed = optionsMap[PdfNames.Deactivation] as PdfCosDictionary;
             if (testSeed != null)
             {
-                namesMap = new PdfRichMediaDeactivation(testSeed);
+                mediaDeactivation = new PdfRichMediaDeactivation(testSeed);
             }
             else
             {
@@ -92,11 +92,11 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaDeactivation MediaDeactivation
         {
-            get { return namesMap; }
+            get { return mediaDeactivation; }
             internal set
             {
-                namesMap = value;
-                optionsMap[PdfNames.Deactivation] = namesMap != null ? namesMap.CosDictionary : null;
+                mediaDeactivation = value;
+                optionsMap[PdfNames.Deactivation] = mediaDeactivation != null ? mediaDeactivation.CosDictionary : null;
             }
         }
 
