@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
 
             richMediaSettings = new PdfRichMediaSettings();
-            AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
         }
 
         internal PdfRichMediaAnnotation(PdfCosDictionary optionsMap)
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Annotations
                 // A loaded annotation without settings gets a new dictionary, so the activation
                 // setters always have one to write to.
                 richMediaSettings = new PdfRichMediaSettings();
-                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
             }
 
             PdfCosDictionary contentDictionary = AnnotationDictionary[PdfNames.RichMediaContent] as PdfCosDictionary;
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 richMediaSettings = value;
                 // A null value removes the RichMediaSettings entry.
-                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.AttachPane : null;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings != null ? richMediaSettings.CosDictionary : null;
             }
         }
 
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
                 }
                 richMediaSettings.MediaActivation.ActivationCondition = value;
             }
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaSettings == null)
                 {
                     richMediaSettings = new PdfRichMediaSettings();
-                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
                 }
                 richMediaSettings.MediaDeactivation.DeactivationCondition = value;
             }
