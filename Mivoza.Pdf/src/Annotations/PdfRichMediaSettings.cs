@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Internal
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -28,15 +28,15 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaSettings()
         {
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.Type] = PdfNames.RichMediaSettings;
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.Type] = PdfNames.RichMediaSettings;
             MediaActivation = new PdfRichMediaActivation();
             MediaDeactivation = new PdfRichMediaDeactivation();
         }
 
         internal PdfRichMediaSettings(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
 
             var activateName = optionsMap[PdfNames.Activation] as PdfCosDictionary;
             if (activateName != null)
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region AttachPane
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
         #endregion
 
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
                 mediaActivation = value;
                 // A null value clears the Activation key, keeping the key in step with the
                 // property.
-                optionsMap[PdfNames.Activation] = mediaActivation != null ? mediaActivation.OpenPath : null;
+                dictionary[PdfNames.Activation] = mediaActivation != null ? mediaActivation.OpenPath : null;
             }
         }
 
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 mediaDeactivation = value;
-                optionsMap[PdfNames.Deactivation] = mediaDeactivation != null ? mediaDeactivation.CosDictionary : null;
+                dictionary[PdfNames.Deactivation] = mediaDeactivation != null ? mediaDeactivation.CosDictionary : null;
             }
         }
 
