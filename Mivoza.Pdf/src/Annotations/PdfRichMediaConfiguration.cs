@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Private
 
-        private PdfRichMediaInstanceCollection currentWrapper;
+        private PdfRichMediaInstanceCollection instances;
 
         #endregion
 
@@ -31,13 +31,13 @@ namespace Mivoza.Pdf.Annotations
             optionsMap[PdfNames.Subtype] = PdfNames.Flash;
             // A public constructor uses a fresh, empty asset collection, so its instances cannot
             // be matched to the assets of any content object.
-            currentWrapper = new PdfRichMediaInstanceCollection(this, new PdfRichMediaAssetCollection());
+            instances = new PdfRichMediaInstanceCollection(this, new PdfRichMediaAssetCollection());
         }
 
         internal PdfRichMediaConfiguration(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
         {
             this.optionsMap = optionsMap;
-            this.currentWrapper = new PdfRichMediaInstanceCollection(this, currentWrapper);
+            this.instances = new PdfRichMediaInstanceCollection(this, currentWrapper);
         }
 
         #endregion
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Instances
 
-        public PdfRichMediaInstanceCollection Instances { get { return currentWrapper; } }
+        public PdfRichMediaInstanceCollection Instances { get { return instances; } }
 
         #endregion
     }
