@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region OpenPath
 
-        internal PdfCosDictionary OpenPath { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
 
         #endregion
 

@@ -33,13 +33,13 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, PdfRichMediaConfiguration item)
         {
             base.InsertItem(index, item);
-            Array().Insert(index, item.OpenPath);
+            Array().Insert(index, item.CosDictionary);
         }
 
         protected override void SetItem(int index, PdfRichMediaConfiguration item)
         {
             base.SetItem(index, item);
-            Array()[index] = item.OpenPath;
+            Array()[index] = item.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

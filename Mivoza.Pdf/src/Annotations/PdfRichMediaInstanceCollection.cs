@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Annotations
         internal PdfRichMediaInstanceCollection(PdfRichMediaConfiguration owner, PdfRichMediaAssetCollection assets)
         {
             this.owner = owner;
-            PdfCosArray array = owner.OpenPath[PdfNames.Instances] as PdfCosArray;
+            PdfCosArray array = owner.CosDictionary[PdfNames.Instances] as PdfCosArray;
             if (array == null)
             {
                 return;
@@ -51,16 +51,16 @@ namespace Mivoza.Pdf.Annotations
         protected override void ClearItems()
         {
             base.ClearItems();
-            owner.OpenPath[PdfNames.Instances] = null;
+            owner.CosDictionary[PdfNames.Instances] = null;
         }
 
         private PdfCosArray Array()
         {
-            PdfCosArray array = owner.OpenPath[PdfNames.Instances] as PdfCosArray;
+            PdfCosArray array = owner.CosDictionary[PdfNames.Instances] as PdfCosArray;
             if (array == null)
             {
                 array = new PdfCosArray();
-                owner.OpenPath[PdfNames.Instances] = array;
+                owner.CosDictionary[PdfNames.Instances] = array;
             }
             return array;
         }
