@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Internal
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -25,10 +25,10 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaConfiguration()
         {
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.Type] = PdfNames.RichMediaConfiguration;
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.Type] = PdfNames.RichMediaConfiguration;
             // A new configuration defaults to Flash.
-            optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+            dictionary[PdfNames.Subtype] = PdfNames.Flash;
             // A public constructor uses a fresh, empty asset collection, so its instances cannot
             // be matched to the assets of any content object.
             instances = new PdfRichMediaInstanceCollection(this, new PdfRichMediaAssetCollection());
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Annotations
 
         internal PdfRichMediaConfiguration(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
             this.instances = new PdfRichMediaInstanceCollection(this, currentWrapper);
         }
 
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region OpenPath
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
         #endregion
 
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 var mediaType = PdfRichMediaType.Unknown;
-                var subtype = optionsMap[PdfNames.Subtype] as PdfCosName;
+                var subtype = dictionary[PdfNames.Subtype] as PdfCosName;
                 if (subtype != null)
                 {
                     // Subtype names are compared with their leading slash; any other name reads as
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Unknown is written by assigning null to the Subtype key, so it reads back as
                     // Unknown.
-                    optionsMap[PdfNames.Subtype] = null;
+                    dictionary[PdfNames.Subtype] = null;
                     return;
                 }
 
@@ -94,16 +94,16 @@ namespace Mivoza.Pdf.Annotations
                 switch (value)
                 {
                     case PdfRichMediaType.ThreeD:
-                        optionsMap[PdfNames.Subtype] = PdfNames._3D;
+                        dictionary[PdfNames.Subtype] = PdfNames._3D;
                         break;
                     case PdfRichMediaType.Flash:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+                        dictionary[PdfNames.Subtype] = PdfNames.Flash;
                         break;
                     case PdfRichMediaType.Sound:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Sound;
+                        dictionary[PdfNames.Subtype] = PdfNames.Sound;
                         break;
                     case PdfRichMediaType.Video:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Video;
+                        dictionary[PdfNames.Subtype] = PdfNames.Video;
                         break;
                 }
             }
