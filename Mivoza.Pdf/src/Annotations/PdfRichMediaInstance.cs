@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
         #endregion
 
         #region Private
-        private PdfRichMediaParameters currentWrapper;
+        private PdfRichMediaParameters parameters;
 
         private PdfRichMediaAsset namesMap;
         #endregion
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A Params entry that is not a dictionary leaves Parameters null, and nothing is
                 // added.
-                this.currentWrapper = new PdfRichMediaParameters(parametersDictionary);
+                this.parameters = new PdfRichMediaParameters(parametersDictionary);
             }
             var assetDictionary = optionsMap[PdfNames.Asset] as PdfCosDictionary;
             // The asset is resolved by reference identity of its dictionary against the shared
@@ -132,15 +132,15 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaParameters Parameters
         {
-            get { return currentWrapper; }
+            get { return parameters; }
             set
             {
-                currentWrapper = value;
-                if (currentWrapper != null)
+                parameters = value;
+                if (parameters != null)
                 {
                     // The Params key holds the parameters' own dictionary, so edits through
                     // Parameters reach the document.
-                    optionsMap[PdfNames.Params] = currentWrapper.CosDictionary;
+                    optionsMap[PdfNames.Params] = parameters.CosDictionary;
                 }
                 else
                 {
