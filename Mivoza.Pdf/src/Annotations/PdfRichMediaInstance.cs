@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
         #region Private
         private PdfRichMediaParameters parameters;
 
-        private PdfRichMediaAsset namesMap;
+        private PdfRichMediaAsset asset;
         #endregion
 
         #region PdfRichMediaInstance()
@@ -50,15 +50,15 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (currentWrapper[i].FileSpecification.CosContainer == assetDictionary)
                 {
-                    namesMap = currentWrapper[i];
+                    asset = currentWrapper[i];
                 }
             }
 
             // An asset dictionary not found in the shared collection still gets its own asset
             // object with a fixed name, so it is not lost.
-            if ((namesMap == null) && assetDictionary != null)
+            if ((asset == null) && assetDictionary != null)
             {
-                namesMap = new PdfRichMediaAsset("RichMediaAsset", assetDictionary);
+                asset = new PdfRichMediaAsset("RichMediaAsset", assetDictionary);
             }
         }
 
@@ -155,15 +155,15 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaAsset Asset
         {
-            get { return namesMap; }
+            get { return asset; }
             set
             {
-                namesMap = value;
-                if (namesMap != null)
+                asset = value;
+                if (asset != null)
                 {
                     // Only the asset's dictionary is stored under Asset, and its name is not, so
                     // the name of a loaded orphan asset cannot be recovered.
-                    optionsMap[PdfNames.Asset] = namesMap.FileSpecification.CosContainer;
+                    optionsMap[PdfNames.Asset] = asset.FileSpecification.CosContainer;
                 }
                 else
                 {
