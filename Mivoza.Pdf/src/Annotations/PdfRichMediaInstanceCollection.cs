@@ -33,13 +33,13 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, PdfRichMediaInstance item)
         {
             base.InsertItem(index, item);
-            Array().Insert(index, item.AttachPane);
+            Array().Insert(index, item.CosDictionary);
         }
 
         protected override void SetItem(int index, PdfRichMediaInstance item)
         {
             base.SetItem(index, item);
-            Array()[index] = item.AttachPane;
+            Array()[index] = item.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
