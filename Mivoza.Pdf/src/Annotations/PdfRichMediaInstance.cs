@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Internal
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -25,16 +25,16 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaInstance()
         {
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.Type] = PdfNames.RichMediaInstance;
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.Type] = PdfNames.RichMediaInstance;
             // A new instance defaults to Flash, with default parameters written under Params.
-            optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+            dictionary[PdfNames.Subtype] = PdfNames.Flash;
             Parameters = new PdfRichMediaParameters();
         }
 
         internal PdfRichMediaInstance(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
             var parametersDictionary = optionsMap[PdfNames.Params] as PdfCosDictionary;
             if (parametersDictionary != null)
             {
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region AttachPane
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
         #endregion
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 var mediaType = PdfRichMediaType.Unknown;
-                var subtype = optionsMap[PdfNames.Subtype] as PdfCosName;
+                var subtype = dictionary[PdfNames.Subtype] as PdfCosName;
                 if (subtype != null)
                 {
                     switch (subtype.Value)
@@ -104,23 +104,23 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (value == PdfRichMediaType.Unknown)
                 {
-                    optionsMap[PdfNames.Subtype] = null;
+                    dictionary[PdfNames.Subtype] = null;
                     return;
                 }
 
                 switch (value)
                 {
                     case PdfRichMediaType.ThreeD:
-                        optionsMap[PdfNames.Subtype] = PdfNames._3D;
+                        dictionary[PdfNames.Subtype] = PdfNames._3D;
                         break;
                     case PdfRichMediaType.Flash:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Flash;
+                        dictionary[PdfNames.Subtype] = PdfNames.Flash;
                         break;
                     case PdfRichMediaType.Sound:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Sound;
+                        dictionary[PdfNames.Subtype] = PdfNames.Sound;
                         break;
                     case PdfRichMediaType.Video:
-                        optionsMap[PdfNames.Subtype] = PdfNames.Video;
+                        dictionary[PdfNames.Subtype] = PdfNames.Video;
                         break;
                 }
             }
@@ -140,11 +140,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The Params key holds the parameters' own dictionary, so edits through
                     // Parameters reach the document.
-                    optionsMap[PdfNames.Params] = parameters.CosDictionary;
+                    dictionary[PdfNames.Params] = parameters.CosDictionary;
                 }
                 else
                 {
-                    optionsMap[PdfNames.Params] = null;
+                    dictionary[PdfNames.Params] = null;
                 }
             }
         }
@@ -163,11 +163,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Only the asset's dictionary is stored under Asset, and its name is not, so
                     // the name of a loaded orphan asset cannot be recovered.
-                    optionsMap[PdfNames.Asset] = asset.FileSpecification.CosContainer;
+                    dictionary[PdfNames.Asset] = asset.FileSpecification.CosContainer;
                 }
                 else
                 {
-                    optionsMap[PdfNames.Asset] = null;
+                    dictionary[PdfNames.Asset] = null;
                 }
             }
         }
