@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Private
 
-        private PdfRichMediaConfigurationCollection currentWrapper;
+        private PdfRichMediaConfigurationCollection configurations;
 
         private PdfRichMediaAssetCollection namesMap;
         #endregion
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
             // Assets is set before the configurations are built, because they receive namesMap and
             // would get null otherwise.
             Assets = new PdfRichMediaAssetCollection();
-            currentWrapper = new PdfRichMediaConfigurationCollection(this, namesMap);
+            configurations = new PdfRichMediaConfigurationCollection(this, namesMap);
         }
 
         internal PdfRichMediaContent(PdfCosDictionary optionsMap)
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
                 Assets = new PdfRichMediaAssetCollection();
             }
 
-            currentWrapper = new PdfRichMediaConfigurationCollection(this, namesMap);
+            configurations = new PdfRichMediaConfigurationCollection(this, namesMap);
         }
 
         #endregion
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Configurations
 
-        public PdfRichMediaConfigurationCollection Configurations { get { return currentWrapper; } }
+        public PdfRichMediaConfigurationCollection Configurations { get { return configurations; } }
 
         #endregion
 
