@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Annotations
 
         private PdfRichMediaConfigurationCollection configurations;
 
-        private PdfRichMediaAssetCollection namesMap;
+        private PdfRichMediaAssetCollection assets;
         #endregion
 
         #region PdfRichMediaContent()
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
             // Assets is set before the configurations are built, because they receive namesMap and
             // would get null otherwise.
             Assets = new PdfRichMediaAssetCollection();
-            configurations = new PdfRichMediaConfigurationCollection(this, namesMap);
+            configurations = new PdfRichMediaConfigurationCollection(this, assets);
         }
 
         internal PdfRichMediaContent(PdfCosDictionary optionsMap)
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Loaded assets go straight to the field, since the dictionary is already stored
                 // under the Assets key.
-                namesMap = new PdfRichMediaAssetCollection(assetsDictionary);
+                assets = new PdfRichMediaAssetCollection(assetsDictionary);
             }
             else
             {
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
                 Assets = new PdfRichMediaAssetCollection();
             }
 
-            configurations = new PdfRichMediaConfigurationCollection(this, namesMap);
+            configurations = new PdfRichMediaConfigurationCollection(this, assets);
         }
 
         #endregion
@@ -73,15 +73,15 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaAssetCollection Assets
         {
-            get { return namesMap; }
+            get { return assets; }
             internal set
             {
-                namesMap = value;
-                if (namesMap != null)
+                assets = value;
+                if (assets != null)
                 {
                     // The Assets key always holds the same dictionary that the collection edits,
                     // so later changes reach the document.
-                    optionsMap[PdfNames.Assets] = namesMap.CosDictionary;
+                    optionsMap[PdfNames.Assets] = assets.CosDictionary;
                 }
                 else
                 {
