@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             richMediaContent = new PdfRichMediaContent();
             // Content and settings dictionaries are created up front so the payload and activation
             // setters find them ready.
-            AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+            AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
 
             richMediaSettings = new PdfRichMediaSettings();
             AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A null value removes the RichMediaContent entry.
                 richMediaContent = value;
-                AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent != null ? richMediaContent.AttachPane : null;
+                AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent != null ? richMediaContent.CosDictionary : null;
             }
         }
 
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
                 if (richMediaContent == null)
                 {
                     richMediaContent = new PdfRichMediaContent();
-                    AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.AttachPane;
+                    AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
                 }
 
                 // Every payload is stored under the name FlashData and replaces the first asset,

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Annotations
         internal PdfRichMediaConfigurationCollection(PdfRichMediaContent owner, PdfRichMediaAssetCollection assets)
         {
             this.owner = owner;
-            PdfCosArray array = owner.AttachPane[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray array = owner.CosDictionary[PdfNames.Configurations] as PdfCosArray;
             if (array == null)
             {
                 return;
@@ -51,16 +51,16 @@ namespace Mivoza.Pdf.Annotations
         protected override void ClearItems()
         {
             base.ClearItems();
-            owner.AttachPane[PdfNames.Configurations] = null;
+            owner.CosDictionary[PdfNames.Configurations] = null;
         }
 
         private PdfCosArray Array()
         {
-            PdfCosArray array = owner.AttachPane[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray array = owner.CosDictionary[PdfNames.Configurations] as PdfCosArray;
             if (array == null)
             {
                 array = new PdfCosArray();
-                owner.AttachPane[PdfNames.Configurations] = array;
+                owner.CosDictionary[PdfNames.Configurations] = array;
             }
             return array;
         }

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region AttachPane
 
-        internal PdfCosDictionary AttachPane { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
 
         #endregion
 
