@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Internal
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -27,8 +27,8 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaContent()
         {
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.Type] = PdfNames.RichMediaContent;
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.Type] = PdfNames.RichMediaContent;
             // Assets is set before the configurations are built, because they receive namesMap and
             // would get null otherwise.
             Assets = new PdfRichMediaAssetCollection();
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
 
         internal PdfRichMediaContent(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
             var assetsDictionary = optionsMap[PdfNames.Assets] as PdfCosDictionary;
             if (assetsDictionary != null)
             {
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region AttachPane
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
         #endregion
 
@@ -81,11 +81,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The Assets key always holds the same dictionary that the collection edits,
                     // so later changes reach the document.
-                    optionsMap[PdfNames.Assets] = assets.CosDictionary;
+                    dictionary[PdfNames.Assets] = assets.CosDictionary;
                 }
                 else
                 {
-                    optionsMap[PdfNames.Assets] = null;
+                    dictionary[PdfNames.Assets] = null;
                 }
             }
         }
