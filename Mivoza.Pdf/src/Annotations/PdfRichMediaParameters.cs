@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Internal
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -20,22 +20,22 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfRichMediaParameters()
         {
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.Type] = PdfNames.RichMediaParams;
-            optionsMap[PdfNames.Binding] = PdfNames.Background;
-            optionsMap[PdfNames.FlashVars] = new PdfCosString("");
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.Type] = PdfNames.RichMediaParams;
+            dictionary[PdfNames.Binding] = PdfNames.Background;
+            dictionary[PdfNames.FlashVars] = new PdfCosString("");
         }
 
         internal PdfRichMediaParameters(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         #endregion
 
         #region CosDictionary
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } set { optionsMap = value; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
         #endregion
 
@@ -44,9 +44,9 @@ namespace Mivoza.Pdf.Annotations
         public String Variables
         {
             // A missing FlashVars entry reads as an empty string.
-            get { return optionsMap.GenerateStore("/FlashVars", ""); }
+            get { return dictionary.GenerateStore("/FlashVars", ""); }
             // A null value is stored as an empty string, so the key is never removed.
-            set { optionsMap[PdfNames.FlashVars] = new PdfCosString(value ?? ""); }
+            set { dictionary[PdfNames.FlashVars] = new PdfCosString(value ?? ""); }
         }
 
         #endregion
