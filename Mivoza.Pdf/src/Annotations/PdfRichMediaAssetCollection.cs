@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Private
 
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         #endregion
 
@@ -21,15 +21,15 @@ namespace Mivoza.Pdf.Annotations
 
         internal PdfRichMediaAssetCollection()
         {
-            optionsMap = new PdfCosDictionaryContainer();
+            dictionary = new PdfCosDictionaryContainer();
             // A new collection starts with an empty name array, so the overrides below always find
             // one.
-            optionsMap[PdfNames.Names] = new PdfCosArray();
+            dictionary[PdfNames.Names] = new PdfCosArray();
         }
 
         internal PdfRichMediaAssetCollection(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
             var names = optionsMap[PdfNames.Names] as PdfCosArray;
             if (names == null)
             {
@@ -64,13 +64,13 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        internal PdfCosDictionary CosDictionary { get { return optionsMap; } }
+        internal PdfCosDictionary CosDictionary { get { return dictionary; } }
 
         #region InsertItem()
 
         protected override void InsertItem(int index, PdfRichMediaAsset newItem)
         {
-            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
             // An asset whose dictionary is already in the array is silently not added, so the same
             // asset cannot appear twice.
             var assetLookupIndex = testPath.IndexOf(newItem.FileSpecification.CosContainer);
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void SetItem(int index, PdfRichMediaAsset newItem)
         {
-            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
             // Replacing with an asset already present anywhere in the array, including the one at
             // this index, is a silent no-op.
             var testLength = testPath.IndexOf(newItem.FileSpecification.CosContainer);
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
             // The dictionary at 2*index+1 is removed before the name at 2*index, so the first
             // removal does not shift the second slot.
             base.RemoveItem(index);
-            var valueType = optionsMap[PdfNames.Names] as PdfCosArray;
+            var valueType = dictionary[PdfNames.Names] as PdfCosArray;
             valueType.RemoveAt(2*index + 1);
             valueType.RemoveAt(2*index);
         }
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void ClearItems()
         {
-            var testPath = optionsMap[PdfNames.Names] as PdfCosArray;
+            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
             testPath.Clear();
             base.ClearItems();
         }
