@@ -8,14 +8,14 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DLightingScheme
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Pdf3DLightingScheme" /> class.
         /// </summary>
         public Pdf3DLightingScheme()
         {
-            optionsMap = new PdfCosDictionary();
+            dictionary = new PdfCosDictionary();
             // Artwork is written explicitly, although the getter also reports it when Subtype is
             // missing.
             Style = Pdf3DLightingStyle.Artwork;
@@ -23,19 +23,19 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DLightingScheme(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return optionsMap;
+                return dictionary;
             }
 
             set
             {
-                optionsMap = value;
+                dictionary = value;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DLightingStyle style = Pdf3DLightingStyle.Artwork;
                 // An absent Subtype reads as Artwork.
-                string name = optionsMap.GenerateStore("/Subtype", "/Artwork");
+                string name = dictionary.GenerateStore("/Subtype", "/Artwork");
                 // An unrecognised name also falls through to Artwork.
                 if (name == "/Artwork")
                 {
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
                 // The stored name is the enum member's name with a slash in front, for example
                 // Headlamp becomes /Headlamp. Renaming an enum member therefore changes the value
                 // written to the file.
-                optionsMap[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+                dictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
             }
         }
     }
