@@ -9,11 +9,11 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DNodeCollection : Collection<Pdf3DNode>
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         internal Pdf3DNodeCollection(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
 
             // Non-dictionary elements are skipped, so collection indexes can drift from array
             // indexes.
@@ -40,11 +40,11 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void InsertItem(int index, Pdf3DNode newItem)
         {
-            var na = optionsMap.GetKeyValueAsArray("/NA", null);
+            var na = dictionary.GetKeyValueAsArray("/NA", null);
             if (na == null)
             {
                 na = new PdfCosArray();
-                optionsMap[PdfNames.NA] = na;
+                dictionary[PdfNames.NA] = na;
             }
 
             // A node whose dictionary is already in the array is silently ignored.
@@ -65,11 +65,11 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void SetItem(int index, Pdf3DNode newItem)
         {
-            var na = optionsMap.GetKeyValueAsArray("/NA", null);
+            var na = dictionary.GetKeyValueAsArray("/NA", null);
             if (na == null)
             {
                 na = new PdfCosArray();
-                optionsMap[PdfNames.NA] = na;
+                dictionary[PdfNames.NA] = na;
             }
 
             // The base call checks the index before the array is written.
@@ -88,14 +88,14 @@ namespace Mivoza.Pdf.Annotations
             // entry.
             var removedItem = this[index];
             base.RemoveItem(index);
-            var na = optionsMap.GetKeyValueAsArray("/NA", null);
+            var na = dictionary.GetKeyValueAsArray("/NA", null);
             if (na != null)
             {
                 na.Remove(removedItem.CosDictionary);
                 // An emptied array is removed, so the NA entry disappears.
                 if (na.Length == 0)
                 {
-                    optionsMap[PdfNames.NA] = null;
+                    dictionary[PdfNames.NA] = null;
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Annotations
         protected override void ClearItems()
         {
             base.ClearItems();
-            optionsMap[PdfNames.NA] = null;
+            dictionary[PdfNames.NA] = null;
         }
     }
 }
