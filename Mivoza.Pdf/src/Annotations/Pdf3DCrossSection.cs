@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DCrossSection
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Pdf3DCrossSection" /> class.
@@ -18,25 +18,25 @@ namespace Mivoza.Pdf.Annotations
         {
             // A new plane gets opacity 0.5 and intersection colouring off. No centre, orientation
             // or colours are set yet.
-            optionsMap = new PdfCosDictionaryContainer();
-            optionsMap[PdfNames.PO] = new PdfCosNumber(0.5d);
-            optionsMap[PdfNames.IV] = new PdfCosBoolean(false);
+            dictionary = new PdfCosDictionaryContainer();
+            dictionary[PdfNames.PO] = new PdfCosNumber(0.5d);
+            dictionary[PdfNames.IV] = new PdfCosBoolean(false);
         }
 
         internal Pdf3DCrossSection(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return optionsMap;
+                return dictionary;
             }
             set
             {
-                optionsMap = value;
+                dictionary = value;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] center = null;
-                var cs = optionsMap[PdfNames.C] as PdfCosArray;
+                var cs = dictionary[PdfNames.C] as PdfCosArray;
                 if (cs != null)
                 {
                     // No length check is made here, so a document entry with any number of values
@@ -68,11 +68,11 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     var cs = new PdfCosArray(value);
-                    optionsMap[PdfNames.C] = cs;
+                    dictionary[PdfNames.C] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.C] = null;
+                    dictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 object[] orientation = null;
-                var cs = optionsMap[PdfNames.O] as PdfCosArray;
+                var cs = dictionary[PdfNames.O] as PdfCosArray;
                 if (cs != null)
                 {
                     // A PDF null in the array comes back as a null element, so callers must allow
@@ -131,11 +131,11 @@ namespace Mivoza.Pdf.Annotations
                             cs.Add(new PdfCosNumber((double)value[i]));
                         }
                     }
-                    optionsMap[PdfNames.O] = cs;
+                    dictionary[PdfNames.O] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.O] = null;
+                    dictionary[PdfNames.O] = null;
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // When the entry is missing, the getter reports 0.5, the same value the
                 // constructor writes.
-                return optionsMap.CleanMenuItem("/PO", 0.5);
+                return dictionary.CleanMenuItem("/PO", 0.5);
             }
             set
             {
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 1;
                 }
 
-                optionsMap[PdfNames.PO] = new PdfCosNumber(value);
+                dictionary[PdfNames.PO] = new PdfCosNumber(value);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                var cs = optionsMap[PdfNames.PC] as PdfCosArray;
+                var cs = dictionary[PdfNames.PC] as PdfCosArray;
                 // Here the array has four elements, with the colour space name at index 0, so the
                 // components are read from indices 1..3.
                 if (cs != null && cs.Length == 4)
@@ -202,11 +202,11 @@ namespace Mivoza.Pdf.Annotations
                     cs.Add(new PdfCosNumber(value.G / 255d));
                     cs.Add(new PdfCosNumber(value.B / 255d));
 
-                    optionsMap[PdfNames.PC] = cs;
+                    dictionary[PdfNames.PC] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.PC] = null;
+                    dictionary[PdfNames.PC] = null;
                 }
             }
         }
@@ -218,11 +218,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return optionsMap.ShowSolution("/IV", false);
+                return dictionary.ShowSolution("/IV", false);
             }
             set
             {
-                optionsMap[PdfNames.IV] = new PdfCosBoolean(value);
+                dictionary[PdfNames.IV] = new PdfCosBoolean(value);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                var cs = optionsMap[PdfNames.IC] as PdfCosArray;
+                var cs = dictionary[PdfNames.IC] as PdfCosArray;
                 // Same four-element layout as Color: the name comes first and the components
                 // follow.
                 if (cs != null && cs.Length == 4)
@@ -260,11 +260,11 @@ namespace Mivoza.Pdf.Annotations
                     cs.Add(new PdfCosNumber(value.G / 255d));
                     cs.Add(new PdfCosNumber(value.B / 255d));
 
-                    optionsMap[PdfNames.IC] = cs;
+                    dictionary[PdfNames.IC] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.IC] = null;
+                    dictionary[PdfNames.IC] = null;
                 }
             }
         }
