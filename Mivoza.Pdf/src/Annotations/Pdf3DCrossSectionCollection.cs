@@ -9,11 +9,11 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DCrossSectionCollection : Collection<Pdf3DCrossSection>
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         internal Pdf3DCrossSectionCollection(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
 
             // Only dictionary elements are wrapped. Other entries are skipped, so Count can be
             // smaller than the array length, and later indexes then differ between the two.
@@ -41,11 +41,11 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, Pdf3DCrossSection newItem)
         {
             // The array is created on first insert, so an empty collection has no SA entry.
-            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
+            var sa = dictionary.GetKeyValueAsArray("/SA", null);
             if (sa == null)
             {
                 sa = new PdfCosArray();
-                optionsMap[PdfNames.SA] = sa;
+                dictionary[PdfNames.SA] = sa;
             }
 
             // A dictionary that is already in the array is ignored. The item is not added twice,
@@ -67,11 +67,11 @@ namespace Mivoza.Pdf.Annotations
         /// index is less than zero.-or-index is greater than Count.</exception>
         protected override void SetItem(int index, Pdf3DCrossSection newItem)
         {
-            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
+            var sa = dictionary.GetKeyValueAsArray("/SA", null);
             if (sa == null)
             {
                 sa = new PdfCosArray();
-                optionsMap[PdfNames.SA] = sa;
+                dictionary[PdfNames.SA] = sa;
             }
 
             // The base call checks the index first, so an out-of-range index throws before the
@@ -91,14 +91,14 @@ namespace Mivoza.Pdf.Annotations
             // entry.
             var removedItem = this[index];
             base.RemoveItem(index);
-            var sa = optionsMap[PdfNames.SA] as PdfCosArray;
+            var sa = dictionary[PdfNames.SA] as PdfCosArray;
             if (sa != null)
             {
                 sa.Remove(removedItem.CosDictionary);
                 // An emptied array is removed, matching the state before the first insert.
                 if (sa.Length == 0)
                 {
-                    optionsMap[PdfNames.SA] = null;
+                    dictionary[PdfNames.SA] = null;
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
         {
             base.ClearItems();
             // Clearing removes the whole SA entry rather than leaving an empty array.
-            optionsMap[PdfNames.SA] = null;
+            dictionary[PdfNames.SA] = null;
         }
     }
 }
