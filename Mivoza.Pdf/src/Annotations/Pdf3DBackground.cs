@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DBackground
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Pdf3DBackground" /> class.
@@ -17,35 +17,35 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DBackground()
         {
             // A new background is filled with white on DeviceRGB, and Extend is off.
-            optionsMap = new PdfCosDictionaryContainer();
+            dictionary = new PdfCosDictionaryContainer();
 
-            optionsMap[PdfNames.Subtype] = PdfNames.SC;
-            optionsMap[PdfNames.Type] = PdfNames._3DBG;
-            optionsMap[PdfNames.CS] = PdfNames.DeviceRGB;
-            optionsMap[PdfNames.EA] = new PdfCosBoolean(false);
+            dictionary[PdfNames.Subtype] = PdfNames.SC;
+            dictionary[PdfNames.Type] = PdfNames._3DBG;
+            dictionary[PdfNames.CS] = PdfNames.DeviceRGB;
+            dictionary[PdfNames.EA] = new PdfCosBoolean(false);
 
             // The colour space name goes in front of the three components, which gives four
             // elements. The Color getter only accepts three, so it returns null for this default
             // until Color is set.
             var cs = new PdfCosArray(new double[] { 1, 1, 1 });
             cs.Insert(0, PdfNames.DeviceRGB);
-            optionsMap[PdfNames.C] = cs;
+            dictionary[PdfNames.C] = cs;
         }
 
         internal Pdf3DBackground(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return optionsMap;
+                return dictionary;
             }
             set
             {
-                optionsMap = value;
+                dictionary = value;
             }
         }
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                var cs = optionsMap[PdfNames.C] as PdfCosArray;
+                var cs = dictionary[PdfNames.C] as PdfCosArray;
                 // The colour is read only from a three-element array. Any other length, such as
                 // the four-element default, gives null.
                 if (cs != null && cs.Length == 3)
@@ -85,11 +85,11 @@ namespace Mivoza.Pdf.Annotations
                     cs.Add(new PdfCosNumber(value.G / 255d));
                     cs.Add(new PdfCosNumber(value.B / 255d));
 
-                    optionsMap[PdfNames.C] = cs;
+                    dictionary[PdfNames.C] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.C] = null;
+                    dictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -102,11 +102,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return optionsMap.ShowSolution("/EA", false);
+                return dictionary.ShowSolution("/EA", false);
             }
             set
             {
-                optionsMap[PdfNames.EA] = new PdfCosBoolean(value);
+                dictionary[PdfNames.EA] = new PdfCosBoolean(value);
             }
         }
     }
