@@ -8,32 +8,32 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DNode
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Pdf3DNode" /> class.
         /// </summary>
         public Pdf3DNode()
         {
-            optionsMap = new PdfCosDictionaryContainer();
+            dictionary = new PdfCosDictionaryContainer();
             // 100 is clamped by the setter, so a new node stores opacity 1.
             Opacity = 100;
         }
 
         internal Pdf3DNode(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return optionsMap;
+                return dictionary;
             }
             set
             {
-                optionsMap = value;
+                dictionary = value;
             }
         }
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Returns null when the node has no N entry.
-                return optionsMap.GenerateStore("/N", null);
+                return dictionary.GenerateStore("/N", null);
             }
             set
             {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new System.ArgumentNullException("Name", "Name cannot be null or empty.");
                 }
-                optionsMap[PdfNames.N] = new PdfCosString(value);
+                dictionary[PdfNames.N] = new PdfCosString(value);
             }
         }
 
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as fully opaque.
-                return optionsMap.CleanMenuItem("/O", 1d);
+                return dictionary.CleanMenuItem("/O", 1d);
             }
             set
             {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 1;
                 }
 
-                optionsMap[PdfNames.O] = new PdfCosNumber(value);
+                dictionary[PdfNames.O] = new PdfCosNumber(value);
             }
         }
 
@@ -93,11 +93,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as visible.
-                return optionsMap.ShowSolution("/V", true);
+                return dictionary.ShowSolution("/V", true);
             }
             set
             {
-                optionsMap[PdfNames.V] = new PdfCosBoolean(value);
+                dictionary[PdfNames.V] = new PdfCosBoolean(value);
             }
         }
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] components = null;
-                var cs = optionsMap[PdfNames.M] as PdfCosArray;
+                var cs = dictionary[PdfNames.M] as PdfCosArray;
                 if (cs != null)
                 {
                     components = cs.ToDoubleArray();
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     var cs = new PdfCosArray(value);
-                    optionsMap[PdfNames.M] = cs;
+                    dictionary[PdfNames.M] = cs;
                 }
                 else
                 {
-                    optionsMap[PdfNames.M] = null;
+                    dictionary[PdfNames.M] = null;
                 }
             }
         }
