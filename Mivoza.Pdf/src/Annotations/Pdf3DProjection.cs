@@ -8,32 +8,32 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DProjection
     {
-        private PdfCosDictionary optionsMap;
+        private PdfCosDictionary dictionary;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Pdf3DProjection" /> class.
         /// </summary>
         public Pdf3DProjection()
         {
-            optionsMap = new PdfCosDictionaryContainer();
+            dictionary = new PdfCosDictionaryContainer();
 
             // These values are written as names, and the getters read them back through
             // GenerateStore, just as they read other names.
-            optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName("/P");
-            optionsMap[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
-            optionsMap[PdfNames.FOV] = new PdfCosNumber(90);
+            dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/P");
+            dictionary[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
+            dictionary[PdfNames.FOV] = new PdfCosNumber(90);
         }
 
         internal Pdf3DProjection(PdfCosDictionary optionsMap)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = optionsMap;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return optionsMap;
+                return dictionary;
             }
         }
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing Subtype reads as orthographic, while a new instance is created as
                 // perspective.
-                string name = optionsMap.GenerateStore("/Subtype", "/O");
+                string name = dictionary.GenerateStore("/Subtype", "/O");
                 if (name == "/O")
                 {
                     return Pdf3DProjectionType.Orthographic;
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string name = value == Pdf3DProjectionType.Orthographic ? "/O" : "/P";
-                optionsMap[PdfNames.Subtype] = PdfNames.GetMatchingName(name);
+                dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing entry, or /ANF, means automatic clipping; any other value means
                 // explicit.
-                string name = optionsMap.GenerateStore("/CS", "/ANF");
+                string name = dictionary.GenerateStore("/CS", "/ANF");
                 if (name == "/ANF")
                 {
                     return Pdf3DProjectionClippingStyle.AutomaticNearFar;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string name = value == Pdf3DProjectionClippingStyle.AutomaticNearFar ? "/ANF" : "/XNF";
-                optionsMap[PdfNames.CS] = PdfNames.GetMatchingName(name);
+                dictionary[PdfNames.CS] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -91,11 +91,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return optionsMap.CleanMenuItem("/F", 0d);
+                return dictionary.CleanMenuItem("/F", 0d);
             }
             set
             {
-                optionsMap[PdfNames.F] = new PdfCosNumber(value);
+                dictionary[PdfNames.F] = new PdfCosNumber(value);
             }
         }
 
@@ -106,11 +106,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return optionsMap.CleanMenuItem("/N", 0d);
+                return dictionary.CleanMenuItem("/N", 0d);
             }
             set
             {
-                optionsMap[PdfNames.N] = new PdfCosNumber(value);
+                dictionary[PdfNames.N] = new PdfCosNumber(value);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return optionsMap.CleanMenuItem("/FOV", 0d);
+                return dictionary.CleanMenuItem("/FOV", 0d);
             }
             set
             {
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 0;
                 }
 
-                optionsMap[PdfNames.FOV] = new PdfCosNumber(value);
+                dictionary[PdfNames.FOV] = new PdfCosNumber(value);
             }
         }
 
@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Annotations
                 // afterwards makes this read the other key.
                 if (Type == Pdf3DProjectionType.Orthographic)
                 {
-                    return optionsMap.CleanMenuItem("/OS", 0d);
+                    return dictionary.CleanMenuItem("/OS", 0d);
                 }
-                return optionsMap.CleanMenuItem("/PS", 0d);
+                return dictionary.CleanMenuItem("/PS", 0d);
             }
             set
             {
@@ -165,11 +165,11 @@ namespace Mivoza.Pdf.Annotations
                 // The current Type decides the key, so set Type before Scaling.
                 if (Type == Pdf3DProjectionType.Orthographic)
                 {
-                    optionsMap[PdfNames.OS] = new PdfCosNumber(value);
+                    dictionary[PdfNames.OS] = new PdfCosNumber(value);
                 }
                 else
                 {
-                    optionsMap[PdfNames.PS] = new PdfCosNumber(value);
+                    dictionary[PdfNames.PS] = new PdfCosNumber(value);
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DProjectionOrthoScaleStrategy strategy = Pdf3DProjectionOrthoScaleStrategy.Absolute;
                 // A missing or unrecognised OB value reads as Absolute.
-                string name = optionsMap.GenerateStore("/OB", "");
+                string name = dictionary.GenerateStore("/OB", "");
                 switch (name)
                 {
                     case "/W": strategy = Pdf3DProjectionOrthoScaleStrategy.Width; break;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Annotations
                     case Pdf3DProjectionOrthoScaleStrategy.Min: name = "/Min"; break;
                     case Pdf3DProjectionOrthoScaleStrategy.Max: name = "/Max"; break;
                 }
-                optionsMap[PdfNames.OB] = PdfNames.GetMatchingName(name);
+                dictionary[PdfNames.OB] = PdfNames.GetMatchingName(name);
             }
         }
     }
