@@ -11,11 +11,11 @@ namespace Mivoza.Pdf.Annotations
 	/// </summary>
 	public class PdfAnnotationCollection : Collection<PdfAnnotation>
 	{
-		private PdfPage optionsMap;
+		private PdfPage page;
 
 		internal PdfAnnotationCollection(PdfPage optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.page = optionsMap;
 		}
 
 		protected override void InsertItem(int index, PdfAnnotation newItem)
@@ -24,15 +24,15 @@ namespace Mivoza.Pdf.Annotations
 			// list and /Annots unchanged.
 			if (base.IndexOf(newItem) == -1)
 			{
-				PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+				PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 				if (accumulatedPayload == null)
 				{
 					accumulatedPayload = new PdfCosArray();
-					this.optionsMap.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+					this.page.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
 				}
 
 				base.InsertItem(index, newItem);
-				newItem.Page = this.optionsMap;
+				newItem.Page = this.page;
 
 				// The dictionary is inserted only if /Annots does not hold it yet, which can leave
 				// the list and array indices out of step when the array was filled beforehand.
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					accumulatedPayload.Insert(index, newItem.AnnotationDictionary);
 					// The /P entry points the annotation dictionary back at its page dictionary.
-					newItem.AnnotationDictionary[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+					newItem.AnnotationDictionary[PdfNames.P] = this.page.ContentStreamContainer;
 				}
 			}
 		}
@@ -55,15 +55,15 @@ namespace Mivoza.Pdf.Annotations
 			exitSup.Page = null;
 			base.SetItem(index, newItem);
 
-			newItem.Page = this.optionsMap;
-			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			newItem.Page = this.page;
+			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 			if (accumulatedPayload == null)
 			{
 				accumulatedPayload = new PdfCosArray();
-				this.optionsMap.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+				this.page.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
 			}
 			accumulatedPayload[index] = newItem.AnnotationDictionary;
-			newItem.AnnotationDictionary[PdfNames.P] = this.optionsMap.ContentStreamContainer;
+			newItem.AnnotationDictionary[PdfNames.P] = this.page.ContentStreamContainer;
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Annotations
 			exitSup.Page = null;
 			base.RemoveItem(index);
 
-			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 			accumulatedPayload.RemoveAt(index);
 		}
 
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
 				base.Items[i].AnnotationDictionary[PdfNames.P] = null;
 			}
 
-			this.optionsMap.ContentStreamContainer[PdfNames.Annots] = null;
+			this.page.ContentStreamContainer[PdfNames.Annots] = null;
 			base.ClearItems();
 		}
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Annotations
 			// /Annots is moved by hand to match.
 			base.RemoveItem(excludeConstraint);
 			base.InsertItem(excludeConstraint + step, annotation);
-			PdfCosArray accumulatedPayload = this.optionsMap.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 			PdfCosObject dataBuffer = accumulatedPayload[excludeConstraint];
 			accumulatedPayload.RemoveAt(excludeConstraint);
 			accumulatedPayload.Insert(excludeConstraint + step, dataBuffer);
