@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations
         {
             dictionary = new PdfCosDictionaryContainer();
             dictionary[PdfNames.Type] = PdfNames.RichMediaContent;
-            // Assets is set before the configurations are built, because they receive namesMap and
+            // Assets is set before the configurations are built, because they receive assets and
             // would get null otherwise.
             Assets = new PdfRichMediaAssetCollection();
             configurations = new PdfRichMediaConfigurationCollection(this, assets);

@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Forms
 		internal override void ConnectStub()
 		{
 			// The base class must connect first because the dictionaries below are read from
-			// ProcessCondition.
+			// AnnotationDictionary.
 			base.ConnectStub();
 
 			// parse ap
