@@ -32,25 +32,25 @@ namespace Mivoza.Pdf.Annotations
             Parameters = new PdfRichMediaParameters();
         }
 
-        internal PdfRichMediaInstance(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
+        internal PdfRichMediaInstance(PdfCosDictionary dictionary, PdfRichMediaAssetCollection assets)
         {
-            this.dictionary = optionsMap;
-            var parametersDictionary = optionsMap[PdfNames.Params] as PdfCosDictionary;
+            this.dictionary = dictionary;
+            var parametersDictionary = dictionary[PdfNames.Params] as PdfCosDictionary;
             if (parametersDictionary != null)
             {
                 // A Params entry that is not a dictionary leaves Parameters null, and nothing is
                 // added.
                 this.parameters = new PdfRichMediaParameters(parametersDictionary);
             }
-            var assetDictionary = optionsMap[PdfNames.Asset] as PdfCosDictionary;
+            var assetDictionary = dictionary[PdfNames.Asset] as PdfCosDictionary;
             // The asset is resolved by reference identity of its dictionary against the shared
-            // collection; the last match wins. The currentWrapper here is the parameter, not the
+            // collection; the last match wins. The assets here is the parameter, not the
             // field, and it must not be null.
-            for (var i = 0; i < currentWrapper.Count; i++)
+            for (var i = 0; i < assets.Count; i++)
             {
-                if (currentWrapper[i].FileSpecification.CosContainer == assetDictionary)
+                if (assets[i].FileSpecification.CosContainer == assetDictionary)
                 {
-                    asset = currentWrapper[i];
+                    asset = assets[i];
                 }
             }
 
