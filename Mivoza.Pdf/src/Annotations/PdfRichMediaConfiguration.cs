@@ -34,10 +34,10 @@ namespace Mivoza.Pdf.Annotations
             instances = new PdfRichMediaInstanceCollection(this, new PdfRichMediaAssetCollection());
         }
 
-        internal PdfRichMediaConfiguration(PdfCosDictionary optionsMap, PdfRichMediaAssetCollection currentWrapper)
+        internal PdfRichMediaConfiguration(PdfCosDictionary dictionary, PdfRichMediaAssetCollection assets)
         {
-            this.dictionary = optionsMap;
-            this.instances = new PdfRichMediaInstanceCollection(this, currentWrapper);
+            this.dictionary = dictionary;
+            this.instances = new PdfRichMediaInstanceCollection(this, assets);
         }
 
         #endregion
