@@ -44,8 +44,8 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
         }
 
-        internal PdfRichMediaAnnotation(PdfCosDictionary optionsMap)
-            : base(optionsMap)
+        internal PdfRichMediaAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             annotationType = PdfAnnotationType.RichMedia;
 
