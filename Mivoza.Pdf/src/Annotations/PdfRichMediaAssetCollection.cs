@@ -27,14 +27,14 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.Names] = new PdfCosArray();
         }
 
-        internal PdfRichMediaAssetCollection(PdfCosDictionary optionsMap)
+        internal PdfRichMediaAssetCollection(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
-            var names = optionsMap[PdfNames.Names] as PdfCosArray;
+            this.dictionary = dictionary;
+            var names = dictionary[PdfNames.Names] as PdfCosArray;
             if (names == null)
             {
                 names = new PdfCosArray();
-                optionsMap[PdfNames.Names] = names;
+                dictionary[PdfNames.Names] = names;
             }
 
             var index = 0;
