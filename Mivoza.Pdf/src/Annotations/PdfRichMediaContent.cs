@@ -35,10 +35,10 @@ namespace Mivoza.Pdf.Annotations
             configurations = new PdfRichMediaConfigurationCollection(this, assets);
         }
 
-        internal PdfRichMediaContent(PdfCosDictionary optionsMap)
+        internal PdfRichMediaContent(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
-            var assetsDictionary = optionsMap[PdfNames.Assets] as PdfCosDictionary;
+            this.dictionary = dictionary;
+            var assetsDictionary = dictionary[PdfNames.Assets] as PdfCosDictionary;
             if (assetsDictionary != null)
             {
                 // Loaded assets go straight to the field, since the dictionary is already stored
