@@ -26,9 +26,9 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.FlashVars] = new PdfCosString("");
         }
 
-        internal PdfRichMediaParameters(PdfCosDictionary optionsMap)
+        internal PdfRichMediaParameters(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         #endregion
