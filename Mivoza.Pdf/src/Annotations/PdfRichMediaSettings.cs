@@ -34,11 +34,11 @@ namespace Mivoza.Pdf.Annotations
             MediaDeactivation = new PdfRichMediaDeactivation();
         }
 
-        internal PdfRichMediaSettings(PdfCosDictionary optionsMap)
+        internal PdfRichMediaSettings(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
 
-            var activateName = optionsMap[PdfNames.Activation] as PdfCosDictionary;
+            var activateName = dictionary[PdfNames.Activation] as PdfCosDictionary;
             if (activateName != null)
             {
                 // An existing activation dictionary is wrapped and not rewritten.
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Annotations
                 MediaActivation = new PdfRichMediaActivation();
             }
 
-            var testSeed = optionsMap[PdfNames.Deactivation] as PdfCosDictionary;
+            var testSeed = dictionary[PdfNames.Deactivation] as PdfCosDictionary;
             if (testSeed != null)
             {
                 mediaDeactivation = new PdfRichMediaDeactivation(testSeed);
