@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType._3D;
         }
 
-        internal Pdf3DAnnotation(PdfCosDictionary optionsMap)
-            : base(optionsMap)
+        internal Pdf3DAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             // Only a dictionary value is wrapped; if the entry is missing or not a dictionary,
             // Stream stays null.
