@@ -32,9 +32,9 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.C] = cs;
         }
 
-        internal Pdf3DBackground(PdfCosDictionary optionsMap)
+        internal Pdf3DBackground(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
