@@ -23,9 +23,9 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.IV] = new PdfCosBoolean(false);
         }
 
-        internal Pdf3DCrossSection(PdfCosDictionary optionsMap)
+        internal Pdf3DCrossSection(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
