@@ -11,13 +11,13 @@ namespace Mivoza.Pdf.Annotations
     {
         private PdfCosDictionary dictionary;
 
-        internal Pdf3DCrossSectionCollection(PdfCosDictionary optionsMap)
+        internal Pdf3DCrossSectionCollection(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
 
             // Only dictionary elements are wrapped. Other entries are skipped, so Count can be
             // smaller than the array length, and later indexes then differ between the two.
-            var sa = optionsMap.GetKeyValueAsArray("/SA", null);
+            var sa = dictionary.GetKeyValueAsArray("/SA", null);
             if (sa != null)
             {
                 for (int i = 0; i < sa.Length; i++)
