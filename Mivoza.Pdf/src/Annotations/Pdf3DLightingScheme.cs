@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.Annotations
             Style = Pdf3DLightingStyle.Artwork;
         }
 
-        internal Pdf3DLightingScheme(PdfCosDictionary optionsMap)
+        internal Pdf3DLightingScheme(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
