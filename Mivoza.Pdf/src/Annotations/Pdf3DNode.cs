@@ -20,9 +20,9 @@ namespace Mivoza.Pdf.Annotations
             Opacity = 100;
         }
 
-        internal Pdf3DNode(PdfCosDictionary optionsMap)
+        internal Pdf3DNode(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
