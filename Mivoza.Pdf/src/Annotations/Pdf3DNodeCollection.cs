@@ -11,13 +11,13 @@ namespace Mivoza.Pdf.Annotations
     {
         private PdfCosDictionary dictionary;
 
-        internal Pdf3DNodeCollection(PdfCosDictionary optionsMap)
+        internal Pdf3DNodeCollection(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
 
             // Non-dictionary elements are skipped, so collection indexes can drift from array
             // indexes.
-            var na = optionsMap.GetKeyValueAsArray("/NA", null);
+            var na = dictionary.GetKeyValueAsArray("/NA", null);
             if (na != null)
             {
                 for (int i = 0; i < na.Length; i++)
