@@ -24,9 +24,9 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.FOV] = new PdfCosNumber(90);
         }
 
-        internal Pdf3DProjection(PdfCosDictionary optionsMap)
+        internal Pdf3DProjection(PdfCosDictionary dictionary)
         {
-            this.dictionary = optionsMap;
+            this.dictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
