@@ -13,9 +13,9 @@ namespace Mivoza.Pdf.Annotations
 	{
 		private PdfPage page;
 
-		internal PdfAnnotationCollection(PdfPage optionsMap)
+		internal PdfAnnotationCollection(PdfPage page)
 		{
-			this.page = optionsMap;
+			this.page = page;
 		}
 
 		protected override void InsertItem(int index, PdfAnnotation newItem)
