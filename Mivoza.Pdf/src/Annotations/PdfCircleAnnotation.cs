@@ -19,8 +19,8 @@ namespace Mivoza.Pdf.Annotations
 			this.GenerateClient();
 		}
 
-		internal PdfCircleAnnotation(PdfCosDictionary optionsMap)
-			: base(optionsMap)
+		internal PdfCircleAnnotation(PdfCosDictionary dictionary)
+			: base(dictionary)
 		{
 			base.annotationType = PdfAnnotationType.Circle;
 		}
