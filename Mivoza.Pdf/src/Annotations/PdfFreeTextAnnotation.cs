@@ -31,8 +31,8 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType.FreeText;
         }
 
-        internal PdfFreeTextAnnotation(PdfCosDictionary optionsMap)
-            : base(optionsMap)
+        internal PdfFreeTextAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             annotationType = PdfAnnotationType.FreeText;
             ConnectStub();
