@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations
         /// A loaded dictionary is used as it is, with none of the defaults set by the public
         /// constructor.
         /// </summary>
-        internal PdfInkAnnotation(PdfCosDictionary optionsMap) : base(optionsMap)
+        internal PdfInkAnnotation(PdfCosDictionary dictionary) : base(dictionary)
         {
             this.annotationType = PdfAnnotationType.Ink;
         }
