@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
         /// Used for annotations read from an existing dictionary; the appearance is not rebuilt
         /// here, so any stored one is kept until a property changes.
         /// </summary>
-        internal PdfLineAnnotation(PdfCosDictionary optionsMap) : base(optionsMap)
+        internal PdfLineAnnotation(PdfCosDictionary dictionary) : base(dictionary)
         {
             annotationType = PdfAnnotationType.Line;
         }
