@@ -16,8 +16,8 @@ namespace Mivoza.Pdf.Annotations
 			this.Subject = base.GetType().Name;
 		}
 
-		internal PdfMarkupAnnotation(PdfCosDictionary optionsMap)
-			: base(optionsMap)
+		internal PdfMarkupAnnotation(PdfCosDictionary dictionary)
+			: base(dictionary)
 		{
 		}
 
