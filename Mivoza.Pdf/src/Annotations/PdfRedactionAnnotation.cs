@@ -43,14 +43,14 @@ namespace Mivoza.Pdf.Annotations
             GenerateClient();
         }
 
-        internal PdfRedactionAnnotation(PdfCosDictionary optionsMap)
-            : base(optionsMap)
+        internal PdfRedactionAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             annotationType = PdfAnnotationType.Redaction;
 
             // An RO entry that is not a stream is ignored and the annotation behaves as if it had
             // no overlay.
-            PdfCosStream roStream = optionsMap[PdfNames.RO] as PdfCosStream;
+            PdfCosStream roStream = dictionary[PdfNames.RO] as PdfCosStream;
             if (roStream != null)
             {
                 roId = new PdfFormXObject(roStream);
