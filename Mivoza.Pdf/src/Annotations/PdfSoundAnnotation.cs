@@ -53,8 +53,8 @@ namespace Mivoza.Pdf.Annotations
 		/// Wraps an existing dictionary, so no appearance is regenerated and existing entries are
 		/// kept.
 		/// </summary>
-		internal PdfSoundAnnotation(PdfCosDictionary optionsMap)
-			:base(optionsMap)
+		internal PdfSoundAnnotation(PdfCosDictionary dictionary)
+			:base(dictionary)
 		{
 			this.annotationType = PdfAnnotationType.Sound;
 			
