@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Loading from a dictionary keeps its existing appearance instead of regenerating it.
 		/// </summary>
-		internal PdfSquareAnnotation(PdfCosDictionary optionsMap)
-			:base(optionsMap)
+		internal PdfSquareAnnotation(PdfCosDictionary dictionary)
+			:base(dictionary)
 		{
           this.annotationType = PdfAnnotationType.Square;
 		}		
