@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 // Zero is allowed; a zero width draws no border and adds no inset in
-                // UnregisterSolution.
+                // DrawBorder.
                 if (value < 0.0d)
                 {
                     throw new ArgumentOutOfRangeException("BorderWidth");
@@ -533,7 +533,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The border is drawn first and returns its width per side, in the order left, top,
             // right, bottom. All four are 0 when there is no colour or no width.
-            var borders = UnregisterSolution(appearance);
+            var borders = DrawBorder(appearance);
 
             // The clip rectangle is inset by the borders so the fill and text cannot paint over
             // the border.
@@ -662,7 +662,7 @@ namespace Mivoza.Pdf.Annotations
         /// The stroke runs along the middle of the border line, inset by half the width. This keeps
         /// the full stroke inside the box.
         /// </summary>
-        private double[] UnregisterSolution(PdfAnnotationAppearance optionsMap, bool currentWrapper = false)
+        private double[] DrawBorder(PdfAnnotationAppearance optionsMap, bool currentWrapper = false)
         {
             PdfColor borderColor = BorderColor;
             double borderWidth = BorderWidth;
