@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The fill covers the full box from 0,0, but it is drawn after the clip, so only
                 // the inside of the border shows.
-                FindClient(appearance, interiorColor);
+                FillBackground(appearance, interiorColor);
             }
 
             // Without a font, the appearance is left with only the border and fill.
@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.Annotations
         /// Fills the full appearance rectangle with the given colour using a non-stroking colour
         /// space and components.
         /// </summary>
-        private void FindClient(PdfAnnotationAppearance optionsMap, PdfColor currentWrapper)
+        private void FillBackground(PdfAnnotationAppearance optionsMap, PdfColor currentWrapper)
         {
             double width = optionsMap.Width;
             double height = optionsMap.Height;
