@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Annotations
                 generatorInstance = value;
                 // DA and DR are rewritten together, so the font name in DA always has a matching
                 // entry in DR.
-                GenerateDrive(generatorInstance, TextColor);
+                SetDefaultAppearance(generatorInstance, TextColor);
 
                 GenerateClient();
             }
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // The font is passed through unchanged so the DA keeps its Tf part when only the
                 // colour changes.
-                GenerateDrive(generatorInstance, value);
+                SetDefaultAppearance(generatorInstance, value);
                 GenerateClient();
             }
         }
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// With a null font, DA holds only the colour part and DR is left as it was.
         /// </summary>
-        private void GenerateDrive(PdfFont optionsMap, PdfColor currentWrapper)
+        private void SetDefaultAppearance(PdfFont optionsMap, PdfColor currentWrapper)
         {
             string da = EditFile(optionsMap, currentWrapper);
 
