@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         private void SetDefaultAppearance(PdfFont optionsMap, PdfColor currentWrapper)
         {
-            string da = EditFile(optionsMap, currentWrapper);
+            string da = BuildDefaultAppearance(optionsMap, currentWrapper);
 
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Annotations
         /// Builds for example "/F1 12 Tf 0 0 0 rg ". The 0.###### format drops trailing zeros and
         /// uses a dot whatever the culture.
         /// </summary>
-        private string EditFile(PdfFont optionsMap, PdfColor currentWrapper)
+        private string BuildDefaultAppearance(PdfFont optionsMap, PdfColor currentWrapper)
         {
             string fontPart = "";
 
@@ -568,7 +568,7 @@ namespace Mivoza.Pdf.Annotations
             defaultResourceDictionary[PdfNames.Font] = fontContainer;
             fontContainer[Font.BaseFontName] = Font.FontDictionary;
 
-            string da = EditFile(Font, TextColor);
+            string da = BuildDefaultAppearance(Font, TextColor);
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
             string contents = Contents;
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Annotations
 
             // DA in the dictionary names the chosen font, while the stream uses the normalized
             // font. The two can differ.
-            string fontPart = EditFile(normalizedTextFontInstance, TextColor);
+            string fontPart = BuildDefaultAppearance(normalizedTextFontInstance, TextColor);
 
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, fontPart);
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
