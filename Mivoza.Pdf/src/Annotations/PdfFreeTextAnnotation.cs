@@ -398,13 +398,13 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// With a null font, DA holds only the colour part and DR is left as it was.
         /// </summary>
-        private void SetDefaultAppearance(PdfFont optionsMap, PdfColor currentWrapper)
+        private void SetDefaultAppearance(PdfFont font, PdfColor textColor)
         {
-            string da = BuildDefaultAppearance(optionsMap, currentWrapper);
+            string da = BuildDefaultAppearance(font, textColor);
 
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
-            if (optionsMap != null)
+            if (font != null)
             {
                 PdfCosDictionary resourcesDictionary = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary fontDictionaryContainer = new PdfCosDictionary();
                 // DR's font dictionary is replaced, not merged, so it only ever names the current
                 // font.
-                fontDictionaryContainer[optionsMap.BaseFontName] = optionsMap.FontDictionary;
+                fontDictionaryContainer[font.BaseFontName] = font.FontDictionary;
                 resourcesDictionary[PdfNames.Font] = fontDictionaryContainer;
             }
         }
