@@ -426,20 +426,20 @@ namespace Mivoza.Pdf.Annotations
         /// Builds for example "/F1 12 Tf 0 0 0 rg ". The 0.###### format drops trailing zeros and
         /// uses a dot whatever the culture.
         /// </summary>
-        private string BuildDefaultAppearance(PdfFont optionsMap, PdfColor currentWrapper)
+        private string BuildDefaultAppearance(PdfFont font, PdfColor textColor)
         {
             string fontPart = "";
 
-            if (optionsMap != null)
+            if (font != null)
             {
-                fontPart = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", optionsMap.BaseFontName, optionsMap.Size);
+                fontPart = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.BaseFontName, font.Size);
             }
 
             string colorPart = "";
 
-            if (currentWrapper != null)
+            if (textColor != null)
             {
-                double[] colorComponents = currentWrapper.ComponentValues;
+                double[] colorComponents = textColor.ComponentValues;
 
                 switch (colorComponents.Length)
                 {
