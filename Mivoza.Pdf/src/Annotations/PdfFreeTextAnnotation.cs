@@ -662,7 +662,7 @@ namespace Mivoza.Pdf.Annotations
         /// The stroke runs along the middle of the border line, inset by half the width. This keeps
         /// the full stroke inside the box.
         /// </summary>
-        private double[] DrawBorder(PdfAnnotationAppearance optionsMap, bool currentWrapper = false)
+        private double[] DrawBorder(PdfAnnotationAppearance appearance, bool currentWrapper = false)
         {
             PdfColor borderColor = BorderColor;
             double borderWidth = BorderWidth;
@@ -674,25 +674,25 @@ namespace Mivoza.Pdf.Annotations
 
             if (borderColor != null && borderWidth > 0.0d)
             {
-                double width = optionsMap.Width;
-                double height = optionsMap.Height;
+                double width = appearance.Width;
+                double height = appearance.Height;
 
-                ContentOperatorWriter.MoveTo(optionsMap.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), borderWidth / 2);
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
-                ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, borderWidth / 2, height - (borderWidth / 2));
-                ContentOperatorWriter.ClosePath(optionsMap.Graphics.ContentStream.InternalStream);
+                ContentOperatorWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), borderWidth / 2);
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - (borderWidth / 2), height - (borderWidth / 2));
+                ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, height - (borderWidth / 2));
+                ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
 
-                ContentOperatorWriter.SetStrokeColorSpace(optionsMap.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.FamilyName);
+                ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.FamilyName);
 
                 // Colour components are copied into the shared buffer, and the returned count says
                 // how many of them are valid.
                 int colorComponentsLength = borderColor.AllocateConfig(doubleBuffer);
 
-                ContentOperatorWriter.SetStrokeColor(optionsMap.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+                ContentOperatorWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
-                ContentOperatorWriter.SetLineWidth(optionsMap.Graphics.ContentStream.InternalStream, borderWidth);
-                ContentOperatorWriter.StrokePath(optionsMap.Graphics.ContentStream.InternalStream);
+                ContentOperatorWriter.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, borderWidth);
+                ContentOperatorWriter.StrokePath(appearance.Graphics.ContentStream.InternalStream);
 
                 topBorder = rightBorder = bottomBorder = leftBorder = borderWidth;
             }
