@@ -704,23 +704,23 @@ namespace Mivoza.Pdf.Annotations
         /// Fills the full appearance rectangle with the given colour using a non-stroking colour
         /// space and components.
         /// </summary>
-        private void FillBackground(PdfAnnotationAppearance optionsMap, PdfColor currentWrapper)
+        private void FillBackground(PdfAnnotationAppearance appearance, PdfColor color)
         {
-            double width = optionsMap.Width;
-            double height = optionsMap.Height;
+            double width = appearance.Width;
+            double height = appearance.Height;
 
-            ContentOperatorWriter.MoveTo(optionsMap.Graphics.ContentStream.InternalStream, 0, 0);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width, 0);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, width, height);
-            ContentOperatorWriter.LineTo(optionsMap.Graphics.ContentStream.InternalStream, 0, height);
-            ContentOperatorWriter.ClosePath(optionsMap.Graphics.ContentStream.InternalStream);
+            ContentOperatorWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, 0, 0);
+            ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, 0);
+            ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, height);
+            ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, height);
+            ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
 
-            ContentOperatorWriter.SetFillColorSpace(optionsMap.Graphics.ContentStream.InternalStream, currentWrapper.ColorSpace.FamilyName);
+            ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace.FamilyName);
 
-            int colorComponentsLength = currentWrapper.AllocateConfig(doubleBuffer);
+            int colorComponentsLength = color.AllocateConfig(doubleBuffer);
 
-            ContentOperatorWriter.SetFillColor(optionsMap.Graphics.ContentStream.InternalStream, currentWrapper.ColorSpace, doubleBuffer, 0, colorComponentsLength);
-            ContentOperatorWriter.FillPath(optionsMap.Graphics.ContentStream.InternalStream);
+            ContentOperatorWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace, doubleBuffer, 0, colorComponentsLength);
+            ContentOperatorWriter.FillPath(appearance.Graphics.ContentStream.InternalStream);
         }
     }
 }
