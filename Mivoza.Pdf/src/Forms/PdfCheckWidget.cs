@@ -616,7 +616,7 @@ namespace Mivoza.Pdf.Forms
 			PublishAspect(stateAppearance);
 			// The returned array holds the left, bottom, right and top insets that are used to
 			// size the mark.
-			double[] borders = UnregisterSolution(stateAppearance, appearanceType == "/D");
+			double[] borders = DrawBorder(stateAppearance, appearanceType == "/D");
 
 			if (drawCheckMark)
 			{

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Forms
 
             // translate graphic to appearance.
             this.PublishAspect(appearance);
-            double[] margins = this.UnregisterSolution(appearance, false);
+            double[] margins = this.DrawBorder(appearance, false);
 
             // Clip
             ContentOperatorWriter.DrawRotatedRectangle(appearance.Graphics.ContentStream.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);

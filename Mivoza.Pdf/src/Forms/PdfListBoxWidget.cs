@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
             this.PublishAspect(this.appearance);
             // The bount array holds the left, bottom, right and top border insets that are used
             // below.
-            double[] bount = this.UnregisterSolution(this.appearance, false);
+            double[] bount = this.DrawBorder(this.appearance, false);
             Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(this.appearance.Graphics.ContentStream.InternalStream, bount[0], bount[1], w - bount[0] - bount[2], h - bount[1] - bount[3], 0);
             Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(this.appearance.Graphics.ContentStream.InternalStream);
 

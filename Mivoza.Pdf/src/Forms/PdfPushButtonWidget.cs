@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Forms
 
 			// The offset holds left, bottom, right and top insets; the fill below covers the space
 			// inside them, e.g. width 100 with insets 1 and 1 gives 98.
-			double[] offset = this.UnregisterSolution(targetAppearance, appearanceState == "/D");
+			double[] offset = this.DrawBorder(targetAppearance, appearanceState == "/D");
 			Mivoza.Pdf.Pcl.ContentOperatorWriter.DrawRotatedRectangle(targetAppearance.Graphics.ContentStream.InternalStream, offset[0], offset[1],
 				width - offset[0] - offset[2], height - offset[1] - offset[3], 0);
 			Mivoza.Pdf.Pcl.ContentOperatorWriter.ClipNonZero(targetAppearance.Graphics.ContentStream.InternalStream);

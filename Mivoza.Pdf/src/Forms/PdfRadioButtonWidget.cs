@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override double[] UnregisterSolution(PdfAnnotationAppearance appearance, bool currentWrapper)
+        internal override double[] DrawBorder(PdfAnnotationAppearance appearance, bool currentWrapper)
         {
             PdfColor borderColor = this.BorderColor;
             double borderWidth = this.BorderWidth;

@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Forms
             PublishAspect(appearance);
 
             // Get appearance stream padding.
-            double[] padding = UnregisterSolution(appearance, false);
+            double[] padding = DrawBorder(appearance, false);
 
             // The inner area is the box minus padding on each side; padding holds left, top,
             // right, bottom in that order.
