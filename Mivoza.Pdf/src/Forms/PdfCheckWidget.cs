@@ -687,9 +687,9 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override string EditFile(PdfFont font, PdfColor color)
+		internal override string BuildDefaultAppearance(PdfFont font, PdfColor color)
 		{
-			string appearanceString = base.EditFile(font, color);
+			string appearanceString = base.BuildDefaultAppearance(font, color);
 			if (font == null)
 			{
 				// Without a font the default appearance string names ZapfDingbats at size 0, which

@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Forms
 
             fDictionary[Font.BaseFontName] = Font.FontDictionary;
 
-            string fontAppearance = this.EditFile(Font, TextColor);
+            string fontAppearance = this.BuildDefaultAppearance(Font, TextColor);
             this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(fontAppearance);
 
             // resources
@@ -126,10 +126,10 @@ namespace Mivoza.Pdf.Forms
             resources[PdfNames.ProcSet] = procSet;
 
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
-            string fontAppearance2 = this.EditFile(Font, TextColor);
+            string fontAppearance2 = this.BuildDefaultAppearance(Font, TextColor);
             // A font size of 0 means auto size; the drawn text uses size 10, while the stored
             // Font.Size is put back to 0.
-            if (Font.Size == 0) { Font.Size = 10; fontAppearance2 = this.EditFile(Font, TextColor); Font.Size = 0; }
+            if (Font.Size == 0) { Font.Size = 10; fontAppearance2 = this.BuildDefaultAppearance(Font, TextColor); Font.Size = 0; }
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, fontAppearance2);
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
 

@@ -727,7 +727,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal virtual string EditFile(PdfFont font, PdfColor textColor)
+        internal virtual string BuildDefaultAppearance(PdfFont font, PdfColor textColor)
         {
             var da = "";
 
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.Forms
 
         internal void GenerateDrive(PdfFont font, PdfColor textColor)
         {
-            var da = EditFile(font, textColor);
+            var da = BuildDefaultAppearance(font, textColor);
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
 
             if (font != null)

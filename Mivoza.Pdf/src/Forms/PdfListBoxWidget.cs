@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Forms
             // because DA and the content refer to it by that name.
             font[this.Font.BaseFontName] = this.Font.FontDictionary;
 
-            string daString = this.EditFile(this.Font, this.TextColor);
+            string daString = this.BuildDefaultAppearance(this.Font, this.TextColor);
             this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daString);
 
             //Produce apperance stream.
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "BT\n");
-            string daFont = this.EditFile(this.Font, this.TextColor);
+            string daFont = this.BuildDefaultAppearance(this.Font, this.TextColor);
             Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, daFont);
             Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "\n");
 

@@ -524,13 +524,13 @@ namespace Mivoza.Pdf.Forms
 
 			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, "BT\n");
 
-			string fontDef = this.EditFile(captionFont, this.TextColor);
+			string fontDef = this.BuildDefaultAppearance(captionFont, this.TextColor);
 			// A font size of 0 is replaced with 10 and the font operator is regenerated with that
 			// size.
 			if (captionFont.Size == 0)
 			{
 				captionFont.Size = 10;
-				fontDef = this.EditFile(captionFont, this.TextColor);
+				fontDef = this.BuildDefaultAppearance(captionFont, this.TextColor);
 			}
 			Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(targetAppearance.Graphics.ContentStream.InternalStream, fontDef + "\n");
 

@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Forms
             formResourceFonts[font.BaseFontName] = font.FontDictionary;
 
             // Generate default appearance string.
-            string daTextColorString = EditFile(font, TextColor);
+            string daTextColorString = BuildDefaultAppearance(font, TextColor);
 
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(daTextColorString);
 
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Forms
             // Start text drawing operations.
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
-            string textColorString = EditFile(appearanceFont, TextColor);
+            string textColorString = BuildDefaultAppearance(appearanceFont, TextColor);
 
             // A font size of 0 means auto-size; the size is computed here and reset to 0 at the
             // end so the stored setting stays "auto".
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Forms
                 }
 
                 // Restate the text color String (Font size was changed)
-                textColorString = EditFile(appearanceFont, TextColor);
+                textColorString = BuildDefaultAppearance(appearanceFont, TextColor);
             }
 
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, textColorString);
