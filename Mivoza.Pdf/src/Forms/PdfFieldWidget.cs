@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The text colour lives only inside the /DA string, so setting it rewrites /DA
                 // with the current font; a null value writes /DA without any colour operator.
-                GenerateDrive(font, value);
+                SetDefaultAppearance(font, value);
                 GenerateClient();
             }
         }
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The colour is read back from the old /DA before it is rewritten, so changing the
                 // font keeps the existing text colour.
-                GenerateDrive(font, TextColor);
+                SetDefaultAppearance(font, TextColor);
                 GenerateClient();
             }
         }
@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.Forms
             return da + textColorVal;
         }
 
-        internal void GenerateDrive(PdfFont font, PdfColor textColor)
+        internal void SetDefaultAppearance(PdfFont font, PdfColor textColor)
         {
             var da = BuildDefaultAppearance(font, textColor);
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(da);
