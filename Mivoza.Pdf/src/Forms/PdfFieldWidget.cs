@@ -820,7 +820,7 @@ namespace Mivoza.Pdf.Forms
         /// The border path is inset by half the width on every side so the full stroke stays inside
         /// the box, e.g. width 2 in a 100 by 20 box strokes from (1,1) to (99,19).
         /// </summary>
-        internal virtual double[] DrawBorder(PdfAnnotationAppearance appearance, bool currentWrapper)
+        internal virtual double[] DrawBorder(PdfAnnotationAppearance appearance, bool isDown)
         {
             var bc = BorderColor;
             var bw = BorderWidth;
