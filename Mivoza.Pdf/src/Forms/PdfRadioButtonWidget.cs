@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override double[] DrawBorder(PdfAnnotationAppearance appearance, bool currentWrapper)
+        internal override double[] DrawBorder(PdfAnnotationAppearance appearance, bool isDown)
         {
             PdfColor borderColor = this.BorderColor;
             double borderWidth = this.BorderWidth;
