@@ -662,7 +662,7 @@ namespace Mivoza.Pdf.Annotations
         /// The stroke runs along the middle of the border line, inset by half the width. This keeps
         /// the full stroke inside the box.
         /// </summary>
-        private double[] DrawBorder(PdfAnnotationAppearance appearance, bool currentWrapper = false)
+        private double[] DrawBorder(PdfAnnotationAppearance appearance, bool isDown = false)
         {
             PdfColor borderColor = BorderColor;
             double borderWidth = BorderWidth;
