@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfPoint endPoint = new PdfPoint(line.GetElementAsNumber(2) - rect.LLX, line.GetElementAsNumber(3) - rect.LLY);
                 // The end markers are written into the stream before the shaft, and each call
                 // returns where the shaft should begin or end so it meets the marker.
-                PdfPoint start = ShowSelection(form.InternalStream, startPoint, endPoint);
+                PdfPoint start = DrawStartSymbol(form.InternalStream, startPoint, endPoint);
                 PdfPoint end = JoinDatabase(form.InternalStream, startPoint, endPoint);
                 PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {start.X, start.Y});
                 PdfTokenWriter.WriteText(form.InternalStream, "m\n");
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Annotations
             appearance = new PdfAnnotationAppearance(form);
         }
 
-        private PdfPoint ShowSelection(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawStartSymbol(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
         {
             PdfLineEndSymbol currentcoords = StartLineSymbol;
             PdfPoint point = null;
