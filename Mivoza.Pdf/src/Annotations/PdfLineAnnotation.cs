@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Annotations
                 // The end markers are written into the stream before the shaft, and each call
                 // returns where the shaft should begin or end so it meets the marker.
                 PdfPoint start = DrawStartSymbol(form.InternalStream, startPoint, endPoint);
-                PdfPoint end = JoinDatabase(form.InternalStream, startPoint, endPoint);
+                PdfPoint end = DrawEndSymbol(form.InternalStream, startPoint, endPoint);
                 PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {start.X, start.Y});
                 PdfTokenWriter.WriteText(form.InternalStream, "m\n");
                 PdfTokenWriter.WriteNumbers(form.InternalStream, new double[] {end.X, end.Y});
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Annotations
             return point;
         }
 
-        private PdfPoint JoinDatabase(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawEndSymbol(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
         {
             PdfLineEndSymbol currentcoords = EndLineSymbol;
             PdfPoint point = null;
