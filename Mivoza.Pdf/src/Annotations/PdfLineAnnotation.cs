@@ -570,10 +570,10 @@ namespace Mivoza.Pdf.Annotations
                     point = SplitResource(optionsMap, currentWrapper, namesMap);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
-                    point = ResolveEmulator(optionsMap, currentWrapper, namesMap, false);
+                    point = DrawArrow(optionsMap, currentWrapper, namesMap, false);
                     break;
                 case PdfLineEndSymbol.OpenArrow:
-                    point = ResolveEmulator(optionsMap, currentWrapper, namesMap, true);
+                    point = DrawArrow(optionsMap, currentWrapper, namesMap, true);
                     break;
             }
             return point;
@@ -592,16 +592,16 @@ namespace Mivoza.Pdf.Annotations
                     point = SplitResource(optionsMap, namesMap, currentWrapper);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
-                    point = ResolveEmulator(optionsMap, namesMap, currentWrapper, false);
+                    point = DrawArrow(optionsMap, namesMap, currentWrapper, false);
                     break;
                 case PdfLineEndSymbol.OpenArrow:
-                    point = ResolveEmulator(optionsMap, namesMap, currentWrapper, true);
+                    point = DrawArrow(optionsMap, namesMap, currentWrapper, true);
                     break;
             }
             return point;
         }
 
-        private PdfPoint ResolveEmulator(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap, bool rootName)
+        private PdfPoint DrawArrow(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap, bool rootName)
         {
             double lineWidth = LineWidth;
             // Arrow length is a third of the line length, capped at five line widths, so a short
