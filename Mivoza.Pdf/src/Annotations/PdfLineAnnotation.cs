@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Annotations
                     point = currentWrapper;
                     break;
                 case PdfLineEndSymbol.Circle:
-                    point = SplitResource(optionsMap, currentWrapper, namesMap);
+                    point = DrawCircle(optionsMap, currentWrapper, namesMap);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
                     point = DrawArrow(optionsMap, currentWrapper, namesMap, false);
@@ -589,7 +589,7 @@ namespace Mivoza.Pdf.Annotations
                     point = namesMap;
                     break;
                 case PdfLineEndSymbol.Circle:
-                    point = SplitResource(optionsMap, namesMap, currentWrapper);
+                    point = DrawCircle(optionsMap, namesMap, currentWrapper);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
                     point = DrawArrow(optionsMap, namesMap, currentWrapper, false);
@@ -639,7 +639,7 @@ namespace Mivoza.Pdf.Annotations
             return point;
         }
 
-        private PdfPoint SplitResource(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawCircle(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
         {
             double lineWidth = LineWidth;
             double radius = Math.Sqrt((currentWrapper.X - namesMap.X) * (currentWrapper.X - namesMap.X) + (currentWrapper.Y - namesMap.Y) * (currentWrapper.Y - namesMap.Y));
