@@ -557,23 +557,23 @@ namespace Mivoza.Pdf.Annotations
             appearance = new PdfAnnotationAppearance(form);
         }
 
-        private PdfPoint DrawStartSymbol(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawStartSymbol(Stream output, PdfPoint startPoint, PdfPoint endPoint)
         {
             PdfLineEndSymbol currentcoords = StartLineSymbol;
             PdfPoint point = null;
             switch (currentcoords)
             {
                 case PdfLineEndSymbol.None:
-                    point = currentWrapper;
+                    point = startPoint;
                     break;
                 case PdfLineEndSymbol.Circle:
-                    point = DrawCircle(optionsMap, currentWrapper, namesMap);
+                    point = DrawCircle(output, startPoint, endPoint);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
-                    point = DrawArrow(optionsMap, currentWrapper, namesMap, false);
+                    point = DrawArrow(output, startPoint, endPoint, false);
                     break;
                 case PdfLineEndSymbol.OpenArrow:
-                    point = DrawArrow(optionsMap, currentWrapper, namesMap, true);
+                    point = DrawArrow(output, startPoint, endPoint, true);
                     break;
             }
             return point;
