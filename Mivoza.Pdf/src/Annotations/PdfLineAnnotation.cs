@@ -579,23 +579,23 @@ namespace Mivoza.Pdf.Annotations
             return point;
         }
 
-        private PdfPoint DrawEndSymbol(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawEndSymbol(Stream output, PdfPoint startPoint, PdfPoint endPoint)
         {
             PdfLineEndSymbol currentcoords = EndLineSymbol;
             PdfPoint point = null;
             switch (currentcoords)
             {
                 case PdfLineEndSymbol.None:
-                    point = namesMap;
+                    point = endPoint;
                     break;
                 case PdfLineEndSymbol.Circle:
-                    point = DrawCircle(optionsMap, namesMap, currentWrapper);
+                    point = DrawCircle(output, endPoint, startPoint);
                     break;
                 case PdfLineEndSymbol.ClosedArrow:
-                    point = DrawArrow(optionsMap, namesMap, currentWrapper, false);
+                    point = DrawArrow(output, endPoint, startPoint, false);
                     break;
                 case PdfLineEndSymbol.OpenArrow:
-                    point = DrawArrow(optionsMap, namesMap, currentWrapper, true);
+                    point = DrawArrow(output, endPoint, startPoint, true);
                     break;
             }
             return point;
