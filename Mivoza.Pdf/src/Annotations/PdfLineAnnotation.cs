@@ -601,41 +601,41 @@ namespace Mivoza.Pdf.Annotations
             return point;
         }
 
-        private PdfPoint DrawArrow(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap, bool rootName)
+        private PdfPoint DrawArrow(Stream output, PdfPoint tip, PdfPoint otherEnd, bool isOpen)
         {
             double lineWidth = LineWidth;
             // Arrow length is a third of the line length, capped at five line widths, so a short
             // line never gets a head longer than itself. Example: a 30-unit line with width 2
             // gives min(10, 10) = 10.
-            double x = Math.Sqrt((currentWrapper.X - namesMap.X) * (currentWrapper.X - namesMap.X) + (currentWrapper.Y - namesMap.Y) * (currentWrapper.Y - namesMap.Y));
+            double x = Math.Sqrt((tip.X - otherEnd.X) * (tip.X - otherEnd.X) + (tip.Y - otherEnd.Y) * (tip.Y - otherEnd.Y));
             double arrowLength = Math.Min(x / 3, lineWidth * 5);
             // The Y difference is reversed (start minus end) while X is end minus start, which is
             // why the Y offsets below subtract the sine term instead of adding it.
-            double angle = Math.Atan2(currentWrapper.Y - namesMap.Y, namesMap.X - currentWrapper.X);
+            double angle = Math.Atan2(tip.Y - otherEnd.Y, otherEnd.X - tip.X);
             // (x3, y3) is the point on the line at arrowLength from the tip, toward the other end;
             // the two barbs are placed half an arrow length on either side of it.
-            double x3 = currentWrapper.X + arrowLength * Math.Cos(angle);
-            double y3 = currentWrapper.Y - arrowLength * Math.Sin(angle);
+            double x3 = tip.X + arrowLength * Math.Cos(angle);
+            double y3 = tip.Y - arrowLength * Math.Sin(angle);
             double xret = x3 - (arrowLength / 2) * Math.Sin(angle);
             double yret = y3 - (arrowLength / 2) * Math.Cos(angle);
             double xret2 = x3 + (arrowLength / 2) * Math.Sin(angle);
             double yret2 = y3 + (arrowLength / 2) * Math.Cos(angle);
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {xret, yret});
-            PdfTokenWriter.WriteText(optionsMap, "m ");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X, currentWrapper.Y});
-            PdfTokenWriter.WriteText(optionsMap, "l ");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {xret2, yret2});
-            PdfTokenWriter.WriteText(optionsMap, "l ");
+            PdfTokenWriter.WriteNumbers(output, new double[] {xret, yret});
+            PdfTokenWriter.WriteText(output, "m ");
+            PdfTokenWriter.WriteNumbers(output, new double[] {tip.X, tip.Y});
+            PdfTokenWriter.WriteText(output, "l ");
+            PdfTokenWriter.WriteNumbers(output, new double[] {xret2, yret2});
+            PdfTokenWriter.WriteText(output, "l ");
             // Only the closed arrow is closed into a triangle, so the fill or stroke operator
             // appended later paints it as a solid head; the open arrow stays a two-segment
             // chevron.
-            if (!rootName)
+            if (!isOpen)
             {
-                PdfTokenWriter.WriteText(optionsMap, "h ");
+                PdfTokenWriter.WriteText(output, "h ");
             }
             // For an open arrow the shaft still runs to the tip; for a closed arrow it stops at
             // the base of the triangle so it does not draw through the head.
-            PdfPoint point = rootName ? currentWrapper : new PdfPoint(x3, y3);
+            PdfPoint point = isOpen ? tip : new PdfPoint(x3, y3);
             return point;
         }
 
