@@ -639,31 +639,31 @@ namespace Mivoza.Pdf.Annotations
             return point;
         }
 
-        private PdfPoint DrawCircle(Stream optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+        private PdfPoint DrawCircle(Stream output, PdfPoint center, PdfPoint otherEnd)
         {
             double lineWidth = LineWidth;
-            double radius = Math.Sqrt((currentWrapper.X - namesMap.X) * (currentWrapper.X - namesMap.X) + (currentWrapper.Y - namesMap.Y) * (currentWrapper.Y - namesMap.Y));
+            double radius = Math.Sqrt((center.X - otherEnd.X) * (center.X - otherEnd.X) + (center.Y - otherEnd.Y) * (center.Y - otherEnd.Y));
             // Circle radius is a third of the line length, capped at three line widths. Example: a
             // 30-unit line with width 2 gives min(10, 6) = 6.
             double ovalRadius = Math.Min(radius / 3, lineWidth * 3);
-            double angle1 = Math.Atan2(currentWrapper.Y - namesMap.Y, namesMap.X - currentWrapper.X);
-            double x3 = currentWrapper.X + ovalRadius * Math.Cos(angle1);
-            double y3 = currentWrapper.Y - ovalRadius * Math.Sin(angle1);
+            double angle1 = Math.Atan2(center.Y - otherEnd.Y, otherEnd.X - center.X);
+            double x3 = center.X + ovalRadius * Math.Cos(angle1);
+            double y3 = center.Y - ovalRadius * Math.Sin(angle1);
             // This is the Bezier control-point factor for approximating a quarter circle with one
             // cubic curve; four such curves below form the full circle.
             const double SplitTerm = 0.552299976348877;
             // The circle starts at its rightmost point and is drawn counter-clockwise in four
             // quarter arcs, centred on the line end itself.
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.WriteText(optionsMap, "m\n");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X, currentWrapper.Y + ovalRadius});
-            PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y + ovalRadius, currentWrapper.X - ovalRadius, currentWrapper.Y + ovalRadius * SplitTerm, currentWrapper.X - ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X - ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X - ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X, currentWrapper.Y - ovalRadius});
-            PdfTokenWriter.WriteText(optionsMap, "c\n");
-            PdfTokenWriter.WriteNumbers(optionsMap, new double[] {currentWrapper.X + ovalRadius * SplitTerm, currentWrapper.Y - ovalRadius, currentWrapper.X + ovalRadius, currentWrapper.Y - ovalRadius * SplitTerm, currentWrapper.X + ovalRadius, currentWrapper.Y});
-            PdfTokenWriter.WriteText(optionsMap, "c\n");
+            PdfTokenWriter.WriteNumbers(output, new double[] {center.X + ovalRadius, center.Y});
+            PdfTokenWriter.WriteText(output, "m\n");
+            PdfTokenWriter.WriteNumbers(output, new double[] {center.X + ovalRadius, center.Y + ovalRadius * SplitTerm, center.X + ovalRadius * SplitTerm, center.Y + ovalRadius, center.X, center.Y + ovalRadius});
+            PdfTokenWriter.WriteText(output, "c\n");
+            PdfTokenWriter.WriteNumbers(output, new double[] {center.X - ovalRadius * SplitTerm, center.Y + ovalRadius, center.X - ovalRadius, center.Y + ovalRadius * SplitTerm, center.X - ovalRadius, center.Y});
+            PdfTokenWriter.WriteText(output, "c\n");
+            PdfTokenWriter.WriteNumbers(output, new double[] {center.X - ovalRadius, center.Y - ovalRadius * SplitTerm, center.X - ovalRadius * SplitTerm, center.Y - ovalRadius, center.X, center.Y - ovalRadius});
+            PdfTokenWriter.WriteText(output, "c\n");
+            PdfTokenWriter.WriteNumbers(output, new double[] {center.X + ovalRadius * SplitTerm, center.Y - ovalRadius, center.X + ovalRadius, center.Y - ovalRadius * SplitTerm, center.X + ovalRadius, center.Y});
+            PdfTokenWriter.WriteText(output, "c\n");
             // The shaft is shortened to the circle's edge so the line does not pass through the
             // marker.
             return new PdfPoint(x3, y3);
