@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Annotations
                 // stroke and fill settings.
                 PdfTokenWriter.WriteText(form.InternalStream, "l " + operators[paintNum] + "\n");
             }
-            // The content is run through CloneNetwork before the stream is marked FlateDecode, so
+            // The content is run through FlateEncode before the stream is marked FlateDecode, so
             // the Filter entry must describe the bytes it produces.
             form.InternalStream = StreamFilters.FlateEncode(form.InternalStream);
             form[PdfNames.Filter] = PdfNames.FlateDecode;
