@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
 		/// Sound stream held in the annotation's /Sound entry; the audio properties below read and
 		/// write this stream's keys.
 		/// </summary>
-		private PdfCosStream nextKeywords;
+		private PdfCosStream soundStream;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="PdfSoundAnnotation"/> class.
@@ -34,11 +34,11 @@ namespace Mivoza.Pdf.Annotations
 			// A three-element zero array is an RGB black icon colour.
 			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
 			
-			nextKeywords = new PdfCosStream();
+			soundStream = new PdfCosStream();
 			// Stored in the dictionary before /Type is set, so the dictionary and the field refer
 			// to the same stream object.
-			this.AnnotationDictionary[PdfNames.Sound] = nextKeywords;
-			nextKeywords[PdfNames.Type] = PdfNames.Sound;
+			this.AnnotationDictionary[PdfNames.Sound] = soundStream;
+			soundStream[PdfNames.Type] = PdfNames.Sound;
 			
 			this.annotationType = PdfAnnotationType.Sound;
 			this.NoZoom = true;
@@ -60,14 +60,14 @@ namespace Mivoza.Pdf.Annotations
 			
 			// A missing or non-stream /Sound entry is replaced with an empty stream, so the audio
 			// properties never see a null field.
-			nextKeywords = this.AnnotationDictionary[PdfNames.Sound] as PdfCosStream;
-			if (nextKeywords == null)
+			soundStream = this.AnnotationDictionary[PdfNames.Sound] as PdfCosStream;
+			if (soundStream == null)
 			{
-				nextKeywords = new PdfCosStream();
-				this.AnnotationDictionary[PdfNames.Sound] = nextKeywords;
+				soundStream = new PdfCosStream();
+				this.AnnotationDictionary[PdfNames.Sound] = soundStream;
 			}	
 			// Runs for both branches, so a loaded stream always carries /Type /Sound.
-			nextKeywords[PdfNames.Type] = PdfNames.Sound;
+			soundStream[PdfNames.Type] = PdfNames.Sound;
 		}	
 
 		/// <summary>
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{		
 				// Returns 0 when /R is absent.
-				return this.nextKeywords.CleanMenuItem("/R", 0);
+				return this.soundStream.CleanMenuItem("/R", 0);
 			}
 			set 
 			{  
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Annotations
 				}	
 
 				// Zero is accepted; only negative rates are rejected.
-				this.nextKeywords[PdfNames.R] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.R] = new PdfCosNumber(value);
 			}	
 		}
 
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{		
 				// Returns 0 when /C is absent, which the setter itself would never store.
-				return this.nextKeywords.SortEditor("/C", 0);
+				return this.soundStream.SortEditor("/C", 0);
 			}
 			set 
 			{  
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentOutOfRangeException("SoundChannels", "SoundChannels cannot be less than 1.");
 				}	
 
-				this.nextKeywords[PdfNames.C] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.C] = new PdfCosNumber(value);
 			}	
 		}	
       
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{		
-				return this.nextKeywords.SortEditor("/B", 0);
+				return this.soundStream.SortEditor("/B", 0);
 			}
 			set 
 			{  
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentOutOfRangeException("BitsPerSample", "BitsPerSample cannot be less than 1.");
 				}	
 
-				this.nextKeywords[PdfNames.B] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.B] = new PdfCosNumber(value);
 			}	
 		}    
 
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Annotations
 			{				
 				// Missing or unknown /E values read back as Raw.
 				PdfSoundAnnotationDataEncoding lazyLine = PdfSoundAnnotationDataEncoding.Raw;
-				string value = this.nextKeywords.GenerateStore("/E", "");                
+				string value = this.soundStream.GenerateStore("/E", "");                
 				
 				switch (value)
 				{
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Annotations
 						break;
 				}	
 
-				this.nextKeywords[PdfNames.E] = new PdfCosName(encoding);
+				this.soundStream[PdfNames.E] = new PdfCosName(encoding);
 			}	
 		}	
 		/// <summary>
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.Annotations
 			{		
                 // Expects the decoded stream to be a PdfBlockStream; any other type makes the cast
                 // yield null.
-                return (this.nextKeywords.DecodedStream as PdfBlockStream).RemoveContext();
+                return (this.soundStream.DecodedStream as PdfBlockStream).RemoveContext();
 			}
 			set 
 			{  
@@ -415,8 +415,8 @@ namespace Mivoza.Pdf.Annotations
                 MemoryStream dest = new MemoryStream(value);
                 // The sound data is compressed and tagged with FlateDecode, so the stored bytes
                 // and the /Filter entry stay in step.
-                this.nextKeywords.InternalStream = StreamFilters.FlateEncode(dest);
-                this.nextKeywords[PdfNames.Filter] = PdfNames.FlateDecode;
+                this.soundStream.InternalStream = StreamFilters.FlateEncode(dest);
+                this.soundStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 // Disposed only after the compressed copy has been made from it.
                 dest.Dispose();
                 dest = null;                
