@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// Only the predefined names rebuild the appearance; a custom name is stored
 					// after conversion and the current appearance stays as it is.
-					if (PdfRubberStampAnnotationName.GenerateConnection(value))
+					if (PdfRubberStampAnnotationName.IsPredefinedName(value))
 					{
 						AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
 						GenerateClient();
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Annotations
 
 					// The appearance is redrawn only for predefined names, so an opacity change on
 					// a custom stamp leaves its drawing as it is.
-					if (PdfRubberStampAnnotationName.GenerateConnection(StampName))
+					if (PdfRubberStampAnnotationName.IsPredefinedName(StampName))
 					{
 						GenerateClient();
 					}

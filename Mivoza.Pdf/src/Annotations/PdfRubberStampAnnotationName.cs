@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Names match exactly and case-sensitively, so "draft" is treated as a custom name.
 		/// </summary>
-		internal static bool GenerateConnection(string name)
+		internal static bool IsPredefinedName(string name)
 		{
 			// This must list the same names as the constants above, since a name it leaves out is
 			// handled as custom and gets no drawn appearance.
