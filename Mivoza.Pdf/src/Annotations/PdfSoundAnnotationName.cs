@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 	    	/// <summary>
 	    	/// Case-sensitive match against the two predefined names only.
 	    	/// </summary>
-	    	internal static bool GenerateConnection(string optionsMap)
+	    	internal static bool IsPredefinedName(string optionsMap)
 		{
 			return (optionsMap == Speaker) ||
 				(optionsMap == Microphone);
