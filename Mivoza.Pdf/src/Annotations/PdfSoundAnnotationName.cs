@@ -25,10 +25,10 @@ namespace Mivoza.Pdf.Annotations
 	    	/// <summary>
 	    	/// Case-sensitive match against the two predefined names only.
 	    	/// </summary>
-	    	internal static bool IsPredefinedName(string optionsMap)
+	    	internal static bool IsPredefinedName(string name)
 		{
-			return (optionsMap == Speaker) ||
-				(optionsMap == Microphone);
+			return (name == Speaker) ||
+				(name == Microphone);
 		}	
 	}	
 }
