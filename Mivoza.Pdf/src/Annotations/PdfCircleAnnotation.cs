@@ -140,15 +140,15 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// A missing /BS or /W means a width of 1.
-				double TimestampCheck = 1;
+				double width = 1;
 				PdfCosDictionary optionsMap = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (optionsMap != null)
 				{
-					TimestampCheck = optionsMap.CleanMenuItem("/W", 1.0);
+					width = optionsMap.CleanMenuItem("/W", 1.0);
 				}
 
-				return TimestampCheck;
+				return width;
 			}
 
 			set
