@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				PdfColor lazyLine = null;
+				PdfColor color = null;
 				
 				PdfCosArray ic = this.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 				if (ic != null)
@@ -53,20 +53,20 @@ namespace Mivoza.Pdf.Annotations
 					switch (icc.Length)
 					{
 						case 1:
-							lazyLine = new PdfGrayColor(icc[0]);
+							color = new PdfGrayColor(icc[0]);
 							break;
 						case 3:
-							lazyLine = new PdfRgbColor((byte) (255 * icc[0] + 0.5), (byte) (255 * icc[1] + 0.5), (byte) (255 * icc[2] + 0.5));
+							color = new PdfRgbColor((byte) (255 * icc[0] + 0.5), (byte) (255 * icc[1] + 0.5), (byte) (255 * icc[2] + 0.5));
 							break;
 						case 4:
-							lazyLine = new PdfCmykColor(icc[0], icc[1], icc[2], icc[3]);							
+							color = new PdfCmykColor(icc[0], icc[1], icc[2], icc[3]);							
 							break;
 						default:
 							break;
 					}	
 				}	
 		 
-				return lazyLine;
+				return color;
 			}	
 
 			set 
