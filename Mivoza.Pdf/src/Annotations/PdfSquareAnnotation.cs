@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				PdfColor lazyLine = null;
+				PdfColor color = null;
 				
 				PdfCosArray bc = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (bc != null)
@@ -114,20 +114,20 @@ namespace Mivoza.Pdf.Annotations
 					switch (bcc.Length)
 					{
 						case 1:
-							lazyLine = new PdfGrayColor(bcc[0]);
+							color = new PdfGrayColor(bcc[0]);
 							break;
 						case 3:
-							lazyLine = new PdfRgbColor((byte) (255 * bcc[0] + 0.5), (byte) (255 * bcc[1] + 0.5), (byte) (255 * bcc[2] + 0.5));
+							color = new PdfRgbColor((byte) (255 * bcc[0] + 0.5), (byte) (255 * bcc[1] + 0.5), (byte) (255 * bcc[2] + 0.5));
 							break;
 						case 4:
-							lazyLine = new PdfCmykColor(bcc[0], bcc[1], bcc[2], bcc[3]);							
+							color = new PdfCmykColor(bcc[0], bcc[1], bcc[2], bcc[3]);							
 							break;
 						default:
 							break;
 					}	
 				}	
 		 
-				return lazyLine;
+				return color;
 			}	
 
 			set 
