@@ -163,14 +163,14 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{				
 				// When there is no /BS dictionary, or it has no /W, the width is 1.
-				double lazyLine = 1;                
+				double width = 1;                
 				PdfCosDictionary border = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;                
 				if (border != null)
 				{                    
-					lazyLine = border.CleanMenuItem("/W", 1);
+					width = border.CleanMenuItem("/W", 1);
 				}	
 				
-				return lazyLine;
+				return width;
 			}
 			set 
 			{
