@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(1, value);
+                this.SetFlag(1, value);
             }
         }
 
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(2, value);
+                this.SetFlag(2, value);
             }
         }
 
@@ -523,7 +523,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(4, value);
+                this.SetFlag(4, value);
             }
         }
 
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(8, value);
+                this.SetFlag(8, value);
             }
         }
 
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(16, value);
+                this.SetFlag(16, value);
             }
         }
 
@@ -582,7 +582,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(32, value);
+                this.SetFlag(32, value);
             }
         }
 
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(64, value);
+                this.SetFlag(64, value);
             }
         }
 
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(128, value);
+                this.SetFlag(128, value);
             }
         }
 
@@ -638,7 +638,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(256, value);
+                this.SetFlag(256, value);
             }
         }
 
@@ -654,7 +654,7 @@ namespace Mivoza.Pdf.Annotations
 
             set
             {
-                this.RemoveSelection(512, value);
+                this.SetFlag(512, value);
             }
         }
 
@@ -1332,7 +1332,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="flag">Flag bit to change.</param>
         /// <param name="enable">Weather to set the flag.</param>
-        internal void RemoveSelection(int flag, bool enable)
+        internal void SetFlag(int flag, bool enable)
         {
             PdfCosNumber num = this.annotationDictionary[PdfNames.F] as PdfCosNumber;
             if (num == null)
