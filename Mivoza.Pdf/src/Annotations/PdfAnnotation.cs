@@ -1242,7 +1242,7 @@ namespace Mivoza.Pdf.Annotations
         /// Build appropriate transformation matrix to fit annotation.
         /// </summary>
         /// <returns>Transformation matrix to fit annotation.</returns>
-        internal PdfCosArray PrintComponent()
+        internal PdfCosArray BuildFitMatrix()
         {
             // Returns identity for rotation 0 or any unlisted angle. Translations shift the
             // rotated form back into the positive quadrant. Example: 90 degrees with width 20

@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Annotations
             NormalAppearance = new PdfAnnotationAppearance(width, height);
             NormalAppearance.Graphics.ClearContent();
 
-            PdfCosArray matrix = PrintComponent();
+            PdfCosArray matrix = BuildFitMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
             PdfCosDictionary resourcesDictionary = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;

@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Annotations
 
             // With a kept AP appearance, only its matrix is rewritten to follow the current
             // geometry.
-            var matrixArray = PrintComponent();
+            var matrixArray = BuildFitMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrixArray;
         }
 

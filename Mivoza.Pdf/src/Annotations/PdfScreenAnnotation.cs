@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 			else
 			{
-				PdfCosArray value = PrintComponent();
+				PdfCosArray value = BuildFitMatrix();
 				appearance.ContentStreamContainer[PdfNames.Matrix] = value;
 			}
 		}

@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Forms
 			// Matrix is then shared by both looks.
 			CheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
 			CheckedStateNormalAppearance.Graphics.ClearContent();
-			PdfCosArray matrix = PrintComponent();
+			PdfCosArray matrix = BuildFitMatrix();
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			DrawAppearance(appearance, "/N", true);
 

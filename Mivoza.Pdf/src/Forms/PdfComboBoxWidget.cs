@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Forms
             this.NormalAppearance.Graphics.ClearContent();
 
             // matrix
-            PdfCosArray matrixArray = this.PrintComponent();
+            PdfCosArray matrixArray = this.BuildFitMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrixArray;
 
             // translate graphic to appearance.

@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Forms
 
             // The rotation matrix goes on the form XObject, so content is drawn in unrotated
             // coordinates.
-            PdfCosArray matrix = this.PrintComponent();
+            PdfCosArray matrix = this.BuildFitMatrix();
             this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
             //Process border.

@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Forms
 			this.NormalAppearance = new PdfAnnotationAppearance(width, height);
 			this.NormalAppearance.Graphics.ClearContent();
 
-			PdfCosArray matrix = this.PrintComponent();
+			PdfCosArray matrix = this.BuildFitMatrix();
 			// The matrix from PrintComponent is stored on the new /N stream, so it must be set
 			// after NormalAppearance is replaced.
 			this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Forms
 
             this.NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-            PdfCosArray matrix = this.PrintComponent();
+            PdfCosArray matrix = this.BuildFitMatrix();
 
             this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 

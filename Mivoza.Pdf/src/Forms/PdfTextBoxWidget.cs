@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Forms
             NormalAppearance = new PdfAnnotationAppearance(width, height);
             NormalAppearance.Graphics.ClearContent();
 
-            PdfCosArray matrixArray = PrintComponent();
+            PdfCosArray matrixArray = BuildFitMatrix();
 
             // Set appearance stream matrix.
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrixArray;
