@@ -475,7 +475,7 @@ namespace Mivoza.Pdf
 					{
 						if (widget.Visibility == PdfFieldWidgetVisibility.Visible || widget.Visibility == PdfFieldWidgetVisibility.HiddenPrintable)
 						{
-							widget.PrintPage(formFieldsLayerStream.InternalStream);
+							widget.DrawAppearanceOnPage(formFieldsLayerStream.InternalStream);
 							isWidgetWithLayerStream = true;
 						}
 

@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Annotations
                 layers.InternalStream = new PdfBlockStream();
             }
 
-            this.PrintPage(layers.InternalStream);
+            this.DrawAppearanceOnPage(layers.InternalStream);
             // The annotation is removed from the page after its appearance is printed; printing
             // needs the page, which this removal may clear.
             this.Page.Annotations.Remove(this);
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Annotations
         /// Print the appearance on the given page.
         /// </summary>
         /// <param name="pageLayer">Page layer on which to print.</param>
-        internal void PrintPage(Stream pageLayer)
+        internal void DrawAppearanceOnPage(Stream pageLayer)
         {
             // Origin takes the minimum corner, so a rectangle stored with reversed corners still
             // lands correctly.
