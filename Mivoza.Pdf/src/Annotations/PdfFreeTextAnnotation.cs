@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class PdfFreeTextAnnotation : PdfMarkupAnnotation
     {
-        private PdfFont generatorInstance;
+        private PdfFont font;
 
         /// <summary>
         /// Initializes a new instance of the PdfFreeTextAnnotation class.
@@ -204,14 +204,14 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return generatorInstance;
+                return font;
             }
             set
             {
-                generatorInstance = value;
+                font = value;
                 // DA and DR are rewritten together, so the font name in DA always has a matching
                 // entry in DR.
-                SetDefaultAppearance(generatorInstance, TextColor);
+                SetDefaultAppearance(font, TextColor);
 
                 GenerateClient();
             }
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // The font is passed through unchanged so the DA keeps its Tf part when only the
                 // colour changes.
-                SetDefaultAppearance(generatorInstance, value);
+                SetDefaultAppearance(font, value);
                 GenerateClient();
             }
         }
@@ -385,11 +385,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The font is rebuilt only when DR holds an entry for that name. Otherwise
                     // Font stays null, and GenerateClient then draws only the border and fill.
-                    generatorInstance = PdfFont.FromDictionary(fontDictionaryContainer);
+                    font = PdfFont.FromDictionary(fontDictionaryContainer);
 
-                    if (generatorInstance != null)
+                    if (font != null)
                     {
-                        generatorInstance.Size = fontSize;
+                        font.Size = fontSize;
                     }
                 }
             }
