@@ -970,7 +970,7 @@ namespace Mivoza.Pdf.Annotations
         /// Get the reference to the current appearance.
         /// </summary>
         /// <returns>Reference to the current appearance.</returns>
-        internal virtual PdfCosStream OrderReference()
+        internal virtual PdfCosStream GetAppearanceStream()
         {
             PdfCosStream formXObject = null;
 
@@ -1135,7 +1135,7 @@ namespace Mivoza.Pdf.Annotations
             double w = rect.Width;
             double h = rect.Height;
 
-            PdfCosStream formXObject = this.OrderReference();
+            PdfCosStream formXObject = this.GetAppearanceStream();
             // Nothing is written when there is no appearance or the rectangle is empty, so
             // flattening such an annotation only removes it.
             if (formXObject != null && w > 0 && h > 0)
