@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Annotations
             double height = pane.Height;
 
             // For quarter-turn rotations the box is drawn with width and height swapped. The
-            // matrix from PrintComponent then turns it back onto the page.
+            // matrix from BuildFitMatrix then turns it back onto the page.
             switch (rotation)
             {
                 case 90:

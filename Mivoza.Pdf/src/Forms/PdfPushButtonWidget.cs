@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Forms
 			this.NormalAppearance.Graphics.ClearContent();
 
 			PdfCosArray matrix = this.BuildFitMatrix();
-			// The matrix from PrintComponent is stored on the new /N stream, so it must be set
+			// The matrix from BuildFitMatrix is stored on the new /N stream, so it must be set
 			// after NormalAppearance is replaced.
 			this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
