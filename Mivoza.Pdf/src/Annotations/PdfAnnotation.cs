@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // Rebuilds /Rect from the visual rectangle against the new page, so
                         // coordinates follow that page's geometry.
-                        this.DisposePane = PageCoordinateHelper.VisualToUserRectangle(this.visualRectangle, this.page);
+                        this.StandardRectangle = PageCoordinateHelper.VisualToUserRectangle(this.visualRectangle, this.page);
                     }
 
                     // If page is rotated append rotation to annotation.
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Internal disposed rectangle.
         /// </summary>
-        internal virtual PdfStandardRectangle DisposePane
+        internal virtual PdfStandardRectangle StandardRectangle
         {
             get
             {
@@ -720,7 +720,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else
                 {
-                    return PageCoordinateHelper.UserToVisualRectangle(this.DisposePane, this.Page);
+                    return PageCoordinateHelper.UserToVisualRectangle(this.StandardRectangle, this.Page);
                 }
             }
 
@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.page != null)
                 {
-                    this.DisposePane = PageCoordinateHelper.VisualToUserRectangle(value, this.page);
+                    this.StandardRectangle = PageCoordinateHelper.VisualToUserRectangle(value, this.page);
                 }
             }
         }
@@ -1129,7 +1129,7 @@ namespace Mivoza.Pdf.Annotations
         {
             // Origin takes the minimum corner, so a rectangle stored with reversed corners still
             // lands correctly.
-            PdfStandardRectangle rect = this.DisposePane;
+            PdfStandardRectangle rect = this.StandardRectangle;
             double x = Math.Min(rect.LLX, rect.URX);
             double y = Math.Min(rect.LLY, rect.URY);
             double w = rect.Width;
@@ -1254,15 +1254,15 @@ namespace Mivoza.Pdf.Annotations
             {
                 case 90:
                 case -270:
-                    transformationMatrix = new PdfCosArray(new double[] { 0, 1, -1, 0, DisposePane.Width, 0 });
+                    transformationMatrix = new PdfCosArray(new double[] { 0, 1, -1, 0, StandardRectangle.Width, 0 });
                     break;
                 case 180:
                 case -180:
-                    transformationMatrix = new PdfCosArray(new double[] { -1, 0, 0, -1, DisposePane.Width, DisposePane.Height });
+                    transformationMatrix = new PdfCosArray(new double[] { -1, 0, 0, -1, StandardRectangle.Width, StandardRectangle.Height });
                     break;
                 case 270:
                 case -90:
-                    transformationMatrix = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, DisposePane.Height });
+                    transformationMatrix = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, StandardRectangle.Height });
                     break;
                 default:
                     break;

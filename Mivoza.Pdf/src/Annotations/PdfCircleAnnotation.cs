@@ -178,16 +178,16 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Changing the rectangle also rebuilds the appearance so the drawing fits the new size.
 		/// </summary>
-		internal override PdfStandardRectangle DisposePane
+		internal override PdfStandardRectangle StandardRectangle
 		{
 			get
 			{
-				return base.DisposePane;
+				return base.StandardRectangle;
 			}
 
 			set
 			{
-				base.DisposePane = value;
+				base.StandardRectangle = value;
 				this.GenerateClient();
 			}
 		}
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Annotations
 
 			bufferMap[PdfNames.Resources] = resources;
 
-			PdfStandardRectangle cropBox = this.DisposePane;
+			PdfStandardRectangle cropBox = this.StandardRectangle;
 			double codeChar = cropBox.Width;
 			double digitalSig = cropBox.Height;
 			int format = this.Rotation;

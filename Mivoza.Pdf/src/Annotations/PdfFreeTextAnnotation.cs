@@ -333,16 +333,16 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal override PdfStandardRectangle DisposePane
+        internal override PdfStandardRectangle StandardRectangle
         {
             get
             {
-                return base.DisposePane;
+                return base.StandardRectangle;
             }
             // Moving or resizing the box changes the wrapping, so the appearance is rebuilt.
             set
             {
-                base.DisposePane = value;
+                base.StandardRectangle = value;
                 GenerateClient();
             }
         }
@@ -466,12 +466,12 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         internal override void GenerateClient()
         {
-            if (DisposePane.IsEmpty)
+            if (StandardRectangle.IsEmpty)
             {
                 return;
             }
 
-            PdfStandardRectangle pane = DisposePane;
+            PdfStandardRectangle pane = StandardRectangle;
             int rotation = Rotation;
 
             double width = pane.Width;

@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
             appearance_stream.InternalStream = new PdfBlockStream();
             PdfTokenWriter.WriteText(appearance_stream.InternalStream, opacity_code);
 
-            PdfStandardRectangle pen_rectangle = DisposePane;
+            PdfStandardRectangle pen_rectangle = StandardRectangle;
             double width = pen_rectangle.Width;
             double height = pen_rectangle.Height;
             int rotate = base.Rotation;

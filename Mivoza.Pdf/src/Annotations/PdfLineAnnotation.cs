@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Annotations
             form[PdfNames.Resources] = resource;
             form.InternalStream = new PdfBlockStream();
             PdfTokenWriter.WriteText(form.InternalStream, pane);
-            PdfStandardRectangle rect = DisposePane;
+            PdfStandardRectangle rect = StandardRectangle;
             double width = rect.Width;
             double height = rect.Height;
             int rotation = Rotation;

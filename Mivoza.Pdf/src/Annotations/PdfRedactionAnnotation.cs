@@ -243,16 +243,16 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        internal override PdfStandardRectangle DisposePane
+        internal override PdfStandardRectangle StandardRectangle
         {
             get
             {
-                return base.DisposePane;
+                return base.StandardRectangle;
             }
             // The appearance box depends on the rectangle, so every change rebuilds it.
             set
             {
-                base.DisposePane = value;
+                base.StandardRectangle = value;
                 GenerateClient();
             }
         }
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Annotations
             }
             appearanceStream[PdfNames.Resources] = resourcesDictionary;
 
-            PdfStandardRectangle displayRectangle = DisposePane;
+            PdfStandardRectangle displayRectangle = StandardRectangle;
             double width = displayRectangle.Width;
             double height = displayRectangle.Height;
             int rotation = Rotation;
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Annotations
 
             splitDevice[PdfNames.Resources] = resourcesDictionary;
 
-            PdfStandardRectangle displayRectangle = DisposePane;
+            PdfStandardRectangle displayRectangle = StandardRectangle;
             double width = displayRectangle.Width;
             double height = displayRectangle.Height;
             int rotation = Rotation;

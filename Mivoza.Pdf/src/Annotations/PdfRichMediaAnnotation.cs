@@ -294,10 +294,10 @@ namespace Mivoza.Pdf.Annotations
                     double aw = 0, ah = 0;
                     // The display rectangle is preferred; without either rectangle the appearance
                     // is zero by zero.
-                    if (DisposePane != null)
+                    if (StandardRectangle != null)
                     {
-                        aw = DisposePane.Width;
-                        ah = DisposePane.Height;
+                        aw = StandardRectangle.Width;
+                        ah = StandardRectangle.Height;
                     }
                     else if (VisualRectangle != null)
                     {

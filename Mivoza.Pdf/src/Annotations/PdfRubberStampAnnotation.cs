@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Annotations
 			// The opacity command is written first, so every drawing operator after it is
 			// affected.
 			PdfTokenWriter.WriteText(appearanceStream.InternalStream, opacityCommand);
-			double[] rectangle = DisposePane.ToRectangleArray();
+			double[] rectangle = StandardRectangle.ToRectangleArray();
 
 			double[] boundingBox = new double[] { 0, 0, Math.Abs(rectangle[2] - rectangle[0]), Math.Abs(rectangle[3] - rectangle[1]) };
 
@@ -269,15 +269,15 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal override PdfStandardRectangle DisposePane
+		internal override PdfStandardRectangle StandardRectangle
 		{
 			get
 			{
-				return base.DisposePane;
+				return base.StandardRectangle;
 			}
 			set
 			{
-				base.DisposePane = value;
+				base.StandardRectangle = value;
 				GenerateClient();
 			}
 		}

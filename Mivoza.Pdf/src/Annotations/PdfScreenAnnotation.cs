@@ -262,10 +262,10 @@ namespace Mivoza.Pdf.Annotations
 
 					// DisposePane takes priority over VisualRectangle; with neither, the
 					// appearance is zero by zero.
-					if (DisposePane != null)
+					if (StandardRectangle != null)
 					{
-						width = DisposePane.Width;
-						height = DisposePane.Height;
+						width = StandardRectangle.Width;
+						height = StandardRectangle.Height;
 					}
 					else if (VisualRectangle != null)
 					{

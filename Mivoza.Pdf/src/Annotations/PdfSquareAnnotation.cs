@@ -197,16 +197,16 @@ namespace Mivoza.Pdf.Annotations
 		}	
 
       
-		internal override PdfStandardRectangle DisposePane
+		internal override PdfStandardRectangle StandardRectangle
 		{
 			get
 			{
-				return base.DisposePane;
+				return base.StandardRectangle;
 			}	
 			set
 			{
 				// Resizing changes the bounding box, so the appearance is rebuilt.
-				base.DisposePane = value;
+				base.StandardRectangle = value;
 				this.GenerateClient();
 			}	
 		}
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Annotations
 
 			content[PdfNames.Resources] = resourses;			
 
-			PdfStandardRectangle disposePane = this.DisposePane;
+			PdfStandardRectangle disposePane = this.StandardRectangle;
 
 			double width = disposePane.Width;
 			double height = disposePane.Height;

@@ -573,12 +573,12 @@ namespace Mivoza.Pdf.Forms
 		internal override void GenerateClient()
 		{
 			// No appearances are generated while this flag is set on the widget rectangle.
-			if (DisposePane.IsEmpty)
+			if (StandardRectangle.IsEmpty)
 			{
 				return;
 			}
 
-			PdfStandardRectangle rectangle = DisposePane;
+			PdfStandardRectangle rectangle = StandardRectangle;
 			int rotation = Rotation;
 			double width = rectangle.Width;
 			double height = rectangle.Height;

@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.Forms
         internal override void GenerateClient()
         {
             // Nothing is drawn when the rectangle reports AttachPane.
-            if (this.DisposePane.IsEmpty) { return; }
+            if (this.StandardRectangle.IsEmpty) { return; }
 
-            PdfStandardRectangle widgetRect = this.DisposePane;
+            PdfStandardRectangle widgetRect = this.StandardRectangle;
             int angle = this.Rotation;
 
             double width = widgetRect.Width;

@@ -37,11 +37,11 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal override void GenerateClient()
         {
-            if (this.DisposePane.IsEmpty)
+            if (this.StandardRectangle.IsEmpty)
             {
                 return;
             }
-            PdfStandardRectangle rct = this.DisposePane;
+            PdfStandardRectangle rct = this.StandardRectangle;
             int rotate = this.Rotation;
             double w = rct.Width;
             double h = rct.Height;

@@ -423,12 +423,12 @@ namespace Mivoza.Pdf.Forms
 		internal override void GenerateClient()
 		{
 			// No appearance is generated while DisposePane.IsEmpty is set.
-			if (this.DisposePane.IsEmpty)
+			if (this.StandardRectangle.IsEmpty)
 			{
 				return;
 			}
 
-			PdfStandardRectangle rect = this.DisposePane;
+			PdfStandardRectangle rect = this.StandardRectangle;
 			int rotation = this.Rotation;
 			double width = rect.Width;
 			double height = rect.Height;

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Forms
                 return;
             }
 
-            PdfStandardRectangle rect = this.DisposePane;
+            PdfStandardRectangle rect = this.StandardRectangle;
 
             int rotation = this.Rotation;
 

@@ -96,12 +96,12 @@ namespace Mivoza.Pdf.Forms
         internal override void GenerateClient()
         {
             // Do not generate appearance if it is not supposed to have appearance.
-            if (DisposePane.IsEmpty)
+            if (StandardRectangle.IsEmpty)
             {
                 return;
             }
 
-            PdfStandardRectangle rect = DisposePane;
+            PdfStandardRectangle rect = StandardRectangle;
             double width = rect.Width;
             double height = rect.Height;
 

@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Redaction
 				PdfRedactionAnnotation annotation = _page.Annotations[i] as PdfRedactionAnnotation;
 				if (annotation != null)
 				{
-					redactionRectangles.Add(annotation.DisposePane);
+					redactionRectangles.Add(annotation.StandardRectangle);
 					// A null color means RedactContent draws no fill; each annotation's appearance
 					// stream is drawn over its area afterwards instead.
 					redactionColors.Add(null);
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Redaction
 				throw new ArgumentException("The redaction annotation does not belong to current page.");
 
 			List<PdfStandardRectangle> redactionRectangles = new List<PdfStandardRectangle>();
-			redactionRectangles.Add(redactionAnnotation.DisposePane);
+			redactionRectangles.Add(redactionAnnotation.StandardRectangle);
 
 			List<PdfColor> redactionColors = new List<PdfColor>();
 			redactionColors.Add(null);
