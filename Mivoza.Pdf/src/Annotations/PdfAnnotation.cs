@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Annotations
 
                         if (this.appearance != null)
                         {
-                            this.appearance.CleanWindow = value;
+                            this.appearance.RotationAngle = value;
                         }
 
                         break;

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
         /// The getter always returns 0. The setter takes an angle in degrees and writes a Matrix
         /// that moves the rotated BBox to the origin. Only 0, ±90, ±180 and ±270 have cases.
         /// </summary>
-        internal virtual int CleanWindow
+        internal virtual int RotationAngle
         {
             get
             {
