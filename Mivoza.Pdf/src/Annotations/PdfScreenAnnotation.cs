@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Annotations
 					double width = 0;
 					double height = 0;
 
-					// DisposePane takes priority over VisualRectangle; with neither, the
+					// StandardRectangle takes priority over VisualRectangle; with neither, the
 					// appearance is zero by zero.
 					if (StandardRectangle != null)
 					{
