@@ -1,4 +1,4 @@
-// The dimensions that the code names by number keep that number here; build/resource_designer.py makes
+// The dimensions that the given code named by number keep that number here; build/resource_designer.py makes
 // the other Resource.Dimension constants from Resources/values/dimens.xml.
 namespace Pohoda.Droid
 {

@@ -1,4 +1,4 @@
-// The layouts that the code names by number keep that number here; build/resource_designer.py makes
+// The layouts that the given code named by number keep that number here; build/resource_designer.py makes
 // the other Resource.Layout constants from Resources/layout.
 namespace Pohoda.Droid
 {
