@@ -24,19 +24,19 @@ namespace Mivoza.Pdf.Pcl
 		/// start angle 0, so the result is (0,-10). A positive angle therefore moves the point
 		/// toward smaller Y.
 		/// </summary>
-		internal static void RotatePoint(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, out double childCategory, out double valuesHeader)
+		internal static void RotatePoint(double pivotX, double pivotY, double x, double y, double rotation, out double rotatedX, out double rotatedY)
 		{
 			// These assignments are overwritten below. They only exist because out parameters must
 			// be assigned.
-			childCategory = namesMap;
-			valuesHeader = rootName;
+			rotatedX = x;
+			rotatedY = y;
 			// Polar form: the distance from the pivot, plus the angle in degrees below. A point
 			// that sits on the pivot has distance 0 and stays where it is.
-			double distance = Math.Sqrt((namesMap - optionsMap) * (namesMap - optionsMap) + (rootName - currentWrapper) * (rootName - currentWrapper));
-			double angle = Math.Atan2(currentWrapper - rootName, namesMap - optionsMap) * 180 / 3.1415926535897931;
-			angle = angle + nameInitialized;
-			childCategory = optionsMap + distance * Math.Cos(angle * 3.1415926535897931 / 180);
-			valuesHeader = currentWrapper - distance * Math.Sin(angle * 3.1415926535897931 / 180);
+			double distance = Math.Sqrt((x - pivotX) * (x - pivotX) + (y - pivotY) * (y - pivotY));
+			double angle = Math.Atan2(pivotY - y, x - pivotX) * 180 / 3.1415926535897931;
+			angle = angle + rotation;
+			rotatedX = pivotX + distance * Math.Cos(angle * 3.1415926535897931 / 180);
+			rotatedY = pivotY - distance * Math.Sin(angle * 3.1415926535897931 / 180);
 		}
 
 		internal static double Determinant(double[] optionsMap)
