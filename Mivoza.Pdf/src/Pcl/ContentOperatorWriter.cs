@@ -17,8 +17,8 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Rotates the point (namesMap, rootName) about the pivot (optionsMap, currentWrapper) by
-		/// nameInitialized degrees and returns the result in childCategory and valuesHeader. Y
+		/// Rotates the point (x, y) about the pivot (pivotX, pivotY) by
+		/// rotation degrees and returns the result in rotatedX and rotatedY. Y
 		/// grows downward here, so the Y difference is taken as pivot minus point and the sine term
 		/// is subtracted. Example: pivot (0,0), point (10,0), 90 degrees gives distance 10 and
 		/// start angle 0, so the result is (0,-10). A positive angle therefore moves the point
