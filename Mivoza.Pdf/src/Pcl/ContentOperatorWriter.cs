@@ -39,9 +39,9 @@ namespace Mivoza.Pdf.Pcl
 			rotatedY = pivotY - distance * Math.Sin(angle * 3.1415926535897931 / 180);
 		}
 
-		internal static double Determinant(double[] optionsMap)
+		internal static double Determinant(double[] elements)
 		{
-			PdfMatrix matrix = new PdfMatrix(optionsMap);
+			PdfMatrix matrix = new PdfMatrix(elements);
 			return matrix.Determinant;
 		}
 
