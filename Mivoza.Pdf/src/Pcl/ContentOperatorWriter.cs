@@ -50,30 +50,30 @@ namespace Mivoza.Pdf.Pcl
 		/// to the origin. It reads optionsMap[0] to optionsMap[3] as the box's corner coordinates.
 		/// Only 0, 90, 180 and 270 are handled; any other value, including -90, returns null.
 		/// </summary>
-		internal static double[] BuildPageRotationMatrix(double[] optionsMap, int currentWrapper)
+		internal static double[] BuildPageRotationMatrix(double[] boundingBox, int pageRotation)
 		{
 			double[] matrix = null;
-			int rotation = currentWrapper;
+			int rotation = pageRotation;
 			switch (rotation)
 			{
 				case 0:
 				{
-					matrix = new double[] { 1, 0, 0, 1, -optionsMap[0], -optionsMap[1] };
+					matrix = new double[] { 1, 0, 0, 1, -boundingBox[0], -boundingBox[1] };
 					break;
 				}
 				case 90:
 				{
-					matrix = new double[] { 0, 1, -1, 0, optionsMap[3], -optionsMap[0] };
+					matrix = new double[] { 0, 1, -1, 0, boundingBox[3], -boundingBox[0] };
 					break;
 				}
 				case 180:
 				{
-					matrix = new double[] { -1, 0, 0, -1, optionsMap[2], optionsMap[3] };
+					matrix = new double[] { -1, 0, 0, -1, boundingBox[2], boundingBox[3] };
 					break;
 				}
 				case 270:
 				{
-					matrix = new double[] { 0, -1, 1, 0, -optionsMap[1], optionsMap[2] };
+					matrix = new double[] { 0, -1, 1, 0, -boundingBox[1], boundingBox[2] };
 					break;
 				}
 			}
