@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Builds a six-number matrix (a b c d e f) that moves a page box with the given rotation
-		/// to the origin. It reads optionsMap[0] to optionsMap[3] as the box's corner coordinates.
+		/// to the origin. It reads boundingBox[0] to boundingBox[3] as the box's corner coordinates.
 		/// Only 0, 90, 180 and 270 are handled; any other value, including -90, returns null.
 		/// </summary>
 		internal static double[] BuildPageRotationMatrix(double[] boundingBox, int pageRotation)
