@@ -84,12 +84,12 @@ namespace Mivoza.Pdf.Pcl
 		/// True when every point lies inside the rectangle, as tested by IsPointInRectangle. An
 		/// empty array gives true. Once one point fails, the later checks are skipped.
 		/// </summary>
-		internal static bool AllPointsInRectangle(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		internal static bool AllPointsInRectangle(PdfStandardRectangle rectangle, PdfPoint[] points)
 		{
 			bool allInside = true;
-			for (int i = 0; i < currentWrapper.Length; i++)
+			for (int i = 0; i < points.Length; i++)
 			{
-				allInside = (!allInside ? false : optionsMap.IsPointInRectangle(currentWrapper[i]));
+				allInside = (!allInside ? false : rectangle.IsPointInRectangle(points[i]));
 			}
 			return allInside;
 		}
