@@ -97,9 +97,9 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// True when the rectangle's SplitProject returns at least one point for this polygon.
 		/// </summary>
-		internal static bool RectangleIntersectsPolygon(PdfStandardRectangle optionsMap, PdfPoint[] currentWrapper)
+		internal static bool RectangleIntersectsPolygon(PdfStandardRectangle rectangle, PdfPoint[] polygon)
 		{
-			PdfPoint[] array = optionsMap.Transform(currentWrapper);
+			PdfPoint[] array = rectangle.Transform(polygon);
 			return array.Length > 0;
 		}
 
