@@ -110,12 +110,12 @@ namespace Mivoza.Pdf.Pcl
 		/// pass takes the previous pass's output, so the order of the passes does not change the
 		/// final region. An empty polygon, or one that falls wholly outside, gives an empty array.
 		/// </summary>
-		internal static PdfPoint[] ClipPolygon(PdfPoint[] optionsMap, PdfPoint[] currentWrapper)
+		internal static PdfPoint[] ClipPolygon(PdfPoint[] corners, PdfPoint[] polygon)
 		{
-			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(optionsMap[1].Y, new List<PdfPoint>(currentWrapper));
-			points = ContentOperatorWriter.ClipToMaxX(optionsMap[1].X, points);
-			points = ContentOperatorWriter.ClipToMinY(optionsMap[0].Y, points);
-			points = ContentOperatorWriter.ClipToMinX(optionsMap[0].X, points);
+			List<PdfPoint> points = ContentOperatorWriter.ClipToMaxY(corners[1].Y, new List<PdfPoint>(polygon));
+			points = ContentOperatorWriter.ClipToMaxX(corners[1].X, points);
+			points = ContentOperatorWriter.ClipToMinY(corners[0].Y, points);
+			points = ContentOperatorWriter.ClipToMinX(corners[0].X, points);
 			return points.ToArray();
 		}
 
