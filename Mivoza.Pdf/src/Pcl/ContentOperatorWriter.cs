@@ -104,9 +104,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Clips the polygon currentWrapper against the box given by two corners, one edge at a
-		/// time, in the Sutherland–Hodgman manner. optionsMap[0] is the lower corner (X and Y are
-		/// kept at or above it) and optionsMap[1] is the upper corner (kept at or below it). Each
+		/// Clips the polygon polygon against the box given by two corners, one edge at a
+		/// time, in the Sutherland–Hodgman manner. corners[0] is the lower corner (X and Y are
+		/// kept at or above it) and corners[1] is the upper corner (kept at or below it). Each
 		/// pass takes the previous pass's output, so the order of the passes does not change the
 		/// final region. An empty polygon, or one that falls wholly outside, gives an empty array.
 		/// </summary>
