@@ -123,31 +123,31 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with Y at or below optionsMap. The last vertex pairs with
 		/// the first, so the closing edge is clipped too.
 		/// </summary>
-		private static List<PdfPoint> ClipToMaxY(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMaxY(double maxY, List<PdfPoint> polygon)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
-			for (int i = 0; i < currentWrapper.Count; i++)
+			for (int i = 0; i < polygon.Count; i++)
 			{
-				PdfPoint current = currentWrapper[i];
-				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
+				PdfPoint current = polygon[i];
+				PdfPoint next = (i == polygon.Count - 1 ? polygon[0] : polygon[i + 1]);
 				// A vertex exactly on the edge is kept. The crossing test below uses strict
 				// comparisons, so such a vertex never adds a second, duplicate intersection.
-				if (current.Y <= optionsMap)
+				if (current.Y <= maxY)
 				{
 					result.Add(current);
 				}
-				if (current.Y < optionsMap && next.Y > optionsMap || current.Y > optionsMap && next.Y < optionsMap)
+				if (current.Y < maxY && next.Y > maxY || current.Y > maxY && next.Y < maxY)
 				{
 					// A vertical edge has no finite slope, so its crossing is taken directly at
 					// the same X.
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(maxY, current, next);
 						result.Add(intersection);
 					}
 					else
 					{
-						result.Add(new PdfPoint(current.X, optionsMap));
+						result.Add(new PdfPoint(current.X, maxY));
 					}
 				}
 			}
