@@ -158,29 +158,29 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors ClipToMaxY with
 		/// the axes swapped.
 		/// </summary>
-		private static List<PdfPoint> ClipToMaxX(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMaxX(double maxX, List<PdfPoint> polygon)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
-			for (int i = 0; i < currentWrapper.Count; i++)
+			for (int i = 0; i < polygon.Count; i++)
 			{
-				PdfPoint current = currentWrapper[i];
-				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
-				if (current.X <= optionsMap)
+				PdfPoint current = polygon[i];
+				PdfPoint next = (i == polygon.Count - 1 ? polygon[0] : polygon[i + 1]);
+				if (current.X <= maxX)
 				{
 					result.Add(current);
 				}
-				if (current.X < optionsMap && next.X > optionsMap || current.X > optionsMap && next.X < optionsMap)
+				if (current.X < maxX && next.X > maxX || current.X > maxX && next.X < maxX)
 				{
 					// A horizontal edge crossing a vertical line meets it at its own Y, so the
 					// line equation is not needed.
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(maxX, current, next);
 						result.Add(intersection);
 					}
 					else
 					{
-						result.Add(new PdfPoint(optionsMap, current.Y));
+						result.Add(new PdfPoint(maxX, current.Y));
 					}
 				}
 			}
