@@ -191,27 +191,27 @@ namespace Mivoza.Pdf.Pcl
 		/// Keeps the part of the polygon with Y at or above optionsMap. The boundary rules are the
 		/// same as in ClipToMaxY.
 		/// </summary>
-		private static List<PdfPoint> ClipToMinY(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMinY(double minY, List<PdfPoint> polygon)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
-			for (int i = 0; i < currentWrapper.Count; i++)
+			for (int i = 0; i < polygon.Count; i++)
 			{
-				PdfPoint current = currentWrapper[i];
-				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
-				if (current.Y >= optionsMap)
+				PdfPoint current = polygon[i];
+				PdfPoint next = (i == polygon.Count - 1 ? polygon[0] : polygon[i + 1]);
+				if (current.Y >= minY)
 				{
 					result.Add(current);
 				}
-				if (current.Y > optionsMap && next.Y < optionsMap || current.Y < optionsMap && next.Y > optionsMap)
+				if (current.Y > minY && next.Y < minY || current.Y < minY && next.Y > minY)
 				{
 					if (current.X != next.X)
 					{
-						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectHorizontal(minY, current, next);
 						result.Add(intersection);
 					}
 					else
 					{
-						result.Add(new PdfPoint(current.X, optionsMap));
+						result.Add(new PdfPoint(current.X, minY));
 					}
 				}
 			}
