@@ -221,27 +221,27 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Keeps the part of the polygon with X at or above optionsMap.
 		/// </summary>
-		private static List<PdfPoint> ClipToMinX(double optionsMap, List<PdfPoint> currentWrapper)
+		private static List<PdfPoint> ClipToMinX(double minX, List<PdfPoint> polygon)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
-			for (int i = 0; i < currentWrapper.Count; i++)
+			for (int i = 0; i < polygon.Count; i++)
 			{
-				PdfPoint current = currentWrapper[i];
-				PdfPoint next = (i == currentWrapper.Count - 1 ? currentWrapper[0] : currentWrapper[i + 1]);
-				if (current.X >= optionsMap)
+				PdfPoint current = polygon[i];
+				PdfPoint next = (i == polygon.Count - 1 ? polygon[0] : polygon[i + 1]);
+				if (current.X >= minX)
 				{
 					result.Add(current);
 				}
-				if (current.X < optionsMap && next.X > optionsMap || current.X > optionsMap && next.X < optionsMap)
+				if (current.X < minX && next.X > minX || current.X > minX && next.X < minX)
 				{
 					if (current.Y != next.Y)
 					{
-						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(optionsMap, current, next);
+						PdfPoint intersection = ContentOperatorWriter.IntersectVertical(minX, current, next);
 						result.Add(intersection);
 					}
 					else
 					{
-						result.Add(new PdfPoint(optionsMap, current.Y));
+						result.Add(new PdfPoint(minX, current.Y));
 					}
 				}
 			}
