@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part of the polygon with Y at or below optionsMap. The last vertex pairs with
+		/// Keeps the part of the polygon with Y at or below maxY. The last vertex pairs with
 		/// the first, so the closing edge is clipped too.
 		/// </summary>
 		private static List<PdfPoint> ClipToMaxY(double maxY, List<PdfPoint> polygon)
