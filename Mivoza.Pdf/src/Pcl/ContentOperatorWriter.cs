@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part of the polygon with X at or below optionsMap. It mirrors ClipToMaxY with
+		/// Keeps the part of the polygon with X at or below maxX. It mirrors ClipToMaxY with
 		/// the axes swapped.
 		/// </summary>
 		private static List<PdfPoint> ClipToMaxX(double maxX, List<PdfPoint> polygon)
