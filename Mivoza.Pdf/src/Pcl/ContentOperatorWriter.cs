@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part of the polygon with Y at or above optionsMap. The boundary rules are the
+		/// Keeps the part of the polygon with Y at or above minY. The boundary rules are the
 		/// same as in ClipToMaxY.
 		/// </summary>
 		private static List<PdfPoint> ClipToMinY(double minY, List<PdfPoint> polygon)
