@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part of the polygon with X at or above optionsMap.
+		/// Keeps the part of the polygon with X at or above minX.
 		/// </summary>
 		private static List<PdfPoint> ClipToMinX(double minX, List<PdfPoint> polygon)
 		{
