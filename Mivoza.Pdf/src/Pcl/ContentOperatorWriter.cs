@@ -252,15 +252,15 @@ namespace Mivoza.Pdf.Pcl
 		/// Finds where the line through the two points meets the vertical line X = optionsMap.
 		/// Callers only pass edges whose Y values differ.
 		/// </summary>
-		private static PdfPoint IntersectVertical(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		private static PdfPoint IntersectVertical(double x, PdfPoint start, PdfPoint end)
 		{
 			double slope;
 			double intercept;
-			ContentOperatorWriter.GetLineEquation(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.GetLineEquation(start, end, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
-				X = optionsMap,
-				Y = slope * optionsMap + intercept
+				X = x,
+				Y = slope * x + intercept
 			};
 			return point;
 		}
