@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Finds where the line through the two points meets the vertical line X = optionsMap.
+		/// Finds where the line through the two points meets the vertical line X = x.
 		/// Callers only pass edges whose Y values differ.
 		/// </summary>
 		private static PdfPoint IntersectVertical(double x, PdfPoint start, PdfPoint end)
