@@ -270,15 +270,15 @@ namespace Mivoza.Pdf.Pcl
 		/// solving y = slope*x + intercept for x. Callers only reach this when the edge strictly
 		/// crosses that line, so its Y values differ and the slope is not zero.
 		/// </summary>
-		private static PdfPoint IntersectHorizontal(double optionsMap, PdfPoint currentWrapper, PdfPoint namesMap)
+		private static PdfPoint IntersectHorizontal(double y, PdfPoint start, PdfPoint end)
 		{
 			double slope;
 			double intercept;
-			ContentOperatorWriter.GetLineEquation(currentWrapper, namesMap, out slope, out intercept);
+			ContentOperatorWriter.GetLineEquation(start, end, out slope, out intercept);
 			PdfPoint point = new PdfPoint()
 			{
-				X = (optionsMap - intercept) / slope,
-				Y = optionsMap
+				X = (y - intercept) / slope,
+				Y = y
 			};
 			return point;
 		}
