@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Finds where the line through the two points meets the horizontal line Y = optionsMap, by
+		/// Finds where the line through the two points meets the horizontal line Y = y, by
 		/// solving y = slope*x + intercept for x. Callers only reach this when the edge strictly
 		/// crosses that line, so its Y values differ and the slope is not zero.
 		/// </summary>
