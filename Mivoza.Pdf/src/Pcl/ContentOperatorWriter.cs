@@ -288,10 +288,10 @@ namespace Mivoza.Pdf.Pcl
 		/// (2,4) give a slope of 4/2 = 2 and an intercept of (0*2 - 4*0)/2 = 0. The points must
 		/// have different X values.
 		/// </summary>
-		private static void GetLineEquation(PdfPoint optionsMap, PdfPoint currentWrapper, out double namesMap, out double rootName)
+		private static void GetLineEquation(PdfPoint start, PdfPoint end, out double slope, out double intercept)
 		{
-			namesMap = (currentWrapper.Y - optionsMap.Y) / (currentWrapper.X - optionsMap.X);
-			rootName = (optionsMap.Y * currentWrapper.X - currentWrapper.Y * optionsMap.X) / (currentWrapper.X - optionsMap.X);
+			slope = (end.Y - start.Y) / (end.X - start.X);
+			intercept = (start.Y * end.X - end.Y * start.X) / (end.X - start.X);
 		}
 
 		/// <summary>
