@@ -300,26 +300,26 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized degrees and sweeps childCategory degrees. Each segment takes 8 numbers:
 		/// start, first control, second control and end, as x,y pairs.
 		/// </summary>
-		internal static double[] BuildArcCurves(double optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static double[] BuildArcCurves(double x, double y, double width, double height, double startDegrees, double sweepDegrees)
 		{
 			double sweep;
 			int segments;
 			// Keeping each segment to 90 degrees or less keeps the Bezier error small. Example: a
 			// sweep of 270 gives ceil(270/90) = 3 segments of 90 degrees each. A sweep of 100
 			// gives 2 segments of 50 degrees each.
-			if (Math.Abs(childCategory) <= 90)
+			if (Math.Abs(sweepDegrees) <= 90)
 			{
-				sweep = childCategory;
+				sweep = sweepDegrees;
 				segments = 1;
 			}
 			else
 			{
-				segments = (int)Math.Ceiling(Math.Abs(childCategory) / 90);
-				sweep = childCategory / segments;
+				segments = (int)Math.Ceiling(Math.Abs(sweepDegrees) / 90);
+				sweep = sweepDegrees / segments;
 			}
 			double[] points = new double[8 * segments];
-			double radiusX = namesMap / 2;
-			double radiusY = rootName / 2;
+			double radiusX = width / 2;
+			double radiusY = height / 2;
 			double halfAngle = sweep * 3.1415926535897931 / 360;
 			// Control-arm length for a unit arc, 4/3*(1-cos h)/sin h, where h is half the segment
 			// sweep. For a 90 degree segment, h is 45 degrees and the value is about 0.5523. Abs
@@ -327,10 +327,10 @@ namespace Mivoza.Pdf.Pcl
 			double control = Math.Abs(1.3333333333333333 * (1 - Math.Cos(halfAngle)) / Math.Sin(halfAngle));
 			for (int i = 0; i < segments; i++)
 			{
-				double centerX = optionsMap + namesMap / 2;
-				double centerY = currentWrapper + rootName / 2;
-				double startAngle = (nameInitialized + i * sweep) * 3.1415926535897931 / 180;
-				double endAngle = (nameInitialized + (i + 1) * sweep) * 3.1415926535897931 / 180;
+				double centerX = x + width / 2;
+				double centerY = y + height / 2;
+				double startAngle = (startDegrees + i * sweep) * 3.1415926535897931 / 180;
+				double endAngle = (startDegrees + (i + 1) * sweep) * 3.1415926535897931 / 180;
 				double cosStart = Math.Cos(startAngle);
 				double cosEnd = Math.Cos(endAngle);
 				double sinStart = Math.Sin(startAngle);
