@@ -296,8 +296,8 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Approximates an elliptical arc with cubic Bezier segments. The ellipse fills the box at
-		/// (optionsMap, currentWrapper) with width namesMap and height rootName. The arc starts at
-		/// nameInitialized degrees and sweeps childCategory degrees. Each segment takes 8 numbers:
+		/// (x, y) with width width and height height. The arc starts at
+		/// startDegrees degrees and sweeps sweepDegrees degrees. Each segment takes 8 numbers:
 		/// start, first control, second control and end, as x,y pairs.
 		/// </summary>
 		internal static double[] BuildArcCurves(double x, double y, double width, double height, double startDegrees, double sweepDegrees)
