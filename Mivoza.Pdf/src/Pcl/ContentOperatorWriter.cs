@@ -370,37 +370,37 @@ namespace Mivoza.Pdf.Pcl
 		/// applied later act first on user coordinates, so this order matters. Rotations other than
 		/// 0, 90, 180, 270 or -90 write nothing.
 		/// </summary>
-		internal static void WritePageRotation(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, int childCategory)
+		internal static void WritePageRotation(Stream output, double llx, double lly, double urx, double ury, int rotation)
 		{
-			if (childCategory == 0)
+			if (rotation == 0)
 			{
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, nameInitialized });
-				PdfTokenWriter.WriteText(optionsMap, "cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 1 ");
+				PdfTokenWriter.WriteNumbers(output, new double[] { llx, ury });
+				PdfTokenWriter.WriteText(output, "cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 -1 0 0 cm\n");
 			}
-			if (childCategory == 90)
+			if (rotation == 90)
 			{
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { currentWrapper, namesMap });
-				PdfTokenWriter.WriteText(optionsMap, "cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "0 1 -1 0 0 0 cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 1 ");
+				PdfTokenWriter.WriteNumbers(output, new double[] { llx, lly });
+				PdfTokenWriter.WriteText(output, "cm\n");
+				PdfTokenWriter.WriteText(output, "0 1 -1 0 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 -1 0 0 cm\n");
 			}
-			if (childCategory == 180)
+			if (rotation == 180)
 			{
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { rootName, namesMap });
-				PdfTokenWriter.WriteText(optionsMap, "cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "-1 0 0 1 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 1 ");
+				PdfTokenWriter.WriteNumbers(output, new double[] { urx, lly });
+				PdfTokenWriter.WriteText(output, "cm\n");
+				PdfTokenWriter.WriteText(output, "-1 0 0 1 0 0 cm\n");
 			}
-			if (childCategory == 270 || childCategory == -90)
+			if (rotation == 270 || rotation == -90)
 			{
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 1 ");
-				PdfTokenWriter.WriteNumbers(optionsMap, new double[] { rootName, nameInitialized });
-				PdfTokenWriter.WriteText(optionsMap, "cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "0 -1 1 0 0 0 cm\n");
-				PdfTokenWriter.WriteText(optionsMap, "1 0 0 -1 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 1 ");
+				PdfTokenWriter.WriteNumbers(output, new double[] { urx, ury });
+				PdfTokenWriter.WriteText(output, "cm\n");
+				PdfTokenWriter.WriteText(output, "0 -1 1 0 0 0 cm\n");
+				PdfTokenWriter.WriteText(output, "1 0 0 -1 0 0 cm\n");
 			}
 		}
 
