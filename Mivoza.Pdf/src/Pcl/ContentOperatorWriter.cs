@@ -505,10 +505,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Sets the stroking colour: the component values, then the operator text that the colour
 		/// space supplies. SetFillColor does the same for the fill colour.
 		/// </summary>
-		internal static void SetStrokeColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		internal static void SetStrokeColor(Stream output, PdfColorSpace colorSpace, double[] components, int offset, int count)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.StrokeOperator, "\n"));
+			PdfTokenWriter.WriteNumbers(output, components, offset, count);
+			PdfTokenWriter.WriteText(output, string.Concat(colorSpace.StrokeOperator, "\n"));
 		}
 
 		/// <summary>
