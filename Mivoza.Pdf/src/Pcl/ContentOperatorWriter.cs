@@ -515,17 +515,17 @@ namespace Mivoza.Pdf.Pcl
 		/// Stroking colour through SCN. The components come first and the pattern name after them,
 		/// as the operator needs. Either part may be null and is then left out.
 		/// </summary>
-		internal static void SetStrokeColorN(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		internal static void SetStrokeColorN(Stream output, PdfColorSpace colorSpace, string patternName, double[] components, int offset, int count)
 		{
-			if (rootName != null)
+			if (components != null)
 			{
-				PdfTokenWriter.WriteNumbers(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.WriteNumbers(output, components, offset, count);
 			}
-			if (namesMap != null)
+			if (patternName != null)
 			{
-				PdfTokenWriter.WriteText(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.WriteText(output, string.Concat(patternName, " "));
 			}
-			PdfTokenWriter.WriteText(optionsMap, "SCN\n");
+			PdfTokenWriter.WriteText(output, "SCN\n");
 		}
 
 		internal static void SetFillColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
