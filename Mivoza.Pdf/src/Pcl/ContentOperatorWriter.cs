@@ -528,10 +528,10 @@ namespace Mivoza.Pdf.Pcl
 			PdfTokenWriter.WriteText(output, "SCN\n");
 		}
 
-		internal static void SetFillColor(Stream optionsMap, PdfColorSpace currentWrapper, double[] namesMap, int rootName, int nameInitialized)
+		internal static void SetFillColor(Stream output, PdfColorSpace colorSpace, double[] components, int offset, int count)
 		{
-			PdfTokenWriter.WriteNumbers(optionsMap, namesMap, rootName, nameInitialized);
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper.FillOperator, "\n"));
+			PdfTokenWriter.WriteNumbers(output, components, offset, count);
+			PdfTokenWriter.WriteText(output, string.Concat(colorSpace.FillOperator, "\n"));
 		}
 
 		/// <summary>
