@@ -537,17 +537,17 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Same as SetStrokeColorN, but for the fill colour through scn.
 		/// </summary>
-		internal static void SetFillColorN(Stream optionsMap, PdfColorSpace currentWrapper, string namesMap, double[] rootName, int nameInitialized, int childCategory)
+		internal static void SetFillColorN(Stream output, PdfColorSpace colorSpace, string patternName, double[] components, int offset, int count)
 		{
-			if (rootName != null)
+			if (components != null)
 			{
-				PdfTokenWriter.WriteNumbers(optionsMap, rootName, nameInitialized, childCategory);
+				PdfTokenWriter.WriteNumbers(output, components, offset, count);
 			}
-			if (namesMap != null)
+			if (patternName != null)
 			{
-				PdfTokenWriter.WriteText(optionsMap, string.Concat(namesMap, " "));
+				PdfTokenWriter.WriteText(output, string.Concat(patternName, " "));
 			}
-			PdfTokenWriter.WriteText(optionsMap, "scn\n");
+			PdfTokenWriter.WriteText(output, "scn\n");
 		}
 
 		internal static void StrokePath(Stream output)
