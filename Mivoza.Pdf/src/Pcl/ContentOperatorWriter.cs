@@ -624,10 +624,10 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// A single straight segment: moveto, then lineto. It is not closed or painted.
 		/// </summary>
-		internal static void DrawLine(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void DrawLine(Stream output, double x1, double y1, double x2, double y2)
 		{
-			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.LineTo(optionsMap, rootName, nameInitialized);
+			ContentOperatorWriter.MoveTo(output, x1, y1);
+			ContentOperatorWriter.LineTo(output, x2, y2);
 		}
 
 		/// <summary>
