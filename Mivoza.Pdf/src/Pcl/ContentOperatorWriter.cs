@@ -635,22 +635,22 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized, rotated by childCategory degrees about that first corner, and closes
 		/// it. The first corner is the pivot, so it is written unrotated.
 		/// </summary>
-		internal static void DrawRotatedRectangle(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static void DrawRotatedRectangle(Stream output, double x, double y, double width, double height, double rotation)
 		{
 			double x1;
 			double y1;
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper + rootName, namesMap, childCategory, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(x, y, x + width, y, rotation, out x1, out y1);
 			double x2;
 			double y2;
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper + rootName, namesMap + nameInitialized, childCategory, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(x, y, x + width, y + height, rotation, out x2, out y2);
 			double x3;
 			double y3;
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, currentWrapper, namesMap + nameInitialized, childCategory, out x3, out y3);
-			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.LineTo(optionsMap, x1, y1);
-			ContentOperatorWriter.LineTo(optionsMap, x2, y2);
-			ContentOperatorWriter.LineTo(optionsMap, x3, y3);
-			ContentOperatorWriter.ClosePath(optionsMap);
+			ContentOperatorWriter.RotatePoint(x, y, x, y + height, rotation, out x3, out y3);
+			ContentOperatorWriter.MoveTo(output, x, y);
+			ContentOperatorWriter.LineTo(output, x1, y1);
+			ContentOperatorWriter.LineTo(output, x2, y2);
+			ContentOperatorWriter.LineTo(output, x3, y3);
+			ContentOperatorWriter.ClosePath(output);
 		}
 
 		/// <summary>
