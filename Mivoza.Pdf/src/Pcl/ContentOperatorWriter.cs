@@ -631,8 +631,8 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Outlines a rectangle at (currentWrapper, namesMap) with width rootName and height
-		/// nameInitialized, rotated by childCategory degrees about that first corner, and closes
+		/// Outlines a rectangle at (x, y) with width width and height
+		/// height, rotated by rotation degrees about that first corner, and closes
 		/// it. The first corner is the pivot, so it is written unrotated.
 		/// </summary>
 		internal static void DrawRotatedRectangle(Stream output, double x, double y, double width, double height, double rotation)
