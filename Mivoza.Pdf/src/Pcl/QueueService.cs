@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 		/// attribute. Ancestors are searched from the nearest outwards, so the closest enclosing
 		/// scope wins. Returns null when the attribute is absent or nothing matches.
 		/// </summary>
-		internal static XmlNode GenerateConnection(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveReference(XmlNode optionsMap, XmlName currentWrapper)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");

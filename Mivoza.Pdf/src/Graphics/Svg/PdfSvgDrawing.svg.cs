@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			// element is skipped entirely.
 			if (node.Name.Value == "use")
 			{
-				node = QueueService.GenerateConnection(node, this.m_xmlNameCache.GetName("xlink:href"));
+				node = QueueService.ResolveReference(node, this.m_xmlNameCache.GetName("xlink:href"));
 			}
 			if (node != null)
 			{
