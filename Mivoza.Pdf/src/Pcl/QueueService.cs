@@ -18,26 +18,26 @@ namespace Mivoza.Pdf.Pcl
 		/// attribute. Ancestors are searched from the nearest outwards, so the closest enclosing
 		/// scope wins. Returns null when the attribute is absent or nothing matches.
 		/// </summary>
-		internal static XmlNode ResolveReference(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveReference(XmlNode element, XmlName attributeName)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");
-			string requestAnchor = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
+			string referenceId = null;
+			if (element.Attributes.TryGetValue(attributeName, out referenceId)) {
 				// "url(#g1)" becomes "#g1": Substring(4, Length - 5) drops the four-character
 				// "url(" prefix and the closing ")".
-				if (requestAnchor.StartsWith("url(")) {
-					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+				if (referenceId.StartsWith("url(")) {
+					referenceId = referenceId.Substring(4, referenceId.Length - 5);
 				}
 				// A bare "#g1" and the unwrapped form both reduce to the plain id "g1" used in the
 				// comparison below.
-				if (requestAnchor.StartsWith("#")) {
-					requestAnchor = requestAnchor.Substring(1);
+				if (referenceId.StartsWith("#")) {
+					referenceId = referenceId.Substring(1);
 				}
 				
 				
 				// search in parent elements
-				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+				for (XmlNode node = element.ParentNode; node != null; node = node.ParentNode) {
 					// defs should contains all referenced elements
 					for (int a = 0; a < node.ChildNodes.Count; ++a) {
 						if (node.ChildNodes[a].Name.Value == "defs") {
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 							for (int b = 0; b < defNode.ChildNodes.Count; ++b) {
 								string id = null;
 								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
-								if (id == requestAnchor) {
+								if (id == referenceId) {
 									returnValue = defNode.ChildNodes[b];
 									break;
 								}
