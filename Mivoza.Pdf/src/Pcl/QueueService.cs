@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
 		/// or inside that ancestor's "defs"; elements of any other name with the same id are
 		/// ignored.
 		/// </summary>
-		internal static XmlNode PrintDevice(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveClipPath(XmlNode optionsMap, XmlName currentWrapper)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");

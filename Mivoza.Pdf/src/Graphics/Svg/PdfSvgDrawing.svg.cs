@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			{
 				g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
 			}
-			XmlNode clipPath = QueueService.PrintDevice(node, this.m_xmlNameCache.GetName("clip-path"));
+			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			if (clipPath != null)
 			{
 				this.RenderClipPath(g, node, clipPath);
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 		private void BeginSvg(PdfGraphics g, XmlNode node)
 		{
 			g.SaveGraphicsState();
-			XmlNode clipPath = QueueService.PrintDevice(node, this.m_xmlNameCache.GetName("clip-path"));
+			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			if (clipPath != null)
 			{
 				this.RenderClipPath(g, node, clipPath);
@@ -1304,7 +1304,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 		private void RenderClip(PdfGraphics g, XmlNode node)
 		{
 			PdfMatrix transform = QueueService.RemoveContext(node, this.m_xmlNameCache.GetName("transform"));
-			XmlNode clipPath = QueueService.PrintDevice(node, this.m_xmlNameCache.GetName("clip-path"));
+			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			// State is saved only when there is a transform or a clip. The node is recorded so
 			// that EndClip restores exactly the states that were saved.
 			if (transform != null || clipPath != null)
