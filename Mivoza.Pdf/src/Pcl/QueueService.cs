@@ -67,26 +67,26 @@ namespace Mivoza.Pdf.Pcl
 		/// or inside that ancestor's "defs"; elements of any other name with the same id are
 		/// ignored.
 		/// </summary>
-		internal static XmlNode ResolveClipPath(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveClipPath(XmlNode element, XmlName attributeName)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");
-			string requestAnchor = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
-				if (requestAnchor.StartsWith("url(")) {
-					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+			string referenceId = null;
+			if (element.Attributes.TryGetValue(attributeName, out referenceId)) {
+				if (referenceId.StartsWith("url(")) {
+					referenceId = referenceId.Substring(4, referenceId.Length - 5);
 				}
-				if (requestAnchor.StartsWith("#")) {
-					requestAnchor = requestAnchor.Substring(1);
+				if (referenceId.StartsWith("#")) {
+					referenceId = referenceId.Substring(1);
 				}
 				
 				// search in parent elements
-				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+				for (XmlNode node = element.ParentNode; node != null; node = node.ParentNode) {
 					for (int a = 0; a < node.ChildNodes.Count; ++a) {
 						if (node.ChildNodes[a].Name.Value == "clipPath") {
 							string id = null;
 							node.ChildNodes[a].Attributes.TryGetValue(idAttrName, out id);
-							if (id == requestAnchor) {
+							if (id == referenceId) {
 								returnValue = node.ChildNodes[a];
 								break;
 							}
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Pcl
 							for (int b = 0; b < defNode.ChildNodes.Count; ++b) {
 								string id = null;
 								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
-								if (defNode.ChildNodes[b].Name.Value == "clipPath" && id == requestAnchor) {
+								if (defNode.ChildNodes[b].Name.Value == "clipPath" && id == referenceId) {
 									returnValue = defNode.ChildNodes[b];
 									break;
 								}
