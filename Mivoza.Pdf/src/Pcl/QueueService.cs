@@ -114,16 +114,16 @@ namespace Mivoza.Pdf.Pcl
 		/// Resolves a gradient reference (linear or radial), following "xlink:href" chains. Returns
 		/// null when nothing resolves.
 		/// </summary>
-		internal static XmlNode OpenPath(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveGradient(XmlNode optionsMap, XmlName currentWrapper)
 		{
-			return OpenPath(optionsMap, currentWrapper, new List<XmlNode>());
+			return ResolveGradient(optionsMap, currentWrapper, new List<XmlNode>());
 		}
 		
 		/// <summary>
 		/// The visited list holds every gradient already reached, so a chain of hrefs that loops
 		/// back on itself ends instead of recursing forever.
 		/// </summary>
-		private static XmlNode OpenPath(XmlNode optionsMap, XmlName currentWrapper, List<XmlNode> visited)
+		private static XmlNode ResolveGradient(XmlNode optionsMap, XmlName currentWrapper, List<XmlNode> visited)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Pcl
 				// support for reference to other gradients
 				XmlName hrefAttrName = new XmlName("xlink:href");
 				if (returnValue.Attributes.ContainsKey(hrefAttrName)) {
-					XmlNode node = OpenPath(returnValue, hrefAttrName, visited);
+					XmlNode node = ResolveGradient(returnValue, hrefAttrName, visited);
 					if (node != null) {
 						// Geometry and units set on the referring gradient are copied onto the
 						// referenced node, so they override the referenced node's own values. This
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			PdfColor returnValue = rootName;
 
-			XmlNode paintNode = OpenPath(optionsMap, currentWrapper);
+			XmlNode paintNode = ResolveGradient(optionsMap, currentWrapper);
 			if (paintNode != null) {
 				if (paintNode.Name.Value == "linearGradient") {
 					returnValue = UncheckFile(paintNode, namesMap);
