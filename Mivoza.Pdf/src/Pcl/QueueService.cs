@@ -114,9 +114,9 @@ namespace Mivoza.Pdf.Pcl
 		/// Resolves a gradient reference (linear or radial), following "xlink:href" chains. Returns
 		/// null when nothing resolves.
 		/// </summary>
-		internal static XmlNode ResolveGradient(XmlNode optionsMap, XmlName currentWrapper)
+		internal static XmlNode ResolveGradient(XmlNode element, XmlName attributeName)
 		{
-			return ResolveGradient(optionsMap, currentWrapper, new List<XmlNode>());
+			return ResolveGradient(element, attributeName, new List<XmlNode>());
 		}
 		
 		/// <summary>
