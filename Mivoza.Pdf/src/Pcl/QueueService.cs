@@ -123,26 +123,26 @@ namespace Mivoza.Pdf.Pcl
 		/// The visited list holds every gradient already reached, so a chain of hrefs that loops
 		/// back on itself ends instead of recursing forever.
 		/// </summary>
-		private static XmlNode ResolveGradient(XmlNode optionsMap, XmlName currentWrapper, List<XmlNode> visited)
+		private static XmlNode ResolveGradient(XmlNode element, XmlName attributeName, List<XmlNode> visited)
 		{
 			XmlNode returnValue = null;
 			XmlName idAttrName = new XmlName("id");
-			string requestAnchor = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestAnchor)) {
-				if (requestAnchor.StartsWith("url(")) {
-					requestAnchor = requestAnchor.Substring(4, requestAnchor.Length - 5);
+			string referenceId = null;
+			if (element.Attributes.TryGetValue(attributeName, out referenceId)) {
+				if (referenceId.StartsWith("url(")) {
+					referenceId = referenceId.Substring(4, referenceId.Length - 5);
 				}
-				if (requestAnchor.StartsWith("#")) {
-					requestAnchor = requestAnchor.Substring(1);
+				if (referenceId.StartsWith("#")) {
+					referenceId = referenceId.Substring(1);
 				}
 				
 				// search in parent elements
-				for (XmlNode node = optionsMap.ParentNode; node != null; node = node.ParentNode) {
+				for (XmlNode node = element.ParentNode; node != null; node = node.ParentNode) {
 					for (int a = 0; a < node.ChildNodes.Count; ++a) {
 						if (node.ChildNodes[a].Name.Value == "linearGradient" || node.ChildNodes[a].Name.Value == "radialGradient") {
 							string id = null;
 							node.ChildNodes[a].Attributes.TryGetValue(idAttrName, out id);
-							if (id == requestAnchor) {
+							if (id == referenceId) {
 								returnValue = node.ChildNodes[a];
 								break;
 							}
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Pcl
 								string id = null;
 								defNode.ChildNodes[b].Attributes.TryGetValue(idAttrName, out id);
 								if (defNode.ChildNodes[b].Name.Value == "linearGradient" || defNode.ChildNodes[b].Name.Value == "radialGradient") {
-									if (id == requestAnchor) {
+									if (id == referenceId) {
 										returnValue = defNode.ChildNodes[b];
 										break;
 									}
