@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Pcl
 						// referenced node, so they override the referenced node's own values. This
 						// changes the referenced node in place, and every later use of it sees the
 						// copied values.
-						AttachPane(returnValue, node, new string[] {"gradientUnits", "x1", "y1", "x2", "y2", "cx", "cy", "r", "fx", "fy"});
+						CopyAttributes(returnValue, node, new string[] {"gradientUnits", "x1", "y1", "x2", "y2", "cx", "cy", "r", "fx", "fy"});
 					}
 					// When the href target cannot be resolved, node is null and the whole lookup
 					// returns null.
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
 		/// overwriting any existing value there. Attributes missing on the source leave the
 		/// target's value unchanged.
 		/// </summary>
-		static void AttachPane(XmlNode optionsMap, XmlNode currentWrapper, string[] namesMap)
+		static void CopyAttributes(XmlNode optionsMap, XmlNode currentWrapper, string[] namesMap)
 		{
 			for (int i = 0; i < namesMap.Length; ++i) {
 				XmlName name = new XmlName(namesMap[i]);
