@@ -194,12 +194,12 @@ namespace Mivoza.Pdf.Pcl
 		/// overwriting any existing value there. Attributes missing on the source leave the
 		/// target's value unchanged.
 		/// </summary>
-		static void CopyAttributes(XmlNode optionsMap, XmlNode currentWrapper, string[] namesMap)
+		static void CopyAttributes(XmlNode source, XmlNode target, string[] attributeNames)
 		{
-			for (int i = 0; i < namesMap.Length; ++i) {
-				XmlName name = new XmlName(namesMap[i]);
-				if (optionsMap.Attributes.ContainsKey(name)) {
-					currentWrapper.Attributes[name] = optionsMap.Attributes[name];
+			for (int i = 0; i < attributeNames.Length; ++i) {
+				XmlName name = new XmlName(attributeNames[i]);
+				if (source.Attributes.ContainsKey(name)) {
+					target.Attributes[name] = source.Attributes[name];
 				}
 			}
 		}
