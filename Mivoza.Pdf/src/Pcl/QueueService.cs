@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds a pattern colour from a gradient reference. The fallback colour is returned
 		/// unchanged when the reference does not resolve to a linear or radial gradient.
 		/// </summary>
-		internal static PdfColor SplitProject(XmlNode optionsMap, XmlName currentWrapper, PdfVisualRectangle namesMap, PdfColor rootName)
+		internal static PdfColor GetGradientColor(XmlNode optionsMap, XmlName currentWrapper, PdfVisualRectangle namesMap, PdfColor rootName)
 		{
 			PdfColor returnValue = rootName;
 
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 			
 			string strokeString = AllocateConfig(optionsMap, currentWrapper);
 			if (strokeString.StartsWith("url")) {
-				stroke = SplitProject(optionsMap, currentWrapper, rootName, null);
+				stroke = GetGradientColor(optionsMap, currentWrapper, rootName, null);
 			} else {
 				stroke = ReducePage(strokeString, null);
 			}
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfColor fill = PdfRgbColor.Black;
 			string fillString = AllocateConfig(optionsMap, namesMap);
 			if (fillString.StartsWith("url")) {
-				fill = SplitProject(optionsMap, namesMap, rootName, null);
+				fill = GetGradientColor(optionsMap, namesMap, rootName, null);
 			} else {
 				fill = ReducePage(fillString, PdfRgbColor.Black);
 			}
