@@ -209,17 +209,17 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds a pattern colour from a gradient reference. The fallback colour is returned
 		/// unchanged when the reference does not resolve to a linear or radial gradient.
 		/// </summary>
-		internal static PdfColor GetGradientColor(XmlNode optionsMap, XmlName currentWrapper, PdfVisualRectangle namesMap, PdfColor rootName)
+		internal static PdfColor GetGradientColor(XmlNode element, XmlName attributeName, PdfVisualRectangle boundingBox, PdfColor defaultColor)
 		{
-			PdfColor returnValue = rootName;
+			PdfColor returnValue = defaultColor;
 
-			XmlNode paintNode = ResolveGradient(optionsMap, currentWrapper);
+			XmlNode paintNode = ResolveGradient(element, attributeName);
 			if (paintNode != null) {
 				if (paintNode.Name.Value == "linearGradient") {
-					returnValue = UncheckFile(paintNode, namesMap);
+					returnValue = UncheckFile(paintNode, boundingBox);
 				}
 				if (paintNode.Name.Value == "radialGradient") {
-					returnValue = FindVector(paintNode, namesMap);
+					returnValue = FindVector(paintNode, boundingBox);
 				}
 			}
 			
