@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Pcl
 			XmlNode paintNode = ResolveGradient(element, attributeName);
 			if (paintNode != null) {
 				if (paintNode.Name.Value == "linearGradient") {
-					returnValue = UncheckFile(paintNode, boundingBox);
+					returnValue = CreateLinearGradientColor(paintNode, boundingBox);
 				}
 				if (paintNode.Name.Value == "radialGradient") {
 					returnValue = FindVector(paintNode, boundingBox);
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds an axial shading between (x1,y1) and (x2,y2). Extending both ends keeps the end
 		/// colours painted beyond the gradient vector instead of leaving those areas empty.
 		/// </summary>
-		static PdfColor UncheckFile(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		static PdfColor CreateLinearGradientColor(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
 		{
 			double x1 = ToggleDirectory(optionsMap, new XmlName("x1"), 0d);
 			double y1 = ToggleDirectory(optionsMap, new XmlName("y1"), 0d);
