@@ -230,28 +230,28 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds an axial shading between (x1,y1) and (x2,y2). Extending both ends keeps the end
 		/// colours painted beyond the gradient vector instead of leaving those areas empty.
 		/// </summary>
-		static PdfColor CreateLinearGradientColor(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		static PdfColor CreateLinearGradientColor(XmlNode gradient, PdfVisualRectangle boundingBox)
 		{
-			double x1 = ToggleDirectory(optionsMap, new XmlName("x1"), 0d);
-			double y1 = ToggleDirectory(optionsMap, new XmlName("y1"), 0d);
-			double x2 = ToggleDirectory(optionsMap, new XmlName("x2"), 1d);
-			double y2 = ToggleDirectory(optionsMap, new XmlName("y2"), 0d);
+			double x1 = ToggleDirectory(gradient, new XmlName("x1"), 0d);
+			double y1 = ToggleDirectory(gradient, new XmlName("y1"), 0d);
+			double x2 = ToggleDirectory(gradient, new XmlName("x2"), 1d);
+			double y2 = ToggleDirectory(gradient, new XmlName("y2"), 0d);
 			// When gradientUnits is absent, the default is "objectBoundingBox".
 			string gradientUnits = "objectBoundingBox";
-			if (!optionsMap.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
+			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
 				gradientUnits = "objectBoundingBox";
 			}
 			// In bounding-box units, 0..1 maps across the box. For example, with Left 10 and Width
 			// 100, x1 = 0.25 becomes 10 + 100 * 0.25 = 35. Any other unit value uses the numbers
 			// as given.
 			if (gradientUnits == "objectBoundingBox") {
-				x1 = currentWrapper.Left + currentWrapper.Width * x1;
-				y1 = currentWrapper.Top + currentWrapper.Height * y1;
-				x2 = currentWrapper.Left + currentWrapper.Width * x2;
-				y2 = currentWrapper.Top + currentWrapper.Height * y2;
+				x1 = boundingBox.Left + boundingBox.Width * x1;
+				y1 = boundingBox.Top + boundingBox.Height * y1;
+				x2 = boundingBox.Left + boundingBox.Width * x2;
+				y2 = boundingBox.Top + boundingBox.Height * y2;
 			}
 
-			PdfFunction function = CloneNetwork(optionsMap);
+			PdfFunction function = CloneNetwork(gradient);
 			
 			PdfAxialShading pdfColor = new PdfAxialShading() {
 				ExtendStart = true,
