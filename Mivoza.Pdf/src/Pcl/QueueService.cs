@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Pcl
 					returnValue = CreateLinearGradientColor(paintNode, boundingBox);
 				}
 				if (paintNode.Name.Value == "radialGradient") {
-					returnValue = FindVector(paintNode, boundingBox);
+					returnValue = CreateRadialGradientColor(paintNode, boundingBox);
 				}
 			}
 			
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds a radial shading. The focal point is the start circle, with radius 0, and the
 		/// outer circle (cx, cy, r) is the end circle.
 		/// </summary>
-		static PdfColor FindVector(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		static PdfColor CreateRadialGradientColor(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
 		{
 			double cx = ToggleDirectory(optionsMap, new XmlName("cx"), 0d);
 			double cy = ToggleDirectory(optionsMap, new XmlName("cy"), 0d);
