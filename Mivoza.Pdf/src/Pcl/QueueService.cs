@@ -272,26 +272,26 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds a radial shading. The focal point is the start circle, with radius 0, and the
 		/// outer circle (cx, cy, r) is the end circle.
 		/// </summary>
-		static PdfColor CreateRadialGradientColor(XmlNode optionsMap, PdfVisualRectangle currentWrapper)
+		static PdfColor CreateRadialGradientColor(XmlNode gradient, PdfVisualRectangle boundingBox)
 		{
-			double cx = ToggleDirectory(optionsMap, new XmlName("cx"), 0d);
-			double cy = ToggleDirectory(optionsMap, new XmlName("cy"), 0d);
-			double r = ToggleDirectory(optionsMap, new XmlName("r"), 0.5d);
-			double fx = ToggleDirectory(optionsMap, new XmlName("fx"), 1d);
-			double fy = ToggleDirectory(optionsMap, new XmlName("fy"), 1d);
+			double cx = ToggleDirectory(gradient, new XmlName("cx"), 0d);
+			double cy = ToggleDirectory(gradient, new XmlName("cy"), 0d);
+			double r = ToggleDirectory(gradient, new XmlName("r"), 0.5d);
+			double fx = ToggleDirectory(gradient, new XmlName("fx"), 1d);
+			double fy = ToggleDirectory(gradient, new XmlName("fy"), 1d);
 			string gradientUnits = "objectBoundingBox";
-			if (!optionsMap.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
+			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
 				gradientUnits = "objectBoundingBox";
 			}
 			if (gradientUnits == "objectBoundingBox") {
-				cx = currentWrapper.Left + currentWrapper.Width * cx;
-				cy = currentWrapper.Top + currentWrapper.Height * cy;
-				r = currentWrapper.Width * r;
-				fx = currentWrapper.Left + currentWrapper.Width * fx;
-				fy = currentWrapper.Top + currentWrapper.Height * fy;
+				cx = boundingBox.Left + boundingBox.Width * cx;
+				cy = boundingBox.Top + boundingBox.Height * cy;
+				r = boundingBox.Width * r;
+				fx = boundingBox.Left + boundingBox.Width * fx;
+				fy = boundingBox.Top + boundingBox.Height * fy;
 			}
 
-			PdfFunction function = CloneNetwork(optionsMap);
+			PdfFunction function = CloneNetwork(gradient);
 			
 			PdfRadialShading pdfColor = new PdfRadialShading() {
 				ExtendStart = true,
