@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Pcl
 				y2 = boundingBox.Top + boundingBox.Height * y2;
 			}
 
-			PdfFunction function = CloneNetwork(gradient);
+			PdfFunction function = CreateGradientFunction(gradient);
 			
 			PdfAxialShading pdfColor = new PdfAxialShading() {
 				ExtendStart = true,
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Pcl
 				fy = boundingBox.Top + boundingBox.Height * fy;
 			}
 
-			PdfFunction function = CloneNetwork(gradient);
+			PdfFunction function = CreateGradientFunction(gradient);
 			
 			PdfRadialShading pdfColor = new PdfRadialShading() {
 				ExtendStart = true,
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Pcl
 		/// child, because offsets[0] is read without a count check. Each stop without a stop-color
 		/// uses black.
 		/// </summary>
-		static PdfFunction CloneNetwork(XmlNode optionsMap)
+		static PdfFunction CreateGradientFunction(XmlNode optionsMap)
 		{
 			PdfFunction function = null;
 			
