@@ -317,16 +317,16 @@ namespace Mivoza.Pdf.Pcl
 		/// child, because offsets[0] is read without a count check. Each stop without a stop-color
 		/// uses black.
 		/// </summary>
-		static PdfFunction CreateGradientFunction(XmlNode optionsMap)
+		static PdfFunction CreateGradientFunction(XmlNode gradient)
 		{
 			PdfFunction function = null;
 			
 			List<double> offsets = new List<double>();
 			List<PdfColor> colors = new List<PdfColor>();
 			bool isPercentage = false;
-			int numChildren = optionsMap.ChildNodes.Count;
+			int numChildren = gradient.ChildNodes.Count;
 			for (int t = 0; t < numChildren; ++t) {
-				XmlNode child = optionsMap.ChildNodes[t];
+				XmlNode child = gradient.ChildNodes[t];
 				// The percentage flag is reset on every call, so "50%" yields 0.5 while a plain
 				// "0.5" stays 0.5.
 				double offset = ToggleDirectory(child, new XmlName("offset"), 0d, out isPercentage);
