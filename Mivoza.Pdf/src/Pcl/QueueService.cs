@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Pcl
 
 			PdfFunction function = CreateGradientFunction(gradient);
 			
-			PdfAxialShading pdfColor = new PdfAxialShading() {
+			PdfAxialShading shading = new PdfAxialShading() {
 				ExtendStart = true,
 				ExtendEnd = true,
 				ColorSpace = new PdfRgbColorSpace(),
@@ -262,10 +262,10 @@ namespace Mivoza.Pdf.Pcl
 				EndPoint = new PdfPoint(x2, y2)
 			};
 
-			var m = new PdfShadingPattern(pdfColor);
+			var pattern = new PdfShadingPattern(shading);
 			
-			var r = new PdfPatternColorSpace(m);
-			return new PdfPatternColor(r);
+			var colorSpace = new PdfPatternColorSpace(pattern);
+			return new PdfPatternColor(colorSpace);
 		}
 		
 		/// <summary>
