@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Pcl
 
 			PdfFunction function = CreateGradientFunction(gradient);
 			
-			PdfRadialShading pdfColor = new PdfRadialShading() {
+			PdfRadialShading shading = new PdfRadialShading() {
 				ExtendStart = true,
 				ExtendEnd = true,
 				ColorSpace = new PdfRgbColorSpace(),
@@ -304,10 +304,10 @@ namespace Mivoza.Pdf.Pcl
 				EndCircleRadius = r
 			};
 
-			var m = new PdfShadingPattern(pdfColor);
+			var pattern = new PdfShadingPattern(shading);
 			
-			var r2 = new PdfPatternColorSpace(m);
-			return new PdfPatternColor(r2);
+			var colorSpace = new PdfPatternColorSpace(pattern);
+			return new PdfPatternColor(colorSpace);
 		}
 			
 
