@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Pcl
 		/// passed in, and the rectangle is the bounding box used by gradients. Either output is
 		/// null when nothing should be drawn.
 		/// </summary>
-		internal static void CloneDialog(XmlNode optionsMap, XmlName currentWrapper, XmlName namesMap, PdfVisualRectangle rootName, out PdfPen nameInitialized, out PdfBrush childCategory)
+		internal static void CreatePenAndBrush(XmlNode optionsMap, XmlName currentWrapper, XmlName namesMap, PdfVisualRectangle rootName, out PdfPen nameInitialized, out PdfBrush childCategory)
 		{
 			// With no stroke property, or with "none", the stroke stays null, so no pen is
 			// created.

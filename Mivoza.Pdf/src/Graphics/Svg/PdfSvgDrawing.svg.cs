@@ -568,7 +568,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double ry = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, w, h), out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, w, h), out pen, out brush);
 			if (w > 0 && h > 0)
 			{
 				if (rx > 0 || ry > 0)
@@ -618,7 +618,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double r = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("r"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
 			if (r > 0)
 			{
 				g.DrawEllipse(pen, brush, cx - r, cy - r, 2 * r, 2 * r);
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double ry = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
 			if (rx > 0)
 			{
 				g.DrawEllipse(pen, brush, cx - rx, cy - ry, 2 * rx, 2 * ry);
@@ -672,7 +672,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double maxy = Math.Max(y1, y2);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(minx, miny, maxx - minx, maxy - miny), out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(minx, miny, maxx - minx, maxy - miny), out pen, out brush);
 			g.DrawLine(pen, x1, y1, x2, y2);
 		}
 
@@ -723,7 +723,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			}
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.OuterRect, out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, path);
 		}
 
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			this.CreatePathData(tpath, pathdata);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.OuterRect, out pen, out brush);
+			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, tpath);
 		}
 		
@@ -1272,7 +1272,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				}
 				PdfPen pen = null;
 				PdfBrush brush = null;
-				QueueService.CloneDialog(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.GetTextWidth(node.Content), fontsize), out pen, out brush);
+				QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.GetTextWidth(node.Content), fontsize), out pen, out brush);
 				PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
 				layoutOptions.X = tx;
 				layoutOptions.Y = ty;
