@@ -402,21 +402,21 @@ namespace Mivoza.Pdf.Pcl
 		/// passed in, and the rectangle is the bounding box used by gradients. Either output is
 		/// null when nothing should be drawn.
 		/// </summary>
-		internal static void CreatePenAndBrush(XmlNode optionsMap, XmlName currentWrapper, XmlName namesMap, PdfVisualRectangle rootName, out PdfPen nameInitialized, out PdfBrush childCategory)
+		internal static void CreatePenAndBrush(XmlNode element, XmlName strokeName, XmlName fillName, PdfVisualRectangle boundingBox, out PdfPen pen, out PdfBrush brush)
 		{
 			// With no stroke property, or with "none", the stroke stays null, so no pen is
 			// created.
 			PdfColor stroke = null;
 			
-			string strokeString = AllocateConfig(optionsMap, currentWrapper);
+			string strokeString = AllocateConfig(element, strokeName);
 			if (strokeString.StartsWith("url")) {
-				stroke = GetGradientColor(optionsMap, currentWrapper, rootName, null);
+				stroke = GetGradientColor(element, strokeName, boundingBox, null);
 			} else {
 				stroke = ReducePage(strokeString, null);
 			}
 			
 			
-			string strokeWidthString = AllocateConfig(optionsMap, new XmlName("stroke-width"));
+			string strokeWidthString = AllocateConfig(element, new XmlName("stroke-width"));
 			double strokeWidth = 1;
 			// The width defaults to 1 only when no stroke-width is found anywhere in the
 			// inheritance chain.
@@ -424,25 +424,25 @@ namespace Mivoza.Pdf.Pcl
 				strokeWidth = HideSymbol(strokeWidthString, strokeWidth);
 			}
 			
-			string strokeLinecap = AllocateConfig(optionsMap, new XmlName("stroke-linecap"));
+			string strokeLinecap = AllocateConfig(element, new XmlName("stroke-linecap"));
 			PdfLineCap lineCap = PdfLineCap.Flat;
 			if (strokeLinecap.Length > 0) {
 				lineCap = FormatFile(strokeLinecap, lineCap);
 			}
 			
-			string strokeLinejoin = AllocateConfig(optionsMap, new XmlName("stroke-linejoin"));
+			string strokeLinejoin = AllocateConfig(element, new XmlName("stroke-linejoin"));
 			PdfLineJoin lineJoin = PdfLineJoin.Miter;
 			if (strokeLinejoin.Length > 0) {
 				lineJoin = PublishSymbol(strokeLinejoin, lineJoin);
 			}
 			
-			string strokeDashOffset = AllocateConfig(optionsMap, new XmlName("stroke-dashoffset"));
+			string strokeDashOffset = AllocateConfig(element, new XmlName("stroke-dashoffset"));
 			double dashOffset = 0;
 			if (strokeDashOffset.Length > 0) {
 				double.TryParse(strokeDashOffset, NumberStyles.Float, CultureInfo.InvariantCulture, out dashOffset);
 			}
 			
-			string strokeDashArray = AllocateConfig(optionsMap, new XmlName("stroke-dasharray"));
+			string strokeDashArray = AllocateConfig(element, new XmlName("stroke-dasharray"));
 			double[] dashArray = null;
 			if (strokeDashArray.Length > 0) {
 				List<double> dashes = new List<double>(8);
@@ -462,14 +462,14 @@ namespace Mivoza.Pdf.Pcl
 			
 			// Fill defaults to black when unspecified, unlike stroke. "none" still yields null.
 			PdfColor fill = PdfRgbColor.Black;
-			string fillString = AllocateConfig(optionsMap, namesMap);
+			string fillString = AllocateConfig(element, fillName);
 			if (fillString.StartsWith("url")) {
-				fill = GetGradientColor(optionsMap, namesMap, rootName, null);
+				fill = GetGradientColor(element, fillName, boundingBox, null);
 			} else {
 				fill = ReducePage(fillString, PdfRgbColor.Black);
 			}
 			
-			string fillOpacityString = AllocateConfig(optionsMap, new XmlName("fill-opacity"));
+			string fillOpacityString = AllocateConfig(element, new XmlName("fill-opacity"));
 			double fillOpacity = 1;
 			if (fillOpacityString.Length > 0) {
 				if (!double.TryParse(fillOpacityString, NumberStyles.Float, CultureInfo.InvariantCulture, out fillOpacity)) {
@@ -485,16 +485,16 @@ namespace Mivoza.Pdf.Pcl
 			
 			// Pattern colours (gradients) need the pattern variants of brush and pen. A plain
 			// brush or pen is used for every other colour space.
-			childCategory = fill != null ? (fill.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfBrush(fill) : new PdfPatternBrush(fill as PdfPatternColor)) : null;
+			brush = fill != null ? (fill.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfBrush(fill) : new PdfPatternBrush(fill as PdfPatternColor)) : null;
 			// A zero stroke width also means no pen.
-			nameInitialized = stroke != null && strokeWidth != 0 ? (stroke.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfPen(stroke, strokeWidth) : new PdfPatternPen(stroke as PdfPatternColor, strokeWidth)) : null;
+			pen = stroke != null && strokeWidth != 0 ? (stroke.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfPen(stroke, strokeWidth) : new PdfPatternPen(stroke as PdfPatternColor, strokeWidth)) : null;
 			
 			// Cap, join and dash settings are applied only when a pen exists.
-			if (nameInitialized != null) {
-				nameInitialized.LineCap = lineCap;
-				nameInitialized.LineJoin = lineJoin;
-				nameInitialized.DashOffset = dashOffset;
-				nameInitialized.DashPattern = dashArray;
+			if (pen != null) {
+				pen.LineCap = lineCap;
+				pen.LineJoin = lineJoin;
+				pen.DashOffset = dashOffset;
+				pen.DashPattern = dashArray;
 			}
 		}
 		
