@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Pcl
 			string strokeLinecap = AllocateConfig(element, new XmlName("stroke-linecap"));
 			PdfLineCap lineCap = PdfLineCap.Flat;
 			if (strokeLinecap.Length > 0) {
-				lineCap = FormatFile(strokeLinecap, lineCap);
+				lineCap = ParseLineCap(strokeLinecap, lineCap);
 			}
 			
 			string strokeLinejoin = AllocateConfig(element, new XmlName("stroke-linejoin"));
@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Maps a line-cap keyword. "butt" and unknown keywords keep the passed-in default.
 		/// </summary>
-		internal static PdfLineCap FormatFile(string optionsMap, PdfLineCap currentWrapper)
+		internal static PdfLineCap ParseLineCap(string optionsMap, PdfLineCap currentWrapper)
 		{
 			switch (optionsMap) {
 				case "butt":
