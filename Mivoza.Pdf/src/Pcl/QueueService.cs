@@ -501,19 +501,19 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Maps a line-cap keyword. "butt" and unknown keywords keep the passed-in default.
 		/// </summary>
-		internal static PdfLineCap ParseLineCap(string optionsMap, PdfLineCap currentWrapper)
+		internal static PdfLineCap ParseLineCap(string value, PdfLineCap lineCap)
 		{
-			switch (optionsMap) {
+			switch (value) {
 				case "butt":
 				break;
 				case "round":
-					currentWrapper = PdfLineCap.Round;
+					lineCap = PdfLineCap.Round;
 				break;
 				case "square":
-					currentWrapper = PdfLineCap.Square;
+					lineCap = PdfLineCap.Square;
 				break;
 			}
-			return currentWrapper;
+			return lineCap;
 		}
 		
 		/// <summary>
