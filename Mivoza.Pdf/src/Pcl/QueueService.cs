@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
 			string strokeLinejoin = AllocateConfig(element, new XmlName("stroke-linejoin"));
 			PdfLineJoin lineJoin = PdfLineJoin.Miter;
 			if (strokeLinejoin.Length > 0) {
-				lineJoin = PublishSymbol(strokeLinejoin, lineJoin);
+				lineJoin = ParseLineJoin(strokeLinejoin, lineJoin);
 			}
 			
 			string strokeDashOffset = AllocateConfig(element, new XmlName("stroke-dashoffset"));
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Maps a line-join keyword. "miter" and unknown keywords keep the passed-in default.
 		/// </summary>
-		internal static PdfLineJoin PublishSymbol(string optionsMap, PdfLineJoin currentWrapper)
+		internal static PdfLineJoin ParseLineJoin(string optionsMap, PdfLineJoin currentWrapper)
 		{
 			switch (optionsMap) {
 				case "miter":
