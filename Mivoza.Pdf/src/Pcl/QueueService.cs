@@ -519,19 +519,19 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Maps a line-join keyword. "miter" and unknown keywords keep the passed-in default.
 		/// </summary>
-		internal static PdfLineJoin ParseLineJoin(string optionsMap, PdfLineJoin currentWrapper)
+		internal static PdfLineJoin ParseLineJoin(string value, PdfLineJoin lineJoin)
 		{
-			switch (optionsMap) {
+			switch (value) {
 				case "miter":
 				break;
 				case "round":
-					currentWrapper = PdfLineJoin.Round;
+					lineJoin = PdfLineJoin.Round;
 				break;
 				case "bevel":
-					currentWrapper = PdfLineJoin.Bevel;
+					lineJoin = PdfLineJoin.Bevel;
 				break;
 			}
-			return currentWrapper;
+			return lineJoin;
 		}
 		
 		/// <summary>
