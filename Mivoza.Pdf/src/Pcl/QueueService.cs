@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Pcl
 			// The width defaults to 1 only when no stroke-width is found anywhere in the
 			// inheritance chain.
 			if (strokeWidthString.Length > 0) {
-				strokeWidth = HideSymbol(strokeWidthString, strokeWidth);
+				strokeWidth = ParseLength(strokeWidthString, strokeWidth);
 			}
 			
 			string strokeLinecap = AllocateConfig(element, new XmlName("stroke-linecap"));
@@ -538,10 +538,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Length parse without the percentage flag. The result comes from the inner overload,
 		/// which is 0 when the text does not parse.
 		/// </summary>
-		internal static double HideSymbol(string optionsMap, double currentWrapper)
+		internal static double ParseLength(string optionsMap, double currentWrapper)
 		{
 			bool namesMap;
-			return HideSymbol(optionsMap, 0, out namesMap);
+			return ParseLength(optionsMap, 0, out namesMap);
 		}
 		
 		/// <summary>
@@ -549,7 +549,7 @@ namespace Mivoza.Pdf.Pcl
 		/// is checked. cm is 72 / 2.54, so "2cm" gives 56.69. mm is a tenth of that, and in is 72.
 		/// pt, px and em are taken at face value.
 		/// </summary>
-		internal static double HideSymbol(string optionsMap, double currentWrapper, out bool namesMap)
+		internal static double ParseLength(string optionsMap, double currentWrapper, out bool namesMap)
 		{
 			namesMap = false;
 			
@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Pcl
 			double returnValue = namesMap;
 			string value = null;
 			if (optionsMap.Attributes.TryGetValue(currentWrapper, out value)) {
-				returnValue = HideSymbol(value, namesMap, out rootName);
+				returnValue = ParseLength(value, namesMap, out rootName);
 			}
 			return returnValue;
 		}

@@ -1217,7 +1217,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double fontsize = 0;
 			if (fontsizestr.Length > 0)
 			{
-				fontsize = QueueService.HideSymbol(fontsizestr, fontsize);
+				fontsize = QueueService.ParseLength(fontsizestr, fontsize);
 			}
 			if (fontsize > 0)
 			{
