@@ -538,10 +538,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Length parse without the percentage flag. The result comes from the inner overload,
 		/// which is 0 when the text does not parse.
 		/// </summary>
-		internal static double ParseLength(string optionsMap, double currentWrapper)
+		internal static double ParseLength(string value, double defaultValue)
 		{
-			bool namesMap;
-			return ParseLength(optionsMap, 0, out namesMap);
+			bool isPercentage;
+			return ParseLength(value, 0, out isPercentage);
 		}
 		
 		/// <summary>
