@@ -549,35 +549,35 @@ namespace Mivoza.Pdf.Pcl
 		/// is checked. cm is 72 / 2.54, so "2cm" gives 56.69. mm is a tenth of that, and in is 72.
 		/// pt, px and em are taken at face value.
 		/// </summary>
-		internal static double ParseLength(string optionsMap, double currentWrapper, out bool namesMap)
+		internal static double ParseLength(string value, double defaultValue, out bool isPercentage)
 		{
-			namesMap = false;
+			isPercentage = false;
 			
-			double returnValue = currentWrapper;
+			double returnValue = defaultValue;
 			
 			double multiplier = 1;
 
-			optionsMap = optionsMap.Trim();
-			if (optionsMap.EndsWith("%")) {
-				namesMap = true;
-				optionsMap = optionsMap.Substring(0, optionsMap.Length - 1);
+			value = value.Trim();
+			if (value.EndsWith("%")) {
+				isPercentage = true;
+				value = value.Substring(0, value.Length - 1);
 			}
-			if (optionsMap.EndsWith("cm")) {
+			if (value.EndsWith("cm")) {
 				multiplier = 28.346456692913385;
-				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
-			} else if (optionsMap.EndsWith("mm")) {
+				value = value.Substring(0, value.Length - 2);
+			} else if (value.EndsWith("mm")) {
 				multiplier = 2.834645669291339;
-				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
-			} else if (optionsMap.EndsWith("in")) {
+				value = value.Substring(0, value.Length - 2);
+			} else if (value.EndsWith("in")) {
 				multiplier = 72d;
-				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
-			} else if (optionsMap.EndsWith("pt") || optionsMap.EndsWith("px") || optionsMap.EndsWith("em")) {
-				optionsMap = optionsMap.Substring(0, optionsMap.Length - 2);
+				value = value.Substring(0, value.Length - 2);
+			} else if (value.EndsWith("pt") || value.EndsWith("px") || value.EndsWith("em")) {
+				value = value.Substring(0, value.Length - 2);
 			}
 			
 			// TryParse writes 0 on failure, so unparsable text yields 0 rather than the passed-in
 			// default.
-			double.TryParse(optionsMap, NumberStyles.Float, CultureInfo.InvariantCulture, out returnValue);
+			double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out returnValue);
 			
 			return  returnValue * multiplier;
 		}
