@@ -232,10 +232,10 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		static PdfColor CreateLinearGradientColor(XmlNode gradient, PdfVisualRectangle boundingBox)
 		{
-			double x1 = ToggleDirectory(gradient, new XmlName("x1"), 0d);
-			double y1 = ToggleDirectory(gradient, new XmlName("y1"), 0d);
-			double x2 = ToggleDirectory(gradient, new XmlName("x2"), 1d);
-			double y2 = ToggleDirectory(gradient, new XmlName("y2"), 0d);
+			double x1 = GetLength(gradient, new XmlName("x1"), 0d);
+			double y1 = GetLength(gradient, new XmlName("y1"), 0d);
+			double x2 = GetLength(gradient, new XmlName("x2"), 1d);
+			double y2 = GetLength(gradient, new XmlName("y2"), 0d);
 			// When gradientUnits is absent, the default is "objectBoundingBox".
 			string gradientUnits = "objectBoundingBox";
 			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
@@ -274,11 +274,11 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		static PdfColor CreateRadialGradientColor(XmlNode gradient, PdfVisualRectangle boundingBox)
 		{
-			double cx = ToggleDirectory(gradient, new XmlName("cx"), 0d);
-			double cy = ToggleDirectory(gradient, new XmlName("cy"), 0d);
-			double r = ToggleDirectory(gradient, new XmlName("r"), 0.5d);
-			double fx = ToggleDirectory(gradient, new XmlName("fx"), 1d);
-			double fy = ToggleDirectory(gradient, new XmlName("fy"), 1d);
+			double cx = GetLength(gradient, new XmlName("cx"), 0d);
+			double cy = GetLength(gradient, new XmlName("cy"), 0d);
+			double r = GetLength(gradient, new XmlName("r"), 0.5d);
+			double fx = GetLength(gradient, new XmlName("fx"), 1d);
+			double fy = GetLength(gradient, new XmlName("fy"), 1d);
 			string gradientUnits = "objectBoundingBox";
 			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits)) {
 				gradientUnits = "objectBoundingBox";
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Pcl
 				XmlNode child = gradient.ChildNodes[t];
 				// The percentage flag is reset on every call, so "50%" yields 0.5 while a plain
 				// "0.5" stays 0.5.
-				double offset = ToggleDirectory(child, new XmlName("offset"), 0d, out isPercentage);
+				double offset = GetLength(child, new XmlName("offset"), 0d, out isPercentage);
 				if (isPercentage) {
 					offset /= 100;
 				}
@@ -582,17 +582,17 @@ namespace Mivoza.Pdf.Pcl
 			return  returnValue * multiplier;
 		}
 		
-		internal static double ToggleDirectory(XmlNode optionsMap, XmlName currentWrapper, double namesMap)
+		internal static double GetLength(XmlNode optionsMap, XmlName currentWrapper, double namesMap)
 		{
 			bool rootName;
-			return ToggleDirectory(optionsMap, currentWrapper, namesMap, out rootName);
+			return GetLength(optionsMap, currentWrapper, namesMap, out rootName);
 		}
 		
 		/// <summary>
 		/// Reads a length attribute. The default is returned, with the flag false, only when the
 		/// attribute is absent. A present but unparsable value yields 0.
 		/// </summary>
-		internal static double ToggleDirectory(XmlNode optionsMap, XmlName currentWrapper, double namesMap, out bool rootName)
+		internal static double GetLength(XmlNode optionsMap, XmlName currentWrapper, double namesMap, out bool rootName)
 		{
 			rootName = false;
 			double returnValue = namesMap;

@@ -154,8 +154,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 			bool widthIsPercent = false;
 			bool heightIsPercent = false;
 			
-			double w = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("width"), 0, out widthIsPercent);
-			double h = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("height"), 0, out heightIsPercent);
+			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0, out widthIsPercent);
+			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0, out heightIsPercent);
 			string str = "";
 			node.Attributes.TryGetValue(this.m_xmlNameCache.GetName("viewBox"), out str);
 			if (str != null)
@@ -389,8 +389,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderSvg(PdfGraphics g, XmlNode node)
 		{
-			double w = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("width"), 0);
-			double h = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("height"), 0);
+			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
+			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
 			// The nested viewport is clipped to its width and height before any viewBox scaling is
 			// applied. The clip therefore stays in viewport units.
 			PdfPath clip = new PdfPath();
@@ -560,12 +560,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderRect(PdfGraphics g, XmlNode node)
 		{
-			double x = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("x"), 0);
-			double y = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("y"), 0);
-			double w = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("width"), 0);
-			double h = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("height"), 0);
-			double rx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("rx"), 0);
-			double ry = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("ry"), 0);
+			double x = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
+			double y = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
+			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
+			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
+			double rx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
+			double ry = QueueService.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
 			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, w, h), out pen, out brush);
@@ -613,9 +613,9 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderCircle(PdfGraphics g, XmlNode node)
 		{
-			double cx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("cx"), 0);
-			double cy = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("cy"), 0);
-			double r = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("r"), 0);
+			double cx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
+			double cy = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
+			double r = QueueService.GetLength(node, this.m_xmlNameCache.GetName("r"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
 			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
@@ -637,10 +637,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderEllipse(PdfGraphics g, XmlNode node)
 		{
-			double cx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("cx"), 0);
-			double cy = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("cy"), 0);
-			double rx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("rx"), 0);
-			double ry = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("ry"), 0);
+			double cx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
+			double cy = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
+			double rx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
+			double ry = QueueService.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
 			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
@@ -662,10 +662,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderLine(PdfGraphics g, XmlNode node)
 		{
-			double x1 = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("x1"), 0);
-			double y1 = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("y1"), 0);
-			double x2 = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("x2"), 0);
-			double y2 = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("y2"), 0);
+			double x1 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x1"), 0);
+			double y1 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y1"), 0);
+			double x2 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x2"), 0);
+			double y2 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y2"), 0);
 			double minx = Math.Min(x1, x2);
 			double maxx = Math.Max(x1, x2);
 			double miny = Math.Min(y1, y2);
@@ -1180,8 +1180,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderText(PdfGraphics g, XmlNode node)
 		{
-			double tx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("x"), 0);
-			double ty = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("y"), 0);
+			double tx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
+			double ty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
 			PdfSize size = new PdfSize(0, 0);
 			// Each child starts where the previous one ended. The returned width and dy move the
 			// next run along, so consecutive spans flow left to right.
@@ -1207,10 +1207,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 				g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
 			}
 			PdfSize size = new PdfSize(0, 0);
-			double tx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("x"), parenttx);
-			double ty = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("y"), parentty);
-			double dtx = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("dx"), 0);
-			double dty = QueueService.ToggleDirectory(node, this.m_xmlNameCache.GetName("dy"), 0);
+			double tx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), parenttx);
+			double ty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), parentty);
+			double dtx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("dx"), 0);
+			double dty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("dy"), 0);
 			tx += dtx;
 			ty += dty;
 			string fontsizestr = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("font-size"));
@@ -1355,12 +1355,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 				}
 				if (childNode.Name.Value == "rect")
 				{
-					double x = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("x"), 0);
-					double y = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("y"), 0);
-					double w = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("width"), 0);
-					double h = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("height"), 0);
-					double rx = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("rx"), 0);
-					double ry = QueueService.ToggleDirectory(childNode, this.m_xmlNameCache.GetName("ry"), 0);
+					double x = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("x"), 0);
+					double y = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("y"), 0);
+					double w = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("width"), 0);
+					double h = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("height"), 0);
+					double rx = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("rx"), 0);
+					double ry = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("ry"), 0);
 					if (w > 0 && h > 0)
 					{
 						if (rx > 0 || ry > 0)
