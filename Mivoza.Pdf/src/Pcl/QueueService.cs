@@ -582,10 +582,10 @@ namespace Mivoza.Pdf.Pcl
 			return  returnValue * multiplier;
 		}
 		
-		internal static double GetLength(XmlNode optionsMap, XmlName currentWrapper, double namesMap)
+		internal static double GetLength(XmlNode element, XmlName attributeName, double defaultValue)
 		{
-			bool rootName;
-			return GetLength(optionsMap, currentWrapper, namesMap, out rootName);
+			bool isPercentage;
+			return GetLength(element, attributeName, defaultValue, out isPercentage);
 		}
 		
 		/// <summary>
