@@ -592,13 +592,13 @@ namespace Mivoza.Pdf.Pcl
 		/// Reads a length attribute. The default is returned, with the flag false, only when the
 		/// attribute is absent. A present but unparsable value yields 0.
 		/// </summary>
-		internal static double GetLength(XmlNode optionsMap, XmlName currentWrapper, double namesMap, out bool rootName)
+		internal static double GetLength(XmlNode element, XmlName attributeName, double defaultValue, out bool isPercentage)
 		{
-			rootName = false;
-			double returnValue = namesMap;
+			isPercentage = false;
+			double returnValue = defaultValue;
 			string value = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out value)) {
-				returnValue = ParseLength(value, namesMap, out rootName);
+			if (element.Attributes.TryGetValue(attributeName, out value)) {
+				returnValue = ParseLength(value, defaultValue, out isPercentage);
 			}
 			return returnValue;
 		}
