@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
 
     internal class LzwDecoder
     {
-        private LzwDecoderState optionsMap;
+        private LzwDecoderState state;
         private BitStreamReader currentWrapper; 
         
         private int namesMap;
@@ -31,39 +31,39 @@ namespace Mivoza.Pdf.Pcl
 
         internal void CloneNetwork(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
         {
-            if (this.optionsMap == null)
+            if (this.state == null)
             {
-                this.optionsMap = new LzwDecoderState();
+                this.state = new LzwDecoderState();
             }
 
-            this.optionsMap.PublishSymbol = false;
+            this.state.PublishSymbol = false;
 
             // EarlyChange defaults to 1 when no dictionary is given.
-            this.optionsMap.HideSymbol = optionsMap != null ? optionsMap.SortEditor("/EarlyChange", 1) : 1;
+            this.state.HideSymbol = optionsMap != null ? optionsMap.SortEditor("/EarlyChange", 1) : 1;
 
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 
             {
-                this.optionsMap.RemoveContext[a].FindVector = (byte)a;
-                this.optionsMap.RemoveContext[a].CloneNetwork = (byte)a;
-                this.optionsMap.RemoveContext[a].UncheckFile = 1;
-                this.optionsMap.RemoveContext[a].SplitProject = -1;
+                this.state.RemoveContext[a].FindVector = (byte)a;
+                this.state.RemoveContext[a].CloneNetwork = (byte)a;
+                this.state.RemoveContext[a].UncheckFile = 1;
+                this.state.RemoveContext[a].SplitProject = -1;
             }
 
-            for (int b = 256; b < this.optionsMap.RemoveContext.Length; b++) 
+            for (int b = 256; b < this.state.RemoveContext.Length; b++) 
             {
-                this.optionsMap.RemoveContext[b].FindVector = 0;
-                this.optionsMap.RemoveContext[b].CloneNetwork = 0;
-                this.optionsMap.RemoveContext[b].UncheckFile = 0;
-                this.optionsMap.RemoveContext[b].SplitProject = -1;
+                this.state.RemoveContext[b].FindVector = 0;
+                this.state.RemoveContext[b].CloneNetwork = 0;
+                this.state.RemoveContext[b].UncheckFile = 0;
+                this.state.RemoveContext[b].SplitProject = -1;
             }
 
-            this.optionsMap.ToggleDirectory = 9;
-            this.optionsMap.SplitAssistant = -1;
+            this.state.ToggleDirectory = 9;
+            this.state.SplitAssistant = -1;
             // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
             // is 258.
-            this.optionsMap.IncreaseEmulator = 258;
-            this.optionsMap.ReducePage = -1;
+            this.state.IncreaseEmulator = 258;
+            this.state.ReducePage = -1;
 
             //used to read data from streams and convert them to bit streams
             if (currentWrapper)
@@ -78,16 +78,16 @@ namespace Mivoza.Pdf.Pcl
 
         internal void CloneDialog()
         {
-            this.optionsMap.PublishSymbol = false;
+            this.state.PublishSymbol = false;
         }
 
         internal void FormatFile()
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
-            this.namesMap = this.optionsMap.ToggleDirectory; 
-            this.rootName = this.optionsMap.SplitAssistant; 
-            this.nameInitialized = this.optionsMap.ReducePage; 
-            this.childCategory = this.optionsMap.IncreaseEmulator;
+            this.namesMap = this.state.ToggleDirectory; 
+            this.rootName = this.state.SplitAssistant; 
+            this.nameInitialized = this.state.ReducePage; 
+            this.childCategory = this.state.IncreaseEmulator;
             this.valuesHeader = 0;
         }
 
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 
             while (true) //while not end of File
             {
-                if (this.optionsMap.PublishSymbol)
+                if (this.state.PublishSymbol)
                 {
                     return;
                 }
@@ -125,12 +125,12 @@ namespace Mivoza.Pdf.Pcl
 
                 if ((optionsMap.Length == optionsMap.Position) && this.currentWrapper.NoMoreData)
                 {
-                    this.optionsMap.PublishSymbol = true;
+                    this.state.PublishSymbol = true;
                 }
 
                 if (this.rootName == 257) // if code = End Of Information
                 {
-                    this.optionsMap.PublishSymbol = true; //exit from loop
+                    this.state.PublishSymbol = true; //exit from loop
                     return;
                 }
 
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // A code may be at most the next free slot, and right after a Clear only
                         // literal bytes are accepted. Anything else ends decoding.
-                        if (this.rootName >= this.optionsMap.RemoveContext.Length
+                        if (this.rootName >= this.state.RemoveContext.Length
                             || this.rootName > this.childCategory
                             || (this.nameInitialized == -1 && this.rootName > 255))
                         {
@@ -161,27 +161,27 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // Stops rather than writing past the end of the table once every slot
                             // is used.
-                            if (this.childCategory >= this.optionsMap.RemoveContext.Length)
+                            if (this.childCategory >= this.state.RemoveContext.Length)
                             {
                                 return;
                             }
-                            this.optionsMap.RemoveContext[this.childCategory].SplitProject = this.nameInitialized; // add new code to string table
-                            this.optionsMap.RemoveContext[this.childCategory].CloneNetwork = this.optionsMap.RemoveContext[this.nameInitialized].CloneNetwork;
+                            this.state.RemoveContext[this.childCategory].SplitProject = this.nameInitialized; // add new code to string table
+                            this.state.RemoveContext[this.childCategory].CloneNetwork = this.state.RemoveContext[this.nameInitialized].CloneNetwork;
 
-                            this.optionsMap.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.optionsMap.RemoveContext[this.nameInitialized].UncheckFile + 1);
+                            this.state.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.state.RemoveContext[this.nameInitialized].UncheckFile + 1);
 
                             if (this.rootName < this.childCategory)
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.optionsMap.RemoveContext[this.childCategory].FindVector = this.optionsMap.RemoveContext[this.rootName].CloneNetwork;
+                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.rootName].CloneNetwork;
                             }
                             else if (this.rootName == this.childCategory)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
                                 // line above copied from the previous string.
-                                this.optionsMap.RemoveContext[this.childCategory].FindVector = this.optionsMap.RemoveContext[this.childCategory].CloneNetwork;
+                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.childCategory].CloneNetwork;
                             }
 
                             this.childCategory++;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Pcl
                             // limit is 512 - 1 - 1 = 510, so once the next free code reaches 511,
                             // reads become 10 bits. With EarlyChange 0 the switch waits until 512.
                             // Width never exceeds 12 bits.
-                            if (this.childCategory > ((1 << this.namesMap) - this.optionsMap.HideSymbol - 1))
+                            if (this.childCategory > ((1 << this.namesMap) - this.state.HideSymbol - 1))
                             {
                                 this.namesMap++; // increase code length if table full
                                 if (this.namesMap > 12)
@@ -205,39 +205,39 @@ namespace Mivoza.Pdf.Pcl
                         //write data to the output stream
                         if (this.rootName > 255) // if code points to a string
                         {
-                            this.valuesHeader = this.optionsMap.RemoveContext[this.rootName].UncheckFile;
+                            this.valuesHeader = this.state.RemoveContext[this.rootName].UncheckFile;
 
-                            this.optionsMap.ProcessPciture = 0;
+                            this.state.ProcessPciture = 0;
 
                             //strings are stored in reverse order, so we count down
-                            this.optionsMap.CloseQueue = this.valuesHeader;                  
+                            this.state.CloseQueue = this.valuesHeader;                  
 
-                            int n = this.optionsMap.CloseQueue;
+                            int n = this.state.CloseQueue;
                             do //write it
                             {
                                 // Entries store only their last byte and a prefix link, so the
                                 // string is walked backwards and filled from the end of the buffer
                                 // towards index 0.
-                                this.optionsMap.AllocateConfig[--n] = this.optionsMap.RemoveContext[this.rootName].FindVector;
+                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.rootName].FindVector;
                                 // Literal entries have prefix -1, which ends the walk.
-                                this.rootName = this.optionsMap.RemoveContext[this.rootName].SplitProject; // if prefix == -1, output buffer, then end of loop
+                                this.rootName = this.state.RemoveContext[this.rootName].SplitProject; // if prefix == -1, output buffer, then end of loop
                                 if (this.rootName < 0)
                                     break;
                             } while (n > 0);
                         }
                         else // not the string, use the code value
                         {
-                            this.optionsMap.AllocateConfig[0] = (byte)this.rootName;
+                            this.state.AllocateConfig[0] = (byte)this.rootName;
 
-                            this.optionsMap.ProcessPciture = 0;
-                            this.optionsMap.CloseQueue = 1;
+                            this.state.ProcessPciture = 0;
+                            this.state.CloseQueue = 1;
                         }
 
 
-                        while (this.optionsMap.ProcessPciture < this.optionsMap.CloseQueue)//write the value of the code from the array(already in correct order)
+                        while (this.state.ProcessPciture < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
                         {
-                            currentWrapper.WriteByte(this.optionsMap.AllocateConfig[this.optionsMap.ProcessPciture]);
-                            this.optionsMap.ProcessPciture++;
+                            currentWrapper.WriteByte(this.state.AllocateConfig[this.state.ProcessPciture]);
+                            this.state.ProcessPciture++;
                         }
                     }
             }
