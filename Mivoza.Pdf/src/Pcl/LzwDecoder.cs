@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     internal class LzwDecoder
     {
         private LzwDecoderState state;
-        private BitStreamReader currentWrapper; 
+        private BitStreamReader bitReader; 
         
         private int namesMap;
         private int rootName;
@@ -68,11 +68,11 @@ namespace Mivoza.Pdf.Pcl
             //used to read data from streams and convert them to bit streams
             if (currentWrapper)
             {
-                this.currentWrapper = new ChainedStreamBitReader();
+                this.bitReader = new ChainedStreamBitReader();
             }
             else
             {
-                this.currentWrapper = new BitStreamReader();
+                this.bitReader = new BitStreamReader();
             }
         }
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void PublishSymbol(Stream optionsMap, System.IO.Stream currentWrapper)
         {
-            this.currentWrapper.AttachPane(optionsMap);
+            this.bitReader.AttachPane(optionsMap);
 
             while (true) //while not end of File
             {
@@ -119,11 +119,11 @@ namespace Mivoza.Pdf.Pcl
                     return;
                 }
 
-                this.rootName = this.currentWrapper.ReadBits(this.namesMap); // read 1st codeWord from input stream
+                this.rootName = this.bitReader.ReadBits(this.namesMap); // read 1st codeWord from input stream
                 if (this.rootName == -1) // if end of input stream
                     return;
 
-                if ((optionsMap.Length == optionsMap.Position) && this.currentWrapper.NoMoreData)
+                if ((optionsMap.Length == optionsMap.Position) && this.bitReader.NoMoreData)
                 {
                     this.state.PublishSymbol = true;
                 }
