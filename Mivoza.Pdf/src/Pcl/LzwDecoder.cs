@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
         private LzwDecoderState state;
         private BitStreamReader bitReader; 
         
-        private int namesMap;
+        private int codeLength;
         private int rootName;
         private int nameInitialized;
         
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
         internal void FormatFile()
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
-            this.namesMap = this.state.ToggleDirectory; 
+            this.codeLength = this.state.ToggleDirectory; 
             this.rootName = this.state.SplitAssistant; 
             this.nameInitialized = this.state.ReducePage; 
             this.childCategory = this.state.IncreaseEmulator;
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Pcl
                     return;
                 }
 
-                this.rootName = this.bitReader.ReadBits(this.namesMap); // read 1st codeWord from input stream
+                this.rootName = this.bitReader.ReadBits(this.codeLength); // read 1st codeWord from input stream
                 if (this.rootName == -1) // if end of input stream
                     return;
 
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (this.rootName == 256) // if code = Clear Table
                     {
-                        this.namesMap = 9; // reset code length
+                        this.codeLength = 9; // reset code length
                         this.childCategory = 258; // clear string table
                         // -1 marks that there is no previous code, so the next code is written out
                         // without adding a table entry.
@@ -190,12 +190,12 @@ namespace Mivoza.Pdf.Pcl
                             // limit is 512 - 1 - 1 = 510, so once the next free code reaches 511,
                             // reads become 10 bits. With EarlyChange 0 the switch waits until 512.
                             // Width never exceeds 12 bits.
-                            if (this.childCategory > ((1 << this.namesMap) - this.state.HideSymbol - 1))
+                            if (this.childCategory > ((1 << this.codeLength) - this.state.HideSymbol - 1))
                             {
-                                this.namesMap++; // increase code length if table full
-                                if (this.namesMap > 12)
+                                this.codeLength++; // increase code length if table full
+                                if (this.codeLength > 12)
                                 {
-                                    this.namesMap = 12;
+                                    this.codeLength = 12;
                                 }
                             }
 
