@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
         private BitStreamReader bitReader; 
         
         private int codeLength;
-        private int rootName;
+        private int code;
         private int nameInitialized;
         
         private int childCategory;
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
             this.codeLength = this.state.ToggleDirectory; 
-            this.rootName = this.state.SplitAssistant; 
+            this.code = this.state.SplitAssistant; 
             this.nameInitialized = this.state.ReducePage; 
             this.childCategory = this.state.IncreaseEmulator;
             this.valuesHeader = 0;
@@ -119,8 +119,8 @@ namespace Mivoza.Pdf.Pcl
                     return;
                 }
 
-                this.rootName = this.bitReader.ReadBits(this.codeLength); // read 1st codeWord from input stream
-                if (this.rootName == -1) // if end of input stream
+                this.code = this.bitReader.ReadBits(this.codeLength); // read 1st codeWord from input stream
+                if (this.code == -1) // if end of input stream
                     return;
 
                 if ((optionsMap.Length == optionsMap.Position) && this.bitReader.NoMoreData)
@@ -128,13 +128,13 @@ namespace Mivoza.Pdf.Pcl
                     this.state.PublishSymbol = true;
                 }
 
-                if (this.rootName == 257) // if code = End Of Information
+                if (this.code == 257) // if code = End Of Information
                 {
                     this.state.PublishSymbol = true; //exit from loop
                     return;
                 }
 
-                if (this.rootName == 256) // if code = Clear Table
+                if (this.code == 256) // if code = Clear Table
                     {
                         this.codeLength = 9; // reset code length
                         this.childCategory = 258; // clear string table
@@ -146,16 +146,16 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // A code may be at most the next free slot, and right after a Clear only
                         // literal bytes are accepted. Anything else ends decoding.
-                        if (this.rootName >= this.state.RemoveContext.Length
-                            || this.rootName > this.childCategory
-                            || (this.nameInitialized == -1 && this.rootName > 255))
+                        if (this.code >= this.state.RemoveContext.Length
+                            || this.code > this.childCategory
+                            || (this.nameInitialized == -1 && this.code > 255))
                         {
                             return;
                         }
 
                         if (this.nameInitialized == -1) // if previous code = Clear Table
                         {
-                            this.nameInitialized = this.rootName; // now this code is the previous 
+                            this.nameInitialized = this.code; // now this code is the previous 
                         }
                         else
                         {
@@ -170,13 +170,13 @@ namespace Mivoza.Pdf.Pcl
 
                             this.state.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.state.RemoveContext[this.nameInitialized].UncheckFile + 1);
 
-                            if (this.rootName < this.childCategory)
+                            if (this.code < this.childCategory)
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.rootName].CloneNetwork;
+                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.code].CloneNetwork;
                             }
-                            else if (this.rootName == this.childCategory)
+                            else if (this.code == this.childCategory)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
@@ -199,13 +199,13 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             }
 
-                            this.nameInitialized = this.rootName; //the previous code will be the prefix in the future
+                            this.nameInitialized = this.code; //the previous code will be the prefix in the future
                         }
 
                         //write data to the output stream
-                        if (this.rootName > 255) // if code points to a string
+                        if (this.code > 255) // if code points to a string
                         {
-                            this.valuesHeader = this.state.RemoveContext[this.rootName].UncheckFile;
+                            this.valuesHeader = this.state.RemoveContext[this.code].UncheckFile;
 
                             this.state.ProcessPciture = 0;
 
@@ -218,16 +218,16 @@ namespace Mivoza.Pdf.Pcl
                                 // Entries store only their last byte and a prefix link, so the
                                 // string is walked backwards and filled from the end of the buffer
                                 // towards index 0.
-                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.rootName].FindVector;
+                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.code].FindVector;
                                 // Literal entries have prefix -1, which ends the walk.
-                                this.rootName = this.state.RemoveContext[this.rootName].SplitProject; // if prefix == -1, output buffer, then end of loop
-                                if (this.rootName < 0)
+                                this.code = this.state.RemoveContext[this.code].SplitProject; // if prefix == -1, output buffer, then end of loop
+                                if (this.code < 0)
                                     break;
                             } while (n > 0);
                         }
                         else // not the string, use the code value
                         {
-                            this.state.AllocateConfig[0] = (byte)this.rootName;
+                            this.state.AllocateConfig[0] = (byte)this.code;
 
                             this.state.ProcessPciture = 0;
                             this.state.CloseQueue = 1;
