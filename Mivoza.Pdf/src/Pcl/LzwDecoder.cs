@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         
         private int codeLength;
         private int code;
-        private int nameInitialized;
+        private int previousCode;
         
         private int childCategory;
         private int valuesHeader;
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
             this.codeLength = this.state.ToggleDirectory; 
             this.code = this.state.SplitAssistant; 
-            this.nameInitialized = this.state.ReducePage; 
+            this.previousCode = this.state.ReducePage; 
             this.childCategory = this.state.IncreaseEmulator;
             this.valuesHeader = 0;
         }
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Pcl
                         this.childCategory = 258; // clear string table
                         // -1 marks that there is no previous code, so the next code is written out
                         // without adding a table entry.
-                        this.nameInitialized = -1;
+                        this.previousCode = -1;
                     }
                 else //if ordinary code
                     {
@@ -148,14 +148,14 @@ namespace Mivoza.Pdf.Pcl
                         // literal bytes are accepted. Anything else ends decoding.
                         if (this.code >= this.state.RemoveContext.Length
                             || this.code > this.childCategory
-                            || (this.nameInitialized == -1 && this.code > 255))
+                            || (this.previousCode == -1 && this.code > 255))
                         {
                             return;
                         }
 
-                        if (this.nameInitialized == -1) // if previous code = Clear Table
+                        if (this.previousCode == -1) // if previous code = Clear Table
                         {
-                            this.nameInitialized = this.code; // now this code is the previous 
+                            this.previousCode = this.code; // now this code is the previous 
                         }
                         else
                         {
@@ -165,10 +165,10 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 return;
                             }
-                            this.state.RemoveContext[this.childCategory].SplitProject = this.nameInitialized; // add new code to string table
-                            this.state.RemoveContext[this.childCategory].CloneNetwork = this.state.RemoveContext[this.nameInitialized].CloneNetwork;
+                            this.state.RemoveContext[this.childCategory].SplitProject = this.previousCode; // add new code to string table
+                            this.state.RemoveContext[this.childCategory].CloneNetwork = this.state.RemoveContext[this.previousCode].CloneNetwork;
 
-                            this.state.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.state.RemoveContext[this.nameInitialized].UncheckFile + 1);
+                            this.state.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
 
                             if (this.code < this.childCategory)
                             {
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             }
 
-                            this.nameInitialized = this.code; //the previous code will be the prefix in the future
+                            this.previousCode = this.code; //the previous code will be the prefix in the future
                         }
 
                         //write data to the output stream
