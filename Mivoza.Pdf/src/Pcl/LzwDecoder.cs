@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
         private int code;
         private int previousCode;
         
-        private int childCategory;
+        private int nextCode;
         private int valuesHeader;
 
         internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap)
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
             this.codeLength = this.state.ToggleDirectory; 
             this.code = this.state.SplitAssistant; 
             this.previousCode = this.state.ReducePage; 
-            this.childCategory = this.state.IncreaseEmulator;
+            this.nextCode = this.state.IncreaseEmulator;
             this.valuesHeader = 0;
         }
 
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
                 if (this.code == 256) // if code = Clear Table
                     {
                         this.codeLength = 9; // reset code length
-                        this.childCategory = 258; // clear string table
+                        this.nextCode = 258; // clear string table
                         // -1 marks that there is no previous code, so the next code is written out
                         // without adding a table entry.
                         this.previousCode = -1;
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
                         // A code may be at most the next free slot, and right after a Clear only
                         // literal bytes are accepted. Anything else ends decoding.
                         if (this.code >= this.state.RemoveContext.Length
-                            || this.code > this.childCategory
+                            || this.code > this.nextCode
                             || (this.previousCode == -1 && this.code > 255))
                         {
                             return;
@@ -161,36 +161,36 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // Stops rather than writing past the end of the table once every slot
                             // is used.
-                            if (this.childCategory >= this.state.RemoveContext.Length)
+                            if (this.nextCode >= this.state.RemoveContext.Length)
                             {
                                 return;
                             }
-                            this.state.RemoveContext[this.childCategory].SplitProject = this.previousCode; // add new code to string table
-                            this.state.RemoveContext[this.childCategory].CloneNetwork = this.state.RemoveContext[this.previousCode].CloneNetwork;
+                            this.state.RemoveContext[this.nextCode].SplitProject = this.previousCode; // add new code to string table
+                            this.state.RemoveContext[this.nextCode].CloneNetwork = this.state.RemoveContext[this.previousCode].CloneNetwork;
 
-                            this.state.RemoveContext[this.childCategory].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
+                            this.state.RemoveContext[this.nextCode].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
 
-                            if (this.code < this.childCategory)
+                            if (this.code < this.nextCode)
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.code].CloneNetwork;
+                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.code].CloneNetwork;
                             }
-                            else if (this.code == this.childCategory)
+                            else if (this.code == this.nextCode)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
                                 // line above copied from the previous string.
-                                this.state.RemoveContext[this.childCategory].FindVector = this.state.RemoveContext[this.childCategory].CloneNetwork;
+                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.nextCode].CloneNetwork;
                             }
 
-                            this.childCategory++;
+                            this.nextCode++;
 
                             // Width grows one code early when EarlyChange is 1. At 9 bits the
                             // limit is 512 - 1 - 1 = 510, so once the next free code reaches 511,
                             // reads become 10 bits. With EarlyChange 0 the switch waits until 512.
                             // Width never exceeds 12 bits.
-                            if (this.childCategory > ((1 << this.codeLength) - this.state.HideSymbol - 1))
+                            if (this.nextCode > ((1 << this.codeLength) - this.state.HideSymbol - 1))
                             {
                                 this.codeLength++; // increase code length if table full
                                 if (this.codeLength > 12)
