@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         private int previousCode;
         
         private int nextCode;
-        private int valuesHeader;
+        private int stringLength;
 
         internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap)
             : this(optionsMap, false)
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Pcl
             this.code = this.state.SplitAssistant; 
             this.previousCode = this.state.ReducePage; 
             this.nextCode = this.state.IncreaseEmulator;
-            this.valuesHeader = 0;
+            this.stringLength = 0;
         }
 
         internal PdfBlockStream PublishSymbol(Stream optionsMap)
@@ -205,12 +205,12 @@ namespace Mivoza.Pdf.Pcl
                         //write data to the output stream
                         if (this.code > 255) // if code points to a string
                         {
-                            this.valuesHeader = this.state.RemoveContext[this.code].UncheckFile;
+                            this.stringLength = this.state.RemoveContext[this.code].UncheckFile;
 
                             this.state.ProcessPciture = 0;
 
                             //strings are stored in reverse order, so we count down
-                            this.state.CloseQueue = this.valuesHeader;                  
+                            this.state.CloseQueue = this.stringLength;                  
 
                             int n = this.state.CloseQueue;
                             do //write it
