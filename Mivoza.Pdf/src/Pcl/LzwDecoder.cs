@@ -17,8 +17,8 @@ namespace Mivoza.Pdf.Pcl
         private int nextCode;
         private int stringLength;
 
-        internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap)
-            : this(optionsMap, false)
+        internal LzwDecoder(Core.Cos.PdfCosDictionary decodeParameters)
+            : this(decodeParameters, false)
         {
         }
 
