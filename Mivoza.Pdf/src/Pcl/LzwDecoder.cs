@@ -22,9 +22,9 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal LzwDecoder(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
+        internal LzwDecoder(Core.Cos.PdfCosDictionary decodeParameters, bool chainedInput)
         {
-            this.CloneNetwork(optionsMap, currentWrapper);
+            this.CloneNetwork(decodeParameters, chainedInput);
         }
 
         #region ------------ Internal Methods ----------
