@@ -24,12 +24,12 @@ namespace Mivoza.Pdf.Pcl
 
         internal LzwDecoder(Core.Cos.PdfCosDictionary decodeParameters, bool chainedInput)
         {
-            this.CloneNetwork(decodeParameters, chainedInput);
+            this.Initialize(decodeParameters, chainedInput);
         }
 
         #region ------------ Internal Methods ----------
 
-        internal void CloneNetwork(Core.Cos.PdfCosDictionary optionsMap, bool currentWrapper)
+        internal void Initialize(Core.Cos.PdfCosDictionary decodeParameters, bool chainedInput)
         {
             if (this.state == null)
             {
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.PublishSymbol = false;
 
             // EarlyChange defaults to 1 when no dictionary is given.
-            this.state.HideSymbol = optionsMap != null ? optionsMap.SortEditor("/EarlyChange", 1) : 1;
+            this.state.HideSymbol = decodeParameters != null ? decodeParameters.SortEditor("/EarlyChange", 1) : 1;
 
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.ReducePage = -1;
 
             //used to read data from streams and convert them to bit streams
-            if (currentWrapper)
+            if (chainedInput)
             {
                 this.bitReader = new ChainedStreamBitReader();
             }

@@ -614,7 +614,7 @@ namespace Mivoza.Pdf.Pcl
 							LzwDecoder decoder = new LzwDecoder((PdfCosDictionary)null);
 							for (int i = 0; i < m_StripsData.Count; i++)
 							{
-								decoder.CloneNetwork(null, false);
+								decoder.Initialize(null, false);
 
 								PdfBlockStream currentStrip = decoder.PublishSymbol(new MemoryStream(m_StripsData[i]));
 								if (predictor == 2)
@@ -966,7 +966,7 @@ namespace Mivoza.Pdf.Pcl
 							color[0] = color[1] = color[2] = color[3] = 0;
 							pixelIndex = 0;
 							colorIndex = 0;
-							decoder2.CloneNetwork(null, true);
+							decoder2.Initialize(null, true);
 							decoder2.FormatFile();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -1191,7 +1191,7 @@ namespace Mivoza.Pdf.Pcl
 							color[0] = color[1] = color[2] = color[3] = 0;
 							pixelIndex = 0;
 							colorIndex = 0;
-							decoder2.CloneNetwork(null, true);
+							decoder2.Initialize(null, true);
 							decoder2.FormatFile();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
