@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal void CloneDialog()
+        internal void ClearEndOfData()
         {
             this.state.PublishSymbol = false;
         }

@@ -976,7 +976,7 @@ namespace Mivoza.Pdf.Pcl
 							{
 								inputStripMemoryStream.Position = 0;
 								memoryStream.Position = 0;
-								decoder2.CloneDialog();
+								decoder2.ClearEndOfData();
 								decoder2.PublishSymbol(inputStripMemoryStream, memoryStream);
 								stripRow = memoryStream.Buffer;
 								stripRowLength = memoryStream.Position;
