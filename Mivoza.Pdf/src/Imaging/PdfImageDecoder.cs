@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/LZWDecode":
                     case "/LZW":
                         LzwDecoder scanner = new LzwDecoder(decodeParams[i] as PdfCosDictionary);
-                        scanner.FormatFile();
+                        scanner.LoadStartState();
                         scanner.PublishSymbol(currentStream, otherStream);
                         break;
 

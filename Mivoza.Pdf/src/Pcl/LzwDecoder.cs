@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.PublishSymbol = false;
         }
 
-        internal void FormatFile()
+        internal void LoadStartState()
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
             this.codeLength = this.state.ToggleDirectory; 
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal PdfBlockStream PublishSymbol(Stream optionsMap)
         {
-            this.FormatFile();
+            this.LoadStartState();
 
             PdfBlockStream outStream = new PdfBlockStream();
             this.PublishSymbol(optionsMap, outStream);

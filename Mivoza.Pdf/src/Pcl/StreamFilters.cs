@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						var image = new LzwDecoder(decodeParameters[c] as PdfCosDictionary);
 
-						image.FormatFile();
+						image.LoadStartState();
 
 						try
 						{

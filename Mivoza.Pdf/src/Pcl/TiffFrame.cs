@@ -967,7 +967,7 @@ namespace Mivoza.Pdf.Pcl
 							pixelIndex = 0;
 							colorIndex = 0;
 							decoder2.Initialize(null, true);
-							decoder2.FormatFile();
+							decoder2.LoadStartState();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
 							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
@@ -1192,7 +1192,7 @@ namespace Mivoza.Pdf.Pcl
 							pixelIndex = 0;
 							colorIndex = 0;
 							decoder2.Initialize(null, true);
-							decoder2.FormatFile();
+							decoder2.LoadStartState();
 
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
 							SubStream stripStream = new SubStream(inputStream, m_StripByteCounts[i]);
