@@ -91,12 +91,12 @@ namespace Mivoza.Pdf.Pcl
             this.stringLength = 0;
         }
 
-        internal PdfBlockStream PublishSymbol(Stream optionsMap)
+        internal PdfBlockStream Decode(Stream input)
         {
             this.LoadStartState();
 
             PdfBlockStream outStream = new PdfBlockStream();
-            this.PublishSymbol(optionsMap, outStream);
+            this.PublishSymbol(input, outStream);
 
             // Rewound so the caller reads the decoded bytes from the start.
             outStream.Position = 0;

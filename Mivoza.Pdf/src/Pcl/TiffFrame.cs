@@ -616,7 +616,7 @@ namespace Mivoza.Pdf.Pcl
 							{
 								decoder.Initialize(null, false);
 
-								PdfBlockStream currentStrip = decoder.PublishSymbol(new MemoryStream(m_StripsData[i]));
+								PdfBlockStream currentStrip = decoder.Decode(new MemoryStream(m_StripsData[i]));
 								if (predictor == 2)
 								{
 									PdfBlockStream expandedStrip = new PdfBlockStream();
