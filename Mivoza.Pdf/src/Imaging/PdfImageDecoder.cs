@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/LZW":
                         LzwDecoder scanner = new LzwDecoder(decodeParams[i] as PdfCosDictionary);
                         scanner.LoadStartState();
-                        scanner.PublishSymbol(currentStream, otherStream);
+                        scanner.Decode(currentStream, otherStream);
                         break;
 
                     default:

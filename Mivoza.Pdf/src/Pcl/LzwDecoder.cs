@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
             this.LoadStartState();
 
             PdfBlockStream outStream = new PdfBlockStream();
-            this.PublishSymbol(input, outStream);
+            this.Decode(input, outStream);
 
             // Rewound so the caller reads the decoded bytes from the start.
             outStream.Position = 0;
@@ -108,9 +108,9 @@ namespace Mivoza.Pdf.Pcl
         /// single-argument overload resets it first. Once the end flag is set, nothing more is
         /// decoded until CloneDialog clears it.
         /// </summary>
-        internal void PublishSymbol(Stream optionsMap, System.IO.Stream currentWrapper)
+        internal void Decode(Stream input, System.IO.Stream output)
         {
-            this.bitReader.AttachPane(optionsMap);
+            this.bitReader.AttachPane(input);
 
             while (true) //while not end of File
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Pcl
                 if (this.code == -1) // if end of input stream
                     return;
 
-                if ((optionsMap.Length == optionsMap.Position) && this.bitReader.NoMoreData)
+                if ((input.Length == input.Position) && this.bitReader.NoMoreData)
                 {
                     this.state.PublishSymbol = true;
                 }
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
 
                         while (this.state.ProcessPciture < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
                         {
-                            currentWrapper.WriteByte(this.state.AllocateConfig[this.state.ProcessPciture]);
+                            output.WriteByte(this.state.AllocateConfig[this.state.ProcessPciture]);
                             this.state.ProcessPciture++;
                         }
                     }

@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Pcl
 
 						try
 						{
-							image.PublishSymbol(input, output);
+							image.Decode(input, output);
 						}
 						catch
 						{

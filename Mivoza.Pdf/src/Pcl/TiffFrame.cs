@@ -977,7 +977,7 @@ namespace Mivoza.Pdf.Pcl
 								inputStripMemoryStream.Position = 0;
 								memoryStream.Position = 0;
 								decoder2.ClearEndOfData();
-								decoder2.PublishSymbol(inputStripMemoryStream, memoryStream);
+								decoder2.Decode(inputStripMemoryStream, memoryStream);
 								stripRow = memoryStream.Buffer;
 								stripRowLength = memoryStream.Position;
 
@@ -1201,7 +1201,7 @@ namespace Mivoza.Pdf.Pcl
 							{
 								inputStripMemoryStream.Position = 0;
 								memoryStream.Position = 0;
-								decoder2.PublishSymbol(inputStripMemoryStream, memoryStream);
+								decoder2.Decode(inputStripMemoryStream, memoryStream);
 								stripRow = memoryStream.Buffer;
 								stripRowLength = memoryStream.Position;
 
