@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
                 this.state.RemoveContext[a].FindVector = (byte)a;
                 this.state.RemoveContext[a].CloneNetwork = (byte)a;
                 this.state.RemoveContext[a].UncheckFile = 1;
-                this.state.RemoveContext[a].SplitProject = -1;
+                this.state.RemoveContext[a].Prefix = -1;
             }
 
             for (int b = 256; b < this.state.RemoveContext.Length; b++) 
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
                 this.state.RemoveContext[b].FindVector = 0;
                 this.state.RemoveContext[b].CloneNetwork = 0;
                 this.state.RemoveContext[b].UncheckFile = 0;
-                this.state.RemoveContext[b].SplitProject = -1;
+                this.state.RemoveContext[b].Prefix = -1;
             }
 
             this.state.ToggleDirectory = 9;
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 return;
                             }
-                            this.state.RemoveContext[this.nextCode].SplitProject = this.previousCode; // add new code to string table
+                            this.state.RemoveContext[this.nextCode].Prefix = this.previousCode; // add new code to string table
                             this.state.RemoveContext[this.nextCode].CloneNetwork = this.state.RemoveContext[this.previousCode].CloneNetwork;
 
                             this.state.RemoveContext[this.nextCode].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
                                 // towards index 0.
                                 this.state.AllocateConfig[--n] = this.state.RemoveContext[this.code].FindVector;
                                 // Literal entries have prefix -1, which ends the walk.
-                                this.code = this.state.RemoveContext[this.code].SplitProject; // if prefix == -1, output buffer, then end of loop
+                                this.code = this.state.RemoveContext[this.code].Prefix; // if prefix == -1, output buffer, then end of loop
                                 if (this.code < 0)
                                     break;
                             } while (n > 0);

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal struct Entry
         {
-            internal int SplitProject;
+            internal int Prefix;
             internal byte CloneNetwork;
             internal byte FindVector;
             internal ushort UncheckFile;
