@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             for (int a = 0; a < 256; a++) 
             {
                 this.state.RemoveContext[a].FindVector = (byte)a;
-                this.state.RemoveContext[a].CloneNetwork = (byte)a;
+                this.state.RemoveContext[a].FirstByte = (byte)a;
                 this.state.RemoveContext[a].UncheckFile = 1;
                 this.state.RemoveContext[a].Prefix = -1;
             }
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
             for (int b = 256; b < this.state.RemoveContext.Length; b++) 
             {
                 this.state.RemoveContext[b].FindVector = 0;
-                this.state.RemoveContext[b].CloneNetwork = 0;
+                this.state.RemoveContext[b].FirstByte = 0;
                 this.state.RemoveContext[b].UncheckFile = 0;
                 this.state.RemoveContext[b].Prefix = -1;
             }
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Pcl
                                 return;
                             }
                             this.state.RemoveContext[this.nextCode].Prefix = this.previousCode; // add new code to string table
-                            this.state.RemoveContext[this.nextCode].CloneNetwork = this.state.RemoveContext[this.previousCode].CloneNetwork;
+                            this.state.RemoveContext[this.nextCode].FirstByte = this.state.RemoveContext[this.previousCode].FirstByte;
 
                             this.state.RemoveContext[this.nextCode].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
 
@@ -174,14 +174,14 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.code].CloneNetwork;
+                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.code].FirstByte;
                             }
                             else if (this.code == this.nextCode)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
                                 // line above copied from the previous string.
-                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.nextCode].CloneNetwork;
+                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.nextCode].FirstByte;
                             }
 
                             this.nextCode++;

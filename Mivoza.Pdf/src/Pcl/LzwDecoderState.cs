@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
         internal struct Entry
         {
             internal int Prefix;
-            internal byte CloneNetwork;
+            internal byte FirstByte;
             internal byte FindVector;
             internal ushort UncheckFile;
         }
