@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 
             {
-                this.state.RemoveContext[a].FindVector = (byte)a;
+                this.state.RemoveContext[a].LastByte = (byte)a;
                 this.state.RemoveContext[a].FirstByte = (byte)a;
                 this.state.RemoveContext[a].UncheckFile = 1;
                 this.state.RemoveContext[a].Prefix = -1;
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
 
             for (int b = 256; b < this.state.RemoveContext.Length; b++) 
             {
-                this.state.RemoveContext[b].FindVector = 0;
+                this.state.RemoveContext[b].LastByte = 0;
                 this.state.RemoveContext[b].FirstByte = 0;
                 this.state.RemoveContext[b].UncheckFile = 0;
                 this.state.RemoveContext[b].Prefix = -1;
@@ -174,14 +174,14 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.code].FirstByte;
+                                this.state.RemoveContext[this.nextCode].LastByte = this.state.RemoveContext[this.code].FirstByte;
                             }
                             else if (this.code == this.nextCode)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
                                 // line above copied from the previous string.
-                                this.state.RemoveContext[this.nextCode].FindVector = this.state.RemoveContext[this.nextCode].FirstByte;
+                                this.state.RemoveContext[this.nextCode].LastByte = this.state.RemoveContext[this.nextCode].FirstByte;
                             }
 
                             this.nextCode++;
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Pcl
                                 // Entries store only their last byte and a prefix link, so the
                                 // string is walked backwards and filled from the end of the buffer
                                 // towards index 0.
-                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.code].FindVector;
+                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.code].LastByte;
                                 // Literal entries have prefix -1, which ends the walk.
                                 this.code = this.state.RemoveContext[this.code].Prefix; // if prefix == -1, output buffer, then end of loop
                                 if (this.code < 0)

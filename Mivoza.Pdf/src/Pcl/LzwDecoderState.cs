@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
         {
             internal int Prefix;
             internal byte FirstByte;
-            internal byte FindVector;
+            internal byte LastByte;
             internal ushort UncheckFile;
         }
 
