@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 this.state.RemoveContext[a].LastByte = (byte)a;
                 this.state.RemoveContext[a].FirstByte = (byte)a;
-                this.state.RemoveContext[a].UncheckFile = 1;
+                this.state.RemoveContext[a].Length = 1;
                 this.state.RemoveContext[a].Prefix = -1;
             }
 
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 this.state.RemoveContext[b].LastByte = 0;
                 this.state.RemoveContext[b].FirstByte = 0;
-                this.state.RemoveContext[b].UncheckFile = 0;
+                this.state.RemoveContext[b].Length = 0;
                 this.state.RemoveContext[b].Prefix = -1;
             }
 
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Pcl
                             this.state.RemoveContext[this.nextCode].Prefix = this.previousCode; // add new code to string table
                             this.state.RemoveContext[this.nextCode].FirstByte = this.state.RemoveContext[this.previousCode].FirstByte;
 
-                            this.state.RemoveContext[this.nextCode].UncheckFile = (ushort)(this.state.RemoveContext[this.previousCode].UncheckFile + 1);
+                            this.state.RemoveContext[this.nextCode].Length = (ushort)(this.state.RemoveContext[this.previousCode].Length + 1);
 
                             if (this.code < this.nextCode)
                             {
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
                         //write data to the output stream
                         if (this.code > 255) // if code points to a string
                         {
-                            this.stringLength = this.state.RemoveContext[this.code].UncheckFile;
+                            this.stringLength = this.state.RemoveContext[this.code].Length;
 
                             this.state.ProcessPciture = 0;
 

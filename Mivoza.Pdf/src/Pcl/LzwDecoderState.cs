@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
             internal int Prefix;
             internal byte FirstByte;
             internal byte LastByte;
-            internal ushort UncheckFile;
+            internal ushort Length;
         }
 
         /// <summary>
