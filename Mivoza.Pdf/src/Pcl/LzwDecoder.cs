@@ -44,18 +44,18 @@ namespace Mivoza.Pdf.Pcl
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 
             {
-                this.state.RemoveContext[a].LastByte = (byte)a;
-                this.state.RemoveContext[a].FirstByte = (byte)a;
-                this.state.RemoveContext[a].Length = 1;
-                this.state.RemoveContext[a].Prefix = -1;
+                this.state.Table[a].LastByte = (byte)a;
+                this.state.Table[a].FirstByte = (byte)a;
+                this.state.Table[a].Length = 1;
+                this.state.Table[a].Prefix = -1;
             }
 
-            for (int b = 256; b < this.state.RemoveContext.Length; b++) 
+            for (int b = 256; b < this.state.Table.Length; b++) 
             {
-                this.state.RemoveContext[b].LastByte = 0;
-                this.state.RemoveContext[b].FirstByte = 0;
-                this.state.RemoveContext[b].Length = 0;
-                this.state.RemoveContext[b].Prefix = -1;
+                this.state.Table[b].LastByte = 0;
+                this.state.Table[b].FirstByte = 0;
+                this.state.Table[b].Length = 0;
+                this.state.Table[b].Prefix = -1;
             }
 
             this.state.ToggleDirectory = 9;
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // A code may be at most the next free slot, and right after a Clear only
                         // literal bytes are accepted. Anything else ends decoding.
-                        if (this.code >= this.state.RemoveContext.Length
+                        if (this.code >= this.state.Table.Length
                             || this.code > this.nextCode
                             || (this.previousCode == -1 && this.code > 255))
                         {
@@ -161,27 +161,27 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // Stops rather than writing past the end of the table once every slot
                             // is used.
-                            if (this.nextCode >= this.state.RemoveContext.Length)
+                            if (this.nextCode >= this.state.Table.Length)
                             {
                                 return;
                             }
-                            this.state.RemoveContext[this.nextCode].Prefix = this.previousCode; // add new code to string table
-                            this.state.RemoveContext[this.nextCode].FirstByte = this.state.RemoveContext[this.previousCode].FirstByte;
+                            this.state.Table[this.nextCode].Prefix = this.previousCode; // add new code to string table
+                            this.state.Table[this.nextCode].FirstByte = this.state.Table[this.previousCode].FirstByte;
 
-                            this.state.RemoveContext[this.nextCode].Length = (ushort)(this.state.RemoveContext[this.previousCode].Length + 1);
+                            this.state.Table[this.nextCode].Length = (ushort)(this.state.Table[this.previousCode].Length + 1);
 
                             if (this.code < this.nextCode)
                             {
                                 // The new entry is the previous string plus the first byte of the
                                 // current code's string.
-                                this.state.RemoveContext[this.nextCode].LastByte = this.state.RemoveContext[this.code].FirstByte;
+                                this.state.Table[this.nextCode].LastByte = this.state.Table[this.code].FirstByte;
                             }
                             else if (this.code == this.nextCode)
                             {
                                 // A code equal to the next free slot refers to the entry being
                                 // built right now. Its last byte is its own first byte, which the
                                 // line above copied from the previous string.
-                                this.state.RemoveContext[this.nextCode].LastByte = this.state.RemoveContext[this.nextCode].FirstByte;
+                                this.state.Table[this.nextCode].LastByte = this.state.Table[this.nextCode].FirstByte;
                             }
 
                             this.nextCode++;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
                         //write data to the output stream
                         if (this.code > 255) // if code points to a string
                         {
-                            this.stringLength = this.state.RemoveContext[this.code].Length;
+                            this.stringLength = this.state.Table[this.code].Length;
 
                             this.state.ProcessPciture = 0;
 
@@ -218,9 +218,9 @@ namespace Mivoza.Pdf.Pcl
                                 // Entries store only their last byte and a prefix link, so the
                                 // string is walked backwards and filled from the end of the buffer
                                 // towards index 0.
-                                this.state.AllocateConfig[--n] = this.state.RemoveContext[this.code].LastByte;
+                                this.state.AllocateConfig[--n] = this.state.Table[this.code].LastByte;
                                 // Literal entries have prefix -1, which ends the walk.
-                                this.code = this.state.RemoveContext[this.code].Prefix; // if prefix == -1, output buffer, then end of loop
+                                this.code = this.state.Table[this.code].Prefix; // if prefix == -1, output buffer, then end of loop
                                 if (this.code < 0)
                                     break;
                             } while (n > 0);

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The string table; LZW codes are at most 12 bits.
         /// </summary>
-        internal Entry[] RemoveContext = new Entry[4096];
+        internal Entry[] Table = new Entry[4096];
 
         /// <summary>
         /// Set when the end-of-data code was read.
