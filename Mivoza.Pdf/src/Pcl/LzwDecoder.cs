@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
                 this.state = new LzwDecoderState();
             }
 
-            this.state.PublishSymbol = false;
+            this.state.EndOfData = false;
 
             // EarlyChange defaults to 1 when no dictionary is given.
             this.state.HideSymbol = decodeParameters != null ? decodeParameters.SortEditor("/EarlyChange", 1) : 1;
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal void ClearEndOfData()
         {
-            this.state.PublishSymbol = false;
+            this.state.EndOfData = false;
         }
 
         internal void LoadStartState()
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 
             while (true) //while not end of File
             {
-                if (this.state.PublishSymbol)
+                if (this.state.EndOfData)
                 {
                     return;
                 }
@@ -125,12 +125,12 @@ namespace Mivoza.Pdf.Pcl
 
                 if ((input.Length == input.Position) && this.bitReader.NoMoreData)
                 {
-                    this.state.PublishSymbol = true;
+                    this.state.EndOfData = true;
                 }
 
                 if (this.code == 257) // if code = End Of Information
                 {
-                    this.state.PublishSymbol = true; //exit from loop
+                    this.state.EndOfData = true; //exit from loop
                     return;
                 }
 

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Set when the end-of-data code was read.
         /// </summary>
-        internal bool PublishSymbol;
+        internal bool EndOfData;
 
         /// <summary>
         /// The EarlyChange parameter (1 by default).
