@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.EndOfData = false;
 
             // EarlyChange defaults to 1 when no dictionary is given.
-            this.state.HideSymbol = decodeParameters != null ? decodeParameters.SortEditor("/EarlyChange", 1) : 1;
+            this.state.EarlyChange = decodeParameters != null ? decodeParameters.SortEditor("/EarlyChange", 1) : 1;
 
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Pcl
                             // limit is 512 - 1 - 1 = 510, so once the next free code reaches 511,
                             // reads become 10 bits. With EarlyChange 0 the switch waits until 512.
                             // Width never exceeds 12 bits.
-                            if (this.nextCode > ((1 << this.codeLength) - this.state.HideSymbol - 1))
+                            if (this.nextCode > ((1 << this.codeLength) - this.state.EarlyChange - 1))
                             {
                                 this.codeLength++; // increase code length if table full
                                 if (this.codeLength > 12)

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The EarlyChange parameter (1 by default).
         /// </summary>
-        internal int HideSymbol;
+        internal int EarlyChange;
 
         /// <summary>
         /// Current code width in bits.
