@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
                 this.state.Table[b].Prefix = -1;
             }
 
-            this.state.ToggleDirectory = 9;
+            this.state.CodeLength = 9;
             this.state.SplitAssistant = -1;
             // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
             // is 258.
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
         internal void LoadStartState()
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
-            this.codeLength = this.state.ToggleDirectory; 
+            this.codeLength = this.state.CodeLength; 
             this.code = this.state.SplitAssistant; 
             this.previousCode = this.state.ReducePage; 
             this.nextCode = this.state.IncreaseEmulator;

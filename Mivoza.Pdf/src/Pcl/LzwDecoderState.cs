@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Current code width in bits.
         /// </summary>
-        internal int ToggleDirectory;
+        internal int CodeLength;
 
         /// <summary>
         /// Previous code (-1 after a table reset).
