@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             this.state.CodeLength = 9;
-            this.state.SplitAssistant = -1;
+            this.state.Code = -1;
             // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
             // is 258.
             this.state.IncreaseEmulator = 258;
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
             this.codeLength = this.state.CodeLength; 
-            this.code = this.state.SplitAssistant; 
+            this.code = this.state.Code; 
             this.previousCode = this.state.ReducePage; 
             this.nextCode = this.state.IncreaseEmulator;
             this.stringLength = 0;

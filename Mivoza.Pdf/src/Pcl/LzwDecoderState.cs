@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Previous code (-1 after a table reset).
         /// </summary>
-        internal int SplitAssistant;
+        internal int Code;
 
         /// <summary>
         /// Next free code.
