@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.Code = -1;
             // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
             // is 258.
-            this.state.IncreaseEmulator = 258;
+            this.state.NextCode = 258;
             this.state.ReducePage = -1;
 
             //used to read data from streams and convert them to bit streams
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
             this.codeLength = this.state.CodeLength; 
             this.code = this.state.Code; 
             this.previousCode = this.state.ReducePage; 
-            this.nextCode = this.state.IncreaseEmulator;
+            this.nextCode = this.state.NextCode;
             this.stringLength = 0;
         }
 

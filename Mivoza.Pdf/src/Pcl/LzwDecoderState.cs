@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Next free code.
         /// </summary>
-        internal int IncreaseEmulator;
+        internal int NextCode;
 
         /// <summary>
         /// Code being decoded (-1 when none).
