@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
             // 256 (Clear Table) and 257 (End Of Information) are reserved, so the first free code
             // is 258.
             this.state.NextCode = 258;
-            this.state.ReducePage = -1;
+            this.state.PreviousCode = -1;
 
             //used to read data from streams and convert them to bit streams
             if (chainedInput)
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
             // Loads the starting state: 9-bit codes, no previous code, next free code 258.
             this.codeLength = this.state.CodeLength; 
             this.code = this.state.Code; 
-            this.previousCode = this.state.ReducePage; 
+            this.previousCode = this.state.PreviousCode; 
             this.nextCode = this.state.NextCode;
             this.stringLength = 0;
         }

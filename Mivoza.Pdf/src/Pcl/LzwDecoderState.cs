@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Code being decoded (-1 when none).
         /// </summary>
-        internal int ReducePage;
+        internal int PreviousCode;
 
         /// <summary>
         /// The bytes of the current string, and how many of them are written and held.
