@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Pcl
                                 // Entries store only their last byte and a prefix link, so the
                                 // string is walked backwards and filled from the end of the buffer
                                 // towards index 0.
-                                this.state.AllocateConfig[--n] = this.state.Table[this.code].LastByte;
+                                this.state.StringBuffer[--n] = this.state.Table[this.code].LastByte;
                                 // Literal entries have prefix -1, which ends the walk.
                                 this.code = this.state.Table[this.code].Prefix; // if prefix == -1, output buffer, then end of loop
                                 if (this.code < 0)
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                         else // not the string, use the code value
                         {
-                            this.state.AllocateConfig[0] = (byte)this.code;
+                            this.state.StringBuffer[0] = (byte)this.code;
 
                             this.state.ProcessPciture = 0;
                             this.state.CloseQueue = 1;
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Pcl
 
                         while (this.state.ProcessPciture < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
                         {
-                            output.WriteByte(this.state.AllocateConfig[this.state.ProcessPciture]);
+                            output.WriteByte(this.state.StringBuffer[this.state.ProcessPciture]);
                             this.state.ProcessPciture++;
                         }
                     }

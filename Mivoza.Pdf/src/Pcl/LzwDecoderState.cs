@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The bytes of the current string, and how many of them are written and held.
         /// </summary>
-        internal byte[] AllocateConfig = new byte[4096];
+        internal byte[] StringBuffer = new byte[4096];
 
         internal int ProcessPciture;
 
