@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             this.stringLength = this.state.Table[this.code].Length;
 
-                            this.state.ProcessPciture = 0;
+                            this.state.WrittenCount = 0;
 
                             //strings are stored in reverse order, so we count down
                             this.state.CloseQueue = this.stringLength;                  
@@ -229,15 +229,15 @@ namespace Mivoza.Pdf.Pcl
                         {
                             this.state.StringBuffer[0] = (byte)this.code;
 
-                            this.state.ProcessPciture = 0;
+                            this.state.WrittenCount = 0;
                             this.state.CloseQueue = 1;
                         }
 
 
-                        while (this.state.ProcessPciture < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
+                        while (this.state.WrittenCount < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
                         {
-                            output.WriteByte(this.state.StringBuffer[this.state.ProcessPciture]);
-                            this.state.ProcessPciture++;
+                            output.WriteByte(this.state.StringBuffer[this.state.WrittenCount]);
+                            this.state.WrittenCount++;
                         }
                     }
             }

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal byte[] StringBuffer = new byte[4096];
 
-        internal int ProcessPciture;
+        internal int WrittenCount;
 
         internal int CloseQueue;
     }
