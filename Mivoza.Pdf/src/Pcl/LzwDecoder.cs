@@ -210,9 +210,9 @@ namespace Mivoza.Pdf.Pcl
                             this.state.WrittenCount = 0;
 
                             //strings are stored in reverse order, so we count down
-                            this.state.CloseQueue = this.stringLength;                  
+                            this.state.StringLength = this.stringLength;                  
 
-                            int n = this.state.CloseQueue;
+                            int n = this.state.StringLength;
                             do //write it
                             {
                                 // Entries store only their last byte and a prefix link, so the
@@ -230,11 +230,11 @@ namespace Mivoza.Pdf.Pcl
                             this.state.StringBuffer[0] = (byte)this.code;
 
                             this.state.WrittenCount = 0;
-                            this.state.CloseQueue = 1;
+                            this.state.StringLength = 1;
                         }
 
 
-                        while (this.state.WrittenCount < this.state.CloseQueue)//write the value of the code from the array(already in correct order)
+                        while (this.state.WrittenCount < this.state.StringLength)//write the value of the code from the array(already in correct order)
                         {
                             output.WriteByte(this.state.StringBuffer[this.state.WrittenCount]);
                             this.state.WrittenCount++;

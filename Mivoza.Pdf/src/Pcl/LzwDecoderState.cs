@@ -60,6 +60,6 @@ namespace Mivoza.Pdf.Pcl
 
         internal int WrittenCount;
 
-        internal int CloseQueue;
+        internal int StringLength;
     }
 }
