@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Working state carries over between calls, so input can be fed in pieces; only the
         /// single-argument overload resets it first. Once the end flag is set, nothing more is
-        /// decoded until CloneDialog clears it.
+        /// decoded until ClearEndOfData clears it.
         /// </summary>
         internal void Decode(Stream input, System.IO.Stream output)
         {
