@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Graphics
 
                 case "/Type0":
                     {
-                        int index = Array.IndexOf(AsianStandardFontData.optionsMap, baseFont);
+                        int index = Array.IndexOf(AsianStandardFontData.BaseFontNames, baseFont);
 
                         // Index 0 of the table is excluded, so only positive matches create a PCL
                         // font.

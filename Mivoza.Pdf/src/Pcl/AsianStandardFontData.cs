@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// BaseFont names by font id (face * 4 + style).
         /// </summary>
-        internal static readonly string[] optionsMap = Names();
+        internal static readonly string[] BaseFontNames = Names();
 
         /// <summary>
         /// Registry, ordering, supplement and Panose by face.

@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
 
 			fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
+            fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.nameInitialized[fontIndex]);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.childCategory[fontIndex]);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionaryContainer descendantFont = new PdfCosDictionaryContainer();
             descendantFont[PdfNames.Type] = PdfNames.Font;
             descendantFont[PdfNames.Subtype] = PdfNames.CIDFontType2;
-            descendantFont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
+            descendantFont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             descendantFont[PdfNames.CIDSystemInfo] = cidSystemInfo;
             descendantFont[PdfNames.FontDescriptor] = fontDescriptor;
             descendantFont[PdfNames.W] = new PdfCosRawText(AsianStandardFontData.rootName[fontIndex]);
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Pcl
             pfont[PdfNames.Type] = PdfNames.Font;
             pfont[PdfNames.Subtype] = PdfNames.Type0;
             pfont[PdfNames.Encoding] = new PdfCosName(AsianStandardFontData.namesMap[fontIndex]);
-            pfont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.optionsMap[fontId]);
+            pfont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             PdfCosArray descendantFonts = new PdfCosArray();
             descendantFonts.Add(descendantFont);
             pfont[PdfNames.DescendantFonts] = descendantFonts;
