@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Registry, ordering, supplement and Panose by face.
         /// </summary>
-        internal static readonly string[][] currentWrapper =
+        internal static readonly string[][] CidSystemInfo =
         {
             new[] { "Adobe", "Japan1", "2", Panose(1) }, new[] { "Adobe", "Japan1", "2", Panose(2) }, new[] { "Adobe", "Japan1", "4", Panose(2) },
             new[] { "Adobe", "Korea1", "1", Panose(1) }, new[] { "Adobe", "Korea1", "1", Panose(2) },

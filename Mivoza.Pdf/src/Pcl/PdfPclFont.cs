@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Pcl
 			// to 7 share row 1.
 			int fontIndex = fontId / 4;
             PdfCosDictionary panoseFontDescriptor = new PdfCosDictionary();
-            panoseFontDescriptor[PdfNames.Panose] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][3]);
+            panoseFontDescriptor[PdfNames.Panose] = new PdfCosString(AsianStandardFontData.CidSystemInfo[fontIndex][3]);
 
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
 
@@ -144,9 +144,9 @@ namespace Mivoza.Pdf.Pcl
             fontDescriptor[PdfNames.Style] = panoseFontDescriptor;
 
             PdfCosDictionary cidSystemInfo = new PdfCosDictionary();
-            cidSystemInfo[PdfNames.Registry] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][0]);
-            cidSystemInfo[PdfNames.Ordering] = new PdfCosString(AsianStandardFontData.currentWrapper[fontIndex][1]);
-            cidSystemInfo[PdfNames.Supplement] = new PdfCosRawText(AsianStandardFontData.currentWrapper[fontIndex][2]);
+            cidSystemInfo[PdfNames.Registry] = new PdfCosString(AsianStandardFontData.CidSystemInfo[fontIndex][0]);
+            cidSystemInfo[PdfNames.Ordering] = new PdfCosString(AsianStandardFontData.CidSystemInfo[fontIndex][1]);
+            cidSystemInfo[PdfNames.Supplement] = new PdfCosRawText(AsianStandardFontData.CidSystemInfo[fontIndex][2]);
 
             PdfCosDictionaryContainer descendantFont = new PdfCosDictionaryContainer();
             descendantFont[PdfNames.Type] = PdfNames.Font;
