@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Font flags by face: symbolic, and serif for the Mincho, Myeongjo, Sung and Song faces.
         /// </summary>
-        internal static readonly int[] nameInitialized = { 4, 6, 6, 4, 6, 4, 6, 6 };
+        internal static readonly int[] Flags = { 4, 6, 6, 4, 6, 4, 6, 6 };
 
         /// <summary>
         /// Font bounding box by face, as written in a file.

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Pcl
 
 			fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
             fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
-            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.nameInitialized[fontIndex]);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.Flags[fontIndex]);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.childCategory[fontIndex]);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][1]);
