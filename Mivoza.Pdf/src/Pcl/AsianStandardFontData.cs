@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Font bounding box by face, as written in a file.
         /// </summary>
-        internal static readonly string[] childCategory =
+        internal static readonly string[] FontBBoxes =
         {
             "[-92 -250 1010 922]", "[-123 -257 1001 910]", "[-195 -272 1110 1075]", "[-6 -145 1003 880]",
             "[-0 -148 1001 880]", "[-45 -250 1015 887]", "[-160 -259 1015 888]", "[-25 -254 1000 880]",

@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
 			fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
             fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.Flags[fontIndex]);
-            fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.childCategory[fontIndex]);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.FontBBoxes[fontIndex]);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][1]);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][2]);
