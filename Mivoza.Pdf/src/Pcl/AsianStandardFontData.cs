@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
         /// Italic angle, ascent, descent, leading, cap height, x-height, StemV, StemH, average,
         /// maximum and missing width, by face.
         /// </summary>
-        internal static readonly double[][] valuesHeader =
+        internal static readonly double[][] Metrics =
         {
             new double[] { 0, 752, -221, 0, 737, 553, 114, 0, 1000, 1000, 1000 },
             new double[] { 0, 723, -241, 0, 709, 450, 69, 0, 1000, 1000, 1000 },

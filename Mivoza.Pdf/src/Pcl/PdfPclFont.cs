@@ -130,17 +130,17 @@ namespace Mivoza.Pdf.Pcl
             fontDescriptor[PdfNames.FontName] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(AsianStandardFontData.Flags[fontIndex]);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosRawText(AsianStandardFontData.FontBBoxes[fontIndex]);
-            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][0]);
-            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][1]);
-            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][2]);
-            fontDescriptor[PdfNames.Leading] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][3]);
-            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][4]);
-            fontDescriptor[PdfNames.XHeight] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][5]);
-            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][6]);
-            fontDescriptor[PdfNames.StemH] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][7]);
-            fontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][8]);
-            fontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][9]);
-            fontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(AsianStandardFontData.valuesHeader[fontIndex][10]);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][0]);
+            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][1]);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][2]);
+            fontDescriptor[PdfNames.Leading] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][3]);
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][4]);
+            fontDescriptor[PdfNames.XHeight] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][5]);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][6]);
+            fontDescriptor[PdfNames.StemH] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][7]);
+            fontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][8]);
+            fontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][9]);
+            fontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(AsianStandardFontData.Metrics[fontIndex][10]);
             fontDescriptor[PdfNames.Style] = panoseFontDescriptor;
 
             PdfCosDictionary cidSystemInfo = new PdfCosDictionary();
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Pcl
                 int fontIndex = fontId / 4;
                 // Scales the table's cap height, which is in thousandths of an em, to the font
                 // size.
-                return this.Size * AsianStandardFontData.valuesHeader[fontIndex][4] / 1000;
+                return this.Size * AsianStandardFontData.Metrics[fontIndex][4] / 1000;
             }
         }
 
