@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// /W arrays by face: the ASCII range is half width.
         /// </summary>
-        internal static readonly string[] rootName =
+        internal static readonly string[] Widths =
         {
             "[1 95 500]", "[1 95 500]", "[1 95 500]", "[1 95 500]",
             "[1 95 500]", "[13648 13742 500]", "[13648 13742 500]", "[814 907 500]",

@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Pcl
             descendantFont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             descendantFont[PdfNames.CIDSystemInfo] = cidSystemInfo;
             descendantFont[PdfNames.FontDescriptor] = fontDescriptor;
-            descendantFont[PdfNames.W] = new PdfCosRawText(AsianStandardFontData.rootName[fontIndex]);
+            descendantFont[PdfNames.W] = new PdfCosRawText(AsianStandardFontData.Widths[fontIndex]);
             // Default width 1000 matches the full-em width used for wide characters.
             descendantFont[PdfNames.DW] = new PdfCosNumber(1000);
 
