@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Unicode CMap by face.
         /// </summary>
-        internal static readonly string[] namesMap =
+        internal static readonly string[] CMapNames =
         {
             "/UniJIS-UCS2-H", "/UniJIS-UCS2-H", "/UniJIS-UCS2-H", "/UniKS-UCS2-H",
             "/UniKS-UCS2-H", "/UniCNS-UCS2-H", "/UniCNS-UCS2-H", "/UniGB-UCS2-H",

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionaryContainer pfont = new PdfCosDictionaryContainer();
             pfont[PdfNames.Type] = PdfNames.Font;
             pfont[PdfNames.Subtype] = PdfNames.Type0;
-            pfont[PdfNames.Encoding] = new PdfCosName(AsianStandardFontData.namesMap[fontIndex]);
+            pfont[PdfNames.Encoding] = new PdfCosName(AsianStandardFontData.CMapNames[fontIndex]);
             pfont[PdfNames.BaseFont] = new PdfCosName(AsianStandardFontData.BaseFontNames[fontId]);
             PdfCosArray descendantFonts = new PdfCosArray();
             descendantFonts.Add(descendantFont);
