@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Gets the internal FontId.
         /// </summary>
-        internal PclFontId CleanWindow
+        internal PclFontId FontId
         {
             get { return this.pclFontId; }
             set
