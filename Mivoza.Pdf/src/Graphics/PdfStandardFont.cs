@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
         return StandardFontMetrics.logLength[(int)rootOptions][(int)startContainer[0]];
       }
 
-      return currentName.GenerateReference(optionsMap);
+      return currentName.EstimateCharWidth(optionsMap);
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
         /// <returns>Character width.</returns>
         internal override double GetCharWidth(char ch)
         {
-            return this.GenerateReference(ch);
+            return this.EstimateCharWidth(ch);
         }
 
         #endregion
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         /// <param name="ch">The character.</param>
         /// <returns>Character width.</returns>
-        internal double GenerateReference(char ch)
+        internal double EstimateCharWidth(char ch)
         {
             // A fixed-pitch estimate: characters below 256 count as half an em (500), all others
             // as a full em (1000).
