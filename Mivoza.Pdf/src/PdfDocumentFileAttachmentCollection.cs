@@ -210,7 +210,7 @@ namespace Mivoza.Pdf
 			// Every name is first run through an encode/decode round trip and written back, so the
 			// ordinal comparison sees normalised strings.
 			bool sorted = false;
-			Pcl.PdfWinAnsiEncoding encoding = Pcl.PdfWinAnsiEncoding.IncreaseEmulator;
+			Pcl.PdfWinAnsiEncoding encoding = Pcl.PdfWinAnsiEncoding.Instance;
 
 			for(int i = 0; i < base.Count;i++)
 			{

@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics
     {
       if (this.currentName == null)
       {
-        byte[] startContainer = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(optionsMap.ToString());
+        byte[] startContainer = PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
         return StandardFontMetrics.logLength[(int)rootOptions][(int)startContainer[0]];
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Graphics
         // For table-backed faces the text is wrapped in parentheses before encoding, so the
         // returned bytes form a complete string operand, delimiters included.
         optionsMap = "(" + EscapeText(optionsMap) + ")";
-        return PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(optionsMap);
+        return PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap);
       }
 
       return currentName.EncodeText(optionsMap);

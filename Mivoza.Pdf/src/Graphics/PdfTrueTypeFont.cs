@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
             // never set it again.
             isSubset = true;
             enableTextCopy = true;
-            encoding = PdfWinAnsiEncoding.IncreaseEmulator;
+            encoding = PdfWinAnsiEncoding.Instance;
             
             // Called before the name and dictionary are read from the font file, in the same order
             // as in RebuildFromFontFile.
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Graphics
             if (CanEncode) 
             {
                 text = EscapeText(text);
-                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(text);
+                data = PdfWinAnsiEncoding.Instance.CloneDialog(text);
             }
             else if (fontFile != null)
             {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
             }
 
             return data;
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             hex.Append(">");
-            data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
+            data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
 
             return data;
         }
@@ -610,7 +610,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
             }
 
             return data;

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Graphics
             // This must run before LoadFontMetrics, which reads the descriptor back from
             // ConnectDrive.
             FontDictionary = CreateFontDictionary(xfont, embed ? fontStream : null);
-            encoding = Pcl.PdfWinAnsiEncoding.IncreaseEmulator;
+            encoding = Pcl.PdfWinAnsiEncoding.Instance;
             LoadFontMetrics();
         }
 

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Pcl {
 
         private void SetEncoding(PdfCosName encodingNames, bool currentWrapper) {
             if (encodingNames.Value == "/StandardEncoding" || encodingNames.Value == "/AdobeStandardEncoding" || encodingNames.Value == "/WinAnsiEncoding") {
-                this._encoding = currentWrapper ? new PdfWinAnsiEncoding() : PdfWinAnsiEncoding.IncreaseEmulator;
+                this._encoding = currentWrapper ? new PdfWinAnsiEncoding() : PdfWinAnsiEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/PdfDocEncoding") {
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Pcl {
 						}
 					case ContentTokenType.captionHeader: {
 							//Buffer should contain either begin or end of bfchar or bfrange
-							string beginCommand = PdfWinAnsiEncoding.IncreaseEmulator.FormatFile(symbolBuffer, 0, length);
+							string beginCommand = PdfWinAnsiEncoding.Instance.FormatFile(symbolBuffer, 0, length);
 							if (beginCommand == "beginbfchar") {
 								beginbfcharFound = true;
 								numberCodes = 0;

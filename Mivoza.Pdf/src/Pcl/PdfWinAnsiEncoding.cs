@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal static PdfWinAnsiEncoding IncreaseEmulator
+        internal static PdfWinAnsiEncoding Instance
         {
             get
             {

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return result;
             }
-            PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.IncreaseEmulator;
+            PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.Instance;
             for (int code = 32; code < 256; code++)
             {
                 char[] chars = encoding.CloneNetwork(code);

@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else
             {
-                PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.IncreaseEmulator;
+                PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.Instance;
                 double[] widths = new double[224];
                 for (int code = 32; code < 256; code++)
                 {

@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         internal void SplitProject()
         {
-            var comparer = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.IncreaseEmulator;
+            var comparer = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance;
             for (int i = 0; i < base.Count; i++)
             {
                 base[i].UncheckFile.Value = comparer.FormatFile(comparer.CloneDialog(base[i].UncheckFile.Value));

@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Core.Security
 
                 if (userPassword != null)
                 {
-                    userPasswordData = PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog(userPassword);
+                    userPasswordData = PdfWinAnsiEncoding.Instance.CloneDialog(userPassword);
                 }
                 else
                 {
@@ -418,7 +418,7 @@ namespace Mivoza.Pdf.Core.Security
                 }
             }
 
-            byte[] paddedOwner = ownerPassword == null ? null : PdfWinAnsiEncoding.IncreaseEmulator.CloneDialog( ownerPassword);
+            byte[] paddedOwner = ownerPassword == null ? null : PdfWinAnsiEncoding.Instance.CloneDialog( ownerPassword);
 
             if (paddedOwner == null || paddedOwner.Length == 0)
             {
