@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl {
 				return;
 			}
 			else if (encodingNames.Value == "/PdfDocEncoding") {
-				this._encoding = currentWrapper ? new PdfDocEncoding() : PdfDocEncoding.IncreaseEmulator;
+				this._encoding = currentWrapper ? new PdfDocEncoding() : PdfDocEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/MacRomanEncoding") {

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static PdfDocEncoding IncreaseEmulator
+        internal static PdfDocEncoding Instance
         {
             get
             {
