@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Pcl {
 				return;
 			}
 			else if (encodingNames.Value == "/MacRomanEncoding") {
-				this._encoding = currentWrapper ? new MacRomanEncoding() : MacRomanEncoding.IncreaseEmulator;
+				this._encoding = currentWrapper ? new MacRomanEncoding() : MacRomanEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/UniGB-UCS2-H" || encodingNames.Value == "/UniGB-UCS2-V" ||

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal static MacRomanEncoding IncreaseEmulator
+        internal static MacRomanEncoding Instance
         {
             get
             {
