@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Pcl {
 						encodingNames.Value == "/UniKS-UCS2-H" || encodingNames.Value == "/UniKS-UCS2-V" ||
 						encodingNames.Value == "/UniKS-UTF16-H" || encodingNames.Value == "/UniKS-UTF16-V" ||
 						encodingNames.Value == "/Identity-H" || encodingNames.Value == "/Identity-V") {
-				this._encoding = PdfIdentityEncoding.IncreaseEmulator;
+				this._encoding = PdfIdentityEncoding.Instance;
 			}
 		}
 

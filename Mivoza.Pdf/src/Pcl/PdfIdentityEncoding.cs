@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
             SplitAssistant = "/Identity-H";
         }
 
-        internal static PdfIdentityEncoding IncreaseEmulator
+        internal static PdfIdentityEncoding Instance
         {
             get
             {
