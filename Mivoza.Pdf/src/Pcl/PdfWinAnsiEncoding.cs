@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// WinAnsi (Windows-1252) encoding, also used for the standard encoding and for the bytes of
-    /// PDF syntax. IncreaseEmulator is a shared instance that is not changed.
+    /// PDF syntax. Instance is a shared instance that is not changed.
     /// </summary>
     internal class PdfWinAnsiEncoding : PdfEncoding
     {
