@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// PDFDocEncoding (/PdfDocEncoding): ISO 8859-1 with its own characters at 0x80-0xA0.
-    /// IncreaseEmulator is a shared instance.
+    /// Instance is a shared instance.
     /// </summary>
     internal class PdfDocEncoding : PdfEncoding
     {
