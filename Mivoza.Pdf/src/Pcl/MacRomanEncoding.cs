@@ -5,7 +5,7 @@ using Mivoza.Pdf.Core.Encodings;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Mac OS Roman encoding (/MacRomanEncoding). IncreaseEmulator is a shared instance.
+    /// Mac OS Roman encoding (/MacRomanEncoding). Instance is a shared instance.
     /// </summary>
     internal class MacRomanEncoding : PdfEncoding
     {
