@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// Two-byte identity encoding (Identity-H and the Unicode CMaps): each code is a UTF-16 unit.
-    /// IncreaseEmulator is a shared instance.
+    /// Instance is a shared instance.
     /// </summary>
     internal class PdfIdentityEncoding : PdfEncoding
     {
