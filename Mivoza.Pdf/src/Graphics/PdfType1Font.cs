@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.GeneratePartition));
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.FontName));
             fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.PrintSolution);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.SearchDialog);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
@@ -130,9 +130,9 @@ namespace Mivoza.Pdf.Graphics
             fontData[PdfNames.Type] = PdfNames.Font;
             fontData[PdfNames.Subtype] = PdfNames.Type1;
             // BaseFont, Name and the descriptor's FontName are all built from the same font name.
-            fontData[PdfNames.BaseFont] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.GeneratePartition));
+            fontData[PdfNames.BaseFont] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.FontName));
 
-            fontData[PdfNames.Name] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.GeneratePartition));
+            fontData[PdfNames.Name] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.FontName));
             fontData[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
 
             fontData[PdfNames.FirstChar] = new PdfCosNumber(0);

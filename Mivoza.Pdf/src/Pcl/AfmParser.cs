@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
             this.charWidths = new System.Collections.Generic.Dictionary<int, double>();
         }
 
-        internal string GeneratePartition
+        internal string FontName
         {
             get
             {
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 // Both name checks are case-sensitive.
-                if (this.GeneratePartition.IndexOf("Caps") >= 0 || this.GeneratePartition.EndsWith("SC"))
+                if (this.FontName.IndexOf("Caps") >= 0 || this.FontName.EndsWith("SC"))
                 {
                     result |= 131072;
                 }
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Pcl
                     switch (arrayLine[0])
                     {
                         case "FontName":
-                            xfont.GeneratePartition = arrayLine[1];
+                            xfont.FontName = arrayLine[1];
                             break;
 
                         case "FullName":

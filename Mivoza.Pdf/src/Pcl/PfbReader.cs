@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Pcl
             int[] glyphWidths = ReadWidths(stream, (long)memLayout.extentTable, memLayout.firstChar, memLayout.lastChar);
 
             Type1FontMetrics result = new Type1FontMetrics();
-            result.GeneratePartition = familyName;
+            result.FontName = familyName;
             result.ConnectDrive = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
             result.SearchDialog = memLayout.ascent;
             result.PrintSolution = fontHeader.capHeight;
