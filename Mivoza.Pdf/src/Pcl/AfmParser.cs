@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal string InsertBitmap
+        internal string FullName
         {
             get
             {
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "FullName":
-                            xfont.InsertBitmap = arrayLine[1];
+                            xfont.FullName = arrayLine[1];
                             break;
 
                         case "FamilyName":
