@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal string DisposeActivity
+        internal string FamilyName
         {
             get
             {
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "FamilyName":
-                            xfont.DisposeActivity = arrayLine[1];
+                            xfont.FamilyName = arrayLine[1];
                             break;
 
                         case "Weight":
