@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal string UnregisterBuilder
+        internal string Weight
         {
             get
             {
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 // Only the exact weight "Bold" sets the force-bold bit.
-                if ((this.UnregisterBuilder == "Bold"))
+                if ((this.Weight == "Bold"))
                 {
                     result |= 262144;
                 }
@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "Weight":
-                            xfont.UnregisterBuilder = arrayLine[1];
+                            xfont.Weight = arrayLine[1];
                             break;
 
                         case "FontBBox":
