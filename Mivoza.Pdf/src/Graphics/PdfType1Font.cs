@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
             fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.PrintSolution);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.SearchDialog);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
-            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ToggleEditor);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
             fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.ConnectPage);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.CleanToolbar);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.DisposeControl);

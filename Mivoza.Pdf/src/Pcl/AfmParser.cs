@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double ToggleEditor
+        internal double ItalicAngle
         {
             get
             {
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Pcl
                     result |= 4;
                 }
 
-                if (this.ToggleEditor < 0)
+                if (this.ItalicAngle < 0)
                 {
                     result |= 64;
                 }
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "ItalicAngle":
-                            xfont.ToggleEditor = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.ItalicAngle = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "IsFixedPitch":

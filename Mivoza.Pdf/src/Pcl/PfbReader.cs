@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Pcl
             result.PrintSolution = fontHeader.capHeight;
             result.NavigateForm = fontHeader.lowerCaseDescent;
             result.CleanToolbar = new double[] { result.ConnectDrive ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
-            result.ToggleEditor = fontHeader.slant / (float)10;
+            result.ItalicAngle = fontHeader.slant / (float)10;
             result.ConnectPage = 80;
             result.CloseGroup = fontHeader.xHeight;
             result.GenerateStore = memLayout.firstChar;
