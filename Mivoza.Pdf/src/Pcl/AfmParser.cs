@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal bool ConnectDrive
+        internal bool IsFixedPitch
         {
             get
             {
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 int result = 0;
 
-                if (this.ConnectDrive)
+                if (this.IsFixedPitch)
                 {
                     result |= 1;
                 }
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Pcl
 
                         case "IsFixedPitch":
                             // Only the exact lowercase "true" sets fixed pitch.
-                            xfont.ConnectDrive = (arrayLine[1] == "true");
+                            xfont.IsFixedPitch = (arrayLine[1] == "true");
                             break;
 
                         // starts char metrics section

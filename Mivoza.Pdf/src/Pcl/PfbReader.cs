@@ -203,11 +203,11 @@ namespace Mivoza.Pdf.Pcl
 
             Type1FontMetrics result = new Type1FontMetrics();
             result.FontName = familyName;
-            result.ConnectDrive = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
+            result.IsFixedPitch = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
             result.SearchDialog = memLayout.ascent;
             result.PrintSolution = fontHeader.capHeight;
             result.NavigateForm = fontHeader.lowerCaseDescent;
-            result.CleanToolbar = new double[] { result.ConnectDrive ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
+            result.CleanToolbar = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
             result.ItalicAngle = fontHeader.slant / (float)10;
             result.ConnectPage = 80;
             result.CloseGroup = fontHeader.xHeight;
