@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal string DisableAction
+        internal string CharacterSet
         {
             get
             {
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "CharacterSet":
-                            xfont.DisableAction = arrayLine[1];
+                            xfont.CharacterSet = arrayLine[1];
                             break;
 
                         case "CapHeight":
