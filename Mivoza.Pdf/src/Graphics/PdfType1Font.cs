@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
             fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.ConnectPage);
-            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.CleanToolbar);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.FontBBox);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.DisposeControl);
 
             if (fontStream != null)

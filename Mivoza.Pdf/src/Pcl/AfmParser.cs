@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double[] CleanToolbar
+        internal double[] FontBBox
         {
             get
             {
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Pcl
 
                         case "FontBBox":
                             // FontBBox expects four numbers after the key.
-                            xfont.CleanToolbar = new[] { double.Parse(arrayLine[1], CultureInfo.InvariantCulture), double.Parse(arrayLine[2], CultureInfo.InvariantCulture), double.Parse(arrayLine[3], CultureInfo.InvariantCulture), double.Parse(arrayLine[4], CultureInfo.InvariantCulture) };
+                            xfont.FontBBox = new[] { double.Parse(arrayLine[1], CultureInfo.InvariantCulture), double.Parse(arrayLine[2], CultureInfo.InvariantCulture), double.Parse(arrayLine[3], CultureInfo.InvariantCulture), double.Parse(arrayLine[4], CultureInfo.InvariantCulture) };
                             break;
 
                         case "EncodingScheme":

@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Pcl
             result.SearchDialog = memLayout.ascent;
             result.PrintSolution = fontHeader.capHeight;
             result.NavigateForm = fontHeader.lowerCaseDescent;
-            result.CleanToolbar = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
+            result.FontBBox = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
             result.ItalicAngle = fontHeader.slant / (float)10;
             result.ConnectPage = 80;
             result.CloseGroup = fontHeader.xHeight;
