@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double UpdateActivity
+        internal double UnderlinePosition
         {
             get
             {
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "UnderlinePosition":
-                            xfont.UpdateActivity = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.UnderlinePosition = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlineThickness":
