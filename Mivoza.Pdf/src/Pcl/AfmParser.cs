@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double CleanWindow
+        internal double UnderlineThickness
         {
             get
             {
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "UnderlineThickness":
-                            xfont.CleanWindow = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.UnderlineThickness = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "ItalicAngle":
