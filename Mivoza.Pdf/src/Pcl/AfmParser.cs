@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal string GenerateReference
+        internal string EncodingScheme
         {
             get
             {
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Pcl
                     result |= 1;
                 }
 
-                if ((this.GenerateReference == "AdobeStandardEncoding") || (this.GenerateReference == "StandardEncoding"))
+                if ((this.EncodingScheme == "AdobeStandardEncoding") || (this.EncodingScheme == "StandardEncoding"))
                 {
                     result |= 32;
                 }
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "EncodingScheme":
-                            xfont.GenerateReference = arrayLine[1];
+                            xfont.EncodingScheme = arrayLine[1];
                             break;
 
                         case "CharacterSet":
