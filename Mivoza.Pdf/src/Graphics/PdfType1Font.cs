@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
             fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.FontName));
-            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.PrintSolution);
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.CapHeight);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.SearchDialog);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);

@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double PrintSolution
+        internal double CapHeight
         {
             get
             {
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "CapHeight":
-                            xfont.PrintSolution = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.CapHeight = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "XHeight":

@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
             result.FontName = familyName;
             result.IsFixedPitch = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
             result.SearchDialog = memLayout.ascent;
-            result.PrintSolution = fontHeader.capHeight;
+            result.CapHeight = fontHeader.capHeight;
             result.NavigateForm = fontHeader.lowerCaseDescent;
             result.FontBBox = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
             result.ItalicAngle = fontHeader.slant / (float)10;
