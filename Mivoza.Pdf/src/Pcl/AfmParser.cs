@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double CloseGroup
+        internal double XHeight
         {
             get
             {
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "XHeight":
-                            xfont.CloseGroup = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.XHeight = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Ascender":
