@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double SearchDialog
+        internal double Ascender
         {
             get
             {
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "Ascender":
-                            xfont.SearchDialog = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.Ascender = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Descender":

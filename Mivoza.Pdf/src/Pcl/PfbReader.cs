@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Pcl
             Type1FontMetrics result = new Type1FontMetrics();
             result.FontName = familyName;
             result.IsFixedPitch = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
-            result.SearchDialog = memLayout.ascent;
+            result.Ascender = memLayout.ascent;
             result.CapHeight = fontHeader.capHeight;
             result.NavigateForm = fontHeader.lowerCaseDescent;
             result.FontBBox = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
