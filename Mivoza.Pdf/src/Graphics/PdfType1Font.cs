@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
             fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + Pcl.PdfSyntaxHelper.EscapeName(metrics.FontName));
             fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.CapHeight);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.Ascender);
-            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.NavigateForm);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.Descender);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
             fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.ConnectPage);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.FontBBox);

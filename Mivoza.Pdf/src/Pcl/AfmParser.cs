@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double NavigateForm
+        internal double Descender
         {
             get
             {
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "Descender":
-                            xfont.NavigateForm = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.Descender = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdHW":

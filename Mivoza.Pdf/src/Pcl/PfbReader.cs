@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
             result.IsFixedPitch = (memLayout.pitchAndFamily & 1) == 1 || memLayout.avgWidth == memLayout.maxWidth;
             result.Ascender = memLayout.ascent;
             result.CapHeight = fontHeader.capHeight;
-            result.NavigateForm = fontHeader.lowerCaseDescent;
+            result.Descender = fontHeader.lowerCaseDescent;
             result.FontBBox = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
             result.ItalicAngle = fontHeader.slant / (float)10;
             result.ConnectPage = 80;
