@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double DisableDatabase
+        internal double StdHW
         {
             get
             {
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "StdHW":
-                            xfont.DisableDatabase = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.StdHW = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdVW":
