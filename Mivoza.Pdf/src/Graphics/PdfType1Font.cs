@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.Ascender);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(metrics.Descender);
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
-            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.ConnectPage);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.StdVW);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.FontBBox);
             fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.DisposeControl);
 

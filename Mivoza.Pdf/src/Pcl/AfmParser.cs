@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double ConnectPage
+        internal double StdVW
         {
             get
             {
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "StdVW":
-                            xfont.ConnectPage = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
+                            xfont.StdVW = double.Parse(arrayLine[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlinePosition":

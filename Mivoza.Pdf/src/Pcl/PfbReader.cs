@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Pcl
             result.Descender = fontHeader.lowerCaseDescent;
             result.FontBBox = new double[] { result.IsFixedPitch ? -20 : -100, -(fontHeader.lowerCaseDescent + 5), memLayout.maxWidth + 10, memLayout.ascent + 5 };
             result.ItalicAngle = fontHeader.slant / (float)10;
-            result.ConnectPage = 80;
+            result.StdVW = 80;
             result.XHeight = fontHeader.xHeight;
             result.GenerateStore = memLayout.firstChar;
             result.ShowSolution = memLayout.lastChar;
