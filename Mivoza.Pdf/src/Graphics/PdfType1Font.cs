@@ -84,9 +84,9 @@ namespace Mivoza.Pdf.Graphics
             charWidths = new double[256];
             for (int i = 0; i <= 255; i++)
             {
-                if (metrics.RegisterNetwork.ContainsKey(i))
+                if (metrics.CharWidths.ContainsKey(i))
                 {
-                    charWidths[i] = metrics.RegisterNetwork[i];
+                    charWidths[i] = metrics.CharWidths[i];
                 }
                 else
                 {

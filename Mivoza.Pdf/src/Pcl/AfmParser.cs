@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal System.Collections.Generic.Dictionary<int, double> RegisterNetwork
+        internal System.Collections.Generic.Dictionary<int, double> CharWidths
         {
             get
             {
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "WX":
-                            xfont.RegisterNetwork[currentChar] = double.Parse(arrayLine[i + 1], CultureInfo.InvariantCulture);
+                            xfont.CharWidths[currentChar] = double.Parse(arrayLine[i + 1], CultureInfo.InvariantCulture);
                             parsingCompleted = true;
                             break;
                     }
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (currentChar == (int)' ')
                     {
-                        widthForSpaceCharacter = xfont.RegisterNetwork[currentChar];
+                        widthForSpaceCharacter = xfont.CharWidths[currentChar];
                     }
 
                     if (currentChar < firstChar)
@@ -567,9 +567,9 @@ namespace Mivoza.Pdf.Pcl
                         lastChar = currentChar;
                     }
 
-                    if (xfont.RegisterNetwork[currentChar] > maxWidth)
+                    if (xfont.CharWidths[currentChar] > maxWidth)
                     {
-                        maxWidth = xfont.RegisterNetwork[currentChar];
+                        maxWidth = xfont.CharWidths[currentChar];
                     }
                 }
 

@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Pcl
             double spaceWidth = 0;
             for (int i = memLayout.firstChar; i <= memLayout.lastChar; i++)
             {
-                result.RegisterNetwork[i] = glyphWidths[i - memLayout.firstChar];
+                result.CharWidths[i] = glyphWidths[i - memLayout.firstChar];
                 if (i == 32)
                 {
                     spaceWidth = glyphWidths[i - memLayout.firstChar];
