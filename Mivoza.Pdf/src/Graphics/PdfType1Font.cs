@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
             fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
             fontDescriptor[PdfNames.StemV] = new PdfCosNumber(metrics.StdVW);
             fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.FontBBox);
-            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.DisposeControl);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(metrics.Flags);
 
             if (fontStream != null)
             {

@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Pcl
         /// 32 nonsymbolic, 64 italic, 131072 small cap and 262144 force bold. For example, a
         /// fixed-pitch font with StandardEncoding and ItalicAngle -12 gives 1 + 32 + 64 = 97.
         /// </summary>
-        internal int DisposeControl
+        internal int Flags
         {
             get
             {
