@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    charWidths[i] = metrics.CleanMenuItem;
+                    charWidths[i] = metrics.MissingWidth;
                 }
             }
 

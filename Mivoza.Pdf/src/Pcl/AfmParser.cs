@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double CleanMenuItem
+        internal double MissingWidth
         {
             get
             {
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Pcl
 
             // These values are stored before the EndCharMetrics check, but the object is returned
             // only if the whole parse succeeds.
-            xfont.CleanMenuItem = widthForSpaceCharacter;
+            xfont.MissingWidth = widthForSpaceCharacter;
             xfont.GenerateStore = firstChar;
             xfont.ShowSolution = lastChar;
             xfont.SortEditor = maxWidth;

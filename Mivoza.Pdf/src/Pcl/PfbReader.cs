@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
 
-            result.CleanMenuItem = spaceWidth;
+            result.MissingWidth = spaceWidth;
 
             return result;
         }
