@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal double SortEditor
+        internal double MaxWidth
         {
             get
             {
@@ -581,7 +581,7 @@ namespace Mivoza.Pdf.Pcl
             xfont.MissingWidth = widthForSpaceCharacter;
             xfont.GenerateStore = firstChar;
             xfont.ShowSolution = lastChar;
-            xfont.SortEditor = maxWidth;
+            xfont.MaxWidth = maxWidth;
 
             if (!endCharMetricsFound)
             {
