@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal int GenerateStore
+        internal int FirstChar
         {
             get
             {
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Pcl
             // These values are stored before the EndCharMetrics check, but the object is returned
             // only if the whole parse succeeds.
             xfont.MissingWidth = widthForSpaceCharacter;
-            xfont.GenerateStore = firstChar;
+            xfont.FirstChar = firstChar;
             xfont.ShowSolution = lastChar;
             xfont.MaxWidth = maxWidth;
 

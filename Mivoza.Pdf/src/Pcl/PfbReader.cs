@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Pcl
             result.ItalicAngle = fontHeader.slant / (float)10;
             result.StdVW = 80;
             result.XHeight = fontHeader.xHeight;
-            result.GenerateStore = memLayout.firstChar;
+            result.FirstChar = memLayout.firstChar;
             result.ShowSolution = memLayout.lastChar;
 
             double spaceWidth = 0;
