@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal int ShowSolution
+        internal int LastChar
         {
             get
             {
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Pcl
             // only if the whole parse succeeds.
             xfont.MissingWidth = widthForSpaceCharacter;
             xfont.FirstChar = firstChar;
-            xfont.ShowSolution = lastChar;
+            xfont.LastChar = lastChar;
             xfont.MaxWidth = maxWidth;
 
             if (!endCharMetricsFound)

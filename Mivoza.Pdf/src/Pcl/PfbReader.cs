@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Pcl
             result.StdVW = 80;
             result.XHeight = fontHeader.xHeight;
             result.FirstChar = memLayout.firstChar;
-            result.ShowSolution = memLayout.lastChar;
+            result.LastChar = memLayout.lastChar;
 
             double spaceWidth = 0;
             for (int i = memLayout.firstChar; i <= memLayout.lastChar; i++)
