@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (isAfmMetrics)
             {
-                xfont = Pcl.AfmParser.GenerateConnection(metricsStream);
+                xfont = Pcl.AfmParser.Parse(metricsStream);
             }
             else
             {

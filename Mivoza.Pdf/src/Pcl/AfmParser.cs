@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Pcl
         /// EndCharMetrics, then the remaining lines until EndFontMetrics. Throws on an empty
         /// stream, on a wrong first line, or if any of these sections is missing.
         /// </summary>
-        internal static Type1FontMetrics GenerateConnection(System.IO.Stream stream)
+        internal static Type1FontMetrics Parse(System.IO.Stream stream)
         {
             // The stream is read as UTF-8 text.
             var sr = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8);
