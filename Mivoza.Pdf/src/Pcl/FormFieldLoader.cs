@@ -456,7 +456,7 @@ internal class FormFieldLoader
 				break;
 			}
 			case 2:
-				// A font whose ToggleEditor is already a PdfIdentityEncoding is kept as is, so its own
+				// A font whose Encoding is already a PdfIdentityEncoding is kept as is, so its own
 				// East Asian setup is not replaced.
 				if (font.Encoding != null && font.Encoding is PdfIdentityEncoding)
 				{
