@@ -260,13 +260,13 @@ namespace Mivoza.Pdf.Pcl
 
                     for (Int32 glyphIndex = 0; glyphIndex < glyphs.Count; glyphIndex++)
                     {
-                        for (Int32 areaIndex = 0; areaIndex < redactContext.AllocateConfig.Count; areaIndex++)
+                        for (Int32 areaIndex = 0; areaIndex < redactContext.Rectangles.Count; areaIndex++)
                         {
                             if ((redactContext.ProcessPciture[areaIndex] & PdfContentRedactType.Text) != 0)
                             {
                                 // A partial flag accepts a glyph touched by the area; otherwise a
                                 // different area test is used.
-                                Boolean covered = (redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.RectangleIntersectsPolygon(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.AllocateConfig[areaIndex], glyphs[glyphIndex].GlyphCorners));
+                                Boolean covered = (redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.RectangleIntersectsPolygon(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners));
 
                                 if (covered)
                                 {
@@ -395,11 +395,11 @@ namespace Mivoza.Pdf.Pcl
 
             Mivoza.Pdf.Content.PdfVisualImage image = null;
 
-            for (Int32 i = 0; i < redactContext.AllocateConfig.Count; i++)
+            for (Int32 i = 0; i < redactContext.Rectangles.Count; i++)
             {
                 if ((redactContext.ProcessPciture[i] & PdfContentRedactType.Image) != 0)
                 {
-                    PdfPoint[] clipped = redactContext.AllocateConfig[i].Transform(corners);
+                    PdfPoint[] clipped = redactContext.Rectangles[i].Transform(corners);
 
                     if (clipped != null && clipped.Length > 0)
                     {
@@ -724,7 +724,7 @@ namespace Mivoza.Pdf.Pcl
             // Areas, types and partial flags are copied in the same order; the three lists are
             // read by matching index.
             RedactionContext formContext = new RedactionContext(form);
-            formContext.AllocateConfig.AddRange(redactContext.AllocateConfig);
+            formContext.Rectangles.AddRange(redactContext.Rectangles);
             formContext.ProcessPciture.AddRange(redactContext.ProcessPciture);
             formContext.CloseQueue.AddRange(redactContext.CloseQueue);
 

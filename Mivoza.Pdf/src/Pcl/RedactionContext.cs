@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
             partialFlags = new List<Boolean>();
         }
 
-        internal List<PdfStandardRectangle> AllocateConfig
+        internal List<PdfStandardRectangle> Rectangles
         {
             get { return rectangles; }
         }

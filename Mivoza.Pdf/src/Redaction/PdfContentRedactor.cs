@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Redaction
 				ContentRedactionRewriter renderContext = new ContentRedactionRewriter();
 
 				RedactionContext renderConfig = new RedactionContext(_page.ContentStreamContainer);
-				renderConfig.AllocateConfig.AddRange(redactionAreas);
+				renderConfig.Rectangles.AddRange(redactionAreas);
 				renderConfig.ProcessPciture.AddRange(redactTypes);
 				renderConfig.CloseQueue.AddRange(includePartialCharacters);
 				renderContext.Context = renderConfig;
