@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         for (Int32 areaIndex = 0; areaIndex < redactContext.Rectangles.Count; areaIndex++)
                         {
-                            if ((redactContext.ProcessPciture[areaIndex] & PdfContentRedactType.Text) != 0)
+                            if ((redactContext.RedactTypes[areaIndex] & PdfContentRedactType.Text) != 0)
                             {
                                 // A partial flag accepts a glyph touched by the area; otherwise a
                                 // different area test is used.
@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Pcl
 
             for (Int32 i = 0; i < redactContext.Rectangles.Count; i++)
             {
-                if ((redactContext.ProcessPciture[i] & PdfContentRedactType.Image) != 0)
+                if ((redactContext.RedactTypes[i] & PdfContentRedactType.Image) != 0)
                 {
                     PdfPoint[] clipped = redactContext.Rectangles[i].Transform(corners);
 
@@ -725,7 +725,7 @@ namespace Mivoza.Pdf.Pcl
             // read by matching index.
             RedactionContext formContext = new RedactionContext(form);
             formContext.Rectangles.AddRange(redactContext.Rectangles);
-            formContext.ProcessPciture.AddRange(redactContext.ProcessPciture);
+            formContext.RedactTypes.AddRange(redactContext.RedactTypes);
             formContext.CloseQueue.AddRange(redactContext.CloseQueue);
 
             provider.Context = formContext;

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
             get { return rectangles; }
         }
 
-        internal List<PdfContentRedactType> ProcessPciture
+        internal List<PdfContentRedactType> RedactTypes
         {
             get { return redactTypes; }
         }

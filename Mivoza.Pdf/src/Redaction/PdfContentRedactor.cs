@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Redaction
 
 				RedactionContext renderConfig = new RedactionContext(_page.ContentStreamContainer);
 				renderConfig.Rectangles.AddRange(redactionAreas);
-				renderConfig.ProcessPciture.AddRange(redactTypes);
+				renderConfig.RedactTypes.AddRange(redactTypes);
 				renderConfig.CloseQueue.AddRange(includePartialCharacters);
 				renderContext.Context = renderConfig;
 
