@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 // A partial flag accepts a glyph touched by the area; otherwise a
                                 // different area test is used.
-                                Boolean covered = (redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.RectangleIntersectsPolygon(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.CloseQueue[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners));
+                                Boolean covered = (redactContext.PartialFlags[areaIndex] && ContentOperatorWriter.RectangleIntersectsPolygon(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners)) || (!redactContext.PartialFlags[areaIndex] && ContentOperatorWriter.AllPointsInRectangle(redactContext.Rectangles[areaIndex], glyphs[glyphIndex].GlyphCorners));
 
                                 if (covered)
                                 {
@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.Pcl
             RedactionContext formContext = new RedactionContext(form);
             formContext.Rectangles.AddRange(redactContext.Rectangles);
             formContext.RedactTypes.AddRange(redactContext.RedactTypes);
-            formContext.CloseQueue.AddRange(redactContext.CloseQueue);
+            formContext.PartialFlags.AddRange(redactContext.PartialFlags);
 
             provider.Context = formContext;
             provider.OutputStream = new PdfBlockStream();

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Per area, whether partly covered characters are removed.
         /// </summary>
-        internal List<Boolean> CloseQueue
+        internal List<Boolean> PartialFlags
         {
             get { return partialFlags; }
         }

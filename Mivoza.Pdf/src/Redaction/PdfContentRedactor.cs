@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Redaction
 				RedactionContext renderConfig = new RedactionContext(_page.ContentStreamContainer);
 				renderConfig.Rectangles.AddRange(redactionAreas);
 				renderConfig.RedactTypes.AddRange(redactTypes);
-				renderConfig.CloseQueue.AddRange(includePartialCharacters);
+				renderConfig.PartialFlags.AddRange(includePartialCharacters);
 				renderContext.Context = renderConfig;
 
 				PdfBlockStream mergedStream = new PdfBlockStream();
