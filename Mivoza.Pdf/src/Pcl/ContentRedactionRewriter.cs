@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // TJ arrays are rebuilt element by element so each string keeps the kerning number
                 // that preceded it.
-                DisconnectCondition(graphicsState.Peek(), context as PageParsingContext, objectOperands[0] as PdfCosArray);
+                WriteTextArray(graphicsState.Peek(), context as PageParsingContext, objectOperands[0] as PdfCosArray);
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private void DisconnectCondition(PdfGraphicsState state, PageParsingContext emulator, PdfCosArray operands)
+        private void WriteTextArray(PdfGraphicsState state, PageParsingContext emulator, PdfCosArray operands)
         {
             // Starts the rebuilt TJ on a new line so it cannot run into the previous token.
             PdfTokenWriter.WriteText(outputStream, "\n");
