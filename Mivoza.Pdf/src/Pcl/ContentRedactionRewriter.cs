@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private void WriteTextArray(PdfGraphicsState state, PageParsingContext emulator, PdfCosArray operands)
+        private void WriteTextArray(PdfGraphicsState state, PageParsingContext context, PdfCosArray operands)
         {
             // Starts the rebuilt TJ on a new line so it cannot run into the previous token.
             PdfTokenWriter.WriteText(outputStream, "\n");
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (item != null)
                 {
-                    PdfCosArray replaced = NavigateContext(state, emulator, item, lastAdjustment);
+                    PdfCosArray replaced = NavigateContext(state, context, item, lastAdjustment);
 
                     if (replaced != null)
                     {
