@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawLine(this.contentStream.InternalStream, x1, y1, x2, y2);
 
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, x, y, width, height, rotation);
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawRoundedRectangle(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 path.InternalStream.WriteTo(this.contentStream.InternalStream);
@@ -763,7 +763,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawEllipse(this.contentStream.InternalStream, x, y, width, height, rotation);
@@ -975,7 +975,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
@@ -1187,7 +1187,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
@@ -1399,7 +1399,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
@@ -1480,7 +1480,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawBezier(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
@@ -2043,7 +2043,7 @@ namespace Mivoza.Pdf.Graphics
             if ((stringAppearanceOptions.Pen != null && stringAppearanceOptions.Pen.Color != null) ||
                 (stringAppearanceOptions.Brush != null && stringAppearanceOptions.Brush.Color != null))
             {
-                this.graphicsStates.Peek().GenerateStore(
+                this.graphicsStates.Peek().ApplyPen(
                     this.contentStream.InternalStream,
                     stringAppearanceOptions.Pen,
                     this.graphicsContainer);
@@ -2295,7 +2295,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (textPen != null || textBrush != null)
             {
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, textPen, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, textPen, this.graphicsContainer);
 
                 this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, textBrush, this.graphicsContainer);
             }
@@ -3120,7 +3120,7 @@ namespace Mivoza.Pdf.Graphics
                             // share a single stroke operator.
                             PdfPen pen = new PdfPen(curBlock.TextColor.Color, lineWidth * 0.75d);
 
-                            this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                            this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                             if (curBlock.Font.Underline)
                             {
@@ -3182,7 +3182,7 @@ namespace Mivoza.Pdf.Graphics
 
                                     PdfPen pen = new PdfPen(superSub.TextColor.Color, lineWidth * 0.75d);
 
-                                    this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                                    this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                                     if (superSub.Font.Underline)
                                     {

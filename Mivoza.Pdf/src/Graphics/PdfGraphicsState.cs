@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Graphics
         /// Writes stroke operators for the pen, emitting each setting only when it differs from the
         /// current state, then records the new values. A null pen writes nothing.
         /// </summary>
-        internal void GenerateStore(System.IO.Stream output, PdfPen pen, PdfContentStreamContainer resources)
+        internal void ApplyPen(System.IO.Stream output, PdfPen pen, PdfContentStreamContainer resources)
         {
             if (pen != null)
             {
