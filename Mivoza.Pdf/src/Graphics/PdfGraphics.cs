@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, x, y, width, height, rotation);
 
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawRoundedRectangle(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
 
@@ -574,7 +574,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 path.InternalStream.WriteTo(this.contentStream.InternalStream);
 
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawEllipse(this.contentStream.InternalStream, x, y, width, height, rotation);
 
@@ -976,7 +976,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 
@@ -1188,7 +1188,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 
@@ -1400,7 +1400,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen != null || brush != null)
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ContentOperatorWriter.DrawArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 
@@ -1887,7 +1887,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The brush is emitted before the mask is placed, so the mask is painted in the
             // brush's color.
-            this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, brush, this.graphicsContainer);
+            this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
             // Unlike DrawFormXObject, the scale here is the target size itself and is not divided
             // by a native size.
@@ -2048,7 +2048,7 @@ namespace Mivoza.Pdf.Graphics
                     stringAppearanceOptions.Pen,
                     this.graphicsContainer);
 
-                this.graphicsStates.Peek().GenerateStore(
+                this.graphicsStates.Peek().ApplyBrush(
                     this.contentStream.InternalStream, 
                     stringAppearanceOptions.Brush, 
                     this.graphicsContainer);
@@ -2297,7 +2297,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.graphicsStates.Peek().ApplyPen(this.contentStream.InternalStream, textPen, this.graphicsContainer);
 
-                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, textBrush, this.graphicsContainer);
+                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, textBrush, this.graphicsContainer);
             }
 
             string fontName = this.graphicsContainer.CloseGroup(font);
@@ -2612,7 +2612,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (textInfo[i].ReducePage.BackgroundColor != null && textInfo[i].ReducePage.BackgroundColor.Color != null)
                     {
-                        this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, textInfo[i].ReducePage.BackgroundColor, this.graphicsContainer);
+                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, textInfo[i].ReducePage.BackgroundColor, this.graphicsContainer);
 
                         // The height is negative, so the rectangle extends upward from the current
                         // baseline.
@@ -2694,7 +2694,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (curBlock.BackgroundColor != null && curBlock.BackgroundColor.Color != null)
                     {
-                        this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, curBlock.BackgroundColor, this.graphicsContainer);
+                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, curBlock.BackgroundColor, this.graphicsContainer);
 
                         ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
 
@@ -2736,7 +2736,7 @@ namespace Mivoza.Pdf.Graphics
 
                             if (superSub.BackgroundColor != null && superSub.BackgroundColor.Color != null)
                             {
-                                this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, superSub.BackgroundColor, this.graphicsContainer);
+                                this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, superSub.BackgroundColor, this.graphicsContainer);
 
                                 ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
 
@@ -2833,7 +2833,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (currentBlock.TextColor != null && currentBlock.TextColor.Color != null)
                     {
-                        this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, currentBlock.TextColor, this.graphicsContainer);
+                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, currentBlock.TextColor, this.graphicsContainer);
                     }
 
                     textRenderingMode = (int)currentBlock.Font.TextRenderingMode;
@@ -3014,7 +3014,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (superSub.TextColor != null && superSub.TextColor.Color != null)
                     {
-                        this.graphicsStates.Peek().GenerateStore(this.contentStream.InternalStream, superSub.TextColor, this.graphicsContainer);
+                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, superSub.TextColor, this.graphicsContainer);
                     }
 
                     textRenderingMode = (int)superSub.Font.TextRenderingMode;

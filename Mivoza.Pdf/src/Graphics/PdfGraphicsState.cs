@@ -687,7 +687,7 @@ namespace Mivoza.Pdf.Graphics
         /// Fill counterpart of the pen overload: the same steps for the brush against the fill
         /// colour state. A null brush or a null colour writes nothing.
         /// </summary>
-        internal void GenerateStore(System.IO.Stream output, PdfBrush brush, PdfContentStreamContainer resources)
+        internal void ApplyBrush(System.IO.Stream output, PdfBrush brush, PdfContentStreamContainer resources)
         {
             if (brush != null)
             {
