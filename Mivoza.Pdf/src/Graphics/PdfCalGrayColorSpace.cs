@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType SplitAssistant
+		internal override PdfColorSpaceType SplitColorSpaceType
 		{
 			get
 			{

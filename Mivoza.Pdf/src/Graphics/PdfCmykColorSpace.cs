@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType SplitAssistant
+		internal override PdfColorSpaceType SplitColorSpaceType
 		{
 			get
 			{

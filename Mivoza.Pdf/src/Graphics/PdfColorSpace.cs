@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets the type of the color space for color splitting.
 		/// </summary>
-		internal virtual PdfColorSpaceType SplitAssistant
+		internal virtual PdfColorSpaceType SplitColorSpaceType
 		{
 			get
 			{

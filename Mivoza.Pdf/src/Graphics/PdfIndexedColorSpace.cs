@@ -200,11 +200,11 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the type of the colorspace for color spliting.
         /// </summary>
-        internal override PdfColorSpaceType SplitAssistant
+        internal override PdfColorSpaceType SplitColorSpaceType
         {
             get
             {
-                return baseColorSpace.SplitAssistant;
+                return baseColorSpace.SplitColorSpaceType;
             }
         }
 

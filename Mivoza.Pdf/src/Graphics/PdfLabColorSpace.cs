@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics
 			get { return 3; }
 		}
 
-		internal override PdfColorSpaceType SplitAssistant
+		internal override PdfColorSpaceType SplitColorSpaceType
 		{
 			// Conversion targets RGB, matching the two RGB conversion methods below.
 			get { return PdfColorSpaceType.Rgb; }

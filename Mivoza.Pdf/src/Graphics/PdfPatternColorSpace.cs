@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 0; }
         }
 
-        internal override PdfColorSpaceType SplitAssistant
+        internal override PdfColorSpaceType SplitColorSpaceType
         {
             get { return PdfColorSpaceType.Pattern; }
         }

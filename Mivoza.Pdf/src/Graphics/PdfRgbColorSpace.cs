@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 3; }
         }
 
-        internal override PdfColorSpaceType SplitAssistant
+        internal override PdfColorSpaceType SplitColorSpaceType
         {
             get { return PdfColorSpaceType.Rgb; }
         }

@@ -64,9 +64,9 @@ namespace Mivoza.Pdf.Graphics
             get { return 1; }
         }
 
-        internal override PdfColorSpaceType SplitAssistant
+        internal override PdfColorSpaceType SplitColorSpaceType
         {
-            get { return alternateColorSpace != null ? alternateColorSpace.SplitAssistant : PdfColorSpaceType.Separation; }
+            get { return alternateColorSpace != null ? alternateColorSpace.SplitColorSpaceType : PdfColorSpaceType.Separation; }
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

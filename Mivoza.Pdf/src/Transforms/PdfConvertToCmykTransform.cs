@@ -170,18 +170,18 @@ namespace Mivoza.Pdf.Transforms
                 // Operands are first mapped to the space's base device color, then reduced to four
                 // inks by the base type.
                 strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, colorBuffer, 0);
-                if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
+                if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Cmyk)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < cmyk.Length; i++)
                     {
                         cmyk[i] = colorBuffer[i];
                     }
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Gray)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     // Gray maps to black ink only: gray 0.25 becomes K 0.75 with C, M and Y left
                     // at 0.
@@ -195,18 +195,18 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 PdfSetFillColorOperator fillColorOperator = input as PdfSetFillColorOperator;
                 fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorOperator.ColorComponents, 0, colorBuffer, 0);
-                if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
+                if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Cmyk)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < cmyk.Length; i++)
                     {
                         cmyk[i] = colorBuffer[i];
                     }
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Gray)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     cmyk[3] = 1 - colorBuffer[0];
                 }
@@ -222,18 +222,18 @@ namespace Mivoza.Pdf.Transforms
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
                     strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
-                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
+                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Cmyk)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < cmyk.Length; i++)
                         {
                             cmyk[i] = colorBuffer[i];
                         }
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Gray)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         cmyk[3] = 1 - colorBuffer[0];
                     }
@@ -250,18 +250,18 @@ namespace Mivoza.Pdf.Transforms
                 if (fillColorSpaces[fillColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
                     fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorNOperator.ColorComponents, 0, colorBuffer, 0);
-                    if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Rgb)
+                    if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Cmyk)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < cmyk.Length; i++)
                         {
                             cmyk[i] = colorBuffer[i];
                         }
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitAssistant == PdfColorSpaceType.Gray)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         cmyk[3] = 1 - colorBuffer[0];
                     }
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfIndexedColorSpace indexedColorSpace = colorSpace as PdfIndexedColorSpace;
                 // Palettes with a gray or CMYK base are left as they are.
-                if (indexedColorSpace.BaseColorSpace.SplitAssistant != PdfColorSpaceType.Gray && indexedColorSpace.BaseColorSpace.SplitAssistant != PdfColorSpaceType.Cmyk)
+                if (indexedColorSpace.BaseColorSpace.SplitColorSpaceType != PdfColorSpaceType.Gray && indexedColorSpace.BaseColorSpace.SplitColorSpaceType != PdfColorSpaceType.Cmyk)
                 {
                     indexedColorSpace.Init();
                     double[] palette = indexedColorSpace.UnregisterBuilder;
@@ -454,18 +454,18 @@ namespace Mivoza.Pdf.Transforms
                     }
 
                     image.ColorSpace.ConvertToBaseColor(components, 0, colorBuffer, 0);
-                    if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                    if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
-                    else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                    else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int k = 0; k < cmyk.Length; k++)
                         {
                             cmyk[k] = colorBuffer[k];
                         }
                     }
-                    else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                    else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         // Gray gives black ink only, as in the color operators.
                         cmyk[0] = cmyk[1] = cmyk[2] = 0;
@@ -516,18 +516,18 @@ namespace Mivoza.Pdf.Transforms
             // The matte operands are mapped through the image's color space like any other color.
             double[] color = matte.ToDoubleArray();
             colorSpace.ConvertToBaseColor(color, 0, colorBuffer, 0);
-            if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+            if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
             {
                 PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
             }
-            else if (colorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+            else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
             {
                 for (int i = 0; i < cmyk.Length; i++)
                 {
                     cmyk[i] = colorBuffer[i];
                 }
             }
-            else if (colorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+            else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
             {
                 // Gray matte becomes black ink only: gray 1 gives K 0.
                 cmyk[0] = cmyk[1] = cmyk[2] = 0;

@@ -169,20 +169,20 @@ namespace Mivoza.Pdf.Transforms
                 colorSpace.ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                 double[] args = new double[1];
-                if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     // Luminance weights are 0.21, 0.72 and 0.07, which sum to 1, so values in 0..1
                     // stay in 0..1. For example, pure red (1, 0, 0) becomes 0.21 and white becomes
                     // 1.
                     args[0] = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                 }
-                else if (colorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double r = 0, g = 0, b = 0;
                     PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                     args[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                 }
-                else if (colorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     args[0] = this.convertedColor[0];
                 }
@@ -196,17 +196,17 @@ namespace Mivoza.Pdf.Transforms
                 colorSpace.ConvertToBaseColor(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                 double[] args = new double[1];
-                if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     args[0] = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                 }
-                else if (colorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double r = 0, g = 0, b = 0;
                     PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                     args[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                 }
-                else if (colorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     args[0] = this.convertedColor[0];
                 }
@@ -225,17 +225,17 @@ namespace Mivoza.Pdf.Transforms
                     colorSpace.ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                     double[] args = new double[1];
-                    if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                    if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         args[0] = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                     }
-                    else if (colorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double r = 0, g = 0, b = 0;
                         PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                         args[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                     }
-                    else if (colorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                    else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         args[0] = this.convertedColor[0];
                     }
@@ -253,17 +253,17 @@ namespace Mivoza.Pdf.Transforms
                     colorSpace.ConvertToBaseColor(fillColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                     double[] args = new double[1];
-                    if (colorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                    if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         args[0] = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                     }
-                    else if (colorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double r = 0, g = 0, b = 0;
                         PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                         args[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                     }
-                    else if (colorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                    else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         args[0] = this.convertedColor[0];
                     }
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Transforms
             if (colorSpace.Type == PdfColorSpaceType.Indexed)
             {
                 PdfIndexedColorSpace indexed = colorSpace as PdfIndexedColorSpace;
-                if (indexed.BaseColorSpace.SplitAssistant != PdfColorSpaceType.Gray)
+                if (indexed.BaseColorSpace.SplitColorSpaceType != PdfColorSpaceType.Gray)
                 {
                     indexed.Init();
                     byte[] table = indexed.RgbColorTable;
@@ -462,16 +462,16 @@ namespace Mivoza.Pdf.Transforms
 
                             image.ColorSpace.ConvertToBaseColor(cache, 0, this.convertedColor, 0);
 
-                            if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                            if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                             {
                                 grayLevel = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                             }
-                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                            else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                             {
                                 PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                                 grayLevel = 0.21 * r + 0.72 * g + 0.07 * b;
                             }
-                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                            else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                             {
                                 grayLevel = this.convertedColor[0];
                             }
@@ -507,16 +507,16 @@ namespace Mivoza.Pdf.Transforms
                         {
                             image.ColorSpace.ConvertToBaseColor(cache, 0, this.convertedColor, 0);
 
-                            if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Rgb)
+                            if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                             {
                                 grayLevel = 0.21 * this.convertedColor[0] + 0.72 * this.convertedColor[1] + 0.07 * this.convertedColor[2];
                             }
-                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Cmyk)
+                            else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                             {
                                 PdfColorUtility.ConvertCmykToRgb(this.convertedColor, 0, ref r, ref g, ref b);
                                 grayLevel = 0.21 * r + 0.72 * g + 0.07 * b;
                             }
-                            else if (image.ColorSpace.SplitAssistant == PdfColorSpaceType.Gray)
+                            else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Gray)
                             {
                                 grayLevel = this.convertedColor[0];
                             }
