@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Graphics
 			namesMap[rootName] = 0.2100 * rgb1[0] + 0.7200 * rgb1[1] + 0.0700 * rgb1[2];
 		}
 
-		internal override PdfColor RemoveContext(double[] optionsMap)
+		internal override PdfColor GetColor(double[] optionsMap)
 		{
 			var color = new PdfCalGrayColor(this);
 			// optionsMap[0] is copied without a range check; PdfCalGrayColor enforces whatever

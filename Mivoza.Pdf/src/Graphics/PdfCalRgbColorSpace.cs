@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColor RemoveContext(double[] optionsMap)
+		internal override PdfColor GetColor(double[] optionsMap)
 		{
 			var color = new PdfCalRgbColor(this);
 			// The setters throw if optionsMap holds values outside 0..1.

@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
 			namesMap[rootName + 3] = optionsMap[currentWrapper + 3];
 		}
 
-		internal override PdfColor RemoveContext(double[] optionsMap)
+		internal override PdfColor GetColor(double[] optionsMap)
 		{
 			// Uses the unchecked constructor, so values are not validated against 0..1.
 			var color = new PdfCmykColor(optionsMap[0], optionsMap[1], optionsMap[2], optionsMap[3]);

@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Creates a color of this space from the components.
 		/// </summary>
-		internal virtual PdfColor RemoveContext(double[] components)
+		internal virtual PdfColor GetColor(double[] components)
 		{
 			return this.CreateColor(components);
 		}

@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="optionsMap">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor RemoveContext(double[] optionsMap)
+        internal override PdfColor GetColor(double[] optionsMap)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             // Exactly ColorComponentCount values are copied, so optionsMap must hold at least that

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="optionsMap">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor RemoveContext(double[] optionsMap)
+        internal override PdfColor GetColor(double[] optionsMap)
         {
             // A null or empty input yields gray 0 instead of an index error.
             if (optionsMap == null || optionsMap.Length == 0)

@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="optionsMap">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor RemoveContext(double[] optionsMap)
+        internal override PdfColor GetColor(double[] optionsMap)
         {
             PdfIccColor color = new PdfIccColor(this);
             // Only /N values are taken from optionsMap.

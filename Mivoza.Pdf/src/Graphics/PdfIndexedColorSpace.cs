@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="optionsMap">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor RemoveContext(double[] optionsMap)
+        internal override PdfColor GetColor(double[] optionsMap)
         {
             PdfIndexedColor color = new PdfIndexedColor(this);
             // The cast truncates toward zero, so 2.9 selects index 2.

@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = Math.Sqrt(blue < 0 ? 0 : blue > 1 ? 1 : blue);
 		}
 
-		internal override PdfColor RemoveContext(double[] components)
+		internal override PdfColor GetColor(double[] components)
 		{
 			// Expects at least three components in L, A, B order.
 			PdfLabColor result = new PdfLabColor(this);

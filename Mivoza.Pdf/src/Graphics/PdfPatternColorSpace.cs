@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
             get { return PdfColorSpaceType.Pattern; }
         }
 
-        internal override PdfColor RemoveContext(double[] components)
+        internal override PdfColor GetColor(double[] components)
         {
             return new PdfPatternColor(this);
         }

@@ -348,8 +348,8 @@ namespace Mivoza.Pdf.Graphics
 				PdfExponentialFunction pdfExponentialFunction = function as PdfExponentialFunction;
 				if (pdfExponentialFunction != null)
 				{
-					startColor = base.ColorSpace.RemoveContext(pdfExponentialFunction.C0);
-					endColor = base.ColorSpace.RemoveContext(pdfExponentialFunction.C1);
+					startColor = base.ColorSpace.GetColor(pdfExponentialFunction.C0);
+					endColor = base.ColorSpace.GetColor(pdfExponentialFunction.C1);
 				}
 			}
 		}

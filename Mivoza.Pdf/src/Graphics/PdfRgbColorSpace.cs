@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Missing components are taken as 0.
         /// </summary>
-        internal override PdfColor RemoveContext(double[] components)
+        internal override PdfColor GetColor(double[] components)
         {
             double[] values = new double[3];
             if (components != null)
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal override PdfColor CreateColor(double[] components)
         {
-            return this.RemoveContext(components);
+            return this.GetColor(components);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
             alternateColorSpace.ConvertToBaseColor(alternate, 0, inColor, inColorOffset);
         }
 
-        internal override PdfColor RemoveContext(double[] components)
+        internal override PdfColor GetColor(double[] components)
         {
             PdfSeparationColor color = new PdfSeparationColor(this);
             color.Tint = components != null && components.Length > 0 ? components[0] : 0;

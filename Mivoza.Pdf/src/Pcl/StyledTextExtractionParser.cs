@@ -115,11 +115,11 @@ namespace Mivoza.Pdf.Pcl
                     // plain color.
                     if (gs.FillColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
-                        fragment.Brush = new PdfPatternBrush(gs.FillColorSpace.RemoveContext(gs.FillColor) as PdfPatternColor);
+                        fragment.Brush = new PdfPatternBrush(gs.FillColorSpace.GetColor(gs.FillColor) as PdfPatternColor);
                     }
                     else
                     {
-                        fragment.Brush = new PdfBrush(gs.FillColorSpace.RemoveContext(gs.FillColor));
+                        fragment.Brush = new PdfBrush(gs.FillColorSpace.GetColor(gs.FillColor));
                     }
                 }
             }
@@ -132,11 +132,11 @@ namespace Mivoza.Pdf.Pcl
                     if (gs.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
 
-                        fragment.Pen = new PdfPatternPen(gs.StrokeColorSpace.RemoveContext(gs.StrokeColor) as PdfPatternColor, gs.LineWidth);
+                        fragment.Pen = new PdfPatternPen(gs.StrokeColorSpace.GetColor(gs.StrokeColor) as PdfPatternColor, gs.LineWidth);
                     }
                     else
                     {
-                        fragment.Pen = new PdfPen(gs.StrokeColorSpace.RemoveContext(gs.StrokeColor), gs.LineWidth);
+                        fragment.Pen = new PdfPen(gs.StrokeColorSpace.GetColor(gs.StrokeColor), gs.LineWidth);
                     }
                     // Cap and join are copied from the state at show time, along with the line
                     // width.
