@@ -257,14 +257,14 @@ namespace Mivoza.Pdf.Annotations
 			int eventName = 0;
 			if (this.BorderColor != null && borderWidth > 0)
 			{
-				int doc = this.BorderColor.AllocateConfig(this.doubleBuffer, 0);
+				int doc = this.BorderColor.GetComponents(this.doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
 				eventName = 2;
 			}
 
 			if (this.InteriorColor != null)
 			{
-				int doc = this.InteriorColor.AllocateConfig(this.doubleBuffer, 0);
+				int doc = this.InteriorColor.GetComponents(this.doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
 				eventName++;
 			}

@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Annotations
             // still built and stored.
             if ((InkColor != null) && (width_value > 0))
             {
-                int cAR = InkColor.AllocateConfig(doubleBuffer, 0);
+                int cAR = InkColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
                 PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, width_value);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");

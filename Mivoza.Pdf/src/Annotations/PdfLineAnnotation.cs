@@ -512,13 +512,13 @@ namespace Mivoza.Pdf.Annotations
             // fill operator if an interior colour exists.
             if (LineColor != null && lineWidth > 0)
             {
-                int strokeColorOffset = LineColor.AllocateConfig(doubleBuffer, 0);
+                int strokeColorOffset = LineColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(form.InternalStream, doubleBuffer, 0, strokeColorOffset, true);
                 paintNum = 2;
             }
             if (InteriorColor != null)
             {
-                int fillColorOffset = InteriorColor.AllocateConfig(doubleBuffer, 0);
+                int fillColorOffset = InteriorColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(form.InternalStream, doubleBuffer, 0, fillColorOffset, false);
                 paintNum += 1;
             }

@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The stroke color is chosen only when there is a width to draw with, and only
                 // then is the path stroked.
-                int colorProcessConfig = BorderColor.AllocateConfig(doubleBuffer, 0);
+                int colorProcessConfig = BorderColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
                 index = 2;
             }
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Annotations
                 //draw rectangle interior
                 if (OverlayInteriorColor != null)
                 {
-                    var colorProcessConfig = OverlayInteriorColor.AllocateConfig(doubleBuffer, 0);
+                    var colorProcessConfig = OverlayInteriorColor.GetComponents(doubleBuffer, 0);
                     PdfTokenWriter.WriteDeviceColor(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
                     // With an interior color the index becomes 1 and the rectangle is filled;
                     // otherwise the path is left unpainted.

@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Annotations
 			// nor compressed.
 			if (Color != null)
 			{
-				int channels = Color.AllocateConfig(doubleBuffer, 0);
+				int channels = Color.GetComponents(doubleBuffer, 0);
 				ContentOperatorWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);
 				ContentOperatorWriter.SetStrokeColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, channels);
 				ContentOperatorWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.FamilyName);

@@ -280,14 +280,14 @@ namespace Mivoza.Pdf.Annotations
 			// A zero width paints no stroke even when a border colour is set.
 			if (this.BorderColor != null && lw > 0)
 			{
-				int offset = this.BorderColor.AllocateConfig(doubleBuffer, 0);
+				int offset = this.BorderColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, offset, true);
 				fillOp = 2;
 			}	
 
 			if (this.InteriorColor != null)
 			{
-				int noff = this.InteriorColor.AllocateConfig(doubleBuffer, 0);
+				int noff = this.InteriorColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, noff, false);
 				fillOp += 1;
 			}	

@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Forms
 			PdfColor textColor = TextColor;
 			if (textColor != null)
 			{
-				int colorComponents = textColor.AllocateConfig(doubleBuffer, 0);
+				int colorComponents = textColor.GetComponents(doubleBuffer, 0);
 				ContentOperatorWriter.SetFillColorSpace(stateAppearance.Graphics.ContentStream.InternalStream,textColor.ColorSpace.FamilyName);
 				ContentOperatorWriter.SetFillColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, doubleBuffer, 0, colorComponents);
 				ContentOperatorWriter.SetStrokeColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.FamilyName);

@@ -742,7 +742,7 @@ namespace Mivoza.Pdf.Forms
             var textColorVal = "";
             if (textColor != null)
             {
-                var componentCount = textColor.AllocateConfig(doubleBuffer, 0);
+                var componentCount = textColor.GetComponents(doubleBuffer, 0);
 
                 switch (componentCount)
                 {
@@ -807,7 +807,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, height);
                 ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
                 ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, bg.ColorSpace.FamilyName);
-                var componentCount = bg.AllocateConfig(doubleBuffer, 0);
+                var componentCount = bg.GetComponents(doubleBuffer, 0);
                 // The colour components are written into the shared buffer and only the first
                 // componentCount values are passed on.
                 ContentOperatorWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, bg.ColorSpace, doubleBuffer, 0, componentCount);
@@ -843,7 +843,7 @@ namespace Mivoza.Pdf.Forms
                 ContentOperatorWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, bw / 2, height - bw / 2);
                 ContentOperatorWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
                 ContentOperatorWriter.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, bc.ColorSpace.FamilyName);
-                var componentCount = bc.AllocateConfig(doubleBuffer, 0);
+                var componentCount = bc.GetComponents(doubleBuffer, 0);
                 ContentOperatorWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, bc.ColorSpace, doubleBuffer, 0, componentCount);
                 ContentOperatorWriter.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, bw);
                 ContentOperatorWriter.StrokePath(appearance.Graphics.ContentStream.InternalStream);

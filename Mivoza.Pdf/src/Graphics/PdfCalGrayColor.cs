@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics
 		/// One component is written at the offset; the return value is how many positions were
 		/// used.
 		/// </summary>
-		internal override int AllocateConfig(double[] components, int offset)
+		internal override int GetComponents(double[] components, int offset)
 		{
 			components[offset] = this.gray;
 			return 1;

@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Writes three components starting at currentWrapper and returns the count, so the caller
 		/// can advance its offset.
 		/// </summary>
-		internal override int AllocateConfig(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] optionsMap, int currentWrapper)
 		{
 			optionsMap[currentWrapper] = m_red;
 			optionsMap[currentWrapper + 1] = m_green;

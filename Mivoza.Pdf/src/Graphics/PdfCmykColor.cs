@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes four components in C, M, Y, K order and returns 4.
 		/// </summary>
-		internal override int AllocateConfig(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] optionsMap, int currentWrapper)
 		{
 			optionsMap[currentWrapper] = m_c;
 			optionsMap[currentWrapper + 1] = m_m;

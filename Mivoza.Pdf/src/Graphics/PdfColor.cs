@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
 				 // The array is sized by the color space, and AllocateConfig fills it from index
 				 // 0; subclasses must not write past that count.
 				 double[] colors = new double[this.colorSpace.ColorComponentCount];
-				 this.AllocateConfig(colors, 0);
+				 this.GetComponents(colors, 0);
 				 return colors;
 			}
 		}
@@ -72,11 +72,11 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes the component values into buffer from offset and returns how many were written.
 		/// </summary>
-		internal abstract int AllocateConfig(double[] buffer, int offset);
+		internal abstract int GetComponents(double[] buffer, int offset);
 
 		internal int AllocateConfig(double[] buffer)
 		{
-			return this.AllocateConfig(buffer, 0);
+			return this.GetComponents(buffer, 0);
 		}
 
 		/// <summary>

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 			return val.GetHashCode();
 		}
 
-		internal override int AllocateConfig(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] optionsMap, int currentWrapper)
 		{
 			int length = m_colorComponents.Length;
 			Array.Copy(m_colorComponents, 0, optionsMap, currentWrapper, length);

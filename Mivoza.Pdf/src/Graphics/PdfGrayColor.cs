@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="optionsMap">An array of double where color components will be set.</param>
         /// <param name="currentWrapper">The zero-based index in array at which copying begins.</param>
         /// <returns>Number of color components.</returns>
-        internal override int AllocateConfig(double[] optionsMap, int currentWrapper)
+        internal override int GetComponents(double[] optionsMap, int currentWrapper)
         {            
             optionsMap[currentWrapper] = gray;
             // A gray colour always writes one component.

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// A pattern color has no components of its own.
         /// </summary>
-        internal override int AllocateConfig(double[] buffer, int offset)
+        internal override int GetComponents(double[] buffer, int offset)
         {
             return 0;
         }

@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Writes the three components scaled to 0..1.
         /// </summary>
-        internal override int AllocateConfig(double[] buffer, int offset)
+        internal override int GetComponents(double[] buffer, int offset)
         {
             buffer[offset] = red / 255.0;
             buffer[offset + 1] = green / 255.0;

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics
 			return tint.GetHashCode();
 		}
 
-		internal override int AllocateConfig(double[] components, int offset)
+		internal override int GetComponents(double[] components, int offset)
 		{
 			// A separation color contributes exactly one component; the return value is the count
 			// written.
