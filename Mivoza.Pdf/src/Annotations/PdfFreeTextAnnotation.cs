@@ -687,7 +687,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Colour components are copied into the shared buffer, and the returned count says
                 // how many of them are valid.
-                int colorComponentsLength = borderColor.AllocateConfig(doubleBuffer);
+                int colorComponentsLength = borderColor.GetComponents(doubleBuffer);
 
                 ContentOperatorWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, colorComponentsLength);
 
@@ -717,7 +717,7 @@ namespace Mivoza.Pdf.Annotations
 
             ContentOperatorWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace.FamilyName);
 
-            int colorComponentsLength = color.AllocateConfig(doubleBuffer);
+            int colorComponentsLength = color.GetComponents(doubleBuffer);
 
             ContentOperatorWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace, doubleBuffer, 0, colorComponentsLength);
             ContentOperatorWriter.FillPath(appearance.Graphics.ContentStream.InternalStream);

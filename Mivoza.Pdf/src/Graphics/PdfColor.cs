@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal abstract int GetComponents(double[] buffer, int offset);
 
-		internal int AllocateConfig(double[] buffer)
+		internal int GetComponents(double[] buffer)
 		{
 			return this.GetComponents(buffer, 0);
 		}
