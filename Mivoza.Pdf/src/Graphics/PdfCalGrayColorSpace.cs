@@ -197,12 +197,12 @@ namespace Mivoza.Pdf.Graphics
 		/// Same pipeline as ConvertToRgb, but it reads the gray value from optionsMap[currentWrapper]
 		/// and writes a single luminance value.
 		/// </summary>
-		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
 		{
 			double[] whitePoint = WhitePoint;
-			double r = whitePoint[0] * optionsMap[currentWrapper];
-			double g = whitePoint[1] * optionsMap[currentWrapper];
-			double b = whitePoint[2] * optionsMap[currentWrapper];
+			double r = whitePoint[0] * color[colorOffset];
+			double g = whitePoint[1] * color[colorOffset];
+			double b = whitePoint[2] * color[colorOffset];
 			double[] rgb1 = new double[3];
 
 			rgb1[0] = 3.2410 * r - 1.5374 * g - 0.4986 * b;
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 			// Weighted sum of the clamped sRGB values; the weights add up to 1.0, so the result
 			// stays within 0..1.
-			namesMap[rootName] = 0.2100 * rgb1[0] + 0.7200 * rgb1[1] + 0.0700 * rgb1[2];
+			inColor[inColorOffset] = 0.2100 * rgb1[0] + 0.7200 * rgb1[1] + 0.0700 * rgb1[2];
 		}
 
 		internal override PdfColor GetColor(double[] optionsMap)
