@@ -252,10 +252,10 @@ namespace Mivoza.Pdf.Graphics
 		/// Reads three components at currentWrapper and writes three clamped, sRGB-encoded values
 		/// at rootName; no byte quantization is done at the end.
 		/// </summary>
-		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
 		{
 			var gamma = Gamma ?? new double[] { 1, 1, 1 };
-			Array.Copy(optionsMap, currentWrapper, m_colorBuffer, 0, 3);
+			Array.Copy(color, colorOffset, m_colorBuffer, 0, 3);
 			for (int i = 0; i < 3; i++)
 			{
 				m_colorBuffer[i] = (int)((255 * m_colorBuffer[i]) + 0.5);
@@ -268,14 +268,14 @@ namespace Mivoza.Pdf.Graphics
 			double g = matrix[1] * m_colorBuffer[0] + matrix[4] * m_colorBuffer[1] + matrix[7] * m_colorBuffer[2];
 			double b = matrix[2] * m_colorBuffer[0] + matrix[5] * m_colorBuffer[1] + matrix[8] * m_colorBuffer[2];
 
-			namesMap[rootName] = r * 3.2404790 - g * 1.5371500 - b * 0.4985350;
-			namesMap[rootName + 1] = -r * 0.9692560 + g * 1.8759920 + b * 0.0415560;
-			namesMap[rootName + 2] = r * 0.0556480 - g * 0.2040430 + b * 1.0573110;
+			inColor[inColorOffset] = r * 3.2404790 - g * 1.5371500 - b * 0.4985350;
+			inColor[inColorOffset + 1] = -r * 0.9692560 + g * 1.8759920 + b * 0.0415560;
+			inColor[inColorOffset + 2] = r * 0.0556480 - g * 0.2040430 + b * 1.0573110;
 
 			for (int i = 0; i < 3; i++)
 			{
-				namesMap[rootName + i] = namesMap[rootName + i] <= .0031308 ? 12.92 * namesMap[rootName + i] : 1.0550 * Math.Pow(namesMap[rootName + i], (1 / 2.4)) - 0.055;
-				namesMap[rootName + i] = namesMap[rootName + i] > 1 ? 1 : namesMap[rootName + i] < 0 ? 0 : namesMap[rootName + i];
+				inColor[inColorOffset + i] = inColor[inColorOffset + i] <= .0031308 ? 12.92 * inColor[inColorOffset + i] : 1.0550 * Math.Pow(inColor[inColorOffset + i], (1 / 2.4)) - 0.055;
+				inColor[inColorOffset + i] = inColor[inColorOffset + i] > 1 ? 1 : inColor[inColorOffset + i] < 0 ? 0 : inColor[inColorOffset + i];
 			}
 		}
 
