@@ -86,13 +86,13 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)(b * 255 + 0.5);
 		}
 
-		internal override void ConvertToBaseColor(double[] optionsMap, int currentWrapper, double[] namesMap, int rootName)
+		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
 		{
 			// Copies the four components unchanged; CMYK is not converted here.
-			namesMap[rootName] = optionsMap[currentWrapper];
-			namesMap[rootName + 1] = optionsMap[currentWrapper + 1];
-			namesMap[rootName + 2] = optionsMap[currentWrapper + 2];
-			namesMap[rootName + 3] = optionsMap[currentWrapper + 3];
+			inColor[inColorOffset] = color[colorOffset];
+			inColor[inColorOffset + 1] = color[colorOffset + 1];
+			inColor[inColorOffset + 2] = color[colorOffset + 2];
+			inColor[inColorOffset + 3] = color[colorOffset + 3];
 		}
 
 		internal override PdfColor GetColor(double[] optionsMap)
