@@ -219,12 +219,12 @@ namespace Mivoza.Pdf.Graphics
 			inColor[inColorOffset] = 0.2100 * rgb1[0] + 0.7200 * rgb1[1] + 0.0700 * rgb1[2];
 		}
 
-		internal override PdfColor GetColor(double[] optionsMap)
+		internal override PdfColor GetColor(double[] components)
 		{
 			var color = new PdfCalGrayColor(this);
 			// optionsMap[0] is copied without a range check; PdfCalGrayColor enforces whatever
 			// Gray allows.
-			color.Gray = optionsMap[0];
+			color.Gray = components[0];
 			return color;
 		}
 	}
