@@ -279,13 +279,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColor GetColor(double[] optionsMap)
+		internal override PdfColor GetColor(double[] components)
 		{
 			var color = new PdfCalRgbColor(this);
 			// The setters throw if optionsMap holds values outside 0..1.
-			color.Red = optionsMap[0];
-			color.Green = optionsMap[1];
-			color.Blue = optionsMap[2];
+			color.Red = components[0];
+			color.Green = components[1];
+			color.Blue = components[2];
 
 			return color;
 		}
