@@ -95,10 +95,10 @@ namespace Mivoza.Pdf.Graphics
 			inColor[inColorOffset + 3] = color[colorOffset + 3];
 		}
 
-		internal override PdfColor GetColor(double[] optionsMap)
+		internal override PdfColor GetColor(double[] components)
 		{
 			// Uses the unchecked constructor, so values are not validated against 0..1.
-			var color = new PdfCmykColor(optionsMap[0], optionsMap[1], optionsMap[2], optionsMap[3]);
+			var color = new PdfCmykColor(components[0], components[1], components[2], components[3]);
 			return color;
 		}
 	}
