@@ -248,15 +248,15 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a PdfColor representation of this colorspace.
         /// </summary>
-        /// <param name="optionsMap">An array of double containing the color information.</param>
+        /// <param name="components">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor GetColor(double[] optionsMap)
+        internal override PdfColor GetColor(double[] components)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             // Exactly ColorComponentCount values are copied, so optionsMap must hold at least that
             // many.
             color.ColorComponents = new double[ColorComponentCount];
-            Array.Copy(optionsMap, color.ColorComponents, color.ColorComponents.Length);
+            Array.Copy(components, color.ColorComponents, color.ColorComponents.Length);
             return color;
         }
     }
