@@ -95,16 +95,16 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a PdfColor representation of this colorspace.
         /// </summary>
-        /// <param name="optionsMap">An array of double containing the color information.</param>
+        /// <param name="components">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor GetColor(double[] optionsMap)
+        internal override PdfColor GetColor(double[] components)
         {
             // A null or empty input yields gray 0 instead of an index error.
-            if (optionsMap == null || optionsMap.Length == 0)
+            if (components == null || components.Length == 0)
             {
-                optionsMap = new double[1];
+                components = new double[1];
             }
-            PdfGrayColor color = new PdfGrayColor(optionsMap[0]);
+            PdfGrayColor color = new PdfGrayColor(components[0]);
             return color;
         }
     }
