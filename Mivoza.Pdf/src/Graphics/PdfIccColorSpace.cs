@@ -232,14 +232,14 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a PdfColor representation of this colorspace.
         /// </summary>
-        /// <param name="optionsMap">An array of double containing the color information.</param>
+        /// <param name="components">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor GetColor(double[] optionsMap)
+        internal override PdfColor GetColor(double[] components)
         {
             PdfIccColor color = new PdfIccColor(this);
             // Only /N values are taken from optionsMap.
             color.ColorComponents = new double[ColorComponents];
-            Array.Copy(optionsMap, color.ColorComponents, color.ColorComponents.Length);
+            Array.Copy(components, color.ColorComponents, color.ColorComponents.Length);
             return color;
         }
     }
