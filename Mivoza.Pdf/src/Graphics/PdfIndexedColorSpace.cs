@@ -419,13 +419,13 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a PdfColor representation of this colorspace.
         /// </summary>
-        /// <param name="optionsMap">An array of double containing the color information.</param>
+        /// <param name="components">An array of double containing the color information.</param>
         /// <returns>A color based on the specified colorspace.</returns>
-        internal override PdfColor GetColor(double[] optionsMap)
+        internal override PdfColor GetColor(double[] components)
         {
             PdfIndexedColor color = new PdfIndexedColor(this);
             // The cast truncates toward zero, so 2.9 selects index 2.
-            color.ColorIndex = (int)optionsMap[0];
+            color.ColorIndex = (int)components[0];
             return color;
         }
     }
