@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Initializes a new instance of PdfDeviceNColorSpace class with specified color options map.
         /// </summary>
-        /// <param name="optionsMap">A PdfCosArray containig the DeviceN map options.</param>
-        internal PdfDeviceNColorSpace(PdfCosArray optionsMap)
-            : base(optionsMap)
+        /// <param name="colorSpaceArray">A PdfCosArray containig the DeviceN map options.</param>
+        internal PdfDeviceNColorSpace(PdfCosArray colorSpaceArray)
+            : base(colorSpaceArray)
         {
             // The definition array is laid out as [/DeviceN, colorant names, alternate space, tint
             // transform, optional attributes]. The names collection wraps the array found in the
