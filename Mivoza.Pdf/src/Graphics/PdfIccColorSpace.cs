@@ -15,8 +15,8 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Initializes a new instance of PdfIccColorSpace class.
         /// </summary>
-        /// <param name="optionsMap">An PdfCosArray containig the colorspace options map.</param>
-        internal PdfIccColorSpace(PdfCosArray optionsMap) : base(optionsMap)
+        /// <param name="colorSpaceArray">An PdfCosArray containig the colorspace options map.</param>
+        internal PdfIccColorSpace(PdfCosArray colorSpaceArray) : base(colorSpaceArray)
         {
             // Entry 1 of [/ICCBased, stream] is the profile stream; /Alternate and /N are read
             // from its dictionary.
