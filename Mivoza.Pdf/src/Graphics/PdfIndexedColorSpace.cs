@@ -17,9 +17,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Initializes a new instance of PdfIndexedColorSpace class.
         /// </summary>
-        /// <param name="optionsMap">A PdfCosArray that represents an Indexed color space.</param>
-        internal PdfIndexedColorSpace(PdfCosArray optionsMap)
-            : base(optionsMap)
+        /// <param name="colorSpaceArray">A PdfCosArray that represents an Indexed color space.</param>
+        internal PdfIndexedColorSpace(PdfCosArray colorSpaceArray)
+            : base(colorSpaceArray)
         {
             // The definition array is laid out as [/Indexed, base, hival, lookup]; entry 1 is the
             // base space.
