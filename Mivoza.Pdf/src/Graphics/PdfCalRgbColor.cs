@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Graphics
 		/// Writes three components starting at currentWrapper and returns the count, so the caller
 		/// can advance its offset.
 		/// </summary>
-		internal override int GetComponents(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] buffer, int offset)
 		{
-			optionsMap[currentWrapper] = m_red;
-			optionsMap[currentWrapper + 1] = m_green;
-			optionsMap[currentWrapper + 2] = m_blue;
+			buffer[offset] = m_red;
+			buffer[offset + 1] = m_green;
+			buffer[offset + 2] = m_blue;
 
 			return 3;
 		}
