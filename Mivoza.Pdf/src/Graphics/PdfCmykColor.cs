@@ -151,12 +151,12 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes four components in C, M, Y, K order and returns 4.
 		/// </summary>
-		internal override int GetComponents(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] buffer, int offset)
 		{
-			optionsMap[currentWrapper] = m_c;
-			optionsMap[currentWrapper + 1] = m_m;
-			optionsMap[currentWrapper + 2] = m_y;
-			optionsMap[currentWrapper + 3] = m_k;
+			buffer[offset] = m_c;
+			buffer[offset + 1] = m_m;
+			buffer[offset + 2] = m_y;
+			buffer[offset + 3] = m_k;
 
 			return 4;
 		}
