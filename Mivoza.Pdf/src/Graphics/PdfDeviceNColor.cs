@@ -113,10 +113,10 @@ namespace Mivoza.Pdf.Graphics
 			return val.GetHashCode();
 		}
 
-		internal override int GetComponents(double[] optionsMap, int currentWrapper)
+		internal override int GetComponents(double[] buffer, int offset)
 		{
 			int length = m_colorComponents.Length;
-			Array.Copy(m_colorComponents, 0, optionsMap, currentWrapper, length);
+			Array.Copy(m_colorComponents, 0, buffer, offset, length);
 
 			return length;
 		}
