@@ -89,12 +89,12 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the color components of this color.
         /// </summary>
-        /// <param name="optionsMap">An array of double where color components will be set.</param>
-        /// <param name="currentWrapper">The zero-based index in array at which copying begins.</param>
+        /// <param name="buffer">An array of double where color components will be set.</param>
+        /// <param name="offset">The zero-based index in array at which copying begins.</param>
         /// <returns>Number of color components.</returns>
-        internal override int GetComponents(double[] optionsMap, int currentWrapper)
+        internal override int GetComponents(double[] buffer, int offset)
         {            
-            optionsMap[currentWrapper] = gray;
+            buffer[offset] = gray;
             // A gray colour always writes one component.
             return 1;
         }
