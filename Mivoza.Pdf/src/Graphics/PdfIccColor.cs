@@ -108,15 +108,15 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the color components of this color.
         /// </summary>
-        /// <param name="optionsMap">An array of double where color components will be set.</param>
-        /// <param name="currentWrapper">The zero-based index in array at which copying begins.</param>
+        /// <param name="buffer">An array of double where color components will be set.</param>
+        /// <param name="offset">The zero-based index in array at which copying begins.</param>
         /// <returns>Number of color components.</returns>
-        internal override int GetComponents(double[] optionsMap, int currentWrapper)
+        internal override int GetComponents(double[] buffer, int offset)
         {
             int ccount = currentName.Length;
             // All stored components are copied, so optionsMap needs room for Length values from
             // currentWrapper on.
-            Array.Copy(currentName, 0, optionsMap, currentWrapper, ccount);
+            Array.Copy(currentName, 0, buffer, offset, ccount);
             return ccount;
         }
 
