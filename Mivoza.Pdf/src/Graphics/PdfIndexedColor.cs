@@ -90,13 +90,13 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the color components of this color.
         /// </summary>
-        /// <param name="optionsMap">An array of double where color components will be set.</param>
-        /// <param name="currentWrapper">The zero-based index in array at which copying begins.</param>
+        /// <param name="buffer">An array of double where color components will be set.</param>
+        /// <param name="offset">The zero-based index in array at which copying begins.</param>
         /// <returns>Number of color components.</returns>
-        internal override int GetComponents(double[] optionsMap, int currentWrapper)
+        internal override int GetComponents(double[] buffer, int offset)
         {
             // The index is written as a double, as one component.
-            optionsMap[currentWrapper] = colorIndex;
+            buffer[offset] = colorIndex;
             return 1;
         }
     }
