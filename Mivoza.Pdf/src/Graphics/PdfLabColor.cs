@@ -135,14 +135,14 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the color components of this color.
         /// </summary>
-        /// <param name="optionsMap">An array of double where color components will be set.</param>
-        /// <param name="currentWrapper">The zero-based index in array at which copying begins.</param>
+        /// <param name="buffer">An array of double where color components will be set.</param>
+        /// <param name="offset">The zero-based index in array at which copying begins.</param>
         /// <returns>Number of color components.</returns>
-        internal override int GetComponents(double[] optionsMap, int currentWrapper)
+        internal override int GetComponents(double[] buffer, int offset)
         {
-            optionsMap[currentWrapper] = this.l;
-            optionsMap[currentWrapper + 1] = this.a;
-            optionsMap[currentWrapper + 2] = this.b;
+            buffer[offset] = this.l;
+            buffer[offset + 1] = this.a;
+            buffer[offset + 2] = this.b;
             // Lab always writes three components in L, A, B order.
             return 3;
         }
