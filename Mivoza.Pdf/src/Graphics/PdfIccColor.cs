@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfIccColor : PdfColor
     {
-        private double[] currentName;
+        private double[] colorComponents;
 
         /// <summary>
         /// Initializes a new instance of PdfIccColor class with specified colorspace.
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return currentName;
+                return colorComponents;
             }
             set
             {
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("ColorComponents", "ColorComponents length must be equal to number of color components defined on the ICC colorspace.");
                 }
 
-                currentName = value;
+                colorComponents = value;
             }
         }
 
@@ -68,15 +68,15 @@ namespace Mivoza.Pdf.Graphics
                 return false;
             }
 
-            if (currentName.Length != color.ColorComponents.Length)
+            if (colorComponents.Length != color.ColorComponents.Length)
             {
                 return false;
             }
 
             bool isEqual = true;
-            for (int i = 0; i < currentName.Length; i++)
+            for (int i = 0; i < colorComponents.Length; i++)
             {
-                if (currentName[i] != color.ColorComponents[i])
+                if (colorComponents[i] != color.ColorComponents[i])
                 {
                     isEqual = false;
                     break;
@@ -97,9 +97,9 @@ namespace Mivoza.Pdf.Graphics
             // gives 0.1 + 2 + 30 = 32.1.
             int shifter = 1;
             double hashAccum = 0;
-            for(int i = 0; i < currentName.Length; i++)
+            for(int i = 0; i < colorComponents.Length; i++)
             {
-                hashAccum = hashAccum + (currentName[i] * shifter);
+                hashAccum = hashAccum + (colorComponents[i] * shifter);
                 shifter *= 10;
             }
             return hashAccum.GetHashCode();
@@ -113,10 +113,10 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>Number of color components.</returns>
         internal override int GetComponents(double[] buffer, int offset)
         {
-            int ccount = currentName.Length;
+            int ccount = colorComponents.Length;
             // All stored components are copied, so optionsMap needs room for Length values from
             // currentWrapper on.
-            Array.Copy(currentName, 0, buffer, offset, ccount);
+            Array.Copy(colorComponents, 0, buffer, offset, ccount);
             return ccount;
         }
 
@@ -131,8 +131,8 @@ namespace Mivoza.Pdf.Graphics
             PdfIccColor color = new PdfIccColor(this.ColorSpace as PdfIccColorSpace);
             // A new array is allocated, so the copy does not share component storage with this
             // colour.
-            color.ColorComponents = new double[currentName.Length];
-            Array.Copy(currentName, color.ColorComponents, currentName.Length);
+            color.ColorComponents = new double[colorComponents.Length];
+            Array.Copy(colorComponents, color.ColorComponents, colorComponents.Length);
             return color;
         }
     }
