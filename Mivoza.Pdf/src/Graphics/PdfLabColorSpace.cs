@@ -27,15 +27,15 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// Entry order matters: index 0 is the family name and index 1 the parameter dictionary
 			// that every property below reads through ToggleEditor[1].
-			ToggleEditor.Add(PdfNames.Lab);
-			ToggleEditor.Add(new PdfCosDictionary());
+			ColorSpaceArray.Add(PdfNames.Lab);
+			ColorSpaceArray.Add(new PdfCosDictionary());
 			// WhitePoint is required, so a default is written at construction; the setter rejects
 			// anything but three values.
 			WhitePoint = new double[] { 0.9505, 1.0000, 1.0890 };
 			type = PdfColorSpaceType.Lab;
 		}
 
-		internal PdfCosArray ToggleEditor
+		internal PdfCosArray ColorSpaceArray
 		{
 			get { return FileObject as PdfCosArray; }
 		}
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
 				double[] result = null;
 				// A null result here is not checked, so an array whose second entry is not a
 				// dictionary fails on the next line.
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				PdfCosArray narrow = options[PdfNames.WhitePoint] as PdfCosArray;
 				if (narrow != null)
 				{
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
 				}
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				options[PdfNames.WhitePoint] = new PdfCosArray(value);
 			}
 		}
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] result = null;
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				PdfCosArray narrow = options[PdfNames.BlackPoint] as PdfCosArray;
 				if (narrow != null)
 				{
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentOutOfRangeException("BlackPoint", "BlackPoint array must have 3 elements.");
 				}
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				if (value != null)
 				{
 					options[PdfNames.BlackPoint] = new PdfCosArray(value);
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] result = null;
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				PdfCosArray narrow = options[PdfNames.Range] as PdfCosArray;
 				if (narrow != null)
 				{
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentOutOfRangeException("Range", "Range array must have 4 elements.");
 				}
-				PdfCosDictionary options = ToggleEditor[1] as PdfCosDictionary;
+				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
 				if (value != null)
 				{
 					options[PdfNames.Range] = new PdfCosArray(value);
