@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Graphics
                             // Entry 1 of the pattern colour space is set to the base colour space
                             // of the paint colour, so the written space names the space in which
                             // the paint components are read.
-                            patternColorSpace.ConnectDrive[1] = new PdfCosName(baseColorSpaceName);
+                            patternColorSpace.ColorSpaceArray[1] = new PdfCosName(baseColorSpaceName);
                         }
                         else
                         {
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Graphics
                             PdfPatternColorSpace patternColorSpace = brush.Color.ColorSpace as PdfPatternColorSpace;
                             // Points the pattern colour space at the paint colour's base space, as
                             // in the stroke case.
-                            patternColorSpace.ConnectDrive[1] = new PdfCosName(baseColorSpaceName);
+                            patternColorSpace.ColorSpaceArray[1] = new PdfCosName(baseColorSpaceName);
                         }
                         else
                         {

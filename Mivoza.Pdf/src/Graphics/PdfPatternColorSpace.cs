@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
         /// The color space array [/Pattern base]; entry 1 names the color space of the paint
         /// color of an uncolored pattern.
         /// </summary>
-        internal PdfCosArray ConnectDrive
+        internal PdfCosArray ColorSpaceArray
         {
             get { return this.description; }
         }
