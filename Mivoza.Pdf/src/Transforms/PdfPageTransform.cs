@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Transforms
             // currently being parsed.
             PdfBlockStream stream = this.transformedStreams.Peek();
             for (int i = 0; i < this.outputOperators.Count; i++) {
-                this.outputOperators[i].PrintComponent(stream);
+                this.outputOperators[i].Write(stream);
                 stream.WriteByte((byte)'\n');
             }
             PdfDisplayFormXObjectOperator formOperator = inputOperator as PdfDisplayFormXObjectOperator;

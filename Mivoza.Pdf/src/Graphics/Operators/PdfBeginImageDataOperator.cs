@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			if (_imageDictionary != null)
 			{

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// A null tag comes only from the parameterless or null-argument constructor. The
 			// setter rejects null.
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				stream.WriteByte(0x20);
 			}
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			if (_tag != null)
 			{
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				stream.WriteByte(0x20);
 			}
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

@@ -107,12 +107,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// The order x1 y1 x2 y2 x3 y3 is the operand order; reordering changes the curve.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _x1, _y1, _x2, _y2, _x3, _y3 });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

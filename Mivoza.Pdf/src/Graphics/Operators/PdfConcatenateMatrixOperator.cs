@@ -103,12 +103,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// The operand order is a b c d e f. For example, 1 0 0 1 10 20 shifts by 10 and 20.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _m11, _m12, _m21, _m22, _dx, _dy });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

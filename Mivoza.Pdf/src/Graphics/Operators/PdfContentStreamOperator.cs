@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             get { return PdfContentStreamOperator.opCodes[this.operatorType]; }
         }
 
-        internal virtual void PrintComponent(Stream stream)
+        internal virtual void Write(Stream stream)
         {
             Pcl.PdfTokenWriter.WriteText(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
         }

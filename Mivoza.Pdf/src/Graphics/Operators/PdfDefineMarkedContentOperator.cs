@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// A null tag comes only from a constructor, and then only the keyword is emitted.
 			if (_tag != null)
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				stream.WriteByte(0x20);
 			}
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

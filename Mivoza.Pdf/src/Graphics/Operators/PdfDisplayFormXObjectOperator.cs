@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		}
 
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// With no ID, nothing is written, not even the keyword.
 			if (_formXObjectID != null)
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				
 				stream.WriteByte(0x20);
 				
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 	}

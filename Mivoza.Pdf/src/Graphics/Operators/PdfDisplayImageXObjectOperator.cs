@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				return _image;
 			}
 		}
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// With no ID, nothing is written, not even the keyword.
 			if (_imageID != null)
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 				stream.WriteByte(0x20);
 
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 	}

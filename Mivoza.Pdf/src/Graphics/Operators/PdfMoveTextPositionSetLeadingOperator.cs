@@ -47,13 +47,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// Writes the same two operands as the plain move. Only the keyword emitted by the base
 			// differs.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _tx, _ty });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

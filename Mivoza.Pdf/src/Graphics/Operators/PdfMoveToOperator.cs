@@ -47,12 +47,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// Writes "x y" before the keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _x, _y });
 			
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

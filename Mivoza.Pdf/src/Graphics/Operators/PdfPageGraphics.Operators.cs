@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Writes nothing at all when the text is null, so the spacing operands are never emitted
         /// without a string to show.
         /// </summary>
-        internal override void PrintComponent(System.IO.Stream stream)
+        internal override void Write(System.IO.Stream stream)
         {
             if (text != null)
             {
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 text.PrintComponent(stream, textBytes);
                 // The operator keyword is written last because content stream operands precede
                 // their operator.
-                base.PrintComponent(stream);
+                base.Write(stream);
             }
         }
     }
@@ -120,13 +120,13 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// <summary>
         /// A null text writes nothing, so an empty operator never reaches the stream.
         /// </summary>
-        internal override void PrintComponent(System.IO.Stream stream)
+        internal override void Write(System.IO.Stream stream)
         {
             if (text != null)
             {
                 byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
                 text.PrintComponent(stream, textBytes);
-                base.PrintComponent(stream);
+                base.Write(stream);
             }
         }
     }
@@ -204,12 +204,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void PrintComponent(System.IO.Stream stream)
+        internal override void Write(System.IO.Stream stream)
         {
             // The operand order is x2, y2, x3, y3, and it must match what the operator keyword
             // expects.
             Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(stream, new double[] { x2, y2, x3, y3 });
-            base.PrintComponent(stream);
+            base.Write(stream);
         }
     }
 
@@ -286,11 +286,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void PrintComponent(System.IO.Stream stream)
+        internal override void Write(System.IO.Stream stream)
         {
             // The operand order is x1, y1, x3, y3, and the operator keyword follows them.
             Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x3, y3 });
-            base.PrintComponent(stream);
+            base.Write(stream);
         }
     }
 }

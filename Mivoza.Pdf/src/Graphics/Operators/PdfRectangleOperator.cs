@@ -75,13 +75,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// The operand order is x y width height. For example, 0 0 100 50 spans from 0 to 100
 			// horizontally.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _x, _y, _width, _height });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

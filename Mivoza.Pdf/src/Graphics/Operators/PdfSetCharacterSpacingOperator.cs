@@ -34,12 +34,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// Written as a single operand before the keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _characterSpacing });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
     }
 }

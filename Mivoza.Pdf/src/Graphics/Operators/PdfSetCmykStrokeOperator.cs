@@ -81,11 +81,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			PdfTokenWriter.WriteNumbers(stream, new double[] { _c, _m, _y, _k });
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			// WriteDoubles is expected to add its own trailing separator; the pattern name gets an
 			// explicit space after it.
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				stream.WriteByte(0x20);
 			}
 
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

@@ -42,11 +42,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			PdfTokenWriter.WriteNumbers(stream, _colorComponents);
 			
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 	}
 }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void PrintComponent(System.IO.Stream stream)
+		internal override void Write(System.IO.Stream stream)
 		{
 			if (_colorSpaceID != null)
 			{
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 				stream.WriteByte(0x20);
 
-				base.PrintComponent(stream);
+				base.Write(stream);
 
 				// Resources are updated only after the operator text has been written and only
 				// when Context is set. Missing Resources and ColorSpace dictionaries are created.

@@ -36,11 +36,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void PrintComponent(System.IO.Stream stream)
+        internal override void Write(System.IO.Stream stream)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { _i });
 			
-			base.PrintComponent(stream);
+			base.Write(stream);
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// With no name the whole instruction is skipped, so a bare 'gs' without an operand is
 			// never written.
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// Separates the name operand from the operator keyword that the base class writes
 				// next.
 				stream.WriteByte((byte)' ');
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 		#endregion

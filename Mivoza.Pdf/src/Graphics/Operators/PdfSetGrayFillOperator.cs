@@ -51,12 +51,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The operand goes out before the base writes the keyword, because content streams put
 			// operands first.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { grayLevel });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -52,11 +52,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The operand must be written before the base call appends the operator keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { this.grayLevel });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

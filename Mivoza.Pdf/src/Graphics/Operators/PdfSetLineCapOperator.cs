@@ -51,12 +51,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The enum is cast to its integer value, so the stream gets the numeric cap style and
 			// not the enum member name.
 			PdfTokenWriter.WriteIntegers(stream, new long[] { (int)capStyle });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The brackets are always written, so a null array produces an empty "[]", which means
 			// a solid line.
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// The phase always follows the array, then the base writes the 'd' keyword. Example:
 			// [3 2] 0 d.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { phase});
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The join style goes out as its integer value, before the keyword the base writes.
 			PdfTokenWriter.WriteIntegers(stream, new long[] { (int)joinStyle });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The operand comes first, then the base call appends the operator keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { lineWidth });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -51,11 +51,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The single operand has to come before the keyword the base writes.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { miterLimit });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

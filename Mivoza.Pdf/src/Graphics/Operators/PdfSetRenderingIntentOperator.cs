@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// With a null intent the whole instruction, keyword included, is left out.
 			if (intentName != null)
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				PdfTokenWriter.WriteText(stream, intentName.Value);
 				// The space keeps the name token apart from the following 'ri' keyword.
 				stream.WriteByte((byte)' ');
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 		#endregion

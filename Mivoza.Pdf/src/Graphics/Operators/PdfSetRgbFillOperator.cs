@@ -88,11 +88,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The order must be red, green, blue, with the keyword after them.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { red, green, blue });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -83,14 +83,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// Only the name is written. Without it, nothing is written at all.
 			if (shadingName != null)
 			{
 				PdfTokenWriter.WriteText(stream, shadingName.Value);
 				stream.WriteByte((byte)' ');
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 		#endregion

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// Components come first, then the pattern name, then the keyword. Either part may be
 			// absent.
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 			// The keyword is always written, even when both parts are null, which gives a bare
 			// 'SCN'.
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

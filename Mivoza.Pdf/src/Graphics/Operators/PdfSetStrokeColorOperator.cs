@@ -55,12 +55,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// Always called, even when the components are null; the array goes in as is.
 			PdfTokenWriter.WriteNumbers(stream, components);
 			// The keyword follows the component operands.
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

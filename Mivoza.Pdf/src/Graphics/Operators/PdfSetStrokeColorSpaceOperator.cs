@@ -85,13 +85,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			if (colorSpaceName != null)
 			{
 				PdfTokenWriter.WriteText(stream, colorSpaceName.Value);
 				stream.WriteByte((byte)' ');
-				base.PrintComponent(stream);
+				base.Write(stream);
 
 				// Registration happens only after the instruction is written, and only with a
 				// context present.

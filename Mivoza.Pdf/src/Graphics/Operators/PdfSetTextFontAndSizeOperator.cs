@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			if (fontName != null)
 			{
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				stream.WriteByte((byte)' ');
 				// Operand order is the name, then the size, then 'Tf'. Example: /F1 12 Tf.
 				PdfTokenWriter.WriteNumbers(stream, new double[] { size });
-				base.PrintComponent(stream);
+				base.Write(stream);
 
 				// The font is added to the content stream's resources only when it changed and a
 				// context exists.

@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The operand goes before the keyword, which the base writes.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { scaling });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The single operand is followed by the keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { leading });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -140,12 +140,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The order is a b c d e f, as the 'Tm' instruction expects: M11 M12 M21 M22 DX DY.
 			// The identity matrix at the origin is 1 0 0 1 0 0.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { matrixM11, matrixM12, matrixM21, matrixM22, offsetX, offsetY });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -51,11 +51,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The mode is written as an integer operand.
 			PdfTokenWriter.WriteIntegers(stream, new long[] { renderingMode });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -49,11 +49,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The rise operand comes before the keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { rise });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

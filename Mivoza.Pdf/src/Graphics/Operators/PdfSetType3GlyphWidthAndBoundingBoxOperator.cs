@@ -145,12 +145,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The order must be wx wy llx lly urx ury.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
 			// The keyword follows all six operands.
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

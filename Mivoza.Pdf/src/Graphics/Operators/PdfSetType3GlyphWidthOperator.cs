@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The order is wx then wy, followed by the keyword.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { widthX, widthY });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

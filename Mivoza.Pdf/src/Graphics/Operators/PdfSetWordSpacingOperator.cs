@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// The operand comes before the keyword the base writes.
 			PdfTokenWriter.WriteNumbers(stream, new double[] { spacing });
-			base.PrintComponent(stream);
+			base.Write(stream);
 		}
 		#endregion
 	}

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// A null array leaves the whole instruction out.
 			if (textArray != null)
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 				// The closing bracket has to come before the keyword.
 				stream.WriteByte((byte)']');
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 		#endregion

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		#endregion
 
 		#region Methods
-		internal override void PrintComponent(Stream stream)
+		internal override void Write(Stream stream)
 		{
 			// A null string leaves the whole instruction out.
 			if (textString != null)
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.TextToBytes(textString.Value);
 				textString.PrintComponent(stream, bytes);
 				// The keyword is written after the string operand.
-				base.PrintComponent(stream);
+				base.Write(stream);
 			}
 		}
 		#endregion
