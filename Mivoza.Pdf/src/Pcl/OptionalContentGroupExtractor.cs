@@ -604,7 +604,7 @@ namespace Mivoza.Pdf.Pcl
 
                 //add operator & newline
 
-                var opTemplate = PdfContentStreamOperator.ExtractTemplate(opId);
+                var opTemplate = PdfContentStreamOperator.GetOpCode(opId);
                 PdfTokenWriter.WriteText(_memoryStream, opTemplate + "\n");
             }
         }

@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             return (PdfContentStreamOperatorType)type;
         }
 
-        internal static string ExtractTemplate(PdfContentStreamOperatorType type)
+        internal static string GetOpCode(PdfContentStreamOperatorType type)
         {
             return PdfContentStreamOperator.opCodes[type];
         }
