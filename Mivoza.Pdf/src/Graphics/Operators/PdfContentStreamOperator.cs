@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             Pcl.PdfTokenWriter.WriteText(stream, PdfContentStreamOperator.opCodes[this.operatorType]);
         }
 
-        internal static PdfContentStreamOperatorType DisconnectDockingPane(string data)
+        internal static PdfContentStreamOperatorType GetOperatorType(string data)
         {
             int type = 0;
             int mult = 1;
