@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Content
                         // one, so it covers this operator's operands as well.
                         operatorStartIndex = operatorEndIndex;
                         operatorEndIndex = stream.Position;
-                        operatorType = PdfContentStreamOperator.RemoveSelection(workBuffer, data);
+                        operatorType = PdfContentStreamOperator.GetOperatorType(workBuffer, data);
                         // Both operand lists are reused and cleared right after this call. A
                         // handler that keeps operands past this call must copy them.
                         HandleOperator(operatorType, _doubleOperands, _objectOperands);

@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             return PdfContentStreamOperator.opCodes[type];
         }
 
-        internal static PdfContentStreamOperatorType RemoveSelection(byte[] data, int length)
+        internal static PdfContentStreamOperatorType GetOperatorType(byte[] data, int length)
         {
             int type = 0;
             int mult = 1;
