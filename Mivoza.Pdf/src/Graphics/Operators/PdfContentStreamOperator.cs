@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         }
 
         /// <summary>
-        /// Every enum value used with OpCode, PrintComponent or ExtractTemplate must have an entry
+        /// Every enum value used with OpCode, Write or GetOpCode must have an entry
         /// here; missing ones throw KeyNotFoundException.
         /// </summary>
         static PdfContentStreamOperator()

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		public PdfSetFillColorOperator(double[] colorComponents)
 			: base(PdfContentStreamOperatorType.SetFillColor)
 		{
-			// The constructor may store null, which the setter would reject, and PrintComponent
+			// The constructor may store null, which the setter would reject, and Write
 			// passes it on unchecked.
 			_colorComponents = colorComponents;
 		}
