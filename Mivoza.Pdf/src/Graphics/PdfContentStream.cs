@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
         public void AddOperator(PdfContentStreamOperator op)
         {
             // The operator writes its own operands and keyword straight into the internal stream.
-            op.PrintComponent(this.owner.ContentStream.InternalStream);
+            op.Write(this.owner.ContentStream.InternalStream);
         }
 
         /// <summary>
