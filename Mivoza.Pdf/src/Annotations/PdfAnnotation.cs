@@ -823,7 +823,7 @@ namespace Mivoza.Pdf.Annotations
             // An existing /AP is regenerated only when overriding is requested.
             if (apMap == null || overrideExisting)
             {
-                this.GenerateClient();
+                this.BuildNormalAppearance();
             }
         }
 
@@ -979,7 +979,7 @@ namespace Mivoza.Pdf.Annotations
             // nothing, so apMap may stay null.
             if (apMap == null)
             {
-                this.GenerateClient();
+                this.BuildNormalAppearance();
                 apMap = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             }
 
@@ -1004,7 +1004,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Create normal appearance caption.
         /// </summary>
-        internal virtual void GenerateClient()
+        internal virtual void BuildNormalAppearance()
         {
         }
 

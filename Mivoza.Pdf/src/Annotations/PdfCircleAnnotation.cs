@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
 			base.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
 			base.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
 			base.annotationType = PdfAnnotationType.Circle;
-			this.GenerateClient();
+			this.BuildNormalAppearance();
 		}
 
 		internal PdfCircleAnnotation(PdfCosDictionary dictionary)
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
 						base.AnnotationDictionary[PdfNames.IC] = null;
 					}
 
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Annotations
 					base.AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					optionsMap[PdfNames.W] = new PdfCosNumber(value);
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -188,14 +188,14 @@ namespace Mivoza.Pdf.Annotations
 			set
 			{
 				base.StandardRectangle = value;
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}
 		}
 
 		/// <summary>
 		/// Builds the normal appearance as a Flate-compressed form XObject and stores it as /AP /N.
 		/// </summary>
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			PdfCosStream bufferMap = new PdfCosStream();
 			bufferMap[PdfNames.Type] = PdfNames.XObject;

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
                         AnnotationDictionary[PdfNames.Contents] = null;
                     }
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Annotations
                     AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Annotations
 
                     borderStyleDictionary[PdfNames.W] = new PdfCosNumber(value);
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Annotations
                 // entry in DR.
                 SetDefaultAppearance(font, TextColor);
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Annotations
                 // The font is passed through unchanged so the DA keeps its Tf part when only the
                 // colour changes.
                 SetDefaultAppearance(font, value);
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 base.StandardRectangle = value;
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Annotations
         /// Rebuilds the whole normal appearance from the stored properties. It is called after
         /// every property change, so its cost grows with the text length.
         /// </summary>
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             if (StandardRectangle.IsEmpty)
             {

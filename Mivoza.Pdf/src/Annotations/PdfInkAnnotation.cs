@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                 }
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Annotations
                     this.AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Annotations
 
                     bs[PdfNames.W] = new PdfCosNumber(value);
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Annotations
         }
 
         // generates appearance stream for the annotation
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             PdfCosStream appearance_stream = new PdfCosStream();
             appearance_stream[PdfNames.Type] = PdfNames.XObject;

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType.Line;
             // The appearance is built right away so a new annotation has a visible normal
             // appearance.
-            GenerateClient();
+            BuildNormalAppearance();
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Annotations
                         // next rebuild.
                         AnnotationDictionary[PdfNames.IC] = null;
                     }
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.C] = null;
                 }
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Annotations
                                                                 Math.Max(x1, x2) + 5 * oldWidth,
                                                                 Math.Max(y1, y2) + 5 * oldWidth});
                     }
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Annotations
                     // The enum value's name becomes the PDF name, so the enum member names must
                     // match the names the getter recognises.
                     style[0] = new PdfCosName("/" + value);
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                     // Only index 1 is replaced, leaving the start symbol untouched.
                     endStyle[1] = new PdfCosName("/" + value);
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Annotations
                                                                      Math.Min(value.Y, oldY) - 5 * width,
                                                                      Math.Max(value.X, oldX) + 5 * width,
                                                                      Math.Max(value.Y, oldY) + 5 * width});
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Annotations
                                                                      Math.Min(value.Y, oldY) - 5 * width,
                                                                      Math.Max(value.X, oldX) + 5 * width,
                                                                      Math.Max(value.Y, oldY) + 5 * width});
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Annotations
         /// opacity, rotation and line end symbols. Every setter calls this after changing the
         /// dictionary.
         /// </summary>
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             PdfCosStream form = new PdfCosStream();
             form[PdfNames.Type] = PdfNames.XObject;

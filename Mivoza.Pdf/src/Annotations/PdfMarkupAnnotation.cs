@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					base.AnnotationDictionary[PdfNames.CA] = new PdfCosNumber(value);
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}

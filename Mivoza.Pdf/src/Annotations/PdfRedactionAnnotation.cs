@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType.Redaction;
 
             // Built here so a new annotation has an appearance before any property is set.
-            GenerateClient();
+            BuildNormalAppearance();
         }
 
         internal PdfRedactionAnnotation(PdfCosDictionary dictionary)
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
                         AnnotationDictionary[PdfNames.IC] = null;
                     }
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
                     AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
 
                     bs[PdfNames.W] = new PdfCosNumber(value);
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 base.StandardRectangle = value;
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Annotations
         /// Normal appearance draws the marked area; rollover and down share one stream that shows
         /// the overlay or the filled area as it will look after redaction.
         /// </summary>
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             PdfCosStream appearanceStream = new PdfCosStream();
             //create Form XObject

@@ -277,14 +277,14 @@ namespace Mivoza.Pdf.Annotations
                     // Any placeholder change drops a loaded AP appearance in favor of the
                     // generated one.
                     isStandardAppearance = true;
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
 
         #endregion
 
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             if (isStandardAppearance)
             {

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
 			annotationType = PdfAnnotationType.RubberStamp;
 		}
 
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			// A missing name draws a single space, so the text form always has something to
 			// measure; the label is always drawn upper case.
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Annotations
 					if (PdfRubberStampAnnotationName.IsPredefinedName(value))
 					{
 						AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
-						GenerateClient();
+						BuildNormalAppearance();
 					}
 					else
 					{
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Annotations
 					// a custom stamp leaves its drawing as it is.
 					if (PdfRubberStampAnnotationName.IsPredefinedName(StampName))
 					{
-						GenerateClient();
+						BuildNormalAppearance();
 					}
 				}
 			}
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Annotations
 
 				// The appearance is redrawn even when the colour is cleared, leaving a stream
 				// without any drawing.
-				GenerateClient();
+				BuildNormalAppearance();
 			}
 		}
 
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Annotations
 			set
 			{
 				base.StandardRectangle = value;
-				GenerateClient();
+				BuildNormalAppearance();
 			}
 		}
 	}

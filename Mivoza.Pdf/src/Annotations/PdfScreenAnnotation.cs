@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Annotations
 					// Setting or clearing a placeholder always switches to a generated appearance,
 					// dropping any appearance loaded from the document.
 					isStandardAppearance = true;
-					GenerateClient();
+					BuildNormalAppearance();
 				}
 			}
 		}
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			if (isStandardAppearance)
 			{

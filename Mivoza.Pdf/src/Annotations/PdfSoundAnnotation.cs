@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
 			this.Print = true;	
 			
 			// Builds the initial appearance only after every key it may read has been set.
-			this.GenerateClient();
+			this.BuildNormalAppearance();
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 					if (Enum.IsDefined(typeof(PdfSoundAnnotationName), value))
 					{
 						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
-						this.GenerateClient();
+						this.BuildNormalAppearance();
 					}	
 					else
 					{
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Annotations
 					this.AnnotationDictionary[PdfNames.C] = null;
 				}	
 
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}	
 		}	
 
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Annotations
 
 				double[] col = value.ComponentValues;				
 				this.AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(col);
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}	
 		}	
 

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
 			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[]{ 0, 0, 1, 1 });
 			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[]{ 1, 0, 0});
             this.annotationType = PdfAnnotationType.Square;
-			this.GenerateClient();
+			this.BuildNormalAppearance();
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Annotations
 						this.AnnotationDictionary[PdfNames.IC] = null;
 					}	
 
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}	
 			}	
 		}	
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Annotations
 					this.AnnotationDictionary[PdfNames.C] = null;
 				}	
 
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}	
 		}	
 
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Annotations
 					}	
                        
 					border[PdfNames.W] = new PdfCosNumber(value);
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}	
 			}	
 		}	
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Resizing changes the bounding box, so the appearance is rebuilt.
 				base.StandardRectangle = value;
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}	
 		}
 
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Annotations
 		/// Rebuilds the Form XObject appearance from the current opacity, rectangle, rotation,
 		/// colours and width, replacing /AP.
 		/// </summary>
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			PdfCosStream content = new PdfCosStream();
             content[PdfNames.Type] = PdfNames.XObject;

@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Forms
 
 				// Default appearances are redrawn after every style change so the drawn mark
 				// matches the new caption.
-				GenerateClient();
+				BuildNormalAppearance();
 			}
 		}
 
@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			// No appearances are generated while this flag is set on the widget rectangle.
 			if (StandardRectangle.IsEmpty)

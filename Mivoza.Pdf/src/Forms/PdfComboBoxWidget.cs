@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             // Nothing is drawn when the rectangle reports AttachPane.
             if (this.StandardRectangle.IsEmpty) { return; }

@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The appearance is rebuilt after every change, including clearing, so the drawn
                 // border follows the stored value.
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     bsDict[PdfNames.W] = new PdfCosNumber(value);
 
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Forms
                     }
                 }
 
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Forms
                 // The text colour lives only inside the /DA string, so setting it rewrites /DA
                 // with the current font; a null value writes /DA without any colour operator.
                 SetDefaultAppearance(font, value);
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Forms
 
                             mk[PdfNames.R] = new PdfCosNumber(value);
 
-                            GenerateClient();
+                            BuildNormalAppearance();
                         }
 
                         break;
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Forms
                 // The colour is read back from the old /DA before it is rewritten, so changing the
                 // font keeps the existing text colour.
                 SetDefaultAppearance(font, TextColor);
-                GenerateClient();
+                BuildNormalAppearance();
             }
         }
 

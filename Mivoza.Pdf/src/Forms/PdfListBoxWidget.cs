@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Forms
         /// Builds the normal appearance stream. This is skipped when the AttachPane flag of
         /// DisposePane is set.
         /// </summary>
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             if (this.StandardRectangle.IsEmpty)
             {

@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Forms
                     // selection.
                     for (int i = 0; i < this.Widgets.Count; i++)
                     {
-                        this.Widgets[i].GenerateClient();
+                        this.Widgets[i].BuildNormalAppearance();
                     }
                 }
             }
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Forms
                 // when the selection is unchanged.
                 for (int i = 0; i < this.Widgets.Count; i++)
                 {
-                    this.Widgets[i].GenerateClient();
+                    this.Widgets[i].BuildNormalAppearance();
                 }
             }
         }

@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Forms
 				}
 
 				// The appearance is rebuilt even when the caption has not changed.
-				this.GenerateClient();
+				this.BuildNormalAppearance();
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Forms
 					}
 
 					// The appearance is rebuilt only when the icon reference actually changes.
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Forms
 				if (m_iconsize != value)
 				{
 					m_iconsize = value;
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Forms
 					}
 					map[PdfNames.TP] = new PdfCosNumber((int)value);
 
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Forms
 					// The number is stored as a double and read back with SortEditor, so enum
 					// values must stay whole numbers.
 					this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((double)value);
-					this.GenerateClient();
+					this.BuildNormalAppearance();
 				}
 			}
 		}
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Generates an appearance stream by using the current widget field's value.
 		/// </summary>
-		internal override void GenerateClient()
+		internal override void BuildNormalAppearance()
 		{
 			// No appearance is generated while DisposePane.IsEmpty is set.
 			if (this.StandardRectangle.IsEmpty)

@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Forms
             }
             else
             {
-                widget.GenerateClient();
+                widget.BuildNormalAppearance();
             }
         }
         #endregion

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Forms
         /// Builds the visible signature text. Nothing happens when the field has no signature, and
         /// the appearance keeps its previous content.
         /// </summary>
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             if (this.SignatureField.Signature == null)
             {

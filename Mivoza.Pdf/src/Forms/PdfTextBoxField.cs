@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Forms
 
                 for (int i = 0; i < this.Widgets.Count; i++)
                 {
-                    this.Widgets[i].GenerateClient();
+                    this.Widgets[i].BuildNormalAppearance();
                 }
             }
         }

@@ -88,12 +88,12 @@ namespace Mivoza.Pdf.Forms
                     // Q is always written on this widget's own dictionary, shadowing any inherited
                     // value from then on.
                     AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((double)value);
-                    GenerateClient();
+                    BuildNormalAppearance();
                 }
             }
         }
 
-        internal override void GenerateClient()
+        internal override void BuildNormalAppearance()
         {
             // Do not generate appearance if it is not supposed to have appearance.
             if (StandardRectangle.IsEmpty)
