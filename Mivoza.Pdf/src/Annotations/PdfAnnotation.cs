@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Annotations
 
             // Order matters: the appearance stub is connected before actions are read, and both
             // rely on the dictionary assigned above.
-            this.ConnectStub();
+            this.LoadNormalAppearance();
             this.LoadAdditionalActions();
         }
 
@@ -1011,7 +1011,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Connect normal appearance stub.
         /// </summary>
-        internal virtual void ConnectStub()
+        internal virtual void LoadNormalAppearance()
         {
             PdfCosDictionary apMap = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (apMap != null)

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
             : base(dictionary)
         {
             annotationType = PdfAnnotationType.FreeText;
-            ConnectStub();
+            LoadNormalAppearance();
         }
 
         /// <summary>
@@ -347,9 +347,9 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal override void ConnectStub()
+        internal override void LoadNormalAppearance()
         {
-            base.ConnectStub();
+            base.LoadNormalAppearance();
 
             string fontName = "";
             double fontSize = 0.0d;

@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Forms
 		/// Loads existing /N, /R and /D state streams; "/Off" fills the unchecked slot and any
 		/// other state the checked slot, the last such key winning.
 		/// </summary>
-		internal override void ConnectStub()
+		internal override void LoadNormalAppearance()
 		{
 			PdfCosDictionary appearanceDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			

@@ -670,9 +670,9 @@ namespace Mivoza.Pdf.Forms
             page = null;
         }
 
-        internal override void ConnectStub()
+        internal override void LoadNormalAppearance()
         {
-            base.ConnectStub();
+            base.LoadNormalAppearance();
 
             var fontName = "";
             double fontSize = 0;

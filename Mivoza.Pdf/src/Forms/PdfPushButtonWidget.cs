@@ -371,11 +371,11 @@ namespace Mivoza.Pdf.Forms
 		/// Connects the widget definition.
 		/// Loads the normal, rollover and down appearances and the icon from the raw data.
 		/// </summary>
-		internal override void ConnectStub()
+		internal override void LoadNormalAppearance()
 		{
 			// The base class must connect first because the dictionaries below are read from
 			// AnnotationDictionary.
-			base.ConnectStub();
+			base.LoadNormalAppearance();
 
 			// parse ap
 			PdfCosDictionary apDict = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
