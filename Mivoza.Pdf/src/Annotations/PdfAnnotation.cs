@@ -1217,7 +1217,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Add required actions.
         /// </summary>
-        internal void AddAction()
+        internal void FixAllAppearanceResources()
         {
             PdfCosDictionary apMap = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (apMap != null)
