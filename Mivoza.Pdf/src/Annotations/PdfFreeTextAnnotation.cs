@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.Annotations
                 if (fontDictionaryContainer != null)
                 {
                     // The font is rebuilt only when DR holds an entry for that name. Otherwise
-                    // Font stays null, and GenerateClient then draws only the border and fill.
+                    // Font stays null, and BuildNormalAppearance then draws only the border and fill.
                     font = PdfFont.FromDictionary(fontDictionaryContainer);
 
                     if (font != null)

@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfFormXObject OverlayAppearance
         {
             // Changing the overlay does not rebuild the appearance; the rollover and down streams
-            // pick it up at the next GenerateClient call.
+            // pick it up at the next BuildNormalAppearance call.
             get { return roId; }
             set
             {

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Annotations
 				}	
 				else
 				{
-					// A null border colour removes /C, and GenerateClient then draws no stroke.
+					// A null border colour removes /C, and BuildNormalAppearance then draws no stroke.
 					this.AnnotationDictionary[PdfNames.C] = null;
 				}	
 

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Forms
         #endregion // Constructors
 
         /// <summary>
-        /// Null when the owning field is not a text box field; GenerateClient dereferences it
+        /// Null when the owning field is not a text box field; BuildNormalAppearance dereferences it
         /// without a check.
         /// </summary>
         internal PdfTextBoxField TextBoxField
