@@ -29,33 +29,33 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				PdfColor alarmId = null;
-				PdfCosArray tablePart = base.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
+				PdfColor color = null;
+				PdfCosArray colorArray = base.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
-				if (tablePart != null)
+				if (colorArray != null)
 				{
-					double[] initial = tablePart.ToDoubleArray();
+					double[] components = colorArray.ToDoubleArray();
 					// The number of components picks the colour space: 1 gray, 3 RGB, 4 CMYK. Any
 					// other length gives null.
-					switch (initial.Length)
+					switch (components.Length)
 					{
 					case 1:
-						alarmId = new PdfGrayColor(initial[0]);
+						color = new PdfGrayColor(components[0]);
 						break;
 
 					case 3:
 						// RGB components from 0 to 1 are scaled to bytes with rounding, for
 						// example 0.5 gives 128.
-						alarmId = new PdfRgbColor((byte)((255 * initial[0]) + 0.5), (byte)((255 * initial[1]) + 0.5), (byte)((255 * initial[2]) + 0.5));
+						color = new PdfRgbColor((byte)((255 * components[0]) + 0.5), (byte)((255 * components[1]) + 0.5), (byte)((255 * components[2]) + 0.5));
 						break;
 
 					case 4:
-						alarmId = new PdfCmykColor(initial[0], initial[1], initial[2], initial[3]);
+						color = new PdfCmykColor(components[0], components[1], components[2], components[3]);
 						break;
 					}
 				}
 
-				return alarmId;
+				return color;
 			}
 
 			set
@@ -70,8 +70,8 @@ namespace Mivoza.Pdf.Annotations
 							throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
 
-						double[] dependencyMap = value.ComponentValues;
-						base.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(dependencyMap);
+						double[] components = value.ComponentValues;
+						base.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(components);
 					}
 					else
 					{
