@@ -87,29 +87,29 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				PdfColor alarmId = null;
-				PdfCosArray optionsMap = base.AnnotationDictionary[PdfNames.C] as PdfCosArray;
+				PdfColor color = null;
+				PdfCosArray colorArray = base.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
-				if (optionsMap != null)
+				if (colorArray != null)
 				{
-					double[] initial = optionsMap.ToDoubleArray();
-					switch (initial.Length)
+					double[] components = colorArray.ToDoubleArray();
+					switch (components.Length)
 					{
 					case 1:
-						alarmId = new PdfGrayColor(initial[0]);
+						color = new PdfGrayColor(components[0]);
 						break;
 
 					case 3:
-						alarmId = new PdfRgbColor((byte)((255 * initial[0]) + 0.5), (byte)((255 * initial[1]) + 0.5), (byte)((255 * initial[2]) + 0.5));
+						color = new PdfRgbColor((byte)((255 * components[0]) + 0.5), (byte)((255 * components[1]) + 0.5), (byte)((255 * components[2]) + 0.5));
 						break;
 
 					case 4:
-						alarmId = new PdfCmykColor(initial[0], initial[1], initial[2], initial[3]);
+						color = new PdfCmykColor(components[0], components[1], components[2], components[3]);
 						break;
 					}
 				}
 
-				return alarmId;
+				return color;
 			}
 
 			set
@@ -123,8 +123,8 @@ namespace Mivoza.Pdf.Annotations
 						throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] dependencyMap = value.ComponentValues;
-					base.AnnotationDictionary[PdfNames.C] = new PdfCosArray(dependencyMap);
+					double[] components = value.ComponentValues;
+					base.AnnotationDictionary[PdfNames.C] = new PdfCosArray(components);
 				}
 				else
 				{
