@@ -141,11 +141,11 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /BS or /W means a width of 1.
 				double width = 1;
-				PdfCosDictionary optionsMap = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary borderStyle = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
-				if (optionsMap != null)
+				if (borderStyle != null)
 				{
-					width = optionsMap.CleanMenuItem("/W", 1.0);
+					width = borderStyle.CleanMenuItem("/W", 1.0);
 				}
 
 				return width;
@@ -160,16 +160,16 @@ namespace Mivoza.Pdf.Annotations
 
 				if (this.BorderWidth != value)
 				{
-					PdfCosDictionary optionsMap = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
-					if (optionsMap == null)
+					PdfCosDictionary borderStyle = base.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
+					if (borderStyle == null)
 					{
-						optionsMap = new PdfCosDictionary();
-						base.AnnotationDictionary[PdfNames.BS] = optionsMap;
+						borderStyle = new PdfCosDictionary();
+						base.AnnotationDictionary[PdfNames.BS] = borderStyle;
 						// A new border style dictionary starts with style /S, a solid border.
-						optionsMap[PdfNames.S] = PdfNames.S;
+						borderStyle[PdfNames.S] = PdfNames.S;
 					}
 
-					optionsMap[PdfNames.W] = new PdfCosNumber(value);
+					borderStyle[PdfNames.W] = new PdfCosNumber(value);
 					this.BuildNormalAppearance();
 				}
 			}
