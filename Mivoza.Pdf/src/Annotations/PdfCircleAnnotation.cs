@@ -197,10 +197,10 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		internal override void BuildNormalAppearance()
 		{
-			PdfCosStream bufferMap = new PdfCosStream();
-			bufferMap[PdfNames.Type] = PdfNames.XObject;
-			bufferMap[PdfNames.Subtype] = PdfNames.Form;
-			bufferMap[PdfNames.FormType] = new PdfCosNumber(1.0);
+			PdfCosStream appearanceStream = new PdfCosStream();
+			appearanceStream[PdfNames.Type] = PdfNames.XObject;
+			appearanceStream[PdfNames.Subtype] = PdfNames.Form;
+			appearanceStream[PdfNames.FormType] = new PdfCosNumber(1.0);
 
 			PdfCosArray procSet = new PdfCosArray();
 			procSet.Add(PdfNames.PDF);
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfCosDictionary resources = new PdfCosDictionary();
 			resources[PdfNames.ProcSet] = procSet;
 
-			string workItem = "";
+			string opacityCommand = "";
 
 			// Transparency is applied through a named ExtGState that sets both stroke and fill
 			// alpha.
@@ -223,30 +223,30 @@ namespace Mivoza.Pdf.Annotations
 				extGState["/Opacity"] = cosDict;
 
 				resources[PdfNames.ExtGState] = extGState;
-				workItem = string.Format("/{0}", "Opacity") + " gs\r\n";
+				opacityCommand = string.Format("/{0}", "Opacity") + " gs\r\n";
 			}
 
-			bufferMap[PdfNames.Resources] = resources;
+			appearanceStream[PdfNames.Resources] = resources;
 
 			PdfStandardRectangle cropBox = this.StandardRectangle;
-			double codeChar = cropBox.Width;
-			double digitalSig = cropBox.Height;
-			int format = this.Rotation;
+			double width = cropBox.Width;
+			double height = cropBox.Height;
+			int rotation = this.Rotation;
 			// At quarter turns width and height swap, so the bounding box follows the rotated
 			// shape.
-			if (format == 90 || format == 270 || format == -270 || format == -90)
+			if (rotation == 90 || rotation == 270 || rotation == -270 || rotation == -90)
 			{
-				codeChar = cropBox.Height;
-				digitalSig = cropBox.Width;
+				width = cropBox.Height;
+				height = cropBox.Width;
 			}
 
-			double[] boundingBox = new double[4] { 0, 0, codeChar, digitalSig };
-			bufferMap[PdfNames.BBox] = new PdfCosArray(boundingBox);
-			double[] bitmap = ContentOperatorWriter.BuildPageRotationMatrix(boundingBox, format);
-			bufferMap[PdfNames.Matrix] = new PdfCosArray(bitmap);
+			double[] boundingBox = new double[4] { 0, 0, width, height };
+			appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
+			double[] matrix = ContentOperatorWriter.BuildPageRotationMatrix(boundingBox, rotation);
+			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
-			bufferMap.InternalStream = new PdfBlockStream();
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, workItem);
+			appearanceStream.InternalStream = new PdfBlockStream();
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, opacityCommand);
 			double borderWidth = this.BorderWidth;
 
 			//initializing string []commands                      
@@ -254,63 +254,63 @@ namespace Mivoza.Pdf.Annotations
 
 			// The paint operator index starts at 0 (none), becomes 2 for stroke, 1 for fill and 3
 			// when both are set.
-			int eventName = 0;
+			int paintOperatorIndex = 0;
 			if (this.BorderColor != null && borderWidth > 0)
 			{
-				int doc = this.BorderColor.GetComponents(this.doubleBuffer, 0);
-				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, true);
-				eventName = 2;
+				int componentCount = this.BorderColor.GetComponents(this.doubleBuffer, 0);
+				PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, componentCount, true);
+				paintOperatorIndex = 2;
 			}
 
 			if (this.InteriorColor != null)
 			{
-				int doc = this.InteriorColor.GetComponents(this.doubleBuffer, 0);
-				PdfTokenWriter.WriteDeviceColor(bufferMap.InternalStream, this.doubleBuffer, 0, doc, false);
-				eventName++;
+				int componentCount = this.InteriorColor.GetComponents(this.doubleBuffer, 0);
+				PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, componentCount, false);
+				paintOperatorIndex++;
 			}
 
 			if (borderWidth > 0)
 			{
-				Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { borderWidth });
-				PdfTokenWriter.WriteText(bufferMap.InternalStream, "w\n");
+				Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { borderWidth });
+				PdfTokenWriter.WriteText(appearanceStream.InternalStream, "w\n");
 			}
 
 			// This is the usual Bezier factor for approximating a quarter ellipse with one cubic
 			// curve.
 			double magic = 0.552299976348877;
-			double wX = codeChar / 2;
-			double hX = digitalSig / 2;
+			double wX = width / 2;
+			double hX = height / 2;
 			// The radii are inset by half the border width plus one unit so the stroke stays
 			// inside the box, for example width 20 with border 2 gives a radius of 8.
-			double widthPadding = (codeChar - borderWidth) / 2 - 1;
-			double heightPadding = (digitalSig - borderWidth) / 2 - 1;
+			double widthPadding = (width - borderWidth) / 2 - 1;
+			double heightPadding = (height - borderWidth) / 2 - 1;
 
 			// The path starts at the right-hand point and runs counterclockwise through four
 			// quarter arcs back to that point.
-			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + widthPadding, hX });
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, "m\n");
+			Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { wX + widthPadding, hX });
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, "m\n");
 
-			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { wX + widthPadding, hX + (heightPadding * magic), wX + (widthPadding * magic), hX + heightPadding, wX, hX + heightPadding });
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { wX - (widthPadding * magic), hX + heightPadding, wX - widthPadding, hX + (heightPadding * magic), wX - widthPadding, hX });
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { wX - (widthPadding), hX - (heightPadding * magic), wX - (widthPadding * magic), hX - heightPadding, wX, hX - heightPadding });
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, "c\n");
 
-			Pcl.PdfTokenWriter.WriteNumbers(bufferMap.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, "c\n");
+			Pcl.PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new[] { wX + (widthPadding * magic), hX - heightPadding, wX + widthPadding, hX - (heightPadding * magic), wX + widthPadding, hX });
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, "c\n");
 
-			PdfTokenWriter.WriteText(bufferMap.InternalStream, commands[eventName] + "\n");
-			bufferMap.InternalStream = StreamFilters.FlateEncode(bufferMap.InternalStream);
-			bufferMap[PdfNames.Filter] = PdfNames.FlateDecode;
+			PdfTokenWriter.WriteText(appearanceStream.InternalStream, commands[paintOperatorIndex] + "\n");
+			appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
+			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
-			PdfCosDictionary optionsMap = new PdfCosDictionary();
-			optionsMap[PdfNames.N] = bufferMap;
-			base.AnnotationDictionary[PdfNames.AP] = optionsMap;
+			PdfCosDictionary appearances = new PdfCosDictionary();
+			appearances[PdfNames.N] = appearanceStream;
+			base.AnnotationDictionary[PdfNames.AP] = appearances;
 
-			base.appearance = new PdfAnnotationAppearance(bufferMap);
+			base.appearance = new PdfAnnotationAppearance(appearanceStream);
 		}
 	}
 }
