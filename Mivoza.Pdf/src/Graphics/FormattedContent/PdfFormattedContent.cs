@@ -87,46 +87,46 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				// other lines add height by the line spacing mode, and the last line adds
 				// SpacingAfter. For example, tallest blocks of 12, Multiple with LineSpacing 1.5,
 				// and spacing 6 before and 4 after give 6+12+18+4 = 40 for two lines.
-				double ownParams = 0;
+				double height = 0;
 
 				for (int i = 0; i < wrappedLines.Count; i++)
 				{
 					if (wrappedLines[i].ToggleDirectory)
 					{
-						ownParams += wrappedLines[i].ReducePage.SpacingBefore;
+						height += wrappedLines[i].ReducePage.SpacingBefore;
 					}
 
 					// The very first line is counted at its own height even when it does not start
 					// a paragraph. This holds for the remainder left after a split.
 					if (i == 0 || wrappedLines[i].ToggleDirectory)
 					{
-						ownParams += wrappedLines[i].CloneDialog;
+						height += wrappedLines[i].CloneDialog;
 					}
 					else
 					{
 						switch (wrappedLines[i].ReducePage.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								ownParams += wrappedLines[i].CloneDialog;
+								height += wrappedLines[i].CloneDialog;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
-								ownParams += wrappedLines[i].ReducePage.LineSpacing;
+								height += wrappedLines[i].ReducePage.LineSpacing;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								ownParams += wrappedLines[i].CloneDialog * wrappedLines[i].ReducePage.LineSpacing;
+								height += wrappedLines[i].CloneDialog * wrappedLines[i].ReducePage.LineSpacing;
 								break;
 						}
 					}
 
 					if (wrappedLines[i].SplitAssistant)
 					{
-						ownParams += wrappedLines[i].ReducePage.SpacingAfter;
+						height += wrappedLines[i].ReducePage.SpacingAfter;
 					}
 				}
 
-				return ownParams;
+				return height;
 			}
 		}
 
