@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					throw new InvalidOperationException("The ParagraphHeights property can be read after the Wrap method has been called with a specific width.");
 				}
 
-				double[] ownParams = new double[paragraphs.Count];
+				double[] heights = new double[paragraphs.Count];
 
 				// The index starts at -1 and rises on the first line and on each paragraph start.
 				// Every line therefore adds to the paragraph it belongs to.
@@ -154,39 +154,39 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						i++;
 						if (wrappedLines[j].ToggleDirectory)
 						{
-							ownParams[i] += wrappedLines[j].ReducePage.SpacingBefore;
+							heights[i] += wrappedLines[j].ReducePage.SpacingBefore;
 						}
 					}
 
 					if (wrappedLines[j].ToggleDirectory || j == 0)
 					{
-						ownParams[i] += wrappedLines[j].CloneDialog;
+						heights[i] += wrappedLines[j].CloneDialog;
 					}
 					else
 					{
 						switch (wrappedLines[j].ReducePage.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								ownParams[i] += wrappedLines[j].CloneDialog;
+								heights[i] += wrappedLines[j].CloneDialog;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
-								ownParams[i] += wrappedLines[j].ReducePage.LineSpacing;
+								heights[i] += wrappedLines[j].ReducePage.LineSpacing;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								ownParams[i] += wrappedLines[j].CloneDialog * wrappedLines[j].ReducePage.LineSpacing;
+								heights[i] += wrappedLines[j].CloneDialog * wrappedLines[j].ReducePage.LineSpacing;
 								break;
 						}
 					}
 
 					if (wrappedLines[j].SplitAssistant)
 					{
-						ownParams[i] += wrappedLines[j].ReducePage.SpacingAfter;
+						heights[i] += wrappedLines[j].ReducePage.SpacingAfter;
 					}
 				}
 
-				return ownParams;
+				return heights;
 			}
 		}
 
