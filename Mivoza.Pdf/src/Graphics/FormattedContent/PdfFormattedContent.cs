@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal WrappedLineCollection SplitProject
+		internal WrappedLineCollection WrappedLines
 		{
 			get
 			{
