@@ -2569,7 +2569,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.DrawBlockBackgrounds(txtInfo, lineCount);
 
-            this.DrawMultiScript(txtInfo, lineCount, text.UncheckFile);
+            this.DrawMultiScript(txtInfo, lineCount, text.WrapWidth);
 
             this.DecorateTextBoxList(txtInfo, lineCount);
 
@@ -2580,7 +2580,7 @@ namespace Mivoza.Pdf.Graphics
             
             // Links are added after the restore, with the page offset applied here instead of the
             // stream transform.
-            this.AddLinkAnnotations(txtInfo, x, y + textAdjustmentY, lineCount, text.UncheckFile);
+            this.AddLinkAnnotations(txtInfo, x, y + textAdjustmentY, lineCount, text.WrapWidth);
         }
 
         /// <summary>

@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal double UncheckFile
+		internal double WrapWidth
 		{
 			get
 			{
