@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal bool FindVector
+		internal bool IsSplit
 		{
 			get
 			{
