@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			// The returned part gets the moved lines directly and is marked as split, so it is
 			// never wrapped again from its own paragraphs.
 			PdfFormattedContent calculateItem = new PdfFormattedContent();
-			calculateItem.CloneNetwork(ownParams, width);
+			calculateItem.SetWrappedLines(ownParams, width);
 			calculateItem.isSplit = true;
 
 			return calculateItem;
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal void CloneNetwork(WrappedLineCollection lines, double width)
+		internal void SetWrappedLines(WrappedLineCollection lines, double width)
 		{
 			wrappedLines = lines;
 			wrapWidth = width;
