@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			// matches on the new first remaining line.
 			if (updateParagraphs)
 			{
-				CloneDialog();
+				TrimSplitParagraphs();
 			}
 
 			// The returned part gets the moved lines directly and is marked as split, so it is
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// partway through a paragraph, that paragraph is replaced by a new one built from the
 		/// remaining blocks.
 		/// </summary>
-		private void CloneDialog()
+		private void TrimSplitParagraphs()
 		{
 			if (wrappedLines.Count == 0)
 			{
