@@ -2508,7 +2508,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Layout is done once for the width. Every later pass walks the same line list, so
             // their y bookkeeping must stay in step.
-            WrappedLineCollection txtInfo = text.FormatFile(width);
+            WrappedLineCollection txtInfo = text.WrapLines(width);
 
             double textActualHeight = txtInfo.GenerateConnection;
 

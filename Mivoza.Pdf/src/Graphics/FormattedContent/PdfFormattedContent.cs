@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// <returns>Returns new instance of <see cref="PdfFormattedContent"/> class.</returns>
 		public PdfFormattedContent SplitByBox(double width, double height, bool updateParagraphs)
 		{
-			wrappedLines = FormatFile(width);
+			wrappedLines = WrapLines(width);
 
 			if (wrappedLines.Count == 0)
 			{
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				return;
 			}
 
-			wrappedLines = FormatFile(width);
+			wrappedLines = WrapLines(width);
 		}
 
 		/// <summary>
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			paragraphs.Insert(0, paragraph);
 		}
 
-		internal WrappedLineCollection FormatFile(double width)
+		internal WrappedLineCollection WrapLines(double width)
 		{
 			// A width of zero means reuse the last positive width. Otherwise 999999 is used, which
 			// in effect means no wrapping.
