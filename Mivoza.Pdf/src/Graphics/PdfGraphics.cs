@@ -2561,7 +2561,7 @@ namespace Mivoza.Pdf.Graphics
             ContentOperatorWriter.ConcatMatrix(this.contentStream.InternalStream, 1d, 0d, 0d, 1d, 0d, textAdjustmentY);
 
             // Only the lines that fit in the height are drawn. All four passes use the same count.
-            int lineCount = text.PublishSymbol(height);
+            int lineCount = text.CountFittedLines(height);
 
             // Paragraph backgrounds are painted first, then block backgrounds, then text, then
             // decorations. This order keeps the text on top of its fills.

@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			// The count of lines is taken from the full wrapped list before any lines are moved
 			// out.
-			int i = PublishSymbol(height);
+			int i = CountFittedLines(height);
 
 			// Fitted lines are always taken from the front. What stays in this instance is the
 			// remainder that flows onward.
@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			return wrappedLines;
 		}
 
-		internal int PublishSymbol(double height)
+		internal int CountFittedLines(double height)
 		{
 			double over;
 			int countFittedLines = PublishSymbol(height, out over);
