@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		internal int CountFittedLines(double height)
 		{
 			double over;
-			int countFittedLines = PublishSymbol(height, out over);
+			int countFittedLines = CountFittedLines(height, out over);
 			return countFittedLines;
 		}
 
@@ -599,9 +599,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// Height. SpacingAfter is not needed for the last line to fit, but it is charged before
 		/// the next line is tested. The loop stops at the first line that does not fit.
 		/// </summary>
-		internal int PublishSymbol(double height, out double fittedHeight)
+		internal int CountFittedLines(double height, out double fittedHeight)
 		{
-			int ownParams = 0;
+			int fittedLineCount = 0;
 			fittedHeight = 0;
 
 			double tempHeight = 0;
@@ -642,7 +642,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (includedHeight + tempHeight <= height)
 				{
 					fittedHeight = includedHeight + tempHeight;
-					ownParams++;
+					fittedLineCount++;
 
 					if (wrappedLines[i].SplitAssistant)
 					{
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				}
 			}
 
-			return ownParams;
+			return fittedLineCount;
 		}
 
 		/// <summary>
