@@ -241,17 +241,17 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				return null;
 			}
 
-			WrappedLineCollection ownParams = new WrappedLineCollection();
+			WrappedLineCollection fittedLines = new WrappedLineCollection();
 
 			// The count of lines is taken from the full wrapped list before any lines are moved
 			// out.
-			int i = CountFittedLines(height);
+			int fittedLineCount = CountFittedLines(height);
 
 			// Fitted lines are always taken from the front. What stays in this instance is the
 			// remainder that flows onward.
-			for (int j = 0; j < i; j++)
+			for (int j = 0; j < fittedLineCount; j++)
 			{
-				ownParams.Add(wrappedLines[0]);
+				fittedLines.Add(wrappedLines[0]);
 				wrappedLines.RemoveAt(0);
 			}
 
@@ -264,11 +264,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			// The returned part gets the moved lines directly and is marked as split, so it is
 			// never wrapped again from its own paragraphs.
-			PdfFormattedContent calculateItem = new PdfFormattedContent();
-			calculateItem.SetWrappedLines(ownParams, width);
-			calculateItem.isSplit = true;
+			PdfFormattedContent fittedContent = new PdfFormattedContent();
+			fittedContent.SetWrappedLines(fittedLines, width);
+			fittedContent.isSplit = true;
 
-			return calculateItem;
+			return fittedContent;
 		}
 
 		/// <summary>
