@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
 				double currentLineHeight = 0;
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					currentLineHeight = System.Math.Max(currentLineHeight, blocks[i].PublishSymbol);
+					currentLineHeight = System.Math.Max(currentLineHeight, blocks[i].LineHeight);
 				}
 				return currentLineHeight;
 			}

@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
     {
         public PdfFormattedBlock() { }
 
-        internal virtual double PublishSymbol { get { return 0; } }
+        internal virtual double LineHeight { get { return 0; } }
 
-        internal virtual double HideSymbol { get { return PublishSymbol; } }
+        internal virtual double HideSymbol { get { return LineHeight; } }
 
         internal virtual double ToggleDirectory { get { return 0; } }
 

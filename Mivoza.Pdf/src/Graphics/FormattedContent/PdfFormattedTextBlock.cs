@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			subscript.AddRange(source.Subscript);
 		}
 
-		internal override double PublishSymbol
+		internal override double LineHeight
 		{
 			get
 			{
