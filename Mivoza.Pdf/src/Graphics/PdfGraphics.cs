@@ -2738,7 +2738,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, superSub.BackgroundColor, this.graphicsContainer);
 
-                                ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.HideSymbol, 0d);
+                                ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, deltaX, -deltaY + lineY, superSubAdvanceWidth, -superSub.Ascent, 0d);
 
                                 ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                             }
@@ -3353,7 +3353,7 @@ namespace Mivoza.Pdf.Graphics
 
                                     // The superscript or subscript link is shifted by the script
                                     // offset, with the block's own height.
-                                    annotation.VisualRectangle = new PdfVisualRectangle(x + deltaX, -deltaY + y + lineY - superSub.HideSymbol, superSubAdvanceWidth, superSub.HideSymbol);
+                                    annotation.VisualRectangle = new PdfVisualRectangle(x + deltaX, -deltaY + y + lineY - superSub.Ascent, superSubAdvanceWidth, superSub.Ascent);
                                 }
                             }
 

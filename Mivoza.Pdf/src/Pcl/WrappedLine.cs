@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					ownParams = System.Math.Max(ownParams, blocks[i].HideSymbol);
+					ownParams = System.Math.Max(ownParams, blocks[i].Ascent);
 				}
 
 				return ownParams;

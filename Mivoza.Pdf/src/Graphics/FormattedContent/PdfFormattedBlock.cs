@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         internal virtual double LineHeight { get { return 0; } }
 
-        internal virtual double HideSymbol { get { return LineHeight; } }
+        internal virtual double Ascent { get { return LineHeight; } }
 
         internal virtual double ToggleDirectory { get { return 0; } }
 

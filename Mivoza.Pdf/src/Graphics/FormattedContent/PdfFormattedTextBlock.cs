@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal override double HideSymbol
+		internal override double Ascent
 		{
 			get
 			{
@@ -141,12 +141,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int i = 0; i < superscript.Count; i++)
 				{
-					maxSuperscriptHeight = Math.Max(superscript[i].HideSymbol, maxSuperscriptHeight);
+					maxSuperscriptHeight = Math.Max(superscript[i].Ascent, maxSuperscriptHeight);
 				}
 
 				// The superscript baseline is raised by 0.65 of the tallest superscript height,
 				// measured from this block's height value.
-				return HideSymbol - 0.65 * maxSuperscriptHeight;
+				return Ascent - 0.65 * maxSuperscriptHeight;
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int i = 0; i < subscript.Count; i++)
 				{
-					maxSubscriptHeight = Math.Max(subscript[i].HideSymbol, maxSubscriptHeight);
+					maxSubscriptHeight = Math.Max(subscript[i].Ascent, maxSubscriptHeight);
 				}
 
 				// The subscript baseline is lowered by 0.3 of the tallest subscript height. For
