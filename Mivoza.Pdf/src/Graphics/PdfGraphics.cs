@@ -2683,7 +2683,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Justified lines use the stretched width, except on a paragraph's last line
                     // and on lines marked by HideSymbol.
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.ToggleDirectory;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
@@ -2732,7 +2732,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock superSub = superSubBlocks[j];
 
-                            double superSubAdvanceWidth = superSub.ToggleDirectory;
+                            double superSubAdvanceWidth = superSub.Width;
 
                             if (superSub.BackgroundColor != null && superSub.BackgroundColor.Color != null)
                             {
@@ -2879,7 +2879,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        blockAdvanceWidth = currentBlock.ToggleDirectory;
+                        blockAdvanceWidth = currentBlock.Width;
 
                         cleanTextBytes = currentBlock.Font.EncodeText(name);
                     }
@@ -3050,7 +3050,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double fontDescent = Math.Max(superSub.ResolveActivator, superSub.CloseQueue);
 
-                    blockAdvanceWidth = superSub.ToggleDirectory;
+                    blockAdvanceWidth = superSub.Width;
 
                     cleanTextBytes = superSub.Font.EncodeText(superSub.Text);
 
@@ -3101,7 +3101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.ToggleDirectory;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.Width;
 
                     double fontDescent = Math.Max(curBlock.CloseQueue, curBlock.ResolveActivator);
 
@@ -3169,7 +3169,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock superSub = superSubBlocks[j];
 
-                            double blockAdvanceWidth1 = superSub.ToggleDirectory;
+                            double blockAdvanceWidth1 = superSub.Width;
 
                             if (superSub.TextColor != null && superSub.TextColor.Color != null)
                             {
@@ -3268,7 +3268,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.SplitAssistant : textBlock.ToggleDirectory;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.SplitAssistant : textBlock.Width;
 
                     double fontDescent = Math.Max(textBlock.CloseQueue, textBlock.ResolveActivator);
 
@@ -3333,7 +3333,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock superSub = superSubBlocks[k];
 
-                            double superSubAdvanceWidth = superSub.ToggleDirectory;
+                            double superSubAdvanceWidth = superSub.Width;
 
                             if (superSub.Action != null)
                             {

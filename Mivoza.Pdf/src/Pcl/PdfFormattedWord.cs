@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Gets the sum of this value over all text blocks.
         /// </summary>
-		internal override double ToggleDirectory
+		internal override double Width
         {
             get
             {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
                 double estimatedWidth = 0;
                 for (int i00 = 0; i00 < this.textBlocks.Count; i00++)
                 {
-					estimatedWidth += this.textBlocks[i00].ToggleDirectory;
+					estimatedWidth += this.textBlocks[i00].Width;
                 }
 
                 return estimatedWidth;

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Pcl
 
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					ownParams += blocks[i].ToggleDirectory;
+					ownParams += blocks[i].Width;
 				}
 
 				return ownParams;
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static double AllocateConfig(WrappedLine line, double width)
 		{
-			double lineBulletWidth = line.ReducePage.Bullet != null && !line.ToggleDirectory ? line.ReducePage.Bullet.ToggleDirectory : 0;
+			double lineBulletWidth = line.ReducePage.Bullet != null && !line.ToggleDirectory ? line.ReducePage.Bullet.Width : 0;
 			double lineWidth = width - line.ReducePage.LeftIndentation - line.ReducePage.RightIndentation - lineBulletWidth;
 			double widthOffset = line.ReducePage.LeftIndentation + lineBulletWidth;
 

@@ -8,11 +8,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         internal virtual double Ascent { get { return LineHeight; } }
 
-        internal virtual double ToggleDirectory { get { return 0; } }
+        internal virtual double Width { get { return 0; } }
 
         internal virtual double SplitAssistant
         {
-            get { return ToggleDirectory; }
+            get { return Width; }
             set { }
         }
 

@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				if (paragraphs[i].Bullet != null)
 				{
-					lineWidth -= paragraphs[i].Bullet.ToggleDirectory;
+					lineWidth -= paragraphs[i].Bullet.Width;
 					wrappedLines[wrappedLines.Count - 1].CloneNetwork.Add(paragraphs[i].Bullet);
 				}
 
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						// A new line starts when a word does not fit, or when the previous word
 						// ended with a line break. The first word always stays on the opening
 						// line, even if it is too wide.
-						if ((line.ToggleDirectory > widthLeft && currentLine > 0) || hasLineBreak)
+						if ((line.Width > widthLeft && currentLine > 0) || hasLineBreak)
 						{
 							wrappedLines.Add(new WrappedLine());
 							wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
@@ -504,7 +504,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							newFirstBlock.Text = newFirstBlock.Text.TrimStart('\r', '\n', ' ', '\t');
 						}
 
-						widthLeft = widthLeft - line.ToggleDirectory;
+						widthLeft = widthLeft - line.Width;
 						isLineStart = false;
 
 						WrappedLine newLine = wrappedLines[wrappedLines.Count - 1];
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (wrappedLines[i].ToggleDirectory && wrappedLines[i].ReducePage.Bullet != null)
 				{
 					firstJustified = 1;
-					wrappedLines[i].CloneNetwork[0].SplitAssistant = wrappedLines[i].CloneNetwork[0].ToggleDirectory;
+					wrappedLines[i].CloneNetwork[0].SplitAssistant = wrappedLines[i].CloneNetwork[0].Width;
 				}
 
 				for (int j = firstJustified; j < currentBlocks.Count; j++)
@@ -559,11 +559,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 					if (!hasSpaces[j])
 					{
-						widthLeft -= currentBlocks[j].ToggleDirectory;
+						widthLeft -= currentBlocks[j].Width;
 					}
 					else
 					{
-						spaceWidth += currentBlocks[j].ToggleDirectory;
+						spaceWidth += currentBlocks[j].Width;
 					}
 				}
 
@@ -575,11 +575,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						// own widths. For example, with a leftover of 30 and space blocks of
 						// widths 10 and 20, they get 10 and 20 of it. Blocks without spaces keep
 						// their natural width.
-						currentBlocks[j].SplitAssistant = widthLeft * (currentBlocks[j].ToggleDirectory / spaceWidth);
+						currentBlocks[j].SplitAssistant = widthLeft * (currentBlocks[j].Width / spaceWidth);
 					}
 					else
 					{
-						currentBlocks[j].SplitAssistant = currentBlocks[j].ToggleDirectory;
+						currentBlocks[j].SplitAssistant = currentBlocks[j].Width;
 					}
 				}
 			}

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal override double ToggleDirectory
+		internal override double Width
 		{
 			get
 			{
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int i = 0; i < superscript.Count; i++)
 				{
-					totalSuperscriptWidth += superscript[i].ToggleDirectory;
+					totalSuperscriptWidth += superscript[i].Width;
 				}
 
 				return totalSuperscriptWidth;
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int i = 0; i < subscript.Count; i++)
 				{
-					totalSubscriptWidth += subscript[i].ToggleDirectory;
+					totalSubscriptWidth += subscript[i].Width;
 				}
 
 				return totalSubscriptWidth;
