@@ -2683,7 +2683,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Justified lines use the stretched width, except on a paragraph's last line
                     // and on lines marked by HideSymbol.
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.RenderWidth : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
@@ -2873,7 +2873,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].SplitAssistant && !textInfo[j].HideSymbol)
                     {
-                        blockAdvanceWidth = currentBlock.SplitAssistant;
+                        blockAdvanceWidth = currentBlock.RenderWidth;
 
                         cleanTextBytes = currentBlock.Font.EncodeTextToWidth(name, blockAdvanceWidth);
                     }
@@ -3101,7 +3101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.SplitAssistant : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.RenderWidth : curBlock.Width;
 
                     double fontDescent = Math.Max(curBlock.CloseQueue, curBlock.ResolveActivator);
 
@@ -3268,7 +3268,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.SplitAssistant : textBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.RenderWidth : textBlock.Width;
 
                     double fontDescent = Math.Max(textBlock.CloseQueue, textBlock.ResolveActivator);
 

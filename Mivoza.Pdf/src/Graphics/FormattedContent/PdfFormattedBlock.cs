@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         internal virtual double Width { get { return 0; } }
 
-        internal virtual double SplitAssistant
+        internal virtual double RenderWidth
         {
             get { return Width; }
             set { }

@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			if (old.Bullet != null)
 			{
-				paragraph.LeftIndentation += old.Bullet.SplitAssistant;
+				paragraph.LeftIndentation += old.Bullet.RenderWidth;
 			}
 
 			paragraphs.RemoveAt(0);
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (wrappedLines[i].ToggleDirectory && wrappedLines[i].ReducePage.Bullet != null)
 				{
 					firstJustified = 1;
-					wrappedLines[i].CloneNetwork[0].SplitAssistant = wrappedLines[i].CloneNetwork[0].Width;
+					wrappedLines[i].CloneNetwork[0].RenderWidth = wrappedLines[i].CloneNetwork[0].Width;
 				}
 
 				for (int j = firstJustified; j < currentBlocks.Count; j++)
@@ -575,11 +575,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						// own widths. For example, with a leftover of 30 and space blocks of
 						// widths 10 and 20, they get 10 and 20 of it. Blocks without spaces keep
 						// their natural width.
-						currentBlocks[j].SplitAssistant = widthLeft * (currentBlocks[j].Width / spaceWidth);
+						currentBlocks[j].RenderWidth = widthLeft * (currentBlocks[j].Width / spaceWidth);
 					}
 					else
 					{
-						currentBlocks[j].SplitAssistant = currentBlocks[j].Width;
+						currentBlocks[j].RenderWidth = currentBlocks[j].Width;
 					}
 				}
 			}

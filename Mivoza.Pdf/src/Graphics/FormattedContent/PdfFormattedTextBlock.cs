@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal override double SplitAssistant
+		internal override double RenderWidth
 		{
 			get
 			{
