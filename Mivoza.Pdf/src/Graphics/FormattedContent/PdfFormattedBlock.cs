@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             set { }
         }
 
-        internal virtual bool ReducePage { get { return false; }}
+        internal virtual bool HasSpaces { get { return false; }}
 
         internal virtual bool IncreaseEmulator(PdfFormattedBlock block) { return false;}
 

@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int j = firstJustified; j < currentBlocks.Count; j++)
 				{
-					hasSpaces[j] = currentBlocks[j].ReducePage;
+					hasSpaces[j] = currentBlocks[j].HasSpaces;
 
 					if (!hasSpaces[j])
 					{

@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// <summary>
 		/// True if the text contains a plain space. Justification widens only such blocks.
 		/// </summary>
-		internal override bool ReducePage
+		internal override bool HasSpaces
 		{
 			get
 			{
