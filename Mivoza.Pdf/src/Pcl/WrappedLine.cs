@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
 					return;
 				}
 
-				if (blocks[i].IncreaseEmulator(blocks[j]))
+				if (blocks[i].CanMerge(blocks[j]))
 				{
 					blocks[i].RemoveContext(blocks[j]);
 					blocks.RemoveAt(j);

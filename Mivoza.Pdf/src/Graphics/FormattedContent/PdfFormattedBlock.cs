@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         internal virtual bool HasSpaces { get { return false; }}
 
-        internal virtual bool IncreaseEmulator(PdfFormattedBlock block) { return false;}
+        internal virtual bool CanMerge(PdfFormattedBlock block) { return false;}
 
         internal virtual void RemoveContext(PdfFormattedBlock block) { }
     }

@@ -423,7 +423,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		}
 		#endregion
 
-		internal override bool IncreaseEmulator(PdfFormattedBlock other)
+		internal override bool CanMerge(PdfFormattedBlock other)
 		{
 			bool canMakeMerge = false;
 
