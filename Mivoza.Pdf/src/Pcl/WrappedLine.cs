@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
 
 				if (blocks[i].CanMerge(blocks[j]))
 				{
-					blocks[i].RemoveContext(blocks[j]);
+					blocks[i].Merge(blocks[j]);
 					blocks.RemoveAt(j);
 				}
 				else

@@ -20,6 +20,6 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         internal virtual bool CanMerge(PdfFormattedBlock block) { return false;}
 
-        internal virtual void RemoveContext(PdfFormattedBlock block) { }
+        internal virtual void Merge(PdfFormattedBlock block) { }
     }
 }

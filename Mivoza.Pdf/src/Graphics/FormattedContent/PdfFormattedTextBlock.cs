@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			return canMakeMerge;
 		}
 
-		internal override void RemoveContext(PdfFormattedBlock other)
+		internal override void Merge(PdfFormattedBlock other)
 		{
 			PdfFormattedTextBlock block2 = other as PdfFormattedTextBlock;
 
