@@ -113,12 +113,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				}
 				// Superscripts and subscripts sit over the same horizontal span, so only the wider
 				// of the two groups adds to the width.
-				measuredWidth += Math.Max(CloseQueue, ResolveActivator);
+				measuredWidth += Math.Max(SuperscriptWidth, ResolveActivator);
 				return measuredWidth;
 			}
 		}
 
-		internal double CloseQueue
+		internal double SuperscriptWidth
 		{
 			get
 			{
