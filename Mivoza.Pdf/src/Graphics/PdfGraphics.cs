@@ -2715,7 +2715,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = curBlock.Superscript;
 
-                            deltaY = curBlock.AllocateContext;
+                            deltaY = curBlock.SuperscriptBaseline;
                         }
                         else
                         {
@@ -2993,7 +2993,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     superSubBlocks = block.Superscript;
 
-                    deltaY = block.AllocateContext;
+                    deltaY = block.SuperscriptBaseline;
                 }
                 else
                 {
@@ -3154,7 +3154,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = curBlock.Superscript;
 
-                            deltaY = curBlock.AllocateContext;
+                            deltaY = curBlock.SuperscriptBaseline;
                         }
                         else
                         {
@@ -3318,7 +3318,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = textBlock.Superscript;
 
-                            deltaY = textBlock.AllocateContext;
+                            deltaY = textBlock.SuperscriptBaseline;
                         }
                         else
                         {

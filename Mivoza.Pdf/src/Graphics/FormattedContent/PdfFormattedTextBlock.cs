@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal double AllocateContext
+		internal double SuperscriptBaseline
 		{
 			get
 			{
