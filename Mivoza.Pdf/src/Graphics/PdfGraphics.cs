@@ -2688,7 +2688,7 @@ namespace Mivoza.Pdf.Graphics
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
                     // block's main text.
-                    double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.ResolveActivator);
+                    double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.SubscriptWidth);
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 
@@ -2869,7 +2869,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double blockAdvanceWidth = 0d;
 
-                    double fontDescent = Math.Max(currentBlock.ResolveActivator, currentBlock.SuperscriptWidth);
+                    double fontDescent = Math.Max(currentBlock.SubscriptWidth, currentBlock.SuperscriptWidth);
 
                     if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].SplitAssistant && !textInfo[j].HideSymbol)
                     {
@@ -3048,7 +3048,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double blockAdvanceWidth = 0d;
 
-                    double fontDescent = Math.Max(superSub.ResolveActivator, superSub.SuperscriptWidth);
+                    double fontDescent = Math.Max(superSub.SubscriptWidth, superSub.SuperscriptWidth);
 
                     blockAdvanceWidth = superSub.Width;
 
@@ -3103,7 +3103,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.RenderWidth : curBlock.Width;
 
-                    double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.ResolveActivator);
+                    double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.SubscriptWidth);
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 
@@ -3270,7 +3270,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.RenderWidth : textBlock.Width;
 
-                    double fontDescent = Math.Max(textBlock.SuperscriptWidth, textBlock.ResolveActivator);
+                    double fontDescent = Math.Max(textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
                     blockAdvanceWidth = blockAdvanceWidth - fontDescent;
 

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				}
 				// Superscripts and subscripts sit over the same horizontal span, so only the wider
 				// of the two groups adds to the width.
-				measuredWidth += Math.Max(SuperscriptWidth, ResolveActivator);
+				measuredWidth += Math.Max(SuperscriptWidth, SubscriptWidth);
 				return measuredWidth;
 			}
 		}
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal double ResolveActivator
+		internal double SubscriptWidth
 		{
 			get
 			{
