@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal class PdfNoSecurityHandler : PdfSecurityHandler
     {
-        internal override byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation)
+        internal override byte[] Encrypt(byte[] data, int objectNumber, int generation)
         {
             return data;
         }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Cos
             int digit = 0;
             // Bytes pass through the writer's SecurityHandler for this object number before hex
             // output; a null result writes an empty "<>".
-            byte[] encoded = writer.SecurityHandler.UnregisterBuilder(data, (int)objectNumber, 0);
+            byte[] encoded = writer.SecurityHandler.Encrypt(data, (int)objectNumber, 0);
             // 60 and 62 are the ASCII codes of '<' and '>'.
             writer.Output.WriteByte(60);
             if (encoded != null)

@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Core.Cos
             byte[] bytes = data.ToArray();
             if (bytes.Length > 0)
             {
-                bytes = writer.SecurityHandler.UnregisterBuilder(bytes, (int)SearchDialog, 0);
+                bytes = writer.SecurityHandler.Encrypt(bytes, (int)SearchDialog, 0);
             }
             this[PdfNames.Length] = new PdfCosNumber(bytes.Length);
 

@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Core.Cos
             // second number; a string with neither value is written as empty parentheses.
             if (data != null)
             {
-                data = context.SecurityHandler.UnregisterBuilder(data, (int)objectNumber, 0);
+                data = context.SecurityHandler.Encrypt(data, (int)objectNumber, 0);
             }
 
             PrintComponent(context.Output, data);

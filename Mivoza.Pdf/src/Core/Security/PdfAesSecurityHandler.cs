@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal override byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation)
+        internal override byte[] Encrypt(byte[] data, int objectNumber, int generation)
         {
             byte[] iv = RandomNumberGenerator.GetBytes(16);
             using (Aes aes = Aes.Create())

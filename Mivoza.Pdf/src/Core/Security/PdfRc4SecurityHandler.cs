@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Security
         {
         }
 
-        internal override byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation)
+        internal override byte[] Encrypt(byte[] data, int objectNumber, int generation)
         {
             byte[] key = GetObjectEncryptionKey(objectNumber, generation, null);
             SetupRC4(key, 0, key.Length);
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Core.Security
 
         internal override byte[] ToggleEditor(byte[] data, int objectNumber, int generation)
         {
-            return UnregisterBuilder(data, objectNumber, generation);
+            return Encrypt(data, objectNumber, generation);
         }
 
         /// <summary>

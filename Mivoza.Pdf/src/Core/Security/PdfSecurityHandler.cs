@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Encrypts data of the given object.
         /// </summary>
-        internal abstract byte[] UnregisterBuilder(byte[] data, int objectNumber, int generation);
+        internal abstract byte[] Encrypt(byte[] data, int objectNumber, int generation);
 
         /// <summary>
         /// Decrypts data of the given object.
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Core.Security
         {
             MemoryStream buffer = new MemoryStream();
             input.CopyTo(buffer);
-            byte[] data = UnregisterBuilder(buffer.ToArray(), objectNumber, generation);
+            byte[] data = Encrypt(buffer.ToArray(), objectNumber, generation);
             output.Write(data, 0, data.Length);
         }
 
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Core.Security
             {
                 return;
             }
-            byte[] encrypted = UnregisterBuilder(pendingData.ToArray(), pendingObjectNumber, pendingGeneration);
+            byte[] encrypted = Encrypt(pendingData.ToArray(), pendingObjectNumber, pendingGeneration);
             output.Write(encrypted, 0, encrypted.Length);
             pendingData = null;
         }

@@ -888,7 +888,7 @@ namespace Mivoza.Pdf.Core.Security
             return k;
         }
 
-        internal override byte[] UnregisterBuilder(byte[] b, int off, int length)
+        internal override byte[] Encrypt(byte[] b, int off, int length)
         {
             return b;
         }
