@@ -1112,7 +1112,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The length is narrowed to int, so data longer than int.MaxValue bytes gets a wrong
             // length.
-            info.SecurityHandler.UpdateActivity(stream, info.Output, (int)length, 0);
+            info.SecurityHandler.EncryptStream(stream, info.Output, (int)length, 0);
         }
     }
 }

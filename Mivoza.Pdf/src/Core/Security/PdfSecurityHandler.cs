@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Encrypts the input stream into the output stream.
         /// </summary>
-        internal virtual void UpdateActivity(Stream input, Stream output, int objectNumber, int generation)
+        internal virtual void EncryptStream(Stream input, Stream output, int objectNumber, int generation)
         {
             MemoryStream buffer = new MemoryStream();
             input.CopyTo(buffer);
