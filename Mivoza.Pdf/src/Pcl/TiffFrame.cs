@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				case TiffCompression.optionsMap:
 					{
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -831,7 +831,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
 						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.rootOptions);
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -960,7 +960,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						int columnsPerRow = Width;
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							color[0] = color[1] = color[2] = color[3] = 0;
@@ -1066,7 +1066,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				case TiffCompression.optionsMap:
 					{
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -1101,7 +1101,7 @@ namespace Mivoza.Pdf.Pcl
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
 						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.rootOptions);
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							inputStream.Seek((long)m_StripOffsets[i], SeekOrigin.Begin);
@@ -1185,7 +1185,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 
 						int columnsPerRow = Width;
-						decodeInformation.SecurityHandler.ConnectDrive((int)indexedColorCount, 0);
+						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
 							color[0] = color[1] = color[2] = color[3] = 0;

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Core.Security
         /// Starts encrypting a stream that is written piece by piece (DisableAction) and finished
         /// by CleanToolbar.
         /// </summary>
-        internal virtual void ConnectDrive(int objectNumber, int generation)
+        internal virtual void BeginEncryptedStream(int objectNumber, int generation)
         {
             pendingData = new MemoryStream();
             pendingObjectNumber = objectNumber;
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Core.Security
         {
             if (pendingData == null)
             {
-                ConnectDrive(0, 0);
+                BeginEncryptedStream(0, 0);
             }
             pendingData.Write(data, offset, count);
         }
