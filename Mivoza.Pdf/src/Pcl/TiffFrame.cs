@@ -804,13 +804,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.Write(swapBuffer, 0, readIndex);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.Write(buffer, 0, count);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -820,7 +820,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
@@ -867,13 +867,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.Write(swapBuffer, 0, readIndex);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.Write(stripRow, 0, (int)stripRowLength);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -909,13 +909,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.Write(swapBuffer, 0, readIndex);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.Write(stripRow, 0, (int)stripRowLength);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 							}
 						}
@@ -923,7 +923,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
@@ -1022,13 +1022,13 @@ namespace Mivoza.Pdf.Pcl
 
 									decodeStream.Position = 0;
 									decoder.Write(swapBuffer, 0, readIndex);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 								else
 								{
 									decodeStream.Position = 0;
 									decoder.Write(stripRow, 0, (int)stripRowLength);
-									decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+									decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								}
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
@@ -1038,7 +1038,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
@@ -1082,7 +1082,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.Write(swapBuffer, 0, readIndex);
-								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 						}
@@ -1090,7 +1090,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
@@ -1128,7 +1128,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.Write(swapBuffer, 0, readIndex);
-								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
 
@@ -1155,14 +1155,14 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.Write(swapBuffer, 0, readIndex);
-								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 							}
 						}
 
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}
@@ -1237,7 +1237,7 @@ namespace Mivoza.Pdf.Pcl
 
 								decodeStream.Position = 0;
 								decoder.Write(swapBuffer, 0, readIndex);
-								decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+								decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 
 								count = stripStream.Read(buffer, 0, buffer.Length);
 							}
@@ -1246,7 +1246,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeStream.Position = 0;
 						decoder.Finish();
 						decoder.Flush();
-						decodeInformation.SecurityHandler.DisableAction(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
+						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
 						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
 						break;
 					}

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Core.Security
         /// Adds a piece of the stream started by ConnectDrive; the encrypted bytes reach the
         /// output when the stream is finished.
         /// </summary>
-        internal virtual void DisableAction(byte[] data, int offset, int count, Stream output)
+        internal virtual void WriteEncryptedStream(byte[] data, int offset, int count, Stream output)
         {
             if (pendingData == null)
             {
