@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -924,7 +924,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -1039,7 +1039,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 			}
@@ -1091,7 +1091,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.reasonHeader:
@@ -1163,7 +1163,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 				case TiffCompression.nameInitialized:
@@ -1247,7 +1247,7 @@ namespace Mivoza.Pdf.Pcl
 						decoder.Finish();
 						decoder.Flush();
 						decodeInformation.SecurityHandler.WriteEncryptedStream(decodeBuffer, 0, (int)decodeStream.Position, decodeInformation.Output);
-						decodeInformation.SecurityHandler.CleanToolbar(decodeInformation.Output);
+						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
 			}

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Encrypts the pieces collected since ConnectDrive and writes them to the output.
         /// </summary>
-        internal virtual void CleanToolbar(Stream output)
+        internal virtual void EndEncryptedStream(Stream output)
         {
             if (pendingData == null)
             {
