@@ -933,7 +933,7 @@ namespace Mivoza.Pdf.Core
 
 			if(securityHandler != null)
 			{
-				this.encryptDictionary = securityHandler.CleanWindow();
+				this.encryptDictionary = securityHandler.CreateEncryptDictionary();
 				maxObjectNumber = this.encryptDictionary.AssignNumber(ci, maxObjectNumber);
 			}
 			
@@ -1119,7 +1119,7 @@ namespace Mivoza.Pdf.Core
 
 			if(securityHandler != null)
 			{
-				this.encryptDictionary = securityHandler.CleanWindow();
+				this.encryptDictionary = securityHandler.CreateEncryptDictionary();
 			}
 
 			Random random = new Random();

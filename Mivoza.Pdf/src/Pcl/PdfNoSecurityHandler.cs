@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
             return data;
         }
 
-        internal override PdfCosDictionaryContainer CleanWindow()
+        internal override PdfCosDictionaryContainer CreateEncryptDictionary()
         {
             return null;
         }

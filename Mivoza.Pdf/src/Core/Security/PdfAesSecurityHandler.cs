@@ -185,9 +185,9 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// /V 4 /R 4 with a standard crypt filter using AESV2, or /V 5 /R 6 with AESV3 for a 256 bit key.
         /// </summary>
-        internal override PdfCosDictionaryContainer CleanWindow()
+        internal override PdfCosDictionaryContainer CreateEncryptDictionary()
         {
-            PdfCosDictionaryContainer encryptDictionary = base.CleanWindow();
+            PdfCosDictionaryContainer encryptDictionary = base.CreateEncryptDictionary();
             bool revisionSix = KeySize == 256 && permissionsKey != null;
             if (revisionSix)
             {

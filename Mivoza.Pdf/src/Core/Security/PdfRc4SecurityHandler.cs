@@ -31,9 +31,9 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// /V 1 /R 2 for 40 bit keys, /V 2 /R 3 otherwise.
         /// </summary>
-        internal override PdfCosDictionaryContainer CleanWindow()
+        internal override PdfCosDictionaryContainer CreateEncryptDictionary()
         {
-            PdfCosDictionaryContainer encryptDictionary = base.CleanWindow();
+            PdfCosDictionaryContainer encryptDictionary = base.CreateEncryptDictionary();
             bool shortKey = KeySize == 40;
             encryptDictionary[PdfNames.V] = new PdfCosNumber(shortKey ? 1 : 2);
             encryptDictionary[PdfNames.R] = new PdfCosNumber(shortKey ? 2 : 3);

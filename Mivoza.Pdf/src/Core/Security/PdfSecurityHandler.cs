@@ -111,6 +111,6 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// The /Encrypt dictionary that describes this handler in the file.
         /// </summary>
-        internal abstract PdfCosDictionaryContainer CleanWindow();
+        internal abstract PdfCosDictionaryContainer CreateEncryptDictionary();
     }
 }

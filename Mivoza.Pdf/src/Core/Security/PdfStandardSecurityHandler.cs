@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.Core.Security
             return bytes;
         }
 
-        internal override PdfCosDictionaryContainer CleanWindow()
+        internal override PdfCosDictionaryContainer CreateEncryptDictionary()
         {
             PdfCosDictionaryContainer encryptDictionary = new PdfCosDictionaryContainer();
 
