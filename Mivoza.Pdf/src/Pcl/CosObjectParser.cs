@@ -153,7 +153,7 @@ byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 // String bytes are copied out before decryption, because the buffer is reused by the next token;
 // the object number is cast to int for the handler.
-data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+data = securityHandler.Decrypt(data, (int)objectNumber, generation);
 if (data == null)
 {
 // A string the handler rejects becomes empty here, not null, so the array keeps its element count.
@@ -261,7 +261,7 @@ break;
 case ContentTokenType.idID:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
-data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+data = securityHandler.Decrypt(data, (int)objectNumber, generation);
 if (data != null)
 {
 Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(data, 0, data.Length));
@@ -437,7 +437,7 @@ break;
 case ContentTokenType.idID:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
-data = securityHandler.ToggleEditor(data, (int)objectNumber, generation);
+data = securityHandler.Decrypt(data, (int)objectNumber, generation);
 if (data != null)
 {
 Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(data, 0, data.Length));

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
             return data;
         }
 
-        internal override byte[] ToggleEditor(byte[] data, int objectNumber, int generation)
+        internal override byte[] Decrypt(byte[] data, int objectNumber, int generation)
         {
             return data;
         }

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Core.Security
         /// The first 16 bytes are the initialisation vector; data too short to hold one is
         /// returned empty.
         /// </summary>
-        internal override byte[] ToggleEditor(byte[] data, int objectNumber, int generation)
+        internal override byte[] Decrypt(byte[] data, int objectNumber, int generation)
         {
             if (data.Length < 32 || data.Length % 16 != 0)
             {

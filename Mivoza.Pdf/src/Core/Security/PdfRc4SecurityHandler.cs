@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Security
             return result;
         }
 
-        internal override byte[] ToggleEditor(byte[] data, int objectNumber, int generation)
+        internal override byte[] Decrypt(byte[] data, int objectNumber, int generation)
         {
             return Encrypt(data, objectNumber, generation);
         }

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Decrypts data of the given object.
         /// </summary>
-        internal abstract byte[] ToggleEditor(byte[] data, int objectNumber, int generation);
+        internal abstract byte[] Decrypt(byte[] data, int objectNumber, int generation);
 
         /// <summary>
         /// Decrypts a whole stream of the given object into a new block stream.
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Core.Security
         {
             MemoryStream buffer = new MemoryStream();
             data.CopyTo(buffer);
-            byte[] plain = ToggleEditor(buffer.ToArray(), objectNumber, generation);
+            byte[] plain = Decrypt(buffer.ToArray(), objectNumber, generation);
             return new PdfBlockStream(plain);
         }
 

@@ -893,7 +893,7 @@ namespace Mivoza.Pdf.Core.Security
             return b;
         }
 
-        internal override byte[] ToggleEditor(byte[] bytes, int start, int length)
+        internal override byte[] Decrypt(byte[] bytes, int start, int length)
         {
             return bytes;
         }
