@@ -558,7 +558,7 @@ length -= read;
 while (length > 0 && requested == read);
 // The position is rewound so the handler reads the data from the start.
 blockStream.Position = 0L;
-return handler.ToggleEditor((System.IO.Stream)blockStream, objectNumber, generation) as Mivoza.Pdf.Core.PdfBlockStream;
+return handler.DecryptStream((System.IO.Stream)blockStream, objectNumber, generation) as Mivoza.Pdf.Core.PdfBlockStream;
 }
 }
 }

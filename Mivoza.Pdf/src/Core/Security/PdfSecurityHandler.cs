@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Decrypts a whole stream of the given object into a new block stream.
         /// </summary>
-        internal virtual Stream ToggleEditor(Stream data, int objectNumber, int generation)
+        internal virtual Stream DecryptStream(Stream data, int objectNumber, int generation)
         {
             MemoryStream buffer = new MemoryStream();
             data.CopyTo(buffer);
