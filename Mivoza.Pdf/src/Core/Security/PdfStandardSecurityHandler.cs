@@ -462,14 +462,14 @@ namespace Mivoza.Pdf.Core.Security
                 sourceStream.WriteByte(0xFF);
             }
 
-            byte[] md5Data = syncObjectEnabled.ShowSolution(sourceStream.ToArray());
+            byte[] md5Data = syncObjectEnabled.ComputeHash(sourceStream.ToArray());
             Array.Copy(md5Data, 0, encryptionKey, 0, encryptionKey.Length);
 
             if (keySize == 128 || revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    Array.Copy(syncObjectEnabled.ShowSolution(encryptionKey), 0, encryptionKey, 0, encryptionKey.Length);
+                    Array.Copy(syncObjectEnabled.ComputeHash(encryptionKey), 0, encryptionKey, 0, encryptionKey.Length);
                     syncObjectEnabled.UpdateActivity();
                 }
             }
@@ -480,13 +480,13 @@ namespace Mivoza.Pdf.Core.Security
 
             if (ownerKeyData == null)
             {
-                byte[] hash = syncObjectEnabled.ShowSolution(finalKeyData);
+                byte[] hash = syncObjectEnabled.ComputeHash(finalKeyData);
 
                 if (keySize == 128 || revision == 3)
                 {
                     for (int i = 0; i < 50; i++)
                     {
-                        hash = syncObjectEnabled.ShowSolution(hash);
+                        hash = syncObjectEnabled.ComputeHash(hash);
                     }
                 }
 
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Core.Security
                     sourceStream.Write(documentID, 0, documentID.Length);
                 }
 
-                byte[] hash = syncObjectEnabled.ShowSolution(sourceStream.ToArray());
+                byte[] hash = syncObjectEnabled.ComputeHash(sourceStream.ToArray());
                 Array.Copy(hash, 0, userKey, 0, 16);
 
                 SetupRC4(encryptionKey, 0, encryptionKey.Length);
@@ -581,7 +581,7 @@ namespace Mivoza.Pdf.Core.Security
             if (salt != null)
                 ms.Write(salt, 0, salt.Length);
 
-            byte[] md5Data = syncObjectEnabled.ShowSolution(ms.ToArray());
+            byte[] md5Data = syncObjectEnabled.ComputeHash(ms.ToArray());
 
             byte[] hash = new byte[objectKeyLength];
 
@@ -767,13 +767,13 @@ namespace Mivoza.Pdf.Core.Security
             PadPasswords();
 
             // authenticate recomended user password 
-            byte[] hash = syncObjectEnabled.ShowSolution(finalKeyData);
+            byte[] hash = syncObjectEnabled.ComputeHash(finalKeyData);
 
             if (keySize == 128 || revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    hash = syncObjectEnabled.ShowSolution(hash);
+                    hash = syncObjectEnabled.ComputeHash(hash);
                 }
             }
 

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// The MD5 digest of the data.
         /// </summary>
-        internal byte[] ShowSolution(byte[] data)
+        internal byte[] ComputeHash(byte[] data)
         {
             return MD5.HashData(data);
         }
