@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Core.Security
                 for (int i = 0; i < 50; i++)
                 {
                     Array.Copy(syncObjectEnabled.ComputeHash(encryptionKey), 0, encryptionKey, 0, encryptionKey.Length);
-                    syncObjectEnabled.UpdateActivity();
+                    syncObjectEnabled.Reset();
                 }
             }
         }

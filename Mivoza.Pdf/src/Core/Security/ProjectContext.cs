@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Resets the digest state (each call of ShowSolution starts afresh).
         /// </summary>
-        internal void UpdateActivity()
+        internal void Reset()
         {
         }
     }
