@@ -47,8 +47,8 @@ namespace Mivoza.Pdf.Core.Security
         private int pendingGeneration;
 
         /// <summary>
-        /// Starts encrypting a stream that is written piece by piece (DisableAction) and finished
-        /// by CleanToolbar.
+        /// Starts encrypting a stream that is written piece by piece (WriteEncryptedStream) and finished
+        /// by EndEncryptedStream.
         /// </summary>
         internal virtual void BeginEncryptedStream(int objectNumber, int generation)
         {
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// Adds a piece of the stream started by ConnectDrive; the encrypted bytes reach the
+        /// Adds a piece of the stream started by BeginEncryptedStream; the encrypted bytes reach the
         /// output when the stream is finished.
         /// </summary>
         internal virtual void WriteEncryptedStream(byte[] data, int offset, int count, Stream output)
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// Encrypts the pieces collected since ConnectDrive and writes them to the output.
+        /// Encrypts the pieces collected since BeginEncryptedStream and writes them to the output.
         /// </summary>
         internal virtual void EndEncryptedStream(Stream output)
         {
