@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// Resets the digest state (each call of ShowSolution starts afresh).
+        /// Resets the digest state (each call of ComputeHash starts afresh).
         /// </summary>
         internal void Reset()
         {
