@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Pcl
         internal void SetUpSecurity(string password)
         {
             PdfCosDictionaryContainer encryptDictionary = EncryptDictionary();
-            securityHandler = encryptDictionary == null ? new PdfNoSecurityHandler() : PdfStandardSecurityHandler.GenerateStore(encryptDictionary, DocumentId(), password);
+            securityHandler = encryptDictionary == null ? new PdfNoSecurityHandler() : PdfStandardSecurityHandler.CreateAuthenticatedHandler(encryptDictionary, DocumentId(), password);
             parser.SecurityHandler = securityHandler;
         }
 

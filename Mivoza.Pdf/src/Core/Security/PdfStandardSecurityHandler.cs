@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Core.Security
 {
     public abstract class PdfStandardSecurityHandler : PdfSecurityHandler
     {
-        internal static PdfSecurityHandler GenerateStore(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password)
+        internal static PdfSecurityHandler CreateAuthenticatedHandler(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password)
         {
             if (encryptDictionary == null)
                 return new PdfNoSecurityHandler();
