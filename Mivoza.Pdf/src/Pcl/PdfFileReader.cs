@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Pcl
                 byte[] userEncryption;
                 byte[] ownerEncryption;
                 byte[] permissionsKey;
-                PdfStandardSecurityHandler handler = PdfStandardSecurityHandler.ShowSolution(encryptDictionary, DocumentId(), password,
+                PdfStandardSecurityHandler handler = PdfStandardSecurityHandler.CreateFromEncryptDictionary(encryptDictionary, DocumentId(), password,
                     out userKey, out ownerKey, out userEncryption, out ownerEncryption, out permissionsKey);
                 securityHandler = handler;
                 if (mode == 1)

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Core.Security
             byte[] ownerEncryption;
             byte[] permissionsKey;
 
-            PdfStandardSecurityHandler securityHandler = ShowSolution(encryptDictionary, documentId, password,
+            PdfStandardSecurityHandler securityHandler = CreateFromEncryptDictionary(encryptDictionary, documentId, password,
                 out userKey, out ownerKey, out userEncryption, out ownerEncryption, out permissionsKey);
 
             bool validatedUser = securityHandler.CleanMenuItem(userKey, ownerKey);
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Core.Security
             return securityHandler;
         }
 
-        internal static PdfStandardSecurityHandler ShowSolution(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password, out byte[] userKey, out byte[] ownerKey, out byte[] userEncryption, out byte[] ownerEncryption, out byte[] permissionsKey)
+        internal static PdfStandardSecurityHandler CreateFromEncryptDictionary(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password, out byte[] userKey, out byte[] ownerKey, out byte[] userEncryption, out byte[] ownerEncryption, out byte[] permissionsKey)
         {
             string filter = encryptDictionary.GenerateStore("/Filter", "");
             if (filter != "/Standard")
