@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Core.Security
         private byte[] encryptionKey;
         private int objectKeyLength;
         private byte[] userPasswordData;
-        internal ProjectContext syncObjectEnabled;
+        internal ProjectContext md5;
 
         public PdfStandardSecurityHandler()
         {
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Core.Security
 
         internal virtual void GenerateReference(byte[] ownerKeyData)
         {
-            syncObjectEnabled = new ProjectContext();
+            md5 = new ProjectContext();
             PadPasswords();
             ComputeOwnerKey(ownerKeyData);
             ComputeEncryptionKey();
@@ -462,15 +462,15 @@ namespace Mivoza.Pdf.Core.Security
                 sourceStream.WriteByte(0xFF);
             }
 
-            byte[] md5Data = syncObjectEnabled.ComputeHash(sourceStream.ToArray());
+            byte[] md5Data = md5.ComputeHash(sourceStream.ToArray());
             Array.Copy(md5Data, 0, encryptionKey, 0, encryptionKey.Length);
 
             if (keySize == 128 || revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    Array.Copy(syncObjectEnabled.ComputeHash(encryptionKey), 0, encryptionKey, 0, encryptionKey.Length);
-                    syncObjectEnabled.Reset();
+                    Array.Copy(md5.ComputeHash(encryptionKey), 0, encryptionKey, 0, encryptionKey.Length);
+                    md5.Reset();
                 }
             }
         }
@@ -480,13 +480,13 @@ namespace Mivoza.Pdf.Core.Security
 
             if (ownerKeyData == null)
             {
-                byte[] hash = syncObjectEnabled.ComputeHash(finalKeyData);
+                byte[] hash = md5.ComputeHash(finalKeyData);
 
                 if (keySize == 128 || revision == 3)
                 {
                     for (int i = 0; i < 50; i++)
                     {
-                        hash = syncObjectEnabled.ComputeHash(hash);
+                        hash = md5.ComputeHash(hash);
                     }
                 }
 
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Core.Security
                     sourceStream.Write(documentID, 0, documentID.Length);
                 }
 
-                byte[] hash = syncObjectEnabled.ComputeHash(sourceStream.ToArray());
+                byte[] hash = md5.ComputeHash(sourceStream.ToArray());
                 Array.Copy(hash, 0, userKey, 0, 16);
 
                 SetupRC4(encryptionKey, 0, encryptionKey.Length);
@@ -581,7 +581,7 @@ namespace Mivoza.Pdf.Core.Security
             if (salt != null)
                 ms.Write(salt, 0, salt.Length);
 
-            byte[] md5Data = syncObjectEnabled.ComputeHash(ms.ToArray());
+            byte[] md5Data = md5.ComputeHash(ms.ToArray());
 
             byte[] hash = new byte[objectKeyLength];
 
@@ -762,18 +762,18 @@ namespace Mivoza.Pdf.Core.Security
 
             // Algorithm 13 Authenticating the recommended user password (revision 2-4)
 
-            syncObjectEnabled = new ProjectContext();
+            md5 = new ProjectContext();
 
             PadPasswords();
 
             // authenticate recomended user password 
-            byte[] hash = syncObjectEnabled.ComputeHash(finalKeyData);
+            byte[] hash = md5.ComputeHash(finalKeyData);
 
             if (keySize == 128 || revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    hash = syncObjectEnabled.ComputeHash(hash);
+                    hash = md5.ComputeHash(hash);
                 }
             }
 
