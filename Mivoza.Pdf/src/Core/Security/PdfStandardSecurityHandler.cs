@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Core.Security
             }
 
             securityHandler.NavigateForm = p;
-            securityHandler.CloseGroup = r;
+            securityHandler.Revision = r;
             securityHandler.UserPassword = password;
             securityHandler.OwnerPassword = password;
             securityHandler.DocumentId = documentId;
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal int CloseGroup
+        internal int Revision
         {
             get
             {
@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.Core.Security
                 Sha256Digest sha256 = new Sha256Digest();
                 byte[] hash = sha256.GeneratePartition(toBeHashed);
 
-                if (CloseGroup == 6)
+                if (Revision == 6)
                 {
                     if (length < bytes.Length)
                     {
@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Core.Security
                 Sha256Digest sha256 = new Sha256Digest();
                 byte[] iv = sha256.GeneratePartition(toBeHashed);
 
-                if (CloseGroup == 6)
+                if (Revision == 6)
                 {
                     if (userValue.Length > 48)
                     {
