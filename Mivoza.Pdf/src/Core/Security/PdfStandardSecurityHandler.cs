@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal bool SearchDialog
+        internal bool ExtraFlag
         {
             get
             {
