@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Core.Security
             Buffer.BlockCopy(ownerSalts, 0, ownerKey, 32, 16);
             ownerEncryptionKey = WrapFileKey(RevisionSixHash(OwnerPassword, ownerSalts, 8, userKey));
             byte[] perms = new byte[16];
-            long permissions = NavigateForm;
+            long permissions = Permissions;
             for (int i = 0; i < 4; i++)
             {
                 perms[i] = (byte)(permissions >> (8 * i));

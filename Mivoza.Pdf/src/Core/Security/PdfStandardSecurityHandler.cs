@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Core.Security
                 securityHandler = new PdfRc4SecurityHandler();
             }
 
-            securityHandler.NavigateForm = p;
+            securityHandler.Permissions = p;
             securityHandler.Revision = r;
             securityHandler.UserPassword = password;
             securityHandler.OwnerPassword = password;
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal long NavigateForm
+        internal long Permissions
         {
             get
             {
@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.Core.Security
             sourceStream.Write(paddedUserKey, 0, paddedUserKey.Length);
             sourceStream.Write(ownerKey, 0, ownerKey.Length);
 
-            long filePermissions = NavigateForm;
+            long filePermissions = Permissions;
             byte[] permissionsBytes = new byte[] { (byte)(filePermissions), (byte)(filePermissions >> 8), (byte)(filePermissions >> 16), (byte)(filePermissions >> 24) };
 
             sourceStream.Write(permissionsBytes, 0, 4);
@@ -906,7 +906,7 @@ namespace Mivoza.Pdf.Core.Security
             encryptDictionary[PdfNames.Length] = new PdfCosNumber(keySize);
             encryptDictionary[PdfNames.O] = new PdfCosString(ownerKey);
             encryptDictionary[PdfNames.U] = new PdfCosString(userKey);
-            encryptDictionary[PdfNames.P] = new PdfCosNumber((int) NavigateForm);
+            encryptDictionary[PdfNames.P] = new PdfCosNumber((int) Permissions);
 
             return encryptDictionary;
         }
