@@ -75,12 +75,12 @@ namespace Mivoza.Pdf.Core.Security
         /// For a 256 bit key (revision 6) a random file key is made and /U, /UE, /O, /OE and
         /// /Perms are derived from it; a 128 bit key takes the revision 4 path of the base class.
         /// </summary>
-        internal override void GenerateReference(byte[] ownerKeyData)
+        internal override void ComputeKeys(byte[] ownerKeyData)
         {
             if (KeySize != 256)
             {
                 fileKey = null;
-                base.GenerateReference(ownerKeyData);
+                base.ComputeKeys(ownerKeyData);
                 return;
             }
             UseEnhancedPasswordValidation = true;

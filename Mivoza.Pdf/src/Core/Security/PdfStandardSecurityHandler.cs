@@ -381,10 +381,10 @@ namespace Mivoza.Pdf.Core.Security
 
         internal override void PrepareForSave()
         {
-            GenerateReference(null);
+            ComputeKeys(null);
         }
 
-        internal virtual void GenerateReference(byte[] ownerKeyData)
+        internal virtual void ComputeKeys(byte[] ownerKeyData)
         {
             md5 = new ProjectContext();
             PadPasswords();
@@ -685,7 +685,7 @@ namespace Mivoza.Pdf.Core.Security
             {
                 // Algorithm 6 : Authenticating the user password
 
-                GenerateReference(ownerValue);
+                ComputeKeys(ownerValue);
 
                 int n = (keySize == 128 || revision == 3) ? 16 : 32;
 
