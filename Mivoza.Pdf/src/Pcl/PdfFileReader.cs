@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Pcl
                 securityHandler = handler;
                 if (mode == 1)
                 {
-                    return handler.CleanMenuItem(userKey, ownerKey);
+                    return handler.ValidateUserPassword(userKey, ownerKey);
                 }
                 if (mode == 2)
                 {

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Core.Security
             PdfStandardSecurityHandler securityHandler = CreateFromEncryptDictionary(encryptDictionary, documentId, password,
                 out userKey, out ownerKey, out userEncryption, out ownerEncryption, out permissionsKey);
 
-            bool validatedUser = securityHandler.CleanMenuItem(userKey, ownerKey);
+            bool validatedUser = securityHandler.ValidateUserPassword(userKey, ownerKey);
 
             if (!validatedUser)
             {
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal bool CleanMenuItem(byte[] userValue, byte[] ownerValue)
+        internal bool ValidateUserPassword(byte[] userValue, byte[] ownerValue)
         {
             bool result = true;
 
@@ -811,7 +811,7 @@ namespace Mivoza.Pdf.Core.Security
 
             userPasswordData = iv2;
 
-            return CleanMenuItem(userValue, ownerValue);
+            return ValidateUserPassword(userValue, ownerValue);
         }
 
         protected byte[] ComputeStrongHash(byte[] password, byte[] k, byte[] u)
