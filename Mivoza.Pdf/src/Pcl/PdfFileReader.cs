@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (mode == 2)
                 {
-                    return ownerKey != null && handler.SortEditor(userKey, ownerKey);
+                    return ownerKey != null && handler.ValidateOwnerPassword(userKey, ownerKey);
                 }
                 return true;
             }

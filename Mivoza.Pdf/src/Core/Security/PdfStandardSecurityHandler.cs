@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core.Security
 
             if (!validatedUser)
             {
-                bool validatedOwner = ownerKey != null && securityHandler.SortEditor(userKey, ownerKey);
+                bool validatedOwner = ownerKey != null && securityHandler.ValidateOwnerPassword(userKey, ownerKey);
 
                 if (!validatedOwner)
                 {
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Core.Security
             return result;
         }
 
-        internal bool SortEditor(byte[] userValue, byte[] ownerValue)
+        internal bool ValidateOwnerPassword(byte[] userValue, byte[] ownerValue)
         {
             if (keySize == 256)
             {
