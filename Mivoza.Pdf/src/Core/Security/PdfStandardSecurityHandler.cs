@@ -888,9 +888,9 @@ namespace Mivoza.Pdf.Core.Security
             return k;
         }
 
-        internal override byte[] Encrypt(byte[] b, int off, int length)
+        internal override byte[] Encrypt(byte[] data, int objectNumber, int generation)
         {
-            return b;
+            return data;
         }
 
         internal override byte[] Decrypt(byte[] bytes, int start, int length)
