@@ -893,9 +893,9 @@ namespace Mivoza.Pdf.Core.Security
             return data;
         }
 
-        internal override byte[] Decrypt(byte[] bytes, int start, int length)
+        internal override byte[] Decrypt(byte[] data, int objectNumber, int generation)
         {
-            return bytes;
+            return data;
         }
 
         internal override PdfCosDictionaryContainer CreateEncryptDictionary()
