@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Core.Security
         /// Finds the 256 bit file key: the password hash with the key salt of /U (user) or /O
         /// (owner, with /U) decrypts /UE or /OE.
         /// </summary>
-        internal void SelectView(bool validatedUser, byte[] userKey, byte[] userEncryption, byte[] ownerKey, byte[] ownerEncryption, byte[] permissionsKey)
+        internal void RetrieveFileKey(bool validatedUser, byte[] userKey, byte[] userEncryption, byte[] ownerKey, byte[] ownerEncryption, byte[] permissionsKey)
         {
             string password = (validatedUser ? UserPassword : OwnerPassword) ?? "";
             byte[] bytes = Encoding.UTF8.GetBytes(SaslPrep.GenerateConnection(password));

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Core.Security
 
             if (securityHandler.KeySize == 256)
             {
-                (securityHandler as PdfAesSecurityHandler).SelectView(validatedUser, userKey, userEncryption, ownerKey, ownerEncryption, permissionsKey);
+                (securityHandler as PdfAesSecurityHandler).RetrieveFileKey(validatedUser, userKey, userEncryption, ownerKey, ownerEncryption, permissionsKey);
             }
 
             return securityHandler;
