@@ -86,7 +86,7 @@ namespace Mivoza.Pdf
             // reusing that name and adding a new entry.
             String xObjectID = "";
 
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in xObjectDict.SelectView)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in xObjectDict.EntryDictionary)
             {
                 if (xObject == entry.Value)
                 {
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf
 
       String colorSpaceID = "";
 
-      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in csDict.SelectView)
+      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in csDict.EntryDictionary)
       {
         // Compared by reference to the stored CloseQueue object, not by content.
         if (colorSpace.FileObject == entry.Value)
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf
       String fontID = "";
 
       // Check if a font already exists
-      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in fontDict.SelectView)
+      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in fontDict.EntryDictionary)
       {
         if (font.FontDictionary == entry.Value)
         {
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf
       String graphicStateID = "";
 
       // Check if a graphic state already exists
-      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in extGStateDict.SelectView)
+      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in extGStateDict.EntryDictionary)
       {
         if (graphicState.Options == entry.Value)
         {
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf
       String patternID = "";
 
       // Check if a pattern already exists.
-      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in patternDict.SelectView)
+      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in patternDict.EntryDictionary)
       {
         if (pattern.PatternDictionary == entry.Value)
         {
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf
       String shadingID = "";
 
       // Check if a shading already exists
-      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in shadingDict.SelectView)
+      foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in shadingDict.EntryDictionary)
       {
         if (shading.CosDictionary == entry.Value)
         {

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
         protected override void ClearItems()
         {
             base.ClearItems();
-            myCharProcs.SelectView.Clear();
+            myCharProcs.EntryDictionary.Clear();
         }
     }
 }

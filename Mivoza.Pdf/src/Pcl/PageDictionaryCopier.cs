@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
             // PdfCosDictionaryContainer see the same type.
             PdfCosDictionary copy = dictionary is PdfCosDictionaryContainer ? new PdfCosDictionaryContainer() : new PdfCosDictionary();
 
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in dictionary.SelectView)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in dictionary.EntryDictionary)
             {
                 // Values are shared, not copied: nested arrays and dictionaries are still the same
                 // objects as in the source.

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
             PdfTokenWriter.WriteIntegers(writer.Output, SearchDialog);
             PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
             PdfTokenWriter.WriteText(writer.Output, "<<\n");
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in SelectView)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in EntryDictionary)
             {
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)

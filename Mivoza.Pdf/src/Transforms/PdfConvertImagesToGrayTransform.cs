@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // CalGray samples already have one component, so the data is copied as is and only
                 // the colour space is relabelled as DeviceGray.
-                resultImage = new PdfCosStream(image.CosStream.SelectView);
+                resultImage = new PdfCosStream(image.CosStream.EntryDictionary);
                 resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
                 resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                 resultImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Transforms
             // The stream is rewound so the clone below reads from the first gray sample.
             imageStream.Position = 0;
 
-            PdfCosStream resultImage = new PdfCosStream(image.CosStream.SelectView);
+            PdfCosStream resultImage = new PdfCosStream(image.CosStream.EntryDictionary);
             resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
             resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
             // The output is always written as 8 bits per sample, whatever depth the input had.
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Transforms
             indexed.ColorCount = grayTable.Length;
             indexed.ColorTable = grayTable;
 
-            PdfCosStream resultImage = new PdfCosStream(image.CosStream.SelectView);
+            PdfCosStream resultImage = new PdfCosStream(image.CosStream.EntryDictionary);
             resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
             resultImage[PdfNames.ColorSpace] = indexed.FileObject;
             // The index values keep pointing at the same entries, so the sample data is copied
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Transforms
 
             imageStream.Position = 0;
 
-            PdfCosStream resultImage = new PdfCosStream(image.CosStream.SelectView);
+            PdfCosStream resultImage = new PdfCosStream(image.CosStream.EntryDictionary);
             resultImage[PdfNames.Filter] = PdfNames.FlateDecode;
             resultImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
             resultImage[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);

@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Transforms
                     {
                         // The inline data is wrapped in a temporary stream so the same conversion
                         // path as XObjects can be used.
-                        PdfCosStream inlineImage = new PdfCosStream(beginImageData.ImageDictionary.SelectView);
+                        PdfCosStream inlineImage = new PdfCosStream(beginImageData.ImageDictionary.EntryDictionary);
                         inlineImage.InternalStream = new PdfBlockStream();
                         inlineImage.InternalStream.Write(beginImageData.ImageData, 0, beginImageData.ImageData.Length);
                         // Not compressed, because the bytes are put back inline and the dictionary

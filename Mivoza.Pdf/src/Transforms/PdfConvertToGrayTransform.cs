@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Transforms
                         {
                             // The inline data is wrapped in a stream with a view of the image
                             // dictionary, so the same conversion path as for XObjects can be used.
-                            PdfCosStream imageStream = new PdfCosStream(beginImageDataOperator.ImageDictionary.SelectView);
+                            PdfCosStream imageStream = new PdfCosStream(beginImageDataOperator.ImageDictionary.EntryDictionary);
                             imageStream.InternalStream = new PdfBlockStream();
                             imageStream.InternalStream.Write(beginImageDataOperator.ImageData, 0, beginImageDataOperator.ImageData.Length);
 

@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Transforms
                     // conversion.
                     if (imageColorSpace.Type != PdfColorSpaceType.Gray && op.ImageData != null)
                     {
-                        PdfCosStream imageStream = new PdfCosStream(op.ImageDictionary.SelectView);
+                        PdfCosStream imageStream = new PdfCosStream(op.ImageDictionary.EntryDictionary);
                         imageStream.InternalStream = new PdfBlockStream();
                         imageStream.InternalStream.Write(op.ImageData, 0, op.ImageData.Length);
 

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
         }
 
-        internal Dictionary<PdfCosName, PdfCosObject> SelectView
+        internal Dictionary<PdfCosName, PdfCosObject> EntryDictionary
         {
             get
             {
