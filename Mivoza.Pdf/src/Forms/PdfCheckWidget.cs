@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Forms
 						if (normalAppearances != null)
 						{
 							PdfCosObject checkedAppearance = normalAppearances[oldStateName];
-							normalAppearances.DeleteAddin(oldStateName);
+							normalAppearances.RemoveKey(oldStateName);
 							normalAppearances["/" + exportValue] = checkedAppearance;
 						}
 					}
@@ -467,10 +467,10 @@ namespace Mivoza.Pdf.Forms
 					PdfCosDictionary stateAppearances = appearanceDictionary[appearanceType] as PdfCosDictionary;
 					if (stateAppearances != null)
 					{
-						stateAppearances.DeleteAddin(stateName);
+						stateAppearances.RemoveKey(stateName);
 						if (stateAppearances.Count == 0)
 						{
-							appearanceDictionary.DeleteAddin(appearanceType);
+							appearanceDictionary.RemoveKey(appearanceType);
 						}
 					}
 				}

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
             PdfType3Glyph toRemove = this[index];
             base.RemoveItem(index);
             string glyphKey = string.Format("/{0:x02}", toRemove.DisposeControl);
-            myCharProcs.DeleteAddin(glyphKey);
+            myCharProcs.RemoveKey(glyphKey);
         }
 
         protected override void ClearItems()

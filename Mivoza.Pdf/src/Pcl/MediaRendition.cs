@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
 					else if (value == -1)
 					{
 						pi = null;
-						be.DeleteAddin("/D");
+						be.RemoveKey("/D");
 					}
 
 					if (pi != null)

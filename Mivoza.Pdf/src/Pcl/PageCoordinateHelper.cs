@@ -259,7 +259,7 @@ class PageCoordinateHelper
 			}
 
 			// The marker is removed only after all nested forms are done.
-			resources.DeleteAddin ("/SubsetInProgress");
+			resources.RemoveKey ("/SubsetInProgress");
 			resources.IsModified = false;
 		}
 

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Portfolios
                         definitions.Remove(key);
 					}
 					// A null value removes the definition from the map and from the dictionary.
-					dictionary.DeleteAddin(key);
+					dictionary.RemoveKey(key);
 				}
 			}
 		}

@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 else
                 {
-                    dictionary.DeleteAddin(attributeKey);            
+                    dictionary.RemoveKey(attributeKey);            
                 }
             }
         }

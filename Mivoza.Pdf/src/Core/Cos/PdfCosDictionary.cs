@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Core.Cos
             }
         }
 
-        internal void DeleteAddin(string key)
+        internal void RemoveKey(string key)
         {
             this[key] = null;
         }
