@@ -100,7 +100,7 @@ namespace Mivoza.Pdf
                 PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
 
                 // A missing or unknown /AFRelationship reads as Unspecified.
-                string relationshipName = fileSpecification.CosContainer.GenerateStore("/AFRelationship", "/Unspecified");
+                string relationshipName = fileSpecification.CosContainer.GetStringValue("/AFRelationship", "/Unspecified");
                 if (relationshipName == "/Source")
                 {
                     relationship = PdfFileAttachmentRelationship.Source;

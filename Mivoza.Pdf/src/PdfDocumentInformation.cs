@@ -50,7 +50,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Title", "");
+                return m_wrapper.GetStringValue("/Title", "");
             }
 
             set
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Author", "");
+                return m_wrapper.GetStringValue("/Author", "");
             }
 
             set
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Subject", "");
+                return m_wrapper.GetStringValue("/Subject", "");
             }
 
             set
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Keywords", "");
+                return m_wrapper.GetStringValue("/Keywords", "");
             }
 
             set
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Creator", "");
+                return m_wrapper.GetStringValue("/Creator", "");
             }
 
             set
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GenerateStore("/Producer", "");
+                return m_wrapper.GetStringValue("/Producer", "");
             }
             set
             {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf
         {
 	        get 
 	        { 
-		        string dateText = m_wrapper.GenerateStore("/CreationDate", "");
+		        string dateText = m_wrapper.GetStringValue("/CreationDate", "");
 
                 if (dateText.Length == 0)
                 {
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                string dateText = m_wrapper.GenerateStore("/ModDate", "");
+                string dateText = m_wrapper.GetStringValue("/ModDate", "");
 
                 if (dateText.Length == 0)
                 {

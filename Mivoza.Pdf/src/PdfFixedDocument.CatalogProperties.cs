@@ -348,7 +348,7 @@ namespace Mivoza.Pdf
       {
         PdfPageLayout layout = PdfPageLayout.SinglePage;
 
-				string pl = PdfFile.Catalog.GenerateStore("/PageLayout", "/SinglePage");
+				string pl = PdfFile.Catalog.GetStringValue("/PageLayout", "/SinglePage");
 
         if (pl == "/SinglePage")
         {

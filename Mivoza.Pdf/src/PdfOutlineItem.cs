@@ -114,7 +114,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string Title
 		{
-			get { return outlineDictionary.GenerateStore("/Title", null); }
+			get { return outlineDictionary.GetStringValue("/Title", null); }
 			set
 			{
 				if (value == null)

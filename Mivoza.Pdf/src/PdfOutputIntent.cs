@@ -62,7 +62,7 @@ namespace Mivoza.Pdf
 			{
 				PdfOutputIntentType outputIntentType = PdfOutputIntentType.Unknown;
 				// A missing or unrecognised /S reads as Unknown.
-				string type = outputIntentDictionary.GenerateStore("/S", "");
+				string type = outputIntentDictionary.GetStringValue("/S", "");
 				switch (type)
 				{
 					case "/GTS_PDFX":
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string OutputCondition
 		{
-			get { return outputIntentDictionary.GenerateStore("/OutputCondition", null); }
+			get { return outputIntentDictionary.GetStringValue("/OutputCondition", null); }
 			set
 			{
 				if (value == null)
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string OutputConditionIdentifier
 		{
-			get { return outputIntentDictionary.GenerateStore("/OutputConditionIdentifier", null); }
+			get { return outputIntentDictionary.GetStringValue("/OutputConditionIdentifier", null); }
 			set
 			{
 				// Null and empty identifiers are both rejected.
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string RegistryName
 		{
-			get { return outputIntentDictionary.GenerateStore("/RegistryName", null); }
+			get { return outputIntentDictionary.GetStringValue("/RegistryName", null); }
 			set
 			{
 				if (value == null)
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string Info
 		{
-			get { return outputIntentDictionary.GenerateStore("/Info", null); }
+			get { return outputIntentDictionary.GetStringValue("/Info", null); }
 			set
 			{
 				if (value == null)

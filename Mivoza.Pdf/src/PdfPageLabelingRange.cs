@@ -69,7 +69,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string Prefix
 		{
-			get { return rangeDictionary.GenerateStore("/P", ""); }
+			get { return rangeDictionary.GetStringValue("/P", ""); }
 			// A null prefix is passed straight to PdfCosString.
 			set { rangeDictionary[PdfNames.P] = new PdfCosString(value); }
 		}
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
 			{
 				// A missing or unrecognised /S reads as None.
 				PdfPageLabelNumberStyle numberStyle = PdfPageLabelNumberStyle.None;
-				string nr = rangeDictionary.GenerateStore("/S", "");
+				string nr = rangeDictionary.GetStringValue("/S", "");
 				switch (nr)
 				{
 					case "/D":

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Actions
             PdfAction action = null;
             if (cosAction != null)
             {
-                string subType = cosAction.GenerateStore("/S", "");
+                string subType = cosAction.GetStringValue("/S", "");
                 if (subType == "/GoTo")
                 {
                     action = new PdfGoToAction(cosAction);

@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                return this.CosAction.GenerateStore("/V", "");
+                return this.CosAction.GetStringValue("/V", "");
             }
             set
             {

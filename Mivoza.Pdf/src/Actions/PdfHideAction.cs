@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Actions
             get
             {
                 // Returns an empty string when /T is absent.
-                return this.CosAction.GenerateStore("/T", "");
+                return this.CosAction.GetStringValue("/T", "");
             }
             set
             {

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Actions
             if (jsScriptStream == null)
             {
                 jsScriptStream = new PdfCosStream();
-                string script = cosAction.GenerateStore("/JS", "");
+                string script = cosAction.GetStringValue("/JS", "");
                 if (script != "")
                 {
                     // A leading byte-order mark tags the text as UTF-16BE; for example, "abc"

@@ -38,20 +38,20 @@ namespace Mivoza.Pdf.Actions
                 PdfCosDictionary winCosfile = this.CosAction[Core.PdfNames.Win] as PdfCosDictionary;
                 if (winCosfile != null)
                 {
-                    result = winCosfile.GenerateStore("/F", "");
+                    result = winCosfile.GetStringValue("/F", "");
                 }
                 if (result == "")
                 {
                     PdfCosDictionary cosFile = this.CosAction[Core.PdfNames.F] as PdfCosDictionary;
                     if (cosFile != null)
                     {
-                        result = cosFile.GenerateStore("/F", "");
+                        result = cosFile.GetStringValue("/F", "");
                     }
                     else
                     {
                         // /F is read as a plain string when it is not a file specification
                         // dictionary.
-                        result = this.CosAction.GenerateStore("/F", "");
+                        result = this.CosAction.GetStringValue("/F", "");
                     }
                 }
                 return result;
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Actions
                 if (winCosfile != null)
                 {
                     // Returns an empty string when there is no /Win dictionary or it has no /P.
-                    result = winCosfile.GenerateStore("/P", "");
+                    result = winCosfile.GetStringValue("/P", "");
                 }
                 return result;
             }

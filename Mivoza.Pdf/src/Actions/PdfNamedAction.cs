@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Actions
                 // A missing or unknown /N reads as FirstPage, so the getter cannot tell an unknown
                 // name from a real /FirstPage.
                 PdfActionName namedAction = PdfActionName.FirstPage;
-                string namedActionStr = this.CosAction.GenerateStore("/N", "");
+                string namedActionStr = this.CosAction.GetStringValue("/N", "");
                 if (namedActionStr == "/FirstPage")
                 {
                     namedAction = PdfActionName.FirstPage;

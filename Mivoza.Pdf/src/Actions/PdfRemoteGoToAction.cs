@@ -92,15 +92,15 @@ namespace Mivoza.Pdf.Actions
                 if (file != null)
                 {
                     // Inside a file specification, /F is tried first and then /UF.
-                    result = file.GenerateStore("/F", "");
+                    result = file.GetStringValue("/F", "");
                     if (result == "")
                     {
-                        result = file.GenerateStore("/UF", "");
+                        result = file.GetStringValue("/UF", "");
                     }
                 }
                 else
                 {
-                    result = this.CosAction.GenerateStore("/F", "");
+                    result = this.CosAction.GetStringValue("/F", "");
                 }
                 return result;
             }

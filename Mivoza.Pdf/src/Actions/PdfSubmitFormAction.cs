@@ -62,9 +62,9 @@ namespace Mivoza.Pdf.Actions {
         string toReturn = "";
         PdfCosDictionary cosDict = CosAction[PdfNames.F] as PdfCosDictionary;
         if (cosDict != null) {
-          toReturn = cosDict.GenerateStore(PdfNames.F, "");
+          toReturn = cosDict.GetStringValue(PdfNames.F, "");
         } else {
-          toReturn = CosAction.GenerateStore(PdfNames.F, "");
+          toReturn = CosAction.GetStringValue(PdfNames.F, "");
         }
         return toReturn;
       }

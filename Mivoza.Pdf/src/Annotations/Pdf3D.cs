@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Annotations
 
 				// A missing /Subtype reads as /Solid, and an unrecognised name also falls through
 				// to Solid.
-				string matchingName = dictionary.GenerateStore("/Subtype", "/Solid");
+				string matchingName = dictionary.GetStringValue("/Subtype", "/Solid");
 
 				if (matchingName == "/Solid")
 				{
@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.GenerateStore("/DV", null);
+				return dictionary.GetStringValue("/DV", null);
 			}
 			set
 			{
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.GenerateStore("/XN", null);
+				return dictionary.GetStringValue("/XN", null);
 			}
 			set
 			{
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.GenerateStore("/IN", null);
+				return dictionary.GetStringValue("/IN", null);
 			}
 			set
 			{
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.GenerateStore("/U3DPath", null);
+				return dictionary.GetStringValue("/U3DPath", null);
 			}
 			set
 			{

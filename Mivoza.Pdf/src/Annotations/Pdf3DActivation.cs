@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations {
       get {
         Pdf3DActivationMode toReturn = Pdf3DActivationMode.ExplicitActivation;
         // An unknown or missing A value reads as ExplicitActivation.
-        string strA = CosDictionary.GenerateStore(PdfNames.A, "");
+        string strA = CosDictionary.GetStringValue(PdfNames.A, "");
         switch (strA) {
           case PdfNames.PO: {
             toReturn = Pdf3DActivationMode.PageOpen;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations {
     /// </summary>
     public Pdf3DActivationState ActivationState {
       get {
-        string strAIS = CosDictionary.GenerateStore(PdfNames.AIS, PdfNames.L);
+        string strAIS = CosDictionary.GetStringValue(PdfNames.AIS, PdfNames.L);
         // Any stored value other than L, including I, reads as Instantiated. A missing entry
         // defaults to L, which reads as Live.
         Pdf3DActivationState toReturn = ((strAIS == PdfNames.L) ? Pdf3DActivationState.Live : Pdf3DActivationState.Instantiated);
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations {
       get {
         // A missing or unknown D value reads as ExplicitDeactivation.
         Pdf3DDeactivationMode toReturn = Pdf3DDeactivationMode.ExplicitDeactivation;
-        string strD = CosDictionary.GenerateStore(PdfNames.D, "");
+        string strD = CosDictionary.GetStringValue(PdfNames.D, "");
         switch (strD) {
           case PdfNames.PC: {
             toReturn = Pdf3DDeactivationMode.PageClose;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations {
         // A missing or unknown DIS value reads as Uninstantiated, and the setter writes U for that
         // state.
         Pdf3DDeactivationState toReturn = Pdf3DDeactivationState.Uninstantiated;
-        string strDIS = CosDictionary.GenerateStore(PdfNames.DIS, "");
+        string strDIS = CosDictionary.GetStringValue(PdfNames.DIS, "");
         switch (strDIS) {
           case PdfNames.L: {
             toReturn = Pdf3DDeactivationState.Live;

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations {
       get {
         Pdf3DAnimationStyle toReturn = Pdf3DAnimationStyle.None;
         // A subtype that is not recognised reads as None.
-        string strSubType = cosDictionary.GenerateStore(PdfNames.Subtype, PdfNames.None);
+        string strSubType = cosDictionary.GetStringValue(PdfNames.Subtype, PdfNames.None);
         if (strSubType == PdfNames.None) {
           toReturn = Pdf3DAnimationStyle.None;
         } else if (strSubType == PdfNames.Linear) {

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DLightingStyle style = Pdf3DLightingStyle.Artwork;
                 // An absent Subtype reads as Artwork.
-                string name = dictionary.GenerateStore("/Subtype", "/Artwork");
+                string name = dictionary.GetStringValue("/Subtype", "/Artwork");
                 // An unrecognised name also falls through to Artwork.
                 if (name == "/Artwork")
                 {

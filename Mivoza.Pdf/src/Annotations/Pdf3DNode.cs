@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Returns null when the node has no N entry.
-                return dictionary.GenerateStore("/N", null);
+                return dictionary.GetStringValue("/N", null);
             }
             set
             {

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing Subtype reads as orthographic, while a new instance is created as
                 // perspective.
-                string name = dictionary.GenerateStore("/Subtype", "/O");
+                string name = dictionary.GetStringValue("/Subtype", "/O");
                 if (name == "/O")
                 {
                     return Pdf3DProjectionType.Orthographic;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing entry, or /ANF, means automatic clipping; any other value means
                 // explicit.
-                string name = dictionary.GenerateStore("/CS", "/ANF");
+                string name = dictionary.GetStringValue("/CS", "/ANF");
                 if (name == "/ANF")
                 {
                     return Pdf3DProjectionClippingStyle.AutomaticNearFar;
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DProjectionOrthoScaleStrategy strategy = Pdf3DProjectionOrthoScaleStrategy.Absolute;
                 // A missing or unrecognised OB value reads as Absolute.
-                string name = dictionary.GenerateStore("/OB", "");
+                string name = dictionary.GetStringValue("/OB", "");
                 switch (name)
                 {
                     case "/W": strategy = Pdf3DProjectionOrthoScaleStrategy.Width; break;

@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return this.annotationDictionary.GenerateStore("/Contents", "");
+                return this.annotationDictionary.GetStringValue("/Contents", "");
             }
 
             set
@@ -435,7 +435,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string dateString = this.annotationDictionary.GenerateStore("/CreationDate", "");
+                string dateString = this.annotationDictionary.GetStringValue("/CreationDate", "");
                 return Mivoza.Pdf.Pcl.PdfValueConverter.ParsePdfDate(dateString);
             }
 
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string dateString = this.annotationDictionary.GenerateStore("/M", "");
+                string dateString = this.annotationDictionary.GetStringValue("/M", "");
                 return Mivoza.Pdf.Pcl.PdfValueConverter.ParsePdfDate(dateString);
             }
 
@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosStream stream = array[i] as PdfCosStream;
                 // Reuses a previously created annotations layer so repeated flattening shares one
                 // stream. If several match, the last one wins.
-                if (stream.GenerateStore("/XFSPDF:Type", "") == "/AnnotationsLayer")
+                if (stream.GetStringValue("/XFSPDF:Type", "") == "/AnnotationsLayer")
                 {
                     layers = stream;
                     layersAdded = false;
@@ -837,7 +837,7 @@ namespace Mivoza.Pdf.Annotations
             // Maps /Subtype to the matching annotation class. The four text-markup subtypes share
             // one class, and unknown or missing subtypes fall back to the base class.
             PdfAnnotation annotation = null;
-            string subtype = dictionary.GenerateStore("/Subtype", "");
+            string subtype = dictionary.GetStringValue("/Subtype", "");
 
             // Text annotation.
             if (subtype == "/Text")
@@ -987,7 +987,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfCosDictionary map = apMap[PdfNames.N] as PdfCosDictionary;
 
-                string appearanceState = this.annotationDictionary.GenerateStore("/AS", "");
+                string appearanceState = this.annotationDictionary.GetStringValue("/AS", "");
                 // When /N is a state dictionary, /AS selects the stream. If /N is already a
                 // stream, the cast below is used directly.
                 if (appearanceState != "" && map != null && !(map is PdfCosStream))

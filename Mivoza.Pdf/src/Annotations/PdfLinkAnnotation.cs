@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                switch (this.AnnotationDictionary.GenerateStore(PdfNames.H, "/I"))
+                switch (this.AnnotationDictionary.GetStringValue(PdfNames.H, "/I"))
                 {
                     case "/N":
                         return PdfLinkAnnotationHighlightStyle.None;

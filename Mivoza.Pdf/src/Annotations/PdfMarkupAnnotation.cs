@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return base.AnnotationDictionary.GenerateStore("/T", "");
+				return base.AnnotationDictionary.GetStringValue("/T", "");
 			}
 
 			set
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return base.AnnotationDictionary.GenerateStore("/Subj", "");
+				return base.AnnotationDictionary.GetStringValue("/Subj", "");
 			}
 
 			set

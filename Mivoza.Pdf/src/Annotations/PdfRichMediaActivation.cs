@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                int index = Array.IndexOf(conditions, dictionary.GenerateStore("/Condition", conditions[0]));
+                int index = Array.IndexOf(conditions, dictionary.GetStringValue("/Condition", conditions[0]));
                 return (PdfRichMediaActivationCondition)Math.Max(0, index);
             }
             set

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
         public String Variables
         {
             // A missing FlashVars entry reads as an empty string.
-            get { return dictionary.GenerateStore("/FlashVars", ""); }
+            get { return dictionary.GetStringValue("/FlashVars", ""); }
             // A null value is stored as an empty string, so the key is never removed.
             set { dictionary[PdfNames.FlashVars] = new PdfCosString(value ?? ""); }
         }

@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// The stored name keeps its leading slash, which is removed here; a missing entry
 				// gives "/", which becomes an empty string.
-				string name = AnnotationDictionary.GenerateStore("/Name", "/").Substring(1);
+				string name = AnnotationDictionary.GetStringValue("/Name", "/").Substring(1);
 				return PdfSyntaxHelper.UnescapeName(name);
 			}
 			set

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// A missing title reads as an empty string, while setting null removes the entry.
-				return AnnotationDictionary.GenerateStore("/T", "");
+				return AnnotationDictionary.GetStringValue("/T", "");
 			}
 			set
 			{

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Names are stored with a leading slash, which Substring(1) strips; a "/" default
 				// gives an empty string here.
-				string iconName = this.AnnotationDictionary.GenerateStore("/Name", "/").Substring(1);
+				string iconName = this.AnnotationDictionary.GetStringValue("/Name", "/").Substring(1);
 				return PdfSyntaxHelper.UnescapeName(iconName);
 			}	
 
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Annotations
 			{				
 				// Missing or unknown /E values read back as Raw.
 				PdfSoundAnnotationDataEncoding lazyLine = PdfSoundAnnotationDataEncoding.Raw;
-				string value = this.soundStream.GenerateStore("/E", "");                
+				string value = this.soundStream.GetStringValue("/E", "");                
 				
 				switch (value)
 				{

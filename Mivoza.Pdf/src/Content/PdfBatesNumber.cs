@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Content
                     var pieceData = pieceInfo[pieceKey] as PdfCosDictionary;
                     if (pieceData != null)
                     {
-                        var privateName = pieceData.GenerateStore("/Private", "");
+                        var privateName = pieceData.GetStringValue("/Private", "");
                         if (privateName == "/BatesN")
                         {
                             // A matching entry is cleared by assigning null while the keys are
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Content
                         var xObject = xObjects[xObjectKey] as PdfCosDictionary;
                         if (xObject != null)
                         {
-                            var subtype = xObject.GenerateStore("/Subtype", "");
+                            var subtype = xObject.GetStringValue("/Subtype", "");
                             if (subtype == "/Form")
                             {
                                 // The recursion does not stop on form XObjects that reference each

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return AnnotationDictionary.GenerateStore("/AS", "/Off");
+				return AnnotationDictionary.GetStringValue("/AS", "/Off");
 			}
 
 			set
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Forms
 
 					// /V is rewritten only when the widget dictionary already holds a non-empty /V
 					// of its own.
-					if (AnnotationDictionary.GenerateStore("/V", "") != "")
+					if (AnnotationDictionary.GetStringValue("/V", "") != "")
 					{
 						AnnotationDictionary[PdfNames.V] = new PdfCosName(value);
 					}
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					// Mark style is read from the /MK caption character; any unlisted caption
 					// reads as Unknown.
-					string caption = appearanceCharacteristics.GenerateStore("/CA", "");
+					string caption = appearanceCharacteristics.GetStringValue("/CA", "");
 					if (caption == "4")
 					{
 						style = PdfCheckStyle.Check;
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
 				// A widget dictionary without a /T title is a kid; the field value then lives on
 				// its parent.
 				PdfCosDictionary fieldDictionary = this.Field.CosFieldDictionary;
-				if (fieldDictionary.GenerateStore("/T", "") == "")
+				if (fieldDictionary.GetStringValue("/T", "") == "")
 				{
 					fieldDictionary = fieldDictionary[PdfNames.Parent] as PdfCosDictionary;
 				}
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							// /V is cleared only if it still names this widget's on state, so a
 							// value selected by another widget is kept.
-							if (fieldDictionary.GenerateStore("/V", "") == widget.DisconnectCondition)
+							if (fieldDictionary.GetStringValue("/V", "") == widget.DisconnectCondition)
 							{
 								fieldDictionary[PdfNames.V] = PdfNames.Off;
 							}

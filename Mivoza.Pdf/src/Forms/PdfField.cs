@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Forms
                 // "a" yields "a.b".
                 while (true)
                 {
-                    string fieldName = tempField.GenerateStore("/T", "");
+                    string fieldName = tempField.GetStringValue("/T", "");
                     // Only the starting dictionary may have an empty /T; once past it, an ancestor
                     // without /T ends the walk and contributes nothing.
                     if (((fieldName != "") || addDot) == false)
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Forms
 
         public virtual string AlternateName
         {
-            get { return this.cosFieldDictionary.GenerateStore("/TU", null); }
+            get { return this.cosFieldDictionary.GetStringValue("/TU", null); }
             set
             {
                 // Writing only on change avoids touching the dictionary; assigning null removes
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Forms
 
         public string MappingName
         {
-            get { return this.cosFieldDictionary.GenerateStore("/TM", null); }
+            get { return this.cosFieldDictionary.GetStringValue("/TM", null); }
             set
             {
                 // Same pattern as AlternateName: null removes /TM.
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Forms
         protected virtual object GetFieldValue()
         {
             // A missing /V reads as an empty string, not null.
-            return this.cosFieldDictionary.GenerateStore("/V", "");
+            return this.cosFieldDictionary.GetStringValue("/V", "");
         }
 
         protected virtual void SetFieldValue(object value)
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Forms
 
         protected virtual object GetFieldDefaultValue()
         {
-            return this.cosFieldDictionary.GenerateStore("/DV", "");
+            return this.cosFieldDictionary.GetStringValue("/DV", "");
         }
 
         protected virtual void SetFieldDefaultValue(object value)
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void SplitWidgetDictionary()
         {
-            string subType = this.cosFieldDictionary.GenerateStore("/Subtype", "");
+            string subType = this.cosFieldDictionary.GetStringValue("/Subtype", "");
             if (subType != "/Widget")
             {
                 return;
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void InitField()
         {
-            string subType = this.cosFieldDictionary.GenerateStore("/Subtype", "");
+            string subType = this.cosFieldDictionary.GetStringValue("/Subtype", "");
 
             bool hasWidget = subType == "/Widget";
 

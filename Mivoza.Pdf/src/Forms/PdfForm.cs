@@ -228,8 +228,8 @@ namespace Mivoza.Pdf.Forms
 
         private void WriteXmlField(XmlWriter writer, PdfCosDictionary source)
         {
-            string name = source.GenerateStore("/T", "");
-            string value = source.GenerateStore("/V", "");
+            string name = source.GetStringValue("/T", "");
+            string value = source.GetStringValue("/V", "");
             PdfCosArray values = source[PdfNames.V] as PdfCosArray;
             PdfCosArray kids = source[PdfNames.Kids] as PdfCosArray;
             if (name != "")
@@ -353,8 +353,8 @@ namespace Mivoza.Pdf.Forms
 
         private void WriteXfdfField(XmlWriter writer, PdfCosDictionary source)
         {
-            string name = source.GenerateStore("/T", "");
-            string value = source.GenerateStore("/V", "");
+            string name = source.GetStringValue("/T", "");
+            string value = source.GetStringValue("/V", "");
             PdfCosArray values = source[PdfNames.V] as PdfCosArray;
             PdfCosArray kids = source[PdfNames.Kids] as PdfCosArray;
             // Nameless nodes with kids are still written, as <field name="">, so their named
@@ -534,11 +534,11 @@ namespace Mivoza.Pdf.Forms
                     for (int j = 0; j < hierarchy.Count; j++)
                     {
                         bool found = false;
-                        string partName = hierarchy[j].GenerateStore("/T", "");
+                        string partName = hierarchy[j].GetStringValue("/T", "");
                         for (int k = 0; k < kids.Length; k++)
                         {
                             PdfCosDictionary candidate = kids[k] as PdfCosDictionary;
-                            string candidateName = candidate.GenerateStore("/T", "");
+                            string candidateName = candidate.GetStringValue("/T", "");
                             if (candidateName == partName)
                             {
                                 found = true;

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfPushButtonHighlightMode mode = PdfPushButtonHighlightMode.None;
 				// An unknown or missing /H value reads as None.
-				string m = this.AnnotationDictionary.GenerateStore("/H", string.Empty);
+				string m = this.AnnotationDictionary.GetStringValue("/H", string.Empty);
 				switch (m)
 				{
 					case "/I":
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Forms
 				PdfCosDictionary map = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (map != null)
 				{
-					ca = map.GenerateStore("/CA", string.Empty);
+					ca = map.GetStringValue("/CA", string.Empty);
 				}
 
 				return ca;

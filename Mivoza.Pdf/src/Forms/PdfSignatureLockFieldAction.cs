@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
 
                 // A missing Action reads as All, and so does any name other than All, Exclude or
                 // Include.
-                string value = this.dictionary.GenerateStore("/Action", "/All");
+                string value = this.dictionary.GetStringValue("/Action", "/All");
 
                 if (value == "/All")
                 {

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Null when V is absent.
-                return this.CosFieldDictionary.GenerateStore("/V", null);
+                return this.CosFieldDictionary.GetStringValue("/V", null);
             }
             set
             {
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return this.CosFieldDictionary.GenerateStore("/DV", null);
+                return this.CosFieldDictionary.GetStringValue("/DV", null);
             }
             set
             {

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
             encoding = new PdfIdentityEncoding();
             PdfCosDictionary descriptor = descendant[PdfNames.FontDescriptor] as PdfCosDictionary ?? new PdfCosDictionary();
             PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray ?? new PdfCosArray(0, 0, 1000, 1000);
-            fontMetrics = new PdfFontMetrics(PdfSyntaxHelper.UnescapeName(descriptor.GenerateStore("/FontName", "/").Substring(1)),
+            fontMetrics = new PdfFontMetrics(PdfSyntaxHelper.UnescapeName(descriptor.GetStringValue("/FontName", "/").Substring(1)),
                 descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
                 descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
                 descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),

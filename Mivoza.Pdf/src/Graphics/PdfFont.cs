@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Throws if no wrapper dictionary has been set; a missing /BaseFont entry gives an
             // empty string.
-            get { return this.wrapper.GenerateStore("/BaseFont", String.Empty); }
+            get { return this.wrapper.GetStringValue("/BaseFont", String.Empty); }
         }
 
         /// <summary>
@@ -554,8 +554,8 @@ namespace Mivoza.Pdf.Graphics
         internal static PdfFont FromDictionary(PdfCosDictionary fontDictionary)
         {
             PdfFont font = null;
-            string subtype = fontDictionary.GenerateStore("/Subtype", String.Empty);
-            string baseFont = fontDictionary.GenerateStore("/BaseFont", String.Empty);
+            string subtype = fontDictionary.GetStringValue("/Subtype", String.Empty);
+            string baseFont = fontDictionary.GetStringValue("/BaseFont", String.Empty);
 
             switch (subtype)
             {
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Graphics
                                 // Only the first descendant font is examined; its subtype decides
                                 // between the TrueType and the other CID font class.
                                 PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
-                                subtype = descendantFont.GenerateStore("/Subtype", String.Empty);
+                                subtype = descendantFont.GetStringValue("/Subtype", String.Empty);
                                 if (subtype == "/CIDFontType2")
                                 {
                                     font = new PdfTrueTypeFont(fontDictionary, false);

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
                 return null;
             }
             PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray;
-            PdfFontMetrics metrics = new PdfFontMetrics(descriptor.GenerateStore("/FontName", "/").Substring(1),
+            PdfFontMetrics metrics = new PdfFontMetrics(descriptor.GetStringValue("/FontName", "/").Substring(1),
                 descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
                 descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
                 descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),

@@ -773,7 +773,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (this.fontDictionary != null)
             {
-                ret_val = this.fontDictionary.GenerateStore("/BaseFont", "");
+                ret_val = this.fontDictionary.GetStringValue("/BaseFont", "");
 
                 // A subset prefix ends with "+", so everything up to and including it is dropped;
                 // that also removes the leading slash.

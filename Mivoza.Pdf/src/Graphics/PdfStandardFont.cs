@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
 
       // If /BaseFont is absent or names none of the fourteen faces, rootOptions keeps its default
       // enum value.
-      string enable = optionsMap.GenerateStore("/BaseFont", null);
+      string enable = optionsMap.GetStringValue("/BaseFont", null);
 
       if (enable == "/Helvetica")
       {

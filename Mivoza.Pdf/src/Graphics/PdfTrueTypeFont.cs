@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // Substring(1) drops the leading "/" of the name. A missing /BaseFont falls
                     // back to "/", which leaves the name empty.
-                    fontName = fontDictionary.GenerateStore("/BaseFont", "/").Substring(1);
+                    fontName = fontDictionary.GetStringValue("/BaseFont", "/").Substring(1);
                     // A subset tag before "+" is removed, so "ABCDEF+Arial" gives "Arial".
                     int plusIndex = fontName.IndexOf("+");
                     if (plusIndex != -1)
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
                         // Removing the subset tag from /BaseFont, for example "/ABCDEF+Arial" to
                         // "/Arial", keeps the name consistent with a font that is no longer
                         // subset. /Name is given the same value.
-                        String baseFont = FontDictionary.GenerateStore("/BaseFont", "");
+                        String baseFont = FontDictionary.GetStringValue("/BaseFont", "");
                         
                         int plusIndex = baseFont.IndexOf("+");
                         if (plusIndex >= 0) 
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // True only when /Subtype is /TrueType. Every other subtype takes the descendant-font
             // paths below.
-            get { return (FontDictionary.GenerateStore("/Subtype", "") == "/TrueType"); }
+            get { return (FontDictionary.GetStringValue("/Subtype", "") == "/TrueType"); }
         }
 
         /// <summary>
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The leading "/" of the font name is dropped, and the result is passed through
                 // UncheckFile before the metrics are built.
-                string metricsFontName = descriptor.GenerateStore("/FontName", "/").Substring(1);
+                string metricsFontName = descriptor.GetStringValue("/FontName", "/").Substring(1);
                 metricsFontName = PdfSyntaxHelper.UnescapeName(metricsFontName);
 
                 PdfCosArray bbox = descriptor[PdfNames.FontBBox] as PdfCosArray;

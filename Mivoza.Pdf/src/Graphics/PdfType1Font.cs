@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Substring(1) drops the leading slash of the name.
                 var fontName = Pcl.PdfSyntaxHelper.UnescapeName(
-                    fontDescriptor.GenerateStore("/FontName", "/").Substring(1));
+                    fontDescriptor.GetStringValue("/FontName", "/").Substring(1));
                 var fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray
                                     ?? new PdfCosArray(new double[4]);
 

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Imaging
                     imageStream = null;
                 }
 
-                string rawFilter = imageObject.GenerateStore("/Filter", "");
+                string rawFilter = imageObject.GetStringValue("/Filter", "");
 
                 if (rawFilter.IndexOf("/JPX") != -1)
                 {

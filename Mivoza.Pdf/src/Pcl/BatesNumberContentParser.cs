@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl {
                 Core.Cos.PdfCosStream imageXObject = this.FindXObjectInResources(this.context as Core.Cos.PdfCosDictionary, imageName);
                 if (imageXObject != null)
                 {
-                    string itemSubtype = imageXObject.GenerateStore(Core.PdfNames.Subtype, "");
+                    string itemSubtype = imageXObject.GetStringValue(Core.PdfNames.Subtype, "");
                     // Forms already on the chain of contexts being parsed are skipped, so a form
                     // that draws itself directly or through others cannot recurse without end.
                     if (itemSubtype == "/Form" && !this.IsContextInUse(imageXObject))
@@ -180,11 +180,11 @@ namespace Mivoza.Pdf.Pcl {
                 Core.Cos.PdfCosDictionary mcProps = objectOperands[1] as Core.Cos.PdfCosDictionary;
                 if (mcProps != null)
                 {
-                    string itemSubtype = mcProps.GenerateStore(Core.PdfNames.Subtype, "");
+                    string itemSubtype = mcProps.GetStringValue(Core.PdfNames.Subtype, "");
                     // A BatesN section counts only when its Contents is not empty.
                     if (itemSubtype == "/BatesN")
                     {
-                        string itemContents = mcProps.GenerateStore(Core.PdfNames.Contents, "");
+                        string itemContents = mcProps.GetStringValue(Core.PdfNames.Contents, "");
                         if (itemContents != "")
                         {
                             this.batesNumbers.Add(itemContents);
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Pcl {
                     Core.Cos.PdfCosDictionary itemProp = objectOperands[1] as Core.Cos.PdfCosDictionary;
                     if (itemProp != null)
                     {
-                        string itemSubtype = itemProp.GenerateStore(Core.PdfNames.Subtype, "");
+                        string itemSubtype = itemProp.GetStringValue(Core.PdfNames.Subtype, "");
                         if (itemSubtype == "/BatesN")
                         {
                             ++this.batesNestingLevel;

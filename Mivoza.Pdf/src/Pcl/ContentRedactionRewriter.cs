@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     // An XObject that is neither an image nor a form is not written to the output,
                     // so its Do operator is dropped.
-                    String subtype = xObject.GenerateStore("/Subtype", "");
+                    String subtype = xObject.GetStringValue("/Subtype", "");
 
                     if (subtype == "/Image")
                     {
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Pcl
                 // become Flate.
                 if (image.BitsPerComponent * image.ColorSpace.ColorComponentCount == 1)
                 {
-                    String filter = imageStream.GenerateStore("/Filter", "");
+                    String filter = imageStream.GetStringValue("/Filter", "");
                     if (filter.IndexOf("CCITT") != -1 || filter.IndexOf("CCF") != -1)
                     {
                         Mivoza.Pdf.Core.Filters.CcittEncoder encoder = new Mivoza.Pdf.Core.Filters.CcittEncoder(image.Width, image.Height, image.ImageStream);

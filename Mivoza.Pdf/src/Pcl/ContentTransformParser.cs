@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Pcl {
                 if (xObjectResource != null) {
                     // The subtype is compared as its written name form, including the leading
                     // slash.
-                    subtype = xObjectResource.GenerateStore("/Subtype", null);
+                    subtype = xObjectResource.GetStringValue("/Subtype", null);
                 }
                 // Only "/Image" becomes an image operator. Any other subtype, or a missing
                 // resource, is treated as a form, and the transform then tries to rewrite that

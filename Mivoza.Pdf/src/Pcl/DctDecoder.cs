@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
 
 			if (parameters != null)
 			{
-				parameters.GenerateStore("/ColorSpace", "");
+				parameters.GetStringValue("/ColorSpace", "");
 			    isCmyk = SplitProject(parameters);
 			}
 		}

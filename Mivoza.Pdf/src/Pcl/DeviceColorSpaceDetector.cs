@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosStream xObject = FindXObjectInResources(this.context as PdfCosDictionary, name);
                 if (xObject != null)
                 {
-                    string subType = xObject.GenerateStore("/Subtype", "");
+                    string subType = xObject.GetStringValue("/Subtype", "");
                     // Only form XObjects have content streams to scan; images and other types are
                     // skipped.
                     if (subType == "/Form")

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                string type = m_wrapper.GenerateStore("/Subtype", "");
+                string type = m_wrapper.GetStringValue("/Subtype", "");
 
                 if (type.Length > 0)
                 {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (fileParams != null)
                 {
-                    string dateText = fileParams.GenerateStore("/CreationDate", "");
+                    string dateText = fileParams.GetStringValue("/CreationDate", "");
 
                     if (dateText != "")
                     {
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (fileParams != null)
                 {
-                    string dateText = fileParams.GenerateStore("/ModDate", "");
+                    string dateText = fileParams.GetStringValue("/ModDate", "");
 
                     if (dateText != "")
                     {

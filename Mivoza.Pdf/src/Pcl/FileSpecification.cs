@@ -44,11 +44,11 @@ namespace Mivoza.Pdf.Pcl
             {
                 // /UF is read first, with /F as the fallback, and an empty string when neither
                 // exists.
-                string name = m_wrapper.GenerateStore("/UF", null);
+                string name = m_wrapper.GetStringValue("/UF", null);
                     
                 if (name == null)
                 {
-                    name = m_wrapper.GenerateStore("/F", "");
+                    name = m_wrapper.GetStringValue("/F", "");
                 }
                     
                 return name;
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                return m_wrapper.GenerateStore("/Desc", "");
+                return m_wrapper.GetStringValue("/Desc", "");
             }
             set
             {

@@ -21,8 +21,8 @@ internal class FormFieldLoader
 	/// </summary>
 	internal static PdfCosDictionary SplitWidget(PdfCosDictionary field)
 	{
-		string text = field.GenerateStore("/Subtype", "");
-		string text2 = field.GenerateStore("/FT", "");
+		string text = field.GetStringValue("/Subtype", "");
+		string text2 = field.GetStringValue("/FT", "");
 		PdfCosDictionaryContainer pdfCosDictionaryContainer = null;
 		PdfCosArray pdfCosArray = field[PdfNames.Kids] as PdfCosArray;
 		if (pdfCosArray == null && text == "/Widget" && text2 == "")
@@ -75,10 +75,10 @@ internal class FormFieldLoader
 	internal static string FindDefaultAppearance(PdfCosDictionary field)
 	{
 		PdfCosDictionary container = field[PdfNames.Parent] as PdfCosDictionary;
-		string text = field.GenerateStore("/DA", "");
+		string text = field.GetStringValue("/DA", "");
 		while (text == "" && container != null)
 		{
-			text = container.GenerateStore("/DA", "");
+			text = container.GetStringValue("/DA", "");
 			container = container[PdfNames.Parent] as PdfCosDictionary;
 		}
 		return text;
@@ -173,16 +173,16 @@ internal class FormFieldLoader
 		}
 		PdfCosDictionaryContainer pdfCosDictionaryContainer = new PdfCosDictionaryContainer(field);
 		pdfCosDictionaryContainer[PdfNames.Parent] = null;
-		string text = field.GenerateStore("/T", "");
-		string text2 = field.GenerateStore("/FT", "");
+		string text = field.GetStringValue("/T", "");
+		string text2 = field.GetStringValue("/FT", "");
 		PdfCosDictionary container = field[PdfNames.Parent] as PdfCosDictionary;
 		while (container != null)
 		{
 			if (text2 == "")
 			{
-				text2 = container.GenerateStore("/FT", "");
+				text2 = container.GetStringValue("/FT", "");
 			}
-			string text3 = container.GenerateStore("/T", "");
+			string text3 = container.GetStringValue("/T", "");
 			// The walk stops at the first ancestor without a /T, so nothing above an unnamed node
 			// contributes to the name or the inherited entries.
 			if (text3 == "")
@@ -191,7 +191,7 @@ internal class FormFieldLoader
 			}
 			if (text2 == "")
 			{
-				text2 = container.GenerateStore("/FT", "");
+				text2 = container.GetStringValue("/FT", "");
 			}
 			// Names are prefixed as the walk climbs, so child "b" under "a" under "root" becomes
 			// "root.a.b"; an empty leaf name simply takes the parent's name.
@@ -264,8 +264,8 @@ internal class FormFieldLoader
 				// Only the first kid is checked, so a mixed list of widgets and fields is judged
 				// by its first item.
 				PdfCosDictionary pdfCosDictionary2 = pdfCosArray[0] as PdfCosDictionary;
-				string text = pdfCosDictionary2.GenerateStore("/Subtype", "");
-				string text2 = pdfCosDictionary2.GenerateStore("/T", "");
+				string text = pdfCosDictionary2.GetStringValue("/Subtype", "");
+				string text2 = pdfCosDictionary2.GetStringValue("/T", "");
 				if (text == "/Widget" && text2.Length == 0)
 				{
 					flag = false;
@@ -288,7 +288,7 @@ internal class FormFieldLoader
 	/// </summary>
 	internal static PdfCosDictionary ExpandDottedName(PdfCosDictionary field)
 	{
-		string text = field.GenerateStore("/T", "");
+		string text = field.GetStringValue("/T", "");
 		string[] array = text.Split('.');
 		PdfCosDictionary pdfCosDictionary = field;
 		field[PdfNames.T] = new PdfCosString(array[array.Length - 1]);
@@ -312,10 +312,10 @@ internal class FormFieldLoader
 	/// </summary>
 	internal static PdfField CreateField(PdfCosDictionary dictionary, bool track)
 	{
-		string text = dictionary.GenerateStore("/FT", "");
+		string text = dictionary.GetStringValue("/FT", "");
 		int num = dictionary.SortEditor("/Ff", 0);
 		PdfFieldType fieldType = GetFieldType(text, num);
-		string fieldName = dictionary.GenerateStore("/T", "");
+		string fieldName = dictionary.GetStringValue("/T", "");
 		PdfField result = null;
 		switch (fieldType)
 		{

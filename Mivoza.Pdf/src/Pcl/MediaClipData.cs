@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Returns the empty string when /N is absent, so an unnamed clip cannot be told
 				// apart from one named "".
-				return this.optionsMap.GenerateStore("/N", "");
+				return this.optionsMap.GetStringValue("/N", "");
 			}
 			set
 			{
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.optionsMap.GenerateStore("/CT", "");
+				return this.optionsMap.GetStringValue("/CT", "");
 			}
 			set
 			{

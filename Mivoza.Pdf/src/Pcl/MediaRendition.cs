@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.optionsMap.GenerateStore("/N", "");
+				return this.optionsMap.GetStringValue("/N", "");
 			}
 			set
 			{
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Pcl
 
 						if (pi != null)
 						{
-							string s = pi.GenerateStore("/S", "");
+							string s = pi.GetStringValue("/S", "");
 
 							if (s == "/T")
 							{

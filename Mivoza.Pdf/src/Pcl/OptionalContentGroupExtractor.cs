@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
                 var w = imageDictionary.SortEditor(PdfNames.W, 0);
                 var h = imageDictionary.SortEditor(PdfNames.H, 0);
                 var bpc = imageDictionary.SortEditor("/BPC", 0);
-                var cs = imageDictionary.GenerateStore("/CS", "/Mask");
+                var cs = imageDictionary.GetStringValue("/CS", "/Mask");
 
                 // The data length is known only for uncompressed 8-bit RGB, CMYK or Gray, and for
                 // 1-bit Gray or Mask. For any other case read stays 0 and the EI scan below finds
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (tag.Value == "/OC" && properties != null)
                 {
-                    var ocgName = properties.GenerateStore("/Name", "");
+                    var ocgName = properties.GetStringValue("/Name", "");
                     if (ocgName == OptionalContentGroupName)
                     {
                         match = true;

@@ -177,7 +177,7 @@ class PageCoordinateHelper
 						PdfCosNullPlaceholder fontProgram = font ["/XFPDF:P"] as PdfCosNullPlaceholder;
 						if (fontProgram != null) {
 							FontProgram subsetter = fontProgram.EditFile as FontProgram;
-							string encoding = font.GenerateStore ("/Encoding", "");
+							string encoding = font.GetStringValue ("/Encoding", "");
 							// Only Identity-H fonts get a /ToUnicode map from the subsetter.
 							if (encoding == "/Identity-H") {
 								font ["/ToUnicode"] = subsetter.CloseGroup ();
@@ -186,7 +186,7 @@ class PageCoordinateHelper
 							PdfBlockStream fontData = subsetter.PrintSolution ();
 							bool keepSubsetPrefix = subsetter.UnregisterBuilder;
 							PdfBlockStream cidSet = subsetter.CleanWindow;
-							string baseFont = font.GenerateStore ("/BaseFont", "");
+							string baseFont = font.GetStringValue ("/BaseFont", "");
 							if (!keepSubsetPrefix && baseFont.IndexOf ("+") != -1) {
 								// Drops the six-letter tag, the plus sign and the leading slash
 								// (eight characters) to get the plain name.
@@ -243,7 +243,7 @@ class PageCoordinateHelper
 					name = PdfNames.GetMatchingName (keys [i]);
 					PdfCosDictionary xObject = xObjects [name] as PdfCosDictionary;
 					if (xObject != null) {
-						string subtype = xObject.GenerateStore ("/Subtype", "");
+						string subtype = xObject.GetStringValue ("/Subtype", "");
 						if (subtype == "/Form") {
 							PdfCosDictionary formResources = xObject [PdfNames.Resources] as PdfCosDictionary;
 							if (formResources != null) {

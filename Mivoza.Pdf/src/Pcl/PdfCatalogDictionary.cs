@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             PdfCosDictionaryContainer container = current as PdfCosDictionaryContainer;
                             // A container without /Type yields an empty string and is walked.
-                            string type = container.GenerateStore("/Type", "");
+                            string type = container.GetStringValue("/Type", "");
                             if (type != "/Page" && type != "/Pages" && !visited.ContainsKey(container))
                             {
                                 visited[container] = true;

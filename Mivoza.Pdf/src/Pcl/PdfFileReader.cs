@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Pcl
                     for (int i = 0; i < table.Length; i++)
                     {
                         PdfCosDictionary candidate = LoadObject(i) as PdfCosDictionary;
-                        if (candidate != null && candidate.GenerateStore("/Type", "") == "/Catalog")
+                        if (candidate != null && candidate.GetStringValue("/Type", "") == "/Catalog")
                         {
                             trailer = new PdfCosDictionary();
                             trailer[PdfNames.Root] = new PdfCosReference(i, 0);
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
             PdfCosArray kids = Resolve(node[PdfNames.Kids]) as PdfCosArray;
-            if (kids == null || node.GenerateStore("/Type", "") == "/Page")
+            if (kids == null || node.GetStringValue("/Type", "") == "/Page")
             {
                 foreach (string key in attributes.Keys)
                 {

@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
             PdfCosDictionary fontDescriptor = descendantFont[PdfNames.FontDescriptor] as PdfCosDictionary;
             // The FontName value defaults to "/" so that dropping the leading slash never fails.
-            string fontName = PdfSyntaxHelper.UnescapeName(fontDescriptor.GenerateStore("/FontName", "/").Substring(1));
+            string fontName = PdfSyntaxHelper.UnescapeName(fontDescriptor.GetStringValue("/FontName", "/").Substring(1));
 
             PdfCosArray fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
             if (fontBBox == null)

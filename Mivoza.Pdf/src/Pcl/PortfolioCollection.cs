@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 PdfPortfolioDisplayMode displayMode = PdfPortfolioDisplayMode.Details;
                 // A missing /View defaults to /D, and unknown values fall back to Details as well.
-                string view = dictionary.GenerateStore("/View", "/D");
+                string view = dictionary.GetStringValue("/View", "/D");
                 switch (view)
                 {
                 case "/D":

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosStream xObject = FindXObjectInResources(resources, name);
                 if (xObject != null)
                 {
-                    string subtype = xObject.GenerateStore("/Subtype", "");
+                    string subtype = xObject.GetStringValue("/Subtype", "");
                     if (subtype == "/Form" && !IsFormInProgress(resources, xObject))
                     {
                         PdfCosArray matrixArray = xObject[PdfNames.Matrix] as PdfCosArray;

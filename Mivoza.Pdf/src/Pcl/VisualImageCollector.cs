@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Pcl
 				if (stream != null)
 				{
 					var pdfGraphicsState = this.graphicsState.Peek();
-					var text = stream.GenerateStore("/Subtype", "");
+					var text = stream.GetStringValue("/Subtype", "");
 					if (text == "/Image")
 					{
 						PdfVisualImage imageContext = null;

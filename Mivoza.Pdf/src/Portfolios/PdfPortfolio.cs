@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Portfolios
 			get {
 				PdfVersion version = PdfVersion.Unknown;
 				// Reads the catalog /Version name; missing or unlisted values give Unknown.
-				string versionName = PdfFile.Catalog.GenerateStore("/Version", "");
+				string versionName = PdfFile.Catalog.GetStringValue("/Version", "");
 				switch(versionName)
 				{
 					case "/1.0":
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Portfolios
                 navigation = new PortfolioCollection(collections);
 				// The default item is found by comparing names with /D; if names repeat, the last
 				// match wins.
-				string defaultNameKey = navigation.UncheckFile.GenerateStore("/D", "");
+				string defaultNameKey = navigation.UncheckFile.GetStringValue("/D", "");
 				if(defaultNameKey != "")
 				{
                     for (int i = 0; i < items.PrintDevice.Length; i += 2)

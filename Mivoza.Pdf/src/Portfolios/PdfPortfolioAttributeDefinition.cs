@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				PdfPortfolioAttributeDefinitionType result = PdfPortfolioAttributeDefinitionType.NoType;
-				string type = datacontrol.GenerateStore("/Subtype", null);
+				string type = datacontrol.GetStringValue("/Subtype", null);
 				if(type != null)
 				{
                     int index = Array.IndexOf(pdfPortfolioAttributeDefinitionString, type);                    
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.GenerateStore("/N", null);
+				return datacontrol.GetStringValue("/N", null);
 			}
 			set
 			{

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.GenerateStore("/Name", "");
+                return dictionary.GetStringValue("/Name", "");
             }
             set
             {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.GenerateStore("/Desc", "");
+                return dictionary.GetStringValue("/Desc", "");
             }
             set
             {
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 // A missing /CreationDate yields DateTime.MinValue rather than throwing.
                 DateTime date = DateTime.MinValue;
-                string value = dictionary.GenerateStore("/CreationDate", "");
+                string value = dictionary.GetStringValue("/CreationDate", "");
                 if (value != "")
                 {
                     date = PdfValueConverter.ParsePdfDate(value);
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Portfolios
             get
             {
                 DateTime date = DateTime.MinValue;
-                string value = dictionary.GenerateStore("/ModDate", "");
+                string value = dictionary.GetStringValue("/ModDate", "");
                 if (value != "")
                 {
                     date = PdfValueConverter.ParsePdfDate(value);

@@ -27,7 +27,7 @@ public abstract class PdfCoordinateSystem
 		}
 
 		public string WellKnownText {
-			get { return cosCoodinateSystem.GenerateStore ("/WKT", null); }
+			get { return cosCoodinateSystem.GetStringValue ("/WKT", null); }
 			set {
 				if (value != null) {
 					cosCoodinateSystem [PdfNames.WKT] = new PdfCosString (value);

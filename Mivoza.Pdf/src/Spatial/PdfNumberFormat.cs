@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Spatial
 			{
 				// Returns null when /U is absent, while the setter refuses null, so the unit can
 				// be read as missing but never cleared.
-				return this.cosNumberFormat.GenerateStore("/U", null);
+				return this.cosNumberFormat.GetStringValue("/U", null);
 			}
 
 			set
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Spatial
 				PdfFractionDisplay displayType = PdfFractionDisplay.Decimal;
 				// The stored /F name defaults to /D, and any unrecognised name also reads as
 				// Decimal.
-				switch (this.cosNumberFormat.GenerateStore("/F", "/D"))
+				switch (this.cosNumberFormat.GetStringValue("/F", "/D"))
 				{
 					case "/F":
 						displayType = PdfFractionDisplay.Fraction;
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.GenerateStore("/RT", null);
+				return this.cosNumberFormat.GetStringValue("/RT", null);
 			}
 
 			set
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.GenerateStore("/RD", null);
+				return this.cosNumberFormat.GetStringValue("/RD", null);
 			}
 
 			set
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.GenerateStore("/PS", null);
+				return this.cosNumberFormat.GetStringValue("/PS", null);
 			}
 
 			set
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.GenerateStore("/SS", null);
+				return this.cosNumberFormat.GetStringValue("/SS", null);
 			}
 
 			set
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Spatial
 			get
 			{
 				// The setter writes the names /P or /S; an absent /O reads as /S.
-				return this.cosNumberFormat.GenerateStore("/O", "/S") == "/P";
+				return this.cosNumberFormat.GetStringValue("/O", "/S") == "/P";
 			}
 
 			set

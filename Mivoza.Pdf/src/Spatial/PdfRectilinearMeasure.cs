@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Spatial
             get
             {
                 // Returns null when the dictionary has no /R entry; the setter never stores null.
-                return cosMeasure.GenerateStore("/R", null);
+                return cosMeasure.GetStringValue("/R", null);
             }
             set
             {

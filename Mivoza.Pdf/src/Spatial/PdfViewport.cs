@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return viewportDictionary.GenerateStore("/Name", null);
+                return viewportDictionary.GetStringValue("/Name", null);
             }
 
             set

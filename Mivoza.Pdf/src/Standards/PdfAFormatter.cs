@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Standards
 			PdfCosDictionary openAction = catalog[PdfNames.OpenAction] as PdfCosDictionary;
 
 			if (openAction != null) {
-				string actionType = openAction.GenerateStore("/S", "");
+				string actionType = openAction.GetStringValue("/S", "");
 
 				if (IsForbiddenAction(actionType)) {
 					errors.Add(new PdfAException(PdfAError.DocumentOpenActionTypeIsNotAllowed, "Document: The type of the document's open action is not allowed in a " + standardName + " document."));
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Standards
 			if (outputIntents != null) {
 				for (int i = 0; i < outputIntents.Length; i++) {
 					if (outputIntents[i] is PdfCosDictionary) {
-						string intentSubtype = ((PdfCosDictionary)outputIntents[i]).GenerateStore("/S", "");
+						string intentSubtype = ((PdfCosDictionary)outputIntents[i]).GetStringValue("/S", "");
 
 						if (intentSubtype == "/GTS_PDFA1") {
 							if (((PdfCosDictionary)outputIntents[i])[PdfNames.DestOutputProfile] is PdfCosStream) {
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Standards
 					// Every entry is cast to a dictionary without a null check, so an /Annots
 					// entry that is not a dictionary fails here instead of being reported as a
 					// breach.
-					string subtype = annotation.GenerateStore("/Subtype", "");
+					string subtype = annotation.GetStringValue("/Subtype", "");
 
 					ValidateAnnotation(annotation, pageIndex, i, checkFontEmbedding, format, standardName);
 
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Standards
 		}
 
 		private void ValidateAnnotation(PdfCosDictionary annotation, int pageIndex, int annotationIndex, bool checkFontEmbedding, PdfAFormat format, string standardName) {
-			string subtype = annotation.GenerateStore("/Subtype", "");
+			string subtype = annotation.GetStringValue("/Subtype", "");
 			// An annotation with no /Subtype gets an empty string, which is not in the allowed
 			// list, so it is reported as a disallowed type.
 			bool isAllowedType = subtype == "/Text" || subtype == "/Link" || subtype == "/FreeText" || subtype == "/Line" || subtype == "/Square" || subtype == "/Circle" || subtype == "/Highlight" || subtype == "/Underline" || subtype == "/Squiggly" || subtype == "/StrikeOut" || subtype == "/Stamp" || subtype == "/Ink" || subtype == "/Popup" || subtype == "/Widget" || subtype == "/PrinterMark" || subtype == "/TrapNet";
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Standards
 			PdfCosDictionary action = annotation[PdfNames.A] as PdfCosDictionary;
 
 			if (action != null) {
-				string actionType = action.GenerateStore("/S", "");
+				string actionType = action.GetStringValue("/S", "");
 
 				if (IsForbiddenAction(actionType)) {
 					errors.Add(new PdfAException(PdfAError.AnnotationActionTypeIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation action type \"" + actionType + "\" is not allowed in a " + standardName + " document."));
@@ -607,7 +607,7 @@ namespace Mivoza.Pdf.Standards
 					ValidateXObjectTransparency(xObject, location + " " + name, standardName);
 				}
 
-				string subtype = xObject.GenerateStore("/Subtype", "");
+				string subtype = xObject.GetStringValue("/Subtype", "");
 
 				if (subtype == "/Image") {
 					ValidateImage(xObject, location + " " + name, standardName);
@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Standards
 		/// group are rejected.
 		/// </summary>
 		private void ValidateXObjectTransparency(PdfCosStream xObject, string location, string standardName) {
-			string softMask = xObject.GenerateStore("/SMask", "/None");
+			string softMask = xObject.GetStringValue("/SMask", "/None");
 
 			if (softMask != "/None") {
 				errors.Add(new PdfAException(PdfAError.XObjectSoftMaskIsNotAllowed, location + " XObject Resource: XObject softmask is not allowed in a " + standardName + " document."));
@@ -646,7 +646,7 @@ namespace Mivoza.Pdf.Standards
 			PdfCosDictionary group = xObject[PdfNames.Group] as PdfCosDictionary;
 
 			if (group != null) {
-				string groupSubtype = group.GenerateStore("/S", "");
+				string groupSubtype = group.GetStringValue("/S", "");
 
 				if (groupSubtype == "/Transparency") {
 					errors.Add(new PdfAException(PdfAError.XObjectTransparencyGroupIsNotAllowed, location + " XObject Resource: XObject transparency group is not allowed in a " + standardName + " document."));
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.Standards
 
 			// A missing /Intent defaults to /RelativeColorimetric and passes; only a value outside
 			// the four standard intents fails.
-			string intent = image.GenerateStore("/Intent", "/RelativeColorimetric");
+			string intent = image.GetStringValue("/Intent", "/RelativeColorimetric");
 
 			if (intent != "/RelativeColorimetric" && intent != "/AbsoluteColorimetric" && intent != "/Perceptual" && intent != "/Saturation") {
 				errors.Add(new PdfAException(PdfAError.ImageRenderingIntentIsNotAllowed, location + " XObject Resource: /Intent key in image XObject has a value that is not allowed in a " + standardName + " document."));
@@ -737,7 +737,7 @@ namespace Mivoza.Pdf.Standards
 			bool hasFontFile = !(fontDescriptor[PdfNames.FontFile] as PdfCosStream == null);
 			bool hasFontFile2 = !(fontDescriptor[PdfNames.FontFile2] as PdfCosStream == null);
 			bool hasFontFile3 = !(fontDescriptor[PdfNames.FontFile3] as PdfCosStream == null);
-			string subtype = font.GenerateStore("/Subtype", "");
+			string subtype = font.GetStringValue("/Subtype", "");
 
 			// Type1 accepts FontFile or FontFile3, CIDFontType0 only FontFile3, and TrueType or
 			// CIDFontType2 only FontFile2. Only the TrueType check obeys checkFontEmbedding.
@@ -776,13 +776,13 @@ namespace Mivoza.Pdf.Standards
 			}
 
 			// A missing /TR2 counts as /Default and passes.
-			string transferFunction = extGState.GenerateStore("/TR2", "/Default");
+			string transferFunction = extGState.GetStringValue("/TR2", "/Default");
 
 			if (transferFunction != "/Default") {
 				errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateTR2KeyIsNotAllowed, location + " Extended Graphic State Resource: /TR2 key with a value other than \"Default\" is not allowed in an extended graphic state in a " + standardName + " document."));
 			}
 
-			string renderingIntent = extGState.GenerateStore("/RI", "/RelativeColorimetric");
+			string renderingIntent = extGState.GetStringValue("/RI", "/RelativeColorimetric");
 
 			if (renderingIntent != "/RelativeColorimetric" && renderingIntent != "/AbsoluteColorimetric" && renderingIntent != "/Perceptual" && renderingIntent != "/Saturation") {
 				errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateRenderingIntentIsNotAllowed, location + " Extended Graphic State Resource: Rendering intent \"" + renderingIntent + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
@@ -792,13 +792,13 @@ namespace Mivoza.Pdf.Standards
 			// reject any value other than exactly 1.0, values above 1 included, and a missing key
 			// counts as 1.0.
 			if (format == PdfAFormat.PdfA1b) {
-				string softMask = extGState.GenerateStore("/SMask", "/None");
+				string softMask = extGState.GetStringValue("/SMask", "/None");
 
 				if (softMask != "/None") {
 					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateSoftMaskIsNotAllowed, location + " Extended Graphic State Resource: Softmask is not allowed in an extended graphic state in a " + standardName + " document."));
 				}
 
-				string blendMode = extGState.GenerateStore("/BM", "/Normal");
+				string blendMode = extGState.GetStringValue("/BM", "/Normal");
 
 				if (blendMode != "/Normal" && blendMode != "/Compatible") {
 					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateBlendModeIsNotAllowed, location + " Extended Graphic State Resource: Blend mode \"" + blendMode + "\" is not allowed in an extended graphic state in a " + standardName + " document."));

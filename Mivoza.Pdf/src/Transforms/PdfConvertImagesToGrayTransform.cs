@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Transforms
                         PdfCosStream imageStream = xObjectDictionary[displayImageOperator.ImageID] as PdfCosStream;
                         if (imageStream != null)
                         {
-                            string colorSpace = imageStream.GenerateStore("/ColorSpace", "");
+                            string colorSpace = imageStream.GetStringValue("/ColorSpace", "");
                             // Images with no colour space value and images that are already
                             // DeviceGray are left untouched.
                             if (colorSpace != "" && colorSpace != "/DeviceGray")

@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal string GenerateStore(string key, string defaultValue)
+        internal string GetStringValue(string key, string defaultValue)
         {
             return GetKeyValueAsString(key, defaultValue);
         }

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Core.Security
 
         internal static PdfStandardSecurityHandler CreateFromEncryptDictionary(PdfCosDictionaryContainer encryptDictionary, byte[] documentId, string password, out byte[] userKey, out byte[] ownerKey, out byte[] userEncryption, out byte[] ownerEncryption, out byte[] permissionsKey)
         {
-            string filter = encryptDictionary.GenerateStore("/Filter", "");
+            string filter = encryptDictionary.GetStringValue("/Filter", "");
             if (filter != "/Standard")
                 throw new PdfEncryptionException("Unknown encryption filter.");
 
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core.Security
 
             if ((v == 4 && r == 4) || (v == 5 && r == 6) || (v == 5 && r == 5))
             {
-                string stmf = encryptDictionary.GenerateStore("/StmF", "");
+                string stmf = encryptDictionary.GetStringValue("/StmF", "");
 
                 PdfCosDictionary cf = encryptDictionary[PdfNames.CF] as PdfCosDictionary;
 
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Core.Security
 
                     if (stmfSectionData != null)
                     {
-                        string cfm = stmfSectionData.GenerateStore("/CFM", "");
+                        string cfm = stmfSectionData.GetStringValue("/CFM", "");
 
                         if (cfm == "/AESV2" || cfm == "/AESV3")
                         {

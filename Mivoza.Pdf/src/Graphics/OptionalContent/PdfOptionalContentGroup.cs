@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             get
             {
                 // Returns null when the dictionary has no Name entry.
-                return cosObject.GenerateStore("/Name", null);
+                return cosObject.GetStringValue("/Name", null);
             }
             set
             {
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     PdfCosDictionary viewDictionary = usageDictionary[PdfNames.View] as PdfCosDictionary;
                     if (viewDictionary != null)
                     {
-                        string viewState = viewDictionary.GenerateStore("/ViewState", "");
+                        string viewState = viewDictionary.GetStringValue("/ViewState", "");
 
                         if (viewState == "/ON")
                         {
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
                     if (printDictionary != null)
                     {
-                        string viewState = printDictionary.GenerateStore("/PrintState", "");
+                        string viewState = printDictionary.GetStringValue("/PrintState", "");
 
                         if (viewState == "/ON")
                         {
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
                     if (exportDictionary != null)
                     {
-                        string exportStateString = exportDictionary.GenerateStore("/ExportState", "");
+                        string exportStateString = exportDictionary.GetStringValue("/ExportState", "");
 
                         if (exportStateString == "/ON")
                         {
