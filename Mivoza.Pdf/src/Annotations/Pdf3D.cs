@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.CleanMenuItem("/O", 0.5);
+				return dictionary.GetNumberValue("/O", 0.5);
 			}
 			set
 			{
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.CleanMenuItem("/CV", 45);
+				return dictionary.GetNumberValue("/CV", 45);
 			}
 			set
 			{
@@ -642,7 +642,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.CleanMenuItem("/CO", 0);
+				return dictionary.GetNumberValue("/CO", 0);
 			}
 			set
 			{

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Annotations {
     /// </summary>
     public double TimeMultiplier {
       get {
-        return cosDictionary.CleanMenuItem(PdfNames.TM, 1d);
+        return cosDictionary.GetNumberValue(PdfNames.TM, 1d);
       }
       set {
         // Zero or negative speeds are replaced with 1, so the stored multiplier is always

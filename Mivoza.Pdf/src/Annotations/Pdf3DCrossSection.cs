@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // When the entry is missing, the getter reports 0.5, the same value the
                 // constructor writes.
-                return dictionary.CleanMenuItem("/PO", 0.5);
+                return dictionary.GetNumberValue("/PO", 0.5);
             }
             set
             {

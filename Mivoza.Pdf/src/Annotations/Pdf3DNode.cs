@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as fully opaque.
-                return dictionary.CleanMenuItem("/O", 1d);
+                return dictionary.GetNumberValue("/O", 1d);
             }
             set
             {

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.CleanMenuItem("/F", 0d);
+                return dictionary.GetNumberValue("/F", 0d);
             }
             set
             {
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.CleanMenuItem("/N", 0d);
+                return dictionary.GetNumberValue("/N", 0d);
             }
             set
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.CleanMenuItem("/FOV", 0d);
+                return dictionary.GetNumberValue("/FOV", 0d);
             }
             set
             {
@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Annotations
                 // afterwards makes this read the other key.
                 if (Type == Pdf3DProjectionType.Orthographic)
                 {
-                    return dictionary.CleanMenuItem("/OS", 0d);
+                    return dictionary.GetNumberValue("/OS", 0d);
                 }
-                return dictionary.CleanMenuItem("/PS", 0d);
+                return dictionary.GetNumberValue("/PS", 0d);
             }
             set
             {

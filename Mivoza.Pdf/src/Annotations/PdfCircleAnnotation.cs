@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (borderStyle != null)
 				{
-					width = borderStyle.CleanMenuItem("/W", 1.0);
+					width = borderStyle.GetNumberValue("/W", 1.0);
 				}
 
 				return width;

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // A missing W entry reads as 1, which matches the default the constructor
                     // sets.
-                    result = borderStyleDictionary.CleanMenuItem("/W", 1.0d);
+                    result = borderStyleDictionary.GetNumberValue("/W", 1.0d);
                 }
 
                 return result;

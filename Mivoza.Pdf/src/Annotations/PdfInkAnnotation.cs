@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary bs = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
-                    ret_val = bs.CleanMenuItem("/W", 1);
+                    ret_val = bs.GetNumberValue("/W", 1);
                 }
 
                 return ret_val;

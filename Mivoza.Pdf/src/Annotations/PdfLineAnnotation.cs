@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // A missing W entry is treated as a width of 1, matching the default when
                     // there is no border style at all.
-                    borderWidth = borderMap.CleanMenuItem("/W", 1);
+                    borderWidth = borderMap.GetNumberValue("/W", 1);
                 }
                 return borderWidth;
             }

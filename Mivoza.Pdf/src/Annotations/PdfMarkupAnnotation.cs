@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /CA means fully opaque, and stored values are clamped to the range 0
 				// to 1.
-				double wordpos = base.AnnotationDictionary.CleanMenuItem("/CA", 1.0);
+				double wordpos = base.AnnotationDictionary.GetNumberValue("/CA", 1.0);
 
 				if (wordpos > 1.0)
 				{

@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
-                    width = bs.CleanMenuItem("/W", 1.0);
+                    width = bs.GetNumberValue("/W", 1.0);
                 }
 
                 return width;

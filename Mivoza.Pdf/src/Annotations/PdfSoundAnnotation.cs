@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{		
 				// Returns 0 when /R is absent.
-				return this.soundStream.CleanMenuItem("/R", 0);
+				return this.soundStream.GetNumberValue("/R", 0);
 			}
 			set 
 			{  

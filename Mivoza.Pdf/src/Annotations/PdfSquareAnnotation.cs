@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary border = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;                
 				if (border != null)
 				{                    
-					width = border.CleanMenuItem("/W", 1);
+					width = border.GetNumberValue("/W", 1);
 				}	
 				
 				return width;

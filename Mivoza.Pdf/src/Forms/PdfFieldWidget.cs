@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Forms
                 var bsDict = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bsDict != null)
                 {
-                    bs = bsDict.CleanMenuItem("/W", 1d);
+                    bs = bsDict.GetNumberValue("/W", 1d);
                 }
                 return bs;
             }

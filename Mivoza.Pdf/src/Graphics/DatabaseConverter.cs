@@ -24,9 +24,9 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionary descriptor = descendant[PdfNames.FontDescriptor] as PdfCosDictionary ?? new PdfCosDictionary();
             PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray ?? new PdfCosArray(0, 0, 1000, 1000);
             fontMetrics = new PdfFontMetrics(PdfSyntaxHelper.UnescapeName(descriptor.GetStringValue("/FontName", "/").Substring(1)),
-                descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
-                descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
-                descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),
+                descriptor.GetNumberValue("/Ascent", 0), descriptor.GetNumberValue("/Descent", 0), descriptor.GetNumberValue("/Leading", 0),
+                descriptor.GetNumberValue("/CapHeight", 0), descriptor.GetNumberValue("/XHeight", 0), descriptor.GetNumberValue("/StemV", 0),
+                descriptor.GetNumberValue("/StemH", 0), descriptor.GetNumberValue("/AvgWidth", 0), descriptor.GetNumberValue("/MaxWidth", 0),
                 box.ToDoubleArray());
         }
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
             }
-            return descendant.CleanMenuItem("/DW", 1000);
+            return descendant.GetNumberValue("/DW", 1000);
         }
     }
 }

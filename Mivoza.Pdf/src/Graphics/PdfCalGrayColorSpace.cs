@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				var dictionary = ColorSpaceArray[1] as PdfCosDictionary;
 				// Falls back to 1.0 when the dictionary has no Gamma entry.
-				return dictionary.CleanMenuItem("/Gamma", 1.0);
+				return dictionary.GetNumberValue("/Gamma", 1.0);
 			}
 			set
 			{

@@ -53,9 +53,9 @@ namespace Mivoza.Pdf.Graphics
             }
             PdfCosArray box = descriptor[PdfNames.FontBBox] as PdfCosArray;
             PdfFontMetrics metrics = new PdfFontMetrics(descriptor.GetStringValue("/FontName", "/").Substring(1),
-                descriptor.CleanMenuItem("/Ascent", 0), descriptor.CleanMenuItem("/Descent", 0), descriptor.CleanMenuItem("/Leading", 0),
-                descriptor.CleanMenuItem("/CapHeight", 0), descriptor.CleanMenuItem("/XHeight", 0), descriptor.CleanMenuItem("/StemV", 0),
-                descriptor.CleanMenuItem("/StemH", 0), descriptor.CleanMenuItem("/AvgWidth", 0), descriptor.CleanMenuItem("/MaxWidth", 0),
+                descriptor.GetNumberValue("/Ascent", 0), descriptor.GetNumberValue("/Descent", 0), descriptor.GetNumberValue("/Leading", 0),
+                descriptor.GetNumberValue("/CapHeight", 0), descriptor.GetNumberValue("/XHeight", 0), descriptor.GetNumberValue("/StemV", 0),
+                descriptor.GetNumberValue("/StemH", 0), descriptor.GetNumberValue("/AvgWidth", 0), descriptor.GetNumberValue("/MaxWidth", 0),
                 box != null ? box.ToDoubleArray() : null);
             PdfCosArray simpleWidths = font[PdfNames.Widths] as PdfCosArray;
             if (simpleWidths != null)
@@ -65,10 +65,10 @@ namespace Mivoza.Pdf.Graphics
                 {
                     metrics.widths[first + i] = simpleWidths.GetElementAsNumber(i);
                 }
-                metrics.defaultWidth = descriptor.CleanMenuItem("/MissingWidth", 0);
+                metrics.defaultWidth = descriptor.GetNumberValue("/MissingWidth", 0);
                 return metrics;
             }
-            metrics.defaultWidth = widthSource.CleanMenuItem("/DW", 1000);
+            metrics.defaultWidth = widthSource.GetNumberValue("/DW", 1000);
             PdfCosArray w = widthSource[PdfNames.W] as PdfCosArray;
             for (int i = 0; w != null && i + 1 < w.Length;)
             {

@@ -1842,8 +1842,8 @@ namespace Mivoza.Pdf.Graphics
 
             // The mask size is read from its stream dictionary, and 0 is used when the entry is
             // absent.
-            double imageWidth = imageStream.CleanMenuItem("/Width", 0d);
-            double imageHeight = imageStream.CleanMenuItem("/Height", 0d);
+            double imageWidth = imageStream.GetNumberValue("/Width", 0d);
+            double imageHeight = imageStream.GetNumberValue("/Height", 0d);
 
             PdfSize actualSize = new PdfSize(width, height);
 

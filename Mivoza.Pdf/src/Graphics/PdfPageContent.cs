@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Returns the width stored during construction, already swapped for rotation, or 0
                 // if it was not set.
-                return contentStreamContainer.CleanMenuItem("/XFSPDF:SourceWidth", 0.0);
+                return contentStreamContainer.GetNumberValue("/XFSPDF:SourceWidth", 0.0);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return contentStreamContainer.CleanMenuItem("/XFSPDF:SourceHeight", 0.0);
+                return contentStreamContainer.GetNumberValue("/XFSPDF:SourceHeight", 0.0);
             }
         }
       

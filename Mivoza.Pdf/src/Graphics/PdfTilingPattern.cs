@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // Reads 0 when the entry is absent.
-                return patternContainer.ContentStreamContainer.CleanMenuItem("/XStep", 0);
+                return patternContainer.ContentStreamContainer.GetNumberValue("/XStep", 0);
             }
             set
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return patternContainer.ContentStreamContainer.CleanMenuItem("/YStep", 0);
+                return patternContainer.ContentStreamContainer.GetNumberValue("/YStep", 0);
             }
             set
             {

@@ -187,10 +187,10 @@ namespace Mivoza.Pdf.Graphics
 
                 // -1 marks a missing entry, so the fallback happens only on a negative or missing
                 // value.
-                ascent = descriptor.CleanMenuItem("/Ascent", -1);
+                ascent = descriptor.GetNumberValue("/Ascent", -1);
                 if (ascent < 0) 
                 {
-                    ascent = descriptor.CleanMenuItem("/CapHeight", -1);
+                    ascent = descriptor.GetNumberValue("/CapHeight", -1);
                     if (ascent < 0) 
                     {
                         ascent = 750;
@@ -287,15 +287,15 @@ namespace Mivoza.Pdf.Graphics
                     bbox = new PdfCosArray(new Double[] { 0, 0, 0, 0 });
                 }
 
-                Double ascent = descriptor.CleanMenuItem("/Ascent", 0);
-                Double descent = descriptor.CleanMenuItem("/Descent", 0);
-                Double leading = descriptor.CleanMenuItem("/Leading", 0);
-                Double capHeight = descriptor.CleanMenuItem("/CapHeight", 0);
-                Double xHeight = descriptor.CleanMenuItem("/XHeight", 0);
-                Double stemV = descriptor.CleanMenuItem("/StemV", 0);
-                Double stemH = descriptor.CleanMenuItem("/StemH", 0);
-                Double avgWidth = descriptor.CleanMenuItem("/AvgWidth", 0);
-                Double maxWidth = descriptor.CleanMenuItem("/MaxWidth", 0);
+                Double ascent = descriptor.GetNumberValue("/Ascent", 0);
+                Double descent = descriptor.GetNumberValue("/Descent", 0);
+                Double leading = descriptor.GetNumberValue("/Leading", 0);
+                Double capHeight = descriptor.GetNumberValue("/CapHeight", 0);
+                Double xHeight = descriptor.GetNumberValue("/XHeight", 0);
+                Double stemV = descriptor.GetNumberValue("/StemV", 0);
+                Double stemH = descriptor.GetNumberValue("/StemH", 0);
+                Double avgWidth = descriptor.GetNumberValue("/AvgWidth", 0);
+                Double maxWidth = descriptor.GetNumberValue("/MaxWidth", 0);
 
                 fontMetrics = new PdfFontMetrics(metricsFontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth,
                                                  bbox.ToDoubleArray());

@@ -162,22 +162,22 @@ namespace Mivoza.Pdf.Graphics
                                     ?? new PdfCosArray(new double[4]);
 
                 var ascender =
-                    fontDescriptor.CleanMenuItem("/Ascent", 0.0);
+                    fontDescriptor.GetNumberValue("/Ascent", 0.0);
                 var descent =
-                    fontDescriptor.CleanMenuItem("/Descent", 0.0);
+                    fontDescriptor.GetNumberValue("/Descent", 0.0);
                 var leading =
-                    fontDescriptor.CleanMenuItem("/Leading", 0.0);
+                    fontDescriptor.GetNumberValue("/Leading", 0.0);
                 var capHeight =
-                    fontDescriptor.CleanMenuItem("/CapHeight", 0.0);
+                    fontDescriptor.GetNumberValue("/CapHeight", 0.0);
                 var xHeight =
-                    fontDescriptor.CleanMenuItem("/XHeight", 0.0);
+                    fontDescriptor.GetNumberValue("/XHeight", 0.0);
                 var stemV =
-                    fontDescriptor.CleanMenuItem("/StemV", 0.0);
+                    fontDescriptor.GetNumberValue("/StemV", 0.0);
                 var stemH =
-                    fontDescriptor.CleanMenuItem("/StemH", 0.0);
+                    fontDescriptor.GetNumberValue("/StemH", 0.0);
                 var avgWidth =
-                    fontDescriptor.CleanMenuItem("/AvgWidth", 0.0);
-                var maxWidth = fontDescriptor.CleanMenuItem("/MaxWidth", 0.0);
+                    fontDescriptor.GetNumberValue("/AvgWidth", 0.0);
+                var maxWidth = fontDescriptor.GetNumberValue("/MaxWidth", 0.0);
 
                 fontMetrics = new PdfFontMetrics(fontName, ascender, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, fontBBox.ToDoubleArray());
             }
@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 // The cap height falls back to Ascent and then to 750. The value is in thousandths
                 // of the font size, so Size 12 with CapHeight 700 gives 8.4.
-                capheightInThousands = fontDescriptor?.CleanMenuItem("/CapHeight", -1) ?? -1;
+                capheightInThousands = fontDescriptor?.GetNumberValue("/CapHeight", -1) ?? -1;
 
                 if (capheightInThousands < 0)
                 {
-                    capheightInThousands = fontDescriptor?.CleanMenuItem("/Ascent", -1) ?? -1;
+                    capheightInThousands = fontDescriptor?.GetNumberValue("/Ascent", -1) ?? -1;
 
                     if (capheightInThousands < 0)
                     {

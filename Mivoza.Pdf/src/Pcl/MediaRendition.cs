@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Pcl
 
 								if (t != null)
 								{
-									d = t.CleanMenuItem("/V", -1d);
+									d = t.GetNumberValue("/V", -1d);
 								}
 							}
 							else if (s == "/F")

@@ -212,15 +212,15 @@ namespace Mivoza.Pdf.Pcl
                 fontBBox = new PdfCosArray(new double[] { 0, 0, 1000, 1000 });
             }
 
-            double fontAscent = fontDescriptor.CleanMenuItem("/Ascent", 0);
-            double fontDescent = fontDescriptor.CleanMenuItem("/Descent", 0);
-            double fontLeading = fontDescriptor.CleanMenuItem("/Leading", 0);
-            double fontCapHeight = fontDescriptor.CleanMenuItem("/CapHeight", 0);
-            double fontXHeight = fontDescriptor.CleanMenuItem("/XHeight", 0);
-            double fontStemV = fontDescriptor.CleanMenuItem("/StemV", 0);
-            double fontStemH = fontDescriptor.CleanMenuItem("/StemH", 0);
-            double fontAvgWidth = fontDescriptor.CleanMenuItem("/AvgWidth", 0);
-            double fontMaxWidth = fontDescriptor.CleanMenuItem("/MaxWidth", 0);
+            double fontAscent = fontDescriptor.GetNumberValue("/Ascent", 0);
+            double fontDescent = fontDescriptor.GetNumberValue("/Descent", 0);
+            double fontLeading = fontDescriptor.GetNumberValue("/Leading", 0);
+            double fontCapHeight = fontDescriptor.GetNumberValue("/CapHeight", 0);
+            double fontXHeight = fontDescriptor.GetNumberValue("/XHeight", 0);
+            double fontStemV = fontDescriptor.GetNumberValue("/StemV", 0);
+            double fontStemH = fontDescriptor.GetNumberValue("/StemH", 0);
+            double fontAvgWidth = fontDescriptor.GetNumberValue("/AvgWidth", 0);
+            double fontMaxWidth = fontDescriptor.GetNumberValue("/MaxWidth", 0);
 
             this.fontMetrics = new PdfFontMetrics(fontName,
                                     fontAscent, fontDescent, fontLeading, fontCapHeight, fontXHeight,

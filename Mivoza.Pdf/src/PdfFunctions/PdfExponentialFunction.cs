@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             // A missing N reads as 0, which makes every output equal to C1, since any x to the
             // power 0 is 1.
-            get { return CosDictionary.CleanMenuItem("/N", 0); }
+            get { return CosDictionary.GetNumberValue("/N", 0); }
             set { CosDictionary[PdfNames.N] = new PdfCosNumber(value); }
         }
 

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Spatial
 			get
 			{
 				// An absent /C reads as 0.0, which multiplies any converted value to zero.
-				return this.cosNumberFormat.CleanMenuItem("/C", 0.0);
+				return this.cosNumberFormat.GetNumberValue("/C", 0.0);
 			}
 
 			set

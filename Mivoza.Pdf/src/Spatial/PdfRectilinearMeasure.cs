@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Spatial
             get
             {
                 // Defaults to 0 when /CXY is absent.
-                return cosMeasure.CleanMenuItem("/CXY", 0d);
+                return cosMeasure.GetNumberValue("/CXY", 0d);
             }
 
             set

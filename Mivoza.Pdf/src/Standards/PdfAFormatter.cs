@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Standards
 			// The /CA opacity limit applies only to PDF/A-1; a missing /CA counts as 1.0 and
 			// passes.
 			if (format == PdfAFormat.PdfA1b) {
-				double opacity = annotation.CleanMenuItem("/CA", 1.0);
+				double opacity = annotation.GetNumberValue("/CA", 1.0);
 
 				if (opacity < 1.0) {
 					errors.Add(new PdfAException(PdfAError.AnnotationOpacityIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation opacity cannot be less than 1 in a " + standardName + " document."));
@@ -804,13 +804,13 @@ namespace Mivoza.Pdf.Standards
 					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateBlendModeIsNotAllowed, location + " Extended Graphic State Resource: Blend mode \"" + blendMode + "\" is not allowed in an extended graphic state in a " + standardName + " document."));
 				}
 
-				double alpha = extGState.CleanMenuItem("/CA", 1.0);
+				double alpha = extGState.GetNumberValue("/CA", 1.0);
 
 				if (alpha < 1.0 || alpha > 1.0) {
 					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateAlphaChannelIsNotAllowed, location + " Extended Graphic State Resource: Stroke alpha with a value less than 1 is not allowed in an extended graphic state in a " + standardName + " document."));
 				}
 
-				alpha = extGState.CleanMenuItem("/ca", 1.0);
+				alpha = extGState.GetNumberValue("/ca", 1.0);
 
 				if (alpha < 1.0 || alpha > 1.0) {
 					errors.Add(new PdfAException(PdfAError.ExtendedGraphicStateAlphaChannelIsNotAllowed, location + " Extended Graphic State Resource: Fill alpha with a value less than 1 is not allowed in an extended graphic state in a " + standardName + " document."));

@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Core.Cos
             return number != null ? number.Value : defaultValue;
         }
 
-        internal double CleanMenuItem(string key, double defaultValue)
+        internal double GetNumberValue(string key, double defaultValue)
         {
             return GetKeyValueAsNumber(key, defaultValue);
         }

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Core.Security
             if ((v != 1 || r != 2) && (v != 1 || r != 3) && (v != 2 || r != 3) && (v != 2 || r != 2) && (v != 5 || r != 5) && (v != 5 || r != 6) && (v != 4 || r != 4))
                 throw new PdfEncryptionException("Unknown encryption algorithm.");
 
-            long p = (long) encryptDictionary.CleanMenuItem("/P", -1d);
+            long p = (long) encryptDictionary.GetNumberValue("/P", -1d);
             int lenght = encryptDictionary.SortEditor("/Length", -1);
 
             int keyValueLength = (v == 5 || (v != 1 && lenght == 256)) ? 48 : 32;
