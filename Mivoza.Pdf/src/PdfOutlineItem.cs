@@ -206,7 +206,7 @@ namespace Mivoza.Pdf
 			get
 			{
 				// Stored flags above 3 read back as 0.
-				int val = outlineDictionary.SortEditor("/F", 0);
+				int val = outlineDictionary.GetIntValue("/F", 0);
 				if (val > 3)
 				{
 					val = 0;
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf
 		/// <exclude/>  
 		internal int OpenCount
 		{
-			get { return outlineDictionary.SortEditor("/Count", 0); }
+			get { return outlineDictionary.GetIntValue("/Count", 0); }
 			set
 			{
 				if (value != OpenCount)

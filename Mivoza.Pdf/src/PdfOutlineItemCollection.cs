@@ -90,7 +90,7 @@ namespace Mivoza.Pdf
 			{
 				// The magnitude grows by one and the sign is kept. A count of 0 is treated as
 				// collapsed, so the first insert turns 0 into -1.
-				int openPath = currentOutlinesDict.SortEditor("/Count", 0);
+				int openPath = currentOutlinesDict.GetIntValue("/Count", 0);
 				if (openPath > 0)
 				{
 					openPath++;
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf
 			}
 			// A positive count is decremented, and any other value is incremented, so its
 			// magnitude moves toward zero.
-			int count = currentOutlinesDict.SortEditor("/Count", 0);
+			int count = currentOutlinesDict.GetIntValue("/Count", 0);
 			if (count > 0)
 			{
 				count--;

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf
 			this.pagesDictionary = pages;
 			// Starting count comes from the root Pages dictionary's /Count, defaulting to 0 when
 			// the entry is absent.
-			int pagesCounter = pages.SortEditor("/Count", 0);
+			int pagesCounter = pages.GetIntValue("/Count", 0);
 
 			PdfCosArray kids = pages[PdfNames.Kids] as PdfCosArray;
 			// A document with no Kids array gets an empty one and a zero Count, so later inserts

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public int LabelPageNumber
 		{
-			get { return rangeDictionary.SortEditor("/St", 1); }
+			get { return rangeDictionary.GetIntValue("/St", 1); }
 			set { rangeDictionary[PdfNames.St] = new PdfCosNumber(value); }
 		}
 

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Actions
             {
                 // Returns -1 when /V is missing or is not a number, for example when it holds a
                 // view dictionary or a name.
-                return this.CosAction.SortEditor("/V", -1);
+                return this.CosAction.GetIntValue("/V", -1);
             }
             set
             {

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = this.CosAction.SortEditor("/Flags", 0);
+                int flags = this.CosAction.GetIntValue("/Flags", 0);
                 // Only bit 1 of /Flags counts: if it is set, ResetFields is true, and if it is
                 // clear, ResetFields is false.
                 return (flags & 1) == 1;

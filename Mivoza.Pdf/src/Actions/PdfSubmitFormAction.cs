@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Actions {
         PdfSubmitDataFormat toReturn = PdfSubmitDataFormat.FDF;
         // When more than one format bit is set, Pdf (0x100) wins over XFDF (0x20), which wins over
         // HTML (0x04). For example, flags 0x124 reads as Pdf.
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if ((flags & 0x100) == 0x100) {
           toReturn = PdfSubmitDataFormat.Pdf;
         } else if ((flags & 0x20) == 0x20) {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Actions {
       set {
         // Only the three format bits change; every other flag bit is kept, so the order of
         // property sets does not matter.
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         switch (value) {
           case PdfSubmitDataFormat.FDF : {
             flags &= ~0x04;
@@ -174,12 +174,12 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool SubmitFields {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         // Bit 0 set means "exclude the listed fields", so this returns true when the bit is clear.
         return ((flags & 0x01) != 0x01 ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           // This mask also clears every bit above 0xFFFF, though no flag used in this class lies
           // that high.
@@ -196,11 +196,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool IncludeNoValueFields {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x02) == 0x02) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x02;
         } else {
@@ -215,11 +215,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool UseHttpGet {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x08) == 0x08) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x08;
         } else {
@@ -234,11 +234,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool SubmitCoordinates {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x010) == 0x010) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x010;
         } else {
@@ -253,11 +253,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool IncludeAppendSaves {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x040) == 0x040) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x040;
         } else {
@@ -272,11 +272,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool IncludeAnnotations {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x080) == 0x080) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x080;
         } else {
@@ -291,11 +291,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool UseCanonicalDateTimeFormat {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x0200) == 0x0200) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x0200;
         } else {
@@ -310,11 +310,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool ExcludeNonUserAnnotations {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x0400) == 0x0400) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x0400;
         } else {
@@ -329,11 +329,11 @@ namespace Mivoza.Pdf.Actions {
     /// </summary>
     public bool EmbedForm {
       get {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         return (((flags & 0x2000) == 0x2000) ? true : false);
       }
       set {
-        int flags = CosAction.SortEditor(PdfNames.Flags, 0);
+        int flags = CosAction.GetIntValue(PdfNames.Flags, 0);
         if (value == true) {
           flags |= 0x2000;
         } else {

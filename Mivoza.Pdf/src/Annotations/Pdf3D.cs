@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// Returns -1 when /DV is missing or is not read as an integer.
-				return dictionary.SortEditor("/DV", -1);
+				return dictionary.GetIntValue("/DV", -1);
 			}
 			set
 			{

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations {
     public int PlayCount {
       get {
         // A missing PC entry reads as 0.
-        return cosDictionary.SortEditor(PdfNames.PC, 0);
+        return cosDictionary.GetIntValue(PdfNames.PC, 0);
       }
       set {
         cosDictionary[PdfNames.PC] = new PdfCosNumber(value);

@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Negative /Rotate values are normalised. Example: -90 becomes 270.
-                int angle = this.annotationDictionary.SortEditor("/Rotate", 0);
+                int angle = this.annotationDictionary.GetIntValue("/Rotate", 0);
 
                 if (angle < 0)
                 {

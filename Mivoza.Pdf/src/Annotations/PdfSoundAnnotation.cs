@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{		
 				// Returns 0 when /C is absent, which the setter itself would never store.
-				return this.soundStream.SortEditor("/C", 0);
+				return this.soundStream.GetIntValue("/C", 0);
 			}
 			set 
 			{  
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{		
-				return this.soundStream.SortEditor("/B", 0);
+				return this.soundStream.GetIntValue("/B", 0);
 			}
 			set 
 			{  

@@ -1298,9 +1298,9 @@ namespace Mivoza.Pdf.Content
                 // found by scanning for the end marker alone.
                 if (image[PdfNames.Filter] == null)
                 {
-                    int width = image.SortEditor(PdfNames.Width, 0);
-                    int height = image.SortEditor(PdfNames.Height, 0);
-                    int bpc = image.SortEditor(PdfNames.BitsPerComponent, 0);
+                    int width = image.GetIntValue(PdfNames.Width, 0);
+                    int height = image.GetIntValue(PdfNames.Height, 0);
+                    int bpc = image.GetIntValue(PdfNames.BitsPerComponent, 0);
                     int ccc = 1;
                     PdfColorSpace cs;
                     if (image[PdfNames.ColorSpace] != null)

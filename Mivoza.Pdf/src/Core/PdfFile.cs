@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Core
 				double pright  = boxArray.GetElementAsNumber(2);
 				double ptop    = boxArray.GetElementAsNumber(3);
 
-				int rotation = (page.SortEditor(PdfNames.Rotate, 0) % 360 + 360) % 360;
+				int rotation = (page.GetIntValue(PdfNames.Rotate, 0) % 360 + 360) % 360;
 
 				PdfPoint point1 = PageCoordinateHelper.UnnormalizedUserToUser(new PdfPoint(clipRectangle.Left, clipRectangle.Top), pleft, pbottom, pright, ptop, rotation);
 				PdfPoint point2 = PageCoordinateHelper.UnnormalizedUserToUser(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), pleft, pbottom, pright, ptop, rotation);

@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Forms
         internal int FieldFlags
         {
             // Absent /Ff reads as 0, so every flag starts cleared.
-            get { return this.cosFieldDictionary.SortEditor("/Ff", 0); }
+            get { return this.cosFieldDictionary.GetIntValue("/Ff", 0); }
             set { this.cosFieldDictionary[PdfNames.Ff] = new PdfCosNumber(value); }
         }
 

@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Forms
                 var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if (mk != null)
                 {
-                    rotation = mk.SortEditor("/R", 0);
+                    rotation = mk.GetIntValue("/R", 0);
                 }
                 return rotation;
             }

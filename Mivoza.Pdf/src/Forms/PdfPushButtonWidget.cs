@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Forms
 				if (map != null)
 				{
 					// A missing /TP reads as 0, which is cast to the icon layout enum.
-					layout = (PdfPushButtonIconLayout)map.SortEditor("/TP", 0);
+					layout = (PdfPushButtonIconLayout)map.GetIntValue("/TP", 0);
 				}
 
 				return layout;
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// A missing /Q reads as 1.
-				return (PdfStringHorizontalAlign)this.AnnotationDictionary.SortEditor("/Q", 1);
+				return (PdfStringHorizontalAlign)this.AnnotationDictionary.GetIntValue("/Q", 1);
 			}
 			set
 			{

@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // A missing MaxLen reads as 0. The setter writes only when the value changes, so
                 // setting 0 on a field with no MaxLen adds no entry.
-                return this.CosFieldDictionary.SortEditor("/MaxLen", 0);
+                return this.CosFieldDictionary.GetIntValue("/MaxLen", 0);
             }
             set
             {

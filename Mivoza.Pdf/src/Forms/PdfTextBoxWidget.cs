@@ -57,12 +57,12 @@ namespace Mivoza.Pdf.Forms
 
                 // The widget's own Q wins; -1 marks "not present" so the parent chain is searched
                 // next.
-                int q = AnnotationDictionary.SortEditor(PdfNames.Q, -1);
+                int q = AnnotationDictionary.GetIntValue(PdfNames.Q, -1);
 
                 // Search Q entry in parent hierarchy if not found.
                 while (q == -1 && fieldDictionary != null)
                 {
-                    q = fieldDictionary.SortEditor(PdfNames.Q, -1);
+                    q = fieldDictionary.GetIntValue(PdfNames.Q, -1);
 
                     // Walks up through /Parent until some ancestor supplies Q, or the chain ends
                     // in a non-dictionary.

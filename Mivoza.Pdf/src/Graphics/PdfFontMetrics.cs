@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
             PdfCosArray simpleWidths = font[PdfNames.Widths] as PdfCosArray;
             if (simpleWidths != null)
             {
-                int first = font.SortEditor("/FirstChar", 0);
+                int first = font.GetIntValue("/FirstChar", 0);
                 for (int i = 0; i < simpleWidths.Length; i++)
                 {
                     metrics.widths[first + i] = simpleWidths.GetElementAsNumber(i);

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
             // than 1, 3 or 4 leaves the alternate null.
             if(alternateColorSpace == null)
             {
-                int colorComponents = iccProfileStream.SortEditor("/N", 0);
+                int colorComponents = iccProfileStream.GetIntValue("/N", 0);
                 switch (colorComponents)
                 {
                     case 1:
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfCosStream iccProfileStream = this.ColorSpaceArray[1] as PdfCosStream;
                 // A missing /N reads as 0.
-                return iccProfileStream.SortEditor("/N", 0);
+                return iccProfileStream.GetIntValue("/N", 0);
  
             }
             set

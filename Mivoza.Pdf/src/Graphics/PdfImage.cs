@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.cosStream.SortEditor("/Width", 0);
+				return this.cosStream.GetIntValue("/Width", 0);
             }
 
             // The base class ignores assignments; only subclasses store a size.
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.cosStream.SortEditor("/Height", 0);
+				return this.cosStream.GetIntValue("/Height", 0);
             }
 
             set
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/BitsPerComponent", 0);
+				return this.CosStream.GetIntValue("/BitsPerComponent", 0);
             }
 
             set
@@ -795,7 +795,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Width", 0);
+				return this.CosStream.GetIntValue("/Width", 0);
             }
 
             set
@@ -816,7 +816,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Height", 0);
+				return this.CosStream.GetIntValue("/Height", 0);
             }
 
             set
@@ -933,7 +933,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Width", 0);
+				return this.CosStream.GetIntValue("/Width", 0);
             }
 
             set
@@ -954,7 +954,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Height", 0);
+				return this.CosStream.GetIntValue("/Height", 0);
             }
 
             set
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Width", 0);
+				return this.CosStream.GetIntValue("/Width", 0);
             }
 
             set
@@ -1094,7 +1094,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.CosStream.SortEditor("/Height", 0);
+				return this.CosStream.GetIntValue("/Height", 0);
             }
 
             set

@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics
 
             // A missing /Rotate counts as 0. The value is brought into the range 0 to 359 first,
             // so -90 becomes 270 and 450 becomes 90.
-            int screenCoordX = (optionsMap.SortEditor("/Rotate", 0) % 360 + 360) % 360;
+            int screenCoordX = (optionsMap.GetIntValue("/Rotate", 0) % 360 + 360) % 360;
 
             switch (screenCoordX)
             {

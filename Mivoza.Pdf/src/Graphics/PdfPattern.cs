@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics
         {
             PdfPattern pattern = null;
 
-            int patternType = patternDictionary.SortEditor(PdfNames.PatternType, 0);
+            int patternType = patternDictionary.GetIntValue(PdfNames.PatternType, 0);
             switch(patternType)
             {
                 // Tiling pattern.
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
                     // kept as the tile, and the 1 by 1 size passed below is replaced when
                     // PatternContainer is assigned.
                     PdfFormXObject tile = new PdfFormXObject(patternDictionary as PdfCosStream);
-                    int paintType = patternDictionary.SortEditor(PdfNames.PaintType, 0);
+                    int paintType = patternDictionary.GetIntValue(PdfNames.PaintType, 0);
                     switch (paintType)
                     {
                         case 1:

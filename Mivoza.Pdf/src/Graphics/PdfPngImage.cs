@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Width", 0);
+                return this.CosStream.GetIntValue("/Width", 0);
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Height", 0);
+                return this.CosStream.GetIntValue("/Height", 0);
             }
             set
             {

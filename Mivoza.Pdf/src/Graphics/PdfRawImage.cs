@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Returns 0 until a width has been set, because raw data carries no header to read
                 // it from.
-                return this.CosStream.SortEditor("/Width", 0);
+                return this.CosStream.GetIntValue("/Width", 0);
             }
             set
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Height", 0);
+                return this.CosStream.GetIntValue("/Height", 0);
             }
             set
             {
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Width", 0);
+                return this.CosStream.GetIntValue("/Width", 0);
             }
             set
             {
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Height", 0);
+                return this.CosStream.GetIntValue("/Height", 0);
             }
             set
             {

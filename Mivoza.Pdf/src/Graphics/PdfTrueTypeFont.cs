@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Each /Widths entry becomes a one-code range. For example, /FirstChar 32 with
                 // [250 333] gives 32,32,250 and 33,33,333.
-                int firstChar = FontDictionary.SortEditor("/FirstChar", 0);
+                int firstChar = FontDictionary.GetIntValue("/FirstChar", 0);
                 for (int i = 0; i < widths.Length; i++) 
                 {
                     Double width = widths.GetElementAsNumber(i);

@@ -48,8 +48,8 @@ namespace Mivoza.Pdf.Graphics
             if (widths != null)
             {
                 var widthValues = widths.ToDoubleArray();
-                var firstChar = fontDictionary.SortEditor("/FirstChar", 0);
-                var lastChar = fontDictionary.SortEditor("/LastChar", 255);
+                var firstChar = fontDictionary.GetIntValue("/FirstChar", 0);
+                var lastChar = fontDictionary.GetIntValue("/LastChar", 255);
 
                 charWidths = new double[256];
                 // The loop starts at FirstChar, raised to 0 if it is negative, and stops at

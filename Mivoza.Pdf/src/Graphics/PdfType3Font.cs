@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)this.FontDictionary.SortEditor(PdfNames.FirstChar, 0);
+                return (byte)this.FontDictionary.GetIntValue(PdfNames.FirstChar, 0);
             }
             set
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)this.FontDictionary.SortEditor(PdfNames.LastChar, 255);
+                return (byte)this.FontDictionary.GetIntValue(PdfNames.LastChar, 255);
             }
             set
             {

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // Reads /Width from the image dictionary and returns 0 when the key is absent.
-                return this.CosStream.SortEditor("/Width", 0);
+                return this.CosStream.GetIntValue("/Width", 0);
             }
             set
             {
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosStream.SortEditor("/Height", 0);
+                return this.CosStream.GetIntValue("/Height", 0);
             }
             set
             {

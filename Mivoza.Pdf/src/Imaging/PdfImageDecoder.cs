@@ -91,9 +91,9 @@ namespace Mivoza.Pdf.Imaging
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static PdfVisualImage Decode(PdfCosStream imageObject, bool forceJpegDecoding, bool decodeMask, PdfImageDecoderContext context)
         {
-            int imageWidth = imageObject.SortEditor(PdfNames.Width, 0);
-            int imageHeight = imageObject.SortEditor(PdfNames.Height, 0);
-            int bitsPerComponent = imageObject.SortEditor(PdfNames.BitsPerComponent, 8);
+            int imageWidth = imageObject.GetIntValue(PdfNames.Width, 0);
+            int imageHeight = imageObject.GetIntValue(PdfNames.Height, 0);
+            int bitsPerComponent = imageObject.GetIntValue(PdfNames.BitsPerComponent, 8);
             int colorComponentCount = 1;
 
             bool imageMask = imageObject.GetKeyValueAsBool(PdfNames.ImageMask, false);
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Imaging
 
         private static bool CanDecodeToArgb(PdfCosStream imageObject)
         {
-            int bitsPerComponent = imageObject.SortEditor(PdfNames.BitsPerComponent, 0);
+            int bitsPerComponent = imageObject.GetIntValue(PdfNames.BitsPerComponent, 0);
             string colorSpace = imageObject.GetKeyValueAsString(PdfNames.ColorSpace, "");
             PdfCosArray filters = imageObject[PdfNames.Filter] as PdfCosArray;
             PdfCosArray decode = imageObject[PdfNames.Decode] as PdfCosArray;

@@ -509,7 +509,7 @@ stream.ReadByte();
 dataOffset = stream.Position;
 // The stream body is read only when /Length is a direct number; -1 marks it as absent, and then
 // only the offset is kept.
-int length = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).SortEditor("/Length", -1);
+int length = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).GetIntValue("/Length", -1);
 if (length >= 0)
 {
 streamData = ReadStreamData(length, (int)objectNumber, generation, securityHandler, buffer);

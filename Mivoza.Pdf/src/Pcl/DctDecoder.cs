@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 
 							if (stream != null)
 							{
-								isCMYK = stream.SortEditor(PdfNames.N, 0) == 4;
+								isCMYK = stream.GetIntValue(PdfNames.N, 0) == 4;
 							}
 						}
 					}

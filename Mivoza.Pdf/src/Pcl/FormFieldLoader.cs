@@ -313,7 +313,7 @@ internal class FormFieldLoader
 	internal static PdfField CreateField(PdfCosDictionary dictionary, bool track)
 	{
 		string text = dictionary.GetStringValue("/FT", "");
-		int num = dictionary.SortEditor("/Ff", 0);
+		int num = dictionary.GetIntValue("/Ff", 0);
 		PdfFieldType fieldType = GetFieldType(text, num);
 		string fieldName = dictionary.GetStringValue("/T", "");
 		PdfField result = null;

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
             this.state.EndOfData = false;
 
             // EarlyChange defaults to 1 when no dictionary is given.
-            this.state.EarlyChange = decodeParameters != null ? decodeParameters.SortEditor("/EarlyChange", 1) : 1;
+            this.state.EarlyChange = decodeParameters != null ? decodeParameters.GetIntValue("/EarlyChange", 1) : 1;
 
             // Codes 0-255 stand for their own byte, with length 1 and no prefix.
             for (int a = 0; a < 256; a++) 

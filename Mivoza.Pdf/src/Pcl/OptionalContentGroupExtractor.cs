@@ -263,9 +263,9 @@ namespace Mivoza.Pdf.Pcl
 
                 long read = 0;
 
-                var w = imageDictionary.SortEditor(PdfNames.W, 0);
-                var h = imageDictionary.SortEditor(PdfNames.H, 0);
-                var bpc = imageDictionary.SortEditor("/BPC", 0);
+                var w = imageDictionary.GetIntValue(PdfNames.W, 0);
+                var h = imageDictionary.GetIntValue(PdfNames.H, 0);
+                var bpc = imageDictionary.GetIntValue("/BPC", 0);
                 var cs = imageDictionary.GetStringValue("/CS", "/Mask");
 
                 // The data length is known only for uncompressed 8-bit RGB, CMYK or Gray, and for

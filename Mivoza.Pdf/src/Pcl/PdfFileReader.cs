@@ -723,8 +723,8 @@ namespace Mivoza.Pdf.Pcl
             {
                 return objects;
             }
-            int count = stream.SortEditor("/N", 0);
-            int first = stream.SortEditor("/First", 0);
+            int count = stream.GetIntValue("/N", 0);
+            int first = stream.GetIntValue("/First", 0);
             PdfBlockStream content = (PdfBlockStream)stream.DecodedStream;
             byte[] bytes = content.RemoveContext();
             string[] header = Encoding.Latin1.GetString(bytes, 0, Math.Min(first, bytes.Length)).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -798,7 +798,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray index = stream[PdfNames.Index] as PdfCosArray;
             if (index == null)
             {
-                index = new PdfCosArray(new double[] { 0, stream.SortEditor("/Size", 0) });
+                index = new PdfCosArray(new double[] { 0, stream.GetIntValue("/Size", 0) });
             }
             byte[] bytes = ((PdfBlockStream)stream.DecodedStream).RemoveContext();
             int position = 0;

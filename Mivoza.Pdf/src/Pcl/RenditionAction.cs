@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                return this.CosAction.SortEditor("/OP", 0);
+                return this.CosAction.GetIntValue("/OP", 0);
             }
             set
             {

@@ -10,8 +10,8 @@ class SoftMaskHelper
 		/// or rescaling the existing one. Alpha is expected in 0..1; 0.5 gives (byte)(128.0) = 128.
 		/// </summary>
 		internal static void ApplyConstantAlpha (PdfCosStream image, double alpha) {
-			int width = image.SortEditor ("/Width", 0);
-			int height = image.SortEditor ("/Height", 0);
+			int width = image.GetIntValue ("/Width", 0);
+			int height = image.GetIntValue ("/Height", 0);
 			PdfCosStream softMask = image [PdfNames.SMask] as PdfCosStream;
 			PdfBlockStream maskData;
 			int i;

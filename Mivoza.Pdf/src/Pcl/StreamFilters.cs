@@ -465,11 +465,11 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static void ApplyPredictor(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)
 		{
-			var predictor = parameters.SortEditor("/Predictor", 0);
+			var predictor = parameters.GetIntValue("/Predictor", 0);
 
-			var components = parameters.SortEditor("/BitsPerComponent", 8);
-			var colors = parameters.SortEditor("/Colors", 1);
-			var columns = parameters.SortEditor("/Columns", 1);
+			var components = parameters.GetIntValue("/BitsPerComponent", 8);
+			var colors = parameters.GetIntValue("/Colors", 1);
+			var columns = parameters.GetIntValue("/Columns", 1);
 
 			var validLayout = components > 0 && colors > 0 && columns > 0 &&
 							  (long)components * colors <= int.MaxValue &&

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
 						else
 						{
 							imageContext = new PdfVisualImage();
-							imageContext.BitsPerComponent = stream.SortEditor(PdfNames.BitsPerComponent, 0);
+							imageContext.BitsPerComponent = stream.GetIntValue(PdfNames.BitsPerComponent, 0);
 							var cosObject = stream[PdfNames.ColorSpace];
 							if (cosObject != null)
 							{
@@ -109,8 +109,8 @@ namespace Mivoza.Pdf.Pcl
                         };
 						pdfGraphicsState.CTM.TransformPoints(points);
 						imageContext.ImageCorners = points;
-						imageContext.Width = stream.SortEditor("/Width", 0);
-						imageContext.Height = stream.SortEditor("/Height", 0);
+						imageContext.Width = stream.GetIntValue("/Width", 0);
+						imageContext.Height = stream.GetIntValue("/Height", 0);
 						if (imageContext.DisplayWidth != 0d)
 						{
 							// Resolution is pixels per inch at 72 points per inch: 600 pixels
@@ -180,17 +180,17 @@ namespace Mivoza.Pdf.Pcl
                 };
 				this.graphicsState.Peek().CTM.TransformPoints(points);
 				element.ImageCorners = points;
-				element.Width = pdfCosDictionary.SortEditor("/Width", 0);
+				element.Width = pdfCosDictionary.GetIntValue("/Width", 0);
 				// Inline images may use abbreviated keys, so the short form is tried when the full
 				// key is absent or zero.
 				if (element.Width == 0)
 				{
-					element.Width = pdfCosDictionary.SortEditor("/W", 0);
+					element.Width = pdfCosDictionary.GetIntValue("/W", 0);
 				}
-				element.Height = pdfCosDictionary.SortEditor("/Height", 0);
+				element.Height = pdfCosDictionary.GetIntValue("/Height", 0);
 				if (element.Height == 0)
 				{
-					element.Height = pdfCosDictionary.SortEditor("/H", 0);
+					element.Height = pdfCosDictionary.GetIntValue("/H", 0);
 				}
 				if (element.DisplayWidth != 0d)
 				{
@@ -219,10 +219,10 @@ namespace Mivoza.Pdf.Pcl
 					{
 						element.ColorSpace = PdfColorSpace.CreateFromCosColorSpace(cosObject);
 					}
-					element.BitsPerComponent = pdfCosDictionary.SortEditor(PdfNames.BitsPerComponent, 0);
+					element.BitsPerComponent = pdfCosDictionary.GetIntValue(PdfNames.BitsPerComponent, 0);
 					if (element.BitsPerComponent == 0)
 					{
-						element.BitsPerComponent = pdfCosDictionary.SortEditor("/BPC", 0);
+						element.BitsPerComponent = pdfCosDictionary.GetIntValue("/BPC", 0);
 					}
 				}
 				this.versionToken.Add(element);

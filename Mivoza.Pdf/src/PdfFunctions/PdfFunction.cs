@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.PdfFunctions
             PdfFunction function = null;
 
             // A missing or unknown FunctionType, including type 1, gives null instead of throwing.
-            int functionType = cosFunction.SortEditor("/FunctionType", -1);
+            int functionType = cosFunction.GetIntValue("/FunctionType", -1);
 
             switch (functionType)
             {

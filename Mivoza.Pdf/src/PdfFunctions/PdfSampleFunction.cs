@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return this.CosDictionary.SortEditor("/BitsPerSample", 0);
+                return this.CosDictionary.GetIntValue("/BitsPerSample", 0);
             }
             set
             {
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfFunctionInterpolationMode)this.CosDictionary.SortEditor("/Order", 1);
+                return (PdfFunctionInterpolationMode)this.CosDictionary.GetIntValue("/Order", 1);
             }
             set
             {

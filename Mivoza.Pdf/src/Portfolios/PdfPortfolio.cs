@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Portfolios
 				pages[PdfNames.Type] = PdfNames.Pages;
 				pdfFile.Catalog[PdfNames.Pages] = pages;
 			}
-			int kidsCount = pages.SortEditor("/Count", 0);
+			int kidsCount = pages.GetIntValue("/Count", 0);
 
 			// A document with no pages gets one blank 612 by 792 point cover page.
 			if(kidsCount == 0)

@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				// Missing /O reads as 0, and missing /V or /E read as true.
-				return datacontrol.SortEditor("/O", 0);
+				return datacontrol.GetIntValue("/O", 0);
 			}
 			set
 			{

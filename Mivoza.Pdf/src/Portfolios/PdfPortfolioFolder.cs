@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.SortEditor("/ID", -1);
+                return dictionary.GetIntValue("/ID", -1);
             }
             set
             {

@@ -22,7 +22,7 @@ public abstract class PdfCoordinateSystem
 		/// Reads 0 when /EPSG is absent.
 		/// </summary>
 		public int EPSG {
-			get { return cosCoodinateSystem.SortEditor ("/EPSG", 0); }
+			get { return cosCoodinateSystem.GetIntValue ("/EPSG", 0); }
 			set { cosCoodinateSystem [PdfNames.EPSG] = new PdfCosNumber ((double)value); }
 		}
 

@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Spatial
 			{
 				// Precision and Denominator share the /D key, so setting one overwrites the other;
 				// -1 means the key is absent.
-				return this.cosNumberFormat.SortEditor("/D", -1);
+				return this.cosNumberFormat.GetIntValue("/D", -1);
 			}
 
 			set
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.SortEditor("/D", -1);
+				return this.cosNumberFormat.GetIntValue("/D", -1);
 			}
 
 			set

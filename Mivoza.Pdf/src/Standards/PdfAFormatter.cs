@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Standards
 
 						if (intentSubtype == "/GTS_PDFA1") {
 							if (((PdfCosDictionary)outputIntents[i])[PdfNames.DestOutputProfile] is PdfCosStream) {
-								int componentCount = ((PdfCosStream)((PdfCosDictionary)outputIntents[i])[PdfNames.DestOutputProfile]).SortEditor("/N", 0);
+								int componentCount = ((PdfCosStream)((PdfCosDictionary)outputIntents[i])[PdfNames.DestOutputProfile]).GetIntValue("/N", 0);
 
 								if (componentCount == 3) {
 									hasRgbOutputProfile = true;
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Standards
 				// Bit 1 is Invisible, bit 2 Hidden, bit 4 Print, bit 8 NoZoom and bit 16 NoRotate.
 				// For example, flags 28 (4+8+16) satisfy every check for a /Text annotation, while
 				// flags 4 pass for other types but fail both Text checks.
-				int flags = annotation.SortEditor("/F", 0);
+				int flags = annotation.GetIntValue("/F", 0);
 
 				if ((flags & 1) == 1) {
 					errors.Add(new PdfAException(PdfAError.AnnotationIsNotVisible, "Page " + pageIndex + " Annotation " + annotationIndex + ": Invisible annotation is not allowed in a " + standardName + " document."));
@@ -896,7 +896,7 @@ namespace Mivoza.Pdf.Standards
 
 				// Type 1 is a tiling pattern with its own resources; type 2 is a shading pattern
 				// with an optional ExtGState and shading. Other types are ignored.
-				switch (pattern.SortEditor("/PatternType", 1)) {
+				switch (pattern.GetIntValue("/PatternType", 1)) {
 				case 1:
 					PdfCosDictionary resources = pattern[PdfNames.Resources] as PdfCosDictionary;
 

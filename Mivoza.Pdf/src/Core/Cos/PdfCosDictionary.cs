@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Core.Cos
             return number != null ? (int)number.Value : defaultValue;
         }
 
-        internal int SortEditor(string key, int defaultValue)
+        internal int GetIntValue(string key, int defaultValue)
         {
             return GetKeyValueAsInt(key, defaultValue);
         }

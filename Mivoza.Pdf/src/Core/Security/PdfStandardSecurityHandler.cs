@@ -50,14 +50,14 @@ namespace Mivoza.Pdf.Core.Security
             if (filter != "/Standard")
                 throw new PdfEncryptionException("Unknown encryption filter.");
 
-            int v = encryptDictionary.SortEditor("/V", -1);
-            int r = encryptDictionary.SortEditor("/R", -1);
+            int v = encryptDictionary.GetIntValue("/V", -1);
+            int r = encryptDictionary.GetIntValue("/R", -1);
 
             if ((v != 1 || r != 2) && (v != 1 || r != 3) && (v != 2 || r != 3) && (v != 2 || r != 2) && (v != 5 || r != 5) && (v != 5 || r != 6) && (v != 4 || r != 4))
                 throw new PdfEncryptionException("Unknown encryption algorithm.");
 
             long p = (long) encryptDictionary.GetNumberValue("/P", -1d);
-            int lenght = encryptDictionary.SortEditor("/Length", -1);
+            int lenght = encryptDictionary.GetIntValue("/Length", -1);
 
             int keyValueLength = (v == 5 || (v != 1 && lenght == 256)) ? 48 : 32;
 
