@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Actions
             {
                 // A missing /H reads as true, so a fresh action hides the field unless told
                 // otherwise.
-                return this.CosAction.ShowSolution("/H", true);
+                return this.CosAction.GetBoolValue("/H", true);
             }
             set
             {

@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Actions
             get
             {
                 // A missing /NewWindow reads as false.
-                return this.CosAction.ShowSolution("/NewWindow", false);
+                return this.CosAction.GetBoolValue("/NewWindow", false);
             }
             set
             {

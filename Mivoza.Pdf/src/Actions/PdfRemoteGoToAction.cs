@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                return this.CosAction.ShowSolution("/NewWindow", false);
+                return this.CosAction.GetBoolValue("/NewWindow", false);
             }
             set
             {

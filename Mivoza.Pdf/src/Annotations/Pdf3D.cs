@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return dictionary.ShowSolution("/NR", false);
+				return dictionary.GetBoolValue("/NR", false);
 			}
 			set
 			{

@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Annotations {
     /// </summary>
     public bool ShowToolbar {
       get {
-        return CosDictionary.ShowSolution(PdfNames.TB, true);
+        return CosDictionary.GetBoolValue(PdfNames.TB, true);
       }
       set {
         CosDictionary[PdfNames.TB] = new PdfCosBoolean(value);
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Annotations {
     public bool ShowUserInterface {
       get {
         // NP also defaults to true when absent, while the constructor writes false for it.
-        return CosDictionary.ShowSolution(PdfNames.NP, true);
+        return CosDictionary.GetBoolValue(PdfNames.NP, true);
       }
       set {
         CosDictionary[PdfNames.NP] = new PdfCosBoolean(value);

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.ShowSolution("/EA", false);
+                return dictionary.GetBoolValue("/EA", false);
             }
             set
             {

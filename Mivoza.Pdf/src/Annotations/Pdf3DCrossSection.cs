@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.ShowSolution("/IV", false);
+                return dictionary.GetBoolValue("/IV", false);
             }
             set
             {

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as visible.
-                return dictionary.ShowSolution("/V", true);
+                return dictionary.GetBoolValue("/V", true);
             }
             set
             {

@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Content {
                 // check if image is mask (1bit per pixel image)
                 if (this.cosStream[PdfNames.ImageMask] != null)
                 {
-                    var imageMask = this.cosStream.ShowSolution("/ImageMask", false);
+                    var imageMask = this.cosStream.GetBoolValue("/ImageMask", false);
                     // Photometric 0 is WhiteIsZero, 1 is BlackIsZero; a true ImageMask or BlackIs1
                     // selects 0, otherwise 1 is used.
                     photometricInterpretation = (short)(imageMask ? 0 : 1);
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Content {
                     var decodeParms = this.cosStream[PdfNames.DecodeParms] as PdfCosDictionary;
                     if (decodeParms != null)
                     {
-                        var blackIs1 = decodeParms.ShowSolution("/BlackIs1", false);
+                        var blackIs1 = decodeParms.GetBoolValue("/BlackIs1", false);
                         photometricInterpretation = (short)(blackIs1 ? 0 : 1);
                     }
                 }

@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.cosDictionary.ShowSolution("/DefaultForPrinting", false);
+				return this.cosDictionary.GetBoolValue("/DefaultForPrinting", false);
             }
 
             set
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-				return this.cosStream.ShowSolution("/Interpolate", false);
+				return this.cosStream.GetBoolValue("/Interpolate", false);
             }
 
             set

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				// A missing /AntiAlias entry reads as false.
-				return cosDictionary.ShowSolution("/AntiAlias", false);
+				return cosDictionary.GetBoolValue("/AntiAlias", false);
 			}
 			set
 			{

@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Pcl
 
 					if (be != null)
 					{
-						val = be.ShowSolution("/C", false);
+						val = be.GetBoolValue("/C", false);
 					}
 				}
 

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.ShowSolution("/V", true);
+				return datacontrol.GetBoolValue("/V", true);
 			}
 			set
 			{
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.ShowSolution("/E", true);
+				return datacontrol.GetBoolValue("/E", true);
 			}
 			set
 			{

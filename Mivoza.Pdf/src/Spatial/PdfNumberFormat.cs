@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return this.cosNumberFormat.ShowSolution("/FD", false);
+				return this.cosNumberFormat.GetBoolValue("/FD", false);
 			}
 
 			set

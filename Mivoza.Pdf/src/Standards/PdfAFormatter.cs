@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Standards
 			if (acroForm != null) {
 				// A missing /NeedAppearances counts as false, so only an explicit true is
 				// reported.
-				bool needAppearances = acroForm.ShowSolution("/NeedAppearances", false);
+				bool needAppearances = acroForm.GetBoolValue("/NeedAppearances", false);
 
 				if (needAppearances) {
 					errors.Add(new PdfAException(PdfAError.DocumentAcroFormNeedAppearancesKeyIsNotAllowed, "Document: The /NeedAppearances key in document's AcroForm cannot be set to true in a " + standardName + " document."));
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Standards
 				errors.Add(new PdfAException(PdfAError.ImageOPIKeyIsNotAllowed, location + " XObject Resource: /OPI key in image XObject is not allowed in a " + standardName + " document."));
 			}
 
-			bool interpolate = image.ShowSolution("/Interpolate", false);
+			bool interpolate = image.GetBoolValue("/Interpolate", false);
 
 			if (interpolate) {
 				errors.Add(new PdfAException(PdfAError.ImageInterpolateKeyIsNotAllowed, location + " XObject Resource: /Interpolate key in image XObject is not allowed in a " + standardName + " document."));

@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Core.Cos
             return boolean != null ? boolean.Value : defaultValue;
         }
 
-        internal bool ShowSolution(string key, bool defaultValue)
+        internal bool GetBoolValue(string key, bool defaultValue)
         {
             return GetKeyValueAsBool(key, defaultValue);
         }

@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Core.Security
                 if (securityHandler == null)
                     throw new PdfEncryptionException("Unknown encryption algorithm.");
 
-                securityHandler.EncryptMetadata = encryptDictionary.ShowSolution("/EncryptMetadata", true);
+                securityHandler.EncryptMetadata = encryptDictionary.GetBoolValue("/EncryptMetadata", true);
             }
             else
             {
