@@ -949,7 +949,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.WriteTo(ci, this.info.SearchDialog);
+				this.info.WriteTo(ci, this.info.SaveObjectNumber);
 			}
 			
 			if(this.encryptDictionary != null)
@@ -959,7 +959,7 @@ namespace Mivoza.Pdf.Core
 				// afterwards.
 				PdfSecurityHandler sh = ci.SecurityHandler;
 				ci.SecurityHandler = new PdfNoSecurityHandler();
-				this.encryptDictionary.WriteTo(ci, this.encryptDictionary.SearchDialog);
+				this.encryptDictionary.WriteTo(ci, this.encryptDictionary.SaveObjectNumber);
 				ci.SecurityHandler = sh;
 			}
 			
@@ -1158,14 +1158,14 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.WriteTo(writer, this.info.SearchDialog);
+				this.info.WriteTo(writer, this.info.SaveObjectNumber);
 			}
 			
 			if(this.encryptDictionary != null)
 			{
 				PdfSecurityHandler sh     = writer.SecurityHandler;
 				writer.SecurityHandler = new PdfNoSecurityHandler();
-				this.encryptDictionary.WriteTo(writer, this.encryptDictionary.SearchDialog);
+				this.encryptDictionary.WriteTo(writer, this.encryptDictionary.SaveObjectNumber);
 				writer.SecurityHandler = sh;
 			}
 
@@ -1232,7 +1232,7 @@ namespace Mivoza.Pdf.Core
 			
 			if(this.info != null)
 			{
-				this.info.WriteTo(ci, this.info.SearchDialog);
+				this.info.WriteTo(ci, this.info.SaveObjectNumber);
 			}
 			
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)

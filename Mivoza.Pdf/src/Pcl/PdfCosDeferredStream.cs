@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
             long length = source.Length - start;
             this[PdfNames.Length] = new PdfCosNumber(length);
             BeginObject(writer);
-            WriteWithoutHeader(writer, SearchDialog);
+            WriteWithoutHeader(writer, SaveObjectNumber);
             PdfTokenWriter.WriteText(writer.Output, "\nstream\r\n");
             source.Position = start;
             logLength(source, writer, length);

@@ -89,8 +89,8 @@ namespace Mivoza.Pdf.Pcl
             string placeholder = PdfValueConverter.ToHex(new byte[placeholderSize]);
             this[PdfNames.Contents] = new PdfCosRawText(placeholder);
             // Records where this object starts, for the cross-reference table.
-            writer.Offsets[SearchDialog] = writer.Output.Position;
-            PdfTokenWriter.WriteIntegers(writer.Output, SearchDialog);
+            writer.Offsets[SaveObjectNumber] = writer.Output.Position;
+            PdfTokenWriter.WriteIntegers(writer.Output, SaveObjectNumber);
             PdfTokenWriter.WriteText(writer.Output, "0 obj\n");
             PdfTokenWriter.WriteText(writer.Output, "<<\n");
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in EntryDictionary)
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Pcl
                 if (container != null)
                 {
                     PdfTokenWriter.WriteText(writer.Output, entry.Key.Value + " ");
-                    PdfTokenWriter.WriteIntegers(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.WriteIntegers(writer.Output, container.SaveObjectNumber);
                     PdfTokenWriter.WriteText(writer.Output, "0 R\n");
                     continue;
                 }

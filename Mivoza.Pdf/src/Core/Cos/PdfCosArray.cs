@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosDictionaryContainer container = items[i] as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    PdfTokenWriter.WriteIntegers(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.WriteIntegers(writer.Output, container.SaveObjectNumber);
                     PdfTokenWriter.WriteText(writer.Output, "0 R ");
                 }
                 else
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Core.Cos
                     // container still prints a reference.
                     sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", new object[1]
                     {
-                        (container.SearchDialog != 0L) ? container.SearchDialog : container.ExtractPane
+                        (container.SaveObjectNumber != 0L) ? container.SaveObjectNumber : container.ExtractPane
                     });
                 }
                 else

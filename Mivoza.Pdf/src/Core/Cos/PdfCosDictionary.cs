@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    PdfTokenWriter.WriteIntegers(writer.Output, container.SearchDialog);
+                    PdfTokenWriter.WriteIntegers(writer.Output, container.SaveObjectNumber);
                     PdfTokenWriter.WriteText(writer.Output, "0 R");
                 }
                 else
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
                 sb.Append(entry.Key.Value).Append(' ');
-                sb.Append(container != null ? container.SearchDialog + " 0 R" : entry.Value.ToString());
+                sb.Append(container != null ? container.SaveObjectNumber + " 0 R" : entry.Value.ToString());
                 sb.Append(' ');
             }
             return sb.Append(">>").ToString();

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Object number in the file being written.
         /// </summary>
-        internal long SearchDialog
+        internal long SaveObjectNumber
         {
             get
             {

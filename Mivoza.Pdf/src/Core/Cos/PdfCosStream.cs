@@ -144,12 +144,12 @@ namespace Mivoza.Pdf.Core.Cos
             byte[] bytes = data.ToArray();
             if (bytes.Length > 0)
             {
-                bytes = writer.SecurityHandler.Encrypt(bytes, (int)SearchDialog, 0);
+                bytes = writer.SecurityHandler.Encrypt(bytes, (int)SaveObjectNumber, 0);
             }
             this[PdfNames.Length] = new PdfCosNumber(bytes.Length);
 
             BeginObject(writer);
-            WriteWithoutHeader(writer, SearchDialog);
+            WriteWithoutHeader(writer, SaveObjectNumber);
             PdfTokenWriter.WriteText(writer.Output, "\nstream\r\n");
             writer.Output.Write(bytes, 0, bytes.Length);
             PdfTokenWriter.WriteText(writer.Output, "\r\nendstream\nendobj\r\n");
