@@ -30,7 +30,7 @@ namespace Mivoza.Pdf
 
           if (pgDictionary != null)
           {
-            int pInd = this.pdfFile.Parser.IndexOfPage(pgDictionary.ExtractPane);
+            int pInd = this.pdfFile.Parser.IndexOfPage(pgDictionary.ReadObjectNumber);
 
             // A negative index means the page is not in this file.
             if (pInd >= 0)

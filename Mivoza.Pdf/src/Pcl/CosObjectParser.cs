@@ -354,7 +354,7 @@ System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf
 if (dictionary == null)
 return null;
 Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer container = new Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer(dictionary);
-container.ExtractPane = objectNumber;
+container.ReadObjectNumber = objectNumber;
 container.OriginalObjectNumber = objectNumber;
 pdfCosObject = container;
 break;
@@ -531,7 +531,7 @@ pdfCosStream.DataOffset = dataOffset;
 }
 else
 dictionaryContainer = ((Mivoza.Pdf.Core.Cos.PdfCosDictionary)obj).ToIndirectObject();
-dictionaryContainer.ExtractPane = objectNumber;
+dictionaryContainer.ReadObjectNumber = objectNumber;
 dictionaryContainer.OriginalObjectNumber = objectNumber;
 dictionaryContainer.OriginalGeneration = generation;
 obj = dictionaryContainer;

@@ -523,7 +523,7 @@ namespace Mivoza.Pdf.Pcl
             for (int i = 0; i < list.Count; i++)
             {
                 PdfCosDictionaryContainer page = list[i] as PdfCosDictionaryContainer;
-                if (page != null && page.ExtractPane == objectNumber)
+                if (page != null && page.ReadObjectNumber == objectNumber)
                 {
                     return i;
                 }
@@ -674,7 +674,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosDictionaryContainer container = result as PdfCosDictionaryContainer;
                     if (container != null)
                     {
-                        container.ExtractPane = number;
+                        container.ReadObjectNumber = number;
                         container.OriginalObjectNumber = number;
                     }
                 }

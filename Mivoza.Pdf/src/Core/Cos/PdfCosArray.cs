@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Core.Cos
                     // container still prints a reference.
                     sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", new object[1]
                     {
-                        (container.SaveObjectNumber != 0L) ? container.SaveObjectNumber : container.ExtractPane
+                        (container.SaveObjectNumber != 0L) ? container.SaveObjectNumber : container.ReadObjectNumber
                     });
                 }
                 else

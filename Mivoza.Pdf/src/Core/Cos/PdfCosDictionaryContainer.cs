@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Object number in the file the object was read from.
         /// </summary>
-        internal long ExtractPane { get; set; }
+        internal long ReadObjectNumber { get; set; }
 
         internal long OriginalObjectNumber { get; set; }
 
