@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Pcl
 
 				if (xobject != null)
 				{
-					string subtype = xobject.GenerateStore("/Subtype", string.Empty);
+					string subtype = xobject.GetStringValue("/Subtype", string.Empty);
 
 					if (subtype == "/Image")
 					{
@@ -173,8 +173,8 @@ namespace Mivoza.Pdf.Pcl
 						currentGraphicsState.CTM.TransformPoints(corners);
 
 						image.ImageCorners = corners;
-						image.Width = (int)xobject.SortEditor(PdfNames.Width, 0);
-						image.Height = (int)xobject.SortEditor(PdfNames.Height, 0);
+						image.Width = (int)xobject.GetIntValue(PdfNames.Width, 0);
+						image.Height = (int)xobject.GetIntValue(PdfNames.Height, 0);
 
 						// DPI is pixels per inch at 72 points per inch, and the zero checks avoid
 						// division by zero. Example: 300 pixels shown 72 points wide gives 300
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Pcl
 						if (image.DisplayHeight != 0)
 							image.DpiY = image.Height * 72 / image.DisplayHeight;
 
-						image.BitsPerComponent = (int)xobject.SortEditor(PdfNames.BitsPerComponent, 0);
+						image.BitsPerComponent = (int)xobject.GetIntValue(PdfNames.BitsPerComponent, 0);
 
 						if (xobject[PdfNames.ColorSpace] != null)
 							image.ColorSpace = PdfColorSpace.CreateFromCosColorSpace(xobject[PdfNames.ColorSpace]);
@@ -323,12 +323,12 @@ namespace Mivoza.Pdf.Pcl
 				productLogo.ImageCorners = deleteWhiteboard;
 				// Inline image dictionaries may use the abbreviated keys, so /W and /H are tried
 				// when the full key is missing or zero.
-				productLogo.Width = (int)imageSort.SortEditor("/Width", 0);
+				productLogo.Width = (int)imageSort.GetIntValue("/Width", 0);
 				if (productLogo.Width == 0)
-					productLogo.Width = (int)imageSort.SortEditor("/W", 0);
-				productLogo.Height = (int)imageSort.SortEditor("/Height", 0);
+					productLogo.Width = (int)imageSort.GetIntValue("/W", 0);
+				productLogo.Height = (int)imageSort.GetIntValue("/Height", 0);
 				if (productLogo.Height == 0)
-					productLogo.Height = (int)imageSort.SortEditor("/H", 0);
+					productLogo.Height = (int)imageSort.GetIntValue("/H", 0);
 
 				if (productLogo.DisplayWidth != 0)
 					productLogo.DpiX = productLogo.Width * 72 / productLogo.DisplayWidth;
