@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Core.Cos
                 PdfCosDictionaryContainer container = items[i] as PdfCosDictionaryContainer;
                 if (container != null)
                 {
-                    // Falls back to ExtractPane when SearchDialog is zero, so an unnumbered
+                    // Falls back to ReadObjectNumber when SaveObjectNumber is zero, so an unnumbered
                     // container still prints a reference.
                     sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", new object[1]
                     {
