@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Core.Cos
                 data = binaryValue;
             }
 
-            // Only non-null data is passed to UnregisterBuilder, with the object number and a zero
+            // Only non-null data is passed to Encrypt, with the object number and a zero
             // second number; a string with neither value is written as empty parentheses.
             if (data != null)
             {
