@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (value != this.Align)
 				{
-					// The number is stored as a double and read back with SortEditor, so enum
+					// The number is stored as a double and read back with GetIntValue, so enum
 					// values must stay whole numbers.
 					this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((double)value);
 					this.BuildNormalAppearance();
