@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
             dictionary = new PdfCosDictionaryContainer();
 
             // These values are written as names, and the getters read them back through
-            // GenerateStore, just as they read other names.
+            // GetStringValue, just as they read other names.
             dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName("/P");
             dictionary[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
             dictionary[PdfNames.FOV] = new PdfCosNumber(90);
