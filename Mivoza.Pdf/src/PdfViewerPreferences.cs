@@ -13,7 +13,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Map of pdf cos entries.
         /// </summary>
-        PdfCosDictionary optionsMap;
+        PdfCosDictionary dictionary;
         /// <summary>
         /// Initializes a new instance of the PdfViewerPreferences class.
         /// </summary>
@@ -23,9 +23,9 @@ namespace Mivoza.Pdf
         /// Reads and writes go straight to this dictionary; nothing is cached, so outside changes
         /// to it show at once.
         /// </summary>
-        internal PdfViewerPreferences(PdfCosDictionary optionsMap)
+        internal PdfViewerPreferences(PdfCosDictionary dictionary)
         {
-            this.optionsMap = optionsMap;
+            this.dictionary = dictionary;
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return this.optionsMap;
+                return this.dictionary;
             }
         }
 
@@ -46,11 +46,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.HideToolbar, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.HideToolbar, false);
             }
             set
             {
-                optionsMap[PdfNames.HideToolbar] = new PdfCosBoolean(value);
+                dictionary[PdfNames.HideToolbar] = new PdfCosBoolean(value);
             }
         }
 
@@ -61,11 +61,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.HideMenubar, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.HideMenubar, false);
             }
             set
             {
-                optionsMap[PdfNames.HideMenubar] = new PdfCosBoolean(value);
+                dictionary[PdfNames.HideMenubar] = new PdfCosBoolean(value);
             }
         }
 
@@ -76,11 +76,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.HideWindowUI, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.HideWindowUI, false);
             }
             set
             {
-                optionsMap[PdfNames.HideWindowUI] = new PdfCosBoolean(value);
+                dictionary[PdfNames.HideWindowUI] = new PdfCosBoolean(value);
             }
         }
 
@@ -91,11 +91,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.FitWindow, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.FitWindow, false);
             }
             set
             {
-                optionsMap[PdfNames.FitWindow] = new PdfCosBoolean(value);
+                dictionary[PdfNames.FitWindow] = new PdfCosBoolean(value);
             }
         }
 
@@ -106,11 +106,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.CenterWindow, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.CenterWindow, false);
             }
             set
             {
-                optionsMap[PdfNames.CenterWindow] = new PdfCosBoolean(value);
+                dictionary[PdfNames.CenterWindow] = new PdfCosBoolean(value);
             }
         }
 
@@ -121,11 +121,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.DisplayDocTitle, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.DisplayDocTitle, false);
             }
             set
             {
-                optionsMap[PdfNames.DisplayDocTitle] = new PdfCosBoolean(value);
+                dictionary[PdfNames.DisplayDocTitle] = new PdfCosBoolean(value);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf
             {
                 PdfDisplayMode displayMode = PdfDisplayMode.UseNone;
                 // A missing entry reads as UseNone, and so does any unrecognized name.
-                string pageModeKey = optionsMap.GetKeyValueAsString(PdfNames.NonFullScreenPageMode, "/UseNone");
+                string pageModeKey = dictionary.GetKeyValueAsString(PdfNames.NonFullScreenPageMode, "/UseNone");
 
                 if (pageModeKey == "/UseNone")
                 {
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf
                     // The stored name is the enum member's name with a leading slash, so
                     // UseOutlines is written as /UseOutlines; the names above must match the
                     // member names.
-                    optionsMap[PdfNames.NonFullScreenPageMode] = new PdfCosName("/" + value);
+                    dictionary[PdfNames.NonFullScreenPageMode] = new PdfCosName("/" + value);
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf
             {
                 PdfPrintScaling printScaling = PdfPrintScaling.AppDefault;
                 // Any name other than AppDefault or None reads as AppDefault.
-                string printScalingKey = optionsMap.GetKeyValueAsString(PdfNames.PrintScaling, "/AppDefault");
+                string printScalingKey = dictionary.GetKeyValueAsString(PdfNames.PrintScaling, "/AppDefault");
 
                 if (printScalingKey == "/AppDefault")
                 {
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf
                 // stays absent for the default.
                 if (this.PrintScaling != value)
                 {
-                    optionsMap[PdfNames.PrintScaling] = new PdfCosName("/" + value);
+                    dictionary[PdfNames.PrintScaling] = new PdfCosName("/" + value);
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf
             {
                 PdfDuplexPrinting duplexPrinting = PdfDuplexPrinting.None;
                 // A missing entry reads as None; an unrecognized duplex name also reads as None.
-                string duplexMode = optionsMap.GetKeyValueAsString(PdfNames.Duplex, "/None");
+                string duplexMode = dictionary.GetKeyValueAsString(PdfNames.Duplex, "/None");
 
                 if (duplexMode == "/None")
                 {
@@ -249,13 +249,13 @@ namespace Mivoza.Pdf
                     {
                         // None is never written as a name; assigning null to the entry is how None
                         // is stored, leaving the viewer's default in effect.
-                        optionsMap[PdfNames.Duplex] = null;
+                        dictionary[PdfNames.Duplex] = null;
                     }
                     else
                     {
                         // The enum member name becomes the stored name, for example Simplex
                         // becomes /Simplex.
-                        optionsMap[PdfNames.Duplex] = new PdfCosName("/" + value);
+                        dictionary[PdfNames.Duplex] = new PdfCosName("/" + value);
                     }
                 }
             }
@@ -268,11 +268,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return optionsMap.GetKeyValueAsBool(PdfNames.PickTrayByPDFSize, false);
+                return dictionary.GetKeyValueAsBool(PdfNames.PickTrayByPDFSize, false);
             }
             set
             {
-                optionsMap[PdfNames.PickTrayByPDFSize] = new PdfCosBoolean(value);
+                dictionary[PdfNames.PickTrayByPDFSize] = new PdfCosBoolean(value);
             }
         }
 
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf
             {
                 int[] printPageRange = null;
 
-                PdfCosArray printPageRangeArray = optionsMap[PdfNames.PrintPageRange] as PdfCosArray;
+                PdfCosArray printPageRangeArray = dictionary[PdfNames.PrintPageRange] as PdfCosArray;
 
                 if (printPageRangeArray != null)
                 {
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null)
                 {
-                    optionsMap[PdfNames.PrintPageRange] = null;
+                    dictionary[PdfNames.PrintPageRange] = null;
                 }
                 else
                 {
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf
                     }
                     // The array is stored as given; page values are not checked against the
                     // document.
-                    optionsMap[PdfNames.PrintPageRange] = new PdfCosArray(value);
+                    dictionary[PdfNames.PrintPageRange] = new PdfCosArray(value);
                 }
             }
         }
@@ -324,11 +324,11 @@ namespace Mivoza.Pdf
             {
                 // A missing or unreadable entry reads as one copy; the setter accepts any integer,
                 // including zero or negatives.
-                return optionsMap.GetKeyValueAsInt("/NumCopies", 1);
+                return dictionary.GetKeyValueAsInt("/NumCopies", 1);
             }
             set
             {
-                optionsMap[PdfNames.NumCopies] = new PdfCosNumber(value);
+                dictionary[PdfNames.NumCopies] = new PdfCosNumber(value);
             }
         }
     }
