@@ -659,55 +659,55 @@ namespace Mivoza.Pdf.Pcl
 		/// and valuesHeader / 2 vertically. Every point is rotated by reasonHeader degrees about
 		/// the top-left corner.
 		/// </summary>
-		internal static void DrawRoundedRectangleYCurves(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		internal static void DrawRoundedRectangleYCurves(Stream output, double x, double y, double width, double height, double ellipseWidth, double ellipseHeight, double rotation)
 		{
-			double x0 = currentWrapper;
-			double y0 = namesMap;
-			double x1 = currentWrapper + rootName;
-			double y1 = namesMap;
-			double x2 = currentWrapper + rootName;
-			double y2 = namesMap + nameInitialized;
-			double x3 = currentWrapper;
-			double y3 = namesMap + nameInitialized;
-			double x4 = x0 + childCategory / 2;
+			double x0 = x;
+			double y0 = y;
+			double x1 = x + width;
+			double y1 = y;
+			double x2 = x + width;
+			double y2 = y + height;
+			double x3 = x;
+			double y3 = y + height;
+			double x4 = x0 + ellipseWidth / 2;
 			double y4 = y0;
-			double x5 = x1 - childCategory / 2;
+			double x5 = x1 - ellipseWidth / 2;
 			double y5 = y1;
 			double x6 = x1;
-			double y6 = y1 + valuesHeader / 2;
+			double y6 = y1 + ellipseHeight / 2;
 			double x7 = x2;
-			double y7 = y2 - valuesHeader / 2;
-			double x8 = x2 - childCategory / 2;
+			double y7 = y2 - ellipseHeight / 2;
+			double x8 = x2 - ellipseWidth / 2;
 			double y8 = y2;
-			double x9 = x3 + childCategory / 2;
+			double x9 = x3 + ellipseWidth / 2;
 			double y9 = y3;
 			double x10 = x3;
-			double y10 = y3 - valuesHeader / 2;
+			double y10 = y3 - ellipseHeight / 2;
 			double x11 = x0;
-			double y11 = y0 + valuesHeader / 2;
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x1, y1, reasonHeader, out x1, out y1);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x2, y2, reasonHeader, out x2, out y2);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x3, y3, reasonHeader, out x3, out y3);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x4, y4, reasonHeader, out x4, out y4);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x5, y5, reasonHeader, out x5, out y5);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x6, y6, reasonHeader, out x6, out y6);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x7, y7, reasonHeader, out x7, out y7);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x8, y8, reasonHeader, out x8, out y8);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x9, y9, reasonHeader, out x9, out y9);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, reasonHeader, out x10, out y10);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, reasonHeader, out x11, out y11);
+			double y11 = y0 + ellipseHeight / 2;
+			ContentOperatorWriter.RotatePoint(x, y, x1, y1, rotation, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(x, y, x2, y2, rotation, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(x, y, x3, y3, rotation, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(x, y, x4, y4, rotation, out x4, out y4);
+			ContentOperatorWriter.RotatePoint(x, y, x5, y5, rotation, out x5, out y5);
+			ContentOperatorWriter.RotatePoint(x, y, x6, y6, rotation, out x6, out y6);
+			ContentOperatorWriter.RotatePoint(x, y, x7, y7, rotation, out x7, out y7);
+			ContentOperatorWriter.RotatePoint(x, y, x8, y8, rotation, out x8, out y8);
+			ContentOperatorWriter.RotatePoint(x, y, x9, y9, rotation, out x9, out y9);
+			ContentOperatorWriter.RotatePoint(x, y, x10, y10, rotation, out x10, out y10);
+			ContentOperatorWriter.RotatePoint(x, y, x11, y11, rotation, out x11, out y11);
 			// The path starts after the first horizontal inset. Each y curve uses a rotated box
 			// corner as its only control point and ends on the next side. The last curve returns
 			// to the start, and no close operator is written.
-			ContentOperatorWriter.MoveTo(optionsMap, x4, y4);
-			ContentOperatorWriter.LineTo(optionsMap, x5, y5);
-			ContentOperatorWriter.CurveToY(optionsMap, x1, y1, x6, y6);
-			ContentOperatorWriter.LineTo(optionsMap, x7, y7);
-			ContentOperatorWriter.CurveToY(optionsMap, x2, y2, x8, y8);
-			ContentOperatorWriter.LineTo(optionsMap, x9, y9);
-			ContentOperatorWriter.CurveToY(optionsMap, x3, y3, x10, y10);
-			ContentOperatorWriter.LineTo(optionsMap, x11, y11);
-			ContentOperatorWriter.CurveToY(optionsMap, x0, y0, x4, y4);
+			ContentOperatorWriter.MoveTo(output, x4, y4);
+			ContentOperatorWriter.LineTo(output, x5, y5);
+			ContentOperatorWriter.CurveToY(output, x1, y1, x6, y6);
+			ContentOperatorWriter.LineTo(output, x7, y7);
+			ContentOperatorWriter.CurveToY(output, x2, y2, x8, y8);
+			ContentOperatorWriter.LineTo(output, x9, y9);
+			ContentOperatorWriter.CurveToY(output, x3, y3, x10, y10);
+			ContentOperatorWriter.LineTo(output, x11, y11);
+			ContentOperatorWriter.CurveToY(output, x0, y0, x4, y4);
 		}
 
 		/// <summary>
