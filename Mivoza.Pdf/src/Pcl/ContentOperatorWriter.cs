@@ -654,9 +654,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Rounded rectangle drawn with straight sides and y curves. The box is currentWrapper,
-		/// namesMap, rootName, nameInitialized. Each corner takes childCategory / 2 horizontally
-		/// and valuesHeader / 2 vertically. Every point is rotated by reasonHeader degrees about
+		/// Rounded rectangle drawn with straight sides and y curves. The box is x,
+		/// y, width, height. Each corner takes ellipseWidth / 2 horizontally
+		/// and ellipseHeight / 2 vertically. Every point is rotated by rotation degrees about
 		/// the top-left corner.
 		/// </summary>
 		internal static void DrawRoundedRectangleYCurves(Stream output, double x, double y, double width, double height, double ellipseWidth, double ellipseHeight, double rotation)
