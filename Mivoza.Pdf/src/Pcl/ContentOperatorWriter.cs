@@ -787,14 +787,14 @@ namespace Mivoza.Pdf.Pcl
 		/// Polygon from a flat x,y list: a moveto from the first pair, a lineto for each later
 		/// pair, then a close. The length must be even and at least 2.
 		/// </summary>
-		internal static void DrawPolygon(Stream optionsMap, double[] currentWrapper)
+		internal static void DrawPolygon(Stream output, double[] points)
 		{
-			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
-			for (int i = 2; i < currentWrapper.Length; i = i + 2)
+			ContentOperatorWriter.MoveTo(output, points[0], points[1]);
+			for (int i = 2; i < points.Length; i = i + 2)
 			{
-				ContentOperatorWriter.LineTo(optionsMap, currentWrapper[i], currentWrapper[i + 1]);
+				ContentOperatorWriter.LineTo(output, points[i], points[i + 1]);
 			}
-			ContentOperatorWriter.ClosePath(optionsMap);
+			ContentOperatorWriter.ClosePath(output);
 		}
 
 		/// <summary>
