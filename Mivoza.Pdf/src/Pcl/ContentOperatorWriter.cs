@@ -801,11 +801,11 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes every polygon as its own closed subpath of one path, so a later fill or clip
 		/// treats them together.
 		/// </summary>
-		internal static void DrawPolygons(Stream optionsMap, double[][] currentWrapper)
+		internal static void DrawPolygons(Stream output, double[][] polygons)
 		{
-			for (int i = 0; i < currentWrapper.Length; i++)
+			for (int i = 0; i < polygons.Length; i++)
 			{
-				ContentOperatorWriter.DrawPolygon(optionsMap, currentWrapper[i]);
+				ContentOperatorWriter.DrawPolygon(output, polygons[i]);
 			}
 		}
 
