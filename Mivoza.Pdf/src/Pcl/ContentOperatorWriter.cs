@@ -814,55 +814,55 @@ namespace Mivoza.Pdf.Pcl
 		/// nameInitialized, rotated by childCategory degrees about that corner. It starts at the
 		/// middle of the right side and uses four curves with kappa 0.55. It is not closed.
 		/// </summary>
-		internal static void DrawEllipse(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+		internal static void DrawEllipse(Stream output, double x, double y, double width, double height, double rotation)
 		{
 			double kappa = 0.55;
-			double halfWidth = rootName / 2;
-			double halfHeight = nameInitialized / 2;
-			double x0 = currentWrapper + rootName;
-			double y0 = namesMap + halfHeight;
-			double x1 = currentWrapper + rootName;
-			double y1 = namesMap + halfHeight + kappa * halfHeight;
-			double x2 = currentWrapper + halfWidth + kappa * halfWidth;
-			double y2 = namesMap + nameInitialized;
-			double x3 = currentWrapper + halfWidth;
-			double y3 = namesMap + nameInitialized;
-			double x4 = currentWrapper + halfWidth - kappa * halfWidth;
-			double y4 = namesMap + nameInitialized;
-			double x5 = currentWrapper;
-			double y5 = namesMap + halfHeight + kappa * halfHeight;
-			double x6 = currentWrapper;
-			double y6 = namesMap + halfHeight;
-			double x7 = currentWrapper;
-			double y7 = namesMap + halfHeight - kappa * halfHeight;
-			double x8 = currentWrapper + halfWidth - kappa * halfWidth;
-			double y8 = namesMap;
-			double x9 = currentWrapper + halfWidth;
-			double y9 = namesMap;
-			double x10 = currentWrapper + halfWidth + kappa * halfWidth;
-			double y10 = namesMap;
-			double x11 = currentWrapper + rootName;
-			double y11 = namesMap + halfHeight - kappa * halfHeight;
-			double x12 = currentWrapper + rootName;
-			double y12 = namesMap + halfHeight;
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x0, y0, childCategory, out x0, out y0);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x1, y1, childCategory, out x1, out y1);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x2, y2, childCategory, out x2, out y2);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x3, y3, childCategory, out x3, out y3);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x4, y4, childCategory, out x4, out y4);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x5, y5, childCategory, out x5, out y5);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x6, y6, childCategory, out x6, out y6);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x7, y7, childCategory, out x7, out y7);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x8, y8, childCategory, out x8, out y8);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x9, y9, childCategory, out x9, out y9);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x10, y10, childCategory, out x10, out y10);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x11, y11, childCategory, out x11, out y11);
-			ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, x12, y12, childCategory, out x12, out y12);
-			ContentOperatorWriter.MoveTo(optionsMap, x0, y0);
-			ContentOperatorWriter.CurveTo(optionsMap, x1, y1, x2, y2, x3, y3);
-			ContentOperatorWriter.CurveTo(optionsMap, x4, y4, x5, y5, x6, y6);
-			ContentOperatorWriter.CurveTo(optionsMap, x7, y7, x8, y8, x9, y9);
-			ContentOperatorWriter.CurveTo(optionsMap, x10, y10, x11, y11, x12, y12);
+			double halfWidth = width / 2;
+			double halfHeight = height / 2;
+			double x0 = x + width;
+			double y0 = y + halfHeight;
+			double x1 = x + width;
+			double y1 = y + halfHeight + kappa * halfHeight;
+			double x2 = x + halfWidth + kappa * halfWidth;
+			double y2 = y + height;
+			double x3 = x + halfWidth;
+			double y3 = y + height;
+			double x4 = x + halfWidth - kappa * halfWidth;
+			double y4 = y + height;
+			double x5 = x;
+			double y5 = y + halfHeight + kappa * halfHeight;
+			double x6 = x;
+			double y6 = y + halfHeight;
+			double x7 = x;
+			double y7 = y + halfHeight - kappa * halfHeight;
+			double x8 = x + halfWidth - kappa * halfWidth;
+			double y8 = y;
+			double x9 = x + halfWidth;
+			double y9 = y;
+			double x10 = x + halfWidth + kappa * halfWidth;
+			double y10 = y;
+			double x11 = x + width;
+			double y11 = y + halfHeight - kappa * halfHeight;
+			double x12 = x + width;
+			double y12 = y + halfHeight;
+			ContentOperatorWriter.RotatePoint(x, y, x0, y0, rotation, out x0, out y0);
+			ContentOperatorWriter.RotatePoint(x, y, x1, y1, rotation, out x1, out y1);
+			ContentOperatorWriter.RotatePoint(x, y, x2, y2, rotation, out x2, out y2);
+			ContentOperatorWriter.RotatePoint(x, y, x3, y3, rotation, out x3, out y3);
+			ContentOperatorWriter.RotatePoint(x, y, x4, y4, rotation, out x4, out y4);
+			ContentOperatorWriter.RotatePoint(x, y, x5, y5, rotation, out x5, out y5);
+			ContentOperatorWriter.RotatePoint(x, y, x6, y6, rotation, out x6, out y6);
+			ContentOperatorWriter.RotatePoint(x, y, x7, y7, rotation, out x7, out y7);
+			ContentOperatorWriter.RotatePoint(x, y, x8, y8, rotation, out x8, out y8);
+			ContentOperatorWriter.RotatePoint(x, y, x9, y9, rotation, out x9, out y9);
+			ContentOperatorWriter.RotatePoint(x, y, x10, y10, rotation, out x10, out y10);
+			ContentOperatorWriter.RotatePoint(x, y, x11, y11, rotation, out x11, out y11);
+			ContentOperatorWriter.RotatePoint(x, y, x12, y12, rotation, out x12, out y12);
+			ContentOperatorWriter.MoveTo(output, x0, y0);
+			ContentOperatorWriter.CurveTo(output, x1, y1, x2, y2, x3, y3);
+			ContentOperatorWriter.CurveTo(output, x4, y4, x5, y5, x6, y6);
+			ContentOperatorWriter.CurveTo(output, x7, y7, x8, y8, x9, y9);
+			ContentOperatorWriter.CurveTo(output, x10, y10, x11, y11, x12, y12);
 		}
 
 		/// <summary>
