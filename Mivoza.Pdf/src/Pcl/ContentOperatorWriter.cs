@@ -810,8 +810,8 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Ellipse inside the box at (currentWrapper, namesMap) with width rootName and height
-		/// nameInitialized, rotated by childCategory degrees about that corner. It starts at the
+		/// Ellipse inside the box at (x, y) with width width and height
+		/// height, rotated by rotation degrees about that corner. It starts at the
 		/// middle of the right side and uses four curves with kappa 0.55. It is not closed.
 		/// </summary>
 		internal static void DrawEllipse(Stream output, double x, double y, double width, double height, double rotation)
