@@ -872,31 +872,31 @@ namespace Mivoza.Pdf.Pcl
 		/// lines from the centre and closes them as a pie, and 2 closes the chord. Other values
 		/// draw curves with no moveto.
 		/// </summary>
-		internal static void DrawArc(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, int rootOptions)
+		internal static void DrawArc(Stream output, double x, double y, double width, double height, double startDegrees, double sweepDegrees, double rotation, int arcType)
 		{
 			double sweep;
 			int segments;
-			if (Math.Abs(valuesHeader) <= 90)
+			if (Math.Abs(sweepDegrees) <= 90)
 			{
-				sweep = valuesHeader;
+				sweep = sweepDegrees;
 				segments = 1;
 			}
 			else
 			{
-				segments = (int)Math.Ceiling(Math.Abs(valuesHeader) / 90);
-				sweep = valuesHeader / segments;
+				segments = (int)Math.Ceiling(Math.Abs(sweepDegrees) / 90);
+				sweep = sweepDegrees / segments;
 			}
-			double radiusX = rootName / 2;
-			double radiusY = nameInitialized / 2;
+			double radiusX = width / 2;
+			double radiusY = height / 2;
 			double halfAngle = sweep * 3.1415926535897931 / 360;
 			double control = Math.Abs(1.3333333333333333 * (1 - Math.Cos(halfAngle)) / Math.Sin(halfAngle));
 			bool first = true;
 			for (int i = 0; i < segments; i++)
 			{
-				double centerX = currentWrapper + rootName / 2;
-				double centerY = namesMap + nameInitialized / 2;
-				double startAngle = (childCategory + i * sweep) * 3.1415926535897931 / 180;
-				double endAngle = (childCategory + (i + 1) * sweep) * 3.1415926535897931 / 180;
+				double centerX = x + width / 2;
+				double centerY = y + height / 2;
+				double startAngle = (startDegrees + i * sweep) * 3.1415926535897931 / 180;
+				double endAngle = (startDegrees + (i + 1) * sweep) * 3.1415926535897931 / 180;
 				double cosStart = Math.Cos(startAngle);
 				double cosEnd = Math.Cos(endAngle);
 				double sinStart = Math.Sin(startAngle);
@@ -912,37 +912,37 @@ namespace Mivoza.Pdf.Pcl
 				}
 				// The centre is rotated together with the points so that the pie lines meet the
 				// rotated arc.
-				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, centerX, centerY, reasonHeader, out centerX, out centerY);
-				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[0], points[1], reasonHeader, out points[0], out points[1]);
-				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[2], points[3], reasonHeader, out points[2], out points[3]);
-				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[4], points[5], reasonHeader, out points[4], out points[5]);
-				ContentOperatorWriter.RotatePoint(currentWrapper, namesMap, points[6], points[7], reasonHeader, out points[6], out points[7]);
+				ContentOperatorWriter.RotatePoint(x, y, centerX, centerY, rotation, out centerX, out centerY);
+				ContentOperatorWriter.RotatePoint(x, y, points[0], points[1], rotation, out points[0], out points[1]);
+				ContentOperatorWriter.RotatePoint(x, y, points[2], points[3], rotation, out points[2], out points[3]);
+				ContentOperatorWriter.RotatePoint(x, y, points[4], points[5], rotation, out points[4], out points[5]);
+				ContentOperatorWriter.RotatePoint(x, y, points[6], points[7], rotation, out points[6], out points[7]);
 				// Only the first segment begins the path. Later segments go on from the previous
 				// end point.
 				if (first)
 				{
-					switch (rootOptions)
+					switch (arcType)
 					{
 						case 0:
 						case 2:
 						{
-							ContentOperatorWriter.MoveTo(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.MoveTo(output, points[0], points[1]);
 							break;
 						}
 						case 1:
 						{
-							ContentOperatorWriter.MoveTo(optionsMap, centerX, centerY);
-							ContentOperatorWriter.LineTo(optionsMap, points[0], points[1]);
+							ContentOperatorWriter.MoveTo(output, centerX, centerY);
+							ContentOperatorWriter.LineTo(output, points[0], points[1]);
 							break;
 						}
 					}
 					first = false;
 				}
-				ContentOperatorWriter.CurveTo(optionsMap, points[2], points[3], points[4], points[5], points[6], points[7]);
+				ContentOperatorWriter.CurveTo(output, points[2], points[3], points[4], points[5], points[6], points[7]);
 			}
-			if (rootOptions == 1 || rootOptions == 2)
+			if (arcType == 1 || arcType == 2)
 			{
-				ContentOperatorWriter.ClosePath(optionsMap);
+				ContentOperatorWriter.ClosePath(output);
 			}
 		}
 
