@@ -866,9 +866,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Arc, pie or chord inside a box rotated by reasonHeader degrees about its top-left
-		/// corner. The start angle is childCategory and the sweep is valuesHeader, both in degrees,
-		/// and the segment split follows BuildArcCurves. rootOptions 0 leaves the arc open, 1 adds
+		/// Arc, pie or chord inside a box rotated by rotation degrees about its top-left
+		/// corner. The start angle is startDegrees and the sweep is sweepDegrees, both in degrees,
+		/// and the segment split follows BuildArcCurves. arcType 0 leaves the arc open, 1 adds
 		/// lines from the centre and closes them as a pie, and 2 closes the chord. Other values
 		/// draw curves with no moveto.
 		/// </summary>
