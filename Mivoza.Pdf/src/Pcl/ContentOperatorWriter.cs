@@ -949,10 +949,10 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// A single cubic Bezier: moveto the first point, then c through the remaining three pairs.
 		/// </summary>
-		internal static void DrawBezier(Stream optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions)
+		internal static void DrawBezier(Stream output, double startX, double startY, double x1, double y1, double x2, double y2, double x3, double y3)
 		{
-			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper, namesMap);
-			ContentOperatorWriter.CurveTo(optionsMap, rootName, nameInitialized, childCategory, valuesHeader, reasonHeader, rootOptions);
+			ContentOperatorWriter.MoveTo(output, startX, startY);
+			ContentOperatorWriter.CurveTo(output, x1, y1, x2, y2, x3, y3);
 		}
 
 		/// <summary>
