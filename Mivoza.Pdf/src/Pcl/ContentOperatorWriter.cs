@@ -959,14 +959,14 @@ namespace Mivoza.Pdf.Pcl
 		/// Flat list of a start x,y, then 6 numbers per curve, closed at the end. The length must
 		/// be 2 + 6n.
 		/// </summary>
-		internal static void DrawBeziers(Stream optionsMap, double[] currentWrapper)
+		internal static void DrawBeziers(Stream output, double[] points)
 		{
-			ContentOperatorWriter.MoveTo(optionsMap, currentWrapper[0], currentWrapper[1]);
-			for (int i = 2; i < currentWrapper.Length; i = i + 6)
+			ContentOperatorWriter.MoveTo(output, points[0], points[1]);
+			for (int i = 2; i < points.Length; i = i + 6)
 			{
-				ContentOperatorWriter.CurveTo(optionsMap, currentWrapper[i], currentWrapper[i + 1], currentWrapper[i + 2], currentWrapper[i + 3], currentWrapper[i + 4], currentWrapper[i + 5]);
+				ContentOperatorWriter.CurveTo(output, points[i], points[i + 1], points[i + 2], points[i + 3], points[i + 4], points[i + 5]);
 			}
-			ContentOperatorWriter.ClosePath(optionsMap);
+			ContentOperatorWriter.ClosePath(output);
 		}
 
 		/// <summary>
