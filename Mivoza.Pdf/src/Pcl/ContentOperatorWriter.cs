@@ -975,37 +975,37 @@ namespace Mivoza.Pdf.Pcl
 		/// (rootOptions). currentName and syncObjectEnabled are used as -1 to mirror. The height is
 		/// negated so the image stands upright in Y-down space.
 		/// </summary>
-		internal static void DrawXObject(Stream optionsMap, string currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory, double valuesHeader, double reasonHeader, double rootOptions, int currentName, int syncObjectEnabled)
+		internal static void DrawXObject(Stream output, string name, double x, double y, double width, double height, double rotation, double scaleX, double scaleY, int verticalFlip, int horizontalFlip)
 		{
 			// The angle is negated once here and negated back in the rotation calls below, so
 			// those calls turn the anchor the same way as the cm matrix.
-			valuesHeader = -valuesHeader;
-			double sin = Math.Sin(3.1415926535897931 * valuesHeader / 180);
-			double cos = Math.Cos(3.1415926535897931 * valuesHeader / 180);
+			rotation = -rotation;
+			double sin = Math.Sin(3.1415926535897931 * rotation / 180);
+			double cos = Math.Cos(3.1415926535897931 * rotation / 180);
 			// By default the anchor is moved down by childCategory along the rotated vertical
 			// axis. The mirror branches below shift it to the corner that the flipped scale needs
 			// instead.
-			double offsetX = namesMap - childCategory * sin;
-			double offsetY = rootName + childCategory * cos;
-			if (currentName == -1 && syncObjectEnabled == -1)
+			double offsetX = x - height * sin;
+			double offsetY = y + height * cos;
+			if (verticalFlip == -1 && horizontalFlip == -1)
 			{
-				ContentOperatorWriter.RotatePoint(namesMap, rootName, namesMap + nameInitialized, rootName, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.RotatePoint(x, y, x + width, y, -rotation, out offsetX, out offsetY);
 			}
-			else if (currentName == -1)
+			else if (verticalFlip == -1)
 			{
-				offsetX = namesMap;
-				offsetY = rootName;
+				offsetX = x;
+				offsetY = y;
 			}
-			else if (syncObjectEnabled == -1)
+			else if (horizontalFlip == -1)
 			{
-				ContentOperatorWriter.RotatePoint(namesMap, rootName, namesMap + nameInitialized, rootName + childCategory, -valuesHeader, out offsetX, out offsetY);
+				ContentOperatorWriter.RotatePoint(x, y, x + width, y + height, -rotation, out offsetX, out offsetY);
 			}
-			PdfTokenWriter.WriteText(optionsMap, "q\n");
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
-			PdfTokenWriter.WriteText(optionsMap, "cm\n");
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { reasonHeader * syncObjectEnabled, 0, 0, -rootOptions * currentName, 0, 0 });
-			PdfTokenWriter.WriteText(optionsMap, "cm\n");
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Do\nQ\n"));
+			PdfTokenWriter.WriteText(output, "q\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { cos, sin, -sin, cos, offsetX, offsetY });
+			PdfTokenWriter.WriteText(output, "cm\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { scaleX * horizontalFlip, 0, 0, -scaleY * verticalFlip, 0, 0 });
+			PdfTokenWriter.WriteText(output, "cm\n");
+			PdfTokenWriter.WriteText(output, string.Concat(name, " Do\nQ\n"));
 		}
 
 		/// <summary>
