@@ -970,9 +970,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Places an XObject within its own q/Q. The first cm rotates by valuesHeader degrees and
-		/// moves to the chosen anchor. The second scales by width (reasonHeader) and height
-		/// (rootOptions). currentName and syncObjectEnabled are used as -1 to mirror. The height is
+		/// Places an XObject within its own q/Q. The first cm rotates by rotation degrees and
+		/// moves to the chosen anchor. The second scales by width (scaleX) and height
+		/// (scaleY). verticalFlip and horizontalFlip are used as -1 to mirror. The height is
 		/// negated so the image stands upright in Y-down space.
 		/// </summary>
 		internal static void DrawXObject(Stream output, string name, double x, double y, double width, double height, double rotation, double scaleX, double scaleY, int verticalFlip, int horizontalFlip)
@@ -982,7 +982,7 @@ namespace Mivoza.Pdf.Pcl
 			rotation = -rotation;
 			double sin = Math.Sin(3.1415926535897931 * rotation / 180);
 			double cos = Math.Cos(3.1415926535897931 * rotation / 180);
-			// By default the anchor is moved down by childCategory along the rotated vertical
+			// By default the anchor is moved down by height along the rotated vertical
 			// axis. The mirror branches below shift it to the corner that the flipped scale needs
 			// instead.
 			double offsetX = x - height * sin;
