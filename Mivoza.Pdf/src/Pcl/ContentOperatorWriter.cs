@@ -1012,12 +1012,12 @@ namespace Mivoza.Pdf.Pcl
 		/// Writes a full text object: BT with the matrix and render mode, then the font, then the
 		/// already encoded glyph bytes, then ET. Tf must come before TJ.
 		/// </summary>
-		internal static void WriteTextObject(Stream optionsMap, byte[] currentWrapper, string namesMap, double rootName, int nameInitialized, double childCategory, double valuesHeader, double reasonHeader)
+		internal static void WriteTextObject(Stream output, byte[] content, string fontName, double fontSize, int renderingMode, double x, double y, double rotation)
 		{
-			ContentOperatorWriter.BeginText(optionsMap, nameInitialized, childCategory, valuesHeader, reasonHeader);
-			ContentOperatorWriter.SetFont(optionsMap, namesMap, rootName);
-			ContentOperatorWriter.ShowTextArray(optionsMap, currentWrapper);
-			ContentOperatorWriter.EndText(optionsMap);
+			ContentOperatorWriter.BeginText(output, renderingMode, x, y, rotation);
+			ContentOperatorWriter.SetFont(output, fontName, fontSize);
+			ContentOperatorWriter.ShowTextArray(output, content);
+			ContentOperatorWriter.EndText(output);
 		}
 
 		/// <summary>
