@@ -1025,15 +1025,15 @@ namespace Mivoza.Pdf.Pcl
 		/// flipped page space, so glyphs come out upright. nameInitialized is the rotation in
 		/// degrees, and currentWrapper is the render mode.
 		/// </summary>
-		internal static void BeginText(Stream optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized)
+		internal static void BeginText(Stream output, int renderingMode, double x, double y, double rotation)
 		{
-			nameInitialized = -nameInitialized;
-			double sin = Math.Sin(3.1415926535897931 * nameInitialized / 180);
-			double cos = Math.Cos(3.1415926535897931 * nameInitialized / 180);
-			PdfTokenWriter.WriteText(optionsMap, "BT\n");
-			PdfTokenWriter.WriteNumbers(optionsMap, new double[] { cos, sin, sin, -cos, namesMap, rootName });
-			PdfTokenWriter.WriteText(optionsMap, "Tm\n");
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(currentWrapper, " Tr\n"));
+			rotation = -rotation;
+			double sin = Math.Sin(3.1415926535897931 * rotation / 180);
+			double cos = Math.Cos(3.1415926535897931 * rotation / 180);
+			PdfTokenWriter.WriteText(output, "BT\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] { cos, sin, sin, -cos, x, y });
+			PdfTokenWriter.WriteText(output, "Tm\n");
+			PdfTokenWriter.WriteText(output, string.Concat(renderingMode, " Tr\n"));
 		}
 
 		internal static void SetTextRenderingMode(Stream output, int mode)
