@@ -1022,8 +1022,8 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Opens a text block. The text matrix includes a Y flip (sin, -cos) that undoes the
-		/// flipped page space, so glyphs come out upright. nameInitialized is the rotation in
-		/// degrees, and currentWrapper is the render mode.
+		/// flipped page space, so glyphs come out upright. rotation is the rotation in
+		/// degrees, and renderingMode is the render mode.
 		/// </summary>
 		internal static void BeginText(Stream output, int renderingMode, double x, double y, double rotation)
 		{
