@@ -3785,7 +3785,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void BeginMarkedContent(string tag)
         {
-            ContentOperatorWriter.DisposeTreeNode(this.contentStream.InternalStream, tag);
+            ContentOperatorWriter.BeginMarkedContent(this.contentStream.InternalStream, tag);
         }
 
         /// <summary>

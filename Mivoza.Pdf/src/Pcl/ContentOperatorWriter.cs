@@ -1093,7 +1093,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Opens marked content. The tag gets a leading slash handled through
 		/// PdfSyntaxHelper.SplitProject, and every call must be paired with EndMarkedContent.
 		/// </summary>
-		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper)
+		internal static void BeginMarkedContent(Stream optionsMap, string currentWrapper)
 		{
 			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " BMC\n"));
