@@ -3799,7 +3799,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void BeginMarkedContent(string tag, PdfCosDictionary inlineDictionary)
         {
-            ContentOperatorWriter.DisposeTreeNode(this.contentStream.InternalStream, tag, inlineDictionary);
+            ContentOperatorWriter.BeginMarkedContent(this.contentStream.InternalStream, tag, inlineDictionary);
         }
 
         /// <summary>

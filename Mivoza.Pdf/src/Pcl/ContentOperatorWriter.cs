@@ -1103,7 +1103,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Marked content with an inline properties dictionary, written by the dictionary itself
 		/// between the tag and BDC.
 		/// </summary>
-		internal static void DisposeTreeNode(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
+		internal static void BeginMarkedContent(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
 		{
 			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
 			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " "));
