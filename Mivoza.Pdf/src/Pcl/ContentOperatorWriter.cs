@@ -1093,10 +1093,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Opens marked content. The tag gets a leading slash handled through
 		/// PdfSyntaxHelper.SplitProject, and every call must be paired with EndMarkedContent.
 		/// </summary>
-		internal static void BeginMarkedContent(Stream optionsMap, string currentWrapper)
+		internal static void BeginMarkedContent(Stream output, string tagName)
 		{
-			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " BMC\n"));
+			string tag = PdfSyntaxHelper.EscapeName(tagName, tagName.StartsWith("/"));
+			PdfTokenWriter.WriteText(output, string.Concat(tag, " BMC\n"));
 		}
 
 		/// <summary>
