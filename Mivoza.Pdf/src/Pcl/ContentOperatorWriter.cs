@@ -1103,13 +1103,13 @@ namespace Mivoza.Pdf.Pcl
 		/// Marked content with an inline properties dictionary, written by the dictionary itself
 		/// between the tag and BDC.
 		/// </summary>
-		internal static void BeginMarkedContent(Stream optionsMap, string currentWrapper, Core.Cos.PdfCosDictionary namesMap)
+		internal static void BeginMarkedContent(Stream output, string tagName, Core.Cos.PdfCosDictionary properties)
 		{
-			string tag = PdfSyntaxHelper.EscapeName(currentWrapper, currentWrapper.StartsWith("/"));
-			PdfTokenWriter.WriteText(optionsMap, string.Concat(tag, " "));
-			SaveContext vectorInfo = new SaveContext(0, optionsMap, new PdfNoSecurityHandler(), false);
-			namesMap.WriteTo(vectorInfo, 0L);
-			PdfTokenWriter.WriteText(optionsMap, " BDC\n");
+			string tag = PdfSyntaxHelper.EscapeName(tagName, tagName.StartsWith("/"));
+			PdfTokenWriter.WriteText(output, string.Concat(tag, " "));
+			SaveContext context = new SaveContext(0, output, new PdfNoSecurityHandler(), false);
+			properties.WriteTo(context, 0L);
+			PdfTokenWriter.WriteText(output, " BDC\n");
 		}
 
 		/// <summary>
