@@ -1115,9 +1115,9 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Marks optional content. currentWrapper must already be a properties resource name.
 		/// </summary>
-		internal static void BeginOptionalContent(Stream optionsMap, string currentWrapper)
+		internal static void BeginOptionalContent(Stream output, string propertiesName)
 		{
-			PdfTokenWriter.WriteText(optionsMap, string.Concat("/OC ", currentWrapper, " BDC\n"));
+			PdfTokenWriter.WriteText(output, string.Concat("/OC ", propertiesName, " BDC\n"));
 		}
 
 		/// <summary>
