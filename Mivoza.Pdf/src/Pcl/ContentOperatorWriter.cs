@@ -1113,7 +1113,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Marks optional content. currentWrapper must already be a properties resource name.
+		/// Marks optional content. propertiesName must already be a properties resource name.
 		/// </summary>
 		internal static void BeginOptionalContent(Stream output, string propertiesName)
 		{
