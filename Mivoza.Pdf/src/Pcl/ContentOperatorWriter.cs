@@ -1091,7 +1091,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Opens marked content. The tag gets a leading slash handled through
-		/// PdfSyntaxHelper.SplitProject, and every call must be paired with EndMarkedContent.
+		/// PdfSyntaxHelper.EscapeName, and every call must be paired with EndMarkedContent.
 		/// </summary>
 		internal static void BeginMarkedContent(Stream output, string tagName)
 		{
