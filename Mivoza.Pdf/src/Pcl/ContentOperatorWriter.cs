@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// True when the rectangle's SplitProject returns at least one point for this polygon.
+		/// True when the rectangle's Transform returns at least one point for this polygon.
 		/// </summary>
 		internal static bool RectangleIntersectsPolygon(PdfStandardRectangle rectangle, PdfPoint[] polygon)
 		{
