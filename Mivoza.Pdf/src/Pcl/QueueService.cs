@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				offsets.Add(offset);
 				
-				PdfColor color = SplitAssistant(child, new XmlName("stop-color"), PdfRgbColor.Black);
+				PdfColor color = GetColor(child, new XmlName("stop-color"), PdfRgbColor.Black);
 				colors.Add(color);
 			}
 			
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Parses a colour attribute. When the attribute is absent, the default is returned.
 		/// </summary>
-		internal static PdfColor SplitAssistant(XmlNode optionsMap, XmlName currentWrapper, PdfColor namesMap)
+		internal static PdfColor GetColor(XmlNode optionsMap, XmlName currentWrapper, PdfColor namesMap)
 		{
 			PdfColor returnValue = namesMap;
 			string stateString = null;
