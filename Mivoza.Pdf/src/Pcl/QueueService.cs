@@ -606,12 +606,12 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Parses a colour attribute. When the attribute is absent, the default is returned.
 		/// </summary>
-		internal static PdfColor GetColor(XmlNode optionsMap, XmlName currentWrapper, PdfColor namesMap)
+		internal static PdfColor GetColor(XmlNode element, XmlName attributeName, PdfColor defaultColor)
 		{
-			PdfColor returnValue = namesMap;
-			string stateString = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out stateString)) {
-				returnValue = ReducePage(stateString, returnValue);
+			PdfColor returnValue = defaultColor;
+			string colorString = null;
+			if (element.Attributes.TryGetValue(attributeName, out colorString)) {
+				returnValue = ReducePage(colorString, returnValue);
 			}
 			return returnValue;
 		}
