@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Pcl
 			if (strokeString.StartsWith("url")) {
 				stroke = GetGradientColor(element, strokeName, boundingBox, null);
 			} else {
-				stroke = ReducePage(strokeString, null);
+				stroke = ParseColor(strokeString, null);
 			}
 			
 			
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Pcl
 			if (fillString.StartsWith("url")) {
 				fill = GetGradientColor(element, fillName, boundingBox, null);
 			} else {
-				fill = ReducePage(fillString, PdfRgbColor.Black);
+				fill = ParseColor(fillString, PdfRgbColor.Black);
 			}
 			
 			string fillOpacityString = AllocateConfig(element, new XmlName("fill-opacity"));
@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfColor returnValue = defaultColor;
 			string colorString = null;
 			if (element.Attributes.TryGetValue(attributeName, out colorString)) {
-				returnValue = ReducePage(colorString, returnValue);
+				returnValue = ParseColor(colorString, returnValue);
 			}
 			return returnValue;
 		}
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Parses a colour value. "none" returns null, meaning no paint. Empty text and
 		/// unrecognised names return the passed-in default.
 		/// </summary>
-		internal static PdfColor ReducePage(string optionsMap, PdfColor currentWrapper)
+		internal static PdfColor ParseColor(string optionsMap, PdfColor currentWrapper)
 		{
 			PdfColor returnValue = currentWrapper;
 			optionsMap = optionsMap.Trim();
