@@ -620,23 +620,23 @@ namespace Mivoza.Pdf.Pcl
 		/// Parses a colour value. "none" returns null, meaning no paint. Empty text and
 		/// unrecognised names return the passed-in default.
 		/// </summary>
-		internal static PdfColor ParseColor(string optionsMap, PdfColor currentWrapper)
+		internal static PdfColor ParseColor(string value, PdfColor defaultColor)
 		{
-			PdfColor returnValue = currentWrapper;
-			optionsMap = optionsMap.Trim();
-			if (optionsMap == "none") {
+			PdfColor returnValue = defaultColor;
+			value = value.Trim();
+			if (value == "none") {
 				returnValue = null;
-			} else if (optionsMap != "") {
-				if (optionsMap.StartsWith("#")) {
+			} else if (value != "") {
+				if (value.StartsWith("#")) {
 					int red = 0;
 					int green = 0;
 					int blue = 0;
 					// Seven characters ("#rrggbb") mean two hex digits per channel. Any other
 					// length is read as one digit per channel.
-					int numCharsInComponent = optionsMap.Length == 7 ? 2 : 1;
-					int.TryParse(optionsMap.Substring(1, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out red);
-					int.TryParse(optionsMap.Substring(1 + numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out green);
-					int.TryParse(optionsMap.Substring(1 + 2 * numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out blue);
+					int numCharsInComponent = value.Length == 7 ? 2 : 1;
+					int.TryParse(value.Substring(1, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out red);
+					int.TryParse(value.Substring(1 + numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out green);
+					int.TryParse(value.Substring(1 + 2 * numCharsInComponent, numCharsInComponent), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out blue);
 					// A short digit is doubled. For example, "a" is 10 * 16 + 10 = 170, so "#abc"
 					// becomes 170, 187, 204.
 					if (numCharsInComponent == 1) {
@@ -645,13 +645,13 @@ namespace Mivoza.Pdf.Pcl
 						blue = blue * 16 + blue;
 					}
 					returnValue = new PdfRgbColor((byte)red, (byte)green, (byte)blue);
-				} else if (optionsMap.StartsWith("rgb")) {
+				} else if (value.StartsWith("rgb")) {
 					// "rgb(1, 2, 3)" is reduced to "1, 2, 3". The colour is set only when exactly
 					// three parts remain. Otherwise the default is kept.
-					optionsMap = optionsMap.Substring(3);
-					optionsMap = optionsMap.Replace("(", "");
-					optionsMap = optionsMap.Replace(")", "");
-					string[] parts = optionsMap.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries);
+					value = value.Substring(3);
+					value = value.Replace("(", "");
+					value = value.Replace(")", "");
+					string[] parts = value.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries);
 					if (parts.Length == 3) {
 						int red = 0;
 						int green = 0;
@@ -661,299 +661,299 @@ namespace Mivoza.Pdf.Pcl
 						int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out blue);
 						returnValue = new PdfRgbColor((byte)red, (byte)green, (byte)blue);
 					}
-				} else if (optionsMap == "aliceblue") {
+				} else if (value == "aliceblue") {
 					returnValue = new PdfRgbColor(240, 248, 255);
-				} else if (optionsMap == "antiquewhite") {
+				} else if (value == "antiquewhite") {
 					returnValue = new PdfRgbColor(250, 235, 215);
-				} else if (optionsMap == "aqua") {
+				} else if (value == "aqua") {
 					returnValue = new PdfRgbColor(0, 255, 255);
-				} else if (optionsMap == "aquamarine") {
+				} else if (value == "aquamarine") {
 					returnValue = new PdfRgbColor(127, 255, 212);
-				} else if (optionsMap == "azure") {
+				} else if (value == "azure") {
 					returnValue = new PdfRgbColor(240, 255, 255);
-				} else if (optionsMap == "beige") {
+				} else if (value == "beige") {
 					returnValue = new PdfRgbColor(245, 245, 220);
-				} else if (optionsMap == "bisque") {
+				} else if (value == "bisque") {
 					returnValue = new PdfRgbColor(255, 228, 196);
-				} else if (optionsMap == "black") {
+				} else if (value == "black") {
 					returnValue = new PdfRgbColor(0, 0, 0);
-				} else if (optionsMap == "blanchedalmond") {
+				} else if (value == "blanchedalmond") {
 					returnValue = new PdfRgbColor(255, 235, 205);
-				} else if (optionsMap == "blue") {
+				} else if (value == "blue") {
 					returnValue = new PdfRgbColor(0, 0, 255);
-				} else if (optionsMap == "blueviolet") {
+				} else if (value == "blueviolet") {
 					returnValue = new PdfRgbColor(138, 43, 226);
-				} else if (optionsMap == "brown") {
+				} else if (value == "brown") {
 					returnValue = new PdfRgbColor(165, 42, 42);
-				} else if (optionsMap == "burlywood") {
+				} else if (value == "burlywood") {
 					returnValue = new PdfRgbColor(222, 184, 135);
-				} else if (optionsMap == "cadetblue") {
+				} else if (value == "cadetblue") {
 					returnValue = new PdfRgbColor(95, 158, 160);
-				} else if (optionsMap == "chartreuse") {
+				} else if (value == "chartreuse") {
 					returnValue = new PdfRgbColor(127, 255, 0);
-				} else if (optionsMap == "chocolate") {
+				} else if (value == "chocolate") {
 					returnValue = new PdfRgbColor(210, 105, 30);
-				} else if (optionsMap == "coral") {
+				} else if (value == "coral") {
 					returnValue = new PdfRgbColor(255, 127, 80);
-				} else if (optionsMap == "cornflowerblue") {
+				} else if (value == "cornflowerblue") {
 					returnValue = new PdfRgbColor(100, 149, 237);
-				} else if (optionsMap == "cornsilk") {
+				} else if (value == "cornsilk") {
 					returnValue = new PdfRgbColor(255, 248, 220);
-				} else if (optionsMap == "crimson") {
+				} else if (value == "crimson") {
 					returnValue = new PdfRgbColor(220, 20, 60);
-				} else if (optionsMap == "cyan") {
+				} else if (value == "cyan") {
 					returnValue = new PdfRgbColor(0, 255, 255);
-				} else if (optionsMap == "darkblue") {
+				} else if (value == "darkblue") {
 					returnValue = new PdfRgbColor(0, 0, 139);
-				} else if (optionsMap == "darkcyan") {
+				} else if (value == "darkcyan") {
 					returnValue = new PdfRgbColor(0, 139, 139);
-				} else if (optionsMap == "darkgoldenrod") {
+				} else if (value == "darkgoldenrod") {
 					returnValue = new PdfRgbColor(184, 134, 11);
-				} else if (optionsMap == "darkgray") {
+				} else if (value == "darkgray") {
 					returnValue = new PdfRgbColor(169, 169, 169);
-				} else if (optionsMap == "darkgreen") {
+				} else if (value == "darkgreen") {
 					returnValue = new PdfRgbColor(0, 100, 0);
-				} else if (optionsMap == "darkgrey") {
+				} else if (value == "darkgrey") {
 					returnValue = new PdfRgbColor(169, 169, 169);
-				} else if (optionsMap == "darkkhaki") {
+				} else if (value == "darkkhaki") {
 					returnValue = new PdfRgbColor(189, 183, 107);
-				} else if (optionsMap == "darkmagenta") {
+				} else if (value == "darkmagenta") {
 					returnValue = new PdfRgbColor(139, 0, 139);
-				} else if (optionsMap == "darkolivegreen") {
+				} else if (value == "darkolivegreen") {
 					returnValue = new PdfRgbColor(85, 107, 47);
-				} else if (optionsMap == "darkorange") {
+				} else if (value == "darkorange") {
 					returnValue = new PdfRgbColor(255, 140, 0);
-				} else if (optionsMap == "darkorchid") {
+				} else if (value == "darkorchid") {
 					returnValue = new PdfRgbColor(153, 50, 204);
-				} else if (optionsMap == "darkred") {
+				} else if (value == "darkred") {
 					returnValue = new PdfRgbColor(139, 0, 0);
-				} else if (optionsMap == "darksalmon") {
+				} else if (value == "darksalmon") {
 					returnValue = new PdfRgbColor(233, 150, 122);
-				} else if (optionsMap == "darkseagreen") {
+				} else if (value == "darkseagreen") {
 					returnValue = new PdfRgbColor(143, 188, 143);
-				} else if (optionsMap == "darkslateblue") {
+				} else if (value == "darkslateblue") {
 					returnValue = new PdfRgbColor(72, 61, 139);
-				} else if (optionsMap == "darkslategray") {
+				} else if (value == "darkslategray") {
 					returnValue = new PdfRgbColor(47, 79, 79);
-				} else if (optionsMap == "darkslategrey") {
+				} else if (value == "darkslategrey") {
 					returnValue = new PdfRgbColor(47, 79, 79);
-				} else if (optionsMap == "darkturquoise") {
+				} else if (value == "darkturquoise") {
 					returnValue = new PdfRgbColor(0, 206, 209);
-				} else if (optionsMap == "darkviolet") {
+				} else if (value == "darkviolet") {
 					returnValue = new PdfRgbColor(148, 0, 211);
-				} else if (optionsMap == "deeppink") {
+				} else if (value == "deeppink") {
 					returnValue = new PdfRgbColor(255, 20, 147);
-				} else if (optionsMap == "deepskyblue") {
+				} else if (value == "deepskyblue") {
 					returnValue = new PdfRgbColor(0, 191, 255);
-				} else if (optionsMap == "dimgray") {
+				} else if (value == "dimgray") {
 					returnValue = new PdfRgbColor(105, 105, 105);
-				} else if (optionsMap == "dimgrey") {
+				} else if (value == "dimgrey") {
 					returnValue = new PdfRgbColor(105, 105, 105);
-				} else if (optionsMap == "dodgerblue") {
+				} else if (value == "dodgerblue") {
 					returnValue = new PdfRgbColor(30, 144, 255);
-				} else if (optionsMap == "firebrick") {
+				} else if (value == "firebrick") {
 					returnValue = new PdfRgbColor(178, 34, 34);
-				} else if (optionsMap == "floralwhite") {
+				} else if (value == "floralwhite") {
 					returnValue = new PdfRgbColor(255, 250, 240);
-				} else if (optionsMap == "forestgreen") {
+				} else if (value == "forestgreen") {
 					returnValue = new PdfRgbColor(34, 139, 34);
-				} else if (optionsMap == "fuchsia") {
+				} else if (value == "fuchsia") {
 					returnValue = new PdfRgbColor(255, 0, 255);
-				} else if (optionsMap == "gainsboro") {
+				} else if (value == "gainsboro") {
 					returnValue = new PdfRgbColor(220, 220, 220);
-				} else if (optionsMap == "ghostwhite") {
+				} else if (value == "ghostwhite") {
 					returnValue = new PdfRgbColor(248, 248, 255);
-				} else if (optionsMap == "gold") {
+				} else if (value == "gold") {
 					returnValue = new PdfRgbColor(255, 215, 0);
-				} else if (optionsMap == "goldenrod") {
+				} else if (value == "goldenrod") {
 					returnValue = new PdfRgbColor(218, 165, 32);
-				} else if (optionsMap == "gray") {
+				} else if (value == "gray") {
 					returnValue = new PdfRgbColor(128, 128, 128);
-				} else if (optionsMap == "green") {
+				} else if (value == "green") {
 					returnValue = new PdfRgbColor(0, 128, 0);
-				} else if (optionsMap == "greenyellow") {
+				} else if (value == "greenyellow") {
 					returnValue = new PdfRgbColor(173, 255, 47);
-				} else if (optionsMap == "grey") {
+				} else if (value == "grey") {
 					returnValue = new PdfRgbColor(128, 128, 128);
-				} else if (optionsMap == "honeydew") {
+				} else if (value == "honeydew") {
 					returnValue = new PdfRgbColor(240, 255, 240);
-				} else if (optionsMap == "hotpink") {
+				} else if (value == "hotpink") {
 					returnValue = new PdfRgbColor(255, 105, 180);
-				} else if (optionsMap == "indianred") {
+				} else if (value == "indianred") {
 					returnValue = new PdfRgbColor(205, 92, 92);
-				} else if (optionsMap == "indigo") {
+				} else if (value == "indigo") {
 					returnValue = new PdfRgbColor(75, 0, 130);
-				} else if (optionsMap == "ivory") {
+				} else if (value == "ivory") {
 					returnValue = new PdfRgbColor(255, 255, 240);
-				} else if (optionsMap == "khaki") {
+				} else if (value == "khaki") {
 					returnValue = new PdfRgbColor(240, 230, 140);
-				} else if (optionsMap == "lavender") {
+				} else if (value == "lavender") {
 					returnValue = new PdfRgbColor(230, 230, 250);
-				} else if (optionsMap == "lavenderblush") {
+				} else if (value == "lavenderblush") {
 					returnValue = new PdfRgbColor(255, 240, 245);
-				} else if (optionsMap == "lawngreen") {
+				} else if (value == "lawngreen") {
 					returnValue = new PdfRgbColor(124, 252, 0);
-				} else if (optionsMap == "lemonchiffon") {
+				} else if (value == "lemonchiffon") {
 					returnValue = new PdfRgbColor(255, 250, 205);
-				} else if (optionsMap == "lightblue") {
+				} else if (value == "lightblue") {
 					returnValue = new PdfRgbColor(173, 216, 230);
-				} else if (optionsMap == "lightcoral") {
+				} else if (value == "lightcoral") {
 					returnValue = new PdfRgbColor(240, 128, 128);
-				} else if (optionsMap == "lightcyan") {
+				} else if (value == "lightcyan") {
 					returnValue = new PdfRgbColor(224, 255, 255);
-				} else if (optionsMap == "lightgoldenrodyellow") {
+				} else if (value == "lightgoldenrodyellow") {
 					returnValue = new PdfRgbColor(250, 250, 210);
-				} else if (optionsMap == "lightgray") {
+				} else if (value == "lightgray") {
 					returnValue = new PdfRgbColor(211, 211, 211);
-				} else if (optionsMap == "lightgreen") {
+				} else if (value == "lightgreen") {
 					returnValue = new PdfRgbColor(144, 238, 144);
-				} else if (optionsMap == "lightgrey") {
+				} else if (value == "lightgrey") {
 					returnValue = new PdfRgbColor(211, 211, 211);
-				} else if (optionsMap == "lightpink") {
+				} else if (value == "lightpink") {
 					returnValue = new PdfRgbColor(255, 182, 193);
-				} else if (optionsMap == "lightsalmon") {
+				} else if (value == "lightsalmon") {
 					returnValue = new PdfRgbColor(255, 160, 122);
-				} else if (optionsMap == "lightseagreen") {
+				} else if (value == "lightseagreen") {
 					returnValue = new PdfRgbColor(32, 178, 170);
-				} else if (optionsMap == "lightskyblue") {
+				} else if (value == "lightskyblue") {
 					returnValue = new PdfRgbColor(135, 206, 250);
-				} else if (optionsMap == "lightslategray") {
+				} else if (value == "lightslategray") {
 					returnValue = new PdfRgbColor(119, 136, 153);
-				} else if (optionsMap == "lightslategrey") {
+				} else if (value == "lightslategrey") {
 					returnValue = new PdfRgbColor(119, 136, 153);
-				} else if (optionsMap == "lightsteelblue") {
+				} else if (value == "lightsteelblue") {
 					returnValue = new PdfRgbColor(176, 196, 222);
-				} else if (optionsMap == "lightyellow") {
+				} else if (value == "lightyellow") {
 					returnValue = new PdfRgbColor(255, 255, 224);
-				} else if (optionsMap == "lime") {
+				} else if (value == "lime") {
 					returnValue = new PdfRgbColor(0, 255, 0);
-				} else if (optionsMap == "limegreen") {
+				} else if (value == "limegreen") {
 					returnValue = new PdfRgbColor(50, 205, 50);
-				} else if (optionsMap == "linen") {
+				} else if (value == "linen") {
 					returnValue = new PdfRgbColor(250, 240, 230);
-				} else if (optionsMap == "magenta") {
+				} else if (value == "magenta") {
 					returnValue = new PdfRgbColor(255, 0, 255);
-				} else if (optionsMap == "maroon") {
+				} else if (value == "maroon") {
 					returnValue = new PdfRgbColor(128, 0, 0);
-				} else if (optionsMap == "mediumaquamarine") {
+				} else if (value == "mediumaquamarine") {
 					returnValue = new PdfRgbColor(102, 205, 170);
-				} else if (optionsMap == "mediumblue") {
+				} else if (value == "mediumblue") {
 					returnValue = new PdfRgbColor(0, 0, 205);
-				} else if (optionsMap == "mediumorchid") {
+				} else if (value == "mediumorchid") {
 					returnValue = new PdfRgbColor(186, 85, 211);
-				} else if (optionsMap == "mediumpurple") {
+				} else if (value == "mediumpurple") {
 					returnValue = new PdfRgbColor(147, 112, 219);
-				} else if (optionsMap == "mediumseagreen") {
+				} else if (value == "mediumseagreen") {
 					returnValue = new PdfRgbColor(60, 179, 113);
-				} else if (optionsMap == "mediumslateblue") {
+				} else if (value == "mediumslateblue") {
 					returnValue = new PdfRgbColor(123, 104, 238);
-				} else if (optionsMap == "mediumspringgreen") {
+				} else if (value == "mediumspringgreen") {
 					returnValue = new PdfRgbColor(0, 250, 154);
-				} else if (optionsMap == "mediumturquoise") {
+				} else if (value == "mediumturquoise") {
 					returnValue = new PdfRgbColor(72, 209, 204);
-				} else if (optionsMap == "mediumvioletred") {
+				} else if (value == "mediumvioletred") {
 					returnValue = new PdfRgbColor(199, 21, 133);
-				} else if (optionsMap == "midnightblue") {
+				} else if (value == "midnightblue") {
 					returnValue = new PdfRgbColor(25, 25, 112);
-				} else if (optionsMap == "mintcream") {
+				} else if (value == "mintcream") {
 					returnValue = new PdfRgbColor(245, 255, 250);
-				} else if (optionsMap == "mistyrose") {
+				} else if (value == "mistyrose") {
 					returnValue = new PdfRgbColor(255, 228, 225);
-				} else if (optionsMap == "moccasin") {
+				} else if (value == "moccasin") {
 					returnValue = new PdfRgbColor(255, 228, 181);
-				} else if (optionsMap == "navajowhite") {
+				} else if (value == "navajowhite") {
 					returnValue = new PdfRgbColor(255, 222, 173);
-				} else if (optionsMap == "navy") {
+				} else if (value == "navy") {
 					returnValue = new PdfRgbColor(0, 0, 128);
-				} else if (optionsMap == "oldlace") {
+				} else if (value == "oldlace") {
 					returnValue = new PdfRgbColor(253, 245, 230);
-				} else if (optionsMap == "olive") {
+				} else if (value == "olive") {
 					returnValue = new PdfRgbColor(128, 128, 0);
-				} else if (optionsMap == "olivedrab") {
+				} else if (value == "olivedrab") {
 					returnValue = new PdfRgbColor(107, 142, 35);
-				} else if (optionsMap == "orange") {
+				} else if (value == "orange") {
 					returnValue = new PdfRgbColor(255, 165, 0);
-				} else if (optionsMap == "orangered") {
+				} else if (value == "orangered") {
 					returnValue = new PdfRgbColor(255, 69, 0);
-				} else if (optionsMap == "orchid") {
+				} else if (value == "orchid") {
 					returnValue = new PdfRgbColor(218, 112, 214);
-				} else if (optionsMap == "palegoldenrod") {
+				} else if (value == "palegoldenrod") {
 					returnValue = new PdfRgbColor(238, 232, 170);
-				} else if (optionsMap == "palegreen") {
+				} else if (value == "palegreen") {
 					returnValue = new PdfRgbColor(152, 251, 152);
-				} else if (optionsMap == "paleturquoise") {
+				} else if (value == "paleturquoise") {
 					returnValue = new PdfRgbColor(175, 238, 238);
-				} else if (optionsMap == "palevioletred") {
+				} else if (value == "palevioletred") {
 					returnValue = new PdfRgbColor(219, 112, 147);
-				} else if (optionsMap == "papayawhip") {
+				} else if (value == "papayawhip") {
 					returnValue = new PdfRgbColor(255, 239, 213);
-				} else if (optionsMap == "peachpuff") {
+				} else if (value == "peachpuff") {
 					returnValue = new PdfRgbColor(255, 218, 185);
-				} else if (optionsMap == "peru") {
+				} else if (value == "peru") {
 					returnValue = new PdfRgbColor(205, 133, 63);
-				} else if (optionsMap == "pink") {
+				} else if (value == "pink") {
 					returnValue = new PdfRgbColor(255, 192, 203);
-				} else if (optionsMap == "plum") {
+				} else if (value == "plum") {
 					returnValue = new PdfRgbColor(221, 160, 221);
-				} else if (optionsMap == "powderblue") {
+				} else if (value == "powderblue") {
 					returnValue = new PdfRgbColor(176, 224, 230);
-				} else if (optionsMap == "purple") {
+				} else if (value == "purple") {
 					returnValue = new PdfRgbColor(128, 0, 128);
-				} else if (optionsMap == "red") {
+				} else if (value == "red") {
 					returnValue = new PdfRgbColor(255, 0, 0);
-				} else if (optionsMap == "rosybrown") {
+				} else if (value == "rosybrown") {
 					returnValue = new PdfRgbColor(188, 143, 143);
-				} else if (optionsMap == "royalblue") {
+				} else if (value == "royalblue") {
 					returnValue = new PdfRgbColor(65, 105, 225);
-				} else if (optionsMap == "saddlebrown") {
+				} else if (value == "saddlebrown") {
 					returnValue = new PdfRgbColor(139, 69, 19);
-				} else if (optionsMap == "salmon") {
+				} else if (value == "salmon") {
 					returnValue = new PdfRgbColor(250, 128, 114);
-				} else if (optionsMap == "sandybrown") {
+				} else if (value == "sandybrown") {
 					returnValue = new PdfRgbColor(244, 164, 96);
-				} else if (optionsMap == "seagreen") {
+				} else if (value == "seagreen") {
 					returnValue = new PdfRgbColor(46, 139, 87);
-				} else if (optionsMap == "seashell") {
+				} else if (value == "seashell") {
 					returnValue = new PdfRgbColor(255, 245, 238);
-				} else if (optionsMap == "sienna") {
+				} else if (value == "sienna") {
 					returnValue = new PdfRgbColor(160, 82, 45);
-				} else if (optionsMap == "silver") {
+				} else if (value == "silver") {
 					returnValue = new PdfRgbColor(192, 192, 192);
-				} else if (optionsMap == "skyblue") {
+				} else if (value == "skyblue") {
 					returnValue = new PdfRgbColor(135, 206, 235);
-				} else if (optionsMap == "slateblue") {
+				} else if (value == "slateblue") {
 					returnValue = new PdfRgbColor(106, 90, 205);
-				} else if (optionsMap == "slategray") {
+				} else if (value == "slategray") {
 					returnValue = new PdfRgbColor(112, 128, 144);
-				} else if (optionsMap == "slategrey") {
+				} else if (value == "slategrey") {
 					returnValue = new PdfRgbColor(112, 128, 144);
-				} else if (optionsMap == "snow") {
+				} else if (value == "snow") {
 					returnValue = new PdfRgbColor(255, 250, 250);
-				} else if (optionsMap == "springgreen") {
+				} else if (value == "springgreen") {
 					returnValue = new PdfRgbColor(0, 255, 127);
-				} else if (optionsMap == "steelblue") {
+				} else if (value == "steelblue") {
 					returnValue = new PdfRgbColor(70, 130, 180);
-				} else if (optionsMap == "tan") {
+				} else if (value == "tan") {
 					returnValue = new PdfRgbColor(210, 180, 140);
-				} else if (optionsMap == "teal") {
+				} else if (value == "teal") {
 					returnValue = new PdfRgbColor(0, 128, 128);
-				} else if (optionsMap == "thistle") {
+				} else if (value == "thistle") {
 					returnValue = new PdfRgbColor(216, 191, 216);
-				} else if (optionsMap == "tomato") {
+				} else if (value == "tomato") {
 					returnValue = new PdfRgbColor(255, 99, 71);
-				} else if (optionsMap == "turquoise") {
+				} else if (value == "turquoise") {
 					returnValue = new PdfRgbColor(64, 224, 208);
-				} else if (optionsMap == "violet") {
+				} else if (value == "violet") {
 					returnValue = new PdfRgbColor(238, 130, 238);
-				} else if (optionsMap == "wheat") {
+				} else if (value == "wheat") {
 					returnValue = new PdfRgbColor(245, 222, 179);
-				} else if (optionsMap == "white") {
+				} else if (value == "white") {
 					returnValue = new PdfRgbColor(255, 255, 255);
-				} else if (optionsMap == "whitesmoke") {
+				} else if (value == "whitesmoke") {
 					returnValue = new PdfRgbColor(245, 245, 245);
-				} else if (optionsMap == "yellow") {
+				} else if (value == "yellow") {
 					returnValue = new PdfRgbColor(255, 255, 0);
-				} else if (optionsMap == "yellowgreen") {
+				} else if (value == "yellowgreen") {
 					returnValue = new PdfRgbColor(154, 205, 50);
 				}
 			}
