@@ -965,7 +965,7 @@ namespace Mivoza.Pdf.Pcl
 		/// map. When a name repeats, the later value wins, and entries with a blank name are
 		/// dropped.
 		/// </summary>
-		internal static Dictionary<string, string> IncreaseEmulator(string optionsMap)
+		internal static Dictionary<string, string> ParseStyle(string optionsMap)
 		{
 			Dictionary<string, string> returnValue = new Dictionary<string, string>();
 			var entries = optionsMap.Split(new char[]{';'});
