@@ -965,16 +965,16 @@ namespace Mivoza.Pdf.Pcl
 		/// map. When a name repeats, the later value wins, and entries with a blank name are
 		/// dropped.
 		/// </summary>
-		internal static Dictionary<string, string> ParseStyle(string optionsMap)
+		internal static Dictionary<string, string> ParseStyle(string style)
 		{
 			Dictionary<string, string> returnValue = new Dictionary<string, string>();
-			var entries = optionsMap.Split(new char[]{';'});
-			string namesMap = "";
+			var entries = style.Split(new char[]{';'});
+			string name = "";
 			for (int i = 0; i < entries.Length; ++i) {
 				var parts = entries[i].Split(new char[]{':'});
-				namesMap = parts[0].Trim();
-				if (namesMap != "") {
-					returnValue[namesMap] = parts[1].Trim();
+				name = parts[0].Trim();
+				if (name != "") {
+					returnValue[name] = parts[1].Trim();
 				}
 			}
 			return returnValue;
