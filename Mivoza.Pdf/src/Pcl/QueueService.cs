@@ -984,7 +984,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds the matrix for a transform attribute, or returns null when the attribute is
 		/// absent. The operations are multiplied in the order they are written.
 		/// </summary>
-		internal static PdfMatrix RemoveContext(XmlNode optionsMap, XmlName currentWrapper)
+		internal static PdfMatrix GetTransform(XmlNode optionsMap, XmlName currentWrapper)
 		{
 			PdfMatrix returnValue = null;
 			string requestString = null;

@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 		private void BeginG(PdfGraphics g, XmlNode node)
 		{
 			g.SaveGraphicsState();
-			PdfMatrix transform = QueueService.RemoveContext(node, this.m_xmlNameCache.GetName("transform"));
+			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
 			if (transform != null)
 			{
 				g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
@@ -1200,7 +1200,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private PdfSize RenderTextChild(PdfGraphics g, XmlNode node, double parenttx, double parentty)
 		{
-			PdfMatrix transform = QueueService.RemoveContext(node, this.m_xmlNameCache.GetName("transform"));
+			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
 			if (transform != null)
 			{
 				g.SaveGraphicsState();
@@ -1303,7 +1303,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderClip(PdfGraphics g, XmlNode node)
 		{
-			PdfMatrix transform = QueueService.RemoveContext(node, this.m_xmlNameCache.GetName("transform"));
+			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
 			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			// State is saved only when there is a transform or a clip. The node is recorded so
 			// that EndClip restores exactly the states that were saved.
