@@ -984,16 +984,16 @@ namespace Mivoza.Pdf.Pcl
 		/// Builds the matrix for a transform attribute, or returns null when the attribute is
 		/// absent. The operations are multiplied in the order they are written.
 		/// </summary>
-		internal static PdfMatrix GetTransform(XmlNode optionsMap, XmlName currentWrapper)
+		internal static PdfMatrix GetTransform(XmlNode element, XmlName attributeName)
 		{
 			PdfMatrix returnValue = null;
-			string requestString = null;
-			if (optionsMap.Attributes.TryGetValue(currentWrapper, out requestString)) {
+			string transformString = null;
+			if (element.Attributes.TryGetValue(attributeName, out transformString)) {
 				returnValue = new PdfMatrix();
 				// Splitting on both parentheses leaves name and argument pairs. For example,
 				// "translate(10,20) scale(2)" gives "translate", "10,20", " scale", "2". That is
 				// why the loop steps by 2, and why names are trimmed.
-				string[] parts = requestString.Split(new char[]{'(', ')'}, StringSplitOptions.RemoveEmptyEntries);
+				string[] parts = transformString.Split(new char[]{'(', ')'}, StringSplitOptions.RemoveEmptyEntries);
 				for (int i = 0; i < parts.Length - 1; i += 2) {
 					string transformation = parts[i].Trim();
 					if (transformation == "translate") {
