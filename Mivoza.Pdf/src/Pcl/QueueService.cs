@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
 			// created.
 			PdfColor stroke = null;
 			
-			string strokeString = AllocateConfig(element, strokeName);
+			string strokeString = GetInheritedProperty(element, strokeName);
 			if (strokeString.StartsWith("url")) {
 				stroke = GetGradientColor(element, strokeName, boundingBox, null);
 			} else {
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			
 			
-			string strokeWidthString = AllocateConfig(element, new XmlName("stroke-width"));
+			string strokeWidthString = GetInheritedProperty(element, new XmlName("stroke-width"));
 			double strokeWidth = 1;
 			// The width defaults to 1 only when no stroke-width is found anywhere in the
 			// inheritance chain.
@@ -424,25 +424,25 @@ namespace Mivoza.Pdf.Pcl
 				strokeWidth = ParseLength(strokeWidthString, strokeWidth);
 			}
 			
-			string strokeLinecap = AllocateConfig(element, new XmlName("stroke-linecap"));
+			string strokeLinecap = GetInheritedProperty(element, new XmlName("stroke-linecap"));
 			PdfLineCap lineCap = PdfLineCap.Flat;
 			if (strokeLinecap.Length > 0) {
 				lineCap = ParseLineCap(strokeLinecap, lineCap);
 			}
 			
-			string strokeLinejoin = AllocateConfig(element, new XmlName("stroke-linejoin"));
+			string strokeLinejoin = GetInheritedProperty(element, new XmlName("stroke-linejoin"));
 			PdfLineJoin lineJoin = PdfLineJoin.Miter;
 			if (strokeLinejoin.Length > 0) {
 				lineJoin = ParseLineJoin(strokeLinejoin, lineJoin);
 			}
 			
-			string strokeDashOffset = AllocateConfig(element, new XmlName("stroke-dashoffset"));
+			string strokeDashOffset = GetInheritedProperty(element, new XmlName("stroke-dashoffset"));
 			double dashOffset = 0;
 			if (strokeDashOffset.Length > 0) {
 				double.TryParse(strokeDashOffset, NumberStyles.Float, CultureInfo.InvariantCulture, out dashOffset);
 			}
 			
-			string strokeDashArray = AllocateConfig(element, new XmlName("stroke-dasharray"));
+			string strokeDashArray = GetInheritedProperty(element, new XmlName("stroke-dasharray"));
 			double[] dashArray = null;
 			if (strokeDashArray.Length > 0) {
 				List<double> dashes = new List<double>(8);
@@ -462,14 +462,14 @@ namespace Mivoza.Pdf.Pcl
 			
 			// Fill defaults to black when unspecified, unlike stroke. "none" still yields null.
 			PdfColor fill = PdfRgbColor.Black;
-			string fillString = AllocateConfig(element, fillName);
+			string fillString = GetInheritedProperty(element, fillName);
 			if (fillString.StartsWith("url")) {
 				fill = GetGradientColor(element, fillName, boundingBox, null);
 			} else {
 				fill = ParseColor(fillString, PdfRgbColor.Black);
 			}
 			
-			string fillOpacityString = AllocateConfig(element, new XmlName("fill-opacity"));
+			string fillOpacityString = GetInheritedProperty(element, new XmlName("fill-opacity"));
 			double fillOpacity = 1;
 			if (fillOpacityString.Length > 0) {
 				if (!double.TryParse(fillOpacityString, NumberStyles.Float, CultureInfo.InvariantCulture, out fillOpacity)) {
@@ -1061,7 +1061,7 @@ namespace Mivoza.Pdf.Pcl
 		/// then element-name rule. The first node that supplies the property ends the search.
 		/// Returns "" when nothing is found.
 		/// </summary>
-		internal static string AllocateConfig(XmlNode optionsMap, XmlName currentWrapper)
+		internal static string GetInheritedProperty(XmlNode optionsMap, XmlName currentWrapper)
 		{
 			string returnValue = "";
 			Dictionary<string, string> attrs = new Dictionary<string, string>();

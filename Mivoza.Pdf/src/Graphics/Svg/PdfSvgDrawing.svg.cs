@@ -1213,7 +1213,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			double dty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("dy"), 0);
 			tx += dtx;
 			ty += dty;
-			string fontsizestr = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("font-size"));
+			string fontsizestr = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-size"));
 			double fontsize = 0;
 			if (fontsizestr.Length > 0)
 			{
@@ -1223,7 +1223,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			{
 				PdfStringHorizontalAlign halign = PdfStringHorizontalAlign.Left;
 				PdfStringVerticalAlign valign = PdfStringVerticalAlign.Bottom;
-				string textanchor = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("text-anchor"));
+				string textanchor = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-anchor"));
 				switch (textanchor)
 				{
 					case "start":
@@ -1237,9 +1237,9 @@ namespace Mivoza.Pdf.Graphics.Svg
 						break;
 				}
 				PdfFont font = this.m_defaultRegularFont;
-				string fontstyle = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("font-style"));
+				string fontstyle = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-style"));
 				bool italic = fontstyle == "italic" || fontstyle == "oblique";
-				string fontweight = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("font-weight"));
+				string fontweight = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-weight"));
 				// Weights 600 and above, and the keywords "bold" and "bolder", select the bold
 				// font. Every other value keeps the regular weight.
 				bool bold = fontweight == "bold" || fontweight == "bolder" || fontweight == "600" || fontweight == "700" || fontweight == "800" || fontweight == "900";
@@ -1260,7 +1260,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// them set before.
 				double oldsize = font.Size;
 				font.Size = fontsize;
-				string textdecoration = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("text-decoration"));
+				string textdecoration = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-decoration"));
 				switch (textdecoration)
 				{
 					case "underline":
@@ -1398,7 +1398,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			clipPathNode.Attributes.TryGetValue(this.m_xmlNameCache.GetName("clip-rule"), out clipRule);
 			if (clipRule == null)
 			{
-				clipRule = QueueService.AllocateConfig(node, this.m_xmlNameCache.GetName("clip-rule"));
+				clipRule = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("clip-rule"));
 			}
 			g.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);
 		}
