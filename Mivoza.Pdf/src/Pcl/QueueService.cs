@@ -1061,16 +1061,16 @@ namespace Mivoza.Pdf.Pcl
 		/// then element-name rule. The first node that supplies the property ends the search.
 		/// Returns "" when nothing is found.
 		/// </summary>
-		internal static string GetInheritedProperty(XmlNode optionsMap, XmlName currentWrapper)
+		internal static string GetInheritedProperty(XmlNode element, XmlName propertyName)
 		{
 			string returnValue = "";
 			Dictionary<string, string> attrs = new Dictionary<string, string>();
 			XmlName className = new XmlName("class");
-			for (XmlNode node = optionsMap; node != null; node = node.ParentNode) {
+			for (XmlNode node = element; node != null; node = node.ParentNode) {
 				// TryGetValue sets the result to null on a miss, which is why the null check
 				// follows the loop.
-				if (node.Attributes.TryGetValue(currentWrapper, out returnValue)) {
-					attrs[currentWrapper.Value] = returnValue;
+				if (node.Attributes.TryGetValue(propertyName, out returnValue)) {
+					attrs[propertyName.Value] = returnValue;
 				}
 				if (node.Style != null) {
 					foreach (var pair in node.Style) {
@@ -1103,7 +1103,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				if (attrs.TryGetValue(currentWrapper.Value, out returnValue)) {
+				if (attrs.TryGetValue(propertyName.Value, out returnValue)) {
 					break;
 				}
 			}
