@@ -1123,7 +1123,7 @@ namespace Mivoza.Pdf.Pcl
 		/// rx = ry = 1, no rotation and the last flag false gives the centre (1,0), start 180 and
 		/// sweep -180.
 		/// </summary>
-		internal static double[] ProcessPciture(PdfPoint optionsMap, PdfPoint currentWrapper, double namesMap, double rootName, double nameInitialized, bool childCategory, bool valuesHeader)
+		internal static double[] ConvertArcToCenter(PdfPoint optionsMap, PdfPoint currentWrapper, double namesMap, double rootName, double nameInitialized, bool childCategory, bool valuesHeader)
 		{
 			double[] returnValue = new double[6];
 			

@@ -1131,7 +1131,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 								// 1 are halved sizes (doubled into w and h), 2 and 3 are a centre
 								// point that the bezier points are rotated about, and 4 and 5 are
 								// negated into the left and top arguments.
-								double[] arc = QueueService.ProcessPciture(path.Current, p, radiusx, radiusy, rotation, largearc,
+								double[] arc = QueueService.ConvertArcToCenter(path.Current, p, radiusx, radiusy, rotation, largearc,
 														   sweep);
 								x = arc[2] - arc[0];
 								y = arc[3] - arc[1];
