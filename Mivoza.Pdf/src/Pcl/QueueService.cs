@@ -1123,20 +1123,20 @@ namespace Mivoza.Pdf.Pcl
 		/// rx = ry = 1, no rotation and the last flag false gives the centre (1,0), start 180 and
 		/// sweep -180.
 		/// </summary>
-		internal static double[] ConvertArcToCenter(PdfPoint optionsMap, PdfPoint currentWrapper, double namesMap, double rootName, double nameInitialized, bool childCategory, bool valuesHeader)
+		internal static double[] ConvertArcToCenter(PdfPoint start, PdfPoint end, double rx, double ry, double rotation, bool largeArc, bool sweep)
 		{
 			double[] returnValue = new double[6];
 			
-			double cpx = optionsMap.X;
-			double cpy = optionsMap.Y;
-			double cx = currentWrapper.X;
-			double cy = currentWrapper.Y;
+			double cpx = start.X;
+			double cpy = start.Y;
+			double cx = end.X;
+			double cy = end.Y;
 			
 			// Half the chord, rotated into the ellipse's own axes, gives (x1', y1').
 			double halfDx = (cpx - cx) / 2;
 			double halfDy = (cpy - cy) / 2;
 			
-			double angleRad = nameInitialized * Math.PI / 180;
+			double angleRad = rotation * Math.PI / 180;
 			double cosAngle = Math.Cos(angleRad);
 			double sinAngle = Math.Sin(angleRad);
 			
@@ -1144,12 +1144,12 @@ namespace Mivoza.Pdf.Pcl
 			double y1Prime = -sinAngle * halfDx + cosAngle * halfDy;
 
 			
-			namesMap = Math.Abs(namesMap);
-			rootName = Math.Abs(rootName);
+			rx = Math.Abs(rx);
+			ry = Math.Abs(ry);
 			
 			
-			double rxSquared = namesMap * namesMap;
-			double rySquared = rootName * rootName;
+			double rxSquared = rx * rx;
+			double rySquared = ry * ry;
 			
 			double x1PrimeSquared = x1Prime * x1Prime;
 			double y1PrimeSquared = y1Prime * y1Prime;
@@ -1158,24 +1158,24 @@ namespace Mivoza.Pdf.Pcl
 			// scaled up by the square root. For example, radii 0.5 with a half-chord of 1 gives a
 			// check of 4, and the radii become 1.
 			if (radiiCheck > 1) {
-				namesMap = Math.Sqrt(radiiCheck) * namesMap;
-				rootName = Math.Sqrt(radiiCheck) * rootName;
-				rxSquared = namesMap * namesMap;
-				rySquared = rootName * rootName;
+				rx = Math.Sqrt(radiiCheck) * rx;
+				ry = Math.Sqrt(radiiCheck) * ry;
+				rxSquared = rx * rx;
+				rySquared = ry * ry;
 				
 			}
 
 			// The sign picks one of the two possible centres. It is negative when the two flags
 			// are equal.
-			double sign = childCategory == valuesHeader ? -1 : 1;
+			double sign = largeArc == sweep ? -1 : 1;
 			double radicand = (rxSquared * rySquared - rxSquared * y1PrimeSquared - rySquared * x1PrimeSquared) / (rxSquared * y1PrimeSquared + rySquared * x1PrimeSquared);
 			// Rounding can push the radicand slightly below zero when the radii were just scaled.
 			// Clamping to 0 keeps Sqrt from returning NaN.
 			radicand = radicand < 0 ? 0 : radicand;
 			double coefficient = sign * Math.Sqrt(radicand);
 			
-			double cxPrime = coefficient * (namesMap * y1Prime / rootName);
-			double cyPrime = coefficient * -(rootName * x1Prime / namesMap);
+			double cxPrime = coefficient * (rx * y1Prime / ry);
+			double cyPrime = coefficient * -(ry * x1Prime / rx);
 			
 			double midX = (cpx + cx) / 2;
 			double midY = (cpy + cy) / 2;
@@ -1207,16 +1207,16 @@ namespace Mivoza.Pdf.Pcl
 			
 			// The last flag fixes the direction: when false, the sweep is forced negative or zero,
 			// and when true, positive or zero. Adding or subtracting 360 keeps the same end point.
-			if (!valuesHeader && sweepAngle > 0) {
+			if (!sweep && sweepAngle > 0) {
 				sweepAngle -= 360;
-			} else if (valuesHeader && sweepAngle < 0) {
+			} else if (sweep && sweepAngle < 0) {
 				sweepAngle += 360;
 			}
 			sweepAngle %= 360;
 			startAngle %= 360;
 			
-			returnValue[0] = namesMap;
-			returnValue[1] = rootName;
+			returnValue[0] = rx;
+			returnValue[1] = ry;
 			returnValue[2] = centerX;
 			returnValue[3] = centerY;
 			returnValue[4] = startAngle; 
