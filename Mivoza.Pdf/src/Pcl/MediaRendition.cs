@@ -10,14 +10,14 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class MediaRendition
 	{
-		private PdfCosDictionaryContainer optionsMap;
+		private PdfCosDictionaryContainer dictionary;
 		private MediaClipData currentWrapper;
 
 		internal MediaRendition()
 			: this(new PdfCosDictionaryContainer())
 		{
-			this.optionsMap[PdfNames.Type] = PdfNames.Rendition;
-			this.optionsMap[PdfNames.S] = PdfNames.MR;
+			this.dictionary[PdfNames.Type] = PdfNames.Rendition;
+			this.dictionary[PdfNames.S] = PdfNames.MR;
 			this.SplitProject = new MediaClipData();
 			// Writes /P /BE /C false explicitly, so a new rendition always carries the flag.
 			this.UncheckFile = false;
@@ -25,14 +25,14 @@ namespace Mivoza.Pdf.Pcl
 
 		internal MediaRendition(PdfCosDictionaryContainer optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.dictionary = optionsMap;
 		}
 
 		internal PdfCosDictionaryContainer OpenPath
 		{
 			get
 			{
-				return this.optionsMap;
+				return this.dictionary;
 			}
 		}
 
@@ -40,18 +40,18 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.optionsMap.GetStringValue("/N", "");
+				return this.dictionary.GetStringValue("/N", "");
 			}
 			set
 			{
 				if (value != null)
 				{
-					this.optionsMap[PdfNames.N] = new PdfCosString(value);
+					this.dictionary[PdfNames.N] = new PdfCosString(value);
 				}
 				else
 				{
 					// Null removes /N instead of storing an empty string.
-					this.optionsMap[PdfNames.N] = null;
+					this.dictionary[PdfNames.N] = null;
 				}
 			}
 		}
@@ -70,11 +70,11 @@ namespace Mivoza.Pdf.Pcl
 				{
 					// The clip's own dictionary is shared, so later edits to the clip show up
 					// under /C.
-					this.optionsMap[PdfNames.C] = this.currentWrapper.OpenPath;
+					this.dictionary[PdfNames.C] = this.currentWrapper.OpenPath;
 				}
 				else
 				{
-					this.optionsMap[PdfNames.C] = null;
+					this.dictionary[PdfNames.C] = null;
 				}
 			}
 		}
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				bool val = false;
-				PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+				PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
 				if (p != null)
 				{
@@ -104,12 +104,12 @@ namespace Mivoza.Pdf.Pcl
 				// add nothing.
 				if (value != this.UncheckFile)
 				{
-					PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+					PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
 					if (p == null)
 					{
 						p = new PdfCosDictionary();
-						this.optionsMap[PdfNames.P] = p;
+						this.dictionary[PdfNames.P] = p;
 					}
 
 					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Pcl
 				// Returns -1 when no duration is stored or /S is unrecognised, 0 for /F, otherwise
 				// the /T /V seconds; e.g. /S /T with /V 12.5 gives 12.5.
 				double d = -1;
-				PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+				PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
 				if (p != null)
 				{
@@ -175,12 +175,12 @@ namespace Mivoza.Pdf.Pcl
 
 				if (value != this.FindVector)
 				{
-					PdfCosDictionary p = this.optionsMap[PdfNames.P] as PdfCosDictionary;
+					PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
 					if (p == null)
 					{
 						p = new PdfCosDictionary();
-						this.optionsMap[PdfNames.P] = p;
+						this.dictionary[PdfNames.P] = p;
 					}
 
 					PdfCosDictionary be = p[PdfNames.BE] as PdfCosDictionary;
