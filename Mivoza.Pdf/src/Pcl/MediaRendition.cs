@@ -23,9 +23,9 @@ namespace Mivoza.Pdf.Pcl
 			this.UncheckFile = false;
 		}
 
-		internal MediaRendition(PdfCosDictionaryContainer optionsMap)
+		internal MediaRendition(PdfCosDictionaryContainer dictionary)
 		{
-			this.dictionary = optionsMap;
+			this.dictionary = dictionary;
 		}
 
 		internal PdfCosDictionaryContainer OpenPath
