@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 	internal class MediaRendition
 	{
 		private PdfCosDictionaryContainer dictionary;
-		private MediaClipData currentWrapper;
+		private MediaClipData mediaClip;
 
 		internal MediaRendition()
 			: this(new PdfCosDictionaryContainer())
@@ -60,17 +60,17 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.currentWrapper;
+				return this.mediaClip;
 			}
 			set
 			{
-				this.currentWrapper = value;
+				this.mediaClip = value;
 
-				if (this.currentWrapper != null)
+				if (this.mediaClip != null)
 				{
 					// The clip's own dictionary is shared, so later edits to the clip show up
 					// under /C.
-					this.dictionary[PdfNames.C] = this.currentWrapper.OpenPath;
+					this.dictionary[PdfNames.C] = this.mediaClip.OpenPath;
 				}
 				else
 				{
