@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
 			this.dictionary = dictionary;
 		}
 
-		internal PdfCosDictionaryContainer OpenPath
+		internal PdfCosDictionaryContainer CosContainer
 		{
 			get
 			{

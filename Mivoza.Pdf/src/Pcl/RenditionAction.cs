@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 this.rendition = value;
                 if (rendition != null)
-                { CosAction[PdfNames.R] = rendition.OpenPath; }
+                { CosAction[PdfNames.R] = rendition.CosContainer; }
                 else
                 {
                     CosAction[PdfNames.R] = null;
