@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
 					// three must change together.
 					string fileName = value;
 					movieAction.Rendition.SplitProject.UncheckFile.FileName = fileName;
-					movieAction.Rendition.AttachPane = fileName;
+					movieAction.Rendition.Name = fileName;
 					movieAction.Rendition.SplitProject.AttachPane = fileName;
 				}
 			}

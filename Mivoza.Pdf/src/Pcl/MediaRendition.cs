@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal string AttachPane
+		internal string Name
 		{
 			get
 			{
