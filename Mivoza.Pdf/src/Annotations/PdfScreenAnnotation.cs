@@ -24,10 +24,10 @@ namespace Mivoza.Pdf.Annotations
 			movieAction.ScreenAnnotation = this;
 
 			movieAction.Rendition = new MediaRendition();
-			movieAction.Rendition.SplitProject = new MediaClipData();
-			movieAction.Rendition.SplitProject.UncheckFile = new FileSpecification();
-			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment = new EmbeddedFileDictionary();
-			movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
+			movieAction.Rendition.MediaClip = new MediaClipData();
+			movieAction.Rendition.MediaClip.UncheckFile = new FileSpecification();
+			movieAction.Rendition.MediaClip.UncheckFile.FileAttachment = new EmbeddedFileDictionary();
+			movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
 			// The action dictionary is attached once here; later movie property changes edit this
 			// same object tree.
 			AnnotationDictionary[PdfNames.A] = movieAction.CosAction;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.FileData;
+					result = movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.FileData;
 				}
 
 				return result;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.FileData = value;
+					movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.FileData = value;
 				}
 			}
 		}
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.SubType;
+					result = movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.SubType;
 				}
 
 				return result;
@@ -144,8 +144,8 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// The format is written at two levels of the action tree so both copies stay
 					// the same.
-					movieAction.Rendition.SplitProject.SplitProject = value;
-					movieAction.Rendition.SplitProject.UncheckFile.FileAttachment.EmbeddedFile.SubType = value;
+					movieAction.Rendition.MediaClip.SplitProject = value;
+					movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.SubType = value;
 				}
 			}
 		}
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.SplitProject.UncheckFile.FileName;
+					result = movieAction.Rendition.MediaClip.UncheckFile.FileName;
 				}
 
 				return result;
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf.Annotations
 					// The same file name is written to three places in the action tree, and all
 					// three must change together.
 					string fileName = value;
-					movieAction.Rendition.SplitProject.UncheckFile.FileName = fileName;
+					movieAction.Rendition.MediaClip.UncheckFile.FileName = fileName;
 					movieAction.Rendition.Name = fileName;
-					movieAction.Rendition.SplitProject.AttachPane = fileName;
+					movieAction.Rendition.MediaClip.AttachPane = fileName;
 				}
 			}
 		}

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.dictionary[PdfNames.Type] = PdfNames.Rendition;
 			this.dictionary[PdfNames.S] = PdfNames.MR;
-			this.SplitProject = new MediaClipData();
+			this.MediaClip = new MediaClipData();
 			// Writes /P /BE /C false explicitly, so a new rendition always carries the flag.
 			this.UncheckFile = false;
 		}
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal MediaClipData SplitProject
+		internal MediaClipData MediaClip
 		{
 			get
 			{
