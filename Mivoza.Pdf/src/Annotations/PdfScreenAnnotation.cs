@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.UncheckFile;
+					result = movieAction.Rendition.ShowControls;
 				}
 
 				return result;
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if (movieAction != null)
 				{
-					movieAction.Rendition.UncheckFile = value;
+					movieAction.Rendition.ShowControls = value;
 				}
 			}
 		}

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 			this.dictionary[PdfNames.S] = PdfNames.MR;
 			this.MediaClip = new MediaClipData();
 			// Writes /P /BE /C false explicitly, so a new rendition always carries the flag.
-			this.UncheckFile = false;
+			this.ShowControls = false;
 		}
 
 		internal MediaRendition(PdfCosDictionaryContainer dictionary)
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal bool UncheckFile
+		internal bool ShowControls
 		{
 			get
 			{
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Skipped when unchanged, so reading never creates /P or /BE and redundant sets
 				// add nothing.
-				if (value != this.UncheckFile)
+				if (value != this.ShowControls)
 				{
 					PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
