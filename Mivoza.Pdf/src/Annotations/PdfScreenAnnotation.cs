@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.FindVector;
+					result = movieAction.Rendition.Duration;
 				}
 
 				return result;
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if (movieAction != null)
 				{
-					movieAction.Rendition.FindVector = value;
+					movieAction.Rendition.Duration = value;
 				}
 			}
 		}

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal double FindVector
+		internal double Duration
 		{
 			get
 			{
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Pcl
 					throw new ArgumentOutOfRangeException("Duration", "Duration cannot be less than 0.");
 				}
 
-				if (value != this.FindVector)
+				if (value != this.Duration)
 				{
 					PdfCosDictionary p = this.dictionary[PdfNames.P] as PdfCosDictionary;
 
