@@ -9,16 +9,16 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class MediaClipData
 	{
-		private PdfCosDictionaryContainer optionsMap;
+		private PdfCosDictionaryContainer dictionary;
 		private FileSpecification currentWrapper = null;
 
 		internal MediaClipData()
 		{
-			this.optionsMap = new PdfCosDictionaryContainer();
-			this.optionsMap[PdfNames.S] = PdfNames.MCD;
+			this.dictionary = new PdfCosDictionaryContainer();
+			this.dictionary[PdfNames.S] = PdfNames.MCD;
 			PdfCosDictionary p = new PdfCosDictionary();
 			p[PdfNames.TF] = new PdfCosString("TEMPACCESS");
-			this.optionsMap[PdfNames.P] = p;
+			this.dictionary[PdfNames.P] = p;
 		}
 
 		/// <summary>
@@ -29,11 +29,11 @@ namespace Mivoza.Pdf.Pcl
 
 			get
 			{
-				return this.optionsMap;
+				return this.dictionary;
 			}
 			set
 			{
-				this.optionsMap = value;
+				this.dictionary = value;
 			}
 		}
 
@@ -43,11 +43,11 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Returns the empty string when /N is absent, so an unnamed clip cannot be told
 				// apart from one named "".
-				return this.optionsMap.GetStringValue("/N", "");
+				return this.dictionary.GetStringValue("/N", "");
 			}
 			set
 			{
-				this.optionsMap[PdfNames.N] = new PdfCosString(value);
+				this.dictionary[PdfNames.N] = new PdfCosString(value);
 			}
 		}
 
@@ -55,11 +55,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.optionsMap.GetStringValue("/CT", "");
+				return this.dictionary.GetStringValue("/CT", "");
 			}
 			set
 			{
-				this.optionsMap[PdfNames.CT] = new PdfCosString(value);
+				this.dictionary[PdfNames.CT] = new PdfCosString(value);
 			}
 		}
 
@@ -77,11 +77,11 @@ namespace Mivoza.Pdf.Pcl
 
 				if (this.currentWrapper != null)
 				{
-					this.optionsMap[PdfNames.D] = this.currentWrapper.CosContainer;
+					this.dictionary[PdfNames.D] = this.currentWrapper.CosContainer;
 				}
 				else
 				{
-					this.optionsMap[PdfNames.D] = null;
+					this.dictionary[PdfNames.D] = null;
 				}
 			}
 		}
