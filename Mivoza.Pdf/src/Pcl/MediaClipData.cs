@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 	internal class MediaClipData
 	{
 		private PdfCosDictionaryContainer dictionary;
-		private FileSpecification currentWrapper = null;
+		private FileSpecification file = null;
 
 		internal MediaClipData()
 		{
@@ -67,17 +67,17 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.currentWrapper;
+				return this.file;
 			}
 			set
 			{
 				// The field and the /D entry are kept in step; null clears /D rather than leaving
 				// stale data.
-				this.currentWrapper = value;
+				this.file = value;
 
-				if (this.currentWrapper != null)
+				if (this.file != null)
 				{
-					this.dictionary[PdfNames.D] = this.currentWrapper.CosContainer;
+					this.dictionary[PdfNames.D] = this.file.CosContainer;
 				}
 				else
 				{
