@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Gets or sets the underlying PDF dictionary.
 		/// </summary>
-		internal PdfCosDictionaryContainer OpenPath
+		internal PdfCosDictionaryContainer CosContainer
 		{
 
 			get

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					// The clip's own dictionary is shared, so later edits to the clip show up
 					// under /C.
-					this.dictionary[PdfNames.C] = this.mediaClip.OpenPath;
+					this.dictionary[PdfNames.C] = this.mediaClip.CosContainer;
 				}
 				else
 				{
