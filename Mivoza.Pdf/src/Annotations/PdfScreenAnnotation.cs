@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Annotations
 					string fileName = value;
 					movieAction.Rendition.MediaClip.UncheckFile.FileName = fileName;
 					movieAction.Rendition.Name = fileName;
-					movieAction.Rendition.MediaClip.AttachPane = fileName;
+					movieAction.Rendition.MediaClip.Name = fileName;
 				}
 			}
 		}

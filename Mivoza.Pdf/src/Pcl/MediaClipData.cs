@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal string AttachPane
+		internal string Name
 		{
 			get
 			{
