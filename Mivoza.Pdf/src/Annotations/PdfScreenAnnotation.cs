@@ -25,9 +25,9 @@ namespace Mivoza.Pdf.Annotations
 
 			movieAction.Rendition = new MediaRendition();
 			movieAction.Rendition.MediaClip = new MediaClipData();
-			movieAction.Rendition.MediaClip.UncheckFile = new FileSpecification();
-			movieAction.Rendition.MediaClip.UncheckFile.FileAttachment = new EmbeddedFileDictionary();
-			movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
+			movieAction.Rendition.MediaClip.File = new FileSpecification();
+			movieAction.Rendition.MediaClip.File.FileAttachment = new EmbeddedFileDictionary();
+			movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile = new EmbeddedFileStream();
 			// The action dictionary is attached once here; later movie property changes edit this
 			// same object tree.
 			AnnotationDictionary[PdfNames.A] = movieAction.CosAction;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.FileData;
+					result = movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile.FileData;
 				}
 
 				return result;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.FileData = value;
+					movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile.FileData = value;
 				}
 			}
 		}
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.SubType;
+					result = movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile.SubType;
 				}
 
 				return result;
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Annotations
 					// The format is written at two levels of the action tree so both copies stay
 					// the same.
 					movieAction.Rendition.MediaClip.SplitProject = value;
-					movieAction.Rendition.MediaClip.UncheckFile.FileAttachment.EmbeddedFile.SubType = value;
+					movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile.SubType = value;
 				}
 			}
 		}
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (movieAction != null)
 				{
-					result = movieAction.Rendition.MediaClip.UncheckFile.FileName;
+					result = movieAction.Rendition.MediaClip.File.FileName;
 				}
 
 				return result;
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Annotations
 					// The same file name is written to three places in the action tree, and all
 					// three must change together.
 					string fileName = value;
-					movieAction.Rendition.MediaClip.UncheckFile.FileName = fileName;
+					movieAction.Rendition.MediaClip.File.FileName = fileName;
 					movieAction.Rendition.Name = fileName;
 					movieAction.Rendition.MediaClip.Name = fileName;
 				}

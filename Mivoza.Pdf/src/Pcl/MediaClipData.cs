@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal FileSpecification UncheckFile
+		internal FileSpecification File
 		{
 			get
 			{
