@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// The format is written at two levels of the action tree so both copies stay
 					// the same.
-					movieAction.Rendition.MediaClip.SplitProject = value;
+					movieAction.Rendition.MediaClip.ContentType = value;
 					movieAction.Rendition.MediaClip.File.FileAttachment.EmbeddedFile.SubType = value;
 				}
 			}

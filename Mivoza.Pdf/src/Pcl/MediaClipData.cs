@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		public string SplitProject
+		public string ContentType
 		{
 			get
 			{
