@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
                 mediaActivation = value;
                 // A null value clears the Activation key, keeping the key in step with the
                 // property.
-                dictionary[PdfNames.Activation] = mediaActivation != null ? mediaActivation.OpenPath : null;
+                dictionary[PdfNames.Activation] = mediaActivation != null ? mediaActivation.CosDictionary : null;
             }
         }
 
