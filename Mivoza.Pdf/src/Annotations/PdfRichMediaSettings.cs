@@ -38,11 +38,11 @@ namespace Mivoza.Pdf.Annotations
         {
             this.dictionary = dictionary;
 
-            var activateName = dictionary[PdfNames.Activation] as PdfCosDictionary;
-            if (activateName != null)
+            var activationDictionary = dictionary[PdfNames.Activation] as PdfCosDictionary;
+            if (activationDictionary != null)
             {
                 // An existing activation dictionary is wrapped and not rewritten.
-                mediaActivation = new PdfRichMediaActivation(activateName);
+                mediaActivation = new PdfRichMediaActivation(activationDictionary);
             }
             else
             {
@@ -51,10 +51,10 @@ namespace Mivoza.Pdf.Annotations
                 MediaActivation = new PdfRichMediaActivation();
             }
 
-            var testSeed = dictionary[PdfNames.Deactivation] as PdfCosDictionary;
-            if (testSeed != null)
+            var deactivationDictionary = dictionary[PdfNames.Deactivation] as PdfCosDictionary;
+            if (deactivationDictionary != null)
             {
-                mediaDeactivation = new PdfRichMediaDeactivation(testSeed);
+                mediaDeactivation = new PdfRichMediaDeactivation(deactivationDictionary);
             }
             else
             {
