@@ -70,17 +70,17 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void InsertItem(int index, PdfRichMediaAsset newItem)
         {
-            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
+            var names = dictionary[PdfNames.Names] as PdfCosArray;
             // An asset whose dictionary is already in the array is silently not added, so the same
             // asset cannot appear twice.
-            var assetLookupIndex = testPath.IndexOf(newItem.FileSpecification.CosContainer);
+            var assetLookupIndex = names.IndexOf(newItem.FileSpecification.CosContainer);
             
             if (assetLookupIndex == -1)
             {
                 // The name goes in before the dictionary, so both land at 2*index and 2*index+1 in
                 // that order.
-                testPath.Insert(2 * index, new PdfCosString(newItem.AssetName));
-                testPath.Insert(2 * index + 1, newItem.FileSpecification.CosContainer);
+                names.Insert(2 * index, new PdfCosString(newItem.AssetName));
+                names.Insert(2 * index + 1, newItem.FileSpecification.CosContainer);
                 base.InsertItem(index, newItem);
             }
         }
