@@ -91,15 +91,15 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void SetItem(int index, PdfRichMediaAsset newItem)
         {
-            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
+            var names = dictionary[PdfNames.Names] as PdfCosArray;
             // Replacing with an asset already present anywhere in the array, including the one at
             // this index, is a silent no-op.
-            var testLength = testPath.IndexOf(newItem.FileSpecification.CosContainer);
+            var assetLookupIndex = names.IndexOf(newItem.FileSpecification.CosContainer);
             
-            if (testLength == -1)
+            if (assetLookupIndex == -1)
             {
-                testPath[2*index] = new PdfCosString(newItem.AssetName);
-                testPath[2*index + 1] = newItem.FileSpecification.CosContainer;
+                names[2*index] = new PdfCosString(newItem.AssetName);
+                names[2*index + 1] = newItem.FileSpecification.CosContainer;
                 base.SetItem(index, newItem);
             }
         }
