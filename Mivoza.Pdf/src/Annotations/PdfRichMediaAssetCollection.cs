@@ -112,9 +112,9 @@ namespace Mivoza.Pdf.Annotations
             // The dictionary at 2*index+1 is removed before the name at 2*index, so the first
             // removal does not shift the second slot.
             base.RemoveItem(index);
-            var valueType = dictionary[PdfNames.Names] as PdfCosArray;
-            valueType.RemoveAt(2*index + 1);
-            valueType.RemoveAt(2*index);
+            var names = dictionary[PdfNames.Names] as PdfCosArray;
+            names.RemoveAt(2*index + 1);
+            names.RemoveAt(2*index);
         }
 
         #endregion
