@@ -123,8 +123,8 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void ClearItems()
         {
-            var testPath = dictionary[PdfNames.Names] as PdfCosArray;
-            testPath.Clear();
+            var names = dictionary[PdfNames.Names] as PdfCosArray;
+            names.Clear();
             base.ClearItems();
         }
 
