@@ -22,10 +22,10 @@ namespace Mivoza.Pdf.Annotations
             }
             for (int i = 0; i < array.Length; i++)
             {
-                PdfCosDictionary configuration = array[i] as PdfCosDictionary;
-                if (configuration != null)
+                PdfCosDictionary instance = array[i] as PdfCosDictionary;
+                if (instance != null)
                 {
-                    base.InsertItem(Count, new PdfRichMediaInstance(configuration, assets));
+                    base.InsertItem(Count, new PdfRichMediaInstance(instance, assets));
                 }
             }
         }
