@@ -54,22 +54,22 @@ namespace Mivoza.Pdf.Pcl
 		/// The parameter names shadow the constants of the same names inside this constructor, so
 		/// the body reads the arguments, not the constant values.
 		/// </summary>
-		internal TiffFaxDecoder(TiffCompression optionsMap, Int32 currentWrapper, Int32 namesMap, Int32 rootName, List<byte[]> nameInitialized, Int32 childCategory)
+		internal TiffFaxDecoder(TiffCompression compression, Int32 width, Int32 height, Int32 rowsPerStrip, List<byte[]> strips, Int32 fillOrder)
 			: base()
 		{
 			// All six arguments are stored as given without null or range checks; captionPosition
 			// keeps the caller's list instance, so later changes the caller makes to that list are
 			// seen here.
-			this.childCancel = optionsMap;
-			this.dataCollection = currentWrapper;
-			this.logLength = namesMap;
-			this.currentVersion = rootName;
-			this.captionPosition = nameInitialized;
-			this.nextNames = childCategory;
+			this.childCancel = compression;
+			this.dataCollection = width;
+			this.logLength = height;
+			this.currentVersion = rowsPerStrip;
+			this.captionPosition = strips;
+			this.nextNames = fillOrder;
 			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
 			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
 			// through -7, so nothing here checks the range.
-			this.containerHeader = (currentWrapper + 7) / 8;
+			this.containerHeader = (width + 7) / 8;
 			return;
 		}
 	}
