@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (lastName >= 0)
             {
-                previousUri[lastName] = dataCollection;
+                previousUri[lastName] = width;
                 previousUri[lastName + 1] = 0;
             }
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (captionDisposed != childContainer)
             {
-                while (position <= nextKeywords && position < dataCollection)
+                while (position <= nextKeywords && position < width)
                 {
                     position += previousUri[categoryID] + previousUri[categoryID + 1];
                     categoryID += 2;
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Pcl
             bool twoDimensional = childCancel == TiffCompression.namesMap || childCancel == TiffCompression.rootName;
             previousUri = null;
 
-            int runCount = (dataCollection + 31) / 32 * 32;
+            int runCount = (width + 31) / 32 * 32;
             if (twoDimensional)
             {
                 long doubled = runCount * 2L;
@@ -453,17 +453,17 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction())
                 {
                     GenerateDrive("Fax3Decode1D");
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     return false;
                 }
 
                 if (!ShowSelection("Fax3Decode1D"))
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                 offset += containerHeader;
                 count -= containerHeader;
                 parentCancel++;
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction() || !ProcessCondition(1))
                 {
                     GenerateDrive("Fax3Decode2D");
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     return false;
                 }
 
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!decoded)
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                 RemoveSelection(0);
                 DisposePane(ref versionCache, ref lastName);
                 offset += containerHeader;
@@ -528,15 +528,15 @@ namespace Mivoza.Pdf.Pcl
             {
                 RemoveSelection(0);
             }
-            if ((nextKeywords == dataCollection)) { }
+            if ((nextKeywords == width)) { }
             else
             {
-                while (nextKeywords > dataCollection && captionDisposed > childContainer)
+                while (nextKeywords > width && captionDisposed > childContainer)
                 {
                     captionDisposed--;
                     nextKeywords -= previousUri[captionDisposed];
                 }
-                if (nextKeywords < dataCollection)
+                if (nextKeywords < width)
                 {
                     if (nextKeywords < 0)
                     {
@@ -546,11 +546,11 @@ namespace Mivoza.Pdf.Pcl
                     {
                         RemoveSelection(0);
                     }
-                    RemoveSelection(dataCollection - nextKeywords);
+                    RemoveSelection(width - nextKeywords);
                 }
-                else if (nextKeywords > dataCollection)
+                else if (nextKeywords > width)
                 {
-                    RemoveSelection(dataCollection);
+                    RemoveSelection(width);
                     RemoveSelection(0);
                 }
             }
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if ((whiteDone))
                 {
-                    if (nextKeywords >= dataCollection)
+                    if (nextKeywords >= width)
                     {
                         GenerateDrive(source);
                         return true;
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
                         }
                     } while (!blackDone);
-                    if (nextKeywords >= dataCollection)
+                    if (nextKeywords >= width)
                     {
                         GenerateDrive(source);
                         return true;
@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.Pcl
             BookmarkLoader code;
             bool stop = false;
 
-            while (nextKeywords < dataCollection && !stop)
+            while (nextKeywords < width && !stop)
             {
                 if (!ViewVector(out code, 7))
                 {
@@ -845,14 +845,14 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 6:
                         {
-                            previousUri[captionDisposed] = dataCollection - nextKeywords;
+                            previousUri[captionDisposed] = width - nextKeywords;
                             captionDisposed++;
                             stop = true;
                             break;
                         }
                     case 12:
                         {
-                            previousUri[captionDisposed] = dataCollection - nextKeywords;
+                            previousUri[captionDisposed] = width - nextKeywords;
                             captionDisposed++;
                             if (!ProcessCondition(4))
                             {
@@ -872,7 +872,7 @@ namespace Mivoza.Pdf.Pcl
             }
             if (!stop && lineCollection != 0)
             {
-                if (lineCollection + nextKeywords < dataCollection)
+                if (lineCollection + nextKeywords < width)
                 {
                     if (!ProcessCondition(1))
                     {
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (decoded)
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     RemoveSelection(0);
                     DisposePane(ref versionCache, ref lastName);
                     offset += containerHeader;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 DisposeTreeNode(13);
                 UnregisterSolution(13);
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, dataCollection);
+                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                 return false;
             }
             return true;

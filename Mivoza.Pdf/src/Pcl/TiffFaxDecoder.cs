@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte versionToken = (byte)10;
 		private const byte log = (byte)11;
 		private const byte captionHeader = (byte)12;
-		private Int32 dataCollection;
+		private Int32 width;
 		private Int32 logLength;
 		private Int32 currentVersion;
 		private List<byte[]> captionPosition;
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 			// keeps the caller's list instance, so later changes the caller makes to that list are
 			// seen here.
 			this.childCancel = compression;
-			this.dataCollection = width;
+			this.width = width;
 			this.logLength = height;
 			this.currentVersion = rowsPerStrip;
 			this.captionPosition = strips;
