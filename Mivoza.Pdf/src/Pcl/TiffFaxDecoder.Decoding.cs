@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 
             var curRow = -1;
 
-            for (var i = 0; i < logLength; i++)
+            for (var i = 0; i < height; i++)
             {
                 var iRow = currentVersion != 0 ? i / currentVersion : 0;
 

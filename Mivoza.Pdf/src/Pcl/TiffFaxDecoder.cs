@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte log = (byte)11;
 		private const byte captionHeader = (byte)12;
 		private Int32 width;
-		private Int32 logLength;
+		private Int32 height;
 		private Int32 currentVersion;
 		private List<byte[]> captionPosition;
 		private Int32 nextNames;
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
 			// seen here.
 			this.childCancel = compression;
 			this.width = width;
-			this.logLength = height;
+			this.height = height;
 			this.currentVersion = rowsPerStrip;
 			this.captionPosition = strips;
 			this.nextNames = fillOrder;
