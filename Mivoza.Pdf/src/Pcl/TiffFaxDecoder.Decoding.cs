@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 
             for (var i = 0; i < height; i++)
             {
-                var iRow = currentVersion != 0 ? i / currentVersion : 0;
+                var iRow = rowsPerStrip != 0 ? i / rowsPerStrip : 0;
 
                 if (iRow != curRow)
                 {

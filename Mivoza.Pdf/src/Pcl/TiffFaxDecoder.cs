@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte captionHeader = (byte)12;
 		private Int32 width;
 		private Int32 height;
-		private Int32 currentVersion;
+		private Int32 rowsPerStrip;
 		private List<byte[]> captionPosition;
 		private Int32 nextNames;
 		private Int32 containerHeader;
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
 			this.childCancel = compression;
 			this.width = width;
 			this.height = height;
-			this.currentVersion = rowsPerStrip;
+			this.rowsPerStrip = rowsPerStrip;
 			this.captionPosition = strips;
 			this.nextNames = fillOrder;
 			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
