@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (iRow != curRow)
                 {
-                    sessionCount = captionPosition[iRow];
+                    sessionCount = strips[iRow];
 
                     generatorList = 0;
                     categoryHeader = sessionCount.Length;

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 width;
 		private Int32 height;
 		private Int32 rowsPerStrip;
-		private List<byte[]> captionPosition;
+		private List<byte[]> strips;
 		private Int32 nextNames;
 		private Int32 containerHeader;
 		private byte[] generatorInstance;
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Pcl
 			this.width = width;
 			this.height = height;
 			this.rowsPerStrip = rowsPerStrip;
-			this.captionPosition = strips;
+			this.strips = strips;
 			this.nextNames = fillOrder;
 			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
 			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
