@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
             outputHeader = 0;
             childSyncObject = 0;
 
-            generatorInstance = nextNames == 1 ? variableEnabled : cancelMap;
+            generatorInstance = fillOrder == 1 ? variableEnabled : cancelMap;
 
             if (lastName >= 0)
             {

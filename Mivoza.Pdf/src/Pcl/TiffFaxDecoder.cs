@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 height;
 		private Int32 rowsPerStrip;
 		private List<byte[]> strips;
-		private Int32 nextNames;
+		private Int32 fillOrder;
 		private Int32 containerHeader;
 		private byte[] generatorInstance;
 		private TiffFaxDecoder.PcitureDictionary timerID;
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
 			this.height = height;
 			this.rowsPerStrip = rowsPerStrip;
 			this.strips = strips;
-			this.nextNames = fillOrder;
+			this.fillOrder = fillOrder;
 			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
 			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
 			// through -7, so nothing here checks the range.
