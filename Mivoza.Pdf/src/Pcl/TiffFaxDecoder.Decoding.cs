@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         {
             var _writer = new Mivoza.Pdf.Core.PdfBlockStream();
 
-            var buffer = new byte[containerHeader];
+            var buffer = new byte[rowByteCount];
 
             var curRow = -1;
 
@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.Pcl
                     curRow = iRow;
                 }
 
-                ExtractPane(buffer, 0, containerHeader, 0);
+                ExtractPane(buffer, 0, rowByteCount, 0);
 
-                _writer.Write(buffer, 0, containerHeader);
+                _writer.Write(buffer, 0, rowByteCount);
             }
 
             return _writer;
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Pcl
                 timerID = PcitureDictionary.currentWrapper;
             }
 
-            categoryPosition = twoDimensional ? new byte[containerHeader + 1] : null;
+            categoryPosition = twoDimensional ? new byte[rowByteCount + 1] : null;
             return true;
         }
 
@@ -464,8 +464,8 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
-                offset += containerHeader;
-                count -= containerHeader;
+                offset += rowByteCount;
+                count -= rowByteCount;
                 parentCancel++;
             }
             return true;
@@ -507,8 +507,8 @@ namespace Mivoza.Pdf.Pcl
                 ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                 RemoveSelection(0);
                 DisposePane(ref versionCache, ref lastName);
-                offset += containerHeader;
-                count -= containerHeader;
+                offset += rowByteCount;
+                count -= rowByteCount;
                 parentCancel++;
             }
             return true;
@@ -915,8 +915,8 @@ namespace Mivoza.Pdf.Pcl
                     ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
                     RemoveSelection(0);
                     DisposePane(ref versionCache, ref lastName);
-                    offset += containerHeader;
-                    count -= containerHeader;
+                    offset += rowByteCount;
+                    count -= rowByteCount;
                     parentCancel++;
                     continue;
                 }

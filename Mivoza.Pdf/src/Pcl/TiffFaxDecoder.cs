@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 rowsPerStrip;
 		private List<byte[]> strips;
 		private Int32 fillOrder;
-		private Int32 containerHeader;
+		private Int32 rowByteCount;
 		private byte[] generatorInstance;
 		private TiffFaxDecoder.PcitureDictionary timerID;
 		private Int32 outputHeader;
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
 			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
 			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
 			// through -7, so nothing here checks the range.
-			this.containerHeader = (width + 7) / 8;
+			this.rowByteCount = (width + 7) / 8;
 			return;
 		}
 	}
