@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
             outputHeader = 0;
             childSyncObject = 0;
 
-            generatorInstance = fillOrder == 1 ? variableEnabled : cancelMap;
+            bitOrderTable = fillOrder == 1 ? variableEnabled : cancelMap;
 
             if (lastName >= 0)
             {
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                    outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
                     generatorList++;
                     idID += 8;
                 }
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                    outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
                     generatorList++;
                     idID += 8;
                     if (idID < bitCount)
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                         else
                         {
-                            outputHeader |= generatorInstance[sessionCount[generatorList]] << idID;
+                            outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
                             generatorList++;
                             idID += 8;
                         }

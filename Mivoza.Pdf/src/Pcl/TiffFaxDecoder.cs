@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 		private List<byte[]> strips;
 		private Int32 fillOrder;
 		private Int32 rowByteCount;
-		private byte[] generatorInstance;
+		private byte[] bitOrderTable;
 		private TiffFaxDecoder.PcitureDictionary timerID;
 		private Int32 outputHeader;
 		private Int32 idID;
