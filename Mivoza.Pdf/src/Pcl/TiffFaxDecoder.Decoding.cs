@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         internal bool CloseConfig(short options)
         {
             idID = 0;
-            outputHeader = 0;
+            bitAccumulator = 0;
             childSyncObject = 0;
 
             bitOrderTable = fillOrder == 1 ? variableEnabled : cancelMap;
@@ -277,13 +277,13 @@ namespace Mivoza.Pdf.Pcl
 
         private int PublishAspect(int bitCount)
         {
-            return outputHeader & (1 << bitCount) - 1;
+            return bitAccumulator & (1 << bitCount) - 1;
         }
 
         private void UnregisterSolution(int bitCount)
         {
             idID -= bitCount;
-            outputHeader >>= bitCount;
+            bitAccumulator >>= bitCount;
         }
 
         private bool ProcessCondition(int bitCount)
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
+                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
                     generatorList++;
                     idID += 8;
                 }
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
+                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
                     generatorList++;
                     idID += 8;
                     if (idID < bitCount)
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                         else
                         {
-                            outputHeader |= bitOrderTable[sessionCount[generatorList]] << idID;
+                            bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
                             generatorList++;
                             idID += 8;
                         }

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 rowByteCount;
 		private byte[] bitOrderTable;
 		private TiffFaxDecoder.PcitureDictionary timerID;
-		private Int32 outputHeader;
+		private Int32 bitAccumulator;
 		private Int32 idID;
 		private Int32 childSyncObject;
 		private Int32[] previousUri;
