@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal bool CloseConfig(short options)
         {
-            idID = 0;
+            bitsAvailable = 0;
             bitAccumulator = 0;
             childSyncObject = 0;
 
@@ -282,27 +282,27 @@ namespace Mivoza.Pdf.Pcl
 
         private void UnregisterSolution(int bitCount)
         {
-            idID -= bitCount;
+            bitsAvailable -= bitCount;
             bitAccumulator >>= bitCount;
         }
 
         private bool ProcessCondition(int bitCount)
         {
-            if (idID < bitCount)
+            if (bitsAvailable < bitCount)
             {
                 if (EditFile())
                 {
-                    if (idID == 0)
+                    if (bitsAvailable == 0)
                     {
                         return false;
                     }
-                    idID = bitCount;
+                    bitsAvailable = bitCount;
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
+                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
                     generatorList++;
-                    idID += 8;
+                    bitsAvailable += 8;
                 }
             }
             return true;
@@ -310,32 +310,32 @@ namespace Mivoza.Pdf.Pcl
 
         private bool DisposeTreeNode(int bitCount)
         {
-            if (idID < bitCount)
+            if (bitsAvailable < bitCount)
             {
                 if (EditFile())
                 {
-                    if (idID == 0)
+                    if (bitsAvailable == 0)
                     {
                         return false;
                     }
-                    idID = bitCount;
+                    bitsAvailable = bitCount;
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
+                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
                     generatorList++;
-                    idID += 8;
-                    if (idID < bitCount)
+                    bitsAvailable += 8;
+                    if (bitsAvailable < bitCount)
                     {
                         if (EditFile())
                         {
-                            idID = bitCount;
+                            bitsAvailable = bitCount;
                         }
                         else
                         {
-                            bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << idID;
+                            bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
                             generatorList++;
-                            idID += 8;
+                            bitsAvailable += 8;
                         }
                     }
                 }

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
 		private byte[] bitOrderTable;
 		private TiffFaxDecoder.PcitureDictionary timerID;
 		private Int32 bitAccumulator;
-		private Int32 idID;
+		private Int32 bitsAvailable;
 		private Int32 childSyncObject;
 		private Int32[] previousUri;
 		private Int32 lastName;
