@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
         {
             bitsAvailable = 0;
             bitAccumulator = 0;
-            childSyncObject = 0;
+            eolCount = 0;
 
             bitOrderTable = fillOrder == 1 ? variableEnabled : cancelMap;
 
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool AddAction()
         {
-            if (childSyncObject == 0)
+            if (eolCount == 0)
             {
                 while (true)
                 {
@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Pcl
             }
             UnregisterSolution(1);
 
-            childSyncObject = 0;
+            eolCount = 0;
             return true;
         }
 
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case 12:
                         {
-                            childSyncObject = 1;
+                            eolCount = 1;
                             GenerateDrive(source);
                             return true;
                         }
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             case 12:
                                 {
-                                    childSyncObject = 1;
+                                    eolCount = 1;
                                     GenerateDrive(source);
                                     return true;
                                 }
@@ -861,7 +861,7 @@ namespace Mivoza.Pdf.Pcl
                             }
                             PublishAspect(4);
                             UnregisterSolution(4);
-                            childSyncObject = 1;
+                            eolCount = 1;
                             stop = true;
                             break;
                         }
@@ -906,7 +906,7 @@ namespace Mivoza.Pdf.Pcl
                 int referencePosition = previousUri[categoryID];
                 categoryID++;
                 bool decoded = JoinDatabase("Fax4Decode", referencePosition);
-                if (decoded && childSyncObject != 0)
+                if (decoded && eolCount != 0)
                 {
                     decoded = false;
                 }

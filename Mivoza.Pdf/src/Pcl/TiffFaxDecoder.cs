@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 		private TiffFaxDecoder.PcitureDictionary timerID;
 		private Int32 bitAccumulator;
 		private Int32 bitsAvailable;
-		private Int32 childSyncObject;
+		private Int32 eolCount;
 		private Int32[] previousUri;
 		private Int32 lastName;
 		private Int32 versionCache;
