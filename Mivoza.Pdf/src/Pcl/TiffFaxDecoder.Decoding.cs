@@ -64,8 +64,8 @@ namespace Mivoza.Pdf.Pcl
 
             if (lastName >= 0)
             {
-                previousUri[lastName] = width;
-                previousUri[lastName + 1] = 0;
+                runs[lastName] = width;
+                runs[lastName + 1] = 0;
             }
 
             parentCancel = 0;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 while (position <= nextKeywords && position < width)
                 {
-                    position += previousUri[categoryID] + previousUri[categoryID + 1];
+                    position += runs[categoryID] + runs[categoryID + 1];
                     categoryID += 2;
                 }
             }
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Pcl
         private bool PrintComponent()
         {
             bool twoDimensional = childCancel == TiffCompression.namesMap || childCancel == TiffCompression.rootName;
-            previousUri = null;
+            runs = null;
 
             int runCount = (width + 31) / 32 * 32;
             if (twoDimensional)
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
 
-            previousUri = new int[2 * runCount];
+            runs = new int[2 * runCount];
             versionCache = 0;
             lastName = twoDimensional ? runCount : -1;
 
@@ -453,17 +453,17 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction())
                 {
                     GenerateDrive("Fax3Decode1D");
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     return false;
                 }
 
                 if (!ShowSelection("Fax3Decode1D"))
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 parentCancel++;
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction() || !ProcessCondition(1))
                 {
                     GenerateDrive("Fax3Decode2D");
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     return false;
                 }
 
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Pcl
                 UnregisterSolution(1);
 
                 categoryID = lastName;
-                int referencePosition = previousUri[categoryID];
+                int referencePosition = runs[categoryID];
                 categoryID++;
 
                 bool decoded = oneDimensional != 0
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!decoded)
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                 RemoveSelection(0);
                 DisposePane(ref versionCache, ref lastName);
                 offset += rowByteCount;
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.Pcl
 
         private void RemoveSelection(int runLength)
         {
-            previousUri[captionDisposed] = lineCollection + runLength;
+            runs[captionDisposed] = lineCollection + runLength;
             captionDisposed++;
             nextKeywords += runLength;
             lineCollection = 0;
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Pcl
                 while (nextKeywords > width && captionDisposed > childContainer)
                 {
                     captionDisposed--;
-                    nextKeywords -= previousUri[captionDisposed];
+                    nextKeywords -= runs[captionDisposed];
                 }
                 if (nextKeywords < width)
                 {
@@ -648,7 +648,7 @@ namespace Mivoza.Pdf.Pcl
                         GenerateDrive(source);
                         return true;
                     }
-                    if (previousUri[captionDisposed - 1] == 0 && (previousUri[captionDisposed - 2] == 0))
+                    if (runs[captionDisposed - 1] == 0 && (runs[captionDisposed - 2] == 0))
                     {
                         captionDisposed -= 2;
                     }
@@ -673,11 +673,11 @@ namespace Mivoza.Pdf.Pcl
                     case 1:
                         {
                             BuildServer(ref referencePosition);
-                            referencePosition += previousUri[categoryID];
+                            referencePosition += runs[categoryID];
                             categoryID++;
                             lineCollection += referencePosition - nextKeywords;
                             nextKeywords = referencePosition;
-                            referencePosition += previousUri[categoryID];
+                            referencePosition += runs[categoryID];
                             categoryID++;
                             break;
                         }
@@ -823,7 +823,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - nextKeywords);
-                            referencePosition += previousUri[categoryID];
+                            referencePosition += runs[categoryID];
                             categoryID++;
                             break;
                         }
@@ -831,7 +831,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - nextKeywords + code.namesMap);
-                            referencePosition += previousUri[categoryID];
+                            referencePosition += runs[categoryID];
                             categoryID++;
                             break;
                         }
@@ -840,19 +840,19 @@ namespace Mivoza.Pdf.Pcl
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - nextKeywords - code.namesMap);
                             categoryID--;
-                            referencePosition -= previousUri[categoryID];
+                            referencePosition -= runs[categoryID];
                             break;
                         }
                     case 6:
                         {
-                            previousUri[captionDisposed] = width - nextKeywords;
+                            runs[captionDisposed] = width - nextKeywords;
                             captionDisposed++;
                             stop = true;
                             break;
                         }
                     case 12:
                         {
-                            previousUri[captionDisposed] = width - nextKeywords;
+                            runs[captionDisposed] = width - nextKeywords;
                             captionDisposed++;
                             if (!ProcessCondition(4))
                             {
@@ -903,7 +903,7 @@ namespace Mivoza.Pdf.Pcl
                 childContainer = versionCache;
                 captionDisposed = versionCache;
                 categoryID = lastName;
-                int referencePosition = previousUri[categoryID];
+                int referencePosition = runs[categoryID];
                 categoryID++;
                 bool decoded = JoinDatabase("Fax4Decode", referencePosition);
                 if (decoded && eolCount != 0)
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (decoded)
                 {
-                    ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     RemoveSelection(0);
                     DisposePane(ref versionCache, ref lastName);
                     offset += rowByteCount;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 DisposeTreeNode(13);
                 UnregisterSolution(13);
-                ExtractCondition(buffer, offset, previousUri, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                 return false;
             }
             return true;

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 bitAccumulator;
 		private Int32 bitsAvailable;
 		private Int32 eolCount;
-		private Int32[] previousUri;
+		private Int32[] runs;
 		private Int32 lastName;
 		private Int32 versionCache;
 		private Int32 nextKeywords;
