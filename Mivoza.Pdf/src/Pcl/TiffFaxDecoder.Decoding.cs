@@ -62,10 +62,10 @@ namespace Mivoza.Pdf.Pcl
 
             bitOrderTable = fillOrder == 1 ? variableEnabled : cancelMap;
 
-            if (lastName >= 0)
+            if (referenceRunsStart >= 0)
             {
-                runs[lastName] = width;
-                runs[lastName + 1] = 0;
+                runs[referenceRunsStart] = width;
+                runs[referenceRunsStart + 1] = 0;
             }
 
             parentCancel = 0;
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Pcl
 
             runs = new int[2 * runCount];
             versionCache = 0;
-            lastName = twoDimensional ? runCount : -1;
+            referenceRunsStart = twoDimensional ? runCount : -1;
 
             if (childCancel == TiffCompression.namesMap)
             {
@@ -490,7 +490,7 @@ namespace Mivoza.Pdf.Pcl
                 int oneDimensional = PublishAspect(1);
                 UnregisterSolution(1);
 
-                categoryID = lastName;
+                categoryID = referenceRunsStart;
                 int referencePosition = runs[categoryID];
                 categoryID++;
 
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Pcl
 
                 ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                 RemoveSelection(0);
-                DisposePane(ref versionCache, ref lastName);
+                DisposePane(ref versionCache, ref referenceRunsStart);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 parentCancel++;
@@ -902,7 +902,7 @@ namespace Mivoza.Pdf.Pcl
                 lineCollection = 0;
                 childContainer = versionCache;
                 captionDisposed = versionCache;
-                categoryID = lastName;
+                categoryID = referenceRunsStart;
                 int referencePosition = runs[categoryID];
                 categoryID++;
                 bool decoded = JoinDatabase("Fax4Decode", referencePosition);
@@ -914,7 +914,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     RemoveSelection(0);
-                    DisposePane(ref versionCache, ref lastName);
+                    DisposePane(ref versionCache, ref referenceRunsStart);
                     offset += rowByteCount;
                     count -= rowByteCount;
                     parentCancel++;
