@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             runs = new int[2 * runCount];
-            versionCache = 0;
+            currentRunsStart = 0;
             referenceRunsStart = twoDimensional ? runCount : -1;
 
             if (childCancel == TiffCompression.namesMap)
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool DisconnectDockingPane(byte[] buffer, int offset, int count)
         {
-            childContainer = versionCache;
+            childContainer = currentRunsStart;
             while (count > 0)
             {
                 nextKeywords = 0;
@@ -477,8 +477,8 @@ namespace Mivoza.Pdf.Pcl
             {
                 nextKeywords = 0;
                 lineCollection = 0;
-                captionDisposed = versionCache;
-                childContainer = versionCache;
+                captionDisposed = currentRunsStart;
+                childContainer = currentRunsStart;
 
                 if (!AddAction() || !ProcessCondition(1))
                 {
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Pcl
 
                 ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                 RemoveSelection(0);
-                DisposePane(ref versionCache, ref referenceRunsStart);
+                DisposePane(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 parentCancel++;
@@ -900,8 +900,8 @@ namespace Mivoza.Pdf.Pcl
             {
                 nextKeywords = 0;
                 lineCollection = 0;
-                childContainer = versionCache;
-                captionDisposed = versionCache;
+                childContainer = currentRunsStart;
+                captionDisposed = currentRunsStart;
                 categoryID = referenceRunsStart;
                 int referencePosition = runs[categoryID];
                 categoryID++;
@@ -914,7 +914,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
                     RemoveSelection(0);
-                    DisposePane(ref versionCache, ref referenceRunsStart);
+                    DisposePane(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
                     count -= rowByteCount;
                     parentCancel++;

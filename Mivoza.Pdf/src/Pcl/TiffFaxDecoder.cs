@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 eolCount;
 		private Int32[] runs;
 		private Int32 referenceRunsStart;
-		private Int32 versionCache;
+		private Int32 currentRunsStart;
 		private Int32 nextKeywords;
 		private Int32 lineCollection;
 		private Int32 childContainer;
