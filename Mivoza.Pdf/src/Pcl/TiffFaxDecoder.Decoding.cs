@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (captionDisposed != childContainer)
             {
-                while (position <= nextKeywords && position < width)
+                while (position <= linePosition && position < width)
                 {
                     position += runs[categoryID] + runs[categoryID + 1];
                     categoryID += 2;
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Pcl
             childContainer = currentRunsStart;
             while (count > 0)
             {
-                nextKeywords = 0;
+                linePosition = 0;
                 lineCollection = 0;
                 captionDisposed = childContainer;
 
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Pcl
         {
             while (count > 0)
             {
-                nextKeywords = 0;
+                linePosition = 0;
                 lineCollection = 0;
                 captionDisposed = currentRunsStart;
                 childContainer = currentRunsStart;
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Pcl
         {
             runs[captionDisposed] = lineCollection + runLength;
             captionDisposed++;
-            nextKeywords += runLength;
+            linePosition += runLength;
             lineCollection = 0;
         }
 
@@ -528,27 +528,27 @@ namespace Mivoza.Pdf.Pcl
             {
                 RemoveSelection(0);
             }
-            if ((nextKeywords == width)) { }
+            if ((linePosition == width)) { }
             else
             {
-                while (nextKeywords > width && captionDisposed > childContainer)
+                while (linePosition > width && captionDisposed > childContainer)
                 {
                     captionDisposed--;
-                    nextKeywords -= runs[captionDisposed];
+                    linePosition -= runs[captionDisposed];
                 }
-                if (nextKeywords < width)
+                if (linePosition < width)
                 {
-                    if (nextKeywords < 0)
+                    if (linePosition < 0)
                     {
-                        nextKeywords = 0;
+                        linePosition = 0;
                     }
                     if ((captionDisposed - childContainer & 1) != 0)
                     {
                         RemoveSelection(0);
                     }
-                    RemoveSelection(width - nextKeywords);
+                    RemoveSelection(width - linePosition);
                 }
-                else if (nextKeywords > width)
+                else if (linePosition > width)
                 {
                     RemoveSelection(width);
                     RemoveSelection(0);
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Pcl
                     case 9:
                     case 11:
                         {
-                            nextKeywords += code.namesMap;
+                            linePosition += code.namesMap;
                             lineCollection += code.namesMap;
                             break;
                         }
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if ((whiteDone))
                 {
-                    if (nextKeywords >= width)
+                    if (linePosition >= width)
                     {
                         GenerateDrive(source);
                         return true;
@@ -632,7 +632,7 @@ namespace Mivoza.Pdf.Pcl
                             case 10:
                             case 11:
                                 {
-                                    nextKeywords += code.namesMap;
+                                    linePosition += code.namesMap;
                                     lineCollection += code.namesMap;
                                     break;
                                 }
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
                         }
                     } while (!blackDone);
-                    if (nextKeywords >= width)
+                    if (linePosition >= width)
                     {
                         GenerateDrive(source);
                         return true;
@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.Pcl
             BookmarkLoader code;
             bool stop = false;
 
-            while (nextKeywords < width && !stop)
+            while (linePosition < width && !stop)
             {
                 if (!ViewVector(out code, 7))
                 {
@@ -675,8 +675,8 @@ namespace Mivoza.Pdf.Pcl
                             BuildServer(ref referencePosition);
                             referencePosition += runs[categoryID];
                             categoryID++;
-                            lineCollection += referencePosition - nextKeywords;
-                            nextKeywords = referencePosition;
+                            lineCollection += referencePosition - linePosition;
+                            linePosition = referencePosition;
                             referencePosition += runs[categoryID];
                             categoryID++;
                             break;
@@ -705,7 +705,7 @@ namespace Mivoza.Pdf.Pcl
                                         case 10:
                                         case 11:
                                             {
-                                                nextKeywords += code.namesMap;
+                                                linePosition += code.namesMap;
                                                 lineCollection += code.namesMap;
                                                 break;
                                             }
@@ -737,7 +737,7 @@ namespace Mivoza.Pdf.Pcl
                                             case 9:
                                             case 11:
                                                 {
-                                                    nextKeywords += code.namesMap;
+                                                    linePosition += code.namesMap;
                                                     lineCollection += code.namesMap;
                                                     break;
                                                 }
@@ -770,7 +770,7 @@ namespace Mivoza.Pdf.Pcl
                                         case 9:
                                         case 11:
                                             {
-                                                nextKeywords += code.namesMap;
+                                                linePosition += code.namesMap;
                                                 lineCollection += code.namesMap;
                                                 break;
                                             }
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.Pcl
                                             case 10:
                                             case 11:
                                                 {
-                                                    nextKeywords += code.namesMap;
+                                                    linePosition += code.namesMap;
                                                     lineCollection += code.namesMap;
                                                     break;
                                                 }
@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.Pcl
                     case 3:
                         {
                             BuildServer(ref referencePosition);
-                            RemoveSelection(referencePosition - nextKeywords);
+                            RemoveSelection(referencePosition - linePosition);
                             referencePosition += runs[categoryID];
                             categoryID++;
                             break;
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Pcl
                     case 4:
                         {
                             BuildServer(ref referencePosition);
-                            RemoveSelection(referencePosition - nextKeywords + code.namesMap);
+                            RemoveSelection(referencePosition - linePosition + code.namesMap);
                             referencePosition += runs[categoryID];
                             categoryID++;
                             break;
@@ -838,21 +838,21 @@ namespace Mivoza.Pdf.Pcl
                     case 5:
                         {
                             BuildServer(ref referencePosition);
-                            RemoveSelection(referencePosition - nextKeywords - code.namesMap);
+                            RemoveSelection(referencePosition - linePosition - code.namesMap);
                             categoryID--;
                             referencePosition -= runs[categoryID];
                             break;
                         }
                     case 6:
                         {
-                            runs[captionDisposed] = width - nextKeywords;
+                            runs[captionDisposed] = width - linePosition;
                             captionDisposed++;
                             stop = true;
                             break;
                         }
                     case 12:
                         {
-                            runs[captionDisposed] = width - nextKeywords;
+                            runs[captionDisposed] = width - linePosition;
                             captionDisposed++;
                             if (!ProcessCondition(4))
                             {
@@ -872,7 +872,7 @@ namespace Mivoza.Pdf.Pcl
             }
             if (!stop && lineCollection != 0)
             {
-                if (lineCollection + nextKeywords < width)
+                if (lineCollection + linePosition < width)
                 {
                     if (!ProcessCondition(1))
                     {
@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.Pcl
         {
             while (count > 0)
             {
-                nextKeywords = 0;
+                linePosition = 0;
                 lineCollection = 0;
                 childContainer = currentRunsStart;
                 captionDisposed = currentRunsStart;
