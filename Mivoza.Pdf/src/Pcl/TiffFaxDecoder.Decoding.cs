@@ -447,7 +447,7 @@ namespace Mivoza.Pdf.Pcl
             while (count > 0)
             {
                 linePosition = 0;
-                lineCollection = 0;
+                pendingRunLength = 0;
                 captionDisposed = childContainer;
 
                 if (!AddAction())
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Pcl
             while (count > 0)
             {
                 linePosition = 0;
-                lineCollection = 0;
+                pendingRunLength = 0;
                 captionDisposed = currentRunsStart;
                 childContainer = currentRunsStart;
 
@@ -516,15 +516,15 @@ namespace Mivoza.Pdf.Pcl
 
         private void RemoveSelection(int runLength)
         {
-            runs[captionDisposed] = lineCollection + runLength;
+            runs[captionDisposed] = pendingRunLength + runLength;
             captionDisposed++;
             linePosition += runLength;
-            lineCollection = 0;
+            pendingRunLength = 0;
         }
 
         private void GenerateDrive(string source)
         {
-            if (lineCollection != 0)
+            if (pendingRunLength != 0)
             {
                 RemoveSelection(0);
             }
@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Pcl
                     case 11:
                         {
                             linePosition += code.namesMap;
-                            lineCollection += code.namesMap;
+                            pendingRunLength += code.namesMap;
                             break;
                         }
                     default:
@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Pcl
                             case 11:
                                 {
                                     linePosition += code.namesMap;
-                                    lineCollection += code.namesMap;
+                                    pendingRunLength += code.namesMap;
                                     break;
                                 }
                             default:
@@ -675,7 +675,7 @@ namespace Mivoza.Pdf.Pcl
                             BuildServer(ref referencePosition);
                             referencePosition += runs[categoryID];
                             categoryID++;
-                            lineCollection += referencePosition - linePosition;
+                            pendingRunLength += referencePosition - linePosition;
                             linePosition = referencePosition;
                             referencePosition += runs[categoryID];
                             categoryID++;
@@ -706,7 +706,7 @@ namespace Mivoza.Pdf.Pcl
                                         case 11:
                                             {
                                                 linePosition += code.namesMap;
-                                                lineCollection += code.namesMap;
+                                                pendingRunLength += code.namesMap;
                                                 break;
                                             }
                                         default:
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.Pcl
                                             case 11:
                                                 {
                                                     linePosition += code.namesMap;
-                                                    lineCollection += code.namesMap;
+                                                    pendingRunLength += code.namesMap;
                                                     break;
                                                 }
                                             default:
@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.Pcl
                                         case 11:
                                             {
                                                 linePosition += code.namesMap;
-                                                lineCollection += code.namesMap;
+                                                pendingRunLength += code.namesMap;
                                                 break;
                                             }
                                         default:
@@ -803,7 +803,7 @@ namespace Mivoza.Pdf.Pcl
                                             case 11:
                                                 {
                                                     linePosition += code.namesMap;
-                                                    lineCollection += code.namesMap;
+                                                    pendingRunLength += code.namesMap;
                                                     break;
                                                 }
                                             default:
@@ -870,9 +870,9 @@ namespace Mivoza.Pdf.Pcl
                         break;
                 }
             }
-            if (!stop && lineCollection != 0)
+            if (!stop && pendingRunLength != 0)
             {
-                if (lineCollection + linePosition < width)
+                if (pendingRunLength + linePosition < width)
                 {
                     if (!ProcessCondition(1))
                     {
@@ -899,7 +899,7 @@ namespace Mivoza.Pdf.Pcl
             while (count > 0)
             {
                 linePosition = 0;
-                lineCollection = 0;
+                pendingRunLength = 0;
                 childContainer = currentRunsStart;
                 captionDisposed = currentRunsStart;
                 categoryID = referenceRunsStart;

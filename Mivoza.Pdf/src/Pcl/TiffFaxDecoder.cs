@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 referenceRunsStart;
 		private Int32 currentRunsStart;
 		private Int32 linePosition;
-		private Int32 lineCollection;
+		private Int32 pendingRunLength;
 		private Int32 childContainer;
 		private Int32 captionDisposed;
 		private Int32 categoryID;
