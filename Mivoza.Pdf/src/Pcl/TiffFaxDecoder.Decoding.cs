@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Pcl
 
         private void BuildServer(ref int position)
         {
-            if (captionDisposed != childContainer)
+            if (captionDisposed != lineRunsStart)
             {
                 while (position <= linePosition && position < width)
                 {
@@ -443,27 +443,27 @@ namespace Mivoza.Pdf.Pcl
 
         private bool DisconnectDockingPane(byte[] buffer, int offset, int count)
         {
-            childContainer = currentRunsStart;
+            lineRunsStart = currentRunsStart;
             while (count > 0)
             {
                 linePosition = 0;
                 pendingRunLength = 0;
-                captionDisposed = childContainer;
+                captionDisposed = lineRunsStart;
 
                 if (!AddAction())
                 {
                     GenerateDrive("Fax3Decode1D");
-                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                     return false;
                 }
 
                 if (!ShowSelection("Fax3Decode1D"))
                 {
-                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 parentCancel++;
@@ -478,12 +478,12 @@ namespace Mivoza.Pdf.Pcl
                 linePosition = 0;
                 pendingRunLength = 0;
                 captionDisposed = currentRunsStart;
-                childContainer = currentRunsStart;
+                lineRunsStart = currentRunsStart;
 
                 if (!AddAction() || !ProcessCondition(1))
                 {
                     GenerateDrive("Fax3Decode2D");
-                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                     return false;
                 }
 
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                 RemoveSelection(0);
                 DisposePane(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Pcl
             if ((linePosition == width)) { }
             else
             {
-                while (linePosition > width && captionDisposed > childContainer)
+                while (linePosition > width && captionDisposed > lineRunsStart)
                 {
                     captionDisposed--;
                     linePosition -= runs[captionDisposed];
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         linePosition = 0;
                     }
-                    if ((captionDisposed - childContainer & 1) != 0)
+                    if ((captionDisposed - lineRunsStart & 1) != 0)
                     {
                         RemoveSelection(0);
                     }
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 2:
                         {
-                            if ((captionDisposed - childContainer & 1) != 0)
+                            if ((captionDisposed - lineRunsStart & 1) != 0)
                             {
                                 bool blackDone;
                                 do
@@ -900,7 +900,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 linePosition = 0;
                 pendingRunLength = 0;
-                childContainer = currentRunsStart;
+                lineRunsStart = currentRunsStart;
                 captionDisposed = currentRunsStart;
                 categoryID = referenceRunsStart;
                 int referencePosition = runs[categoryID];
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                     RemoveSelection(0);
                     DisposePane(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 DisposeTreeNode(13);
                 UnregisterSolution(13);
-                ExtractCondition(buffer, offset, runs, childContainer, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
                 return false;
             }
             return true;
