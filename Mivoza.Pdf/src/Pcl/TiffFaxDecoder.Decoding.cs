@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Pcl
 
         private void BuildServer(ref int position)
         {
-            if (captionDisposed != lineRunsStart)
+            if (nextRunIndex != lineRunsStart)
             {
                 while (position <= linePosition && position < width)
                 {
@@ -448,22 +448,22 @@ namespace Mivoza.Pdf.Pcl
             {
                 linePosition = 0;
                 pendingRunLength = 0;
-                captionDisposed = lineRunsStart;
+                nextRunIndex = lineRunsStart;
 
                 if (!AddAction())
                 {
                     GenerateDrive("Fax3Decode1D");
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
                 if (!ShowSelection("Fax3Decode1D"))
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 parentCancel++;
@@ -477,13 +477,13 @@ namespace Mivoza.Pdf.Pcl
             {
                 linePosition = 0;
                 pendingRunLength = 0;
-                captionDisposed = currentRunsStart;
+                nextRunIndex = currentRunsStart;
                 lineRunsStart = currentRunsStart;
 
                 if (!AddAction() || !ProcessCondition(1))
                 {
                     GenerateDrive("Fax3Decode2D");
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 RemoveSelection(0);
                 DisposePane(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
@@ -516,8 +516,8 @@ namespace Mivoza.Pdf.Pcl
 
         private void RemoveSelection(int runLength)
         {
-            runs[captionDisposed] = pendingRunLength + runLength;
-            captionDisposed++;
+            runs[nextRunIndex] = pendingRunLength + runLength;
+            nextRunIndex++;
             linePosition += runLength;
             pendingRunLength = 0;
         }
@@ -531,10 +531,10 @@ namespace Mivoza.Pdf.Pcl
             if ((linePosition == width)) { }
             else
             {
-                while (linePosition > width && captionDisposed > lineRunsStart)
+                while (linePosition > width && nextRunIndex > lineRunsStart)
                 {
-                    captionDisposed--;
-                    linePosition -= runs[captionDisposed];
+                    nextRunIndex--;
+                    linePosition -= runs[nextRunIndex];
                 }
                 if (linePosition < width)
                 {
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         linePosition = 0;
                     }
-                    if ((captionDisposed - lineRunsStart & 1) != 0)
+                    if ((nextRunIndex - lineRunsStart & 1) != 0)
                     {
                         RemoveSelection(0);
                     }
@@ -648,9 +648,9 @@ namespace Mivoza.Pdf.Pcl
                         GenerateDrive(source);
                         return true;
                     }
-                    if (runs[captionDisposed - 1] == 0 && (runs[captionDisposed - 2] == 0))
+                    if (runs[nextRunIndex - 1] == 0 && (runs[nextRunIndex - 2] == 0))
                     {
-                        captionDisposed -= 2;
+                        nextRunIndex -= 2;
                     }
                 }
             }
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 2:
                         {
-                            if ((captionDisposed - lineRunsStart & 1) != 0)
+                            if ((nextRunIndex - lineRunsStart & 1) != 0)
                             {
                                 bool blackDone;
                                 do
@@ -845,15 +845,15 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 6:
                         {
-                            runs[captionDisposed] = width - linePosition;
-                            captionDisposed++;
+                            runs[nextRunIndex] = width - linePosition;
+                            nextRunIndex++;
                             stop = true;
                             break;
                         }
                     case 12:
                         {
-                            runs[captionDisposed] = width - linePosition;
-                            captionDisposed++;
+                            runs[nextRunIndex] = width - linePosition;
+                            nextRunIndex++;
                             if (!ProcessCondition(4))
                             {
                                 FindClient(source);
@@ -901,7 +901,7 @@ namespace Mivoza.Pdf.Pcl
                 linePosition = 0;
                 pendingRunLength = 0;
                 lineRunsStart = currentRunsStart;
-                captionDisposed = currentRunsStart;
+                nextRunIndex = currentRunsStart;
                 categoryID = referenceRunsStart;
                 int referencePosition = runs[categoryID];
                 categoryID++;
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     RemoveSelection(0);
                     DisposePane(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 DisposeTreeNode(13);
                 UnregisterSolution(13);
-                ExtractCondition(buffer, offset, runs, lineRunsStart, captionDisposed, width);
+                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 return false;
             }
             return true;

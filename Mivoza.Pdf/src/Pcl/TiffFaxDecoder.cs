@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 linePosition;
 		private Int32 pendingRunLength;
 		private Int32 lineRunsStart;
-		private Int32 captionDisposed;
+		private Int32 nextRunIndex;
 		private Int32 categoryID;
 		private Boolean cancelCollection;
 		private byte[] categoryPosition;
