@@ -112,8 +112,8 @@ namespace Mivoza.Pdf.Pcl
             {
                 while (position <= linePosition && position < width)
                 {
-                    position += runs[categoryID] + runs[categoryID + 1];
-                    categoryID += 2;
+                    position += runs[referenceRunIndex] + runs[referenceRunIndex + 1];
+                    referenceRunIndex += 2;
                 }
             }
         }
@@ -490,9 +490,9 @@ namespace Mivoza.Pdf.Pcl
                 int oneDimensional = PublishAspect(1);
                 UnregisterSolution(1);
 
-                categoryID = referenceRunsStart;
-                int referencePosition = runs[categoryID];
-                categoryID++;
+                referenceRunIndex = referenceRunsStart;
+                int referencePosition = runs[referenceRunIndex];
+                referenceRunIndex++;
 
                 bool decoded = oneDimensional != 0
                     ? ShowSelection("Fax3Decode2D")
@@ -673,12 +673,12 @@ namespace Mivoza.Pdf.Pcl
                     case 1:
                         {
                             BuildServer(ref referencePosition);
-                            referencePosition += runs[categoryID];
-                            categoryID++;
+                            referencePosition += runs[referenceRunIndex];
+                            referenceRunIndex++;
                             pendingRunLength += referencePosition - linePosition;
                             linePosition = referencePosition;
-                            referencePosition += runs[categoryID];
-                            categoryID++;
+                            referencePosition += runs[referenceRunIndex];
+                            referenceRunIndex++;
                             break;
                         }
                     case 2:
@@ -823,24 +823,24 @@ namespace Mivoza.Pdf.Pcl
                         {
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition);
-                            referencePosition += runs[categoryID];
-                            categoryID++;
+                            referencePosition += runs[referenceRunIndex];
+                            referenceRunIndex++;
                             break;
                         }
                     case 4:
                         {
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition + code.namesMap);
-                            referencePosition += runs[categoryID];
-                            categoryID++;
+                            referencePosition += runs[referenceRunIndex];
+                            referenceRunIndex++;
                             break;
                         }
                     case 5:
                         {
                             BuildServer(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition - code.namesMap);
-                            categoryID--;
-                            referencePosition -= runs[categoryID];
+                            referenceRunIndex--;
+                            referencePosition -= runs[referenceRunIndex];
                             break;
                         }
                     case 6:
@@ -902,9 +902,9 @@ namespace Mivoza.Pdf.Pcl
                 pendingRunLength = 0;
                 lineRunsStart = currentRunsStart;
                 nextRunIndex = currentRunsStart;
-                categoryID = referenceRunsStart;
-                int referencePosition = runs[categoryID];
-                categoryID++;
+                referenceRunIndex = referenceRunsStart;
+                int referencePosition = runs[referenceRunIndex];
+                referenceRunIndex++;
                 bool decoded = JoinDatabase("Fax4Decode", referencePosition);
                 if (decoded && eolCount != 0)
                 {

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 pendingRunLength;
 		private Int32 lineRunsStart;
 		private Int32 nextRunIndex;
-		private Int32 categoryID;
+		private Int32 referenceRunIndex;
 		private Boolean cancelCollection;
 		private byte[] categoryPosition;
 		private Int32 parentSession;
