@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Pcl
                 timerID = PcitureDictionary.currentWrapper;
             }
 
-            categoryPosition = twoDimensional ? new byte[rowByteCount + 1] : null;
+            referenceLine = twoDimensional ? new byte[rowByteCount + 1] : null;
             return true;
         }
 

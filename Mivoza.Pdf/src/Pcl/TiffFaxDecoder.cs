@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 nextRunIndex;
 		private Int32 referenceRunIndex;
 		private Boolean cancelCollection;
-		private byte[] categoryPosition;
+		private byte[] referenceLine;
 		private Int32 parentSession;
 		private Int32 idInstance;
 		private Int32 parentCancel;
