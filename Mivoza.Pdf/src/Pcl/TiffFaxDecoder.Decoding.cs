@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
                 runs[referenceRunsStart + 1] = 0;
             }
 
-            parentCancel = 0;
+            decodedRowCount = 0;
 
             return true;
         }
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Pcl
                 ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 offset += rowByteCount;
                 count -= rowByteCount;
-                parentCancel++;
+                decodedRowCount++;
             }
             return true;
         }
@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Pcl
                 DisposePane(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
                 count -= rowByteCount;
-                parentCancel++;
+                decodedRowCount++;
             }
             return true;
         }
@@ -917,7 +917,7 @@ namespace Mivoza.Pdf.Pcl
                     DisposePane(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
                     count -= rowByteCount;
-                    parentCancel++;
+                    decodedRowCount++;
                     continue;
                 }
                 DisposeTreeNode(13);

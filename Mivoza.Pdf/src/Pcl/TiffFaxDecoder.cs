@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
 		private byte[] referenceLine;
 		private Int32 parentSession;
 		private Int32 idInstance;
-		private Int32 parentCancel;
+		private Int32 decodedRowCount;
 		private byte[] uriEnabled;
 		private Int32 outputCount;
 		private TiffCompression lockPosition;
