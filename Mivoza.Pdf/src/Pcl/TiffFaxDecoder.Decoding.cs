@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal bool ExtractPane(byte[] buffer, int offset, int count, short flags)
         {
-            switch (childCancel)
+            switch (compression)
             {
                 case TiffCompression.currentWrapper:
                     {
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool PrintComponent()
         {
-            bool twoDimensional = childCancel == TiffCompression.namesMap || childCancel == TiffCompression.rootName;
+            bool twoDimensional = compression == TiffCompression.namesMap || compression == TiffCompression.rootName;
             runs = null;
 
             int runCount = (width + 31) / 32 * 32;
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Pcl
             currentRunsStart = 0;
             referenceRunsStart = twoDimensional ? runCount : -1;
 
-            if (childCancel == TiffCompression.namesMap)
+            if (compression == TiffCompression.namesMap)
             {
                 timerID = PcitureDictionary.currentWrapper;
             }

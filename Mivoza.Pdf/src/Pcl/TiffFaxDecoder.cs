@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
 		private byte[] uriEnabled;
 		private Int32 outputCount;
 		private TiffCompression lockPosition;
-		private TiffCompression childCancel;
+		private TiffCompression compression;
 		private Int32 generatorList;
 		private Int32 categoryHeader;
 		private byte[] sessionCount;
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
 			// All six arguments are stored as given without null or range checks; captionPosition
 			// keeps the caller's list instance, so later changes the caller makes to that list are
 			// seen here.
-			this.childCancel = compression;
+			this.compression = compression;
 			this.width = width;
 			this.height = height;
 			this.rowsPerStrip = rowsPerStrip;
