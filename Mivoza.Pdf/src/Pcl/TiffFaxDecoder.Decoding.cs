@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     sessionCount = strips[iRow];
 
-                    generatorList = 0;
+                    inputPosition = 0;
                     categoryHeader = sessionCount.Length;
 
                     PrintComponent();
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool EditFile()
         {
-            return generatorList >= categoryHeader;
+            return inputPosition >= categoryHeader;
         }
 
         private int PublishAspect(int bitCount)
@@ -300,8 +300,8 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
-                    generatorList++;
+                    bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                    inputPosition++;
                     bitsAvailable += 8;
                 }
             }
@@ -322,8 +322,8 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
-                    generatorList++;
+                    bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                    inputPosition++;
                     bitsAvailable += 8;
                     if (bitsAvailable < bitCount)
                     {
@@ -333,8 +333,8 @@ namespace Mivoza.Pdf.Pcl
                         }
                         else
                         {
-                            bitAccumulator |= bitOrderTable[sessionCount[generatorList]] << bitsAvailable;
-                            generatorList++;
+                            bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                            inputPosition++;
                             bitsAvailable += 8;
                         }
                     }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 outputCount;
 		private TiffCompression lockPosition;
 		private TiffCompression compression;
-		private Int32 generatorList;
+		private Int32 inputPosition;
 		private Int32 categoryHeader;
 		private byte[] sessionCount;
 		/// <summary>
