@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
                     sessionCount = strips[iRow];
 
                     inputPosition = 0;
-                    categoryHeader = sessionCount.Length;
+                    inputLength = sessionCount.Length;
 
                     PrintComponent();
 
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool EditFile()
         {
-            return inputPosition >= categoryHeader;
+            return inputPosition >= inputLength;
         }
 
         private int PublishAspect(int bitCount)

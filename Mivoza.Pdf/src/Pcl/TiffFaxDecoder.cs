@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
 		private TiffCompression lockPosition;
 		private TiffCompression compression;
 		private Int32 inputPosition;
-		private Int32 categoryHeader;
+		private Int32 inputLength;
 		private byte[] sessionCount;
 		/// <summary>
 		/// The parameter names shadow the constants of the same names inside this constructor, so
