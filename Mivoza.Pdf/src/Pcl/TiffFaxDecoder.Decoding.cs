@@ -29,10 +29,10 @@ namespace Mivoza.Pdf.Pcl
 
                 if (iRow != curRow)
                 {
-                    sessionCount = strips[iRow];
+                    input = strips[iRow];
 
                     inputPosition = 0;
-                    inputLength = sessionCount.Length;
+                    inputLength = input.Length;
 
                     PrintComponent();
 
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                    bitAccumulator |= bitOrderTable[input[inputPosition]] << bitsAvailable;
                     inputPosition++;
                     bitsAvailable += 8;
                 }
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                    bitAccumulator |= bitOrderTable[input[inputPosition]] << bitsAvailable;
                     inputPosition++;
                     bitsAvailable += 8;
                     if (bitsAvailable < bitCount)
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                         else
                         {
-                            bitAccumulator |= bitOrderTable[sessionCount[inputPosition]] << bitsAvailable;
+                            bitAccumulator |= bitOrderTable[input[inputPosition]] << bitsAvailable;
                             inputPosition++;
                             bitsAvailable += 8;
                         }

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
 		private TiffCompression compression;
 		private Int32 inputPosition;
 		private Int32 inputLength;
-		private byte[] sessionCount;
+		private byte[] input;
 		/// <summary>
 		/// The parameter names shadow the constants of the same names inside this constructor, so
 		/// the body reads the arguments, not the constant values.
