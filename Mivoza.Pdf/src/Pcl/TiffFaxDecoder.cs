@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	internal partial class TiffFaxDecoder
 	{
 		private const int optionsMap = 1;
-		private const byte currentWrapper = (byte)0;
+		private const byte CodeNull = (byte)0;
 		private const byte namesMap = (byte)1;
 		private const byte rootName = (byte)2;
 		private const byte nameInitialized = (byte)3;
