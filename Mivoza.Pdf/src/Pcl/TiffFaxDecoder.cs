@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
 		private const int optionsMap = 1;
 		private const byte CodeNull = (byte)0;
 		private const byte CodePass = (byte)1;
-		private const byte rootName = (byte)2;
+		private const byte CodeHorizontal = (byte)2;
 		private const byte nameInitialized = (byte)3;
 		private const byte childCategory = (byte)4;
 		private const byte valuesHeader = (byte)5;
