@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeNull = (byte)0;
 		private const byte CodePass = (byte)1;
 		private const byte CodeHorizontal = (byte)2;
-		private const byte nameInitialized = (byte)3;
+		private const byte CodeVertical0 = (byte)3;
 		private const byte childCategory = (byte)4;
 		private const byte valuesHeader = (byte)5;
 		private const byte reasonHeader = (byte)6;
