@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodePass = (byte)1;
 		private const byte CodeHorizontal = (byte)2;
 		private const byte CodeVertical0 = (byte)3;
-		private const byte childCategory = (byte)4;
+		private const byte CodeVerticalRight = (byte)4;
 		private const byte valuesHeader = (byte)5;
 		private const byte reasonHeader = (byte)6;
 		private const byte rootOptions = (byte)7;
