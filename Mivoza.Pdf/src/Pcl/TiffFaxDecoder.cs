@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeHorizontal = (byte)2;
 		private const byte CodeVertical0 = (byte)3;
 		private const byte CodeVerticalRight = (byte)4;
-		private const byte valuesHeader = (byte)5;
+		private const byte CodeVerticalLeft = (byte)5;
 		private const byte reasonHeader = (byte)6;
 		private const byte rootOptions = (byte)7;
 		private const byte currentName = (byte)8;
