@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeVerticalRight = (byte)4;
 		private const byte CodeVerticalLeft = (byte)5;
 		private const byte CodeExtension = (byte)6;
-		private const byte rootOptions = (byte)7;
+		private const byte CodeTerminatingWhite = (byte)7;
 		private const byte currentName = (byte)8;
 		private const byte syncObjectEnabled = (byte)9;
 		private const byte versionToken = (byte)10;
