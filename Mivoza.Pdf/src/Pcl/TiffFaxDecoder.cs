@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeTerminatingWhite = (byte)7;
 		private const byte CodeTerminatingBlack = (byte)8;
 		private const byte CodeMakeUpWhite = (byte)9;
-		private const byte versionToken = (byte)10;
+		private const byte CodeMakeUpBlack = (byte)10;
 		private const byte log = (byte)11;
 		private const byte captionHeader = (byte)12;
 		private Int32 width;
