@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeTerminatingBlack = (byte)8;
 		private const byte CodeMakeUpWhite = (byte)9;
 		private const byte CodeMakeUpBlack = (byte)10;
-		private const byte log = (byte)11;
+		private const byte CodeMakeUp = (byte)11;
 		private const byte captionHeader = (byte)12;
 		private Int32 width;
 		private Int32 height;
