@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 		private const byte CodeMakeUpWhite = (byte)9;
 		private const byte CodeMakeUpBlack = (byte)10;
 		private const byte CodeMakeUp = (byte)11;
-		private const byte captionHeader = (byte)12;
+		private const byte CodeEol = (byte)12;
 		private Int32 width;
 		private Int32 height;
 		private Int32 rowsPerStrip;
