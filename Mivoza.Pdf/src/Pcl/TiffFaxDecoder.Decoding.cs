@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
     {
         #region Fields
 
-        private static readonly int[] activeMessage;
+        private static readonly int[] modeTable;
         private static readonly int[] nextOptions;
         private static readonly int[] outputPosition;
         private static readonly byte[] logList;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(activeMessage, PublishAspect(bitCount));
+            code = BookmarkLoader.AttachPane(modeTable, PublishAspect(bitCount));
             UnregisterSolution(code.currentWrapper);
             return true;
         }
