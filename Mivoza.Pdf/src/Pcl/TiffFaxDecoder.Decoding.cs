@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
         #region Fields
 
         private static readonly int[] modeTable;
-        private static readonly int[] nextOptions;
+        private static readonly int[] whiteTable;
         private static readonly int[] outputPosition;
         private static readonly byte[] logList;
         private static readonly byte[] variableEnabled;
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(black ? outputPosition : nextOptions, PublishAspect(bitCount));
+            code = BookmarkLoader.AttachPane(black ? outputPosition : whiteTable, PublishAspect(bitCount));
             UnregisterSolution(code.currentWrapper);
             return true;
         }
