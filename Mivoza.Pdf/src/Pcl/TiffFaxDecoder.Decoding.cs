@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 
         private static readonly int[] modeTable;
         private static readonly int[] whiteTable;
-        private static readonly int[] outputPosition;
+        private static readonly int[] blackTable;
         private static readonly byte[] logList;
         private static readonly byte[] variableEnabled;
         private static readonly byte[] cancelMap;
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(black ? outputPosition : whiteTable, PublishAspect(bitCount));
+            code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, PublishAspect(bitCount));
             UnregisterSolution(code.currentWrapper);
             return true;
         }
