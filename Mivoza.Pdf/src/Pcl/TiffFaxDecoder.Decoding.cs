@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
         private static readonly int[] modeTable;
         private static readonly int[] whiteTable;
         private static readonly int[] blackTable;
-        private static readonly byte[] logList;
+        private static readonly byte[] fillMasks;
         private static readonly byte[] variableEnabled;
         private static readonly byte[] cancelMap;
 
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        buffer[index] &= (byte)~(logList[run] >> bit);
+                        buffer[index] &= (byte)~(fillMasks[run] >> bit);
                     }
                     position += runs[start];
                 }
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        buffer[index] |= (byte)((int)logList[run] >> bit);
+                        buffer[index] |= (byte)((int)fillMasks[run] >> bit);
                     }
                     position += runs[start + 1];
                 }
