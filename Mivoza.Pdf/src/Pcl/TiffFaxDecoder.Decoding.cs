@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
         private static readonly int[] whiteTable;
         private static readonly int[] blackTable;
         private static readonly byte[] fillMasks;
-        private static readonly byte[] variableEnabled;
+        private static readonly byte[] bitReverseTable;
         private static readonly byte[] cancelMap;
 
         #endregion
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
             bitAccumulator = 0;
             eolCount = 0;
 
-            bitOrderTable = fillOrder == 1 ? variableEnabled : cancelMap;
+            bitOrderTable = fillOrder == 1 ? bitReverseTable : cancelMap;
 
             if (referenceRunsStart >= 0)
             {
