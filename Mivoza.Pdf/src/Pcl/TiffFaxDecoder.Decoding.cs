@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
         private static readonly int[] blackTable;
         private static readonly byte[] fillMasks;
         private static readonly byte[] bitReverseTable;
-        private static readonly byte[] cancelMap;
+        private static readonly byte[] noBitReverseTable;
 
         #endregion
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
             bitAccumulator = 0;
             eolCount = 0;
 
-            bitOrderTable = fillOrder == 1 ? bitReverseTable : cancelMap;
+            bitOrderTable = fillOrder == 1 ? bitReverseTable : noBitReverseTable;
 
             if (referenceRunsStart >= 0)
             {
