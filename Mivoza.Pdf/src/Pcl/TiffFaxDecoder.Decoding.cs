@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 
         #region faxdecode
 
-        internal Mivoza.Pdf.Core.PdfBlockStream Exit()
+        internal Mivoza.Pdf.Core.PdfBlockStream Decode()
         {
             var _writer = new Mivoza.Pdf.Core.PdfBlockStream();
 

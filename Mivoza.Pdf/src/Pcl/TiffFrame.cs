@@ -666,7 +666,7 @@ namespace Mivoza.Pdf.Pcl
 								}
 								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
 
-								filterStream = decodingStream.Exit();
+								filterStream = decodingStream.Decode();
 							}
 							else
 							{
