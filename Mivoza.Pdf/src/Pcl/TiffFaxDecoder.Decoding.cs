@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
             return _writer;
         }
 
-        internal bool FormatFunction()
+        internal bool Setup()
         {
             return PrintComponent();
         }
