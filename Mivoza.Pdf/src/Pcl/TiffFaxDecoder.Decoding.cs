@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 
                     PrintComponent();
 
-                    CloseConfig((short)0);
+                    PrepareDecode((short)0);
 
                     curRow = iRow;
                 }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
             return PrintComponent();
         }
 
-        internal bool CloseConfig(short options)
+        internal bool PrepareDecode(short options)
         {
             bitsAvailable = 0;
             bitAccumulator = 0;
