@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
                     curRow = iRow;
                 }
 
-                ExtractPane(buffer, 0, rowByteCount, 0);
+                DecodeRows(buffer, 0, rowByteCount, 0);
 
                 _writer.Write(buffer, 0, rowByteCount);
             }
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        internal bool ExtractPane(byte[] buffer, int offset, int count, short flags)
+        internal bool DecodeRows(byte[] buffer, int offset, int count, short flags)
         {
             switch (compression)
             {
@@ -98,12 +98,12 @@ namespace Mivoza.Pdf.Pcl
 
         internal bool PrintSymbol(byte[] buffer, int offset, int count, short flags)
         {
-            return ExtractPane(buffer, offset, count, flags);
+            return DecodeRows(buffer, offset, count, flags);
         }
 
         internal bool ClearStream(byte[] buffer, int offset, int count, short flags)
         {
-            return ExtractPane(buffer, offset, count, flags);
+            return DecodeRows(buffer, offset, count, flags);
         }
 
         private void BuildServer(ref int position)
