@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Pcl
         protected internal override void BuildServer(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, PdfContentStreamOperatorType operatorType)
         {
             // A plain string has no preceding kerning value, so the start offset is zero.
-            PdfCosArray replacement = NavigateContext(state, emulator, text, 0);
+            PdfCosArray replacement = RedactString(state, emulator, text, 0);
 
             if (replacement != null)
             {
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (item != null)
                 {
-                    PdfCosArray replaced = NavigateContext(state, context, item, lastAdjustment);
+                    PdfCosArray replaced = RedactString(state, context, item, lastAdjustment);
 
                     if (replaced != null)
                     {
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Pcl
         /// Returns null when the font is unknown, has no metrics, or no glyph is covered; the
         /// caller then keeps the original string.
         /// </summary>
-        private PdfCosArray NavigateContext(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, Double startX)
+        private PdfCosArray RedactString(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, Double startX)
         {
             PdfCosArray result = null;
 
