@@ -208,17 +208,17 @@ namespace Mivoza.Pdf.Pcl
         /// Returns null when the font is unknown, has no metrics, or no glyph is covered; the
         /// caller then keeps the original string.
         /// </summary>
-        private PdfCosArray RedactString(PdfGraphicsState state, PageParsingContext emulator, PdfCosString text, Double startX)
+        private PdfCosArray RedactString(PdfGraphicsState state, PageParsingContext context, PdfCosString text, Double startX)
         {
             PdfCosArray result = null;
 
             Byte[] bytes = text.BinaryValue;
 
-            RedactionContext redactContext = emulator as RedactionContext;
+            RedactionContext redactContext = context as RedactionContext;
 
-            if (emulator.HideSymbol.ContainsKey(state.FontDictionary))
+            if (context.HideSymbol.ContainsKey(state.FontDictionary))
             {
-                FontDecoder fontDecoder = emulator.HideSymbol[state.FontDictionary];
+                FontDecoder fontDecoder = context.HideSymbol[state.FontDictionary];
                 List<PdfTextGlyph> glyphs = fontDecoder.OpenPath(bytes);
 
                 Int32 j;
@@ -239,9 +239,9 @@ namespace Mivoza.Pdf.Pcl
                 fragment.TransformedFontSize = state.FontSize * scale.Y;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 
-                if (emulator.ToggleDirectory.ContainsKey(state.FontDictionary))
+                if (context.ToggleDirectory.ContainsKey(state.FontDictionary))
                 {
-                    PdfFontMetrics metrics = emulator.ToggleDirectory[state.FontDictionary];
+                    PdfFontMetrics metrics = context.ToggleDirectory[state.FontDictionary];
                     DisconnectDockingPane(fragment, state, metrics, null);
 
                     // Walks backwards so removing an entry does not shift indices still to be
