@@ -68,9 +68,9 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
-                PageParsingContext emulator = (context as PageParsingContext);
+                PageParsingContext pageContext = (context as PageParsingContext);
 
-                PdfCosDictionary resources = emulator.PublishSymbol;
+                PdfCosDictionary resources = pageContext.PublishSymbol;
                 PdfCosName xObjectName = objectOperands[0] as PdfCosName;
 
                 PdfCosStream xObject = FindXObjectInResources(resources, xObjectName);
