@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // The image stream is edited in place, so the Do operator is re-emitted
                         // unchanged and draws the blanked image.
-                        SaveDisk(graphicsState.Peek(), context as RedactionContext, xObject);
+                        RedactImage(graphicsState.Peek(), context as RedactionContext, xObject);
                         PdfTokenWriter.WriteText(outputStream, xObjectName.Value + " Do\n");
                     }
                     else if (subtype == "/Form")
@@ -378,7 +378,7 @@ namespace Mivoza.Pdf.Pcl
         /// Blanks the parts of an image covered by image-type areas and rewrites the image stream
         /// in place.
         /// </summary>
-        private void SaveDisk(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream imageStream)
+        private void RedactImage(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream imageStream)
         {
             // Images occupy the unit square in image space, so its corners under the CTM give the
             // image outline on the page.
