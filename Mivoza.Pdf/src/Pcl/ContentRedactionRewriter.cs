@@ -476,11 +476,11 @@ namespace Mivoza.Pdf.Pcl
 
                             for (Int32 n = 0; n < clipped.Length - 1; n++)
                             {
-                                ShowOptions((Int32)clipped[n].X, (Int32)clipped[n].Y, (Int32)clipped[n + 1].X, (Int32)clipped[n + 1].Y, rows, minY);
+                                RasterizeEdge((Int32)clipped[n].X, (Int32)clipped[n].Y, (Int32)clipped[n + 1].X, (Int32)clipped[n + 1].Y, rows, minY);
                             }
 
                             // Closing edge from the last point back to the first.
-                            ShowOptions((Int32)clipped[clipped.Length - 1].X, (Int32)clipped[clipped.Length - 1].Y, (Int32)clipped[0].X, (Int32)clipped[0].Y, rows, minY);
+                            RasterizeEdge((Int32)clipped[clipped.Length - 1].X, (Int32)clipped[clipped.Length - 1].Y, (Int32)clipped[0].X, (Int32)clipped[0].Y, rows, minY);
 
                             for (Int32 row = 0; row < rows.Length; row++)
                             {
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Pcl
         /// Rasterises one polygon edge into per-row span ends: the first X recorded for a row is
         /// stored in slot 0, later ones overwrite slot 1.
         /// </summary>
-        private void ShowOptions(Int32 x0, Int32 y0, Int32 x1, Int32 y1, Int32[][] rows, Int32 rowOffset)
+        private void RasterizeEdge(Int32 x0, Int32 y0, Int32 x1, Int32 y1, Int32[][] rows, Int32 rowOffset)
         {
             if (y0 > y1)
             {
