@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // The form stream is rewritten in place before its Do operator is
                         // re-emitted.
-                        GenerateOutline(graphicsState.Peek(), context as RedactionContext, xObject);
+                        RedactForm(graphicsState.Peek(), context as RedactionContext, xObject);
                         PdfTokenWriter.WriteText(outputStream, xObjectName.Value + " Do\n");
                     }
                 }
@@ -697,7 +697,7 @@ namespace Mivoza.Pdf.Pcl
         /// Rewrites a form XObject's content with the same areas, in the form's own coordinate
         /// space, replacing its stream with the result.
         /// </summary>
-        private void GenerateOutline(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream form)
+        private void RedactForm(PdfGraphicsState state, RedactionContext redactContext, PdfCosStream form)
         {
             for (Int32 i = 0; i < formStack.Count; i++)
             {
