@@ -173,11 +173,11 @@ namespace Mivoza.Pdf.Pcl
     }
     internal class PfmReader
     {
-        protected string optionsMap;
+        protected string fileName;
 
         internal PfmReader(string fileName)
         {
-            this.optionsMap = fileName;
+            this.fileName = fileName;
         }
 
         internal Type1FontMetrics PrintDevice(System.IO.Stream pfmStream)
@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Pcl
 
             if (familyName == "")
             {
-                int nameStart = this.optionsMap.LastIndexOf("\\");
+                int nameStart = this.fileName.LastIndexOf("\\");
                 nameStart = nameStart == -1 ? 0 : nameStart + 1;
-                int nameEnd = this.optionsMap.LastIndexOf(".");
-                nameEnd = nameEnd == -1 ? this.optionsMap.Length : nameEnd;
-                familyName = this.optionsMap.Substring(nameStart, nameEnd - nameStart);
+                int nameEnd = this.fileName.LastIndexOf(".");
+                nameEnd = nameEnd == -1 ? this.fileName.Length : nameEnd;
+                familyName = this.fileName.Substring(nameStart, nameEnd - nameStart);
             }
 
             int[] glyphWidths = ReadWidths(stream, (long)memLayout.extentTable, memLayout.firstChar, memLayout.lastChar);
