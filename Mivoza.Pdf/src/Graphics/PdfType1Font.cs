@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
                 // metadata receives three lengths, which are written as Length1, Length2 and
                 // Length3. The block stream is disposed once its data has been copied into the
                 // font program.
-                PdfBlockStream sourceStream = Pcl.PfbReader.GenerateConnection(fontStream, out metadata);
+                PdfBlockStream sourceStream = Pcl.PfbReader.Read(fontStream, out metadata);
 
                 PdfCosStream fontProgram = new PdfCosStream();
                 fontProgram.InternalStream = Pcl.StreamFilters.FlateEncode(sourceStream);

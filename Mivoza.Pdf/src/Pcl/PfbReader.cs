@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     {
         #region Public Methods
 
-        internal static PdfBlockStream GenerateConnection(System.IO.Stream pfbStream, out Int32[] sectionLengths)
+        internal static PdfBlockStream Read(System.IO.Stream pfbStream, out Int32[] sectionLengths)
         {
 
             var length = (int)pfbStream.Length;
