@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
             else
             {
                 var parser = new Pcl.PfmReader("");
-                xfont = parser.PrintDevice(metricsStream);
+                xfont = parser.ReadMetrics(metricsStream);
             }
 
             // This must run before LoadFontMetrics, which reads the descriptor back from

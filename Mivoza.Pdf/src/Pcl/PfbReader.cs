@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Pcl
             this.fileName = fileName;
         }
 
-        internal Type1FontMetrics PrintDevice(System.IO.Stream pfmStream)
+        internal Type1FontMetrics ReadMetrics(System.IO.Stream pfmStream)
         {
             LittleEndianReader stream = new LittleEndianReader(pfmStream);
 
