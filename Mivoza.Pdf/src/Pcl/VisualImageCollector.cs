@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class VisualImageCollector: PdfContentParser
 	{
-		private bool syncObjectEnabled;
+		private bool decodeImages;
 		private List<PdfVisualImage> versionToken;
 		private List<object> formChain;
 
@@ -32,11 +32,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.syncObjectEnabled;
+				return this.decodeImages;
 			}
 			set
 			{
-				this.syncObjectEnabled = value;
+				this.decodeImages = value;
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
 						PdfVisualImage imageContext = null;
 						// Only when this flag is set is the image data decoded; otherwise just the
 						// header values are read and the stream object is kept.
-						if (this.syncObjectEnabled)
+						if (this.decodeImages)
 						{
 							imageContext = PdfImageDecoder.Decode(stream, false, true, null);
 						}
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Pcl
 						var formCollector = new VisualImageCollector(pdfGraphicsState);
 						stream[PdfNames.Parent] = this.context as PdfCosDictionary;
 						formCollector.Context = stream;
-						formCollector.UnregisterSolution = this.syncObjectEnabled;
+						formCollector.UnregisterSolution = this.decodeImages;
 						formCollector.formChain = chain;
 						// Parent is set only for the duration of the nested parse and cleared
 						// afterwards, so the form's resources can be looked up while the child
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
 					element.DpiY = element.Height * 72 / element.DisplayHeight;
 				}
 				// HandleInlineImage skips the separator after the dictionary.
-				var contentStreamContainer = HandleInlineImage(new PdfContentStreamContainer(this.context as PdfCosDictionaryContainer), pdfCosDictionary, this.syncObjectEnabled);
+				var contentStreamContainer = HandleInlineImage(new PdfContentStreamContainer(this.context as PdfCosDictionaryContainer), pdfCosDictionary, this.decodeImages);
 				if (contentStreamContainer != null)
 				{
 					element.ImageStream = contentStreamContainer.ImageStream;
