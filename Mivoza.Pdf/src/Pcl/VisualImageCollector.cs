@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
 			this.versionToken = new List<PdfVisualImage>();
 		}
 
-		internal bool UnregisterSolution
+		internal bool DecodeImages
 		{
 			get
 			{
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Pcl
 						var formCollector = new VisualImageCollector(pdfGraphicsState);
 						stream[PdfNames.Parent] = this.context as PdfCosDictionary;
 						formCollector.Context = stream;
-						formCollector.UnregisterSolution = this.decodeImages;
+						formCollector.DecodeImages = this.decodeImages;
 						formCollector.formChain = chain;
 						// Parent is set only for the duration of the nested parse and cleared
 						// afterwards, so the form's resources can be looked up while the child
