@@ -15,17 +15,17 @@ namespace Mivoza.Pdf.Pcl
 	internal class VisualImageCollector: PdfContentParser
 	{
 		private bool decodeImages;
-		private List<PdfVisualImage> versionToken;
+		private List<PdfVisualImage> images;
 		private List<object> formChain;
 
 		internal VisualImageCollector()
 		{
-			this.versionToken = new List<PdfVisualImage>();
+			this.images = new List<PdfVisualImage>();
 		}
 
 		internal VisualImageCollector(PdfGraphicsState optionsMap) : base(optionsMap)
 		{
-			this.versionToken = new List<PdfVisualImage>();
+			this.images = new List<PdfVisualImage>();
 		}
 
 		internal bool DecodeImages
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.versionToken;
+				return this.images;
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							imageContext.DpiY = imageContext.Height * 72 / imageContext.DisplayHeight;
 						}
-						this.versionToken.Add(imageContext);
+						this.images.Add(imageContext);
 						return;
 					}
 					else if (text == "/Form")
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Pcl
 						stream[PdfNames.Parent] = null;
 						for (var i = 0; i < formCollector.ProcessCondition.Count; i++)
 						{
-							this.versionToken.Add(formCollector.ProcessCondition[i]);
+							this.images.Add(formCollector.ProcessCondition[i]);
 						}
 						return;
 					}
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Pcl
 						element.BitsPerComponent = pdfCosDictionary.GetIntValue("/BPC", 0);
 					}
 				}
-				this.versionToken.Add(element);
+				this.images.Add(element);
 			}
 		}
 	}
