@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal List<PdfVisualImage> ProcessCondition
+		internal List<PdfVisualImage> Images
 		{
 			get
 			{
@@ -156,9 +156,9 @@ namespace Mivoza.Pdf.Pcl
 						// runs.
 						formCollector.ParseContent(stream.DecodedStream, false, true);
 						stream[PdfNames.Parent] = null;
-						for (var i = 0; i < formCollector.ProcessCondition.Count; i++)
+						for (var i = 0; i < formCollector.Images.Count; i++)
 						{
-							this.images.Add(formCollector.ProcessCondition[i]);
+							this.images.Add(formCollector.Images[i]);
 						}
 						return;
 					}
