@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 			this.images = new List<PdfVisualImage>();
 		}
 
-		internal VisualImageCollector(PdfGraphicsState optionsMap) : base(optionsMap)
+		internal VisualImageCollector(PdfGraphicsState state) : base(state)
 		{
 			this.images = new List<PdfVisualImage>();
 		}
