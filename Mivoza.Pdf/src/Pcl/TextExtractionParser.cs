@@ -14,12 +14,12 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// This holds the fragments in drawing order, including fragments from nested forms.
         /// </summary>
-        protected List<PdfTextFragment> previousUri;
+        protected List<PdfTextFragment> fragments;
         PdfContentStreamOperatorType lastOperator;
 
         public TextExtractionParser()
         {
-            previousUri = new List<PdfTextFragment>();
+            fragments = new List<PdfTextFragment>();
             lastOperator = PdfContentStreamOperatorType.Stroke;
 
         }
@@ -27,12 +27,12 @@ namespace Mivoza.Pdf.Pcl
         internal TextExtractionParser(PdfGraphicsState initialState)
             : base(initialState)
         {
-            previousUri = new List<PdfTextFragment>();
+            fragments = new List<PdfTextFragment>();
             lastOperator = PdfContentStreamOperatorType.Stroke;
         }
 
         internal List<PdfTextFragment> PrintComponent
-        { get { return this.previousUri; } }
+        { get { return this.fragments; } }
 
         public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
         {
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
                         // before them.
                         for (int i = 0; i < t.PrintComponent.Count; i++)
                         {
-                            this.previousUri.Add(t.PrintComponent[i]);
+                            this.fragments.Add(t.PrintComponent[i]);
                         }
                     }
                 }
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Pcl
                     fragment.PostScriptFontName = gs.GetFontName();
                     fragment.FormatFile = gs.FontDictionary;
                     fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
-                    previousUri.Add(fragment);
+                    fragments.Add(fragment);
                     DisposePane(fragment, gs);
                     if (tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
                     {
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Pcl
                 fragment.PostScriptFontName = gs.GetFontName();
                 fragment.FormatFile = gs.FontDictionary;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
-                previousUri.Add(fragment);
+                fragments.Add(fragment);
                 DisposePane(fragment, gs);
                 if (emulator.ToggleDirectory.ContainsKey(gs.FontDictionary))
                 {
