@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
             lastOperator = PdfContentStreamOperatorType.Stroke;
         }
 
-        internal List<PdfTextFragment> PrintComponent
+        internal List<PdfTextFragment> Fragments
         { get { return this.fragments; } }
 
         public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
@@ -145,9 +145,9 @@ namespace Mivoza.Pdf.Pcl
                       
                         // Fragments from the form keep their drawing order relative to the text
                         // before them.
-                        for (int i = 0; i < t.PrintComponent.Count; i++)
+                        for (int i = 0; i < t.Fragments.Count; i++)
                         {
-                            this.fragments.Add(t.PrintComponent[i]);
+                            this.fragments.Add(t.Fragments[i]);
                         }
                     }
                 }
