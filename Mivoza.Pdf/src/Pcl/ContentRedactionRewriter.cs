@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Pcl
         /// Writes a single shown string either as a TJ array with covered glyphs replaced by
         /// spacing, or as its original bytes when nothing is covered.
         /// </summary>
-        protected internal override void BuildServer(PdfGraphicsState state, PageParsingContext context, PdfCosString text, PdfContentStreamOperatorType operatorType)
+        protected internal override void ShowString(PdfGraphicsState state, PageParsingContext context, PdfCosString text, PdfContentStreamOperatorType operatorType)
         {
             // A plain string has no preceding kerning value, so the start offset is zero.
             PdfCosArray replacement = RedactString(state, context, text, 0);

@@ -185,14 +185,14 @@ namespace Mivoza.Pdf.Pcl
             else if (op == PdfContentStreamOperatorType.ShowText)
             {
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as PageParsingContext, text, op);
+                ShowString(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText3)
             {
                 // The move to the next line must happen before the string is shown.
                 HandleMoveStartNextTextLine(gs);
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as PageParsingContext, text, op);
+                ShowString(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText4)
             {
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Pcl
                 gs.CharacterSpacing = doubleOperands[2];
                 HandleMoveStartNextTextLine(gs);
                 PdfCosString text = objectOperands[0] as PdfCosString;
-                BuildServer(gs, context as PageParsingContext, text, op);
+                ShowString(gs, context as PageParsingContext, text, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText2)
             {
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
         /// This produces one fragment per string. If the current font has no decoder, nothing is
         /// added and the line matrix does not move.
         /// </summary>
-        protected internal virtual void BuildServer(PdfGraphicsState gs, PageParsingContext emulator, PdfCosString textString, PdfContentStreamOperatorType op)
+        protected internal virtual void ShowString(PdfGraphicsState gs, PageParsingContext emulator, PdfCosString textString, PdfContentStreamOperatorType op)
         {
             byte[] text = textString.BinaryValue;
             if (gs.FontDictionary != null && emulator.HideSymbol.ContainsKey(gs.FontDictionary))
