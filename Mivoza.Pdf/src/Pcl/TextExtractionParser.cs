@@ -272,12 +272,12 @@ namespace Mivoza.Pdf.Pcl
         /// This produces one fragment per string. If the current font has no decoder, nothing is
         /// added and the line matrix does not move.
         /// </summary>
-        protected internal virtual void ShowString(PdfGraphicsState gs, PageParsingContext emulator, PdfCosString textString, PdfContentStreamOperatorType op)
+        protected internal virtual void ShowString(PdfGraphicsState gs, PageParsingContext context, PdfCosString textString, PdfContentStreamOperatorType op)
         {
             byte[] text = textString.BinaryValue;
-            if (gs.FontDictionary != null && emulator.HideSymbol.ContainsKey(gs.FontDictionary))
+            if (gs.FontDictionary != null && context.HideSymbol.ContainsKey(gs.FontDictionary))
             {
-                FontDecoder fe = emulator.HideSymbol[gs.FontDictionary];
+                FontDecoder fe = context.HideSymbol[gs.FontDictionary];
                 List<PdfTextGlyph> glyphs = fe.OpenPath(text);
                 PdfMatrix transform = new PdfMatrix(gs.CTM);
                 transform.Multiply(gs.Tm);
@@ -291,10 +291,10 @@ namespace Mivoza.Pdf.Pcl
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 fragments.Add(fragment);
                 DisposePane(fragment, gs);
-                if (emulator.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                if (context.ToggleDirectory.ContainsKey(gs.FontDictionary))
                 {
-                    PdfFontMetrics fm = emulator.ToggleDirectory[gs.FontDictionary];
-                    DisconnectDockingPane(fragment, gs, fm, emulator.ReducePage);
+                    PdfFontMetrics fm = context.ToggleDirectory[gs.FontDictionary];
+                    DisconnectDockingPane(fragment, gs, fm, context.ReducePage);
                 }
             }
         }
