@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Pcl
         /// The brush is set only in fill modes and the pen only in stroke modes. Clip-only and
         /// invisible text get neither.
         /// </summary>
-        protected override void DisposePane(PdfTextFragment fragment, PdfGraphicsState gs)
+        protected override void SetFragmentStyle(PdfTextFragment fragment, PdfGraphicsState gs)
         {
             if (gs.TextRenderingMode == PdfTextRenderingMode.FillText || gs.TextRenderingMode == PdfTextRenderingMode.FillAndClipText
                 || gs.TextRenderingMode == PdfTextRenderingMode.FillStrokeText || gs.TextRenderingMode == PdfTextRenderingMode.FillStrokeAndClipText)

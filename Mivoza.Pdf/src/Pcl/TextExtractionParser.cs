@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Pcl
                     fragment.FormatFile = gs.FontDictionary;
                     fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(fragment);
-                    DisposePane(fragment, gs);
+                    SetFragmentStyle(fragment, gs);
                     if (tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
                     {
                         PdfFontMetrics fm = tw.ToggleDirectory[gs.FontDictionary];
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Pcl
                 fragment.FormatFile = gs.FontDictionary;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 fragments.Add(fragment);
-                DisposePane(fragment, gs);
+                SetFragmentStyle(fragment, gs);
                 if (context.ToggleDirectory.ContainsKey(gs.FontDictionary))
                 {
                     PdfFontMetrics fm = context.ToggleDirectory[gs.FontDictionary];
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// This is a hook for fragment styling. The base version sets nothing.
         /// </summary>
-        protected virtual void DisposePane(PdfTextFragment fragment, PdfGraphicsState gs)
+        protected virtual void SetFragmentStyle(PdfTextFragment fragment, PdfGraphicsState gs)
         {
 
         }
