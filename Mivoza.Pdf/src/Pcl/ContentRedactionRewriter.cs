@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Pcl
                 if (context.ToggleDirectory.ContainsKey(state.FontDictionary))
                 {
                     PdfFontMetrics metrics = context.ToggleDirectory[state.FontDictionary];
-                    DisconnectDockingPane(fragment, state, metrics, null);
+                    LayOutGlyphs(fragment, state, metrics, null);
 
                     // Walks backwards so removing an entry does not shift indices still to be
                     // visited.

@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Pcl
                     if (tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
                     {
                         PdfFontMetrics fm = tw.ToggleDirectory[gs.FontDictionary];
-                        DisconnectDockingPane(fragment, gs, fm, tw.ReducePage);
+                        LayOutGlyphs(fragment, gs, fm, tw.ReducePage);
                     }
                     if (xoffsetsum != 0)
                     {
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Pcl
                 if (context.ToggleDirectory.ContainsKey(gs.FontDictionary))
                 {
                     PdfFontMetrics fm = context.ToggleDirectory[gs.FontDictionary];
-                    DisconnectDockingPane(fragment, gs, fm, context.ReducePage);
+                    LayOutGlyphs(fragment, gs, fm, context.ReducePage);
                 }
             }
         }
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Pcl
             return false;
         }
 
-        protected void DisconnectDockingPane(PdfTextFragment fragment, PdfGraphicsState gs, PdfFontMetrics metrics, PdfTextExtractionOptions options)
+        protected void LayOutGlyphs(PdfTextFragment fragment, PdfGraphicsState gs, PdfFontMetrics metrics, PdfTextExtractionOptions options)
         {
 
             PdfTextGlyphCollection glyphs = fragment.Glyphs;
