@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // Trimming removes glyphs and their advance pairs together, so glyphs[k] still
                 // matches advances[2k] and [2k+1] when the text is joined below.
-                glyphAdvances = RemoveSelection(glyphs, options.AttachPane, options.IncludePartialMatches, glyphAdvances);
+                glyphAdvances = TrimToArea(glyphs, options.AttachPane, options.IncludePartialMatches, glyphAdvances);
             }
 
             //join text
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Pcl
             glyphs.GenerateConnection(index, spaceGlyph);
         }
 
-        private double[] RemoveSelection(PdfTextGlyphCollection glyphs, PdfStandardRectangle area, bool includePartialMatches, double[] advances)
+        private double[] TrimToArea(PdfTextGlyphCollection glyphs, PdfStandardRectangle area, bool includePartialMatches, double[] advances)
         {
             int i, j;
             int charCount = 0;
