@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (op == PdfContentStreamOperatorType.ShowText || op == PdfContentStreamOperatorType.ShowText3 || op == PdfContentStreamOperatorType.ShowText4)
             {
-                // These show-text variants reach BuildServer through the base handler, which
+                // These show-text variants reach ShowString through the base handler, which
                 // writes their replacement or original bytes.
                 showOperands = doubleOperands;
                 base.HandleOperator(op, doubleOperands, objectOperands);
