@@ -472,9 +472,9 @@ namespace Mivoza.Pdf.Pcl
 				// Each run produced by one show operator becomes its own item with a snapshot of
 				// the text and graphics state taken now, because later operators change those
 				// values in place.
-				for (int i = 0; i < versionCache.PrintComponent.Count; i++)
+				for (int i = 0; i < versionCache.Fragments.Count; i++)
 				{
-					PdfTextVisualObject textObject = new PdfTextVisualObject(versionCache.PrintComponent[i]);
+					PdfTextVisualObject textObject = new PdfTextVisualObject(versionCache.Fragments[i]);
 					textObject.RenderingMode = currentGraphicsState.TextRenderingMode;
 					textObject.CTM = new PdfMatrix(currentGraphicsState.CTM);
 					textObject.TextMatrix = new PdfMatrix(currentGraphicsState.Tm);
@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				// The runs are cleared after copying, so the next show operator does not emit them
 				// again.
-				versionCache.PrintComponent.Clear();
+				versionCache.Fragments.Clear();
 			}
 		}
 
