@@ -747,7 +747,7 @@ namespace Mivoza.Pdf.Core
 		{
 			this.Open(stream, password);
 			this.parser.LoadWholeCatalog();
-			this.parser.ConnectDrive();
+			this.parser.LoadDocumentInformation();
 			this.parser.FinishLoading();
 		}
 		

@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Loads the document information.
         /// </summary>
-        internal void ConnectDrive()
+        internal void LoadDocumentInformation()
         {
             LoadInformation();
         }
