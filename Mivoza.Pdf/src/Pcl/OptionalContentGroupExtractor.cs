@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Pcl
                             // q/Q inside the layer are balanced.
                             for (var i = 0; i < numGS - 1; i++)
                             {
-                                AddAction(_memoryStream, stack[i]);
+                                WriteGraphicsState(_memoryStream, stack[i]);
                                 PdfTokenWriter.WriteText(_memoryStream, "q\n");
                             }
 
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Pcl
 
                             // The current state is written last, with no q after it, because it is
                             // the state in force at the BDC.
-                            AddAction(_memoryStream, gs);
+                            WriteGraphicsState(_memoryStream, gs);
 
                             // If the layer begins inside BT, a new BT is opened and the font,
                             // rendering mode and text matrix are restored. This is needed because
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.Pcl
         /// BT..ET holding only text state. Pattern colour spaces also write the pattern name with
         /// the colour.
         /// </summary>
-        private void AddAction(Stream stream, PdfGraphicsState pathState)
+        private void WriteGraphicsState(Stream stream, PdfGraphicsState pathState)
         {
             //add default line attributes and color state
             ContentOperatorWriter.ConcatMatrix(stream, pathState.CTM.M11, pathState.CTM.M12, pathState.CTM.M21,
