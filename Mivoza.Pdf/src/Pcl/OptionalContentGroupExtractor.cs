@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal OptionalContentGroupExtractor(PdfGraphicsState options) : base(options)
+        internal OptionalContentGroupExtractor(PdfGraphicsState state) : base(state)
         {
             _memoryStream = new PdfBlockStream();
             // _writer is bound to the stream created here. Replacing ContentStream later does not
