@@ -880,10 +880,10 @@ namespace Mivoza.Pdf.Pcl
 			return outputStream;
 		}
 
-		private static int PaethPredictor(int edit, int current, int last)
+		private static int PaethPredictor(int left, int above, int upperLeft)
 		{
-			var p = current - last;
-			var q = edit - last;
+			var p = above - upperLeft;
+			var q = left - upperLeft;
 			var r = p + q;
 
 			var k = p < 0 ? -p : p;
@@ -892,15 +892,15 @@ namespace Mivoza.Pdf.Pcl
 
 			if (k <= d && k <= i)
 			{
-				return edit;
+				return left;
 			}
 
 			if (d <= i)
 			{
-				return current;
+				return above;
 			}
 
-			return last;
+			return upperLeft;
 		}
 	}
 }
