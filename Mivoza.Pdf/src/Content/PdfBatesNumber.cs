@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Content
             {
                 var parser = new BatesNumberArtifactParser();
                 parser.Context = optionsMap.ContentStreamContainer;
-                parser.GenerateClient = true;
+                parser.RemoveBatesNumbers = true;
                 var buffer = new PdfBlockStream();
                 var i = 0;
                 var firstIndex = -1;

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfCosDictionary Context { get; set; }
 
         /// <summary>When true, the Bates artifact sections are left out of the written content.</summary>
-        internal bool GenerateClient { get; set; }
+        internal bool RemoveBatesNumbers { get; set; }
 
         /// <summary>Receives the rewritten content when ParseContent is asked to write.</summary>
         internal PdfBlockStream ConnectStub { get; set; }
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
             List<PdfCosObject> operands = new List<PdfCosObject>();
             long segmentStart = 0;
             bool dropSegment = false;
-            bool drop = skipBatesArtifacts && GenerateClient;
+            bool drop = skipBatesArtifacts && RemoveBatesNumbers;
 
             while (source.Position < data.Length)
             {
