@@ -184,12 +184,12 @@ namespace Mivoza.Pdf.Content
                             if (buffer.Position > 0)
                             {
                                 buffer.Position = 0;
-                                parser.ConnectStub = new PdfBlockStream();
+                                parser.OutputStream = new PdfBlockStream();
                                 parser.ParseContent(buffer, true, true);
-                                parser.ConnectStub.Position = 0;
+                                parser.OutputStream.Position = 0;
                                 stream = new PdfCosStream();
                                 stream[PdfNames.Filter] = PdfNames.FlateDecode;
-                                stream.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
+                                stream.InternalStream = StreamFilters.FlateEncode(parser.OutputStream);
 
                                 // The run's streams are removed at firstIndex one by one, because
                                 // each removal shifts the next one into that slot; the new stream
@@ -207,18 +207,18 @@ namespace Mivoza.Pdf.Content
                             }
                             else
                             {
-                                parser.ConnectStub = new PdfBlockStream();
+                                parser.OutputStream = new PdfBlockStream();
                                 parser.ParseContent(stream.DecodedStream, true, true);
-                                parser.ConnectStub.Position = 0;
+                                parser.OutputStream.Position = 0;
                                 // A stream keeps compression only if it already had a filter;
                                 // otherwise it gets the plain parsed output.
                                 if (stream[PdfNames.Filter] != null)
                                 {
-                                    stream.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
+                                    stream.InternalStream = StreamFilters.FlateEncode(parser.OutputStream);
                                 }
                                 else
                                 {
-                                    stream.InternalStream = (parser.ConnectStub);
+                                    stream.InternalStream = (parser.OutputStream);
                                 }
                             }
                         }
@@ -230,12 +230,12 @@ namespace Mivoza.Pdf.Content
                 if (buffer.Position > 0)
                 {
                     buffer.Position = 0;
-                    parser.ConnectStub = new PdfBlockStream();
+                    parser.OutputStream = new PdfBlockStream();
                     parser.ParseContent(buffer, true, true);
-                    parser.ConnectStub.Position = 0;
+                    parser.OutputStream.Position = 0;
                     var merged = new PdfCosStream();
                     merged[PdfNames.Filter] = PdfNames.FlateDecode;
-                    merged.InternalStream = StreamFilters.FlateEncode(parser.ConnectStub);
+                    merged.InternalStream = StreamFilters.FlateEncode(parser.OutputStream);
                     while (pendingCount > 0)
                     {
                         contents.RemoveAt(firstIndex);

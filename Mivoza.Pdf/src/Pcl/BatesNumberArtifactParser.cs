@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
         internal bool RemoveBatesNumbers { get; set; }
 
         /// <summary>Receives the rewritten content when ParseContent is asked to write.</summary>
-        internal PdfBlockStream ConnectStub { get; set; }
+        internal PdfBlockStream OutputStream { get; set; }
 
         /// <summary>The Bates numbers found so far, in content order.</summary>
         internal List<string> ExtractCondition
@@ -138,17 +138,17 @@ namespace Mivoza.Pdf.Pcl
 
                 dropSegment = drop && (inside || begins);
                 long end = source.Position;
-                if (writeOutput && ConnectStub != null && !dropSegment)
+                if (writeOutput && OutputStream != null && !dropSegment)
                 {
-                    ConnectStub.Write(data, (int)segmentStart, (int)(end - segmentStart));
+                    OutputStream.Write(data, (int)segmentStart, (int)(end - segmentStart));
                 }
                 segmentStart = end;
                 operands.Clear();
             }
 
-            if (writeOutput && ConnectStub != null && segmentStart < data.Length && !(drop && batesDepth > 0))
+            if (writeOutput && OutputStream != null && segmentStart < data.Length && !(drop && batesDepth > 0))
             {
-                ConnectStub.Write(data, (int)segmentStart, (int)(data.Length - segmentStart));
+                OutputStream.Write(data, (int)segmentStart, (int)(data.Length - segmentStart));
             }
         }
 
