@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Content
                 }
 
                 parser.HandleEndParsing();
-                if (parser.ExtractCondition.Count > 0)
+                if (parser.BatesNumbers.Count > 0)
                 {
-                    result = parser.ExtractCondition[parser.ExtractCondition.Count - 1];
+                    result = parser.BatesNumbers[parser.BatesNumbers.Count - 1];
                 }
             }
 

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfBlockStream OutputStream { get; set; }
 
         /// <summary>The Bates numbers found so far, in content order.</summary>
-        internal List<string> ExtractCondition
+        internal List<string> BatesNumbers
         {
             get { return batesNumbers; }
         }
