@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Walks a page content stream operator by operator and finds the Bates number artifacts
     /// (BDC /Artifact with a /Pagination /BatesN property list); their /Contents are collected in
-    /// ExtractCondition, and with GenerateClient set the content is copied to ConnectStub without
+    /// BatesNumbers, and with RemoveBatesNumbers set the content is copied to OutputStream without
     /// them.
     /// </summary>
     internal class BatesNumberArtifactParser
