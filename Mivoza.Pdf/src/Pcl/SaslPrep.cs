@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 			StringBuilder text = new StringBuilder(password);
 
 			// The unassigned check runs on the raw input, before anything is removed or mapped.
-			if (ContainsAny(text, SaslPrepTables.optionsMap))
+			if (ContainsAny(text, SaslPrepTables.Unassigned))
 				throw new ArgumentException("Password contains unassigned codepoints.");
 
 			RemoveAll(text, SaslPrepTables.currentWrapper);

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Pcl
                 unassignedStart = Close(unassigned, unassignedStart, c, isUnassigned);
                 leftToRightStart = Close(leftToRight, leftToRightStart, c, isLeftToRight);
             }
-            optionsMap = unassigned.ToArray();
+            Unassigned = unassigned.ToArray();
             captionPosition = leftToRight.ToArray();
         }
 

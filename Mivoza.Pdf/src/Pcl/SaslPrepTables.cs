@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
         /// These static tables are null until assigned, and one copy is shared by every instance
         /// and thread, so readers must allow for null and any reassignment is seen everywhere.
         /// </summary>
-        internal static char[][] optionsMap;
+        internal static char[][] Unassigned;
         internal static char[] currentWrapper;
         internal static char[] namesMap;
         internal static string[] rootName;
