@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 			if (ContainsAny(text, SaslPrepTables.Unassigned))
 				throw new ArgumentException("Password contains unassigned codepoints.");
 
-			RemoveAll(text, SaslPrepTables.currentWrapper);
+			RemoveAll(text, SaslPrepTables.MappedToNothing);
 			int i;
 			for (i = 0; i < text.Length; i++)
 			{

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
         /// and thread, so readers must allow for null and any reassignment is seen everywhere.
         /// </summary>
         internal static char[][] Unassigned;
-        internal static char[] currentWrapper;
+        internal static char[] MappedToNothing;
         internal static char[] namesMap;
         internal static string[] rootName;
         internal static char[] nameInitialized;
