@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[] nameInitialized;
         internal static string[] childCategory;
         internal static char[] valuesHeader;
-        internal static char[] reasonHeader;
+        internal static char[] NonAsciiSpaces;
         /// <summary>
         /// Jagged tables: each inner array can have its own length and may itself be null.
         /// </summary>
