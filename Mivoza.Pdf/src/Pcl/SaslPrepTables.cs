@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Jagged tables: each inner array can have its own length and may itself be null.
         /// </summary>
-        internal static char[][] rootOptions;
+        internal static char[][] AsciiControls;
         internal static char[][] currentName;
         internal static char[][] syncObjectEnabled;
         internal static char[][] versionToken;
