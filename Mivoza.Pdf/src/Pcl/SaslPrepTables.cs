@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
         /// Jagged tables: each inner array can have its own length and may itself be null.
         /// </summary>
         internal static char[][] AsciiControls;
-        internal static char[][] currentName;
+        internal static char[][] NonAsciiControls;
         internal static char[][] syncObjectEnabled;
         internal static char[][] versionToken;
         internal static char[][] log;
