@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
 			// characters that were not in the input.
 			text = new StringBuilder(UnicodeNormalizer.FormatFile(text.ToString()));
 			if (ContainsAny(text, SaslPrepTables.NonAsciiSpaces) || ContainsAny(text, SaslPrepTables.AsciiControls)
-				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.syncObjectEnabled)
+				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.PrivateUse)
 				|| ContainsAny(text, SaslPrepTables.versionToken) || ContainsAny(text, SaslPrepTables.log)
 				|| ContainsAny(text, SaslPrepTables.captionHeader) || ContainsAny(text, SaslPrepTables.dataCollection)
 				|| ContainsAny(text, SaslPrepTables.logLength))

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal static char[][] AsciiControls;
         internal static char[][] NonAsciiControls;
-        internal static char[][] syncObjectEnabled;
+        internal static char[][] PrivateUse;
         internal static char[][] versionToken;
         internal static char[][] log;
         internal static char[][] captionHeader;
