@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
             // C.3 private use.
             PrivateUse = Ranges(0xE000, 0xF8FF);
             // C.4 non-character code points.
-            versionToken = Ranges(0xFDD0, 0xFDEF, 0xFFFE, 0xFFFF);
+            NonCharacters = Ranges(0xFDD0, 0xFDEF, 0xFFFE, 0xFFFF);
             // C.5 surrogate codes.
             log = Ranges(0xD800, 0xDFFF);
             // C.6 inappropriate for plain text.

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] AsciiControls;
         internal static char[][] NonAsciiControls;
         internal static char[][] PrivateUse;
-        internal static char[][] versionToken;
+        internal static char[][] NonCharacters;
         internal static char[][] log;
         internal static char[][] captionHeader;
         internal static char[][] dataCollection;
