@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
 			text = new StringBuilder(UnicodeNormalizer.FormatFile(text.ToString()));
 			if (ContainsAny(text, SaslPrepTables.NonAsciiSpaces) || ContainsAny(text, SaslPrepTables.AsciiControls)
 				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.PrivateUse)
-				|| ContainsAny(text, SaslPrepTables.NonCharacters) || ContainsAny(text, SaslPrepTables.log)
+				|| ContainsAny(text, SaslPrepTables.NonCharacters) || ContainsAny(text, SaslPrepTables.Surrogates)
 				|| ContainsAny(text, SaslPrepTables.captionHeader) || ContainsAny(text, SaslPrepTables.dataCollection)
 				|| ContainsAny(text, SaslPrepTables.logLength))
 				throw new ArgumentException("Password contains prohibited characters.");

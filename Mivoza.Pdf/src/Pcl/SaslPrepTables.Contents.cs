@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
             // C.4 non-character code points.
             NonCharacters = Ranges(0xFDD0, 0xFDEF, 0xFFFE, 0xFFFF);
             // C.5 surrogate codes.
-            log = Ranges(0xD800, 0xDFFF);
+            Surrogates = Ranges(0xD800, 0xDFFF);
             // C.6 inappropriate for plain text.
             captionHeader = Ranges(0xFFF9, 0xFFFD);
             // C.7 inappropriate for canonical representation.

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] NonAsciiControls;
         internal static char[][] PrivateUse;
         internal static char[][] NonCharacters;
-        internal static char[][] log;
+        internal static char[][] Surrogates;
         internal static char[][] captionHeader;
         internal static char[][] dataCollection;
         internal static char[][] logLength;
