@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
             // C.5 surrogate codes.
             Surrogates = Ranges(0xD800, 0xDFFF);
             // C.6 inappropriate for plain text.
-            captionHeader = Ranges(0xFFF9, 0xFFFD);
+            NotPlainText = Ranges(0xFFF9, 0xFFFD);
             // C.7 inappropriate for canonical representation.
             dataCollection = Ranges(0x2FF0, 0x2FFB);
             // C.8 change display properties or deprecated.

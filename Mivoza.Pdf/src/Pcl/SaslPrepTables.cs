@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] PrivateUse;
         internal static char[][] NonCharacters;
         internal static char[][] Surrogates;
-        internal static char[][] captionHeader;
+        internal static char[][] NotPlainText;
         internal static char[][] dataCollection;
         internal static char[][] logLength;
         internal static char[][] currentVersion;
