@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
 			if (ContainsAny(text, SaslPrepTables.NonAsciiSpaces) || ContainsAny(text, SaslPrepTables.AsciiControls)
 				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.PrivateUse)
 				|| ContainsAny(text, SaslPrepTables.NonCharacters) || ContainsAny(text, SaslPrepTables.Surrogates)
-				|| ContainsAny(text, SaslPrepTables.NotPlainText) || ContainsAny(text, SaslPrepTables.dataCollection)
+				|| ContainsAny(text, SaslPrepTables.NotPlainText) || ContainsAny(text, SaslPrepTables.NotCanonical)
 				|| ContainsAny(text, SaslPrepTables.logLength))
 				throw new ArgumentException("Password contains prohibited characters.");
 			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.currentVersion);

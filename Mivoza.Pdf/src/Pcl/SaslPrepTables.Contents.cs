@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
             // C.6 inappropriate for plain text.
             NotPlainText = Ranges(0xFFF9, 0xFFFD);
             // C.7 inappropriate for canonical representation.
-            dataCollection = Ranges(0x2FF0, 0x2FFB);
+            NotCanonical = Ranges(0x2FF0, 0x2FFB);
             // C.8 change display properties or deprecated.
             logLength = Ranges(0x0340, 0x0341, 0x200E, 0x200F, 0x202A, 0x202E, 0x206A, 0x206F);
             // D.1 characters with bidirectional property R or AL.

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] NonCharacters;
         internal static char[][] Surrogates;
         internal static char[][] NotPlainText;
-        internal static char[][] dataCollection;
+        internal static char[][] NotCanonical;
         internal static char[][] logLength;
         internal static char[][] currentVersion;
         internal static char[][] captionPosition;
