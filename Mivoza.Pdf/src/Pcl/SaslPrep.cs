@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
 				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.PrivateUse)
 				|| ContainsAny(text, SaslPrepTables.NonCharacters) || ContainsAny(text, SaslPrepTables.Surrogates)
 				|| ContainsAny(text, SaslPrepTables.NotPlainText) || ContainsAny(text, SaslPrepTables.NotCanonical)
-				|| ContainsAny(text, SaslPrepTables.logLength))
+				|| ContainsAny(text, SaslPrepTables.DisplayProperties))
 				throw new ArgumentException("Password contains prohibited characters.");
 			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.currentVersion);
 			bool hasLeftToRight = ContainsAny(text, SaslPrepTables.captionPosition);

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] Surrogates;
         internal static char[][] NotPlainText;
         internal static char[][] NotCanonical;
-        internal static char[][] logLength;
+        internal static char[][] DisplayProperties;
         internal static char[][] currentVersion;
         internal static char[][] captionPosition;
     }
