@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 				|| ContainsAny(text, SaslPrepTables.NotPlainText) || ContainsAny(text, SaslPrepTables.NotCanonical)
 				|| ContainsAny(text, SaslPrepTables.DisplayProperties))
 				throw new ArgumentException("Password contains prohibited characters.");
-			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.currentVersion);
+			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.RightToLeft);
 			bool hasLeftToRight = ContainsAny(text, SaslPrepTables.captionPosition);
 			if (hasRightToLeft)
 			{
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
 			// are no characters.
 			if (hasRightToLeft)
 			{
-				if (!ContainsAny(text[0], SaslPrepTables.currentVersion) || !ContainsAny(text[text.Length - 1], SaslPrepTables.currentVersion))
+				if (!ContainsAny(text[0], SaslPrepTables.RightToLeft) || !ContainsAny(text[text.Length - 1], SaslPrepTables.RightToLeft))
 				{
 					throw new ArgumentException("Password contains an invalid combination or LTR and RTL characters.");
 				}

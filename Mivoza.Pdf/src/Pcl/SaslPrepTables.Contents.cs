@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
             // C.8 change display properties or deprecated.
             DisplayProperties = Ranges(0x0340, 0x0341, 0x200E, 0x200F, 0x202A, 0x202E, 0x206A, 0x206F);
             // D.1 characters with bidirectional property R or AL.
-            currentVersion = Ranges(0x05BE, 0x05BE, 0x05C0, 0x05C0, 0x05C3, 0x05C3, 0x05D0, 0x05EA, 0x05F0, 0x05F4,
+            RightToLeft = Ranges(0x05BE, 0x05BE, 0x05C0, 0x05C0, 0x05C3, 0x05C3, 0x05D0, 0x05EA, 0x05F0, 0x05F4,
                 0x061B, 0x061B, 0x061F, 0x061F, 0x0621, 0x063A, 0x0640, 0x064A, 0x066D, 0x066F, 0x0671, 0x06D5,
                 0x06DD, 0x06DD, 0x06E5, 0x06E6, 0x06FA, 0x06FE, 0x0700, 0x070D, 0x0710, 0x0710, 0x0712, 0x072C,
                 0x0780, 0x07A5, 0x07B1, 0x07B1, 0x200F, 0x200F, 0xFB1D, 0xFB1D, 0xFB1F, 0xFB28, 0xFB2A, 0xFB36,
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     UnicodeCategory category = CharUnicodeInfo.GetUnicodeCategory((char)c);
                     isUnassigned = category == UnicodeCategory.OtherNotAssigned && (c < 0xFDD0 || c > 0xFDEF) && c < 0xFFFE;
-                    isLeftToRight = IsLeftToRightCategory(category) && !InRanges((char)c, currentVersion);
+                    isLeftToRight = IsLeftToRightCategory(category) && !InRanges((char)c, RightToLeft);
                 }
                 unassignedStart = Close(unassigned, unassignedStart, c, isUnassigned);
                 leftToRightStart = Close(leftToRight, leftToRightStart, c, isLeftToRight);

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] NotPlainText;
         internal static char[][] NotCanonical;
         internal static char[][] DisplayProperties;
-        internal static char[][] currentVersion;
+        internal static char[][] RightToLeft;
         internal static char[][] captionPosition;
     }
 }
