@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Graphics
   /// </summary>
   public class PdfStandardFont : PdfFont
   {
-    private PdfPclFont currentName;
+    private PdfPclFont pclFont;
 
     private PdfStandardFontFace rootOptions;
 
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
     /// <returns>Character width.</returns>
     internal override double GetCharWidth(char optionsMap)
     {
-      if (this.currentName == null)
+      if (this.pclFont == null)
       {
         byte[] startContainer = PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
         return StandardFontMetrics.logLength[(int)rootOptions][(int)startContainer[0]];
       }
 
-      return currentName.EstimateCharWidth(optionsMap);
+      return pclFont.EstimateCharWidth(optionsMap);
     }
 
     /// <summary>
@@ -450,14 +450,14 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        if (currentName == null)
+        if (pclFont == null)
         {
           // The table value is in thousandths of the font size; for example 718 at size 10 gives a
           // baseline of 7.18.
           return Size * StandardFontMetrics.nextNames[(int)rootOptions] / 1000d;
         }
 
-        return currentName.ScaledAscent;
+        return pclFont.ScaledAscent;
       }
     }
 
@@ -468,13 +468,13 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        if (currentName == null)
+        if (pclFont == null)
         {
           // Table-backed faces report the font size itself.
           return Size;
         }
 
-        return currentName.LineHeight;
+        return pclFont.LineHeight;
       }
     }
 
@@ -485,14 +485,14 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        if (currentName == null)
+        if (pclFont == null)
         {
           // Table-backed faces always report true here; only resolver-backed faces supply their
           // own value.
           return true;
         }
 
-        return currentName.CanEncode;
+        return pclFont.CanEncode;
       }
     }
 
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Graphics
       // own dictionary, metrics, widths and codes.
       if (captionPosition < 100)
       {
-        currentName = null;
+        pclFont = null;
         connectDrive = new PdfCosDictionaryContainer();
         connectDrive[PdfNames.Type] = PdfNames.Font;
         connectDrive[PdfNames.Subtype] = PdfNames.Type1;
@@ -525,8 +525,8 @@ namespace Mivoza.Pdf.Graphics
         // currentName is set only here and cleared for built-in faces, so every later
         // "currentName == null" test means "table-backed face" and chooses between the
         // StandardFontMetrics tables and the resolver.
-        currentName = new PdfPclFont(this.rootOptions, Size);
-        connectDrive = currentName.FontDictionary as PdfCosDictionaryContainer;
+        pclFont = new PdfPclFont(this.rootOptions, Size);
+        connectDrive = pclFont.FontDictionary as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
       }
 
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Graphics
 
     private void CloseGroup()
     {
-      if (currentName == null)
+      if (pclFont == null)
       {
         int currentPosition = (int)rootOptions;
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.Graphics
       }
       else
       {
-        fontMetrics = currentName.Metrics;
+        fontMetrics = pclFont.Metrics;
       }
     }
 
@@ -572,7 +572,7 @@ namespace Mivoza.Pdf.Graphics
     /// <returns>Mapped codes array.</returns>
     internal override byte[] EncodeText(string optionsMap)
     {
-      if (currentName == null)
+      if (pclFont == null)
       {
         // For table-backed faces the text is wrapped in parentheses before encoding, so the
         // returned bytes form a complete string operand, delimiters included.
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Graphics
         return PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap);
       }
 
-      return currentName.EncodeText(optionsMap);
+      return pclFont.EncodeText(optionsMap);
     }
   }
 }
