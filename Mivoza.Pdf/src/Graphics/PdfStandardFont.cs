@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
   {
     private PdfPclFont pclFont;
 
-    private PdfStandardFontFace rootOptions;
+    private PdfStandardFontFace fontFace;
 
     /// <summary>
     /// Initializes new instance of PdfStandardFont class.
@@ -30,59 +30,59 @@ namespace Mivoza.Pdf.Graphics
 
       if (enable == "/Helvetica")
       {
-        rootOptions = PdfStandardFontFace.Helvetica;
+        fontFace = PdfStandardFontFace.Helvetica;
       }
       else if (enable == "/Helvetica-Bold")
       {
-        rootOptions = PdfStandardFontFace.HelveticaBold;
+        fontFace = PdfStandardFontFace.HelveticaBold;
       }
       else if (enable == "/Helvetica-Oblique")
       {
-        rootOptions = PdfStandardFontFace.HelveticaItalic;
+        fontFace = PdfStandardFontFace.HelveticaItalic;
       }
       else if (enable == "/Helvetica-BoldOblique")
       {
-        rootOptions = PdfStandardFontFace.HelveticaBoldItalic;
+        fontFace = PdfStandardFontFace.HelveticaBoldItalic;
       }
       else if (enable == "/Times-Roman")
       {
-        rootOptions = PdfStandardFontFace.TimesRoman;
+        fontFace = PdfStandardFontFace.TimesRoman;
       }
       else if (enable == "/Times-Bold")
       {
-        rootOptions = PdfStandardFontFace.TimesRomanBold;
+        fontFace = PdfStandardFontFace.TimesRomanBold;
       }
       else if (enable == "/Times-Italic")
       {
-        rootOptions = PdfStandardFontFace.TimesRomanItalic;
+        fontFace = PdfStandardFontFace.TimesRomanItalic;
       }
       else if (enable == "/Times-BoldItalic")
       {
-        rootOptions = PdfStandardFontFace.TimesRomanBoldItalic;
+        fontFace = PdfStandardFontFace.TimesRomanBoldItalic;
       }
       else if (enable == "/Courier")
       {
-        rootOptions = PdfStandardFontFace.Courier;
+        fontFace = PdfStandardFontFace.Courier;
       }
       else if (enable == "/Courier-Bold")
       {
-        rootOptions = PdfStandardFontFace.CourierBold;
+        fontFace = PdfStandardFontFace.CourierBold;
       }
       else if (enable == "/Courier-Oblique")
       {
-        rootOptions = PdfStandardFontFace.CourierItalic;
+        fontFace = PdfStandardFontFace.CourierItalic;
       }
       else if (enable == "/Courier-BoldOblique")
       {
-        rootOptions = PdfStandardFontFace.CourierBoldItalic;
+        fontFace = PdfStandardFontFace.CourierBoldItalic;
       }
       else if (enable == "/Symbol")
       {
-        rootOptions = PdfStandardFontFace.Symbol;
+        fontFace = PdfStandardFontFace.Symbol;
       }
       else if (enable == "/ZapfDingbats")
       {
-        rootOptions = PdfStandardFontFace.ZapfDingbats;
+        fontFace = PdfStandardFontFace.ZapfDingbats;
       }
 
       // Only the metrics are built here, from the face parsed above.
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
     public PdfStandardFont(PdfStandardFontFace fontFace, double size)
     {
       Size = size;
-      this.rootOptions = fontFace;
+      this.fontFace = fontFace;
       Underline = false;
       Strikethrough = false;
       // The dictionary is built after Size is set, because faces handled by PdfPclFont take
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
       Size = font.Size;
       // Italic and Bold are applied after the face is copied; the copied face already fixes both,
       // so each setter ends up leaving the face unchanged.
-      this.rootOptions = font.FontFace;
+      this.fontFace = font.FontFace;
       // Italic and Bold only take effect through the face; Underline and Strikethrough are plain
       // copies.
       Italic = font.Italic;
@@ -138,16 +138,16 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        return rootOptions;
+        return fontFace;
       }
 
       set
       {
         // The dictionary is rebuilt only on a real change, so assigning the current face keeps the
         // existing dictionary object.
-        if (this.rootOptions != value)
+        if (this.fontFace != value)
         {
-          rootOptions = value;
+          fontFace = value;
           FontDictionary = PrintSolution();
         }
       }
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
         bool queVersionIndex = true;
 
         // Boldness is decided by the face alone, so any face not listed here reads as bold.
-        switch (rootOptions)
+        switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
           case PdfStandardFontFace.HelveticaItalic:
@@ -185,9 +185,9 @@ namespace Mivoza.Pdf.Graphics
         // the answer from the face.
         base.Bold = value;
 
-        PdfStandardFontFace measureTimerInstance = rootOptions;
+        PdfStandardFontFace measureTimerInstance = fontFace;
 
-        switch (rootOptions)
+        switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
             if (value)
@@ -277,13 +277,13 @@ namespace Mivoza.Pdf.Graphics
           // keeps reading false whatever was requested.
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            measureTimerInstance = this.rootOptions;
+            measureTimerInstance = this.fontFace;
             break;
         }
 
         // FontFace is assigned only when the face really changes, because its setter rebuilds the
         // dictionary and encoding.
-        if (measureTimerInstance != rootOptions)
+        if (measureTimerInstance != fontFace)
         {
           FontFace = measureTimerInstance;
         }
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Graphics
         bool allocateHandler = true;
 
         // Italic is decided by the face alone, so any face not listed here reads as italic.
-        switch (rootOptions)
+        switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
           case PdfStandardFontFace.HelveticaBold:
@@ -322,9 +322,9 @@ namespace Mivoza.Pdf.Graphics
         // the answer from the face.
         base.Italic = value;
 
-        PdfStandardFontFace measureTimerInstance = rootOptions;
+        PdfStandardFontFace measureTimerInstance = fontFace;
 
-        switch (rootOptions)
+        switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
             if (value)
@@ -414,11 +414,11 @@ namespace Mivoza.Pdf.Graphics
           // keeps reading false.
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            measureTimerInstance = this.rootOptions;
+            measureTimerInstance = this.fontFace;
             break;
         }
 
-        if (measureTimerInstance != rootOptions)
+        if (measureTimerInstance != fontFace)
         {
           FontFace = measureTimerInstance;
         }
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics
         byte[] startContainer = PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
-        return StandardFontMetrics.logLength[(int)rootOptions][(int)startContainer[0]];
+        return StandardFontMetrics.logLength[(int)fontFace][(int)startContainer[0]];
       }
 
       return pclFont.EstimateCharWidth(optionsMap);
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
         {
           // The table value is in thousandths of the font size; for example 718 at size 10 gives a
           // baseline of 7.18.
-          return Size * StandardFontMetrics.nextNames[(int)rootOptions] / 1000d;
+          return Size * StandardFontMetrics.nextNames[(int)fontFace] / 1000d;
         }
 
         return pclFont.ScaledAscent;
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Graphics
     {
       PdfCosDictionaryContainer connectDrive = null;
 
-      int captionPosition = (int)rootOptions;
+      int captionPosition = (int)fontFace;
       // Face values below 100 are treated as the built-in Type1 faces described by the
       // StandardFontMetrics tables; 100 and above are handed to PdfPclFont, which supplies its
       // own dictionary, metrics, widths and codes.
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Graphics
         // currentName is set only here and cleared for built-in faces, so every later
         // "currentName == null" test means "table-backed face" and chooses between the
         // StandardFontMetrics tables and the resolver.
-        pclFont = new PdfPclFont(this.rootOptions, Size);
+        pclFont = new PdfPclFont(this.fontFace, Size);
         connectDrive = pclFont.FontDictionary as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
       }
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Graphics
     {
       if (pclFont == null)
       {
-        int currentPosition = (int)rootOptions;
+        int currentPosition = (int)fontFace;
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
         // font name.
         string bits = StandardFontMetrics.optionsMap[currentPosition].Substring(1);
