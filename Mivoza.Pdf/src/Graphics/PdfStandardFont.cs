@@ -17,70 +17,70 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Initializes new instance of PdfStandardFont class.
     /// </summary>
-    /// <param name="optionsMap">Corresponding font dictionary.</param>
-    internal PdfStandardFont(PdfCosDictionary optionsMap)
+    /// <param name="fontDictionary">Corresponding font dictionary.</param>
+    internal PdfStandardFont(PdfCosDictionary fontDictionary)
     {
       // The existing dictionary is kept as it is rather than rebuilt, so a font read from a
       // document keeps its original entries.
-      FontDictionary = optionsMap;
+      FontDictionary = fontDictionary;
 
       // If /BaseFont is absent or names none of the fourteen faces, rootOptions keeps its default
       // enum value.
-      string enable = optionsMap.GetStringValue("/BaseFont", null);
+      string baseFont = fontDictionary.GetStringValue("/BaseFont", null);
 
-      if (enable == "/Helvetica")
+      if (baseFont == "/Helvetica")
       {
         fontFace = PdfStandardFontFace.Helvetica;
       }
-      else if (enable == "/Helvetica-Bold")
+      else if (baseFont == "/Helvetica-Bold")
       {
         fontFace = PdfStandardFontFace.HelveticaBold;
       }
-      else if (enable == "/Helvetica-Oblique")
+      else if (baseFont == "/Helvetica-Oblique")
       {
         fontFace = PdfStandardFontFace.HelveticaItalic;
       }
-      else if (enable == "/Helvetica-BoldOblique")
+      else if (baseFont == "/Helvetica-BoldOblique")
       {
         fontFace = PdfStandardFontFace.HelveticaBoldItalic;
       }
-      else if (enable == "/Times-Roman")
+      else if (baseFont == "/Times-Roman")
       {
         fontFace = PdfStandardFontFace.TimesRoman;
       }
-      else if (enable == "/Times-Bold")
+      else if (baseFont == "/Times-Bold")
       {
         fontFace = PdfStandardFontFace.TimesRomanBold;
       }
-      else if (enable == "/Times-Italic")
+      else if (baseFont == "/Times-Italic")
       {
         fontFace = PdfStandardFontFace.TimesRomanItalic;
       }
-      else if (enable == "/Times-BoldItalic")
+      else if (baseFont == "/Times-BoldItalic")
       {
         fontFace = PdfStandardFontFace.TimesRomanBoldItalic;
       }
-      else if (enable == "/Courier")
+      else if (baseFont == "/Courier")
       {
         fontFace = PdfStandardFontFace.Courier;
       }
-      else if (enable == "/Courier-Bold")
+      else if (baseFont == "/Courier-Bold")
       {
         fontFace = PdfStandardFontFace.CourierBold;
       }
-      else if (enable == "/Courier-Oblique")
+      else if (baseFont == "/Courier-Oblique")
       {
         fontFace = PdfStandardFontFace.CourierItalic;
       }
-      else if (enable == "/Courier-BoldOblique")
+      else if (baseFont == "/Courier-BoldOblique")
       {
         fontFace = PdfStandardFontFace.CourierBoldItalic;
       }
-      else if (enable == "/Symbol")
+      else if (baseFont == "/Symbol")
       {
         fontFace = PdfStandardFontFace.Symbol;
       }
-      else if (enable == "/ZapfDingbats")
+      else if (baseFont == "/ZapfDingbats")
       {
         fontFace = PdfStandardFontFace.ZapfDingbats;
       }
