@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        bool queVersionIndex = true;
+        bool isBold = true;
 
         // Boldness is decided by the face alone, so any face not listed here reads as bold.
         switch (fontFace)
@@ -173,10 +173,10 @@ namespace Mivoza.Pdf.Graphics
           case PdfStandardFontFace.CourierItalic:
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            queVersionIndex = false;
+            isBold = false;
             break;
         }
-        return queVersionIndex;
+        return isBold;
       }
 
       set
@@ -185,91 +185,91 @@ namespace Mivoza.Pdf.Graphics
         // the answer from the face.
         base.Bold = value;
 
-        PdfStandardFontFace measureTimerInstance = fontFace;
+        PdfStandardFontFace newFace = fontFace;
 
         switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaBold;
+              newFace = PdfStandardFontFace.HelveticaBold;
             }
 
             break;
           case PdfStandardFontFace.HelveticaBold:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.Helvetica;
+              newFace = PdfStandardFontFace.Helvetica;
             }
 
             break;
           case PdfStandardFontFace.HelveticaItalic:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaBoldItalic;
+              newFace = PdfStandardFontFace.HelveticaBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.HelveticaBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaItalic;
+              newFace = PdfStandardFontFace.HelveticaItalic;
             }
 
             break;
           case PdfStandardFontFace.Courier:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierBold;
+              newFace = PdfStandardFontFace.CourierBold;
             }
 
             break;
           case PdfStandardFontFace.CourierBold:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.Courier;
+              newFace = PdfStandardFontFace.Courier;
             }
 
             break;
           case PdfStandardFontFace.CourierItalic:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierBoldItalic;
+              newFace = PdfStandardFontFace.CourierBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.CourierBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierItalic;
+              newFace = PdfStandardFontFace.CourierItalic;
             }
 
             break;
           case PdfStandardFontFace.TimesRoman:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanBold;
+              newFace = PdfStandardFontFace.TimesRomanBold;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanBold:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRoman;
+              newFace = PdfStandardFontFace.TimesRoman;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanItalic:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanBoldItalic;
+              newFace = PdfStandardFontFace.TimesRomanBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanItalic;
+              newFace = PdfStandardFontFace.TimesRomanItalic;
             }
 
             break;
@@ -277,15 +277,15 @@ namespace Mivoza.Pdf.Graphics
           // keeps reading false whatever was requested.
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            measureTimerInstance = this.fontFace;
+            newFace = this.fontFace;
             break;
         }
 
         // FontFace is assigned only when the face really changes, because its setter rebuilds the
         // dictionary and encoding.
-        if (measureTimerInstance != fontFace)
+        if (newFace != fontFace)
         {
-          FontFace = measureTimerInstance;
+          FontFace = newFace;
         }
       }
     }
