@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Graphics
     {
       get
       {
-        bool allocateHandler = true;
+        bool isItalic = true;
 
         // Italic is decided by the face alone, so any face not listed here reads as italic.
         switch (fontFace)
@@ -310,10 +310,10 @@ namespace Mivoza.Pdf.Graphics
           case PdfStandardFontFace.CourierBold:
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            allocateHandler = false;
+            isItalic = false;
             break;
         }
-        return allocateHandler;
+        return isItalic;
       }
 
       set
@@ -322,91 +322,91 @@ namespace Mivoza.Pdf.Graphics
         // the answer from the face.
         base.Italic = value;
 
-        PdfStandardFontFace measureTimerInstance = fontFace;
+        PdfStandardFontFace newFace = fontFace;
 
         switch (fontFace)
         {
           case PdfStandardFontFace.Helvetica:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaItalic;
+              newFace = PdfStandardFontFace.HelveticaItalic;
             }
 
             break;
           case PdfStandardFontFace.HelveticaBold:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaBoldItalic;
+              newFace = PdfStandardFontFace.HelveticaBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.HelveticaItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.Helvetica;
+              newFace = PdfStandardFontFace.Helvetica;
             }
 
             break;
           case PdfStandardFontFace.HelveticaBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.HelveticaBold;
+              newFace = PdfStandardFontFace.HelveticaBold;
             }
 
             break;
           case PdfStandardFontFace.Courier:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierItalic;
+              newFace = PdfStandardFontFace.CourierItalic;
             }
 
             break;
           case PdfStandardFontFace.CourierBold:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierBoldItalic;
+              newFace = PdfStandardFontFace.CourierBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.CourierItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.Courier;
+              newFace = PdfStandardFontFace.Courier;
             }
 
             break;
           case PdfStandardFontFace.CourierBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.CourierBold;
+              newFace = PdfStandardFontFace.CourierBold;
             }
 
             break;
           case PdfStandardFontFace.TimesRoman:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanItalic;
+              newFace = PdfStandardFontFace.TimesRomanItalic;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanBold:
             if (value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanBoldItalic;
+              newFace = PdfStandardFontFace.TimesRomanBoldItalic;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRoman;
+              newFace = PdfStandardFontFace.TimesRoman;
             }
 
             break;
           case PdfStandardFontFace.TimesRomanBoldItalic:
             if (!value)
             {
-              measureTimerInstance = PdfStandardFontFace.TimesRomanBold;
+              newFace = PdfStandardFontFace.TimesRomanBold;
             }
 
             break;
@@ -414,13 +414,13 @@ namespace Mivoza.Pdf.Graphics
           // keeps reading false.
           case PdfStandardFontFace.Symbol:
           case PdfStandardFontFace.ZapfDingbats:
-            measureTimerInstance = this.fontFace;
+            newFace = this.fontFace;
             break;
         }
 
-        if (measureTimerInstance != fontFace)
+        if (newFace != fontFace)
         {
-          FontFace = measureTimerInstance;
+          FontFace = newFace;
         }
       }
     }
