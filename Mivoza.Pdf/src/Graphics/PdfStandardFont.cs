@@ -428,19 +428,19 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets width of specified character in font.
     /// </summary>
-    /// <param name="optionsMap">Character to get width of.</param>
+    /// <param name="ch">Character to get width of.</param>
     /// <returns>Character width.</returns>
-    internal override double GetCharWidth(char optionsMap)
+    internal override double GetCharWidth(char ch)
     {
       if (this.pclFont == null)
       {
-        byte[] startContainer = PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap.ToString());
+        byte[] encoded = PdfWinAnsiEncoding.Instance.CloneDialog(ch.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
-        return StandardFontMetrics.logLength[(int)fontFace][(int)startContainer[0]];
+        return StandardFontMetrics.logLength[(int)fontFace][(int)encoded[0]];
       }
 
-      return pclFont.EstimateCharWidth(optionsMap);
+      return pclFont.EstimateCharWidth(ch);
     }
 
     /// <summary>
