@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
       Strikethrough = false;
       // The dictionary is built after Size is set, because faces handled by PdfPclFont take
       // the size when they are created.
-      FontDictionary = PrintSolution();
+      FontDictionary = CreateFontDictionary();
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
       Bold = font.Bold;
       Underline = font.Underline;
       Strikethrough = font.Strikethrough;
-      FontDictionary = PrintSolution();
+      FontDictionary = CreateFontDictionary();
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
         if (this.fontFace != value)
         {
           fontFace = value;
-          FontDictionary = PrintSolution();
+          FontDictionary = CreateFontDictionary();
         }
       }
     }
@@ -496,28 +496,28 @@ namespace Mivoza.Pdf.Graphics
       }
     }
 
-    private PdfCosDictionaryContainer PrintSolution()
+    private PdfCosDictionaryContainer CreateFontDictionary()
     {
-      PdfCosDictionaryContainer connectDrive = null;
+      PdfCosDictionaryContainer fontDictionary = null;
 
-      int captionPosition = (int)fontFace;
+      int faceIndex = (int)fontFace;
       // Face values below 100 are treated as the built-in Type1 faces described by the
       // StandardFontMetrics tables; 100 and above are handed to PdfPclFont, which supplies its
       // own dictionary, metrics, widths and codes.
-      if (captionPosition < 100)
+      if (faceIndex < 100)
       {
         pclFont = null;
-        connectDrive = new PdfCosDictionaryContainer();
-        connectDrive[PdfNames.Type] = PdfNames.Font;
-        connectDrive[PdfNames.Subtype] = PdfNames.Type1;
+        fontDictionary = new PdfCosDictionaryContainer();
+        fontDictionary[PdfNames.Type] = PdfNames.Font;
+        fontDictionary[PdfNames.Subtype] = PdfNames.Type1;
         // Only face values below 12 get a WinAnsiEncoding entry; the faces from 12 to 99 keep the
         // font's own built-in encoding.
-        if (captionPosition < 12)
+        if (faceIndex < 12)
         {
-          connectDrive[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
+          fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
         }
 
-        connectDrive[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.optionsMap[captionPosition]);
+        fontDictionary[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.optionsMap[faceIndex]);
         encoding = new PdfWinAnsiEncoding();
       }
       else
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Graphics
         // "currentName == null" test means "table-backed face" and chooses between the
         // StandardFontMetrics tables and the resolver.
         pclFont = new PdfPclFont(this.fontFace, Size);
-        connectDrive = pclFont.FontDictionary as PdfCosDictionaryContainer;
+        fontDictionary = pclFont.FontDictionary as PdfCosDictionaryContainer;
         encoding = new PdfIdentityEncoding();
       }
 
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Graphics
       // dictionary always describe the same face.
       CloseGroup();
 
-      return connectDrive;
+      return fontDictionary;
     }
 
     private void CloseGroup()
