@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
       }
 
       // Only the metrics are built here, from the face parsed above.
-      CloseGroup();
+      LoadMetrics();
     }
 
     /// <summary>
@@ -532,32 +532,32 @@ namespace Mivoza.Pdf.Graphics
 
       // Metrics are rebuilt on every dictionary rebuild so that widths, baseline and the
       // dictionary always describe the same face.
-      CloseGroup();
+      LoadMetrics();
 
       return fontDictionary;
     }
 
-    private void CloseGroup()
+    private void LoadMetrics()
     {
       if (pclFont == null)
       {
-        int currentPosition = (int)fontFace;
+        int faceIndex = (int)fontFace;
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
         // font name.
-        string bits = StandardFontMetrics.optionsMap[currentPosition].Substring(1);
-        double[] maxBuffers = StandardFontMetrics.timerID[currentPosition];
-        double default1 = StandardFontMetrics.currentVersion[currentPosition];
-        double queueIndex = StandardFontMetrics.captionPosition[currentPosition];
+        string fontName = StandardFontMetrics.optionsMap[faceIndex].Substring(1);
+        double[] fontBoundingBox = StandardFontMetrics.timerID[faceIndex];
+        double ascent = StandardFontMetrics.currentVersion[faceIndex];
+        double descent = StandardFontMetrics.captionPosition[faceIndex];
         // Values fixed at zero here are not read from any table for the built-in faces.
-        double fifteenMinutes = 0;
-        double maximumQueueSize = StandardFontMetrics.nextNames[currentPosition];
-        double maximumLogSize = StandardFontMetrics.containerHeader[currentPosition];
-        double id = 0;
-        double enable = 0;
-        double pointsToPixels = StandardFontMetrics.generatorInstance[currentPosition];
-        double by = 0;
+        double leading = 0;
+        double capHeight = StandardFontMetrics.nextNames[faceIndex];
+        double xHeight = StandardFontMetrics.containerHeader[faceIndex];
+        double stemV = 0;
+        double stemH = 0;
+        double averageWidth = StandardFontMetrics.generatorInstance[faceIndex];
+        double maximumWidth = 0;
 
-        fontMetrics = new PdfFontMetrics(bits, default1, queueIndex, fifteenMinutes, maximumQueueSize, maximumLogSize, id, enable, pointsToPixels, by, maxBuffers);
+        fontMetrics = new PdfFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, averageWidth, maximumWidth, fontBoundingBox);
       }
       else
       {
