@@ -568,19 +568,19 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Gets mapped codes for the specified string.
     /// </summary>
-    /// <param name="optionsMap">String to get mapped codes for.</param>
+    /// <param name="text">String to get mapped codes for.</param>
     /// <returns>Mapped codes array.</returns>
-    internal override byte[] EncodeText(string optionsMap)
+    internal override byte[] EncodeText(string text)
     {
       if (pclFont == null)
       {
         // For table-backed faces the text is wrapped in parentheses before encoding, so the
         // returned bytes form a complete string operand, delimiters included.
-        optionsMap = "(" + EscapeText(optionsMap) + ")";
-        return PdfWinAnsiEncoding.Instance.CloneDialog(optionsMap);
+        text = "(" + EscapeText(text) + ")";
+        return PdfWinAnsiEncoding.Instance.CloneDialog(text);
       }
 
-      return pclFont.EncodeText(optionsMap);
+      return pclFont.EncodeText(text);
     }
   }
 }
