@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfTrueTypeFont(PdfTrueTypeFont font)
         {
             Size = font.Size;
-            fontFile = font.SearchDialog;
+            fontFile = font.FontFile;
             FontDictionary = font.FontDictionary;
             fontMetrics = font.fontMetrics;
             encoding = font.Encoding;    
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
             InitializeFromFontFile(embed, unicode);
         }
 
-        internal FontProgram SearchDialog
+        internal FontProgram FontFile
         {
             get { return fontFile; }
             set { fontFile = value; }
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Graphics
             if (fontFile != null)
             {
                 font = new PdfTrueTypeFont(FontDictionary, false);
-                font.SearchDialog = fontFile;
+                font.FontFile = fontFile;
                 font.FontDictionary = fontFile.SearchDialog(true, true);
                 font.Size = Size;
                 font.LoadFontMetrics();
