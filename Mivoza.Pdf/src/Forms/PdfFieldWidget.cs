@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     // This flag is turned off on any TrueType font assigned here before it is
                     // written into /DA and /DR.
-                    truetypeFont.NavigateForm = false;
+                    truetypeFont.IsSubset = false;
                 }
 
                 // The colour is read back from the old /DA before it is rewritten, so changing the

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
         /// The setter only acts while the font is still a subset. Once it has been set to false it
         /// cannot be set back to true.
         /// </summary>
-        internal Boolean NavigateForm 
+        internal Boolean IsSubset 
         {
             get { return isSubset; }
             set 
