@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal ushort SortEditor(int glyph)
+        internal ushort GetGlyphWidth(int glyph)
         {
             ushort width = 0;
 
@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < glyphs.Length; i++) 
             { 
-                total += SortEditor(glyphs[i]); 
+                total += GetGlyphWidth(glyphs[i]); 
             }
 
             return total;
