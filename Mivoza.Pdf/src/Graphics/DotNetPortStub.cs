@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public abstract class PdfBarcode
     {
-        internal BarcodeDrawer optionsMap;
+        internal BarcodeDrawer drawer;
 
         /// <summary>
         /// Initializes a new instance of the PdfBarcode class.
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Graphics
             this.backgroundColor = new PdfRgbColor(255, 255, 255);
             this.barColor = new PdfRgbColor(0, 0, 0);
             this.textColor = new PdfRgbColor(0, 0, 0);
-            this.optionsMap = new BarcodeDrawer();
+            this.drawer = new BarcodeDrawer();
 
             // The default bar width and bar height of a linear barcode. Pdf2DBarcode replaces both
             // in its own constructor.
@@ -37,11 +37,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return optionsMap.Graphics;
+                return drawer.Graphics;
             }
             set
             {
-                optionsMap.Graphics = value;
+                drawer.Graphics = value;
             }
         }
 
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // Only bars are painted, in barColor. Spaces are left unpainted and only
                     // advance the position.
-                    this.optionsMap.FillRectangle(left, top, bars[i] * barWidth, barHeight, this.barColor);
+                    this.drawer.FillRectangle(left, top, bars[i] * barWidth, barHeight, this.barColor);
                 }
 
                 // Each element width is a multiple of barWidth. For example, bars [2, 1, 1] with

@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
             //first, draw background
             if (backgroundColor != null)
             {
-                optionsMap.FillRectangle(left, currentWrapper, curWidth, curHeight, backgroundColor);
+                drawer.FillRectangle(left, currentWrapper, curWidth, curHeight, backgroundColor);
             }
 
             //draw the barcode lines
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign verticalAlign = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                optionsMap.DrawText(text, font, left, currentWrapper + DisposePane * xDimension,
+                drawer.DrawText(text, font, left, currentWrapper + DisposePane * xDimension,
                     barcodeWidth, curHeight, textHeight, verticalAlign, textColor, backgroundColor);
             }
         }
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Graphics
                     // by half of it keeps the bar centred in its slot. Bars that would become zero
                     // or negative width are skipped.
                     if (i % 2 == 0 && symbol.FindVector[i] * moduleWidth - barWidthReduction > 0)
-                        this.optionsMap.FillRectangle(x + barWidthReduction / 2, y, symbol.FindVector[i] * moduleWidth - barWidthReduction, height, barColor);
+                        this.drawer.FillRectangle(x + barWidthReduction / 2, y, symbol.FindVector[i] * moduleWidth - barWidthReduction, height, barColor);
                     x += symbol.FindVector[i] * moduleWidth;
                 }
             }

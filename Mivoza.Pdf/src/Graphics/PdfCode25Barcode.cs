@@ -145,12 +145,12 @@ namespace Mivoza.Pdf.Graphics
                             // Each bar is narrowed by barWidthReduction and centred by half of it,
                             // but the position still moves on by the full width, so reduction
                             // never shifts later bars.
-                            this.optionsMap.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized * wideToNarrowRatio - barWidthReduction, rootName, barColor);
+                            this.drawer.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized * wideToNarrowRatio - barWidthReduction, rootName, barColor);
                             currentWrapper += nameInitialized * wideToNarrowRatio;
                         }
                         else // narrow
                         {
-                            this.optionsMap.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized - barWidthReduction, rootName, barColor);
+                            this.drawer.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized - barWidthReduction, rootName, barColor);
                             currentWrapper += nameInitialized;
                         }
                     }

@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Graphics
             // margins.
             if (base.backgroundColor != null)
             {
-                base.optionsMap.FillRectangle(actualLeft, actualTop, base.Width, base.Height, base.backgroundColor);
+                base.drawer.FillRectangle(actualLeft, actualTop, base.Width, base.Height, base.backgroundColor);
             }
 
             actualLeft += this.ClearStream * this.xDimension;
@@ -462,8 +462,8 @@ namespace Mivoza.Pdf.Graphics
                 for (int c = 0; c < parameterSet.ToggleDirectory; c++)
                 {
                     // A solid left column and a solid bottom row for every region.
-                    base.optionsMap.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight), actualHorizontalDocumentScale, regionHeight, this.barColor);
-                    base.optionsMap.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight) + regionHeight - actualVerticalDocumentScale, regionWidth, actualVerticalDocumentScale, this.barColor);
+                    base.drawer.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight), actualHorizontalDocumentScale, regionHeight, this.barColor);
+                    base.drawer.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight) + regionHeight - actualVerticalDocumentScale, regionWidth, actualVerticalDocumentScale, this.barColor);
 
                     for (int i = 0; i < parameterSet.HideSymbol; i++)
                     {
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Graphics
                         // gives the alternating edges.
                         if (i % 2 == 1)
                         {
-                            base.optionsMap.FillRectangle(actualLeft + (c * regionWidth) + actualHorizontalDocumentScale + (i * actualHorizontalDocumentScale), actualTop + (r * regionHeight), actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
+                            base.drawer.FillRectangle(actualLeft + (c * regionWidth) + actualHorizontalDocumentScale + (i * actualHorizontalDocumentScale), actualTop + (r * regionHeight), actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
                         }
                     }
 
@@ -479,7 +479,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (i % 2 == 1)
                         {
-                            base.optionsMap.FillRectangle(actualLeft + (c * regionWidth) + regionWidth - actualHorizontalDocumentScale, actualTop + (r * regionHeight) + (i * actualVerticalDocumentScale), actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
+                            base.drawer.FillRectangle(actualLeft + (c * regionWidth) + regionWidth - actualHorizontalDocumentScale, actualTop + (r * regionHeight) + (i * actualVerticalDocumentScale), actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
                         }
                     }
                 }
@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (index == 1)
                         {
-                            base.optionsMap.FillRectangle(modLeft, modTop, actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
+                            base.drawer.FillRectangle(modLeft, modTop, actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
                         }
                         else
                         {
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Graphics
 
                             if ((b & 1) == 1)
                             {
-                                base.optionsMap.FillRectangle(modLeft, modTop, actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
+                                base.drawer.FillRectangle(modLeft, modTop, actualHorizontalDocumentScale, actualVerticalDocumentScale, this.barColor);
                             }
                         }
                     }

@@ -75,12 +75,12 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The reduction is split evenly on both sides so the bar stays centred within its
                 // slot.
-                this.optionsMap.FillRectangle(position + this.barWidthReduction / 2, top, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
+                this.drawer.FillRectangle(position + this.barWidthReduction / 2, top, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
                 position += barWidth * this.wideToNarrowRatio;
             }
             else
             {
-                this.optionsMap.FillRectangle(position + this.barWidthReduction / 2, top, barWidth - this.barWidthReduction, height, this.barColor);
+                this.drawer.FillRectangle(position + this.barWidthReduction / 2, top, barWidth - this.barWidthReduction, height, this.barColor);
                 position += barWidth;
             }
 

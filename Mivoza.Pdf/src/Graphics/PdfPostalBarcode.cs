@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
                         barHeight = height * 2 / 3;
                         break;
                 }
-                this.optionsMap.FillRectangle(position, top, moduleWidth, barHeight, barColor);
+                this.drawer.FillRectangle(position, top, moduleWidth, barHeight, barColor);
                 position += 2 * moduleWidth;
             }
             return position - moduleWidth - x - left;

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (backgroundColor != null)
 			{
-				optionsMap.FillRectangle(left, currentWrapper, barcodeWidth, height, backgroundColor);
+				drawer.FillRectangle(left, currentWrapper, barcodeWidth, height, backgroundColor);
 			}
 
 			// The quiet zones are taken out before placing the text.
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 			var width1 = left + ClearStream * xDimension;
 			for (int i = 0; i < str.Length; i++)
 			{
-				optionsMap.FillRectangle(width1, barTop, yDimension, xDimension, barColor);
+				drawer.FillRectangle(width1, barTop, yDimension, xDimension, barColor);
 				// Each bar is followed by a gap of the same size, so the step is twice the bar
 				// thickness.
 				barTop += 2 * xDimension;
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				var valign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
 								? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				optionsMap.DrawText(text, font, left, currentWrapper + DisposePane * xDimension, width, height, textSize, valign, textColor, backgroundColor);
+				drawer.DrawText(text, font, left, currentWrapper + DisposePane * xDimension, width, height, textSize, valign, textColor, backgroundColor);
 			}
 		}
 		/// <summary>
