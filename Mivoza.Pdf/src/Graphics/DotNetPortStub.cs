@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Reads and writes the graphics target held by optionsMap, which RenderBars draws through.
         /// </summary>
-        internal PdfGraphics PrintSymbol
+        internal PdfGraphics Graphics
         {
             get
             {

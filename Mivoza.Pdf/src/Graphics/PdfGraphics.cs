@@ -3626,7 +3626,7 @@ namespace Mivoza.Pdf.Graphics
             // through this object.
             barcode.GenerateClient = x;
             barcode.ConnectStub = y;
-            barcode.PrintSymbol = this;
+            barcode.Graphics = this;
             barcode.Render();
         }
 
