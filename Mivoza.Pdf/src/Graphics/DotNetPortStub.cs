@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
         /// Exposes the left quiet zone. The next three properties expose the right, top and bottom
         /// zones in the same way.
         /// </summary>
-        internal double ClearStream
+        internal double LeftQuietZone
         {
             get
             {

@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             //draw barcode
-            double lastRight = ClearStream * xDimension;
+            double lastRight = LeftQuietZone * xDimension;
             for (int i = 0; i < symbols.Length; i++)
             {
                 double barsWidth = CloseConfig(symbols[i], lastRight, curTop, barcodeHeight, xDimension);
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         protected internal virtual double GetBarcodeWidth()
         {
-            double barCount = ClearStream;
+            double barCount = LeftQuietZone;
             string symbols = GetBarcodeSymbols();
 
             for (int i = 0; i < symbols.Length; i++)

@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // FormatFile modules plus the left and right quiet zones, all scaled by
                 // xDimension.
-                actualWidth = parameterSet.FormatFile * xDimension + (ClearStream + BuildServer) * xDimension;
+                actualWidth = parameterSet.FormatFile * xDimension + (LeftQuietZone + BuildServer) * xDimension;
             }
 
             return actualWidth;
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Graphics
                 base.drawer.FillRectangle(actualLeft, actualTop, base.Width, base.Height, base.backgroundColor);
             }
 
-            actualLeft += this.ClearStream * this.xDimension;
+            actualLeft += this.LeftQuietZone * this.xDimension;
             actualTop += this.DisposePane * this.xDimension;
 
             // Each region gets two extra modules, one for each pair of opposite finder edges.
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // Data modules start one module in, past the region's left and top finder edges.
-            actualLeft = left + (this.ClearStream * this.xDimension) + actualHorizontalDocumentScale;
+            actualLeft = left + (this.LeftQuietZone * this.xDimension) + actualHorizontalDocumentScale;
             actualTop = base.currentWrapper + (this.DisposePane * this.xDimension) + actualVerticalDocumentScale;
 
             for (int r = 0; r < parameterSet.ReducePage; r++)

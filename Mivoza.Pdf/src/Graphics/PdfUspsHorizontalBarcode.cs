@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics
 				}
 			}
 
-			var width1 = left + ClearStream * xDimension;
+			var width1 = left + LeftQuietZone * xDimension;
 			for (int i = 0; i < str.Length; i++)
 			{
 				drawer.FillRectangle(width1, barTop, yDimension, xDimension, barColor);
