@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double BuildServer
+        internal double RightQuietZone
         {
             get
             {

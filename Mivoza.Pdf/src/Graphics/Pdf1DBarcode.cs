@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Graphics
                     barCount += intercharacterGapSize;
             }
 
-            barCount += BuildServer;
+            barCount += RightQuietZone;
             return barCount;
         }
 

@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // FormatFile modules plus the left and right quiet zones, all scaled by
                 // xDimension.
-                actualWidth = parameterSet.FormatFile * xDimension + (LeftQuietZone + BuildServer) * xDimension;
+                actualWidth = parameterSet.FormatFile * xDimension + (LeftQuietZone + RightQuietZone) * xDimension;
             }
 
             return actualWidth;
