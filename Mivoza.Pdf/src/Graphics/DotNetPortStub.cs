@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double DisposePane
+        internal double TopQuietZone
         {
             get
             {

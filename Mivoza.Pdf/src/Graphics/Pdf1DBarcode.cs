@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Graphics
 
         protected override double GetActualHeight()
         {
-            double displayHeight = yDimension + (DisposePane + OrderReference) * xDimension;
+            double displayHeight = yDimension + (TopQuietZone + OrderReference) * xDimension;
 
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
             {
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Graphics
             double fontSize = 0;
             double curHeight = Height;
             double curWidth = Width;
-            double curTop = currentWrapper + DisposePane * xDimension;
+            double curTop = currentWrapper + TopQuietZone * xDimension;
             string text = GetBarcodeText();
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             //draw the barcode lines
-            curHeight -= (DisposePane + OrderReference) * xDimension;
+            curHeight -= (TopQuietZone + OrderReference) * xDimension;
 
             double barcodeHeight = curHeight;
 
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign verticalAlign = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                drawer.DrawText(text, font, left, currentWrapper + DisposePane * xDimension,
+                drawer.DrawText(text, font, left, currentWrapper + TopQuietZone * xDimension,
                     barcodeWidth, curHeight, textHeight, verticalAlign, textColor, backgroundColor);
             }
         }

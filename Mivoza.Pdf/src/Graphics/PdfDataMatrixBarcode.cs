@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // CloneDialog modules plus the top and bottom quiet zones, all scaled by
                 // xDimension.
-                actualHeight = parameterSet.CloneDialog * xDimension + (DisposePane + OrderReference) * xDimension;
+                actualHeight = parameterSet.CloneDialog * xDimension + (TopQuietZone + OrderReference) * xDimension;
             }
 
             return actualHeight;
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             actualLeft += this.LeftQuietZone * this.xDimension;
-            actualTop += this.DisposePane * this.xDimension;
+            actualTop += this.TopQuietZone * this.xDimension;
 
             // Each region gets two extra modules, one for each pair of opposite finder edges.
             double regionWidth = (parameterSet.HideSymbol + 2) * actualHorizontalDocumentScale;
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Data modules start one module in, past the region's left and top finder edges.
             actualLeft = left + (this.LeftQuietZone * this.xDimension) + actualHorizontalDocumentScale;
-            actualTop = base.currentWrapper + (this.DisposePane * this.xDimension) + actualVerticalDocumentScale;
+            actualTop = base.currentWrapper + (this.TopQuietZone * this.xDimension) + actualVerticalDocumentScale;
 
             for (int r = 0; r < parameterSet.ReducePage; r++)
             {

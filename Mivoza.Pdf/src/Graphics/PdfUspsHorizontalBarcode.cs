@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// Because the barcode is stacked, width is the bar length plus the horizontal quiet
 			// zones; the text adds one font size.
-			double retval = yDimension + (DisposePane + OrderReference) * xDimension;
+			double retval = yDimension + (TopQuietZone + OrderReference) * xDimension;
 			if (barcodeTextPosition == PdfBarcodeTextPosition.Top
 				|| barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
 			{
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 			var textSpace = 0d;
 			var height = Height;
 			var barcodeWidth = Width;
-			var barTop = currentWrapper + DisposePane * xDimension;
+			var barTop = currentWrapper + TopQuietZone * xDimension;
 			var text = GetBarcodeText();
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// The quiet zones are taken out before placing the text.
-			height -= (DisposePane + OrderReference) * xDimension;
+			height -= (TopQuietZone + OrderReference) * xDimension;
 
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				var valign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
 								? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				drawer.DrawText(text, font, left, currentWrapper + DisposePane * xDimension, width, height, textSize, valign, textColor, backgroundColor);
+				drawer.DrawText(text, font, left, currentWrapper + TopQuietZone * xDimension, width, height, textSize, valign, textColor, backgroundColor);
 			}
 		}
 		/// <summary>
