@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double OrderReference
+        internal double BottomQuietZone
         {
             get
             {

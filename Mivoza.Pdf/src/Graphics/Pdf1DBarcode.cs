@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Graphics
 
         protected override double GetActualHeight()
         {
-            double displayHeight = yDimension + (TopQuietZone + OrderReference) * xDimension;
+            double displayHeight = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
 
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
             {
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             //draw the barcode lines
-            curHeight -= (TopQuietZone + OrderReference) * xDimension;
+            curHeight -= (TopQuietZone + BottomQuietZone) * xDimension;
 
             double barcodeHeight = curHeight;
 

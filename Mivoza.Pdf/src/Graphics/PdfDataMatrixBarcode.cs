@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // CloneDialog modules plus the top and bottom quiet zones, all scaled by
                 // xDimension.
-                actualHeight = parameterSet.CloneDialog * xDimension + (TopQuietZone + OrderReference) * xDimension;
+                actualHeight = parameterSet.CloneDialog * xDimension + (TopQuietZone + BottomQuietZone) * xDimension;
             }
 
             return actualHeight;

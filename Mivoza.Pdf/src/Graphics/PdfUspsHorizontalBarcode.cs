@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// Because the barcode is stacked, width is the bar length plus the horizontal quiet
 			// zones; the text adds one font size.
-			double retval = yDimension + (TopQuietZone + OrderReference) * xDimension;
+			double retval = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
 			if (barcodeTextPosition == PdfBarcodeTextPosition.Top
 				|| barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
 			{
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// The quiet zones are taken out before placing the text.
-			height -= (TopQuietZone + OrderReference) * xDimension;
+			height -= (TopQuietZone + BottomQuietZone) * xDimension;
 
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
