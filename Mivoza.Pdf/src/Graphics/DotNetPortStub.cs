@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         protected double left;        
-        internal double GenerateClient
+        internal double Left
         {
             get { return this.left; }
             set { this.left = value; }

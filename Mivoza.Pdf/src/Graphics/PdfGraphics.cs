@@ -3624,7 +3624,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Position and target graphics are handed to the barcode, which then draws itself
             // through this object.
-            barcode.GenerateClient = x;
+            barcode.Left = x;
             barcode.ConnectStub = y;
             barcode.Graphics = this;
             barcode.Render();
