@@ -88,11 +88,11 @@ namespace Mivoza.Pdf.Graphics
             set { this.left = value; }
         }
 
-        internal double currentWrapper;
+        internal double top;
         internal double ConnectStub
         {
-            get { return this.currentWrapper; }
-            set { this.currentWrapper = value; }
+            get { return this.top; }
+            set { this.top = value; }
         }
 
         /// <summary>

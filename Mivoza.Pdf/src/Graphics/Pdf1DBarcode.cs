@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Graphics
             double fontSize = 0;
             double curHeight = Height;
             double curWidth = Width;
-            double curTop = currentWrapper + TopQuietZone * xDimension;
+            double curTop = top + TopQuietZone * xDimension;
             string text = GetBarcodeText();
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
             //first, draw background
             if (backgroundColor != null)
             {
-                drawer.FillRectangle(left, currentWrapper, curWidth, curHeight, backgroundColor);
+                drawer.FillRectangle(left, top, curWidth, curHeight, backgroundColor);
             }
 
             //draw the barcode lines
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign verticalAlign = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                drawer.DrawText(text, font, left, currentWrapper + TopQuietZone * xDimension,
+                drawer.DrawText(text, font, left, top + TopQuietZone * xDimension,
                     barcodeWidth, curHeight, textHeight, verticalAlign, textColor, backgroundColor);
             }
         }

@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
             double actualVerticalDocumentScale = xDimension;
 
             double actualLeft = left;
-            double actualTop = base.currentWrapper;
+            double actualTop = base.top;
 
             // Painted before the quiet-zone offset is applied, so the background also covers the
             // margins.
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Data modules start one module in, past the region's left and top finder edges.
             actualLeft = left + (this.LeftQuietZone * this.xDimension) + actualHorizontalDocumentScale;
-            actualTop = base.currentWrapper + (this.TopQuietZone * this.xDimension) + actualVerticalDocumentScale;
+            actualTop = base.top + (this.TopQuietZone * this.xDimension) + actualVerticalDocumentScale;
 
             for (int r = 0; r < parameterSet.ReducePage; r++)
             {

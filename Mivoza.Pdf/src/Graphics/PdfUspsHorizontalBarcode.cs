@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 			var textSpace = 0d;
 			var height = Height;
 			var barcodeWidth = Width;
-			var barTop = currentWrapper + TopQuietZone * xDimension;
+			var barTop = top + TopQuietZone * xDimension;
 			var text = GetBarcodeText();
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (backgroundColor != null)
 			{
-				drawer.FillRectangle(left, currentWrapper, barcodeWidth, height, backgroundColor);
+				drawer.FillRectangle(left, top, barcodeWidth, height, backgroundColor);
 			}
 
 			// The quiet zones are taken out before placing the text.
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				var valign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
 								? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				drawer.DrawText(text, font, left, currentWrapper + TopQuietZone * xDimension, width, height, textSize, valign, textColor, backgroundColor);
+				drawer.DrawText(text, font, left, top + TopQuietZone * xDimension, width, height, textSize, valign, textColor, backgroundColor);
 			}
 		}
 		/// <summary>
