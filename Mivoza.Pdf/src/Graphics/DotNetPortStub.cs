@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         internal double top;
-        internal double ConnectStub
+        internal double Top
         {
             get { return this.top; }
             set { this.top = value; }

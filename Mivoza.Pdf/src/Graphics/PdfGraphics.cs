@@ -3625,7 +3625,7 @@ namespace Mivoza.Pdf.Graphics
             // Position and target graphics are handed to the barcode, which then draws itself
             // through this object.
             barcode.Left = x;
-            barcode.ConnectStub = y;
+            barcode.Top = y;
             barcode.Graphics = this;
             barcode.Render();
         }
