@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The base implementation draws nothing and reports zero width.
         /// </summary>
-        internal virtual double CloseConfig(char character, double left, double top, double width, double height)
+        internal virtual double DrawSymbol(char character, double left, double top, double width, double height)
         {
             return 0;
         }

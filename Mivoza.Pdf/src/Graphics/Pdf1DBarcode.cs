@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Graphics
             double lastRight = LeftQuietZone * xDimension;
             for (int i = 0; i < symbols.Length; i++)
             {
-                double barsWidth = CloseConfig(symbols[i], lastRight, curTop, barcodeHeight, xDimension);
+                double barsWidth = DrawSymbol(symbols[i], lastRight, curTop, barcodeHeight, xDimension);
                 // The gap is added after the last symbol as well. It only moves the unused cursor,
                 // so the drawn width still matches GetBarcodeWidth.
                 lastRight += barsWidth + intercharacterGapSize * xDimension;
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Graphics
         /// only covers entries stored as null. Returns the advance relative to x, without the left
         /// offset.
         /// </summary>
-        internal override double CloseConfig(char symbolChar, double x, double y, double height, double moduleWidth)
+        internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
         {
             BarcodeSymbol symbol = outputCount[symbolChar];
             double currentRight = x;

@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics
         /// Draws one symbol starting at currentWrapper and returns the width it took, with the left
         /// offset excluded.
         /// </summary>
-        internal override double CloseConfig(char optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+        internal override double DrawSymbol(char optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
         {
             BarcodeSymbol processType = outputCount[optionsMap];
 

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
             this.outputCount['1'] = new BarcodeSymbol('1', 0x01, new byte[] { 0x01 });
         }
 
-        internal override double CloseConfig(char symbol, double position, double top, double height, double barWidth)
+        internal override double DrawSymbol(char symbol, double position, double top, double height, double barWidth)
         {
             //Store the supplied coordinate position so we can properly compute our return value.
             var slot1 = position;

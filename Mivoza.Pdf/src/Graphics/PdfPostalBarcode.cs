@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
             intercharacterGapSize = 1;
         }
 
-        internal override double CloseConfig(char symbolChar, double x, double y, double height, double moduleWidth)
+        internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
         {
             Mivoza.Pdf.Pcl.BarcodeSymbol symbol;
             if (!outputCount.TryGetValue(symbolChar, out symbol) || symbol == null)
