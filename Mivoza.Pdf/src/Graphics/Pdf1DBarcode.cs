@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal int[] EnableRegistry
+        internal int[] RequiredLength
         {
             get
             {
