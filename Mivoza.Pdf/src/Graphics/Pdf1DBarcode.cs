@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal char rootOptions
+        internal char StartSymbol
         {
             get
             {

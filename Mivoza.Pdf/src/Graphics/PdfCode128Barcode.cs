@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
             // The returned text is empty.
             if (string.IsNullOrEmpty(originalData))
             {
-                startSymbol = code128CodeSetA.rootOptions;
+                startSymbol = code128CodeSetA.StartSymbol;
                 outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                 stopSymbol = code128CodeSetA.currentName;
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Graphics
                     // 103, 104 and 105 are the values of the set A, B and C start symbols, and
                     // they form the first term of the checksum.
                     sum = 103;
-                    startSymbol = code128CodeSetA.rootOptions;
+                    startSymbol = code128CodeSetA.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     stopSymbol = code128CodeSetA.currentName;
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
                 else //set B
                 {
                     sum = 104;
-                    startSymbol = code128CodeSetB.rootOptions;
+                    startSymbol = code128CodeSetB.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     stopSymbol = code128CodeSetB.currentName;
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 dataSetType = "C";
                 sum = 105;
-                startSymbol = code128CodeSetC.rootOptions;
+                startSymbol = code128CodeSetC.StartSymbol;
                 outputCount[startSymbol] = code128CodeSetC.AddDevice[startSymbol];
 
                 // Example: "42" gives (4)*10 + (2) = 42 as a set C value.
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     dataSetType = "B";
                     sum = 104;
-                    startSymbol = code128CodeSetB.rootOptions;
+                    startSymbol = code128CodeSetB.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     dataSetType = "A";
                     sum = 103;
-                    startSymbol = code128CodeSetA.rootOptions;
+                    startSymbol = code128CodeSetA.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     dataSetType = "B";
                     sum = 104;
-                    startSymbol = code128CodeSetB.rootOptions;
+                    startSymbol = code128CodeSetB.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     dataSetType = "A";
                     sum = 103;
-                    startSymbol = code128CodeSetA.rootOptions;
+                    startSymbol = code128CodeSetA.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
