@@ -2721,7 +2721,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = curBlock.Subscript;
 
-                            deltaY = curBlock.GeneratePartition;
+                            deltaY = curBlock.SubscriptBaseline;
                         }
 
                         // Superscripts and subscripts both start at the same x after the block, so
@@ -2999,7 +2999,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     superSubBlocks = block.Subscript;
 
-                    deltaY = block.GeneratePartition;
+                    deltaY = block.SubscriptBaseline;
                 }
 
                 deltaX = 0d;
@@ -3160,7 +3160,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = curBlock.Subscript;
 
-                            deltaY = curBlock.GeneratePartition;
+                            deltaY = curBlock.SubscriptBaseline;
                         }
 
                         double deltaX = lineX;
@@ -3324,7 +3324,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             superSubBlocks = textBlock.Subscript;
 
-                            deltaY = textBlock.GeneratePartition;
+                            deltaY = textBlock.SubscriptBaseline;
                         }
 
                         double deltaX = lineX;

@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal double GeneratePartition
+		internal double SubscriptBaseline
 		{
 			get
 			{
