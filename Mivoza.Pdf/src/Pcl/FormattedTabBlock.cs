@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 		
 		char rootOptions;
 		
-		internal override Mivoza.Pdf.Graphics.FormattedContent.PdfFormattedTextBlock AllocateConfig(int startIndex, int length)
+		internal override Mivoza.Pdf.Graphics.FormattedContent.PdfFormattedTextBlock CreatePiece(int startIndex, int length)
 		{
 			// Copying first keeps the extra character; only the text is then replaced.
 			FormattedTabBlock block = new FormattedTabBlock(this);

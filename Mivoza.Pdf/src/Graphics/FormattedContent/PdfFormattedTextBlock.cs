@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 		#region InternalMethods
 
-		internal virtual PdfFormattedTextBlock AllocateConfig(int startIndex, int length)
+		internal virtual PdfFormattedTextBlock CreatePiece(int startIndex, int length)
 		{
 			// The piece keeps the font, colours and action of this block, but has no superscripts
 			// or subscripts of its own.
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			string newText = text.Replace("\r", "");
 			newText = newText.Replace("\t", "    ");
 
-			PdfFormattedTextBlock textBlock = AllocateConfig(0, Text.Length);
+			PdfFormattedTextBlock textBlock = CreatePiece(0, Text.Length);
 			textBlock.Text = newText;
 
 			char[] splitChars = new char[] { ' ', '\n' };
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				if (indexOf == -1)
 				{
-					block = textBlock.AllocateConfig(carretIndex, newText.Length - carretIndex);
+					block = textBlock.CreatePiece(carretIndex, newText.Length - carretIndex);
 					indexOf = carretIndex;
 				}
 				else
@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						indexOf--;
 					}
 
-					block = textBlock.AllocateConfig(carretIndex, indexOf - carretIndex + 1);
+					block = textBlock.CreatePiece(carretIndex, indexOf - carretIndex + 1);
 					carretIndex = indexOf + 1;
 				}
 
