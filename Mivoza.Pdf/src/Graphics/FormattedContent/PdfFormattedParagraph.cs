@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                         {
                             continue;
                         }
-                        List<PdfFormattedTextBlock> tokens = sourceTextBlock.InsertBitmap();
+                        List<PdfFormattedTextBlock> tokens = sourceTextBlock.SplitIntoWords();
                         if (tokens.Count > 0)
                         {
                             int skippedTokensCount = 0;

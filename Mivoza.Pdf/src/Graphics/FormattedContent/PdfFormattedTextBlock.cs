@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// newline stays attached to the piece it ends, which the wrapper relies on for hard
 		/// breaks. Carriage returns are removed and tabs become four spaces.
 		/// </summary>
-		internal List<PdfFormattedTextBlock> InsertBitmap()
+		internal List<PdfFormattedTextBlock> SplitIntoWords()
 		{
 			List<PdfFormattedTextBlock> splittedTexts = new List<PdfFormattedTextBlock>();
 
