@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// <param name="text">The text string.</param>
 		public PdfFormattedTextBlock(string text)
 		{
-			// A null text is stored as an empty string, so Text and ReducePage never see null.
+			// A null text is stored as an empty string, so Text and HasSpaces never see null.
 			this.text = text != null ? text : "";
 			font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 			textColor = new PdfBrush(PdfRgbColor.Black);
