@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				stringLayoutOptions.HorizontalAlign = paragraphs[i].HorizontalAlign;
 
-				lines = paragraphs[i].ToggleDirectory;
+				lines = paragraphs[i].Words;
 
 				// An empty paragraph still gets one line holding a space, so it has a font height
 				// and counts toward the heights.

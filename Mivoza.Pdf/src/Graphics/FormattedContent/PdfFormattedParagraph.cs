@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
 		/// Gets the paragraph text split into word chunks.
         /// </summary>
-		internal List<PdfFormattedWord> ToggleDirectory
+		internal List<PdfFormattedWord> Words
         {
             get
             {
