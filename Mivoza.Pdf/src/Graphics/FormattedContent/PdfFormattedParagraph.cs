@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             : this()
         {
             // The whole string becomes one text block; splitting into word chunks happens later in
-            // ToggleDirectory.
+            // Words.
             this.blocks.Add(new PdfFormattedTextBlock(text));
         }
 
