@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Forms
         /// whether unlisted text is allowed.
         /// </summary>
         protected bool edit;
-        internal PdfListItemCollection currentName;
+        internal PdfListItemCollection items;
         /// <summary>
         /// -1 means nothing is selected; otherwise it is the first entry of selectedIndexes.
         /// </summary>
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Forms
             this.isUnlistedValue = false;
 
             // The item collection is created with this field as its owner.
-            this.currentName = new PdfListItemCollection(this);
+            this.items = new PdfListItemCollection(this);
 
             this.selectedIndex = -1;
             this.selectedIndexes = null;
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>Gets collection of field items.</summary>
         public PdfListItemCollection Items
         {
-            get { return this.currentName; }
+            get { return this.items; }
         }
 
         /// <summary>Gets or sets a value indicating whether the list items should be sorted.</summary>
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // -1 is allowed and clears the selection; for example, with 3 items the valid
                 // range is -1 to 2.
-                if ((value < -1) || (value >= currentName.Count))
+                if ((value < -1) || (value >= items.Count))
                 {
                     throw new ArgumentOutOfRangeException("SelectedIndex", "SelectedIndex can not be lower than -1 or greater than or equal to Items.Count");
                 }
@@ -200,10 +200,10 @@ namespace Mivoza.Pdf.Forms
                     {
                         // Out-of-range indexes are dropped without error; for example, with 3
                         // items, {5, 0, 2} gives I = [0 2] and selectedIndex = 0.
-                        if ((value[i] >= 0) && (value[i] < this.currentName.Count))
+                        if ((value[i] >= 0) && (value[i] < this.items.Count))
                         {
                             indexArray.Add(new PdfCosNumber(value[i]));
-                            valueArray.Add(new PdfCosString(this.currentName[value[i]].Value));
+                            valueArray.Add(new PdfCosString(this.items[value[i]].Value));
                             indexList.Add(value[i]);
                         }
                     }
@@ -252,13 +252,13 @@ namespace Mivoza.Pdf.Forms
                     return null;
                 }
 
-                return this.currentName[this.selectedIndex];
+                return this.items[this.selectedIndex];
             }
             set
             {
                 // Setting null gives index -1 and clears the selection; a non-null item not in the
                 // list throws.
-                int index = this.currentName.IndexOf(value);
+                int index = this.items.IndexOf(value);
                 if ((index == -1) && (value != null))
                 {
                     throw new ArgumentOutOfRangeException("SelectedItem", "The item does not exist in the field.");
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Forms
                     return null;
                 }
 
-                return this.currentName[this.selectedIndex].Value;
+                return this.items[this.selectedIndex].Value;
             }
             set
             {
@@ -306,11 +306,11 @@ namespace Mivoza.Pdf.Forms
                     {
                         bool isListContains = false;
 
-                        for (int i = 0; i < this.currentName.Count; i++)
+                        for (int i = 0; i < this.items.Count; i++)
                         {
                             // Values are compared exactly, case-sensitive, and the first matching
                             // item wins.
-                            if (this.currentName[i].Value == value)
+                            if (this.items[i].Value == value)
                             {
                                 this.SelectedIndex = i;
                                 isListContains = true;
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Forms
             // Bit 262144 of the field flags is the editable flag.
             this.edit = (FieldFlags & 262144) == 262144;
             // OpenPath stays set while items are loaded and is cleared again at the end.
-            this.currentName.OpenPath = true;
+            this.items.OpenPath = true;
 
             PdfCosArray optArray = CosFieldDictionary[PdfNames.Opt] as PdfCosArray;
             if (optArray != null)
@@ -445,19 +445,19 @@ namespace Mivoza.Pdf.Forms
 
                     if (item != null)
                     {
-                        this.currentName.Add(item);
+                        this.items.Add(item);
 
                         if (valueIsEmpty && (item.Value == value))
                         {
-                            this.selectedIndex = this.currentName.Count - 1;
+                            this.selectedIndex = this.items.Count - 1;
                         }
-                        else if (indexList.Contains(this.currentName.Count - 1))
+                        else if (indexList.Contains(this.items.Count - 1))
                         {
-                            indexList2.Add(this.currentName.Count - 1);
+                            indexList2.Add(this.items.Count - 1);
                         }
                         else if (valueList.Contains(item.Value))
                         {
-                            indexList2.Add(this.currentName.Count - 1);
+                            indexList2.Add(this.items.Count - 1);
                         }
                     }
                 }
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Forms
             }
 
 
-            this.currentName.OpenPath = false;
+            this.items.OpenPath = false;
         }
 
         #endregion
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     // AttachPane returns -1 for values with no matching item, and those are
                     // skipped.
-                    index = this.currentName.AttachPane(data.Values[i]);
+                    index = this.items.AttachPane(data.Values[i]);
                     if (index != -1)
                     {
                         indexList.Add(index);
@@ -563,7 +563,7 @@ namespace Mivoza.Pdf.Forms
             int index = -1;
             for (int i = 0; i < values.Length; i++)
             {
-                index = this.currentName.AttachPane(values[i]);
+                index = this.items.AttachPane(values[i]);
                 if (index != -1)
                 {
                     indexList.Add(index);
