@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Forms
             bool readOnlyMap = this.ReadOnly;
             this.ReadOnly = false;
             // The value is applied with read-only lifted, before base settings that may change it.
-            this.ConnectDrive = settings.Value;
+            this.SelectedValue = settings.Value;
             this.ReadOnly = readOnlyMap;
 
             base.ApplyFieldSettings(settings);

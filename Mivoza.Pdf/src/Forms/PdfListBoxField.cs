@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Forms
             if (settings.Values == null)
             {
                 // With no list of values, the single imported value is used as it is.
-                this.ConnectDrive = settings.Value;
+                this.SelectedValue = settings.Value;
             }
             else
             {

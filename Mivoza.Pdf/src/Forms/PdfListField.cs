@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal string ConnectDrive
+        internal string SelectedValue
         {
             get
             {
@@ -513,7 +513,7 @@ namespace Mivoza.Pdf.Forms
                 return;
             }
 
-            this.ConnectDrive = value.ToString();
+            this.SelectedValue = value.ToString();
         }
 
         #endregion
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Forms
 
             if (data.Values == null)
             {
-                this.ConnectDrive = data.Value;
+                this.SelectedValue = data.Value;
             }
             else
             {
