@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Forms
         {
             // The read-only flag is lifted for the import, because ConnectDrive ignores writes to
             // read-only fields, and restored afterwards.
-            bool readOnlyMap = this.ReadOnly;
+            bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
 
             if (data.Values == null)
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            this.ReadOnly = readOnlyMap;
+            this.ReadOnly = readOnly;
         }
 
         internal override void UpdateFieldValue(string[] values)
