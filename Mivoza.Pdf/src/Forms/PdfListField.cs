@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void UpdateFieldValue(string[] values)
         {
-            bool readOnlyMap = this.ReadOnly;
+            bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
 
             List<int> indexList = new List<int>();
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Forms
                 this.SelectedIndexes = indexList.ToArray();
             }
 
-            this.ReadOnly = readOnlyMap;
+            this.ReadOnly = readOnly;
         }
     }
 }
