@@ -347,14 +347,14 @@ namespace Mivoza.Pdf.Forms
             string value = null;
             List<string> valueList = new List<string>();
             List<int> indexList = new List<int>();
-            List<int> indexList2 = new List<int>();
+            List<int> selectedIndexList = new List<int>();
 
             // V may be a single string (one value) or an array (several values); the array form is
             // read next.
-            PdfCosString valueMap = CosFieldDictionary[PdfNames.V] as PdfCosString;
-            if (valueMap != null)
+            PdfCosString valueString = CosFieldDictionary[PdfNames.V] as PdfCosString;
+            if (valueString != null)
             {
-                value = valueMap.Value;
+                value = valueString.Value;
             }
 
             PdfCosArray valueArray = CosFieldDictionary[PdfNames.V] as PdfCosArray;
@@ -363,10 +363,10 @@ namespace Mivoza.Pdf.Forms
                 valueIsEmpty = false;
                 for (int i = 0; i < valueArray.Length; i++)
                 {
-                    valueMap = valueArray[i] as PdfCosString;
-                    if (valueMap != null)
+                    valueString = valueArray[i] as PdfCosString;
+                    if (valueString != null)
                     {
-                        valueList.Add(valueMap.Value);
+                        valueList.Add(valueString.Value);
                     }
                 }
             }
@@ -399,31 +399,31 @@ namespace Mivoza.Pdf.Forms
                     PdfCosArray array = optArray.GetElement(i) as PdfCosArray;
                     if (array != null)
                     {
-                        string value2 = null;
-                        string value3 = null;
+                        string exportValue = null;
+                        string displayName = null;
 
-                        PdfCosString string2 = array.GetElement(0) as PdfCosString;
-                        if (string2 != null)
+                        PdfCosString exportString = array.GetElement(0) as PdfCosString;
+                        if (exportString != null)
                         {
-                            value2 = string2.Value;
+                            exportValue = exportString.Value;
                         }
 
-                        PdfCosString string3 = array.GetElement(1) as PdfCosString;
-                        if (string3 != null)
+                        PdfCosString displayString = array.GetElement(1) as PdfCosString;
+                        if (displayString != null)
                         {
-                            value3 = string3.Value;
+                            displayName = displayString.Value;
                         }
 
                         // A missing export value or display name is filled from the other one; an
                         // entry with neither is skipped.
-                        if (value2 == null) { value2 = value3; }
-                        if (value3 == null) { value3 = value2; }
+                        if (exportValue == null) { exportValue = displayName; }
+                        if (displayName == null) { displayName = exportValue; }
 
-                        if ((value2 != null) && (value3 != null))
+                        if ((exportValue != null) && (displayName != null))
                         {
                             // In a pair entry, element 0 is passed as the second argument and
                             // element 1 as the first.
-                            item = new PdfListItem(value3, value2);
+                            item = new PdfListItem(displayName, exportValue);
                         }
                     }
                     else
@@ -453,11 +453,11 @@ namespace Mivoza.Pdf.Forms
                         }
                         else if (indexList.Contains(this.items.Count - 1))
                         {
-                            indexList2.Add(this.items.Count - 1);
+                            selectedIndexList.Add(this.items.Count - 1);
                         }
                         else if (valueList.Contains(item.Value))
                         {
-                            indexList2.Add(this.items.Count - 1);
+                            selectedIndexList.Add(this.items.Count - 1);
                         }
                     }
                 }
@@ -467,10 +467,10 @@ namespace Mivoza.Pdf.Forms
 
             // A multi-selection replaces any single selection; its first entry becomes
             // selectedIndex.
-            if (indexList2.Count > 0)
+            if (selectedIndexList.Count > 0)
             {
-                this.selectedIndex = indexList2[0];
-                this.selectedIndexes = indexList2.ToArray();
+                this.selectedIndex = selectedIndexList[0];
+                this.selectedIndexes = selectedIndexList.ToArray();
             }
 
             #endregion
