@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Forms
             // Bit 262144 of the field flags is the editable flag.
             this.edit = (FieldFlags & 262144) == 262144;
             // OpenPath stays set while items are loaded and is cleared again at the end.
-            this.items.OpenPath = true;
+            this.items.IsLoading = true;
 
             PdfCosArray optArray = CosFieldDictionary[PdfNames.Opt] as PdfCosArray;
             if (optArray != null)
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Forms
             }
 
 
-            this.items.OpenPath = false;
+            this.items.IsLoading = false;
         }
 
         #endregion

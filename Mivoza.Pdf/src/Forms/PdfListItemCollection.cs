@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Forms
             this.listField = listField;
         }
 
-        internal bool OpenPath
+        internal bool IsLoading
         {
             get
             {
