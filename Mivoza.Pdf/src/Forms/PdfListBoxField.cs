@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     // Values with no matching item are skipped. If none match, the current
                     // selection is kept.
-                    idx = this.items.AttachPane(settings.Values[i]);
+                    idx = this.items.IndexOfValue(settings.Values[i]);
                     if (idx != -1)
                     {
                         idxes.Add(idx);

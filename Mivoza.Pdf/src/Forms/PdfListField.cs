@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     // AttachPane returns -1 for values with no matching item, and those are
                     // skipped.
-                    index = this.items.AttachPane(data.Values[i]);
+                    index = this.items.IndexOfValue(data.Values[i]);
                     if (index != -1)
                     {
                         indexList.Add(index);
@@ -563,7 +563,7 @@ namespace Mivoza.Pdf.Forms
             int index = -1;
             for (int i = 0; i < values.Length; i++)
             {
-                index = this.items.AttachPane(values[i]);
+                index = this.items.IndexOfValue(values[i]);
                 if (index != -1)
                 {
                     indexList.Add(index);

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Forms
         /// Finds an item by export value using ordinal string comparison and returns the first
         /// match, or -1 if none matches.
         /// </summary>
-        internal int AttachPane(string value)
+        internal int IndexOfValue(string value)
         {
             for (int i = 0; i < this.Count; i++)
             {
