@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Forms
 		/// Gets or sets the value of the selected widget.
 		/// The value can be null or the value of /Off associated widgets which means no radio widget is selected.
 		/// </summary>
-		internal string ConnectDrive
+		internal string SelectedValue
 		{
 			get
 			{
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// A leading slash on the imported name is stripped, e.g. "/Yes" becomes "Yes".
 				int index = settings.Value.StartsWith("/") ? 1 : 0;
-				this.ConnectDrive = settings.Value.Substring(index);
+				this.SelectedValue = settings.Value.Substring(index);
 			}
 			this.ReadOnly = val;
 
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Forms
 			this.ReadOnly = false;
 			// The imported value must match a widget's export value, be null, "Off" or empty, or
 			// the setter throws.
-			this.ConnectDrive = actionData.Value;
+			this.SelectedValue = actionData.Value;
 			this.ReadOnly = val;
 		}
 	}
