@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Forms
                 }
 
                 FieldFlags = a;
-                // Keeps the cached edit flag in step, so ConnectDrive applies the new setting at
+                // Keeps the cached edit flag in step, so SelectedValue applies the new setting at
                 // once.
                 this.edit = Editable;
             }

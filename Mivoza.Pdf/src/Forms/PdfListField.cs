@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Forms
         #region private Fields
 
         /// <summary>
-        /// When true, the field's value is free text that matches no item, and ConnectDrive returns
+        /// When true, the field's value is free text that matches no item, and SelectedValue returns
         /// the stored value instead of an item's Value.
         /// </summary>
         protected bool isUnlistedValue;
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Forms
 
             // Bit 262144 of the field flags is the editable flag.
             this.edit = (FieldFlags & 262144) == 262144;
-            // OpenPath stays set while items are loaded and is cleared again at the end.
+            // IsLoading stays set while items are loaded and is cleared again at the end.
             this.items.IsLoading = true;
 
             PdfCosArray optArray = CosFieldDictionary[PdfNames.Opt] as PdfCosArray;
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             // An int selects by index, an int[] selects several indexes, and anything else is
-            // matched as text through ConnectDrive.
+            // matched as text through SelectedValue.
             if (value is int)
             {
                 this.InternalSelectedIndex = (int)value;
@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void ImportFieldValue(XfdfField data)
         {
-            // The read-only flag is lifted for the import, because ConnectDrive ignores writes to
+            // The read-only flag is lifted for the import, because SelectedValue ignores writes to
             // read-only fields, and restored afterwards.
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Forms
                 int index = -1;
                 for (int i = 0; i < data.Values.Length; i++)
                 {
-                    // AttachPane returns -1 for values with no matching item, and those are
+                    // IndexOfValue returns -1 for values with no matching item, and those are
                     // skipped.
                     index = this.items.IndexOfValue(data.Values[i]);
                     if (index != -1)
