@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Forms
         /// Unknown field names and values a field rejects are skipped silently, so a partial FDF
         /// imports what it can.
         /// </summary>
-        internal void IncreaseEmulator(FdfStorage fdfData)
+        internal void ImportFdf(FdfStorage fdfData)
         {
             for (int i = 0; i < fdfData.Fields.Count; i++)
             {
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Forms
             if (dataFormat == PdfFormDataFormat.FDF)
             {
                 FdfStorage fdfData = FdfStorage.LoadFrom(stream);
-                IncreaseEmulator(fdfData);
+                ImportFdf(fdfData);
             }
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
