@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void IncreaseEmulator(XfdfDocument xfdfData)
+        internal void ImportXfdf(XfdfDocument xfdfData)
         {
             XfdfFieldCollection xfdfFields = xfdfData.Fields;
             if (xfdfFields != null)
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Forms
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
                 XfdfDocument xfdfData = XfdfDocument.Load(stream);
-                IncreaseEmulator(xfdfData);
+                ImportXfdf(xfdfData);
             }
             if (dataFormat == PdfFormDataFormat.XML)
             {
