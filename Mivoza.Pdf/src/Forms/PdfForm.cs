@@ -655,7 +655,7 @@ namespace Mivoza.Pdf.Forms
         }
 
         // Properties
-        internal bool FindVector
+        internal bool FormFlag
         {
             get
             {
