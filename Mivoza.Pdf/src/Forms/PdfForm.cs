@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal Dictionary<string, object> CloneNetwork
+        internal Dictionary<string, object> State
         {
             get
             {
