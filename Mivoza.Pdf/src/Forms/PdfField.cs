@@ -210,9 +210,9 @@ namespace Mivoza.Pdf.Forms
                     if (this.form.Fields[value] != null)
                     {
                         this.form.Fields.RemoveWithoutSync(this);
-                        for (int i = 0; i < this.form.FormatFile.Pages.Count; i++)
+                        for (int i = 0; i < this.form.Document.Pages.Count; i++)
                         {
-                            this.form.FormatFile.Pages[i].Fields.RemoveWithoutSync(this);
+                            this.form.Document.Pages[i].Fields.RemoveWithoutSync(this);
                         }
                     }
                     // Unregisters the old name before /T changes; PublishSymbol below registers

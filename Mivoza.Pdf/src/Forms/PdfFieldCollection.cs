@@ -199,11 +199,11 @@ namespace Mivoza.Pdf.Forms
             {
                 // The document collection is cleared by clearing each page collection, which also
                 // removes their widgets and fields.
-                for (int i = 0; i < this.form.FormatFile.Pages.Count; i++)
+                for (int i = 0; i < this.form.Document.Pages.Count; i++)
                 {
-                    if (this.form.FormatFile.Pages[i].Fields != null)
+                    if (this.form.Document.Pages[i].Fields != null)
                     {
-                        this.form.FormatFile.Pages[i].Fields.Clear();
+                        this.form.Document.Pages[i].Fields.Clear();
                     }
                 }
             }

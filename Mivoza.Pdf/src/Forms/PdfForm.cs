@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfFixedDocument FormatFile
+        internal PdfFixedDocument Document
         {
             get
             {
