@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Gets the push button that the current widget joins to.
 		/// </summary>
-		internal PdfPushButtonField JoinActivator
+		internal PdfPushButtonField PushButtonField
 		{
 			get
 			{
