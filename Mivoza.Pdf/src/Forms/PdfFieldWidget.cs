@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Forms
         /// Gets or sets the widget tab order.
         /// </summary>
         /// <value>The order in which the widget will be selected if Tab key pressed.</value>
-        internal int SaveTextFile
+        internal int TabOrder
         {
             get
             {
@@ -589,7 +589,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The current position is read before anything moves, so the walk below measures
                 // how far the widget must travel from where it sits now.
-                var tabOrder = SaveTextFile;
+                var tabOrder = TabOrder;
                 if (tabOrder != value)
                 {
                     if (page != null)
