@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Forms
 
 		private void DrawAppearance(PdfAnnotationAppearance stateAppearance, string appearanceType, bool drawCheckMark)
 		{
-			PublishAspect(stateAppearance);
+			DrawBackground(stateAppearance);
 			// The returned array holds the left, bottom, right and top insets that are used to
 			// size the mark.
 			double[] borders = DrawBorder(stateAppearance, appearanceType == "/D");

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Forms
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrixArray;
 
             // translate graphic to appearance.
-            this.PublishAspect(appearance);
+            this.DrawBackground(appearance);
             double[] margins = this.DrawBorder(appearance, false);
 
             // Clip

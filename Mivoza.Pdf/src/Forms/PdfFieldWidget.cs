@@ -792,7 +792,7 @@ namespace Mivoza.Pdf.Forms
         /// The background fills the whole appearance box as a closed rectangle; nothing is drawn
         /// when there is no background colour.
         /// </summary>
-        internal virtual void PublishAspect(PdfAnnotationAppearance appearance)
+        internal virtual void DrawBackground(PdfAnnotationAppearance appearance)
         {
             var bg = BackgroundColor;
             if (bg != null)

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Forms
             this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
             //Process border.
-            this.PublishAspect(this.appearance);
+            this.DrawBackground(this.appearance);
             // The bount array holds the left, bottom, right and top border insets that are used
             // below.
             double[] bount = this.DrawBorder(this.appearance, false);

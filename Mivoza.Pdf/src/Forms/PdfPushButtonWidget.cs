@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.Forms
 			double width = targetAppearance.Width;
 			double height = targetAppearance.Height;
 
-			this.PublishAspect(targetAppearance);
+			this.DrawBackground(targetAppearance);
 
 			// The offset holds left, bottom, right and top insets; the fill below covers the space
 			// inside them, e.g. width 100 with insets 1 and 1 gives 98.

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
         {
         }
 
-        internal override void PublishAspect(PdfAnnotationAppearance appearance)
+        internal override void DrawBackground(PdfAnnotationAppearance appearance)
         {
             PdfColor backColor = this.BackgroundColor;
 

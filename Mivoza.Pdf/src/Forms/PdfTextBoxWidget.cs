@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Forms
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrixArray;
 
             // Generate appearance stream resources.
-            PublishAspect(appearance);
+            DrawBackground(appearance);
 
             // Get appearance stream padding.
             double[] padding = DrawBorder(appearance, false);
