@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void BuildNormalAppearance()
         {
-            // Nothing is drawn when the rectangle reports AttachPane.
+            // Nothing is drawn when the rectangle reports IsEmpty.
             if (this.StandardRectangle.IsEmpty) { return; }
 
             PdfStandardRectangle widgetRect = this.StandardRectangle;

@@ -32,8 +32,8 @@ namespace Mivoza.Pdf.Forms
         }
 
         /// <summary>
-        /// Builds the normal appearance stream. This is skipped when the AttachPane flag of
-        /// DisposePane is set.
+        /// Builds the normal appearance stream. This is skipped when the IsEmpty flag of
+        /// StandardRectangle is set.
         /// </summary>
         internal override void BuildNormalAppearance()
         {

@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void BuildNormalAppearance()
 		{
-			// No appearance is generated while DisposePane.IsEmpty is set.
+			// No appearance is generated while StandardRectangle.IsEmpty is set.
 			if (this.StandardRectangle.IsEmpty)
 			{
 				return;
