@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Forms
         {
         }
 
-        internal PdfComboBoxField GenerateOutline
+        internal PdfComboBoxField ComboBoxField
         {
             get
             {
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Forms
 
             if (this.Font == null) { return; }
             // Returning here leaves the border and clip drawn but no text.
-            if (GenerateOutline.SelectedIndex == -1) { return; }
+            if (ComboBoxField.SelectedIndex == -1) { return; }
 
             PdfCosDictionary drDictionary = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
             if (drDictionary == null)
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Forms
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             // The display Name is drawn, not the export Value.
-            byte[] textByte = Font.EncodeText(GenerateOutline.SelectedItem.Name);
+            byte[] textByte = Font.EncodeText(ComboBoxField.SelectedItem.Name);
             appearance.Graphics.ContentStream.InternalStream.Write(textByte, 0, textByte.Length);
 
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
