@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal bool DisableAction
+        internal bool RichText
         {
             get
             {
