@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Forms
 
         #region internal Members
 
-        internal bool AttachPane
+        internal bool Flag
         {
             get { return this.flag; }
             set { this.flag = value; }
