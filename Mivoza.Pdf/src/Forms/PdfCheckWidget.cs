@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Forms
 		/// On-state name with leading slash: the encoded export value when optionIndex is -1,
 		/// otherwise the index, e.g. "/2".
 		/// </summary>
-		internal string CheckCondition
+		internal string OnStateName
 		{
 			get
 			{
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == ExportValue)
 						{
-							widget.DisconnectCondition = PdfSyntaxHelper.UnescapeName(widget.CheckCondition);
+							widget.DisconnectCondition = PdfSyntaxHelper.UnescapeName(widget.OnStateName);
 							fieldDictionary[PdfNames.V] = new PdfCosName(widget.DisconnectCondition);
 						}
 						else
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.Forms
 				if (appearance != value)
 				{
 					appearance = value;
-					UpdateAppearanceStream("/N", CheckCondition, appearance);
+					UpdateAppearanceStream("/N", OnStateName, appearance);
 				}
 			}
 		}
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Forms
 				if (checkedRolloverAppearance != value)
 				{
 					checkedRolloverAppearance = value;
-					UpdateAppearanceStream("/R", CheckCondition, checkedRolloverAppearance);
+					UpdateAppearanceStream("/R", OnStateName, checkedRolloverAppearance);
 				}
 			}
 		}
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Forms
 				if (checkedDownAppearance != value)
 				{
 					checkedDownAppearance = value;
-					UpdateAppearanceStream("/D", CheckCondition, checkedDownAppearance);
+					UpdateAppearanceStream("/D", OnStateName, checkedDownAppearance);
 				}
 			}
 		}
