@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Current appearance state (/AS), "/Off" when absent.
 		/// </summary>
-		internal string DisconnectCondition
+		internal string AppearanceState
 		{
 			get
 			{
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Forms
 
 			set
 			{
-				if (value != DisconnectCondition)
+				if (value != AppearanceState)
 				{
 					AnnotationDictionary[PdfNames.AS] = new PdfCosName(value);
 
@@ -275,10 +275,10 @@ namespace Mivoza.Pdf.Forms
 				if (optionIndex == -1)
 				{
 					// Names are held decoded, so /AS holds the export value as it is.
-					return DisconnectCondition == "/" + ExportValue;
+					return AppearanceState == "/" + ExportValue;
 				}
 
-				return DisconnectCondition == "/" + optionIndex;
+				return AppearanceState == "/" + optionIndex;
 			}
 
 			set
@@ -303,12 +303,12 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == ExportValue)
 						{
-							widget.DisconnectCondition = PdfSyntaxHelper.UnescapeName(widget.OnStateName);
-							fieldDictionary[PdfNames.V] = new PdfCosName(widget.DisconnectCondition);
+							widget.AppearanceState = PdfSyntaxHelper.UnescapeName(widget.OnStateName);
+							fieldDictionary[PdfNames.V] = new PdfCosName(widget.AppearanceState);
 						}
 						else
 						{
-							widget.DisconnectCondition = "/Off";
+							widget.AppearanceState = "/Off";
 						}
 					}
 				}
@@ -321,12 +321,12 @@ namespace Mivoza.Pdf.Forms
 						{
 							// /V is cleared only if it still names this widget's on state, so a
 							// value selected by another widget is kept.
-							if (fieldDictionary.GetStringValue("/V", "") == widget.DisconnectCondition)
+							if (fieldDictionary.GetStringValue("/V", "") == widget.AppearanceState)
 							{
 								fieldDictionary[PdfNames.V] = PdfNames.Off;
 							}
 
-							widget.DisconnectCondition = "/Off";
+							widget.AppearanceState = "/Off";
 						}
 					}
 				}
