@@ -24,11 +24,11 @@ namespace Mivoza.Pdf.Annotations
 			// list and /Annots unchanged.
 			if (base.IndexOf(newItem) == -1)
 			{
-				PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
-				if (accumulatedPayload == null)
+				PdfCosArray annots = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+				if (annots == null)
 				{
-					accumulatedPayload = new PdfCosArray();
-					this.page.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+					annots = new PdfCosArray();
+					this.page.ContentStreamContainer[PdfNames.Annots] = annots;
 				}
 
 				base.InsertItem(index, newItem);
@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.Annotations
 
 				// The dictionary is inserted only if /Annots does not hold it yet, which can leave
 				// the list and array indices out of step when the array was filled beforehand.
-				if (accumulatedPayload.IndexOf(newItem.AnnotationDictionary) == -1)
+				if (annots.IndexOf(newItem.AnnotationDictionary) == -1)
 				{
-					accumulatedPayload.Insert(index, newItem.AnnotationDictionary);
+					annots.Insert(index, newItem.AnnotationDictionary);
 					// The /P entry points the annotation dictionary back at its page dictionary.
 					newItem.AnnotationDictionary[PdfNames.P] = this.page.ContentStreamContainer;
 				}
