@@ -51,18 +51,18 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		protected override void SetItem(int index, PdfAnnotation newItem)
 		{
-			PdfAnnotation exitSup = base.Items[index];
-			exitSup.Page = null;
+			PdfAnnotation oldItem = base.Items[index];
+			oldItem.Page = null;
 			base.SetItem(index, newItem);
 
 			newItem.Page = this.page;
-			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
-			if (accumulatedPayload == null)
+			PdfCosArray annots = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			if (annots == null)
 			{
-				accumulatedPayload = new PdfCosArray();
-				this.page.ContentStreamContainer[PdfNames.Annots] = accumulatedPayload;
+				annots = new PdfCosArray();
+				this.page.ContentStreamContainer[PdfNames.Annots] = annots;
 			}
-			accumulatedPayload[index] = newItem.AnnotationDictionary;
+			annots[index] = newItem.AnnotationDictionary;
 			newItem.AnnotationDictionary[PdfNames.P] = this.page.ContentStreamContainer;
 		}
 
