@@ -71,12 +71,12 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		protected override void RemoveItem(int index)
 		{
-			PdfAnnotation exitSup = base.Items[index];
-			exitSup.Page = null;
+			PdfAnnotation oldItem = base.Items[index];
+			oldItem.Page = null;
 			base.RemoveItem(index);
 
-			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
-			accumulatedPayload.RemoveAt(index);
+			PdfCosArray annots = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			annots.RemoveAt(index);
 		}
 
 		protected override void ClearItems()
