@@ -99,20 +99,20 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public bool MoveAnnotation(PdfAnnotation annotation, int step)
 		{
-			int excludeConstraint = base.IndexOf(annotation);
-			if (excludeConstraint == -1 || step == 0 || (excludeConstraint + step < 0 && step < 0) || (excludeConstraint + step >= base.Count && step > 0))
+			int index = base.IndexOf(annotation);
+			if (index == -1 || step == 0 || (index + step < 0 && step < 0) || (index + step >= base.Count && step > 0))
 			{
 				return false;
 			}
 
 			// The base methods are called so the overrides do not clear Page or add dictionaries;
 			// /Annots is moved by hand to match.
-			base.RemoveItem(excludeConstraint);
-			base.InsertItem(excludeConstraint + step, annotation);
-			PdfCosArray accumulatedPayload = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
-			PdfCosObject dataBuffer = accumulatedPayload[excludeConstraint];
-			accumulatedPayload.RemoveAt(excludeConstraint);
-			accumulatedPayload.Insert(excludeConstraint + step, dataBuffer);
+			base.RemoveItem(index);
+			base.InsertItem(index + step, annotation);
+			PdfCosArray annots = this.page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
+			PdfCosObject annotationDictionary = annots[index];
+			annots.RemoveAt(index);
+			annots.Insert(index + step, annotationDictionary);
 			return true;
 		}
 	}
