@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Annotations
             resourcesDictionary[PdfNames.ProcSet] = procSetArray;
 
             //check Opacity
-            string paneChar = "";
+            string opacityCommand = "";
             // An opacity outside 0..1 or equal to 1 adds no graphics state, so the content is
             // drawn fully opaque.
             if (Opacity < 1 && Opacity >= 0)
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Annotations
                 //add Resources ExtGState dictionary
                 resourcesDictionary[PdfNames.ExtGState] = ResourceExtGSDictionary;
 
-                paneChar = "/Opacity gs\r\n";
+                opacityCommand = "/Opacity gs\r\n";
             }
             appearanceStream[PdfNames.Resources] = resourcesDictionary;
 
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             appearanceStream.InternalStream = new PdfBlockStream();
-            PdfTokenWriter.WriteText(appearanceStream.InternalStream, paneChar);
+            PdfTokenWriter.WriteText(appearanceStream.InternalStream, opacityCommand);
 
             // Paint operator by index: 0 ends the path unpainted, 1 fills, 2 strokes, 3 does both.
             string[] operators = new string[] { "", "f", "S", "B" };
@@ -332,8 +332,8 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The stroke color is chosen only when there is a width to draw with, and only
                 // then is the path stroked.
-                int colorProcessConfig = BorderColor.GetComponents(doubleBuffer, 0);
-                PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorProcessConfig, true);
+                int componentCount = BorderColor.GetComponents(doubleBuffer, 0);
+                PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, componentCount, true);
                 index = 2;
             }
 
@@ -359,9 +359,9 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.N] = appearanceStream;
 
             // One stream object is shared by R and D, so both show the same content.
-            var splitDevice = SplitDevice();
-            dictionary[PdfNames.R] = splitDevice;
-            dictionary[PdfNames.D] = splitDevice;
+            var redactedAppearance = SplitDevice();
+            dictionary[PdfNames.R] = redactedAppearance;
+            dictionary[PdfNames.D] = redactedAppearance;
 
             //set internal dictionary in main annotation dictionary
             AnnotationDictionary[PdfNames.AP] = dictionary;
