@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.N] = appearanceStream;
 
             // One stream object is shared by R and D, so both show the same content.
-            var redactedAppearance = SplitDevice();
+            var redactedAppearance = BuildRedactedAppearance();
             dictionary[PdfNames.R] = redactedAppearance;
             dictionary[PdfNames.D] = redactedAppearance;
 
@@ -373,13 +373,13 @@ namespace Mivoza.Pdf.Annotations
         /// Builds the appearance of the area once redacted, with the same box and rotation handling
         /// as the normal appearance.
         /// </summary>
-        internal PdfCosStream SplitDevice()
+        internal PdfCosStream BuildRedactedAppearance()
         {
-            PdfCosStream splitDevice = new PdfCosStream();
+            PdfCosStream redactedAppearance = new PdfCosStream();
             //create Form XObject
-            splitDevice[PdfNames.Type] = PdfNames.XObject;
-            splitDevice[PdfNames.Subtype] = PdfNames.Form;
-            splitDevice[PdfNames.FormType] = new PdfCosNumber(1);
+            redactedAppearance[PdfNames.Type] = PdfNames.XObject;
+            redactedAppearance[PdfNames.Subtype] = PdfNames.Form;
+            redactedAppearance[PdfNames.FormType] = new PdfCosNumber(1);
 
             //prepare resources for appearance stream
             PdfCosArray procSetArray = new PdfCosArray();
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary resourcesDictionary = new PdfCosDictionary();
             resourcesDictionary[PdfNames.ProcSet] = procSetArray;
 
-            splitDevice[PdfNames.Resources] = resourcesDictionary;
+            redactedAppearance[PdfNames.Resources] = resourcesDictionary;
 
             PdfStandardRectangle displayRectangle = StandardRectangle;
             double width = displayRectangle.Width;
@@ -400,12 +400,12 @@ namespace Mivoza.Pdf.Annotations
             }
 
             double[] BBoxArray = new double[] { 0, 0, width, height };
-            splitDevice[PdfNames.BBox] = new PdfCosArray(BBoxArray);
+            redactedAppearance[PdfNames.BBox] = new PdfCosArray(BBoxArray);
 
             double[] matrixArray = ContentOperatorWriter.BuildPageRotationMatrix(BBoxArray, rotation);
-            splitDevice[PdfNames.Matrix] = new PdfCosArray(matrixArray);
+            redactedAppearance[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
-            splitDevice.InternalStream = new PdfBlockStream();
+            redactedAppearance.InternalStream = new PdfBlockStream();
 
             if (roId != null)
             {
@@ -415,8 +415,8 @@ namespace Mivoza.Pdf.Annotations
 
                 // The overlay form is scaled to fill the box; a form with zero width or height
                 // divides by zero here.
-                PdfTokenWriter.WriteNumbers(splitDevice.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
-                PdfTokenWriter.WriteText(splitDevice.InternalStream, " cm\n/OverlayAppearance Do");
+                PdfTokenWriter.WriteNumbers(redactedAppearance.InternalStream, new double[] { width / roId.Width, 0, 0, height / roId.Height, 0, 0 });
+                PdfTokenWriter.WriteText(redactedAppearance.InternalStream, " cm\n/OverlayAppearance Do");
             }
             else
             {
@@ -428,20 +428,20 @@ namespace Mivoza.Pdf.Annotations
                 //draw rectangle interior
                 if (OverlayInteriorColor != null)
                 {
-                    var colorProcessConfig = OverlayInteriorColor.GetComponents(doubleBuffer, 0);
-                    PdfTokenWriter.WriteDeviceColor(splitDevice.InternalStream, doubleBuffer, 0, colorProcessConfig, false);
+                    var componentCount = OverlayInteriorColor.GetComponents(doubleBuffer, 0);
+                    PdfTokenWriter.WriteDeviceColor(redactedAppearance.InternalStream, doubleBuffer, 0, componentCount, false);
                     // With an interior color the index becomes 1 and the rectangle is filled;
                     // otherwise the path is left unpainted.
                     index++;
                 }
-                PdfTokenWriter.WriteNumbers(splitDevice.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-                PdfTokenWriter.WriteText(splitDevice.InternalStream, "re\n");
-                PdfTokenWriter.WriteText(splitDevice.InternalStream, operators[index] + "\n");
+                PdfTokenWriter.WriteNumbers(redactedAppearance.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+                PdfTokenWriter.WriteText(redactedAppearance.InternalStream, "re\n");
+                PdfTokenWriter.WriteText(redactedAppearance.InternalStream, operators[index] + "\n");
             }
-            splitDevice.InternalStream = StreamFilters.FlateEncode(splitDevice.InternalStream);
-            splitDevice[PdfNames.Filter] = PdfNames.FlateDecode;
+            redactedAppearance.InternalStream = StreamFilters.FlateEncode(redactedAppearance.InternalStream);
+            redactedAppearance[PdfNames.Filter] = PdfNames.FlateDecode;
 
-            return splitDevice;
+            return redactedAppearance;
         }
     }
 }

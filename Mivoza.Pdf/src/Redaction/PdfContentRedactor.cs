@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Redaction
 
 			for (int i = 0; i < redactionAnnotations.Count; i++)
 			{
-				PdfCosStream appearanceStream = redactionAnnotations[i].SplitDevice();
+				PdfCosStream appearanceStream = redactionAnnotations[i].BuildRedactedAppearance();
 				PdfFormXObject formRedactionXobject = new PdfFormXObject(appearanceStream);
 
 				PdfVisualRectangle redactionArea = redactionAnnotations[i].VisualRectangle;
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Redaction
 			// appearance stream would be subject to redaction as well.
 			RedactContent(redactionRectangles, redactionColors, redactTypes, includePartialCharacters);
 
-			PdfCosStream appearanceStream = redactionAnnotation.SplitDevice();
+			PdfCosStream appearanceStream = redactionAnnotation.BuildRedactedAppearance();
 			PdfFormXObject formRedactionXobject = new PdfFormXObject(appearanceStream);
 
 			PdfVisualRectangle redactionArea = redactionAnnotation.VisualRectangle;
