@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
                     double bottom = 999999;
                     double right = -999999;
                     double top = -999999;
-                    bool init = false;
+                    bool hasPoints = false;
 
                     PdfCosArray ink_list = new PdfCosArray();
                     this.AnnotationDictionary[PdfNames.InkList] = ink_list;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Annotations
                                         top = point.Y;
                                     }
 
-                                    init = true;
+                                    hasPoints = true;
                                 }
                             }
 
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
 
                     // If no point was stored, the previous Rect is kept, so the starting bounds
                     // are never written out.
-                    if (init)
+                    if (hasPoints)
                     {
                         // The rectangle keeps a margin of 25 units beyond the outermost points;
                         // for points (100,200) and (150,260) it becomes [75 175 175 285].
