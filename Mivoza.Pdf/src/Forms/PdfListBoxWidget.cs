@@ -193,8 +193,8 @@ namespace Mivoza.Pdf.Forms
             {
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { penX, lastY });
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
-                byte[] itemContext = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
-                this.appearance.Graphics.ContentStream.InternalStream.Write(itemContext, 0, itemContext.Length);
+                byte[] encodedName = this.Font.EncodeText(this.ListBoxField.Items[i].Name);
+                this.appearance.Graphics.ContentStream.InternalStream.Write(encodedName, 0, encodedName.Length);
                 Mivoza.Pdf.Pcl.PdfTokenWriter.WriteText(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
                 // Td moves relative to the previous line, so after the first item only the
                 // vertical step of one row downward is applied.
