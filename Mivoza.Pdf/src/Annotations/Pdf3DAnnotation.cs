@@ -29,10 +29,10 @@ namespace Mivoza.Pdf.Annotations
                 stream3D = new Pdf3DStream(td);
             }
             // Activation is read the same way; without a dictionary entry it stays null.
-            var n3Dd = AnnotationDictionary[PdfNames._3DA] as PdfCosDictionary;
-            if (n3Dd != null)
+            var activationDictionary = AnnotationDictionary[PdfNames._3DA] as PdfCosDictionary;
+            if (activationDictionary != null)
             {
-                activation = new Pdf3DActivation(n3Dd);
+                activation = new Pdf3DActivation(activationDictionary);
             }
 
             annotationType = PdfAnnotationType._3D;
