@@ -27,19 +27,19 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /CA means fully opaque, and stored values are clamped to the range 0
 				// to 1.
-				double wordpos = base.AnnotationDictionary.GetNumberValue("/CA", 1.0);
+				double opacity = base.AnnotationDictionary.GetNumberValue("/CA", 1.0);
 
-				if (wordpos > 1.0)
+				if (opacity > 1.0)
 				{
-					wordpos = 1.0;
+					opacity = 1.0;
 				}
 
-				if (wordpos < 0.0)
+				if (opacity < 0.0)
 				{
-					wordpos = 0.0;
+					opacity = 0.0;
 				}
 
-				return wordpos;
+				return opacity;
 			}
 
 			set
