@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				PdfColor lazyLine = null;
+				PdfColor interiorColor = null;
 				
 				PdfCosArray color = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (color != null)
@@ -128,22 +128,22 @@ namespace Mivoza.Pdf.Annotations
 					switch (col.Length)
 					{
 						case 1:
-							lazyLine = new PdfGrayColor(col[0]);
+							interiorColor = new PdfGrayColor(col[0]);
 							break;
 						case 3:
 							// Components are scaled to bytes with rounding; for example, 0.5
 							// becomes (byte)(128.0) = 128.
-							lazyLine = new PdfRgbColor((byte) (255 * col[0] + 0.5), (byte) (255 * col[1] + 0.5), (byte) (255 * col[2] + 0.5));
+							interiorColor = new PdfRgbColor((byte) (255 * col[0] + 0.5), (byte) (255 * col[1] + 0.5), (byte) (255 * col[2] + 0.5));
 							break;
 						case 4:
-							lazyLine = new PdfCmykColor(col[0], col[1], col[2], col[3]);							
+							interiorColor = new PdfCmykColor(col[0], col[1], col[2], col[3]);							
 							break;
 						default:
 							break;
 					}	
 				}	
 		 
-				return lazyLine;
+				return interiorColor;
 			}	
 
 			set 
