@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Returns black when no outline colour is stored or the stored length is not 1, 3
 				// or 4.
-				PdfColor lazyLine = new PdfRgbColor(0, 0, 0);
+				PdfColor outlineColor = new PdfRgbColor(0, 0, 0);
 				
 				// The outline colour is kept under a custom key rather than a standard annotation
 				// key.
@@ -192,20 +192,20 @@ namespace Mivoza.Pdf.Annotations
 					switch (col.Length)
 					{
 						case 1:
-							lazyLine = new PdfGrayColor(col[0]);
+							outlineColor = new PdfGrayColor(col[0]);
 							break;
 						case 3:
-							lazyLine = new PdfRgbColor((byte) (255 * col[0] + 0.5), (byte) (255 * col[1] + 0.5), (byte) (255 * col[2] + 0.5));
+							outlineColor = new PdfRgbColor((byte) (255 * col[0] + 0.5), (byte) (255 * col[1] + 0.5), (byte) (255 * col[2] + 0.5));
 							break;
 						case 4:
-							lazyLine = new PdfCmykColor(col[0], col[1], col[2], col[3]);							
+							outlineColor = new PdfCmykColor(col[0], col[1], col[2], col[3]);							
 							break;
 						default:
 							break;
 					}	
 				}	
 				
-				return lazyLine;
+				return outlineColor;
 			}	
 			set 
 			{	  
