@@ -347,27 +347,27 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{				
 				// Missing or unknown /E values read back as Raw.
-				PdfSoundAnnotationDataEncoding lazyLine = PdfSoundAnnotationDataEncoding.Raw;
+				PdfSoundAnnotationDataEncoding soundEncoding = PdfSoundAnnotationDataEncoding.Raw;
 				string value = this.soundStream.GetStringValue("/E", "");                
 				
 				switch (value)
 				{
 					case "/Raw":
 					default:
-						lazyLine = PdfSoundAnnotationDataEncoding.Raw;
+						soundEncoding = PdfSoundAnnotationDataEncoding.Raw;
 						break;
 					case "/Signed":
-						lazyLine = PdfSoundAnnotationDataEncoding.Signed;
+						soundEncoding = PdfSoundAnnotationDataEncoding.Signed;
 						break;
 					case "/muLaw":
-						lazyLine = PdfSoundAnnotationDataEncoding.MuLaw;
+						soundEncoding = PdfSoundAnnotationDataEncoding.MuLaw;
 						break;
 					case "/ALaw":
-						lazyLine = PdfSoundAnnotationDataEncoding.ALaw;
+						soundEncoding = PdfSoundAnnotationDataEncoding.ALaw;
 						break;
 				}	
 
-				return lazyLine;
+				return soundEncoding;
 			}	
             
 			set 
