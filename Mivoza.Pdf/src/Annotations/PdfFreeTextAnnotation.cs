@@ -471,11 +471,11 @@ namespace Mivoza.Pdf.Annotations
                 return;
             }
 
-            PdfStandardRectangle pane = StandardRectangle;
+            PdfStandardRectangle rect = StandardRectangle;
             int rotation = Rotation;
 
-            double width = pane.Width;
-            double height = pane.Height;
+            double width = rect.Width;
+            double height = rect.Height;
 
             // For quarter-turn rotations the box is drawn with width and height swapped. The
             // matrix from BuildFitMatrix then turns it back onto the page.
