@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Content
 
             // The reader is stored in a field so that handlers called during the loop, such as the
             // inline image handler, can read further from the same position.
-            optionsMap = new CosObjectParser(stream);
+            objectParser = new CosObjectParser(stream);
 
             while (!done)
             {
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Content
 
                 // A negative return value means the token could not be read. The whole parse fails
                 // instead of skipping the bad token.
-                data = optionsMap.Lexer.ReadToken(workBuffer, out methodToken);
+                data = objectParser.Lexer.ReadToken(workBuffer, out methodToken);
                 if (data < 0)
                 {
                     throw new PdfInvalidPageContentException("Invalid token in page content stream.");
@@ -146,12 +146,12 @@ namespace Mivoza.Pdf.Content
                         done = true;
                         break;
                     case ContentTokenType.nextNames:
-                        currentOperand = optionsMap.ParseArray(workBuffer, 0, 0);
+                        currentOperand = objectParser.ParseArray(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
                     case ContentTokenType.currentVersion:
 
-                        currentOperand = optionsMap.ParseDictionary(workBuffer, 0, 0);
+                        currentOperand = objectParser.ParseDictionary(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
                     case ContentTokenType.outputHeader:
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Content
 
             // The reader is released, so inline image handling only works while a parse is
             // running.
-            optionsMap = null;
+            objectParser = null;
         }
         #endregion
 
@@ -1177,18 +1177,18 @@ namespace Mivoza.Pdf.Content
             if (imageDictionary == null)
             {
                 // With no dictionary given, one is read from the current stream position.
-                imageDictionary = optionsMap.ParseDictionary(workBuffer, 0, 0);
+                imageDictionary = objectParser.ParseDictionary(workBuffer, 0, 0);
             }
 
             // A single space, CR or LF after the dictionary separates it from the data and is
             // skipped. A CR LF pair is skipped as one.
-            int data = optionsMap.Stream.Peek();
+            int data = objectParser.Stream.Peek();
             if (data == '\r' || data == '\n' || data == ' ')
             {
-                optionsMap.Stream.ReadByte();
-                if (data == '\r' && optionsMap.Stream.Peek() == '\n')
+                objectParser.Stream.ReadByte();
+                if (data == '\r' && objectParser.Stream.Peek() == '\n')
                 {
-                    data = optionsMap.Stream.ReadByte();
+                    data = objectParser.Stream.ReadByte();
                 }
             }
 
@@ -1265,19 +1265,19 @@ namespace Mivoza.Pdf.Content
             {
                 // The decoder reads straight from the content reader, so on return the position
                 // has moved past the image data.
-                image.InternalStream = optionsMap.Stream;
+                image.InternalStream = objectParser.Stream;
                 image.ClearStream = true;
-                long position1 = optionsMap.Stream.Position;
+                long position1 = objectParser.Stream.Position;
                 result = PdfImageDecoder.Decode(image, true, true, null);
-                long position2 = optionsMap.Stream.Position;
+                long position2 = objectParser.Stream.Position;
                 // If the decoder did not move the reader, the data is skipped by the decoded
                 // length. This is exact only for unfiltered data.
                 if (position1 == position2)
                 {
-                    optionsMap.Stream.Position = optionsMap.Stream.Position + result.ImageStream.Length;
+                    objectParser.Stream.Position = objectParser.Stream.Position + result.ImageStream.Length;
                 }
 
-                data = optionsMap.Stream.Peek();
+                data = objectParser.Stream.Peek();
                 // When the next byte is 'I', the 'E' has been consumed already, so the loop below
                 // starts as if it had just read it. A space is used as the preceding byte so the
                 // delimiter check passes.
@@ -1289,7 +1289,7 @@ namespace Mivoza.Pdf.Content
                 else if (data == 'E')
                 {
                     lastData = ' ';
-                    optionsMap.Stream.ReadByte();
+                    objectParser.Stream.ReadByte();
                 }
             }
             else
@@ -1325,7 +1325,7 @@ namespace Mivoza.Pdf.Content
                     }
                     // Other bit depths leave the row length at 0, so nothing is skipped and the
                     // scan starts at the data.
-                    optionsMap.Stream.Position += (height * lineLength);
+                    objectParser.Stream.Position += (height * lineLength);
                     // A space is set so the scan below starts by reading a fresh byte.
                     data = ' ';
                 }
@@ -1336,11 +1336,11 @@ namespace Mivoza.Pdf.Content
             {
                 if (data == 'E')
                 {
-                    data = optionsMap.Stream.ReadByte();
+                    data = objectParser.Stream.ReadByte();
                     // "EI" counts only when the byte after 'I' passes IsWhiteSpace, and the byte
                     // before 'E' passes it too or is '>' or '~'. This keeps an "EI" inside binary
                     // data from ending the image.
-                    if (data == 'I' && PdfSyntaxHelper.IsWhiteSpace(optionsMap.Stream.Peek()))
+                    if (data == 'I' && PdfSyntaxHelper.IsWhiteSpace(objectParser.Stream.Peek()))
                     {
                         if (PdfSyntaxHelper.IsWhiteSpace(lastData) || lastData == '>' || lastData == '~')
                         {
@@ -1350,7 +1350,7 @@ namespace Mivoza.Pdf.Content
                 }
 
                 lastData = data;
-                data = optionsMap.Stream.ReadByte();
+                data = objectParser.Stream.ReadByte();
             }
 
             // Returns null when decoding was not requested.
@@ -1366,7 +1366,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         protected Stack<PdfGraphicsState> graphicsState;
 
-        internal CosObjectParser optionsMap;
+        internal CosObjectParser objectParser;
         /// <summary>
         /// Volatile, so a Stop call from another thread is seen by the parsing loop.
         /// </summary>

@@ -142,12 +142,12 @@ namespace Mivoza.Pdf.Pcl {
             {
                 // Scans inline image data for the end of the image so that it is not parsed as
                 // operators.
-                this.optionsMap.ParseDictionary(this.workBuffer, 0, 0);
-                int code = this.optionsMap.Stream.ReadByte();
+                this.objectParser.ParseDictionary(this.workBuffer, 0, 0);
+                int code = this.objectParser.Stream.ReadByte();
                 // A CR LF pair after the image start is skipped as one separator.
-                if (code == '\r' && this.optionsMap.Stream.Peek() == '\n')
+                if (code == '\r' && this.objectParser.Stream.Peek() == '\n')
                 {
-                    code = this.optionsMap.Stream.ReadByte();
+                    code = this.objectParser.Stream.ReadByte();
                 }
 
                 int lastCode = 0;
@@ -155,8 +155,8 @@ namespace Mivoza.Pdf.Pcl {
                 {
                     if (code == 'E')
                     {
-                        code = this.optionsMap.Stream.ReadByte();
-                        if (code == 'I' && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.Stream.Peek()))
+                        code = this.objectParser.Stream.ReadByte();
+                        if (code == 'I' && PdfSyntaxHelper.IsWhiteSpace(this.objectParser.Stream.Peek()))
                         {
                             if (PdfSyntaxHelper.IsWhiteSpace(lastCode) || lastCode == '>')
                             {
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl {
                     }
                     
                     lastCode = code;
-                    code = this.optionsMap.Stream.ReadByte();
+                    code = this.objectParser.Stream.ReadByte();
                     
                 }
             }
@@ -280,13 +280,13 @@ namespace Mivoza.Pdf.Pcl {
 
                     // The raw bytes of the operator are copied from the source, not rebuilt, so
                     // formatting and operands stay byte for byte.
-                    this.optionsMap.Stream.Position = this.operatorStartIndex;
+                    this.objectParser.Stream.Position = this.operatorStartIndex;
                     while (operatorSize > 0)
                     {
                         int readBytesCount = (int)Math.Min(operatorSize, this.copyBuffer.Length);
                         // Read may return fewer bytes than asked; the loop keeps going until the
                         // whole operator is written.
-                        readBytesCount = this.optionsMap.Stream.Read(this.copyBuffer, 0, readBytesCount);
+                        readBytesCount = this.objectParser.Stream.Read(this.copyBuffer, 0, readBytesCount);
 
                         this.outputStream.Write(this.copyBuffer, 0, readBytesCount);
                         operatorSize -= readBytesCount;

@@ -103,12 +103,12 @@ namespace Mivoza.Pdf.Pcl
 
                 // Rewind to the operator's first byte so its original text, operands included, is
                 // copied unchanged.
-                optionsMap.Stream.Position = operatorStartIndex;
+                objectParser.Stream.Position = operatorStartIndex;
 
                 while (remaining > 0)
                 {
                     Int32 count = (Int32)Math.Min(remaining, copyBuffer.Length);
-                    count = optionsMap.Stream.Read(copyBuffer, 0, count);
+                    count = objectParser.Stream.Read(copyBuffer, 0, count);
 
                     outputStream.Write(copyBuffer, 0, count);
                     remaining -= count;
@@ -142,14 +142,14 @@ namespace Mivoza.Pdf.Pcl
             }
             else
             {
-                optionsMap.Stream.Position = operatorStartIndex;
+                objectParser.Stream.Position = operatorStartIndex;
 
                 Int64 remaining = operatorEndIndex - operatorStartIndex;
 
                 while (remaining > 0)
                 {
                     Int32 count = (Int32)Math.Min(remaining, copyBuffer.Length);
-                    count = optionsMap.Stream.Read(copyBuffer, 0, count);
+                    count = objectParser.Stream.Read(copyBuffer, 0, count);
 
                     outputStream.Write(copyBuffer, 0, count);
                     remaining -= count;

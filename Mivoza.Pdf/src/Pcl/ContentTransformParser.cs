@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Pcl {
             else if (operatorType == PdfContentStreamOperatorType.BeginImage) {
                 // The inline image dictionary is read from the parser's buffered bytes before the
                 // image data is handled.
-                PdfCosDictionary settings = optionsMap.ParseDictionary(workBuffer, 0L, 0);
+                PdfCosDictionary settings = objectParser.ParseDictionary(workBuffer, 0L, 0);
                 PdfVisualImage image = this.HandleInlineImage(context as PdfContentStreamContainer, settings, true);
                 // The buffer is sized to the image stream length, so MemoryStream cannot grow and
                 // WriteTo must fit exactly.

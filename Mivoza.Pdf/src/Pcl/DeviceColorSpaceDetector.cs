@@ -85,15 +85,15 @@ namespace Mivoza.Pdf.Pcl
             {
                 // Inline image data is raw bytes that the operator tokenizer cannot read, so it is
                 // skipped here by scanning for EI.
-                this.optionsMap.ParseDictionary(this.workBuffer, 0, 0);
+                this.objectParser.ParseDictionary(this.workBuffer, 0, 0);
 
                 // search for EI operator
-                int b1 = this.optionsMap.Stream.ReadByte();
+                int b1 = this.objectParser.Stream.ReadByte();
 
                 // avoid chance to read shared parts of the line ending character sequence two times
-                if (b1 == 13 && this.optionsMap.Stream.Peek() == 10)
+                if (b1 == 13 && this.objectParser.Stream.Peek() == 10)
                 {
-                    b1 = this.optionsMap.Stream.ReadByte();
+                    b1 = this.objectParser.Stream.ReadByte();
                 }
 
                 int b0 = 0;
@@ -104,8 +104,8 @@ namespace Mivoza.Pdf.Pcl
                     if (b1 == 69)
                     {
                         // found character E
-                        b1 = this.optionsMap.Stream.ReadByte();
-                        if (b1 == 73 && PdfSyntaxHelper.IsWhiteSpace(this.optionsMap.Stream.Peek()))
+                        b1 = this.objectParser.Stream.ReadByte();
+                        if (b1 == 73 && PdfSyntaxHelper.IsWhiteSpace(this.objectParser.Stream.Peek()))
                         {
                             // found character I and char after EI operators is either EOF, space, line feed or carriage return
                             // check if preceding character is space, line feed or carriage return
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
                     }
 
                     b0 = b1;
-                    b1 = this.optionsMap.Stream.ReadByte();
+                    b1 = this.objectParser.Stream.ReadByte();
                 }
             }
             else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)

@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Pcl
                 // The inline image is always parsed and its bytes are always consumed, even
                 // outside the layer. This keeps the parser positioned after EI, and the bytes are
                 // only copied while _inMarkedContent is above 0.
-                var imageDictionary = optionsMap.ParseDictionary(workBuffer, 0, 0);
+                var imageDictionary = objectParser.ParseDictionary(workBuffer, 0, 0);
 
                 if (_inMarkedContent > 0)
                 {
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfTokenWriter.WriteText(_memoryStream, "\nID");
                 }
 
-                var b = optionsMap.Stream.ReadByte();
+                var b = objectParser.Stream.ReadByte();
 
                 if (_inMarkedContent > 0)
                 {
@@ -251,9 +251,9 @@ namespace Mivoza.Pdf.Pcl
 
                 // A CR LF pair after ID counts as a single whitespace, so the LF is consumed too.
                 // Otherwise it would be taken as the first data byte and shift the byte count.
-                if (b == 13 && optionsMap.Stream.Peek() == 10)
+                if (b == 13 && objectParser.Stream.Peek() == 10)
                 {
-                    b = optionsMap.Stream.ReadByte();
+                    b = objectParser.Stream.ReadByte();
 
                     if (_inMarkedContent > 0)
                     {
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Pcl
 
                     while (remaining > 0)
                     {
-                        var count = optionsMap.Stream.Read(buffer, 0, (int) Math.Min(remaining, buffer.Length));
+                        var count = objectParser.Stream.Read(buffer, 0, (int) Math.Min(remaining, buffer.Length));
                         if (count <= 0)
                         {
                             break;
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl
                 else
                 {
                     // With no known length, one byte is taken so that b is primed for the EI scan.
-                    b = optionsMap.Stream.ReadByte();
+                    b = objectParser.Stream.ReadByte();
 
                     if (_inMarkedContent > 0)
                     {
@@ -346,14 +346,14 @@ namespace Mivoza.Pdf.Pcl
                     if (b == 0x45)
                     {
                         // E
-                        b = optionsMap.Stream.ReadByte();
+                        b = objectParser.Stream.ReadByte();
 
                         if (_inMarkedContent > 0)
                         {
                             _memoryStream.WriteByte((byte)b);
                         }
 
-                        if (b == 0x49 && PdfSyntaxHelper.IsWhiteSpace(optionsMap.Stream.Peek()))
+                        if (b == 0x49 && PdfSyntaxHelper.IsWhiteSpace(objectParser.Stream.Peek()))
                         {
                             // I
                             if (PdfSyntaxHelper.IsWhiteSpace(l) || l == 0x3E || l == 0x7E) // > ~
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Pcl
                     }
 
                     l = b;
-                    b = optionsMap.Stream.ReadByte();
+                    b = objectParser.Stream.ReadByte();
                     if (_inMarkedContent > 0)
                     {
                         _memoryStream.WriteByte((byte) b);

@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (op == PdfContentStreamOperatorType.BeginImage)
 			{
-				var pdfCosDictionary = this.optionsMap.ParseDictionary(this.workBuffer, 0L, 0);
+				var pdfCosDictionary = this.objectParser.ParseDictionary(this.workBuffer, 0L, 0);
 				var element = new PdfVisualImage
 				{
 					ImageID = null
