@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Content
         /// Replaces the whole saved state stack with one state. Any states saved earlier are
         /// dropped.
         /// </summary>
-        internal void OrderReference(PdfGraphicsState state)
+        internal void ResetGraphicsState(PdfGraphicsState state)
         {
             graphicsState.Clear();
             graphicsState.Push(state);
