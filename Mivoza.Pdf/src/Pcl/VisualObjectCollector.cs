@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Pcl
 				// The text helper works on the current graphics state, so it is handed the state
 				// before every font or show operator; a q or Q in between would otherwise leave it
 				// holding a stale state.
-				versionCache.OrderReference(currentGraphicsState);
+				versionCache.ResetGraphicsState(currentGraphicsState);
 				versionCache.HandleOperator(op, doubleOperands, objectOperands);
 			}
 			else if (op == PdfContentStreamOperatorType.ShowText ||
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Pcl
 				op == PdfContentStreamOperatorType.ShowText3 ||
 				op == PdfContentStreamOperatorType.ShowText4)
 			{
-				versionCache.OrderReference(currentGraphicsState);
+				versionCache.ResetGraphicsState(currentGraphicsState);
 				versionCache.HandleOperator(op, doubleOperands, objectOperands);
 				// Each run produced by one show operator becomes its own item with a snapshot of
 				// the text and graphics state taken now, because later operators change those
