@@ -48,15 +48,15 @@ namespace Mivoza.Pdf.Core
 
 		internal PdfFile()
 		{
-			PdfCosDictionaryContainer pagesMap = new PdfCosDictionaryContainer();
-			pagesMap[PdfNames.Type]  = PdfNames.Pages;
-			pagesMap[PdfNames.Count] = new PdfCosNumber((double)0);
+			PdfCosDictionaryContainer pages = new PdfCosDictionaryContainer();
+			pages[PdfNames.Type]  = PdfNames.Pages;
+			pages[PdfNames.Count] = new PdfCosNumber((double)0);
 			
 			this.catalog = new PdfCatalogDictionary();
 			this.catalog[PdfNames.Type]    = PdfNames.Catalog;
 			// A new catalog starts at version 1.4 with an empty page tree.
 			this.catalog[PdfNames.Version] = new PdfCosName("/1.4");
-			this.catalog[PdfNames.Pages]   = pagesMap;
+			this.catalog[PdfNames.Pages]   = pages;
 
 			this.random = this.CreateRandom();
 		}
