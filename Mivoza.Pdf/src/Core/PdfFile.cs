@@ -1108,13 +1108,13 @@ namespace Mivoza.Pdf.Core
 
 		internal SaveContext BeginSave(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
 		{
-			bool nameInitialized = true;
+			bool incremental = true;
 			// Only the first section (nextObjectNumber == 1) writes the file header. Otherwise the writer
 			// runs in incremental mode.
 			if(nextObjectNumber == 1)
 			{
 				this.WriteHeader(stream);
-				nameInitialized = false;
+				incremental = false;
 			}
 
 			if(securityHandler != null)
@@ -1124,7 +1124,7 @@ namespace Mivoza.Pdf.Core
 
 			Random random = new Random();
 			PdfSecurityHandler ph = securityHandler != null ? securityHandler : new PdfNoSecurityHandler();
-			SaveContext ci = new SaveContext(random.Next(), stream, ph, nameInitialized);
+			SaveContext ci = new SaveContext(random.Next(), stream, ph, incremental);
 			PdfCosDictionaryContainer pages = this.catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 			nextObjectNumber = pages.AssignNumber(ci, nextObjectNumber);
 			ci.NextObjectNumber = nextObjectNumber;
