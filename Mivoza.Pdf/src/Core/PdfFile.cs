@@ -1039,7 +1039,7 @@ namespace Mivoza.Pdf.Core
 			id.Add(new PdfCosRawText(s));
 			
 			// A classic trailer dictionary is written only when the previous section was a table
-			// (namesMap >= 0) and no xref stream was requested. Otherwise the trailer keys go into
+			// (previousStartXref >= 0) and no xref stream was requested. Otherwise the trailer keys go into
 			// the xref stream dictionary.
 			if(previousStartXref >= 0 && !useXrefStream)
 			{
