@@ -64,7 +64,7 @@ namespace Mivoza.Pdf
         /// reference, so registering the same instance twice gives the same name, while a separate
         /// object with equal content gets a new name.
         /// </summary>
-        internal String GenerateReference(PdfCosDictionary xObject) 
+        internal String RegisterXObject(PdfCosDictionary xObject) 
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 

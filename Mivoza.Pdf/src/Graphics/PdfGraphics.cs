@@ -1669,7 +1669,7 @@ namespace Mivoza.Pdf.Graphics
             // in a form XObject and drawn through DrawFormXObject with the already resolved size.
             if (image.Orientation == PdfImageOrientation.TopLeft)
             {
-                string imageName = this.graphicsContainer.GenerateReference(image.CosStream);
+                string imageName = this.graphicsContainer.RegisterXObject(image.CosStream);
 
                 // Each flip flag becomes a -1 or +1 factor, and the two are tested independently
                 // so both can apply at once.
@@ -1838,7 +1838,7 @@ namespace Mivoza.Pdf.Graphics
 
             PdfCosStream imageStream = stencilMask.GetMaskObject() as PdfCosStream;
 
-            string imageName = this.graphicsContainer.GenerateReference(imageStream);
+            string imageName = this.graphicsContainer.RegisterXObject(imageStream);
 
             // The mask size is read from its stream dictionary, and 0 is used when the entry is
             // absent.
@@ -3763,7 +3763,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            string graphics = this.graphicsContainer.GenerateReference(formXObject.ContentStreamContainer);
+            string graphics = this.graphicsContainer.RegisterXObject(formXObject.ContentStreamContainer);
 
             int vflip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
             int hflip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
