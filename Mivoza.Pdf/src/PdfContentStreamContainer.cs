@@ -119,7 +119,7 @@ namespace Mivoza.Pdf
     /// Rgb, Cmyk and Gray return ToggleDirectory at once, without creating or touching the resource
     /// dictionaries. Every other type is registered under a CS name in the same way as XObjects.
     /// </summary>
-    internal String PrintSolution(PdfColorSpace colorSpace) 
+    internal String RegisterColorSpace(PdfColorSpace colorSpace) 
     {
       if ((colorSpace.Type == PdfColorSpaceType.Rgb) ||
           (colorSpace.Type == PdfColorSpaceType.Cmyk) ||

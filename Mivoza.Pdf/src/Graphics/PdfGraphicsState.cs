@@ -593,9 +593,9 @@ namespace Mivoza.Pdf.Graphics
 
                             uncolored_pattern_components = ppen.UncoloredPatternPaintColor.ComponentValues;
 
-                            string baseColorSpaceName = resources.PrintSolution(ppen.UncoloredPatternPaintColor.ColorSpace);
+                            string baseColorSpaceName = resources.RegisterColorSpace(ppen.UncoloredPatternPaintColor.ColorSpace);
 
-                            si_colorspace = resources.PrintSolution(pen.Color.ColorSpace);
+                            si_colorspace = resources.RegisterColorSpace(pen.Color.ColorSpace);
 
 
                             PdfPatternColorSpace patternColorSpace = pen.Color.ColorSpace as PdfPatternColorSpace;
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        si_colorspace = resources.PrintSolution(pen.Color.ColorSpace);
+                        si_colorspace = resources.RegisterColorSpace(pen.Color.ColorSpace);
                     }
 
                     // Nothing is written when the pen colour already equals the current stroke
@@ -713,9 +713,9 @@ namespace Mivoza.Pdf.Graphics
 
                             uncolored_pattern_components = pbrush.UncoloredPatternPaintColor.ComponentValues;
 
-                            string baseColorSpaceName = resources.PrintSolution(pbrush.UncoloredPatternPaintColor.ColorSpace);
+                            string baseColorSpaceName = resources.RegisterColorSpace(pbrush.UncoloredPatternPaintColor.ColorSpace);
 
-                            si_colorspace = resources.PrintSolution(brush.Color.ColorSpace);
+                            si_colorspace = resources.RegisterColorSpace(brush.Color.ColorSpace);
 
 
                             PdfPatternColorSpace patternColorSpace = brush.Color.ColorSpace as PdfPatternColorSpace;
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        si_colorspace = resources.PrintSolution(brush.Color.ColorSpace);
+                        si_colorspace = resources.RegisterColorSpace(brush.Color.ColorSpace);
                     }
 
                     // Unchanged fill colours are skipped, the same as for strokes.
