@@ -175,7 +175,7 @@ namespace Mivoza.Pdf
     /// Same find-or-add scheme for fonts, keyed on the ConnectDrive instance and using F-prefixed
     /// names.
     /// </summary>
-    internal String CloseGroup(PdfFont font)
+    internal String RegisterFont(PdfFont font)
     {
       PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
       if (resources == null)

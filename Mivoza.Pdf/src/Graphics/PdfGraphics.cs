@@ -2054,7 +2054,7 @@ namespace Mivoza.Pdf.Graphics
                     this.graphicsContainer);
             }
 
-            string fontName = this.graphicsContainer.CloseGroup(stringAppearanceOptions.Font);
+            string fontName = this.graphicsContainer.RegisterFont(stringAppearanceOptions.Font);
 
             PdfTrueTypeFont ttfUnicodeFont = stringAppearanceOptions.Font as PdfTrueTypeFont;
 
@@ -2300,7 +2300,7 @@ namespace Mivoza.Pdf.Graphics
                 this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, textBrush, this.graphicsContainer);
             }
 
-            string fontName = this.graphicsContainer.CloseGroup(font);
+            string fontName = this.graphicsContainer.RegisterFont(font);
 
             PdfTrueTypeFont ttfUnicodeFont = font as PdfTrueTypeFont;
 
@@ -2847,7 +2847,7 @@ namespace Mivoza.Pdf.Graphics
                     // and colors.
                     ContentOperatorWriter.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
-                    string fontName = this.graphicsContainer.CloseGroup(currentBlock.Font);
+                    string fontName = this.graphicsContainer.RegisterFont(currentBlock.Font);
 
                     PdfTrueTypeFont ttfUnicodeFont = currentBlock.Font as PdfTrueTypeFont;
 
@@ -3026,7 +3026,7 @@ namespace Mivoza.Pdf.Graphics
 
                     ContentOperatorWriter.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
-                    string fontName = this.graphicsContainer.CloseGroup(superSub.Font);
+                    string fontName = this.graphicsContainer.RegisterFont(superSub.Font);
 
                     PdfTrueTypeFont ttfUnicodeFont = superSub.Font as PdfTrueTypeFont;
 
