@@ -224,7 +224,7 @@ namespace Mivoza.Pdf
     /// Same find-or-add scheme for ExtGState entries, keyed on the PrintDevice instance and using
     /// GS-prefixed names.
     /// </summary>
-    internal String SearchDialog(PdfExtendedGraphicState graphicState)
+    internal String RegisterExtGState(PdfExtendedGraphicState graphicState)
     {
       PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
       if (resources == null)

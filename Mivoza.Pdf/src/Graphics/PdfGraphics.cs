@@ -3525,7 +3525,7 @@ namespace Mivoza.Pdf.Graphics
         /// </param>
         public void SetExtendedGraphicState(PdfExtendedGraphicState extendedGraphicState)
         {
-            string subResName = this.graphicsContainer.SearchDialog(extendedGraphicState);
+            string subResName = this.graphicsContainer.RegisterExtGState(extendedGraphicState);
 
             ContentOperatorWriter.SetGraphicsState(this.contentStream.InternalStream, subResName);
         }
