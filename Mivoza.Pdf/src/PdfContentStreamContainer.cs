@@ -273,7 +273,7 @@ namespace Mivoza.Pdf
     /// Same find-or-add scheme for patterns, keyed on the OpenPath instance and using PAT-prefixed
     /// names.
     /// </summary>
-    internal String NavigateForm(PdfPattern pattern)
+    internal String RegisterPattern(PdfPattern pattern)
     {
       PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
       if (resources == null)

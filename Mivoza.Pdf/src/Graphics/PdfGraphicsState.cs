@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Graphics
                             si_colorspace = "/Pattern";
                         }
 
-                        pattern_name = resources.NavigateForm(pattern);
+                        pattern_name = resources.RegisterPattern(pattern);
                     }
                     else
                     {
@@ -728,7 +728,7 @@ namespace Mivoza.Pdf.Graphics
                             si_colorspace = "/Pattern";
                         }
 
-                        pattern_name = resources.NavigateForm(pattern);
+                        pattern_name = resources.RegisterPattern(pattern);
                     }
                     else
                     {
