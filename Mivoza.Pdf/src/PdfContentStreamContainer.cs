@@ -322,7 +322,7 @@ namespace Mivoza.Pdf
     /// Same find-or-add scheme for shadings, keyed on the UncheckFile instance and using
     /// SH-prefixed names.
     /// </summary>
-    internal String DisableDatabase(PdfShading shading)
+    internal String RegisterShading(PdfShading shading)
     {
       PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
       if (resources == null)

@@ -3408,7 +3408,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("shading", "shading cannot be null.");
             }
 
-            string elementName = this.graphicsContainer.DisableDatabase(shading);
+            string elementName = this.graphicsContainer.RegisterShading(shading);
 
             ContentOperatorWriter.PaintShading(this.contentStream.InternalStream, elementName);
         }
