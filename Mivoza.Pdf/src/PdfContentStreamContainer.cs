@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
         {
         }
 
-        internal virtual void CleanToolbar()
+        internal virtual void WriteCoordinateTransform()
         {
         }
 

@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Graphics
       Mivoza.Pdf.Pcl.ContentOperatorWriter.ConcatMatrix(graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
     }
 
-    internal override void CleanToolbar()
+    internal override void WriteCoordinateTransform()
     {
       // Reads the current BBox rather than assuming 0,0, so a BBox changed after construction is
       // what gets passed on.

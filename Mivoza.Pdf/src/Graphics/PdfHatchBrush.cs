@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
             var g = ctp.Graphics;
 
             g.ClearContent();
-            g.Container.CleanToolbar();
+            g.Container.WriteCoordinateTransform();
 
             if (this.hatchBackgroundColor != null)
             {
