@@ -103,7 +103,7 @@ namespace Mivoza.Pdf
 
       if (this.saveWriter.StandardFormatter != null)
       {
-        this.saveWriter.StandardFormatter.UncheckFile(this, true);
+        this.saveWriter.StandardFormatter.Validate(this, true);
         this.saveWriter.StandardFormatter.FindVector(this);
       }
 

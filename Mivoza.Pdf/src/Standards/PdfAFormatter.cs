@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Standards
 		/// carry over the previous document's errors. The profile flags are reset here as well, so a
 		/// profile detected in an earlier run does not stay set if the next document has none.
 		/// </summary>
-		internal override void UncheckFile(PdfFixedDocument document, bool checkFontEmbedding) {
+		internal override void Validate(PdfFixedDocument document, bool checkFontEmbedding) {
 			errors.Clear();
 			hasRgbOutputProfile = false;
 			hasCmykOutputProfile = false;
