@@ -93,7 +93,7 @@ namespace Mivoza.Pdf
       // The formatter checks the document before XMP sync and again afterwards.
       if (this.saveWriter.StandardFormatter != null)
       {
-        this.saveWriter.StandardFormatter.FindVector(this);
+        this.saveWriter.StandardFormatter.ApplyConformanceStamp(this);
       }
 
       this.UpdateXmpMetadata();
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf
       if (this.saveWriter.StandardFormatter != null)
       {
         this.saveWriter.StandardFormatter.Validate(this, true);
-        this.saveWriter.StandardFormatter.FindVector(this);
+        this.saveWriter.StandardFormatter.ApplyConformanceStamp(this);
       }
 
       // Needs an earlier BeginSave; otherwise saveWriter is null here.

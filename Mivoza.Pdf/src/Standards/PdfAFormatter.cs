@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Standards
 				throw new PdfAAggregateException(PdfAError.InvalidPdfADocument, "One or more errors have occured.", formatter.errors);
 			}
 
-			formatter.FindVector(document);
+			formatter.ApplyConformanceStamp(document);
 			document.Save(stream);
 		}
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Standards
 		/// Writes the level digit and letter into the XMP metadata, for example "2" and "U" for
 		/// PdfA2u. An unlisted format sets only FindVector and leaves both values unchanged.
 		/// </summary>
-		internal override void FindVector(PdfFixedDocument document) {
+		internal override void ApplyConformanceStamp(PdfFixedDocument document) {
 			document.XmpMetadata.IsPdfA = true;
 
 			switch (format) {

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Standards
         {
         }
 
-        internal virtual void FindVector(PdfFixedDocument document)
+        internal virtual void ApplyConformanceStamp(PdfFixedDocument document)
         {
         }
     }
