@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Standards
         /// Both hooks do nothing by default; derived formatters override only the ones their
         /// standard needs.
         /// </summary>
-        internal virtual void Validate(PdfFixedDocument document, bool flag)
+        internal virtual void Validate(PdfFixedDocument document, bool checkFontEmbedding)
         {
         }
 
