@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Standards
 
 			document.UpdatePageAnnotations();
 			// Embedding is always checked here, so a TrueType font without FontFile2 fails on this
-			// path even though UncheckFile can skip that check.
+			// path even though Validate can skip that check.
 			formatter.ValidateDocument(document.CosDictionary, true);
 
 			if (formatter.errors.Count > 0) {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Standards
 
 		/// <summary>
 		/// Writes the level digit and letter into the XMP metadata, for example "2" and "U" for
-		/// PdfA2u. An unlisted format sets only FindVector and leaves both values unchanged.
+		/// PdfA2u. An unlisted format sets only IsPdfA and leaves both values unchanged.
 		/// </summary>
 		internal override void ApplyConformanceStamp(PdfFixedDocument document) {
 			document.XmpMetadata.IsPdfA = true;
