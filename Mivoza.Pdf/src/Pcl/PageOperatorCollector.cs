@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
         /// Parses each stream of a Contents array in order through one parser, so state carries
         /// across the streams; a single Contents stream is parsed on its own.
         /// </summary>
-        internal override void CloneDialog()
+        internal override void TransformContent()
         {
             this.transformedStreams.Push(new PdfBlockStream());
             this.outputOperators = new List<PdfContentStreamOperator>();

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Transforms
         /// stream and are popped in order. The outputOperators list is replaced here, which is why
         /// the caller clears it before nesting.
         /// </summary>
-        internal virtual void CloneDialog()
+        internal virtual void TransformContent()
         {
             this.transformedStreams.Push(new PdfBlockStream());
             this.outputOperators = new List<PdfContentStreamOperator>();
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Transforms
             // The caller's context and the active list are restored even if the nested rewrite
             // throws, so the outer parse carries on with its own container.
             try {
-                this.CloneDialog();
+                this.TransformContent();
             }
             finally {
                 this.context = savedContext;

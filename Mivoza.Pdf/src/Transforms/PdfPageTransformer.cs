@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Transforms
             // The context must be set before CloneDialog runs, since the transform reads the page
             // content and resources from it.
             pageTransform.Context = this.page;
-            pageTransform.CloneDialog();
+            pageTransform.TransformContent();
         }
     }
 }
