@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Transforms
         /// <param name="pageTransform">The value to apply.</param>
         public void ApplyTransform(PdfPageTransform pageTransform)
         {
-            // The context must be set before CloneDialog runs, since the transform reads the page
+            // The context must be set before TransformContent runs, since the transform reads the page
             // content and resources from it.
             pageTransform.Context = this.page;
             pageTransform.TransformContent();
