@@ -190,25 +190,25 @@ namespace Mivoza.Pdf.Core
 
         private static bool CheckPassword(Stream stream, string password, int mode)
         {
-            bool orderView = false;
+            bool passwordValid = false;
 
             long position = stream.Position;
 
             PdfFileReader ip = new PdfFileReader(stream);
-            bool decideFit = ip.ReadCrossReferences();
-            if (!decideFit)
+            bool crossReferencesRead = ip.ReadCrossReferences();
+            if (!crossReferencesRead)
             {
-                decideFit = ip.RebuildCrossReferences(position);
+                crossReferencesRead = ip.RebuildCrossReferences(position);
             }
 
-            if (decideFit)
+            if (crossReferencesRead)
             {
-                orderView = ip.CheckPassword(password, mode);
+                passwordValid = ip.CheckPassword(password, mode);
             }
 
             stream.Position = position;
 
-            return orderView;
+            return passwordValid;
         }
 		
 		/// <summary>
