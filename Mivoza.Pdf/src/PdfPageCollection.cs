@@ -305,24 +305,24 @@ namespace Mivoza.Pdf
 			PdfCosDictionary removeNode = null;
 
 			PdfCosDictionary node = page.CosDictionary;
-			PdfCosDictionary pageCollectionWrap = node[PdfNames.Parent] as PdfCosDictionary;
+			PdfCosDictionary ancestor = node[PdfNames.Parent] as PdfCosDictionary;
 
-			while(pageCollectionWrap != null)
+			while(ancestor != null)
 			{
 				removeNode = null;
-				PdfCosNumber pageCounter = pageCollectionWrap[PdfNames.Count] as PdfCosNumber;
+				PdfCosNumber pageCounter = ancestor[PdfNames.Count] as PdfCosNumber;
 				if(pageCounter != null)
 				{
 					// Each ancestor's Count drops by one; a node that reaches 0 is itself removed
 					// from its parent on the next step up.
 					double count = pageCounter.Value - 1;
-					pageCollectionWrap[PdfNames.Count] = new PdfCosNumber(count);
+					ancestor[PdfNames.Count] = new PdfCosNumber(count);
 
-					removeNode = count == 0 ? pageCollectionWrap : null;
+					removeNode = count == 0 ? ancestor : null;
 
 				}
 
-				PdfCosArray kids = pageCollectionWrap[PdfNames.Kids] as PdfCosArray;
+				PdfCosArray kids = ancestor[PdfNames.Kids] as PdfCosArray;
 
 				if(kids != null && node != null)
 				{
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf
 
 				node = removeNode;
 
-				pageCollectionWrap = pageCollectionWrap[PdfNames.Parent] as PdfCosDictionary;
+				ancestor = ancestor[PdfNames.Parent] as PdfCosDictionary;
 			}
 		}
 
