@@ -68,13 +68,13 @@ namespace Mivoza.Pdf
 			return results;
 		}
 
-		private void CollectNameTreeEntries(PdfCosArray results, PdfCosDictionary currentWrapper)
+		private void CollectNameTreeEntries(PdfCosArray results, PdfCosDictionary root)
 		{
 			// The visited set means a node reached twice, even through a cycle in Kids, is read
 			// only once.
 			HashSet<PdfCosDictionary> visited = new HashSet<PdfCosDictionary>();
 			Stack<PdfCosDictionary> pending = new Stack<PdfCosDictionary>();
-			pending.Push(currentWrapper);
+			pending.Push(root);
 
 			while (pending.Count > 0)
 			{
