@@ -227,9 +227,9 @@ namespace Mivoza.Pdf
 				{
 					if (String.CompareOrdinal(this[i].NameString.Value, this[i + 1].NameString.Value) > 0)
 					{
-                        PdfDocumentFileAttachment tempWrapper = this[i];
+                        PdfDocumentFileAttachment swap = this[i];
 						this[i] = this[i + 1];
-						this[i + 1] = tempWrapper;
+						this[i + 1] = swap;
 						sorted = false;
 					}
 				}
