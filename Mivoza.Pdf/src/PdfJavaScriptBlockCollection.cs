@@ -175,11 +175,11 @@ namespace Mivoza.Pdf
 					// throws if any name is null.
 					if (base[i].Name.CompareTo(base[i + 1].Name) > 0)
 					{
-                        PdfJavaScriptBlock tempWrapper = base[i];
+                        PdfJavaScriptBlock swap = base[i];
 						// Each swap goes through SetItem, which rewrites the matching pair in
 						// m_namedJS.
 						base[i] = base[i + 1];
-						base[i + 1] = tempWrapper;
+						base[i + 1] = swap;
 						sorted = false;
 					}
 				}
