@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Content
         public void ParseContent(PdfStream stream, bool clearOperandsList, bool notifyEndParsing)
         {
             PdfContentStreamOperatorType operatorType;
-            ContentTokenType methodToken;
+            ContentTokenType tokenType;
 
             int data = 0;
 
@@ -130,14 +130,14 @@ namespace Mivoza.Pdf.Content
 
                 // A negative return value means the token could not be read. The whole parse fails
                 // instead of skipping the bad token.
-                data = objectParser.Lexer.ReadToken(workBuffer, out methodToken);
+                data = objectParser.Lexer.ReadToken(workBuffer, out tokenType);
                 if (data < 0)
                 {
                     throw new PdfInvalidPageContentException("Invalid token in page content stream.");
                 }
 
 
-                switch (methodToken)
+                switch (tokenType)
                 {
                     // Either token kind ends the loop. Operands read after the last operator are
                     // left in the lists.
