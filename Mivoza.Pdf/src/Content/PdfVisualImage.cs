@@ -383,20 +383,20 @@ namespace Mivoza.Pdf.Content {
                         PdfBlockStream tiffRgbStream = new PdfBlockStream();
 
                         byte[] componentRgb = new byte[3];
-                        byte[] componentMap = new byte[this.colorSpace.ColorComponentCount];
+                        byte[] componentBytes = new byte[this.colorSpace.ColorComponentCount];
                         double[] componentDouble = new double[this.colorSpace.ColorComponentCount];
                         for (int row = 0; row < this.height; ++row)
                         {
                             for (int col = 0; col < this.width; ++col)
                             {
                                 // Read one pixel for components into sourceBuffer
-                                imageData.Read(componentMap, 0, componentMap.Length);
+                                imageData.Read(componentBytes, 0, componentBytes.Length);
 
                                 // Convert byte component value
                                 // to double in range 0 to 1
                                 for (int i = 0; i < componentDouble.Length; ++i)
                                 {
-                                    componentDouble[i] = componentMap[i] / 255.0;
+                                    componentDouble[i] = componentBytes[i] / 255.0;
                                 }
 
                                 // convert component to RGB components
