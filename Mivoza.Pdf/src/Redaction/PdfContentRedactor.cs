@@ -273,13 +273,13 @@ namespace Mivoza.Pdf.Redaction
 			// rewritten in place.
 			if (contents != null || singleContent != null)
 			{
-				ContentRedactionRewriter renderContext = new ContentRedactionRewriter();
+				ContentRedactionRewriter rewriter = new ContentRedactionRewriter();
 
-				RedactionContext renderConfig = new RedactionContext(_page.ContentStreamContainer);
-				renderConfig.Rectangles.AddRange(redactionAreas);
-				renderConfig.RedactTypes.AddRange(redactTypes);
-				renderConfig.PartialFlags.AddRange(includePartialCharacters);
-				renderContext.Context = renderConfig;
+				RedactionContext redactionContext = new RedactionContext(_page.ContentStreamContainer);
+				redactionContext.Rectangles.AddRange(redactionAreas);
+				redactionContext.RedactTypes.AddRange(redactTypes);
+				redactionContext.PartialFlags.AddRange(includePartialCharacters);
+				rewriter.Context = redactionContext;
 
 				PdfBlockStream mergedStream = new PdfBlockStream();
 				int index = 0;
@@ -322,18 +322,18 @@ namespace Mivoza.Pdf.Redaction
 									mergedCount++;
 								}
 								mergedStream.Position = 0;
-								renderContext.OutputStream = new PdfBlockStream();
+								rewriter.OutputStream = new PdfBlockStream();
 								// The parsed result is written to CheckCondition, which is
 								// replaced by a new buffer before every parse so that output from
 								// earlier runs is not carried over.
-								renderContext.ParseContent(mergedStream, true, true);
-								renderContext.OutputStream.Position = 0; 
+								rewriter.ParseContent(mergedStream, true, true);
+								rewriter.OutputStream.Position = 0; 
 
 								PdfCosStream mergedContent = new PdfCosStream();
 								// The replacement stream is always marked FlateDecode, so the data
 								// passed through CloneNetwork is taken to be in that encoding.
 								mergedContent[PdfNames.Filter] = PdfNames.FlateDecode;
-								mergedContent.InternalStream = StreamFilters.FlateEncode(renderContext.OutputStream); 
+								mergedContent.InternalStream = StreamFilters.FlateEncode(rewriter.OutputStream); 
 
 								// The range of removed streams starts at firstMergedIndex and
 								// covers mergedCount entries. For example, a run at 2 and 3 with
@@ -355,20 +355,20 @@ namespace Mivoza.Pdf.Redaction
 							}
 							if(!joinsRun)
 							{
-								renderContext.OutputStream = new PdfBlockStream();
-								renderContext.ParseContent(contentStream.DecodedStream, true, true);
-								renderContext.OutputStream.Position = 0;
+								rewriter.OutputStream = new PdfBlockStream();
+								rewriter.ParseContent(contentStream.DecodedStream, true, true);
+								rewriter.OutputStream.Position = 0;
 
 								// The output keeps the stream's current state: it goes through
 								// CloneNetwork only when the stream already has a Filter entry,
 								// and is stored raw otherwise.
 								if (contentStream[PdfNames.Filter] != null)
 								{
-									contentStream.InternalStream = StreamFilters.FlateEncode(renderContext.OutputStream);
+									contentStream.InternalStream = StreamFilters.FlateEncode(rewriter.OutputStream);
 								}
 								else
 								{
-									contentStream.InternalStream = renderContext.OutputStream;
+									contentStream.InternalStream = rewriter.OutputStream;
 									// Page graphics append to this stream, so it is left at its end,
 									// after a line break.
 									contentStream.InternalStream.Position = contentStream.InternalStream.Length;
