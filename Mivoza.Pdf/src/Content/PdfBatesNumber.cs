@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public static void RemoveBatesNumber(PdfPage page)
         {
-            GenerateConnection(page);
+            RemoveBatesNumberContent(page);
             ClearBatesPieceInfo(page.CosDictionary);
         }
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Content
 
         #region GenerateConnection()
 
-        private static void GenerateConnection(PdfPage optionsMap)
+        private static void RemoveBatesNumberContent(PdfPage optionsMap)
         {
             var contents = optionsMap.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (contents != null)
