@@ -149,13 +149,13 @@ namespace Mivoza.Pdf.Content
 
         #region GenerateConnection()
 
-        private static void RemoveBatesNumberContent(PdfPage optionsMap)
+        private static void RemoveBatesNumberContent(PdfPage page)
         {
-            var contents = optionsMap.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+            var contents = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (contents != null)
             {
                 var parser = new BatesNumberArtifactParser();
-                parser.Context = optionsMap.ContentStreamContainer;
+                parser.Context = page.ContentStreamContainer;
                 parser.RemoveBatesNumbers = true;
                 var buffer = new PdfBlockStream();
                 var i = 0;
