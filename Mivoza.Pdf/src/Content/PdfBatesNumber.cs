@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Content
 
         #endregion
 
-        #region GenerateConnection()
+        #region RemoveBatesNumberContent()
 
         private static void RemoveBatesNumberContent(PdfPage page)
         {
