@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// The blocks holding the data (one block here).
         /// </summary>
-        internal List<byte[]> IncreaseEmulator
+        internal List<byte[]> Blocks
         {
             get
             {

@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Imaging
                 {
                     int imageDataLength = GetImageDataLength(imageWidth, imageHeight, colorComponentCount, bitsPerComponent);
 
-                    if (imageStream.IncreaseEmulator == (imageObject.InternalStream as PdfBlockStream).IncreaseEmulator)
+                    if (imageStream.Blocks == (imageObject.InternalStream as PdfBlockStream).Blocks)
                     {
                         PdfBlockStream emulatorFileStream = new PdfBlockStream();
 
@@ -170,11 +170,11 @@ namespace Mivoza.Pdf.Imaging
 
                     if (imageMask)
                     {
-                        for (int i = 0; i < imageStream.IncreaseEmulator.Count; i++)
+                        for (int i = 0; i < imageStream.Blocks.Count; i++)
                         {
-                            for (int j = 0; j < imageStream.IncreaseEmulator[i].Length; j++)
+                            for (int j = 0; j < imageStream.Blocks[i].Length; j++)
                             {
-                                imageStream.IncreaseEmulator[i][j] = (byte)~imageStream.IncreaseEmulator[i][j];
+                                imageStream.Blocks[i][j] = (byte)~imageStream.Blocks[i][j];
                             }
                         }
 
@@ -448,11 +448,11 @@ namespace Mivoza.Pdf.Imaging
 
             if (min != 0 || max != maxValue * 256)
             {
-                for (int i = 0; i < imageStream.IncreaseEmulator.Count; i++)
+                for (int i = 0; i < imageStream.Blocks.Count; i++)
                 {
-                    for (int j = 0; j < imageStream.IncreaseEmulator[i].Length; j++)
+                    for (int j = 0; j < imageStream.Blocks[i].Length; j++)
                     {
-                        imageStream.IncreaseEmulator[i][j] = (byte)(decode + (((imageStream.IncreaseEmulator[i][j] << 8) * scale) >> 8) >> 8);
+                        imageStream.Blocks[i][j] = (byte)(decode + (((imageStream.Blocks[i][j] << 8) * scale) >> 8) >> 8);
                     }
                 }
             }

@@ -911,7 +911,7 @@ namespace Mivoza.Pdf.Pcl
 
         private string Text(long offset, int count)
         {
-            byte[] bytes = data.IncreaseEmulator[0];
+            byte[] bytes = data.Blocks[0];
             return Encoding.Latin1.GetString(bytes, (int)offset, Math.Max(0, count));
         }
     }
