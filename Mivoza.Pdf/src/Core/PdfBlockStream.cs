@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Core
             return blocks[0][position];
         }
 
-        internal int ProcessPciture(byte[] buffer)
+        internal int Read(byte[] buffer)
         {
             return Read(buffer, 0, buffer.Length);
         }

@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Pcl {
 
 			int length = 0;
 			PdfBlockStream decodedStream = toUnicodeCmapStream.DecodedStream as PdfBlockStream;
-			while ((length = decodedStream.ProcessPciture(buffer)) > 0) {
+			while ((length = decodedStream.Read(buffer)) > 0) {
 				if (PdfSyntaxHelper.IndexOf(buffer, 0, beginbfrangeArray) >= 0) {
 					beginbfrangeFound = true;
 				}
