@@ -104,7 +104,7 @@ namespace Mivoza.Pdf
                 PdfCosStream jsCos = m_wrapper[PdfNames.JS] as PdfCosStream;
                 
                 // /JS is always a stream here, because every constructor guarantees one.
-                byte[] data = (jsCos.DecodedStream as PdfBlockStream).RemoveContext();
+                byte[] data = (jsCos.DecodedStream as PdfBlockStream).ToArray();
                 code = Pcl.PdfValueConverter.BytesToText(data, 0, data.Length);
                 return code;
             }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-                byte[] result = (cosStream.DecodedStream as PdfBlockStream).RemoveContext();
+                byte[] result = (cosStream.DecodedStream as PdfBlockStream).ToArray();
 
                 string metadata = Encoding.UTF8.GetString(result, 0, result.Length);
 

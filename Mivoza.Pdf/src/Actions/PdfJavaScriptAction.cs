@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Actions
                     // Returns an empty string when /JS is missing or is not a stream.
                     return "";
                 }
-                byte[] scriptBytes = ((PdfBlockStream)jsScriptStream.DecodedStream).RemoveContext();
+                byte[] scriptBytes = ((PdfBlockStream)jsScriptStream.DecodedStream).ToArray();
                 return PdfValueConverter.BytesToText(scriptBytes, 0, scriptBytes.Length);
             }
             set

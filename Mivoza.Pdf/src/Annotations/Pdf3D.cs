@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return ((dictionary as PdfCosStream).DecodedStream as PdfBlockStream).RemoveContext();
+				return ((dictionary as PdfCosStream).DecodedStream as PdfBlockStream).ToArray();
 			}
 			set
 			{

@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.Annotations
 			{		
                 // Expects the decoded stream to be a PdfBlockStream; any other type makes the cast
                 // yield null.
-                return (this.soundStream.DecodedStream as PdfBlockStream).RemoveContext();
+                return (this.soundStream.DecodedStream as PdfBlockStream).ToArray();
 			}
 			set 
 			{  

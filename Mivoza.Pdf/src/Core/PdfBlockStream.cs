@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// A copy of the data.
         /// </summary>
-        internal byte[] RemoveContext()
+        internal byte[] ToArray()
         {
             byte[] data = new byte[length];
             Buffer.BlockCopy(blocks[0], 0, data, 0, (int)length);

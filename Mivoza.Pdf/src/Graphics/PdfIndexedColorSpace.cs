@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // The decoded bytes are returned, so filtered lookup streams read as plain
                     // table data.
-                    colorTableData = (colorTableStream.DecodedStream as PdfBlockStream).RemoveContext();
+                    colorTableData = (colorTableStream.DecodedStream as PdfBlockStream).ToArray();
                 }
                 else
                 {

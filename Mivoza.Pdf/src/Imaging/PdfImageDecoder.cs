@@ -198,10 +198,10 @@ namespace Mivoza.Pdf.Imaging
             if (imageStream != null)
             {
                 bool useBuffer = context != null && context.UseBuffer;
-                byte[] buffer = useBuffer ? context.Buffer : imageStream.RemoveContext();
+                byte[] buffer = useBuffer ? context.Buffer : imageStream.ToArray();
                 if (buffer.Length < imageStream.Length)
                 {
-                    buffer = imageStream.RemoveContext();
+                    buffer = imageStream.ToArray();
                     context.Buffer = buffer;
                 }
                 else if (useBuffer)

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
             get
             {
                 // Gives the decoded bytes, so callers never see the Flate compression.
-                byte[] buffer = (m_wrapper.DecodedStream as PdfBlockStream).RemoveContext();
+                byte[] buffer = (m_wrapper.DecodedStream as PdfBlockStream).ToArray();
                 return buffer;
             }
             set

@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.Pcl
             int count = stream.GetIntValue("/N", 0);
             int first = stream.GetIntValue("/First", 0);
             PdfBlockStream content = (PdfBlockStream)stream.DecodedStream;
-            byte[] bytes = content.RemoveContext();
+            byte[] bytes = content.ToArray();
             string[] header = Encoding.Latin1.GetString(bytes, 0, Math.Min(first, bytes.Length)).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             CosObjectParser objectParser = new CosObjectParser(content);
             for (int i = 0; i < count && 2 * i + 1 < header.Length; i++)
@@ -800,7 +800,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 index = new PdfCosArray(new double[] { 0, stream.GetIntValue("/Size", 0) });
             }
-            byte[] bytes = ((PdfBlockStream)stream.DecodedStream).RemoveContext();
+            byte[] bytes = ((PdfBlockStream)stream.DecodedStream).ToArray();
             int position = 0;
             for (int s = 0; s + 1 < index.Length; s += 2)
             {

@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Pcl
                         if (this.transparency != null)
                         {
                             maskData = new PdfBlockStream();
-                            byte[] colorTableIndices = this.transparency.RemoveContext();
+                            byte[] colorTableIndices = this.transparency.ToArray();
                             for (int i = 0; i < this.width * this.height; i++)
                             {
                                 int index = this.pixelData.ReadByte();

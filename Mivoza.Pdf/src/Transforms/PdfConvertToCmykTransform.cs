@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Transforms
                         // Not compressed, because the bytes are put back inline and the dictionary
                         // keeps no new filter.
                         PdfCosStream convertedImage = ConvertImageToCmyk(inlineImage, imageColorSpace, false);
-                        beginImageData.ImageData = (convertedImage.DecodedStream as PdfBlockStream).RemoveContext();
+                        beginImageData.ImageData = (convertedImage.DecodedStream as PdfBlockStream).ToArray();
                         // The dictionary's color space is updated to match the rewritten bytes.
                         beginImageData.ImageDictionary[PdfNames.ColorSpace] = convertedImage[PdfNames.ColorSpace];
                         // The bytes are decoded, so no filter applies, and the depth follows the

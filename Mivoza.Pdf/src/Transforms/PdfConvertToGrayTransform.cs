@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Transforms
                             // new data.
                             PdfCosStream graySTream = this.ConvertImageToGray(imageStream, colorSpace, false);
                             PdfBlockStream block = graySTream.DecodedStream as PdfBlockStream;
-                            beginImageDataOperator.ImageData = block.RemoveContext();
+                            beginImageDataOperator.ImageData = block.ToArray();
                             beginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = graySTream[PdfNames.ColorSpace];
                             // The bytes are decoded, so no filter applies, and the depth follows
                             // the rewritten data.

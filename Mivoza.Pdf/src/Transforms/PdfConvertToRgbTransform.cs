@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Transforms
                         imageStream.InternalStream.Write(op.ImageData, 0, op.ImageData.Length);
 
                         PdfCosStream rgb = this.ConvertImageToRgb(imageStream, imageColorSpace, false);
-                        op.ImageData = (rgb.DecodedStream as PdfBlockStream).RemoveContext();
+                        op.ImageData = (rgb.DecodedStream as PdfBlockStream).ToArray();
                         op.ImageDictionary[PdfNames.ColorSpace] = rgb[PdfNames.ColorSpace];
                         // The bytes are decoded, so no filter applies, and the depth follows the
                         // rewritten data.

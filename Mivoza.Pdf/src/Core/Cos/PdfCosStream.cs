@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             get
             {
-                return ((PdfBlockStream)DecodedStream).RemoveContext();
+                return ((PdfBlockStream)DecodedStream).ToArray();
             }
             set
             {
