@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Core
 
         public PdfBlockStream(byte[] data) : this()
         {
-            AllocateConfig(data);
+            SetData(data);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// Replaces the data with the given bytes and rewinds.
         /// </summary>
-        internal void AllocateConfig(byte[] data)
+        internal void SetData(byte[] data)
         {
             position = 0;
             length = 0;

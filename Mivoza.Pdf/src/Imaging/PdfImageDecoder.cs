@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Imaging
                 }
                 else if (useBuffer)
                 {
-                    imageStream.AllocateConfig(buffer);
+                    imageStream.SetData(buffer);
                 }
 
                 image.ImageStream = new PdfMemoryStream(buffer);
