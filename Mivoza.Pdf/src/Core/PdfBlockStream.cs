@@ -5,7 +5,7 @@ using System.IO;
 namespace Mivoza.Pdf.Core
 {
     /// <summary>
-    /// Growable in-memory stream. Its data lives in IncreaseEmulator, a list of blocks whose bytes
+    /// Growable in-memory stream. Its data lives in Blocks, a list of blocks whose bytes
     /// up to Length are the content; callers may change those bytes in place.
     /// </summary>
     public class PdfBlockStream : PdfStream
