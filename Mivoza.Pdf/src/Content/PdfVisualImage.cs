@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Content {
                 {
                     // JPEG data is decoded to pixels before Raw, TIFF or PNG output; the other
                     // formats use the stored data as it is.
-                    var visualImage = PdfImageDecoder.GenerateConnection(this.cosStream, true);
+                    var visualImage = PdfImageDecoder.Decode(this.cosStream, true);
                     imageData = visualImage.ImageStream;
                 }
 

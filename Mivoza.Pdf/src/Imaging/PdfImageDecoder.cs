@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Imaging
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class PdfImageDecoder
     {
-        internal static PdfVisualImage GenerateConnection(PdfCosStream imageObject, bool forceJpegDecoding)
+        internal static PdfVisualImage Decode(PdfCosStream imageObject, bool forceJpegDecoding)
         {
             return Decode(imageObject, forceJpegDecoding, false, null);
         }

@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
                         if (image == null)
                         {
                             // Decoded only once and only if some area actually overlaps the image.
-                            image = Mivoza.Pdf.Imaging.PdfImageDecoder.GenerateConnection(imageStream, true);
+                            image = Mivoza.Pdf.Imaging.PdfImageDecoder.Decode(imageStream, true);
 
                             if (image.ImageFormat == Mivoza.Pdf.Content.PdfVisualImageFormat.Jpeg2000)
                             {

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Transforms
                             // DeviceGray are left untouched.
                             if (colorSpace != "" && colorSpace != "/DeviceGray")
                             {
-                                PdfVisualImage image = PdfImageDecoder.GenerateConnection(imageStream, true);
+                                PdfVisualImage image = PdfImageDecoder.Decode(imageStream, true);
                                 PdfCosStream grayImageStream = ConvertImageToGray(image);
                                 // This replaces the entry in the resources dictionary itself, so
                                 // every later draw that uses the same name gets the gray stream.

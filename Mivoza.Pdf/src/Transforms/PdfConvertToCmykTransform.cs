@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Transforms
             else
             {
                 // Other images are fully decoded and re-encoded as new 8-bit DeviceCMYK streams.
-                PdfVisualImage visualImage = PdfImageDecoder.GenerateConnection(imageStream, true);
+                PdfVisualImage visualImage = PdfImageDecoder.Decode(imageStream, true);
                 // Only 8-bit samples are converted; an image of another depth is kept as it is.
                 if (visualImage.BitsPerComponent != 8)
                 {

@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // Non-indexed images are decoded and then re-encoded as a new 8-bit DeviceGray
                 // stream. The returned stream replaces the caller's stream.
-                PdfVisualImage buf = PdfImageDecoder.GenerateConnection(stream, true);
+                PdfVisualImage buf = PdfImageDecoder.Decode(stream, true);
                 stream = this.ConvertVisualImageToGray(buf, compress);
             }
 

@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Transforms
             }
             else
             {
-                PdfVisualImage image = Imaging.PdfImageDecoder.GenerateConnection(imageStream, true);
+                PdfVisualImage image = Imaging.PdfImageDecoder.Decode(imageStream, true);
                 imageStream = this.CreateRgbImage(image, compress);
             }
 

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Transforms
                         PdfCosStream imageStream = xobjects[op.ImageID] as PdfCosStream;
 
                         // OldImage is also null when the name does not resolve to a stream.
-                        PdfVisualImage oldImage = imageStream != null ? (this.decodeOldImage ? PdfImageDecoder.GenerateConnection(imageStream, true) : null) : null;
+                        PdfVisualImage oldImage = imageStream != null ? (this.decodeOldImage ? PdfImageDecoder.Decode(imageStream, true) : null) : null;
 
                         if (this.ReplaceImage != null)
                         {

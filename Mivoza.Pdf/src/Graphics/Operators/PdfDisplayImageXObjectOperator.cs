@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// null and is passed to the decoder as null.
 				if (_image == null)
 				{
-					_image = PdfImageDecoder.GenerateConnection(_imageXObject, false);
+					_image = PdfImageDecoder.Decode(_imageXObject, false);
 				}
 
 				return _image;
