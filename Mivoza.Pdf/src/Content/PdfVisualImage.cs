@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Content {
                     {
                         var indexedColorSpace = this.colorSpace as PdfIndexedColorSpace;
                         indexedColorSpace.Init();
-                        pngEncoder.CloneNetwork = indexedColorSpace.RgbColorTable;
+                        pngEncoder.Palette = indexedColorSpace.RgbColorTable;
                     }
                 }
 

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Imaging.Png
             this.bitsPerComponent = 8;
         }
 
-        internal byte[] CloneNetwork
+        internal byte[] Palette
         {
             get
             {
