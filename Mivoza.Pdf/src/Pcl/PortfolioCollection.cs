@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Pcl
                     rootFolder = value;
                     if (rootFolder != null)
                     {
-                        dictionary[PdfNames.Folders] = rootFolder.UncheckFile;
+                        dictionary[PdfNames.Folders] = rootFolder.CosDictionary;
                     }
                     else
                     {

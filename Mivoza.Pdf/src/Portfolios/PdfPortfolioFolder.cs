@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Internal Properties.
 
-        internal PdfCosDictionary UncheckFile
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Portfolios
                     parent = value;
                     if (parent != null)
                     {
-                        dictionary[PdfNames.Parent] = parent.UncheckFile;
+                        dictionary[PdfNames.Parent] = parent.CosDictionary;
                     }
                     else
                     {

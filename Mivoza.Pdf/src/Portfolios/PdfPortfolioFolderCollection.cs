@@ -27,9 +27,9 @@ namespace Mivoza.Pdf.Portfolios
             int index = 0;
             // Loading stops at the first repeated dictionary or at one that reaches back to the
             // parent, so a cyclic chain in a loaded file cannot loop forever.
-            PdfCosDictionary child = parent.UncheckFile[PdfNames.Child] as PdfCosDictionary;
+            PdfCosDictionary child = parent.CosDictionary[PdfNames.Child] as PdfCosDictionary;
             HashSet<PdfCosDictionary> visited = new HashSet<PdfCosDictionary>();
-            while (child != null && visited.Add(child) && !LeadsTo(child, parent.UncheckFile))
+            while (child != null && visited.Add(child) && !LeadsTo(child, parent.CosDictionary))
             {
                 PdfPortfolioFolder folder = new PdfPortfolioFolder(child);
                 // base.InsertItem is used on purpose: the override would relink /Next and /Parent,
@@ -94,12 +94,12 @@ namespace Mivoza.Pdf.Portfolios
             PdfPortfolioFolder oldItem = base.Items[index];
             // The old item is detached from its predecessor before the replacement is linked at
             // the same index.
-            PdfCosDictionary previous = FindPreviousSibling(oldItem.UncheckFile);
+            PdfCosDictionary previous = FindPreviousSibling(oldItem.CosDictionary);
             if (previous != null)
             {
                 previous[PdfNames.Next] = null;
             }
-            oldItem.UncheckFile[PdfNames.Next] = null;
+            oldItem.CosDictionary[PdfNames.Next] = null;
             oldItem.Parent = null;
             base.SetItem(index, newItem);
             newItem.Parent = parent;
@@ -112,27 +112,27 @@ namespace Mivoza.Pdf.Portfolios
             // The item leaves the list first, yet FindPreviousSibling still walks the COS chain,
             // which still holds the removed dictionary.
             base.RemoveItem(index);
-            PdfCosDictionary previous = FindPreviousSibling(oldItem.UncheckFile);
+            PdfCosDictionary previous = FindPreviousSibling(oldItem.CosDictionary);
             if (previous != null)
             {
                 previous[PdfNames.Next] = null;
             }
-            PdfCosDictionary next = oldItem.UncheckFile[PdfNames.Next] as PdfCosDictionary;
+            PdfCosDictionary next = oldItem.CosDictionary[PdfNames.Next] as PdfCosDictionary;
             // Bridges the gap by pointing the predecessor at the removed folder's successor,
             // keeping the chain unbroken.
             if (previous != null && next != null)
             {
                 previous[PdfNames.Next] = next;
             }
-            oldItem.UncheckFile[PdfNames.Next] = null;
+            oldItem.CosDictionary[PdfNames.Next] = null;
             // Removing the first item moves /Child to the new first item, or clears it when the
             // list is now empty.
             if (index == 0)
             {
-                parent.UncheckFile[PdfNames.Child] = null;
+                parent.CosDictionary[PdfNames.Child] = null;
                 if (base.Count > 0)
                 {
-                    parent.UncheckFile[PdfNames.Child] = base.Items[0].UncheckFile;
+                    parent.CosDictionary[PdfNames.Child] = base.Items[0].CosDictionary;
                 }
             }
             oldItem.Parent = null;
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Portfolios
 
         protected override void ClearItems()
         {
-            parent.UncheckFile[PdfNames.Child] = null;
+            parent.CosDictionary[PdfNames.Child] = null;
             foreach (PdfPortfolioFolder folder in base.Items)
             {
                 // Clears subfolders recursively first, so their /Child links are dropped as well.
@@ -163,25 +163,25 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (base.Count > 1)
                 {
-                    folder.UncheckFile[PdfNames.Next] = base.Items[1].UncheckFile;
+                    folder.CosDictionary[PdfNames.Next] = base.Items[1].CosDictionary;
                 }
-                parent.UncheckFile[PdfNames.Child] = folder.UncheckFile;
+                parent.CosDictionary[PdfNames.Child] = folder.CosDictionary;
             }
             else if (index == base.Count - 1)
             {
-                folder.UncheckFile[PdfNames.Next] = null;
+                folder.CosDictionary[PdfNames.Next] = null;
                 if (base.Count > 1)
                 {
-                    PdfCosDictionary previous = base.Items[index - 1].UncheckFile;
-                    previous[PdfNames.Next] = folder.UncheckFile;
+                    PdfCosDictionary previous = base.Items[index - 1].CosDictionary;
+                    previous[PdfNames.Next] = folder.CosDictionary;
                 }
             }
             else
             {
-                PdfCosDictionary previous = base.Items[index - 1].UncheckFile;
-                PdfCosDictionary next = base.Items[index + 1].UncheckFile;
-                previous[PdfNames.Next] = folder.UncheckFile;
-                folder.UncheckFile[PdfNames.Next] = next;
+                PdfCosDictionary previous = base.Items[index - 1].CosDictionary;
+                PdfCosDictionary next = base.Items[index + 1].CosDictionary;
+                previous[PdfNames.Next] = folder.CosDictionary;
+                folder.CosDictionary[PdfNames.Next] = next;
             }
         }
 
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Portfolios
         private PdfCosDictionary FindPreviousSibling(PdfCosDictionary folderDictionary)
         {
             PdfCosDictionary previous = null;
-            PdfCosDictionary current = parent.UncheckFile[PdfNames.Child] as PdfCosDictionary;
+            PdfCosDictionary current = parent.CosDictionary[PdfNames.Child] as PdfCosDictionary;
             while (current != null && current != folderDictionary)
             {
                 previous = current;
