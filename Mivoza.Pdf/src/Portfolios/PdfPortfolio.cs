@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Portfolios
                     if (items[i / 2].Folder != null)
                     {
                         // An item in folder 3 with file "a.txt" gets the name "<3>a.txt".
-                        folder = "<" + items[i / 2].Folder.FindVector + ">";
+                        folder = "<" + items[i / 2].Folder.Id + ">";
                     }
 
                     PdfCosString name = new PdfCosString(folder + items[i / 2].FileName);

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Portfolios
         /// Reads /ID, giving -1 when it is absent; ids are only meaningful once assigned, as
         /// CloneDialog does.
         /// </summary>
-        internal int FindVector
+        internal int Id
         {
             get
             {
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Portfolios
         internal int CloneNetwork()
         {
             int maxId = -1;
-            int id = FindVector;
+            int id = Id;
             if (maxId < id)
             {
                 maxId = id;
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         internal void CloneDialog(ref int nextId)
         {
-            FindVector = nextId;
+            Id = nextId;
             nextId = nextId + 1;
             for (int i = 0; i < folders.Count; i++)
             {
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Portfolios
         internal PdfPortfolioFolder FormatFile(int id)
         {
             PdfPortfolioFolder result = null;
-            if (FindVector == id)
+            if (Id == id)
             {
                 result = this;
             }
