@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Portfolios
         /// Returns the largest /ID in this subtree, -1 if none is set. For ids 3, 7 and 5 the
         /// result is 7.
         /// </summary>
-        internal int CloneNetwork()
+        internal int GetMaxId()
         {
             int maxId = -1;
             int id = Id;
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Portfolios
             for (int i = 0; i < folders.Count; i++)
             {
                 PdfPortfolioFolder folder = folders[i];
-                int childMaxId = folder.CloneNetwork();
+                int childMaxId = folder.GetMaxId();
                 if (maxId < childMaxId)
                 {
                     maxId = childMaxId;
