@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Portfolios
 			if(navigation.PublishSymbol != null)
 			{
 				int folderCount = 0;
-                navigation.PublishSymbol.CloneDialog(ref folderCount);
+                navigation.PublishSymbol.AssignIds(ref folderCount);
 			}
 
             if (items != null && items.Count > 0)

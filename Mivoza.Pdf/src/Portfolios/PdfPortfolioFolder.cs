@@ -282,14 +282,14 @@ namespace Mivoza.Pdf.Portfolios
         /// Numbers the subtree depth-first, parent before children. Starting at 10 with a folder
         /// holding two leaf children assigns 10, 11, 12 and leaves nextId at 13.
         /// </summary>
-        internal void CloneDialog(ref int nextId)
+        internal void AssignIds(ref int nextId)
         {
             Id = nextId;
             nextId = nextId + 1;
             for (int i = 0; i < folders.Count; i++)
             {
                 PdfPortfolioFolder folder = folders[i];
-                folder.CloneDialog(ref nextId);
+                folder.AssignIds(ref nextId);
             }
         }
 
