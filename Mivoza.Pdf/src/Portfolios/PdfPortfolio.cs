@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Portfolios
 								int folderIndex = -1;
                                 if (Int32.TryParse(folder, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out folderIndex))
 								{
-                                    items[i / 2].Folder = navigation.PublishSymbol.FormatFile(folderIndex);
+                                    items[i / 2].Folder = navigation.PublishSymbol.FindById(folderIndex);
 								}
 							}
                         }

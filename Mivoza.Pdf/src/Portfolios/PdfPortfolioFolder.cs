@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Portfolios
         /// Depth-first search by /ID; returns null when no folder in the subtree matches. Duplicate
         /// ids resolve to the first match in pre-order.
         /// </summary>
-        internal PdfPortfolioFolder FormatFile(int id)
+        internal PdfPortfolioFolder FindById(int id)
         {
             PdfPortfolioFolder result = null;
             if (Id == id)
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Portfolios
                 for (int i = 0; i < folders.Count; i++)
                 {
                     PdfPortfolioFolder folder = folders[i];
-                    result = folder.FormatFile(id);
+                    result = folder.FindById(id);
                     if (result != null)
                     {
                         break;
