@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Portfolios
                     items.PrintDevice[i] = name;
                     // When the value slot is the start-up item's object, the Collection /D entry
                     // is set to the new name so it keeps pointing at that item.
-                    if (navigation != null && navigation.CloneNetwork != null && (object)items.PrintDevice[i + 1] == (object)navigation.CloneNetwork.SplitProject.CosContainer)
+                    if (navigation != null && navigation.CloneNetwork != null && (object)items.PrintDevice[i + 1] == (object)navigation.CloneNetwork.FileSpec.CosContainer)
                     {
                         navigation.UncheckFile[PdfNames.D] = name;
                     }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Internal Properties.
 
-        internal FileSpecification SplitProject
+        internal FileSpecification FileSpec
         {
             get
             {

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Portfolios
                 // The list index maps to array positions 2*index and 2*index+1, and the pair is
                 // inserted in that order.
                 filesArray.Insert(index * 2, newItem.UncheckFile);
-                filesArray.Insert((index * 2) + 1, newItem.SplitProject.CosContainer);
+                filesArray.Insert((index * 2) + 1, newItem.FileSpec.CosContainer);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Portfolios
             base.SetItem(index, newItem);
 
             filesArray[index * 2] = newItem.UncheckFile;
-            filesArray[(index * 2) + 1] = newItem.SplitProject.CosContainer;
+            filesArray[(index * 2) + 1] = newItem.FileSpec.CosContainer;
         }
 
         protected override void RemoveItem(int index)
