@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Portfolios
                     }
 
                     PdfCosString name = new PdfCosString(folder + items[i / 2].FileName);
-                    items[i / 2].UncheckFile = name;
+                    items[i / 2].NameString = name;
                     items.PrintDevice[i] = name;
                     // When the value slot is the start-up item's object, the Collection /D entry
                     // is set to the new name so it keeps pointing at that item.

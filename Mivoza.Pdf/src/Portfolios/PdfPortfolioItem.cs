@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Portfolios
                 fileSpec = value;
             }
         }
-        internal PdfCosString UncheckFile
+        internal PdfCosString NameString
         {
             get
             {

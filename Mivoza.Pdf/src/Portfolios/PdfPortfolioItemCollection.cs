@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Portfolios
                 var fileDictionary = this.filesArray[i + 1] as PdfCosDictionary;
 
                 var item = new PdfPortfolioItem(fileDictionary);
-                item.UncheckFile = this.filesArray[i] as PdfCosString;
+                item.NameString = this.filesArray[i] as PdfCosString;
                 base.InsertItem(i / 2, item);
             }
         }
@@ -151,16 +151,16 @@ namespace Mivoza.Pdf.Portfolios
                 base.InsertItem(index, newItem);
 
                 //file name is mandatory
-                if (string.IsNullOrEmpty(newItem.UncheckFile.Value))
+                if (string.IsNullOrEmpty(newItem.NameString.Value))
                 {
                     // An empty name gets a unique-looking one: current ticks followed by the new
                     // count, e.g. ticks 638000000000000000 and count 3 give "6380000000000000003".
-                    newItem.UncheckFile.Value = DateTime.Now.Ticks.ToString() + base.Count.ToString();
+                    newItem.NameString.Value = DateTime.Now.Ticks.ToString() + base.Count.ToString();
                 }
 
                 // The list index maps to array positions 2*index and 2*index+1, and the pair is
                 // inserted in that order.
-                filesArray.Insert(index * 2, newItem.UncheckFile);
+                filesArray.Insert(index * 2, newItem.NameString);
                 filesArray.Insert((index * 2) + 1, newItem.FileSpec.CosContainer);
             }
         }
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             base.SetItem(index, newItem);
 
-            filesArray[index * 2] = newItem.UncheckFile;
+            filesArray[index * 2] = newItem.NameString;
             filesArray[(index * 2) + 1] = newItem.FileSpec.CosContainer;
         }
 
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Portfolios
             var comparer = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance;
             for (int i = 0; i < base.Count; i++)
             {
-                base[i].UncheckFile.Value = comparer.FormatFile(comparer.CloneDialog(base[i].UncheckFile.Value));
+                base[i].NameString.Value = comparer.FormatFile(comparer.CloneDialog(base[i].NameString.Value));
             }
 
             var sorted = false;
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Portfolios
                 sorted = true;
                 for (int i = 0; i < base.Count - 1; i++)
                 {
-                    if (string.CompareOrdinal(base[i].UncheckFile.Value, base[i + 1].UncheckFile.Value) > 0)
+                    if (string.CompareOrdinal(base[i].NameString.Value, base[i + 1].NameString.Value) > 0)
                     {
                         var item = base[i];
                         base[i] = base[i + 1];
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     // Exact, case-sensitive match; the first matching item wins and null is
                     // returned if there is none.
-                    if (base[i].UncheckFile.Value == name)
+                    if (base[i].NameString.Value == name)
                     {
                         item = base[i];
                         break;
