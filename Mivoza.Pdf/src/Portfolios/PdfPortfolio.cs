@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 // PrintDevice holds name/value pairs, so item i/2 owns slots i and i+1; for
                 // example slot 4 is the name of item 2.
-                for (int i = 0; i < items.PrintDevice.Length; i += 2)
+                for (int i = 0; i < items.FilesArray.Length; i += 2)
                 {
                     string folder = "";
                     if (items[i / 2].Folder != null)
@@ -273,16 +273,16 @@ namespace Mivoza.Pdf.Portfolios
 
                     PdfCosString name = new PdfCosString(folder + items[i / 2].FileName);
                     items[i / 2].NameString = name;
-                    items.PrintDevice[i] = name;
+                    items.FilesArray[i] = name;
                     // When the value slot is the start-up item's object, the Collection /D entry
                     // is set to the new name so it keeps pointing at that item.
-                    if (navigation != null && navigation.CloneNetwork != null && (object)items.PrintDevice[i + 1] == (object)navigation.CloneNetwork.FileSpec.CosContainer)
+                    if (navigation != null && navigation.CloneNetwork != null && (object)items.FilesArray[i + 1] == (object)navigation.CloneNetwork.FileSpec.CosContainer)
                     {
                         navigation.UncheckFile[PdfNames.D] = name;
                     }
                 }
                 items.SplitProject();
-                embeddedFileContainer[PdfNames.Names] = items.PrintDevice;
+                embeddedFileContainer[PdfNames.Names] = items.FilesArray;
             }
 		}
 
@@ -367,9 +367,9 @@ namespace Mivoza.Pdf.Portfolios
 				string defaultNameKey = navigation.UncheckFile.GetStringValue("/D", "");
 				if(defaultNameKey != "")
 				{
-                    for (int i = 0; i < items.PrintDevice.Length; i += 2)
+                    for (int i = 0; i < items.FilesArray.Length; i += 2)
 					{
-                        PdfCosString nameKey = items.PrintDevice[i] as PdfCosString;
+                        PdfCosString nameKey = items.FilesArray[i] as PdfCosString;
 						if(nameKey != null && nameKey.Value == defaultNameKey)
 						{
                             navigation.CloneNetwork = items[i / 2];
@@ -379,9 +379,9 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (navigation.PublishSymbol != null)
 				{
-                    for (int i = 0; i < items.PrintDevice.Length; i += 2)
+                    for (int i = 0; i < items.FilesArray.Length; i += 2)
 					{
-						PdfCosString nameKey = items.PrintDevice[i] as PdfCosString;
+						PdfCosString nameKey = items.FilesArray[i] as PdfCosString;
 						if(nameKey != null)
 						{
 							string tempNameKey = nameKey.Value;

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Portfolios
             }
         }
 
-        internal PdfCosArray PrintDevice
+        internal PdfCosArray FilesArray
         {
             get { return this.filesArray; }
         }
