@@ -73,11 +73,11 @@ namespace Mivoza.Pdf.Portfolios
         /// call stack. A node reached twice through shared or cyclic Kids is processed only once,
         /// compared by reference.
         /// </summary>
-        private void AddNameTreeEntries(PdfCosArray entries, PdfCosDictionary currentNode)
+        private void AddNameTreeEntries(PdfCosArray entries, PdfCosDictionary root)
         {
             var visited = new List<PdfCosDictionary>();
             var pending = new List<PdfCosDictionary>();
-            pending.Add(currentNode);
+            pending.Add(root);
 
             while (pending.Count > 0)
             {
