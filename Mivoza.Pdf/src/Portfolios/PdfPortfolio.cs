@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Portfolios
                         navigation.UncheckFile[PdfNames.D] = name;
                     }
                 }
-                items.SplitProject();
+                items.SortByName();
                 embeddedFileContainer[PdfNames.Names] = items.FilesArray;
             }
 		}

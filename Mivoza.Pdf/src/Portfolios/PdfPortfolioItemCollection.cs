@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Portfolios
         /// ordinal comparison. Swaps go through base[i] = ..., which calls SetItem, so the pair
         /// array is reordered along with the list.
         /// </summary>
-        internal void SplitProject()
+        internal void SortByName()
         {
             var comparer = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance;
             for (int i = 0; i < base.Count; i++)
