@@ -140,15 +140,15 @@ namespace Mivoza.Pdf.Pcl
 
 					if (be != null)
 					{
-						PdfCosDictionary pi = be[PdfNames.D] as PdfCosDictionary;
+						PdfCosDictionary durationDictionary = be[PdfNames.D] as PdfCosDictionary;
 
-						if (pi != null)
+						if (durationDictionary != null)
 						{
-							string s = pi.GetStringValue("/S", "");
+							string s = durationDictionary.GetStringValue("/S", "");
 
 							if (s == "/T")
 							{
-								PdfCosDictionary t = pi[PdfNames.T] as PdfCosDictionary;
+								PdfCosDictionary t = durationDictionary[PdfNames.T] as PdfCosDictionary;
 
 								if (t != null)
 								{
