@@ -191,42 +191,42 @@ namespace Mivoza.Pdf.Pcl
 						p[PdfNames.BE] = be;
 					}
 
-					PdfCosDictionary pi = be[PdfNames.D] as PdfCosDictionary;
+					PdfCosDictionary durationDictionary = be[PdfNames.D] as PdfCosDictionary;
 
-					if (pi == null)
+					if (durationDictionary == null)
 					{
 						// Setting -1 when /D is absent creates nothing, though /P and /BE may
 						// still be added.
 						if (value != -1)
 						{
-							pi = new PdfCosDictionary();
-							be[PdfNames.D] = pi;
+							durationDictionary = new PdfCosDictionary();
+							be[PdfNames.D] = durationDictionary;
 						}
 					}
 					else if (value == -1)
 					{
-						pi = null;
+						durationDictionary = null;
 						be.RemoveKey("/D");
 					}
 
-					if (pi != null)
+					if (durationDictionary != null)
 					{
 						if (value == 0)
 						{
-							pi[PdfNames.S] = PdfNames.F;
+							durationDictionary[PdfNames.S] = PdfNames.F;
 							// Zero is stored as /S /F, so any earlier /T entry is dropped.
-							pi[PdfNames.T] = null;
+							durationDictionary[PdfNames.T] = null;
 						}
 						else
 						{
-							pi[PdfNames.S] = PdfNames.T;
-							PdfCosDictionary t = pi[PdfNames.T] as PdfCosDictionary;
+							durationDictionary[PdfNames.S] = PdfNames.T;
+							PdfCosDictionary t = durationDictionary[PdfNames.T] as PdfCosDictionary;
 
 							if (t == null)
 							{
 								t = new PdfCosDictionary();
 								t[PdfNames.S] = PdfNames.S;
-								pi[PdfNames.T] = t;
+								durationDictionary[PdfNames.T] = t;
 							}
 
 							// Reuses an existing /T dictionary, keeping its other keys, and only
