@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Clips the polygon polygon against the box given by two corners, one edge at a
+		/// Clips the polygon against the box given by two corners, one edge at a
 		/// time, in the Sutherland–Hodgman manner. corners[0] is the lower corner (X and Y are
 		/// kept at or above it) and corners[1] is the upper corner (kept at or below it). Each
 		/// pass takes the previous pass's output, so the order of the passes does not change the
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Approximates an elliptical arc with cubic Bezier segments. The ellipse fills the box at
-		/// (x, y) with width width and height height. The arc starts at
+		/// (x, y) of the given width and height. The arc starts at
 		/// startDegrees degrees and sweeps sweepDegrees degrees. Each segment takes 8 numbers:
 		/// start, first control, second control and end, as x,y pairs.
 		/// </summary>
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Outlines a rectangle at (x, y) with width width and height
+		/// Outlines a rectangle at (x, y) of the given width and
 		/// height, rotated by rotation degrees about that first corner, and closes
 		/// it. The first corner is the pivot, so it is written unrotated.
 		/// </summary>
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Ellipse inside the box at (x, y) with width width and height
+		/// Ellipse inside the box at (x, y) of the given width and
 		/// height, rotated by rotation degrees about that corner. It starts at the
 		/// middle of the right side and uses four curves with kappa 0.55. It is not closed.
 		/// </summary>
