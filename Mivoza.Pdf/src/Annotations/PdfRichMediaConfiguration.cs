@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        #region OpenPath
+        #region CosDictionary
 
         internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 

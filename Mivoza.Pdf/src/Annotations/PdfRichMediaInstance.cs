@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Annotations
 
         #endregion
 
-        #region AttachPane
+        #region CosDictionary
 
         internal PdfCosDictionary CosDictionary { get { return dictionary; } set { dictionary = value; } }
 
