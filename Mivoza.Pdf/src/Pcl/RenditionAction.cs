@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
         {
             set
             {
-                // A null value would throw here, because ProcessCondition is read without a check.
+                // A null value would throw here, because AnnotationDictionary is read without a check.
                 CosAction[PdfNames.AN] = value.AnnotationDictionary;
             }
         }
