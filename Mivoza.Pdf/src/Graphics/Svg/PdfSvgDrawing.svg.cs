@@ -154,8 +154,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 			bool widthIsPercent = false;
 			bool heightIsPercent = false;
 			
-			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0, out widthIsPercent);
-			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0, out heightIsPercent);
+			double w = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("width"), 0, out widthIsPercent);
+			double h = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("height"), 0, out heightIsPercent);
 			string str = "";
 			node.Attributes.TryGetValue(this.m_xmlNameCache.GetName("viewBox"), out str);
 			if (str != null)
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			// element is skipped entirely.
 			if (node.Name.Value == "use")
 			{
-				node = QueueService.ResolveReference(node, this.m_xmlNameCache.GetName("xlink:href"));
+				node = SvgStyleHelper.ResolveReference(node, this.m_xmlNameCache.GetName("xlink:href"));
 			}
 			if (node != null)
 			{
@@ -360,12 +360,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 		private void BeginG(PdfGraphics g, XmlNode node)
 		{
 			g.SaveGraphicsState();
-			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
+			PdfMatrix transform = SvgStyleHelper.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
 			if (transform != null)
 			{
 				g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
 			}
-			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
+			XmlNode clipPath = SvgStyleHelper.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			if (clipPath != null)
 			{
 				this.RenderClipPath(g, node, clipPath);
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 		private void BeginSvg(PdfGraphics g, XmlNode node)
 		{
 			g.SaveGraphicsState();
-			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
+			XmlNode clipPath = SvgStyleHelper.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			if (clipPath != null)
 			{
 				this.RenderClipPath(g, node, clipPath);
@@ -389,8 +389,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderSvg(PdfGraphics g, XmlNode node)
 		{
-			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
-			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
+			double w = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
+			double h = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
 			// The nested viewport is clipped to its width and height before any viewBox scaling is
 			// applied. The clip therefore stays in viewport units.
 			PdfPath clip = new PdfPath();
@@ -560,15 +560,15 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderRect(PdfGraphics g, XmlNode node)
 		{
-			double x = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
-			double y = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
-			double w = QueueService.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
-			double h = QueueService.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
-			double rx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
-			double ry = QueueService.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
+			double x = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
+			double y = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
+			double w = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("width"), 0);
+			double h = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("height"), 0);
+			double rx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
+			double ry = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, w, h), out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, w, h), out pen, out brush);
 			if (w > 0 && h > 0)
 			{
 				if (rx > 0 || ry > 0)
@@ -613,12 +613,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderCircle(PdfGraphics g, XmlNode node)
 		{
-			double cx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
-			double cy = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
-			double r = QueueService.GetLength(node, this.m_xmlNameCache.GetName("r"), 0);
+			double cx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
+			double cy = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
+			double r = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("r"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
 			if (r > 0)
 			{
 				g.DrawEllipse(pen, brush, cx - r, cy - r, 2 * r, 2 * r);
@@ -637,13 +637,13 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderEllipse(PdfGraphics g, XmlNode node)
 		{
-			double cx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
-			double cy = QueueService.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
-			double rx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
-			double ry = QueueService.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
+			double cx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("cx"), 0);
+			double cy = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("cy"), 0);
+			double rx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("rx"), 0);
+			double ry = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("ry"), 0);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
 			if (rx > 0)
 			{
 				g.DrawEllipse(pen, brush, cx - rx, cy - ry, 2 * rx, 2 * ry);
@@ -662,17 +662,17 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderLine(PdfGraphics g, XmlNode node)
 		{
-			double x1 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x1"), 0);
-			double y1 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y1"), 0);
-			double x2 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x2"), 0);
-			double y2 = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y2"), 0);
+			double x1 = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("x1"), 0);
+			double y1 = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("y1"), 0);
+			double x2 = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("x2"), 0);
+			double y2 = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("y2"), 0);
 			double minx = Math.Min(x1, x2);
 			double maxx = Math.Max(x1, x2);
 			double miny = Math.Min(y1, y2);
 			double maxy = Math.Max(y1, y2);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(minx, miny, maxx - minx, maxy - miny), out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(minx, miny, maxx - minx, maxy - miny), out pen, out brush);
 			g.DrawLine(pen, x1, y1, x2, y2);
 		}
 
@@ -723,7 +723,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			}
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.OuterRect, out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), path.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, path);
 		}
 
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			this.CreatePathData(tpath, pathdata);
 			PdfPen pen = null;
 			PdfBrush brush = null;
-			QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.OuterRect, out pen, out brush);
+			SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), tpath.OuterRect, out pen, out brush);
 			g.DrawPath(pen, brush, tpath);
 		}
 		
@@ -1131,7 +1131,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 								// 1 are halved sizes (doubled into w and h), 2 and 3 are a centre
 								// point that the bezier points are rotated about, and 4 and 5 are
 								// negated into the left and top arguments.
-								double[] arc = QueueService.ConvertArcToCenter(path.Current, p, radiusx, radiusy, rotation, largearc,
+								double[] arc = SvgStyleHelper.ConvertArcToCenter(path.Current, p, radiusx, radiusy, rotation, largearc,
 														   sweep);
 								x = arc[2] - arc[0];
 								y = arc[3] - arc[1];
@@ -1180,8 +1180,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderText(PdfGraphics g, XmlNode node)
 		{
-			double tx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
-			double ty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
+			double tx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("x"), 0);
+			double ty = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("y"), 0);
 			PdfSize size = new PdfSize(0, 0);
 			// Each child starts where the previous one ended. The returned width and dy move the
 			// next run along, so consecutive spans flow left to right.
@@ -1200,30 +1200,30 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private PdfSize RenderTextChild(PdfGraphics g, XmlNode node, double parenttx, double parentty)
 		{
-			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
+			PdfMatrix transform = SvgStyleHelper.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
 			if (transform != null)
 			{
 				g.SaveGraphicsState();
 				g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
 			}
 			PdfSize size = new PdfSize(0, 0);
-			double tx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("x"), parenttx);
-			double ty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("y"), parentty);
-			double dtx = QueueService.GetLength(node, this.m_xmlNameCache.GetName("dx"), 0);
-			double dty = QueueService.GetLength(node, this.m_xmlNameCache.GetName("dy"), 0);
+			double tx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("x"), parenttx);
+			double ty = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("y"), parentty);
+			double dtx = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("dx"), 0);
+			double dty = SvgStyleHelper.GetLength(node, this.m_xmlNameCache.GetName("dy"), 0);
 			tx += dtx;
 			ty += dty;
-			string fontsizestr = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-size"));
+			string fontsizestr = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-size"));
 			double fontsize = 0;
 			if (fontsizestr.Length > 0)
 			{
-				fontsize = QueueService.ParseLength(fontsizestr, fontsize);
+				fontsize = SvgStyleHelper.ParseLength(fontsizestr, fontsize);
 			}
 			if (fontsize > 0)
 			{
 				PdfStringHorizontalAlign halign = PdfStringHorizontalAlign.Left;
 				PdfStringVerticalAlign valign = PdfStringVerticalAlign.Bottom;
-				string textanchor = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-anchor"));
+				string textanchor = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-anchor"));
 				switch (textanchor)
 				{
 					case "start":
@@ -1237,9 +1237,9 @@ namespace Mivoza.Pdf.Graphics.Svg
 						break;
 				}
 				PdfFont font = this.m_defaultRegularFont;
-				string fontstyle = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-style"));
+				string fontstyle = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-style"));
 				bool italic = fontstyle == "italic" || fontstyle == "oblique";
-				string fontweight = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-weight"));
+				string fontweight = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("font-weight"));
 				// Weights 600 and above, and the keywords "bold" and "bolder", select the bold
 				// font. Every other value keeps the regular weight.
 				bool bold = fontweight == "bold" || fontweight == "bolder" || fontweight == "600" || fontweight == "700" || fontweight == "800" || fontweight == "900";
@@ -1260,7 +1260,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				// them set before.
 				double oldsize = font.Size;
 				font.Size = fontsize;
-				string textdecoration = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-decoration"));
+				string textdecoration = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("text-decoration"));
 				switch (textdecoration)
 				{
 					case "underline":
@@ -1272,7 +1272,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 				}
 				PdfPen pen = null;
 				PdfBrush brush = null;
-				QueueService.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.GetTextWidth(node.Content), fontsize), out pen, out brush);
+				SvgStyleHelper.CreatePenAndBrush(node, this.m_xmlNameCache.GetName("stroke"), this.m_xmlNameCache.GetName("fill"), new PdfVisualRectangle(tx, ty, font.GetTextWidth(node.Content), fontsize), out pen, out brush);
 				PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
 				layoutOptions.X = tx;
 				layoutOptions.Y = ty;
@@ -1303,8 +1303,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
 		private void RenderClip(PdfGraphics g, XmlNode node)
 		{
-			PdfMatrix transform = QueueService.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
-			XmlNode clipPath = QueueService.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
+			PdfMatrix transform = SvgStyleHelper.GetTransform(node, this.m_xmlNameCache.GetName("transform"));
+			XmlNode clipPath = SvgStyleHelper.ResolveClipPath(node, this.m_xmlNameCache.GetName("clip-path"));
 			// State is saved only when there is a transform or a clip. The node is recorded so
 			// that EndClip restores exactly the states that were saved.
 			if (transform != null || clipPath != null)
@@ -1355,12 +1355,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 				}
 				if (childNode.Name.Value == "rect")
 				{
-					double x = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("x"), 0);
-					double y = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("y"), 0);
-					double w = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("width"), 0);
-					double h = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("height"), 0);
-					double rx = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("rx"), 0);
-					double ry = QueueService.GetLength(childNode, this.m_xmlNameCache.GetName("ry"), 0);
+					double x = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("x"), 0);
+					double y = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("y"), 0);
+					double w = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("width"), 0);
+					double h = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("height"), 0);
+					double rx = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("rx"), 0);
+					double ry = SvgStyleHelper.GetLength(childNode, this.m_xmlNameCache.GetName("ry"), 0);
 					if (w > 0 && h > 0)
 					{
 						if (rx > 0 || ry > 0)
@@ -1398,7 +1398,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 			clipPathNode.Attributes.TryGetValue(this.m_xmlNameCache.GetName("clip-rule"), out clipRule);
 			if (clipRule == null)
 			{
-				clipRule = QueueService.GetInheritedProperty(node, this.m_xmlNameCache.GetName("clip-rule"));
+				clipRule = SvgStyleHelper.GetInheritedProperty(node, this.m_xmlNameCache.GetName("clip-rule"));
 			}
 			g.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);
 		}

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 	/// Static helpers that turn markup styling into document drawing objects: reference lookup,
 	/// paint servers, pens and brushes, colours, lengths, transforms and arc geometry.
 	/// </summary>
-	internal class QueueService
+	internal class SvgStyleHelper
 	{
 		/// <summary>
 		/// Finds the element in a "defs" block whose id matches the reference in the given
