@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal bool PrintSymbol(byte[] buffer, int offset, int count, short flags)
+        internal bool DecodeStrip(byte[] buffer, int offset, int count, short flags)
         {
             return DecodeRows(buffer, offset, count, flags);
         }
