@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
             return DecodeRows(buffer, offset, count, flags);
         }
 
-        internal bool ClearStream(byte[] buffer, int offset, int count, short flags)
+        internal bool DecodeTile(byte[] buffer, int offset, int count, short flags)
         {
             return DecodeRows(buffer, offset, count, flags);
         }
