@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
             return DecodeRows(buffer, offset, count, flags);
         }
 
-        private void BuildServer(ref int position)
+        private void AdvanceReferencePosition(ref int position)
         {
             if (nextRunIndex != lineRunsStart)
             {
@@ -672,7 +672,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case 1:
                         {
-                            BuildServer(ref referencePosition);
+                            AdvanceReferencePosition(ref referencePosition);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
                             pendingRunLength += referencePosition - linePosition;
@@ -815,13 +815,13 @@ namespace Mivoza.Pdf.Pcl
                             }
                             if (!stop)
                             {
-                                BuildServer(ref referencePosition);
+                                AdvanceReferencePosition(ref referencePosition);
                             }
                             break;
                         }
                     case 3:
                         {
-                            BuildServer(ref referencePosition);
+                            AdvanceReferencePosition(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
@@ -829,7 +829,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 4:
                         {
-                            BuildServer(ref referencePosition);
+                            AdvanceReferencePosition(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition + code.namesMap);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
@@ -837,7 +837,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 5:
                         {
-                            BuildServer(ref referencePosition);
+                            AdvanceReferencePosition(ref referencePosition);
                             RemoveSelection(referencePosition - linePosition - code.namesMap);
                             referenceRunIndex--;
                             referencePosition -= runs[referenceRunIndex];
