@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private static void DisposePane(ref int first, ref int second)
+        private static void Swap(ref int first, ref int second)
         {
             int temp = first;
             first = second;
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Pcl
 
                 ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 RemoveSelection(0);
-                DisposePane(ref currentRunsStart, ref referenceRunsStart);
+                Swap(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 decodedRowCount++;
@@ -914,7 +914,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     RemoveSelection(0);
-                    DisposePane(ref currentRunsStart, ref referenceRunsStart);
+                    Swap(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
                     count -= rowByteCount;
                     decodedRowCount++;
