@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
             second = temp;
         }
 
-        private static bool OrderReference(int value)
+        private static bool IsMultipleOfFour(int value)
         {
             return 0 == (value & 3);
         }
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (byteCount / 4 > 1)
                             {
-                                while (byteCount != 0 && !OrderReference(index))
+                                while (byteCount != 0 && !IsMultipleOfFour(index))
                                 {
                                     buffer[index] = 0;
                                     index++;
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (byteCount / 4 > 1)
                             {
-                                while (byteCount != 0 && !OrderReference(index))
+                                while (byteCount != 0 && !IsMultipleOfFour(index))
                                 {
                                     buffer[index] = 255;
                                     index++;
