@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Pcl
             return 0 == (value & 3);
         }
 
-        private static bool GenerateClient(int value)
+        private static bool IsEven(int value)
         {
             return 0 == (value & 1);
         }
