@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
             return 0 == (value & 1);
         }
 
-        private static void ConnectStub(int count, byte[] buffer, ref int offset, byte value)
+        private static void FillBytes(int count, byte[] buffer, ref int offset, byte value)
         {
             if (count <= 7 && count > 0)
             {
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Pcl
                                     index++;
                                 }
                             }
-                            ConnectStub(byteCount, buffer, ref index, 0);
+                            FillBytes(byteCount, buffer, ref index, 0);
                             run &= 7;
                         }
                         if (run != 0)
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Pcl
                                     index++;
                                 }
                             }
-                            ConnectStub(byteCount, buffer, ref index, 255);
+                            FillBytes(byteCount, buffer, ref index, 255);
                             run &= 7;
                         }
                         if (run != 0)
