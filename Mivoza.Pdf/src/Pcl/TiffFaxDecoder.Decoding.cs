@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private static void ExtractCondition(byte[] buffer, int offset, int[] runs, int start, int end, int width)
+        private static void FillRuns(byte[] buffer, int offset, int[] runs, int start, int end, int width)
         {
             if ((end - start & 1) != 0)
             {
@@ -453,17 +453,17 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction())
                 {
                     GenerateDrive("Fax3Decode1D");
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                    FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
                 if (!ShowSelection("Fax3Decode1D"))
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                    FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 offset += rowByteCount;
                 count -= rowByteCount;
                 decodedRowCount++;
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Pcl
                 if (!AddAction() || !ProcessCondition(1))
                 {
                     GenerateDrive("Fax3Decode2D");
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                    FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                    FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
 
-                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 RemoveSelection(0);
                 Swap(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
@@ -912,7 +912,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (decoded)
                 {
-                    ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                    FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     RemoveSelection(0);
                     Swap(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 DisposeTreeNode(13);
                 UnregisterSolution(13);
-                ExtractCondition(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
+                FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 return false;
             }
             return true;
