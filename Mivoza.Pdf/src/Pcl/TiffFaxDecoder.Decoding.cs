@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private bool EditFile()
+        private bool IsInputExhausted()
         {
             return inputPosition >= inputLength;
         }
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (bitsAvailable < bitCount)
             {
-                if (EditFile())
+                if (IsInputExhausted())
                 {
                     if (bitsAvailable == 0)
                     {
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (bitsAvailable < bitCount)
             {
-                if (EditFile())
+                if (IsInputExhausted())
                 {
                     if (bitsAvailable == 0)
                     {
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl
                     bitsAvailable += 8;
                     if (bitsAvailable < bitCount)
                     {
-                        if (EditFile())
+                        if (IsInputExhausted())
                         {
                             bitsAvailable = bitCount;
                         }
