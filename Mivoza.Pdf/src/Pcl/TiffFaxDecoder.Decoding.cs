@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Pcl
             return inputPosition >= inputLength;
         }
 
-        private int PublishAspect(int bitCount)
+        private int GetBits(int bitCount)
         {
             return bitAccumulator & (1 << bitCount) - 1;
         }
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(modeTable, PublishAspect(bitCount));
+            code = BookmarkLoader.AttachPane(modeTable, GetBits(bitCount));
             UnregisterSolution(code.currentWrapper);
             return true;
         }
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, PublishAspect(bitCount));
+            code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, GetBits(bitCount));
             UnregisterSolution(code.currentWrapper);
             return true;
         }
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         return false;
                     }
-                    if (PublishAspect(11) == 0)
+                    if (GetBits(11) == 0)
                     {
                         break;
                     }
@@ -391,14 +391,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     return false;
                 }
-                if (PublishAspect(8) != 0)
+                if (GetBits(8) != 0)
                 {
                     break;
                 }
                 UnregisterSolution(8);
             }
 
-            while (PublishAspect(1) == 0)
+            while (GetBits(1) == 0)
             {
                 UnregisterSolution(1);
             }
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Pcl
                     return false;
                 }
 
-                int oneDimensional = PublishAspect(1);
+                int oneDimensional = GetBits(1);
                 UnregisterSolution(1);
 
                 referenceRunIndex = referenceRunsStart;
@@ -859,7 +859,7 @@ namespace Mivoza.Pdf.Pcl
                                 FindClient(source);
                                 return false;
                             }
-                            PublishAspect(4);
+                            GetBits(4);
                             UnregisterSolution(4);
                             eolCount = 1;
                             stop = true;
@@ -879,7 +879,7 @@ namespace Mivoza.Pdf.Pcl
                         FindClient(source);
                         return false;
                     }
-                    if (PublishAspect(1) == 0)
+                    if (GetBits(1) == 0)
                     {
                         stop = true;
                     }
