@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Pcl
             return bitAccumulator & (1 << bitCount) - 1;
         }
 
-        private void UnregisterSolution(int bitCount)
+        private void ClearBits(int bitCount)
         {
             bitsAvailable -= bitCount;
             bitAccumulator >>= bitCount;
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
             code = BookmarkLoader.AttachPane(modeTable, GetBits(bitCount));
-            UnregisterSolution(code.currentWrapper);
+            ClearBits(code.currentWrapper);
             return true;
         }
 
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
             code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, GetBits(bitCount));
-            UnregisterSolution(code.currentWrapper);
+            ClearBits(code.currentWrapper);
             return true;
         }
 
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         break;
                     }
-                    UnregisterSolution(1);
+                    ClearBits(1);
                 }
             }
 
@@ -395,14 +395,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     break;
                 }
-                UnregisterSolution(8);
+                ClearBits(8);
             }
 
             while (GetBits(1) == 0)
             {
-                UnregisterSolution(1);
+                ClearBits(1);
             }
-            UnregisterSolution(1);
+            ClearBits(1);
 
             eolCount = 0;
             return true;
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 int oneDimensional = GetBits(1);
-                UnregisterSolution(1);
+                ClearBits(1);
 
                 referenceRunIndex = referenceRunsStart;
                 int referencePosition = runs[referenceRunIndex];
@@ -860,7 +860,7 @@ namespace Mivoza.Pdf.Pcl
                                 return false;
                             }
                             GetBits(4);
-                            UnregisterSolution(4);
+                            ClearBits(4);
                             eolCount = 1;
                             stop = true;
                             break;
@@ -883,7 +883,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         stop = true;
                     }
-                    if (!stop) UnregisterSolution(1);
+                    if (!stop) ClearBits(1);
                 }
                 if (!stop)
                 {
@@ -921,7 +921,7 @@ namespace Mivoza.Pdf.Pcl
                     continue;
                 }
                 DisposeTreeNode(13);
-                UnregisterSolution(13);
+                ClearBits(13);
                 FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 return false;
             }
