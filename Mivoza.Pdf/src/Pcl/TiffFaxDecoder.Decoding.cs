@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Pcl
             bitAccumulator >>= bitCount;
         }
 
-        private bool ProcessCondition(int bitCount)
+        private bool EnsureBits8(int bitCount)
         {
             if (bitsAvailable < bitCount)
             {
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool ViewVector(out BookmarkLoader code, int bitCount)
         {
-            if (!ProcessCondition(bitCount))
+            if (!EnsureBits8(bitCount))
             {
                 code = new BookmarkLoader();
                 return false;
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Pcl
 
             while (true)
             {
-                if (!ProcessCondition(8))
+                if (!EnsureBits8(8))
                 {
                     return false;
                 }
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Pcl
                 nextRunIndex = currentRunsStart;
                 lineRunsStart = currentRunsStart;
 
-                if (!AddAction() || !ProcessCondition(1))
+                if (!AddAction() || !EnsureBits8(1))
                 {
                     GenerateDrive("Fax3Decode2D");
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
@@ -854,7 +854,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             runs[nextRunIndex] = width - linePosition;
                             nextRunIndex++;
-                            if (!ProcessCondition(4))
+                            if (!EnsureBits8(4))
                             {
                                 FindClient(source);
                                 return false;
@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 if (pendingRunLength + linePosition < width)
                 {
-                    if (!ProcessCondition(1))
+                    if (!EnsureBits8(1))
                     {
                         FindClient(source);
                         return false;
