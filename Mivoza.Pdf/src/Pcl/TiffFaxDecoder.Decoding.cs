@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool DisposeTreeNode(int bitCount)
+        private bool EnsureBits16(int bitCount)
         {
             if (bitsAvailable < bitCount)
             {
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool PrintPage(out BookmarkLoader code, int bitCount, bool black)
         {
-            if (!DisposeTreeNode(bitCount))
+            if (!EnsureBits16(bitCount))
             {
                 code = new BookmarkLoader();
                 return false;
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 while (true)
                 {
-                    if (!DisposeTreeNode(11))
+                    if (!EnsureBits16(11))
                     {
                         return false;
                     }
@@ -920,7 +920,7 @@ namespace Mivoza.Pdf.Pcl
                     decodedRowCount++;
                     continue;
                 }
-                DisposeTreeNode(13);
+                EnsureBits16(13);
                 ClearBits(13);
                 FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                 return false;
