@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool ViewVector(out BookmarkLoader code, int bitCount)
+        private bool LookupModeCode(out BookmarkLoader code, int bitCount)
         {
             if (!EnsureBits8(bitCount))
             {
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Pcl
 
             while (linePosition < width && !stop)
             {
-                if (!ViewVector(out code, 7))
+                if (!LookupModeCode(out code, 7))
                 {
                     FindClient(source);
                     return false;
