@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool PrintPage(out BookmarkLoader code, int bitCount, bool black)
+        private bool LookupRunCode(out BookmarkLoader code, int bitCount, bool black)
         {
             if (!EnsureBits16(bitCount))
             {
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Pcl
             while (true)
             {
                 BookmarkLoader code;
-                if (!PrintPage(out code, 12, false))
+                if (!LookupRunCode(out code, 12, false))
                 {
                     GenerateDrive(source);
                     return false;
@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     do
                     {
-                        if (!PrintPage(out code, 13, true))
+                        if (!LookupRunCode(out code, 13, true))
                         {
                             GenerateDrive(source);
                             return false;
@@ -688,7 +688,7 @@ namespace Mivoza.Pdf.Pcl
                                 bool blackDone;
                                 do
                                 {
-                                    if (!PrintPage(out code, 13, true))
+                                    if (!LookupRunCode(out code, 13, true))
                                     {
                                         FindClient(source);
                                         return false;
@@ -720,7 +720,7 @@ namespace Mivoza.Pdf.Pcl
                                     bool whiteDone;
                                     do
                                     {
-                                        if (!PrintPage(out code, 12, false))
+                                        if (!LookupRunCode(out code, 12, false))
                                         {
                                             FindClient(source);
                                             return false;
@@ -753,7 +753,7 @@ namespace Mivoza.Pdf.Pcl
                                 bool whiteDone;
                                 do
                                 {
-                                    if (!PrintPage(out code, 12, false))
+                                    if (!LookupRunCode(out code, 12, false))
                                     {
                                         FindClient(source);
                                         return false;
@@ -785,7 +785,7 @@ namespace Mivoza.Pdf.Pcl
                                     bool blackDone;
                                     do
                                     {
-                                        if (!PrintPage(out code, 13, true))
+                                        if (!LookupRunCode(out code, 13, true))
                                         {
                                             FindClient(source);
                                             return false;
