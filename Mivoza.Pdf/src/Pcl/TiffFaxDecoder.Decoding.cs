@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool AddAction()
+        private bool SyncToEol()
         {
             if (eolCount == 0)
             {
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Pcl
                 pendingRunLength = 0;
                 nextRunIndex = lineRunsStart;
 
-                if (!AddAction())
+                if (!SyncToEol())
                 {
                     GenerateDrive("Fax3Decode1D");
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Pcl
                 nextRunIndex = currentRunsStart;
                 lineRunsStart = currentRunsStart;
 
-                if (!AddAction() || !EnsureBits8(1))
+                if (!SyncToEol() || !EnsureBits8(1))
                 {
                     GenerateDrive("Fax3Decode2D");
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
