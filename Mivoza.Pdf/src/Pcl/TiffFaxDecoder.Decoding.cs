@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
                     inputPosition = 0;
                     inputLength = input.Length;
 
-                    PrintComponent();
+                    SetupState();
 
                     PrepareDecode((short)0);
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal bool Setup()
         {
-            return PrintComponent();
+            return SetupState();
         }
 
         internal bool PrepareDecode(short options)
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool PrintComponent()
+        private bool SetupState()
         {
             bool twoDimensional = compression == TiffCompression.namesMap || compression == TiffCompression.rootName;
             runs = null;
