@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 case TiffCompression.currentWrapper:
                     {
-                        return DisconnectDockingPane(buffer, offset, count);
+                        return Fax3Decode1D(buffer, offset, count);
                     }
                 case TiffCompression.namesMap:
                     {
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool DisconnectDockingPane(byte[] buffer, int offset, int count)
+        private bool Fax3Decode1D(byte[] buffer, int offset, int count)
         {
             lineRunsStart = currentRunsStart;
             while (count > 0)
