@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                 case TiffCompression.namesMap:
                     {
-                        return ExtractTemplate(buffer, offset, count);
+                        return Fax3Decode2D(buffer, offset, count);
                     }
                 case TiffCompression.rootName:
                     {
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool ExtractTemplate(byte[] buffer, int offset, int count)
+        private bool Fax3Decode2D(byte[] buffer, int offset, int count)
         {
             while (count > 0)
             {
