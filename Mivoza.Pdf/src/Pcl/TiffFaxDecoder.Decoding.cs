@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
-                RemoveSelection(0);
+                AddRun(0);
                 Swap(ref currentRunsStart, ref referenceRunsStart);
                 offset += rowByteCount;
                 count -= rowByteCount;
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private void RemoveSelection(int runLength)
+        private void AddRun(int runLength)
         {
             runs[nextRunIndex] = pendingRunLength + runLength;
             nextRunIndex++;
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Pcl
         {
             if (pendingRunLength != 0)
             {
-                RemoveSelection(0);
+                AddRun(0);
             }
             if ((linePosition == width)) { }
             else
@@ -544,14 +544,14 @@ namespace Mivoza.Pdf.Pcl
                     }
                     if ((nextRunIndex - lineRunsStart & 1) != 0)
                     {
-                        RemoveSelection(0);
+                        AddRun(0);
                     }
-                    RemoveSelection(width - linePosition);
+                    AddRun(width - linePosition);
                 }
                 else if (linePosition > width)
                 {
-                    RemoveSelection(width);
-                    RemoveSelection(0);
+                    AddRun(width);
+                    AddRun(0);
                 }
             }
         }
@@ -583,7 +583,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 7:
                         {
-                            RemoveSelection(code.namesMap);
+                            AddRun(code.namesMap);
                             whiteDone = true;
                             break;
                         }
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             case 8:
                                 {
-                                    RemoveSelection(code.namesMap);
+                                    AddRun(code.namesMap);
                                     blackDone = true;
                                     break;
                                 }
@@ -698,7 +698,7 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         case 8:
                                             {
-                                                RemoveSelection(code.namesMap);
+                                                AddRun(code.namesMap);
                                                 blackDone = true;
                                                 break;
                                             }
@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Pcl
                                         {
                                             case 7:
                                                 {
-                                                    RemoveSelection(code.namesMap);
+                                                    AddRun(code.namesMap);
                                                     whiteDone = true;
                                                     break;
                                                 }
@@ -763,7 +763,7 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         case 7:
                                             {
-                                                RemoveSelection(code.namesMap);
+                                                AddRun(code.namesMap);
                                                 whiteDone = true;
                                                 break;
                                             }
@@ -795,7 +795,7 @@ namespace Mivoza.Pdf.Pcl
                                         {
                                             case 8:
                                                 {
-                                                    RemoveSelection(code.namesMap);
+                                                    AddRun(code.namesMap);
                                                     blackDone = true;
                                                     break;
                                                 }
@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.Pcl
                     case 3:
                         {
                             AdvanceReferencePosition(ref referencePosition);
-                            RemoveSelection(referencePosition - linePosition);
+                            AddRun(referencePosition - linePosition);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
                             break;
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Pcl
                     case 4:
                         {
                             AdvanceReferencePosition(ref referencePosition);
-                            RemoveSelection(referencePosition - linePosition + code.namesMap);
+                            AddRun(referencePosition - linePosition + code.namesMap);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
                             break;
@@ -838,7 +838,7 @@ namespace Mivoza.Pdf.Pcl
                     case 5:
                         {
                             AdvanceReferencePosition(ref referencePosition);
-                            RemoveSelection(referencePosition - linePosition - code.namesMap);
+                            AddRun(referencePosition - linePosition - code.namesMap);
                             referenceRunIndex--;
                             referencePosition -= runs[referenceRunIndex];
                             break;
@@ -887,7 +887,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 if (!stop)
                 {
-                    RemoveSelection(0);
+                    AddRun(0);
                 }
             }
             GenerateDrive(source);
@@ -913,7 +913,7 @@ namespace Mivoza.Pdf.Pcl
                 if (decoded)
                 {
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
-                    RemoveSelection(0);
+                    AddRun(0);
                     Swap(ref currentRunsStart, ref referenceRunsStart);
                     offset += rowByteCount;
                     count -= rowByteCount;
