@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!SyncToEol())
                 {
-                    GenerateDrive("Fax3Decode1D");
+                    CleanupRuns("Fax3Decode1D");
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (!SyncToEol() || !EnsureBits8(1))
                 {
-                    GenerateDrive("Fax3Decode2D");
+                    CleanupRuns("Fax3Decode2D");
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
                 }
@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Pcl
             pendingRunLength = 0;
         }
 
-        private void GenerateDrive(string source)
+        private void CleanupRuns(string source)
         {
             if (pendingRunLength != 0)
             {
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.Pcl
 
         private void FindClient(string source)
         {
-            GenerateDrive(source);
+            CleanupRuns(source);
         }
 
         private bool ShowSelection(string source)
@@ -568,7 +568,7 @@ namespace Mivoza.Pdf.Pcl
                 BookmarkLoader code;
                 if (!LookupRunCode(out code, 12, false))
                 {
-                    GenerateDrive(source);
+                    CleanupRuns(source);
                     return false;
                 }
                 bool whiteDone = false;
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Pcl
                     case 12:
                         {
                             eolCount = 1;
-                            GenerateDrive(source);
+                            CleanupRuns(source);
                             return true;
                         }
                     case 7:
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                     default:
                         {
-                            GenerateDrive(source);
+                            CleanupRuns(source);
                             return true;
                         }
                 }
@@ -604,14 +604,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (linePosition >= width)
                     {
-                        GenerateDrive(source);
+                        CleanupRuns(source);
                         return true;
                     }
                     do
                     {
                         if (!LookupRunCode(out code, 13, true))
                         {
-                            GenerateDrive(source);
+                            CleanupRuns(source);
                             return false;
                         }
                         blackDone = false;
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
                             case 12:
                                 {
                                     eolCount = 1;
-                                    GenerateDrive(source);
+                                    CleanupRuns(source);
                                     return true;
                                 }
                             case 8:
@@ -638,14 +638,14 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             default:
                                 {
-                                    GenerateDrive(source);
+                                    CleanupRuns(source);
                                     return true;
                                 }
                         }
                     } while (!blackDone);
                     if (linePosition >= width)
                     {
-                        GenerateDrive(source);
+                        CleanupRuns(source);
                         return true;
                     }
                     if (runs[nextRunIndex - 1] == 0 && (runs[nextRunIndex - 2] == 0))
@@ -890,7 +890,7 @@ namespace Mivoza.Pdf.Pcl
                     AddRun(0);
                 }
             }
-            GenerateDrive(source);
+            CleanupRuns(source);
             return true;
         }
 
