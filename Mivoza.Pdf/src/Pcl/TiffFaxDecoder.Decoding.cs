@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private void FindClient(string source)
+        private void CleanupRunsAtEndOfData(string source)
         {
             CleanupRuns(source);
         }
@@ -665,7 +665,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 if (!LookupModeCode(out code, 7))
                 {
-                    FindClient(source);
+                    CleanupRunsAtEndOfData(source);
                     return false;
                 }
                 switch (code.optionsMap)
@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.Pcl
                                 {
                                     if (!LookupRunCode(out code, 13, true))
                                     {
-                                        FindClient(source);
+                                        CleanupRunsAtEndOfData(source);
                                         return false;
                                     }
                                     blackDone = false;
@@ -722,7 +722,7 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         if (!LookupRunCode(out code, 12, false))
                                         {
-                                            FindClient(source);
+                                            CleanupRunsAtEndOfData(source);
                                             return false;
                                         }
                                         whiteDone = false;
@@ -755,7 +755,7 @@ namespace Mivoza.Pdf.Pcl
                                 {
                                     if (!LookupRunCode(out code, 12, false))
                                     {
-                                        FindClient(source);
+                                        CleanupRunsAtEndOfData(source);
                                         return false;
                                     }
                                     whiteDone = false;
@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         if (!LookupRunCode(out code, 13, true))
                                         {
-                                            FindClient(source);
+                                            CleanupRunsAtEndOfData(source);
                                             return false;
                                         }
                                         blackDone = false;
@@ -856,7 +856,7 @@ namespace Mivoza.Pdf.Pcl
                             nextRunIndex++;
                             if (!EnsureBits8(4))
                             {
-                                FindClient(source);
+                                CleanupRunsAtEndOfData(source);
                                 return false;
                             }
                             GetBits(4);
@@ -876,7 +876,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (!EnsureBits8(1))
                     {
-                        FindClient(source);
+                        CleanupRunsAtEndOfData(source);
                         return false;
                     }
                     if (GetBits(1) == 0)
