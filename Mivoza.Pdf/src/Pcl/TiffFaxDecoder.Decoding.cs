@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
                     return false;
                 }
 
-                if (!ShowSelection("Fax3Decode1D"))
+                if (!Expand1D("Fax3Decode1D"))
                 {
                     FillRuns(buffer, offset, runs, lineRunsStart, nextRunIndex, width);
                     return false;
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Pcl
                 referenceRunIndex++;
 
                 bool decoded = oneDimensional != 0
-                    ? ShowSelection("Fax3Decode2D")
+                    ? Expand1D("Fax3Decode2D")
                     : JoinDatabase("Fax3Decode2D", referencePosition);
 
                 if (!decoded)
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.Pcl
             CleanupRuns(source);
         }
 
-        private bool ShowSelection(string source)
+        private bool Expand1D(string source)
         {
             while (true)
             {
