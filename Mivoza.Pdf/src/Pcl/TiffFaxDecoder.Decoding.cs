@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Pcl
 
                 bool decoded = oneDimensional != 0
                     ? Expand1D("Fax3Decode2D")
-                    : JoinDatabase("Fax3Decode2D", referencePosition);
+                    : Expand2D("Fax3Decode2D", referencePosition);
 
                 if (!decoded)
                 {
@@ -656,7 +656,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private bool JoinDatabase(string source, int referencePosition)
+        private bool Expand2D(string source, int referencePosition)
         {
             BookmarkLoader code;
             bool stop = false;
@@ -905,7 +905,7 @@ namespace Mivoza.Pdf.Pcl
                 referenceRunIndex = referenceRunsStart;
                 int referencePosition = runs[referenceRunIndex];
                 referenceRunIndex++;
-                bool decoded = JoinDatabase("Fax4Decode", referencePosition);
+                bool decoded = Expand2D("Fax4Decode", referencePosition);
                 if (decoded && eolCount != 0)
                 {
                     decoded = false;
