@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                 case TiffCompression.rootName:
                     {
-                        return ResolveEmulator(buffer, offset, count);
+                        return Fax4Decode(buffer, offset, count);
                     }
                 default:
                     {
@@ -894,7 +894,7 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool ResolveEmulator(byte[] buffer, int offset, int count)
+        private bool Fax4Decode(byte[] buffer, int offset, int count)
         {
             while (count > 0)
             {
