@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 bool whiteDone = false;
                 bool blackDone;
-                switch (code.optionsMap)
+                switch (code.Code)
                 {
                     case 12:
                         {
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.Pcl
                             return false;
                         }
                         blackDone = false;
-                        switch (code.optionsMap)
+                        switch (code.Code)
                         {
                             case 12:
                                 {
@@ -668,7 +668,7 @@ namespace Mivoza.Pdf.Pcl
                     CleanupRunsAtEndOfData(source);
                     return false;
                 }
-                switch (code.optionsMap)
+                switch (code.Code)
                 {
                     case 1:
                         {
@@ -694,7 +694,7 @@ namespace Mivoza.Pdf.Pcl
                                         return false;
                                     }
                                     blackDone = false;
-                                    switch (code.optionsMap)
+                                    switch (code.Code)
                                     {
                                         case 8:
                                             {
@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.Pcl
                                             return false;
                                         }
                                         whiteDone = false;
-                                        switch (code.optionsMap)
+                                        switch (code.Code)
                                         {
                                             case 7:
                                                 {
@@ -759,7 +759,7 @@ namespace Mivoza.Pdf.Pcl
                                         return false;
                                     }
                                     whiteDone = false;
-                                    switch (code.optionsMap)
+                                    switch (code.Code)
                                     {
                                         case 7:
                                             {
@@ -791,7 +791,7 @@ namespace Mivoza.Pdf.Pcl
                                             return false;
                                         }
                                         blackDone = false;
-                                        switch (code.optionsMap)
+                                        switch (code.Code)
                                         {
                                             case 8:
                                                 {
@@ -932,12 +932,12 @@ namespace Mivoza.Pdf.Pcl
 
         private struct BookmarkLoader
         {
-            internal byte optionsMap;
+            internal byte Code;
             internal byte currentWrapper;
             internal int namesMap;
             internal BookmarkLoader(byte code, byte bitLength, int runLength)
             {
-                this.optionsMap = code;
+                this.Code = code;
                 this.currentWrapper = bitLength;
                 this.namesMap = runLength;
             }
