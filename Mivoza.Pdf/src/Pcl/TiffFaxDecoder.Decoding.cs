@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
             code = BookmarkLoader.AttachPane(modeTable, GetBits(bitCount));
-            ClearBits(code.currentWrapper);
+            ClearBits(code.BitLength);
             return true;
         }
 
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
             code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, GetBits(bitCount));
-            ClearBits(code.currentWrapper);
+            ClearBits(code.BitLength);
             return true;
         }
 
@@ -933,12 +933,12 @@ namespace Mivoza.Pdf.Pcl
         private struct BookmarkLoader
         {
             internal byte Code;
-            internal byte currentWrapper;
+            internal byte BitLength;
             internal int namesMap;
             internal BookmarkLoader(byte code, byte bitLength, int runLength)
             {
                 this.Code = code;
-                this.currentWrapper = bitLength;
+                this.BitLength = bitLength;
                 this.namesMap = runLength;
             }
             internal static BookmarkLoader AttachPane(int[] table, int index)
