@@ -583,15 +583,15 @@ namespace Mivoza.Pdf.Pcl
                         }
                     case 7:
                         {
-                            AddRun(code.namesMap);
+                            AddRun(code.RunLength);
                             whiteDone = true;
                             break;
                         }
                     case 9:
                     case 11:
                         {
-                            linePosition += code.namesMap;
-                            pendingRunLength += code.namesMap;
+                            linePosition += code.RunLength;
+                            pendingRunLength += code.RunLength;
                             break;
                         }
                     default:
@@ -625,15 +625,15 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             case 8:
                                 {
-                                    AddRun(code.namesMap);
+                                    AddRun(code.RunLength);
                                     blackDone = true;
                                     break;
                                 }
                             case 10:
                             case 11:
                                 {
-                                    linePosition += code.namesMap;
-                                    pendingRunLength += code.namesMap;
+                                    linePosition += code.RunLength;
+                                    pendingRunLength += code.RunLength;
                                     break;
                                 }
                             default:
@@ -698,15 +698,15 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         case 8:
                                             {
-                                                AddRun(code.namesMap);
+                                                AddRun(code.RunLength);
                                                 blackDone = true;
                                                 break;
                                             }
                                         case 10:
                                         case 11:
                                             {
-                                                linePosition += code.namesMap;
-                                                pendingRunLength += code.namesMap;
+                                                linePosition += code.RunLength;
+                                                pendingRunLength += code.RunLength;
                                                 break;
                                             }
                                         default:
@@ -730,15 +730,15 @@ namespace Mivoza.Pdf.Pcl
                                         {
                                             case 7:
                                                 {
-                                                    AddRun(code.namesMap);
+                                                    AddRun(code.RunLength);
                                                     whiteDone = true;
                                                     break;
                                                 }
                                             case 9:
                                             case 11:
                                                 {
-                                                    linePosition += code.namesMap;
-                                                    pendingRunLength += code.namesMap;
+                                                    linePosition += code.RunLength;
+                                                    pendingRunLength += code.RunLength;
                                                     break;
                                                 }
                                             default:
@@ -763,15 +763,15 @@ namespace Mivoza.Pdf.Pcl
                                     {
                                         case 7:
                                             {
-                                                AddRun(code.namesMap);
+                                                AddRun(code.RunLength);
                                                 whiteDone = true;
                                                 break;
                                             }
                                         case 9:
                                         case 11:
                                             {
-                                                linePosition += code.namesMap;
-                                                pendingRunLength += code.namesMap;
+                                                linePosition += code.RunLength;
+                                                pendingRunLength += code.RunLength;
                                                 break;
                                             }
                                         default:
@@ -795,15 +795,15 @@ namespace Mivoza.Pdf.Pcl
                                         {
                                             case 8:
                                                 {
-                                                    AddRun(code.namesMap);
+                                                    AddRun(code.RunLength);
                                                     blackDone = true;
                                                     break;
                                                 }
                                             case 10:
                                             case 11:
                                                 {
-                                                    linePosition += code.namesMap;
-                                                    pendingRunLength += code.namesMap;
+                                                    linePosition += code.RunLength;
+                                                    pendingRunLength += code.RunLength;
                                                     break;
                                                 }
                                             default:
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Pcl
                     case 4:
                         {
                             AdvanceReferencePosition(ref referencePosition);
-                            AddRun(referencePosition - linePosition + code.namesMap);
+                            AddRun(referencePosition - linePosition + code.RunLength);
                             referencePosition += runs[referenceRunIndex];
                             referenceRunIndex++;
                             break;
@@ -838,7 +838,7 @@ namespace Mivoza.Pdf.Pcl
                     case 5:
                         {
                             AdvanceReferencePosition(ref referencePosition);
-                            AddRun(referencePosition - linePosition - code.namesMap);
+                            AddRun(referencePosition - linePosition - code.RunLength);
                             referenceRunIndex--;
                             referencePosition -= runs[referenceRunIndex];
                             break;
@@ -934,12 +934,12 @@ namespace Mivoza.Pdf.Pcl
         {
             internal byte Code;
             internal byte BitLength;
-            internal int namesMap;
+            internal int RunLength;
             internal BookmarkLoader(byte code, byte bitLength, int runLength)
             {
                 this.Code = code;
                 this.BitLength = bitLength;
-                this.namesMap = runLength;
+                this.RunLength = runLength;
             }
             internal static BookmarkLoader AttachPane(int[] table, int index)
             {
