@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(modeTable, GetBits(bitCount));
+            code = BookmarkLoader.Lookup(modeTable, GetBits(bitCount));
             ClearBits(code.BitLength);
             return true;
         }
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Pcl
                 code = new BookmarkLoader();
                 return false;
             }
-            code = BookmarkLoader.AttachPane(black ? blackTable : whiteTable, GetBits(bitCount));
+            code = BookmarkLoader.Lookup(black ? blackTable : whiteTable, GetBits(bitCount));
             ClearBits(code.BitLength);
             return true;
         }
@@ -941,7 +941,7 @@ namespace Mivoza.Pdf.Pcl
                 this.BitLength = bitLength;
                 this.RunLength = runLength;
             }
-            internal static BookmarkLoader AttachPane(int[] table, int index)
+            internal static BookmarkLoader Lookup(int[] table, int index)
             {
                 int position = index * 3;
                 return new BookmarkLoader((byte)table[position], (byte)table[position + 1], table[position + 2]);
