@@ -343,26 +343,26 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        private bool LookupModeCode(out BookmarkLoader code, int bitCount)
+        private bool LookupModeCode(out TableEntry code, int bitCount)
         {
             if (!EnsureBits8(bitCount))
             {
-                code = new BookmarkLoader();
+                code = new TableEntry();
                 return false;
             }
-            code = BookmarkLoader.Lookup(modeTable, GetBits(bitCount));
+            code = TableEntry.Lookup(modeTable, GetBits(bitCount));
             ClearBits(code.BitLength);
             return true;
         }
 
-        private bool LookupRunCode(out BookmarkLoader code, int bitCount, bool black)
+        private bool LookupRunCode(out TableEntry code, int bitCount, bool black)
         {
             if (!EnsureBits16(bitCount))
             {
-                code = new BookmarkLoader();
+                code = new TableEntry();
                 return false;
             }
-            code = BookmarkLoader.Lookup(black ? blackTable : whiteTable, GetBits(bitCount));
+            code = TableEntry.Lookup(black ? blackTable : whiteTable, GetBits(bitCount));
             ClearBits(code.BitLength);
             return true;
         }
@@ -565,7 +565,7 @@ namespace Mivoza.Pdf.Pcl
         {
             while (true)
             {
-                BookmarkLoader code;
+                TableEntry code;
                 if (!LookupRunCode(out code, 12, false))
                 {
                     CleanupRuns(source);
@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool Expand2D(string source, int referencePosition)
         {
-            BookmarkLoader code;
+            TableEntry code;
             bool stop = false;
 
             while (linePosition < width && !stop)
@@ -930,21 +930,21 @@ namespace Mivoza.Pdf.Pcl
 
         #endregion
 
-        private struct BookmarkLoader
+        private struct TableEntry
         {
             internal byte Code;
             internal byte BitLength;
             internal int RunLength;
-            internal BookmarkLoader(byte code, byte bitLength, int runLength)
+            internal TableEntry(byte code, byte bitLength, int runLength)
             {
                 this.Code = code;
                 this.BitLength = bitLength;
                 this.RunLength = runLength;
             }
-            internal static BookmarkLoader Lookup(int[] table, int index)
+            internal static TableEntry Lookup(int[] table, int index)
             {
                 int position = index * 3;
-                return new BookmarkLoader((byte)table[position], (byte)table[position + 1], table[position + 2]);
+                return new TableEntry((byte)table[position], (byte)table[position + 1], table[position + 2]);
             }
         }
 
