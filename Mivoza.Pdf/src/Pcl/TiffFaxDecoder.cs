@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
 		internal TiffFaxDecoder(TiffCompression compression, Int32 width, Int32 height, Int32 rowsPerStrip, List<byte[]> strips, Int32 fillOrder)
 			: base()
 		{
-			// All six arguments are stored as given without null or range checks; captionPosition
+			// All six arguments are stored as given without null or range checks; strips
 			// keeps the caller's list instance, so later changes the caller makes to that list are
 			// seen here.
 			this.compression = compression;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
 			this.rowsPerStrip = rowsPerStrip;
 			this.strips = strips;
 			this.fillOrder = fillOrder;
-			// Bytes needed to hold one sample of currentWrapper bits, rounded up to whole bytes: 1
+			// Bytes needed to hold one sample of width bits, rounded up to whole bytes: 1
 			// to 8 bits give 1, 16 bits give 2, 0 gives 0. A negative value yields 0 for -1
 			// through -7, so nothing here checks the range.
 			this.rowByteCount = (width + 7) / 8;
