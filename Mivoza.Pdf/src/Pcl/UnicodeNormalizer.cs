@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
 {
     internal class UnicodeNormalizer
     {
-        private const int optionsMap = 44032;
+        private const int SyllableBase = 44032;
         private const int currentWrapper = 4352;
         private const int namesMap = 4449;
         private const int rootName = 4519;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // Hangul syllables are split algorithmically. Every other character goes through
                 // the decomposition table lookup.
-                if(c >= UnicodeNormalizer.optionsMap && c <= 0xD7AF)
+                if(c >= UnicodeNormalizer.SyllableBase && c <= 0xD7AF)
                 {
                     stringBuilder.Append(UnicodeNormalizer.IncreaseEmulator(c));
                 }
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Pcl
 
         private static string IncreaseEmulator(char optionsMap)
         {
-            var composedIndex = optionsMap - UnicodeNormalizer.optionsMap;
+            var composedIndex = optionsMap - UnicodeNormalizer.SyllableBase;
 
             // Code points outside the 11172 syllables (19*588) pass through unchanged.
             if(composedIndex < 0 || composedIndex >= UnicodeNormalizer.rootOptions)
@@ -341,13 +341,13 @@ namespace Mivoza.Pdf.Pcl
                 {
                     // Lead jamo plus vowel jamo gives an LV syllable with no trailing consonant.
                     // For example, 4352 and 4449 give index (0*21+0)*28 = 0, which is 44032.
-                    return UnicodeNormalizer.optionsMap +
+                    return UnicodeNormalizer.SyllableBase +
                            (composedIndexLead*UnicodeNormalizer.childCategory + composedIndexTrail)*
                            UnicodeNormalizer.valuesHeader;
                 }
             }
 
-            var composedIndex = optionsMap - UnicodeNormalizer.optionsMap;
+            var composedIndex = optionsMap - UnicodeNormalizer.SyllableBase;
 
             // Only syllables whose index is a multiple of 28 have no trailing consonant, so only
             // those can take a trailing jamo here. The result is the syllable plus the trailing
