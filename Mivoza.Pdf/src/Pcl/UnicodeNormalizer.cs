@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
     internal class UnicodeNormalizer
     {
         private const int SyllableBase = 44032;
-        private const int currentWrapper = 4352;
+        private const int LeadBase = 4352;
         private const int namesMap = 4449;
         private const int rootName = 4519;
         private const int nameInitialized = 19;
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Pcl
             // This is the standard Hangul arithmetic: 588 = 21*28 syllables share each lead jamo.
             // For example, 44033 gives index 1, which yields lead 4352, vowel 4449 + (1%588)/28 =
             // 4449, and trailing 4519 + 1 = 4520.
-            var composedIndexQuot = UnicodeNormalizer.currentWrapper + composedIndex/UnicodeNormalizer.reasonHeader;
+            var composedIndexQuot = UnicodeNormalizer.LeadBase + composedIndex/UnicodeNormalizer.reasonHeader;
 
             var composedIndexQuotRem = UnicodeNormalizer.namesMap + composedIndex%UnicodeNormalizer.reasonHeader/
                                        UnicodeNormalizer.valuesHeader;
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Pcl
 
         private static int RemoveContext(char optionsMap, char currentWrapper)
         {
-            var composedIndexLead = optionsMap - UnicodeNormalizer.currentWrapper;
+            var composedIndexLead = optionsMap - UnicodeNormalizer.LeadBase;
 
             int composedIndexTrail;
 
