@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     {
         private const int SyllableBase = 44032;
         private const int LeadBase = 4352;
-        private const int namesMap = 4449;
+        private const int VowelBase = 4449;
         private const int rootName = 4519;
         private const int nameInitialized = 19;
         private const int childCategory = 21;
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Pcl
             // 4449, and trailing 4519 + 1 = 4520.
             var composedIndexQuot = UnicodeNormalizer.LeadBase + composedIndex/UnicodeNormalizer.reasonHeader;
 
-            var composedIndexQuotRem = UnicodeNormalizer.namesMap + composedIndex%UnicodeNormalizer.reasonHeader/
+            var composedIndexQuotRem = UnicodeNormalizer.VowelBase + composedIndex%UnicodeNormalizer.reasonHeader/
                                        UnicodeNormalizer.valuesHeader;
 
             var composedIndexQuotRemRem = UnicodeNormalizer.rootName + composedIndex%UnicodeNormalizer.valuesHeader;
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Pcl
 
             if(0 <= composedIndexLead && composedIndexLead < UnicodeNormalizer.nameInitialized)
             {
-                composedIndexTrail = currentWrapper - UnicodeNormalizer.namesMap;
+                composedIndexTrail = currentWrapper - UnicodeNormalizer.VowelBase;
 
                 if(0 <= composedIndexTrail && composedIndexTrail < UnicodeNormalizer.childCategory)
                 {
