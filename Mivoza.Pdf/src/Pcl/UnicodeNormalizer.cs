@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
         private const int SyllableBase = 44032;
         private const int LeadBase = 4352;
         private const int VowelBase = 4449;
-        private const int rootName = 4519;
+        private const int TrailBase = 4519;
         private const int nameInitialized = 19;
         private const int childCategory = 21;
         private const int valuesHeader = 28;
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Pcl
             var composedIndexQuotRem = UnicodeNormalizer.VowelBase + composedIndex%UnicodeNormalizer.reasonHeader/
                                        UnicodeNormalizer.valuesHeader;
 
-            var composedIndexQuotRemRem = UnicodeNormalizer.rootName + composedIndex%UnicodeNormalizer.valuesHeader;
+            var composedIndexQuotRemRem = UnicodeNormalizer.TrailBase + composedIndex%UnicodeNormalizer.valuesHeader;
 
             composedCharacter.Append((char) composedIndexQuot);
 
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Trailing offset 0 means the syllable has no final consonant, so only two jamo are
             // emitted.
-            if(composedIndexQuotRemRem != UnicodeNormalizer.rootName)
+            if(composedIndexQuotRemRem != UnicodeNormalizer.TrailBase)
             {
                 composedCharacter.Append((char) composedIndexQuotRemRem);
             }
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Pcl
             if(0 <= composedIndex && composedIndex < UnicodeNormalizer.rootOptions &&
                composedIndex%UnicodeNormalizer.valuesHeader == 0)
             {
-                composedIndexTrail = currentWrapper - UnicodeNormalizer.rootName;
+                composedIndexTrail = currentWrapper - UnicodeNormalizer.TrailBase;
 
                 if(0 <= composedIndexTrail && composedIndexTrail <= UnicodeNormalizer.valuesHeader)
                 {
