@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
         private const int LeadBase = 4352;
         private const int VowelBase = 4449;
         private const int TrailBase = 4519;
-        private const int nameInitialized = 19;
+        private const int LeadCount = 19;
         private const int childCategory = 21;
         private const int valuesHeader = 28;
         private static readonly int reasonHeader = 588;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
 
             int composedIndexTrail;
 
-            if(0 <= composedIndexLead && composedIndexLead < UnicodeNormalizer.nameInitialized)
+            if(0 <= composedIndexLead && composedIndexLead < UnicodeNormalizer.LeadCount)
             {
                 composedIndexTrail = currentWrapper - UnicodeNormalizer.VowelBase;
 
