@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
         private const int VowelBase = 4449;
         private const int TrailBase = 4519;
         private const int LeadCount = 19;
-        private const int childCategory = 21;
+        private const int VowelCount = 21;
         private const int valuesHeader = 28;
         private static readonly int reasonHeader = 588;
         private static readonly int rootOptions = 19*reasonHeader;
@@ -337,12 +337,12 @@ namespace Mivoza.Pdf.Pcl
             {
                 composedIndexTrail = currentWrapper - UnicodeNormalizer.VowelBase;
 
-                if(0 <= composedIndexTrail && composedIndexTrail < UnicodeNormalizer.childCategory)
+                if(0 <= composedIndexTrail && composedIndexTrail < UnicodeNormalizer.VowelCount)
                 {
                     // Lead jamo plus vowel jamo gives an LV syllable with no trailing consonant.
                     // For example, 4352 and 4449 give index (0*21+0)*28 = 0, which is 44032.
                     return UnicodeNormalizer.SyllableBase +
-                           (composedIndexLead*UnicodeNormalizer.childCategory + composedIndexTrail)*
+                           (composedIndexLead*UnicodeNormalizer.VowelCount + composedIndexTrail)*
                            UnicodeNormalizer.valuesHeader;
                 }
             }
