@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
         private const int TrailBase = 4519;
         private const int LeadCount = 19;
         private const int VowelCount = 21;
-        private const int valuesHeader = 28;
+        private const int TrailCount = 28;
         private static readonly int reasonHeader = 588;
         private static readonly int rootOptions = 19*reasonHeader;
 
@@ -309,9 +309,9 @@ namespace Mivoza.Pdf.Pcl
             var composedIndexQuot = UnicodeNormalizer.LeadBase + composedIndex/UnicodeNormalizer.reasonHeader;
 
             var composedIndexQuotRem = UnicodeNormalizer.VowelBase + composedIndex%UnicodeNormalizer.reasonHeader/
-                                       UnicodeNormalizer.valuesHeader;
+                                       UnicodeNormalizer.TrailCount;
 
-            var composedIndexQuotRemRem = UnicodeNormalizer.TrailBase + composedIndex%UnicodeNormalizer.valuesHeader;
+            var composedIndexQuotRemRem = UnicodeNormalizer.TrailBase + composedIndex%UnicodeNormalizer.TrailCount;
 
             composedCharacter.Append((char) composedIndexQuot);
 
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Pcl
                     // For example, 4352 and 4449 give index (0*21+0)*28 = 0, which is 44032.
                     return UnicodeNormalizer.SyllableBase +
                            (composedIndexLead*UnicodeNormalizer.VowelCount + composedIndexTrail)*
-                           UnicodeNormalizer.valuesHeader;
+                           UnicodeNormalizer.TrailCount;
                 }
             }
 
@@ -353,11 +353,11 @@ namespace Mivoza.Pdf.Pcl
             // those can take a trailing jamo here. The result is the syllable plus the trailing
             // offset.
             if(0 <= composedIndex && composedIndex < UnicodeNormalizer.rootOptions &&
-               composedIndex%UnicodeNormalizer.valuesHeader == 0)
+               composedIndex%UnicodeNormalizer.TrailCount == 0)
             {
                 composedIndexTrail = currentWrapper - UnicodeNormalizer.TrailBase;
 
-                if(0 <= composedIndexTrail && composedIndexTrail <= UnicodeNormalizer.valuesHeader)
+                if(0 <= composedIndexTrail && composedIndexTrail <= UnicodeNormalizer.TrailCount)
                 {
                     return optionsMap + composedIndexTrail;
                 }
