@@ -11,8 +11,8 @@ namespace Mivoza.Pdf.Pcl
         private const int LeadCount = 19;
         private const int VowelCount = 21;
         private const int TrailCount = 28;
-        private static readonly int reasonHeader = 588;
-        private static readonly int rootOptions = 19*reasonHeader;
+        private static readonly int SyllablesPerLead = 588;
+        private static readonly int rootOptions = 19*SyllablesPerLead;
 
         internal static string FormatFile(string optionsMap)
         {
@@ -306,9 +306,9 @@ namespace Mivoza.Pdf.Pcl
             // This is the standard Hangul arithmetic: 588 = 21*28 syllables share each lead jamo.
             // For example, 44033 gives index 1, which yields lead 4352, vowel 4449 + (1%588)/28 =
             // 4449, and trailing 4519 + 1 = 4520.
-            var composedIndexQuot = UnicodeNormalizer.LeadBase + composedIndex/UnicodeNormalizer.reasonHeader;
+            var composedIndexQuot = UnicodeNormalizer.LeadBase + composedIndex/UnicodeNormalizer.SyllablesPerLead;
 
-            var composedIndexQuotRem = UnicodeNormalizer.VowelBase + composedIndex%UnicodeNormalizer.reasonHeader/
+            var composedIndexQuotRem = UnicodeNormalizer.VowelBase + composedIndex%UnicodeNormalizer.SyllablesPerLead/
                                        UnicodeNormalizer.TrailCount;
 
             var composedIndexQuotRemRem = UnicodeNormalizer.TrailBase + composedIndex%UnicodeNormalizer.TrailCount;
