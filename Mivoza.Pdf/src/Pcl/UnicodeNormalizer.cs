@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         private const int VowelCount = 21;
         private const int TrailCount = 28;
         private static readonly int SyllablesPerLead = 588;
-        private static readonly int rootOptions = 19*SyllablesPerLead;
+        private static readonly int SyllableCount = 19*SyllablesPerLead;
 
         internal static string FormatFile(string optionsMap)
         {
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Pcl
             var composedIndex = optionsMap - UnicodeNormalizer.SyllableBase;
 
             // Code points outside the 11172 syllables (19*588) pass through unchanged.
-            if(composedIndex < 0 || composedIndex >= UnicodeNormalizer.rootOptions)
+            if(composedIndex < 0 || composedIndex >= UnicodeNormalizer.SyllableCount)
             {
                 return optionsMap.ToString();
             }
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Pcl
             // Only syllables whose index is a multiple of 28 have no trailing consonant, so only
             // those can take a trailing jamo here. The result is the syllable plus the trailing
             // offset.
-            if(0 <= composedIndex && composedIndex < UnicodeNormalizer.rootOptions &&
+            if(0 <= composedIndex && composedIndex < UnicodeNormalizer.SyllableCount &&
                composedIndex%UnicodeNormalizer.TrailCount == 0)
             {
                 composedIndexTrail = currentWrapper - UnicodeNormalizer.TrailBase;
