@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			// The prohibited check must follow FormatFile, because that call can produce
 			// characters that were not in the input.
-			text = new StringBuilder(UnicodeNormalizer.FormatFile(text.ToString()));
+			text = new StringBuilder(UnicodeNormalizer.NormalizeNfkc(text.ToString()));
 			if (ContainsAny(text, SaslPrepTables.NonAsciiSpaces) || ContainsAny(text, SaslPrepTables.AsciiControls)
 				|| ContainsAny(text, SaslPrepTables.NonAsciiControls) || ContainsAny(text, SaslPrepTables.PrivateUse)
 				|| ContainsAny(text, SaslPrepTables.NonCharacters) || ContainsAny(text, SaslPrepTables.Surrogates)

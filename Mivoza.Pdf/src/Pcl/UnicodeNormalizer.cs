@@ -14,13 +14,13 @@ namespace Mivoza.Pdf.Pcl
         private static readonly int SyllablesPerLead = 588;
         private static readonly int SyllableCount = 19*SyllablesPerLead;
 
-        internal static string FormatFile(string optionsMap)
+        internal static string NormalizeNfkc(string text)
         {
             var stringBuilder = new StringBuilder();
 
-            for(var i = 0; i < optionsMap.Length; i++)
+            for(var i = 0; i < text.Length; i++)
             {
-                var c = optionsMap[i];
+                var c = text[i];
 
                 // Hangul syllables are split algorithmically. Every other character goes through
                 // the decomposition table lookup.
