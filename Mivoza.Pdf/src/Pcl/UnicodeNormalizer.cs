@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    var composedIndex = UnicodeNormalizer.PublishSymbol(c);
+                    var composedIndex = UnicodeNormalizer.FindDecomposition(c);
 
                     if(composedIndex == -1)
                     {
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Pcl
         /// UnicodeDecompositionIndex.optionsMap, which must be sorted by code point. It returns -1 when the
         /// character has no decomposition.
         /// </summary>
-        private static int PublishSymbol(char optionsMap)
+        private static int FindDecomposition(char character)
         {
             var min = 0;
 
@@ -119,9 +119,9 @@ namespace Mivoza.Pdf.Pcl
             {
                 var mid = (min + max)/2;
 
-                var optionsMap1 = UnicodeDecompositionIndex.optionsMap[mid*2];
+                var pairCharacter = UnicodeDecompositionIndex.optionsMap[mid*2];
 
-                if(optionsMap == optionsMap1)
+                if(character == pairCharacter)
                 {
                     return UnicodeDecompositionIndex.optionsMap[mid*2 + 1];
                 }
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Pcl
                     return -1;
                 }
 
-                if(optionsMap > optionsMap1)
+                if(character > pairCharacter)
                 {
                     min = mid;
                 }
