@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
 
             for(var i = 0; i < stringBuilder.Length; i++)
             {
-                var currentClass = UnicodeNormalizer.HideSymbol(stringBuilder[i]);
+                var currentClass = UnicodeNormalizer.GetCombiningClass(stringBuilder[i]);
 
                 // previousIndex tracks the last starter (class 0). A mark composes with it only if
                 // nothing between them has the same or a higher class, or if the two are adjacent.
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
                                 continue;
                             }
 
-                            previousClass = UnicodeNormalizer.HideSymbol(stringBuilder[i - 1]);
+                            previousClass = UnicodeNormalizer.GetCombiningClass(stringBuilder[i - 1]);
                             continue;
                         }
                     }
@@ -148,17 +148,17 @@ namespace Mivoza.Pdf.Pcl
         /// The combining class comes from a two-level table: the high byte selects a page, and the
         /// low byte selects the entry. Pages marked -1 give class 0.
         /// </summary>
-        private static int HideSymbol(char optionsMap)
+        private static int GetCombiningClass(char character)
         {
-            var hide = optionsMap >> 8;
+            var page = character >> 8;
 
-            var elementId = optionsMap & 0xFF;
+            var elementId = character & 0xFF;
 
-            var branchPosition = UnicodeCombiningClasses.currentWrapper[hide];
+            var pageIndex = UnicodeCombiningClasses.currentWrapper[page];
 
-            if(branchPosition > -1)
+            if(pageIndex > -1)
             {
-                return UnicodeCombiningClasses.optionsMap[branchPosition, elementId];
+                return UnicodeCombiningClasses.optionsMap[pageIndex, elementId];
             }
 
             return 0;
@@ -180,18 +180,18 @@ namespace Mivoza.Pdf.Pcl
 
                 if(optionsMap.Length > 0)
                 {
-                    canonicalClass = UnicodeNormalizer.HideSymbol(optionsMap[0]);
+                    canonicalClass = UnicodeNormalizer.GetCombiningClass(optionsMap[0]);
                 }
 
                 for(var i = 0; i < optionsMap.Length - 1; i++)
                 {
-                    var nextClass = UnicodeNormalizer.HideSymbol(optionsMap[i + 1]);
+                    var nextClass = UnicodeNormalizer.GetCombiningClass(optionsMap[i + 1]);
 
                     if(nextClass != 0 && canonicalClass > nextClass)
                     {
                         for(var j = i + 1; j > 0; j--)
                         {
-                            if(UnicodeNormalizer.HideSymbol(optionsMap[j - 1]) <= nextClass)
+                            if(UnicodeNormalizer.GetCombiningClass(optionsMap[j - 1]) <= nextClass)
                             {
                                 break;
                             }
