@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Canonical ordering has to run before composition, so that marks of equal class keep
             // their relative order and blocked pairs are detected correctly.
-            UnicodeNormalizer.ToggleDirectory(stringBuilder);
+            UnicodeNormalizer.ReorderCanonically(stringBuilder);
 
             var previousClass = 0;
 
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Pcl
         /// This is a repeated bubble pass that moves a nonzero-class mark left past marks of higher
         /// class. It stops at starters and at equal classes, so the sort stays stable.
         /// </summary>
-        private static void ToggleDirectory(StringBuilder optionsMap)
+        private static void ReorderCanonically(StringBuilder text)
         {
             var isSorted = false;
 
@@ -178,29 +178,29 @@ namespace Mivoza.Pdf.Pcl
 
                 var canonicalClass = 0;
 
-                if(optionsMap.Length > 0)
+                if(text.Length > 0)
                 {
-                    canonicalClass = UnicodeNormalizer.GetCombiningClass(optionsMap[0]);
+                    canonicalClass = UnicodeNormalizer.GetCombiningClass(text[0]);
                 }
 
-                for(var i = 0; i < optionsMap.Length - 1; i++)
+                for(var i = 0; i < text.Length - 1; i++)
                 {
-                    var nextClass = UnicodeNormalizer.GetCombiningClass(optionsMap[i + 1]);
+                    var nextClass = UnicodeNormalizer.GetCombiningClass(text[i + 1]);
 
                     if(nextClass != 0 && canonicalClass > nextClass)
                     {
                         for(var j = i + 1; j > 0; j--)
                         {
-                            if(UnicodeNormalizer.GetCombiningClass(optionsMap[j - 1]) <= nextClass)
+                            if(UnicodeNormalizer.GetCombiningClass(text[j - 1]) <= nextClass)
                             {
                                 break;
                             }
 
-                            var c = optionsMap[j];
+                            var c = text[j];
 
-                            optionsMap[j] = optionsMap[j - 1];
+                            text[j] = text[j - 1];
 
-                            optionsMap[j - 1] = c;
+                            text[j - 1] = c;
 
                             isSorted = false;
                         }
