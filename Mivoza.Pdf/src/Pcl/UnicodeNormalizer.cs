@@ -219,16 +219,16 @@ namespace Mivoza.Pdf.Pcl
         /// This maps a character to its composition slot index, or -1 if it has no slot. High bytes
         /// beyond the page table are treated as no slot.
         /// </summary>
-        private static int SplitAssistant(char optionsMap)
+        private static int GetCompositionSlot(char character)
         {
-            if((optionsMap >> 8) >= UnicodeCompositionData.valuesHeader.Length)
+            if((character >> 8) >= UnicodeCompositionData.valuesHeader.Length)
             {
                 return -1;
             }
 
-            var index = UnicodeCompositionData.valuesHeader[optionsMap >> 8];
+            var index = UnicodeCompositionData.valuesHeader[character >> 8];
 
-            return index == -1 ? -1 : UnicodeCompositionData.reasonHeader[index, optionsMap & 0xFF];
+            return index == -1 ? -1 : UnicodeCompositionData.reasonHeader[index, character & 0xFF];
         }
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Pcl
                 return character;
             }
 
-            var index = UnicodeNormalizer.SplitAssistant(optionsMap);
+            var index = UnicodeNormalizer.GetCompositionSlot(optionsMap);
 
             if(index >= UnicodeCompositionData.nameInitialized && index < UnicodeCompositionData.childCategory)
             {
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Pcl
                 return -1;
             }
 
-            var index1 = UnicodeNormalizer.SplitAssistant(currentWrapper);
+            var index1 = UnicodeNormalizer.GetCompositionSlot(currentWrapper);
 
             if(index1 >= UnicodeCompositionData.childCategory)
             {
