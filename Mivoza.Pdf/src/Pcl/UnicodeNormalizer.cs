@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
 
                         var character1 = stringBuilder[i];
 
-                        var composedCharacter = UnicodeNormalizer.ReducePage(character0, character1);
+                        var composedCharacter = UnicodeNormalizer.Compose(character0, character1);
 
                         if(composedCharacter != -1)
                         {
@@ -236,20 +236,20 @@ namespace Mivoza.Pdf.Pcl
         /// applies: single-pair lists for firsts, single-pair lists for seconds, or the
         /// first-by-second grid.
         /// </summary>
-        private static int ReducePage(char optionsMap, char currentWrapper)
+        private static int Compose(char first, char second)
         {
-            var character = UnicodeNormalizer.RemoveContext(optionsMap, currentWrapper);
+            var character = UnicodeNormalizer.RemoveContext(first, second);
 
             if(character != -1)
             {
                 return character;
             }
 
-            var index = UnicodeNormalizer.GetCompositionSlot(optionsMap);
+            var index = UnicodeNormalizer.GetCompositionSlot(first);
 
             if(index >= UnicodeCompositionData.nameInitialized && index < UnicodeCompositionData.childCategory)
             {
-                if(currentWrapper == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 0])
+                if(second == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 0])
                 {
                     return UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 1];
                 }
@@ -257,11 +257,11 @@ namespace Mivoza.Pdf.Pcl
                 return -1;
             }
 
-            var index1 = UnicodeNormalizer.GetCompositionSlot(currentWrapper);
+            var index1 = UnicodeNormalizer.GetCompositionSlot(second);
 
             if(index1 >= UnicodeCompositionData.childCategory)
             {
-                if(optionsMap == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 0])
+                if(first == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 0])
                 {
                     return UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 1];
                 }
