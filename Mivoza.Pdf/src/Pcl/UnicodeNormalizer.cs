@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
                 // the decomposition table lookup.
                 if(c >= UnicodeNormalizer.SyllableBase && c <= 0xD7AF)
                 {
-                    stringBuilder.Append(UnicodeNormalizer.IncreaseEmulator(c));
+                    stringBuilder.Append(UnicodeNormalizer.DecomposeHangul(c));
                 }
                 else
                 {
@@ -291,14 +291,14 @@ namespace Mivoza.Pdf.Pcl
             return -1;
         }
 
-        private static string IncreaseEmulator(char optionsMap)
+        private static string DecomposeHangul(char syllable)
         {
-            var composedIndex = optionsMap - UnicodeNormalizer.SyllableBase;
+            var composedIndex = syllable - UnicodeNormalizer.SyllableBase;
 
             // Code points outside the 11172 syllables (19*588) pass through unchanged.
             if(composedIndex < 0 || composedIndex >= UnicodeNormalizer.SyllableCount)
             {
-                return optionsMap.ToString();
+                return syllable.ToString();
             }
 
             var composedCharacter = new StringBuilder();
