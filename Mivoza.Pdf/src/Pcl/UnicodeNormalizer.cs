@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private static int Compose(char first, char second)
         {
-            var character = UnicodeNormalizer.RemoveContext(first, second);
+            var character = UnicodeNormalizer.ComposeHangul(first, second);
 
             if(character != -1)
             {
@@ -327,15 +327,15 @@ namespace Mivoza.Pdf.Pcl
             return composedCharacter.ToString();
         }
 
-        private static int RemoveContext(char optionsMap, char currentWrapper)
+        private static int ComposeHangul(char first, char second)
         {
-            var composedIndexLead = optionsMap - UnicodeNormalizer.LeadBase;
+            var composedIndexLead = first - UnicodeNormalizer.LeadBase;
 
             int composedIndexTrail;
 
             if(0 <= composedIndexLead && composedIndexLead < UnicodeNormalizer.LeadCount)
             {
-                composedIndexTrail = currentWrapper - UnicodeNormalizer.VowelBase;
+                composedIndexTrail = second - UnicodeNormalizer.VowelBase;
 
                 if(0 <= composedIndexTrail && composedIndexTrail < UnicodeNormalizer.VowelCount)
                 {
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
 
-            var composedIndex = optionsMap - UnicodeNormalizer.SyllableBase;
+            var composedIndex = first - UnicodeNormalizer.SyllableBase;
 
             // Only syllables whose index is a multiple of 28 have no trailing consonant, so only
             // those can take a trailing jamo here. The result is the syllable plus the trailing
@@ -355,11 +355,11 @@ namespace Mivoza.Pdf.Pcl
             if(0 <= composedIndex && composedIndex < UnicodeNormalizer.SyllableCount &&
                composedIndex%UnicodeNormalizer.TrailCount == 0)
             {
-                composedIndexTrail = currentWrapper - UnicodeNormalizer.TrailBase;
+                composedIndexTrail = second - UnicodeNormalizer.TrailBase;
 
                 if(0 <= composedIndexTrail && composedIndexTrail <= UnicodeNormalizer.TrailCount)
                 {
-                    return optionsMap + composedIndexTrail;
+                    return first + composedIndexTrail;
                 }
             }
 
