@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class UnicodeCombiningClasses
     {
-        internal static int[] currentWrapper
+        internal static int[] Pages
         {
             get
             {

@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Pcl
 
             var elementId = character & 0xFF;
 
-            var pageIndex = UnicodeCombiningClasses.currentWrapper[page];
+            var pageIndex = UnicodeCombiningClasses.Pages[page];
 
             if(pageIndex > -1)
             {
