@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int[,] optionsMap
+        internal static int[,] Classes
         {
             get
             {

@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Pcl
 
             if(pageIndex > -1)
             {
-                return UnicodeCombiningClasses.optionsMap[pageIndex, elementId];
+                return UnicodeCombiningClasses.Classes[pageIndex, elementId];
             }
 
             return 0;
