@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class UnicodeCompositionData
     {
-        internal static int[] valuesHeader
+        internal static int[] Pages
         {
             get
             {

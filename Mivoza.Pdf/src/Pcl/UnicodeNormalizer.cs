@@ -221,12 +221,12 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         private static int GetCompositionSlot(char character)
         {
-            if((character >> 8) >= UnicodeCompositionData.valuesHeader.Length)
+            if((character >> 8) >= UnicodeCompositionData.Pages.Length)
             {
                 return -1;
             }
 
-            var index = UnicodeCompositionData.valuesHeader[character >> 8];
+            var index = UnicodeCompositionData.Pages[character >> 8];
 
             return index == -1 ? -1 : UnicodeCompositionData.reasonHeader[index, character & 0xFF];
         }
