@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int[,] reasonHeader
+        internal static int[,] Slots
         {
             get
             {

@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Pcl
 
             var index = UnicodeCompositionData.Pages[character >> 8];
 
-            return index == -1 ? -1 : UnicodeCompositionData.reasonHeader[index, character & 0xFF];
+            return index == -1 ? -1 : UnicodeCompositionData.Slots[index, character & 0xFF];
         }
 
         /// <summary>
