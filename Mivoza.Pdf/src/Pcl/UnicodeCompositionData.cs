@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int[][] optionsMap
+        internal static int[][] Grid
         {
             get
             {

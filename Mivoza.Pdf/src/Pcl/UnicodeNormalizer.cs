@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
             if(index >= 0 && index < UnicodeCompositionData.rootName && index1 >= UnicodeCompositionData.rootName &&
                index1 < UnicodeCompositionData.nameInitialized)
             {
-                var row = UnicodeCompositionData.optionsMap[index];
+                var row = UnicodeCompositionData.Grid[index];
 
                 if(index1 - UnicodeCompositionData.rootName < row.Length)
                 {
