@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int rootName
+        internal static int FirstCount
         {
             get
             {

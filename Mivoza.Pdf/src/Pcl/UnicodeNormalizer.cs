@@ -269,14 +269,14 @@ namespace Mivoza.Pdf.Pcl
                 return -1;
             }
 
-            if(index >= 0 && index < UnicodeCompositionData.rootName && index1 >= UnicodeCompositionData.rootName &&
+            if(index >= 0 && index < UnicodeCompositionData.FirstCount && index1 >= UnicodeCompositionData.FirstCount &&
                index1 < UnicodeCompositionData.nameInitialized)
             {
                 var row = UnicodeCompositionData.Grid[index];
 
-                if(index1 - UnicodeCompositionData.rootName < row.Length)
+                if(index1 - UnicodeCompositionData.FirstCount < row.Length)
                 {
-                    var composed = row[index1 - UnicodeCompositionData.rootName];
+                    var composed = row[index1 - UnicodeCompositionData.FirstCount];
 
                     // A zero in the grid means this pair has no composite.
                     if(composed == 0)
