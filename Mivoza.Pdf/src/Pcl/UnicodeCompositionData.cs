@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int nameInitialized
+        internal static int SlotCount
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get
             {
-                return nameInitialized;
+                return SlotCount;
             }
         }
 

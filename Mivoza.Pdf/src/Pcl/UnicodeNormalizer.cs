@@ -247,11 +247,11 @@ namespace Mivoza.Pdf.Pcl
 
             var index = UnicodeNormalizer.GetCompositionSlot(first);
 
-            if(index >= UnicodeCompositionData.nameInitialized && index < UnicodeCompositionData.childCategory)
+            if(index >= UnicodeCompositionData.SlotCount && index < UnicodeCompositionData.childCategory)
             {
-                if(second == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 0])
+                if(second == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.SlotCount, 0])
                 {
-                    return UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.nameInitialized, 1];
+                    return UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.SlotCount, 1];
                 }
 
                 return -1;
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             if(index >= 0 && index < UnicodeCompositionData.FirstCount && index1 >= UnicodeCompositionData.FirstCount &&
-               index1 < UnicodeCompositionData.nameInitialized)
+               index1 < UnicodeCompositionData.SlotCount)
             {
                 var row = UnicodeCompositionData.Grid[index];
 
