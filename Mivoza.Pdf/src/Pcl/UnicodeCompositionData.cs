@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static int childCategory
+        internal static int SingleSecondStart
         {
             get
             {

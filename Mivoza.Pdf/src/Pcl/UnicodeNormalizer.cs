@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Pcl
 
             var index = UnicodeNormalizer.GetCompositionSlot(first);
 
-            if(index >= UnicodeCompositionData.SlotCount && index < UnicodeCompositionData.childCategory)
+            if(index >= UnicodeCompositionData.SlotCount && index < UnicodeCompositionData.SingleSecondStart)
             {
                 if(second == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.SlotCount, 0])
                 {
@@ -259,11 +259,11 @@ namespace Mivoza.Pdf.Pcl
 
             var index1 = UnicodeNormalizer.GetCompositionSlot(second);
 
-            if(index1 >= UnicodeCompositionData.childCategory)
+            if(index1 >= UnicodeCompositionData.SingleSecondStart)
             {
-                if(first == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 0])
+                if(first == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.SingleSecondStart, 0])
                 {
-                    return UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.childCategory, 1];
+                    return UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.SingleSecondStart, 1];
                 }
 
                 return -1;
