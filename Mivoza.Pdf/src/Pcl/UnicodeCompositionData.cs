@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal static readonly int[,] currentWrapper = new int[0, 2];
+        internal static readonly int[,] SingleFirstPairs = new int[0, 2];
 
         internal static readonly int[,] namesMap = new int[0, 2];
     }

@@ -249,9 +249,9 @@ namespace Mivoza.Pdf.Pcl
 
             if(index >= UnicodeCompositionData.SlotCount && index < UnicodeCompositionData.SingleSecondStart)
             {
-                if(second == UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.SlotCount, 0])
+                if(second == UnicodeCompositionData.SingleFirstPairs[index - UnicodeCompositionData.SlotCount, 0])
                 {
-                    return UnicodeCompositionData.currentWrapper[index - UnicodeCompositionData.SlotCount, 1];
+                    return UnicodeCompositionData.SingleFirstPairs[index - UnicodeCompositionData.SlotCount, 1];
                 }
 
                 return -1;
