@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
 				|| ContainsAny(text, SaslPrepTables.DisplayProperties))
 				throw new ArgumentException("Password contains prohibited characters.");
 			bool hasRightToLeft = ContainsAny(text, SaslPrepTables.RightToLeft);
-			bool hasLeftToRight = ContainsAny(text, SaslPrepTables.captionPosition);
+			bool hasLeftToRight = ContainsAny(text, SaslPrepTables.LeftToRight);
 			if (hasRightToLeft)
 			{
 				if (hasLeftToRight)

@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
                 leftToRightStart = Close(leftToRight, leftToRightStart, c, isLeftToRight);
             }
             Unassigned = unassigned.ToArray();
-            captionPosition = leftToRight.ToArray();
+            LeftToRight = leftToRight.ToArray();
         }
 
         private static bool IsLeftToRightCategory(UnicodeCategory category)

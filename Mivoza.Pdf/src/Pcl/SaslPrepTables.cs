@@ -26,6 +26,6 @@ namespace Mivoza.Pdf.Pcl
         internal static char[][] NotCanonical;
         internal static char[][] DisplayProperties;
         internal static char[][] RightToLeft;
-        internal static char[][] captionPosition;
+        internal static char[][] LeftToRight;
     }
 }
