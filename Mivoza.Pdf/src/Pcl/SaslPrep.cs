@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 		/// then checking prohibited characters and the bidirectional rule. A null password throws
 		/// NullReferenceException.
 		/// </summary>
-		internal static string GenerateConnection(string password)
+		internal static string Prepare(string password)
 		{
 			if (password == null)
 				throw new NullReferenceException();

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Security
         internal void RetrieveFileKey(bool validatedUser, byte[] userKey, byte[] userEncryption, byte[] ownerKey, byte[] ownerEncryption, byte[] permissionsKey)
         {
             string password = (validatedUser ? UserPassword : OwnerPassword) ?? "";
-            byte[] bytes = Encoding.UTF8.GetBytes(SaslPrep.GenerateConnection(password));
+            byte[] bytes = Encoding.UTF8.GetBytes(SaslPrep.Prepare(password));
             if (bytes.Length > 127)
             {
                 Array.Resize(ref bytes, 127);
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Core.Security
         /// </summary>
         private byte[] RevisionSixHash(string password, byte[] salts, int saltOffset, byte[] u)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(SaslPrep.GenerateConnection(password ?? ""));
+            byte[] bytes = Encoding.UTF8.GetBytes(SaslPrep.Prepare(password ?? ""));
             if (bytes.Length > 127)
             {
                 Array.Resize(ref bytes, 127);

@@ -647,7 +647,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(userValue, 40, keySalt, 0, 8);
 
                 string password = userPassword != null ? userPassword : "";
-                string codedPassword = SaslPrep.GenerateConnection(password);
+                string codedPassword = SaslPrep.Prepare(password);
 
                 byte[] bytes = System.Text.Encoding.UTF8.GetBytes(codedPassword);
 
@@ -716,7 +716,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(ownerValue, 40, keySalt, 0, 8);
 
                 string password = ownerPassword != null ? ownerPassword : "";
-                string codedPassword = SaslPrep.GenerateConnection(password);
+                string codedPassword = SaslPrep.Prepare(password);
 
                 byte[] bytes = System.Text.Encoding.UTF8.GetBytes(codedPassword);
 
