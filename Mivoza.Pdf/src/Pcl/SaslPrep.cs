@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 			int i;
 			for (i = 0; i < text.Length; i++)
 			{
-				// Each character found in reasonHeader becomes a single space, so the length does
+				// Each character found in NonAsciiSpaces becomes a single space, so the length does
 				// not change here.
 				if (Array.IndexOf(SaslPrepTables.NonAsciiSpaces, text[i]) != -1)
 				{
