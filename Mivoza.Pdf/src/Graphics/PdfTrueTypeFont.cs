@@ -244,7 +244,7 @@ namespace Mivoza.Pdf.Graphics
             
             // Called before the name and dictionary are read from the font file, in the same order
             // as in RebuildFromFontFile.
-            fontFile.NavigateForm();
+            fontFile.Read();
             fontName = fontFile.DisposeActivity;
 
             FontDictionary = fontFile.SearchDialog(embed, unicode);
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Graphics
                     if (fontFileStream != null)
                     {
                         fontFile = new TrueTypeFontProgram(fontFileStream.DecodedStream);
-                        fontFile.NavigateForm();
+                        fontFile.Read();
                     }
                     else 
                     {
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Graphics
                         if (systemFontStream != null) 
                         {
                             fontFile = new TrueTypeFontProgram(systemFontStream);
-                            fontFile.NavigateForm();
+                            fontFile.Read();
                         }
                     }
                 }

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Reads the font program.
         /// </summary>
-        internal abstract void NavigateForm();
+        internal abstract void Read();
 
         /// <summary>
         /// The PostScript name of the font.

@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
                 if (file != null)
                 {
                     program = new TrueTypeFontProgram(file);
-                    program.NavigateForm();
+                    program.Read();
                     break;
                 }
             }

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override void NavigateForm()
+        internal override void Read()
         {
             if (parsed)
             {
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override PdfCosDictionaryContainer SearchDialog(bool embed, bool unicode)
         {
-            NavigateForm();
+            Read();
             string baseFont = "/" + (embed && UnregisterBuilder ? SubsetTag() + "+" : "") + PdfSyntaxHelper.EscapeName(postScriptName);
             double scale = 1000.0 / unitsPerEm;
 
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal override PdfBlockStream PrintSolution()
         {
-            NavigateForm();
+            Read();
             Dictionary<string, byte[]> output = new Dictionary<string, byte[]>();
             foreach (string tag in KeptTables)
             {
