@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
                 if (fontFileStream != null && loadFontFile != false) 
                 {
                     fontFile = new TrueTypeFontProgram(fontFileStream.DecodedStream);
-                    fontName = fontFile.DisposeActivity;
+                    fontName = fontFile.PostScriptName;
                 }
                 else 
                 {
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Graphics
             // Called before the name and dictionary are read from the font file, in the same order
             // as in RebuildFromFontFile.
             fontFile.Read();
-            fontName = fontFile.DisposeActivity;
+            fontName = fontFile.PostScriptName;
 
             FontDictionary = fontFile.SearchDialog(embed, unicode);
 

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The PostScript name of the font.
         /// </summary>
-        internal abstract string DisposeActivity { get; }
+        internal abstract string PostScriptName { get; }
 
         /// <summary>
         /// True while the font is embedded as a subset (BaseFont keeps its subset tag).

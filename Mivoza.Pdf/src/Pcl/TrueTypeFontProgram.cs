@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal int ViewVector { get; set; }
 
-        internal override string DisposeActivity
+        internal override string PostScriptName
         {
             get
             {
