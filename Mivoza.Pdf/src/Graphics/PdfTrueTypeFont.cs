@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
                 if (isSubset)
                 {
                     isSubset = value;
-                    fontFile.UnregisterBuilder = isSubset;
+                    fontFile.IsSubset = isSubset;
 
                     if (!isSubset)
                     {

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True while the font is embedded as a subset (BaseFont keeps its subset tag).
         /// </summary>
-        internal bool UnregisterBuilder { get; set; }
+        internal bool IsSubset { get; set; }
 
         /// <summary>
         /// Builds the font dictionary: a simple TrueType font, or with unicode a Type0 font with

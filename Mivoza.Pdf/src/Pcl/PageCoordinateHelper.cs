@@ -184,7 +184,7 @@ class PageCoordinateHelper
 							}
 
 							PdfBlockStream fontData = subsetter.PrintSolution ();
-							bool keepSubsetPrefix = subsetter.UnregisterBuilder;
+							bool keepSubsetPrefix = subsetter.IsSubset;
 							PdfBlockStream cidSet = subsetter.CleanWindow;
 							string baseFont = font.GetStringValue ("/BaseFont", "");
 							if (!keepSubsetPrefix && baseFont.IndexOf ("+") != -1) {

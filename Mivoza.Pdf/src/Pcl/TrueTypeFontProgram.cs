@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
             MemoryStream buffer = new MemoryStream();
             stream.CopyTo(buffer);
             data = buffer.ToArray();
-            UnregisterBuilder = true;
+            IsSubset = true;
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Pcl
         internal override PdfCosDictionaryContainer SearchDialog(bool embed, bool unicode)
         {
             Read();
-            string baseFont = "/" + (embed && UnregisterBuilder ? SubsetTag() + "+" : "") + PdfSyntaxHelper.EscapeName(postScriptName);
+            string baseFont = "/" + (embed && IsSubset ? SubsetTag() + "+" : "") + PdfSyntaxHelper.EscapeName(postScriptName);
             double scale = 1000.0 / unitsPerEm;
 
             PdfCosDictionaryContainer descriptor = new PdfCosDictionaryContainer();
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Pcl
                     output[tag] = bytes;
                 }
             }
-            if (UnregisterBuilder && output.ContainsKey("glyf") && output.ContainsKey("loca"))
+            if (IsSubset && output.ContainsKey("glyf") && output.ContainsKey("loca"))
             {
                 SubsetGlyphs(output);
             }
