@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Graphics
             fontFile.Read();
             fontName = fontFile.PostScriptName;
 
-            FontDictionary = fontFile.SearchDialog(embed, unicode);
+            FontDictionary = fontFile.CreateFontDictionary(embed, unicode);
 
             LoadFontMetrics();
         }
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 font = new PdfTrueTypeFont(FontDictionary, false);
                 font.FontFile = fontFile;
-                font.FontDictionary = fontFile.SearchDialog(true, true);
+                font.FontDictionary = fontFile.CreateFontDictionary(true, true);
                 font.Size = Size;
                 font.LoadFontMetrics();
             }

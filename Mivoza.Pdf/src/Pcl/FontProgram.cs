@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
         /// Builds the font dictionary: a simple TrueType font, or with unicode a Type0 font with
         /// Identity-H encoding; with embed the program is embedded when the document is saved.
         /// </summary>
-        internal abstract PdfCosDictionaryContainer SearchDialog(bool embed, bool unicode);
+        internal abstract PdfCosDictionaryContainer CreateFontDictionary(bool embed, bool unicode);
 
         /// <summary>
         /// The glyph of a char, or -1 when the font has none.

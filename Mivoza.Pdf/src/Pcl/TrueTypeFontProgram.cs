@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override PdfCosDictionaryContainer SearchDialog(bool embed, bool unicode)
+        internal override PdfCosDictionaryContainer CreateFontDictionary(bool embed, bool unicode)
         {
             Read();
             string baseFont = "/" + (embed && IsSubset ? SubsetTag() + "+" : "") + PdfSyntaxHelper.EscapeName(postScriptName);
