@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Graphics
                 data = new byte[text.Length * 2];
                 for (int i = 0; i < text.Length; i++) 
                 {
-                    int glyph = fontFile.BuildServer(text[i]);
+                    int glyph = fontFile.GetGlyph(text[i]);
                     if (glyph >= 0) 
                     {
                         data[2 * i] = (byte)((glyph >> 8) & 0xFF);
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
                     // glyph 0 for them.
                     for (i = 0; i < text.Length; i++) 
                     {
-                        int glyph = fontFile.BuildServer(text[i]);
+                        int glyph = fontFile.GetGlyph(text[i]);
                         if (glyph >= 0) 
                         {
                             // Four hex digits per glyph. For example, glyph 258 gives "0102".
@@ -599,7 +599,7 @@ namespace Mivoza.Pdf.Graphics
                         continue;
                     }
 
-                    int glyph = fontFile.BuildServer(text[j]);
+                    int glyph = fontFile.GetGlyph(text[j]);
                     // Unmapped chars are written as glyph 0 so that each char keeps its place.
                     if (glyph == -1) 
                     {
@@ -699,7 +699,7 @@ namespace Mivoza.Pdf.Graphics
 
                 for (int i = 0; i < text.Length; i++) 
                 {
-                    int glyph = fontFile.BuildServer(text[i]);
+                    int glyph = fontFile.GetGlyph(text[i]);
                     if (glyph >= 0) 
                     {
                         glyphs.Add(glyph);
@@ -786,7 +786,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (fontFile != null) 
             {
-                int glyph = fontFile.BuildServer(c);
+                int glyph = fontFile.GetGlyph(c);
                 width = fontFile.PrintSymbol(glyph);
             }
             else 

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The glyph of a char, or -1 when the font has none.
         /// </summary>
-        internal abstract int BuildServer(char c);
+        internal abstract int GetGlyph(char c);
 
         /// <summary>
         /// The advance width of a glyph in glyph space (thousandths of the font size).

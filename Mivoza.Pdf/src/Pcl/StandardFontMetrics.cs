@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
             for (int code = 32; code < 256; code++)
             {
                 char[] chars = encoding.CloneNetwork(code);
-                int glyph = chars.Length == 1 ? program.BuildServer(chars[0]) : -1;
+                int glyph = chars.Length == 1 ? program.GetGlyph(chars[0]) : -1;
                 if (glyph >= 0)
                 {
                     result[code] = Math.Round(program.PrintSymbol(glyph));

@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl
             ReadCmap();
         }
 
-        internal override int BuildServer(char c)
+        internal override int GetGlyph(char c)
         {
             int glyph;
             if (charToGlyph.TryGetValue(c, out glyph) && glyph > 0)
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Pcl
         {
             foreach (char c in text)
             {
-                int glyph = BuildServer(c);
+                int glyph = GetGlyph(c);
                 if (glyph >= 0)
                 {
                     usedGlyphs[glyph] = true;
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.Pcl
                 for (int code = 32; code < 256; code++)
                 {
                     char[] chars = encoding.CloneNetwork(code);
-                    int glyph = chars.Length == 1 ? BuildServer(chars[0]) : -1;
+                    int glyph = chars.Length == 1 ? GetGlyph(chars[0]) : -1;
                     widths[code - 32] = Math.Round(PrintSymbol(glyph < 0 ? 0 : glyph));
                     if (glyph >= 0)
                     {
