@@ -673,7 +673,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (!found) 
                         {
-                            double glyphWidth = fontFile.PrintSymbol(glyph);
+                            double glyphWidth = fontFile.GetGlyphWidth(glyph);
 
                             PdfCosArray newWidths = new PdfCosArray(new double[] { glyphWidth });
 
@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.Graphics
             if (fontFile != null) 
             {
                 int glyph = fontFile.GetGlyph(c);
-                width = fontFile.PrintSymbol(glyph);
+                width = fontFile.GetGlyphWidth(glyph);
             }
             else 
             {

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The advance width of a glyph in glyph space (thousandths of the font size).
         /// </summary>
-        internal abstract double PrintSymbol(int glyph);
+        internal abstract double GetGlyphWidth(int glyph);
 
         /// <summary>
         /// The advance width of a glyph in font units.

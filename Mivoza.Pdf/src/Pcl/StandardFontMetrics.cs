@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Pcl
                 int glyph = chars.Length == 1 ? program.GetGlyph(chars[0]) : -1;
                 if (glyph >= 0)
                 {
-                    result[code] = Math.Round(program.PrintSymbol(glyph));
+                    result[code] = Math.Round(program.GetGlyphWidth(glyph));
                 }
             }
             return result;

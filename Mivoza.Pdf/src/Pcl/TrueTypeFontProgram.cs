@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
             return advances.Length > 0 ? advances[glyph] : (ushort)0;
         }
 
-        internal override double PrintSymbol(int glyph)
+        internal override double GetGlyphWidth(int glyph)
         {
             return ClearStream(glyph) * 1000.0 / unitsPerEm;
         }
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Pcl
                 systemInfo[PdfNames.Supplement] = new PdfCosNumber(0);
                 cidFont[PdfNames.CIDSystemInfo] = systemInfo;
                 cidFont[PdfNames.FontDescriptor] = descriptor;
-                cidFont[PdfNames.DW] = new PdfCosNumber(Math.Round(PrintSymbol(0)));
+                cidFont[PdfNames.DW] = new PdfCosNumber(Math.Round(GetGlyphWidth(0)));
                 cidFont[PdfNames.W] = new PdfCosArray();
                 cidFont[PdfNames.CIDToGIDMap] = PdfNames.Identity;
                 PdfCosArray descendants = new PdfCosArray();
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     char[] chars = encoding.CloneNetwork(code);
                     int glyph = chars.Length == 1 ? GetGlyph(chars[0]) : -1;
-                    widths[code - 32] = Math.Round(PrintSymbol(glyph < 0 ? 0 : glyph));
+                    widths[code - 32] = Math.Round(GetGlyphWidth(glyph < 0 ? 0 : glyph));
                     if (glyph >= 0)
                     {
                         usedGlyphs[glyph] = true;
