@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (fontFile != null) 
             {
-                width = fontFile.ClearStream(glyph);
+                width = fontFile.GetAdvanceWidth(glyph);
             }
 
             return width;
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.Graphics
             int width = 0;
             if (fontFile != null) 
             {
-                width = fontFile.ClearStream(glyph);
+                width = fontFile.GetAdvanceWidth(glyph);
             }
             return width;
         }

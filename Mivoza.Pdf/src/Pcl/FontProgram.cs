@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The advance width of a glyph in font units.
         /// </summary>
-        internal abstract ushort ClearStream(int glyph);
+        internal abstract ushort GetAdvanceWidth(int glyph);
 
         /// <summary>
         /// Records glyphs as used.

@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Pcl
             return -1;
         }
 
-        internal override ushort ClearStream(int glyph)
+        internal override ushort GetAdvanceWidth(int glyph)
         {
             if (glyph < 0 || glyph >= advances.Length)
             {
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal override double GetGlyphWidth(int glyph)
         {
-            return ClearStream(glyph) * 1000.0 / unitsPerEm;
+            return GetAdvanceWidth(glyph) * 1000.0 / unitsPerEm;
         }
 
         internal override void DisableDatabase(int[] glyphs)
