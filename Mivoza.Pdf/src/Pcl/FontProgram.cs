@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The ToUnicode CMap of the used glyphs.
         /// </summary>
-        internal abstract PdfCosStream CloseGroup();
+        internal abstract PdfCosStream CreateToUnicode();
 
         /// <summary>
         /// The font data to embed: a subset holding the used glyphs while UnregisterBuilder is set,

@@ -180,7 +180,7 @@ class PageCoordinateHelper
 							string encoding = font.GetStringValue ("/Encoding", "");
 							// Only Identity-H fonts get a /ToUnicode map from the subsetter.
 							if (encoding == "/Identity-H") {
-								font ["/ToUnicode"] = subsetter.CloseGroup ();
+								font ["/ToUnicode"] = subsetter.CreateToUnicode ();
 							}
 
 							PdfBlockStream fontData = subsetter.PrintSolution ();

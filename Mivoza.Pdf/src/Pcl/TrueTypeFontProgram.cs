@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Pcl
             return font;
         }
 
-        internal override PdfCosStream CloseGroup()
+        internal override PdfCosStream CreateToUnicode()
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("/CIDInit /ProcSet findresource begin\n12 dict begin\nbegincmap\n");
