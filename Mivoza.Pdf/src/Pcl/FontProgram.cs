@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl
         /// The font data to embed: a subset holding the used glyphs while UnregisterBuilder is set,
         /// else the whole program.
         /// </summary>
-        internal abstract PdfBlockStream PrintSolution();
+        internal abstract PdfBlockStream GetFontData();
 
         /// <summary>
         /// The CIDSet of the used glyphs, or null.

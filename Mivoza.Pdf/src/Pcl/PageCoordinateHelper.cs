@@ -183,7 +183,7 @@ class PageCoordinateHelper
 								font ["/ToUnicode"] = subsetter.CreateToUnicode ();
 							}
 
-							PdfBlockStream fontData = subsetter.PrintSolution ();
+							PdfBlockStream fontData = subsetter.GetFontData ();
 							bool keepSubsetPrefix = subsetter.IsSubset;
 							PdfBlockStream cidSet = subsetter.CleanWindow;
 							string baseFont = font.GetStringValue ("/BaseFont", "");

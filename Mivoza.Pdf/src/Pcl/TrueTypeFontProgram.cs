@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Pcl
         /// Writes a TrueType file with the tables a PDF reader needs. While UnregisterBuilder is
         /// set, the outlines of unused glyphs are left empty; glyph numbers do not change.
         /// </summary>
-        internal override PdfBlockStream PrintSolution()
+        internal override PdfBlockStream GetFontData()
         {
             Read();
             Dictionary<string, byte[]> output = new Dictionary<string, byte[]>();
