@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The CIDSet of the used glyphs, or null.
         /// </summary>
-        internal abstract PdfBlockStream CleanWindow { get; }
+        internal abstract PdfBlockStream CidSet { get; }
 
         /// <summary>
         /// Looks for an installed font file of the given name; null when none is found.

@@ -185,7 +185,7 @@ class PageCoordinateHelper
 
 							PdfBlockStream fontData = subsetter.GetFontData ();
 							bool keepSubsetPrefix = subsetter.IsSubset;
-							PdfBlockStream cidSet = subsetter.CleanWindow;
+							PdfBlockStream cidSet = subsetter.CidSet;
 							string baseFont = font.GetStringValue ("/BaseFont", "");
 							if (!keepSubsetPrefix && baseFont.IndexOf ("+") != -1) {
 								// Drops the six-letter tag, the plus sign and the leading slash

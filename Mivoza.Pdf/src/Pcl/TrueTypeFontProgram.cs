@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Pcl
             return stream;
         }
 
-        internal override PdfBlockStream CleanWindow
+        internal override PdfBlockStream CidSet
         {
             get
             {
