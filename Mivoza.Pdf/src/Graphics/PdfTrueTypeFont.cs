@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else 
                     {
-                        Stream systemFontStream = FontProgram.DisposeTreeNode(BaseFontName, 0);
+                        Stream systemFontStream = FontProgram.FindInstalledFont(BaseFontName, 0);
                         if (systemFontStream != null) 
                         {
                             fontFile = new TrueTypeFontProgram(systemFontStream);

@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Looks for an installed font file of the given name; null when none is found.
         /// </summary>
-        internal static Stream DisposeTreeNode(string fontName, int index)
+        internal static Stream FindInstalledFont(string fontName, int index)
         {
             if (string.IsNullOrEmpty(fontName))
             {

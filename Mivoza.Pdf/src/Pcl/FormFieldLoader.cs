@@ -425,7 +425,7 @@ internal class FormFieldLoader
 					}
 					else
 					{
-						System.IO.Stream stream2 = FontProgram.DisposeTreeNode(text2, 0);
+						System.IO.Stream stream2 = FontProgram.FindInstalledFont(text2, 0);
 						if (stream2 != null)
 						{
 							result = new Mivoza.Pdf.Graphics.PdfTrueTypeFont(stream2, 10.0, true, true)

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
             FontProgram program = null;
             foreach (string name in compatibleFonts[face])
             {
-                Stream file = FontProgram.DisposeTreeNode(name, 0);
+                Stream file = FontProgram.FindInstalledFont(name, 0);
                 if (file != null)
                 {
                     program = new TrueTypeFontProgram(file);
