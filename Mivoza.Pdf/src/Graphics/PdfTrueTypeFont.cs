@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal void MarkGlyphsUsed(int[] glyphs)
         {
-            fontFile.DisableDatabase(glyphs);
+            fontFile.MarkGlyphsUsed(glyphs);
 
             if (!CanEncode) 
             {

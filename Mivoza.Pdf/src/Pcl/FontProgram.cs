@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Records glyphs as used.
         /// </summary>
-        internal abstract void DisableDatabase(int[] glyphs);
+        internal abstract void MarkGlyphsUsed(int[] glyphs);
 
         /// <summary>
         /// Records the chars of text as used, for the ToUnicode map.

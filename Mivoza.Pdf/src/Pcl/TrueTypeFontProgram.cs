@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
             return GetAdvanceWidth(glyph) * 1000.0 / unitsPerEm;
         }
 
-        internal override void DisableDatabase(int[] glyphs)
+        internal override void MarkGlyphsUsed(int[] glyphs)
         {
             foreach (int glyph in glyphs)
             {
