@@ -710,7 +710,7 @@ namespace Mivoza.Pdf.Graphics
                 
                 if (enableTextCopy) 
                 { 
-                    fontFile.DisableDatabase(text); 
+                    fontFile.MarkTextUsed(text); 
                 }
             }
         }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Records the chars of text as used, for the ToUnicode map.
         /// </summary>
-        internal abstract void DisableDatabase(string text);
+        internal abstract void MarkTextUsed(string text);
 
         /// <summary>
         /// The ToUnicode CMap of the used glyphs.

@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override void DisableDatabase(string text)
+        internal override void MarkTextUsed(string text)
         {
             foreach (char c in text)
             {
