@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
         internal abstract PdfCosStream CreateToUnicode();
 
         /// <summary>
-        /// The font data to embed: a subset holding the used glyphs while UnregisterBuilder is set,
+        /// The font data to embed: a subset holding the used glyphs while IsSubset is set,
         /// else the whole program.
         /// </summary>
         internal abstract PdfBlockStream GetFontData();
