@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Writes a TrueType file with the tables a PDF reader needs. While UnregisterBuilder is
+        /// Writes a TrueType file with the tables a PDF reader needs. While IsSubset is
         /// set, the outlines of unused glyphs are left empty; glyph numbers do not change.
         /// </summary>
         internal override PdfBlockStream GetFontData()
