@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Returns a new font whose dictionary is rebuilt from the font file, with both flags true.
         /// It falls back to the embedded FontFile2 stream and then to the stream returned by
-        /// DisposeTreeNode. If neither gives a font file, this same instance is returned unchanged.
+        /// FontProgram.FindInstalledFont. If neither gives a font file, this same instance is returned unchanged.
         /// </summary>
         internal PdfTrueTypeFont RebuildFromFontFile()
         {
