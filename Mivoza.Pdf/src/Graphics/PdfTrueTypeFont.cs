@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
             Size = size;
 
             fontFile = new TrueTypeFontProgram(stream);
-            (fontFile as TrueTypeFontProgram).ViewVector = index;
+            (fontFile as TrueTypeFontProgram).FontIndex = index;
 
             InitializeFromFontFile(embed, unicode);
         }

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Index of the font inside a collection file.
         /// </summary>
-        internal int ViewVector { get; set; }
+        internal int FontIndex { get; set; }
 
         internal override string PostScriptName
         {
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
             if (ReadUInt32(0) == (uint)PdfTrueTypeTags.Ttcf)
             {
                 int count = (int)ReadUInt32(8);
-                int index = Math.Max(0, Math.Min(ViewVector, count - 1));
+                int index = Math.Max(0, Math.Min(FontIndex, count - 1));
                 offset = (int)ReadUInt32(12 + 4 * index);
             }
             int numTables = ReadUInt16(offset + 4);
