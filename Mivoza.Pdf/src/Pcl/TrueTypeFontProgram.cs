@@ -11,7 +11,7 @@ using Mivoza.Pdf.Graphics.Fonts.TrueType;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// TrueType font program (a .ttf file, or one font of a .ttc collection chosen by ViewVector).
+    /// TrueType font program (a .ttf file, or one font of a .ttc collection chosen by FontIndex).
     /// </summary>
     internal class TrueTypeFontProgram : FontProgram
     {
