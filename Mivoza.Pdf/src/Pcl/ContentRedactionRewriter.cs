@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 PageParsingContext pageContext = (context as PageParsingContext);
 
-                PdfCosDictionary resources = pageContext.PublishSymbol;
+                PdfCosDictionary resources = pageContext.Resources;
                 PdfCosName xObjectName = objectOperands[0] as PdfCosName;
 
                 PdfCosStream xObject = FindXObjectInResources(resources, xObjectName);

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// This is swapped to a form's resources while the form is parsed, then restored.
         /// </summary>
-        internal PdfCosDictionary PublishSymbol
+        internal PdfCosDictionary Resources
         {
             get { return resources; }
             set { resources = value; }

@@ -36,11 +36,11 @@ namespace Mivoza.Pdf.Pcl
             PdfGraphicsState gs = graphicsState.Peek();
             if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
             {
-                this.HandleSetStrokeColorSpace(gs, tw.PublishSymbol, objectOperands[0] as PdfCosName);
+                this.HandleSetStrokeColorSpace(gs, tw.Resources, objectOperands[0] as PdfCosName);
             }
             else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
             {
-                this.HandleSetFillColorSpace(gs, tw.PublishSymbol, objectOperands[0] as PdfCosName);
+                this.HandleSetFillColorSpace(gs, tw.Resources, objectOperands[0] as PdfCosName);
             }
             else if (op == PdfContentStreamOperatorType.SetStrokeColor ||
                 op == PdfContentStreamOperatorType.SetStrokeColorN)

@@ -103,12 +103,12 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.BeginImage)
             {
-                this.HandleInlineImage(new PdfContentStreamContainer(tw.PublishSymbol as PdfCosDictionaryContainer), null, false);
+                this.HandleInlineImage(new PdfContentStreamContainer(tw.Resources as PdfCosDictionaryContainer), null, false);
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
                 tw = context as PageParsingContext;
-                PdfCosDictionary resources = tw.PublishSymbol;
+                PdfCosDictionary resources = tw.Resources;
                 PdfCosName name = objectOperands[0] as PdfCosName;
                 PdfCosStream xObject = FindXObjectInResources(resources, name);
                 if (xObject != null)
@@ -132,15 +132,15 @@ namespace Mivoza.Pdf.Pcl
                         StyledTextExtractionParser t = new StyledTextExtractionParser(gs);
                         // Parent links the form to the outer resources before they are swapped, so
                         // a nested check can walk back through every enclosing form.
-                        xObject[PdfNames.Parent] = tw.PublishSymbol;
-                        tw.PublishSymbol = xObject;
+                        xObject[PdfNames.Parent] = tw.Resources;
+                        tw.Resources = xObject;
                         t.Context = tw;
                         t.ParseContent(xObject.DecodedStream, true, true);
                         // The link and the resources are undone after parsing, so the form is not
                         // left chained and the outer stream resolves names against its own
                         // resources again.
                         xObject[PdfNames.Parent] = null;
-                        tw.PublishSymbol = resources;
+                        tw.Resources = resources;
 
                       
                         // Fragments from the form keep their drawing order relative to the text
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Pcl
                 gs.FontSize = doubleOperands[1];
                 PdfCosName fontDictionaryID = objectOperands[0] as PdfCosName;
                 gs.FontDictionaryID = (fontDictionaryID != null) ? fontDictionaryID.Value : "";
-                gs.FontDictionary = FindFontInResources(tw.PublishSymbol, fontDictionaryID);
+                gs.FontDictionary = FindFontInResources(tw.Resources, fontDictionaryID);
                 if (gs.FontDictionary != null)
                 {
                     // Decoders and metrics are cached per font dictionary across the whole page,
