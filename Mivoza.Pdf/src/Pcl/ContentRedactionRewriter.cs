@@ -216,9 +216,9 @@ namespace Mivoza.Pdf.Pcl
 
             RedactionContext redactContext = context as RedactionContext;
 
-            if (context.HideSymbol.ContainsKey(state.FontDictionary))
+            if (context.FontDecoders.ContainsKey(state.FontDictionary))
             {
-                FontDecoder fontDecoder = context.HideSymbol[state.FontDictionary];
+                FontDecoder fontDecoder = context.FontDecoders[state.FontDictionary];
                 List<PdfTextGlyph> glyphs = fontDecoder.OpenPath(bytes);
 
                 Int32 j;

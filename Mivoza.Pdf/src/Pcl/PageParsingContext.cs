@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// These decoders are keyed by font dictionary and filled lazily on font selection.
         /// </summary>
-        internal Dictionary<PdfCosDictionary, FontDecoder> HideSymbol
+        internal Dictionary<PdfCosDictionary, FontDecoder> FontDecoders
         { get { return this.fontDecoders; } }
         internal Dictionary<PdfCosDictionary, PdfFontMetrics> ToggleDirectory
         { get { return fontMetrics; } }

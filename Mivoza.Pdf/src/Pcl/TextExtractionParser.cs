@@ -164,14 +164,14 @@ namespace Mivoza.Pdf.Pcl
                 {
                     // Decoders and metrics are cached per font dictionary across the whole page,
                     // including nested forms.
-                    if (!tw.HideSymbol.ContainsKey(gs.FontDictionary))
+                    if (!tw.FontDecoders.ContainsKey(gs.FontDictionary))
                     {
-                        tw.HideSymbol[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.SplitAssistant);
+                        tw.FontDecoders[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.SplitAssistant);
                     }
 
                     if (!tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
                     {
-                        PdfFontMetrics fm = PdfFontMetrics.ReducePage(gs.FontDictionary, tw.HideSymbol[gs.FontDictionary].PrintDevice);
+                        PdfFontMetrics fm = PdfFontMetrics.ReducePage(gs.FontDictionary, tw.FontDecoders[gs.FontDictionary].PrintDevice);
                         // A null metrics result is not cached, so it is looked up again on the
                         // next font selection.
                         if (fm != null)
@@ -210,10 +210,10 @@ namespace Mivoza.Pdf.Pcl
                 tw = context as PageParsingContext;
                 // Without a decoder for the current font, the array produces no fragment and the
                 // line matrix does not move.
-                if (gs.FontDictionary != null && tw.HideSymbol.ContainsKey(gs.FontDictionary))
+                if (gs.FontDictionary != null && tw.FontDecoders.ContainsKey(gs.FontDictionary))
                 {
                     List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-                    FontDecoder fe = tw.HideSymbol[gs.FontDictionary];
+                    FontDecoder fe = tw.FontDecoders[gs.FontDictionary];
                     double xoffset = 0, xoffsetsum = 0;
                     for (int i = 0; i < textArray.Length; i++)
                     {
@@ -275,9 +275,9 @@ namespace Mivoza.Pdf.Pcl
         protected internal virtual void ShowString(PdfGraphicsState gs, PageParsingContext context, PdfCosString textString, PdfContentStreamOperatorType op)
         {
             byte[] text = textString.BinaryValue;
-            if (gs.FontDictionary != null && context.HideSymbol.ContainsKey(gs.FontDictionary))
+            if (gs.FontDictionary != null && context.FontDecoders.ContainsKey(gs.FontDictionary))
             {
-                FontDecoder fe = context.HideSymbol[gs.FontDictionary];
+                FontDecoder fe = context.FontDecoders[gs.FontDictionary];
                 List<PdfTextGlyph> glyphs = fe.OpenPath(text);
                 PdfMatrix transform = new PdfMatrix(gs.CTM);
                 transform.Multiply(gs.Tm);
