@@ -239,9 +239,9 @@ namespace Mivoza.Pdf.Pcl
                 fragment.TransformedFontSize = state.FontSize * scale.Y;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 
-                if (context.ToggleDirectory.ContainsKey(state.FontDictionary))
+                if (context.FontMetrics.ContainsKey(state.FontDictionary))
                 {
-                    PdfFontMetrics metrics = context.ToggleDirectory[state.FontDictionary];
+                    PdfFontMetrics metrics = context.FontMetrics[state.FontDictionary];
                     LayOutGlyphs(fragment, state, metrics, null);
 
                     // Walks backwards so removing an entry does not shift indices still to be

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal Dictionary<PdfCosDictionary, FontDecoder> FontDecoders
         { get { return this.fontDecoders; } }
-        internal Dictionary<PdfCosDictionary, PdfFontMetrics> ToggleDirectory
+        internal Dictionary<PdfCosDictionary, PdfFontMetrics> FontMetrics
         { get { return fontMetrics; } }
 
         internal PdfEncodingCollection SplitAssistant

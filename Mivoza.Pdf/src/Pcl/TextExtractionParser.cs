@@ -169,14 +169,14 @@ namespace Mivoza.Pdf.Pcl
                         tw.FontDecoders[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.SplitAssistant);
                     }
 
-                    if (!tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                    if (!tw.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
                         PdfFontMetrics fm = PdfFontMetrics.ReducePage(gs.FontDictionary, tw.FontDecoders[gs.FontDictionary].PrintDevice);
                         // A null metrics result is not cached, so it is looked up again on the
                         // next font selection.
                         if (fm != null)
                         {
-                            tw.ToggleDirectory[gs.FontDictionary] = fm;
+                            tw.FontMetrics[gs.FontDictionary] = fm;
                         }
                     }
                 }
@@ -251,9 +251,9 @@ namespace Mivoza.Pdf.Pcl
                     fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(fragment);
                     SetFragmentStyle(fragment, gs);
-                    if (tw.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                    if (tw.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
-                        PdfFontMetrics fm = tw.ToggleDirectory[gs.FontDictionary];
+                        PdfFontMetrics fm = tw.FontMetrics[gs.FontDictionary];
                         LayOutGlyphs(fragment, gs, fm, tw.ReducePage);
                     }
                     if (xoffsetsum != 0)
@@ -291,9 +291,9 @@ namespace Mivoza.Pdf.Pcl
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 fragments.Add(fragment);
                 SetFragmentStyle(fragment, gs);
-                if (context.ToggleDirectory.ContainsKey(gs.FontDictionary))
+                if (context.FontMetrics.ContainsKey(gs.FontDictionary))
                 {
-                    PdfFontMetrics fm = context.ToggleDirectory[gs.FontDictionary];
+                    PdfFontMetrics fm = context.FontMetrics[gs.FontDictionary];
                     LayOutGlyphs(fragment, gs, fm, context.ReducePage);
                 }
             }
