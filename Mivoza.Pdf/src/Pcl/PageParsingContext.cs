@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
         internal Dictionary<PdfCosDictionary, PdfFontMetrics> FontMetrics
         { get { return fontMetrics; } }
 
-        internal PdfEncodingCollection SplitAssistant
+        internal PdfEncodingCollection Encodings
         {
             get { return encodings; }
             set { encodings = value; }

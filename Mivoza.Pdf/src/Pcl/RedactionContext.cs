@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
             : base(dictionary)
         {
             rectangles = new List<PdfStandardRectangle>();
-            SplitAssistant = new PdfEncodingCollection();
+            Encodings = new PdfEncodingCollection();
 
             redactTypes = new List<PdfContentRedactType>();
             partialFlags = new List<Boolean>();

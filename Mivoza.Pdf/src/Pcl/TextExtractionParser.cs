@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Pcl
                     // including nested forms.
                     if (!tw.FontDecoders.ContainsKey(gs.FontDictionary))
                     {
-                        tw.FontDecoders[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.SplitAssistant);
+                        tw.FontDecoders[gs.FontDictionary] = new FontDecoder(gs.FontDictionary, tw.Encodings);
                     }
 
                     if (!tw.FontMetrics.ContainsKey(gs.FontDictionary))
