@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// When this is null or has no area, no glyphs are trimmed.
         /// </summary>
-        internal PdfTextExtractionOptions ReducePage
+        internal PdfTextExtractionOptions ExtractionOptions
         {
             get { return extractionOptions; }
             set { extractionOptions = value; }

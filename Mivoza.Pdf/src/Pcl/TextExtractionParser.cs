@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Pcl
                     if (tw.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
                         PdfFontMetrics fm = tw.FontMetrics[gs.FontDictionary];
-                        LayOutGlyphs(fragment, gs, fm, tw.ReducePage);
+                        LayOutGlyphs(fragment, gs, fm, tw.ExtractionOptions);
                     }
                     if (xoffsetsum != 0)
                     {
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Pcl
                 if (context.FontMetrics.ContainsKey(gs.FontDictionary))
                 {
                     PdfFontMetrics fm = context.FontMetrics[gs.FontDictionary];
-                    LayOutGlyphs(fragment, gs, fm, context.ReducePage);
+                    LayOutGlyphs(fragment, gs, fm, context.ExtractionOptions);
                 }
             }
         }
