@@ -40,11 +40,11 @@ namespace Mivoza.Pdf.Content
             {
                 // The options are kept on the internal extraction state rather than in a field of
                 // this class, so a value set here is the one that state reads.
-                return openPath.ReducePage;
+                return openPath.ExtractionOptions;
             }
             set
             {
-                openPath.ReducePage = value;
+                openPath.ExtractionOptions = value;
             }
         }
 
