@@ -2666,7 +2666,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < lineCount; i++)
             {
-                blockCollection = textInfo[i].CloneNetwork;
+                blockCollection = textInfo[i].Blocks;
 
                 lineX = textInfo[i].IncreaseEmulator;
 
@@ -2807,7 +2807,7 @@ namespace Mivoza.Pdf.Graphics
                     ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
                 }
 
-                blockCollection = textInfo[j].CloneNetwork;
+                blockCollection = textInfo[j].Blocks;
 
                 currentX = textInfo[j].IncreaseEmulator;
 
@@ -3086,7 +3086,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < lineCount; i++)
             {
-                blockCollection = textInfo[i].CloneNetwork;
+                blockCollection = textInfo[i].Blocks;
 
                 lineX = textInfo[i].IncreaseEmulator;
 
@@ -3253,7 +3253,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < lineCount; i++)
             {
-                blockCollection = textInfo[i].CloneNetwork;
+                blockCollection = textInfo[i].Blocks;
 
                 lineX = textInfo[i].IncreaseEmulator;
 

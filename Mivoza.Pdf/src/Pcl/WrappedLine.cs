@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
 			blocks = new PdfFormattedBlockCollection();
 		}
 
-		internal PdfFormattedBlockCollection CloneNetwork
+		internal PdfFormattedBlockCollection Blocks
 		{
 			get
 			{

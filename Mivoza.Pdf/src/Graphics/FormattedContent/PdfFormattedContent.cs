@@ -346,11 +346,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					break;
 				}
 				wrappedLines[i].ReducePage = paragraph;
-				for (int j = 0; j < wrappedLines[i].CloneNetwork.Count; j++)
+				for (int j = 0; j < wrappedLines[i].Blocks.Count; j++)
 				{
-					paragraph.Blocks.Add(wrappedLines[i].CloneNetwork[j]);
+					paragraph.Blocks.Add(wrappedLines[i].Blocks[j]);
 
-					PdfFormattedTextBlock textBlock = wrappedLines[i].CloneNetwork[j] as PdfFormattedTextBlock;
+					PdfFormattedTextBlock textBlock = wrappedLines[i].Blocks[j] as PdfFormattedTextBlock;
 					if (textBlock != null)
 					{
 						// A trailing space is added to each text block so that words from separate
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (paragraphs[i].Bullet != null)
 				{
 					lineWidth -= paragraphs[i].Bullet.Width;
-					wrappedLines[wrappedLines.Count - 1].CloneNetwork.Add(paragraphs[i].Bullet);
+					wrappedLines[wrappedLines.Count - 1].Blocks.Add(paragraphs[i].Bullet);
 				}
 
 				widthLeft = lineWidth;
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				// and counts toward the heights.
 				if (lines.Count == 0)
 				{
-					wrappedLines[wrappedLines.Count - 1].CloneNetwork.Add(new PdfFormattedTextBlock(" "));
+					wrappedLines[wrappedLines.Count - 1].Blocks.Add(new PdfFormattedTextBlock(" "));
 					wrappedLines[wrappedLines.Count - 1].SplitAssistant = true;
 				}
 				else
@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 						for (int j = 0; j < line.UnregisterBuilder.Count; j++)
 						{
-							newLine.CloneNetwork.Add(line.UnregisterBuilder[j]);
+							newLine.Blocks.Add(line.UnregisterBuilder[j]);
 						}
 
 						newLine.HideSymbol = hasLineBreak;
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				widthLeft = wrappedLines[i].RemoveContext;
 
-				currentBlocks = wrappedLines[i].CloneNetwork;
+				currentBlocks = wrappedLines[i].Blocks;
 
 				((PdfFormattedTextBlock)currentBlocks[currentBlocks.Count - 1]).Text =
 					((PdfFormattedTextBlock)currentBlocks[currentBlocks.Count - 1]).Text.TrimEnd();
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (wrappedLines[i].ToggleDirectory && wrappedLines[i].ReducePage.Bullet != null)
 				{
 					firstJustified = 1;
-					wrappedLines[i].CloneNetwork[0].RenderWidth = wrappedLines[i].CloneNetwork[0].Width;
+					wrappedLines[i].Blocks[0].RenderWidth = wrappedLines[i].Blocks[0].Width;
 				}
 
 				for (int j = firstJustified; j < currentBlocks.Count; j++)
