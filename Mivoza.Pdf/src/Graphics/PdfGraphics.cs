@@ -2601,7 +2601,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Only the very first line's height is kept. It extends the first paragraph's
                     // background up to that line's top.
-                    firstLineHeight = (i == 0) ? textInfo[i].CloneDialog : 0d;
+                    firstLineHeight = (i == 0) ? textInfo[i].Height : 0d;
                 }
 
                 // On a paragraph's last line, the spacing after is added, and the background is
@@ -2629,20 +2629,20 @@ namespace Mivoza.Pdf.Graphics
                 // its own height, and other lines follow the spacing mode.
                 if (textInfo[i].SplitAssistant)
                 {
-                    lineY += textInfo[i].CloneDialog;
+                    lineY += textInfo[i].Height;
                 }
                 else
                 {
                     switch (textInfo[i].ReducePage.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
-                            lineY += textInfo[i].CloneDialog;
+                            lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
                             lineY += textInfo[i].ReducePage.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].CloneDialog * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
                             break;
                     }
                 }
@@ -2696,7 +2696,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, curBlock.BackgroundColor, this.graphicsContainer);
 
-                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].CloneDialog, 0d);
+                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, lineX, lineY - curBlock.BackgroundBaselineOffset, blockAdvanceWidth, -textInfo[i].Height, 0d);
 
                         ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
@@ -2752,20 +2752,20 @@ namespace Mivoza.Pdf.Graphics
 
                 if (textInfo[i].SplitAssistant)
                 {
-                    lineY += textInfo[i].CloneDialog;
+                    lineY += textInfo[i].Height;
                 }
                 else
                 {
                     switch (textInfo[i].ReducePage.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
-                            lineY += textInfo[i].CloneDialog;
+                            lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
                             lineY += textInfo[i].ReducePage.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].CloneDialog * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
                             break;
                     }
                 }
@@ -2949,20 +2949,20 @@ namespace Mivoza.Pdf.Graphics
                         
                         // Moving by -currentX returns to the left edge, and the next line's height
                         // sets the step down.
-                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height);
                     }
                     else
                     {
                         switch (textInfo[j + 1].ReducePage.LineSpacingMode)
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
-                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Exact:
                                 ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Multiple:
-                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].CloneDialog * textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height * textInfo[j + 1].ReducePage.LineSpacing);
                                 break;
                         }
                     }
@@ -3211,20 +3211,20 @@ namespace Mivoza.Pdf.Graphics
                 
                 if (textInfo[i].SplitAssistant)
                 {
-                    lineY += textInfo[i].CloneDialog;
+                    lineY += textInfo[i].Height;
                 }
                 else
                 {
                     switch (textInfo[i].ReducePage.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
-                            lineY += textInfo[i].CloneDialog;
+                            lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
                             lineY += textInfo[i].ReducePage.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].CloneDialog * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
                             break;
                     }
                 }
@@ -3302,7 +3302,7 @@ namespace Mivoza.Pdf.Graphics
                             annotation.HighlightStyle = PdfLinkAnnotationHighlightStyle.None;
 
                             // The rectangle spans one line height upward from the baseline.
-                            annotation.VisualRectangle = new PdfVisualRectangle(x + lineX, y + lineY - textInfo[i].CloneDialog, blockAdvanceWidth, textInfo[i].CloneDialog);
+                            annotation.VisualRectangle = new PdfVisualRectangle(x + lineX, y + lineY - textInfo[i].Height, blockAdvanceWidth, textInfo[i].Height);
                         }
                     }
 
@@ -3366,20 +3366,20 @@ namespace Mivoza.Pdf.Graphics
                 
                 if (textInfo[i].SplitAssistant)
                 {
-                    lineY += textInfo[i].CloneDialog;
+                    lineY += textInfo[i].Height;
                 }
                 else
                 {
                     switch (textInfo[i].ReducePage.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
-                            lineY += textInfo[i].CloneDialog;
+                            lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
                             lineY += textInfo[i].ReducePage.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].CloneDialog * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
                             break;
                     }
                 }

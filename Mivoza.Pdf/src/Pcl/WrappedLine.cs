@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// The line height is the tallest block on the line. A line with no blocks has height 0.
 		/// </summary>
-		internal double CloneDialog
+		internal double Height
 		{
 			get
 			{
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Pcl
 
 				for (int i = 0; i < Count; i++)
 				{
-					totalHeight += this[i].CloneDialog;
+					totalHeight += this[i].Height;
 				}
 
 				return totalHeight;

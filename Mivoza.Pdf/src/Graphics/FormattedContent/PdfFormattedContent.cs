@@ -100,14 +100,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					// a paragraph. This holds for the remainder left after a split.
 					if (i == 0 || wrappedLines[i].ToggleDirectory)
 					{
-						height += wrappedLines[i].CloneDialog;
+						height += wrappedLines[i].Height;
 					}
 					else
 					{
 						switch (wrappedLines[i].ReducePage.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								height += wrappedLines[i].CloneDialog;
+								height += wrappedLines[i].Height;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								height += wrappedLines[i].CloneDialog * wrappedLines[i].ReducePage.LineSpacing;
+								height += wrappedLines[i].Height * wrappedLines[i].ReducePage.LineSpacing;
 								break;
 						}
 					}
@@ -160,14 +160,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 					if (wrappedLines[j].ToggleDirectory || j == 0)
 					{
-						heights[i] += wrappedLines[j].CloneDialog;
+						heights[i] += wrappedLines[j].Height;
 					}
 					else
 					{
 						switch (wrappedLines[j].ReducePage.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								heights[i] += wrappedLines[j].CloneDialog;
+								heights[i] += wrappedLines[j].Height;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								heights[i] += wrappedLines[j].CloneDialog * wrappedLines[j].ReducePage.LineSpacing;
+								heights[i] += wrappedLines[j].Height * wrappedLines[j].ReducePage.LineSpacing;
 								break;
 						}
 					}
@@ -618,14 +618,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				if (i == 0 || wrappedLines[i].ToggleDirectory)
 				{
-					tempHeight += wrappedLines[i].CloneDialog;
+					tempHeight += wrappedLines[i].Height;
 				}
 				else
 				{
 					switch (wrappedLines[i].ReducePage.LineSpacingMode)
 					{
 						case PdfFormattedParagraphLineSpacing.Single:
-							tempHeight += wrappedLines[i].CloneDialog;
+							tempHeight += wrappedLines[i].Height;
 							break;
 
 						case PdfFormattedParagraphLineSpacing.Exact:
@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							break;
 
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							tempHeight += wrappedLines[i].CloneDialog *
+							tempHeight += wrappedLines[i].Height *
 								wrappedLines[i].ReducePage.LineSpacing;
 							break;
 					}
