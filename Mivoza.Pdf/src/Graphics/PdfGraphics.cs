@@ -2521,7 +2521,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The first line's offset shifts the whole block so the first baseline lands under the
             // given top.
-            double textAdjustmentY = txtInfo[0].FormatFile;
+            double textAdjustmentY = txtInfo[0].Ascent;
 
             PdfCosDictionary resourceDictionary = this.graphicsContainer.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal double FormatFile
+		internal double Ascent
 		{
 			get
 			{
