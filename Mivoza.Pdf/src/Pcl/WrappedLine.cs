@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal double PublishSymbol
+		internal double Width
 		{
 			get
 			{
@@ -173,11 +173,11 @@ namespace Mivoza.Pdf.Pcl
 
 			if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Center)
 			{
-				widthOffset += (lineWidth - line.PublishSymbol) / 2;
+				widthOffset += (lineWidth - line.Width) / 2;
 			}
 			else if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Right)
 			{
-				widthOffset += lineWidth - line.PublishSymbol;
+				widthOffset += lineWidth - line.Width;
 			}
 
 			return widthOffset;
