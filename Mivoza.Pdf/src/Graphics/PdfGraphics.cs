@@ -2683,7 +2683,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Justified lines use the stretched width, except on a paragraph's last line
                     // and on lines marked by HideSymbol.
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
@@ -2871,7 +2871,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double fontDescent = Math.Max(currentBlock.SubscriptWidth, currentBlock.SuperscriptWidth);
 
-                    if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].SplitAssistant && !textInfo[j].HideSymbol)
+                    if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].SplitAssistant && !textInfo[j].EndsWithLineBreak)
                     {
                         blockAdvanceWidth = currentBlock.RenderWidth;
 
@@ -3101,7 +3101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.SubscriptWidth);
 
@@ -3268,7 +3268,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].HideSymbol) ? textBlock.RenderWidth : textBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? textBlock.RenderWidth : textBlock.Width;
 
                     double fontDescent = Math.Max(textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 

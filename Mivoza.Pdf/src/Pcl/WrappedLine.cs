@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal bool HideSymbol
+		internal bool EndsWithLineBreak
 		{
 			get
 			{

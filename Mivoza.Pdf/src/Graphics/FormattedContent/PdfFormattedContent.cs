@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							newLine.Blocks.Add(line.UnregisterBuilder[j]);
 						}
 
-						newLine.HideSymbol = hasLineBreak;
+						newLine.EndsWithLineBreak = hasLineBreak;
 					}
 
 					wrappedLines[wrappedLines.Count - 1].SplitAssistant = true;
