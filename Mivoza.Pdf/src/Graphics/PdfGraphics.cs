@@ -2594,7 +2594,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < lineCount; i++)
             {
-                if (textInfo[i].ToggleDirectory)
+                if (textInfo[i].IsFirstLine)
                 {
                     // Spacing before a paragraph is added on its first line.
                     lineY += textInfo[i].ReducePage.SpacingBefore;
@@ -2670,7 +2670,7 @@ namespace Mivoza.Pdf.Graphics
 
                 lineX = textInfo[i].IncreaseEmulator;
 
-                if (textInfo[i].ToggleDirectory)
+                if (textInfo[i].IsFirstLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingBefore;
                 }
@@ -2801,7 +2801,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int j = 0; j < lineCount; j++)
             {
-                if (textInfo[j].ToggleDirectory)
+                if (textInfo[j].IsFirstLine)
                 {
                     // The space before a paragraph is applied as a downward move.
                     ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
@@ -3090,7 +3090,7 @@ namespace Mivoza.Pdf.Graphics
 
                 lineX = textInfo[i].IncreaseEmulator;
 
-                if (textInfo[i].ToggleDirectory)
+                if (textInfo[i].IsFirstLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingBefore;
                 }
@@ -3257,7 +3257,7 @@ namespace Mivoza.Pdf.Graphics
 
                 lineX = textInfo[i].IncreaseEmulator;
 
-                if (textInfo[i].ToggleDirectory)
+                if (textInfo[i].IsFirstLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingBefore;
                 }

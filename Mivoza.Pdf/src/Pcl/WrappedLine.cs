@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal bool ToggleDirectory
+		internal bool IsFirstLine
 		{
 			get
 			{
@@ -157,16 +157,16 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static double AllocateConfig(WrappedLine line, double width)
 		{
-			double lineBulletWidth = line.ReducePage.Bullet != null && !line.ToggleDirectory ? line.ReducePage.Bullet.Width : 0;
+			double lineBulletWidth = line.ReducePage.Bullet != null && !line.IsFirstLine ? line.ReducePage.Bullet.Width : 0;
 			double lineWidth = width - line.ReducePage.LeftIndentation - line.ReducePage.RightIndentation - lineBulletWidth;
 			double widthOffset = line.ReducePage.LeftIndentation + lineBulletWidth;
 
-			if (line.ToggleDirectory && line.ReducePage.FirstLineIndent >= 0)
+			if (line.IsFirstLine && line.ReducePage.FirstLineIndent >= 0)
 			{
 				widthOffset += line.ReducePage.FirstLineIndent;
 			}
 
-			if (!line.ToggleDirectory && line.ReducePage.FirstLineIndent < 0)
+			if (!line.IsFirstLine && line.ReducePage.FirstLineIndent < 0)
 			{
 				widthOffset -= line.ReducePage.FirstLineIndent;
 			}

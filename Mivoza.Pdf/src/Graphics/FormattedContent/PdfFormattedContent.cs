@@ -91,14 +91,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				for (int i = 0; i < wrappedLines.Count; i++)
 				{
-					if (wrappedLines[i].ToggleDirectory)
+					if (wrappedLines[i].IsFirstLine)
 					{
 						height += wrappedLines[i].ReducePage.SpacingBefore;
 					}
 
 					// The very first line is counted at its own height even when it does not start
 					// a paragraph. This holds for the remainder left after a split.
-					if (i == 0 || wrappedLines[i].ToggleDirectory)
+					if (i == 0 || wrappedLines[i].IsFirstLine)
 					{
 						height += wrappedLines[i].Height;
 					}
@@ -149,16 +149,16 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				int i = -1;
 				for (int j = 0; j < wrappedLines.Count; j++)
 				{
-					if (wrappedLines[j].ToggleDirectory || j == 0)
+					if (wrappedLines[j].IsFirstLine || j == 0)
 					{
 						i++;
-						if (wrappedLines[j].ToggleDirectory)
+						if (wrappedLines[j].IsFirstLine)
 						{
 							heights[i] += wrappedLines[j].ReducePage.SpacingBefore;
 						}
 					}
 
-					if (wrappedLines[j].ToggleDirectory || j == 0)
+					if (wrappedLines[j].IsFirstLine || j == 0)
 					{
 						heights[i] += wrappedLines[j].Height;
 					}
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 
 			// A remainder that starts on a paragraph start keeps its paragraph as it is.
-			if (wrappedLines[0].ToggleDirectory)
+			if (wrappedLines[0].IsFirstLine)
 			{
 				return;
 			}
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				wrappedLines.Add(new WrappedLine());
 				wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
-				wrappedLines[wrappedLines.Count - 1].ToggleDirectory = true;
+				wrappedLines[wrappedLines.Count - 1].IsFirstLine = true;
 
 				// Indents and the bullet width are taken out of the width available to every line
 				// of the paragraph.
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				// On a bullet line the bullet keeps its natural width and is left out of the space
 				// distribution.
-				if (wrappedLines[i].ToggleDirectory && wrappedLines[i].ReducePage.Bullet != null)
+				if (wrappedLines[i].IsFirstLine && wrappedLines[i].ReducePage.Bullet != null)
 				{
 					firstJustified = 1;
 					wrappedLines[i].Blocks[0].RenderWidth = wrappedLines[i].Blocks[0].Width;
@@ -611,12 +611,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				tempHeight = 0;
 
-				if (wrappedLines[i].ToggleDirectory)
+				if (wrappedLines[i].IsFirstLine)
 				{
 					tempHeight += wrappedLines[i].ReducePage.SpacingBefore;
 				}
 
-				if (i == 0 || wrappedLines[i].ToggleDirectory)
+				if (i == 0 || wrappedLines[i].IsFirstLine)
 				{
 					tempHeight += wrappedLines[i].Height;
 				}
