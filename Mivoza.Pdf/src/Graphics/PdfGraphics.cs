@@ -2606,7 +2606,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // On a paragraph's last line, the spacing after is added, and the background is
                 // filled from the previous paragraph end down to here.
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingAfter;
 
@@ -2627,7 +2627,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Line advance is the same in all four passes: a paragraph's last line always uses
                 // its own height, and other lines follow the spacing mode.
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].Height;
                 }
@@ -2683,7 +2683,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Justified lines use the stretched width, except on a paragraph's last line
                     // and on lines marked by HideSymbol.
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
@@ -2750,7 +2750,7 @@ namespace Mivoza.Pdf.Graphics
                     lineX += fontDescent;
                 }
 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].Height;
                 }
@@ -2770,7 +2770,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingAfter;
                 }
@@ -2871,7 +2871,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double fontDescent = Math.Max(currentBlock.SubscriptWidth, currentBlock.SuperscriptWidth);
 
-                    if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].SplitAssistant && !textInfo[j].EndsWithLineBreak)
+                    if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].IsLastLine && !textInfo[j].EndsWithLineBreak)
                     {
                         blockAdvanceWidth = currentBlock.RenderWidth;
 
@@ -2943,7 +2943,7 @@ namespace Mivoza.Pdf.Graphics
                 // the full line list.
                 if (j < textInfo.Count - 1)
                 {
-                    if (textInfo[j].SplitAssistant)
+                    if (textInfo[j].IsLastLine)
                     {
                         ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
                         
@@ -3101,7 +3101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.SubscriptWidth);
 
@@ -3209,7 +3209,7 @@ namespace Mivoza.Pdf.Graphics
                     lineX += fontDescent;
                 }
                 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].Height;
                 }
@@ -3229,7 +3229,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
                 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingAfter;
                 }
@@ -3268,7 +3268,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].SplitAssistant && !textInfo[i].EndsWithLineBreak) ? textBlock.RenderWidth : textBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? textBlock.RenderWidth : textBlock.Width;
 
                     double fontDescent = Math.Max(textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
@@ -3364,7 +3364,7 @@ namespace Mivoza.Pdf.Graphics
                     lineX += fontDescent;
                 }
                 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].Height;
                 }
@@ -3384,7 +3384,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
                 
-                if (textInfo[i].SplitAssistant)
+                if (textInfo[i].IsLastLine)
                 {
                     lineY += textInfo[i].ReducePage.SpacingAfter;
                 }

@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal bool SplitAssistant
+		internal bool IsLastLine
 		{
 			get
 			{

@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						}
 					}
 
-					if (wrappedLines[i].SplitAssistant)
+					if (wrappedLines[i].IsLastLine)
 					{
 						height += wrappedLines[i].ReducePage.SpacingAfter;
 					}
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						}
 					}
 
-					if (wrappedLines[j].SplitAssistant)
+					if (wrappedLines[j].IsLastLine)
 					{
 						heights[i] += wrappedLines[j].ReducePage.SpacingAfter;
 					}
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (lines.Count == 0)
 				{
 					wrappedLines[wrappedLines.Count - 1].Blocks.Add(new PdfFormattedTextBlock(" "));
-					wrappedLines[wrappedLines.Count - 1].SplitAssistant = true;
+					wrappedLines[wrappedLines.Count - 1].IsLastLine = true;
 				}
 				else
 				{
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						newLine.EndsWithLineBreak = hasLineBreak;
 					}
 
-					wrappedLines[wrappedLines.Count - 1].SplitAssistant = true;
+					wrappedLines[wrappedLines.Count - 1].IsLastLine = true;
 				}
 			}
 
@@ -644,7 +644,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					fittedHeight = includedHeight + tempHeight;
 					fittedLineCount++;
 
-					if (wrappedLines[i].SplitAssistant)
+					if (wrappedLines[i].IsLastLine)
 					{
 						tempHeight += wrappedLines[i].ReducePage.SpacingAfter;
 					}
