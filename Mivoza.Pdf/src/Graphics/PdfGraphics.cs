@@ -2597,7 +2597,7 @@ namespace Mivoza.Pdf.Graphics
                 if (textInfo[i].IsFirstLine)
                 {
                     // Spacing before a paragraph is added on its first line.
-                    lineY += textInfo[i].ReducePage.SpacingBefore;
+                    lineY += textInfo[i].Paragraph.SpacingBefore;
 
                     // Only the very first line's height is kept. It extends the first paragraph's
                     // background up to that line's top.
@@ -2608,15 +2608,15 @@ namespace Mivoza.Pdf.Graphics
                 // filled from the previous paragraph end down to here.
                 if (textInfo[i].IsLastLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingAfter;
+                    lineY += textInfo[i].Paragraph.SpacingAfter;
 
-                    if (textInfo[i].ReducePage.BackgroundColor != null && textInfo[i].ReducePage.BackgroundColor.Color != null)
+                    if (textInfo[i].Paragraph.BackgroundColor != null && textInfo[i].Paragraph.BackgroundColor.Color != null)
                     {
-                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, textInfo[i].ReducePage.BackgroundColor, this.graphicsContainer);
+                        this.graphicsStates.Peek().ApplyBrush(this.contentStream.InternalStream, textInfo[i].Paragraph.BackgroundColor, this.graphicsContainer);
 
                         // The height is negative, so the rectangle extends upward from the current
                         // baseline.
-                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, 0d, lineY - textInfo[i].ReducePage.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
+                        ContentOperatorWriter.DrawRotatedRectangle(this.contentStream.InternalStream, 0d, lineY - textInfo[i].Paragraph.BackgroundBaselineOffset, width, -(lineY - paragraphY + firstLineHeight), 0d);
 
                         ContentOperatorWriter.FillPath(this.contentStream.InternalStream);
                     }
@@ -2633,16 +2633,16 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    switch (textInfo[i].ReducePage.LineSpacingMode)
+                    switch (textInfo[i].Paragraph.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
                             lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
-                            lineY += textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Paragraph.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].Paragraph.LineSpacing;
                             break;
                     }
                 }
@@ -2672,7 +2672,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (textInfo[i].IsFirstLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingBefore;
+                    lineY += textInfo[i].Paragraph.SpacingBefore;
                 }
 
                 index = 0;
@@ -2683,7 +2683,7 @@ namespace Mivoza.Pdf.Graphics
 
                     // Justified lines use the stretched width, except on a paragraph's last line
                     // and on lines marked by HideSymbol.
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
                     // the superscripts and subscripts. This way they are placed at the end of the
@@ -2756,23 +2756,23 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    switch (textInfo[i].ReducePage.LineSpacingMode)
+                    switch (textInfo[i].Paragraph.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
                             lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
-                            lineY += textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Paragraph.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].Paragraph.LineSpacing;
                             break;
                     }
                 }
 
                 if (textInfo[i].IsLastLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingAfter;
+                    lineY += textInfo[i].Paragraph.SpacingAfter;
                 }
             }
         }
@@ -2804,7 +2804,7 @@ namespace Mivoza.Pdf.Graphics
                 if (textInfo[j].IsFirstLine)
                 {
                     // The space before a paragraph is applied as a downward move.
-                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingBefore);
+                    ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].Paragraph.SpacingBefore);
                 }
 
                 blockCollection = textInfo[j].Blocks;
@@ -2871,7 +2871,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double fontDescent = Math.Max(currentBlock.SubscriptWidth, currentBlock.SuperscriptWidth);
 
-                    if (textInfo[j].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].IsLastLine && !textInfo[j].EndsWithLineBreak)
+                    if (textInfo[j].Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[j].IsLastLine && !textInfo[j].EndsWithLineBreak)
                     {
                         blockAdvanceWidth = currentBlock.RenderWidth;
 
@@ -2945,7 +2945,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (textInfo[j].IsLastLine)
                     {
-                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].ReducePage.SpacingAfter);
+                        ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, 0d, -textInfo[j].Paragraph.SpacingAfter);
                         
                         // Moving by -currentX returns to the left edge, and the next line's height
                         // sets the step down.
@@ -2953,16 +2953,16 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        switch (textInfo[j + 1].ReducePage.LineSpacingMode)
+                        switch (textInfo[j + 1].Paragraph.LineSpacingMode)
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
                                 ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Exact:
-                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Paragraph.LineSpacing);
                                 break;
                             case PdfFormattedParagraphLineSpacing.Multiple:
-                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height * textInfo[j + 1].ReducePage.LineSpacing);
+                                ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, -currentX, -textInfo[j + 1].Height * textInfo[j + 1].Paragraph.LineSpacing);
                                 break;
                         }
                     }
@@ -3092,7 +3092,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (textInfo[i].IsFirstLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingBefore;
+                    lineY += textInfo[i].Paragraph.SpacingBefore;
                 }
 
                 index = 0;
@@ -3101,7 +3101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     double fontDescent = Math.Max(curBlock.SuperscriptWidth, curBlock.SubscriptWidth);
 
@@ -3215,23 +3215,23 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    switch (textInfo[i].ReducePage.LineSpacingMode)
+                    switch (textInfo[i].Paragraph.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
                             lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
-                            lineY += textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Paragraph.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].Paragraph.LineSpacing;
                             break;
                     }
                 }
                 
                 if (textInfo[i].IsLastLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingAfter;
+                    lineY += textInfo[i].Paragraph.SpacingAfter;
                 }
             }
         }
@@ -3259,7 +3259,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (textInfo[i].IsFirstLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingBefore;
+                    lineY += textInfo[i].Paragraph.SpacingBefore;
                 }
 
                 index = 0;
@@ -3268,7 +3268,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)blockCollection[index];
 
-                    double blockAdvanceWidth = (textInfo[i].ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? textBlock.RenderWidth : textBlock.Width;
+                    double blockAdvanceWidth = (textInfo[i].Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? textBlock.RenderWidth : textBlock.Width;
 
                     double fontDescent = Math.Max(textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
@@ -3370,23 +3370,23 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    switch (textInfo[i].ReducePage.LineSpacingMode)
+                    switch (textInfo[i].Paragraph.LineSpacingMode)
                     {
                         case PdfFormattedParagraphLineSpacing.Single:
                             lineY += textInfo[i].Height;
                             break;
                         case PdfFormattedParagraphLineSpacing.Exact:
-                            lineY += textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Paragraph.LineSpacing;
                             break;
                         case PdfFormattedParagraphLineSpacing.Multiple:
-                            lineY += textInfo[i].Height * textInfo[i].ReducePage.LineSpacing;
+                            lineY += textInfo[i].Height * textInfo[i].Paragraph.LineSpacing;
                             break;
                     }
                 }
                 
                 if (textInfo[i].IsLastLine)
                 {
-                    lineY += textInfo[i].ReducePage.SpacingAfter;
+                    lineY += textInfo[i].Paragraph.SpacingAfter;
                 }
             }
         }

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal PdfFormattedParagraph ReducePage
+		internal PdfFormattedParagraph Paragraph
 		{
 			get
 			{
@@ -157,25 +157,25 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal static double AllocateConfig(WrappedLine line, double width)
 		{
-			double lineBulletWidth = line.ReducePage.Bullet != null && !line.IsFirstLine ? line.ReducePage.Bullet.Width : 0;
-			double lineWidth = width - line.ReducePage.LeftIndentation - line.ReducePage.RightIndentation - lineBulletWidth;
-			double widthOffset = line.ReducePage.LeftIndentation + lineBulletWidth;
+			double lineBulletWidth = line.Paragraph.Bullet != null && !line.IsFirstLine ? line.Paragraph.Bullet.Width : 0;
+			double lineWidth = width - line.Paragraph.LeftIndentation - line.Paragraph.RightIndentation - lineBulletWidth;
+			double widthOffset = line.Paragraph.LeftIndentation + lineBulletWidth;
 
-			if (line.IsFirstLine && line.ReducePage.FirstLineIndent >= 0)
+			if (line.IsFirstLine && line.Paragraph.FirstLineIndent >= 0)
 			{
-				widthOffset += line.ReducePage.FirstLineIndent;
+				widthOffset += line.Paragraph.FirstLineIndent;
 			}
 
-			if (!line.IsFirstLine && line.ReducePage.FirstLineIndent < 0)
+			if (!line.IsFirstLine && line.Paragraph.FirstLineIndent < 0)
 			{
-				widthOffset -= line.ReducePage.FirstLineIndent;
+				widthOffset -= line.Paragraph.FirstLineIndent;
 			}
 
-			if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Center)
+			if (line.Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Center)
 			{
 				widthOffset += (lineWidth - line.Width) / 2;
 			}
-			else if (line.ReducePage.HorizontalAlign == PdfStringHorizontalAlign.Right)
+			else if (line.Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Right)
 			{
 				widthOffset += lineWidth - line.Width;
 			}

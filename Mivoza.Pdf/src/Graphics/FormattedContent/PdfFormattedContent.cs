@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				{
 					if (wrappedLines[i].IsFirstLine)
 					{
-						height += wrappedLines[i].ReducePage.SpacingBefore;
+						height += wrappedLines[i].Paragraph.SpacingBefore;
 					}
 
 					// The very first line is counted at its own height even when it does not start
@@ -104,25 +104,25 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					}
 					else
 					{
-						switch (wrappedLines[i].ReducePage.LineSpacingMode)
+						switch (wrappedLines[i].Paragraph.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
 								height += wrappedLines[i].Height;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
-								height += wrappedLines[i].ReducePage.LineSpacing;
+								height += wrappedLines[i].Paragraph.LineSpacing;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								height += wrappedLines[i].Height * wrappedLines[i].ReducePage.LineSpacing;
+								height += wrappedLines[i].Height * wrappedLines[i].Paragraph.LineSpacing;
 								break;
 						}
 					}
 
 					if (wrappedLines[i].IsLastLine)
 					{
-						height += wrappedLines[i].ReducePage.SpacingAfter;
+						height += wrappedLines[i].Paragraph.SpacingAfter;
 					}
 				}
 
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						i++;
 						if (wrappedLines[j].IsFirstLine)
 						{
-							heights[i] += wrappedLines[j].ReducePage.SpacingBefore;
+							heights[i] += wrappedLines[j].Paragraph.SpacingBefore;
 						}
 					}
 
@@ -164,25 +164,25 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					}
 					else
 					{
-						switch (wrappedLines[j].ReducePage.LineSpacingMode)
+						switch (wrappedLines[j].Paragraph.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
 								heights[i] += wrappedLines[j].Height;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Exact:
-								heights[i] += wrappedLines[j].ReducePage.LineSpacing;
+								heights[i] += wrappedLines[j].Paragraph.LineSpacing;
 								break;
 
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								heights[i] += wrappedLines[j].Height * wrappedLines[j].ReducePage.LineSpacing;
+								heights[i] += wrappedLines[j].Height * wrappedLines[j].Paragraph.LineSpacing;
 								break;
 						}
 					}
 
 					if (wrappedLines[j].IsLastLine)
 					{
-						heights[i] += wrappedLines[j].ReducePage.SpacingAfter;
+						heights[i] += wrappedLines[j].Paragraph.SpacingAfter;
 					}
 				}
 
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			while (paragraphs.Count > 0)
 			{
-				if (paragraphs[0] != wrappedLines[0].ReducePage)
+				if (paragraphs[0] != wrappedLines[0].Paragraph)
 				{
 					paragraphs.RemoveAt(0);
 				}
@@ -337,15 +337,15 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 
 			PdfFormattedParagraph paragraph = new PdfFormattedParagraph();
-			PdfFormattedParagraph old = wrappedLines[0].ReducePage;
+			PdfFormattedParagraph old = wrappedLines[0].Paragraph;
 
 			for (int i = 0; i < wrappedLines.Count; i++)
 			{
-				if (wrappedLines[i].ReducePage != old)
+				if (wrappedLines[i].Paragraph != old)
 				{
 					break;
 				}
-				wrappedLines[i].ReducePage = paragraph;
+				wrappedLines[i].Paragraph = paragraph;
 				for (int j = 0; j < wrappedLines[i].Blocks.Count; j++)
 				{
 					paragraph.Blocks.Add(wrappedLines[i].Blocks[j]);
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			for (int i = 0; i < paragraphs.Count; i++)
 			{
 				wrappedLines.Add(new WrappedLine());
-				wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
+				wrappedLines[wrappedLines.Count - 1].Paragraph = paragraphs[i];
 				wrappedLines[wrappedLines.Count - 1].IsFirstLine = true;
 
 				// Indents and the bullet width are taken out of the width available to every line
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						if ((line.Width > widthLeft && currentLine > 0) || hasLineBreak)
 						{
 							wrappedLines.Add(new WrappedLine());
-							wrappedLines[wrappedLines.Count - 1].ReducePage = paragraphs[i];
+							wrappedLines[wrappedLines.Count - 1].Paragraph = paragraphs[i];
 
 							widthLeft = lineWidth;
 							if (paragraphs[i].FirstLineIndent < 0)
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						isLineStart = false;
 
 						WrappedLine newLine = wrappedLines[wrappedLines.Count - 1];
-						newLine.ReducePage = paragraphs[i];
+						newLine.Paragraph = paragraphs[i];
 
 						for (int j = 0; j < line.UnregisterBuilder.Count; j++)
 						{
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				// On a bullet line the bullet keeps its natural width and is left out of the space
 				// distribution.
-				if (wrappedLines[i].IsFirstLine && wrappedLines[i].ReducePage.Bullet != null)
+				if (wrappedLines[i].IsFirstLine && wrappedLines[i].Paragraph.Bullet != null)
 				{
 					firstJustified = 1;
 					wrappedLines[i].Blocks[0].RenderWidth = wrappedLines[i].Blocks[0].Width;
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 				if (wrappedLines[i].IsFirstLine)
 				{
-					tempHeight += wrappedLines[i].ReducePage.SpacingBefore;
+					tempHeight += wrappedLines[i].Paragraph.SpacingBefore;
 				}
 
 				if (i == 0 || wrappedLines[i].IsFirstLine)
@@ -622,19 +622,19 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				}
 				else
 				{
-					switch (wrappedLines[i].ReducePage.LineSpacingMode)
+					switch (wrappedLines[i].Paragraph.LineSpacingMode)
 					{
 						case PdfFormattedParagraphLineSpacing.Single:
 							tempHeight += wrappedLines[i].Height;
 							break;
 
 						case PdfFormattedParagraphLineSpacing.Exact:
-							tempHeight += wrappedLines[i].ReducePage.LineSpacing;
+							tempHeight += wrappedLines[i].Paragraph.LineSpacing;
 							break;
 
 						case PdfFormattedParagraphLineSpacing.Multiple:
 							tempHeight += wrappedLines[i].Height *
-								wrappedLines[i].ReducePage.LineSpacing;
+								wrappedLines[i].Paragraph.LineSpacing;
 							break;
 					}
 				}
@@ -646,7 +646,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 					if (wrappedLines[i].IsLastLine)
 					{
-						tempHeight += wrappedLines[i].ReducePage.SpacingAfter;
+						tempHeight += wrappedLines[i].Paragraph.SpacingAfter;
 					}
 
 					includedHeight += tempHeight;
