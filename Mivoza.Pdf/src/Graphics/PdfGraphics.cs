@@ -2668,7 +2668,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 blockCollection = textInfo[i].Blocks;
 
-                lineX = textInfo[i].IncreaseEmulator;
+                lineX = textInfo[i].Offset;
 
                 if (textInfo[i].IsFirstLine)
                 {
@@ -2809,7 +2809,7 @@ namespace Mivoza.Pdf.Graphics
 
                 blockCollection = textInfo[j].Blocks;
 
-                currentX = textInfo[j].IncreaseEmulator;
+                currentX = textInfo[j].Offset;
 
                 if (currentX != 0d)
                 {
@@ -3088,7 +3088,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 blockCollection = textInfo[i].Blocks;
 
-                lineX = textInfo[i].IncreaseEmulator;
+                lineX = textInfo[i].Offset;
 
                 if (textInfo[i].IsFirstLine)
                 {
@@ -3255,7 +3255,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 blockCollection = textInfo[i].Blocks;
 
-                lineX = textInfo[i].IncreaseEmulator;
+                lineX = textInfo[i].Offset;
 
                 if (textInfo[i].IsFirstLine)
                 {

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal double IncreaseEmulator
+		internal double Offset
 		{
 			get
 			{
