@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal double RemoveContext
+		internal double AvailableWidth
 		{
 			get
 			{

@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					widthLeft -= paragraphs[i].FirstLineIndent;
 				}
 
-				wrappedLines[wrappedLines.Count - 1].RemoveContext = widthLeft;
+				wrappedLines[wrappedLines.Count - 1].AvailableWidth = widthLeft;
 
 				isLineStart = true;
 
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 								widthLeft += paragraphs[i].FirstLineIndent;
 							}
 
-							wrappedLines[wrappedLines.Count - 1].RemoveContext = widthLeft;
+							wrappedLines[wrappedLines.Count - 1].AvailableWidth = widthLeft;
 						}
 
 						PdfFormattedTextBlock newFirstBlock = line.UnregisterBuilder[0];
@@ -533,7 +533,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				wrappedLines[i].Offset = WrappedLine.AllocateConfig(
 					wrappedLines[i], width);
 
-				widthLeft = wrappedLines[i].RemoveContext;
+				widthLeft = wrappedLines[i].AvailableWidth;
 
 				currentBlocks = wrappedLines[i].Blocks;
 
