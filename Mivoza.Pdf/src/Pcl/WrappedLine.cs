@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Pcl
 		/// right alignment. For example, width 200, left indent 10, content 100 and centred give 10
 		/// + (190-100)/2 = 55.
 		/// </summary>
-		internal static double AllocateConfig(WrappedLine line, double width)
+		internal static double ComputeOffset(WrappedLine line, double width)
 		{
 			double lineBulletWidth = line.Paragraph.Bullet != null && !line.IsFirstLine ? line.Paragraph.Bullet.Width : 0;
 			double lineWidth = width - line.Paragraph.LeftIndentation - line.Paragraph.RightIndentation - lineBulletWidth;

@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				// final blocks.
 				wrappedLines[i].ProcessPciture();
 
-				wrappedLines[i].Offset = WrappedLine.AllocateConfig(
+				wrappedLines[i].Offset = WrappedLine.ComputeOffset(
 					wrappedLines[i], width);
 
 				widthLeft = wrappedLines[i].AvailableWidth;
