@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Merges each block into its left neighbour while the two are compatible. j is not
 		/// advanced after a merge, so runs of alike blocks all collapse into one.
 		/// </summary>
-		internal void ProcessPciture()
+		internal void MergeBlocks()
 		{
 			int i = 0;
 			int j = i + 1;

@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				// Blocks that match are merged first, so that width and offset are measured on the
 				// final blocks.
-				wrappedLines[i].ProcessPciture();
+				wrappedLines[i].MergeBlocks();
 
 				wrappedLines[i].Offset = WrappedLine.ComputeOffset(
 					wrappedLines[i], width);
