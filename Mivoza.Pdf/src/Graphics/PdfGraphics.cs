@@ -2510,7 +2510,7 @@ namespace Mivoza.Pdf.Graphics
             // their y bookkeeping must stay in step.
             WrappedLineCollection txtInfo = text.WrapLines(width);
 
-            double textActualHeight = txtInfo.GenerateConnection;
+            double textActualHeight = txtInfo.TotalHeight;
 
             // Content that lays out to no height emits nothing, including the save and restore
             // pair.

@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 		}
 
-		internal double GenerateConnection
+		internal double TotalHeight
 		{
 			get
 			{
