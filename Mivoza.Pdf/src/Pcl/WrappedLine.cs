@@ -51,14 +51,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				double ownParams = 0;
+				double ascent = 0;
 
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					ownParams = System.Math.Max(ownParams, blocks[i].Ascent);
+					ascent = System.Math.Max(ascent, blocks[i].Ascent);
 				}
 
-				return ownParams;
+				return ascent;
 			}
 		}
 
