@@ -66,14 +66,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				double ownParams = 0;
+				double width = 0;
 
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					ownParams += blocks[i].Width;
+					width += blocks[i].Width;
 				}
 
-				return ownParams;
+				return width;
 			}
 		}
 
