@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 			this.size = this.bytes.Length;
 		}
 
-		internal int AttachPane(int index)
+		internal int Get(int index)
 		{
 			// Masked, so the value read back is 0..255.
 			return (this.bytes[index] & 0xff);
