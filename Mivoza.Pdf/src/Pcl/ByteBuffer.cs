@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
 			return (this.bytes[index] & 0xff);
 		}
 
-		internal void SplitProject(int index, int value)
+		internal void Set(int index, int value)
 		{
 			this.bytes[index] = (byte) value;
 		}
