@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Replaces the contents with a fresh copy of count bytes, dropping any earlier buffer.
 		/// </summary>
-		internal void SplitProject(byte[] source, int offset, int count)
+		internal void CopyFrom(byte[] source, int offset, int count)
 		{
 			this.bytes = new byte[count];
 			this.size = count;
