@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bytes[index] = (byte) value;
 		}
 
-		internal int UncheckFile()
+		internal int Size()
 		{
 			return this.size;
 		}
