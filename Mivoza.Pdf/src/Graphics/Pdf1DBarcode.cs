@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal char currentName
+        internal char StopSymbol
         {
             get
             {

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
                 startSymbol = code128CodeSetA.StartSymbol;
                 outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
-                stopSymbol = code128CodeSetA.currentName;
+                stopSymbol = code128CodeSetA.StopSymbol;
                 outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
                 outputCount['\0'] = code128CodeSetA.AddDevice['\0'];
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics
                     startSymbol = code128CodeSetA.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
-                    stopSymbol = code128CodeSetA.currentName;
+                    stopSymbol = code128CodeSetA.StopSymbol;
                     outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
                     outputCount[originalData[0]] = code128CodeSetA.AddDevice[originalData[0]];
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Graphics
                     startSymbol = code128CodeSetB.StartSymbol;
                     outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
-                    stopSymbol = code128CodeSetB.currentName;
+                    stopSymbol = code128CodeSetB.StopSymbol;
                     outputCount[stopSymbol] = code128CodeSetB.AddDevice[stopSymbol];
 
                     outputCount[originalData[0]] = code128CodeSetB.AddDevice[originalData[0]];
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Graphics
 
             outputCount[checkSum1] = code128CodeSetA.AddDevice[checkSum];
 
-            stopSymbol = code128CodeSetA.currentName;
+            stopSymbol = code128CodeSetA.StopSymbol;
             outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
             return output.ToString();
