@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double QuotePartition
+        internal double IntercharacterGapSize
         {
             get
             {
