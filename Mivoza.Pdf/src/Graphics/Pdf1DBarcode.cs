@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal string SaveMenu
+        internal string AllowedSymbols
         {
             get
             {

@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
             // here.
             if (originalData.Length == 1)
             {
-                if (code128CodeSetA.SaveMenu.IndexOf(originalData[0]) != -1)   //set A
+                if (code128CodeSetA.AllowedSymbols.IndexOf(originalData[0]) != -1)   //set A
                 {
                     // 103, 104 and 105 are the values of the set A, B and C start symbols, and
                     // they form the first term of the checksum.
@@ -216,8 +216,8 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Set B is preferred when both leading characters fit it. Set A is chosen only
                 // when both fit A but not both fit B.
-                if (code128CodeSetB.SaveMenu.IndexOf(originalData[0]) != -1
-                    && code128CodeSetB.SaveMenu.IndexOf(originalData[1]) != -1)
+                if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[0]) != -1
+                    && code128CodeSetB.AllowedSymbols.IndexOf(originalData[1]) != -1)
                 {
                     dataSetType = "B";
                     sum = 104;
@@ -241,8 +241,8 @@ namespace Mivoza.Pdf.Graphics
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
-                else if (code128CodeSetA.SaveMenu.IndexOf(originalData[0]) != -1
-                    && code128CodeSetA.SaveMenu.IndexOf(originalData[1]) != -1)
+                else if (code128CodeSetA.AllowedSymbols.IndexOf(originalData[0]) != -1
+                    && code128CodeSetA.AllowedSymbols.IndexOf(originalData[1]) != -1)
                 {
                     dataSetType = "A";
                     sum = 103;
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Graphics
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
-                else if (code128CodeSetB.SaveMenu.IndexOf(originalData[0]) != -1)
+                else if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[0]) != -1)
                 {
                     dataSetType = "B";
                     sum = 104;
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Graphics
                         continue;
                     }
 
-                    if (code128CodeSetA.SaveMenu.IndexOf(originalData[index]) != -1)
+                    if (code128CodeSetA.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
@@ -340,13 +340,13 @@ namespace Mivoza.Pdf.Graphics
                         weight++;
                         index++;
                     }
-                    else if (code128CodeSetB.SaveMenu.IndexOf(originalData[index]) != -1)
+                    else if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         // A switch to B happens only when the next character also needs B. A lone
                         // B character gets a single-character shift ('ô') instead, and the current
                         // set stays A.
                         if (index + 1 < originalData.Length
-                            && code128CodeSetB.SaveMenu.IndexOf(originalData[index + 1]) != -1)
+                            && code128CodeSetB.AllowedSymbols.IndexOf(originalData[index + 1]) != -1)
                         {
                             dataSetType = "B";
                             output.Append('û');
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
                         continue;
                     }
 
-                    if (code128CodeSetB.SaveMenu.IndexOf(originalData[index]) != -1)
+                    if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
@@ -406,12 +406,12 @@ namespace Mivoza.Pdf.Graphics
                         weight++;
                         index++;
                     }
-                    else if (code128CodeSetA.SaveMenu.IndexOf(originalData[index]) != -1)
+                    else if (code128CodeSetA.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         // A switch to A happens only when the next character also needs A.
                         // Otherwise a one-character shift is used, and the current set stays B.
                         if (index + 1 < originalData.Length
-                            && code128CodeSetA.SaveMenu.IndexOf(originalData[index + 1]) != -1)
+                            && code128CodeSetA.AllowedSymbols.IndexOf(originalData[index + 1]) != -1)
                         {
                             dataSetType = "A";
                             output.Append('ú');
@@ -458,8 +458,8 @@ namespace Mivoza.Pdf.Graphics
                         weight++;
                     }
                     else if (index + 1 < originalData.Length
-                        && code128CodeSetB.SaveMenu.IndexOf(originalData[index]) != -1
-                        && code128CodeSetB.SaveMenu.IndexOf(originalData[index + 1]) != -1)
+                        && code128CodeSetB.AllowedSymbols.IndexOf(originalData[index]) != -1
+                        && code128CodeSetB.AllowedSymbols.IndexOf(originalData[index + 1]) != -1)
                     {
                         dataSetType = "B";
                         output.Append('û');
@@ -470,8 +470,8 @@ namespace Mivoza.Pdf.Graphics
                         weight++;
                     }
                     else if (index + 1 < originalData.Length
-                        && code128CodeSetA.SaveMenu.IndexOf(originalData[index]) != -1
-                        && code128CodeSetA.SaveMenu.IndexOf(originalData[index]) != -1)
+                        && code128CodeSetA.AllowedSymbols.IndexOf(originalData[index]) != -1
+                        && code128CodeSetA.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         dataSetType = "A";
                         output.Append('ú');
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Graphics
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
-                    else if (code128CodeSetB.SaveMenu.IndexOf(originalData[index]) != -1)
+                    else if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[index]) != -1)
                     {
                         dataSetType = "B";
                         output.Append('û');
