@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
         protected char stopSymbol;
         protected double intercharacterGapSize;
         protected string allowedSymbols;
-        internal Dictionary<char, BarcodeSymbol> outputCount;
+        internal Dictionary<char, BarcodeSymbol> symbolTable;
 
         public Pdf1DBarcode()
         {
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = string.Empty;
-            outputCount = new Dictionary<char, BarcodeSymbol>();
+            symbolTable = new Dictionary<char, BarcodeSymbol>();
             barWidthReduction = 0;
 
             // Runs after the defaults above, so subclasses can override startSymbol, stopSymbol,
@@ -173,12 +173,12 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return outputCount;
+                return symbolTable;
             }
 
             set
             {
-                outputCount = value;
+                symbolTable = value;
             }
         }
 
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
         {
-            BarcodeSymbol symbol = outputCount[symbolChar];
+            BarcodeSymbol symbol = symbolTable[symbolChar];
             double currentRight = x;
 
             x += left;
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal virtual double ExtractPane(char symbolChar)
         {
-            BarcodeSymbol symbol = outputCount[symbolChar];
+            BarcodeSymbol symbol = symbolTable[symbolChar];
 
             if (symbol == null)
             {
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         protected char GetSymbolByValue(int checkValue)
         {
-            foreach (KeyValuePair<char, BarcodeSymbol> symbol in outputCount)
+            foreach (KeyValuePair<char, BarcodeSymbol> symbol in symbolTable)
             {
                 if (symbol.Value.UncheckFile == checkValue)
                     return symbol.Value.SplitProject;

@@ -23,21 +23,21 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789-";
             enableCheckSum = true;
 
-            outputCount['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 2 });     //N,N,N,N,W
-            outputCount['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 1, 1, 1, 2 });     //W,N,N,N,W
-            outputCount['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 1, 2 });     //N,W,N,N,W
-            outputCount['3'] = new BarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 1 });     //W,W,N,N,N
-            outputCount['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 2, 1, 2 });     //N,N,W,N,W
-            outputCount['5'] = new BarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 1 });     //W,N,W,N,N
-            outputCount['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });     //N,W,W,N,N
-            outputCount['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 2, 2 });     //N,N,N,W,W
-            outputCount['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });     //W,N,N,W,N
-            outputCount['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 1, 1 });     //W,N,N,N,N
+            symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 2 });     //N,N,N,N,W
+            symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 1, 1, 1, 2 });     //W,N,N,N,W
+            symbolTable['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 1, 2 });     //N,W,N,N,W
+            symbolTable['3'] = new BarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 1 });     //W,W,N,N,N
+            symbolTable['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 2, 1, 2 });     //N,N,W,N,W
+            symbolTable['5'] = new BarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 1 });     //W,N,W,N,N
+            symbolTable['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });     //N,W,W,N,N
+            symbolTable['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 2, 2 });     //N,N,N,W,W
+            symbolTable['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });     //W,N,N,W,N
+            symbolTable['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 1, 1 });     //W,N,N,N,N
             // '-' carries value 10, so every result of a modulo 11 sum (0 to 10) maps to a symbol.
-            outputCount['-'] = new BarcodeSymbol('-', 10, new byte[] { 1, 1, 2, 1, 1 });     //N,N,W,N,N
+            symbolTable['-'] = new BarcodeSymbol('-', 10, new byte[] { 1, 1, 2, 1, 1 });     //N,N,W,N,N
             // '*' shares value 0 with '0', so a check value of 0 resolves to whichever of the two
             // the dictionary enumerates first.
-            outputCount['*'] = new BarcodeSymbol('*', 0, new byte[] { 1, 1, 2, 2, 1 });     //N,N,W,W,N
+            symbolTable['*'] = new BarcodeSymbol('*', 0, new byte[] { 1, 1, 2, 2, 1 });     //N,N,W,W,N
         }
 
         protected internal override char[] GetCheckSumSymbols()
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
                         factor = 10;
                     }
 
-                    temp = outputCount[newData[i]];
+                    temp = symbolTable[newData[i]];
 
                     if (temp != null)
                     {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
                             j = 9;
                         }
 
-                        temp2 = outputCount[newData[i]];
+                        temp2 = symbolTable[newData[i]];
 
                         if (temp2 != null)
                         {

@@ -70,11 +70,11 @@ namespace Mivoza.Pdf.Graphics
                 string dataToEncode = GetDataToEncode(data);
 
                 //start symbol
-                BarcodeSymbol codeItem = outputCount[startSymbol];
+                BarcodeSymbol codeItem = symbolTable[startSymbol];
                 int sum = codeItem.UncheckFile;
                 for (int i = 0; i < dataToEncode.Length; i++)
                 {
-                    codeItem = outputCount[dataToEncode[i]];
+                    codeItem = symbolTable[dataToEncode[i]];
                     // Characters with no entry in outputCount add nothing to the sum and do not
                     // change the weights that follow.
                     if (codeItem != null)
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Clearing first means no symbols from an earlier run remain, so GetUniqueSymbol
             // starts from an empty map.
-            outputCount.Clear();
+            symbolTable.Clear();
 
             BarcodeSymbol codeItem = null;
             int sum = 0;
@@ -122,12 +122,12 @@ namespace Mivoza.Pdf.Graphics
             if (string.IsNullOrEmpty(originalData))
             {
                 startSymbol = code128CodeSetA.StartSymbol;
-                outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                 stopSymbol = code128CodeSetA.StopSymbol;
-                outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+                symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
-                outputCount['\0'] = code128CodeSetA.AddDevice['\0'];
+                symbolTable['\0'] = code128CodeSetA.AddDevice['\0'];
                 return "";
             }
 
@@ -142,12 +142,12 @@ namespace Mivoza.Pdf.Graphics
                     // they form the first term of the checksum.
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     stopSymbol = code128CodeSetA.StopSymbol;
-                    outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+                    symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
-                    outputCount[originalData[0]] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[originalData[0]] = code128CodeSetA.AddDevice[originalData[0]];
                     //sum
                     codeItem = code128CodeSetA.AddDevice[originalData[0]];
                     sum += codeItem.UncheckFile;
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
                     char check = code128CodeSetA.GetSymbolByValue(sum);
                     char checkKey = GetUniqueSymbol((char)sum);
                     checkSumOffset = checkKey - sum;
-                    outputCount[checkKey] = code128CodeSetA.AddDevice[check];
+                    symbolTable[checkKey] = code128CodeSetA.AddDevice[check];
 
                     return originalData;
                 }
@@ -164,12 +164,12 @@ namespace Mivoza.Pdf.Graphics
                 {
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     stopSymbol = code128CodeSetB.StopSymbol;
-                    outputCount[stopSymbol] = code128CodeSetB.AddDevice[stopSymbol];
+                    symbolTable[stopSymbol] = code128CodeSetB.AddDevice[stopSymbol];
 
-                    outputCount[originalData[0]] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[originalData[0]] = code128CodeSetB.AddDevice[originalData[0]];
                     //sum
                     codeItem = code128CodeSetB.AddDevice[originalData[0]];
                     sum += codeItem.UncheckFile;
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
                     char check = code128CodeSetB.GetSymbolByValue(sum);
                     char checkKey = GetUniqueSymbol((char)sum);
                     checkSumOffset = checkKey - sum;
-                    outputCount[checkKey] = code128CodeSetB.AddDevice[check];
+                    symbolTable[checkKey] = code128CodeSetB.AddDevice[check];
 
                     return originalData;
                 }
@@ -197,13 +197,13 @@ namespace Mivoza.Pdf.Graphics
                 dataSetType = "C";
                 sum = 105;
                 startSymbol = code128CodeSetC.StartSymbol;
-                outputCount[startSymbol] = code128CodeSetC.AddDevice[startSymbol];
+                symbolTable[startSymbol] = code128CodeSetC.AddDevice[startSymbol];
 
                 // Example: "42" gives (4)*10 + (2) = 42 as a set C value.
                 char temp = (char)((originalData[0] - '0') * 10 + (originalData[1] - '0'));
                 char image = GetUniqueSymbol(temp);
 
-                outputCount[image] = code128CodeSetC.AddDevice[temp];
+                symbolTable[image] = code128CodeSetC.AddDevice[temp];
 
                 output.Append(image);
                 index += 2;
@@ -222,14 +222,14 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "B";
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    outputCount[image] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[0]];
                     output.Append(image);
 
                     image = GetUniqueSymbol(originalData[1]);
-                    outputCount[image] = code128CodeSetB.AddDevice[originalData[1]];
+                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[1]];
                     output.Append(image);
 
                     index += 2;
@@ -247,13 +247,13 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "A";
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    outputCount[image] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[0]];
                     output.Append(image);
                     image = GetUniqueSymbol(originalData[1]);
-                    outputCount[image] = code128CodeSetA.AddDevice[originalData[1]];
+                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[1]];
                     output.Append(image);
 
                     index += 2;
@@ -270,10 +270,10 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "B";
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    outputCount[image] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[0]];
                     output.Append(image);
                     index++;
 
@@ -287,10 +287,10 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "A";
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    outputCount[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    outputCount[image] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[0]];
                     output.Append(image);
                     index++;
 
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "C";
                         output.Append('ü');
-                        outputCount['ü'] = code128CodeSetA.AddDevice['ü'];
+                        symbolTable['ü'] = code128CodeSetA.AddDevice['ü'];
                         //sum
                         codeItem = code128CodeSetA.AddDevice['ü'];
                         sum += codeItem.UncheckFile * weight;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        outputCount[temp] = code128CodeSetA.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetA.AddDevice[originalData[index]];
                         //sum
                         codeItem = code128CodeSetA.AddDevice[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             dataSetType = "B";
                             output.Append('û');
-                            outputCount['û'] = code128CodeSetA.AddDevice['û'];
+                            symbolTable['û'] = code128CodeSetA.AddDevice['û'];
                             //sum
                             codeItem = code128CodeSetA.AddDevice['û'];
                             sum += codeItem.UncheckFile * weight;
@@ -359,10 +359,10 @@ namespace Mivoza.Pdf.Graphics
                         }
 
                         output.Append('ô');
-                        outputCount['ô'] = code128CodeSetA.AddDevice['ô'];
+                        symbolTable['ô'] = code128CodeSetA.AddDevice['ô'];
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        outputCount[temp] = code128CodeSetB.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetB.AddDevice[originalData[index]];
                         //sum
                         codeItem = code128CodeSetA.AddDevice['ô'];
                         sum += codeItem.UncheckFile * weight;
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "C";
                         output.Append('ü');
-                        outputCount['ü'] = code128CodeSetB.AddDevice['ü'];
+                        symbolTable['ü'] = code128CodeSetB.AddDevice['ü'];
                         //sum
                         codeItem = code128CodeSetB.AddDevice['ü'];
                         sum += codeItem.UncheckFile * weight;
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        outputCount[temp] = code128CodeSetB.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetB.AddDevice[originalData[index]];
                         //sum
                         codeItem = code128CodeSetB.AddDevice[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             dataSetType = "A";
                             output.Append('ú');
-                            outputCount['ú'] = code128CodeSetB.AddDevice['ú'];
+                            symbolTable['ú'] = code128CodeSetB.AddDevice['ú'];
                             //sum
                             codeItem = code128CodeSetB.AddDevice['ú'];
                             sum += codeItem.UncheckFile * weight;
@@ -424,10 +424,10 @@ namespace Mivoza.Pdf.Graphics
                         }
 
                         output.Append('ô');
-                        outputCount['ô'] = code128CodeSetB.AddDevice['ô'];
+                        symbolTable['ô'] = code128CodeSetB.AddDevice['ô'];
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        outputCount[temp] = code128CodeSetA.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetA.AddDevice[originalData[index]];
                         //sum
                         codeItem = code128CodeSetB.AddDevice['ô'];
                         sum += codeItem.UncheckFile * weight;
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = (char)((originalData[index] - '0') * 10 + (originalData[index + 1] - '0'));
                         char image = GetUniqueSymbol(temp);
-                        outputCount[image] = code128CodeSetC.AddDevice[temp];
+                        symbolTable[image] = code128CodeSetC.AddDevice[temp];
                         output.Append(image);
                         index += 2;
                         //sum
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "B";
                         output.Append('û');
-                        outputCount['û'] = code128CodeSetC.AddDevice['û'];
+                        symbolTable['û'] = code128CodeSetC.AddDevice['û'];
                         //sum
                         codeItem = code128CodeSetC.AddDevice['û'];
                         sum += codeItem.UncheckFile * weight;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "A";
                         output.Append('ú');
-                        outputCount['ú'] = code128CodeSetC.AddDevice['ú'];
+                        symbolTable['ú'] = code128CodeSetC.AddDevice['ú'];
                         //sum
                         codeItem = code128CodeSetC.AddDevice['ú'];
                         sum += codeItem.UncheckFile * weight;
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "B";
                         output.Append('û');
-                        outputCount['û'] = code128CodeSetC.AddDevice['û'];
+                        symbolTable['û'] = code128CodeSetC.AddDevice['û'];
                         //sum
                         codeItem = code128CodeSetC.AddDevice['û'];
                         sum += codeItem.UncheckFile * weight;
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "A";
                         output.Append('ú');
-                        outputCount['ú'] = code128CodeSetC.AddDevice['ú'];
+                        symbolTable['ú'] = code128CodeSetC.AddDevice['ú'];
                         //sum
                         codeItem = code128CodeSetC.AddDevice['ú'];
                         sum += codeItem.UncheckFile * weight;
@@ -513,10 +513,10 @@ namespace Mivoza.Pdf.Graphics
             char checkSum1 = GetUniqueSymbol((char)sum);
             checkSumOffset = checkSum1 - sum;
 
-            outputCount[checkSum1] = code128CodeSetA.AddDevice[checkSum];
+            symbolTable[checkSum1] = code128CodeSetA.AddDevice[checkSum];
 
             stopSymbol = code128CodeSetA.StopSymbol;
-            outputCount[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+            symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
 
             return output.ToString();
         }
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         char GetUniqueSymbol(char symbol)
         {
-            while (outputCount.ContainsKey(symbol))
+            while (symbolTable.ContainsKey(symbol))
                 symbol += (char)256;
 
             return symbol;

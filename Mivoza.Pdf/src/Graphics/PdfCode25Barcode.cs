@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double ExtractPane(char optionsMap)
         {
-            BarcodeSymbol processType = outputCount[optionsMap];
+            BarcodeSymbol processType = symbolTable[optionsMap];
 
             if (processType == null)
                 return 0;
@@ -64,20 +64,20 @@ namespace Mivoza.Pdf.Graphics
 
             // In each table pattern 1 means narrow and 3 means wide; the actual wide width comes
             // from WideToNarrowRatio, not from the 3.
-            outputCount['0'] = new BarcodeSymbol('0', 0, new Byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
-            outputCount['1'] = new BarcodeSymbol('1', 1, new Byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
-            outputCount['2'] = new BarcodeSymbol('2', 2, new Byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
-            outputCount['3'] = new BarcodeSymbol('3', 3, new Byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
-            outputCount['4'] = new BarcodeSymbol('4', 4, new Byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
-            outputCount['5'] = new BarcodeSymbol('5', 5, new Byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
-            outputCount['6'] = new BarcodeSymbol('6', 6, new Byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
-            outputCount['7'] = new BarcodeSymbol('7', 7, new Byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
-            outputCount['8'] = new BarcodeSymbol('8', 8, new Byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
-            outputCount['9'] = new BarcodeSymbol('9', 9, new Byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
+            symbolTable['0'] = new BarcodeSymbol('0', 0, new Byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
+            symbolTable['1'] = new BarcodeSymbol('1', 1, new Byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
+            symbolTable['2'] = new BarcodeSymbol('2', 2, new Byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
+            symbolTable['3'] = new BarcodeSymbol('3', 3, new Byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
+            symbolTable['4'] = new BarcodeSymbol('4', 4, new Byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
+            symbolTable['5'] = new BarcodeSymbol('5', 5, new Byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
+            symbolTable['6'] = new BarcodeSymbol('6', 6, new Byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
+            symbolTable['7'] = new BarcodeSymbol('7', 7, new Byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
+            symbolTable['8'] = new BarcodeSymbol('8', 8, new Byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
+            symbolTable['9'] = new BarcodeSymbol('9', 9, new Byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
 
             // Start and stop have check value 0 and are drawn like data symbols, just shorter.
-            outputCount[startSymbol] = new BarcodeSymbol(startSymbol, 0, new Byte[] { 3, 1, 3, 1, 1 });
-            outputCount[stopSymbol] = new BarcodeSymbol(stopSymbol, 0, new Byte[] { 3, 1, 1, 1, 3 });
+            symbolTable[startSymbol] = new BarcodeSymbol(startSymbol, 0, new Byte[] { 3, 1, 3, 1, 1 });
+            symbolTable[stopSymbol] = new BarcodeSymbol(stopSymbol, 0, new Byte[] { 3, 1, 1, 1, 3 });
         }
 
         internal protected override char[] GetCheckSumSymbols()
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double DrawSymbol(char optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
         {
-            BarcodeSymbol processType = outputCount[optionsMap];
+            BarcodeSymbol processType = symbolTable[optionsMap];
 
             double originalMotorPosition = currentWrapper;
 

@@ -44,41 +44,41 @@ namespace Mivoza.Pdf.Graphics
 			{ 8 };
 			showCheckSum = true;
 
-			outputCount ['0'] = new BarcodeSymbol ('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
-			outputCount ['1'] = new BarcodeSymbol ('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
-			outputCount ['2'] = new BarcodeSymbol ('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
-			outputCount ['3'] = new BarcodeSymbol ('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
-			outputCount ['4'] = new BarcodeSymbol ('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
-			outputCount ['5'] = new BarcodeSymbol ('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
-			outputCount ['6'] = new BarcodeSymbol ('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
-			outputCount ['7'] = new BarcodeSymbol ('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
-			outputCount ['8'] = new BarcodeSymbol ('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
-			outputCount ['9'] = new BarcodeSymbol ('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
-			outputCount ['B'] = new BarcodeSymbol ('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
-			outputCount ['C'] = new BarcodeSymbol ('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
-			outputCount ['D'] = new BarcodeSymbol ('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
-			outputCount ['F'] = new BarcodeSymbol ('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
-			outputCount ['G'] = new BarcodeSymbol ('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
-			outputCount ['H'] = new BarcodeSymbol ('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
-			outputCount ['J'] = new BarcodeSymbol ('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
-			outputCount ['K'] = new BarcodeSymbol ('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
-			outputCount ['L'] = new BarcodeSymbol ('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
-			outputCount ['M'] = new BarcodeSymbol ('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
-			outputCount ['N'] = new BarcodeSymbol ('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
-			outputCount ['P'] = new BarcodeSymbol ('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
-			outputCount ['Q'] = new BarcodeSymbol ('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
-			outputCount ['R'] = new BarcodeSymbol ('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
-			outputCount ['S'] = new BarcodeSymbol ('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
-			outputCount ['T'] = new BarcodeSymbol ('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
-			outputCount ['U'] = new BarcodeSymbol ('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
-			outputCount ['V'] = new BarcodeSymbol ('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
-			outputCount ['W'] = new BarcodeSymbol ('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
-			outputCount ['X'] = new BarcodeSymbol ('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
-			outputCount ['Y'] = new BarcodeSymbol ('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
-			outputCount ['Z'] = new BarcodeSymbol ('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+			symbolTable ['0'] = new BarcodeSymbol ('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+			symbolTable ['1'] = new BarcodeSymbol ('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+			symbolTable ['2'] = new BarcodeSymbol ('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+			symbolTable ['3'] = new BarcodeSymbol ('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+			symbolTable ['4'] = new BarcodeSymbol ('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+			symbolTable ['5'] = new BarcodeSymbol ('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+			symbolTable ['6'] = new BarcodeSymbol ('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+			symbolTable ['7'] = new BarcodeSymbol ('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+			symbolTable ['8'] = new BarcodeSymbol ('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+			symbolTable ['9'] = new BarcodeSymbol ('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+			symbolTable ['B'] = new BarcodeSymbol ('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+			symbolTable ['C'] = new BarcodeSymbol ('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+			symbolTable ['D'] = new BarcodeSymbol ('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+			symbolTable ['F'] = new BarcodeSymbol ('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+			symbolTable ['G'] = new BarcodeSymbol ('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+			symbolTable ['H'] = new BarcodeSymbol ('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+			symbolTable ['J'] = new BarcodeSymbol ('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+			symbolTable ['K'] = new BarcodeSymbol ('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+			symbolTable ['L'] = new BarcodeSymbol ('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+			symbolTable ['M'] = new BarcodeSymbol ('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+			symbolTable ['N'] = new BarcodeSymbol ('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+			symbolTable ['P'] = new BarcodeSymbol ('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+			symbolTable ['Q'] = new BarcodeSymbol ('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+			symbolTable ['R'] = new BarcodeSymbol ('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+			symbolTable ['S'] = new BarcodeSymbol ('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+			symbolTable ['T'] = new BarcodeSymbol ('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+			symbolTable ['U'] = new BarcodeSymbol ('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+			symbolTable ['V'] = new BarcodeSymbol ('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+			symbolTable ['W'] = new BarcodeSymbol ('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+			symbolTable ['X'] = new BarcodeSymbol ('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+			symbolTable ['Y'] = new BarcodeSymbol ('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+			symbolTable ['Z'] = new BarcodeSymbol ('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
 			// The start/stop symbol '*' is only used as a frame and is never produced by the
 			// base-32 conversion.
-			outputCount ['*'] = new BarcodeSymbol ('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+			symbolTable ['*'] = new BarcodeSymbol ('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
 		}
 
 		/// <summary>

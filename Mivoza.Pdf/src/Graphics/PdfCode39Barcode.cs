@@ -67,9 +67,9 @@ namespace Mivoza.Pdf.Graphics
             builtRatio = wideToNarrowRatio;
             for (int i = 0; i < Symbols.Length; i++)
             {
-                outputCount[Symbols[i]] = new BarcodeSymbol(Symbols[i], i, Bars(Patterns[i]));
+                symbolTable[Symbols[i]] = new BarcodeSymbol(Symbols[i], i, Bars(Patterns[i]));
             }
-            outputCount['*'] = new BarcodeSymbol('*', -1, Bars("010010100"));
+            symbolTable['*'] = new BarcodeSymbol('*', -1, Bars("010010100"));
         }
 
         /// <summary>

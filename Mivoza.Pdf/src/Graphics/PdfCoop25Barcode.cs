@@ -24,20 +24,20 @@ namespace Mivoza.Pdf.Graphics
 
             // Each digit has five elements with exactly two wide (2) and three narrow (1). Any new
             // or edited pattern must keep that count.
-            outputCount['0'] = new BarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-            outputCount['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-            outputCount['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-            outputCount['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-            outputCount['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-            outputCount['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-            outputCount['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            outputCount['7'] = new BarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-            outputCount['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            outputCount['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+            symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+            symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+            symbolTable['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+            symbolTable['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+            symbolTable['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+            symbolTable['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+            symbolTable['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            symbolTable['7'] = new BarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+            symbolTable['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            symbolTable['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
             // Start and stop marks have only three elements, with a different arrangement of wide
             // and narrow.
-            outputCount[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 2, 1, 2 }); //start
-            outputCount[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 1, 2, 2 }); //stop
+            symbolTable[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 2, 1, 2 }); //start
+            symbolTable[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 1, 2, 2 }); //stop
         }
     }
 }

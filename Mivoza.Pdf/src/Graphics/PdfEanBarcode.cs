@@ -71,13 +71,13 @@ namespace Mivoza.Pdf.Graphics
                 {
                     w[i] = (byte)(Widths[digit][i] - '0');
                 }
-                outputCount[(char)('0' + digit)] = new BarcodeSymbol((char)('0' + digit), digit, new byte[] { 0, w[0], w[1], w[2], w[3] });
-                outputCount[(char)('a' + digit)] = new BarcodeSymbol((char)('a' + digit), digit + 10, new byte[] { 0, w[3], w[2], w[1], w[0] });
-                outputCount[(char)('A' + digit)] = new BarcodeSymbol((char)('A' + digit), digit + 20, new byte[] { w[0], w[1], w[2], w[3] });
+                symbolTable[(char)('0' + digit)] = new BarcodeSymbol((char)('0' + digit), digit, new byte[] { 0, w[0], w[1], w[2], w[3] });
+                symbolTable[(char)('a' + digit)] = new BarcodeSymbol((char)('a' + digit), digit + 10, new byte[] { 0, w[3], w[2], w[1], w[0] });
+                symbolTable[(char)('A' + digit)] = new BarcodeSymbol((char)('A' + digit), digit + 20, new byte[] { w[0], w[1], w[2], w[3] });
             }
-            outputCount['['] = new BarcodeSymbol('[', 30, new byte[] { 1, 1, 1 });
-            outputCount[']'] = new BarcodeSymbol(']', 31, new byte[] { 1, 1, 1 });
-            outputCount['|'] = new BarcodeSymbol('|', 32, new byte[] { 0, 1, 1, 1, 1, 1 });
+            symbolTable['['] = new BarcodeSymbol('[', 30, new byte[] { 1, 1, 1 });
+            symbolTable[']'] = new BarcodeSymbol(']', 31, new byte[] { 1, 1, 1 });
+            symbolTable['|'] = new BarcodeSymbol('|', 32, new byte[] { 0, 1, 1, 1, 1, 1 });
         }
 
         /// <summary>

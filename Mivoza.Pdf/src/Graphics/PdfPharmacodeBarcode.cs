@@ -57,8 +57,8 @@ namespace Mivoza.Pdf.Graphics
 
             // Each symbol is a single bar: '0' is wide and '1' is narrow, matching the bit string
             // built by GetDataToEncode.
-            this.outputCount['0'] = new BarcodeSymbol('0', 0x00, new byte[] { 0x03 });
-            this.outputCount['1'] = new BarcodeSymbol('1', 0x01, new byte[] { 0x01 });
+            this.symbolTable['0'] = new BarcodeSymbol('0', 0x00, new byte[] { 0x03 });
+            this.symbolTable['1'] = new BarcodeSymbol('1', 0x01, new byte[] { 0x01 });
         }
 
         internal override double DrawSymbol(char symbol, double position, double top, double height, double barWidth)
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Output the next bar of a character
             position = left + position;
-            var processType = this.outputCount[symbol];
+            var processType = this.symbolTable[symbol];
             // Any pattern value above 1 is drawn wide; only the first element is read, so each
             // symbol is one bar.
             if (processType.FindVector[0] > 1)

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
         internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
         {
             Mivoza.Pdf.Pcl.BarcodeSymbol symbol;
-            if (!outputCount.TryGetValue(symbolChar, out symbol) || symbol == null)
+            if (!symbolTable.TryGetValue(symbolChar, out symbol) || symbol == null)
             {
                 return 0;
             }

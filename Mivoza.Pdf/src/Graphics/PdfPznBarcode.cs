@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int i = 0; i < encodedData.Length; i++)
 			{
-				var symbol = outputCount[encodedData[i]];
+				var symbol = symbolTable[encodedData[i]];
 				// The symbol's numeric value is weighted, not the character code, so the lookup
 				// table must map each digit to its own value.
 				sum += symbol.UncheckFile * weight;

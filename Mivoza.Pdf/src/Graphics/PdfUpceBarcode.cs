@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
 			parityPatterns[18] = new byte[] { 0, 16, 0, 16, 16, 0 };
 			parityPatterns[19] = new byte[] { 0, 16, 16, 0, 16, 0 };
 			// This entry sets the six-digit guard pattern used by this barcode.
-			outputCount['ÿ'] = new BarcodeSymbol('ÿ', 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
+			symbolTable['ÿ'] = new BarcodeSymbol('ÿ', 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
 		}
 
 		/// <summary>

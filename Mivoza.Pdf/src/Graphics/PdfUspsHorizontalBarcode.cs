@@ -39,8 +39,8 @@ namespace Mivoza.Pdf.Graphics
 			xDimension = 9;
 			yDimension = 72;
 			intercharacterGapSize = 0;
-			outputCount['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1 });
-			outputCount['E'] = new BarcodeSymbol('E', 1, new byte[] { 1 });
+			symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1 });
+			symbolTable['E'] = new BarcodeSymbol('E', 1, new byte[] { 1 });
 		}
 		/// <summary>
 		/// Gets the actual width of the barcode.
