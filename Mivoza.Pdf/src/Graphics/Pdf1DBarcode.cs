@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal Dictionary<char, BarcodeSymbol> AddDevice
+        internal Dictionary<char, BarcodeSymbol> SymbolTable
         {
             get
             {

@@ -122,12 +122,12 @@ namespace Mivoza.Pdf.Graphics
             if (string.IsNullOrEmpty(originalData))
             {
                 startSymbol = code128CodeSetA.StartSymbol;
-                symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                symbolTable[startSymbol] = code128CodeSetA.SymbolTable[startSymbol];
 
                 stopSymbol = code128CodeSetA.StopSymbol;
-                symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+                symbolTable[stopSymbol] = code128CodeSetA.SymbolTable[stopSymbol];
 
-                symbolTable['\0'] = code128CodeSetA.AddDevice['\0'];
+                symbolTable['\0'] = code128CodeSetA.SymbolTable['\0'];
                 return "";
             }
 
@@ -142,21 +142,21 @@ namespace Mivoza.Pdf.Graphics
                     // they form the first term of the checksum.
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.SymbolTable[startSymbol];
 
                     stopSymbol = code128CodeSetA.StopSymbol;
-                    symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+                    symbolTable[stopSymbol] = code128CodeSetA.SymbolTable[stopSymbol];
 
-                    symbolTable[originalData[0]] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[originalData[0]] = code128CodeSetA.SymbolTable[originalData[0]];
                     //sum
-                    codeItem = code128CodeSetA.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetA.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile;
 
                     sum %= 103;
                     char check = code128CodeSetA.GetSymbolByValue(sum);
                     char checkKey = GetUniqueSymbol((char)sum);
                     checkSumOffset = checkKey - sum;
-                    symbolTable[checkKey] = code128CodeSetA.AddDevice[check];
+                    symbolTable[checkKey] = code128CodeSetA.SymbolTable[check];
 
                     return originalData;
                 }
@@ -164,21 +164,21 @@ namespace Mivoza.Pdf.Graphics
                 {
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.SymbolTable[startSymbol];
 
                     stopSymbol = code128CodeSetB.StopSymbol;
-                    symbolTable[stopSymbol] = code128CodeSetB.AddDevice[stopSymbol];
+                    symbolTable[stopSymbol] = code128CodeSetB.SymbolTable[stopSymbol];
 
-                    symbolTable[originalData[0]] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[originalData[0]] = code128CodeSetB.SymbolTable[originalData[0]];
                     //sum
-                    codeItem = code128CodeSetB.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetB.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile;
 
                     sum %= 103;
                     char check = code128CodeSetB.GetSymbolByValue(sum);
                     char checkKey = GetUniqueSymbol((char)sum);
                     checkSumOffset = checkKey - sum;
-                    symbolTable[checkKey] = code128CodeSetB.AddDevice[check];
+                    symbolTable[checkKey] = code128CodeSetB.SymbolTable[check];
 
                     return originalData;
                 }
@@ -197,18 +197,18 @@ namespace Mivoza.Pdf.Graphics
                 dataSetType = "C";
                 sum = 105;
                 startSymbol = code128CodeSetC.StartSymbol;
-                symbolTable[startSymbol] = code128CodeSetC.AddDevice[startSymbol];
+                symbolTable[startSymbol] = code128CodeSetC.SymbolTable[startSymbol];
 
                 // Example: "42" gives (4)*10 + (2) = 42 as a set C value.
                 char temp = (char)((originalData[0] - '0') * 10 + (originalData[1] - '0'));
                 char image = GetUniqueSymbol(temp);
 
-                symbolTable[image] = code128CodeSetC.AddDevice[temp];
+                symbolTable[image] = code128CodeSetC.SymbolTable[temp];
 
                 output.Append(image);
                 index += 2;
                 //sum
-                codeItem = code128CodeSetC.AddDevice[temp];
+                codeItem = code128CodeSetC.SymbolTable[temp];
                 sum += codeItem.UncheckFile * weight;
                 weight++;
             }
@@ -222,22 +222,22 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "B";
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.SymbolTable[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetB.SymbolTable[originalData[0]];
                     output.Append(image);
 
                     image = GetUniqueSymbol(originalData[1]);
-                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[1]];
+                    symbolTable[image] = code128CodeSetB.SymbolTable[originalData[1]];
                     output.Append(image);
 
                     index += 2;
                     //sum
-                    codeItem = code128CodeSetB.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetB.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
-                    codeItem = code128CodeSetB.AddDevice[originalData[1]];
+                    codeItem = code128CodeSetB.SymbolTable[originalData[1]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
@@ -247,21 +247,21 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "A";
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.SymbolTable[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetA.SymbolTable[originalData[0]];
                     output.Append(image);
                     image = GetUniqueSymbol(originalData[1]);
-                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[1]];
+                    symbolTable[image] = code128CodeSetA.SymbolTable[originalData[1]];
                     output.Append(image);
 
                     index += 2;
                     //sum
-                    codeItem = code128CodeSetA.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetA.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
-                    codeItem = code128CodeSetA.AddDevice[originalData[1]];
+                    codeItem = code128CodeSetA.SymbolTable[originalData[1]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
@@ -270,15 +270,15 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "B";
                     sum = 104;
                     startSymbol = code128CodeSetB.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetB.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetB.SymbolTable[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    symbolTable[image] = code128CodeSetB.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetB.SymbolTable[originalData[0]];
                     output.Append(image);
                     index++;
 
                     //sum
-                    codeItem = code128CodeSetB.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetB.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
@@ -287,15 +287,15 @@ namespace Mivoza.Pdf.Graphics
                     dataSetType = "A";
                     sum = 103;
                     startSymbol = code128CodeSetA.StartSymbol;
-                    symbolTable[startSymbol] = code128CodeSetA.AddDevice[startSymbol];
+                    symbolTable[startSymbol] = code128CodeSetA.SymbolTable[startSymbol];
 
                     char image = GetUniqueSymbol(originalData[0]);
-                    symbolTable[image] = code128CodeSetA.AddDevice[originalData[0]];
+                    symbolTable[image] = code128CodeSetA.SymbolTable[originalData[0]];
                     output.Append(image);
                     index++;
 
                     //sum
-                    codeItem = code128CodeSetA.AddDevice[originalData[0]];
+                    codeItem = code128CodeSetA.SymbolTable[originalData[0]];
                     sum += codeItem.UncheckFile * weight;
                     weight++;
                 }
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "C";
                         output.Append('ü');
-                        symbolTable['ü'] = code128CodeSetA.AddDevice['ü'];
+                        symbolTable['ü'] = code128CodeSetA.SymbolTable['ü'];
                         //sum
-                        codeItem = code128CodeSetA.AddDevice['ü'];
+                        codeItem = code128CodeSetA.SymbolTable['ü'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         continue;
@@ -333,9 +333,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        symbolTable[temp] = code128CodeSetA.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetA.SymbolTable[originalData[index]];
                         //sum
-                        codeItem = code128CodeSetA.AddDevice[originalData[index]];
+                        codeItem = code128CodeSetA.SymbolTable[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         index++;
@@ -350,24 +350,24 @@ namespace Mivoza.Pdf.Graphics
                         {
                             dataSetType = "B";
                             output.Append('û');
-                            symbolTable['û'] = code128CodeSetA.AddDevice['û'];
+                            symbolTable['û'] = code128CodeSetA.SymbolTable['û'];
                             //sum
-                            codeItem = code128CodeSetA.AddDevice['û'];
+                            codeItem = code128CodeSetA.SymbolTable['û'];
                             sum += codeItem.UncheckFile * weight;
                             weight++;
                             continue;
                         }
 
                         output.Append('ô');
-                        symbolTable['ô'] = code128CodeSetA.AddDevice['ô'];
+                        symbolTable['ô'] = code128CodeSetA.SymbolTable['ô'];
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        symbolTable[temp] = code128CodeSetB.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetB.SymbolTable[originalData[index]];
                         //sum
-                        codeItem = code128CodeSetA.AddDevice['ô'];
+                        codeItem = code128CodeSetA.SymbolTable['ô'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
-                        codeItem = code128CodeSetB.AddDevice[originalData[index]];
+                        codeItem = code128CodeSetB.SymbolTable[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         index++;
@@ -387,9 +387,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "C";
                         output.Append('ü');
-                        symbolTable['ü'] = code128CodeSetB.AddDevice['ü'];
+                        symbolTable['ü'] = code128CodeSetB.SymbolTable['ü'];
                         //sum
-                        codeItem = code128CodeSetB.AddDevice['ü'];
+                        codeItem = code128CodeSetB.SymbolTable['ü'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         continue;
@@ -399,9 +399,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        symbolTable[temp] = code128CodeSetB.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetB.SymbolTable[originalData[index]];
                         //sum
-                        codeItem = code128CodeSetB.AddDevice[originalData[index]];
+                        codeItem = code128CodeSetB.SymbolTable[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         index++;
@@ -415,24 +415,24 @@ namespace Mivoza.Pdf.Graphics
                         {
                             dataSetType = "A";
                             output.Append('ú');
-                            symbolTable['ú'] = code128CodeSetB.AddDevice['ú'];
+                            symbolTable['ú'] = code128CodeSetB.SymbolTable['ú'];
                             //sum
-                            codeItem = code128CodeSetB.AddDevice['ú'];
+                            codeItem = code128CodeSetB.SymbolTable['ú'];
                             sum += codeItem.UncheckFile * weight;
                             weight++;
                             continue;
                         }
 
                         output.Append('ô');
-                        symbolTable['ô'] = code128CodeSetB.AddDevice['ô'];
+                        symbolTable['ô'] = code128CodeSetB.SymbolTable['ô'];
                         char temp = GetUniqueSymbol(originalData[index]);
                         output.Append(temp);
-                        symbolTable[temp] = code128CodeSetA.AddDevice[originalData[index]];
+                        symbolTable[temp] = code128CodeSetA.SymbolTable[originalData[index]];
                         //sum
-                        codeItem = code128CodeSetB.AddDevice['ô'];
+                        codeItem = code128CodeSetB.SymbolTable['ô'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
-                        codeItem = code128CodeSetA.AddDevice[originalData[index]];
+                        codeItem = code128CodeSetA.SymbolTable[originalData[index]];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                         index++;
@@ -449,11 +449,11 @@ namespace Mivoza.Pdf.Graphics
                     {
                         char temp = (char)((originalData[index] - '0') * 10 + (originalData[index + 1] - '0'));
                         char image = GetUniqueSymbol(temp);
-                        symbolTable[image] = code128CodeSetC.AddDevice[temp];
+                        symbolTable[image] = code128CodeSetC.SymbolTable[temp];
                         output.Append(image);
                         index += 2;
                         //sum
-                        codeItem = code128CodeSetC.AddDevice[temp];
+                        codeItem = code128CodeSetC.SymbolTable[temp];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
@@ -463,9 +463,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "B";
                         output.Append('û');
-                        symbolTable['û'] = code128CodeSetC.AddDevice['û'];
+                        symbolTable['û'] = code128CodeSetC.SymbolTable['û'];
                         //sum
-                        codeItem = code128CodeSetC.AddDevice['û'];
+                        codeItem = code128CodeSetC.SymbolTable['û'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
@@ -475,9 +475,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "A";
                         output.Append('ú');
-                        symbolTable['ú'] = code128CodeSetC.AddDevice['ú'];
+                        symbolTable['ú'] = code128CodeSetC.SymbolTable['ú'];
                         //sum
-                        codeItem = code128CodeSetC.AddDevice['ú'];
+                        codeItem = code128CodeSetC.SymbolTable['ú'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
@@ -485,9 +485,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "B";
                         output.Append('û');
-                        symbolTable['û'] = code128CodeSetC.AddDevice['û'];
+                        symbolTable['û'] = code128CodeSetC.SymbolTable['û'];
                         //sum
-                        codeItem = code128CodeSetC.AddDevice['û'];
+                        codeItem = code128CodeSetC.SymbolTable['û'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
@@ -495,9 +495,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataSetType = "A";
                         output.Append('ú');
-                        symbolTable['ú'] = code128CodeSetC.AddDevice['ú'];
+                        symbolTable['ú'] = code128CodeSetC.SymbolTable['ú'];
                         //sum
-                        codeItem = code128CodeSetC.AddDevice['ú'];
+                        codeItem = code128CodeSetC.SymbolTable['ú'];
                         sum += codeItem.UncheckFile * weight;
                         weight++;
                     }
@@ -513,10 +513,10 @@ namespace Mivoza.Pdf.Graphics
             char checkSum1 = GetUniqueSymbol((char)sum);
             checkSumOffset = checkSum1 - sum;
 
-            symbolTable[checkSum1] = code128CodeSetA.AddDevice[checkSum];
+            symbolTable[checkSum1] = code128CodeSetA.SymbolTable[checkSum];
 
             stopSymbol = code128CodeSetA.StopSymbol;
-            symbolTable[stopSymbol] = code128CodeSetA.AddDevice[stopSymbol];
+            symbolTable[stopSymbol] = code128CodeSetA.SymbolTable[stopSymbol];
 
             return output.ToString();
         }
