@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Graphics
             return x - left - currentRight;
         }
 
-        internal virtual double ExtractPane(char symbolChar)
+        internal virtual double GetSymbolWidth(char symbolChar)
         {
             BarcodeSymbol symbol = symbolTable[symbolChar];
 
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < symbols.Length; i++)
             {
-                barCount += ExtractPane(symbols[i]);
+                barCount += GetSymbolWidth(symbols[i]);
                 if (i != symbols.Length - 1)
                     barCount += intercharacterGapSize;
             }

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Width of one symbol at the current ratio; zero for chars not in the table.
         /// </summary>
-        internal override double ExtractPane(char optionsMap)
+        internal override double GetSymbolWidth(char optionsMap)
         {
             BarcodeSymbol processType = symbolTable[optionsMap];
 
