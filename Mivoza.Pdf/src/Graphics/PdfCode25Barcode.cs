@@ -43,14 +43,14 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Width of one symbol at the current ratio; zero for chars not in the table.
         /// </summary>
-        internal override double GetSymbolWidth(char optionsMap)
+        internal override double GetSymbolWidth(char symbolChar)
         {
-            BarcodeSymbol processType = symbolTable[optionsMap];
+            BarcodeSymbol symbol = symbolTable[symbolChar];
 
-            if (processType == null)
+            if (symbol == null)
                 return 0;
 
-            return processType.AttachPane(wideToNarrowRatio);
+            return symbol.AttachPane(wideToNarrowRatio);
         }
 
         protected override void Initialize()
