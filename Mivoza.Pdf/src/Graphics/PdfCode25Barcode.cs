@@ -122,55 +122,55 @@ namespace Mivoza.Pdf.Graphics
         /// Draws one symbol starting at currentWrapper and returns the width it took, with the left
         /// offset excluded.
         /// </summary>
-        internal override double DrawSymbol(char optionsMap, double currentWrapper, double namesMap, double rootName, double nameInitialized)
+        internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
         {
-            BarcodeSymbol processType = symbolTable[optionsMap];
+            BarcodeSymbol symbol = symbolTable[symbolChar];
 
-            double originalMotorPosition = currentWrapper;
+            double startX = x;
 
             // Applies the left offset before drawing; it is taken out again from the returned
             // width.
-            currentWrapper += left;
+            x += left;
 
-            if (processType != null)
+            if (symbol != null)
             {
-                for (int j = 0; j < processType.FindVector.Length; j++)
+                for (int j = 0; j < symbol.FindVector.Length; j++)
                 {
                     if (j % 2 == 0) // bar
                     {
                         // Any pattern value above 1 counts as wide, so the table needs only two
                         // distinct widths.
-                        if (processType.FindVector[j] > 1) // wide
+                        if (symbol.FindVector[j] > 1) // wide
                         {
                             // Each bar is narrowed by barWidthReduction and centred by half of it,
                             // but the position still moves on by the full width, so reduction
                             // never shifts later bars.
-                            this.drawer.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized * wideToNarrowRatio - barWidthReduction, rootName, barColor);
-                            currentWrapper += nameInitialized * wideToNarrowRatio;
+                            this.drawer.FillRectangle(x + barWidthReduction / 2, y, moduleWidth * wideToNarrowRatio - barWidthReduction, height, barColor);
+                            x += moduleWidth * wideToNarrowRatio;
                         }
                         else // narrow
                         {
-                            this.drawer.FillRectangle(currentWrapper + barWidthReduction / 2, namesMap, nameInitialized - barWidthReduction, rootName, barColor);
-                            currentWrapper += nameInitialized;
+                            this.drawer.FillRectangle(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
+                            x += moduleWidth;
                         }
                     }
                     else // blank
                     {
                         // Spaces draw nothing and only move the position along.
-                        if (processType.FindVector[j] > 1) // wide
+                        if (symbol.FindVector[j] > 1) // wide
                         {
-                            currentWrapper += nameInitialized * wideToNarrowRatio;
+                            x += moduleWidth * wideToNarrowRatio;
                         }
                         else // narrow
                         {
-                            currentWrapper += nameInitialized;
+                            x += moduleWidth;
                         }
 
                     }
                 }
             }
 
-            return currentWrapper - left - originalMotorPosition;
+            return x - left - startX;
         }
     }
 }
