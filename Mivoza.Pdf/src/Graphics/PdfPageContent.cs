@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Creates a new instance of the PdfPageContent class.
         /// </summary>
-        internal PdfPageContent(PdfCosDictionary optionsMap)
+        internal PdfPageContent(PdfCosDictionary pageDictionary)
             : base(new PdfCosStream())
         {
             // The random suffix gives each page form its own name, so two forms built from pages
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
             string uniqueSuffix = Guid.NewGuid().ToString("N").ToUpper();
             ContentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
             ContentStreamContainer[PdfNames.Name] = new PdfCosName("/PageContent_" + uniqueSuffix);
-            RegisterNetwork(optionsMap); 
+            RegisterNetwork(pageDictionary); 
         }
 
         /// <summary>
