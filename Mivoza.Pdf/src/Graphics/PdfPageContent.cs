@@ -22,132 +22,132 @@ namespace Mivoza.Pdf.Graphics
             string uniqueSuffix = Guid.NewGuid().ToString("N").ToUpper();
             ContentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
             ContentStreamContainer[PdfNames.Name] = new PdfCosName("/PageContent_" + uniqueSuffix);
-            RegisterNetwork(pageDictionary); 
+            BuildFromPage(pageDictionary); 
         }
 
         /// <summary>
         /// Builds the form stream from the page dictionary.
         /// </summary>
-        /// <param name="optionsMap">The page dictionary.</param>
-        private void RegisterNetwork(PdfCosDictionary optionsMap)
+        /// <param name="pageDictionary">The page dictionary.</param>
+        private void BuildFromPage(PdfCosDictionary pageDictionary)
         {
-            PdfCosArray dictionary = null;
-            PdfCosStream textureWithCover = optionsMap[PdfNames.Contents] as PdfCosStream;
+            PdfCosArray contentStreams = null;
+            PdfCosStream contentStream = pageDictionary[PdfNames.Contents] as PdfCosStream;
 
             // /Contents may be a single stream or an array of streams; both are normalised to an
             // array so the code below handles one shape.
-            if (textureWithCover == null)
+            if (contentStream == null)
             {
-                dictionary = optionsMap[PdfNames.Contents] as PdfCosArray;
+                contentStreams = pageDictionary[PdfNames.Contents] as PdfCosArray;
 
-                if (dictionary == null)
+                if (contentStreams == null)
                 {
-                    dictionary = new PdfCosArray();
+                    contentStreams = new PdfCosArray();
                 }
             }
             else
             {
-                dictionary = new PdfCosArray();
-                dictionary.Add(textureWithCover);
+                contentStreams = new PdfCosArray();
+                contentStreams.Add(contentStream);
             }
 
-            PdfCosArray firstSpeed = optionsMap[PdfNames.MediaBox] as PdfCosArray;
-            PdfCosArray body = optionsMap[PdfNames.CropBox] as PdfCosArray;
+            PdfCosArray mediaBox = pageDictionary[PdfNames.MediaBox] as PdfCosArray;
+            PdfCosArray cropBox = pageDictionary[PdfNames.CropBox] as PdfCosArray;
 
             // A page without /CropBox falls back to /MediaBox, so the visible area is the whole
             // media box.
-            if (body == null)
+            if (cropBox == null)
             {
-                body = firstSpeed;
+                cropBox = mediaBox;
             }
 
-            double[] lowerLeftX = new double[4];
+            double[] bbox = new double[4];
             double[] matrixArray = null;
 
             // content stream container //
-            PdfCosStream excerpt = ContentStreamContainer as PdfCosStream;
-            excerpt[PdfNames.Type] = PdfNames.XObject;
-            excerpt[PdfNames.Subtype] = PdfNames.Form;
-            excerpt[PdfNames.BBox] = body;
+            PdfCosStream formStream = ContentStreamContainer as PdfCosStream;
+            formStream[PdfNames.Type] = PdfNames.XObject;
+            formStream[PdfNames.Subtype] = PdfNames.Form;
+            formStream[PdfNames.BBox] = cropBox;
 
             // Several content streams are joined into one decoded stream, with a space after each
             // part so that the last token of one part cannot run into the first token of the next.
-            if (dictionary.Length > 1)
+            if (contentStreams.Length > 1)
             {
-                excerpt.InternalStream = new PdfBlockStream();
+                formStream.InternalStream = new PdfBlockStream();
 
-                for (int i = 0; i < dictionary.Length; i++)
+                for (int i = 0; i < contentStreams.Length; i++)
                 {
-                    textureWithCover = dictionary[i] as PdfCosStream;
-                    textureWithCover.DecodedStream.WriteTo(excerpt.InternalStream);
-                    excerpt.InternalStream.WriteByte((byte)32);
+                    contentStream = contentStreams[i] as PdfCosStream;
+                    contentStream.DecodedStream.WriteTo(formStream.InternalStream);
+                    formStream.InternalStream.WriteByte((byte)32);
                 }
 
-                excerpt.InternalStream = StreamFilters.FlateEncode(excerpt.InternalStream);
+                formStream.InternalStream = StreamFilters.FlateEncode(formStream.InternalStream);
                 // The joined stream is re-encoded and marked FlateDecode, because the /Filter
                 // entries of the individual parts no longer apply.
-                excerpt[PdfNames.Filter] = PdfNames.FlateDecode;
+                formStream[PdfNames.Filter] = PdfNames.FlateDecode;
             }
-            else if (dictionary.Length == 1)
+            else if (contentStreams.Length == 1)
             {
                 // A single stream is reused as it is, together with its own /Filter, so the data
                 // keeps its original encoding and is not decoded.
-                excerpt.InternalStream = (dictionary[0] as PdfCosStream).InternalStream;
-                excerpt[PdfNames.Filter] = (dictionary[0] as PdfCosStream)[PdfNames.Filter];
+                formStream.InternalStream = (contentStreams[0] as PdfCosStream).InternalStream;
+                formStream[PdfNames.Filter] = (contentStreams[0] as PdfCosStream)[PdfNames.Filter];
             }
 
-            PdfCosDictionary lang = optionsMap[PdfNames.Resources] as PdfCosDictionary;
+            PdfCosDictionary resources = pageDictionary[PdfNames.Resources] as PdfCosDictionary;
 
-            if (lang != null)
+            if (resources != null)
             {
-                excerpt[PdfNames.Resources] = lang;
+                formStream[PdfNames.Resources] = resources;
             }
 
-            double back = body.GetElementAsNumber(0);
-            double backCenterY = body.GetElementAsNumber(1);
-            double frontLowerRightY = body.GetElementAsNumber(2);
-            double lowerLeftY = body.GetElementAsNumber(3);
+            double lowerLeftX = cropBox.GetElementAsNumber(0);
+            double lowerLeftY = cropBox.GetElementAsNumber(1);
+            double upperRightX = cropBox.GetElementAsNumber(2);
+            double upperRightY = cropBox.GetElementAsNumber(3);
 
-            lowerLeftX[0] = back;
-            lowerLeftX[1] = backCenterY;
-            lowerLeftX[2] = frontLowerRightY;
-            lowerLeftX[3] = lowerLeftY;
+            bbox[0] = lowerLeftX;
+            bbox[1] = lowerLeftY;
+            bbox[2] = upperRightX;
+            bbox[3] = upperRightY;
 
             // A missing /Rotate counts as 0. The value is brought into the range 0 to 359 first,
             // so -90 becomes 270 and 450 becomes 90.
-            int screenCoordX = (optionsMap.GetIntValue("/Rotate", 0) % 360 + 360) % 360;
+            int rotation = (pageDictionary.GetIntValue("/Rotate", 0) % 360 + 360) % 360;
 
-            switch (screenCoordX)
+            switch (rotation)
             {
                 // At 90 and 270 degrees width and height are swapped. For example, box [0 0 612
                 // 792] rotated 90 gives width 792, height 612 and matrix [0 -1 1 0 0 612].
                 case 90:
-                    excerpt["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(lowerLeftY - backCenterY));
-                    excerpt["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(frontLowerRightY - back));
-                    matrixArray = new double[] { 0, -1, 1, 0, -backCenterY, frontLowerRightY };
+                    formStream["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(upperRightY - lowerLeftY));
+                    formStream["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(upperRightX - lowerLeftX));
+                    matrixArray = new double[] { 0, -1, 1, 0, -lowerLeftY, upperRightX };
                     break;
                 case 180:
-                    excerpt["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(frontLowerRightY - back));
-                    excerpt["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(lowerLeftY - backCenterY));
-                    matrixArray = new double[] { -1, 0, 0, -1, frontLowerRightY, lowerLeftY };
+                    formStream["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(upperRightX - lowerLeftX));
+                    formStream["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(upperRightY - lowerLeftY));
+                    matrixArray = new double[] { -1, 0, 0, -1, upperRightX, upperRightY };
                     break;
                 case -90:
                 case 270:
-                    excerpt["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(lowerLeftY - backCenterY));
-                    excerpt["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(frontLowerRightY - back));
-                    matrixArray = new double[] { 0, 1, -1, 0, lowerLeftY, -back };
+                    formStream["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(upperRightY - lowerLeftY));
+                    formStream["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(upperRightX - lowerLeftX));
+                    matrixArray = new double[] { 0, 1, -1, 0, upperRightY, -lowerLeftX };
                     break;
                 case 0:
-                    excerpt["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(frontLowerRightY - back));
-                    excerpt["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(lowerLeftY - backCenterY));
+                    formStream["/XFSPDF:SourceWidth"] = new PdfCosNumber(Math.Abs(upperRightX - lowerLeftX));
+                    formStream["/XFSPDF:SourceHeight"] = new PdfCosNumber(Math.Abs(upperRightY - lowerLeftY));
                     // The form is shifted so the lower-left corner of the box sits at the origin;
                     // for box [10 20 110 220] this gives translation (-10, -20).
-                    matrixArray = new double[] { 1, 0, 0, 1, -back, -backCenterY };
+                    matrixArray = new double[] { 1, 0, 0, 1, -lowerLeftX, -lowerLeftY };
                     break;
             }
 
-            excerpt[PdfNames.BBox] = new PdfCosArray(lowerLeftX);
-            excerpt[PdfNames.Matrix] = new PdfCosArray(matrixArray);
+            formStream[PdfNames.BBox] = new PdfCosArray(bbox);
+            formStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
         }
 
         /// <summary>
