@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Graphics
 	/// </summary>
 	public class PdfExtendedGraphicState
 	{
-		PdfCosDictionaryContainer optionsMap;
+		PdfCosDictionaryContainer options;
 
 		#region Constructors
 
@@ -22,12 +22,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// Only the public constructor writes /Type; a dictionary passed to the internal
 			// constructor is used as given, without adding it.
-			optionsMap[PdfNames.Type] = PdfNames.ExtGState;
+			options[PdfNames.Type] = PdfNames.ExtGState;
 		}
 
 		internal PdfExtendedGraphicState(PdfCosDictionaryContainer optionsMap)
 		{
-			this.optionsMap = optionsMap;
+			this.options = optionsMap;
 		}
 
 		#endregion Constructors
@@ -38,11 +38,11 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap;
+				return options;
 			}
 			set
 			{
-				optionsMap = value;
+				options = value;
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap;
+				return options;
 			}
 		}
 
@@ -66,12 +66,12 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// Stroke and fill overprint use separate keys that differ only in case, /OP here
 				// and /op for fill; both read as false when absent.
-				return optionsMap.GetKeyValueAsBool("/OP", false);
+				return options.GetKeyValueAsBool("/OP", false);
 			}
 
 			set
 			{
-				optionsMap[PdfNames.OP] = new PdfCosBoolean(value);
+				options[PdfNames.OP] = new PdfCosBoolean(value);
 			}
 		}
 
@@ -82,12 +82,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetKeyValueAsBool("/op", false);
+				return options.GetKeyValueAsBool("/op", false);
 			}
 
 			set
 			{
-				optionsMap[PdfNames.op] = new PdfCosBoolean(value);
+				options[PdfNames.op] = new PdfCosBoolean(value);
 			}
 		}
 
@@ -98,12 +98,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetKeyValueAsInt("/OPM", 0);
+				return options.GetKeyValueAsInt("/OPM", 0);
 			}
 
 			set
 			{
-				optionsMap[PdfNames.OPM] = new PdfCosNumber(value);
+				options[PdfNames.OPM] = new PdfCosNumber(value);
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// A missing entry and any name not listed below both read back as None, so an
 				// unrecognised blend mode is not preserved through this getter.
-				string blendMode = optionsMap.GetKeyValueAsString("/BM", "/None");
+				string blendMode = options.GetKeyValueAsString("/BM", "/None");
 
 				if (blendMode == "/Normal")
 				{
@@ -194,14 +194,14 @@ namespace Mivoza.Pdf.Graphics
 				// it back falls to the "/None" default and returns None again.
 				if (value == PdfBlendMode.None)
 				{
-					optionsMap[PdfNames.BM] = null;
+					options[PdfNames.BM] = null;
 				}
 				else
 				{
 					// The enum member name becomes the PDF name, so each member other than None
 					// must be spelled exactly like the name the getter matches, e.g. ColorBurn
 					// gives "/ColorBurn".
-					optionsMap[PdfNames.BM] = new PdfCosName("/" + value.ToString());
+					options[PdfNames.BM] = new PdfCosName("/" + value.ToString());
 				}
 			}
 		}
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetKeyValueAsNumber("/CA", 1);
+				return options.GetKeyValueAsNumber("/CA", 1);
 			}
 
 			set
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Graphics
 				// stored, and a removed entry reads back as 1.
 				if (value == -1)
 				{
-					optionsMap[PdfNames.CA] = null;
+					options[PdfNames.CA] = null;
 				}
 				else
 				{
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Graphics
 						value = 1.0;
 					}
 
-					optionsMap[PdfNames.CA] = new PdfCosNumber(value);
+					options[PdfNames.CA] = new PdfCosNumber(value);
 				}
 			}
 		}
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return optionsMap.GetKeyValueAsNumber("/ca", 1);
+				return options.GetKeyValueAsNumber("/ca", 1);
 			}
 
 			set
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Graphics
 				// clamped into 0..1 before being stored.
 				if (value == -1)
 				{
-					optionsMap[PdfNames.ca] = null;
+					options[PdfNames.ca] = null;
 				}
 				else
 				{
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Graphics
 						value = 1.0;
 					}
 
-					optionsMap[PdfNames.ca] = new PdfCosNumber(value);
+					options[PdfNames.ca] = new PdfCosNumber(value);
 				}
 			}
 		}
