@@ -25,9 +25,9 @@ namespace Mivoza.Pdf.Graphics
 			options[PdfNames.Type] = PdfNames.ExtGState;
 		}
 
-		internal PdfExtendedGraphicState(PdfCosDictionaryContainer optionsMap)
+		internal PdfExtendedGraphicState(PdfCosDictionaryContainer options)
 		{
-			this.options = optionsMap;
+			this.options = options;
 		}
 
 		#endregion Constructors
