@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics
         /// codes (/FirstChar and /Widths, or the descendant font's /W and /DW). Null when the font
         /// has no descriptor.
         /// </summary>
-        internal static PdfFontMetrics ReducePage(PdfCosDictionary font, PdfEncoding encoding)
+        internal static PdfFontMetrics FromFontDictionary(PdfCosDictionary font, PdfEncoding encoding)
         {
             PdfCosDictionary widthSource = font;
             PdfCosArray descendants = font[PdfNames.DescendantFonts] as PdfCosArray;
