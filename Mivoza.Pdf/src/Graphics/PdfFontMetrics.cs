@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The width of a character code in thousandths of the font size.
         /// </summary>
-        internal double SplitAssistant(int code)
+        internal double GetWidth(int code)
         {
             double width;
             return widths.TryGetValue(code, out width) ? width : defaultWidth;

@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Pcl
                 points = glyphs[i].GlyphCorners;
                 // Character spacing is converted into glyph units of 1/1000 of the font size. For
                 // example, a spacing of 0.5 at size 10 adds 50.
-                advanceWidth = metrics.SplitAssistant(glyphs[i].SplitProject) + gs.CharacterSpacing * 1000 / gs.FontSize;
+                advanceWidth = metrics.GetWidth(glyphs[i].SplitProject) + gs.CharacterSpacing * 1000 / gs.FontSize;
 
                 // Word spacing applies only to a glyph with code 32 whose text is a single space.
                 if (glyphs[i].SplitProject == 32 && glyphs[i].Text == " ")
