@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
             this.SetMinMax(x, y);
         }
 
-        internal void ToggleDirectory(double dx, double dy)
+        internal void StartSubpathRelative(double dx, double dy)
         {
             // The offset is relative to the current point, and the result also becomes the new
             // subpath start.

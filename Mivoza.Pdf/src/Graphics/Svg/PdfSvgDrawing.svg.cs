@@ -971,7 +971,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 1; i += argc)
 						{
-							path.ToggleDirectory(argv[i], argv[i + 1]);
+							path.StartSubpathRelative(argv[i], argv[i + 1]);
 						}
 						for (int i = 2; i < argc - 1; i += 2)
 						{
