@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
             this.SetMinMax(this.curr.X, this.curr.Y);
         }
 
-        internal void SplitAssistant(double dx, double dy)
+        internal void AddLineToRelative(double dx, double dy)
         {
             this.curr.X += dx;
             this.curr.Y += dy;

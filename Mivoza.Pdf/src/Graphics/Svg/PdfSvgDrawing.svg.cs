@@ -975,7 +975,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 						}
 						for (int i = 2; i < argc - 1; i += 2)
 						{
-							path.SplitAssistant(argv[i], argv[i + 1]);
+							path.AddLineToRelative(argv[i], argv[i + 1]);
 						}
 						break;
 					}
@@ -991,7 +991,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 1; i += 2)
 						{
-							path.SplitAssistant(argv[i], argv[i + 1]);
+							path.AddLineToRelative(argv[i], argv[i + 1]);
 						}
 						break;
 					}
@@ -1009,7 +1009,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc; i++)
 						{
-							path.SplitAssistant(argv[i], 0);
+							path.AddLineToRelative(argv[i], 0);
 						}
 						break;
 					}
@@ -1025,7 +1025,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc; i++)
 						{
-							path.SplitAssistant(0, argv[i]);
+							path.AddLineToRelative(0, argv[i]);
 						}
 						break;
 					}
