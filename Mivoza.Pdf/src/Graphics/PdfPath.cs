@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Graphics
             this.SetMinMax(x3, y3);
         }
 
-        internal void ReducePage(double dx1, double dy1, double dx2, double dy2, double dx3, double dy3)
+        internal void AddBezierToRelative(double dx1, double dy1, double dx2, double dy2, double dx3, double dy3)
         {
             this.AddBezierTo(this.curr.X + dx1, this.curr.Y + dy1,
                              this.curr.X + dx2, this.curr.Y + dy2,

@@ -1041,7 +1041,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 5; i += 6)
 						{
-							path.ReducePage(argv[i], argv[i + 1], argv[i + 2], argv[i + 3], argv[i + 4], argv[i + 5]);
+							path.AddBezierToRelative(argv[i], argv[i + 1], argv[i + 2], argv[i + 3], argv[i + 4], argv[i + 5]);
 						}
 						break;
 					}
