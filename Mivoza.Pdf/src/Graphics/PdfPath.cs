@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
                              this.curr.X + dx3, this.curr.Y + dy3);
         }
 
-        internal void IncreaseEmulator(double x2, double y2, double x3, double y3)
+        internal void AddSmoothBezierTo(double x2, double y2, double x3, double y3)
         {
             // With no previous curve, the first control point falls back to the current point.
             if (this.c1 != null)
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal void RemoveContext(double dx2, double dy2, double dx3, double dy3)
         {
-            this.IncreaseEmulator(this.curr.X + dx2, this.curr.Y + dy2, this.curr.X + dx3, this.curr.Y + dy3);
+            this.AddSmoothBezierTo(this.curr.X + dx2, this.curr.Y + dy2, this.curr.X + dx3, this.curr.Y + dy3);
         }
 
         internal void AllocateConfig(double cx, double cy, double x, double y)

@@ -1049,7 +1049,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 3; i += 4)
 						{
-							path.IncreaseEmulator(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
+							path.AddSmoothBezierTo(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
 						}
 						break;
 					}
