@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Graphics
             this.c1 = new PdfPoint(x3 + (x3 - x2), y3 + (y3 - y2));
         }
 
-        internal void RemoveContext(double dx2, double dy2, double dx3, double dy3)
+        internal void AddSmoothBezierToRelative(double dx2, double dy2, double dx3, double dy3)
         {
             this.AddSmoothBezierTo(this.curr.X + dx2, this.curr.Y + dy2, this.curr.X + dx3, this.curr.Y + dy3);
         }

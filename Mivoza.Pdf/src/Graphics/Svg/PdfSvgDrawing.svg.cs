@@ -1057,7 +1057,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 3; i += 4)
 						{
-							path.RemoveContext(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
+							path.AddSmoothBezierToRelative(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
 						}
 						break;
 					}
