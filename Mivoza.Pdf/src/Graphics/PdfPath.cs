@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Graphics
             this.AddSmoothBezierTo(this.curr.X + dx2, this.curr.Y + dy2, this.curr.X + dx3, this.curr.Y + dy3);
         }
 
-        internal void AllocateConfig(double cx, double cy, double x, double y)
+        internal void AddQuadraticBezierTo(double cx, double cy, double x, double y)
         {            
             // Converts a quadratic curve to a cubic: each cubic control point lies two thirds of
             // the way from an end point toward the quadratic control. For example, curr 0 and cx 3
@@ -302,18 +302,18 @@ namespace Mivoza.Pdf.Graphics
 
         internal void ProcessPciture(double dcx, double dcy, double dx, double dy)
         {
-            this.AllocateConfig(this.curr.X + dcx, this.curr.Y + dcy, this.curr.X + dx, this.curr.Y + dy);
+            this.AddQuadraticBezierTo(this.curr.X + dcx, this.curr.Y + dcy, this.curr.X + dx, this.curr.Y + dy);
         }
 
         internal void CloseQueue(double x, double y)
         {
             if (this.c1 != null)
             {
-                this.AllocateConfig(this.c1.X, this.c1.Y, x, y);
+                this.AddQuadraticBezierTo(this.c1.X, this.c1.Y, x, y);
             }
             else
             {
-                this.AllocateConfig(this.curr.X, this.curr.Y, x, y);
+                this.AddQuadraticBezierTo(this.curr.X, this.curr.Y, x, y);
             }
         }
 

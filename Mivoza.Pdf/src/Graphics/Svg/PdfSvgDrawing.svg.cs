@@ -1065,7 +1065,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 3; i += 4)
 						{
-							path.AllocateConfig(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
+							path.AddQuadraticBezierTo(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
 						}
 						break;
 					}
