@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Graphics
             this.c1 = new PdfPoint(x + (x - cx), y + (y - cy));
         }
 
-        internal void ProcessPciture(double dcx, double dcy, double dx, double dy)
+        internal void AddQuadraticBezierToRelative(double dcx, double dcy, double dx, double dy)
         {
             this.AddQuadraticBezierTo(this.curr.X + dcx, this.curr.Y + dcy, this.curr.X + dx, this.curr.Y + dy);
         }

@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 3; i += 4)
 						{
-							path.ProcessPciture(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
+							path.AddQuadraticBezierToRelative(argv[i], argv[i + 1], argv[i + 2], argv[i + 3]);
 						}
 						break;
 					}
