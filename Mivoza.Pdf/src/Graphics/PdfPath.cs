@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
             this.AddQuadraticBezierTo(this.curr.X + dcx, this.curr.Y + dcy, this.curr.X + dx, this.curr.Y + dy);
         }
 
-        internal void CloseQueue(double x, double y)
+        internal void AddSmoothQuadraticBezierTo(double x, double y)
         {
             if (this.c1 != null)
             {
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal void AllocateContext(double dx, double dy)
         {
-            this.CloseQueue(this.curr.X + dx, this.curr.Y + dy);
+            this.AddSmoothQuadraticBezierTo(this.curr.X + dx, this.curr.Y + dy);
         }
 
         /// <summary>

@@ -1081,7 +1081,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 1; i += 2)
 						{
-							path.CloseQueue(argv[i], argv[i + 1]);
+							path.AddSmoothQuadraticBezierTo(argv[i], argv[i + 1]);
 						}
 						break;
 					}
