@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal void AllocateContext(double dx, double dy)
+        internal void AddSmoothQuadraticBezierToRelative(double dx, double dy)
         {
             this.AddSmoothQuadraticBezierTo(this.curr.X + dx, this.curr.Y + dy);
         }

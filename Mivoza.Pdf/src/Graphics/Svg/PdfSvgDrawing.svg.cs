@@ -1089,7 +1089,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 					{
 						for (int i = 0; i < argc - 1; i += 2)
 						{
-							path.AllocateContext(argv[i], argv[i + 1]);
+							path.AddSmoothQuadraticBezierToRelative(argv[i], argv[i + 1]);
 						}
 						break;
 					}
