@@ -89,23 +89,23 @@ namespace Mivoza.Pdf.Graphics
 			b += 0.2235 * val;
 		}
 
-		internal static void GenerateConnection(double rootOptionsSize, double connectionPrefixSize, double channelSize, out double alphaSupported, out double filterSeverities, out double previewTransmitter, out double connectionFilter)
+		internal static void ConvertRgbToCmyk(double r, double g, double b, out double c, out double m, out double y, out double k)
 		{
 			// All zeros would make the divisions below 0 / 0, so this maps directly to component 1
 			// with the others 0.
-			if (rootOptionsSize == 0 && connectionPrefixSize == 0 && channelSize == 0)
+			if (r == 0 && g == 0 && b == 0)
 			{
-				alphaSupported = filterSeverities = previewTransmitter = 0;
-				connectionFilter = 1;
+				c = m = y = 0;
+				k = 1;
 				return;
 			}
 
 			// connectionFilter is 1 minus the largest input; for inputs (0.2, 0.5, 0.8) it is 0.2,
 			// and the other outputs become 0.75, 0.375 and 0.
-			connectionFilter = 1 - Math.Max(rootOptionsSize, Math.Max(connectionPrefixSize, channelSize));
-			alphaSupported = (1 - rootOptionsSize - connectionFilter) / (1 - connectionFilter);
-			filterSeverities = (1 - connectionPrefixSize - connectionFilter) / (1 - connectionFilter);
-			previewTransmitter = (1 - channelSize - connectionFilter) / (1 - connectionFilter);
+			k = 1 - Math.Max(r, Math.Max(g, b));
+			c = (1 - r - k) / (1 - k);
+			m = (1 - g - k) / (1 - k);
+			y = (1 - b - k) / (1 - k);
 		}
 	}
 }

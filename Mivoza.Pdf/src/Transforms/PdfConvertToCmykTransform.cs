@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Transforms
                 strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, colorBuffer, 0);
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
                 else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Transforms
                 fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorOperator.ColorComponents, 0, colorBuffer, 0);
                 if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
                 else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Transforms
                     strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToBaseColor(strokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
                     else if (strokeColorSpaces[strokeColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Transforms
                     fillColorSpaces[fillColorSpaces.Count - 1].ConvertToBaseColor(fillColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
                     else if (fillColorSpaces[fillColorSpaces.Count - 1].SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 // Direct rg/RG have no space lookup, so the three operands go straight to the
                 // RGB-to-CMYK routine.
-                PdfColorUtility.GenerateConnection(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykStrokeOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
             }
             else if (input.Type == PdfContentStreamOperatorType.SetRgbFill)
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Transforms
                 PdfSetRgbFillOperator rgbFillOperator = input as PdfSetRgbFillOperator;
                 double[] rgb = { rgbFillOperator.R, rgbFillOperator.G, rgbFillOperator.B };
                 double[] cmyk = new double[4];
-                PdfColorUtility.GenerateConnection(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykFillOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
             }
             else if (input.Type == PdfContentStreamOperatorType.BeginImageData)
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Transforms
                     byte[] colorTable = new byte[colorCount * 4];
                     for (int i = 0; i < colorCount; i++)
                     {
-                        PdfColorUtility.GenerateConnection(palette[3 * i], palette[3 * i + 1], palette[3 * i + 2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(palette[3 * i], palette[3 * i + 1], palette[3 * i + 2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                         // Values in 0..1 scale to bytes with rounding: 0.5 gives 128.
                         colorTable[4 * i] = (byte)(cmyk[0] * 255 + 0.5);
                         colorTable[4 * i + 1] = (byte)(cmyk[1] * 255 + 0.5);
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Transforms
                     image.ColorSpace.ConvertToBaseColor(components, 0, colorBuffer, 0);
                     if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
                     else if (image.ColorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Transforms
             colorSpace.ConvertToBaseColor(color, 0, colorBuffer, 0);
             if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Rgb)
             {
-                PdfColorUtility.GenerateConnection(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
             }
             else if (colorSpace.SplitColorSpaceType == PdfColorSpaceType.Cmyk)
             {
