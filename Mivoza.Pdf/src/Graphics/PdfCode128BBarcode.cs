@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
         /// ô, ü and ú are the characters written for symbol values 98, 99 and 101; ô is in
         /// allowedSymbols and can appear in input text, while ü and ú are not.
         /// </summary>
-        internal const char nextNames = 'ô';
+        internal const char ShiftSymbol = 'ô';
         internal const char containerHeader = 'ü';
         internal const char timerID = 'ú';
 
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Graphics
             symbolTable['ñ'] = new BarcodeSymbol('ñ', 97, new byte[] { 4, 1, 1, 1, 1, 3 });
             symbolTable['ò'] = new BarcodeSymbol('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
             symbolTable['ó'] = new BarcodeSymbol('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
-            symbolTable[nextNames] = new BarcodeSymbol(nextNames, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
+            symbolTable[ShiftSymbol] = new BarcodeSymbol(ShiftSymbol, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
             symbolTable[containerHeader] = new BarcodeSymbol(containerHeader, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
             symbolTable[timerID] = new BarcodeSymbol(timerID, 101, new byte[] { 3, 1, 1, 1, 4, 1 });
             symbolTable[startSymbol] = new BarcodeSymbol(startSymbol, 104, new byte[] { 2, 1, 1, 2, 1, 4 });
