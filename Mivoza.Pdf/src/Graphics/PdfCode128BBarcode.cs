@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
         /// allowedSymbols and can appear in input text, while ü and ú are not.
         /// </summary>
         internal const char ShiftSymbol = 'ô';
-        internal const char containerHeader = 'ü';
+        internal const char CodeCSymbol = 'ü';
         internal const char timerID = 'ú';
 
         public PdfCode128BBarcode()
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
             symbolTable['ò'] = new BarcodeSymbol('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
             symbolTable['ó'] = new BarcodeSymbol('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
             symbolTable[ShiftSymbol] = new BarcodeSymbol(ShiftSymbol, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
-            symbolTable[containerHeader] = new BarcodeSymbol(containerHeader, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
+            symbolTable[CodeCSymbol] = new BarcodeSymbol(CodeCSymbol, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
             symbolTable[timerID] = new BarcodeSymbol(timerID, 101, new byte[] { 3, 1, 1, 1, 4, 1 });
             symbolTable[startSymbol] = new BarcodeSymbol(startSymbol, 104, new byte[] { 2, 1, 1, 2, 1, 4 });
             // The stop pattern has seven widths while every other entry has six, so code that
