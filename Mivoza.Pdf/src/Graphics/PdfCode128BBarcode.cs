@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal const char ShiftSymbol = 'ô';
         internal const char CodeCSymbol = 'ü';
-        internal const char timerID = 'ú';
+        internal const char CodeASymbol = 'ú';
 
         public PdfCode128BBarcode()
         {
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Graphics
             symbolTable['ó'] = new BarcodeSymbol('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
             symbolTable[ShiftSymbol] = new BarcodeSymbol(ShiftSymbol, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
             symbolTable[CodeCSymbol] = new BarcodeSymbol(CodeCSymbol, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
-            symbolTable[timerID] = new BarcodeSymbol(timerID, 101, new byte[] { 3, 1, 1, 1, 4, 1 });
+            symbolTable[CodeASymbol] = new BarcodeSymbol(CodeASymbol, 101, new byte[] { 3, 1, 1, 1, 4, 1 });
             symbolTable[startSymbol] = new BarcodeSymbol(startSymbol, 104, new byte[] { 2, 1, 1, 2, 1, 4 });
             // The stop pattern has seven widths while every other entry has six, so code that
             // walks these arrays must use each array's own length. Its value of -1 keeps it out of
