@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Shares its value with the CODE A entry in the symbol table.
         /// </summary>
-        internal const char timerID = (Char)250;
+        internal const char CodeASymbol = (Char)250;
         /// <summary>
         /// Shares its value with the CODE B entry in the symbol table.
         /// </summary>
