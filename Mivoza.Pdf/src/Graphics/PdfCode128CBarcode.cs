@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Shares its value with the CODE B entry in the symbol table.
         /// </summary>
-        internal const char generatorInstance = (Char)251;
+        internal const char CodeBSymbol = (Char)251;
         public PdfCode128CBarcode()
         {
 
