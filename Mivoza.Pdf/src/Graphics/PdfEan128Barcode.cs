@@ -7,15 +7,15 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfEan128Barcode : PdfCode128Barcode
     {
-        private string categoryHeader;
+        private string applicationIdentifier;
         /// <summary>
         /// Printed inside parentheses in the caption and encoded right after 'ð', ahead of the
         /// data.
         /// </summary>
         public string ApplicationIdentifier
         {
-            get { return categoryHeader; }
-            set { categoryHeader = value; }
+            get { return applicationIdentifier; }
+            set { applicationIdentifier = value; }
         }
         /// <summary>
         /// Both constructors clear isMixedBarcode after the base constructor has run, so the base
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         protected override string GetDataToEncode(string originalData)
         {
-            return "ð" + categoryHeader + originalData;
+            return "ð" + applicationIdentifier + originalData;
         }
         /// <summary>
         /// The caption carries no start, stop or 'ð' symbols; the check symbol is added only when
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
             }
             // With an identifier of "01" and data "123", and the check symbol hidden, the caption
             // reads "(01)123".
-            return "(" + categoryHeader + ")" + data + str;
+            return "(" + applicationIdentifier + ")" + data + str;
         }
         /// <summary>
         /// Order of the result is start symbol, 'ð', identifier, data, check symbol, stop symbol;
