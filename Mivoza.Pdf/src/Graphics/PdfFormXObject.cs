@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Graphics
       PdfCosDictionary group = contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
       if (group != null)
       {
-        transparencyGroup = PdfGroupXObject.OpenPath(group);
+        transparencyGroup = PdfGroupXObject.CreateFromCosDictionary(group);
       }
     }
 

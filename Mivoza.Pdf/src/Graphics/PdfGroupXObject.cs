@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
             get { return this.cosGroup; }
         }
 
-        internal static PdfGroupXObject OpenPath(PdfCosDictionary cosDictionary)
+        internal static PdfGroupXObject CreateFromCosDictionary(PdfCosDictionary cosDictionary)
         {
             // Selects the subclass by the /S entry so that transparency groups expose their extra
             // properties.
