@@ -161,14 +161,14 @@ namespace Mivoza.Pdf.Graphics
                 // The stored BaseFont may carry a subset tag ending in '+'; everything up to and
                 // including the first '+' is dropped and the leading slash is put back, so
                 // "/ABCDEF+Name" becomes "/Name".
-                string newLabelDnl = this.BaseFont;
-                int index = newLabelDnl.IndexOf("+");
+                string baseFont = this.BaseFont;
+                int index = baseFont.IndexOf("+");
                 if (index >= 0)
                 {
-                    newLabelDnl = "/" + newLabelDnl.Substring(index + 1);
+                    baseFont = "/" + baseFont.Substring(index + 1);
                 }
 
-                return newLabelDnl;
+                return baseFont;
             }
         }
 
