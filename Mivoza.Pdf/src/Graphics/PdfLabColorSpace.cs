@@ -52,10 +52,10 @@ namespace Mivoza.Pdf.Graphics
 				// A null result here is not checked, so an array whose second entry is not a
 				// dictionary fails on the next line.
 				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
-				PdfCosArray narrow = options[PdfNames.WhitePoint] as PdfCosArray;
-				if (narrow != null)
+				PdfCosArray whitePointArray = options[PdfNames.WhitePoint] as PdfCosArray;
+				if (whitePointArray != null)
 				{
-					result = narrow.ToDoubleArray();
+					result = whitePointArray.ToDoubleArray();
 				}
 				return result;
 			}
