@@ -83,10 +83,10 @@ namespace Mivoza.Pdf.Graphics
 			{
 				double[] result = null;
 				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
-				PdfCosArray narrow = options[PdfNames.BlackPoint] as PdfCosArray;
-				if (narrow != null)
+				PdfCosArray blackPointArray = options[PdfNames.BlackPoint] as PdfCosArray;
+				if (blackPointArray != null)
 				{
-					result = narrow.ToDoubleArray();
+					result = blackPointArray.ToDoubleArray();
 				}
 				return result;
 			}
