@@ -123,10 +123,10 @@ namespace Mivoza.Pdf.Graphics
 			{
 				double[] result = null;
 				PdfCosDictionary options = ColorSpaceArray[1] as PdfCosDictionary;
-				PdfCosArray narrow = options[PdfNames.Range] as PdfCosArray;
-				if (narrow != null)
+				PdfCosArray rangeArray = options[PdfNames.Range] as PdfCosArray;
+				if (rangeArray != null)
 				{
-					result = narrow.ToDoubleArray();
+					result = rangeArray.ToDoubleArray();
 				}
 				return result;
 			}
