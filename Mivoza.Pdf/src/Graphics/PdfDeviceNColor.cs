@@ -102,12 +102,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The multiplier is an int that grows tenfold per component and overflows past about
 			// nine components, but hashing stays consistent.
-			int multiplexer = 1;
+			int multiplier = 1;
 			double val = 0;
 			for (int i = 0; i < m_colorComponents.Length; i++)
 			{
-				val += m_colorComponents[i] * multiplexer;
-				multiplexer *= 10;
+				val += m_colorComponents[i] * multiplier;
+				multiplier *= 10;
 			}
 
 			return val.GetHashCode();
