@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
             ContentOperatorWriter.WritePageRotation(myGraphics.ContentStream.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
-        internal byte DisposeControl
+        internal byte Code
         {
             get { return myCode; }
         }

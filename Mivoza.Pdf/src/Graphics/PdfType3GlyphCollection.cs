@@ -18,14 +18,14 @@ namespace Mivoza.Pdf.Graphics
         protected override void InsertItem(int index, PdfType3Glyph newItem)
         {
             base.InsertItem(index, newItem);
-            string glyphKey = string.Format("/{0:x02}", newItem.DisposeControl);
+            string glyphKey = string.Format("/{0:x02}", newItem.Code);
             myCharProcs[glyphKey] = newItem.ContentStreamContainer;
         }
 
         protected override void SetItem(int index, PdfType3Glyph newItem)
         {
             base.SetItem(index, newItem);
-            string glyphKey = string.Format("/{0:x02}", newItem.DisposeControl);
+            string glyphKey = string.Format("/{0:x02}", newItem.Code);
             myCharProcs[glyphKey] = newItem.ContentStreamContainer;
         }
 
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
         {
             PdfType3Glyph toRemove = this[index];
             base.RemoveItem(index);
-            string glyphKey = string.Format("/{0:x02}", toRemove.DisposeControl);
+            string glyphKey = string.Format("/{0:x02}", toRemove.Code);
             myCharProcs.RemoveKey(glyphKey);
         }
 
