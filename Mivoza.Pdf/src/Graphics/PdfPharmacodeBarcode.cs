@@ -64,14 +64,14 @@ namespace Mivoza.Pdf.Graphics
         internal override double DrawSymbol(char symbol, double position, double top, double height, double barWidth)
         {
             //Store the supplied coordinate position so we can properly compute our return value.
-            var slot1 = position;
+            var startPosition = position;
 
             // Output the next bar of a character
             position = left + position;
-            var processType = this.symbolTable[symbol];
+            var barSymbol = this.symbolTable[symbol];
             // Any pattern value above 1 is drawn wide; only the first element is read, so each
             // symbol is one bar.
-            if (processType.FindVector[0] > 1)
+            if (barSymbol.FindVector[0] > 1)
             {
                 // The reduction is split evenly on both sides so the bar stays centred within its
                 // slot.
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // Returns only the advance for this bar, independent of the left offset.
-            return position - left - slot1;
+            return position - left - startPosition;
         }
 
         protected override string GetDataToEncode(string originalData)
