@@ -8,8 +8,8 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfUnicodeTrueTypeFont : PdfTrueTypeFont
     {
-        internal PdfUnicodeTrueTypeFont(PdfCosDictionary fontDictionary, bool flag)
-            : base(fontDictionary, flag)
+        internal PdfUnicodeTrueTypeFont(PdfCosDictionary fontDictionary, bool loadFontFile)
+            : base(fontDictionary, loadFontFile)
         {
         }
 
