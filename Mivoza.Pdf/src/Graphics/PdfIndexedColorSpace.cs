@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the representation of the indexed colorspace in its base color space
         /// </summary>
-        internal double[] UnregisterBuilder
+        internal double[] BaseColorTable
         {
             get
             {

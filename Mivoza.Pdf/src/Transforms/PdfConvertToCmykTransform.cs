@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Transforms
                 if (indexedColorSpace.BaseColorSpace.SplitColorSpaceType != PdfColorSpaceType.Gray && indexedColorSpace.BaseColorSpace.SplitColorSpaceType != PdfColorSpaceType.Cmyk)
                 {
                     indexedColorSpace.Init();
-                    double[] palette = indexedColorSpace.UnregisterBuilder;
+                    double[] palette = indexedColorSpace.BaseColorTable;
                     // The palette is read as three values per entry, so the entry count is its
                     // length over three.
                     int colorCount = palette.Length / 3;
