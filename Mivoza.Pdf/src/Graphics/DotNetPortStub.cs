@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// Reads and writes the graphics target held by optionsMap, which RenderBars draws through.
+        /// Reads and writes the graphics target held by drawer, which RenderBars draws through.
         /// </summary>
         internal PdfGraphics Graphics
         {
