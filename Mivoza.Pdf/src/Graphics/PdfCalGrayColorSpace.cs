@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// Same pipeline as ConvertToRgb, but it reads the gray value from optionsMap[currentWrapper]
+		/// Same pipeline as ConvertToRgb, but it reads the gray value from color[colorOffset]
 		/// and writes a single luminance value.
 		/// </summary>
 		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Graphics
 		internal override PdfColor GetColor(double[] components)
 		{
 			var color = new PdfCalGrayColor(this);
-			// optionsMap[0] is copied without a range check; PdfCalGrayColor enforces whatever
+			// components[0] is copied without a range check; PdfCalGrayColor enforces whatever
 			// Gray allows.
 			color.Gray = components[0];
 			return color;
