@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// Writes three components starting at currentWrapper and returns the count, so the caller
+		/// Writes three components starting at offset and returns the count, so the caller
 		/// can advance its offset.
 		/// </summary>
 		internal override int GetComponents(double[] buffer, int offset)
