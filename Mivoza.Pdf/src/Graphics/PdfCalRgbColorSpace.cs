@@ -249,8 +249,8 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// Reads three components at currentWrapper and writes three clamped, sRGB-encoded values
-		/// at rootName; no byte quantization is done at the end.
+		/// Reads three components at colorOffset and writes three clamped, sRGB-encoded values
+		/// at inColorOffset; no byte quantization is done at the end.
 		/// </summary>
 		internal override void ConvertToBaseColor(double[] color, int colorOffset, double[] inColor, int inColorOffset)
 		{
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Graphics
 		internal override PdfColor GetColor(double[] components)
 		{
 			var color = new PdfCalRgbColor(this);
-			// The setters throw if optionsMap holds values outside 0..1.
+			// The setters throw if components holds values outside 0..1.
 			color.Red = components[0];
 			color.Green = components[1];
 			color.Blue = components[2];
