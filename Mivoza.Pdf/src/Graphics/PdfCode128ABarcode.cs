@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
         #region Methods
 
         /// <summary>
-        /// Fills outputCount with the set A symbol table. base.Initialize runs first so that the
+        /// Fills symbolTable with the set A symbol table. base.Initialize runs first so that the
         /// allowed-symbol list and stop symbol set here replace the base values.
         /// </summary>
         protected override void Initialize()
