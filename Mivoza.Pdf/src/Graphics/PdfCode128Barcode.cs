@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (enableCheckSum)
             {
-                // Calling GetDataToEncode also rebuilds outputCount and startSymbol, and sets
+                // Calling GetDataToEncode also rebuilds symbolTable and startSymbol, and sets
                 // checkSumOffset. The code below depends on those three.
                 string dataToEncode = GetDataToEncode(data);
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics
                 for (int i = 0; i < dataToEncode.Length; i++)
                 {
                     codeItem = symbolTable[dataToEncode[i]];
-                    // Characters with no entry in outputCount add nothing to the sum and do not
+                    // Characters with no entry in symbolTable add nothing to the sum and do not
                     // change the weights that follow.
                     if (codeItem != null)
                         sum += codeItem.UncheckFile * (i + 1);
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// Builds the encoded string and fills outputCount with one entry per output symbol.
+        /// Builds the encoded string and fills symbolTable with one entry per output symbol.
         /// Repeated characters get distinct keys through GetUniqueSymbol, so each key maps to
         /// exactly one symbol pattern.
         /// </summary>
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
             return output.ToString();
         }
         /// <summary>
-        /// Returns a key not yet used in outputCount by stepping up 256 at a time. Example: a
+        /// Returns a key not yet used in symbolTable by stepping up 256 at a time. Example: a
         /// second 'A' (0x41) becomes 0x141. The symbol drawn comes from the entry's value, not from
         /// the key.
         /// </summary>
