@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
 			while (dData != 0)
 			{
 				// The remainder 0..31 indexes symbolAlphabet. Each of its characters must have an
-				// entry in outputCount.
+				// entry in symbolTable.
 				int rem = dData % 32;
 				dData = dData / 32;
 				// Inserting at the front turns least-significant-first remainders into the
