@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
 
 
         /// <summary>
-        /// Draws one symbol starting at currentWrapper and returns the width it took, with the left
+        /// Draws one symbol starting at x and returns the width it took, with the left
         /// offset excluded.
         /// </summary>
         internal override double DrawSymbol(char symbolChar, double x, double y, double height, double moduleWidth)
