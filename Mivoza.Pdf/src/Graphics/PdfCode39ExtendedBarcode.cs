@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
             base.Initialize();
             // C# reads up to four hex digits after \x, so "\x0010" is the single character 0x10,
             // not 0x00 followed by "10". This string therefore lists every code from 0 to 127
-            // once, in order, matching the keys of generatorList.
+            // once, in order, matching the keys of extendedSymbols.
             allowedSymbols = "\0\x001\x002\x003\x004\x005\x006\x007\x008\x009\x00A\x00B\x00C\x00D"
                          + "\x00E\x00F\x0010\x0011\x0012\x0013\x0014\x0015\x0016\x0017\x0018\x0019"
                          + "\x001A\x001B\x001C\x001D\x001E\x001F !\"#$%&'()*+,-./0123456789:;<=>?"
