@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 
             #region code_93_allowed_characters
             // Lists every code point from 0 to 127 in order. It must stay in step with the keys of
-            // generatorList, because characters accepted here are looked up there without a
+            // extendedSymbols, because characters accepted here are looked up there without a
             // fallback.
             allowedSymbols = "\0\x0001\x0002\x0003\x0004\x0005\x0006\x0007\x0008\x0009\x000A\x000B\x000C\x000D\x000E\x000F\x0010\x0011\x0012\x0013\x0014\x0015\x0016\x0017\x0018\x0019\x001A\x001B\x001C\x001D\x001E\x001F !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\x007F";
             #endregion
