@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			 get
 			{
-				 // The array is sized by the color space, and AllocateConfig fills it from index
+				 // The array is sized by the color space, and GetComponents fills it from index
 				 // 0; subclasses must not write past that count.
 				 double[] colors = new double[this.colorSpace.ColorComponentCount];
 				 this.GetComponents(colors, 0);
