@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
 				return;
 			}
 
-			// connectionFilter is 1 minus the largest input; for inputs (0.2, 0.5, 0.8) it is 0.2,
+			// k is 1 minus the largest input; for inputs (0.2, 0.5, 0.8) it is 0.2,
 			// and the other outputs become 0.75, 0.375 and 0.
 			k = 1 - Math.Max(r, Math.Max(g, b));
 			c = (1 - r - k) / (1 - k);
