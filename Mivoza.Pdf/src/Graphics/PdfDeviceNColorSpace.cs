@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Graphics
         internal override PdfColor GetColor(double[] components)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
-            // Exactly ColorComponentCount values are copied, so optionsMap must hold at least that
+            // Exactly ColorComponentCount values are copied, so components must hold at least that
             // many.
             color.ColorComponents = new double[ColorComponentCount];
             Array.Copy(components, color.ColorComponents, color.ColorComponents.Length);
