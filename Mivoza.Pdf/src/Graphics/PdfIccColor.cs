@@ -114,8 +114,8 @@ namespace Mivoza.Pdf.Graphics
         internal override int GetComponents(double[] buffer, int offset)
         {
             int ccount = colorComponents.Length;
-            // All stored components are copied, so optionsMap needs room for Length values from
-            // currentWrapper on.
+            // All stored components are copied, so buffer needs room for Length values from
+            // offset on.
             Array.Copy(colorComponents, 0, buffer, offset, ccount);
             return ccount;
         }
