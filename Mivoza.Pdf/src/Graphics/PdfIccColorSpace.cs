@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Graphics
         internal override PdfColor GetColor(double[] components)
         {
             PdfIccColor color = new PdfIccColor(this);
-            // Only /N values are taken from optionsMap.
+            // Only /N values are taken from components.
             color.ColorComponents = new double[ColorComponents];
             Array.Copy(components, color.ColorComponents, color.ColorComponents.Length);
             return color;
