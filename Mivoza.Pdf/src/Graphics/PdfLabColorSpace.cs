@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
 			: base(new PdfCosArray())
 		{
 			// Entry order matters: index 0 is the family name and index 1 the parameter dictionary
-			// that every property below reads through ToggleEditor[1].
+			// that every property below reads through ColorSpaceArray[1].
 			ColorSpaceArray.Add(PdfNames.Lab);
 			ColorSpaceArray.Add(new PdfCosDictionary());
 			// WhitePoint is required, so a default is written at construction; the setter rejects
