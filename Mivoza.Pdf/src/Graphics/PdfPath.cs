@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            // start is set only by StartSubpath and ToggleDirectory, so closing returns to the
+            // start is set only by StartSubpath and StartSubpathRelative, so closing returns to the
             // most recent of those points.
             this.curr.X = this.start.X;
             this.curr.Y = this.start.Y;
