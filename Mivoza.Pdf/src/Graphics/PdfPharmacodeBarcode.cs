@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
             this.stopSymbol = '\0';
             this.xDimension = 1.44f;
             // Wide bars are three times the narrow width; the '0' pattern value 3 marks a wide bar
-            // in CloseConfig.
+            // in DrawSymbol.
             this.wideToNarrowRatio = 3.0;
             this.intercharacterGapSize = 2.8f;
 
