@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
       // document keeps its original entries.
       FontDictionary = fontDictionary;
 
-      // If /BaseFont is absent or names none of the fourteen faces, rootOptions keeps its default
+      // If /BaseFont is absent or names none of the fourteen faces, fontFace keeps its default
       // enum value.
       string baseFont = fontDictionary.GetStringValue("/BaseFont", null);
 
@@ -522,8 +522,8 @@ namespace Mivoza.Pdf.Graphics
       }
       else
       {
-        // currentName is set only here and cleared for built-in faces, so every later
-        // "currentName == null" test means "table-backed face" and chooses between the
+        // pclFont is set only here and cleared for built-in faces, so every later
+        // "pclFont == null" test means "table-backed face" and chooses between the
         // StandardFontMetrics tables and the resolver.
         pclFont = new PdfPclFont(this.fontFace, Size);
         fontDictionary = pclFont.FontDictionary as PdfCosDictionaryContainer;
