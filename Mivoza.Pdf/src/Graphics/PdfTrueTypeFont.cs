@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void InitializeFromFontFile(bool embed, bool unicode)
         {
-            // Fonts loaded from a file start as a subset. NavigateForm can clear this later but
+            // Fonts loaded from a file start as a subset. IsSubset can clear this later but
             // never set it again.
             isSubset = true;
             enableTextCopy = true;
