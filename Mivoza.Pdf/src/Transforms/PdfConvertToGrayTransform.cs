@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Transforms
                 PdfColorSpace colorSpace = this.strokeColorSpaces[this.strokeColorSpaces.Count - 1];
                 // Operands are converted through the current stroke color space into
                 // convertedColor. The later branches then read that result as RGB, CMYK or gray,
-                // depending on SplitAssistant.
+                // depending on SplitColorSpaceType.
                 colorSpace.ConvertToBaseColor(strokeColorOperator.ColorComponents, 0, this.convertedColor, 0);
 
                 double[] args = new double[1];
