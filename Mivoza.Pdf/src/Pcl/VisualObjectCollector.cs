@@ -501,9 +501,9 @@ namespace Mivoza.Pdf.Pcl
 		private void FindClient(PdfGraphicsState optionsMap, PdfPathVisualObject currentWrapper)
 		{
 			if (optionsMap.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
-				currentWrapper.Pen = new PdfPatternPen(optionsMap.StrokeColorSpace.RemoveContext(optionsMap.StrokeColor) as PdfPatternColor, optionsMap.LineWidth);
+				currentWrapper.Pen = new PdfPatternPen(optionsMap.StrokeColorSpace.GetColor(optionsMap.StrokeColor) as PdfPatternColor, optionsMap.LineWidth);
 			else
-				currentWrapper.Pen = new PdfPen(optionsMap.StrokeColorSpace.RemoveContext(optionsMap.StrokeColor), optionsMap.LineWidth);
+				currentWrapper.Pen = new PdfPen(optionsMap.StrokeColorSpace.GetColor(optionsMap.StrokeColor), optionsMap.LineWidth);
 			currentWrapper.Pen.LineCap = optionsMap.LineCap;
 			currentWrapper.Pen.LineJoin = optionsMap.LineJoin;
 			currentWrapper.Pen.DashPattern = optionsMap.DashPattern;
@@ -563,9 +563,9 @@ namespace Mivoza.Pdf.Pcl
 			// Only the odd-even operator selects odd-even; both nonzero forms use NonZero.
 			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.OddEven : PdfFillMode.NonZero;
 			if (optionsMap.FillColorSpace.Type == PdfColorSpaceType.Pattern)
-				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.RemoveContext(optionsMap.FillColor) as PdfPatternColor);
+				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor) as PdfPatternColor);
 			else
-				pathObject.Brush = new PdfBrush(optionsMap.FillColorSpace.RemoveContext(optionsMap.FillColor));
+				pathObject.Brush = new PdfBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor));
 			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
@@ -589,9 +589,9 @@ namespace Mivoza.Pdf.Pcl
 				|| currentWrapper == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
 			FindClient(optionsMap, pathObject);
 			if (optionsMap.FillColorSpace.Type == PdfColorSpaceType.Pattern)
-				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.RemoveContext(optionsMap.FillColor) as PdfPatternColor);
+				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor) as PdfPatternColor);
 			else
-				pathObject.Brush = new PdfBrush(optionsMap.FillColorSpace.RemoveContext(optionsMap.FillColor));
+				pathObject.Brush = new PdfBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor));
 			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
