@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Pcl
 
 							PdfCosDictionary groupDictionary = xobject[PdfNames.Group] as PdfCosDictionary;
 							if (groupDictionary != null)
-								formXObject.TransparencyGroup = PdfGroupXObject.OpenPath(groupDictionary);
+								formXObject.TransparencyGroup = PdfGroupXObject.CreateFromCosDictionary(groupDictionary);
 
 							lineCollection.Add(formXObject);
 						}
