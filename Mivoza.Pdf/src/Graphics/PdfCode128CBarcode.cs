@@ -159,11 +159,11 @@ namespace Mivoza.Pdf.Graphics
         {
             if (enableCheckSum)
             {
-                BarcodeSymbol currProcessType;
-                currProcessType = symbolTable[startSymbol];
+                BarcodeSymbol currentSymbol;
+                currentSymbol = symbolTable[startSymbol];
 
                 // The start symbol's value seeds the sum with weight 1, e.g. 105 for START C.
-                int tempValue = currProcessType.UncheckFile; // start symbol value
+                int tempValue = currentSymbol.UncheckFile; // start symbol value
                 string checkString = GetDataForChecksum();
 
                 // Builds the symbols the same way GetDataToEncode does, so the weighted symbols
@@ -175,10 +175,10 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // Each symbol is weighted by its position counted from 1, e.g. "1234" gives 105
                     // + 12*1 + 34*2 = 185, and 185 % 103 = 82.
-                    currProcessType = symbolTable[checkString[i]];
+                    currentSymbol = symbolTable[checkString[i]];
                     // Symbols with no table entry are left out of the sum rather than failing.
-                    if (currProcessType != null)
-                        tempValue += currProcessType.UncheckFile * (i + 1);
+                    if (currentSymbol != null)
+                        tempValue += currentSymbol.UncheckFile * (i + 1);
                 }
 
                 tempValue %= 103;
