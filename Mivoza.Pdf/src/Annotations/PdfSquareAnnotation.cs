@@ -245,10 +245,10 @@ namespace Mivoza.Pdf.Annotations
 
 			content[PdfNames.Resources] = resourses;			
 
-			PdfStandardRectangle disposePane = this.StandardRectangle;
+			PdfStandardRectangle rect = this.StandardRectangle;
 
-			double width = disposePane.Width;
-			double height = disposePane.Height;
+			double width = rect.Width;
+			double height = rect.Height;
 			int rotateAngle = this.Rotation;
 
 			// For quarter turns the box is swapped; for example, a 100 by 50 rectangle rotated 90
@@ -258,8 +258,8 @@ namespace Mivoza.Pdf.Annotations
 				(rotateAngle == 270) ||
 				(rotateAngle == -270))
 			{
-				width = disposePane.Height;
-				height = disposePane.Width;
+				width = rect.Height;
+				height = rect.Width;
 			}	
 
 			double[] bbox = new double[]{0, 0, width, height};
