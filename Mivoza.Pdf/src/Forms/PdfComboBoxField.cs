@@ -137,11 +137,11 @@ namespace Mivoza.Pdf.Forms
 
         internal override void ApplyFieldSettings(FdfFieldSettings settings)
         {
-            bool readOnlyMap = this.ReadOnly;
+            bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
             // The value is applied with read-only lifted, before base settings that may change it.
             this.SelectedValue = settings.Value;
-            this.ReadOnly = readOnlyMap;
+            this.ReadOnly = readOnly;
 
             base.ApplyFieldSettings(settings);
 
