@@ -30,9 +30,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 			// The created paragraph is returned so the caller can set alignment, spacing and other
 			// properties after adding it.
-			PdfFormattedParagraph genericItem = new PdfFormattedParagraph(content);
-            this.Add(genericItem);
-			return genericItem;
+			PdfFormattedParagraph paragraph = new PdfFormattedParagraph(content);
+            this.Add(paragraph);
+			return paragraph;
         }
 
         /// <summary>
@@ -48,9 +48,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 throw new ArgumentNullException("blocks");
             }
 
-			PdfFormattedParagraph genericItem = new PdfFormattedParagraph(blocks);
-            this.Add(genericItem);
-            return genericItem;
+			PdfFormattedParagraph paragraph = new PdfFormattedParagraph(blocks);
+            this.Add(paragraph);
+            return paragraph;
         }
     }
 }
