@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Annotations
             procSets.Add(PdfNames.PDF);
             PdfCosDictionary resource = new PdfCosDictionary();
             resource[PdfNames.ProcSet] = procSets;
-            String pane = "";
+            String opacityCommand = "";
             // An opacity state is only added for values in [0, 1); at 1 or above, or below 0, the
             // appearance is drawn opaque with no graphics state.
             if (Opacity < 1 && Opacity >= 0)
@@ -479,11 +479,11 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary extendedGraphics = new PdfCosDictionary();
                 extendedGraphics["/Opacity"] = opacityState;
                 resource[PdfNames.ExtGState] = extendedGraphics;
-                pane = "/Opacity gs\r\n";
+                opacityCommand = "/Opacity gs\r\n";
             }
             form[PdfNames.Resources] = resource;
             form.InternalStream = new PdfBlockStream();
-            PdfTokenWriter.WriteText(form.InternalStream, pane);
+            PdfTokenWriter.WriteText(form.InternalStream, opacityCommand);
             PdfStandardRectangle rect = StandardRectangle;
             double width = rect.Width;
             double height = rect.Height;
