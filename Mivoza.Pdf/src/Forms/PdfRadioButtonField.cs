@@ -36,15 +36,15 @@ namespace Mivoza.Pdf.Forms
 		/// Creates an instance of PdfRadioButtonField class.
 		/// </summary>
 		/// <param name="name">Radio button field name.</param>
-		/// <param name="namesMap">A raw data.</param>
+		/// <param name="dictionary">A raw data.</param>
 		/// <param name="isRaw">Indicates if class is loaded from raw data.</param>
-		internal PdfRadioButtonField(string name, PdfCosDictionary namesMap, bool isRaw)
+		internal PdfRadioButtonField(string name, PdfCosDictionary dictionary, bool isRaw)
 			: base(name)
 		{
 			this.InspectName(name);
 
 			this.Type = PdfFieldType.RadioButton;
-			this.CosFieldDictionary = namesMap;
+			this.CosFieldDictionary = dictionary;
 
 			if (isRaw)
 			{
