@@ -592,9 +592,9 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal virtual void ImportFieldValue(XfdfField invoker)
+        internal virtual void ImportFieldValue(XfdfField data)
         {
-            this.Value = invoker.Value;
+            this.Value = data.Value;
         }
 
         internal virtual void UpdateFieldValue(string[] values)
