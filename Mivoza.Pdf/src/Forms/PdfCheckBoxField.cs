@@ -195,12 +195,12 @@ namespace Mivoza.Pdf.Forms
             base.ApplyFieldSettings(settings);
         }
 
-        internal override void ImportFieldValue(XfdfField invoker)
+        internal override void ImportFieldValue(XfdfField data)
         {
             bool old = this.ReadOnly;
             // Same clear-and-restore of ReadOnly as in ApplyFieldSettings.
             this.ReadOnly = false;
-            this.Value = invoker.Value;
+            this.Value = data.Value;
             this.ReadOnly = old;
         }
         #endregion
