@@ -353,14 +353,14 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Assigns the field widget action by using the given action data.
 		/// </summary>
-		/// <param name="actionData">The action data to set the field widget action.</param>
-		internal override void ImportFieldValue(Mivoza.Pdf.Pcl.XfdfField actionData)
+		/// <param name="data">The action data to set the field widget action.</param>
+		internal override void ImportFieldValue(Mivoza.Pdf.Pcl.XfdfField data)
 		{
 			bool val = this.ReadOnly;
 			this.ReadOnly = false;
 			// The imported value must match a widget's export value, be null, "Off" or empty, or
 			// the setter throws.
-			this.SelectedValue = actionData.Value;
+			this.SelectedValue = data.Value;
 			this.ReadOnly = val;
 		}
 	}
