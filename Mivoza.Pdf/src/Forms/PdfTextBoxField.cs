@@ -397,14 +397,14 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void ImportFieldValue(XfdfField configuration)
+        internal override void ImportFieldValue(XfdfField data)
         {
             // Same read-only bypass as ToggleDirectory, but only the value is imported; no flags
             // are changed.
             bool readOnly = this.ReadOnly;
             this.ReadOnly = false;
-            this.Value = configuration.Value;
-            this.Text = configuration.Value;
+            this.Value = data.Value;
+            this.Text = data.Value;
             this.ReadOnly = readOnly;
         }
         #endregion
