@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Annotations
 {
 	public class PdfMarkupAnnotation : PdfAnnotation
 	{
-		private PdfAnnotation versionToken;
+		private PdfAnnotation inReplyTo;
 
 		protected PdfMarkupAnnotation()
 		{
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.versionToken;
+				return this.inReplyTo;
 			}
 
 			set
@@ -108,8 +108,8 @@ namespace Mivoza.Pdf.Annotations
 				// unless one is set and takes the parent's /Rect when it has none.
 				if (value != InReplyTo)
 				{
-					this.versionToken = value;
-					if (this.versionToken == null)
+					this.inReplyTo = value;
+					if (this.inReplyTo == null)
 					{
 						base.AnnotationDictionary[PdfNames.IRT] = null;
 						base.AnnotationDictionary[PdfNames.RT] = null;
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Annotations
 
 					if (base.AnnotationDictionary[PdfNames.Rect] == null)
 					{
-						base.AnnotationDictionary[PdfNames.Rect] = this.versionToken.AnnotationDictionary[PdfNames.Rect];
+						base.AnnotationDictionary[PdfNames.Rect] = this.inReplyTo.AnnotationDictionary[PdfNames.Rect];
 					}
 				}
 			}
