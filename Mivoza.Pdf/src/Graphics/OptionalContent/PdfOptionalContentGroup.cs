@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             set { cosObject = value; }
         }
 
-        internal string Name2
+        internal string ResourceName
         {
             get { return ocgName; }
             set { ocgName = value; }
