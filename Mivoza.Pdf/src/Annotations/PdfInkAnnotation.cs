@@ -306,13 +306,13 @@ namespace Mivoza.Pdf.Annotations
             // or outside that range the appearance is drawn without it.
             if ((base.Opacity < 1) && (base.Opacity >= 0))
             {
-                PdfCosDictionaryContainer apperance = new PdfCosDictionaryContainer();
-                apperance[PdfNames.Type] = PdfNames.ExtGState;
-                apperance[PdfNames.CA] = new PdfCosNumber(base.Opacity);
-                apperance[PdfNames.ca] = new PdfCosNumber(base.Opacity);
+                PdfCosDictionaryContainer opacityState = new PdfCosDictionaryContainer();
+                opacityState[PdfNames.Type] = PdfNames.ExtGState;
+                opacityState[PdfNames.CA] = new PdfCosNumber(base.Opacity);
+                opacityState[PdfNames.ca] = new PdfCosNumber(base.Opacity);
 
                 PdfCosDictionary graphics = new PdfCosDictionary();
-                graphics["/Opacity"] = apperance;
+                graphics["/Opacity"] = opacityState;
 
                 resource_map[PdfNames.ExtGState] = graphics;
                 opacity_code = "/Opacity gs\n";
@@ -350,8 +350,8 @@ namespace Mivoza.Pdf.Annotations
             // still built and stored.
             if ((InkColor != null) && (width_value > 0))
             {
-                int cAR = InkColor.GetComponents(doubleBuffer, 0);
-                PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, cAR, true);
+                int componentCount = InkColor.GetComponents(doubleBuffer, 0);
+                PdfTokenWriter.WriteDeviceColor(appearance_stream.InternalStream, doubleBuffer, 0, componentCount, true);
                 PdfTokenWriter.WriteNumbers(appearance_stream.InternalStream, width_value);
                 PdfTokenWriter.WriteText(appearance_stream.InternalStream, "w\n");
                 PdfCosArray points = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
