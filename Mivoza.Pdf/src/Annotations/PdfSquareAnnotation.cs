@@ -224,8 +224,8 @@ namespace Mivoza.Pdf.Annotations
 
 			PdfCosArray procSet = new PdfCosArray();
             procSet.Add(PdfNames.PDF);
-			PdfCosDictionary resourses = new PdfCosDictionary();
-			resourses[PdfNames.ProcSet] = procSet;
+			PdfCosDictionary resources = new PdfCosDictionary();
+			resources[PdfNames.ProcSet] = procSet;
 
 			string op = "";						
 			// An opacity of 1 or more, or below 0, adds no graphics state, so the stream starts
@@ -239,11 +239,11 @@ namespace Mivoza.Pdf.Annotations
 									
 				PdfCosDictionary extGState = new PdfCosDictionary();
 				extGState["/Opacity"] = opacityMap;				
-				resourses[PdfNames.ExtGState] = extGState;
+				resources[PdfNames.ExtGState] = extGState;
 				op = "/Opacity gs\r\n";
 			}	
 
-			content[PdfNames.Resources] = resourses;			
+			content[PdfNames.Resources] = resources;			
 
 			PdfStandardRectangle rect = this.StandardRectangle;
 
@@ -287,8 +287,8 @@ namespace Mivoza.Pdf.Annotations
 
 			if (this.InteriorColor != null)
 			{
-				int noff = this.InteriorColor.GetComponents(doubleBuffer, 0);
-				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, noff, false);
+				int componentCount = this.InteriorColor.GetComponents(doubleBuffer, 0);
+				PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, componentCount, false);
 				fillOp += 1;
 			}	
 
