@@ -48,10 +48,10 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray colorArary = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
-                if (colorArary != null)
+                PdfCosArray colorArray = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
+                if (colorArray != null)
                 {
-                    double[] colorComponents = colorArary.ToDoubleArray();
+                    double[] colorComponents = colorArray.ToDoubleArray();
                     // Arrays whose length is not 1, 3 or 4 give a null colour, the same as no
                     // colour at all.
                     switch (colorComponents.Length)
