@@ -105,10 +105,10 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray colorArary = AnnotationDictionary[PdfNames.C] as PdfCosArray;
-                if (colorArary != null)
+                PdfCosArray colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
+                if (colorArray != null)
                 {
-                    double[] colorComponents = colorArary.ToDoubleArray();
+                    double[] colorComponents = colorArray.ToDoubleArray();
                     switch (colorComponents.Length)
                     {
                         case 1:
