@@ -33,9 +33,9 @@ namespace Mivoza.Pdf.Forms
             // The normal appearance maps the on-state name Yes to a placeholder; the real streams
             // come from the two appearances set below.
             dictionary[PdfNames.Yes] = PdfCosNull.PrintPage;
-            PdfCosDictionary apearance = new PdfCosDictionary();
-            apearance[PdfNames.N] = dictionary;
-            this.AnnotationDictionary[PdfNames.AP] = apearance;
+            PdfCosDictionary appearances = new PdfCosDictionary();
+            appearances[PdfNames.N] = dictionary;
+            this.AnnotationDictionary[PdfNames.AP] = appearances;
 
             // ZapfDingbats at size 1 supplies the check glyph; the size is scaled to the widget
             // when the glyph is drawn.
