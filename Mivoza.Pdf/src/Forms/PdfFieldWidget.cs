@@ -676,13 +676,13 @@ namespace Mivoza.Pdf.Forms
 
             var fontName = "";
             double fontSize = 0;
-            var req = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
+            var defaultAppearance = FormFieldLoader.FindDefaultAppearance(AnnotationDictionary);
             // Line breaks are split on as well as spaces, since the string may spread operators
             // over several lines. The scan goes backwards without stopping, so the last Tf seen in that
             // scan, which is the first one in the string, decides the font.
-            if (req != "")
+            if (defaultAppearance != "")
             {
-                var tfParts = req.Split(new[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+                var tfParts = defaultAppearance.Split(new[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = tfParts.Length - 1; i >= 0; --i)
                 {
                     if (tfParts[i] == "Tf")
