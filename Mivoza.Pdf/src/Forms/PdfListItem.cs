@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Forms
             this.value = value;
         }
 
-        internal static PdfListItem OpenPath(string name, string value)
+        internal static PdfListItem Create(string name, string value)
         {
             return new PdfListItem(name, value);
         }
