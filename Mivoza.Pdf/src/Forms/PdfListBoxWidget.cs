@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Forms
             {
                 return;
             }
-            PdfStandardRectangle rct = this.StandardRectangle;
+            PdfStandardRectangle rect = this.StandardRectangle;
             int rotate = this.Rotation;
-            double w = rct.Width;
-            double h = rct.Height;
+            double w = rect.Width;
+            double h = rect.Height;
 
             // For a 90 or 270 degree rotation, the appearance box is drawn with width and height
             // swapped. For example, a 100x20 field becomes 20x100.
@@ -109,14 +109,14 @@ namespace Mivoza.Pdf.Forms
                 this.appearance.ContentStreamContainer[PdfNames.Resources] = res;
             }
 
-            PdfCosDictionary font1 = res[PdfNames.Font] as PdfCosDictionary;
-            if (font1 == null)
+            PdfCosDictionary fonts = res[PdfNames.Font] as PdfCosDictionary;
+            if (fonts == null)
             {
-                font1 = new PdfCosDictionary();
-                res[PdfNames.Font] = font1;
+                fonts = new PdfCosDictionary();
+                res[PdfNames.Font] = fonts;
             }
 
-            font1[this.Font.BaseFontName] = this.Font.FontDictionary;
+            fonts[this.Font.BaseFontName] = this.Font.FontDictionary;
 
             PdfCosArray procset = new PdfCosArray();
             procset.Add(PdfNames.PDF);
