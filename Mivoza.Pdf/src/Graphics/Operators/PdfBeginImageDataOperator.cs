@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 					stream.WriteByte(0x20);
 
-					PdfCosDictionaryContainer dictionaryContainter = kvp.Value as PdfCosDictionaryContainer;
+					PdfCosDictionaryContainer dictionaryContainer = kvp.Value as PdfCosDictionaryContainer;
 
-					if (dictionaryContainter != null)
+					if (dictionaryContainer != null)
 					{
-						PdfTokenWriter.WriteIntegers(stream, new long[] { dictionaryContainter.ObjectNumber });
+						PdfTokenWriter.WriteIntegers(stream, new long[] { dictionaryContainer.ObjectNumber });
 
 						PdfTokenWriter.WriteText(stream, "0 R");
 					}
