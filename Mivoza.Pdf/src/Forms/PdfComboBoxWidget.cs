@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Forms
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, fontAppearance2);
             PdfTokenWriter.WriteText(appearance.Graphics.ContentStream.InternalStream, "\n");
 
-            // The text is centred vertically; for example, a height of 20 and AllocateConfig of 10
+            // The text is centred vertically; for example, a height of 20 and ScaledAscent of 10
             // give offsetY 5. If the text is taller than the box, offsetY falls back to 1.
             double offsetY = (height - Font.ScaledAscent) / 2.0;
             if (offsetY < 0) { offsetY = 1; }

@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             lockedGroups = new PdfOptionalContentGroupList();
             lockedGroups.CosOCGArray = lockedArray;
 
-            // Each group is matched by its SplitProject object against the three arrays. A group
+            // Each group is matched by its CosObject against the three arrays. A group
             // listed in both ON and OFF ends up Off, because the OFF check runs second and
             // overwrites DefaultState.
             for (int i = 0; i < groups.Count; i++)
