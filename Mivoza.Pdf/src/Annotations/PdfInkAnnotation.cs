@@ -184,20 +184,20 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray c = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (c != null)
                 {
-                    double[] color_condition = c.ToDoubleArray();
+                    double[] components = c.ToDoubleArray();
                     // Any other component count, such as 0 or 2, gives a null colour.
-                    switch (color_condition.Length)
+                    switch (components.Length)
                     {
                         case 1:
-                            ret_val = new PdfGrayColor(color_condition[0]);
+                            ret_val = new PdfGrayColor(components[0]);
                             break;
                         case 3:
                             // RGB components stored as 0 to 1 are scaled to bytes with rounding;
                             // 0.5 becomes 128.
-                            ret_val = new PdfRgbColor((byte)(255.0 * color_condition[0] + 0.5), (byte)(255.0 * color_condition[1] + 0.5), (byte)(255.0 * color_condition[2] + 0.5));
+                            ret_val = new PdfRgbColor((byte)(255.0 * components[0] + 0.5), (byte)(255.0 * components[1] + 0.5), (byte)(255.0 * components[2] + 0.5));
                             break;
                         case 4:
-                            ret_val = new PdfCmykColor(color_condition[0], color_condition[1], color_condition[2], color_condition[3]);
+                            ret_val = new PdfCmykColor(components[0], components[1], components[2], components[3]);
                             break;
                     }
                 }
