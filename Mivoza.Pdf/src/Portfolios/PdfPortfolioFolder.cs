@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Portfolios
                     portfolioAttributes = value;
                     if (portfolioAttributes != null)
                     {
-                        dictionary[PdfNames.CI] = portfolioAttributes.PrintDevice;
+                        dictionary[PdfNames.CI] = portfolioAttributes.CosDictionary;
                     }
                     else
                     {

@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Portfolios
                     // null here.
                     if (attributes != null)
                     {
-                        fileSpec.CosContainer[PdfNames.CI] = attributes.PrintDevice;
+                        fileSpec.CosContainer[PdfNames.CI] = attributes.CosDictionary;
                     }
                     else
                     {

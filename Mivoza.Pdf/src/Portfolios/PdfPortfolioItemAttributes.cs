@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Internal Properties.
 
-        internal PdfCosDictionary PrintDevice
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
