@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Pcl
                     sortInformation = value;
                     if (sortInformation != null)
                     {
-                        dictionary[PdfNames.Sort] = sortInformation.PrintDevice;
+                        dictionary[PdfNames.Sort] = sortInformation.CosDictionary;
                     }
                     else
                     {

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Portfolios
             this.sortDictionary = sortDictionary;
         }
 
-        internal PdfCosDictionary PrintDevice
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.sortDictionary; }
         }
