@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Portfolios
                     names[PdfNames.EmbeddedFiles] = embeddedFileContainer;
                 }
 
-                // PrintDevice holds name/value pairs, so item i/2 owns slots i and i+1; for
+                // FilesArray holds name/value pairs, so item i/2 owns slots i and i+1; for
                 // example slot 4 is the name of item 2.
                 for (int i = 0; i < items.FilesArray.Length; i += 2)
                 {

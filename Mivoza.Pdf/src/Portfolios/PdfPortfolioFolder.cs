@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Portfolios
 
         /// <summary>
         /// Reads /ID, giving -1 when it is absent; ids are only meaningful once assigned, as
-        /// CloneDialog does.
+        /// AssignIds does.
         /// </summary>
         internal int Id
         {
