@@ -23,6 +23,6 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// The name of the graphics state parameter dictionary in force (from the gs operator).
         /// </summary>
-        internal string SplitProject { get; set; }
+        internal string ExtGStateName { get; set; }
     }
 }
