@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Pcl
 						imageObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
 						imageObject.GraphicsState.FillAlpha = currentGraphicsState.FillAlpha;
 						imageObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
-						imageObject.GraphicsState.SplitProject = currentGraphicsState.SortEditor;
+						imageObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
 						lineCollection.Add(imageObject);
 					}
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Pcl
 							formXObject.GraphicsState.FillAlpha = currentGraphicsState.FillAlpha;
 							formXObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
 							formXObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
-							formXObject.GraphicsState.SplitProject = currentGraphicsState.SortEditor;
+							formXObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 							formXObject.FormXObjectCorners = corners;
 							formXObject.Width = x2 - x1;
 							formXObject.Height = y2 - y1;
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Pcl
 				imageObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
 				imageObject.GraphicsState.FillAlpha = currentGraphicsState.FillAlpha;
 				imageObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
-				imageObject.GraphicsState.SplitProject = currentGraphicsState.SortEditor;
+				imageObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
 				lineCollection.Add(imageObject);
 			}
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Pcl
 						shadingObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
 						shadingObject.GraphicsState.FillAlpha = currentGraphicsState.FillAlpha;
 						shadingObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
-						shadingObject.GraphicsState.SplitProject = currentGraphicsState.SortEditor;
+						shadingObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
 						lineCollection.Add(shadingObject);
 					}
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Pcl
 					textObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
 					textObject.GraphicsState.FillAlpha = currentGraphicsState.FillAlpha;
 					textObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
-					textObject.GraphicsState.SplitProject = currentGraphicsState.SortEditor;
+					textObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 					textObject.CharacterSpacing = currentGraphicsState.CharacterSpacing;
 					textObject.WordSpacing = currentGraphicsState.WordSpacing;
 					textObject.HorizontalScaling = currentGraphicsState.HorizontalScaling;
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
 			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.SplitProject = optionsMap.SortEditor;
+			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
 			lineCollection.Add(pathObject);
 
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
 			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.SplitProject = optionsMap.SortEditor;
+			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
 			lineCollection.Add(pathObject);
 
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
 			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.SplitProject = optionsMap.SortEditor;
+			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
 			lineCollection.Add(pathObject);
 
@@ -617,7 +617,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
 			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.SplitProject = optionsMap.SortEditor;
+			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
 			lineCollection.Add(pathObject);
 
@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
 			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.SplitProject = optionsMap.SortEditor;
+			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
 			lineCollection.Add(pathObject);
 
