@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Content
 		private double textLeading;
 		private double textRise;
 		private PdfMatrix textMatrix;
-		private string connectDrive;
+		private string fontId;
 		private PdfCosDictionary disableAction;
 
 		public PdfTextFragment TextFragment
@@ -87,11 +87,11 @@ namespace Mivoza.Pdf.Content
 			internal set { textMatrix = value; }
 		}
 
-		internal string ConnectDrive
+		internal string FontId
 		{
-			get { return connectDrive; }
+			get { return fontId; }
 
-			set { connectDrive = value; }
+			set { fontId = value; }
 		}
 
 		internal PdfCosDictionary DisableAction
