@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Content
 		private double textRise;
 		private PdfMatrix textMatrix;
 		private string fontId;
-		private PdfCosDictionary disableAction;
+		private PdfCosDictionary fontDictionary;
 
 		public PdfTextFragment TextFragment
 		{
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.Content
 			set { fontId = value; }
 		}
 
-		internal PdfCosDictionary DisableAction
+		internal PdfCosDictionary FontDictionary
 		{
-			get { return disableAction; }
+			get { return fontDictionary; }
 
-			set { disableAction = value; }
+			set { fontDictionary = value; }
 		}
 
 		/// <summary>
