@@ -488,8 +488,8 @@ namespace Mivoza.Pdf.Pcl
 					textObject.HorizontalScaling = currentGraphicsState.HorizontalScaling;
 					textObject.TextLeading = currentGraphicsState.TextLeading;
 					textObject.TextRise = currentGraphicsState.TextRise;
-					textObject.DisableAction = currentGraphicsState.FontDictionary;
-					textObject.ConnectDrive = currentGraphicsState.FontDictionaryID;
+					textObject.FontDictionary = currentGraphicsState.FontDictionary;
+					textObject.FontId = currentGraphicsState.FontDictionaryID;
 					lineCollection.Add(textObject);
 				}
 				// The runs are cleared after copying, so the next show operator does not emit them
