@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Content
 		/// Writes the item as a page drawing operator with its operands; an unlisted type gives
 		/// null.
 		/// </summary>
-		internal string OpenPath()
+		internal string ToContentOperator()
 		{
 			var result = default(string);
 

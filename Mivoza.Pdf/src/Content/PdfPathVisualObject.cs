@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Content
 				i++)
 			{
 				result.Append(
-					pathItems[i].OpenPath()
+					pathItems[i].ToContentOperator()
 					+ "\r\n");
 			}
 
