@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Content
 		/// <summary>
 		/// Builds the drawing operators for all items, one per CRLF-ended line.
 		/// </summary>
-		internal string ToggleEditor()
+		internal string ToContentOperators()
 		{
 			var result = new StringBuilder();
 
