@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Content {
 			}
 		}
 
-		internal PdfCosDictionary FormatFile {
+		internal PdfCosDictionary FontDictionary {
 			get {
 				return this._content;
 			}			
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Content {
 			fragment.PostScriptFontName = this._postScriptFontName;
 			fragment.FontSize = this._fontSize;
 			fragment.TransformedFontSize = this._transformedFontSize;
-			fragment.FormatFile = this._content;
+			fragment.FontDictionary = this._content;
 			fragment.Pen = this._pen;
 			fragment.Brush = this._brush;
 

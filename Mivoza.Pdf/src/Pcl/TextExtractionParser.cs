@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Pcl
                     fragment.FontSize = gs.FontSize;
                     fragment.TransformedFontSize = gs.FontSize * dscale.Y;
                     fragment.PostScriptFontName = gs.GetFontName();
-                    fragment.FormatFile = gs.FontDictionary;
+                    fragment.FontDictionary = gs.FontDictionary;
                     fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(fragment);
                     SetFragmentStyle(fragment, gs);
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Pcl
                 fragment.FontSize = gs.FontSize;
                 fragment.TransformedFontSize = gs.FontSize * dscale.Y;
                 fragment.PostScriptFontName = gs.GetFontName();
-                fragment.FormatFile = gs.FontDictionary;
+                fragment.FontDictionary = gs.FontDictionary;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 fragments.Add(fragment);
                 SetFragmentStyle(fragment, gs);
