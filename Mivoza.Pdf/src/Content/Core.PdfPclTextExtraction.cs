@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Content {
 
         #region Internal methods
 
-        internal PdfTextFragment PublishSymbol(int startIndex, int length) {
+        internal PdfTextFragment GetSubFragment(int startIndex, int length) {
             if (startIndex < 0) {
                 startIndex = 0;
             }
