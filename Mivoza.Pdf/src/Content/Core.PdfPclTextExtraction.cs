@@ -276,11 +276,11 @@ namespace Mivoza.Pdf.Content {
 			}
             fragment.Glyphs = new PdfTextGlyphCollection(glyphList);
 			
-            fragment.HideSymbol();
+            fragment.UpdateFragmentCorners();
             return fragment;
         }
 
-		internal void HideSymbol() {
+		internal void UpdateFragmentCorners() {
 			if (this._glyphs.Count > 0) {
 				this._fragmentCorners[0] = this._glyphs[0].GlyphCorners[0];
 				this._fragmentCorners[1] = this._glyphs[this._glyphs.Count - 1].GlyphCorners[1];
