@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Content {
 
         #region Properties
 
-        internal int SplitProject {
+        internal int CharCode {
             get {
                 return this._charCode;
             }

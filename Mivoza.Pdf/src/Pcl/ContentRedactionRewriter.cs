@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Pcl
                     // visited.
                     for (j = fragment.Glyphs.Count - 1; j >= 0; j--)
                     {
-                        if (fragment.Glyphs[j].SplitProject == 0 && fragment.Glyphs[j].Text == " ")
+                        if (fragment.Glyphs[j].CharCode == 0 && fragment.Glyphs[j].Text == " ")
                         {
                             fragment.Glyphs.PrintDevice(j);
                         }
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Pcl
                                 Int32 shift = (glyphs[keptIndex].UncheckFile - 1) * 8;
                                 for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].UncheckFile; byteIndex++)
                                 {
-                                    partBytes.Add((Byte)((glyphs[keptIndex].SplitProject >> shift) & 0xff));
+                                    partBytes.Add((Byte)((glyphs[keptIndex].CharCode >> shift) & 0xff));
                                     shift -= 8;
                                 }
                             }
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Pcl
                             Int32 shift = (glyphs[keptIndex].UncheckFile - 1) * 8;
                             for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].UncheckFile; byteIndex++)
                             {
-                                partBytes.Add((Byte)((glyphs[keptIndex].SplitProject >> shift) & 0xff));
+                                partBytes.Add((Byte)((glyphs[keptIndex].CharCode >> shift) & 0xff));
                                 shift -= 8;
                             }
                         }

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl {
                 for (int i = 0; i < text.Length; i++) {
                     int charCode = (int)text[i];
                     PdfTextGlyph g = new PdfTextGlyph();
-                    g.SplitProject = charCode;
+                    g.CharCode = charCode;
                     g.Text = new string(this._encoding.CloneNetwork(charCode));
                     glyphs.Add(g);
                 }
@@ -49,15 +49,15 @@ namespace Mivoza.Pdf.Pcl {
                     PdfTextGlyph g = new PdfTextGlyph();
                     if (text[i] < 128 || i + 1 >= text.Length) {
                         int charCode = (int)text[i];
-                        g.SplitProject = charCode;
+                        g.CharCode = charCode;
                         g.Text = new string(this._encoding.CloneNetwork(charCode));
                     }
                     else {
                         int charCode = text[i] * 256 + text[i + 1];
 						
-						g.SplitProject = charCode;
+						g.CharCode = charCode;
 						g.UncheckFile = 2;
-						g.Text = new string(this._encoding.CloneNetwork(g.SplitProject));
+						g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
 						i++;
 					}
 					glyphs.Add(g);
@@ -69,19 +69,19 @@ namespace Mivoza.Pdf.Pcl {
 				for (int i = 0; i < text.Length; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
 					if (encoding.RemoveContext(text[i])) {
-						g.SplitProject = text[i];
+						g.CharCode = text[i];
 					}
 
 					if (i + 1 < text.Length) {
 						int charCode = text[i] * 256 + text[i + 1];
 						if (encoding.AllocateConfig(charCode)) {
 							i++;
-							g.SplitProject = charCode;
+							g.CharCode = charCode;
 							g.UncheckFile = 2;
 						}
 					}
 
-					char[] chars = this._encoding.CloneNetwork(g.SplitProject);
+					char[] chars = this._encoding.CloneNetwork(g.CharCode);
 					if (chars != null) {
 						g.Text = new string(chars);						
 					}
@@ -93,8 +93,8 @@ namespace Mivoza.Pdf.Pcl {
 				for (int i = 0; i < text.Length / 2; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
 					g.UncheckFile = 2;
-					g.SplitProject = text[2 * i] * 256 + text[2 * i + 1];
-					g.Text = new string(this._encoding.CloneNetwork(g.SplitProject));
+					g.CharCode = text[2 * i] * 256 + text[2 * i + 1];
+					g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
 					glyphs.Add(g);
 				}
 			}
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Pcl {
                 //WinAnsiEncoding
                 for (int i = 0; i < text.Length; i++) {
                     PdfTextGlyph g = new PdfTextGlyph();
-                    g.SplitProject = text[i];
+                    g.CharCode = text[i];
                     g.Text = ((char)text[i]).ToString();
                     glyphs.Add(g);
                 }

@@ -354,10 +354,10 @@ namespace Mivoza.Pdf.Pcl
                 points = glyphs[i].GlyphCorners;
                 // Character spacing is converted into glyph units of 1/1000 of the font size. For
                 // example, a spacing of 0.5 at size 10 adds 50.
-                advanceWidth = metrics.GetWidth(glyphs[i].SplitProject) + gs.CharacterSpacing * 1000 / gs.FontSize;
+                advanceWidth = metrics.GetWidth(glyphs[i].CharCode) + gs.CharacterSpacing * 1000 / gs.FontSize;
 
                 // Word spacing applies only to a glyph with code 32 whose text is a single space.
-                if (glyphs[i].SplitProject == 32 && glyphs[i].Text == " ")
+                if (glyphs[i].CharCode == 32 && glyphs[i].Text == " ")
                 {
                     advanceWidth += gs.WordSpacing * 1000 / gs.FontSize;
                 }
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // An inserted space has code 0 and is marked by this flag. Its box is filled in from
             // its neighbours below.
-            PdfTextGlyph spaceGlyph = new PdfTextGlyph { Text = " ", SplitProject = 0, UncheckFile = 1, GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() } };
+            PdfTextGlyph spaceGlyph = new PdfTextGlyph { Text = " ", CharCode = 0, UncheckFile = 1, GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() } };
             if (index == 0)
             {
 
