@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.Content {
                 this._charCode = value;
             }
         }
-        internal int UncheckFile {
+        internal int CidCount {
             get {
                 return this._cidCount;
             }

@@ -318,8 +318,8 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 // Codes are written big-endian over UncheckFile bytes; e.g. code
                                 // 0x0102 in 2 bytes gives 0x01, 0x02.
-                                Int32 shift = (glyphs[keptIndex].UncheckFile - 1) * 8;
-                                for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].UncheckFile; byteIndex++)
+                                Int32 shift = (glyphs[keptIndex].CidCount - 1) * 8;
+                                for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].CidCount; byteIndex++)
                                 {
                                     partBytes.Add((Byte)((glyphs[keptIndex].CharCode >> shift) & 0xff));
                                     shift -= 8;
@@ -355,8 +355,8 @@ namespace Mivoza.Pdf.Pcl
                         // Glyphs after the last covered run are kept as a final string.
                         for (Int32 keptIndex = nextStart; keptIndex < glyphs.Count; keptIndex++)
                         {
-                            Int32 shift = (glyphs[keptIndex].UncheckFile - 1) * 8;
-                            for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].UncheckFile; byteIndex++)
+                            Int32 shift = (glyphs[keptIndex].CidCount - 1) * 8;
+                            for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].CidCount; byteIndex++)
                             {
                                 partBytes.Add((Byte)((glyphs[keptIndex].CharCode >> shift) & 0xff));
                                 shift -= 8;

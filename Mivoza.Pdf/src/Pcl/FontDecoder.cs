@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl {
                         int charCode = text[i] * 256 + text[i + 1];
 						
 						g.CharCode = charCode;
-						g.UncheckFile = 2;
+						g.CidCount = 2;
 						g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
 						i++;
 					}
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Pcl {
 						if (encoding.AllocateConfig(charCode)) {
 							i++;
 							g.CharCode = charCode;
-							g.UncheckFile = 2;
+							g.CidCount = 2;
 						}
 					}
 
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Pcl {
 				//CMap type 2
 				for (int i = 0; i < text.Length / 2; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
-					g.UncheckFile = 2;
+					g.CidCount = 2;
 					g.CharCode = text[2 * i] * 256 + text[2 * i + 1];
 					g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
 					glyphs.Add(g);

@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // An inserted space has code 0 and is marked by this flag. Its box is filled in from
             // its neighbours below.
-            PdfTextGlyph spaceGlyph = new PdfTextGlyph { Text = " ", CharCode = 0, UncheckFile = 1, GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() } };
+            PdfTextGlyph spaceGlyph = new PdfTextGlyph { Text = " ", CharCode = 0, CidCount = 1, GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() } };
             if (index == 0)
             {
 
