@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Content {
 
 		#region Methods
 
-        internal void GenerateConnection(int index, PdfTextGlyph item) {
+        internal void InsertGlyph(int index, PdfTextGlyph item) {
             this.Items.Insert(index, item);
         }
 

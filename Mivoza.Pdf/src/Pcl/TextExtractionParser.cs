@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Pcl
                 spaceGlyph.GlyphCorners[3].X = glyphs[index - 1].GlyphCorners[2].X;
                 spaceGlyph.GlyphCorners[3].Y = glyphs[index - 1].GlyphCorners[2].Y;
             }
-            glyphs.GenerateConnection(index, spaceGlyph);
+            glyphs.InsertGlyph(index, spaceGlyph);
         }
 
         private double[] TrimToArea(PdfTextGlyphCollection glyphs, PdfStandardRectangle area, bool includePartialMatches, double[] advances)
