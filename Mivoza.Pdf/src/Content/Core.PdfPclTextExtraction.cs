@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Content {
             this.Items.Insert(index, item);
         }
 
-        internal void PrintDevice(int index) {
+        internal void RemoveGlyphAt(int index) {
             this.Items.RemoveAt(index);
         }
         #endregion

@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         if (fragment.Glyphs[j].CharCode == 0 && fragment.Glyphs[j].Text == " ")
                         {
-                            fragment.Glyphs.PrintDevice(j);
+                            fragment.Glyphs.RemoveGlyphAt(j);
                         }
                     }
 

@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    glyphs.PrintDevice(i);
+                    glyphs.RemoveGlyphAt(i);
                 }
             }
 
