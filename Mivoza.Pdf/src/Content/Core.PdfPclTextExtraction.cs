@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Content {
                 this._visualExtractionBounds = value;
             }
         }
-        internal PdfStandardRectangle AttachPane {
+        internal PdfStandardRectangle ViewBox {
             get {
                 return this._viewBox;
             }

@@ -395,11 +395,11 @@ namespace Mivoza.Pdf.Pcl
 
             //trim text
 
-            if (options != null && options.AttachPane != null)
+            if (options != null && options.ViewBox != null)
             {
                 // Trimming removes glyphs and their advance pairs together, so glyphs[k] still
                 // matches advances[2k] and [2k+1] when the text is joined below.
-                glyphAdvances = TrimToArea(glyphs, options.AttachPane, options.IncludePartialMatches, glyphAdvances);
+                glyphAdvances = TrimToArea(glyphs, options.ViewBox, options.IncludePartialMatches, glyphAdvances);
             }
 
             //join text
