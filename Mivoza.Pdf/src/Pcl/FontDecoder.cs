@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Pcl {
 					if (this._encoding == null && encodings != null) {
 						//Check from the encodings
 						for (int i = 0; i < encodings.Count; i++) {
-							if (encodingName.Value == encodings[i].SplitAssistant) {
+							if (encodingName.Value == encodings[i].Name) {
 								this._encoding = encodings[i];
 								break;
 							}

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal PdfIdentityEncoding()
         {
-            SplitAssistant = "/Identity-H";
+            Name = "/Identity-H";
         }
 
         internal static PdfIdentityEncoding Instance

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// The encoding name as written in a file ("/WinAnsiEncoding").
         /// </summary>
-        internal virtual string SplitAssistant
+        internal virtual string Name
         {
             get
             {
