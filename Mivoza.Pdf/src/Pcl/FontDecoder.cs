@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Pcl {
 						string glyphName = diffentenceGlyphName.Value.Substring(1);
 						char unicode;
 						if (PdfAdobeGlyphList.GlyphMap.TryGetValue(glyphName, out unicode)) {
-							this._encoding.UncheckFile(charCode, unicode.ToString());
+							this._encoding.SetCodeText(charCode, unicode.ToString());
 						}
 						else if (glyphName.StartsWith("uni")) {
 							//check does the glyph name have unicode value encoded in the name
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Pcl {
 							if (glyphName.Length == 4) {
 								int unicodeUTF16 = 0;
 								if (Int32.TryParse(glyphName, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out unicodeUTF16)) {
-									this._encoding.UncheckFile(charCode, ((char)unicodeUTF16).ToString());
+									this._encoding.SetCodeText(charCode, ((char)unicodeUTF16).ToString());
 								}
 							}
 						}
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Pcl {
 				int lastChar = t[t.Count - 1];
 				for (int i = srcCharCode[0]; i <= srcCharCode[1]; i++) {
 					string dstString = new string(t.ToArray());
-					this._encoding.UncheckFile(i, dstString);
+					this._encoding.SetCodeText(i, dstString);
 
 					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
 
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Pcl {
 					t = dst[i - srcCharCode[0]];
 
 					string dstString = new string(t.ToArray());
-					this._encoding.UncheckFile(i, dstString);
+					this._encoding.SetCodeText(i, dstString);
 
 					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
 				}
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.Pcl {
 
 			if (dst.Count == 1) {
 				string dstString = new string(dst[0].ToArray());
-				this._encoding.UncheckFile(charCode[0], dstString);
+				this._encoding.SetCodeText(charCode[0], dstString);
 
 				((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(charCode[0], bytesDst[0]);
 			}

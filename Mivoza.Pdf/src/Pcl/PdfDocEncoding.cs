@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 if (High[i] != '\u0000')
                 {
-                    UncheckFile(0x80 + i, High[i].ToString());
+                    SetCodeText(0x80 + i, High[i].ToString());
                 }
             }
         }

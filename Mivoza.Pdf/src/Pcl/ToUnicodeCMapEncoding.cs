@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly Dictionary<int, int> codeLength = new Dictionary<int, int>();
 
-        internal override void UncheckFile(int code, string text)
+        internal override void SetCodeText(int code, string text)
         {
             codeToText[code] = text;
         }

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 string text = table.GetString(code);
                 if (text.Length == 1 && (text[0] != '?' || i == '?') && text[0] != '\uFFFD')
                 {
-                    UncheckFile(i, text);
+                    SetCodeText(i, text);
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Sets the text of a character code (a /Differences entry or a ToUnicode mapping).
         /// </summary>
-        internal virtual void UncheckFile(int code, string text)
+        internal virtual void SetCodeText(int code, string text)
         {
             if (code < 0 || code > 255 || string.IsNullOrEmpty(text))
             {
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Core.Encodings
                         char unicode;
                         if (PdfAdobeGlyphList.GlyphMap.TryGetValue(glyph.Value.Substring(1), out unicode))
                         {
-                            encoding.UncheckFile(code, unicode.ToString());
+                            encoding.SetCodeText(code, unicode.ToString());
                         }
                         code++;
                     }
