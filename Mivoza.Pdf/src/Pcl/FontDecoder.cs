@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl {
                     int charCode = (int)text[i];
                     PdfTextGlyph g = new PdfTextGlyph();
                     g.CharCode = charCode;
-                    g.Text = new string(this._encoding.CloneNetwork(charCode));
+                    g.Text = new string(this._encoding.GetCodeText(charCode));
                     glyphs.Add(g);
                 }
             }
@@ -50,14 +50,14 @@ namespace Mivoza.Pdf.Pcl {
                     if (text[i] < 128 || i + 1 >= text.Length) {
                         int charCode = (int)text[i];
                         g.CharCode = charCode;
-                        g.Text = new string(this._encoding.CloneNetwork(charCode));
+                        g.Text = new string(this._encoding.GetCodeText(charCode));
                     }
                     else {
                         int charCode = text[i] * 256 + text[i + 1];
 						
 						g.CharCode = charCode;
 						g.CidCount = 2;
-						g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
+						g.Text = new string(this._encoding.GetCodeText(g.CharCode));
 						i++;
 					}
 					glyphs.Add(g);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl {
 						}
 					}
 
-					char[] chars = this._encoding.CloneNetwork(g.CharCode);
+					char[] chars = this._encoding.GetCodeText(g.CharCode);
 					if (chars != null) {
 						g.Text = new string(chars);						
 					}
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Pcl {
 					PdfTextGlyph g = new PdfTextGlyph();
 					g.CidCount = 2;
 					g.CharCode = text[2 * i] * 256 + text[2 * i + 1];
-					g.Text = new string(this._encoding.CloneNetwork(g.CharCode));
+					g.Text = new string(this._encoding.GetCodeText(g.CharCode));
 					glyphs.Add(g);
 				}
 			}

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal override char[] CloneNetwork(int code)
+        internal override char[] GetCodeText(int code)
         {
             return new char[] { (char)code };
         }

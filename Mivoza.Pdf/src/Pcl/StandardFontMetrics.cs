@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
             PdfWinAnsiEncoding encoding = PdfWinAnsiEncoding.Instance;
             for (int code = 32; code < 256; code++)
             {
-                char[] chars = encoding.CloneNetwork(code);
+                char[] chars = encoding.GetCodeText(code);
                 int glyph = chars.Length == 1 ? program.GetGlyph(chars[0]) : -1;
                 if (glyph >= 0)
                 {

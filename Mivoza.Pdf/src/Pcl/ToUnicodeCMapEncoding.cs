@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             return codeToText.ContainsKey(code) && (!codeLength.TryGetValue(code, out length) || length == 2);
         }
 
-        internal override char[] CloneNetwork(int code)
+        internal override char[] GetCodeText(int code)
         {
             string text;
             return codeToText.TryGetValue(code, out text) ? text.ToCharArray() : null;

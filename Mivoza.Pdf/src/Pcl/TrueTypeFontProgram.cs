@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Pcl
                 double[] widths = new double[224];
                 for (int code = 32; code < 256; code++)
                 {
-                    char[] chars = encoding.CloneNetwork(code);
+                    char[] chars = encoding.GetCodeText(code);
                     int glyph = chars.Length == 1 ? GetGlyph(chars[0]) : -1;
                     widths[code - 32] = Math.Round(GetGlyphWidth(glyph < 0 ? 0 : glyph));
                     if (glyph >= 0)

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// The text of a character code; an unmapped code gives the code itself as a char.
         /// </summary>
-        internal virtual char[] CloneNetwork(int code)
+        internal virtual char[] GetCodeText(int code)
         {
             if (code >= 0 && code < 256 && codeToText[code] != null)
             {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Core.Encodings
             StringBuilder sb = new StringBuilder(count);
             for (int i = offset; i < offset + count; i++)
             {
-                sb.Append(CloneNetwork(data[i]));
+                sb.Append(GetCodeText(data[i]));
             }
             return sb.ToString();
         }
