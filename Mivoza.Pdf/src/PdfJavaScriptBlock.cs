@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
                     throw new ArgumentNullException("Script", "script cannot be null.");
                 }
 
-                byte[] buffer = Pcl.PdfWinAnsiEncoding.Instance.CloneDialog(value);
+                byte[] buffer = Pcl.PdfWinAnsiEncoding.Instance.Encode(value);
                 PdfBlockStream stream = new PdfBlockStream();
                 stream.Write(buffer, 0, buffer.Length);
                 buffer = null;

@@ -1470,7 +1470,7 @@ namespace Mivoza.Pdf.Core
 				{
 					PdfCosStream objectStream = new PdfCosStream();
 
-					byte[] encodedString = PdfWinAnsiEncoding.Instance.CloneDialog(sb.ToString());
+					byte[] encodedString = PdfWinAnsiEncoding.Instance.Encode(sb.ToString());
 
 					PdfBlockStream blockStream = new PdfBlockStream();
 					FlateStreamWriter ns = new FlateStreamWriter(blockStream);

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
                 hex.Append(((int)c).ToString("X4", CultureInfo.InvariantCulture));
             }
             hex.Append('>');
-            return PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
+            return PdfWinAnsiEncoding.Instance.Encode(hex.ToString());
         }
 
         /// <summary>

@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Graphics
             else if (this.data != null)
             {
                 // Text is converted to bytes only when no binary data has been supplied.
-                return PdfWinAnsiEncoding.Instance.CloneDialog(this.data);
+                return PdfWinAnsiEncoding.Instance.Encode(this.data);
             }
             else
             {

@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The whole text is wrapped as a literal string for the content stream.
             text = "(" + text + ")";
-            return Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.CloneDialog(text);
+            return Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.Encode(text);
         }
 
         internal virtual string EscapeText(string text)

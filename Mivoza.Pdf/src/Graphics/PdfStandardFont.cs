@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics
     {
       if (this.pclFont == null)
       {
-        byte[] encoded = PdfWinAnsiEncoding.Instance.CloneDialog(ch.ToString());
+        byte[] encoded = PdfWinAnsiEncoding.Instance.Encode(ch.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
         return StandardFontMetrics.logLength[(int)fontFace][(int)encoded[0]];
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Graphics
         // For table-backed faces the text is wrapped in parentheses before encoding, so the
         // returned bytes form a complete string operand, delimiters included.
         text = "(" + EscapeText(text) + ")";
-        return PdfWinAnsiEncoding.Instance.CloneDialog(text);
+        return PdfWinAnsiEncoding.Instance.Encode(text);
       }
 
       return pclFont.EncodeText(text);

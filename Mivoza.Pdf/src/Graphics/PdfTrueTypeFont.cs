@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Graphics
             if (CanEncode) 
             {
                 text = EscapeText(text);
-                data = PdfWinAnsiEncoding.Instance.CloneDialog(text);
+                data = PdfWinAnsiEncoding.Instance.Encode(text);
             }
             else if (fontFile != null)
             {
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else 
             {
-                data = encoding.CloneDialog(text);
+                data = encoding.Encode(text);
             }
 
             return data;
@@ -489,7 +489,7 @@ namespace Mivoza.Pdf.Graphics
             if (CanEncode) 
             {
                 text = "(" + EscapeText(text) + ")";
-                data = encoding.CloneDialog(text);
+                data = encoding.Encode(text);
             }
             else 
             {
@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else 
                 {
-                    data = encoding.CloneDialog(text);
+                    data = encoding.Encode(text);
 
                     for (int j = 0; j < data.Length; j++) 
                     {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.Instance.Encode(hex.ToString());
             }
 
             return data;
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             hex.Append(">");
-            data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
+            data = PdfWinAnsiEncoding.Instance.Encode(hex.ToString());
 
             return data;
         }
@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (fontFile == null)
                     {
-                        byte[] charData = encoding.CloneDialog(text[j].ToString());
+                        byte[] charData = encoding.Encode(text[j].ToString());
                         for (int k = 0; k < charData.Length; k++)
                         {
                             hex.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", charData[k]);
@@ -610,7 +610,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 hex.Append(">");
-                data = PdfWinAnsiEncoding.Instance.CloneDialog(hex.ToString());
+                data = PdfWinAnsiEncoding.Instance.Encode(hex.ToString());
             }
 
             return data;

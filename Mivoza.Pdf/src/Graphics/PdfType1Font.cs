@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Graphics
         {
             text = EscapeText(text);
             text = "(" + text + ")";
-            var result = encoding.CloneDialog(text);
+            var result = encoding.Encode(text);
             return result;
         }
 
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double GetCharWidth(char character)
         {
-            var result = encoding.CloneDialog(character.ToString());
+            var result = encoding.Encode(character.ToString());
             double width = 0;
             if (charWidths != null && result[0] < charWidths.Length)
             {

@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] EncodeText(string text)
         {
             text = "(" + EscapeText(text) + ")";
-            return Pcl.PdfWinAnsiEncoding.Instance.CloneDialog(text);
+            return Pcl.PdfWinAnsiEncoding.Instance.Encode(text);
         }
 
         internal override double GetCharWidth(char character)

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
             return new char[] { (char)code };
         }
 
-        internal override byte[] CloneDialog(string text)
+        internal override byte[] Encode(string text)
         {
             return Encoding.BigEndianUnicode.GetBytes(text);
         }

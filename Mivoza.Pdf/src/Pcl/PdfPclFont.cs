@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Pcl
 
             strValue.Append(">");
 
-            byte[] bytEncapsulated = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.CloneDialog(strValue.ToString());
+            byte[] bytEncapsulated = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.Encode(strValue.ToString());
 
             return bytEncapsulated;
         }
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Pcl
 
             strValue.Append(">");
 
-            byt = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.CloneDialog(strValue.ToString());
+            byt = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance.Encode(strValue.ToString());
 
             return byt;
         }

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Encodes text; a char the encoding lacks is written as '?'.
         /// </summary>
-        internal virtual byte[] CloneDialog(string text)
+        internal virtual byte[] Encode(string text)
         {
             byte[] result = new byte[text.Length];
             for (int i = 0; i < text.Length; i++)

@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Core.Security
 
                 if (userPassword != null)
                 {
-                    userPasswordData = PdfWinAnsiEncoding.Instance.CloneDialog(userPassword);
+                    userPasswordData = PdfWinAnsiEncoding.Instance.Encode(userPassword);
                 }
                 else
                 {
@@ -418,7 +418,7 @@ namespace Mivoza.Pdf.Core.Security
                 }
             }
 
-            byte[] paddedOwner = ownerPassword == null ? null : PdfWinAnsiEncoding.Instance.CloneDialog( ownerPassword);
+            byte[] paddedOwner = ownerPassword == null ? null : PdfWinAnsiEncoding.Instance.Encode( ownerPassword);
 
             if (paddedOwner == null || paddedOwner.Length == 0)
             {

@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Imaging.Png
             output.WriteByte((byte)((length >> 8) & 0xff));
             output.WriteByte((byte)((length) & 0xff));
 
-            byte[] chunkType = Instance.CloneDialog(chunkName);
+            byte[] chunkType = Instance.Encode(chunkName);
             output.Write(chunkType, 0, chunkType.Length);
 
             if (chunkData != null)
