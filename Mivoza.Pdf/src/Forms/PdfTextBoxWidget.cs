@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Forms
 
                     // The alternative font is also used when the characters fit in a byte but the
                     // current font cannot show them.
-                    if (hasUnicodeSymbols || !ttf.Encoding.PublishSymbol(fieldText))
+                    if (hasUnicodeSymbols || !ttf.Encoding.CanEncode(fieldText))
                     {
                         appearanceFont = ttf.RebuildFromFontFile();
 

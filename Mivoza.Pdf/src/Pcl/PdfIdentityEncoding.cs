@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
             return Encoding.BigEndianUnicode.GetString(data, offset, count - (count % 2));
         }
 
-        internal override bool PublishSymbol(string text)
+        internal override bool CanEncode(string text)
         {
             return true;
         }

@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// True when every char of the text has a code in this encoding.
         /// </summary>
-        internal virtual bool PublishSymbol(string text)
+        internal virtual bool CanEncode(string text)
         {
             foreach (char c in text)
             {
