@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
 
             // With no encoding name found, an empty value is passed on rather than null.
             String encodingValue = (encodingName != null) ? encodingName.Value : "";
-            encoding = PdfEncoding.HideSymbol(encodingValue);
+            encoding = PdfEncoding.FromBaseEncodingName(encodingValue);
 
             enableTextCopy = true;
 

@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// The encoding of a base encoding name; an unknown or empty name gives WinAnsi.
         /// </summary>
-        internal static PdfEncoding HideSymbol(string encodingName)
+        internal static PdfEncoding FromBaseEncodingName(string encodingName)
         {
             switch (encodingName)
             {
@@ -151,14 +151,14 @@ namespace Mivoza.Pdf.Core.Encodings
             PdfCosName encodingName = encodingEntry as PdfCosName;
             if (encodingName != null)
             {
-                return HideSymbol(encodingName.Value);
+                return FromBaseEncodingName(encodingName.Value);
             }
             PdfCosDictionary dictionary = encodingEntry as PdfCosDictionary;
             if (dictionary == null)
             {
-                return HideSymbol("");
+                return FromBaseEncodingName("");
             }
-            PdfEncoding encoding = HideSymbol(dictionary.GetKeyValueAsString(PdfNames.BaseEncoding, ""));
+            PdfEncoding encoding = FromBaseEncodingName(dictionary.GetKeyValueAsString(PdfNames.BaseEncoding, ""));
             PdfCosArray differences = dictionary[PdfNames.Differences] as PdfCosArray;
             if (differences != null)
             {
