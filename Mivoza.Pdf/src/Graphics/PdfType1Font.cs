@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            encoding = PdfEncoding.ToggleDirectory(fontDictionary[PdfNames.Encoding]);
+            encoding = PdfEncoding.FromEncodingEntry(fontDictionary[PdfNames.Encoding]);
             LoadFontMetrics();
         }
 

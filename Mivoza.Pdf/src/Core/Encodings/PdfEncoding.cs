@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// The encoding of a font's /Encoding entry: a name, or a dictionary with /BaseEncoding
         /// and /Differences.
         /// </summary>
-        internal static PdfEncoding ToggleDirectory(PdfCosObject encodingEntry)
+        internal static PdfEncoding FromEncodingEntry(PdfCosObject encodingEntry)
         {
             PdfCosName encodingName = encodingEntry as PdfCosName;
             if (encodingName != null)
