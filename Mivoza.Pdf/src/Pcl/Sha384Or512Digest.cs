@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
 		private int wordBufferOffset;
 		private long byteCountLow;
 		private long byteCountHigh;
-		internal ulong currentWrapper;
+		internal ulong h0;
 		internal ulong namesMap;
 		internal ulong rootName;
 		internal ulong nameInitialized;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Pcl
 			// The initial state differs between 384 and 512. The compression step is shared.
 			if (this.logLength == 384)
 			{
-				this.currentWrapper = 14680500436340154072uL;
+				this.h0 = 14680500436340154072uL;
 				this.namesMap = 7105036623409894663uL;
 				this.rootName = 10473403895298186519uL;
 				this.nameInitialized = 1526699215303891257uL;
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			if (this.logLength == 512)
 			{
-				this.currentWrapper = 7640891576956012808uL;
+				this.h0 = 7640891576956012808uL;
 				this.namesMap = 13503953896175478587uL;
 				this.rootName = 4354685564936845355uL;
 				this.nameInitialized = 11912009170470909681uL;
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				this.words[i] = ((this.words[i - 2] << 45 | this.words[i - 2] >> 19) ^ (this.words[i - 2] << 3 | this.words[i - 2] >> 61) ^ this.words[i - 2] >> 6) + this.words[i - 7] + ((this.words[i - 15] << 63 | this.words[i - 15] >> 1) ^ (this.words[i - 15] << 56 | this.words[i - 15] >> 8) ^ this.words[i - 15] >> 7) + this.words[i - 16];
 			}
-			ulong stateA = currentWrapper;
+			ulong stateA = h0;
 			ulong stateB = namesMap;
 			ulong stateC = this.rootName;
 			ulong stateD = this.nameInitialized;
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Pcl
 				stateE += stateA;
 				stateA += ((stateB << 36 | stateB >> 28) ^ (stateB << 30 | stateB >> 34) ^ (stateB << 25 | stateB >> 39)) + (stateB & stateC ^ stateB & stateD ^ stateC & stateD);
 			}
-			this.currentWrapper += stateA;
+			this.h0 += stateA;
 			this.namesMap += stateB;
 			this.rootName += stateC;
 			this.nameInitialized += stateD;
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.ConnectDrive();
 
-			this.DisableDatabase(this.currentWrapper, output, offset);
+			this.DisableDatabase(this.h0, output, offset);
 			this.DisableDatabase(this.namesMap, output, offset + 8);
 			this.DisableDatabase(this.rootName, output, offset + 16);
 			this.DisableDatabase(this.nameInitialized, output, offset + 24);
