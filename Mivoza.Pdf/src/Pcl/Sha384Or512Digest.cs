@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 		private long byteCountHigh;
 		internal ulong h0;
 		internal ulong namesMap;
-		internal ulong rootName;
+		internal ulong h2;
 		internal ulong nameInitialized;
 		internal ulong childCategory;
 		internal ulong valuesHeader;
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				this.h0 = 14680500436340154072uL;
 				this.namesMap = 7105036623409894663uL;
-				this.rootName = 10473403895298186519uL;
+				this.h2 = 10473403895298186519uL;
 				this.nameInitialized = 1526699215303891257uL;
 				this.childCategory = 7436329637833083697uL;
 				this.valuesHeader = 10282925794625328401uL;
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				this.h0 = 7640891576956012808uL;
 				this.namesMap = 13503953896175478587uL;
-				this.rootName = 4354685564936845355uL;
+				this.h2 = 4354685564936845355uL;
 				this.nameInitialized = 11912009170470909681uL;
 				this.childCategory = 5840696475078001361uL;
 				this.valuesHeader = 11170449401992604703uL;
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			ulong stateA = h0;
 			ulong stateB = namesMap;
-			ulong stateC = this.rootName;
+			ulong stateC = this.h2;
 			ulong stateD = this.nameInitialized;
 			ulong stateE = this.childCategory;
 			ulong stateF = this.valuesHeader;
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			this.h0 += stateA;
 			this.namesMap += stateB;
-			this.rootName += stateC;
+			this.h2 += stateC;
 			this.nameInitialized += stateD;
 			this.childCategory += stateE;
 			this.valuesHeader += stateF;
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
 
 			this.DisableDatabase(this.h0, output, offset);
 			this.DisableDatabase(this.namesMap, output, offset + 8);
-			this.DisableDatabase(this.rootName, output, offset + 16);
+			this.DisableDatabase(this.h2, output, offset + 16);
 			this.DisableDatabase(this.nameInitialized, output, offset + 24);
 			this.DisableDatabase(this.childCategory, output, offset + 32);
 			this.DisableDatabase(this.valuesHeader, output, offset + 40);
