@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong h0;
 		internal ulong namesMap;
 		internal ulong h2;
-		internal ulong nameInitialized;
+		internal ulong h3;
 		internal ulong childCategory;
 		internal ulong valuesHeader;
 		internal ulong reasonHeader;
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h0 = 14680500436340154072uL;
 				this.namesMap = 7105036623409894663uL;
 				this.h2 = 10473403895298186519uL;
-				this.nameInitialized = 1526699215303891257uL;
+				this.h3 = 1526699215303891257uL;
 				this.childCategory = 7436329637833083697uL;
 				this.valuesHeader = 10282925794625328401uL;
 				this.reasonHeader = 15784041429090275239uL;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h0 = 7640891576956012808uL;
 				this.namesMap = 13503953896175478587uL;
 				this.h2 = 4354685564936845355uL;
-				this.nameInitialized = 11912009170470909681uL;
+				this.h3 = 11912009170470909681uL;
 				this.childCategory = 5840696475078001361uL;
 				this.valuesHeader = 11170449401992604703uL;
 				this.reasonHeader = 2270897969802886507uL;
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Pcl
 			ulong stateA = h0;
 			ulong stateB = namesMap;
 			ulong stateC = this.h2;
-			ulong stateD = this.nameInitialized;
+			ulong stateD = this.h3;
 			ulong stateE = this.childCategory;
 			ulong stateF = this.valuesHeader;
 			ulong stateG = this.reasonHeader;
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Pcl
 			this.h0 += stateA;
 			this.namesMap += stateB;
 			this.h2 += stateC;
-			this.nameInitialized += stateD;
+			this.h3 += stateD;
 			this.childCategory += stateE;
 			this.valuesHeader += stateF;
 			this.reasonHeader += stateG;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Pcl
 			this.DisableDatabase(this.h0, output, offset);
 			this.DisableDatabase(this.namesMap, output, offset + 8);
 			this.DisableDatabase(this.h2, output, offset + 16);
-			this.DisableDatabase(this.nameInitialized, output, offset + 24);
+			this.DisableDatabase(this.h3, output, offset + 24);
 			this.DisableDatabase(this.childCategory, output, offset + 32);
 			this.DisableDatabase(this.valuesHeader, output, offset + 40);
 			// SHA-384 truncates the output to the first six state words.
