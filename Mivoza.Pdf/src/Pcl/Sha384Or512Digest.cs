@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong namesMap;
 		internal ulong h2;
 		internal ulong h3;
-		internal ulong childCategory;
+		internal ulong h4;
 		internal ulong valuesHeader;
 		internal ulong reasonHeader;
 		internal ulong rootOptions;
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
 				this.namesMap = 7105036623409894663uL;
 				this.h2 = 10473403895298186519uL;
 				this.h3 = 1526699215303891257uL;
-				this.childCategory = 7436329637833083697uL;
+				this.h4 = 7436329637833083697uL;
 				this.valuesHeader = 10282925794625328401uL;
 				this.reasonHeader = 15784041429090275239uL;
 				this.rootOptions = 5167115440072839076uL;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
 				this.namesMap = 13503953896175478587uL;
 				this.h2 = 4354685564936845355uL;
 				this.h3 = 11912009170470909681uL;
-				this.childCategory = 5840696475078001361uL;
+				this.h4 = 5840696475078001361uL;
 				this.valuesHeader = 11170449401992604703uL;
 				this.reasonHeader = 2270897969802886507uL;
 				this.rootOptions = 6620516959819538809uL;
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Pcl
 			ulong stateB = namesMap;
 			ulong stateC = this.h2;
 			ulong stateD = this.h3;
-			ulong stateE = this.childCategory;
+			ulong stateE = this.h4;
 			ulong stateF = this.valuesHeader;
 			ulong stateG = this.reasonHeader;
 			ulong stateH = this.rootOptions;
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Pcl
 			this.namesMap += stateB;
 			this.h2 += stateC;
 			this.h3 += stateD;
-			this.childCategory += stateE;
+			this.h4 += stateE;
 			this.valuesHeader += stateF;
 			this.reasonHeader += stateG;
 			this.rootOptions += stateH;
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Pcl
 			this.DisableDatabase(this.namesMap, output, offset + 8);
 			this.DisableDatabase(this.h2, output, offset + 16);
 			this.DisableDatabase(this.h3, output, offset + 24);
-			this.DisableDatabase(this.childCategory, output, offset + 32);
+			this.DisableDatabase(this.h4, output, offset + 32);
 			this.DisableDatabase(this.valuesHeader, output, offset + 40);
 			// SHA-384 truncates the output to the first six state words.
 			if (this.logLength == 512)
