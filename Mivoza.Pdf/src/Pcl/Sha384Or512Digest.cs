@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong h2;
 		internal ulong h3;
 		internal ulong h4;
-		internal ulong valuesHeader;
+		internal ulong h5;
 		internal ulong reasonHeader;
 		internal ulong rootOptions;
 		private int wordOffset;
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h2 = 10473403895298186519uL;
 				this.h3 = 1526699215303891257uL;
 				this.h4 = 7436329637833083697uL;
-				this.valuesHeader = 10282925794625328401uL;
+				this.h5 = 10282925794625328401uL;
 				this.reasonHeader = 15784041429090275239uL;
 				this.rootOptions = 5167115440072839076uL;
 			}
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h2 = 4354685564936845355uL;
 				this.h3 = 11912009170470909681uL;
 				this.h4 = 5840696475078001361uL;
-				this.valuesHeader = 11170449401992604703uL;
+				this.h5 = 11170449401992604703uL;
 				this.reasonHeader = 2270897969802886507uL;
 				this.rootOptions = 6620516959819538809uL;
 			}
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Pcl
 			ulong stateC = this.h2;
 			ulong stateD = this.h3;
 			ulong stateE = this.h4;
-			ulong stateF = this.valuesHeader;
+			ulong stateF = this.h5;
 			ulong stateG = this.reasonHeader;
 			ulong stateH = this.rootOptions;
 			int round = 0;
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Pcl
 			this.h2 += stateC;
 			this.h3 += stateD;
 			this.h4 += stateE;
-			this.valuesHeader += stateF;
+			this.h5 += stateF;
 			this.reasonHeader += stateG;
 			this.rootOptions += stateH;
 			this.wordOffset = 0;
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Pcl
 			this.DisableDatabase(this.h2, output, offset + 16);
 			this.DisableDatabase(this.h3, output, offset + 24);
 			this.DisableDatabase(this.h4, output, offset + 32);
-			this.DisableDatabase(this.valuesHeader, output, offset + 40);
+			this.DisableDatabase(this.h5, output, offset + 40);
 			// SHA-384 truncates the output to the first six state words.
 			if (this.logLength == 512)
 			{
