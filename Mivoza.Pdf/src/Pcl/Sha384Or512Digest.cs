@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong h3;
 		internal ulong h4;
 		internal ulong h5;
-		internal ulong reasonHeader;
+		internal ulong h6;
 		internal ulong rootOptions;
 		private int wordOffset;
 		private ulong[] words = new ulong[80];
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h3 = 1526699215303891257uL;
 				this.h4 = 7436329637833083697uL;
 				this.h5 = 10282925794625328401uL;
-				this.reasonHeader = 15784041429090275239uL;
+				this.h6 = 15784041429090275239uL;
 				this.rootOptions = 5167115440072839076uL;
 			}
 			if (this.logLength == 512)
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h3 = 11912009170470909681uL;
 				this.h4 = 5840696475078001361uL;
 				this.h5 = 11170449401992604703uL;
-				this.reasonHeader = 2270897969802886507uL;
+				this.h6 = 2270897969802886507uL;
 				this.rootOptions = 6620516959819538809uL;
 			}
 		}
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Pcl
 			ulong stateD = this.h3;
 			ulong stateE = this.h4;
 			ulong stateF = this.h5;
-			ulong stateG = this.reasonHeader;
+			ulong stateG = this.h6;
 			ulong stateH = this.rootOptions;
 			int round = 0;
 			// There are 10 groups of 8 rounds, which makes 80.
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
 			this.h3 += stateD;
 			this.h4 += stateE;
 			this.h5 += stateF;
-			this.reasonHeader += stateG;
+			this.h6 += stateG;
 			this.rootOptions += stateH;
 			this.wordOffset = 0;
 			Array.Clear(this.words, 0, 16);
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Pcl
 			// SHA-384 truncates the output to the first six state words.
 			if (this.logLength == 512)
 			{
-				this.DisableDatabase(this.reasonHeader, output, offset + 48);
+				this.DisableDatabase(this.h6, output, offset + 48);
 				this.DisableDatabase(this.rootOptions, output, offset + 56);
 			}
 			// Resets the state so that the instance can be reused for the next message.
