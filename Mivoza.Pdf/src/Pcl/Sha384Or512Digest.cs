@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 		internal ulong h4;
 		internal ulong h5;
 		internal ulong h6;
-		internal ulong rootOptions;
+		internal ulong h7;
 		private int wordOffset;
 		private ulong[] words = new ulong[80];
 		internal Sha384Or512Digest(int bitLength)
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h4 = 7436329637833083697uL;
 				this.h5 = 10282925794625328401uL;
 				this.h6 = 15784041429090275239uL;
-				this.rootOptions = 5167115440072839076uL;
+				this.h7 = 5167115440072839076uL;
 			}
 			if (this.logLength == 512)
 			{
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h4 = 5840696475078001361uL;
 				this.h5 = 11170449401992604703uL;
 				this.h6 = 2270897969802886507uL;
-				this.rootOptions = 6620516959819538809uL;
+				this.h7 = 6620516959819538809uL;
 			}
 		}
 		private void ProcessBlock()
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Pcl
 			ulong stateE = this.h4;
 			ulong stateF = this.h5;
 			ulong stateG = this.h6;
-			ulong stateH = this.rootOptions;
+			ulong stateH = this.h7;
 			int round = 0;
 			// There are 10 groups of 8 rounds, which makes 80.
 			for (int group = 0; group < 10; group++)
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Pcl
 			this.h4 += stateE;
 			this.h5 += stateF;
 			this.h6 += stateG;
-			this.rootOptions += stateH;
+			this.h7 += stateH;
 			this.wordOffset = 0;
 			Array.Clear(this.words, 0, 16);
 		}
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Pcl
 			if (this.logLength == 512)
 			{
 				this.DisableDatabase(this.h6, output, offset + 48);
-				this.DisableDatabase(this.rootOptions, output, offset + 56);
+				this.DisableDatabase(this.h7, output, offset + 56);
 			}
 			// Resets the state so that the instance can be reused for the next message.
 			this.InsertBitmap();
