@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
 			UpdateActivity(digest, 0);
 			return digest;
 		}
-		internal ulong NavigateForm(byte[] buffer, int offset)
+		internal ulong ReadUInt64(byte[] buffer, int offset)
 		{
 			uint high = (uint)((uint)buffer[offset] << 24);
 			high |= (uint)buffer[offset + 1] << 16;
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Pcl
 				target[position] = input[offset];
 				if (this.wordBufferOffset == this.wordBuffer.Length)
 				{
-					this.words[this.wordOffset] = this.NavigateForm(this.wordBuffer, 0);
+					this.words[this.wordOffset] = this.ReadUInt64(this.wordBuffer, 0);
 					if (++this.wordOffset == 16)
 					{
 						this.ProcessBlock();
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
 			// path.
 			while (length > this.wordBuffer.Length)
 			{
-				this.words[this.wordOffset] = this.NavigateForm(input, offset);
+				this.words[this.wordOffset] = this.ReadUInt64(input, offset);
 				if (++this.wordOffset == 16)
 				{
 					this.ProcessBlock();
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 				target[position] = input[offset];
 				if (this.wordBufferOffset == this.wordBuffer.Length)
 				{
-					this.words[this.wordOffset] = this.NavigateForm(this.wordBuffer, 0);
+					this.words[this.wordOffset] = this.ReadUInt64(this.wordBuffer, 0);
 					if (++this.wordOffset == 16)
 					{
 						this.ProcessBlock();
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Pcl
 			target[position] = 128;
 			if (this.wordBufferOffset == this.wordBuffer.Length)
 			{
-				this.words[this.wordOffset] = this.NavigateForm(this.wordBuffer, 0);
+				this.words[this.wordOffset] = this.ReadUInt64(this.wordBuffer, 0);
 				if (++this.wordOffset == 16)
 				{
 					this.ProcessBlock();
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Pcl
 				padTarget[padPosition] = 0;
 				if (this.wordBufferOffset == this.wordBuffer.Length)
 				{
-					this.words[this.wordOffset] = this.NavigateForm(this.wordBuffer, 0);
+					this.words[this.wordOffset] = this.ReadUInt64(this.wordBuffer, 0);
 					if (++this.wordOffset == 16)
 					{
 						this.ProcessBlock();
