@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 			low |= (uint)buffer[offset + 7];
 			return (ulong)high << 32 | (ulong)low;
 		}
-		internal void DisableDatabase(ulong value, byte[] buffer, int offset)
+		internal void WriteUInt64(ulong value, byte[] buffer, int offset)
 		{
 			buffer[offset] = (byte)(value >> 56);
 			buffer[offset + 1] = (byte)(value >> 48);
@@ -275,17 +275,17 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.ConnectDrive();
 
-			this.DisableDatabase(this.h0, output, offset);
-			this.DisableDatabase(this.namesMap, output, offset + 8);
-			this.DisableDatabase(this.h2, output, offset + 16);
-			this.DisableDatabase(this.h3, output, offset + 24);
-			this.DisableDatabase(this.h4, output, offset + 32);
-			this.DisableDatabase(this.h5, output, offset + 40);
+			this.WriteUInt64(this.h0, output, offset);
+			this.WriteUInt64(this.namesMap, output, offset + 8);
+			this.WriteUInt64(this.h2, output, offset + 16);
+			this.WriteUInt64(this.h3, output, offset + 24);
+			this.WriteUInt64(this.h4, output, offset + 32);
+			this.WriteUInt64(this.h5, output, offset + 40);
 			// SHA-384 truncates the output to the first six state words.
 			if (this.logLength == 512)
 			{
-				this.DisableDatabase(this.h6, output, offset + 48);
-				this.DisableDatabase(this.h7, output, offset + 56);
+				this.WriteUInt64(this.h6, output, offset + 48);
+				this.WriteUInt64(this.h7, output, offset + 56);
 			}
 			// Resets the state so that the instance can be reused for the next message.
 			this.InsertBitmap();
