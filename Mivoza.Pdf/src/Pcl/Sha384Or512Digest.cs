@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 			// The digest is 48 bytes for 384 and 64 bytes for 512. There is no reset here first;
 			// reset happens at the end of UpdateActivity.
 			byte[] digest = new byte[this.logLength / 8];
-			ToggleEditor(input, offset, length);
+			UpdateBytes(input, offset, length);
 			UpdateActivity(digest, 0);
 			return digest;
 		}
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
 			buffer[offset + 6] = (byte)(value >> 8);
 			buffer[offset + 7] = (byte)value;
 		}
-		internal void ToggleEditor(byte[] input, int offset, int length)
+		internal void UpdateBytes(byte[] input, int offset, int length)
 		{
 			while (this.wordBufferOffset != 0 && length > 0)
 			{
