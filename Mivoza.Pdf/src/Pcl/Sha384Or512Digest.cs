@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Pcl
 				offset++;
 			}
 		}
-		internal void ConnectDrive()
+		internal void Finish()
 		{
 			// Moves the bits above 2^61 into the high counter, so that byteCountLow << 3 cannot
 			// overflow. For example, a count of 2^61 + 5 becomes high += 1 and low = 5.
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 		internal void UpdateActivity(byte[] output, int offset)
 		{
-			this.ConnectDrive();
+			this.Finish();
 
 			this.WriteUInt64(this.h0, output, offset);
 			this.WriteUInt64(this.namesMap, output, offset + 8);
