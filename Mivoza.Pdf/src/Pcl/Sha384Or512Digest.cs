@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.logLength = bitLength;
 			this.wordBuffer = new byte[8];
-			InsertBitmap();
+			Reset();
 		}
 		private static readonly ulong[] RoundConstants = new ulong[]
 		{
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Pcl
 			this.words[15] = (ulong)bitLengthLow;
 			this.ProcessBlock();
 		}
-		internal void InsertBitmap()
+		internal void Reset()
 		{
 			this.wordOffset = 0;
 			Array.Clear(this.words, 0, this.words.Length);
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Pcl
 				this.WriteUInt64(this.h7, output, offset + 56);
 			}
 			// Resets the state so that the instance can be reused for the next message.
-			this.InsertBitmap();
+			this.Reset();
 		}
 	}
 }
