@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
 			// reset happens at the end of UpdateActivity.
 			byte[] digest = new byte[this.logLength / 8];
 			UpdateBytes(input, offset, length);
-			UpdateActivity(digest, 0);
+			DoFinal(digest, 0);
 			return digest;
 		}
 		internal ulong ReadUInt64(byte[] buffer, int offset)
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Pcl
 			this.wordOffset = 0;
 			Array.Clear(this.words, 0, 16);
 		}
-		internal void UpdateActivity(byte[] output, int offset)
+		internal void DoFinal(byte[] output, int offset)
 		{
 			this.Finish();
 
