@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 		private long byteCountLow;
 		private long byteCountHigh;
 		internal ulong h0;
-		internal ulong namesMap;
+		internal ulong h1;
 		internal ulong h2;
 		internal ulong h3;
 		internal ulong h4;
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Pcl
 			if (this.logLength == 384)
 			{
 				this.h0 = 14680500436340154072uL;
-				this.namesMap = 7105036623409894663uL;
+				this.h1 = 7105036623409894663uL;
 				this.h2 = 10473403895298186519uL;
 				this.h3 = 1526699215303891257uL;
 				this.h4 = 7436329637833083697uL;
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Pcl
 			if (this.logLength == 512)
 			{
 				this.h0 = 7640891576956012808uL;
-				this.namesMap = 13503953896175478587uL;
+				this.h1 = 13503953896175478587uL;
 				this.h2 = 4354685564936845355uL;
 				this.h3 = 11912009170470909681uL;
 				this.h4 = 5840696475078001361uL;
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Pcl
 				this.words[i] = ((this.words[i - 2] << 45 | this.words[i - 2] >> 19) ^ (this.words[i - 2] << 3 | this.words[i - 2] >> 61) ^ this.words[i - 2] >> 6) + this.words[i - 7] + ((this.words[i - 15] << 63 | this.words[i - 15] >> 1) ^ (this.words[i - 15] << 56 | this.words[i - 15] >> 8) ^ this.words[i - 15] >> 7) + this.words[i - 16];
 			}
 			ulong stateA = h0;
-			ulong stateB = namesMap;
+			ulong stateB = h1;
 			ulong stateC = this.h2;
 			ulong stateD = this.h3;
 			ulong stateE = this.h4;
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Pcl
 				stateA += ((stateB << 36 | stateB >> 28) ^ (stateB << 30 | stateB >> 34) ^ (stateB << 25 | stateB >> 39)) + (stateB & stateC ^ stateB & stateD ^ stateC & stateD);
 			}
 			this.h0 += stateA;
-			this.namesMap += stateB;
+			this.h1 += stateB;
 			this.h2 += stateC;
 			this.h3 += stateD;
 			this.h4 += stateE;
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Pcl
 			this.Finish();
 
 			this.WriteUInt64(this.h0, output, offset);
-			this.WriteUInt64(this.namesMap, output, offset + 8);
+			this.WriteUInt64(this.h1, output, offset + 8);
 			this.WriteUInt64(this.h2, output, offset + 16);
 			this.WriteUInt64(this.h3, output, offset + 24);
 			this.WriteUInt64(this.h4, output, offset + 32);
