@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 	internal sealed class BitMatrix
 	{
 		internal int optionsMap;
-		internal int currentWrapper;
+		internal int height;
 		internal int namesMap;
 		internal int[] rootName;
 
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 				throw new ArgumentException("Width and Height cannot be less than zero.");
 			}
 			this.optionsMap = width;
-			this.currentWrapper = height;
+			this.height = height;
 			// Words per row rounded up: a width of 33 needs 2.
 			int num = width >> 5;
 			if ((width & 0x1F) > 0)
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			int num = left + width;
 			int num2 = top + height;
-			if ((num2 > this.currentWrapper) || (num > this.optionsMap))
+			if ((num2 > this.height) || (num > this.optionsMap))
 			{
 				throw new ArgumentException("Region does not fit the matrix");
 			}
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal int ToggleDirectory()
 		{
-			return currentWrapper;
+			return height;
 		}
 
 		/// <summary>
@@ -130,8 +130,8 @@ namespace Mivoza.Pdf.Pcl
 
 		public string SplitProject()
 		{
-			StringBuilder builder = new StringBuilder(currentWrapper * (optionsMap + 1));
-			for (int i = 0; i < currentWrapper; i++)
+			StringBuilder builder = new StringBuilder(height * (optionsMap + 1));
+			for (int i = 0; i < height; i++)
 			{
 				for (int j = 0; j < optionsMap; j++)
 				{
