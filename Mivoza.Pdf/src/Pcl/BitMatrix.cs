@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
 		internal int optionsMap;
 		internal int height;
 		internal int namesMap;
-		internal int[] rootName;
+		internal int[] bits;
 
 		internal BitMatrix(int dimension) : this(dimension, dimension)
 		{
@@ -33,32 +33,32 @@ namespace Mivoza.Pdf.Pcl
 				num++;
 			}
 			this.namesMap = num;
-			this.rootName = new int[num * height];
+			this.bits = new int[num * height];
 		}
 
 		internal bool UncheckFile(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
-			return (((this.rootName[index] >> (x & 0x1F)) & 1) != 0);
+			return (((this.bits[index] >> (x & 0x1F)) & 1) != 0);
 		}
 
 		internal void FindVector(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
-			this.rootName[index] |= 1 << (x & 0x1F);
+			this.bits[index] |= 1 << (x & 0x1F);
 		}
 
 		internal void CloneNetwork(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
-			this.rootName[index] ^= 1 << (x & 0x1F);
+			this.bits[index] ^= 1 << (x & 0x1F);
 		}
 
 		internal void CloneDialog()
 		{
-			for (int i = rootName.Length, j = 0; j < i; j++)
+			for (int i = bits.Length, j = 0; j < i; j++)
 			{
-				rootName[j] = 0;
+				bits[j] = 0;
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
 				int num3 = i * this.namesMap;
 				for (int j = left; j < num; j++)
 				{
-					this.rootName[num3 + (j >> 5)] |= 1 << (j & 0x1F);
+					this.bits[num3 + (j >> 5)] |= 1 << (j & 0x1F);
 				}
 			}
 		}
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Copies whole words, so any bits past the width in the last word come along as
 				// well.
-				row.CloneNetwork(i << 5, this.rootName[num + i]);
+				row.CloneNetwork(i << 5, this.bits[num + i]);
 			}
 			return row;
 		}
