@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bits = new int[num * height];
 		}
 
-		internal bool UncheckFile(int x, int y)
+		internal bool Get(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
 			return (((this.bits[index] >> (x & 0x1F)) & 1) != 0);
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				for (int j = 0; j < optionsMap; j++)
 				{
-					builder.Append(UncheckFile(j, i) ? "X " : "  ");
+					builder.Append(Get(j, i) ? "X " : "  ");
 				}
 				builder.Append('\n');
 			}
