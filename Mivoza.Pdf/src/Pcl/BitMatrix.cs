@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Pcl
 			return (((this.bits[index] >> (x & 0x1F)) & 1) != 0);
 		}
 
-		internal void FindVector(int x, int y)
+		internal void Set(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
 			this.bits[index] |= 1 << (x & 0x1F);
