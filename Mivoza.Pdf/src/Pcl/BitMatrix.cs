@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bits[index] |= 1 << (x & 0x1F);
 		}
 
-		internal void CloneNetwork(int x, int y)
+		internal void Flip(int x, int y)
 		{
 			int index = (y * this.namesMap) + (x >> 5);
 			this.bits[index] ^= 1 << (x & 0x1F);
