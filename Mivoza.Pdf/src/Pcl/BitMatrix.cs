@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bits[index] ^= 1 << (x & 0x1F);
 		}
 
-		internal void CloneDialog()
+		internal void Clear()
 		{
 			for (int i = bits.Length, j = 0; j < i; j++)
 			{
