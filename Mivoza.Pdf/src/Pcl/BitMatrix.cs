@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Sets every bit in the rectangle [left, left + width) × [top, top + height). Throws if it
 		/// does not fit inside the matrix.
 		/// </summary>
-		internal void FormatFile(int left, int top, int width, int height)
+		internal void SetRegion(int left, int top, int width, int height)
 		{
 			if ((top < 0) || (left < 0))
 			{
