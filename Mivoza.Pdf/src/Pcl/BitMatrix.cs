@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal BitArray PublishSymbol(int y, BitArray row)
+		internal BitArray GetRow(int y, BitArray row)
 		{
 			// Reuses the caller's row only if it holds at least the matrix width; otherwise a new
 			// one is returned. Callers must use the returned row.
