@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
 			return row;
 		}
 
-		internal int HideSymbol()
+		internal int GetWidth()
 		{
 			return optionsMap;
 		}
