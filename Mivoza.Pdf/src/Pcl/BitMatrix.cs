@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Pcl
 			return optionsMap;
 		}
 
-		internal int ToggleDirectory()
+		internal int GetHeight()
 		{
 			return height;
 		}
