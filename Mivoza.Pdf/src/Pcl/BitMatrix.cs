@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Returns the width, the same value as HideSymbol.
 		/// </summary>
-		internal int SplitAssistant()
+		internal int GetDimension()
 		{
 			return optionsMap;
 		}
