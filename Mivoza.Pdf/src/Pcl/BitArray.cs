@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 	internal sealed class BitArray
 	{
 		internal int[] optionsMap;
-		internal int currentWrapper;
+		internal int size;
 
 		internal BitArray(int size)
 		{
@@ -17,13 +17,13 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new ArgumentException("Array size must be greater than 1.");
 			}
-			this.currentWrapper = size;
+			this.size = size;
 			this.optionsMap = ToggleDirectory(size);
 		}
 
 		internal int AttachPane()
 		{
-			return currentWrapper;
+			return size;
 		}
 
 		internal bool SplitProject(int index)
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Pcl
 		internal void HideSymbol()
 		{
 			int[] numArray = new int[optionsMap.Length];
-			int size = this.currentWrapper;
+			int size = this.size;
 			for (int i = 0; i < size; i++)
 			{
 				if (SplitProject(size - i - 1))
@@ -135,8 +135,8 @@ namespace Mivoza.Pdf.Pcl
 
 		public string OpenPath()
 		{
-			StringBuilder builder = new StringBuilder(currentWrapper);
-			for (int i = 0; i < currentWrapper; i++)
+			StringBuilder builder = new StringBuilder(size);
+			for (int i = 0; i < size; i++)
 			{
 				// A space goes before each group of 8 bits.
 				if ((i & 7) == 0)
