@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 			this.optionsMap = ToggleDirectory(size);
 		}
 
-		internal int AttachPane()
+		internal int GetSize()
 		{
 			return size;
 		}

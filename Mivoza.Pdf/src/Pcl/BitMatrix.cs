@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			// Reuses the caller's row only if it holds at least the matrix width; otherwise a new
 			// one is returned. Callers must use the returned row.
-			if ((row == null) || (row.AttachPane() < this.optionsMap))
+			if ((row == null) || (row.GetSize() < this.optionsMap))
 			{
 				row = new BitArray(this.optionsMap);
 			}
