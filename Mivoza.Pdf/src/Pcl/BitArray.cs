@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
 			return size;
 		}
 
-		internal bool SplitProject(int index)
+		internal bool Get(int index)
 		{
 			return ((this.optionsMap[index >> 5] & (1 << (index & 0x1F))) != 0);
 		}
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 			int size = this.size;
 			for (int i = 0; i < size; i++)
 			{
-				if (SplitProject(size - i - 1))
+				if (Get(size - i - 1))
 				{
 					numArray[i >> 5] |= 1 << (i & 0x1F);
 				}
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					builder.Append(' ');
 				}
-				builder.Append(SplitProject(i) ? 'X' : '.');
+				builder.Append(Get(i) ? 'X' : '.');
 			}
 			return builder.ToString();
 		}
