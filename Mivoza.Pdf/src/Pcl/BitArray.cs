@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
 			return ((this.optionsMap[index >> 5] & (1 << (index & 0x1F))) != 0);
 		}
 
-		internal void UncheckFile(int index)
+		internal void Set(int index)
 		{
 			this.optionsMap[index >> 5] |= 1 << (index & 0x1F);
 		}
