@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 			this.optionsMap[index >> 5] |= 1 << (index & 0x1F);
 		}
 
-		internal void FindVector(int index)
+		internal void Flip(int index)
 		{
 			this.optionsMap[index >> 5] ^= 1 << (index & 0x1F);
 		}
