@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Overwrites the whole 32-bit word that holds index, so index should be a multiple of 32.
 		/// </summary>
-		internal void CloneNetwork(int index, int value)
+		internal void SetBulk(int index, int value)
 		{
 			this.optionsMap[index >> 5] = value;
 		}

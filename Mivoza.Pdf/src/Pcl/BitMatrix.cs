@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Copies whole words, so any bits past the width in the last word come along as
 				// well.
-				row.CloneNetwork(i << 5, this.bits[num + i]);
+				row.SetBulk(i << 5, this.bits[num + i]);
 			}
 			return row;
 		}
