@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
 			this.optionsMap[index >> 5] = value;
 		}
 
-		internal void CloneDialog()
+		internal void Clear()
 		{
 			for (int i = optionsMap.Length, j = 0; j < i; j++)
 			{
