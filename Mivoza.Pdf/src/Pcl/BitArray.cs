@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Checks the half-open range [start, end) and returns true only if every bit in it equals
 		/// value. An empty range returns true.
 		/// </summary>
-		internal bool FormatFile(int start, int end, bool value)
+		internal bool IsRange(int start, int end, bool value)
 		{
 			if (end < start)
 			{
