@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Pcl
 			return true;
 		}
 
-		internal int[] PublishSymbol()
+		internal int[] GetBitArray()
 		{
 			return optionsMap;
 		}
