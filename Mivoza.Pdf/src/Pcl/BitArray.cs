@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Reverses the first currentWrapper bits: bit i takes the old bit size - 1 - i.
 		/// </summary>
-		internal void HideSymbol()
+		internal void Reverse()
 		{
 			int[] numArray = new int[optionsMap.Length];
 			int size = this.size;
