@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 				throw new ArgumentException("Array size must be greater than 1.");
 			}
 			this.size = size;
-			this.optionsMap = ToggleDirectory(size);
+			this.optionsMap = MakeArray(size);
 		}
 
 		internal int GetSize()
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Pcl
 			optionsMap = numArray;
 		}
 
-		private static int[] ToggleDirectory(int size)
+		private static int[] MakeArray(int size)
 		{
 			// Rounds up to whole words, so 33 bits need 2 ints.
 			int index = size >> 5;
