@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal sealed class BitMatrix
 	{
-		internal int optionsMap;
+		internal int width;
 		internal int height;
 		internal int namesMap;
 		internal int[] bits;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new ArgumentException("Width and Height cannot be less than zero.");
 			}
-			this.optionsMap = width;
+			this.width = width;
 			this.height = height;
 			// Words per row rounded up: a width of 33 needs 2.
 			int num = width >> 5;
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			int num = left + width;
 			int num2 = top + height;
-			if ((num2 > this.height) || (num > this.optionsMap))
+			if ((num2 > this.height) || (num > this.width))
 			{
 				throw new ArgumentException("Region does not fit the matrix");
 			}
@@ -96,9 +96,9 @@ namespace Mivoza.Pdf.Pcl
 		{
 			// Reuses the caller's row only if it holds at least the matrix width; otherwise a new
 			// one is returned. Callers must use the returned row.
-			if ((row == null) || (row.GetSize() < this.optionsMap))
+			if ((row == null) || (row.GetSize() < this.width))
 			{
-				row = new BitArray(this.optionsMap);
+				row = new BitArray(this.width);
 			}
 			int num = y * this.namesMap;
 			for (int i = 0; i < this.namesMap; i++)
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal int GetWidth()
 		{
-			return optionsMap;
+			return width;
 		}
 
 		internal int GetHeight()
@@ -125,15 +125,15 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal int GetDimension()
 		{
-			return optionsMap;
+			return width;
 		}
 
 		public string SplitProject()
 		{
-			StringBuilder builder = new StringBuilder(height * (optionsMap + 1));
+			StringBuilder builder = new StringBuilder(height * (width + 1));
 			for (int i = 0; i < height; i++)
 			{
-				for (int j = 0; j < optionsMap; j++)
+				for (int j = 0; j < width; j++)
 				{
 					builder.Append(Get(j, i) ? "X " : "  ");
 				}
