@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 	{
 		internal int width;
 		internal int height;
-		internal int namesMap;
+		internal int rowSize;
 		internal int[] bits;
 
 		internal BitMatrix(int dimension) : this(dimension, dimension)
@@ -32,25 +32,25 @@ namespace Mivoza.Pdf.Pcl
 			{
 				num++;
 			}
-			this.namesMap = num;
+			this.rowSize = num;
 			this.bits = new int[num * height];
 		}
 
 		internal bool Get(int x, int y)
 		{
-			int index = (y * this.namesMap) + (x >> 5);
+			int index = (y * this.rowSize) + (x >> 5);
 			return (((this.bits[index] >> (x & 0x1F)) & 1) != 0);
 		}
 
 		internal void Set(int x, int y)
 		{
-			int index = (y * this.namesMap) + (x >> 5);
+			int index = (y * this.rowSize) + (x >> 5);
 			this.bits[index] |= 1 << (x & 0x1F);
 		}
 
 		internal void Flip(int x, int y)
 		{
-			int index = (y * this.namesMap) + (x >> 5);
+			int index = (y * this.rowSize) + (x >> 5);
 			this.bits[index] ^= 1 << (x & 0x1F);
 		}
 
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			for (int i = top; i < num2; i++)
 			{
-				int num3 = i * this.namesMap;
+				int num3 = i * this.rowSize;
 				for (int j = left; j < num; j++)
 				{
 					this.bits[num3 + (j >> 5)] |= 1 << (j & 0x1F);
@@ -100,8 +100,8 @@ namespace Mivoza.Pdf.Pcl
 			{
 				row = new BitArray(this.width);
 			}
-			int num = y * this.namesMap;
-			for (int i = 0; i < this.namesMap; i++)
+			int num = y * this.rowSize;
+			for (int i = 0; i < this.rowSize; i++)
 			{
 				// Copies whole words, so any bits past the width in the last word come along as
 				// well.
