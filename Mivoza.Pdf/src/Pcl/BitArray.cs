@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal sealed class BitArray
 	{
-		internal int[] optionsMap;
+		internal int[] bits;
 		internal int size;
 
 		internal BitArray(int size)
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 				throw new ArgumentException("Array size must be greater than 1.");
 			}
 			this.size = size;
-			this.optionsMap = MakeArray(size);
+			this.bits = MakeArray(size);
 		}
 
 		internal int GetSize()
@@ -28,17 +28,17 @@ namespace Mivoza.Pdf.Pcl
 
 		internal bool Get(int index)
 		{
-			return ((this.optionsMap[index >> 5] & (1 << (index & 0x1F))) != 0);
+			return ((this.bits[index >> 5] & (1 << (index & 0x1F))) != 0);
 		}
 
 		internal void Set(int index)
 		{
-			this.optionsMap[index >> 5] |= 1 << (index & 0x1F);
+			this.bits[index >> 5] |= 1 << (index & 0x1F);
 		}
 
 		internal void Flip(int index)
 		{
-			this.optionsMap[index >> 5] ^= 1 << (index & 0x1F);
+			this.bits[index >> 5] ^= 1 << (index & 0x1F);
 		}
 
 		/// <summary>
@@ -46,14 +46,14 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal void SetBulk(int index, int value)
 		{
-			this.optionsMap[index >> 5] = value;
+			this.bits[index >> 5] = value;
 		}
 
 		internal void Clear()
 		{
-			for (int i = optionsMap.Length, j = 0; j < i; j++)
+			for (int i = bits.Length, j = 0; j < i; j++)
 			{
-				optionsMap[j] = 0;
+				bits[j] = 0;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Pcl
 						num6 |= 1 << i;
 					}
 				}
-				if ((this.optionsMap[num2] & num6) != (value ? num6 : 0))
+				if ((this.bits[num2] & num6) != (value ? num6 : 0))
 				{
 					return false;
 				}
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal int[] GetBitArray()
 		{
-			return optionsMap;
+			return bits;
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal void Reverse()
 		{
-			int[] numArray = new int[optionsMap.Length];
+			int[] numArray = new int[bits.Length];
 			int size = this.size;
 			for (int i = 0; i < size; i++)
 			{
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Pcl
 					numArray[i >> 5] |= 1 << (i & 0x1F);
 				}
 			}
-			optionsMap = numArray;
+			bits = numArray;
 		}
 
 		private static int[] MakeArray(int size)
