@@ -4,7 +4,7 @@ using System.Text;
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// Bit matrix stored row by row, with namesMap ints per row and bit x &amp; 0x1F of word x
+	/// Bit matrix stored row by row, with rowSize ints per row and bit x &amp; 0x1F of word x
 	/// &gt;&gt; 5 for column x.
 	/// </summary>
 	internal sealed class BitMatrix
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Returns the width, the same value as HideSymbol.
+		/// Returns the width, the same value as GetWidth.
 		/// </summary>
 		internal int GetDimension()
 		{
