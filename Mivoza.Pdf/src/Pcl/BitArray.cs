@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Reverses the first currentWrapper bits: bit i takes the old bit size - 1 - i.
+		/// Reverses the first size bits: bit i takes the old bit size - 1 - i.
 		/// </summary>
 		internal void Reverse()
 		{
