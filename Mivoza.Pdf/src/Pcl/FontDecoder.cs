@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl {
 
         #region Properties
 
-        internal PdfEncoding PrintDevice {
+        internal PdfEncoding Encoding {
             get {
                 return this._encoding;
             }

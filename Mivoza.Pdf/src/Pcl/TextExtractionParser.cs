@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Pcl
 
                     if (!tw.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
-                        PdfFontMetrics fm = PdfFontMetrics.FromFontDictionary(gs.FontDictionary, tw.FontDecoders[gs.FontDictionary].PrintDevice);
+                        PdfFontMetrics fm = PdfFontMetrics.FromFontDictionary(gs.FontDictionary, tw.FontDecoders[gs.FontDictionary].Encoding);
                         // A null metrics result is not cached, so it is looked up again on the
                         // next font selection.
                         if (fm != null)
