@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Pcl
             if (context.FontDecoders.ContainsKey(state.FontDictionary))
             {
                 FontDecoder fontDecoder = context.FontDecoders[state.FontDictionary];
-                List<PdfTextGlyph> glyphs = fontDecoder.OpenPath(bytes);
+                List<PdfTextGlyph> glyphs = fontDecoder.DecodeGlyphs(bytes);
 
                 Int32 j;
                 for (j = 0; j < glyphs.Count; j++)

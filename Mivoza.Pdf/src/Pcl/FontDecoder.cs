@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl {
 
         #region Methods
 
-        internal List<PdfTextGlyph> OpenPath(byte[] text) {
+        internal List<PdfTextGlyph> DecodeGlyphs(byte[] text) {
             List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
             if (this._encoding is PdfBuiltInFontEncoding) {
                 //Simple font type 0

@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
                         PdfCosString text = textArray[i] as PdfCosString;
                         if (text != null)
                         {
-                            List<PdfTextGlyph> stringGlyphs = fe.OpenPath(text.BinaryValue);
+                            List<PdfTextGlyph> stringGlyphs = fe.DecodeGlyphs(text.BinaryValue);
                             for (int j = 0; j < stringGlyphs.Count; j++)
                             {
                                 stringGlyphs[j].GlyphCorners[0].X = xoffset;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Pcl
             if (gs.FontDictionary != null && context.FontDecoders.ContainsKey(gs.FontDictionary))
             {
                 FontDecoder fe = context.FontDecoders[gs.FontDictionary];
-                List<PdfTextGlyph> glyphs = fe.OpenPath(text);
+                List<PdfTextGlyph> glyphs = fe.DecodeGlyphs(text);
                 PdfMatrix transform = new PdfMatrix(gs.CTM);
                 transform.Multiply(gs.Tm);
                 PdfPoint dscale = new PdfPoint(transform.XScale, transform.YScale);
