@@ -155,17 +155,17 @@ namespace Mivoza.Pdf.Pcl {
 			return this._encoding;
 		}
 
-        private void SetEncoding(PdfCosName encodingNames, bool currentWrapper) {
+        private void SetEncoding(PdfCosName encodingNames, bool createNew) {
             if (encodingNames.Value == "/StandardEncoding" || encodingNames.Value == "/AdobeStandardEncoding" || encodingNames.Value == "/WinAnsiEncoding") {
-                this._encoding = currentWrapper ? new PdfWinAnsiEncoding() : PdfWinAnsiEncoding.Instance;
+                this._encoding = createNew ? new PdfWinAnsiEncoding() : PdfWinAnsiEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/PdfDocEncoding") {
-				this._encoding = currentWrapper ? new PdfDocEncoding() : PdfDocEncoding.Instance;
+				this._encoding = createNew ? new PdfDocEncoding() : PdfDocEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/MacRomanEncoding") {
-				this._encoding = currentWrapper ? new MacRomanEncoding() : MacRomanEncoding.Instance;
+				this._encoding = createNew ? new MacRomanEncoding() : MacRomanEncoding.Instance;
 				return;
 			}
 			else if (encodingNames.Value == "/UniGB-UCS2-H" || encodingNames.Value == "/UniGB-UCS2-V" ||
