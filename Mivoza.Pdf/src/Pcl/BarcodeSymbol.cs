@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal class BarcodeSymbol
     {
-        protected char optionsMap;
+        protected char symbol;
         protected int currentWrapper;
         protected byte[] namesMap;
 
@@ -16,15 +16,15 @@ namespace Mivoza.Pdf.Pcl
 
         internal BarcodeSymbol(char symbol, int value, byte[] bars)
         {
-            this.optionsMap = symbol;
+            this.symbol = symbol;
             this.currentWrapper = value;
             this.namesMap = bars;
         }
 
         internal char SplitProject
         {
-            get { return optionsMap; }
-            set { optionsMap = value; }
+            get { return symbol; }
+            set { symbol = value; }
         }
 
         internal int UncheckFile
