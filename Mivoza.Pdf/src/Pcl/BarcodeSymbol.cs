@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
     internal class BarcodeSymbol
     {
         protected char symbol;
-        protected int currentWrapper;
+        protected int numericValue;
         protected byte[] namesMap;
 
         internal BarcodeSymbol()
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         internal BarcodeSymbol(char symbol, int value, byte[] bars)
         {
             this.symbol = symbol;
-            this.currentWrapper = value;
+            this.numericValue = value;
             this.namesMap = bars;
         }
 
@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.Pcl
 
         internal int UncheckFile
         {
-            get { return currentWrapper; }
-            set { currentWrapper = value; }
+            get { return numericValue; }
+            set { numericValue = value; }
         }
 
         internal byte[] FindVector
