@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
     {
         protected char symbol;
         protected int numericValue;
-        protected byte[] namesMap;
+        protected byte[] bars;
 
         internal BarcodeSymbol()
         {
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
         {
             this.symbol = symbol;
             this.numericValue = value;
-            this.namesMap = bars;
+            this.bars = bars;
         }
 
         internal char SplitProject
@@ -35,8 +35,8 @@ namespace Mivoza.Pdf.Pcl
 
         internal byte[] FindVector
         {
-            get { return namesMap; }
-            set { namesMap = value; }
+            get { return bars; }
+            set { bars = value; }
         }
 
         /// <summary>
@@ -49,20 +49,20 @@ namespace Mivoza.Pdf.Pcl
             double result = 0;
             double kontorValue = 1;
 
-            if (namesMap != null)
+            if (bars != null)
             {
                 if (wideRatio == 1)
                 {
-                    for (int i = 0; i < namesMap.Length; i++)
+                    for (int i = 0; i < bars.Length; i++)
                     {
-                        result += namesMap[i];
+                        result += bars[i];
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < namesMap.Length; i++)
+                    for (int i = 0; i < bars.Length; i++)
                     {
-                        if (namesMap[i] > 1)
+                        if (bars[i] > 1)
                         {
                             result += wideRatio * kontorValue;
                         }

@@ -19,9 +19,9 @@ namespace Mivoza.Pdf.Pcl
         {
             double result = 0;
 
-            if (namesMap != null)
+            if (bars != null)
             {
-                result = 2 * namesMap.Length - 1;
+                result = 2 * bars.Length - 1;
             }
 
             return result;
