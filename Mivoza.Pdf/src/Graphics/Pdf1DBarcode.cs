@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Graphics
             foreach (KeyValuePair<char, BarcodeSymbol> symbol in symbolTable)
             {
                 if (symbol.Value.UncheckFile == checkValue)
-                    return symbol.Value.SplitProject;
+                    return symbol.Value.Symbol;
             }
 
             return '\0';

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
             this.bars = bars;
         }
 
-        internal char SplitProject
+        internal char Symbol
         {
             get { return symbol; }
             set { symbol = value; }
