@@ -378,7 +378,7 @@ namespace Mivoza.Pdf.Graphics
         {
             foreach (KeyValuePair<char, BarcodeSymbol> symbol in symbolTable)
             {
-                if (symbol.Value.UncheckFile == checkValue)
+                if (symbol.Value.Value == checkValue)
                     return symbol.Value.Symbol;
             }
 

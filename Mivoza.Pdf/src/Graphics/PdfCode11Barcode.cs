@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (temp != null)
                     {
-                        sum = sum + temp.UncheckFile * factor;
+                        sum = sum + temp.Value * factor;
                     }
                 }
 
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (temp2 != null)
                         {
-                            sum = sum + temp2.UncheckFile * j;
+                            sum = sum + temp2.Value * j;
                         }
                     }
 

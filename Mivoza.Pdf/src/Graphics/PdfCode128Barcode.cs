@@ -71,14 +71,14 @@ namespace Mivoza.Pdf.Graphics
 
                 //start symbol
                 BarcodeSymbol codeItem = symbolTable[startSymbol];
-                int sum = codeItem.UncheckFile;
+                int sum = codeItem.Value;
                 for (int i = 0; i < dataToEncode.Length; i++)
                 {
                     codeItem = symbolTable[dataToEncode[i]];
                     // Characters with no entry in symbolTable add nothing to the sum and do not
                     // change the weights that follow.
                     if (codeItem != null)
-                        sum += codeItem.UncheckFile * (i + 1);
+                        sum += codeItem.Value * (i + 1);
                 }
 
                 // Example: start value 104, data values 33 then 34 gives 104 + 33*1 + 34*2 = 205,
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics
                     symbolTable[originalData[0]] = code128CodeSetA.SymbolTable[originalData[0]];
                     //sum
                     codeItem = code128CodeSetA.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile;
+                    sum += codeItem.Value;
 
                     sum %= 103;
                     char check = code128CodeSetA.GetSymbolByValue(sum);
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Graphics
                     symbolTable[originalData[0]] = code128CodeSetB.SymbolTable[originalData[0]];
                     //sum
                     codeItem = code128CodeSetB.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile;
+                    sum += codeItem.Value;
 
                     sum %= 103;
                     char check = code128CodeSetB.GetSymbolByValue(sum);
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Graphics
                 index += 2;
                 //sum
                 codeItem = code128CodeSetC.SymbolTable[temp];
-                sum += codeItem.UncheckFile * weight;
+                sum += codeItem.Value * weight;
                 weight++;
             }
             else
@@ -235,10 +235,10 @@ namespace Mivoza.Pdf.Graphics
                     index += 2;
                     //sum
                     codeItem = code128CodeSetB.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                     codeItem = code128CodeSetB.SymbolTable[originalData[1]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                 }
                 else if (code128CodeSetA.AllowedSymbols.IndexOf(originalData[0]) != -1
@@ -259,10 +259,10 @@ namespace Mivoza.Pdf.Graphics
                     index += 2;
                     //sum
                     codeItem = code128CodeSetA.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                     codeItem = code128CodeSetA.SymbolTable[originalData[1]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                 }
                 else if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[0]) != -1)
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Graphics
 
                     //sum
                     codeItem = code128CodeSetB.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                 }
                 else
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Graphics
 
                     //sum
                     codeItem = code128CodeSetA.SymbolTable[originalData[0]];
-                    sum += codeItem.UncheckFile * weight;
+                    sum += codeItem.Value * weight;
                     weight++;
                 }
             }
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['ü'] = code128CodeSetA.SymbolTable['ü'];
                         //sum
                         codeItem = code128CodeSetA.SymbolTable['ü'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         continue;
                     }
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable[temp] = code128CodeSetA.SymbolTable[originalData[index]];
                         //sum
                         codeItem = code128CodeSetA.SymbolTable[originalData[index]];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         index++;
                     }
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Graphics
                             symbolTable['û'] = code128CodeSetA.SymbolTable['û'];
                             //sum
                             codeItem = code128CodeSetA.SymbolTable['û'];
-                            sum += codeItem.UncheckFile * weight;
+                            sum += codeItem.Value * weight;
                             weight++;
                             continue;
                         }
@@ -365,10 +365,10 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable[temp] = code128CodeSetB.SymbolTable[originalData[index]];
                         //sum
                         codeItem = code128CodeSetA.SymbolTable['ô'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         codeItem = code128CodeSetB.SymbolTable[originalData[index]];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         index++;
                     }
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['ü'] = code128CodeSetB.SymbolTable['ü'];
                         //sum
                         codeItem = code128CodeSetB.SymbolTable['ü'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         continue;
                     }
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable[temp] = code128CodeSetB.SymbolTable[originalData[index]];
                         //sum
                         codeItem = code128CodeSetB.SymbolTable[originalData[index]];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         index++;
                     }
@@ -418,7 +418,7 @@ namespace Mivoza.Pdf.Graphics
                             symbolTable['ú'] = code128CodeSetB.SymbolTable['ú'];
                             //sum
                             codeItem = code128CodeSetB.SymbolTable['ú'];
-                            sum += codeItem.UncheckFile * weight;
+                            sum += codeItem.Value * weight;
                             weight++;
                             continue;
                         }
@@ -430,10 +430,10 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable[temp] = code128CodeSetA.SymbolTable[originalData[index]];
                         //sum
                         codeItem = code128CodeSetB.SymbolTable['ô'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         codeItem = code128CodeSetA.SymbolTable[originalData[index]];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                         index++;
                     }
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
                         index += 2;
                         //sum
                         codeItem = code128CodeSetC.SymbolTable[temp];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                     }
                     else if (index + 1 < originalData.Length
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['û'] = code128CodeSetC.SymbolTable['û'];
                         //sum
                         codeItem = code128CodeSetC.SymbolTable['û'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                     }
                     else if (index + 1 < originalData.Length
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['ú'] = code128CodeSetC.SymbolTable['ú'];
                         //sum
                         codeItem = code128CodeSetC.SymbolTable['ú'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                     }
                     else if (code128CodeSetB.AllowedSymbols.IndexOf(originalData[index]) != -1)
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['û'] = code128CodeSetC.SymbolTable['û'];
                         //sum
                         codeItem = code128CodeSetC.SymbolTable['û'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                     }
                     else
@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Graphics
                         symbolTable['ú'] = code128CodeSetC.SymbolTable['ú'];
                         //sum
                         codeItem = code128CodeSetC.SymbolTable['ú'];
-                        sum += codeItem.UncheckFile * weight;
+                        sum += codeItem.Value * weight;
                         weight++;
                     }
                 }

@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
                 currentSymbol = symbolTable[startSymbol];
 
                 // The start symbol's value seeds the sum with weight 1, e.g. 105 for START C.
-                int tempValue = currentSymbol.UncheckFile; // start symbol value
+                int tempValue = currentSymbol.Value; // start symbol value
                 string checkString = GetDataForChecksum();
 
                 // Builds the symbols the same way GetDataToEncode does, so the weighted symbols
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
                     currentSymbol = symbolTable[checkString[i]];
                     // Symbols with no table entry are left out of the sum rather than failing.
                     if (currentSymbol != null)
-                        tempValue += currentSymbol.UncheckFile * (i + 1);
+                        tempValue += currentSymbol.Value * (i + 1);
                 }
 
                 tempValue %= 103;

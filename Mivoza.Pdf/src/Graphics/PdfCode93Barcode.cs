@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                     // Characters without a table entry add nothing to the sum.
                     if (temp != null)
                     {
-                        sum = sum + (temp.UncheckFile * mod);
+                        sum = sum + (temp.Value * mod);
                     }
                 }
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (temp != null)
                     {
-                        sum = sum + (temp.UncheckFile * mod);
+                        sum = sum + (temp.Value * mod);
                     }
                 }
 

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 				var symbol = symbolTable[encodedData[i]];
 				// The symbol's numeric value is weighted, not the character code, so the lookup
 				// table must map each digit to its own value.
-				sum += symbol.UncheckFile * weight;
+				sum += symbol.Value * weight;
 				weight++;
 			}
 

@@ -98,8 +98,8 @@ namespace Mivoza.Pdf.Graphics
                     // cast or lookup fails; validation against allowedSymbols is relied on here.
                     var pair = (PostalBarcodeSymbol)this.symbolTable[this.data[i]];
 
-                    value1 += pair.UncheckFile >> 8; //high 8 bits
-                    value2 += pair.UncheckFile & 0xFF; //low 8 bits
+                    value1 += pair.Value >> 8; //high 8 bits
+                    value2 += pair.Value & 0xFF; //low 8 bits
                 }
 
                 // Compute actual check digit

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
             set { symbol = value; }
         }
 
-        internal int UncheckFile
+        internal int Value
         {
             get { return numericValue; }
             set { numericValue = value; }
