@@ -324,14 +324,14 @@ namespace Mivoza.Pdf.Graphics
 
             if (symbol != null)
             {
-                for (int i = 0; i < symbol.FindVector.Length; i++)
+                for (int i = 0; i < symbol.Bars.Length; i++)
                 {
                     // Only even indices are bars. barWidthReduction narrows each bar, and shifting
                     // by half of it keeps the bar centred in its slot. Bars that would become zero
                     // or negative width are skipped.
-                    if (i % 2 == 0 && symbol.FindVector[i] * moduleWidth - barWidthReduction > 0)
-                        this.drawer.FillRectangle(x + barWidthReduction / 2, y, symbol.FindVector[i] * moduleWidth - barWidthReduction, height, barColor);
-                    x += symbol.FindVector[i] * moduleWidth;
+                    if (i % 2 == 0 && symbol.Bars[i] * moduleWidth - barWidthReduction > 0)
+                        this.drawer.FillRectangle(x + barWidthReduction / 2, y, symbol.Bars[i] * moduleWidth - barWidthReduction, height, barColor);
+                    x += symbol.Bars[i] * moduleWidth;
                 }
             }
 

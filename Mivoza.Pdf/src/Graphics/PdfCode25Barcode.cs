@@ -134,13 +134,13 @@ namespace Mivoza.Pdf.Graphics
 
             if (symbol != null)
             {
-                for (int j = 0; j < symbol.FindVector.Length; j++)
+                for (int j = 0; j < symbol.Bars.Length; j++)
                 {
                     if (j % 2 == 0) // bar
                     {
                         // Any pattern value above 1 counts as wide, so the table needs only two
                         // distinct widths.
-                        if (symbol.FindVector[j] > 1) // wide
+                        if (symbol.Bars[j] > 1) // wide
                         {
                             // Each bar is narrowed by barWidthReduction and centred by half of it,
                             // but the position still moves on by the full width, so reduction
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
                     else // blank
                     {
                         // Spaces draw nothing and only move the position along.
-                        if (symbol.FindVector[j] > 1) // wide
+                        if (symbol.Bars[j] > 1) // wide
                         {
                             x += moduleWidth * wideToNarrowRatio;
                         }

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
             var barSymbol = this.symbolTable[symbol];
             // Any pattern value above 1 is drawn wide; only the first element is read, so each
             // symbol is one bar.
-            if (barSymbol.FindVector[0] > 1)
+            if (barSymbol.Bars[0] > 1)
             {
                 // The reduction is split evenly on both sides so the bar stays centred within its
                 // slot.

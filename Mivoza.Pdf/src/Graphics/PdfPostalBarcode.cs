@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 return 0;
             }
-            byte[] bars = symbol.FindVector;
+            byte[] bars = symbol.Bars;
             double position = x + left;
             for (int i = 0; i < bars.Length; i++)
             {

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
             set { numericValue = value; }
         }
 
-        internal byte[] FindVector
+        internal byte[] Bars
         {
             get { return bars; }
             set { bars = value; }
