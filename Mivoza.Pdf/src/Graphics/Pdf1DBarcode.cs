@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics
                 return 0;
             }
 
-            return symbol.AttachPane(1);
+            return symbol.GetWidth(1);
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
             if (symbol == null)
                 return 0;
 
-            return symbol.AttachPane(wideToNarrowRatio);
+            return symbol.GetWidth(wideToNarrowRatio);
         }
 
         protected override void Initialize()

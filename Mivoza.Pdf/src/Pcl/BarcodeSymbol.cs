@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
         /// wideRatio and the rest count as 1. For example, {1,1,1,1,1,2,2} gives 9 at ratio 1 and 5
         /// + 2*3 = 11 at ratio 3.
         /// </summary>
-        internal virtual double AttachPane(double wideRatio)
+        internal virtual double GetWidth(double wideRatio)
         {
             double result = 0;
             double kontorValue = 1;

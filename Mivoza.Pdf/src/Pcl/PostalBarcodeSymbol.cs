@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal override double AttachPane(double wideRatio)
+        internal override double GetWidth(double wideRatio)
         {
             double result = 0;
 
