@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
         internal virtual double GetWidth(double wideRatio)
         {
             double result = 0;
-            double kontorValue = 1;
+            double narrowWidth = 1;
 
             if (bars != null)
             {
@@ -64,11 +64,11 @@ namespace Mivoza.Pdf.Pcl
                     {
                         if (bars[i] > 1)
                         {
-                            result += wideRatio * kontorValue;
+                            result += wideRatio * narrowWidth;
                         }
                         else
                         {
-                            result += kontorValue;
+                            result += narrowWidth;
                         }
                     }
                 }
