@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
 	{
 		private PdfCosDictionary parameters;
 		private bool isCmyk;
-		private bool attachPane;
+		private bool alternateMode;
 
 		internal DctDecoder(PdfCosDictionary decodeParameters)
 		{
@@ -23,8 +23,8 @@ namespace Mivoza.Pdf.Pcl
 
 		internal bool AttachPane
 		{
-			get { return attachPane; }
-			set { attachPane = value; }
+			get { return alternateMode; }
+			set { alternateMode = value; }
 		}
 
 		private bool SplitProject(PdfCosDictionary optionsMap)
