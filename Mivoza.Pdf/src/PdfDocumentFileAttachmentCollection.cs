@@ -214,7 +214,7 @@ namespace Mivoza.Pdf
 
 			for(int i = 0; i < base.Count;i++)
 			{
-				this[i].NameString.Value = encoding.FormatFile(encoding.Encode(this[i].NameString.Value));
+				this[i].NameString.Value = encoding.Decode(encoding.Encode(this[i].NameString.Value));
 			}
             
 			// This is a bubble sort through the indexer, so each swap also rewrites the matching

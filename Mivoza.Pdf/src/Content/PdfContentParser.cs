@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Content
 
                         // A leading slash is added so the name matches the form used by PdfNames,
                         // for example "/F1".
-                        currentOperand = PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.FormatFile(workBuffer, 0, data));
+                        currentOperand = PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(workBuffer, 0, data));
                         _objectOperands.Add(currentOperand);
                         break;
                     case ContentTokenType.optionsMap:

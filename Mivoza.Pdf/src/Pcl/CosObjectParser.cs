@@ -143,7 +143,7 @@ pdfCosArray.Add(pdfCosDictionary);
 continue;
 case ContentTokenType.outputHeader:
 // Name tokens come back without their leading slash, so it is added before the name table lookup.
-pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, symbol)));
+pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol)));
 continue;
 case ContentTokenType.currentWrapper:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol)));
@@ -230,7 +230,7 @@ if (methodToken != ContentTokenType.outputHeader)
 {
 return null;
 }
-key = PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, symbol);
+key = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out methodToken);
 if (symbol < 0)
 {
@@ -253,7 +253,7 @@ return null;
 }
 break;
 case ContentTokenType.outputHeader:
-item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, symbol));
+item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
 case ContentTokenType.currentWrapper:
 item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
@@ -359,7 +359,7 @@ container.OriginalObjectNumber = objectNumber;
 pdfCosObject = container;
 break;
 case ContentTokenType.outputHeader:
-pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, symbol));
+pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
 case ContentTokenType.optionsMap:
 case ContentTokenType.currentWrapper:
@@ -429,7 +429,7 @@ if (obj == null)
 return null;
 break;
 case ContentTokenType.outputHeader:
-obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, symbol));
+obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
 case ContentTokenType.currentWrapper:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));

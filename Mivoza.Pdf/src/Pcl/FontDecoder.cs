@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Pcl {
 						}
 					case ContentTokenType.captionHeader: {
 							//Buffer should contain either begin or end of bfchar or bfrange
-							string beginCommand = PdfWinAnsiEncoding.Instance.FormatFile(symbolBuffer, 0, length);
+							string beginCommand = PdfWinAnsiEncoding.Instance.Decode(symbolBuffer, 0, length);
 							if (beginCommand == "beginbfchar") {
 								beginbfcharFound = true;
 								numberCodes = 0;

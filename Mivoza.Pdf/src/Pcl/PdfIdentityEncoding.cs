@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
             return Encoding.BigEndianUnicode.GetBytes(text);
         }
 
-        internal override string FormatFile(byte[] data, int offset, int count)
+        internal override string Decode(byte[] data, int offset, int count)
         {
             return Encoding.BigEndianUnicode.GetString(data, offset, count - (count % 2));
         }

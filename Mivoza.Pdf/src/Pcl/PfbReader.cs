@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Pcl
 
             }
 
-            string result = PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, i);
+            string result = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, i);
 
             return result;
         }

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.PdfFunctions
 							result = false;
 							break;
 						}
-						string text = PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, length);
+						string text = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, length);
 						if (text == "if")
 						{
 							if (secondBlock >= 0)
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					return true;
 				case ContentTokenType.captionHeader:
 				{
-					string name = PdfWinAnsiEncoding.Instance.FormatFile(buffer, 0, length);
+					string name = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, length);
 					int index = Array.IndexOf<string>(PdfPostScriptFunction.operatorNames, name);
 					if (index < 0)
 					{

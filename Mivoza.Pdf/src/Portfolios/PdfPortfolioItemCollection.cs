@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Portfolios
             var comparer = Mivoza.Pdf.Pcl.PdfWinAnsiEncoding.Instance;
             for (int i = 0; i < base.Count; i++)
             {
-                base[i].NameString.Value = comparer.FormatFile(comparer.Encode(base[i].NameString.Value));
+                base[i].NameString.Value = comparer.Decode(comparer.Encode(base[i].NameString.Value));
             }
 
             var sorted = false;

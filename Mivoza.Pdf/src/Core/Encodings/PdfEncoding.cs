@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Decodes count bytes from offset.
         /// </summary>
-        internal virtual string FormatFile(byte[] data, int offset, int count)
+        internal virtual string Decode(byte[] data, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count);
             for (int i = offset; i < offset + count; i++)
@@ -106,9 +106,9 @@ namespace Mivoza.Pdf.Core.Encodings
             return sb.ToString();
         }
 
-        internal string FormatFile(byte[] data)
+        internal string Decode(byte[] data)
         {
-            return FormatFile(data, 0, data.Length);
+            return Decode(data, 0, data.Length);
         }
 
         /// <summary>
