@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
         // that was assigned. Assigning null writes null into the Measure entry.
         if (measure != null)
         {
-          contentStreamContainer[PdfNames.Measure] = measure.CloneDialog;
+          contentStreamContainer[PdfNames.Measure] = measure.CosDictionary;
         }
         else
         {

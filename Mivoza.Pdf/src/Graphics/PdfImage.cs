@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.measure != null)
                 {
-                    this.cosStream[PdfNames.Measure] = this.measure.CloneDialog;
+                    this.cosStream[PdfNames.Measure] = this.measure.CosDictionary;
                 }
                 else
                 {

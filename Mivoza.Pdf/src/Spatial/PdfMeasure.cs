@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Spatial
 		/// Exposes the underlying dictionary; assigning it replaces the backing object without
 		/// re-reading coordinate systems.
 		/// </summary>
-		internal PdfCosDictionary CloneDialog
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Spatial
                 {
                     // The measure's own dictionary is stored, so later changes to the measure show
                     // up in this viewport.
-                    viewportDictionary[PdfNames.Measure] = measure.CloneDialog;
+                    viewportDictionary[PdfNames.Measure] = measure.CosDictionary;
                 }
                 else
                 {
