@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Spatial
 		/// Returns a geospatial measure only when the Subtype name is /GEO; any other or missing
 		/// subtype yields null, so callers must handle null.
 		/// </summary>
-		internal static PdfMeasure FormatFile(PdfCosDictionary cosDictionary)
+		internal static PdfMeasure FromCosDictionary(PdfCosDictionary cosDictionary)
 		{
 			PdfMeasure measure = null;
 			PdfCosName subtype = cosDictionary[PdfNames.Subtype] as PdfCosName;

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Spatial
             if (measureCosDict != null)
             {
                 // The factory chooses the concrete measure type from the dictionary.
-                measure = PdfMeasure.FormatFile(measureCosDict);
+                measure = PdfMeasure.FromCosDictionary(measureCosDict);
             }
 
             PdfCosDictionary pointDataCosDict = viewportDictionary[PdfNames.PtData] as PdfCosDictionary;
