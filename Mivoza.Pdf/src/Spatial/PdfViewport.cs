@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Spatial
             }
         }
 
-        internal PdfCosDictionary SplitProject
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

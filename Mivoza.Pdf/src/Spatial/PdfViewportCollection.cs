@@ -54,9 +54,9 @@ namespace Mivoza.Pdf.Spatial
             base.InsertItem(index, newViewport);
 
             // add the cos dictionary only if it is not already in the array
-            if (viewportArray.IndexOf(newViewport.SplitProject) == -1)
+            if (viewportArray.IndexOf(newViewport.CosDictionary) == -1)
             {
-                viewportArray.Insert(index, newViewport.SplitProject);
+                viewportArray.Insert(index, newViewport.CosDictionary);
             }
         }
 
@@ -68,11 +68,11 @@ namespace Mivoza.Pdf.Spatial
         protected override void SetItem(int index, PdfViewport viewport)
         {
             // The new dictionary takes the old viewport's place in the cos array.
-            int cosIndex = viewportArray.IndexOf(base[index].SplitProject);
+            int cosIndex = viewportArray.IndexOf(base[index].CosDictionary);
             base.SetItem(index, viewport);
             if (cosIndex != -1)
             {
-                viewportArray[cosIndex] = viewport.SplitProject;
+                viewportArray[cosIndex] = viewport.CosDictionary;
             }
         }
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Spatial
             // array by reference.
             PdfViewport viewport = this[index];
             base.RemoveItem(index);
-            viewportArray.Remove(viewport.SplitProject);
+            viewportArray.Remove(viewport.CosDictionary);
         }
 
         /// <summary>
