@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Spatial
 
 		#endregion Constructors & Destructor
 
-		internal PdfCosDictionary PrintDevice
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

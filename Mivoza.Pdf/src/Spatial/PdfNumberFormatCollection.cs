@@ -61,9 +61,9 @@ namespace Mivoza.Pdf.Spatial
 			base.InsertItem(index, numberFormat);
 			// The dictionary is inserted only if not already present, so loading or re-adding an
 			// existing format does not duplicate it; a null item throws here.
-			if (this.cosFormats.IndexOf(numberFormat.PrintDevice) == -1)
+			if (this.cosFormats.IndexOf(numberFormat.CosDictionary) == -1)
 			{
-				this.cosFormats.Insert(index, numberFormat.PrintDevice);
+				this.cosFormats.Insert(index, numberFormat.CosDictionary);
 			}
 		}
 
@@ -75,11 +75,11 @@ namespace Mivoza.Pdf.Spatial
 		protected override void SetItem(int index, PdfNumberFormat viewport)
 		{
 			// The new dictionary takes the old one's place in the backing array.
-			int cosIndex = this.cosFormats.IndexOf(base[index].PrintDevice);
+			int cosIndex = this.cosFormats.IndexOf(base[index].CosDictionary);
 			base.SetItem(index, viewport);
 			if (cosIndex != -1)
 			{
-				this.cosFormats[cosIndex] = viewport.PrintDevice;
+				this.cosFormats[cosIndex] = viewport.CosDictionary;
 			}
 		}
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Spatial
 
 			// Removal is by dictionary identity, not index, so the two lists stay aligned even if
 			// their positions differ.
-			this.cosFormats.Remove(numberFormat.PrintDevice);
+			this.cosFormats.Remove(numberFormat.CosDictionary);
 		}
 
 		/// <summary>
