@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Spatial
 
 		#endregion Constructors & Destructor
 
-		internal PdfCosArray PrintDevice
+		internal PdfCosArray CosArray
 		{
 			get
 			{

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Spatial
                 xAxisFormats = value;
                 // The typed collection and its cos array are both kept, so later edits to the
                 // collection show up in the dictionary.
-                cosMeasure[PdfNames.X] = xAxisFormats.PrintDevice;
+                cosMeasure[PdfNames.X] = xAxisFormats.CosArray;
             }
         }
 
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Spatial
                 yAxisFormats = value;
                 if (yAxisFormats != null)
                 {
-                    cosMeasure[PdfNames.Y] = yAxisFormats.PrintDevice;
+                    cosMeasure[PdfNames.Y] = yAxisFormats.CosArray;
                 }
                 else
                 {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Spatial
                 // Distance formats are required for the measure, so null is rejected.
                 if (value == null) throw new System.ArgumentNullException("Distance");
                 distanceFormats = value;
-                cosMeasure[PdfNames.D] = distanceFormats.PrintDevice;
+                cosMeasure[PdfNames.D] = distanceFormats.CosArray;
             }
         }
 
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Spatial
                 // Area formats are required for the measure, so null is rejected.
                 if (value == null) throw new System.ArgumentNullException("Area");
                 areaFormats = value;
-                cosMeasure[PdfNames.A] = areaFormats.PrintDevice;
+                cosMeasure[PdfNames.A] = areaFormats.CosArray;
             }
         }
 
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Spatial
                 angleFormats = value;
                 if (angleFormats != null)
                 {
-                    cosMeasure[PdfNames.T] = angleFormats.PrintDevice;
+                    cosMeasure[PdfNames.T] = angleFormats.CosArray;
                 }
                 else
                 {
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Spatial
                 slopeFormats = value;
                 if (slopeFormats != null)
                 {
-                    cosMeasure[PdfNames.S] = slopeFormats.PrintDevice;
+                    cosMeasure[PdfNames.S] = slopeFormats.CosArray;
                 }
                 else
                 {
