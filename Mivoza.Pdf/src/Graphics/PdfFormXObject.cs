@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
 
         if (pointData != null)
         {
-          contentStreamContainer[PdfNames.PtData] = pointData.PrintDevice;
+          contentStreamContainer[PdfNames.PtData] = pointData.CosDictionary;
         }
         else
         {

@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.pointData != null)
                 {
-                    this.cosStream[PdfNames.PtData] = this.pointData.PrintDevice;
+                    this.cosStream[PdfNames.PtData] = this.pointData.CosDictionary;
                 }
                 else
                 {

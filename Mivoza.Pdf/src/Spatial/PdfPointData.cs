@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Spatial
 
 		#endregion Constructors & Destructor
 
-		internal PdfCosDictionary PrintDevice
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Spatial
                 pointData = value;
                 if (pointData != null)
                 {
-                    viewportDictionary[PdfNames.PtData] = pointData.PrintDevice;
+                    viewportDictionary[PdfNames.PtData] = pointData.CosDictionary;
                 }
                 else
                 {
