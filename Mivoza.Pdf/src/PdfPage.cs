@@ -989,7 +989,7 @@ namespace Mivoza.Pdf
 				viewports = value;
 				if (viewports != null)
 				{
-					this.CosDictionary[PdfNames.VP] = viewports.PrintDevice;
+					this.CosDictionary[PdfNames.VP] = viewports.CosArray;
 				}
 				else
 				{

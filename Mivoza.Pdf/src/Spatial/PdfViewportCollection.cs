@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Spatial
             }
         }
 
-        internal PdfCosArray PrintDevice
+        internal PdfCosArray CosArray
         {
             get
             {
