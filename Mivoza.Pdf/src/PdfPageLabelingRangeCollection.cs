@@ -14,15 +14,15 @@ namespace Mivoza.Pdf
 		/// Document dictionary that owns the PageLabels entry; every change to the collection is
 		/// written back through it so the list and the stored Nums array stay in step.
 		/// </summary>
-		PdfCosDictionary optionsMap;
+		PdfCosDictionary catalog;
 
-		internal PdfPageLabelingRangeCollection(PdfCosDictionary optionsMap)
+		internal PdfPageLabelingRangeCollection(PdfCosDictionary catalog)
 		{
-			this.optionsMap = optionsMap;
+			this.catalog = catalog;
 
 			// A missing or non-dictionary PageLabels entry leaves the collection empty; nothing is
 			// created until an item is added.
-			PdfCosDictionary pageLabelsDictionary = optionsMap[PdfNames.PageLabels] as PdfCosDictionary;
+			PdfCosDictionary pageLabelsDictionary = catalog[PdfNames.PageLabels] as PdfCosDictionary;
 			if (pageLabelsDictionary != null)
 			{
 				ReadPageLabels(pageLabelsDictionary);
@@ -75,13 +75,13 @@ namespace Mivoza.Pdf
 		{
 			PdfCosArray numsArray = null;
 
-			PdfCosDictionary pageLabelsDictionary = optionsMap[PdfNames.PageLabels] as PdfCosDictionary;
+			PdfCosDictionary pageLabelsDictionary = catalog[PdfNames.PageLabels] as PdfCosDictionary;
 			if (pageLabelsDictionary == null)
 			{
 				if (create)
 				{
 					pageLabelsDictionary = new PdfCosDictionaryContainer();
-					optionsMap[PdfNames.PageLabels] = pageLabelsDictionary;
+					catalog[PdfNames.PageLabels] = pageLabelsDictionary;
 				}
 			}
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		private void FlattenPageLabels()
 		{
-			PdfCosDictionary pageLabelsDictionary = optionsMap[PdfNames.PageLabels] as PdfCosDictionary;
+			PdfCosDictionary pageLabelsDictionary = catalog[PdfNames.PageLabels] as PdfCosDictionary;
 			if (pageLabelsDictionary == null || !(pageLabelsDictionary[PdfNames.Kids] is PdfCosArray))
 			{
 				return;
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf
 			}
 			PdfCosDictionary flatDictionary = new PdfCosDictionaryContainer();
 			flatDictionary[PdfNames.Nums] = numsArray;
-			optionsMap[PdfNames.PageLabels] = flatDictionary;
+			catalog[PdfNames.PageLabels] = flatDictionary;
 		}
 
 		/// <summary>
