@@ -33,9 +33,9 @@ namespace Mivoza.Pdf
 		/// Walks a number tree: child nodes in Kids are read first, then this node's own Nums
 		/// pairs, so ranges are appended in that order.
 		/// </summary>
-		private void ReadPageLabels(PdfCosDictionary optionsMap)
+		private void ReadPageLabels(PdfCosDictionary node)
 		{
-			PdfCosArray kidsArray = optionsMap[PdfNames.Kids] as PdfCosArray;
+			PdfCosArray kidsArray = node[PdfNames.Kids] as PdfCosArray;
 			if (kidsArray != null)
 			{
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf
 				}
 			}
 
-			PdfCosArray numsArray = optionsMap[PdfNames.Nums] as PdfCosArray;
+			PdfCosArray numsArray = node[PdfNames.Nums] as PdfCosArray;
 			if (numsArray != null)
 			{
 				// Nums holds flat pairs of page number and range dictionary; stopping at Length -
