@@ -17,7 +17,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Name of developer which defined this type of object.
         /// </summary>
-        PdfCosName currentWrapper;
+        PdfCosName developerId;
 
         /// <summary>
         /// Initializes a new instance of the PdfVersionExtension class.
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf
         internal PdfVersionExtension(PdfCosDictionary optionsMap)
         {
             this.cosDictionary = optionsMap;
-            currentWrapper = new PdfCosName("/ADBE");
+            developerId = new PdfCosName("/ADBE");
         }
 
         /// <summary>
@@ -79,11 +79,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return currentWrapper.Value;
+                return developerId.Value;
             }
             set
             {
-                currentWrapper.Value = value;
+                developerId.Value = value;
             }
         }
 
