@@ -51,9 +51,9 @@ namespace Mivoza.Pdf
         /// Wraps an existing dictionary as is; the developer prefix starts as ADBE and is held only
         /// in this object, not read from the dictionary.
         /// </summary>
-        internal PdfVersionExtension(PdfCosDictionary optionsMap)
+        internal PdfVersionExtension(PdfCosDictionary cosDictionary)
         {
-            this.cosDictionary = optionsMap;
+            this.cosDictionary = cosDictionary;
             developerId = new PdfCosName("/ADBE");
         }
 
