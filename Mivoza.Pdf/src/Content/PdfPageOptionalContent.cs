@@ -11,8 +11,8 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Creates a new instance of the PdfPageOptionalContent class.
         /// </summary>
-        internal PdfPageOptionalContent(PdfCosDictionary optionsMap)
-            : base(optionsMap)
+        internal PdfPageOptionalContent(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
         }
     }
