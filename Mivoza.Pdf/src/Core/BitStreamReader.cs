@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Core
 		{
 			this.stream = stream;
 		}
-		internal long SplitProject
+		internal long BitsRemaining
 		{
 			get
 			{
