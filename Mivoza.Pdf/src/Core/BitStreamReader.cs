@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Core
 				return this.bitsLeft != 0 && this.currentByte != -1;
 			}
 		}
-		internal virtual void AttachPane(Stream stream)
+		internal virtual void SetStream(Stream stream)
 		{
 			this.stream = stream;
 		}

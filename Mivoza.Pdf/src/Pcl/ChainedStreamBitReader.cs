@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
 
         public ChainedStreamBitReader(Stream stream) : base(stream) { }
 
-        internal override void AttachPane(Stream stream)
+        internal override void SetStream(Stream stream)
         {
             // The first stream attached becomes the current stream, and any later one is queued as
             // the next stream.

@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void Decode(Stream input, System.IO.Stream output)
         {
-            this.bitReader.AttachPane(input);
+            this.bitReader.SetStream(input);
 
             while (true) //while not end of File
             {
