@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Core.Cos
                 data = context.SecurityHandler.Encrypt(data, (int)objectNumber, 0);
             }
 
-            PrintComponent(context.Output, data);
+            WriteEscaped(context.Output, data);
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// backspace, form feed, backslash and both parentheses with a leading backslash. For
         /// example, the bytes a(b become (a\(b). All other bytes are written unchanged.
         /// </summary>
-        internal void PrintComponent(Stream stream, byte[] data)
+        internal void WriteEscaped(Stream stream, byte[] data)
         {
             stream.WriteByte(40); // (
 

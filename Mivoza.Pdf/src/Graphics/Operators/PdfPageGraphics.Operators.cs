@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 // Bytes already stored on the string are written as they are; only a string with
                 // no stored bytes has its bytes generated from its value.
                 byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
-                text.PrintComponent(stream, textBytes);
+                text.WriteEscaped(stream, textBytes);
                 // The operator keyword is written last because content stream operands precede
                 // their operator.
                 base.Write(stream);
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             if (text != null)
             {
                 byte[] textBytes = text.BinaryValue != null ? text.BinaryValue : Mivoza.Pdf.Pcl.PdfValueConverter.TextToBytes(text.Value);
-                text.PrintComponent(stream, textBytes);
+                text.WriteEscaped(stream, textBytes);
                 base.Write(stream);
             }
         }

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 						// Raw bytes take priority; when they are absent, the bytes are produced
 						// from the text value.
 						byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.TextToBytes(textString.Value);
-						textString.PrintComponent(stream, bytes);
+						textString.WriteEscaped(stream, bytes);
 					}
 				}
 

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Raw binary bytes are used in preference to the text value, when present.
 				byte[] bytes = textString.BinaryValue != null ? textString.BinaryValue : PdfValueConverter.TextToBytes(textString.Value);
-				textString.PrintComponent(stream, bytes);
+				textString.WriteEscaped(stream, bytes);
 				// The keyword is written after the string operand.
 				base.Write(stream);
 			}
