@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			signatureDictionary.IsModified = false;
 		}
 
-		internal PdfSignatureDictionary DisconnectDockingPane
+		internal PdfSignatureDictionary SignatureDictionary
 		{
 			get
 			{

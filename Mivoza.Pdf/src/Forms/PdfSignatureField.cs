@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    this.CosFieldDictionary[PdfNames.V] = this.signature.DisconnectDockingPane;
+                    this.CosFieldDictionary[PdfNames.V] = this.signature.SignatureDictionary;
                 }
 
                 this.CreateAppearance();

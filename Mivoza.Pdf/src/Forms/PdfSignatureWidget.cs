@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Forms
             string third = string.IsNullOrEmpty(this.SignatureField.Signature.Location) ? "" : "Location: " + this.SignatureField.Signature.Location;
             string fourth = "";
 
-            PdfCosString m = this.SignatureField.Signature.DisconnectDockingPane[PdfNames.M] as PdfCosString;
+            PdfCosString m = this.SignatureField.Signature.SignatureDictionary[PdfNames.M] as PdfCosString;
 
             if (m != null)
             {
