@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			}
 		}
 
-		internal long PublishAspect
+		internal long ContentsStart
 		{
 			get
 			{
