@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			}
 		}
 
-		internal long UnregisterSolution
+		internal long ContentsEnd
 		{
 			get
 			{
