@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			}
 		}
 
-		internal long ProcessCondition
+		internal long ByteRangePosition
 		{
 			get
 			{
