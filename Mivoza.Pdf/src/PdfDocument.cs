@@ -103,7 +103,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					pdfFile.Catalog[PdfNames.DSS] = documentSecurityStore.SplitProject;
+					pdfFile.Catalog[PdfNames.DSS] = documentSecurityStore.CosDictionary;
 				}
 			}
 		}

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			}
 		}
 
-		internal PdfCosDictionary SplitProject
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
