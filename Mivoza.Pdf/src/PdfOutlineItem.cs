@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
 					if (destString != null)
 					{
 						destination = new PdfNamedDestination();
-						(destination as PdfNamedDestination).CloneNetwork = destString;
+						(destination as PdfNamedDestination).NameObject = destString;
 					}
 					else
 					{
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
 						if (destName != null)
 						{
 							destination = new PdfNamedDestination();
-							(destination as PdfNamedDestination).CloneNetwork = new PdfCosString(destName.Value);
+							(destination as PdfNamedDestination).NameObject = new PdfCosString(destName.Value);
 						}
 					}
 				}
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf
 						{
 							// A named destination is stored by its name string. Other destinations
 							// store their own array.
-							outlineDictionary[PdfNames.Dest] = nameDest.CloneNetwork;
+							outlineDictionary[PdfNames.Dest] = nameDest.NameObject;
 						}
 						else
 						{

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Actions
                 if (nameDest != null)
                 {
                     destination = new PdfNamedDestination();
-                    ((PdfNamedDestination)destination).CloneNetwork = nameDest;
+                    ((PdfNamedDestination)destination).NameObject = nameDest;
                 }
             }            
 		}
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Actions
                         if (nameCosDest != null)
                         {
                             // A named destination is written as its string, not as an array.
-                            this.CosAction[PdfNames.D] = nameCosDest.CloneNetwork;
+                            this.CosAction[PdfNames.D] = nameCosDest.NameObject;
                         }
                         else
                         {

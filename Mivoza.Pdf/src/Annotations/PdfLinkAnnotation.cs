@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             else if (dictionary[PdfNames.Dest] is PdfCosString || dictionary[PdfNames.Dest] is PdfCosName)
             {
                 PdfNamedDestination named = new PdfNamedDestination();
-                named.CloneNetwork = dictionary[PdfNames.Dest];
+                named.NameObject = dictionary[PdfNames.Dest];
                 this.destination = named;
             }
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
                     return;
                 }
                 PdfNamedDestination named = value as PdfNamedDestination;
-                this.AnnotationDictionary[PdfNames.Dest] = named != null ? named.CloneNetwork : value.DestinationArray;
+                this.AnnotationDictionary[PdfNames.Dest] = named != null ? named.NameObject : value.DestinationArray;
                 this.action = null;
                 this.AnnotationDictionary[PdfNames.A] = null;
             }

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Destinations
         /// <summary>
         /// The name as written in a file (a string or a name object).
         /// </summary>
-        internal PdfCosObject CloneNetwork
+        internal PdfCosObject NameObject
         {
             get
             {

@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Destinations
                 return;
             }
             PdfNamedDestination item = new PdfNamedDestination();
-            item.CloneNetwork = name;
+            item.NameObject = name;
             if (array[0] is PdfCosNumber)
             {
                 item.Destination = new PdfPageNumberDestination(array);
