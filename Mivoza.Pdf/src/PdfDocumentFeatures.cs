@@ -17,7 +17,7 @@ namespace Mivoza.Pdf
 		private bool _enableDocumentJavaScriptFragments;
 		private bool _enableDocumentFileAttachments;
 		private bool _enableDocumentNamedDestinations;
-		private bool _publishSymbol;
+		private bool _enableDocumentThreads;
 		private bool _hideSymbol;
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
 			// Only pages are turned on by default; graphics, annotations, outline, form fields,
 			// scripts, attachments and named destinations stay false, the default for an
 			// unassigned bool field.
-			PublishSymbol = false;
+			EnableDocumentThreads = false;
 			HideSymbol = false;
 			EnablePages = true;
 		}
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf
 			EnableDocumentNamedDestinations = mode;
 			EnableDocumentOutline = mode;
 			HideSymbol = mode;
-			PublishSymbol = mode;
+			EnableDocumentThreads = mode;
 			EnablePageAnnotations = mode;
 			EnablePageGraphics = mode;
 			EnablePages = mode;
@@ -127,10 +127,10 @@ namespace Mivoza.Pdf
 		/// PublishSymbol and HideSymbol are set independently, and the constructor with a mode
 		/// argument can make both true at once.
 		/// </summary>
-		internal bool PublishSymbol
+		internal bool EnableDocumentThreads
 		{
-			get {return _publishSymbol;}
-			set {_publishSymbol = value;}
+			get {return _enableDocumentThreads;}
+			set {_enableDocumentThreads = value;}
 		}
 
 		internal bool HideSymbol

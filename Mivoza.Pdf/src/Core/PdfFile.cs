@@ -855,7 +855,7 @@ namespace Mivoza.Pdf.Core
 							{
 								this.parser.LoadCatalogEntry("/Dests");
 							}
-							if(!features.PublishSymbol)
+							if(!features.EnableDocumentThreads)
 							{
 								continue;
 							}
