@@ -18,7 +18,7 @@ namespace Mivoza.Pdf
 		private bool _enableDocumentFileAttachments;
 		private bool _enableDocumentNamedDestinations;
 		private bool _enableDocumentThreads;
-		private bool _hideSymbol;
+		private bool _enableDocumentStructure;
 
 		/// <summary>
 		/// documentation
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf
 			// scripts, attachments and named destinations stay false, the default for an
 			// unassigned bool field.
 			EnableDocumentThreads = false;
-			HideSymbol = false;
+			EnableDocumentStructure = false;
 			EnablePages = true;
 		}
         
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
 			EnableDocumentJavaScriptFragments = mode;
 			EnableDocumentNamedDestinations = mode;
 			EnableDocumentOutline = mode;
-			HideSymbol = mode;
+			EnableDocumentStructure = mode;
 			EnableDocumentThreads = mode;
 			EnablePageAnnotations = mode;
 			EnablePageGraphics = mode;
@@ -133,10 +133,10 @@ namespace Mivoza.Pdf
 			set {_enableDocumentThreads = value;}
 		}
 
-		internal bool HideSymbol
+		internal bool EnableDocumentStructure
 		{
-			get {return _hideSymbol;}
-			set {_hideSymbol = value;}
+			get {return _enableDocumentStructure;}
+			set {_enableDocumentStructure = value;}
 		}
 
 	}

@@ -864,7 +864,7 @@ namespace Mivoza.Pdf.Core
 							continue;
 							
 						case "/StructTreeRoot":
-							if(!features.HideSymbol)
+							if(!features.EnableDocumentStructure)
 							{
 								continue;
 							}
