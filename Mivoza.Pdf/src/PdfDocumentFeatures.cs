@@ -124,7 +124,7 @@ namespace Mivoza.Pdf
 		}
 
 		/// <summary>
-		/// PublishSymbol and HideSymbol are set independently, and the constructor with a mode
+		/// EnableDocumentThreads and EnableDocumentStructure are set independently, and the constructor with a mode
 		/// argument can make both true at once.
 		/// </summary>
 		internal bool EnableDocumentThreads
