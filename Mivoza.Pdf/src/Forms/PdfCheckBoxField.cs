@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
 
             var onStateAppearance = new PdfCosDictionary();
             // The on state is named /Yes; the default export value depends on this key.
-            onStateAppearance[PdfNames.Yes] = PdfCosNull.PrintPage;
+            onStateAppearance[PdfNames.Yes] = PdfCosNull.Instance;
 
             var ap = new PdfCosDictionary();
             ap[PdfNames.N] = onStateAppearance;

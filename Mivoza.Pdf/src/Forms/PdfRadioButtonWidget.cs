@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosDictionary dictionary = new PdfCosDictionary();
             // The normal appearance maps the on-state name Yes to a placeholder; the real streams
             // come from the two appearances set below.
-            dictionary[PdfNames.Yes] = PdfCosNull.PrintPage;
+            dictionary[PdfNames.Yes] = PdfCosNull.Instance;
             PdfCosDictionary appearances = new PdfCosDictionary();
             appearances[PdfNames.N] = dictionary;
             this.AnnotationDictionary[PdfNames.AP] = appearances;

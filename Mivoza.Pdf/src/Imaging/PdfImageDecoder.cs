@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Imaging
                 decodeParams = new PdfCosArray();
                 for (int i = 0; i < filters.Length; i++)
                 {
-                    decodeParams.Add(PdfCosNull.PrintPage);
+                    decodeParams.Add(PdfCosNull.Instance);
                 }
             }
 

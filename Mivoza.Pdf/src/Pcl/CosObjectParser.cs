@@ -176,7 +176,7 @@ return null;
 }
 // Only the null token falls through the switch to this line; every other accepted token has
 // already continued the loop.
-pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage);
+pdfCosArray.Add(Mivoza.Pdf.Core.Cos.PdfCosNull.Instance);
 }
 }
 
@@ -282,7 +282,7 @@ case ContentTokenType.nameInitialized:
 item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
 case ContentTokenType.rootOptions:
-item = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+item = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
 case ContentTokenType.optionsMap:
 firstNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
@@ -446,7 +446,7 @@ obj = pdfCosString;
 }
 else
 {
-obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 }
 break;
 case ContentTokenType.rootName:
@@ -456,7 +456,7 @@ case ContentTokenType.nameInitialized:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
 case ContentTokenType.rootOptions:
-obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
 case ContentTokenType.optionsMap:
 int firstValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
@@ -485,7 +485,7 @@ break;
 }
 return null;
 case ContentTokenType.reasonHeader:
-obj = Mivoza.Pdf.Core.Cos.PdfCosNull.PrintPage;
+obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 tokenRead = true;
 break;
 default:

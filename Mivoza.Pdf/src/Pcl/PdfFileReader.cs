@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Pcl
                         if (child is PdfCosReference)
                         {
                             child = Resolve(child);
-                            dictionary[key] = child is PdfCosDictionary || child is PdfCosArray ? child : child ?? PdfCosNull.PrintPage;
+                            dictionary[key] = child is PdfCosDictionary || child is PdfCosArray ? child : child ?? PdfCosNull.Instance;
                         }
                         if (child is PdfCosDictionary || child is PdfCosArray)
                         {
@@ -639,7 +639,7 @@ namespace Mivoza.Pdf.Pcl
                         PdfCosObject child = array[i];
                         if (child is PdfCosReference)
                         {
-                            child = Resolve(child) ?? PdfCosNull.PrintPage;
+                            child = Resolve(child) ?? PdfCosNull.Instance;
                             array[i] = child;
                         }
                         if (child is PdfCosDictionary || child is PdfCosArray)

@@ -215,11 +215,11 @@ namespace Mivoza.Pdf.Spatial
 					// below cannot go out of range.
 					while (displayUnits.Length < 3)
 					{
-						displayUnits.Add(PdfCosNull.PrintPage);
+						displayUnits.Add(PdfCosNull.Instance);
 					}
 				}
 
-				PdfCosObject cosValue = PdfCosNull.PrintPage;
+				PdfCosObject cosValue = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.Metre)
 				{
 					cosValue = PdfNames.M;
@@ -313,11 +313,11 @@ namespace Mivoza.Pdf.Spatial
 				{
 					while (displayUnits.Length < 3)
 					{
-						displayUnits.Add(PdfCosNull.PrintPage);
+						displayUnits.Add(PdfCosNull.Instance);
 					}
 				}
 
-				PdfCosObject cosValue = PdfCosNull.PrintPage;
+				PdfCosObject cosValue = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.SquareMetre)
 				{
 					cosValue = PdfNames.SQM;
@@ -393,11 +393,11 @@ namespace Mivoza.Pdf.Spatial
 				{
 					while (displayUnits.Length < 3)
 					{
-						displayUnits.Add(PdfCosNull.PrintPage);
+						displayUnits.Add(PdfCosNull.Instance);
 					}
 				}
 
-				PdfCosObject cosValue = PdfCosNull.PrintPage;
+				PdfCosObject cosValue = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.Degree)
 				{
 					cosValue = PdfNames.DEG;

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Cos
             objectType = PdfCosObjectType.Null;
         }
 
-        internal static PdfCosNull PrintPage
+        internal static PdfCosNull Instance
         {
             get
             {
