@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
         /// <summary>
         ///     Initializes a new instance of PdfPageCollection.
         /// </summary>
-		internal PdfPageCollection(PdfFixedDocument document, bool firstFlag, bool secondFlag, bool thirdFlag)
+		internal PdfPageCollection(PdfFixedDocument document, bool createBackground, bool createAnnotationCollection, bool createFieldCollection)
 		{
 			this.document = document;
 			PdfCosDictionaryContainer pages = document.PdfFile.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
@@ -53,12 +53,12 @@ namespace Mivoza.Pdf
 			{
 				// Pages are read from the flattened list, so a non-zero /Count with no such list
 				// fails here.
-				PdfPage pane = new PdfPage(document.PdfFile.Parser.Pages[curKidIndex] as PdfCosDictionaryContainer, firstFlag, secondFlag, thirdFlag);
-				pane.Document = document;
-				pane.ContentStreamContainer.IsModified = false;
+				PdfPage page = new PdfPage(document.PdfFile.Parser.Pages[curKidIndex] as PdfCosDictionaryContainer, createBackground, createAnnotationCollection, createFieldCollection);
+				page.Document = document;
+				page.ContentStreamContainer.IsModified = false;
 				// Calls the base insert directly so loading does not write the pages back into the
 				// tree a second time.
-				base.InsertItem(curKidIndex, pane);
+				base.InsertItem(curKidIndex, page);
 			}
 		}
 
