@@ -26,15 +26,15 @@ namespace Mivoza.Pdf.Portfolios
             "/Size"             
         };
 		
-		private PdfCosDictionary datacontrol;
+		private PdfCosDictionary dictionary;
         
         /// <summary>
         ///     Initializes a new instance of PdfPortfolioAttributeDefinition
         /// </summary>
 		public PdfPortfolioAttributeDefinition()
 		{
-			datacontrol = new PdfCosDictionary();
-            datacontrol[PdfNames.Type] = PdfNames.CollectionField;
+			dictionary = new PdfCosDictionary();
+            dictionary[PdfNames.Type] = PdfNames.CollectionField;
 		}
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
 		internal PdfPortfolioAttributeDefinition(PdfCosDictionary dictionary)
 		{
-			datacontrol = dictionary;
+			this.dictionary = dictionary;
 		}
 		
         /// <summary>
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-                return datacontrol;
+                return dictionary;
 			}
 		}
 		
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				PdfPortfolioAttributeDefinitionType result = PdfPortfolioAttributeDefinitionType.NoType;
-				string type = datacontrol.GetStringValue("/Subtype", null);
+				string type = dictionary.GetStringValue("/Subtype", null);
 				if(type != null)
 				{
                     int index = Array.IndexOf(pdfPortfolioAttributeDefinitionString, type);                    
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Portfolios
 				}
 				
                 string valString = pdfPortfolioAttributeDefinitionString[(int)value];
-                datacontrol[PdfNames.Subtype] = PdfNames.GetMatchingName(valString);
+                dictionary[PdfNames.Subtype] = PdfNames.GetMatchingName(valString);
 
             }
 		}
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.GetStringValue("/N", null);
+				return dictionary.GetStringValue("/N", null);
 			}
 			set
 			{
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Portfolios
 				{
 					throw new System.ArgumentNullException("Name", "Name cannot be null or empty.");
 				}
-                datacontrol[PdfNames.N] = new PdfCosString(value);
+                dictionary[PdfNames.N] = new PdfCosString(value);
 			}
 		}
 		
@@ -118,11 +118,11 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				// Missing /O reads as 0, and missing /V or /E read as true.
-				return datacontrol.GetIntValue("/O", 0);
+				return dictionary.GetIntValue("/O", 0);
 			}
 			set
 			{
-				datacontrol[PdfNames.O] = new PdfCosNumber(value);
+				dictionary[PdfNames.O] = new PdfCosNumber(value);
 			}
 		}
 		
@@ -135,11 +135,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.GetBoolValue("/V", true);
+				return dictionary.GetBoolValue("/V", true);
 			}
 			set
 			{
-				datacontrol[PdfNames.V] = new PdfCosBoolean(value);
+				dictionary[PdfNames.V] = new PdfCosBoolean(value);
 			}
 		}
 		
@@ -153,11 +153,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return datacontrol.GetBoolValue("/E", true);
+				return dictionary.GetBoolValue("/E", true);
 			}
 			set
 			{
-				datacontrol[PdfNames.E] = new PdfCosBoolean(value);
+				dictionary[PdfNames.E] = new PdfCosBoolean(value);
 			}
 		}
 	}
