@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Portfolios
 
 				if(value != null)
 				{
-					dictionary[key] = value.OpenPath;
+					dictionary[key] = value.CosDictionary;
 					definitions[key] = value;
 				}
 				else
