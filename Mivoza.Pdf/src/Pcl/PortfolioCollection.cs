@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Pcl
                     attributeDefinitions = value;
                     if (attributeDefinitions != null)
                     {
-                        dictionary[PdfNames.Schema] = attributeDefinitions.OpenPath;
+                        dictionary[PdfNames.Schema] = attributeDefinitions.CosDictionary;
                     }
                     else
                     {

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         ///     Gets the data container.
         /// </summary>
-		internal PdfCosDictionary OpenPath
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
