@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Internal Properties.
 
-        internal PdfPortfolio OpenPath
+        internal PdfPortfolio Portfolio
         {
             get
             {
