@@ -66,7 +66,7 @@ namespace Mivoza.Pdf
             Payload = fileData;
         }
 
-        internal FileSpecification OpenPath
+        internal FileSpecification FileSpec
         {
             get
             {

@@ -139,14 +139,14 @@ namespace Mivoza.Pdf
 												
 				// The name must go in before the value so the pair lands at 2*index and 2*index+1.
 				m_wrapper.Insert(index * 2, newItem.NameString);
-				m_wrapper.Insert((index * 2) + 1, newItem.OpenPath.CosContainer);
+				m_wrapper.Insert((index * 2) + 1, newItem.FileSpec.CosContainer);
 
                 // add to AF array 
                 if (m_catalog != null)
                 {
-                    if (m_catalog.IndexOf(newItem.OpenPath.CosContainer) == -1)
+                    if (m_catalog.IndexOf(newItem.FileSpec.CosContainer) == -1)
                     {
-                        m_catalog.Add(newItem.OpenPath.CosContainer);
+                        m_catalog.Add(newItem.FileSpec.CosContainer);
                     }
                 }
 			}
@@ -157,14 +157,14 @@ namespace Mivoza.Pdf
 			base.SetItem(index, newItem);
 
 			m_wrapper[(index * 2)] = newItem.NameString;
-			m_wrapper[(index * 2) + 1] = newItem.OpenPath.CosContainer;
+			m_wrapper[(index * 2) + 1] = newItem.FileSpec.CosContainer;
 
             // add to AF array 
             if (m_catalog != null)
             {
-                if (m_catalog.IndexOf(newItem.OpenPath.CosContainer) == -1)
+                if (m_catalog.IndexOf(newItem.FileSpec.CosContainer) == -1)
                 {
-                    m_catalog.Add(newItem.OpenPath.CosContainer);
+                    m_catalog.Add(newItem.FileSpec.CosContainer);
                 }
             }
 		}
@@ -183,9 +183,9 @@ namespace Mivoza.Pdf
             // remove from AF array 
             if (m_catalog != null)
             {
-                if (m_catalog.IndexOf(item.OpenPath.CosContainer) != -1)
+                if (m_catalog.IndexOf(item.FileSpec.CosContainer) != -1)
                 {
-                    m_catalog.Remove(item.OpenPath.CosContainer);
+                    m_catalog.Remove(item.FileSpec.CosContainer);
                 }
             }
 		}
