@@ -14,7 +14,7 @@ namespace Mivoza.Pdf
 	public class PdfDocumentFileAttachmentCollection : System.Collections.ObjectModel.Collection<PdfDocumentFileAttachment>
 	{
 		private PdfCosArray m_catalog;
-		private PdfCosArray m_wrapper;
+		private PdfCosArray m_namedFiles;
 
 		internal PdfDocumentFileAttachmentCollection(PdfCosDictionary catalog)
 		{
@@ -28,23 +28,23 @@ namespace Mivoza.Pdf
 				{					
 					// The tree is copied into a new flat array, so edits reach m_wrapper and not
 					// the original Kids/Names nodes.
-					m_wrapper = FlattenNameTree(embeddedFiles);					
+					m_namedFiles = FlattenNameTree(embeddedFiles);					
 				}
 			}
 
-			if (m_wrapper == null)
+			if (m_namedFiles == null)
 			{
-				m_wrapper = new PdfCosArray();
+				m_namedFiles = new PdfCosArray();
 			}
 		    
 		    // Null when the catalog has no /AF array, and then every AF update below is skipped.
 		    m_catalog = catalog["/AF"] as PdfCosArray;
 
-            for (int i = 0; i < this.m_wrapper.Length; i += 2)
+            for (int i = 0; i < this.m_namedFiles.Length; i += 2)
             {
-                PdfCosDictionary dictionary = m_wrapper[i + 1] as PdfCosDictionary;
+                PdfCosDictionary dictionary = m_namedFiles[i + 1] as PdfCosDictionary;
                 PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(dictionary);
-                attachment.NameString = m_wrapper[i] as PdfCosString;
+                attachment.NameString = m_namedFiles[i] as PdfCosString;
                 // Goes to the base class on purpose, so loading neither renames items nor inserts
                 // them into m_wrapper a second time.
                 base.InsertItem(i / 2, attachment);
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf
 	    {
 	        get
 	        {
-	            return m_wrapper;
+	            return m_namedFiles;
 	        }
 	    }
 
@@ -138,8 +138,8 @@ namespace Mivoza.Pdf
 				}
 												
 				// The name must go in before the value so the pair lands at 2*index and 2*index+1.
-				m_wrapper.Insert(index * 2, newItem.NameString);
-				m_wrapper.Insert((index * 2) + 1, newItem.FileSpec.CosContainer);
+				m_namedFiles.Insert(index * 2, newItem.NameString);
+				m_namedFiles.Insert((index * 2) + 1, newItem.FileSpec.CosContainer);
 
                 // add to AF array 
                 if (m_catalog != null)
@@ -156,8 +156,8 @@ namespace Mivoza.Pdf
 		{
 			base.SetItem(index, newItem);
 
-			m_wrapper[(index * 2)] = newItem.NameString;
-			m_wrapper[(index * 2) + 1] = newItem.FileSpec.CosContainer;
+			m_namedFiles[(index * 2)] = newItem.NameString;
+			m_namedFiles[(index * 2) + 1] = newItem.FileSpec.CosContainer;
 
             // add to AF array 
             if (m_catalog != null)
@@ -177,8 +177,8 @@ namespace Mivoza.Pdf
 
 			// The value at 2*index+1 is removed before the name; removing the name first would
 			// shift the value down to 2*index.
-			m_wrapper.RemoveAt((index * 2) + 1);
-			m_wrapper.RemoveAt(index * 2);
+			m_namedFiles.RemoveAt((index * 2) + 1);
+			m_namedFiles.RemoveAt(index * 2);
 
             // remove from AF array 
             if (m_catalog != null)
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf
 		{
 			// This also empties the whole /AF array, including entries this collection did not
 			// add.
-			m_wrapper.Clear();
+			m_namedFiles.Clear();
             
             // clear AF array
             if (m_catalog != null)
