@@ -10,15 +10,15 @@ namespace Mivoza.Pdf
     /// </summary>
     public class PdfJavaScriptBlock
 	{
-		private PdfCosDictionary m_wrapper;
+		private PdfCosDictionary m_dictionary;
 		private PdfCosString m_script;
 
 		public PdfJavaScriptBlock()
 		{
             PdfCosStream jsStream = new PdfCosStream();
-            m_wrapper = new PdfCosDictionaryContainer();
-            m_wrapper[PdfNames.S] = PdfNames.JavaScript;
-            m_wrapper[PdfNames.JS] = jsStream;
+            m_dictionary = new PdfCosDictionaryContainer();
+            m_dictionary[PdfNames.S] = PdfNames.JavaScript;
+            m_dictionary[PdfNames.JS] = jsStream;
             m_script = new PdfCosString();
 		}
 		
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf
             if(jsCos == null)
             {
                 jsCos = new PdfCosStream();
-                m_wrapper[PdfNames.JS] = jsCos;
+                m_dictionary[PdfNames.JS] = jsCos;
                 return;
             }
 
@@ -49,21 +49,21 @@ namespace Mivoza.Pdf
             if(jScript != null)
             {
                 jsCos = new PdfCosStream();
-                m_wrapper[PdfNames.JS] = jsCos;
+                m_dictionary[PdfNames.JS] = jsCos;
                 // Goes through SourceCode so that long text is compressed just as newly set code
                 // is.
                 SourceCode = jScript.Value;
                 return;
             }
 
-            m_wrapper[PdfNames.JS] = jsCos;
+            m_dictionary[PdfNames.JS] = jsCos;
         }
 
         internal Core.Cos.PdfCosDictionary CosContainer
         {
             get
             {
-                return m_wrapper;
+                return m_dictionary;
             }
         }
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf
             get
             {
                 string code = "";
-                PdfCosStream jsCos = m_wrapper[PdfNames.JS] as PdfCosStream;
+                PdfCosStream jsCos = m_dictionary[PdfNames.JS] as PdfCosStream;
                 
                 // /JS is always a stream here, because every constructor guarantees one.
                 byte[] data = (jsCos.DecodedStream as PdfBlockStream).ToArray();
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf
                 stream.Write(buffer, 0, buffer.Length);
                 buffer = null;
 
-                PdfCosStream jsCos = m_wrapper[PdfNames.JS] as PdfCosStream;
+                PdfCosStream jsCos = m_dictionary[PdfNames.JS] as PdfCosStream;
 
                 // Scripts up to 32 bytes are stored uncompressed with no /Filter; anything longer
                 // is Flate-encoded.
