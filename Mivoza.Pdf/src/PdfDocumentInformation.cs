@@ -9,7 +9,7 @@ namespace Mivoza.Pdf
 	/// </summary>
 	public class PdfDocumentInformation
     {
-        private PdfCosDictionaryContainer m_wrapper;
+        private PdfCosDictionaryContainer m_dictionary;
 
         /// <summary>
         /// Only the public constructor fills in creator, producer and dates; wrapping an existing
@@ -26,14 +26,14 @@ namespace Mivoza.Pdf
 
         internal PdfDocumentInformation(PdfCosDictionaryContainer cosContainer)
 		{
-            m_wrapper = cosContainer;
+            m_dictionary = cosContainer;
 		}
 
         internal PdfCosDictionaryContainer CosContainer
         {
             get
             {
-                return m_wrapper;
+                return m_dictionary;
             }
         }
 
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper;
+                return m_dictionary;
             }
         }
 
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Title", "");
+                return m_dictionary.GetStringValue("/Title", "");
             }
 
             set
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Author", "");
+                return m_dictionary.GetStringValue("/Author", "");
             }
 
             set
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Subject", "");
+                return m_dictionary.GetStringValue("/Subject", "");
             }
 
             set
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Keywords", "");
+                return m_dictionary.GetStringValue("/Keywords", "");
             }
 
             set
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Creator", "");
+                return m_dictionary.GetStringValue("/Creator", "");
             }
 
             set
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return m_wrapper.GetStringValue("/Producer", "");
+                return m_dictionary.GetStringValue("/Producer", "");
             }
             set
             {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf
         {
 	        get 
 	        { 
-		        string dateText = m_wrapper.GetStringValue("/CreationDate", "");
+		        string dateText = m_dictionary.GetStringValue("/CreationDate", "");
 
                 if (dateText.Length == 0)
                 {
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                string dateText = m_wrapper.GetStringValue("/ModDate", "");
+                string dateText = m_dictionary.GetStringValue("/ModDate", "");
 
                 if (dateText.Length == 0)
                 {
@@ -179,11 +179,11 @@ namespace Mivoza.Pdf
         {
             if (value == null)
             {
-                m_wrapper[key] = null;
+                m_dictionary[key] = null;
             }
             else
             {
-                m_wrapper[key] = new PdfCosString(value);
+                m_dictionary[key] = new PdfCosString(value);
             }
         }
 	}
