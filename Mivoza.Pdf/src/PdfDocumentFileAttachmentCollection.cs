@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 
 				if (embeddedFiles != null)
 				{					
-					// The tree is copied into a new flat array, so edits reach m_wrapper and not
+					// The tree is copied into a new flat array, so edits reach m_namedFiles and not
 					// the original Kids/Names nodes.
 					m_namedFiles = FlattenNameTree(embeddedFiles);					
 				}
