@@ -46,7 +46,7 @@ namespace Mivoza.Pdf
                 PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(dictionary);
                 attachment.NameString = m_namedFiles[i] as PdfCosString;
                 // Goes to the base class on purpose, so loading neither renames items nor inserts
-                // them into m_wrapper a second time.
+                // them into m_namedFiles a second time.
                 base.InsertItem(i / 2, attachment);
             }
 		}
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf
 			}
             
 			// This is a bubble sort through the indexer, so each swap also rewrites the matching
-			// pair in m_wrapper through SetItem.
+			// pair in m_namedFiles through SetItem.
 			while (!sorted)
 			{
 				sorted = true;
