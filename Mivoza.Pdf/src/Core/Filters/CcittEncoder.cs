@@ -118,13 +118,13 @@ namespace Mivoza.Pdf.Core.Filters
                 }
                 int a2 = NextChange(line, a1, !color);
                 WriteBits(1, 3);
-                WriteRun(a1 - Math0(a0), color);
+                WriteRun(a1 - AtLeastZero(a0), color);
                 WriteRun(a2 - a1, !color);
                 a0 = a2;
             }
         }
 
-        private static int Math0(int a0)
+        private static int AtLeastZero(int a0)
         {
             return a0 < 0 ? 0 : a0;
         }
