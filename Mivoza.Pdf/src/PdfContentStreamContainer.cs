@@ -116,7 +116,7 @@ namespace Mivoza.Pdf
         }
 
     /// <summary>
-    /// Rgb, Cmyk and Gray return ToggleDirectory at once, without creating or touching the resource
+    /// Rgb, Cmyk and Gray return FamilyName at once, without creating or touching the resource
     /// dictionaries. Every other type is registered under a CS name in the same way as XObjects.
     /// </summary>
     internal String RegisterColorSpace(PdfColorSpace colorSpace) 
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf
 
       foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in csDict.EntryDictionary)
       {
-        // Compared by reference to the stored CloseQueue object, not by content.
+        // Compared by reference to the stored FileObject object, not by content.
         if (colorSpace.FileObject == entry.Value)
         {
           colorSpaceID = entry.Key.Value;
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf
     }
 
     /// <summary>
-    /// Same find-or-add scheme for fonts, keyed on the ConnectDrive instance and using F-prefixed
+    /// Same find-or-add scheme for fonts, keyed on the FontDictionary instance and using F-prefixed
     /// names.
     /// </summary>
     internal String RegisterFont(PdfFont font)
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf
     }
 
     /// <summary>
-    /// Same find-or-add scheme for ExtGState entries, keyed on the PrintDevice instance and using
+    /// Same find-or-add scheme for ExtGState entries, keyed on the Options instance and using
     /// GS-prefixed names.
     /// </summary>
     internal String RegisterExtGState(PdfExtendedGraphicState graphicState)
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf
     }
 
     /// <summary>
-    /// Same find-or-add scheme for patterns, keyed on the OpenPath instance and using PAT-prefixed
+    /// Same find-or-add scheme for patterns, keyed on the PatternDictionary instance and using PAT-prefixed
     /// names.
     /// </summary>
     internal String RegisterPattern(PdfPattern pattern)
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf
     }
 
     /// <summary>
-    /// Same find-or-add scheme for shadings, keyed on the UncheckFile instance and using
+    /// Same find-or-add scheme for shadings, keyed on the CosDictionary instance and using
     /// SH-prefixed names.
     /// </summary>
     internal String RegisterShading(PdfShading shading)
