@@ -3,7 +3,7 @@ using Mivoza.Pdf.Pcl;
 namespace Mivoza.Pdf.Core.Cos
 {
     /// <summary>
-    /// Null object; PrintPage gives one shared instance, though new instances can still be made.
+    /// Null object; Instance gives one shared instance, though new instances can still be made.
     /// </summary>
     public class PdfCosNull : PdfCosObject
     {
