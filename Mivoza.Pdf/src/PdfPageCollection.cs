@@ -127,7 +127,7 @@ namespace Mivoza.Pdf
                         }
                         else
                         {
-                            // PrintDevice is held true only while the slot is replaced, then
+                            // Modifiable is held true only while the slot is replaced, then
                             // reset.
                             newItem.OptionalContentGroups.Modifiable = true;
                             newItem.OptionalContentGroups[i] = group;
