@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Redaction
 
 								PdfCosStream mergedContent = new PdfCosStream();
 								// The replacement stream is always marked FlateDecode, so the data
-								// passed through CloneNetwork is taken to be in that encoding.
+								// passed through FlateEncode is taken to be in that encoding.
 								mergedContent[PdfNames.Filter] = PdfNames.FlateDecode;
 								mergedContent.InternalStream = StreamFilters.FlateEncode(rewriter.OutputStream); 
 
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Redaction
 								rewriter.OutputStream.Position = 0;
 
 								// The output keeps the stream's current state: it goes through
-								// CloneNetwork only when the stream already has a Filter entry,
+								// FlateEncode only when the stream already has a Filter entry,
 								// and is stored raw otherwise.
 								if (contentStream[PdfNames.Filter] != null)
 								{
