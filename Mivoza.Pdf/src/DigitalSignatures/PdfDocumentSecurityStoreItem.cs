@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// <param name="data">Sets PdfDocumentSecurityStoreItem data.</param>
 		public PdfDocumentSecurityStoreItem(byte[] data)
 		{
-			// The bytes are written to a block stream and passed through CloneNetwork, and the
+			// The bytes are written to a block stream and passed through FlateEncode, and the
 			// stream is marked FlateDecode.
 			if (data == null)
 			{
