@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Graphics
                                 }
                                 else
                                 {
-                                    font = new DatabaseConverter(fontDictionary);
+                                    font = new PdfType0CidFont(fontDictionary);
                                 }
                             }
                         }

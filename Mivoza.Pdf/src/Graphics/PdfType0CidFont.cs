@@ -11,11 +11,11 @@ namespace Mivoza.Pdf.Graphics
     /// Composite (Type0) font whose descendant is a CIDFontType0 font, read from a document: two-byte
     /// codes, widths from the descendant's /W and /DW.
     /// </summary>
-    internal class DatabaseConverter : PdfFont
+    internal class PdfType0CidFont : PdfFont
     {
         private readonly PdfCosDictionary descendant;
 
-        internal DatabaseConverter(PdfCosDictionary fontDictionary)
+        internal PdfType0CidFont(PdfCosDictionary fontDictionary)
         {
             FontDictionary = fontDictionary;
             PdfCosArray descendants = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
