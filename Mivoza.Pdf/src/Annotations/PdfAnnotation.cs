@@ -1002,14 +1002,14 @@ namespace Mivoza.Pdf.Annotations
         }
 
         /// <summary>
-        /// Create normal appearance caption.
+        /// Builds the normal appearance.
         /// </summary>
         internal virtual void BuildNormalAppearance()
         {
         }
 
         /// <summary>
-        /// Connect normal appearance stub.
+        /// Loads the normal appearance stream from the /AP dictionary.
         /// </summary>
         internal virtual void LoadNormalAppearance()
         {
@@ -1215,7 +1215,7 @@ namespace Mivoza.Pdf.Annotations
         }
 
         /// <summary>
-        /// Add required actions.
+        /// Fixes the resources of every appearance stream in the /AP dictionary.
         /// </summary>
         internal void FixAllAppearanceResources()
         {
