@@ -63,6 +63,6 @@ namespace Mivoza.Pdf.Pcl
 
         internal static readonly int[,] SingleFirstPairs = new int[0, 2];
 
-        internal static readonly int[,] namesMap = new int[0, 2];
+        internal static readonly int[,] SingleSecondPairs = new int[0, 2];
     }
 }

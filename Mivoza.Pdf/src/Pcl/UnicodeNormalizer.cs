@@ -261,9 +261,9 @@ namespace Mivoza.Pdf.Pcl
 
             if(index1 >= UnicodeCompositionData.SingleSecondStart)
             {
-                if(first == UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.SingleSecondStart, 0])
+                if(first == UnicodeCompositionData.SingleSecondPairs[index1 - UnicodeCompositionData.SingleSecondStart, 0])
                 {
-                    return UnicodeCompositionData.namesMap[index1 - UnicodeCompositionData.SingleSecondStart, 1];
+                    return UnicodeCompositionData.SingleSecondPairs[index1 - UnicodeCompositionData.SingleSecondStart, 1];
                 }
 
                 return -1;
