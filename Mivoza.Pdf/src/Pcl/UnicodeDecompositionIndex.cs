@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class UnicodeDecompositionIndex
     {
-        internal static int[] optionsMap
+        internal static int[] Pairs
         {
             get
             {

@@ -113,17 +113,17 @@ namespace Mivoza.Pdf.Pcl
         {
             var min = 0;
 
-            var max = UnicodeDecompositionIndex.optionsMap.Length/2;
+            var max = UnicodeDecompositionIndex.Pairs.Length/2;
 
             while(true)
             {
                 var mid = (min + max)/2;
 
-                var pairCharacter = UnicodeDecompositionIndex.optionsMap[mid*2];
+                var pairCharacter = UnicodeDecompositionIndex.Pairs[mid*2];
 
                 if(character == pairCharacter)
                 {
-                    return UnicodeDecompositionIndex.optionsMap[mid*2 + 1];
+                    return UnicodeDecompositionIndex.Pairs[mid*2 + 1];
                 }
 
                 // Once the range has narrowed to one slot without a match, the search stops, so
