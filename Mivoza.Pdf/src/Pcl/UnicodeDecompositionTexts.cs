@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class UnicodeDecompositionTexts
     {
-        internal static string[] optionsMap
+        internal static string[] Texts
         {
             get
             {

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        stringBuilder.Append(UnicodeDecompositionTexts.optionsMap[composedIndex]);
+                        stringBuilder.Append(UnicodeDecompositionTexts.Texts[composedIndex]);
                     }
                 }
             }
