@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 		/// <summary>
 		/// Prepares a password by rejecting unassigned code points, removing some characters,
-		/// mapping others to a space, passing the text through UnicodeNormalizer.FormatFile, and
+		/// mapping others to a space, passing the text through UnicodeNormalizer.NormalizeNfkc, and
 		/// then checking prohibited characters and the bidirectional rule. A null password throws
 		/// NullReferenceException.
 		/// </summary>
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 					text[i] = ' ';
 				}
 			}
-			// The prohibited check must follow FormatFile, because that call can produce
+			// The prohibited check must follow NormalizeNfkc, because that call can produce
 			// characters that were not in the input.
 			text = new StringBuilder(UnicodeNormalizer.NormalizeNfkc(text.ToString()));
 			if (ContainsAny(text, SaslPrepTables.NonAsciiSpaces) || ContainsAny(text, SaslPrepTables.AsciiControls)
