@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Unicode combining classes: currentWrapper maps a high byte to a page of optionsMap (-1 for
+    /// Unicode combining classes: Pages maps a high byte to a page of Classes (-1 for
     /// a page of starters).
     /// </summary>
     internal static class UnicodeCombiningClasses
