@@ -1,10 +1,10 @@
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Unicode canonical composition data. valuesHeader and reasonHeader give a character's slot;
-    /// slots below rootName are first characters (rows of optionsMap) and slots from rootName
-    /// to nameInitialized are second characters (columns). The single-pair lists (currentWrapper
-    /// for firsts, namesMap for seconds) are empty here.
+    /// Unicode canonical composition data. Pages and Slots give a character's slot;
+    /// slots below FirstCount are first characters (rows of Grid) and slots from FirstCount
+    /// to SlotCount are second characters (columns). The single-pair lists (SingleFirstPairs
+    /// for firsts, SingleSecondPairs for seconds) are empty here.
     /// </summary>
     internal static class UnicodeCompositionData
     {
