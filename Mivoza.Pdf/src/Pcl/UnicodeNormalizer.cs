@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// This is a binary search over pairs stored as (code point, index) in
-        /// UnicodeDecompositionIndex.optionsMap, which must be sorted by code point. It returns -1 when the
+        /// UnicodeDecompositionIndex.Pairs, which must be sorted by code point. It returns -1 when the
         /// character has no decomposition.
         /// </summary>
         private static int FindDecomposition(char character)
