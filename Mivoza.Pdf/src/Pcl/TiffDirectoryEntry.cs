@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class TiffDirectoryEntry
 	{
-		private TiffTag optionsMap;
+		private TiffTag tag;
 		private TiffFieldType currentWrapper;
 		private uint namesMap;
 		private int rootName;
@@ -19,11 +19,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.optionsMap;
+				return this.tag;
 			}
 			set
 			{
-				this.optionsMap = value;
+				this.tag = value;
 			}
 		}
 
