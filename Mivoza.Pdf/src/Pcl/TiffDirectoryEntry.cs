@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
 	internal class TiffDirectoryEntry
 	{
 		private TiffTag tag;
-		private TiffFieldType currentWrapper;
+		private TiffFieldType fieldType;
 		private uint namesMap;
 		private int rootName;
 
@@ -31,11 +31,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.currentWrapper;
+				return this.fieldType;
 			}
 			set
 			{
-				this.currentWrapper = value;
+				this.fieldType = value;
 			}
 		}
 
