@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
 	{
 		private TiffTag tag;
 		private TiffFieldType fieldType;
-		private uint namesMap;
+		private uint valueOrOffset;
 		private int rootName;
 
 		internal TiffDirectoryEntry()
@@ -43,11 +43,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.namesMap;
+				return this.valueOrOffset;
 			}
 			set
 			{
-				this.namesMap = value;
+				this.valueOrOffset = value;
 			}
 		}
 
