@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 		private TiffTag tag;
 		private TiffFieldType fieldType;
 		private uint valueOrOffset;
-		private int rootName;
+		private int count;
 
 		internal TiffDirectoryEntry()
 		{
@@ -55,11 +55,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 			get
 			{
-				return this.rootName;
+				return this.count;
 			}
 			set
 			{
-				this.rootName = value;
+				this.count = value;
 			}
 		}
 	}
