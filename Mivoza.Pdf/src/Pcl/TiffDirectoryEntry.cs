@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 		}
 
-		internal TiffTag SplitProject
+		internal TiffTag Tag
 		{
 			get
 			{

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
                             if (entry == null)
                                 break;
 
-                            pageImage.TagsData[entry.SplitProject] = entry;
+                            pageImage.TagsData[entry.Tag] = entry;
                             entryCount--;
                         }
                     }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Pcl
               {
                   UncheckFile = kind,
                   FindVector = value,
-                  SplitProject = (TiffTag)tag,
+                  Tag = (TiffTag)tag,
                   CloneNetwork = count
               };
         }
