@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal TiffFieldType UncheckFile
+		internal TiffFieldType FieldType
 		{
 			get
 			{

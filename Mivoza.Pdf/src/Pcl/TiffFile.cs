@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Pcl
 
             return new TiffDirectoryEntry()
               {
-                  UncheckFile = kind,
+                  FieldType = kind,
                   FindVector = value,
                   Tag = (TiffTag)tag,
                   CloneNetwork = count

@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < offsets.Length; i++)
 					{
-						if (tag.UncheckFile == TiffFieldType.namesMap)
+						if (tag.FieldType == TiffFieldType.namesMap)
 						{
 							offsets[i] = m_FileStream.ReadUInt32();
 						}
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag2.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < byteCounts.Length; j++)
 					{
-						if (tag2.UncheckFile == TiffFieldType.namesMap)
+						if (tag2.FieldType == TiffFieldType.namesMap)
 						{
 							byteCounts[j] = m_FileStream.ReadUInt32();
 						}
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
 					for (i = 0; i < m_StripOffsets.Length; i++)
 					{
-						if (tag.UncheckFile == TiffFieldType.namesMap)
+						if (tag.FieldType == TiffFieldType.namesMap)
 						{
 							m_StripOffsets[i] = m_FileStream.ReadUInt32();
 						}
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(byteTag.FindVector, SeekOrigin.Begin);
 					for (int j = 0; j < m_StripByteCounts.Length; j++)
 					{
-						if (byteTag.UncheckFile == TiffFieldType.namesMap)
+						if (byteTag.FieldType == TiffFieldType.namesMap)
 						{
 							m_StripByteCounts[j] = m_FileStream.ReadUInt32();
 						}
@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Pcl
 				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
 				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
 				{
-					if (bitsPerSampleTag.UncheckFile == TiffFieldType.currentWrapper)
+					if (bitsPerSampleTag.FieldType == TiffFieldType.currentWrapper)
 					{
 						m_BitsPerSample[i] = m_FileStream.ReadUInt16();
 					}
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Pcl
 				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
 				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
 				{
-					if (extraSamplesTag.UncheckFile == TiffFieldType.currentWrapper)
+					if (extraSamplesTag.FieldType == TiffFieldType.currentWrapper)
 					{
 						m_ExtraSamples[i] = m_FileStream.ReadUInt16();
 					}
