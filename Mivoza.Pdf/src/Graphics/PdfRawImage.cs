@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
                     if (frame.TagsData.ContainsKey(TiffTag.childCategory))
                     {
                         TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
-                        TiffCompression compression = (TiffCompression)(int)compressionTag.FindVector;
+                        TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;
                         if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
                         {
                             // The frame index has already been changed at this point, so if this

@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Graphics
                 TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
-                TiffCompression compression = (TiffCompression)(int)compressionTag.FindVector;
+                TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;
                 if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
                 {
                     throw new TiffDecodeException("Unsupported compression mode in TIFF image.");

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal uint FindVector
+		internal uint ValueOrOffset
 		{
 			get
 			{

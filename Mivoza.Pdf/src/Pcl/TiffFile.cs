@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
             return new TiffDirectoryEntry()
               {
                   FieldType = kind,
-                  FindVector = value,
+                  ValueOrOffset = value,
                   Tag = (TiffTag)tag,
                   CloneNetwork = count
               };

@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_TagsData.ContainsKey(TiffTag.namesMap))
 				{
 					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.namesMap];
-					ret = (int)currentTag.FindVector;
+					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
 			}
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_TagsData.ContainsKey(TiffTag.rootName))
 				{
 					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.rootName];
-					ret = (int)currentTag.FindVector;
+					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
 			}
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_TagsData.ContainsKey(TiffTag.nextOptions))
 				{
 					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.nextOptions];
-					ret = (int)currentTag.FindVector;
+					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
 			}
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_TagsData.ContainsKey(TiffTag.outputPosition))
 				{
 					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.outputPosition];
-					ret = (int)currentTag.FindVector;
+					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
 			}
@@ -187,11 +187,11 @@ namespace Mivoza.Pdf.Pcl
 				int i;
 				if (offsets.Length == 1)
 				{
-					offsets[0] = tag.FindVector;
+					offsets[0] = tag.ValueOrOffset;
 				}
 				else
 				{
-					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag.ValueOrOffset, SeekOrigin.Begin);
 					for (i = 0; i < offsets.Length; i++)
 					{
 						if (tag.FieldType == TiffFieldType.namesMap)
@@ -213,11 +213,11 @@ namespace Mivoza.Pdf.Pcl
 				uint[] byteCounts = new uint[tag2.CloneNetwork];
 				if (byteCounts.Length == 1)
 				{
-					byteCounts[0] = tag2.FindVector;
+					byteCounts[0] = tag2.ValueOrOffset;
 				}
 				else
 				{
-					m_FileStream.BaseStream.Seek(tag2.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag2.ValueOrOffset, SeekOrigin.Begin);
 					for (int j = 0; j < byteCounts.Length; j++)
 					{
 						if (tag2.FieldType == TiffFieldType.namesMap)
@@ -270,11 +270,11 @@ namespace Mivoza.Pdf.Pcl
 				int i;
 				if (m_StripOffsets.Length == 1)
 				{
-					m_StripOffsets[0] = tag.FindVector;
+					m_StripOffsets[0] = tag.ValueOrOffset;
 				}
 				else
 				{
-					m_FileStream.BaseStream.Seek(tag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(tag.ValueOrOffset, SeekOrigin.Begin);
 					for (i = 0; i < m_StripOffsets.Length; i++)
 					{
 						if (tag.FieldType == TiffFieldType.namesMap)
@@ -291,11 +291,11 @@ namespace Mivoza.Pdf.Pcl
 				m_StripByteCounts = new uint[byteTag.CloneNetwork];
 				if (m_StripByteCounts.Length == 1)
 				{
-					m_StripByteCounts[0] = byteTag.FindVector;
+					m_StripByteCounts[0] = byteTag.ValueOrOffset;
 				}
 				else
 				{
-					m_FileStream.BaseStream.Seek(byteTag.FindVector, SeekOrigin.Begin);
+					m_FileStream.BaseStream.Seek(byteTag.ValueOrOffset, SeekOrigin.Begin);
 					for (int j = 0; j < m_StripByteCounts.Length; j++)
 					{
 						if (byteTag.FieldType == TiffFieldType.namesMap)
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				m_ColorMapData = new byte[tag.CloneNetwork];
 				int colorCount = tag.CloneNetwork / 3;
-				m_FileStream.BaseStream.Seek((long)tag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)tag.ValueOrOffset, SeekOrigin.Begin);
 				int i;
 				for (i = 0; i < colorCount; i++)
 				{
@@ -393,10 +393,10 @@ namespace Mivoza.Pdf.Pcl
 				if (bitsPerSampleTag.CloneNetwork == 1)
 				{
 					m_BitsPerSample = new uint[1];
-					m_BitsPerSample[0] = bitsPerSampleTag.FindVector;
+					m_BitsPerSample[0] = bitsPerSampleTag.ValueOrOffset;
 					return;
 				}
-				m_FileStream.BaseStream.Seek((long)bitsPerSampleTag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)bitsPerSampleTag.ValueOrOffset, SeekOrigin.Begin);
 				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
 				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
 				{
@@ -420,10 +420,10 @@ namespace Mivoza.Pdf.Pcl
 				if (extraSamplesTag.CloneNetwork == 1)
 				{
 					m_ExtraSamples = new uint[1];
-					m_ExtraSamples[0] = extraSamplesTag.FindVector;
+					m_ExtraSamples[0] = extraSamplesTag.ValueOrOffset;
 					return;
 				}
-				m_FileStream.BaseStream.Seek((long)extraSamplesTag.FindVector, SeekOrigin.Begin);
+				m_FileStream.BaseStream.Seek((long)extraSamplesTag.ValueOrOffset, SeekOrigin.Begin);
 				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
 				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
 				{
@@ -448,20 +448,20 @@ namespace Mivoza.Pdf.Pcl
 				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
 			photometricTag = m_TagsData[TiffTag.valuesHeader];
-			m_Photometric = (TiffPhotometricInterpretation)photometricTag.FindVector;
+			m_Photometric = (TiffPhotometricInterpretation)photometricTag.ValueOrOffset;
 
 			m_Compression = TiffCompression.optionsMap;
 			if (m_TagsData.ContainsKey(TiffTag.childCategory))
 			{
 				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.childCategory];
-				m_Compression = (TiffCompression)compressionTag.FindVector;
+				m_Compression = (TiffCompression)compressionTag.ValueOrOffset;
 			}
 
 			m_Predictor = 1;
 			if (m_TagsData.ContainsKey(TiffTag.childCancel))
 			{
 				TiffDirectoryEntry predictorTag = m_TagsData[TiffTag.childCancel];
-				m_Predictor = (int)predictorTag.FindVector;
+				m_Predictor = (int)predictorTag.ValueOrOffset;
 			}
 
 			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, option);
@@ -657,12 +657,12 @@ namespace Mivoza.Pdf.Pcl
 								int codingOptions = 1;
 								if (m_TagsData.ContainsKey(TiffTag.nextNames))
 								{
-									rowsPerStrip = (int)m_TagsData[TiffTag.nextNames].FindVector;
+									rowsPerStrip = (int)m_TagsData[TiffTag.nextNames].ValueOrOffset;
 								}
 
 								if (m_TagsData.ContainsKey(TiffTag.syncObjectEnabled))
 								{
-									codingOptions = (int)m_TagsData[TiffTag.syncObjectEnabled].FindVector;
+									codingOptions = (int)m_TagsData[TiffTag.syncObjectEnabled].ValueOrOffset;
 								}
 								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
 
@@ -672,7 +672,7 @@ namespace Mivoza.Pdf.Pcl
 							{
 								if (m_TagsData.ContainsKey(TiffTag.nextNames))
 								{
-									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[TiffTag.nextNames].FindVector);
+									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[TiffTag.nextNames].ValueOrOffset);
 								}
 
 								CcittFaxDecoder decoder = new CcittFaxDecoder(filterParameters);
