@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal int CloneNetwork
+		internal int Count
 		{
 			get
 			{

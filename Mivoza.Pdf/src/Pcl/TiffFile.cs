@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Pcl
                   FieldType = kind,
                   ValueOrOffset = value,
                   Tag = (TiffTag)tag,
-                  CloneNetwork = count
+                  Count = count
               };
         }
 

@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					return;
 				}
-				uint[] offsets = new uint[tag.CloneNetwork];
+				uint[] offsets = new uint[tag.Count];
 				int i;
 				if (offsets.Length == 1)
 				{
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					return;
 				}
-				uint[] byteCounts = new uint[tag2.CloneNetwork];
+				uint[] byteCounts = new uint[tag2.Count];
 				if (byteCounts.Length == 1)
 				{
 					byteCounts[0] = tag2.ValueOrOffset;
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Pcl
 					m_StripOffsets = null;
 					return;
 				}
-				m_StripOffsets = new uint[tag.CloneNetwork];
+				m_StripOffsets = new uint[tag.Count];
 				int i;
 				if (m_StripOffsets.Length == 1)
 				{
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				m_StripByteCounts = new uint[byteTag.CloneNetwork];
+				m_StripByteCounts = new uint[byteTag.Count];
 				if (m_StripByteCounts.Length == 1)
 				{
 					m_StripByteCounts[0] = byteTag.ValueOrOffset;
@@ -349,8 +349,8 @@ namespace Mivoza.Pdf.Pcl
 				{
 					return;
 				}
-				m_ColorMapData = new byte[tag.CloneNetwork];
-				int colorCount = tag.CloneNetwork / 3;
+				m_ColorMapData = new byte[tag.Count];
+				int colorCount = tag.Count / 3;
 				m_FileStream.BaseStream.Seek((long)tag.ValueOrOffset, SeekOrigin.Begin);
 				int i;
 				for (i = 0; i < colorCount; i++)
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Pcl
 		// Checks that the values of a tag stored outside the IFD entry can be held by the file.
 		private bool FitsInFile(TiffDirectoryEntry tag)
 		{
-			return tag.CloneNetwork <= 1 || (long)tag.CloneNetwork * 2 <= m_FileStream.BaseStream.Length;
+			return tag.Count <= 1 || (long)tag.Count * 2 <= m_FileStream.BaseStream.Length;
 		}
 
 		// Checks that a block of data lies within the file.
@@ -390,15 +390,15 @@ namespace Mivoza.Pdf.Pcl
 			if (m_TagsData.ContainsKey(TiffTag.nameInitialized))
 			{
 				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[TiffTag.nameInitialized];
-				if (bitsPerSampleTag.CloneNetwork == 1)
+				if (bitsPerSampleTag.Count == 1)
 				{
 					m_BitsPerSample = new uint[1];
 					m_BitsPerSample[0] = bitsPerSampleTag.ValueOrOffset;
 					return;
 				}
 				m_FileStream.BaseStream.Seek((long)bitsPerSampleTag.ValueOrOffset, SeekOrigin.Begin);
-				m_BitsPerSample = new uint[bitsPerSampleTag.CloneNetwork];
-				for (int i = 0; i < bitsPerSampleTag.CloneNetwork; i++)
+				m_BitsPerSample = new uint[bitsPerSampleTag.Count];
+				for (int i = 0; i < bitsPerSampleTag.Count; i++)
 				{
 					if (bitsPerSampleTag.FieldType == TiffFieldType.currentWrapper)
 					{
@@ -417,15 +417,15 @@ namespace Mivoza.Pdf.Pcl
 			if (m_TagsData.ContainsKey(TiffTag.childUserData))
 			{
 				TiffDirectoryEntry extraSamplesTag = m_TagsData[TiffTag.childUserData];
-				if (extraSamplesTag.CloneNetwork == 1)
+				if (extraSamplesTag.Count == 1)
 				{
 					m_ExtraSamples = new uint[1];
 					m_ExtraSamples[0] = extraSamplesTag.ValueOrOffset;
 					return;
 				}
 				m_FileStream.BaseStream.Seek((long)extraSamplesTag.ValueOrOffset, SeekOrigin.Begin);
-				m_ExtraSamples = new uint[extraSamplesTag.CloneNetwork];
-				for (int i = 0; i < extraSamplesTag.CloneNetwork; i++)
+				m_ExtraSamples = new uint[extraSamplesTag.Count];
+				for (int i = 0; i < extraSamplesTag.Count; i++)
 				{
 					if (extraSamplesTag.FieldType == TiffFieldType.currentWrapper)
 					{
