@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/CCITTFaxDecode":
                     case "/CCF":
                         CcittFaxDecoder faxDecoder = new CcittFaxDecoder(decodeParams[i] as PdfCosDictionary);
-                        faxDecoder.OrderView(currentStream, otherStream);
+                        faxDecoder.Decode(currentStream, otherStream);
                         break;
                     case "/JBIG2Decode":
                     case "/JBIG2":

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
             this.parameters = parameters;
         }
 
-        internal void OrderView(Stream input, PdfBlockStream output)
+        internal void Decode(Stream input, PdfBlockStream output)
         {
             throw new NotSupportedException("CCITT fax image data cannot be decoded.");
         }

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Pcl
 					{
 						var image = new CcittFaxDecoder(decodeParameters[c] as PdfCosDictionary);
 
-						image.OrderView(input, output);
+						image.Decode(input, output);
 
 						lossy = true;
 					}

@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Pcl
 								for (int i = 0; i < m_StripsData.Count; i++)
 								{
 									PdfBlockStream stripStream = new PdfBlockStream();
-									decoder.OrderView(new MemoryStream(m_StripsData[i]), stripStream);
+									decoder.Decode(new MemoryStream(m_StripsData[i]), stripStream);
 									stripStream.WriteTo(filterStream);
 									decoder.RegisterNetwork();
 								}
