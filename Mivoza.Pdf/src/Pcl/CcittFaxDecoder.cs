@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Resets the decoder before the next strip; there is no decoder state in this build.
         /// </summary>
-        internal void RegisterNetwork()
+        internal void Reset()
         {
         }
     }

@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Pcl
 									PdfBlockStream stripStream = new PdfBlockStream();
 									decoder.Decode(new MemoryStream(m_StripsData[i]), stripStream);
 									stripStream.WriteTo(filterStream);
-									decoder.RegisterNetwork();
+									decoder.Reset();
 								}
 								filterParameters[PdfNames.Rows] = null;
 							}
