@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
         {
             tiffFile = new TiffFile();
             tiffFile.OpenPath(stream);
-            frameCount = tiffFile.PrintDevice.Count;
+            frameCount = tiffFile.Frames.Count;
             // Setting -1 first makes the ActiveFrame setter see a change even when frameIndex is
             // 0, so the first frame is always loaded. Without it, a request for frame 0 would be
             // skipped and FormatFile would stay unset.
@@ -141,9 +141,9 @@ namespace Mivoza.Pdf.Graphics
                     // The raw value is stored first and then clamped. A getter read after an
                     // out-of-range set returns the clamped index, not the requested one.
                     activeFrame = value;
-                    if (activeFrame > tiffFile.PrintDevice.Count - 1)
+                    if (activeFrame > tiffFile.Frames.Count - 1)
                     {
-                        activeFrame = tiffFile.PrintDevice.Count - 1;
+                        activeFrame = tiffFile.Frames.Count - 1;
                     }
                     if (activeFrame < 0)
                     {
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
                         activeFrame = 0;
                     }
 
-                    TiffFrame frame = tiffFile.PrintDevice[activeFrame];
+                    TiffFrame frame = tiffFile.Frames[activeFrame];
                     if (frame.TagsData.ContainsKey(TiffTag.childCategory))
                     {
                         TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
             // the stream alone.
             tiffFile.OpenPath(stream, 0L, false, true);
             // The frame count is captured once at load time and is not refreshed afterwards.
-            frameCount = tiffFile.PrintDevice.Count;
+            frameCount = tiffFile.Frames.Count;
             // LoadFrame clamps the index, so any integer is accepted here and out-of-range values
             // never throw.
             this.LoadFrame(frameIndex, disposeStream);
@@ -124,16 +124,16 @@ namespace Mivoza.Pdf.Graphics
         {
             // Clamping runs high bound first, then low bound. With zero frames the first step
             // yields -1 and the second turns it into 0, so the lookup below is made with index 0.
-            if (frameIndex > tiffFile.PrintDevice.Count - 1)
+            if (frameIndex > tiffFile.Frames.Count - 1)
             {
-                frameIndex = tiffFile.PrintDevice.Count - 1;
+                frameIndex = tiffFile.Frames.Count - 1;
             }
             if (frameIndex < 0)
             {
                 frameIndex = 0;
             }
 
-            TiffFrame frame = tiffFile.PrintDevice[frameIndex];
+            TiffFrame frame = tiffFile.Frames[frameIndex];
             // Compression is only checked when the tag is present; a frame with no compression tag
             // goes straight on to the size check.
             if (frame.TagsData.ContainsKey(TiffTag.childCategory))

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
         {
             images = new List<TiffFrame>();
         }
-        internal List<TiffFrame> PrintDevice
+        internal List<TiffFrame> Frames
         {
             get { return images; }
         }
