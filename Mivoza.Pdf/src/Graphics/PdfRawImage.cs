@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream, int frameIndex)
         {
             tiffFile = new TiffFile();
-            tiffFile.OpenPath(stream);
+            tiffFile.Load(stream);
             frameCount = tiffFile.Frames.Count;
             // Setting -1 first makes the ActiveFrame setter see a change even when frameIndex is
             // 0, so the first frame is always loaded. Without it, a request for frame 0 would be

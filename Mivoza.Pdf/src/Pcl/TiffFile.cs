@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
         {
             get { return images; }
         }
-        internal void OpenPath(Stream stream)
+        internal void Load(Stream stream)
         {
             OpenPath(stream, 0L, true, true);
         }
