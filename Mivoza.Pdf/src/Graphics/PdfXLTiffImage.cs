@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
             tiffFile = new TiffFile();
             // The extra arguments passed here differ from PdfTiffImage, which calls OpenPath with
             // the stream alone.
-            tiffFile.OpenPath(stream, 0L, false, true);
+            tiffFile.Load(stream, 0L, false, true);
             // The frame count is captured once at load time and is not refreshed afterwards.
             frameCount = tiffFile.Frames.Count;
             // LoadFrame clamps the index, so any integer is accepted here and out-of-range values

@@ -18,10 +18,10 @@ namespace Mivoza.Pdf.Pcl
         }
         internal void Load(Stream stream)
         {
-            OpenPath(stream, 0L, true, true);
+            Load(stream, 0L, true, true);
         }
 
-        internal void OpenPath(Stream stream, long baseOffset, bool processImages, bool completeImages)
+        internal void Load(Stream stream, long baseOffset, bool processImages, bool completeImages)
         {
             ByteStreamReader reader = null;
             var firstMarker = stream.ReadByte();
