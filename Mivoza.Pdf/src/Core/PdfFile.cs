@@ -1474,9 +1474,9 @@ namespace Mivoza.Pdf.Core
 
 					PdfBlockStream blockStream = new PdfBlockStream();
 					FlateStreamWriter ns = new FlateStreamWriter(blockStream);
-					ns.AttachPane(new MemoryStream(encodedString));
+					ns.Write(new MemoryStream(encodedString));
 					objectsStream.Position = 0;
-					ns.AttachPane(objectsStream);
+					ns.Write(objectsStream);
 					ns.SplitProject();
 					
 					objectStream.InternalStream = blockStream;

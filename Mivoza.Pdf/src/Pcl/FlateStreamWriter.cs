@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
       this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, FlateCompressionLevel.rootOptions);
     }
 
-    internal void AttachPane(Stream inputStream)
+    internal void Write(Stream inputStream)
     {
       int count = inputStream.Read(this.buffer, 0, this.buffer.Length);
       while (count > 0)
