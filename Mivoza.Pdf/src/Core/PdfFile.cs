@@ -1477,7 +1477,7 @@ namespace Mivoza.Pdf.Core
 					ns.Write(new MemoryStream(encodedString));
 					objectsStream.Position = 0;
 					ns.Write(objectsStream);
-					ns.SplitProject();
+					ns.Finish();
 					
 					objectStream.InternalStream = blockStream;
 					objectStream[PdfNames.Filter] = PdfNames.FlateDecode;

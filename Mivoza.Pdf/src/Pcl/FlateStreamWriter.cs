@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
       }
     }
 
-    internal void SplitProject()
+    internal void Finish()
     {
       this.deflater.Finish();
       this.deflater.Flush();
