@@ -5,8 +5,8 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// Flate (zlib) codec writing into an output stream: FlateCodecMode.optionsMap compresses the
-    /// data given to ToggleDirectory, FlateCodecMode.currentWrapper decompresses it.
-    /// SplitAssistant finishes the data and ReducePage flushes the output.
+    /// data given to Write, FlateCodecMode.currentWrapper decompresses it.
+    /// Finish finishes the data and Flush flushes the output.
     /// </summary>
     internal class FlateCodec
     {
