@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Pcl {
 					string dstString = new string(t.ToArray());
 					this._encoding.SetCodeText(i, dstString);
 
-					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
+					((ToUnicodeCMapEncoding)this._encoding).SetCodeLength(i, bytesDst[0]);
 
 					lastChar++;
 					t[t.Count - 1] = (char)lastChar;
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Pcl {
 					string dstString = new string(t.ToArray());
 					this._encoding.SetCodeText(i, dstString);
 
-					((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(i, bytesDst[0]);
+					((ToUnicodeCMapEncoding)this._encoding).SetCodeLength(i, bytesDst[0]);
 				}
 			}
 		}
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Pcl {
 				string dstString = new string(dst[0].ToArray());
 				this._encoding.SetCodeText(charCode[0], dstString);
 
-				((ToUnicodeCMapEncoding)this._encoding).ProcessPciture(charCode[0], bytesDst[0]);
+				((ToUnicodeCMapEncoding)this._encoding).SetCodeLength(charCode[0], bytesDst[0]);
 			}
 		}
 

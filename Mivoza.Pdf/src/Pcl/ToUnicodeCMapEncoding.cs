@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Records that code is length bytes long.
         /// </summary>
-        internal void ProcessPciture(int code, int length)
+        internal void SetCodeLength(int code, int length)
         {
             codeLength[code] = length;
         }
