@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Pcl {
 				ToUnicodeCMapEncoding encoding = this._encoding as ToUnicodeCMapEncoding;
 				for (int i = 0; i < text.Length; i++) {
 					PdfTextGlyph g = new PdfTextGlyph();
-					if (encoding.RemoveContext(text[i])) {
+					if (encoding.IsOneByteCodeMapped(text[i])) {
 						g.CharCode = text[i];
 					}
 

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True when the one-byte code is mapped.
         /// </summary>
-        internal bool RemoveContext(int code)
+        internal bool IsOneByteCodeMapped(int code)
         {
             int length;
             return codeToText.ContainsKey(code) && (!codeLength.TryGetValue(code, out length) || length == 1);
