@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Pcl {
 
 					if (i + 1 < text.Length) {
 						int charCode = text[i] * 256 + text[i + 1];
-						if (encoding.AllocateConfig(charCode)) {
+						if (encoding.IsTwoByteCodeMapped(charCode)) {
 							i++;
 							g.CharCode = charCode;
 							g.CidCount = 2;

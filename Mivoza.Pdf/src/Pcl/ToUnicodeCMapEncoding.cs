@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True when the two-byte code is mapped.
         /// </summary>
-        internal bool AllocateConfig(int code)
+        internal bool IsTwoByteCodeMapped(int code)
         {
             int length;
             return codeToText.ContainsKey(code) && (!codeLength.TryGetValue(code, out length) || length == 2);
