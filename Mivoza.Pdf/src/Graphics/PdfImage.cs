@@ -755,7 +755,7 @@ namespace Mivoza.Pdf.Graphics
 
             try
             {
-                jpxParser.AttachPane(this.CosStream.InternalStream, out imageWidth, out imageHeight, out componentsCount);
+                jpxParser.ReadSize(this.CosStream.InternalStream, out imageWidth, out imageHeight, out componentsCount);
             }
             catch
             {

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal class Jpeg2000Decoder
     {
-        internal void AttachPane(Stream stream, out int width, out int height, out int components)
+        internal void ReadSize(Stream stream, out int width, out int height, out int components)
         {
             byte[] data = new byte[Math.Min(stream.Length - stream.Position, 1 << 16)];
             long position = stream.Position;
