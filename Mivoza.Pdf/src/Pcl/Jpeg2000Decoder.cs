@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
         /// Decoding JPEG 2000 data is not supported; callers treat the failure as an undecodable
         /// image.
         /// </summary>
-        internal void SplitProject(Stream input, PdfBlockStream output)
+        internal void Decode(Stream input, PdfBlockStream output)
         {
             throw new NotSupportedException("JPEG 2000 image data cannot be decoded.");
         }

@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
 						try
 						{
 							var jpeg2000 = new Jpeg2000Decoder();
-							jpeg2000.SplitProject(input, output);
+							jpeg2000.Decode(input, output);
 						}
 						catch (Exception)
 						{
