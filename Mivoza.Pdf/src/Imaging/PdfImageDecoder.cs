@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/JBIG2Decode":
                     case "/JBIG2":
                         Jbig2Decoder jbigDecoder = new Jbig2Decoder(decodeParams[i] as PdfCosDictionary);
-                        jbigDecoder.PrintDevice(currentStream, otherStream);
+                        jbigDecoder.Decode(currentStream, otherStream);
                         break;
                     case "/DCTDecode":
                     case "/DCT":

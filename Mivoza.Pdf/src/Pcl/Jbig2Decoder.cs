@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
             this.parameters = parameters;
         }
 
-        internal void PrintDevice(Stream input, PdfBlockStream output)
+        internal void Decode(Stream input, PdfBlockStream output)
         {
             throw new NotSupportedException("JBIG2 image data cannot be decoded.");
         }

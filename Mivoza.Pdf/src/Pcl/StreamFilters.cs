@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Pcl
 						try
 						{
 							var jbig = new Jbig2Decoder(decodeParameters[c] as PdfCosDictionary);
-							jbig.PrintDevice(input, output);
+							jbig.Decode(input, output);
 						}
 						catch
 						{
