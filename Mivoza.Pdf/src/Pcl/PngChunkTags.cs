@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal class PngChunkTags
     {
-        internal const int optionsMap = 1229472850; // 'IHDR'
+        internal const int Ihdr = 1229472850; // 'IHDR'
 
         internal const int currentWrapper = 1347179589; // 'PLTE'
 
