@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     {
         internal const int Ihdr = 1229472850; // 'IHDR'
 
-        internal const int currentWrapper = 1347179589; // 'PLTE'
+        internal const int Plte = 1347179589; // 'PLTE'
 
         internal const int namesMap = 1229209940; // 'IDAT'
 
