@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal const int Plte = 1347179589; // 'PLTE'
 
-        internal const int namesMap = 1229209940; // 'IDAT'
+        internal const int Idat = 1229209940; // 'IDAT'
 
         internal const int rootName = 1229278788; // 'IEND'
 
