@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal const int Idat = 1229209940; // 'IDAT'
 
-        internal const int rootName = 1229278788; // 'IEND'
+        internal const int Iend = 1229278788; // 'IEND'
 
         internal const int nameInitialized = 1951551059; // 'tRNS'
 
