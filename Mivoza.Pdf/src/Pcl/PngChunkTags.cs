@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal const int Iend = 1229278788; // 'IEND'
 
-        internal const int nameInitialized = 1951551059; // 'tRNS'
+        internal const int Trns = 1951551059; // 'tRNS'
 
     }
 }
