@@ -8,11 +8,11 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// The digest of length bytes of input from offset.
         /// </summary>
-        internal abstract byte[] GeneratePartition(byte[] input, int offset, int length);
+        internal abstract byte[] ComputeDigest(byte[] input, int offset, int length);
 
         internal byte[] GeneratePartition(byte[] input)
         {
-            return GeneratePartition(input, 0, input.Length);
+            return ComputeDigest(input, 0, input.Length);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 			wordBufferOffset = 0;
 			byteCount = 0L;
 		}
-		internal override byte[] GeneratePartition(byte[] input, int offset, int length)
+		internal override byte[] ComputeDigest(byte[] input, int offset, int length)
 		{
 			byte[] digest = new byte[DigestSize];
 			Reset();

@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.Core.Security
                     index %= 3;
                 }
 
-                k = K_HASHES[index].GeneratePartition(E_CACHE, 0, E);
+                k = K_HASHES[index].ComputeDigest(E_CACHE, 0, E);
             }
 
             if (k.Length > 32)
