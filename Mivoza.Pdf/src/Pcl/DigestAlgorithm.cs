@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal abstract byte[] ComputeDigest(byte[] input, int offset, int length);
 
-        internal byte[] GeneratePartition(byte[] input)
+        internal byte[] ComputeDigest(byte[] input)
         {
             return ComputeDigest(input, 0, input.Length);
         }

@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(valSalt, 0, toBeHashed, length, 8);
 
                 Sha256Digest sha256 = new Sha256Digest();
-                byte[] hash = sha256.GeneratePartition(toBeHashed);
+                byte[] hash = sha256.ComputeDigest(toBeHashed);
 
                 if (Revision == 6)
                 {
@@ -728,7 +728,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Array.Copy(userValue, 0, toBeHashed, length + 8, 48);
 
                 Sha256Digest sha256 = new Sha256Digest();
-                byte[] iv = sha256.GeneratePartition(toBeHashed);
+                byte[] iv = sha256.ComputeDigest(toBeHashed);
 
                 if (Revision == 6)
                 {
