@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
 			value |= (uint)buffer[offset + 3];
 			return value;
 		}
-		internal void UnregisterBuilder(uint value, byte[] buffer, int offset)
+		internal void WriteUInt32(uint value, byte[] buffer, int offset)
 		{
 			buffer[offset] = (byte)(value >> 24);
 			buffer[offset + 1] = (byte)(value >> 16);
@@ -159,14 +159,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			this.Finish();
 
-			this.UnregisterBuilder(this.h0, output, offset);
-			this.UnregisterBuilder(this.h1, output, offset + 4);
-			this.UnregisterBuilder(this.h2, output, offset + 8);
-			this.UnregisterBuilder(this.h3, output, offset + 12);
-			this.UnregisterBuilder(this.h4, output, offset + 16);
-			this.UnregisterBuilder(this.h5, output, offset + 20);
-			this.UnregisterBuilder(this.h6, output, offset + 24);
-			this.UnregisterBuilder(this.h7, output, offset + 28);
+			this.WriteUInt32(this.h0, output, offset);
+			this.WriteUInt32(this.h1, output, offset + 4);
+			this.WriteUInt32(this.h2, output, offset + 8);
+			this.WriteUInt32(this.h3, output, offset + 12);
+			this.WriteUInt32(this.h4, output, offset + 16);
+			this.WriteUInt32(this.h5, output, offset + 20);
+			this.WriteUInt32(this.h6, output, offset + 24);
+			this.WriteUInt32(this.h7, output, offset + 28);
 			return DigestSize;
 		}
 		private void ProcessBlock()
