@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
 			2428436474u, 2756734187u, 3204031479u, 3329325298u
 		};
 		/// <summary>
-		/// Allocates fresh buffers and loads the initial hash state, so every GeneratePartition
+		/// Allocates fresh buffers and loads the initial hash state, so every ComputeDigest
 		/// call hashes its input independently.
 		/// </summary>
 		private void Reset()
