@@ -110,53 +110,53 @@ namespace Mivoza.Pdf.Pcl
             int temp;
 
             //establish Galois field
-            int[] kontor_config = new int[fieldSize];
-            int[] entry = new int[fieldSize];
+            int[] logTable = new int[fieldSize];
+            int[] expTable = new int[fieldSize];
 
-            kontor_config[0] = 1 - fieldSize;
-            entry[0] = 1;
+            logTable[0] = 1 - fieldSize;
+            expTable[0] = 1;
 
             for (i = 1; i < fieldSize; i++)
             {
-                entry[i] = entry[i - 1] * 2;
-                if (entry[i] >= fieldSize)
-                    entry[i] = entry[i] ^ primitive;
+                expTable[i] = expTable[i - 1] * 2;
+                if (expTable[i] >= fieldSize)
+                    expTable[i] = expTable[i] ^ primitive;
 
-                kontor_config[entry[i]] = i;
+                logTable[expTable[i]] = i;
             }
 
             //trace out Generator Polynomial
-            int[] filter = new int[eccCount + 1];
+            int[] generator = new int[eccCount + 1];
 
-            filter[0] = 1;
+            generator[0] = 1;
             for (i = 1; i <= eccCount; i++)
             {
-                filter[i] = 0;
+                generator[i] = 0;
             }
 
             for (i = 1; i <= eccCount; i++)
             {
-                filter[i] = filter[i - 1];
+                generator[i] = generator[i - 1];
 
                 for (j = i - 1; j >= 1; j--)
-                    filter[j] = filter[j - 1] ^ Multiply(filter[j], entry[i], kontor_config, entry, fieldSize);
+                    generator[j] = generator[j - 1] ^ Multiply(generator[j], expTable[i], logTable, expTable, fieldSize);
 
-                filter[0] = Multiply(filter[0], entry[i], kontor_config, entry, fieldSize);
+                generator[0] = Multiply(generator[0], expTable[i], logTable, expTable, fieldSize);
             }
 
             //compute redundancy symbols
-            short[] initial = new short[eccCount + 1];
+            short[] remainder = new short[eccCount + 1];
 
             for (i = 0; i < dataLength; i++)
             {
-                temp = initial[0] ^ data[i];
+                temp = remainder[0] ^ data[i];
 
                 for (j = 0; j < eccCount; j++)
-                    initial[j] = (short)(initial[j + 1] ^ Multiply(temp, filter[eccCount - j - 1],
-                        kontor_config, entry, fieldSize));
+                    remainder[j] = (short)(remainder[j + 1] ^ Multiply(temp, generator[eccCount - j - 1],
+                        logTable, expTable, fieldSize));
             }
 
-            return initial;
+            return remainder;
         }
     }
 }
