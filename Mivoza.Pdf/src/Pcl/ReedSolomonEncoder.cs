@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
                 generator[i] = 0;
             }
 
-            // Multiplies the generator by (x + entry[i]) for i = 1..eccCount. Coefficients are
+            // Multiplies the generator by (x + expTable[i]) for i = 1..eccCount. Coefficients are
             // updated from the top down so each one reads the previous round's lower coefficient.
             for (i = 1; i <= eccCount; i++)
             {
