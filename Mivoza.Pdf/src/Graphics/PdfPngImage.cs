@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
             // The decoder result becomes FormatFile before the name and color space are derived
             // from it.
             PngDecoder decoder = new PngDecoder();
-            decoder.CloneNetwork(stream);
+            decoder.ReadImage(stream);
             this.CosStream = decoder.CloneDialog();
 
             // A GUID in "N" format is 32 hex digits with no dashes; upper-casing gives each image

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
             this.pixelData = new PdfBlockStream();
         }
 
-        internal void CloneNetwork(Stream input)
+        internal void ReadImage(Stream input)
         {
             byte[] chunkHeader = new byte[1024];
 
@@ -46,9 +46,9 @@ namespace Mivoza.Pdf.Pcl
             int read = chunkHeader.Length;
             int readRemaining = 0;
             int interlace = 0;
-            bool callback = true;
+            bool moreChunks = true;
 
-            while (callback)
+            while (moreChunks)
             {
                 int chunkLength = chunkReader.ReadInt32();
                 int chunkType = chunkReader.ReadInt32();
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (chunkType == 0x49454E44)
                 {
-                    callback = false;
+                    moreChunks = false;
                     continue;
                 }
 
