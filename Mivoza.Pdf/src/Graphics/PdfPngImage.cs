@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
             // from it.
             PngDecoder decoder = new PngDecoder();
             decoder.ReadImage(stream);
-            this.CosStream = decoder.CloneDialog();
+            this.CosStream = decoder.ToPdfImage();
 
             // A GUID in "N" format is 32 hex digits with no dashes; upper-casing gives each image
             // a distinct name, for example "/Image_" followed by those 32 characters.

@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Pcl
 
         }
 
-        internal PdfCosStream CloneDialog()
+        internal PdfCosStream ToPdfImage()
         {
             PdfCosStream imageStream = new PdfCosStream();
             imageStream[PdfNames.Subtype] = PdfNames.Image;
