@@ -439,7 +439,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal PdfCosStream ToPdfImage(bool option)
+		internal PdfCosStream ToPdfImage(bool disposeSource)
 		{
 			TiffDirectoryEntry photometricTag = null;
 			m_Photometric = TiffPhotometricInterpretation.optionsMap;
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Pcl
 				m_Predictor = (int)predictorTag.ValueOrOffset;
 			}
 
-			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, option);
+			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, disposeSource);
 			switch (m_Photometric)
 			{
 				case TiffPhotometricInterpretation.optionsMap:
