@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 			return this.size;
 		}
 
-		internal bool FindVector()
+		internal bool IsEmpty()
 		{
 			return (this.size == 0);
 		}
