@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Pcl
 			return (this.size == 0);
 		}
 
-		internal void CloneNetwork(int value)
+		internal void Append(int value)
 		{
 			// Grows when empty or full, to at least 32 bytes or double the current size.
 			if ((this.size == 0) || (this.size >= this.bytes.Length))
