@@ -56,13 +56,13 @@ namespace Mivoza.Pdf.Pcl
 			if ((this.size == 0) || (this.size >= this.bytes.Length))
 			{
 				int capacity = System.Math.Max(InitialCapacity, this.size << 1);
-				CloneDialog(capacity);
+				EnsureCapacity(capacity);
 			}
 			this.bytes[this.size] = (byte) value;
 			this.size++;
 		}
 
-		internal void CloneDialog(int capacity)
+		internal void EnsureCapacity(int capacity)
 		{
 			// Never shrinks; existing bytes are copied into the larger array.
 			if ((this.bytes == null) || (this.bytes.Length < capacity))
