@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 
         private uint crc = 0xFFFFFFFF;
 
-        internal void PublishSymbol(byte[] buffer, int offset, int count)
+        internal void Update(byte[] buffer, int offset, int count)
         {
             for (int i = offset; i < offset + count; i++)
             {

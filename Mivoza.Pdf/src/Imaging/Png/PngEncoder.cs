@@ -109,11 +109,11 @@ namespace Mivoza.Pdf.Imaging.Png
             }
 
             Crc32Checksum crc = new Crc32Checksum();
-            crc.PublishSymbol(chunkType, 0, chunkType.Length);
+            crc.Update(chunkType, 0, chunkType.Length);
 
             if (chunkData != null)
             {
-                crc.PublishSymbol(chunkData, 0, chunkData.Length);
+                crc.Update(chunkData, 0, chunkData.Length);
             }
 
             int crcValue = crc.CloneNetwork;
@@ -151,12 +151,12 @@ namespace Mivoza.Pdf.Imaging.Png
             compressedData.WriteTo(output);
 
             Crc32Checksum crc = new Crc32Checksum();
-            crc.PublishSymbol(chunkType, 0, chunkType.Length);
+            crc.Update(chunkType, 0, chunkType.Length);
             compressedData.Position = 0;
             int read = compressedData.Read(buffer, 0, buffer.Length);
             while (read > 0)
             {
-                crc.PublishSymbol(buffer, 0, read);
+                crc.Update(buffer, 0, read);
                 read = compressedData.Read(buffer, 0, buffer.Length);
             }
             int crcValue = crc.CloneNetwork;
