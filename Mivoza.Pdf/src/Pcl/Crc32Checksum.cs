@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal int CloneNetwork
+        internal int Value
         {
             get
             {

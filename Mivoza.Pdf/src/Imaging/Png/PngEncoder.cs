@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 crc.Update(chunkData, 0, chunkData.Length);
             }
 
-            int crcValue = crc.CloneNetwork;
+            int crcValue = crc.Value;
             output.WriteByte((byte)((crcValue >> 24) & 0xff));
             output.WriteByte((byte)((crcValue >> 16) & 0xff));
             output.WriteByte((byte)((crcValue >> 8) & 0xff));
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 crc.Update(buffer, 0, read);
                 read = compressedData.Read(buffer, 0, buffer.Length);
             }
-            int crcValue = crc.CloneNetwork;
+            int crcValue = crc.Value;
             output.WriteByte((byte)((crcValue >> 24) & 0xff));
             output.WriteByte((byte)((crcValue >> 16) & 0xff));
             output.WriteByte((byte)((crcValue >> 8) & 0xff));
