@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// CRC-32 (ISO 3309, as used by PNG) of the bytes given to PublishSymbol.
+    /// CRC-32 (ISO 3309, as used by PNG) of the bytes given to Update.
     /// </summary>
     internal class Crc32Checksum
     {
