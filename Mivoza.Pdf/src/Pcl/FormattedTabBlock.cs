@@ -12,22 +12,22 @@ namespace Mivoza.Pdf.Pcl
 		{
 			// The extra character belongs only to this class, so the copy constructor must carry
 			// it over itself.
-			this.rootOptions = source.rootOptions;
+			this.leaderCharacter = source.leaderCharacter;
 		}
 		
 		internal char DisposeActivity
 		{
 			get
 			{
-				return this.rootOptions;
+				return this.leaderCharacter;
 			}
 			set
 			{
-				this.rootOptions = value;
+				this.leaderCharacter = value;
 			}
 		}
 		
-		char rootOptions;
+		char leaderCharacter;
 		
 		internal override Mivoza.Pdf.Graphics.FormattedContent.PdfFormattedTextBlock CreatePiece(int startIndex, int length)
 		{
