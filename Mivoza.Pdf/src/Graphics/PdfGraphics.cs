@@ -2894,9 +2894,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         double delta = tabPosition - currentX - blockAdvanceWidth;
 
-                        if (blockTabulation.DisposeActivity != 0)
+                        if (blockTabulation.LeaderCharacter != 0)
                         {
-                            double leaderBlockAdvance = currentBlock.Font.GetTextWidth(blockTabulation.DisposeActivity.ToString());
+                            double leaderBlockAdvance = currentBlock.Font.GetTextWidth(blockTabulation.LeaderCharacter.ToString());
 
                             // With a leader character, the gap is filled by whole repetitions. For
                             // example, delta 50 and a leader 4 wide give 12 repetitions, with the
@@ -2907,7 +2907,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 ContentOperatorWriter.MoveTextPosition(this.contentStream.InternalStream, delta - (leaderRepetitions * leaderBlockAdvance), 0d);
 
-                                string leaderText = "".PadLeft(leaderRepetitions, blockTabulation.DisposeActivity);
+                                string leaderText = "".PadLeft(leaderRepetitions, blockTabulation.LeaderCharacter);
 
                                 byte[] cleanLeaderTextBytes = blockTabulation.Font.EncodeText(leaderText);
 

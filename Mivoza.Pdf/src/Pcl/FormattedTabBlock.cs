@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
 			this.leaderCharacter = source.leaderCharacter;
 		}
 		
-		internal char DisposeActivity
+		internal char LeaderCharacter
 		{
 			get
 			{
