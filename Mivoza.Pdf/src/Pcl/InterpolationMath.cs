@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Maps x from [xMin, xMax] linearly onto [yMin, yMax]; an empty input range gives yMin.
         /// </summary>
-        internal static double PrintDevice(double x, double xMin, double xMax, double yMin, double yMax)
+        internal static double Interpolate(double x, double xMin, double xMax, double yMin, double yMax)
         {
             if (xMax == xMin)
             {

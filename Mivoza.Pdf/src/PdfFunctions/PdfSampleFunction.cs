@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 // Input is clipped to Domain first so the linear remap below cannot push an index
                 // outside the table even when Encode is wider than the grid.
                 x = input[i] > domain[2 * i + 1] ? domain[2 * i + 1] : input[i] < domain[2 * i] ? domain[2 * i] : input[i];
-                x = InterpolationMath.PrintDevice(x, domain[2 * i], domain[2 * i + 1], encode[2 * i], encode[2 * i + 1]);
+                x = InterpolationMath.Interpolate(x, domain[2 * i], domain[2 * i + 1], encode[2 * i], encode[2 * i + 1]);
                 // Clipping again after encoding keeps low and high inside 0..size[i]-1; x = 2.4
                 // gives low 2, high 3 and weight e = 0.4.
                 x = x > size[i] - 1 ? size[i] - 1 : x < 0.0 ? 0.0 : x;
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     double r1 = this._samples[low[0] * n + i];
                     double r2 = this._samples[high[0] * n + i];
                     double r = r1 + (r2 - r1) * e[0];
-                    output[i] = InterpolationMath.PrintDevice(r, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+                    output[i] = InterpolationMath.Interpolate(r, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
                     output[i] = output[i] > range[2 * i + 1] ? range[2 * i + 1] : output[i] < range[2 * i] ? range[2 * i] : output[i];
                 }
                 else if (m == 2)
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     double R1 = r00 + (r10 - r00) * e[0];
                     double R2 = r01 + (r11 - r01) * e[0];
                     double r = R1 + (R2 - R1) * e[1];
-                    output[i] = InterpolationMath.PrintDevice(r, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+                    output[i] = InterpolationMath.Interpolate(r, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
                     output[i] = output[i] > range[2 * i + 1] ? range[2 * i + 1] : output[i] < range[2 * i] ? range[2 * i] : output[i];
                 }
                 else
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     x = this.Interpolate(this._samples, stride, low, high, e, m - 1, i);
                     // Interpolated values stay in 0..1 because samples are normalized at load
                     // time, so Decode is applied from that range and the result clipped to Range.
-                    output[i] = InterpolationMath.PrintDevice(x, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+                    output[i] = InterpolationMath.Interpolate(x, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
                     output[i] = output[i] > range[2 * i + 1] ? range[2 * i + 1] : output[i] < range[2 * i] ? range[2 * i] : output[i];
                 }
             }

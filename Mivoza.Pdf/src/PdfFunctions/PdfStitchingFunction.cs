@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
 
             // encode with appropriate interval range
-            input[0] = InterpolationMath.PrintDevice(input[0], R0, R1, encode[2 * i], encode[2 * i + 1]);
+            input[0] = InterpolationMath.Interpolate(input[0], R0, R1, encode[2 * i], encode[2 * i + 1]);
             return this.functions[i].Calculate(input);
         }
     }
