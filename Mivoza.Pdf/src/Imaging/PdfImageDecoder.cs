@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Imaging
                     for (int i = 0; i < colorComponentCount; i++)
                     {
                         decode = imageStream.Peek();
-                        decode = decodeMin[i] + InterpolationMath.GenerateConnection(decode, decodeDiff[i]);
+                        decode = decodeMin[i] + InterpolationMath.ScaleSample(decode, decodeDiff[i]);
                         if (decode > 255)
                         {
                             decode = 255;

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Scales a sample from 0..255 onto 0..range.
         /// </summary>
-        internal static int GenerateConnection(int sample, int range)
+        internal static int ScaleSample(int sample, int range)
         {
             return sample * range / 255;
         }
