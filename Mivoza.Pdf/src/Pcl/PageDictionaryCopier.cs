@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         ///so that the original data is not modified.</para>
         ///</summary>
         /// <returns>The copied page dictionary.</returns>
-        internal static PdfCosDictionary GenerateConnection(PdfCosDictionary dictionary)
+        internal static PdfCosDictionary CopyPage(PdfCosDictionary dictionary)
         {
             // The page dictionary is copied first, so replacing its Annots and Contents entries
             // below leaves the source page's dictionary unchanged.
