@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // The page dictionary is copied first, so replacing its Annots and Contents entries
             // below leaves the source page's dictionary unchanged.
-            dictionary = PrintDevice(dictionary);
+            dictionary = ShallowCopy(dictionary);
 
             OpenPath(dictionary);
 
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         /// <param name="dictionary">Dictionary that should be copied.</param>
         /// <returns>The copied dictionary.</returns>
-        internal static PdfCosDictionary PrintDevice(PdfCosDictionary dictionary)
+        internal static PdfCosDictionary ShallowCopy(PdfCosDictionary dictionary)
         {
             // The copy keeps the container type of the source so that callers testing for
             // PdfCosDictionaryContainer see the same type.
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
  					PdfCosDictionary annotation = annotations[i] as PdfCosDictionary;
  					if (annotation != null)
  					{
- 						annotation = PrintDevice(annotation);
+ 						annotation = ShallowCopy(annotation);
  						annotationsCopy.Add(annotation);
  					}
  					else
