@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
             // below leaves the source page's dictionary unchanged.
             dictionary = ShallowCopy(dictionary);
 
-            OpenPath(dictionary);
+            CopyAnnotations(dictionary);
 
             AttachPane(dictionary);
 
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
         ///<para>Replaces the annotations array with a new one holding copies of the annotation dictionaries.</para>
         ///</summary>
         ///<param name="dictionary">The page dictionary.</param>
-        internal static void OpenPath(PdfCosDictionary dictionary)
+        internal static void CopyAnnotations(PdfCosDictionary dictionary)
         {
  			PdfCosArray annotations = dictionary[PdfNames.Annots] as PdfCosArray;
             if(annotations != null)
