@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 
             CopyAnnotations(dictionary);
 
-            AttachPane(dictionary);
+            CopyContents(dictionary);
 
             return dictionary;
         }
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Pcl
 		///<para>Replaces the contents array with a new one holding the same streams.</para>
 		///</summary>
 		///<param name="dictionary">The page dictionary.</param>
-        internal static void AttachPane(PdfCosDictionary dictionary)
+        internal static void CopyContents(PdfCosDictionary dictionary)
         {
         	PdfCosArray contents = dictionary[PdfNames.Contents] as PdfCosArray;
             if (contents != null)
