@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
             this.operators = new PdfContentStreamOperatorCollection();
         }
 
-        internal PdfContentStreamOperatorCollection ResolveActivator
+        internal PdfContentStreamOperatorCollection Operators
         {
             get { return this.operators; }
         }
