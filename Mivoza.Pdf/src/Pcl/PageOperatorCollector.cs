@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
     using Transforms;
 
     /// <summary>
-    /// Collects every operator of the page into ResolveActivator, and writes only form XObject
+    /// Collects every operator of the page into Operators, and writes only form XObject
     /// display operators to the output.
     /// </summary>
     internal class PageOperatorCollector : PdfPageTransform
