@@ -937,7 +937,7 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.encryptDictionary.AssignNumber(ci, maxObjectNumber);
 			}
 			
-			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.CollectReachableObjects();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(ci, maxObjectNumber);
@@ -1145,7 +1145,7 @@ namespace Mivoza.Pdf.Core
 				maxObjectNumber = this.encryptDictionary.AssignNumber(writer, maxObjectNumber);
 			}
 
-			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.CollectReachableObjects();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				maxObjectNumber = keyPair.Key.AssignObjectNumber(writer, maxObjectNumber);
@@ -1213,7 +1213,7 @@ namespace Mivoza.Pdf.Core
 				nextObjectNumber = this.info.AssignNumber(ci, nextObjectNumber);
 			}
 			
-			Dictionary<IIndirectObject, bool> dict = this.catalog.DisposeTreeNode();
+			Dictionary<IIndirectObject, bool> dict = this.catalog.CollectReachableObjects();
 			foreach(KeyValuePair<IIndirectObject, bool> keyPair in dict)
 			{
 				nextObjectNumber = keyPair.Key.AssignObjectNumber(ci, nextObjectNumber);

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         /// reached. Containers are marked when popped, so a cycle through containers ends; plain
         /// dictionaries and arrays are not tracked and a cycle made only of them would never end.
         /// </summary>
-        internal Dictionary<IIndirectObject, bool> DisposeTreeNode()
+        internal Dictionary<IIndirectObject, bool> CollectReachableObjects()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(this);
