@@ -1052,7 +1052,7 @@ namespace Mivoza.Pdf
 				document.SaveWriter.SecurityHandler.PrepareForSave();
 			}
 
-			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.ViewVector(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> objectList = document.PdfFile.Catalog.CollectPageObjects(contentStreamContainer);
 			long objectNumber = document.SaveWriter.NextObjectNumber;
 
 			foreach (KeyValuePair<IIndirectObject, bool> item in objectList)
@@ -1138,7 +1138,7 @@ namespace Mivoza.Pdf
 						PdfCosStream xForm = xObject[key] as PdfCosStream;
 						if (xForm != null)
 						{
-							Dictionary<IIndirectObject, bool> xFormContent = document.PdfFile.Catalog.ViewVector(xForm);
+							Dictionary<IIndirectObject, bool> xFormContent = document.PdfFile.Catalog.CollectPageObjects(xForm);
 							foreach (KeyValuePair<IIndirectObject, bool> item in xFormContent)
 							{
 								allObjects.Add(item.Key);

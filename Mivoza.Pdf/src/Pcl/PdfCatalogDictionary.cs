@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Pcl
         /// Same walk as DisposeTreeNode, starting at a page, but it does not descend into /Page or
         /// /Pages containers, so other pages and the page tree are left out.
         /// </summary>
-        internal Dictionary<IIndirectObject, bool> ViewVector(PdfCosDictionary page)
+        internal Dictionary<IIndirectObject, bool> CollectPageObjects(PdfCosDictionary page)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(page);
