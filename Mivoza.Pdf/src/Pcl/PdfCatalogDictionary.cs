@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Same walk as DisposeTreeNode, starting at a page, but it does not descend into /Page or
+        /// Same walk as CollectReachableObjects, starting at a page, but it does not descend into /Page or
         /// /Pages containers, so other pages and the page tree are left out.
         /// </summary>
         internal Dictionary<IIndirectObject, bool> CollectPageObjects(PdfCosDictionary page)
