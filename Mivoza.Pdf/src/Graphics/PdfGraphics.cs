@@ -2067,7 +2067,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (fontPrivateData != null)
                 {
-                    ttfUnicodeFont.FontFile = fontPrivateData.EditFile as FontProgram;
+                    ttfUnicodeFont.FontFile = fontPrivateData.InnerObject as FontProgram;
                 }
 
                 ttfUnicodeFont.RecordUsedText(s);
@@ -2310,7 +2310,7 @@ namespace Mivoza.Pdf.Graphics
                 
                 if (fontPrivateData != null)
                 {
-                    ttfUnicodeFont.FontFile = fontPrivateData.EditFile as FontProgram;
+                    ttfUnicodeFont.FontFile = fontPrivateData.InnerObject as FontProgram;
                 }
 
                 ttfUnicodeFont.RecordUsedText(s);
@@ -2857,7 +2857,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (fontPrivateData != null)
                         {
-                            ttfUnicodeFont.FontFile = fontPrivateData.EditFile as FontProgram;
+                            ttfUnicodeFont.FontFile = fontPrivateData.InnerObject as FontProgram;
                         }
 
                         ttfUnicodeFont.RecordUsedText(name);
@@ -3036,7 +3036,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (fontPrivateData != null)
                         {
-                            ttfUnicodeFont.FontFile = fontPrivateData.EditFile as FontProgram;
+                            ttfUnicodeFont.FontFile = fontPrivateData.InnerObject as FontProgram;
                         }
 
                         ttfUnicodeFont.RecordUsedText(superSub.Text);

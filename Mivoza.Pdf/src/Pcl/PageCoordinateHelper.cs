@@ -176,7 +176,7 @@ class PageCoordinateHelper
 					if (font != null) {
 						PdfCosNullPlaceholder fontProgram = font ["/XFPDF:P"] as PdfCosNullPlaceholder;
 						if (fontProgram != null) {
-							FontProgram subsetter = fontProgram.EditFile as FontProgram;
+							FontProgram subsetter = fontProgram.InnerObject as FontProgram;
 							string encoding = font.GetStringValue ("/Encoding", "");
 							// Only Identity-H fonts get a /ToUnicode map from the subsetter.
 							if (encoding == "/Identity-H") {

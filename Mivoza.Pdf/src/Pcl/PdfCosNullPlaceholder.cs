@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
             innerObject = obj;
         }
 
-        internal object EditFile
+        internal object InnerObject
         {
             get
             {
