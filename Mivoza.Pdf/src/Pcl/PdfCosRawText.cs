@@ -17,10 +17,10 @@ namespace Mivoza.Pdf.Pcl
 
         internal PdfCosRawText(string name)
         {
-            AddAction = name;
+            Value = name;
         }
 
-        internal string AddAction
+        internal string Value
         {
             get
             {
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
                 return false;
             }
 
-            return match.AddAction == AddAction;
+            return match.Value == Value;
         }
     }
 }

@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosRawText collection = fontDescriptor[PdfNames.FontBBox] as PdfCosRawText;
                 if (collection != null)
                 {
-                    string[] parts = collection.AddAction.Split(new char[] { ' ', '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = collection.Value.Split(new char[] { ' ', '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
                     if (parts.Length == 4)
                     {
                         fontBBox = new PdfCosArray();
