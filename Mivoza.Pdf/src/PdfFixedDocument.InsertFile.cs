@@ -157,7 +157,7 @@ namespace Mivoza.Pdf
           {
             // Groups are matched by their original object number, so a reference to a group not in
             // this collection is skipped.
-            if ((this.optionalContentProperties.OptionalContentGroups[j].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.SearchDialog)
+            if ((this.optionalContentProperties.OptionalContentGroups[j].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.ObjectNumber)
             {
               node = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OptionalContentGroups[j]);
               parentNode.Nodes.Add(node);

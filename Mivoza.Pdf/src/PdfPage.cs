@@ -242,7 +242,7 @@ namespace Mivoza.Pdf
 										// Matching uses the group's object number from the source
 										// file, so only indirect references in ON, OFF or Locked
 										// can match.
-										if (on_ref != null && on_ref.SearchDialog == c.OriginalObjectNumber)
+										if (on_ref != null && on_ref.ObjectNumber == c.OriginalObjectNumber)
 										{
 											g.DefaultState = PdfOptionalContentGroupDefaultState.On;
 										}
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf
 									for (int i = 0; i < off.Length; i++)
 									{
 										PdfCosReference off_ref = off[i] as PdfCosReference;
-										if (off_ref != null && off_ref.SearchDialog == c.OriginalObjectNumber)
+										if (off_ref != null && off_ref.ObjectNumber == c.OriginalObjectNumber)
 										{
 											g.DefaultState = PdfOptionalContentGroupDefaultState.Off;
 										}
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf
 									for (int i = 0; i < locked.Length; i++)
 									{
 										PdfCosReference lock_ref = locked[i] as PdfCosReference;
-										if (lock_ref != null && lock_ref.SearchDialog == c.OriginalObjectNumber)
+										if (lock_ref != null && lock_ref.ObjectNumber == c.OriginalObjectNumber)
 										{
 											g.Locked = true;
 										}

@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Core
 						PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 						if(pr != null)
 						{
-							int pn = this.parser.IndexOfPage(pr.SearchDialog);
+							int pn = this.parser.IndexOfPage(pr.ObjectNumber);
 							if(pn >= 0)
 							{
 								pdd.DestinationArray[0] = new PdfCosNumber(pn);
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Core
 								PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 								if(pr != null)
 								{
-									int pn = this.parser.IndexOfPage(pr.SearchDialog);
+									int pn = this.parser.IndexOfPage(pr.ObjectNumber);
 									if(pn >= 0)
 									{
 										pdd.DestinationArray[0] = new PdfCosNumber(pn);
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Core
 					PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 					if(pr != null)
 					{
-						int pn = this.parser.IndexOfPage(pr.SearchDialog);
+						int pn = this.parser.IndexOfPage(pr.ObjectNumber);
 						if(pn >= 0)
 						{
 							pdd.DestinationArray[0] = new PdfCosNumber(pn);
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Core
 					PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 					if(pr != null)
 					{
-						int pn = this.parser.IndexOfPage(pr.SearchDialog);
+						int pn = this.parser.IndexOfPage(pr.ObjectNumber);
 						if(pn >= 0)
 						{
 							pdd.DestinationArray[0] = new PdfCosNumber(pn);
@@ -652,7 +652,7 @@ namespace Mivoza.Pdf.Core
 							PdfCosReference pr = pdd.DestinationArray[0] as PdfCosReference;
 							if(pr != null)
 							{
-								int pn = this.parser.IndexOfPage(pr.SearchDialog);
+								int pn = this.parser.IndexOfPage(pr.ObjectNumber);
 								if(pn >= 0)
 								{
 									pdd.DestinationArray[0] = new PdfCosNumber(pn);

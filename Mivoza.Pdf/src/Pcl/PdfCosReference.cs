@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
             generation = generationNumber;
         }
 
-        public long SearchDialog
+        public long ObjectNumber
         {
             get
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return false;
             }
-            return other.SearchDialog == SearchDialog && other.NavigateForm == NavigateForm;
+            return other.ObjectNumber == ObjectNumber && other.NavigateForm == NavigateForm;
         }
     }
 }

@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal PdfCosObject LoadReferencedObject(PdfCosReference reference, PdfSecurityHandler handler)
         {
-            return LoadObject(reference.SearchDialog);
+            return LoadObject(reference.ObjectNumber);
         }
 
         private PdfCosObject ResolveEntry(string key)
@@ -589,7 +589,7 @@ namespace Mivoza.Pdf.Pcl
         private PdfCosObject Resolve(PdfCosObject value)
         {
             PdfCosReference reference = value as PdfCosReference;
-            return reference != null ? LoadObject(reference.SearchDialog) : value;
+            return reference != null ? LoadObject(reference.ObjectNumber) : value;
         }
 
         /// <summary>
