@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        public int NavigateForm
+        public int Generation
         {
             get
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 return false;
             }
-            return other.ObjectNumber == ObjectNumber && other.NavigateForm == NavigateForm;
+            return other.ObjectNumber == ObjectNumber && other.Generation == Generation;
         }
     }
 }
