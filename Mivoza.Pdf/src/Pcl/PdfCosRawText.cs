@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
 
     /// <summary>
     /// Holds a single non-empty name value; the parameterless constructor leaves it null until
-    /// AddAction is set.
+    /// Value is set.
     /// </summary>
     internal class PdfCosRawText : PdfCosObject
     {
