@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        public virtual string PrintSolution()
+        public virtual string ToReferenceString()
         {
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", number, generation);
         }
