@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        public virtual string PrintSolution()
+        public virtual string ToPdfString()
         {
             return "null";
         }
