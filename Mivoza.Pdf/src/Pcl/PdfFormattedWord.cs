@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Gets a collection of text blocks.
         /// </summary>
-        internal List<PdfFormattedTextBlock> UnregisterBuilder
+        internal List<PdfFormattedTextBlock> TextBlocks
         {
             get
             {

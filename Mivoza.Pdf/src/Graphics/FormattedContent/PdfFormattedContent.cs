@@ -488,8 +488,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							wrappedLines[wrappedLines.Count - 1].AvailableWidth = widthLeft;
 						}
 
-						PdfFormattedTextBlock newFirstBlock = line.UnregisterBuilder[0];
-						PdfFormattedTextBlock newLastBlock = line.UnregisterBuilder[line.UnregisterBuilder.Count - 1];
+						PdfFormattedTextBlock newFirstBlock = line.TextBlocks[0];
+						PdfFormattedTextBlock newLastBlock = line.TextBlocks[line.TextBlocks.Count - 1];
 
 						hasLineBreak = newLastBlock.Text.EndsWith("\n");
 
@@ -510,9 +510,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						WrappedLine newLine = wrappedLines[wrappedLines.Count - 1];
 						newLine.Paragraph = paragraphs[i];
 
-						for (int j = 0; j < line.UnregisterBuilder.Count; j++)
+						for (int j = 0; j < line.TextBlocks.Count; j++)
 						{
-							newLine.Blocks.Add(line.UnregisterBuilder[j]);
+							newLine.Blocks.Add(line.TextBlocks[j]);
 						}
 
 						newLine.EndsWithLineBreak = hasLineBreak;

@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                             {
                                 // Only the last text block of the last chunk is examined, because
                                 // that is where the previous word ended.
-                                string lastChunk = result[result.Count - 1].UnregisterBuilder[result[result.Count - 1].UnregisterBuilder.Count - 1].Text;
+                                string lastChunk = result[result.Count - 1].TextBlocks[result[result.Count - 1].TextBlocks.Count - 1].Text;
                                 bool lastChunkEndSpace = lastChunk.EndsWith(" ") || lastChunk.EndsWith("\n");
                                 string tokenText = tokens[0].Text;
                                 // A carriage return counts as a break at the start of a token but
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 									// The first token is appended to the existing chunk rather
 									// than opening a new one, so the joined word is measured and
 									// wrapped as one unit.
-									result[result.Count - 1].UnregisterBuilder.Add(tokens[0]);
+									result[result.Count - 1].TextBlocks.Add(tokens[0]);
                                     skippedTokensCount++;
                                 }
                             }
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                             {
                                 var nextString = new PdfFormattedWord();
 								result.Add(nextString);
-								nextString.UnregisterBuilder.Add(tokens[i01]);
+								nextString.TextBlocks.Add(tokens[i01]);
                             }
                         }
                     }
