@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Gets the combined text of the text blocks.
         /// </summary>
-		internal string ToggleEditor
+		internal string Text
         {
             get
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         public virtual string ProcessPciture()
         {
-            return this.ToggleEditor;
+            return this.Text;
         }
     }
 }
