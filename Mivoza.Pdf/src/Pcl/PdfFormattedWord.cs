@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Returns the combined text of the text blocks.
         /// </summary>
-        public virtual string ProcessPciture()
+        public virtual string GetText()
         {
             return this.Text;
         }
