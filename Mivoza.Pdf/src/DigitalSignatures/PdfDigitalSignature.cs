@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		{
 			get
 			{
-				return this.signatureDictionary.PublishAspect;
+				return this.signatureDictionary.ContentsStart;
 			}
 		}
 

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             this[PdfNames.ByteRange] = new PdfCosRawText("[                                ]");
         }
 
-        internal long PublishAspect
+        internal long ContentsStart
         {
             get
             {
