@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		{
 			get
 			{
-				return this.signatureDictionary.UnregisterSolution;
+				return this.signatureDictionary.ContentsEnd;
 			}
 		}
 

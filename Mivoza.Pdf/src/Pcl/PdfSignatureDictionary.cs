@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal long UnregisterSolution
+        internal long ContentsEnd
         {
             get
             {
