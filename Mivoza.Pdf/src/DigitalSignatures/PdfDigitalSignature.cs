@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		{
 			get
 			{
-				return this.signatureDictionary.ProcessCondition;
+				return this.signatureDictionary.ByteRangePosition;
 			}
 		}
 

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal long ProcessCondition
+        internal long ByteRangePosition
         {
             get
             {
