@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 
         #region Internal Properties.
 
-        internal PdfCosDictionary UncheckFile
+        internal PdfCosDictionary Dictionary
         {
             get
             {

@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Portfolios
                     // is set to the new name so it keeps pointing at that item.
                     if (navigation != null && navigation.CloneNetwork != null && (object)items.FilesArray[i + 1] == (object)navigation.CloneNetwork.FileSpec.CosContainer)
                     {
-                        navigation.UncheckFile[PdfNames.D] = name;
+                        navigation.Dictionary[PdfNames.D] = name;
                     }
                 }
                 items.SortByName();
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Portfolios
                 navigation = new PortfolioCollection(collections);
 				// The default item is found by comparing names with /D; if names repeat, the last
 				// match wins.
-				string defaultNameKey = navigation.UncheckFile.GetStringValue("/D", "");
+				string defaultNameKey = navigation.Dictionary.GetStringValue("/D", "");
 				if(defaultNameKey != "")
 				{
                     for (int i = 0; i < items.FilesArray.Length; i += 2)
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Portfolios
                 // A new portfolio opens in Details mode.
                 navigation.FindVector = PdfPortfolioDisplayMode.Details;
 
-                pdfFile.Catalog[PdfNames.Collection] = navigation.UncheckFile;
+                pdfFile.Catalog[PdfNames.Collection] = navigation.Dictionary;
 			}
 		}
 
