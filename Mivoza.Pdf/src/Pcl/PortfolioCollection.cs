@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfPortfolioDisplayMode FindVector
+        internal PdfPortfolioDisplayMode DisplayMode
         {
             get
             {

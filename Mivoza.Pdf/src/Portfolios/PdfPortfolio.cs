@@ -180,11 +180,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-                return navigation.FindVector;
+                return navigation.DisplayMode;
 			}
 			set
 			{
-                navigation.FindVector = value;
+                navigation.DisplayMode = value;
 			}
 		}
 
@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Portfolios
 			{
                 navigation = new PortfolioCollection();
                 // A new portfolio opens in Details mode.
-                navigation.FindVector = PdfPortfolioDisplayMode.Details;
+                navigation.DisplayMode = PdfPortfolioDisplayMode.Details;
 
                 pdfFile.Catalog[PdfNames.Collection] = navigation.Dictionary;
 			}
