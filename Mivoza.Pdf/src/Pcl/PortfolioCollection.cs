@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfPortfolioItem CloneNetwork
+        internal PdfPortfolioItem Item
         {
             get
             {

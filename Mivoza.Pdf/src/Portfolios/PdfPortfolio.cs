@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-                return navigation.CloneNetwork;
+                return navigation.Item;
 			}
 			set
 			{
-                navigation.CloneNetwork = value;
+                navigation.Item = value;
 			}
 		}
 
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Portfolios
                     items.FilesArray[i] = name;
                     // When the value slot is the start-up item's object, the Collection /D entry
                     // is set to the new name so it keeps pointing at that item.
-                    if (navigation != null && navigation.CloneNetwork != null && (object)items.FilesArray[i + 1] == (object)navigation.CloneNetwork.FileSpec.CosContainer)
+                    if (navigation != null && navigation.Item != null && (object)items.FilesArray[i + 1] == (object)navigation.Item.FileSpec.CosContainer)
                     {
                         navigation.Dictionary[PdfNames.D] = name;
                     }
@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.Portfolios
                         PdfCosString nameKey = items.FilesArray[i] as PdfCosString;
 						if(nameKey != null && nameKey.Value == defaultNameKey)
 						{
-                            navigation.CloneNetwork = items[i / 2];
+                            navigation.Item = items[i / 2];
 						}
 					}
 				}
