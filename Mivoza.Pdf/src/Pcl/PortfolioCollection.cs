@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfPortfolioSortInformation CloneDialog
+        internal PdfPortfolioSortInformation SortInformation
         {
             get
             {

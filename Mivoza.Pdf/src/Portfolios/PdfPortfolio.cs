@@ -205,11 +205,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return this.navigation.CloneDialog;
+				return this.navigation.SortInformation;
 			}
 			set
 			{
-				this.navigation.CloneDialog = value;
+				this.navigation.SortInformation = value;
 			}
 		}
 
