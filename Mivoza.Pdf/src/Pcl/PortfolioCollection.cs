@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfPortfolioAttributeDefinitions FormatFile
+        internal PdfPortfolioAttributeDefinitions AttributeDefinitions
         {
             get
             {

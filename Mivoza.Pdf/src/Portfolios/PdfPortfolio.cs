@@ -217,11 +217,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-                return navigation.FormatFile;
+                return navigation.AttributeDefinitions;
 			}
 			set
 			{
-                navigation.FormatFile = value;
+                navigation.AttributeDefinitions = value;
 			}
 		}
 
