@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Pcl
             dictionary = new PdfCosDictionary();
             dictionary[PdfNames.Type] = PdfNames.Collection;
             // A new collection always starts with an empty root folder, so /Folders is present.
-            PublishSymbol = new PdfPortfolioFolder();
+            RootFolder = new PdfPortfolioFolder();
         }
 
         internal PortfolioCollection(PdfCosDictionary dictionary)
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // With no /Folders in the file, a fresh root is created and written into the
                 // dictionary.
-                PublishSymbol = new PdfPortfolioFolder();
+                RootFolder = new PdfPortfolioFolder();
             }
         }
 
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfPortfolioFolder PublishSymbol
+        internal PdfPortfolioFolder RootFolder
         {
             get
             {

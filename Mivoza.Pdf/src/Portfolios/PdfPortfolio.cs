@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return navigation.PublishSymbol.Folders;
+                return navigation.RootFolder.Folders;
             }
         }
 
@@ -238,10 +238,10 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			// Folders are renumbered before item names are built, because each name embeds the
 			// folder's number.
-			if(navigation.PublishSymbol != null)
+			if(navigation.RootFolder != null)
 			{
 				int folderCount = 0;
-                navigation.PublishSymbol.AssignIds(ref folderCount);
+                navigation.RootFolder.AssignIds(ref folderCount);
 			}
 
             if (items != null && items.Count > 0)
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Portfolios
 					}
 				}
 
-                if (navigation.PublishSymbol != null)
+                if (navigation.RootFolder != null)
 				{
                     for (int i = 0; i < items.FilesArray.Length; i += 2)
 					{
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Portfolios
 								int folderIndex = -1;
                                 if (Int32.TryParse(folder, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out folderIndex))
 								{
-                                    items[i / 2].Folder = navigation.PublishSymbol.FindById(folderIndex);
+                                    items[i / 2].Folder = navigation.RootFolder.FindById(folderIndex);
 								}
 							}
                         }
