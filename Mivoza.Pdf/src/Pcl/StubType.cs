@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Pcl
 			this.second = second;
 		}
 
-		internal ByteBuffer OpenPath()
+		internal ByteBuffer GetFirst()
 		{
 			return first;
 		}
