@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
 			return first;
 		}
 
-		internal ByteBuffer AttachPane()
+		internal ByteBuffer GetSecond()
 		{
 			return second;
 		}
