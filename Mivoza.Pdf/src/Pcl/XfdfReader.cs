@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Pcl
             return result;
         }
 
-        public void CloneDialog()
+        public void MarkModified()
         {
             SetModified(true);
         }
