@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             // A Type1 font with a descriptor is still taken as standard when its
                             // base name is in the table and it has no widths array.
-                            int standardIndex = Array.IndexOf(StandardFontMetrics.optionsMap, baseFont);
+                            int standardIndex = Array.IndexOf(StandardFontMetrics.BaseFontNames, baseFont);
                             if (standardIndex != -1 && fontDictionary[PdfNames.Widths] == null)
                             {
                                 font = new PdfStandardFont(fontDictionary);

@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Graphics
           fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
         }
 
-        fontDictionary[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.optionsMap[faceIndex]);
+        fontDictionary[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.BaseFontNames[faceIndex]);
         encoding = new PdfWinAnsiEncoding();
       }
       else
@@ -544,7 +544,7 @@ namespace Mivoza.Pdf.Graphics
         int faceIndex = (int)fontFace;
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
         // font name.
-        string fontName = StandardFontMetrics.optionsMap[faceIndex].Substring(1);
+        string fontName = StandardFontMetrics.BaseFontNames[faceIndex].Substring(1);
         double[] fontBoundingBox = StandardFontMetrics.timerID[faceIndex];
         double ascent = StandardFontMetrics.currentVersion[faceIndex];
         double descent = StandardFontMetrics.captionPosition[faceIndex];

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
     /// </summary>
     internal static class StandardFontMetrics
     {
-        internal static readonly string[] optionsMap =
+        internal static readonly string[] BaseFontNames =
         {
             "/Helvetica", "/Helvetica-Bold", "/Helvetica-Oblique", "/Helvetica-BoldOblique",
             "/Times-Roman", "/Times-Bold", "/Times-Italic", "/Times-BoldItalic",
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 if (widths == null)
                 {
-                    double[][] table = new double[optionsMap.Length][];
+                    double[][] table = new double[BaseFontNames.Length][];
                     for (int face = 0; face < table.Length; face++)
                     {
                         table[face] = FaceWidths(face);
