@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Graphics
         // font name.
         string fontName = StandardFontMetrics.BaseFontNames[faceIndex].Substring(1);
         double[] fontBoundingBox = StandardFontMetrics.timerID[faceIndex];
-        double ascent = StandardFontMetrics.currentVersion[faceIndex];
+        double ascent = StandardFontMetrics.Ascents[faceIndex];
         double descent = StandardFontMetrics.captionPosition[faceIndex];
         // Values fixed at zero here are not read from any table for the built-in faces.
         double leading = 0;

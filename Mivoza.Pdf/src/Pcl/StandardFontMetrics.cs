@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Ascent.
         /// </summary>
-        internal static readonly double[] currentVersion = { 718, 718, 718, 718, 683, 683, 683, 683, 629, 629, 629, 629, 1010, 820 };
+        internal static readonly double[] Ascents = { 718, 718, 718, 718, 683, 683, 683, 683, 629, 629, 629, 629, 1010, 820 };
 
         /// <summary>
         /// Descent.
