@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Graphics
         string fontName = StandardFontMetrics.BaseFontNames[faceIndex].Substring(1);
         double[] fontBoundingBox = StandardFontMetrics.timerID[faceIndex];
         double ascent = StandardFontMetrics.Ascents[faceIndex];
-        double descent = StandardFontMetrics.captionPosition[faceIndex];
+        double descent = StandardFontMetrics.Descents[faceIndex];
         // Values fixed at zero here are not read from any table for the built-in faces.
         double leading = 0;
         double capHeight = StandardFontMetrics.nextNames[faceIndex];

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Descent.
         /// </summary>
-        internal static readonly double[] captionPosition = { -207, -207, -207, -207, -217, -217, -217, -217, -157, -157, -157, -157, -293, -143 };
+        internal static readonly double[] Descents = { -207, -207, -207, -207, -217, -217, -217, -217, -157, -157, -157, -157, -293, -143 };
 
         /// <summary>
         /// Baseline offset (ascent of capitals).
