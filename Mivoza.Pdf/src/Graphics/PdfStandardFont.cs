@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
         {
           // The table value is in thousandths of the font size; for example 718 at size 10 gives a
           // baseline of 7.18.
-          return Size * StandardFontMetrics.nextNames[(int)fontFace] / 1000d;
+          return Size * StandardFontMetrics.CapHeights[(int)fontFace] / 1000d;
         }
 
         return pclFont.ScaledAscent;
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics
         double descent = StandardFontMetrics.Descents[faceIndex];
         // Values fixed at zero here are not read from any table for the built-in faces.
         double leading = 0;
-        double capHeight = StandardFontMetrics.nextNames[faceIndex];
+        double capHeight = StandardFontMetrics.CapHeights[faceIndex];
         double xHeight = StandardFontMetrics.containerHeader[faceIndex];
         double stemV = 0;
         double stemH = 0;

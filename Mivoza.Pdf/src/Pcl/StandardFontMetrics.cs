@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Baseline offset (ascent of capitals).
         /// </summary>
-        internal static readonly double[] nextNames = { 718, 718, 718, 718, 662, 676, 653, 669, 562, 562, 562, 562, 1010, 820 };
+        internal static readonly double[] CapHeights = { 718, 718, 718, 718, 662, 676, 653, 669, 562, 562, 562, 562, 1010, 820 };
 
         /// <summary>
         /// x-height.
