@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Graphics
         // Values fixed at zero here are not read from any table for the built-in faces.
         double leading = 0;
         double capHeight = StandardFontMetrics.CapHeights[faceIndex];
-        double xHeight = StandardFontMetrics.containerHeader[faceIndex];
+        double xHeight = StandardFontMetrics.XHeights[faceIndex];
         double stemV = 0;
         double stemH = 0;
         double averageWidth = StandardFontMetrics.generatorInstance[faceIndex];

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// x-height.
         /// </summary>
-        internal static readonly double[] containerHeader = { 523, 532, 523, 532, 450, 461, 441, 462, 426, 439, 426, 439, 0, 0 };
+        internal static readonly double[] XHeights = { 523, 532, 523, 532, 450, 461, 441, 462, 426, 439, 426, 439, 0, 0 };
 
         /// <summary>
         /// Average width.
