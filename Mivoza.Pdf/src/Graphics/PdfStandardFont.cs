@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Graphics
         double xHeight = StandardFontMetrics.XHeights[faceIndex];
         double stemV = 0;
         double stemH = 0;
-        double averageWidth = StandardFontMetrics.generatorInstance[faceIndex];
+        double averageWidth = StandardFontMetrics.AverageWidths[faceIndex];
         double maximumWidth = 0;
 
         fontMetrics = new PdfFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, averageWidth, maximumWidth, fontBoundingBox);

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Average width.
         /// </summary>
-        internal static readonly double[] generatorInstance = { 556, 584, 556, 584, 500, 520, 500, 520, 600, 600, 600, 600, 600, 800 };
+        internal static readonly double[] AverageWidths = { 556, 584, 556, 584, 500, 520, 500, 520, 600, 600, 600, 600, 600, 800 };
 
         internal static readonly double[][] timerID =
         {
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Pcl
             double[] result = new double[256];
             for (int code = 0; code < 256; code++)
             {
-                result[code] = generatorInstance[face];
+                result[code] = AverageWidths[face];
             }
             if (face >= compatibleFonts.Length)
             {
