@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
         // The table name starts with a slash; Substring(1) drops it, so the metrics get the bare
         // font name.
         string fontName = StandardFontMetrics.BaseFontNames[faceIndex].Substring(1);
-        double[] fontBoundingBox = StandardFontMetrics.timerID[faceIndex];
+        double[] fontBoundingBox = StandardFontMetrics.FontBBoxes[faceIndex];
         double ascent = StandardFontMetrics.Ascents[faceIndex];
         double descent = StandardFontMetrics.Descents[faceIndex];
         // Values fixed at zero here are not read from any table for the built-in faces.

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal static readonly double[] AverageWidths = { 556, 584, 556, 584, 500, 520, 500, 520, 600, 600, 600, 600, 600, 800 };
 
-        internal static readonly double[][] timerID =
+        internal static readonly double[][] FontBBoxes =
         {
             new double[] { -166, -225, 1000, 931 }, new double[] { -170, -228, 1003, 962 }, new double[] { -170, -225, 1116, 931 }, new double[] { -174, -228, 1114, 962 },
             new double[] { -168, -218, 1000, 898 }, new double[] { -168, -218, 1000, 935 }, new double[] { -169, -217, 1010, 883 }, new double[] { -200, -218, 996, 921 },
