@@ -592,7 +592,7 @@ namespace Mivoza.Pdf
 		}
 
         /// <summary>
-        /// Created nodes get no ParentNode set here, unlike the nodes built in FormatFile.
+        /// Created nodes get no ParentNode set here, unlike the nodes built in UpdateFromDocumentInformation.
         /// </summary>
         XmlNode SelectSingleNodeOrCreate(XmlNode parentNode, string nodeName, XmlNameCache nameCache)
         {
@@ -641,7 +641,7 @@ namespace Mivoza.Pdf
 		/// <summary>
 		/// Holds the full extension block for the pdf, xmpMM and pdfaid schemas plus a separate
 		/// identification block; the two format placeholders must stay in this order to match
-		/// FormatFile.
+		/// UpdateFromDocumentInformation.
 		/// </summary>
 		private const string PdfAExtensionTemplate = "<rdf:Description rdf:about=\"\"\r\n    xmlns:pdfaExtension=\"http://www.aiim.org/pdfa/ns/extension/\"" + 
 		    "    xmlns:pdfaSchema=\"http://www.aiim.org/pdfa/ns/schema#\"" +
