@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Redaction
 			}
 
 			// The visual rectangle is converted to page coordinates before it is stored;
-			// RedactContent converts it back with OpenPath only when it draws a fill.
+			// RedactContent converts it back with UserToVisualRectangle only when it draws a fill.
 			PdfStandardRectangle redactionRect = PageCoordinateHelper.VisualToUserRectangle(redactionArea, _page);
 			// The four lists are appended together so that index i always refers to the same area
 			// in each of them.
