@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Portfolios
                     {
                         string a = objectArray.GetElementAsString(i);
                         // Drops the leading slash of the name's text form before decoding it with
-                        // PdfSyntaxHelper.UncheckFile.
+                        // PdfSyntaxHelper.UnescapeName.
                         if (a.StartsWith("/"))
                             a = a.Substring(1);
                         a = PdfSyntaxHelper.UnescapeName(a);
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Portfolios
                 var objectArray = new PdfCosArray();
                 for (int i = 0; i < value.Length; i++)
                 {
-                    // The mirror of the getter: encode with PdfSyntaxHelper.SplitProject, then
+                    // The mirror of the getter: encode with PdfSyntaxHelper.EscapeName, then
                     // add the leading slash.
                     var a = "/" + PdfSyntaxHelper.EscapeName(value[i]);
                     objectArray.Add(new PdfCosName(a));
