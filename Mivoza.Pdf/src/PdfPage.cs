@@ -66,7 +66,7 @@ namespace Mivoza.Pdf
 
 			if (createFieldCollection)
 			{
-				// The field collection is bound to this page through InternalPage, not through its
+				// The field collection is bound to this page through Page, not through its
 				// constructor argument.
 				this.fields = new PdfFieldCollection(null);
 				this.fields.Page = this;
