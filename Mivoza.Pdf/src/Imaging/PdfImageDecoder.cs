@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Imaging
             PdfArgbStream outStream = new PdfArgbStream(checked(width * height));
             imageObject.InternalStream.Position = 0;
             DctDecoder svgDecoder = new DctDecoder(imageObject);
-            svgDecoder.AttachPane = false;
+            svgDecoder.AlternateMode = false;
             svgDecoder.UncheckFile(imageObject.InternalStream, outStream, true);
             return outStream;
         }

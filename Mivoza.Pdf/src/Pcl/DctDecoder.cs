@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal bool AttachPane
+		internal bool AlternateMode
 		{
 			get { return alternateMode; }
 			set { alternateMode = value; }

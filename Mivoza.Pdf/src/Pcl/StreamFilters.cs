@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Pcl
 					else if (filter == "/DCTDecode" || filter == "/DCT")
 					{
 						var helper = new DctDecoder(decodeParameters[c] as PdfCosDictionary);
-						helper.AttachPane = alternateMode;
+						helper.AlternateMode = alternateMode;
 
 						helper.UncheckFile(input, output, false);
 
