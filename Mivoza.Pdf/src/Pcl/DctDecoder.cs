@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 			if (parameters != null)
 			{
 				parameters.GetStringValue("/ColorSpace", "");
-			    isCmyk = SplitProject(parameters);
+			    isCmyk = IsCmykColorSpace(parameters);
 			}
 		}
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 			set { alternateMode = value; }
 		}
 
-		private bool SplitProject(PdfCosDictionary optionsMap)
+		private bool IsCmykColorSpace(PdfCosDictionary optionsMap)
 		{
 			var isCMYK = false;
 
