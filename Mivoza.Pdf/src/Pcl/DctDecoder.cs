@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.Pcl
 			set { alternateMode = value; }
 		}
 
-		private bool IsCmykColorSpace(PdfCosDictionary optionsMap)
+		private bool IsCmykColorSpace(PdfCosDictionary dictionary)
 		{
 			var isCMYK = false;
 
-			var colorSpaceName = optionsMap[PdfNames.ColorSpace] as PdfCosName;
+			var colorSpaceName = dictionary[PdfNames.ColorSpace] as PdfCosName;
 
 			if (colorSpaceName != null)
 			{
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
 			else
 			{
 
-				var colorSpaceArray = optionsMap[PdfNames.ColorSpace] as PdfCosArray;
+				var colorSpaceArray = dictionary[PdfNames.ColorSpace] as PdfCosArray;
 
 				if (colorSpaceArray != null && colorSpaceArray.Length > 0)
 				{
