@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Imaging
             imageObject.InternalStream.Position = 0;
             DctDecoder svgDecoder = new DctDecoder(imageObject);
             svgDecoder.AlternateMode = false;
-            svgDecoder.UncheckFile(imageObject.InternalStream, outStream, true);
+            svgDecoder.Decode(imageObject.InternalStream, outStream, true);
             return outStream;
         }
 

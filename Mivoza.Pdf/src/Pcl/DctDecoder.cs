@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Pcl
 			return isCMYK;
 		}
 
-		internal void UncheckFile(Stream input, PdfStream output, bool flag)
+		internal void Decode(Stream input, PdfStream output, bool flag)
 		{
 
 			var serializer = new JpegDecoder(input);

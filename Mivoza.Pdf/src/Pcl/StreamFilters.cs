@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Pcl
 						var helper = new DctDecoder(decodeParameters[c] as PdfCosDictionary);
 						helper.AlternateMode = alternateMode;
 
-						helper.UncheckFile(input, output, false);
+						helper.Decode(input, output, false);
 
 						lossy = true;
 					}
