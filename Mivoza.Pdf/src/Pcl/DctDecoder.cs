@@ -68,9 +68,9 @@ namespace Mivoza.Pdf.Pcl
 		internal void Decode(Stream input, PdfStream output, bool flag)
 		{
 
-			var serializer = new JpegDecoder(input);
-			serializer.ClearStream(isCmyk);
-			serializer.BuildServer(output, flag);
+			var jpegDecoder = new JpegDecoder(input);
+			jpegDecoder.ClearStream(isCmyk);
+			jpegDecoder.BuildServer(output, flag);
 
 		}
 	}
