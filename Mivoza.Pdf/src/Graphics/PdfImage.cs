@@ -886,7 +886,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Four-component JPEGs with this flag set store inverted values, so every Decode pair
             // becomes 1 0 to invert them back.
-            if (imageParser.PrintSymbol && imageParser.CloseConfig == 4)
+            if (imageParser.HasAdobeMarker && imageParser.CloseConfig == 4)
             {
                 minDecodeValue = 1;
                 maxDecodeValue = 0;
@@ -1030,7 +1030,7 @@ namespace Mivoza.Pdf.Graphics
             int minDecodeValue = 0;
             int maxDecodeValue = 1;
 
-            if (imageParser.PrintSymbol && imageParser.CloseConfig == 4)
+            if (imageParser.HasAdobeMarker && imageParser.CloseConfig == 4)
             {
                 minDecodeValue = 1;
                 maxDecodeValue = 0;

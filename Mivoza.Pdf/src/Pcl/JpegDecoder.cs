@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True when the file has an Adobe marker (its CMYK samples are stored inverted).
         /// </summary>
-        internal bool PrintSymbol { get; private set; }
+        internal bool HasAdobeMarker { get; private set; }
 
         internal int CloseConfig { get; private set; }
 
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Pcl
                     case 0xEE:
                         if (length >= 12 && data[segment] == 'A' && data[segment + 1] == 'd' && data[segment + 2] == 'o' && data[segment + 3] == 'b' && data[segment + 4] == 'e')
                         {
-                            PrintSymbol = true;
+                            HasAdobeMarker = true;
                             adobeTransform = data[segment + 11];
                         }
                         break;
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
                     for (int i = 0; i < count; i++)
                     {
                         double value = Math.Max(0, Math.Min(255, Math.Round(values[i])));
-                        if (count == 4 && (flag || invertCmyk) && PrintSymbol)
+                        if (count == 4 && (flag || invertCmyk) && HasAdobeMarker)
                         {
                             value = 255 - value;
                         }
