@@ -886,7 +886,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Four-component JPEGs with this flag set store inverted values, so every Decode pair
             // becomes 1 0 to invert them back.
-            if (imageParser.HasAdobeMarker && imageParser.CloseConfig == 4)
+            if (imageParser.HasAdobeMarker && imageParser.ComponentCount == 4)
             {
                 minDecodeValue = 1;
                 maxDecodeValue = 0;
@@ -894,7 +894,7 @@ namespace Mivoza.Pdf.Graphics
 
             // One min/max pair per component, for example CMYK gives eight numbers.
             PdfCosArray decodeArray = new PdfCosArray();
-            for (int i = 0; i < imageParser.CloseConfig; i++)
+            for (int i = 0; i < imageParser.ComponentCount; i++)
             {
                 decodeArray.Add(new PdfCosNumber(minDecodeValue));
                 decodeArray.Add(new PdfCosNumber(maxDecodeValue));
@@ -910,7 +910,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Unlike the JPEG 2000 path, this goes through the ColorSpace property, so both the
             // field and the stream entry are set; other counts leave both unset.
-            switch (imageParser.CloseConfig)
+            switch (imageParser.ComponentCount)
             {
                 case 1:
                     this.ColorSpace = new PdfGrayColorSpace();
@@ -1030,14 +1030,14 @@ namespace Mivoza.Pdf.Graphics
             int minDecodeValue = 0;
             int maxDecodeValue = 1;
 
-            if (imageParser.HasAdobeMarker && imageParser.CloseConfig == 4)
+            if (imageParser.HasAdobeMarker && imageParser.ComponentCount == 4)
             {
                 minDecodeValue = 1;
                 maxDecodeValue = 0;
             }
 
             PdfCosArray decodeArray = new PdfCosArray();
-            for (int i = 0; i < imageParser.CloseConfig; i++)
+            for (int i = 0; i < imageParser.ComponentCount; i++)
             {
                 decodeArray.Add(new PdfCosNumber(minDecodeValue));
                 decodeArray.Add(new PdfCosNumber(maxDecodeValue));
@@ -1050,7 +1050,7 @@ namespace Mivoza.Pdf.Graphics
             this.Height = imageParser.FormatFunction;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-            switch (imageParser.CloseConfig)
+            switch (imageParser.ComponentCount)
             {
                 case 1:
                     this.ColorSpace = new PdfGrayColorSpace();

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal bool HasAdobeMarker { get; private set; }
 
-        internal int CloseConfig { get; private set; }
+        internal int ComponentCount { get; private set; }
 
         /// <summary>
         /// EXIF orientation (1 when none is given).
@@ -188,9 +188,9 @@ namespace Mivoza.Pdf.Pcl
         {
             FormatFunction = (data[segment + 1] << 8) | data[segment + 2];
             Exit = (data[segment + 3] << 8) | data[segment + 4];
-            CloseConfig = data[segment + 5];
-            components = new Component[CloseConfig];
-            for (int i = 0; i < CloseConfig; i++)
+            ComponentCount = data[segment + 5];
+            components = new Component[ComponentCount];
+            for (int i = 0; i < ComponentCount; i++)
             {
                 int offset = segment + 6 + 3 * i;
                 components[i] = new Component
