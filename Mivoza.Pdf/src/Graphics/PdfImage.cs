@@ -902,7 +902,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.CosStream[PdfNames.Decode] = decodeArray;
 
-            this.Orientation = (PdfImageOrientation)imageParser.ExtractPane;
+            this.Orientation = (PdfImageOrientation)imageParser.Orientation;
             // These setters throw if the parser reports a size of zero or less.
             this.Width = imageParser.Exit;
             this.Height = imageParser.FormatFunction;
@@ -1045,7 +1045,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.CosStream[PdfNames.Decode] = decodeArray;
 
-            this.Orientation = (PdfImageOrientation)imageParser.ExtractPane;
+            this.Orientation = (PdfImageOrientation)imageParser.Orientation;
             this.Width = imageParser.Exit;
             this.Height = imageParser.FormatFunction;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);

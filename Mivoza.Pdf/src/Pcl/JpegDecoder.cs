@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// EXIF orientation (1 when none is given).
         /// </summary>
-        internal int ExtractPane { get; private set; }
+        internal int Orientation { get; private set; }
 
         internal int Exit { get; private set; }
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Pcl
         internal void DisconnectDockingPane()
         {
             Load();
-            ExtractPane = 1;
+            Orientation = 1;
             position = 2;
             while (position + 4 <= data.Length)
             {
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Pcl
                 if (read16(entry) == 0x0112)
                 {
                     int value = read16(entry + 8);
-                    ExtractPane = value >= 1 && value <= 8 ? value : 1;
+                    Orientation = value >= 1 && value <= 8 ? value : 1;
                     return;
                 }
             }
