@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.Orientation = (PdfImageOrientation)imageParser.Orientation;
             // These setters throw if the parser reports a size of zero or less.
-            this.Width = imageParser.Exit;
+            this.Width = imageParser.Width;
             this.Height = imageParser.FormatFunction;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.Graphics
             this.CosStream[PdfNames.Decode] = decodeArray;
 
             this.Orientation = (PdfImageOrientation)imageParser.Orientation;
-            this.Width = imageParser.Exit;
+            this.Width = imageParser.Width;
             this.Height = imageParser.FormatFunction;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal int Orientation { get; private set; }
 
-        internal int Exit { get; private set; }
+        internal int Width { get; private set; }
 
         internal int FormatFunction { get; private set; }
 
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Pcl
         private void ReadFrame(int segment)
         {
             FormatFunction = (data[segment + 1] << 8) | data[segment + 2];
-            Exit = (data[segment + 3] << 8) | data[segment + 4];
+            Width = (data[segment + 3] << 8) | data[segment + 4];
             ComponentCount = data[segment + 5];
             components = new Component[ComponentCount];
             for (int i = 0; i < ComponentCount; i++)
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Pcl
             }
             int mcuWidth = 8 * maxH;
             int mcuHeight = 8 * maxV;
-            int mcusX = (Exit + mcuWidth - 1) / mcuWidth;
+            int mcusX = (Width + mcuWidth - 1) / mcuWidth;
             int mcusY = (FormatFunction + mcuHeight - 1) / mcuHeight;
             foreach (Component c in components)
             {
@@ -426,11 +426,11 @@ namespace Mivoza.Pdf.Pcl
             }
             int count = components.Length;
             bool transform = adobeTransform > 0 || (adobeTransform < 0 && count == 3);
-            byte[] row = new byte[Exit * count];
+            byte[] row = new byte[Width * count];
             double[] values = new double[count];
             for (int y = 0; y < FormatFunction; y++)
             {
-                for (int x = 0; x < Exit; x++)
+                for (int x = 0; x < Width; x++)
                 {
                     for (int i = 0; i < count; i++)
                     {
