@@ -905,7 +905,7 @@ namespace Mivoza.Pdf.Graphics
             this.Orientation = (PdfImageOrientation)imageParser.Orientation;
             // These setters throw if the parser reports a size of zero or less.
             this.Width = imageParser.Width;
-            this.Height = imageParser.FormatFunction;
+            this.Height = imageParser.Height;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             // Unlike the JPEG 2000 path, this goes through the ColorSpace property, so both the
@@ -1047,7 +1047,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.Orientation = (PdfImageOrientation)imageParser.Orientation;
             this.Width = imageParser.Width;
-            this.Height = imageParser.FormatFunction;
+            this.Height = imageParser.Height;
             this.CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             switch (imageParser.ComponentCount)

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal int Width { get; private set; }
 
-        internal int FormatFunction { get; private set; }
+        internal int Height { get; private set; }
 
         /// <summary>
         /// Sets whether the decoded image is CMYK whose samples come inverted.
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Pcl
 
         private void ReadFrame(int segment)
         {
-            FormatFunction = (data[segment + 1] << 8) | data[segment + 2];
+            Height = (data[segment + 1] << 8) | data[segment + 2];
             Width = (data[segment + 3] << 8) | data[segment + 4];
             ComponentCount = data[segment + 5];
             components = new Component[ComponentCount];
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Pcl
             int mcuWidth = 8 * maxH;
             int mcuHeight = 8 * maxV;
             int mcusX = (Width + mcuWidth - 1) / mcuWidth;
-            int mcusY = (FormatFunction + mcuHeight - 1) / mcuHeight;
+            int mcusY = (Height + mcuHeight - 1) / mcuHeight;
             foreach (Component c in components)
             {
                 c.Width = mcusX * c.H * 8;
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Pcl
             bool transform = adobeTransform > 0 || (adobeTransform < 0 && count == 3);
             byte[] row = new byte[Width * count];
             double[] values = new double[count];
-            for (int y = 0; y < FormatFunction; y++)
+            for (int y = 0; y < Height; y++)
             {
                 for (int x = 0; x < Width; x++)
                 {
