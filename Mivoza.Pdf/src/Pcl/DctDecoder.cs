@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 
 			var jpegDecoder = new JpegDecoder(input);
-			jpegDecoder.ClearStream(isCmyk);
+			jpegDecoder.SetInvertCmyk(isCmyk);
 			jpegDecoder.BuildServer(output, flag);
 
 		}

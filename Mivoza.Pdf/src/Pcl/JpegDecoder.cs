@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Sets whether the decoded image is CMYK whose samples come inverted.
         /// </summary>
-        internal void ClearStream(bool isCmyk)
+        internal void SetInvertCmyk(bool isCmyk)
         {
             invertCmyk = isCmyk;
         }
