@@ -879,7 +879,7 @@ namespace Mivoza.Pdf.Graphics
             this.CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
             JpegDecoder imageParser = new JpegDecoder(this.CosStream.InternalStream);
-            imageParser.DisconnectDockingPane();
+            imageParser.ReadHeader();
 
             int minDecodeValue = 0;
             int maxDecodeValue = 1;
@@ -1022,7 +1022,7 @@ namespace Mivoza.Pdf.Graphics
             this.CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
             JpegDecoder imageParser = new JpegDecoder(stream);
-            imageParser.DisconnectDockingPane();
+            imageParser.ReadHeader();
 
             // Restore the image start position.
             stream.Position = imageStreamStartPosition;

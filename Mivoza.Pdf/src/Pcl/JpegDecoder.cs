@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Reads the markers up to the start of the image data.
         /// </summary>
-        internal void DisconnectDockingPane()
+        internal void ReadHeader()
         {
             Load();
             Orientation = 1;
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal void BuildServer(PdfStream output, bool flag)
         {
-            DisconnectDockingPane();
+            ReadHeader();
             if (progressive)
             {
                 throw new NotSupportedException("Progressive JPEG data cannot be decoded.");
