@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Pcl
 
 			var jpegDecoder = new JpegDecoder(input);
 			jpegDecoder.SetInvertCmyk(isCmyk);
-			jpegDecoder.BuildServer(output, flag);
+			jpegDecoder.Decode(output, flag);
 
 		}
 	}

@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
         /// Decodes a baseline image into its component samples, interleaved, eight bits each:
         /// YCbCr data gives RGB and YCCK gives CMYK. With flag, CMYK samples are inverted back.
         /// </summary>
-        internal void BuildServer(PdfStream output, bool flag)
+        internal void Decode(PdfStream output, bool flag)
         {
             ReadHeader();
             if (progressive)
