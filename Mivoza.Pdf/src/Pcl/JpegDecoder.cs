@@ -6,8 +6,8 @@ using Mivoza.Pdf.Core;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// JPEG (DCT) images: DisconnectDockingPane reads the header (size, components, Adobe
-    /// marker, EXIF orientation); BuildServer decodes baseline images to component samples.
+    /// JPEG (DCT) images: ReadHeader reads the header (size, components, Adobe
+    /// marker, EXIF orientation); Decode decodes baseline images to component samples.
     /// </summary>
     internal class JpegDecoder
     {
