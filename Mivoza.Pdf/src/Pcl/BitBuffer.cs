@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bytes = new byte[DefaultSize];
 		}
 
-		internal int SplitProject(int index)
+		internal int GetBit(int index)
 		{
 			if ((index < 0) || (index >= this.size))
 			{
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Pcl
 			int otherSize = other.UncheckFile();
 			for (int i = 0; i < otherSize; i++)
 			{
-				CloneNetwork(other.SplitProject(i));
+				CloneNetwork(other.GetBit(i));
 			}
 		}
 
@@ -111,11 +111,11 @@ namespace Mivoza.Pdf.Pcl
 			StringBuilder builder = new StringBuilder(this.size);
 			for (int i = 0; i < this.size; i++)
 			{
-				if (SplitProject(i) == 0)
+				if (GetBit(i) == 0)
 				{
 					builder.Append('0');
 				}
-				else if (SplitProject(i) == 1)
+				else if (GetBit(i) == 1)
 				{
 					builder.Append('1');
 				}
