@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Pcl
 			return ((num >> (7 - (index & 7))) & 1);
 		}
 
-		internal int UncheckFile()
+		internal int GetSize()
 		{
 			return this.size;
 		}
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void FormatFile(BitBuffer other)
 		{
-			int otherSize = other.UncheckFile();
+			int otherSize = other.GetSize();
 			for (int i = 0; i < otherSize; i++)
 			{
 				CloneNetwork(other.GetBit(i));
