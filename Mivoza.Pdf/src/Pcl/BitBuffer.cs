@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
 			return this.size;
 		}
 
-		internal int FindVector()
+		internal int GetSizeInBytes()
 		{
 			// Whole bytes used, rounded up: 9 bits take 2.
 			return ((this.size + 7) >> 3);
