@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 			return ((this.size + 7) >> 3);
 		}
 
-		internal void CloneNetwork(int bit)
+		internal void AppendBit(int bit)
 		{
 			if ((bit != 0) && (bit != 1))
 			{
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Pcl
 				else
 				{
 					int bit = (value >> (num - 1)) & 1;
-					CloneNetwork(bit);
+					AppendBit(bit);
 					num--;
 				}
 			}
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Pcl
 			int otherSize = other.GetSize();
 			for (int i = 0; i < otherSize; i++)
 			{
-				CloneNetwork(other.GetBit(i));
+				AppendBit(other.GetBit(i));
 			}
 		}
 
