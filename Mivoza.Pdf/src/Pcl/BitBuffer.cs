@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Appends the lowest numberOfBits of value, most significant first. Whole bytes are
 		/// written directly while the buffer is byte-aligned.
 		/// </summary>
-		internal void CloneDialog(int value, int numberOfBits)
+		internal void AppendBits(int value, int numberOfBits)
 		{
 			if ((numberOfBits < 0) || (numberOfBits > DefaultSize))
 			{
