@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal void FormatFile(BitBuffer other)
+		internal void AppendBitBuffer(BitBuffer other)
 		{
 			int otherSize = other.GetSize();
 			for (int i = 0; i < otherSize; i++)
