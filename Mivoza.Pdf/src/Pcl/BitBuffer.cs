@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// XORs in place over this buffer's used bytes; other must be at least that long.
 		/// </summary>
-		internal void PublishSymbol(BitBuffer other)
+		internal void Xor(BitBuffer other)
 		{
 			int num2 = (this.size + 7) >> 3;
 			for (int i = 0; i < num2; i++)
