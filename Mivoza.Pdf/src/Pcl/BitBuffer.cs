@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Returns the backing array, which can be longer than FindVector bytes.
 		/// </summary>
-		internal byte[] HideSymbol()
+		internal byte[] GetArray()
 		{
 			return this.bytes;
 		}
