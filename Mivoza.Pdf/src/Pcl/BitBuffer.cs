@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Pcl
 			// 8. Taking the 8 back leaves size pointing at that fresh byte.
 			if (num == 0)
 			{
-				ToggleDirectory(0);
+				AppendByte(0);
 				this.size -= 8;
 			}
 			this.bytes[this.size >> 3] = (byte) (this.bytes[this.size >> 3] | ((byte) (bit << (7 - num))));
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Pcl
 				if (((this.size & 7) == 0) && (num >= 8))
 				{
 					int num2 = (value >> (num - 8)) & 0xff;
-					ToggleDirectory(num2);
+					AppendByte(num2);
 					num -= 8;
 				}
 				else
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Pcl
 			return this.bytes;
 		}
 
-		private void ToggleDirectory(int value)
+		private void AppendByte(int value)
 		{
 			if ((this.size >> 3) == this.bytes.Length)
 			{
