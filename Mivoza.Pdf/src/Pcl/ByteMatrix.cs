@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 			this.height = height;
 		}
 
-		internal int SplitProject()
+		internal int GetHeight()
 		{
 			return height;
 		}
