@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
 			return height;
 		}
 
-		internal int UncheckFile()
+		internal int GetWidth()
 		{
 			return width;
 		}
