@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
 			return width;
 		}
 
-		internal sbyte FindVector(int x, int y)
+		internal sbyte Get(int x, int y)
 		{
 			return this.bytes[y][x];
 		}
