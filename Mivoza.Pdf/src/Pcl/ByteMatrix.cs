@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Returns the live rows; writes through them change this grid.
 		/// </summary>
-		internal sbyte[][] CloneNetwork()
+		internal sbyte[][] GetArray()
 		{
 			return bytes;
 		}
