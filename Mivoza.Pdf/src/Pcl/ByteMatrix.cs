@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
 			this.bytes[y][x] = (sbyte) value;
 		}
 
-		internal void FormatFile(sbyte value)
+		internal void Clear(sbyte value)
 		{
 			for (int i = 0; i < this.height; i++)
 			{
