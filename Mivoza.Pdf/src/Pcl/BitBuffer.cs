@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Pcl
 				throw new ArgumentOutOfRangeException("bit");
 			}
 			int num = this.size & 7;
-			// At a byte boundary, ToggleDirectory appends a zero byte (growing if needed) and adds
+			// At a byte boundary, AppendByte appends a zero byte (growing if needed) and adds
 			// 8. Taking the 8 back leaves size pointing at that fresh byte.
 			if (num == 0)
 			{
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Returns the backing array, which can be longer than FindVector bytes.
+		/// Returns the backing array, which can be longer than GetSizeInBytes bytes.
 		/// </summary>
 		internal byte[] GetArray()
 		{
