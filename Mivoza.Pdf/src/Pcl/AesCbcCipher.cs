@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Sets the direction, the initialisation vector and the key.
         /// </summary>
-        internal void CloneNetwork(bool encrypt, byte[] iv, byte[] key)
+        internal void Init(bool encrypt, byte[] iv, byte[] key)
         {
             this.encrypt = encrypt;
             aes = Aes.Create();

@@ -858,7 +858,7 @@ namespace Mivoza.Pdf.Core.Security
                 System.Buffer.BlockCopy(k, 16, iv, 0, 16);
 
                 AesCbcCipher mode = new AesCbcCipher();
-                mode.CloneNetwork(true, iv, key);
+                mode.Init(true, iv, key);
 
                 for (int j = 0; j < K_LEN; j += 16)
                 {
