@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Processes the 16-byte block at inOffset into output at outOffset.
         /// </summary>
-        internal void PublishSymbol(byte[] input, int inOffset, byte[] output, int outOffset)
+        internal void ProcessBlock(byte[] input, int inOffset, byte[] output, int outOffset)
         {
             byte[] block = new byte[16];
             System.Buffer.BlockCopy(input, inOffset, block, 0, 16);

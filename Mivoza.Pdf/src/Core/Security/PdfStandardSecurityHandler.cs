@@ -862,7 +862,7 @@ namespace Mivoza.Pdf.Core.Security
 
                 for (int j = 0; j < K_LEN; j += 16)
                 {
-                    mode.PublishSymbol(K1, j, E_CACHE, j);
+                    mode.ProcessBlock(K1, j, E_CACHE, j);
                 }
 
                 int index = 0;
