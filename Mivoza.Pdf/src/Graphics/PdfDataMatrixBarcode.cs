@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Graphics
             DataMatrixEncoding dataEncoding = SelectDataEncoding();
             DataMatrixEncodingScheme dataScheme = SelectDataScheme(dataEncoding);
 
-            byte[] encodedData = dataScheme.GenerateConnection(GetData());
+            byte[] encodedData = dataScheme.Encode(GetData());
 
             return encodedData;
         }

@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal virtual byte[] GenerateConnection(byte[] input)
+        internal virtual byte[] Encode(byte[] input)
         {
             return null;
         }
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal override byte[] GenerateConnection(byte[] input)
+        internal override byte[] Encode(byte[] input)
         {
             if (input == null)
             {
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Pcl
             return (byte)(temp - 256);
         }
 
-        internal override byte[] GenerateConnection(byte[] input)
+        internal override byte[] Encode(byte[] input)
         {
             if (input == null)
             {
@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal override byte[] GenerateConnection(byte[] input)
+        internal override byte[] Encode(byte[] input)
         {
             if (input == null)
             {
