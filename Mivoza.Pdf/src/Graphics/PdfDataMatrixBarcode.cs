@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
 
             DataMatrixModulePlacement convertor = new DataMatrixModulePlacement();
 
-            int[] interiorMapping = convertor.FormatFile(parameterSet.ReducePage, parameterSet.IncreaseEmulator);
+            int[] interiorMapping = convertor.PlaceModules(parameterSet.ReducePage, parameterSet.IncreaseEmulator);
 
             convertor = null;
 

@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Pcl
             this.PlaceModule(1, this.numColumns - 1, symbol, 8);
         }
 
-        internal int[] FormatFile(int numRows, int numColumns)
+        internal int[] PlaceModules(int numRows, int numColumns)
         {
             this.numRows = numRows;
             this.numColumns = numColumns;
