@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // CloneDialog modules plus the top and bottom quiet zones, all scaled by
                 // xDimension.
-                actualHeight = parameterSet.CloneDialog * xDimension + (TopQuietZone + BottomQuietZone) * xDimension;
+                actualHeight = parameterSet.Rows * xDimension + (TopQuietZone + BottomQuietZone) * xDimension;
             }
 
             return actualHeight;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Set only for the 144 by 144 row. Its table row lists 1558 against 10 × 156 =
                 // 1560, so the last two blocks hold one codeword fewer.
-                bool hrFlags = (parameterSet.CloneDialog == 144) && (parameterSet.FormatFile == 144);
+                bool hrFlags = (parameterSet.Rows == 144) && (parameterSet.FormatFile == 144);
 
                 byte[][] blocks = new byte[parameterSet.ProcessPciture][];
                 byte[][] blockEccs = new byte[parameterSet.ProcessPciture][];

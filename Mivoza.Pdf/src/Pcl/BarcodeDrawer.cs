@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Pcl
             this.errorBlockSize = errorBlockSize;
         }
 
-        internal int CloneDialog
+        internal int Rows
         {
             get { return this.rows; }
         }
