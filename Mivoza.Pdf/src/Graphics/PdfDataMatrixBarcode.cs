@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // FormatFile modules plus the left and right quiet zones, all scaled by
                 // xDimension.
-                actualWidth = parameterSet.FormatFile * xDimension + (LeftQuietZone + RightQuietZone) * xDimension;
+                actualWidth = parameterSet.Columns * xDimension + (LeftQuietZone + RightQuietZone) * xDimension;
             }
 
             return actualWidth;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Set only for the 144 by 144 row. Its table row lists 1558 against 10 × 156 =
                 // 1560, so the last two blocks hold one codeword fewer.
-                bool hrFlags = (parameterSet.Rows == 144) && (parameterSet.FormatFile == 144);
+                bool hrFlags = (parameterSet.Rows == 144) && (parameterSet.Columns == 144);
 
                 byte[][] blocks = new byte[parameterSet.ProcessPciture][];
                 byte[][] blockEccs = new byte[parameterSet.ProcessPciture][];

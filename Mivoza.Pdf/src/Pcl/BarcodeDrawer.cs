@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.rows; }
         }
 
-        internal int FormatFile
+        internal int Columns
         {
             get { return this.columns; }
         }
