@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Each region gets two extra modules, one for each pair of opposite finder edges.
             double regionWidth = (parameterSet.HideSymbol + 2) * actualHorizontalDocumentScale;
-            double regionHeight = (parameterSet.PublishSymbol + 2) * actualVerticalDocumentScale;
+            double regionHeight = (parameterSet.RegionRows + 2) * actualVerticalDocumentScale;
 
 
             for (int r = 0; r < parameterSet.SplitAssistant; r++)
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics
                         }
                     }
 
-                    for (int i = 0; i < parameterSet.PublishSymbol; i++)
+                    for (int i = 0; i < parameterSet.RegionRows; i++)
                     {
                         if (i % 2 == 1)
                         {
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Graphics
                         // Adds two modules for each region boundary crossed, stepping over the
                         // finder edges in between.
                         modLeft += ((double)(c / parameterSet.HideSymbol) * 2.0 * actualHorizontalDocumentScale);
-                        modTop += ((double)(r / parameterSet.PublishSymbol) * 2.0 * actualVerticalDocumentScale);
+                        modTop += ((double)(r / parameterSet.RegionRows) * 2.0 * actualVerticalDocumentScale);
 
                         if (index == 1)
                         {

@@ -490,7 +490,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.columns; }
         }
 
-        internal int PublishSymbol
+        internal int RegionRows
         {
             // Region height is the row count minus two border modules per region, divided by the
             // number of regions.
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal int ReducePage
         {
-            get { return this.PublishSymbol * this.verticalRegions; }
+            get { return this.RegionRows * this.verticalRegions; }
         }
 
         internal int IncreaseEmulator
