@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.Graphics
             actualTop += this.TopQuietZone * this.xDimension;
 
             // Each region gets two extra modules, one for each pair of opposite finder edges.
-            double regionWidth = (parameterSet.HideSymbol + 2) * actualHorizontalDocumentScale;
+            double regionWidth = (parameterSet.RegionColumns + 2) * actualHorizontalDocumentScale;
             double regionHeight = (parameterSet.RegionRows + 2) * actualVerticalDocumentScale;
 
 
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Graphics
                     base.drawer.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight), actualHorizontalDocumentScale, regionHeight, this.barColor);
                     base.drawer.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight) + regionHeight - actualVerticalDocumentScale, regionWidth, actualVerticalDocumentScale, this.barColor);
 
-                    for (int i = 0; i < parameterSet.HideSymbol; i++)
+                    for (int i = 0; i < parameterSet.RegionColumns; i++)
                     {
                         // Odd positions are dark along the top row and the right column, which
                         // gives the alternating edges.
@@ -504,7 +504,7 @@ namespace Mivoza.Pdf.Graphics
 
                         // Adds two modules for each region boundary crossed, stepping over the
                         // finder edges in between.
-                        modLeft += ((double)(c / parameterSet.HideSymbol) * 2.0 * actualHorizontalDocumentScale);
+                        modLeft += ((double)(c / parameterSet.RegionColumns) * 2.0 * actualHorizontalDocumentScale);
                         modTop += ((double)(r / parameterSet.RegionRows) * 2.0 * actualVerticalDocumentScale);
 
                         if (index == 1)

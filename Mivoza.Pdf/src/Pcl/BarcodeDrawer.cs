@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.Pcl
             get { return (this.rows - 2 * this.verticalRegions) / this.verticalRegions; }
         }
 
-        internal int HideSymbol
+        internal int RegionColumns
         {
             get { return (this.columns - 2 * this.horizontalRegions) / this.horizontalRegions; }
         }
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal int IncreaseEmulator
         {
-            get { return this.HideSymbol * this.horizontalRegions; }
+            get { return this.RegionColumns * this.horizontalRegions; }
         }
 
         internal int RemoveContext
