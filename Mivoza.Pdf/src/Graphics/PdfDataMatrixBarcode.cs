@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int r = 0; r < parameterSet.SplitAssistant; r++)
             {
-                for (int c = 0; c < parameterSet.ToggleDirectory; c++)
+                for (int c = 0; c < parameterSet.HorizontalRegions; c++)
                 {
                     // A solid left column and a solid bottom row for every region.
                     base.drawer.FillRectangle(actualLeft + (c * regionWidth), actualTop + (r * regionHeight), actualHorizontalDocumentScale, regionHeight, this.barColor);

@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Pcl
             get { return (this.columns - 2 * this.horizontalRegions) / this.horizontalRegions; }
         }
 
-        internal int ToggleDirectory
+        internal int HorizontalRegions
         {
             get { return this.horizontalRegions; }
         }
