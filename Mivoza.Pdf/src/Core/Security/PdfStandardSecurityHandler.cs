@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Core.Security
         private byte[] encryptionKey;
         private int objectKeyLength;
         private byte[] userPasswordData;
-        internal ProjectContext md5;
+        internal Md5Digest md5;
 
         public PdfStandardSecurityHandler()
         {
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Core.Security
 
         internal virtual void ComputeKeys(byte[] ownerKeyData)
         {
-            md5 = new ProjectContext();
+            md5 = new Md5Digest();
             PadPasswords();
             ComputeOwnerKey(ownerKeyData);
             ComputeEncryptionKey();
@@ -762,7 +762,7 @@ namespace Mivoza.Pdf.Core.Security
 
             // Algorithm 13 Authenticating the recommended user password (revision 2-4)
 
-            md5 = new ProjectContext();
+            md5 = new Md5Digest();
 
             PadPasswords();
 

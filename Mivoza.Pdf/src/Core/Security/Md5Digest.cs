@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Core.Security
     /// <summary>
     /// MD5 digest used by the standard security handler to derive keys.
     /// </summary>
-    internal class ProjectContext
+    internal class Md5Digest
     {
         /// <summary>
         /// The MD5 digest of the data.
