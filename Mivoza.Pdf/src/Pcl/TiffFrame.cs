@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
 			return imageStream;
 		}
 
-		private PdfCosStream CreateImageStream(TiffCompression compression, int predictor, TiffPhotometricInterpretation photometric, bool option)
+		private PdfCosStream CreateImageStream(TiffCompression compression, int predictor, TiffPhotometricInterpretation photometric, bool disposeSource)
 		{
 			PdfCosStream imageDictionary = null;
 			if (!m_IsMaskFrame)
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else
 			{
-				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, m_ExtraSamples != null ? false : option);
+				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, m_ExtraSamples != null ? false : disposeSource);
 				maskImageStream.logLength += new StreamDataWriter(DecodeImage);
 				imageDictionary = maskImageStream;
 			}
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Pcl
 				PdfCosStream maskImageDict = null;
 				if (m_IsMaskFrame)
 				{
-					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, option);
+					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, disposeSource);
 					maskImageStream.logLength += new StreamDataWriter(DecodeAlphaMask);
 					maskImageDict = maskImageStream;
 				}
