@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream, int frameIndex, bool disposeStream)
         {
             tiffFile = new TiffFile();
-            // The extra arguments passed here differ from PdfTiffImage, which calls OpenPath with
+            // The extra arguments passed here differ from PdfTiffImage, which calls Load with
             // the stream alone.
             tiffFile.Load(stream, 0L, false, true);
             // The frame count is captured once at load time and is not refreshed afterwards.
