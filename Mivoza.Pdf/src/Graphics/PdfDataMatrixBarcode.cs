@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Graphics
             double regionHeight = (parameterSet.RegionRows + 2) * actualVerticalDocumentScale;
 
 
-            for (int r = 0; r < parameterSet.SplitAssistant; r++)
+            for (int r = 0; r < parameterSet.VerticalRegions; r++)
             {
                 for (int c = 0; c < parameterSet.HorizontalRegions; c++)
                 {

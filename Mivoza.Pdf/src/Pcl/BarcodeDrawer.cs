@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.horizontalRegions; }
         }
 
-        internal int SplitAssistant
+        internal int VerticalRegions
         {
             get { return this.verticalRegions; }
         }
