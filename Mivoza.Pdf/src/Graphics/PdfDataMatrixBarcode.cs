@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
 
             DataMatrixModulePlacement convertor = new DataMatrixModulePlacement();
 
-            int[] interiorMapping = convertor.PlaceModules(parameterSet.ReducePage, parameterSet.IncreaseEmulator);
+            int[] interiorMapping = convertor.PlaceModules(parameterSet.MappingRows, parameterSet.IncreaseEmulator);
 
             convertor = null;
 
@@ -489,7 +489,7 @@ namespace Mivoza.Pdf.Graphics
             actualLeft = left + (this.LeftQuietZone * this.xDimension) + actualHorizontalDocumentScale;
             actualTop = base.top + (this.TopQuietZone * this.xDimension) + actualVerticalDocumentScale;
 
-            for (int r = 0; r < parameterSet.ReducePage; r++)
+            for (int r = 0; r < parameterSet.MappingRows; r++)
             {
                 for (int c = 0; c < parameterSet.IncreaseEmulator; c++)
                 {

@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.verticalRegions; }
         }
 
-        internal int ReducePage
+        internal int MappingRows
         {
             get { return this.RegionRows * this.verticalRegions; }
         }
