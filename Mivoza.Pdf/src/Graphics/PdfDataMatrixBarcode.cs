@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
 
             DataMatrixModulePlacement convertor = new DataMatrixModulePlacement();
 
-            int[] interiorMapping = convertor.PlaceModules(parameterSet.MappingRows, parameterSet.IncreaseEmulator);
+            int[] interiorMapping = convertor.PlaceModules(parameterSet.MappingRows, parameterSet.MappingColumns);
 
             convertor = null;
 
@@ -491,9 +491,9 @@ namespace Mivoza.Pdf.Graphics
 
             for (int r = 0; r < parameterSet.MappingRows; r++)
             {
-                for (int c = 0; c < parameterSet.IncreaseEmulator; c++)
+                for (int c = 0; c < parameterSet.MappingColumns; c++)
                 {
-                    int index = interiorMapping[(r * parameterSet.IncreaseEmulator) + c];
+                    int index = interiorMapping[(r * parameterSet.MappingColumns) + c];
 
                     // In interiorMapping, 0 is a light module and 1 is a fixed dark module. Any
                     // other value is (codeword + 1) × 10 + bit.

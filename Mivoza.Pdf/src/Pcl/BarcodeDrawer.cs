@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.RegionRows * this.verticalRegions; }
         }
 
-        internal int IncreaseEmulator
+        internal int MappingColumns
         {
             get { return this.RegionColumns * this.horizontalRegions; }
         }
