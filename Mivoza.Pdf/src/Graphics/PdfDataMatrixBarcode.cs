@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Graphics
                 selectedParameterSet = parameterSets[(int)barcodeSize];
 
                 // A fixed size that is too small yields null rather than a larger size.
-                if (data.Length > selectedParameterSet.RemoveContext)
+                if (data.Length > selectedParameterSet.DataCodewords)
                 {
                     selectedParameterSet = null;
                 }
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Graphics
                 for (int i = 0; i < parameterSets.Length; i++)
                 {
                     // Picks the first set whose RemoveContext can hold the encoded length.
-                    if (data.Length <= parameterSets[i].RemoveContext)
+                    if (data.Length <= parameterSets[i].DataCodewords)
                     {
                         selectedParameterSet = parameterSets[i];
                         break;
@@ -305,9 +305,9 @@ namespace Mivoza.Pdf.Graphics
             byte[] completedData = data;
 
             // Data that already fills RemoveContext is returned unchanged, as the same array.
-            if (data.Length < parameterSet.RemoveContext)
+            if (data.Length < parameterSet.DataCodewords)
             {
-                completedData = new byte[parameterSet.RemoveContext];
+                completedData = new byte[parameterSet.DataCodewords];
 
                 Array.Copy(data, 0, completedData, 0, data.Length);
 

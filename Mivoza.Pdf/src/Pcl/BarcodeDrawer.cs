@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.RegionColumns * this.horizontalRegions; }
         }
 
-        internal int RemoveContext
+        internal int DataCodewords
         {
             get { return this.dataCodewords; }
         }
