@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (parameterSet.ProcessPciture == 1)
             {
-                byte[] errorCorrectionCodewords = ReedSolomonEncoder.PrintDevice(completedData, parameterSet.AllocateConfig, 256, PrimitivePolynomial);
+                byte[] errorCorrectionCodewords = ReedSolomonEncoder.PrintDevice(completedData, parameterSet.ErrorCodewords, 256, PrimitivePolynomial);
 
                 resultData = new byte[completedData.Length + errorCorrectionCodewords.Length - 1];
 
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Graphics
                 int blockCount = parameterSet.CloseQueue;
                 // Error-correction codewords per block. AllocateConfig is assumed to divide evenly
                 // by the block count.
-                int blockSize = parameterSet.AllocateConfig / parameterSet.ProcessPciture;
+                int blockSize = parameterSet.ErrorCodewords / parameterSet.ProcessPciture;
 
                 for (int i = 0; i < parameterSet.ProcessPciture; i++)
                 {
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Graphics
                     blockEccs[i] = ReedSolomonEncoder.PrintDevice(blocks[i], dataLength, blockSize, 256, PrimitivePolynomial);
                 }
 
-                byte[] errorCorrectionCodewords = new byte[parameterSet.AllocateConfig];
+                byte[] errorCorrectionCodewords = new byte[parameterSet.ErrorCodewords];
 
                 // Interleaves the error-correction codewords the same way: codeword i of block j
                 // lands at i × blocks + j.

@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.dataCodewords; }
         }
 
-        internal int AllocateConfig
+        internal int ErrorCodewords
         {
             get { return this.errorCodewords; }
         }
