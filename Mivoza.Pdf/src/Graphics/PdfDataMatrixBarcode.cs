@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Graphics
 
             byte[] completedData = AddPadCodewords(data, parameterSet);
 
-            if (parameterSet.ProcessPciture == 1)
+            if (parameterSet.DataBlockSize == 1)
             {
                 byte[] errorCorrectionCodewords = ReedSolomonEncoder.PrintDevice(completedData, parameterSet.ErrorCodewords, 256, PrimitivePolynomial);
 
@@ -352,15 +352,15 @@ namespace Mivoza.Pdf.Graphics
                 // 1560, so the last two blocks hold one codeword fewer.
                 bool hrFlags = (parameterSet.Rows == 144) && (parameterSet.Columns == 144);
 
-                byte[][] blocks = new byte[parameterSet.ProcessPciture][];
-                byte[][] blockEccs = new byte[parameterSet.ProcessPciture][];
+                byte[][] blocks = new byte[parameterSet.DataBlockSize][];
+                byte[][] blockEccs = new byte[parameterSet.DataBlockSize][];
 
                 int blockCount = parameterSet.CloseQueue;
                 // Error-correction codewords per block. AllocateConfig is assumed to divide evenly
                 // by the block count.
-                int blockSize = parameterSet.ErrorCodewords / parameterSet.ProcessPciture;
+                int blockSize = parameterSet.ErrorCodewords / parameterSet.DataBlockSize;
 
-                for (int i = 0; i < parameterSet.ProcessPciture; i++)
+                for (int i = 0; i < parameterSet.DataBlockSize; i++)
                 {
                     blocks[i] = new byte[blockCount];
                 }
@@ -369,9 +369,9 @@ namespace Mivoza.Pdf.Graphics
                 // With two blocks, even codewords go to block 0 and odd ones to block 1.
                 for (int i = 0; i < blockCount; i++)
                 {
-                    for (int j = 0; j < parameterSet.ProcessPciture; j++)
+                    for (int j = 0; j < parameterSet.DataBlockSize; j++)
                     {
-                        int index2 = (i * parameterSet.ProcessPciture) + j;
+                        int index2 = (i * parameterSet.DataBlockSize) + j;
                         // For 144 by 144, indexes 1558 and 1559 fall past the data, so the last
                         // slot of blocks 8 and 9 stays zero.
                         if (index2 < completedData.Length)
@@ -381,10 +381,10 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
 
-                for (int i = 0; i < parameterSet.ProcessPciture; i++)
+                for (int i = 0; i < parameterSet.DataBlockSize; i++)
                 {
                     int dataLength = blocks[i].Length;
-                    if (hrFlags && (i >= (parameterSet.ProcessPciture - 2)))
+                    if (hrFlags && (i >= (parameterSet.DataBlockSize - 2)))
                     {
                         dataLength--;
                     }
@@ -397,9 +397,9 @@ namespace Mivoza.Pdf.Graphics
                 // lands at i × blocks + j.
                 for (int i = 0; i < blockSize; i++)
                 {
-                    for (int j = 0; j < parameterSet.ProcessPciture; j++)
+                    for (int j = 0; j < parameterSet.DataBlockSize; j++)
                     {
-                        int index = (i * parameterSet.ProcessPciture) + j;
+                        int index = (i * parameterSet.DataBlockSize) + j;
                         errorCorrectionCodewords[index] = blockEccs[j][i];
                     }
                 }

@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.errorCodewords; }
         }
 
-        internal int ProcessPciture
+        internal int DataBlockSize
         {
             get { return this.dataBlockSize; }
         }
