@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Graphics
                 byte[][] blocks = new byte[parameterSet.DataBlockSize][];
                 byte[][] blockEccs = new byte[parameterSet.DataBlockSize][];
 
-                int blockCount = parameterSet.CloseQueue;
+                int blockCount = parameterSet.ErrorBlockSize;
                 // Error-correction codewords per block. AllocateConfig is assumed to divide evenly
                 // by the block count.
                 int blockSize = parameterSet.ErrorCodewords / parameterSet.DataBlockSize;

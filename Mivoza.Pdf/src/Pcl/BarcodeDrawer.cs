@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Pcl
             get { return this.dataBlockSize; }
         }
 
-        internal int CloseQueue
+        internal int ErrorBlockSize
         {
             get { return this.errorBlockSize; }
         }
