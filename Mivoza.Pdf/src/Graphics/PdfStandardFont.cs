@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics
         byte[] encoded = PdfWinAnsiEncoding.Instance.Encode(ch.ToString());
         // Only the first byte of the encoded character is used as the column index, so a character
         // that encodes to several bytes is measured by its first byte alone.
-        return StandardFontMetrics.logLength[(int)fontFace][(int)encoded[0]];
+        return StandardFontMetrics.Widths[(int)fontFace][(int)encoded[0]];
       }
 
       return pclFont.EstimateCharWidth(ch);

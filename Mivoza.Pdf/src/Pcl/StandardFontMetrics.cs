@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Widths of the 256 codes of each face, in thousandths of the font size.
         /// </summary>
-        internal static double[][] logLength
+        internal static double[][] Widths
         {
             get
             {
