@@ -1015,7 +1015,7 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDeferredStream encodedResourceStream = new PdfCosDeferredStream(stream, disposeStream);
             // The handler writes the image data out at write time rather than holding it in
             // memory.
-            encodedResourceStream.logLength += this.WriteImageData;
+            encodedResourceStream.DataWriters += this.WriteImageData;
             this.CosStream = encodedResourceStream;
 
             this.CosStream[PdfNames.Subtype] = PdfNames.Image;

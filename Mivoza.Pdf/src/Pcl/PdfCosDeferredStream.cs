@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
 
         private readonly bool disposeSource;
 
-        internal StreamDataWriter logLength;
+        internal StreamDataWriter DataWriters;
 
         internal PdfCosDeferredStream(Stream source, bool disposeSource)
         {
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal override void WriteTo(SaveContext writer, long objectNumber)
         {
-            if (logLength == null)
+            if (DataWriters == null)
             {
                 base.WriteTo(writer, objectNumber);
                 return;
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
             WriteWithoutHeader(writer, SaveObjectNumber);
             PdfTokenWriter.WriteText(writer.Output, "\nstream\r\n");
             source.Position = start;
-            logLength(source, writer, length);
+            DataWriters(source, writer, length);
             PdfTokenWriter.WriteText(writer.Output, "\r\nendstream\nendobj\r\n");
             if (disposeSource)
             {

@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Pcl
 			else
 			{
 				PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, m_ExtraSamples != null ? false : disposeSource);
-				maskImageStream.logLength += new StreamDataWriter(DecodeImage);
+				maskImageStream.DataWriters += new StreamDataWriter(DecodeImage);
 				imageDictionary = maskImageStream;
 			}
 
@@ -703,7 +703,7 @@ namespace Mivoza.Pdf.Pcl
 				if (m_IsMaskFrame)
 				{
 					PdfCosDeferredStream maskImageStream = new PdfCosDeferredStream(m_FileStream.BaseStream, disposeSource);
-					maskImageStream.logLength += new StreamDataWriter(DecodeAlphaMask);
+					maskImageStream.DataWriters += new StreamDataWriter(DecodeAlphaMask);
 					maskImageDict = maskImageStream;
 				}
 				else
