@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// Stream object whose data stays in the caller's stream until the file is written; the
-    /// logLength handlers then copy it into the file.
+    /// DataWriters handlers then copy it into the file.
     /// </summary>
     internal class PdfCosDeferredStream : PdfCosStream
     {
