@@ -1035,7 +1035,7 @@ namespace Mivoza.Pdf.Pcl
                             this.stream.Seek(-1, SeekOrigin.Current);
 
                             count                    = ReadName(buffer);
-                            // AttachPane matches the bytes against fixed keywords. Any other word,
+                            // MatchKeyword matches the bytes against fixed keywords. Any other word,
                             // including an empty one, is given the captionHeader kind.
                             tokenType                = MatchKeyword(buffer, count);
 
