@@ -2682,7 +2682,7 @@ namespace Mivoza.Pdf.Graphics
                     curBlock = (PdfFormattedTextBlock)blockCollection[index];
 
                     // Justified lines use the stretched width, except on a paragraph's last line
-                    // and on lines marked by HideSymbol.
+                    // and on lines marked by EndsWithLineBreak.
                     double blockAdvanceWidth = (textInfo[i].Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && !textInfo[i].IsLastLine && !textInfo[i].EndsWithLineBreak) ? curBlock.RenderWidth : curBlock.Width;
 
                     // The larger of the two values is held back from the advance and added after
