@@ -439,7 +439,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// A simple TrueType font goes through GeneratePartition and the IncreaseEmulator encoding.
+        /// A simple TrueType font goes through GeneratePartition and the PdfWinAnsiEncoding.Instance encoding.
         /// With a font file, each char becomes two big-endian glyph bytes. Otherwise the font's own
         /// encoding is used.
         /// </summary>
