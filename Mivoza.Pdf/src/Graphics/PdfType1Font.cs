@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
 
         /// <summary>
         /// Always writes 256 widths for codes 0 to 255. Codes with no metrics width get
-        /// CleanMenuItem, which the AFM parser sets to the space width.
+        /// MissingWidth, which the AFM parser sets to the space width.
         /// </summary>
         private PdfCosDictionaryContainer CreateFontDictionary(Pcl.Type1FontMetrics metrics, Stream fontStream)
         {
