@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Pcl
 
 		internal static Dictionary<string, int> syncObjectCollection;
 
-		internal static Dictionary<string, int> filterCache;
+		internal static Dictionary<string, int> operatorCodes;
 
 		internal static Dictionary<string, int> windowAndnamesMap;
 

@@ -32,9 +32,9 @@ namespace Mivoza.Pdf.PdfFunctions
 					if ((text = key) != null)
 					{
 						int opcode;
-						if (ViewSettings.filterCache == null)
+						if (ViewSettings.operatorCodes == null)
 						{
-							ViewSettings.filterCache = new Dictionary<string, int>(43)
+							ViewSettings.operatorCodes = new Dictionary<string, int>(43)
 							{
 								{
 									"abs",
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.PdfFunctions
 								}
 							};
 						}
-						if (ViewSettings.filterCache.TryGetValue(text, out opcode))
+						if (ViewSettings.operatorCodes.TryGetValue(text, out opcode))
 						{
 							switch (opcode)
 							{
