@@ -51,19 +51,19 @@ internal Mivoza.Pdf.Core.Cos.PdfCosArray ParseArray(byte[] buffer, long objectNu
 int firstNumber = 0;
 int secondNumber = 0;
 int pendingNumbers = 0;
-ContentTokenType methodToken;
+ContentTokenType tokenType;
 int symbol;
 Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray = new Mivoza.Pdf.Core.Cos.PdfCosArray();
 while (true)
 {
 // A negative symbol count ends parsing, and every level then returns null so a truncated array is
 // never handed back partly built.
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 {
 return null;
 }
-switch (methodToken)
+switch (tokenType)
 {
 case ContentTokenType.optionsMap:
 case ContentTokenType.namesMap:
@@ -84,13 +84,13 @@ break;
 }
 // A third integer shifts the window: the oldest held number is committed and the second becomes
 // the first, so "1 2 3 0 R" yields 1, 2 and a reference to object 3, generation 0.
-if (methodToken == ContentTokenType.optionsMap && pendingNumbers == 2)
+if (tokenType == ContentTokenType.optionsMap && pendingNumbers == 2)
 {
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber));
 firstNumber = secondNumber;
 --pendingNumbers;
 }
-switch (methodToken)
+switch (tokenType)
 {
 case ContentTokenType.childCategory:
 case ContentTokenType.valuesHeader:
