@@ -196,7 +196,7 @@ return new Mivoza.Pdf.Core.Cos.PdfCosDictionary(dictionary);
 /// </summary>
 internal System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> ParseDictionaryEntries(byte[] buffer, long objectNumber, int generation)
 {
-ContentTokenType methodToken;
+ContentTokenType tokenType;
 string key = null;
 Mivoza.Pdf.Core.Cos.PdfCosObject item;
 int symbol;
@@ -206,7 +206,7 @@ bool reparse = true;
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = new System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject>();
 while (true)
 {
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 {
 return null;
@@ -217,26 +217,26 @@ reparse = true;
 while (reparse)
 {
 reparse = false;
-if (methodToken == ContentTokenType.captionPosition)
+if (tokenType == ContentTokenType.captionPosition)
 {
 return dictionary;
 }
 // A two-byte "ID" keyword (bytes 73, 68) also ends the dictionary, as in an inline image header.
-if (methodToken == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
+if (tokenType == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
 {
 return dictionary;
 }
-if (methodToken != ContentTokenType.outputHeader)
+if (tokenType != ContentTokenType.outputHeader)
 {
 return null;
 }
 key = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 {
 return null;
 }
-switch (methodToken)
+switch (tokenType)
 {
 case ContentTokenType.nextNames:
 item = this.ParseArray(buffer, objectNumber, generation);
@@ -286,29 +286,29 @@ item = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
 case ContentTokenType.optionsMap:
 firstNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 {
 return null;
 }
 // A number followed by a terminator or name is a plain value; it is stored under the current key,
 // and that lookahead token is parsed again.
-if (methodToken == ContentTokenType.captionPosition || methodToken == ContentTokenType.outputHeader || (methodToken == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
+if (tokenType == ContentTokenType.captionPosition || tokenType == ContentTokenType.outputHeader || (tokenType == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
 {
 Mivoza.Pdf.Core.Cos.PdfCosName numberName = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + key);
 dictionary[numberName] = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber);
 reparse = true;
 continue;
 }
-if (methodToken == ContentTokenType.optionsMap)
+if (tokenType == ContentTokenType.optionsMap)
 {
 secondNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 {
 return null;
 }
-if (methodToken == ContentTokenType.namesMap)
+if (tokenType == ContentTokenType.namesMap)
 {
 item = new PdfCosReference((int)firstNumber, (int)secondNumber);
 break;
