@@ -337,12 +337,12 @@ item = null;
 /// </summary>
 internal Mivoza.Pdf.Core.Cos.PdfCosObject ParseObject(byte[] buffer, int objectNumber)
 {
-ContentTokenType methodToken;
-int symbol = lexer.ReadToken(buffer, out methodToken);
+ContentTokenType tokenType;
+int symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
-switch (methodToken)
+switch (tokenType)
 {
 case ContentTokenType.nextNames:
 pdfCosObject = this.ParseArray(buffer, 0L, 0);
