@@ -393,30 +393,30 @@ Mivoza.Pdf.Core.Cos.PdfCosObject obj = null;
 long objectNumber = 0L;
 int generation = 0;
 long dataOffset = 0L;
-ContentTokenType methodToken;
+ContentTokenType tokenType;
 Mivoza.Pdf.Core.PdfBlockStream streamData = null;
-int symbol = lexer.ReadToken(buffer, out methodToken);
+int symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (methodToken != ContentTokenType.optionsMap)
+if (tokenType != ContentTokenType.optionsMap)
 return null;
 objectNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (methodToken != ContentTokenType.optionsMap)
+if (tokenType != ContentTokenType.optionsMap)
 return null;
 generation = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (methodToken != ContentTokenType.valuesHeader)
+if (tokenType != ContentTokenType.valuesHeader)
 return null;
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 bool tokenRead = false;
-switch (methodToken)
+switch (tokenType)
 {
 case ContentTokenType.nextNames:
 obj = this.ParseArray(buffer, objectNumber, generation);
@@ -460,24 +460,24 @@ obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
 case ContentTokenType.optionsMap:
 int firstValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 // A number followed directly by the stream keyword or the end-object token is a plain number; that
 // token has then already been read.
-if (methodToken == ContentTokenType.currentName || methodToken == ContentTokenType.reasonHeader)
+if (tokenType == ContentTokenType.currentName || tokenType == ContentTokenType.reasonHeader)
 {
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstValue);
 tokenRead = true;
 break;
 }
-if (methodToken == ContentTokenType.optionsMap)
+if (tokenType == ContentTokenType.optionsMap)
 {
 int secondValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (methodToken == ContentTokenType.namesMap)
+if (tokenType == ContentTokenType.namesMap)
 {
 obj = new PdfCosReference(firstValue, secondValue);
 break;
@@ -493,11 +493,11 @@ return null;
 }
 if (!tokenRead)
 {
-symbol = lexer.ReadToken(buffer, out methodToken);
+symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 }
-if (methodToken == ContentTokenType.currentName)
+if (tokenType == ContentTokenType.currentName)
 {
 // After the stream keyword, spaces are skipped and a CR LF pair is consumed, so the data offset
 // points at the first data byte. A bare CR, once consumed, is not put back.
@@ -515,7 +515,7 @@ if (length >= 0)
 streamData = ReadStreamData(length, (int)objectNumber, generation, securityHandler, buffer);
 }
 }
-else if (methodToken == ContentTokenType.reasonHeader)
+else if (tokenType == ContentTokenType.reasonHeader)
 dataOffset = 0L;
 if (obj.Type == Mivoza.Pdf.Core.Cos.PdfCosObjectType.Dictionary)
 {
