@@ -716,10 +716,10 @@ namespace Mivoza.Pdf.Pcl
                 state.CTM.Multiply(formMatrix);
             }
 
-            ContentRedactionRewriter provider = new ContentRedactionRewriter(state);
+            ContentRedactionRewriter formRewriter = new ContentRedactionRewriter(state);
             // The child gets its own copy of the path, so sibling forms do not see each other.
-            provider.formStack.AddRange(formStack);
-            provider.formStack.Add(form);
+            formRewriter.formStack.AddRange(formStack);
+            formRewriter.formStack.Add(form);
 
             // Areas, types and partial flags are copied in the same order; the three lists are
             // read by matching index.
@@ -728,15 +728,15 @@ namespace Mivoza.Pdf.Pcl
             formContext.RedactTypes.AddRange(redactContext.RedactTypes);
             formContext.PartialFlags.AddRange(redactContext.PartialFlags);
 
-            provider.Context = formContext;
-            provider.OutputStream = new PdfBlockStream();
-            provider.ParseContent(form.DecodedStream, true, true);
+            formRewriter.Context = formContext;
+            formRewriter.OutputStream = new PdfBlockStream();
+            formRewriter.ParseContent(form.DecodedStream, true, true);
 
-            provider.OutputStream.Position = 0;
+            formRewriter.OutputStream.Position = 0;
             form[PdfNames.Filter] = (PdfCosObject)PdfNames.FlateDecode;
             form[PdfNames.DecodeParms] = null;
             // The rewritten content is Flate-encoded, matching the Filter set above.
-            form.InternalStream = StreamFilters.FlateEncode(provider.OutputStream);
+            form.InternalStream = StreamFilters.FlateEncode(formRewriter.OutputStream);
         }
     }
 }
