@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
         internal int CodeLength;
 
         /// <summary>
-        /// Previous code (-1 after a table reset).
+        /// Code being decoded (-1 when none).
         /// </summary>
         internal int Code;
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
         internal int NextCode;
 
         /// <summary>
-        /// Code being decoded (-1 when none).
+        /// Previous code (-1 after a table reset).
         /// </summary>
         internal int PreviousCode;
 
