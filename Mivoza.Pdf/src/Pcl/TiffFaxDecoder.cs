@@ -51,8 +51,8 @@ namespace Mivoza.Pdf.Pcl
 		private Int32 inputLength;
 		private byte[] input;
 		/// <summary>
-		/// The parameter names shadow the constants of the same names inside this constructor, so
-		/// the body reads the arguments, not the constant values.
+		/// Keeps the compression, the image size, the strips and their fill order for the decode
+		/// methods.
 		/// </summary>
 		internal TiffFaxDecoder(TiffCompression compression, Int32 width, Int32 height, Int32 rowsPerStrip, List<byte[]> strips, Int32 fillOrder)
 			: base()
