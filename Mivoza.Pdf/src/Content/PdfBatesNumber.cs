@@ -161,9 +161,9 @@ namespace Mivoza.Pdf.Content
                 var i = 0;
                 var firstIndex = -1;
                 var pendingCount = 0;
-                // Runs of consecutive streams whose PrintSymbol is false are merged into one
+                // Runs of consecutive streams whose IsWrittenByLibrary is false are merged into one
                 // buffer, and each run is rewritten as one compressed stream when the next stream
-                // with PrintSymbol set, or the end of the array, is reached.
+                // with IsWrittenByLibrary set, or the end of the array, is reached.
                 do
                 {
                     var stream = contents[i] as PdfCosStream;

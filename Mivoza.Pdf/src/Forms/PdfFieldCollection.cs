@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Forms
         protected override void InsertItem(int index, PdfField newItem)
         {
             // Fields can be added by public means only to a page collection; the document
-            // collection is filled through UncheckFile.
+            // collection is filled through SubscribeField.
             if (this.page == null)
             {
                 throw new ArgumentException("A form field can be added only to the Fields collection of a PdfPage.");

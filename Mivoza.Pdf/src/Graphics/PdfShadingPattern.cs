@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (shading != null)
                 {
-                    // The object placed in the dictionary comes from UncheckFile on the shading.
+                    // The object placed in the dictionary comes from CosDictionary on the shading.
                     patternDictionary[PdfNames.Shading] = shading.CosDictionary;
                 }
                 else

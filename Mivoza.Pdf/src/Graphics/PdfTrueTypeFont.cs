@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Graphics
             if (descriptor != null) 
             {
                 // The leading "/" of the font name is dropped, and the result is passed through
-                // UncheckFile before the metrics are built.
+                // UnescapeName before the metrics are built.
                 string metricsFontName = descriptor.GetStringValue("/FontName", "/").Substring(1);
                 metricsFontName = PdfSyntaxHelper.UnescapeName(metricsFontName);
 

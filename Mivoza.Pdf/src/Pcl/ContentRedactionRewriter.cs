@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Pcl
                             // from their code.
                             for (Int32 keptIndex = nextStart; keptIndex < rangeStart; keptIndex++)
                             {
-                                // Codes are written big-endian over UncheckFile bytes; e.g. code
+                                // Codes are written big-endian over CidCount bytes; e.g. code
                                 // 0x0102 in 2 bytes gives 0x01, 0x02.
                                 Int32 shift = (glyphs[keptIndex].CidCount - 1) * 8;
                                 for (Int32 byteIndex = 0; byteIndex < glyphs[keptIndex].CidCount; byteIndex++)

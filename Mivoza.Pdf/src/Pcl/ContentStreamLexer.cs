@@ -1021,7 +1021,7 @@ namespace Mivoza.Pdf.Pcl
                     case 0x38: // 8
                     case 0x39: // 9
                         {
-                            // The first byte is pushed back so that FindVector sees the sign, the
+                            // The first byte is pushed back so that ReadNumber sees the sign, the
                             // digit or the '.'.
                             this.stream.Seek(-1, SeekOrigin.Current);
                             count                    = ReadNumber(buffer, out tokenType);

@@ -293,8 +293,8 @@ namespace Mivoza.Pdf.Redaction
 					PdfCosStream contentStream = contents != null ? contents[index] as PdfCosStream : singleContent;
 					if(contentStream != null)
 					{
-						// Streams without PrintSymbol are gathered into one buffer and parsed
-						// together when the next stream with PrintSymbol appears or the last
+						// Streams without IsWrittenByLibrary are gathered into one buffer and parsed
+						// together when the next stream with IsWrittenByLibrary appears or the last
 						// stream is reached.
 						if(!contentStream.IsWrittenByLibrary && contents != null && index < contents.Length - 1)
 						{
@@ -308,9 +308,9 @@ namespace Mivoza.Pdf.Redaction
 						}
 						else
 						{
-							// A stream with PrintSymbol, or the last stream, that follows a gathered
+							// A stream with IsWrittenByLibrary, or the last stream, that follows a gathered
 							// run flushes the merged buffer. The last stream joins the run unless it
-							// has PrintSymbol; a stream with PrintSymbol stays in the array, as the
+							// has IsWrittenByLibrary; a stream with IsWrittenByLibrary stays in the array, as the
 							// page graphics still draw into it, and is parsed on its own below.
 							bool joinsRun = false;
 							if(mergedStream.Position > 0)
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Redaction
 								}
 								mergedStream.Position = 0;
 								rewriter.OutputStream = new PdfBlockStream();
-								// The parsed result is written to CheckCondition, which is
+								// The parsed result is written to OutputStream, which is
 								// replaced by a new buffer before every parse so that output from
 								// earlier runs is not carried over.
 								rewriter.ParseContent(mergedStream, true, true);
