@@ -27,13 +27,13 @@ namespace Mivoza.Pdf.Pcl
 			this.width = width;
 			this.height = height;
 			// Words per row rounded up: a width of 33 needs 2.
-			int num = width >> 5;
+			int wordsPerRow = width >> 5;
 			if ((width & 0x1F) > 0)
 			{
-				num++;
+				wordsPerRow++;
 			}
-			this.rowSize = num;
-			this.bits = new int[num * height];
+			this.rowSize = wordsPerRow;
+			this.bits = new int[wordsPerRow * height];
 		}
 
 		internal bool Get(int x, int y)
