@@ -76,18 +76,18 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new ArgumentException("Height and Width must greater than 1");
 			}
-			int num = left + width;
-			int num2 = top + height;
-			if ((num2 > this.height) || (num > this.width))
+			int right = left + width;
+			int bottom = top + height;
+			if ((bottom > this.height) || (right > this.width))
 			{
 				throw new ArgumentException("Region does not fit the matrix");
 			}
-			for (int i = top; i < num2; i++)
+			for (int i = top; i < bottom; i++)
 			{
-				int num3 = i * this.rowSize;
-				for (int j = left; j < num; j++)
+				int rowOffset = i * this.rowSize;
+				for (int j = left; j < right; j++)
 				{
-					this.bits[num3 + (j >> 5)] |= 1 << (j & 0x1F);
+					this.bits[rowOffset + (j >> 5)] |= 1 << (j & 0x1F);
 				}
 			}
 		}
