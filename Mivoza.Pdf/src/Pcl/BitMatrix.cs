@@ -100,12 +100,12 @@ namespace Mivoza.Pdf.Pcl
 			{
 				row = new BitArray(this.width);
 			}
-			int num = y * this.rowSize;
+			int rowOffset = y * this.rowSize;
 			for (int i = 0; i < this.rowSize; i++)
 			{
 				// Copies whole words, so any bits past the width in the last word come along as
 				// well.
-				row.SetBulk(i << 5, this.bits[num + i]);
+				row.SetBulk(i << 5, this.bits[rowOffset + i]);
 			}
 			return row;
 		}
