@@ -72,27 +72,27 @@ namespace Mivoza.Pdf.Pcl
 				return true;
 			}
 			end--;
-			int num = start >> 5;
-			int num4 = end >> 5;
-			for (int num2 = num; num2 <= num4; num2++)
+			int firstWord = start >> 5;
+			int lastWord = end >> 5;
+			for (int word = firstWord; word <= lastWord; word++)
 			{
-				int num3 = (num2 > num) ? 0 : (start & 0x1F);
-				int num5 = (num2 < num4) ? 0x1F : (end & 0x1F);
-				int num6;
-				if ((num3 == 0) && (num5 == 0x1F))
+				int firstBit = (word > firstWord) ? 0 : (start & 0x1F);
+				int lastBit = (word < lastWord) ? 0x1F : (end & 0x1F);
+				int mask;
+				if ((firstBit == 0) && (lastBit == 0x1F))
 				{
 					// A full word is compared using the all-ones mask -1.
-					num6 = -1;
+					mask = -1;
 				}
 				else
 				{
-					num6 = 0;
-					for (int i = num3; i <= num5; i++)
+					mask = 0;
+					for (int i = firstBit; i <= lastBit; i++)
 					{
-						num6 |= 1 << i;
+						mask |= 1 << i;
 					}
 				}
-				if ((this.bits[num2] & num6) != (value ? num6 : 0))
+				if ((this.bits[word] & mask) != (value ? mask : 0))
 				{
 					return false;
 				}
