@@ -110,16 +110,16 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal void Reverse()
 		{
-			int[] numArray = new int[bits.Length];
+			int[] reversedBits = new int[bits.Length];
 			int size = this.size;
 			for (int i = 0; i < size; i++)
 			{
 				if (Get(size - i - 1))
 				{
-					numArray[i >> 5] |= 1 << (i & 0x1F);
+					reversedBits[i >> 5] |= 1 << (i & 0x1F);
 				}
 			}
-			bits = numArray;
+			bits = reversedBits;
 		}
 
 		private static int[] MakeArray(int size)
