@@ -125,12 +125,12 @@ namespace Mivoza.Pdf.Pcl
 		private static int[] MakeArray(int size)
 		{
 			// Rounds up to whole words, so 33 bits need 2 ints.
-			int index = size >> 5;
+			int wordCount = size >> 5;
 			if ((size & 0x1F) > 0)
 			{
-				index++;
+				wordCount++;
 			}
-			return new int[index];
+			return new int[wordCount];
 		}
 
 		public string OpenPath()
