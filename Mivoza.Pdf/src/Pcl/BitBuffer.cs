@@ -24,8 +24,8 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new IndexOutOfRangeException("index");
 			}
-			int num = this.bytes[index >> 3] & 0xff;
-			return ((num >> (7 - (index & 7))) & 1);
+			int byteValue = this.bytes[index >> 3] & 0xff;
+			return ((byteValue >> (7 - (index & 7))) & 1);
 		}
 
 		internal int GetSize()
