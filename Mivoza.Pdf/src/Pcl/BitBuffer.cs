@@ -45,15 +45,15 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new ArgumentOutOfRangeException("bit");
 			}
-			int num = this.size & 7;
+			int bitOffset = this.size & 7;
 			// At a byte boundary, AppendByte appends a zero byte (growing if needed) and adds
 			// 8. Taking the 8 back leaves size pointing at that fresh byte.
-			if (num == 0)
+			if (bitOffset == 0)
 			{
 				AppendByte(0);
 				this.size -= 8;
 			}
-			this.bytes[this.size >> 3] = (byte) (this.bytes[this.size >> 3] | ((byte) (bit << (7 - num))));
+			this.bytes[this.size >> 3] = (byte) (this.bytes[this.size >> 3] | ((byte) (bit << (7 - bitOffset))));
 			this.size++;
 		}
 
