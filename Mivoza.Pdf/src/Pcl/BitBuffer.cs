@@ -67,20 +67,20 @@ namespace Mivoza.Pdf.Pcl
 			{
 				throw new ArgumentOutOfRangeException("numberOfBits");
 			}
-			int num = numberOfBits;
-			while (num > 0)
+			int bitsLeft = numberOfBits;
+			while (bitsLeft > 0)
 			{
-				if (((this.size & 7) == 0) && (num >= 8))
+				if (((this.size & 7) == 0) && (bitsLeft >= 8))
 				{
-					int num2 = (value >> (num - 8)) & 0xff;
-					AppendByte(num2);
-					num -= 8;
+					int byteValue = (value >> (bitsLeft - 8)) & 0xff;
+					AppendByte(byteValue);
+					bitsLeft -= 8;
 				}
 				else
 				{
-					int bit = (value >> (num - 1)) & 1;
+					int bit = (value >> (bitsLeft - 1)) & 1;
 					AppendBit(bit);
-					num--;
+					bitsLeft--;
 				}
 			}
 		}
