@@ -99,8 +99,8 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		internal void Xor(BitBuffer other)
 		{
-			int num2 = (this.size + 7) >> 3;
-			for (int i = 0; i < num2; i++)
+			int byteCount = (this.size + 7) >> 3;
+			for (int i = 0; i < byteCount; i++)
 			{
 				this.bytes[i] = (byte) (this.bytes[i] ^ other.bytes[i]);
 			}
