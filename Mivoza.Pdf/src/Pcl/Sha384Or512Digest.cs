@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class Sha384Or512Digest : DigestAlgorithm
 	{
-		protected int logLength;
+		protected int bitLength;
 		private byte[] wordBuffer;
 		private int wordBufferOffset;
 		private long byteCountLow;
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Pcl
 		private ulong[] words = new ulong[80];
 		internal Sha384Or512Digest(int bitLength)
 		{
-			this.logLength = bitLength;
+			this.bitLength = bitLength;
 			this.wordBuffer = new byte[8];
 			Reset();
 		}
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			// The digest is 48 bytes for 384 and 64 bytes for 512. There is no reset here first;
 			// reset happens at the end of UpdateActivity.
-			byte[] digest = new byte[this.logLength / 8];
+			byte[] digest = new byte[this.bitLength / 8];
 			UpdateBytes(input, offset, length);
 			DoFinal(digest, 0);
 			return digest;
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Pcl
 			this.wordBufferOffset = 0;
 			Array.Clear(this.wordBuffer, 0, this.wordBuffer.Length);
 			// The initial state differs between 384 and 512. The compression step is shared.
-			if (this.logLength == 384)
+			if (this.bitLength == 384)
 			{
 				this.h0 = 14680500436340154072uL;
 				this.h1 = 7105036623409894663uL;
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Pcl
 				this.h6 = 15784041429090275239uL;
 				this.h7 = 5167115440072839076uL;
 			}
-			if (this.logLength == 512)
+			if (this.bitLength == 512)
 			{
 				this.h0 = 7640891576956012808uL;
 				this.h1 = 13503953896175478587uL;
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Pcl
 			this.WriteUInt64(this.h4, output, offset + 32);
 			this.WriteUInt64(this.h5, output, offset + 40);
 			// SHA-384 truncates the output to the first six state words.
-			if (this.logLength == 512)
+			if (this.bitLength == 512)
 			{
 				this.WriteUInt64(this.h6, output, offset + 48);
 				this.WriteUInt64(this.h7, output, offset + 56);
