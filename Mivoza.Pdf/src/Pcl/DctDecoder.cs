@@ -65,12 +65,12 @@ namespace Mivoza.Pdf.Pcl
 			return isCMYK;
 		}
 
-		internal void Decode(Stream input, PdfStream output, bool flag)
+		internal void Decode(Stream input, PdfStream output, bool invertAdobeCmyk)
 		{
 
 			var jpegDecoder = new JpegDecoder(input);
 			jpegDecoder.SetInvertCmyk(isCmyk);
-			jpegDecoder.Decode(output, flag);
+			jpegDecoder.Decode(output, invertAdobeCmyk);
 
 		}
 	}
