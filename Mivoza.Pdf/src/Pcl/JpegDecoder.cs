@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
         /// Decodes a baseline image into its component samples, interleaved, eight bits each:
         /// YCbCr data gives RGB and YCCK gives CMYK. With flag, CMYK samples are inverted back.
         /// </summary>
-        internal void Decode(PdfStream output, bool flag)
+        internal void Decode(PdfStream output, bool invertAdobeCmyk)
         {
             ReadHeader();
             if (progressive)
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
             }
             position += 2 + length;
             DecodeScan(scan);
-            WriteSamples(output, flag);
+            WriteSamples(output, invertAdobeCmyk);
         }
 
         private void Load()
