@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        private void WriteSamples(PdfStream output, bool flag)
+        private void WriteSamples(PdfStream output, bool invertAdobeCmyk)
         {
             int maxH = 1;
             int maxV = 1;
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
                     for (int i = 0; i < count; i++)
                     {
                         double value = Math.Max(0, Math.Min(255, Math.Round(values[i])));
-                        if (count == 4 && (flag || invertCmyk) && HasAdobeMarker)
+                        if (count == 4 && (invertAdobeCmyk || invertCmyk) && HasAdobeMarker)
                         {
                             value = 255 - value;
                         }
