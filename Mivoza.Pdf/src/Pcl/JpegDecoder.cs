@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// Decodes a baseline image into its component samples, interleaved, eight bits each:
-        /// YCbCr data gives RGB and YCCK gives CMYK. With flag, CMYK samples are inverted back.
+        /// YCbCr data gives RGB and YCCK gives CMYK. With invertAdobeCmyk, CMYK samples are inverted back.
         /// </summary>
         internal void Decode(PdfStream output, bool invertAdobeCmyk)
         {
