@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (parameterSet != null)
             {
-                // FormatFile modules plus the left and right quiet zones, all scaled by
+                // Columns modules plus the left and right quiet zones, all scaled by
                 // xDimension.
                 actualWidth = parameterSet.Columns * xDimension + (LeftQuietZone + RightQuietZone) * xDimension;
             }
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (parameterSet != null)
             {
-                // CloneDialog modules plus the top and bottom quiet zones, all scaled by
+                // Rows modules plus the top and bottom quiet zones, all scaled by
                 // xDimension.
                 actualHeight = parameterSet.Rows * xDimension + (TopQuietZone + BottomQuietZone) * xDimension;
             }
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 for (int i = 0; i < parameterSets.Length; i++)
                 {
-                    // Picks the first set whose RemoveContext can hold the encoded length.
+                    // Picks the first set whose DataCodewords can hold the encoded length.
                     if (data.Length <= parameterSets[i].DataCodewords)
                     {
                         selectedParameterSet = parameterSets[i];
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Graphics
         {
             byte[] completedData = data;
 
-            // Data that already fills RemoveContext is returned unchanged, as the same array.
+            // Data that already fills DataCodewords is returned unchanged, as the same array.
             if (data.Length < parameterSet.DataCodewords)
             {
                 completedData = new byte[parameterSet.DataCodewords];
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Graphics
                 byte[][] blockEccs = new byte[parameterSet.DataBlockSize][];
 
                 int blockCount = parameterSet.ErrorBlockSize;
-                // Error-correction codewords per block. AllocateConfig is assumed to divide evenly
+                // Error-correction codewords per block. ErrorCodewords is assumed to divide evenly
                 // by the block count.
                 int blockSize = parameterSet.ErrorCodewords / parameterSet.DataBlockSize;
 
