@@ -100,9 +100,9 @@ namespace Mivoza.Pdf.Pcl
         | AttributeTargets.Property
         | AttributeTargets.Struct,
         AllowMultiple = true, Inherited = false)]
-    public class Partition : System.Attribute
+    public class ObfuscationAttribute : System.Attribute
     {
-        public Partition() { }
+        public ObfuscationAttribute() { }
 
         private bool _applyToMembers = true;
         private bool _exclude = true;
