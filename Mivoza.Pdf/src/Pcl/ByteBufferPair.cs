@@ -1,11 +1,11 @@
 namespace Mivoza.Pdf.Pcl
 {
-	internal sealed class StubType
+	internal sealed class ByteBufferPair
 	{
 		private ByteBuffer first;
 		private ByteBuffer second;
 
-		internal StubType(ByteBuffer first, ByteBuffer second)
+		internal ByteBufferPair(ByteBuffer first, ByteBuffer second)
 		{
 			this.first = first;
 			this.second = second;
