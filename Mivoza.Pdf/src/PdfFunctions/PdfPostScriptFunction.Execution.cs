@@ -32,9 +32,9 @@ namespace Mivoza.Pdf.PdfFunctions
 					if ((text = key) != null)
 					{
 						int opcode;
-						if (ViewSettings.operatorCodes == null)
+						if (PostScriptOperatorTables.operatorCodes == null)
 						{
-							ViewSettings.operatorCodes = new Dictionary<string, int>(43)
+							PostScriptOperatorTables.operatorCodes = new Dictionary<string, int>(43)
 							{
 								{
 									"abs",
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.PdfFunctions
 								}
 							};
 						}
-						if (ViewSettings.operatorCodes.TryGetValue(text, out opcode))
+						if (PostScriptOperatorTables.operatorCodes.TryGetValue(text, out opcode))
 						{
 							switch (opcode)
 							{

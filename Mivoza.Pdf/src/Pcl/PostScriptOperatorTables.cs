@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
 	/// These static dictionaries start out null, so each one must be assigned before any lookup or
 	/// it throws NullReferenceException.
 	/// </summary>
-	internal class ViewSettings
+	internal class PostScriptOperatorTables
 	{
 		internal static Dictionary<string, int> currentName;
 
