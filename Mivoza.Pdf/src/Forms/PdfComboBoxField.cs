@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.SetFieldFlags != long.MaxValue)
             {
-                // This branch also reads SplitAssistant, not ReducePage.
+                // This branch also reads FieldFlags, not SetFieldFlags.
                 this.Editable = ((settings.FieldFlags & 262144L) == 262144L);
                 this.Sort = ((settings.FieldFlags & 524288L) == 524288L);
                 this.EnableSpellCheck = !((settings.FieldFlags & 4194304L) == 4194304L);
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Forms
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                // Here the flags are set to the opposite of the SplitAssistant bits.
+                // Here the flags are set to the opposite of the FieldFlags bits.
                 this.Editable = !((settings.FieldFlags & 262144L) == 262144L);
                 this.Sort = !((settings.FieldFlags & 524288L) == 524288L);
                 this.EnableSpellCheck = ((settings.FieldFlags & 4194304L) == 4194304L);

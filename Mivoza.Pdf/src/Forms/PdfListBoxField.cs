@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.SetFieldFlags != long.MaxValue)
             {
-                // This branch also reads SplitAssistant rather than ReducePage.
+                // This branch also reads FieldFlags rather than SetFieldFlags.
                 this.Sort = (settings.FieldFlags & 0x80000) == 0x80000;
                 this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) == 0x4000000;
             }

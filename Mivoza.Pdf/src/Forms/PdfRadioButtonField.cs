@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Forms
 
 			base.ApplyFieldSettings(settings);
 
-			// SplitAssistant takes priority; long.MaxValue means the setting is absent.
+			// FieldFlags takes priority; long.MaxValue means the setting is absent.
 			if (settings.FieldFlags != long.MaxValue)
 			{
 				this.NoToggleToOff = (settings.FieldFlags & 1 << 14) == 1 << 14;
@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Forms
 				if (settings.ClearFieldFlags != long.MaxValue)
 				{
 					// Unlike the two checks above, this one sets NoToggleToOff when bit 15 is
-					// clear, and because it runs last it overrides the ReducePage result.
+					// clear, and because it runs last it overrides the SetFieldFlags result.
 					this.NoToggleToOff = (settings.ClearFieldFlags & 1 << 14) != 1 << 14;
 				}
 			}

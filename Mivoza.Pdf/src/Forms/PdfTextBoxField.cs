@@ -364,8 +364,8 @@ namespace Mivoza.Pdf.Forms
 
             base.ApplyFieldSettings(settings);
 
-            // long.MaxValue means the setting is absent. When SplitAssistant is present its flags
-            // win and the method returns early; ReducePage is consulted only otherwise.
+            // long.MaxValue means the setting is absent. When FieldFlags is present its flags
+            // win and the method returns early; SetFieldFlags is consulted only otherwise.
             if (settings.FieldFlags != long.MaxValue)
             {
                 this.Multiline = (settings.FieldFlags & 0x1000L) == 0x1000L;
@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Forms
                 this.Comb = (settings.SetFieldFlags & 0x1000000L) == 0x1000000L;
             }
 
-            // This branch checks CosFieldDictionary but reads its bits from SplitAssistant, with the
+            // This branch checks ClearFieldFlags but reads its bits from FieldFlags, with the
             // opposite sense to the branches above.
             if (settings.ClearFieldFlags != long.MaxValue)
             {
