@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 				if (whitePointArray != null)
 				{
 					// Returns null when no WhitePoint entry is present; ConvertToRgb and
-					// IncreaseEmulator index the result without a check.
+					// ConvertToBaseColor index the result without a check.
 					whitePoint = whitePointArray.ToDoubleArray();
 				}
 

@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
       {
         measure = value;
 
-        // The dictionary receives the CloneDialog object, while the getter returns the wrapper
+        // The dictionary receives the CosDictionary object, while the getter returns the wrapper
         // that was assigned. Assigning null writes null into the Measure entry.
         if (measure != null)
         {

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // This must run before LoadFontMetrics, which reads the descriptor back from
-            // ConnectDrive.
+            // FontDictionary.
             FontDictionary = CreateFontDictionary(xfont, embed ? fontStream : null);
             encoding = Pcl.PdfWinAnsiEncoding.Instance;
             LoadFontMetrics();

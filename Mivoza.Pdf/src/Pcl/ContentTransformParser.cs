@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Pcl {
                 if (objectOperands.Count > 0) {
                     resourceName = objectOperands[0] as PdfCosName;
                     // This assumes the parser context is a PdfContentStreamContainer, which
-                    // CloneDialog sets up.
+                    // TransformContent sets up.
                     PdfContentStreamContainer container = base.context as PdfContentStreamContainer;
                     colorSpaceObject = container.GetColorSpaceResource(resourceName);
                     if (colorSpaceObject == null) {
