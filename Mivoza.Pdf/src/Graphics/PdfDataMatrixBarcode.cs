@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Graphics
     public class PdfDataMatrixBarcode : Pdf2DBarcode
     {
         /// <summary>
-        /// Fixed value handed to ReedSolomonEncoder.PrintDevice with field size 256 for every
+        /// Fixed value handed to ReedSolomonEncoder.ComputeErrorCorrection with field size 256 for every
         /// error-correction call in this class.
         /// </summary>
         private const int PrimitivePolynomial = 301;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (parameterSet.DataBlockSize == 1)
             {
-                byte[] errorCorrectionCodewords = ReedSolomonEncoder.PrintDevice(completedData, parameterSet.ErrorCodewords, 256, PrimitivePolynomial);
+                byte[] errorCorrectionCodewords = ReedSolomonEncoder.ComputeErrorCorrection(completedData, parameterSet.ErrorCodewords, 256, PrimitivePolynomial);
 
                 resultData = new byte[completedData.Length + errorCorrectionCodewords.Length - 1];
 
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         dataLength--;
                     }
-                    blockEccs[i] = ReedSolomonEncoder.PrintDevice(blocks[i], dataLength, blockSize, 256, PrimitivePolynomial);
+                    blockEccs[i] = ReedSolomonEncoder.ComputeErrorCorrection(blocks[i], dataLength, blockSize, 256, PrimitivePolynomial);
                 }
 
                 byte[] errorCorrectionCodewords = new byte[parameterSet.ErrorCodewords];

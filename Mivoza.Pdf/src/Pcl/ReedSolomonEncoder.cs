@@ -26,9 +26,9 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Uses every element of data. The overload below can stop after a prefix.
         /// </summary>
-        public static byte[] PrintDevice(byte[] data, int eccCount, int fieldSize, int primitive)
+        public static byte[] ComputeErrorCorrection(byte[] data, int eccCount, int fieldSize, int primitive)
         {
-            return PrintDevice(data, data.Length, eccCount, fieldSize, primitive);
+            return ComputeErrorCorrection(data, data.Length, eccCount, fieldSize, primitive);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
         /// must include its top bit, so that the XOR brings every value back below fieldSize.
         /// Otherwise the log table index goes out of range.
         /// </summary>
-        public static byte[] PrintDevice(byte[] data, int dataLength, int eccCount, int fieldSize, int primitive)
+        public static byte[] ComputeErrorCorrection(byte[] data, int dataLength, int eccCount, int fieldSize, int primitive)
         {
             int i;
             int j;
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Same computation as the byte overload, for fields wider than 8 bits.
         /// </summary>
-        public static short[] PrintDevice(short[] data, int dataLength, int eccCount, int fieldSize, int primitive)
+        public static short[] ComputeErrorCorrection(short[] data, int dataLength, int eccCount, int fieldSize, int primitive)
         {
             int i;
             int j;
