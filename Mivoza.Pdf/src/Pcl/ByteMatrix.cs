@@ -45,12 +45,12 @@ namespace Mivoza.Pdf.Pcl
 			return bytes;
 		}
 
-		internal void CloneDialog(int x, int y, sbyte value)
+		internal void Set(int x, int y, sbyte value)
 		{
 			this.bytes[y][x] = value;
 		}
 
-		internal void CloneDialog(int x, int y, int value)
+		internal void Set(int x, int y, int value)
 		{
 			this.bytes[y][x] = (sbyte) value;
 		}
