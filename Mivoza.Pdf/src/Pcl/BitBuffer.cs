@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		public string AttachPane()
+		public string ToBitString()
 		{
 			StringBuilder builder = new StringBuilder(this.size);
 			for (int i = 0; i < this.size; i++)
