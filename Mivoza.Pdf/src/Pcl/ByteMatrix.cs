@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		public string AttachPane()
+		public string ToText()
 		{
 			StringBuilder builder = new StringBuilder(((2 * this.width) * this.height) + 2);
 			for (int i = 0; i < this.height; i++)
