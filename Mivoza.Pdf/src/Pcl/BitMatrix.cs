@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Pcl
 			return width;
 		}
 
-		public string SplitProject()
+		public string ToText()
 		{
 			StringBuilder builder = new StringBuilder(height * (width + 1));
 			for (int i = 0; i < height; i++)
