@@ -141,27 +141,27 @@ namespace Mivoza.Pdf.Content
                 {
                     // Either token kind ends the loop. Operands read after the last operator are
                     // left in the lists.
-                    case ContentTokenType.syncObjectEnabled:
-                    case ContentTokenType.dataCollection:
+                    case ContentTokenType.EndStream:
+                    case ContentTokenType.EndOfInput:
                         done = true;
                         break;
-                    case ContentTokenType.nextNames:
+                    case ContentTokenType.ArrayStart:
                         currentOperand = objectParser.ParseArray(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
-                    case ContentTokenType.currentVersion:
+                    case ContentTokenType.DictionaryStart:
 
                         currentOperand = objectParser.ParseDictionary(workBuffer, 0, 0);
                         _objectOperands.Add(currentOperand);
                         break;
-                    case ContentTokenType.outputHeader:
+                    case ContentTokenType.Name:
 
                         // A leading slash is added so the name matches the form used by PdfNames,
                         // for example "/F1".
                         currentOperand = PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(workBuffer, 0, data));
                         _objectOperands.Add(currentOperand);
                         break;
-                    case ContentTokenType.optionsMap:
+                    case ContentTokenType.Integer:
                         // Example: with 64 numbers already stored, 64 + 1 >= 65 and the 65th
                         // number is rejected.
                         if ((int)_doubleOperands[0] + 1 >= _doubleOperands.Length)
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Content
                         _doubleOperands[0]++;
                         _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.ParseNumber(workBuffer, 0, data);
                         break;
-                    case ContentTokenType.currentWrapper:
+                    case ContentTokenType.Real:
                         if ((int)_doubleOperands[0] + 1 >= _doubleOperands.Length)
                         {
                             throw new PdfInvalidPageContentException("Too many operands in page content stream.");
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Content
                         _doubleOperands[0]++;
                         _doubleOperands[(int)_doubleOperands[0]] = PdfValueConverter.ParseNumber(workBuffer, 0, data);
                         break;
-                    case ContentTokenType.idID:
+                    case ContentTokenType.String:
                         // The bytes are copied into a new array so the string does not change when
                         // the buffer is reused.
                         byte[] binaryValue = new byte[data];
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Content
                         ((currentOperand as PdfCosString)).BinaryValue = binaryValue;
                         _objectOperands.Add(currentOperand);
                         break;
-                    case ContentTokenType.captionHeader:
+                    case ContentTokenType.Operator:
                         // The span runs from the end of the previous operator to the end of this
                         // one, so it covers this operator's operands as well.
                         operatorStartIndex = operatorEndIndex;

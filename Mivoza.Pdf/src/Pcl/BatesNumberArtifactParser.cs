@@ -59,30 +59,30 @@ namespace Mivoza.Pdf.Pcl
 
                 switch (token)
                 {
-                    case ContentTokenType.nextNames:
+                    case ContentTokenType.ArrayStart:
                         operands.Add(parser.ParseArray(buffer, 0L, 0));
                         continue;
-                    case ContentTokenType.currentVersion:
+                    case ContentTokenType.DictionaryStart:
                         Dictionary<PdfCosName, PdfCosObject> entries = parser.ParseDictionaryEntries(buffer, 0L, 0);
                         operands.Add(entries != null ? new PdfCosDictionary(entries) : null);
                         continue;
-                    case ContentTokenType.outputHeader:
+                    case ContentTokenType.Name:
                         operands.Add(new PdfCosName("/" + Encoding.ASCII.GetString(buffer, 0, count)));
                         continue;
-                    case ContentTokenType.optionsMap:
-                    case ContentTokenType.currentWrapper:
+                    case ContentTokenType.Integer:
+                    case ContentTokenType.Real:
                         operands.Add(new PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, count)));
                         continue;
-                    case ContentTokenType.idID:
+                    case ContentTokenType.String:
                         operands.Add(new PdfCosString(PdfValueConverter.BytesToText(buffer, 0, count)));
                         continue;
-                    case ContentTokenType.rootName:
-                    case ContentTokenType.nameInitialized:
-                    case ContentTokenType.rootOptions:
+                    case ContentTokenType.True:
+                    case ContentTokenType.False:
+                    case ContentTokenType.Null:
                         operands.Add(null);
                         continue;
-                    case ContentTokenType.dataCollection:
-                    case ContentTokenType.logLength:
+                    case ContentTokenType.EndOfInput:
+                    case ContentTokenType.Invalid:
                         if (count == 0)
                         {
                             continue;

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 5 && buffer[0] == 0x66 && buffer[1] == 0x61 && buffer[2] == 0x6C && buffer[3] == 0x73 && buffer[4] == 0x65)
                             {
-                                return ContentTokenType.nameInitialized;
+                                return ContentTokenType.False;
                             }
                             break;
                         }
@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 6 && buffer[0] == 0x65 && buffer[1] == 0x6E && buffer[2] == 0x64 && buffer[3] == 0x6F && buffer[4] == 0x62 && buffer[5] == 0x6A)
                             {
-                                return ContentTokenType.reasonHeader;
+                                return ContentTokenType.EndObj;
                             }
                             else if (length == 9 && buffer[0] == 0x65 && buffer[1] == 0x6E && buffer[2] == 0x64 && buffer[3] == 0x73 && buffer[4] == 0x74 && buffer[5] == 0x72 && buffer[6] == 0x65 && buffer[7] == 0x61 && buffer[8] == 0x6D)
                             {
-                                return ContentTokenType.syncObjectEnabled;
+                                return ContentTokenType.EndStream;
                             }
                             break;
                         }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 1 && buffer[0] == 0x52)
                             {
-                                return ContentTokenType.namesMap;
+                                return ContentTokenType.Reference;
                             }
                             break;
                         }
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x74 && buffer[1] == 0x72 && buffer[2] == 0x75 && buffer[3] == 0x65)
                             {
-                                return ContentTokenType.rootName;
+                                return ContentTokenType.True;
                             }
                             else if (length == 7 && buffer[0] == 0x74 && buffer[1] == 0x72 && buffer[2] == 0x61 && buffer[3] == 0x69 && buffer[4] == 0x6C && buffer[5] == 0x65 && buffer[6] == 0x72)
                             {
-                                return ContentTokenType.childCategory;
+                                return ContentTokenType.Trailer;
                             }
                             break;
                         }
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x6E && buffer[1] == 0x75 && buffer[2] == 0x6C && buffer[3] == 0x6C)
                             {
-                                return ContentTokenType.rootOptions;
+                                return ContentTokenType.Null;
                             }
                             break;
                         }
@@ -114,11 +114,11 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 6 && buffer[0] == 0x73 && buffer[1] == 0x74 && buffer[2] == 0x72 && buffer[3] == 0x65 && buffer[4] == 0x61 && buffer[5] == 0x6D)
                             {
-                                return ContentTokenType.currentName;
+                                return ContentTokenType.Stream;
                             }
                             else if (length == 9 && buffer[0] == 0x73 && buffer[1] == 0x74 && buffer[2] == 0x61 && buffer[3] == 0x72 && buffer[4] == 0x74 && buffer[5] == 0x78 && buffer[6] == 0x72 && buffer[7] == 0x65 && buffer[8] == 0x66)
                             {
-                                return ContentTokenType.versionToken;
+                                return ContentTokenType.StartXref;
                             }
                             break;
                         }
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 3 && buffer[0] == 0x6F && buffer[1] == 0x62 && buffer[2] == 0x6A)
                             {
-                                return ContentTokenType.valuesHeader;
+                                return ContentTokenType.Obj;
                             }
                             break;
                         }
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (length == 4 && buffer[0] == 0x78 && buffer[1] == 0x72 && buffer[2] == 0x65 && buffer[3] == 0x66)
                             {
-                                return ContentTokenType.log;
+                                return ContentTokenType.Xref;
                             }
                             break;
                         }
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                 }
             }
-            return ContentTokenType.captionHeader;
+            return ContentTokenType.Operator;
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Pcl
             //
             int current     = this.stream.ReadByte();
 
-            tokenType       = ContentTokenType.optionsMap;
+            tokenType       = ContentTokenType.Integer;
 
             switch (current)
             {
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         buffer[count++]        = (byte)(current);
 
-                        tokenType               = ContentTokenType.currentWrapper;
+                        tokenType               = ContentTokenType.Real;
                         hasDecimalPoint         = true;
 
                         break;
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Pcl
                                 // The '.' ends the integer loop and hands over to the fractional
                                 // loop. A second '.' is therefore never accepted.
                                 buffer[count++]        = (byte)current;
-                                tokenType               = ContentTokenType.currentWrapper;
+                                tokenType               = ContentTokenType.Real;
                                 hasDecimalPoint         = true;
                                 done                    = true;
 
@@ -886,7 +886,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // End of stream is reported as the dataCollection kind with zero
                             // length.
-                            tokenType   = ContentTokenType.dataCollection;
+                            tokenType   = ContentTokenType.EndOfInput;
 
                             return(count);
                         }
@@ -916,7 +916,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // The '/' has already been consumed, so only the name body is stored.
                             count                    = ReadName(buffer);
-                            tokenType                = ContentTokenType.outputHeader;
+                            tokenType                = ContentTokenType.Name;
 
                             return(count);
                         }
@@ -924,14 +924,14 @@ namespace Mivoza.Pdf.Pcl
                     case 0x28: // (
                         {
                             count                    = ReadLiteralString(buffer);
-                            tokenType                = ContentTokenType.idID;
+                            tokenType                = ContentTokenType.String;
 
                             return(count);
                         }
 
                     case 0x29: // )
                         {
-                            tokenType      = ContentTokenType.logLength;
+                            tokenType      = ContentTokenType.Invalid;
                             reading        = false;
 
                             continue;
@@ -945,14 +945,14 @@ namespace Mivoza.Pdf.Pcl
 
                             if (current == 0x3C) // <<
                             {
-                                tokenType = ContentTokenType.currentVersion;
+                                tokenType = ContentTokenType.DictionaryStart;
                             }
                             else
                             {
                                 this.stream.Seek(-1, SeekOrigin.Current);
 
                                 count                    = ReadHexString(buffer);
-                                tokenType                = ContentTokenType.idID;
+                                tokenType                = ContentTokenType.String;
                             }
 
                             return(count);
@@ -966,13 +966,13 @@ namespace Mivoza.Pdf.Pcl
 
                             if (current == 0x3E) // >>
                             {
-                                tokenType = ContentTokenType.captionPosition;
+                                tokenType = ContentTokenType.DictionaryEnd;
 
                                 return(count);
                             }
                             else
                             {
-                                tokenType      = ContentTokenType.logLength;
+                                tokenType      = ContentTokenType.Invalid;
                                 reading        = false;
 
                                 continue;
@@ -981,28 +981,28 @@ namespace Mivoza.Pdf.Pcl
 
                     case 0x5B: // [
                         {
-                            tokenType = ContentTokenType.nextNames;
+                            tokenType = ContentTokenType.ArrayStart;
 
                             return(count);
                         }
 
                     case 0x5D: // ]
                         {
-                            tokenType = ContentTokenType.containerHeader;
+                            tokenType = ContentTokenType.ArrayEnd;
 
                             return(count);
                         }
 
                     case 0x7B: // {
                         {
-                            tokenType = ContentTokenType.generatorInstance;
+                            tokenType = ContentTokenType.ProcedureStart;
 
                             return(count);
                         }
 
                     case 0x7D: // }
                         {
-                            tokenType = ContentTokenType.timerID;
+                            tokenType = ContentTokenType.ProcedureEnd;
 
                             return(count);
                         }
@@ -1044,7 +1044,7 @@ namespace Mivoza.Pdf.Pcl
                 }
             }
 
-            tokenType = ContentTokenType.logLength;
+            tokenType = ContentTokenType.Invalid;
 
             return(-1);
         }

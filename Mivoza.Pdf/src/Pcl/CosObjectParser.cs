@@ -65,8 +65,8 @@ return null;
 }
 switch (tokenType)
 {
-case ContentTokenType.optionsMap:
-case ContentTokenType.namesMap:
+case ContentTokenType.Integer:
+case ContentTokenType.Reference:
 break;
 default:
 // Numbers are held back because two integers may be the start of an "n g R" reference; once any
@@ -84,7 +84,7 @@ break;
 }
 // A third integer shifts the window: the oldest held number is committed and the second becomes
 // the first, so "1 2 3 0 R" yields 1, 2 and a reference to object 3, generation 0.
-if (tokenType == ContentTokenType.optionsMap && pendingNumbers == 2)
+if (tokenType == ContentTokenType.Integer && pendingNumbers == 2)
 {
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber));
 firstNumber = secondNumber;
@@ -92,18 +92,18 @@ firstNumber = secondNumber;
 }
 switch (tokenType)
 {
-case ContentTokenType.childCategory:
-case ContentTokenType.valuesHeader:
-case ContentTokenType.reasonHeader:
-case ContentTokenType.captionPosition:
-case ContentTokenType.generatorInstance:
-case ContentTokenType.timerID:
+case ContentTokenType.Trailer:
+case ContentTokenType.Obj:
+case ContentTokenType.EndObj:
+case ContentTokenType.DictionaryEnd:
+case ContentTokenType.ProcedureStart:
+case ContentTokenType.ProcedureEnd:
 return null;
-case ContentTokenType.containerHeader:
+case ContentTokenType.ArrayEnd:
 // IsModified is set to false only on the array returned here, after a successful parse.
 pdfCosArray.IsModified = false;
 return pdfCosArray;
-case ContentTokenType.optionsMap:
+case ContentTokenType.Integer:
 if (pendingNumbers == 0)
 {
 // Integer tokens are truncated to int; only the first two are stored, and the counter stays at 2
@@ -116,7 +116,7 @@ secondNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 }
 ++pendingNumbers;
 continue;
-case ContentTokenType.namesMap:
+case ContentTokenType.Reference:
 // A reference marker without two held integers makes the whole array invalid.
 if (pendingNumbers != 2)
 {
@@ -125,7 +125,7 @@ return null;
 pdfCosArray.Add(new PdfCosReference(firstNumber, secondNumber));
 pendingNumbers = 0;
 continue;
-case ContentTokenType.nextNames:
+case ContentTokenType.ArrayStart:
 Mivoza.Pdf.Core.Cos.PdfCosArray pdfCosArray1 = this.ParseArray(buffer, objectNumber, generation);
 if (pdfCosArray1 == null)
 {
@@ -133,7 +133,7 @@ return null;
 }
 pdfCosArray.Add(pdfCosArray1);
 continue;
-case ContentTokenType.currentVersion:
+case ContentTokenType.DictionaryStart:
 Mivoza.Pdf.Core.Cos.PdfCosDictionary pdfCosDictionary = this.ParseDictionary(buffer, objectNumber, generation);
 if (pdfCosDictionary == null)
 {
@@ -141,14 +141,14 @@ return null;
 }
 pdfCosArray.Add(pdfCosDictionary);
 continue;
-case ContentTokenType.outputHeader:
+case ContentTokenType.Name:
 // Name tokens come back without their leading slash, so it is added before the name table lookup.
 pdfCosArray.Add(Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol)));
 continue;
-case ContentTokenType.currentWrapper:
+case ContentTokenType.Real:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol)));
 continue;
-case ContentTokenType.idID:
+case ContentTokenType.String:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 // String bytes are copied out before decryption, because the buffer is reused by the next token;
@@ -163,13 +163,13 @@ Mivoza.Pdf.Core.Cos.PdfCosString pdfCosString = new Mivoza.Pdf.Core.Cos.PdfCosSt
 pdfCosString.BinaryValue = data;
 pdfCosArray.Add(pdfCosString);
 continue;
-case ContentTokenType.rootName:
+case ContentTokenType.True:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true));
 continue;
-case ContentTokenType.nameInitialized:
+case ContentTokenType.False:
 pdfCosArray.Add(new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false));
 continue;
-case ContentTokenType.rootOptions:
+case ContentTokenType.Null:
 break;
 default:
 return null;
@@ -217,16 +217,16 @@ reparse = true;
 while (reparse)
 {
 reparse = false;
-if (tokenType == ContentTokenType.captionPosition)
+if (tokenType == ContentTokenType.DictionaryEnd)
 {
 return dictionary;
 }
 // A two-byte "ID" keyword (bytes 73, 68) also ends the dictionary, as in an inline image header.
-if (tokenType == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
+if (tokenType == ContentTokenType.Operator && symbol == 2 && buffer[0] == 73 && buffer[1] == 68)
 {
 return dictionary;
 }
-if (tokenType != ContentTokenType.outputHeader)
+if (tokenType != ContentTokenType.Name)
 {
 return null;
 }
@@ -238,27 +238,27 @@ return null;
 }
 switch (tokenType)
 {
-case ContentTokenType.nextNames:
+case ContentTokenType.ArrayStart:
 item = this.ParseArray(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
 }
 break;
-case ContentTokenType.currentVersion:
+case ContentTokenType.DictionaryStart:
 item = this.ParseDictionary(buffer, objectNumber, generation);
 if (item == null)
 {
 return null;
 }
 break;
-case ContentTokenType.outputHeader:
+case ContentTokenType.Name:
 item = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
-case ContentTokenType.currentWrapper:
+case ContentTokenType.Real:
 item = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
-case ContentTokenType.idID:
+case ContentTokenType.String:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 data = securityHandler.Decrypt(data, (int)objectNumber, generation);
@@ -275,16 +275,16 @@ else
 item = new Mivoza.Pdf.Core.Cos.PdfCosString();
 }
 break;
-case ContentTokenType.rootName:
+case ContentTokenType.True:
 item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case ContentTokenType.nameInitialized:
+case ContentTokenType.False:
 item = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case ContentTokenType.rootOptions:
+case ContentTokenType.Null:
 item = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
-case ContentTokenType.optionsMap:
+case ContentTokenType.Integer:
 firstNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
@@ -293,14 +293,14 @@ return null;
 }
 // A number followed by a terminator or name is a plain value; it is stored under the current key,
 // and that lookahead token is parsed again.
-if (tokenType == ContentTokenType.captionPosition || tokenType == ContentTokenType.outputHeader || (tokenType == ContentTokenType.captionHeader && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
+if (tokenType == ContentTokenType.DictionaryEnd || tokenType == ContentTokenType.Name || (tokenType == ContentTokenType.Operator && symbol == 2 && buffer[0] == 73 && buffer[1] == 68))
 {
 Mivoza.Pdf.Core.Cos.PdfCosName numberName = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + key);
 dictionary[numberName] = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstNumber);
 reparse = true;
 continue;
 }
-if (tokenType == ContentTokenType.optionsMap)
+if (tokenType == ContentTokenType.Integer)
 {
 secondNumber = (long)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
@@ -308,7 +308,7 @@ if (symbol < 0)
 {
 return null;
 }
-if (tokenType == ContentTokenType.namesMap)
+if (tokenType == ContentTokenType.Reference)
 {
 item = new PdfCosReference((int)firstNumber, (int)secondNumber);
 break;
@@ -344,12 +344,12 @@ return null;
 Mivoza.Pdf.Core.Cos.PdfCosObject pdfCosObject;
 switch (tokenType)
 {
-case ContentTokenType.nextNames:
+case ContentTokenType.ArrayStart:
 pdfCosObject = this.ParseArray(buffer, 0L, 0);
 if (pdfCosObject == null)
 return null;
 break;
-case ContentTokenType.currentVersion:
+case ContentTokenType.DictionaryStart:
 System.Collections.Generic.Dictionary<Mivoza.Pdf.Core.Cos.PdfCosName, Mivoza.Pdf.Core.Cos.PdfCosObject> dictionary = this.ParseDictionaryEntries(buffer, 0L, 0);
 if (dictionary == null)
 return null;
@@ -358,23 +358,23 @@ container.ReadObjectNumber = objectNumber;
 container.OriginalObjectNumber = objectNumber;
 pdfCosObject = container;
 break;
-case ContentTokenType.outputHeader:
+case ContentTokenType.Name:
 pdfCosObject = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
-case ContentTokenType.optionsMap:
-case ContentTokenType.currentWrapper:
+case ContentTokenType.Integer:
+case ContentTokenType.Real:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
-case ContentTokenType.idID:
+case ContentTokenType.String:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosString(PdfValueConverter.BytesToText(buffer, 0, symbol));
 break;
-case ContentTokenType.rootName:
+case ContentTokenType.True:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case ContentTokenType.nameInitialized:
+case ContentTokenType.False:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case ContentTokenType.rootOptions:
+case ContentTokenType.Null:
 pdfCosObject = new Mivoza.Pdf.Core.Cos.PdfCosNull();
 break;
 default:
@@ -398,19 +398,19 @@ Mivoza.Pdf.Core.PdfBlockStream streamData = null;
 int symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (tokenType != ContentTokenType.optionsMap)
+if (tokenType != ContentTokenType.Integer)
 return null;
 objectNumber = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (tokenType != ContentTokenType.optionsMap)
+if (tokenType != ContentTokenType.Integer)
 return null;
 generation = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (tokenType != ContentTokenType.valuesHeader)
+if (tokenType != ContentTokenType.Obj)
 return null;
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
@@ -418,23 +418,23 @@ return null;
 bool tokenRead = false;
 switch (tokenType)
 {
-case ContentTokenType.nextNames:
+case ContentTokenType.ArrayStart:
 obj = this.ParseArray(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;
-case ContentTokenType.currentVersion:
+case ContentTokenType.DictionaryStart:
 obj = this.ParseDictionary(buffer, objectNumber, generation);
 if (obj == null)
 return null;
 break;
-case ContentTokenType.outputHeader:
+case ContentTokenType.Name:
 obj = Mivoza.Pdf.Core.PdfNames.GetMatchingName("/" + PdfWinAnsiEncoding.Instance.Decode(buffer, 0, symbol));
 break;
-case ContentTokenType.currentWrapper:
+case ContentTokenType.Real:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber(PdfValueConverter.ParseNumber(buffer, 0, symbol));
 break;
-case ContentTokenType.idID:
+case ContentTokenType.String:
 byte[] data = new byte[symbol];
 System.Array.Copy(buffer, data, symbol);
 data = securityHandler.Decrypt(data, (int)objectNumber, generation);
@@ -449,42 +449,42 @@ else
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 }
 break;
-case ContentTokenType.rootName:
+case ContentTokenType.True:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(true);
 break;
-case ContentTokenType.nameInitialized:
+case ContentTokenType.False:
 obj = new Mivoza.Pdf.Core.Cos.PdfCosBoolean(false);
 break;
-case ContentTokenType.rootOptions:
+case ContentTokenType.Null:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 break;
-case ContentTokenType.optionsMap:
+case ContentTokenType.Integer:
 int firstValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 // A number followed directly by the stream keyword or the end-object token is a plain number; that
 // token has then already been read.
-if (tokenType == ContentTokenType.currentName || tokenType == ContentTokenType.reasonHeader)
+if (tokenType == ContentTokenType.Stream || tokenType == ContentTokenType.EndObj)
 {
 obj = new Mivoza.Pdf.Core.Cos.PdfCosNumber((double)firstValue);
 tokenRead = true;
 break;
 }
-if (tokenType == ContentTokenType.optionsMap)
+if (tokenType == ContentTokenType.Integer)
 {
 int secondValue = (int)PdfValueConverter.ParseNumber(buffer, 0, symbol);
 symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
-if (tokenType == ContentTokenType.namesMap)
+if (tokenType == ContentTokenType.Reference)
 {
 obj = new PdfCosReference(firstValue, secondValue);
 break;
 }
 }
 return null;
-case ContentTokenType.reasonHeader:
+case ContentTokenType.EndObj:
 obj = Mivoza.Pdf.Core.Cos.PdfCosNull.Instance;
 tokenRead = true;
 break;
@@ -497,7 +497,7 @@ symbol = lexer.ReadToken(buffer, out tokenType);
 if (symbol < 0)
 return null;
 }
-if (tokenType == ContentTokenType.currentName)
+if (tokenType == ContentTokenType.Stream)
 {
 // After the stream keyword, spaces are skipped and a CR LF pair is consumed, so the data offset
 // points at the first data byte. A bare CR, once consumed, is not put back.
@@ -515,7 +515,7 @@ if (length >= 0)
 streamData = ReadStreamData(length, (int)objectNumber, generation, securityHandler, buffer);
 }
 }
-else if (tokenType == ContentTokenType.reasonHeader)
+else if (tokenType == ContentTokenType.EndObj)
 dataOffset = 0L;
 if (obj.Type == Mivoza.Pdf.Core.Cos.PdfCosObjectType.Dictionary)
 {

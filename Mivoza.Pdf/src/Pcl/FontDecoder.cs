@@ -298,20 +298,20 @@ namespace Mivoza.Pdf.Pcl {
 				}
 
 				switch(token) {
-					case ContentTokenType.syncObjectEnabled:
-					case ContentTokenType.dataCollection: {
+					case ContentTokenType.EndStream:
+					case ContentTokenType.EndOfInput: {
 							processedAllCMapContent = true;
 							break;
 						}
-					case ContentTokenType.nextNames: {
+					case ContentTokenType.ArrayStart: {
 							//Collect the destination of the character range map
-							while (token != ContentTokenType.containerHeader && token != ContentTokenType.syncObjectEnabled && token != ContentTokenType.dataCollection) {
-								if (token == ContentTokenType.nextNames) {
+							while (token != ContentTokenType.ArrayEnd && token != ContentTokenType.EndStream && token != ContentTokenType.EndOfInput) {
+								if (token == ContentTokenType.ArrayStart) {
 									mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + length);
 									Array.Copy(symbolBuffer, 0, mapBuffer, mapLength, length);
 									mapLength += length;
 								}
-								else if (token == ContentTokenType.idID) {
+								else if (token == ContentTokenType.String) {
 									mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + 2 * length + 2);
 									mapBuffer[mapLength++] = (byte)'<';
 									for (int i = 0; i < length; i++) {
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Pcl {
 								length = contentLexer.Lexer.ReadToken(symbolBuffer, out token);
 							}
 
-							if (token == ContentTokenType.containerHeader) {
+							if (token == ContentTokenType.ArrayEnd) {
 								mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + length);
 								Array.Copy(symbolBuffer, 0, mapBuffer, mapLength, length);
 								mapLength += length;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case ContentTokenType.idID: {
+					case ContentTokenType.String: {
 							mapBuffer = EnsureMapCapacity(mapBuffer, mapLength + 2 * length + 2);
 							mapBuffer[mapLength++] = (byte)'<';
 							for (int i = 0; i < length; i++) {
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case ContentTokenType.captionHeader: {
+					case ContentTokenType.Operator: {
 							//Buffer should contain either begin or end of bfchar or bfrange
 							string beginCommand = PdfWinAnsiEncoding.Instance.Decode(symbolBuffer, 0, length);
 							if (beginCommand == "beginbfchar") {
@@ -397,8 +397,8 @@ namespace Mivoza.Pdf.Pcl {
 							}
 							break;
 						}
-					case ContentTokenType.versionToken:
-					case ContentTokenType.log: {
+					case ContentTokenType.StartXref:
+					case ContentTokenType.Xref: {
 							break;
 						}
 				}

@@ -846,7 +846,7 @@ namespace Mivoza.Pdf.Pcl
         {
             ContentTokenType token;
             int symbol = parser.Lexer.ReadToken(buffer, out token);
-            if (symbol < 0 || token != ContentTokenType.currentVersion)
+            if (symbol < 0 || token != ContentTokenType.DictionaryStart)
             {
                 return null;
             }

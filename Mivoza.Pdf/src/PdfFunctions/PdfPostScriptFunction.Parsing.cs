@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			bool result = true;
 			int length = 0;
-			ContentTokenType token = ContentTokenType.rootOptions;
+			ContentTokenType token = ContentTokenType.Null;
 			PdfPostScriptFunction.Instruction instruction = null;
 			int start = -1;
 			int firstBlock = -1;
@@ -37,18 +37,18 @@ namespace Mivoza.Pdf.PdfFunctions
 				}
 				switch (token)
 				{
-				case ContentTokenType.dataCollection:
+				case ContentTokenType.EndOfInput:
 					result = false;
 					break;
-				case ContentTokenType.optionsMap:
-				case ContentTokenType.currentWrapper:
+				case ContentTokenType.Integer:
+				case ContentTokenType.Real:
 				{
 					double value = PdfValueConverter.ParseNumber(buffer, 0, length);
 					instruction = new PdfPostScriptFunction.Instruction(PdfPostScriptFunction.InstructionKind.Number, value);
 					this.instructions.Add(instruction);
 					break;
 				}
-				case ContentTokenType.generatorInstance:
+				case ContentTokenType.ProcedureStart:
 					start = this.instructions.Count;
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
 					this.instructions.Add(new PdfPostScriptFunction.Instruction());
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.PdfFunctions
 							result = false;
 							break;
 						}
-						if (token == ContentTokenType.generatorInstance)
+						if (token == ContentTokenType.ProcedureStart)
 						{
 							secondBlock = this.instructions.Count;
 							result = this.ParseBlock(reader, buffer);
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.PdfFunctions
 								break;
 							}
 						}
-						if (token != ContentTokenType.captionHeader)
+						if (token != ContentTokenType.Operator)
 						{
 							result = false;
 							break;
@@ -122,13 +122,13 @@ namespace Mivoza.Pdf.PdfFunctions
 						}
 					}
 					break;
-				case ContentTokenType.timerID:
+				case ContentTokenType.ProcedureEnd:
 					instruction = new PdfPostScriptFunction.Instruction();
 					instruction.Kind = PdfPostScriptFunction.InstructionKind.Operator;
 					instruction.Value = (double)Array.IndexOf<string>(PdfPostScriptFunction.operatorNames, "return");
 					this.instructions.Add(instruction);
 					return true;
-				case ContentTokenType.captionHeader:
+				case ContentTokenType.Operator:
 				{
 					string name = PdfWinAnsiEncoding.Instance.Decode(buffer, 0, length);
 					int index = Array.IndexOf<string>(PdfPostScriptFunction.operatorNames, name);
