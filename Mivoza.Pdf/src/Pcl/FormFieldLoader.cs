@@ -468,7 +468,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.log, font.Size);
+					result = new PdfPclFont(PclFontId.HanyangSystemsGothicMedium, font.Size);
 					cache["Font:HanyangSystemsGothicMedium"] = result;
 				}
 				break;
@@ -483,7 +483,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.nextKeywords, font.Size);
+					result = new PdfPclFont(PclFontId.SinoTypeSongLight, font.Size);
 					cache["Font:SinoTypeSongLight"] = result;
 				}
 				break;
@@ -498,7 +498,7 @@ internal class FormFieldLoader
 				}
 				else
 				{
-					result = new PdfPclFont(PclFontId.rootOptions, font.Size);
+					result = new PdfPclFont(PclFontId.KozMinProVIRegular, font.Size);
 					cache["Font:KozMinProVIRegular"] = result;
 				}
 				break;
