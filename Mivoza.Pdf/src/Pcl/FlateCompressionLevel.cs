@@ -6,19 +6,19 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum FlateCompressionLevel
 	{
-		optionsMap = 0,
-		currentWrapper = 0,
-		namesMap = 1,
-		rootName = 1,
-		nameInitialized = 2,
-		childCategory = 3,
-		valuesHeader = 4,
-		reasonHeader = 5,
-		rootOptions = 6,
-		currentName = 6,
-		syncObjectEnabled = 7,
-		versionToken = 8,
-		log = 9,
-		captionHeader = 9
+		NoCompression = 0,
+		Level0 = 0,
+		BestSpeed = 1,
+		Level1 = 1,
+		Level2 = 2,
+		Level3 = 3,
+		Level4 = 4,
+		Level5 = 5,
+		DefaultCompression = 6,
+		Level6 = 6,
+		Level7 = 7,
+		Level8 = 8,
+		BestCompression = 9,
+		Level9 = 9
 	}
 }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     internal FlateStreamWriter(Stream inputStream)
     {
       this.stream = inputStream;
-      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, FlateCompressionLevel.rootOptions);
+      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, FlateCompressionLevel.DefaultCompression);
     }
 
     internal void Write(Stream inputStream)

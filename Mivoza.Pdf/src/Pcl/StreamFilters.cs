@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			var bufferLen = 4096;
 			var buf = new byte[bufferLen];
-			var predictor = new FlateCodec(outputStream, mode, FlateCompressionLevel.rootOptions);
+			var predictor = new FlateCodec(outputStream, mode, FlateCompressionLevel.DefaultCompression);
 
 			try
 			{
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
 			var diff = 0;
 
 			var buf = new byte[bufferLen];
-			var predictor = new FlateCodec(outputStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.rootOptions);
+			var predictor = new FlateCodec(outputStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.DefaultCompression);
 
 			var bytesRead = inputStream.Read(buf, 0, bufferLen);
 
