@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
         {
             this.output = output;
             this.mode = mode;
-            if (mode == FlateCodecMode.optionsMap)
+            if (mode == FlateCodecMode.Compress)
             {
                 compressor = new ZLibStream(output, CompressionLevel.Optimal, true);
             }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
     internal FlateStreamWriter(Stream inputStream)
     {
       this.stream = inputStream;
-      this.deflater = new FlateCodec(inputStream, FlateCodecMode.optionsMap, FlateCompressionLevel.DefaultCompression);
+      this.deflater = new FlateCodec(inputStream, FlateCodecMode.Compress, FlateCompressionLevel.DefaultCompression);
     }
 
     internal void Write(Stream inputStream)

@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Pcl
 			var diff = 0;
 
 			var buf = new byte[bufferLen];
-			var predictor = new FlateCodec(outputStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.DefaultCompression);
+			var predictor = new FlateCodec(outputStream, FlateCodecMode.Decompress, FlateCompressionLevel.DefaultCompression);
 
 			var bytesRead = inputStream.Read(buf, 0, bufferLen);
 
@@ -435,14 +435,14 @@ namespace Mivoza.Pdf.Pcl
 		{
 			var resultStream = new PdfBlockStream();
 
-			Flate(inputStream, resultStream, FlateCodecMode.currentWrapper);
+			Flate(inputStream, resultStream, FlateCodecMode.Decompress);
 
 			return resultStream;
 		}
 
 		internal static void FlateDecode(Stream inputStream, PdfBlockStream outputStream)
 		{
-			Flate(inputStream, outputStream, FlateCodecMode.currentWrapper);
+			Flate(inputStream, outputStream, FlateCodecMode.Decompress);
 		}
 
 		internal static PdfBlockStream FlateEncode(Stream inputStream)
@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Pcl
 
 			var resultStream = new PdfBlockStream();
 
-			Flate(inputStream, resultStream, FlateCodecMode.optionsMap);
+			Flate(inputStream, resultStream, FlateCodecMode.Compress);
 
 			return resultStream;
 		}
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			inputStream.Position = 0;
 
-			Flate(inputStream, outputStream, FlateCodecMode.optionsMap);
+			Flate(inputStream, outputStream, FlateCodecMode.Compress);
 		}
 
 		internal static void ApplyPredictor(Stream inputStream, PdfCosDictionary parameters, PdfBlockStream output)

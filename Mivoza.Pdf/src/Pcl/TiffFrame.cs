@@ -777,7 +777,7 @@ namespace Mivoza.Pdf.Pcl
 			byte[] swapBuffer = new byte[1048576];
 			byte[] decodeBuffer = new byte[5242880];
 			MemoryStream decodeStream = new MemoryStream(decodeBuffer);
-			FlateCodec decoder = new FlateCodec(decodeStream, FlateCodecMode.optionsMap, FlateCompressionLevel.DefaultCompression);
+			FlateCodec decoder = new FlateCodec(decodeStream, FlateCodecMode.Compress, FlateCompressionLevel.DefaultCompression);
 			int readIndex = 0;
 			int count = 0;
 			switch (m_Compression)
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Pcl
 						byte[] stripRow = null;
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
-						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.DefaultCompression);
+						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.Decompress, FlateCompressionLevel.DefaultCompression);
 						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{
@@ -1060,7 +1060,7 @@ namespace Mivoza.Pdf.Pcl
 			int readIndex = 0;
 			byte[] decodeBuffer = new byte[90000];
 			MemoryStream decodeStream = new MemoryStream(decodeBuffer);
-			FlateCodec decoder = new FlateCodec(decodeStream, FlateCodecMode.optionsMap, FlateCompressionLevel.DefaultCompression);
+			FlateCodec decoder = new FlateCodec(decodeStream, FlateCodecMode.Compress, FlateCompressionLevel.DefaultCompression);
 			int count = 0;
 			switch (m_Compression)
 			{
@@ -1100,7 +1100,7 @@ namespace Mivoza.Pdf.Pcl
 						byte[] stripRow = null;
 						long stripRowLength = 0;
 						PdfMemoryStream rowDecodedStream = new PdfMemoryStream(8388608);
-						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.currentWrapper, FlateCompressionLevel.DefaultCompression);
+						FlateCodec rowDecoder = new FlateCodec(rowDecodedStream, FlateCodecMode.Decompress, FlateCompressionLevel.DefaultCompression);
 						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
 						{

@@ -103,8 +103,8 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum FlateCodecMode : int
 	{
-		optionsMap,
-		currentWrapper,
+		Compress,
+		Decompress,
 	}
 
 }
