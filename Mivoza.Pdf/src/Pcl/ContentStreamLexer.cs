@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Matches the first length bytes of buffer against a fixed set of keywords. The first byte
         /// picks the candidates, and the length plus every byte must match exactly. A length of
-        /// zero or any unmatched word gives captionHeader.
+        /// zero or any unmatched word gives Operator.
         /// </summary>
         internal static ContentTokenType MatchKeyword(byte[] buffer, int length)
         {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
                         }
                     // The bytes in these three cases are checked against the same words as 't'.
-                    // Since buffer[0] is compared again, they always end with captionHeader.
+                    // Since buffer[0] is compared again, they always end with Operator.
                     case 0x70:
                     case 0x71:
                     case 0x72:
@@ -195,9 +195,9 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// Reads a number token into buffer and returns how many bytes were stored; tokenType
-        /// starts as optionsMap and becomes currentWrapper once a '.' is seen. Example: "-12.5"
-        /// stores five bytes and reports currentWrapper, while "42" stores two and keeps
-        /// optionsMap.
+        /// starts as Integer and becomes Real once a '.' is seen. Example: "-12.5"
+        /// stores five bytes and reports Real, while "42" stores two and keeps
+        /// Integer.
         /// </summary>
         internal int ReadNumber(byte[] buffer, out ContentTokenType tokenType)
         {
@@ -884,7 +884,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     case -1: // EOF
                         {
-                            // End of stream is reported as the dataCollection kind with zero
+                            // End of stream is reported as the EndOfInput kind with zero
                             // length.
                             tokenType   = ContentTokenType.EndOfInput;
 
@@ -961,7 +961,7 @@ namespace Mivoza.Pdf.Pcl
                     case 0x3E: // >
                         {
                             // A single '>' consumes the byte after it as well and returns -1 with
-                            // the logLength kind, just like a stray ')'.
+                            // the Invalid kind, just like a stray ')'.
                             current = this.stream.ReadByte();
 
                             if (current == 0x3E) // >>
@@ -1036,7 +1036,7 @@ namespace Mivoza.Pdf.Pcl
 
                             count                    = ReadName(buffer);
                             // MatchKeyword matches the bytes against fixed keywords. Any other word,
-                            // including an empty one, is given the captionHeader kind.
+                            // including an empty one, is given the Operator kind.
                             tokenType                = MatchKeyword(buffer, count);
 
                             return(count);
