@@ -4,8 +4,8 @@ using System.IO.Compression;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Flate (zlib) codec writing into an output stream: FlateCodecMode.optionsMap compresses the
-    /// data given to Write, FlateCodecMode.currentWrapper decompresses it.
+    /// Flate (zlib) codec writing into an output stream: FlateCodecMode.Compress compresses the
+    /// data given to Write, FlateCodecMode.Decompress decompresses it.
     /// Finish finishes the data and Flush flushes the output.
     /// </summary>
     internal class FlateCodec

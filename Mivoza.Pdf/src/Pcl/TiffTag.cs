@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Pcl
 	}
 
 	/// <summary>
-	/// Implicit values: optionsMap is 0 and currentWrapper is 1.
+	/// Implicit values: Compress is 0 and Decompress is 1.
 	/// </summary>
 	internal enum FlateCodecMode : int
 	{
