@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// captionDisposed is set to 21, which is also timerID's value. A switch cannot list both, and
+	/// captionDisposed is set to 21, which is also MonotypeHeiMediumBold's value. A switch cannot list both, and
 	/// ToString may return either name.
 	/// </summary>
 	internal enum PclFontId
