@@ -1,8 +1,8 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// Values run 0 to 23 in the same order and names as the first 24 members of PclFontId, so
-	/// casting between the two keeps the names lined up.
+	/// Values run 0 to 23 in the same order as the first 24 members of PclFontId, but the two
+	/// enums are unrelated: the names differ and no code casts between them.
 	/// </summary>
 	internal enum ContentTokenType
 	{
