@@ -153,9 +153,9 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     TiffFrame frame = tiffFile.Frames[activeFrame];
-                    if (frame.TagsData.ContainsKey(TiffTag.childCategory))
+                    if (frame.TagsData.ContainsKey(TiffTag.Compression))
                     {
-                        TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
+                        TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.Compression];
                         TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;
                         if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
                         {

@@ -136,9 +136,9 @@ namespace Mivoza.Pdf.Graphics
             TiffFrame frame = tiffFile.Frames[frameIndex];
             // Compression is only checked when the tag is present; a frame with no compression tag
             // goes straight on to the size check.
-            if (frame.TagsData.ContainsKey(TiffTag.childCategory))
+            if (frame.TagsData.ContainsKey(TiffTag.Compression))
             {
-                TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.childCategory];
+                TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.Compression];
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
                 TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;

@@ -111,9 +111,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(TiffTag.namesMap))
+				if (m_TagsData.ContainsKey(TiffTag.ImageWidth))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.namesMap];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.ImageWidth];
 					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
@@ -125,9 +125,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(TiffTag.rootName))
+				if (m_TagsData.ContainsKey(TiffTag.ImageLength))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.rootName];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.ImageLength];
 					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
@@ -139,9 +139,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(TiffTag.nextOptions))
+				if (m_TagsData.ContainsKey(TiffTag.TileWidth))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.nextOptions];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.TileWidth];
 					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
@@ -153,9 +153,9 @@ namespace Mivoza.Pdf.Pcl
 			get
 			{
 				int ret = -1;
-				if (m_TagsData.ContainsKey(TiffTag.outputPosition))
+				if (m_TagsData.ContainsKey(TiffTag.TileLength))
 				{
-					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.outputPosition];
+					TiffDirectoryEntry currentTag = m_TagsData[TiffTag.TileLength];
 					ret = (int)currentTag.ValueOrOffset;
 				}
 				return ret;
@@ -164,11 +164,11 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void LoadData()
 		{
-			if (m_TagsData.ContainsKey(TiffTag.logList) && m_TagsData.ContainsKey(TiffTag.variableEnabled))
+			if (m_TagsData.ContainsKey(TiffTag.TileOffsets) && m_TagsData.ContainsKey(TiffTag.TileByteCounts))
 			{
 				LoadRawData();
 			}
-			else if (m_TagsData.ContainsKey(TiffTag.logLength) && m_TagsData.ContainsKey(TiffTag.containerHeader))
+			else if (m_TagsData.ContainsKey(TiffTag.StripOffsets) && m_TagsData.ContainsKey(TiffTag.StripByteCounts))
 			{
 				LoadStripsData();
 			}
@@ -176,9 +176,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void LoadRawData()
 		{
-			if (m_TagsData.ContainsKey(TiffTag.logList) && m_TagsData.ContainsKey(TiffTag.variableEnabled))
+			if (m_TagsData.ContainsKey(TiffTag.TileOffsets) && m_TagsData.ContainsKey(TiffTag.TileByteCounts))
 			{
-				TiffDirectoryEntry tag = m_TagsData[TiffTag.logList];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.TileOffsets];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				TiffDirectoryEntry tag2 = m_TagsData[TiffTag.variableEnabled];
+				TiffDirectoryEntry tag2 = m_TagsData[TiffTag.TileByteCounts];
 				if (!FitsInFile(tag2))
 				{
 					return;
@@ -257,10 +257,10 @@ namespace Mivoza.Pdf.Pcl
 
 		private void ReadStripLayout()
 		{
-			if (m_TagsData.ContainsKey(TiffTag.logLength) && m_TagsData.ContainsKey(TiffTag.containerHeader))
+			if (m_TagsData.ContainsKey(TiffTag.StripOffsets) && m_TagsData.ContainsKey(TiffTag.StripByteCounts))
 			{
-				TiffDirectoryEntry tag = m_TagsData[TiffTag.logLength];
-				TiffDirectoryEntry byteTag = m_TagsData[TiffTag.containerHeader];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.StripOffsets];
+				TiffDirectoryEntry byteTag = m_TagsData[TiffTag.StripByteCounts];
 				if (!FitsInFile(tag) || !FitsInFile(byteTag))
 				{
 					m_StripOffsets = null;
@@ -342,9 +342,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void ReadColorMap()
 		{
-			if (m_TagsData.ContainsKey(TiffTag.sessionCount))
+			if (m_TagsData.ContainsKey(TiffTag.ColorMap))
 			{
-				TiffDirectoryEntry tag = m_TagsData[TiffTag.sessionCount];
+				TiffDirectoryEntry tag = m_TagsData[TiffTag.ColorMap];
 				if (!FitsInFile(tag))
 				{
 					return;
@@ -387,9 +387,9 @@ namespace Mivoza.Pdf.Pcl
 		internal void ReadBitsPerSample()
 		{
 			// BitsPerSample
-			if (m_TagsData.ContainsKey(TiffTag.nameInitialized))
+			if (m_TagsData.ContainsKey(TiffTag.BitsPerSample))
 			{
-				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[TiffTag.nameInitialized];
+				TiffDirectoryEntry bitsPerSampleTag = m_TagsData[TiffTag.BitsPerSample];
 				if (bitsPerSampleTag.Count == 1)
 				{
 					m_BitsPerSample = new uint[1];
@@ -414,9 +414,9 @@ namespace Mivoza.Pdf.Pcl
 
 		internal void ReadExtraSamples()
 		{
-			if (m_TagsData.ContainsKey(TiffTag.childUserData))
+			if (m_TagsData.ContainsKey(TiffTag.ExtraSamples))
 			{
-				TiffDirectoryEntry extraSamplesTag = m_TagsData[TiffTag.childUserData];
+				TiffDirectoryEntry extraSamplesTag = m_TagsData[TiffTag.ExtraSamples];
 				if (extraSamplesTag.Count == 1)
 				{
 					m_ExtraSamples = new uint[1];
@@ -443,24 +443,24 @@ namespace Mivoza.Pdf.Pcl
 		{
 			TiffDirectoryEntry photometricTag = null;
 			m_Photometric = TiffPhotometricInterpretation.optionsMap;
-			if (!m_TagsData.ContainsKey(TiffTag.valuesHeader))
+			if (!m_TagsData.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
-			photometricTag = m_TagsData[TiffTag.valuesHeader];
+			photometricTag = m_TagsData[TiffTag.PhotometricInterpretation];
 			m_Photometric = (TiffPhotometricInterpretation)photometricTag.ValueOrOffset;
 
 			m_Compression = TiffCompression.optionsMap;
-			if (m_TagsData.ContainsKey(TiffTag.childCategory))
+			if (m_TagsData.ContainsKey(TiffTag.Compression))
 			{
-				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.childCategory];
+				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.Compression];
 				m_Compression = (TiffCompression)compressionTag.ValueOrOffset;
 			}
 
 			m_Predictor = 1;
-			if (m_TagsData.ContainsKey(TiffTag.childCancel))
+			if (m_TagsData.ContainsKey(TiffTag.Predictor))
 			{
-				TiffDirectoryEntry predictorTag = m_TagsData[TiffTag.childCancel];
+				TiffDirectoryEntry predictorTag = m_TagsData[TiffTag.Predictor];
 				m_Predictor = (int)predictorTag.ValueOrOffset;
 			}
 
@@ -655,14 +655,14 @@ namespace Mivoza.Pdf.Pcl
 							{
 								int rowsPerStrip = 0;
 								int codingOptions = 1;
-								if (m_TagsData.ContainsKey(TiffTag.nextNames))
+								if (m_TagsData.ContainsKey(TiffTag.RowsPerStrip))
 								{
-									rowsPerStrip = (int)m_TagsData[TiffTag.nextNames].ValueOrOffset;
+									rowsPerStrip = (int)m_TagsData[TiffTag.RowsPerStrip].ValueOrOffset;
 								}
 
-								if (m_TagsData.ContainsKey(TiffTag.syncObjectEnabled))
+								if (m_TagsData.ContainsKey(TiffTag.FillOrder))
 								{
-									codingOptions = (int)m_TagsData[TiffTag.syncObjectEnabled].ValueOrOffset;
+									codingOptions = (int)m_TagsData[TiffTag.FillOrder].ValueOrOffset;
 								}
 								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
 
@@ -670,9 +670,9 @@ namespace Mivoza.Pdf.Pcl
 							}
 							else
 							{
-								if (m_TagsData.ContainsKey(TiffTag.nextNames))
+								if (m_TagsData.ContainsKey(TiffTag.RowsPerStrip))
 								{
-									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[TiffTag.nextNames].ValueOrOffset);
+									filterParameters[PdfNames.Rows] = new PdfCosNumber(m_TagsData[TiffTag.RowsPerStrip].ValueOrOffset);
 								}
 
 								CcittFaxDecoder decoder = new CcittFaxDecoder(filterParameters);
