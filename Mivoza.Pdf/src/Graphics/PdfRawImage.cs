@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         TiffDirectoryEntry compressionTag = frame.TagsData[TiffTag.Compression];
                         TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;
-                        if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
+                        if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
                         {
                             // The frame index has already been changed at this point, so if this
                             // throws, ActiveFrame reports the new frame while FormatFile still

@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics
                 // The tag value is cast through int before the enum cast, so it must fit in an
                 // int.
                 TiffCompression compression = (TiffCompression)(int)compressionTag.ValueOrOffset;
-                if (compression == TiffCompression.childCategory || compression == TiffCompression.valuesHeader || compression == TiffCompression.currentName)
+                if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
                 {
                     throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                 }

@@ -5,15 +5,15 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum TiffCompression : int
 	{
-		optionsMap = 0x00000001,
-		currentWrapper = 0x00000002,
-		namesMap = 0x00000003,
-		rootName = 0x00000004,
-		nameInitialized = 0x00000005,
-		childCategory = 0x00000006,
-		valuesHeader = 0x00000007,
-		reasonHeader = 0x00000008,
-		rootOptions = 0x000080B2,
-		currentName = 0x8005,
+		None = 0x00000001,
+		CcittRle = 0x00000002,
+		CcittFax3 = 0x00000003,
+		CcittFax4 = 0x00000004,
+		Lzw = 0x00000005,
+		OldJpeg = 0x00000006,
+		Jpeg = 0x00000007,
+		AdobeDeflate = 0x00000008,
+		Deflate = 0x000080B2,
+		PackBits = 0x8005,
 	}
 }

@@ -77,15 +77,15 @@ namespace Mivoza.Pdf.Pcl
         {
             switch (compression)
             {
-                case TiffCompression.currentWrapper:
+                case TiffCompression.CcittRle:
                     {
                         return Fax3Decode1D(buffer, offset, count);
                     }
-                case TiffCompression.namesMap:
+                case TiffCompression.CcittFax3:
                     {
                         return Fax3Decode2D(buffer, offset, count);
                     }
-                case TiffCompression.rootName:
+                case TiffCompression.CcittFax4:
                     {
                         return Fax4Decode(buffer, offset, count);
                     }
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 
         private bool SetupState()
         {
-            bool twoDimensional = compression == TiffCompression.namesMap || compression == TiffCompression.rootName;
+            bool twoDimensional = compression == TiffCompression.CcittFax3 || compression == TiffCompression.CcittFax4;
             runs = null;
 
             int runCount = (width + 31) / 32 * 32;
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Pcl
             currentRunsStart = 0;
             referenceRunsStart = twoDimensional ? runCount : -1;
 
-            if (compression == TiffCompression.namesMap)
+            if (compression == TiffCompression.CcittFax3)
             {
                 timerID = PcitureDictionary.currentWrapper;
             }

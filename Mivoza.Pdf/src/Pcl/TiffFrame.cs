@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Pcl
 			photometricTag = m_TagsData[TiffTag.PhotometricInterpretation];
 			m_Photometric = (TiffPhotometricInterpretation)photometricTag.ValueOrOffset;
 
-			m_Compression = TiffCompression.optionsMap;
+			m_Compression = TiffCompression.None;
 			if (m_TagsData.ContainsKey(TiffTag.Compression))
 			{
 				TiffDirectoryEntry compressionTag = m_TagsData[TiffTag.Compression];
@@ -532,8 +532,8 @@ namespace Mivoza.Pdf.Pcl
 			{
 				switch (compression)
 				{
-					case TiffCompression.namesMap:
-					case TiffCompression.rootName:
+					case TiffCompression.CcittFax3:
+					case TiffCompression.CcittFax4:
 						{
 							imageDictionary[PdfNames.BitsPerComponent] = new PdfCosNumber(1);
 							break;
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfBlockStream filterStream = new PdfBlockStream();
 			switch (compression)
 			{
-				case TiffCompression.optionsMap:
+				case TiffCompression.None:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -580,8 +580,8 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case TiffCompression.reasonHeader:
-				case TiffCompression.rootOptions:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case TiffCompression.nameInitialized:
+				case TiffCompression.Lzw:
 					{
 						if (!m_IsMaskFrame)
 						{
@@ -637,13 +637,13 @@ namespace Mivoza.Pdf.Pcl
 						imageDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 						break;
 					}
-				case TiffCompression.currentWrapper:
-				case TiffCompression.namesMap:
-				case TiffCompression.rootName:
+				case TiffCompression.CcittRle:
+				case TiffCompression.CcittFax3:
+				case TiffCompression.CcittFax4:
 					{
 						PdfCosDictionary filterParameters = new PdfCosDictionary();
 						filterParameters[PdfNames.Columns] = new PdfCosNumber(Width);
-						filterParameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.namesMap ? 0 : (compression == TiffCompression.currentWrapper ? 1 : -1));
+						filterParameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.CcittFax3 ? 0 : (compression == TiffCompression.CcittRle ? 1 : -1));
 						if (photometric == TiffPhotometricInterpretation.optionsMap)
 						{
 							filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf.Pcl
 
 						if (!m_IsMaskFrame)
 						{
-							if (compression == TiffCompression.rootName)
+							if (compression == TiffCompression.CcittFax4)
 							{
 								int rowsPerStrip = 0;
 								int codingOptions = 1;
@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.Pcl
 			int count = 0;
 			switch (m_Compression)
 			{
-				case TiffCompression.optionsMap:
+				case TiffCompression.None:
 					{
 						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
@@ -824,8 +824,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
-				case TiffCompression.reasonHeader:
-				case TiffCompression.rootOptions:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -927,7 +927,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
-				case TiffCompression.nameInitialized:
+				case TiffCompression.Lzw:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -1064,7 +1064,7 @@ namespace Mivoza.Pdf.Pcl
 			int count = 0;
 			switch (m_Compression)
 			{
-				case TiffCompression.optionsMap:
+				case TiffCompression.None:
 					{
 						decodeInformation.SecurityHandler.BeginEncryptedStream((int)indexedColorCount, 0);
 						for (int i = 0; i < m_StripOffsets.Length; i++)
@@ -1094,8 +1094,8 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
-				case TiffCompression.reasonHeader:
-				case TiffCompression.rootOptions:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
@@ -1166,7 +1166,7 @@ namespace Mivoza.Pdf.Pcl
 						decodeInformation.SecurityHandler.EndEncryptedStream(decodeInformation.Output);
 						break;
 					}
-				case TiffCompression.nameInitialized:
+				case TiffCompression.Lzw:
 					{
 						byte[] stripRow = null;
 						long stripRowLength = 0;
