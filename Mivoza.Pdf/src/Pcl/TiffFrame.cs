@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.Pcl
 		internal PdfCosStream ToPdfImage(bool disposeSource)
 		{
 			TiffDirectoryEntry photometricTag = null;
-			m_Photometric = TiffPhotometricInterpretation.optionsMap;
+			m_Photometric = TiffPhotometricInterpretation.WhiteIsZero;
 			if (!m_TagsData.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new Mivoza.Pdf.Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
@@ -467,18 +467,18 @@ namespace Mivoza.Pdf.Pcl
 			PdfCosStream imageStream = CreateImageStream(m_Compression, m_Predictor, m_Photometric, disposeSource);
 			switch (m_Photometric)
 			{
-				case TiffPhotometricInterpretation.optionsMap:
-				case TiffPhotometricInterpretation.currentWrapper:
+				case TiffPhotometricInterpretation.WhiteIsZero:
+				case TiffPhotometricInterpretation.BlackIsZero:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 						break;
 					}
-				case TiffPhotometricInterpretation.namesMap:
+				case TiffPhotometricInterpretation.Rgb:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
 						break;
 					}
-				case TiffPhotometricInterpretation.rootName:
+				case TiffPhotometricInterpretation.Palette:
 					{
 						if (m_ColorMapData != null)
 						{
@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Pcl
 						}
 						break;
 					}
-				case TiffPhotometricInterpretation.childCategory:
+				case TiffPhotometricInterpretation.Separated:
 					{
 						imageStream[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
 						break;
@@ -644,7 +644,7 @@ namespace Mivoza.Pdf.Pcl
 						PdfCosDictionary filterParameters = new PdfCosDictionary();
 						filterParameters[PdfNames.Columns] = new PdfCosNumber(Width);
 						filterParameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.CcittFax3 ? 0 : (compression == TiffCompression.CcittRle ? 1 : -1));
-						if (photometric == TiffPhotometricInterpretation.optionsMap)
+						if (photometric == TiffPhotometricInterpretation.WhiteIsZero)
 						{
 							filterParameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
 						}
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf.Pcl
 			int decompressedSize = 0;
 			int columnsPerRow = Width;
 			bool notFullyTransparent = false;
-			if (photometric == TiffPhotometricInterpretation.namesMap)
+			if (photometric == TiffPhotometricInterpretation.Rgb)
 			{
 				// RGB.
 				sampleSize = m_BitsPerSample.Length * columnsPerRow;
@@ -942,12 +942,12 @@ namespace Mivoza.Pdf.Pcl
 						int selectedColors = 1;
 						switch (m_Photometric)
 						{
-							case TiffPhotometricInterpretation.namesMap:
+							case TiffPhotometricInterpretation.Rgb:
 								{
 									selectedColors = 3; // RGB
 									break;
 								}
-							case TiffPhotometricInterpretation.childCategory:
+							case TiffPhotometricInterpretation.Separated:
 								{
 									selectedColors = 4; // CMYK
 									break;

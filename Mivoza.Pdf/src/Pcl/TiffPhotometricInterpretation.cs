@@ -5,13 +5,13 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum TiffPhotometricInterpretation
 	{
-		optionsMap,
-		currentWrapper,
-		namesMap,
-		rootName,
-		nameInitialized,
-		childCategory,
-		valuesHeader,
-		reasonHeader = 8
+		WhiteIsZero,
+		BlackIsZero,
+		Rgb,
+		Palette,
+		TransparencyMask,
+		Separated,
+		YCbCr,
+		CieLab = 8
 	}
 }
