@@ -5,9 +5,9 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum TiffFieldType : int
 	{
-		optionsMap = 2,
-		currentWrapper = 3,
-		namesMap = 4,
-		rootName = 5,
+		Ascii = 2,
+		Short = 3,
+		Long = 4,
+		Rational = 5,
 	}
 }

@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Pcl
             int count = reader.ReadInt32();
 
             uint value = 0;
-            if (kind == TiffFieldType.currentWrapper && count == 1)
+            if (kind == TiffFieldType.Short && count == 1)
             {
                 value = reader.ReadUInt16();
                 reader.ReadInt16();

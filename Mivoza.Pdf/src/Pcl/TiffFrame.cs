@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag.ValueOrOffset, SeekOrigin.Begin);
 					for (i = 0; i < offsets.Length; i++)
 					{
-						if (tag.FieldType == TiffFieldType.namesMap)
+						if (tag.FieldType == TiffFieldType.Long)
 						{
 							offsets[i] = m_FileStream.ReadUInt32();
 						}
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag2.ValueOrOffset, SeekOrigin.Begin);
 					for (int j = 0; j < byteCounts.Length; j++)
 					{
-						if (tag2.FieldType == TiffFieldType.namesMap)
+						if (tag2.FieldType == TiffFieldType.Long)
 						{
 							byteCounts[j] = m_FileStream.ReadUInt32();
 						}
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(tag.ValueOrOffset, SeekOrigin.Begin);
 					for (i = 0; i < m_StripOffsets.Length; i++)
 					{
-						if (tag.FieldType == TiffFieldType.namesMap)
+						if (tag.FieldType == TiffFieldType.Long)
 						{
 							m_StripOffsets[i] = m_FileStream.ReadUInt32();
 						}
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Pcl
 					m_FileStream.BaseStream.Seek(byteTag.ValueOrOffset, SeekOrigin.Begin);
 					for (int j = 0; j < m_StripByteCounts.Length; j++)
 					{
-						if (byteTag.FieldType == TiffFieldType.namesMap)
+						if (byteTag.FieldType == TiffFieldType.Long)
 						{
 							m_StripByteCounts[j] = m_FileStream.ReadUInt32();
 						}
@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Pcl
 				m_BitsPerSample = new uint[bitsPerSampleTag.Count];
 				for (int i = 0; i < bitsPerSampleTag.Count; i++)
 				{
-					if (bitsPerSampleTag.FieldType == TiffFieldType.currentWrapper)
+					if (bitsPerSampleTag.FieldType == TiffFieldType.Short)
 					{
 						m_BitsPerSample[i] = m_FileStream.ReadUInt16();
 					}
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Pcl
 				m_ExtraSamples = new uint[extraSamplesTag.Count];
 				for (int i = 0; i < extraSamplesTag.Count; i++)
 				{
-					if (extraSamplesTag.FieldType == TiffFieldType.currentWrapper)
+					if (extraSamplesTag.FieldType == TiffFieldType.Short)
 					{
 						m_ExtraSamples[i] = m_FileStream.ReadUInt16();
 					}
