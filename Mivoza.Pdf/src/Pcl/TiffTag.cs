@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal enum AssemblyDesigner : int
 	{
-		optionsMap = 0x00000009,
-		currentWrapper = 0x0000000C,
-		namesMap = 0x00001000,
-		rootName = 0x00000100,
-		nameInitialized = 0x00000101,
-		childCategory = 0x00000102,
+		InitialCodeLength = 0x00000009,
+		MaxCodeLength = 0x0000000C,
+		TableSize = 0x00001000,
+		ClearCode = 0x00000100,
+		EndOfInformation = 0x00000101,
+		FirstFreeCode = 0x00000102,
 		valuesHeader = 0x00001001,
 	}
 
