@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// reasonHeader is set to 8, so no member has the value 7.
+	/// CieLab is set to 8, so no member has the value 7.
 	/// </summary>
 	internal enum TiffPhotometricInterpretation
 	{

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
 	}
 
 	/// <summary>
-	/// Values are explicit and sparse, with gaps such as 0x10B to 0x10C, and keywordsCache lies far
+	/// Values are explicit and sparse, with gaps such as 0x10B to 0x10C, and Copyright lies far
 	/// beyond the rest. Members cannot be renumbered, and a new member needs its own explicit
 	/// value.
 	/// </summary>
