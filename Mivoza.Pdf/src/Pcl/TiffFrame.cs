@@ -654,7 +654,7 @@ namespace Mivoza.Pdf.Pcl
 							if (compression == TiffCompression.CcittFax4)
 							{
 								int rowsPerStrip = 0;
-								int codingOptions = 1;
+								int fillOrder = 1;
 								if (m_TagsData.ContainsKey(TiffTag.RowsPerStrip))
 								{
 									rowsPerStrip = (int)m_TagsData[TiffTag.RowsPerStrip].ValueOrOffset;
@@ -662,9 +662,9 @@ namespace Mivoza.Pdf.Pcl
 
 								if (m_TagsData.ContainsKey(TiffTag.FillOrder))
 								{
-									codingOptions = (int)m_TagsData[TiffTag.FillOrder].ValueOrOffset;
+									fillOrder = (int)m_TagsData[TiffTag.FillOrder].ValueOrOffset;
 								}
-								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, codingOptions);
+								TiffFaxDecoder decodingStream = new TiffFaxDecoder(compression, Width, Height, rowsPerStrip, m_StripsData, fillOrder);
 
 								filterStream = decodingStream.Decode();
 							}
