@@ -731,7 +731,7 @@ namespace Mivoza.Pdf.Pcl
 			int sampleSize = 0;
 			int decompressedSize = 0;
 			int columnsPerRow = Width;
-			bool notFullyTransparent = false;
+			bool notFullyOpaque = false;
 			if (photometric == TiffPhotometricInterpretation.Rgb)
 			{
 				// RGB.
@@ -753,13 +753,13 @@ namespace Mivoza.Pdf.Pcl
 						decompressedStream.WriteByte(sampleRow[(4 * i) + 3]);
 						if (sampleRow[(4 * i) + 3] != 255)
 						{
-							notFullyTransparent = true;
+							notFullyOpaque = true;
 						}
 					}
 				}
 				outputStream.Write(decompressedRow, 0, decompressedRow.Length);
 			}
-			if (!notFullyTransparent)
+			if (!notFullyOpaque)
 			{
 				decompressedStream.SetLength(0);
 			}
