@@ -17,19 +17,19 @@ namespace Mivoza.Pdf.Pcl
 
         internal Mivoza.Pdf.Core.PdfBlockStream Decode()
         {
-            var _writer = new Mivoza.Pdf.Core.PdfBlockStream();
+            var output = new Mivoza.Pdf.Core.PdfBlockStream();
 
             var buffer = new byte[rowByteCount];
 
-            var curRow = -1;
+            var currentStrip = -1;
 
             for (var i = 0; i < height; i++)
             {
-                var iRow = rowsPerStrip != 0 ? i / rowsPerStrip : 0;
+                var strip = rowsPerStrip != 0 ? i / rowsPerStrip : 0;
 
-                if (iRow != curRow)
+                if (strip != currentStrip)
                 {
-                    input = strips[iRow];
+                    input = strips[strip];
 
                     inputPosition = 0;
                     inputLength = input.Length;
@@ -38,15 +38,15 @@ namespace Mivoza.Pdf.Pcl
 
                     PrepareDecode((short)0);
 
-                    curRow = iRow;
+                    currentStrip = strip;
                 }
 
                 DecodeRows(buffer, 0, rowByteCount, 0);
 
-                _writer.Write(buffer, 0, rowByteCount);
+                output.Write(buffer, 0, rowByteCount);
             }
 
-            return _writer;
+            return output;
         }
 
         internal bool Setup()
