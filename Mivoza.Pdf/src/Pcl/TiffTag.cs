@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.Pcl
 	/// Values are explicit and not ascending (0x1000 precedes 0x100), so member order carries no
 	/// meaning.
 	/// </summary>
-	internal enum AssemblyDesigner : int
+	internal enum LzwConstant : int
 	{
 		InitialCodeLength = 0x00000009,
 		MaxCodeLength = 0x0000000C,
