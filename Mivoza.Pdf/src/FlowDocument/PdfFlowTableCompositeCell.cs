@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.FlowDocument
 {
     public class PdfFlowTableCompositeCell : PdfFlowTableCell
     {
-        private PdfFlowContentCollection log;
+        private PdfFlowContentCollection content;
 
         public PdfFlowTableCompositeCell()
         {
-            log = new PdfFlowContentCollection();
+            content = new PdfFlowContentCollection();
         }
 
         /// <summary>
@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.FlowDocument
             ColSpan = source.ColSpan;
             RowSpan = source.RowSpan;
 
-            for (int i = 0; i < source.log.Count; i++)
+            for (int i = 0; i < source.content.Count; i++)
             {
-                log.Add(source.log[i]);
+                content.Add(source.content[i]);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.FlowDocument
         {
             get
             {
-                return log;
+                return content;
             }
         }
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.FlowDocument
         internal override PdfFlowTableCell CleanToolbar()
         {
             PdfFlowTableCompositeCell copy = DisableAction() as PdfFlowTableCompositeCell;
-            copy.log.Clear();
+            copy.content.Clear();
             return copy;
         }
 
@@ -97,10 +97,10 @@ namespace Mivoza.Pdf.FlowDocument
                 // 2-point side borders.
                 double cellWidth = optionsMap - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
 
-                for (int i = 0; i < log.Count; i++)
+                for (int i = 0; i < content.Count; i++)
                 {
-                    log[i].SortEditor();
-                    cellHeight += log[i].GetContentHeight(cellWidth);
+                    content[i].SortEditor();
+                    cellHeight += content[i].GetContentHeight(cellWidth);
                 }
             }
 
@@ -133,9 +133,9 @@ namespace Mivoza.Pdf.FlowDocument
             double currentHeight = 0;
             int i = 0;
 
-            for (i = 0; i < log.Count; i++)
+            for (i = 0; i < content.Count; i++)
             {
-                currentHeight = log[i].GetContentHeight(cellWidth);
+                currentHeight = content[i].GetContentHeight(cellWidth);
                 if (totalHeight + currentHeight > remainingHeight)
                 {
                     break;
@@ -153,11 +153,11 @@ namespace Mivoza.Pdf.FlowDocument
                 part1.NavigateForm = true;
                 part2 = this;
             }
-            else if (i < log.Count)
+            else if (i < content.Count)
             {
                 // Item i is the first that overflows; it is asked to split itself in the height
                 // left after the items that fit, e.g. 100 - 70 = 30 points.
-                PdfFlowContent[] splitParts = log[i].DeleteAddin(cellWidth, remainingHeight - totalHeight);
+                PdfFlowContent[] splitParts = content[i].DeleteAddin(cellWidth, remainingHeight - totalHeight);
 
                 // The first item could not yield any fitting piece, so the cell is not split at
                 // all; an empty flagged copy goes first and this cell keeps all its content.
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // first part; the tail of item i and the items after it go to the second.
                     for (int j = 0; j < i; j++)
                     {
-                        part1.Content.Add(log[j]);
+                        part1.Content.Add(content[j]);
                     }
 
                     if (splitParts[0] != null)
@@ -194,9 +194,9 @@ namespace Mivoza.Pdf.FlowDocument
                         part2.Content.Add(splitParts[1]);
                     }
 
-                    for (int j = i + 1; j < log.Count; j++)
+                    for (int j = i + 1; j < content.Count; j++)
                     {
-                        part2.Content.Add(log[j]);
+                        part2.Content.Add(content[j]);
                     }
                 }
             }
@@ -252,18 +252,18 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] currentCellTotalLayout = new PdfVisualRectangle[] { new PdfVisualRectangle(namesMap, rootName, 0, 0), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            for (int i = 0; i < log.Count; i++)
+            for (int i = 0; i < content.Count; i++)
             {
                 // Left is reset for every item, because alignment below may have moved it for the
                 // item before.
                 left = namesMap + InnerMargins.Left + borderOffsetLeft;
 
-                log[i].SortEditor();
-                log[i].GenerateStore(left, top, cellWidth, cellHeight, currentCellTotalLayout, ref currentTop);
+                content[i].SortEditor();
+                content[i].GenerateStore(left, top, cellWidth, cellHeight, currentCellTotalLayout, ref currentTop);
 
                 // Horizontal alignment is applied when CleanMenuItem returns zero, using the width
                 // reported in slot 2 of the layout after GenerateStore.
-                if (log[i].CleanMenuItem() == 0)
+                if (content[i].CleanMenuItem() == 0)
                 {
                     switch (HorizontalAlign)
                     {
@@ -275,12 +275,12 @@ namespace Mivoza.Pdf.FlowDocument
                             break;
                     }
 
-                    currentCellTotalLayout[0].Left = left + log[i].OuterMargins.Left;
-                    currentCellTotalLayout[1].Left = left + log[i].OuterMargins.Left + log[i].InnerMargins.Left;
+                    currentCellTotalLayout[0].Left = left + content[i].OuterMargins.Left;
+                    currentCellTotalLayout[1].Left = left + content[i].OuterMargins.Left + content[i].InnerMargins.Left;
                     currentCellTotalLayout[2].Left = left;
                 }
 
-                log[i].ShowSolution(optionsMap, left, top, cellWidth, cellHeight, currentCellTotalLayout);
+                content[i].ShowSolution(optionsMap, left, top, cellWidth, cellHeight, currentCellTotalLayout);
 
                 // currentTop is set by GenerateStore through ref and stacks the items downward.
                 top += currentTop;
