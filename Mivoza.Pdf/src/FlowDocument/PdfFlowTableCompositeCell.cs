@@ -70,11 +70,11 @@ namespace Mivoza.Pdf.FlowDocument
         /// The height is cached per width and recomputed only when the width changes, so a later
         /// content change at the same width is not seen.
         /// </summary>
-        internal override double UpdateActivity(double optionsMap)
+        internal override double UpdateActivity(double width)
         {
-            if (widthForCellHeight != optionsMap)
+            if (widthForCellHeight != width)
             {
-                widthForCellHeight = optionsMap;
+                widthForCellHeight = width;
 
                 cellHeight = 0;
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cellHeight = InnerMargins.Top + InnerMargins.Bottom + borderOffsetTop + borderOffsetBottom;
                 // Width left for content, e.g. 200 - 4 - 4 - 1 - 1 = 190 for 4-point margins and
                 // 2-point side borders.
-                double cellWidth = optionsMap - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+                double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
 
                 for (int i = 0; i < content.Count; i++)
                 {
