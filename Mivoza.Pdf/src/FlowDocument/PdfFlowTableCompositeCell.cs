@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.FlowDocument
             return cellHeight;
         }
 
-        internal override PdfFlowTableCell[] CleanWindow(double optionsMap, double currentWrapper)
+        internal override PdfFlowTableCell[] CleanWindow(double width, double height)
         {
             PdfFlowTableCompositeCell part1 = null;
             PdfFlowTableCompositeCell part2 = this;
@@ -124,10 +124,10 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen rightBorderPen = CleanMenuItem();
             double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
 
-            double cellWidth = optionsMap - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+            double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
             // Only the top margin is taken from the budget; the bottom margin is not counted while
             // fitting.
-            double remainingHeight = currentWrapper - InnerMargins.Top - borderOffsetTop - borderOffsetBottom;
+            double remainingHeight = height - InnerMargins.Top - borderOffsetTop - borderOffsetBottom;
 
             double totalHeight = 0;
             double currentHeight = 0;
