@@ -212,9 +212,9 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { part1, part2 };
         }
 
-        internal override void GenerateReference(PdfGraphics optionsMap, int currentWrapper, double namesMap, double rootName, double nameInitialized, double childCategory)
+        internal override void GenerateReference(PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
         {
-            DisableDatabase(optionsMap, currentWrapper, namesMap, rootName, nameInitialized, childCategory);
+            DisableDatabase(graphics, columnIndex, x, y, width, height);
 
             PdfPen pen = DisposeControl();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
@@ -228,35 +228,35 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen leftBorderPen = GenerateStore();
             double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
-            double cellWidth = nameInitialized - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
-            double cellHeight = childCategory - InnerMargins.Top - InnerMargins.Bottom - borderOffsetTop - borderOffsetBottom;
+            double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
+            double cellHeight = height - InnerMargins.Top - InnerMargins.Bottom - borderOffsetTop - borderOffsetBottom;
 
-            ConnectPage(optionsMap, pen, rightBorderPen, bottomBorderPen, leftBorderPen, namesMap, rootName, nameInitialized, childCategory);
+            ConnectPage(graphics, pen, rightBorderPen, bottomBorderPen, leftBorderPen, x, y, width, height);
 
-            double left = namesMap + InnerMargins.Left + borderOffsetLeft;
-            double top = rootName + InnerMargins.Top + borderOffsetTop;
+            double left = x + InnerMargins.Left + borderOffsetLeft;
+            double top = y + InnerMargins.Top + borderOffsetTop;
 
             // Near keeps the top set above; Center and Far offset by the unused height, e.g. (300
             // - 200) / 2 = 50 points for Center.
             switch (VerticalAlign)
             {
                 case PdfGraphicAlign.Center:
-                    top = rootName + (childCategory - UpdateActivity(nameInitialized)) / 2 + InnerMargins.Top + borderOffsetTop;
+                    top = y + (height - UpdateActivity(width)) / 2 + InnerMargins.Top + borderOffsetTop;
                     break;
                 case PdfGraphicAlign.Far:
-                    top = rootName + childCategory - UpdateActivity(nameInitialized) + InnerMargins.Top + borderOffsetTop;
+                    top = y + height - UpdateActivity(width) + InnerMargins.Top + borderOffsetTop;
                     break;
             }
 
             double currentTop = 0;
 
-            PdfVisualRectangle[] currentCellTotalLayout = new PdfVisualRectangle[] { new PdfVisualRectangle(namesMap, rootName, 0, 0), new PdfVisualRectangle(), new PdfVisualRectangle() };
+            PdfVisualRectangle[] currentCellTotalLayout = new PdfVisualRectangle[] { new PdfVisualRectangle(x, y, 0, 0), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
             for (int i = 0; i < content.Count; i++)
             {
                 // Left is reset for every item, because alignment below may have moved it for the
                 // item before.
-                left = namesMap + InnerMargins.Left + borderOffsetLeft;
+                left = x + InnerMargins.Left + borderOffsetLeft;
 
                 content[i].SortEditor();
                 content[i].GenerateStore(left, top, cellWidth, cellHeight, currentCellTotalLayout, ref currentTop);
@@ -268,10 +268,10 @@ namespace Mivoza.Pdf.FlowDocument
                     switch (HorizontalAlign)
                     {
                         case PdfGraphicAlign.Center:
-                            left = namesMap + (nameInitialized - currentCellTotalLayout[2].Width) / 2;
+                            left = x + (width - currentCellTotalLayout[2].Width) / 2;
                             break;
                         case PdfGraphicAlign.Far:
-                            left = namesMap + nameInitialized - InnerMargins.Right - borderOffsetRight - currentCellTotalLayout[2].Width;
+                            left = x + width - InnerMargins.Right - borderOffsetRight - currentCellTotalLayout[2].Width;
                             break;
                     }
 
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.FlowDocument
                     currentCellTotalLayout[2].Left = left;
                 }
 
-                content[i].ShowSolution(optionsMap, left, top, cellWidth, cellHeight, currentCellTotalLayout);
+                content[i].ShowSolution(graphics, left, top, cellWidth, cellHeight, currentCellTotalLayout);
 
                 // currentTop is set by GenerateStore through ref and stacks the items downward.
                 top += currentTop;
