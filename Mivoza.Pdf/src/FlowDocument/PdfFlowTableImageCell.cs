@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Example: with a width of 200, margins of 5 and 5, and borders of 1 and 1, the available
         /// width is 188.
         /// </summary>
-        private void OrderView(double originalWidth, double borderLeftWidth, double borderRightWidth)
+        private void CalculateScaledSize(double originalWidth, double borderLeftWidth, double borderRightWidth)
         {
             if (originalWidth != m_layoutWidth)
             {
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.FlowDocument
                 double borderLeftWidth = borderLeft != null ? borderLeft.Width / 2 : 0.0;
 
                 //calculate content height
-                OrderView(originalWidth, borderLeftWidth, borderRightWidth);
+                CalculateScaledSize(originalWidth, borderLeftWidth, borderRightWidth);
 
                 cellHeight = m_scaledSize.Height +
                     InnerMargins.Top + InnerMargins.Bottom + borderTopWidth + borderBottomWidth;
