@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// minus the inner margins and the half-border widths. Example: with a cell of 200, margins
         /// of 5 and 5, and borders of 1 and 1, the content width is 188.
         /// </summary>
-        private void CleanColumn(double cellWidth, double borderLeftWidth, double borderRightWidth)
+        private void CalculateScaledSize(double cellWidth, double borderLeftWidth, double borderRightWidth)
         {
             // The cache is keyed on cell width alone. Changing the requested size or the content
             // later does not refresh the scaled size until the width changes.
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.FlowDocument
                 double borderLeftWidth = borderLeft != null ? borderLeft.Width / 2 : 0.0;
 
                 //calculate content height
-                CleanColumn(originalWidth, borderLeftWidth, borderRightWidth);
+                CalculateScaledSize(originalWidth, borderLeftWidth, borderRightWidth);
 
                 cellHeight = m_scaledSize.Height +
                     InnerMargins.Top + InnerMargins.Bottom + borderTopWidth + borderBottomWidth;
