@@ -368,12 +368,12 @@ namespace Mivoza.Pdf.FlowDocument
                 // split a row or spanned cells into new pieces.
                 for (int i = 0; i <= m_LastLayoutRow; i++)
                 {
-                    corrFirstTable.Rows.Add(m_RowsCache[i].UncheckFile());
+                    corrFirstTable.Rows.Add(m_RowsCache[i].Clone());
                 }
 
                 for (int i = 0; i < HeaderRows.Count; i++)
                 {
-                    corrFirstTable.HeaderRows.Add(HeaderRows[i].UncheckFile());
+                    corrFirstTable.HeaderRows.Add(HeaderRows[i].Clone());
                 }
 
                 PdfFlowTableContent corrSecondTable = new PdfFlowTableContent(m_Columns);
@@ -396,12 +396,12 @@ namespace Mivoza.Pdf.FlowDocument
 
                 for (int i = m_LastLayoutRow + 1; i < m_RowsCache.Count; i++)
                 {
-                    corrSecondTable.Rows.Add(m_RowsCache[i].UncheckFile());
+                    corrSecondTable.Rows.Add(m_RowsCache[i].Clone());
                 }
 
                 for (int i = 0; i < HeaderRows.Count; i++)
                 {
-                    corrSecondTable.HeaderRows.Add(HeaderRows[i].UncheckFile());
+                    corrSecondTable.HeaderRows.Add(HeaderRows[i].Clone());
                 }
 
 
@@ -1239,7 +1239,7 @@ namespace Mivoza.Pdf.FlowDocument
                     {
                         // The upper piece lives in an earlier row. That row is replaced by a copy
                         // before its cell is swapped.
-                        var row = m_RowsCache[spanInfo.Row].UncheckFile();
+                        var row = m_RowsCache[spanInfo.Row].Clone();
                         int index = m_RowsCache[spanInfo.Row].Cells.IndexOf(spanInfo.Cell);
                         m_RowsCache[spanInfo.Row] = row;
                         row.Cells[index] = upper.Cell;

@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Copies the row through each cell's DisableAction. Null cells stay in place, so column
         /// positions are kept. The copy has no table.
         /// </summary>
-        internal virtual PdfFlowTableRow UncheckFile()
+        internal virtual PdfFlowTableRow Clone()
         {
             PdfFlowTableRow row = new PdfFlowTableRow();
 
