@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.FlowDocument
                         // is abandoned once something has already been placed, or after more than
                         // two failed attempts. Otherwise -1 is returned so the caller can try a
                         // fresh page.
-                        if (!m_RowsCache[partRowCount].FindVector || !m_RowsCache[partRowCount].EnableRowSplit)
+                        if (!m_RowsCache[partRowCount].CanSplit || !m_RowsCache[partRowCount].EnableRowSplit)
                         {
                             // if there had been some layout attempts yet then the content cannot be layouted. 
                             if (m_ContentPartsLayouted > 0 || m_LayoutFailures > 2)

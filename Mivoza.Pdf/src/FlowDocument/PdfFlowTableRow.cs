@@ -54,21 +54,21 @@ namespace Mivoza.Pdf.FlowDocument
         /// True if any non-null cell reports ConnectDrive. Both picture cell types always report
         /// false.
         /// </summary>
-        internal bool FindVector
+        internal bool CanSplit
         {
             get
             {
-                bool vector = false;
+                bool canSplit = false;
 
                 for (int i = 0; i < m_cells.Count; i++)
                 {
                     if (m_cells[i] != null)
                     {
-                        vector = vector || m_cells[i].ConnectDrive;
+                        canSplit = canSplit || m_cells[i].ConnectDrive;
                     }
                 }
 
-                return vector;
+                return canSplit;
             }
         }
         #region Public Properties
