@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         #region Internal Properties
 
-        internal double[] CloseConfig
+        internal double[] ColumnWidths
         {
             get { return m_ColumnWidths; }
         }
