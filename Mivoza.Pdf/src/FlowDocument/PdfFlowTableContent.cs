@@ -1303,7 +1303,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// column using the mask, and returns -1 when the row has fewer free or origin slots than
         /// that position.
         /// </summary>
-        internal int ExtractCondition(PdfFlowTableCell cell)
+        internal int GetColumnIndex(PdfFlowTableCell cell)
         {
             int columnMap = -1;
             int rowIndex = m_RowsCache.IndexOf(cell.Row);
