@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // Otherwise the whole row moves to the next page.
                     if ((remainingHeight > m_RowsCache[partRowCount].MinHeight) && m_RowsCache[partRowCount].EnableRowSplit)
                     {
-                        var rows = EditFile(m_RowsCache[partRowCount], remainingHeight);
+                        var rows = SplitRow(m_RowsCache[partRowCount], remainingHeight);
 
                         if (rows[0] != null)
                         {
@@ -1335,7 +1335,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// not cut here. They stay whole in the upper row and get no lower cell, because
         /// SplitCellSpans handles them.
         /// </summary>
-        internal PdfFlowTableRow[] EditFile(PdfFlowTableRow row, double height)
+        internal PdfFlowTableRow[] SplitRow(PdfFlowTableRow row, double height)
         {
             var optionalCells = new PdfFlowTableRow();
             var additionalCells = new PdfFlowTableRow();
