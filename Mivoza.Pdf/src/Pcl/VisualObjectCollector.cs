@@ -16,11 +16,11 @@ namespace Mivoza.Pdf.Pcl
 		{
 		}
 
-		internal VisualObjectCollector(PdfGraphicsState optionsMap)
-			: base(optionsMap)
+		internal VisualObjectCollector(PdfGraphicsState state)
+			: base(state)
 		{
 			lineCollection = new List<PdfVisualObject>();
-			versionCache = new StyledTextExtractionParser(optionsMap);
+			versionCache = new StyledTextExtractionParser(state);
 			nextKeywords = new List<PdfPathItem>();
 		}
 
