@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
 			: base(state)
 		{
 			lineCollection = new List<PdfVisualObject>();
-			versionCache = new StyledTextExtractionParser(state);
+			textParser = new StyledTextExtractionParser(state);
 			nextKeywords = new List<PdfPathItem>();
 		}
 
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
 			// The context is cast on every call and the text helper is given it, because a nested
 			// form parser receives the context after it is built.
 			var currentContext = context as DialogResolver;
-			versionCache.Context = currentContext;
+			textParser.Context = currentContext;
 
 			var currentGraphicsState = graphicsState.Peek();
 			if (op == PdfContentStreamOperatorType.SaveGraphicsState)
@@ -459,22 +459,22 @@ namespace Mivoza.Pdf.Pcl
 				// The text helper works on the current graphics state, so it is handed the state
 				// before every font or show operator; a q or Q in between would otherwise leave it
 				// holding a stale state.
-				versionCache.ResetGraphicsState(currentGraphicsState);
-				versionCache.HandleOperator(op, doubleOperands, objectOperands);
+				textParser.ResetGraphicsState(currentGraphicsState);
+				textParser.HandleOperator(op, doubleOperands, objectOperands);
 			}
 			else if (op == PdfContentStreamOperatorType.ShowText ||
 				op == PdfContentStreamOperatorType.ShowText2 ||
 				op == PdfContentStreamOperatorType.ShowText3 ||
 				op == PdfContentStreamOperatorType.ShowText4)
 			{
-				versionCache.ResetGraphicsState(currentGraphicsState);
-				versionCache.HandleOperator(op, doubleOperands, objectOperands);
+				textParser.ResetGraphicsState(currentGraphicsState);
+				textParser.HandleOperator(op, doubleOperands, objectOperands);
 				// Each run produced by one show operator becomes its own item with a snapshot of
 				// the text and graphics state taken now, because later operators change those
 				// values in place.
-				for (int i = 0; i < versionCache.Fragments.Count; i++)
+				for (int i = 0; i < textParser.Fragments.Count; i++)
 				{
-					PdfTextVisualObject textObject = new PdfTextVisualObject(versionCache.Fragments[i]);
+					PdfTextVisualObject textObject = new PdfTextVisualObject(textParser.Fragments[i]);
 					textObject.RenderingMode = currentGraphicsState.TextRenderingMode;
 					textObject.CTM = new PdfMatrix(currentGraphicsState.CTM);
 					textObject.TextMatrix = new PdfMatrix(currentGraphicsState.Tm);
@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 				// The runs are cleared after copying, so the next show operator does not emit them
 				// again.
-				versionCache.Fragments.Clear();
+				textParser.Fragments.Clear();
 			}
 		}
 
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Pcl
 			return false;
 		}
 
-		private StyledTextExtractionParser versionCache;
+		private StyledTextExtractionParser textParser;
 		private List<PdfPathItem> nextKeywords;
 		private List<PdfVisualObject> lineCollection;
 		private List<PdfCosStream> openForms = new List<PdfCosStream>();
