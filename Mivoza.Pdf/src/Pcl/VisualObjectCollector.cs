@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
 		{
 			lineCollection = new List<PdfVisualObject>();
 			textParser = new StyledTextExtractionParser(state);
-			nextKeywords = new List<PdfPathItem>();
+			pathItems = new List<PdfPathItem>();
 		}
 
 		public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
 				item = new PdfPathItem(op == PdfContentStreamOperatorType.MoveTo ? PdfPathItemType.MoveTo : PdfPathItemType.LineTo);
 				// Coordinates are read from operand index 1 onward throughout this method.
 				item.Points = new PdfPoint[] { new PdfPoint(doubleOperands[1], doubleOperands[2]) };
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.CCurveTo)
 			{
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Pcl
 				item.Points = new PdfPoint[] { new PdfPoint(doubleOperands[1], doubleOperands[2]), 
 					new PdfPoint(doubleOperands[3], doubleOperands[4]), 
 					new PdfPoint(doubleOperands[5], doubleOperands[6]) };
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.VCurveTo || op == PdfContentStreamOperatorType.YCurveTo)
 			{
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Pcl
 				item = new PdfPathItem(op == PdfContentStreamOperatorType.VCurveTo ? PdfPathItemType.VCurveTo : PdfPathItemType.YCurveTo);
 				item.Points = new PdfPoint[] { new PdfPoint(doubleOperands[1], doubleOperands[2]), 
 					new PdfPoint(doubleOperands[3], doubleOperands[4]) };
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.Rectangle)
 			{
@@ -107,13 +107,13 @@ namespace Mivoza.Pdf.Pcl
 				// w=30, h=40 gives (10,20) and (40,60).
 				item.Points = new PdfPoint[] { new PdfPoint(doubleOperands[1], doubleOperands[2]), 
 					new PdfPoint(doubleOperands[1] + doubleOperands[3], doubleOperands[2] + doubleOperands[4]) };
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.CloseSubpath)
 			{
 				PdfPathItem item;
 				item = new PdfPathItem(PdfPathItemType.CloseSubpath);
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.Stroke)
 				JoinDatabase(currentGraphicsState);
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Pcl
 				// item records the closed outline.
 				PdfPathItem item;
 				item = new PdfPathItem(PdfPathItemType.CloseSubpath);
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 				JoinDatabase(currentGraphicsState);
 			}
 			else if (op == PdfContentStreamOperatorType.FillNonZero
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				PdfPathItem item;
 				item = new PdfPathItem(PdfPathItemType.CloseSubpath);
-				nextKeywords.Add(item);
+				pathItems.Add(item);
 				SplitResource(currentGraphicsState, op);
 			}
 			else if (op == PdfContentStreamOperatorType.EndPath)
@@ -519,9 +519,9 @@ namespace Mivoza.Pdf.Pcl
 		{
 			List<PdfPathItem> validList = new List<PdfPathItem>();
 
-			for (int i = 0; i < nextKeywords.Count; i++)
+			for (int i = 0; i < pathItems.Count; i++)
 			{
-				PdfPathItem item = new PdfPathItem(nextKeywords[i]);
+				PdfPathItem item = new PdfPathItem(pathItems[i]);
 				if (item.Points != null)
 				{
 					for (int j = 0; j < item.Points.Length; j++)
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Pcl
 
 			// A new list is assigned instead of clearing the old one, because items already handed
 			// out were built from copies and the next path must start empty.
-			nextKeywords = new List<PdfPathItem>();
+			pathItems = new List<PdfPathItem>();
 		}
 
 		private void ResolveEmulator(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Pcl
 
 			lineCollection.Add(pathObject);
 
-			nextKeywords = new List<PdfPathItem>();
+			pathItems = new List<PdfPathItem>();
 		}
 
 		private void SplitResource(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Pcl
 
 			lineCollection.Add(pathObject);
 
-			nextKeywords = new List<PdfPathItem>();
+			pathItems = new List<PdfPathItem>();
 		}
 
 		private void SplitDevice(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Pcl
 		private void SaveTextFile(PdfGraphicsState optionsMap)
 		{
 			// An n with no pending segments adds nothing.
-			if (nextKeywords.Count == 0)
+			if (pathItems.Count == 0)
 				return;
 
 			PdfPathVisualObject pathObject = null;
@@ -644,7 +644,7 @@ namespace Mivoza.Pdf.Pcl
 				pathObject = lineCollection[lineCollection.Count - 1] as PdfPathVisualObject;
 				if (pathObject != null && pathObject.IsClippingPath == true)
 				{ //Do not add empty path object just for clip.
-					nextKeywords = new List<PdfPathItem>();
+					pathItems = new List<PdfPathItem>();
 					return;
 				}
 			}
@@ -662,7 +662,7 @@ namespace Mivoza.Pdf.Pcl
 
 			lineCollection.Add(pathObject);
 
-			nextKeywords = new List<PdfPathItem>();
+			pathItems = new List<PdfPathItem>();
 		}
 
 		/// <summary>
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		private StyledTextExtractionParser textParser;
-		private List<PdfPathItem> nextKeywords;
+		private List<PdfPathItem> pathItems;
 		private List<PdfVisualObject> lineCollection;
 		private List<PdfCosStream> openForms = new List<PdfCosStream>();
 
