@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Pcl
 		internal VisualObjectCollector(PdfGraphicsState state)
 			: base(state)
 		{
-			lineCollection = new List<PdfVisualObject>();
+			visualObjects = new List<PdfVisualObject>();
 			textParser = new StyledTextExtractionParser(state);
 			pathItems = new List<PdfPathItem>();
 		}
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Pcl
 						imageObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
 						imageObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
-						lineCollection.Add(imageObject);
+						visualObjects.Add(imageObject);
 					}
 					else if (subtype == "/Form" && !IsFormOpen(xobject))
 					{
@@ -296,12 +296,12 @@ namespace Mivoza.Pdf.Pcl
 							if (groupDictionary != null)
 								formXObject.TransparencyGroup = PdfGroupXObject.CreateFromCosDictionary(groupDictionary);
 
-							lineCollection.Add(formXObject);
+							visualObjects.Add(formXObject);
 						}
 						else
 						{
 							for (int i = 0; i < contentPageConvertor.GenerateDrive.Count; i++)
-								lineCollection.Add(contentPageConvertor.GenerateDrive[i]);
+								visualObjects.Add(contentPageConvertor.GenerateDrive[i]);
 						}
 					}
 				}
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Pcl
 				imageObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
 				imageObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
-				lineCollection.Add(imageObject);
+				visualObjects.Add(imageObject);
 			}
 			else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
 				HandleSetStrokeColorSpace(currentGraphicsState, currentContext.PublishSymbol, objectOperands[0] as PdfCosName);
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Pcl
 						shadingObject.GraphicsState.StrokeAlpha = currentGraphicsState.StrokeAlpha;
 						shadingObject.GraphicsState.ExtGStateName = currentGraphicsState.SortEditor;
 
-						lineCollection.Add(shadingObject);
+						visualObjects.Add(shadingObject);
 					}
 				}
 			}
@@ -490,7 +490,7 @@ namespace Mivoza.Pdf.Pcl
 					textObject.TextRise = currentGraphicsState.TextRise;
 					textObject.FontDictionary = currentGraphicsState.FontDictionary;
 					textObject.FontId = currentGraphicsState.FontDictionaryID;
-					lineCollection.Add(textObject);
+					visualObjects.Add(textObject);
 				}
 				// The runs are cleared after copying, so the next show operator does not emit them
 				// again.
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
 			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
-			lineCollection.Add(pathObject);
+			visualObjects.Add(pathObject);
 
 			// A new list is assigned instead of clearing the old one, because items already handed
 			// out were built from copies and the next path must start empty.
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
 			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
-			lineCollection.Add(pathObject);
+			visualObjects.Add(pathObject);
 
 			pathItems = new List<PdfPathItem>();
 		}
@@ -599,7 +599,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
 			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
-			lineCollection.Add(pathObject);
+			visualObjects.Add(pathObject);
 
 			pathItems = new List<PdfPathItem>();
 		}
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
 			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
-			lineCollection.Add(pathObject);
+			visualObjects.Add(pathObject);
 
 			// The new clip becomes the clipping path of every item created later in this graphics
 			// state. Because q pushes a copy and Q pops it, the clip ends at the matching restore.
@@ -636,12 +636,12 @@ namespace Mivoza.Pdf.Pcl
 
 			PdfPathVisualObject pathObject = null;
 
-			if (lineCollection.Count > 0)
+			if (visualObjects.Count > 0)
 			{
 				// A clipping operator is followed by n, which ends the path. The clip already
 				// produced an item for these segments, so a second item is not added; the pending
 				// segments are just dropped.
-				pathObject = lineCollection[lineCollection.Count - 1] as PdfPathVisualObject;
+				pathObject = visualObjects[visualObjects.Count - 1] as PdfPathVisualObject;
 				if (pathObject != null && pathObject.IsClippingPath == true)
 				{ //Do not add empty path object just for clip.
 					pathItems = new List<PdfPathItem>();
@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.Pcl
 			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
 			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
 
-			lineCollection.Add(pathObject);
+			visualObjects.Add(pathObject);
 
 			pathItems = new List<PdfPathItem>();
 		}
@@ -680,14 +680,14 @@ namespace Mivoza.Pdf.Pcl
 
 		private StyledTextExtractionParser textParser;
 		private List<PdfPathItem> pathItems;
-		private List<PdfVisualObject> lineCollection;
+		private List<PdfVisualObject> visualObjects;
 		private List<PdfCosStream> openForms = new List<PdfCosStream>();
 
 		internal List<PdfVisualObject> GenerateDrive
 		{
 			get
 			{
-				return lineCollection;
+				return visualObjects;
 			}
 		}
 	}
