@@ -276,8 +276,8 @@ namespace Mivoza.Pdf.Pcl
 							}
 
 							List<PdfVisualObject> tempList = new List<PdfVisualObject>();
-							for (int i = 0; i < contentPageConvertor.GenerateDrive.Count; i++)
-								tempList.Add(contentPageConvertor.GenerateDrive[i]);
+							for (int i = 0; i < contentPageConvertor.VisualObjects.Count; i++)
+								tempList.Add(contentPageConvertor.VisualObjects[i]);
 
 							PdfFormXObjectVisualObject formXObject = new PdfFormXObjectVisualObject();
 							formXObject.FormXObjectID = imageOperand.Value;
@@ -300,8 +300,8 @@ namespace Mivoza.Pdf.Pcl
 						}
 						else
 						{
-							for (int i = 0; i < contentPageConvertor.GenerateDrive.Count; i++)
-								visualObjects.Add(contentPageConvertor.GenerateDrive[i]);
+							for (int i = 0; i < contentPageConvertor.VisualObjects.Count; i++)
+								visualObjects.Add(contentPageConvertor.VisualObjects[i]);
 						}
 					}
 				}
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Pcl
 		private List<PdfVisualObject> visualObjects;
 		private List<PdfCosStream> openForms = new List<PdfCosStream>();
 
-		internal List<PdfVisualObject> GenerateDrive
+		internal List<PdfVisualObject> VisualObjects
 		{
 			get
 			{
