@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		private void FindClient(PdfGraphicsState optionsMap, PdfPathVisualObject currentWrapper)
+		private void SetPen(PdfGraphicsState optionsMap, PdfPathVisualObject currentWrapper)
 		{
 			if (optionsMap.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
 				currentWrapper.Pen = new PdfPatternPen(optionsMap.StrokeColorSpace.GetColor(optionsMap.StrokeColor) as PdfPatternColor, optionsMap.LineWidth);
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Pcl
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
-			FindClient(optionsMap, pathObject);
+			SetPen(optionsMap, pathObject);
 			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
 			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Pcl
 			// The stroke pen is set before the brush so that a fill-and-stroke item carries both.
 			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.FillEvenOddStroke
 				|| currentWrapper == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
-			FindClient(optionsMap, pathObject);
+			SetPen(optionsMap, pathObject);
 			if (optionsMap.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor) as PdfPatternColor);
 			else
