@@ -498,16 +498,16 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		private void SetPen(PdfGraphicsState optionsMap, PdfPathVisualObject currentWrapper)
+		private void SetPen(PdfGraphicsState state, PdfPathVisualObject pathObject)
 		{
-			if (optionsMap.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
-				currentWrapper.Pen = new PdfPatternPen(optionsMap.StrokeColorSpace.GetColor(optionsMap.StrokeColor) as PdfPatternColor, optionsMap.LineWidth);
+			if (state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
+				pathObject.Pen = new PdfPatternPen(state.StrokeColorSpace.GetColor(state.StrokeColor) as PdfPatternColor, state.LineWidth);
 			else
-				currentWrapper.Pen = new PdfPen(optionsMap.StrokeColorSpace.GetColor(optionsMap.StrokeColor), optionsMap.LineWidth);
-			currentWrapper.Pen.LineCap = optionsMap.LineCap;
-			currentWrapper.Pen.LineJoin = optionsMap.LineJoin;
-			currentWrapper.Pen.DashPattern = optionsMap.DashPattern;
-			currentWrapper.Pen.DashOffset = optionsMap.DashPhase;
+				pathObject.Pen = new PdfPen(state.StrokeColorSpace.GetColor(state.StrokeColor), state.LineWidth);
+			pathObject.Pen.LineCap = state.LineCap;
+			pathObject.Pen.LineJoin = state.LineJoin;
+			pathObject.Pen.DashPattern = state.DashPattern;
+			pathObject.Pen.DashOffset = state.DashPhase;
 		}
 
 		/// <summary>
