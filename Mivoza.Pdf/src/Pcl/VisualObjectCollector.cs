@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Pcl
 		/// the stored segments in user space. Copying matters because the clip path keeps the
 		/// pending list for the next operator.
 		/// </summary>
-		private List<PdfPathItem> ShowSelection(PdfGraphicsState optionsMap)
+		private List<PdfPathItem> TransformPathItems(PdfGraphicsState optionsMap)
 		{
 			List<PdfPathItem> validList = new List<PdfPathItem>();
 
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private void JoinDatabase(PdfGraphicsState optionsMap)
 		{
-			List<PdfPathItem> items = ShowSelection(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private void ResolveEmulator(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
-			List<PdfPathItem> items = ShowSelection(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private void SplitResource(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
-			List<PdfPathItem> items = ShowSelection(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.Pcl
 
 		private void SplitDevice(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
-			List<PdfPathItem> items = ShowSelection(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
@@ -648,7 +648,7 @@ namespace Mivoza.Pdf.Pcl
 					return;
 				}
 			}
-			List<PdfPathItem> items = ShowSelection(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
 			pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
