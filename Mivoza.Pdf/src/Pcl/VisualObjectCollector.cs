@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Pcl
 		/// the stored segments in user space. Copying matters because the clip path keeps the
 		/// pending list for the next operator.
 		/// </summary>
-		private List<PdfPathItem> TransformPathItems(PdfGraphicsState optionsMap)
+		private List<PdfPathItem> TransformPathItems(PdfGraphicsState state)
 		{
 			List<PdfPathItem> validList = new List<PdfPathItem>();
 
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Pcl
 				if (item.Points != null)
 				{
 					for (int j = 0; j < item.Points.Length; j++)
-						item.Points[j] = optionsMap.CTM.TransformPoint(item.Points[j]);
+						item.Points[j] = state.CTM.TransformPoint(item.Points[j]);
 				}
 				validList.Add(item);
 			}
