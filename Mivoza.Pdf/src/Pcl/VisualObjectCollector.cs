@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Pcl
 				pathItems.Add(item);
 			}
 			else if (op == PdfContentStreamOperatorType.Stroke)
-				JoinDatabase(currentGraphicsState);
+				StrokePath(currentGraphicsState);
 			else if (op == PdfContentStreamOperatorType.CloseStroke)
 			{
 				// Closing operators add an explicit close segment before painting, so the painted
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Pcl
 				PdfPathItem item;
 				item = new PdfPathItem(PdfPathItemType.CloseSubpath);
 				pathItems.Add(item);
-				JoinDatabase(currentGraphicsState);
+				StrokePath(currentGraphicsState);
 			}
 			else if (op == PdfContentStreamOperatorType.FillNonZero
 				|| op == PdfContentStreamOperatorType.FillNonZero2
@@ -533,7 +533,7 @@ namespace Mivoza.Pdf.Pcl
 			return validList;
 		}
 
-		private void JoinDatabase(PdfGraphicsState optionsMap)
+		private void StrokePath(PdfGraphicsState optionsMap)
 		{
 			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
