@@ -533,19 +533,19 @@ namespace Mivoza.Pdf.Pcl
 			return validList;
 		}
 
-		private void StrokePath(PdfGraphicsState optionsMap)
+		private void StrokePath(PdfGraphicsState state)
 		{
-			List<PdfPathItem> items = TransformPathItems(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(state);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
-			SetPen(optionsMap, pathObject);
-			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
+			SetPen(state, pathObject);
+			pathObject.CTM = new PdfMatrix(state.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
-			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
-			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
+			pathObject.GraphicsState.ClippingPath = state.CleanMenuItem;
+			pathObject.GraphicsState.FillAlpha = state.FillAlpha;
+			pathObject.GraphicsState.StrokeAlpha = state.StrokeAlpha;
+			pathObject.GraphicsState.ExtGStateName = state.SortEditor;
 
 			visualObjects.Add(pathObject);
 
