@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
 			else if (op == PdfContentStreamOperatorType.FillNonZero
 				|| op == PdfContentStreamOperatorType.FillNonZero2
 				|| op == PdfContentStreamOperatorType.FillOddEven)
-				ResolveEmulator(currentGraphicsState, op);
+				FillPath(currentGraphicsState, op);
 			else if (op == PdfContentStreamOperatorType.FillNonZeroStroke
 				|| op == PdfContentStreamOperatorType.FillEvenOddStroke)
 				SplitResource(currentGraphicsState, op);
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Pcl
 			pathItems = new List<PdfPathItem>();
 		}
 
-		private void ResolveEmulator(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
+		private void FillPath(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
 			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
