@@ -132,14 +132,14 @@ namespace Mivoza.Pdf.Pcl
 				FillPath(currentGraphicsState, op);
 			else if (op == PdfContentStreamOperatorType.FillNonZeroStroke
 				|| op == PdfContentStreamOperatorType.FillEvenOddStroke)
-				SplitResource(currentGraphicsState, op);
+				FillStrokePath(currentGraphicsState, op);
 			else if (op == PdfContentStreamOperatorType.CloseFillNonZeroStroke
 				|| op == PdfContentStreamOperatorType.CloseFillEvenOddStroke)
 			{
 				PdfPathItem item;
 				item = new PdfPathItem(PdfPathItemType.CloseSubpath);
 				pathItems.Add(item);
-				SplitResource(currentGraphicsState, op);
+				FillStrokePath(currentGraphicsState, op);
 			}
 			else if (op == PdfContentStreamOperatorType.EndPath)
 				SaveTextFile(currentGraphicsState);
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Pcl
 			pathItems = new List<PdfPathItem>();
 		}
 
-		private void SplitResource(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
+		private void FillStrokePath(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
 			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
