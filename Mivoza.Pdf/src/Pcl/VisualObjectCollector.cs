@@ -578,26 +578,26 @@ namespace Mivoza.Pdf.Pcl
 			pathItems = new List<PdfPathItem>();
 		}
 
-		private void FillStrokePath(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
+		private void FillStrokePath(PdfGraphicsState state, PdfContentStreamOperatorType op)
 		{
-			List<PdfPathItem> items = TransformPathItems(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(state);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
 			// The stroke pen is set before the brush so that a fill-and-stroke item carries both.
-			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.FillEvenOddStroke
-				|| currentWrapper == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
-			SetPen(optionsMap, pathObject);
-			if (optionsMap.FillColorSpace.Type == PdfColorSpaceType.Pattern)
-				pathObject.Brush = new PdfPatternBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor) as PdfPatternColor);
+			pathObject.FillMode = op == PdfContentStreamOperatorType.FillEvenOddStroke
+				|| op == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+			SetPen(state, pathObject);
+			if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
+				pathObject.Brush = new PdfPatternBrush(state.FillColorSpace.GetColor(state.FillColor) as PdfPatternColor);
 			else
-				pathObject.Brush = new PdfBrush(optionsMap.FillColorSpace.GetColor(optionsMap.FillColor));
-			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
+				pathObject.Brush = new PdfBrush(state.FillColorSpace.GetColor(state.FillColor));
+			pathObject.CTM = new PdfMatrix(state.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
-			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
-			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
+			pathObject.GraphicsState.ClippingPath = state.CleanMenuItem;
+			pathObject.GraphicsState.FillAlpha = state.FillAlpha;
+			pathObject.GraphicsState.StrokeAlpha = state.StrokeAlpha;
+			pathObject.GraphicsState.ExtGStateName = state.SortEditor;
 
 			visualObjects.Add(pathObject);
 
