@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Pcl
 			else if (op == PdfContentStreamOperatorType.EndPath)
 				SaveTextFile(currentGraphicsState);
 			else if (op == PdfContentStreamOperatorType.SetClipNonZero || op == PdfContentStreamOperatorType.SetClipEvenOdd)
-				SplitDevice(currentGraphicsState, op);
+				ClipPath(currentGraphicsState, op);
 			else if (op == PdfContentStreamOperatorType.DisplayXObject)
 			{
 				var imageOperand = objectOperands[0] as PdfCosName;
@@ -604,7 +604,7 @@ namespace Mivoza.Pdf.Pcl
 			pathItems = new List<PdfPathItem>();
 		}
 
-		private void SplitDevice(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
+		private void ClipPath(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
 		{
 			List<PdfPathItem> items = TransformPathItems(optionsMap);
 
