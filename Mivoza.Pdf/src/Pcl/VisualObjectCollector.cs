@@ -604,20 +604,20 @@ namespace Mivoza.Pdf.Pcl
 			pathItems = new List<PdfPathItem>();
 		}
 
-		private void ClipPath(PdfGraphicsState optionsMap, PdfContentStreamOperatorType currentWrapper)
+		private void ClipPath(PdfGraphicsState state, PdfContentStreamOperatorType op)
 		{
-			List<PdfPathItem> items = TransformPathItems(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(state);
 
 			PdfPathVisualObject pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
-			pathObject.FillMode = currentWrapper == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+			pathObject.FillMode = op == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.OddEven : PdfFillMode.NonZero;
 			pathObject.IsClippingPath = true;
-			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
+			pathObject.CTM = new PdfMatrix(state.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
-			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
-			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
+			pathObject.GraphicsState.ClippingPath = state.CleanMenuItem;
+			pathObject.GraphicsState.FillAlpha = state.FillAlpha;
+			pathObject.GraphicsState.StrokeAlpha = state.StrokeAlpha;
+			pathObject.GraphicsState.ExtGStateName = state.SortEditor;
 
 			visualObjects.Add(pathObject);
 
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Pcl
 			// state. Because q pushes a copy and Q pops it, the clip ends at the matching restore.
 			// The pending segments are left in place so the following paint or n operator still
 			// sees them.
-			optionsMap.CleanMenuItem = pathObject;
+			state.CleanMenuItem = pathObject;
 		}
 
 		private void SaveTextFile(PdfGraphicsState optionsMap)
