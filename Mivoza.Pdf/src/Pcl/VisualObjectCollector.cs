@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Pcl
 				FillStrokePath(currentGraphicsState, op);
 			}
 			else if (op == PdfContentStreamOperatorType.EndPath)
-				SaveTextFile(currentGraphicsState);
+				EndPath(currentGraphicsState);
 			else if (op == PdfContentStreamOperatorType.SetClipNonZero || op == PdfContentStreamOperatorType.SetClipEvenOdd)
 				ClipPath(currentGraphicsState, op);
 			else if (op == PdfContentStreamOperatorType.DisplayXObject)
@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Pcl
 			state.CleanMenuItem = pathObject;
 		}
 
-		private void SaveTextFile(PdfGraphicsState optionsMap)
+		private void EndPath(PdfGraphicsState optionsMap)
 		{
 			// An n with no pending segments adds nothing.
 			if (pathItems.Count == 0)
