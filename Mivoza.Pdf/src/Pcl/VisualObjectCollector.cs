@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Pcl
 			state.CleanMenuItem = pathObject;
 		}
 
-		private void EndPath(PdfGraphicsState optionsMap)
+		private void EndPath(PdfGraphicsState state)
 		{
 			// An n with no pending segments adds nothing.
 			if (pathItems.Count == 0)
@@ -648,17 +648,17 @@ namespace Mivoza.Pdf.Pcl
 					return;
 				}
 			}
-			List<PdfPathItem> items = TransformPathItems(optionsMap);
+			List<PdfPathItem> items = TransformPathItems(state);
 
 			pathObject = new PdfPathVisualObject();
 			pathObject.PathItems = new PdfPathItemCollection(items);
 
-			pathObject.CTM = new PdfMatrix(optionsMap.CTM);
+			pathObject.CTM = new PdfMatrix(state.CTM);
 			pathObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathObject.GraphicsState.ClippingPath = optionsMap.CleanMenuItem;
-			pathObject.GraphicsState.FillAlpha = optionsMap.FillAlpha;
-			pathObject.GraphicsState.StrokeAlpha = optionsMap.StrokeAlpha;
-			pathObject.GraphicsState.ExtGStateName = optionsMap.SortEditor;
+			pathObject.GraphicsState.ClippingPath = state.CleanMenuItem;
+			pathObject.GraphicsState.FillAlpha = state.FillAlpha;
+			pathObject.GraphicsState.StrokeAlpha = state.StrokeAlpha;
+			pathObject.GraphicsState.ExtGStateName = state.SortEditor;
 
 			visualObjects.Add(pathObject);
 
