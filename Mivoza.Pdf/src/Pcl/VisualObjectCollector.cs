@@ -308,44 +308,44 @@ namespace Mivoza.Pdf.Pcl
 			}
 			else if (op == PdfContentStreamOperatorType.BeginImage)
 			{
-				PdfCosDictionary imageSort = workBuffer.CloneNetwork(0, 0);
-				PdfVisualImage productLogo = new PdfVisualImage();
+				PdfCosDictionary imageDictionary = workBuffer.CloneNetwork(0, 0);
+				PdfVisualImage inlineImage = new PdfVisualImage();
 
-				productLogo.ImageID = null;
+				inlineImage.ImageID = null;
 
-				PdfPoint[] deleteWhiteboard = new PdfPoint[] { new PdfPoint(0, 0), 
+				PdfPoint[] inlineCorners = new PdfPoint[] { new PdfPoint(0, 0), 
 							new PdfPoint(1, 0), 
 							new PdfPoint(1, 1), 
 							new PdfPoint(0, 1) };
 
-				currentGraphicsState.CTM.TransformPoints(deleteWhiteboard);
+				currentGraphicsState.CTM.TransformPoints(inlineCorners);
 
-				productLogo.ImageCorners = deleteWhiteboard;
+				inlineImage.ImageCorners = inlineCorners;
 				// Inline image dictionaries may use the abbreviated keys, so /W and /H are tried
 				// when the full key is missing or zero.
-				productLogo.Width = (int)imageSort.GetIntValue("/Width", 0);
-				if (productLogo.Width == 0)
-					productLogo.Width = (int)imageSort.GetIntValue("/W", 0);
-				productLogo.Height = (int)imageSort.GetIntValue("/Height", 0);
-				if (productLogo.Height == 0)
-					productLogo.Height = (int)imageSort.GetIntValue("/H", 0);
+				inlineImage.Width = (int)imageDictionary.GetIntValue("/Width", 0);
+				if (inlineImage.Width == 0)
+					inlineImage.Width = (int)imageDictionary.GetIntValue("/W", 0);
+				inlineImage.Height = (int)imageDictionary.GetIntValue("/Height", 0);
+				if (inlineImage.Height == 0)
+					inlineImage.Height = (int)imageDictionary.GetIntValue("/H", 0);
 
-				if (productLogo.DisplayWidth != 0)
-					productLogo.DpiX = productLogo.Width * 72 / productLogo.DisplayWidth;
-				if (productLogo.DisplayHeight != 0)
-					productLogo.DpiY = productLogo.Height * 72 / productLogo.DisplayHeight;
+				if (inlineImage.DisplayWidth != 0)
+					inlineImage.DpiX = inlineImage.Width * 72 / inlineImage.DisplayWidth;
+				if (inlineImage.DisplayHeight != 0)
+					inlineImage.DpiY = inlineImage.Height * 72 / inlineImage.DisplayHeight;
 
-				PdfVisualImage embeddedImage = HandleInlineImage(new PdfContentStreamContainer(currentContext.PublishSymbol as PdfCosDictionaryContainer), imageSort, currentContext.IncreaseEmulator);
+				PdfVisualImage embeddedImage = HandleInlineImage(new PdfContentStreamContainer(currentContext.PublishSymbol as PdfCosDictionaryContainer), imageDictionary, currentContext.IncreaseEmulator);
 				// When the inline data cannot be read, the item is still added with its geometry
 				// and size but no stream or colour space.
 				if (embeddedImage != null)
 				{
-					productLogo.ImageStream = embeddedImage.ImageStream;
-					productLogo.ColorSpace = embeddedImage.ColorSpace;
-					productLogo.BitsPerComponent = embeddedImage.BitsPerComponent;
+					inlineImage.ImageStream = embeddedImage.ImageStream;
+					inlineImage.ColorSpace = embeddedImage.ColorSpace;
+					inlineImage.BitsPerComponent = embeddedImage.BitsPerComponent;
 				}
 
-				PdfImageVisualObject imageObject = new PdfImageVisualObject(productLogo);
+				PdfImageVisualObject imageObject = new PdfImageVisualObject(inlineImage);
 				imageObject.CTM = new PdfMatrix(currentGraphicsState.CTM);
 				imageObject.GraphicsState = new PdfVisualObjectGraphicsState();
 				imageObject.GraphicsState.ClippingPath = currentGraphicsState.CleanMenuItem;
