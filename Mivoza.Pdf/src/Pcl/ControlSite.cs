@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Pcl
         /// Finishes the cipher. The buffer is sized from the cipher's estimate and is trimmed to
         /// the count actually written when that count differs.
         /// </summary>
-        internal byte[] OpenPath()
+        internal byte[] Finish()
         {
             int length = cipher.FindVector(0);
             byte[] result = new byte[length];
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
 
                 try
                 {
-                    byte[] encryptedFinal = OpenPath();
+                    byte[] encryptedFinal = Finish();
                     outputStream.Write(encryptedFinal, 0, encryptedFinal.Length);
                 }
                 catch
