@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
         /// Processes the whole buffer and then the final step, and joins both outputs. If the final
         /// step throws, the result holds only the first part.
         /// </summary>
-        internal byte[] AttachPane(byte[] buffer)
+        internal byte[] ProcessFinal(byte[] buffer)
         {
             using (MemoryStream outputStream = new MemoryStream())
             {
