@@ -17,16 +17,16 @@ namespace Mivoza.Pdf.Pcl
 
             if (encrypt == true)
             {
-                PrintDevice(initialVector, 0, initialVector.Length);
+                Process(initialVector, 0, initialVector.Length);
             }
         }
 
-        internal byte[] PrintDevice(byte[] buffer)
+        internal byte[] Process(byte[] buffer)
         {
-            return PrintDevice(buffer, 0, buffer.Length);
+            return Process(buffer, 0, buffer.Length);
         }
 
-        internal byte[] PrintDevice(byte[] input, int inputOffset, int inputCount)
+        internal byte[] Process(byte[] input, int inputOffset, int inputCount)
         {
             // This is the output size the cipher reports for inputCount bytes. When it is zero or
             // less, no buffer is allocated and output stays null.
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
         {
             using (MemoryStream outputStream = new MemoryStream())
             {
-                byte[] processEncrypted = PrintDevice(buffer, 0, buffer.Length);
+                byte[] processEncrypted = Process(buffer, 0, buffer.Length);
                 if (processEncrypted != null && processEncrypted.Length > 0)
                 {
                     outputStream.Write(processEncrypted, 0, processEncrypted.Length);
