@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics
             // The tag must be printed before the properties: BDC takes its operands in the order
             // tag, then property list.
             tag.Print(context, 0L);
-            properties.CleanToolbar(context, 0L);
+            properties.WriteTo(context, 0L);
 
             // The leading space keeps the operator apart from the last printed token, because the
             // printed properties may not end with whitespace.
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Graphics
             PrintContext context = new PrintContext(0, this.owner.ContentStream.InternalStream, new PrintSettings(), false);
 
             tag.Print(context, 0L);
-            properties.CleanToolbar(context, 0L);
+            properties.WriteTo(context, 0L);
 
             PdfTokenWriter.WriteText(this.owner.ContentStream.InternalStream, " DP ");
         }
