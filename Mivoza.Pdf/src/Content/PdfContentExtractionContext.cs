@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Content
     /// </summary>
     public class PdfContentExtractionContext
     {
-        private PageParsingContext openPath;
+        private PageParsingContext parsingContext;
         private DialogResolver attachPane;
 
         /// <summary>
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Content
         public PdfContentExtractionContext()
         {
             // Both helpers are created at construction, so OpenPath and AttachPane are never null.
-            openPath = new PageParsingContext(null);
+            parsingContext = new PageParsingContext(null);
             attachPane = new DialogResolver(null);
         }
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Content
         {
             get
             {
-                return openPath;
+                return parsingContext;
             }
         }
 
@@ -40,11 +40,11 @@ namespace Mivoza.Pdf.Content
             {
                 // The options are kept on the internal extraction state rather than in a field of
                 // this class, so a value set here is the one that state reads.
-                return openPath.ExtractionOptions;
+                return parsingContext.ExtractionOptions;
             }
             set
             {
-                openPath.ExtractionOptions = value;
+                parsingContext.ExtractionOptions = value;
             }
         }
 
