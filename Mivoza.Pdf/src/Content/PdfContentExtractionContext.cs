@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Content
     public class PdfContentExtractionContext
     {
         private PageParsingContext parsingContext;
-        private DialogResolver attachPane;
+        private DialogResolver internalContext;
 
         /// <summary>
         /// Creates a new instance of the PdfContentExtractionContext class.
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Content
         {
             // Both helpers are created at construction, so OpenPath and AttachPane are never null.
             parsingContext = new PageParsingContext(null);
-            attachPane = new DialogResolver(null);
+            internalContext = new DialogResolver(null);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Content
         {
             get
             {
-                return attachPane;
+                return internalContext;
             }
         }
     }
