@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Gets the internal extraction state that holds the text extraction options.
         /// </summary>
-        internal PageParsingContext OpenPath
+        internal PageParsingContext ParsingContext
         {
             get
             {
