@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Gets the internal extraction resolver.
         /// </summary>
-        internal DialogResolver AttachPane
+        internal DialogResolver InternalContext
         {
             get
             {
