@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public PdfContentExtractionContext()
         {
-            // Both helpers are created at construction, so OpenPath and AttachPane are never null.
+            // Both helpers are created at construction, so ParsingContext and InternalContext are never null.
             parsingContext = new PageParsingContext(null);
             internalContext = new DialogResolver(null);
         }
