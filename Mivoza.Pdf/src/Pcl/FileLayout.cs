@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         /// Factory with the constructor's signature. It returns the new mapper typed as
         /// ActivatorQueue.
         /// </summary>
-        internal static ActivatorQueue AllocateResource(ActivatorQueue optionsMap, AssemblyStack currentWrapper)
+        internal static ActivatorQueue Create(ActivatorQueue optionsMap, AssemblyStack currentWrapper)
         {
             return new FileLayout(optionsMap, currentWrapper);
         }
