@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Same factory signature as FileLayout.AllocateResource.
         /// </summary>
-        internal static ActivatorQueue AllocateResource(ActivatorQueue optionsMap, AssemblyStack currentWrapper)
+        internal static ActivatorQueue Create(ActivatorQueue optionsMap, AssemblyStack currentWrapper)
         {
             return new ConnectionCollection(optionsMap, currentWrapper);
         }
