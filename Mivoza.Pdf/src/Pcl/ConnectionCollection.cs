@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Pcl
             : base(optionsMap, currentWrapper)
         { }
         /// <summary>
-        /// Same factory signature as FileLayout.AllocateResource.
+        /// Same factory signature as FileLayout.Create.
         /// </summary>
         internal static ActivatorQueue Create(ActivatorQueue optionsMap, AssemblyStack currentWrapper)
         {
