@@ -2,7 +2,7 @@ using System.IO;
 
 namespace Mivoza.Pdf.Pcl
 {
-    internal class ControlSite
+    internal class CipherProcessor
     {
         private PaneDesigner cipher;
 
@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
         /// The cipher is initialised before any use. When encrypting, the initial vector is run
         /// through the cipher at once and the returned bytes are discarded.
         /// </summary>
-        public ControlSite(bool encrypt, byte[] keyBytes, byte[] initialVector)
+        public CipherProcessor(bool encrypt, byte[] keyBytes, byte[] initialVector)
         {
             cipher = new PaneDesigner();
             cipher.UncheckFile(encrypt, initialVector, keyBytes);
