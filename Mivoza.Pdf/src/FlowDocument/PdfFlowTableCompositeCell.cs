@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal override PdfFlowTableCell DisableAction()
+        internal override PdfFlowTableCell Clone()
         {
             return new PdfFlowTableCompositeCell(this);
         }
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// </summary>
         internal override PdfFlowTableCell CleanToolbar()
         {
-            PdfFlowTableCompositeCell copy = DisableAction() as PdfFlowTableCompositeCell;
+            PdfFlowTableCompositeCell copy = Clone() as PdfFlowTableCompositeCell;
             copy.content.Clear();
             return copy;
         }
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 // Everything fits, so the first part is a full copy and the second is an empty
                 // copy that carries the cell's formatting.
-                part1 = (PdfFlowTableCompositeCell)DisableAction();
+                part1 = (PdfFlowTableCompositeCell)Clone();
                 part1.InnerMargins.Bottom = 0;
                 part2 = (PdfFlowTableCompositeCell)CleanToolbar();
             }

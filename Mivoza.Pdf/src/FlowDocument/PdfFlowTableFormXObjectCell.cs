@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Returns a layout copy that keeps the same content.
         /// </summary>
-        internal override PdfFlowTableCell DisableAction()
+        internal override PdfFlowTableCell Clone()
         {
             return new PdfFlowTableFormXObjectCell(this);
         }
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// </summary>
         internal override PdfFlowTableCell CleanToolbar()
         {
-            PdfFlowTableFormXObjectCell cell = DisableAction() as PdfFlowTableFormXObjectCell;
+            PdfFlowTableFormXObjectCell cell = Clone() as PdfFlowTableFormXObjectCell;
             cell.m_content = null;
             return cell;
         }

@@ -211,13 +211,13 @@ namespace Mivoza.Pdf.FlowDocument
 
         #region Cell Height Calculations
 
-        internal override PdfFlowTableCell DisableAction()
+        internal override PdfFlowTableCell Clone()
         {
             return new PdfFlowTableImageCell(this);
         }
         internal override PdfFlowTableCell CleanToolbar()
         {
-            PdfFlowTableImageCell cell = DisableAction() as PdfFlowTableImageCell;
+            PdfFlowTableImageCell cell = Clone() as PdfFlowTableImageCell;
             cell.m_content = null;
             return cell;
         }

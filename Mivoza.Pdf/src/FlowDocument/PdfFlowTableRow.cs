@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.FlowDocument
         #region Internal Methods
 
         /// <summary>
-        /// Copies the row through each cell's DisableAction. Null cells stay in place, so column
+        /// Copies the row through each cell's Clone. Null cells stay in place, so column
         /// positions are kept. The copy has no table.
         /// </summary>
         internal virtual PdfFlowTableRow Clone()
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 if (m_cells[i] != null)
                 {
-                    row.Cells.Add(m_cells[i].DisableAction());
+                    row.Cells.Add(m_cells[i].Clone());
                 }
                 else
                 {
