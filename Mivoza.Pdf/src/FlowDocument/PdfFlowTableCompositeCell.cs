@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// A copy that keeps formatting and alignment but holds no content, used for the pieces of
         /// a split.
         /// </summary>
-        internal override PdfFlowTableCell CleanToolbar()
+        internal override PdfFlowTableCell GetEmptyClone()
         {
             PdfFlowTableCompositeCell copy = Clone() as PdfFlowTableCompositeCell;
             copy.content.Clear();
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.FlowDocument
             // and the whole cell moves on.
             if (remainingHeight < 0)
             {
-                part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                part1 = (PdfFlowTableCompositeCell)GetEmptyClone();
                 part1.NavigateForm = true;
                 part2 = this;
             }
@@ -163,18 +163,18 @@ namespace Mivoza.Pdf.FlowDocument
                 // all; an empty flagged copy goes first and this cell keeps all its content.
                 if (splitParts[0] == null && i == 0)
                 {
-                    part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    part1 = (PdfFlowTableCompositeCell)GetEmptyClone();
                     part1.NavigateForm = true;
                     part2 = this;
                 }
                 else
                 {
-                    part1 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    part1 = (PdfFlowTableCompositeCell)GetEmptyClone();
                     // The split edge gets no inner margin on either side, so the bottom margin
                     // appears only under the last part and the top margin only above the first.
                     part1.InnerMargins.Bottom = 0;
 
-                    part2 = (PdfFlowTableCompositeCell)CleanToolbar();
+                    part2 = (PdfFlowTableCompositeCell)GetEmptyClone();
                     part2.InnerMargins.Top = 0;
 
                     // Items keep their order: those before i, then the head of item i, go to the
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.FlowDocument
                 // copy that carries the cell's formatting.
                 part1 = (PdfFlowTableCompositeCell)Clone();
                 part1.InnerMargins.Bottom = 0;
-                part2 = (PdfFlowTableCompositeCell)CleanToolbar();
+                part2 = (PdfFlowTableCompositeCell)GetEmptyClone();
             }
 
             return new PdfFlowTableCell[] { part1, part2 };

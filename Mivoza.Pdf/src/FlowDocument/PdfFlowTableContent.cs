@@ -1162,7 +1162,7 @@ namespace Mivoza.Pdf.FlowDocument
                     {
                         // If a cell's content cannot be divided, the upper piece becomes an empty
                         // copy and all of the content moves below.
-                        cells[0] = spanInfo.Cell.CleanToolbar();
+                        cells[0] = spanInfo.Cell.GetEmptyClone();
                     }
 
                     CellSpanInfo upper = new CellSpanInfo();

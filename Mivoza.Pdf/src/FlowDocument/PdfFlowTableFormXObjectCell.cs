@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Returns a copy without content, so it draws only the cell's frame and background.
         /// </summary>
-        internal override PdfFlowTableCell CleanToolbar()
+        internal override PdfFlowTableCell GetEmptyClone()
         {
             PdfFlowTableFormXObjectCell cell = Clone() as PdfFlowTableFormXObjectCell;
             cell.m_content = null;

@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.FlowDocument
         {
             return new PdfFlowTableImageCell(this);
         }
-        internal override PdfFlowTableCell CleanToolbar()
+        internal override PdfFlowTableCell GetEmptyClone()
         {
             PdfFlowTableImageCell cell = Clone() as PdfFlowTableImageCell;
             cell.m_content = null;
