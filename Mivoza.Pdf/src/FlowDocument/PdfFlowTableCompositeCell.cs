@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// The height is cached per width and recomputed only when the width changes, so a later
         /// content change at the same width is not seen.
         /// </summary>
-        internal override double UpdateActivity(double width)
+        internal override double UpdateCellHeight(double width)
         {
             if (widthForCellHeight != width)
             {
@@ -241,10 +241,10 @@ namespace Mivoza.Pdf.FlowDocument
             switch (VerticalAlign)
             {
                 case PdfGraphicAlign.Center:
-                    top = y + (height - UpdateActivity(width)) / 2 + InnerMargins.Top + borderOffsetTop;
+                    top = y + (height - UpdateCellHeight(width)) / 2 + InnerMargins.Top + borderOffsetTop;
                     break;
                 case PdfGraphicAlign.Far:
-                    top = y + height - UpdateActivity(width) + InnerMargins.Top + borderOffsetTop;
+                    top = y + height - UpdateCellHeight(width) + InnerMargins.Top + borderOffsetTop;
                     break;
             }
 

@@ -956,7 +956,7 @@ namespace Mivoza.Pdf.FlowDocument
                             cellWidth += m_ColumnWidths[k];
                         }
 
-                        cellHeight = cell.UpdateActivity(cellWidth);
+                        cellHeight = cell.UpdateCellHeight(cellWidth);
 
                         // update cell mask record.
                         if (m_CellSpanMap.ContainsKey(cell))

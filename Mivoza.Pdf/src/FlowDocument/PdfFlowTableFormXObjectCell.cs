@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Cell height is the scaled height plus the top and bottom margins and the half-border
         /// widths. The result is cached for each width.
         /// </summary>
-        internal override double UpdateActivity(double originalWidth)
+        internal override double UpdateCellHeight(double originalWidth)
         {
             if (widthForCellHeight != originalWidth)
             {
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfFlowTableFormXObjectCell cellFragment1 = null;
             PdfFlowTableFormXObjectCell cellFragment2 = this;
 
-            double cellHeight = UpdateActivity(originalWidth);
+            double cellHeight = UpdateCellHeight(originalWidth);
 
             // If the whole cell fits the remaining space, the first fragment keeps the picture and
             // the second is an empty continuation. Otherwise the picture moves to the second

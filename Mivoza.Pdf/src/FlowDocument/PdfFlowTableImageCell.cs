@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Cell height is the image height plus the top and bottom margins and the half-borders,
         /// cached for each width.
         /// </summary>
-        internal override double UpdateActivity(double originalWidth)
+        internal override double UpdateCellHeight(double originalWidth)
         {
             if (widthForCellHeight != originalWidth)
             {
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfFlowTableImageCell cellFragment1 = null;
             PdfFlowTableImageCell cellFragment2 = this;
 
-            double cellHeight = UpdateActivity(originalWidth);
+            double cellHeight = UpdateCellHeight(originalWidth);
 
             // A cell of exactly the fragment height counts as not fitting, and its image moves to
             // the second fragment.
