@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.FlowDocument
             return cellHeight;
         }
 
-        internal override PdfFlowTableCell[] CleanWindow(double width, double height)
+        internal override PdfFlowTableCell[] InsertSplitLine(double width, double height)
         {
             PdfFlowTableCompositeCell part1 = null;
             PdfFlowTableCompositeCell part2 = this;

@@ -1155,7 +1155,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                     // split the cell.
                     PdfFlowTableCell[] cells;
-                    cells = spanInfo.Cell.CleanWindow(spanInfo.Width, upperHeight);
+                    cells = spanInfo.Cell.InsertSplitLine(spanInfo.Width, upperHeight);
 
                     // if a cell cannot be splitted then insert an empty cell.
                     if (cells[0] == null)
@@ -1364,7 +1364,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                     if (row.Cells[cellIndex] != null && cellSpan == null)
                     {
-                        dividedCells = row.Cells[cellIndex].CleanWindow(columnWidth, height);
+                        dividedCells = row.Cells[cellIndex].InsertSplitLine(columnWidth, height);
                     }
                     else
                     {

@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Splits the cell at a page break. The picture is never cut: it goes whole into exactly
         /// one of the two fragments.
         /// </summary>
-        internal override PdfFlowTableCell[] CleanWindow(double originalWidth, double fragmentHeight)
+        internal override PdfFlowTableCell[] InsertSplitLine(double originalWidth, double fragmentHeight)
         {
             PdfFlowTableFormXObjectCell cellFragment1 = null;
             PdfFlowTableFormXObjectCell cellFragment2 = this;

@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Splits at a page break without cutting the image. The image stays in whichever fragment
         /// is placed where it fits.
         /// </summary>
-        internal override PdfFlowTableCell[] CleanWindow(double originalWidth, double fragmentHeight)
+        internal override PdfFlowTableCell[] InsertSplitLine(double originalWidth, double fragmentHeight)
         {
             PdfFlowTableImageCell cellFragment1 = null;
             PdfFlowTableImageCell cellFragment2 = this;
