@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { part1, part2 };
         }
 
-        internal override void GenerateReference(PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
+        internal override void DrawContent(PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
         {
             DisableDatabase(graphics, columnIndex, x, y, width, height);
 

@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.FlowDocument
                             h = spanInfo.Height;
                         }
 
-                        cell.GenerateReference(graphics, j, x, y, w, h);
+                        cell.DrawContent(graphics, j, x, y, w, h);
 
                     }
 

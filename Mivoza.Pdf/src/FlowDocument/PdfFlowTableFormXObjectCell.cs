@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Draws the background and borders first, then the content on top.
         /// </summary>
-        internal override void GenerateReference(PdfGraphics graphics, int rowSpan, double left, double right, double width, double height)
+        internal override void DrawContent(PdfGraphics graphics, int rowSpan, double left, double right, double width, double height)
         {
             DisableDatabase(graphics, rowSpan, left, right, width, height);
 

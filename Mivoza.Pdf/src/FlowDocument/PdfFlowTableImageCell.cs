@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { cellFragment1, cellFragment2 };
         }
         #endregion
-        internal override void GenerateReference(PdfGraphics graphics, int rowSpan, double left, double right, double width, double height)
+        internal override void DrawContent(PdfGraphics graphics, int rowSpan, double left, double right, double width, double height)
         {
             DisableDatabase(graphics, rowSpan, left, right, width, height);
 
