@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         internal override void DrawContent(PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
         {
-            DisableDatabase(graphics, columnIndex, x, y, width, height);
+            CleanContent(graphics, columnIndex, x, y, width, height);
 
             PdfPen pen = DisposeControl();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;

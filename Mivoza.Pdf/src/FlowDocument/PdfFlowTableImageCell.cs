@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.FlowDocument
         #endregion
         internal override void DrawContent(PdfGraphics graphics, int rowSpan, double left, double right, double width, double height)
         {
-            DisableDatabase(graphics, rowSpan, left, right, width, height);
+            CleanContent(graphics, rowSpan, left, right, width, height);
 
             PdfPen borderTop = DisposeControl();
             double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
