@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.FlowDocument
             double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
             double cellHeight = height - InnerMargins.Top - InnerMargins.Bottom - borderOffsetTop - borderOffsetBottom;
 
-            ConnectPage(graphics, pen, rightBorderPen, bottomBorderPen, leftBorderPen, x, y, width, height);
+            CleanBorders(graphics, pen, rightBorderPen, bottomBorderPen, leftBorderPen, x, y, width, height);
 
             double left = x + InnerMargins.Left + borderOffsetLeft;
             double top = y + InnerMargins.Top + borderOffsetTop;

@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen borderLeft = GenerateStore();
             double borderLeftWidth = borderLeft != null ? borderLeft.Width / 2 : 0.0;
 
-            ConnectPage(graphics, borderTop, borderRight, borderBottom, borderLeft,
+            CleanBorders(graphics, borderTop, borderRight, borderBottom, borderLeft,
                 left, right, width, height);
 
             if (m_content != null)
