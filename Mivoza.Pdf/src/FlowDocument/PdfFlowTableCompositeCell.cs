@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 cellHeight = 0;
 
-                PdfPen pen = DisposeControl();
+                PdfPen pen = GetTopBorder();
                 // Each border is centred on the cell edge, so only half its pen width falls inside
                 // the cell; e.g. a 2-point pen takes 1 point.
                 double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfFlowTableCompositeCell part1 = null;
             PdfFlowTableCompositeCell part2 = this;
 
-            PdfPen pen = DisposeControl();
+            PdfPen pen = GetTopBorder();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
 
             PdfPen bottomBorderPen = SortEditor();
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.FlowDocument
         {
             CleanContent(graphics, columnIndex, x, y, width, height);
 
-            PdfPen pen = DisposeControl();
+            PdfPen pen = GetTopBorder();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
 
             PdfPen rightBorderPen = CleanMenuItem();

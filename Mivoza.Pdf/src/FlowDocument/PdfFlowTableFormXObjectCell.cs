@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.FlowDocument
                 // with the new width.
                 cellHeight = 0;
 
-                PdfPen borderTop = DisposeControl();
+                PdfPen borderTop = GetTopBorder();
                 double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
                 PdfPen borderRight = CleanMenuItem();
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.FlowDocument
         {
             CleanContent(graphics, rowSpan, left, right, width, height);
 
-            PdfPen borderTop = DisposeControl();
+            PdfPen borderTop = GetTopBorder();
             double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
             PdfPen borderRight = CleanMenuItem();

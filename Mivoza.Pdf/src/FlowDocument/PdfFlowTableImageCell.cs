@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.FlowDocument
                 widthForCellHeight = originalWidth;
                 cellHeight = 0;
 
-                PdfPen borderTop = DisposeControl();
+                PdfPen borderTop = GetTopBorder();
                 double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
                 PdfPen borderRight = CleanMenuItem();
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.FlowDocument
         {
             CleanContent(graphics, rowSpan, left, right, width, height);
 
-            PdfPen borderTop = DisposeControl();
+            PdfPen borderTop = GetTopBorder();
             double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
             PdfPen borderRight = CleanMenuItem();
