@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.FlowDocument
                 // the cell; e.g. a 2-point pen takes 1 point.
                 double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
 
-                PdfPen bottomBorderPen = SortEditor();
+                PdfPen bottomBorderPen = GetBottomBorder();
                 double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
                 PdfPen leftBorderPen = GenerateStore();
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen pen = GetTopBorder();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
 
-            PdfPen bottomBorderPen = SortEditor();
+            PdfPen bottomBorderPen = GetBottomBorder();
             double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
             PdfPen leftBorderPen = GenerateStore();
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen rightBorderPen = CleanMenuItem();
             double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
 
-            PdfPen bottomBorderPen = SortEditor();
+            PdfPen bottomBorderPen = GetBottomBorder();
             double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
             PdfPen leftBorderPen = GenerateStore();

@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.FlowDocument
                 PdfPen borderRight = CleanMenuItem();
                 double borderRightWidth = borderRight != null ? borderRight.Width / 2 : 0.0;
 
-                PdfPen borderBottom = SortEditor();
+                PdfPen borderBottom = GetBottomBorder();
                 double borderBottomWidth = borderBottom != null ? borderBottom.Width / 2 : 0.0;
 
                 PdfPen borderLeft = GenerateStore();
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen borderRight = CleanMenuItem();
             double borderRightWidth = borderRight != null ? borderRight.Width / 2 : 0.0;
 
-            PdfPen borderBottom = SortEditor();
+            PdfPen borderBottom = GetBottomBorder();
             double borderBottomWidth = borderBottom != null ? borderBottom.Width / 2 : 0.0;
 
             PdfPen borderLeft = GenerateStore();
