@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.FlowDocument
                 PdfPen bottomBorderPen = GetBottomBorder();
                 double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
-                PdfPen leftBorderPen = GenerateStore();
+                PdfPen leftBorderPen = GetLeftBorder();
                 double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
                 PdfPen rightBorderPen = CleanMenuItem();
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen bottomBorderPen = GetBottomBorder();
             double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
-            PdfPen leftBorderPen = GenerateStore();
+            PdfPen leftBorderPen = GetLeftBorder();
             double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
             PdfPen rightBorderPen = CleanMenuItem();
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen bottomBorderPen = GetBottomBorder();
             double borderOffsetBottom = bottomBorderPen != null ? bottomBorderPen.Width / 2 : 0;
 
-            PdfPen leftBorderPen = GenerateStore();
+            PdfPen leftBorderPen = GetLeftBorder();
             double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
             double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;

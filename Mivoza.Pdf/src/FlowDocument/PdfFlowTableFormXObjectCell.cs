@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.FlowDocument
                 PdfPen borderBottom = GetBottomBorder();
                 double borderBottomWidth = borderBottom != null ? borderBottom.Width / 2 : 0.0;
 
-                PdfPen borderLeft = GenerateStore();
+                PdfPen borderLeft = GetLeftBorder();
                 double borderLeftWidth = borderLeft != null ? borderLeft.Width / 2 : 0.0;
 
                 //calculate content height
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen borderBottom = GetBottomBorder();
             double borderBottomWidth = borderBottom != null ? borderBottom.Width / 2 : 0.0;
 
-            PdfPen borderLeft = GenerateStore();
+            PdfPen borderLeft = GetLeftBorder();
             double borderLeftWidth = borderLeft != null ? borderLeft.Width / 2 : 0.0;
 
             CleanBorders(graphics, borderTop, borderRight, borderBottom, borderLeft,
