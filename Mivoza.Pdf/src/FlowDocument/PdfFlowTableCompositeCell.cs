@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.FlowDocument
                 PdfPen leftBorderPen = GetLeftBorder();
                 double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
-                PdfPen rightBorderPen = CleanMenuItem();
+                PdfPen rightBorderPen = GetRightBorder();
                 double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
 
                 cellHeight = InnerMargins.Top + InnerMargins.Bottom + borderOffsetTop + borderOffsetBottom;
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen leftBorderPen = GetLeftBorder();
             double borderOffsetLeft = leftBorderPen != null ? leftBorderPen.Width / 2 : 0;
 
-            PdfPen rightBorderPen = CleanMenuItem();
+            PdfPen rightBorderPen = GetRightBorder();
             double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
 
             double cellWidth = width - InnerMargins.Left - InnerMargins.Right - borderOffsetLeft - borderOffsetRight;
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen pen = GetTopBorder();
             double borderOffsetTop = pen != null ? pen.Width / 2 : 0;
 
-            PdfPen rightBorderPen = CleanMenuItem();
+            PdfPen rightBorderPen = GetRightBorder();
             double borderOffsetRight = rightBorderPen != null ? rightBorderPen.Width / 2 : 0;
 
             PdfPen bottomBorderPen = GetBottomBorder();

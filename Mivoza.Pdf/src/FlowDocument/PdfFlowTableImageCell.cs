@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.FlowDocument
                 PdfPen borderTop = GetTopBorder();
                 double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
-                PdfPen borderRight = CleanMenuItem();
+                PdfPen borderRight = GetRightBorder();
                 double borderRightWidth = borderRight != null ? borderRight.Width / 2 : 0.0;
 
                 PdfPen borderBottom = GetBottomBorder();
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.FlowDocument
             PdfPen borderTop = GetTopBorder();
             double borderTopWidth = borderTop != null ? borderTop.Width / 2 : 0.0;
 
-            PdfPen borderRight = CleanMenuItem();
+            PdfPen borderRight = GetRightBorder();
             double borderRightWidth = borderRight != null ? borderRight.Width / 2 : 0.0;
 
             PdfPen borderBottom = GetBottomBorder();
