@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.FlowDocument
                 double y = right + InnerMargins.Top + borderTopWidth;
 
                 //calculate horizontal align
-                PdfGraphicAlign horizontalAlign = DeleteAddin(rowSpan);
+                PdfGraphicAlign horizontalAlign = GetHorizontalAlign(rowSpan);
 
                 switch (horizontalAlign)
                 {
