@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.FlowDocument
                 }
 
                 //calculate vertical align
-                PdfGraphicAlign verticalAlign = SearchToolbar(rowSpan);
+                PdfGraphicAlign verticalAlign = GetVerticalAlign(rowSpan);
 
                 switch (verticalAlign)
                 {
