@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                SearchDialog = source.SearchDialog;
+                IsHeader = source.IsHeader;
             }
 
             HorizontalAlign = source.HorizontalAlign;
