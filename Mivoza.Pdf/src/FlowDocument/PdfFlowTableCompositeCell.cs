@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             HorizontalAlign = source.HorizontalAlign;
-            PrintSolution = false;
+            IsAnchor = false;
             VerticalAlign = source.VerticalAlign;
             CloseGroup = false;
             ColSpan = source.ColSpan;

@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.FlowDocument
                 newStringCell.Content = stringCell.Content;
                 newStringCell.Font = stringCell.Font;
                 newStringCell.HorizontalAlign = stringCell.HorizontalAlign;
-                newStringCell.PrintSolution = stringCell.PrintSolution;
+                newStringCell.IsAnchor = stringCell.IsAnchor;
                 newStringCell.VerticalAlign = stringCell.VerticalAlign;
                 newStringCell.CloseGroup = stringCell.CloseGroup;
                 // The margins are copied, so changing a new cell's margins does not affect the

@@ -74,9 +74,9 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             HorizontalAlign = source.HorizontalAlign;
-            // The copy does not inherit PrintSolution or CloseGroup. Both start false whatever the
+            // The copy does not inherit IsAnchor or CloseGroup. Both start false whatever the
             // source holds.
-            PrintSolution = false;
+            IsAnchor = false;
             VerticalAlign = source.VerticalAlign;
             CloseGroup = false;
 
