@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.FlowDocument
             HorizontalAlign = source.HorizontalAlign;
             IsAnchor = false;
             VerticalAlign = source.VerticalAlign;
-            CloseGroup = false;
+            EvenAndOddGroups = false;
             ColSpan = source.ColSpan;
             RowSpan = source.RowSpan;
 

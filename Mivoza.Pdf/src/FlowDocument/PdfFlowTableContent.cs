@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.FlowDocument
                 newStringCell.HorizontalAlign = stringCell.HorizontalAlign;
                 newStringCell.IsAnchor = stringCell.IsAnchor;
                 newStringCell.VerticalAlign = stringCell.VerticalAlign;
-                newStringCell.CloseGroup = stringCell.CloseGroup;
+                newStringCell.EvenAndOddGroups = stringCell.EvenAndOddGroups;
                 // The margins are copied, so changing a new cell's margins does not affect the
                 // default cell.
                 newStringCell.InnerMargins = new PdfFlowContentMargins(stringCell.InnerMargins);

@@ -74,11 +74,11 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             HorizontalAlign = source.HorizontalAlign;
-            // The copy does not inherit IsAnchor or CloseGroup. Both start false whatever the
+            // The copy does not inherit IsAnchor or EvenAndOddGroups. Both start false whatever the
             // source holds.
             IsAnchor = false;
             VerticalAlign = source.VerticalAlign;
-            CloseGroup = false;
+            EvenAndOddGroups = false;
 
             m_scaledSize = new PdfSize();
             ColSpan = source.ColSpan;

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.FlowDocument
             HorizontalAlign = source.HorizontalAlign;
             IsAnchor = false;
             VerticalAlign = source.VerticalAlign;
-            CloseGroup = false;
+            EvenAndOddGroups = false;
 
             // Unlike the FormXObject cell, the copy keeps the source's scaled size. Because the
             // layout width is not copied, the size is still worked out again on the first layout.
