@@ -145,12 +145,12 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             // A negative budget means the top margin and borders alone exceed the space left, so
-            // nothing is placed here: the first part is an empty copy flagged with NavigateForm
+            // nothing is placed here: the first part is an empty copy flagged with CurrentLineBreak
             // and the whole cell moves on.
             if (remainingHeight < 0)
             {
                 part1 = (PdfFlowTableCompositeCell)GetEmptyClone();
-                part1.NavigateForm = true;
+                part1.CurrentLineBreak = true;
                 part2 = this;
             }
             else if (i < content.Count)
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.FlowDocument
                 if (splitParts[0] == null && i == 0)
                 {
                     part1 = (PdfFlowTableCompositeCell)GetEmptyClone();
-                    part1.NavigateForm = true;
+                    part1.CurrentLineBreak = true;
                     part2 = this;
                 }
                 else

@@ -1398,11 +1398,11 @@ namespace Mivoza.Pdf.FlowDocument
                         }
                     }
 
-                    // The row counts as split only if at least one upper part has NavigateForm
+                    // The row counts as split only if at least one upper part has CurrentLineBreak
                     // false.
                     if (dividedCells[0] != null)
                     {
-                        spanned = spanned || !(dividedCells[0].NavigateForm);
+                        spanned = spanned || !(dividedCells[0].CurrentLineBreak);
                     }
 
                     // a spanned cell stays itself in the upper part.

@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cellFragment2.InnerMargins.Top = 0.0;
                 cellFragment2.ColSpan = ColSpan;
                 cellFragment2.RowSpan = RowSpan;
-                cellFragment2.NavigateForm = true;
+                cellFragment2.CurrentLineBreak = true;
             }
             else
             {
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cellFragment1.InnerMargins.Bottom = 0.0;
                 cellFragment1.ColSpan = ColSpan;
                 cellFragment1.RowSpan = RowSpan;
-                cellFragment1.NavigateForm = true;
+                cellFragment1.CurrentLineBreak = true;
                 cellFragment2 = new PdfFlowTableFormXObjectCell(this);
                 cellFragment2.InnerMargins.Top = 0.0;
                 cellFragment2.ColSpan = ColSpan;

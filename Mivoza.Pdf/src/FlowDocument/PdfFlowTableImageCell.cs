@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cellFragment2.InnerMargins.Top = 0.0;
                 cellFragment2.ColSpan = ColSpan;
                 cellFragment2.RowSpan = RowSpan;
-                cellFragment2.NavigateForm = true;
+                cellFragment2.CurrentLineBreak = true;
             }
             else
             {
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cellFragment1.InnerMargins.Bottom = 0.0;
                 cellFragment1.ColSpan = ColSpan;
                 cellFragment1.RowSpan = RowSpan;
-                cellFragment1.NavigateForm = true;
+                cellFragment1.CurrentLineBreak = true;
                 cellFragment2 = new PdfFlowTableImageCell(this);
                 cellFragment2.InnerMargins.Top = 0.0;
                 cellFragment2.ColSpan = ColSpan;
