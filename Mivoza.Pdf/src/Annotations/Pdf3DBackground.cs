@@ -24,11 +24,7 @@ namespace Mivoza.Pdf.Annotations
             dictionary[PdfNames.CS] = PdfNames.DeviceRGB;
             dictionary[PdfNames.EA] = new PdfCosBoolean(false);
 
-            // The colour space name goes in front of the three components, which gives four
-            // elements. The Color getter only accepts three, so it returns null for this default
-            // until Color is set.
             var cs = new PdfCosArray(new double[] { 1, 1, 1 });
-            cs.Insert(0, PdfNames.DeviceRGB);
             dictionary[PdfNames.C] = cs;
         }
 
@@ -58,8 +54,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfRgbColor color = null;
                 var cs = dictionary[PdfNames.C] as PdfCosArray;
-                // The colour is read only from a three-element array. Any other length, such as
-                // the four-element default, gives null.
+                // The colour is read only from a three-element array. Any other length gives null.
                 if (cs != null && cs.Length == 3)
                 {
                     // colors in red, green, blue (between 0 and 1)

@@ -177,6 +177,22 @@ namespace Enterprise.Tests.MivozaPdf
             }
         }
 
+        [Fact]
+        public void ADefault3DViewBackgroundIsSavedWhite()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            Pdf3DAnnotation annotation = new Pdf3DAnnotation();
+            document.Pages.Add().Annotations.Add(annotation);
+            annotation.Stream = new Pdf3DStream { Content = new byte[] { 1 } };
+            annotation.Stream.Views.Add(new Pdf3DView { Background = new Pdf3DBackground() });
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            PdfRgbColor color = ((Pdf3DAnnotation)loaded.Pages[0].Annotations[0]).Stream.Views[0].Background.Color;
+            Assert.Equal(new byte[] { 255, 255, 255 }, new[] { color.R, color.G, color.B });
+        }
+
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
         private static byte[] Png(int width, int height)
         {
