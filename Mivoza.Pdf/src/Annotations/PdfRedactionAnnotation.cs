@@ -224,8 +224,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfFormXObject OverlayAppearance
         {
-            // Changing the overlay does not rebuild the appearance; the rollover and down streams
-            // pick it up at the next BuildNormalAppearance call.
+            // Changing the overlay rebuilds the appearance, so the rollover and down streams draw it.
             get { return roId; }
             set
             {
@@ -238,6 +237,8 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.RO] = null;
                 }
+
+                BuildNormalAppearance();
             }
         }
 

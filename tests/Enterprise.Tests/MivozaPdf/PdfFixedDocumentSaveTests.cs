@@ -193,6 +193,23 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.Equal(new byte[] { 255, 255, 255 }, new[] { color.R, color.G, color.B });
         }
 
+        [Fact]
+        public void ARedactionOverlaySetLastIsSavedInTheRolloverAppearance()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfRedactionAnnotation redaction = new PdfRedactionAnnotation();
+            document.Pages.Add().Annotations.Add(redaction);
+            redaction.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 40);
+            redaction.OverlayAppearance = new PdfFormXObject(100, 40);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            PdfCosDictionary appearance = (PdfCosDictionary)loaded.Pages[0].Annotations[0].CosDictionary["/AP"];
+            Mivoza.Pdf.Core.Cos.PdfCosStream rollover = (Mivoza.Pdf.Core.Cos.PdfCosStream)appearance["/R"];
+            Assert.Contains("/OverlayAppearance Do", new StreamReader(rollover.DecodedStream).ReadToEnd());
+        }
+
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
         private static byte[] Png(int width, int height)
         {
