@@ -50,12 +50,14 @@ namespace Pohoda.Core.Filters.AgendaFilterSqlGenerators
 			}
 
 			var taxDocumentInfo = GetTaxDocumentTableInfo();
-			// These LEFT JOINs fan out: one advance invoice matches many tax documents and invoice
-			// items. Summary sums therefore rely on grouping done elsewhere.
-			yield return $"LEFT JOIN {taxDocumentInfo.TableName} AS {taxDocumentInfo.TableAlias} ON ({tableInfo.TableAlias}.{nameof(AdvanceInvoice.Guid)}={taxDocumentInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.AdvanceInvoiceGuid)})";
+			// One advance invoice matches many tax documents and invoice items, so each is reduced
+			// to one row per advance invoice before joining, as the liquidations are; joining the raw
+			// tables would multiply the item rows and every item SUM. A non-null Guid still tells
+			// the filter sections that one exists.
+			yield return $"LEFT JOIN (SELECT {taxDocumentInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.AdvanceInvoiceGuid)}, MAX({taxDocumentInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.Guid)}) AS {nameof(AdvanceInvoiceTaxDocument.Guid)} FROM {taxDocumentInfo.TableName} {taxDocumentInfo.TableAlias} GROUP BY {taxDocumentInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.AdvanceInvoiceGuid)}) AS {taxDocumentInfo.TableAlias} ON ({tableInfo.TableAlias}.{nameof(AdvanceInvoice.Guid)}={taxDocumentInfo.TableAlias}.{nameof(AdvanceInvoiceTaxDocument.AdvanceInvoiceGuid)})";
 
 			var issuedInvoiceItemInfo = GetInvoiceItemsTableInfo();
-			yield return $"LEFT JOIN {issuedInvoiceItemInfo.TableName} AS {issuedInvoiceItemInfo.TableAlias} ON ({tableInfo.TableAlias}.{nameof(AdvanceInvoice.Guid)}={issuedInvoiceItemInfo.TableAlias}.{nameof(IssuedInvoiceItem.AdvanceInvoiceGuid)})";
+			yield return $"LEFT JOIN (SELECT {issuedInvoiceItemInfo.TableAlias}.{nameof(IssuedInvoiceItem.AdvanceInvoiceGuid)}, MAX({issuedInvoiceItemInfo.TableAlias}.{nameof(IssuedInvoiceItem.Guid)}) AS {nameof(IssuedInvoiceItem.Guid)} FROM {issuedInvoiceItemInfo.TableName} {issuedInvoiceItemInfo.TableAlias} GROUP BY {issuedInvoiceItemInfo.TableAlias}.{nameof(IssuedInvoiceItem.AdvanceInvoiceGuid)}) AS {issuedInvoiceItemInfo.TableAlias} ON ({tableInfo.TableAlias}.{nameof(AdvanceInvoice.Guid)}={issuedInvoiceItemInfo.TableAlias}.{nameof(IssuedInvoiceItem.AdvanceInvoiceGuid)})";
 		}
 
 		protected override void InitializeAgendaFilterParams<TFilterSectionModel>(

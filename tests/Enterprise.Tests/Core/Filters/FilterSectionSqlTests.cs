@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
+using Pohoda.Core;
 using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.Enums;
 using Pohoda.Core.DataModels.Documents;
@@ -23,6 +26,7 @@ using Pohoda.Core.Filters.Services;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Sql;
+using Enterprise.Tests.Jobs;
 using Velsara.Common.Extensions;
 using Xunit;
 
@@ -31,6 +35,13 @@ namespace Enterprise.Tests.Core.Filters
     [Collection(StartedProgramCollection.Name)]
     public class FilterSectionSqlTests
     {
+        private readonly StartedProgram program;
+
+        public FilterSectionSqlTests(StartedProgram program)
+        {
+            this.program = program;
+        }
+
         /// <summary>The serial-number picker of an issued invoice, searched as its screen does (SearchFilterAsync).</summary>
         private static RegistrationNumberTransferAgendaFilterModel SearchFilter(string searchedKeyword)
         {
@@ -168,6 +179,36 @@ namespace Enterprise.Tests.Core.Filters
 
             section.SearchedText = "A1";
             Assert.Same(section, Assert.Single(senders));
+        }
+
+        [Fact]
+        public async Task TheAdvanceInvoiceSummary_CountsItsItemsOnce_HoweverManyInvoiceItemsDeductIt()
+        {
+            // Put on the server by the user's other client: an advance invoice in euros, one item with 21 € VAT, and an issued
+            // invoice with two items that deduct it.
+            var otherClient = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            var euro = App.Session.Currencies.Single(c => c.Code == "EUR").Guid;
+            var (advance, invoice) = (Guid.NewGuid(), Guid.NewGuid());
+            var date = DateTime.Today.ToString("s");
+            otherClient.Send(HttpMethod.Put, "advanceinvoice", JsonNode.Parse("{\"Guid\":\"" + advance + "\",\"DocumentNumber\":\"ZF900001\",\"Date\":\"" + date + "\",\"AdvanceInvoiceType\":\"IssuedAdvanceInvoice\",\"CurrencyGuid\":\"" + euro
+                + "\",\"TotalPriceInForeignCurrency\":121,\"Items\":[{\"Guid\":\"" + Guid.NewGuid() + "\",\"MasterGuid\":\"" + advance + "\",\"Order\":1,\"Text\":\"Záloha\",\"Quantity\":1,\"PriceInForeignCurrency\":100,\"PriceVatInForeignCurrency\":21}]}"));
+            otherClient.Send(HttpMethod.Put, "issuedinvoice", JsonNode.Parse("{\"Guid\":\"" + invoice + "\",\"DocumentNumber\":\"FV900001\",\"Date\":\"" + date + "\",\"InvoiceType\":\"IssuedInvoice\",\"CurrencyGuid\":\"" + euro + "\",\"Items\":["
+                + string.Join(",", new[] { 1, 2 }.Select(order => "{\"Guid\":\"" + Guid.NewGuid() + "\",\"MasterGuid\":\"" + invoice + "\",\"Order\":" + order + ",\"Text\":\"Odpočet zálohy\",\"Quantity\":1,\"AdvanceInvoiceGuid\":\"" + advance + "\"}")) + "]}"));
+            program.OpenCompany();
+            program.Phone.Synchronize();
+            try
+            {
+                var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<AdvanceInvoiceAgendaFilterModel>(FilterAgendaTypeEnum.AdvanceInvoice);
+                filter.AmountFromToFilterSectionModel.CurrencyGuid = euro;
+                var summary = await Mvx.IoCProvider.Resolve<IDocumentService<AdvanceInvoice>>().ComputeDocumentSummaryForFilter(filter);
+                Assert.Equal(21m, summary.Value.Sum(row => row.TotalPriceVatInForeignCurrency));
+            }
+            finally
+            {
+                otherClient.Send(HttpMethod.Delete, "issuedinvoice/" + invoice);
+                otherClient.Send(HttpMethod.Delete, "advanceinvoice/" + advance);
+                program.Phone.Synchronize();
+            }
         }
     }
 }
