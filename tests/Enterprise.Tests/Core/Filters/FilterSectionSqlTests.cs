@@ -182,6 +182,36 @@ namespace Enterprise.Tests.Core.Filters
         }
 
         [Fact]
+        public async Task TheAddressDuplicateOption_KeepsOutAPartnerWhoseStreetAndCityRecurOnlyWithDifferentPartners()
+        {
+            // Put on the server by the user's other client: one partner with Alfa Servis' street and the ZIP and city of
+            // Delta Doprava and Epsilon Kavárna, another with Alfa Servis' whole address.
+            var otherClient = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            var (unique, twin) = (Guid.NewGuid(), Guid.NewGuid());
+            otherClient.Send(HttpMethod.Put, "businesspartner", new JsonObject { ["Guid"] = unique.ToString(), ["CompanyName"] = "Théta Sklad s.r.o.", ["Street"] = "Nádražní 8", ["ZIP"] = "60200", ["City"] = "Brno" });
+            otherClient.Send(HttpMethod.Put, "businesspartner", new JsonObject { ["Guid"] = twin.ToString(), ["CompanyName"] = "Ióta Servis s.r.o.", ["Street"] = "Nádražní 8", ["ZIP"] = "11000", ["City"] = "Praha" });
+            program.OpenCompany();
+            program.Phone.Synchronize();
+            try
+            {
+                var filter = Mvx.IoCProvider.Resolve<IAgendaFilterCache>().GetAgendaFilterByAgendaType<BusinessPartnerAgendaFilterModel>(FilterAgendaTypeEnum.BusinessPartner);
+                filter.BusinessPartnerDuplicateRecordFilterSectionModel.IsActive = true;
+                filter.BusinessPartnerDuplicateRecordFilterSectionModel.IsAddressDuplicate = true;
+                var rows = await Mvx.IoCProvider.Resolve<IFilterableEntityService<BusinessPartner>>().LoadGridDataAsync(filter, CancellationToken.None);
+                var listed = rows.Select(r => r.CompanyName).ToList();
+                Assert.Contains("Alfa Servis s.r.o.", listed);
+                Assert.Contains("Ióta Servis s.r.o.", listed);
+                Assert.DoesNotContain("Théta Sklad s.r.o.", listed);
+            }
+            finally
+            {
+                otherClient.Send(HttpMethod.Delete, "businesspartner/" + unique);
+                otherClient.Send(HttpMethod.Delete, "businesspartner/" + twin);
+                program.Phone.Synchronize();
+            }
+        }
+
+        [Fact]
         public async Task TheAdvanceInvoiceSummary_CountsItsItemsOnce_HoweverManyInvoiceItemsDeductIt()
         {
             // Put on the server by the user's other client: an advance invoice in euros, one item with 21 € VAT, and an issued

@@ -36,20 +36,24 @@ namespace Pohoda.Core.Filters.SectionSqlGenerators.BusinessPartnerFilterSections
                 yield return GetHavingCondition(GeneratorConstants.BusinessPartnerTable.Columns.Street, filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias, filterSectionSqlGeneratorParams.EntityTableInfo.TableName);
             }
 
-            // Street, ZIP and City must each be duplicated on their own; the three are not checked
-            // as one combined address, so two partners sharing only the street and, separately,
-            // other partners sharing the city can still qualify.
+            // Street, ZIP and City must be filled in, and another partner must have the same three
+            // together: a partner sharing only the street with one partner and the city with others
+            // has a unique address.
             if (filterSectionSqlGeneratorParams.FilterSectionModel.IsAddressDuplicate)
             {
                 var streetCondition = GetHavingCondition(GeneratorConstants.BusinessPartnerTable.Columns.Street, filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias, filterSectionSqlGeneratorParams.EntityTableInfo.TableName);
                 var zipCondition = GetHavingCondition(GeneratorConstants.BusinessPartnerTable.Columns.ZIP, filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias, filterSectionSqlGeneratorParams.EntityTableInfo.TableName);
                 var cityCondition = GetHavingCondition(GeneratorConstants.BusinessPartnerTable.Columns.City, filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias, filterSectionSqlGeneratorParams.EntityTableInfo.TableName);
+                var alias = filterSectionSqlGeneratorParams.EntityTableInfo.TableAlias;
+                var addressColumns = $"{GeneratorConstants.BusinessPartnerTable.Columns.Street}, {GeneratorConstants.BusinessPartnerTable.Columns.ZIP}, {GeneratorConstants.BusinessPartnerTable.Columns.City}";
+                var sameAddressCondition = new SqlFragment($"({alias}.{GeneratorConstants.BusinessPartnerTable.Columns.Street}, {alias}.{GeneratorConstants.BusinessPartnerTable.Columns.ZIP}, {alias}.{GeneratorConstants.BusinessPartnerTable.Columns.City}) IN (SELECT {addressColumns} FROM {filterSectionSqlGeneratorParams.EntityTableInfo.TableName} GROUP BY {addressColumns} HAVING COUNT(*) > 1)");
 
                 yield return BasicSqlGenerator.CreateAndStatement(new[]
                 {
                     streetCondition,
                     zipCondition,
-                    cityCondition
+                    cityCondition,
+                    sameAddressCondition
                 });
             }
         }
