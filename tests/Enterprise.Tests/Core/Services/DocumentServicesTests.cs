@@ -14,6 +14,7 @@ using Pohoda.Core.DataModels;
 using Pohoda.Core.DataModels.DocumentItems;
 using Pohoda.Core.DataModels.Documents;
 using Pohoda.Core.EntityService;
+using Pohoda.Core.EntityService.Services.Documents;
 using Pohoda.Core.Print;
 using Pohoda.Core.Print.Pdf.GeneratorServices;
 using Pohoda.Core.Print.Pdf.ReportInfos;
@@ -103,6 +104,35 @@ namespace Enterprise.Tests.Core.Services
 
             Assert.Equal(-1210m, invoice.TaxAdvanceInvoiceDeductionPrice);
             Assert.Equal(total, invoice.TotalPriceWithVAT);
+        }
+
+        [Fact]
+        public async Task DeletingOneOfTwoInvoicesThatDeductAnAdvance_TakesOffOnlyItsShareOfTheDeductedAmount()
+        {
+            var advances = Mvx.IoCProvider.Resolve<AdvanceInvoiceService>();
+            var invoices = Mvx.IoCProvider.Resolve<IssuedInvoiceService>();
+            AdvanceInvoice advance = await new AdvanceInvoiceFactory().Instantiate();
+            advance.DocumentNumber = "ZF2024001";
+            advance.TotalPriceWithVAT = 5000m;
+            advance.DeductedAmount = 5000m; // as the server sends it: 3000 deducted by one invoice, 2000 by the other
+            await advances.InsertOrUpdateEntitiesDownloadedFromApiAsync(new[] { advance });
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Zboží", 1m, 5000m, VatRateTypeEnum.High));
+            var deduction = new IssuedInvoiceFactory().GetItemFactory().Instantiate(invoice.Guid);
+            deduction.Text = "Odpočet zálohy";
+            deduction.AdvanceInvoiceGuid = advance.Guid;
+            deduction.Price = -2000m;
+            invoice.Items.Add(deduction);
+            await invoices.InsertOrUpdateEntitiesDownloadedFromApiAsync(new[] { invoice });
+            try
+            {
+                await invoices.DeleteEntityAfterSynchronizationToApiAsync(invoice);
+
+                Assert.Equal(3000m, (await advances.GetEntityAsync(advance.Guid)).DeductedAmount);
+            }
+            finally
+            {
+                await advances.DeleteEntityBySynchronizationFromApiAsync(advance.Guid);
+            }
         }
 
         [Fact]

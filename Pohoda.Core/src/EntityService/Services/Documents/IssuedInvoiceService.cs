@@ -88,7 +88,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
 			base.DeleteEntityAfterSynchronizationToApi(document);
 
 			// The advance guids are collected before the related documents are updated, so the
-			// deductions are reset after the order, slip and reservation rollbacks.
+			// deductions are taken off after the order, slip and reservation rollbacks.
 			var deductedAdvanceInvoiceGuidList =
 				document.Items.Select(i => i.AdvanceInvoiceGuid)
 					.WhereNotNull()
@@ -109,8 +109,9 @@ namespace Pohoda.Core.EntityService.Services.Documents
 			foreach (var deductedAdvanceInvoice in
 				advanceInvoiceService.GetDocumentsWithItems(deductedAdvanceInvoiceGuidList))
 			{
-				// The whole deducted amount is reset to zero. Nothing is subtracted per invoice.
-				deductedAdvanceInvoice.DeductedAmount = 0;
+				// Only this invoice's share is taken off: its deduction items of the advance carry
+				// negative prices, so adding their total leaves what other invoices deduct.
+				deductedAdvanceInvoice.DeductedAmount += document.Items.Where(i => i.AdvanceInvoiceGuid == deductedAdvanceInvoice.Guid).Sum(i => i.TotalPriceWithVat);
 				advanceInvoiceService.UpdateEntity(deductedAdvanceInvoice);
 
 				if (IsEntityChangedMessageRaisingEnabled)
