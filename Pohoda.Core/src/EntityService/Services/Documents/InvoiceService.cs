@@ -187,7 +187,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
             base.MarkEntityAsDeletedToSynchronizeToApi(document);
 
             // The distinct advance invoice Guids referenced by the items. These are the advance
-            // invoices whose deduction must be reset.
+            // invoices whose deduction must be lowered.
             var invoiceItemGuids = document.Items.Select(i => i.AdvanceInvoiceGuid).WhereNotNull().Distinct().ToList();
 
             // change ph reserved quantity on item template in stock
@@ -207,9 +207,9 @@ namespace Pohoda.Core.EntityService.Services.Documents
 
             foreach (var advanceInvoice in advanceInvoices)
             {
-                // Deleting a deducting invoice clears the whole deducted amount on each linked
-                // advance invoice, not just this invoice's share.
-                advanceInvoice.DeductedAmount = 0;
+                // Only this invoice's share is taken off: its deduction items of the advance carry
+                // negative prices, so adding their total leaves what other invoices deduct.
+                advanceInvoice.DeductedAmount += document.Items.Where(i => i.AdvanceInvoiceGuid == advanceInvoice.Guid).Sum(i => i.TotalPriceWithVat);
                 advanceInvoiceService.UpdateEntity(advanceInvoice);
                 // A change message is published only while message raising is enabled, so that
                 // lists showing advance invoices refresh.
