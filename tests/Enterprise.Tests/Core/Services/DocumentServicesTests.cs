@@ -136,6 +136,29 @@ namespace Enterprise.Tests.Core.Services
         }
 
         [Fact]
+        public async Task AnAdvanceInvoiceInsertedBySynchronization_IsStoredWithItsItems()
+        {
+            var advances = Mvx.IoCProvider.Resolve<AdvanceInvoiceService>();
+            var factory = new AdvanceInvoiceFactory();
+            AdvanceInvoice advance = await factory.Instantiate();
+            advance.Guid = Guid.NewGuid();
+            advance.DocumentNumber = "ZF2024002";
+            var item = factory.GetItemFactory().Instantiate(advance.Guid);
+            item.Text = "Záloha na montáž";
+            advance.Items.Add(item);
+            try
+            {
+                await advances.InsertOrUpdateBySynchronizationAsync(new System.Collections.Generic.List<AdvanceInvoice> { advance });
+
+                Assert.Equal("Záloha na montáž", (await advances.GetDocumentWithItemsAsync(advance.Guid)).Items.Single().Text);
+            }
+            finally
+            {
+                await advances.DeleteEntityBySynchronizationFromApiAsync(advance.Guid);
+            }
+        }
+
+        [Fact]
         public async Task SavingAnIssuedInvoiceWithAWrongTotal_StoresTheTotalOfItsItems_AndKeepsABackupSayingSo()
         {
             IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Dubový stůl", 2m, 1500m, VatRateTypeEnum.High));

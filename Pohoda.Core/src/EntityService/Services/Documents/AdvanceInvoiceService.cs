@@ -38,7 +38,8 @@ namespace Pohoda.Core.EntityService.Services.Documents
         }
 
         /// <summary>
-        /// Only recomputes the liquidation status of each invoice. A null list does nothing.
+        /// Stores the invoices with their items as the server sent them, then recomputes the
+        /// liquidation status of each. A null list does nothing.
         /// </summary>
         private void InsertOrUpdateBySynchronization(List<AdvanceInvoice> advanceInvoices)
         {
@@ -47,6 +48,7 @@ namespace Pohoda.Core.EntityService.Services.Documents
                 return;
             }
 
+            InsertOrUpdateEntitiesDownloadedFromApi(advanceInvoices);
             foreach (var advanceInvoice in advanceInvoices)
             {
                 UpdateDocumentLiquidationStatus(advanceInvoice);

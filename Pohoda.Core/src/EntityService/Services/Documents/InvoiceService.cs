@@ -171,9 +171,10 @@ namespace Pohoda.Core.EntityService.Services.Documents
                 return;
             }
 
+            InsertOrUpdateEntitiesDownloadedFromApi(invoices);
             foreach (var invoice in invoices)
             {
-                // Synchronisation here only recomputes the liquidation status of each invoice.
+                // Once stored with their items, each invoice's liquidation status is recomputed.
                 UpdateDocumentLiquidationStatus(invoice);
             }
         }
