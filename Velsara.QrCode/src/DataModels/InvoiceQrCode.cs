@@ -125,10 +125,9 @@ namespace Velsara.QrCode.DataModels
         /// <summary>
         /// \>= 6
         /// klíč TD – povaha faktury (dokladu)
-        /// 0 - prodej
-        /// 1 - storno
-        /// 3 - oprava
-        /// 4 - dobropis prodej 
+        /// 0 - nedaňový doklad
+        /// 1 - opravný daňový doklad
+        /// 9 - ostatní daňové doklady
         /// </summary>
         [InvoiceQrCodeProperty(
             StringLength = 1,

@@ -122,10 +122,12 @@ namespace Velsara.QrCode.Services
                     InvoiceQrCodeCode.DocumentType = "0";
                     break;
                 case DocumentTypeEnum.AdvanceInvoice:
+                    InvoiceQrCodeCode.DocumentType = "0";
+                    break;
+                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                     InvoiceQrCodeCode.DocumentType = "1";
                     break;
                 case DocumentTypeEnum.IssuedInvoice:
-                case DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument:
                     InvoiceQrCodeCode.DocumentType = "9";
                     break;
                 default:

@@ -82,7 +82,7 @@ namespace Enterprise.Tests.QrCode
 
             Assert.StartsWith(
                 "SPD*1.0*RN:KVETINA S.R.O.*X-VS:2026001*ACC:CZ6508000000192000145399*AM:1234.50*CC:CZK*DT:20261231*" +
-                "X-INV:SID%2A1.0%2AID:ZL2026001%2ADD:20261201%2ATP:0%2ATD:1%2ASA:0%2AMSG:ZALOHA%2AON:OBJ7%2AINI:25596641" +
+                "X-INV:SID%2A1.0%2AID:ZL2026001%2ADD:20261201%2ATP:0%2ATD:0%2ASA:0%2AMSG:ZALOHA%2AON:OBJ7%2AINI:25596641" +
                 "%2ATB0:1020.25%2AT0:214.25%2ATB1:0.00%2AT1:0.00%2ATB2:0.00%2AT2:0.00%2ANTB:0.00%2AX-SW:", text);
             // The invoice part ends with its last field, not with an escaped separator.
             Assert.EndsWith("*", text);
@@ -96,6 +96,17 @@ namespace Enterprise.Tests.QrCode
             service.InitializeQrCodeService(CreateInitData(PaymentType.Cash));
 
             Assert.StartsWith("SID*1.0*ID:ZL2026001*DD:20261201*", DecodeQrCode(service.GenerateStandaloneQrCodeToPng(4)));
+        }
+
+        [Fact]
+        public void CzechCode_MarksACorrectiveTaxDocumentAsACorrection()
+        {
+            var initData = CreateInitData(PaymentType.Cash);
+            initData.DocumentTypeParsed = DocumentTypeEnum.IssuedInvoiceCorrectiveTaxDocument;
+            IAlredorQrCodeService service = new CzStwQrCodeService(new UnchangedImageDrawingService());
+            service.InitializeQrCodeService(initData);
+
+            Assert.Contains("*TD:1*", DecodeQrCode(service.GenerateStandaloneQrCodeToPng(4)));
         }
 
         [Fact]
