@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using PaymentTerminal;
 using Velsara.Terminals;
@@ -52,6 +53,20 @@ namespace Enterprise.Tests.Terminals
                 Assert.StartsWith("051 - ", result.ResponseCodeAndMessage);
                 Assert.Null(result.ApprovalCode);
                 Assert.Null(result.VariableSymbol);
+            }
+        }
+
+        [Fact]
+        public async Task Reversal_SendsTheTransactionTypeFirst()
+        {
+            using (var terminal = new BProtocolTerminal())
+            {
+                var frames = new List<string>();
+                terminal.Log = line => { lock (frames) frames.Add(line); };
+                var result = await CreateService(terminal).ProcessReversal(new ReversalTerminalData { TotalAmount = 123.45m, ApprovalCode = "000001" });
+
+                Assert.True(result.Success);
+                lock (frames) Assert.Contains(frames, f => f.StartsWith("received: reversal (T=10, "));
             }
         }
 

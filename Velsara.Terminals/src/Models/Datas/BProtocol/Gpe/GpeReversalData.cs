@@ -11,13 +11,13 @@ namespace Velsara.Terminals.Models.Datas.BProtocol.Gpe
 		internal Amount1Field Amount1Field { get; private set; }
 
 		/// <summary>
-		/// This order puts the type field after the amount and approval code in the output.
+		/// This order puts the type field first, then the amount and approval code, in the output.
 		/// </summary>
 		internal override void Initialize(IReversalTerminalData reversalTerminalData)
 		{
+			Initialize();
 			SetAmount1Field(reversalTerminalData);
 			SetApprovalCodeField(reversalTerminalData);
-			Initialize();
 		}
 
 		private void SetAmount1Field(IReversalTerminalData reversalTerminalData)
