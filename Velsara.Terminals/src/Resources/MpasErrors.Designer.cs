@@ -47,9 +47,9 @@ namespace Velsara.Terminals.Resources {
             }
         }
         
-        internal static string ResponseCodeWrongPinEntered {
+        internal static string ResponseCodeTransactionFailed {
             get {
-                return ResourceManager.GetString("ResponseCodeWrongPinEntered", resourceCulture);
+                return ResourceManager.GetString("ResponseCodeTransactionFailed", resourceCulture);
             }
         }
     }

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using PaymentTerminal;
+using Velsara.Common.Constants.Enums;
+using Velsara.Common.Util;
 using Velsara.Terminals;
 using Velsara.Terminals.Enums;
+using Velsara.Terminals.Interfaces;
 using Velsara.Terminals.Models;
 using Velsara.Terminals.Models.TerminalData;
 using Xunit;
@@ -68,6 +71,34 @@ namespace Enterprise.Tests.Terminals
                 Assert.True(result.Success);
                 lock (frames) Assert.Contains(frames, f => f.StartsWith("received: reversal (T=10, "));
             }
+        }
+
+        /// <summary>
+        /// The payment app on the device, answering every request with the same text.
+        /// </summary>
+        private class PaymentApp : IDirectPaymentTerminalService
+        {
+            public string Answer { get; set; }
+
+            public Task<CommonOperationResult<string>> SendDataDirectlyToPaymentTerminal(string dataToSend, DirectPaymentTerminalDataProtocolEnum directPaymentTerminalDataProtocol) =>
+                Task.FromResult(CommonOperationResult.OkWithValue(Answer));
+        }
+
+        [Fact]
+        public async Task IntegratedPayment_FailedByTheTerminal_TellsTheFailureNotAWrongPin()
+        {
+            var service = new TerminalService(new TerminalSettings
+            {
+                IpAddress = "127.0.0.1",
+                PaymentTerminalType = PaymentTerminalTypeEnum.PaxCsob,
+                IsTerminalIntegratedInDevice = true,
+                DirectPaymentTerminalService = new PaymentApp { Answer = "{\"Result\":\"1\",\"RespMessage\":\"TXN failed\"}" }
+            });
+
+            var result = await service.ProcessPayment(new PaymentTerminalData { TotalAmount = 10m, DocumentNumber = "PR-3" });
+
+            Assert.False(result.Success);
+            Assert.Equal("Response code transaction failed", result.FullResponseMessageForUser);
         }
 
         [Fact]

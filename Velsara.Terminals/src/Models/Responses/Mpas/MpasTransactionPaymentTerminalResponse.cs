@@ -86,7 +86,7 @@ namespace Velsara.Terminals.Models.Responses.Mpas
                     break;
                 // Не удалось провести транзакцию
                 case ResponseCodeTransactionFailed:
-                    ResponseMessageForUser = MpasErrors.ResponseCodeWrongPinEntered;
+                    ResponseMessageForUser = MpasErrors.ResponseCodeTransactionFailed;
                     break;
                 // Отклонен после авторизации
                 case ResponseCodeRejectedAfterAuthorisation:
