@@ -157,9 +157,7 @@ namespace Pohoda.Core.Services.Isdoc
         private void FillAccountingSupplier(TDocument document, IsdocInvoice isdocInvoice)
         {
             var party = new PartyType();
-            // The supplier country is taken from the document's country, not from the company
-            // record.
-            CountryType country = GetCountryType(document.Country);
+            CountryType country = GetCountryType(App.Session.Company.Country);
             StreetNumber streetAndNumberSplit = TryParseBuildingNumberFromStreet(App.Session.Company.Street);
 
             party.PartyIdentification = GetPartyIdentificationType(App.Session.Company.IC);

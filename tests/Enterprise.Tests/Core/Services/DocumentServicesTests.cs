@@ -22,6 +22,7 @@ using Pohoda.Core.Providers;
 using Pohoda.Core.Services;
 using Pohoda.Core.Services.Calculations.CalculationProviders;
 using Pohoda.Core.Services.DocumentExchangeRateServices;
+using Pohoda.Core.Services.Isdoc;
 using Pohoda.Core.Services.Isdoc.Generators;
 using Velsara.Common.Constants.Enums;
 using Xunit;
@@ -243,6 +244,18 @@ namespace Enterprise.Tests.Core.Services
             Assert.Equal(new[] { 1000m, 3000m }, subtotals.Select(t => Amount(t.Element(Isdoc + "TaxableAmount"))));
             Assert.Equal(750m, Amount(root.Element(Isdoc + "TaxTotal").Element(Isdoc + "TaxAmount")));
             Assert.Equal(4750m, Amount(root.Element(Isdoc + "LegalMonetaryTotal").Element(Isdoc + "PayableAmount")));
+        }
+
+        [Fact]
+        public async Task TheIsdocOfAnInvoiceToACustomerAbroad_GivesTheSupplierTheCompanysCountry()
+        {
+            IssuedInvoice invoice = await NewIssuedInvoice(StartedProgram.DraftGuid, ("Zboží", 1m, 100m, VatRateTypeEnum.High));
+            invoice.Country = "SK";
+
+            XElement root = (await Mvx.IoCProvider.Resolve<IDocumentIsdocService<IssuedInvoice>>().CreateIsdocDocument(invoice)).Root;
+            string Country(string party) => root.Element(Isdoc + party).Element(Isdoc + "Party").Element(Isdoc + "PostalAddress").Element(Isdoc + "Country").Element(Isdoc + "IdentificationCode").Value;
+            Assert.Equal("CZ", Country("AccountingSupplierParty"));
+            Assert.Equal("SK", Country("AccountingCustomerParty"));
         }
 
         [Fact]
