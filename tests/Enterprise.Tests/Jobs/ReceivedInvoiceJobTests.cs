@@ -1,7 +1,13 @@
+using System;
 using System.Linq;
 using Android.App;
 using Enterprise.Tests.Core;
+using MvvmCross;
+using MvvmCross.Plugin.Messenger;
 using Pohoda.Core;
+using Pohoda.Core.DataModels.Enums;
+using Pohoda.Core.DataModels.Liquidations;
+using Pohoda.Core.Messenger;
 using Pohoda.Core.ViewModels.Documents.ReceivedInvoice;
 using Pohoda.Droid;
 using Pohoda.Droid.Views;
@@ -57,6 +63,33 @@ namespace Enterprise.Tests.Jobs
             Assert.Equal("FA-2024/0815", Phone.Text(Resource.Id.supplierDocumentNumberEditText));
             Phone.Back();
             Phone.Screen<MainActivity>();
+        }
+
+        [Fact]
+        public void APaymentScreenStaysOpenWhenAnotherPaymentIsDetachedFromItsInvoice()
+        {
+            program.OpenCompany();
+            Phone.TapText(SharedStrings.ReceivedInvoiceTitle);
+            Phone.Shown<ReceivedInvoiceListViewModel>();
+            var number = OrderJobTests.CreateDocument<ReceivedInvoiceViewModel, ReceivedInvoiceActivity, ReceivedInvoiceItemActivity>(Phone, "Beta Market a.s.", "Toner", "1", "900",
+                () =>
+                {
+                    Phone.TapText(SharedStrings.DocHeaderTitle);
+                    Phone.Type(Resource.Id.DocText, "Toner");
+                    Phone.TapText(SharedStrings.DocDetailTitle);
+                    Phone.Type(Resource.Id.supplierDocumentNumberEditText, "FA-2024/0816");
+                });
+            Phone.TapText(number);
+            Phone.Shown<ReceivedInvoiceViewModel>();
+            Phone.TapText(SharedStrings.DocLiquidationsTitle);
+            Phone.Tap(Resource.Id.addStandaloneLiquidationCommandFab);
+            var payment = Phone.Shown<ReceivedInvoiceLiquidationViewModel>();
+
+            // What deleting the cash expense that paid another received invoice announces.
+            Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new ItemChangedMessage<ReceivedInvoiceLiquidation>(this, ItemActionEnum.CHANGE, new ReceivedInvoiceLiquidation { Guid = Guid.NewGuid() }), false);
+
+            Phone.Screen<ReceivedInvoiceLiquidationActivity>();
+            Assert.Same(payment, Phone.Shown<ReceivedInvoiceLiquidationViewModel>());
         }
     }
 }

@@ -90,10 +90,10 @@ namespace Pohoda.Core.Services.DeleteEntity.Documents
                 // received invoice liquidation was removed
                 if (messenger.HasSubscriptionsFor<ItemChangedMessage<ReceivedInvoiceLiquidation>>())
                 {
-                    // Placeholder liquidations carry only the Guid, which is enough for list
-                    // screens to find and drop the row. Every item in this list has a received
-                    // invoice Guid, so Value cannot throw here.
-                    var deletedItems = itemsWithReceivedInvoiceLiquidation.Select(item => new ReceivedInvoiceLiquidation() { Guid = item.ReceivedInvoiceGuid.Value });
+                    // Placeholder liquidations carry only the liquidation's Guid, which is enough
+                    // for the payment's screen to find itself. An item with a received invoice Guid
+                    // but no liquidation Guid makes Value throw, which lands in the generic handler.
+                    var deletedItems = itemsWithReceivedInvoiceLiquidation.Select(item => new ReceivedInvoiceLiquidation() { Guid = item.ReceivedInvoiceLiquidationGuid.Value });
                     foreach (var deletedItem in deletedItems)
                     {
                         messenger.Publish(new ItemChangedMessage<ReceivedInvoiceLiquidation>(this, ItemActionEnum.CHANGE, deletedItem), false);

@@ -39,14 +39,13 @@ namespace Pohoda.Core.ViewModels.Documents.ReceivedInvoice
             {
                 return;
             }
-            // An empty invoice reference means the payment has been detached from its invoice, so
-            // the top detail screen is closed.
-            if (message.Item.InvoiceGuid == Guid.Empty)
+            // An empty invoice reference means this payment has been detached from its invoice,
+            // so the top detail screen is closed.
+            if (message.Item.InvoiceGuid == Guid.Empty && message.Item.Guid == Data.Guid)
             {
                 Mvx.IoCProvider.Resolve<ICurrentTopViewModelResolver>().TopDetailViewModel?.CloseSelf();
             }
-            // Messages for other payments stop here after the close check; only this payment
-            // reloads.
+            // Messages for other payments stop here; only this payment reloads.
             if (message.Item.Guid != Data.Guid)
             {
                 return;
