@@ -62,7 +62,8 @@ namespace Pohoda.Core.ViewModels
         private async Task LoadGridDataAsync(CancellationToken token)
         {
             // Appends to the items already present and does not clear them first. Items is read
-            // before the load, as a list that replaces Items while it loads fills the new one itself.
+            // before the load, so the page goes to the list it was loaded for, not to one that
+            // replaced Items meanwhile.
             var items = Items;
             var page = await GetGridData(token);
             items.AddRange(page);

@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -113,6 +116,37 @@ namespace Enterprise.Tests.Jobs
             Assert.Equal("1588,8", totals["FV000001"]); // the document's total, as the invoice list shows it
             Phone.Back();
             Phone.Screen<MainActivity>();
+        }
+
+        [Fact]
+        public void APartnersDocumentsBeyondTheFirstPageAreListedAsTheListScrollsToItsEnd()
+        {
+            // A partner with 101 sale vouchers on the server, one more than a page of the partner's documents.
+            var server = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            var partner = Guid.NewGuid();
+            server.Send(HttpMethod.Put, "businesspartner", JsonNode.Parse("{\"Guid\":\"" + partner + "\",\"CompanyName\":\"Omega Papír s.r.o.\",\"City\":\"Brno\",\"Country\":\"CZ\",\"IsCustomer\":true}"));
+            var vouchers = Enumerable.Range(1, 101).Select(day => (Guid: Guid.NewGuid(), Day: day)).ToList();
+            foreach (var (guid, day) in vouchers)
+                server.Send(HttpMethod.Put, "salevoucher", JsonNode.Parse("{\"Guid\":\"" + guid + "\",\"DocumentNumber\":\"PR-OMEGA-" + day + "\",\"Date\":\"" + new DateTime(2020, 1, 1).AddDays(day).ToString("s")
+                    + "\",\"SaleVoucherType\":\"SaleVoucher\",\"BusinessPartnerGuid\":\"" + partner + "\",\"CompanyName\":\"Omega Papír s.r.o.\",\"CurrencyGuid\":\"1bf19315-ed5e-588b-9b40-9f9a9bc7896d\",\"Price\":100,\"TotalPriceWithVAT\":100,"
+                    + "\"Items\":[{\"Guid\":\"" + Guid.NewGuid() + "\",\"MasterGuid\":\"" + guid + "\",\"Order\":1,\"Text\":\"Papír\",\"Quantity\":1,\"UnitPrice\":100,\"Price\":100,\"RateVAT\":0}]}"));
+            program.OpenCompany();
+            Phone.Synchronize();
+
+            AddressBook();
+            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Omega Papír s.r.o.").PerformClick();
+            var documents = Phone.Shown<BusinessPartnerViewModel>().DocumentListViewModel;
+            Phone.TapText(SharedStrings.BPDocuments);
+            Phone.Until(() => documents.Items.Count == 100 && !documents.IsListFullyLoaded, "the first page of the partner's documents");
+            var next = documents.LoadNextAsync(); // what the list does when its last rows scroll into view
+            Phone.Until(() => next.IsCompleted, "the next page loaded");
+            Assert.Equal(101, documents.Items.Select(document => document.Guid).Distinct().Count());
+
+            foreach (var (guid, _) in vouchers)
+                server.Send(HttpMethod.Delete, "salevoucher/" + guid);
+            server.Send(HttpMethod.Delete, "businesspartner/" + partner);
+            program.OpenCompany();
+            Phone.Synchronize();
         }
 
         [Fact]

@@ -224,8 +224,6 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 
 		protected override async Task<List<IDocument>> GetGridData(CancellationToken token)
 		{
-			SetSkip();
-
 			var newList = await Task.Run(async () => await LoadDocumentsBySelectedDocumentTypes(token),
 				token);
 
@@ -244,7 +242,6 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 				SetCurrencySymbolForForeignCurrencyDocument(item);
 			}
 
-			Items.AddRange(newList);
 			await RaisePropertyChanged(nameof(IsListEmpty));
 			return newList;
 		}
@@ -389,7 +386,7 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 
 		/// <summary>
 		/// LoadNextAsync cancels any load in progress but does not reset the skips; the reset
-		/// happens inside GetGridData.
+		/// happens in SetSkipAndLoadList.
 		/// </summary>
 		public override async Task LoadNextAsync()
 		{
