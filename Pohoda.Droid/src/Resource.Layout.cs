@@ -25,6 +25,8 @@ namespace Pohoda.Droid
 			public const int fragment_business_partner_document_list_child = 2131427476;
 			// HardwareFragment.FragmentId
 			public const int fragment_hardware = 2131427496;
+			// DocumentAddressDetailChildFragment.LayoutId
+			public const int fragment_documentaddress_detail_child = 2131427487;
 		}
 	}
 }

@@ -13,6 +13,6 @@ namespace Pohoda.Droid.Views.Fragments.DocumentAddress
     public class DocumentAddressDetailChildFragment : EditableChildTabFragmentBase<Core.DataTypes.DocumentAddress,
         DocumentAddressDetailChildViewModel, DocumentAddressViewModel, DocumentAddressInitParameters>
     {
-        protected override int LayoutId => 2131427487;
+        protected override int LayoutId => Resource.Layout.fragment_documentaddress_detail_child;
     }
 }
