@@ -135,13 +135,14 @@ namespace Pohoda.Core.PaymentTerminals
 			// result plus logs.
 			try
 			{
-				// Set before the settings check, so an early return on bad settings leaves the
-				// payment InProgress.
+				// Set before the settings check; bad settings put the payment back to Waiting, so
+				// it can be sent again once they are mended.
 				saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.InProgress;
 
 				var paymentSettings = CreateAndCheckPaymentTerminalSettings();
 				if (!paymentSettings.IsOk)
 				{
+					saleVoucherPayment.PaymentTerminalStatus = PaymentTerminalStatusEnum.Waiting;
 					return paymentSettings;
 				}
 

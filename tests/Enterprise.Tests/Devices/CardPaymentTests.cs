@@ -1,12 +1,15 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Widget;
 using Enterprise.Tests.Core;
 using Enterprise.Tests.Jobs;
+using MvvmCross;
 using PaymentTerminal;
 using Pohoda.Core;
+using Pohoda.Core.PaymentTerminals;
 using Pohoda.Core.ViewModels.Documents.SaleVoucher;
 using Pohoda.Droid;
 using Pohoda.Droid.Views.Documents;
@@ -125,6 +128,27 @@ namespace Enterprise.Tests.Devices
             Phone.Answer(DialogButtonType.Negative);
             Phone.TapMenu(Resource.Id.action_edit_mode); // left unchanged
             Phone.Saved();
+        }
+
+        [Fact]
+        public async Task APaymentSentWhileTheTerminalHasNoPortIsRefusedAndStaysWaitingToBeSentAgain()
+        {
+            program.OpenCompany();
+            var settings = App.Session.DeviceSettings;
+            var port = settings.PaymentTerminalPort;
+            settings.PaymentTerminalPort = null; // the device's terminal without its port
+            try
+            {
+                var payment = new Pohoda.Core.DataModels.SaleVoucherPayment { PaymentTerminalStatus = PaymentTerminalStatusEnum.Waiting, ReceivedAmountInHomeCurrency = 48.40m };
+                var result = await Mvx.IoCProvider.Resolve<PaymentTerminalService>().SendSaleVoucherPaymentToPaymentTerminal(payment, "PR000001");
+
+                Assert.Equal((false, SharedStrings.IncorrectPaymentTerminalSettingsInHardwareAgenda), (result.IsOk, result.Message));
+                Assert.Equal(PaymentTerminalStatusEnum.Waiting, payment.PaymentTerminalStatus);
+            }
+            finally
+            {
+                settings.PaymentTerminalPort = port;
+            }
         }
     }
 }
