@@ -31,6 +31,8 @@ namespace Pohoda.Core.Providers
 
         private bool isInitialized;
 
+        private readonly object initializationLock = new object();
+
         public SQLiteConnectionWithLock Connection
         {
             get
@@ -98,11 +100,21 @@ namespace Pohoda.Core.Providers
                 (userGuid, companyGuid) = await GetUserIdAndCompanyId();
             }
 
-            LogProvider.ErrorLog.LogError(LoggedError.Create($"Connection is being reinitialized. User: {userGuid}, Company: {companyGuid}",
-                                                              $"{GetType()}.{nameof(ReinitializeConnection)}"));
-            // Both ids are known non-null on this path; an empty id would make
-            // InitializeConnection throw.
-            InitializeConnection(userGuid.EmptyIfNull(), companyGuid.EmptyIfNull());
+            lock (initializationLock)
+            {
+                // Operations started together each find the connection missing; the first
+                // initializes it, and the others use it rather than close it.
+                if (IsInitializedAndConnectionAvailable())
+                {
+                    return;
+                }
+
+                LogProvider.ErrorLog.LogError(LoggedError.Create($"Connection is being reinitialized. User: {userGuid}, Company: {companyGuid}",
+                                                                  $"{GetType()}.{nameof(ReinitializeConnection)}"));
+                // Both ids are known non-null on this path; an empty id would make
+                // InitializeConnection throw.
+                InitializeConnection(userGuid.EmptyIfNull(), companyGuid.EmptyIfNull());
+            }
 
             if (!IsInitializedAndConnectionAvailable())
             {

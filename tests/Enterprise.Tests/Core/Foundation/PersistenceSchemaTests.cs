@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Enterprise.Tests.Core;
 using MvvmCross;
@@ -76,6 +77,27 @@ namespace Enterprise.Tests.Core.Foundation
             Assert.All(DeductionColumns, column => Assert.Contains(column, columns));
             Assert.Equal((2023081600, "AddDeductionColumnsToReceivedInvoiceTable_2023081600", MigrationExecutionStatus.Success),
                 (lastMigration.Version, lastMigration.MigrationId, lastMigration.ExecutionStatus));
+        }
+
+        [Fact]
+        public async Task OperationsStartedTogetherBeforeTheConnectionIsOpenedAllRunOnTheOneConnectionOpenedForThem()
+        {
+            var provider = new AndroidDatabaseProvider(); // not initialized: its first use opens the open company's database
+            var used = new System.Collections.Concurrent.ConcurrentBag<SQLite.SQLiteConnectionWithLock>();
+            var operations = Enumerable.Range(0, 8).Select(_ => provider.ExecuteAsync(() =>
+            {
+                used.Add(provider.Connection);
+                return provider.Connection.ExecuteScalar<int>("SELECT count(*) FROM SchemaChangeLog");
+            }, CancellationToken.None)).ToArray();
+            try
+            {
+                await Task.WhenAll(operations);
+                Assert.Single(used.Distinct());
+            }
+            finally
+            {
+                provider.Clear();
+            }
         }
 
         private static readonly string[] DeductionColumns =
