@@ -560,6 +560,10 @@ namespace CompanyServer
                     return Ok(Array(collection.Records.Where(x => Json.Guid(x.Data["InvoiceGuid"]) == document).Select(x => x.Data)));
                 case "P":
                     var entity = request.Body as JsonObject ?? throw new ApiError(400, "The request is invalid.");
+                    // A cash transaction under the number of another of the company's cash transactions is refused.
+                    if (name == "CashTransaction" && Json.Text(entity["DocumentNumber"]) is string number
+                        && collection.Records.Any(x => x.Guid != Json.Guid(entity["Guid"]) && Json.Text(x.Data["DocumentNumber"]) == number))
+                        throw new ApiError(400, "A document with this number already exists.", "DocumentDocumentNumberExists");
                     var stored = store.Put(collection, entity, request.Time).Data.DeepClone();
                     UpdateSources(request.Company, name, request.Time);
                     if (name == "CashTransaction")

@@ -534,8 +534,9 @@ namespace Pohoda.Core.Services
             }
 
             // Only a duplicate document number gets special handling. The transaction takes the
-            // series' next number and the series is advanced, but the failed response is still
-            // returned. The caller then deletes the local copy and reports the error.
+            // series' next number, the series is advanced and the transaction is sent again.
+            // Any other failure is returned; the caller then deletes the local copy and reports
+            // the error.
             if (ctResponse.ApiErrorCode != ErrorCode.DocumentDocumentNumberExists)
             {
                 return ctResponse;
@@ -544,7 +545,7 @@ namespace Pohoda.Core.Services
             var documentFactory = Mvx.IoCProvider.Resolve<IDocumentFactory<TCashTransaction>>();
             cashTransaction.DocumentNumber = ns.GetNextDocumentNumber();
             await documentFactory.IncreaseNumericalSerie(ns, token: default);
-            return ctResponse;
+            return await SendToApi(cashTransaction, ns);
         }
     }
 }

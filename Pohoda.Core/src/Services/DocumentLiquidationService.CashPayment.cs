@@ -467,9 +467,8 @@ namespace Pohoda.Core.Services
                                  System.Threading.CancellationToken.None);
             }
 
-            // Only one send attempt is made. If the document number already exists, the receipt is
-            // renumbered and the series advanced, but the error is still returned. The caller then
-            // deletes the local receipt, while the series stays advanced.
+            // If the document number already exists, the receipt is renumbered, the series
+            // advanced and the receipt sent again. On any other error the local receipt is deleted.
             var cashResponse = await SendToApi(cashTransaction, ns, 0);
 
             if (!cashResponse.IsSuccess)
@@ -612,8 +611,8 @@ namespace Pohoda.Core.Services
         async Task<ApiResponse<ReceiptCashTransaction>> SendToApi(ReceiptCashTransaction cashTransaction,
             ReceiptCashTransactionNumericalSerie ns, int counter)
         {
-            // The counter parameter is not read. A failed send is never retried inside this
-            // method.
+            // The counter counts the sends. Only a duplicate document number is sent again,
+            // under the series' next number.
             var cashResponse = await SyncManager.Instance.SyncSendItem(cashTransaction);
 
             if (!cashResponse.IsSuccess)
@@ -625,7 +624,7 @@ namespace Pohoda.Core.Services
 
                     await dataFactory.IncreaseNumericalSerie(ns, System.Threading.CancellationToken.None);
 
-                    return cashResponse;
+                    return await SendToApi(cashTransaction, ns, counter + 1);
                 }
                 else
                 {

@@ -527,14 +527,14 @@ namespace Pohoda.Core.Services
             var cashResponse = await SyncManager.GetInstance().SyncSendItem(cashTransaction);
             if (!cashResponse.IsSuccess)
             {
-                // When the number is already taken, the receipt gets the next number and the
-                // series is advanced. The failed response is still returned to the caller.
+                // When the number is already taken, the receipt gets the next number, the series
+                // is advanced and the receipt is sent again.
                 if (cashResponse.ApiErrorCode == ErrorCode.DocumentDocumentNumberExists)
                 {
                     var numerationFactory = new CashTransactionFactory();
                     cashTransaction.DocumentNumber = ns.GetNextDocumentNumber();
                     await numerationFactory.IncreaseNumericalSerie(ns);
-                    return cashResponse;
+                    return await SendToApi(cashTransaction, ns, counter + 1);
                 }
                 else
                 {

@@ -252,6 +252,38 @@ namespace Enterprise.Tests.Jobs
         }
 
         [Fact]
+        public void AReceiptWhoseNumberTheUsersOtherPhoneTookMeanwhileIsSentAgainUnderTheSeriesNextNumber()
+        {
+            OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
+            var number = OrderJobTests.CreateDocument<IssuedInvoiceViewModel, IssuedInvoiceActivity, IssuedInvoiceItemActivity>(Phone, "Delta Doprava s.r.o.", "Přeprava zboží", "1", "1000");
+            // The user's other phone has paid 100 of it by a receipt under the next free number of the series, and not yet told the server's series.
+            var otherPhone = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            System.Text.Json.Nodes.JsonNode invoice = null;
+            Phone.Until(() => (invoice = otherPhone.Send(System.Net.Http.HttpMethod.Get, "issuedinvoice").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == number)) != null, "the invoice on the server");
+            var cashRegister = (string)otherPhone.Send(System.Net.Http.HttpMethod.Get, "company/cashregister").AsArray().Single()["Guid"];
+            var today = System.DateTime.Today.ToString("s");
+            var order = (int)otherPhone.Send(System.Net.Http.HttpMethod.Get, "numericalserie?DocumentType=ReceiptCashTransaction&Date=" + today + "&CashRegisterGuid=" + cashRegister)["DocumentNumberOrder"];
+            var held = otherPhone.Send(System.Net.Http.HttpMethod.Get, "receiptcashtransaction").AsArray().Select(d => (string)d["DocumentNumber"]).ToList();
+            while (held.Contains("PP" + order.ToString("000000")))
+                order++;
+            var taken = "PP" + order.ToString("000000");
+            otherPhone.Send(System.Net.Http.HttpMethod.Put, "receiptcashtransaction", otherPhone.Send(System.Net.Http.HttpMethod.Post, "receiptcashtransaction/concept/liquidation", System.Text.Json.Nodes.JsonNode.Parse(
+                "{\"CashTransaction\":{\"Guid\":\"" + System.Guid.NewGuid() + "\",\"DocumentNumber\":\"" + taken + "\",\"Date\":\"" + today + "\",\"TransactionType\":1,\"CashRegisterGuid\":\"" + cashRegister
+                + "\"},\"LiquidationInfos\":[{\"Guid\":\"" + invoice["Guid"] + "\",\"Amount\":100,\"DocumentType\":\"IssuedInvoice\"}]}")));
+
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, number);
+            Phone.TapMenu(SharedStrings.ListItemActionPay);
+            Phone.Dialog().PerformItemClick(1); // with a cash transaction
+            Phone.Type(Resource.Id.dialog_pay_amount_to_pay, "400");
+            Phone.Answer(DialogButtonType.Positive);
+            Phone.Until(() => Phone.Message == SharedStrings.CTPayFinished, "the payment's message");
+
+            var payment = otherPhone.Send(System.Net.Http.HttpMethod.Get, "liquidation?InvoiceGuid=" + invoice["Guid"]).AsArray().Single(p => (decimal)p["Amount"] == 400m);
+            Assert.Matches("^PP[0-9]{6}$", (string)payment["CashTransactionDocumentNumber"]);
+            Assert.NotEqual(taken, (string)payment["CashTransactionDocumentNumber"]);
+        }
+
+        [Fact]
         public void ACorrectiveTaxDocumentMadeFromAnInvoicesActionsIsSavedAndListedWithTheInvoices()
         {
             OrderJobTests.OpenList<IssuedInvoiceListViewModel>(program, SharedStrings.InvoiceFVList);
