@@ -82,18 +82,17 @@ namespace Pohoda.Core.Services.EntityActionMenuProviders.Documents
 
         private async Task EkasaDocumentPrintReceipt()
         {
+            // A repeated call returns at once, before the try, so only the print that set the
+            // flag clears it.
+            if (isEkasaDocumentPrintInProgress)
+            {
+                return;
+            }
+
+            isEkasaDocumentPrintInProgress = true;
+
             try
             {
-                // A repeated call returns at once, but the finally block still runs and clears the
-                // flag, so a third tap can start a second print while the first is still in
-                // progress.
-                if (isEkasaDocumentPrintInProgress)
-                {
-                    return;
-                }
-
-                isEkasaDocumentPrintInProgress = true;
-
                 // The two boolean arguments are passed as they stand; their meaning is set by the
                 // ekasa view model service.
                 await Mvx.IoCProvider.Resolve<IEkasaViewModelService>().HandleEkasaDocumentPrintReceiptWithSynchronizationControl(Entity, false, true);
