@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 namespace Pohoda.Core.EntityService.Localized
 {
     /// <summary>
-    /// Country list service. The list keeps the order of the input file, and the first item is
-    /// always an empty entry, so an index of 0 means no country was chosen.
+    /// Country list service. The list keeps the order of the input file and holds countries only:
+    /// a list that offers "no country" adds that entry itself.
     /// </summary>
     public  interface ICountryService
     {
@@ -14,7 +14,7 @@ namespace Pohoda.Core.EntityService.Localized
         /// Metoda, která vrátí seznam států jako seznam
         /// s uloženým pořadím ve vtupním souboru
         /// </summary>
-        /// <returns>Seznamu států a také prázdný záznam jako první prvek</returns>
+        /// <returns>Seznam států</returns>
         Task<List<Country>> GetOrderedCountryList();
     }
 }
