@@ -37,25 +37,33 @@ namespace Velsara.Print.Droid
 
         public override void OnWrite(PageRange[]? pages, ParcelFileDescriptor? destination, CancellationSignal? cancellationSignal, WriteResultCallback? callback)
         {
-            using var inStream = new FileInputStream(pdfFile);
-            using var outStream = new FileOutputStream(destination.FileDescriptor);
-
-            var buf = new byte[1024];
-
-            int size;
-
-            // Read returns -1 at end of file, so the loop ends there; a zero-length read would
-            // also stop the copy.
-            while ((size = inStream.Read(buf)) > 0)
+            try
             {
-                outStream.Write(buf, 0, size);
-            }
+                using var inStream = new FileInputStream(pdfFile);
+                using var outStream = new FileOutputStream(destination.FileDescriptor);
 
-            // All pages are reported written whatever range was requested, because the PDF is
-            // copied whole.
-            callback.OnWriteFinished(new[] { PageRange.AllPages });
-            inStream.Close();
-            outStream.Close();
+                var buf = new byte[1024];
+
+                int size;
+
+                // Read returns -1 at end of file, so the loop ends there; a zero-length read would
+                // also stop the copy.
+                while ((size = inStream.Read(buf)) > 0)
+                {
+                    outStream.Write(buf, 0, size);
+                }
+
+                // All pages are reported written whatever range was requested, because the PDF is
+                // copied whole.
+                callback.OnWriteFinished(new[] { PageRange.AllPages });
+                inStream.Close();
+                outStream.Close();
+            }
+            catch (Java.IO.IOException e)
+            {
+                // A missing file or a failed copy is reported to the framework, which ends the job.
+                callback.OnWriteFailed(e.Message);
+            }
         }
     }
 }

@@ -76,7 +76,9 @@ namespace Enterprise.Tests.PrintDroid
         private class WriteResult : PrintDocumentAdapter.WriteResultCallback
         {
             public PageRange[] Pages;
+            public string Error;
             public override void OnWriteFinished(PageRange[] pages) => Pages = pages;
+            public override void OnWriteFailed(string error) => Error = error;
         }
 
         [Fact]
@@ -106,6 +108,18 @@ namespace Enterprise.Tests.PrintDroid
             {
                 File.Delete(pdf);
             }
+        }
+
+        [Fact]
+        public void ReportsAFailedWriteWhenThePdfIsGone()
+        {
+            var result = new WriteResult();
+
+            new PdfPrintDocumentAdapter(new Java.IO.File(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf")))
+                .OnWrite(new[] { PageRange.AllPages }, new ParcelFileDescriptor(new MemoryStream()), new CancellationSignal(), result);
+
+            Assert.NotNull(result.Error);
+            Assert.Null(result.Pages);
         }
     }
 }
