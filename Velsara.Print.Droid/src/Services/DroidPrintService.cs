@@ -294,9 +294,10 @@ namespace Velsara.Print.Droid.Services
                             }
                         }
                     }
-                    // Only reached when no endpoint accepted data.
+                    // Only reached when no endpoint accepted data, so nothing was printed.
                     usbDeviceConn.ReleaseInterface(usbInterface);
                     usbDeviceConn.Close();
+                    throw new Exception(Resources.Strings.CannotLinkToPrintDevice);
                 }
             }
         }
