@@ -47,7 +47,7 @@ namespace Velsara.Pdf.PDF
 		private double DrawMeanOfPaymentPrintDataGroups(double usedHeight)
 		{
 			// Rows are grouped by name in first-seen order, each block preceded by 20 points of
-			// spacing; no page-fit check is made, so long lists can run past the footer.
+			// spacing; a block that reaches the footer continues on a new page.
 			foreach (var meanOfPaymentPrintDataGroup in ReportData.MeanOfPaymentPrintDataList.GroupBy(x => x.MeanOfPaymentName))
 			{
 				usedHeight += PartialReportSpacing;
@@ -78,6 +78,8 @@ namespace Velsara.Pdf.PDF
 			FontBold.Size = 9;
 			var meanOfPaymentNameText = meanOfPaymentName.ToUpper();
 			var meanOfPaymentNameTextDimension = PdfTextEngine.MeasureString(meanOfPaymentNameText, FontBold);
+			// The name starts a new page unless it fits with the column headers and a first row.
+			if (!ExistsSpaceOnPage(usedHeight, meanOfPaymentNameTextDimension.Height * LineHeight * 3)) usedHeight = AddPage();
 			StringAppearance.Font = FontBold;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Left;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;
@@ -128,6 +130,14 @@ namespace Velsara.Pdf.PDF
 
 		private double DrawGridRow(double usedHeight, string firstColumnText, string secondColumnText, string thirdColumnText, bool isSummaryRow)
 		{
+			// A row that would reach the footer goes on a new page, whose header changes the font.
+			var rowFont = StringAppearance.Font;
+			if (!ExistsSpaceOnPage(usedHeight, PdfTextEngine.MeasureString(firstColumnText, rowFont).Height * LineHeight))
+			{
+				usedHeight = AddPage();
+				StringAppearance.Font = rowFont;
+			}
+
 			// Each column is right aligned: the first and second end at 10% and 50% of the page
 			// width past the side padding, the third at the right padding. For a 600 point page
 			// the first column ends at 36 + 60 = 96.
@@ -172,6 +182,10 @@ namespace Velsara.Pdf.PDF
 			var responsiblePersonText = GetLocalizedString("ResponsiblePerson") + ":   ________________________";
 			FontRegular.Size = 11;
 			var responsiblePersonTextDimension = PdfTextEngine.MeasureString(responsiblePersonText, FontRegular);
+			// The signature goes on a new page when it would reach the footer; the check and the new
+			// page's header both reset the font size.
+			if (!ExistsSpaceOnPage(usedHeight, ResponsiblePersonVerticalIndentation + responsiblePersonTextDimension.Height)) usedHeight = AddPage();
+			FontRegular.Size = 11;
 			StringAppearance.Font = FontRegular;
 			StringLayout.HorizontalAlign = PdfStringHorizontalAlign.Right;
 			StringLayout.VerticalAlign = PdfStringVerticalAlign.Middle;

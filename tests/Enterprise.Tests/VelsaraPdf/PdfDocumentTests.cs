@@ -134,5 +134,27 @@ namespace Enterprise.Tests.VelsaraPdf
                 Assert.Equal(1, Regex.Matches(text, $"Note{i:000}").Count);
             }
         }
+
+        [Fact]
+        public void MeansOfPaymentRowsThatOverflowAPage_ContinueOnTheNextPage()
+        {
+            var report = new TestMeansOfPaymentReport();
+            for (int method = 1; method <= 3; method++)
+            {
+                for (int i = 1; i <= 30; i++)
+                {
+                    report.MeanOfPaymentPrintDataList.Add(new Velsara.Common.Models.Reports.MeanOfPaymentPrintData { MeanOfPaymentName = $"Method {method}", CurrencyValue = method * 1000 + i, Quantity = 1 });
+                }
+            }
+
+            var pdf = new PdfReportMeanOfPayment(report, TestDocumentData.Context(), "Created in test");
+
+            string[] pages = PageTexts(pdf);
+            Assert.True(pages.Length >= 2);
+            Assert.Contains("METHOD1", pages[0]);
+            Assert.DoesNotContain("3,030.00", pages[0]);
+            Assert.Contains("3,030.00", pages.Last());
+            Assert.Contains(Squeeze(pdf.GetLocalizedString("ResponsiblePerson")), pages.Last());
+        }
     }
 }

@@ -444,4 +444,26 @@ namespace Enterprise.Tests.VelsaraPdf
         protected override bool AddRowToCustomerSection { get; set; }
         public override DocumentTypeEnum DocumentTypeParsed => data.DocumentType;
     }
+
+    /// <summary>Cash count of one currency as a cash box hands it to the report.</summary>
+    public class TestMeansOfPaymentReport : Velsara.Common.Models.Reports.MeansOfPaymentReportBase
+    {
+        private class Header : Velsara.Common.Interfaces.IReportHeaderData
+        {
+            public string CompanyName => "Supplier Works";
+            public string IdentificationNumber => "12345678";
+            public string CashBoxName => "Main";
+            public string StreetWithNumber => "Long 1";
+            public string City => "Brno";
+            public string BusinessPremises => "Shop";
+            public string CashBoxDescription => string.Empty;
+        }
+
+        public TestMeansOfPaymentReport() : base(new Header(), System.Globalization.CultureInfo.InvariantCulture)
+        {
+            CurrencyCode = "CZK";
+            CurrencyShortcut = "CZK";
+            MeanOfPaymentPrintDataList = new List<Velsara.Common.Models.Reports.MeanOfPaymentPrintData>();
+        }
+    }
 }
