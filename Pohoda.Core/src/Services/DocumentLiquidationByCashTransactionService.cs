@@ -64,12 +64,12 @@ namespace Pohoda.Core.Services
             LiquidatedDocumentGridRow liquidatedDocument = await CreateLiquidatedDocumentGridRow(document);
 
             decimal liquidatedAmount;
-            // Advance invoices are always settled for their full total and corrective documents
-            // for the computed remainder, both without a prompt. All other types ask the user, and
-            // closing the dialog or leaving the amount empty counts as cancellation.
+            // Advance invoices and corrective documents are settled for the computed remainder,
+            // without a prompt. All other types ask the user, and closing the dialog or leaving the
+            // amount empty counts as cancellation.
             if (document.DocumentType.In(DocumentTypeEnum.AdvanceInvoice))
             {
-                liquidatedAmount = document.TotalPriceWithVAT;
+                liquidatedAmount = liquidatedDocument.RestToPay;
             }
             else if (document.DocumentType.IsAnyIssuedInvoiceCorrectiveDocumentType())
             {

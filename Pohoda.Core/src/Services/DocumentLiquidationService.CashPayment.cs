@@ -60,8 +60,8 @@ namespace Pohoda.Core.Services
         }
 
         /// <summary>
-        /// Amount rule: an FA document is paid for its full total, a corrective issued invoice for
-        /// its remaining balance, and any other type for what the user enters. A cancelled dialog
+        /// Amount rule: an advance invoice and a corrective issued invoice are paid for their
+        /// remaining balance, and any other type for what the user enters. A cancelled dialog
         /// or a null amount returns IsCancelled with IsSuccess false.
         /// </summary>
         public async Task<DocumentCashTransactionLiquidationResult<TDocument>> LiquidateDocumentWithCashTransaction(
@@ -87,7 +87,7 @@ namespace Pohoda.Core.Services
             if ((document.DocumentType)
                 .In(DocumentTypeEnum.AdvanceInvoice))
             {
-                liquidatedAmount = document.TotalPriceWithVAT;
+                liquidatedAmount = liquidatedDocument.RestToPay;
             }
             else if (document.DocumentType
                 .IsAnyIssuedInvoiceCorrectiveDocumentType())

@@ -69,11 +69,11 @@ namespace Pohoda.Core.Services
             var liquidatedDocument = await CreateLiquidatedDocumentGridRow(document);
 
             decimal liquidatedAmount;
-            // An advance invoice is always paid for its full total with VAT, so no amount dialog
-            // is shown. Any earlier payments on it are ignored at this point.
+            // An advance invoice is paid for what is left of its total with VAT after earlier
+            // payments, so no amount dialog is shown.
             if (document is AdvanceInvoice)
             {
-                liquidatedAmount = document.TotalPriceWithVAT;
+                liquidatedAmount = liquidatedDocument.RestToPay;
             }
             else
             {

@@ -144,5 +144,28 @@ namespace Enterprise.Tests.Jobs
             Phone.Back();
             Phone.Screen<MainActivity>();
         }
+
+        [Fact]
+        public void AnAdvanceInvoicePaidInPartAndThenWithAReceiptFromItsPayActionIsPaidForWhatWasLeft()
+        {
+            OrderJobTests.OpenList<AdvanceInvoiceListViewModel>(program, SharedStrings.AdvanceInvoiceTitle);
+            var advanceNumber = OrderJobTests.CreateDocument<AdvanceInvoiceViewModel, AdvanceInvoiceActivity, AdvanceInvoiceItemActivity>(Phone, Customer, "Záloha na servis", "1", "1000");
+            // The user's other client pays 500 of its 1 210 on the server by a receipt; synchronized, the phone pays it by its pay action.
+            var otherClient = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            JsonNode advance = null;
+            Phone.Until(() => (advance = otherClient.Send(HttpMethod.Get, "advanceinvoice").AsArray().SingleOrDefault(d => (string)d["DocumentNumber"] == advanceNumber)) != null, "the advance invoice on the server");
+            otherClient.Send(HttpMethod.Put, "receiptcashtransaction", otherClient.Send(HttpMethod.Post, "receiptcashtransaction/concept/liquidation", JsonNode.Parse(
+                "{\"CashTransaction\":{\"Guid\":\"" + Guid.NewGuid() + "\",\"DocumentNumber\":\"PP8" + advanceNumber.Substring(3) + "\",\"Date\":\"" + DateTime.Today.ToString("s") + "\",\"TransactionType\":1,\"CashRegisterGuid\":\""
+                + otherClient.Send(HttpMethod.Get, "company/cashregister").AsArray().Single()["Guid"] + "\"},\"LiquidationInfos\":[{\"Guid\":\"" + advance["Guid"] + "\",\"Amount\":500,\"DocumentType\":\"AdvanceInvoice\"}]}")));
+            Phone.Synchronize();
+            OrderJobTests.OpenList<AdvanceInvoiceListViewModel>(program, SharedStrings.AdvanceInvoiceTitle);
+            OrderJobTests.RowMenu(Phone, Resource.Id.list, advanceNumber);
+            Phone.TapMenu(SharedStrings.ListItemActionPay);
+            Phone.Dialog().PerformItemClick(1); // with a cash transaction (the first choice: a standalone payment)
+            Phone.Until(() => Phone.Message == SharedStrings.CTPayFinished, "the payment's message");
+
+            var payments = otherClient.Send(HttpMethod.Get, "advanceinvoiceliquidation?InvoiceGuid=" + advance["Guid"]).AsArray().Select(p => (decimal)p["Amount"]).OrderBy(a => a);
+            Assert.Equal(new[] { 500m, 710m }, payments);
+        }
     }
 }
