@@ -133,9 +133,12 @@ namespace Pohoda.Core.Services.Calculations
         public decimal GetAmountInHomeCurrency(decimal priceInForeignCurrency, decimal? exchangeRate = null,
             int? exchangeRateQuantity = null)
         {
-            var priceInHomeCurrency =
-                ForeignCurrencyConverter.ConvertAmountToHomeCurrency(priceInForeignCurrency, exchangeRate.Value,
-                    exchangeRateQuantity.Value);
+            // Without both rate and quantity the price is taken as home currency, as in
+            // CalculatePriceAndVat.
+            var priceInHomeCurrency = exchangeRate.HasValue && exchangeRateQuantity.HasValue
+                ? ForeignCurrencyConverter.ConvertAmountToHomeCurrency(priceInForeignCurrency, exchangeRate.Value,
+                    exchangeRateQuantity.Value)
+                : priceInForeignCurrency;
 
             return RoundingService.Round(priceInHomeCurrency, DefaultRoundingInfo.Amount);
         }
