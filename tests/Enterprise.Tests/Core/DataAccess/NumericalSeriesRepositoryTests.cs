@@ -4,7 +4,9 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.IoC;
 using Pohoda.Core.DataModels;
+using SaleVoucherType = Pohoda.Core.DataModels.Enums.SaleVoucherType;
 using Pohoda.Core.DataModels.NumericalSeries;
+using Pohoda.Core.EntityService.Services.NumericalSeries;
 using Pohoda.Core.Providers;
 using Pohoda.Core.Repository.Repositories.NumericalSeries;
 using SQLite;
@@ -24,6 +26,7 @@ namespace Enterprise.Tests.Core.DataAccess
             connection = new SQLiteConnectionWithLock(new SQLiteConnectionString(databasePath));
             connection.CreateTable<ReceiptCashTransactionNumericalSerie>();
             connection.CreateTable<IssuedInvoiceCreditNoteNumericalSerie>();
+            connection.CreateTable<SaleVoucherNumericalSerie>();
 
             MvxIoCContainer.Reset();
             MvxIoCContainer.Initialize();
@@ -75,6 +78,24 @@ namespace Enterprise.Tests.Core.DataAccess
 
             Assert.Null(creditNoteRepository.FindNumericalSeries(DocumentTypeEnum.IssuedInvoiceCreditNote, new DateTime(2026, 3, 1), null));
             Assert.NotNull(debitNoteRepository.FindNumericalSeries(DocumentTypeEnum.IssuedInvoiceDebitNote, new DateTime(2026, 3, 1), null));
+        }
+
+        [Fact]
+        public void ReplacingTheSaleVoucherSeriesKeepsTheDepositSeriesThatShareTheirTable()
+        {
+            var depositSerie = Serie<SaleVoucherNumericalSerie>(null, new DateTime(2026, 1, 1), new DateTime(2026, 12, 31));
+            depositSerie.SaleVoucherType = SaleVoucherType.Deposit;
+            var oldSaleVoucherSerie = Serie<SaleVoucherNumericalSerie>(null, new DateTime(2026, 1, 1), new DateTime(2026, 12, 31));
+            oldSaleVoucherSerie.SaleVoucherType = SaleVoucherType.SaleVoucher;
+            connection.InsertAll(new[] { depositSerie, oldSaleVoucherSerie });
+            var newSaleVoucherSerie = Serie<SaleVoucherNumericalSerie>(null, new DateTime(2026, 1, 1), new DateTime(2026, 12, 31));
+            var repository = new SaleVoucherNumericalSerieRepository();
+            Mvx.IoCProvider.RegisterSingleton(repository);
+
+            new SaleVoucherNumericalSeriesService().DeleteAllNumericalSeriesAndInsertNewOnesAsync(new[] { newSaleVoucherSerie }, DocumentTypeEnum.SaleVoucher).Wait();
+
+            Assert.Equal(newSaleVoucherSerie.NsDocumentGuid, Assert.Single(repository.GetNumericalSeriesList(DocumentTypeEnum.SaleVoucher, new DateTime(2026, 3, 1), null)).NsDocumentGuid);
+            Assert.Equal(depositSerie.NsDocumentGuid, repository.FindNumericalSeries(DocumentTypeEnum.SaleVoucherDeposit, new DateTime(2026, 3, 1), null)?.NsDocumentGuid);
         }
 
         private static T Serie<T>(Guid? cashRegisterGuid, DateTime validFrom, DateTime validTo) where T : NumericalSeriesBase, new()

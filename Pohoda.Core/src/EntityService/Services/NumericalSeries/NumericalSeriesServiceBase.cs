@@ -153,9 +153,7 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
 
         private void ReplaceAllNumericalSeries(IList<TNumericalSeries> numericalSeriesList, DocumentTypeEnum documentType)
         {
-            // Deletes every row in the repository, not only rows of this document type; for
-            // subclasses that share a table by type this also removes the other types.
-            Repository.DeleteAllEntities();
+            DeleteAllNumericalSeries(documentType);
 
             // Processing must run before the insert so type fields set by subclasses are saved
             // with each row.
@@ -165,6 +163,15 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
             }
 
             Repository.InsertEntities(numericalSeriesList);
+        }
+
+        /// <summary>
+        /// Deletes every row in the repository; a subclass whose table holds series of several
+        /// document types deletes only those of the given type.
+        /// </summary>
+        protected virtual void DeleteAllNumericalSeries(DocumentTypeEnum documentType)
+        {
+            Repository.DeleteAllEntities();
         }
 
         public Task InsertOrUpdateNumericalSeriesAsync(DocumentTypeEnum documentType, TNumericalSeries numericalSeries, CancellationToken token = default)

@@ -30,6 +30,15 @@ namespace Pohoda.Core.EntityService.Services.NumericalSeries
             numericalSeries.SaleVoucherType = SaleVoucherTypeExtensions.GetSaleVoucherTypeByInvoiceType(documentType);
         }
 
+        /// <summary>
+        /// The table holds the series of every voucher type, so only those of this document type go.
+        /// </summary>
+        protected override void DeleteAllNumericalSeries(DocumentTypeEnum documentType)
+        {
+            var saleVoucherType = SaleVoucherTypeExtensions.GetSaleVoucherTypeByInvoiceType(documentType);
+            Repository.DeleteEntities(Repository.GetQuery().Where(x => x.SaleVoucherType == saleVoucherType).ToList());
+        }
+
         public override Task<List<SaleVoucherNumericalSerie>> GetAllEntitiesAsync(DocumentTypeEnum documentType, CancellationToken token = default)
         {
             // Computed outside the query so the lambda only compares against a captured local
