@@ -140,8 +140,8 @@ namespace CompanyServer
 
             routes["GET receiptcashtransaction/unpaiddocument"] = (Access.Company, q => Ok(Array(Unpaid(q, "IssuedInvoice", "AdvanceInvoice"))));
             routes["GET expensecashtransaction/unpaiddocument"] = (Access.Company, q => Ok(Array(Unpaid(q, "ReceivedInvoice"))));
-            routes["POST receiptcashtransaction/concept/liquidation"] = (Access.Company, q => PayingConcept(q, "ReceiptCashTransaction"));
-            routes["POST expensecashtransaction/concept/liquidation"] = (Access.Company, q => PayingConcept(q, "ExpenseCashTransaction"));
+            routes["POST receiptcashtransaction/concept/liquidation"] = (Access.Company, PayingConcept);
+            routes["POST expensecashtransaction/concept/liquidation"] = (Access.Company, PayingConcept);
         }
 
         private static JsonObject Find(Request q, string list, string guid) =>
@@ -458,10 +458,10 @@ namespace CompanyServer
         }).Where(row => Json.Number(row["RestToPay"]) > 0));
 
         /// <summary>The program's cash transaction with an item paying each document that it names, for the amount it names.</summary>
-        private static Reply PayingConcept(Request q, string kind)
+        private static Reply PayingConcept(Request q)
         {
             var body = q.BodyObject;
-            var cash = (body["CashTransaction"] ?? body[kind])?.DeepClone().AsObject() ?? throw new ApiError(400, "The request is invalid.");
+            var cash = body["CashTransaction"]?.DeepClone().AsObject() ?? throw new ApiError(400, "The request is invalid.");
             var items = cash["Items"] as JsonArray ?? (JsonArray)(cash["Items"] = new JsonArray());
             foreach (var info in body["LiquidationInfos"]?.AsArray().OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
             {

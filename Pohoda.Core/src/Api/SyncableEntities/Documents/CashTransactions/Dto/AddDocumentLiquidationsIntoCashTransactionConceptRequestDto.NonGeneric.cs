@@ -11,7 +11,7 @@ namespace Pohoda.Core.Api.SyncableEntities.Documents.CashTransactions.Dto
     [Route("receiptcashtransaction/concept/liquidation")]
     public class AddDocumentLiquidationsIntoCashTransactionConceptRequestDto : IReturn<ReceiptCashTransaction>, IPost
     {
-        public ReceiptCashTransaction ReceiptCashTransaction { get; set; }
+        public ReceiptCashTransaction CashTransaction { get; set; }
         public List<DataModels.LiquidatedDocumentInfo> LiquidationInfos { get; set; }
     }
 }
