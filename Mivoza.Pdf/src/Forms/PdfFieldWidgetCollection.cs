@@ -23,6 +23,10 @@ namespace Mivoza.Pdf.Forms
 
 		protected override void ClearItems()
 		{
+			for (int i = base.Count - 1; i >= 0; i--)
+			{
+				RemoveItem(i);
+			}
 			base.ClearItems();
 		}
 

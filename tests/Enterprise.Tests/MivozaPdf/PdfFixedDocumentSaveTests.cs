@@ -10,6 +10,7 @@ using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
@@ -208,6 +209,22 @@ namespace Enterprise.Tests.MivozaPdf
             PdfCosDictionary appearance = (PdfCosDictionary)loaded.Pages[0].Annotations[0].CosDictionary["/AP"];
             Mivoza.Pdf.Core.Cos.PdfCosStream rollover = (Mivoza.Pdf.Core.Cos.PdfCosStream)appearance["/R"];
             Assert.Contains("/OverlayAppearance Do", new StreamReader(rollover.DecodedStream).ReadToEnd());
+        }
+
+        [Fact]
+        public void AWidgetClearedFromItsFieldLeavesItsKidsAndJoinsAnotherField()
+        {
+            PdfTextBoxField first = new PdfTextBoxField("first");
+            PdfTextBoxWidget widget = new PdfTextBoxWidget();
+            first.Widgets.Add(widget);
+            PdfCosDictionary firstDictionary = (PdfCosDictionary)widget.CosDictionary["/Parent"];
+
+            first.Widgets.Clear();
+            PdfTextBoxField second = new PdfTextBoxField("second");
+            second.Widgets.Add(widget);
+
+            Assert.Equal(0, ((PdfCosArray)firstDictionary["/Kids"]).Length);
+            Assert.Same(second, widget.Field);
         }
 
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
