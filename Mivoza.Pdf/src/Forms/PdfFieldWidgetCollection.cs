@@ -126,15 +126,13 @@ namespace Mivoza.Pdf.Forms
 		}
 
 		/// <summary>
-		/// Replacing swaps ownership only; /Kids and /Parent are not updated here, unlike insert
-		/// and remove.
+		/// Replacing inserts the new widget as InsertItem does, so its checks run before the old
+		/// widget is removed as RemoveItem does.
 		/// </summary>
 		protected override void SetItem(int index, PdfFieldWidget newItem)
 		{
-			PdfFieldWidget widget = base.Items[index];
-			widget.Field = null;
-			base.SetItem(index, newItem);
-			newItem.Field = field;
+			InsertItem(index + 1, newItem);
+			RemoveItem(index);
 		}
 	}
 }

@@ -227,6 +227,25 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.Same(second, widget.Field);
         }
 
+        [Fact]
+        public void AWidgetReplacedByIndexLeavesTheKidsForTheNewWidget()
+        {
+            PdfTextBoxField field = new PdfTextBoxField("field");
+            PdfTextBoxWidget old = new PdfTextBoxWidget();
+            field.Widgets.Add(old);
+            PdfCosDictionary fieldDictionary = (PdfCosDictionary)old.CosDictionary["/Parent"];
+            PdfTextBoxWidget replacement = new PdfTextBoxWidget();
+
+            field.Widgets[1] = replacement;
+
+            PdfCosArray kids = (PdfCosArray)fieldDictionary["/Kids"];
+            Assert.Equal(-1, kids.IndexOf(old.CosDictionary));
+            Assert.NotEqual(-1, kids.IndexOf(replacement.CosDictionary));
+            Assert.Same(fieldDictionary, replacement.CosDictionary["/Parent"]);
+            Assert.Null(old.Field);
+            Assert.Throws<ArgumentException>(() => new PdfTextBoxField("other").Widgets[0] = replacement);
+        }
+
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
         private static byte[] Png(int width, int height)
         {
