@@ -571,8 +571,8 @@ namespace Mivoza.Pdf.Forms
             {
                 this.ReadOnly = (settings.FieldFlags & 1L) == 1L;
                 this.Required = (settings.FieldFlags & 2L) == 2L;
-                // Bit 3 set here gives Export true, although bit 3 in /Ff means not exported.
-                this.Export = (settings.FieldFlags & 4L) == 4L;
+                // Bit 3 in /Ff means not exported.
+                this.Export = (settings.FieldFlags & 4L) != 4L;
                 return;
             }
 
@@ -580,15 +580,15 @@ namespace Mivoza.Pdf.Forms
             {
                 this.ReadOnly = (settings.SetFieldFlags & 1L) == 1L;
                 this.Required = (settings.SetFieldFlags & 2L) == 2L;
-                this.Export = (settings.SetFieldFlags & 4L) == 4L;
+                this.Export = (settings.SetFieldFlags & 4L) != 4L;
             }
 
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                // Negated: a set bit clears the flag.
+                // Negated: a set bit clears the flag, and clearing bit 3 makes the field exported.
                 this.ReadOnly = (settings.ClearFieldFlags & 1L) != 1L;
                 this.Required = (settings.ClearFieldFlags & 2L) != 2L;
-                this.Export = (settings.ClearFieldFlags & 4L) != 4L;
+                this.Export = (settings.ClearFieldFlags & 4L) == 4L;
             }
         }
 

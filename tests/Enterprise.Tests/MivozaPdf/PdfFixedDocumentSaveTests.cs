@@ -246,6 +246,25 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.Throws<ArgumentException>(() => new PdfTextBoxField("other").Widgets[0] = replacement);
         }
 
+        [Fact]
+        public void ImportedFormDataWithTheNoExportBitSetExcludesTheFieldAndWithItClearedIncludesIt()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            PdfTextBoxField excluded = new PdfTextBoxField("excluded");
+            PdfTextBoxField included = new PdfTextBoxField("included");
+            page.Fields.Add(excluded);
+            page.Fields.Add(included);
+            included.Export = false;
+            string fdf = "%FDF-1.2\n1 0 obj\n<< /FDF << /Fields [ << /T (excluded) /V (a) /Ff 4 >> << /T (included) /V (b) /ClrFf 4 >> ] >> >>\nendobj\n"
+                + "trailer\n<< /Root 1 0 R >>\n%%EOF\n";
+
+            document.Form.ImportData(new MemoryStream(Encoding.ASCII.GetBytes(fdf)), PdfFormDataFormat.FDF);
+
+            Assert.False(excluded.Export);
+            Assert.True(included.Export);
+        }
+
         // An RGB PNG with a gradient, written with zlib and CRC-32 as the PNG format asks.
         private static byte[] Png(int width, int height)
         {
