@@ -26,8 +26,8 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                IsHeader = source.IsHeader;
             }
+            IsHeader = source.IsHeader;
 
             HorizontalAlign = source.HorizontalAlign;
             IsAnchor = false;

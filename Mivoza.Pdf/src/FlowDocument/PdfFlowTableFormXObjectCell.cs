@@ -70,8 +70,8 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                IsHeader = source.IsHeader;
             }
+            IsHeader = source.IsHeader;
 
             HorizontalAlign = source.HorizontalAlign;
             // The copy does not inherit IsAnchor or EvenAndOddGroups. Both start false whatever the

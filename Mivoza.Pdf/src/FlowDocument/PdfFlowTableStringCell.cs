@@ -71,10 +71,8 @@ namespace Mivoza.Pdf.FlowDocument
             if(source.Borders != null)
             {
                 this.Borders = new PdfFlowContentBorders(source.Borders);
-                // The header flag is copied only when the source has borders; otherwise the new
-                // cell keeps its default.
-                this.IsHeader = source.IsHeader;
             }
+            this.IsHeader = source.IsHeader;
 
             this.HorizontalAlign = source.HorizontalAlign;
             // Copies are never anchors and never take part in even and odd grouping, whatever the
