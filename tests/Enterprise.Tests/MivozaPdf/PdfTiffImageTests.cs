@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Imaging.Tiff;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
 
@@ -85,6 +87,32 @@ namespace Enterprise.Tests.MivozaPdf
                 Assert.Equal(40 * 30 * 3, bytes.Length);
                 int last = (29 * 40 + 39) * 3;
                 Assert.Equal(new byte[] { 234, 232, 128 }, new[] { bytes[last], bytes[last + 1], bytes[last + 2] });
+            }
+        }
+
+        [Fact]
+        public void RgbTiffWithAlphaListsItsTagsInAscendingOrder()
+        {
+            TiffEncoder encoder = new TiffEncoder(2, 1, new PdfBlockStream(new byte[8]))
+            {
+                BitsPerComponent = 8,
+                PhotometricInterpretation = 2,
+                IncludeAlphaChannel = true
+            };
+            MemoryStream output = new MemoryStream();
+            encoder.Encode(output);
+
+            BinaryReader reader = new BinaryReader(new MemoryStream(output.ToArray()));
+            reader.BaseStream.Position = 8;
+            int entries = reader.ReadInt16();
+            Assert.Equal(16, entries);
+            int previous = -1;
+            for (int i = 0; i < entries; i++)
+            {
+                reader.BaseStream.Position = 10 + i * 12;
+                int tag = reader.ReadUInt16();
+                Assert.True(tag > previous, "tag " + tag + " follows " + previous);
+                previous = tag;
             }
         }
     }

@@ -149,8 +149,6 @@ namespace Mivoza.Pdf.Imaging.Tiff
                 componentCount = 4;
             }
             WriteEntry(bw, 0x0115, 3, componentCount); // SamplesPerPixel
-            if (includeAlphaChannel)
-                WriteEntry(bw, 0x0152, 3, 1); // ExtraSamples (components count includes 1 alpha channel)
             WriteEntry(bw, 0x0116, 4, height); // RowsPerStrip (Single strip with height rows)
             WriteEntry(bw, 0x0117, 4, (int)(input.Length)); // StripByteCounts (Single strip with length of image data)
             WriteEntry(bw, 0x011A, 5, (int)(dataOffset - palSize - 16)); // XResolution (offset to the rational value)
@@ -160,6 +158,8 @@ namespace Mivoza.Pdf.Imaging.Tiff
             WriteEntry(bw, 0x0128, 3, 2); // ResolutionUnit (2 = inch)
             if (palette != null)
                 WriteEntry(bw, 0x0140, 3, (int)dataOffset - palSize, palette.Length); // ColorMap
+            if (includeAlphaChannel)
+                WriteEntry(bw, 0x0152, 3, 1); // ExtraSamples (components count includes 1 alpha channel)
             if ((frameType & LastFrameFlag) == LastFrameFlag)
                 bw.Write(0); // No next IFD
             else
