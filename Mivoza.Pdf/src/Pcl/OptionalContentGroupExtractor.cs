@@ -129,9 +129,8 @@ namespace Mivoza.Pdf.Pcl
             else if (opId == PdfContentStreamOperatorType.BeginText)
             {
                 _inTextObject = true;
-                // The text matrix starts as a copy of the CTM, so later changes to one do not
-                // alter the other.
-                gs.Tm = new PdfMatrix(gs.CTM);
+                // The text matrices start as identity; the CTM is replayed apart from them.
+                HandleBeginText(gs);
             }
             else if (opId == PdfContentStreamOperatorType.EndText)
             {

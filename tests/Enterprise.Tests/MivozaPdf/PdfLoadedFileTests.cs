@@ -1,0 +1,74 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+using PigDocument = UglyToad.PdfPig.PdfDocument;
+
+namespace Enterprise.Tests.MivozaPdf
+{
+    public class PdfLoadedFileTests
+    {
+        // A one-page 600x800 file with Helvetica as /F1 and layer "L1" as /P1; objects 1-6 are
+        // fixed, further objects are appended as 7, 8, …
+        private static byte[] File(string content, string catalogExtra, params string[] extraObjects)
+        {
+            string[] objects = new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R " + catalogExtra + " >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 600 800] /Resources << /Font << /F1 5 0 R >> /Properties << /P1 6 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
+                "<< /Type /OCG /Name (L1) >>",
+            }.Concat(extraObjects).ToArray();
+            StringBuilder pdf = new StringBuilder("%PDF-1.5\n");
+            int[] offsets = new int[objects.Length];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets[i] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int offset in offsets)
+            {
+                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
+            }
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
+        }
+
+        private static UglyToad.PdfPig.Core.PdfPoint FirstLetter(byte[] pdf)
+        {
+            using (PigDocument reader = PigDocument.Open(pdf))
+            {
+                return reader.GetPage(1).Letters.First().StartBaseLine;
+            }
+        }
+
+        [Fact]
+        public void LayerBeginningInsideMovedTextKeepsTheTextWhereThePageHasIt()
+        {
+            byte[] source = File("1 0 0 1 100 200 cm BT /F1 12 Tf 10 20 Td /OC /P1 BDC (Hi) Tj EMC ET", "");
+
+            PdfPageOptionalContent layer = new PdfFile(new MemoryStream(source)).ExtractPageOptionalContentGroup(0, "L1");
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            page.Width = 600;
+            page.Height = 800;
+            page.Graphics.DrawFormXObject(layer, 0, 0, 600, 800);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            UglyToad.PdfPig.Core.PdfPoint expected = FirstLetter(source);
+            UglyToad.PdfPig.Core.PdfPoint extracted = FirstLetter(output.ToArray());
+            Assert.Equal(110, expected.X, 3);
+            Assert.Equal(expected.X, extracted.X, 3);
+            Assert.Equal(expected.Y, extracted.Y, 3);
+        }
+    }
+}
