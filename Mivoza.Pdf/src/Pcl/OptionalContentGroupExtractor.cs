@@ -481,11 +481,15 @@ namespace Mivoza.Pdf.Pcl
 
                             // Each outer state is written and followed by q, which leaves numGS-1
                             // saves open. The Q loop at EMC closes the same number, provided the
-                            // q/Q inside the layer are balanced.
+                            // q/Q inside the layer are balanced. Each state holds the whole CTM, so
+                            // the one just written is undone after q before the next is written.
                             for (var i = 0; i < numGS - 1; i++)
                             {
                                 WriteGraphicsState(_memoryStream, stack[i]);
                                 PdfTokenWriter.WriteText(_memoryStream, "q\n");
+                                var inverse = new PdfMatrix(stack[i].CTM);
+                                inverse.Invert();
+                                ContentOperatorWriter.ConcatMatrix(_memoryStream, inverse.M11, inverse.M12, inverse.M21, inverse.M22, inverse.TX, inverse.TY);
                             }
 
                             for (var i = 0; i < stack.Count; i++)

@@ -53,7 +53,7 @@ namespace Enterprise.Tests.MivozaPdf
         [Fact]
         public void LayerBeginningInsideMovedTextKeepsTheTextWhereThePageHasIt()
         {
-            byte[] source = File("1 0 0 1 100 200 cm BT /F1 12 Tf 10 20 Td /OC /P1 BDC (Hi) Tj EMC ET", "");
+            byte[] source = File("1 0 0 1 100 200 cm q BT /F1 12 Tf 10 20 Td /OC /P1 BDC (Hi) Tj EMC ET Q", "");
 
             PdfPageOptionalContent layer = new PdfFile(new MemoryStream(source)).ExtractPageOptionalContentGroup(0, "L1");
             PdfFixedDocument document = new PdfFixedDocument();
