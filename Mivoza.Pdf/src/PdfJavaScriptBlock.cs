@@ -30,7 +30,8 @@ namespace Mivoza.Pdf
 
 	    /// <summary>
 	    /// Builds on this(), so the wrapper is always a new dictionary. Only /JS comes from
-	    /// cosContainer, and a string /JS is turned into a stream.
+	    /// cosContainer, and a string /JS is turned into a stream that cosContainer shares, so an
+	    /// edit reaches the name tree that still holds cosContainer.
 	    /// </summary>
 	    internal PdfJavaScriptBlock(PdfCosDictionary cosContainer)
             : this()
@@ -41,6 +42,7 @@ namespace Mivoza.Pdf
             {
                 jsCos = new PdfCosStream();
                 m_dictionary[PdfNames.JS] = jsCos;
+                cosContainer[PdfNames.JS] = jsCos;
                 return;
             }
 
@@ -50,6 +52,7 @@ namespace Mivoza.Pdf
             {
                 jsCos = new PdfCosStream();
                 m_dictionary[PdfNames.JS] = jsCos;
+                cosContainer[PdfNames.JS] = jsCos;
                 // Goes through SourceCode so that long text is compressed just as newly set code
                 // is.
                 SourceCode = jScript.Value;

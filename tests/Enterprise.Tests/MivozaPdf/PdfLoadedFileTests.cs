@@ -70,5 +70,20 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.Equal(expected.X, extracted.X, 3);
             Assert.Equal(expected.Y, extracted.Y, 3);
         }
+
+        [Fact]
+        public void ChangedSourceOfAScriptLoadedFromAStringIsSaved()
+        {
+            byte[] source = File("", "/Names << /JavaScript << /Names [(init) 7 0 R] >> >>", "<< /S /JavaScript /JS (app.alert\\(1\\);) >>");
+
+            PdfFixedDocument document = new PdfFixedDocument(new MemoryStream(source));
+            Assert.Equal("app.alert(1);", document.JavaScriptBlocks["init"].SourceCode);
+            document.JavaScriptBlocks["init"].SourceCode = "app.alert(2);";
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument saved = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            Assert.Equal("app.alert(2);", saved.JavaScriptBlocks["init"].SourceCode);
+        }
     }
 }
