@@ -150,6 +150,37 @@ namespace Enterprise.Tests.Jobs
         }
 
         [Fact]
+        public void APartnersReceiptsAndExpensesBeyondTheFirstPageAreBothListedAsTheListScrollsToItsEnd()
+        {
+            // A partner with 60 receipts and 60 expenses in the cash register, more than a page of the partner's documents.
+            var server = new SalesScreens.OtherClient(program.Server.ApiUrl, StartedProgram.Company);
+            var partner = Guid.NewGuid();
+            server.Send(HttpMethod.Put, "businesspartner", JsonNode.Parse("{\"Guid\":\"" + partner + "\",\"CompanyName\":\"Sigma Kancel s.r.o.\",\"City\":\"Brno\",\"Country\":\"CZ\",\"IsCustomer\":true}"));
+            var cash = Enumerable.Range(1, 120).Select(day => (Guid: Guid.NewGuid(), Day: day, Type: day % 2 + 1)).ToList();
+            foreach (var (guid, day, type) in cash)
+                server.Send(HttpMethod.Put, "cashtransaction", JsonNode.Parse("{\"Guid\":\"" + guid + "\",\"DocumentNumber\":\"PD-SIGMA-" + day + "\",\"Date\":\"" + new DateTime(2020, 1, 1).AddDays(day).ToString("s")
+                    + "\",\"TransactionType\":" + type + ",\"CashRegisterGuid\":\"3d814b53-e9cb-541c-85c5-11b8e9b9c275\",\"BusinessPartnerGuid\":\"" + partner + "\",\"CompanyName\":\"Sigma Kancel s.r.o.\",\"CurrencyGuid\":\"1bf19315-ed5e-588b-9b40-9f9a9bc7896d\",\"Price\":100,\"TotalPriceWithVAT\":100,"
+                    + "\"Items\":[{\"Guid\":\"" + Guid.NewGuid() + "\",\"MasterGuid\":\"" + guid + "\",\"Order\":1,\"Text\":\"Papír\",\"Quantity\":1,\"UnitPrice\":100,\"Price\":100,\"RateVAT\":0}]}"));
+            program.OpenCompany();
+            Phone.Synchronize();
+
+            AddressBook();
+            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Sigma Kancel s.r.o.").PerformClick();
+            var documents = Phone.Shown<BusinessPartnerViewModel>().DocumentListViewModel;
+            Phone.TapText(SharedStrings.BPDocuments);
+            Phone.Until(() => documents.Items.Count == 100 && !documents.IsListFullyLoaded, "the first page of the partner's documents");
+            var next = documents.LoadNextAsync(); // what the list does when its last rows scroll into view
+            Phone.Until(() => next.IsCompleted, "the next page loaded");
+            Assert.Equal(120, documents.Items.Select(document => document.Guid).Distinct().Count());
+
+            foreach (var (guid, _, _) in cash)
+                server.Send(HttpMethod.Delete, "cashtransaction/" + guid);
+            server.Send(HttpMethod.Delete, "businesspartner/" + partner);
+            program.OpenCompany();
+            Phone.Synchronize();
+        }
+
+        [Fact]
         public void ACompanyNumberTypedIntoANewPartnerFillsItsNameAddressAndVatNumberFromTheRegister_AnUnknownOneIsNotFound()
         {
             AddressBook();

@@ -59,7 +59,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 		private int receivedInvoiceSkip;
 		private int advanceInvoiceSkip;
 		private int advanceInvoiceTaxDocumentSkip;
-		private int cashTransactionSkip;
+		private int receiptCashTransactionSkip;
+		private int expenseCashTransactionSkip;
 		private int saleVoucherSkip;
 		private int receivedOrderSkip;
 		private int issueSlipSkip;
@@ -539,7 +540,7 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 					throw new ArgumentOutOfRangeException(nameof(transactionType), transactionType, null);
 			}
 
-			SetFilterSections(agendaFilter, cashTransactionSkip);
+			SetFilterSections(agendaFilter, transactionType == TransactionTypeEnum.Receipt ? receiptCashTransactionSkip : expenseCashTransactionSkip);
 
 			var agendaService = Resolve<CashTransactionService>();
 			return await agendaService.LoadGridDataAsync(agendaFilter, token);
@@ -674,9 +675,8 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 		}
 
 		/// <summary>
-		/// Receipt and expense cash transactions both match ICashTransaction and share
-		/// cashTransactionSkip, even though they are loaded by two separate queries. Types not
-		/// listed here leave every skip unchanged.
+		/// Receipt and expense cash transactions are loaded by two separate queries, so each
+		/// direction counts into its own skip. Types not listed here leave every skip unchanged.
 		/// </summary>
 		private void IncrementSkipByDocumentType(IDocument document)
 		{
@@ -694,8 +694,11 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 				case AdvanceInvoiceTaxDocument:
 					++advanceInvoiceTaxDocumentSkip;
 					break;
+				case ICashTransaction { TransactionType: TransactionTypeEnum.Receipt }:
+					++receiptCashTransactionSkip;
+					break;
 				case ICashTransaction:
-					++cashTransactionSkip;
+					++expenseCashTransactionSkip;
 					break;
 				case SaleVoucher:
 					++saleVoucherSkip;
@@ -745,7 +748,7 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 			// All per-type offsets return to zero together and Items is cleared, so the next load
 			// starts from the first page of every type.
 			invoiceSkip = receivedInvoiceSkip = advanceInvoiceSkip =
-				advanceInvoiceTaxDocumentSkip = cashTransactionSkip = saleVoucherSkip = receivedOrderSkip =
+				advanceInvoiceTaxDocumentSkip = receiptCashTransactionSkip = expenseCashTransactionSkip = saleVoucherSkip = receivedOrderSkip =
 					issueSlipSkip = issuedOfferSkip = 0;
 
 			Items = null;
