@@ -142,6 +142,15 @@ namespace Enterprise.Tests.Jobs
             Phone.Until(() => next.IsCompleted, "the next page loaded");
             Assert.Equal(101, documents.Items.Select(document => document.Guid).Distinct().Count());
 
+            // A synchronization (started from the main menu before the partner was opened) ends while the list is open: the list
+            // starts again from its first page, and its next page still follows on from there.
+            SyncManager.Instance.StartSync();
+            SyncEnded();
+            Phone.Until(() => documents.Items.Count == 100, "the first page listed again");
+            next = documents.LoadNextAsync();
+            Phone.Until(() => next.IsCompleted, "the next page loaded again");
+            Assert.Equal(101, documents.Items.Select(document => document.Guid).Distinct().Count());
+
             foreach (var (guid, _) in vouchers)
                 server.Send(HttpMethod.Delete, "salevoucher/" + guid);
             server.Send(HttpMethod.Delete, "businesspartner/" + partner);

@@ -119,6 +119,9 @@ namespace Pohoda.Core.ViewModels.BusinessPartners
 			saleVoucherOnItemChangedMessageSubscriptionToken = Messenger.Subscribe<ItemChangedMessage<SaleVoucher>>(OnItemChangedMessage);
 			issueSlipOnItemChangedMessageSubscriptionToken = Messenger.Subscribe<ItemChangedMessage<IssueSlip>>(OnItemChangedMessage);
 			issuedOfferOnItemChangedMessageSubscriptionToken = Messenger.Subscribe<ItemChangedMessage<IssuedOffer>>(OnItemChangedMessage);
+			// The base list's own reload would run a second load beside SetSkipAndLoadList and count
+			// its documents into the skips again, so only this list's reload stays subscribed.
+			base.onReloadItemsMessageSubscriptionToken.Dispose();
 			onReloadItemsMessageSubscriptionToken = Messenger.Subscribe<ReloadItemsMessage>(OnReloadItemsMessage);
 
 			InitializeCurrencySymbolByGuidDictionary();
