@@ -283,9 +283,10 @@ namespace Pohoda.Core.ViewModels.DocumentAddresses
         {
             var subjectExternalSystemDataList =
                 await BusinessPartnerExternalDataService.GetSubjectExternalSystemDataList(ic, companyName);
-            // A result that arrives after AresCancelCommand is discarded as null, which callers
-            // treat the same as no data.
-            return IsAresCancelled ? null : subjectExternalSystemDataList;
+            // An ID lookup's result (sent without a name) that arrives after AresCancelCommand is
+            // discarded as null, which callers treat the same as no data. A name search is not
+            // what that command cancels, so its result is kept.
+            return IsAresCancelled && companyName.IsNullOrEmpty() ? null : subjectExternalSystemDataList;
         }
 
         private void ShowDialogWhenAddingCompanyDetails(SubjectExternalSystemData subjectExternalSystemData)
