@@ -63,10 +63,9 @@ namespace Pohoda.Droid.Widgets
 			var vHolder = holder as MvxRecyclerViewHolderWithMenu;
 			if (vHolder?.MenuButton != null)
 			{
-				// Only a button that is currently visible is changed, so a button already hidden
-				// by the layout or an earlier bind is left as it is.
-				if(vHolder.MenuButton.Visibility == ViewStates.Visible)
-					vHolder.MenuButton.Visibility = SelectionMode || !MenuEnabled ? ViewStates.Gone : ViewStates.Visible;
+				// Set on every bind, so a recycled row hidden by an earlier bind in selection mode or
+				// with the menu disabled shows its button again once both are off.
+				vHolder.MenuButton.Visibility = SelectionMode || !MenuEnabled ? ViewStates.Gone : ViewStates.Visible;
 			}
 		}
 
