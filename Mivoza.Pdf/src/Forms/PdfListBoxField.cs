@@ -137,9 +137,8 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.SetFieldFlags != long.MaxValue)
             {
-                // This branch also reads FieldFlags rather than SetFieldFlags.
-                this.Sort = (settings.FieldFlags & 0x80000) == 0x80000;
-                this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) == 0x4000000;
+                this.Sort = (settings.SetFieldFlags & 0x80000) == 0x80000;
+                this.CommitOnSelectionChange = (settings.SetFieldFlags & 0x4000000) == 0x4000000;
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {

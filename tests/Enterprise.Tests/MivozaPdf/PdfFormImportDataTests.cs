@@ -1,0 +1,30 @@
+using System.IO;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Forms;
+using Xunit;
+
+namespace Enterprise.Tests.MivozaPdf
+{
+    public class PdfFormImportDataTests
+    {
+        // Imports FDF data holding the field with the given entries, e.g. "/SetFf 524288".
+        private static void ImportFdf(PdfField field, string fieldEntries)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Fields.Add(field);
+            string fdf = "%FDF-1.2\n1 0 obj\n<< /FDF << /Fields [ << /T (" + field.Name + ") /V (a) " + fieldEntries + " >> ] >> >>\nendobj\ntrailer\n<< /Root 1 0 R >>\n%%EOF\n";
+            document.Form.ImportData(new MemoryStream(Encoding.ASCII.GetBytes(fdf)), PdfFormDataFormat.FDF);
+        }
+
+        [Fact]
+        public void ListBoxSetFlagsTurnOnOnlyTheirOwnBits()
+        {
+            PdfListBoxField field = new PdfListBoxField("set");
+            field.Items.Add(new PdfListItem("A", "a"));
+            ImportFdf(field, "/SetFf 524288");
+            Assert.True(field.Sort);
+            Assert.False(field.CommitOnSelectionChange);
+        }
+    }
+}
