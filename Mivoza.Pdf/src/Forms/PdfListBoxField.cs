@@ -142,9 +142,9 @@ namespace Mivoza.Pdf.Forms
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                // The test is inverted here: a set bit clears the property.
-                this.Sort = (settings.FieldFlags & 0x80000) != 0x80000;
-                this.CommitOnSelectionChange = (settings.FieldFlags & 0x4000000) != 0x4000000;
+                // The test is inverted here: a set bit clears the property, a clear bit leaves it.
+                this.Sort = this.Sort && (settings.ClearFieldFlags & 0x80000) != 0x80000;
+                this.CommitOnSelectionChange = this.CommitOnSelectionChange && (settings.ClearFieldFlags & 0x4000000) != 0x4000000;
             }
         }
     }

@@ -26,5 +26,20 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.True(field.Sort);
             Assert.False(field.CommitOnSelectionChange);
         }
+
+        [Fact]
+        public void ListBoxClearFlagsTurnOffOnlyTheirOwnBits()
+        {
+            PdfListBoxField field = new PdfListBoxField("clear");
+            field.Items.Add(new PdfListItem("A", "a"));
+            field.Sort = true;
+            field.CommitOnSelectionChange = true;
+            ImportFdf(field, "/ClrFf 67108864");
+            Assert.True(field.Sort);
+            Assert.False(field.CommitOnSelectionChange);
+            ImportFdf(field, "/ClrFf 524288");
+            Assert.False(field.Sort);
+            Assert.False(field.CommitOnSelectionChange);
+        }
     }
 }
