@@ -385,15 +385,15 @@ namespace Mivoza.Pdf.Forms
                 this.Comb = (settings.SetFieldFlags & 0x1000000L) == 0x1000000L;
             }
 
-            // This branch checks ClearFieldFlags but reads its bits from FieldFlags, with the
-            // opposite sense to the branches above.
+            // ClearFieldFlags is read with the opposite sense to the branches above; a bit it
+            // does not hold leaves its property as it is.
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                this.Multiline = !((settings.FieldFlags & 0x1000) == 0x1000);
-                this.Password = !((settings.FieldFlags & 0x2000) == 0x2000);
-                this.SpellCheck = (settings.FieldFlags & 0x400000) == 0x400000;
-                this.Scroll = (settings.FieldFlags & 0x800000) == 0x800000;
-                this.Comb = !((settings.FieldFlags & 0x1000000) == 0x1000000);
+                this.Multiline = this.Multiline && !((settings.ClearFieldFlags & 0x1000) == 0x1000);
+                this.Password = this.Password && !((settings.ClearFieldFlags & 0x2000) == 0x2000);
+                this.SpellCheck = this.SpellCheck || (settings.ClearFieldFlags & 0x400000) == 0x400000;
+                this.Scroll = this.Scroll || (settings.ClearFieldFlags & 0x800000) == 0x800000;
+                this.Comb = this.Comb && !((settings.ClearFieldFlags & 0x1000000) == 0x1000000);
             }
         }
 

@@ -41,5 +41,14 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.False(field.Sort);
             Assert.False(field.CommitOnSelectionChange);
         }
+
+        [Fact]
+        public void TextBoxClearFlagsKeepWhatSetFlagsTurnedOn()
+        {
+            PdfTextBoxField field = new PdfTextBoxField("text");
+            ImportFdf(field, "/SetFf 4096 /ClrFf 8192");
+            Assert.True(field.Multiline);
+            Assert.False(field.Password);
+        }
     }
 }
