@@ -50,5 +50,15 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.True(field.Multiline);
             Assert.False(field.Password);
         }
+
+        [Fact]
+        public void ComboBoxSetFlagsTurnOnOnlyTheirOwnBits()
+        {
+            PdfComboBoxField field = new PdfComboBoxField("set");
+            field.Items.Add(new PdfListItem("A", "a"));
+            ImportFdf(field, "/SetFf 262144");
+            Assert.True(field.Editable);
+            Assert.False(field.Sort);
+        }
     }
 }
