@@ -163,11 +163,11 @@ namespace Mivoza.Pdf.Forms
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                // Here the flags are set to the opposite of the FieldFlags bits.
-                this.Editable = !((settings.FieldFlags & 262144L) == 262144L);
-                this.Sort = !((settings.FieldFlags & 524288L) == 524288L);
-                this.EnableSpellCheck = ((settings.FieldFlags & 4194304L) == 4194304L);
-                this.CommitOnSelectionChange = !((settings.FieldFlags & 67108864L) == 67108864L);
+                // Here a ClearFieldFlags bit turns its flag off; a bit it does not hold leaves it.
+                this.Editable = this.Editable && !((settings.ClearFieldFlags & 262144L) == 262144L);
+                this.Sort = this.Sort && !((settings.ClearFieldFlags & 524288L) == 524288L);
+                this.EnableSpellCheck = this.EnableSpellCheck || ((settings.ClearFieldFlags & 4194304L) == 4194304L);
+                this.CommitOnSelectionChange = this.CommitOnSelectionChange && !((settings.ClearFieldFlags & 67108864L) == 67108864L);
             }
         }
     }

@@ -60,5 +60,19 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.True(field.Editable);
             Assert.False(field.Sort);
         }
+
+        [Fact]
+        public void ComboBoxClearFlagsTurnOffOnlyTheirOwnBits()
+        {
+            PdfComboBoxField field = new PdfComboBoxField("clear");
+            field.Items.Add(new PdfListItem("A", "a"));
+            field.Editable = true;
+            field.Sort = true;
+            ImportFdf(field, "/ClrFf 524288");
+            Assert.True(field.Editable);
+            Assert.False(field.Sort);
+            Assert.True(field.EnableSpellCheck);
+            Assert.False(field.CommitOnSelectionChange);
+        }
     }
 }
