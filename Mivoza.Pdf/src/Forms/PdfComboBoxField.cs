@@ -156,10 +156,10 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.Editable = ((settings.SetFieldFlags & 262144L) == 262144L);
-                this.Sort = ((settings.SetFieldFlags & 524288L) == 524288L);
-                this.EnableSpellCheck = !((settings.SetFieldFlags & 4194304L) == 4194304L);
-                this.CommitOnSelectionChange = ((settings.SetFieldFlags & 67108864L) == 67108864L);
+                this.Editable = this.Editable || ((settings.SetFieldFlags & 262144L) == 262144L);
+                this.Sort = this.Sort || ((settings.SetFieldFlags & 524288L) == 524288L);
+                this.EnableSpellCheck = this.EnableSpellCheck && !((settings.SetFieldFlags & 4194304L) == 4194304L);
+                this.CommitOnSelectionChange = this.CommitOnSelectionChange || ((settings.SetFieldFlags & 67108864L) == 67108864L);
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {

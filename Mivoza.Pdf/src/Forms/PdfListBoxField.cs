@@ -137,8 +137,8 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.Sort = (settings.SetFieldFlags & 0x80000) == 0x80000;
-                this.CommitOnSelectionChange = (settings.SetFieldFlags & 0x4000000) == 0x4000000;
+                this.Sort = this.Sort || (settings.SetFieldFlags & 0x80000) == 0x80000;
+                this.CommitOnSelectionChange = this.CommitOnSelectionChange || (settings.SetFieldFlags & 0x4000000) == 0x4000000;
             }
             if (settings.ClearFieldFlags != long.MaxValue)
             {

@@ -378,11 +378,11 @@ namespace Mivoza.Pdf.Forms
 
             if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.Multiline = (settings.SetFieldFlags & 0x1000L) == 0x1000L;
-                this.Password = (settings.SetFieldFlags & 0x2000L) == 0x2000L;
-                this.SpellCheck = !((settings.SetFieldFlags & 0x400000L) == 0x400000L);
-                this.Scroll = !((settings.SetFieldFlags & 0x800000L) == 0x800000L);
-                this.Comb = (settings.SetFieldFlags & 0x1000000L) == 0x1000000L;
+                this.Multiline = this.Multiline || (settings.SetFieldFlags & 0x1000L) == 0x1000L;
+                this.Password = this.Password || (settings.SetFieldFlags & 0x2000L) == 0x2000L;
+                this.SpellCheck = this.SpellCheck && !((settings.SetFieldFlags & 0x400000L) == 0x400000L);
+                this.Scroll = this.Scroll && !((settings.SetFieldFlags & 0x800000L) == 0x800000L);
+                this.Comb = this.Comb || (settings.SetFieldFlags & 0x1000000L) == 0x1000000L;
             }
 
             // ClearFieldFlags is read with the opposite sense to the branches above; a bit it

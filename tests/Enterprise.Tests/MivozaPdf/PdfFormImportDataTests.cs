@@ -74,5 +74,29 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.True(field.EnableSpellCheck);
             Assert.False(field.CommitOnSelectionChange);
         }
+
+        [Fact]
+        public void SetFlagsLeaveTheFlagsTheyDoNotHold()
+        {
+            PdfListBoxField listBox = new PdfListBoxField("list");
+            listBox.Items.Add(new PdfListItem("A", "a"));
+            listBox.CommitOnSelectionChange = true;
+            ImportFdf(listBox, "/SetFf 524288");
+            Assert.True(listBox.Sort);
+            Assert.True(listBox.CommitOnSelectionChange);
+
+            PdfComboBoxField comboBox = new PdfComboBoxField("combo");
+            comboBox.Items.Add(new PdfListItem("A", "a"));
+            comboBox.Editable = true;
+            ImportFdf(comboBox, "/SetFf 524288");
+            Assert.True(comboBox.Sort);
+            Assert.True(comboBox.Editable);
+
+            PdfTextBoxField textBox = new PdfTextBoxField("text");
+            textBox.Comb = true;
+            ImportFdf(textBox, "/SetFf 4194304");
+            Assert.False(textBox.SpellCheck);
+            Assert.True(textBox.Comb);
+        }
     }
 }
