@@ -562,8 +562,8 @@ namespace Mivoza.Pdf.Forms
 
         /// <summary>
         /// A value of long.MaxValue means "not set". When the first setting is present, it wins and
-        /// the others are ignored. Otherwise the second sets bits, and the third, applied after it,
-        /// sets their opposite.
+        /// the others are ignored. Otherwise the second turns on the flags of the bits it holds, and
+        /// the third, applied after it, turns off those of its bits.
         /// </summary>
         internal virtual void ApplyFieldSettings(FdfFieldSettings settings)
         {
@@ -578,17 +578,18 @@ namespace Mivoza.Pdf.Forms
 
             if (settings.SetFieldFlags != long.MaxValue)
             {
-                this.ReadOnly = (settings.SetFieldFlags & 1L) == 1L;
-                this.Required = (settings.SetFieldFlags & 2L) == 2L;
-                this.Export = (settings.SetFieldFlags & 4L) != 4L;
+                this.ReadOnly = this.ReadOnly || (settings.SetFieldFlags & 1L) == 1L;
+                this.Required = this.Required || (settings.SetFieldFlags & 2L) == 2L;
+                this.Export = this.Export && (settings.SetFieldFlags & 4L) != 4L;
             }
 
             if (settings.ClearFieldFlags != long.MaxValue)
             {
-                // Negated: a set bit clears the flag, and clearing bit 3 makes the field exported.
-                this.ReadOnly = (settings.ClearFieldFlags & 1L) != 1L;
-                this.Required = (settings.ClearFieldFlags & 2L) != 2L;
-                this.Export = (settings.ClearFieldFlags & 4L) == 4L;
+                // Negated: a set bit clears the flag, and clearing bit 3 makes the field exported;
+                // a bit it does not hold leaves its flag as it is.
+                this.ReadOnly = this.ReadOnly && (settings.ClearFieldFlags & 1L) != 1L;
+                this.Required = this.Required && (settings.ClearFieldFlags & 2L) != 2L;
+                this.Export = this.Export || (settings.ClearFieldFlags & 4L) == 4L;
             }
         }
 

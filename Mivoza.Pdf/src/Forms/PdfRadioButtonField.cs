@@ -338,14 +338,14 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (settings.SetFieldFlags != long.MaxValue)
 				{
-					this.NoToggleToOff = (settings.SetFieldFlags & 1 << 14) == 1 << 14;
+					this.NoToggleToOff = this.NoToggleToOff || (settings.SetFieldFlags & 1 << 14) == 1 << 14;
 				}
 
 				if (settings.ClearFieldFlags != long.MaxValue)
 				{
-					// Unlike the two checks above, this one sets NoToggleToOff when bit 15 is
-					// clear, and because it runs last it overrides the SetFieldFlags result.
-					this.NoToggleToOff = (settings.ClearFieldFlags & 1 << 14) != 1 << 14;
+					// Unlike the two checks above, bit 15 here turns NoToggleToOff off; without it
+					// the SetFieldFlags result stays.
+					this.NoToggleToOff = this.NoToggleToOff && (settings.ClearFieldFlags & 1 << 14) != 1 << 14;
 				}
 			}
 		}

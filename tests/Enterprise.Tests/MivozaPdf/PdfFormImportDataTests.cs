@@ -49,6 +49,13 @@ namespace Enterprise.Tests.MivozaPdf
             ImportFdf(field, "/SetFf 4096 /ClrFf 8192");
             Assert.True(field.Multiline);
             Assert.False(field.Password);
+            Assert.False(field.ReadOnly);
+            Assert.False(field.Required);
+            Assert.True(field.Export);
+
+            PdfRadioButtonField radioButton = new PdfRadioButtonField("radio");
+            ImportFdf(radioButton, "/ClrFf 8192");
+            Assert.False(radioButton.NoToggleToOff);
         }
 
         [Fact]
