@@ -63,6 +63,24 @@ namespace Enterprise.Tests.Jobs
         }
 
         /// <summary>What the screen refuses while the synchronization runs (a saved record is sent at once) waits for it.</summary>
+        // Opens the partner from the address book, lists its documents and scrolls past the first page.
+        private BusinessPartnerDocumentListChildViewModel PartnersDocumentsScrolledToTheSecondPage(string companyName)
+        {
+            AddressBook();
+            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, companyName).PerformClick();
+            var documents = Phone.Shown<BusinessPartnerViewModel>().DocumentListViewModel;
+            Phone.TapText(SharedStrings.BPDocuments);
+            Phone.Until(() => documents.Items.Count == 100 && !documents.IsListFullyLoaded, "the first page of the partner's documents");
+            LoadTheNextPage(documents);
+            return documents;
+        }
+
+        private void LoadTheNextPage(BusinessPartnerDocumentListChildViewModel documents)
+        {
+            var next = documents.LoadNextAsync(); // what the list does when its last rows scroll into view
+            Phone.Until(() => next.IsCompleted, "the next page loaded");
+        }
+
         private void SyncEnded() => Phone.Until(() => !SyncManager.Instance.IsBusy, "the synchronization to end");
 
         [Fact]
@@ -133,13 +151,7 @@ namespace Enterprise.Tests.Jobs
             program.OpenCompany();
             Phone.Synchronize();
 
-            AddressBook();
-            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Omega Papír s.r.o.").PerformClick();
-            var documents = Phone.Shown<BusinessPartnerViewModel>().DocumentListViewModel;
-            Phone.TapText(SharedStrings.BPDocuments);
-            Phone.Until(() => documents.Items.Count == 100 && !documents.IsListFullyLoaded, "the first page of the partner's documents");
-            var next = documents.LoadNextAsync(); // what the list does when its last rows scroll into view
-            Phone.Until(() => next.IsCompleted, "the next page loaded");
+            var documents = PartnersDocumentsScrolledToTheSecondPage("Omega Papír s.r.o.");
             Assert.Equal(101, documents.Items.Select(document => document.Guid).Distinct().Count());
 
             // A synchronization (started from the main menu before the partner was opened) ends while the list is open: the list
@@ -147,8 +159,7 @@ namespace Enterprise.Tests.Jobs
             SyncManager.Instance.StartSync();
             SyncEnded();
             Phone.Until(() => documents.Items.Count == 100, "the first page listed again");
-            next = documents.LoadNextAsync();
-            Phone.Until(() => next.IsCompleted, "the next page loaded again");
+            LoadTheNextPage(documents);
             Assert.Equal(101, documents.Items.Select(document => document.Guid).Distinct().Count());
 
             foreach (var (guid, _) in vouchers)
@@ -173,13 +184,7 @@ namespace Enterprise.Tests.Jobs
             program.OpenCompany();
             Phone.Synchronize();
 
-            AddressBook();
-            Row(Resource.Id.list, Resource.Id.businessPartnerNameTextView, "Sigma Kancel s.r.o.").PerformClick();
-            var documents = Phone.Shown<BusinessPartnerViewModel>().DocumentListViewModel;
-            Phone.TapText(SharedStrings.BPDocuments);
-            Phone.Until(() => documents.Items.Count == 100 && !documents.IsListFullyLoaded, "the first page of the partner's documents");
-            var next = documents.LoadNextAsync(); // what the list does when its last rows scroll into view
-            Phone.Until(() => next.IsCompleted, "the next page loaded");
+            var documents = PartnersDocumentsScrolledToTheSecondPage("Sigma Kancel s.r.o.");
             Assert.Equal(120, documents.Items.Select(document => document.Guid).Distinct().Count());
 
             foreach (var (guid, _, _) in cash)
