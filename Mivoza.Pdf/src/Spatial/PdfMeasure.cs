@@ -44,8 +44,8 @@ namespace Mivoza.Pdf.Spatial
 		}
 
 		/// <summary>
-		/// Returns a geospatial measure only when the Subtype name is /GEO; any other or missing
-		/// subtype yields null, so callers must handle null.
+		/// Returns a geospatial measure when the Subtype name is /GEO and a rectilinear one when it
+		/// is /RL; any other or missing subtype yields null, so callers must handle null.
 		/// </summary>
 		internal static PdfMeasure FromCosDictionary(PdfCosDictionary cosDictionary)
 		{
@@ -54,6 +54,10 @@ namespace Mivoza.Pdf.Spatial
 			if (subtype != null && subtype.Value == "/GEO")
 			{
 				measure = new PdfGeospatialMeasure(cosDictionary);
+			}
+			else if (subtype != null && subtype.Value == "/RL")
+			{
+				measure = new PdfRectilinearMeasure(cosDictionary);
 			}
 
 			return measure;

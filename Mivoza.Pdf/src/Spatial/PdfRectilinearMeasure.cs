@@ -29,9 +29,21 @@ namespace Mivoza.Pdf.Spatial
         // constructor used to wrap existing cos dictionary with this instance
         internal PdfRectilinearMeasure(PdfCosDictionary measureDictionary)
         {
-            // Wrapping keeps no typed format collections, so X, Y, Distance, Area, Angle and Slope
-            // return null until set, even when the dictionary already holds those arrays.
+            // Each format array the dictionary holds is wrapped in a typed collection; a missing
+            // one leaves its property null until set.
             cosMeasure = measureDictionary;
+            xAxisFormats = WrapFormats(measureDictionary[PdfNames.X]);
+            yAxisFormats = WrapFormats(measureDictionary[PdfNames.Y]);
+            distanceFormats = WrapFormats(measureDictionary[PdfNames.D]);
+            areaFormats = WrapFormats(measureDictionary[PdfNames.A]);
+            angleFormats = WrapFormats(measureDictionary[PdfNames.T]);
+            slopeFormats = WrapFormats(measureDictionary[PdfNames.S]);
+        }
+
+        static PdfNumberFormatCollection WrapFormats(PdfCosObject formats)
+        {
+            PdfCosArray formatsArray = formats as PdfCosArray;
+            return formatsArray != null ? new PdfNumberFormatCollection(formatsArray) : null;
         }
 
         /// <summary>

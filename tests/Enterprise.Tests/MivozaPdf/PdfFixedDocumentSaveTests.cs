@@ -12,6 +12,7 @@ using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Spatial;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
 
@@ -192,6 +193,21 @@ namespace Enterprise.Tests.MivozaPdf
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
             PdfRgbColor color = ((Pdf3DAnnotation)loaded.Pages[0].Annotations[0]).Stream.Views[0].Background.Color;
             Assert.Equal(new byte[] { 255, 255, 255 }, new[] { color.R, color.G, color.B });
+        }
+
+        [Fact]
+        public void ARectilinearViewportMeasureLoadsBackWithItsFormats()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfRectilinearMeasure measure = new PdfRectilinearMeasure { ScaleRatio = "1 in = 1 ft" };
+            measure.X = new PdfNumberFormatCollection { new PdfNumberFormat { MeasureUnit = "ft", ConversionFactor = 12 } };
+            document.Pages.Add().Viewports = new PdfViewportCollection { new PdfViewport { Measure = measure } };
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            PdfRectilinearMeasure loadedMeasure = Assert.IsType<PdfRectilinearMeasure>(loaded.Pages[0].Viewports[0].Measure);
+            Assert.Equal("ft", Assert.Single(loadedMeasure.X).MeasureUnit);
         }
 
         [Fact]
