@@ -359,11 +359,13 @@ namespace Mivoza.Pdf.Redaction
 								rewriter.ParseContent(contentStream.DecodedStream, true, true);
 								rewriter.OutputStream.Position = 0;
 
-								// The output keeps the stream's current state: it goes through
-								// FlateEncode only when the stream already has a Filter entry,
-								// and is stored raw otherwise.
+								// The output keeps the stream's current state: a stream with a Filter
+								// entry gets it FlateEncoded, declared as FlateDecode alone with no
+								// DecodeParms, and one without is stored raw.
 								if (contentStream[PdfNames.Filter] != null)
 								{
+									contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+									contentStream[PdfNames.DecodeParms] = null;
 									contentStream.InternalStream = StreamFilters.FlateEncode(rewriter.OutputStream);
 								}
 								else

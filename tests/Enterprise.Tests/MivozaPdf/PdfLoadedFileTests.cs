@@ -4,7 +4,9 @@ using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Redaction;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
 
@@ -69,6 +71,26 @@ namespace Enterprise.Tests.MivozaPdf
             Assert.Equal(110, expected.X, 3);
             Assert.Equal(expected.X, extracted.X, 3);
             Assert.Equal(expected.Y, extracted.Y, 3);
+        }
+
+        [Fact]
+        public void RedactingABlankAreaOfAHexEncodedPageLeavesItsTextReadable()
+        {
+            string content = "BT /F1 12 Tf 100 700 Td (Hello) Tj ET";
+            byte[] source = File(System.Convert.ToHexString(Encoding.ASCII.GetBytes(content)) + ">", "");
+            PdfFixedDocument document = new PdfFixedDocument(new MemoryStream(source), new PdfDocumentFeatures());
+            // The page's content is stored hex-encoded, as its stream now declares.
+            ((PdfCosStream)document.Pages[0].ContentStreamContainer["/Contents"])["/Filter"] = new PdfCosName("/ASCIIHexDecode");
+
+            new PdfContentRedactor(document.Pages[0]).RedactArea(new PdfVisualRectangle(300, 400, 50, 50));
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            // A document opened with features is saved as an update appended to its source.
+            using (PigDocument reader = PigDocument.Open(source.Concat(output.ToArray()).ToArray()))
+            {
+                Assert.Equal("Hello", reader.GetPage(1).Text);
+            }
         }
 
         [Fact]
