@@ -350,7 +350,12 @@ namespace Mivoza.Pdf.Annotations
                 }
 
                 // Both the file name and the asset name change, and only on the first asset; with
-                // no content or no assets this throws, so set FlashPayload first.
+                // no content or no assets an empty payload is made first, which a later FlashPayload
+                // replaces, name and all.
+                if (richMediaContent == null || richMediaContent.Assets == null || richMediaContent.Assets.Count == 0)
+                {
+                    FlashPayload = new byte[0];
+                }
                 richMediaContent.Assets[0].FileSpecification.FileName = value;
                 richMediaContent.Assets[0].AssetName = value;
             }

@@ -228,6 +228,16 @@ namespace Enterprise.Tests.MivozaPdf
         }
 
         [Fact]
+        public void ARichMediaFileNameSetBeforeAnyPayloadIsKept()
+        {
+            PdfRichMediaAnnotation annotation = new PdfRichMediaAnnotation();
+
+            annotation.FlashFile = "movie.swf";
+
+            Assert.Equal("movie.swf", annotation.FlashFile);
+        }
+
+        [Fact]
         public void AWidgetClearedFromItsFieldLeavesItsKidsAndJoinsAnotherField()
         {
             PdfTextBoxField first = new PdfTextBoxField("first");
