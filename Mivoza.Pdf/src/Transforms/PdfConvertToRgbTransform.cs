@@ -479,6 +479,20 @@ namespace Mivoza.Pdf.Transforms
             stream[PdfNames.Height] = new PdfCosNumber(image.Height);
             stream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
             stream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            // A soft mask or mask image does not depend on the color space, so it carries over; a
+            // matte that still has one value per component of the old space is converted like the
+            // pixels. A Decode array is already applied to the samples read above, and a color key
+            // mask holds values of the old space, so neither is kept.
+            PdfCosDictionary softMask = image.CosStream[PdfNames.SMask] as PdfCosDictionary;
+            stream[PdfNames.SMask] = softMask;
+            stream[PdfNames.Mask] = image.CosStream[PdfNames.Mask] as PdfCosStream;
+            PdfCosArray matte = softMask != null ? softMask[PdfNames.Matte] as PdfCosArray : null;
+
+            if (matte != null && matte.Length == componentCount)
+            {
+                image.ColorSpace.ConvertToRgb(matte.ToDoubleArray(), 0, this.workBuffer, 0);
+                softMask[PdfNames.Matte] = new PdfCosArray(this.workBuffer[0] / 255.0, this.workBuffer[1] / 255.0, this.workBuffer[2] / 255.0);
+            }
 
             if (compress)
             {

@@ -7,6 +7,7 @@ using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Redaction;
+using Mivoza.Pdf.Transforms;
 using Xunit;
 using PigDocument = UglyToad.PdfPig.PdfDocument;
 
@@ -91,6 +92,30 @@ namespace Enterprise.Tests.MivozaPdf
             {
                 Assert.Equal("Hello", reader.GetPage(1).Text);
             }
+        }
+
+        [Fact]
+        public void ACmykImageConvertedToRgbKeepsItsSoftMask()
+        {
+            PdfPage page = new PdfFixedDocument(new MemoryStream(File("/Im1 Do", ""))).Pages[0];
+            PdfCosStream softMask = new PdfCosStream();
+            PdfCosStream image = new PdfCosStream();
+            image["/Subtype"] = new PdfCosName("/Image");
+            image["/Width"] = new PdfCosNumber(1);
+            image["/Height"] = new PdfCosNumber(1);
+            image["/ColorSpace"] = new PdfCosName("/DeviceCMYK");
+            image["/BitsPerComponent"] = new PdfCosNumber(8);
+            image["/SMask"] = softMask;
+            image.InternalStream.Write(new byte[] { 0, 0, 0, 0 }, 0, 4);
+            PdfCosDictionary xobjects = new PdfCosDictionary();
+            xobjects["/Im1"] = image;
+            ((PdfCosDictionary)page.ContentStreamContainer["/Resources"])["/XObject"] = xobjects;
+
+            new PdfPageTransformer(page).ApplyTransform(new PdfConvertToRgbTransform());
+
+            PdfCosStream converted = page.GetXObjectResource(new PdfCosName("/Im1"));
+            Assert.Equal("/DeviceRGB", converted["/ColorSpace"].ToString());
+            Assert.Same(softMask, converted["/SMask"]);
         }
 
         [Fact]
