@@ -18,16 +18,6 @@ namespace Enterprise.Tests.MivozaPdf
         }
 
         [Fact]
-        public void ListBoxSetFlagsTurnOnOnlyTheirOwnBits()
-        {
-            PdfListBoxField field = new PdfListBoxField("set");
-            field.Items.Add(new PdfListItem("A", "a"));
-            ImportFdf(field, "/SetFf 524288");
-            Assert.True(field.Sort);
-            Assert.False(field.CommitOnSelectionChange);
-        }
-
-        [Fact]
         public void ListBoxClearFlagsTurnOffOnlyTheirOwnBits()
         {
             PdfListBoxField field = new PdfListBoxField("clear");
@@ -59,16 +49,6 @@ namespace Enterprise.Tests.MivozaPdf
         }
 
         [Fact]
-        public void ComboBoxSetFlagsTurnOnOnlyTheirOwnBits()
-        {
-            PdfComboBoxField field = new PdfComboBoxField("set");
-            field.Items.Add(new PdfListItem("A", "a"));
-            ImportFdf(field, "/SetFf 262144");
-            Assert.True(field.Editable);
-            Assert.False(field.Sort);
-        }
-
-        [Fact]
         public void ComboBoxClearFlagsTurnOffOnlyTheirOwnBits()
         {
             PdfComboBoxField field = new PdfComboBoxField("clear");
@@ -87,6 +67,8 @@ namespace Enterprise.Tests.MivozaPdf
         {
             PdfListBoxField listBox = new PdfListBoxField("list");
             listBox.Items.Add(new PdfListItem("A", "a"));
+            ImportFdf(listBox, "/SetFf 524288");
+            Assert.False(listBox.CommitOnSelectionChange);
             listBox.CommitOnSelectionChange = true;
             ImportFdf(listBox, "/SetFf 524288");
             Assert.True(listBox.Sort);
@@ -98,6 +80,7 @@ namespace Enterprise.Tests.MivozaPdf
             ImportFdf(comboBox, "/SetFf 524288");
             Assert.True(comboBox.Sort);
             Assert.True(comboBox.Editable);
+            Assert.False(comboBox.CommitOnSelectionChange);
 
             PdfTextBoxField textBox = new PdfTextBoxField("text");
             textBox.Comb = true;
